@@ -1,0 +1,9 @@
+namespace PELTELOR.ElreVia.CAMObject
+{
+    internal class Strings
+    {
+        public Strings()
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace PELTELOR.ElreVia.CFCEditor
+{
+    partial class GfxEdAdapter
+    {
+    }
+}

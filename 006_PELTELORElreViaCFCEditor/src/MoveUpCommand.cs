@@ -1,0 +1,132 @@
+using System;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Language;
+using PELTELOR.ElreVia.Core.Library;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.CFCObject;
+
+#region Using directives
+
+using PELTELOR.ElreVia.Core;
+
+#endregion
+
+namespace PELTELOR.ElreVia.CFCEditor
+{
+	/// <summary>
+	/// Raises all selected objects by one line.
+	/// </summary>
+	[TypeGuid("{780B7875-6E64-4843-8EDC-8FCE2808A6C5}")]
+	[AssociatedOnlineHelpTopic("elrevia.chm::/_cds_cmd_cfc_move_up.htm")]
+	[AssociatedOnlineHelpTopic("core.CFCEditor.CFC.chm::/Move_Up.htm")]
+	public class MoveUpCommand : IStandardCommand
+	{
+
+		//*** BATCH ***
+
+		static readonly string[] BATCH_COMMAND = new string[] { "cfc", "moveup" };
+
+		#region ICommand Members
+
+		/// <summary>
+		/// Empty because the batch form takes no arguments.
+		/// </summary>
+		public string[] CreateBatchArguments()
+		{
+			return new string[] { };
+		}
+
+		public string ToolTipText { get { return Name; } }
+
+		/// <summary>
+		/// Context menus need a focused editor; elsewhere visibility follows whether a chart object
+		/// is being edited.
+		/// </summary>
+		public bool IsVisible(bool bContextMenu)
+		{
+			if (bContextMenu)
+				return Common.FocusedCFCEditor != null;
+			return Common.IsEditingCFCObject;
+		}
+
+		public System.Drawing.Icon LargeIcon
+		{
+			get { return SmallIcon; }
+		}
+
+		public string Description
+		{
+			get { return Strings.MoveUpCommand_Description; }
+		}
+
+		public string Name
+		{
+			get { return Strings.MoveUpCommand_Name; }
+		}
+
+		/// <summary>
+		/// Disabled without a focused editor; otherwise the editor decides whether the selection
+		/// can move up.
+		/// </summary>
+		public bool Enabled
+		{
+			get
+			{
+				CFCEditor cfcEditor = Common.FocusedCFCEditor;
+				if (cfcEditor == null)
+					return false;
+				return cfcEditor.CanMoveUp;
+			}
+		}
+
+		/// <summary>
+		/// Null arguments throw ArgumentNullException and any argument throws
+		/// BatchTooManyArgumentsException; without a focused editor the command silently does
+		/// nothing.
+		/// </summary>
+		public void ExecuteBatch(string[] arguments)
+		{
+			if (arguments == null)
+				throw new ArgumentNullException("arguments");
+			if (arguments.Length != 0)
+				throw new BatchTooManyArgumentsException(BatchCommand, arguments.Length, 0);
+
+			CFCEditor cfcEditor = Common.FocusedCFCEditor;
+			if (cfcEditor != null)
+				cfcEditor.MoveUp();
+		}
+
+		#endregion
+
+		#region IStandardCommand Members
+
+		public void AddedToUI()
+		{
+		}
+
+		public System.Drawing.Icon SmallIcon
+		{
+			get { return ((IEngine) APEnvironment.Engine).ResourceManager.GetIcon(this.GetType(), "PELTELOR.ElreVia.CFCEditor.Resources.MoveUpSmall.ico"); }
+		}
+
+		public void RemovedFromUI()
+		{
+		}
+
+		public Guid Category
+		{
+			get { return CFCCommandCategory.TypeGuid; }
+		}
+
+		#endregion
+
+		#region ICommand Members
+
+
+		public string[] BatchCommand { get { return BATCH_COMMAND; } }
+
+		#endregion
+
+	}
+}

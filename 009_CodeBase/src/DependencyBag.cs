@@ -1,0 +1,31 @@
+namespace CodeBase
+{
+    using _3S.ElreVia.Core;
+    using _3S.ElreVia.Core.ComponentModel;
+    using _3S.ElreVia.Core.LanguageModel;
+
+    /// <summary>
+    /// Created through the lazy holder; constructing it fills its properties by injection.
+    /// </summary>
+    internal class DependencyBag : IDependencyInjectable
+    {
+        public DependencyBag()
+        {
+            ComponentModel.Singleton.InjectDependencies(this, base.GetType());
+        }
+
+        public void InjectionComplete()
+        {
+        }
+
+        /// <summary>
+        /// Shared, so all consumers receive one provider instance for the manager.
+        /// </summary>
+        [InjectSingleInstance(Shared=true)]
+        public ISharedSingleInstanceProvider<ILanguageModelManager21> LanguageModelMgrProvider
+        {
+            get;
+            private set;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace CodeBase.DeviceBinding
+{
+    public interface IDeviceDiagnostic
+    {
+        /// <summary>
+        /// Name of the variable that holds diagnostics.
+        /// </summary>
+        string DiagnosticVariable { get; set; }
+    }
+}

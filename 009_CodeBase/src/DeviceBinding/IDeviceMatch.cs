@@ -1,0 +1,23 @@
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.DeviceObject;
+
+namespace CodeBase.DeviceBinding
+{
+    /// <summary>
+    /// Checks whether a device identification matches and finds its connector.
+    /// </summary>
+    public interface IDeviceMatch
+    {
+        bool IsMatch(IDeviceIdentification deviceIdentification);
+
+        IConnector FindConnector(IConnectorCollection connectorCollection);
+    }
+
+    /// <summary>
+    /// Adds a check on a single connector.
+    /// </summary>
+    public interface IDeviceMatch2 : IDeviceMatch
+    {
+        bool IsValidConnector(IConnector connector);
+    }
+}

@@ -1,0 +1,10 @@
+namespace CodeBase.DeviceBinding
+{
+    public interface IIgnoreProperty
+    {
+        /// <summary>
+        /// When true, the property is skipped.
+        /// </summary>
+        bool IsIgnoreProperty { get; }
+    }
+}

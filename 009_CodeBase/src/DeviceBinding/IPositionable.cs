@@ -1,0 +1,11 @@
+namespace CodeBase.DeviceBinding
+{
+    public interface IPositionable
+    {
+        /// <summary>
+        /// PositionOffset refines Position.
+        /// </summary>
+        long Position { get; }
+        short PositionOffset { get; }
+    }
+}

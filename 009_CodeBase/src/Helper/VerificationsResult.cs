@@ -1,0 +1,13 @@
+namespace CodeBase.Helper
+{
+    /// <summary>
+    /// NoError is zero, so a default value means the check passed.
+    /// </summary>
+    public enum VerificationsResult
+    {
+        NoError,
+        InvalidValue,
+        OutOfRange,
+        LengthExceeded
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Meta;
+using PELTELOR.ElreVia.Core.Config;
+using PELTELOR.ElreVia.Core.Project;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Property;
+
+namespace PELTELOR.ElreVia.DravoTec
+{
+    using PELTELOR.ElreVia.Core.ComponentModel;
+
+    /// <summary>
+    /// Holds a lazily built DependencyBag; nothing is built until the value is first requested.
+    /// </summary>
+    internal static class APEnvironment
+	{
+		private static Lazy<DependencyBag> s_bag = new Lazy<DependencyBag>(() => new DependencyBag());
+	}
+
+    internal class DependencyBag : IDependencyInjectable
+    {
+        public DependencyBag()
+        {
+            // Asks the component model to fill this object's injectable members when it is
+            // created.
+            ComponentModel.Singleton.InjectDependencies(this, this.GetType());
+        }
+
+        public void InjectionComplete()
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Online;
+using _3S.ElreVia.DeviceObject;
+
+namespace EvreZo.Common
+{
+	/// <summary>
+    /// IInverterDrive3.
+    /// </summary>
+    [ReleasedInterface]
+    public interface IInverterDrive3 : IInverterDrive2
+    {
+        /// <summary>
+        /// The id of the selected macro. SelectedMacroString gives its text.
+        /// </summary>
+        int SelectedMacroId { get; }
+        string SelectedMacroString{ get; }
+
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Online;
+using _3S.ElreVia.DeviceObject;
+
+namespace EvreZo.Common
+{
+	/// <summary>
+    /// IInverterDrive4.
+    /// </summary>
+    [ReleasedInterface]
+    public interface IInverterDrive4 : IInverterDrive3
+    {
+        /// <summary>
+        /// True when the SD card is ready for use.
+        /// </summary>
+        bool SDCardReady { get; set; }
+        /// <summary>
+        /// True when a project archive is present on the drive.
+        /// </summary>
+        bool ProjectArchivePresent { get; }
+
+        /// <summary>
+        /// The power stack, comms option and IO option the project needs. Compare these with what
+        /// is fitted to find a mismatch.
+        /// </summary>
+        String PowerStackRequired { get; set; }
+        String CommsOptionRequired { get; set; }
+        String IoOptionRequired{ get; set; }
+
+    }
+}

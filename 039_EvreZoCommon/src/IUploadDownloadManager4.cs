@@ -1,0 +1,14 @@
+using _3S.ElreVia.Core.Components;
+
+namespace EvreZo.Common
+{
+    [ReleasedInterface]
+    public interface IUploadDownloadManager4 : IUploadDownloadManager3
+    {
+        /// <summary>
+        /// Overloads the parameterless read from IUploadDownloadManager3 and picks FirstSection or
+        /// SecondSection.
+        /// </summary>
+        byte[] GetTraceBinBytesFromDrive(TraceBinBufferSection traceBinBufferSection);
+    }
+}

@@ -1,0 +1,14 @@
+using _3S.ElreVia.Core.Components;
+
+
+namespace EvreZo.Common
+{
+    [ReleasedInterface]
+    public interface IViewLevelManagerFactory
+    {
+        /// <summary>
+        /// Returns the base type; cast to IViewLevelManager1 to subscribe to level changes.
+        /// </summary>
+        IViewLevelManager ViewLevelManager { get; }
+    }
+}

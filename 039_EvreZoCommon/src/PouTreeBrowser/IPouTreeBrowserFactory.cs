@@ -1,0 +1,14 @@
+using _3S.ElreVia.ApplicationObject;
+using _3S.ElreVia.Core.Components;
+
+namespace EvreZo.Common.PouTreeBrowser
+{
+    /// <summary>
+    /// Builds a tree browser per application object; callers pass the object the browser will edit.
+    /// </summary>
+    [ReleasedInterface]
+    public interface IPouTreeBrowserFactory
+    {
+        IPouTreeBrowser CreatePouTreeBrowser(IApplicationObject applicationObject);
+    }
+}

@@ -1,0 +1,12 @@
+using _3S.ElreVia.Core.Components;
+
+namespace EvreZo.Common.ProjectTemplates
+{
+    /// <summary>
+    /// Creates the project template service.
+    /// </summary>
+    public interface IProjectTemplateSvcFactory
+    {
+        IProjectTemplateService CreateProjectTemplateService();
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using _3S.ElreVia.Core.Components;
+
+namespace EvreZo.Common.ProjectTemplates
+{
+    /// <summary>
+    /// Templates sharing one firmware version.
+    /// </summary>
+    public interface IProjectVersionWrapper
+    {
+        Version FwVersion { get; set; }
+        List<IProjectTypeWrapper> ProjectTypes { get; set; }
+    }
+}

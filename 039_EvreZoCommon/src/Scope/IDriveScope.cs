@@ -1,0 +1,14 @@
+using _3S.ElreVia.Core.Components;
+using System.Net;
+
+namespace EvreZo.Common.Scope
+{
+    /// <summary>
+    /// Minimal scope contract: fetches the raw trace data of a drive.
+    /// </summary>
+    [ReleasedInterface]
+    public interface IDriveScope
+    {
+        byte[] DownloadTraceBinary(IPAddress ipaddress);
+    }
+}

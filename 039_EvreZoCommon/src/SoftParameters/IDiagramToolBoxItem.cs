@@ -1,0 +1,15 @@
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.LanguageModel;
+
+namespace EvreZo.Common.SoftParameters
+{
+    /// <summary>
+    /// Toolbox entry that creates a diagram item of the given type.
+    /// </summary>
+    [ReleasedInterface]
+    public interface IDiagramToolBoxItem
+    {
+        string Name { get; set; }
+        ToolBoxItemType ToolBoxItemType { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using _3S.ElreVia.Core.Components;
+
+namespace EvreZo.Common.SoftParameters
+{
+    /// <summary>
+    /// Adds a readable key name for display.
+    /// </summary>
+    [ReleasedInterface]
+    public interface ISoftMenuNew1 : ISoftMenuNew
+    {
+        string GetFriendlyKeyName();
+    }
+}

@@ -1,0 +1,74 @@
+namespace PELTELOR.ElreVia.Composer
+{
+    partial class IoEditor
+    {
+        /// <summary> 
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary> 
+        /// Clean up any resources being used.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+               if (disposing && (components != null))
+               {
+                    components.Dispose();
+               }
+               base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+               this.components = new System.ComponentModel.Container();
+               this.m_ttv = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
+               this.SuspendLayout();
+               // 
+               // m_ttv
+               // 
+               this.m_ttv.BackColor = System.Drawing.SystemColors.Window;
+               this.m_ttv.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+               this.m_ttv.Dock = System.Windows.Forms.DockStyle.Fill;
+               this.m_ttv.DoNotShrinkColumnsAutomatically = false;
+               this.m_ttv.GridLines = false;
+               this.m_ttv.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
+               this.m_ttv.HideSelection = true;
+               this.m_ttv.ImmediateEdit = true;
+               this.m_ttv.Indent = 0;
+               this.m_ttv.KeepColumnWidthsAdjusted = false;
+               this.m_ttv.Location = new System.Drawing.Point(0, 0);
+               this.m_ttv.Model = null;
+               this.m_ttv.MultiSelect = true;
+               this.m_ttv.Name = "m_ttv";
+               this.m_ttv.OpenEditOnDblClk = false;
+               this.m_ttv.ReadOnly = false;
+               this.m_ttv.Scrollable = true;
+               this.m_ttv.ShowLines = false;
+               this.m_ttv.ShowPlusMinus = false;
+               this.m_ttv.ShowRootLines = false;
+               this.m_ttv.Size = new System.Drawing.Size(495, 414);
+               this.m_ttv.TabIndex = 0;
+               // 
+               // IoEditor
+               // 
+               this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+               this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+               this.Controls.Add(this.m_ttv);
+               this.Name = "IoEditor";
+               this.Size = new System.Drawing.Size(495, 414);
+               this.ResumeLayout(false);
+
+        }
+
+        #endregion
+
+        private PELTELOR.ElreVia.Controls.Controls.TreeTableView m_ttv;
+    }
+}

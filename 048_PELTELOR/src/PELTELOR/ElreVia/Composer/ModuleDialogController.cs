@@ -1,0 +1,31 @@
+using System.Windows.Forms;
+
+using PELTELOR.ElreVia.Composer.PersistenceData;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel; 
+using PELTELOR.ElreVia.Core.Objects; 
+using PELTELOR.ElreVia.Core.ProjectInfo; 
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.DeviceObject;  
+using PELTELOR.ElreVia.ImagePool;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Utilities;
+
+using ML = PELTELOR.ElreVia.Core.Resources.MultiLangText;
+using PELTELOR.ElreVia.Core.Task;
+using PELTELOR.ElreVia.TargetSettings;
+
+
+namespace PELTELOR.ElreVia.Composer
+{
+	/// <summary>
+	/// Called with the module instance object to set up as default.
+	/// </summary>
+	delegate void SetDefModuleInstance(IModuleInstanceObject mio);
+	
+	/// <summary>
+	/// Same as above, plus the default section to apply.
+	/// </summary>
+	delegate void SetDefModuleInstanceData(ISec defSec, IModuleInstanceObject mio);
+}

@@ -1,0 +1,24 @@
+using System;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.VisualElemRepository.Localization;
+
+namespace _3S.ElreVia.RepTool
+{
+	/// <summary>
+	/// Writes every message to standard output, tagged with its severity name, e.g. "[Warning]
+	/// text".
+	/// </summary>
+	internal sealed class ConsoleWriterMessageConsumer : IMessageConsumer
+	{
+		private ConsoleWriterMessageConsumer()
+		{
+		}
+
+		public void ProcessMessage(string stMessage, Severity eSeverity)
+		{
+			Console.WriteLine(String.Format("[{0}] {1}", eSeverity, stMessage));
+		}
+
+		internal static readonly IMessageConsumer Singleton = new ConsoleWriterMessageConsumer();
+	}
+}

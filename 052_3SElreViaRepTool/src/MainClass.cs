@@ -1,0 +1,16 @@
+using System;
+using System.Windows.Forms;
+
+namespace _3S.ElreVia.RepTool
+{
+	public static class MainClass
+	{
+		[STAThread]
+		private static int Main(string[] args)
+		{
+		    // Shadow copying is enabled before any tool assembly loads.
+		    AppDomain.CurrentDomain.SetShadowCopyFiles();
+		    return RepTool.RunRepTool();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace PELTELOR.ElreVia.IECTextEditor
+{
+    /// <summary>
+    /// Callback for live-value display in the editor.
+    /// </summary>
+    public delegate void InlineMonitoringEventHandler(object sender, InlineMonitoringEventArgs e);
+}

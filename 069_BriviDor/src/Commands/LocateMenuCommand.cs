@@ -1,0 +1,58 @@
+using BriviDor.Elrevia;
+using _3SObjects = _3S.ElreVia.Core.Objects;
+using _3SComponents = _3S.ElreVia.Core.Components;
+using _3SViews = _3S.ElreVia.Core.Views;
+using _3SDevice = _3S.ElreVia.DeviceObject;
+using System;
+using System.Resources;
+using BriviDor.Elrevia.AP;
+using System.Globalization;
+
+namespace BriviDor.Commands
+{
+    [CommandNames("locatemenu")]
+    public class LocateMenuCommand : ICommand
+    {
+        public int Execute(CommandLine commandLine)
+        {
+            var locateMenuInfo = CommandFactory.ProcessCommandOptions(commandLine, ProcessCommandOptions);
+
+            ElreviaHelper.StartFrame(locateMenuInfo.ProfileName);
+
+            var menu = LoadMenuCommand.GetMenuConfiguration();
+
+            var path = locateMenuInfo.Path.Split(new string[] { "::" }, StringSplitOptions.RemoveEmptyEntries);
+
+            // Path parts, separated by ::, are matched against the English item names; empty parts
+            // are dropped.
+            var menuItem = menu.FindPopupMenuItem(CultureInfo.GetCultureInfo("en"), path);
+
+            // Add on the localized names can fail if this culture already has a name.
+            menuItem.LocalizedNames.Add(new CultureInfo(locateMenuInfo.Culture), locateMenuInfo.Text);
+
+            return 0x00000000;
+        }
+
+        private class LocateMenuInfo
+        {
+            public string ProfileName { get; set; }
+            public string Path { get; set; }
+            public string Culture { get; set; }
+            public string Text { get; set; }
+        }
+
+        private static LocateMenuInfo ProcessCommandOptions(CommandOptions commandOptions)
+        {
+            var locateMenuInfo = new LocateMenuInfo();
+
+            // The path option shares the alias p with profile, and profile is read first, so -p
+            // sets the profile here, never the path.
+            locateMenuInfo.ProfileName = commandOptions.TryRetrieveOption("profile", "p");
+            locateMenuInfo.Path = commandOptions.RetrieveOption("path", "p");
+            locateMenuInfo.Culture = commandOptions.RetrieveOption("culture", "c");
+            locateMenuInfo.Text = commandOptions.RetrieveOption("text", "t");
+
+            return locateMenuInfo;
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System.ComponentModel;
+
+namespace PELTELOR.ElreVia.PackageManagement
+{
+	internal class UninstallationFactory : IElementFactory2
+	{
+		public bool AcceptsParent(object parent)
+		{
+			// Accepted only for an external call item whose Uninstallation is still null, so it is
+			// no longer accepted once one is set.
+			if ((parent is ExternalCallItem) && ((ExternalCallItem)parent).Uninstallation == null)
+				return true;
+			return false;
+		}
+
+		/// <summary>
+		/// Assigns Uninstallation directly, relying on the check in AcceptsParent.
+		/// </summary>
+		public object Create(object parent)
+		{
+			ProcessInfo processInfo = new ProcessInfo();
+			((ExternalCallItem)parent).Uninstallation = processInfo;
+			return processInfo;
+		}
+
+		public string Name
+		{
+			get { return FactoryStrings.UninstallationFactoryName; }
+		}
+
+		public string Description
+		{
+			get { return FactoryStrings.UninstallationFactoryDescription; }
+		}
+
+		public System.Drawing.Icon Icon
+		{
+			get { return null; }
+		}
+
+		public FactoryCategory Category
+		{
+			get { return FactoryCategory.Advanced; }
+		}
+
+		public bool Enabled
+		{
+			get { return true; }
+		}
+	}
+}

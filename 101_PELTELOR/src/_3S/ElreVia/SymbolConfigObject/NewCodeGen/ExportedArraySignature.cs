@@ -1,0 +1,23 @@
+using _3S.ElreVia.Core.LanguageModel;
+
+namespace _3S.ElreVia.SymbolConfigObject.NewCodeGen
+{
+  /// <summary>
+  /// The default container for arrays in SymbolConfiguration.
+  /// </summary>
+  internal sealed class ExportedArraySignature : ExportedAbstractArraySignature
+  {
+    /// <summary>
+    /// Bounds and TotalCount come from the dimensions the compiler declares.
+    /// </summary>
+    public ExportedArraySignature(SymbolConfigDataModel model, IType compilerType, ISignature contextSignature)
+      : base(model, compilerType, contextSignature)
+    {
+    }
+
+    internal override void Visit(IExportedTypeSignatureVisitor visitor)
+    {
+      visitor.Visit(this);
+    }
+  }
+}

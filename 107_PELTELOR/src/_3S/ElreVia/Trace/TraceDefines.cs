@@ -1,0 +1,16 @@
+using System;
+
+using _3S.ElreVia.Controls;
+using _3S.ElreVia.TraceObject;
+
+namespace _3S.ElreVia.Trace
+{
+	/// <summary>
+	/// Event handler delegates for signal moves, additions and cursor events.
+	/// </summary>
+	public delegate void EventHandlerMoveSignal(Object sender, EventArgsMoveSignal eventArgs);
+	public delegate void EventHandlerAddSignalNode(Object sender, EventArgsAddSignalNode eventArgs);
+	public delegate void EventHandlerAddSignalVariable(Object sender, EventArgsAddSignalVariable eventArgs);
+	public delegate void EventHandlerAddSignal(Object sender, EventArgsAddSignal eventArgs);
+	public delegate void EventHandlerFCursor(Object sender, EventArgsFCursor eventArgs);
+}

@@ -1,0 +1,14 @@
+using PELTELOR.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.VisualEditor
+{
+	/// <summary>
+	/// Diff node holding a simple value that can also write a value into a modifiable project
+	/// object.
+	/// </summary>
+	public interface IDiffVisualNodeWithSimpleValue : IDiffGenericNodeWithSimpleValue
+	{
+		void AssignValue(IObject modifiableObject, object value, bool bUseGivenValue);
+	}
+}

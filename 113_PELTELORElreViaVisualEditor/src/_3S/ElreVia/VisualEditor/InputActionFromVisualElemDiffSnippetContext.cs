@@ -1,0 +1,49 @@
+using _3S.ElreVia;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.VisualEditor;
+using _3S.ElreVia.VisualElem;
+using _3S.ElreVia.Controls;
+using _3S.ElreVia.Utilities;
+using _3S.ElreVia.ProjectCompare;
+
+using _3S.ElreVia.Core.Global.ObjectWrapperServices;
+
+
+namespace _3S.ElreVia.VisualEditor {
+  /// <summary>
+  /// A type of snippet context that contains the input action that produced the snippet.
+  /// </summary>
+  public class InputActionFromVisualElemDiffSnippetContext : IInputActionFromVisualElemDiffSnippetContext, IDiffGenericSnippetContext {
+    #region Constructors and Methods
+    /// 	<summary>
+    /// 	Initializes a new instance of InputActionFromVisualElemDiffSnippetContext.
+    /// 	</summary>
+    public InputActionFromVisualElemDiffSnippetContext(int elementId, int eventNr, int actionNr) {
+      _elementId = elementId;
+      _eventNr = eventNr;
+      _actionNr = actionNr;
+    }
+    #endregion
+
+    #region Properties
+    public int ElementId {
+      get { return _elementId; }
+    }
+
+    public int EventNr {
+      get { return _eventNr; }
+    }
+
+    public int ActionNr {
+      get { return _actionNr; }
+    }
+    #endregion
+
+    #region Data members
+    private int _elementId;
+    private int _eventNr;
+    private int _actionNr;
+    #endregion
+  }
+}

@@ -1,0 +1,111 @@
+using System;
+using System.Drawing;
+using System.Text;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.PropertyView;
+
+namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Trace
+{
+	/// <summary>
+	/// Draws trace appearance cells as a fixed caption next to the appearance icon when a packet is
+	/// set.
+	/// </summary>
+	sealed class TraceAppearanceRenderer : IPropertyViewRenderer
+	{
+		private Icon _icon;
+		internal TraceAppearanceRenderer()
+		{
+			_icon = APEnvironment.Engine.ResourceManager.GetIcon(GetType(), "PELTELOR.ElreVia.VisualElem.Resources.AppearanceSettings.ico");
+		}
+		public void DrawCell(IPropertyViewNodeDescription nodeDescription, int nColumnIndex, Graphics g)
+		{
+			if(nodeDescription.Value != null)
+			{
+				String stText = GetStringRepresentation(nodeDescription, nColumnIndex);
+				if(!String.IsNullOrEmpty(stText))
+				{
+					// Text starts 2 pixels right of the icon and 2 pixels lower.
+					Rectangle cell = nodeDescription.Bounds;
+					if(_icon != null)
+					{
+						Rectangle iconCell = nodeDescription.Bounds;
+						iconCell.X += 1;
+						iconCell.Y += 1;
+						iconCell.Width = _icon.Width;
+						iconCell.Height = _icon.Height;
+						g.DrawIcon(_icon, iconCell);
+						cell.X += _icon.Width + 2;
+						cell.Y += 2;
+						cell.Width -= _icon.Width + 2;
+					}
+					stText = GetTruncatedText(stText, cell.Width, nodeDescription.Font);
+					g.DrawString(stText, nodeDescription.Font, new SolidBrush(nodeDescription.ForeColor), cell);
+				}
+			}
+		}
+		public Rectangle GetEditableArea(IPropertyViewNodeDescription nodeDescription, int nColumnIndex, Graphics g)
+		{
+			return nodeDescription.Bounds; //entire cell
+		}
+		public int GetPreferredWidth(IPropertyViewNodeDescription nodeDescription, int nColumnIndex, Graphics g)
+		{
+			return nodeDescription.Bounds.Width;
+		}
+		public string GetStringRepresentation(IPropertyViewNodeDescription nodeDescription, int nColumnIndex)
+		{
+			if (nodeDescription.Value == null)
+			{
+				return string.Empty;
+			}
+			else
+			{
+				ElementPacketBundle elementPacketBundle = nodeDescription.Value as ElementPacketBundle;
+				if (elementPacketBundle != null)
+				{
+					ITraceMgrPacket packet = elementPacketBundle.Packet;
+					// Without a packet the text is empty, so DrawCell leaves the cell blank, icon
+					// included.
+					if (packet == null)
+					{
+						return string.Empty;
+					}
+					else
+					{
+						// The caption is a fixed localized text, not the packet name.
+						return Strings.TraceAppearanceEdit_Text;
+					}
+				}
+				else
+				{
+					return nodeDescription.Value.ToString();
+				}
+			}
+		}
+		/// <summary>
+		/// Fits text to the column by appending "..." and removing characters before it from the
+		/// end. If every character is removed the result is "...", which may still be wider than
+		/// the column.
+		/// </summary>
+		internal String GetTruncatedText(String stText, int iColWidth, Font font)
+		{
+			int iTextWidth = TextRenderer.MeasureText(stText, font).Width;
+
+			if(iTextWidth > iColWidth)
+			{
+				StringBuilder sb = new StringBuilder();
+				sb.Append(stText).Append("...");
+				int iPos = stText.Length - 1;
+				while(iTextWidth > iColWidth &&
+					iPos >= 0)
+				{
+					sb.Remove(iPos, 1);
+					stText = sb.ToString();
+					iTextWidth = TextRenderer.MeasureText(stText, font).Width;
+					--iPos;
+				}
+			}
+			return stText;
+		}
+	}
+}

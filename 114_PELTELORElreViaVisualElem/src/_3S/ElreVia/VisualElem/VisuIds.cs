@@ -1,0 +1,61 @@
+using System;
+
+namespace _3S.ElreVia.VisualElem
+{
+	/// <summary>
+	/// The abstract class with a protected constructor only holds constants and is not meant to be
+	/// instantiated.
+	/// </summary>
+	abstract class InputAssistantCategoryGuids
+	{
+		protected InputAssistantCategoryGuids() { }
+
+		/// <summary>
+		/// GUID for category "Variables". Don't change this ID!
+		/// </summary>
+		public static readonly Guid Variables = new Guid("{F769CD81-01CE-4a23-B68F-9DA743F87FD5}");
+
+		/// <summary>
+		/// These IDs identify input-assistant categories; changing one breaks any lookup that uses
+		/// the old value, as with Variables.
+		/// </summary>
+		public static readonly Guid Pous = new Guid("{D21A3FC9-711A-4446-BC4F-AFDB13D4D084}");
+		public static readonly Guid InstanceCalls = new Guid("{B06828CD-F400-4f26-AB61-EE945B3E0264}");
+		public static readonly Guid STImplementationKeywords = new Guid("{8CE8AE5C-8702-49e1-B826-77E806A95C31}");
+
+		public static readonly Guid Conversions = new Guid("{8B56A3E9-657D-4547-831F-FD3F143D9031}");
+
+		public static readonly Guid AvailableTracesProject = new Guid("{A0FA4CC4-7AF2-4ebd-84B6-711670BBF143}");
+		public static readonly Guid AvailableVisualizationsProject = new Guid("{B981DCD0-21EC-4768-9C1A-317F4AD7CD6C}");
+		public static readonly Guid AvailableVisualizationsLibraries = new Guid("{0CA12F01-4BE6-4D03-92DA-A403EF548192}");
+		public static readonly Guid AvailableProjectFrames = new Guid("{B47A43DA-45E5-4321-ACF0-54F787AAAC83}");
+		public static readonly Guid AvailableActiveXControls = new Guid("{72904BDF-D9AF-44e1-8434-BFA9FCB29345}");
+		
+		/// <summary>
+		/// Category listing the unit conversions that can be picked for a variable with conversion.
+		/// </summary>
+		public static readonly Guid AvailableUnitConversions = new Guid("{A63A082D-7687-4C89-BA87-FB7474D78B37}");
+		
+		/// <summary>
+		/// Internal, unlike the others, so it is only visible inside this assembly.
+		/// </summary>
+		internal static readonly Guid AvailableApplications = new Guid("{44872AE4-8066-4D0B-B00E-636ADD4D7724}");
+	}
+
+	abstract class InputAssistantGuids
+	{
+		protected InputAssistantGuids() { }
+
+		/// <summary>
+		/// Guid for the InputHelper Helper Service.
+		/// </summary>
+		public static readonly Guid Service = new Guid("{D2F02EDB-8505-46aa-A9FA-C12B12910F74}");
+
+		/// <summary>
+		/// Same rule as Service: these IDs must stay fixed so the service and its language sets
+		/// keep matching.
+		/// </summary>
+		public static readonly Guid ProjectLanguages = new Guid("{1D6D1215-2BEC-4096-A92B-0BEF27B9B7EB}");
+		public static readonly Guid LibraryLanguages = new Guid("{6BD9F8EB-1C91-4fb7-A4B5-26B31E6852AC}");
+	}
+}
