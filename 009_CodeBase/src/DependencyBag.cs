@@ -1,8 +1,8 @@
 namespace CodeBase
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.ComponentModel;
-    using _3S.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.ComponentModel;
+    using PELTELOR.ElreVia.Core.LanguageModel;
 
     /// <summary>
     /// Created through the lazy holder; constructing it fills its properties by injection.

@@ -3,10 +3,10 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Text;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.PLCopenXML;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.PLCopenXML;
 
 namespace CodeBase
 {

@@ -1,20 +1,20 @@
 using System;
 using System.Xml.XPath;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Component;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.PouAssign;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Component;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.PouAssign;
 
-using _3S.ElreVia.Core.DocumentView;
-using _3S.ElreVia.Core.Logging;
-using _3S.ElreVia.Core.Imaging;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.DocumentView;
+using PELTELOR.ElreVia.Core.Logging;
+using PELTELOR.ElreVia.Core.Imaging;
+using PELTELOR.ElreVia.Utilities;
 
 
-namespace _3S.ElreVia.CodeCortexM3
+namespace PELTELOR.ElreVia.CodeCortexM3
 {
   #region Class CodeCortexM3
   /// <summary>
@@ -102,7 +102,7 @@ namespace _3S.ElreVia.CodeCortexM3
 
             // When Reg1 equals 0 the negation is skipped, and RegDest is not written on that path.
             CodeJump(Operator.EQ, tc, Reg1, (long)0, lbl, false);
-            CodeOperatorConst(_3S.ElreVia.Core.LanguageModel.Operator.SUB, tc, Reg1, (long)0, ref RegDest, true); //RegDest := 0 - Reg1
+            CodeOperatorConst(PELTELOR.ElreVia.Core.LanguageModel.Operator.SUB, tc, Reg1, (long)0, ref RegDest, true); //RegDest := 0 - Reg1
             DefineLabel(lbl, false);
           }
           break;
@@ -135,8 +135,8 @@ namespace _3S.ElreVia.CodeCortexM3
 
         case Operator.ROL:
           //ROL n is done as ROR (32 - n)
-          CodeOperatorConst(_3S.ElreVia.Core.LanguageModel.Operator.SUB, TypeClass.DInt, Reg2, 32, ref Reg2, true);
-          CodeOperator(_3S.ElreVia.Core.LanguageModel.Operator.ROR, tc, Reg1, Reg2, ref RegDest);
+          CodeOperatorConst(PELTELOR.ElreVia.Core.LanguageModel.Operator.SUB, TypeClass.DInt, Reg2, 32, ref Reg2, true);
+          CodeOperator(PELTELOR.ElreVia.Core.LanguageModel.Operator.ROR, tc, Reg1, Reg2, ref RegDest);
           break;
 
         case Operator.SHL:
@@ -355,7 +355,7 @@ namespace _3S.ElreVia.CodeCortexM3
             IRegister RegM1 = AllocateRegister(TypeClass.DInt);
 
             CodeLoad(TypeClass.DInt, Reg1, null, 0, RegM1, -1);
-            CodeOperator(_3S.ElreVia.Core.LanguageModel.Operator.ADD, TypeClass.DInt, RegM1, Reg2, ref RegM1);
+            CodeOperator(PELTELOR.ElreVia.Core.LanguageModel.Operator.ADD, TypeClass.DInt, RegM1, Reg2, ref RegM1);
             CodeStore(TypeClass.DInt, Reg1, null, 0, RegM1, -1);
 
             FreeRegister(RegM1);
@@ -368,7 +368,7 @@ namespace _3S.ElreVia.CodeCortexM3
       }
     }
 
-    public bool CodeOperatorConst(_3S.ElreVia.Core.LanguageModel.Operator op, TypeClass tc, IRegister Reg1, long l, ref IRegister RegDest, bool bOp1IsConst)
+    public bool CodeOperatorConst(PELTELOR.ElreVia.Core.LanguageModel.Operator op, TypeClass tc, IRegister Reg1, long l, ref IRegister RegDest, bool bOp1IsConst)
     {
       // Sonderbehandlung mathematische Funktionen
       if (!Adapter.IsScalar(tc) || (Adapter.IsReal(tc) && !bFPU(tc)))
@@ -401,8 +401,8 @@ namespace _3S.ElreVia.CodeCortexM3
 
       switch (op)
       {
-        case _3S.ElreVia.Core.LanguageModel.Operator.ADD:
-        case _3S.ElreVia.Core.LanguageModel.Operator.SUB:
+        case PELTELOR.ElreVia.Core.LanguageModel.Operator.ADD:
+        case PELTELOR.ElreVia.Core.LanguageModel.Operator.SUB:
         case Operator.ADD_CHECK:
         case Operator.SUB_CHECK:
           //Regular ADD and SUB with immediate
@@ -614,7 +614,7 @@ namespace _3S.ElreVia.CodeCortexM3
             //ROL n is done as ROR (32 - n)
             long shift_width = 32L - (l % 32L);
 
-            return CodeOperatorConst(_3S.ElreVia.Core.LanguageModel.Operator.ROR, tc, 
+            return CodeOperatorConst(PELTELOR.ElreVia.Core.LanguageModel.Operator.ROR, tc, 
                                       Reg1, shift_width, ref RegDest, false);
           }
         case Operator.SHL:

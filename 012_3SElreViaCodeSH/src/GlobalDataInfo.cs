@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Reporting;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Reporting;
 
-namespace _3S.ElreVia.CodeSH
+namespace PELTELOR.ElreVia.CodeSH
 {
 	internal class GlobalDataInfo
 	{

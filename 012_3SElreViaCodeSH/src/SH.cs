@@ -1,11 +1,11 @@
 using System;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.CodeSH
+namespace PELTELOR.ElreVia.CodeSH
 {
 	public partial class SH
 		:

@@ -1,6 +1,6 @@
 using System;
 using Protocols.DataLocation;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace Dnp3.Client
 {

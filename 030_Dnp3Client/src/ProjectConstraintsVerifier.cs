@@ -1,14 +1,14 @@
 using System;
 using System.Linq;
 using System.Globalization;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
 using CodeBase;
 using CodeBase.DeviceBinding;
 using CodeBase.Messages;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace Dnp3.Client
 {
@@ -57,10 +57,10 @@ namespace Dnp3.Client
                                    mos = SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, id)
                                }
                                into e
-                               where typeof(_3S.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(e.mos.ObjectType)
+                               where typeof(PELTELOR.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(e.mos.ObjectType)
 
                                from property in e.mos.Properties
-                               let deviceProperty = property as _3S.ElreVia.DeviceObject.IDeviceProperty
+                               let deviceProperty = property as PELTELOR.ElreVia.DeviceObject.IDeviceProperty
                                where !ReferenceEquals(deviceProperty, null)
 
                                let devId = deviceProperty.DeviceIdentification

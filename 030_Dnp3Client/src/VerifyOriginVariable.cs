@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using CodeBase.DeviceBinding;
 using CodeBase.Projects;
 using Protocols.Verifiers;
 using Dnp3.Client.Bindings;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace Dnp3.Client
 {

@@ -1,7 +1,7 @@
 namespace Dnp3.Server.Bindings
 {
     using CodeBase.Mappings.Verifiers;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
     using CodeBase.DeviceBinding;
 
     /// <summary>

@@ -6,8 +6,8 @@ namespace Dnp3.Server.Bindings
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using System.Linq;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
     using CodeBase;
     using CodeBase.DeviceBinding;
     using CodeBase.Grid;

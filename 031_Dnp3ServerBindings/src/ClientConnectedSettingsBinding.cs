@@ -2,7 +2,7 @@ namespace Dnp3.Server.Bindings
 {
     using System.Collections.Generic;
     using System.Linq;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
     using CodeBase.DeviceBinding;
     using CodeBase.DeviceBinding.DefaultAccessProviders;
     using CodeBase.Mappings;

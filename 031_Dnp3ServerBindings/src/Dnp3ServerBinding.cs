@@ -1,7 +1,7 @@
 namespace Dnp3.Server.Bindings
 {
     using System.Collections.Generic;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
     using CodeBase.DeviceBinding;
     using CodeBase.Mappings;
     using ImportExport.Attributes;

@@ -1,9 +1,9 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -35,7 +35,7 @@ namespace EvreZo.Common
         /// <param name="deviceEditorFrame"></param>
         /// <param name="hostDeviceObject"></param>
         /// <returns></returns>
-        IParameterSetProvider CreateParameterSetProvider(_3S.ElreVia.DeviceEditor.IDeviceEditorFrame deviceEditorFrame, _3S.ElreVia.DeviceObject.IDeviceObject hostDeviceObject);
+        IParameterSetProvider CreateParameterSetProvider(PELTELOR.ElreVia.DeviceEditor.IDeviceEditorFrame deviceEditorFrame, PELTELOR.ElreVia.DeviceObject.IDeviceObject hostDeviceObject);
 
         /// <summary>
         /// CreateDataElementNode
@@ -500,7 +500,7 @@ namespace EvreZo.Common
         /// <summary>
         /// List<ICFCCustomToolBoxItem>
         /// </summary>
-        List<_3S.ElreVia.CFCObject.ICFCCustomToolBoxItem> CustomToolBoxItems { get; }
+        List<PELTELOR.ElreVia.CFCObject.ICFCCustomToolBoxItem> CustomToolBoxItems { get; }
         /// <summary>
         /// Dictionary<string, List<IDataElementNode6>>
         /// </summary>

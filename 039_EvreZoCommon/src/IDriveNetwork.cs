@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Online;
 using EvreZo.Common.Firmware;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 using System;
 
 namespace EvreZo.Common

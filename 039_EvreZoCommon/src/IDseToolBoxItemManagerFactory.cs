@@ -1,5 +1,5 @@
 using System.Xml.Serialization;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace EvreZo.Common
 {

@@ -1,7 +1,7 @@
 using System;
 namespace EvreZo.Common
 {
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// FirmwareVersionManager.

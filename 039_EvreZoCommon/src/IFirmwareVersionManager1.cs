@@ -1,6 +1,6 @@
 namespace EvreZo.Common
 {
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// FirmwareVersionManager1.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvreZo.Common
 {
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// FirmwareVersionManager3.

@@ -1,6 +1,6 @@
 using System;
 using System.Xml.Serialization;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace EvreZo.Common
 {

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace EvreZo.Common
 {
@@ -126,7 +126,7 @@ namespace EvreZo.Common
         /// <summary>
         /// Populates all the drive information
         /// </summary>
-        void PopulateDriveInfo(IOnlineDevice onlineDevice, IDeviceObject device, _3S.ElreVia.Core.IMessageService messageService);
+        void PopulateDriveInfo(IOnlineDevice onlineDevice, IDeviceObject device, PELTELOR.ElreVia.Core.IMessageService messageService);
 
         /// <summary>
         /// Obsolete and kept for existing callers.

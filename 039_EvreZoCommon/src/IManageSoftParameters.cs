@@ -1,5 +1,5 @@
 using EvreZo.Common.SoftParameters;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 namespace EvreZo.Common
 {
     /// <summary>

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows.Data;
 using System.Windows.Controls.Primitives;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace EvreZo.Common
 {

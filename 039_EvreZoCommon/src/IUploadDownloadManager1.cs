@@ -1,7 +1,7 @@
 namespace EvreZo.Common
 {
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Online;
 
     /// <summary>
     /// Interface covariant version of <see cref="IUploadDownloadManager" />

@@ -2,7 +2,7 @@ namespace EvreZo.Common
 {
     using System.Collections.Generic;
 
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     [ReleasedInterface]
     public interface IUploadDownloadManager2 : IUploadDownloadManager1

@@ -1,7 +1,7 @@
 using System.Windows.Controls;
 using System.Windows.Media;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace EvreZo.Common
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using _3S.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia.ImplementationObject;
 
 namespace Evsatro.DiagramEditor.Plugin.Interface
 {

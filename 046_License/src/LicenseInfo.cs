@@ -1,6 +1,6 @@
 #define CODE_ANALYSIS
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Options;
 
 namespace License {
   using System.Diagnostics.CodeAnalysis;

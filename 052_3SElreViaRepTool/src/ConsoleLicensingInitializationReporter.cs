@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Licensing;
-using _3S.ElreVia.CodeMeter;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Licensing;
+using PELTELOR.ElreVia.CodeMeter;
 
-namespace _3S.ElreVia.RepTool
+namespace PELTELOR.ElreVia.RepTool
 {
 	internal sealed class ConsoleLicensingInitializationReporter : ILicensingInitializationReporter
 	{

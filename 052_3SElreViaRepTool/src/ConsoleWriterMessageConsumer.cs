@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.VisualElemRepository.Localization;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.VisualElemRepository.Localization;
 
-namespace _3S.ElreVia.RepTool
+namespace PELTELOR.ElreVia.RepTool
 {
 	/// <summary>
 	/// Writes every message to standard output, tagged with its severity name, e.g. "[Warning]

@@ -10,32 +10,32 @@ using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Licensing;
-using _3S.ElreVia.Core.Components;
-using static _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Licensing;
+using PELTELOR.ElreVia.Core.Components;
+using static PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.TargetSettings;
 
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.ProjectInfoObject;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.VisualElemRepository;
-using _3S.ElreVia.VisualElemRepository.Profiles;
-using _3S.ElreVia.VisualElemRepository.Localization;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+using PELTELOR.ElreVia.VisualElemRepository.Localization;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 
-using _3S.ElreVia.TextList;
-using _3S.ElreVia.VisualStyles;
-using _3S.ElreVia.UserManagement;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.DataTypes;
+using PELTELOR.ElreVia.TextList;
+using PELTELOR.ElreVia.VisualStyles;
+using PELTELOR.ElreVia.UserManagement;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.DataTypes;
 
 
-namespace _3S.ElreVia.RepTool
+namespace PELTELOR.ElreVia.RepTool
 {
     class RepTool
     {

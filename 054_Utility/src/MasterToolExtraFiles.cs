@@ -6,8 +6,8 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Crash;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 
 
 namespace Utility
@@ -19,8 +19,8 @@ namespace Utility
     {
         private List<CrashExtraFile> _files = new List<CrashExtraFile>();
         
-        private _3S.ElreVia.Core.Components.ComponentManager5 _componentManager = null;
-        public _3S.ElreVia.Core.Components.ComponentManager5 ComponentManager
+        private PELTELOR.ElreVia.Core.Components.ComponentManager5 _componentManager = null;
+        public PELTELOR.ElreVia.Core.Components.ComponentManager5 ComponentManager
         {
             get { return _componentManager; }
             set { _componentManager = value; }
@@ -46,7 +46,7 @@ namespace Utility
         }
 
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "General exception catching is appropriate here")]
-        public void CreateVersionsFile(_3S.ElreVia.Core.Components.ComponentManager componentMgr)
+        public void CreateVersionsFile(PELTELOR.ElreVia.Core.Components.ComponentManager componentMgr)
         {
             StreamWriter sw = null;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace Utility
 {

@@ -1,7 +1,7 @@
 namespace Hadron
 {
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.DeviceObject;
     using CodeBase.Objects;
     using System;
     using System.Linq;

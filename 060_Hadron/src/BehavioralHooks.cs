@@ -1,7 +1,7 @@
 namespace Hadron
 {
-    using _3S.ElreVia.Core.ComponentModel;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.ComponentModel;
+    using PELTELOR.ElreVia.Core.Components;
     using CodeBase.DeviceBinding;
     using Hadron.Bindings;
     using Hadron.Bindings.DevicesBase;

@@ -1,12 +1,12 @@
 namespace Hadron
 {
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.NavigatorControl;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.NavigatorControl;
 
     /// <summary>
     /// Implements the (custom) navigator control.
     /// </summary>
-    [_3S.ElreVia.Core.Components.TypeGuid("{48e7ae3f-9464-47e9-ac7c-f79fcf3f7253}")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{48e7ae3f-9464-47e9-ac7c-f79fcf3f7253}")]
     public class CustomizedTreeView : INavigatorControlExtension
     {
         /// <summary>

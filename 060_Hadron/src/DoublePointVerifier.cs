@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using CodeBase;
 using CodeBase.CommonInterfaces;
 using CodeBase.Extensions;
@@ -14,7 +14,7 @@ using Hadron;
 using Evsatro.Devices.DeviceData;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace Hadron
 {
@@ -144,7 +144,7 @@ namespace Hadron
 										// partner can take the following odd bit.
 										if (ioMapping.Bit % 2 != 0)
 										{
-											CompilationMessageStore.AddMessage(new Message(projectHandle, metaObject.ObjectGuid, Strings.DoublePointVerifier_ElementOff, _3S.ElreVia.Core.Messages.Severity.Error, false, ioMapping.PositionId));
+											CompilationMessageStore.AddMessage(new Message(projectHandle, metaObject.ObjectGuid, Strings.DoublePointVerifier_ElementOff, PELTELOR.ElreVia.Core.Messages.Severity.Error, false, ioMapping.PositionId));
 										}
 										else
 										{
@@ -170,7 +170,7 @@ namespace Hadron
 											}
 											else
 											{
-												CompilationMessageStore.AddMessage(new Message(projectHandle, metaObject.ObjectGuid, string.Format(CultureInfo.InvariantCulture, Strings.DoublePointVerifier_ExpectedMapping, ElementOn, variable, metaObject.Name), _3S.ElreVia.Core.Messages.Severity.Error, false, ioMapping.PositionId));
+												CompilationMessageStore.AddMessage(new Message(projectHandle, metaObject.ObjectGuid, string.Format(CultureInfo.InvariantCulture, Strings.DoublePointVerifier_ExpectedMapping, ElementOn, variable, metaObject.Name), PELTELOR.ElreVia.Core.Messages.Severity.Error, false, ioMapping.PositionId));
 											}
 										}
 									}
@@ -183,11 +183,11 @@ namespace Hadron
 										if (ioMappings.Exists(m => m.VariableName.Equals(elementOff, System.StringComparison.OrdinalIgnoreCase)))
 										{
 											string errorMessage = (ioMapping.ChannelType == ChannelType.Input) ? Strings.DoublePointVerifier_ElementOnInput : Strings.DoublePointVerifier_ElementOnOutput;
-											CompilationMessageStore.AddMessage(new Message(projectHandle, metaObject.ObjectGuid, errorMessage, _3S.ElreVia.Core.Messages.Severity.Error, false, ioMapping.PositionId));
+											CompilationMessageStore.AddMessage(new Message(projectHandle, metaObject.ObjectGuid, errorMessage, PELTELOR.ElreVia.Core.Messages.Severity.Error, false, ioMapping.PositionId));
 										}
 										else
 										{
-											CompilationMessageStore.AddMessage(new Message(projectHandle, metaObject.ObjectGuid, string.Format(CultureInfo.InvariantCulture, Strings.DoublePointVerifier_ExpectedMapping, ElementOff, variable, metaObject.Name), _3S.ElreVia.Core.Messages.Severity.Error, false, ioMapping.PositionId));
+											CompilationMessageStore.AddMessage(new Message(projectHandle, metaObject.ObjectGuid, string.Format(CultureInfo.InvariantCulture, Strings.DoublePointVerifier_ExpectedMapping, ElementOff, variable, metaObject.Name), PELTELOR.ElreVia.Core.Messages.Severity.Error, false, ioMapping.PositionId));
 										}
 									}
 								}

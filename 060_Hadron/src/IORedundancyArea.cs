@@ -4,10 +4,10 @@ namespace Hadron
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Redundancy;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Redundancy;
 
     /// <summary>
     /// Static class that implements the IO redundancy area.

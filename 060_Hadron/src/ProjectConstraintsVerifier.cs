@@ -5,20 +5,20 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.POUObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.POUObject;
 using CodeBase;
 using CodeBase.CommonInterfaces;
 using CodeBase.Enuns;
 using CodeBase.Extensions;
 using CodeBase.Messages;
 using CodeBase.Objects;
-using _3S.ElreVia.GVLObject;
+using PELTELOR.ElreVia.GVLObject;
 using ImportExport;
 using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
@@ -29,7 +29,7 @@ using Evsatro.Forms;
 using Bindings = Hadron.Bindings;
 using Hadron.Devices.DeviceData.Modules.PowerSupply;
 using Hadron.ProjectConstraintsVerifiers.EventsRountingCrossSetting;
-using _3S.ElreVia.Redundancy;
+using PELTELOR.ElreVia.Redundancy;
 using Evsatro.Utilities;
 using Protocols.PreventModification;
 
@@ -243,7 +243,7 @@ namespace Hadron
         {
             var projectHandle = SystemInstances.Engine.Projects.PrimaryProject.Handle;
             var protPrg = SystemInstances.ObjectMgr.GetFirstObject<IPOUObject>(projectHandle, "ProtPrg");
-            var protTask = SystemInstances.ObjectMgr.GetFirstObject<_3S.ElreVia.TaskConfig.ITaskObject>(projectHandle, "ProtTask");
+            var protTask = SystemInstances.ObjectMgr.GetFirstObject<PELTELOR.ElreVia.TaskConfig.ITaskObject>(projectHandle, "ProtTask");
             var protTaskFound = protTask != null;
 
             // ProtPrg needs a task named ProtTask; if ProtPrg is absent, a missing task is not an

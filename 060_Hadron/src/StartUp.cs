@@ -2,7 +2,7 @@ namespace Hadron
 {
     using Evsatro.DiagramEditor.Plugin.Interface.IoMappings;
     using Evsatro.Devices;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
     using Hadron.Devices;
 
     [TypeGuid("{7ad5f091-b30b-4a32-abb5-61b5d36af01d}")]

@@ -5,10 +5,10 @@ namespace Hadron
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using System.Linq;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.VarDeclObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.VarDeclObject;
     using CodeBase;
     using CodeBase.DeviceBinding;
     using CodeBase.Gvl;

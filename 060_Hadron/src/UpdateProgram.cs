@@ -11,15 +11,15 @@ namespace Hadron
     using CodeBase.Extensions;
     using CodeBase.Messages;
     using Protocols.PreventModification;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.POUObject;
-    using _3S.ElreVia.STObject;
-    using _3S.ElreVia.UserManagement;
-    using _3S.ElreVia.VarDeclObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.POUObject;
+    using PELTELOR.ElreVia.STObject;
+    using PELTELOR.ElreVia.UserManagement;
+    using PELTELOR.ElreVia.VarDeclObject;
     using CodeBase.Helper;
     using Hadron.Bindings;
 
@@ -91,7 +91,7 @@ namespace Hadron
                 }
                 catch (PermissionNotGrantedException)
                 {
-                    CompilationMessageStore.AddMessage(new Message(metaObjectStub.ProjectHandle, metaObjectStub.ObjectGuid, string.Format(Strings.MetaObjectExtension_PermissionNotGrantedException, metaObjectStub.Name) , _3S.ElreVia.Core.Messages.Severity.Error, true, -1, 0, 0));
+                    CompilationMessageStore.AddMessage(new Message(metaObjectStub.ProjectHandle, metaObjectStub.ObjectGuid, string.Format(Strings.MetaObjectExtension_PermissionNotGrantedException, metaObjectStub.Name) , PELTELOR.ElreVia.Core.Messages.Severity.Error, true, -1, 0, 0));
                 }
             }
         }
@@ -392,8 +392,8 @@ namespace Hadron
                                     binding.EngArrayDimensions[0].UpperBorder,
                                     binding.Engineering,
                                     binding.Input,
-                                    (Int64.Parse(((_3S.ElreVia.Core.LanguageModel.IExprement)binding.InputArrayDimensions[0].LowerBorder).ToString(), CultureInfo.InvariantCulture)
-                                     - Int64.Parse(((_3S.ElreVia.Core.LanguageModel.IExprement)binding.EngArrayDimensions[0].LowerBorder).ToString(), CultureInfo.InvariantCulture)),
+                                    (Int64.Parse(((PELTELOR.ElreVia.Core.LanguageModel.IExprement)binding.InputArrayDimensions[0].LowerBorder).ToString(), CultureInfo.InvariantCulture)
+                                     - Int64.Parse(((PELTELOR.ElreVia.Core.LanguageModel.IExprement)binding.EngArrayDimensions[0].LowerBorder).ToString(), CultureInfo.InvariantCulture)),
                                     binding.Index);
                                 break;
                             case 2:
@@ -410,10 +410,10 @@ namespace Hadron
                                     binding.EngArrayDimensions[1].UpperBorder,
                                     binding.Engineering,
                                     binding.Input,
-                                    (Int64.Parse(((_3S.ElreVia.Core.LanguageModel.IExprement)binding.InputArrayDimensions[0].LowerBorder).ToString(), CultureInfo.InvariantCulture)
-                                     - Int64.Parse(((_3S.ElreVia.Core.LanguageModel.IExprement)binding.EngArrayDimensions[0].LowerBorder).ToString(), CultureInfo.InvariantCulture)),
-                                    (Int64.Parse(((_3S.ElreVia.Core.LanguageModel.IExprement)binding.InputArrayDimensions[1].LowerBorder).ToString(), CultureInfo.InvariantCulture)
-                                     - Int64.Parse(((_3S.ElreVia.Core.LanguageModel.IExprement)binding.EngArrayDimensions[1].LowerBorder).ToString(), CultureInfo.InvariantCulture)),
+                                    (Int64.Parse(((PELTELOR.ElreVia.Core.LanguageModel.IExprement)binding.InputArrayDimensions[0].LowerBorder).ToString(), CultureInfo.InvariantCulture)
+                                     - Int64.Parse(((PELTELOR.ElreVia.Core.LanguageModel.IExprement)binding.EngArrayDimensions[0].LowerBorder).ToString(), CultureInfo.InvariantCulture)),
+                                    (Int64.Parse(((PELTELOR.ElreVia.Core.LanguageModel.IExprement)binding.InputArrayDimensions[1].LowerBorder).ToString(), CultureInfo.InvariantCulture)
+                                     - Int64.Parse(((PELTELOR.ElreVia.Core.LanguageModel.IExprement)binding.EngArrayDimensions[1].LowerBorder).ToString(), CultureInfo.InvariantCulture)),
                                      binding.Index);
                                 break;
                             case 3:
@@ -433,12 +433,12 @@ namespace Hadron
                                     binding.EngArrayDimensions[2].UpperBorder,
                                     binding.Engineering,
                                     binding.Input,
-                                    (Int64.Parse(((_3S.ElreVia.Core.LanguageModel.IExprement)binding.InputArrayDimensions[0].LowerBorder).ToString(), CultureInfo.InvariantCulture)
-                                     - Int64.Parse(((_3S.ElreVia.Core.LanguageModel.IExprement)binding.EngArrayDimensions[0].LowerBorder).ToString(), CultureInfo.InvariantCulture)),
-                                    (Int64.Parse(((_3S.ElreVia.Core.LanguageModel.IExprement)binding.InputArrayDimensions[1].LowerBorder).ToString(), CultureInfo.InvariantCulture)
-                                     - Int64.Parse(((_3S.ElreVia.Core.LanguageModel.IExprement)binding.EngArrayDimensions[1].LowerBorder).ToString(), CultureInfo.InvariantCulture)),
-                                    (Int64.Parse(((_3S.ElreVia.Core.LanguageModel.IExprement)binding.InputArrayDimensions[2].LowerBorder).ToString(), CultureInfo.InvariantCulture)
-                                     - Int64.Parse(((_3S.ElreVia.Core.LanguageModel.IExprement)binding.EngArrayDimensions[2].LowerBorder).ToString(), CultureInfo.InvariantCulture)),
+                                    (Int64.Parse(((PELTELOR.ElreVia.Core.LanguageModel.IExprement)binding.InputArrayDimensions[0].LowerBorder).ToString(), CultureInfo.InvariantCulture)
+                                     - Int64.Parse(((PELTELOR.ElreVia.Core.LanguageModel.IExprement)binding.EngArrayDimensions[0].LowerBorder).ToString(), CultureInfo.InvariantCulture)),
+                                    (Int64.Parse(((PELTELOR.ElreVia.Core.LanguageModel.IExprement)binding.InputArrayDimensions[1].LowerBorder).ToString(), CultureInfo.InvariantCulture)
+                                     - Int64.Parse(((PELTELOR.ElreVia.Core.LanguageModel.IExprement)binding.EngArrayDimensions[1].LowerBorder).ToString(), CultureInfo.InvariantCulture)),
+                                    (Int64.Parse(((PELTELOR.ElreVia.Core.LanguageModel.IExprement)binding.InputArrayDimensions[2].LowerBorder).ToString(), CultureInfo.InvariantCulture)
+                                     - Int64.Parse(((PELTELOR.ElreVia.Core.LanguageModel.IExprement)binding.EngArrayDimensions[2].LowerBorder).ToString(), CultureInfo.InvariantCulture)),
                                     binding.Index);
                                 break;
                         }

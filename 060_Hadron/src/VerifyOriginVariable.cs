@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Commands;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Commands;
 using Protocols.Verifiers;
 using CodeBase.DeviceBinding;
 using Hadron.Bindings;

@@ -1,6 +1,6 @@
 using System;
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace Iec104.Common
 {

@@ -10,9 +10,9 @@ namespace ImportExport.Commands
 	using System.Reflection;
 	using System.Text;
 
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Core.Components;
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.Components;
+	using PELTELOR.ElreVia.Core.Objects;
 
 	using CodeBase;
 	using CodeBase.DeviceBinding;
@@ -30,10 +30,10 @@ namespace ImportExport.Commands
 
 	using Utility;
 
-	using _3S.ElreVia.DeviceObject;
-	using _3S.ElreVia.GVLObject;
-	using _3S.ElreVia.POUObject;
-	using _3S.ElreVia.STObject;
+	using PELTELOR.ElreVia.DeviceObject;
+	using PELTELOR.ElreVia.GVLObject;
+	using PELTELOR.ElreVia.POUObject;
+	using PELTELOR.ElreVia.STObject;
 
 	public class CommonRoutines
 	{

@@ -4,10 +4,10 @@ namespace ImportExport.Commands
     using System.IO;
     using System.Text;
     using System.Windows.Forms;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Commands;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Commands;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
 
     /// <summary>
     /// Main-menu import command; imports every chosen file at the top level of the primary project.

@@ -1,15 +1,15 @@
 using System;
 using System.Drawing;
 using System.Windows;
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.CFCObject;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.POUObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.POUObject;
 
 namespace EvreZo.Common.Plugin
 {

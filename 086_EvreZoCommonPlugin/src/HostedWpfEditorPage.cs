@@ -2,8 +2,8 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace EvreZo.Common.Plugin
 {

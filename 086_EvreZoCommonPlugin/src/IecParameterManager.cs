@@ -1,13 +1,13 @@
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DUTObject;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.ImplementationObject;
-using _3S.ElreVia.POUObject;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DUTObject;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.VarDeclObject;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -426,7 +426,7 @@ namespace EvreZo.Common.Plugin
             sb.AppendLine(" *)");
         }
 
-        private void GetReadOnlyAttribute(StringBuilder sb, _3S.ElreVia.DeviceObject.AccessRight accessRight)
+        private void GetReadOnlyAttribute(StringBuilder sb, PELTELOR.ElreVia.DeviceObject.AccessRight accessRight)
         {
         }
 

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Commands;
 using System.Drawing;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using Seldelio.Common;
 using Seldelio.Common.Properties;
 using Seldelio.Common.Localisation;
@@ -89,7 +89,7 @@ namespace EvreZo.Common.Plugin
             // or empty, and the dialog still opens.
             try
             {
-                var p = _3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache;
+                var p = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache;
                 Guid[] plugins = p.GetPlugIns();
                 foreach (Guid pluginGuid in plugins)
                 {

@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using _3S.ElreVia;
-using _3S.ElreVia.CFCEditor;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.POUEditor;
-using _3S.ElreVia.VersionCompatibilityManager;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.POUEditor;
+using PELTELOR.ElreVia.VersionCompatibilityManager;
 using Seldelio.Common;
 using EvreZo.Common.Plugin.Properties;
 

@@ -3,22 +3,22 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
 
-using _3S.ElreVia.CFCObject;
-using _3S.ElreVia.POUObject;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.POUObject;
 
 using EvreZo.Common;
 
 namespace EvreZo.Inverter.BrilaVia
 {
-    [_3S.ElreVia.Core.Components.TypeGuid("{8048FFC2-69D2-4B62-9077-D216C1504EB5}")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{8048FFC2-69D2-4B62-9077-D216C1504EB5}")]
     public class DoubleClickSelectedCfcEditorViewFactory : IExternalEditorViewFactory 
     {
-        #region _3S.ElreVia.Core.Views.IEditorViewFactory
+        #region PELTELOR.ElreVia.Core.Views.IEditorViewFactory
         public bool AcceptsObjectType(Type objectType, Type[] embeddedObjectTypes)
         {
             string profileName = ComponentManager.Singleton.ActiveProfileName;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace EvreZo.Inverter.BrilaVia {
   internal class GuidToEditorViewFactoryDictionary : DictionaryBase {

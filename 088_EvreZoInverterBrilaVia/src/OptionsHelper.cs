@@ -8,10 +8,10 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Globalization;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.GenericTypeExtenders;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.GenericTypeExtenders;
+using PELTELOR.ElreVia.Core.Options;
 
 namespace EvreZo.Inverter.BrilaVia
 {
@@ -298,7 +298,7 @@ namespace EvreZo.Inverter.BrilaVia
         {
             get
             {
-                return SystemInstances.OptionStorage.GetRootKey(_3S.ElreVia.Core.Options.OptionRoot.CurrentUser).CreateSubKey(SUB_KEY);
+                return SystemInstances.OptionStorage.GetRootKey(PELTELOR.ElreVia.Core.Options.OptionRoot.CurrentUser).CreateSubKey(SUB_KEY);
             }
         }
 

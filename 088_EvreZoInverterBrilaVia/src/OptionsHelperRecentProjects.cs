@@ -2,8 +2,8 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core;
 
 namespace EvreZo.Inverter.BrilaVia
 {

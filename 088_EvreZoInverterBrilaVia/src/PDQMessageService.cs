@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Diagnostics;
 
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace EvreZo.Inverter.BrilaVia
 {

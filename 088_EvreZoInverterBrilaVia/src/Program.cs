@@ -5,10 +5,10 @@ using System.Threading;
 using System.Windows.Forms;
 using EvreZo.Common.Views;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
 using System.Diagnostics;
 
 namespace EvreZo.Inverter.BrilaVia

@@ -3,9 +3,9 @@ namespace Protocols
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.ComponentModel;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.ComponentModel;
+    using PELTELOR.ElreVia.Core.Objects;
     using Protocols.PreventModification;
 
     /// <summary>

@@ -1,6 +1,6 @@
 namespace Protocols
 {
-    using _3S.ElreVia.Core.ComponentModel;
+    using PELTELOR.ElreVia.Core.ComponentModel;
 
     /// <summary>
     /// Holder whose properties the component model fills by injection when it is constructed.

@@ -2,10 +2,10 @@ namespace Protocols
 {
     using System;
     using System.Collections.Generic;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.TargetSettings;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.TargetSettings;
 
     /// <summary>
     /// Registers the target setting paths this plug-in reads and resolves them per device.

@@ -2,8 +2,8 @@ namespace Protocols
 {
     using System;
     using System.Collections.Generic;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.LanguageModel;
     using CodeBase.CommonInterfaces;
 
     /// <summary>

@@ -3,9 +3,9 @@ namespace Protocols
     using System;
     using System.Collections.Generic;
     using System.Globalization;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.DeviceObject;
     using CodeBase;
     using CodeBase.DeviceBinding;
     using CodeBase.Messages;
@@ -123,7 +123,7 @@ namespace Protocols
                             deviceBinding.MetaObject.ProjectHandle,
                             deviceBinding.MetaObject.ObjectGuid,
                             string.Format(CultureInfo.InvariantCulture, Strings.PortListen_PortAlreadyUsed, protocolName, portNumber, storeListen.DeviceName),
-                            _3S.ElreVia.Core.Messages.Severity.Error,
+                            PELTELOR.ElreVia.Core.Messages.Severity.Error,
                             false,
                             listenDescription.PositionId,
                             0,
@@ -143,7 +143,7 @@ namespace Protocols
         {
             if (SystemInstances.ObjectMgr.ExistsObject(projectHandle, objectGuid))
             {
-                _3S.ElreVia.Core.Objects.IMetaObject device = SystemInstances.ObjectMgr.GetObjectToRead(projectHandle, objectGuid);
+                PELTELOR.ElreVia.Core.Objects.IMetaObject device = SystemInstances.ObjectMgr.GetObjectToRead(projectHandle, objectGuid);
                 IExplicitConnector explicitConnector = device.Object as IExplicitConnector;
 
                 if (explicitConnector != null && explicitConnector.Interface == this.EthernetInterfaceName)

@@ -2,7 +2,7 @@ namespace Protocols
 {
     using System;
     using System.Collections.Generic;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// Registry of device binding types whose devices are checked for port clashes.

@@ -1,15 +1,15 @@
 using System;
 using System.IO;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
 using System.Collections.Generic;
 
-namespace _3S.ElreVia.TargetSettings
+namespace PELTELOR.ElreVia.TargetSettings
 {
 	#region TargetSettingsProvider
 

@@ -4,10 +4,10 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
-using _3S.ElreVia.UserManagement;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.UserManagement;
+using PELTELOR.ElreVia.Controls.Controls;
 
-namespace _3S.ElreVia.UserManagementUI
+namespace PELTELOR.ElreVia.UserManagementUI
 {
 	#region class PasswordManagerEntryNode
 

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.UserManagementUI
+namespace PELTELOR.ElreVia.UserManagementUI
 {
 	partial class PasswordManagerSetupDialog
 	{

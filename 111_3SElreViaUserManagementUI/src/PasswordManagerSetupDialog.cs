@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Forms;
 using System.Resources;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-namespace _3S.ElreVia.UserManagementUI
+namespace PELTELOR.ElreVia.UserManagementUI
 {
 	/// <summary>
 	/// Dialog for setting the password manager master password.

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.UserManagementUI
+namespace PELTELOR.ElreVia.UserManagementUI
 {
 	/// <summary>
 	/// Helper for using password manager.

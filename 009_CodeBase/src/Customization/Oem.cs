@@ -459,10 +459,10 @@ namespace CodeBase.Customization
             // Follows the ELREVIA startup culture when the component manager exists; otherwise it
             // uses the OS UI culture, e.g. outside the IDE.
             var culture =
-                _3S.ElreVia.Core.Components.ComponentManager.Singleton != null
-                ? (_3S.ElreVia.Core.Components.ComponentManager.Singleton.SameStartupCultureAsOS ? 
+                PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton != null
+                ? (PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.SameStartupCultureAsOS ? 
                     CultureInfo.CurrentUICulture : 
-                        _3S.ElreVia.Core.Components.ComponentManager.Singleton.SpecificStartupCulture)
+                        PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.SpecificStartupCulture)
                 : CultureInfo.CurrentUICulture;
               
             // Only the language part is kept, e.g. "pt-BR" becomes "pt", so string entries must

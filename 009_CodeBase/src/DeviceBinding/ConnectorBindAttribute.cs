@@ -3,7 +3,7 @@ namespace CodeBase.DeviceBinding
     using System;
     using System.Collections.Generic;
 
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// Connectors for bind of source-code functions.

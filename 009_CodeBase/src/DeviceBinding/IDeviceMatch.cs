@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace CodeBase.DeviceBinding
 {

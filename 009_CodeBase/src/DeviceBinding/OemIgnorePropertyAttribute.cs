@@ -1,6 +1,6 @@
 namespace CodeBase.DeviceBinding
 {
-    using _3S.ElreVia.Core;
+    using PELTELOR.ElreVia.Core;
     using System;
 
     /// <summary>

@@ -3,7 +3,7 @@ namespace CodeBase.DeviceBinding
     using System;
     using System.Diagnostics.CodeAnalysis;
 
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
 
     /// <summary>
     /// Defines a reference to parameter for an device object.

@@ -1,6 +1,6 @@
 namespace CodeBase.Expressions
 {
-	using _3S.ElreVia.Core.LanguageModel;
+	using PELTELOR.ElreVia.Core.LanguageModel;
 
 	/// <summary>
 	/// Holds the result of parsing an expression: its original text, data location, compiled type

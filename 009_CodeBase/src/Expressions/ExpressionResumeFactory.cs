@@ -2,8 +2,8 @@ namespace CodeBase.Expressions
 {
 	using System;
 
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Core.LanguageModel;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.LanguageModel;
 
 	/// <summary>
 	/// Parses an expression text against the stored application scope and compile context, and

@@ -1,5 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace CodeBase.Extensions
 {

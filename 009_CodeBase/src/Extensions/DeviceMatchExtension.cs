@@ -1,8 +1,8 @@
 using System.Linq;
 using CodeBase.DeviceBinding;
 using CodeBase.Helper;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace CodeBase.Extensions
 {

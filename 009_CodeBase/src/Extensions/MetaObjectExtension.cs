@@ -1,13 +1,13 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using CodeBase.Messages;
-using _3S.ElreVia.UserManagement;
+using PELTELOR.ElreVia.UserManagement;
 
 namespace CodeBase.Extensions
 {

@@ -4,10 +4,10 @@ namespace CodeBase.Extensions
 	using System.Diagnostics.CodeAnalysis;
 	using System.Linq;
 
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Core.Device;
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.DeviceObject;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.Device;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.DeviceObject;
 
 	/// <summary>
 	/// Extension of <see cref="IMetaObjectStub"/>.

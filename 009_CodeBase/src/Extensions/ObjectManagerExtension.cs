@@ -5,9 +5,9 @@ namespace CodeBase.Extensions
 	using System.Diagnostics.CodeAnalysis;
 	using System.Linq;
 
-	using _3S.ElreVia.Core.Device;
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.DeviceObject;
+	using PELTELOR.ElreVia.Core.Device;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.DeviceObject;
 
 	/// <summary>
 	/// Extension of <see cref="IObjectManager"/>.

@@ -1,5 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace CodeBase.Extensions
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace CodeBase.Extensions
 {

@@ -1,4 +1,4 @@
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace CodeBase.Gvl
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.CFCObject;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace CodeBase.Helper
 {

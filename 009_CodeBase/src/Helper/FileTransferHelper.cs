@@ -1,8 +1,8 @@
 namespace CodeBase.Helper
 {
     using System.IO;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Objects;
     
     /// <summary>
     /// This class is used to store common methods used for file transfer.

@@ -1,7 +1,7 @@
 namespace CodeBase.Helper
 {
     using System.Globalization;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// Supplies helper methods to handle deivce parameter.

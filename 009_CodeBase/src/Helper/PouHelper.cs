@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ImplementationObject;
-using _3S.ElreVia.POUObject;
-using _3S.ElreVia.STObject;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.VarDeclObject;
 using CodeBase.Extensions;
 using CodeBase.Guids;
-using AP = _3S.ElreVia.Core.SystemInstances;
+using AP = PELTELOR.ElreVia.Core.SystemInstances;
 
 namespace CodeBase.Helper
 {

@@ -1,11 +1,11 @@
 using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ProjectInfoObject;
 using CodeBase.Customization.Oem;
 using CodeBase.Extensions;
 using CodeBase.Guids;
-using AP = _3S.ElreVia.Core.SystemInstances;
+using AP = PELTELOR.ElreVia.Core.SystemInstances;
 
 namespace CodeBase.Helper
 {

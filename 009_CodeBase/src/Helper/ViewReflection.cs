@@ -2,7 +2,7 @@ namespace CodeBase.Helper
 {
     using System;
     using System.Windows.Forms;
-    using _3S.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.DeviceEditor;
 
     /// <summary>
     /// This class is used to handle the interaction with the user interface.

@@ -5,10 +5,10 @@ namespace CodeBase.IoMappings
     using System.Globalization;
     using System.Linq;
     using CodeBase.Extensions;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// One variable mapped to a channel, with its byte and bit offset and channel type.

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.SystemInstances.Engine;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.SystemInstances.Engine;
 using CodeBase.CommonInterfaces;
 using CodeBase.DeviceBinding;
 
@@ -143,7 +143,7 @@ namespace CodeBase.Mappings
         /// <summary>Called before the project is compiled so that the changes can be stored.</summary>
         /// <param name="sender">The <see cref="object"/>.</param>
         /// <param name="e">The <see cref="_3S.ElreVia.Core.LanguageModel.CompileEventArgs"/> instance containing the event data.</param>
-        private void OnBeforeCompile(object sender, _3S.ElreVia.Core.LanguageModel.CompileEventArgs e)
+        private void OnBeforeCompile(object sender, PELTELOR.ElreVia.Core.LanguageModel.CompileEventArgs e)
         {
             // The primary project is saved on every compile, whatever the compile event refers to.
             Save(Projects.PrimaryProject.Handle);

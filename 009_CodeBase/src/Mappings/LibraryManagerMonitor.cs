@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.LibManObject;
-using static _3S.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LibManObject;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using CodeBase.Extensions;
 
 namespace CodeBase.Mappings
@@ -65,17 +65,17 @@ namespace CodeBase.Mappings
 			this.Clear();
 		}
 
-		private void OnObjectAdded(object sender, _3S.ElreVia.Core.Objects.ObjectEventArgs e)
+		private void OnObjectAdded(object sender, PELTELOR.ElreVia.Core.Objects.ObjectEventArgs e)
 		{
 			ClearIfLibraryMgr(e.ProjectHandle, e.ObjectGuid);
 		}
 
-		private void OnObjectModified(object sender, _3S.ElreVia.Core.Objects.ObjectModifiedEventArgs e)
+		private void OnObjectModified(object sender, PELTELOR.ElreVia.Core.Objects.ObjectModifiedEventArgs e)
 		{
 			ClearIfLibraryMgr(e.ProjectHandle, e.ObjectGuid);
 		}
 
-		private void OnObjectRemoved(object sender, _3S.ElreVia.Core.Objects.ObjectRemovedEventArgs e)
+		private void OnObjectRemoved(object sender, PELTELOR.ElreVia.Core.Objects.ObjectRemovedEventArgs e)
 		{
 			// On removal the object is still reachable through the event's meta object, so its
 			// runtime type is checked directly rather than looked up again by GUID.

@@ -3,11 +3,11 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace CodeBase.Mappings
 {
-	using static _3S.ElreVia.Core.SystemInstances;
+	using static PELTELOR.ElreVia.Core.SystemInstances;
 
 	/// <summary>
 	/// Provides the logic to set/get the value to/from a device editor.

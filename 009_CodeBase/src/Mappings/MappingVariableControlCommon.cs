@@ -3,12 +3,12 @@ namespace CodeBase.Mappings
 	using System;
 	using System.Diagnostics.CodeAnalysis;
 	using System.Drawing;
-	using _3S.ElreVia.Core.Components;
-	using _3S.ElreVia.Core.LanguageModel;
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.InputAssistant;
-	using _3S.ElreVia.IECTextEditor;
-	using static _3S.ElreVia.Core.SystemInstances;
+	using PELTELOR.ElreVia.Core.Components;
+	using PELTELOR.ElreVia.Core.LanguageModel;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.InputAssistant;
+	using PELTELOR.ElreVia.IECTextEditor;
+	using static PELTELOR.ElreVia.Core.SystemInstances;
 
 	/// <summary>
 	/// it provides common functionality to the controls located in the Mapping folder.

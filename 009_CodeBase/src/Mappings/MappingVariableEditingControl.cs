@@ -6,12 +6,12 @@ namespace CodeBase.Mappings
 	using System.Drawing;
 	using System.Windows.Forms;
 	using CodeBase.Extensions;
-	using _3S.ElreVia.Core.Components;
-	using _3S.ElreVia.Core.Settings;
-	using _3S.ElreVia.DeviceObject;
-	using _3S.ElreVia.InputAssistant;
-	using _3S.ElreVia.IECTextEditor;
-	using _3S.ElreVia.LibManObject;
+	using PELTELOR.ElreVia.Core.Components;
+	using PELTELOR.ElreVia.Core.Settings;
+	using PELTELOR.ElreVia.DeviceObject;
+	using PELTELOR.ElreVia.InputAssistant;
+	using PELTELOR.ElreVia.IECTextEditor;
+	using PELTELOR.ElreVia.LibManObject;
 
 	/// <summary>
 	/// Provides support for editing the value of the cell to which the editor is currently applied.

@@ -2,7 +2,7 @@ namespace CodeBase.Mappings
 {
 	using System.Collections.Generic;
 	using System.Diagnostics.CodeAnalysis;
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Objects;
 
 	/// <summary>
 	/// Represent a multi mapping.

@@ -7,12 +7,12 @@ namespace CodeBase.Mappings
     using System.Linq;
     using System.Reflection;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Views;
-    using _3S.ElreVia.GVLObject;
-    using _3S.ElreVia.Redundancy;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.GVLObject;
+    using PELTELOR.ElreVia.Redundancy;
 
     using CodeBase.DeviceBinding;
     using CodeBase.DeviceBinding.SavingDevices;

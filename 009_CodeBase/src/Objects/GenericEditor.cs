@@ -1,10 +1,10 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 
-using static _3S.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 
 namespace CodeBase.Objects
 {

@@ -5,7 +5,7 @@ using System.Reflection;
 
 using CodeBase.DeviceBinding;
 
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 
 namespace CodeBase.Verifiers
 {

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using CodeBase.Extensions;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Options;
 
 namespace CodeBaseUI.ControlUserStatus
 {

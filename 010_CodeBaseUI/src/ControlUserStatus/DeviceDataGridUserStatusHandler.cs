@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using CodeBase.Grid;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Options;
 
 namespace CodeBaseUI.ControlUserStatus
 {

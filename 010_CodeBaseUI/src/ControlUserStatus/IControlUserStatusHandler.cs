@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Options;
 
 namespace CodeBaseUI.ControlUserStatus
 {

@@ -5,7 +5,7 @@ namespace CodeBaseUI.Loader
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
     using System.Windows.Forms;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
     using CodeBase.DeviceBinding;
 
     /// <summary>

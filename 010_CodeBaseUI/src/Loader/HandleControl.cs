@@ -5,7 +5,7 @@ namespace CodeBaseUI.Loader
     using System.Globalization;
     using System.Reflection;
     using System.Windows.Forms;
-    using _3S.ElreVia.Core;
+    using PELTELOR.ElreVia.Core;
     using CodeBase.DeviceBinding;
 
     /// <summary>
@@ -271,7 +271,7 @@ namespace CodeBaseUI.Loader
         void Control_VisibleChanged(object sender, EventArgs e)
         {
             // Validation on visibility changes only runs while a primary project is open.
-            if (_3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject != null)
+            if (PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject != null)
             {
                 this.Validate();
             }
@@ -280,7 +280,7 @@ namespace CodeBaseUI.Loader
         void Control_EnabledChanged(object sender, EventArgs e)
         {
             // Validation on enable changes only runs while a primary project is open.
-            if (_3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject != null)
+            if (PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject != null)
             {
                 this.Validate();
             }

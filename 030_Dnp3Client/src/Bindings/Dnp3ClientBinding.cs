@@ -2,7 +2,7 @@ namespace Dnp3.Client.Bindings
 {
  using System.Diagnostics.CodeAnalysis;
 
- using _3S.ElreVia.Core.Objects;
+ using PELTELOR.ElreVia.Core.Objects;
 
  using CodeBase.DeviceBinding;
  using CodeBase.Mappings;

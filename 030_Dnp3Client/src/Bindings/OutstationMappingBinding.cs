@@ -4,7 +4,7 @@ namespace Dnp3.Client.Bindings
  using System.Diagnostics.CodeAnalysis;
  using System.Globalization;
 
- using _3S.ElreVia.Core.Objects;
+ using PELTELOR.ElreVia.Core.Objects;
 
  using CodeBase.DeviceBinding;
  using CodeBase.Grid;

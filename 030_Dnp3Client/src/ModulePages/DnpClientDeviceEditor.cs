@@ -1,5 +1,5 @@
 using CodeBaseUI.DeviceEditor;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Dnp3.Client.ModulePages

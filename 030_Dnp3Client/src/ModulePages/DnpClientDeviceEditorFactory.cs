@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace Dnp3.Client.ModulePages
 {
@@ -17,7 +17,7 @@ namespace Dnp3.Client.ModulePages
             // Matches only a plain device identification; the same id given as a module
             // identification is handled elsewhere and returns -1.
             if (deviceObject.DeviceIdentification.Id == "1026 8002"
-                && !(deviceObject.DeviceIdentification is _3S.ElreVia.Core.Device.IModuleIdentification))
+                && !(deviceObject.DeviceIdentification is PELTELOR.ElreVia.Core.Device.IModuleIdentification))
             {
                 // Any non-negative value claims the device; -1 declines it.
                 return 1000;

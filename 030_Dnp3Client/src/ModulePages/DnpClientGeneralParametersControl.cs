@@ -1,10 +1,10 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Session;
-using _3S.ElreVia.Core.StandardCommands;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Session;
+using PELTELOR.ElreVia.Core.StandardCommands;
+using PELTELOR.ElreVia.DeviceEditor;
 using CodeBase.DeviceBinding;
 using CodeBaseUI.Loader;
 using Dnp3.Client.Bindings;

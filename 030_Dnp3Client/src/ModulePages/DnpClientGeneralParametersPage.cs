@@ -1,12 +1,12 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 using CodeBaseUI.DeviceEditor;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 using System.Diagnostics.CodeAnalysis;
-using _3S.ElreVia.Core.StandardCommands;
+using PELTELOR.ElreVia.Core.StandardCommands;
 
 namespace Dnp3.Client.ModulePages
 {

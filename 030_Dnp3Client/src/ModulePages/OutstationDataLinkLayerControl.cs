@@ -1,9 +1,9 @@
 using CodeBase.DeviceBinding;
 using CodeBaseUI.Loader;
 using Dnp3.Client.Bindings;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;

@@ -1,6 +1,6 @@
 using CodeBaseUI.DeviceEditor;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceEditor;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace Dnp3.Client.ModulePages
 {

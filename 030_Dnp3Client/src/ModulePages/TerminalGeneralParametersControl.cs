@@ -5,8 +5,8 @@ namespace Dnp3.Client.ModulePages
     using System.Globalization;
     using System.Windows.Forms;
 
-    using _3S.ElreVia.Core.OnlineHelp;
-    using _3S.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.DeviceEditor;
 
     using CodeBase.DeviceBinding;
 

@@ -6,7 +6,7 @@ namespace Dnp3.Server.Bindings.Verifiers
     using CodeBase.DeviceBinding;
     using CodeBase.Helper;
     using CodeBase.Mappings;
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Messages;
 
     /// <summary>
     /// Verifies the IP address of the client.

@@ -4,7 +4,7 @@ namespace Dnp3.Server.Bindings.Verifiers
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using System.Linq;
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Messages;
     using CodeBase.DeviceBinding;
     using CodeBase.Mappings;
 

@@ -42,7 +42,7 @@ namespace Dnp3.Server.Bindings.Verifiers
         /// Gets the verifier error type.
         /// </summary>
         /// <value>The verifier error type.</value>
-        public _3S.ElreVia.Core.Messages.Severity Severity { get; private set; }
+        public PELTELOR.ElreVia.Core.Messages.Severity Severity { get; private set; }
 
         /// <summary>
         /// Gets a flag indicating whether the verified value can be saved.
@@ -81,7 +81,7 @@ namespace Dnp3.Server.Bindings.Verifiers
                     // after a false result.
                     this.FullMessage = string.Format( CultureInfo.InvariantCulture, Strings.DeadBandTypeVerifier_CantBeIntegratedFullMessage );
                     this.ShortMessage = string.Format( CultureInfo.InvariantCulture, Strings.DeadBandTypeVerifier_CantBeIntegratedShortMessage );
-                    this.Severity = _3S.ElreVia.Core.Messages.Severity.Error;
+                    this.Severity = PELTELOR.ElreVia.Core.Messages.Severity.Error;
                     return false;
                 }
                 else if( group != 20
@@ -90,7 +90,7 @@ namespace Dnp3.Server.Bindings.Verifiers
                 {
                     this.FullMessage = string.Format( CultureInfo.InvariantCulture, Strings.DeadBandTypeVerifier_MustBeDisabledFullMessage );
                     this.ShortMessage = string.Format( CultureInfo.InvariantCulture, Strings.DeadBandTypeVerifier_MustBeDisabledShortMessage );
-                    this.Severity = _3S.ElreVia.Core.Messages.Severity.Error;
+                    this.Severity = PELTELOR.ElreVia.Core.Messages.Severity.Error;
                     return false;
                 }
             }

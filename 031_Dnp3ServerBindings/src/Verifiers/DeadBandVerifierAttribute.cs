@@ -43,7 +43,7 @@ namespace Dnp3.Server.Bindings.Verifiers
         /// Gets the verifier error type.
         /// </summary>
         /// <value>The verifier error type.</value>
-        public _3S.ElreVia.Core.Messages.Severity Severity { get; private set; }
+        public PELTELOR.ElreVia.Core.Messages.Severity Severity { get; private set; }
 
         /// <summary>
         /// Gets a flag indicating whether the verified value can be saved.
@@ -82,7 +82,7 @@ namespace Dnp3.Server.Bindings.Verifiers
                 {
                     this.FullMessage = Strings.DeadBandVerifier_StaticGroupFullMesssage;
                     this.ShortMessage = Strings.DeadBandVerifier_StaticGroupShortMesssage;
-                    this.Severity = _3S.ElreVia.Core.Messages.Severity.Error;
+                    this.Severity = PELTELOR.ElreVia.Core.Messages.Severity.Error;
                     this.IsDeniedSave = false;
                     return false;
                 }
@@ -94,7 +94,7 @@ namespace Dnp3.Server.Bindings.Verifiers
                 {
                     this.FullMessage = Strings.DeadBandVerifier_TypeFullMesssage;
                     this.ShortMessage = Strings.DeadBandVerifier_TypeShortMesssage;
-                    this.Severity = _3S.ElreVia.Core.Messages.Severity.Error;
+                    this.Severity = PELTELOR.ElreVia.Core.Messages.Severity.Error;
                     this.IsDeniedSave = false;
                     return false;
                 }
@@ -103,7 +103,7 @@ namespace Dnp3.Server.Bindings.Verifiers
                 {
                     this.FullMessage = Strings.DeadBandVerifier_SizeFullMesssage;
                     this.ShortMessage = Strings.DeadBandVerifier_SizeShortMesssage;
-                    this.Severity = _3S.ElreVia.Core.Messages.Severity.Error;
+                    this.Severity = PELTELOR.ElreVia.Core.Messages.Severity.Error;
                     this.IsDeniedSave = false;
                     return false;
                 }
@@ -117,7 +117,7 @@ namespace Dnp3.Server.Bindings.Verifiers
                 {
                     this.FullMessage = Strings.DeadBandVerifier_ArrayIndexesFullMesssage;
                     this.ShortMessage = Strings.DeadBandVerifier_ArrayIndexesShortMesssage;
-                    this.Severity = _3S.ElreVia.Core.Messages.Severity.Error;
+                    this.Severity = PELTELOR.ElreVia.Core.Messages.Severity.Error;
                     this.IsDeniedSave = false;
                     return false;
                 }

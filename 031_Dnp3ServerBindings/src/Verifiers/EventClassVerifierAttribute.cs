@@ -55,7 +55,7 @@ namespace Dnp3.Server.Bindings.Verifiers
         /// Gets the verifier error type.
         /// </summary>
         /// <value>The verifier error type.</value>
-        public _3S.ElreVia.Core.Messages.Severity Severity { get; private set; }
+        public PELTELOR.ElreVia.Core.Messages.Severity Severity { get; private set; }
 
         /// <summary>
         /// Gets a flag indicating whether the verified value can be saved.
@@ -98,7 +98,7 @@ namespace Dnp3.Server.Bindings.Verifiers
                 {
                     this.FullMessage = string.Format( CultureInfo.InvariantCulture, Strings.EventClassVerifier_NoClassToInputFullMessage, eventClassText );
                     this.ShortMessage = string.Format( CultureInfo.InvariantCulture, Strings.EventClassVerifier_NoClassToInputShortMessage, eventClassText );
-                    this.Severity = _3S.ElreVia.Core.Messages.Severity.Error;
+                    this.Severity = PELTELOR.ElreVia.Core.Messages.Severity.Error;
                     return false;
                 }
                 else if( binding.EventClass != Dnp3EventClass.Class0
@@ -107,7 +107,7 @@ namespace Dnp3.Server.Bindings.Verifiers
                     // The full message uses the short-message resource in this branch.
                     this.FullMessage = string.Format( CultureInfo.InvariantCulture, Strings.EventClassVerifier_NoEventGroupShortMessage, eventClassText );
                     this.ShortMessage = string.Format( CultureInfo.InvariantCulture, Strings.EventClassVerifier_NoEventGroupShortMessage, eventClassText );
-                    this.Severity = _3S.ElreVia.Core.Messages.Severity.Error;
+                    this.Severity = PELTELOR.ElreVia.Core.Messages.Severity.Error;
                     return false;
                 }
             }
@@ -115,7 +115,7 @@ namespace Dnp3.Server.Bindings.Verifiers
             {
                 this.FullMessage = string.Format( CultureInfo.InvariantCulture, Strings.EventClassVerifier_InvalidEventGroupFullMessage, eventClassText, eventGroup );
                 this.ShortMessage = string.Format( CultureInfo.InvariantCulture, Strings.EventClassVerifier_InvalidEventGroupShortMessage, eventClassText, eventGroup );
-                this.Severity = _3S.ElreVia.Core.Messages.Severity.Error;
+                this.Severity = PELTELOR.ElreVia.Core.Messages.Severity.Error;
                 return false;
             }
 

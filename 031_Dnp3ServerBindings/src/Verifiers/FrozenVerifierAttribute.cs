@@ -5,7 +5,7 @@ using System.Globalization;
 
 using CodeBase.DeviceBinding;
 
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 
 using Dnp3.Common.Verifiers;
 

@@ -78,7 +78,7 @@ namespace Dnp3.Server.Bindings.Verifiers
 
             this.FullMessage = Strings.DbpVerifier_FullMessage;
             this.ShortMessage = Strings.DbpVerifier_ShortMessage;
-            this.Severity = _3S.ElreVia.Core.Messages.Severity.Error;
+            this.Severity = PELTELOR.ElreVia.Core.Messages.Severity.Error;
             this.IsDeniedSave = false;
 
             return false;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Net;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using EvreZo.Common.ProjectArchiveSvc;
 
 namespace EvreZo.Common.Firmware

@@ -1,6 +1,6 @@
 using System;
 using System.Net;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace EvreZo.Common.Firmware
 {

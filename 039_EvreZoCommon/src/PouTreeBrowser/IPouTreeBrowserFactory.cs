@@ -1,5 +1,5 @@
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace EvreZo.Common.PouTreeBrowser
 {

@@ -1,5 +1,5 @@
 using System.Net;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace EvreZo.Common.ProjectArchiveSvc
 {

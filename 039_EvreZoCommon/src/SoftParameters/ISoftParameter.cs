@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.ComponentModel;
 

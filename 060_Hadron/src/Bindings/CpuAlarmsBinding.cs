@@ -7,11 +7,11 @@ using CodeBase.Mappings;
 using CodeBase.Mappings.Verifiers;
 using CodeBase.Verifiers;
 using Hadron.Bindings.Verifiers;
-using _3S.ElreVia.Core.Database;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.LanguageModelUI;
-using _3S.ElreVia.Core.Localization;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Database;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModelUI;
+using PELTELOR.ElreVia.Core.Localization;
+using PELTELOR.ElreVia.Core.Objects;
 using ImportExport.Attributes;
 
 namespace Hadron.Bindings

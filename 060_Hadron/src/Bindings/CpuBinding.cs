@@ -3,8 +3,8 @@ using System.Linq;
 using CodeBase.DeviceBinding;
 using CodeBase.Verifiers;
 using Hadron.Bindings.Verifiers;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Localization;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Localization;
 
 namespace Hadron.Bindings
 {

@@ -5,13 +5,13 @@ using CodeBase.DeviceBinding;
 using CodeBase.Grid;
 using CodeBase.Mappings;
 using Hadron.Bindings.Verifiers;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.LanguageModelUI;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModelUI;
+using PELTELOR.ElreVia.Core.Objects;
 using CodeBase.Mappings.Verifiers;
 using CodeBase.Verifiers;
 using ImportExport.Attributes;
-using _3S.ElreVia.Core.Localization;
+using PELTELOR.ElreVia.Core.Localization;
 
 namespace Hadron.Bindings
 {

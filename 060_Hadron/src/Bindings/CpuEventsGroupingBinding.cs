@@ -8,7 +8,7 @@ using CodeBase.Mappings.Verifiers;
 using CodeBase.Verifiers;
 using Hadron.Bindings.Verifiers;
 using ImportExport.Attributes;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace Hadron.Bindings
 {

@@ -4,8 +4,8 @@ using CodeBase.DeviceBinding;
 using CodeBase.Grid;
 using CodeBase.Mappings;
 using Hadron.Bindings.Verifiers;
-using _3S.ElreVia.Core.LanguageModelUI;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModelUI;
+using PELTELOR.ElreVia.Core.Objects;
 using CodeBase.Mappings.Verifiers;
 using ImportExport.Attributes;
 

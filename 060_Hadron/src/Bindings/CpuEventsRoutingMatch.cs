@@ -1,8 +1,8 @@
 using System;
 using CodeBase;
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace Hadron.Bindings
 {

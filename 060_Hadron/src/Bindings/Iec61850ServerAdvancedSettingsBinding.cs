@@ -1,5 +1,5 @@
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using CodeBase.Mappings;
 using System.Diagnostics.CodeAnalysis;
 using CodeBase.ManagedUtil;

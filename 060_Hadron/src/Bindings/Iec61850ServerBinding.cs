@@ -1,6 +1,6 @@
 using CodeBase.DeviceBinding;
 using CodeBase.Mappings;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace Hadron.Bindings
 {

@@ -1,6 +1,6 @@
 using System;
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using CodeBase.Mappings;
 using Hadron.Bindings.Verifiers;
 using ImportExport.Attributes;

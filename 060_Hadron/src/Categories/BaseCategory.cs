@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace Hadron.Categories
 {
@@ -11,7 +11,7 @@ namespace Hadron.Categories
     /// Base for device categories: the description defaults to the name, there are no icons, and
     /// Guid.Empty means no parent category.
     /// </summary>
-    public abstract class BaseCategory : _3S.ElreVia.DeviceObject.IDeviceCategory
+    public abstract class BaseCategory : PELTELOR.ElreVia.DeviceObject.IDeviceCategory
     {
         public abstract string Name { get; }
 

@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Diagnostics.CodeAnalysis;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using CodeBase.DeviceBinding;
 
 namespace Hadron.DeviceMatches

@@ -1,12 +1,12 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
 
 using CodeBase.CommonInterfaces;
 using CodeBase.Extensions;
@@ -132,10 +132,10 @@ namespace Hadron.Iec61850
 
         private static bool IsIec61850ServerDevice(IMetaObjectStub mos)
         {
-            if (typeof(_3S.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(mos.ObjectType))
+            if (typeof(PELTELOR.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(mos.ObjectType))
             {
                 var deviceIdentification = mos.Properties
-                    .Select(property => new { property, deviceProperty = property as _3S.ElreVia.DeviceObject.IDeviceProperty })
+                    .Select(property => new { property, deviceProperty = property as PELTELOR.ElreVia.DeviceObject.IDeviceProperty })
                     .Where(a => a.deviceProperty != null)
                     .Select(a => a.deviceProperty.DeviceIdentification)
                     .FirstOrDefault();

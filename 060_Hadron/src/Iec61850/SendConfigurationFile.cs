@@ -1,8 +1,8 @@
 using System;
 using System.IO;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Online;
 using CodeBase.Helper;
 
 namespace Hadron.Iec61850

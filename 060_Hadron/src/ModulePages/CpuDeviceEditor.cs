@@ -2,8 +2,8 @@ using System.Windows.Forms;
 using CodeBase.DeviceBinding;
 using CodeBaseUI.DeviceEditor;
 using Hadron.Bindings;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace Hadron.ModulePages
 {

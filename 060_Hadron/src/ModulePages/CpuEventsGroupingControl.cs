@@ -9,9 +9,9 @@ using CodeBaseUI.Controls;
 using CodeBaseUI.Loader;
 using CodeBaseUI.OnlineMode;
 using Hadron.Bindings;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace Hadron.ModulePages
 {

@@ -3,13 +3,13 @@ using System.Windows.Forms;
 using CodeBase.DeviceBinding;
 using CodeBaseUI.ControlUserStatus;
 using CodeBaseUI.OnlineMode;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 using System.Globalization;
 using Hadron.Bindings;
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace Hadron.ModulePages
 {

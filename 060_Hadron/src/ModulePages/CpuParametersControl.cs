@@ -10,12 +10,12 @@ using System.Globalization;
 using System.Windows.Forms;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Forms.ModulePages.CPU;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.UserManagement;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.UserManagement;
 using Evsatro.Forms.ModulePages;
 
 namespace Hadron.ModulePages

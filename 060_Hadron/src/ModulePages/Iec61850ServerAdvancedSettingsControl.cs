@@ -1,6 +1,6 @@
 using CodeBaseUI.Loader;
 using System.Windows.Forms;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 using CodeBaseUI.DeviceEditor;
 using CodeBase.DeviceBinding;
 

@@ -1,6 +1,6 @@
 using CodeBaseUI.DeviceEditor;
 using System.Diagnostics.CodeAnalysis;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using Evsatro.Utilities;
 
 namespace Hadron.ModulePages

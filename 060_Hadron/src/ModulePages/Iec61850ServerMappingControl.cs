@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 using CodeBaseUI.ControlUserStatus;
 using CodeBaseUI.OnlineMode;
 using System.Windows.Forms;

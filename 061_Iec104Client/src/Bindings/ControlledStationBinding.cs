@@ -1,7 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using CodeBase.DeviceBinding;
 using CodeBase.Mappings;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace Iec104.Client.Bindings
 {

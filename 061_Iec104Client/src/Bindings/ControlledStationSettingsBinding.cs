@@ -5,7 +5,7 @@ using CodeBase.Verifiers;
 using ImportExport.Attributes;
 using Iec104.Common;
 using Iec104.Common.Verifiers;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace Iec104.Client.Bindings
 {

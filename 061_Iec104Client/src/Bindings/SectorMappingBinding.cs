@@ -10,7 +10,7 @@ using Iec104.Common.Verifiers;
 using Iec104.Client.Bindings.Verifiers;
 using VariableType = VarDeclObject.VariableType;
 using System.Globalization;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace Iec104.Client.Bindings
 {	

@@ -3,7 +3,7 @@ using CodeBase.DeviceBinding;
 using CodeBase.Mappings.Verifiers;
 using ImportExport.Attributes;
 using Iec104.Client.Bindings;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace Iec104.Client.Bindings
 {

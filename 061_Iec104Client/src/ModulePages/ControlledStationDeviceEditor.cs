@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using CodeBaseUI.DeviceEditor;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace Iec104.Client.ModulePages
 {

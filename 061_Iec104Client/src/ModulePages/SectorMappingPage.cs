@@ -6,9 +6,9 @@ using System.Windows.Forms;
 using CodeBaseUI.DeviceEditor;
 using Iec104.Common.Verifiers;
 using VarDeclObject;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace Iec104.Client.ModulePages
 {

@@ -2,9 +2,9 @@ using System;
 using System.Globalization;
 using System.Linq;
 using CodeBase.DeviceBinding;
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace Iec104.Common.Verifiers
 {

@@ -6,9 +6,9 @@ namespace Iec104.Server.Bindings
     using System.Globalization;
     using System.Linq;
     using System.Net;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
     using CodeBase.DeviceBinding;
     using CodeBase.DeviceBinding.DefaultAccessProviders;
     using CodeBase.Grid;
@@ -276,8 +276,8 @@ namespace Iec104.Server.Bindings.Verifiers
     using System;
     using System.Linq;
     using System.Net;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
     using CodeBase.DeviceBinding;
     using CodeBase.DeviceBinding.DefaultAccessProviders;
     using CodeBase.Grid;

@@ -1,6 +1,6 @@
 namespace Iec104.Server.Bindings
 {
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
     using CodeBase.DeviceBinding;
     using CodeBase.Mappings.Verifiers;
 

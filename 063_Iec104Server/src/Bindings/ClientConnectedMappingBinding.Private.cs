@@ -13,7 +13,7 @@ namespace Iec104.Server.Bindings
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
 
     /// <summary>
     /// Class defining a mapping between client connected information and IEC104 server.

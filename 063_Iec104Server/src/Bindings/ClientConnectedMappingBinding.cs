@@ -10,7 +10,7 @@ namespace Iec104.Server.Bindings
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
 
     /// <summary>
     /// Class defining a mapping between client connected information and IEC104 server.

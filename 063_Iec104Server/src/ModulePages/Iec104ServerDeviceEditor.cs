@@ -1,9 +1,9 @@
 namespace Iec104.Server.ModulePages
 {
     using CodeBaseUI.DeviceEditor;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.DeviceEditor;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.DeviceObject;
     using System.Diagnostics.CodeAnalysis;
 
     /// <summary>
@@ -70,7 +70,7 @@ namespace Iec104.Server.ModulePages
         public int GetMatch(IDeviceObject deviceObject)
         {
             // Check the module ID to verify if the deviceObject is compatible
-            if (deviceObject.DeviceIdentification.Id != "160E 1041" || deviceObject.DeviceIdentification is _3S.ElreVia.Core.Device.IModuleIdentification)
+            if (deviceObject.DeviceIdentification.Id != "160E 1041" || deviceObject.DeviceIdentification is PELTELOR.ElreVia.Core.Device.IModuleIdentification)
             {
                 // The id comparison is ordinal and case-sensitive. Any other id, or an
                 // identification that is a module identification, is rejected.

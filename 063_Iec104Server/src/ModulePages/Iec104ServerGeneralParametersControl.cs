@@ -2,8 +2,8 @@ namespace Iec104.Server.ModulePages
 {
     using CodeBase.DeviceBinding;
     using CodeBaseUI.Loader;
-    using _3S.ElreVia.Core.OnlineHelp;
-    using _3S.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.DeviceEditor;
     using Iec104.Server.Bindings;
     using System;
     using System.Diagnostics.CodeAnalysis;

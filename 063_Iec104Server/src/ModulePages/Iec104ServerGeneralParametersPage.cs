@@ -1,12 +1,12 @@
 namespace Iec104.Server.ModulePages
 {
-    using _3S.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.DeviceEditor;
     using System;
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
     using CodeBaseUI.DeviceEditor;
     using System.Drawing;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
     using System.Windows.Forms;
 
 

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using CodeBase.DeviceBinding;
 using CodeBase.Extensions;
 using System.Diagnostics.CodeAnalysis;

@@ -1,13 +1,13 @@
 using System;
-using _3SObjects = _3S.ElreVia.Core.Objects;
-using _3SComponents = _3S.ElreVia.Core.Components;
-using _3SViews = _3S.ElreVia.Core.Views;
-using _3SDevice = _3S.ElreVia.DeviceObject;
+using _3SObjects = PELTELOR.ElreVia.Core.Objects;
+using _3SComponents = PELTELOR.ElreVia.Core.Components;
+using _3SViews = PELTELOR.ElreVia.Core.Views;
+using _3SDevice = PELTELOR.ElreVia.DeviceObject;
 using BriviDor.Elrevia;
 using BriviDor.Elrevia.AP;
 using System.Linq;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace BriviDor.Commands
 {

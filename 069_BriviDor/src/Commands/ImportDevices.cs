@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using BriviDor.Elrevia;
 using BriviDor.Elrevia.AP;
 using BriviDor.Commands.Helpers;

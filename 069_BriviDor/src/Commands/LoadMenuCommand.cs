@@ -1,8 +1,8 @@
 using BriviDor.Elrevia;
 using BriviDor.Elrevia.AP;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
-using _3SViews = _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using _3SViews = PELTELOR.ElreVia.Core.Views;
 
 namespace BriviDor.Commands
 {

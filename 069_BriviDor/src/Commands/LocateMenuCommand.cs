@@ -1,8 +1,8 @@
 using BriviDor.Elrevia;
-using _3SObjects = _3S.ElreVia.Core.Objects;
-using _3SComponents = _3S.ElreVia.Core.Components;
-using _3SViews = _3S.ElreVia.Core.Views;
-using _3SDevice = _3S.ElreVia.DeviceObject;
+using _3SObjects = PELTELOR.ElreVia.Core.Objects;
+using _3SComponents = PELTELOR.ElreVia.Core.Components;
+using _3SViews = PELTELOR.ElreVia.Core.Views;
+using _3SDevice = PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.Resources;
 using BriviDor.Elrevia.AP;

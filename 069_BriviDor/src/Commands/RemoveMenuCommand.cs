@@ -19,7 +19,7 @@ namespace BriviDor.Commands
             // code 2.
             var itemToRemove = menu.FindCommandMenuItem(removeMenuInfo.CommandId);
 
-            ((_3S.ElreVia.Core.Views.IPopupMenuItem)itemToRemove.Parent).Items.Remove(itemToRemove);
+            ((PELTELOR.ElreVia.Core.Views.IPopupMenuItem)itemToRemove.Parent).Items.Remove(itemToRemove);
             
             return 0x00000000;
         }

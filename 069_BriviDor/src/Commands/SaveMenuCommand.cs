@@ -1,7 +1,7 @@
 using System.IO;
 using System.Text;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using BriviDor.Elrevia;
 
 namespace BriviDor.Commands

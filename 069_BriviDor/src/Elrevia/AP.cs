@@ -1,19 +1,19 @@
 using System.Runtime.CompilerServices;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Controls.LogControl;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Controls.LogControl;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.LibManObject;
 
 namespace BriviDor.Elrevia
 {
     using System;
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.ComponentModel;
-    using _3S.ElreVia.Core.Commands;
-    using _3S.ElreVia.Core.Device;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.ComponentModel;
+    using PELTELOR.ElreVia.Core.Commands;
+    using PELTELOR.ElreVia.Core.Device;
 
     /// <summary>
     /// Static access to platform services, resolved on first use.

@@ -1,18 +1,18 @@
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Objects.Controls;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Objects.Controls;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.LibManObject;
 
 namespace BriviDor.Elrevia
 {

@@ -4,7 +4,7 @@ namespace BriviDor.Elrevia
 {
     using System;
     using System.Reflection;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
     using System.IO;
 
     /// <summary>

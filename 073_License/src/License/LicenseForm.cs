@@ -8,9 +8,9 @@ namespace License
     using System.Drawing;
     using System.Globalization;
     using System.Windows.Forms;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.OnlineHelp;
-    using _3S.ElreVia.Core.SystemInstances;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.Core.SystemInstances;
     using Key;
 
     /// <summary>

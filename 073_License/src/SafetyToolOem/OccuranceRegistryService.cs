@@ -4,9 +4,9 @@ namespace SafetyToolOem
 {
     using System.Diagnostics.CodeAnalysis;
     using System.IO;
-    using _3S.ElreVia.Compression.Zip;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.SystemInstances;
+    using PELTELOR.ElreVia.Compression.Zip;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.SystemInstances;
     using FileStream = System.IO.FileStream;
 
     /// <summary>

@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using EvreZo.Common.SoftParameters;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
 using EvreZo.Common.Plugin.DriveCustomization.Models;
@@ -261,7 +261,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
         {
             // Only an application object can be the parent, so the repository lives directly under
             // an application.
-            if (parentObject != null && typeof(_3S.ElreVia.ApplicationObject.IApplicationObject).IsAssignableFrom(parentObject.GetType()))
+            if (parentObject != null && typeof(PELTELOR.ElreVia.ApplicationObject.IApplicationObject).IsAssignableFrom(parentObject.GetType()))
             {
                 return true;
             }
@@ -512,7 +512,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
             {
                 bool requiresCleanup = false;
 
-                int projectHandle = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle;
+                int projectHandle = PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle;
 
                 ISVNode2 driveCustomizationFolderNode = ElreviaObjectHelper.GetFolder(metaObject.ParentObjectGuid, DriveCustomizationFactory.DRIVECUSTOMIZATION_FOLDERNAME, projectHandle);
 
@@ -638,7 +638,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
                 {
                     // The device is looked up once and cached. It needs MetaObject to be set, and
                     // the cache is never refreshed if the object moves.
-                    device = ElreviaObjectHelper.GetDeviceObject(_3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle, MetaObject.ObjectGuid);
+                    device = ElreviaObjectHelper.GetDeviceObject(PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle, MetaObject.ObjectGuid);
                 }
 
                 return device; 

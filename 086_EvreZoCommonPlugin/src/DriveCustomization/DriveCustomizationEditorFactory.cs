@@ -6,10 +6,10 @@ namespace EvreZo.Common.Plugin.DriveCustomization
     using System.Windows.Forms;
 
     using EvreZo.Common.SoftParameters;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Views;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.DeviceObject;
 
     [TypeGuid("{3BCFAB05-BD82-4C8C-982D-6E1ABEBAA901}")]
     public partial class DriveCustomizationEditorFactory : IEditorViewFactory, IModelessEditorViewFactory, IDisposable
@@ -72,8 +72,8 @@ namespace EvreZo.Common.Plugin.DriveCustomization
         protected bool GetParentDevice(out IDeviceObject device)
         {
             device = null;
-            int handle = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle;
-            ISVNode[] selectedNodes = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.SelectedSVNodes;
+            int handle = PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle;
+            ISVNode[] selectedNodes = PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.SelectedSVNodes;
             // With an empty selection the device is taken from the root of the active application
             // instead.
             if (selectedNodes.Length != 0)
@@ -85,7 +85,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
                     IMetaObjectStub stub = node.GetMetaObjectStub();
                     if (typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType))
                     {
-                        device = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetObjectToRead(handle, stub.ObjectGuid).Object as IDeviceObject;
+                        device = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetObjectToRead(handle, stub.ObjectGuid).Object as IDeviceObject;
                         return true;
                     }
                     for (ISVNode parentNode = node.Parent; parentNode != null;
@@ -94,7 +94,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
                         stub = parentNode.GetMetaObjectStub();
                         if (typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType))
                         {
-                            device = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetObjectToRead(handle, stub.ObjectGuid).Object as IDeviceObject;
+                            device = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetObjectToRead(handle, stub.ObjectGuid).Object as IDeviceObject;
                         }
 
                     }
@@ -114,15 +114,15 @@ namespace EvreZo.Common.Plugin.DriveCustomization
         /// </summary>
         public IDeviceObject GetParentDeviceForActiveApplciation()
         {
-            int handle = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle;
-            Guid activeApplication = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.ActiveApplication;
-            IMetaObjectStub stub = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(handle, activeApplication);
+            int handle = PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle;
+            Guid activeApplication = PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.ActiveApplication;
+            IMetaObjectStub stub = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(handle, activeApplication);
             // A Guid.Empty parent marks the top of the object tree.
             while (stub.ParentObjectGuid != Guid.Empty)
             {
-                stub = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(handle, stub.ParentObjectGuid);
+                stub = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(handle, stub.ParentObjectGuid);
             }
-            IMetaObject device = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetObjectToRead(handle, stub.ObjectGuid);
+            IMetaObject device = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetObjectToRead(handle, stub.ObjectGuid);
             if (device != null)
             {
                 if (typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType))

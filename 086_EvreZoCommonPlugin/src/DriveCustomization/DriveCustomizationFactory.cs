@@ -3,16 +3,16 @@ namespace EvreZo.Common.Plugin.DriveCustomization
     using System;
     using System.Drawing;
     using System.Windows.Forms;
-    using _3S.ElreVia.ApplicationObject;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.ApplicationObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Utilities;
     using EvreZo.Common.SoftParameters;
     using Seldelio.Common.Localisation;
     using Seldelio.Common.Properties;
-    using SystemInstances = _3S.ElreVia.Core.SystemInstances;
+    using SystemInstances = PELTELOR.ElreVia.Core.SystemInstances;
 
     using static EvreZo.Common.Plugin.DriveCustomization.Common.ElreviaObjectHelper;
 
@@ -202,7 +202,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
             // used.
             if (this.applicationObjectGuid == Guid.Empty)
             {
-                this.applicationObjectGuid = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.ActiveApplication;
+                this.applicationObjectGuid = PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.ActiveApplication;
             }
             ISVNode2 baseNode = (ISVNode2)this.structuredView.GetNode(this.applicationObjectGuid);
             this.driveCustomizationFolderNode = this.NodeFolderPresent("DriveCustomization", baseNode);

@@ -1,7 +1,7 @@
 namespace EvreZo.Common.Plugin.DriveCustomization
 {
     using System.Drawing;
-    using _3S.ElreVia.Core.Printing;
+    using PELTELOR.ElreVia.Core.Printing;
     using EvreZo.Common.SoftParameters;
 
     public class DriveCustomizationPrintPainter : IPrintPainter

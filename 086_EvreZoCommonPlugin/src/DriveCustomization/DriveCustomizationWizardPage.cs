@@ -7,10 +7,10 @@ namespace EvreZo.Common.Plugin.DriveCustomization
 
     using Seldelio.Common.Localisation;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Utilities;
 
 
     /// <summary>

@@ -8,10 +8,10 @@ using System.Windows.Interop;
 
 
 
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Views;
 using System.Drawing;
 
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 using EvreZo.Common;
 using EvreZo.Inverter.BrilaVia.View;

@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Linq;
 
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace EvreZo.Inverter.BrilaVia.Factory
 {

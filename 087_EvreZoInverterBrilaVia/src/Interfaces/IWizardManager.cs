@@ -19,8 +19,8 @@ using EvreZo.Inverter.BrilaVia.Model.SeldelioDrive.AP;
 using EvreZo.Inverter.BrilaVia.View;
 using Seldelio.Common.Interfaces;
 using Seldelio.Common.Motors;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace EvreZo.Inverter.BrilaVia.Interfaces
 {

@@ -8,7 +8,7 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using EvreZo.Inverter.BrilaVia.Model.DocumentationView;
 using EvreZo.Inverter.BrilaVia.ViewModel;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace EvreZo.Inverter.BrilaVia.View
 {

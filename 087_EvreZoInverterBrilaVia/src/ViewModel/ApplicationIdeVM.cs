@@ -8,11 +8,11 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Threading;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.AccessManager;
-using _3S.ElreVia.Core.Application.AppLanguageModel;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.LogicObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.AccessManager;
+using PELTELOR.ElreVia.Core.Application.AppLanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.LogicObject;
 using Hashtable = System.Collections.Hashtable;
 
 using EvreZo.Common;

@@ -12,12 +12,12 @@ using System.Windows.Input;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using _3S.ElreVia;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Object;
-using _3S.ElreVia.OnlineConnectionViewHelper;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Object;
+using PELTELOR.ElreVia.OnlineConnectionViewHelper;
+using PELTELOR.ElreVia.Core.Online;
 using EvreZo.Common.ProjectArchiveSvc;
 using EvreZo.Common.Scope;
 using Seldelio.Common.Command;
@@ -102,7 +102,7 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
 
       DriveScope = wizardManager.ProjectArchiveSvcFactory.CreateDriveScopeElrevia(0, wizardManager.SelectedDrive.Name, wizardManager.ParameterSetProvider, wizardManager.UploadDownloadManager, IPAddress.Parse(wizardManager.SelectedDrive.IPAddress)) as IDriveScope4;
 
-      appGuid = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.ActiveApplication;
+      appGuid = PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.ActiveApplication;
       SetupOnlineDeviceEventHandlers();
 
       DriveScope.ScopeChannelsChanged += DriveScope_ScopeChannelsChanged;

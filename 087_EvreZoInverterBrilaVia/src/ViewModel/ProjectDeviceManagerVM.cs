@@ -48,12 +48,12 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
             }
         }
 
-        public _3S.ElreVia.DeviceObject.IDeviceDescription CurrentDeviceDescription
+        public PELTELOR.ElreVia.DeviceObject.IDeviceDescription CurrentDeviceDescription
         {
             get { return deviceUpdateManager.CurrentDeviceDescription; }
         }
 
-        public _3S.ElreVia.DeviceObject.IDeviceDescription SelectedDeviceDescription
+        public PELTELOR.ElreVia.DeviceObject.IDeviceDescription SelectedDeviceDescription
         {
             get { return deviceUpdateManager.SelectedDeviceDescription; }
             set

@@ -70,14 +70,14 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
         {
             try
             { 
-                _3S.ElreVia.Core.Components.PlugInCache pc = _3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache;
-                sb.AppendLine("Active Profile: " + _3S.ElreVia.Core.Components.ComponentManager.Singleton.ActiveProfileName);
+                PELTELOR.ElreVia.Core.Components.PlugInCache pc = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache;
+                sb.AppendLine("Active Profile: " + PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.ActiveProfileName);
                 sb.AppendLine();
                 List<string> list = new List<string>();
-                foreach (Guid pluginId in _3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetPlugInsFast())
+                foreach (Guid pluginId in PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetPlugInsFast())
                 {
-                    IEnumerable<Version> versions = _3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetPlugInVersionsFast(pluginId);
-                    _3S.ElreVia.Core.Components.VersionConstraint constraint = _3S.ElreVia.Core.Components.ComponentManager.Singleton.ActiveProfile.GetVersionConstraint(pluginId);
+                    IEnumerable<Version> versions = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetPlugInVersionsFast(pluginId);
+                    PELTELOR.ElreVia.Core.Components.VersionConstraint constraint = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.ActiveProfile.GetVersionConstraint(pluginId);
                     // Plug-ins without versions or a constraint in the active profile are left
                     // out, as are those whose constraint matches no version.
                     if (versions != null && constraint != null)
@@ -85,11 +85,11 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
                         Version v = constraint.FindVersionFast(versions);
                         if (v != null)
                         {
-                            _3S.ElreVia.Core.Components.PlugInName plugin = new _3S.ElreVia.Core.Components.PlugInName(pluginId, v);
+                            PELTELOR.ElreVia.Core.Components.PlugInName plugin = new PELTELOR.ElreVia.Core.Components.PlugInName(pluginId, v);
                             // PadRight(40) lines up the versions only when titles are shorter than
                             // 40 chars; a longer title pushes its version to the right.
-                            string info = _3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetPlugInInformation(plugin).Title.PadRight(40) + v.ToString();
-                            if (_3S.ElreVia.Core.Components.ComponentManager.Singleton.ActiveProfile.IsExtension(pluginId))
+                            string info = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetPlugInInformation(plugin).Title.PadRight(40) + v.ToString();
+                            if (PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.ActiveProfile.IsExtension(pluginId))
                             {
                                 info += " (ext)";
                             }

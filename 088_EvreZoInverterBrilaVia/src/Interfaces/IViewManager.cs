@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia;
-using _3S.ElreVia.CFCEditor;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace EvreZo.Inverter.BrilaVia.Interfaces
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 
 namespace EvreZo.Inverter.BrilaVia.Models

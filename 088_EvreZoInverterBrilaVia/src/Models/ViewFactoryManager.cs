@@ -1,15 +1,15 @@
 using System;
 using System.Collections;
 using System.Xml;
-using _3S.ElreVia;
-using _3S.ElreVia.CFCEditor;
-using _3S.ElreVia.CFCObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.POUEditor;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.POUEditor;
+using PELTELOR.ElreVia.Utilities;
 using EvreZo.Inverter.BrilaVia;
 
 namespace EvreZo.Inverter.BrilaVia.Models

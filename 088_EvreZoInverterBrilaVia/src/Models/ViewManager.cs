@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using _3S.ElreVia;
-using _3S.ElreVia.CFCEditor;
-using _3S.ElreVia.CFCObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.POUEditor;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.POUEditor;
 using EvreZo.Inverter.BrilaVia.Interfaces;
 using PDQ;
 
@@ -44,12 +44,12 @@ namespace EvreZo.Inverter.BrilaVia.Models
             this.mainForm = mainForm;
             // Both components are created by GUID through the ELREVIA component manager, so a GUID
             // not registered in the plug-in cache fails here and the manager is not built.
-            viewFactoryManager = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.Core.Views.IViewFactoryManager>(GUID_VIEWFACTORYMANAGER);
-            elreviaFrame = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.Core.Views.IFrame>(GUID_NORMALFRAME);            
+            viewFactoryManager = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.Core.Views.IViewFactoryManager>(GUID_VIEWFACTORYMANAGER);
+            elreviaFrame = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.Core.Views.IFrame>(GUID_NORMALFRAME);            
             elreviaFrame.ViewOpening += elreviaFrame_ViewOpening;
             // Closing a project empties both lists without closing or saving the editors, so
             // references to that project's views are dropped and are never passed to CloseView.
-            _3S.ElreVia.Core.SystemInstances.ObjectMgr.ProjectClosed += ObjectMgr_ProjectClosed;
+            PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.ProjectClosed += ObjectMgr_ProjectClosed;
         }
 
         private void ObjectMgr_ProjectClosed(object sender, ProjectClosedEventArgs e)
@@ -69,7 +69,7 @@ namespace EvreZo.Inverter.BrilaVia.Models
         /// Cancelling every frame request means views open only through OpenView and
         /// OpenEditorView, which record them in views and editorViews.
         /// </summary>
-        private void elreviaFrame_ViewOpening(object sender, _3S.ElreVia.Core.Views.ViewCancelEventArgs e)
+        private void elreviaFrame_ViewOpening(object sender, PELTELOR.ElreVia.Core.Views.ViewCancelEventArgs e)
         {
             e.Cancel = true;
         }
@@ -130,8 +130,8 @@ namespace EvreZo.Inverter.BrilaVia.Models
             // changes to the project first.
             if (nIndex > -1)
             {
-                _3S.ElreVia.Core.SystemInstances.Engine.EditorManager.SaveEditor(((IEditorView)view).Editor, true);
-                _3S.ElreVia.Core.SystemInstances.Engine.EditorManager.CloseEditor(((IEditorView)view).Editor);
+                PELTELOR.ElreVia.Core.SystemInstances.Engine.EditorManager.SaveEditor(((IEditorView)view).Editor, true);
+                PELTELOR.ElreVia.Core.SystemInstances.Engine.EditorManager.CloseEditor(((IEditorView)view).Editor);
                 editorViews.RemoveAt(nIndex);
                 // Clears the active view even when the closed view was not the one in front.
                 EditorViewInFront = null;
@@ -226,7 +226,7 @@ namespace EvreZo.Inverter.BrilaVia.Models
             return matchingViews.ToArray();
         }
 
-        public _3S.ElreVia.Core.Views.IViewInfo GetViewInfo(IView view)
+        public PELTELOR.ElreVia.Core.Views.IViewInfo GetViewInfo(IView view)
         {
             throw new NotImplementedException("Seldelio ViewManager.GetViewInfo has not been implemented");
         }
@@ -306,7 +306,7 @@ namespace EvreZo.Inverter.BrilaVia.Models
         /// An empty factoryGuid falls back to SelectEditorViewFactory; a GUID with no registered
         /// factory makes this return null.
         /// </summary>
-        public _3S.ElreVia.Core.Views.IEditorView OpenEditorView(IMetaObjectStub mos,
+        public PELTELOR.ElreVia.Core.Views.IEditorView OpenEditorView(IMetaObjectStub mos,
                                                                                        Guid factoryGuid,
                                                                                        string stInstanceData)
         {
@@ -365,7 +365,7 @@ namespace EvreZo.Inverter.BrilaVia.Models
                             // with the engine and with this manager.
                             editorView.Editor.Reload();
 
-                            _3S.ElreVia.Core.SystemInstances.Engine.EditorManager.AddEditor(editorView.Editor);
+                            PELTELOR.ElreVia.Core.SystemInstances.Engine.EditorManager.AddEditor(editorView.Editor);
 
                             editorViews.Add(editorView);
                             // Makes the new view active, which hides the previous view and shows
@@ -402,7 +402,7 @@ namespace EvreZo.Inverter.BrilaVia.Models
         /// A factory has at most one tool view: if one is already registered for factoryGuid, that
         /// view is returned without raising ViewOpening.
         /// </summary>
-        public _3S.ElreVia.Core.Views.IView OpenView(Guid factoryGuid,
+        public PELTELOR.ElreVia.Core.Views.IView OpenView(Guid factoryGuid,
                                                                           string stInstanceData)
         {
             foreach (ViewWrapper wrapper in views)
@@ -417,11 +417,11 @@ namespace EvreZo.Inverter.BrilaVia.Models
 
             if (factory != null)
             {
-                _3S.ElreVia.Core.Views.IView view = factory.Create();
+                PELTELOR.ElreVia.Core.Views.IView view = factory.Create();
 
                 if (view != null)
                 {
-                    _3S.ElreVia.Core.Views.ViewCancelEventArgs cancelArgs = new ViewCancelEventArgs((IView)view);
+                    PELTELOR.ElreVia.Core.Views.ViewCancelEventArgs cancelArgs = new ViewCancelEventArgs((IView)view);
 
                     if (ViewOpening != null)
                     {

@@ -4,7 +4,7 @@ namespace Protocols.Categories
     using System.Diagnostics.CodeAnalysis;
     using System.Drawing;
 
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// Base category of the protocols plugin categories.

@@ -1,12 +1,12 @@
 namespace Protocols.Diagnostic
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.GVLObject;
-    using _3S.ElreVia.UserManagement;
-    using _3S.ElreVia.VarDeclObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.GVLObject;
+    using PELTELOR.ElreVia.UserManagement;
+    using PELTELOR.ElreVia.VarDeclObject;
     using CodeBase;
     using CodeBase.Helper;
     using CodeBase.Messages;
@@ -59,7 +59,7 @@ namespace Protocols.Diagnostic
                 var activeProject = SystemInstances.Engine.Projects.PrimaryProject;
                 if (activeProject != null)
                 {
-                    var key = SystemInstances.OptionStorage.GetRootKey(_3S.ElreVia.Core.Options.OptionRoot.Project).OpenSubKey(StoreDiagnosticVariableGuidValue);
+                    var key = SystemInstances.OptionStorage.GetRootKey(PELTELOR.ElreVia.Core.Options.OptionRoot.Project).OpenSubKey(StoreDiagnosticVariableGuidValue);
                     if (key != null && key.HasValue(SeparateDiagnosticVariablesValueName, typeof(bool)))
                     {
                         var isSeparateDiagnostics = (bool)key[SeparateDiagnosticVariablesValueName];
@@ -136,7 +136,7 @@ namespace Protocols.Diagnostic
             {
                 // A missing permission to edit the list is reported as a compile error message
                 // instead of propagating.
-                var errorMessage = new Message(projectHandle, applicationGuid, string.Format(CultureInfo.InvariantCulture, CodeBase.Strings.MetaObjectExtension_PermissionNotGrantedException, "GVL"), _3S.ElreVia.Core.Messages.Severity.Error, true, -1, 0, 0);
+                var errorMessage = new Message(projectHandle, applicationGuid, string.Format(CultureInfo.InvariantCulture, CodeBase.Strings.MetaObjectExtension_PermissionNotGrantedException, "GVL"), PELTELOR.ElreVia.Core.Messages.Severity.Error, true, -1, 0, 0);
                 CompilationMessageStore.AddMessage(errorMessage);
             }
             finally
@@ -161,7 +161,7 @@ namespace Protocols.Diagnostic
         /// <inheritdoc/>
         public void SetIsSeparateDiagnosticVariablesToProject(bool value)
         {
-            SystemInstances.OptionStorage.GetRootKey(_3S.ElreVia.Core.Options.OptionRoot.Project)
+            SystemInstances.OptionStorage.GetRootKey(PELTELOR.ElreVia.Core.Options.OptionRoot.Project)
                 .CreateSubKey(StoreDiagnosticVariableGuidValue)[SeparateDiagnosticVariablesValueName] = value;
         }
 

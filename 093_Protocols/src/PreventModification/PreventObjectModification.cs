@@ -1,9 +1,9 @@
 #pragma warning disable 1591
 namespace Protocols.PreventModification
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
     using CodeBase.Extensions;
     using System;
     using System.Collections.Generic;
@@ -141,7 +141,7 @@ namespace Protocols.PreventModification
             return new PreventModificationProperty(options);
         }
 
-        private void OnObjectModificationRequested(object sender, _3S.ElreVia.Core.Objects.ObjectCancelEventArgs e)
+        private void OnObjectModificationRequested(object sender, PELTELOR.ElreVia.Core.Objects.ObjectCancelEventArgs e)
         {
             var modificationOptions = GetModificationOption(e.ProjectHandle, e.ObjectGuid);
             // Cancelling the request stops the edit and reports the object name through the
@@ -153,7 +153,7 @@ namespace Protocols.PreventModification
             }
         }
 
-        private void OnObjectRemoving(object sender, _3S.ElreVia.Core.Objects.ObjectCancelEventArgs e)
+        private void OnObjectRemoving(object sender, PELTELOR.ElreVia.Core.Objects.ObjectCancelEventArgs e)
         {
             var modificationOptions = GetModificationOption(e.ProjectHandle, e.ObjectGuid);
             if ((modificationOptions & ModificationOption.Remove) > 0)

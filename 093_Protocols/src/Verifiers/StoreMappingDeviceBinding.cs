@@ -2,7 +2,7 @@ namespace Protocols.Verifiers
 {
     using System;
     using System.Collections.Generic;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// Registry of mapping device binding types; each type is kept once, in insertion order.

@@ -1,7 +1,7 @@
 namespace Protocols.Verifiers
 {
     using System.Collections.Generic;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// Collects providers of origin variables and flattens their variables on request.

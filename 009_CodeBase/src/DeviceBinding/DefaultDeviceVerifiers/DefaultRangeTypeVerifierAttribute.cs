@@ -3,8 +3,8 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Messages;
 
 namespace CodeBase.DeviceBinding.DefaultDeviceVerifiers
 {

@@ -8,7 +8,7 @@ namespace CodeBase.DeviceBinding.ParameterBinding
     internal class ParameterBind : ParameterBindAbstract
     {
         public ParameterBind(
-            Func<_3S.ElreVia.Core.Objects.IMetaObject, _3S.ElreVia.DeviceObject.IConnector> findConnector, long parameterId, string subElementPath, int? groupId, bool ignoreDefaultVerifier, bool ignoreWhenNonExistent)
+            Func<PELTELOR.ElreVia.Core.Objects.IMetaObject, PELTELOR.ElreVia.DeviceObject.IConnector> findConnector, long parameterId, string subElementPath, int? groupId, bool ignoreDefaultVerifier, bool ignoreWhenNonExistent)
             : base(findConnector, subElementPath, groupId, ignoreDefaultVerifier, ignoreWhenNonExistent)
         {
             Id = parameterId;
@@ -19,7 +19,7 @@ namespace CodeBase.DeviceBinding.ParameterBinding
         /// </summary>
         public long Id { get; private set; }
 
-        public override _3S.ElreVia.DeviceObject.IDataElement GetDataElement(_3S.ElreVia.DeviceObject.IConnector connector)
+        public override PELTELOR.ElreVia.DeviceObject.IDataElement GetDataElement(PELTELOR.ElreVia.DeviceObject.IConnector connector)
         {
             return DeviceEditorWrapper.GetDataElement(connector, Id, SubElementPath);
         }

@@ -12,7 +12,7 @@ namespace CodeBase.DeviceBinding.ParameterBinding
         /// connector within the device object.
         /// </summary>
         protected ParameterBindAbstract(
-            Func<_3S.ElreVia.Core.Objects.IMetaObject, _3S.ElreVia.DeviceObject.IConnector> findConnector, string subElementPath, int? groupId, bool ignoreDefaultVerifier, bool ignoreWhenNonExistent)
+            Func<PELTELOR.ElreVia.Core.Objects.IMetaObject, PELTELOR.ElreVia.DeviceObject.IConnector> findConnector, string subElementPath, int? groupId, bool ignoreDefaultVerifier, bool ignoreWhenNonExistent)
         {
             FindConnector = findConnector;
             SubElementPath = subElementPath;
@@ -24,7 +24,7 @@ namespace CodeBase.DeviceBinding.ParameterBinding
         /// <summary>
         /// Gets the method reference that allows find the ELREVIA device.
         /// </summary>
-        public Func<_3S.ElreVia.Core.Objects.IMetaObject, _3S.ElreVia.DeviceObject.IConnector> FindConnector { get; private set; }
+        public Func<PELTELOR.ElreVia.Core.Objects.IMetaObject, PELTELOR.ElreVia.DeviceObject.IConnector> FindConnector { get; private set; }
 
         /// <summary>
         /// Gets the parameter subelement path.
@@ -51,7 +51,7 @@ namespace CodeBase.DeviceBinding.ParameterBinding
         /// </summary>
         /// <param name="connector">The connector.</param>
         /// <returns>The data element.</returns>
-        public abstract _3S.ElreVia.DeviceObject.IDataElement GetDataElement(_3S.ElreVia.DeviceObject.IConnector connector);
+        public abstract PELTELOR.ElreVia.DeviceObject.IDataElement GetDataElement(PELTELOR.ElreVia.DeviceObject.IConnector connector);
 
         /// <summary>
         /// Gets the object metadata, the parameter identification and the parameter subelement path.

@@ -19,7 +19,7 @@ namespace CodeBase.DeviceBinding.ParameterBinding
         /// <param name="ignoreDefaultVerifier">A value indicating whether the parameter verification is skipped.</param>
         /// <param name="ignoreWhenNonExistent">A value indicating whether the binding is ignored when the parameter does not exist.</param>
         public ParameterIndexedBind(
-            Func<_3S.ElreVia.Core.Objects.IMetaObject, _3S.ElreVia.DeviceObject.IConnector> findConnector, long parameterHeaderId, string subElementPath, int? groupId, bool ignoreDefaultVerifier, bool ignoreWhenNonExistent)
+            Func<PELTELOR.ElreVia.Core.Objects.IMetaObject, PELTELOR.ElreVia.DeviceObject.IConnector> findConnector, long parameterHeaderId, string subElementPath, int? groupId, bool ignoreDefaultVerifier, bool ignoreWhenNonExistent)
             : base(findConnector, subElementPath, groupId, ignoreDefaultVerifier, ignoreWhenNonExistent)
         {
             HeaderId = parameterHeaderId;
@@ -30,7 +30,7 @@ namespace CodeBase.DeviceBinding.ParameterBinding
         /// </summary>
         public long HeaderId { get; private set; }
 
-        public override _3S.ElreVia.DeviceObject.IDataElement GetDataElement(_3S.ElreVia.DeviceObject.IConnector connector)
+        public override PELTELOR.ElreVia.DeviceObject.IDataElement GetDataElement(PELTELOR.ElreVia.DeviceObject.IConnector connector)
         {
             ParametersListHeader header = ParametersListHeader.GetParametersListHeader(connector, HeaderId);
             // Descriptions come from the list's default parameter, because every item in the list
@@ -78,20 +78,20 @@ namespace CodeBase.DeviceBinding.ParameterBinding
 
             // The new item copies its access rights, type, section and download flag from the
             // default parameter.
-            _3S.ElreVia.DeviceObject.IParameter10 refParameter =
+            PELTELOR.ElreVia.DeviceObject.IParameter10 refParameter =
             connector.HostParameterSet.GetParameter(header.DefaultParameterId)
-            as _3S.ElreVia.DeviceObject.IParameter10;
+            as PELTELOR.ElreVia.DeviceObject.IParameter10;
 
             string paramName = string.Format(CultureInfo.InvariantCulture, "Item_{0:00000}", idx);
 
-            _3S.ElreVia.DeviceObject.IParameter12 newParameter =
+            PELTELOR.ElreVia.DeviceObject.IParameter12 newParameter =
                 connector.HostParameterSet.AddParameter(
                     parameterId,
                     paramName,
                     refParameter.GetAccessRight(true),
                     refParameter.GetAccessRight(false),
-                    _3S.ElreVia.DeviceObject.ChannelType.None,
-                    refParameter.ParamType) as _3S.ElreVia.DeviceObject.IParameter12;
+                    PELTELOR.ElreVia.DeviceObject.ChannelType.None,
+                    refParameter.ParamType) as PELTELOR.ElreVia.DeviceObject.IParameter12;
 
             newParameter.MoveToSection(refParameter.Section);
             newParameter.SetDownload(refParameter.Download);

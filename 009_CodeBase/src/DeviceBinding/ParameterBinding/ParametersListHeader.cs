@@ -54,11 +54,11 @@ namespace CodeBase.DeviceBinding.ParameterBinding
         /// <returns>A ParametersListHeader instance. Null (Nothing in VB.NET) in case of not found that parameter identification
         /// in the connector parameters.
         /// </returns>
-        public static ParametersListHeader GetParametersListHeader(_3S.ElreVia.DeviceObject.IConnector connector, long parameterListHeaderId)
+        public static ParametersListHeader GetParametersListHeader(PELTELOR.ElreVia.DeviceObject.IConnector connector, long parameterListHeaderId)
         {
             // Returns null when the header parameter is missing, and callers dereference the
             // result without a check.
-            _3S.ElreVia.DeviceObject.IParameter parameter = connector.HostParameterSet.GetParameter(parameterListHeaderId);
+            PELTELOR.ElreVia.DeviceObject.IParameter parameter = connector.HostParameterSet.GetParameter(parameterListHeaderId);
 
             if (parameter != null)
             {

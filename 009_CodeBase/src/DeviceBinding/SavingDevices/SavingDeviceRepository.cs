@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace CodeBase.DeviceBinding.SavingDevices
 {
@@ -69,7 +69,7 @@ namespace CodeBase.DeviceBinding.SavingDevices
             IMetaObject metaObj = deviceBinding.MetaObject;
             // The current open editor is looked up only when a TryUseEditor mode is set. Otherwise
             // a DeviceEditor is created for the object.
-            IEditor currentEditor = tryUseEditor ? Extensions.EditorManagerExtension.GetCurrentEditor(_3S.ElreVia.Core.SystemInstances.Engine.EditorManager, metaObj.ProjectHandle, metaObj.ObjectGuid) : null;
+            IEditor currentEditor = tryUseEditor ? Extensions.EditorManagerExtension.GetCurrentEditor(PELTELOR.ElreVia.Core.SystemInstances.Engine.EditorManager, metaObj.ProjectHandle, metaObj.ObjectGuid) : null;
             IEditor editor = currentEditor ?? new CodeBase.Objects.DeviceEditor(metaObj);
             // If no open editor was found, the newly created editor has to be saved by this layer
             // even in plain TryUseEditor mode.

@@ -6,16 +6,16 @@ namespace CodeBase.Mappings.Evaluation
     using System.Linq;
     using CodeBase.CommonInterfaces;
     using CodeBase.VarDecl;
-    using _3S.ElreVia.ApplicationObject;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Devices;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.GVLObject;
-    using _3S.ElreVia.POUObject;
+    using PELTELOR.ElreVia.ApplicationObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Devices;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.GVLObject;
+    using PELTELOR.ElreVia.POUObject;
 
     /// <summary>
     /// Maintains the context related to IO Mapping expression evalution.

@@ -7,7 +7,7 @@ namespace CodeBase.Mappings.Evaluation
     using System.Globalization;
     using System.Linq;
     using CodeBase.Helper;
-    using _3S.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.LanguageModel;
 
     /// <summary>
     /// Class for evaluating expressions.

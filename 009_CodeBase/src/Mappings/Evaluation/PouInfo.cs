@@ -1,6 +1,6 @@
 namespace CodeBase.Mappings.Evaluation
 {
-    using _3S.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.LanguageModel;
 
     /// <summary>
     /// Class that stores information about a POU.

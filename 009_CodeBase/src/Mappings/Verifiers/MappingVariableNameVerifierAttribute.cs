@@ -4,7 +4,7 @@ namespace CodeBase.Mappings.Verifiers
     using System.Linq;
     using System.Reflection;
 
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Messages;
 
     using CodeBase.DeviceBinding;
     using CodeBase.Strings;

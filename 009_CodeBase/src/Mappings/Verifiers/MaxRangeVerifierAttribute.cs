@@ -3,7 +3,7 @@ namespace CodeBase.Mappings.Verifiers
     using System;
     using System.Globalization;
 
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Messages;
 
     using CodeBase.DeviceBinding;
     using CodeBase.Strings;

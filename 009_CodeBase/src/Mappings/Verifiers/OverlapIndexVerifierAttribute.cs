@@ -5,7 +5,7 @@ namespace CodeBase.Mappings.Verifiers
     using System.Globalization;
     using System.Linq;
 
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Messages;
 
     using CodeBase.DeviceBinding;
     using CodeBase.Strings;

@@ -3,8 +3,8 @@ namespace CodeBase.Mappings.Verifiers
     using System;
     using System.Reflection;
     using CodeBase.DeviceBinding;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Messages;
 
     /// <summary>
     /// Defines a variable name verifier attribute.

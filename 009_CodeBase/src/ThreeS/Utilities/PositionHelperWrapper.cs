@@ -1,4 +1,4 @@
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
 namespace CodeBase.ThreeS.Utilities
 {

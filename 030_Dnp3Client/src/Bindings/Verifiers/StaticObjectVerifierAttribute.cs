@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using CodeBase;
 using CodeBase.DeviceBinding;
 using Dnp3.Common.Verifiers;

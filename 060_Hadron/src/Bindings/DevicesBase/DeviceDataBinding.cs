@@ -1,7 +1,7 @@
 using CodeBase.DeviceBinding;
 using CodeBase.Mappings;
 using CodeBase.Mappings.Verifiers;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace Hadron.Bindings.DevicesBase
 {

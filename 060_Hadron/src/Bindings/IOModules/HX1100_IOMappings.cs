@@ -1,10 +1,10 @@
-using _3S.ElreVia;
+using PELTELOR.ElreVia;
 using Evsatro.Devices.ModuleBindings;
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.VarDeclObject;
 using Evsatro.Devices;
 using ImportExport.Attributes;
 

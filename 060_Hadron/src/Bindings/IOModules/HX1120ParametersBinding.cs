@@ -16,7 +16,7 @@ namespace Hadron.Bindings.IOModules
         /// The binding framework passes the device meta object here; the class only stores it, and
         /// every ParameterBind attribute below is resolved against the device it identifies.
         /// </summary>
-        public void SetDeviceBinding(_3S.ElreVia.Core.Objects.IMetaObject metaObject)
+        public void SetDeviceBinding(PELTELOR.ElreVia.Core.Objects.IMetaObject metaObject)
         {
             // Until this runs, MetaObject stays null, so nothing that reads it should run before
             // the binding is set.
@@ -36,7 +36,7 @@ namespace Hadron.Bindings.IOModules
         /// duplicated path would make two properties write the same bit, and the last write would
         /// win.
         /// </summary>
-        public _3S.ElreVia.Core.Objects.IMetaObject MetaObject { get; private set; }
+        public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; private set; }
 
         // InEvtInput00
         [Exportable]

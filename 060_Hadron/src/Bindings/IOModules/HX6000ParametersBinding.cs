@@ -1,7 +1,7 @@
 using CodeBase.DeviceBinding;
 using ImportExport.Attributes;
 using Evsatro.Devices.ModuleBindings.Enums;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace Hadron.Bindings.IOModules
 {

@@ -1,6 +1,6 @@
 using CmpDevice;
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using ImportExport.Attributes;
 using Evsatro.Devices.ModuleBindings.Enums;
 

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using CodeBase.DeviceBinding;
 using ImportExport.Attributes;
 using Evsatro.Devices.ModuleBindings;

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 
 namespace Hadron.Bindings.Verifiers
 {

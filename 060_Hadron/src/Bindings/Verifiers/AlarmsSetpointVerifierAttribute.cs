@@ -5,7 +5,7 @@ namespace Hadron.Bindings.Verifiers
     using System.Linq;
     using System.Text.RegularExpressions;
     using CodeBase.DeviceBinding;
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Messages;
 
     /// <summary>
     /// Defines a set of properties and methods that are required by a class which to mark a <see cref="AlarmsSetpointVerifierAttribute"/>.

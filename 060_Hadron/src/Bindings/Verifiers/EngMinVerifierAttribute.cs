@@ -1,6 +1,6 @@
 using System;
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 
 namespace Hadron.Bindings.Verifiers
 {

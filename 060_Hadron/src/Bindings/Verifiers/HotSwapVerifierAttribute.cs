@@ -1,7 +1,7 @@
 using System;
 using Evsatro.Devices.Configurations.Helpers;
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using CodeBase.Enuns;
 
 namespace Hadron.Bindings.Verifiers

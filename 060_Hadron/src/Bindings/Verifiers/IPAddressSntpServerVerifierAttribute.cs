@@ -5,7 +5,7 @@ namespace Hadron.Bindings.Verifiers
     using System.Net;
     using CodeBase.DeviceBinding;
     using CodeBase.Helper;
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Messages;
 
     /// <summary>
     /// Defines a set of properties and methods that are required by a class which to mark a <see cref="IPAddressSntpServerVerifierAttribute"/>.

@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 
 namespace Hadron.Bindings.Verifiers
 {

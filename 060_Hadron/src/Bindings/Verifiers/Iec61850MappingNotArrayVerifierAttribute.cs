@@ -4,7 +4,7 @@ using System.Reflection;
 using CodeBase.DeviceBinding;
 using CodeBase.Mappings;
 using CodeBase.Mappings.Verifiers;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 
 namespace Hadron.Bindings.Verifiers
 {

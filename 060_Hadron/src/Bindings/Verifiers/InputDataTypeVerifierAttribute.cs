@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 
 namespace Hadron.Bindings.Verifiers
 {

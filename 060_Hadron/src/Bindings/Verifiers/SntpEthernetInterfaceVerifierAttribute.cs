@@ -4,11 +4,11 @@ namespace Hadron.Bindings.Verifiers
     using System.Globalization;
     using System.Linq;
     using System.Text.RegularExpressions;
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Messages;
     using CodeBase.DeviceBinding;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Core.SystemInstances;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.SystemInstances;
+    using PELTELOR.ElreVia.Core.Objects;
 
     /// <summary>
     /// Defines a set of properties and methods that are required by a class which to mark the <see cref="SntpEthernetInterfaceVerifierAttribute"/>.

@@ -1,6 +1,6 @@
 using CodeBase.Expressions;
 using Hadron.Bindings;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace Hadron.ProjectConstraintsVerifiers.EventsRountingCrossSetting
 {

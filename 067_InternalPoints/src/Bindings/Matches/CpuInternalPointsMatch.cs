@@ -1,9 +1,9 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
 using CodeBase.DeviceBinding;
 
 namespace InternalPoints.Bindings.Matches

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using CodeBase.DeviceBinding;
 
 namespace InternalPoints.Bindings.Verifiers

@@ -1,6 +1,6 @@
 using EvreZo.Common.PouTreeBrowser;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

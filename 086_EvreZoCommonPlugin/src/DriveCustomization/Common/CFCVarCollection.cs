@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.CFCObject;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.POUObject;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.POUObject;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Common {
 	/// <summary>

@@ -4,20 +4,20 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using EvreZo.Common.PouTreeBrowser;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.ImplementationObject;
-using _3S.ElreVia.POUObject;
-using _3S.ElreVia.STObject;
-using _3S.ElreVia.TextDocument;
-using _3S.ElreVia.TextList;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.TextList;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Common
 {
@@ -1112,7 +1112,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
 			Guid dummyGuid = Guid.Empty;
 
 
-			var strName = ObjectMgr.GetUniqueName(_3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle,
+			var strName = ObjectMgr.GetUniqueName(PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle,
 				parentMetaObject.ObjectGuid, parentMetaObject.Namespace, baseName, ref dummyGuid);
 
 			return strName;

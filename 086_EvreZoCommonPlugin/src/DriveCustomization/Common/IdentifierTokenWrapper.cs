@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Common {
 	public class PouIOWrapper {

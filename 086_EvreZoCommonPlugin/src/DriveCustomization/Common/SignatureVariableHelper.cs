@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
 using System.Collections.Generic;
 using System;
 using System.Linq;

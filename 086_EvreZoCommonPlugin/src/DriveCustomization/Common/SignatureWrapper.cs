@@ -1,5 +1,5 @@
 using System.Linq;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using EvreZo.Common.PouTreeBrowser;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Common

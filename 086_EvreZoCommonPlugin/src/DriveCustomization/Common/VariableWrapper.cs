@@ -1,6 +1,6 @@
 using System;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
 using EvreZo.Common.PouTreeBrowser;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Common

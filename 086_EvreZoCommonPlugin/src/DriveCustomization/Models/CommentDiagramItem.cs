@@ -1,9 +1,9 @@
 using EvreZo.Common.SoftParameters;
 using System.Xml.Serialization;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Storage;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Storage;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Models
 {

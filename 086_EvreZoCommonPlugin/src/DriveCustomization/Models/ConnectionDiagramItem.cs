@@ -3,11 +3,11 @@ using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using System.Windows;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Storage;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Storage;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Windows.Media;
 using System.Xml;
 

@@ -1,14 +1,14 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.Core.SystemInstances.ExportTags;
-using _3S.ElreVia.CFCObject;
-using _3S.ElreVia.CFCObject.Model;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DUTObject;
-using _3S.ElreVia.ImplementationObject;
-using _3S.ElreVia.POUObject;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core.SystemInstances.ExportTags;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.CFCObject.Model;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DUTObject;
+using PELTELOR.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.VarDeclObject;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
 using EvreZo.Common.SoftParameters;
 using Seldelio.Common.Constants;
@@ -300,9 +300,9 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 if (driveCustomization.MetaObject != null)
                 {
                     // Get project handle (assume primary)
-                    int handle = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle;
+                    int handle = PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle;
 
-                    IStructuredView deviceStructuredView = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetStructuredView(handle, ElreviaObjectHelper.GUID_DEVICES_STRUCTUREDVIEW);
+                    IStructuredView deviceStructuredView = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetStructuredView(handle, ElreviaObjectHelper.GUID_DEVICES_STRUCTUREDVIEW);
 
                     ISVNode2 typesFolder = this.TypesFolderNode;
 
@@ -362,7 +362,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 if (driveCustomization.MetaObject != null)
                 {
                     // Get project handle (assume primary)
-                    int handle = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle;
+                    int handle = PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle;
 
                     // Get the application folder
                     var root = ElreviaObjectHelper.GetParentApplicationObject(driveCustomization.MetaObject).ApplicationGuid;

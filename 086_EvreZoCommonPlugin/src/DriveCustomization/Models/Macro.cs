@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
 using System.ComponentModel;
 using EvreZo.Common.SoftParameters;

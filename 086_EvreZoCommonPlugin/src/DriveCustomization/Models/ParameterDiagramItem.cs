@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using EvreZo.Common.SoftParameters;
 using System.Xml.Serialization;
 
@@ -49,7 +49,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         /// </summary>
         [StorageVersion("3.5.1.0")]
         [DefaultSerialization("ParameterTag")]
-        [_3S.ElreVia.Core.Objects.DefaultDuplication(_3S.ElreVia.Core.Objects.DuplicationMethod.Deep)]
+        [PELTELOR.ElreVia.Core.Objects.DefaultDuplication(PELTELOR.ElreVia.Core.Objects.DuplicationMethod.Deep)]
         public long ParameterTag { get; set; } 
 
         #endregion

@@ -1,15 +1,15 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Reflection;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Reflection;
+using PELTELOR.ElreVia.Core.Components;
 using EvreZo.Common.SoftParameters;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Models
 {
-    [_3S.ElreVia.Core.Components.TypeGuid("{E866515B-6295-4A4E-8E6D-62A0A1F2EADA}")]
-    [_3S.ElreVia.Core.StorageVersion("3.5.1.0")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{E866515B-6295-4A4E-8E6D-62A0A1F2EADA}")]
+    [PELTELOR.ElreVia.Core.StorageVersion("3.5.1.0")]
     public class ParameterProxy : GenericObject2, EvreZo.Common.SoftParameters.IParameterProxy1, EvreZo.Common.SoftParameters.IParameterProxy, INotifyPropertyChanged
     {
         private Int64 id;
@@ -18,7 +18,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         /// notification of its own.
         /// </summary>
         [DefaultSerialization("Id"), DefaultDuplication(DuplicationMethod.None)]
-        [_3S.ElreVia.Core.StorageVersion("3.5.1.0")]
+        [PELTELOR.ElreVia.Core.StorageVersion("3.5.1.0")]
         public Int64 Id { get { return id; } set { id = value; this.OnPropertyChanged("Id"); this.OnPropertyChanged("TagAndName");} }
 
         private string name;
@@ -26,17 +26,17 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         /// Also announces TagAndName, which includes the Name.
         /// </summary>
         [DefaultSerialization("Name"), DefaultDuplication(DuplicationMethod.None)]
-        [_3S.ElreVia.Core.StorageVersion("3.5.1.0")]
+        [PELTELOR.ElreVia.Core.StorageVersion("3.5.1.0")]
         public string Name { get { return name; } set { name = value; this.OnPropertyChanged("Name"); this.OnPropertyChanged("TagAndName"); } }
 
         private string type;
         [DefaultSerialization("Type"), DefaultDuplication(DuplicationMethod.None)]
-        [_3S.ElreVia.Core.StorageVersion("3.5.1.0")]
+        [PELTELOR.ElreVia.Core.StorageVersion("3.5.1.0")]
         public string Type { get { return type; } set { type = value; this.OnPropertyChanged("Type"); } }
 
         private string valuePreview;
         [DefaultSerialization("ValuePreview"), DefaultDuplication(DuplicationMethod.None)]
-        [_3S.ElreVia.Core.StorageVersion("3.5.1.0")]
+        [PELTELOR.ElreVia.Core.StorageVersion("3.5.1.0")]
         public string ValuePreview { get { return valuePreview; } set { valuePreview = value; this.OnPropertyChanged("ValuePreview"); } }
 
 

@@ -1,8 +1,8 @@
 using System.Xml.Serialization;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Models
 {

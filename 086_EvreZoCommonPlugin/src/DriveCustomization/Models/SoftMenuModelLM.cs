@@ -4,13 +4,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.DUTObject;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.DUTObject;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.VarDeclObject;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Models

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Compression.Checksums;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Compression.Checksums;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
 using EvreZo.Common.SoftParameters;
 using EvreZo.Common.SoftParameters.Event;

@@ -1,9 +1,9 @@
 using global::System.Xml.Serialization;
 using FluentValidation.Results;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using EvreZo.Common.SoftParameters;
 using Seldelio.Common.Constants;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
@@ -12,7 +12,7 @@ using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System;
 using System.Linq;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Models

@@ -1,9 +1,9 @@
 using EvreZo.Common.SoftParameters;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
 using Seldelio.Common.Constants;
-using _3S.ElreVia.DUTObject;
-using _3S.ElreVia.VarDeclObject;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DUTObject;
+using PELTELOR.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core.Components;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -83,7 +83,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         /// <summary>
         /// Declaration Typed Node contained in the Types App Object
         /// </summary>
-        private _3S.ElreVia.Core.Objects.ISVNode2 TypesFolderNode
+        private PELTELOR.ElreVia.Core.Objects.ISVNode2 TypesFolderNode
         {
             get
             {
@@ -91,12 +91,12 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 // returned; callers check the meta object before using this.
                 if (driveCustomization.MetaObject != null)
                 {
-                    int Handle = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle;
+                    int Handle = PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle;
                     var applicationGUid = Common.ElreviaObjectHelper.GetParentApplicationObject(driveCustomization.MetaObject).ApplicationGuid;
                     // The customisation folder and its types subfolder are requested on every
                     // read; the helper name suggests it creates them when missing.
-                    _3S.ElreVia.Core.Objects.ISVNode2 node78 = Common.ElreviaObjectHelper.CreateChildFolder(applicationGUid, DriveCustomizationFactory.DRIVECUSTOMIZATION_FOLDERNAME, Handle);
-                    _3S.ElreVia.Core.Objects.ISVNode2 node79 = Common.ElreviaObjectHelper.CreateChildFolder(node78.ObjectGuid, DriveCustomizationFactory.DRIVECUSTOMIZATIONTYPES_FOLDERNAME, Handle);
+                    PELTELOR.ElreVia.Core.Objects.ISVNode2 node78 = Common.ElreviaObjectHelper.CreateChildFolder(applicationGUid, DriveCustomizationFactory.DRIVECUSTOMIZATION_FOLDERNAME, Handle);
+                    PELTELOR.ElreVia.Core.Objects.ISVNode2 node79 = Common.ElreviaObjectHelper.CreateChildFolder(node78.ObjectGuid, DriveCustomizationFactory.DRIVECUSTOMIZATIONTYPES_FOLDERNAME, Handle);
 
                     return node79;
                 }
@@ -111,7 +111,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         {
             if (driveCustomization.MetaObject != null)
             {
-                _3S.ElreVia.Core.Objects.ISVNode2 node79 = TypesFolderNode;
+                PELTELOR.ElreVia.Core.Objects.ISVNode2 node79 = TypesFolderNode;
 
                 foreach (SoftParameters.ISoftParameterEnum enumItem in driveCustomization.SoftParameterEnums)
                 {
@@ -122,7 +122,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         // A type is created only when its name is absent both from the types
                         // folder and from its parent, so parameter lists with the same number of
                         // choices share one definition.
-                        if (!Common.ElreviaObjectHelper.NodeNamePresent(typeName, node79) && !Common.ElreviaObjectHelper.NodeNamePresent(typeName, node79.Parent as _3S.ElreVia.Core.Objects.ISVNode2))
+                        if (!Common.ElreviaObjectHelper.NodeNamePresent(typeName, node79) && !Common.ElreviaObjectHelper.NodeNamePresent(typeName, node79.Parent as PELTELOR.ElreVia.Core.Objects.ISVNode2))
                         {
                             IDUTObject dut = ComponentManager.Singleton.CreateInstance<IDUTObject>(Common.ElreviaObjectHelper.GUID_DUTOBJECT);
                             // The array runs from 0 to the count, so it holds one slot more than
@@ -148,7 +148,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         // count equals some list's choice count the existing definition is found
                         // and no second one is made.
                         string typeName = $"USER_PARAM_ENUM_{languageCount}_STRINGS_TYPE";
-                        if (!Common.ElreviaObjectHelper.NodeNamePresent(typeName, node79) && !Common.ElreviaObjectHelper.NodeNamePresent(typeName, node79.Parent as _3S.ElreVia.Core.Objects.ISVNode2))
+                        if (!Common.ElreviaObjectHelper.NodeNamePresent(typeName, node79) && !Common.ElreviaObjectHelper.NodeNamePresent(typeName, node79.Parent as PELTELOR.ElreVia.Core.Objects.ISVNode2))
                         {
                             IDUTObject dut = ComponentManager.Singleton.CreateInstance<IDUTObject>(Common.ElreviaObjectHelper.GUID_DUTOBJECT);
                             string enums = $"STRUCT\r\n Enum_Strings : ARRAY [0..{languageCount}] OF STRING[20];\r\nEND_STRUCT";

@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using EvreZo.Common.SoftParameters;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
 using EvreZo.Common.SoftParameters;
 using System;

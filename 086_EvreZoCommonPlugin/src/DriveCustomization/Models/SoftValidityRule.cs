@@ -9,9 +9,9 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
     using System.Windows.Input;
 
     using Seldelio.Common.Command;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
     using System.Collections.Generic;
     using System.Linq;
 

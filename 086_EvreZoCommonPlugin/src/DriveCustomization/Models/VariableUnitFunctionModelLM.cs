@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.POUObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.POUObject;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
 using EvreZo.Common.SoftParameters;
 using System.Linq;
@@ -44,7 +44,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                     if (driveCustomization.MetaObject != null &&  driveCustomization.SoftParameterUnitSelectors.Count > 0)
                     {
 
-                        _3S.ElreVia.Core.Objects.IStructuredView sv = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetStructuredView(driveCustomization.MetaObject.ProjectHandle, ElreviaObjectHelper.GUID_DEVICES_STRUCTUREDVIEW);
+                        PELTELOR.ElreVia.Core.Objects.IStructuredView sv = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetStructuredView(driveCustomization.MetaObject.ProjectHandle, ElreviaObjectHelper.GUID_DEVICES_STRUCTUREDVIEW);
 
                         ISVNode2 unitconvertersFolderNode = CreateUnitConvertersFolderNode(deleteExisting);
                         if (unitconvertersFolderNode != null)

@@ -2,7 +2,7 @@ using EvreZo.Common.SoftParameters;
 using Seldelio.Common.Command;
 using System.Collections.Generic;
 using System.Windows.Input;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Linq;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
 using EvreZo.Common.PouTreeBrowser;

@@ -4,7 +4,7 @@ using System.Windows.Data;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
 using Seldelio.Common.Command;
 using System.Windows.Input;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using EvreZo.Common.SoftParameters;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels

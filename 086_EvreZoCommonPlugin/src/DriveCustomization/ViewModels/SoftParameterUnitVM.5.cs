@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 using EvreZo.Common.Plugin.DriveCustomization.Common;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using EvreZo.Common.SoftParameters;
 using System.ComponentModel;
 

@@ -10,18 +10,18 @@ namespace EvreZo.Inverter.BrilaVia.Model.DocumentationView
 
   using EvreZo.Common.Editor.DocumentationView;
 
-  using _3S.ElreVia;
-  using _3S.ElreVia.Core;
-  using _3S.ElreVia.Core.AttributeEditor;
-  using _3S.ElreVia.Core.BusinessLogic;
-  using _3S.ElreVia.Core.Commands;
-  using _3S.ElreVia.Core.Components;
-  using _3S.ElreVia.Core.Controls;
-  using _3S.ElreVia.Core.InfrastructureDialogs;
-  using _3S.ElreVia.Core.LanguageModel;
-  using _3S.ElreVia.Core.Objects;
-  using _3S.ElreVia.LibManObject;
-  using _3S.ElreVia.Utilities;
+  using PELTELOR.ElreVia;
+  using PELTELOR.ElreVia.Core;
+  using PELTELOR.ElreVia.Core.AttributeEditor;
+  using PELTELOR.ElreVia.Core.BusinessLogic;
+  using PELTELOR.ElreVia.Core.Commands;
+  using PELTELOR.ElreVia.Core.Components;
+  using PELTELOR.ElreVia.Core.Controls;
+  using PELTELOR.ElreVia.Core.InfrastructureDialogs;
+  using PELTELOR.ElreVia.Core.LanguageModel;
+  using PELTELOR.ElreVia.Core.Objects;
+  using PELTELOR.ElreVia.LibManObject;
+  using PELTELOR.ElreVia.Utilities;
 
   /// <summary>
   /// Shows library block documentation in a browser control, either a cached page by URI or

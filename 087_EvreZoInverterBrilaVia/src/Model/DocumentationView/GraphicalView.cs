@@ -7,12 +7,12 @@ namespace EvreZo.Inverter.BrilaVia.Model.DocumentationView
   using System.Drawing.Imaging;
   using System.Windows.Forms;
 
-  using _3S.ElreVia;
-  using _3S.ElreVia.Core;
-  using _3S.ElreVia.Core.Components;
-  using _3S.ElreVia.Core.LanguageModel;
-  using _3S.ElreVia.Core.Objects;
-  using _3S.ElreVia.POUImage;
+  using PELTELOR.ElreVia;
+  using PELTELOR.ElreVia.Core;
+  using PELTELOR.ElreVia.Core.Components;
+  using PELTELOR.ElreVia.Core.LanguageModel;
+  using PELTELOR.ElreVia.Core.Objects;
+  using PELTELOR.ElreVia.POUImage;
 
   /// <summary>
   /// Draws a block symbol with the name on top, inputs left, outputs right, and the object's icon

@@ -1,18 +1,18 @@
-using _3S.ElreVia;
-using _3S.ElreVia.Bus.Core.Model;
-using _3S.ElreVia.CFCEditor;
-using _3S.ElreVia.CFCObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core.Visualization;
-using _3S.ElreVia.POUEditor;
-using _3S.ElreVia.ToolBox;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Bus.Core.Model;
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Visualization;
+using PELTELOR.ElreVia.POUEditor;
+using PELTELOR.ElreVia.ToolBox;
 using EvreZo.Common;
 using EvreZo.Inverter.BrilaVia.Commands;
 using EvreZo.Inverter.BrilaVia.Extensions;
@@ -489,8 +489,8 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                 if (SelectedCfcApplication != null)
                 {
                     Guid cfcGuid = SelectedCfcApplication.CfcGuid;
-                    IMetaObjectStub cfcMetaObjectStub = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, cfcGuid);
-                    this.cfcEditorView = _3S.ElreVia.Core.SystemInstances.Engine.Frame.OpenEditorView(cfcMetaObjectStub, CFCPOUEditorFactoryGUID, "QuickToolCfcEditor");
+                    IMetaObjectStub cfcMetaObjectStub = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, cfcGuid);
+                    this.cfcEditorView = PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.OpenEditorView(cfcMetaObjectStub, CFCPOUEditorFactoryGUID, "QuickToolCfcEditor");
                 }
             }
 
@@ -536,7 +536,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                     cfcEditor.ItemRemoved -= CfcEditor_ItemRemoved;
                 }
 
-                _3S.ElreVia.Core.SystemInstances.Engine.Frame.CloseView(cfcEditorView);
+                PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.CloseView(cfcEditorView);
 
                 this.cfcEditorView = null;
             }
@@ -667,7 +667,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
 
             foreach (Guid objectToCheck in metaObjectStub.SubObjectGuids)
             {
-                IMetaObjectStub childObject = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(metaObjectStub.ProjectHandle, objectToCheck);
+                IMetaObjectStub childObject = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(metaObjectStub.ProjectHandle, objectToCheck);
                 mos.Add(childObject);
 
                 if (childObject.EmbeddedObjectTypes.Length >= 2)
@@ -699,7 +699,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
             this.CfcApplications.Clear();
             try
             {
-                IMetaObjectStub drive = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, deviceGuid);
+                IMetaObjectStub drive = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, deviceGuid);
                 var mos = new List<IMetaObjectStub>();
                 GetCFCObjectGuid(drive, mos);
 

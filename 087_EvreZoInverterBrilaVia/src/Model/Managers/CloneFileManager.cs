@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using EvreZo.Inverter.BrilaVia.Interfaces;
 using EvreZo.Inverter.BrilaVia.Resources.Converters;
 using EvreZo.Inverter.BrilaVia.Resources.Commands;

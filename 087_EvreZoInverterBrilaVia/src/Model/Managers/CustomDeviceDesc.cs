@@ -4,8 +4,8 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
     using System.Collections.Generic;
     using System.Linq;
     using System.Xml.XPath;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// A lightweight description used for listing; most members throw when read, so it must not be

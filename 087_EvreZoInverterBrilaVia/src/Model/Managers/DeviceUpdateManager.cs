@@ -6,13 +6,13 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
     using System.Windows;
     using Interfaces;
     using EvreZo.Common;
-    using _3S.ElreVia.Core.Commands;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Engine;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.SystemInstances;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Commands;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Engine;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.SystemInstances;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// This makes use of the elrevia device repository to find drives and to replace the current device with another version.

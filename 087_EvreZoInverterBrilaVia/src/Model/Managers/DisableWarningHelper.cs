@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.WorkspaceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.WorkspaceObject;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
     using System.Linq;
     using EvreZo.Common;
     using Seldelio.Common.Constants;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
     using System.Linq.Expressions;
 
     // This class is used to restore configuration information in the event the drive configuration memory subsystem changes the cfg values.

@@ -1,4 +1,4 @@
-using _3S.ElreVia.ProjectArchive;
+using PELTELOR.ElreVia.ProjectArchive;
 
 namespace EvreZo.Inverter.BrilaVia.Model.Managers
 {

@@ -3,18 +3,18 @@ using EvreZo.Common.ProjectTemplates;
 using EvreZo.Inverter.BrilaVia.Interfaces;
 using EvreZo.Inverter.BrilaVia.View.Windows;
 using EvreZo.Inverter.BrilaVia.ViewModel;
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.ImplementationObject;
-using _3S.ElreVia.LanguageModelManager;
-using _3S.ElreVia.LanguageModelManager.Extensions;
-using _3S.ElreVia.ProjectArchive;
-using _3S.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia.LanguageModelManager;
+using PELTELOR.ElreVia.LanguageModelManager.Extensions;
+using PELTELOR.ElreVia.ProjectArchive;
+using PELTELOR.ElreVia.ProjectInfoObject;
 using POUEditor;
 using System;
 using System.Collections.Generic;
@@ -200,7 +200,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                                 fi.Name );
 
                         // Cancel is the default answer, so dismissing the prompt aborts the close.
-                        PromptResult result = _3S.ElreVia.Core.SystemInstances.Engine.MessageService.Prompt( msg,
+                        PromptResult result = PELTELOR.ElreVia.Core.SystemInstances.Engine.MessageService.Prompt( msg,
                                 PromptChoice.YesNoCancel, PromptResult.Cancel );
 
                         switch ( result )
@@ -321,7 +321,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
         private void OnPathChanged( IProject project )
         {
             // Path changes of non-primary projects are ignored.
-            if ( project == _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject )
+            if ( project == PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject )
                 AdaptCaption();
         }
 
@@ -404,7 +404,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                 }
                 catch ( Exception ex )
                 {
-                    _3S.ElreVia.Core.SystemInstances.Engine.MessageService.Error( ex.Message );
+                    PELTELOR.ElreVia.Core.SystemInstances.Engine.MessageService.Error( ex.Message );
                 }
             }
         }
@@ -485,15 +485,15 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
             bool mergeConflicts = true;
             bool allowCancel = true;
 
-            IProject project = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject;
+            IProject project = PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject;
 
             if ( project != null )
             {
                 /* Commit changes for all open editors */
                 bool anyConflict = false;
-                if ( _3S.ElreVia.Core.SystemInstances.Engine.Frame != null )
+                if ( PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame != null )
                 {
-                    foreach ( IView view in _3S.ElreVia.Core.SystemInstances.Engine.Frame.GetViews() )
+                    foreach ( IView view in PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.GetViews() )
                     {
                         IHasCommittableChanges changes = view as IHasCommittableChanges;
 
@@ -536,7 +536,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
             }
             else
             {
-                IProjectInfoService projectInfoService = _3S.ElreVia.Core.Components.ComponentManager.Singleton.GetInterface<IProjectInfoService>(projInfoProvider );
+                IProjectInfoService projectInfoService = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.GetInterface<IProjectInfoService>(projInfoProvider );
                 if (projectInfoService != null)
                 {
                     projectInfoObject = projectInfoService.ProjectInfoObject;
@@ -758,7 +758,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                 }
                 catch ( Exception ex )
                 {
-                    _3S.ElreVia.Core.SystemInstances.Engine.MessageService.Error( ex.Message );
+                    PELTELOR.ElreVia.Core.SystemInstances.Engine.MessageService.Error( ex.Message );
                 }
             }
         }
@@ -822,7 +822,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
 
             if ( CloseCurrentProject() )
             {
-                ( (ICommandManager2)_3S.ElreVia.Core.SystemInstances.Engine.CommandManager ).ExecuteCommand( GUID_NEWPROJECT_COMMAND, ptry );
+                ( (ICommandManager2)PELTELOR.ElreVia.Core.SystemInstances.Engine.CommandManager ).ExecuteCommand( GUID_NEWPROJECT_COMMAND, ptry );
                 if ( CurrentElreViaProject == null ) //if no project load something
                 {
                     LoadNewElreViaProject( currFullProjFilePath, out newLoaded, true );
@@ -927,7 +927,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                 {
                     string[] commandPath = new string[]{ "file", "saveas" };
                     IStandardCommand command =
-                            (IStandardCommand)_3S.ElreVia.Core.SystemInstances.Engine.CommandManager.GetBatchCommand(
+                            (IStandardCommand)PELTELOR.ElreVia.Core.SystemInstances.Engine.CommandManager.GetBatchCommand(
                                     commandPath );
                     if ( command != null )
                     {
@@ -957,7 +957,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
             try
             {
                 string[] commandPath = new string[] { "file", "archive", "save" };
-                _3S.ElreVia.Core.Commands.IStandardCommand command = (_3S.ElreVia.Core.Commands.IStandardCommand)_3S.ElreVia.Core.SystemInstances.Engine.CommandManager.GetBatchCommand(commandPath);
+                PELTELOR.ElreVia.Core.Commands.IStandardCommand command = (PELTELOR.ElreVia.Core.Commands.IStandardCommand)PELTELOR.ElreVia.Core.SystemInstances.Engine.CommandManager.GetBatchCommand(commandPath);
                 if (command != null)
                 {
                     string[] batchArgs = command.CreateBatchArguments();
@@ -1082,7 +1082,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                         };
 
                         t.Start();
-                        _3S.ElreVia.Core.SystemInstances.MessageService.Warning( "New " + value.ProjectFileName + " project failed to load", string.Empty, null );
+                        PELTELOR.ElreVia.Core.SystemInstances.MessageService.Warning( "New " + value.ProjectFileName + " project failed to load", string.Empty, null );
                     }
                 }
             }

@@ -1,5 +1,5 @@
 using EvreZo.Inverter.BrilaVia.Interfaces;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using System;
 using System.Windows.Forms;
 

@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Data;
 
 using EvreZo.Common;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace EvreZo.Inverter.BrilaVia.Resources.Converters
 {

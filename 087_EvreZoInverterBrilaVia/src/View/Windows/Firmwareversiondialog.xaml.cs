@@ -3,12 +3,12 @@ using System.Windows;
 using System.Windows.Controls;
 using EvreZo.Inverter.BrilaVia.Interfaces;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ApplicationObject;
 using EvreZo.Common;
 
 namespace EvreZo.Inverter.BrilaVia.View.Windows

@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.Core.PlcLogic;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Core.PlcLogic;
+using PELTELOR.ElreVia.Utilities;
 using System.Linq;
 
-namespace _3S.ElreVia.Breakpoints
+namespace PELTELOR.ElreVia.Breakpoints
 {
 	/// <summary>
 	/// Persistent breakpoint or execution point. Serialized fields carry the storage version that
@@ -26,7 +26,7 @@ namespace _3S.ElreVia.Breakpoints
 		[StorageVersion("3.3.0.0")]
 		private Guid _applicationGuid = Guid.Empty;  // Application
 
-		private _3S.ElreVia.Core.Online.HitCountCondition _hitCountCondition;
+		private PELTELOR.ElreVia.Core.Online.HitCountCondition _hitCountCondition;
 
         private int _nProjectHandle = 0;
 

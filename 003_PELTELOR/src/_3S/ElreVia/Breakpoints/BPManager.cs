@@ -3,22 +3,22 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Views;
 using System.Text;
-using _3S.ElreVia.OnlineUI;
-using _3S.ElreVia.OnlineCommands;
-using _3S.ElreVia.STObject;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.LibManObject;
 
-namespace _3S.ElreVia.Breakpoints
+namespace PELTELOR.ElreVia.Breakpoints
 {
     [TypeGuid("{18EF5579-8207-4afe-AB64-A397A3D53BF9}")]
     [SystemInterface("_3S.ElreVia.Breakpoints.IBPManager")]
@@ -68,7 +68,7 @@ namespace _3S.ElreVia.Breakpoints
         }
         private static void InsertBPLoggingLibIfRequired(Guid appGuid)
         {
-            int nProjectHandle = _3S.ElreVia.APEnvironment.Engine.Projects.PrimaryProject.Handle;
+            int nProjectHandle = PELTELOR.ElreVia.APEnvironment.Engine.Projects.PrimaryProject.Handle;
                        
             string lib = "BreakpointLogging";
             string opt = "Breakpoint Logging Functions, 3.5.5.0 (PELTELOR - Smart Software Solutions GmbH)";                                 
@@ -78,7 +78,7 @@ namespace _3S.ElreVia.Breakpoints
             // off removes the library again.
             if(APEnvironment.LanguageModelMgr.ExecutionpointLoggingEnabled(appGuid))
             {
-                ((_3S.ElreVia.LibManObject.ILibraryLoader6)_3S.ElreVia.APEnvironment.LibraryLoader).LoadPlaceholderLibrary(lib, opt, nProjectHandle, appGuid, Guid.Empty, true);
+                ((PELTELOR.ElreVia.LibManObject.ILibraryLoader6)PELTELOR.ElreVia.APEnvironment.LibraryLoader).LoadPlaceholderLibrary(lib, opt, nProjectHandle, appGuid, Guid.Empty, true);
             }
             else
             {
@@ -86,7 +86,7 @@ namespace _3S.ElreVia.Breakpoints
                 bool bChanged;
 
                 APEnvironment.LibraryLoader.ResolvePlaceholderLibrary(nProjectHandle, appGuid, lib, opt, false, APEnvironment.LibraryLoader.DefaultPlaceholderResolverTypeGuid, out libProjectPath, out bChanged);
-                ((_3S.ElreVia.LibManObject.ILibraryLoader6)_3S.ElreVia.APEnvironment.LibraryLoader).UnloadSystemPlaceholderLibrary(lib, nProjectHandle, appGuid, System.Guid.Empty);
+                ((PELTELOR.ElreVia.LibManObject.ILibraryLoader6)PELTELOR.ElreVia.APEnvironment.LibraryLoader).UnloadSystemPlaceholderLibrary(lib, nProjectHandle, appGuid, System.Guid.Empty);
             }
         }
 
@@ -96,12 +96,12 @@ namespace _3S.ElreVia.Breakpoints
 
             try
             {
-                pc = _3S.ElreVia.APEnvironment.Engine.StartLengthyOperation();
+                pc = PELTELOR.ElreVia.APEnvironment.Engine.StartLengthyOperation();
                 // A count of -1 gives an open-ended task, since the number of applications is not
                 // known beforehand.
                 pc.NextTask(Strings.LOBPLoggingTaskText, -1, Strings.LOBPLoggingUnitText);
 
-                IPSNode root = _3S.ElreVia.APEnvironment.ObjectMgr.GetProjectStructure(nProjectHandle);
+                IPSNode root = PELTELOR.ElreVia.APEnvironment.ObjectMgr.GetProjectStructure(nProjectHandle);
                 foreach (IPSNode node in root.GetAllNodes())
                 {
                     if (typeof(IApplicationObject).IsAssignableFrom(node.ObjectType))
@@ -177,7 +177,7 @@ namespace _3S.ElreVia.Breakpoints
 
             // The line and offset are packed into one long with the same helper that SplitPosition
             // reverses elsewhere. Without an implicit return, -1 and length 0 are returned.
-            nPosition = posLength != null ? _3S.ElreVia.Utilities.PositionHelper.CombinePosition(posLength.Position, posLength.PositionOffset) : -1;
+            nPosition = posLength != null ? PELTELOR.ElreVia.Utilities.PositionHelper.CombinePosition(posLength.Position, posLength.PositionOffset) : -1;
             nLength = posLength != null ? (int)posLength.Length : 0;
             return posLength != null;
         }
@@ -439,7 +439,7 @@ namespace _3S.ElreVia.Breakpoints
 
                     // The stored position is one combined long, so it is split into line and
                     // offset before it is compared with the compiled breakpoint.
-                    _3S.ElreVia.Utilities.PositionHelper.SplitPosition(bpoint.Position, out pos, out positionOffset);
+                    PELTELOR.ElreVia.Utilities.PositionHelper.SplitPosition(bpoint.Position, out pos, out positionOffset);
 
                     if ((bp != null) && sign.ObjectGuid == bpoint.ObjectGuid && bp.Position.Position == pos && bp.Position.PositionOffset == positionOffset)
                     {
@@ -597,11 +597,11 @@ namespace _3S.ElreVia.Breakpoints
 
                         if (bp.IsDataBreakpoint())
                         {
-                            stMessage = APEnvironment.Engine.ResourceManager.GetString(typeof(_3S.ElreVia.Breakpoints.Strings), "MaxNumOfDataBreakpointsReached");
+                            stMessage = APEnvironment.Engine.ResourceManager.GetString(typeof(PELTELOR.ElreVia.Breakpoints.Strings), "MaxNumOfDataBreakpointsReached");
                         }
                         else
                         {
-                            stMessage = APEnvironment.Engine.ResourceManager.GetString(typeof(_3S.ElreVia.Breakpoints.Strings), "MaxNumOfBreakpointsReached");
+                            stMessage = APEnvironment.Engine.ResourceManager.GetString(typeof(PELTELOR.ElreVia.Breakpoints.Strings), "MaxNumOfBreakpointsReached");
                         }
 
                         APEnvironment.MessageService.Warning(stMessage, "CannotSetBreakpoint");
@@ -620,7 +620,7 @@ namespace _3S.ElreVia.Breakpoints
                     else
                     {
                         // show user a warning ...
-                        string stText = APEnvironment.Engine.ResourceManager.GetString(typeof(_3S.ElreVia.Breakpoints.Strings), "CannotSetBreakpoint");
+                        string stText = APEnvironment.Engine.ResourceManager.GetString(typeof(PELTELOR.ElreVia.Breakpoints.Strings), "CannotSetBreakpoint");
                         string stTextType = GetLocationText(bp);
                         string stMessage = string.Format(stText, stTextType);
                         APEnvironment.MessageService.Warning(stMessage, "CannotSetBreakpoint", stTextType);
@@ -841,7 +841,7 @@ namespace _3S.ElreVia.Breakpoints
             }
 
             // show user an error ...
-            string stFormat = APEnvironment.Engine.ResourceManager.GetString(typeof(_3S.ElreVia.Breakpoints.Strings), "CannotEnableBreakpoint");
+            string stFormat = APEnvironment.Engine.ResourceManager.GetString(typeof(PELTELOR.ElreVia.Breakpoints.Strings), "CannotEnableBreakpoint");
             string stLocation = GetLocationText(bp);
             string stMessage = string.Format(stFormat, stLocation);
             APEnvironment.MessageService.Error(stMessage, "CannotEnableBreakpoint");
@@ -1455,7 +1455,7 @@ namespace _3S.ElreVia.Breakpoints
                 // source rather than the compiled library.
                 nProjectHandle = APEnvironment.ReloadedSourceLibraries.GetSourceLibraryProjectHandle(sourcePos.ProjectHandle);
                 objectGuid = sourcePos.ObjectGuid;
-                nPosition = _3S.ElreVia.Utilities.PositionHelper.CombinePosition(sourcePos.Position, sourcePos.PositionOffset);
+                nPosition = PELTELOR.ElreVia.Utilities.PositionHelper.CombinePosition(sourcePos.Position, sourcePos.PositionOffset);
                 nLength = sourcePos.Length;
                 stTask = null;
                 return true;
@@ -1856,7 +1856,7 @@ namespace _3S.ElreVia.Breakpoints
 
             // Optionsänderung der Breakpoints
             if (e.OptionKey.Name == OptionsHelper.SUB_KEY && 
-                _3S.ElreVia.APEnvironment.Engine.Projects.PrimaryProject != null &&
+                PELTELOR.ElreVia.APEnvironment.Engine.Projects.PrimaryProject != null &&
                 !_bSelfie)
             {
                 ReloadBreakpoints(APEnvironment.Engine.Projects.PrimaryProject.Handle);
@@ -1865,17 +1865,17 @@ namespace _3S.ElreVia.Breakpoints
                     e.Value == enablePermBP && 
                     APEnvironment.Engine.Projects.PrimaryProject != null)
             {
-                InsertBPLoggingLibInAllApps(_3S.ElreVia.APEnvironment.Engine.Projects.PrimaryProject.Handle);
+                InsertBPLoggingLibInAllApps(PELTELOR.ElreVia.APEnvironment.Engine.Projects.PrimaryProject.Handle);
             }
         }
 
         private void OnOptionCreated(object sender, OptionEventArgs e)
         {
             if (e.OptionKey.Name == OptionsHelper.SUB_KEY && 
-                _3S.ElreVia.APEnvironment.Engine.Projects.PrimaryProject != null)
+                PELTELOR.ElreVia.APEnvironment.Engine.Projects.PrimaryProject != null)
             {
                 if (!_bSelfie)
-                    ReloadBreakpoints(_3S.ElreVia.APEnvironment.Engine.Projects.PrimaryProject.Handle);
+                    ReloadBreakpoints(PELTELOR.ElreVia.APEnvironment.Engine.Projects.PrimaryProject.Handle);
             }
         }
 
@@ -1910,7 +1910,7 @@ namespace _3S.ElreVia.Breakpoints
                 Debug.Assert(al != null);
                 if (al.Count > 0)
                 {
-                    pc = _3S.ElreVia.APEnvironment.Engine.StartLengthyOperation();
+                    pc = PELTELOR.ElreVia.APEnvironment.Engine.StartLengthyOperation();
                     pc.NextTask(Strings.LOBreakpointsTaskText, al.Count, Strings.LOBreakpointsUnitText);
                 }
 
@@ -1920,7 +1920,7 @@ namespace _3S.ElreVia.Breakpoints
                     // Stored breakpoints whose application no longer exists in this project are
                     // dropped. The stored project handle is replaced by the current one before the
                     // breakpoint is set again.
-                    if (bp != null && _3S.ElreVia.APEnvironment.ObjectMgr.ExistsObject(nProjectHandle, bp.ApplicationGuid))
+                    if (bp != null && PELTELOR.ElreVia.APEnvironment.ObjectMgr.ExistsObject(nProjectHandle, bp.ApplicationGuid))
                     {
                         bp.ProjectHandle = nProjectHandle;
                         SetBreakpoint(bp);
@@ -2043,7 +2043,7 @@ namespace _3S.ElreVia.Breakpoints
             }
         }
 
-        private void OnAfterSvcLogin(object sender, _3S.ElreVia.OnlineCommands.LoginServiceEventArgs e)
+        private void OnAfterSvcLogin(object sender, PELTELOR.ElreVia.OnlineCommands.LoginServiceEventArgs e)
         {
             foreach(Guid appGuid in e.ApplicationObjectGuids)
             {
@@ -2367,7 +2367,7 @@ namespace _3S.ElreVia.Breakpoints
                     long pos;
                     short positionOffset;
 
-                    _3S.ElreVia.Utilities.PositionHelper.SplitPosition(bp.Position, out pos, out positionOffset);
+                    PELTELOR.ElreVia.Utilities.PositionHelper.SplitPosition(bp.Position, out pos, out positionOffset);
 
                     if ((virtualBP != null) && sign.ObjectGuid == bp.ObjectGuid && virtualBP.Position.Position == pos && virtualBP.Position.PositionOffset == positionOffset)
                     {

@@ -4,22 +4,22 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
 using System.Drawing;
-using _3S.ElreVia;
-using _3S.ElreVia.Online;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.OnlineUI;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Project;
-using _3S.ElreVia.Core.Compilation;
-using _3S.ElreVia.Core.Views;
-namespace _3S.ElreVia.Breakpoints
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Project;
+using PELTELOR.ElreVia.Core.Compilation;
+using PELTELOR.ElreVia.Core.Views;
+namespace PELTELOR.ElreVia.Breakpoints
 {
     ///////////////////////////////////////////////////////////////////////////////////////////////
     /// Common (misc static methods)
@@ -38,7 +38,7 @@ namespace _3S.ElreVia.Breakpoints
             {
                 // Returns Guid.Empty when no primary project is loaded, which every caller here
                 // treats as "no application".
-                _3S.ElreVia.Core.IProject proj = APEnvironment.Engine.Projects.PrimaryProject;
+                PELTELOR.ElreVia.Core.IProject proj = APEnvironment.Engine.Projects.PrimaryProject;
                 if (null != proj)  
                     return proj.ActiveApplication; //the active application of the editors active project, while the application object must not be the active editor
                 return Guid.Empty;
@@ -434,7 +434,7 @@ namespace _3S.ElreVia.Breakpoints
         //=========================================================================================
         public static string GetApplicationName(Guid applicationGuid) // Name of application with parent
         {
-            _3S.ElreVia.Core.IProject pr = APEnvironment.Engine.Projects.PrimaryProject;
+            PELTELOR.ElreVia.Core.IProject pr = APEnvironment.Engine.Projects.PrimaryProject;
             if (null == pr)
             {
                 return string.Empty;

@@ -1,15 +1,15 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Texts;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core.IECTextEditor;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Texts;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.IECTextEditor;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace _3S.ElreVia.Breakpoints
+namespace PELTELOR.ElreVia.Breakpoints
 {
 	internal abstract partial class LMHelper
 	{
@@ -33,7 +33,7 @@ namespace _3S.ElreVia.Breakpoints
                     string appName = Common.GetApplicationName(appGuid);
 
                     // Zugriffe auf GetVariable brauchen verlaesslichen Typ-Trafo
-                    ((_3S.ElreVia.Core.LanguageModel.IExpressionTypifier2)((_3S.ElreVia.Core.LanguageModel.ILanguageModelManager21)APEnvironment.LanguageModelMgr).CreateTypifier(appGuid, -1)).TypifyExpression(expression);
+                    ((PELTELOR.ElreVia.Core.LanguageModel.IExpressionTypifier2)((PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager21)APEnvironment.LanguageModelMgr).CreateTypifier(appGuid, -1)).TypifyExpression(expression);
 
                     ICompileContext comcon = GetCompileContext(appGuid);
                     IScope global = comcon.CreateGlobalIScope();

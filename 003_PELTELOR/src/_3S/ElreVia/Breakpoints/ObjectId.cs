@@ -1,6 +1,6 @@
 using System;
-using _3S.ElreVia.Core.Objects;
-namespace _3S.ElreVia.Breakpoints
+using PELTELOR.ElreVia.Core.Objects;
+namespace PELTELOR.ElreVia.Breakpoints
 {
     ////////////////////////////////////////////////////////////////////////////
     /// ObjectId

@@ -1,8 +1,8 @@
 using System;
 using System.Diagnostics;
-using _3S.ElreVia.Core.Application;
+using PELTELOR.ElreVia.Core.Application;
 
-namespace _3S.ElreVia.Breakpoints
+namespace PELTELOR.ElreVia.Breakpoints
 {
     ////////////////////////////////////////////////////////////////////////////
     /// PositionData

@@ -1,17 +1,17 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using System.Drawing;
-using _3S.ElreVia.CFCObject;
+using PELTELOR.ElreVia.CFCObject;
 using System.Windows.Forms;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 using System.Diagnostics;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.Bookmarks;
-using _3S.ElreVia.Breakpoints;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Bookmarks;
+using PELTELOR.ElreVia.Breakpoints;
 using System.Drawing.Drawing2D;
 
-namespace _3S.ElreVia.CFCEditor
+namespace PELTELOR.ElreVia.CFCEditor
 {
 	/// <summary>
 	/// Common drawing for element boxes: the page-bound warning, change-comparison colours,

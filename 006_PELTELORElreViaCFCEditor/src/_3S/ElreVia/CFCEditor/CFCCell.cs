@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Utilities;
 using System.Drawing;
-using _3S.ElreVia.CFCObject;
-using _3S.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.InputAssistant;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.CFCEditor
+namespace PELTELOR.ElreVia.CFCEditor
 {
 	/// <summary>
 	/// Base for all editor cells; it ties a drawn cell to one item in the implementation object

@@ -1,10 +1,10 @@
-using _3S.ElreVia.CFCObject;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
 using System.Collections.Generic;
 
-namespace _3S.ElreVia.CFCEditor
+namespace PELTELOR.ElreVia.CFCEditor
 {
 	/// <summary>
 	/// Registers the parameter and pin-order attributes so they can be offered for declarations;
@@ -52,13 +52,13 @@ namespace _3S.ElreVia.CFCEditor
 		/// The string keys are the attribute names written in declarations; renaming one means
 		/// attributes already written under the old name are no longer matched.
 		/// </summary>
-		public static readonly CheckedStringAttribute ATTRIBUTE_PARAMETER_CATEGORY = new CheckedStringAttribute("parameterCategory", Strings.ParameterCategoryDescription, null, _3S.ElreVia.Core.LanguageModel.AttributeScope.Parameter);
-		public static readonly CheckedStringAttribute ATTRIBUTE_PARAMETER_UNIT = new CheckedStringAttribute("parameterUnit", Strings.ParameterUnitDescription, null, _3S.ElreVia.Core.LanguageModel.AttributeScope.Parameter);
-		public static readonly CheckedStringAttribute ATTRIBUTE_PARAMETER_MIN = new CheckedStringAttribute("parameterMinValue", Strings.ParameterMinDescription, null, _3S.ElreVia.Core.LanguageModel.AttributeScope.Parameter);
-		public static readonly CheckedStringAttribute ATTRIBUTE_PARAMETER_MAX = new CheckedStringAttribute("parameterMaxValue", Strings.ParameterMaxDescription, null, _3S.ElreVia.Core.LanguageModel.AttributeScope.Parameter);
+		public static readonly CheckedStringAttribute ATTRIBUTE_PARAMETER_CATEGORY = new CheckedStringAttribute("parameterCategory", Strings.ParameterCategoryDescription, null, PELTELOR.ElreVia.Core.LanguageModel.AttributeScope.Parameter);
+		public static readonly CheckedStringAttribute ATTRIBUTE_PARAMETER_UNIT = new CheckedStringAttribute("parameterUnit", Strings.ParameterUnitDescription, null, PELTELOR.ElreVia.Core.LanguageModel.AttributeScope.Parameter);
+		public static readonly CheckedStringAttribute ATTRIBUTE_PARAMETER_MIN = new CheckedStringAttribute("parameterMinValue", Strings.ParameterMinDescription, null, PELTELOR.ElreVia.Core.LanguageModel.AttributeScope.Parameter);
+		public static readonly CheckedStringAttribute ATTRIBUTE_PARAMETER_MAX = new CheckedStringAttribute("parameterMaxValue", Strings.ParameterMaxDescription, null, PELTELOR.ElreVia.Core.LanguageModel.AttributeScope.Parameter);
 		
-		public static readonly CheckedStringAttribute ATTRIBUTE_PIN_PRESENTATION_ORDER_INPUTS = new CheckedStringAttribute("pin_presentation_order_inputs", Strings.AttributePinPresentationOrderInputs_Description, null, _3S.ElreVia.Core.LanguageModel.AttributeScope.Method);
-		public static readonly CheckedStringAttribute ATTRIBUTE_PIN_PRESENTATION_ORDER_OUTPUTS = new CheckedStringAttribute("pin_presentation_order_outputs", Strings.AttributePinPresentationOrderOutputs_Description, null, _3S.ElreVia.Core.LanguageModel.AttributeScope.Method);
+		public static readonly CheckedStringAttribute ATTRIBUTE_PIN_PRESENTATION_ORDER_INPUTS = new CheckedStringAttribute("pin_presentation_order_inputs", Strings.AttributePinPresentationOrderInputs_Description, null, PELTELOR.ElreVia.Core.LanguageModel.AttributeScope.Method);
+		public static readonly CheckedStringAttribute ATTRIBUTE_PIN_PRESENTATION_ORDER_OUTPUTS = new CheckedStringAttribute("pin_presentation_order_outputs", Strings.AttributePinPresentationOrderOutputs_Description, null, PELTELOR.ElreVia.Core.LanguageModel.AttributeScope.Method);
 		
 
 		#endregion

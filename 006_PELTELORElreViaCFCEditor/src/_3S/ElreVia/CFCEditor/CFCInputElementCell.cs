@@ -1,13 +1,13 @@
 using System;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using System.Drawing;
-using _3S.ElreVia.CFCObject;
+using PELTELOR.ElreVia.CFCObject;
 using System.Windows.Forms;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 using System.Diagnostics;
-using _3S.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.LanguageModelUtilities;
 
-namespace _3S.ElreVia.CFCEditor
+namespace PELTELOR.ElreVia.CFCEditor
 {
 	/// <summary>
 	/// Input element cell: it has no execution-order badge, and its single text cell lies to the

@@ -1,22 +1,22 @@
 using System;
 using System.Windows.Forms;
-using CFC = _3S.ElreVia.Controls.Controls;
-using Msc = _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
+using CFC = PELTELOR.ElreVia.Controls.Controls;
+using Msc = PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 using System.Drawing;
 using System.Diagnostics;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.CFCObject;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.ControlsContrib.CommandBar;
-using _3S.ElreVia.Breakpoints;
-using _3S.ElreVia.POUObject;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.ControlsContrib.CommandBar;
+using PELTELOR.ElreVia.Breakpoints;
+using PELTELOR.ElreVia.POUObject;
 using System.Linq;
 
-namespace _3S.ElreVia.CFCEditor
+namespace PELTELOR.ElreVia.CFCEditor
 {
 	internal partial class GfxEdAdapter : ICFCViewModel, IDisposable
     {

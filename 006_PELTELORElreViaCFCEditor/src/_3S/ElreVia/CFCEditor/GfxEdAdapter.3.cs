@@ -7,19 +7,19 @@ using System.Drawing.Printing;
 using System.Diagnostics;
 using System.Windows.Forms;
 
-using _3S.ElreVia;
-using _3S.ElreVia.CFCObject;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Environments;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core.Meta;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Environments;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Meta;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.CFCEditor
+namespace PELTELOR.ElreVia.CFCEditor
 {
 	internal partial class GfxEdAdapter
 	{

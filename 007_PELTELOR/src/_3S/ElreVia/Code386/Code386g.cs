@@ -3,14 +3,14 @@ using System;
 using System.ComponentModel;          // for class ComponentConverter
 using System.Collections;             // for collections  
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Object;        // for object-interfaces
-using _3S.ElreVia.Core.Project;       // for project-interface
-using _3S.ElreVia.Core.LanguageModel; // for class ILiteralValue, IVariableExpression, IDerefAccessExpression, IAccessMode
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Object;        // for object-interfaces
+using PELTELOR.ElreVia.Core.Project;       // for project-interface
+using PELTELOR.ElreVia.Core.LanguageModel; // for class ILiteralValue, IVariableExpression, IDerefAccessExpression, IAccessMode
 
-namespace _3S.ElreVia.Code386
+namespace PELTELOR.ElreVia.Code386
 {
     public partial class Code386 : ICodegenerator8, ICodegenerator7, ICodegenerator6, ICodegenerator5, IDisassembler3, ICodegenerator4, IDisassembler2, ICodegenerator3, ICodegenerator2, ICodegenerator, IDisassembler // table of 'Interfaces'
     {

@@ -1,15 +1,15 @@
 using System;
 using System.Text;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Object;
-using _3S.ElreVia.Core.Project;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.LanguageModelObject;
-using _3S.ElreVia.LanguageModelUtils;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Object;
+using PELTELOR.ElreVia.Core.Project;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LanguageModelObject;
+using PELTELOR.ElreVia.LanguageModelUtils;
 using _3S.Utilities;
 
-namespace _3S.ElreVia.DravoTec
+namespace PELTELOR.ElreVia.DravoTec
 {
     public abstract class xPICDisassembler
     {

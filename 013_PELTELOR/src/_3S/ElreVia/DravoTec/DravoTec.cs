@@ -1,20 +1,20 @@
 using System;
 using System.Collections;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
 
 
-namespace _3S.ElreVia.DravoTec
+namespace PELTELOR.ElreVia.DravoTec
 {
     #region class DravoTec
-    [_3S.ElreVia.Core.Components.TypeGuidAttribute("{4A389178-0560-4fa8-8F8A-4731EF322DEC}")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuidAttribute("{4A389178-0560-4fa8-8F8A-4731EF322DEC}")]
     public class DravoTec : IRiscBackEnd9, IRiscBackEnd8, IRiscBackEnd7, IRiscBackEnd6, IRiscBackEnd5, IRiscBackEnd4, IRiscBackEnd3, IRiscBackEnd2, IRiscBackEnd, IRiscBackEndMisalignedAccess
     {
         #region IRiscBackEnd7 Members
 
-        public void Setup( _3S.ElreVia.Core.TargetSettings.ITargetSettings targetSettings )
+        public void Setup( PELTELOR.ElreVia.Core.TargetSettings.ITargetSettings targetSettings )
         {
             
         }

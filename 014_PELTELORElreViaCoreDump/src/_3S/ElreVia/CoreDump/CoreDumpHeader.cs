@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace _3S.ElreVia.CoreDump
+namespace PELTELOR.ElreVia.CoreDump
 {
     /// <summary>
     /// handles access to the CoreDump's header...

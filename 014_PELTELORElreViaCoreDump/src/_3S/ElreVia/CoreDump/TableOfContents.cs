@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.LanguageModelUtilities;
 
-namespace _3S.ElreVia.CoreDump
+namespace PELTELOR.ElreVia.CoreDump
 {
     internal class TableOfContents
     {
@@ -452,7 +452,7 @@ namespace _3S.ElreVia.CoreDump
                 IDataLocationInformation dli = null;
                 // Without the utilities, entries are still added but carry no location
                 // information.
-                if (lmUtils != null && lmUtils.CompileUtils is _3S.ElreVia.LanguageModelUtilities.ICompileUtilities2)
+                if (lmUtils != null && lmUtils.CompileUtils is PELTELOR.ElreVia.LanguageModelUtilities.ICompileUtilities2)
                 {
                     dli = (lmUtils.CompileUtils as ICompileUtilities2).GetInformationForDataLocation(_appGuid, dl_1, dl_2, true);
                 }

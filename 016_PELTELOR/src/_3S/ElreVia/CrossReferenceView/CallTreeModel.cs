@@ -1,14 +1,14 @@
-using _3S.ElreVia.Controls.Collections;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.CrossReferenceView;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Printing;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Collections;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.CrossReferenceView;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Printing;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -16,7 +16,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.CrossReferenceView
+namespace PELTELOR.ElreVia.CrossReferenceView
 {
     internal class CallTreeModel : DefaultTreeTableModel, IPrintableObject
     {

@@ -1,11 +1,11 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.CrossReferenceView;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.CrossReferenceView;
 
-namespace _3S.ElreVia.LegacyCrossReferenceView
+namespace PELTELOR.ElreVia.LegacyCrossReferenceView
 {
     #region Attributes
     [TypeGuid("{9642A0A0-11C3-4090-998F-03CB7E33B921}")]

@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core.Options;
-using OptionRoot = _3S.ElreVia.Core.Options.OptionRoot;
-using _3S.ElreVia.CrossReferenceView;
+using PELTELOR.ElreVia.Core.Options;
+using OptionRoot = PELTELOR.ElreVia.Core.Options.OptionRoot;
+using PELTELOR.ElreVia.CrossReferenceView;
 
-namespace _3S.ElreVia.LegacyCrossReferenceView
+namespace PELTELOR.ElreVia.LegacyCrossReferenceView
 {
     #region SmartCodingOptionsHelper
     abstract class SmartCodingOptionsHelper

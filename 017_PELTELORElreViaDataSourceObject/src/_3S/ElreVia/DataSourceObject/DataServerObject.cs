@@ -4,16 +4,16 @@ using System.IO;
 using System.Xml;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Storage;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.TaskConfigUtilities;
-using _3S.ElreVia.DataSourceObject.Obsolete;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Storage;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.TaskConfigUtilities;
+using PELTELOR.ElreVia.DataSourceObject.Obsolete;
 
-namespace _3S.ElreVia.DataSourceObject
+namespace PELTELOR.ElreVia.DataSourceObject
 {
     /// <summary>
     /// Represents a data server object. It accepts <see cref="IDataSourceObject"/> children
@@ -207,12 +207,12 @@ namespace _3S.ElreVia.DataSourceObject
 				AddLanguageModelEventArgs2 e2 = (AddLanguageModelEventArgs2)e;
 				ILanguageModelBuilder3 builder = (ILanguageModelBuilder3)e2.LanguageModelBuilder;
 
-				_3S.ElreVia.DataSourceObject.CodeGeneration.LanguageModelContainer container =
-					new _3S.ElreVia.DataSourceObject.CodeGeneration.LanguageModelContainer(builder, ApplicationGuid,
+				PELTELOR.ElreVia.DataSourceObject.CodeGeneration.LanguageModelContainer container =
+					new PELTELOR.ElreVia.DataSourceObject.CodeGeneration.LanguageModelContainer(builder, ApplicationGuid,
                     _metaObject.ObjectGuid, _metaObject.ProjectHandle);
 
-                _3S.ElreVia.DataSourceObject.CodeGeneration.DataserverLanguageModelLate gen =
-                    new _3S.ElreVia.DataSourceObject.CodeGeneration.DataserverLanguageModelLate(this, container);
+                PELTELOR.ElreVia.DataSourceObject.CodeGeneration.DataserverLanguageModelLate gen =
+                    new PELTELOR.ElreVia.DataSourceObject.CodeGeneration.DataserverLanguageModelLate(this, container);
 
                 gen.Generate();
 
@@ -332,8 +332,8 @@ namespace _3S.ElreVia.DataSourceObject
                 if (_metaObject == null)
                     throw new InvalidOperationException("This object does not belong to a meta object.");
 
-                _3S.ElreVia.DataSourceObject.CodeGeneration.LanguageModelContainer container =
-                    new _3S.ElreVia.DataSourceObject.CodeGeneration.LanguageModelContainer(builder, ApplicationGuid,
+                PELTELOR.ElreVia.DataSourceObject.CodeGeneration.LanguageModelContainer container =
+                    new PELTELOR.ElreVia.DataSourceObject.CodeGeneration.LanguageModelContainer(builder, ApplicationGuid,
                     _metaObject.ObjectGuid, _metaObject.ProjectHandle);
 
 				// From compiler 3.5.10 on, no data server code is generated. Only the
@@ -354,8 +354,8 @@ namespace _3S.ElreVia.DataSourceObject
 				}
 
                 // Before 3.5.10 the full data server model is generated into the container.
-                _3S.ElreVia.DataSourceObject.CodeGeneration.DataserverLanguageModel gen =
-                    new _3S.ElreVia.DataSourceObject.CodeGeneration.DataserverLanguageModel(this, container);
+                PELTELOR.ElreVia.DataSourceObject.CodeGeneration.DataserverLanguageModel gen =
+                    new PELTELOR.ElreVia.DataSourceObject.CodeGeneration.DataserverLanguageModel(this, container);
 
 
                 gen.Generate();

@@ -4,13 +4,13 @@ using System.IO;
 using System.Windows.Forms;
 
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Storage;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DataSourceObject.Obsolete;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Storage;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DataSourceObject.Obsolete;
 
-namespace _3S.ElreVia.DataSourceObject
+namespace PELTELOR.ElreVia.DataSourceObject
 {
     /// <summary>
     /// Factory for DataServerObjects

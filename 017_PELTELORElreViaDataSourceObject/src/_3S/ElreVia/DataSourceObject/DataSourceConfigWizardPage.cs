@@ -6,15 +6,15 @@ using System.Resources;
 using System.Diagnostics;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Storage;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Storage;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Controls;
 
-namespace _3S.ElreVia.DataSourceObject
+namespace PELTELOR.ElreVia.DataSourceObject
 {
     /// <summary>
     /// Settings page for a new instance of data source
@@ -198,7 +198,7 @@ namespace _3S.ElreVia.DataSourceObject
             this._nameTextBox = new System.Windows.Forms.TextBox();
             this._comboBoxProviderType = new System.Windows.Forms.ComboBox();
             this._labelProviderType = new System.Windows.Forms.Label();
-            this._ttvProviderSelection = new _3S.ElreVia.Controls.Controls.TreeTableView();
+            this._ttvProviderSelection = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
             this.SuspendLayout();
             // 
             // _nameLabel
@@ -412,7 +412,7 @@ namespace _3S.ElreVia.DataSourceObject
         private System.Windows.Forms.TextBox _nameTextBox;
         private System.Windows.Forms.ComboBox _comboBoxProviderType;
         private System.Windows.Forms.Label _labelProviderType;
-        private _3S.ElreVia.Controls.Controls.TreeTableView _ttvProviderSelection;
+        private PELTELOR.ElreVia.Controls.Controls.TreeTableView _ttvProviderSelection;
 
         #endregion
     }

@@ -1,21 +1,21 @@
-namespace _3S.ElreVia.DataSourceObject {
+namespace PELTELOR.ElreVia.DataSourceObject {
 #region Using directives
 
 using System;
 using System.IO;
 using System.Xml;
-using _3S.ElreVia;
+using PELTELOR.ElreVia;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using Runtime = System.Runtime.Serialization;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects; 
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.ErrorTracking;
-using _3S.ElreVia.DataSourceObject.Obsolete;
-using _3S.ElreVia.DataSourceObject.CodeGeneration;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects; 
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.ErrorTracking;
+using PELTELOR.ElreVia.DataSourceObject.Obsolete;
+using PELTELOR.ElreVia.DataSourceObject.CodeGeneration;
+using PELTELOR.ElreVia.Core.Components;
 
 #endregion
 

@@ -1,15 +1,15 @@
-namespace _3S.ElreVia.DataSourceObject {
+namespace PELTELOR.ElreVia.DataSourceObject {
 #region Using directives
 
 using System;
 using System.Text;
 using System.Drawing;
-using _3S.ElreVia;
+using PELTELOR.ElreVia;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects; 
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects; 
+using PELTELOR.ElreVia.Core.Components;
 
 #endregion 
 	/// <summary>

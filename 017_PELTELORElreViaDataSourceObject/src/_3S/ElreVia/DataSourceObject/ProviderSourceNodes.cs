@@ -5,12 +5,12 @@ using System.Drawing;
 using System.Diagnostics;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Controls;
 
-namespace _3S.ElreVia.DataSourceObject
+namespace PELTELOR.ElreVia.DataSourceObject
 {
     /// <summary>
     /// Represents a data source provider source

@@ -3,11 +3,11 @@ using System.Text;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using System.Security;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using System.Runtime.ExceptionServices;
 using System.Diagnostics.CodeAnalysis;
 
-namespace _3S.ElreVia.DefaultGatewayClient
+namespace PELTELOR.ElreVia.DefaultGatewayClient
 {
     //-------------------------------------------------------------------------
 

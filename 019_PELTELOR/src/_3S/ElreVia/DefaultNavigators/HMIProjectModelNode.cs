@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using _3S.ElreVia.NavigatorControl;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Refactoring;
+using PELTELOR.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Refactoring;
 
-namespace _3S.ElreVia.DefaultNavigators
+namespace PELTELOR.ElreVia.DefaultNavigators
 {
 	/// <summary>
 	/// Wraps a structured view node together with the active application node, which is handed on

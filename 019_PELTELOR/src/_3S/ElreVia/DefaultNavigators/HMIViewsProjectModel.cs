@@ -1,21 +1,21 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.NavigatorControl;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.Core.Objects;
 using System;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DataSourcesObject;
-using _3S.ElreVia.DataSourceObject;
-using _3S.ElreVia.TextList;
-using _3S.ElreVia.ImagePool;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DataSourcesObject;
+using PELTELOR.ElreVia.DataSourceObject;
+using PELTELOR.ElreVia.TextList;
+using PELTELOR.ElreVia.ImagePool;
 using System.Diagnostics;
-using _3S.ElreVia.RecipeManObject;
-using _3S.ElreVia.UnitConversionObject;
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.PlcLogicObject;
-using _3S.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.RecipeManObject;
+using PELTELOR.ElreVia.UnitConversionObject;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.ApplicationObject;
 
-namespace _3S.ElreVia.DefaultNavigators
+namespace PELTELOR.ElreVia.DefaultNavigators
 {
 	/// <summary>
 	/// Project model for the visualization views navigator: forwards structured view events and

@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.NavigatorControl;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.Core.Objects;
 using System.Diagnostics;
 using System;
 
-namespace _3S.ElreVia.DefaultNavigators
+namespace PELTELOR.ElreVia.DefaultNavigators
 {
 	[TypeGuid("{707AF1F1-B714-4F65-A3D1-A1C3C3710343}")]
 	public class HMIViewsProjectModelProvider : IProjectModelProvider

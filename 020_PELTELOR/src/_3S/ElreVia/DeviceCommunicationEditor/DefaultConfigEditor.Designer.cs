@@ -1,12 +1,12 @@
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
   partial class DefaultConfigEditor
   {
-	private _3S.ElreVia.Controls.Controls.TableColumnHeader _paramColumnHeader;
-	private _3S.ElreVia.Controls.Controls.TableColumnHeader _valueColumnHeader;
+	private PELTELOR.ElreVia.Controls.Controls.TableColumnHeader _paramColumnHeader;
+	private PELTELOR.ElreVia.Controls.Controls.TableColumnHeader _valueColumnHeader;
 	private System.ComponentModel.IContainer components;
 	private System.Windows.Forms.Label _lbInfoText;
-	private _3S.ElreVia.Controls.Controls.TreeTableView _parameterTableView;
+	private PELTELOR.ElreVia.Controls.Controls.TreeTableView _parameterTableView;
 
 	protected override void Dispose(bool disposing)
 	{
@@ -23,9 +23,9 @@ namespace _3S.ElreVia.DeviceCommunicationEditor
 	{
 	  this.components = new System.ComponentModel.Container();
 	  System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DefaultConfigEditor));
-	  this._paramColumnHeader = new _3S.ElreVia.Controls.Controls.TableColumnHeader(this.components);
-	  this._valueColumnHeader = new _3S.ElreVia.Controls.Controls.TableColumnHeader(this.components);
-	  this._parameterTableView = new _3S.ElreVia.Controls.Controls.TreeTableView();
+	  this._paramColumnHeader = new PELTELOR.ElreVia.Controls.Controls.TableColumnHeader(this.components);
+	  this._valueColumnHeader = new PELTELOR.ElreVia.Controls.Controls.TableColumnHeader(this.components);
+	  this._parameterTableView = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
 	  this.SuspendLayout();
 	  // 
 	  // _paramColumnHeader

@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
 	[TypeGuid("{6CD5D638-F197-48F6-B243-8A7EE3F6231C}")]
 	[SystemInterface("_3S.ElreVia.DeviceCommunicationEditor.IDeviceLogDisplayService")]	

@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Forms;
 using System.IO;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
   [AssociatedOnlineHelpTopic("elrevia.chm::/_cds_edt_device_files.htm")]
   [AssociatedOnlineHelpTopic("core.deviceeditor.editor.chm::/files.htm")]

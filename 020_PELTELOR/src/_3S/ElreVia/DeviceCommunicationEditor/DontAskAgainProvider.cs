@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
     public class DontAskAgainProvider : ICustomControlProvider
     {

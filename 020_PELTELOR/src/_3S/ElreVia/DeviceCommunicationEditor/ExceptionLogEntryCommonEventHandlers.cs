@@ -1,17 +1,17 @@
 using System;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.ControlsContrib.Menus;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Breakpoints;
-using _3S.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.ControlsContrib.Menus;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Breakpoints;
+using PELTELOR.ElreVia.PlcLogicObject;
 
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
     /// <summary>
     /// Handles the context menu and double-click on log views. Set PLCGuid before use, because it

@@ -1,15 +1,15 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Objects;
 using System.Collections.Generic;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 using System.Text.RegularExpressions;
-using _3S.ElreVia.PlcLogicObject;
-using _3S.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.ApplicationObject;
 
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
 
     /// <summary>

@@ -1,10 +1,10 @@
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
   partial class ImportGroupsDialog
   {
 	private System.ComponentModel.IContainer components;
 	private System.Windows.Forms.TabControl _tabControl;
-	private _3S.ElreVia.Controls.Controls.TreeTableView _projectGroupListView;
+	private PELTELOR.ElreVia.Controls.Controls.TreeTableView _projectGroupListView;
 	private System.Windows.Forms.Button _cancelButton;
 	private System.Windows.Forms.Button _okButton;
 
@@ -23,7 +23,7 @@ namespace _3S.ElreVia.DeviceCommunicationEditor
 	{
 	  this.components = new System.ComponentModel.Container();
 	  System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ImportGroupsDialog));
-	  this._projectGroupListView = new _3S.ElreVia.Controls.Controls.TreeTableView();
+	  this._projectGroupListView = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
 	  this._tabControl = new System.Windows.Forms.TabControl();
 	  this._cancelButton = new System.Windows.Forms.Button();
 	  this._okButton = new System.Windows.Forms.Button();

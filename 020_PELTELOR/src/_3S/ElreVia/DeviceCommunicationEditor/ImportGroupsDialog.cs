@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Controls.Collections;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.UserManagement;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Controls.Collections;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.UserManagement;
 
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
   [AssociatedOnlineHelpTopic("elrevia.chm::/_cds_edt_device_users_and_groups.htm")]
   [AssociatedOnlineHelpTopic("core.deviceeditor.editor.chm::/users_and_groups.htm")]

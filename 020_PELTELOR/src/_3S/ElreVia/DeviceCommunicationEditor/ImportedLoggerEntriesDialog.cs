@@ -1,15 +1,15 @@
 using System;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Controls.Controls;
 
 
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
 	[AssociatedOnlineHelpTopic("elrevia.chm::/_cds_edt_device_log.htm")]
 	[AssociatedOnlineHelpTopic("elrevia.chm::/Log_device.htm")]
@@ -94,7 +94,7 @@ namespace _3S.ElreVia.DeviceCommunicationEditor
 		{
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ImportedLoggerEntriesDialog));
             this._buttonClose = new System.Windows.Forms.Button();
-            this._treeViewImportedLoggerEntries = new _3S.ElreVia.Controls.Controls.TreeTableView();
+            this._treeViewImportedLoggerEntries = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
             this.label1 = new System.Windows.Forms.Label();
             this._tbLoggerName = new System.Windows.Forms.Label();
             this.SuspendLayout();

@@ -1,8 +1,8 @@
 using System;
 
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
 	/// <summary>
 	/// Holds one scan result. Every field starts as an empty string, so the parameterless

@@ -1,9 +1,9 @@
 using System;
 
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Online;
 
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
     /// <summary>
     /// Read-only leaf row that shows a status or error line in place of a log entry. It has no

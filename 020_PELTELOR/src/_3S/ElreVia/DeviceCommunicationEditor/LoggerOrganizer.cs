@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
 
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
     /// <summary>
     /// Keeps one OnlineLogger per device GUID and logger identifier, so the entries outlive a

@@ -1,8 +1,8 @@
-using _3S.ElreVia.Logging;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Logging;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
     /// <summary>
     /// LoggerTextTranslatorFactory is necessary for plugin hosting.

@@ -3,10 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
 
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
     /// <summary>
     /// Holds the list reference itself. GetOldLogEntries passes its live entry list, which it

@@ -2,10 +2,10 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.UserManagement;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.UserManagement;
 
-namespace _3S.ElreVia.DeviceCommunicationEditor
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
 
   /// <summary>

@@ -1,14 +1,14 @@
-namespace _3S.ElreVia.DeviceEditorCANbus {
+namespace PELTELOR.ElreVia.DeviceEditorCANbus {
     using System;
     using System.Collections.Generic;
 
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceEditorCANbus.CanEDSFile;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceEditorCANbus.CanEDSFile;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Utilities;
 
     /// <summary>
     /// Class for reading CANbus-settings.
@@ -150,7 +150,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
     /// </summary>
     /// <param name="device">The device whose node-ID shall be determined.</param>
     /// <returns>The device's node-ID.</returns>
-    public uint ReadNodeID(_3S.ElreVia.DeviceObject.IDeviceObject device) {
+    public uint ReadNodeID(PELTELOR.ElreVia.DeviceObject.IDeviceObject device) {
 
       UInt32 uiNodeID = 0;
       IConnector connector = null;
@@ -202,7 +202,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
     /// </summary>
     /// <param name="device">The Device whos Granularity has to be retrieved</param>
     /// <returns>The granularity, or 0 if it could not be determined.</returns>
-    public uint ReadGranularity(_3S.ElreVia.DeviceObject.IDeviceObject device) {
+    public uint ReadGranularity(PELTELOR.ElreVia.DeviceObject.IDeviceObject device) {
 
       UInt32 uiGranularity = 0;
       IConnector connector = null;
@@ -218,7 +218,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
               string strGranularity = connector.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_GRANULARITY).Value;
               if (!String.IsNullOrEmpty(strGranularity)) {
                 object objGranularity;
-                _3S.ElreVia.Core.LanguageModel.TypeClass tcGranularity;
+                PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcGranularity;
                 // Granularity is parsed as an IEC literal, unlike the node-ID, which is parsed as
                 // plain decimal. Any failure leaves the result at 0.
                 this.convIEC.GetInteger(strGranularity, out objGranularity, out tcGranularity);
@@ -240,7 +240,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
     /// <param name="device">The device whose nodeguarding parameter shall be determined.</param>
     /// <param name="NodeguardingParams">The nodeguarding parameter.</param>
     /// <returns><code>true</code> if the nodeguard parameter could be aquired successfully; otherwise <code>false</code></returns>
-    public bool ReadNodeguardingParameter(_3S.ElreVia.DeviceObject.IDeviceObject device, out NodeguardingParameter NodeguardingParams) {
+    public bool ReadNodeguardingParameter(PELTELOR.ElreVia.DeviceObject.IDeviceObject device, out NodeguardingParameter NodeguardingParams) {
 
       string strValue = String.Empty;
 
@@ -260,7 +260,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
 
           strValue = parameter.SubElements[CANConstants.CAN_NODEGUARDING_GUARDTIME].Value;
           object objValue;
-          _3S.ElreVia.Core.LanguageModel.TypeClass tc;
+          PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc;
           this.convIEC.GetInteger(strValue, out objValue, out tc);
           NodeguardingParams.uiGuardTime = Convert.ToUInt32(objValue);
 
@@ -318,7 +318,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
     /// </summary>
     /// <param name="device">The device whose heartbeat producing parameters shall be determined.</param>
     /// <returns><code>true</code> if the heartbeat producing parameter could be aquired successfully; otherwise <code>false</code></returns>
-    public bool ReadHeartbeatProducingParameter(_3S.ElreVia.DeviceObject.IDeviceObject device, out HeartbeatProducingParameter HeartbeatProducingParams) {
+    public bool ReadHeartbeatProducingParameter(PELTELOR.ElreVia.DeviceObject.IDeviceObject device, out HeartbeatProducingParameter HeartbeatProducingParams) {
 
       string strValue = String.Empty;
       IConnector connector = null;
@@ -347,7 +347,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
 
           strValue = parameter.Value;
           object objValue;
-          _3S.ElreVia.Core.LanguageModel.TypeClass tc;
+          PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc;
           this.convIEC.GetInteger(strValue, out objValue, out tc);
           HeartbeatProducingParams.uiProducerTime = Convert.ToUInt32(objValue);
 
@@ -385,7 +385,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
     /// <param name="device">The device whose heartbeat consuming parameters shall be determined.</param>
     /// <param name="lHeartbeatConsuming">The heartbeat consuming parameters.</param>
     /// <returns><code>true</code> if the heartbeat consuming parameters could be aquired successfully; otherwise <code>false</code></returns>
-    public bool ReadHeartbeatConsumingParameter(_3S.ElreVia.DeviceObject.IDeviceObject device, out List<HeartbeatConsumingParameter> lHeartbeatConsuming) {
+    public bool ReadHeartbeatConsumingParameter(PELTELOR.ElreVia.DeviceObject.IDeviceObject device, out List<HeartbeatConsumingParameter> lHeartbeatConsuming) {
 
       string strValue = String.Empty;
       IConnector connector = null;
@@ -411,7 +411,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
           strValue = parameter.SubElements[CANConstants.CAN_HEARTBEAT_CONSUMING_NODE_ID].Value;
 
           object objValue;
-          _3S.ElreVia.Core.LanguageModel.TypeClass tc;
+          PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc;
           this.convIEC.GetInteger(strValue, out objValue, out tc);
           hcp.uiNodeID = Convert.ToUInt32(objValue);
 
@@ -477,7 +477,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
     /// <param name="device">The device whose TIME-producer time shall be determined.</param>
     /// <param name="uiTIMEProducerTime">The TIME-producer time.</param>
     /// <returns><code>true</code> if the TIME-producer time could be aquired successfully; otherwise <code>false</code></returns>
-    public bool ReadTIMEProducerTime(_3S.ElreVia.DeviceObject.IDeviceObject device, out uint uiTIMEProducerTime) {
+    public bool ReadTIMEProducerTime(PELTELOR.ElreVia.DeviceObject.IDeviceObject device, out uint uiTIMEProducerTime) {
 
       string strValue = String.Empty;
 
@@ -501,7 +501,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
           strValue = parameter.Value;
 
           object objValue;
-          _3S.ElreVia.Core.LanguageModel.TypeClass tc;
+          PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc;
           this.convIEC.GetInteger(strValue, out objValue, out tc);
           uiTIMEProducerTime = Convert.ToUInt32(objValue);
           // A time parameter that is not marked for download is reported as 0, meaning no TIME
@@ -658,7 +658,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
       }
 
       metaObject = device.MetaObject as IMetaObjectStub;
-      if (metaObject == null || !typeof(_3S.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(metaObject.ObjectType))
+      if (metaObject == null || !typeof(PELTELOR.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(metaObject.ObjectType))
         return false;
 
       bIsManager = CANHelper.IsCANopenManager(metaObject);
@@ -739,7 +739,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
             strValue = parameter.SubElements[CANConstants.CAN_SYNC_SYNCCOBID].Value;
 
             object objValue;
-            _3S.ElreVia.Core.LanguageModel.TypeClass tc;
+            PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc;
             this.convIEC.GetInteger(strValue, out objValue, out tc);
             SyncParams.uiSyncCOBID = Convert.ToUInt32(objValue);
 
@@ -776,7 +776,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
 
           strValue = connector.HostParameterSet.GetParameter(CANConstants.CAN_SYNCPERIOD).Value;
           object objValue;
-          _3S.ElreVia.Core.LanguageModel.TypeClass tc;
+          PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc;
           this.convIEC.GetInteger(strValue, out objValue, out tc);
           SyncParams.uiSyncCycleTime = Convert.ToUInt32(objValue);
 
@@ -790,7 +790,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
         // catch and returns false.
         strValue = connector.HostParameterSet.GetParameter(CANConstants.CAN_SYNCWINDOWLENGTH).Value;
         object objValue2;
-        _3S.ElreVia.Core.LanguageModel.TypeClass tc2;
+        PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc2;
         this.convIEC.GetInteger(strValue, out objValue2, out tc2);
         SyncParams.uiWindowLength = Convert.ToUInt32(objValue2);
 
@@ -924,7 +924,7 @@ namespace _3S.ElreVia.DeviceEditorCANbus {
                 // at its default and the rest of the mapping is still read.
                 try { 
                   object objValue;
-                  _3S.ElreVia.Core.LanguageModel.TypeClass tc;
+                  PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc;
                   this.convIEC.GetInteger(subElem.Value, out objValue, out tc);
 
                   switch (subElem.Identifier) {

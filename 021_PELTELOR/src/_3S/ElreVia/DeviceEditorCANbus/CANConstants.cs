@@ -4,9 +4,9 @@ using System.IO;
 using Utilities;
 using System.Threading;
 
-using EDSFile = _3S.ElreVia.CanEdsFile.EDSFile;
+using EDSFile = PELTELOR.ElreVia.CanEdsFile.EDSFile;
 
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
     /// <summary>
     /// Constant text and Guids for CAN-Extensions

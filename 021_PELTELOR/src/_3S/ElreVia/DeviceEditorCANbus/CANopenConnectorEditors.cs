@@ -1,15 +1,15 @@
 using System;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Id;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Id;
 
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using Controls;
 
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
     /// <summary>
     /// Shared base for the CAN connector editors. Pages and Select give a result only after a

@@ -2,16 +2,16 @@ using System.IO;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Object;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Object;
 
-using _3S.ElreVia.DeviceScanInterface;
+using PELTELOR.ElreVia.DeviceScanInterface;
 
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
-using _3S.ElreVia.FdtCommunicationManager;
+using PELTELOR.ElreVia.FdtCommunicationManager;
 
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
 	public partial class CANopenCreateDevDescFactory : IFdtCreateDevDescFactory3, IFdtCreateDevDescFactory2, IFdtCreateDevDescFactory
 	{

@@ -1,7 +1,7 @@
 using System;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
     /// <summary>
     /// This class loads configuration items from 3s.ini to adjust

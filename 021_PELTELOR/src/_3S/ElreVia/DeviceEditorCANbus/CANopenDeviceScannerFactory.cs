@@ -1,19 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.CanEdsFile;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.CanEdsFile;
 
 
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
-    [_3S.ElreVia.Core.Components.TypeGuidAttribute("{EFE7B717-27E9-452f-9C3D-FE965FFDA961}")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuidAttribute("{EFE7B717-27E9-452f-9C3D-FE965FFDA961}")]
     public class CANopenDeviceScannerFactory : IDeviceScannerFactory, IScannerBusPositionIndependent, IDeviceScannerTree2
     {
         /// <summary>

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceObject;
-using MathFunctions = _3S.ElreVia.DeviceEditorCANbus.MathFunctions;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
+using MathFunctions = PELTELOR.ElreVia.DeviceEditorCANbus.MathFunctions;
 
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
   public class CobIDHelper
   {

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
    /// <summary>
    /// One process channel as reported by the FDT tool. Index and subindex are matched against the

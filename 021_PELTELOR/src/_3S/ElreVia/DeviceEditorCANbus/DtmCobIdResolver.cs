@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.FdtCommunicationManager;
-using _3S.ElreVia.FdtIntegration;
-using _3S.ElreVia.FDTDeviceTypeSystem;
-using _3S.ElreVia.Core.Logging;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.FdtCommunicationManager;
+using PELTELOR.ElreVia.FdtIntegration;
+using PELTELOR.ElreVia.FDTDeviceTypeSystem;
+using PELTELOR.ElreVia.Core.Logging;
+using PELTELOR.ElreVia.Core.Messages;
 using System.Xml;
 using System.Diagnostics;
 
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
    internal class TempTransactionRequest
    {

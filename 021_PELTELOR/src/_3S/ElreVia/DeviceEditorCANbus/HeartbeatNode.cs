@@ -1,13 +1,13 @@
 #pragma warning disable
 
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
     using System;
     using System.Collections;
     using System.Linq;
 
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Core.LanguageModel;
 
 
     /// <summary>

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Diagnostics;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
   public class IOChannelDescription
   {

@@ -1,9 +1,9 @@
 using System;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
 
 
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
   public class PDOMapping : ICloneable
   {

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
     using System;
     using System.ComponentModel;
@@ -6,9 +6,9 @@ namespace _3S.ElreVia.DeviceEditorCANbus
     using System.Linq;
     using System.Windows.Forms;
 
-    using _3S.ElreVia.DeviceEditorCANbus.MathFunctions;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.DeviceEditorCANbus.MathFunctions;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.OnlineHelp;
 
     [AssociatedOnlineHelpTopic(@"core_CANbus_Configuration_Editor.chm::/_can_edt_canopen_manager_general.htm")]
     [AssociatedOnlineHelpTopic(@"core_canbus_configuration_editor.chm::/canopen_manager_dialog.htm")]

@@ -1,5 +1,5 @@
 using System;
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
   /// <summary>
   /// Plain data for one submodule, filled by LoadSubModules.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
 
   /// <summary>

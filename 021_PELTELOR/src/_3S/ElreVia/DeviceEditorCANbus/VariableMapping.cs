@@ -1,6 +1,6 @@
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.DeviceEditorCANbus
+namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
   /// <summary>
   /// Writable copy of a variable mapping; Id is fixed when constructed and stays 0 for the default

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.DeviceEditorEthercat;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Ethercat.EtherCATConfigClass;
+using PELTELOR.ElreVia.DeviceEditorEthercat;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Ethercat.EtherCATConfigClass;
 
-namespace _3S.ElreVia.Ethercat
+namespace PELTELOR.ElreVia.Ethercat
 {
     /// <summary>
     /// Read-only view of one startup command; every getter reads the wrapped object again on each

@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.Ethercat
+namespace PELTELOR.ElreVia.Ethercat
 {	
 	/// <summary>
 	/// class to handle export of EtherCAT master (preconfigured bus) to XML for use in
@@ -16,9 +16,9 @@ namespace _3S.ElreVia.Ethercat
 	/// </summary>
     public partial class EtherCATExportXML
     {
-        private _3S.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxCoEInitCmd AddSDOCmd(int iIndex, int iSubIndex, int iSize, string stName, string stValue, string stDataType, int iTimeout, string stTransition, bool bCompleteAccess)
+        private PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxCoEInitCmd AddSDOCmd(int iIndex, int iSubIndex, int iSize, string stName, string stValue, string stDataType, int iTimeout, string stTransition, bool bCompleteAccess)
         {
-            _3S.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxCoEInitCmd newCmd = new _3S.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxCoEInitCmd();
+            PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxCoEInitCmd newCmd = new PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxCoEInitCmd();
             newCmd.Index = iIndex;
             newCmd.SubIndex = iSubIndex;
             newCmd.Comment = stName;
@@ -90,24 +90,24 @@ namespace _3S.ElreVia.Ethercat
             }
             newCmd.Data = arrData;
 
-            _3S.ElreVia.Ethercat.EtherCATConfigClass.TransitionType[] stTransType = new _3S.ElreVia.Ethercat.EtherCATConfigClass.TransitionType[1];
+            PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.TransitionType[] stTransType = new PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.TransitionType[1];
             // Any transition other than SO, SP, OP or OS, null included, is written as PS.
             switch (stTransition)
             {
-                case "SO": stTransType[0] = _3S.ElreVia.Ethercat.EtherCATConfigClass.TransitionType.SO; break;
-                case "SP": stTransType[0] = _3S.ElreVia.Ethercat.EtherCATConfigClass.TransitionType.SP; break;
-                case "OP": stTransType[0] = _3S.ElreVia.Ethercat.EtherCATConfigClass.TransitionType.OP; break;
-                case "OS": stTransType[0] = _3S.ElreVia.Ethercat.EtherCATConfigClass.TransitionType.OS; break;
-                default: stTransType[0] = _3S.ElreVia.Ethercat.EtherCATConfigClass.TransitionType.PS; break;
+                case "SO": stTransType[0] = PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.TransitionType.SO; break;
+                case "SP": stTransType[0] = PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.TransitionType.SP; break;
+                case "OP": stTransType[0] = PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.TransitionType.OP; break;
+                case "OS": stTransType[0] = PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.TransitionType.OS; break;
+                default: stTransType[0] = PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.TransitionType.PS; break;
             }
             newCmd.Transition = stTransType;
 
             return newCmd;
         }
 
-        private _3S.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmd AddIdnCmd(int iIdn, int iDrvNo, int iSize, string stName, string stValue, int iTimeout, string stTransition, bool bIsList)
+        private PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmd AddIdnCmd(int iIdn, int iDrvNo, int iSize, string stName, string stValue, int iTimeout, string stTransition, bool bIsList)
         {
-            _3S.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmd newCmd = new _3S.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmd();
+            PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmd newCmd = new PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmd();
             newCmd.IDN = (int)iIdn;
             newCmd.Comment = stName;
             newCmd.Timeout = (int)iTimeout;
@@ -144,15 +144,15 @@ namespace _3S.ElreVia.Ethercat
             }
             newCmd.Data = arrData;
 
-            _3S.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition[] stTransType = new _3S.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition[1];
+            PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition[] stTransType = new PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition[1];
             // Same mapping as for CoE commands: unknown or null transitions fall back to PS.
             switch (stTransition)
             {
-                case "SO": stTransType[0] = _3S.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition.SO; break;
-                case "SP": stTransType[0] = _3S.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition.SP; break;
-                case "OP": stTransType[0] = _3S.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition.OP; break;
-                case "OS": stTransType[0] = _3S.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition.OS; break;
-                default: stTransType[0] = _3S.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition.PS; break;
+                case "SO": stTransType[0] = PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition.SO; break;
+                case "SP": stTransType[0] = PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition.SP; break;
+                case "OP": stTransType[0] = PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition.OP; break;
+                case "OS": stTransType[0] = PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition.OS; break;
+                default: stTransType[0] = PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmdTransition.PS; break;
             }
             newCmd.Transition = stTransType;
 
@@ -259,12 +259,12 @@ namespace _3S.ElreVia.Ethercat
         /// <param name="eType">Type of the task (freerun/cyclic)</param>
         /// <param name="lDuration">Cycle time of the task in microseconds</param>
         /// <param name="uiPriority">Task priority</param>
-        private static bool GetTaskCycleTime(Guid taskGuid, out _3S.ElreVia.TaskConfig.KindOfTask eType, out long lDuration, out uint uiPriority)
+        private static bool GetTaskCycleTime(Guid taskGuid, out PELTELOR.ElreVia.TaskConfig.KindOfTask eType, out long lDuration, out uint uiPriority)
         {
             lDuration = 0;
             // Outputs are preset so callers get defined values when false is returned.
             uiPriority = 0;
-            eType = _3S.ElreVia.TaskConfig.KindOfTask.Cyclic;
+            eType = PELTELOR.ElreVia.TaskConfig.KindOfTask.Cyclic;
             IProject proj = APEnvironment.Engine.Projects.PrimaryProject;
             if (proj == null)
                 return false;
@@ -278,19 +278,19 @@ namespace _3S.ElreVia.Ethercat
             if (APEnvironment.ObjectMgr.ExistsObject(handle, taskGuid))
             {
                 IMetaObject metaTask = APEnvironment.ObjectMgr.GetObjectToRead(handle, taskGuid);
-                if (metaTask != null && metaTask.Object is _3S.ElreVia.TaskConfig.ITaskObject)
+                if (metaTask != null && metaTask.Object is PELTELOR.ElreVia.TaskConfig.ITaskObject)
                 {
-                    _3S.ElreVia.TaskConfig.ITaskObject uniTask = (_3S.ElreVia.TaskConfig.ITaskObject)metaTask.Object;
+                    PELTELOR.ElreVia.TaskConfig.ITaskObject uniTask = (PELTELOR.ElreVia.TaskConfig.ITaskObject)metaTask.Object;
                     eType = uniTask.KindOf;
                     UInt32.TryParse(uniTask.Priority, out uiPriority);
 
-                    if (uniTask.KindOf == _3S.ElreVia.TaskConfig.KindOfTask.FreeRun)
+                    if (uniTask.KindOf == PELTELOR.ElreVia.TaskConfig.KindOfTask.FreeRun)
                     {
                         // freerun only has a priority (interrupt priority)
                         Int64.TryParse(uniTask.Priority, out lDuration);
                         return true;
                     }
-                    else if (uniTask.KindOf == _3S.ElreVia.TaskConfig.KindOfTask.Cyclic)
+                    else if (uniTask.KindOf == PELTELOR.ElreVia.TaskConfig.KindOfTask.Cyclic)
                     {
                         // cyclic task, parse interval
                         try

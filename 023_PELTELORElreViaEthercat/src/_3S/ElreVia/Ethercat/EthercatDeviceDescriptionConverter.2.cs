@@ -8,14 +8,14 @@ using System.ComponentModel;
 using System.Text;
 using System.Reflection;
 
-using _3S.ElreVia;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Application;
-using _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-using _3S.ElreVia.Utilities.XmlSerializerCache;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Application;
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+using PELTELOR.ElreVia.Utilities.XmlSerializerCache;
 
-namespace _3S.ElreVia.Ethercat
+namespace PELTELOR.ElreVia.Ethercat
 {
 	public partial class EthercatDeviceDescriptionConverter : IDeviceDescriptionConverter4, IDeviceDescriptionConverterMessages
 	{
@@ -530,7 +530,7 @@ namespace _3S.ElreVia.Ethercat
 				{
 					// E2653 - some XML files have a wrong bit length information ('size') for entries with a specific dataType
 					// We have to check the data type length against the length for defferences.
-					_3S.ElreVia.Core.LanguageModel.IConverterFromIEC conv = APEnvironment.LanguageModelMgr.GetConverterFromIEC();
+					PELTELOR.ElreVia.Core.LanguageModel.IConverterFromIEC conv = APEnvironment.LanguageModelMgr.GetConverterFromIEC();
 					string stValueIEC = XmlStrToIecStrConv.HexParseString(entry.sSize);
 					uint value;
 					uint typeSizeBit = 0;
@@ -652,8 +652,8 @@ namespace _3S.ElreVia.Ethercat
 			{
 				string stType = string.Empty;
 				string stTypeUpper = stype.ToUpperInvariant();
-				_3S.ElreVia.Core.LanguageModel.IScanner scanner = APEnvironment.LanguageModelMgr.CreateScanner(stTypeUpper, false, false, false, false);
-				var parser = APEnvironment.LanguageModelMgr.CreateParser(scanner) as _3S.ElreVia.Core.LanguageModel.IParser2;
+				PELTELOR.ElreVia.Core.LanguageModel.IScanner scanner = APEnvironment.LanguageModelMgr.CreateScanner(stTypeUpper, false, false, false, false);
+				var parser = APEnvironment.LanguageModelMgr.CreateParser(scanner) as PELTELOR.ElreVia.Core.LanguageModel.IParser2;
 				var ctType = parser.ParseTypeDeclaration();
 				if (ctType != null)
 				{
@@ -661,25 +661,25 @@ namespace _3S.ElreVia.Ethercat
 					{
 						// BOOL is reported as a single BIT here, not as the byte size the language
 						// model would give.
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.Bool:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.Bit:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.Bool:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.Bit:
 							iBitSize = 1;
 							return "BIT";
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.Byte:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.Word:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.DWord:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.LWord:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.SInt:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.Int:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.DInt:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.LInt:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.USInt:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.UInt:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.UDInt:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.ULInt:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.Real:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.LReal:
-						case _3S.ElreVia.Core.LanguageModel.TypeClass.Array:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.Byte:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.Word:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.DWord:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.LWord:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.SInt:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.Int:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.DInt:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.LInt:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.USInt:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.UInt:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.UDInt:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.ULInt:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.Real:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.LReal:
+						case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.Array:
 							iBitSize = ctType.Size(null) * 8;
 							return stTypeUpper;
 					}
@@ -773,19 +773,19 @@ namespace _3S.ElreVia.Ethercat
 			}
 			public static bool IsArrayType(string stType)
 			{
-				_3S.ElreVia.Core.LanguageModel.ICompiledType ctVar;
+				PELTELOR.ElreVia.Core.LanguageModel.ICompiledType ctVar;
 				return IsArrayType(stType, out ctVar);
 			}
 			/// <summary>
 			/// ctVar is dereferenced without a null check, so a string that does not parse as a
 			/// type fails here.
 			/// </summary>
-			public static bool IsArrayType(string stType, out _3S.ElreVia.Core.LanguageModel.ICompiledType ctVar)
+			public static bool IsArrayType(string stType, out PELTELOR.ElreVia.Core.LanguageModel.ICompiledType ctVar)
 			{
-				_3S.ElreVia.Core.LanguageModel.IScanner scanner = APEnvironment.LanguageModelMgr.CreateScanner(stType, false, false, false, false);
-				var parser = APEnvironment.LanguageModelMgr.CreateParser(scanner) as _3S.ElreVia.Core.LanguageModel.IParser2;
+				PELTELOR.ElreVia.Core.LanguageModel.IScanner scanner = APEnvironment.LanguageModelMgr.CreateScanner(stType, false, false, false, false);
+				var parser = APEnvironment.LanguageModelMgr.CreateParser(scanner) as PELTELOR.ElreVia.Core.LanguageModel.IParser2;
 				ctVar = parser.ParseTypeDeclaration();
-				return ctVar.Class == _3S.ElreVia.Core.LanguageModel.TypeClass.Array;
+				return ctVar.Class == PELTELOR.ElreVia.Core.LanguageModel.TypeClass.Array;
 			}
 		}
 

@@ -12,26 +12,26 @@ using System.Collections;
 using System.Text;
 using System.IO;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Object;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities.PlcFileDialogs;
-using _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.CmpXMLTextView;
-using _3S.ElreVia.Ethercat.Safety;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Object;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities.PlcFileDialogs;
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.CmpXMLTextView;
+using PELTELOR.ElreVia.Ethercat.Safety;
 
 using System.Reflection;
 
-using _3S.ElreVia.ExpertView;
+using PELTELOR.ElreVia.ExpertView;
 
-using _3S.ElreVia.Ethercat.EtherCATInfoClass;
+using PELTELOR.ElreVia.Ethercat.EtherCATInfoClass;
 
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.Ethercat
+namespace PELTELOR.ElreVia.Ethercat
 {
     public partial class EthercatDeviceDescriptionConverter : IDeviceDescriptionConverter4, IDeviceDescriptionConverterMessages
     {

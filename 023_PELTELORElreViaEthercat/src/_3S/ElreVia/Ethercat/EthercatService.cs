@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceEditorEthercat;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.TaskConfiguration;
-using _3S.ElreVia.LibraryManagement;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceEditorEthercat;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.TaskConfiguration;
+using PELTELOR.ElreVia.LibraryManagement;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.Ethercat
+namespace PELTELOR.ElreVia.Ethercat
 {
     /// <summary>
     /// Defines the <see cref="_3S.ElreVia.DeviceEditorEthercat.IEtherCATServices"/>, which should be available during 

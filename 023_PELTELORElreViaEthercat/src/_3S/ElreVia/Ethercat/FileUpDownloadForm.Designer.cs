@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.Ethercat
+namespace PELTELOR.ElreVia.Ethercat
 {
     partial class FileUpDownloadForm
     {
@@ -40,7 +40,7 @@ namespace _3S.ElreVia.Ethercat
             this._btCancel = new System.Windows.Forms.Button();
             this.label1 = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
-            this._numPassword = new _3S.ElreVia.Ethercat.Controls.NumericUpDownWarning();
+            this._numPassword = new PELTELOR.ElreVia.Ethercat.Controls.NumericUpDownWarning();
             this._tbString = new System.Windows.Forms.TextBox();
             ((System.ComponentModel.ISupportInitialize)(this._numPassword)).BeginInit();
             this.SuspendLayout();

@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.Ethercat
+namespace PELTELOR.ElreVia.Ethercat
 {
     public partial class FileUpDownloadForm : System.Windows.Forms.Form
     {

@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.GlobalConsts;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.GlobalConsts;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.Ethercat
+namespace PELTELOR.ElreVia.Ethercat
 {
 	[TypeGuid("{EBA7F20C-EDE3-464e-A642-346E73B1E79E}")]
     public class UpdateParameterFactory : IUpdateDeviceParametersFactory2

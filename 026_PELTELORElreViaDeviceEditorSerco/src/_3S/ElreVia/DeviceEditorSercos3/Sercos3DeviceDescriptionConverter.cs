@@ -1,22 +1,22 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 using System.Text.RegularExpressions;
 using System.IO;
-using _3S.ElreVia.DeviceEditorSercos3.PicAESRelyApi;
+using PELTELOR.ElreVia.DeviceEditorSercos3.PicAESRelyApi;
 using System.Xml.Schema;
 using System.Drawing;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Security.Cryptography;
 using System.Reflection;
-using _3S.ElreVia.DeviceEditorSercos3.SDDML;
-using _3S.ElreVia.DeviceEditorSercos3.ExternalConverter;
+using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
+using PELTELOR.ElreVia.DeviceEditorSercos3.ExternalConverter;
 
-namespace _3S.ElreVia.DeviceEditorSercos3
+namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
     public partial class Sercos3DeviceDescriptionConverter : IDeviceDescriptionConverter4
     {

@@ -1,21 +1,21 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
 using System.Xml;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Xml.Serialization;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using System.IO;
 using System.Collections;
-using _3S.ElreVia.Core.Parameter;
-using _3S.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core.Parameter;
+using PELTELOR.ElreVia.Core.TargetSettings;
 using System.Linq;
 using System.Diagnostics;
 using System.Text;
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
 
 	#region ReimportData
@@ -1266,23 +1266,23 @@ namespace _3S.ElreVia.DeviceRepository
 				// The section for the current profile is tried first and "Default" after it. Any
 				// read error, or a missing entry, yields an empty string, which makes the caller
 				// fall back to the "Devices" folder under the root.
-				string configFile = LongPath.Combine(LongPath.Combine(_3S.ElreVia.Core.Components.ComponentManager.Singleton.RootFolder, "Settings"), "RepositoryLocations.ini");
+				string configFile = LongPath.Combine(LongPath.Combine(PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RootFolder, "Settings"), "RepositoryLocations.ini");
 				if (LongPathFile.Exists(configFile))
 				{
-					_3S.ElreVia.IniFiles.IniFile iFile = new _3S.ElreVia.IniFiles.IniFile();
+					PELTELOR.ElreVia.IniFiles.IniFile iFile = new PELTELOR.ElreVia.IniFiles.IniFile();
 
 					iFile.Load(configFile);
 
 					string iniSection = APEnvironment.ProfileName;
 
-					_3S.ElreVia.IniFiles.IniSection iSection = iFile.ReadSection(iniSection);
+					PELTELOR.ElreVia.IniFiles.IniSection iSection = iFile.ReadSection(iniSection);
 
 					if (iSection == null)
 						iSection = iFile.ReadSection("Default");
 
 					if (iSection != null)
 					{
-						_3S.ElreVia.IniFiles.IniSectionEntry iEntry = iSection.GetSectionEntry("Devices");
+						PELTELOR.ElreVia.IniFiles.IniSectionEntry iEntry = iSection.GetSectionEntry("Devices");
 						if (iEntry != null)
 						{
 							return iEntry.GetValue();
@@ -1343,7 +1343,7 @@ namespace _3S.ElreVia.DeviceRepository
 			{
 				string stPath = GetSystemPath();
 				if (stPath == String.Empty)
-					stPath = LongPath.Combine(_3S.ElreVia.Core.Components.ComponentManager.Singleton.RootFolder, "Devices");
+					stPath = LongPath.Combine(PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RootFolder, "Devices");
 
 				// An OEM-configured location overrides both the ini setting and the default
 				// folder.
@@ -1500,7 +1500,7 @@ namespace _3S.ElreVia.DeviceRepository
 						}
 						else
 						{
-							_3S.ElreVia.DeviceRepository.DeviceCacheClass.DeviceRefTypeDeviceIdentification matchingDevice = new DeviceCacheClass.DeviceRefTypeDeviceIdentification();
+							PELTELOR.ElreVia.DeviceRepository.DeviceCacheClass.DeviceRefTypeDeviceIdentification matchingDevice = new DeviceCacheClass.DeviceRefTypeDeviceIdentification();
 							matchingDevice.deviceId = tmpDevice.Id;
 							matchingDevice.deviceType = tmpDevice.Type;
 							matchingDevice.version = tmpDevice.Version;
@@ -1519,7 +1519,7 @@ namespace _3S.ElreVia.DeviceRepository
 		private DeviceCacheClass.DeviceCacheDescriptionDevicesDeviceConnector[] SaveConnectors(IConnectorCollection connectors, LDictionary<int, StringRef> dictStringRefs)
 		{
 			//create all connector entrys
-			_3S.ElreVia.DeviceRepository.DeviceCacheClass.DeviceCacheDescriptionDevicesDeviceConnector[] curConnectors = new DeviceCacheClass.DeviceCacheDescriptionDevicesDeviceConnector[connectors.Count];
+			PELTELOR.ElreVia.DeviceRepository.DeviceCacheClass.DeviceCacheDescriptionDevicesDeviceConnector[] curConnectors = new DeviceCacheClass.DeviceCacheDescriptionDevicesDeviceConnector[connectors.Count];
 			for (int nCurrentConnectorNumber = 0; nCurrentConnectorNumber < connectors.Count; nCurrentConnectorNumber++)
 			{
 				curConnectors[nCurrentConnectorNumber] = new DeviceCacheClass.DeviceCacheDescriptionDevicesDeviceConnector();
@@ -1549,7 +1549,7 @@ namespace _3S.ElreVia.DeviceRepository
 				{
 					StringRef strRef = (connectors[nCurrentConnectorNumber] as Connector).InterfaceName;
 					// Key zusammenbauen (namespace:identifier)
-					curConnectors[nCurrentConnectorNumber].InterfaceName = new _3S.ElreVia.DeviceRepository.DeviceCacheClass.StringRefType();
+					curConnectors[nCurrentConnectorNumber].InterfaceName = new PELTELOR.ElreVia.DeviceRepository.DeviceCacheClass.StringRefType();
 					curConnectors[nCurrentConnectorNumber].InterfaceName.name = strRef.Namespace + ":" + strRef.Identifier;
 					curConnectors[nCurrentConnectorNumber].InterfaceName.Value = strRef.Default;
 
@@ -2069,7 +2069,7 @@ namespace _3S.ElreVia.DeviceRepository
 		/// <summary>
 		/// Reimports the devices from the internal list of devices, which need a reimport
 		/// </summary>
-		public void ReImportDeviceRepository(_3S.ElreVia.Controls.Controls.TreeTableView treetableFiles)
+		public void ReImportDeviceRepository(PELTELOR.ElreVia.Controls.Controls.TreeTableView treetableFiles)
 		{
 			if (_liDevicesToUpdate.Count > 0)
 			{
@@ -2087,7 +2087,7 @@ namespace _3S.ElreVia.DeviceRepository
 							IDeviceDescriptionConverter3 converter = rd.converter as IDeviceDescriptionConverter3;
 							IDeviceDescriptionConverterFactory factory = rd.factory;
 							bool bSpecial = false;
-							if (factory is _3S.ElreVia.FdtCommunicationManager.IFdtCreateDevDescFactory3) bSpecial = true;
+							if (factory is PELTELOR.ElreVia.FdtCommunicationManager.IFdtCreateDevDescFactory3) bSpecial = true;
 
 							Guid curPluginGuid = ((TypeGuidAttribute)factory.GetType().GetCustomAttributes(typeof(TypeGuidAttribute), false)[0]).Guid;
 							converter.StartReImport();
@@ -2472,7 +2472,7 @@ namespace _3S.ElreVia.DeviceRepository
 									string namespaceName;
 									string versionString;
 									string defaultString;
-									if (((_3S.ElreVia.LibManObject.ILibraryLoader3)APEnvironment.LibraryLoader).ParseDisplayName(libplaceholder.DefaultValue.ToString(), out namespaceName, out versionString, out defaultString))
+									if (((PELTELOR.ElreVia.LibManObject.ILibraryLoader3)APEnvironment.LibraryLoader).ParseDisplayName(libplaceholder.DefaultValue.ToString(), out namespaceName, out versionString, out defaultString))
 									{
 										System.Version libVersion;
 										if (System.Version.TryParse(versionString, out libVersion) && libVersion >= versionToCheck)
@@ -2490,9 +2490,9 @@ namespace _3S.ElreVia.DeviceRepository
 			}
 		}
 
-		public string GetPath(_3S.ElreVia.DeviceObject.IRepositorySource location, IDeviceIdentification deviceIdentification)
+		public string GetPath(PELTELOR.ElreVia.DeviceObject.IRepositorySource location, IDeviceIdentification deviceIdentification)
 		{
-			return _3S.ElreVia.DeviceRepository.FileSystemRepository.GetPath(location, deviceIdentification);
+			return PELTELOR.ElreVia.DeviceRepository.FileSystemRepository.GetPath(location, deviceIdentification);
 		}
 	}
 

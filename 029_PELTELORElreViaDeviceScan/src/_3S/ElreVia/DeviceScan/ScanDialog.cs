@@ -3,14 +3,14 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.OnlineUI;
 
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Controls;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls;
 
-namespace _3S.ElreVia.DeviceScan
+namespace PELTELOR.ElreVia.DeviceScan
 {
 	#region class GuidList
 

@@ -3,8 +3,8 @@ namespace Dnp3.Server.ModulePages
     using System;
     using System.Drawing;
     using System.Windows.Forms;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.DeviceEditor;
     using CodeBaseUI.DeviceEditor;
 
     /// <summary>

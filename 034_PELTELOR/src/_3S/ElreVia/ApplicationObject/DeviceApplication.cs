@@ -2,31 +2,31 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.ProjectInfoObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Project;
-using _3S.ElreVia.Core.Engine;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Project;
+using PELTELOR.ElreVia.Core.Engine;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.DeviceObject;
 
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.Core.MetaObjectDescriptions;
-using _3S.ElreVia.Core.Interpreter;
-using _3S.ElreVia.Core.XStorage;
-using _3S.ElreVia.GVLObject;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Core.MetaObjectDescriptions;
+using PELTELOR.ElreVia.Core.Interpreter;
+using PELTELOR.ElreVia.Core.XStorage;
+using PELTELOR.ElreVia.GVLObject;
 
-using _3S.ElreVia.OnlineCommands;
-using _3S.ElreVia.Core.Actions;
-using _3S.ElreVia.TaskConfig;
-using _3S.ElreVia.PlcLogicObject;
-using _3S.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.Core.Actions;
+using PELTELOR.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.Core.TargetSettings;
 
 
 
-namespace _3S.ElreVia.ApplicationObject
+namespace PELTELOR.ElreVia.ApplicationObject
 {
 	#region Guids
 
@@ -248,16 +248,16 @@ namespace _3S.ElreVia.ApplicationObject
 
 		#region ILanguageModelProvider
 
-		override public _3S.ElreVia.Core.LanguageModel.ILanguageModel GetStructuredLanguageModel(_3S.ElreVia.Core.LanguageModel.ILanguageModelBuilder lmbuilder)
+		override public PELTELOR.ElreVia.Core.LanguageModel.ILanguageModel GetStructuredLanguageModel(PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder lmbuilder)
 		{
 			// call base
-			_3S.ElreVia.Core.LanguageModel.ILanguageModel lanaugeModel = base.GetStructuredLanguageModel(lmbuilder);
+			PELTELOR.ElreVia.Core.LanguageModel.ILanguageModel lanaugeModel = base.GetStructuredLanguageModel(lmbuilder);
 			if (lanaugeModel == null)
 				return null;
 
 			// The device-application flag can only be set when the model exposes the extended
 			// application interface; with older model types the flag is silently skipped.
-			_3S.ElreVia.Core.LanguageModel.ILMApplication3 app3 = lanaugeModel.LMApplication as _3S.ElreVia.Core.LanguageModel.ILMApplication3;
+			PELTELOR.ElreVia.Core.LanguageModel.ILMApplication3 app3 = lanaugeModel.LMApplication as PELTELOR.ElreVia.Core.LanguageModel.ILMApplication3;
 			if (app3 != null)
 				app3.DeviceApplication = true;
 

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.ApplicationObject
+namespace PELTELOR.ElreVia.ApplicationObject
 {
     using System;
     using System.Collections;
@@ -6,16 +6,16 @@ namespace _3S.ElreVia.ApplicationObject
     using System.Linq;
     using System.Runtime.InteropServices;
     using System.Diagnostics;
-    using _3S.ElreVia.Control;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Core.Logging;
-    using _3S.ElreVia.TaskConfig;
-    using _3S.ElreVia.OnlineCommands;
-    using _3S.ElreVia.NavigatorControl;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Control;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Logging;
+    using PELTELOR.ElreVia.TaskConfig;
+    using PELTELOR.ElreVia.OnlineCommands;
+    using PELTELOR.ElreVia.NavigatorControl;
+    using PELTELOR.ElreVia.Utilities;
     using System.Windows.Forms;
 
     [TypeGuid("{015A25DF-6FFF-4595-9CA2-22F36C802BB0}")]

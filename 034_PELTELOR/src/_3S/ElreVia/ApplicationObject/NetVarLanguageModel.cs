@@ -5,19 +5,19 @@ using System.IO;
 using System.Xml;
 using System.Text;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.TargetSettings;
 
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.NVLObject;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.TaskConfig;
-using _3S.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.NVLObject;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.PlcLogicObject;
 
-namespace _3S.ElreVia.ApplicationObject
+namespace PELTELOR.ElreVia.ApplicationObject
 {
     public class NetVarLanguageModel
     {

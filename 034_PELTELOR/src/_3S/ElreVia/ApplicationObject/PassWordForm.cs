@@ -3,17 +3,17 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Security.Cryptography.X509Certificates;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core.Security;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Controls.Collections;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Security;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Collections;
 
-namespace _3S.ElreVia.ApplicationObject
+namespace PELTELOR.ElreVia.ApplicationObject
 {
 	public partial class EncryptionProperties : UserControl, IPropertiesEditorView, IEditor
 	{

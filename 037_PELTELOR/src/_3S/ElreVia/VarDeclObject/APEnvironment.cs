@@ -1,14 +1,14 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.STSnippetProvider;
-using _3S.ElreVia.TextDocument;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.ProjectLocalization;
-using _3S.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.STSnippetProvider;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.ProjectLocalization;
+using PELTELOR.ElreVia.ProjectCompare;
 
-namespace _3S.ElreVia.VarDeclObject
+namespace PELTELOR.ElreVia.VarDeclObject
 {
     /// <summary>
     /// 外部依存解決を行う

@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Security;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.WorkspaceEditor;
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Security;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.WorkspaceEditor;
+using PELTELOR.ElreVia.Core.ComponentModel;
 
-namespace _3S.ElreVia.SecurityManager
+namespace PELTELOR.ElreVia.SecurityManager
 {
     /// <summary>
     /// Helper class to get environment services.

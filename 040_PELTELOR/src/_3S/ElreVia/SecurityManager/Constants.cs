@@ -1,15 +1,15 @@
 using System;
 using System.IO;
 
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using System.Security.Cryptography;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.SecurityManager
+namespace PELTELOR.ElreVia.SecurityManager
 {
     /// <summary>
     /// Container class for all hte constants, used in this plugin.

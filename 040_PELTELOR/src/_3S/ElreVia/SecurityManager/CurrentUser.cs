@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Security;
+using PELTELOR.ElreVia.Core.Security;
 using System.Security.Cryptography.X509Certificates;
 
-namespace _3S.ElreVia.SecurityManager
+namespace PELTELOR.ElreVia.SecurityManager
 {
     /// <summary>
     /// All three values are plain settable properties with no validation.

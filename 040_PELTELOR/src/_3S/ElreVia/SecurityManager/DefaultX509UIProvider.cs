@@ -3,11 +3,11 @@ using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Security;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Security;
 using System.Drawing;
 
-namespace _3S.ElreVia.SecurityManager
+namespace PELTELOR.ElreVia.SecurityManager
 {
     public class DefaultX509UIProvider :   IX509UIProvider, IX509UIService3
     {

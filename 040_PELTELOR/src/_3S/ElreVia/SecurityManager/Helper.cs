@@ -1,21 +1,21 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 using System.Xml;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Security;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Security;
+using PELTELOR.ElreVia.Core.Online;
 using System.Security.Principal;
-using _3S.ElreVia.WorkspaceEditor;
-using _3S.ElreVia.Core.EncodingDetection;
+using PELTELOR.ElreVia.WorkspaceEditor;
+using PELTELOR.ElreVia.Core.EncodingDetection;
 using System.Text;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 using System.IO;
 using System.Xml.Serialization;
 
-namespace _3S.ElreVia.SecurityManager
+namespace PELTELOR.ElreVia.SecurityManager
 {
 	/// <summary>
 	/// Helper class.

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.SecurityManager
+namespace PELTELOR.ElreVia.SecurityManager
 {
     /// <summary>
     /// Keys to the options.

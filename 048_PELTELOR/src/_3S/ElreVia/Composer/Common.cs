@@ -1,9 +1,9 @@
 using System;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     /// <summary>
     /// Project-state queries and constants shared across the composer.
@@ -42,16 +42,16 @@ namespace _3S.ElreVia.Composer
 
         public static bool AreLibsLoaded()
         {
-            _3S.ElreVia.Core.LanguageModel.ILanguageModelManager9 lmm =
-                SystemInstances.LanguageModelMgr as _3S.ElreVia.Core.LanguageModel.ILanguageModelManager9;
+            PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager9 lmm =
+                SystemInstances.LanguageModelMgr as PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager9;
             // If the language model manager lacks this interface, libraries are treated as loaded.
             return lmm == null || lmm.PendingLibrariesInLoadQueue == 0;
         }
 
         public static bool IsOnline()
         {
-            _3S.ElreVia.Core.Online.IOnlineManager4 om =
-                SystemInstances.OnlineMgr as _3S.ElreVia.Core.Online.IOnlineManager4;            
+            PELTELOR.ElreVia.Core.Online.IOnlineManager4 om =
+                SystemInstances.OnlineMgr as PELTELOR.ElreVia.Core.Online.IOnlineManager4;            
             // Without the online manager interface the result is offline.
             return om != null && om.GetLoggedInApplications(false).Length != 0;
         }

@@ -1,19 +1,19 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.CommandManager;
-using _3S.ElreVia.Core.SourceCodeProvider;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.ScriptEngine;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.CommandManager;
+using PELTELOR.ElreVia.Core.SourceCodeProvider;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.ScriptEngine;
 
 using System.Windows.Forms;
 
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
   /// <summary>
   /// Kommando zum anzeigen des Dialogs, der die Platzhalter in Wildcarded Devices befüllt.

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Composer;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
 
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
   /// <summary>
   /// Liest und sammelt Deklarationen, welche für den Device-Generator in der Metadeklaration stehen.

@@ -1,13 +1,13 @@
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
   using System;
   using System.Collections.Generic;
   using System.Text;
   using System.Web;
-  using _3S.ElreVia.Utilities;
-  using _3S.ElreVia.Core.VL;
-  using _3S.ElreVia.Core.Objects;
-  using _3S.ElreVia.Core.TextDocument;
+  using PELTELOR.ElreVia.Utilities;
+  using PELTELOR.ElreVia.Core.VL;
+  using PELTELOR.ElreVia.Core.Objects;
+  using PELTELOR.ElreVia.Core.TextDocument;
 
   /// <summary>
   /// Builds the HTML reference pages for module declarations. Every method returns either a full

@@ -1,18 +1,18 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Controls.Controls;
 using _3S.VisualContentControl;
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.Utilities;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     /// <summary>
     /// Representation of a treenode (a row in the treeview) corresponding to an embedded visu. 

@@ -2,10 +2,10 @@ using System;
 using System.Linq;
 using System.Text;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     internal static class ExtST
     {
@@ -14,7 +14,7 @@ namespace _3S.ElreVia.Composer
             // don't use 1234 but correct id, since long combination of declid.positionid looks ugly in diagnostic.
             sbDecl.AppendFormat("{{messageguid '{0}'}}\n",
                 msg.Position.ObjectGuid);
-            long lPos = _3S.ElreVia.Utilities.PositionHelper.CombinePosition(
+            long lPos = PELTELOR.ElreVia.Utilities.PositionHelper.CombinePosition(
                 msg.Position.PositionId, msg.Position.Offset);
             sbDecl.Append(CreateMsgPragma(lPos, msg.Severity, msg.Message));
         }

@@ -1,19 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using _3S.ElreVia.VarDeclObject;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Compile;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.Core.References;
-using _3S.ElreVia.Core.Document;
-using _3S.ElreVia.Core.VisualElements;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Languages;
-using _3S.ElreVia.Core.DirectAccess;
+using PELTELOR.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Compile;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.Core.References;
+using PELTELOR.ElreVia.Core.Document;
+using PELTELOR.ElreVia.Core.VisualElements;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Languages;
+using PELTELOR.ElreVia.Core.DirectAccess;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
    /// <summary>
    /// Helper class to deal with GVLs in module editors
@@ -106,7 +106,7 @@ namespace _3S.ElreVia.Composer
          /// <summary>Comment. Not used</summary>
          public string Comment { get { return null; } }
          /// <summary>Not used</summary>
-         public _3S.ElreVia.VarDeclObject.VarDeclarationFlags Flags { get { return VarDeclarationFlags.None; } }
+         public PELTELOR.ElreVia.VarDeclObject.VarDeclarationFlags Flags { get { return VarDeclarationFlags.None; } }
          /// <summary>Attributes or pragmas to be applied to the variable declaration</summary>
          public string[] Pragmas { get { return m_pragmas; } }
 

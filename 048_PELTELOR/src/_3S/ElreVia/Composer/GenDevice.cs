@@ -2,16 +2,16 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
 
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     public class GenDeviceFactory : IGeneratorFactory
     {
@@ -135,7 +135,7 @@ namespace _3S.ElreVia.Composer
                 // process.
                 if (s_DevRep == null)
                 {
-                    s_DevRep = (IDeviceRepository)_3S.ElreVia.Core.Components.ComponentManager.Singleton.InstanceFactory.GetSystemInstance(typeof(IDeviceRepository).FullName);
+                    s_DevRep = (IDeviceRepository)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.InstanceFactory.GetSystemInstance(typeof(IDeviceRepository).FullName);
                 }
                 return s_DevRep;
             }
@@ -294,7 +294,7 @@ namespace _3S.ElreVia.Composer
         }
         public static Guid[] FindObjectsByName(int nProj, string name)
         {
-            return _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetAllObjects(nProj, name);
+            return PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetAllObjects(nProj, name);
         }
 
         public static Guid FindToplevelDeviceByName(int nProj, string name)
@@ -391,7 +391,7 @@ namespace _3S.ElreVia.Composer
             }
         }
 
-        public static void GetFiltersForExplicitConnector(_3S.ElreVia.DeviceObject.IExplicitConnector con, List<string> filter, List<_3S.ElreVia.Core.Device.IDeviceIdentification> allowedOnly)
+        public static void GetFiltersForExplicitConnector(PELTELOR.ElreVia.DeviceObject.IExplicitConnector con, List<string> filter, List<PELTELOR.ElreVia.Core.Device.IDeviceIdentification> allowedOnly)
         {
 
             // The interfaces depend on how many objects are already below the connector.
@@ -428,7 +428,7 @@ namespace _3S.ElreVia.Composer
         }
     
 
-        public static bool IOMatchesParameter(IModuleIoDecl moduleIO, _3S.ElreVia.DeviceObject.IParameter par)
+        public static bool IOMatchesParameter(IModuleIoDecl moduleIO, PELTELOR.ElreVia.DeviceObject.IParameter par)
         {
             // Parameters with any other channel type never match an IO.
             return (par.ChannelType == ChannelType.Input
@@ -571,10 +571,10 @@ namespace _3S.ElreVia.Composer
         /// <param name="device">The device</param>
         /// <param name="connectorID">The connector id</param>
         /// <param name="parameterID">The parameter id</param>
-        public static _3S.ElreVia.DeviceObject.IParameter GetParameter(IDeviceObject device, int? connectorID, long parameterID)
+        public static PELTELOR.ElreVia.DeviceObject.IParameter GetParameter(IDeviceObject device, int? connectorID, long parameterID)
         {
             IParameterSet prms = null;
-            _3S.ElreVia.DeviceObject.IParameter prm = null;
+            PELTELOR.ElreVia.DeviceObject.IParameter prm = null;
 
             prms = IOH.GetParamSet(device, connectorID);
             // A missing parameter set, or an id the set rejects with ArgumentException, gives
@@ -601,10 +601,10 @@ namespace _3S.ElreVia.Composer
         /// <param name="parameterID">The parameter id</param>
         /// <param name="parameterName">The parameter name</param>
         /// <param name="stType">The parameter type</param>
-        public static _3S.ElreVia.DeviceObject.IParameter AddOrGetParameter(IDeviceObject device, int? connectorID, long parameterID, string parameterName, string stType)
+        public static PELTELOR.ElreVia.DeviceObject.IParameter AddOrGetParameter(IDeviceObject device, int? connectorID, long parameterID, string parameterName, string stType)
         {
             IParameterSet prms = null;
-            _3S.ElreVia.DeviceObject.IParameter prm = null;
+            PELTELOR.ElreVia.DeviceObject.IParameter prm = null;
 
             prms = IOH.GetParamSet(device, connectorID);
             if (prms == null) return null;

@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
-using _3S.ElreVia.Core;               
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.TextDocument;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core;               
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.ApplicationObject;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {                 
 	[StorageVersionAttribute("3.5.0.0")]
 	[TypeGuid("{5F1F7BC3-71E0-4fac-8846-D58B47783988}")]
@@ -23,7 +23,7 @@ namespace _3S.ElreVia.Composer
 		[StorageVersion("3.5.0.0")]
 		[DefaultDuplication(DuplicationMethod.Ignore)]
 		ITextDocument /*!*/ m_td;
-		private _3S.ElreVia.Core.Objects.IMetaObject m_metaObject;
+		private PELTELOR.ElreVia.Core.Objects.IMetaObject m_metaObject;
 
 		static readonly Guid GUID_TEXTDOC = new Guid("{F3878285-8E4F-490b-BB1B-9ACBB7EB04DB}");
 

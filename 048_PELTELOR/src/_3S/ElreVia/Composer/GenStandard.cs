@@ -1,21 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.LanguageModel;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.TaskConfig;
-using _3S.ElreVia.PlcLogicObject;
-using _3S.ElreVia.Composer;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.Composer;
 using TS = System.TimeSpan;
 using System.Globalization;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
 
     class GenStandard : IGenerator
@@ -1134,7 +1134,7 @@ namespace _3S.ElreVia.Composer
         /// <summary>Convert an unsigned 32bit integer to a hexadecimal integer literal</summary>
         static string ToIECHexLiteral(uint uiComAddr)
         {
-            ILanguageModelManager lmm = _3S.ElreVia.Core.SystemInstances.LanguageModelMgr;
+            ILanguageModelManager lmm = PELTELOR.ElreVia.Core.SystemInstances.LanguageModelMgr;
             // Produces an IEC hex literal typed UDINT, which is used for communication addresses.
             IConverterToIEC lmtoIEC = lmm.GetConverterToIEC(true, true, DisplayMode.Hex);
 

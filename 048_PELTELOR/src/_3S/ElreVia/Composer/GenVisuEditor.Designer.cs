@@ -2,9 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     internal partial class GenVisuEditor : UserControl
     {
@@ -50,7 +50,7 @@ namespace _3S.ElreVia.Composer
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GenVisuEditor));
             this.m_gbEmbedVisus = new System.Windows.Forms.GroupBox();
             this.m_llAddEmbedding = new System.Windows.Forms.LinkLabel();
-            this.m_ttv = new _3S.ElreVia.Controls.Controls.TreeTableView();
+            this.m_ttv = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
             this.m_cbPageVisu = new System.Windows.Forms.ComboBox();
             this.m_lbVisuTemplate = new System.Windows.Forms.Label();
             this.m_cbToplevelTab = new System.Windows.Forms.CheckBox();

@@ -4,27 +4,27 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Components;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Printing;
-using _3S.ElreVia.Core.ProjectManagement;
-using _3S.ElreVia.Core.ResourceManager;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Components;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Printing;
+using PELTELOR.ElreVia.Core.ProjectManagement;
+using PELTELOR.ElreVia.Core.ResourceManager;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Utilities;
 using _3S.VisualContentControl;
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.VisualElement;
-using _3S.ElreVia.VisualElementRepository;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Devices.ExportVisualization;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisualElement;
+using PELTELOR.ElreVia.VisualElementRepository;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Devices.ExportVisualization;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     [AssociatedOnlineHelpTopic("core.ApplicationComposer.Editor.chm::/ac_hmi.htm")]
     internal partial class GenVisuEditor : UserControl, IModuleInstanceSubeditor, IPrintableEx

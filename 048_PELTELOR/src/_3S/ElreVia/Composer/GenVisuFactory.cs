@@ -2,13 +2,13 @@ using System;
 using System.ComponentModel;
 using System.IO;
 
-using _3S.ElreVia;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.VisualObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.VisualObject;
 
 using Path = System.IO.Path;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     /// <summary>
     /// Visualisation generator factory class.

@@ -3,12 +3,12 @@ using System.IO;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {	
 	/// <summary>
 	/// Compares the hashes of the relevant composer objects to the ones saved in the generator data.

@@ -2,17 +2,17 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Applications;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Applications;
+using PELTELOR.ElreVia.Core.Messages;
 
-using _3S.ElreVia.Composer;
+using PELTELOR.ElreVia.Composer;
 
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     [TypeGuid("{35F4FB95-C6DB-4bf1-9659-46F467846B6C}")]
     [StorageVersion("3.5.0.0")]

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
    partial class ItemTree
    {
@@ -28,7 +28,7 @@ namespace _3S.ElreVia.Composer
       {
          this.components = new System.ComponentModel.Container();
          System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ItemTree));
-         this.m_ttv = new _3S.ElreVia.Controls.Controls.TreeTableView();
+         this.m_ttv = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
          this.SuspendLayout();
          // 
          // m_ttv
@@ -65,6 +65,6 @@ namespace _3S.ElreVia.Composer
 
       #endregion
 
-      private _3S.ElreVia.Controls.Controls.TreeTableView m_ttv;
+      private PELTELOR.ElreVia.Controls.Controls.TreeTableView m_ttv;
    }
 }

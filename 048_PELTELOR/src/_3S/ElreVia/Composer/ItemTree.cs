@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Collections;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Collections;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
    /// <summary>
    /// Control which allows to select between a list of ItemTreeItem

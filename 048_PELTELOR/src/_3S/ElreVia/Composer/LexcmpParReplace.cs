@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     #region lexico comparer
 

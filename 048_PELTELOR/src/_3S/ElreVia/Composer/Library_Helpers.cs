@@ -1,25 +1,25 @@
-using _3S.ElreVia.Compiler.Arithprog;
-using _3S.ElreVia.Compiler.Sem;
-using _3S.ElreVia.Compiler.Syn;
-using _3S.ElreVia.Composer;
-using _3S.ElreVia.Composer.NoDialogs;
-using _3S.ElreVia.Composer.NoDialogs.DebugServices;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.ImagePool;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.LibManEditor;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.Util;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Compiler.Arithprog;
+using PELTELOR.ElreVia.Compiler.Sem;
+using PELTELOR.ElreVia.Compiler.Syn;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Composer.NoDialogs;
+using PELTELOR.ElreVia.Composer.NoDialogs.DebugServices;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ImagePool;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.LibManEditor;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Util;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.ProjectInfoObject;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
 	internal class VisuRef
 	{

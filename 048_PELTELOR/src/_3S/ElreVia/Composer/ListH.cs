@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     internal static class ListH
     {

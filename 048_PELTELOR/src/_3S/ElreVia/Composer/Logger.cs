@@ -1,11 +1,11 @@
 using System;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
    /// <summary>Redirect log information from the module to the Information Message Category in the message box</summary>
    internal class GeneratorLogger : ILogger
@@ -193,7 +193,7 @@ namespace _3S.ElreVia.Composer
       #endregion
 
       #region MemberFunctions
-      public LogMessage(string stMsg, Guid objectGuid, int projectHandle, long position, short sLength, _3S.ElreVia.Core.Messages.Severity severity)
+      public LogMessage(string stMsg, Guid objectGuid, int projectHandle, long position, short sLength, PELTELOR.ElreVia.Core.Messages.Severity severity)
       {
          m_stMsg                                            = stMsg;
          m_objectGuid                                       = objectGuid;

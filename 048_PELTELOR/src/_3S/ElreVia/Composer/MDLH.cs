@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.TextDocument;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.UtilityDlgs;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Composer;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.UtilityDlgs;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Composer;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
   //##################################################################################################
 

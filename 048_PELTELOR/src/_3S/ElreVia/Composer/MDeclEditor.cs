@@ -1,21 +1,21 @@
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     using System;
     using System.Drawing;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Printing;
-    using _3S.ElreVia.Core.Views;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.OnlineHelp;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Utilities;
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.InputAssistant;
-    using _3S.ElreVia.Core.Objects.SpecializedObjects;
-    using _3S.ElreVia.Controls;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Printing;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.InputAssistant;
+    using PELTELOR.ElreVia.Core.Objects.SpecializedObjects;
+    using PELTELOR.ElreVia.Controls;
     using System.Collections.Generic;
-    using _3S.ElreVia.ComposerAuthor;
+    using PELTELOR.ElreVia.ComposerAuthor;
 
     /// <summary>
     /// Editor view for one module declaration object, identified by project handle and object GUID.

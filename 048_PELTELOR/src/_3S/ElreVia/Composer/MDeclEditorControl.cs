@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     using System;
     using System.Windows.Forms;
@@ -6,14 +6,14 @@ namespace _3S.ElreVia.Composer
     using System.Drawing;
     using System.Collections.Generic;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.InputAssistant;
-    using _3S.ElreVia.Core.OnlineHelp;
-    using _3S.ElreVia.Core.Options;
-    using _3S.ElreVia.Utilities;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Controls;
-    using _3S.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.InputAssistant;
+    using PELTELOR.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Controls;
+    using PELTELOR.ElreVia.Controls.Controls;
 
     #region MDeclEditorControl
     /// <summary>

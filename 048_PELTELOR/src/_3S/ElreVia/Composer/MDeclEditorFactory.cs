@@ -1,12 +1,12 @@
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     using System;
     using System.Drawing;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Views;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
 
     /// <summary>
     /// Each Create returns a new MDeclEditor with no object set.

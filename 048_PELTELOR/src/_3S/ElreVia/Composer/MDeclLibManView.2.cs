@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
   using System;
   using System.ComponentModel;
@@ -7,16 +7,16 @@ namespace _3S.ElreVia.Composer
   using System.IO;
   using System.Windows.Forms;
   using System.Drawing;
-  using _3S.ElreVia.Utilities;
-  using _3S.ElreVia.Core;
-  using _3S.ElreVia.Core.Components;
-  using _3S.ElreVia.Core.Objects;
-  using _3S.ElreVia.Core.Settings;
-  using _3S.ElreVia.Core.VL;
-  using _3S.ElreVia.Core.TextDocument;
-  using _3S.ElreVia.Core.Compiler;
-  using _3S.ElreVia.LibManObject;
-  using _3S.ElreVia.LibManEditor;
+  using PELTELOR.ElreVia.Utilities;
+  using PELTELOR.ElreVia.Core;
+  using PELTELOR.ElreVia.Core.Components;
+  using PELTELOR.ElreVia.Core.Objects;
+  using PELTELOR.ElreVia.Core.Settings;
+  using PELTELOR.ElreVia.Core.VL;
+  using PELTELOR.ElreVia.Core.TextDocument;
+  using PELTELOR.ElreVia.Core.Compiler;
+  using PELTELOR.ElreVia.LibManObject;
+  using PELTELOR.ElreVia.LibManEditor;
 
   /// <summary>
   /// Base factory for documentation tabs. Each subclass picks its providers and whether the module

@@ -3,12 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Printing;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Printing;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     /// <summary>
     /// Turns the editor buffer into coloured print chunks up front, so printing later works only on

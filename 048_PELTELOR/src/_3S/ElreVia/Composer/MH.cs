@@ -2,11 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     /// <summary>
     /// Creates slot objects under module instances and fills them with default sub-modules.

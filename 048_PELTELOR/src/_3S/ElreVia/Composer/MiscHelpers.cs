@@ -2,11 +2,11 @@ using System;
 using System.Drawing;
 using System.Resources;
 
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     /// <summary>
     /// Loads icons and images from the composer resources through the engine resource manager.

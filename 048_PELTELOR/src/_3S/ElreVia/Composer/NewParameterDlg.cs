@@ -3,10 +3,10 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
   /// <summary>
   /// Dialog zur Eingabe eines neuen Parameters
@@ -183,7 +183,7 @@ namespace _3S.ElreVia.Composer
       this.components = new System.ComponentModel.Container();
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(NewParameterDlg));
       this.m_lbVars = new System.Windows.Forms.Label();
-      this.m_itemTree = new _3S.ElreVia.Composer.ItemTree();
+      this.m_itemTree = new PELTELOR.ElreVia.Composer.ItemTree();
       this.m_btOK = new System.Windows.Forms.Button();
       this.m_btCancel = new System.Windows.Forms.Button();
       this.m_lbId = new System.Windows.Forms.Label();
@@ -212,7 +212,7 @@ namespace _3S.ElreVia.Composer
       // 
       resources.ApplyResources(this.m_itemTree, "m_itemTree");
       this.m_itemTree.Name = "m_itemTree";
-      this.m_itemTree.SelectionChanged += new _3S.ElreVia.Utilities.EventHandlerTT<_3S.ElreVia.Utilities.ITreeItem>(this.m_itemTree_SelectionChanged);
+      this.m_itemTree.SelectionChanged += new PELTELOR.ElreVia.Utilities.EventHandlerTT<PELTELOR.ElreVia.Utilities.ITreeItem>(this.m_itemTree_SelectionChanged);
       // 
       // m_btOK
       // 

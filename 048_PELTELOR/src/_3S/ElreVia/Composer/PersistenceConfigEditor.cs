@@ -6,19 +6,19 @@ using System.Drawing.Printing;
 using System.ComponentModel;
 using System.Collections;
 
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Printing;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Printing;
 
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.ApplicationObject;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
 	/// <summary>
 	/// Read-only document view of a persistence configuration object; it shows the stored text and
@@ -147,14 +147,14 @@ namespace _3S.ElreVia.Composer
 			throw new Exception("The method or operation is not implemented.");
 		}
 
-		public _3S.ElreVia.Core.Views.DockingPosition DefaultDockingPosition
+		public PELTELOR.ElreVia.Core.Views.DockingPosition DefaultDockingPosition
 		{
-			get { return _3S.ElreVia.Core.Views.DockingPosition.Document; }
+			get { return PELTELOR.ElreVia.Core.Views.DockingPosition.Document; }
 		}
 
-		public _3S.ElreVia.Core.Views.DockingPosition PossibleDockingPositions 
+		public PELTELOR.ElreVia.Core.Views.DockingPosition PossibleDockingPositions 
 		{
-			get { return _3S.ElreVia.Core.Views.DockingPosition.Document; }
+			get { return PELTELOR.ElreVia.Core.Views.DockingPosition.Document; }
 		}
 
 		#endregion
@@ -271,7 +271,7 @@ namespace _3S.ElreVia.Composer
 			this.m_syned.Name = "m_syned";
 			this.m_syned.Overwrite = false;
 			this.m_syned.SelectedText = null;
-			this.m_syned.Selection = new _3S.ElreVia.Controls.Controls.Selection[0];
+			this.m_syned.Selection = new PELTELOR.ElreVia.Controls.Controls.Selection[0];
 			this.m_syned.SingleLine = false;
 			// 
 			// PersistenceConfigEditor

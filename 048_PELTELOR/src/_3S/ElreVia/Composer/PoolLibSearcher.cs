@@ -1,11 +1,11 @@
-using _3S.ElreVia.Composer;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Collections.Generic;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     /// <summary>
     /// When searching pool libraries by title and company several times, this class helps to

@@ -1,9 +1,9 @@
 using System;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     /// <summary>
     /// Maps rectangles from a source area into a destination area with one scale factor for both

@@ -1,12 +1,12 @@
 using System;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
 
-using _3S.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisualObject;
 
-namespace _3S.ElreVia.Composer
+namespace PELTELOR.ElreVia.Composer
 {
     /// <summary>
     /// Mutable holder for an object's Guid and library display name.

@@ -4,11 +4,11 @@ using System.Reflection;
 using System.Resources;
 using System.Xml;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 using System.Threading;
 using System.Globalization;
 using System.Diagnostics;
@@ -17,7 +17,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
-namespace _3S.ElreVia.IPMCLI
+namespace PELTELOR.ElreVia.IPMCLI
 {
 	class Foo
 	{

@@ -6,13 +6,13 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Engineering.SchemaHandling;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Engineering.SchemaHandling;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-namespace _3S.ElreVia.FileCommands
+namespace PELTELOR.ElreVia.FileCommands
 {
     /// <summary>
     /// Dialog listing the dongles a project needs. Its only button is both AcceptButton and
@@ -96,7 +96,7 @@ namespace _3S.ElreVia.FileCommands
 
 				 = new System.ComponentModel.ComponentResourceManager(typeof(DongleRequiredDialog));
 			this._textBox = new System.Windows.Forms.TextBox();
-			this._dongleListView = new _3S.ElreVia.Controls.Controls.TreeTableView();
+			this._dongleListView = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
 			this._closeButton = new System.Windows.Forms.Button();
 			System.Windows.Forms.PictureBox pictureBox1;
 			System.Windows.Forms.Label label1;

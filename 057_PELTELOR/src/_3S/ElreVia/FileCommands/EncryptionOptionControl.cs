@@ -7,12 +7,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Security;
-using _3S.ElreVia.FileCommands.Properties;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Security;
+using PELTELOR.ElreVia.FileCommands.Properties;
 
-namespace _3S.ElreVia.FileCommands
+namespace PELTELOR.ElreVia.FileCommands
 {
     /// <summary>
     /// A control which is used to adjust encryption options for the current project.

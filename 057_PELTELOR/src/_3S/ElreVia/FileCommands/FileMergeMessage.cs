@@ -3,12 +3,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Globalization;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.FileCommands.Properties;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.FileCommands.Properties;
 
-namespace _3S.ElreVia.FileCommands
+namespace PELTELOR.ElreVia.FileCommands
 {
 	/// <summary>
 	/// File merge message category.

@@ -1,20 +1,20 @@
 using System;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.OnlineUI;
-using _3S.ElreVia.ProjectCompare;
-using _3S.ElreVia.RecipeManObject;
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.VarDeclObject;
-using _3S.ElreVia.ProjectLocalization;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.RecipeManObject;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.ProjectLocalization;
 
-namespace _3S.ElreVia.GVLObject
+namespace PELTELOR.ElreVia.GVLObject
 {
     /// <summary>
     /// Static access point for the environment services this plugin uses. Every member goes through
@@ -23,7 +23,7 @@ namespace _3S.ElreVia.GVLObject
     /// </summary>
     static class APEnvironment
     {
-        public static _3S.ElreVia.Core.Views.IWinFormWrapper FrameForm
+        public static PELTELOR.ElreVia.Core.Views.IWinFormWrapper FrameForm
         {
             get { return s_bag.Value.FrameFormProxy.FrameForm; }
         }
@@ -181,69 +181,69 @@ namespace _3S.ElreVia.GVLObject
         /// interface-extension provider are also optional.
         /// </summary>
         [InjectSpecificInstance("{DBF6C8D6-C40C-4161-84B3-AAE0B8211B27}", Optional=true)]
-        public _3S.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IRecipeDefinitionChecker> RecipeDefinitionCheckerProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IRecipeDefinitionChecker> RecipeDefinitionCheckerProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IOnlineManager> OnlineMgrProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IOnlineManager> OnlineMgrProvider { get; private set; }
 
         [InjectSpecificInstance("{A9ED5B7E-75C5-4651-AF16-D2C27E98CB94}")]
-        public _3S.ElreVia.Core.ComponentModel.ISingleInstanceProvider<ITextVarDeclObject> VarDeclObjectProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<ITextVarDeclObject> VarDeclObjectProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<ITargetSettingsManager> TargetSettingsMgrProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<ITargetSettingsManager> TargetSettingsMgrProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<ITargetSettingsProvider> TargetSettingsProviderProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<ITargetSettingsProvider> TargetSettingsProviderProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IObjectManager8> ObjectMgrProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IObjectManager8> ObjectMgrProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true, Optional = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IOnlineUIServices5> OnlineUIMgrProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IOnlineUIServices5> OnlineUIMgrProvider { get; private set; }
 
         [InjectSpecificInstance("{0AC4FA61-B0F0-45ad-AC61-149FAA314427}")]
-        public _3S.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IArchiveWriter> NewBinaryArchiveWriterProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IArchiveWriter> NewBinaryArchiveWriterProvider { get; private set; }
 
         [InjectSpecificInstance("{786C81E3-E4AF-43b8-A8E3-C458229C1E85}")]
-        public _3S.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IArchiveReader> NewBinaryArchiveReaderProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IArchiveReader> NewBinaryArchiveReaderProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IRefactoringService> RefactoringServiceProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IRefactoringService> RefactoringServiceProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<ILanguageModelUtilities> LanguageModelUtilitiesProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<ILanguageModelUtilities> LanguageModelUtilitiesProvider { get; private set; }
 
         [InjectSpecificInstance("{46b78f02-d871-41df-a993-382aff8fc20c}", Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<ICrossReferenceService2> CrossReferenceServiceProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<ICrossReferenceService2> CrossReferenceServiceProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<_3S.ElreVia.Core.IEngine3> EngineProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.IEngine3> EngineProvider { get; private set; }
 
         [InjectSpecificInstance("{BB638AD5-B61D-4E5E-AF2A-C68E0100BFEB}", Optional = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IGenericInterfaceExtensionProvider> GenericInterfaceExtensionProviderImplProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IGenericInterfaceExtensionProvider> GenericInterfaceExtensionProviderImplProvider { get; private set; }
 
         [InjectSpecificInstance("{9ee72152-98c3-437b-81ad-fe91fcc3dd99}", Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IObjectComparer> GenericEmbeddedObjectComparerProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IObjectComparer> GenericEmbeddedObjectComparerProvider { get; private set; }
 
         [InjectSpecificInstance("{B980A497-2E85-482C-9B19-ADC34B1499FC}", Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IGenericEmbeddedObject3WayMerger> GenericEmbeddedObject3WayMergerProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IGenericEmbeddedObject3WayMerger> GenericEmbeddedObject3WayMergerProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager25> LanguageModelMgrProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager25> LanguageModelMgrProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<_3S.ElreVia.Core.LanguageModel.ICompilerVersionManager6> CompilerVersionMgrProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager6> CompilerVersionMgrProvider { get; private set; }
 
         /// <summary>
         /// Holds a proxy rather than the form itself; FrameForm is read through it on each access.
         /// </summary>
         [InjectFrameForm]
-        public _3S.ElreVia.Core.ComponentModel.IWinFormWrapperProxy FrameFormProxy { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.IWinFormWrapperProxy FrameFormProxy { get; private set; }
       
         [InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IMessageServiceWithKeys> MessageServiceProvider { get; private set; }
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IMessageServiceWithKeys> MessageServiceProvider { get; private set; }
 
-        [_3S.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true, Optional = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<_3S.ElreVia.ProjectLocalization.ILocalizationManager> LocalizationManagerProvider { get; private set; }
+        [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true, Optional = true)]
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<PELTELOR.ElreVia.ProjectLocalization.ILocalizationManager> LocalizationManagerProvider { get; private set; }
     }
 }

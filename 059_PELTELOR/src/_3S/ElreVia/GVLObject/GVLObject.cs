@@ -1,28 +1,28 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.PlcLogicObject;
-using _3S.ElreVia.VarDeclObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.OnlineUI;
-using _3S.ElreVia.ProjectCompare;
-using _3S.ElreVia.RecipeManObject;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.ProjectLocalization;
-using _3S.ElreVia.TextDocument;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.RecipeManObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.ProjectLocalization;
+using PELTELOR.ElreVia.TextDocument;
 
-namespace _3S.ElreVia.GVLObject
+namespace PELTELOR.ElreVia.GVLObject
 {
     [TypeGuid("{540c7c09-119b-49d0-b128-440da414a467}")]
     public class NetVarSenderCrossReferenceProvider : ISimpleAdditionalCrossReferenceProvider

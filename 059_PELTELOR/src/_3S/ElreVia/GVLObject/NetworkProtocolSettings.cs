@@ -4,12 +4,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core;
 
-namespace _3S.ElreVia.GVLObject
+namespace PELTELOR.ElreVia.GVLObject
 {
 	/// <summary>
 	/// Dialog to set configuration options for network variables.
@@ -18,7 +18,7 @@ namespace _3S.ElreVia.GVLObject
 		AssociatedOnlineHelpTopic("core.frame.overview.chm::/network_variables.htm")]
     public class NetworkProtocolSettings : System.Windows.Forms.Form
     {
-        private _3S.ElreVia.Controls.Controls.TreeTableView _treeTableView;
+        private PELTELOR.ElreVia.Controls.Controls.TreeTableView _treeTableView;
         private System.Windows.Forms.Button _buttonOK;
         private System.Windows.Forms.Button _buttonCancel;
 		/// <summary>
@@ -70,7 +70,7 @@ namespace _3S.ElreVia.GVLObject
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(NetworkProtocolSettings));
-			this._treeTableView = new _3S.ElreVia.Controls.Controls.TreeTableView();
+			this._treeTableView = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
 			this._buttonOK = new System.Windows.Forms.Button();
 			this._buttonCancel = new System.Windows.Forms.Button();
 			this.SuspendLayout();

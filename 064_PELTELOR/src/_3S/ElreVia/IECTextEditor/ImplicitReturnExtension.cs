@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
 	/// <summary>
 	/// Draws a "RETURN" marker after the last line of the function while an online application is
@@ -13,9 +13,9 @@ namespace _3S.ElreVia.IECTextEditor
 		public override void Initialize(IECTextEditor textEditor)
 		{
 			base.Initialize (textEditor);
-			APEnvironment.BPMgr.BreakpointSet += new _3S.ElreVia.Breakpoints.BPEventHandler (OnBreakpointSet);
-			APEnvironment.BPMgr.BreakpointCleared += new _3S.ElreVia.Breakpoints.BPEventHandler(OnBreakpointCleared);
-			APEnvironment.BPMgr.BreakpointChanged += new _3S.ElreVia.Breakpoints.BPEventHandler (OnBreakpointChanged);
+			APEnvironment.BPMgr.BreakpointSet += new PELTELOR.ElreVia.Breakpoints.BPEventHandler (OnBreakpointSet);
+			APEnvironment.BPMgr.BreakpointCleared += new PELTELOR.ElreVia.Breakpoints.BPEventHandler(OnBreakpointCleared);
+			APEnvironment.BPMgr.BreakpointChanged += new PELTELOR.ElreVia.Breakpoints.BPEventHandler (OnBreakpointChanged);
 		}
 
 		public override void  Uninitialize()
@@ -23,9 +23,9 @@ namespace _3S.ElreVia.IECTextEditor
 			base.Uninitialize ();
 			// Removing a freshly created delegate still unsubscribes, since delegates compare
 			// equal by target and method.
-			APEnvironment.BPMgr.BreakpointSet -= new _3S.ElreVia.Breakpoints.BPEventHandler (OnBreakpointSet);
-			APEnvironment.BPMgr.BreakpointCleared -= new _3S.ElreVia.Breakpoints.BPEventHandler (OnBreakpointCleared);
-			APEnvironment.BPMgr.BreakpointChanged -= new _3S.ElreVia.Breakpoints.BPEventHandler (OnBreakpointChanged);
+			APEnvironment.BPMgr.BreakpointSet -= new PELTELOR.ElreVia.Breakpoints.BPEventHandler (OnBreakpointSet);
+			APEnvironment.BPMgr.BreakpointCleared -= new PELTELOR.ElreVia.Breakpoints.BPEventHandler (OnBreakpointCleared);
+			APEnvironment.BPMgr.BreakpointChanged -= new PELTELOR.ElreVia.Breakpoints.BPEventHandler (OnBreakpointChanged);
 		}
 
 		public override void PaintValidLine(Graphics g, int nScreenLine, int nPhysicalLine, int nStart, int nEnd, int y)
@@ -100,7 +100,7 @@ namespace _3S.ElreVia.IECTextEditor
 		{
 			bEnabled = false;
 
-			_3S.ElreVia.Breakpoints.IBP[] breakpoints = APEnvironment.BPMgr.GetBreakpoints(
+			PELTELOR.ElreVia.Breakpoints.IBP[] breakpoints = APEnvironment.BPMgr.GetBreakpoints(
 				_textEditor.OnlineState.OnlineApplication,
 				_textEditor.ProjectHandle,
 				_textEditor.ObjectGuid,
@@ -115,7 +115,7 @@ namespace _3S.ElreVia.IECTextEditor
 				return false;
 			}
 		
-			foreach (_3S.ElreVia.Breakpoints.IBP bp in breakpoints)
+			foreach (PELTELOR.ElreVia.Breakpoints.IBP bp in breakpoints)
 			{
 				// Only the position is compared; the length of the implicit return is ignored.
 				if (bp.Position == position)
@@ -128,19 +128,19 @@ namespace _3S.ElreVia.IECTextEditor
 			return false;
 		}
 
-		private void OnBreakpointSet(object sender, _3S.ElreVia.Breakpoints.BPEventArgs e)
+		private void OnBreakpointSet(object sender, PELTELOR.ElreVia.Breakpoints.BPEventArgs e)
 		{
 			// Any breakpoint change forces a repaint so the marker colour follows the breakpoint
 			// state.
 			Invalidate();
 		}
 
-		private void OnBreakpointCleared(object sender, _3S.ElreVia.Breakpoints.BPEventArgs e)
+		private void OnBreakpointCleared(object sender, PELTELOR.ElreVia.Breakpoints.BPEventArgs e)
 		{
 			Invalidate();
 		}
 
-		private void OnBreakpointChanged(object sender, _3S.ElreVia.Breakpoints.BPEventArgs e)
+		private void OnBreakpointChanged(object sender, PELTELOR.ElreVia.Breakpoints.BPEventArgs e)
 		{
 			Invalidate();
 		}

@@ -1,13 +1,13 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.OnlineUI;
-using _3S.ElreVia.TextDocument;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.TextDocument;
 
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
 	/// <summary>
 	/// Shows live values beside the variable references of one text document. Each WatchBox is held

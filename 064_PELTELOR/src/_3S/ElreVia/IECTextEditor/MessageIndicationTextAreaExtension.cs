@@ -1,9 +1,9 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Messages;
 
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
 	/// <summary>
 	/// Renders the indications. Different from precompile error markers, the indication
@@ -86,7 +86,7 @@ namespace _3S.ElreVia.IECTextEditor
 		{
 			startX = endX = y = 0;
 
-			_3S.ElreVia.TextDocument.ITextDocument doc = _textEditor.GetTextDocument(false);
+			PELTELOR.ElreVia.TextDocument.ITextDocument doc = _textEditor.GetTextDocument(false);
 			//(must include indention inside the start offset)
 			int lineStartOffset = doc.GetLineStartOffset(physicalLine);
 			// End offset is start plus length, so a line starting at 10 with length 5 ends at 15.

@@ -2,11 +2,11 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
 	/// <summary>
 	/// UserControl for the syntax highlighting options.
@@ -405,7 +405,7 @@ namespace _3S.ElreVia.IECTextEditor
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SyntaxHighlightingOptionControl));
             this._sampleLabel2 = new System.Windows.Forms.Label();
             this._sampleLabel = new System.Windows.Forms.Label();
-            this._itemBackgroundColorPicker = new _3S.ElreVia.Controls.Controls.ColorPicker();
+            this._itemBackgroundColorPicker = new PELTELOR.ElreVia.Controls.Controls.ColorPicker();
             this._itemBackgroundLabel = new System.Windows.Forms.Label();
             this._displayItemsListBox = new System.Windows.Forms.ListBox();
             this._displayItemsLabel = new System.Windows.Forms.Label();
@@ -413,7 +413,7 @@ namespace _3S.ElreVia.IECTextEditor
             this._underlineCheckBox = new System.Windows.Forms.CheckBox();
             this._italicCheckBox = new System.Windows.Forms.CheckBox();
             this._boldCheckBox = new System.Windows.Forms.CheckBox();
-            this._itemForegroundColorPicker = new _3S.ElreVia.Controls.Controls.ColorPicker();
+            this._itemForegroundColorPicker = new PELTELOR.ElreVia.Controls.Controls.ColorPicker();
             this._itemForegroundLabel = new System.Windows.Forms.Label();
             this._itemFontStyleLabel = new System.Windows.Forms.Label();
             this.SuspendLayout();

@@ -1,10 +1,10 @@
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
 	using System.Windows.Forms;
 	using System.Drawing;
-	using _3S.ElreVia.Core.Options;
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Core.Components;
+	using PELTELOR.ElreVia.Core.Options;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.Components;
 	
 	/// <summary>
 	/// Implementation of the <see cref="IOptionEditor"/> interface for IECTextEditor.plugin.

@@ -1,9 +1,9 @@
 using System;
 using System.Diagnostics;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.LibManEditor
+namespace PELTELOR.ElreVia.LibManEditor
 {
 	/// <summary>
 	/// HardCodedUpdateProvider

@@ -1,14 +1,14 @@
-namespace _3S.ElreVia.LibManEditor
+namespace PELTELOR.ElreVia.LibManEditor
 {
     using System;
     using System.Diagnostics;
     using System.Windows.Forms;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.LibManObject;
-    using _3S.ElreVia.ProjectInfoObject;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.LibManObject;
+    using PELTELOR.ElreVia.ProjectInfoObject;
+    using PELTELOR.ElreVia.Utilities;
 
     /// <summary>
     /// This class contains methods to convert, install, export and select managed libraries.

@@ -1,9 +1,9 @@
 using System.Diagnostics;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.LibManObject;
 
-namespace _3S.ElreVia.LibManEditor
+namespace PELTELOR.ElreVia.LibManEditor
 {
 	/// <summary>
 	/// 

@@ -2,12 +2,12 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Collections;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Controls.Collections;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.LibManObject;
 
-namespace _3S.ElreVia.LibManEditor
+namespace PELTELOR.ElreVia.LibManEditor
 {
 	/// <summary>
 	/// 
@@ -112,7 +112,7 @@ namespace _3S.ElreVia.LibManEditor
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ManagedLibraryDependenciesDialog));
-			this._libraryListView = new _3S.ElreVia.Controls.Controls.TreeTableView();
+			this._libraryListView = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
 			this._libraryListLabel = new System.Windows.Forms.Label();
 			this._closeButton = new System.Windows.Forms.Button();
 			this._divider = new System.Windows.Forms.Label();

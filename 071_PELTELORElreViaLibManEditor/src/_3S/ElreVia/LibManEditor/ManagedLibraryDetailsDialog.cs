@@ -2,15 +2,15 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.IO;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.SearchCollector;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.IO;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.SearchCollector;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.ProjectInfoObject;
 
-namespace _3S.ElreVia.LibManEditor
+namespace PELTELOR.ElreVia.LibManEditor
 {
 	/// <summary>
 	/// Read-only dialog with a library's details and contents. Initialize must run before the form
@@ -187,7 +187,7 @@ namespace _3S.ElreVia.LibManEditor
 			this._titleLabel = new System.Windows.Forms.Label();
 			this._closeButton = new System.Windows.Forms.Button();
 			this._contentsGroupBox = new System.Windows.Forms.GroupBox();
-			this._contentsControl = new _3S.ElreVia.LibManEditor.LibraryContentsControl();
+			this._contentsControl = new PELTELOR.ElreVia.LibManEditor.LibraryContentsControl();
 			this._repositoryLabel = new System.Windows.Forms.Label();
 			this._repositoryTextBox = new System.Windows.Forms.TextBox();
 			this._generalGroupBox.SuspendLayout();

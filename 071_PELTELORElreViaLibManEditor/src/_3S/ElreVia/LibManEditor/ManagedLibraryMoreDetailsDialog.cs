@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.LibManEditor
+namespace PELTELOR.ElreVia.LibManEditor
 {
 	/// <summary>
 	/// Shows the file data and the stored project properties for one library. Initialize must run
@@ -19,8 +19,8 @@ namespace _3S.ElreVia.LibManEditor
 
 		#region -- Public and Internal methods -------------------------------
 
-		internal void Initialize(_3S.ElreVia.LibManObject.IManagedLibraryRepository repository,
-			_3S.ElreVia.LibManObject.IManagedLibrary managedLibrary)
+		internal void Initialize(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repository,
+			PELTELOR.ElreVia.LibManObject.IManagedLibrary managedLibrary)
 		{
 			_repository = repository;
 			_managedLibrary = managedLibrary;
@@ -37,8 +37,8 @@ namespace _3S.ElreVia.LibManEditor
 			// The same path lookup as for loading: the repository's own lookup if it has one, else
 			// the global manager's.
 			string filePath;
-			if (_repository is _3S.ElreVia.LibManObject.IManagedLibraryRepository2)
-				filePath = ((_3S.ElreVia.LibManObject.IManagedLibraryRepository2)_repository).GetFilePath(_managedLibrary);
+			if (_repository is PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository2)
+				filePath = ((PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository2)_repository).GetFilePath(_managedLibrary);
 			else
 				filePath = APEnvironment.ManagedLibraryMgr.GetFilePath(_managedLibrary);
 			// With no path, every file field shows NotApplicable, but the properties are still
@@ -54,7 +54,7 @@ namespace _3S.ElreVia.LibManEditor
 				
 				// Letters are added in a fixed order R, H, A, S. A read-only archived file gives
 				// "RA", and a file with none of these attributes gives empty text.
-				_3S.ElreVia.Utilities.LStringBuilder builder = new _3S.ElreVia.Utilities.LStringBuilder(4);
+				PELTELOR.ElreVia.Utilities.LStringBuilder builder = new PELTELOR.ElreVia.Utilities.LStringBuilder(4);
 				if ((fileInfo.Attributes & System.IO.FileAttributes.ReadOnly) != 0)
 					builder.Append('R');
 				if ((fileInfo.Attributes & System.IO.FileAttributes.Hidden) != 0)
@@ -123,7 +123,7 @@ namespace _3S.ElreVia.LibManEditor
 			this._sizeLabel = new System.Windows.Forms.Label();
 			this._sizeTextBox = new System.Windows.Forms.TextBox();
 			this._propertiesGroupBox = new System.Windows.Forms.GroupBox();
-			this._propertiesTreeTableView = new _3S.ElreVia.Controls.Controls.TreeTableView();
+			this._propertiesTreeTableView = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
 			this._closeButton = new System.Windows.Forms.Button();
 			this._fileInformationGroupBox.SuspendLayout();
 			this._propertiesGroupBox.SuspendLayout();
@@ -271,8 +271,8 @@ namespace _3S.ElreVia.LibManEditor
 
 		#region -- Private and protected fields --
 
-		private _3S.ElreVia.LibManObject.IManagedLibraryRepository _repository;
-		private _3S.ElreVia.LibManObject.IManagedLibrary _managedLibrary;
+		private PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository _repository;
+		private PELTELOR.ElreVia.LibManObject.IManagedLibrary _managedLibrary;
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.GroupBox _fileInformationGroupBox;
 		private System.Windows.Forms.Label _attributesLabel;
@@ -286,7 +286,7 @@ namespace _3S.ElreVia.LibManEditor
 		private System.Windows.Forms.Label _sizeLabel;
 		private System.Windows.Forms.TextBox _sizeTextBox;
 		private System.Windows.Forms.GroupBox _propertiesGroupBox;
-		private _3S.ElreVia.Controls.Controls.TreeTableView _propertiesTreeTableView;
+		private PELTELOR.ElreVia.Controls.Controls.TreeTableView _propertiesTreeTableView;
 		private System.Windows.Forms.Button _closeButton;
 		
 		#endregion

@@ -1,16 +1,16 @@
 using System;
 
 
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.LibManEditor;
-using _3S.ElreVia.Core.External;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.SearchCollector;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.LibManEditor;
+using PELTELOR.ElreVia.Core.External;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.SearchCollector;
 
-namespace _3S.ElreVia.LibManEditor
+namespace PELTELOR.ElreVia.LibManEditor
 {
 	#region -- SynthesizedLibManItem --
 
@@ -50,7 +50,7 @@ namespace _3S.ElreVia.LibManEditor
 			get { return -1; }
 		}
 
-		public _3S.ElreVia.Core.External.IFileReference FileReference
+		public PELTELOR.ElreVia.Core.External.IFileReference FileReference
 		{
 			get { return _fr; }
 		}

@@ -1,12 +1,12 @@
 using System;
 using System.Security.Cryptography;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Compression.Zip;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Compression.Zip;
+using PELTELOR.ElreVia.Core.Objects;
 using System.Collections.Generic;
 
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
 	/// <summary>
 	/// Event args handed out while a compiled library is saved; auxiliary files go straight into

@@ -1,9 +1,9 @@
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
 	/// <summary>
 	/// Display names are compared ignoring case, so "Lib, 1.0" and "lib, 1.0" count as one entry;

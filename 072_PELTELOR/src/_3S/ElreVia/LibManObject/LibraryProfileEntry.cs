@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using System;
 
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
 	/// <summary>
 	/// Immutable profile entry; CompilerVersion is derived from the lower bound of the range.

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
 	/// <summary>
 	/// Placeholder resolutions are kept per placeholder name, then per compiler version range, in
@@ -354,9 +354,9 @@ namespace _3S.ElreVia.LibManObject
 					{
 						writer.WriteStartElement("Resolution");
 						writer.WriteAttributeString("PlaceholderName", entry.PlaceholderName);
-						if (entry is _3S.ElreVia.Core.LanguageModel.ILibraryProfileEntry2)
+						if (entry is PELTELOR.ElreVia.Core.LanguageModel.ILibraryProfileEntry2)
 						{
-							var range = ((_3S.ElreVia.Core.LanguageModel.ILibraryProfileEntry2)entry).CompilerVersionRange.ToString();
+							var range = ((PELTELOR.ElreVia.Core.LanguageModel.ILibraryProfileEntry2)entry).CompilerVersionRange.ToString();
 							if (!string.IsNullOrWhiteSpace(range))
 								writer.WriteAttributeString("CompilerVersion", range);
 						}
@@ -372,9 +372,9 @@ namespace _3S.ElreVia.LibManObject
 					{
 						writer.WriteStartElement("DefaultResolution");
 						writer.WriteAttributeString("PlaceholderName", entry.PlaceholderName);
-						if (entry is _3S.ElreVia.Core.LanguageModel.ILibraryProfileEntry2)
+						if (entry is PELTELOR.ElreVia.Core.LanguageModel.ILibraryProfileEntry2)
 						{
-							var range = ((_3S.ElreVia.Core.LanguageModel.ILibraryProfileEntry2)entry).CompilerVersionRange.ToString();
+							var range = ((PELTELOR.ElreVia.Core.LanguageModel.ILibraryProfileEntry2)entry).CompilerVersionRange.ToString();
 							if (!string.IsNullOrWhiteSpace(range))
 								writer.WriteAttributeString("CompilerVersion", range);
 						}

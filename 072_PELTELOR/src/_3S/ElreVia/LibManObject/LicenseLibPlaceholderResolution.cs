@@ -1,11 +1,11 @@
 using System;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.TargetSettings;
 
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
     /// <summary>
     /// Placeholder resolution for the "3SLicense" library 

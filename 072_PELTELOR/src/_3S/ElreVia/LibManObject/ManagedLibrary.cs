@@ -1,12 +1,12 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.ProjectInfoObject;
-using _3S.ElreVia.Core.Objects;
-namespace _3S.ElreVia.LibManObject
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia.Core.Objects;
+namespace PELTELOR.ElreVia.LibManObject
 {
 	/// <summary>
 	/// Describes one installed library. Values not passed to the constructor are read lazily from

@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Compression;
-using _3S.ElreVia.Compression.Checksums;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.ProjectArchive;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Compression;
+using PELTELOR.ElreVia.Compression.Checksums;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ProjectArchive;
 
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
     /// <summary>
     /// Archive category that stores the library files of all loaded library projects and reinstalls

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	/// <summary>
 	/// This class analyzes the box tree of a nwl box to find out the dependencies.

@@ -1,19 +1,19 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using _3S.ElreVia.ActionObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ImplementationObject;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.ProjectLocalization;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.ActionObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.ProjectLocalization;
+using PELTELOR.ElreVia.VarDeclObject;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
   [TypeGuid("{25E509DE-33D4-4447-93F8-C9E4EA381C8B}"), StorageVersion("3.3.0.0")]
   public class NWLImplementationObject : GenericObject2, INWLImplementationObject2, IConsistent

@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.STObject;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
 
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	/// <summary>
 	/// Renames identifiers in IL operator lines and in embedded text snippets, using the

@@ -1,18 +1,18 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Objects;
 using System.Text.RegularExpressions;
-using _3S.ElreVia.PropertyObject;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.PropertyObject;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Reflection;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
     /// <summary>
     /// Reports unconnected box parameters in networks as declaration cross-references, so they take

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Online;
 using System.Xml;
 using System.Text.RegularExpressions;
 
-namespace _3S.ElreVia.OnlineManager
+namespace PELTELOR.ElreVia.OnlineManager
 {
 	/// <summary>
 	/// Holds the permission tree of one connected device as top-level objects; uploads replace it,

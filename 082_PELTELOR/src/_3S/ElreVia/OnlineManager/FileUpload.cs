@@ -3,14 +3,14 @@ using System.Text;
 using System.IO;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Project;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.OnlineManager;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Project;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.OnlineManager;
 
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.OnlineManager
+namespace PELTELOR.ElreVia.OnlineManager
 {
 	/// <summary>
 	/// Copies one controller file into the host stream passed to the constructor. The state for a

@@ -4,12 +4,12 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 
-using LangModel = _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Online;
+using LangModel = PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Online;
 
-namespace _3S.ElreVia.OnlineManager
+namespace PELTELOR.ElreVia.OnlineManager
 {
     public partial class OnlineApplication : IOnlineApplication22, IOnlineApplication21, IOnlineApplication20, IOnlineApplication19, IOnlineApplication18, IOnlineApplication17, IOnlineApplication16, IOnlineApplication15, IOnlineApplication14, IOnlineApplication13, IOnlineApplication12, IOnlineApplication11, IOnlineApplication10, IOnlineApplication9, IOnlineApplication8, IOnlineApplication7, IOnlineApplication6, IOnlineApplication5, IOnlineApplication4, IOnlineApplication3, IOnlineApplication2, IOnlineApplication, IOnlineInstrumentationProvider, IDisposable
     {

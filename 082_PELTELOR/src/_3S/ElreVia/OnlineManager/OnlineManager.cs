@@ -6,25 +6,25 @@ using System.Threading;
 using System.Runtime.InteropServices;
 using System.Diagnostics.CodeAnalysis;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Online.GwClient;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.UserManagement;
-using _3S.ElreVia.OnlineCommands;
-using _3S.ElreVia.Breakpoints;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.CSourceCodeObject;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.OnlineUI;
-using _3S.ElreVia.TaskConfig;
-using _3S.ElreVia.OnlineManager;
-using _3S.ElreVia.Core.Language;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online.GwClient;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.UserManagement;
+using PELTELOR.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.Breakpoints;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.CSourceCodeObject;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.OnlineManager;
+using PELTELOR.ElreVia.Core.Language;
 
-namespace _3S.ElreVia.OnlineManager
+namespace PELTELOR.ElreVia.OnlineManager
 {
 	#region GatewayRenamedEventHandler
 	/// <summary>

@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Engine;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Engine;
+using PELTELOR.ElreVia.Utilities;
 
 
-namespace _3S.ElreVia.OnlineManager
+namespace PELTELOR.ElreVia.OnlineManager
 {
 	internal class Monitoring
 	{
@@ -22,7 +22,7 @@ namespace _3S.ElreVia.OnlineManager
 		/// <summary>
 		/// Complex addresses get their own proxy watch that is neither cached nor registered here.
 		/// </summary>
-		public _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch(IVarRef varRef)
+		public PELTELOR.ElreVia.Core.Online.IOnlineVarRef CreateWatch(IVarRef varRef)
 		{
 		    // EA 4718
 		    if (varRef.AddressInfo is IComplexAddressInfo)
@@ -34,12 +34,12 @@ namespace _3S.ElreVia.OnlineManager
 			// Checked before any address work: a null AddressInfo or an Invalid flag throws with a
 			// localized message instead of registering a watch.
 			if (varRef.AddressInfo == null || varRef.GetFlag(VarRefFlag.Invalid)) 
-			    throw new InvalidVarRefException(_3S.ElreVia.Core.APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "Monitoring_InvalidExpression"));
+			    throw new InvalidVarRefException(PELTELOR.ElreVia.Core.APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "Monitoring_InvalidExpression"));
 			
 			// Sizes above 32767 are refused, so every size that gets past here fits a signed
 			// 16-bit value.
 			if (varRef.AddressInfo.Size > 32767)
-    			throw new InvalidVarRefException(_3S.ElreVia.Core.APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "Monitoring_ExpressionTooLarge"));
+    			throw new InvalidVarRefException(PELTELOR.ElreVia.Core.APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "Monitoring_ExpressionTooLarge"));
 			
 			// A property watch is accepted only with property monitoring active or, failing that,
 			// implicit monitoring active; with property monitoring active, a user-defined result
@@ -64,7 +64,7 @@ namespace _3S.ElreVia.OnlineManager
 			else if (_calculator != null && varRef.WatchExpression is IAddressExpression)
 			{
 			    // completed in e.g. SG4: recalculate address for direct variables (detects not existing local variables in POUs running in other threads)
-			    ICompileContext context = (APEnvironment.LanguageModelMgr as _3S.ElreVia.Core.LanguageModel.ILanguageModelManager5).GetCompileContext(varRef.ApplicationGuid);
+			    ICompileContext context = (APEnvironment.LanguageModelMgr as PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager5).GetCompileContext(varRef.ApplicationGuid);
                 if (context != null)
                 {
                     IMessage msg = null;
@@ -121,13 +121,13 @@ namespace _3S.ElreVia.OnlineManager
 			return v.CreateOnlineVarRef();
 		}
 		
-		public _3S.ElreVia.Core.Online.IOnlineVarRef CreateParameterWatch(Guid guidDevice, int nModuleId, long lParameterId, int nBitOffset, string stType)
+		public PELTELOR.ElreVia.Core.Online.IOnlineVarRef CreateParameterWatch(Guid guidDevice, int nModuleId, long lParameterId, int nBitOffset, string stType)
 		{
 		    throw new NotSupportedException("This method is not supported any more. Please use CreateParameterWatch defined in IOnlineManager3 instead");
 		}
 
         // #4418
-		public _3S.ElreVia.Core.Online.IOnlineVarRef2 CreateParameterWatch(Guid guidDevice, int nModuleType, int nInstance, long lParameterId, int nBitOffset, string stType, bool bClientControlled)
+		public PELTELOR.ElreVia.Core.Online.IOnlineVarRef2 CreateParameterWatch(Guid guidDevice, int nModuleType, int nInstance, long lParameterId, int nBitOffset, string stType, bool bClientControlled)
 		{
 			IParameterAddressInfo addrInfo = new ParameterAddressInfo(nModuleType, nInstance, lParameterId, nBitOffset, stType);
 			ParameterVarRef varRef = new ParameterVarRef(guidDevice, addrInfo);
@@ -169,12 +169,12 @@ namespace _3S.ElreVia.OnlineManager
 		/// reference for a VarRef wins. Any reference of an unknown type throws and reports its
 		/// index.
 		/// </summary>
-		public _3S.ElreVia.Core.Online.IMonitoringExpression[] GetMonitoringExpressions(_3S.ElreVia.Core.Online.IOnlineVarRef[] variables)
+		public PELTELOR.ElreVia.Core.Online.IMonitoringExpression[] GetMonitoringExpressions(PELTELOR.ElreVia.Core.Online.IOnlineVarRef[] variables)
 		{
 			if (variables == null)
 				throw new ArgumentNullException("variables");
 				
-			LDictionary<_3S.ElreVia.Core.LanguageModel.IVarRef, object> ldict = new LDictionary<_3S.ElreVia.Core.LanguageModel.IVarRef, object>();
+			LDictionary<PELTELOR.ElreVia.Core.LanguageModel.IVarRef, object> ldict = new LDictionary<PELTELOR.ElreVia.Core.LanguageModel.IVarRef, object>();
 			
 			for (int i = 0; i < variables.Length; i++)
 			{
@@ -362,8 +362,8 @@ namespace _3S.ElreVia.OnlineManager
 			
 			// The type string is parsed once here; GetSize depends on _compiledType, so it must
 			// run after this.
-			IScanner scanner = (APEnvironment.LanguageModelMgr as _3S.ElreVia.Core.LanguageModel.ILanguageModelManager21).CreateScanner(_stType, false, false, false, false);
-			IParser parser = (APEnvironment.LanguageModelMgr as _3S.ElreVia.Core.LanguageModel.ILanguageModelManager21).CreateParser(scanner);
+			IScanner scanner = (APEnvironment.LanguageModelMgr as PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager21).CreateScanner(_stType, false, false, false, false);
+			IParser parser = (APEnvironment.LanguageModelMgr as PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager21).CreateParser(scanner);
 			_compiledType = parser.ParseTypeDeclaration();
 			_nBitSize = GetSize(stType);
 		}

@@ -6,9 +6,9 @@ using System.Drawing.Design;
 using System.Linq;
 using System.Xml;
 using System.Xml.Schema;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-namespace _3S.ElreVia.PackageManagement
+namespace PELTELOR.ElreVia.PackageManagement
 {
     #region Component
 

@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace _3S.ElreVia.PackageManagement
+namespace PELTELOR.ElreVia.PackageManagement
 {
     /// <summary>
     /// ComponentFactory accepts parent Package or Component
@@ -58,7 +58,7 @@ namespace _3S.ElreVia.PackageManagement
 
         public Icon Icon
         {
-            get { return global::_3S.ElreVia.PackageManagement.Properties.Resources.Component; }
+            get { return global::PELTELOR.ElreVia.PackageManagement.Properties.Resources.Component; }
         }
 
         public FactoryCategory Category

@@ -1,7 +1,7 @@
 using System;
 using System.Data.SQLite;
 
-namespace _3S.ElreVia.PackageManagement
+namespace PELTELOR.ElreVia.PackageManagement
 {
     /// <summary>
     /// Extension helpers for an open SQLiteConnection. None of them opens or closes the connection.

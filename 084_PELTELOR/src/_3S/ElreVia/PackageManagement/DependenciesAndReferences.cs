@@ -5,13 +5,13 @@ using System.Text;
 using System.ComponentModel;
 using System.Drawing.Design;
 using System.Xml;
-using _3S.ElreVia.PackageManagement.Properties;
+using PELTELOR.ElreVia.PackageManagement.Properties;
 using System.Xml.Schema;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.PackageManagement
+namespace PELTELOR.ElreVia.PackageManagement
 {
 
     [Serializable]
@@ -299,7 +299,7 @@ namespace _3S.ElreVia.PackageManagement
                 }
                 else
                 {
-                    if (bCheckExistance && !_3S.ElreVia.Utilities.AuthFile.Exists(_stExtractedLocalPath))
+                    if (bCheckExistance && !PELTELOR.ElreVia.Utilities.AuthFile.Exists(_stExtractedLocalPath))
                         throw new System.IO.FileNotFoundException(String.Format(Resources.FileReferenceNotFound, this._stArchivePath));
                 }
             }
@@ -330,7 +330,7 @@ namespace _3S.ElreVia.PackageManagement
                 }
                 else
                 {
-                    if (!_3S.ElreVia.Utilities.AuthFile.Exists(this._stExtractedLocalPath))
+                    if (!PELTELOR.ElreVia.Utilities.AuthFile.Exists(this._stExtractedLocalPath))
                         throw new System.IO.FileNotFoundException(String.Format(Resources.FileReferenceNotFound, this._stArchivePath));
                 }
             }
@@ -570,7 +570,7 @@ namespace _3S.ElreVia.PackageManagement
 
         public override string GetKindText()
         {
-            return _3S.ElreVia.PackageManagement.Properties.Resources.PlugInItem;
+            return PELTELOR.ElreVia.PackageManagement.Properties.Resources.PlugInItem;
         }
 
         protected override PropertyDescriptorCollection GetCustomProperties(Attribute[] attributes)

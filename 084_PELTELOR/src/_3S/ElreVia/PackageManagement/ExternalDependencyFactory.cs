@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace _3S.ElreVia.PackageManagement
+namespace PELTELOR.ElreVia.PackageManagement
 {
     /// <summary>
     /// ExternalDependencyFactory accepts only parent Component.

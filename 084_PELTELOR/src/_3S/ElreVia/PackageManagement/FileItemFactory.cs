@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace _3S.ElreVia.PackageManagement
+namespace PELTELOR.ElreVia.PackageManagement
 {
     /// <summary>
     /// FileItemFactory accepts only parent Component.
@@ -42,7 +42,7 @@ namespace _3S.ElreVia.PackageManagement
 
         public Icon Icon
         {
-            get { return global::_3S.ElreVia.PackageManagement.Properties.Resources.File; }
+            get { return global::PELTELOR.ElreVia.PackageManagement.Properties.Resources.File; }
         }
 
         public FactoryCategory Category

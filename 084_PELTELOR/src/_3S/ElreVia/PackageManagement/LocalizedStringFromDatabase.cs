@@ -4,7 +4,7 @@ using System.Linq;
 using System.Globalization;
 using System.Threading;
 
-namespace _3S.ElreVia.PackageManagement
+namespace PELTELOR.ElreVia.PackageManagement
 {
     /// <summary>
     /// Implementation of a ILocalizedString.

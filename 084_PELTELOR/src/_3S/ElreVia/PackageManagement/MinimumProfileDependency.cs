@@ -2,9 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Drawing.Design;
 using System.Xml;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-namespace _3S.ElreVia.PackageManagement
+namespace PELTELOR.ElreVia.PackageManagement
 {
     /// <summary>
     /// Representation of a MinimumProfileDependency element in the package definition file.

@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace _3S.ElreVia.PackageManagement
+namespace PELTELOR.ElreVia.PackageManagement
 {
     /// <summary>
     /// MinimumProfileDependencyFacotry accepts only parent Component.

@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace _3S.ElreVia.PackageManagement
+namespace PELTELOR.ElreVia.PackageManagement
 {
     /// <summary>
     /// ProfileItemFactory accepts only parent Component.

@@ -1,9 +1,9 @@
 using System;
 using System.Xml;
 using System.Xml.Schema;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-namespace _3S.ElreVia.PackageManagement
+namespace PELTELOR.ElreVia.PackageManagement
 {
 	/// <summary>
 	/// Represents one target-directory definition of a package. When PromptUser is false a

@@ -2,11 +2,11 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Extensibility;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Extensibility;
 
-namespace _3S.ElreVia.PackageManagementUI
+namespace PELTELOR.ElreVia.PackageManagementUI
 {
 	[AssociatedOnlineHelpTopic("elrevia.chm::/_cds_cmd_package_manager.htm")]
 	public class ProgressDialog : System.Windows.Forms.Form

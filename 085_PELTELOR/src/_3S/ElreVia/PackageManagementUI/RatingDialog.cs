@@ -5,11 +5,11 @@ using System.Windows.Forms;
 using System.Net;
 using System.Web;
 using System.Text;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.PackageManagementUI
+namespace PELTELOR.ElreVia.PackageManagementUI
 {
     [AssociatedOnlineHelpTopic("elrevia.chm::/_cds_cmd_package_manager.htm")]
     public class RatingDialog : System.Windows.Forms.Form
@@ -386,7 +386,7 @@ namespace _3S.ElreVia.PackageManagementUI
             // pictureBox1
             // 
             this.pictureBox1.BackColor = System.Drawing.Color.Transparent;
-            this.pictureBox1.Image = global::_3S.ElreVia.PackageManagementUI.Properties.Resources.RatingStars;
+            this.pictureBox1.Image = global::PELTELOR.ElreVia.PackageManagementUI.Properties.Resources.RatingStars;
             resources.ApplyResources(this.pictureBox1, "pictureBox1");
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.TabStop = false;

@@ -212,7 +212,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
                     if (variable == null) return false;
                     // For an array variable the element type is compared, so an array of INT
                     // matches an INT parameter.
-                    var variableTypeName = variable.Type is _3S.ElreVia.Core.LanguageModel.IArrayType arrayType
+                    var variableTypeName = variable.Type is PELTELOR.ElreVia.Core.LanguageModel.IArrayType arrayType
                         ? arrayType.Base.ToString()
                         : variable.Type.ToString();
 
@@ -220,7 +220,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
                     {
                         // An ENUM parameter can map to a plain UINT variable or to any enumeration
                         // type.
-                        if (variableTypeName.ToUpperInvariant() != "UINT" && a.Variable.Type.Class != _3S.ElreVia.Core.LanguageModel.TypeClass.Enumeration)
+                        if (variableTypeName.ToUpperInvariant() != "UINT" && a.Variable.Type.Class != PELTELOR.ElreVia.Core.LanguageModel.TypeClass.Enumeration)
                         {
                             return false;
                         }

@@ -2,16 +2,16 @@ using System;
 using System.Text;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.IOTypeMapping;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Undo;
-using _3S.ElreVia.SFCObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.IOTypeMapping;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Undo;
+using PELTELOR.ElreVia.SFCObject;
 
 
-namespace _3S.ElreVia.SFCEditor
+namespace PELTELOR.ElreVia.SFCEditor
 {
 	/// <summary>
 	/// Adds an exit action; it differs from the entry command only in passing true to the editor.

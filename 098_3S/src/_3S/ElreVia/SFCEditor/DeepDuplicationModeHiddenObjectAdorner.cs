@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 
-namespace _3S.ElreVia.SFCEditor
+namespace PELTELOR.ElreVia.SFCEditor
 {
 	[TypeGuid("{084BAECE-21FE-49A8-B3EF-0F8690B15764}")]
 	public class DeepDuplicationModeHiddenObjectAdorner : IHiddenObjectAdorner

@@ -1,16 +1,16 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.ObjectCommands;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.AutoDeclare;
-using _3S.ElreVia.ProjectCompare;
-using _3S.ElreVia.SFCObject;
-using _3S.ElreVia.IECTextEditor;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.ActionEditor;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.ObjectCommands;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.AutoDeclare;
+using PELTELOR.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.SFCObject;
+using PELTELOR.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.ActionEditor;
 
-namespace _3S.ElreVia.SFCEditor
+namespace PELTELOR.ElreVia.SFCEditor
 {
 	/// <summary>
 	/// Injects required run-time instances of editor agent.
@@ -48,7 +48,7 @@ namespace _3S.ElreVia.SFCEditor
 		/// specific-instance providers below are bound to the type id in their attribute.
 		/// </summary>
 		[InjectSingleInstance(Shared=true)]
-		public ISharedSingleInstanceProvider<_3S.ElreVia.Core.Online.IOnlineManager> OnlineMgrProvider
+		public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.Online.IOnlineManager> OnlineMgrProvider
 		{
 			get;
 			private set;
@@ -59,7 +59,7 @@ namespace _3S.ElreVia.SFCEditor
 		/// target's type id or injection finds nothing for this property.
 		/// </summary>
 		[InjectSpecificInstance("{80b00ace-b8b1-454a-83f8-f96f29308ec6}")]
-		public ISingleInstanceProvider<_3S.ElreVia.Core.Objects.IUndoManager> UndoMgrProvider
+		public ISingleInstanceProvider<PELTELOR.ElreVia.Core.Objects.IUndoManager> UndoMgrProvider
 		{
 			get;
 			private set;
@@ -120,28 +120,28 @@ namespace _3S.ElreVia.SFCEditor
 		}
 
 		[InjectSpecificInstance("{ba020298-5c00-4558-8da5-551cff5b4aa9}")]
-		public ISingleInstanceProvider<_3S.ElreVia.ImplementationObject.IImplementationObjectFactory> SFCImplementationObjectFactoryProvider
+		public ISingleInstanceProvider<PELTELOR.ElreVia.ImplementationObject.IImplementationObjectFactory> SFCImplementationObjectFactoryProvider
 		{
 			get;
 			private set;
 		}
 
 		[InjectSingleInstance(Shared=true)]
-		public ISharedSingleInstanceProvider<_3S.ElreVia.Core.Objects.IObjectManager> ObjectMgrProvider
+		public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.Objects.IObjectManager> ObjectMgrProvider
 		{
 			get;
 			private set;
 		}
 		
 		[InjectSpecificInstance("{09f6e846-4a4c-42b7-a18a-fc6b591081d8}")]
-		public ISingleInstanceProvider<_3S.ElreVia.Core.Objects.IArchiveWriter> BinaryArchiveWriterProvider
+		public ISingleInstanceProvider<PELTELOR.ElreVia.Core.Objects.IArchiveWriter> BinaryArchiveWriterProvider
 		{
 			get;
 			private set;
 		}		
 
 		[InjectSpecificInstance("{fc219efa-ad09-425e-9f61-dd7d291245d0}")]
-		public ISingleInstanceProvider<_3S.ElreVia.Core.Objects.IArchiveReader> BinaryArchiveReaderProvider
+		public ISingleInstanceProvider<PELTELOR.ElreVia.Core.Objects.IArchiveReader> BinaryArchiveReaderProvider
 		{
 			get;
 			private set;
@@ -183,7 +183,7 @@ namespace _3S.ElreVia.SFCEditor
 		}
 
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<_3S.ElreVia.Core.IEngine> EngineProvider
+        public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.IEngine> EngineProvider
 		{
 			get;
 			private set;
@@ -211,7 +211,7 @@ namespace _3S.ElreVia.SFCEditor
         }
 
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager9> LanguageModelMgrProvider
+        public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager9> LanguageModelMgrProvider
         {
             get;
             private set;
@@ -278,7 +278,7 @@ namespace _3S.ElreVia.SFCEditor
         }
 
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<_3S.ElreVia.Core.IMessageServiceWithKeys2> MessageServiceProvider
+        public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.IMessageServiceWithKeys2> MessageServiceProvider
 		{
 			get;
 			private set;

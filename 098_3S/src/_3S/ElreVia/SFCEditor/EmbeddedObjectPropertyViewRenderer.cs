@@ -1,10 +1,10 @@
 using System;
 using System.Drawing;
 
-using _3S.ElreVia.PropertyView;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.PropertyView;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.SFCEditor
+namespace PELTELOR.ElreVia.SFCEditor
 {
 	class EmbeddedObjectPropertyViewRendererFactory : IPropertyViewRendererFactory
 	{

@@ -1,11 +1,11 @@
 using System;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.SFCObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.SFCObject;
 using System.Drawing;
-using _3S.ElreVia.ActionEditor;
+using PELTELOR.ElreVia.ActionEditor;
 
-namespace _3S.ElreVia.SFCEditor
+namespace PELTELOR.ElreVia.SFCEditor
 {
     [TypeGuid("{AC86D9CC-2585-48b6-B1A8-27D6FCEEDB12}")]
     public class SFCActionEditorFactory : IModelessEditorViewFactory
@@ -38,7 +38,7 @@ namespace _3S.ElreVia.SFCEditor
 			// Accepted are actions with exactly one embedded object, and it must be an SFC
 			// implementation; an action has no declaration part.
 			return 
-				typeof(_3S.ElreVia.ActionObject.IActionObject).IsAssignableFrom(objectType) && 
+				typeof(PELTELOR.ElreVia.ActionObject.IActionObject).IsAssignableFrom(objectType) && 
 				embeddedObjectTypes != null &&
 				embeddedObjectTypes.Length == 1 && 
 				typeof(ISFCImplementationObject).IsAssignableFrom(embeddedObjectTypes[0]);

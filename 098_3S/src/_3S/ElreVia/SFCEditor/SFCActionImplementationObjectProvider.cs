@@ -1,7 +1,7 @@
 using System;
-using _3S.ElreVia.SFCObject;
+using PELTELOR.ElreVia.SFCObject;
 
-namespace _3S.ElreVia.SFCEditor
+namespace PELTELOR.ElreVia.SFCEditor
 {
 	/// <summary>
 	/// Provides the SFC implementation object for action object.

@@ -1,10 +1,10 @@
 using System;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.SFCObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.SFCObject;
 using System.Drawing;
 
-namespace _3S.ElreVia.SFCEditor
+namespace PELTELOR.ElreVia.SFCEditor
 {
     [TypeGuid("{66F6B514-42CD-40aa-BEF8-084BCB3B2D05}")]
     public class SFCPOUEditorFactory : IModelessEditorViewFactory
@@ -35,10 +35,10 @@ namespace _3S.ElreVia.SFCEditor
 			// Accepted are POUs with exactly two embedded objects, in this order: the declaration
 			// first, then an SFC implementation. A different count or order is rejected.
 			return 
-				typeof(_3S.ElreVia.POUObject.IPOUObject).IsAssignableFrom(objectType) && 
+				typeof(PELTELOR.ElreVia.POUObject.IPOUObject).IsAssignableFrom(objectType) && 
 				embeddedObjectTypes != null &&
 				embeddedObjectTypes.Length == 2 && 
-				typeof(_3S.ElreVia.VarDeclObject.IVarDeclObject).IsAssignableFrom(embeddedObjectTypes[0]) && 
+				typeof(PELTELOR.ElreVia.VarDeclObject.IVarDeclObject).IsAssignableFrom(embeddedObjectTypes[0]) && 
 				typeof(ISFCImplementationObject).IsAssignableFrom(embeddedObjectTypes[1]);
         }
 

@@ -1,16 +1,16 @@
 using System.Text;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.NavigatorControl;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.ActionObject;
-using _3S.ElreVia.POUObject;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.SFCObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.ActionObject;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.SFCObject;
 using System.Diagnostics;
 
-namespace _3S.ElreVia.SFCEditor
+namespace PELTELOR.ElreVia.SFCEditor
 {
     /// <summary>
     /// Command to set or unset embedded Objects

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.SFCObject
+namespace PELTELOR.ElreVia.SFCObject
 {
 	#region Namespaces (since including namespaces inside namespace is violaiting coding convention)
 
@@ -7,9 +7,9 @@ namespace _3S.ElreVia.SFCObject
 	using System.Collections;
 	using System.Collections.Generic;
 	
-	using _3S.ElreVia;
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Utilities;
+	using PELTELOR.ElreVia;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Utilities;
 	
 	#endregion
 

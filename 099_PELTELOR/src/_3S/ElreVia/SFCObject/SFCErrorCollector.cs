@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.SFCObject
+namespace PELTELOR.ElreVia.SFCObject
 {
 	#region Namespaces (since including namespaces inside namespace is violaiting coding convention)
 	
@@ -8,11 +8,11 @@ namespace _3S.ElreVia.SFCObject
 	using System.Windows.Forms;
 	using System.Collections.Generic;
 	
-	using _3S.ElreVia;
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Core.LanguageModel;
-	using _3S.ElreVia.Utilities;
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.LanguageModel;
+	using PELTELOR.ElreVia.Utilities;
+	using PELTELOR.ElreVia.Core.Objects;
 	
 	#endregion
 

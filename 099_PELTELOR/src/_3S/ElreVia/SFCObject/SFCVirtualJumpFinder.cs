@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.SFCObject
+namespace PELTELOR.ElreVia.SFCObject
 {
 	/// <summary>
 	/// Answers whether an SFC path ends in a jump, real or virtual. A branch counts only when every

@@ -7,16 +7,16 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.SymbolConfigObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.SymbolConfigObject;
+using PELTELOR.ElreVia.Utilities;
 
 #endregion
 
-namespace _3S.ElreVia.SymbolConfigEditor
+namespace PELTELOR.ElreVia.SymbolConfigEditor
 {
     /// <summary>
     /// Tree-table model behind the symbol configuration editor. Column metadata lives in parallel

@@ -1,11 +1,11 @@
-namespace _3S.ElreVia.SymbolConfigObject
+namespace PELTELOR.ElreVia.SymbolConfigObject
 {
   using System;
-  using _3S.ElreVia.Core;
-  using _3S.ElreVia.Core.Objects;
-  using _3S.ElreVia.Core.Messages;
-  using _3S.ElreVia.Core.Components;
-  using _3S.ElreVia.Core.LanguageModel;
+  using PELTELOR.ElreVia.Core;
+  using PELTELOR.ElreVia.Core.Objects;
+  using PELTELOR.ElreVia.Core.Messages;
+  using PELTELOR.ElreVia.Core.Components;
+  using PELTELOR.ElreVia.Core.LanguageModel;
 
   /// <summary>
   /// Message shown in the message view; the base class has no source position, so position values

@@ -1,11 +1,11 @@
-namespace _3S.ElreVia.SymbolConfigObject
+namespace PELTELOR.ElreVia.SymbolConfigObject
 {
   using System.Collections;
-  using _3S.ElreVia.Core.Objects;
-  using _3S.ElreVia.Utilities;
-  using _3S.ElreVia.Core;
-  using _3S.ElreVia.Core.LanguageModel;
-  using _3S.ElreVia.LibManObject;
+  using PELTELOR.ElreVia.Core.Objects;
+  using PELTELOR.ElreVia.Utilities;
+  using PELTELOR.ElreVia.Core;
+  using PELTELOR.ElreVia.Core.LanguageModel;
+  using PELTELOR.ElreVia.LibManObject;
   using System.Collections.Generic;
 
   /// <summary>

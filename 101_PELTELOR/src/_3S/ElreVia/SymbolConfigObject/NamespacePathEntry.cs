@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace _3S.ElreVia.SymbolConfigObject
+namespace PELTELOR.ElreVia.SymbolConfigObject
 {
     /// <summary>
     /// Namespace node; the child array type and branch type depend on the library version passed

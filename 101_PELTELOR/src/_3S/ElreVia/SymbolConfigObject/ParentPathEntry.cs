@@ -1,11 +1,11 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-namespace _3S.ElreVia.SymbolConfigObject
+namespace PELTELOR.ElreVia.SymbolConfigObject
 {
     /// <summary>
     /// Base for tree nodes that own children; emits the node's own init lines and then recurses

@@ -1,9 +1,9 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Linq;
 
-namespace _3S.ElreVia.SymbolConfigObject
+namespace PELTELOR.ElreVia.SymbolConfigObject
 {
     /// <summary>
     /// Signature node; its children are variable leaves, and the leaf type depends on the version

@@ -1,18 +1,18 @@
-namespace _3S.ElreVia.SymbolConfigObject
+namespace PELTELOR.ElreVia.SymbolConfigObject
 {
 	using System;
 	using System.IO;
 	using System.Windows.Forms;
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Core.LanguageModel;
-	using _3S.ElreVia.Core.Messages;
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.Core.Online;
-	using _3S.ElreVia.ApplicationObject;
-	using _3S.ElreVia.DeviceObject;
-	using _3S.ElreVia.PlcLogicObject;
-	using _3S.ElreVia.Utilities;
-	using _3S.ElreVia.LibManObject;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.LanguageModel;
+	using PELTELOR.ElreVia.Core.Messages;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Online;
+	using PELTELOR.ElreVia.ApplicationObject;
+	using PELTELOR.ElreVia.DeviceObject;
+	using PELTELOR.ElreVia.PlcLogicObject;
+	using PELTELOR.ElreVia.Utilities;
+	using PELTELOR.ElreVia.LibManObject;
 
 	/// <summary>
 	/// Hooks the symbol configuration into online, compile, object and device events of the

@@ -3,16 +3,16 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.Xml;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Project;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia;
-using _3S.ElreVia.Utilities.FileSystem;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Project;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Utilities.FileSystem;
 
-namespace _3S.ElreVia.SymbolConfigObject {
+namespace PELTELOR.ElreVia.SymbolConfigObject {
     /// <summary>
     /// Writes one XML file per project, device and application. Call order matters because every
     /// Open must be matched by its Close and Close must come last, or the element nesting breaks.

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.SymbolConfigObject {
+namespace PELTELOR.ElreVia.SymbolConfigObject {
     [TypeGuid("{C76FD80A-35DE-4a37-9FC3-8EE2E4DEEE29}")]
     public abstract class SymbolPathEntry {
         protected LList<SymbolPathEntry> _sortedContent;

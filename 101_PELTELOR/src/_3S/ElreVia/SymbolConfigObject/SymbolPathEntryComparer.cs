@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 
-namespace _3S.ElreVia.SymbolConfigObject {
+namespace PELTELOR.ElreVia.SymbolConfigObject {
 	class SymbolPathEntryComparer: IComparer, IComparer<SymbolPathEntry>
 	{
 		public SymbolPathEntryComparer() { }

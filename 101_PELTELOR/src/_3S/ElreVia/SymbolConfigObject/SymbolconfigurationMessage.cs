@@ -1,17 +1,17 @@
 using System;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.StructuredView;
-using _3S.ElreVia.Core.Undo;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Project;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia;
-using _3S.ElreVia.Utilities.FileSystem;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.StructuredView;
+using PELTELOR.ElreVia.Core.Undo;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Project;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Utilities.FileSystem;
 
-namespace _3S.ElreVia.SymbolConfigObject {
+namespace PELTELOR.ElreVia.SymbolConfigObject {
     [TypeGuid("{CAD0ACEB-BA9C-4375-BBC0-014711D3B1F2}"), StorageVersion("3.3.0.0")]
     public class SymbolconfigurationMessage : GenericObject2, IMessage {
 		private string _stMsg;

@@ -1,13 +1,13 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceObject.Symbol;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject.Symbol;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Linq;
 using System.Text;
-using _3S.ElreVia.LibraryManagement;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.LibraryManagement;
+using PELTELOR.ElreVia.Core;
 
-namespace _3S.ElreVia.SymbolConfigObject
+namespace PELTELOR.ElreVia.SymbolConfigObject
 {
     /// <summary>
     /// Leaf for a single variable; emits its address, type descriptor, access rights and, with OPC

@@ -1,8 +1,8 @@
 using System;
 using System.IO;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Views;
 
-namespace _3S.ElreVia.Trace
+namespace PELTELOR.ElreVia.Trace
 {
 	public static class CH
 	{

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.Trace
+namespace PELTELOR.ElreVia.Trace
 {
 	/// <summary>
 	/// Shared constants for trace defaults and limits.

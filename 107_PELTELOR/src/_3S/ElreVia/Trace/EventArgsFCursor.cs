@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.Trace
+namespace PELTELOR.ElreVia.Trace
 {
 	using System;
 	/// <summary>

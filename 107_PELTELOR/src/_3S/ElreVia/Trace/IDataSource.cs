@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Outline;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Outline;
 
-using TraceConfigurationCommon = _3S.ElreVia.Trace.Configuration.Common;
-using ObjectMgrApi = _3S.ElreVia.ObjectMgr;
-using ResourceLangData = _3S.ElreVia.Trace.Resources.Language.Strings;
-using TraceObjectApi = _3S.ElreVia.TraceObject;
+using TraceConfigurationCommon = PELTELOR.ElreVia.Trace.Configuration.Common;
+using ObjectMgrApi = PELTELOR.ElreVia.ObjectMgr;
+using ResourceLangData = PELTELOR.ElreVia.Trace.Resources.Language.Strings;
+using TraceObjectApi = PELTELOR.ElreVia.TraceObject;
 
-namespace _3S.ElreVia.Trace
+namespace PELTELOR.ElreVia.Trace
 {
 	/// <summary>
 	/// Source of trace data; the watches are registered for a record before its data is read.

@@ -1,25 +1,25 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Printing;
-using _3S.ElreVia.Core.Sess;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Plotter;
-using _3S.ElreVia.DeviceObject.AddNew;
-using _3S.ElreVia.Controls;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Printing;
+using PELTELOR.ElreVia.Core.Sess;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Plotter;
+using PELTELOR.ElreVia.DeviceObject.AddNew;
+using PELTELOR.ElreVia.Controls;
 
-using _3S.ElreVia.Trace.Configuration.Common;
-using _3S.ElreVia.Trace.Configuration.Objects;
+using PELTELOR.ElreVia.Trace.Configuration.Common;
+using PELTELOR.ElreVia.Trace.Configuration.Objects;
 
-using ObjectMgr = _3S.ElreVia.ObjectMgr;
-using TraceObjectApi = _3S.ElreVia.TraceObject;
-using ResourceLangData = _3S.ElreVia.Trace.Resources.Language.Strings;
-using _3S.ElreVia.Trace.Configuration;
-using _3S.ElreVia.Trace.Configuration.TableModel.Variables;
+using ObjectMgr = PELTELOR.ElreVia.ObjectMgr;
+using TraceObjectApi = PELTELOR.ElreVia.TraceObject;
+using ResourceLangData = PELTELOR.ElreVia.Trace.Resources.Language.Strings;
+using PELTELOR.ElreVia.Trace.Configuration;
+using PELTELOR.ElreVia.Trace.Configuration.TableModel.Variables;
 
-namespace _3S.ElreVia.Trace
+namespace PELTELOR.ElreVia.Trace
 {
 	/// <summary>
 	/// Editor for a single trace, covering device state, plot cursors, file storage and

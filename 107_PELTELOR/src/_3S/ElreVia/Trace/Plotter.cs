@@ -6,12 +6,12 @@ using System.Drawing.Drawing2D;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.FPlot;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.TraceObject;
-using _3S.ElreVia.Trace.Configuration.Appearance;
+using PELTELOR.ElreVia.FPlot;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.Trace.Configuration.Appearance;
 
-namespace _3S.ElreVia.Trace
+namespace PELTELOR.ElreVia.Trace
 {
   public class Plotter : UserControl
   {

@@ -1,7 +1,7 @@
 using System;
-using _3S.ElreVia.Trace;
+using PELTELOR.ElreVia.Trace;
 
-namespace _3S.ElreVia.Trace
+namespace PELTELOR.ElreVia.Trace
 {
 	/// <summary>
 	/// Raised when the selected signal of the trace editor changes.

@@ -2,13 +2,13 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Controls.Common;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Controls.Common;
 
-namespace _3S.ElreVia.Trace
+namespace PELTELOR.ElreVia.Trace
 {
 	/*===========================================================================
 	 * COMMAND CLASSES
@@ -652,7 +652,7 @@ namespace _3S.ElreVia.Trace
 		{
 			get 
 			{
-				_3S.ElreVia.Core.Views.IFrame frame = APEnvironment.Engine.Frame;
+				PELTELOR.ElreVia.Core.Views.IFrame frame = APEnvironment.Engine.Frame;
 				// Null both when there is no frame and when the view in front is not a trace
 				// editor.
 				return frame == null ? null : frame.EditorViewInFront as ITraceEditor;

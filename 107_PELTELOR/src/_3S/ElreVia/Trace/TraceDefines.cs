@@ -1,9 +1,9 @@
 using System;
 
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.TraceObject;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.TraceObject;
 
-namespace _3S.ElreVia.Trace
+namespace PELTELOR.ElreVia.Trace
 {
 	/// <summary>
 	/// Event handler delegates for signal moves, additions and cursor events.

@@ -1,22 +1,22 @@
 using System;
 using System.Windows.Forms;
 
-using Core = _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.ObjectMgr;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.PlcHandler;
-using _3S.ElreVia.Plotter;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.PLCRuntime;
-using _3S.ElreVia.Outline;
+using Core = PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.ObjectMgr;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.PlcHandler;
+using PELTELOR.ElreVia.Plotter;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.PLCRuntime;
+using PELTELOR.ElreVia.Outline;
 
-using Objects = _3S.ElreVia.Trace.Configuration.Objects;
-using Strings = _3S.ElreVia.Trace.Resources.Language.Strings;
-using TraceConfigurationCommon = _3S.ElreVia.Trace.Configuration.Common;
+using Objects = PELTELOR.ElreVia.Trace.Configuration.Objects;
+using Strings = PELTELOR.ElreVia.Trace.Resources.Language.Strings;
+using TraceConfigurationCommon = PELTELOR.ElreVia.Trace.Configuration.Common;
 
-namespace _3S.ElreVia.Trace
+namespace PELTELOR.ElreVia.Trace
 {
 	#region enums
 

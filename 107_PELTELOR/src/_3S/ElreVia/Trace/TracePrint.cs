@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.Trace
+namespace PELTELOR.ElreVia.Trace
 {
 	using System;
 	using System.Collections.Generic;
@@ -6,11 +6,11 @@ namespace _3S.ElreVia.Trace
 	using System.Drawing.Drawing2D;
 	using System.Linq;
 	using System.Windows.Forms;
-	using _3S.ElreVia.Core.Printing;
-	using _3S.ElreVia.FPlot;
-    using _3S.ElreVia.TraceObject;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Utilities;
+	using PELTELOR.ElreVia.Core.Printing;
+	using PELTELOR.ElreVia.FPlot;
+    using PELTELOR.ElreVia.TraceObject;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Utilities;
 	
 
 	/// <summary>

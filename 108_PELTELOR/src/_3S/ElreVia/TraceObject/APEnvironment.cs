@@ -1,15 +1,15 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.OnlineUI;
 
 
-namespace _3S.ElreVia.TraceObject
+namespace PELTELOR.ElreVia.TraceObject
 {
     /// <summary>
     /// Static access to shared tool services, resolved lazily on first use through one

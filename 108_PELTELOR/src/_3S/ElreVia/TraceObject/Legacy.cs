@@ -1,13 +1,13 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Options;
 
 using Debug = System.Diagnostics.Debug;
 using System.Drawing;
 
 
-namespace _3S.ElreVia.TraceObject
+namespace PELTELOR.ElreVia.TraceObject
 {
     static class Legacy
     {

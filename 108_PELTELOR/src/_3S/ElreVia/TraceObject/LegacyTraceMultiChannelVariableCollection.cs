@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace _3S.ElreVia.TraceObject
+namespace PELTELOR.ElreVia.TraceObject
 {
     /// <summary>
     /// Holds at most one variable, the optional one given at construction, and allows almost no

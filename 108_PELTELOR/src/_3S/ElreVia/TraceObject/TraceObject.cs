@@ -6,24 +6,24 @@ using System.Diagnostics;
 using System.Collections;
 using System.Collections.Generic;
 
-using _3S.ElreVia;
+using PELTELOR.ElreVia;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.TargetSettings;
 
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.PlcLogicObject;
-using _3S.ElreVia.TaskConfig;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.Utilities;
 
-using _3S.ElreVia._PlotLib;
+using PELTELOR.ElreVia._PlotLib;
 
-namespace _3S.ElreVia.TraceObject
+namespace PELTELOR.ElreVia.TraceObject
 {
 	#region information
 	/// <summary>

@@ -8,18 +8,18 @@ using System.Drawing.Imaging;
 using System.Diagnostics;
 
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.UndoManagement;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.VisualEditor;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.UndoManagement;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualEditor;
 
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.VisualElem;
-using _3S.ElreVia.PropertyView;
-using _3S.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.PropertyView;
+using PELTELOR.ElreVia.ProjectCompare;
 
-namespace _3S.ElreVia.VisualEditor {
+namespace PELTELOR.ElreVia.VisualEditor {
   // container for the element that the value represents together with the value
   // maybe obsolete with changes in visualization, but might help again in future support of 
   //  other dynamic structures

@@ -1,16 +1,16 @@
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.VisualEditor;
-using _3S.ElreVia.VisualElem;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualEditor;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.ProjectCompare;
 
-using _3S.ElreVia.Core.Global.ObjectWrapperServices;
+using PELTELOR.ElreVia.Core.Global.ObjectWrapperServices;
 
 
-namespace _3S.ElreVia.VisualEditor {
+namespace PELTELOR.ElreVia.VisualEditor {
   /// <summary>
   /// A type of snippet context that contains the input action that produced the snippet.
   /// </summary>

@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-namespace _3S.ElreVia.VisualEditor
+namespace PELTELOR.ElreVia.VisualEditor
 {
 	/// <summary>
 	/// Class OptionControl implements UserControl derived UI-control for option/preferences page
@@ -277,7 +277,7 @@ namespace _3S.ElreVia.VisualEditor
 			foreach (var guid in topObjs)
 			{
 				var stub = SystemInstances.ObjectMgr.GetMetaObjectStub(prim, guid);
-				if (typeof(_3S.ElreVia.ApplicationObject.IApplicationObject).IsAssignableFrom(stub.ObjectType))
+				if (typeof(PELTELOR.ElreVia.ApplicationObject.IApplicationObject).IsAssignableFrom(stub.ObjectType))
 					yield return stub;
 			}
 		}

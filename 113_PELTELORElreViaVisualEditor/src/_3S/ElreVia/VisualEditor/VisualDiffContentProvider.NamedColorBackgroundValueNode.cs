@@ -6,18 +6,18 @@ using System.Diagnostics;
 using System.Text;
 
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.UndoManagement;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.VisualEditor;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.UndoManagement;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualEditor;
 
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.VisualElem;
-using _3S.ElreVia.PropertyView;
-using _3S.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.PropertyView;
+using PELTELOR.ElreVia.ProjectCompare;
 
-namespace _3S.ElreVia.VisualEditor {
+namespace PELTELOR.ElreVia.VisualEditor {
   /// <summary>
   /// Diff leaf for the named background colour of a screen. Accepting it writes into the element
   /// list's background settings.

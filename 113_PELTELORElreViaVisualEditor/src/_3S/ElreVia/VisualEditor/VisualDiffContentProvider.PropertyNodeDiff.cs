@@ -7,25 +7,25 @@ using System.Resources;
 using System.Windows.Forms;
 using System.Collections;
 using System.Collections.Generic;
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.VisualElem;
-using _3S.ElreVia.PropertyView;
-using _3S.ElreVia.ObjectManager;
-using _3S.ElreVia.VisualEditor;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.ProjectCompare;
-using _3S.ElreVia.Core.Global.ObjectWrapperServices;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.PropertyView;
+using PELTELOR.ElreVia.ObjectManager;
+using PELTELOR.ElreVia.VisualEditor;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.Core.Global.ObjectWrapperServices;
 
 
-namespace _3S.ElreVia.VisualEditor {
+namespace PELTELOR.ElreVia.VisualEditor {
   /// <summary>
   /// Diff node for one property of a visual element. It is built twice per element: once with bInit
   /// set, which records dynamic array sizes and referenced visualizations in the content provider,
   /// and once without it, which compares the two recorded sides.
   /// </summary>
-  internal sealed class PropertyDiffNode : IconStringDiffNode, _3S.ElreVia.ProjectCompare.IDiffGenericNodeWithAttribute {
+  internal sealed class PropertyDiffNode : IconStringDiffNode, PELTELOR.ElreVia.ProjectCompare.IDiffGenericNodeWithAttribute {
     #region constructors and methods
-    internal PropertyDiffNode(_3S.ElreVia.ProjectCompare.IDiffGenericContentProviderBase provider, _3S.ElreVia.ProjectCompare.IDiffGenericModificationsTable modificationsTable, _3S.ElreVia.PropertyView.IPropertyViewNode3 node, _3S.ElreVia.VisualObject.IVisualObject visualObject, _3S.ElreVia.VisualElem.IVisualElem visualElem, string stElement, int iID, bool bInit, bool bLeft, bool bEmptyValue, ref int[] iIndexInParent)
+    internal PropertyDiffNode(PELTELOR.ElreVia.ProjectCompare.IDiffGenericContentProviderBase provider, PELTELOR.ElreVia.ProjectCompare.IDiffGenericModificationsTable modificationsTable, PELTELOR.ElreVia.PropertyView.IPropertyViewNode3 node, PELTELOR.ElreVia.VisualObject.IVisualObject visualObject, PELTELOR.ElreVia.VisualElem.IVisualElem visualElem, string stElement, int iID, bool bInit, bool bLeft, bool bEmptyValue, ref int[] iIndexInParent)
       : base(provider, node.Item.Name, null) {
       VisualDiffContentProvider contentProvider = Provider as VisualDiffContentProvider;
 

@@ -1,9 +1,9 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
 
-namespace _3S.ElreVia.VisualEditor
+namespace PELTELOR.ElreVia.VisualEditor
 {
   /// <summary>
   /// Category under which the visualization editor reports its messages; shared through Singleton
@@ -35,7 +35,7 @@ namespace _3S.ElreVia.VisualEditor
   /// <summary>
   /// Message of the VisualEditor
   /// </summary>
-  internal class VisualMessage : Utilities.MessageStorageMessage, _3S.ElreVia.Core.Messages.IMessage
+  internal class VisualMessage : Utilities.MessageStorageMessage, PELTELOR.ElreVia.Core.Messages.IMessage
   {
     /// <summary>
     /// Constructor for an error message.
@@ -111,7 +111,7 @@ namespace _3S.ElreVia.VisualEditor
     /// Explicit implementation so IMessage callers get the handle stored by the base class at
     /// construction time.
     /// </summary>
-    int _3S.ElreVia.Core.Messages.IMessage.ProjectHandle
+    int PELTELOR.ElreVia.Core.Messages.IMessage.ProjectHandle
     {
       get { return base.ProjectHandle; }
     }

@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
 	public abstract class AttributeValues
 	{

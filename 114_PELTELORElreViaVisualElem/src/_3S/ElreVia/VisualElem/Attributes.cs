@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
 	public abstract class Attributes
 	{

@@ -1,41 +1,41 @@
 using System;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
 
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Views;
 
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.LibManObject;
 
-using _3S.ElreVia.VisualElemRepository;
-using _3S.ElreVia.VisualElemRepository.Profiles;
+using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.ImagePool;
-using _3S.ElreVia.PropertyView;
-using _3S.ElreVia.ObjectManagerUtilities;
-using _3S.ElreVia.ObjectCommands;
-using _3S.ElreVia.VisuGenerated;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.TextList;
-using _3S.ElreVia.IECTextEditor;
-using _3S.ElreVia.STObject;
-using _3S.ElreVia.ActionObject;
-using _3S.ElreVia.VisualStyles;
-using _3S.ElreVia.ProjectCompare;
-using _3S.ElreVia.TraceObject;
-using _3S.ElreVia.AlarmConfigurationObjects;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.ImagePool;
+using PELTELOR.ElreVia.PropertyView;
+using PELTELOR.ElreVia.ObjectManagerUtilities;
+using PELTELOR.ElreVia.ObjectCommands;
+using PELTELOR.ElreVia.VisuGenerated;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.TextList;
+using PELTELOR.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.ActionObject;
+using PELTELOR.ElreVia.VisualStyles;
+using PELTELOR.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.AlarmConfigurationObjects;
 
 
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
     /// <summary>
     /// This class holds the editor's service dependencies in one place. Each property is a

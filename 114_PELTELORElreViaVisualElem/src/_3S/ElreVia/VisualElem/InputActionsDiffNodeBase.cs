@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ProjectCompare;
 
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
 	abstract class InputActionsDiffNodeBase : IDiffGenericNode, IDiffGenericNodeWithProvider
 	{

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ProjectCompare;
 
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
 	/// <summary>
 	/// Base class providing common behaviour for the snippet providers known to providing inputactions.

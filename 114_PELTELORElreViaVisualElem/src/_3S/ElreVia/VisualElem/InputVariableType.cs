@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.VisuGenerated;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisuGenerated;
 
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
     /// <summary>
     /// Describes the value types an input variable accepts: one exact compiled type, a general type

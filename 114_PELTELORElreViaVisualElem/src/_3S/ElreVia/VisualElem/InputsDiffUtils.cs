@@ -1,7 +1,7 @@
 using System.Diagnostics;
-using _3S.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.ProjectCompare;
 
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
 	internal static class InputsDiffUtils
 	{

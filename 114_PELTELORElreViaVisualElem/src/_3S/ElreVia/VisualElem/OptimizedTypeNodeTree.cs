@@ -1,11 +1,11 @@
 using System;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.VisualElem.TypeNode;
-using _3S.ElreVia.VisualElemRepository;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem.TypeNode;
+using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
 	/// <summary>
 	/// Defines functions of a typenode tree wich can be accessed
@@ -21,7 +21,7 @@ namespace _3S.ElreVia.VisualElem
 		/// </summary>
 		public static OptimizedTypeNodeTree TreeForElement(string stTypeName)
 		{
-			_3S.ElreVia.VisualElemRepository.IVisualElementIdentification vii = 
+			PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification vii = 
 				APEnvironment.VisualElementRepository.FindInstalledElement(stTypeName);
 			if (vii == null)
 				return null;
@@ -37,7 +37,7 @@ namespace _3S.ElreVia.VisualElem
 
 		public static OptimizedTypeNodeTree TreeForInput(string stInputName)
 		{
-			_3S.ElreVia.VisualElemRepository.IVisualElementInputInformation vii = 
+			PELTELOR.ElreVia.VisualElemRepository.IVisualElementInputInformation vii = 
 				APEnvironment.VisualElementRepository.FindInstalledInput(stInputName);
 			if (vii == null)
 				return null;

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
-  using LanguageModel = _3S.ElreVia.Core.LanguageModel;
+  using LanguageModel = PELTELOR.ElreVia.Core.LanguageModel;
 
   /// <summary>
   /// This interaction will be realized by ST-coding
@@ -209,7 +209,7 @@ namespace _3S.ElreVia.VisualElem
     {
       long id;
       short offset;
-      _3S.ElreVia.Utilities.PositionHelper.SplitPosition(nPosition, out id, out offset);
+      PELTELOR.ElreVia.Utilities.PositionHelper.SplitPosition(nPosition, out id, out offset);
       const int bitsOfId = 6;
       // The low 6 bits of the id give the line index; for example, an id of 0x43 gives line 3.
       int nRow = (int)(id & ((1 << bitsOfId) - 1));

@@ -4,24 +4,24 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.VisuGenerated;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Compression;
-using _3S.ElreVia.VisualElemRepository;
-using _3S.ElreVia.IECTextEditor;
-using _3S.ElreVia.OnlineExpressionInterpreter.LibInterface;
-using _3S.ElreVia.VisualElemRepository.Profiles;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.VisualElem._3SVisuXPOptions;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.VisuGenerated;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Compression;
+using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.OnlineExpressionInterpreter.LibInterface;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.VisualElem._3SVisuXPOptions;
 
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
 	public class ToggleVarInputActionControl : UserControl, IInputActionControl
 	{
@@ -414,7 +414,7 @@ namespace _3S.ElreVia.VisualElem
 		/// </summary>
 		private static bool PropertySupportActive()
 		{
-			_3S.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile3 profile3 = APEnvironment.VisualProfileMgr.ActiveProfile as _3S.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile3;
+			PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile3 profile3 = APEnvironment.VisualProfileMgr.ActiveProfile as PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile3;
 			return (profile3 != null)
 				&& profile3.ProfileInfo2.LanguageModelVersionInfo.GE(2, 0)
 				&& OptionHelper.GeneralPropertySupport;
@@ -666,7 +666,7 @@ namespace _3S.ElreVia.VisualElem
 
 		#region IInputActionSupportsRefactoring Members
 
-		public bool Rename(_3S.ElreVia.Refactoring.IRefactoringRenameOperation renameOperation, ICrossReferenceNode node)
+		public bool Rename(PELTELOR.ElreVia.Refactoring.IRefactoringRenameOperation renameOperation, ICrossReferenceNode node)
 		{
 			bool bChanged = false;
 			_stVariableToToggle = Utilities.Replace(_stVariableToToggle, renameOperation, node, out bChanged);
@@ -677,9 +677,9 @@ namespace _3S.ElreVia.VisualElem
 		/// Removing the referenced variable clears the expression to empty, which turns code
 		/// generation into the "no input variable" warning.
 		/// </summary>
-		public bool Refactor(_3S.ElreVia.Refactoring.IRefactoringHelper3 refactoringHelper3, _3S.ElreVia.Refactoring.RefactoringExecutionPerformerEventArgs refactoringEvent, _3S.ElreVia.Refactoring.ICrossRefCollection crossReferences, Guid objectGuid, ICrossReferenceNode node)
+		public bool Refactor(PELTELOR.ElreVia.Refactoring.IRefactoringHelper3 refactoringHelper3, PELTELOR.ElreVia.Refactoring.RefactoringExecutionPerformerEventArgs refactoringEvent, PELTELOR.ElreVia.Refactoring.ICrossRefCollection crossReferences, Guid objectGuid, ICrossReferenceNode node)
 		{
-			if (crossReferences[node] is _3S.ElreVia.Refactoring.IRefactoringRemoveVariableOperation)
+			if (crossReferences[node] is PELTELOR.ElreVia.Refactoring.IRefactoringRemoveVariableOperation)
 			{
 				_stVariableToToggle = string.Empty;
 				return true;

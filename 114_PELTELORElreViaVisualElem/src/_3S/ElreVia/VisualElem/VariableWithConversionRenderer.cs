@@ -1,9 +1,9 @@
 using System;
 using System.Drawing;
 
-using _3S.ElreVia.PropertyView;
+using PELTELOR.ElreVia.PropertyView;
 
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
 	/// <summary>
 	/// Implementation of IPropertyViewRendererFactory for IVariableWithConversion

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
 	internal abstract class RecursiveAttributes
 	{

@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
 	/// <summary>
 	/// The abstract class with a protected constructor only holds constants and is not meant to be

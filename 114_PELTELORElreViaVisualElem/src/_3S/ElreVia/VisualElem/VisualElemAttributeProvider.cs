@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
-namespace _3S.ElreVia.VisualElem
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+namespace PELTELOR.ElreVia.VisualElem
 {
     [TypeGuid("{DBEA85BB-C041-42C0-A347-281AC4C24197}")]
 	class VisualElemAttributeProvider : IAttributeProvider
@@ -23,13 +23,13 @@ namespace _3S.ElreVia.VisualElem
             // adding a public string constant to one of them silently adds an attribute name.
             // Nested types are not walked, which is why the font attributes are listed on their
             // own.
-            this.AddAttributes(typeof(_3S.ElreVia.VisualElem.Attributes), BindingFlags.Public);
+            this.AddAttributes(typeof(PELTELOR.ElreVia.VisualElem.Attributes), BindingFlags.Public);
             this.AddAttributes(typeof(VisuElemMemberAttributes), BindingFlags.Public);
             this.AddAttributes(typeof(VisuElemMemberAttributes.FontAttributes), BindingFlags.Public);
             // Only static string fields of the table builder whose names start with "ATTRIBUTE_"
             // are registered, and their values, not the field names, become attribute names.
             // Non-public fields are read here because the prefix selects them.
-            this.AddAttributes(typeof(_3S.ElreVia.VisualElem.Table.TreeBuilder), BindingFlags.NonPublic, "ATTRIBUTE_");
+            this.AddAttributes(typeof(PELTELOR.ElreVia.VisualElem.Table.TreeBuilder), BindingFlags.NonPublic, "ATTRIBUTE_");
             _attributes.Add(new GenericAttribute("ArrayIndex"));
             _attributes.Add(new GenericAttribute("ColumnAlignment"));
             _attributes.Add(new GenericAttribute("ColumnConfiguration"));

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualElemRepository
+namespace PELTELOR.ElreVia.VisualElemRepository
 {
     /// <summary>
     /// Attribute names that control whether an element is part of an element interface.

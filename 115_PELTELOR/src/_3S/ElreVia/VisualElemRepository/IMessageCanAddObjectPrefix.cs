@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.VisualElemRepository
+namespace PELTELOR.ElreVia.VisualElemRepository
 {
     /// <summary>interface for defining a Message which will be shown in the IDE message window. </summary>
     internal interface IMessageCanAddObjectPrefix

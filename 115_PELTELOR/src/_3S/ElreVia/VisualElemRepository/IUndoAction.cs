@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualElemRepository
+namespace PELTELOR.ElreVia.VisualElemRepository
 {
     /// <summary>
     /// Finish closes an action; Undo and Redo return the object they affected.

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ObjectManagerUtilities;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.DataSourceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ObjectManagerUtilities;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.DataSourceObject;
 
-namespace _3S.ElreVia.AlarmConfigurationObjects.CodeGeneration
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
 {
 	/// <summary>
 	/// Base for the language model providers of alarm configuration objects. Subclasses supply the

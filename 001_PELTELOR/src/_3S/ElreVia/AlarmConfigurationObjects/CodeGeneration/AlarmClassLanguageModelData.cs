@@ -1,9 +1,9 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 
-namespace _3S.ElreVia.AlarmConfigurationObjects.CodeGeneration
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
 {
 	/// <summary>
 	/// Persisted holder of the GUIDs for the generated alarm-class FB instance and its methods, so

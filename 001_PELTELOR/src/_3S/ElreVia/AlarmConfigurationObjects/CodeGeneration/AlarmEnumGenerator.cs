@@ -2,12 +2,12 @@ using System.Text;
 using System.IO;
 using System.Xml;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ObjectManagerUtilities;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ObjectManagerUtilities;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.AlarmConfigurationObjects.CodeGeneration
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
 {
     /// <summary>
     /// Builds the ST enum of one alarm group, one UINT member per alarm, wrapped in a data-type XML

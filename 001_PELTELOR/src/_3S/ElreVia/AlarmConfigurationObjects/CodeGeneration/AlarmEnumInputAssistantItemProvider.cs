@@ -1,9 +1,9 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.InputAssistant;
 
-namespace _3S.ElreVia.AlarmConfigurationObjects.CodeGeneration
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
 {
 	/// <summary>
 	/// Class to provide Input Assistant functionality for Alarm IdString generated enums.

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.AlarmConfigurationObjects.CodeGeneration
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
 {
     /// <summary>
     /// Singleton that picks the ST code generator for a notification action; the instance is

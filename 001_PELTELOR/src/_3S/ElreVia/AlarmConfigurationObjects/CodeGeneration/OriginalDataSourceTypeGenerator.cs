@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ObjectManagerUtilities;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.DataSourceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ObjectManagerUtilities;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.DataSourceObject;
 
-namespace _3S.ElreVia.AlarmConfigurationObjects.CodeGeneration
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
 {
 	/// <summary>
 	/// Base class for code generation of language Models and enums that should be available in Data Sources

@@ -3,14 +3,14 @@ using System.IO;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
-using _3S.ElreVia.AlarmConfigurationObjects.StorageUpdater;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.ObjectManagerUtilities;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.AlarmConfigurationObjects.StorageUpdater;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.ObjectManagerUtilities;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.AlarmConfigurationObjects.Download {
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects.Download {
     /// <summary>
     /// Downloads alarm storage database (AlarmStorage.sqlite)
     /// 

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using _3S.ElreVia.AlarmConfigurationObjects.StorageUpdater;
+using PELTELOR.ElreVia.AlarmConfigurationObjects.StorageUpdater;
 
-namespace _3S.ElreVia.AlarmConfigurationObjects.Download {
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects.Download {
     /// <summary>
     /// Encapsulates the following scenario:
     /// 

@@ -3,13 +3,13 @@ using System.Data.SQLite;
 using System.IO;
 using System.Reflection;
 using System.Threading;
-using _3S.ElreVia.AlarmConfigurationObjects.StorageUpdater;
-using _3S.ElreVia.AlarmConfigurationObjects.StorageUpdater.Impl;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.AlarmConfigurationObjects.StorageUpdater;
+using PELTELOR.ElreVia.AlarmConfigurationObjects.StorageUpdater.Impl;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.AlarmConfigurationObjects.Download {
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects.Download {
     /// <summary>
     /// Encapsulates the initial download of a "sqlite"-file containing
     /// a set of tables created and inserted only once and read in future runs.

@@ -1,12 +1,12 @@
 using System;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using System.IO;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using System.Diagnostics;
 
-namespace _3S.ElreVia.AlarmConfigurationObjects.Download {
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects.Download {
     
     /// <summary>
     /// Encapsulates update download

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.DeviceEditorCIP.EthernetIP
+namespace PELTELOR.ElreVia.DeviceEditorCIP.EthernetIP
 {
   partial class EthernetIPTargetAddressCtrl
   {
@@ -29,7 +29,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.EthernetIP
     private void InitializeComponent()
     {
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(EthernetIPTargetAddressCtrl));
-      this._grbGeneral = new _3S.ElreVia.Controls.Controls.ExpandableGroupBox();
+      this._grbGeneral = new PELTELOR.ElreVia.Controls.Controls.ExpandableGroupBox();
       this._lblIPAddress = new System.Windows.Forms.Label();
       this._ipAddressCtrl = new IPAddressControlLib.IPAddressControl();
       this.pictureBox1 = new System.Windows.Forms.PictureBox();
@@ -84,7 +84,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.EthernetIP
 
     #endregion
 
-    private _3S.ElreVia.Controls.Controls.ExpandableGroupBox _grbGeneral;
+    private PELTELOR.ElreVia.Controls.Controls.ExpandableGroupBox _grbGeneral;
     private System.Windows.Forms.PictureBox pictureBox1;
     private System.Windows.Forms.Label _lblIPAddress;
     public IPAddressControlLib.IPAddressControl _ipAddressCtrl;

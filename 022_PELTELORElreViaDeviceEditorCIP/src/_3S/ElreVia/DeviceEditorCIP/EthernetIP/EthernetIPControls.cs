@@ -1,11 +1,11 @@
 using System;
 using FlexFieldControlLib;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceEditorCIP;
-using _3S.ElreVia.DeviceEditorCIP.Ctrl;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditorCIP;
+using PELTELOR.ElreVia.DeviceEditorCIP.Ctrl;
 
 
-namespace _3S.ElreVia.DeviceEditorCIP.EthernetIP
+namespace PELTELOR.ElreVia.DeviceEditorCIP.EthernetIP
 {
 
   #region EthernetIPTargetAddressCtrl

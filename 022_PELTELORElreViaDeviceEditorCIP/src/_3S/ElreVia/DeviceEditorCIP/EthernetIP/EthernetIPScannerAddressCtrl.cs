@@ -1,12 +1,12 @@
-namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
+namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 {
     using System;
     using System.Collections;
     using System.Drawing;
     using System.Windows.Forms;
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.DeviceEditorCIP.Ctrl;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.DeviceEditorCIP.Ctrl;
+    using PELTELOR.ElreVia.DeviceObject;
     using IPAddressControlLib;
 
     /// <summary>
@@ -653,9 +653,9 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
             this._comboConfig = new System.Windows.Forms.ComboBox();
             this._lblConfig = new System.Windows.Forms.Label();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
-            this._grpEthSettings = new _3S.ElreVia.Controls.Controls.ExpandableGroupBox();
-            this._grbGeneral = new _3S.ElreVia.Controls.Controls.ExpandableGroupBox();
-            this._grpOptions = new _3S.ElreVia.Controls.Controls.ExpandableGroupBox();
+            this._grpEthSettings = new PELTELOR.ElreVia.Controls.Controls.ExpandableGroupBox();
+            this._grbGeneral = new PELTELOR.ElreVia.Controls.Controls.ExpandableGroupBox();
+            this._grpOptions = new PELTELOR.ElreVia.Controls.Controls.ExpandableGroupBox();
             this._cbAutoReestablishConnections = new System.Windows.Forms.CheckBox();
             this._panelAddressSettings = new System.Windows.Forms.Panel();
             this._panelEthernetSettings = new System.Windows.Forms.Panel();
@@ -814,7 +814,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
             // pictureBox1
             // 
             resources.ApplyResources(this.pictureBox1, "pictureBox1");
-            this.pictureBox1.Image = global::_3S.ElreVia.DeviceEditorCIP.Strings.EtherNetIPLogo;
+            this.pictureBox1.Image = global::PELTELOR.ElreVia.DeviceEditorCIP.Strings.EtherNetIPLogo;
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.TabStop = false;
             // 

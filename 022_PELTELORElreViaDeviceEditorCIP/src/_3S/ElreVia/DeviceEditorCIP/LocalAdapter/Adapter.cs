@@ -3,9 +3,9 @@ using System.IO;
 using System.Windows.Forms;
 using System.Reflection;
 
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
+namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter
 {
     /// <summary>
     /// Holds only constants. The protected constructor leaves the type usable as a base class while

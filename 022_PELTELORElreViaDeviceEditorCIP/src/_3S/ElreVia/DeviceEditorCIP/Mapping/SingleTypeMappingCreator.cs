@@ -1,10 +1,10 @@
 using System;
 
-using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
-using _3S.ElreVia.DeviceEditorCIP.LocalAdapter;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP;
+using PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.DeviceEditorCIP.Mapping
+namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
 {
     /// <summary>
     /// Maps the raw connection size as a run of generic byte or word channels without per-parameter

@@ -4,7 +4,7 @@ using System.Text;
 using System.Data;
 using System.ComponentModel;
 
-namespace _3S.ElreVia.DeviceEditorJ1939.DAOLayer
+namespace PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer
 {
     /// <summary>
     /// Factory for concrete connections to a J1939-Databases

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 
-namespace _3S.ElreVia.DeviceEditorJ1939.DAOLayer
+namespace PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer
 {
     #region Database Classes (PG, Signal)
 

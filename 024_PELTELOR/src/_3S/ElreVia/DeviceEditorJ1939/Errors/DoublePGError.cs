@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Devices;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Application;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Devices;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Application;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.DeviceEditorJ1939.Errors
+namespace PELTELOR.ElreVia.DeviceEditorJ1939.Errors
 {
     /// <summary>
     /// Raised when one device defines the same parameter group more than once. The groups involved

@@ -1,18 +1,18 @@
 using System;
 using System.Data.SQLite;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.ProfinetIO.DeviceFrame;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ProfinetIO.DeviceFrame;
 using System.Collections.Generic;
 using System.Data;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using System.IO;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.ProfinetIO.GSDML;
-using _3S.ElreVia.IniFiles;
-using _3S.ElreVia.ProfinetIO.Online;
-using _3S.ElreVia.ProfinetIO.Import;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.ProfinetIO.GSDML;
+using PELTELOR.ElreVia.IniFiles;
+using PELTELOR.ElreVia.ProfinetIO.Online;
+using PELTELOR.ElreVia.ProfinetIO.Import;
 
-namespace _3S.ElreVia.ProfinetIO.GsdmlDB
+namespace PELTELOR.ElreVia.ProfinetIO.GsdmlDB
 {
     /// <summary>
     /// Manage the database file containing the GSD(ML) documents

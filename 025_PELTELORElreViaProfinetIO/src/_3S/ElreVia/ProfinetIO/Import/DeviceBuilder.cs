@@ -1,14 +1,14 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-using _3S.ElreVia.ProfinetIO.Config;
-using _3S.ElreVia.ProfinetIO.Data;
-using _3S.ElreVia.ProfinetIO.ExternalConverter;
-using _3S.ElreVia.ProfinetIO.ExternalConverter.Config;
-using _3S.ElreVia.ProfinetIO.ExternalConverter.GSDData;
-using _3S.ElreVia.ProfinetIO.GSDML;
-using _3S.ElreVia.ProfinetIO.RecordDataEditor;
-using _3S.ElreVia.ProfinetIO.Util;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+using PELTELOR.ElreVia.ProfinetIO.Config;
+using PELTELOR.ElreVia.ProfinetIO.Data;
+using PELTELOR.ElreVia.ProfinetIO.ExternalConverter;
+using PELTELOR.ElreVia.ProfinetIO.ExternalConverter.Config;
+using PELTELOR.ElreVia.ProfinetIO.ExternalConverter.GSDData;
+using PELTELOR.ElreVia.ProfinetIO.GSDML;
+using PELTELOR.ElreVia.ProfinetIO.RecordDataEditor;
+using PELTELOR.ElreVia.ProfinetIO.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +16,7 @@ using System.Text;
 using System.IO;
 using System.Security.Cryptography;
 
-namespace _3S.ElreVia.ProfinetIO.Import
+namespace PELTELOR.ElreVia.ProfinetIO.Import
 {
   class DeviceBuilder
   {

@@ -2,19 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
 
-using _3S.ElreVia.ProfinetIO.Config;
-using _3S.ElreVia.ProfinetIO.Data;
-using _3S.ElreVia.ProfinetIO.Online;
-using _3S.ElreVia.ProfinetIO.GsdmlDB;
-using _3S.ElreVia.ProfinetIO.OnlineServices;
-using _3S.ElreVia.ProfinetIO.RecordDataEditor;
-using _3S.ElreVia.ProfinetIO.Util;
+using PELTELOR.ElreVia.ProfinetIO.Config;
+using PELTELOR.ElreVia.ProfinetIO.Data;
+using PELTELOR.ElreVia.ProfinetIO.Online;
+using PELTELOR.ElreVia.ProfinetIO.GsdmlDB;
+using PELTELOR.ElreVia.ProfinetIO.OnlineServices;
+using PELTELOR.ElreVia.ProfinetIO.RecordDataEditor;
+using PELTELOR.ElreVia.ProfinetIO.Util;
 
-namespace _3S.ElreVia.ProfinetIO.Scan
+namespace PELTELOR.ElreVia.ProfinetIO.Scan
 {
     /// <summary>
     /// Toolbar controller for the device scan view: enables buttons from the current selection and

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
 	internal class AddConnectorHelper : HelperBase, IBuilderAddConnector2, IBuilderAddConnector
 	{

@@ -1,7 +1,7 @@
 using System;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
 	/// <summary>
 	/// Parameter ids and section names are tracked per helper, which means per parameter set.

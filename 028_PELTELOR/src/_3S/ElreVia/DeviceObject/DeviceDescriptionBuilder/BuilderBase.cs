@@ -1,8 +1,8 @@
 using System;
 
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
 	/// <summary>
 	/// Common base class. It holds the shared context and this builder's element. When child names

@@ -1,9 +1,9 @@
 using System;
 using System.Xml;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 using System.Collections.Generic;
 
-namespace _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     /// <summary>
     /// Builds one Parameter element. The ParameterId and type attributes are fixed at construction.

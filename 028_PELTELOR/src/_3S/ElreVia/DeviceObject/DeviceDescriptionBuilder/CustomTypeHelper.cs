@@ -1,6 +1,6 @@
 using System.Xml;
 
-namespace _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
 	internal class CustomTypeHelper : HelperBase, IBuilderAddCustomType
 	{

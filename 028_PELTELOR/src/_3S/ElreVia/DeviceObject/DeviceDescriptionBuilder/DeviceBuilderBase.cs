@@ -1,9 +1,9 @@
 using System;
 using System.Xml;
-using Console = _3S.ElreVia.Core.Console;
-using _3S.ElreVia.Utilities;
+using Console = PELTELOR.ElreVia.Core.Console;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
 	internal abstract class DeviceBuilderBase : BuilderBase	, IBuilderDeviceModuleElements5, IBuilderDeviceModuleElements4,	IBuilderDeviceModuleElements3,	IBuilderDeviceModuleElements2, IBuilderDeviceModuleElements, IBuilderAddConnector, IBuilderAddParameter, IBuilderSetExtendedDriverInfo, IBuilderAddCustomType, IBuilderAddConnector2, IBuilderAddLogicalDevice, IBuilderDependentDevice2, IBuilderDependentDevice
     {

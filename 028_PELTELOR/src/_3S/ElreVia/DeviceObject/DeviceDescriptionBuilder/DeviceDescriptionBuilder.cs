@@ -3,11 +3,11 @@ using System.IO;
 using System.Text;
 using System.Xml;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     /// <summary>
     /// Root builder. Every child builder it creates gets the same BuilderContext, so type names,

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
 	/// <summary>
 	/// Reads the builder's context and Value once, at construction.

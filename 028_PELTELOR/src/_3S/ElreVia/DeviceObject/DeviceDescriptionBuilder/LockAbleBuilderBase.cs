@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     /// <summary>
     /// SetLock only sets the flag. Derived builders decide what a set lock prevents.

@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
 	internal class SetUnitHelper : HelperBase, IBuilderSetUnit
 	{

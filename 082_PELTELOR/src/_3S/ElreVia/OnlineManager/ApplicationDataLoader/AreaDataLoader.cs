@@ -1,12 +1,12 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.Diagnostics;
 
-namespace _3S.ElreVia.OnlineManager.ApplicationDataLoader
+namespace PELTELOR.ElreVia.OnlineManager.ApplicationDataLoader
 {
 	// Loads an area in 1/10 steps of the com-buffer size and merges these parts to a complete area.
 	// It is needed to use an influence of the com-buffer size as low as possible (smallest possible

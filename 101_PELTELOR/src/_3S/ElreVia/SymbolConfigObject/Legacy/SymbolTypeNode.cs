@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Messages;
 
-namespace _3S.ElreVia.SymbolConfigObject.Legacy
+namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
 {
     internal sealed class SymbolTypeNode
     {

@@ -1,7 +1,7 @@
 using System;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace _3S.ElreVia.SymbolConfigObject.NewCodeGen
+namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
   /// <summary>
   /// Holds one lower and upper bound per dimension and the product of the dimension lengths in
@@ -41,7 +41,7 @@ namespace _3S.ElreVia.SymbolConfigObject.NewCodeGen
       if (dimensions.Length > model.MaximumArrayDimensions)
       {
         string stReason = String.Format("Array {0} has {1} dimensions, but the Symbol Configuration currently only handles {2} dimensions.", Name, dimensions.Length, model.MaximumArrayDimensions);
-        Model.AddMessage(stReason, _3S.ElreVia.Core.Messages.Severity.Error);
+        Model.AddMessage(stReason, PELTELOR.ElreVia.Core.Messages.Severity.Error);
       }
       LowerBounds = new int[dimensions.Length];
       UpperBounds = new int[dimensions.Length];

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace _3S.ElreVia.SymbolConfigObject.NewCodeGen
+namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
   /// <summary>
   /// The default container for arrays in SymbolConfiguration.

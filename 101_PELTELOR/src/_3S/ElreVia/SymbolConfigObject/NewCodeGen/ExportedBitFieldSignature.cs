@@ -1,8 +1,8 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace _3S.ElreVia.SymbolConfigObject.NewCodeGen
+namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
   /// <summary>
   /// Used for access IEC-variables which are declared bitwise

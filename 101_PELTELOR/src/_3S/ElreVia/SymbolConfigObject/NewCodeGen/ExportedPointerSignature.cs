@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace _3S.ElreVia.SymbolConfigObject.NewCodeGen
+namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
   internal sealed class ExportedPointerSignature : ExportedSignatureWithBaseType
   {

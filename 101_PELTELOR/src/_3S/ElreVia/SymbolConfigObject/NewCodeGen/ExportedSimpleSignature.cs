@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace _3S.ElreVia.SymbolConfigObject.NewCodeGen
+namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
   /// <summary>
   /// Elementary type named by the compiler type's string form; it can be passed as a parameter or

@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.SymbolConfigObject.NewCodeGen
+namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
   /// <summary>
   /// Node of the namespace tree; a child adds itself to its parent when constructed.

@@ -4,10 +4,10 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
 
-namespace _3S.ElreVia.SymbolConfigObject.NewCodeGen
+namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
 	internal abstract class AbstractExportMember<
 		TVariable,

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.Trace.Configuration
+namespace PELTELOR.ElreVia.Trace.Configuration
 {
 	/// <summary>
 	/// Identifies the controls of the configuration dialog, for visibility, enablement, focus and

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 
-using _3S.ElreVia.Trace.Configuration.TableModel;
+using PELTELOR.ElreVia.Trace.Configuration.TableModel;
 
-using TraceObjectApi = _3S.ElreVia.TraceObject;
+using TraceObjectApi = PELTELOR.ElreVia.TraceObject;
 
-namespace _3S.ElreVia.Trace.Configuration
+namespace PELTELOR.ElreVia.Trace.Configuration
 {
 	/// <summary>
 	/// Implemented by the trace configuration dialog so that its controller can update controls,

@@ -1,14 +1,14 @@
 using System.Windows.Forms;
 
-using _3S.ElreVia.Trace.Configuration.TableModel;
+using PELTELOR.ElreVia.Trace.Configuration.TableModel;
 
-using RecordConfig = _3S.ElreVia.Trace.Configuration.Record;
-using VariableConfig = _3S.ElreVia.Trace.Configuration.Variable;
-using AppearanceConfig = _3S.ElreVia.Trace.Configuration.Appearance;
-using AxisConfig = _3S.ElreVia.Trace.Configuration.Appearance.Axis;
-using TraceObjectApi = _3S.ElreVia.TraceObject;
+using RecordConfig = PELTELOR.ElreVia.Trace.Configuration.Record;
+using VariableConfig = PELTELOR.ElreVia.Trace.Configuration.Variable;
+using AppearanceConfig = PELTELOR.ElreVia.Trace.Configuration.Appearance;
+using AxisConfig = PELTELOR.ElreVia.Trace.Configuration.Appearance.Axis;
+using TraceObjectApi = PELTELOR.ElreVia.TraceObject;
 
-namespace _3S.ElreVia.Trace.Configuration
+namespace PELTELOR.ElreVia.Trace.Configuration
 {
 	/// <summary>
 	/// Actions from the trace configuration dialog. Initialize wires in the sub controllers,

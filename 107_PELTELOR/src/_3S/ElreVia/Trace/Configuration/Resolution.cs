@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.Trace.Configuration
+namespace PELTELOR.ElreVia.Trace.Configuration
 {
 	/// <summary>
 	/// Time resolution of a trace record; the byte base keeps the stored value to one byte.

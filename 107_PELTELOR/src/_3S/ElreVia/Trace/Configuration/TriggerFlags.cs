@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.Trace.Configuration
+namespace PELTELOR.ElreVia.Trace.Configuration
 {
 	/// <summary>
 	/// Flag values of a trigger; 2 is not assigned.

@@ -1,17 +1,17 @@
 #region Using directives
 
-using _3S.ElreVia.IECTextEditor;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 using System.Diagnostics;
 using System.ComponentModel;
 using System.Windows.Forms;
 #endregion
 
-namespace _3S.ElreVia.VisualEditor.Frameselection
+namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 {
   public class FilterByTypeOrInstanceControl : FilterControlBase
 	{
@@ -19,7 +19,7 @@ namespace _3S.ElreVia.VisualEditor.Frameselection
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Button _deleteFilter;
 		private System.Windows.Forms.Panel _filterPanel;
-		private _3S.ElreVia.Controls.Controls.TreeTableView _ttvFilter;
+		private PELTELOR.ElreVia.Controls.Controls.TreeTableView _ttvFilter;
 		private System.Windows.Forms.Panel _availablePanel;
 
 		public FilterByTypeOrInstanceControl()
@@ -168,7 +168,7 @@ namespace _3S.ElreVia.VisualEditor.Frameselection
 		{     
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FilterByTypeOrInstanceControl));
 			this._availablePanel = new System.Windows.Forms.Panel();
-			this._ttvFilter = new _3S.ElreVia.Controls.Controls.TreeTableView ();
+			this._ttvFilter = new PELTELOR.ElreVia.Controls.Controls.TreeTableView ();
 			this._filterPanel = new System.Windows.Forms.Panel();
 			this._deleteFilter = new System.Windows.Forms.Button();  
 			this._availablePanel.SuspendLayout();

@@ -2,17 +2,17 @@
 
 using System.ComponentModel;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 #endregion
-namespace _3S.ElreVia.VisualEditor.Frameselection
+namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 {
 	public class FilterByVisuControl : FilterControlBase
 	{
     private System.ComponentModel.IContainer components;
     private System.Windows.Forms.Button _deleteFilter;
     private System.Windows.Forms.Panel _availablePanel;
-    private _3S.ElreVia.Controls.Controls.TextBoxCue _filter;
-    private _3S.ElreVia.Controls.Controls.TreeTableView _ttvFindResult;
+    private PELTELOR.ElreVia.Controls.Controls.TextBoxCue _filter;
+    private PELTELOR.ElreVia.Controls.Controls.TreeTableView _ttvFindResult;
 
     public FilterByVisuControl()
 		{
@@ -58,8 +58,8 @@ namespace _3S.ElreVia.VisualEditor.Frameselection
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FilterByVisuControl));
       this._deleteFilter = new System.Windows.Forms.Button();
       this._availablePanel = new System.Windows.Forms.Panel();
-      this._ttvFindResult = new _3S.ElreVia.Controls.Controls.TreeTableView();
-      this._filter = new _3S.ElreVia.Controls.Controls.TextBoxCue();
+      this._ttvFindResult = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
+      this._filter = new PELTELOR.ElreVia.Controls.Controls.TextBoxCue();
       this._availablePanel.SuspendLayout();
       this.SuspendLayout();
       //

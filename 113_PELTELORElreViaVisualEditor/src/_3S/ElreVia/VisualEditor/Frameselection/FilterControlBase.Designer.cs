@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualEditor.Frameselection
+namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 {
 	partial class FilterControlBase
 	{

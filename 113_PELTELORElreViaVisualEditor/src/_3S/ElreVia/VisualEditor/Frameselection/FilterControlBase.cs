@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Forms;
 
-using _3S.ElreVia.VisualEditor.VisuNavigator;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.VisualEditor.VisuNavigator;
+using PELTELOR.ElreVia.Controls.Controls;
 
 using System.ComponentModel;
 using System.Collections;
 
-namespace _3S.ElreVia.VisualEditor.Frameselection
+namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 {
 	public partial class FilterControlBase : UserControl
 	{

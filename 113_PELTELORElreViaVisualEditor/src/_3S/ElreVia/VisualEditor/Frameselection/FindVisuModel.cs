@@ -1,10 +1,10 @@
 #region Using directives
 
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.VisualEditor.VisuNavigator;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.VisualObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.VisualEditor.VisuNavigator;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualObject;
 
 using System;
 using System.Windows.Forms;
@@ -12,7 +12,7 @@ using System.Diagnostics;
 using System.Collections.Generic;
 #endregion
 
-namespace _3S.ElreVia.VisualEditor.Frameselection
+namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 {
 	internal class FindVisuModel : AbstractTreeTableModel
 	{

@@ -1,10 +1,10 @@
 using System;
 using System.Diagnostics;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace _3S.ElreVia.VisualEditor.Frameselection
+namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 {
 	/// <summary>Matches Frame parameter types.</summary>
 	internal class FrameArgumentTypeMatcher

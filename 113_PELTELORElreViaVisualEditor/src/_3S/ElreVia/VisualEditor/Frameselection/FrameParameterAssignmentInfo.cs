@@ -1,6 +1,6 @@
 using System.Diagnostics;
 
-namespace _3S.ElreVia.VisualEditor.Frameselection
+namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 {
 	/// <summary>
 	/// Immutable pair of a variable name and the value to assign to it; both are expected to be

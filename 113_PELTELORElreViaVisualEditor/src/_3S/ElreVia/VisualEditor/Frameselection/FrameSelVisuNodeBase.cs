@@ -2,11 +2,11 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 
-using _3S.ElreVia.VisualEditor.VisuNavigator;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.VisualEditor.VisuNavigator;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
-namespace _3S.ElreVia.VisualEditor.Frameselection
+namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 {
 	/// <summary>
 	/// Read-only leaf node for one visualization in the frame selection lists: it never has

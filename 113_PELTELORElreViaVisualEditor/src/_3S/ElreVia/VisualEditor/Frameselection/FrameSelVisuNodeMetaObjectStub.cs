@@ -2,13 +2,13 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Views;
 
 
-namespace _3S.ElreVia.VisualEditor.Frameselection
+namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 {
 	/// <summary>
 	/// List node backed by a meta object stub, with an icon from the engine frame and optional bold

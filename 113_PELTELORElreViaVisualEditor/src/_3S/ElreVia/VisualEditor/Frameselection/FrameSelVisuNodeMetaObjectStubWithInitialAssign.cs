@@ -1,9 +1,9 @@
 using System;
 using System.Diagnostics;
 
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
-namespace _3S.ElreVia.VisualEditor.Frameselection
+namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 {
 	/// <summary>
 	/// Node that carries a parameter assignment, the variable name and value, for the visualization

@@ -1,15 +1,15 @@
 using System;
 using System.Diagnostics;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Views;
 
-using _3S.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElem;
 
 
-namespace _3S.ElreVia.VisualEditor.Frameselection
+namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 {
 	/// <summary>
 	/// Node that also carries the frame reference it was found through.

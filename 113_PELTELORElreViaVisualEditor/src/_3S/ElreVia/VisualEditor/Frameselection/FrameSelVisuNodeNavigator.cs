@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Controls.Controls;
 
-using _3S.ElreVia.VisualEditor.VisuNavigator;
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualEditor.VisuNavigator;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace _3S.ElreVia.VisualEditor.Frameselection
+namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 {
 	/// <summary>
 	/// Node built from a navigator entry that also collects the visualization's frame parameters

@@ -1,10 +1,10 @@
 using System;
 using System.Diagnostics;
 
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 
-namespace _3S.ElreVia.VisualEditor.Frameselection
+namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 {
 	/// <summary>
 	/// Snapshot that identifies a chosen visualization by project handle and GUID, plus its

@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.ConvertedIECCode;
-using _3S.ElreVia.VisuGenerated;
+using PELTELOR.ElreVia.ConvertedIECCode;
+using PELTELOR.ElreVia.VisuGenerated;
 
-namespace _3S.ElreVia.VisualEditor.OfflinePainting
+namespace PELTELOR.ElreVia.VisualEditor.OfflinePainting
 {
   internal class DummyVisualization : IVisualisationIEC
   {

@@ -1,17 +1,17 @@
 using System;
 using System.Diagnostics;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.ConvertedIECCode;
-using _3S.ElreVia.VisualElem;
-using _3S.ElreVia.VisualElemRepository;
-using _3S.ElreVia.VisualEditor.IntegratedVisu;
-using _3S.ElreVia.VisualEditor.Styles;
-using _3S.ElreVia.VisualPaintCommands;
-using _3S.ElreVia.VisuGenerated;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.ConvertedIECCode;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualEditor.IntegratedVisu;
+using PELTELOR.ElreVia.VisualEditor.Styles;
+using PELTELOR.ElreVia.VisualPaintCommands;
+using PELTELOR.ElreVia.VisuGenerated;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace _3S.ElreVia.VisualEditor.OfflinePainting
+namespace PELTELOR.ElreVia.VisualEditor.OfflinePainting
 {
   [TypeGuid("{417E3EB5-BBB3-410a-82BD-3FB019091184}")]
   public class GeneratedAssemblyBasedOfflinePainter : IVisualElementPainter4

@@ -1,10 +1,10 @@
 using System;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.VisualElem;
-using _3S.ElreVia.VisualElemRepository;
-using _3S.ElreVia.VisualPaintCommands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualPaintCommands;
 
-namespace _3S.ElreVia.VisualEditor.OfflinePainting
+namespace PELTELOR.ElreVia.VisualEditor.OfflinePainting
 {
   /// <summary>
   /// Paints single elements offline through the generated-assembly painter for one project and

@@ -2,13 +2,13 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 
-using _3S.ElreVia.ConvertedIECCode;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.VisualElem;
-using _3S.ElreVia.VisuGenerated;
-using _3S.ElreVia.VisuGenerated.VisualElement;
+using PELTELOR.ElreVia.ConvertedIECCode;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisuGenerated;
+using PELTELOR.ElreVia.VisuGenerated.VisualElement;
 
-namespace _3S.ElreVia.VisualEditor.OfflinePainting
+namespace PELTELOR.ElreVia.VisualEditor.OfflinePainting
 {
 	/// <summary>
 	/// Wraps access to external visu element. IEC interface is wrapped in this class.

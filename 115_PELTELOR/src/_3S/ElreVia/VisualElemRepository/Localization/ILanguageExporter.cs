@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualElemRepository.Localization
+namespace PELTELOR.ElreVia.VisualElemRepository.Localization
 {
     /// <summary>
     /// ILanguageExporter is used to generate a port of a localiation xml file containing texts to be displayed in the IDE

@@ -1,13 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.VisualElemRepository.Profiles;
-using _3S.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+using PELTELOR.ElreVia.VisualElemRepository;
 
-namespace _3S.ElreVia.VisualElemRepository.Localization
+namespace PELTELOR.ElreVia.VisualElemRepository.Localization
 {
     [TypeGuid("{60D653EB-4AA4-42C6-9BCC-36D9CB315F0C}")]
     public sealed class TextlistExporter : ITextlistExporter
@@ -165,9 +165,9 @@ namespace _3S.ElreVia.VisualElemRepository.Localization
 
             // Exactly one summary message is sent, whether the export succeeded or failed.
             if (bOk)
-                messageConsumer.ProcessMessage(_3S.ElreVia.VisualElemRepository.Strings.LocalizationExportOk_Message, Severity.Information);
+                messageConsumer.ProcessMessage(PELTELOR.ElreVia.VisualElemRepository.Strings.LocalizationExportOk_Message, Severity.Information);
             else
-                messageConsumer.ProcessMessage(_3S.ElreVia.VisualElemRepository.Strings.LocalizationExportError_Message, Severity.Error);
+                messageConsumer.ProcessMessage(PELTELOR.ElreVia.VisualElemRepository.Strings.LocalizationExportError_Message, Severity.Error);
             return bOk;
         }
     }

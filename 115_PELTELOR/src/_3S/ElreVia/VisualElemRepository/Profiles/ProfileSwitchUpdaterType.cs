@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualElemRepository.Profiles
+namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
     /// <summary>Defines the possible types of updaters to use when switching profiles.</summary>
     public enum ProfileSwitchUpdaterType

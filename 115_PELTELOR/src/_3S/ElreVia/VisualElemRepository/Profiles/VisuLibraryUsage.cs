@@ -1,6 +1,6 @@
-using _3S.ElreVia.FileHandling;
+using PELTELOR.ElreVia.FileHandling;
 
-namespace _3S.ElreVia.VisualElemRepository.Profiles
+namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
     /// <summary>
     /// This enumeration differenciates the usage of a library.

@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.VisualElemRepository.VisuCodeConverter
+namespace PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter
 {
     [Flags]
     public enum VisuConversionFlags : long

@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace _3S.ElreVia.AlarmConfigurationObjects.AlarmGroup.SyncDownload {
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects.AlarmGroup.SyncDownload {
     /// <summary>
     /// Pairs a file name with its content stream; the stream stays owned by whoever created it.
     /// </summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Data.SQLite;
 
-namespace _3S.ElreVia.AlarmConfigurationObjects.StorageUpdater.Impl {
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects.StorageUpdater.Impl {
     internal sealed class TblVersionUpdater : AlarmStorageUpdater, IAlarmStorageUpdater {
 
         internal TblVersionUpdater(string stAlarmStorageFileName)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 
-namespace _3S.ElreVia.DeviceEditorJ1939.Controls.PropertyGridHelper
+namespace PELTELOR.ElreVia.DeviceEditorJ1939.Controls.PropertyGridHelper
 {
     public class PropertyValueChangedArgs : EventArgs
     {

@@ -1,8 +1,8 @@
 using System.Drawing;
 
-using FPlotApi = _3S.ElreVia.FPlot;
+using FPlotApi = PELTELOR.ElreVia.FPlot;
 
-namespace _3S.ElreVia.Trace.Configuration.Appearance
+namespace PELTELOR.ElreVia.Trace.Configuration.Appearance
 {
 	/// <summary>
 	/// Implemented by the appearance settings view so the controller can push colors and a preview

@@ -1,8 +1,8 @@
 using System.Drawing;
 
-using TraceObjectApi = _3S.ElreVia.TraceObject;
+using TraceObjectApi = PELTELOR.ElreVia.TraceObject;
 
-namespace _3S.ElreVia.Trace.Configuration.Appearance
+namespace PELTELOR.ElreVia.Trace.Configuration.Appearance
 {
 	/// <summary>
 	/// Events from the appearance settings view, raised for the record working copy and a diagram.

@@ -1,6 +1,6 @@
-using _3S.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisualObject;
 
-namespace _3S.ElreVia.VisualElemRepository.Profiles.FixingUpdates
+namespace PELTELOR.ElreVia.VisualElemRepository.Profiles.FixingUpdates
 {
     /// <summary>
     /// StartCheckForUpdate and EndCheckForUpdate bracket the IsToUpdate and Update calls for a

@@ -3,16 +3,16 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
-using _3S.ElreVia.Trace.Configuration.Common;
-using _3S.ElreVia.Trace.Configuration.Objects;
+using PELTELOR.ElreVia.Trace.Configuration.Common;
+using PELTELOR.ElreVia.Trace.Configuration.Objects;
 
-using Objects = _3S.ElreVia.Trace.Configuration.Objects;
-using TraceStrings = _3S.ElreVia.Trace.Configuration.Objects.Strings;
-using TraceObjectApi = _3S.ElreVia.TraceObject;
+using Objects = PELTELOR.ElreVia.Trace.Configuration.Objects;
+using TraceStrings = PELTELOR.ElreVia.Trace.Configuration.Objects.Strings;
+using TraceObjectApi = PELTELOR.ElreVia.TraceObject;
 
-namespace _3S.ElreVia.Trace.Configuration.Appearance.Axis
+namespace PELTELOR.ElreVia.Trace.Configuration.Appearance.Axis
 {
 	/// <summary>
 	/// Mediates between the axis settings view and its model listener: edits go into a working copy

@@ -5,16 +5,16 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
-using _3S.ElreVia.VisualElem.Trace.Common;
+using PELTELOR.ElreVia.VisualElem.Trace.Common;
 
-using _3S.ElreVia.VisualStyles;
+using PELTELOR.ElreVia.VisualStyles;
 using System.Drawing;
 
 #endregion // Used Namespaces
 
-namespace _3S.ElreVia.VisualElem.Trace.Appearance.Axis
+namespace PELTELOR.ElreVia.VisualElem.Trace.Appearance.Axis
 {
   /// <summary>
   /// Panel for one chart axis. It only shows values and forwards user edits to the controller,
@@ -586,7 +586,7 @@ namespace _3S.ElreVia.VisualElem.Trace.Appearance.Axis
       this.m_rbFixedLength = new System.Windows.Forms.RadioButton();
       this.m_tbMax = new System.Windows.Forms.TextBox();
       this.m_tbMin = new System.Windows.Forms.TextBox();
-      this.m_tbDesc = new _3S.ElreVia.Controls.Controls.TextBoxCue();
+      this.m_tbDesc = new PELTELOR.ElreVia.Controls.Controls.TextBoxCue();
       this.m_tbLength = new System.Windows.Forms.TextBox();
       this.m_lbMax = new System.Windows.Forms.Label();
       this.m_lbMin = new System.Windows.Forms.Label();
@@ -600,9 +600,9 @@ namespace _3S.ElreVia.VisualElem.Trace.Appearance.Axis
       this.m_lbTickMarkDistance = new System.Windows.Forms.Label();
       this.m_cbFixedSpacing = new System.Windows.Forms.CheckBox();
       this.m_lbFont = new System.Windows.Forms.Label();
-      this.m_FontSelectionControl = new _3S.ElreVia.VisualElem.Trace.Common.StyleFontSelectionControl();
-      this.m_GridColorSelectionControl = new _3S.ElreVia.VisualElem.Trace.Common.StyleColorSelectionControl();
-      this.m_tbTickMarkSubdivisions = new _3S.ElreVia.VisualElem.Trace.Common.IntegerTextBox();
+      this.m_FontSelectionControl = new PELTELOR.ElreVia.VisualElem.Trace.Common.StyleFontSelectionControl();
+      this.m_GridColorSelectionControl = new PELTELOR.ElreVia.VisualElem.Trace.Common.StyleColorSelectionControl();
+      this.m_tbTickMarkSubdivisions = new PELTELOR.ElreVia.VisualElem.Trace.Common.IntegerTextBox();
       this.m_gpMode.SuspendLayout();
       ((System.ComponentModel.ISupportInitialize)(this.m_errorProvider)).BeginInit();
       this.m_gpTickMarks.SuspendLayout();
@@ -807,7 +807,7 @@ namespace _3S.ElreVia.VisualElem.Trace.Appearance.Axis
     #region Designer Controls
 
     private GroupBox m_gpTickMarks;
-    private _3S.ElreVia.VisualElem.Trace.Common.IntegerTextBox m_tbTickMarkSubdivisions;
+    private PELTELOR.ElreVia.VisualElem.Trace.Common.IntegerTextBox m_tbTickMarkSubdivisions;
     private TextBox m_tbTickMarkDistance;
     private Label m_lbTickMarkSubdivisions;
     private Label m_lbTickMarkDistance;

@@ -1,0 +1,12 @@
+// Stand-in for the platform's Utilities assembly: a plain generic list.
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.Utilities
+{
+    public class LList<T> : List<T>
+    {
+        public LList() { }
+        public LList(int capacity) : base(capacity) { }
+        public LList(IEnumerable<T> collection) : base(collection) { }
+    }
+}
