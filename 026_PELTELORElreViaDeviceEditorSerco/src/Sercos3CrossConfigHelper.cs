@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
     using System.Collections.Generic;
     using PELTELOR.ElreVia.Core.Messages;
     using PELTELOR.ElreVia.Core.Objects;
-    using PELTELOR.ElreVia.Core.SystemInstances;
+    using static PELTELOR.ElreVia.Core.SystemInstances;
     using PELTELOR.ElreVia.DeviceObject;
 
     internal class Sercos3CrossConfigHelper

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.CFCObject;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.POUObject;
 

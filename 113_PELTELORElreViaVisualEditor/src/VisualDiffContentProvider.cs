@@ -11,7 +11,7 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {

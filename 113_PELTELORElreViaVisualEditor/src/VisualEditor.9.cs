@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 	using PELTELOR.ElreVia.Core.LanguageModel;
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Core.Online;
-	using PELTELOR.ElreVia.Core.SystemInstances;
+	using static PELTELOR.ElreVia.Core.SystemInstances;
 	using PELTELOR.ElreVia.Core.Views;
 	using PELTELOR.ElreVia.OnlineUI;
 	using PELTELOR.ElreVia.Controls.Common;

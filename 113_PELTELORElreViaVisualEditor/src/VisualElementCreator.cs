@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 	using PELTELOR.ElreVia.VisualStyles;
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Core.Components;
-	using PELTELOR.ElreVia.Core.SystemInstances;
+	using static PELTELOR.ElreVia.Core.SystemInstances;
 
     /// <summary>
     /// Creates elements of the toolbox item's type. The item is fixed at construction and is never

@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
 using CodeBase.DeviceBinding.ParameterBinding;
 using CodeBase.Extensions;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.SystemInstances.Engine;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using CodeBase.CommonInterfaces;
 using CodeBase.DeviceBinding;
 

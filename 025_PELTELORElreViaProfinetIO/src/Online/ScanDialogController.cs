@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ProfinetIO.Data;
 using PELTELOR.ElreVia.ProfinetIO.Scan;
 using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.DeviceEditor.Util;

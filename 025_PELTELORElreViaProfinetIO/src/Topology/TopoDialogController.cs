@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Topology
     using PELTELOR.ElreVia.ProfinetIO.Online;
     using PELTELOR.ElreVia.DeviceScan;
     using PELTELOR.ElreVia.Core.Components;
-    using PELTELOR.ElreVia.Core.SystemInstances;
+    using static PELTELOR.ElreVia.Core.SystemInstances;
     #endregion
 
     /// <summary>

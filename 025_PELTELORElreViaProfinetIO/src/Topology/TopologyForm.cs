@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.ProfinetIO.Online;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 namespace PELTELOR.ElreVia.ProfinetIO.Topology
 {
     public partial class TopologyForm : Form

@@ -9,7 +9,7 @@ using System.Reflection;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.ComponentModel;
 using PELTELOR.ElreVia.Core.Objects.Controls;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.LibManObject;

@@ -10,7 +10,7 @@ namespace License
     using System.Windows.Forms;
     using PELTELOR.ElreVia.Core;
     using PELTELOR.ElreVia.Core.OnlineHelp;
-    using PELTELOR.ElreVia.Core.SystemInstances;
+    using static PELTELOR.ElreVia.Core.SystemInstances;
     using Key;
 
     /// <summary>

@@ -6,7 +6,7 @@ namespace SafetyToolOem
     using System.IO;
     using PELTELOR.ElreVia.Compression.Zip;
     using PELTELOR.ElreVia.Core.Components;
-    using PELTELOR.ElreVia.Core.SystemInstances;
+    using static PELTELOR.ElreVia.Core.SystemInstances;
     using FileStream = System.IO.FileStream;
 
     /// <summary>

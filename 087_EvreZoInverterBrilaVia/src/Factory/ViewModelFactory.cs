@@ -4,7 +4,7 @@ using System.Linq;
 using System.Xml.Linq;
 using System.Diagnostics;
 using EvreZo.Inverter.BrilaVia.Interfaces;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using EvreZo.Inverter.BrilaVia.ViewModel;
 using EvreZo.Inverter.BrilaVia.Model.Services;
 

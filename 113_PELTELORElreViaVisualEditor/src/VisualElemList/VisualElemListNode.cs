@@ -10,7 +10,7 @@ using PELTELOR.ElreVia.Core.PlugIns;
 using PELTELOR.ElreVia.Controls.Collections;
 using PELTELOR.ElreVia.Controls.Controls;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 namespace PELTELOR.ElreVia.VisualEditor.VisualElemList
 {
     /// <summary>

@@ -8,5 +8,19 @@ namespace PELTELOR.ElreVia.Utilities
         public LList() { }
         public LList(int capacity) : base(capacity) { }
         public LList(IEnumerable<T> collection) : base(collection) { }
+        public PELTELOR.ElreVia.Utilities.IToLList ToLList<T>()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public System.Collections.Generic.IEnumerable<T> ToReadonlyList()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public object ConcatNullable<T>(PELTELOR.ElreVia.Utilities.LList<object> exportedProps)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace Hadron.Bindings.Verifiers
     using PELTELOR.ElreVia.Core.Messages;
     using CodeBase.DeviceBinding;
     using PELTELOR.ElreVia.DeviceObject;
-    using PELTELOR.ElreVia.Core.SystemInstances;
+    using static PELTELOR.ElreVia.Core.SystemInstances;
     using PELTELOR.ElreVia.Core.Objects;
 
     /// <summary>

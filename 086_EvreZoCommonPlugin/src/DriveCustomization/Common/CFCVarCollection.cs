@@ -4,7 +4,7 @@ using System.Linq;
 using PELTELOR.ElreVia.CFCObject;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.POUObject;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Common {

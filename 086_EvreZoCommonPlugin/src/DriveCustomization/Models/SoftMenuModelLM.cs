@@ -7,7 +7,7 @@ using System.Text;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DUTObject;
 using PELTELOR.ElreVia.GVLObject;
 using PELTELOR.ElreVia.VarDeclObject;

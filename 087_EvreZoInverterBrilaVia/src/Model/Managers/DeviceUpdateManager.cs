@@ -11,7 +11,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
     using PELTELOR.ElreVia.Core.Device;
     using PELTELOR.ElreVia.Core.Engine;
     using PELTELOR.ElreVia.Core.Objects;
-    using PELTELOR.ElreVia.Core.SystemInstances;
+    using static PELTELOR.ElreVia.Core.SystemInstances;
     using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>

@@ -3,7 +3,7 @@ using System.Drawing;
 using PELTELOR.ElreVia.Utilities.Conversion;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Controls;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 
 namespace PELTELOR.ElreVia.VisualEditor.Wizards.Common
 {

@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualEditor.Wizards.Common;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using PELTELOR.ElreVia.VisualEditor.Wizards.Common;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 
 namespace PELTELOR.ElreVia.VisualEditor.Wizards.Trace
 {

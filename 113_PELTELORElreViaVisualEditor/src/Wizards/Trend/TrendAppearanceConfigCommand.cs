@@ -10,7 +10,7 @@ using PELTELOR.ElreVia.Core.Logging;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.ProjectTree;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 
 using PELTELOR.ElreVia.VisualEditor.Wizards.Trace;
 using PELTELOR.ElreVia.VisualElem;

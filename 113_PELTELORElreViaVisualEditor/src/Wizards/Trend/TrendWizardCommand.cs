@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.ExtensibilityPoints;
 using PELTELOR.ElreVia.VisualElem;

@@ -9,5 +9,14 @@ namespace PELTELOR.ElreVia.CommonUtility.GenericValue
         Guid TemplateGuid { get; set; }
 
         StringDictionary LocalizationTable { get; set; }
+        int Count { get; }
+
+        bool CaseSensitive { get; set; }
+
+        string BaseType { get; set; }
+
+        string GetDisplayIdentifierAt(int i);
+
+        void Add(string arg0, long arg1, object arg2);
     }
 }

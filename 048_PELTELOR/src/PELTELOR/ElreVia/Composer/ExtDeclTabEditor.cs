@@ -12,7 +12,7 @@ using ML = PELTELOR.ElreVia.Core.Resources.MultiLangText;
 using PELTELOR.ElreVia.ExternalFileAC;
 using PELTELOR.ElreVia.Core.ProjectInfo;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
 
 namespace PELTELOR.ElreVia.Composer

@@ -6,7 +6,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Plugins;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Composer {

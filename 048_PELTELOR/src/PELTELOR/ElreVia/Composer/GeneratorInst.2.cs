@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.FieldbusCAARTS;
 using PELTELOR.ElreVia.Utilities;

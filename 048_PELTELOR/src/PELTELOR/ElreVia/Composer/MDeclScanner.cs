@@ -4,7 +4,7 @@ using System.Text;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using ST = PELTELOR.ElreVia.Composer.EMTokenType;
 using IST = PELTELOR.ElreVia.Core.LanguageModel.IToken;
 

@@ -8,7 +8,7 @@ using PELTELOR.ElreVia.LibManEditor;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.Core.Editors;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Core.Validation;
 using PELTELOR.ElreVia.DeclarationEditor;
 using PELTELOR.ElreVia.DeviceObject;

@@ -1,7 +1,7 @@
 using System;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 
 namespace PELTELOR.ElreVia.Composer
 {

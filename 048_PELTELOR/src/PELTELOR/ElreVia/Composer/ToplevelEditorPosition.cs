@@ -2,7 +2,7 @@ using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.FieldbusAddIn;
 using PELTELOR.ElreVia.LanguageModelUtilities;

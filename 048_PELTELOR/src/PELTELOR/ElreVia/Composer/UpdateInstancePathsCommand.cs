@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Utilities;
 using Fun = PELTELOR.ElreVia.Utilities.Fun;
 using Path = PELTELOR.ElreVia.Utilities.Path;

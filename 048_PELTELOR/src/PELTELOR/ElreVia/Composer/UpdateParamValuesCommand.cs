@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.CompileInfo;
 using PELTELOR.ElreVia.DeclarationEditor;
 using PELTELOR.ElreVia.Utilities;

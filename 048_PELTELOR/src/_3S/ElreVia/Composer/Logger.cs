@@ -1,6 +1,6 @@
 using System;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 	using PELTELOR.ElreVia.Core.LanguageModel;
 	using PELTELOR.ElreVia.Utilities;
 	using PELTELOR.ElreVia.Core.Messages;
-	using PELTELOR.ElreVia.Core.SystemInstances;
+	using static PELTELOR.ElreVia.Core.SystemInstances;
 	
 	
 	/// <summary>

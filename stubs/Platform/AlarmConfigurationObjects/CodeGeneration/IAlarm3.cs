@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
+{
+    public interface IAlarm3 : PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration.IAlarm2
+    {
+        int CountLatchVariables { get; }
+
+        int CountMessages { get; }
+
+        string GetLatchVariable(int iLatchVariable);
+
+        string GetMessageID(int j);
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.ApplicationObject
+{
+    public interface INetVarParameter
+    {
+        string Name { get; }
+
+        PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; }
+
+        string DefaultValue { get; }
+
+        string VariableName { get; }
+
+        string Type { get; }
+
+        string Value { get; set; }
+
+        bool IsUniqueTaskId();
+    }
+}

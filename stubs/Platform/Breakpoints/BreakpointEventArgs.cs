@@ -1,0 +1,15 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Breakpoints
+{
+    public class BreakpointEventArgs : System.EventArgs
+    {
+        public BreakpointEventArgs(System.Guid applicationGuid, ushort uibpArea, int uibpOffset, ushort uibpType)
+        {
+        }
+        public string Message { get; set; }
+
+        public int OffsetDataBP { get; set; }
+
+        public int AreaDataBP { get; set; }
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.CFCObject
+{
+    public enum KindOfCall
+    {
+        Absolute,
+        Relative,
+        Relative32,
+        Virtual,
+        Function,
+        FunctionBlock,
+        Method,
+        Interface,
+        StartConnection,
+        JMP,
+        CAL,
+        RET,
+        RETC,
+        BuiltInFunction,
+        XFunction,
+        Property_Getter,
+        Property_Setter,
+        Action,
+        Unknown,
+        FunctionCall,
+        ProgramCall,
+        MethodCall,
+        OperatorCall,
+        ActionCall,
+        Goto,
+        InterfaceMethodCall,
+        FBMethodCall,
+        LocalMethodCall,
+        FBCall,
+        CallEnableAndName,
+        ProgramLibraryCallEnableOnly,
+        InterfaceCall,
+        Program,
+        FunctionBlockCall
+    }
+}

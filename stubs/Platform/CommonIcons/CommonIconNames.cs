@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.CommonIcons
+{
+    public class CommonIconNames
+    {
+        public static string FOLDER_SMALL { get; set; }
+    }
+}

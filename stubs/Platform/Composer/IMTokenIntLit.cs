@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Composer
+{
+    public interface IMTokenIntLit
+    {
+        ulong UnsignedValue { get; }
+
+        long SignedValue { get; }
+
+        bool IsSigned { get; }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Composer
+{
+    public interface IModuleIoDecl
+    {
+        string Id { get; }
+
+        PELTELOR.ElreVia.Composer.EModuleIo Dir { get; }
+
+        string VarPath { get; }
+
+        string Type { get; }
+
+        string Description { get; }
+
+        string DisplayName { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    public class CFCBoxElementCell
+    {
+        public CFCBoxElementCell(PELTELOR.ElreVia.CFCEditor.ICFCViewModel adapter, object id)
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    public class ColorTreeTableViewEditor
+    {
+        public ColorTreeTableViewEditor(bool arg0, bool arg1, bool arg2)
+        {
+        }
+
+        public ColorTreeTableViewEditor(object[][] itemsArray, bool arg1)
+        {
+        }
+        public int[] CustomColors { get; set; }
+
+        public System.Drawing.Color[] Colors { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    public class FixedChoiceCellTreeTableViewCellData
+    {
+        public FixedChoiceCellTreeTableViewCellData(int nSelectedNode, object listSyncUnits)
+        {
+        }
+        public System.Collections.Generic.IList<object> Items { get; set; }
+
+        public int Selection { get; set; }
+    }
+}

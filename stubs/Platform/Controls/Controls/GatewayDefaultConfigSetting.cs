@@ -1,0 +1,28 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    public class GatewayDefaultConfigSetting
+    {
+        public string ConfigString { get; set; }
+
+        public System.Collections.Generic.IList<object> DefaultValues { get; set; }
+
+        public PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.GatewayConfigNodeEditorType ConfigNodeEditor { get; set; }
+
+        public bool IsGlobalSetting { get; set; }
+
+        public string Documentation { get; set; }
+
+        public string HumanReadableName { get; set; }
+
+        public int ExplicitMaximum { get; set; }
+
+        public int ExplicitMinimum { get; set; }
+
+        public bool IsAdvancedSetting { get; set; }
+
+        public PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.GatewayConfigInterfaceType AssociatedInterface { get; set; }
+
+        public int ExplicitDefault { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    public enum GenericCellDataType
+    {
+        FixedChoice,
+        Range32,
+        Real,
+        Text
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    public interface IConstantWithOptionalExpressionFactory
+    {
+        PELTELOR.ElreVia.Core.Objects.IConstantWithOptionalExpression CreateConstantWithOptionalExpression();
+    }
+}

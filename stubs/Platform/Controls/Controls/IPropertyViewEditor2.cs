@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    public interface IPropertyViewEditor2 : PELTELOR.ElreVia.PropertyView.IPropertyViewEditor
+    {
+        long GetPositionOffset(System.Windows.Forms.Control control);
+
+        void SetPositionOffset(long lPositionOffset, System.Windows.Forms.Control control);
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    public class IconComboBoxItem
+    {
+        public IconComboBoxItem(string stApplication, System.Drawing.Icon icon, object stApplication2)
+        {
+        }
+        public object Tag { get; set; }
+    }
+}

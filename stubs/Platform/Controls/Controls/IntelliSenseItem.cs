@@ -1,0 +1,23 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    public class IntelliSenseItem
+    {
+        public IntelliSenseItem(object icon, object name, string nsp, string name3, object comment)
+        {
+        }
+
+        public IntelliSenseItem(System.Drawing.Icon icon, string name, string comment)
+        {
+        }
+        public virtual int CompareTo(object obj) { throw new System.NotImplementedException(); }
+
+        public string Description { get; set; }
+
+        public string Text { get; set; }
+
+        public System.Drawing.Icon Icon { get; set; }
+
+        public string MainText { get; set; }
+    }
+}

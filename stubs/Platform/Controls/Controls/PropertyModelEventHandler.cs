@@ -1,0 +1,5 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    public delegate void PropertyModelEventHandler(object sender, PELTELOR.ElreVia.Core.Components.PropertyModelEventArgs e);
+}

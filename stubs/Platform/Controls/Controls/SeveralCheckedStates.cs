@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    public enum SeveralCheckedStates
+    {
+        Checked,
+        Unchecked,
+        CheckedButNotAll,
+        CheckedDisabled,
+        UncheckedDisabled
+    }
+}

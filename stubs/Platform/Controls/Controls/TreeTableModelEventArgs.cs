@@ -1,0 +1,13 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    public class TreeTableModelEventArgs : System.EventArgs
+    {
+        public TreeTableModelEventArgs(object node, int nColumnIndex, object node2)
+        {
+        }
+        public object Child { get; set; }
+
+        public int ChildIndex { get; set; }
+    }
+}

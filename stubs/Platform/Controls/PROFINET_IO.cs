@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Controls
+{
+    public class PROFINET_IO
+    {
+        public static PELTELOR.ElreVia.Controls.IIDENT_TYPE IDENT_TYPE { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class CellEditEventArgs : System.EventArgs
+    {
+        public object Value { get; set; }
+
+        public bool CancelEdit { get; set; }
+
+        public PELTELOR.ElreVia.Utilities.ICell Cell { get; set; }
+    }
+}

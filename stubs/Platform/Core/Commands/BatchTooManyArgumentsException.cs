@@ -1,0 +1,15 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Commands
+{
+    public class BatchTooManyArgumentsException : System.Exception
+    {
+        public BatchTooManyArgumentsException() { }
+
+        public BatchTooManyArgumentsException(string message) : base(message) { }
+
+        public BatchTooManyArgumentsException(string message, System.Exception innerException) : base(message, innerException) { }
+        public BatchTooManyArgumentsException(string[] batchCommand, int length, int m_nArgs)
+        {
+        }
+    }
+}

@@ -1,0 +1,353 @@
+// Stand-in for the platform's component manager: loads the part assemblies from the plug-in folder
+// (all assemblies beside the platform, or those the active profile names), finds classes by
+// [TypeGuid] and [SystemInterface], creates instances and the system instances, and injects them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using PELTELOR.ElreVia.Core.ComponentModel;
+
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public partial class ComponentManager
+    {
+        static ComponentManager s_singleton;
+
+        readonly object _lock = new object();
+        List<Type> _types;
+        Dictionary<Guid, Type> _typesByGuid;
+        readonly Dictionary<Type, object> _systemInstances = new Dictionary<Type, object>();
+        readonly Dictionary<Type, object> _sharedInstances = new Dictionary<Type, object>();
+        bool _bSystemInstancesCreated;
+
+        public ComponentManager()
+        {
+            if (s_singleton == null)
+                s_singleton = this;
+            InstanceFactory = new InstanceFactory(this);
+            RootFolder = Path.GetDirectoryName(typeof(ComponentManager).Assembly.Location);
+        }
+
+        public static ComponentManager Singleton
+        {
+            get
+            {
+                if (s_singleton == null)
+                    new ComponentManager();
+                return s_singleton;
+            }
+        }
+
+        /// <summary>The folder the plug-in assemblies are loaded from; the platform's own by default.</summary>
+        public string RootFolder { get; set; }
+
+        public string PlugInsFolder
+        {
+            get { return RootFolder; }
+        }
+
+        public string CommonFolder
+        {
+            get { return RootFolder; }
+        }
+
+        public string ActiveProfileName { get; set; }
+
+        /// <summary>Names of the assemblies to load (without extension); all beside the platform when null.</summary>
+        public IList<string> ProfileAssemblies { get; set; }
+
+        public InstanceFactory InstanceFactory { get; private set; }
+
+        public event EventHandler AllSystemInstancesCreated;
+
+        public bool SystemInstancesCreated
+        {
+            get { return _bSystemInstancesCreated; }
+        }
+
+        /// <summary>Every loadable class of the platform and the loaded parts.</summary>
+        public IList<Type> Types
+        {
+            get
+            {
+                EnsureLoaded();
+                return _types;
+            }
+        }
+
+        void EnsureLoaded()
+        {
+            lock (_lock)
+            {
+                if (_types != null)
+                    return;
+                var assemblies = new List<Assembly> { typeof(ComponentManager).Assembly };
+                foreach (string file in Directory.GetFiles(RootFolder, "*.dll").OrderBy(f => f, StringComparer.Ordinal))
+                {
+                    string name = Path.GetFileNameWithoutExtension(file);
+                    if (ProfileAssemblies == null ? !IsPartAssemblyName(name) : !ProfileAssemblies.Contains(name))
+                        continue;
+                    try
+                    {
+                        assemblies.Add(Assembly.LoadFrom(file));
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.Error.WriteLine("Could not load plug-in {0}: {1}", name, ex.Message);
+                    }
+                }
+                var types = new List<Type>();
+                foreach (Assembly assembly in assemblies.Distinct())
+                {
+                    Type[] found;
+                    try
+                    {
+                        found = assembly.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException ex)
+                    {
+                        found = ex.Types.Where(t => t != null).ToArray();
+                    }
+                    types.AddRange(found.Where(t => t.IsClass && !t.IsAbstract));
+                }
+                _types = types;
+                _typesByGuid = new Dictionary<Guid, Type>();
+                foreach (Type type in types)
+                {
+                    TypeGuidAttribute attribute = SafeTypeGuid(type);
+                    if (attribute != null && !_typesByGuid.ContainsKey(attribute.Guid))
+                        _typesByGuid[attribute.Guid] = type;
+                }
+            }
+        }
+
+        /// <summary>A part assembly is named after its numbered folder.</summary>
+        static bool IsPartAssemblyName(string name)
+        {
+            return name.Length > 4 && char.IsDigit(name[0]) && char.IsDigit(name[1]) && char.IsDigit(name[2]) && name[3] == '_';
+        }
+
+        static TypeGuidAttribute SafeTypeGuid(Type type)
+        {
+            try
+            {
+                return TypeGuidAttribute.FromType(type);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        static string[] SystemInterfaceNames(Type type)
+        {
+            try
+            {
+                return type.GetCustomAttributes(typeof(SystemInterfaceAttribute), false)
+                    .Cast<SystemInterfaceAttribute>().Select(a => Normalize(a.Interface)).ToArray();
+            }
+            catch (Exception)
+            {
+                return new string[0];
+            }
+        }
+
+        /// <summary>"_3S.ElreVia." and "PELTELOR.ElreVia." name one namespace.</summary>
+        internal static string Normalize(string name)
+        {
+            if (name != null && name.StartsWith("_3S.ElreVia."))
+                return "PELTELOR.ElreVia." + name.Substring("_3S.ElreVia.".Length);
+            return name;
+        }
+
+        public Type GetPlugInType(Guid typeGuid, bool bThrow)
+        {
+            EnsureLoaded();
+            Type type;
+            if (_typesByGuid.TryGetValue(typeGuid, out type))
+                return type;
+            if (bThrow)
+                throw new ArgumentException("No component with the type guid " + typeGuid);
+            return null;
+        }
+
+        /// <summary>The type guid of the class that serves the interface, or Guid.Empty.</summary>
+        internal Guid FindTypeGuid(Type wanted)
+        {
+            Type type = FindImplementation(wanted);
+            TypeGuidAttribute attribute = type == null ? null : SafeTypeGuid(type);
+            return attribute == null ? Guid.Empty : attribute.Guid;
+        }
+
+        /// <summary>Creates an instance of the class with the type guid, injected; throws when there is none.</summary>
+        public object CreateInstance(Guid typeGuid)
+        {
+            return Create(GetPlugInType(typeGuid, true));
+        }
+
+        public T CreateInstance<T>(Guid typeGuid)
+        {
+            return (T)CreateInstance(typeGuid);
+        }
+
+        public T TryCreateInstance<T>(Guid typeGuid)
+        {
+            object instance = CreateInstanceOrNull(typeGuid);
+            return instance is T ? (T)instance : default(T);
+        }
+
+        internal object CreateInstanceOrNull(Guid typeGuid)
+        {
+            Type type = GetPlugInType(typeGuid, false);
+            return type == null ? null : Create(type);
+        }
+
+        internal object Create(Type type)
+        {
+            object instance = Activator.CreateInstance(type, true);
+            if (HasInjections(type))
+                ComponentModel.ComponentModel.Singleton.InjectDependencies(instance, type);
+            return instance;
+        }
+
+        static bool HasInjections(Type type)
+        {
+            const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+            return type.GetProperties(flags).Cast<MemberInfo>().Concat(type.GetFields(flags))
+                .Any(m => m.GetCustomAttributes(true).Any(a => a.GetType().Name.StartsWith("Inject")));
+        }
+
+        /// <summary>
+        /// The class that serves an interface: a system instance class first, then a class with a
+        /// type guid that implements it.
+        /// </summary>
+        internal Type FindImplementation(Type wanted)
+        {
+            EnsureLoaded();
+            string name = Normalize(wanted.FullName);
+            Type system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Contains(name));
+            if (system != null)
+                return system;
+            system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Length > 0 && wanted.IsAssignableFrom(t));
+            if (system != null)
+                return system;
+            return _types.FirstOrDefault(t => wanted.IsAssignableFrom(t) && SafeTypeGuid(t) != null);
+        }
+
+        internal bool IsSystemInstanceType(Type type)
+        {
+            return SystemInterfaceNames(type).Length > 0;
+        }
+
+        /// <summary>The one shared instance that serves the interface, or null.</summary>
+        internal object CreateSingle(Type wanted, bool bShared)
+        {
+            Type type = FindImplementation(wanted);
+            if (type == null)
+                return null;
+            if (IsSystemInstanceType(type))
+                return GetOrCreateSystemInstance(type);
+            if (!bShared)
+                return Create(type);
+            lock (_sharedInstances)
+            {
+                object instance;
+                if (!_sharedInstances.TryGetValue(type, out instance))
+                    _sharedInstances[type] = instance = Create(type);
+                return instance;
+            }
+        }
+
+        /// <summary>An instance of every class with a type guid that implements the interface.</summary>
+        internal IEnumerable<object> CreateAll(Type wanted)
+        {
+            EnsureLoaded();
+            foreach (Type type in _types.Where(t => wanted.IsAssignableFrom(t) && (SafeTypeGuid(t) != null || IsSystemInstanceType(t))).ToList())
+                yield return IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type);
+        }
+
+        internal object GetOrCreateSystemInstance(Type type)
+        {
+            object instance;
+            lock (_systemInstances)
+            {
+                if (_systemInstances.TryGetValue(type, out instance))
+                    return instance;
+                instance = Activator.CreateInstance(type, true);
+                _systemInstances[type] = instance;
+            }
+            if (HasInjections(type))
+                ComponentModel.ComponentModel.Singleton.InjectDependencies(instance, type);
+            InstanceFactory.RaiseSystemInstanceCreated(instance);
+            return instance;
+        }
+
+        internal object FindSystemInstance(string stInterface, bool bCreate)
+        {
+            EnsureLoaded();
+            string name = Normalize(stInterface);
+            Type type = _types.FirstOrDefault(t => SystemInterfaceNames(t).Contains(name));
+            if (type == null)
+            {
+                Type wanted = _types.Select(t => t.Assembly).Distinct().Select(a => a.GetType(name, false)).FirstOrDefault(t => t != null)
+                    ?? typeof(ComponentManager).Assembly.GetType(name, false);
+                if (wanted == null)
+                    return null;
+                type = FindImplementation(wanted);
+                if (type == null || !IsSystemInstanceType(type))
+                    return null;
+            }
+            if (!bCreate)
+            {
+                lock (_systemInstances)
+                {
+                    object existing;
+                    return _systemInstances.TryGetValue(type, out existing) ? existing : null;
+                }
+            }
+            return GetOrCreateSystemInstance(type);
+        }
+
+        public T GetSystemInstance<T>()
+        {
+            object instance = FindSystemInstance(typeof(T).FullName, true);
+            return instance is T ? (T)instance : default(T);
+        }
+
+        /// <summary>
+        /// Creates every system instance, then tells those that wait for the others, then raises
+        /// AllSystemInstancesCreated.
+        /// </summary>
+        public void CreateSystemInstances(object showProgress)
+        {
+            EnsureLoaded();
+            var created = new List<object>();
+            foreach (Type type in _types.Where(IsSystemInstanceType).ToList())
+            {
+                try
+                {
+                    created.Add(GetOrCreateSystemInstance(type));
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine("Could not create system instance {0}: {1}", type.FullName, (ex.InnerException ?? ex).Message);
+                }
+            }
+            _bSystemInstancesCreated = true;
+            foreach (ISystemInstanceRequiresInitialization instance in created.OfType<ISystemInstanceRequiresInitialization>())
+            {
+                try
+                {
+                    instance.OnAllSystemInstancesAvailable();
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine("Initialization of {0} failed: {1}", instance.GetType().FullName, ex.Message);
+                }
+            }
+            if (AllSystemInstancesCreated != null)
+                AllSystemInstancesCreated(this, EventArgs.Empty);
+        }
+    }
+}

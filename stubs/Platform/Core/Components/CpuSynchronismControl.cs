@@ -1,0 +1,34 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public class CpuSynchronismControl : System.Windows.Forms.Control
+    {
+        public CpuSynchronismControl(PELTELOR.ElreVia.DeviceEditor.IDeviceEditorFrame deviceEditorFrame)
+        {
+        }
+        public void Dispose()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public void SelectPosition(long nPosition, int nLength)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public bool CanSelectPosition(long position, int length)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public void Save()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public void Reload()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

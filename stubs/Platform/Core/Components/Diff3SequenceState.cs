@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public enum Diff3SequenceState
+    {
+        EqualRange,
+        NoneDetermined,
+        MergeableRange,
+        ConflictRange
+    }
+}

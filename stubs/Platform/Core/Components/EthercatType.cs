@@ -1,0 +1,13 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public enum EthercatType
+    {
+        Bit,
+        USINT,
+        SDO,
+        BOOL,
+        UINT,
+        UDINT
+    }
+}

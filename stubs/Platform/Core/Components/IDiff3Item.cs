@@ -1,0 +1,16 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public interface IDiff3Item
+    {
+        PELTELOR.ElreVia.Core.Components.Diff3SequenceState SequenceState { get; }
+
+        object RightItem { get; }
+
+        object BaseItem { get; }
+
+        object LeftItem { get; }
+
+        PELTELOR.ElreVia.Core.Components.Diff3ItemState ItemState { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public interface IInputs
+    {
+        int Count { get; }
+
+        void Insert(int r, PELTELOR.ElreVia.CFCObject.ICFCPin pin);
+
+        void RemoveAt(int r);
+
+        object this[int r] { get; }
+    }
+}

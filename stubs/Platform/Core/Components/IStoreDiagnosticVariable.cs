@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public interface IStoreDiagnosticVariable
+    {
+        bool IsSeparateDiagnosticVariables { get; }
+
+        void NeedUpdate();
+
+        void Add(PELTELOR.ElreVia.Core.Components.IDiagnosticVariable diagnosticVariable);
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public interface ITimeSelectorCreator
+    {
+        string AttachedElementInstanceName { get; set; }
+
+        long[] Times { get; set; }
+
+        object Resolution { get; set; }
+
+        string Text { get; set; }
+
+        System.Drawing.Rectangle Position { get; set; }
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public class SerializableDictionary<T1, T2>
+    {
+        public SerializableDictionary()
+        {
+        }
+        public T2 this[T1 softMenuType]
+        {
+            get { throw new System.NotImplementedException(); }
+            set { throw new System.NotImplementedException(); }
+        }
+
+        public void Add(T1 selectedSoftMenuType, T2 metaMacros)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public bool ContainsKey(T1 selectedSoftMenuType)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public void Clear()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

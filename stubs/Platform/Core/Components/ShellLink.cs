@@ -1,0 +1,28 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public class ShellLink
+    {
+        public static PELTELOR.ElreVia.Core.Components.ILinkDisplayMode LinkDisplayMode { get; set; }
+
+        public ShellLink()
+        {
+        }
+        public int IconIndex { get; set; }
+
+        public string IconPath { get; set; }
+
+        public object DisplayMode { get; set; }
+
+        public string WorkingDirectory { get; set; }
+
+        public string Arguments { get; set; }
+
+        public string Target { get; set; }
+
+        public void Save(string stStartMenuFile)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

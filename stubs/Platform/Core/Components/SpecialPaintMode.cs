@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public enum SpecialPaintMode
+    {
+        None,
+        Pre,
+        Clear,
+        Post,
+        AfterEditorPaint,
+        Always,
+        NormalPaint
+    }
+}

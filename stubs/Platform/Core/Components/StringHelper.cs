@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public class StringHelper
+    {
+        public static object GetOnlineStateString(object onlineApplication, object instancePath)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

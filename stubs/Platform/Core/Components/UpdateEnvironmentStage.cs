@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public enum UpdateEnvironmentStage
+    {
+        Overall,
+        Errors,
+        LMMs,
+        Devices,
+        Libraries
+    }
+}

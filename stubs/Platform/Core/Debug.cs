@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class Debug
+    {
+        public static void Assert(bool arg0)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Device
+{
+    public interface IDeviceResolver
+    {
+        PELTELOR.ElreVia.Core.Device.IDeviceIdentification GetDeviceIdentification(string fullName);
+    }
+}

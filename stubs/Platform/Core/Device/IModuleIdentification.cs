@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Device
+{
+    public interface IModuleIdentification : PELTELOR.ElreVia.Core.Device.IDeviceIdentification
+    {
+        string ModuleId { get; }
+
+        int Type { get; }
+
+        string Id { get; }
+
+        string Version { get; }
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Devices
+{
+    public class J1939ErrorBase
+    {
+        public virtual long Position { get; set; }
+
+        public virtual object Severity { get; set; }
+
+        public virtual string Text { get; set; }
+
+        public PELTELOR.ElreVia.Core.Devices.IMessagePositionHelper MessagePositionHelper { get; set; }
+
+        public System.Guid ObjectGuid { get; set; }
+
+        public int ProjectHandle { get; set; }
+
+        protected J1939ErrorBase(int nProjectHandle, System.Guid objectGuid, bool bCompileMessage)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class DownloadManager
+    {
+        public static PELTELOR.ElreVia.DeviceObject.IInstance Instance()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class DriveHardwareSummaryViewModel
+    {
+        public DriveHardwareSummaryViewModel(object wizardManager)
+        {
+        }
+        public void Dispose()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public enum DtmState
+    {
+        DtmIsContinously,
+        DtmIsScaning,
+        DtmIsSingleScaning,
+        DtmIsWriting,
+        DtmIsReading,
+        DtmStateOnLine,
+        DtmStateOnLineSingleChannel
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class EditChannelsCW
+    {
+        public EditChannelsCW()
+        {
+        }
+        public PELTELOR.ElreVia.Core.ViewModelBaseWizardManagerEvents DataContext { get; set; }
+
+        public void ShowDialog()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.External
+{
+    public interface IFileReference
+    {
+        byte[] GetPhysicalData();
+        string RelativePath { get; }
+
+        System.DateTime LastModification { get; }
+
+        int ProjectHandle { get; }
+
+        void Update();
+
+        string GetAbsolutePath(bool arg0);
+    }
+}

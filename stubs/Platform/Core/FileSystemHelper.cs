@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class FileSystemHelper
+    {
+        public static void CreateDirectoryIfNotExisting(string stUnzipPath)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IBackgroundSettings2 : PELTELOR.ElreVia.Core.IBackgroundSettings
+    {
+        object BackgroundGradient { get; set; }
+
+        bool UseBackgroundGradient { get; set; }
+
+        object NamedBackgroundColor { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IBoxTreeBox5 : PELTELOR.ElreVia.NWLObject.IBoxTreeBox4
+    {
+        PELTELOR.ElreVia.Core.Objects.IEno Eno { get; }
+
+        PELTELOR.ElreVia.Core.Objects.IEn En { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface ICAMPoint2 : PELTELOR.ElreVia.Core.ICAMPoint
+    {
+        bool IsJEditable { get; set; }
+
+        bool IsAEditable { get; set; }
+
+        bool IsVEditable { get; set; }
+
+        bool IsYEditable { get; set; }
+    }
+}

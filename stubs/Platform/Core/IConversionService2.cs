@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IConversionService2 : PELTELOR.ElreVia.Core.IConversionService
+    {
+        void Execute(System.Guid newApplication, string pROGRAM_NAME, PELTELOR.ElreVia.Core.ConversionConfiguration configuration, string stSourcePath, ref System.Collections.Generic.List<object> convertMessages, ref string stGeneratedFileName, string empty, string empty7, PELTELOR.ElreVia.Core.IVisualElementInterface visualElementInterface);
+    }
+}

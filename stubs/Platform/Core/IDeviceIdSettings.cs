@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IDeviceIdSettings
+    {
+        object Version { get; }
+
+        object Id { get; }
+
+        object Type { get; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IFbInstance3 : PELTELOR.ElreVia.Core.IFbInstance2
+    {
+        string InitMethodName { get; }
+
+        string FbNameDiag { get; }
+
+        string FbName { get; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IFbInstance4 : PELTELOR.ElreVia.Core.IFbInstance3
+    {
+        string InitMethodName { get; set; }
+
+        string FbNameDiag { get; set; }
+
+        PELTELOR.ElreVia.DeviceObject.IInstance Instance { get; }
+    }
+}

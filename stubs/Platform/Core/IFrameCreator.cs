@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IFrameCreator
+    {
+        void SetVisualizationParameter(string stFullVisuNamePath, string stOrgParamName, object second);
+
+        void SetContainedVisualizations(string[] arg0, int nProj, System.Guid gdApp);
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IGeneratedPaintResult2 : PELTELOR.ElreVia.Core.IGeneratedPaintResult
+    {
+        object AvailableCommandCount { get; }
+
+        object AvailableUsedBufferSize { get; }
+
+        object PaintInformation { get; }
+    }
+}

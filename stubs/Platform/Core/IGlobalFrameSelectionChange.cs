@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IGlobalFrameSelectionChange
+    {
+        string IndexExpression { get; }
+
+        string AssignExpression { get; }
+
+        string AssignDirectly { get; }
+
+        PELTELOR.ElreVia.Core.GlobalAssignType Type { get; }
+    }
+}

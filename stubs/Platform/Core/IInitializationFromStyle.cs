@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IInitializationFromStyle
+    {
+        object DefaultValue { get; }
+
+        string MemberPath { get; }
+
+        object Type { get; }
+
+        string StyleEntryName { get; }
+    }
+}

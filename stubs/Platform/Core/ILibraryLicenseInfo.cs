@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface ILibraryLicenseInfo
+    {
+        string NoLicenseText { get; }
+
+        object DetailsText { get; }
+
+        bool CheckLicense();
+    }
+}

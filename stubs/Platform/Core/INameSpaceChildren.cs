@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface INameSpaceChildren
+    {
+        bool TryGetValue(string arg0, out PELTELOR.ElreVia.Core.SymbolConfigNamespaceTreeTableNode subElement);
+    }
+}

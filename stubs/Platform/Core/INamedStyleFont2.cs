@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface INamedStyleFont2 : PELTELOR.ElreVia.Core.INamedStyleFont
+    {
+        object FontColor { get; }
+
+        void SetFontColor(object objColor);
+    }
+}

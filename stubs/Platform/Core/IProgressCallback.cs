@@ -1,0 +1,18 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IProgressCallback
+    {
+        bool Abortable { get; set; }
+
+        bool Aborting { get; }
+
+        void TaskProgress(string backupAndRestore_UnzippingFile, int bytesRead);
+
+        void NextTask(string sTaskImporting, int count, string empty);
+
+        void Finish();
+
+        void TaskProgress(string empty);
+    }
+}

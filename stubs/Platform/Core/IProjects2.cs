@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IProjects2 : PELTELOR.ElreVia.Core.IProjects
+    {
+        event PELTELOR.ElreVia.Core.ProjectImportedEventHandler ProjectImported;
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IRecipeManagerStorageSettings2 : PELTELOR.ElreVia.RecipeManObject.IRecipeManagerStorageSettings
+    {
+        bool AutoSaveRecipes { get; }
+    }
+}

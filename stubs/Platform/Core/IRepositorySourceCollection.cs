@@ -1,0 +1,15 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IRepositorySourceCollection : System.Collections.Generic.IEnumerable<object>
+    {
+        object this[int nIndex] { get; }
+        int Count { get; }
+
+        void RemoveRepositorySource(object src, bool bDestroy);
+
+        void AddRepositorySource(string stName, string stVisuRepository, bool bInternal);
+
+        void MoveRepositorySource(object src, int nIndex);
+    }
+}

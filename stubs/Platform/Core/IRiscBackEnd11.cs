@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IRiscBackEnd11 : PELTELOR.ElreVia.Core.IRiscBackEnd10
+    {
+        int FloatingGPRegister { get; }
+
+        bool SupportSetNextStatement { get; }
+    }
+}

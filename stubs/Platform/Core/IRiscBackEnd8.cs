@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IRiscBackEnd8 : PELTELOR.ElreVia.Core.IRiscBackEnd7
+    {
+        bool FPUSupport { get; }
+
+        void CodeNops(int arg0);
+    }
+}

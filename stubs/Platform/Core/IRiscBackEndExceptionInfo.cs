@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IRiscBackEndExceptionInfo
+    {
+        void CodeCall(PELTELOR.ElreVia.Core.IRegister regAddress, bool bExternal, bool bForceExceptionInfo);
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface ISignature4 : PELTELOR.ElreVia.Core.LanguageModel.ISignature3
+    {
+        string ChecksumNoInit { get; }
+
+        string Checksum { get; }
+
+        string OrgName { get; }
+
+        string LibraryPath { get; }
+
+        object Name { get; }
+
+        object ParentSignatureId { get; }
+
+        int PackMode { get; }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface ISymbolConfigVariable2 : PELTELOR.ElreVia.Utilities.ISymbolConfigVariable
+    {
+        string TypeLibraryId { get; }
+
+        string FullQualifiedBaseType { get; }
+
+        string Comment { get; }
+
+        object AttributeAccess { get; }
+
+        bool ExportedViaAttribute { get; }
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IVisualSourcePosition2 : PELTELOR.ElreVia.Core.IVisualSourcePosition
+    {
+        long Position { get; }
+
+        int ConfiguredInputActionNr { get; set; }
+
+        int ConfiguredInputEventNr { get; set; }
+
+        int ConfiguredInputActionData { get; set; }
+
+        void SetElementNumber(short arg0);
+
+        void SetElementName(bool arg0);
+
+        void SetConfiguredInput(bool arg0);
+
+        void SetCompilePosition(bool arg0);
+
+        void SetTypeNodeId(object idNumber);
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IVisualSourcePosition3 : PELTELOR.ElreVia.Core.IVisualSourcePosition2
+    {
+        bool HotkeyPosition { get; }
+
+        long Position { get; set; }
+
+        bool IsHotkeyActionPosition { get; set; }
+
+        bool IsHotkeyKeyPosition { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IVisualSourcePosition4 : PELTELOR.ElreVia.Core.IVisualSourcePosition3
+    {
+        long Position { get; }
+
+        void SetElementNumber(short arg0);
+    }
+}

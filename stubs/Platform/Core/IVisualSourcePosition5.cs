@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IVisualSourcePosition5 : PELTELOR.ElreVia.Core.IVisualSourcePosition4
+    {
+        long Position { get; }
+
+        ushort VisuManagerGeneralPosition { get; set; }
+
+        bool IsVisuManagerGeneralPosition { get; set; }
+    }
+}

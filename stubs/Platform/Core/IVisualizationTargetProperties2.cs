@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IVisualizationTargetProperties2 : PELTELOR.ElreVia.Core.IVisualizationTargetProperties
+    {
+        PELTELOR.ElreVia.Core.IAvailableTargetConstraintsProvider AvailableTargetConstraints { get; }
+    }
+}

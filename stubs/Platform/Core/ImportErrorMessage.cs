@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class ImportErrorMessage
+    {
+        public ImportErrorMessage(object name, object exception)
+        {
+        }
+
+        public ImportErrorMessage(System.Exception exc)
+        {
+        }
+    }
+}

@@ -1,0 +1,45 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public class AbstractExportedUserDefTypeSignature
+    {
+        public System.Collections.IEnumerable ExportedExecutables { get; set; }
+
+        public PELTELOR.ElreVia.Core.LanguageModel.ISignature6 Signature { get; set; }
+
+        public System.Collections.IEnumerable ExportedMembers { get; set; }
+
+        public string InstanceBaseName { get; set; }
+
+        public System.Collections.Generic.IList<object> ExportedProps { get; set; }
+
+        public System.Collections.Generic.IList<object> ExportedVars { get; set; }
+
+        public PELTELOR.ElreVia.Core.LanguageModel.ICommentsAndAttributes CommentsAndAttributes { get; set; }
+
+        public PELTELOR.ElreVia.Core.LanguageModel.IBaseSignature BaseSignature { get; set; }
+
+        public object TypeClass { get; set; }
+
+        public int OutputSwapSize { get; set; }
+
+        public object NativeSize { get; set; }
+
+        public object OutputDataSize { get; set; }
+
+        public System.Collections.IEnumerable AlphabeticallySortedTypeMembers { get; set; }
+
+        public bool MembersAreAlphabeticallySortedByChance { get; set; }
+
+        public int ExportedMemberCount { get; set; }
+
+        public PELTELOR.ElreVia.Core.Messages.SymbolConfigMessageHandler Model { get; set; }
+
+        public bool SystemNameSpaceForced { get; set; }
+
+        public object GetFullQualifiedInstanceIdentifier()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

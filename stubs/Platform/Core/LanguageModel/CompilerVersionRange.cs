@@ -1,0 +1,17 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public class CompilerVersionRange
+    {
+        public static object MIN_VERSION { get; set; }
+
+        public CompilerVersionRange(string stCompilerVersionRange)
+        {
+        }
+
+        public CompilerVersionRange(object compilerVersion, object arg1)
+        {
+        }
+        public System.Version FromVersion { get; set; }
+    }
+}

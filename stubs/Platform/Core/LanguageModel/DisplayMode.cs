@@ -1,0 +1,46 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public enum DisplayMode
+    {
+        Hexadecimal,
+        ItfSort,
+        Hex,
+        LibraryIECLiteral,
+        ShowAllElements,
+        Name,
+        DefaultFormat,
+        Replace,
+        BinaryView,
+        HexView,
+        InitialValue,
+        IecType,
+        CurrentValue,
+        ParseableReadable,
+        Binary,
+        Decimal,
+        DisplayText,
+        AlwaysIEC,
+        RadixAsPrefix,
+        BaseAndEnum,
+        Identifier,
+        ShortNames,
+        SourceCode,
+        Bin,
+        Dec,
+        IECLanguageDefault,
+        MinShape,
+        IecExtended,
+        Declaration,
+        Compact,
+        Dword,
+        SignatureFromIECToElreVia,
+        Standard,
+        RawValue,
+        Format,
+        Source,
+        IecLiteral,
+        IECSyntaxWithDeref,
+        DisplayClassIdentifier
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface IAbsoluteAddressInfo : PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo
+    {
+        byte BitOffset { get; }
+
+        int Area { get; }
+
+        int Offset { get; }
+
+        int Size { get; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface IBitAddressInfo
+    {
+        PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo Base { get; }
+
+        int BitOffset { get; }
+
+        int Size { get; }
+    }
+}

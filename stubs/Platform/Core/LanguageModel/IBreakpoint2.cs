@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface IBreakpoint2 : PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint
+    {
+        object OffsetGPRegister { get; }
+
+        int AreaGPRegister { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface ICompoAccessExpression : PELTELOR.ElreVia.Core.LanguageModel.IExpression2, PELTELOR.ElreVia.Core.LanguageModel.IExpression
+    {
+        PELTELOR.ElreVia.Core.LanguageModel.IExpression Right { get; }
+
+        PELTELOR.ElreVia.Core.LanguageModel.IExpression Left { get; }
+    }
+}

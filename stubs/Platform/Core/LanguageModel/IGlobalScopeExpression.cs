@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface IGlobalScopeExpression : PELTELOR.ElreVia.Core.LanguageModel.IExpression
+    {
+        PELTELOR.ElreVia.Core.LanguageModel.IExpression Base { get; }
+    }
+}

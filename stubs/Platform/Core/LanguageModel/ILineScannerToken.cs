@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface ILineScannerToken
+    {
+        int Length { get; }
+
+        int LineOffset { get; }
+
+        PELTELOR.ElreVia.Core.LanguageModel.TokenType Type { get; }
+    }
+}

@@ -1,0 +1,58 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface IScanner
+    {
+        bool AllowMultipleUnderlines { get; set; }
+
+        int SourceOffset { get; }
+
+        bool IncludeWhitespaces { get; set; }
+
+        PELTELOR.ElreVia.Core.LanguageModel.TokenType GetNext(out object token);
+
+        int Match(object identifier, bool arg1, out object token);
+
+        PELTELOR.ElreVia.Core.LanguageModel.Operator GetOperator(object token);
+
+        void SetPosition(object waitToken);
+
+        string GetIdentifier(object tokenFirst);
+
+        void GetInteger(object token, out ulong uiCalc, out bool bSigned, out object op, out bool bDuplicate);
+
+        void Initialize(string stToken);
+
+        string GetOperatorText(PELTELOR.ElreVia.Core.LanguageModel.Operator pOUType);
+
+        string GetTokenText(object tok);
+
+        void GetLDuration(object tok1, out ulong ulTickMult, out bool bOverflow);
+
+        void GetDuration(object tok1, out uint ulVal, out bool bOverflow);
+
+        string[] GetConversionOperators();
+
+        PELTELOR.ElreVia.Core.LanguageModel.Operator[] GetDataTypes();
+
+        PELTELOR.ElreVia.Core.LanguageModel.Operator[] GetOperators(object sT);
+
+        PELTELOR.ElreVia.Core.LanguageModel.Operator[] GetKeywords(object sT);
+
+        void GetConversion(object token, ref PELTELOR.ElreVia.Core.LanguageModel.Operator opSourceType, ref PELTELOR.ElreVia.Core.LanguageModel.Operator opDestinationType);
+
+        void GetReal(object t, ref double val, ref object exp, ref bool ovr);
+
+        void GetTimeOfDay(object t, out System.DateTime val, out bool ovr);
+
+        void GetDateAndTime(object t, out System.DateTime val, out bool ovr);
+
+        void GetDate(object t, out System.DateTime val, out bool ovr);
+
+        bool GetBoolean(object t);
+
+        string GetOperatorText(object pOUType, bool arg1);
+
+        void GetDirectVariable(object idtoken, out PELTELOR.ElreVia.Core.LanguageModel.DirectVariableLocation location, out PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize size, out int[] indices, out bool isIncomplete);
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface ISourcePosition
+    {
+        short Length { get; }
+
+        short PositionOffset { get; }
+
+        long Position { get; }
+
+        System.Guid ObjectGuid { get; }
+
+        int ProjectHandle { get; }
+
+        long PositionCombination { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface IToken
+    {
+        PELTELOR.ElreVia.Core.LanguageModel.TokenType Type { get; }
+
+        int Length { get; }
+
+        int SourceOffset { get; }
+
+        object SourceLine { get; }
+    }
+}

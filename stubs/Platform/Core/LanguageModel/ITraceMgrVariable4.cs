@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface ITraceMgrVariable4 : PELTELOR.ElreVia.Core.ITraceMgrVariable3
+    {
+        string DescriptionTextID { get; set; }
+
+        string AttachedYAxis { get; set; }
+
+        bool DisplayVariableName { get; set; }
+
+        bool Enabled { get; }
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public enum KindOfLiteral
+    {
+        Signed,
+        Unsigned,
+        SignedLongType,
+        BoolType,
+        UnsignedLongType,
+        StringType,
+        FloatType,
+        LT_SIGNED,
+        LT_UNSIGNED,
+        Bool,
+        Float,
+        Int,
+        String,
+        UInt,
+        BOOL,
+        SIGNED,
+        UNSIGNED,
+        FLOAT,
+        STRING,
+        B_BOOLEAN,
+        REAL,
+        INTEGER,
+        UNDEFINED,
+        Integer,
+        Time,
+        KindOfSigned,
+        KindOfUnsigned,
+        UnsignedLong,
+        SignedLong,
+        UnsignedInteger,
+        SignedInt,
+        UnsignedInt,
+        Double,
+        BoolValue
+    }
+}

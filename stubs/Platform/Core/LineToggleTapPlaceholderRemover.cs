@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class LineToggleTapPlaceholderRemover
+    {
+        public LineToggleTapPlaceholderRemover()
+        {
+        }
+    }
+}

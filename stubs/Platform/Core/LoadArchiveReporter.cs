@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class LoadArchiveReporter
+    {
+        public LoadArchiveReporter()
+        {
+        }
+        public object IncompleteDeserializationInfo { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Messages
+{
+    public class AlarmManagementMessage
+    {
+        public AlarmManagementMessage(string text, int projectHandle, System.Guid objectGuid, int arg3, object warning)
+        {
+        }
+    }
+}

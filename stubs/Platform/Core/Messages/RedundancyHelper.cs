@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Messages
+{
+    public class RedundancyHelper
+    {
+        public static object GetRedundancyInfo(int handle)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Messages
+{
+    public class TextListMessage
+    {
+        public TextListMessage(string exportFailedSameFile_Error, int nProjectHandle, System.Guid empty, long nPosition, object error)
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class MissingTypeInformation
+    {
+        public object OwningPackageVersion { get; set; }
+
+        public object OwningPackageName { get; set; }
+
+        public System.Guid OwningPackageId { get; set; }
+
+        public object MissingTypeGuid { get; set; }
+    }
+}

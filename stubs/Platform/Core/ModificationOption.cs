@@ -1,0 +1,13 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public enum ModificationOption
+    {
+        DataPoolExclusive,
+        ModificationAllowed,
+        Modify,
+        Rename,
+        Remove,
+        Nothing
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class NWLElementPosition
+    {
+        public static long OwnerField { get; set; }
+
+        public static long PanelItem { get; set; }
+
+        public static long Network { get; set; }
+
+        public static long Full { get; set; }
+
+        public static long EnParam { get; set; }
+
+        public static long Combine(object id, long lElementPosition)
+        {
+            throw new System.NotImplementedException();
+        }
+        public static void Split(long nOffsetInPosition, out long nObjId, out long nElement)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class NWLItemFinder
+    {
+        public NWLItemFinder(long nObjId)
+        {
+        }
+        public object Item { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class AssignGenericAction<T>
+    {
+        public AssignGenericAction(object Content, object typesMap, object typesMap2, System.Action<object, object> arg3)
+        {
+        }
+    }
+}

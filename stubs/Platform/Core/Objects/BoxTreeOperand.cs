@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class BoxTreeOperand
+    {
+        public BoxTreeOperand()
+        {
+        }
+        public PELTELOR.ElreVia.NWLObject.INWLItem Operand { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class CAMProperty
+    {
+        public CAMProperty()
+        {
+        }
+        public object Clone()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class CrossRefSearchType
+    {
+        public static object Symbol { get; set; }
+
+        public static object Variable { get; set; }
+
+        public static PELTELOR.ElreVia.Core.Objects.CrossRefSearchType Exact { get; set; }
+
+        public static object Access { get; set; }
+
+        public static object All { get; set; }
+
+        public static object InActiveConfiguration { get; set; }
+
+        public static object MATCHED { get; set; }
+
+        public static object UNMATCHED { get; set; }
+        public bool HasFlag(object inActiveConfiguration)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

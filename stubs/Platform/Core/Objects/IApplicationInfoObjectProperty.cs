@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public interface IApplicationInfoObjectProperty
+    {
+        object GetValue(string arg0);
+
+        bool ContainsValue(string arg0);
+    }
+}

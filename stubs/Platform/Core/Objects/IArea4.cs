@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public interface IArea4 : PELTELOR.ElreVia.Core.Objects.IArea3
+    {
+        int Index { get; }
+
+        int MaximalAreaSize { get; }
+
+        long Size { get; }
+    }
+}

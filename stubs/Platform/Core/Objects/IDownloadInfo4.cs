@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public interface IDownloadInfo4 : PELTELOR.ElreVia.Core.Objects.IDownloadInfo3
+    {
+        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation SegmentInfoLocation { get; }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public interface IFlags
+    {
+        bool Rtrig { get; }
+
+        bool Ftrig { get; }
+        bool Jump { get; }
+
+        bool Return { get; }
+
+        PELTELOR.ElreVia.Core.SubItemTypeFlagsPdoMapping PdoMapping { get; }
+
+        bool PdoMappingSpecified { get; }
+
+        PELTELOR.ElreVia.Core.Objects.IAccess Access { get; }
+
+        bool HasFlag(object persistent);
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class ILStatement
+    {
+        public ILStatement()
+        {
+        }
+        public object PostFix { get; set; }
+
+        public PELTELOR.ElreVia.Core.LanguageModel.IOperand Operand { get; set; }
+
+        public object PreFix { get; set; }
+
+        public string Operator { get; set; }
+    }
+}

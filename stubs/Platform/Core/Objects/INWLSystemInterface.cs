@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public interface INWLSystemInterface
+    {
+        bool CompilerVersionChangeover { get; }
+
+        bool AlreadySeen { get; set; }
+
+        bool CriticalWarning { get; }
+
+        PELTELOR.ElreVia.Core.Objects.IProjectVersions ProjectVersions { get; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public interface ISVObjectStreamEntry
+    {
+        object Path { get; }
+
+        System.Guid ParentSVNodeGuid { get; }
+
+        bool IsRoot { get; }
+    }
+}

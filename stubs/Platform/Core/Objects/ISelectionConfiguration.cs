@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public interface ISelectionConfiguration
+    {
+        PELTELOR.ElreVia.Core.Objects.SelectionCardinality SelectionCardinality { get; }
+
+        bool AllowEmptySelection { get; }
+
+        uint Count { get; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public interface ITraceObject3 : PELTELOR.ElreVia.TraceObject.ITraceObject2
+    {
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public interface IVisualElemDelegate2 : PELTELOR.ElreVia.Core.IVisualElemDelegate
+    {
+        void DynamicArrayChildInserted(object visualElemMemberProvider, PELTELOR.ElreVia.Core.Objects.IDynamicArrayNode dynamicArrayNode, PELTELOR.ElreVia.VisualElem.ITypeNode child);
+
+        void DynamicArrayChildDeleted(object visualElemMemberProvider, PELTELOR.ElreVia.Core.Objects.IDynamicArrayNode dynamicArrayNode, int iDeleteIndex);
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class InstallableVisualElement
+    {
+        public static PELTELOR.ElreVia.Core.Objects.InstallableVisualElement[] CreateInstances(object content)
+        {
+            throw new System.NotImplementedException();
+        }
+        public string InstallationLibrary { get; set; }
+
+        public System.Collections.Generic.IEnumerable<string> NecessaryLibraries { get; set; }
+
+        public object[] AvailableInputs { get; set; }
+
+        public string PublicObjectFactoryInterface { get; set; }
+
+        public bool NeedsPublicObjectFactoryInterface { get; set; }
+
+        public string InterfaceAssembly { get; set; }
+
+        public bool NeedsInterfaceAssembly { get; set; }
+
+        public string AdditionalPous { get; set; }
+
+        public bool NeedsAdditionalPous { get; set; }
+
+        public object TypeName { get; set; }
+
+        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.RequiredIdentifier> RequiredIdentifiers { get; set; }
+
+        public bool NeedsRequiredIdentifiers { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class LibraryPropertiesInformation
+    {
+        public object VersionConstraintsAttributeValue { get; set; }
+
+        public object NecessaryLibUpdates { get; set; }
+
+        public object NecessaryVisuUpdates { get; set; }
+
+        public System.Guid UpdateProviderGuid { get; set; }
+
+        public bool LoadLibrariesIntoProject { get; set; }
+
+        public bool DoCodeConversion { get; set; }
+
+        public string LanguageModelVersion { get; set; }
+
+        public bool DevicePlaceholdersUsed { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class ObjectCancelEventArgs : System.EventArgs
+    {
+        public System.Guid ObjectGuid { get; set; }
+
+        public int ProjectHandle { get; set; }
+
+        public PELTELOR.ElreVia.Utilities.IException Exception { get; set; }
+
+        public void Cancel(object ex)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

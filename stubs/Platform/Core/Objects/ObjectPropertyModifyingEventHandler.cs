@@ -1,0 +1,5 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public delegate void ObjectPropertyModifyingEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.ObjectPropertyCancelEventArgs e);
+}

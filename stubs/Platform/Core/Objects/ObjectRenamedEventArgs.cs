@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class ObjectRenamedEventArgs : System.EventArgs
+    {
+        public System.Guid ObjectGuid { get; set; }
+
+        public int ProjectHandle { get; set; }
+
+        public object[] NewName { get; set; }
+
+        public string OldName { get; set; }
+    }
+}

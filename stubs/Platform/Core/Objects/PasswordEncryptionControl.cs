@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class PasswordEncryptionControl : System.Windows.Forms.Control
+    {
+        public PasswordEncryptionControl()
+        {
+        }
+        public bool Save(ref string stMessage, ref System.Windows.Forms.Control failedControl)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

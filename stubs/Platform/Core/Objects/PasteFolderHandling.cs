@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public enum PasteFolderHandling
+    {
+        CreateExactCopy,
+        PasteFolderHandling_Default,
+        AlwaysAsk,
+        AlwaysPaste,
+        NeverSkip
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class PluginConstraintHelper
+    {
+        public PluginConstraintHelper()
+        {
+        }
+        public object ResultingConstraints { get; set; }
+
+        public void AddConstraintsFromAttribute(object versionConstraintsAttributeValue)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

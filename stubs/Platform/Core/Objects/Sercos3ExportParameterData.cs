@@ -1,0 +1,19 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class Sercos3ExportParameterData
+    {
+        public Sercos3ExportParameterData()
+        {
+        }
+        public System.Collections.Generic.IList<object> subelements { get; set; }
+
+        public uint uiParameterId { get; set; }
+
+        public uint uiConnectionNumber { get; set; }
+
+        public object uiBitSize { get; set; }
+
+        public object uiBitOffset { get; set; }
+    }
+}

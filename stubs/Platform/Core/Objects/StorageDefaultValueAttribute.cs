@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
+    public class StorageDefaultValueAttribute : System.Attribute
+    {
+        public StorageDefaultValueAttribute(object arg0)
+        {
+        }
+    }
+}

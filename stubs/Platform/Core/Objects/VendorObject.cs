@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class VendorObject
+    {
+        public VendorObject(string vendor)
+        {
+        }
+        public string Vendor { get; set; }
+    }
+}

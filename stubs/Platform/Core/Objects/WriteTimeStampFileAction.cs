@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class WriteTimeStampFileAction
+    {
+        public WriteTimeStampFileAction(string arg0, long ticks)
+        {
+        }
+    }
+}

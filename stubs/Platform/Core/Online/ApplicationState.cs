@@ -1,0 +1,42 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public enum ApplicationState
+    {
+        run,
+        stop,
+        Unknown,
+        Running,
+        halt_on_bp,
+        RUNNING,
+        none,
+        RUN,
+        STOP,
+        AS_RUN,
+        AS_SINGLE_CYCLE,
+        AS_STARTEDBUTSTOPPED,
+        AS_SOURCECODEDOWNLOADEDBUTSTOPPED,
+        DontCare,
+        Bootable,
+        FlowTraceActive,
+        OutputsDisabled,
+        ForcedOutputs,
+        SimulationActive,
+        Undefined,
+        InputsWritable,
+        InputsDisabled,
+        PersistenceDataChanged,
+        ForcedInputs,
+        InsertWritable,
+        ResetActive,
+        OutputsWritable,
+        ReadOnlyKanelActive,
+        None,
+        Empty,
+        BreakpointReached,
+        Stop,
+        Run,
+        NotLinked,
+        Breakpoint
+    }
+}

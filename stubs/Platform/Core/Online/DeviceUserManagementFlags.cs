@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public enum DeviceUserManagementFlags
+    {
+        IsAdmin,
+        AllowRightsChange,
+        AddRemove,
+        CanChangePassword,
+        MustChangePasswordAtNextLogin,
+        AdministratorGroup,
+        UsersAreLoggedIn
+    }
+}

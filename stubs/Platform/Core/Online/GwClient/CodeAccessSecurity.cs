@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Online.GwClient
+{
+    public class CodeAccessSecurity
+    {
+        public static void AssertCallerHasKeyFlag(string arg0)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public interface IDeviceAddress
+    {
+        int Length { get; }
+
+        void SetAddress(string oldAddress);
+
+        bool IsAncestorOf(PELTELOR.ElreVia.Core.Online.IDeviceAddress deviceAddress);
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public interface IOnlineDevice19 : PELTELOR.ElreVia.Core.Online.IOnlineDevice18
+    {
+        bool IsConnected { get; }
+
+        void ResetLoggedOnUser();
+
+        void SetLoggedOnUser(string stLoggedOnUser, string stLoggedOnPw);
+
+        void SharedDisconnect(object objConnectToken);
+
+        bool SendEchoService(bool arg0, out System.TimeSpan utRespTime, out int iPayload);
+
+        void SharedConnect(object objConnectToken);
+    }
+}

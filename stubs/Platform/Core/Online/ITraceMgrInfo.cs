@@ -1,0 +1,26 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public interface ITraceMgrInfo
+    {
+        PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcTypeClass { get; set; }
+
+        uint uiSize { get; set; }
+
+        uint uiAddress { get; set; }
+
+        uint uiOffset { get; set; }
+
+        ushort usArea { get; set; }
+
+        PELTELOR.ElreVia.Core.Online.AddressFlags afAddressFlags { get; set; }
+
+        int nBitOffset { get; set; }
+
+        uint uiInstance { get; set; }
+
+        uint uiModuleType { get; set; }
+
+        uint uiParameterId { get; set; }
+    }
+}

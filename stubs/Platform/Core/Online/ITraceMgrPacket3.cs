@@ -1,0 +1,24 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public interface ITraceMgrPacket3 : PELTELOR.ElreVia.VisualElem.Trace.ITraceMgrPacket2
+    {
+        uint uiBufferEntries { get; }
+
+        uint uiEveryNCycles { get; }
+
+        object stComment { get; }
+
+        uint uiPostTriggerSamples { get; set; }
+
+        string TriggerLevel { get; }
+
+        PELTELOR.ElreVia.Core.Online.ITraceMgrInfo tmiTrigger { get; }
+
+        string stApplicationName { get; }
+
+        string stTriggerVariable { get; }
+
+        object tfTriggerFlags { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public class MonitoringReadResult
+    {
+        public MonitoringReadResult(object unknown)
+        {
+        }
+
+        public MonitoringReadResult(PELTELOR.ElreVia.Core.Online.MonitoringErrorCode unknown, ushort usId)
+        {
+        }
+
+        public MonitoringReadResult(PELTELOR.ElreVia.Core.Online.MonitoringErrorCode unknown, ushort usId, byte[] arrbData)
+        {
+        }
+        public byte[] Value { get; set; }
+
+        public int Code { get; set; }
+
+        public int VarId { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public class OnlineExpressionException : System.Exception
+    {
+        public OnlineExpressionException() { }
+
+        public OnlineExpressionException(string message) : base(message) { }
+
+        public OnlineExpressionException(string message, System.Exception innerException) : base(message, innerException) { }
+        public OnlineExpressionException(object expression, string arg1, object indexAccessNotResolvable)
+        {
+        }
+        public object Expression { get; set; }
+    }
+}

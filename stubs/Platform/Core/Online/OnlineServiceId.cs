@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public class OnlineServiceId
+    {
+        public static long Plc { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public enum OnlineX509CertStates
+    {
+        EnrollmentPending,
+        KeyCreationPending,
+        Enrollment,
+        OK
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.OnlineHelp
+{
+    public class FileCommandCategory
+    {
+        public static System.Guid Guid { get; set; }
+    }
+}

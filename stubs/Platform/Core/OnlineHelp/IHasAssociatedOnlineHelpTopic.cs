@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.OnlineHelp
+{
+    public interface IHasAssociatedOnlineHelpTopic
+    {
+        string GetOnlineHelpUrl();
+
+        string GetOnlineHelpKeyword();
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.OnlineHelp
+{
+    public delegate void PathChangedEventHandler(object sender, PELTELOR.ElreVia.PackageManagement.PathChangedEventArgs e);
+}

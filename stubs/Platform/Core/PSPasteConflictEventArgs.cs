@@ -1,0 +1,15 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class PSPasteConflictEventArgs : System.EventArgs
+    {
+        public object Cancel { get; set; }
+
+        public object[] Conflicts { get; set; }
+
+        public void SetOverwriteFlag(int i, object arg1)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class PSPasteEventArgs : System.EventArgs
+    {
+        public object Exception { get; set; }
+
+        public object Properties { get; set; }
+
+        public object Object { get; set; }
+
+        public object ObjectGuid { get; set; }
+
+        public PELTELOR.ElreVia.PropertyView.IParentNode ParentNode { get; set; }
+
+        public object Name { get; set; }
+    }
+}

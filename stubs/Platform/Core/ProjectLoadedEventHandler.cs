@@ -1,0 +1,5 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public delegate void ProjectLoadedEventHandler(object sender, PELTELOR.ElreVia.Core.ProjectLoadedEventArgs e);
+}

@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class ProjectNamingConventionDelegate
+    {
+        public string Invoke(string stLocation, string stName, string stTemplate)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

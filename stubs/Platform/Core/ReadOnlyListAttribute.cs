@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
+    public class ReadOnlyListAttribute : System.Attribute
+    {
+        public ReadOnlyListAttribute(bool arg0)
+        {
+        }
+    }
+}

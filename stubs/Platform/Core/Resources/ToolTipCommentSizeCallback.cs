@@ -1,0 +1,5 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Resources
+{
+    public delegate void ToolTipCommentSizeCallback(int? nCommentWidth, int? nCommentHeight);
+}

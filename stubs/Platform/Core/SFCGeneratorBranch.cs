@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class SFCGeneratorBranch : PELTELOR.ElreVia.Core.SFCGeneratorContainer
+    {
+        public SFCGeneratorBranch(object arg0)
+        {
+        }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class SavedChannelSetupNameCW
+    {
+        public SavedChannelSetupNameCW(string arg0)
+        {
+        }
+        public object ChannelSetupName { get; set; }
+
+        public object ShowDialog()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

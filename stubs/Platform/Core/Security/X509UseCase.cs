@@ -1,0 +1,46 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Security
+{
+    public enum X509UseCase
+    {
+        ApplicationDownload,
+        ApplicationSigning,
+        Sign,
+        Verify,
+        BootApplicationEncryption,
+        ProjectEncryption,
+        ValidateCertificate,
+        CircleOfTrust,
+        VisualizeSourceFile,
+        X509UseCaseProjectEncryption,
+        X509UseCaseProjectVerifySignature,
+        X509UseCaseProjectSign,
+        X509UseCaseBootProjectEncryption,
+        X509UseCaseBootProjectAuthentication,
+        X509UseCaseEncryptedMessageEncryption,
+        X509UseCaseStoredMessageValidation,
+        X509UseCaseStoredMessageSignatureVerification,
+        X509UseCaseCrlVerifySignature,
+        X509UseCaseUserAuthentication,
+        X509UseCaseStoredMessageSigning,
+        X509UseCaseBootProjectSigning,
+        X509UseCaseCrlSigning,
+        X509UseCaseProjectDecryption,
+        X509UseCaseCommunicationToTarget,
+        X509UseCaseUserAuthenticationServer,
+        DeviceDescription,
+        ApplicationEncryption,
+        L7MessageProtection,
+        OperationSigning,
+        Signing,
+        Decrypt,
+        UserAuthentication,
+        Encrypt,
+        X509ProjectEncryption,
+        TLSClientPlcCert,
+        TLSClientUserCert,
+        EncryptProject,
+        SignProject,
+        EnforceProjectEncryption
+    }
+}

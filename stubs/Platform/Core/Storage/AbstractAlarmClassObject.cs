@@ -1,0 +1,13 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Storage
+{
+    public class AbstractAlarmClassObject
+    {
+        public object NotificationActions { get; set; }
+
+        public void RemoveNotificationActionAt(int arg0)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

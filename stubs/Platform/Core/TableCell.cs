@@ -1,0 +1,21 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class TableCell
+    {
+        public TableCell()
+        {
+        }
+        public int Row { get; set; }
+
+        public object Tag { get; set; }
+
+        public System.Drawing.Color ForeColor { get; set; }
+
+        public string Value { get; set; }
+
+        public PELTELOR.ElreVia.Core.EditableChoiceTableCellEditor Editor { get; set; }
+
+        public bool NoEdit { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.TargetProfile
+{
+    public class AlarmConfigurationChildObject
+    {
+        public static bool IsValidObjectName(string stName)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.TargetSettings
+{
+    public interface ITargetSettings
+    {
+        PELTELOR.ElreVia.Core.ITargetSectionList Sections { get; }
+
+        string GetStringValue(string key, string empty);
+
+        int GetIntValue(string stKeyMaxGVLSize, int maxValue);
+
+        bool GetBoolValue(string stKey, bool bDefaultValue);
+    }
+}

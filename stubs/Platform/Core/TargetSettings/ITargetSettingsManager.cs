@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.TargetSettings
+{
+    public interface ITargetSettingsManager
+    {
+        PELTELOR.ElreVia.Core.TargetSettings.ISettings Settings { get; }
+
+        void Reload();
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class TimeSpanAxis
+    {
+        public TimeSpanAxis()
+        {
+        }
+        public event System.EventHandler<PELTELOR.ElreVia.Core.VisibleRangeChangedEventArgs> VisibleRangeChanged;
+
+        public object VisibleRange { get; set; }
+
+        public string CursorTextFormatting { get; set; }
+
+        public string TextFormatting { get; set; }
+    }
+}

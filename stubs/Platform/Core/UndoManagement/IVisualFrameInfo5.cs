@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.UndoManagement
+{
+    public interface IVisualFrameInfo5 : PELTELOR.ElreVia.Core.IVisualFrameInfo4
+    {
+        void OnlySetContainedVisualizations(string[] containedVisualizations);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core
+{
+    public class UserNode
+    {
+        public PELTELOR.ElreVia.UserManagement.IUser User { get; set; }
+    }
+}

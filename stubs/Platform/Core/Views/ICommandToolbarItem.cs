@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Views
+{
+    public interface ICommandToolbarItem : PELTELOR.ElreVia.Core.IToolbarItemBase
+    {
+        System.Guid CommandGuid { get; }
+    }
+}

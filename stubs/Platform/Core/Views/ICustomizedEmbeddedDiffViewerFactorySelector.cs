@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Views
+{
+    public interface ICustomizedEmbeddedDiffViewerFactorySelector
+    {
+        void EditEmbeddedDiffViewerFactoryList(object lstFactories, object objectType, object embeddedObjectTypes);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Views
+{
+    public interface IModelessEditorViewFactory
+    {
+        PELTELOR.ElreVia.Core.Views.IEditorView Create();
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.Views
+{
+    public class ReplaceView
+    {
+        public string FindWhat { get; set; }
+
+        public void UpdateSettings(string stFindWhat, PELTELOR.ElreVia.FindReplace.ISearchFilter filter, System.Drawing.Rectangle floatingRectangle)
+        {
+            throw new System.NotImplementedException();
+        }
+        public System.Windows.Forms.Control Control { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DataSourcesObject.Provider
+{
+    public interface ITaskDescription
+    {
+        ulong? TaskCycleTimeMicros { get; }
+
+        string Name { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
+{
+    public interface IBackupFileEntry
+    {
+        string Path { get; }
+
+        PELTELOR.ElreVia.DeviceCommunicationEditor.BackupAndRestoreFlags Flags { get; set; }
+
+        long FileSize { get; set; }
+
+        string Component { get; }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceEditor
+{
+    public class SercosPropritaryParameter : PELTELOR.ElreVia.DeviceEditor.SercosParameter
+    {
+        public SercosPropritaryParameter()
+        {
+        }
+        public bool IsVisible { get; set; }
+
+        public string stParameterName { get; set; }
+
+        public bool IsBigEndian { get; set; }
+
+        public object DataType { get; set; }
+
+        public object uiOffset { get; set; }
+
+        public string stDatatype { get; set; }
+
+        public object uiBitSize { get; set; }
+
+        public object bitDescription { get; set; }
+
+        public bool bReadOnly { get; set; }
+
+        public bool bVisible { get; set; }
+
+        public System.Collections.Generic.IEnumerable<object> possibleValueList { get; set; }
+
+        public void Clone(PELTELOR.ElreVia.DeviceEditor.SercosPropritaryParameter arg0)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

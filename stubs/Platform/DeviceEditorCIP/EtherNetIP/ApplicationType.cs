@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
+{
+    public enum ApplicationType
+    {
+        EXCLUSIVEOWNER,
+        INPUTONLY,
+        LISTENONLY,
+        REDUNDANTOWNER
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceEditorEthercat
+{
+    public enum EtcOpModes
+    {
+        INIT,
+        BOOTSTRAP,
+        SAVEOP,
+        PREOP,
+        OP
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceEditorEthercat
+{
+    public delegate void EtcWriterCallback(PELTELOR.ElreVia.Core.Online.IDataNodeWriter writer, DeviceEditorEthercat.IETCOnlineService etcService);
+}

@@ -1,0 +1,5 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceEditorJ1939.Controls.PropertyGridHelper
+{
+    public delegate void PropertyValueChangedHandler(object sender, System.EventArgs e);
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceEditorSercos3.SDDML
+{
+    public enum SERCOSDataFormat
+    {
+        UnsignedDecimal,
+        SignedDecimal,
+        Float,
+        Binary,
+        Hex,
+        IDN,
+        Text
+    }
+}

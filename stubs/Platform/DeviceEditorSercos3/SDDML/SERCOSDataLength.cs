@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceEditorSercos3.SDDML
+{
+    public enum SERCOSDataLength
+    {
+        Octet2,
+        Octet2List,
+        Octet4,
+        Octet4List,
+        Octet8,
+        Octet8List,
+        Octet1List
+    }
+}

@@ -1,0 +1,44 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public enum AccessRight
+    {
+        ReadWrite,
+        Readwrite,
+        Read,
+        Write,
+        None,
+        ONLINE,
+        Max,
+        AR_READ,
+        AR_READWRITE,
+        arWrite,
+        ReadAndWrite,
+        NoAccess,
+        ReadOnly,
+        read,
+        write,
+        rtRead,
+        rtFull,
+        axReadWrite,
+        axReadWriteForce,
+        arRead,
+        arReadWrite,
+        WriteOnly,
+        ReadAccess,
+        ReadWriteAccess,
+        readWrite,
+        noneAR,
+        readonlyAR,
+        AccessRW,
+        readwriteAR,
+        NONE,
+        all,
+        none,
+        wt,
+        Invisible,
+        masterRW,
+        configurationRW,
+        rw
+    }
+}

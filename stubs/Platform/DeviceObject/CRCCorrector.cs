@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public class CRCCorrector
+    {
+        public static void FixCRCs(object objectGuid)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

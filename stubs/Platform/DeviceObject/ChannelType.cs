@@ -1,0 +1,42 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public enum ChannelType
+    {
+        None,
+        Output,
+        Input,
+        OutputReadOnly,
+        INPUT,
+        OUTPUT,
+        CT_NONE,
+        CT_INPUT,
+        CT_OUTPUT,
+        ParameterArrayIn,
+        ParameterArrayOut,
+        NoChannel,
+        ixIn,
+        ixOut,
+        ixNone,
+        NONE,
+        ctDefault,
+        Invalid,
+        AsynchronousInputs,
+        SynchronousInputs,
+        SynchronousOutputs,
+        MessageChannel,
+        DigitalInput,
+        Default,
+        Parameter,
+        unknown,
+        output,
+        input,
+        AnalogInput,
+        DigitalOutput,
+        Out,
+        In,
+        State,
+        Unspecified,
+        none
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
+{
+    public interface IBuilderParameter4 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderParameter3
+    {
+        void SetMapSize(ulong ulMapSize);
+
+        void SetMapOffset(ulong ulMapOffset);
+
+        void SetLogicalParameter(bool arg0);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
+{
+    public interface IODataTDataItemBitDataItem
+    {
+        int BitOffset { get; }
+
+        string TextId { get; }
+    }
+}

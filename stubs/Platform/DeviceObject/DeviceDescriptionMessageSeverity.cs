@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public enum DeviceDescriptionMessageSeverity
+    {
+        Error,
+        Message,
+        Information,
+        Warning,
+        Info
+    }
+}

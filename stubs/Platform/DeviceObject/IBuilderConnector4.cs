@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public interface IBuilderConnector4 : PELTELOR.ElreVia.DeviceObject.IBuilderConnector3
+    {
+        void SetHideInStatusPage(bool arg0);
+
+        void AddAdditionalInterface(string alternativInterfaceName);
+
+        void AddShowEditor(string arg0);
+    }
+}

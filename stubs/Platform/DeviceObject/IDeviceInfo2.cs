@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public interface IDeviceInfo2 : PELTELOR.ElreVia.DeviceObject.IDeviceInfo
+    {
+        string Name { get; }
+
+        string DefaultInstanceName { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public interface IParameter5 : PELTELOR.ElreVia.DeviceObject.IParameter4
+    {
+        object AlwaysMapping { get; }
+
+        void SetDownload(bool arg0);
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public enum ModuleStatus
+    {
+        Enable,
+        DriverAvailable,
+        ConnectorConfigured,
+        ConnectorActive,
+        ConnectorFound,
+        ConnectorDiagnosticAvailable,
+        ConnectorBusError,
+        ConnectorError
+    }
+}

@@ -1,0 +1,33 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public class PossibleValue
+    {
+        public PossibleValue()
+        {
+        }
+        public long lEnumValue { get; set; }
+
+        public System.Collections.Generic.List<PELTELOR.ElreVia.Core.PossibleValueAsEIDN> liEIDN { get; set; }
+
+        public byte[] abyValue { get; set; }
+
+        public string stEnumString { get; set; }
+
+        public bool bValueEditable { get; set; }
+
+        public object conditionList { get; set; }
+
+        public object liConditions { get; set; }
+
+        public bool bIsEIDN { get; set; }
+
+        public bool bStringUsed { get; set; }
+
+        public bool bIsBigEndian { get; set; }
+
+        public long lMaximum { get; set; }
+
+        public long lMinimum { get; set; }
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public delegate void ScanViewEventHandler(object sender, System.EventArgs e);
+}

@@ -1,0 +1,48 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public class SercosPropritaryParameterSet
+    {
+        public static byte[] ConvertStringToArray(string stValue, int ulSize)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public static string ConvertArrayToString(byte[] bValues)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public static string ConvertArrayToString(byte[] arrBytesForSafetyConfigParam, object hex)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public SercosPropritaryParameterSet()
+        {
+        }
+        public uint uiPhase { get; set; }
+
+        public bool bIsProcedureCommand { get; set; }
+
+        public uint uiEIDNOffset { get; set; }
+
+        public string stEIDNList { get; set; }
+
+        public string GetDefault { get; set; }
+
+        public uint uiByteLength { get; set; }
+
+        public PELTELOR.ElreVia.DeviceObject.IEIDN EIDN { get; set; }
+
+        public System.Collections.Generic.IList<PELTELOR.ElreVia.DeviceEditor.SercosParameter> Parameters { get; set; }
+
+        public bool bVisible { get; set; }
+
+        public bool bEditable { get; set; }
+
+        public byte[] byDefData { get; set; }
+
+        public byte[] byConfigData { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public enum SlotType
+    {
+        Fixed,
+        Slot,
+        SlotGroup,
+        SlotGroupIndexIncrement,
+        SlotIndexIncrement,
+        SlotGroupPdoIncrement,
+        SlotPdoIncrement,
+        MaxInstances,
+        MinInstances,
+        Items
+    }
+}

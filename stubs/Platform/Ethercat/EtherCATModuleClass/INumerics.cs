@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
+{
+    public interface INumerics
+    {
+        PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IResamplingMode ResamplingMode { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.FPlot
+{
+    public interface IConfig
+    {
+        object tag { get; }
+
+        string tValueToStr(double y, int arg1);
+    }
+}

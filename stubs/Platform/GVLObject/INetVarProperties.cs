@@ -1,0 +1,35 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.GVLObject
+{
+    public interface INetVarProperties
+    {
+        string ListIdentifier { get; set; }
+
+        bool PackVariables { get; set; }
+
+        string ProtocolName { get; set; }
+
+        bool TransmitCyclic { get; set; }
+
+        string TaskName { get; set; }
+
+        string Interval { get; set; }
+
+        bool Checksum { get; set; }
+
+        bool Acknowledge { get; set; }
+
+        string EventVariable { get; }
+
+        bool TransmitOnEvent { get; }
+
+        string MinimumGap { get; }
+
+        bool TransmitOnChange { get; }
+
+        bool HasEqualSettings(PELTELOR.ElreVia.GVLObject.INetVarProperties nwProps);
+
+        bool GetParameterValue(string name, out string value2);
+        bool Enabled { get; }
+    }
+}

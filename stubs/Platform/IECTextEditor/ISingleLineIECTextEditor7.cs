@@ -1,0 +1,22 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.IECTextEditor
+{
+    public interface ISingleLineIECTextEditor7 : PELTELOR.ElreVia.IECTextEditor.ISingleLineIECTextEditor6
+    {
+        System.Windows.Forms.Control Control { get; }
+
+        string Text { get; set; }
+
+        string CueText { get; set; }
+
+        bool AcceptsEscape { get; set; }
+
+        bool AcceptsEnter { get; set; }
+
+        bool AcceptsTab { get; set; }
+
+        bool CueEvenIfFocused { get; set; }
+
+        void Select(int intPositionOffset, int intSelectionLength);
+    }
+}

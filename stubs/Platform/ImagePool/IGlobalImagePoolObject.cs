@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.ImagePool
+{
+    public interface IGlobalImagePoolObject
+    {
+        PELTELOR.ElreVia.ImagePool.IImagePoolItem AddImagePoolItem(string stFileName);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.ImagePool
+{
+    public interface IImagePoolItem2 : PELTELOR.ElreVia.ImagePool.IImagePoolItem
+    {
+        int ItemId { get; }
+
+        string ID { get; }
+    }
+}

@@ -1,0 +1,45 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.InputAssistant
+{
+    public enum CategoryFlags
+    {
+        GenerateTopLevel,
+        EditableSignatures,
+        BracketAfterSelect,
+        NoSearchFolder,
+        AllowArrays,
+        InsertWithArguments,
+        InsertWithNamespacePrefix,
+        RemoveTemps,
+        RemoveConstants,
+        RemoveInOut,
+        TopLevelPOUvarsOnly,
+        RemoveStructures,
+        KeepDeviceVariables,
+        ToBaseVariablesOnly,
+        RemoveReferences,
+        SubSignaturesOnly,
+        DeniedAccess,
+        QualifiedNamesOnly,
+        ReadOnlyStructVarsAsConst,
+        FilterByIECType,
+        FilterByPointerAssignability,
+        Enable,
+        Structuring_exanded,
+        This,
+        SubSignatures,
+        ICF_SKIPS_TYPE_CRITERION,
+        ShowGlobalVariableLists,
+        SystemInputAssistant,
+        ForceStructuredView,
+        ShowScopeSelection,
+        TypeColumn,
+        AddressColumn,
+        OriginColumn,
+        ArgsCheckBoxAlwaysEnabled,
+        NamespaceCheckBox,
+        SectionLocal,
+        showMarkedOnly,
+        useBoth
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.InputAssistant
+{
+    public interface IInputAssistantItem4 : PELTELOR.ElreVia.InputAssistant.IInputAssistantItem3
+    {
+        string Name { get; }
+
+        string Namespace { get; }
+    }
+}

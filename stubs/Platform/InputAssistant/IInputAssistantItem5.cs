@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.InputAssistant
+{
+    public interface IInputAssistantItem5 : PELTELOR.ElreVia.InputAssistant.IInputAssistantItem4
+    {
+        string Namespace { get; }
+
+        string GVLPrefix { get; }
+
+        bool GetFlag(object itemFlag);
+    }
+}

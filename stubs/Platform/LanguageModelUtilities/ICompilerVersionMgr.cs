@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.LanguageModelUtilities
+{
+    public interface ICompilerVersionMgr
+    {
+        bool CompilerVersionGreaterEq(int arg0, int arg1, int arg2, int arg3);
+
+        bool CompilerVersionGreaterEq(int arg0, int arg1, int arg2);
+
+        System.Version CompilerVersionToUse();
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.LanguageModelUtilities
+{
+    public interface IEvaluationContext2 : PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext
+    {
+        int AttractingProjectHandle { get; }
+
+        int ProjectHandle { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.LibManEditor
+{
+    public interface ILibManEditorExtension
+    {
+        object Pages { get; }
+
+        void Save(bool bCommit);
+
+        void Initialize(PELTELOR.ElreVia.LibManEditor.ILibManEditor4 arg0);
+
+        void Reload();
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Logging
+{
+    public enum LoggerClass
+    {
+        INFO,
+        WARNING,
+        ERROR,
+        EXCEPTION
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.MethodObject
+{
+    public interface IInterfaceMethodObject : PELTELOR.ElreVia.MethodObject.IPOUMethodObject
+    {
+        object Interface { get; }
+    }
+}

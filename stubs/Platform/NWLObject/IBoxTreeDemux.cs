@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.NWLObject
+{
+    public interface IBoxTreeDemux : PELTELOR.ElreVia.NWLObject.INWLItem
+    {
+        PELTELOR.ElreVia.NWLObject.IInput Input { get; }
+
+        object Flags { get; }
+
+        object VarId { get; }
+    }
+}

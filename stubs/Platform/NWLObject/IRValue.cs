@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.NWLObject
+{
+    public interface IRValue
+    {
+        object Flags { get; }
+
+        void Visit(object arg0);
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.NavigatorControl
+{
+    public delegate object NavigatorControlAddObjectFilterCallback(PELTELOR.ElreVia.NavigatorControl.INavigatorControl control, PELTELOR.ElreVia.Core.Objects.IObjectFactory objectFactory, object data);
+}

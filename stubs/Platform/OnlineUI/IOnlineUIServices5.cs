@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.OnlineUI
+{
+    public interface IOnlineUIServices5 : PELTELOR.ElreVia.OnlineUI.IOnlineUIServices4
+    {
+        void EndAllowOnlineModification();
+
+        void BeginAllowOnlineModification();
+    }
+}

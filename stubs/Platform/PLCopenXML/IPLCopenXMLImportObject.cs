@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.PLCopenXML
+{
+    public interface IPLCopenXMLImportObject
+    {
+        object[] Children { get; }
+
+        object Name { get; }
+    }
+}

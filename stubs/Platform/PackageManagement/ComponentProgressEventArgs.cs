@@ -1,0 +1,17 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    public class ComponentProgressEventArgs : System.EventArgs
+    {
+        public ComponentProgressEventArgs(string stCurrentComponent, int nFinishedComponents, int nTotalComponents)
+        {
+        }
+        public bool Cancel { get; set; }
+
+        public int FinishedComponents { get; set; }
+
+        public int TotalComponents { get; set; }
+
+        public string CurrentComponent { get; set; }
+    }
+}

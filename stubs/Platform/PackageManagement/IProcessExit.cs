@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    public interface IProcessExit
+    {
+        PELTELOR.ElreVia.PackageManagement.ILocalizedString Message { get; set; }
+
+        bool IsError { get; }
+
+        int? Code { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
+    public class LocalizedDisplayNameAttribute : System.Attribute
+    {
+        public LocalizedDisplayNameAttribute(string arg0)
+        {
+        }
+        public string DisplayName { get; set; }
+    }
+}

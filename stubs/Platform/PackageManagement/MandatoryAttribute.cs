@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
+    public class MandatoryAttribute : System.Attribute
+    {
+        public MandatoryAttribute(object arg0)
+        {
+        }
+    }
+}

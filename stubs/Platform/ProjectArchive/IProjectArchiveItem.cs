@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.ProjectArchive
+{
+    public interface IProjectArchiveItem
+    {
+        string Id { get; }
+
+        PELTELOR.ElreVia.DeviceObject.ICategory Category { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.ProjectCompare
+{
+    public interface IDiffGenericNodeWithAttribute
+    {
+        bool HasAttribute(string aTTRIBUTE_TRIGGER_ENABLED);
+    }
+}

@@ -1,0 +1,54 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.ProjectCompare
+{
+    public interface IEmbeddedDiffViewer
+    {
+        System.Action AcceptSingle { get; }
+
+        System.Action AcceptBlock { get; }
+
+        System.Action AcceptProperties { get; }
+
+        int ChangesCount { get; }
+
+        int DeletionsCount { get; }
+
+        int AdditionsCount { get; }
+
+        bool CanHandleIgnoreProperties { get; }
+
+        bool CanHandleIgnoreComments { get; }
+
+        bool CanHandleIgnoreWhitespace { get; }
+
+        string RightLabel { get; }
+
+        string LeftLabel { get; }
+
+        bool CanOpposeChanges { get; }
+
+        bool CanAcceptProperties { get; }
+
+        bool CanAcceptSingle { get; }
+
+        bool CanAcceptBlock { get; }
+
+        bool CanPreviousDiff { get; }
+
+        bool CanNextDiff { get; }
+
+        System.Windows.Forms.Control EmbeddedControl { get; }
+
+        System.Windows.Forms.Control[] Panes { get; }
+
+        void UpdateContents(bool arg0);
+
+        bool IsDirty();
+
+        void Finish(bool arg0);
+
+        void PreviousDiff();
+
+        void NextDiff();
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.PropertyView
+{
+    public interface IPropertyViewRendererFactory
+    {
+        PELTELOR.ElreVia.PropertyView.IPropertyViewRenderer CreatePropertyViewRenderer(System.Guid rendererGuid);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.SFCObject
+{
+    public interface IActionAssociation
+    {
+        void Accept(PELTELOR.ElreVia.SFCObject.ISFCElementVisitor arg0);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.SFCObject
+{
+    public interface ISFCObjectReference
+    {
+        object ObjectGuid { get; }
+
+        object Name { get; }
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.TaskConfig
+{
+    public interface ISysEvent
+    {
+        string FunctionToCallName { get; set; }
+
+        object Description { get; }
+
+        string Eventname { get; }
+
+        bool Active { get; set; }
+
+        string ParameterStruct { get; }
+
+        string Library { get; }
+
+        short Position { get; set; }
+
+        bool IsEqualEvent(PELTELOR.ElreVia.TaskConfig.ISysEvent sysevent);
+
+        string GetCallCounterVariable();
+
+        string GetEventResultVariable();
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.TaskConfigUtilities
+{
+    public interface ITaskConfigUtilities3 : PELTELOR.ElreVia.TaskConfigUtilities.ITaskConfigUtilities2
+    {
+        void RemovePou(string pOU_TO_CALL_IN_TASK, bool arg1);
+
+        void Initialize2(int nProjectHandle, object parentObjectGuid);
+
+        void AddTask(string pOU_TO_CALL_IN_TASK, string arg1, string arg2, int arg3, bool arg4, bool arg5);
+
+        void Initialize(int iProjectHandle, System.Guid guidAlarmConfiguration);
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.ToolBox
+{
+    public interface IHasToolBoxItems2 : PELTELOR.ElreVia.ToolBox.IHasToolBoxItems
+    {
+    }
+}

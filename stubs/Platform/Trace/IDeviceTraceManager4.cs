@@ -1,0 +1,22 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Trace
+{
+    public interface IDeviceTraceManager4 : PELTELOR.ElreVia.Trace.IDeviceTraceManager3
+    {
+        bool ReadPacket3(object tmp, ulong ulPacketTimeStamp);
+
+        void ResetTrigger(int packetHandle);
+
+        void StopPacket(int packetHandle);
+
+        void StartPacket(int packetHandle);
+
+        void DeletePacket(string stPacketName);
+
+        void CreatePacket(object tracePacket);
+
+        object ReadPacketConfig(string stRecordName);
+
+        System.Collections.Generic.List<string> ReadPacketList();
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.TraceObject
+{
+    public interface ISystemTaskCycleTimeProvider
+    {
+        ulong? GetCycleTimeMicros(int nProj, System.Guid gd, string stTaskName);
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.TraceObject
+{
+    public interface ITraceSettings2 : PELTELOR.ElreVia.TraceObject.ITraceSettings
+    {
+        bool bOverrideRTSBufferSize { get; set; }
+
+        uint uiBufferPerVariable { get; }
+
+        string Clone();
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.UserManagement
+{
+    public interface IAuthentication
+    {
+        bool CheckPassword(System.Guid userId, string text);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public class EditorPositions
+    {
+        public static PELTELOR.ElreVia.Utilities.IUnnamed Unnamed { get; set; }
+    }
+}

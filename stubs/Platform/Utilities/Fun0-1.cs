@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public class Fun0<T>
+    {
+        public T Invoke()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

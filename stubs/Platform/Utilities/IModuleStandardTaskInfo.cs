@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public interface IModuleStandardTaskInfo
+    {
+        PELTELOR.ElreVia.Utilities.EModuleStandardTaskFlags Flags { get; }
+
+        string Description { get; }
+
+        string Name { get; }
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public class MessageStorageMessage
+    {
+        public string Text { get; set; }
+
+        public short Length { get; set; }
+
+        public short PositionOffset { get; set; }
+
+        public long Position { get; set; }
+
+        public System.Guid ObjectGuid { get; set; }
+
+        public int ProjectHandle { get; set; }
+
+        public object APEnvironment { get; set; }
+
+        public object SeverityInt { get; set; }
+
+        protected MessageStorageMessage(int projectHandleIntern, System.Guid objGuid, string stText, int arg3, short arg4, long arg5, short arg6)
+        {
+        }
+    }
+}

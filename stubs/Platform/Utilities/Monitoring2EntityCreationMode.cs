@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public enum Monitoring2EntityCreationMode
+    {
+        Write,
+        ForceOld,
+        ForceOldRestore,
+        Force
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public enum OperatorCodes
+    {
+        Identity,
+        Cast,
+        Deref,
+        Through,
+        MinusUnary,
+        PointerType,
+        None
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public class OptionsHelperAccessRights
+    {
+        public static object POULibUserMgmtUsage { get; set; }
+
+        public static System.Guid POULibUserMgmtManagerGuid { get; set; }
+
+        public static string POULibUserMgmtUsageSpecify { get; set; }
+
+        public static object UseGroupHierarchy { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public class Pair<T1, T2>
+    {
+        public Pair(object ent, object mf)
+        {
+        }
+
+        public Pair()
+        {
+        }
+        public T2 second { get; set; }
+
+        public T1 first { get; set; }
+
+        public PELTELOR.ElreVia.Utilities.IValue Value { get; set; }
+
+        public bool HasValue { get; set; }
+    }
+}

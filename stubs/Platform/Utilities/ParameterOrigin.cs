@@ -1,0 +1,13 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public enum ParameterOrigin
+    {
+        Online,
+        Manual,
+        Declaration,
+        TypeParameter,
+        UserOriginated,
+        Project
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public class PositionHelper
+    {
+        public static long CombinePosition(long positionId, int positionOffset)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public static void SplitPosition(long position, out long positionId, out short positionOffset)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

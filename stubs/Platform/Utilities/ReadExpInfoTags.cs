@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public enum ReadExpInfoTags
+    {
+        ExpId,
+        AddrInfoBytes,
+        ExpValueType,
+        AddrInfoLength,
+        AddrInfoData
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public class ReflectionHelper
+    {
+        public static bool CheckImplementsInterface(object action, string fullName)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public class StatusField
+    {
+        public static PELTELOR.ElreVia.Utilities.ISingleton Singleton { get; set; }
+    }
+}

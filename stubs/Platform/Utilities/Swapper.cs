@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Utilities
+{
+    public class Swapper
+    {
+        public Swapper(bool bMotorola)
+        {
+        }
+        public ushort Swap(object ret)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

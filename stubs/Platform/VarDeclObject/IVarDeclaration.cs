@@ -1,0 +1,20 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VarDeclObject
+{
+    public interface IVarDeclaration
+    {
+        string Comment { get; }
+
+        PELTELOR.ElreVia.VarDeclObject.VarDeclarationFlags Flags { get; }
+
+        PELTELOR.ElreVia.VarDeclObject.VarDeclarationScope Scope { get; }
+
+        string InitValue { get; }
+
+        string Type { get; }
+
+        string Address { get; }
+
+        string Name { get; }
+    }
+}

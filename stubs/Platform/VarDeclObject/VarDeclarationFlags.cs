@@ -1,0 +1,15 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VarDeclObject
+{
+    public enum VarDeclarationFlags
+    {
+        Retain,
+        Persistent,
+        None,
+        VarNone,
+        VarFinal,
+        VarRetain,
+        VarPersistent,
+        Constant
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VersionCompatibilityManager
+{
+    public interface IVersionSelectionControlProvider
+    {
+        string ProviderName { get; }
+
+        System.Windows.Forms.UserControl GetControl();
+    }
+}

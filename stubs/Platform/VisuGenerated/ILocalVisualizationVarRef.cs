@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisuGenerated
+{
+    public interface ILocalVisualizationVarRef
+    {
+        PELTELOR.ElreVia.Core.LanguageModel.IVariable Variable { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisuGenerated
+{
+    public interface IVisuGlobalContextAccess
+    {
+        short GetEditboxSuccessValue();
+
+        short GetEditboxFailedValue();
+
+        short GetVisuItcTagPrintcommandValue();
+
+        short GetVisuItcTagExecuteapplicationClientValue();
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisualEditor.Wizards.Trace
+{
+    public interface ITraceConfigDialog3 : PELTELOR.ElreVia.VisualEditor.Wizards.Trace.ITraceConfigDialog2
+    {
+        void Initialize(int iProjectHandle, System.Guid gdApplication, System.Guid gdVisualization, PELTELOR.ElreVia.VisualElem.ITraceMgrPacket traceMgrPacket, PELTELOR.ElreVia.VisualElem.IVisualElem element);
+    }
+}

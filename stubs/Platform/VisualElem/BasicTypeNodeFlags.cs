@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisualElem
+{
+    public enum BasicTypeNodeFlags
+    {
+        VarInOut,
+        VarInput,
+        None,
+        OutsideVariable,
+        IsTabOrderNode,
+        IsExpression,
+        IsDeclaration
+    }
+}

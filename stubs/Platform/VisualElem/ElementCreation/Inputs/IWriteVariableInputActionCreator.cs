@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisualElem.ElementCreation.Inputs
+{
+    public interface IWriteVariableInputActionCreator : PELTELOR.ElreVia.VisualElem.IInputActionCreator
+    {
+        string Variable { get; set; }
+
+        bool UseTextoutputVariable { get; set; }
+    }
+}

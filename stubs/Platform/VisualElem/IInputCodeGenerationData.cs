@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisualElem
+{
+    public interface IInputCodeGenerationData
+    {
+        long BasePosition { get; }
+
+        PELTELOR.ElreVia.VisualElem.IElement Element { get; }
+    }
+}

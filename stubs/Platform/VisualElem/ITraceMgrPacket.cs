@@ -1,0 +1,38 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisualElem
+{
+    public interface ITraceMgrPacket : PELTELOR.ElreVia.Core.IPersistableTrendRecordingPacket
+    {
+        string TaskName { get; set; }
+
+        object TriggerEdge { get; set; }
+
+        uint PostTriggerSamples { get; set; }
+
+        string Comment { get; set; }
+
+        object PacketFlags { get; set; }
+
+        string Condition { get; set; }
+
+        string TriggerLevel { get; set; }
+
+        string TriggerVariable { get; set; }
+
+        uint EveryNCycles { get; set; }
+
+        object Appearance { get; set; }
+
+        object[] Variables { get; set; }
+
+        uint BufferEntries { get; set; }
+
+        string PacketName { get; set; }
+
+        uint BufferPerVariable { get; set; }
+
+        void RemoveVariable(object variable);
+
+        void AddVariable(object variable);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisualElem
+{
+    public interface IVisualElemInitData4 : PELTELOR.ElreVia.VisualElem.IVisualElemInitData3
+    {
+        object HotkeysConfiguration { get; }
+
+        object AvailableHotkeysProvider { get; }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisualElem
+{
+    public interface IVisualElemTargetConstraint
+    {
+        string Tag { get; }
+
+        string Name { get; }
+
+        bool Active { get; set; }
+
+        string ElementList { get; }
+
+        PELTELOR.ElreVia.VisualElem.VisualElemTargetContraintFlags Flag { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisualElem.Trace
+{
+    public interface ITraceMgrPacket2 : PELTELOR.ElreVia.VisualElem.ITraceMgrPacket
+    {
+        uint AdditionalRuntimeBufferForNMilliseconds { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
+{
+    public enum EPenStyle
+    {
+        psSolid,
+        Solid,
+        Dashed,
+        Dotted,
+        DashDot,
+        DashDotDot
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisualElemRepository
+{
+    public enum VisualElementType
+    {
+        Rectangular,
+        Polygonal,
+        Pie,
+        Nested,
+        Rectangle,
+        Frame,
+        Polygon
+    }
+}

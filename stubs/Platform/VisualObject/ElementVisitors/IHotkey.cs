@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisualObject.ElementVisitors
+{
+    public interface IHotkey
+    {
+        PELTELOR.ElreVia.VisualObject.HotkeyModifiers Modifiers { get; }
+
+        string CanonicalKeyName { get; }
+        bool ReactToKeyDown { get; set; }
+    }
+}

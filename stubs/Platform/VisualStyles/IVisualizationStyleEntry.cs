@@ -1,0 +1,16 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisualStyles
+{
+    public interface IVisualizationStyleEntry
+    {
+        object Value { get; }
+
+        object Type { get; }
+
+        object LocalizedKey { get; }
+
+        string Key { get; }
+
+        bool HasAttribute(string arg0);
+    }
+}
