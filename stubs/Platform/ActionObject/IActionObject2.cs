@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.STObject;
+
 namespace PELTELOR.ElreVia.ActionObject
 {
-    public interface IActionObject2 : PELTELOR.ElreVia.ActionObject.IActionObject, PELTELOR.ElreVia.Core.Objects.IObject
+    public interface IActionObject2 : IActionObject, IObject
     {
-        void SetImplementation(PELTELOR.ElreVia.STObject.ISTImplementationObject stImplObject);
+        void SetImplementation(ISTImplementationObject stImplObject);
     }
 }

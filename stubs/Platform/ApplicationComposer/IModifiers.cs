@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.ApplicationComposer
 {
-    public interface IModifiers : System.Collections.Generic.IList<string>
+    public interface IModifiers : IList<string>
     {
         bool HasModifier(string arg0);
     }

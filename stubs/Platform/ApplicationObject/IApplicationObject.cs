@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.ApplicationObject
 {
     public interface IApplicationObject
     {
-        System.Guid ApplicationGuid { get; }
+        Guid ApplicationGuid { get; }
 
-        System.Guid ParentApplicationGuid { get; }
+        Guid ParentApplicationGuid { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        System.Guid DeviceGuid { get; }
+        Guid DeviceGuid { get; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ApplicationObject
 {
-    public interface IApplicationObject2 : PELTELOR.ElreVia.ApplicationObject.IApplicationObject
+    public interface IApplicationObject2 : IApplicationObject
     {
-        PELTELOR.ElreVia.ApplicationObject.INetVarTargetSettings NetVarTargetSettings { get; }
+        INetVarTargetSettings NetVarTargetSettings { get; }
     }
 }

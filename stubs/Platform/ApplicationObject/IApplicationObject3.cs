@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ApplicationObject
 {
-    public interface IApplicationObject3 : PELTELOR.ElreVia.ApplicationObject.IApplicationObject2
+    public interface IApplicationObject3 : IApplicationObject2
     {
     }
 }

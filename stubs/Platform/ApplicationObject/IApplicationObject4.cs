@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ApplicationObject
 {
-    public interface IApplicationObject4 : PELTELOR.ElreVia.ApplicationObject.IApplicationObject3
+    public interface IApplicationObject4 : IApplicationObject3
     {
         string ApplicationName { get; }
     }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.ApplicationObject
 {
     public interface INetVarParameter
     {
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; }
+        ISignature Signature { get; }
 
         string DefaultValue { get; }
 

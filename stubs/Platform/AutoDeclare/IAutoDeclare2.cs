@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.AutoDeclare
 {
-    public interface IAutoDeclare2 : PELTELOR.ElreVia.AutoDeclare.IAutoDeclare
+    public interface IAutoDeclare2 : IAutoDeclare
     {
     }
 }

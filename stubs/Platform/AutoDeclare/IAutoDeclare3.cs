@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.AutoDeclare
 {
-    public interface IAutoDeclare3 : PELTELOR.ElreVia.AutoDeclare.IAutoDeclare2
+    public interface IAutoDeclare3 : IAutoDeclare2
     {
     }
 }

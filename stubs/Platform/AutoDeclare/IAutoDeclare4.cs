@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.AutoDeclare
 {
-    public interface IAutoDeclare4 : PELTELOR.ElreVia.AutoDeclare.IAutoDeclare3
+    public interface IAutoDeclare4 : IAutoDeclare3
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.AutoDeclare
 {
-    public interface IAutoDeclare5 : PELTELOR.ElreVia.AutoDeclare.IAutoDeclare4
+    public interface IAutoDeclare5 : IAutoDeclare4
     {
         string OriginalName { get; }
     }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.AutoDeclare
 {
     public interface IAutoDeclareInformationProvider
     {
-        PELTELOR.ElreVia.AutoDeclare.IAutoDeclare2 GetAutoDeclareInformation(object unknownIdentifier, string stPreselectedType);
+        IAutoDeclare2 GetAutoDeclareInformation(object unknownIdentifier, string stPreselectedType);
 
         object GetAutoDeclareContext();
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.AutoDeclare
 {
     public interface IAutoDeclareObject
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.AutoDeclare
 {
-    public interface IAutoDeclareService2 : PELTELOR.ElreVia.AutoDeclare.IAutoDeclareService
+    public interface IAutoDeclareService2 : IAutoDeclareService
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.AutoDeclare
 {
-    public interface IAutoDeclareService3 : PELTELOR.ElreVia.AutoDeclare.IAutoDeclareService2
+    public interface IAutoDeclareService3 : IAutoDeclareService2
     {
-        PELTELOR.ElreVia.AutoDeclare.IAutoDeclare Invoke(PELTELOR.ElreVia.Core.Views.IEditorView editorView, string stPreselectedType, string stPreselectedVariable);
+        IAutoDeclare Invoke(IEditorView editorView, string stPreselectedType, string stPreselectedVariable);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.AutoDeclare
 {
-    public interface IAutoDeclareService5 : PELTELOR.ElreVia.AutoDeclare.IAutoDeclareService4
+    public interface IAutoDeclareService5 : IAutoDeclareService4
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.AutoDeclare
 {
     public interface IAutoNameServiceProvider
     {
-        PELTELOR.ElreVia.Core.IAutoNameService AutoNameSerice { get; }
+        IAutoNameService AutoNameSerice { get; }
     }
 }

@@ -1,12 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Bookmarks
 {
-    public interface IBookmarkManager2 : PELTELOR.ElreVia.Bookmarks.IBookmarkManager
+    public interface IBookmarkManager2 : IBookmarkManager
     {
-        event System.EventHandler<PELTELOR.ElreVia.Utilities.BookmarkEventArgs> BookmarkCleared;
+        event EventHandler<BookmarkEventArgs> BookmarkCleared;
 
-        event System.EventHandler<PELTELOR.ElreVia.Utilities.BookmarkEventArgs> BookmarkSet;
+        event EventHandler<BookmarkEventArgs> BookmarkSet;
 
-        System.Collections.IEnumerable GetBookmarksFast(int projectHandle, System.Guid objectGuid);
+        IEnumerable GetBookmarksFast(int projectHandle, Guid objectGuid);
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Breakpoints
 {
-    public class BPEventArgs : System.EventArgs
+    public class BPEventArgs : EventArgs
     {
-        public BPEventArgs(PELTELOR.ElreVia.Core.Objects.GenericObject2 bp)
+        public BPEventArgs(GenericObject2 bp)
         {
         }
-        public PELTELOR.ElreVia.Breakpoints.IBP Breakpoint { get; set; }
+        public IBP Breakpoint { get; set; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Breakpoints
 {
-    public class BreakpointEventArgs : System.EventArgs
+    public class BreakpointEventArgs : EventArgs
     {
-        public BreakpointEventArgs(System.Guid applicationGuid, ushort uibpArea, int uibpOffset, ushort uibpType)
+        public BreakpointEventArgs(Guid applicationGuid, ushort uibpArea, int uibpOffset, ushort uibpType)
         {
         }
         public string Message { get; set; }

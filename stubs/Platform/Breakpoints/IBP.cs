@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Breakpoints
 {
     public interface IBP
@@ -9,11 +11,11 @@ namespace PELTELOR.ElreVia.Breakpoints
 
         bool IsEnabled { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         int ProjectHandle { get; }
 
-        System.Guid ApplicationGuid { get; }
+        Guid ApplicationGuid { get; }
 
         string[] Tasks { get; }
     }

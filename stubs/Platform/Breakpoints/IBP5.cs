@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Breakpoints
 {
-    public interface IBP5 : PELTELOR.ElreVia.Utilities.IBP4
+    public interface IBP5 : IBP4
     {
         int Length { get; }
 
         long Position { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         int ProjectHandle { get; }
 

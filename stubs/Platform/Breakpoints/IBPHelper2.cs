@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Breakpoints
 {
-    public interface IBPHelper2 : PELTELOR.ElreVia.Utilities.IBPHelper
+    public interface IBPHelper2 : IBPHelper
     {
-        void PaintBreakpoint(PELTELOR.ElreVia.Breakpoints.IBP breakpoint, object instancePath, System.Drawing.Graphics g, System.Drawing.Rectangle r);
+        void PaintBreakpoint(IBP breakpoint, object instancePath, Graphics g, Rectangle r);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.BrowserCommands
 {
-    public interface IVariableExpression3 : PELTELOR.ElreVia.Core.LanguageModel.IVariableExpression2
+    public interface IVariableExpression3 : IVariableExpression2
     {
         int PrecompileVariableId { get; }
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.CAMObject
 {
-    public interface ICAMObject2 : PELTELOR.ElreVia.CAMObject.ICAMObject
+    public interface ICAMObject2 : ICAMObject
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.CAMObject
 {
-    public interface ICAMObject3 : PELTELOR.ElreVia.CAMObject.ICAMObject2
+    public interface ICAMObject3 : ICAMObject2
     {
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.CFCEditor
 {
-    public class AfterEditCancelEventArgs : System.EventArgs
+    public class AfterEditCancelEventArgs : EventArgs
     {
         public bool Cancel { get; set; }
     }

@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.CFCEditor
 {
-    public class CFCConnectedEventArgs : System.EventArgs
+    public class CFCConnectedEventArgs : EventArgs
     {
-        public CFCConnectedEventArgs(PELTELOR.ElreVia.CFCObject.ICFCPin item1, PELTELOR.ElreVia.CFCObject.ICFCPin item2)
+        public CFCConnectedEventArgs(ICFCPin item1, ICFCPin item2)
         {
         }
-        public PELTELOR.ElreVia.CFCObject.ICFCPin DestinationPin { get; set; }
+        public ICFCPin DestinationPin { get; set; }
 
-        public PELTELOR.ElreVia.CFCObject.ICFCPin SourcePin { get; set; }
+        public ICFCPin SourcePin { get; set; }
     }
 }

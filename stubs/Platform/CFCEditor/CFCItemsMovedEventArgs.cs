@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.CFCEditor
 {
-    public class CFCItemsMovedEventArgs : System.EventArgs
+    public class CFCItemsMovedEventArgs : EventArgs
     {
-        public CFCItemsMovedEventArgs(System.Guid s_dndBeginDragObjectGuid, System.Guid s_dndEndDragObjectGuid, long[] idsToMove, System.Drawing.Point ptPosition)
+        public CFCItemsMovedEventArgs(Guid s_dndBeginDragObjectGuid, Guid s_dndEndDragObjectGuid, long[] idsToMove, Point ptPosition)
         {
         }
 
-        public CFCItemsMovedEventArgs(long[] arg0, System.Drawing.Point movement)
+        public CFCItemsMovedEventArgs(long[] arg0, Point movement)
         {
         }
         public long[] ItemIds { get; set; }
 
-        public System.Drawing.Point Offset { get; set; }
+        public Point Offset { get; set; }
 
         public object GuidDestObj { get; set; }
 

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.CFCEditor
 {
     public interface ICFCEditor
     {
-        event System.EventHandler<PELTELOR.ElreVia.CFCObject.CFCItemEventArgs> ItemRemoved;
+        event EventHandler<CFCItemEventArgs> ItemRemoved;
 
-        event System.EventHandler<PELTELOR.ElreVia.CFCObject.CFCItemEventArgs> ItemAdded;
+        event EventHandler<CFCItemEventArgs> ItemAdded;
 
-        event System.EventHandler<PELTELOR.ElreVia.CFCObject.CFCSelectionChangedEventArgs> SelectionChanged;
+        event EventHandler<CFCSelectionChangedEventArgs> SelectionChanged;
     }
 }

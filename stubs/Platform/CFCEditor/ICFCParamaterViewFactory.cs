@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.CFCEditor
 {
     public interface ICFCParamaterViewFactory
     {
-        PELTELOR.ElreVia.Core.Components.ICFCParameterView Create();
+        ICFCParameterView Create();
 
-        bool AccecptsObject(System.Type arg0);
+        bool AccecptsObject(Type arg0);
     }
 }

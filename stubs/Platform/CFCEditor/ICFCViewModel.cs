@@ -1,19 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.CFCEditor
 {
     public interface ICFCViewModel
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory> InputAssistantCategories { get; }
+        IEnumerable<IInputAssistantCategory> InputAssistantCategories { get; }
 
         void Connect(long sourcePinId, long destinationPinId);
 
-        void MoveConnectionLine(System.Drawing.Point pointCanvasFrom, System.Drawing.Point pointCanvasTo);
+        void MoveConnectionLine(Point pointCanvasFrom, Point pointCanvasTo);
 
-        void RemoveControlPoint(System.Drawing.Point pointCanvas);
+        void RemoveControlPoint(Point pointCanvas);
 
-        void CreateControlPoint(System.Drawing.Point pointCanvas);
+        void CreateControlPoint(Point pointCanvas);
 
-        void Ungroup(System.Guid groupId);
+        void Ungroup(Guid groupId);
 
         void Group(long[] itemIds);
 
@@ -31,21 +38,21 @@ namespace PELTELOR.ElreVia.CFCEditor
 
         void ChangeParameter(long parameterId, string newValue);
 
-        void SetResetRef(long itemId, PELTELOR.ElreVia.CFCObject.SetResetRef setResetRef);
+        void SetResetRef(long itemId, SetResetRef setResetRef);
 
         void EnEno(long[] itemIds);
 
         void Negate(long[] itemIds);
 
-        void Move(long[] itemIds, System.Drawing.Point offset);
+        void Move(long[] itemIds, Point offset);
 
-        void AddPinToComplexElement(long elementId, int index, PELTELOR.ElreVia.CFCObject.PinDirection direction);
+        void AddPinToComplexElement(long elementId, int index, PinDirection direction);
 
-        void TopologicalInsert(PELTELOR.ElreVia.CFCObject.ICFCItem item, bool alwaysAssignNewIds);
+        void TopologicalInsert(ICFCItem item, bool alwaysAssignNewIds);
 
-        void Insert(PELTELOR.ElreVia.CFCObject.ICFCItem item, int index, bool alwaysAssignNewIds);
+        void Insert(ICFCItem item, int index, bool alwaysAssignNewIds);
 
-        long? Create(PELTELOR.ElreVia.CFCObject.ItemType type, System.Drawing.Point pointCanvas, out PELTELOR.ElreVia.CFCObject.ICFCText primaryText);
+        long? Create(ItemType type, Point pointCanvas, out ICFCText primaryText);
 
         void RemovePinFromComplexElement(long elementId, int index, bool input);
 
@@ -57,6 +64,6 @@ namespace PELTELOR.ElreVia.CFCEditor
 
         void ChangeText(long itemId, string newText, bool newModifiable);
 
-        PELTELOR.ElreVia.Controls.Controls.IGfxCell GetCellForItem(long itemId);
+        IGfxCell GetCellForItem(long itemId);
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.CFCEditor
 {
-    public class ShadowItemEventArgs : System.EventArgs
+    public class ShadowItemEventArgs : EventArgs
     {
-        public ShadowItemEventArgs(PELTELOR.ElreVia.CFCObject.ICFCItem shadowItem, bool bLeft)
+        public ShadowItemEventArgs(ICFCItem shadowItem, bool bLeft)
         {
         }
     }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
     public class AbstractAction
     {
-        public virtual object Redo() { throw new System.NotImplementedException(); }
+        public virtual object Redo() { throw new NotImplementedException(); }
 
-        public virtual object Undo() { throw new System.NotImplementedException(); }
+        public virtual object Undo() { throw new NotImplementedException(); }
 
         public virtual string Description { get; set; }
 
@@ -15,9 +17,9 @@ namespace PELTELOR.ElreVia.CFCObject
 
         public bool _bUseElementPageId { get; set; }
 
-        public PELTELOR.ElreVia.CFCObject.ICFCImplementationObject GetModifiableImplementationObject()
+        public ICFCImplementationObject GetModifiableImplementationObject()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         protected AbstractAction(object host)
@@ -26,7 +28,7 @@ namespace PELTELOR.ElreVia.CFCObject
 
         public void AssignPageId(object item)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

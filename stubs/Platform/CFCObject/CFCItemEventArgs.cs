@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public class CFCItemEventArgs : System.EventArgs
+    public class CFCItemEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.CFCObject.ICFCItem Item { get; set; }
+        public ICFCItem Item { get; set; }
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public class CFCSelectionChangedEventArgs : System.EventArgs
+    public class CFCSelectionChangedEventArgs : EventArgs
     {
         public CFCSelectionChangedEventArgs(long[] selectedItems)
         {
         }
-        public System.Collections.Generic.IList<object> SelectedItems { get; set; }
+        public IList<object> SelectedItems { get; set; }
     }
 }

@@ -1,19 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCConnection : PELTELOR.ElreVia.CFCObject.ICFCItem, System.ICloneable
+    public interface ICFCConnection : ICFCItem, ICloneable
     {
         long Id { get; }
 
-        PELTELOR.ElreVia.CFCObject.ICFCPin SourcePin { get; set; }
+        ICFCPin SourcePin { get; set; }
 
-        PELTELOR.ElreVia.CFCObject.ICFCPin DestinationPin { get; set; }
+        ICFCPin DestinationPin { get; set; }
 
         long SourcePinId { get; }
 
         long DestinationPinId { get; }
 
-        void Accept(PELTELOR.ElreVia.CFCObject.AbstractCFCItemVisitor assignVisitor);
+        void Accept(AbstractCFCItemVisitor assignVisitor);
 
         string GetExpression(int arg0);
     }

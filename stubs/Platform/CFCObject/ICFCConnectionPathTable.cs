@@ -1,27 +1,32 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+using System.Drawing;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
     public interface ICFCConnectionPathTable
     {
-        PELTELOR.ElreVia.CFCObject.ICFCPoint[] GetPoints(object firstEq);
+        ICFCPoint[] GetPoints(object firstEq);
 
-        System.Collections.IEnumerable GetConnections(long? nSelectedPageId);
+        IEnumerable GetConnections(long? nSelectedPageId);
 
-        void RemoveConnection(PELTELOR.ElreVia.CFCObject.ICFCRoutingConnection2 routingConnection);
+        void RemoveConnection(ICFCRoutingConnection2 routingConnection);
 
-        void AddPoint(PELTELOR.ElreVia.Utilities.ICFCRoutingConnection routingConn, System.Drawing.Point point, PELTELOR.ElreVia.Utilities.PointFlags pointFlags, bool isJoint, bool isJoint4);
+        void AddPoint(ICFCRoutingConnection routingConn, Point point, PointFlags pointFlags, bool isJoint, bool isJoint4);
 
-        bool ContainsConnection(PELTELOR.ElreVia.Utilities.ICFCRoutingConnection cccn);
+        bool ContainsConnection(ICFCRoutingConnection cccn);
         int Count { get; }
 
         void Clear();
 
         void ClearControlpoints();
 
-        PELTELOR.ElreVia.Core.Objects.ICFCLineSegment GetLineSegment(System.Drawing.Point gridPoint);
+        ICFCLineSegment GetLineSegment(Point gridPoint);
 
-        void RemovePoint(PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.Utilities.ICFCRoutingConnection> arg0, PELTELOR.ElreVia.CFCObject.ICFCPoint end);
+        void RemovePoint(LList<ICFCRoutingConnection> arg0, ICFCPoint end);
 
-        PELTELOR.ElreVia.CFCObject.ICFCRoutingPath this[long nEntry] { get; }
+        ICFCRoutingPath this[long nEntry] { get; }
     }
 }

@@ -1,21 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCElement : PELTELOR.ElreVia.CFCObject.ICFCItem
+    public interface ICFCElement : ICFCItem
     {
         long Id { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.CFCObject.ICFCPin> Inputs { get; }
+        IList<ICFCPin> Inputs { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.CFCObject.ICFCPin> Outputs { get; }
+        IList<ICFCPin> Outputs { get; }
 
-        System.Collections.Generic.IList<object> Parameters { get; }
+        IList<object> Parameters { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.CFCObject.ICFCText> Texts { get; }
+        IList<ICFCText> Texts { get; }
 
-        PELTELOR.ElreVia.CFCObject.KindOfCall KindOfCall { get; }
+        KindOfCall KindOfCall { get; }
 
-        System.Drawing.Rectangle Bounds { get; set; }
+        Rectangle Bounds { get; set; }
 
         int MinOutputPinCount { get; }
 

@@ -1,20 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCElement2 : PELTELOR.ElreVia.CFCObject.ICFCElement, PELTELOR.ElreVia.CFCObject.ICFCItem
+    public interface ICFCElement2 : ICFCElement, ICFCItem
     {
-        PELTELOR.ElreVia.CFCObject.ICFCPage OwningPage { get; set; }
+        ICFCPage OwningPage { get; set; }
 
         long OwningPageId { get; }
 
-        PELTELOR.ElreVia.CFCObject.PageArea PageArea { get; set; }
+        PageArea PageArea { get; set; }
 
         long Id { get; }
 
-        System.Collections.Generic.IList<object> Outputs { get; }
+        IList<object> Outputs { get; }
 
-        System.Collections.Generic.IList<object> Inputs { get; }
+        IList<object> Inputs { get; }
 
-        System.Drawing.Rectangle Bounds { get; set; }
+        Rectangle Bounds { get; set; }
     }
 }

@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCElement3 : PELTELOR.ElreVia.CFCObject.ICFCElement2
+    public interface ICFCElement3 : ICFCElement2
     {
-        PELTELOR.ElreVia.CFCObject.KindOfCall KindOfCall { get; }
+        KindOfCall KindOfCall { get; }
 
-        System.Collections.Generic.IEnumerable<object> Items { get; }
+        IEnumerable<object> Items { get; }
 
-        System.Collections.Generic.IList<object> Texts { get; }
+        IList<object> Texts { get; }
 
-        System.Collections.Generic.IList<object> Outputs { get; }
+        IList<object> Outputs { get; }
 
-        System.Collections.Generic.IList<object> Inputs { get; }
+        IList<object> Inputs { get; }
     }
 }

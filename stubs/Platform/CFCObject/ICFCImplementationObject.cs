@@ -1,17 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCImplementationObject : PELTELOR.ElreVia.Utilities.IReducedImplementationObject
+    public interface ICFCImplementationObject : IReducedImplementationObject
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.CFCObject.ICFCItem> Items { get; }
+        IList<ICFCItem> Items { get; }
 
         object OwnerObject { get; set; }
 
-        PELTELOR.ElreVia.CFCObject.ICFCItem Find(long id);
+        ICFCItem Find(long id);
 
         void Accept(object visitor);
 
-        int GetExecutionOrder(PELTELOR.ElreVia.CFCObject.ICFCItem item);
+        int GetExecutionOrder(ICFCItem item);
 
         object Clone();
     }

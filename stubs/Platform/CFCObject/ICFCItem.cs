@@ -1,16 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCItem : System.ICloneable, PELTELOR.ElreVia.CFCObject.ICFCPin
+    public interface ICFCItem : ICloneable, ICFCPin
     {
         long Id { get; set; }
 
-        PELTELOR.ElreVia.CFCObject.IOwningList OwningList { get; set; }
+        IOwningList OwningList { get; set; }
 
-        System.Drawing.Rectangle Bounds { get; set; }
+        Rectangle Bounds { get; set; }
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory[] InputAssistantCategories { get; }
+        IInputAssistantCategory[] InputAssistantCategories { get; }
 
-        void Accept(PELTELOR.ElreVia.CFCObject.AbstractCFCItemVisitor assignVis);
+        void Accept(AbstractCFCItemVisitor assignVis);
     }
 }

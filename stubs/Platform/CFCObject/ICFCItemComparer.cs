@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ProjectCompare;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCItemComparer : PELTELOR.ElreVia.ProjectCompare.IDiffComparer
+    public interface ICFCItemComparer : IDiffComparer
     {
-        void Initialize(PELTELOR.ElreVia.CFCObject.ICFCImplementationObject implObjLeft, PELTELOR.ElreVia.CFCObject.ICFCImplementationObject implObjRight);
+        void Initialize(ICFCImplementationObject implObjLeft, ICFCImplementationObject implObjRight);
 
-        bool OnlyExecutionOrderChanged(PELTELOR.ElreVia.CFCObject.ICFCElement leftElement, PELTELOR.ElreVia.CFCObject.ICFCElement rightElement, bool bIgnoreWhitespace, bool bIgnoreComments, bool arg4);
+        bool OnlyExecutionOrderChanged(ICFCElement leftElement, ICFCElement rightElement, bool bIgnoreWhitespace, bool bIgnoreComments, bool arg4);
     }
 }

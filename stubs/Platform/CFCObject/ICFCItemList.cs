@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCItemList : System.Collections.Generic.IEnumerable<object>
+    public interface ICFCItemList : IEnumerable<object>
     {
         int Count { get; }
 

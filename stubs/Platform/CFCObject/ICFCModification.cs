@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.CFCObject
 {
     public interface ICFCModification
@@ -17,6 +18,6 @@ namespace PELTELOR.ElreVia.CFCObject
 
         bool IsModified { get; }
 
-        void CopyFrom(PELTELOR.ElreVia.CFCObject.ICFCModification arg0);
+        void CopyFrom(ICFCModification arg0);
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
     public interface ICFCMonitoringConnection
@@ -7,8 +10,8 @@ namespace PELTELOR.ElreVia.CFCObject
 
         object Value { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass TypeClass { get; set; }
+        TypeClass TypeClass { get; set; }
 
-        PELTELOR.ElreVia.Core.Online.IOnlineVarRef OnlineVarRef { get; set; }
+        IOnlineVarRef OnlineVarRef { get; set; }
     }
 }

@@ -1,18 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCPage : PELTELOR.ElreVia.CFCObject.ICFCItem
+    public interface ICFCPage : ICFCItem
     {
         long Id { get; }
 
-        PELTELOR.ElreVia.CFCObject.ICFCText Description { get; }
+        ICFCText Description { get; }
 
-        PELTELOR.ElreVia.CFCObject.ICFCText Name { get; }
+        ICFCText Name { get; }
 
         int MarginWidth { get; set; }
 
-        System.Drawing.Rectangle Bounds { get; set; }
+        Rectangle Bounds { get; set; }
 
-        PELTELOR.ElreVia.CFCObject.ICFCItemList OwningList { get; }
+        ICFCItemList OwningList { get; }
     }
 }

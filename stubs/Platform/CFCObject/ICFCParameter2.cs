@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCParameter2 : PELTELOR.ElreVia.Utilities.ICFCParameter, PELTELOR.ElreVia.CFCObject.ICFCItem
+    public interface ICFCParameter2 : ICFCParameter, ICFCItem
     {
         string InitialValue { get; set; }
 
         string Instance { get; set; }
 
-        PELTELOR.ElreVia.Utilities.ParameterOrigin Origin { get; set; }
+        ParameterOrigin Origin { get; set; }
 
         object Description { get; set; }
 
@@ -19,7 +22,7 @@ namespace PELTELOR.ElreVia.CFCObject
 
         string Category { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; set; }
+        IType Type { get; set; }
 
         object Identifier { get; set; }
 

@@ -1,18 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
     public interface ICFCPin
     {
-        PELTELOR.ElreVia.CFCObject.IOwningList OwningList { get; }
+        IOwningList OwningList { get; }
 
         long Id { get; }
 
-        PELTELOR.ElreVia.CFCObject.PinDirection Direction { get; }
+        PinDirection Direction { get; }
 
         bool Negated { get; set; }
 
         bool HasSetReset { get; }
 
-        PELTELOR.ElreVia.Core.Components.SetResetType SetReset { get; }
+        SetResetType SetReset { get; }
     }
 }

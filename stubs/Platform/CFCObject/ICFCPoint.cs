@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
     public interface ICFCPoint
@@ -9,10 +12,10 @@ namespace PELTELOR.ElreVia.CFCObject
 
         bool IsControlpoint { get; }
 
-        PELTELOR.ElreVia.Utilities.PointFlags Flags { get; set; }
+        PointFlags Flags { get; set; }
 
         bool IsJoint { get; }
 
-        System.Drawing.Point ToPoint();
+        Point ToPoint();
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCRoutingConnection2 : PELTELOR.ElreVia.Utilities.ICFCRoutingConnection
+    public interface ICFCRoutingConnection2 : ICFCRoutingConnection
     {
         long ConnectionId { get; set; }
 
@@ -9,6 +11,6 @@ namespace PELTELOR.ElreVia.CFCObject
 
         long? CorrespondingPageId { get; set; }
 
-        PELTELOR.ElreVia.CFCObject.ICFCPoint StartPoint { get; set; }
+        ICFCPoint StartPoint { get; set; }
     }
 }

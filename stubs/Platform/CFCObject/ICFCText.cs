@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCText : PELTELOR.ElreVia.CFCObject.ICFCItem, PELTELOR.ElreVia.Core.Components.ICFCItem4
+    public interface ICFCText : ICFCItem, ICFCItem4
     {
         long Id { get; }
 
@@ -9,8 +11,8 @@ namespace PELTELOR.ElreVia.CFCObject
 
         bool Modifiable { get; set; }
 
-        PELTELOR.ElreVia.CFCObject.IOwningList OwningList { get; }
+        IOwningList OwningList { get; }
 
-        void Accept(PELTELOR.ElreVia.CFCObject.AbstractCFCItemVisitor arg0);
+        void Accept(AbstractCFCItemVisitor arg0);
     }
 }

@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.CFCObject
 {
     public interface IOwningList
     {
         object Owner { get; }
 
-        int IndexOf(PELTELOR.ElreVia.CFCObject.ICFCPage page);
+        int IndexOf(ICFCPage page);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.POUObject;
+
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface IPOUObject3 : PELTELOR.ElreVia.POUObject.IPOUObject2
+    public interface IPOUObject3 : IPOUObject2
     {
         object Implementation { get; }
     }

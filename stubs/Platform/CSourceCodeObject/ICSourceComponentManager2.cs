@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.CSourceCodeObject
 {
-    public interface ICSourceComponentManager2 : PELTELOR.ElreVia.CSourceCodeObject.ICSourceComponentManager
+    public interface ICSourceComponentManager2 : ICSourceComponentManager
     {
         void CleanAllProjectDynamicModules();
 
-        void CleanAllApplicationDynamicModules(System.Guid guidApplication);
+        void CleanAllApplicationDynamicModules(Guid guidApplication);
     }
 }

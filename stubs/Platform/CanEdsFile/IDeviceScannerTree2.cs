@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceScan;
+
 namespace PELTELOR.ElreVia.CanEdsFile
 {
-    public interface IDeviceScannerTree2 : PELTELOR.ElreVia.DeviceScan.IDeviceScannerTree
+    public interface IDeviceScannerTree2 : IDeviceScannerTree
     {
     }
 }

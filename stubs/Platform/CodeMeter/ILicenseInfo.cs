@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.CodeMeter
 {
     public interface ILicenseInfo
@@ -13,9 +15,9 @@ namespace PELTELOR.ElreVia.CodeMeter
 
         int UsagePeriod { get; }
 
-        System.DateTime ActivationTime { get; }
+        DateTime ActivationTime { get; }
 
-        System.DateTime ExpirationTime { get; }
+        DateTime ExpirationTime { get; }
 
         object Description { get; }
 

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls;
+
 namespace PELTELOR.ElreVia.CodeMeter
 {
     public class LicenseItem
     {
-        public PELTELOR.ElreVia.Controls.LicenseState State { get; set; }
+        public LicenseState State { get; set; }
 
         public object ProductCode { get; set; }
 

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.CommonIcons
 {
     public interface ICommonIconsProvider
     {
-        System.Drawing.Icon GetIcon(string fOLDER_SMALL);
+        Icon GetIcon(string fOLDER_SMALL);
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.CommonIcons
 {
-    public interface IDirectoryFunctionService2 : PELTELOR.ElreVia.Core.Online.IDirectoryFunctionService
+    public interface IDirectoryFunctionService2 : IDirectoryFunctionService
     {
-        void EndRenameFile(System.IAsyncResult asRes);
+        void EndRenameFile(IAsyncResult asRes);
 
-        System.IAsyncResult BeginRenameFile(System.AsyncCallback callback, object state, string fileNameNew, string fileNameOld);
+        IAsyncResult BeginRenameFile(AsyncCallback callback, object state, string fileNameNew, string fileNameOld);
 
-        void EndRenameDir(System.IAsyncResult asRes);
+        void EndRenameDir(IAsyncResult asRes);
 
-        System.IAsyncResult BeginRenameDir(System.AsyncCallback arg0, object state, string stNameNew, string stNameOld);
+        IAsyncResult BeginRenameDir(AsyncCallback arg0, object state, string stNameNew, string stNameOld);
     }
 }

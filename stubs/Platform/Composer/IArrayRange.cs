@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IArrayRange
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression Upper { get; }
+        IExpression Upper { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression Lower { get; }
+        IExpression Lower { get; }
     }
 }

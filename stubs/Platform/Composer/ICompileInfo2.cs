@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface ICompileInfo2 : PELTELOR.ElreVia.Composer.ICompileInfo
+    public interface ICompileInfo2 : ICompileInfo
     {
-        bool IsConstantExpression(PELTELOR.ElreVia.Composer.IDecl dclFB, string stInitialValueIEC);
+        bool IsConstantExpression(IDecl dclFB, string stInitialValueIEC);
     }
 }

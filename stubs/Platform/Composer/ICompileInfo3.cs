@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface ICompileInfo3 : PELTELOR.ElreVia.Composer.ICompileInfo2
+    public interface ICompileInfo3 : ICompileInfo2
     {
     }
 }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IComposerExtension
     {
-        PELTELOR.ElreVia.Utilities.IModuleInstanceDataFactory[] InstanceDataFactories { get; }
+        IModuleInstanceDataFactory[] InstanceDataFactories { get; }
 
         string ExtensionPrefix { get; }
 
-        PELTELOR.ElreVia.Utilities.IDeclSpec DeclSpec { get; }
+        IDeclSpec DeclSpec { get; }
 
         object SubeditorFactories { get; }
 

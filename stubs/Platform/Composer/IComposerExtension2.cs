@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IComposerExtension2 : PELTELOR.ElreVia.Composer.IComposerExtension
+    public interface IComposerExtension2 : IComposerExtension
     {
         string ExtensionPrefix { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.IInsertDeclSpec> InsertDeclSpecs { get; }
+        IEnumerable<IInsertDeclSpec> InsertDeclSpecs { get; }
 
-        void SetDefaultModuleInstanceData(PELTELOR.ElreVia.Utilities.ISec delegateSec, PELTELOR.ElreVia.Composer.IModuleInstanceObject mio);
+        void SetDefaultModuleInstanceData(ISec delegateSec, IModuleInstanceObject mio);
 
-        void SetComposerHelperClass(PELTELOR.ElreVia.Core.IComposerHelper arg0);
+        void SetComposerHelperClass(IComposerHelper arg0);
     }
 }

@@ -1,34 +1,38 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IDecl
     {
-        PELTELOR.ElreVia.Composer.ISourcePos Pos { get; }
+        ISourcePos Pos { get; }
 
         string Name { get; }
 
-        PELTELOR.ElreVia.Composer.EDeclType DeclType { get; }
+        EDeclType DeclType { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Composer.IVar> InOuts { get; }
+        IEnumerable<IVar> InOuts { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Composer.IVar> Outputs { get; }
+        IEnumerable<IVar> Outputs { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Composer.IVar> Inputs { get; }
+        IEnumerable<IVar> Inputs { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Composer.IDecl> SubDecls { get; }
+        IEnumerable<IDecl> SubDecls { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Composer.IVar> AllVariables { get; }
+        IEnumerable<IVar> AllVariables { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature2 Signature { get; }
+        ISignature2 Signature { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Composer.IVar> Properties { get; }
+        IEnumerable<IVar> Properties { get; }
 
-        PELTELOR.ElreVia.Composer.IDecl BaseClass { get; }
+        IDecl BaseClass { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Composer.IVar> Locals { get; }
+        IEnumerable<IVar> Locals { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Composer.IDecl> AllInterfaces { get; }
+        ICollection<IDecl> AllInterfaces { get; }
 
-        PELTELOR.ElreVia.Utilities.Pair<PELTELOR.ElreVia.Composer.IDecl, PELTELOR.ElreVia.Composer.IVar> Pair(PELTELOR.ElreVia.Composer.IVar v);
+        Pair<IDecl, IVar> Pair(IVar v);
     }
 }

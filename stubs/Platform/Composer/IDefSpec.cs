@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IDefSpec : PELTELOR.ElreVia.Composer.IEntrySpec
+    public interface IDefSpec : IEntrySpec
     {
-        PELTELOR.ElreVia.Composer.IDefType Type { get; }
+        IDefType Type { get; }
 
         string Name { get; }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IEntrySpec
     {
-        System.Collections.Generic.IList<string> AllowedModifiers { get; }
+        IList<string> AllowedModifiers { get; }
 
         bool IsMandatory { get; }
 

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IGenerator
     {
-        bool Do(PELTELOR.ElreVia.Utilities.IGeneratorArgs args, System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Composer.IModuleInstance> toplevel, ref PELTELOR.ElreVia.Core.Objects.IGenericObject storedData, out PELTELOR.ElreVia.Core.Objects.ICleanupAction cleanup);
+        bool Do(IGeneratorArgs args, IEnumerable<IModuleInstance> toplevel, ref IGenericObject storedData, out ICleanupAction cleanup);
 
-        bool Check(PELTELOR.ElreVia.Utilities.IGeneratorArgs genArgs, System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Composer.IModuleInstance> arg1, PELTELOR.ElreVia.Core.Objects.IGenericObject storedData);
+        bool Check(IGeneratorArgs genArgs, IEnumerable<IModuleInstance> arg1, IGenericObject storedData);
     }
 }

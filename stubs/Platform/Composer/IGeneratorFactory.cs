@@ -1,20 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IGeneratorFactory
     {
-        System.Guid[] DependsOn { get; }
+        Guid[] DependsOn { get; }
 
-        System.Guid Guid { get; }
+        Guid Guid { get; }
 
         string DisplayName { get; }
 
         string DisplayDescription { get; }
 
-        PELTELOR.ElreVia.Composer.IGenerator Create();
+        IGenerator Create();
 
-        PELTELOR.ElreVia.Composer.IGeneratorSettingsEditor CreateSettingsEditor();
+        IGeneratorSettingsEditor CreateSettingsEditor();
 
-        PELTELOR.ElreVia.Composer.IGeneratorSettings CreateDefaultSettings();
+        IGeneratorSettings CreateDefaultSettings();
     }
 }

@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IGeneratorSettingsEditor
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.OnlineHelp.EventArgsT<bool>> OnValidityChanged;
+        event EventHandler<EventArgsT<bool>> OnValidityChanged;
 
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
-        PELTELOR.ElreVia.Composer.IGeneratorSettings Save();
+        IGeneratorSettings Save();
 
-        void Initialize(PELTELOR.ElreVia.Composer.IGeneratorSettings gs);
+        void Initialize(IGeneratorSettings gs);
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IIECArrayType
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Composer.IArrayRange> Ranges { get; }
-        PELTELOR.ElreVia.Composer.IIECType Base { get; }
+        IList<IArrayRange> Ranges { get; }
+        IIECType Base { get; }
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IIECType
     {
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IType LMMType { get; }
+        IType LMMType { get; }
 
-        string GetQualifiedName(int nProj, System.Guid gdApp);
+        string GetQualifiedName(int nProj, Guid gdApp);
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IIECUserDefType : PELTELOR.ElreVia.Composer.IIECType
+    public interface IIECUserDefType : IIECType
     {
         string Name { get; }
 
-        PELTELOR.ElreVia.Composer.ISourcePos Pos { get; }
-        string GetQualifiedName(int projectHandle, System.Guid empty);
+        ISourcePos Pos { get; }
+        string GetQualifiedName(int projectHandle, Guid empty);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IIndexAccess : PELTELOR.ElreVia.Composer.IInstanceAccess
+    public interface IIndexAccess : IInstanceAccess
     {
-        System.Collections.Generic.IList<long> Indices { get; }
+        IList<long> Indices { get; }
 
-        PELTELOR.ElreVia.Composer.IInstanceAccess Base { get; }
+        IInstanceAccess Base { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IIoDirectConnection : PELTELOR.ElreVia.Composer.IIoConnection
+    public interface IIoDirectConnection : IIoConnection
     {
         string OtherInstancePath { get; }
 

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IIoMapping
     {
-        PELTELOR.ElreVia.Composer.IIoConnection Connection { get; }
+        IIoConnection Connection { get; }
 
         string DeclId { get; }
-        PELTELOR.ElreVia.Core.LanguageModel.IVariableMappingCollection VariableMappings { get; }
+        IVariableMappingCollection VariableMappings { get; }
 
         string IecAddress { get; set; }
 

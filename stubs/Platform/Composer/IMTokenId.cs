@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IMTokenId : PELTELOR.ElreVia.Composer.IMToken
+    public interface IMTokenId : IMToken
     {
         string Name { get; }
 
-        PELTELOR.ElreVia.Composer.IPos Pos { get; }
+        IPos Pos { get; }
     }
 }

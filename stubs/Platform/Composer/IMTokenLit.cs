@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IMTokenLit : PELTELOR.ElreVia.Composer.IMToken
+    public interface IMTokenLit : IMToken
     {
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass Class { get; }
+        TypeClass Class { get; }
 
         object Value { get; }
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IMTokenOp : PELTELOR.ElreVia.Composer.IMToken
+    public interface IMTokenOp : IMToken
     {
         string Operator { get; }
     }

@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IMetaData
     {
         string InstPrefix { get; }
 
-        System.Drawing.Icon LargeIcon { get; }
+        Icon LargeIcon { get; }
 
         string Category { get; }
 
         string Description { get; }
 
-        System.Drawing.Icon SmallIcon { get; }
+        Icon SmallIcon { get; }
     }
 }

@@ -1,32 +1,35 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IModule
     {
-        PELTELOR.ElreVia.Composer.IDecl FBDeclaration { get; }
+        IDecl FBDeclaration { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Composer.IModuleIoDecl> Ios { get; }
+        ICollection<IModuleIoDecl> Ios { get; }
 
-        PELTELOR.ElreVia.Utilities.IModuleToplevelInfo ToplevelInfo { get; }
+        IModuleToplevelInfo ToplevelInfo { get; }
 
         string ModuleName { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Utilities.IModuleInstRefDecl> InstanceRefs { get; }
+        ICollection<IModuleInstRefDecl> InstanceRefs { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Utilities.IModuleSlotDecl> Slots { get; }
+        ICollection<IModuleSlotDecl> Slots { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Composer.IModuleParamDecl> Params { get; }
+        ICollection<IModuleParamDecl> Params { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Utilities.IModuleVarArray> VarArrays { get; }
+        ICollection<IModuleVarArray> VarArrays { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Utilities.IModuleProxyDecl> ProxyDecls { get; }
+        ICollection<IModuleProxyDecl> ProxyDecls { get; }
 
-        PELTELOR.ElreVia.Utilities.IModuleMetaData MetaData { get; }
+        IModuleMetaData MetaData { get; }
 
-        PELTELOR.ElreVia.Utilities.IMDecl Declaration { get; }
+        IMDecl Declaration { get; }
 
-        PELTELOR.ElreVia.Utilities.EModuleFlags Flags { get; }
+        EModuleFlags Flags { get; }
 
-        PELTELOR.ElreVia.Utilities.IExtensionDecl GetExtensionDecl(string stDeclId);
+        IExtensionDecl GetExtensionDecl(string stDeclId);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IModuleDataElem
     {
-        void Insert(int idx, PELTELOR.ElreVia.Composer.IModuleDataElem elem);
+        void Insert(int idx, IModuleDataElem elem);
     }
 }

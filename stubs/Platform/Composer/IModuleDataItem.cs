@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IModuleDataItem : PELTELOR.ElreVia.Composer.IModuleDataElem
+    public interface IModuleDataItem : IModuleDataElem
     {
         object Value { get; }
     }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TextDocument;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IModuleDeclObject
     {
-        PELTELOR.ElreVia.TextDocument.ITextDocument DeclText { get; }
+        ITextDocument DeclText { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
         string Signature { get; }
     }

@@ -1,4 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IModuleInstance
@@ -7,22 +13,22 @@ namespace PELTELOR.ElreVia.Composer
 
         string ModulePath { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.ISlotInstance> Slots { get; }
+        IEnumerable<ISlotInstance> Slots { get; }
 
-        System.Guid InstanceGuid { get; }
+        Guid InstanceGuid { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Composer.IIoMapping> IoMapping { get; }
+        ICollection<IIoMapping> IoMapping { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Utilities.IParamValue> ParameterValues { get; }
+        ICollection<IParamValue> ParameterValues { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Utilities.IModuleInstRef> InstReferences { get; }
+        ICollection<IModuleInstRef> InstReferences { get; }
 
-        PELTELOR.ElreVia.Composer.IModuleInstance Parent { get; }
+        IModuleInstance Parent { get; }
 
-        PELTELOR.ElreVia.Core.IModuleInstanceToplevelInfo ToplevelInfo { get; }
+        IModuleInstanceToplevelInfo ToplevelInfo { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IInstanceData GetInstanceData(string stExtensionPrefix, string stDataId);
+        IInstanceData GetInstanceData(string stExtensionPrefix, string stDataId);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IInstanceData> EnumInstanceData();
+        IEnumerable<IInstanceData> EnumInstanceData();
     }
 }

@@ -1,47 +1,53 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IModuleInstanceObject : PELTELOR.ElreVia.Composer.IModuleInstance, PELTELOR.ElreVia.Core.Objects.IObject, PELTELOR.ElreVia.Core.IModuleConnection
+    public interface IModuleInstanceObject : IModuleInstance, IObject, IModuleConnection
     {
-        PELTELOR.ElreVia.Composer.IModule MetaData { get; }
+        IModule MetaData { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        System.Guid InstanceGuid { get; }
+        Guid InstanceGuid { get; }
 
         string InstanceName { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IModuleInstanceToplevelInfoW ToplevelInfoW { get; }
+        IModuleInstanceToplevelInfoW ToplevelInfoW { get; }
 
-        PELTELOR.ElreVia.Core.IModuleInstanceToplevelInfo ToplevelInfo { get; }
+        IModuleInstanceToplevelInfo ToplevelInfo { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Utilities.IParamValue> ParameterValues { get; }
+        ICollection<IParamValue> ParameterValues { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Composer.IIoMapping> IoMapping { get; }
+        ICollection<IIoMapping> IoMapping { get; }
 
         string ModulePath { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Utilities.IModuleInstRef> InstReferences { get; }
+        ICollection<IModuleInstRef> InstReferences { get; }
 
-        PELTELOR.ElreVia.Composer.IModuleInstance Parent { get; }
+        IModuleInstance Parent { get; }
 
-        PELTELOR.ElreVia.Composer.IModuleSlotObject ParentSlotObject { get; }
+        IModuleSlotObject ParentSlotObject { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.ISlotInstance> Slots { get; }
+        IEnumerable<ISlotInstance> Slots { get; }
 
-        void SetParamValue(PELTELOR.ElreVia.Utilities.IParamValue dflParamVal);
+        void SetParamValue(IParamValue dflParamVal);
 
-        void MapIo(PELTELOR.ElreVia.Composer.IIoMapping ioMapping);
+        void MapIo(IIoMapping ioMapping);
 
-        PELTELOR.ElreVia.Core.Objects.IInstanceData GetInstanceData(string stExtensionPrefix, string stDataId);
+        IInstanceData GetInstanceData(string stExtensionPrefix, string stDataId);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IInstanceData> EnumInstanceData();
+        IEnumerable<IInstanceData> EnumInstanceData();
 
-        void SetReferencedInstances(PELTELOR.ElreVia.Utilities.IModuleInstRef arg0);
+        void SetReferencedInstances(IModuleInstRef arg0);
 
         void RemoveReferencedInstances(string stId);
 
-        System.Guid GetChildAt(int iSlotIdx);
+        Guid GetChildAt(int iSlotIdx);
 
         void AssertIsToModify();
 
@@ -51,6 +57,6 @@ namespace PELTELOR.ElreVia.Composer
 
         object GetStub();
 
-        int GetChildIndex(System.Guid gdSlot);
+        int GetChildIndex(Guid gdSlot);
     }
 }

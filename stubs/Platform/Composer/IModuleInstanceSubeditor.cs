@@ -1,15 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IModuleInstanceSubeditor
     {
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
-        void Reload(PELTELOR.ElreVia.Utilities.GetModuleInstanceObj getObj, PELTELOR.ElreVia.Core.GetToplevelInstances getToplevel);
+        void Reload(GetModuleInstanceObj getObj, GetToplevelInstances getToplevel);
 
-        void ExecuteStandardCommand(System.Guid gdCommand);
+        void ExecuteStandardCommand(Guid gdCommand);
 
-        bool CanExecuteStandardCommand(System.Guid gdCommand);
+        bool CanExecuteStandardCommand(Guid gdCommand);
 
         void GetSelection(out uint uiPositionRaw, out int nLength);
 

@@ -1,18 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IModuleInstanceSubeditorFactory
     {
-        System.Guid SubeditorGuid { get; }
+        Guid SubeditorGuid { get; }
 
-        string GetDisplayName(PELTELOR.ElreVia.Composer.IModuleInstanceObject mio);
+        string GetDisplayName(IModuleInstanceObject mio);
 
-        PELTELOR.ElreVia.Composer.IModuleInstanceSubeditor Create();
+        IModuleInstanceSubeditor Create();
 
-        bool IsVisible(PELTELOR.ElreVia.Composer.IModuleInstanceObject mio);
+        bool IsVisible(IModuleInstanceObject mio);
 
         int ComparePositions(uint editorSpecific, uint editorSpecific1);
 
-        string GetPositionText(PELTELOR.ElreVia.Composer.IModuleInstanceObject arg0, uint editorSpecific);
+        string GetPositionText(IModuleInstanceObject arg0, uint editorSpecific);
     }
 }

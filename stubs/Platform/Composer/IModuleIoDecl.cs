@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IModuleIoDecl
     {
         string Id { get; }
 
-        PELTELOR.ElreVia.Composer.EModuleIo Dir { get; }
+        EModuleIo Dir { get; }
 
         string VarPath { get; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IModuleParamDecl3 : PELTELOR.ElreVia.Core.Objects.IModuleParamDecl2
+    public interface IModuleParamDecl3 : IModuleParamDecl2
     {
         string Min { get; }
 

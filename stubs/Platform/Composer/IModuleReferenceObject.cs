@@ -1,18 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IModuleReferenceObject : PELTELOR.ElreVia.Core.Objects.IObject, PELTELOR.ElreVia.Core.IModuleConnection
+    public interface IModuleReferenceObject : IObject, IModuleConnection
     {
-        PELTELOR.ElreVia.Composer.IModuleInstance Target { get; }
+        IModuleInstance Target { get; }
 
         string TargetPath { get; }
 
-        PELTELOR.ElreVia.Composer.IModuleSlotObject ParentSlotObject { get; }
+        IModuleSlotObject ParentSlotObject { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+        IMetaObject MetaObject { get; set; }
 
-        PELTELOR.ElreVia.Composer.IModuleInstanceObject GetTarget(int nProj, System.Guid gdParent);
+        IModuleInstanceObject GetTarget(int nProj, Guid gdParent);
 
-        void SetTargetPath(System.Collections.Generic.IList<string> path);
+        void SetTargetPath(IList<string> path);
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IModuleRepository
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Composer.IModule> AllModules { get; }
+        IEnumerable<IModule> AllModules { get; }
 
-        PELTELOR.ElreVia.Composer.IModule Find(string stModulePath);
+        IModule Find(string stModulePath);
 
-        PELTELOR.ElreVia.Utilities.IMDecl FindDecl(int nProj, string stModuleName);
+        IMDecl FindDecl(int nProj, string stModuleName);
     }
 }

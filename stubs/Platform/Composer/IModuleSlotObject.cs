@@ -1,21 +1,27 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IModuleSlotObject : PELTELOR.ElreVia.Core.Objects.IObject
+    public interface IModuleSlotObject : IObject
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+        IMetaObject MetaObject { get; set; }
 
-        PELTELOR.ElreVia.Utilities.IModuleSlotDecl Declaration { get; }
+        IModuleSlotDecl Declaration { get; }
 
         int NumConnections { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.IModuleConnection> Modules { get; }
+        IList<IModuleConnection> Modules { get; }
 
         string SlotId { get; }
 
-        PELTELOR.ElreVia.Core.EModuleSlotObjFlags Flags { get; set; }
+        EModuleSlotObjFlags Flags { get; set; }
 
-        int GetChildIndex(System.Guid gdSubObj);
+        int GetChildIndex(Guid gdSubObj);
 
         bool IsMultiSlot();
 

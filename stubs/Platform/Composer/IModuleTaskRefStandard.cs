@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IModuleTaskRefStandard
     {
-        PELTELOR.ElreVia.Composer.EStandardTask Task { get; }
+        EStandardTask Task { get; }
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface ISecSpec : PELTELOR.ElreVia.Composer.IEntrySpec
+    public interface ISecSpec : IEntrySpec
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Composer.IEntrySpec> EntrySpecs { get; }
+        IList<IEntrySpec> EntrySpecs { get; }
 
         string Name { get; }
 
         bool HasTarget { get; }
 
-        bool Check(PELTELOR.ElreVia.Utilities.IAnalyzerArgs args, PELTELOR.ElreVia.Utilities.IMDecl mdcl, PELTELOR.ElreVia.Utilities.IMDecl mdclFull, PELTELOR.ElreVia.Utilities.ISec sec, PELTELOR.ElreVia.Utilities.ISec secFull);
+        bool Check(IAnalyzerArgs args, IMDecl mdcl, IMDecl mdclFull, ISec sec, ISec secFull);
     }
 }

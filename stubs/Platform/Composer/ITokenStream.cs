@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface ITokenStream
@@ -11,6 +12,6 @@ namespace PELTELOR.ElreVia.Composer
 
         void Consume();
 
-        PELTELOR.ElreVia.Composer.IMToken Peek();
+        IMToken Peek();
     }
 }

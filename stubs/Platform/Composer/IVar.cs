@@ -1,17 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IVar
     {
-        PELTELOR.ElreVia.Composer.ISourcePos Pos { get; }
+        ISourcePos Pos { get; }
 
         string Name { get; }
 
-        PELTELOR.ElreVia.Composer.IIECType Type { get; }
+        IIECType Type { get; }
 
-        PELTELOR.ElreVia.Utilities.EVarKind Kind { get; }
+        EVarKind Kind { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.IDeclAttrib> Attributes { get; }
+        IEnumerable<IDeclAttrib> Attributes { get; }
 
         string GetInitialValueLit(out string stErrorMsg);
         object Initial { get; }
@@ -20,6 +24,6 @@ namespace PELTELOR.ElreVia.Composer
 
         bool HasAttribute(object stAttr);
 
-        bool GetFlag(PELTELOR.ElreVia.Core.LanguageModel.VarFlag gLOBAL_64BITONLY);
+        bool GetFlag(VarFlag gLOBAL_64BITONLY);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ComposerAuthor
 {
     public interface IAuthoring
     {
-        PELTELOR.ElreVia.ComposerAuthor.ISigner CreateSigner();
+        ISigner CreateSigner();
     }
 }

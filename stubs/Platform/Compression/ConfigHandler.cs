@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Compression
 {
     public class ConfigHandler
     {
-        public static void RemoveConfigString(PELTELOR.ElreVia.Core.Online.IOnlineDevice10 online, string arg1, string arg2)
+        public static void RemoveConfigString(IOnlineDevice10 online, string arg1, string arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void WriteConfigString(PELTELOR.ElreVia.Core.Online.IOnlineDevice10 online, string arg1, string arg2, string stBootApp)
+        public static void WriteConfigString(IOnlineDevice10 online, string arg1, string arg2, string stBootApp)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

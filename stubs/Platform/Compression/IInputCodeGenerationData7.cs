@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Compression
 {
-    public interface IInputCodeGenerationData7 : PELTELOR.ElreVia.Core.IInputCodeGenerationData6
+    public interface IInputCodeGenerationData7 : IInputCodeGenerationData6
     {
-        System.Version VisuElemsVersion { get; }
+        Version VisuElemsVersion { get; }
     }
 }

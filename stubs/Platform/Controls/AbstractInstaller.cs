@@ -1,27 +1,31 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.PackageManagement;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Controls
 {
     public class AbstractInstaller
     {
-        public virtual bool Execute(string stAction) { throw new System.NotImplementedException(); }
+        public virtual bool Execute(string stAction) { throw new NotImplementedException(); }
 
-        public PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext _context { get; set; }
+        public IPackageInstallationContext _context { get; set; }
 
         public object _database { get; set; }
 
         public object _itemExecutor { get; set; }
 
-        public object GetItemKindText(PELTELOR.ElreVia.Utilities.IItem item)
+        public object GetItemKindText(IItem item)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        protected AbstractInstaller(PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext7 context, PELTELOR.ElreVia.Utilities.AbstractItemExecutor itemExecutor, object database)
+        protected AbstractInstaller(IPackageInstallationContext7 context, AbstractItemExecutor itemExecutor, object database)
         {
         }
-        public int? GetReferenceCount(PELTELOR.ElreVia.Utilities.IItem item)
+        public int? GetReferenceCount(IItem item)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls
 {
-    public delegate void ChangedEventHandler(object sender, System.EventArgs e);
+    public delegate void ChangedEventHandler(object sender, EventArgs e);
 }

@@ -1,4 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Controls
 {
     public class EditLineColorsDialog
@@ -6,19 +12,19 @@ namespace PELTELOR.ElreVia.Controls
         public EditLineColorsDialog()
         {
         }
-        public PELTELOR.ElreVia.Utilities.LDictionary<PELTELOR.ElreVia.Core.LanguageModel.TypeClass, System.Drawing.Color> GetDefinedColors()
+        public LDictionary<TypeClass, Color> GetDefinedColors()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Windows.Forms.DialogResult ShowDialog(object frameForm)
+        public DialogResult ShowDialog(object frameForm)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(PELTELOR.ElreVia.Utilities.LDictionary<PELTELOR.ElreVia.Core.LanguageModel.TypeClass, System.Drawing.Color> lineColors)
+        public void Initialize(LDictionary<TypeClass, Color> lineColors)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls
 {
     public class EthercatIDNSelect
@@ -8,27 +11,27 @@ namespace PELTELOR.ElreVia.Controls
         }
         public void GetFormData(object[] newItem)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int GetNumberSelected()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Windows.Forms.DialogResult ShowDialog(object arg0)
+        public DialogResult ShowDialog(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void LoadXMLFile(object xmlHelper, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetFormData(object entry, object nbrChannels)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

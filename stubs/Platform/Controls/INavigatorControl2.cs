@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.NavigatorControl;
+
 namespace PELTELOR.ElreVia.Controls
 {
-    public interface INavigatorControl2 : PELTELOR.ElreVia.NavigatorControl.INavigatorControl
+    public interface INavigatorControl2 : INavigatorControl
     {
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls
 {
-    public interface INavigatorControl3 : PELTELOR.ElreVia.Controls.INavigatorControl2
+    public interface INavigatorControl3 : INavigatorControl2
     {
         bool SortAscending { get; }
 
-        System.Guid StructuredViewGuid { get; }
+        Guid StructuredViewGuid { get; }
 
         int ProjectHandle { get; }
     }

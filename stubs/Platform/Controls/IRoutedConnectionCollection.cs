@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Controls
 {
-    public interface IRoutedConnectionCollection : PELTELOR.ElreVia.CFCObject.ICFCConnectionPathTable
+    public interface IRoutedConnectionCollection : ICFCConnectionPathTable
     {
     }
 }

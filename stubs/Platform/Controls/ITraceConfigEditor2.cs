@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Controls
 {
-    public interface ITraceConfigEditor2 : PELTELOR.ElreVia.VisualElem.ITraceConfigEditor
+    public interface ITraceConfigEditor2 : ITraceConfigEditor
     {
-        PELTELOR.ElreVia.VisualElem.ITraceMgrPacket ModifiedPacket { get; }
+        ITraceMgrPacket ModifiedPacket { get; }
 
         void BeforeClose();
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Controls
 {
-    public interface IVisualTargetFont2 : PELTELOR.ElreVia.VisualObject.IVisualTargetFont
+    public interface IVisualTargetFont2 : IVisualTargetFont
     {
         string WindowsMatchingFontNameBlack { get; }
 

@@ -1,21 +1,25 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Controls
 {
-    public class ObjectsTreeTableModel : PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel
+    public class ObjectsTreeTableModel : AbstractTreeTableModel
     {
-        public ObjectsTreeTableModel(PELTELOR.ElreVia.Controls.Controls.TreeTableView objectsView, PELTELOR.ElreVia.Core.Online.IDeviceRightsManagement rightsMgmt)
+        public ObjectsTreeTableModel(TreeTableView objectsView, IDeviceRightsManagement rightsMgmt)
         {
         }
         public PELTELOR.ElreVia.Core.Breakpoints.ISentinel Sentinel { get; set; }
 
         public void Clear()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Refill()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls
 {
-    public class PDOViewItem : System.Windows.Forms.ListViewItem
+    public class PDOViewItem : ListViewItem
     {
         public PDOViewItem(object pdo)
         {
         }
         public object Text { get; set; }
 
-        public System.Collections.Generic.List<PELTELOR.ElreVia.Controls.PDOMappingViewItem> MappingItems { get; set; }
+        public List<PDOMappingViewItem> MappingItems { get; set; }
 
         public object pdo { get; set; }
 

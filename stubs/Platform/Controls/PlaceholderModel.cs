@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Controls
 {
     public class PlaceholderModel
     {
-        public void RaiseChanged(PELTELOR.ElreVia.Controls.Controls.TreeTableModelEventArgs arg0)
+        public void RaiseChanged(TreeTableModelEventArgs arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls
 {
-    public class PromptEncryptionPasswordEventArgs : System.EventArgs
+    public class PromptEncryptionPasswordEventArgs : EventArgs
     {
         public string StreamName { get; set; }
 

@@ -1,49 +1,53 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Controls
 {
-    public class RepositoryModel : PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel
+    public class RepositoryModel : AbstractTreeTableModel
     {
         public RepositoryModel()
         {
         }
-        public void MoveDown(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repos)
+        public void MoveDown(IManagedLibraryRepository repos)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void MoveUp(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repos)
+        public void MoveUp(IManagedLibraryRepository repos)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Modify(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository selectedRepository, string reposLocation, string reposName, bool bCopySettings)
+        public void Modify(IManagedLibraryRepository selectedRepository, string reposLocation, string reposName, bool bCopySettings)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Remove(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository selectedRepository, bool arg1)
+        public void Remove(IManagedLibraryRepository selectedRepository, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.ITreeTableNode Add(string reposLocation, string reposName, PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository selectedRepository)
+        public ITreeTableNode Add(string reposLocation, string reposName, IManagedLibraryRepository selectedRepository)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.ITreeTableNode GetRepositoryNode(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository value)
+        public ITreeTableNode GetRepositoryNode(IManagedLibraryRepository value)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool CanMoveDown(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repos)
+        public bool CanMoveDown(IManagedLibraryRepository repos)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool CanMoveUp(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repos)
+        public bool CanMoveUp(IManagedLibraryRepository repos)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AbstractSymbolConfigLeafTreeTableNode
     {
-        public virtual bool SetCheckStateRecursively(System.Windows.Forms.CheckState newState, PELTELOR.ElreVia.Core.ChildFirstUpdateSet notifiedParents, PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.Core.SetCheckBoxBackup> oldStateBackup) { throw new System.NotImplementedException(); }
+        public virtual bool SetCheckStateRecursively(CheckState newState, ChildFirstUpdateSet notifiedParents, LList<SetCheckBoxBackup> oldStateBackup) { throw new NotImplementedException(); }
 
         public virtual System.Drawing.Icon Icon { get; set; }
 
@@ -15,33 +20,33 @@ namespace PELTELOR.ElreVia.Core
 
         public virtual void SetValue(int nColumnIndex, object value) { }
 
-        public virtual string GetToolTipText(int nColumnIndex) { throw new System.NotImplementedException(); }
+        public virtual string GetToolTipText(int nColumnIndex) { throw new NotImplementedException(); }
 
-        public virtual object GetValue(int nColumnIndex) { throw new System.NotImplementedException(); }
+        public virtual object GetValue(int nColumnIndex) { throw new NotImplementedException(); }
 
-        public virtual bool IsEditable(int nColumnIndex) { throw new System.NotImplementedException(); }
+        public virtual bool IsEditable(int nColumnIndex) { throw new NotImplementedException(); }
 
         public virtual bool CheckStateAsWildCard { get; set; }
 
         public string Name { get; set; }
 
-        public PELTELOR.ElreVia.Core.IInternalParent InternalParent { get; set; }
+        public IInternalParent InternalParent { get; set; }
 
         public PELTELOR.ElreVia.Core.Objects.IModel Model { get; set; }
 
         public object HasHiddenExistingChildren { get; set; }
 
-        public PELTELOR.ElreVia.Core.INodeColor NodeColor { get; set; }
+        public INodeColor NodeColor { get; set; }
 
         public void RaiseNodeChanged()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        protected AbstractSymbolConfigLeafTreeTableNode(PELTELOR.ElreVia.Core.SymbolConfigPouTreeTableNode parent, string stName)
+        protected AbstractSymbolConfigLeafTreeTableNode(SymbolConfigPouTreeTableNode parent, string stName)
         {
         }
-        public System.Drawing.Color Color { get; set; }
+        public Color Color { get; set; }
 
         public object Parent { get; set; }
     }

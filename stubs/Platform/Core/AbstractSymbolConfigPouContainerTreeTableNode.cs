@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AbstractSymbolConfigPouContainerTreeTableNode
     {
-        public PELTELOR.ElreVia.Core.IPOUChildren POUChildren { get; set; }
+        public IPOUChildren POUChildren { get; set; }
 
-        public PELTELOR.ElreVia.Core.INameSpaceChildren NameSpaceChildren { get; set; }
+        public INameSpaceChildren NameSpaceChildren { get; set; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class Abt
     {
-        public static PELTELOR.ElreVia.Core.ILicensing Licensing { get; set; }
+        public static ILicensing Licensing { get; set; }
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate object AcceptSubSignatureEventHandler(PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext pcc, PELTELOR.ElreVia.Core.LanguageModel.ISignature signature, PELTELOR.ElreVia.Core.LanguageModel.ISignature signSub);
+    public delegate object AcceptSubSignatureEventHandler(IPreCompileContext pcc, ISignature signature, ISignature signSub);
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AccessRightTreeTableViewEditor
     {
-        public static PELTELOR.ElreVia.Controls.Controls.ITreeTableViewEditor Singleton { get; set; }
+        public static ITreeTableViewEditor Singleton { get; set; }
     }
 }

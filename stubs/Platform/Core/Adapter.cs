@@ -1,51 +1,54 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class Adapter
     {
-        public static bool IsReal(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc)
+        public static bool IsReal(TypeClass tc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool IsLType(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc)
+        public static bool IsLType(TypeClass tc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string MakeUniqueLabel(string arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static int GetTypeSize(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc)
+        public static int GetTypeSize(TypeClass tc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool IsSigned(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc)
+        public static bool IsSigned(TypeClass tc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool IsString(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc)
+        public static bool IsString(TypeClass tc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool IsScalar(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc)
+        public static bool IsScalar(TypeClass tc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool IsCommutative(PELTELOR.ElreVia.Core.LanguageModel.Operator op)
+        public static bool IsCommutative(Operator op)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool IsLInteger(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc)
+        public static bool IsLInteger(TypeClass tc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AddEditGroupDialog
@@ -6,20 +10,20 @@ namespace PELTELOR.ElreVia.Core
         public AddEditGroupDialog()
         {
         }
-        public PELTELOR.ElreVia.Core.IGroupMembers GroupMembers { get; set; }
+        public IGroupMembers GroupMembers { get; set; }
 
-        public PELTELOR.ElreVia.Core.IUserMembers UserMembers { get; set; }
+        public IUserMembers UserMembers { get; set; }
 
         public object GroupName { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(PELTELOR.ElreVia.DeviceEditor.IEditorPage3 arg0)
+        public DialogResult ShowDialog(IEditorPage3 arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(string addGroup, string name, bool fixedGroup, PELTELOR.ElreVia.Core.IDeviceUserManagement userMgmt)
+        public void Initialize(string addGroup, string name, bool fixedGroup, IDeviceUserManagement userMgmt)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class AddOnModel : PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel
+    public class AddOnModel : AbstractTreeTableModel
     {
         public AddOnModel()
         {
         }
-        public void Refill(System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.MissingTypeInformation2> missingTypes)
+        public void Refill(IEnumerable<MissingTypeInformation2> missingTypes)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AddOnNode
     {
-        public System.Guid PackageGuid { get; set; }
+        public Guid PackageGuid { get; set; }
 
         public object GetValue(int arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

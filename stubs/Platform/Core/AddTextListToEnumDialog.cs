@@ -1,16 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AddTextListToEnumDialog
     {
-        public AddTextListToEnumDialog(object name, System.Collections.Generic.Dictionary<string, PELTELOR.ElreVia.Core.Objects.IMetaObjectStub> dictTextLists)
+        public AddTextListToEnumDialog(object name, Dictionary<string, IMetaObjectStub> dictTextLists)
         {
         }
-        public PELTELOR.ElreVia.Core.Objects.IMetaObjectStub SelectedTextList { get; set; }
+        public IMetaObjectStub SelectedTextList { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog()
+        public DialogResult ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AddUserAction
     {
-        public AddUserAction(PELTELOR.ElreVia.Core.GroupListModel groupListModel, PELTELOR.ElreVia.Core.UserListModel userListModel, PELTELOR.ElreVia.Core.IDeviceUserManagement userMgmt, string userName, string password, string context, PELTELOR.ElreVia.Core.Online.DeviceUserManagementFlags flags)
+        public AddUserAction(GroupListModel groupListModel, UserListModel userListModel, IDeviceUserManagement userMgmt, string userName, string password, string context, DeviceUserManagementFlags flags)
         {
         }
     }

@@ -1,4 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AlarmConfigurationObject
@@ -7,26 +12,26 @@ namespace PELTELOR.ElreVia.Core
 
         public string MessageGuidPragma { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+        public IMetaObject MetaObject { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.IUniqueIdGenerator GetChildElementUniqueIdGenerator()
+        public IUniqueIdGenerator GetChildElementUniqueIdGenerator()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void PutLanguageModel()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetAlarmConfigurationDescription()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.ICollection<PELTELOR.ElreVia.Utilities.IReferencedImagePool> GetImagePoolsReferencedByDisplayOptions()
+        public ICollection<IReferencedImagePool> GetImagePoolsReferencedByDisplayOptions()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,41 +1,44 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Data.SQLite;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AlarmStorageUpdater
     {
-        public static System.Data.SQLite.SQLiteConnection OpenConnection(string stLocalDatabaseFilename)
+        public static SQLiteConnection OpenConnection(string stLocalDatabaseFilename)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void CreateTblAlarm(System.Data.SQLite.SQLiteConnection conn, int iCountLatchVariables)
+        public static void CreateTblAlarm(SQLiteConnection conn, int iCountLatchVariables)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void CreateTblVersion(System.Data.SQLite.SQLiteConnection conn)
+        public static void CreateTblVersion(SQLiteConnection conn)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void CreateTblLatchVarStrings(System.Data.SQLite.SQLiteConnection conn)
+        public static void CreateTblLatchVarStrings(SQLiteConnection conn)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void SetPageSize(System.Data.SQLite.SQLiteConnection conn, int? iPageSize)
+        public static void SetPageSize(SQLiteConnection conn, int? iPageSize)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void UpdateTblRootPages(System.Data.SQLite.SQLiteConnection conn)
+        public static void UpdateTblRootPages(SQLiteConnection conn)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.Data.SQLite.SQLiteConnection CloseConnection(System.Data.SQLite.SQLiteConnection conn)
+        public static SQLiteConnection CloseConnection(SQLiteConnection conn)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class AmbigousMainLibrariesException : System.Exception
+    public class AmbigousMainLibrariesException : Exception
     {
         public AmbigousMainLibrariesException() { }
 
         public AmbigousMainLibrariesException(string message) : base(message) { }
 
-        public AmbigousMainLibrariesException(string message, System.Exception innerException) : base(message, innerException) { }
+        public AmbigousMainLibrariesException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

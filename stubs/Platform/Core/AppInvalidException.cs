@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class AppInvalidException : System.Exception
+    public class AppInvalidException : Exception
     {
         public AppInvalidException() { }
 
         public AppInvalidException(string message) : base(message) { }
 
-        public AppInvalidException(string message, System.Exception innerException) : base(message, innerException) { }
+        public AppInvalidException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ApplicationContentDialog
@@ -6,14 +9,14 @@ namespace PELTELOR.ElreVia.Core
         public ApplicationContentDialog()
         {
         }
-        public void ShowDialog(PELTELOR.ElreVia.DeviceEditor.IEditorPage arg0)
+        public void ShowDialog(IEditorPage arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(string stApp, PELTELOR.ElreVia.Core.IApplicationContent appContentOnline, PELTELOR.ElreVia.Core.IApplicationContent appContentOffline, PELTELOR.ElreVia.Core.ICompileContext9 cc)
+        public void Initialize(string stApp, IApplicationContent appContentOnline, IApplicationContent appContentOffline, ICompileContext9 cc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

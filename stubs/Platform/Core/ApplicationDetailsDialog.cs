@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ApplicationDetailsDialog
@@ -6,14 +9,14 @@ namespace PELTELOR.ElreVia.Core
         public ApplicationDetailsDialog()
         {
         }
-        public void ShowDialog(PELTELOR.ElreVia.DeviceEditor.IEditorPage arg0)
+        public void ShowDialog(IEditorPage arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Initialize(object projectName, object arg1, object profile, object author, object version, string stCompilerVersion, object description)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ApplicationPageHelper
     {
-        public static PELTELOR.ElreVia.DeviceEditor.IEditorPage GetAppPage()
+        public static IEditorPage GetAppPage()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

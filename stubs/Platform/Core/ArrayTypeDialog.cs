@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ArrayTypeDialog
@@ -8,14 +11,14 @@ namespace PELTELOR.ElreVia.Core
         }
         public string Result { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.IWin32Window owner)
+        public DialogResult ShowDialog(IWin32Window owner)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(string stType, object handle, System.Guid empty)
+        public void Initialize(string stType, object handle, Guid empty)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

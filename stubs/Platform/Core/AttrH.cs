@@ -1,31 +1,34 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AttrH
     {
-        public static string GetPersistenceGroup(PELTELOR.ElreVia.Core.LanguageModel.IVariable varCur)
+        public static string GetPersistenceGroup(IVariable varCur)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static string GetDefaultGroup(PELTELOR.ElreVia.Core.LanguageModel.IVariable varCur)
+        public static string GetDefaultGroup(IVariable varCur)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool HasPersistExclude(PELTELOR.ElreVia.Core.LanguageModel.IVariable varCur)
+        public static bool HasPersistExclude(IVariable varCur)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static string GetUnionSetRepresentant(PELTELOR.ElreVia.Core.LanguageModel.IVariable varCur)
+        public static string GetUnionSetRepresentant(IVariable varCur)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static string GetUnionRepresentant(PELTELOR.ElreVia.Core.LanguageModel.IVariable var)
+        public static string GetUnionRepresentant(IVariable var)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

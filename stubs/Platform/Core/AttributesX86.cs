@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AttributesX86
@@ -14,7 +15,7 @@ namespace PELTELOR.ElreVia.Core
 
         public bool OptimizeJump { get; set; }
 
-        public PELTELOR.ElreVia.Core.AccessModeFlags OverwriteAM { get; set; }
+        public AccessModeFlags OverwriteAM { get; set; }
 
         public object Cond { get; set; }
     }

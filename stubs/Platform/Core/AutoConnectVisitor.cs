@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AutoConnectVisitor
     {
-        public AutoConnectVisitor(PELTELOR.ElreVia.CFCEditor.ICFCViewModel arg0)
+        public AutoConnectVisitor(ICFCViewModel arg0)
         {
         }
-        public PELTELOR.ElreVia.CFCObject.ICFCConnection[] AutoConnections { get; set; }
+        public ICFCConnection[] AutoConnections { get; set; }
     }
 }

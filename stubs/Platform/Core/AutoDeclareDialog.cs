@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AutoDeclareDialog
@@ -10,14 +13,14 @@ namespace PELTELOR.ElreVia.Core
 
         public string Text { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(object frameForm)
+        public DialogResult ShowDialog(object frameForm)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Initialize(object autoDeclare)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

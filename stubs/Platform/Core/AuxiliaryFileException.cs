@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class AuxiliaryFileException : System.Exception
+    public class AuxiliaryFileException : Exception
     {
         public AuxiliaryFileException() { }
 
         public AuxiliaryFileException(string message) : base(message) { }
 
-        public AuxiliaryFileException(string message, System.Exception innerException) : base(message, innerException) { }
+        public AuxiliaryFileException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

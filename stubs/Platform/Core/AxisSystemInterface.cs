@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class AxisSystemInterface
     {
-        public PELTELOR.ElreVia.Core.AxisSystemConfigClass GetProperties()
+        public AxisSystemConfigClass GetProperties()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

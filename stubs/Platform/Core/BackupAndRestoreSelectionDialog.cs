@@ -1,16 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class BackupAndRestoreSelectionDialog
     {
-        public BackupAndRestoreSelectionDialog(System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Online.IDirInfo> availableFiles)
+        public BackupAndRestoreSelectionDialog(IList<IDirInfo> availableFiles)
         {
         }
-        public PELTELOR.ElreVia.Core.ISelectedDirInfo SelectedDirInfo { get; set; }
+        public ISelectedDirInfo SelectedDirInfo { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(PELTELOR.ElreVia.Core.Views.IWinFormWrapper frameForm)
+        public DialogResult ShowDialog(IWinFormWrapper frameForm)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

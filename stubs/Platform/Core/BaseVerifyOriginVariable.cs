@@ -1,13 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class BaseVerifyOriginVariable
     {
-        public virtual System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Components.OriginVariable> GetOriginVariables() { throw new System.NotImplementedException(); }
+        public virtual IEnumerable<OriginVariable> GetOriginVariables() { throw new NotImplementedException(); }
 
-        public PELTELOR.ElreVia.Core.Components.OriginVariable CreateOriginVariable(object mappingBinding, string qualityAccessName, long arg2, int arg3)
+        public OriginVariable CreateOriginVariable(object mappingBinding, string qualityAccessName, long arg2, int arg3)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

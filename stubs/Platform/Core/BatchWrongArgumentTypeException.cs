@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class BatchWrongArgumentTypeException : System.Exception
+    public class BatchWrongArgumentTypeException : Exception
     {
         public BatchWrongArgumentTypeException() { }
 
         public BatchWrongArgumentTypeException(string message) : base(message) { }
 
-        public BatchWrongArgumentTypeException(string message, System.Exception innerException) : base(message, innerException) { }
+        public BatchWrongArgumentTypeException(string message, Exception innerException) : base(message, innerException) { }
         public BatchWrongArgumentTypeException(string[] batchCommand, int arg1, string fullName)
         {
         }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void BeforeActivePathChangedHandler(object sender, PELTELOR.ElreVia.Core.CancelEventArgsEx e);
+    public delegate void BeforeActivePathChangedHandler(object sender, CancelEventArgsEx e);
 }

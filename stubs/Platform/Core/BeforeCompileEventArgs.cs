@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class BeforeCompileEventArgs : System.EventArgs
+    public class BeforeCompileEventArgs : EventArgs
     {
         public void AddMessage(object msg)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class BeginDragDropEventArgs : System.EventArgs
+    public class BeginDragDropEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.Core.IDataObject DataObject { get; set; }
+        public IDataObject DataObject { get; set; }
     }
 }

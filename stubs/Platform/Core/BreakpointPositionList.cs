@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class BreakpointPositionList
@@ -14,7 +16,7 @@ namespace PELTELOR.ElreVia.Core
 
         public bool IsPosition(long nPosition, out long nStartPosition, out int nLength)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,11 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.PropertyView;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ButtonRendererEditorBase
     {
-        public virtual object AcceptEdit(PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription nodeDescription, System.Windows.Forms.Control control) { throw new System.NotImplementedException(); }
+        public virtual object AcceptEdit(IPropertyViewNodeDescription nodeDescription, Control control) { throw new NotImplementedException(); }
 
-        protected virtual void Execute(PELTELOR.ElreVia.VisualElem.IButtonActionExecuterBase executer) { }
+        protected virtual void Execute(IButtonActionExecuterBase executer) { }
 
         protected ButtonRendererEditorBase(string arg0, object arg1)
         {

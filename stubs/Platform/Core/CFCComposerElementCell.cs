@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCEditor;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CFCComposerElementCell
     {
-        public CFCComposerElementCell(PELTELOR.ElreVia.CFCEditor.ICFCViewModel adapter, object id)
+        public CFCComposerElementCell(ICFCViewModel adapter, object id)
         {
         }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCEditor;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CFCLabelElementCell
     {
-        public CFCLabelElementCell(PELTELOR.ElreVia.CFCEditor.ICFCViewModel adapter, object id)
+        public CFCLabelElementCell(ICFCViewModel adapter, object id)
         {
         }
     }

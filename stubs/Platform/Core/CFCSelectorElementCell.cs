@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCEditor;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CFCSelectorElementCell
     {
-        public CFCSelectorElementCell(PELTELOR.ElreVia.CFCEditor.ICFCViewModel adapter, object id)
+        public CFCSelectorElementCell(ICFCViewModel adapter, object id)
         {
         }
     }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CallTreeConstructionAgent
@@ -6,20 +8,20 @@ namespace PELTELOR.ElreVia.Core
         public CallTreeConstructionAgent()
         {
         }
-        public PELTELOR.ElreVia.Core.IRootNodes RootNodes { get; set; }
+        public IRootNodes RootNodes { get; set; }
 
-        public PELTELOR.ElreVia.Core.ConstructionDone Done { get; set; }
+        public ConstructionDone Done { get; set; }
 
-        public PELTELOR.ElreVia.Core.Cancelled Cancelled { get; set; }
+        public Cancelled Cancelled { get; set; }
 
-        public void EvaluateNextChildLevel(PELTELOR.ElreVia.Core.CallTreeNode arg0)
+        public void EvaluateNextChildLevel(CallTreeNode arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetRootsForCallTree(object symbols)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

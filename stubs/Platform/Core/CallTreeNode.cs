@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CallTreeNode
@@ -7,7 +10,7 @@ namespace PELTELOR.ElreVia.Core
 
         public int ChildCount { get; set; }
 
-        public PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceNode Node { get; set; }
+        public ICrossReferenceNode Node { get; set; }
 
         public bool IsCaller { get; set; }
 
@@ -15,7 +18,7 @@ namespace PELTELOR.ElreVia.Core
 
         public object GetChild(int i)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

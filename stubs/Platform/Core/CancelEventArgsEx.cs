@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CancelEventArgsEx
@@ -8,9 +10,9 @@ namespace PELTELOR.ElreVia.Core
         }
         public object Exception { get; set; }
 
-        public void Cancel(System.Exception arg0)
+        public void Cancel(Exception arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class CannotModifyWhileComparingException : System.Exception
+    public class CannotModifyWhileComparingException : Exception
     {
         public CannotModifyWhileComparingException() { }
 
         public CannotModifyWhileComparingException(string message) : base(message) { }
 
-        public CannotModifyWhileComparingException(string message, System.Exception innerException) : base(message, innerException) { }
+        public CannotModifyWhileComparingException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CheckSafetySettings
@@ -6,6 +8,6 @@ namespace PELTELOR.ElreVia.Core
         public CheckSafetySettings()
         {
         }
-        public System.Collections.IEnumerable CRCErrors { get; set; }
+        public IEnumerable CRCErrors { get; set; }
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ChildFirstUpdateSet
     {
         public void Add(object internalParent)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

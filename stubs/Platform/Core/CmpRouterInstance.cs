@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CmpRouterInstance
     {
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Core.IBlockDriverReference> SubnetInterfaces { get; set; }
+        public IList<IBlockDriverReference> SubnetInterfaces { get; set; }
 
         public int NumSubnets { get; set; }
 
-        public PELTELOR.ElreVia.Core.IBlockDriverReference MainNet { get; set; }
+        public IBlockDriverReference MainNet { get; set; }
 
         public int InstanceNr { get; set; }
     }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Text;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class Code386Disassembler
@@ -6,9 +9,9 @@ namespace PELTELOR.ElreVia.Core
         public Code386Disassembler()
         {
         }
-        public int DisassembleInstruction(byte[] code, int nOffset, System.Text.StringBuilder sbInstruction, bool isSSEInstruction)
+        public int DisassembleInstruction(byte[] code, int nOffset, StringBuilder sbInstruction, bool isSSEInstruction)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

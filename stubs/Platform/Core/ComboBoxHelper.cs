@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ComboBoxHelper
     {
-        public static void SetDropdownWithAutoAdjustment(System.Windows.Forms.ComboBox combobox, bool dropDownWidthAsPreferredWidth)
+        public static void SetDropdownWithAutoAdjustment(ComboBox combobox, bool dropDownWidthAsPreferredWidth)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

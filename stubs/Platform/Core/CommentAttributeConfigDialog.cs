@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CommentAttributeConfigDialog
     {
-        public CommentAttributeConfigDialog(System.Windows.Forms.UserControl arg0)
+        public CommentAttributeConfigDialog(UserControl arg0)
         {
         }
-        public System.Windows.Forms.DialogResult ShowDialog()
+        public DialogResult ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

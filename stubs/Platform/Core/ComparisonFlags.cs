@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ComparisonFlags
@@ -16,7 +18,7 @@ namespace PELTELOR.ElreVia.Core
         public static object ObjectTypesFromNonPersistentLibraries { get; set; }
         public bool HasFlag(object objectTypesFromNonPersistentLibraries)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

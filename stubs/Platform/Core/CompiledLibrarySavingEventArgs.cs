@@ -1,13 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class CompiledLibrarySavingEventArgs : System.EventArgs
+    public class CompiledLibrarySavingEventArgs : EventArgs
     {
-        public virtual void PutAdditionalObjectProperty(System.Guid objectGuid, PELTELOR.ElreVia.Core.Objects.IObjectProperty property) { }
+        public virtual void PutAdditionalObjectProperty(Guid objectGuid, IObjectProperty property) { }
 
-        public virtual void PutAuxiliaryFileEntry(string stName, System.IO.Stream readableStream) { }
+        public virtual void PutAuxiliaryFileEntry(string stName, Stream readableStream) { }
 
-        protected CompiledLibrarySavingEventArgs(int nProjectHandle, string stPath, bool legacyFormat, PELTELOR.ElreVia.Core.Components.Profile profile, PELTELOR.ElreVia.Core.IArchiveReporter reporter, System.Security.Cryptography.RSA strongName)
+        protected CompiledLibrarySavingEventArgs(int nProjectHandle, string stPath, bool legacyFormat, Profile profile, IArchiveReporter reporter, RSA strongName)
         {
         }
     }

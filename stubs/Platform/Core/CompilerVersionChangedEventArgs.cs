@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class CompilerVersionChangedEventArgs : System.EventArgs
+    public class CompilerVersionChangedEventArgs : EventArgs
     {
-        public System.Version PreviousCompilerVersion { get; set; }
+        public Version PreviousCompilerVersion { get; set; }
 
-        public System.Version NewCompilerVersion { get; set; }
+        public Version NewCompilerVersion { get; set; }
     }
 }

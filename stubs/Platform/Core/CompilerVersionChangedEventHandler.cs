@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void CompilerVersionChangedEventHandler(object sender, PELTELOR.ElreVia.Core.CompilerVersionChangedEventArgs args);
+    public delegate void CompilerVersionChangedEventHandler(object sender, CompilerVersionChangedEventArgs args);
 }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void CompilerVersionChangingEventHandler(object sender, PELTELOR.ElreVia.Core.Components.CompilerVersionChangingEventArgs args);
+    public delegate void CompilerVersionChangingEventHandler(object sender, CompilerVersionChangingEventArgs args);
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ComplexInputSignatureColletor
     {
-        public static PELTELOR.ElreVia.Core.VisualElementInputSignatureWrapper[] GetAvailableInputs()
+        public static VisualElementInputSignatureWrapper[] GetAvailableInputs()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,26 +1,30 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class Configuration
     {
-        public static PELTELOR.ElreVia.Core.IAvailableConfigurations GetAvailableConfigurations(int projectHandle)
+        public static IAvailableConfigurations GetAvailableConfigurations(int projectHandle)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object GetDevice(object deviceGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.IEnumerable GetRacks()
+        public IEnumerable GetRacks()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static object FindDevice(PELTELOR.ElreVia.Core.Objects.IMetaObject metaObject)
+        public static object FindDevice(IMetaObject metaObject)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ConfirmDialogCW
@@ -6,11 +8,11 @@ namespace PELTELOR.ElreVia.Core
         public ConfirmDialogCW(string name, string deleteAreYouSure)
         {
         }
-        public PELTELOR.ElreVia.Core.IDialogResult DialogResult { get; set; }
+        public IDialogResult DialogResult { get; set; }
 
         public void ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Messages;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ConsistencyCheckResultSeverity
     {
-        public static PELTELOR.ElreVia.Core.Messages.Severity Feedback { get; set; }
+        public static Severity Feedback { get; set; }
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class ContextMenuClickEventArgs : System.EventArgs
+    public class ContextMenuClickEventArgs : EventArgs
     {
         public ContextMenuClickEventArgs(object ef, object treeViewSelectedNode)
         {
         }
-        public System.Windows.Forms.TreeNode Parent { get; set; }
+        public TreeNode Parent { get; set; }
 
         public object Factory { get; set; }
     }

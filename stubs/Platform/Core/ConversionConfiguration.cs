@@ -1,9 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.IECCodeConverter;
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ConversionConfiguration
     {
-        public ConversionConfiguration(object options, object java, string empty, PELTELOR.ElreVia.IECCodeConverter.ConversionFlags flags, PELTELOR.ElreVia.Core.Objects.InstallableVisualElement[] visualElements, PELTELOR.ElreVia.VisualElemRepository.IVisualElementInputInformation[] inputs, System.Collections.Generic.Dictionary<string, object> additionalInterfaceAssemblies, System.Collections.Generic.Dictionary<PELTELOR.ElreVia.Core.FullyQualifiedInterface, object> additionalPublicObjectFactoryInterfaces, System.Collections.Generic.Dictionary<PELTELOR.ElreVia.Core.RequiredIdentifier, object> additionalRequiredIdentifiers)
+        public ConversionConfiguration(object options, object java, string empty, ConversionFlags flags, InstallableVisualElement[] visualElements, IVisualElementInputInformation[] inputs, Dictionary<string, object> additionalInterfaceAssemblies, Dictionary<FullyQualifiedInterface, object> additionalPublicObjectFactoryInterfaces, Dictionary<RequiredIdentifier, object> additionalRequiredIdentifiers)
         {
         }
         public string TempFolder { get; set; }

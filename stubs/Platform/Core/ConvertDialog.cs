@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ConvertDialog
@@ -6,18 +10,18 @@ namespace PELTELOR.ElreVia.Core
         public ConvertDialog()
         {
         }
-        public System.Guid FactoryGuid { get; set; }
+        public Guid FactoryGuid { get; set; }
 
         public bool Convert { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(PELTELOR.ElreVia.Core.Views.IWinFormWrapper frameForm)
+        public DialogResult ShowDialog(IWinFormWrapper frameForm)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Initialize(string stPath, bool bEnable23Device)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

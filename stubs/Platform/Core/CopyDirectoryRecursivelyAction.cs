@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CopyDirectoryRecursivelyAction
@@ -12,12 +14,12 @@ namespace PELTELOR.ElreVia.Core
         }
         public void Undo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Redo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

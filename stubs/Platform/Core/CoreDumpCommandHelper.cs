@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CoreDumpCommandHelper
     {
-        public static System.Version GetRuntimeVersion(object applicationGuid)
+        public static Version GetRuntimeVersion(object applicationGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

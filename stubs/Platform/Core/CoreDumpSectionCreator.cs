@@ -1,23 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CoreDumpSectionCreator
     {
-        protected virtual bool CreateSection(System.IO.BinaryWriter binWriter) { throw new System.NotImplementedException(); }
+        protected virtual bool CreateSection(BinaryWriter binWriter) { throw new NotImplementedException(); }
 
-        public PELTELOR.ElreVia.Core.ITimeStampFormat TimeStampFormat { get; set; }
+        public ITimeStampFormat TimeStampFormat { get; set; }
 
-        public PELTELOR.ElreVia.Core.ICompiledPOUFlags CompiledPOUFlags { get; set; }
+        public ICompiledPOUFlags CompiledPOUFlags { get; set; }
 
         public bool AbortCreation { get; set; }
 
         public object Offset { get; set; }
 
-        public PELTELOR.ElreVia.Core.ILanguageModelAreaFlags LanguageModelAreaFlags { get; set; }
+        public ILanguageModelAreaFlags LanguageModelAreaFlags { get; set; }
 
         public void SetSectionFlag(object incomplete)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         protected CoreDumpSectionCreator(object tag)

@@ -1,11 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CpuParametersMemoryCardForm
     {
-        public static void ShowDialog(System.Windows.Forms.Form parentForm, PELTELOR.ElreVia.DeviceEditor.IDeviceEditorFrame deviceEditorFrame)
+        public static void ShowDialog(Form parentForm, IDeviceEditorFrame deviceEditorFrame)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.ComponentModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class CustomPGModel
@@ -10,7 +13,7 @@ namespace PELTELOR.ElreVia.Core
 
         public string Error { get; set; }
 
-        public event System.EventHandler<System.ComponentModel.PropertyChangedEventArgs> PropertyChanged;
+        public event EventHandler<PropertyChangedEventArgs> PropertyChanged;
 
         public bool LocalDevice { get; set; }
 

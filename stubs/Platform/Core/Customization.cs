@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class Customization
     {
-        public static PELTELOR.ElreVia.Core.IOem Oem { get; set; }
+        public static IOem Oem { get; set; }
     }
 }

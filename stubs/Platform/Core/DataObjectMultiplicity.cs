@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DataObjectMultiplicity
     {
-        public PELTELOR.ElreVia.Core.IUniqueName UniqueName { get; set; }
+        public IUniqueName UniqueName { get; set; }
 
-        public System.Collections.Generic.IEnumerable<string> ChannelName { get; set; }
+        public IEnumerable<string> ChannelName { get; set; }
 
-        public PELTELOR.ElreVia.Core.IWidth Width { get; set; }
+        public IWidth Width { get; set; }
 
-        public PELTELOR.ElreVia.Core.IQuantity Quantity { get; set; }
+        public IQuantity Quantity { get; set; }
     }
 }

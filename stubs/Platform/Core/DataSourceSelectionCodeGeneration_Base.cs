@@ -1,39 +1,44 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DataSourceSelectionCodeGeneration_Base
     {
-        protected virtual void GenerateSelectionCode(object gtl, PELTELOR.ElreVia.Core.Objects.GenericObject2 typesEntry) { }
+        protected virtual void GenerateSelectionCode(object gtl, GenericObject2 typesEntry) { }
 
         protected virtual void GenerateDUTs(object duts) { }
 
         protected virtual void GenerateNothingConfiguredFunctionblock() { }
 
-        public PELTELOR.ElreVia.Core.IDataSourceSelection3 _selection { get; set; }
+        public IDataSourceSelection3 _selection { get; set; }
 
         public PELTELOR.ElreVia.Core.Breakpoints.ISentinel Sentinel { get; set; }
 
-        public string GetMessageGuidPragma(System.Guid objectGuid)
+        public string GetMessageGuidPragma(Guid objectGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Guid LMGuid(string stName)
+        public Guid LMGuid(string stName)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Controls.IVolatileVariablePathItem> CollectUpdateByDefaultItems()
+        public IList<IVolatileVariablePathItem> CollectUpdateByDefaultItems()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        protected DataSourceSelectionCodeGeneration_Base(PELTELOR.ElreVia.Core.IDataSourceSelection3 selection)
+        protected DataSourceSelectionCodeGeneration_Base(IDataSourceSelection3 selection)
         {
         }
         public bool Generate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class DataSourceStateEventArgs : System.EventArgs
+    public class DataSourceStateEventArgs : EventArgs
     {
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
 
         public object ProjectHandle { get; set; }
     }

@@ -1,29 +1,34 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+using System.Text;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DataTagWriter
     {
-        public DataTagWriter(int arg0, PELTELOR.ElreVia.Core.ComplexNodeWriter csw, PELTELOR.ElreVia.Core.Online.TargetByteOrder targetByteOrder, object align40)
+        public DataTagWriter(int arg0, ComplexNodeWriter csw, TargetByteOrder targetByteOrder, object align40)
         {
         }
-        public void WriteTo(System.IO.BinaryWriter wr)
+        public void WriteTo(BinaryWriter wr)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Write(uint s_Crc_Version)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AlignWithFillByte(byte arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Write(string applicationName, System.Text.Encoding aSCII)
+        public void Write(string applicationName, Encoding aSCII)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

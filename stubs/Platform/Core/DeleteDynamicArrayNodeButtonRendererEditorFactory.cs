@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DeleteDynamicArrayNodeButtonRendererEditorFactory
     {
-        public DeleteDynamicArrayNodeButtonRendererEditorFactory(PELTELOR.ElreVia.Core.Objects.GenericObject2 caller, object cRCIdNumber)
+        public DeleteDynamicArrayNodeButtonRendererEditorFactory(GenericObject2 caller, object cRCIdNumber)
         {
         }
     }

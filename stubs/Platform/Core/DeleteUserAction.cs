@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DeleteUserAction
     {
-        public DeleteUserAction(PELTELOR.ElreVia.Core.GroupListModel groupListModel, PELTELOR.ElreVia.Core.UserListModel userListModel, PELTELOR.ElreVia.Core.IDeviceUserManagement userMgmt, object name)
+        public DeleteUserAction(GroupListModel groupListModel, UserListModel userListModel, IDeviceUserManagement userMgmt, object name)
         {
         }
     }

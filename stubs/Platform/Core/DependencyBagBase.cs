@@ -1,43 +1,47 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Security;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DependencyBagBase
     {
-        public PELTELOR.ElreVia.Core.IServiceNotAvailableBehavior ServiceNotAvailableBehavior { get; set; }
+        public IServiceNotAvailableBehavior ServiceNotAvailableBehavior { get; set; }
 
-        public System.Lazy<PELTELOR.ElreVia.Core.Security.ISecurityManager3> CreateGetService(System.Action<object> arg0, object deferToNull)
+        public Lazy<ISecurityManager3> CreateGetService(Action<object> arg0, object deferToNull)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Lazy<PELTELOR.ElreVia.Core.Device.IDeviceRepository7> DeferCreate(System.Action arg0)
+        public Lazy<IDeviceRepository7> DeferCreate(Action arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public PELTELOR.ElreVia.Core.ILanguageModelMgrProvider LanguageModelMgrProvider { get; set; }
+        public ILanguageModelMgrProvider LanguageModelMgrProvider { get; set; }
 
-        public PELTELOR.ElreVia.Core.IFdtIntegrationProvider FdtIntegrationProvider { get; set; }
+        public IFdtIntegrationProvider FdtIntegrationProvider { get; set; }
 
-        public PELTELOR.ElreVia.Core.IGenericInterfaceExtensionProviderImplProvider GenericInterfaceExtensionProviderImplProvider { get; set; }
+        public IGenericInterfaceExtensionProviderImplProvider GenericInterfaceExtensionProviderImplProvider { get; set; }
 
-        public PELTELOR.ElreVia.Core.IOptionStorageProvider OptionStorageProvider { get; set; }
+        public IOptionStorageProvider OptionStorageProvider { get; set; }
 
-        public PELTELOR.ElreVia.Core.IEngineProvider EngineProvider { get; set; }
+        public IEngineProvider EngineProvider { get; set; }
 
-        public PELTELOR.ElreVia.Core.IObjectMgrProvider ObjectMgrProvider { get; set; }
+        public IObjectMgrProvider ObjectMgrProvider { get; set; }
 
-        public PELTELOR.ElreVia.Core.ITargetSettingsProviderProvider TargetSettingsProviderProvider { get; set; }
+        public ITargetSettingsProviderProvider TargetSettingsProviderProvider { get; set; }
 
-        public PELTELOR.ElreVia.Core.ITargetSettingsMgrProvider TargetSettingsMgrProvider { get; set; }
+        public ITargetSettingsMgrProvider TargetSettingsMgrProvider { get; set; }
 
-        public PELTELOR.ElreVia.Core.IDeviceObjectFactoryProvider DeviceObjectFactoryProvider { get; set; }
+        public IDeviceObjectFactoryProvider DeviceObjectFactoryProvider { get; set; }
 
-        public PELTELOR.ElreVia.Core.IFeatureSettingsMgrProvider FeatureSettingsMgrProvider { get; set; }
+        public IFeatureSettingsMgrProvider FeatureSettingsMgrProvider { get; set; }
 
-        public PELTELOR.ElreVia.Core.IProfileInformation ProfileInformation { get; set; }
+        public IProfileInformation ProfileInformation { get; set; }
 
-        public PELTELOR.ElreVia.Core.IFrameFormProxy FrameFormProxy { get; set; }
+        public IFrameFormProxy FrameFormProxy { get; set; }
 
-        public PELTELOR.ElreVia.Core.IMessageServiceProvider MessageServiceProvider { get; set; }
+        public IMessageServiceProvider MessageServiceProvider { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void DescriptionEventHandler(object sender, PELTELOR.ElreVia.Core.DeviceRepositoryEventArgs e);
+    public delegate void DescriptionEventHandler(object sender, DeviceRepositoryEventArgs e);
 }

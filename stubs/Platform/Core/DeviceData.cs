@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DeviceData
     {
-        public DeviceData(PELTELOR.ElreVia.DeviceObject.IDeviceManager deviceManager)
+        public DeviceData(IDeviceManager deviceManager)
         {
         }
-        public void AdjustSlotNumbers(PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo info)
+        public void AdjustSlotNumbers(IDeviceManagerInfo info)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

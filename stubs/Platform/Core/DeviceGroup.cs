@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DeviceGroup
     {
-        public DeviceGroup(PELTELOR.ElreVia.Core.IDeviceUserManagement3 arg0, PELTELOR.ElreVia.Core.Online.DeviceUserManagementFlags groupFlags, string groupName, PELTELOR.ElreVia.Utilities.LList<string> userMembers, PELTELOR.ElreVia.Utilities.LList<string> groupMembers)
+        public DeviceGroup(IDeviceUserManagement3 arg0, DeviceUserManagementFlags groupFlags, string groupName, LList<string> userMembers, LList<string> groupMembers)
         {
         }
-        public System.Collections.Generic.IEnumerable<string> GroupMembers { get; set; }
+        public IEnumerable<string> GroupMembers { get; set; }
 
-        public System.Collections.Generic.IEnumerable<string> UserMembers { get; set; }
+        public IEnumerable<string> UserMembers { get; set; }
 
         public object Flags { get; set; }
 

@@ -1,28 +1,32 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Xml;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DeviceGroupList
     {
-        public DeviceGroupList(PELTELOR.ElreVia.Core.IDeviceUserManagement3 arg0)
+        public DeviceGroupList(IDeviceUserManagement3 arg0)
         {
         }
-        public PELTELOR.ElreVia.Core.Online.DeviceUserManagementFlags Flags { get; set; }
+        public DeviceUserManagementFlags Flags { get; set; }
 
         public int Count { get; set; }
 
-        public void Save(System.Xml.XmlWriter writer)
+        public void Save(XmlWriter writer)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Load(System.Xml.XmlElement arg0)
+        public void Load(XmlElement arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddNoCheck(PELTELOR.ElreVia.Core.DeviceGroup deviceGroup)
+        public void AddNoCheck(DeviceGroup deviceGroup)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ProfinetIO.GSDML;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DeviceIdentityT
@@ -6,6 +8,6 @@ namespace PELTELOR.ElreVia.Core
         public string VendorID { get; set; }
 
         public string DeviceID { get; set; }
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.IVendorName VendorName { get; set; }
+        public IVendorName VendorName { get; set; }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class DeviceOutOfMemoryException : System.Exception
+    public class DeviceOutOfMemoryException : Exception
     {
         public DeviceOutOfMemoryException() { }
 
         public DeviceOutOfMemoryException(string message) : base(message) { }
 
-        public DeviceOutOfMemoryException(string message, System.Exception innerException) : base(message, innerException) { }
+        public DeviceOutOfMemoryException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,9 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class DeviceRepositoryEventArgs : System.EventArgs
+    public class DeviceRepositoryEventArgs : EventArgs
     {
-        public DeviceRepositoryEventArgs(PELTELOR.ElreVia.VisualElemRepository.IRepositorySource src, PELTELOR.ElreVia.Core.Device.IDeviceIdentification devId)
+        public DeviceRepositoryEventArgs(IRepositorySource src, IDeviceIdentification devId)
         {
         }
     }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DeviceUser
     {
-        public DeviceUser(PELTELOR.ElreVia.Core.IDeviceUserManagement3 arg0, PELTELOR.ElreVia.Core.Online.DeviceUserManagementFlags userFlags, string userName)
+        public DeviceUser(IDeviceUserManagement3 arg0, DeviceUserManagementFlags userFlags, string userName)
         {
         }
         public object PasswordHash { get; set; }
@@ -14,7 +17,7 @@ namespace PELTELOR.ElreVia.Core
 
         public void SetPasswordHashNoCheck(string passwordHash)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

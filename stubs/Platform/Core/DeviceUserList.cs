@@ -1,34 +1,38 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Xml;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DeviceUserList
     {
-        public DeviceUserList(PELTELOR.ElreVia.Core.IDeviceUserManagement3 arg0)
+        public DeviceUserList(IDeviceUserManagement3 arg0)
         {
         }
-        public PELTELOR.ElreVia.Core.Online.DeviceUserManagementFlags Flags { get; set; }
+        public DeviceUserManagementFlags Flags { get; set; }
 
         public int Count { get; set; }
 
-        public void Save(System.Xml.XmlWriter writer)
+        public void Save(XmlWriter writer)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Load(System.Xml.XmlElement arg0)
+        public void Load(XmlElement arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object this[int arg0]
         {
-            get { throw new System.NotImplementedException(); }
-            set { throw new System.NotImplementedException(); }
+            get { throw new NotImplementedException(); }
+            set { throw new NotImplementedException(); }
         }
 
-        public void AddNoCheck(PELTELOR.ElreVia.Core.DeviceUser deviceUser)
+        public void AddNoCheck(DeviceUser deviceUser)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

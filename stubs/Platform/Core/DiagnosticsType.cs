@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DiagnosticsType
     {
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.DiagnosticsTypeDiagMessage> DiagMessage { get; set; }
+        public IEnumerable<DiagnosticsTypeDiagMessage> DiagMessage { get; set; }
     }
 }

@@ -1,16 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.TaskConfig;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DiffListPOUNode
     {
-        public DiffListPOUNode(object name, PELTELOR.ElreVia.TaskConfig.IPouObject pouObject)
+        public DiffListPOUNode(object name, IPouObject pouObject)
         {
         }
         public object Object { get; set; }
 
-        public void AddChild(PELTELOR.ElreVia.ProjectCompare.IDiffGenericNode arg0)
+        public void AddChild(IDiffGenericNode arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DirectoryForm
@@ -8,9 +11,9 @@ namespace PELTELOR.ElreVia.Core
         }
         public string DirectoryName { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog()
+        public DialogResult ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DocumentationProvider
@@ -7,21 +10,21 @@ namespace PELTELOR.ElreVia.Core
 
         public static string GetLibraryDocumentationRoot(string title, string company, object arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void Unzip(PELTELOR.ElreVia.Utilities.ChunkedMemoryStream stream, string arg1)
+        public static void Unzip(ChunkedMemoryStream stream, string arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public object GetNewestVersion(string docPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public string LibraryRootPath(object displayName, out int libId, out string prjId, out string docProvDefPath, out System.Version version)
+        public string LibraryRootPath(object displayName, out int libId, out string prjId, out string docProvDefPath, out Version version)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class DongleEncryption : System.Exception
+    public class DongleEncryption : Exception
     {
         public DongleEncryption()
         {
@@ -10,17 +13,17 @@ namespace PELTELOR.ElreVia.Core
 
         public object Clone()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Write(System.IO.Stream stream)
+        public void Write(Stream stream)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Read(System.IO.Stream stream)
+        public void Read(Stream stream)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

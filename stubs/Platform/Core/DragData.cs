@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DragData
@@ -6,7 +8,7 @@ namespace PELTELOR.ElreVia.Core
         public DragData()
         {
         }
-        public System.Guid[] ObjectGuids { get; set; }
+        public Guid[] ObjectGuids { get; set; }
 
         public byte[] ObjectData { get; set; }
 
@@ -14,6 +16,6 @@ namespace PELTELOR.ElreVia.Core
 
         public int SourceProjectHandle { get; set; }
 
-        public System.Guid SourceStructuredViewGuid { get; set; }
+        public Guid SourceStructuredViewGuid { get; set; }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DriveCustomizationSerializationWrapper
@@ -6,17 +9,17 @@ namespace PELTELOR.ElreVia.Core
         public DriveCustomizationSerializationWrapper(object driveCustomization)
         {
         }
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.GenericObject2> SoftParameterUnitSelectors { get; set; }
+        public IEnumerable<GenericObject2> SoftParameterUnitSelectors { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.GenericObject2> DiagramItems { get; set; }
+        public IEnumerable<GenericObject2> DiagramItems { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.GenericObject2> SoftMenusInternal { get; set; }
+        public IEnumerable<GenericObject2> SoftMenusInternal { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.GenericObject2> SoftParameters { get; set; }
+        public IEnumerable<GenericObject2> SoftParameters { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.GenericObject2> SoftParameterEnums { get; set; }
+        public IEnumerable<GenericObject2> SoftParameterEnums { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.GenericObject2> ApplicationMacros { get; set; }
+        public IEnumerable<GenericObject2> ApplicationMacros { get; set; }
 
         public bool IsSnapToGrid { get; set; }
 

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DriveHardwareSummaryViewModel
@@ -8,7 +10,7 @@ namespace PELTELOR.ElreVia.Core
         }
         public void Dispose()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

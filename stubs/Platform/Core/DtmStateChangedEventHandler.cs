@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void DtmStateChangedEventHandler(object sender, PELTELOR.ElreVia.Core.FdtEventArgs e);
+    public delegate void DtmStateChangedEventHandler(object sender, FdtEventArgs e);
 }

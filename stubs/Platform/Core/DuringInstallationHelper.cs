@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class DuringInstallationHelper
     {
-        public DuringInstallationHelper(PELTELOR.ElreVia.Core.LanguageModel.LibraryPlaceholderDefinitions placeholdersToDefine)
+        public DuringInstallationHelper(LibraryPlaceholderDefinitions placeholdersToDefine)
         {
         }
     }

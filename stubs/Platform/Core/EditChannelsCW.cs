@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class EditChannelsCW
@@ -6,11 +8,11 @@ namespace PELTELOR.ElreVia.Core
         public EditChannelsCW()
         {
         }
-        public PELTELOR.ElreVia.Core.ViewModelBaseWizardManagerEvents DataContext { get; set; }
+        public ViewModelBaseWizardManagerEvents DataContext { get; set; }
 
         public void ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class EditGroupAction
     {
-        public EditGroupAction(PELTELOR.ElreVia.Core.GroupNode groupNode, PELTELOR.ElreVia.Core.GroupListModel groupListModel, PELTELOR.ElreVia.Core.UserListModel userListModel, System.Windows.Forms.UserControl rightsMgmtPage, object groupName, object arg5, object arg6)
+        public EditGroupAction(GroupNode groupNode, GroupListModel groupListModel, UserListModel userListModel, UserControl rightsMgmtPage, object groupName, object arg5, object arg6)
         {
         }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class EditUserAction
     {
-        public EditUserAction(PELTELOR.ElreVia.Core.UserNode userNode, PELTELOR.ElreVia.Core.GroupListModel groupListModel, PELTELOR.ElreVia.Core.UserListModel userListModel, string password, string context, PELTELOR.ElreVia.Core.Online.DeviceUserManagementFlags flags)
+        public EditUserAction(UserNode userNode, GroupListModel groupListModel, UserListModel userListModel, string password, string context, DeviceUserManagementFlags flags)
         {
         }
     }

@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ElreViaDeviceHelper
     {
         public static object GetCpuDevice(int projectHandle)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.Collections.IEnumerable GetDevicesByCategory(int projectHandle, int powerSupplyCategory)
+        public static IEnumerable GetDevicesByCategory(int projectHandle, int powerSupplyCategory)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

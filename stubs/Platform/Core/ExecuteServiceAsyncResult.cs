@@ -1,18 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ExecuteServiceAsyncResult
     {
-        public ExecuteServiceAsyncResult(PELTELOR.ElreVia.Core.Online.IServiceWriter service, System.AsyncCallback callback, object state)
+        public ExecuteServiceAsyncResult(IServiceWriter service, AsyncCallback callback, object state)
         {
         }
-        public PELTELOR.ElreVia.Core.Online.TargetByteOrder ByteOrder { get; set; }
+        public TargetByteOrder ByteOrder { get; set; }
 
-        public System.IO.Stream ReplyStream { get; set; }
+        public Stream ReplyStream { get; set; }
 
-        public System.Exception Exception { get; set; }
+        public Exception Exception { get; set; }
 
-        public System.IAsyncResult ChannelAsyncResult { get; set; }
+        public IAsyncResult ChannelAsyncResult { get; set; }
 
         public object Service { get; set; }
 
@@ -20,7 +24,7 @@ namespace PELTELOR.ElreVia.Core
 
         public void SetComplete(bool bCompletedSynchronously, object ex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

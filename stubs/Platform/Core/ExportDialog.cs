@@ -1,4 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ExportDialog
@@ -8,15 +14,15 @@ namespace PELTELOR.ElreVia.Core
         }
         public string ProfileName { get; set; }
 
-        public PELTELOR.ElreVia.Core.Components.Profile Profile { get; set; }
+        public Profile Profile { get; set; }
 
         public bool OneFilePerSubtree { get; set; }
 
-        public System.Collections.Generic.ICollection<PELTELOR.ElreVia.Core.Objects.ISVNode> SelectedSVNodes { get; set; }
+        public ICollection<ISVNode> SelectedSVNodes { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(object frameForm)
+        public DialogResult ShowDialog(object frameForm)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

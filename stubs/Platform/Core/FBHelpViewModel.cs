@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class FBHelpViewModel
@@ -8,7 +10,7 @@ namespace PELTELOR.ElreVia.Core
         }
         public void GetFBGraphic(object documentationKey)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

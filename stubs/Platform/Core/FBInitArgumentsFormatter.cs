@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class FBInitArgumentsFormatter
     {
-        public static string FormatString(PELTELOR.ElreVia.Core.LanguageModel.ISignature sigFBInit)
+        public static string FormatString(ISignature sigFBInit)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

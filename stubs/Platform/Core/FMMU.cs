@@ -1,21 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class FMMU
     {
-        public static int GetNumberofFMMUs(PELTELOR.ElreVia.DeviceObject.IConnector connector)
+        public static int GetNumberofFMMUs(IConnector connector)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static object[] GetFMMUsFromDevice(PELTELOR.ElreVia.DeviceObject.IConnector connector)
+        public static object[] GetFMMUsFromDevice(IConnector connector)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void EditFMMUInDevice(object currentChannel, int i, PELTELOR.ElreVia.DeviceObject.IConnector connector)
+        public static void EditFMMUInDevice(object currentChannel, int i, IConnector connector)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

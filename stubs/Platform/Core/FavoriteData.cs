@@ -1,20 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class FavoriteData
     {
-        public FavoriteData(string id, PELTELOR.ElreVia.Core.Device.DeviceTrackingMode mode, string addr)
+        public FavoriteData(string id, DeviceTrackingMode mode, string addr)
         {
         }
 
-        public FavoriteData(string name, System.Collections.Generic.List<System.Tuple<string, string>> tlDict, PELTELOR.ElreVia.Core.Device.DeviceTrackingMode systemPath, System.Guid gatewayGuid, string empty)
+        public FavoriteData(string name, List<Tuple<string, string>> tlDict, DeviceTrackingMode systemPath, Guid gatewayGuid, string empty)
         {
         }
-        public System.Collections.Generic.IList<System.Tuple<string, string>> Descriptions { get; set; }
+        public IList<Tuple<string, string>> Descriptions { get; set; }
 
-        public PELTELOR.ElreVia.Core.Device.DeviceTrackingMode AddDeviceMode { get; set; }
+        public DeviceTrackingMode AddDeviceMode { get; set; }
 
-        public System.Guid Gateway { get; set; }
+        public Guid Gateway { get; set; }
 
         public string ElreviaAddress { get; set; }
 

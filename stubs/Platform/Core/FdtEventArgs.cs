@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class FdtEventArgs : System.EventArgs
+    public class FdtEventArgs : EventArgs
     {
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
 
         public object ProjectHandle { get; set; }
     }

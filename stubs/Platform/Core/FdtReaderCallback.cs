@@ -1,5 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate object FdtReaderCallback(PELTELOR.ElreVia.Core.Online.IServiceTagReader reader, PELTELOR.ElreVia.Core.Objects.IFdtService fdtservice);
+    public delegate object FdtReaderCallback(IServiceTagReader reader, IFdtService fdtservice);
 }

@@ -1,5 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void FdtWriterCallback(PELTELOR.ElreVia.Core.Online.IDataNodeWriter writer, PELTELOR.ElreVia.Core.Objects.IFdtService fdtservice);
+    public delegate void FdtWriterCallback(IDataNodeWriter writer, IFdtService fdtservice);
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class FileOpenFilterCollection
@@ -6,34 +8,34 @@ namespace PELTELOR.ElreVia.Core
         public FileOpenFilterCollection()
         {
         }
-        public bool GetConverterFactoryOrFilterGuid(string stFileName, int filterIndex, out System.Guid converterFactoryOrFilterGuid)
+        public bool GetConverterFactoryOrFilterGuid(string stFileName, int filterIndex, out Guid converterFactoryOrFilterGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetFilterText()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddConverter(PELTELOR.ElreVia.Core.IProjectConverterFactory factory)
+        public void AddConverter(IProjectConverterFactory factory)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddFilter(PELTELOR.ElreVia.Core.IAdditionalFileOpenDialogFilter additionalFilter)
+        public void AddFilter(IAdditionalFileOpenDialogFilter additionalFilter)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AddLibrary()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AddProject()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

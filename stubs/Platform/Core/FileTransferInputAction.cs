@@ -1,4 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class FileTransferInputAction
@@ -18,9 +23,9 @@ namespace PELTELOR.ElreVia.Core
 
         public object TransferDirection { get; set; }
 
-        public PELTELOR.ElreVia.Core.Components.IInputActionConsistencyCheckResult CheckConsistencyWithOtherActions(System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.IInputAction> configuredInputActions, int arg1, long arg2)
+        public IInputActionConsistencyCheckResult CheckConsistencyWithOtherActions(IEnumerable<IInputAction> configuredInputActions, int arg1, long arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class FolderTreeTableNode
@@ -6,9 +9,9 @@ namespace PELTELOR.ElreVia.Core
         public FolderTreeTableNode(object runtimeObjects)
         {
         }
-        public void SetChildNodes(PELTELOR.ElreVia.Controls.Controls.ITreeTableNode[] arg0)
+        public void SetChildNodes(ITreeTableNode[] arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

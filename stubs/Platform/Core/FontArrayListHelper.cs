@@ -1,21 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class FontArrayListHelper
     {
-        public static System.Collections.ArrayList CreateArrayListFont(object newFontConfiguration)
+        public static ArrayList CreateArrayListFont(object newFontConfiguration)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool IsArrayListFontConfiguration(System.Collections.ArrayList explictFontConfiguration)
+        public static bool IsArrayListFontConfiguration(ArrayList explictFontConfiguration)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static object CreateFontDescription(System.Collections.ArrayList explictFontConfiguration)
+        public static object CreateFontDescription(ArrayList explictFontConfiguration)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

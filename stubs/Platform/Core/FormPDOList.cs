@@ -1,4 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class FormPDOList
@@ -8,17 +13,17 @@ namespace PELTELOR.ElreVia.Core
         }
         public object getPDOForm()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Windows.Forms.DialogResult ShowDialog(PELTELOR.ElreVia.DeviceEditor.IEditorPage3 arg0)
+        public DialogResult ShowDialog(IEditorPage3 arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetPDOForm(int iIndex, System.Collections.ArrayList PDOItems, bool bIsSercos)
+        public void SetPDOForm(int iIndex, ArrayList PDOItems, bool bIsSercos)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class FrameSelectionGloballyControl : System.Windows.Forms.Control
+    public class FrameSelectionGloballyControl : Control
     {
         public FrameSelectionGloballyControl()
         {
@@ -14,21 +18,21 @@ namespace PELTELOR.ElreVia.Core
 
         public string AssignDirectlyValue { get; set; }
 
-        public System.Guid CallingObject { get; set; }
+        public Guid CallingObject { get; set; }
 
         public void Focus()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Scale(System.Drawing.SizeF factor)
+        public void Scale(SizeF factor)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void InitializeIntellisense(int nProjectHandle, System.Guid gdOwningObj)
+        public void InitializeIntellisense(int nProjectHandle, Guid gdOwningObj)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

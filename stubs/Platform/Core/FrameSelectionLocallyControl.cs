@@ -1,18 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class FrameSelectionLocallyControl : System.Windows.Forms.Control
+    public class FrameSelectionLocallyControl : Control
     {
         public FrameSelectionLocallyControl()
         {
         }
-        public PELTELOR.ElreVia.Core.ILocalFrameSelectionChange Selection { get; set; }
+        public ILocalFrameSelectionChange Selection { get; set; }
 
-        public PELTELOR.ElreVia.VisualElem.IVisualElem[] FrameElements { get; set; }
+        public IVisualElem[] FrameElements { get; set; }
 
-        public void Scale(System.Drawing.SizeF factor)
+        public void Scale(SizeF factor)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,26 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class FrontEnd
     {
-        public static void CodeStringCompare(PELTELOR.ElreVia.Core.LanguageModel.Operator op, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, PELTELOR.ElreVia.Core.IRegister reg1, PELTELOR.ElreVia.Core.IRegister reg2, ref PELTELOR.ElreVia.Core.IRegister regDest)
+        public static void CodeStringCompare(Operator op, TypeClass tc, IRegister reg1, IRegister reg2, ref IRegister regDest)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void CodeMinMax(PELTELOR.ElreVia.Core.LanguageModel.Operator op, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, PELTELOR.ElreVia.Core.IRegister reg1, PELTELOR.ElreVia.Core.IRegister reg2)
+        public static void CodeMinMax(Operator op, TypeClass tc, IRegister reg1, IRegister reg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void CodeStringCopy(PELTELOR.ElreVia.Core.IRegister regSrc, PELTELOR.ElreVia.Core.IRegister regDest, uint uiSize, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc)
+        public static void CodeStringCopy(IRegister regSrc, IRegister regDest, uint uiSize, TypeClass tc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void CodeMemcopy(PELTELOR.ElreVia.Core.IRegister regSrc, PELTELOR.ElreVia.Core.IRegister regDest, uint count)
+        public static void CodeMemcopy(IRegister regSrc, IRegister regDest, uint count)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

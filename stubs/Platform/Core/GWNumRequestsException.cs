@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class GWNumRequestsException : System.Exception
+    public class GWNumRequestsException : Exception
     {
         public GWNumRequestsException() { }
 
         public GWNumRequestsException(string message) : base(message) { }
 
-        public GWNumRequestsException(string message, System.Exception innerException) : base(message, innerException) { }
+        public GWNumRequestsException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,11 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Net;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class GatewayController
     {
-        public static PELTELOR.ElreVia.Core.Online.IOnlineDevice5 GetOnlineGateway(PELTELOR.ElreVia.Core.Online.IGateway gateway, System.Net.IPAddress ipaddress, ushort usConfigPort)
+        public static IOnlineDevice5 GetOnlineGateway(IGateway gateway, IPAddress ipaddress, ushort usConfigPort)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public GatewayController()
@@ -13,80 +20,80 @@ namespace PELTELOR.ElreVia.Core
         }
         public bool IsInitialized { get; set; }
 
-        public PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.IGatewayConfigInterface OnlineRouter { get; set; }
+        public IGatewayConfigInterface OnlineRouter { get; set; }
 
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Core.CmpRouterInstance> OnlineRouterInstances { get; set; }
+        public IList<CmpRouterInstance> OnlineRouterInstances { get; set; }
 
         public int OnlineNumShmDrivers { get; set; }
 
-        public void Initialize(PELTELOR.ElreVia.Core.GatewayNetworkNode gatewayNetworkNode)
+        public void Initialize(GatewayNetworkNode gatewayNetworkNode)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Save()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool CheckErrors(out string message)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void RemoveConfigNode(PELTELOR.ElreVia.Controls.Controls.ITreeTableNode selectedNode)
+        public void RemoveConfigNode(ITreeTableNode selectedNode)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void RemoveSubnet(PELTELOR.ElreVia.Core.CmpRouterInstance inst, object arg1)
+        public void RemoveSubnet(CmpRouterInstance inst, object arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void DeleteDriver(PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.ICmpBlkDrv subNetDriver)
+        public void DeleteDriver(ICmpBlkDrv subNetDriver)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.IGatewayConfigInterface FindConfigInterface(PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.GatewayConfigInterfaceType interfaceType, System.Guid associatedDriverGuid)
+        public IGatewayConfigInterface FindConfigInterface(GatewayConfigInterfaceType interfaceType, Guid associatedDriverGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void DeleteRouterInstance(PELTELOR.ElreVia.Core.CmpRouterInstance inst)
+        public void DeleteRouterInstance(CmpRouterInstance inst)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void RemoveMainNetDriverRef(PELTELOR.ElreVia.Core.CmpRouterInstance inst)
+        public void RemoveMainNetDriverRef(CmpRouterInstance inst)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool Load(PELTELOR.ElreVia.Core.Online.IOnlineDevice5 gwOnline)
+        public bool Load(IOnlineDevice5 gwOnline)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddSubnet(PELTELOR.ElreVia.Core.CmpRouterInstance inst, PELTELOR.ElreVia.Core.IBlockDriverReference drvRef)
+        public void AddSubnet(CmpRouterInstance inst, IBlockDriverReference drvRef)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.IBlockDriverReference CreateDriverRef(PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.ICmpBlkDrv subNetDriver)
+        public IBlockDriverReference CreateDriverRef(ICmpBlkDrv subNetDriver)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.ICmpBlkDrv CreateDriver(PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.GatewayConfigInterfaceType interfaceType)
+        public ICmpBlkDrv CreateDriver(GatewayConfigInterfaceType interfaceType)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.CmpRouterInstance CreateRouterInstance()
+        public CmpRouterInstance CreateRouterInstance()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

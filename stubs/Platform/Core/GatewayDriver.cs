@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class GatewayDriver
     {
-        public GatewayDriver(uint hDriver, object pGuid, string pstName, PELTELOR.ElreVia.Core.Online.PARAMDEFLIST pParams, int nMinPingInterval)
+        public GatewayDriver(uint hDriver, object pGuid, string pstName, PARAMDEFLIST pParams, int nMinPingInterval)
         {
         }
         public uint Id { get; set; }
@@ -12,9 +15,9 @@ namespace PELTELOR.ElreVia.Core
 
         public int ConnectionTimeoutSeconds { get; set; }
 
-        public void BuildParamsList(PELTELOR.ElreVia.Core.Online.IGatewayParams driverParams, ref object paramlist)
+        public void BuildParamsList(IGatewayParams driverParams, ref object paramlist)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class GatewayDriverItem
     {
-        public GatewayDriverItem(PELTELOR.ElreVia.Core.Online.IGatewayDriver gwDriver)
+        public GatewayDriverItem(IGatewayDriver gwDriver)
         {
         }
-        public PELTELOR.ElreVia.Core.Online.IGatewayParams Params { get; set; }
+        public IGatewayParams Params { get; set; }
 
         public PELTELOR.ElreVia.Core.Online.IDriver Driver { get; set; }
     }

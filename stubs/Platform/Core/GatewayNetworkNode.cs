@@ -1,12 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class GatewayNetworkNode : PELTELOR.ElreVia.Core.NetworkNode
+    public class GatewayNetworkNode : NetworkNode
     {
-        public GatewayNetworkNode(PELTELOR.ElreVia.Core.Online.IGateway gateway)
+        public GatewayNetworkNode(IGateway gateway)
         {
         }
-        public PELTELOR.ElreVia.Core.Online.IGateway Gateway { get; set; }
+        public IGateway Gateway { get; set; }
 
         public string Name { get; set; }
 
@@ -14,58 +19,58 @@ namespace PELTELOR.ElreVia.Core
 
         public bool NetworkScanInProgress { get; set; }
 
-        public PELTELOR.ElreVia.Core.NodeResolverInfo ResolverInfo { get; set; }
+        public NodeResolverInfo ResolverInfo { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.NetworkNode> Children { get; set; }
+        public IEnumerable<NetworkNode> Children { get; set; }
 
-        public PELTELOR.ElreVia.Core.NetworkNode FindClosestAncestor(object address)
+        public NetworkNode FindClosestAncestor(object address)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.NetworkNode FindDevice(PELTELOR.ElreVia.Core.Online.IDeviceAddress parentAddress)
+        public NetworkNode FindDevice(IDeviceAddress parentAddress)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.IAsyncResult BeginUpdateOnlineState(System.AsyncCallback arg0, PELTELOR.ElreVia.Core.GatewayNetworkNode gwNode)
+        public IAsyncResult BeginUpdateOnlineState(AsyncCallback arg0, GatewayNetworkNode gwNode)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ClearChildren()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void EndResolveAddr(System.IAsyncResult asyncRes)
+        public void EndResolveAddr(IAsyncResult asyncRes)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void EndResolveBlkDrvAddr(System.IAsyncResult asyncRes)
+        public void EndResolveBlkDrvAddr(IAsyncResult asyncRes)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void EndNetworkScan(System.IAsyncResult asyncRes)
+        public void EndNetworkScan(IAsyncResult asyncRes)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.IAsyncResult BeginNetworkScan(PELTELOR.ElreVia.Core.Device.DeviceCallbackHandler arg0, System.AsyncCallback arg1, PELTELOR.ElreVia.Core.GatewayNetworkNode gwNode)
+        public IAsyncResult BeginNetworkScan(DeviceCallbackHandler arg0, AsyncCallback arg1, GatewayNetworkNode gwNode)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void BeginResolveAddress(byte n, byte[] b, PELTELOR.ElreVia.Core.Device.DeviceCallbackHandler arg2, System.AsyncCallback arg3, PELTELOR.ElreVia.Core.GatewayNetworkNode gwNode)
+        public void BeginResolveAddress(byte n, byte[] b, DeviceCallbackHandler arg2, AsyncCallback arg3, GatewayNetworkNode gwNode)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void BeginResolveBlkDrvAddr(PELTELOR.ElreVia.Core.Online.BlockDriverType tCP, int arg1, byte tCP_ADDRESS_BIT_LENGTH, byte[] arg3, PELTELOR.ElreVia.Core.Device.DeviceCallbackHandler arg4, System.AsyncCallback arg5, PELTELOR.ElreVia.Core.GatewayNetworkNode gwNode)
+        public void BeginResolveBlkDrvAddr(BlockDriverType tCP, int arg1, byte tCP_ADDRESS_BIT_LENGTH, byte[] arg3, DeviceCallbackHandler arg4, AsyncCallback arg5, GatewayNetworkNode gwNode)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

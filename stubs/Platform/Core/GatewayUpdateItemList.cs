@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class GatewayUpdateItemList
@@ -6,9 +8,9 @@ namespace PELTELOR.ElreVia.Core
         public GatewayUpdateItemList()
         {
         }
-        public void Remove(PELTELOR.ElreVia.Core.GatewayNetworkNode arg0)
+        public void Remove(GatewayNetworkNode arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class GenerateCodeFailedException : System.Exception
+    public class GenerateCodeFailedException : Exception
     {
         public GenerateCodeFailedException() { }
 
         public GenerateCodeFailedException(string message) : base(message) { }
 
-        public GenerateCodeFailedException(string message, System.Exception innerException) : base(message, innerException) { }
+        public GenerateCodeFailedException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

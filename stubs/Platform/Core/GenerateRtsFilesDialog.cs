@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class GenerateRtsFilesDialog
@@ -16,14 +19,14 @@ namespace PELTELOR.ElreVia.Core
 
         public string Directory { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(object frameForm)
+        public DialogResult ShowDialog(object frameForm)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Initialize(string stProjectDir, string stProjectName, bool arg2, bool arg3)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class GetToplevelInstances
     {
-        public GetToplevelInstances(System.Action arg0)
+        public GetToplevelInstances(Action arg0)
         {
         }
     }

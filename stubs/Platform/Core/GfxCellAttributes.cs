@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class GfxCellAttributes
     {
-        public GfxCellAttributes(PELTELOR.ElreVia.Core.GfxCellAttributes defaultAttributes)
+        public GfxCellAttributes(GfxCellAttributes defaultAttributes)
         {
         }
         public void Define(object bACK_COLOR, object gold)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

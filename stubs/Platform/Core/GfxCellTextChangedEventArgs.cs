@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class GfxCellTextChangedEventArgs : System.EventArgs
+    public class GfxCellTextChangedEventArgs : EventArgs
     {
         public string OldText { get; set; }
 

@@ -1,21 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class GroupListModel : PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel
+    public class GroupListModel : AbstractTreeTableModel
     {
-        public GroupListModel(PELTELOR.ElreVia.Controls.Controls.TreeTableView groupsView, PELTELOR.ElreVia.Core.IDeviceUserManagement userMgmt)
+        public GroupListModel(TreeTableView groupsView, IDeviceUserManagement userMgmt)
         {
         }
         public PELTELOR.ElreVia.Core.Breakpoints.ISentinel Sentinel { get; set; }
 
         public void Refill()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Clear()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.UserManagement;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class GroupNode
     {
-        public PELTELOR.ElreVia.UserManagement.IGroup Group { get; set; }
+        public IGroup Group { get; set; }
     }
 }

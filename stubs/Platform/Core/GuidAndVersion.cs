@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class GuidAndVersion
     {
-        public GuidAndVersion(System.Guid bl_guid, System.Version bl_version)
+        public GuidAndVersion(Guid bl_guid, Version bl_version)
         {
         }
-        public System.Version VERSION { get; set; }
+        public Version VERSION { get; set; }
 
-        public System.Guid GUID { get; set; }
+        public Guid GUID { get; set; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IAccessInfo
     {
-        PELTELOR.ElreVia.Core.LanguageModel.AccessFlag Access { get; }
+        AccessFlag Access { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISourcePosition Position { get; }
+        ISourcePosition Position { get; }
     }
 }

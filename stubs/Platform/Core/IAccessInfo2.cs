@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IAccessInfo2 : PELTELOR.ElreVia.Core.IAccessInfo
+    public interface IAccessInfo2 : IAccessInfo
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IAddMenuCommandItem2 : PELTELOR.ElreVia.Core.IAddMenuCommandItem
+    public interface IAddMenuCommandItem2 : IAddMenuCommandItem
     {
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IAddress : PELTELOR.ElreVia.Core.Online.IDeviceAddress
+    public interface IAddress : IDeviceAddress
     {
         object Clone();
 

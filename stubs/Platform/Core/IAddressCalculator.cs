@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IAddressCalculator
     {
-        void CalculateAddress(ref object msg, ref bool error, ref bool noContext, object position, PELTELOR.ElreVia.Core.LanguageModel.ICompileContext context, object directAddress, object arg6);
+        void CalculateAddress(ref object msg, ref bool error, ref bool noContext, object position, ICompileContext context, object directAddress, object arg6);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IAddressInfo3 : PELTELOR.ElreVia.Core.IAddressInfo2
+    public interface IAddressInfo3 : IAddressInfo2
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; }
+        IType Type { get; }
     }
 }

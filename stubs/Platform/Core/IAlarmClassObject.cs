@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IAlarmClassObject
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.Core.Objects.AcknowledgeMethod AcknowledgeMethod { get; set; }
+        AcknowledgeMethod AcknowledgeMethod { get; set; }
 
         byte Priority { get; set; }
     }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IAnyTypeInformation
     {
-        PELTELOR.ElreVia.Core.Components.TypeInformation GetTypeInformation(System.Guid typeGuid);
+        TypeInformation GetTypeInformation(Guid typeGuid);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IApplication
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.Core.INetVarLibrary InsertLibrary(string protocolName);
+        INetVarLibrary InsertLibrary(string protocolName);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TaskConfig;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IApplicationDefinedTask2 : PELTELOR.ElreVia.Core.Objects.IApplicationDefinedTask
+    public interface IApplicationDefinedTask2 : IApplicationDefinedTask
     {
         string DefaultEventName { get; }
 
-        PELTELOR.ElreVia.TaskConfig.KindOfTask DefaultKindOfTask { get; }
+        KindOfTask DefaultKindOfTask { get; }
     }
 }

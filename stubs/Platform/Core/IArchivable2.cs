@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IArchivable2 : PELTELOR.ElreVia.Core.Objects.IArchivable
+    public interface IArchivable2 : IArchivable
     {
     }
 }

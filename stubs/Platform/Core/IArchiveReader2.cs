@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IArchiveReader2 : PELTELOR.ElreVia.Core.Objects.IArchiveReader
+    public interface IArchiveReader2 : IArchiveReader
     {
-        object Load(PELTELOR.ElreVia.Core.ISharedDataStorage sharedDataStorage);
+        object Load(ISharedDataStorage sharedDataStorage);
 
-        void Fill(PELTELOR.ElreVia.Core.MetaObject moTmp, PELTELOR.ElreVia.Core.ISharedDataStorage sharedDataStorage);
+        void Fill(MetaObject moTmp, ISharedDataStorage sharedDataStorage);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IArchiveVersionInfo
     {
-        System.Version GetTargetVersion(object arg0);
+        Version GetTargetVersion(object arg0);
     }
 }

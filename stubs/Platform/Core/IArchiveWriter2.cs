@@ -1,16 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Text;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IArchiveWriter2 : PELTELOR.ElreVia.Core.Objects.IArchiveWriter
+    public interface IArchiveWriter2 : IArchiveWriter
     {
         void Save(object obj);
 
-        void Save(PELTELOR.ElreVia.Core.Objects.IArchivable obj, PELTELOR.ElreVia.Core.ISharedDataStorage sharedDataStorage);
+        void Save(IArchivable obj, ISharedDataStorage sharedDataStorage);
 
-        void Save(object exportObject, PELTELOR.ElreVia.Core.Components.Profile profile, object reporter);
+        void Save(object exportObject, Profile profile, object reporter);
 
-        void Save(PELTELOR.ElreVia.Core.IArchivable2 arg0, PELTELOR.ElreVia.Core.ISharedDataStorage sharedDataStorage, PELTELOR.ElreVia.Core.Components.Profile profile, PELTELOR.ElreVia.Core.SaveArchiveReporter reporter);
+        void Save(IArchivable2 arg0, ISharedDataStorage sharedDataStorage, Profile profile, SaveArchiveReporter reporter);
 
-        void Initialize(object stream, System.Text.Encoding uTF8);
+        void Initialize(object stream, Encoding uTF8);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IArchiveWriter3 : PELTELOR.ElreVia.Core.IArchiveWriter2
+    public interface IArchiveWriter3 : IArchiveWriter2
     {
         void SetOptions(bool arg0);
     }

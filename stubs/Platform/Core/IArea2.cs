@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IArea2 : PELTELOR.ElreVia.Utilities.IArea
+    public interface IArea2 : IArea
     {
         int Index { get; }
 

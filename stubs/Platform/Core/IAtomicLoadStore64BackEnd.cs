@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IAtomicLoadStore64BackEnd
     {
-        bool CodeStoreAbsoluteAtomic64(object arg0, PELTELOR.ElreVia.Core.IRegister regPointer, PELTELOR.ElreVia.Core.IRegister regIndex, int nOffset, int nScale, object register);
+        bool CodeStoreAbsoluteAtomic64(object arg0, IRegister regPointer, IRegister regIndex, int nOffset, int nScale, object register);
 
-        PELTELOR.ElreVia.Core.IRegister CodeLoadAbsoluteAtomic64(object arg0, PELTELOR.ElreVia.Core.IRegister regPointer, PELTELOR.ElreVia.Core.IRegister regIndex, int nOffset, int nScale, ref bool bAtomic64NotNeededNitLoaded);
+        IRegister CodeLoadAbsoluteAtomic64(object arg0, IRegister regPointer, IRegister regIndex, int nOffset, int nScale, ref bool bAtomic64NotNeededNitLoaded);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IAutoNameService
     {
-        string GetNameProposal(int projectHandle, System.Guid objectGuid, string stBoxType);
+        string GetNameProposal(int projectHandle, Guid objectGuid, string stBoxType);
     }
 }

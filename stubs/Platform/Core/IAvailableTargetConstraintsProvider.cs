@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IAvailableTargetConstraintsProvider : PELTELOR.ElreVia.Core.IAvailableTargetProvider
+    public interface IAvailableTargetConstraintsProvider : IAvailableTargetProvider
     {
         string InteriorRotationElements { get; }
     }

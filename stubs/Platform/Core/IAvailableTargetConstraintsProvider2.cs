@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IAvailableTargetConstraintsProvider2 : PELTELOR.ElreVia.Core.IAvailableTargetConstraintsProvider
+    public interface IAvailableTargetConstraintsProvider2 : IAvailableTargetConstraintsProvider
     {
-        PELTELOR.ElreVia.VisualObject.IVisualTargetFonts TargetFonts { get; }
+        IVisualTargetFonts TargetFonts { get; }
 
         string NotAvailableTargetVisualElements { get; }
 
         string AvailableTargetVisualElements { get; }
 
-        PELTELOR.ElreVia.Core.IVisualTargetColors TargetColors { get; }
+        IVisualTargetColors TargetColors { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IAvailableTargetConstraintsProvider3 : PELTELOR.ElreVia.Core.IAvailableTargetConstraintsProvider2
+    public interface IAvailableTargetConstraintsProvider3 : IAvailableTargetConstraintsProvider2
     {
         string InverseAvailableTargetVisualElements { get; }
     }

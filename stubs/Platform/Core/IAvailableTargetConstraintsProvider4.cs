@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IAvailableTargetConstraintsProvider4 : PELTELOR.ElreVia.Core.IAvailableTargetConstraintsProvider3
+    public interface IAvailableTargetConstraintsProvider4 : IAvailableTargetConstraintsProvider3
     {
         bool SupportGradientFill { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IAvailableTargetConstraintsProvider5 : PELTELOR.ElreVia.Core.IAvailableTargetConstraintsProvider4
+    public interface IAvailableTargetConstraintsProvider5 : IAvailableTargetConstraintsProvider4
     {
         bool SupportButtonImagePosition { get; }
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Breakpoints;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IBP2 : PELTELOR.ElreVia.Breakpoints.IBP
+    public interface IBP2 : IBP
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IBP3 : PELTELOR.ElreVia.Core.IBP2
+    public interface IBP3 : IBP2
     {
     }
 }

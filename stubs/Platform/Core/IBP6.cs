@@ -1,9 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Breakpoints;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IBP6 : PELTELOR.ElreVia.Breakpoints.IBP5
+    public interface IBP6 : IBP5
     {
-        System.Collections.Generic.IEnumerable<string> InstancePaths { get; }
+        IEnumerable<string> InstancePaths { get; }
 
         bool Locked { get; }
 
@@ -13,13 +18,13 @@ namespace PELTELOR.ElreVia.Core
 
         string CodeToExecute { get; set; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         string LogMessageFormat { get; }
 
         int HitCount { get; }
 
-        PELTELOR.ElreVia.Core.Online.HitCountCondition HitCountCondition { get; }
+        HitCountCondition HitCountCondition { get; }
 
         string[] Tasks { get; }
 

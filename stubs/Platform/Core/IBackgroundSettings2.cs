@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IBackgroundSettings2 : PELTELOR.ElreVia.Core.IBackgroundSettings
+    public interface IBackgroundSettings2 : IBackgroundSettings
     {
         object BackgroundGradient { get; set; }
 

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IBitAccess : PELTELOR.ElreVia.Core.LanguageModel.IExpression2
+    public interface IBitAccess : IExpression2
     {
         byte BitNr { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression Base { get; }
+        IExpression Base { get; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IBlockDriverReference
     {
-        PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.ICmpBlkDrv Driver { get; set; }
+        ICmpBlkDrv Driver { get; set; }
         string Name { get; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IBoxTreeBox7 : PELTELOR.ElreVia.Core.Objects.IBoxTreeBox6
+    public interface IBoxTreeBox7 : IBoxTreeBox6
     {
-        PELTELOR.ElreVia.Core.Objects.ISTSnippet STSnippet { get; }
+        ISTSnippet STSnippet { get; }
 
-        PELTELOR.ElreVia.Core.IMainOutputIndex MainOutputIndex { get; }
+        IMainOutputIndex MainOutputIndex { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IBoxTreeVisitor2 : PELTELOR.ElreVia.Core.IBoxTreeVisitor
+    public interface IBoxTreeVisitor2 : IBoxTreeVisitor
     {
     }
 }

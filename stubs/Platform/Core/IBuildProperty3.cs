@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IBuildProperty3 : PELTELOR.ElreVia.Core.IBuildProperty2, PELTELOR.ElreVia.Core.Objects.IObjectProperty
+    public interface IBuildProperty3 : IBuildProperty2, IObjectProperty
     {
         bool ExcludeFromBuildLocal { get; set; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IBuilder7 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilder6
+    public interface IBuilder7 : IBuilder6
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICAMPoint2 : PELTELOR.ElreVia.Core.ICAMPoint
+    public interface ICAMPoint2 : ICAMPoint
     {
         bool IsJEditable { get; set; }
 

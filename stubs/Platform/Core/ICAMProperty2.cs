@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICAMProperty2 : PELTELOR.ElreVia.Core.ICAMProperty
+    public interface ICAMProperty2 : ICAMProperty
     {
         int Points { get; }
     }

@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICAMSegment
     {
-        PELTELOR.ElreVia.Core.ICAMPoint StartPoint { get; }
+        ICAMPoint StartPoint { get; }
 
-        PELTELOR.ElreVia.Core.ICAMPoint EndPoint { get; }
+        ICAMPoint EndPoint { get; }
 
         object Type { get; }
 

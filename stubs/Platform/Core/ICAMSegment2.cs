@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICAMSegment2 : PELTELOR.ElreVia.Core.ICAMSegment
+    public interface ICAMSegment2 : ICAMSegment
     {
         object MaxJ { get; }
 
@@ -27,6 +28,6 @@ namespace PELTELOR.ElreVia.Core
 
         object StartPoint { get; }
 
-        void SetPoints(PELTELOR.ElreVia.Core.ICAMPoint startPoint, PELTELOR.ElreVia.Core.ICAMPoint endPoint);
+        void SetPoints(ICAMPoint startPoint, ICAMPoint endPoint);
     }
 }

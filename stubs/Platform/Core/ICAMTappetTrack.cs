@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICAMTappetTrack
@@ -9,8 +10,8 @@ namespace PELTELOR.ElreVia.Core
 
         void DeleteTappet(object cs);
 
-        int GetIndexOfTappet(PELTELOR.ElreVia.Core.ICAMTappet cs);
+        int GetIndexOfTappet(ICAMTappet cs);
 
-        PELTELOR.ElreVia.Core.ICAMTappet GetTappet(int j);
+        ICAMTappet GetTappet(int j);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICFCImplementationObject2 : PELTELOR.ElreVia.CFCObject.ICFCImplementationObject
+    public interface ICFCImplementationObject2 : ICFCImplementationObject
     {
         object CanvasSize { get; set; }
 

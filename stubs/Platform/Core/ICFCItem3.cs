@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICFCItem3 : PELTELOR.ElreVia.Utilities.ICFCItem2
+    public interface ICFCItem3 : ICFCItem2
     {
         string StatementsNoErrors { get; }
     }

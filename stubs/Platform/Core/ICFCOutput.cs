@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICFCOutput
     {
-        void Accept(PELTELOR.ElreVia.CFCObject.AbstractCFCItemVisitor arg0);
+        void Accept(AbstractCFCItemVisitor arg0);
     }
 }

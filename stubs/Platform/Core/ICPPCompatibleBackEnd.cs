@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICPPCompatibleBackEnd
     {
         void InitCPPInstancePointer(int value);
 
-        int GetExternalInputGranularity(PELTELOR.ElreVia.Core.LanguageModel.IType type);
+        int GetExternalInputGranularity(IType type);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICallExpression2 : PELTELOR.ElreVia.Core.LanguageModel.ICallExpression, PELTELOR.ElreVia.Core.LanguageModel.IExpression
+    public interface ICallExpression2 : ICallExpression, IExpression
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint SetCallBreakpoint(int arg0, int arg1);
+        IBreakpoint SetCallBreakpoint(int arg0, int arg1);
     }
 }

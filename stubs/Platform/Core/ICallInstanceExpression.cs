@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICallInstanceExpression
     {
-        PELTELOR.ElreVia.Core.IIntermediateValueLocation IntermediateValueLocation { get; }
+        IIntermediateValueLocation IntermediateValueLocation { get; }
 
         bool WriteAccess { get; }
     }

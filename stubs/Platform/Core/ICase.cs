@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICase
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IExprement Controlled { get; }
+        IExprement Controlled { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExprement Label { get; }
+        IExprement Label { get; }
     }
 }

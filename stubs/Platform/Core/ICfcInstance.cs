@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICfcInstance
     {
-        PELTELOR.ElreVia.Core.ICfcName CfcName { get; }
+        ICfcName CfcName { get; }
 
-        System.Guid CfcGuid { get; }
+        Guid CfcGuid { get; }
     }
 }

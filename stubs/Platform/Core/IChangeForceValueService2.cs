@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.OnlineUI;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IChangeForceValueService2 : PELTELOR.ElreVia.OnlineUI.IChangeForceValueService
+    public interface IChangeForceValueService2 : IChangeForceValueService
     {
-        bool Invoke(string stExpression, PELTELOR.ElreVia.Core.LanguageModel.ICompiledType cType, string stCurrentValue, ref object oPreparedValue, bool bForced, System.Guid application);
+        bool Invoke(string stExpression, ICompiledType cType, string stCurrentValue, ref object oPreparedValue, bool bForced, Guid application);
     }
 }

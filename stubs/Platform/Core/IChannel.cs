@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IChannel
@@ -7,20 +11,20 @@ namespace PELTELOR.ElreVia.Core
 
         int CommunicationBufferSize { get; }
 
-        PELTELOR.ElreVia.Core.Online.TargetByteOrder ByteOrder { get; }
+        TargetByteOrder ByteOrder { get; }
 
-        void EndDisconnect(System.IAsyncResult res);
+        void EndDisconnect(IAsyncResult res);
 
-        System.IAsyncResult BeginDisconnect(System.AsyncCallback asyncCallback, object state);
+        IAsyncResult BeginDisconnect(AsyncCallback asyncCallback, object state);
 
-        System.IAsyncResult BeginSendRequest(System.AsyncCallback asyncCallback, object state, System.IO.Stream request);
+        IAsyncResult BeginSendRequest(AsyncCallback asyncCallback, object state, Stream request);
 
-        System.IO.Stream CreateRequestStream();
+        Stream CreateRequestStream();
 
-        System.IO.Stream EndSendRequest(System.IAsyncResult result);
+        Stream EndSendRequest(IAsyncResult result);
 
-        void EndConnect(System.IAsyncResult asyncResult);
+        void EndConnect(IAsyncResult asyncResult);
 
-        System.IAsyncResult BeginConnect(System.AsyncCallback asyncCallback, object state);
+        IAsyncResult BeginConnect(AsyncCallback asyncCallback, object state);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IChannel3 : PELTELOR.ElreVia.Core.IChannel2
+    public interface IChannel3 : IChannel2
     {
-        System.IAsyncResult BeginThreadedSendRequest(System.AsyncCallback asyncCallback, object state, System.IO.Stream request);
+        IAsyncResult BeginThreadedSendRequest(AsyncCallback asyncCallback, object state, Stream request);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IChannel4 : PELTELOR.ElreVia.Core.IChannel3
+    public interface IChannel4 : IChannel3
     {
-        System.IO.Stream EndSendRequestWithoutActiveWait(System.IAsyncResult result, int nTimeoutSeconds);
+        Stream EndSendRequestWithoutActiveWait(IAsyncResult result, int nTimeoutSeconds);
     }
 }

@@ -1,34 +1,36 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICodeAdapter2 : PELTELOR.ElreVia.Core.LanguageModel.ICodeAdapter
+    public interface ICodeAdapter2 : ICodeAdapter
     {
         object CurrentPOU { get; }
 
-        void SetCGAttributes(PELTELOR.ElreVia.Core.LanguageModel.IExprement expr, object attr);
+        void SetCGAttributes(IExprement expr, object attr);
 
-        object GetCGAttributes(PELTELOR.ElreVia.Core.LanguageModel.IExprement expr);
+        object GetCGAttributes(IExprement expr);
 
-        bool IsSigned(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc);
+        bool IsSigned(TypeClass tc);
 
         string MakeUniqueLabel(string arg0);
 
-        int GetTypeSize(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc);
+        int GetTypeSize(TypeClass tc);
 
-        bool IsLType(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcOperator);
+        bool IsLType(TypeClass tcOperator);
 
-        bool IsScalar(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcTo);
+        bool IsScalar(TypeClass tcTo);
 
-        bool IsReal(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcTo);
+        bool IsReal(TypeClass tcTo);
 
-        bool IsLInteger(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcTo);
+        bool IsLInteger(TypeClass tcTo);
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator NegateCondition(PELTELOR.ElreVia.Core.LanguageModel.Operator op);
+        Operator NegateCondition(Operator op);
 
-        bool IsString(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc);
+        bool IsString(TypeClass tc);
 
         bool AddError(string stError);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint SetBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.IExprement expr, int arg1, int arg2);
+        IBreakpoint SetBreakpoint(IExprement expr, int arg1, int arg2);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICodeAdapter4 : PELTELOR.ElreVia.Core.Components.ICodeAdapter3
+    public interface ICodeAdapter4 : ICodeAdapter3
     {
-        bool IsLikeScalar(PELTELOR.ElreVia.Core.LanguageModel.ICompiledType type);
+        bool IsLikeScalar(ICompiledType type);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICodeAdapter5 : PELTELOR.ElreVia.Core.ICodeAdapter4
+    public interface ICodeAdapter5 : ICodeAdapter4
     {
-        byte[] GetStringBytes(object arg0, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, bool motorolaByteOrder, int stringConstantAlignment);
+        byte[] GetStringBytes(object arg0, TypeClass tc, bool motorolaByteOrder, int stringConstantAlignment);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICodeRelocater
     {
-        void DoRelocation(System.IO.Stream bytestream, int uiCodeOffset, int uiDataBaseAddress);
+        void DoRelocation(Stream bytestream, int uiCodeOffset, int uiDataBaseAddress);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICodeRelocater2 : PELTELOR.ElreVia.Core.ICodeRelocater
+    public interface ICodeRelocater2 : ICodeRelocater
     {
-        void DoRelocation(System.IO.Stream bytestream, PELTELOR.ElreVia.Core.IRelocation reloc, int uiDataBaseAddress);
+        void DoRelocation(Stream bytestream, IRelocation reloc, int uiDataBaseAddress);
     }
 }

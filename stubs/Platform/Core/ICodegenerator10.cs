@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICodegenerator10 : PELTELOR.ElreVia.Core.ICodegenerator9
+    public interface ICodegenerator10 : ICodegenerator9
     {
         int FloatingGPRegister { get; }
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICodegenerator9 : PELTELOR.ElreVia.Core.LanguageModel.ICodegenerator8
+    public interface ICodegenerator9 : ICodegenerator8
     {
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IComPageCustomizer
     {
-        PELTELOR.ElreVia.Controls.AvailableComPageModez DefaultMode { get; }
+        AvailableComPageModez DefaultMode { get; }
 
         string ComPageName { get; }
     }

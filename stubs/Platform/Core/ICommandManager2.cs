@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Commands;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICommandManager2 : PELTELOR.ElreVia.Core.Commands.ICommandManager
+    public interface ICommandManager2 : ICommandManager
     {
-        void ExecuteStandardCommand(System.Guid gdCmd, bool bContextMenu);
+        void ExecuteStandardCommand(Guid gdCmd, bool bContextMenu);
 
-        object GetCommand(System.Guid gUID_GOTODEFINITIONCOMMAND);
-        void ExecuteCommand(System.Guid gUID_FILEOPENCOMMAND, object stPath);
+        object GetCommand(Guid gUID_GOTODEFINITIONCOMMAND);
+        void ExecuteCommand(Guid gUID_FILEOPENCOMMAND, object stPath);
 
-        void ExecuteCommand(System.Guid gUID_PROJECTINFOCOMMAND);
+        void ExecuteCommand(Guid gUID_PROJECTINFOCOMMAND);
     }
 }

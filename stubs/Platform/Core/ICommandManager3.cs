@@ -1,25 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICommandManager3 : PELTELOR.ElreVia.Core.ICommandManager2
+    public interface ICommandManager3 : ICommandManager2
     {
-        System.Guid GetCommandCategory(System.Guid gdCmd);
+        Guid GetCommandCategory(Guid gdCmd);
 
-        bool IsCommandVisible(System.Guid gdCmd, bool bContextMenu);
+        bool IsCommandVisible(Guid gdCmd, bool bContextMenu);
 
-        bool GetCommandEnabled(System.Guid gdCmd);
+        bool GetCommandEnabled(Guid gdCmd);
 
-        void ExecuteCommand(System.Guid gUID_FILESAVEASCOMMAND, string[] commandArgs);
+        void ExecuteCommand(Guid gUID_FILESAVEASCOMMAND, string[] commandArgs);
 
-        string[] CreateStandardCommandBatchArguments(System.Guid gUID_FILESAVEASCOMMAND, bool arg1);
-        event System.EventHandler<PELTELOR.ElreVia.Core.CommandExecutedEventArgs> CommandExecuted;
+        string[] CreateStandardCommandBatchArguments(Guid gUID_FILESAVEASCOMMAND, bool arg1);
+        event EventHandler<CommandExecutedEventArgs> CommandExecuted;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.CommandExecutingEventArgs> CommandExecuting;
+        event EventHandler<CommandExecutingEventArgs> CommandExecuting;
 
-        System.Drawing.Icon GetCommandSmallIcon(System.Guid commandGuid);
+        Icon GetCommandSmallIcon(Guid commandGuid);
 
-        string GetCommandName(System.Guid commandGuid);
+        string GetCommandName(Guid commandGuid);
 
-        void ExecuteCommand(System.Guid cMD_SET_ACTIVE_PATH);
+        void ExecuteCommand(Guid cMD_SET_ACTIVE_PATH);
     }
 }

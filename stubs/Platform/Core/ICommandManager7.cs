@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Commands;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICommandManager7 : PELTELOR.ElreVia.Core.Commands.ICommandManager6
+    public interface ICommandManager7 : ICommandManager6
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.CommandExceptionEventArgs> CommandRaisedException;
+        event EventHandler<CommandExceptionEventArgs> CommandRaisedException;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.CommandExecutedEventArgs> CommandExecuted;
+        event EventHandler<CommandExecutedEventArgs> CommandExecuted;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.CommandExecutingEventArgs> CommandExecuting;
+        event EventHandler<CommandExecutingEventArgs> CommandExecuting;
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualPaintCommands;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICommandReaderUtility
     {
-        PELTELOR.ElreVia.VisualPaintCommands.IOfflinePaintCommandStream ReadOfflineCommands();
+        IOfflinePaintCommandStream ReadOfflineCommands();
 
-        void Initialize(PELTELOR.ElreVia.VisualPaintCommands.IPaintCommandBuffer commandBuffer);
+        void Initialize(IPaintCommandBuffer commandBuffer);
 
         object[] ReadOnlineCommands();
     }

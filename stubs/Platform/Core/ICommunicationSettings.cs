@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICommunicationSettings
     {
-        PELTELOR.ElreVia.Core.IAddress Address { get; }
+        IAddress Address { get; }
 
-        System.Guid Gateway { get; }
+        Guid Gateway { get; }
     }
 }

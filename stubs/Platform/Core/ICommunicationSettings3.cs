@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICommunicationSettings3 : PELTELOR.ElreVia.DeviceObject.ICommunicationSettings2
+    public interface ICommunicationSettings3 : ICommunicationSettings2
     {
-        PELTELOR.ElreVia.Core.CommSettingFilterEnum CommunicationSettingFilter { get; set; }
+        CommSettingFilterEnum CommunicationSettingFilter { get; set; }
 
-        PELTELOR.ElreVia.Core.CommSettingSortingEnum CommunicationSettingSorting { get; set; }
+        CommSettingSortingEnum CommunicationSettingSorting { get; set; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICommunicationSettings4 : PELTELOR.ElreVia.Core.ICommunicationSettings3
+    public interface ICommunicationSettings4 : ICommunicationSettings3
     {
         int MonitoringIntervalMsec { get; }
     }

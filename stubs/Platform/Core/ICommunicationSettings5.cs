@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICommunicationSettings5 : PELTELOR.ElreVia.Core.ICommunicationSettings4
+    public interface ICommunicationSettings5 : ICommunicationSettings4
     {
-        PELTELOR.ElreVia.DeviceObject.IScanInformation ScanInformation { get; }
+        IScanInformation ScanInformation { get; }
 
-        PELTELOR.ElreVia.Core.Device.DeviceTrackingMode TrackingMode { get; }
+        DeviceTrackingMode TrackingMode { get; }
 
         string Name { get; }
 

@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompileContext11 : PELTELOR.ElreVia.Core.LanguageModel.ICompileContext10
+    public interface ICompileContext11 : ICompileContext10
     {
         object GetSignatureById(object parentSignatureId);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint FindBreakpointByCodePosition(ushort area, uint areaOffset, bool arg2, out PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU crashedPOU);
+        IBreakpoint FindBreakpointByCodePosition(ushort area, uint areaOffset, bool arg2, out ICompiledPOU crashedPOU);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU GetCompiledPOUById(object id);
+        ICompiledPOU GetCompiledPOUById(object id);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.ISignature> GetAllSignaturesFlatEx();
+        IEnumerable<ISignature> GetAllSignaturesFlatEx();
 
-        PELTELOR.ElreVia.Core.LanguageModel.IScope CreateGlobalIScope();
+        IScope CreateGlobalIScope();
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDirectVariable FindDirectVariable(PELTELOR.ElreVia.Core.LanguageModel.IAbsoluteAddressInfo arg0);
+        IDirectVariable FindDirectVariable(IAbsoluteAddressInfo arg0);
     }
 }

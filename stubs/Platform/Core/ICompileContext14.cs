@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompileContext14 : PELTELOR.ElreVia.Utilities.ICompileContext13
+    public interface ICompileContext14 : ICompileContext13
     {
     }
 }

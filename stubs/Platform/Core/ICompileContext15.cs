@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompileContext15 : PELTELOR.ElreVia.Core.ICompileContext14
+    public interface ICompileContext15 : ICompileContext14
     {
     }
 }

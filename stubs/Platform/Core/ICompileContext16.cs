@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompileContext16 : PELTELOR.ElreVia.Core.ICompileContext15
+    public interface ICompileContext16 : ICompileContext15
     {
     }
 }

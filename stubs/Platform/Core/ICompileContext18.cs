@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompileContext18 : PELTELOR.ElreVia.Core.Objects.ICompileContext17
+    public interface ICompileContext18 : ICompileContext17
     {
     }
 }

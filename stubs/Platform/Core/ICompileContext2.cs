@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompileContext2 : PELTELOR.ElreVia.Core.LanguageModel.ICompileContext
+    public interface ICompileContext2 : ICompileContext
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint FindBreakpointByCodePosition(ushort area, uint arg1, bool arg2, out PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU);
+        IBreakpoint FindBreakpointByCodePosition(ushort area, uint arg1, bool arg2, out ICompiledPOU compiledPOU);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Compile;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompileContext20 : PELTELOR.ElreVia.Core.Compile.ICompileContext19
+    public interface ICompileContext20 : ICompileContext19
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IScope CreateOnlineExpressionScope(int signId);
+        IScope CreateOnlineExpressionScope(int signId);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IScope CreateGlobalIScope();
+        IScope CreateGlobalIScope();
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompileContext5 : PELTELOR.ElreVia.Core.Objects.ICompileContext4
+    public interface ICompileContext5 : ICompileContext4
     {
         bool IsUpToDate(out bool state);
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompileContext9 : PELTELOR.ElreVia.Utilities.ICompileContext8
+    public interface ICompileContext9 : ICompileContext8
     {
-        PELTELOR.ElreVia.Core.IApplicationContent GetApplicationContent();
+        IApplicationContent GetApplicationContent();
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICompiledCode
     {
         int CodeSize { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation Location { get; set; }
+        IDataLocation Location { get; set; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompiledCode3 : PELTELOR.ElreVia.Core.Components.ICompiledCode2
+    public interface ICompiledCode3 : ICompiledCode2
     {
         void ClearListEntries();
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompiledCode4 : PELTELOR.ElreVia.Core.ICompiledCode3
+    public interface ICompiledCode4 : ICompiledCode3
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompiledCode5 : PELTELOR.ElreVia.Core.ICompiledCode4
+    public interface ICompiledCode5 : ICompiledCode4
     {
     }
 }

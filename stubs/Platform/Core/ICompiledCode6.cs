@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompiledCode6 : PELTELOR.ElreVia.Core.ICompiledCode5
+    public interface ICompiledCode6 : ICompiledCode5
     {
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICompiledPOU4 : PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU3
+    public interface ICompiledPOU4 : ICompiledPOU3
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IComplexAddressInfo
     {
-        PELTELOR.ElreVia.Core.Online.IOnlineVarRef VarRefProxy { get; }
+        IOnlineVarRef VarRefProxy { get; }
     }
 }

@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IComplexElementCallInitializeParameters
     {
         object TopLevelPosition { get; }
 
-        PELTELOR.ElreVia.Core.ITypeNodeCollector TypeNodeCollector { get; }
+        ITypeNodeCollector TypeNodeCollector { get; }
     }
 }

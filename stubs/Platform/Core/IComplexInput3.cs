@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IComplexInput3 : PELTELOR.ElreVia.Core.IComplexInput2
+    public interface IComplexInput3 : IComplexInput2
     {
     }
 }

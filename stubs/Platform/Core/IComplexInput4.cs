@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PropertyView;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IComplexInput4 : PELTELOR.ElreVia.Core.IComplexInput3
+    public interface IComplexInput4 : IComplexInput3
     {
-        PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyViewNode(object cRCIdNumber);
+        IPropertyViewNode GetPropertyViewNode(object cRCIdNumber);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IComplexInputsProvider
     {
-        PELTELOR.ElreVia.Core.Objects.IComplexInput[] DetermineComplexInputs(PELTELOR.ElreVia.VisualElem.IBasicTypeNode node);
+        IComplexInput[] DetermineComplexInputs(IBasicTypeNode node);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IConfigurationDialog
     {
         void Dispose();
 
-        System.Windows.Forms.DialogResult ShowDialogAndStorePosition();
+        DialogResult ShowDialogAndStorePosition();
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IConstantEvaluator
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ILiteralValue Evaluate(object stExpression);
+        ILiteralValue Evaluate(object stExpression);
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IConversionService
@@ -7,6 +10,6 @@ namespace PELTELOR.ElreVia.Core
 
         string[] DeterminePublishedFunctions(string[] stInterfaceAssemblies);
 
-        void Execute(System.Guid newApplication, string pROGRAM_NAME, PELTELOR.ElreVia.Core.ConversionConfiguration configuration, string stSourcePath, ref System.Collections.Generic.List<object> convertMessages, ref string stGeneratedFileName);
+        void Execute(Guid newApplication, string pROGRAM_NAME, ConversionConfiguration configuration, string stSourcePath, ref List<object> convertMessages, ref string stGeneratedFileName);
     }
 }

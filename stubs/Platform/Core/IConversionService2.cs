@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IConversionService2 : PELTELOR.ElreVia.Core.IConversionService
+    public interface IConversionService2 : IConversionService
     {
-        void Execute(System.Guid newApplication, string pROGRAM_NAME, PELTELOR.ElreVia.Core.ConversionConfiguration configuration, string stSourcePath, ref System.Collections.Generic.List<object> convertMessages, ref string stGeneratedFileName, string empty, string empty7, PELTELOR.ElreVia.Core.IVisualElementInterface visualElementInterface);
+        void Execute(Guid newApplication, string pROGRAM_NAME, ConversionConfiguration configuration, string stSourcePath, ref List<object> convertMessages, ref string stGeneratedFileName, string empty, string empty7, IVisualElementInterface visualElementInterface);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IConversionService3 : PELTELOR.ElreVia.Core.IConversionService2
+    public interface IConversionService3 : IConversionService2
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IConversionService4 : PELTELOR.ElreVia.Core.IConversionService3
+    public interface IConversionService4 : IConversionService3
     {
-        string[] DeterminePublishedFunctions(string[] stInterfaceAssemblies, System.Guid gdAppl);
+        string[] DeterminePublishedFunctions(string[] stInterfaceAssemblies, Guid gdAppl);
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IConversionType
     {
-        System.Drawing.Icon SmallIcon { get; }
+        Icon SmallIcon { get; }
 
         string Name { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICrossReferenceService3 : PELTELOR.ElreVia.Core.ICrossReferenceService2
+    public interface ICrossReferenceService3 : ICrossReferenceService2
     {
     }
 }

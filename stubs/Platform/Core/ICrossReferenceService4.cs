@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICrossReferenceService4 : PELTELOR.ElreVia.Core.ICrossReferenceService3
+    public interface ICrossReferenceService4 : ICrossReferenceService3
     {
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICustomGatewaySelector
     {
-        PELTELOR.ElreVia.Core.Online.IGateway[] GetCustomGateways(PELTELOR.ElreVia.Core.Online.IGateway[] allGateways, long iTargetID, long iTargetType);
+        IGateway[] GetCustomGateways(IGateway[] allGateways, long iTargetID, long iTargetType);
 
-        PELTELOR.ElreVia.Core.Online.IGatewayDriver GetCustomGatewayDriver(PELTELOR.ElreVia.Core.Online.IGatewayDriver[] gwDrivers, out string name);
+        IGatewayDriver GetCustomGatewayDriver(IGatewayDriver[] gwDrivers, out string name);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICustomParametersReceiver
     {
-        bool ApplyCustomParameters(System.Collections.Generic.Dictionary<string, string> parametersList);
+        bool ApplyCustomParameters(Dictionary<string, string> parametersList);
     }
 }

@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICustomScanService
     {
         void Disconnect();
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.IScanConnector> ParseScanResult(PELTELOR.ElreVia.Core.Online.IServiceReader svcReader);
+        List<IScanConnector> ParseScanResult(IServiceReader svcReader);
 
-        PELTELOR.ElreVia.Core.Online.IServiceReader OpenScanService(int arg0);
+        IServiceReader OpenScanService(int arg0);
 
-        bool Connect(PELTELOR.ElreVia.DeviceObject.IDeviceObject master);
+        bool Connect(IDeviceObject master);
     }
 }

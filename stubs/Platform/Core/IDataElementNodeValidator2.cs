@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDataElementNodeValidator2 : PELTELOR.ElreVia.Core.IDataElementNodeValidator
+    public interface IDataElementNodeValidator2 : IDataElementNodeValidator
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDataLocationInformation3 : PELTELOR.ElreVia.Core.IDataLocationInformation2
+    public interface IDataLocationInformation3 : IDataLocationInformation2
     {
-        System.Guid ApplicationGuid { get; }
+        Guid ApplicationGuid { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDataSourceCommunicationWithCredentials2 : PELTELOR.ElreVia.Core.IDataSourceCommunicationWithCredentials
+    public interface IDataSourceCommunicationWithCredentials2 : IDataSourceCommunicationWithCredentials
     {
     }
 }

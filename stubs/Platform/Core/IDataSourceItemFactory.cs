@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DataSourceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDataSourceItemFactory
     {
-        PELTELOR.ElreVia.DataSourceObject.IDataSourceItem CreateInstance(PELTELOR.ElreVia.DataSourceObject.IDataSourceItem dataSourceItem, PELTELOR.ElreVia.Core.LanguageModel.ISignature signatureGvl);
+        IDataSourceItem CreateInstance(IDataSourceItem dataSourceItem, ISignature signatureGvl);
 
-        PELTELOR.ElreVia.DataSourceObject.IDataSourceItem CreateInstance(PELTELOR.ElreVia.DataSourceObject.IDataSourceItem item, PELTELOR.ElreVia.Core.LanguageModel.ISignature sigAlarmGlobals, PELTELOR.ElreVia.Core.LanguageModel.IVariable member);
+        IDataSourceItem CreateInstance(IDataSourceItem item, ISignature sigAlarmGlobals, IVariable member);
     }
 }

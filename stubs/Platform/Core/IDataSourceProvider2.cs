@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDataSourceProvider2 : PELTELOR.ElreVia.Core.Objects.IDataSourceProvider
+    public interface IDataSourceProvider2 : IDataSourceProvider
     {
     }
 }

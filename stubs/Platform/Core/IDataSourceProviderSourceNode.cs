@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDataSourceProviderSourceNode
     {
         bool Selectable { get; }
 
-        PELTELOR.ElreVia.Core.IDataSourceProviderSourceNode[] Children { get; }
+        IDataSourceProviderSourceNode[] Children { get; }
 
         string Name { get; }
 
-        System.Drawing.Icon Icon { get; set; }
+        Icon Icon { get; set; }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDataSourceSelection2 : PELTELOR.ElreVia.Core.LanguageModel.IDataSourceSelection
+    public interface IDataSourceSelection2 : IDataSourceSelection
     {
-        System.Collections.ArrayList DataTypes { get; }
+        ArrayList DataTypes { get; }
     }
 }

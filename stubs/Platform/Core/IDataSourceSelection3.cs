@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDataSourceSelection3 : PELTELOR.ElreVia.Core.IDataSourceSelection2
+    public interface IDataSourceSelection3 : IDataSourceSelection2
     {
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDeclarationInfo
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
-        PELTELOR.ElreVia.Core.IDerivedType DerivedType { get; }
+        IDerivedType DerivedType { get; }
 
         string Name { get; }
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeclarationInfo2 : PELTELOR.ElreVia.Core.IDeclarationInfo
+    public interface IDeclarationInfo2 : IDeclarationInfo
     {
     }
 }

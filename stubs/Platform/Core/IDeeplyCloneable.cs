@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDeeplyCloneable
     {
-        object Clone(PELTELOR.ElreVia.Core.IVisuGlobalContextAccess2 globalContext);
+        object Clone(IVisuGlobalContextAccess2 globalContext);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDerivedType
     {
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass Class { get; }
+        TypeClass Class { get; }
     }
 }

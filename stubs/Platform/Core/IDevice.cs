@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDevice
     {
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification { get; }
+        IDeviceIdentification DeviceIdentification { get; }
     }
 }

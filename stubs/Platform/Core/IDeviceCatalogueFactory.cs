@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDeviceCatalogueFactory
     {
-        bool Match(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos, PELTELOR.ElreVia.DeviceObject.IDeviceDescription devdesc, object source, out bool bDoNotShowDevice);
+        bool Match(IMetaObjectStub mos, IDeviceDescription devdesc, object source, out bool bDoNotShowDevice);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceDescriptionConverter2 : PELTELOR.ElreVia.DeviceObject.IDeviceDescriptionConverter
+    public interface IDeviceDescriptionConverter2 : IDeviceDescriptionConverter
     {
         void CleanUp();
 
-        bool Import(System.IO.Stream stream, string stStreamName, PELTELOR.ElreVia.DeviceObject.DeviceConverterNotificationHandler handler);
+        bool Import(Stream stream, string stStreamName, DeviceConverterNotificationHandler handler);
     }
 }

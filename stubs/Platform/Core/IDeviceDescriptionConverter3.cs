@@ -1,7 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceDescriptionConverter3 : PELTELOR.ElreVia.Core.IDeviceDescriptionConverter2
+    public interface IDeviceDescriptionConverter3 : IDeviceDescriptionConverter2
     {
         int DeviceDescriptionCount { get; }
 
@@ -11,14 +15,14 @@ namespace PELTELOR.ElreVia.Core
 
         void EndReImport();
 
-        string GetDeviceDescription(int nIndex, System.IO.Stream stream);
+        string GetDeviceDescription(int nIndex, Stream stream);
 
-        bool ReImport(System.IO.Stream stream, string stStreamName, PELTELOR.ElreVia.DeviceObject.IDeviceDescription devdesc);
+        bool ReImport(Stream stream, string stStreamName, IDeviceDescription devdesc);
 
-        System.Version GetImportPluginVersion(PELTELOR.ElreVia.DeviceObject.IDeviceDescription curDescr);
+        Version GetImportPluginVersion(IDeviceDescription curDescr);
 
         void StartReImport();
 
-        bool CheckUpdateImportFile(System.Version PluginVersionInstalled, PELTELOR.ElreVia.DeviceObject.IDeviceDescription devdesc);
+        bool CheckUpdateImportFile(Version PluginVersionInstalled, IDeviceDescription devdesc);
     }
 }

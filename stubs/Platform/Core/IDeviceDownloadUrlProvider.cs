@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDeviceDownloadUrlProvider
     {
-        PELTELOR.ElreVia.Controls.Controls.IDevicesDownloadInfo[] GetDownloadUrls(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceIdentification, PELTELOR.ElreVia.DeviceObject.IDeviceInfo devInfo);
+        IDevicesDownloadInfo[] GetDownloadUrls(IDeviceIdentification deviceIdentification, IDeviceInfo devInfo);
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDeviceExportableExtraData
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.Core
 
         string this[string name] { get; set; }
 
-        void SetDeviceBinding(PELTELOR.ElreVia.Core.Objects.IMetaObject metaObject);
+        void SetDeviceBinding(IMetaObject metaObject);
     }
 }

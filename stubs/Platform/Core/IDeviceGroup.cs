@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDeviceGroup
     {
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.Online.DeviceUserManagementFlags Flags { get; }
+        DeviceUserManagementFlags Flags { get; }
 
-        PELTELOR.ElreVia.Core.IUserMembers UserMembers { get; }
+        IUserMembers UserMembers { get; }
     }
 }

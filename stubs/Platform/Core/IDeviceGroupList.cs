@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceGroupList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.IDeviceGroup>
+    public interface IDeviceGroupList : IEnumerable<IDeviceGroup>
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.Core.Online.DeviceUserManagementFlags Flags { get; }
+        DeviceUserManagementFlags Flags { get; }
 
-        PELTELOR.ElreVia.Core.IDeviceGroup this[object i] { get; }
+        IDeviceGroup this[object i] { get; }
     }
 }

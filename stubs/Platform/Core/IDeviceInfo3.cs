@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceInfo3 : PELTELOR.ElreVia.DeviceObject.IDeviceInfo2
+    public interface IDeviceInfo3 : IDeviceInfo2
     {
         void DestroyIcon();
     }

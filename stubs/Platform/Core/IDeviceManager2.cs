@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceManager2 : PELTELOR.ElreVia.DeviceObject.IDeviceManager
+    public interface IDeviceManager2 : IDeviceManager
     {
     }
 }

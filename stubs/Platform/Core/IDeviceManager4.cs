@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceManager4 : PELTELOR.ElreVia.Core.IDeviceManager3
+    public interface IDeviceManager4 : IDeviceManager3
     {
     }
 }

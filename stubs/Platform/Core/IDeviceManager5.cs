@@ -1,18 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceManager5 : PELTELOR.ElreVia.Core.IDeviceManager4
+    public interface IDeviceManager5 : IDeviceManager4
     {
         bool IsPLCOpenXMLImport { get; }
 
-        event PELTELOR.ElreVia.DeviceObject.DeviceEventHandler DeviceUpdated;
+        event DeviceEventHandler DeviceUpdated;
 
-        event PELTELOR.ElreVia.Core.Components.DeviceCancelEventHandler DeviceUpdating;
+        event DeviceCancelEventHandler DeviceUpdating;
 
-        event PELTELOR.ElreVia.DeviceObject.DeviceEventHandler DevicePlugged;
+        event DeviceEventHandler DevicePlugged;
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo CreateInfo(object projectHandle, object objectGuid);
+        IDeviceManagerInfo CreateInfo(object projectHandle, object objectGuid);
 
-        PELTELOR.ElreVia.Core.Objects.IDeviceManagerBuffer CreateDeviceBuffer(System.Predicate<PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo> arg0);
+        IDeviceManagerBuffer CreateDeviceBuffer(Predicate<IDeviceManagerInfo> arg0);
     }
 }

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceManager6 : PELTELOR.ElreVia.Core.IDeviceManager5
+    public interface IDeviceManager6 : IDeviceManager5
     {
-        event PELTELOR.ElreVia.Core.Device.DeviceAddressChangingEventHandler DeviceAddressChanging;
+        event DeviceAddressChangingEventHandler DeviceAddressChanging;
 
-        event System.EventHandler<PELTELOR.ElreVia.DeviceObject.DeviceEventArgs> DeviceUpdated;
+        event EventHandler<DeviceEventArgs> DeviceUpdated;
     }
 }

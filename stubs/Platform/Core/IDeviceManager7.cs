@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceManager7 : PELTELOR.ElreVia.Core.IDeviceManager6
+    public interface IDeviceManager7 : IDeviceManager6
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceManager8 : PELTELOR.ElreVia.Core.IDeviceManager7
+    public interface IDeviceManager8 : IDeviceManager7
     {
     }
 }

@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceManager9 : PELTELOR.ElreVia.Core.IDeviceManager8
+    public interface IDeviceManager9 : IDeviceManager8
     {
-        PELTELOR.ElreVia.Core.Objects.IDeviceManagerBuffer CreateDeviceBuffer(System.Func<PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo, bool> isJ1939Manager);
+        IDeviceManagerBuffer CreateDeviceBuffer(Func<IDeviceManagerInfo, bool> isJ1939Manager);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDeviceObjectFactoryProvider
     {
-        PELTELOR.ElreVia.Core.Objects.IObjectFactory Create();
+        IObjectFactory Create();
     }
 }

@@ -1,24 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.IO;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceRepository3 : PELTELOR.ElreVia.Core.Device.IDeviceRepository2
+    public interface IDeviceRepository3 : IDeviceRepository2
     {
-        PELTELOR.ElreVia.Core.IRepositorySourceCollection Sources { get; }
+        IRepositorySourceCollection Sources { get; }
 
-        event PELTELOR.ElreVia.Core.DescriptionEventHandler DescriptionUpdated;
+        event DescriptionEventHandler DescriptionUpdated;
 
-        event PELTELOR.ElreVia.Core.DescriptionEventHandler DescriptionInstalled;
+        event DescriptionEventHandler DescriptionInstalled;
 
-        event PELTELOR.ElreVia.Core.DescriptionEventHandler DescriptionUninstalled;
+        event DescriptionEventHandler DescriptionUninstalled;
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification ImportDevice(System.IO.MemoryStream stream, object arg1, string stDevDesc);
+        IDeviceIdentification ImportDevice(MemoryStream stream, object arg1, string stDevDesc);
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification ImportDevice(string stFile, object src);
+        IDeviceIdentification ImportDevice(string stFile, object src);
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceDescription GetDevice(PELTELOR.ElreVia.Core.Device.IDeviceIdentification device);
+        IDeviceDescription GetDevice(IDeviceIdentification device);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IDeviceDescription> GetAllDevices(object deviceIdentification);
+        IEnumerable<IDeviceDescription> GetAllDevices(object deviceIdentification);
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceCollection GetAllDevices();
+        IDeviceCollection GetAllDevices();
     }
 }

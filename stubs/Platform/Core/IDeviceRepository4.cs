@@ -1,25 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceRepository4 : PELTELOR.ElreVia.Core.IDeviceRepository3
+    public interface IDeviceRepository4 : IDeviceRepository3
     {
-        PELTELOR.ElreVia.Core.IRepositorySourceCollection Sources { get; }
+        IRepositorySourceCollection Sources { get; }
 
-        void RemoveDevice(PELTELOR.ElreVia.Core.Device.IDeviceIdentification device, object src);
+        void RemoveDevice(IDeviceIdentification device, object src);
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification ImportDevice(string stFile, object src);
+        IDeviceIdentification ImportDevice(string stFile, object src);
 
         void SaveDeviceCache();
 
-        PELTELOR.ElreVia.Core.IVendorDescription LoadVendorDescription(string stFile);
+        IVendorDescription LoadVendorDescription(string stFile);
 
         void RemoveVendorDescription(int nVendorId, object src);
 
-        PELTELOR.ElreVia.Core.IVendorDescription ImportVendorDescription(string stFile, object src);
+        IVendorDescription ImportVendorDescription(string stFile, object src);
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceDescription LoadDevice(string stFile);
+        IDeviceDescription LoadDevice(string stFile);
 
-        void RemoveDevice(PELTELOR.ElreVia.Core.Device.IDeviceIdentification device, object src, bool bSaveDeviceCache);
+        void RemoveDevice(IDeviceIdentification device, object src, bool bSaveDeviceCache);
 
         void ImportDevice(object extractedLocalPath, object arg1, bool arg2);
     }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDeviceUserList
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.Core.Online.DeviceUserManagementFlags Flags { get; }
+        DeviceUserManagementFlags Flags { get; }
 
         object this[int arg0] { get; }
     }

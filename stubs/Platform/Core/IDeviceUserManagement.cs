@@ -1,17 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Xml;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDeviceUserManagement
     {
-        PELTELOR.ElreVia.Core.IDeviceGroupList GroupList { get; }
+        IDeviceGroupList GroupList { get; }
 
-        PELTELOR.ElreVia.Core.IDeviceUserList UserList { get; }
+        IDeviceUserList UserList { get; }
 
-        void Load(System.Xml.XmlElement documentElement);
+        void Load(XmlElement documentElement);
 
         void Upload();
 
-        void Save(System.Xml.XmlWriter writer);
+        void Save(XmlWriter writer);
 
         void Download();
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceUserManagement3 : PELTELOR.ElreVia.Core.Device.IDeviceUserManagement2
+    public interface IDeviceUserManagement3 : IDeviceUserManagement2
     {
     }
 }

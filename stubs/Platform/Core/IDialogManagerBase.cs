@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ConvertedIECCode;
+using PELTELOR.ElreVia.VisuGenerated;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDialogManagerBase
     {
-        void RegisterDialog(PELTELOR.ElreVia.Core.IVisualisationDialogIEC vis2, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext);
+        void RegisterDialog(IVisualisationDialogIEC vis2, IGlobalContext globalContext);
 
-        void OpenDialog2(PELTELOR.ElreVia.Core.IVisualisationDialogIEC vis, object clientData, bool bOpenModal, PELTELOR.ElreVia.VisuGenerated.IVisuStructSimpleRectangle rectangle, PELTELOR.ElreVia.Core.IVisuStructDialogOutputInfoList outputList, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext context);
+        void OpenDialog2(IVisualisationDialogIEC vis, object clientData, bool bOpenModal, IVisuStructSimpleRectangle rectangle, IVisuStructDialogOutputInfoList outputList, IGlobalContext context);
 
-        PELTELOR.ElreVia.VisuGenerated.IDialogInterface GetClientInterface(PELTELOR.ElreVia.Core.IVisualisationDialogIEC vis, object clientData, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext context);
+        IDialogInterface GetClientInterface(IVisualisationDialogIEC vis, object clientData, IGlobalContext context);
 
-        PELTELOR.ElreVia.Core.IVisualisationDialogIEC GetDialog(string stDialog, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext context);
+        IVisualisationDialogIEC GetDialog(string stDialog, IGlobalContext context);
 
-        void CloseDialog(PELTELOR.ElreVia.Core.IVisualisationDialogIEC dialog, object clientData, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext context);
+        void CloseDialog(IVisualisationDialogIEC dialog, object clientData, IGlobalContext context);
     }
 }

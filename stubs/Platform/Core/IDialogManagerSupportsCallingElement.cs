@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ConvertedIECCode;
+using PELTELOR.ElreVia.VisuGenerated;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IDialogManagerSupportsCallingElement
     {
-        void OpenDialog4(PELTELOR.ElreVia.Core.IVisualisationDialogIEC vis, object clientData, bool bOpenModal, PELTELOR.ElreVia.VisuGenerated.IVisuStructSimpleRectangle rectangle, PELTELOR.ElreVia.Core.IVisuStructDialogOutputInfoList outputList, long lNoneValue, object visualElementIEC, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext context);
+        void OpenDialog4(IVisualisationDialogIEC vis, object clientData, bool bOpenModal, IVisuStructSimpleRectangle rectangle, IVisuStructDialogOutputInfoList outputList, long lNoneValue, object visualElementIEC, IGlobalContext context);
     }
 }

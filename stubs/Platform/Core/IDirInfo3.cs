@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDirInfo3 : PELTELOR.ElreVia.Utilities.IDirInfo2
+    public interface IDirInfo3 : IDirInfo2
     {
         uint Size { get; set; }
     }

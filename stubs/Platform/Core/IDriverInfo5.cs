@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDriverInfo5 : PELTELOR.ElreVia.DeviceObject.IDriverInfo4
+    public interface IDriverInfo5 : IDriverInfo4
     {
-        System.Guid IoApplication { get; }
+        Guid IoApplication { get; }
     }
 }

@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IECExprInfo
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; }
+        IType Type { get; }
 
         bool IsBitAccess { get; }
 
         bool IsProperty { get; }
 
-        PELTELOR.ElreVia.Composer.IVar Var { get; }
+        IVar Var { get; }
 
         string PropertyMonitor { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IETCNotification2 : PELTELOR.ElreVia.Core.IETCNotification
+    public interface IETCNotification2 : IETCNotification
     {
     }
 }

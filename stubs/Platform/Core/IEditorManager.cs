@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IEditorManager
     {
-        PELTELOR.ElreVia.Core.Objects.IEditor[] GetEditors(int projectHandle, System.Guid objectId);
-        PELTELOR.ElreVia.Core.Objects.IEditor[] GetEditors();
+        IEditor[] GetEditors(int projectHandle, Guid objectId);
+        IEditor[] GetEditors();
 
-        void SaveEditor(PELTELOR.ElreVia.Core.Objects.IEditor editor, bool arg1);
+        void SaveEditor(IEditor editor, bool arg1);
 
-        PELTELOR.ElreVia.Core.Objects.IEditor[] GetEditors(PELTELOR.ElreVia.Core.Objects.IMetaObject mo);
+        IEditor[] GetEditors(IMetaObject mo);
 
         void SaveAllEditors(bool arg0);
-        void AddEditor(PELTELOR.ElreVia.Core.Objects.IEditor editor);
+        void AddEditor(IEditor editor);
 
-        void CloseEditor(PELTELOR.ElreVia.Core.Objects.IEditor editor);
+        void CloseEditor(IEditor editor);
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IElementFactory
@@ -7,7 +9,7 @@ namespace PELTELOR.ElreVia.Core
 
         string Description { get; }
 
-        System.Drawing.Icon Icon { get; }
+        Icon Icon { get; }
 
         object Create(object tag);
     }

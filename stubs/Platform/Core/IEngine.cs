@@ -1,37 +1,41 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IEngine
     {
-        PELTELOR.ElreVia.Core.IProjects Projects { get; }
+        IProjects Projects { get; }
 
-        PELTELOR.ElreVia.Core.IResourceManager ResourceManager { get; }
+        IResourceManager ResourceManager { get; }
 
-        PELTELOR.ElreVia.Core.Views.IFrame Frame { get; set; }
+        IFrame Frame { get; set; }
 
-        PELTELOR.ElreVia.Core.IMessageService MessageService { get; }
+        IMessageService MessageService { get; }
 
-        PELTELOR.ElreVia.Core.Commands.ICommandManager CommandManager { get; }
+        ICommandManager CommandManager { get; }
 
-        PELTELOR.ElreVia.Core.IEditorManager EditorManager { get; }
+        IEditorManager EditorManager { get; }
 
-        PELTELOR.ElreVia.Core.IFileReferenceManager FileReferenceManager { get; }
+        IFileReferenceManager FileReferenceManager { get; }
 
-        event PELTELOR.ElreVia.Core.EngineStateHandler Initialized;
+        event EngineStateHandler Initialized;
 
-        event PELTELOR.ElreVia.Core.EngineStateHandler UIReady;
+        event EngineStateHandler UIReady;
 
         void InvokeInPrimaryThread(object callback, object[] arg1, bool arg2);
 
-        PELTELOR.ElreVia.Core.IProgressCallback StartLengthyOperation();
+        IProgressCallback StartLengthyOperation();
 
         void Shutdown();
 
         void Initialize();
-        PELTELOR.ElreVia.Core.IOEMCustomization OEMCustomization { get; }
+        IOEMCustomization OEMCustomization { get; }
 
-        event PELTELOR.ElreVia.Core.EngineStateHandler Exiting;
+        event EngineStateHandler Exiting;
 
-        void UpdateLanguageModel(int nRootLibManProjectHandle, System.Guid rootLibManObjectGuid);
+        void UpdateLanguageModel(int nRootLibManProjectHandle, Guid rootLibManObjectGuid);
     }
 }

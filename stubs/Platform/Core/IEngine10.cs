@@ -1,27 +1,31 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IEngine10 : PELTELOR.ElreVia.Core.IEngine9
+    public interface IEngine10 : IEngine9
     {
-        PELTELOR.ElreVia.Core.IMessageService MessageService { get; }
+        IMessageService MessageService { get; }
 
-        PELTELOR.ElreVia.Core.IProjects Projects { get; }
+        IProjects Projects { get; }
 
-        PELTELOR.ElreVia.Core.IResourceManager ResourceManager { get; }
+        IResourceManager ResourceManager { get; }
 
-        PELTELOR.ElreVia.Core.Views.IFrame Frame { get; }
+        IFrame Frame { get; }
 
-        PELTELOR.ElreVia.Core.IOEMCustomization OEMCustomization { get; }
+        IOEMCustomization OEMCustomization { get; }
 
-        PELTELOR.ElreVia.Core.ICommandLineManager CommandLineManager { get; }
+        ICommandLineManager CommandLineManager { get; }
 
-        PELTELOR.ElreVia.Core.Commands.ICommandManager CommandManager { get; }
+        ICommandManager CommandManager { get; }
 
-        PELTELOR.ElreVia.Core.IEditorManager EditorManager { get; }
+        IEditorManager EditorManager { get; }
 
-        event System.Action UIReady;
+        event Action UIReady;
 
-        event System.Action Exiting;
+        event Action Exiting;
 
         object SettingsFolder { get; }
 
@@ -29,6 +33,6 @@ namespace PELTELOR.ElreVia.Core
 
         void EnterOptionProtectionMode();
 
-        PELTELOR.ElreVia.Core.IProgressCallback StartLengthyOperation();
+        IProgressCallback StartLengthyOperation();
     }
 }

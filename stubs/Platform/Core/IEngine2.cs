@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Licensing;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IEngine2 : PELTELOR.ElreVia.Core.IEngine
+    public interface IEngine2 : IEngine
     {
         void UpdateLanguageModel(object projectHandle, object parentObjectGuid);
-        void SetMessageService(PELTELOR.ElreVia.Core.Licensing.MessageService arg0);
+        void SetMessageService(MessageService arg0);
     }
 }

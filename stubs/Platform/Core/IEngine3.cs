@@ -1,23 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IEngine3 : PELTELOR.ElreVia.Core.IEngine2
+    public interface IEngine3 : IEngine2
     {
-        PELTELOR.ElreVia.Core.IResourceManager ResourceManager { get; }
+        IResourceManager ResourceManager { get; }
 
-        PELTELOR.ElreVia.Core.IProjects Projects { get; }
+        IProjects Projects { get; }
 
-        PELTELOR.ElreVia.Core.Commands.ICommandManager CommandManager { get; }
+        ICommandManager CommandManager { get; }
 
-        PELTELOR.ElreVia.Core.IOEMCustomization OEMCustomization { get; }
+        IOEMCustomization OEMCustomization { get; }
 
-        PELTELOR.ElreVia.Core.Views.IFrame Frame { get; }
+        IFrame Frame { get; }
 
-        PELTELOR.ElreVia.Core.IEditorManager EditorManager { get; }
+        IEditorManager EditorManager { get; }
 
-        PELTELOR.ElreVia.Core.IMessageService MessageService { get; }
+        IMessageService MessageService { get; }
 
-        PELTELOR.ElreVia.Core.IProgressCallback StartLengthyOperation();
+        IProgressCallback StartLengthyOperation();
 
         void UpdateLanguageModel(object handle);
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IEngine4 : PELTELOR.ElreVia.Core.IEngine3
+    public interface IEngine4 : IEngine3
     {
     }
 }

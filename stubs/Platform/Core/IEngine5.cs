@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IEngine5 : PELTELOR.ElreVia.Core.IEngine4
+    public interface IEngine5 : IEngine4
     {
-        PELTELOR.ElreVia.Core.IResourceManager ResourceManager { get; }
+        IResourceManager ResourceManager { get; }
 
-        PELTELOR.ElreVia.Core.IProjects Projects { get; }
+        IProjects Projects { get; }
 
-        PELTELOR.ElreVia.Core.Views.IFrame Frame { get; }
+        IFrame Frame { get; }
 
         void EndSuppressUpdateLanguageModel();
 

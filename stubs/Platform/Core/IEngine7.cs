@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IEngine7 : PELTELOR.ElreVia.Core.IEngine6
+    public interface IEngine7 : IEngine6
     {
-        PELTELOR.ElreVia.Core.Views.IFrame Frame { get; }
+        IFrame Frame { get; }
 
-        PELTELOR.ElreVia.Core.IProjects Projects { get; }
+        IProjects Projects { get; }
 
-        event System.Action ConsoleReady;
+        event Action ConsoleReady;
 
-        event System.Action UIReady;
+        event Action UIReady;
 
         string GetUserOptionFilePath(string stUser);
         void ReportConsoleReady();

@@ -1,30 +1,34 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IEngine8 : PELTELOR.ElreVia.Core.IEngine7
+    public interface IEngine8 : IEngine7
     {
-        PELTELOR.ElreVia.Core.IProjects Projects { get; }
+        IProjects Projects { get; }
 
-        PELTELOR.ElreVia.Core.IResourceManager ResourceManager { get; }
+        IResourceManager ResourceManager { get; }
 
-        PELTELOR.ElreVia.Core.Views.IFrame Frame { get; }
+        IFrame Frame { get; }
 
-        PELTELOR.ElreVia.Core.IMessageService MessageService { get; }
+        IMessageService MessageService { get; }
 
         object OEMCustomization { get; }
 
-        PELTELOR.ElreVia.Core.ITemporaryFileService TemporaryFileService { get; }
+        ITemporaryFileService TemporaryFileService { get; }
 
-        PELTELOR.ElreVia.Core.Commands.ICommandManager CommandManager { get; }
+        ICommandManager CommandManager { get; }
 
-        event System.Action Exiting;
+        event Action Exiting;
 
-        PELTELOR.ElreVia.Core.IEditorManager EditorManager { get; }
+        IEditorManager EditorManager { get; }
 
-        void UpdateLanguageModel(int nRootLibManProjectHandle, System.Guid rootLibManObjectGuid);
+        void UpdateLanguageModel(int nRootLibManProjectHandle, Guid rootLibManObjectGuid);
 
         void InvokeInPrimaryThread(object arg0, object[] arg1, bool arg2);
 
-        PELTELOR.ElreVia.Core.IProgressCallback StartLengthyOperation();
+        IProgressCallback StartLengthyOperation();
     }
 }

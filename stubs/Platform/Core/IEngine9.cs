@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IEngine9 : PELTELOR.ElreVia.Core.IEngine8
+    public interface IEngine9 : IEngine8
     {
     }
 }

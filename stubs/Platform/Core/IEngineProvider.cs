@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IEngineProvider
     {
-        PELTELOR.ElreVia.Core.IEngine3 Value { get; }
+        IEngine3 Value { get; }
     }
 }

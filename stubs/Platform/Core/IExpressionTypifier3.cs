@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IExpressionTypifier3 : PELTELOR.ElreVia.Core.LanguageModel.IExpressionTypifier2
+    public interface IExpressionTypifier3 : IExpressionTypifier2
     {
     }
 }

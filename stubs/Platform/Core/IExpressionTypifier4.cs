@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IExpressionTypifier4 : PELTELOR.ElreVia.Core.IExpressionTypifier3
+    public interface IExpressionTypifier4 : IExpressionTypifier3
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IExpressionTypifier5 : PELTELOR.ElreVia.Core.IExpressionTypifier4
+    public interface IExpressionTypifier5 : IExpressionTypifier4
     {
-        void TypifyExpression(PELTELOR.ElreVia.Core.LanguageModel.IExpression expression);
+        void TypifyExpression(IExpression expression);
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IExpressionTypifier6 : PELTELOR.ElreVia.Core.IExpressionTypifier5
+    public interface IExpressionTypifier6 : IExpressionTypifier5
     {
-        void TypifyAndCheckExpression(PELTELOR.ElreVia.Core.LanguageModel.IExpression condition, out System.Collections.Generic.IEnumerable<object> messages);
+        void TypifyAndCheckExpression(IExpression condition, out IEnumerable<object> messages);
 
-        void TypifyAndCheckStatement(object stBody, out System.Collections.Generic.IEnumerable<object> colMessages);
+        void TypifyAndCheckStatement(object stBody, out IEnumerable<object> colMessages);
 
-        void TypifyExpression(PELTELOR.ElreVia.Core.LanguageModel.IExpression instanceRoot);
+        void TypifyExpression(IExpression instanceRoot);
     }
 }

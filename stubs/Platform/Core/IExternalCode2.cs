@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IExternalCode2 : PELTELOR.ElreVia.Utilities.IExternalCode
+    public interface IExternalCode2 : IExternalCode
     {
-        event PELTELOR.ElreVia.Core.OnlineHelp.PathChangedEventHandler PathChanged;
+        event PathChangedEventHandler PathChanged;
     }
 }

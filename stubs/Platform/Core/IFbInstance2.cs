@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IFbInstance2 : PELTELOR.ElreVia.DeviceObject.IFbInstance
+    public interface IFbInstance2 : IFbInstance
     {
     }
 }

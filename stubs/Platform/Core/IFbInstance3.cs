@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IFbInstance3 : PELTELOR.ElreVia.Core.IFbInstance2
+    public interface IFbInstance3 : IFbInstance2
     {
         string InitMethodName { get; }
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IFbInstance4 : PELTELOR.ElreVia.Core.IFbInstance3
+    public interface IFbInstance4 : IFbInstance3
     {
         string InitMethodName { get; set; }
 

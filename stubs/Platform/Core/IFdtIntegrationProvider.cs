@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.FdtIntegration;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IFdtIntegrationProvider
     {
-        PELTELOR.ElreVia.FdtIntegration.IFdtIntegration Value { get; }
+        IFdtIntegration Value { get; }
     }
 }

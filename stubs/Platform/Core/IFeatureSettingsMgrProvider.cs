@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Options;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IFeatureSettingsMgrProvider
     {
-        PELTELOR.ElreVia.Core.Options.IFeatureSettingsManager Value { get; }
+        IFeatureSettingsManager Value { get; }
     }
 }

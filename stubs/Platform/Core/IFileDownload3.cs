@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IFileDownload3 : PELTELOR.ElreVia.Utilities.IFileDownload2
+    public interface IFileDownload3 : IFileDownload2
     {
         bool AlreadyUpToDate { get; }
     }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.External;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IFileReferenceManager
     {
-        PELTELOR.ElreVia.Core.External.IDirectoryList GetDirectoryList(System.Guid vISUAL_BITMAP_SYSTEM_FOLDER_GUID);
+        IDirectoryList GetDirectoryList(Guid vISUAL_BITMAP_SYSTEM_FOLDER_GUID);
     }
 }

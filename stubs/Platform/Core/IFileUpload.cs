@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IFileUpload
     {
-        void EndUpload(System.IAsyncResult ar);
+        void EndUpload(IAsyncResult ar);
 
-        System.IAsyncResult BeginUpload(bool _bforceOverride, System.AsyncCallback callback, object state);
+        IAsyncResult BeginUpload(bool _bforceOverride, AsyncCallback callback, object state);
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IFileUpload2 : PELTELOR.ElreVia.Core.IFileUpload
+    public interface IFileUpload2 : IFileUpload
     {
-        void EndUpload(System.IAsyncResult result);
+        void EndUpload(IAsyncResult result);
 
-        void CancelUpload(System.IAsyncResult result);
+        void CancelUpload(IAsyncResult result);
 
-        void GetProgress(System.IAsyncResult asRes, out PELTELOR.ElreVia.Core.UploadProgress state, out long lBytesSent, out long lBytesTotal);
+        void GetProgress(IAsyncResult asRes, out UploadProgress state, out long lBytesSent, out long lBytesTotal);
 
-        System.IAsyncResult BeginUpload(bool _bforceOverride, System.AsyncCallback callback, object state);
+        IAsyncResult BeginUpload(bool _bforceOverride, AsyncCallback callback, object state);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IFindReplace2 : PELTELOR.ElreVia.Core.Objects.IFindReplace
+    public interface IFindReplace2 : IFindReplace
     {
-        PELTELOR.ElreVia.Core.Objects.SearchableTextBlock[] GetSearchableTextBlocks(long nPosition, int nLength);
+        SearchableTextBlock[] GetSearchableTextBlocks(long nPosition, int nLength);
     }
 }

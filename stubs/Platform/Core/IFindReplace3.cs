@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IFindReplace3 : PELTELOR.ElreVia.Core.IFindReplace2
+    public interface IFindReplace3 : IFindReplace2
     {
     }
 }

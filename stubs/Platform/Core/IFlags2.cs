@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IFlags2 : PELTELOR.ElreVia.Core.Objects.IFlags
+    public interface IFlags2 : IFlags
     {
         bool Negation2 { get; }
 
@@ -15,6 +17,6 @@ namespace PELTELOR.ElreVia.Core
 
         bool Ftrig { get; }
 
-        void CopyFrom(PELTELOR.ElreVia.Core.IFlags2 arg0);
+        void CopyFrom(IFlags2 arg0);
     }
 }

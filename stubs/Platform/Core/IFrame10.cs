@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IFrame10 : PELTELOR.ElreVia.Core.Views.IFrame9
+    public interface IFrame10 : IFrame9
     {
     }
 }

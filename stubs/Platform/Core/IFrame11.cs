@@ -1,16 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Drawing;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IFrame11 : PELTELOR.ElreVia.Core.IFrame10
+    public interface IFrame11 : IFrame10
     {
-        System.Drawing.Rectangle GetFloatingRectangle(PELTELOR.ElreVia.Core.Views.IView view, bool arg1);
+        Rectangle GetFloatingRectangle(IView view, bool arg1);
 
-        void CloseView(PELTELOR.ElreVia.Core.Views.IView viewToClose);
+        void CloseView(IView viewToClose);
 
         void OpenView(object factoryGuid, object instanceData);
 
-        PELTELOR.ElreVia.Core.Views.IViewInfo GetViewInfo(PELTELOR.ElreVia.Core.Views.IView view);
+        IViewInfo GetViewInfo(IView view);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Views.IView> GetViews();
+        IEnumerable<IView> GetViews();
     }
 }

@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IFrame2 : PELTELOR.ElreVia.Core.Views.IFrame
+    public interface IFrame2 : IFrame
     {
-        System.Drawing.Image GetComplexIconForObject(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos, bool arg1);
+        Image GetComplexIconForObject(IMetaObjectStub mos, bool arg1);
     }
 }

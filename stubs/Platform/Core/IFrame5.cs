@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.NavigatorControl;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IFrame5 : PELTELOR.ElreVia.Core.Views.IFrame4
+    public interface IFrame5 : IFrame4
     {
-        PELTELOR.ElreVia.Core.Views.IViewInfo GetViewInfo(PELTELOR.ElreVia.Core.Views.IView q);
+        IViewInfo GetViewInfo(IView q);
 
-        PELTELOR.ElreVia.Core.IViews GetViews();
+        IViews GetViews();
 
-        bool IsVisible(PELTELOR.ElreVia.NavigatorControl.INavigatorControl mtreeNavi);
+        bool IsVisible(INavigatorControl mtreeNavi);
     }
 }

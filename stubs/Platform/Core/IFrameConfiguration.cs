@@ -1,22 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IFrameConfiguration
     {
-        void SaveViewStartupConfiguration(string stProfile, PELTELOR.ElreVia.Core.Components.IViewStartupConfiguration result);
+        void SaveViewStartupConfiguration(string stProfile, IViewStartupConfiguration result);
 
-        PELTELOR.ElreVia.Core.Components.IViewStartupConfiguration LoadViewStartupConfiguration(string stProfile);
+        IViewStartupConfiguration LoadViewStartupConfiguration(string stProfile);
 
-        void SaveShortcutConfiguration(string stProfile, string stUser, PELTELOR.ElreVia.Utilities.IShortcutConfiguration result);
+        void SaveShortcutConfiguration(string stProfile, string stUser, IShortcutConfiguration result);
 
-        PELTELOR.ElreVia.Utilities.IShortcutConfiguration LoadShortcutConfiguration(string stProfile, string stUser);
+        IShortcutConfiguration LoadShortcutConfiguration(string stProfile, string stUser);
 
-        void SaveToolbarConfiguration(string stProfile, string stUser, PELTELOR.ElreVia.Core.Views.IToolbarConfiguration result);
+        void SaveToolbarConfiguration(string stProfile, string stUser, IToolbarConfiguration result);
 
-        PELTELOR.ElreVia.Core.Views.IToolbarConfiguration LoadToolbarConfiguration(string stProfile, string stUser);
+        IToolbarConfiguration LoadToolbarConfiguration(string stProfile, string stUser);
 
-        void SaveMenuConfiguration(string stProfile, string stUser, PELTELOR.ElreVia.Core.IMenuConfiguration result);
+        void SaveMenuConfiguration(string stProfile, string stUser, IMenuConfiguration result);
 
-        PELTELOR.ElreVia.Core.IMenuConfiguration LoadMenuConfiguration(string stProfile, string stUser);
+        IMenuConfiguration LoadMenuConfiguration(string stProfile, string stUser);
     }
 }

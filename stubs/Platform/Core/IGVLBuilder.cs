@@ -1,26 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IGVLBuilder
     {
         string Name { get; set; }
 
-        void AddToLanguageModel(object arg0, PELTELOR.ElreVia.Core.LanguageModel.ILanguageModel languageModel);
+        void AddToLanguageModel(object arg0, ILanguageModel languageModel);
 
         void AddAttribute(string arg0, string stReferenceToObjectGuid);
 
         void AddAttribute(string arg0);
 
-        void SetSignatureFlag(PELTELOR.ElreVia.Core.LanguageModel.SignatureFlag forceHMISignature);
+        void SetSignatureFlag(SignatureFlag forceHMISignature);
 
         void SetGlobalInitSlot(string arg0);
 
-        void AddVariableDeclaration(object arg0, PELTELOR.ElreVia.Core.LanguageModel.VarFlag global, string arg2, object bOOL);
+        void AddVariableDeclaration(object arg0, VarFlag global, string arg2, object bOOL);
 
-        void AddVariableDeclaration(object arg0, PELTELOR.ElreVia.Core.LanguageModel.VarFlag arg1, string arg2, object iNT, object arg4);
+        void AddVariableDeclaration(object arg0, VarFlag arg1, string arg2, object iNT, object arg4);
 
-        void AddAttribute(object arg0, PELTELOR.ElreVia.Core.LanguageModel.VarFlag global, string arg2);
+        void AddAttribute(object arg0, VarFlag global, string arg2);
 
-        void Initialize(PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder lmbuilder, object objectGuid, object objectGuid2);
+        void Initialize(ILanguageModelBuilder lmbuilder, object objectGuid, object objectGuid2);
     }
 }

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online.GwClient;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IGatewayClientManager
     {
-        PELTELOR.ElreVia.Core.Online.GwClient.IGatewayClient GetClientForDriver(System.Guid guidDriver);
+        IGatewayClient GetClientForDriver(Guid guidDriver);
 
-        PELTELOR.ElreVia.Core.Online.IGatewayDriver GetDriver(System.Guid guidDriver);
+        IGatewayDriver GetDriver(Guid guidDriver);
     }
 }

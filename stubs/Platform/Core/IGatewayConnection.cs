@@ -1,24 +1,27 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IGatewayConnection
     {
         bool IsConnected { get; }
 
-        PELTELOR.ElreVia.Core.Online.IGatewayDriver Driver { get; }
+        IGatewayDriver Driver { get; }
 
-        PELTELOR.ElreVia.Core.IChannel CreateChannel(PELTELOR.ElreVia.Core.Online.IDeviceAddress addrDevice);
+        IChannel CreateChannel(IDeviceAddress addrDevice);
 
-        void EndEnumDevices(System.IAsyncResult asyncResult);
+        void EndEnumDevices(IAsyncResult asyncResult);
 
-        void EndConnect(System.IAsyncResult asyncResult);
+        void EndConnect(IAsyncResult asyncResult);
 
-        System.IAsyncResult BeginEnumDevices(PELTELOR.ElreVia.Core.Online.EnumDevicesCallback arg0, System.AsyncCallback arg1, object arg2);
+        IAsyncResult BeginEnumDevices(EnumDevicesCallback arg0, AsyncCallback arg1, object arg2);
 
-        void EndDisconnect(System.IAsyncResult asyncResult);
+        void EndDisconnect(IAsyncResult asyncResult);
 
-        System.IAsyncResult BeginDisconnect(System.AsyncCallback asyncCallback, object state);
+        IAsyncResult BeginDisconnect(AsyncCallback asyncCallback, object state);
 
-        System.IAsyncResult BeginConnect(System.AsyncCallback asyncCallback, object state);
+        IAsyncResult BeginConnect(AsyncCallback asyncCallback, object state);
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IGatewayConnection2 : PELTELOR.ElreVia.Core.IGatewayConnection
+    public interface IGatewayConnection2 : IGatewayConnection
     {
-        void EndResolveAddress(System.IAsyncResult asyncResult);
+        void EndResolveAddress(IAsyncResult asyncResult);
 
-        System.IAsyncResult BeginResolveAddress(byte byAddrComponentLength, byte[] byAddress, PELTELOR.ElreVia.Core.Online.EnumDevicesCallback arg2, System.AsyncCallback arg3, object arg4);
+        IAsyncResult BeginResolveAddress(byte byAddrComponentLength, byte[] byAddress, EnumDevicesCallback arg2, AsyncCallback arg3, object arg4);
 
-        void EndResolveBlockDriverAddress(System.IAsyncResult asyncResult);
+        void EndResolveBlockDriverAddress(IAsyncResult asyncResult);
 
-        System.IAsyncResult BeginResolveBlockDriverAddress(PELTELOR.ElreVia.Core.Online.BlockDriverType blkDrvType, byte byBlkDrvFlags, byte byAddrBitLength, byte[] byAddress, PELTELOR.ElreVia.Core.Online.EnumDevicesCallback arg4, System.AsyncCallback arg5, object arg6);
+        IAsyncResult BeginResolveBlockDriverAddress(BlockDriverType blkDrvType, byte byBlkDrvFlags, byte byAddrBitLength, byte[] byAddress, EnumDevicesCallback arg4, AsyncCallback arg5, object arg6);
     }
 }

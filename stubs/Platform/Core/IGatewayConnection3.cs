@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online.GwClient;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IGatewayConnection3 : PELTELOR.ElreVia.Core.IGatewayConnection2
+    public interface IGatewayConnection3 : IGatewayConnection2
     {
-        void AdjustTimeout(uint uiRemainingTimeoutMs, System.IAsyncResult asyncResult, PELTELOR.ElreVia.Core.Online.GwClient.AdjustTimeoutUseCase useCase);
+        void AdjustTimeout(uint uiRemainingTimeoutMs, IAsyncResult asyncResult, AdjustTimeoutUseCase useCase);
     }
 }

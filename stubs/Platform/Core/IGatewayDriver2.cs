@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IGatewayDriver2 : PELTELOR.ElreVia.Core.Online.IGatewayDriver
+    public interface IGatewayDriver2 : IGatewayDriver
     {
         int ConnectionTimeoutSeconds { get; }
     }

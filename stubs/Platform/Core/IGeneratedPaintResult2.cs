@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IGeneratedPaintResult2 : PELTELOR.ElreVia.Core.IGeneratedPaintResult
+    public interface IGeneratedPaintResult2 : IGeneratedPaintResult
     {
         object AvailableCommandCount { get; }
 

@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Xml;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IGenericInterfaceExtensionProvider
     {
-        System.Xml.XmlDocument CallFunction(string arg0, System.Xml.XmlDocument xmldoc);
+        XmlDocument CallFunction(string arg0, XmlDocument xmldoc);
 
         bool IsFunctionAvailable(string arg0);
 
-        void DetachFromEvent(string stEvent, PELTELOR.ElreVia.Core.GenericEventDelegate callback);
+        void DetachFromEvent(string stEvent, GenericEventDelegate callback);
 
-        void AttachToEvent(string stEvent, PELTELOR.ElreVia.Core.GenericEventDelegate callback);
+        void AttachToEvent(string stEvent, GenericEventDelegate callback);
 
-        void RaiseEvent(string stEvent, System.Xml.XmlDocument eventData);
+        void RaiseEvent(string stEvent, XmlDocument eventData);
     }
 }

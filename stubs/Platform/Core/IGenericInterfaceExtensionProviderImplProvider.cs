@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IGenericInterfaceExtensionProviderImplProvider
     {
-        PELTELOR.ElreVia.Core.IGenericInterfaceExtensionProvider Create();
+        IGenericInterfaceExtensionProvider Create();
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IGlobalFrameSelectionChange
@@ -9,6 +10,6 @@ namespace PELTELOR.ElreVia.Core
 
         string AssignDirectly { get; }
 
-        PELTELOR.ElreVia.Core.GlobalAssignType Type { get; }
+        GlobalAssignType Type { get; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IGradientDialog
     {
-        PELTELOR.ElreVia.Controls.Controls.GradientView Gradient { get; }
+        GradientView Gradient { get; }
 
-        void Initialize(PELTELOR.ElreVia.Controls.Controls.GradientView gradientView);
+        void Initialize(GradientView gradientView);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IHasParentSlot
     {
-        PELTELOR.ElreVia.Composer.IModuleSlotObject ParentSlotObject { get; }
+        IModuleSlotObject ParentSlotObject { get; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IIdentifierInfo2 : PELTELOR.ElreVia.Core.LanguageModel.IIdentifierInfo
+    public interface IIdentifierInfo2 : IIdentifierInfo
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable Variable { get; }
+        IVariable Variable { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature ContainingSignature { get; }
+        ISignature ContainingSignature { get; }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IInputActionFactory3 : PELTELOR.ElreVia.VisualElem.IInputActionFactory2
+    public interface IInputActionFactory3 : IInputActionFactory2
     {
-        bool IsCompatibleWith(System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.IInputAction> configuredInputActions);
+        bool IsCompatibleWith(IEnumerable<IInputAction> configuredInputActions);
     }
 }

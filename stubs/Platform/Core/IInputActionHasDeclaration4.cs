@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IInputActionHasDeclaration4 : PELTELOR.ElreVia.Core.Objects.IInputActionHasDeclaration3
+    public interface IInputActionHasDeclaration4 : IInputActionHasDeclaration3
     {
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IInputCodeGenerationData3 : PELTELOR.ElreVia.Core.Objects.IInputCodeGenerationData2
+    public interface IInputCodeGenerationData3 : IInputCodeGenerationData2
     {
         bool GenerateSingletonCode { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IInputCodeGenerationData4 : PELTELOR.ElreVia.Core.IInputCodeGenerationData3
+    public interface IInputCodeGenerationData4 : IInputCodeGenerationData3
     {
         int MajorLanguageModelVersion { get; }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IInputCodeGenerationData5 : PELTELOR.ElreVia.Core.IInputCodeGenerationData4
+    public interface IInputCodeGenerationData5 : IInputCodeGenerationData4
     {
-        System.Guid OwningObject { get; }
+        Guid OwningObject { get; }
 
         int ProjectHandle { get; }
     }

@@ -1,17 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IInputCodeGenerationData6 : PELTELOR.ElreVia.Core.IInputCodeGenerationData5
+    public interface IInputCodeGenerationData6 : IInputCodeGenerationData5
     {
         object[] DeclaredVariables { get; }
 
-        PELTELOR.ElreVia.VisualElem.IVariableToDeclare[] DeclaredFbVariables { get; }
+        IVariableToDeclare[] DeclaredFbVariables { get; }
 
         int BasePosition { get; }
 
         PELTELOR.ElreVia.VisualElem.IElement Element { get; }
 
-        System.Guid OwningObject { get; }
+        Guid OwningObject { get; }
 
         int ProjectHandle { get; }
     }

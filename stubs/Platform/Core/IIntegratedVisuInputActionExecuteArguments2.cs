@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisuGenerated;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IIntegratedVisuInputActionExecuteArguments2 : PELTELOR.ElreVia.VisuGenerated.IIntegratedVisuInputActionExecuteArguments
+    public interface IIntegratedVisuInputActionExecuteArguments2 : IIntegratedVisuInputActionExecuteArguments
     {
-        System.Guid VisuObjectGuid { get; }
+        Guid VisuObjectGuid { get; }
 
         int VisuProjectHandle { get; }
     }

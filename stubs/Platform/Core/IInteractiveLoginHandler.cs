@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IInteractiveLoginHandler
     {
         bool CancelledByUser { get; }
 
-        void EndInteractiveLogin(bool arg0, PELTELOR.ElreVia.Core.Online.InteractiveLoginFailedException logex);
+        void EndInteractiveLogin(bool arg0, InteractiveLoginFailedException logex);
 
-        void BeginInteractiveLogin(PELTELOR.ElreVia.Core.InteractiveLoginMode mode, int iTimeout, string stMessage, System.Guid guidDeviceObject, ref string stServerID);
+        void BeginInteractiveLogin(InteractiveLoginMode mode, int iTimeout, string stMessage, Guid guidDeviceObject, ref string stServerID);
 
-        bool SkipInteractiveLogin(System.Guid guidDeviceObject);
+        bool SkipInteractiveLogin(Guid guidDeviceObject);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IIntermediateValueLocation
     {
-        PELTELOR.ElreVia.Core.IRegister ValueLocation { get; set; }
+        IRegister ValueLocation { get; set; }
     }
 }

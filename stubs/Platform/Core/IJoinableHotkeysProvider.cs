@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IJoinableHotkeysProvider
     {
-        void Join(PELTELOR.ElreVia.VisualObject.IAvailableHotkeysProvider visuAvail);
+        void Join(IAvailableHotkeysProvider visuAvail);
     }
 }

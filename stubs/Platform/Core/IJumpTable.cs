@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IJumpTable
@@ -9,6 +11,6 @@ namespace PELTELOR.ElreVia.Core
 
         long Start { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExprement this[int i] { get; }
+        IExprement this[int i] { get; }
     }
 }

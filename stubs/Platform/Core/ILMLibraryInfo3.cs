@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILMLibraryInfo3 : PELTELOR.ElreVia.Core.ILMLibraryInfo2
+    public interface ILMLibraryInfo3 : ILMLibraryInfo2
     {
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ILMPlaceholderInfo
     {
-        PELTELOR.ElreVia.Core.ILibParameterTable ParamTable { get; set; }
+        ILibParameterTable ParamTable { get; set; }
 
         object PlaceholderInfo { get; }
     }

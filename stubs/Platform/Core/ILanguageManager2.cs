@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILanguageManager2 : PELTELOR.ElreVia.Core.ILanguageManager
+    public interface ILanguageManager2 : ILanguageManager
     {
         string GetLanguage();
     }

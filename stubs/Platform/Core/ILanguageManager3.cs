@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILanguageManager3 : PELTELOR.ElreVia.Core.ILanguageManager2
+    public interface ILanguageManager3 : ILanguageManager2
     {
-        void SetApplicationGuid(System.Guid appGuid);
+        void SetApplicationGuid(Guid appGuid);
     }
 }

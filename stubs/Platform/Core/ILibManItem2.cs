@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibManItem2 : PELTELOR.ElreVia.LibManObject.ILibManItem
+    public interface ILibManItem2 : ILibManItem
     {
-        System.Exception TryLoad();
+        Exception TryLoad();
     }
 }

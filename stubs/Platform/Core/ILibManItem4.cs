@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibManItem4 : PELTELOR.ElreVia.Core.LanguageModel.ILibManItem3
+    public interface ILibManItem4 : ILibManItem3
     {
-        System.Exception TryLoad(PELTELOR.ElreVia.Core.ILibraryResolutionContext ctx);
+        Exception TryLoad(ILibraryResolutionContext ctx);
 
-        System.Collections.Generic.Dictionary<string, PELTELOR.ElreVia.Core.LanguageModel.IExpression> GetParameterValues(PELTELOR.ElreVia.Core.ILibraryResolutionContext ctx);
+        Dictionary<string, IExpression> GetParameterValues(ILibraryResolutionContext ctx);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibManItem5 : PELTELOR.ElreVia.Core.ILibManItem4
+    public interface ILibManItem5 : ILibManItem4
     {
-        object Clone(PELTELOR.ElreVia.Core.ILibraryResolutionContext ctx);
+        object Clone(ILibraryResolutionContext ctx);
 
-        PELTELOR.ElreVia.LibManObject.ILibManItem[] GetDependencies(PELTELOR.ElreVia.Core.ILibraryResolutionContext ctx);
+        ILibManItem[] GetDependencies(ILibraryResolutionContext ctx);
     }
 }

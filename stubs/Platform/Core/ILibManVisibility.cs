@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ILibManVisibility
     {
-        bool IsVisible(PELTELOR.ElreVia.Core.LanguageModel.ISignature signature);
+        bool IsVisible(ISignature signature);
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ILibraryBrowserNode
     {
-        PELTELOR.ElreVia.Core.ILibraryBrowserNode[] Nodes { get; }
+        ILibraryBrowserNode[] Nodes { get; }
 
         string Comment { get; }
 
@@ -13,12 +15,12 @@ namespace PELTELOR.ElreVia.Core
 
         bool IsHidden { get; }
 
-        PELTELOR.ElreVia.Core.ILibraryBrowserNode Parent { get; }
+        ILibraryBrowserNode Parent { get; }
 
         object[] EmbeddedTypeGuids { get; }
 
-        System.Guid TypeGuid { get; }
+        Guid TypeGuid { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryBrowserNode2 : PELTELOR.ElreVia.Core.ILibraryBrowserNode
+    public interface ILibraryBrowserNode2 : ILibraryBrowserNode
     {
         bool IsExcludedFromBuild { get; }
     }

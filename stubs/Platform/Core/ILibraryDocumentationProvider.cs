@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ILibraryDocumentationProvider
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.LibraryDocumentationEventArgs> DocumentationCreated;
+        event EventHandler<LibraryDocumentationEventArgs> DocumentationCreated;
 
-        System.Uri GetLibraryDocumentation(string stDisplayName, System.Guid objectGuid, bool bForceCreation, PELTELOR.ElreVia.Core.IProgressCallback progressCallback);
+        Uri GetLibraryDocumentation(string stDisplayName, Guid objectGuid, bool bForceCreation, IProgressCallback progressCallback);
 
-        System.Uri TryGetLibraryDocumentation(string stDisplayName, System.Guid objectGuid, out bool bContemporaryDocExists, out System.Version libVersion4ContemporaryDocFile);
+        Uri TryGetLibraryDocumentation(string stDisplayName, Guid objectGuid, out bool bContemporaryDocExists, out Version libVersion4ContemporaryDocFile);
     }
 }

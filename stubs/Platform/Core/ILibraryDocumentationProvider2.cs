@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryDocumentationProvider2 : PELTELOR.ElreVia.Core.ILibraryDocumentationProvider
+    public interface ILibraryDocumentationProvider2 : ILibraryDocumentationProvider
     {
-        System.Uri TryGetLibraryDocumentationSpecificVersion(string stDisplayName, System.Guid objectGuid, ref bool bContemporaryDocExists);
+        Uri TryGetLibraryDocumentationSpecificVersion(string stDisplayName, Guid objectGuid, ref bool bContemporaryDocExists);
     }
 }

@@ -1,22 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.External;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ILibraryLoader
     {
-        System.Exception TryLoadLibrary(PELTELOR.ElreVia.LibManObject.IManagedLibrary effectiveResolution, string stPath, object arg2, bool arg3);
+        Exception TryLoadLibrary(IManagedLibrary effectiveResolution, string stPath, object arg2, bool arg3);
 
-        void UpdateLibrariesPerApplication(PELTELOR.ElreVia.Core.ILibraryResolutionContext ctx, PELTELOR.ElreVia.LibManObject.ILibManObject8 arg1);
+        void UpdateLibrariesPerApplication(ILibraryResolutionContext ctx, ILibManObject8 arg1);
 
-        System.Exception TryLoadLibrary(string stPath, System.Guid projectConverterFactoryGuid);
+        Exception TryLoadLibrary(string stPath, Guid projectConverterFactoryGuid);
 
-        System.Exception TryLoadLibrary(string stPath);
+        Exception TryLoadLibrary(string stPath);
 
         void UnloadTemporaryLibrary(string stLibraryId);
 
-        string LoadTemporaryLibrary(PELTELOR.ElreVia.LibManObject.IManagedLibrary library, string file, out PELTELOR.ElreVia.Core.External.IFileReference fr);
+        string LoadTemporaryLibrary(IManagedLibrary library, string file, out IFileReference fr);
 
-        PELTELOR.ElreVia.LibManObject.ILibManItem[] GetDependencies(PELTELOR.ElreVia.Core.ILibraryResolutionContext ctx, string stResolution, int nRootLibManProjectHandle, System.Guid rootLibManObjectGuid);
+        ILibManItem[] GetDependencies(ILibraryResolutionContext ctx, string stResolution, int nRootLibManProjectHandle, Guid rootLibManObjectGuid);
 
-        PELTELOR.ElreVia.Core.External.IFileReference GetFileReference(string stFileName);
+        IFileReference GetFileReference(string stFileName);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryLoader13 : PELTELOR.ElreVia.Core.ILibraryLoader12
+    public interface ILibraryLoader13 : ILibraryLoader12
     {
     }
 }

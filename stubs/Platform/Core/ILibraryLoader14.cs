@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryLoader14 : PELTELOR.ElreVia.Core.ILibraryLoader13
+    public interface ILibraryLoader14 : ILibraryLoader13
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryLoader2 : PELTELOR.ElreVia.Core.ILibraryLoader
+    public interface ILibraryLoader2 : ILibraryLoader
     {
         int GetProjectHandle(object arg0);
     }

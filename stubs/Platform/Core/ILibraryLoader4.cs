@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryLoader4 : PELTELOR.ElreVia.LibManObject.ILibraryLoader3
+    public interface ILibraryLoader4 : ILibraryLoader3
     {
     }
 }

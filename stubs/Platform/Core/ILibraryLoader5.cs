@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryLoader5 : PELTELOR.ElreVia.Core.ILibraryLoader4
+    public interface ILibraryLoader5 : ILibraryLoader4
     {
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryLoader7 : PELTELOR.ElreVia.LibManObject.ILibraryLoader6
+    public interface ILibraryLoader7 : ILibraryLoader6
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryLoader9 : PELTELOR.ElreVia.Core.ILibraryLoader8
+    public interface ILibraryLoader9 : ILibraryLoader8
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ILibraryMappingProvider
     {
-        string GetMapping(System.Guid applicationObjectGuid, string stPlaceholderName);
+        string GetMapping(Guid applicationObjectGuid, string stPlaceholderName);
     }
 }

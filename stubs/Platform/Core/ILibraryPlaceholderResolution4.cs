@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryPlaceholderResolution4 : PELTELOR.ElreVia.Core.ILibraryPlaceholderResolution3
+    public interface ILibraryPlaceholderResolution4 : ILibraryPlaceholderResolution3
     {
     }
 }

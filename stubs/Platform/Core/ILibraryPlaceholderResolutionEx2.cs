@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryPlaceholderResolutionEx2 : PELTELOR.ElreVia.Core.ILibraryPlaceholderResolutionEx
+    public interface ILibraryPlaceholderResolutionEx2 : ILibraryPlaceholderResolutionEx
     {
     }
 }

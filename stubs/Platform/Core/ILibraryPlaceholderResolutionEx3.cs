@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryPlaceholderResolutionEx3 : PELTELOR.ElreVia.Core.ILibraryPlaceholderResolutionEx2
+    public interface ILibraryPlaceholderResolutionEx3 : ILibraryPlaceholderResolutionEx2
     {
     }
 }

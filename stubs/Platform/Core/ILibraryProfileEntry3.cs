@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryProfileEntry3 : PELTELOR.ElreVia.Core.LanguageModel.ILibraryProfileEntry2
+    public interface ILibraryProfileEntry3 : ILibraryProfileEntry2
     {
         string Resolution { get; }
     }

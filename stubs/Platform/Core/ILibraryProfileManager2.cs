@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryProfileManager2 : PELTELOR.ElreVia.Utilities.ILibraryProfileManager
+    public interface ILibraryProfileManager2 : ILibraryProfileManager
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ILibraryProfileBlacklist Blacklist { get; }
+        ILibraryProfileBlacklist Blacklist { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryTable2 : PELTELOR.ElreVia.Core.ILibraryTable
+    public interface ILibraryTable2 : ILibraryTable
     {
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryTable3 : PELTELOR.ElreVia.Core.ILibraryTable2
+    public interface ILibraryTable3 : ILibraryTable2
     {
-        string GetNamespaceOfLibrary(object libraryPath, PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext12 context);
+        string GetNamespaceOfLibrary(object libraryPath, IPreCompileContext12 context);
 
-        bool GetQualifiedOnly(PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext pcc, object libraryPath);
+        bool GetQualifiedOnly(IPreCompileContext pcc, object libraryPath);
     }
 }

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ILibraryUIServices
     {
-        string SelectLibrary(System.Windows.Forms.IWin32Window owner, string stCaption, string stDescription);
+        string SelectLibrary(IWin32Window owner, string stCaption, string stDescription);
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary ConvertAndInstallLibrary(System.Windows.Forms.IWin32Window owner, PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repos, string stPath, System.Guid converterFactoryGuid);
+        IManagedLibrary ConvertAndInstallLibrary(IWin32Window owner, IManagedLibraryRepository repos, string stPath, Guid converterFactoryGuid);
     }
 }

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILibraryUIServices2 : PELTELOR.ElreVia.Core.ILibraryUIServices
+    public interface ILibraryUIServices2 : ILibraryUIServices
     {
-        bool ExportLibrary(System.Windows.Forms.IWin32Window owner, PELTELOR.ElreVia.LibManObject.IManagedLibrary managedLibrary);
+        bool ExportLibrary(IWin32Window owner, IManagedLibrary managedLibrary);
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary ConvertAndInstallLibrary(System.Windows.Forms.IWin32Window owner, PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repos, string stPath, System.Guid converterFactoryGuid);
+        IManagedLibrary ConvertAndInstallLibrary(IWin32Window owner, IManagedLibraryRepository repos, string stPath, Guid converterFactoryGuid);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ILicensing
     {
-        PELTELOR.ElreVia.Core.ICore Core { get; }
+        ICore Core { get; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ILiteralAddressInfo
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; }
+        IType Type { get; }
 
         PELTELOR.ElreVia.Utilities.IValue Value { get; }
     }

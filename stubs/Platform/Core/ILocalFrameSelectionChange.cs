@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ILocalFrameSelectionChange
     {
         int SelectedIndex { get; }
 
-        System.Guid FrameElement { get; }
+        Guid FrameElement { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ILocalizableEditor
     {
-        void SetLocalizedObject(PELTELOR.ElreVia.Core.Objects.IMetaObject localizedObject, bool localizationActive);
+        void SetLocalizedObject(IMetaObject localizedObject, bool localizationActive);
     }
 }

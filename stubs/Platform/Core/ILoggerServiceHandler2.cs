@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILoggerServiceHandler2 : PELTELOR.ElreVia.Core.Online.ILoggerServiceHandler
+    public interface ILoggerServiceHandler2 : ILoggerServiceHandler
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Online.ILoggerEntries> EndGetLoggerEntries(System.IAsyncResult ar);
+        IEnumerable<ILoggerEntries> EndGetLoggerEntries(IAsyncResult ar);
 
-        System.IAsyncResult BeginGetLoggerEntries(System.AsyncCallback arg0, PELTELOR.ElreVia.Core.ILoggerServiceHandler2 loggerServiceHandler, int handle, int timeStamp, string identifier);
+        IAsyncResult BeginGetLoggerEntries(AsyncCallback arg0, ILoggerServiceHandler2 loggerServiceHandler, int handle, int timeStamp, string identifier);
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ILogicalDevice2 : PELTELOR.ElreVia.Core.Objects.ILogicalDevice
+    public interface ILogicalDevice2 : ILogicalDevice
     {
         bool MappingPossible { get; set; }
 
-        System.Collections.Generic.IList<object> MappedDevices { get; }
+        IList<object> MappedDevices { get; }
 
         bool IsPhysical { get; }
     }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.OnlineCommands;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ILoginService
     {
-        event System.EventHandler<PELTELOR.ElreVia.OnlineCommands.LoginServiceEventArgs> CompoundLoginFinished;
+        event EventHandler<LoginServiceEventArgs> CompoundLoginFinished;
     }
 }

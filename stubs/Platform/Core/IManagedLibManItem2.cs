@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IManagedLibManItem2 : PELTELOR.ElreVia.Core.Objects.IManagedLibManItem
+    public interface IManagedLibManItem2 : IManagedLibManItem
     {
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary GetManagedLibrary(PELTELOR.ElreVia.Core.ILibraryResolutionContext ctx);
+        IManagedLibrary GetManagedLibrary(ILibraryResolutionContext ctx);
     }
 }

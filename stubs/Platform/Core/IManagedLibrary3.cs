@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IManagedLibrary3 : PELTELOR.ElreVia.Utilities.IManagedLibrary2
+    public interface IManagedLibrary3 : IManagedLibrary2
     {
     }
 }

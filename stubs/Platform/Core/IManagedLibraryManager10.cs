@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IManagedLibraryManager10 : PELTELOR.ElreVia.Core.IManagedLibraryManager9
+    public interface IManagedLibraryManager10 : IManagedLibraryManager9
     {
-        PELTELOR.ElreVia.Core.ILibraryDocumentationProvider DocumentationProvider { get; }
+        ILibraryDocumentationProvider DocumentationProvider { get; }
     }
 }

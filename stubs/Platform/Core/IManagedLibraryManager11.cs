@@ -1,38 +1,44 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IManagedLibraryManager11 : PELTELOR.ElreVia.Core.IManagedLibraryManager10
+    public interface IManagedLibraryManager11 : IManagedLibraryManager10
     {
-        PELTELOR.ElreVia.Utilities.ILibraryProfileManager LibraryProfileMgr { get; }
+        ILibraryProfileManager LibraryProfileMgr { get; }
 
         object DocumentationProvider { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.LibManObject.IManagedLibrary> GetAllLibraries(object repos);
+        IEnumerable<IManagedLibrary> GetAllLibraries(object repos);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository> GetAllRepositories();
+        IEnumerable<IManagedLibraryRepository> GetAllRepositories();
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary FindLibrary(PELTELOR.ElreVia.Core.ILibraryResolutionContext ctx, string stResolution, out PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository effectiveRepos);
+        IManagedLibrary FindLibrary(ILibraryResolutionContext ctx, string stResolution, out IManagedLibraryRepository effectiveRepos);
 
-        string GetFilePath(PELTELOR.ElreVia.LibManObject.IManagedLibrary effectiveResolution);
+        string GetFilePath(IManagedLibrary effectiveResolution);
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary FindLibrary(string displayName, out PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository rep);
+        IManagedLibrary FindLibrary(string displayName, out IManagedLibraryRepository rep);
 
-        string GetFilePath(PELTELOR.ElreVia.LibManObject.IManagedLibrary managedLibrary, bool arg1);
+        string GetFilePath(IManagedLibrary managedLibrary, bool arg1);
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary InstallLibrary(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repos, string stLibraryDestination, object queryOverwrite);
+        IManagedLibrary InstallLibrary(IManagedLibraryRepository repos, string stLibraryDestination, object queryOverwrite);
 
-        void EndCompoundOperation(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repository);
+        void EndCompoundOperation(IManagedLibraryRepository repository);
 
-        void UninstallLibrary(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repository, PELTELOR.ElreVia.LibManObject.IManagedLibrary library);
+        void UninstallLibrary(IManagedLibraryRepository repository, IManagedLibrary library);
 
-        void BeginCompoundOperation(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repository);
+        void BeginCompoundOperation(IManagedLibraryRepository repository);
 
-        bool IsInCompoundOperation(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repo);
+        bool IsInCompoundOperation(IManagedLibraryRepository repo);
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary GetLibrary(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repo, string stLibName);
+        IManagedLibrary GetLibrary(IManagedLibraryRepository repo, string stLibName);
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository GetRepository(int workspace);
+        IManagedLibraryRepository GetRepository(int workspace);
 
-        PELTELOR.ElreVia.ProjectInfoObject.ILibraryCategory GetLibraryCategory(System.Guid parentCategoryId);
+        ILibraryCategory GetLibraryCategory(Guid parentCategoryId);
     }
 }

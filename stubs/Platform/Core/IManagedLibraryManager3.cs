@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.TargetSettings;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IManagedLibraryManager3 : PELTELOR.ElreVia.Core.TargetSettings.IManagedLibraryManager2
+    public interface IManagedLibraryManager3 : IManagedLibraryManager2
     {
         void SavePrimaryProjectAsCompiledLibrary(string stLibCompiled);
     }

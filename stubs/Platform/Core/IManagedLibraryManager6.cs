@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IManagedLibraryManager6 : PELTELOR.ElreVia.Utilities.IManagedLibraryManager5
+    public interface IManagedLibraryManager6 : IManagedLibraryManager5
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IManagedLibraryManager7 : PELTELOR.ElreVia.Core.IManagedLibraryManager6
+    public interface IManagedLibraryManager7 : IManagedLibraryManager6
     {
         void MoveBlacklistLibrariesIntoQuarantine(object arg0);
     }

@@ -1,32 +1,35 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IManagedLibraryManager8 : PELTELOR.ElreVia.Core.IManagedLibraryManager7
+    public interface IManagedLibraryManager8 : IManagedLibraryManager7
     {
         int RepositoryCount { get; }
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.GlobalManagedLibraryEventArgs> Uninstalled;
+        event EventHandler<GlobalManagedLibraryEventArgs> Uninstalled;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.GlobalManagedLibraryEventArgs> Installed;
+        event EventHandler<GlobalManagedLibraryEventArgs> Installed;
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository GetRepository(int userRepository);
+        IManagedLibraryRepository GetRepository(int userRepository);
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary FindLibrary(PELTELOR.ElreVia.Core.ILibraryResolutionContext ctx, string displayName, out PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository temp);
+        IManagedLibrary FindLibrary(ILibraryResolutionContext ctx, string displayName, out IManagedLibraryRepository temp);
 
-        void EndCompoundOperation(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository libraryRepository);
+        void EndCompoundOperation(IManagedLibraryRepository libraryRepository);
 
-        bool IsInCompoundOperation(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository libraryRepository);
+        bool IsInCompoundOperation(IManagedLibraryRepository libraryRepository);
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary FindLibrary(string stLibDispName, out PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository managedLibRepo);
+        IManagedLibrary FindLibrary(string stLibDispName, out IManagedLibraryRepository managedLibRepo);
 
-        void UninstallLibrary(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repository, PELTELOR.ElreVia.LibManObject.IManagedLibrary library);
+        void UninstallLibrary(IManagedLibraryRepository repository, IManagedLibrary library);
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary GetLibrary(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repository, string displayName);
+        IManagedLibrary GetLibrary(IManagedLibraryRepository repository, string displayName);
 
-        void BeginCompoundOperation(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repos);
+        void BeginCompoundOperation(IManagedLibraryRepository repos);
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary InstallLibrary(PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repository, object extractedLocalPath, bool arg2);
+        IManagedLibrary InstallLibrary(IManagedLibraryRepository repository, object extractedLocalPath, bool arg2);
 
-        string GetFilePath(PELTELOR.ElreVia.LibManObject.IManagedLibrary library);
+        string GetFilePath(IManagedLibrary library);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IManagedLibraryRepository5 : PELTELOR.ElreVia.Core.IManagedLibraryRepository4
+    public interface IManagedLibraryRepository5 : IManagedLibraryRepository4
     {
         bool OmitUpdateLibraryBrowserCache { get; set; }
     }

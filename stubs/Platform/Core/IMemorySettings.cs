@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IMemorySettings
     {
-        void AddArea(PELTELOR.ElreVia.Utilities.IArea area);
+        void AddArea(IArea area);
 
-        PELTELOR.ElreVia.Utilities.IArea CreateArea(object arg0, object notSpecified, int arg2, int arg3, int arg4);
+        IArea CreateArea(object arg0, object notSpecified, int arg2, int arg3, int arg4);
     }
 }

@@ -1,18 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IMenuConfiguration
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Views.IMenuItemBase> Items { get; }
+        IList<IMenuItemBase> Items { get; }
 
-        PELTELOR.ElreVia.Core.Views.IPopupMenuItem CreatePopupMenuItem(string defaultText);
+        IPopupMenuItem CreatePopupMenuItem(string defaultText);
 
-        PELTELOR.ElreVia.Core.Views.IPopupMenuItem FindPopupMenuItem(object arg0, string[] subStrings);
+        IPopupMenuItem FindPopupMenuItem(object arg0, string[] subStrings);
 
-        PELTELOR.ElreVia.Core.Views.IMenuItemBase CreateSeparatorMenuItem();
+        IMenuItemBase CreateSeparatorMenuItem();
 
-        PELTELOR.ElreVia.Core.Views.IMenuItemBase CreateCommandMenuItem(System.Guid commandGuid);
+        IMenuItemBase CreateCommandMenuItem(Guid commandGuid);
 
-        object FindCommandMenuItem(System.Guid commandGuid);
+        object FindCommandMenuItem(Guid commandGuid);
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IMessageService
     {
-        PELTELOR.ElreVia.Core.PromptResult Prompt(string stMessage, PELTELOR.ElreVia.Core.PromptChoice choice, PELTELOR.ElreVia.Core.PromptResult defaultResult);
+        PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult);
 
         void Information(string stMessage);
 
@@ -11,10 +12,10 @@ namespace PELTELOR.ElreVia.Core
 
         void Error(string stMessage);
 
-        PELTELOR.ElreVia.Core.PromptResult Prompt(string stMessage, object[] items, PELTELOR.ElreVia.Core.PromptChoice choice, PELTELOR.ElreVia.Core.PromptResult defaultResult, out bool[] selection);
+        PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection);
         void Error(string msg, string stError);
 
-        PELTELOR.ElreVia.Core.PromptResult Prompt(string question, PELTELOR.ElreVia.Core.PromptChoice yesNo, PELTELOR.ElreVia.Core.PromptResult no, string arg3);
+        PromptResult Prompt(string question, PromptChoice yesNo, PromptResult no, string arg3);
 
         void Information(string strMessage, string arg1);
 

@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IMessageServiceWithKeys
     {
         void Error(string stMessages, string error_FDT_Blocked);
 
-        PELTELOR.ElreVia.Core.PromptResult Prompt(string s, PELTELOR.ElreVia.Core.PromptChoice yesNo, PELTELOR.ElreVia.Core.PromptResult no, string updgradeStorageFormat);
+        PromptResult Prompt(string s, PromptChoice yesNo, PromptResult no, string updgradeStorageFormat);
 
         void Error(string message, string keyEDSFileNotFound, object e);
 
@@ -13,9 +14,9 @@ namespace PELTELOR.ElreVia.Core
 
         void Information(string resourceObsoleteMessage, string empty, object retVal);
 
-        PELTELOR.ElreVia.Core.PromptResult Prompt(string message, PELTELOR.ElreVia.Core.PromptChoice yESNO, PELTELOR.ElreVia.Core.PromptResult yES, string stMessageKey, object id);
+        PromptResult Prompt(string message, PromptChoice yESNO, PromptResult yES, string stMessageKey, object id);
 
-        PELTELOR.ElreVia.Core.PromptResult Prompt(string stMessage, PELTELOR.ElreVia.Core.PromptChoice yesNo, PELTELOR.ElreVia.Core.PromptResult no, string sourceLibraryInProjectArchiveDoNotAsk, string thisInstance, string stMessageKey, object[] messageArguments);
+        PromptResult Prompt(string stMessage, PromptChoice yesNo, PromptResult no, string sourceLibraryInProjectArchiveDoNotAsk, string thisInstance, string stMessageKey, object[] messageArguments);
 
         void Warning(string stMessage, string arg1);
 

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IMethodBuilder
@@ -7,10 +10,10 @@ namespace PELTELOR.ElreVia.Core
 
         void AddStatement(object arg0, object ifStatement);
 
-        void SetReturnType(PELTELOR.ElreVia.Core.LanguageModel.TypeClass uDINT);
+        void SetReturnType(TypeClass uDINT);
 
-        void Initialize(PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder lmbuilder, System.Guid fbGetInitializeVersionInstanceGuid, object objectGuid);
+        void Initialize(ILanguageModelBuilder lmbuilder, Guid fbGetInitializeVersionInstanceGuid, object objectGuid);
 
-        void AddVariableDeclaration(object arg0, PELTELOR.ElreVia.Core.LanguageModel.VarFlag local, string arg2, object iNT);
+        void AddVariableDeclaration(object arg0, VarFlag local, string arg2, object iNT);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IModuleConnection
     {
-        PELTELOR.ElreVia.Composer.IModuleInstance Target { get; }
+        IModuleInstance Target { get; }
 
-        PELTELOR.ElreVia.Utilities.ESlotOwnership Ownership { get; }
+        ESlotOwnership Ownership { get; }
     }
 }

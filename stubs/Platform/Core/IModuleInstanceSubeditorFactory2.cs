@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IModuleInstanceSubeditorFactory2 : PELTELOR.ElreVia.Composer.IModuleInstanceSubeditorFactory
+    public interface IModuleInstanceSubeditorFactory2 : IModuleInstanceSubeditorFactory
     {
-        PELTELOR.ElreVia.Composer.IModuleInstanceSubeditor Create(PELTELOR.ElreVia.Core.IModuleInstanceEditor arg0);
+        IModuleInstanceSubeditor Create(IModuleInstanceEditor arg0);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IModuleInstanceToplevelInfo
     {
         string HomeLocation { get; }
 
-        string GetTaskName(PELTELOR.ElreVia.Composer.EStandardTask t);
+        string GetTaskName(EStandardTask t);
     }
 }

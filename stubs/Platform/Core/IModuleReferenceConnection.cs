@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IModuleReferenceConnection
     {
         string TargetPath { get; }
-        PELTELOR.ElreVia.Composer.IModuleInstance Target { get; }
+        IModuleInstance Target { get; }
     }
 }

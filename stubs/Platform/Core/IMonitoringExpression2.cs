@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IMonitoringExpression2 : PELTELOR.ElreVia.Core.Online.IMonitoringExpression
+    public interface IMonitoringExpression2 : IMonitoringExpression
     {
         bool Reached { get; set; }
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IMonitoringExpression3 : PELTELOR.ElreVia.Core.IMonitoringExpression2
+    public interface IMonitoringExpression3 : IMonitoringExpression2
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IVarRef VarRef { get; }
+        IVarRef VarRef { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface INamedStyleFont2 : PELTELOR.ElreVia.Core.INamedStyleFont
+    public interface INamedStyleFont2 : INamedStyleFont
     {
         object FontColor { get; }
 

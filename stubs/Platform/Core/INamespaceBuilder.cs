@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface INamespaceBuilder
     {
-        System.Collections.Generic.List<string[]> GetAllNameSpacesShortestFirst(string stLibId);
+        List<string[]> GetAllNameSpacesShortestFirst(string stLibId);
 
         string[] GetNamespaceFromLibraryIdAsArray(string stLibId, bool bCheckVersion);
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface INamespaceDerivation2 : PELTELOR.ElreVia.Core.INamespaceDerivation
+    public interface INamespaceDerivation2 : INamespaceDerivation
     {
     }
 }

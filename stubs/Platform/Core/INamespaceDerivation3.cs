@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface INamespaceDerivation3 : PELTELOR.ElreVia.Core.INamespaceDerivation2
+    public interface INamespaceDerivation3 : INamespaceDerivation2
     {
-        System.Collections.Generic.IEnumerable<string[]> GetAllNameSpacesShortestFirst(string stLibId);
+        IEnumerable<string[]> GetAllNameSpacesShortestFirst(string stLibId);
     }
 }

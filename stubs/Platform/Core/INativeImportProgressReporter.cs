@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface INativeImportProgressReporter
     {
-        void HandleSkip(object sender, PELTELOR.ElreVia.Core.Objects.StructuredViewPasteSkipEventArgs argArgs);
+        void HandleSkip(object sender, StructuredViewPasteSkipEventArgs argArgs);
 
-        void HandleConflict(object sender, PELTELOR.ElreVia.Core.Objects.StructuredViewPasteConflictEventArgs argArgs);
+        void HandleConflict(object sender, StructuredViewPasteConflictEventArgs argArgs);
 
-        void HandleProgress(object sender, PELTELOR.ElreVia.Core.Objects.StructuredViewPasteNodeEventArgs argArgs);
+        void HandleProgress(object sender, StructuredViewPasteNodeEventArgs argArgs);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface INativeXmlExportService2 : PELTELOR.ElreVia.Core.INativeXmlExportService
+    public interface INativeXmlExportService2 : INativeXmlExportService
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface INativeXmlImportService2 : PELTELOR.ElreVia.Core.INativeXmlImportService
+    public interface INativeXmlImportService2 : INativeXmlImportService
     {
     }
 }

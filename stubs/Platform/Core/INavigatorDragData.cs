@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface INavigatorDragData
     {
         int SourceProjectHandle { get; }
 
-        System.Collections.Generic.IEnumerable<System.Guid> ObjectGuids { get; }
+        IEnumerable<Guid> ObjectGuids { get; }
 
         int SourceProcessHandle { get; }
     }

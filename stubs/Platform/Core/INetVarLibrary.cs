@@ -1,22 +1,25 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface INetVarLibrary
     {
-        PELTELOR.ElreVia.ApplicationObject.INetVarParameter[] Parameter { get; }
+        INetVarParameter[] Parameter { get; }
 
         string LibraryName { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature FindNetVarManager();
+        ISignature FindNetVarManager();
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature FindRxDiagnosis();
+        ISignature FindRxDiagnosis();
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature FindTxDiagnosis();
+        ISignature FindTxDiagnosis();
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature FindDataItemDUT();
+        ISignature FindDataItemDUT();
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature FindRxFB();
+        ISignature FindRxFB();
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature FindTxFB();
+        ISignature FindTxFB();
     }
 }

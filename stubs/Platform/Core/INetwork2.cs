@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.NWLObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface INetwork2 : PELTELOR.ElreVia.NWLObject.INetwork
+    public interface INetwork2 : INetwork
     {
     }
 }

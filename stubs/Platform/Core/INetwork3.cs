@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface INetwork3 : PELTELOR.ElreVia.Core.INetwork2
+    public interface INetwork3 : INetwork2
     {
-        PELTELOR.ElreVia.Core.Objects.INWLImplementationObject ImplObj { get; set; }
+        INWLImplementationObject ImplObj { get; set; }
     }
 }

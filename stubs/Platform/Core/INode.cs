@@ -1,15 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface INode : PELTELOR.ElreVia.Core.Objects.IPSNode
+    public interface INode : IPSNode
     {
         PELTELOR.ElreVia.Core.INode ParentNode { get; }
 
         object CellValues { get; }
 
-        PELTELOR.ElreVia.Controls.Controls.TreeTableView View { get; }
+        TreeTableView View { get; }
 
-        System.Collections.IEnumerable GetNodes();
+        IEnumerable GetNodes();
 
         void EndEdit(int columnIndex, bool arg1);
     }

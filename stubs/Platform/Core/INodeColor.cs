@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface INodeColor
     {
-        System.Drawing.Color Invalid { get; }
+        Color Invalid { get; }
     }
 }

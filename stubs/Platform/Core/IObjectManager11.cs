@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IObjectManager11 : PELTELOR.ElreVia.Core.IObjectManager10
+    public interface IObjectManager11 : IObjectManager10
     {
     }
 }

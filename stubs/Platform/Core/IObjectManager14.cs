@@ -1,29 +1,33 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IObjectManager14 : PELTELOR.ElreVia.Core.IObjectManager13
+    public interface IObjectManager14 : IObjectManager13
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.ProjectClosingEventArgs> ProjectClosing;
+        event EventHandler<ProjectClosingEventArgs> ProjectClosing;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ObjectRemovedEventArgs> ObjectRemoved;
+        event EventHandler<ObjectRemovedEventArgs> ObjectRemoved;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ObjectEventArgs> ObjectAdded;
+        event EventHandler<ObjectEventArgs> ObjectAdded;
 
-        void SetObject(PELTELOR.ElreVia.Core.Objects.IMetaObject meta, bool arg1, object editor);
+        void SetObject(IMetaObject meta, bool arg1, object editor);
 
-        bool UpgradeStorageProfileWithUserInteraction(int nProj, System.Guid gd);
+        bool UpgradeStorageProfileWithUserInteraction(int nProj, Guid gd);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToModify(int nProj, System.Guid gd);
+        IMetaObject GetObjectToModify(int nProj, Guid gd);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub GetMetaObjectStub(int projectHandle, System.Guid parentObjectGuid);
+        IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid parentObjectGuid);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToRead(int projectHandle, System.Guid objectGuid);
+        IMetaObject GetObjectToRead(int projectHandle, Guid objectGuid);
 
-        System.Guid[] GetAllObjects(object projectHandle);
+        Guid[] GetAllObjects(object projectHandle);
 
-        bool ExistsObject(int nProj, System.Guid gdObj);
+        bool ExistsObject(int nProj, Guid gdObj);
 
-        bool GetProfile(int iProjectHandle, out PELTELOR.ElreVia.Core.Components.Profile profile, out string stCompleteId);
+        bool GetProfile(int iProjectHandle, out Profile profile, out string stCompleteId);
 
         void ForceUpgradeStorageProfile(object projectHandle);
     }

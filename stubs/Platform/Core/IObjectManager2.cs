@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IObjectManager2 : PELTELOR.ElreVia.Core.Objects.IObjectManager
+    public interface IObjectManager2 : IObjectManager
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToRead(int nHandle, System.Guid parentObjectGuid);
+        IMetaObject GetObjectToRead(int nHandle, Guid parentObjectGuid);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub GetMetaObjectStub(int nHandle, System.Guid parentObjectGuid);
+        IMetaObjectStub GetMetaObjectStub(int nHandle, Guid parentObjectGuid);
 
-        void SetObject(PELTELOR.ElreVia.Core.Objects.IMetaObject gvlObjectM, bool commit, PELTELOR.ElreVia.Core.Objects.IEditor editor);
+        void SetObject(IMetaObject gvlObjectM, bool commit, IEditor editor);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToModify(int projectHandle, System.Guid objectGuid);
+        IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid);
 
-        bool IsObjectToModify(PELTELOR.ElreVia.Core.Objects.IMetaObject mo);
+        bool IsObjectToModify(IMetaObject mo);
 
-        void RemoveObjectWithoutParentCheck(int nProj, System.Guid gDevice);
+        void RemoveObjectWithoutParentCheck(int nProj, Guid gDevice);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IObjectManager3 : PELTELOR.ElreVia.Core.IObjectManager2
+    public interface IObjectManager3 : IObjectManager2
     {
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IObjectManager5 : PELTELOR.ElreVia.Core.Objects.IObjectManager4
+    public interface IObjectManager5 : IObjectManager4
     {
     }
 }

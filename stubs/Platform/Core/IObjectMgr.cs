@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IObjectMgr
     {
-        PELTELOR.ElreVia.Core.Objects.IUndoManager GetUndoManager(int m_nProj);
+        IUndoManager GetUndoManager(int m_nProj);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IObjectMgrProvider
     {
-        PELTELOR.ElreVia.Core.Objects.IObjectManager Value { get; }
+        IObjectManager Value { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IOfflineEditorRenderer2 : PELTELOR.ElreVia.Core.IOfflineEditorRenderer
+    public interface IOfflineEditorRenderer2 : IOfflineEditorRenderer
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IOfflinePaintCommandFactoryEx2 : PELTELOR.ElreVia.Core.IOfflinePaintCommandFactoryEx
+    public interface IOfflinePaintCommandFactoryEx2 : IOfflinePaintCommandFactoryEx
     {
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IOnlineApplication22 : PELTELOR.ElreVia.Core.Online.IOnlineApplication21
+    public interface IOnlineApplication22 : IOnlineApplication21
     {
-        void SetConditionalBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string empty, string[] tasks, PELTELOR.ElreVia.Core.Online.HitCountCondition hitCountCondition, int hitCount, bool watchpoint, PELTELOR.ElreVia.Core.LanguageModel.IExpression condition, string stCodeToExecute, string logMessageFormat);
+        void SetConditionalBreakpoint(ICompiledPOU compiledPOU, IBreakpoint breakpoint, string empty, string[] tasks, HitCountCondition hitCountCondition, int hitCount, bool watchpoint, IExpression condition, string stCodeToExecute, string logMessageFormat);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IOnlineEditorRenderer2 : PELTELOR.ElreVia.Core.IOnlineEditorRenderer
+    public interface IOnlineEditorRenderer2 : IOnlineEditorRenderer
     {
     }
 }

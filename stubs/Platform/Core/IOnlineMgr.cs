@@ -1,33 +1,37 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IOnlineMgr
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs> BeforeApplicationLogin;
+        event EventHandler<OnlineCancelEventArgs> BeforeApplicationLogin;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineEventArgs> AfterApplicationLogout;
+        event EventHandler<OnlineEventArgs> AfterApplicationLogout;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineEventArgs> AfterApplicationLogin;
+        event EventHandler<OnlineEventArgs> AfterApplicationLogin;
 
-        PELTELOR.ElreVia.Core.Online.IOnlineDevice GetOnlineDevice(System.Guid objectGuid);
+        IOnlineDevice GetOnlineDevice(Guid objectGuid);
 
-        PELTELOR.ElreVia.Core.Online.IOnlineApplication GetApplication(System.Guid activeApplication);
+        IOnlineApplication GetApplication(Guid activeApplication);
 
-        PELTELOR.ElreVia.Core.Online.IOnlineVarRef CreateWatch(PELTELOR.ElreVia.Core.LanguageModel.IVarRef varRef);
-        PELTELOR.ElreVia.Core.IGatewayClientManager GatewayClientManager { get; }
+        IOnlineVarRef CreateWatch(IVarRef varRef);
+        IGatewayClientManager GatewayClientManager { get; }
 
-        PELTELOR.ElreVia.Core.Online.IGatewayDriver GetGatewayDriver(System.Guid guidDriver);
+        IGatewayDriver GetGatewayDriver(Guid guidDriver);
 
-        PELTELOR.ElreVia.Core.Online.ITargetDescription CreateTargetDescription(PELTELOR.ElreVia.Core.Online.IDeviceAddress parentAddress, PELTELOR.ElreVia.Core.Online.IDeviceAddress deviceAddress, string name, string dummyTargetTypeName);
+        ITargetDescription CreateTargetDescription(IDeviceAddress parentAddress, IDeviceAddress deviceAddress, string name, string dummyTargetTypeName);
 
-        object CreateOnlineDevice(string name, PELTELOR.ElreVia.Core.Online.IDeviceAddress parentAddress);
+        object CreateOnlineDevice(string name, IDeviceAddress parentAddress);
 
-        PELTELOR.ElreVia.Core.Online.ITargetDescription CreateTargetDescription(PELTELOR.ElreVia.Core.Online.IDeviceAddress deviceAddress, PELTELOR.ElreVia.Core.Online.IDeviceAddress parentAddress, string stName);
+        ITargetDescription CreateTargetDescription(IDeviceAddress deviceAddress, IDeviceAddress parentAddress, string stName);
 
-        void RemoveGateway(System.Guid gatewayGuid);
+        void RemoveGateway(Guid gatewayGuid);
 
-        PELTELOR.ElreVia.Core.Online.IGateway AddGateway(string stName, System.Guid guidDriver, PELTELOR.ElreVia.Core.Online.IGatewayParams paramsDriver);
+        IGateway AddGateway(string stName, Guid guidDriver, IGatewayParams paramsDriver);
 
-        PELTELOR.ElreVia.Core.Online.IGateway[] GetGateways();
+        IGateway[] GetGateways();
     }
 }

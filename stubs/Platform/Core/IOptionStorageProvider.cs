@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Options;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IOptionStorageProvider
     {
-        PELTELOR.ElreVia.Core.Options.IOptionStorage Value { get; }
+        IOptionStorage Value { get; }
     }
 }

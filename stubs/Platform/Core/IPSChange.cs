@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IPSChange
     {
-        PELTELOR.ElreVia.Core.PSChangeAction Action { get; }
+        PSChangeAction Action { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IPSNode AffectedNode { get; }
+        IPSNode AffectedNode { get; }
     }
 }

@@ -1,16 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IPackageDesignContext
     {
-        string CheckDirectory(object sender, string stFilename, PELTELOR.ElreVia.Controls.PackageDesignerFileOptions link);
+        string CheckDirectory(object sender, string stFilename, PackageDesignerFileOptions link);
 
         int GetUniqueId();
 
-        PELTELOR.ElreVia.PackageManagement.IPackage3 CreateNewPackage();
+        IPackage3 CreateNewPackage();
 
-        bool CheckContraints(bool bShowValidMessage, System.Windows.Forms.TreeView packageTree);
+        bool CheckContraints(bool bShowValidMessage, TreeView packageTree);
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.Core.IElementFactory> CreateFactories();
+        List<IElementFactory> CreateFactories();
     }
 }

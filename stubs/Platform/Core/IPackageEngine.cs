@@ -1,20 +1,25 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+using PELTELOR.ElreVia.PackageManagement;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IPackageEngine
     {
-        void Uninstall(PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext context);
+        void Uninstall(IPackageInstallationContext context);
 
-        PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext GetInstalledPackage(System.Guid id, System.Version version);
+        IPackageInstallationContext GetInstalledPackage(Guid id, Version version);
 
-        PELTELOR.ElreVia.PackageManagement.IPackageInstallationInfo[] GetInstalledPackages();
+        IPackageInstallationInfo[] GetInstalledPackages();
 
-        bool Install(PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext context);
+        bool Install(IPackageInstallationContext context);
 
-        PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext CreateContext(PELTELOR.ElreVia.Utilities.IPackage package);
+        IPackageInstallationContext CreateContext(IPackage package);
 
-        PELTELOR.ElreVia.Utilities.IPackage LoadExtractedPackage(System.IO.Stream stream, string stBaseDir);
+        IPackage LoadExtractedPackage(Stream stream, string stBaseDir);
 
-        PELTELOR.ElreVia.Utilities.IPackage LoadCompressedPackage(System.IO.Stream s);
+        IPackage LoadCompressedPackage(Stream s);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPackageEngine3 : PELTELOR.ElreVia.Core.IPackageEngine2
+    public interface IPackageEngine3 : IPackageEngine2
     {
         void AutomaticUpdateSearch(bool arg0);
 
-        PELTELOR.ElreVia.PackageManagement.IPackageInstallationInfo GetLastInstalledStorePackage();
+        IPackageInstallationInfo GetLastInstalledStorePackage();
     }
 }

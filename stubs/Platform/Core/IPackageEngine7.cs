@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPackageEngine7 : PELTELOR.ElreVia.PackageManagement.IPackageEngine6
+    public interface IPackageEngine7 : IPackageEngine6
     {
-        PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext CreateContext(PELTELOR.ElreVia.Utilities.IPackage package, PELTELOR.ElreVia.PackageManagement.InstallationMode internalInstall, bool bHideInUI, string install);
+        IPackageInstallationContext CreateContext(IPackage package, InstallationMode internalInstall, bool bHideInUI, string install);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPackageEngine8 : PELTELOR.ElreVia.Core.IPackageEngine7
+    public interface IPackageEngine8 : IPackageEngine7
     {
     }
 }

@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+using PELTELOR.ElreVia.PackageManagement.Properties;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPackageInstallationContext2 : PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext
+    public interface IPackageInstallationContext2 : IPackageInstallationContext
     {
-        void EnqueueFinalization(PELTELOR.ElreVia.Utilities.IItem item, PELTELOR.ElreVia.PackageManagement.Properties.FinalizationDelegate finalizationDelegate, object finalizationData);
+        void EnqueueFinalization(IItem item, FinalizationDelegate finalizationDelegate, object finalizationData);
     }
 }

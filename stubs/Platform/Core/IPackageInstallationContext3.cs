@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPackageInstallationContext3 : PELTELOR.ElreVia.Core.IPackageInstallationContext2
+    public interface IPackageInstallationContext3 : IPackageInstallationContext2
     {
         bool HideProfileSelectionList { get; }
     }

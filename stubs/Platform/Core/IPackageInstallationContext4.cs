@@ -1,11 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPackageInstallationContext4 : PELTELOR.ElreVia.Core.IPackageInstallationContext3
+    public interface IPackageInstallationContext4 : IPackageInstallationContext3
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.Components.PostInstallActionProgressEventArgs> PostInstallActionProgress;
+        event EventHandler<PostInstallActionProgressEventArgs> PostInstallActionProgress;
 
-        PELTELOR.ElreVia.PackageManagement.InstallationMode Mode { get; }
+        InstallationMode Mode { get; }
 
         bool NeedOptionProtection { get; }
 

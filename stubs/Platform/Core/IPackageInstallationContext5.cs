@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPackageInstallationContext5 : PELTELOR.ElreVia.Core.IPackageInstallationContext4
+    public interface IPackageInstallationContext5 : IPackageInstallationContext4
     {
         string UserLogFileName { get; }
     }

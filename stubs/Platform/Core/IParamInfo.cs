@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IParamInfo
     {
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass Clazz { get; set; }
+        TypeClass Clazz { get; set; }
 
         uint Size { get; set; }
 
@@ -15,6 +17,6 @@ namespace PELTELOR.ElreVia.Core
 
         uint ParameterId { get; set; }
 
-        PELTELOR.ElreVia.Core.EParamState State { get; set; }
+        EParamState State { get; set; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IParameter11 : PELTELOR.ElreVia.DeviceObject.IParameter10
+    public interface IParameter11 : IParameter10
     {
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IParameter13 : PELTELOR.ElreVia.DeviceObject.IParameter12
+    public interface IParameter13 : IParameter12
     {
         string DriverSpecific { get; set; }
 
         string UserComment { get; set; }
 
-        PELTELOR.ElreVia.DeviceObject.ChannelType ChannelType { get; }
+        ChannelType ChannelType { get; }
 
-        void SetDescription(PELTELOR.ElreVia.DeviceObject.IStringRef desRef);
+        void SetDescription(IStringRef desRef);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IParameter6 : PELTELOR.ElreVia.DeviceObject.IParameter5
+    public interface IParameter6 : IParameter5
     {
         int IndexInDevDesc { get; }
     }

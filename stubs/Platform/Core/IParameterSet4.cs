@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IParameterSet4 : PELTELOR.ElreVia.Core.LanguageModel.IParameterSet3
+    public interface IParameterSet4 : IParameterSet3
     {
         bool AlwaysMapping { get; set; }
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IParameterSetEditorFrame2 : PELTELOR.ElreVia.DeviceObject.IParameterSetEditorFrame
+    public interface IParameterSetEditorFrame2 : IParameterSetEditorFrame
     {
         void UpdatePages(object editor);
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IParameterizableDataSourceProvider2 : PELTELOR.ElreVia.Core.IParameterizableDataSourceProvider
+    public interface IParameterizableDataSourceProvider2 : IParameterizableDataSourceProvider
     {
         string[] ConfigurationArguments { get; }
     }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.TargetSettings;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IParser5 : PELTELOR.ElreVia.Core.TargetSettings.IParser4
+    public interface IParser5 : IParser4
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression ParseInitialisation();
+        IExpression ParseInitialisation();
     }
 }

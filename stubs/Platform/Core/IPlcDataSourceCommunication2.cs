@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPlcDataSourceCommunication2 : PELTELOR.ElreVia.Core.IPlcDataSourceCommunication
+    public interface IPlcDataSourceCommunication2 : IPlcDataSourceCommunication
     {
     }
 }

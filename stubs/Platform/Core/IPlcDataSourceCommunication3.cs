@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPlcDataSourceCommunication3 : PELTELOR.ElreVia.Core.IPlcDataSourceCommunication2
+    public interface IPlcDataSourceCommunication3 : IPlcDataSourceCommunication2
     {
     }
 }

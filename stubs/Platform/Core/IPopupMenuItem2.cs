@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPopupMenuItem2 : PELTELOR.ElreVia.Core.Views.IPopupMenuItem
+    public interface IPopupMenuItem2 : IPopupMenuItem
     {
         void SetDefaultName(string defaultText);
     }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPreCompileContext2 : PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext
+    public interface IPreCompileContext2 : IPreCompileContext
     {
         string LibraryPath { get; }
 
-        object CreatePrecompileScope(System.Guid empty);
+        object CreatePrecompileScope(Guid empty);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPreCompileContext6 : PELTELOR.ElreVia.Core.IPreCompileContext5
+    public interface IPreCompileContext6 : IPreCompileContext5
     {
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPreCompileContext8 : PELTELOR.ElreVia.Core.Views.IPreCompileContext7
+    public interface IPreCompileContext8 : IPreCompileContext7
     {
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPreCompileContext9 : PELTELOR.ElreVia.Core.IPreCompileContext8
+    public interface IPreCompileContext9 : IPreCompileContext8
     {
         object[] AllSignatures { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IIdentifierInfo[] GetIdentifierInfo(object objectGuid, string searchStr);
+        IIdentifierInfo[] GetIdentifierInfo(object objectGuid, string searchStr);
 
-        object GetSignature(System.Guid gdSig);
+        object GetSignature(Guid gdSig);
     }
 }

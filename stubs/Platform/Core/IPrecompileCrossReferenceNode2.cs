@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPrecompileCrossReferenceNode2 : PELTELOR.ElreVia.Core.IPrecompileCrossReferenceNode
+    public interface IPrecompileCrossReferenceNode2 : IPrecompileCrossReferenceNode
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable Variable { get; }
+        IVariable Variable { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature ReferencedSignature { get; }
+        ISignature ReferencedSignature { get; }
     }
 }

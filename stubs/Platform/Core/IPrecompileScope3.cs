@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPrecompileScope3 : PELTELOR.ElreVia.Core.LanguageModel.IPrecompileScope2
+    public interface IPrecompileScope3 : IPrecompileScope2
     {
-        bool FindDeclaration(object name, out PELTELOR.ElreVia.Core.LanguageModel.IVariable property, out PELTELOR.ElreVia.Core.LanguageModel.ISignature propContainer, out PELTELOR.ElreVia.Core.LanguageModel.IPrecompileScope propContainingScope);
+        bool FindDeclaration(object name, out IVariable property, out ISignature propContainer, out IPrecompileScope propContainingScope);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature FindSignatureLocal(object name);
+        ISignature FindSignatureLocal(object name);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature FindSignatureGlobal(object nameExpression, out string sLibraryName);
+        ISignature FindSignatureGlobal(object nameExpression, out string sLibraryName);
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProfileExtensionDialog2 : PELTELOR.ElreVia.Core.IProfileExtensionDialog
+    public interface IProfileExtensionDialog2 : IProfileExtensionDialog
     {
-        PELTELOR.ElreVia.Core.ProfileExtensionResult Result { get; }
+        ProfileExtensionResult Result { get; }
 
         string ProfileToUse { get; }
 
         void Execute();
 
-        void Initalize(PELTELOR.ElreVia.Core.Components.Profile lProfile, string profile, System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.MissingTypeInformation2> missings);
+        void Initalize(Profile lProfile, string profile, IEnumerable<MissingTypeInformation2> missings);
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IProfileInfo
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.PluginVersionConstraint> Constraints { get; }
+        IEnumerable<PluginVersionConstraint> Constraints { get; }
 
-        PELTELOR.ElreVia.Core.Objects.LibrariesInformation Libraries { get; }
+        LibrariesInformation Libraries { get; }
 
         bool DevicePlaceholdersUsed { get; }
 
-        PELTELOR.ElreVia.Core.Objects.ProfileSwitchUpdateInformation UpdateInformation { get; }
+        ProfileSwitchUpdateInformation UpdateInformation { get; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IProfileInformation
     {
-        PELTELOR.ElreVia.Core.Components.Profile Profile { get; }
+        Profile Profile { get; }
 
         string ProfileName { get; }
     }

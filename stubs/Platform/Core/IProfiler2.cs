@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProfiler2 : PELTELOR.ElreVia.Core.IProfiler
+    public interface IProfiler2 : IProfiler
     {
-        System.Guid CurrentTaskGuid { get; }
+        Guid CurrentTaskGuid { get; }
     }
 }

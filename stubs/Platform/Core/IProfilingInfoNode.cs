@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IProfilingInfoNode
@@ -9,6 +11,6 @@ namespace PELTELOR.ElreVia.Core
 
         string Name { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.IProfilingInfoNode> Children { get; }
+        IEnumerable<IProfilingInfoNode> Children { get; }
     }
 }

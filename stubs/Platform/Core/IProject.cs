@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IProject
@@ -7,15 +11,15 @@ namespace PELTELOR.ElreVia.Core
 
         int Handle { get; }
 
-        System.Guid ActiveApplication { get; set; }
+        Guid ActiveApplication { get; set; }
 
         bool Library { get; }
 
-        PELTELOR.ElreVia.Core.Objects.ISVNode[] SelectedSVNodes { get; set; }
+        ISVNode[] SelectedSVNodes { get; set; }
 
         bool Primary { get; }
 
-        event PELTELOR.ElreVia.Core.Objects.ProjectChangedEventHandler ActiveApplicationChanged;
+        event ProjectChangedEventHandler ActiveApplicationChanged;
 
         string Path { get; set; }
 
@@ -23,24 +27,24 @@ namespace PELTELOR.ElreVia.Core
 
         bool ContainsObjects { get; }
 
-        event PELTELOR.ElreVia.Core.Objects.ProjectChangedEventHandler PathChanged;
+        event ProjectChangedEventHandler PathChanged;
 
-        event PELTELOR.ElreVia.Core.Objects.ProjectChangedEventHandler DirtyChanged;
+        event ProjectChangedEventHandler DirtyChanged;
 
-        bool HasAttribute(System.Guid providesLanguageModel);
+        bool HasAttribute(Guid providesLanguageModel);
 
         bool Close();
 
-        void SelectSVNode(PELTELOR.ElreVia.Core.Objects.ISVNode2 driveCustomizationFolderNode, bool arg1);
+        void SelectSVNode(ISVNode2 driveCustomizationFolderNode, bool arg1);
 
         bool Save();
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject Find(System.Guid projInfoProvider, bool arg1);
+        IMetaObject Find(Guid projInfoProvider, bool arg1);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObject(object communicationChannel, bool arg1);
+        IMetaObject GetObject(object communicationChannel, bool arg1);
 
         void SetDirty();
 
-        void GetProfile(out PELTELOR.ElreVia.Core.Components.Profile oldProfile, out string stOldProfileName);
+        void GetProfile(out Profile oldProfile, out string stOldProfileName);
     }
 }

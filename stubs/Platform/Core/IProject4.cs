@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProject4 : PELTELOR.ElreVia.Core.Objects.IProject3
+    public interface IProject4 : IProject3
     {
-        bool Save(PELTELOR.ElreVia.Core.Components.Profile profile, string stProfileName);
+        bool Save(Profile profile, string stProfileName);
     }
 }

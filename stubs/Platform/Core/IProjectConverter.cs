@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IProjectConverter
     {
-        PELTELOR.ElreVia.Core.ProjectConversionResult Import(int handle, System.IO.Stream stream, string stStreamName);
+        ProjectConversionResult Import(int handle, Stream stream, string stStreamName);
     }
 }

@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IProjectConverterFactory
     {
         string FileFilter { get; }
 
-        PELTELOR.ElreVia.Core.ProjectType ProjectType { get; }
+        ProjectType ProjectType { get; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IProjectConverterFactoryManager
     {
-        PELTELOR.ElreVia.Core.IProjectConverterFactory[] Factories { get; }
+        IProjectConverterFactory[] Factories { get; }
 
-        PELTELOR.ElreVia.Core.IProjectConverterFactory GetFactory(System.Guid factoryGuid);
+        IProjectConverterFactory GetFactory(Guid factoryGuid);
     }
 }

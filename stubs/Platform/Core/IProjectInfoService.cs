@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ProjectInfoObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IProjectInfoService
     {
-        PELTELOR.ElreVia.ProjectInfoObject.IProjectInfoObject ProjectInfoObject { get; }
+        IProjectInfoObject ProjectInfoObject { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProjectInfoServices2 : PELTELOR.ElreVia.Core.IProjectInfoServices
+    public interface IProjectInfoServices2 : IProjectInfoServices
     {
     }
 }

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.NavigatorControl;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProjectModel2 : PELTELOR.ElreVia.NavigatorControl.IProjectModel
+    public interface IProjectModel2 : IProjectModel
     {
-        System.Guid[] EvaluateDataObject(System.Windows.Forms.IDataObject dataObject);
+        Guid[] EvaluateDataObject(System.Windows.Forms.IDataObject dataObject);
 
-        void CustomizeDataObject(System.Windows.Forms.DataObject dataObject);
+        void CustomizeDataObject(DataObject dataObject);
     }
 }

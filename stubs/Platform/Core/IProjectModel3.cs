@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProjectModel3 : PELTELOR.ElreVia.Core.IProjectModel2
+    public interface IProjectModel3 : IProjectModel2
     {
-        PELTELOR.ElreVia.Core.IProjectModelNodeComparer NodeComparer { get; }
+        IProjectModelNodeComparer NodeComparer { get; }
     }
 }

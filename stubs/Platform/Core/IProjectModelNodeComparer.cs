@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IProjectModelNodeComparer
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.Core
 
         bool SortByType { get; set; }
 
-        int Compare(PELTELOR.ElreVia.Core.Objects.IProjectModelNode projectModelNode1, PELTELOR.ElreVia.Core.Objects.IProjectModelNode projectModelNode2);
+        int Compare(IProjectModelNode projectModelNode1, IProjectModelNode projectModelNode2);
     }
 }

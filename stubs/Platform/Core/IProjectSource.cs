@@ -1,20 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IProjectSource
     {
-        PELTELOR.ElreVia.Core.Objects.IFlags Flags { get; }
+        IFlags Flags { get; }
 
         bool HasUntakenObjects { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.IProjectSourceNode> RootObjects { get; }
+        IEnumerable<IProjectSourceNode> RootObjects { get; }
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ObjectTakeOverRequiredEventArgs> ObjectTakeOverRequired;
+        event EventHandler<ObjectTakeOverRequiredEventArgs> ObjectTakeOverRequired;
 
         void Dispose();
 
         bool PushOneUntakenObject();
 
-        object this[System.Guid orphanGuid] { get; }
+        object this[Guid orphanGuid] { get; }
     }
 }

@@ -1,18 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IProjectSourceNode
     {
         bool Accessed { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.IProjectSourceNode> ChildNodes { get; }
+        IEnumerable<IProjectSourceNode> ChildNodes { get; }
 
         object ObjectType { get; }
 
         void MarkAsTaken();
 
-        PELTELOR.ElreVia.Core.Objects.IObject GetObject();
+        IObject GetObject();
     }
 }

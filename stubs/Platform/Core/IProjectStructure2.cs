@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProjectStructure2 : PELTELOR.ElreVia.Core.Objects.IProjectStructure
+    public interface IProjectStructure2 : IProjectStructure
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.PSChangedEventArgs> TransactionCompleted;
+        event EventHandler<PSChangedEventArgs> TransactionCompleted;
 
-        PELTELOR.ElreVia.Core.Objects.IPSNode FindNode(System.Guid parentObj, bool arg1);
+        IPSNode FindNode(Guid parentObj, bool arg1);
     }
 }

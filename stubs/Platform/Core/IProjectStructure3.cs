@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProjectStructure3 : PELTELOR.ElreVia.Core.IProjectStructure2
+    public interface IProjectStructure3 : IProjectStructure2
     {
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProjectStructure5 : PELTELOR.ElreVia.Core.Objects.IProjectStructure4
+    public interface IProjectStructure5 : IProjectStructure4
     {
     }
 }

@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProjectStructure6 : PELTELOR.ElreVia.Core.IProjectStructure5
+    public interface IProjectStructure6 : IProjectStructure5
     {
-        void PasteFromStream(PELTELOR.ElreVia.Core.Objects.IPSObjectStream newStream, System.EventHandler<PELTELOR.ElreVia.Core.PSPasteEventArgs> progressHandler, System.EventHandler<PELTELOR.ElreVia.Core.PSPasteConflictEventArgs> conflictHandler, System.EventHandler<PELTELOR.ElreVia.Core.PSPasteSkipEventArgs> skipHandler);
+        void PasteFromStream(IPSObjectStream newStream, EventHandler<PSPasteEventArgs> progressHandler, EventHandler<PSPasteConflictEventArgs> conflictHandler, EventHandler<PSPasteSkipEventArgs> skipHandler);
 
-        PELTELOR.ElreVia.Core.Objects.IPSObjectStream CreateObjectStream();
+        IPSObjectStream CreateObjectStream();
 
-        PELTELOR.ElreVia.Core.INode FindNode(System.Guid guidObject, bool arg1);
+        INode FindNode(Guid guidObject, bool arg1);
 
         void RemoveNodes(object[] arg0);
     }

@@ -1,34 +1,37 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IProjects
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.IProject> Projects { get; }
+        IEnumerable<IProject> Projects { get; }
 
-        PELTELOR.ElreVia.Core.IProject PrimaryProject { get; }
+        IProject PrimaryProject { get; }
 
-        PELTELOR.ElreVia.Core.IProject GetProjectByHandle(object projectHandle);
-        event PELTELOR.ElreVia.Core.PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
+        IProject GetProjectByHandle(object projectHandle);
+        event PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
 
-        event System.Action<PELTELOR.ElreVia.Core.IProject, PELTELOR.ElreVia.Core.IProject> AfterPrimaryProjectSwitched;
+        event Action<IProject, IProject> AfterPrimaryProjectSwitched;
 
-        event PELTELOR.ElreVia.Core.PrimaryProjectSwitchedEventHandler BeforePrimaryProjectSwitched;
+        event PrimaryProjectSwitchedEventHandler BeforePrimaryProjectSwitched;
 
-        PELTELOR.ElreVia.Core.IProject GetProjectByPath(string stFile);
+        IProject GetProjectByPath(string stFile);
 
-        PELTELOR.ElreVia.Core.IProject OpenProject(string fileName, System.Guid[] readOnly);
+        IProject OpenProject(string fileName, Guid[] readOnly);
 
-        PELTELOR.ElreVia.Core.IProject ImportProject(string stPath, string stLibraryDestination, System.Guid converterFactoryGuid, System.Guid[] arg3);
+        IProject ImportProject(string stPath, string stLibraryDestination, Guid converterFactoryGuid, Guid[] arg3);
         void ImportProject(string stPath, string stNewPath, object factoryGuid);
 
-        void ImportProject(string stPath, string stNewPath, object factoryGuid, System.Guid primary, System.Guid providesLanguageModel);
+        void ImportProject(string stPath, string stNewPath, object factoryGuid, Guid primary, Guid providesLanguageModel);
 
-        PELTELOR.ElreVia.Core.IProject CreateProject(string stProjectLocation, string stProjectName, System.Guid[] arg2);
-        PELTELOR.ElreVia.Core.IProject OpenProject(string path);
-        PELTELOR.ElreVia.Core.IProject OpenProject(string libpath, System.Guid primary, System.Guid providesLanguageModel);
+        IProject CreateProject(string stProjectLocation, string stProjectName, Guid[] arg2);
+        IProject OpenProject(string path);
+        IProject OpenProject(string libpath, Guid primary, Guid providesLanguageModel);
 
-        PELTELOR.ElreVia.Core.IProject CreateProject(string resolverProjRepoPath, string resolverProjPath, System.Guid primary, System.Guid providesLanguageModel);
+        IProject CreateProject(string resolverProjRepoPath, string resolverProjPath, Guid primary, Guid providesLanguageModel);
 
-        PELTELOR.ElreVia.Core.IProject OpenProject(string stLibPath, System.Guid primary, System.Guid providesLanguageModel, System.Guid readOnly);
+        IProject OpenProject(string stLibPath, Guid primary, Guid providesLanguageModel, Guid readOnly);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProjects2 : PELTELOR.ElreVia.Core.IProjects
+    public interface IProjects2 : IProjects
     {
-        event PELTELOR.ElreVia.Core.ProjectImportedEventHandler ProjectImported;
+        event ProjectImportedEventHandler ProjectImported;
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProjects3 : PELTELOR.ElreVia.Core.IProjects2
+    public interface IProjects3 : IProjects2
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProjects4 : PELTELOR.ElreVia.Core.IProjects3
+    public interface IProjects4 : IProjects3
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProjects5 : PELTELOR.ElreVia.Core.IProjects4
+    public interface IProjects5 : IProjects4
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.QueryProjectConcurrentlyUsedEventArgs> QueryProjectConcurrentlyUsed;
+        event EventHandler<QueryProjectConcurrentlyUsedEventArgs> QueryProjectConcurrentlyUsed;
     }
 }

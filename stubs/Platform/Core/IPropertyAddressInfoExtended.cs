@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IPropertyAddressInfoExtended
@@ -11,6 +13,6 @@ namespace PELTELOR.ElreVia.Core
 
         bool InterfaceCall { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo InfoInstance { get; }
+        IAddressInfo InfoInstance { get; }
     }
 }

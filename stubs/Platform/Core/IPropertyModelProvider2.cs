@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPropertyModelProvider2 : PELTELOR.ElreVia.Controls.Controls.IPropertyModelProvider
+    public interface IPropertyModelProvider2 : IPropertyModelProvider
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPropertyModelProvider3 : PELTELOR.ElreVia.Core.IPropertyModelProvider2
+    public interface IPropertyModelProvider3 : IPropertyModelProvider2
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IPropertyModelProvider4 : PELTELOR.ElreVia.Core.IPropertyModelProvider3
+    public interface IPropertyModelProvider4 : IPropertyModelProvider3
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IRecipeDefinitionEditor
     {
-        void AssignRecipeValues(object id, System.Collections.Generic.Dictionary<int, string> id2valueAlreadyRead);
+        void AssignRecipeValues(object id, Dictionary<int, string> id2valueAlreadyRead);
     }
 }

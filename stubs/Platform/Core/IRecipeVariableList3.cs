@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRecipeVariableList3 : PELTELOR.ElreVia.Core.Objects.IRecipeVariableList2
+    public interface IRecipeVariableList3 : IRecipeVariableList2
     {
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VarDeclObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IRefactoringAddVariableOperation
     {
-        PELTELOR.ElreVia.VarDeclObject.IVarDeclaration VariableDeclaration { get; }
+        IVarDeclaration VariableDeclaration { get; }
 
         string Name { get; }
 

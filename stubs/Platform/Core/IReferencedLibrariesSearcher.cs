@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IReferencedLibrariesSearcher
     {
-        PELTELOR.ElreVia.Core.IProject[] AllLibraryProjects { get; }
+        IProject[] AllLibraryProjects { get; }
 
-        void Initialize(int iProjectHandle, System.Guid gdApp);
+        void Initialize(int iProjectHandle, Guid gdApp);
     }
 }

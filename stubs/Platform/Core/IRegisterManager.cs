@@ -1,22 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IRegisterManager
     {
-        System.Collections.ArrayList GetRegisterList(PELTELOR.ElreVia.Core.RegisterType general);
+        ArrayList GetRegisterList(RegisterType general);
 
         void Reset();
 
         bool CheckState();
 
-        void FreeRegister(PELTELOR.ElreVia.Core.IRegister reg);
+        void FreeRegister(IRegister reg);
 
-        PELTELOR.ElreVia.Core.IRegister AllocateRegister(PELTELOR.ElreVia.Core.RegisterType general);
+        IRegister AllocateRegister(RegisterType general);
 
-        PELTELOR.ElreVia.Core.IRegister AllocateRegisterPair(bool arg0);
+        IRegister AllocateRegisterPair(bool arg0);
 
-        void AddRegister(PELTELOR.ElreVia.Core.IRegister r_WORK);
+        void AddRegister(IRegister r_WORK);
 
-        PELTELOR.ElreVia.Core.IRegister CreateRegister(uint arg0, PELTELOR.ElreVia.Core.RegisterType general);
+        IRegister CreateRegister(uint arg0, RegisterType general);
     }
 }

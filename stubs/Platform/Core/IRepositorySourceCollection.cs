@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRepositorySourceCollection : System.Collections.Generic.IEnumerable<object>
+    public interface IRepositorySourceCollection : IEnumerable<object>
     {
         object this[int nIndex] { get; }
         int Count { get; }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisuGenerated;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRequiredExternalMethods6 : PELTELOR.ElreVia.VisuGenerated.IRequiredExternalMethods5
+    public interface IRequiredExternalMethods6 : IRequiredExternalMethods5
     {
     }
 }

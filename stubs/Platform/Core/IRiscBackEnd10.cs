@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRiscBackEnd10 : PELTELOR.ElreVia.Core.IRiscBackEnd9
+    public interface IRiscBackEnd10 : IRiscBackEnd9
     {
-        bool NeedsAtomicAccessCall(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, bool bWrite);
+        bool NeedsAtomicAccessCall(TypeClass tc, bool bWrite);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRiscBackEnd11 : PELTELOR.ElreVia.Core.IRiscBackEnd10
+    public interface IRiscBackEnd11 : IRiscBackEnd10
     {
         int FloatingGPRegister { get; }
 

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRiscBackEnd2 : PELTELOR.ElreVia.Core.LanguageModel.IRiscBackEnd
+    public interface IRiscBackEnd2 : IRiscBackEnd
     {
-        void CodeMemoryBitAccess(PELTELOR.ElreVia.Core.IRegister RegSrc, PELTELOR.ElreVia.Core.IRegister RegDest, object access, int nBitNr, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc);
+        void CodeMemoryBitAccess(IRegister RegSrc, IRegister RegDest, object access, int nBitNr, TypeClass tc);
     }
 }

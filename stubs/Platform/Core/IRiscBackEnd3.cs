@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRiscBackEnd3 : PELTELOR.ElreVia.Core.IRiscBackEnd2
+    public interface IRiscBackEnd3 : IRiscBackEnd2
     {
-        PELTELOR.ElreVia.Core.IRegister GetGlobalDataPointer(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, int nAddress, int iArea, out int nOffset);
+        IRegister GetGlobalDataPointer(TypeClass tc, int nAddress, int iArea, out int nOffset);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRiscBackEnd4 : PELTELOR.ElreVia.Core.IRiscBackEnd3
+    public interface IRiscBackEnd4 : IRiscBackEnd3
     {
-        bool GetProperty(PELTELOR.ElreVia.Core.CodegeneratorProperties destIsSecondOperand);
+        bool GetProperty(CodegeneratorProperties destIsSecondOperand);
     }
 }

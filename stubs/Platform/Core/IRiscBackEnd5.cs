@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRiscBackEnd5 : PELTELOR.ElreVia.Core.IRiscBackEnd4
+    public interface IRiscBackEnd5 : IRiscBackEnd4
     {
         int StringConstantAlignment { get; }
 
-        void CodeLoadStringByteArray(string st, byte[] bytes, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, PELTELOR.ElreVia.Core.IRegister RegDest);
+        void CodeLoadStringByteArray(string st, byte[] bytes, TypeClass tc, IRegister RegDest);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRiscBackEnd6 : PELTELOR.ElreVia.Core.IRiscBackEnd5
+    public interface IRiscBackEnd6 : IRiscBackEnd5
     {
-        void CodeExtendRegister(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, PELTELOR.ElreVia.Core.IRegister reg);
+        void CodeExtendRegister(TypeClass tc, IRegister reg);
 
-        PELTELOR.ElreVia.Core.IRegister GenerateExternalFunctionCall(PELTELOR.ElreVia.Core.LanguageModel.ICallExpression call, PELTELOR.ElreVia.Core.LanguageModel.ISignature signToCall, PELTELOR.ElreVia.Core.LanguageModel.IExpression expCallTarget);
+        IRegister GenerateExternalFunctionCall(ICallExpression call, ISignature signToCall, IExpression expCallTarget);
     }
 }

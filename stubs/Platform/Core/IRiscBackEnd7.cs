@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRiscBackEnd7 : PELTELOR.ElreVia.Core.IRiscBackEnd6
+    public interface IRiscBackEnd7 : IRiscBackEnd6
     {
-        int GetExternalInputSize(int iIndexInput, PELTELOR.ElreVia.Core.LanguageModel.IVariable varInput);
+        int GetExternalInputSize(int iIndexInput, IVariable varInput);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRiscBackEnd8 : PELTELOR.ElreVia.Core.IRiscBackEnd7
+    public interface IRiscBackEnd8 : IRiscBackEnd7
     {
         bool FPUSupport { get; }
 

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IRiscBackEndDirectCall
     {
-        void CodeGenerateAbsoluteCallRelocation(PELTELOR.ElreVia.Core.IRegister RegDest, int nSignatureId);
+        void CodeGenerateAbsoluteCallRelocation(IRegister RegDest, int nSignatureId);
     }
 }

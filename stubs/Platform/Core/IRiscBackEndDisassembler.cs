@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IRiscBackEndDisassembler
     {
-        void DisassembleCodeBuffer(System.IO.Stream stream, PELTELOR.ElreVia.Core.LanguageModel.IBreakpointList bpTable, PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU cpou, System.IO.TextWriter tw);
+        void DisassembleCodeBuffer(Stream stream, IBreakpointList bpTable, ICompiledPOU cpou, TextWriter tw);
     }
 }

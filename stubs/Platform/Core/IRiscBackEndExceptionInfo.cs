@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IRiscBackEndExceptionInfo
     {
-        void CodeCall(PELTELOR.ElreVia.Core.IRegister regAddress, bool bExternal, bool bForceExceptionInfo);
+        void CodeCall(IRegister regAddress, bool bExternal, bool bForceExceptionInfo);
     }
 }

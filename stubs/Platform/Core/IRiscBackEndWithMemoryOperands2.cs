@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRiscBackEndWithMemoryOperands2 : PELTELOR.ElreVia.Core.IRiscBackEndWithMemoryOperands
+    public interface IRiscBackEndWithMemoryOperands2 : IRiscBackEndWithMemoryOperands
     {
-        void CodeRegisterMemoryOperatorEx(object code, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, ref PELTELOR.ElreVia.Core.IRegister reg, PELTELOR.ElreVia.Core.LanguageModel.IExpression opMem);
+        void CodeRegisterMemoryOperatorEx(object code, TypeClass tc, ref IRegister reg, IExpression opMem);
 
         bool IsMemoryOperand(object arg0, object arg1, object code);
     }

@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRiscCompiledCode2 : PELTELOR.ElreVia.Core.LanguageModel.IRiscCompiledCode, PELTELOR.ElreVia.Core.ICompiledCode
+    public interface IRiscCompiledCode2 : IRiscCompiledCode, ICompiledCode
     {
         uint CurrentOffset { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.IRiscCompiledCodeEntry> InstructionList { get; }
+        IEnumerable<IRiscCompiledCodeEntry> InstructionList { get; }
 
         string DefineLabel(string stLabel);
 
         void UseLabel(string stLabel);
 
-        void Generate(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU cpou);
+        void Generate(ICompiledPOU cpou);
 
-        void AppendEntry(PELTELOR.ElreVia.Core.LanguageModel.IRiscCompiledCodeEntry cceNew);
+        void AppendEntry(IRiscCompiledCodeEntry cceNew);
     }
 }

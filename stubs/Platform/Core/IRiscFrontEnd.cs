@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IRiscFrontEnd
     {
-        void CodeLIntegerCompare(PELTELOR.ElreVia.Core.LanguageModel.Operator op, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, PELTELOR.ElreVia.Core.IRegister reg1, PELTELOR.ElreVia.Core.IRegister reg2, ref PELTELOR.ElreVia.Core.IRegister regDest);
+        void CodeLIntegerCompare(Operator op, TypeClass tc, IRegister reg1, IRegister reg2, ref IRegister regDest);
 
-        void CodeMinMax(PELTELOR.ElreVia.Core.LanguageModel.Operator op, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, PELTELOR.ElreVia.Core.IRegister reg1, PELTELOR.ElreVia.Core.IRegister reg2);
+        void CodeMinMax(Operator op, TypeClass tc, IRegister reg1, IRegister reg2);
 
-        void CodeStringCompare(PELTELOR.ElreVia.Core.LanguageModel.Operator op, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, PELTELOR.ElreVia.Core.IRegister reg1, PELTELOR.ElreVia.Core.IRegister reg2, ref PELTELOR.ElreVia.Core.IRegister regDest);
+        void CodeStringCompare(Operator op, TypeClass tc, IRegister reg1, IRegister reg2, ref IRegister regDest);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IRiscCompiledCode CreateDefaultCompiledCode();
+        IRiscCompiledCode CreateDefaultCompiledCode();
 
-        PELTELOR.ElreVia.Core.IRegisterManager CreateDefaultRegisterManager();
+        IRegisterManager CreateDefaultRegisterManager();
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IRootNodes
     {
-        PELTELOR.ElreVia.Controls.Controls.ITreeTableNode[] ToArray();
+        ITreeTableNode[] ToArray();
     }
 }

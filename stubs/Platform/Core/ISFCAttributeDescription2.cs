@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ISFCAttributeDescription2 : PELTELOR.ElreVia.Utilities.ISFCAttributeDescription
+    public interface ISFCAttributeDescription2 : ISFCAttributeDescription
     {
         bool EditorVisibilityHint { get; }
     }

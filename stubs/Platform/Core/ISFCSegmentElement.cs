@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.SFCObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ISFCSegmentElement
@@ -6,6 +8,6 @@ namespace PELTELOR.ElreVia.Core
         long IdParent { get; set; }
 
         long Id { get; set; }
-        void Accept(PELTELOR.ElreVia.SFCObject.ISFCElementVisitor arg0);
+        void Accept(ISFCElementVisitor arg0);
     }
 }

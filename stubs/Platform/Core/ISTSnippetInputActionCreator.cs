@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ISTSnippetInputActionCreator : PELTELOR.ElreVia.VisualElem.IInputActionCreator
+    public interface ISTSnippetInputActionCreator : IInputActionCreator
     {
         string STSnippet { get; set; }
     }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.TextDocument;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ISTSnippetProvider
     {
-        string GetLanguageModelSnippet(PELTELOR.ElreVia.TextDocument.ITextDocument textDocument, PELTELOR.ElreVia.Core.LanguageModel.IScanner scanner);
+        string GetLanguageModelSnippet(ITextDocument textDocument, IScanner scanner);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ISVInterceptionProvider
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.SVNodesPastingEventArgs> SVNodesPastingInterception;
+        event EventHandler<SVNodesPastingEventArgs> SVNodesPastingInterception;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.SVNodesRemovingEventArgs> SVNodesRemovingInterception;
+        event EventHandler<SVNodesRemovingEventArgs> SVNodesRemovingInterception;
     }
 }

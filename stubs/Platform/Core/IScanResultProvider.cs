@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IScanResultProvider
     {
-        System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.ScannerDeviceItem> ReadResult(System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.IScanConnector> connectors);
+        List<ScannerDeviceItem> ReadResult(List<IScanConnector> connectors);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IScanner2 : PELTELOR.ElreVia.Core.LanguageModel.IScanner
+    public interface IScanner2 : IScanner
     {
         bool IncludePositionPragmas { get; set; }
     }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IScannerGateway
     {
-        void NominateDevice(PELTELOR.ElreVia.DeviceObject.IDeviceObject device, PELTELOR.ElreVia.DeviceObject.ScannerDeviceItem scandevice);
+        void NominateDevice(IDeviceObject device, ScannerDeviceItem scandevice);
 
-        void IdentifyDevice(PELTELOR.ElreVia.DeviceObject.IDeviceObject device, PELTELOR.ElreVia.DeviceObject.ScannerDeviceItem scandevice, bool bChecked);
+        void IdentifyDevice(IDeviceObject device, ScannerDeviceItem scandevice, bool bChecked);
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.ScannerDeviceItem> ScanForDevices(PELTELOR.ElreVia.DeviceObject.IDeviceObject rootDevice);
+        List<ScannerDeviceItem> ScanForDevices(IDeviceObject rootDevice);
     }
 }

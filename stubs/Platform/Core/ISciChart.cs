@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Ethercat.EtherCATModuleClass;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ISciChart
     {
-        PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IData Data { get; }
+        IData Data { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ISciChartController
     {
-        void AnimateZoomExtentsX(System.TimeSpan arg0);
+        void AnimateZoomExtentsX(TimeSpan arg0);
     }
 }

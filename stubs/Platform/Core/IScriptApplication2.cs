@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IScriptApplication2 : PELTELOR.ElreVia.Core.IScriptApplication
+    public interface IScriptApplication2 : IScriptApplication
     {
     }
 }

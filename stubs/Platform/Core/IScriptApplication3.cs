@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IScriptApplication3 : PELTELOR.ElreVia.Core.IScriptApplication2
+    public interface IScriptApplication3 : IScriptApplication2
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IScriptApplication4 : PELTELOR.ElreVia.Core.IScriptApplication3
+    public interface IScriptApplication4 : IScriptApplication3
     {
     }
 }

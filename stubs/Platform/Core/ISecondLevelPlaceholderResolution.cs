@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.TargetSettings;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ISecondLevelPlaceholderResolution
     {
-        string ResolvePlaceholder(PELTELOR.ElreVia.Core.TargetSettings.ITargetSettings targetSettings, System.Guid typeGuid, string stPlaceholderName, string stDefaultLibrary, out string stDefaultNamespace);
+        string ResolvePlaceholder(ITargetSettings targetSettings, Guid typeGuid, string stPlaceholderName, string stDefaultLibrary, out string stDefaultNamespace);
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Security;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ISecureChannel
     {
-        PELTELOR.ElreVia.Core.Security.ITlsCommunicationValidator TlsCommunicationValidator { get; set; }
+        ITlsCommunicationValidator TlsCommunicationValidator { get; set; }
 
         string NodeName { get; set; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ISeparatorToolbarItem : PELTELOR.ElreVia.Core.IToolbarItemBase
+    public interface ISeparatorToolbarItem : IToolbarItemBase
     {
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ISequenceStatement3 : PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement2
+    public interface ISequenceStatement3 : ISequenceStatement2
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.IStatement> StatementList { get; }
+        IEnumerable<IStatement> StatementList { get; }
     }
 }

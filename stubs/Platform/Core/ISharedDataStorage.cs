@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ISharedDataStorage
     {
-        void Save(System.IO.Stream stringTableStream, System.IO.Stream schemaTableStream);
+        void Save(Stream stringTableStream, Stream schemaTableStream);
 
-        void Load(PELTELOR.ElreVia.Utilities.ChunkedMemoryStream stringTableStream, PELTELOR.ElreVia.Utilities.ChunkedMemoryStream schemaTableStream);
+        void Load(ChunkedMemoryStream stringTableStream, ChunkedMemoryStream schemaTableStream);
     }
 }

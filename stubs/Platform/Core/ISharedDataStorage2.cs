@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ISharedDataStorage2 : PELTELOR.ElreVia.Core.ISharedDataStorage
+    public interface ISharedDataStorage2 : ISharedDataStorage
     {
         void CompactTables();
 

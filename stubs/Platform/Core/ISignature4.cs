@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ISignature4 : PELTELOR.ElreVia.Core.LanguageModel.ISignature3
+    public interface ISignature4 : ISignature3
     {
         string ChecksumNoInit { get; }
 

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ISpecificTypeInformation
     {
-        System.Type Type { get; }
+        Type Type { get; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IStepInPosition
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint StepOutBreakpoint { get; }
+        IBreakpoint StepOutBreakpoint { get; }
 
         int SignatureId { get; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IStringTable3 : PELTELOR.ElreVia.Core.Objects.IStringTable2
+    public interface IStringTable3 : IStringTable2
     {
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IStringValue
     {
-        int CompareTo(PELTELOR.ElreVia.Core.IStringValue arg0);
+        int CompareTo(IStringValue arg0);
     }
 }

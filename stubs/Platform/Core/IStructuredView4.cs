@@ -1,8 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IStructuredView4 : PELTELOR.ElreVia.Core.Objects.IStructuredView3
+    public interface IStructuredView4 : IStructuredView3
     {
-        void CopyToStream(PELTELOR.ElreVia.Core.Objects.ISVNode[] nodes, System.IO.Stream outStream, System.Guid gUID_COMPACTXMLARCHIVEWRITER, PELTELOR.ElreVia.Core.Components.Profile profile, string stProfileName, bool arg5, PELTELOR.ElreVia.Core.StructuredViewCopyNodeEventHandler arg6, PELTELOR.ElreVia.Core.IArchiveReporter archiveReporter);
+        void CopyToStream(ISVNode[] nodes, Stream outStream, Guid gUID_COMPACTXMLARCHIVEWRITER, Profile profile, string stProfileName, bool arg5, StructuredViewCopyNodeEventHandler arg6, IArchiveReporter archiveReporter);
     }
 }

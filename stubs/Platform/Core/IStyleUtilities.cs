@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VisualStyles;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IStyleUtilities
     {
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.VisualStyles.IVisualizationStyleEntry> FilterStyleEntries(PELTELOR.ElreVia.VisualStyles.IVisualizationStyle style, object color);
+        ICollection<IVisualizationStyleEntry> FilterStyleEntries(IVisualizationStyle style, object color);
 
-        PELTELOR.ElreVia.VisualStyles.IVisualizationStyle DeriveStyle(int nProjectHandle, System.Guid gdVisu, out string stStyle);
+        IVisualizationStyle DeriveStyle(int nProjectHandle, Guid gdVisu, out string stStyle);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IStyleUtilities3 : PELTELOR.ElreVia.Utilities.IStyleUtilities2
+    public interface IStyleUtilities3 : IStyleUtilities2
     {
     }
 }

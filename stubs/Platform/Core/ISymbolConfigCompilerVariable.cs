@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ISymbolConfigCompilerVariable
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable4 CompilerVariable { get; }
+        IVariable4 CompilerVariable { get; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ISymbolConfigVariable2 : PELTELOR.ElreVia.Utilities.ISymbolConfigVariable
+    public interface ISymbolConfigVariable2 : ISymbolConfigVariable
     {
         string TypeLibraryId { get; }
 

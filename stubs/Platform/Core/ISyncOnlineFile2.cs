@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ISyncOnlineFile2 : PELTELOR.ElreVia.Core.Online.ISyncOnlineFile
+    public interface ISyncOnlineFile2 : ISyncOnlineFile
     {
         bool AlreadyUpToDate { get; set; }
 

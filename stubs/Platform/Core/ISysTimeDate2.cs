@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisuGenerated;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ISysTimeDate2 : PELTELOR.ElreVia.VisuGenerated.ISysTimeDate
+    public interface ISysTimeDate2 : ISysTimeDate
     {
     }
 }

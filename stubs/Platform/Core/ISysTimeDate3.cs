@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ISysTimeDate3 : PELTELOR.ElreVia.Core.ISysTimeDate2
+    public interface ISysTimeDate3 : ISysTimeDate2
     {
         int Get_wmilliseconds();
 

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ITStorageWrapper
@@ -6,6 +9,6 @@ namespace PELTELOR.ElreVia.Core
         public ITStorageWrapper(string olhFile, bool arg1)
         {
         }
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.FileObject> foCollection { get; set; }
+        public IEnumerable<FileObject> foCollection { get; set; }
     }
 }

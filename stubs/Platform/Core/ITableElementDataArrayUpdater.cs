@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ITableElementDataArrayUpdater
     {
-        void UpdateDataArray(PELTELOR.ElreVia.VisualElem.IVisualElem visualElem, System.Guid guidOwningObject);
+        void UpdateDataArray(IVisualElem visualElem, Guid guidOwningObject);
 
-        bool HasArrayDeclarationChanged(PELTELOR.ElreVia.VisualElem.IVisualElem visualElem, System.Guid guidOwningObject);
+        bool HasArrayDeclarationChanged(IVisualElem visualElem, Guid guidOwningObject);
     }
 }

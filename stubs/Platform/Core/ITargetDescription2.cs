@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITargetDescription2 : PELTELOR.ElreVia.Core.Online.ITargetDescription
+    public interface ITargetDescription2 : ITargetDescription
     {
-        PELTELOR.ElreVia.Core.Online.ITargetIdent Ident { get; }
+        ITargetIdent Ident { get; }
 
         string TypeName { get; }
 
-        PELTELOR.ElreVia.Core.Online.IDeviceAddress Address { get; }
+        IDeviceAddress Address { get; }
 
         string VendorName { get; set; }
     }

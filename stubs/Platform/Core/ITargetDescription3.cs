@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITargetDescription3 : PELTELOR.ElreVia.Core.ITargetDescription2
+    public interface ITargetDescription3 : ITargetDescription2
     {
-        PELTELOR.ElreVia.Core.Online.IDeviceAddress Address { get; }
+        IDeviceAddress Address { get; }
 
         string BlockDriverAddress { get; set; }
 
-        PELTELOR.ElreVia.Core.Online.BlockDriverType BlockDriver { get; set; }
+        BlockDriverType BlockDriver { get; set; }
 
         string VendorName { get; set; }
 

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITargetDescription4 : PELTELOR.ElreVia.Core.ITargetDescription3
+    public interface ITargetDescription4 : ITargetDescription3
     {
-        PELTELOR.ElreVia.Core.RuntimeEncryptionSupport Encryption { get; set; }
+        RuntimeEncryptionSupport Encryption { get; set; }
 
-        PELTELOR.ElreVia.Core.Online.BlockDriverType RuntimeBlockDriver { get; set; }
+        BlockDriverType RuntimeBlockDriver { get; set; }
 
-        PELTELOR.ElreVia.Core.Online.BlockDriverType GatewayBlockDriver { get; set; }
+        BlockDriverType GatewayBlockDriver { get; set; }
 
         uint RtsMaxChannels { get; set; }
 

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.TargetSettings;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ITargetSettingsMgrProvider
     {
-        PELTELOR.ElreVia.Core.TargetSettings.ITargetSettingsManager Value { get; }
+        ITargetSettingsManager Value { get; }
     }
 }

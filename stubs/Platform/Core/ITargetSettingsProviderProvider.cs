@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.TargetSettings;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ITargetSettingsProviderProvider
     {
-        PELTELOR.ElreVia.Core.TargetSettings.ITargetSettingsProvider Value { get; }
+        ITargetSettingsProvider Value { get; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ITargetVisualizationViewSettings
     {
-        System.Drawing.Size ClientSize { get; }
+        Size ClientSize { get; }
 
         string StartVisu { get; }
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TaskConfig;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITaskChecker6 : PELTELOR.ElreVia.TaskConfig.ITaskChecker5
+    public interface ITaskChecker6 : ITaskChecker5
     {
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ITemporaryLoginCredentialsContext
     {
-        PELTELOR.ElreVia.Core.CredentialSourceKind PermittedSourceKindsForFallback { get; }
+        CredentialSourceKind PermittedSourceKindsForFallback { get; }
 
-        bool QueryForCredentials(object sender, PELTELOR.ElreVia.Core.Online.IOnlineManagerProvideCredentialsArgs args);
+        bool QueryForCredentials(object sender, IOnlineManagerProvideCredentialsArgs args);
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TextList;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ITextListObjectImplementation
     {
-        PELTELOR.ElreVia.TextList.ITextListObject TextListObject { get; }
+        ITextListObject TextListObject { get; }
 
         string TextListName { get; }
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Security;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITlsCommunicationValidator2 : PELTELOR.ElreVia.Core.Security.ITlsCommunicationValidator
+    public interface ITlsCommunicationValidator2 : ITlsCommunicationValidator
     {
         string GetCustomNodeNameForClientAuthentication(string stNodeName);
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IToolbar2 : PELTELOR.ElreVia.Core.Views.IToolbar
+    public interface IToolbar2 : IToolbar
     {
         string DefaultName { get; }
 

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ITraceMgrInfoAssignmentBuilder
     {
-        object CreateAssignment(string arg0, PELTELOR.ElreVia.Core.LanguageModel.IExpression arg1);
+        object CreateAssignment(string arg0, IExpression arg1);
     }
 }

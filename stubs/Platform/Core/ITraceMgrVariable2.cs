@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITraceMgrVariable2 : PELTELOR.ElreVia.Core.Online.ITraceMgrVariable
+    public interface ITraceMgrVariable2 : ITraceMgrVariable
     {
-        PELTELOR.ElreVia.VisualElem.INamedStyleColor MaxStyleColor { get; set; }
+        INamedStyleColor MaxStyleColor { get; set; }
 
-        PELTELOR.ElreVia.VisualElem.INamedStyleColor MinStyleColor { get; set; }
+        INamedStyleColor MinStyleColor { get; set; }
 
-        PELTELOR.ElreVia.VisualElem.INamedStyleColor GraphStyleColor { get; set; }
+        INamedStyleColor GraphStyleColor { get; set; }
 
         int GraphColor { get; }
     }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITraceMgrVariable3 : PELTELOR.ElreVia.Core.ITraceMgrVariable2
+    public interface ITraceMgrVariable3 : ITraceMgrVariable2
     {
         string VisibilityVariableName { get; set; }
 
-        System.Collections.Generic.List<ulong> TimeStampBuffer { get; }
+        List<ulong> TimeStampBuffer { get; }
 
-        PELTELOR.ElreVia.Core.IValueBuffer ValueBuffer { get; }
+        IValueBuffer ValueBuffer { get; }
 
-        PELTELOR.ElreVia.Core.Online.ITraceMgrInfo tmiVariableInfo { get; }
+        ITraceMgrInfo tmiVariableInfo { get; }
     }
 }

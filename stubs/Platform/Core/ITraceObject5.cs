@@ -1,11 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITraceObject5 : PELTELOR.ElreVia.Core.Objects.ITraceObject4, PELTELOR.ElreVia.Core.ITraceObjectFactory
+    public interface ITraceObject5 : ITraceObject4, ITraceObjectFactory
     {
-        PELTELOR.ElreVia.Core.Components.ITraceRecordList RecordList { get; set; }
+        ITraceRecordList RecordList { get; set; }
 
-        PELTELOR.ElreVia.TraceObject.ITraceVariable CreateTraceVariable();
+        ITraceVariable CreateTraceVariable();
         object CreateTraceMgrPacket();
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ITraceObjectFactory
     {
-        PELTELOR.ElreVia.Core.Online.ITraceMgrVariable CreateTraceMgrVariable();
+        ITraceMgrVariable CreateTraceMgrVariable();
 
         object CreateTraceMgrPacket();
-        bool AcceptsParent(PELTELOR.ElreVia.Core.Objects.IObject objPar);
+        bool AcceptsParent(IObject objPar);
     }
 }

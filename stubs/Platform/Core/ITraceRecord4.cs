@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITraceRecord4 : PELTELOR.ElreVia.Utilities.ITraceRecord3
+    public interface ITraceRecord4 : ITraceRecord3
     {
-        PELTELOR.ElreVia.TraceObject.IAppearanceSettings Appearance { get; set; }
+        IAppearanceSettings Appearance { get; set; }
     }
 }

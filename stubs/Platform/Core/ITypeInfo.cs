@@ -1,19 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ITypeInfo
     {
-        bool IsString(PELTELOR.ElreVia.Core.LanguageModel.TypeClass expectedType);
+        bool IsString(TypeClass expectedType);
 
-        bool IsNumber(PELTELOR.ElreVia.Core.LanguageModel.TypeClass expectedType);
+        bool IsNumber(TypeClass expectedType);
 
-        bool IsReal(PELTELOR.ElreVia.Core.LanguageModel.TypeClass expectedType);
+        bool IsReal(TypeClass expectedType);
 
-        bool IsInteger(PELTELOR.ElreVia.Core.LanguageModel.TypeClass expectedType);
+        bool IsInteger(TypeClass expectedType);
 
-        bool IsBoolean(PELTELOR.ElreVia.Core.LanguageModel.TypeClass expectedType);
+        bool IsBoolean(TypeClass expectedType);
 
-        bool IsSigned(PELTELOR.ElreVia.Core.LanguageModel.TypeClass expectedType);
+        bool IsSigned(TypeClass expectedType);
         object BaseDataType { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITypeInfo2 : PELTELOR.ElreVia.Core.ITypeInfo
+    public interface ITypeInfo2 : ITypeInfo
     {
-        int GetSize(PELTELOR.ElreVia.Core.LanguageModel.TypeClass uDINT, object arg1);
+        int GetSize(TypeClass uDINT, object arg1);
     }
 }

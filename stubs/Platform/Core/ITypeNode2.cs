@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITypeNode2 : PELTELOR.ElreVia.VisualElem.ITypeNode
+    public interface ITypeNode2 : ITypeNode
     {
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITypeNode3 : PELTELOR.ElreVia.Core.ITypeNode2
+    public interface ITypeNode3 : ITypeNode2
     {
         string LibraryId { get; }
 
-        PELTELOR.ElreVia.VisualElem.ITypeNode Parent { get; set; }
+        ITypeNode Parent { get; set; }
 
         string DisplayTextId { get; }
 

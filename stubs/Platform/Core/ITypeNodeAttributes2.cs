@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITypeNodeAttributes2 : PELTELOR.ElreVia.Core.ITypeNodeAttributes
+    public interface ITypeNodeAttributes2 : ITypeNodeAttributes
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITypeNodeAttributes3 : PELTELOR.ElreVia.Core.ITypeNodeAttributes2
+    public interface ITypeNodeAttributes3 : ITypeNodeAttributes2
     {
-        bool HasAttribute(PELTELOR.ElreVia.VisualElem.CommonAttributes ca, uint currentLanguagemodelVersion, out bool bIsDefault);
+        bool HasAttribute(CommonAttributes ca, uint currentLanguagemodelVersion, out bool bIsDefault);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface ITypeNodeCollector
     {
-        void CollectAssignments(PELTELOR.ElreVia.VisualElem.ITypeNode templateNode, object topLevelPosition, ref PELTELOR.ElreVia.Core.Components.IAssignment[] initAssignments, ref PELTELOR.ElreVia.Core.IUpdateAssignment[] updAssignments);
+        void CollectAssignments(ITypeNode templateNode, object topLevelPosition, ref IAssignment[] initAssignments, ref IUpdateAssignment[] updAssignments);
     }
 }

@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IUndoManager2 : PELTELOR.ElreVia.Core.Objects.IUndoManager
+    public interface IUndoManager2 : IUndoManager
     {
-        event PELTELOR.ElreVia.Core.UndoEventHandler ActionRedone;
+        event UndoEventHandler ActionRedone;
 
-        event PELTELOR.ElreVia.Core.UndoEventHandler ActionUndone;
+        event UndoEventHandler ActionUndone;
 
-        event System.EventHandler AfterEndCompoundAction;
+        event EventHandler AfterEndCompoundAction;
 
         bool InRedo { get; }
 
@@ -15,7 +18,7 @@ namespace PELTELOR.ElreVia.Core
 
         bool InCompoundAction { get; }
 
-        event System.EventHandler BeforeBeginCompoundAction;
+        event EventHandler BeforeBeginCompoundAction;
 
         void EndCompoundAction();
 

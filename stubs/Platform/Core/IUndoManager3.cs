@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IUndoManager3 : PELTELOR.ElreVia.Core.IUndoManager2
+    public interface IUndoManager3 : IUndoManager2
     {
         string NextUndoAction { get; }
 
@@ -9,7 +11,7 @@ namespace PELTELOR.ElreVia.Core
 
         object[] UndoActions { get; }
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.UndoEventArgs> ActionPerformed;
+        event EventHandler<UndoEventArgs> ActionPerformed;
 
         void RemoveLastAction();
 

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IUndoManager5 : PELTELOR.ElreVia.Core.Objects.IUndoManager4
+    public interface IUndoManager5 : IUndoManager4
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.UndoEventArgs> BeforeActionRedo;
+        event EventHandler<UndoEventArgs> BeforeActionRedo;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.UndoEventArgs> BeforeActionUndo;
+        event EventHandler<UndoEventArgs> BeforeActionUndo;
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IUndoManager6 : PELTELOR.ElreVia.Core.IUndoManager5
+    public interface IUndoManager6 : IUndoManager5
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.UndoEventArgs> ActionRedoFailed;
+        event EventHandler<UndoEventArgs> ActionRedoFailed;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.UndoEventArgs> ActionUndoFailed;
+        event EventHandler<UndoEventArgs> ActionUndoFailed;
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IUnitConversionBase
     {
-        PELTELOR.ElreVia.Core.IConversionType ConversionType { get; }
+        IConversionType ConversionType { get; }
 
         string ConversionName { get; }
     }

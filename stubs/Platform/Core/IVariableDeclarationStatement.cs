@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVariableDeclarationStatement
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression[] VariableNames { get; }
+        IExpression[] VariableNames { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IType DeclaredType { get; }
+        IType DeclaredType { get; }
 
         object InitializationExpression { get; }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVendorDescription
     {
-        PELTELOR.ElreVia.DeviceObject.IDeviceFamily GetFamily(int nFamilyId);
+        IDeviceFamily GetFamily(int nFamilyId);
         int? VendorId { get; }
     }
 }

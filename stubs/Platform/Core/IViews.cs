@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IViews
     {
-        object Where(System.Action<object> arg0);
+        object Where(Action<object> arg0);
     }
 }

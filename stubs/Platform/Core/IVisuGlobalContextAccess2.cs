@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisuGenerated;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisuGlobalContextAccess2 : PELTELOR.ElreVia.VisuGenerated.IVisuGlobalContextAccess
+    public interface IVisuGlobalContextAccess2 : IVisuGlobalContextAccess
     {
-        void SetVisuDummyTextProperties(PELTELOR.ElreVia.Core.IVisuStructTextProperties textProps);
+        void SetVisuDummyTextProperties(IVisuStructTextProperties textProps);
 
         void SetVisuGlobalsbWString(bool bUseWstring);
 
         void SetVisuGlobalsVisualizationOnline(bool bOnline);
 
-        PELTELOR.ElreVia.Core.IVisuStructTextProperties GetVisuDummyTextProperties();
+        IVisuStructTextProperties GetVisuDummyTextProperties();
     }
 }

@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisuGroupList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.IVisuGroup>
+    public interface IVisuGroupList : IEnumerable<IVisuGroup>
     {
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisuMgmtCollection : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.IVisuGroup>, PELTELOR.ElreVia.Core.IVisuGroupList
+    public interface IVisuMgmtCollection : IEnumerable<IVisuGroup>, IVisuGroupList
     {
-        PELTELOR.ElreVia.Utilities.IVisuGroup[] GetAll();
+        IVisuGroup[] GetAll();
     }
 }

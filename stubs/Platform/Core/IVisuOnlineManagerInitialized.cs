@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisuGenerated;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisuOnlineManagerInitialized
     {
-        void Initialize(System.Guid applicationGuid, PELTELOR.ElreVia.VisuGenerated.IGeneratedVisualizationInstance instance, PELTELOR.ElreVia.VisuGenerated.IVisuMessageManager visuMessageManager);
+        void Initialize(Guid applicationGuid, IGeneratedVisualizationInstance instance, IVisuMessageManager visuMessageManager);
 
         void WriteVariables();
 

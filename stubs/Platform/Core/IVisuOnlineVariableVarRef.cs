@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisuOnlineVariableVarRef
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.Core
 
         object InstancePath { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; }
+        IType Type { get; }
     }
 }

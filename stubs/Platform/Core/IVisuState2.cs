@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisuState2 : PELTELOR.ElreVia.Core.IVisuState
+    public interface IVisuState2 : IVisuState
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisuState3 : PELTELOR.ElreVia.Core.IVisuState2
+    public interface IVisuState3 : IVisuState2
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisuStateData
     {
-        PELTELOR.ElreVia.VisualElem.RenderLocation RenderLocation { get; }
+        RenderLocation RenderLocation { get; }
     }
 }

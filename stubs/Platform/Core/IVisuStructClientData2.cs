@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisuGenerated;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisuStructClientData2 : PELTELOR.ElreVia.VisuGenerated.IVisuStructClientData
+    public interface IVisuStructClientData2 : IVisuStructClientData
     {
         object Get_paintbuffer();
 

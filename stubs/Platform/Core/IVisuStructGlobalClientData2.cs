@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisuStructGlobalClientData2 : PELTELOR.ElreVia.Core.Components.IVisuStructGlobalClientData
+    public interface IVisuStructGlobalClientData2 : IVisuStructGlobalClientData
     {
-        PELTELOR.ElreVia.Core.IVisuFbSimpleRectangleList Get_currentupdaterects();
+        IVisuFbSimpleRectangleList Get_currentupdaterects();
 
         void Set_clientpaintversion(int iVersion);
 

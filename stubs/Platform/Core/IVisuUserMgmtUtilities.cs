@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisuUserMgmtUtilities
     {
-        bool CheckRemoteUserMgmtsSettings(PELTELOR.ElreVia.Core.Objects.IVisualManagerObject5 visManObjParent, out PELTELOR.ElreVia.Core.Objects.IVisuUserManagement visuUserMgmtToUse);
+        bool CheckRemoteUserMgmtsSettings(IVisualManagerObject5 visManObjParent, out IVisuUserManagement visuUserMgmtToUse);
     }
 }

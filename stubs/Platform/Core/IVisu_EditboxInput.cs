@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ConvertedIECCode;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisu_EditboxInput
     {
-        void ResetInput(PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext context);
+        void ResetInput(IGlobalContext context);
 
-        short WriteInputString(object arg0, object clientData, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext context);
+        short WriteInputString(object arg0, object clientData, IGlobalContext context);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualEditor
     {
-        void ExecuteStandardCommand(System.Guid gdCommand);
+        void ExecuteStandardCommand(Guid gdCommand);
 
-        bool CanExecuteStandardCommand(System.Guid gdCommand);
+        bool CanExecuteStandardCommand(Guid gdCommand);
     }
 }

@@ -1,24 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualElemDelegate
     {
-        void AfterSerialize(PELTELOR.ElreVia.VisualElem.ITypeNodeTree typeNodeTree, PELTELOR.ElreVia.Core.IVisualElemMemberProvider visualElemMemberProvider);
+        void AfterSerialize(ITypeNodeTree typeNodeTree, IVisualElemMemberProvider visualElemMemberProvider);
 
         bool NeedsAfterSerialize();
 
-        void AfterDeserialize(PELTELOR.ElreVia.VisualElem.ITypeNodeTree typeNodeTree, PELTELOR.ElreVia.Core.IVisualElemMemberProvider visualElemMemberProvider);
+        void AfterDeserialize(ITypeNodeTree typeNodeTree, IVisualElemMemberProvider visualElemMemberProvider);
 
-        void AfterCreate(PELTELOR.ElreVia.Core.IVisualElemMemberProvider visualElemMemberProvider);
+        void AfterCreate(IVisualElemMemberProvider visualElemMemberProvider);
 
-        object[] GetInternalInputEvents(System.Collections.Hashtable subelements, PELTELOR.ElreVia.VisualElem.IVisualElem callingElem);
+        object[] GetInternalInputEvents(Hashtable subelements, IVisualElem callingElem);
 
-        object GetAdditionalData(object whichData, PELTELOR.ElreVia.Core.IVisualElemMemberProvider visualElemMemberProvider);
+        object GetAdditionalData(object whichData, IVisualElemMemberProvider visualElemMemberProvider);
 
-        System.Collections.Hashtable AfterCreatePropertyTree(System.Collections.Hashtable subElements, System.Guid guidOwningObject, System.Collections.Hashtable m_htObject2PropertyViewNode, PELTELOR.ElreVia.VisualElem.IVisualElem arg3);
+        Hashtable AfterCreatePropertyTree(Hashtable subElements, Guid guidOwningObject, Hashtable m_htObject2PropertyViewNode, IVisualElem arg3);
 
-        bool IsSubelementActive(PELTELOR.ElreVia.VisualElem.IVisualElem element, PELTELOR.ElreVia.VisualElem.IVisualElem subElement);
+        bool IsSubelementActive(IVisualElem element, IVisualElem subElement);
 
-        void BeforeGetSubElements(System.Collections.Hashtable subelements, PELTELOR.ElreVia.VisualElem.IVisualElem callingElem);
+        void BeforeGetSubElements(Hashtable subelements, IVisualElem callingElem);
     }
 }

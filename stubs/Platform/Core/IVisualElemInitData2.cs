@@ -1,13 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualElemInitData2 : PELTELOR.ElreVia.VisualElem.IVisualElemInitData
+    public interface IVisualElemInitData2 : IVisualElemInitData
     {
         string TypeName { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISubElementType SubElementType { get; }
+        ISubElementType SubElementType { get; }
 
-        System.Guid OwningObjectGuid { get; }
+        Guid OwningObjectGuid { get; }
 
         bool InitByDefault { get; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualElemListItem3 : PELTELOR.ElreVia.Core.Components.IVisualElemListItem2
+    public interface IVisualElemListItem3 : IVisualElemListItem2
     {
         bool RectangleType { get; set; }
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualElementInputInformation4 : PELTELOR.ElreVia.VisualElem.IVisualElementInputInformation3
+    public interface IVisualElementInputInformation4 : IVisualElementInputInformation3
     {
         string GetAttributeValue(string arg0);
 

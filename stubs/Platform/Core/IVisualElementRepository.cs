@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualElementRepository
     {
-        event PELTELOR.ElreVia.Core.RepositorySourceUpdatedEventHandler RepositorySourceUpdated;
+        event RepositorySourceUpdatedEventHandler RepositorySourceUpdated;
 
-        PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification[] AllInstalledElements { get; }
+        IVisualElementIdentification[] AllInstalledElements { get; }
 
-        PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification FindInstalledElement(string typeName);
+        IVisualElementIdentification FindInstalledElement(string typeName);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualElementRepository2 : PELTELOR.ElreVia.Core.IVisualElementRepository
+    public interface IVisualElementRepository2 : IVisualElementRepository
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualElementRepository3 : PELTELOR.ElreVia.Core.IVisualElementRepository2
+    public interface IVisualElementRepository3 : IVisualElementRepository2
     {
         void UninstallExtensionFromPackage(string stRepository, string stCompany, string stExtension, string stVersion);
 

@@ -1,22 +1,25 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualElementRepository4 : PELTELOR.ElreVia.Core.IVisualElementRepository3
+    public interface IVisualElementRepository4 : IVisualElementRepository3
     {
-        PELTELOR.ElreVia.Core.IRepositorySourceCollection Sources { get; }
+        IRepositorySourceCollection Sources { get; }
 
-        string CreatePublicElementInterface(PELTELOR.ElreVia.VisualElemRepository.IRepositorySource repository, string stProfile, string stPrevProfile);
+        string CreatePublicElementInterface(IRepositorySource repository, string stProfile, string stPrevProfile);
 
-        PELTELOR.ElreVia.Core.CheckPublicElementInterfaceResult CheckPublicElementInterface(PELTELOR.ElreVia.VisualElemRepository.IRepositorySource repository, string stProfile, string stPrevProfile);
+        CheckPublicElementInterfaceResult CheckPublicElementInterface(IRepositorySource repository, string stProfile, string stPrevProfile);
 
         void EndUpdate();
 
         void BeginUpdate();
 
-        void InstallElementInExtension(PELTELOR.ElreVia.VisualElemRepository.IRepositorySource repository, string stProfileNameToLink, string stCompany, string stExtension, string stVersion, string stLibrary, string stMainLibrary, string stElementPouName);
+        void InstallElementInExtension(IRepositorySource repository, string stProfileNameToLink, string stCompany, string stExtension, string stVersion, string stLibrary, string stMainLibrary, string stElementPouName);
 
-        void UninstallElement(PELTELOR.ElreVia.VisualElemRepository.IRepositorySource repository, PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile profile, PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification identification);
+        void UninstallElement(IRepositorySource repository, IVisualizationProfile profile, IVisualElementIdentification identification);
 
-        void InstallElement(PELTELOR.ElreVia.VisualElemRepository.IRepositorySource result, string stProfile, string stLibrary, string stMainLibrary, string elem);
+        void InstallElement(IRepositorySource result, string stProfile, string stLibrary, string stMainLibrary, string elem);
     }
 }

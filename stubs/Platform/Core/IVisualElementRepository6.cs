@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualElementRepository6 : PELTELOR.ElreVia.VisualElemRepository.IVisualElementRepository5
+    public interface IVisualElementRepository6 : IVisualElementRepository5
     {
-        void UninstallElementFromExtension(PELTELOR.ElreVia.VisualElemRepository.IRepositorySource arg0, PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile3 baseProfileOfVisuExtension, PELTELOR.ElreVia.VisualElemRepository.IVisualizationExtension extension, PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification idElem);
+        void UninstallElementFromExtension(IRepositorySource arg0, IVisualizationProfile3 baseProfileOfVisuExtension, IVisualizationExtension extension, IVisualElementIdentification idElem);
     }
 }

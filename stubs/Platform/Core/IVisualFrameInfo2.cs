@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualFrameInfo2 : PELTELOR.ElreVia.Core.IVisualFrameInfo
+    public interface IVisualFrameInfo2 : IVisualFrameInfo
     {
-        void UpdateReferenceNames(PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory[] arg0);
+        void UpdateReferenceNames(IInputAssistantCategory[] arg0);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualFrameInfo3 : PELTELOR.ElreVia.Core.IVisualFrameInfo2
+    public interface IVisualFrameInfo3 : IVisualFrameInfo2
     {
         object ContainedVisualizations { get; }
 
-        void SetContainedVisualizations(string[] references, int projectHandle, System.Guid appGuid);
+        void SetContainedVisualizations(string[] references, int projectHandle, Guid appGuid);
     }
 }

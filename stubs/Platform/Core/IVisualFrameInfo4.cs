@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualFrameInfo4 : PELTELOR.ElreVia.Core.IVisualFrameInfo3
+    public interface IVisualFrameInfo4 : IVisualFrameInfo3
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.IVisualFrameReference> ReferencedVisualizations { get; }
+        IEnumerable<IVisualFrameReference> ReferencedVisualizations { get; }
 
-        void SetReferencedVisualizations(System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.IVisualFrameReference> references, int projectHandle, System.Guid appGuid);
+        void SetReferencedVisualizations(IEnumerable<IVisualFrameReference> references, int projectHandle, Guid appGuid);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualInformationService2 : PELTELOR.ElreVia.VisualObject.IVisualInformationService
+    public interface IVisualInformationService2 : IVisualInformationService
     {
-        PELTELOR.ElreVia.Core.EDisplayVariant GetCurrentDisplayVariants(int nProjectHandle, System.Guid guidApp);
+        EDisplayVariant GetCurrentDisplayVariants(int nProjectHandle, Guid guidApp);
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualInterfaceService2 : PELTELOR.ElreVia.Core.Objects.IVisualInterfaceService
+    public interface IVisualInterfaceService2 : IVisualInterfaceService
     {
         object GetDeclarationForLanguageModel();
 
-        void Initialize(PELTELOR.ElreVia.VisualObject.IVisualObject visu);
+        void Initialize(IVisualObject visu);
 
-        PELTELOR.ElreVia.VisualObject.IVisualInterfaceVariable[] GetVariables(object local);
+        IVisualInterfaceVariable[] GetVariables(object local);
     }
 }

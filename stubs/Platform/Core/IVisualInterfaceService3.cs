@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualInterfaceService3 : PELTELOR.ElreVia.Core.IVisualInterfaceService2
+    public interface IVisualInterfaceService3 : IVisualInterfaceService2
     {
         object[] GetErrorMessages();
 
-        PELTELOR.ElreVia.VisualObject.IVisualInterfaceVariable[] GetVariables(int arg0);
+        IVisualInterfaceVariable[] GetVariables(int arg0);
 
-        void Initialize(PELTELOR.ElreVia.VisualObject.IVisualObject vo);
+        void Initialize(IVisualObject vo);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualManagerViewSettings7 : PELTELOR.ElreVia.Core.IVisualManagerViewSettings6
+    public interface IVisualManagerViewSettings7 : IVisualManagerViewSettings6
     {
     }
 }

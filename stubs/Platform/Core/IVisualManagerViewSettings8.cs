@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualManagerViewSettings8 : PELTELOR.ElreVia.Core.IVisualManagerViewSettings7
+    public interface IVisualManagerViewSettings8 : IVisualManagerViewSettings7
     {
     }
 }

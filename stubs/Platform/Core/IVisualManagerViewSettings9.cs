@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualManagerViewSettings9 : PELTELOR.ElreVia.Core.IVisualManagerViewSettings8
+    public interface IVisualManagerViewSettings9 : IVisualManagerViewSettings8
     {
     }
 }

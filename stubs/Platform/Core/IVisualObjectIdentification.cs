@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualObjectIdentification
     {
         string LibraryDisplayName { get; set; }
 
-        System.Guid ObjectGuid { get; set; }
+        Guid ObjectGuid { get; set; }
 
         void Clear();
     }

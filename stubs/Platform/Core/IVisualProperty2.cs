@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualProperty2 : PELTELOR.ElreVia.Core.Objects.IVisualProperty
+    public interface IVisualProperty2 : IVisualProperty
     {
-        System.Drawing.Size Size { get; }
+        Size Size { get; }
 
         object VisuSizeMode { get; }
     }

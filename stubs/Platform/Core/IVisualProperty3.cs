@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualProperty3 : PELTELOR.ElreVia.Core.IVisualProperty2
+    public interface IVisualProperty3 : IVisualProperty2
     {
-        PELTELOR.ElreVia.Core.Objects.VisualUsageType UsageType { get; }
+        VisualUsageType UsageType { get; }
 
         bool Internal { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualSourcePosition2 : PELTELOR.ElreVia.Core.IVisualSourcePosition
+    public interface IVisualSourcePosition2 : IVisualSourcePosition
     {
         long Position { get; }
 

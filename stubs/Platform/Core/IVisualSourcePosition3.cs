@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualSourcePosition3 : PELTELOR.ElreVia.Core.IVisualSourcePosition2
+    public interface IVisualSourcePosition3 : IVisualSourcePosition2
     {
         bool HotkeyPosition { get; }
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualSourcePosition4 : PELTELOR.ElreVia.Core.IVisualSourcePosition3
+    public interface IVisualSourcePosition4 : IVisualSourcePosition3
     {
         long Position { get; }
 

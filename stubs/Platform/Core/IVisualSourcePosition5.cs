@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualSourcePosition5 : PELTELOR.ElreVia.Core.IVisualSourcePosition4
+    public interface IVisualSourcePosition5 : IVisualSourcePosition4
     {
         long Position { get; }
 

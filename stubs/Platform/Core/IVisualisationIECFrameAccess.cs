@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualisationIECFrameAccess
     {
-        PELTELOR.ElreVia.Core.IFrameElementBase FindFrameInstance(System.Guid guidFrameElement);
+        IFrameElementBase FindFrameInstance(Guid guidFrameElement);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualizationClientInstantiation
     {
-        PELTELOR.ElreVia.Core.IVisualizationClientInstantiationInformation GetInstantiationInformation(object visualizationInstantiationStorage);
+        IVisualizationClientInstantiationInformation GetInstantiationInformation(object visualizationInstantiationStorage);
 
-        void Initialize(object projectHandle, System.Guid gdVisuManager);
+        void Initialize(object projectHandle, Guid gdVisuManager);
     }
 }

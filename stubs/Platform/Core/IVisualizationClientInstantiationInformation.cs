@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualizationClientInstantiationInformation
     {
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.VisualObject.IVisualObjectId> GetActiveVisualizationsForClient(object projectHandle, object objectGuid);
+        ICollection<IVisualObjectId> GetActiveVisualizationsForClient(object projectHandle, object objectGuid);
     }
 }

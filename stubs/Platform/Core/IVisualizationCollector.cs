@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualizationCollector
     {
-        PELTELOR.ElreVia.VisualObject.IVisualObjectId[] DialogsToInstantiate { get; }
+        IVisualObjectId[] DialogsToInstantiate { get; }
 
-        PELTELOR.ElreVia.VisualObject.IVisualObjectId[] VisualizationsToInstantiate { get; }
+        IVisualObjectId[] VisualizationsToInstantiate { get; }
 
-        void Initialize(int nProjectHandleStartVisu, System.Guid gdApplication, bool arg2, bool arg3);
+        void Initialize(int nProjectHandleStartVisu, Guid gdApplication, bool arg2, bool arg3);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisuGenerated;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualizationData2 : PELTELOR.ElreVia.Core.IVisualizationData
+    public interface IVisualizationData2 : IVisualizationData
     {
-        void AddMapping(PELTELOR.ElreVia.VisuGenerated.IVisualElementIEC elemIEC, PELTELOR.ElreVia.VisualElem.IVisualElem elem);
+        void AddMapping(IVisualElementIEC elemIEC, IVisualElem elem);
     }
 }

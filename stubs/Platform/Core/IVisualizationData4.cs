@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualEditor.Styles;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualizationData4 : PELTELOR.ElreVia.Core.IVisualizationData3
+    public interface IVisualizationData4 : IVisualizationData3
     {
-        PELTELOR.ElreVia.VisualEditor.Styles.IVisualizationStyleProvidesFontInfo VisualizationStyle { get; set; }
+        IVisualizationStyleProvidesFontInfo VisualizationStyle { get; set; }
     }
 }

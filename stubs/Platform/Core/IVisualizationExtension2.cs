@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualizationExtension2 : PELTELOR.ElreVia.VisualElemRepository.IVisualizationExtension
+    public interface IVisualizationExtension2 : IVisualizationExtension
     {
         bool ActivatedByDevice { get; set; }
     }

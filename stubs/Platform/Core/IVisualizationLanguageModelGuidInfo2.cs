@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualizationLanguageModelGuidInfo2 : PELTELOR.ElreVia.Core.IVisualizationLanguageModelGuidInfo
+    public interface IVisualizationLanguageModelGuidInfo2 : IVisualizationLanguageModelGuidInfo
     {
         void AssureAllNecessaryGuidsAvailable();
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualizationLibrary
     {
-        System.Version Version { get; }
+        Version Version { get; }
 
         string Title { get; }
 

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualizationReferenceSearcher
     {
-        PELTELOR.ElreVia.VisualObject.IVisualObjectId[] GetReferencedVisualizations(int nProjectHandleVisuMan, System.Guid appGuid, int nStartProjectHandle, System.Guid startVisuGuid);
+        IVisualObjectId[] GetReferencedVisualizations(int nProjectHandleVisuMan, Guid appGuid, int nStartProjectHandle, Guid startVisuGuid);
     }
 }

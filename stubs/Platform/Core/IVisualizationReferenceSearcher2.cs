@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualizationReferenceSearcher2 : PELTELOR.ElreVia.Core.IVisualizationReferenceSearcher
+    public interface IVisualizationReferenceSearcher2 : IVisualizationReferenceSearcher
     {
-        PELTELOR.ElreVia.VisualObject.IVisualObjectId[] GetReferencedVisualizations(int nProjectHandleVisuMan, System.Guid appGuid, int nStartProjectHandle, System.Guid startVisuGuid, bool arg4);
+        IVisualObjectId[] GetReferencedVisualizations(int nProjectHandleVisuMan, Guid appGuid, int nStartProjectHandle, Guid startVisuGuid, bool arg4);
     }
 }

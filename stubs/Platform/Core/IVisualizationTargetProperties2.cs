@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualizationTargetProperties2 : PELTELOR.ElreVia.Core.IVisualizationTargetProperties
+    public interface IVisualizationTargetProperties2 : IVisualizationTargetProperties
     {
-        PELTELOR.ElreVia.Core.IAvailableTargetConstraintsProvider AvailableTargetConstraints { get; }
+        IAvailableTargetConstraintsProvider AvailableTargetConstraints { get; }
     }
 }

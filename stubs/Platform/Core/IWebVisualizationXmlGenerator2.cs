@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IWebVisualizationXmlGenerator2 : PELTELOR.ElreVia.VisualElem.IWebVisualizationXmlGenerator
+    public interface IWebVisualizationXmlGenerator2 : IWebVisualizationXmlGenerator
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType DetermineResultType(string stRPN);
+        ICompiledType DetermineResultType(string stRPN);
 
         string AddNormalizedComplexVariable(string assignStr);
     }

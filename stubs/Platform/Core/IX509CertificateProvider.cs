@@ -1,22 +1,27 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using PELTELOR.ElreVia.Core.Security;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IX509CertificateProvider
     {
-        System.Security.Cryptography.Oid DigestAlgorithm { get; }
+        Oid DigestAlgorithm { get; }
 
-        System.Security.Cryptography.Oid EncryptionAlgorithm { get; }
+        Oid EncryptionAlgorithm { get; }
 
-        System.Security.Cryptography.X509Certificates.X509Certificate2 GetCertForThumbprint(PELTELOR.ElreVia.Core.Security.X509UseCase tLSClientUserCert, string userAuthenticationThumbprint);
+        X509Certificate2 GetCertForThumbprint(X509UseCase tLSClientUserCert, string userAuthenticationThumbprint);
 
-        bool IsUseCaseEnforced(PELTELOR.ElreVia.Core.Security.X509UseCase verify);
+        bool IsUseCaseEnforced(X509UseCase verify);
 
-        bool IsUseCaseSupported(PELTELOR.ElreVia.Core.Security.X509UseCase sign);
+        bool IsUseCaseSupported(X509UseCase sign);
 
-        void ValidateCertificates(PELTELOR.ElreVia.Core.Security.X509UseCase useCase, System.Security.Cryptography.X509Certificates.X509Certificate2Collection certificates, System.DateTime signingTime);
+        void ValidateCertificates(X509UseCase useCase, X509Certificate2Collection certificates, DateTime signingTime);
 
-        System.DateTime GetUtcTimeStamp(PELTELOR.ElreVia.Core.Security.X509UseCase useCase);
+        DateTime GetUtcTimeStamp(X509UseCase useCase);
 
-        void Initialize(PELTELOR.ElreVia.Core.Security.ISecurityManager securityManager);
+        void Initialize(ISecurityManager securityManager);
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Security.Cryptography.X509Certificates;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IX509SignatureInformationProvider
     {
         string SigningInformation { get; set; }
 
-        System.DateTime TimeStampUtc { get; set; }
+        DateTime TimeStampUtc { get; set; }
 
-        void SetCertificates(System.Security.Cryptography.X509Certificates.X509Certificate2Collection arg0);
+        void SetCertificates(X509Certificate2Collection arg0);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IXValues : System.Collections.Generic.IEnumerable<object>
+    public interface IXValues : IEnumerable<object>
     {
-        System.TimeSpan First();
+        TimeSpan First();
 
-        System.TimeSpan Last();
+        TimeSpan Last();
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Xml;
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IXmlSnippet
     {
-        void AppendXmlSnippet(System.Xml.XmlTextWriter xmlwriter);
+        void AppendXmlSnippet(XmlTextWriter xmlwriter);
     }
 }

@@ -1,46 +1,48 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ImplVarList
     {
         public static string GetImplicitParallelBranchVariableName(string objectName, object id, bool arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string GetImplicitLegacyBranchVariableName(string objectName, string n)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string GetImpliciteEnEnoVariableName(string objectName, object id)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string GetImpliciteEnVariableName(string objectName, object id)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string GetImplicitVariableName(string objectName, object id, int value)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string GetImplicitBranchVariableName(string objectName, object varId)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string GetImplicitTriggerVariableName(string objectName, object id, object rtrig)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string GetImplicitTriggerVariableName(string objectName, object id, int nInputPinIndex, object rtrig)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

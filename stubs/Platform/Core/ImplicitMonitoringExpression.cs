@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ImplicitMonitoringExpression
     {
-        public ImplicitMonitoringExpression(PELTELOR.ElreVia.Core.ImplicitVarRef arg0)
+        public ImplicitMonitoringExpression(ImplicitVarRef arg0)
         {
         }
     }

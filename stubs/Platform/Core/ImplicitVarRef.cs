@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ImplicitVarRef
     {
-        public ImplicitVarRef(System.Guid applicationGuid, object arg1, PELTELOR.ElreVia.Core.LanguageModel.IAbsoluteAddressInfo implicitRetainAddress)
+        public ImplicitVarRef(Guid applicationGuid, object arg1, IAbsoluteAddressInfo implicitRetainAddress)
         {
         }
     }

@@ -1,4 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ImportDialog
@@ -6,28 +11,28 @@ namespace PELTELOR.ElreVia.Core
         public ImportDialog()
         {
         }
-        public PELTELOR.ElreVia.Core.Objects.IPSNode SelectedTargetNode { get; set; }
+        public IPSNode SelectedTargetNode { get; set; }
 
-        public System.Windows.Forms.DialogResult DialogResult { get; set; }
+        public DialogResult DialogResult { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IPSObjectStreamEntry> GetSelectedEntries()
+        public IEnumerable<IPSObjectStreamEntry> GetSelectedEntries()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Close()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Show(object frameForm)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(PELTELOR.ElreVia.Core.Objects.IPSObjectStreamEntry[] entries)
+        public void Initialize(IPSObjectStreamEntry[] entries)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ImportErrorMessage
@@ -7,7 +9,7 @@ namespace PELTELOR.ElreVia.Core
         {
         }
 
-        public ImportErrorMessage(System.Exception exc)
+        public ImportErrorMessage(Exception exc)
         {
         }
     }

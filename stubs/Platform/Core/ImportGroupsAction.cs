@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ImportGroupsAction
     {
-        public ImportGroupsAction(PELTELOR.ElreVia.Controls.Controls.TreeTableView groupsView, PELTELOR.ElreVia.Core.GroupListModel groupListModel, PELTELOR.ElreVia.Core.UserListModel userListModel, System.Windows.Forms.UserControl rightsMgmtPage, PELTELOR.ElreVia.Core.IDeviceUserManagement userMgmt, string[] groupNames, string[][] userNames)
+        public ImportGroupsAction(TreeTableView groupsView, GroupListModel groupListModel, UserListModel userListModel, UserControl rightsMgmtPage, IDeviceUserManagement userMgmt, string[] groupNames, string[][] userNames)
         {
         }
     }

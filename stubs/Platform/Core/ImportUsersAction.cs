@@ -1,9 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ImportUsersAction
     {
-        public ImportUsersAction(System.Windows.Forms.UserControl arg0, PELTELOR.ElreVia.Controls.Controls.TreeTableView usersView, PELTELOR.ElreVia.Core.GroupListModel groupListModel, PELTELOR.ElreVia.Core.UserListModel userListModel, PELTELOR.ElreVia.Core.IDeviceUserManagement userMgmt, System.Guid[] userSids, string[] userNames, string[][] userGroupNames)
+        public ImportUsersAction(UserControl arg0, TreeTableView usersView, GroupListModel groupListModel, UserListModel userListModel, IDeviceUserManagement userMgmt, Guid[] userSids, string[] userNames, string[][] userGroupNames)
         {
         }
     }

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ImportUsersDialog
@@ -6,14 +10,14 @@ namespace PELTELOR.ElreVia.Core
         public ImportUsersDialog()
         {
         }
-        public void GetSelection(out System.Guid[] userSids, out string[] userNames, out string[][] userGroupNames)
+        public void GetSelection(out Guid[] userSids, out string[] userNames, out string[][] userGroupNames)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Windows.Forms.DialogResult ShowDialog(PELTELOR.ElreVia.DeviceEditor.IEditorPage3 arg0)
+        public DialogResult ShowDialog(IEditorPage3 arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

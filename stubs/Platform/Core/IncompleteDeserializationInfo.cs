@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class IncompleteDeserializationInfo
     {
         public static object Unknown()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class InitValueDialog
@@ -8,17 +12,17 @@ namespace PELTELOR.ElreVia.Core
         }
         public string GetInitValue()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.IWin32Window owner)
+        public DialogResult ShowDialog(IWin32Window owner)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(string stVariable, string stType, string stInitValue, PELTELOR.ElreVia.Core.Objects.IMetaObjectStub invokedBy)
+        public void Initialize(string stVariable, string stType, string stInitValue, IMetaObjectStub invokedBy)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

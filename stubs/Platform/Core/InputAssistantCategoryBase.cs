@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class InputAssistantCategoryBase
@@ -6,9 +10,9 @@ namespace PELTELOR.ElreVia.Core
         public InputAssistantCategoryBase(object arg0)
         {
         }
-        public PELTELOR.ElreVia.Core.LanguageModel.ISignature SignCurrent { get; set; }
+        public ISignature SignCurrent { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.TypeClass[] typeClasses { get; set; }
+        public TypeClass[] typeClasses { get; set; }
 
         public object AssistantScope { get; set; }
 
@@ -20,29 +24,29 @@ namespace PELTELOR.ElreVia.Core
 
         public object typesToExclude { get; set; }
 
-        public void SetProvider(PELTELOR.ElreVia.InputAssistant.IAdditionalInputAssistantItemsProvider provider)
+        public void SetProvider(IAdditionalInputAssistantItemsProvider provider)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.InputAssistant.IInputAssistantItem[] GetItems(bool bStructuredView, int nProjectHandle, System.Guid objectGuid)
+        public IInputAssistantItem[] GetItems(bool bStructuredView, int nProjectHandle, Guid objectGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool IsEmpty(int nProjectHandle, System.Guid objectGuid)
+        public bool IsEmpty(int nProjectHandle, Guid objectGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ClearItems()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetFlag(PELTELOR.ElreVia.Core.LanguageModel.SelectorFlags signaturesSelectable, bool bSetTrue)
+        public void SetFlag(SelectorFlags signaturesSelectable, bool bSetTrue)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,16 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class InputAssistantCategoryModel : PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel
+    public class InputAssistantCategoryModel : AbstractTreeTableModel
     {
-        public InputAssistantCategoryModel(PELTELOR.ElreVia.InputAssistant.IInputAssistantTarget target, object assistantScope)
+        public InputAssistantCategoryModel(IInputAssistantTarget target, object assistantScope)
         {
         }
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory> Categories { get; set; }
+        public IEnumerable<IInputAssistantCategory> Categories { get; set; }
 
         public void ClearRootNodes()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class InputAssistantCategoryNode
     {
-        public PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory Category { get; set; }
+        public IInputAssistantCategory Category { get; set; }
     }
 }

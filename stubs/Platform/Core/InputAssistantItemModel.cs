@@ -1,9 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class InputAssistantItemModel : PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel
+    public class InputAssistantItemModel : AbstractTreeTableModel
     {
-        public InputAssistantItemModel(int nProjectHandle, System.Guid objectGuid, object showAddressColumn, object showOriginColumn, object showTypeColumn, PELTELOR.ElreVia.Controls.Controls.TreeTableView itemsView)
+        public InputAssistantItemModel(int nProjectHandle, Guid objectGuid, object showAddressColumn, object showOriginColumn, object showTypeColumn, TreeTableView itemsView)
         {
         }
         public PELTELOR.ElreVia.Core.Breakpoints.ISentinel Sentinel { get; set; }
@@ -18,32 +22,32 @@ namespace PELTELOR.ElreVia.Core
 
         public void RestoreColumnWidths()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SaveColumnWidths()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Sort(int column)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetCategory(PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory category, bool force, object assistantScope)
+        public void SetCategory(IInputAssistantCategory category, bool force, object assistantScope)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetRootNodes(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.InputAssistantItemNode[] FindItemNodePath(string stItemToSelect)
+        public InputAssistantItemNode[] FindItemNodePath(string stItemToSelect)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

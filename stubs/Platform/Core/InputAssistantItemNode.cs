@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class InputAssistantItemNode
     {
-        public PELTELOR.ElreVia.InputAssistant.IInputAssistantItem Item { get; set; }
+        public IInputAssistantItem Item { get; set; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class InsertDynamicArrayNodeButtonRendererEditorFactory
     {
-        public InsertDynamicArrayNodeButtonRendererEditorFactory(PELTELOR.ElreVia.Core.Objects.GenericObject2 caller)
+        public InsertDynamicArrayNodeButtonRendererEditorFactory(GenericObject2 caller)
         {
         }
     }

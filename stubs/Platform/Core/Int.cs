@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class Int
     {
-        public static PELTELOR.ElreVia.Core.Int ParseLiteral(string st)
+        public static Int ParseLiteral(string st)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class Int16Union
@@ -7,7 +9,7 @@ namespace PELTELOR.ElreVia.Core
 
         public void ToArray(int arg0, byte[] byBuffer)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class IntelliSenseEventArgs : System.EventArgs
+    public class IntelliSenseEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.Core.ISelectedItem SelectedItem { get; set; }
+        public ISelectedItem SelectedItem { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void IntelliSenseEventHandler(object sender, PELTELOR.ElreVia.Core.IntelliSenseEventArgs e);
+    public delegate void IntelliSenseEventHandler(object sender, IntelliSenseEventArgs e);
 }

@@ -1,4 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class IntelliSenseView
@@ -6,26 +11,26 @@ namespace PELTELOR.ElreVia.Core
         public IntelliSenseView()
         {
         }
-        public event PELTELOR.ElreVia.Core.IntelliSenseEventHandler Done;
+        public event IntelliSenseEventHandler Done;
 
         public void Close(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetSelection(string stIntellisenseToken, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Show(System.Drawing.Point pt, int nWidth)
+        public void Show(Point pt, int nWidth)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(System.Windows.Forms.TextBox textBox, PELTELOR.ElreVia.Controls.Controls.IntelliSenseItem[] isits)
+        public void Initialize(TextBox textBox, IntelliSenseItem[] isits)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,24 +1,27 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class InternalSecureStream : System.IO.MemoryStream
+    public class InternalSecureStream : MemoryStream
     {
-        public InternalSecureStream(PELTELOR.ElreVia.Core.IChannel4 arg0)
+        public InternalSecureStream(IChannel4 arg0)
         {
         }
         public void ReadEncryptedResponseFinish()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.CryptHeader ReadEncryptedResponseStart(System.IAsyncResult result)
+        public CryptHeader ReadEncryptedResponseStart(IAsyncResult result)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.IO.Stream CreateEncryptedSendStream(object secureRequestID)
+        public Stream CreateEncryptedSendStream(object secureRequestID)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
     }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class InvalidProjectHandleException : System.Exception
+    public class InvalidProjectHandleException : Exception
     {
         public InvalidProjectHandleException() { }
 
         public InvalidProjectHandleException(string message) : base(message) { }
 
-        public InvalidProjectHandleException(string message, System.Exception innerException) : base(message, innerException) { }
+        public InvalidProjectHandleException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class InvalidVarRefException : System.Exception
+    public class InvalidVarRefException : Exception
     {
         public InvalidVarRefException() { }
 
         public InvalidVarRefException(string message) : base(message) { }
 
-        public InvalidVarRefException(string message, System.Exception innerException) : base(message, innerException) { }
+        public InvalidVarRefException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ItemsCollectionEditor
     {
-        public static event System.EventHandler ItemsChanged;
+        public static event EventHandler ItemsChanged;
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class LastChange
@@ -8,11 +10,11 @@ namespace PELTELOR.ElreVia.Core
         }
         public int ModCount { get; set; }
 
-        public System.DateTime Time { get; set; }
+        public DateTime Time { get; set; }
 
         public void Update()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

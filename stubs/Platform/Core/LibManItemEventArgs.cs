@@ -1,11 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class LibManItemEventArgs : System.EventArgs
+    public class LibManItemEventArgs : EventArgs
     {
-        public LibManItemEventArgs(PELTELOR.ElreVia.LibManObject.ILibManItem item)
+        public LibManItemEventArgs(ILibManItem item)
         {
         }
-        public PELTELOR.ElreVia.Utilities.IItem Item { get; set; }
+        public IItem Item { get; set; }
     }
 }

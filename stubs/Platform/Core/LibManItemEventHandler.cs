@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void LibManItemEventHandler(object sender, PELTELOR.ElreVia.Core.LibManItemEventArgs e);
+    public delegate void LibManItemEventHandler(object sender, LibManItemEventArgs e);
 }

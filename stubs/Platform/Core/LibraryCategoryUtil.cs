@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class LibraryCategoryUtil
     {
-        public static System.Array ParseLibraryCategoriesFile(string arg0, out System.Guid[] rgGuids)
+        public static Array ParseLibraryCategoriesFile(string arg0, out Guid[] rgGuids)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,60 +1,64 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.External;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class LibraryLoader
     {
         public static bool IsCompiledLibrary(string path)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public System.Exception TryLoadLibrary(PELTELOR.ElreVia.LibManObject.IManagedLibrary effectiveResolution, string stPath, object arg2, bool arg3)
+        public Exception TryLoadLibrary(IManagedLibrary effectiveResolution, string stPath, object arg2, bool arg3)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Exception TryLoadLibrary(string stPath, System.Guid projectConverterFactoryGuid)
+        public Exception TryLoadLibrary(string stPath, Guid projectConverterFactoryGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool ParseDisplayName(string displayName, out string title, out string version, out string vendor)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void UpdateLibrariesPerApplication(PELTELOR.ElreVia.Core.ILibraryResolutionContext ctx, PELTELOR.ElreVia.LibManObject.ILibManObject8 arg1)
+        public void UpdateLibrariesPerApplication(ILibraryResolutionContext ctx, ILibManObject8 arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Exception TryLoadLibrary(string stPath)
+        public Exception TryLoadLibrary(string stPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.LibManObject.ILibManItem[] GetDependencies(PELTELOR.ElreVia.Core.ILibraryResolutionContext ctx, string stResolution, int nRootLibManProjectHandle, System.Guid rootLibManObjectGuid)
+        public ILibManItem[] GetDependencies(ILibraryResolutionContext ctx, string stResolution, int nRootLibManProjectHandle, Guid rootLibManObjectGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.External.IFileReference GetFileReference(string stFileName)
+        public IFileReference GetFileReference(string stFileName)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void UnloadTemporaryLibrary(string id2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public string LoadTemporaryLibrary(PELTELOR.ElreVia.LibManObject.IManagedLibrary newerLibrary, string stPath, out PELTELOR.ElreVia.Core.External.IFileReference dummy)
+        public string LoadTemporaryLibrary(IManagedLibrary newerLibrary, string stPath, out IFileReference dummy)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void LoadSystemLibrary(string strLibrary, int iProjectHandle, System.Guid empty)
+        public void LoadSystemLibrary(string strLibrary, int iProjectHandle, Guid empty)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

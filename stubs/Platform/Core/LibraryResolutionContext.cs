@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class LibraryResolutionContext
@@ -6,14 +9,14 @@ namespace PELTELOR.ElreVia.Core
         public LibraryResolutionContext()
         {
         }
-        public void PutPath(PELTELOR.ElreVia.LibManObject.IManagedLibrary effectiveResolution, string stPath)
+        public void PutPath(IManagedLibrary effectiveResolution, string stPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool GetPath(PELTELOR.ElreVia.LibManObject.IManagedLibrary effectiveResolution, out string stPath)
+        public bool GetPath(IManagedLibrary effectiveResolution, out string stPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

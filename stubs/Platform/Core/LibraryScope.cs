@@ -1,23 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class LibraryScope
     {
-        public LibraryScope(PELTELOR.ElreVia.LibManObject.ILibManItem arg0, object arg1, PELTELOR.ElreVia.Utilities.LDictionary<string, object> htLibrariesFlat)
+        public LibraryScope(ILibManItem arg0, object arg1, LDictionary<string, object> htLibrariesFlat)
         {
         }
         public string Namespace { get; set; }
 
         public object PCC { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.ISignature FindSignature(string stType, out PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext pccFound)
+        public ISignature FindSignature(string stType, out IPreCompileContext pccFound)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.LibraryScope GetLibScopeByNamespace(string stNamespace)
+        public LibraryScope GetLibScopeByNamespace(string stNamespace)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

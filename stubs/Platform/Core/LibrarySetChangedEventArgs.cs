@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class LibrarySetChangedEventArgs : System.EventArgs
+    public class LibrarySetChangedEventArgs : EventArgs
     {
-        public System.Guid AppObjectGuid { get; set; }
+        public Guid AppObjectGuid { get; set; }
     }
 }

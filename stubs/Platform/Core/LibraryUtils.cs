@@ -1,26 +1,30 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class LibraryUtils
     {
-        public static bool LibraryToInsert(PELTELOR.ElreVia.Core.Objects.SingleLibraryInformation sli)
+        public static bool LibraryToInsert(SingleLibraryInformation sli)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool AddLibraryAsPlaceholder(PELTELOR.ElreVia.LibManObject.ILibManObject libman, PELTELOR.ElreVia.Core.Objects.SingleLibraryInformation sli, bool arg2)
+        public static bool AddLibraryAsPlaceholder(ILibManObject libman, SingleLibraryInformation sli, bool arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void AddManagedLibrary(PELTELOR.ElreVia.LibManObject.ILibManObject libman, string stLibraryName, bool arg2)
+        public static void AddManagedLibrary(ILibManObject libman, string stLibraryName, bool arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void AssureLibraryManager(int iProjectToWorkOn, System.Guid gdParent, out System.Guid gdLibMan)
+        public static void AssureLibraryManager(int iProjectToWorkOn, Guid gdParent, out Guid gdLibMan)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class LineChangeCommittedEventArgs : System.EventArgs
+    public class LineChangeCommittedEventArgs : EventArgs
     {
         public int Line { get; set; }
     }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class LoadingStuffHelper
@@ -8,22 +11,22 @@ namespace PELTELOR.ElreVia.Core
         }
         public void FinishLoadAllProjects(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AssureLibraryLoadedWithDependencies(string stPrevVisuElemBaseLibrary, bool arg1, PELTELOR.ElreVia.Core.LanguageModel.LibraryPlaceholderDefinitions placeholdersToDefineForPrev)
+        public void AssureLibraryLoadedWithDependencies(string stPrevVisuElemBaseLibrary, bool arg1, LibraryPlaceholderDefinitions placeholdersToDefineForPrev)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void UndoAll()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AssurePrimaryProject()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

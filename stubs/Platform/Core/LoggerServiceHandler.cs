@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class LoggerServiceHandler
     {
-        public LoggerServiceHandler(PELTELOR.ElreVia.Core.Online.IOnlineDevice20 arg0)
+        public LoggerServiceHandler(IOnlineDevice20 arg0)
         {
         }
     }

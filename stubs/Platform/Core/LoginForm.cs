@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class LoginForm
@@ -8,17 +11,17 @@ namespace PELTELOR.ElreVia.Core
         }
         public void GetFormData(out string stUser, out string stPassword, out string stSerialNumber)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Windows.Forms.DialogResult ShowDialog()
+        public DialogResult ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetFormData(string stUser, string empty, string stSlaveSerial, bool bUserReadOnly)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class MailboxCmdType
@@ -6,7 +8,7 @@ namespace PELTELOR.ElreVia.Core
         public MailboxCmdType()
         {
         }
-        public System.Array Data { get; set; }
+        public Array Data { get; set; }
 
         public int Timeout { get; set; }
 

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class MainForm
@@ -8,7 +12,7 @@ namespace PELTELOR.ElreVia.Core
         public MainForm()
         {
         }
-        public event System.EventHandler<System.Windows.Forms.FormClosingEventArgs> FormClosing;
+        public event EventHandler<FormClosingEventArgs> FormClosing;
 
         public object splitContainer1 { get; set; }
 
@@ -16,12 +20,12 @@ namespace PELTELOR.ElreVia.Core
 
         public void Close()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.Views.IView OpenView(object aC3xxViewFactory, string arg1)
+        public IView OpenView(object aC3xxViewFactory, string arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,27 +1,32 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.PackageManagement.Properties;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class Manager
     {
-        public static PELTELOR.ElreVia.PackageManagement.Properties.IHasAnnotation Package { get; set; }
+        public static IHasAnnotation Package { get; set; }
 
-        public static PELTELOR.ElreVia.Core.IPackageDesignerViewPresenter PackageDesignerViewPresenter { get; set; }
+        public static IPackageDesignerViewPresenter PackageDesignerViewPresenter { get; set; }
 
-        public static PELTELOR.ElreVia.Core.IPackageDesignContext PackageDesignContext { get; set; }
+        public static IPackageDesignContext PackageDesignContext { get; set; }
 
-        public static bool CheckDuplicateStringId(System.Collections.Generic.List<string> idList, out string error)
+        public static bool CheckDuplicateStringId(List<string> idList, out string error)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void SaveStreamToFile(object stream, string stFullPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.Windows.Forms.TreeNode GetNodeByTag(object item, object nodes)
+        public static TreeNode GetNodeByTag(object item, object nodes)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class MarkRange
     {
-        public System.Drawing.Brush Brush { get; set; }
+        public Brush Brush { get; set; }
 
         public object Length { get; set; }
 

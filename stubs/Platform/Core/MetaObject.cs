@@ -1,17 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class MetaObject
     {
         public static int ProjectHandle { get; set; }
 
-        public static System.Guid ParentObjectGuid { get; set; }
+        public static Guid ParentObjectGuid { get; set; }
 
-        public static System.Guid ObjectGuid { get; set; }
+        public static Guid ObjectGuid { get; set; }
 
         public static string Name { get; set; }
 
-        public MetaObject(int nProjectHandle, PELTELOR.ElreVia.Core.IProjectSourceNode node, System.Guid structuredViewGuid)
+        public MetaObject(int nProjectHandle, IProjectSourceNode node, Guid structuredViewGuid)
         {
         }
 
@@ -19,14 +22,14 @@ namespace PELTELOR.ElreVia.Core
         {
         }
 
-        public MetaObject(int nProjectHandle, System.Guid newObjectGuid, PELTELOR.ElreVia.Core.Objects.IObject arg2, string stName)
+        public MetaObject(int nProjectHandle, Guid newObjectGuid, IObject arg2, string stName)
         {
         }
         public long TimeStamp { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.IObject Object { get; set; }
+        public IObject Object { get; set; }
 
-        public System.Guid Namespace { get; set; }
+        public Guid Namespace { get; set; }
 
         public bool IsObjectLoaded { get; set; }
 
@@ -36,38 +39,38 @@ namespace PELTELOR.ElreVia.Core
 
         public object ObjectType { get; set; }
 
-        public System.Guid[] SubObjectGuids { get; set; }
+        public Guid[] SubObjectGuids { get; set; }
 
         public bool OrderedSubObjects { get; set; }
 
-        public void SetObject(PELTELOR.ElreVia.Core.Objects.IObject obj, bool bIllegalTypeLoaded, long nNewTimestamp)
+        public void SetObject(IObject obj, bool bIllegalTypeLoaded, long nNewTimestamp)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void CopyPropertiesFrom(object moTmp)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Dispose()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddProperty(PELTELOR.ElreVia.Core.Objects.IObjectProperty property, bool arg1)
+        public void AddProperty(IObjectProperty property, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void EnsureObjectLoaded()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void ReplaceObject(PELTELOR.ElreVia.Core.Objects.IObject arg0)
+        public void ReplaceObject(IObject arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

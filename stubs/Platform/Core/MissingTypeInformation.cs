@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class MissingTypeInformation
@@ -7,7 +9,7 @@ namespace PELTELOR.ElreVia.Core
 
         public object OwningPackageName { get; set; }
 
-        public System.Guid OwningPackageId { get; set; }
+        public Guid OwningPackageId { get; set; }
 
         public object MissingTypeGuid { get; set; }
     }

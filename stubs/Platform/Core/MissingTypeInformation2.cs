@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class MissingTypeInformation2
     {
-        public MissingTypeInformation2(object missingTypeGuid, string empty, System.Version arg2, object owningPackageId, object owningPackageName, object owningPackageVersion)
+        public MissingTypeInformation2(object missingTypeGuid, string empty, Version arg2, object owningPackageId, object owningPackageName, object owningPackageVersion)
         {
         }
-        public System.Guid OwningPackageId { get; set; }
+        public Guid OwningPackageId { get; set; }
 
         public object OwningPackageVersion { get; set; }
 

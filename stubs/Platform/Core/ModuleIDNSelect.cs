@@ -1,31 +1,36 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ModuleIDNSelect
     {
         public void GetFormData(object[] fItem)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Windows.Forms.DialogResult ShowDialog(PELTELOR.ElreVia.DeviceEditor.IEditorPage arg0)
+        public DialogResult ShowDialog(IEditorPage arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetFormData(object fItem, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void LoadObjectDirectory(PELTELOR.ElreVia.DeviceObject.IConnector arg0, bool arg1, int arg2)
+        public void LoadObjectDirectory(IConnector arg0, bool arg1, int arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int GetNumberSelected()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

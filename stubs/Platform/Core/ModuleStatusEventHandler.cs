@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void ModuleStatusEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.IModuleStatusEventArgs e);
+    public delegate void ModuleStatusEventHandler(object sender, IModuleStatusEventArgs e);
 }

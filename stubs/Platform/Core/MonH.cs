@@ -1,51 +1,57 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class MonH
     {
-        public static int GetByteSize(PELTELOR.ElreVia.Core.LanguageModel.IAbsoluteAddressInfo aai, bool bByteSupport)
+        public static int GetByteSize(IAbsoluteAddressInfo aai, bool bByteSupport)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public static System.Collections.Generic.IList<byte> CreateMonitoring2ReadByteCode(PELTELOR.ElreVia.Core.Online.IOnlineDevice20 arg0, PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo ai, out uint uiByteSize, out string stErrorMsg)
+        public static IList<byte> CreateMonitoring2ReadByteCode(IOnlineDevice20 arg0, IAddressInfo ai, out uint uiByteSize, out string stErrorMsg)
         {
-            throw new System.NotImplementedException();
-        }
-
-        public static PELTELOR.ElreVia.Core.Online.VarRefState TranslateMonitoringError(object code)
-        {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.Online.IMonitoringServiceReader CreateMonitoringServiceReader(object onlineDevice, object expressions)
+        public static VarRefState TranslateMonitoringError(object code)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Utilities.IMonitoringServiceWriter CreateMonitoringServiceWriter(object onlineDevice)
+        public static IMonitoringServiceReader CreateMonitoringServiceReader(object onlineDevice, object expressions)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.LanguageModel.ByteOrder TargetByteOrderToByteOrder(PELTELOR.ElreVia.Core.Online.TargetByteOrder byteOrderTarget)
+        public static IMonitoringServiceWriter CreateMonitoringServiceWriter(object onlineDevice)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool UseCmpMonitor2(PELTELOR.ElreVia.Core.Online.IOnlineDevice device)
+        public static ByteOrder TargetByteOrderToByteOrder(TargetByteOrder byteOrderTarget)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.MonH.TargetProps DetermineTargetProps(PELTELOR.ElreVia.Core.Online.IOnlineDevice device)
+        public static bool UseCmpMonitor2(IOnlineDevice device)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
+        }
+
+        public static MonH.TargetProps DetermineTargetProps(IOnlineDevice device)
+        {
+            throw new NotImplementedException();
         }
         public class TargetProps
         {
             public bool bByteSupport { get; set; }
 
-            public PELTELOR.ElreVia.Core.Online.TargetByteOrder targetByteOrder { get; set; }
+            public TargetByteOrder targetByteOrder { get; set; }
         }
     }
 }

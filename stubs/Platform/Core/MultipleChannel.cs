@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class MultipleChannel
@@ -6,9 +8,9 @@ namespace PELTELOR.ElreVia.Core
         public MultipleChannel()
         {
         }
-        public System.Collections.Generic.IList<string> liGlobalConditions { get; set; }
+        public IList<string> liGlobalConditions { get; set; }
 
-        public System.Collections.Generic.List<string> liChannelNames { get; set; }
+        public List<string> liChannelNames { get; set; }
 
         public string stUniqueName { get; set; }
 

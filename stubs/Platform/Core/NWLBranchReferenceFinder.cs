@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class NWLBranchReferenceFinder
     {
-        public NWLBranchReferenceFinder(PELTELOR.ElreVia.Utilities.LDictionary<int, PELTELOR.ElreVia.Utilities.LList<long>> references)
+        public NWLBranchReferenceFinder(LDictionary<int, LList<long>> references)
         {
         }
     }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class NWLElementPosition
@@ -15,11 +17,11 @@ namespace PELTELOR.ElreVia.Core
 
         public static long Combine(object id, long lElementPosition)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public static void Split(long nOffsetInPosition, out long nObjId, out long nElement)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class NWLItemIdAdder
     {
-        public NWLItemIdAdder(PELTELOR.ElreVia.Core.Objects.IUniqueIdGenerator idGenerator)
+        public NWLItemIdAdder(IUniqueIdGenerator idGenerator)
         {
         }
     }

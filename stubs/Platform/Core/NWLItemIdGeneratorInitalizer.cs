@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class NWLItemIdGeneratorInitalizer
     {
-        public NWLItemIdGeneratorInitalizer(PELTELOR.ElreVia.Core.Objects.IUniqueIdGenerator idGenerator)
+        public NWLItemIdGeneratorInitalizer(IUniqueIdGenerator idGenerator)
         {
         }
     }

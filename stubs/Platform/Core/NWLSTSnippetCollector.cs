@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class NWLSTSnippetCollector
@@ -6,7 +9,7 @@ namespace PELTELOR.ElreVia.Core
         public NWLSTSnippetCollector(long nObjId)
         {
         }
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Objects.ISTSnippet> STSnippets { get; set; }
+        public IList<ISTSnippet> STSnippets { get; set; }
 
         public object Item { get; set; }
     }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class NWLTextItemCollector
@@ -6,6 +8,6 @@ namespace PELTELOR.ElreVia.Core
         public NWLTextItemCollector()
         {
         }
-        public PELTELOR.ElreVia.Core.Objects.SearchableTextBlock[] Result { get; set; }
+        public SearchableTextBlock[] Result { get; set; }
     }
 }

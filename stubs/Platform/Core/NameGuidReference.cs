@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class NameGuidReference
     {
-        public NameGuidReference(System.Guid gdChild, string stCurrentName)
+        public NameGuidReference(Guid gdChild, string stCurrentName)
         {
         }
-        public System.Guid Guid { get; set; }
+        public Guid Guid { get; set; }
     }
 }

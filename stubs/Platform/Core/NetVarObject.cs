@@ -1,16 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.GVLObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class NetVarObject
     {
-        public PELTELOR.ElreVia.ApplicationObject.INetVarTargetSettings NetVarTargetSettings { get; set; }
+        public INetVarTargetSettings NetVarTargetSettings { get; set; }
 
-        public PELTELOR.ElreVia.GVLObject.INetVarProperties NetVarProperties { get; set; }
+        public INetVarProperties NetVarProperties { get; set; }
 
         public bool IsSender { get; set; }
 
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
 
-        public PELTELOR.ElreVia.Core.IApplication Application { get; set; }
+        public IApplication Application { get; set; }
     }
 }

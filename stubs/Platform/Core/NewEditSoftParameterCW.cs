@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class NewEditSoftParameterCW
@@ -6,11 +9,11 @@ namespace PELTELOR.ElreVia.Core
         public NewEditSoftParameterCW()
         {
         }
-        public PELTELOR.ElreVia.Core.LanguageModel.ViewModelBase DataContext { get; set; }
+        public ViewModelBase DataContext { get; set; }
 
         public void ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class NonDisposingStreamWrapper
     {
-        public NonDisposingStreamWrapper(PELTELOR.ElreVia.Utilities.AuthFileStream memStream)
+        public NonDisposingStreamWrapper(AuthFileStream memStream)
         {
         }
     }

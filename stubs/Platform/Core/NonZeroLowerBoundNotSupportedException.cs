@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class NonZeroLowerBoundNotSupportedException : System.Exception
+    public class NonZeroLowerBoundNotSupportedException : Exception
     {
         public NonZeroLowerBoundNotSupportedException() { }
 
         public NonZeroLowerBoundNotSupportedException(string message) : base(message) { }
 
-        public NonZeroLowerBoundNotSupportedException(string message, System.Exception innerException) : base(message, innerException) { }
+        public NonZeroLowerBoundNotSupportedException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,22 +1,25 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class NsHelperCacheManager
     {
-        public static PELTELOR.ElreVia.Core.NsHelperCacheManager.NsHelperCacheInstance GetInstance()
+        public static NsHelperCacheManager.NsHelperCacheInstance GetInstance()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public class NsHelperCacheInstance
         {
             public void ClearInstance()
             {
-                throw new System.NotImplementedException();
+                throw new NotImplementedException();
             }
 
-            public string[] GetNameSpace(PELTELOR.ElreVia.Controls.Controls.ITreeTableModel arg0, string libraryId)
+            public string[] GetNameSpace(ITreeTableModel arg0, string libraryId)
             {
-                throw new System.NotImplementedException();
+                throw new NotImplementedException();
             }
         }
     }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void OnChangingPreparedValuesEventHandler(object sender, PELTELOR.ElreVia.Core.LanguageModel.IVarRef varRef);
+    public delegate void OnChangingPreparedValuesEventHandler(object sender, IVarRef varRef);
 }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void OnWritingVariablesEventHandler(object sender, PELTELOR.ElreVia.Core.Online.OnlineEventArgs e);
+    public delegate void OnWritingVariablesEventHandler(object sender, OnlineEventArgs e);
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class OnlineSelectedCfcParametersVM
@@ -6,6 +7,6 @@ namespace PELTELOR.ElreVia.Core
         public OnlineSelectedCfcParametersVM(object wizardManager)
         {
         }
-        public PELTELOR.ElreVia.Core.ISelectedToolBoxItemParameters SelectedToolBoxItemParameters { get; set; }
+        public ISelectedToolBoxItemParameters SelectedToolBoxItemParameters { get; set; }
     }
 }

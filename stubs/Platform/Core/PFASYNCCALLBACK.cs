@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class PFASYNCCALLBACK
     {
-        public PFASYNCCALLBACK(System.Action<PELTELOR.ElreVia.Core.Online.ASYNCRESULT> enumDevicesAsyncCallback)
+        public PFASYNCCALLBACK(Action<ASYNCRESULT> enumDevicesAsyncCallback)
         {
         }
     }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class PGNSubNode
     {
-        public PELTELOR.ElreVia.Core.IItemData ItemData { get; set; }
+        public IItemData ItemData { get; set; }
     }
 }

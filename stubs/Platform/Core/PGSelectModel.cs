@@ -1,19 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class PGSelectModel : PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel
+    public class PGSelectModel : AbstractTreeTableModel
     {
-        public PGSelectModel(PELTELOR.ElreVia.Controls.Controls.TreeTableView PGTreeTable)
+        public PGSelectModel(TreeTableView PGTreeTable)
         {
         }
         public void AddPGNode(object pg)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SortByColumn(int column)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

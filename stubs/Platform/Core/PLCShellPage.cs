@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class PLCShellPage
@@ -6,9 +9,9 @@ namespace PELTELOR.ElreVia.Core
         public PLCShellPage()
         {
         }
-        public void Initialize(PELTELOR.ElreVia.Core.Components.ICommunicationEditor arg0)
+        public void Initialize(ICommunicationEditor arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class PLCShellServiceHandler
     {
-        public PLCShellServiceHandler(PELTELOR.ElreVia.Core.Online.IOnlineDevice20 arg0)
+        public PLCShellServiceHandler(IOnlineDevice20 arg0)
         {
         }
     }

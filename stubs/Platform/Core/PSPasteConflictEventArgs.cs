@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class PSPasteConflictEventArgs : System.EventArgs
+    public class PSPasteConflictEventArgs : EventArgs
     {
         public object Cancel { get; set; }
 
@@ -9,7 +11,7 @@ namespace PELTELOR.ElreVia.Core
 
         public void SetOverwriteFlag(int i, object arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class PagesClipboardContentCollector
@@ -6,6 +8,6 @@ namespace PELTELOR.ElreVia.Core
         public PagesClipboardContentCollector(object adapter)
         {
         }
-        public PELTELOR.ElreVia.CFCObject.ICFCItem[] ItemsToCopy { get; set; }
+        public ICFCItem[] ItemsToCopy { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ParameterMenuVM
@@ -8,12 +10,12 @@ namespace PELTELOR.ElreVia.Core
         }
         public void Dispose()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Initialise()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,21 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class PerformSetAccessStateOperation
     {
-        public PerformSetAccessStateOperation(System.Windows.Forms.UserControl symbolConfigEditor)
+        public PerformSetAccessStateOperation(UserControl symbolConfigEditor)
         {
         }
         public bool WasEffective { get; set; }
 
         public void Redo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void PerformAndRecord(object newCheckState, object toRemove)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

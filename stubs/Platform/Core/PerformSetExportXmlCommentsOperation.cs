@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class PerformSetExportXmlCommentsOperation
     {
-        public PerformSetExportXmlCommentsOperation(System.Windows.Forms.UserControl arg0, bool bNewValue, bool bOldValue)
+        public PerformSetExportXmlCommentsOperation(UserControl arg0, bool bNewValue, bool bOldValue)
         {
         }
         public void Redo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

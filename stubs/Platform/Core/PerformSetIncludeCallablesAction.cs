@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class PerformSetIncludeCallablesAction
     {
-        public PerformSetIncludeCallablesAction(System.Windows.Forms.UserControl arg0, bool newIsChecked, bool oldIsChecked)
+        public PerformSetIncludeCallablesAction(UserControl arg0, bool newIsChecked, bool oldIsChecked)
         {
         }
         public void Redo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

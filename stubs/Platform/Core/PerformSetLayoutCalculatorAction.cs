@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class PerformSetLayoutCalculatorAction
     {
-        public PerformSetLayoutCalculatorAction(System.Windows.Forms.UserControl arg0, System.Guid newGuid, System.Guid oldGuid)
+        public PerformSetLayoutCalculatorAction(UserControl arg0, Guid newGuid, Guid oldGuid)
         {
         }
         public void Redo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class PerformSetSupportOPCUAOperation
     {
-        public PerformSetSupportOPCUAOperation(System.Windows.Forms.UserControl arg0, bool newValue, bool oldValue)
+        public PerformSetSupportOPCUAOperation(UserControl arg0, bool newValue, bool oldValue)
         {
         }
         public void Redo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

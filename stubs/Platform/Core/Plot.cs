@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.FPlot;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class Plot
     {
         public PELTELOR.ElreVia.FPlot.IConfig Config { get; set; }
 
-        public PELTELOR.ElreVia.FPlot.Interval ComputeMinMaxY()
+        public Interval ComputeMinMaxY()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetXRange(PELTELOR.ElreVia.FPlot.Interval iXrange)
+        public void SetXRange(Interval iXrange)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class PluginVersionConstraint
     {
-        public System.Version MinimumVersion { get; set; }
+        public Version MinimumVersion { get; set; }
 
-        public System.Guid PluginGuid { get; set; }
+        public Guid PluginGuid { get; set; }
     }
 }

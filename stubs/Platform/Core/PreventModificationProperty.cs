@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class PreventModificationProperty
     {
-        public PreventModificationProperty(PELTELOR.ElreVia.Core.ModificationOption options)
+        public PreventModificationProperty(ModificationOption options)
         {
         }
     }

@@ -1,30 +1,33 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ProfileList
     {
         public string[] GetProfiles()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public PELTELOR.ElreVia.Core.Components.Profile GetProfile(string stProfile)
+        public Profile GetProfile(string stProfile)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void DeleteProfile(string stProfileName)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ImportProfile(string extractedLocalPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SaveProfile(string currentTargetProfile, PELTELOR.ElreVia.Core.Components.Profile profile)
+        public void SaveProfile(string currentTargetProfile, Profile profile)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,20 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class Profiler
     {
-        public System.Guid CurrentTaskGuid { get; set; }
+        public Guid CurrentTaskGuid { get; set; }
 
-        public event System.EventHandler CalltreeChanged;
+        public event EventHandler CalltreeChanged;
 
         public bool IsActive()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.IProfilingInfoNode GetCallTree(object name)
+        public IProfilingInfoNode GetCallTree(object name)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,31 +1,36 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TaskConfig;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ProfilingConfigModel
     {
         public static object I18N(string arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public ProfilingConfigModel(object editor, PELTELOR.ElreVia.TaskConfig.ITaskObject task, PELTELOR.ElreVia.Core.IProfilingInfoNode callTree, PELTELOR.ElreVia.Controls.Controls.TreeTableView configView, PELTELOR.ElreVia.Core.Profiler profiler)
+        public ProfilingConfigModel(object editor, ITaskObject task, IProfilingInfoNode callTree, TreeTableView configView, Profiler profiler)
         {
         }
-        public PELTELOR.ElreVia.Core.Objects.IEditor Editor { get; set; }
+        public IEditor Editor { get; set; }
 
-        public void RaiseChanged(PELTELOR.ElreVia.Controls.Controls.TreeTableModelEventArgs arg0)
+        public void RaiseChanged(TreeTableModelEventArgs arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.TaskConfig.ITaskObject GetTask()
+        public ITaskObject GetTask()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.Profiler GetProfiler()
+        public Profiler GetProfiler()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

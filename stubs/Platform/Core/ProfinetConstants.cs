@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ProfinetConstants
     {
-        public static PELTELOR.ElreVia.Core.IConnectorType ConnectorType { get; set; }
+        public static IConnectorType ConnectorType { get; set; }
     }
 }

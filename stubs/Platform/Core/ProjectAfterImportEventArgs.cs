@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class ProjectAfterImportEventArgs : System.EventArgs
+    public class ProjectAfterImportEventArgs : EventArgs
     {
-        public ProjectAfterImportEventArgs(PELTELOR.ElreVia.Core.IProjectConverter converter, int nProjectHandle, System.Exception exProblem)
+        public ProjectAfterImportEventArgs(IProjectConverter converter, int nProjectHandle, Exception exProblem)
         {
         }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void ProjectAfterImportEventHandler(object sender, PELTELOR.ElreVia.Core.ProjectAfterImportEventArgs e);
+    public delegate void ProjectAfterImportEventHandler(object sender, ProjectAfterImportEventArgs e);
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class ProjectBeforeImportEventArgs : System.EventArgs
+    public class ProjectBeforeImportEventArgs : EventArgs
     {
-        public ProjectBeforeImportEventArgs(PELTELOR.ElreVia.Core.IProjectConverter converter, int nProjectHandle)
+        public ProjectBeforeImportEventArgs(IProjectConverter converter, int nProjectHandle)
         {
         }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void ProjectBeforeImportEventHandler(object sender, PELTELOR.ElreVia.Core.ProjectBeforeImportEventArgs e);
+    public delegate void ProjectBeforeImportEventHandler(object sender, ProjectBeforeImportEventArgs e);
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void ProjectClosedEventHandler(object sender, PELTELOR.ElreVia.Core.ProjectClosedEventArgs e);
+    public delegate void ProjectClosedEventHandler(object sender, ProjectClosedEventArgs e);
 }

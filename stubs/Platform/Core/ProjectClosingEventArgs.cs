@@ -1,15 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class ProjectClosingEventArgs : System.EventArgs
+    public class ProjectClosingEventArgs : EventArgs
     {
         public object Exception { get; set; }
 
         public int ProjectHandle { get; set; }
 
-        public void Cancel(PELTELOR.ElreVia.Core.CancelledByUserException arg0)
+        public void Cancel(CancelledByUserException arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

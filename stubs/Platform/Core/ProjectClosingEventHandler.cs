@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void ProjectClosingEventHandler(object sender, PELTELOR.ElreVia.Core.ProjectClosingEventArgs e);
+    public delegate void ProjectClosingEventHandler(object sender, ProjectClosingEventArgs e);
 }

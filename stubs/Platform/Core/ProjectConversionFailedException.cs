@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class ProjectConversionFailedException : System.Exception
+    public class ProjectConversionFailedException : Exception
     {
         public ProjectConversionFailedException() { }
 
         public ProjectConversionFailedException(string message) : base(message) { }
 
-        public ProjectConversionFailedException(string message, System.Exception innerException) : base(message, innerException) { }
+        public ProjectConversionFailedException(string message, Exception innerException) : base(message, innerException) { }
         public bool Partially { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void ProjectImportedEventHandler(PELTELOR.ElreVia.Core.IProject project);
+    public delegate void ProjectImportedEventHandler(IProject project);
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ProjectInfoInputDialog
@@ -12,14 +15,14 @@ namespace PELTELOR.ElreVia.Core
 
         public object Title { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.IWin32Window owner)
+        public DialogResult ShowDialog(IWin32Window owner)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Initialize(string stPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

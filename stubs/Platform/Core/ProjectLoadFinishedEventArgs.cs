@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class ProjectLoadFinishedEventArgs : System.EventArgs
+    public class ProjectLoadFinishedEventArgs : EventArgs
     {
         public int ProjectHandle { get; set; }
     }

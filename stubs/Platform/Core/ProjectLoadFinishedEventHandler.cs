@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void ProjectLoadFinishedEventHandler(object sender, PELTELOR.ElreVia.Core.ProjectLoadFinishedEventArgs e);
+    public delegate void ProjectLoadFinishedEventHandler(object sender, ProjectLoadFinishedEventArgs e);
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void ProjectLoadedEventHandler(object sender, PELTELOR.ElreVia.Core.ProjectLoadedEventArgs e);
+    public delegate void ProjectLoadedEventHandler(object sender, ProjectLoadedEventArgs e);
 }

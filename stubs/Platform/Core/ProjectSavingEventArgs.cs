@@ -1,15 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class ProjectSavingEventArgs : System.EventArgs
+    public class ProjectSavingEventArgs : EventArgs
     {
         public int ProjectHandle { get; set; }
 
         public object Exception { get; set; }
 
-        public void Cancel(PELTELOR.ElreVia.Core.SilentOperationCancelledException arg0)
+        public void Cancel(SilentOperationCancelledException arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

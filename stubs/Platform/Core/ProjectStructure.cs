@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ProjectStructure
@@ -6,29 +8,29 @@ namespace PELTELOR.ElreVia.Core
         public ProjectStructure(object arg0)
         {
         }
-        public void HandleUndoMgrAfterEndCompoundAction2(System.EventArgs e)
+        public void HandleUndoMgrAfterEndCompoundAction2(EventArgs e)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void HandleUndoMgrAfterEndCompoundAction(System.EventArgs e)
+        public void HandleUndoMgrAfterEndCompoundAction(EventArgs e)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void HandleUndoMgrActionRedone(PELTELOR.ElreVia.Core.UndoEventArgs e)
+        public void HandleUndoMgrActionRedone(UndoEventArgs e)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void HandleUndoMgrActionUndone(PELTELOR.ElreVia.Core.UndoEventArgs e)
+        public void HandleUndoMgrActionUndone(UndoEventArgs e)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Guid GetSVGuidForRootObject(object objectType)
+        public Guid GetSVGuidForRootObject(object objectType)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

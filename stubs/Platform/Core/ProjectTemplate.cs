@@ -1,15 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ProjectTemplate
     {
-        public static PELTELOR.ElreVia.Core.ProjectTemplate CreateProjectTemplate(string stTemplate)
+        public static ProjectTemplate CreateProjectTemplate(string stTemplate)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public PELTELOR.ElreVia.Core.IProject Execute(string stProjectName, string stProjectLocation)
+        public IProject Execute(string stProjectName, string stProjectLocation)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.PropertyView;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class PropertyControl : System.Windows.Forms.Control
+    public class PropertyControl : Control
     {
         public PropertyControl()
         {
@@ -16,49 +22,49 @@ namespace PELTELOR.ElreVia.Core
 
         public bool SortAscending { get; set; }
 
-        public PELTELOR.ElreVia.Core.Views.IView PropertyModelProvider { get; set; }
+        public IView PropertyModelProvider { get; set; }
 
         public string Name { get; set; }
 
-        public PELTELOR.ElreVia.Core.IBounds Bounds { get; set; }
+        public IBounds Bounds { get; set; }
 
-        public event System.EventHandler SizeChanged;
+        public event EventHandler SizeChanged;
 
-        public event System.EventHandler ColumnWidthsChanged;
+        public event EventHandler ColumnWidthsChanged;
 
-        public PELTELOR.ElreVia.Controls.Controls.IPropertyNode[] GetSelectedNodes()
+        public IPropertyNode[] GetSelectedNodes()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SelectAll()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int GetNodeCount()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public long GetEditPositionOffset(PELTELOR.ElreVia.PropertyView.IPropertyViewNode node, int nIndex)
+        public long GetEditPositionOffset(IPropertyViewNode node, int nIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetEditPositionOffset(PELTELOR.ElreVia.PropertyView.IPropertyViewNode node, int nIndex, long lPositionOffset, bool bCancelEdit)
+        public void SetEditPositionOffset(IPropertyViewNode node, int nIndex, long lPositionOffset, bool bCancelEdit)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void ChangeSelection(PELTELOR.ElreVia.Controls.Controls.IPropertyNode[] inodes)
+        public void ChangeSelection(IPropertyNode[] inodes)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void UpdateModel()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

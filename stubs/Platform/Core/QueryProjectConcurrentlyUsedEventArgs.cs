@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class QueryProjectConcurrentlyUsedEventArgs : System.EventArgs
+    public class QueryProjectConcurrentlyUsedEventArgs : EventArgs
     {
         public object MachineName { get; set; }
 
@@ -9,12 +11,12 @@ namespace PELTELOR.ElreVia.Core
 
         public void CancelOpen()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ContinueOpen()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class QuickTipHeaderLine
     {
-        public QuickTipHeaderLine(string libraryPath, System.Drawing.FontStyle regular)
+        public QuickTipHeaderLine(string libraryPath, FontStyle regular)
         {
         }
     }

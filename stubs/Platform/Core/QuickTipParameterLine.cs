@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class QuickTipParameterLine
@@ -6,9 +8,9 @@ namespace PELTELOR.ElreVia.Core
         public QuickTipParameterLine()
         {
         }
-        public void AddParameterCell(PELTELOR.ElreVia.Core.QuickTipParameterCell arg0)
+        public void AddParameterCell(QuickTipParameterCell arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

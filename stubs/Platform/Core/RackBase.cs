@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RackBase
     {
-        public PELTELOR.ElreVia.Core.DeviceCategories Family { get; set; }
+        public DeviceCategories Family { get; set; }
     }
 }

@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RackDataBase
     {
         public bool HasConnectedDevices { get; set; }
 
-        public System.Collections.IEnumerable GetDeviceList()
+        public IEnumerable GetDeviceList()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RecipeDefinitionFileAccess
     {
-        public RecipeDefinitionFileAccess(PELTELOR.ElreVia.Core.Objects.GenericObject2 arg0)
+        public RecipeDefinitionFileAccess(GenericObject2 arg0)
         {
         }
     }

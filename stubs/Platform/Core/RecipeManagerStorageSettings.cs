@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RecipeManagerStorageSettings
     {
-        public RecipeManagerStorageSettings(PELTELOR.ElreVia.Core.Objects.GenericObject2 arg0)
+        public RecipeManagerStorageSettings(GenericObject2 arg0)
         {
         }
         public bool AutoSaveRecipes { get; set; }

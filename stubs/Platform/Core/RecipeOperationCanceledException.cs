@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class RecipeOperationCanceledException : System.Exception
+    public class RecipeOperationCanceledException : Exception
     {
         public RecipeOperationCanceledException() { }
 
         public RecipeOperationCanceledException(string message) : base(message) { }
 
-        public RecipeOperationCanceledException(string message, System.Exception innerException) : base(message, innerException) { }
+        public RecipeOperationCanceledException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RecordConditionAssignmentBuilder
     {
-        public RecordConditionAssignmentBuilder(string arg0, string arg1, PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder lmbuilder)
+        public RecordConditionAssignmentBuilder(string arg0, string arg1, ILanguageModelBuilder lmbuilder)
         {
         }
     }

@@ -1,26 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RegMan
     {
-        public static System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.IRegister> GetRegisterList(object general)
+        public static IEnumerable<IRegister> GetRegisterList(object general)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.IRegister AllocateRegisterPair(object fGPR, bool arg1)
+        public static IRegister AllocateRegisterPair(object fGPR, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.IRegister AllocateRegister(object fGPR)
+        public static IRegister AllocateRegister(object fGPR)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.IRegister AllocateRegisterPair(bool arg0)
+        public static IRegister AllocateRegisterPair(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

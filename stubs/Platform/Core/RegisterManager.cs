@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RegisterManager
     {
-        public RegisterManager(PELTELOR.ElreVia.Core.LanguageModel.IRiscBackEnd backEnd)
+        public RegisterManager(IRiscBackEnd backEnd)
         {
         }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RelayCommand<T>
     {
-        public RelayCommand(System.Action<object> arg0)
+        public RelayCommand(Action<object> arg0)
         {
         }
     }

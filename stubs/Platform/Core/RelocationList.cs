@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RelocationList
@@ -8,22 +10,22 @@ namespace PELTELOR.ElreVia.Core
         }
         public void AddRelocation(int iArea, int nOffset)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AddCallRelocation(int iArea, int nOffset, int nSignatureId)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Merge(PELTELOR.ElreVia.Core.IRelocationList irl)
+        public void Merge(IRelocationList irl)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.IRelocationList Duplicate()
+        public IRelocationList Duplicate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class RepositoryElementEventArgsWithProfile : PELTELOR.ElreVia.Core.RepositoryElementEventArgs
+    public class RepositoryElementEventArgsWithProfile : RepositoryElementEventArgs
     {
-        public RepositoryElementEventArgsWithProfile(PELTELOR.ElreVia.Core.Objects.GenericObject2 arg0, PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification element, PELTELOR.ElreVia.Core.VisualizationProfile profile)
+        public RepositoryElementEventArgsWithProfile(GenericObject2 arg0, IVisualElementIdentification element, VisualizationProfile profile)
         {
         }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void RepositoryElementEventHandler(object sender, PELTELOR.ElreVia.Core.RepositoryElementEventArgs e);
+    public delegate void RepositoryElementEventHandler(object sender, RepositoryElementEventArgs e);
 }

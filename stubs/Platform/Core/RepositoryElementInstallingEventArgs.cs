@@ -1,11 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class RepositoryElementInstallingEventArgs : System.EventArgs
+    public class RepositoryElementInstallingEventArgs : EventArgs
     {
-        public RepositoryElementInstallingEventArgs(PELTELOR.ElreVia.VisualElemRepository.IRepositorySource repository, string stElementName, PELTELOR.ElreVia.Core.LanguageModel.ISignature signElement)
+        public RepositoryElementInstallingEventArgs(IRepositorySource repository, string stElementName, ISignature signElement)
         {
         }
-        public System.Exception CancelException { get; set; }
+        public Exception CancelException { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void RepositoryElementInstallingEventHandler(object sender, PELTELOR.ElreVia.Core.RepositoryElementInstallingEventArgs e);
+    public delegate void RepositoryElementInstallingEventHandler(object sender, RepositoryElementInstallingEventArgs e);
 }

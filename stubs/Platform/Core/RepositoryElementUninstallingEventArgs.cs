@@ -1,11 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class RepositoryElementUninstallingEventArgs : System.EventArgs
+    public class RepositoryElementUninstallingEventArgs : EventArgs
     {
-        public RepositoryElementUninstallingEventArgs(PELTELOR.ElreVia.Core.Objects.GenericObject2 src, PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification identification)
+        public RepositoryElementUninstallingEventArgs(GenericObject2 src, IVisualElementIdentification identification)
         {
         }
-        public System.Exception CancelException { get; set; }
+        public Exception CancelException { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void RepositoryElementUninstallingEventHandler(object sender, PELTELOR.ElreVia.Core.RepositoryElementUninstallingEventArgs e);
+    public delegate void RepositoryElementUninstallingEventHandler(object sender, RepositoryElementUninstallingEventArgs e);
 }

@@ -1,20 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RepositoryElementsCache
     {
-        public RepositoryElementsCache(PELTELOR.ElreVia.Core.IVisualElementRepository6 arg0)
+        public RepositoryElementsCache(IVisualElementRepository6 arg0)
         {
         }
         public void Invalidate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification this[string stTypeName]
+        public IVisualElementIdentification this[string stTypeName]
         {
-            get { throw new System.NotImplementedException(); }
-            set { throw new System.NotImplementedException(); }
+            get { throw new NotImplementedException(); }
+            set { throw new NotImplementedException(); }
         }
     }
 }

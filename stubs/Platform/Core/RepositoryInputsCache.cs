@@ -1,20 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RepositoryInputsCache
     {
-        public RepositoryInputsCache(PELTELOR.ElreVia.Core.IVisualElementRepository6 arg0)
+        public RepositoryInputsCache(IVisualElementRepository6 arg0)
         {
         }
         public void Invalidate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.VisualElemRepository.IVisualElementInputInformation this[string stTypeName]
+        public IVisualElementInputInformation this[string stTypeName]
         {
-            get { throw new System.NotImplementedException(); }
-            set { throw new System.NotImplementedException(); }
+            get { throw new NotImplementedException(); }
+            set { throw new NotImplementedException(); }
         }
     }
 }

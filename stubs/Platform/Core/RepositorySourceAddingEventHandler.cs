@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void RepositorySourceAddingEventHandler(object sender, PELTELOR.ElreVia.Core.RepositorySourceAddingEventArgs e);
+    public delegate void RepositorySourceAddingEventHandler(object sender, RepositorySourceAddingEventArgs e);
 }

@@ -1,35 +1,37 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RepositorySourceCollection
     {
-        public static PELTELOR.ElreVia.Core.RepositorySourceCollection SourcesWithSystemRepository { get; set; }
+        public static RepositorySourceCollection SourcesWithSystemRepository { get; set; }
 
         public RepositorySourceCollection()
         {
         }
-        public event System.EventHandler<PELTELOR.ElreVia.Core.RepositorySourceMovedEventArgs> RepositorySourceMoved;
+        public event EventHandler<RepositorySourceMovedEventArgs> RepositorySourceMoved;
 
-        public event System.EventHandler<PELTELOR.ElreVia.Core.RepositorySourceMovingEventArgs> RepositorySourceMoving;
+        public event EventHandler<RepositorySourceMovingEventArgs> RepositorySourceMoving;
 
-        public event System.EventHandler<PELTELOR.ElreVia.Core.RepositorySourceEventArgs> RepositorySourceRemoved;
+        public event EventHandler<RepositorySourceEventArgs> RepositorySourceRemoved;
 
-        public event System.EventHandler<PELTELOR.ElreVia.Core.RepositorySourceRemovingEventArgs> RepositorySourceRemoving;
+        public event EventHandler<RepositorySourceRemovingEventArgs> RepositorySourceRemoving;
 
-        public event System.EventHandler<PELTELOR.ElreVia.Core.RepositorySourceEventArgs> RepositorySourceAdded;
+        public event EventHandler<RepositorySourceEventArgs> RepositorySourceAdded;
 
-        public event System.EventHandler<PELTELOR.ElreVia.Core.RepositorySourceAddingEventArgs> RepositorySourceAdding;
+        public event EventHandler<RepositorySourceAddingEventArgs> RepositorySourceAdding;
 
         public int Count { get; set; }
 
         public object IndexOf(object containingSource)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AssureSystemRepository()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

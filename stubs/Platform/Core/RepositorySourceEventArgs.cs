@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class RepositorySourceEventArgs : System.EventArgs
+    public class RepositorySourceEventArgs : EventArgs
     {
-        public RepositorySourceEventArgs(PELTELOR.ElreVia.Core.Objects.GenericObject2 arg0)
+        public RepositorySourceEventArgs(GenericObject2 arg0)
         {
         }
         public object RepositorySource { get; set; }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void RepositorySourceEventHandler(object sender, PELTELOR.ElreVia.Core.RepositorySourceEventArgs e);
+    public delegate void RepositorySourceEventHandler(object sender, RepositorySourceEventArgs e);
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void RepositorySourceMovedEventHandler(object sender, PELTELOR.ElreVia.Core.RepositorySourceMovedEventArgs e);
+    public delegate void RepositorySourceMovedEventHandler(object sender, RepositorySourceMovedEventArgs e);
 }

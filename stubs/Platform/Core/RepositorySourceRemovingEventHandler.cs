@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void RepositorySourceRemovingEventHandler(object sender, PELTELOR.ElreVia.Core.RepositorySourceRemovingEventArgs e);
+    public delegate void RepositorySourceRemovingEventHandler(object sender, RepositorySourceRemovingEventArgs e);
 }

@@ -1,15 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class RepositorySourceUpdatedEventArgs : System.EventArgs
+    public class RepositorySourceUpdatedEventArgs : EventArgs
     {
-        public RepositorySourceUpdatedEventArgs(PELTELOR.ElreVia.Core.Objects.GenericObject2 arg0, PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification[] installedElements, PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification[] uninstalledElements)
+        public RepositorySourceUpdatedEventArgs(GenericObject2 arg0, IVisualElementIdentification[] installedElements, IVisualElementIdentification[] uninstalledElements)
         {
         }
         public object Repository { get; set; }
 
-        public PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification[] UninstalledElements { get; set; }
+        public IVisualElementIdentification[] UninstalledElements { get; set; }
 
-        public PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification[] InstalledElements { get; set; }
+        public IVisualElementIdentification[] InstalledElements { get; set; }
     }
 }

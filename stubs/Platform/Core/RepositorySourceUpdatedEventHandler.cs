@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void RepositorySourceUpdatedEventHandler(object sender, PELTELOR.ElreVia.Core.RepositorySourceUpdatedEventArgs e);
+    public delegate void RepositorySourceUpdatedEventHandler(object sender, RepositorySourceUpdatedEventArgs e);
 }

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RestoreMode
@@ -6,23 +10,23 @@ namespace PELTELOR.ElreVia.Core
         public RestoreMode()
         {
         }
-        public System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<System.Guid, bool>> GetCheckedItems { get; set; }
+        public IEnumerable<KeyValuePair<Guid, bool>> GetCheckedItems { get; set; }
 
         public uint NumberOfCRCSlaves { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog()
+        public DialogResult ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void CheckItem(System.Guid logicalDevGuids)
+        public void CheckItem(Guid logicalDevGuids)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddListItem(string stName, System.Guid logicalDevGuids)
+        public void AddListItem(string stName, Guid logicalDevGuids)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

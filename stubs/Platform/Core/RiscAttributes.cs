@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class RiscAttributes
@@ -6,7 +7,7 @@ namespace PELTELOR.ElreVia.Core
         public RiscAttributes()
         {
         }
-        public PELTELOR.ElreVia.Core.IRegister Register { get; set; }
+        public IRegister Register { get; set; }
 
         public string Label { get; set; }
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class SFCActionAssociation : PELTELOR.ElreVia.Core.SFCElement
+    public class SFCActionAssociation : SFCElement
     {
         public SFCActionAssociation()
         {

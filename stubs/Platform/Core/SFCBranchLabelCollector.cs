@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SFCBranchLabelCollector
@@ -6,6 +8,6 @@ namespace PELTELOR.ElreVia.Core
         public SFCBranchLabelCollector()
         {
         }
-        public System.Collections.IList Labels { get; set; }
+        public IList Labels { get; set; }
     }
 }

@@ -1,17 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.SFCObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SFCContainer
     {
-        public virtual void Accept(PELTELOR.ElreVia.SFCObject.ISFCElementVisitor sfcvisitor) { }
+        public virtual void Accept(ISFCElementVisitor sfcvisitor) { }
 
         public virtual void AfterClone() { }
 
         public virtual void AfterDeserialize() { }
 
-        public virtual PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory[] GetInputAssistantCategories(System.Guid guidAttribute) { throw new System.NotImplementedException(); }
+        public virtual IInputAssistantCategory[] GetInputAssistantCategories(Guid guidAttribute) { throw new NotImplementedException(); }
 
-        public virtual string GetVariableType(string stNamespace) { throw new System.NotImplementedException(); }
+        public virtual string GetVariableType(string stNamespace) { throw new NotImplementedException(); }
 
         public virtual string VariableName { get; set; }
 
@@ -21,27 +25,27 @@ namespace PELTELOR.ElreVia.Core
 
         public void Remove(int idx)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Append(object aa)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Insert(int idx, object aa)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object Get(int idx)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.SFCObject.ISFCAttribute GetMandatoryAttribute(System.Guid gUID_ATTRIBUTE_INITSTEP)
+        public ISFCAttribute GetMandatoryAttribute(Guid gUID_ATTRIBUTE_INITSTEP)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public long IdParent { get; set; }
 

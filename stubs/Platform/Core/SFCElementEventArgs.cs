@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.SFCObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class SFCElementEventArgs : System.EventArgs
+    public class SFCElementEventArgs : EventArgs
     {
-        public SFCElementEventArgs(PELTELOR.ElreVia.SFCObject.ISFCElement element)
+        public SFCElementEventArgs(ISFCElement element)
         {
         }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void SFCElementEventHandler(object sender, PELTELOR.ElreVia.Core.SFCElementEventArgs e);
+    public delegate void SFCElementEventHandler(object sender, SFCElementEventArgs e);
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.SFCObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SFCFinalElementFinder
@@ -6,6 +8,6 @@ namespace PELTELOR.ElreVia.Core
         public SFCFinalElementFinder()
         {
         }
-        public PELTELOR.ElreVia.SFCObject.ISFCElement LastElement { get; set; }
+        public ISFCElement LastElement { get; set; }
     }
 }

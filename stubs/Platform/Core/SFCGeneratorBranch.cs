@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class SFCGeneratorBranch : PELTELOR.ElreVia.Core.SFCGeneratorContainer
+    public class SFCGeneratorBranch : SFCGeneratorContainer
     {
         public SFCGeneratorBranch(object arg0)
         {

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class SFCGeneratorSegment : PELTELOR.ElreVia.Core.SFCGeneratorContainer
+    public class SFCGeneratorSegment : SFCGeneratorContainer
     {
         public SFCGeneratorSegment()
         {
         }
-        public void Generate(PELTELOR.ElreVia.Utilities.LStringBuilder sbStepTransition, bool arg1)
+        public void Generate(LStringBuilder sbStepTransition, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

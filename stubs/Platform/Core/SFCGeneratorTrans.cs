@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SFCGeneratorTrans
@@ -14,14 +16,14 @@ namespace PELTELOR.ElreVia.Core
 
         public string TransitionCondition { get; set; }
 
-        public void AddSuccessor(PELTELOR.ElreVia.Core.SFCGeneratorStep testep)
+        public void AddSuccessor(SFCGeneratorStep testep)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddPredecessor(PELTELOR.ElreVia.Core.SFCGeneratorStep step)
+        public void AddPredecessor(SFCGeneratorStep step)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SHFILEINFO
@@ -6,6 +8,6 @@ namespace PELTELOR.ElreVia.Core
         public SHFILEINFO()
         {
         }
-        public System.IntPtr hIcon { get; set; }
+        public IntPtr hIcon { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SIIICfg
@@ -6,7 +7,7 @@ namespace PELTELOR.ElreVia.Core
         public SIIICfg()
         {
         }
-        public PELTELOR.ElreVia.Core.SIIIcfg_VersionType SIIIcfg_Version { get; set; }
+        public SIIIcfg_VersionType SIIIcfg_Version { get; set; }
 
         public object master { get; set; }
 

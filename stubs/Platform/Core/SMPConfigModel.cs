@@ -1,19 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class SMPConfigModel : PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel
+    public class SMPConfigModel : AbstractTreeTableModel
     {
-        public SMPConfigModel(PELTELOR.ElreVia.Controls.Controls.TreeTableView parametersTree)
+        public SMPConfigModel(TreeTableView parametersTree)
         {
         }
-        public void AddNode(uint sLayer, PELTELOR.ElreVia.Core.SMPConnection connection)
+        public void AddNode(uint sLayer, SMPConnection connection)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Clear()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

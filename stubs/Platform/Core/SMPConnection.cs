@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SMPConnection
@@ -10,7 +12,7 @@ namespace PELTELOR.ElreVia.Core
 
         public ushort uiMinLengthOfContainer { get; set; }
 
-        public System.Collections.Generic.IList<uint> liConnections { get; set; }
+        public IList<uint> liConnections { get; set; }
 
         public ushort uiLengthOfConnection { get; set; }
 

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SMPNode
     {
-        public PELTELOR.ElreVia.Core.IConnection Connection { get; set; }
+        public IConnection Connection { get; set; }
     }
 }

@@ -1,21 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SVFoldersProperty
     {
-        public static System.Guid TypeGuid { get; set; }
+        public static Guid TypeGuid { get; set; }
 
         public SVFoldersProperty()
         {
         }
-        public System.Guid GetParentObject(System.Guid structuredViewGuid)
+        public Guid GetParentObject(Guid structuredViewGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool SetParentObject(System.Guid structuredViewGuid, System.Guid guid)
+        public bool SetParentObject(Guid structuredViewGuid, Guid guid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void SVNodesPastingInterceptionHandler(object sender, PELTELOR.ElreVia.Core.Objects.SVNodesPastingEventArgs e);
+    public delegate void SVNodesPastingInterceptionHandler(object sender, SVNodesPastingEventArgs e);
 }

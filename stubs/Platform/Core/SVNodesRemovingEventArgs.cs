@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class SVNodesRemovingEventArgs : System.EventArgs
+    public class SVNodesRemovingEventArgs : EventArgs
     {
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Objects.ISVNode> SVNodesToDelete { get; set; }
+        public IList<ISVNode> SVNodesToDelete { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SafetyConnectionSMP
@@ -6,13 +7,13 @@ namespace PELTELOR.ElreVia.Core
         public SafetyConnectionSMP()
         {
         }
-        public PELTELOR.ElreVia.Core.SafetySMPSession AcyclicIn { get; set; }
+        public SafetySMPSession AcyclicIn { get; set; }
 
-        public PELTELOR.ElreVia.Core.SafetySMPSession AcyclicOut { get; set; }
+        public SafetySMPSession AcyclicOut { get; set; }
 
-        public PELTELOR.ElreVia.Core.SafetySMPSession CyclicOut { get; set; }
+        public SafetySMPSession CyclicOut { get; set; }
 
-        public PELTELOR.ElreVia.Core.SafetySMPSession CyclicIn { get; set; }
+        public SafetySMPSession CyclicIn { get; set; }
 
         public uint uiIecModId { get; set; }
     }

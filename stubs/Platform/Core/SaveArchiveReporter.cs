@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SaveArchiveReporter
     {
-        public SaveArchiveReporter(PELTELOR.ElreVia.Utilities.LDictionary<System.Guid, object> lossOfDataAlreadyReported)
+        public SaveArchiveReporter(LDictionary<Guid, object> lossOfDataAlreadyReported)
         {
         }
         public bool Warning { get; set; }
@@ -12,22 +15,22 @@ namespace PELTELOR.ElreVia.Core
 
         public void ResetCancellationRequested()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ResetWarning(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetCurrentObject(int nProjectHandle, System.Guid objectGuid)
+        public void SetCurrentObject(int nProjectHandle, Guid objectGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Warn(string arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SaveOfReadOnlyFileDialog
@@ -8,14 +12,14 @@ namespace PELTELOR.ElreVia.Core
         }
         public bool Overwrite { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(PELTELOR.ElreVia.Core.Views.IWinFormWrapper frameForm)
+        public DialogResult ShowDialog(IWinFormWrapper frameForm)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Initialize(object path)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SavedChannelSetupCW
@@ -6,11 +8,11 @@ namespace PELTELOR.ElreVia.Core
         public SavedChannelSetupCW()
         {
         }
-        public PELTELOR.ElreVia.Core.SavedChannelSetupVM DataContext { get; set; }
+        public SavedChannelSetupVM DataContext { get; set; }
 
         public object ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

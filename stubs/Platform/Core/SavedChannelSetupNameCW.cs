@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SavedChannelSetupNameCW
@@ -10,7 +12,7 @@ namespace PELTELOR.ElreVia.Core
 
         public object ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,14 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ScanResultParser
     {
-        public ScanResultParser(PELTELOR.ElreVia.Core.Online.IServiceReader reader)
+        public ScanResultParser(IServiceReader reader)
         {
         }
-        public System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.IScanConnector> ReadData(out ushort usError)
+        public List<IScanConnector> ReadData(out ushort usError)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SearchEntry
     {
-        public SearchEntry(PELTELOR.ElreVia.Core.LanguageModel.ISignature6 signatureHit, PELTELOR.ElreVia.Core.LanguageModel.IVariable4 variableHit)
+        public SearchEntry(ISignature6 signatureHit, IVariable4 variableHit)
         {
         }
-        public PELTELOR.ElreVia.Core.LanguageModel.IVariable Variable { get; set; }
+        public IVariable Variable { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; set; }
+        public ISignature Signature { get; set; }
 
         public bool HasInstancePath { get; set; }
 
-        public System.Tuple<int, int>[] InstancePath { get; set; }
+        public Tuple<int, int>[] InstancePath { get; set; }
 
         public object VariablePrecompileId { get; set; }
 

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SecureRequestAsyncResult
     {
-        public SecureRequestAsyncResult(object stateOnlineDevice, System.AsyncCallback asyncOnlineDeviceCallback, PELTELOR.ElreVia.Core.NativeHeapOutStream heapstream, int communicationBufferSize, uint uiNextSecureRequestID)
+        public SecureRequestAsyncResult(object stateOnlineDevice, AsyncCallback asyncOnlineDeviceCallback, NativeHeapOutStream heapstream, int communicationBufferSize, uint uiNextSecureRequestID)
         {
         }
         public uint SecureRequestID { get; set; }
@@ -12,7 +15,7 @@ namespace PELTELOR.ElreVia.Core
 
         public byte[] Buffer { get; set; }
 
-        public PELTELOR.ElreVia.Core.Online.ERROR Result { get; set; }
+        public ERROR Result { get; set; }
 
         public object Callback { get; set; }
 
@@ -20,16 +23,16 @@ namespace PELTELOR.ElreVia.Core
 
         public object InternalRequestAsyncResult { get; set; }
 
-        public PELTELOR.ElreVia.Core.IRequestStream RequestStream { get; set; }
+        public IRequestStream RequestStream { get; set; }
 
         public void SetWaitHandle()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetResult(int read, byte[] rgb, PELTELOR.ElreVia.Core.Online.ERROR tLS_IO_SYSTEM, bool arg3)
+        public void SetResult(int read, byte[] rgb, ERROR tLS_IO_SYSTEM, bool arg3)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

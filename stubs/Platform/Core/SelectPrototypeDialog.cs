@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SelectPrototypeDialog
@@ -6,16 +10,16 @@ namespace PELTELOR.ElreVia.Core
         public SelectPrototypeDialog()
         {
         }
-        public PELTELOR.ElreVia.Core.LanguageModel.ISignature SelectedSignature { get; set; }
+        public ISignature SelectedSignature { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.Form arg0)
+        public DialogResult ShowDialog(Form arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext pcc, PELTELOR.ElreVia.Core.LanguageModel.ISignature[] signatures, object assistantScope)
+        public void Initialize(IPreCompileContext pcc, ISignature[] signatures, object assistantScope)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

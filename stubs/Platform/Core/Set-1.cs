@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class Set<T>
@@ -7,17 +10,17 @@ namespace PELTELOR.ElreVia.Core
         {
         }
 
-        public Set(System.Collections.Generic.IEnumerable<string> filteredKeys)
+        public Set(IEnumerable<string> filteredKeys)
         {
         }
         public bool Contains(T stMessageKey)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Add(T handle)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SetCommentAttributeConfigUndoOperation
     {
-        public SetCommentAttributeConfigUndoOperation(System.Windows.Forms.UserControl arg0, PELTELOR.ElreVia.Core.CommentAttributeConfigDialog dialog)
+        public SetCommentAttributeConfigUndoOperation(UserControl arg0, CommentAttributeConfigDialog dialog)
         {
         }
         public void Redo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

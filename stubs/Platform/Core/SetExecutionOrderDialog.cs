@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SetExecutionOrderDialog
@@ -8,14 +12,14 @@ namespace PELTELOR.ElreVia.Core
         }
         public int NewOrder { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(PELTELOR.ElreVia.Controls.Controls.CFCGfxEdControl control)
+        public DialogResult ShowDialog(CFCGfxEdControl control)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Initialize(int nOldOrder, int nMin, int nMax)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class SilentOperationCancelledException : System.Exception
+    public class SilentOperationCancelledException : Exception
     {
         public SilentOperationCancelledException() { }
 
         public SilentOperationCancelledException(string message) : base(message) { }
 
-        public SilentOperationCancelledException(string message, System.Exception innerException) : base(message, innerException) { }
+        public SilentOperationCancelledException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

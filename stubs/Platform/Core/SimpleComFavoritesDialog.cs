@@ -1,4 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SimpleComFavoritesDialog
@@ -6,14 +11,14 @@ namespace PELTELOR.ElreVia.Core
         public SimpleComFavoritesDialog(object favorites, bool arg1)
         {
         }
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Core.FavoriteData> GetFavorites()
+        public IList<FavoriteData> GetFavorites()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Windows.Forms.DialogResult ShowDialog(PELTELOR.ElreVia.Core.Views.IWinFormWrapper frameForm)
+        public DialogResult ShowDialog(IWinFormWrapper frameForm)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.LibManEditor;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SimplePropertiesDialog
@@ -8,14 +12,14 @@ namespace PELTELOR.ElreVia.Core
         }
         public string Namespace { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(PELTELOR.ElreVia.LibManEditor.ILibManEditor4 arg0)
+        public DialogResult ShowDialog(ILibManEditor4 arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Initialize(object title, object version, object company, object arg3)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

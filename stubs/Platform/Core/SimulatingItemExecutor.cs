@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class SimulatingItemExecutor : PELTELOR.ElreVia.Utilities.AbstractItemExecutor
+    public class SimulatingItemExecutor : AbstractItemExecutor
     {
         public SimulatingItemExecutor()
         {

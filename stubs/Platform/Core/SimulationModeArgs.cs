@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SimulationModeArgs
     {
-        public System.Guid PlCLogicObjectGuid { get; set; }
+        public Guid PlCLogicObjectGuid { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void SimulationModeChangedEventHandler(object sender, PELTELOR.ElreVia.Core.SimulationModeArgs args);
+    public delegate void SimulationModeChangedEventHandler(object sender, SimulationModeArgs args);
 }

@@ -1,44 +1,50 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SoftParameterManager
     {
-        public SoftParameterManager(int projectHandle, System.Guid applicationGuid, PELTELOR.ElreVia.DeviceObject.IDeviceObject hostDevice)
+        public SoftParameterManager(int projectHandle, Guid applicationGuid, IDeviceObject hostDevice)
         {
         }
-        public void SetParameterDefault(PELTELOR.ElreVia.Core.LanguageModel.IVariable variable, System.Guid gvlObjectGuid, string defaultValue)
+        public void SetParameterDefault(IVariable variable, Guid gvlObjectGuid, string defaultValue)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetParameterDefault(object selectedParameter)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void CheckValuePointerTypeForSoftParameter(object softParameter, bool setDefault)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void BrowseToVariable(object softParameter)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public string BrowseToVariableOfType(System.Collections.Generic.List<PELTELOR.ElreVia.Core.LanguageModel.TypeClass> filterTypes)
+        public string BrowseToVariableOfType(List<TypeClass> filterTypes)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool BrowseToFunction(out string functionName)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void CheckGvlMappings(System.Collections.ObjectModel.ObservableCollection<object> softParameters)
+        public void CheckGvlMappings(ObservableCollection<object> softParameters)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

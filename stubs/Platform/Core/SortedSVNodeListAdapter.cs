@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SortedSVNodeListAdapter
@@ -8,10 +11,10 @@ namespace PELTELOR.ElreVia.Core
         }
         public int Count { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.ISVNode this[int i]
+        public ISVNode this[int i]
         {
-            get { throw new System.NotImplementedException(); }
-            set { throw new System.NotImplementedException(); }
+            get { throw new NotImplementedException(); }
+            set { throw new NotImplementedException(); }
         }
     }
 }

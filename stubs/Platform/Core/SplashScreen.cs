@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SplashScreen
@@ -12,17 +14,17 @@ namespace PELTELOR.ElreVia.Core
 
         public void Close()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Hide()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Show()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class StructuredViewCopyNodeEventArgs : System.EventArgs
+    public class StructuredViewCopyNodeEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.Core.Objects.ISVNode SVNode { get; set; }
+        public ISVNode SVNode { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void StructuredViewCopyNodeEventHandler(object sender, PELTELOR.ElreVia.Core.StructuredViewCopyNodeEventArgs e);
+    public delegate void StructuredViewCopyNodeEventHandler(object sender, StructuredViewCopyNodeEventArgs e);
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SubDeviceTypeFSP
     {
-        public System.Collections.Generic.IEnumerable<object> Items { get; set; }
+        public IEnumerable<object> Items { get; set; }
 
         public string ProfileName { get; set; }
 

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SubItemType
@@ -13,7 +15,7 @@ namespace PELTELOR.ElreVia.Core
 
         public string Type { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.IFlags Flags { get; set; }
+        public IFlags Flags { get; set; }
 
         public string Name { get; set; }
 

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SubModuleDataFactory
     {
-        public static PELTELOR.ElreVia.DeviceObject.SubModuleData CreateInstance(PELTELOR.ElreVia.DeviceObject.IConnector con)
+        public static SubModuleData CreateInstance(IConnector con)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class SymbolConfigNamespaceTreeTableNode : PELTELOR.ElreVia.Core.AbstractSymbolConfigPouContainerTreeTableNode
+    public class SymbolConfigNamespaceTreeTableNode : AbstractSymbolConfigPouContainerTreeTableNode
     {
     }
 }

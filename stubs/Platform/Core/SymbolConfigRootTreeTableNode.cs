@@ -1,39 +1,45 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.SymbolConfigObject;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class SymbolConfigRootTreeTableNode : PELTELOR.ElreVia.Core.AbstractSymbolConfigPouContainerTreeTableNode
+    public class SymbolConfigRootTreeTableNode : AbstractSymbolConfigPouContainerTreeTableNode
     {
-        public SymbolConfigRootTreeTableNode(PELTELOR.ElreVia.Controls.Controls.ITreeTableModel arg0)
+        public SymbolConfigRootTreeTableNode(ITreeTableModel arg0)
         {
         }
-        public void WriteTo(System.Collections.Generic.IList<PELTELOR.ElreVia.Utilities.ISymbolConfigSignature> destList, PELTELOR.ElreVia.SymbolConfigObject.ISymbolConfigObject factory)
+        public void WriteTo(IList<ISymbolConfigSignature> destList, ISymbolConfigObject factory)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Clear()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void UpdateVisibility()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AfterUpdateSignature()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void RefreshSignaturesHierarchically(PELTELOR.ElreVia.Utilities.SignatureType sigType, System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.ISymbolConfigSignature> sigs, PELTELOR.ElreVia.Utilities.LDictionary<string, PELTELOR.ElreVia.Core.LibrarySymbolInfo> libResTable)
+        public void RefreshSignaturesHierarchically(SignatureType sigType, IEnumerable<ISymbolConfigSignature> sigs, LDictionary<string, LibrarySymbolInfo> libResTable)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void PrepareForUpdate(PELTELOR.ElreVia.Utilities.SignatureType sigType)
+        public void PrepareForUpdate(SignatureType sigType)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

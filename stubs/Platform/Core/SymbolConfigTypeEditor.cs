@@ -1,19 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SymbolConfigTypeEditor
     {
-        public SymbolConfigTypeEditor(PELTELOR.ElreVia.Core.AbstractSymbolConfigLeafTreeTableNode node, PELTELOR.ElreVia.Core.SymbolConfigTypeTreeModel typeModel, System.Windows.Forms.UserControl arg2)
+        public SymbolConfigTypeEditor(AbstractSymbolConfigLeafTreeTableNode node, SymbolConfigTypeTreeModel typeModel, UserControl arg2)
         {
         }
         public void SaveResultToTypeTreeModel()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Windows.Forms.DialogResult ShowDialog(PELTELOR.ElreVia.Core.Objects.IEditor arg0)
+        public DialogResult ShowDialog(IEditor arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

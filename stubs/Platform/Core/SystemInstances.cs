@@ -1,24 +1,30 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Options;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class SystemInstances
     {
-        public static PELTELOR.ElreVia.Core.IEngine Engine { get; set; }
+        public static IEngine Engine { get; set; }
 
-        public static PELTELOR.ElreVia.Core.IMessageService MessageService { get; set; }
+        public static IMessageService MessageService { get; set; }
 
-        public static PELTELOR.ElreVia.Core.Objects.IObjectManager ObjectMgr { get; set; }
+        public static IObjectManager ObjectMgr { get; set; }
 
-        public static PELTELOR.ElreVia.Core.Messages.IMessageStorage MessageStorage { get; set; }
+        public static IMessageStorage MessageStorage { get; set; }
 
-        public static PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager LanguageModelMgr { get; set; }
+        public static ILanguageModelManager LanguageModelMgr { get; set; }
 
-        public static PELTELOR.ElreVia.Core.IOnlineMgr OnlineMgr { get; set; }
+        public static IOnlineMgr OnlineMgr { get; set; }
 
-        public static PELTELOR.ElreVia.Core.Options.IOptionStorage OptionStorage { get; set; }
+        public static IOptionStorage OptionStorage { get; set; }
 
-        public static System.Windows.Forms.IWin32Window FrameForm { get; set; }
+        public static IWin32Window FrameForm { get; set; }
 
-        public static PELTELOR.ElreVia.Core.ITargetSettingsMgr TargetSettingsMgr { get; set; }
+        public static ITargetSettingsMgr TargetSettingsMgr { get; set; }
     }
 }

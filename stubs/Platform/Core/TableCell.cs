@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class TableCell
@@ -10,11 +12,11 @@ namespace PELTELOR.ElreVia.Core
 
         public object Tag { get; set; }
 
-        public System.Drawing.Color ForeColor { get; set; }
+        public Color ForeColor { get; set; }
 
         public string Value { get; set; }
 
-        public PELTELOR.ElreVia.Core.EditableChoiceTableCellEditor Editor { get; set; }
+        public EditableChoiceTableCellEditor Editor { get; set; }
 
         public bool NoEdit { get; set; }
     }

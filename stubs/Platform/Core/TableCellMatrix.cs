@@ -1,26 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class TableCellMatrix
     {
-        public PELTELOR.ElreVia.Core.TableCell this[int nRow, int iNDEX_VALUE_COLUMN]
+        public TableCell this[int nRow, int iNDEX_VALUE_COLUMN]
         {
-            get { throw new System.NotImplementedException(); }
-            set { throw new System.NotImplementedException(); }
+            get { throw new NotImplementedException(); }
+            set { throw new NotImplementedException(); }
         }
         public void RemoveRow(int nRow)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int AddRow()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Clear()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

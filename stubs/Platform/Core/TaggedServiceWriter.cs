@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class TaggedServiceWriter : PELTELOR.ElreVia.Core.ComplexNodeWriter
+    public class TaggedServiceWriter : ComplexNodeWriter
     {
-        public TaggedServiceWriter(int communicationBufferSize, int arg1, PELTELOR.ElreVia.Core.Online.TargetByteOrder targetByteOrder, long lCommandGroup, int arg4, int dwSessionId)
+        public TaggedServiceWriter(int communicationBufferSize, int arg1, TargetByteOrder targetByteOrder, long lCommandGroup, int arg4, int dwSessionId)
         {
         }
     }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class TargetMismatchException : System.Exception
+    public class TargetMismatchException : Exception
     {
         public TargetMismatchException() { }
 
         public TargetMismatchException(string message) : base(message) { }
 
-        public TargetMismatchException(string message, System.Exception innerException) : base(message, innerException) { }
+        public TargetMismatchException(string message, Exception innerException) : base(message, innerException) { }
 
         public class MismatchReason
         {

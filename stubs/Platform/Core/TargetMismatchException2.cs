@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class TargetMismatchException2 : System.Exception
+    public class TargetMismatchException2 : Exception
     {
-        public TargetMismatchException2(string stDeviceIdentMessage, PELTELOR.ElreVia.Core.Device.IDeviceIdentification objectIdent, PELTELOR.ElreVia.Core.Device.IDeviceIdentification targetIdent, string stDeviceNameObject, string stVendorNameObject, PELTELOR.ElreVia.Core.MismatchReason reason)
+        public TargetMismatchException2(string stDeviceIdentMessage, IDeviceIdentification objectIdent, IDeviceIdentification targetIdent, string stDeviceNameObject, string stVendorNameObject, MismatchReason reason)
         {
         }
-        public PELTELOR.ElreVia.Core.IDeviceIdSettings DeviceIdSettings { get; set; }
+        public IDeviceIdSettings DeviceIdSettings { get; set; }
     }
 }

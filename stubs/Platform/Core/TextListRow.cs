@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class TextListRow
@@ -6,7 +9,7 @@ namespace PELTELOR.ElreVia.Core
         public TextListRow()
         {
         }
-        public System.Collections.ArrayList LanguageTexts { get; set; }
+        public ArrayList LanguageTexts { get; set; }
 
         public string Default { get; set; }
 
@@ -22,7 +25,7 @@ namespace PELTELOR.ElreVia.Core
 
         public object Clone()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

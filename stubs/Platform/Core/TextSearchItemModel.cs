@@ -1,26 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class TextSearchItemModel : PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel
+    public class TextSearchItemModel : AbstractTreeTableModel
     {
-        public TextSearchItemModel(object categories, object assistantScope, PELTELOR.ElreVia.Controls.Controls.TreeTableView textSearchView)
+        public TextSearchItemModel(object categories, object assistantScope, TreeTableView textSearchView)
         {
         }
         public PELTELOR.ElreVia.Core.Breakpoints.ISentinel Sentinel { get; set; }
 
         public int Find(string text, object filterItem, out bool stopped)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Clear()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Initialize()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class TextSearchItemNode
     {
-        public PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory Category { get; set; }
+        public IInputAssistantCategory Category { get; set; }
 
-        public PELTELOR.ElreVia.InputAssistant.IInputAssistantItem Item { get; set; }
+        public IInputAssistantItem Item { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class TimeSpanAxis
@@ -6,7 +8,7 @@ namespace PELTELOR.ElreVia.Core
         public TimeSpanAxis()
         {
         }
-        public event System.EventHandler<PELTELOR.ElreVia.Core.VisibleRangeChangedEventArgs> VisibleRangeChanged;
+        public event EventHandler<VisibleRangeChangedEventArgs> VisibleRangeChanged;
 
         public object VisibleRange { get; set; }
 

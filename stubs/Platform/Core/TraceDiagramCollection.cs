@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class TraceDiagramCollection
@@ -8,18 +10,18 @@ namespace PELTELOR.ElreVia.Core
         }
         public object this[int arg0]
         {
-            get { throw new System.NotImplementedException(); }
-            set { throw new System.NotImplementedException(); }
+            get { throw new NotImplementedException(); }
+            set { throw new NotImplementedException(); }
         }
 
         public void Add(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object CreateDiagram()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

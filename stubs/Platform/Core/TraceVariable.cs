@@ -1,24 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class TraceVariable
     {
-        public TraceVariable(System.Guid arg0)
+        public TraceVariable(Guid arg0)
         {
         }
 
         public TraceVariable()
         {
         }
-        public System.Collections.Hashtable htPlotLib { get; set; }
+        public Hashtable htPlotLib { get; set; }
 
-        public PELTELOR.ElreVia.TraceObject.IAxisSettings YAxisSettings { get; set; }
+        public IAxisSettings YAxisSettings { get; set; }
 
         public int nGraphType { get; set; }
 
         public int nYAxis { get; set; }
 
-        public System.Guid guid { get; set; }
+        public Guid guid { get; set; }
 
         public bool bActivateMinWarning { get; set; }
 

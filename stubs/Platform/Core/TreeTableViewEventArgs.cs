@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class TreeTableViewEventArgs : System.EventArgs
+    public class TreeTableViewEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode Node { get; set; }
+        public TreeTableViewNode Node { get; set; }
     }
 }

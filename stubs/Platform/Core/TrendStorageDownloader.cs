@@ -1,14 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TrendRecordingObjects.Download;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class TrendStorageDownloader
     {
-        public TrendStorageDownloader(string arg0, bool arg1, PELTELOR.ElreVia.DeviceObject.IDeviceObject5 deviceObject)
+        public TrendStorageDownloader(string arg0, bool arg1, IDeviceObject5 deviceObject)
         {
         }
-        public System.Collections.Generic.ICollection<PELTELOR.ElreVia.TrendRecordingObjects.Download.ITrendStorageDownload> CollectDownloads(PELTELOR.ElreVia.Core.Objects.TrendRecordingManagerObject trendRecordingManager, int iActiveProjectHandle, System.Guid guidApplication)
+        public ICollection<ITrendStorageDownload> CollectDownloads(TrendRecordingManagerObject trendRecordingManager, int iActiveProjectHandle, Guid guidApplication)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,31 +1,36 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class Trie<T1, T2>
     {
-        public Trie(System.Func<string, string, int> cmpComponent)
+        public Trie(Func<string, string, int> cmpComponent)
         {
         }
         public int Count { get; set; }
 
-        public System.Collections.Generic.IEnumerable<object> Prefixes(object components)
+        public IEnumerable<object> Prefixes(object components)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool ContainsPrefix(object components)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddSuffixes(object components, System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.Pair<System.Collections.Generic.IList<T2>, T2>> listVarSetGroup)
+        public void AddSuffixes(object components, IEnumerable<Pair<IList<T2>, T2>> listVarSetGroup)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.IEnumerable<object> GetWalk()
+        public IEnumerable<object> GetWalk()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public interface ITrieNode
         {
@@ -33,7 +38,7 @@ namespace PELTELOR.ElreVia.Core
         }
         public class WalkEvent
         {
-            public PELTELOR.ElreVia.Core.LanguageModel.IVariable Data { get; set; }
+            public IVariable Data { get; set; }
 
             public string Compo { get; set; }
 

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class TypeNodeAction
     {
-        public TypeNodeAction(PELTELOR.ElreVia.VisualElem.ITypeNode applySourceNode, PELTELOR.ElreVia.VisualElem.ITypeNode applyTargetNode, PELTELOR.ElreVia.Core.Objects.GenericObject2 caller)
+        public TypeNodeAction(ITypeNode applySourceNode, ITypeNode applyTargetNode, GenericObject2 caller)
         {
         }
     }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class TypeNotFoundException : System.Exception
+    public class TypeNotFoundException : Exception
     {
         public TypeNotFoundException() { }
 
         public TypeNotFoundException(string message) : base(message) { }
 
-        public TypeNotFoundException(string message, System.Exception innerException) : base(message, innerException) { }
+        public TypeNotFoundException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

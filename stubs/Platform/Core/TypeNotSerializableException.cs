@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class TypeNotSerializableException : System.Exception
+    public class TypeNotSerializableException : Exception
     {
         public TypeNotSerializableException() { }
 
         public TypeNotSerializableException(string message) : base(message) { }
 
-        public TypeNotSerializableException(string message, System.Exception innerException) : base(message, innerException) { }
-        public System.Guid TypeGuid { get; set; }
+        public TypeNotSerializableException(string message, Exception innerException) : base(message, innerException) { }
+        public Guid TypeGuid { get; set; }
     }
 }

@@ -1,26 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class TypeUtilities
     {
-        public static int GetRecipesTypeCode(PELTELOR.ElreVia.Core.LanguageModel.TypeClass value)
+        public static int GetRecipesTypeCode(TypeClass value)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.LanguageModel.IType GetScalarTypeByTypeClass(PELTELOR.ElreVia.Core.LanguageModel.TypeClass valueTypeClass)
+        public static IType GetScalarTypeByTypeClass(TypeClass valueTypeClass)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static object GetDefaultInitValue(PELTELOR.ElreVia.Core.LanguageModel.TypeClass valueTypeClass)
+        public static object GetDefaultInitValue(TypeClass valueTypeClass)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.LanguageModel.IType GetTypeFromRecipesTypeCode(int iTypeCode)
+        public static IType GetTypeFromRecipesTypeCode(int iTypeCode)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class UndoEventArgs : System.EventArgs
+    public class UndoEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.Core.IAction Action { get; set; }
+        public IAction Action { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void UndoEventHandler(object sender, PELTELOR.ElreVia.Core.UndoEventArgs e);
+    public delegate void UndoEventHandler(object sender, UndoEventArgs e);
 }

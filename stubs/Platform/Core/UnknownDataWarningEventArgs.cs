@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class UnknownDataWarningEventArgs : System.EventArgs
+    public class UnknownDataWarningEventArgs : EventArgs
     {
-        public UnknownDataWarningEventArgs(int nProjectHandle, System.Guid raiseUnknownDataWarningForObjectGuid)
+        public UnknownDataWarningEventArgs(int nProjectHandle, Guid raiseUnknownDataWarningForObjectGuid)
         {
         }
     }

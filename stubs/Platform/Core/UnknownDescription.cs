@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class UnknownDescription
     {
-        public UnknownDescription(System.Guid calculator)
+        public UnknownDescription(Guid calculator)
         {
         }
     }

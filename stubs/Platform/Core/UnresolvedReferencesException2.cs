@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class UnresolvedReferencesException2 : System.Exception
+    public class UnresolvedReferencesException2 : Exception
     {
-        public UnresolvedReferencesException2(string message, string[] unresolvedReferences, PELTELOR.ElreVia.Core.SignatureMismatch[] signatureMismatches, PELTELOR.ElreVia.Core.VersionMismatch[] versionMismatches)
+        public UnresolvedReferencesException2(string message, string[] unresolvedReferences, SignatureMismatch[] signatureMismatches, VersionMismatch[] versionMismatches)
         {
         }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class UnserializableDataErrorEventArgs2 : PELTELOR.ElreVia.Core.UnserializableDataErrorEventArgs
+    public class UnserializableDataErrorEventArgs2 : UnserializableDataErrorEventArgs
     {
-        public UnserializableDataErrorEventArgs2(int nProjectHandle, System.Guid objectGuid, object arg2)
+        public UnserializableDataErrorEventArgs2(int nProjectHandle, Guid objectGuid, object arg2)
         {
         }
         public bool UndoOperation { get; set; }

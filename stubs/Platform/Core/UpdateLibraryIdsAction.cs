@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class UpdateLibraryIdsAction
     {
-        public UpdateLibraryIdsAction(System.Windows.Forms.UserControl arg0, System.Collections.Generic.List<PELTELOR.ElreVia.Core.SymbolConfigPouTreeTableNode> toUpdate)
+        public UpdateLibraryIdsAction(UserControl arg0, List<SymbolConfigPouTreeTableNode> toUpdate)
         {
         }
         public void Redo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

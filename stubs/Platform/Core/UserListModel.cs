@@ -1,21 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class UserListModel : PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel
+    public class UserListModel : AbstractTreeTableModel
     {
-        public UserListModel(PELTELOR.ElreVia.Controls.Controls.TreeTableView usersView, PELTELOR.ElreVia.Core.IDeviceUserManagement userMgmt)
+        public UserListModel(TreeTableView usersView, IDeviceUserManagement userMgmt)
         {
         }
         public PELTELOR.ElreVia.Core.Breakpoints.ISentinel Sentinel { get; set; }
 
         public void Refill()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Clear()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

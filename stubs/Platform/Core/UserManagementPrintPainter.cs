@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public class UserManagementPrintPainter
     {
-        public UserManagementPrintPainter(PELTELOR.ElreVia.Core.IDeviceUserManagement userMgmt)
+        public UserManagementPrintPainter(IDeviceUserManagement userMgmt)
         {
         }
     }

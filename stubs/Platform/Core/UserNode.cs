@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.UserManagement;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class UserNode
     {
-        public PELTELOR.ElreVia.UserManagement.IUser User { get; set; }
+        public IUser User { get; set; }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class UserRemovalDialog
@@ -10,14 +13,14 @@ namespace PELTELOR.ElreVia.Core
 
         public string UserName { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.IWin32Window arg0)
+        public DialogResult ShowDialog(IWin32Window arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Initialize(string stCaption, string[] stUserNames, bool bEnablePassword)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,16 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class UsrPrmSection
     {
-        public UsrPrmSection(PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel arg0, PELTELOR.ElreVia.DeviceEditor.SercosParameter arg1, PELTELOR.ElreVia.Core.UsrPrmSection parent)
+        public UsrPrmSection(AbstractTreeTableModel arg0, SercosParameter arg1, UsrPrmSection parent)
         {
         }
         public PELTELOR.ElreVia.DeviceObject.ISection Section { get; set; }
 
-        public int GetIndex(PELTELOR.ElreVia.Core.UsrPrmSection section)
+        public int GetIndex(UsrPrmSection section)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,11 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.RecipeManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class VariableAddedEventArgs : System.EventArgs
+    public class VariableAddedEventArgs : EventArgs
     {
-        public VariableAddedEventArgs(PELTELOR.ElreVia.Core.Objects.GenericObject2 arg0, PELTELOR.ElreVia.RecipeManObject.IRecipeVariable varAdded)
+        public VariableAddedEventArgs(GenericObject2 arg0, IRecipeVariable varAdded)
         {
         }
-        public PELTELOR.ElreVia.RecipeManObject.IRecipeVariable AddedVar { get; set; }
+        public IRecipeVariable AddedVar { get; set; }
     }
 }

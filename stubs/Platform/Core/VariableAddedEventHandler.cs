@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void VariableAddedEventHandler(object sender, PELTELOR.ElreVia.Core.VariableAddedEventArgs args);
+    public delegate void VariableAddedEventHandler(object sender, VariableAddedEventArgs args);
 }

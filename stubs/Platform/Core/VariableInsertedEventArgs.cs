@@ -1,12 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.RecipeManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class VariableInsertedEventArgs : System.EventArgs
+    public class VariableInsertedEventArgs : EventArgs
     {
-        public VariableInsertedEventArgs(PELTELOR.ElreVia.Core.Objects.GenericObject2 arg0, PELTELOR.ElreVia.RecipeManObject.IRecipeVariable varInserted, int iInsertionIndex)
+        public VariableInsertedEventArgs(GenericObject2 arg0, IRecipeVariable varInserted, int iInsertionIndex)
         {
         }
-        public PELTELOR.ElreVia.RecipeManObject.IRecipeVariable InsertedVariable { get; set; }
+        public IRecipeVariable InsertedVariable { get; set; }
 
         public int InsertionIndex { get; set; }
     }

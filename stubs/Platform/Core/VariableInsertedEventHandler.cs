@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void VariableInsertedEventHandler(object sender, PELTELOR.ElreVia.Core.VariableInsertedEventArgs args);
+    public delegate void VariableInsertedEventHandler(object sender, VariableInsertedEventArgs args);
 }

@@ -1,9 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.RecipeManObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class VariableRemovedEventArgs : System.EventArgs
+    public class VariableRemovedEventArgs : EventArgs
     {
-        public VariableRemovedEventArgs(PELTELOR.ElreVia.Core.Objects.GenericObject2 arg0, PELTELOR.ElreVia.RecipeManObject.IRecipeVariable varRemoved, int iIndex)
+        public VariableRemovedEventArgs(GenericObject2 arg0, IRecipeVariable varRemoved, int iIndex)
         {
         }
         public int RemovedVarIndex { get; set; }

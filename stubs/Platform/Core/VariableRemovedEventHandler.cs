@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void VariableRemovedEventHandler(object sender, PELTELOR.ElreVia.Core.VariableRemovedEventArgs args);
+    public delegate void VariableRemovedEventHandler(object sender, VariableRemovedEventArgs args);
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class VendorCache
@@ -6,14 +8,14 @@ namespace PELTELOR.ElreVia.Core
         public VendorCache()
         {
         }
-        public void AddVendor(PELTELOR.ElreVia.Core.IVendorDescription descr, object loc)
+        public void AddVendor(IVendorDescription descr, object loc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.IVendorDescription GetVendor(int nVendorId, out object src)
+        public IVendorDescription GetVendor(int nVendorId, out object src)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

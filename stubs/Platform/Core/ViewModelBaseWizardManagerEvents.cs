@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ViewModelBaseWizardManagerEvents
@@ -7,13 +9,13 @@ namespace PELTELOR.ElreVia.Core
 
         public virtual void LeavingPage() { }
 
-        public virtual bool OkToLeavePage() { throw new System.NotImplementedException(); }
+        public virtual bool OkToLeavePage() { throw new NotImplementedException(); }
 
         public virtual void EnteringPage() { }
 
         public object wizardManager { get; set; }
 
-        public PELTELOR.ElreVia.Core.ISciChart SciChart { get; set; }
+        public ISciChart SciChart { get; set; }
 
         public object Name { get; set; }
 
@@ -25,7 +27,7 @@ namespace PELTELOR.ElreVia.Core
 
         public void OnPropertyChanged(string arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         protected ViewModelBaseWizardManagerEvents(object wizard, bool arg1)
@@ -34,10 +36,10 @@ namespace PELTELOR.ElreVia.Core
 
         public void SetPageValidityState(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        protected ViewModelBaseWizardManagerEvents(object wizardManager, PELTELOR.ElreVia.Core.ITask parent, int id)
+        protected ViewModelBaseWizardManagerEvents(object wizardManager, ITask parent, int id)
         {
         }
     }

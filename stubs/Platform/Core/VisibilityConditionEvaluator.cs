@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class VisibilityConditionEvaluator
     {
-        public VisibilityConditionEvaluator(object arg0, PELTELOR.ElreVia.VisualElem.ITypeNode node, PELTELOR.ElreVia.VisualElem.ITypeNodeTree descriptionTree, bool bTargetVisuLight, int nProjectHandle, System.Guid owningObjectGuid)
+        public VisibilityConditionEvaluator(object arg0, ITypeNode node, ITypeNodeTree descriptionTree, bool bTargetVisuLight, int nProjectHandle, Guid owningObjectGuid)
         {
         }
         public bool IsVisible(out bool bHideCompleteSubTree)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class VisibleRangeChangedEventArgs : System.EventArgs
+    public class VisibleRangeChangedEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.Core.INewVisibleRange NewVisibleRange { get; set; }
+        public INewVisibleRange NewVisibleRange { get; set; }
     }
 }

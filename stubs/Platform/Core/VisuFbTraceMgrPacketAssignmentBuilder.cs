@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class VisuFbTraceMgrPacketAssignmentBuilder
     {
-        public VisuFbTraceMgrPacketAssignmentBuilder(string arg0, PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder lmbuilder)
+        public VisuFbTraceMgrPacketAssignmentBuilder(string arg0, ILanguageModelBuilder lmbuilder)
         {
         }
-        public object CreateAssignment(string arg0, PELTELOR.ElreVia.Core.LanguageModel.IExpression arg1)
+        public object CreateAssignment(string arg0, IExpression arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

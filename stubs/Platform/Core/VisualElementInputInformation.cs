@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class VisualElementInputInformation
     {
-        public VisualElementInputInformation(PELTELOR.ElreVia.Core.LanguageModel.ISignature inputSignature, object library, string[] libs)
+        public VisualElementInputInformation(ISignature inputSignature, object library, string[] libs)
         {
         }
     }

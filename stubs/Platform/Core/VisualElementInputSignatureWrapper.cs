@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class VisualElementInputSignatureWrapper
     {
         public string Library { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; set; }
+        public ISignature Signature { get; set; }
 
         public bool Valid { get; set; }
 

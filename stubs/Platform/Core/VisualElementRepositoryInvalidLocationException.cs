@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class VisualElementRepositoryInvalidLocationException : System.Exception
+    public class VisualElementRepositoryInvalidLocationException : Exception
     {
         public VisualElementRepositoryInvalidLocationException() { }
 
         public VisualElementRepositoryInvalidLocationException(string message) : base(message) { }
 
-        public VisualElementRepositoryInvalidLocationException(string message, System.Exception innerException) : base(message, innerException) { }
+        public VisualElementRepositoryInvalidLocationException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

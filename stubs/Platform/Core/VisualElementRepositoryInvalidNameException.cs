@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class VisualElementRepositoryInvalidNameException : System.Exception
+    public class VisualElementRepositoryInvalidNameException : Exception
     {
         public VisualElementRepositoryInvalidNameException() { }
 
         public VisualElementRepositoryInvalidNameException(string message) : base(message) { }
 
-        public VisualElementRepositoryInvalidNameException(string message, System.Exception innerException) : base(message, innerException) { }
+        public VisualElementRepositoryInvalidNameException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class VisualElementRepositoryMessage
@@ -11,11 +13,11 @@ namespace PELTELOR.ElreVia.Core
         {
         }
 
-        public VisualElementRepositoryMessage(string libraryTextIdsNotUpToDate, object warning, int nProjWithMissingTextIds, System.Guid empty)
+        public VisualElementRepositoryMessage(string libraryTextIdsNotUpToDate, object warning, int nProjWithMissingTextIds, Guid empty)
         {
         }
 
-        public VisualElementRepositoryMessage(string stMessage, object warning, int projectHandle, System.Guid objectGuid, object position)
+        public VisualElementRepositoryMessage(string stMessage, object warning, int projectHandle, Guid objectGuid, object position)
         {
         }
 

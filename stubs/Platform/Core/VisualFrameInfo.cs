@@ -1,4 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class VisualFrameInfo
@@ -6,10 +11,10 @@ namespace PELTELOR.ElreVia.Core
         public VisualFrameInfo()
         {
         }
-        public event System.Action<PELTELOR.ElreVia.VisualElem.IBasicTypeNode> FrameReferenceChanged;
+        public event Action<IBasicTypeNode> FrameReferenceChanged;
 
-        public System.Collections.Generic.KeyValuePair<PELTELOR.ElreVia.Core.Objects.IDynamicArrayNode, PELTELOR.ElreVia.VisualElem.IVisualElem20> FrameElementInfoTab { get; set; }
+        public KeyValuePair<IDynamicArrayNode, IVisualElem20> FrameElementInfoTab { get; set; }
 
-        public System.Collections.Generic.KeyValuePair<PELTELOR.ElreVia.Core.Objects.IDynamicArrayNode, PELTELOR.ElreVia.VisualElem.IVisualElem20> FrameElementInfo { get; set; }
+        public KeyValuePair<IDynamicArrayNode, IVisualElem20> FrameElementInfo { get; set; }
     }
 }

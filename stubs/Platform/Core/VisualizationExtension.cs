@@ -1,28 +1,32 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class VisualizationExtension : PELTELOR.ElreVia.Core.VisualizationProfile
+    public class VisualizationExtension : VisualizationProfile
     {
-        public VisualizationExtension(string stCompanyName, string stExtensionName, string stProfileName, PELTELOR.ElreVia.Core.Objects.GenericObject2 mySrc, PELTELOR.ElreVia.Core.Objects.ProfileInformation profileInfo)
+        public VisualizationExtension(string stCompanyName, string stExtensionName, string stProfileName, GenericObject2 mySrc, ProfileInformation profileInfo)
         {
         }
 
-        public VisualizationExtension(string stCompany, string stName, string stVersion, PELTELOR.ElreVia.Core.Objects.GenericObject2 arg3)
+        public VisualizationExtension(string stCompany, string stName, string stVersion, GenericObject2 arg3)
         {
         }
         public string DisplayName { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.ProfileInformation ProfileInfo { get; set; }
+        public ProfileInformation ProfileInfo { get; set; }
 
         public object ProfileInfo2 { get; set; }
 
-        public PELTELOR.ElreVia.Core.IRepositoryProfileInternal RepositoryProfileInternal { get; set; }
+        public IRepositoryProfileInternal RepositoryProfileInternal { get; set; }
 
         public bool IsProfileLoaded { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.RepositoryProfile AssureProfileLoaded(bool arg0)
+        public RepositoryProfile AssureProfileLoaded(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

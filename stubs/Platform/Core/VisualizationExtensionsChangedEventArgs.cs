@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class VisualizationExtensionsChangedEventArgs : System.EventArgs
+    public class VisualizationExtensionsChangedEventArgs : EventArgs
     {
-        public VisualizationExtensionsChangedEventArgs(PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile[] oldExtensions, PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile[] newExtensions)
+        public VisualizationExtensionsChangedEventArgs(IVisualizationProfile[] oldExtensions, IVisualizationProfile[] newExtensions)
         {
         }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void VisualizationExtensionsChangedEventHandler(object sender, PELTELOR.ElreVia.Core.VisualizationExtensionsChangedEventArgs e);
+    public delegate void VisualizationExtensionsChangedEventHandler(object sender, VisualizationExtensionsChangedEventArgs e);
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class VisualizationExtensionsChangingEventArgs : System.EventArgs
+    public class VisualizationExtensionsChangingEventArgs : EventArgs
     {
-        public VisualizationExtensionsChangingEventArgs(PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile[] oldExtensions, PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile[] newExtensions)
+        public VisualizationExtensionsChangingEventArgs(IVisualizationProfile[] oldExtensions, IVisualizationProfile[] newExtensions)
         {
         }
-        public System.Exception CancelException { get; set; }
+        public Exception CancelException { get; set; }
     }
 }

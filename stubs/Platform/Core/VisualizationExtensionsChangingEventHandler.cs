@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void VisualizationExtensionsChangingEventHandler(object sender, PELTELOR.ElreVia.Core.VisualizationExtensionsChangingEventArgs e);
+    public delegate void VisualizationExtensionsChangingEventHandler(object sender, VisualizationExtensionsChangingEventArgs e);
 }

@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisuGenerated;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class VisualizationIECFactory
     {
-        public static PELTELOR.ElreVia.VisuGenerated.IVisualisationIEC CreateVisualization(PELTELOR.ElreVia.VisuGenerated.IVisualisationFactoryCreateArguments args)
+        public static IVisualisationIEC CreateVisualization(IVisualisationFactoryCreateArguments args)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.IVisualisationDialogIEC CreateVisualizationDialog(PELTELOR.ElreVia.VisuGenerated.IVisualisationFactoryCreateArguments args)
+        public static IVisualisationDialogIEC CreateVisualizationDialog(IVisualisationFactoryCreateArguments args)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,62 +1,69 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class VisualizationProfile
     {
-        public VisualizationProfile(string stName, PELTELOR.ElreVia.Core.Objects.GenericObject2 mySrc, PELTELOR.ElreVia.Core.Objects.ProfileInformation profileInfo)
+        public VisualizationProfile(string stName, GenericObject2 mySrc, ProfileInformation profileInfo)
         {
         }
 
-        public VisualizationProfile(string stName, PELTELOR.ElreVia.Core.Objects.GenericObject2 arg1)
+        public VisualizationProfile(string stName, GenericObject2 arg1)
         {
         }
         public string Name { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.RepositoryProfile RepositoryProfileInternal { get; set; }
+        public RepositoryProfile RepositoryProfileInternal { get; set; }
 
         public bool CompatibilityProfile { get; set; }
 
-        public PELTELOR.ElreVia.Core.Components.IRepositorySource3 ContainingSource { get; set; }
+        public IRepositorySource3 ContainingSource { get; set; }
 
-        public PELTELOR.ElreVia.VisualElemRepository.Profiles.IRepositoryProfile RepositoryProfile { get; set; }
+        public IRepositoryProfile RepositoryProfile { get; set; }
 
-        public PELTELOR.ElreVia.Core.IProfileInfo ProfileInfo { get; set; }
+        public IProfileInfo ProfileInfo { get; set; }
 
         public object ProfileInfo2 { get; set; }
 
-        public System.Version ProfileVersion { get; set; }
+        public Version ProfileVersion { get; set; }
 
         public bool IsProfileLoaded { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.RepositoryProfile AssureProfileLoaded(bool arg0)
+        public RepositoryProfile AssureProfileLoaded(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void LoadVisuProfileInformation()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool IsEqual(PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile extStored)
+        public bool IsEqual(IVisualizationProfile extStored)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool IsEqual(PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile extStored, bool arg1)
+        public bool IsEqual(IVisualizationProfile extStored, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.VisualizationProfile DuplicateForCompatibility()
+        public VisualizationProfile DuplicateForCompatibility()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public bool NewlyCreated { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.IVisualizationLibrary> Libraries { get; set; }
+        public IEnumerable<IVisualizationLibrary> Libraries { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.SingleLibraryInformation> _Libraries { get; set; }
+        public IEnumerable<SingleLibraryInformation> _Libraries { get; set; }
         protected VisualizationProfile()
         {
         }

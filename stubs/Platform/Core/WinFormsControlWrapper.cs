@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class WinFormsControlWrapper
@@ -6,6 +8,6 @@ namespace PELTELOR.ElreVia.Core
         public WinFormsControlWrapper()
         {
         }
-        public PELTELOR.ElreVia.Core.Views.IEditorView View { get; set; }
+        public IEditorView View { get; set; }
     }
 }

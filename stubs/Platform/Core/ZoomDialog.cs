@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core
 {
     public class ZoomDialog
@@ -8,9 +12,9 @@ namespace PELTELOR.ElreVia.Core
         }
         public float ZoomFactor { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(PELTELOR.ElreVia.Core.Views.IVisualEditor3 arg0)
+        public DialogResult ShowDialog(IVisualEditor3 arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.LanguageModelUtilities;
+
 namespace PELTELOR.ElreVia.CrossReferenceView
 {
     public interface ICrossReferenceViewFilterProvider
     {
-        bool IsNodeToRemove(PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceNode node);
+        bool IsNodeToRemove(ICrossReferenceNode node);
     }
 }

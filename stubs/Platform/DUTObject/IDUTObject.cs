@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VarDeclObject;
+
 namespace PELTELOR.ElreVia.DUTObject
 {
-    public interface IDUTObject : PELTELOR.ElreVia.Core.Objects.IObject
+    public interface IDUTObject : IObject
     {
-        PELTELOR.ElreVia.VarDeclObject.IVarDeclObject Interface { get; }
+        IVarDeclObject Interface { get; }
 
         object MetaObject { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DUTObject
 {
-    public interface IDUTObject2 : PELTELOR.ElreVia.DUTObject.IDUTObject
+    public interface IDUTObject2 : IDUTObject
     {
         void SetInterface(object arg0);
     }

@@ -1,37 +1,40 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.DataSourceObject
 {
     public interface IDataSourceItem
     {
         string Path { get; }
 
-        PELTELOR.ElreVia.DataSourceObject.IDataSourceItem Parent { get; set; }
+        IDataSourceItem Parent { get; set; }
 
         int ChildCount { get; }
 
         string Name { get; }
 
-        System.Drawing.Icon Icon { get; }
+        Icon Icon { get; }
 
         string QualifiedName { get; }
 
         string Type { get; }
 
-        System.Guid Guid { get; }
+        Guid Guid { get; }
 
-        void AddItem(PELTELOR.ElreVia.DataSourceObject.IDataSourceItem item);
+        void AddItem(IDataSourceItem item);
 
-        void RemoveItem(PELTELOR.ElreVia.DataSourceObject.IDataSourceItem item);
+        void RemoveItem(IDataSourceItem item);
 
-        PELTELOR.ElreVia.DataSourceObject.IDataSourceItem[] GetItems();
+        IDataSourceItem[] GetItems();
 
-        PELTELOR.ElreVia.DataSourceObject.IDataSourceItem Duplicate();
+        IDataSourceItem Duplicate();
 
         string GetAttributeValue(string arg0);
 
         bool HasAttribute(string invalid);
 
-        PELTELOR.ElreVia.DataSourceObject.IDataSourceItem GetChild(int i);
+        IDataSourceItem GetChild(int i);
 
         void AddAttribute(string invalid, string empty);
 

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DataSourcesObject
 {
     public interface IDataSourceController
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.DataSourceStateEventArgs> DataSourceStateChanged;
+        event EventHandler<DataSourceStateEventArgs> DataSourceStateChanged;
     }
 }

@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DataSourcesObject.Provider;
+
 namespace PELTELOR.ElreVia.DataSourcesObject
 {
     public interface IDataSourceObject
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DataSourcesObject.Provider.IAdditionalBrowseInfo> LastAdditionalBrowseInfoResult { get; }
+        IEnumerable<IAdditionalBrowseInfo> LastAdditionalBrowseInfoResult { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.DataSourcesObject.IProviderSettings ProviderSettings { get; }
+        IProviderSettings ProviderSettings { get; }
 
-        System.Collections.Generic.IEnumerable<string> Applications { get; }
+        IEnumerable<string> Applications { get; }
     }
 }

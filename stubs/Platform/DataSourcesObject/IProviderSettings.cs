@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DataSourcesObject
 {
     public interface IProviderSettings
     {
-        bool SupportsFeature(PELTELOR.ElreVia.DataSourcesObject.EFeatures eRequiredFeature);
+        bool SupportsFeature(EFeatures eRequiredFeature);
     }
 }

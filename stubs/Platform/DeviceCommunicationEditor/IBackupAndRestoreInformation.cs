@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
     public interface IBackupAndRestoreInformation
     {
         string Comment { get; set; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.DeviceCommunicationEditor.IBackupFileEntry> FileEntries { get; }
+        IList<IBackupFileEntry> FileEntries { get; }
 
-        PELTELOR.ElreVia.DeviceCommunicationEditor.BackupAndRestoreMode Mode { get; set; }
+        BackupAndRestoreMode Mode { get; set; }
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification { get; set; }
+        IDeviceIdentification DeviceIdentification { get; set; }
 
         string FileName { get; set; }
 
-        void SetFileEntries(System.Collections.Generic.IList<PELTELOR.ElreVia.DeviceCommunicationEditor.IBackupFileEntry> fileEntries);
+        void SetFileEntries(IList<IBackupFileEntry> fileEntries);
     }
 }

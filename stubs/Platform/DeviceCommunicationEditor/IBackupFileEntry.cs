@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
     public interface IBackupFileEntry
     {
         string Path { get; }
 
-        PELTELOR.ElreVia.DeviceCommunicationEditor.BackupAndRestoreFlags Flags { get; set; }
+        BackupAndRestoreFlags Flags { get; set; }
 
         long FileSize { get; set; }
 

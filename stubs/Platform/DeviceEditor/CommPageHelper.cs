@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceEditor
 {
     public class CommPageHelper
     {
-        public static PELTELOR.ElreVia.DeviceEditor.IEditorPage GetSimpleComPage()
+        public static IEditorPage GetSimpleComPage()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.DeviceEditor.IEditorPage3 GetComPage()
+        public static IEditorPage3 GetComPage()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,16 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.DeviceEditor
 {
     public interface IConnectorEditorFrame
     {
-        event PELTELOR.ElreVia.DeviceObject.ParameterChangedEventHandler ParameterChanged;
+        event ParameterChangedEventHandler ParameterChanged;
 
-        PELTELOR.ElreVia.Core.Objects.IEditor Editor { get; }
+        IEditor Editor { get; }
 
-        event System.EventHandler OnlineStateChanged;
+        event EventHandler OnlineStateChanged;
 
-        PELTELOR.ElreVia.DeviceObject.IConnector GetConnector(int connectorId, bool writable);
+        IConnector GetConnector(int connectorId, bool writable);
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceObject GetAssociatedDeviceObject(bool arg0);
+        IDeviceObject GetAssociatedDeviceObject(bool arg0);
     }
 }

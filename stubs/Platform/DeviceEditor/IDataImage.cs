@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceEditor
 {
     public interface IDataImage
     {
         int Count { get; }
 
-        System.Collections.Generic.IEnumerable<int> Keys { get; }
+        IEnumerable<int> Keys { get; }
 
         byte[] this[int iUsrParamIndex] { get; }
 

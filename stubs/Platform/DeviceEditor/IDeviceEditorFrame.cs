@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.DeviceEditor
 {
     public interface IDeviceEditorFrame
     {
-        PELTELOR.ElreVia.Core.Objects.IEditor Editor { get; }
+        IEditor Editor { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceObject GetDeviceObject(bool bToModify);
+        IDeviceObject GetDeviceObject(bool bToModify);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceEditor
 {
-    public interface IEditorPage2 : PELTELOR.ElreVia.DeviceEditor.IEditorPage
+    public interface IEditorPage2 : IEditorPage
     {
     }
 }

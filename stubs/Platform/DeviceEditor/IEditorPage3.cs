@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceEditor
 {
-    public interface IEditorPage3 : PELTELOR.ElreVia.DeviceEditor.IEditorPage2
+    public interface IEditorPage3 : IEditorPage2
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceEditor
 {
-    public interface IEditorPageAppearance2 : PELTELOR.ElreVia.DeviceEditor.IEditorPageAppearance
+    public interface IEditorPageAppearance2 : IEditorPageAppearance
     {
     }
 }

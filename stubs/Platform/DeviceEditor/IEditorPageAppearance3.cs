@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceEditor
 {
-    public interface IEditorPageAppearance3 : PELTELOR.ElreVia.DeviceEditor.IEditorPageAppearance2
+    public interface IEditorPageAppearance3 : IEditorPageAppearance2
     {
         bool IsOnline { set; }
     }

@@ -1,19 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.ProfinetIO.Data;
+
 namespace PELTELOR.ElreVia.DeviceEditor
 {
     public class IPSuiteValidator
     {
-        public IPSuiteValidator(System.Guid guid, PELTELOR.ElreVia.ProfinetIO.Data.IPNIODevice config)
+        public IPSuiteValidator(Guid guid, IPNIODevice config)
         {
         }
-        public System.Collections.Generic.List<PELTELOR.ElreVia.DeviceEditor.ValidationResult> Validate(PELTELOR.ElreVia.ProfinetIO.Data.IPNIODeviceIdentificationBase identModel)
+        public List<ValidationResult> Validate(IPNIODeviceIdentificationBase identModel)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Validate(object slaveCom, System.Collections.Generic.List<PELTELOR.ElreVia.DeviceEditor.ValidationResult> validationResults)
+        public void Validate(object slaveCom, List<ValidationResult> validationResults)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceEditor
 {
-    public class SercosPropritaryParameter : PELTELOR.ElreVia.DeviceEditor.SercosParameter
+    public class SercosPropritaryParameter : SercosParameter
     {
         public SercosPropritaryParameter()
         {
@@ -26,11 +29,11 @@ namespace PELTELOR.ElreVia.DeviceEditor
 
         public bool bVisible { get; set; }
 
-        public System.Collections.Generic.IEnumerable<object> possibleValueList { get; set; }
+        public IEnumerable<object> possibleValueList { get; set; }
 
-        public void Clone(PELTELOR.ElreVia.DeviceEditor.SercosPropritaryParameter arg0)
+        public void Clone(SercosPropritaryParameter arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

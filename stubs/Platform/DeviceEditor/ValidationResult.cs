@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceEditor
 {
     public class ValidationResult
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.DeviceEditor
 
         public long position { get; set; }
 
-        public System.Guid objectGuid { get; set; }
+        public Guid objectGuid { get; set; }
     }
 }

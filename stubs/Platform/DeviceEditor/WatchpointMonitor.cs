@@ -1,25 +1,27 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceEditor
 {
     public class WatchpointMonitor
     {
-        public WatchpointMonitor(int projectHandle, System.Guid objectGuid)
+        public WatchpointMonitor(int projectHandle, Guid objectGuid)
         {
         }
-        public event System.EventHandler StopMonitoring;
+        public event EventHandler StopMonitoring;
 
-        public event System.EventHandler StartMonitoring;
+        public event EventHandler StartMonitoring;
 
         public bool IsMonitoring { get; set; }
 
         public void Stop()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Start()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

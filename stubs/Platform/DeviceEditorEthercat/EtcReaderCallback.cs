@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.DeviceEditorEthercat
 {
-    public delegate object EtcReaderCallback(PELTELOR.ElreVia.Core.Online.IServiceTagReader reader, DeviceEditorEthercat.IETCOnlineService etcService);
+    public delegate object EtcReaderCallback(IServiceTagReader reader, DeviceEditorEthercat.IETCOnlineService etcService);
 }

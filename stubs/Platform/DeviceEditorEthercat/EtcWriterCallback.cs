@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.DeviceEditorEthercat
 {
-    public delegate void EtcWriterCallback(PELTELOR.ElreVia.Core.Online.IDataNodeWriter writer, DeviceEditorEthercat.IETCOnlineService etcService);
+    public delegate void EtcWriterCallback(IDataNodeWriter writer, DeviceEditorEthercat.IETCOnlineService etcService);
 }

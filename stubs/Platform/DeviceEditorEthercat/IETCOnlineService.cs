@@ -1,17 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceEditorEthercat
 {
     public interface IETCOnlineService
     {
         object Service { get; }
 
-        PELTELOR.ElreVia.DeviceEditorEthercat.ETCOnlineServiceType ServiceType { get; }
+        ETCOnlineServiceType ServiceType { get; }
 
-        PELTELOR.ElreVia.DeviceEditorEthercat.IETCServices EtcService { get; }
+        IETCServices EtcService { get; }
 
-        PELTELOR.ElreVia.DeviceEditorEthercat.EtcWriterCallback WriterCallback { get; set; }
+        EtcWriterCallback WriterCallback { get; set; }
 
-        System.Guid ReferenceNumber { get; set; }
+        Guid ReferenceNumber { get; set; }
 
         ushort SlaveAddress { get; set; }
 

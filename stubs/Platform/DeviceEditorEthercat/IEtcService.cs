@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceEditorEthercat
 {
     public interface IEtcService
     {
-        void SendAsyncService(PELTELOR.ElreVia.DeviceEditorEthercat.IETCOnlineService etcService);
+        void SendAsyncService(IETCOnlineService etcService);
     }
 }

@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.DeviceEditorProfinetIO
 {
-    public class WatchdogUpDown : System.Windows.Forms.Control
+    public class WatchdogUpDown : Control
     {
         public WatchdogUpDown()
         {
@@ -14,6 +17,6 @@ namespace PELTELOR.ElreVia.DeviceEditorProfinetIO
 
         public bool Enabled { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.ISlaveParamters SlaveModel { get; set; }
+        public ISlaveParamters SlaveModel { get; set; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.DeviceEditorUtilities
 {
     public class NetworkNodeRenderer
     {
-        public NetworkNodeRenderer(System.Windows.Forms.ImageList networkImageList)
+        public NetworkNodeRenderer(ImageList networkImageList)
         {
         }
     }

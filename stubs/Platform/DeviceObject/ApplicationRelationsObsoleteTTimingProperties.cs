@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public class ApplicationRelationsObsoleteTTimingProperties : PELTELOR.ElreVia.DeviceObject.ApplicationRelationsTTimingProperties
+    public class ApplicationRelationsObsoleteTTimingProperties : ApplicationRelationsTTimingProperties
     {
         public string ReductionRatio { get; set; }
 

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.ProfinetIO.GSDML;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public class BuiltInSubmoduleItemT : PELTELOR.ElreVia.ProfinetIO.GSDML.SubmoduleItemBaseT
+    public class BuiltInSubmoduleItemT : SubmoduleItemBaseT
     {
-        public PELTELOR.ElreVia.Core.Components.SubmoduleItemBaseTIOData IOData { get; set; }
+        public SubmoduleItemBaseTIOData IOData { get; set; }
 
         public string ID { get; set; }
 

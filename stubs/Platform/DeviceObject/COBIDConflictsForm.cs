@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class COBIDConflictsForm
     {
-        public COBIDConflictsForm(PELTELOR.ElreVia.DeviceObject.IDeviceObject managerdevice)
+        public COBIDConflictsForm(IDeviceObject managerdevice)
         {
         }
         public void ShowDialog(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class ConfigParameterGroup
@@ -10,11 +13,11 @@ namespace PELTELOR.ElreVia.DeviceObject
         public ConfigParameterGroup(bool bTxSignals, object pG)
         {
         }
-        public System.Collections.Generic.IList<object> SignalList { get; set; }
+        public IList<object> SignalList { get; set; }
 
         public string sName { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.ITxSettings TxSettings { get; set; }
+        public ITxSettings TxSettings { get; set; }
 
         public byte byPriority { get; set; }
 
@@ -32,9 +35,9 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public bool HideTxProperties { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.ChannelType IoChannelType(bool bLocalDevice, bool bTxPGs)
+        public ChannelType IoChannelType(bool bLocalDevice, bool bTxPGs)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

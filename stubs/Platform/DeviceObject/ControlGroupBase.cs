@@ -1,7 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public class ControlGroupBase : System.Windows.Forms.Control
+    public class ControlGroupBase : Control
     {
         protected virtual void Dispose(bool disposing) { }
 
@@ -9,42 +13,42 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public int TabIndex { get; set; }
 
-        public System.Windows.Forms.AnchorStyles Anchor { get; set; }
+        public AnchorStyles Anchor { get; set; }
 
         public void EndEdit()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void BeginEdit(object sender, System.EventArgs e)
+        public void BeginEdit(object sender, EventArgs e)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public class SettingsChangedEvent
         {
-            public SettingsChangedEvent(System.EventHandler bootpctrl_OnSettingsChanged)
+            public SettingsChangedEvent(EventHandler bootpctrl_OnSettingsChanged)
             {
             }
         }
         public string Name { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IControls Controls { get; set; }
+        public IControls Controls { get; set; }
 
-        public System.Windows.Forms.AutoScaleMode AutoScaleMode { get; set; }
+        public AutoScaleMode AutoScaleMode { get; set; }
 
         public void ResumeLayout(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SuspendLayout()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void PerformLayout()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
-    public class DescriptionLocalizedAttribute : System.Attribute
+    public class DescriptionLocalizedAttribute : Attribute
     {
-        public DescriptionLocalizedAttribute(System.Type arg0, string arg1)
+        public DescriptionLocalizedAttribute(Type arg0, string arg1)
         {
         }
     }

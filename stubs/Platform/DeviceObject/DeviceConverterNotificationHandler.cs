@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls.Common;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public delegate void DeviceConverterNotificationHandler(object sender, PELTELOR.ElreVia.Controls.Common.DeviceConverterNotificationEventArgs e);
+    public delegate void DeviceConverterNotificationHandler(object sender, DeviceConverterNotificationEventArgs e);
 }

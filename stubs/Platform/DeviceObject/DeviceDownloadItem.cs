@@ -1,15 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class DeviceDownloadItem
     {
-        public DeviceDownloadItem(PELTELOR.ElreVia.Core.Device.IDeviceIdentification devIdent, object deviceInfo)
+        public DeviceDownloadItem(IDeviceIdentification devIdent, object deviceInfo)
         {
         }
         public object DeviceIdentification { get; set; }
 
-        public PELTELOR.ElreVia.Core.DevicesDownloadState DownloadState { get; set; }
+        public DevicesDownloadState DownloadState { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IDevicesDownloadInfo[] DownloadInfo { get; set; }
+        public IDevicesDownloadInfo[] DownloadInfo { get; set; }
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public class DeviceEventArgs : System.EventArgs
+    public class DeviceEventArgs : EventArgs
     {
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
 
         public int ProjectHandle { get; set; }
 
-        public PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification { get; set; }
+        public IDeviceIdentification DeviceIdentification { get; set; }
     }
 }

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceScan;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class DeviceScanAdditionalParameters
@@ -20,13 +24,13 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public int nColumnIndex { get; set; }
 
-        public System.Windows.Forms.HorizontalAlignment alignment { get; set; }
+        public HorizontalAlignment alignment { get; set; }
 
         public string stColumnName { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.ITreeTableViewEditor editor { get; set; }
+        public ITreeTableViewEditor editor { get; set; }
 
-        public PELTELOR.ElreVia.DeviceScan.IDeviceScannerFactory factory { get; set; }
+        public IDeviceScannerFactory factory { get; set; }
 
         public ushort wLen { get; set; }
     }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class EthercatSlaveConnectorEditor
@@ -6,18 +9,18 @@ namespace PELTELOR.ElreVia.DeviceObject
         public EthercatSlaveConnectorEditor(object objectGuid)
         {
         }
-        public PELTELOR.ElreVia.DeviceObject.IOnlineState OnlineState { get; set; }
+        public IOnlineState OnlineState { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.IXmlHelper XmlHelper { get; set; }
+        public IXmlHelper XmlHelper { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.IConnector GetConnectorMaster()
+        public IConnector GetConnectorMaster()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.Objects.IMetaObject GetHost()
+        public IMetaObject GetHost()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class FindLibraryDialog2
@@ -10,9 +13,9 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public string[] LibraryFilter { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.Form arg0)
+        public DialogResult ShowDialog(Form arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

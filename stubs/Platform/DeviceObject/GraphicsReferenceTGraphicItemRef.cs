@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ProfinetIO.RecordDataEditor;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class GraphicsReferenceTGraphicItemRef
     {
-        public PELTELOR.ElreVia.ProfinetIO.RecordDataEditor.GraphicsTypeEnumT Type { get; set; }
+        public GraphicsTypeEnumT Type { get; set; }
 
         public object GraphicItemTarget { get; set; }
     }

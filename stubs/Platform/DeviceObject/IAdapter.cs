@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IAdapter
     {
-        System.Guid[] Modules { get; }
+        Guid[] Modules { get; }
         object Host { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IBuilderComponent2 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderComponent
+    public interface IBuilderComponent2 : IBuilderComponent
     {
-        void SetAttributeOfflineAccess(PELTELOR.ElreVia.DeviceObject.AccessRight none);
+        void SetAttributeOfflineAccess(AccessRight none);
     }
 }

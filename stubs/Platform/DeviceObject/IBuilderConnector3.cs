@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IBuilderConnector3 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderConnector2
+    public interface IBuilderConnector3 : IBuilderConnector2
     {
         void SetHostPath(int hostPath);
 
@@ -9,20 +11,20 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         void SetExplicit(bool arg0);
 
-        void SetConnectorRole(PELTELOR.ElreVia.DeviceObject.ConnectorRole parent);
+        void SetConnectorRole(ConnectorRole parent);
 
         void AddShowEditor(string editorType);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderParameterSection AddParameterSection(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef name);
+        IBuilderParameterSection AddParameterSection(IBuilderStringRef name);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderParameter AddParameter(int nParameterId, string stType, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef name, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderValueType defaultValueType);
+        IBuilderParameter AddParameter(int nParameterId, string stType, IBuilderStringRef name, IBuilderValueType defaultValueType);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderExtendedDriverInfo SetExtendedDriverInfo(bool bNeedsBusCycle);
+        IBuilderExtendedDriverInfo SetExtendedDriverInfo(bool bNeedsBusCycle);
 
-        void SetInterfaceName(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef intrConName);
+        void SetInterfaceName(IBuilderStringRef intrConName);
 
         void AddAdditionalInterface(string interfaceName);
 
-        void AddAdapter(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderAdapter adapter);
+        void AddAdapter(IBuilderAdapter adapter);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IBuilderConnector4 : PELTELOR.ElreVia.DeviceObject.IBuilderConnector3
+    public interface IBuilderConnector4 : IBuilderConnector3
     {
         void SetHideInStatusPage(bool arg0);
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IBuilderConnector5 : PELTELOR.ElreVia.DeviceObject.IBuilderConnector4
+    public interface IBuilderConnector5 : IBuilderConnector4
     {
         void SetInitialStatusFlag(uint uiInitialStatusFlag);
     }

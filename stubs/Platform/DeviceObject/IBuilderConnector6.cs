@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IBuilderConnector6 : PELTELOR.ElreVia.DeviceObject.IBuilderConnector5
+    public interface IBuilderConnector6 : IBuilderConnector5
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IBuilderConnector7 : PELTELOR.ElreVia.DeviceObject.IBuilderConnector6
+    public interface IBuilderConnector7 : IBuilderConnector6
     {
     }
 }

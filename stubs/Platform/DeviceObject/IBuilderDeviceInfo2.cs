@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IBuilderDeviceInfo2 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceInfo
+    public interface IBuilderDeviceInfo2 : IBuilderDeviceInfo
     {
-        void AddSubCategory(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef sRef, string type);
+        void AddSubCategory(IBuilderStringRef sRef, string type);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IBuilderLib
     {
-        PELTELOR.ElreVia.DeviceObject.IBuilderFB AddFBInstance(string fbName, string fbInstanceName);
+        IBuilderFB AddFBInstance(string fbName, string fbInstanceName);
     }
 }

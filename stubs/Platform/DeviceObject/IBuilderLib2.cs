@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IBuilderLib2 : PELTELOR.ElreVia.DeviceObject.IBuilderLib
+    public interface IBuilderLib2 : IBuilderLib
     {
-        PELTELOR.ElreVia.DeviceObject.IBuilderFB AddFBInstance(string arg0, string arg1, string arg2);
+        IBuilderFB AddFBInstance(string arg0, string arg1, string arg2);
     }
 }

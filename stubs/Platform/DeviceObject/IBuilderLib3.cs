@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IBuilderLib3 : PELTELOR.ElreVia.DeviceObject.IBuilderLib2
+    public interface IBuilderLib3 : IBuilderLib2
     {
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IBuilderModule2 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModule
+    public interface IBuilderModule2 : IBuilderModule
     {
     }
 }

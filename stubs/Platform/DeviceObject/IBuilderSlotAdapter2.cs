@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IBuilderSlotAdapter2 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderSlotAdapter
+    public interface IBuilderSlotAdapter2 : IBuilderSlotAdapter
     {
     }
 }

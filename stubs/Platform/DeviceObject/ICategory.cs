@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface ICategory
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         string GetArchiveItemDisplayName(string id);
 
-        bool GetFlag(PELTELOR.ElreVia.InputAssistant.CategoryFlags subSignatures);
+        bool GetFlag(CategoryFlags subSignatures);
     }
 }

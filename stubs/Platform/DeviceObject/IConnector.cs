@@ -1,19 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IConnector
     {
-        PELTELOR.ElreVia.DeviceObject.IParameterSet HostParameterSet { get; }
+        IParameterSet HostParameterSet { get; }
 
-        PELTELOR.ElreVia.DeviceObject.ConnectorRole ConnectorRole { get; }
+        ConnectorRole ConnectorRole { get; }
 
         int ModuleType { get; }
 
-        PELTELOR.ElreVia.DeviceObject.ICustomItemList CustomItems { get; }
+        ICustomItemList CustomItems { get; }
 
         int ConnectorId { get; }
 
-        PELTELOR.ElreVia.Utilities.IAdapterList Adapters { get; }
+        IAdapterList Adapters { get; }
 
         string VisibleInterfaceName { get; }
 
@@ -21,7 +23,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         bool IsExplicit { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceObject GetDeviceObject();
+        IDeviceObject GetDeviceObject();
         bool NeedsBusCycle { get; set; }
 
         int HostPath { get; }

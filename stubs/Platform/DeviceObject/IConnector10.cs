@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IConnector10 : PELTELOR.ElreVia.DeviceObject.IConnector9
+    public interface IConnector10 : IConnector9
     {
-        PELTELOR.ElreVia.DeviceObject.IHostParameterSet HostParameterSet { get; }
+        IHostParameterSet HostParameterSet { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IDriverInfo DriverInfo { get; }
+        IDriverInfo DriverInfo { get; }
 
         object GetDeviceObject();
     }

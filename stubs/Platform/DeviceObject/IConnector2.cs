@@ -1,16 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IConnector2 : PELTELOR.ElreVia.DeviceObject.IConnector
+    public interface IConnector2 : IConnector
     {
-        PELTELOR.ElreVia.DeviceObject.IDriverInfo DriverInfo { get; }
+        IDriverInfo DriverInfo { get; }
 
         int ModuleType { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IParameterSet HostParameterSet { get; }
+        IParameterSet HostParameterSet { get; }
 
         bool IsExplicit { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceObject GetDeviceObject();
+        IDeviceObject GetDeviceObject();
     }
 }

@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IConnector9 : PELTELOR.ElreVia.Utilities.IConnector8
+    public interface IConnector9 : IConnector8
     {
         int ModuleType { get; }
 
         bool AlwaysMapping { get; set; }
 
-        PELTELOR.ElreVia.DeviceObject.IDriverInfo DriverInfo { get; }
+        IDriverInfo DriverInfo { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IHostParameterSet HostParameterSet { get; }
+        IHostParameterSet HostParameterSet { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IIoModuleIterator CreateModuleIterator();
+        IIoModuleIterator CreateModuleIterator();
     }
 }

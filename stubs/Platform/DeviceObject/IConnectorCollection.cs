@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IConnectorCollection : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IConnector>
+    public interface IConnectorCollection : IEnumerable<IConnector>
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IConnector this[int nIndex] { get; }
+        IConnector this[int nIndex] { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IConnectorCollection2 : PELTELOR.ElreVia.DeviceObject.IConnectorCollection
+    public interface IConnectorCollection2 : IConnectorCollection
     {
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IConnectorEditorFactory
     {
-        PELTELOR.ElreVia.DeviceEditor.IConnectorEditor Create(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject, PELTELOR.ElreVia.DeviceObject.IConnector connector, PELTELOR.ElreVia.DeviceEditor.HideParameterDelegate paramFilter);
+        IConnectorEditor Create(IDeviceObject deviceObject, IConnector connector, HideParameterDelegate paramFilter);
 
-        int GetMatch(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject, PELTELOR.ElreVia.DeviceObject.IConnector connector);
+        int GetMatch(IDeviceObject deviceObject, IConnector connector);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface ICustomItemList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.ICustomItem>
+    public interface ICustomItemList : IEnumerable<ICustomItem>
     {
     }
 }

@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDataElement
     {
         string Value { get; set; }
 
-        PELTELOR.ElreVia.DeviceObject.IInfo Info { get; }
+        IInfo Info { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.DeviceObject.IDataElement> SubElements { get; }
+        IList<IDataElement> SubElements { get; }
 
         object Name { get; }
 
@@ -29,7 +32,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         string VisibleName { get; }
 
-        PELTELOR.ElreVia.Composer.IIoMapping IoMapping { get; }
+        IIoMapping IoMapping { get; }
 
         bool HasSubElements { get; }
 
@@ -37,16 +40,16 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         string UserComment { get; set; }
 
-        PELTELOR.ElreVia.DeviceObject.IEnumerationValue EnumerationValue { get; set; }
+        IEnumerationValue EnumerationValue { get; set; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.ICustomItem> CustomItems { get; }
+        IEnumerable<ICustomItem> CustomItems { get; }
 
         string GetTypeString();
 
         long GetBitSize();
 
-        PELTELOR.ElreVia.DeviceObject.AccessRight GetAccessRight(bool arg0);
+        AccessRight GetAccessRight(bool arg0);
 
-        PELTELOR.ElreVia.DeviceObject.IDataElement this[string component] { get; }
+        IDataElement this[string component] { get; }
     }
 }

@@ -1,17 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDataElement2 : PELTELOR.ElreVia.DeviceObject.IDataElement
+    public interface IDataElement2 : IDataElement
     {
         long LanguageModelPositionId { get; }
 
         bool HasBaseType { get; }
 
-        PELTELOR.ElreVia.Composer.IIoMapping IoMapping { get; }
+        IIoMapping IoMapping { get; }
 
         string BaseType { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IDataElement2> SubElements { get; }
+        IEnumerable<IDataElement2> SubElements { get; }
 
         string VisibleName { get; }
 
@@ -27,7 +31,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         string GetTypeString();
 
-        PELTELOR.ElreVia.Core.Online.IOnlineVarRef CreateWatch();
+        IOnlineVarRef CreateWatch();
 
         long GetBitSize();
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDataElement3 : PELTELOR.ElreVia.DeviceObject.IDataElement2
+    public interface IDataElement3 : IDataElement2
     {
     }
 }

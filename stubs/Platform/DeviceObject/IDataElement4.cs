@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDataElement4 : PELTELOR.ElreVia.DeviceObject.IDataElement3
+    public interface IDataElement4 : IDataElement3
     {
         string BaseType { get; }
 
         bool IsEnumeration { get; }
 
-        System.Collections.Generic.IList<object> SubElements { get; }
+        IList<object> SubElements { get; }
 
         object CustomItems { get; }
 
@@ -19,13 +22,13 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         bool HasBaseType { get; }
 
-        PELTELOR.ElreVia.Composer.IIoMapping IoMapping { get; }
+        IIoMapping IoMapping { get; }
 
         string GetTypeString();
 
-        void SetDescription(PELTELOR.ElreVia.DeviceObject.IStringRef strRef);
+        void SetDescription(IStringRef strRef);
 
-        void SetName(PELTELOR.ElreVia.DeviceObject.IStringRef stringRefName);
+        void SetName(IStringRef stringRefName);
 
         object GetBitOffset();
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDataElement5 : PELTELOR.ElreVia.DeviceObject.IDataElement4
+    public interface IDataElement5 : IDataElement4
     {
     }
 }

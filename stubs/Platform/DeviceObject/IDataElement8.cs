@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDataElement8 : PELTELOR.ElreVia.Core.Objects.IDataElement7
+    public interface IDataElement8 : IDataElement7
     {
-        PELTELOR.ElreVia.DeviceObject.IDataElementCollection SubElements { get; }
+        IDataElementCollection SubElements { get; }
 
         string VisibleName { get; }
 
@@ -15,11 +18,11 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         bool HasSubElements { get; }
 
-        PELTELOR.ElreVia.Composer.IIoMapping IoMapping { get; }
+        IIoMapping IoMapping { get; }
 
         void SetName(object arg0);
 
-        void SetAccessRight(bool arg0, PELTELOR.ElreVia.DeviceObject.AccessRight read);
+        void SetAccessRight(bool arg0, AccessRight read);
 
         void SetDescription(object arg0);
     }

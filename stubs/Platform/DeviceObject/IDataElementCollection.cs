@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDataElementCollection : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IDataElement>
+    public interface IDataElementCollection : System.Collections.Generic.IEnumerable<IDataElement>
     {
         int Count { get; }
 

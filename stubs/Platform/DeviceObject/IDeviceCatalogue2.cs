@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceCatalogue2 : PELTELOR.ElreVia.DeviceObject.IDeviceCatalogue
+    public interface IDeviceCatalogue2 : IDeviceCatalogue
     {
     }
 }

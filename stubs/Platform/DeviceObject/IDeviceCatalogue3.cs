@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceCatalogue3 : PELTELOR.ElreVia.DeviceObject.IDeviceCatalogue2
+    public interface IDeviceCatalogue3 : IDeviceCatalogue2
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceCatalogue4 : PELTELOR.ElreVia.DeviceObject.IDeviceCatalogue3
+    public interface IDeviceCatalogue4 : IDeviceCatalogue3
     {
     }
 }

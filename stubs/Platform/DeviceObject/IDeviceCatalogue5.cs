@@ -1,19 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceCatalogue5 : PELTELOR.ElreVia.DeviceObject.IDeviceCatalogue4
+    public interface IDeviceCatalogue5 : IDeviceCatalogue4
     {
         object[] SelectedDeviceIds { get; }
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification Context { get; set; }
+        IDeviceIdentification Context { get; set; }
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification[] AllowOnly { get; set; }
+        IDeviceIdentification[] AllowOnly { get; set; }
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceCatalogueFilter Filter { get; set; }
+        IDeviceCatalogueFilter Filter { get; set; }
 
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
-        event System.EventHandler CatalogueTreeDoubleClick;
+        event EventHandler CatalogueTreeDoubleClick;
 
         bool MultiSelect { get; set; }
 
@@ -21,6 +25,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         void BeginUpdate();
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceCatalogueFilter CreateChildConnectorFilter(string[] arg0);
+        IDeviceCatalogueFilter CreateChildConnectorFilter(string[] arg0);
     }
 }

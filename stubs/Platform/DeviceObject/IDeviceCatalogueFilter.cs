@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceCatalogueFilter
     {
-        bool Match(PELTELOR.ElreVia.DeviceObject.IDeviceDescription deviceDescription);
+        bool Match(IDeviceDescription deviceDescription);
     }
 }

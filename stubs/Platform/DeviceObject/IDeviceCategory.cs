@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceCategory
@@ -7,8 +10,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         string Name { get; }
 
-        System.Drawing.Icon SmallIcon { get; }
+        Icon SmallIcon { get; }
 
-        System.Guid ParentDeviceCategory { get; }
+        Guid ParentDeviceCategory { get; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceCollection : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IDeviceDescription>
+    public interface IDeviceCollection : IEnumerable<IDeviceDescription>
     {
         int Count { get; }
     }

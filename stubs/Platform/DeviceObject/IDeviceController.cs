@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceController
     {
-        event PELTELOR.ElreVia.Core.ModuleStatusEventHandler ModuleStatusChanged;
+        event ModuleStatusEventHandler ModuleStatusChanged;
 
-        bool GetModuleStatus(int projectHandle, System.Guid objectGuid, int connectorID, out PELTELOR.ElreVia.DeviceObject.ModuleStatus flags);
+        bool GetModuleStatus(int projectHandle, Guid objectGuid, int connectorID, out ModuleStatus flags);
     }
 }

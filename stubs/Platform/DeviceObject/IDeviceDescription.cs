@@ -1,15 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceDescription
     {
-        PELTELOR.ElreVia.DeviceObject.IDeviceInfo DeviceInfo { get; }
+        IDeviceInfo DeviceInfo { get; }
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification { get; }
+        IDeviceIdentification DeviceIdentification { get; }
 
         bool HideInCatalogue { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IConnectorCollection Connectors { get; }
+        IConnectorCollection Connectors { get; }
 
         bool AllowTopLevel { get; }
     }

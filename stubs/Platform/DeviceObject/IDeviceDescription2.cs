@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceDescription2 : PELTELOR.ElreVia.DeviceObject.IDeviceDescription
+    public interface IDeviceDescription2 : IDeviceDescription
     {
     }
 }

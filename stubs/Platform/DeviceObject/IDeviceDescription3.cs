@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceDescription3 : PELTELOR.ElreVia.DeviceObject.IDeviceDescription2
+    public interface IDeviceDescription3 : IDeviceDescription2
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceDescription4 : PELTELOR.ElreVia.DeviceObject.IDeviceDescription3
+    public interface IDeviceDescription4 : IDeviceDescription3
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceDescription5 : PELTELOR.ElreVia.DeviceObject.IDeviceDescription4
+    public interface IDeviceDescription5 : IDeviceDescription4
     {
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceDescription7 : PELTELOR.ElreVia.Core.Device.IDeviceDescription6
+    public interface IDeviceDescription7 : IDeviceDescription6
     {
     }
 }

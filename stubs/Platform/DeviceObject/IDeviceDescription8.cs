@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceDescription8 : PELTELOR.ElreVia.DeviceObject.IDeviceDescription7
+    public interface IDeviceDescription8 : IDeviceDescription7
     {
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification[] DependentDevices { get; }
+        IDeviceIdentification[] DependentDevices { get; }
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification[] MatchingLogicalDevices { get; }
+        IDeviceIdentification[] MatchingLogicalDevices { get; }
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceDescriptionConverter4 : PELTELOR.ElreVia.Core.IDeviceDescriptionConverter3
+    public interface IDeviceDescriptionConverter4 : IDeviceDescriptionConverter3
     {
-        System.Version GetExternalConverterPluginVersion(PELTELOR.ElreVia.DeviceObject.IDeviceDescription curDescr);
+        Version GetExternalConverterPluginVersion(IDeviceDescription curDescr);
 
-        bool CheckUpdateExternalConverterFile(System.Version PluginVersionInstalled, PELTELOR.ElreVia.DeviceObject.IDeviceDescription devdesc);
+        bool CheckUpdateExternalConverterFile(Version PluginVersionInstalled, IDeviceDescription devdesc);
     }
 }

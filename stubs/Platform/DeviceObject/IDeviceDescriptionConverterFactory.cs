@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceDescriptionConverterFactory
     {
         string FileFilter { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceDescriptionConverter Create();
+        IDeviceDescriptionConverter Create();
     }
 }

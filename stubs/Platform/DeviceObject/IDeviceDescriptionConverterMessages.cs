@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceDescriptionConverterMessages
     {
-        System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.ConverterMessage> Messages { get; }
+        List<ConverterMessage> Messages { get; }
     }
 }

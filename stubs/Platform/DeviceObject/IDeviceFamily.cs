@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceFamily
     {
         string Name { get; }
 
-        PELTELOR.ElreVia.DeviceObject.ISmallIcon SmallIcon { get; }
+        ISmallIcon SmallIcon { get; }
 
         string ParentFamily { get; }
     }

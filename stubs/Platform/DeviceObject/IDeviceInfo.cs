@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceInfo
     {
         string Name { get; }
-        PELTELOR.ElreVia.DeviceObject.IRepositoryFileReferenceCollection AdditionalFiles { get; }
+        IRepositoryFileReferenceCollection AdditionalFiles { get; }
 
         string Vendor { get; }
 
@@ -16,7 +18,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         int[] Categories { get; }
 
-        System.Drawing.Icon Icon { get; }
+        Icon Icon { get; }
 
         string[] Families { get; }
     }

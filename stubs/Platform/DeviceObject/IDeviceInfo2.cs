@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceInfo2 : PELTELOR.ElreVia.DeviceObject.IDeviceInfo
+    public interface IDeviceInfo2 : IDeviceInfo
     {
         string Name { get; }
 

@@ -1,24 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceManager
     {
-        event PELTELOR.ElreVia.Core.Components.DeviceCancelEventHandler DeviceUpdating;
+        event DeviceCancelEventHandler DeviceUpdating;
 
-        event PELTELOR.ElreVia.DeviceObject.DeviceEventHandler DeviceUpdated;
+        event DeviceEventHandler DeviceUpdated;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Components.DeviceCancelEventArgs> DevicePlugging;
+        event EventHandler<DeviceCancelEventArgs> DevicePlugging;
 
-        event System.EventHandler<PELTELOR.ElreVia.DeviceObject.DeviceEventArgs> DevicePlugged;
+        event EventHandler<DeviceEventArgs> DevicePlugged;
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo CreateInfo(PELTELOR.ElreVia.DeviceObject.IDeviceObject device);
+        IDeviceManagerInfo CreateInfo(IDeviceObject device);
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo GetParent(PELTELOR.ElreVia.DeviceObject.IConnector slaveConn);
+        IDeviceManagerInfo GetParent(IConnector slaveConn);
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo CreateInfo(int projectHandle, System.Guid slaveGuid);
+        IDeviceManagerInfo CreateInfo(int projectHandle, Guid slaveGuid);
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo> GetChildDevices(PELTELOR.ElreVia.DeviceObject.IConnector masterCon);
+        IList<IDeviceManagerInfo> GetChildDevices(IConnector masterCon);
 
-        PELTELOR.ElreVia.Core.Objects.IDeviceManagerBuffer CreateDeviceBuffer(object checkIsPNSlaveDevice);
+        IDeviceManagerBuffer CreateDeviceBuffer(object checkIsPNSlaveDevice);
     }
 }

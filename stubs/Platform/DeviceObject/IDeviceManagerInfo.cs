@@ -1,19 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceManagerInfo
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         int ProjectHandle { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IObject Object { get; }
+        IObject Object { get; }
 
         bool IsExplicitConnector { get; }
 
         bool IsDevice { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.DeviceObject.IConnector> FindConnectors(object moduleType, PELTELOR.ElreVia.DeviceObject.ConnectorRole child);
+        IList<IConnector> FindConnectors(object moduleType, ConnectorRole child);
         string Version { get; }
 
         string Id { get; }

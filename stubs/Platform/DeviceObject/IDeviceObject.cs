@@ -1,41 +1,47 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceObject : PELTELOR.ElreVia.Core.Objects.IObject
+    public interface IDeviceObject : IObject
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification { get; }
+        IDeviceIdentification DeviceIdentification { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.DeviceObject.IConnector> Connectors { get; }
+        IList<IConnector> Connectors { get; }
 
         bool Disable { get; set; }
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceInfo DeviceInfo { get; }
+        IDeviceInfo DeviceInfo { get; }
 
         bool Exclude { get; set; }
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceAttributesCollection Attributes { get; }
+        IDeviceAttributesCollection Attributes { get; }
 
-        PELTELOR.ElreVia.Core.ICommunicationSettings CommunicationSettings { get; }
+        ICommunicationSettings CommunicationSettings { get; }
 
         bool AllowsDirectCommunication { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IParameterSet DeviceParameterSet { get; }
+        IParameterSet DeviceParameterSet { get; }
 
-        PELTELOR.ElreVia.DeviceObject.ICustomItemList CustomItems { get; }
+        ICustomItemList CustomItems { get; }
 
-        System.Guid Namespace { get; }
+        Guid Namespace { get; }
 
-        void GetFiltersForDevice(bool arg0, System.Collections.Generic.List<string> filterList, System.Collections.Generic.List<PELTELOR.ElreVia.Core.Device.IDeviceIdentification> allowedList);
+        void GetFiltersForDevice(bool arg0, List<string> filterList, List<IDeviceIdentification> allowedList);
 
         string[] GetPossibleInterfacesForInsert(int usedPlaces);
 
-        PELTELOR.ElreVia.DeviceObject.IConnector GetRemoteDeviceConnector();
+        IConnector GetRemoteDeviceConnector();
 
         object GetCanOpenManagerDevice();
 
-        PELTELOR.ElreVia.DeviceObject.IConnector GetCANManagerConnector();
+        IConnector GetCANManagerConnector();
 
         object GetSupportedFunctions();
     }

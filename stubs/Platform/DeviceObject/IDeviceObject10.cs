@@ -1,10 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceObject10 : PELTELOR.ElreVia.Utilities.IDeviceObject9
+    public interface IDeviceObject10 : IDeviceObject9
     {
         object DriverInfo { get; }
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IIOTaskUsage> GetTaskMappings(System.Guid io);
+        List<IIOTaskUsage> GetTaskMappings(Guid io);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceObject12 : PELTELOR.ElreVia.Utilities.IDeviceObject11
+    public interface IDeviceObject12 : IDeviceObject11
     {
-        void UpdateScanInformation(PELTELOR.ElreVia.DeviceObject.IScanInformation scaninfo);
+        void UpdateScanInformation(IScanInformation scaninfo);
     }
 }

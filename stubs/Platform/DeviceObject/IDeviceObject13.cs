@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceObject13 : PELTELOR.ElreVia.DeviceObject.IDeviceObject12
+    public interface IDeviceObject13 : IDeviceObject12
     {
-        PELTELOR.ElreVia.Core.InteractiveLoginMode LoginMode { get; }
+        InteractiveLoginMode LoginMode { get; }
     }
 }

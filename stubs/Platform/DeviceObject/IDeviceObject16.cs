@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceObject16 : PELTELOR.ElreVia.Core.Objects.IDeviceObject15
+    public interface IDeviceObject16 : IDeviceObject15
     {
-        System.Guid GetBusTask(out long prio);
+        Guid GetBusTask(out long prio);
     }
 }

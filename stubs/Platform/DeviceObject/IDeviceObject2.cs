@@ -1,14 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceObject2 : PELTELOR.ElreVia.DeviceObject.IDeviceObject
+    public interface IDeviceObject2 : IDeviceObject
     {
-        PELTELOR.ElreVia.DeviceObject.IDriverInfo DriverInfo { get; }
+        IDriverInfo DriverInfo { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification { get; }
+        IDeviceIdentification DeviceIdentification { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.IConnector7> Connectors { get; }
+        IEnumerable<IConnector7> Connectors { get; }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceObject3 : PELTELOR.ElreVia.DeviceObject.IDeviceObject2
+    public interface IDeviceObject3 : IDeviceObject2
     {
         bool Disable { get; }
 
-        PELTELOR.ElreVia.Core.ICommunicationSettings CommunicationSettings { get; }
+        ICommunicationSettings CommunicationSettings { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IIoModuleIterator CreateModuleIterator();
+        IIoModuleIterator CreateModuleIterator();
     }
 }

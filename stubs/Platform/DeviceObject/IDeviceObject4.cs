@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceObject4 : PELTELOR.ElreVia.DeviceObject.IDeviceObject3
+    public interface IDeviceObject4 : IDeviceObject3
     {
         bool SimulationMode { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.Core.ICommunicationSettings CommunicationSettings { get; }
+        ICommunicationSettings CommunicationSettings { get; }
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceObject5 : PELTELOR.ElreVia.DeviceObject.IDeviceObject4
+    public interface IDeviceObject5 : IDeviceObject4
     {
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentificationNoSimulation { get; }
+        IDeviceIdentification DeviceIdentificationNoSimulation { get; }
 
         object DeviceInfo { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
     }
 }

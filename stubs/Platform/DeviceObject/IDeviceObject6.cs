@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceObject6 : PELTELOR.ElreVia.DeviceObject.IDeviceObject5
+    public interface IDeviceObject6 : IDeviceObject5
     {
         string UserManagement { get; set; }
 
         string RightsManagement { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.IStringTable2 StringTable { get; }
+        IStringTable2 StringTable { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.Core.ICommunicationSettings CommunicationSettings { get; }
+        ICommunicationSettings CommunicationSettings { get; }
     }
 }

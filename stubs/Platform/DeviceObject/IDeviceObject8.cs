@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceObject8 : PELTELOR.ElreVia.DeviceObject.IDeviceObject7
+    public interface IDeviceObject8 : IDeviceObject7
     {
-        void UnplugDeviceFromSlot(System.Guid objectGuid);
+        void UnplugDeviceFromSlot(Guid objectGuid);
     }
 }

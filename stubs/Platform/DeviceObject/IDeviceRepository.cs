@@ -1,31 +1,35 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceRepository
     {
-        PELTELOR.ElreVia.Core.IRepositorySourceCollection Sources { get; }
+        IRepositorySourceCollection Sources { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceDescription GetDevice(PELTELOR.ElreVia.Core.Device.IDeviceIdentification devId);
+        IDeviceDescription GetDevice(IDeviceIdentification devId);
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceCollection GetAllDevices();
+        IDeviceCollection GetAllDevices();
 
-        PELTELOR.ElreVia.Core.Device.IModuleIdentification CreateModuleIdentification(int nType, string stId, string stVersion, string stModuleId);
+        IModuleIdentification CreateModuleIdentification(int nType, string stId, string stVersion, string stModuleId);
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification CreateDeviceIdentification(int nType, string devdescID, string deviceVersion);
+        IDeviceIdentification CreateDeviceIdentification(int nType, string devdescID, string deviceVersion);
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceCollection GetAllDevices(object deviceIdentification);
+        IDeviceCollection GetAllDevices(object deviceIdentification);
 
-        void RemoveDevice(PELTELOR.ElreVia.Core.Device.IDeviceIdentification device, object src);
+        void RemoveDevice(IDeviceIdentification device, object src);
 
-        void ImportDevice(System.IO.MemoryStream ms, object arg1, string stDirectory);
+        void ImportDevice(MemoryStream ms, object arg1, string stDirectory);
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification ImportDevice(string stFile, object src);
+        IDeviceIdentification ImportDevice(string stFile, object src);
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceDescription GetDevice(PELTELOR.ElreVia.Core.Device.IDeviceIdentification device, out object source);
-        PELTELOR.ElreVia.DeviceObject.IRepositorySourceCollection2 SourceList { get; }
+        IDeviceDescription GetDevice(IDeviceIdentification device, out object source);
+        IRepositorySourceCollection2 SourceList { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceFamily GetDeviceFamily(string stDeviceFamily);
+        IDeviceFamily GetDeviceFamily(string stDeviceFamily);
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceCategory GetDeviceCategory(object typeGuid);
+        IDeviceCategory GetDeviceCategory(object typeGuid);
     }
 }

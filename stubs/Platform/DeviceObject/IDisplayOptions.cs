@@ -1,17 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDisplayOptions
     {
-        PELTELOR.ElreVia.DeviceObject.ITransparentColor TransparentColor { get; }
+        ITransparentColor TransparentColor { get; }
 
         bool Transparent { get; }
 
         string BitmapID { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IBackgroundColor BackgroundColor { get; }
+        IBackgroundColor BackgroundColor { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IFontColor FontColor { get; }
+        IFontColor FontColor { get; }
 
         object Style { get; }
 

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDriverInfo
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IRequiredLib4> RequiredLibs { get; }
+        IEnumerable<IRequiredLib4> RequiredLibs { get; }
 
         bool NeedsBusCycle { get; }
     }

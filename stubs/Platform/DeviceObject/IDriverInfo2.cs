@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDriverInfo2 : PELTELOR.ElreVia.DeviceObject.IDriverInfo
+    public interface IDriverInfo2 : IDriverInfo
     {
-        System.Guid IoApplication { get; }
+        Guid IoApplication { get; }
 
         long GetPositionId(int arg0);
     }

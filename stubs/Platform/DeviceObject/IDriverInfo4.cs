@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDriverInfo4 : PELTELOR.ElreVia.Core.IDriverInfo3
+    public interface IDriverInfo4 : IDriverInfo3
     {
-        System.Guid IoApplication { get; }
+        Guid IoApplication { get; }
     }
 }

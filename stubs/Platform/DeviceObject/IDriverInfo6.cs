@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDriverInfo6 : PELTELOR.ElreVia.Core.IDriverInfo5
+    public interface IDriverInfo6 : IDriverInfo5
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDriverInfo7 : PELTELOR.ElreVia.DeviceObject.IDriverInfo6
+    public interface IDriverInfo7 : IDriverInfo6
     {
     }
 }

@@ -1,21 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IExplicitConnector : PELTELOR.ElreVia.DeviceObject.IConnector
+    public interface IExplicitConnector : IConnector
     {
         int ModuleType { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
         string Interface { get; }
 
         int? ConnectorId { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IParameterSet HostParameterSet { get; }
+        IParameterSet HostParameterSet { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IAdapter> Adapters { get; }
+        IEnumerable<IAdapter> Adapters { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceObject GetDeviceObject();
+        IDeviceObject GetDeviceObject();
 
         string[] GetPossibleInterfacesForInsert(object length);
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IExpression4 : PELTELOR.ElreVia.Core.LanguageModel.IExpression3
+    public interface IExpression4 : IExpression3
     {
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IFbInstance
@@ -7,6 +10,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         string FbName { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.ICyclicCall> CyclicCalls { get; }
+        IEnumerable<ICyclicCall> CyclicCalls { get; }
     }
 }

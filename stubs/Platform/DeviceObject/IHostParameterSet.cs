@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IHostParameterSet
@@ -7,6 +8,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         bool Contains(long i);
 
-        PELTELOR.ElreVia.DeviceObject.IParameter GetParameter(long arg0);
+        IParameter GetParameter(long arg0);
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IInfo
     {
-        PELTELOR.ElreVia.Core.ITypeInfo TypeInfo { get; }
+        ITypeInfo TypeInfo { get; }
 
         object[] ItemsElementName { get; }
 

@@ -1,4 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.PackageManagement;
+using PELTELOR.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IInstance
@@ -15,37 +27,37 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         object ProjectDiffView { get; }
 
-        void Download(System.Uri url, System.Windows.Forms.Form arg1);
+        void Download(Uri url, Form arg1);
 
-        System.Drawing.Color FindKnownColor(int iColor);
+        Color FindKnownColor(int iColor);
 
         bool IsKnownColor(string canonicalName);
 
-        System.Collections.Generic.IDictionary<string, PELTELOR.ElreVia.PackageManagement.IUpdateInfo> GetUpdateDictionary();
+        IDictionary<string, IUpdateInfo> GetUpdateDictionary();
 
         void StopTimer();
 
-        System.Collections.Generic.IDictionary<string, PELTELOR.ElreVia.PackageManagement.IUpdateInfo> EndSearchForNewPackageUpdates(System.IAsyncResult result);
+        IDictionary<string, IUpdateInfo> EndSearchForNewPackageUpdates(IAsyncResult result);
 
-        System.IAsyncResult BeginSearchForNewPackageUpdates();
+        IAsyncResult BeginSearchForNewPackageUpdates();
 
-        System.Collections.Generic.IDictionary<string, PELTELOR.ElreVia.PackageManagement.IUpdateInfo> SearchForNewPackageUpdates();
+        IDictionary<string, IUpdateInfo> SearchForNewPackageUpdates();
 
         void StartTimer();
 
-        void ReleaseModification(PELTELOR.ElreVia.Core.Views.IDiffView3 arg0);
+        void ReleaseModification(IDiffView3 arg0);
 
-        bool RequestModification(PELTELOR.ElreVia.Core.Views.IDiffView3 arg0);
+        bool RequestModification(IDiffView3 arg0);
 
-        bool IsReadOnly(PELTELOR.ElreVia.Core.Views.IDiffView3 arg0);
+        bool IsReadOnly(IDiffView3 arg0);
 
-        void RegisterDiffView(PELTELOR.ElreVia.Core.Views.IDiffView3 arg0);
+        void RegisterDiffView(IDiffView3 arg0);
 
         void Clear();
 
-        PELTELOR.ElreVia.DeviceObject.IObjectDiffViews GetObjectDiffViews();
+        IObjectDiffViews GetObjectDiffViews();
 
-        void UnregisterDiffView(PELTELOR.ElreVia.Core.Views.IDiffView3 arg0);
+        void UnregisterDiffView(IDiffView3 arg0);
         bool EnableDirectIoAccessSetting { get; }
 
         int SymbolCommentFilterType { get; }
@@ -58,7 +70,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         object RuntimeVersion { get; }
 
-        PELTELOR.ElreVia.Utilities.SymbolConfigContentFeatureFlags EffectiveContentFeatureFlags { get; }
+        SymbolConfigContentFeatureFlags EffectiveContentFeatureFlags { get; }
 
         object SelectedTypes { get; }
 
@@ -68,7 +80,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         bool LatencyOptimizationEnabled { get; }
 
-        System.Version LibVersion { get; }
+        Version LibVersion { get; }
 
         bool SupportOPCUA { get; }
 
@@ -80,21 +92,21 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         object EffectiveSymbolAttributeFilterType { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.SymbolCommentFilterType EffectiveSymbolCommentFilterType { get; }
+        SymbolCommentFilterType EffectiveSymbolCommentFilterType { get; }
 
-        bool IsValidTopLevelSignature(PELTELOR.ElreVia.Core.LanguageModel.ISignature6 signature, out bool isFunctionBlockLike, out bool isCallable);
+        bool IsValidTopLevelSignature(ISignature6 signature, out bool isFunctionBlockLike, out bool isCallable);
 
-        PELTELOR.ElreVia.Core.INamespaceDerivation3 CreateNamespaceDerivation();
+        INamespaceDerivation3 CreateNamespaceDerivation();
 
-        void GetOpcUaTargetSettings(out PELTELOR.ElreVia.Utilities.SymbolConfigOpcUaTargetSetting client, out PELTELOR.ElreVia.Utilities.SymbolConfigOpcUaTargetSetting server, System.Action<object> arg2);
+        void GetOpcUaTargetSettings(out SymbolConfigOpcUaTargetSetting client, out SymbolConfigOpcUaTargetSetting server, Action<object> arg2);
 
-        object GetOutputLayoutCalculator(PELTELOR.ElreVia.Core.Messages.SymbolConfigMessageHandler arg0);
+        object GetOutputLayoutCalculator(SymbolConfigMessageHandler arg0);
 
         string GetAppName();
 
-        PELTELOR.ElreVia.PlcLogicObject.IPlcLogicObject GetPlcLogicObject();
+        IPlcLogicObject GetPlcLogicObject();
 
-        System.Predicate<string> GetMatcherForFilterType(object filterType, object filterData);
+        Predicate<string> GetMatcherForFilterType(object filterType, object filterData);
 
         void TryToInsertIecVaraccessLibrary();
 

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IIoModuleEditorHelper
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IConnector GetConnector(bool arg0);
+        IConnector GetConnector(bool arg0);
 
         void Dispose();
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IIoModuleIterator
     {
-        PELTELOR.ElreVia.Core.Objects.IIoModuleReference Current { get; }
+        IIoModuleReference Current { get; }
 
         bool MoveToNextSibling();
 

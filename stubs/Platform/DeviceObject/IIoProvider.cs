@@ -1,21 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IIoProvider
     {
-        PELTELOR.ElreVia.DeviceObject.IIoProvider Parent { get; }
+        IIoProvider Parent { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IParameterSet ParameterSet { get; }
+        IParameterSet ParameterSet { get; }
 
         int TypeId { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IIoProvider[] Children { get; }
+        IIoProvider[] Children { get; }
 
         bool Disabled { get; }
 
         bool Excluded { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetMetaObject();
+        IMetaObject GetMetaObject();
 
         void GetModuleAddress(out uint devAddr, out uint bitNr);
     }

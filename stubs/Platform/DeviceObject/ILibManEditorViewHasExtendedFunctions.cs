@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface ILibManEditorViewHasExtendedFunctions
     {
-        void ExecuteStandardCommand(System.Guid commandGuid);
+        void ExecuteStandardCommand(Guid commandGuid);
 
-        bool CanExecuteStandardCommand(System.Guid commandGuid);
+        bool CanExecuteStandardCommand(Guid commandGuid);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface INetVarTargetSetting2 : PELTELOR.ElreVia.DeviceObject.INetVarTargetSetting
+    public interface INetVarTargetSetting2 : INetVarTargetSetting
     {
         uint ScanDuration(string stMaxInterval);
 

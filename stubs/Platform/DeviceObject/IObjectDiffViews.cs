@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IObjectDiffViews
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Views.IDiffView3> ToList();
+        IEnumerable<IDiffView3> ToList();
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IOnlineState
     {
-        System.Guid OnlineApplication { get; }
+        Guid OnlineApplication { get; }
 
         string InstancePath { get; }
     }

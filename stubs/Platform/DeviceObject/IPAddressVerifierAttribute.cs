@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
-    public class IPAddressVerifierAttribute : System.Attribute
+    public class IPAddressVerifierAttribute : Attribute
     {
         public IPAddressVerifierAttribute(int arg0)
         {

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IParamHelper
@@ -7,9 +10,9 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         bool IsParamLoc(string stVariable);
 
-        string FindParamLocByDisplayPath(int iProjectHandle, System.Guid gdApplication, string stVariable);
+        string FindParamLocByDisplayPath(int iProjectHandle, Guid gdApplication, string stVariable);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IType GetParamType(string stParam);
+        IType GetParamType(string stParam);
 
         bool ParameterExists(string stTriggerVariable);
     }

@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IParameter : PELTELOR.ElreVia.DeviceObject.IDataElement
+    public interface IParameter : IDataElement
     {
         int Id { get; }
 
         string Value { get; set; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.DeviceObject.IDataElement> SubElements { get; }
+        IList<IDataElement> SubElements { get; }
 
-        PELTELOR.ElreVia.DeviceObject.ChannelType ChannelType { get; }
+        ChannelType ChannelType { get; }
 
         bool Download { get; }
 
@@ -17,9 +20,9 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         string BaseType { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IParameterSection Section { get; }
+        IParameterSection Section { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.DeviceObject.ICustomItem> CustomItems { get; }
+        IList<ICustomItem> CustomItems { get; }
 
         string Identifier { get; }
 
@@ -27,13 +30,13 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         bool HasSubElements { get; }
 
-        PELTELOR.ElreVia.Composer.IIoMapping IoMapping { get; }
+        IIoMapping IoMapping { get; }
 
         string UserComment { get; }
 
         string DefaultValue { get; }
 
-        PELTELOR.ElreVia.DeviceObject.AccessRight GetAccessRight(bool arg0);
+        AccessRight GetAccessRight(bool arg0);
 
         object GetBitSize();
 

@@ -1,17 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IParameter10 : PELTELOR.ElreVia.Core.IParameter9
+    public interface IParameter10 : IParameter9
     {
         string ParamType { get; }
 
-        System.Collections.Generic.IList<object> SubElements { get; }
+        IList<object> SubElements { get; }
 
         string UserComment { get; set; }
 
         bool Download { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IParameterSection2 Section { get; }
+        IParameterSection2 Section { get; }
 
         bool AlwaysMapping { get; set; }
 
@@ -21,16 +24,16 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         void SetParameterId(long lParamID2);
 
-        void MoveToSection(PELTELOR.ElreVia.DeviceObject.IParameterSection2 parameterSection);
+        void MoveToSection(IParameterSection2 parameterSection);
 
         void SetDownload(bool downloadComSettings);
 
-        PELTELOR.ElreVia.DeviceObject.AccessRight GetAccessRight(bool arg0);
+        AccessRight GetAccessRight(bool arg0);
 
-        void SetDescription(PELTELOR.ElreVia.DeviceObject.IStringRef sr2);
+        void SetDescription(IStringRef sr2);
 
-        void SetName(PELTELOR.ElreVia.DeviceObject.IStringRef sr);
+        void SetName(IStringRef sr);
 
-        void SetAccessRight(bool arg0, PELTELOR.ElreVia.DeviceObject.AccessRight rtFull);
+        void SetAccessRight(bool arg0, AccessRight rtFull);
     }
 }

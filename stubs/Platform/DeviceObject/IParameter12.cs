@@ -1,21 +1,25 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IParameter12 : PELTELOR.ElreVia.Core.IParameter11
+    public interface IParameter12 : IParameter11
     {
-        PELTELOR.ElreVia.DeviceObject.ChannelType ChannelType { get; }
+        ChannelType ChannelType { get; }
 
         long Id { get; }
 
         string Value { get; set; }
 
-        PELTELOR.ElreVia.Composer.IIoMapping IoMapping { get; }
+        IIoMapping IoMapping { get; }
 
         object Unit { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IDataElement2> SubElements { get; }
+        IEnumerable<IDataElement2> SubElements { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IParameterSection2 Section { get; }
+        IParameterSection2 Section { get; }
 
         object CustomItems { get; }
 
@@ -31,10 +35,10 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         void SetDownload(bool download);
 
-        void MoveToSection(PELTELOR.ElreVia.DeviceObject.IParameterSection2 section);
+        void MoveToSection(IParameterSection2 section);
 
-        void SetUnit(PELTELOR.ElreVia.DeviceObject.IStringRef strRef);
+        void SetUnit(IStringRef strRef);
 
-        PELTELOR.ElreVia.DeviceObject.AccessRight GetAccessRight(bool arg0);
+        AccessRight GetAccessRight(bool arg0);
     }
 }

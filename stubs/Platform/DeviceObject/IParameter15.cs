@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IParameter15 : PELTELOR.ElreVia.Core.IParameter14
+    public interface IParameter15 : IParameter14
     {
-        PELTELOR.ElreVia.DeviceObject.IDataElementCollection SubElements { get; }
+        IDataElementCollection SubElements { get; }
 
         string Description { get; }
 
-        PELTELOR.ElreVia.Composer.IIoMapping IoMapping { get; }
+        IIoMapping IoMapping { get; }
 
         object AlwaysMapping { get; set; }
 
@@ -19,8 +22,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         void SetParameterId(long parameterID2);
 
-        void SetDescription(PELTELOR.ElreVia.DeviceObject.IStringRef name);
+        void SetDescription(IStringRef name);
 
-        void SetName(PELTELOR.ElreVia.DeviceObject.IStringRef name);
+        void SetName(IStringRef name);
     }
 }

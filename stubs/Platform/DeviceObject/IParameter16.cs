@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IParameter16 : PELTELOR.ElreVia.DeviceObject.IParameter15
+    public interface IParameter16 : IParameter15
     {
-        PELTELOR.ElreVia.DeviceObject.ISubElements SubElements { get; }
+        ISubElements SubElements { get; }
 
         object AlwaysMappingMode { get; set; }
 
@@ -11,6 +12,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         object DriverSpecific { get; }
 
-        void SetAccessRight(bool arg0, PELTELOR.ElreVia.DeviceObject.AccessRight nONE);
+        void SetAccessRight(bool arg0, AccessRight nONE);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IParameter5 : PELTELOR.ElreVia.DeviceObject.IParameter4
+    public interface IParameter5 : IParameter4
     {
         object AlwaysMapping { get; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IParameter7 : PELTELOR.ElreVia.Core.IParameter6
+    public interface IParameter7 : IParameter6
     {
     }
 }

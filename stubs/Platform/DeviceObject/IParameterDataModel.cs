@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.ComponentModel;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IParameterDataModel
     {
-        event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        event PropertyChangedEventHandler PropertyChanged;
 
-        void SaveData(PELTELOR.ElreVia.DeviceObject.IConnector arg0);
+        void SaveData(IConnector arg0);
 
-        void LoadData(PELTELOR.ElreVia.DeviceObject.IConnector arg0);
+        void LoadData(IConnector arg0);
 
-        bool CheckReload(object sender, PELTELOR.ElreVia.DeviceObject.ParameterChangedEventArgs e);
+        bool CheckReload(object sender, ParameterChangedEventArgs e);
     }
 }

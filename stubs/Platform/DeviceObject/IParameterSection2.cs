@@ -1,16 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IParameterSection2 : PELTELOR.ElreVia.DeviceObject.IParameterSection
+    public interface IParameterSection2 : IParameterSection
     {
-        PELTELOR.ElreVia.DeviceObject.IParameterSection2[] SubSections { get; }
+        IParameterSection2[] SubSections { get; }
 
         string Name { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IParameterSection2 AddSubSection(PELTELOR.ElreVia.DeviceObject.IStringRef srName, PELTELOR.ElreVia.DeviceObject.IStringRef srHelp, int arg2);
+        IParameterSection2 AddSubSection(IStringRef srName, IStringRef srHelp, int arg2);
 
         void RemoveSubSection(object section);
 
-        PELTELOR.ElreVia.DeviceObject.IParameterSection2 AddSubSection(PELTELOR.ElreVia.DeviceObject.IStringRef itemname, PELTELOR.ElreVia.DeviceObject.IStringRef itemhelp);
+        IParameterSection2 AddSubSection(IStringRef itemname, IStringRef itemhelp);
     }
 }

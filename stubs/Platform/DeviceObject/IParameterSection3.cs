@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IParameterSection3 : PELTELOR.ElreVia.DeviceObject.IParameterSection2
+    public interface IParameterSection3 : IParameterSection2
     {
         string Name { get; }
 
@@ -9,8 +11,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         object Section { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IParameterSection3> SubSections { get; }
+        IEnumerable<IParameterSection3> SubSections { get; }
 
-        void SetName(PELTELOR.ElreVia.DeviceObject.IStringRef strRef);
+        void SetName(IStringRef strRef);
     }
 }

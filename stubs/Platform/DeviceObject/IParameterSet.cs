@@ -1,17 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IParameterSet : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IParameter>, PELTELOR.ElreVia.DeviceObject.IDataElementCollection
+    public interface IParameterSet : IEnumerable<IParameter>, IDataElementCollection
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IParameter AddParameter(long parameterID, string stName, PELTELOR.ElreVia.DeviceObject.AccessRight readWrite, PELTELOR.ElreVia.DeviceObject.AccessRight readWrite3, PELTELOR.ElreVia.DeviceObject.ChannelType chtype, string stType);
+        IParameter AddParameter(long parameterID, string stName, AccessRight readWrite, AccessRight readWrite3, ChannelType chtype, string stType);
 
         void RemoveParameter(int outputInfoParamID);
 
-        PELTELOR.ElreVia.DeviceObject.IParameter GetParameter(long parameterId);
+        IParameter GetParameter(long parameterId);
 
         bool Contains(int parameterId);
-        PELTELOR.ElreVia.DeviceObject.IDataElement this[int j] { get; }
+        IDataElement this[int j] { get; }
     }
 }

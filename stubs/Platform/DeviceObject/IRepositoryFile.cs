@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IRepositoryFile
     {
-        System.IO.Stream OpenFileStream();
+        Stream OpenFileStream();
     }
 }

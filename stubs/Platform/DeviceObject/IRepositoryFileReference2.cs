@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IRepositoryFileReference2 : PELTELOR.ElreVia.DeviceObject.IRepositoryFileReference
+    public interface IRepositoryFileReference2 : IRepositoryFileReference
     {
         string GetFilePath { get; }
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IRepositorySourceCollection2 : PELTELOR.ElreVia.Core.IRepositorySourceCollection
+    public interface IRepositorySourceCollection2 : IRepositorySourceCollection
     {
         void SaveOptions();
     }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IRequiredLib
@@ -9,6 +11,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         string LibName { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IFbInstance> FbInstances { get; }
+        IEnumerable<IFbInstance> FbInstances { get; }
     }
 }

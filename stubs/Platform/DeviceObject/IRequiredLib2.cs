@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IRequiredLib2 : PELTELOR.ElreVia.DeviceObject.IRequiredLib
+    public interface IRequiredLib2 : IRequiredLib
     {
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IRequiredLib4 : PELTELOR.ElreVia.Core.Objects.IRequiredLib3
+    public interface IRequiredLib4 : IRequiredLib3
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.DeviceObject.IFbInstance> FbInstances { get; }
+        IList<IFbInstance> FbInstances { get; }
 
         object Identifier { get; }
 

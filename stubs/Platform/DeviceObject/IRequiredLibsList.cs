@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IRequiredLibsList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IRequiredLib>
+    public interface IRequiredLibsList : IEnumerable<IRequiredLib>
     {
         int Count { get; }
     }

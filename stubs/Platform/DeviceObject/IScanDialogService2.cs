@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ProfinetIO.Online;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IScanDialogService2 : PELTELOR.ElreVia.ProfinetIO.Online.IScanDialogService
+    public interface IScanDialogService2 : IScanDialogService
     {
-        void IdentifyDevice(bool arg0, PELTELOR.ElreVia.DeviceObject.ScannerDeviceItem item);
+        void IdentifyDevice(bool arg0, ScannerDeviceItem item);
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IScanViewModel
     {
-        event PELTELOR.ElreVia.DeviceObject.ScanViewEventHandler SelectedScannedDevicesChanged;
+        event ScanViewEventHandler SelectedScannedDevicesChanged;
 
-        event PELTELOR.ElreVia.DeviceObject.ScanViewEventHandler ScannedDevicesChanged;
+        event ScanViewEventHandler ScannedDevicesChanged;
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.ScannerDeviceItem> SelectedScannedDevices { get; }
+        List<ScannerDeviceItem> SelectedScannedDevices { get; }
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.ScannerDeviceItem> ScannedDevices { get; }
+        List<ScannerDeviceItem> ScannedDevices { get; }
     }
 }

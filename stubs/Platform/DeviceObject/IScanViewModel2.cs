@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IScanViewModel2 : PELTELOR.ElreVia.DeviceObject.IScanViewModel
+    public interface IScanViewModel2 : IScanViewModel
     {
-        System.Guid SelectedConfiguredDevice { get; }
+        Guid SelectedConfiguredDevice { get; }
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.ScannerDeviceItem> SelectedScannedDevices { get; }
+        List<ScannerDeviceItem> SelectedScannedDevices { get; }
 
-        event PELTELOR.ElreVia.DeviceObject.ScanViewEventHandler SelectedConfiguredDeviceChanged;
+        event ScanViewEventHandler SelectedConfiguredDeviceChanged;
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface ISection
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceEditor.SercosParameter> Parameters { get; }
+        IEnumerable<SercosParameter> Parameters { get; }
 
         object stSectionName { get; }
 

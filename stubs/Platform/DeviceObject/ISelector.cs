@@ -1,24 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface ISelector
     {
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory2 Category { get; }
+        IInputAssistantCategory2 Category { get; }
 
         object variableCallback { get; }
 
-        System.Collections.Generic.List<System.Type> typesToExclude { get; }
+        List<Type> typesToExclude { get; }
 
         object signatureCallback { get; }
 
         object subSignatureCallback { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IWalker Walker { get; set; }
+        IWalker Walker { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass[] typeClasses { get; }
+        TypeClass[] typeClasses { get; }
 
-        System.Guid objectGuid { get; }
+        Guid objectGuid { get; }
 
-        bool GetFlag(PELTELOR.ElreVia.Core.LanguageModel.SelectorFlags subSignaturesOnly);
+        bool GetFlag(SelectorFlags subSignaturesOnly);
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface ISmallIcon
     {
-        System.IntPtr Handle { get; }
-        System.Drawing.Image ToBitmap();
+        IntPtr Handle { get; }
+        Image ToBitmap();
     }
 }

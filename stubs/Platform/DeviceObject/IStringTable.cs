@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IStringTable
     {
-        PELTELOR.ElreVia.DeviceObject.IStringRef CreateStringRef(string empty, string cAN_PARAMETER_EXPLICITDEACTIVATEPDO, string eTC_DESCR_SYNCUNIT);
+        IStringRef CreateStringRef(string empty, string cAN_PARAMETER_EXPLICITDEACTIVATEPDO, string eTC_DESCR_SYNCUNIT);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface ITransparentColor
     {
-        PELTELOR.ElreVia.DeviceObject.IColor Color { get; }
+        IColor Color { get; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceEditorJ1939;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface ITxSettings
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         uint uiCycleTimeFactor { get; set; }
 
-        PELTELOR.ElreVia.DeviceEditorJ1939.TransmissionMode eMode { get; set; }
+        TransmissionMode eMode { get; set; }
     }
 }

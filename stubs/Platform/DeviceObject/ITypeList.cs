@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface ITypeList
     {
-        PELTELOR.ElreVia.DeviceObject.ITypes Types { get; }
+        ITypes Types { get; }
     }
 }

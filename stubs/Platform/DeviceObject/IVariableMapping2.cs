@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IVariableMapping2 : PELTELOR.ElreVia.Core.LanguageModel.IVariableMapping
+    public interface IVariableMapping2 : IVariableMapping
     {
         long Id { get; }
 

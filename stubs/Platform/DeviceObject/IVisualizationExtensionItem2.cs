@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IVisualizationExtensionItem2 : PELTELOR.ElreVia.Core.IVisualizationExtensionItem
+    public interface IVisualizationExtensionItem2 : IVisualizationExtensionItem
     {
         string Repository { get; set; }
     }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IWalker
     {
-        void FillVariableComponents(object item, PELTELOR.ElreVia.Core.LanguageModel.IType baseType, PELTELOR.ElreVia.Utilities.IAPreCompileContext iapcc, bool bDynamic, PELTELOR.ElreVia.Core.LanguageModel.ISignature signTopLevel, PELTELOR.ElreVia.DeviceObject.ISelector selector);
+        void FillVariableComponents(object item, IType baseType, IAPreCompileContext iapcc, bool bDynamic, ISignature signTopLevel, ISelector selector);
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IXmlHelper
@@ -7,19 +10,19 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         uint EEpromSize { get; }
 
-        object CreateDiagMessage(byte[] byCoeData, PELTELOR.ElreVia.Core.LanguageModel.IConverterToIEC converter);
+        object CreateDiagMessage(byte[] byCoeData, IConverterToIEC converter);
 
         bool HasFoE();
 
         bool NeedsEoEIPAddress();
 
-        System.Collections.ArrayList CreateObjectDirectoryFromXML();
+        ArrayList CreateObjectDirectoryFromXML();
 
         bool HasSercos();
 
         bool HasCanOpen();
 
-        System.Collections.ArrayList CreateObjectDirectoryFromEDS();
+        ArrayList CreateObjectDirectoryFromEDS();
 
         bool HasSdoInfo();
     }

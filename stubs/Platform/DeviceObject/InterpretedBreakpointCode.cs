@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class InterpretedBreakpointCode
     {
-        public InterpretedBreakpointCode(PELTELOR.ElreVia.Core.LanguageModel.ICompileContext context, PELTELOR.ElreVia.Core.IExpressionTypifier6 tcSimilar, PELTELOR.ElreVia.Core.LanguageModel.IScope execCodeScope)
+        public InterpretedBreakpointCode(ICompileContext context, IExpressionTypifier6 tcSimilar, IScope execCodeScope)
         {
         }
-        public PELTELOR.ElreVia.Core.LanguageModel.IStatement GetParseTree(string stCodeToExecute, string stLogMessageFormat)
+        public IStatement GetParseTree(string stCodeToExecute, string stLogMessageFormat)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class LocalModuleMapping
     {
-        public LocalModuleMapping(PELTELOR.ElreVia.DeviceObject.IConnector con)
+        public LocalModuleMapping(IConnector con)
         {
         }
         public void CreateMapping(object value)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

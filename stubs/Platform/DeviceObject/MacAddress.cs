@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class MacAddress
@@ -20,17 +22,17 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public string GetMacAddress()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetMacAddress(byte[] bMac)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetDashedMacAddress()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

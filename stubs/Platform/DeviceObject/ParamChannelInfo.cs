@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class ParamChannelInfo
@@ -6,7 +7,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         public ParamChannelInfo()
         {
         }
-        public PELTELOR.ElreVia.DeviceObject.AccessRight accessRight { get; set; }
+        public AccessRight accessRight { get; set; }
 
         public string type { get; set; }
 

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public class ParameterChangedEventArgs : System.EventArgs
+    public class ParameterChangedEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.DeviceObject.IParameter Parameter { get; set; }
+        public IParameter Parameter { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.IDataElement DataElement { get; set; }
+        public IDataElement DataElement { get; set; }
     }
 }

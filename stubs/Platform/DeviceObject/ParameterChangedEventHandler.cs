@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public delegate void ParameterChangedEventHandler(object sender, PELTELOR.ElreVia.DeviceObject.ParameterChangedEventArgs e);
+    public delegate void ParameterChangedEventHandler(object sender, ParameterChangedEventArgs e);
 }

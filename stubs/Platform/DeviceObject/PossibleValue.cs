@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class PossibleValue
@@ -8,7 +11,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         }
         public long lEnumValue { get; set; }
 
-        public System.Collections.Generic.List<PELTELOR.ElreVia.Core.PossibleValueAsEIDN> liEIDN { get; set; }
+        public List<PossibleValueAsEIDN> liEIDN { get; set; }
 
         public byte[] abyValue { get; set; }
 

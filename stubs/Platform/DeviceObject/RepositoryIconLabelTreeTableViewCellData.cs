@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class RepositoryIconLabelTreeTableViewCellData
@@ -6,6 +8,6 @@ namespace PELTELOR.ElreVia.DeviceObject
         public RepositoryIconLabelTreeTableViewCellData(object image, string name, string stToolTip)
         {
         }
-        public System.Drawing.Image AdditionalImage { get; set; }
+        public Image AdditionalImage { get; set; }
     }
 }

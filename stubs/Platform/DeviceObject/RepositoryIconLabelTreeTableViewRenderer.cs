@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class RepositoryIconLabelTreeTableViewRenderer
     {
-        public RepositoryIconLabelTreeTableViewRenderer(System.Action arg0, bool arg1)
+        public RepositoryIconLabelTreeTableViewRenderer(Action arg0, bool arg1)
         {
         }
     }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public delegate void ScanViewEventHandler(object sender, System.EventArgs e);
+    public delegate void ScanViewEventHandler(object sender, EventArgs e);
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class ScannerDeviceItem
@@ -6,7 +8,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         public ScannerDeviceItem()
         {
         }
-        public System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.DeviceScanAdditionalParameters> AdditionalParams { get; set; }
+        public List<DeviceScanAdditionalParameters> AdditionalParams { get; set; }
 
         public int iSlotnumber { get; set; }
 

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class SercosModulInitPage
@@ -8,18 +11,18 @@ namespace PELTELOR.ElreVia.DeviceObject
         }
         public int ConnectorId { get; set; }
 
-        public PELTELOR.ElreVia.DeviceEditor.IConnectorEditorFrame ConnectorEditorFrame { get; set; }
+        public IConnectorEditorFrame ConnectorEditorFrame { get; set; }
 
         public object Editor { get; set; }
 
         public void Save(bool bCommit)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Reload()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,21 +1,25 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class SercosPropritaryParameterSet
     {
         public static byte[] ConvertStringToArray(string stValue, int ulSize)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string ConvertArrayToString(byte[] bValues)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string ConvertArrayToString(byte[] arrBytesForSafetyConfigParam, object hex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public SercosPropritaryParameterSet()
@@ -33,9 +37,9 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public uint uiByteLength { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.IEIDN EIDN { get; set; }
+        public IEIDN EIDN { get; set; }
 
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.DeviceEditor.SercosParameter> Parameters { get; set; }
+        public IList<SercosParameter> Parameters { get; set; }
 
         public bool bVisible { get; set; }
 

@@ -1,19 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.ProfinetIO.GSDML;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class SubModuleData
     {
-        public static PELTELOR.ElreVia.ProfinetIO.GSDML.RecordData ReadRecordDataStruct(object recStruct)
+        public static RecordData ReadRecordDataStruct(object recStruct)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public virtual void SaveSubmodules(PELTELOR.ElreVia.DeviceObject.IConnector con, System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.Submodule> submodules) { }
+        public virtual void SaveSubmodules(IConnector con, List<Submodule> submodules) { }
 
-        public virtual System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.Submodule> ReadSubmodules(PELTELOR.ElreVia.DeviceObject.IConnector con) { throw new System.NotImplementedException(); }
+        public virtual List<Submodule> ReadSubmodules(IConnector con) { throw new NotImplementedException(); }
 
-        public PELTELOR.ElreVia.DeviceObject.Submodule ReadSubmoduleStruct(object smStruct)
+        public Submodule ReadSubmoduleStruct(object smStruct)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

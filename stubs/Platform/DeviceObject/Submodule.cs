@@ -1,23 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.ProfinetIO.GSDML;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class Submodule
     {
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.ProfinetIO.GSDML.RecordData> recordData { get; set; }
+        public IList<RecordData> recordData { get; set; }
 
-        public System.Collections.Generic.IList<object> outputs { get; set; }
+        public IList<object> outputs { get; set; }
 
-        public System.Collections.Generic.IList<object> inputs { get; set; }
+        public IList<object> inputs { get; set; }
 
         public object outputPS { get; set; }
 
-        public System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.ParamChannelInfo> outputInfos { get; set; }
+        public List<ParamChannelInfo> outputInfos { get; set; }
 
         public object inputPS { get; set; }
 
-        public System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.ParamChannelInfo> inputInfos { get; set; }
+        public List<ParamChannelInfo> inputInfos { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.ISubModuleProp SubModuleProp { get; set; }
+        public ISubModuleProp SubModuleProp { get; set; }
 
         public ushort subslotNumber { get; set; }
 

@@ -1,34 +1,38 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+using PELTELOR.ElreVia.ProfinetIO.GSDML;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public class ValueFactory
     {
-        public ValueFactory(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilder2 builder)
+        public ValueFactory(IBuilder2 builder)
         {
         }
-        public PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderValueType CreateModuleValue(string tModuleParameter, uint identNr, ushort firstSlot, int submoduleCount)
+        public IBuilderValueType CreateModuleValue(string tModuleParameter, uint identNr, ushort firstSlot, int submoduleCount)
         {
-            throw new System.NotImplementedException();
-        }
-
-        public PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderValueType CreateFParameter(PELTELOR.ElreVia.ProfinetIO.GSDML.RecordData fRecordData)
-        {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderValueType CreateModuleValue(uint identNr, int submoduleCount)
+        public IBuilderValueType CreateFParameter(RecordData fRecordData)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderValueType CreateRecordDataValue(PELTELOR.ElreVia.ProfinetIO.GSDML.RecordData gsdRecordData)
+        public IBuilderValueType CreateModuleValue(uint identNr, int submoduleCount)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderValueType CreateSubmoduleValue(string typeName, PELTELOR.ElreVia.DeviceObject.Submodule gsdSubmodule)
+        public IBuilderValueType CreateRecordDataValue(RecordData gsdRecordData)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
+        }
+
+        public IBuilderValueType CreateSubmoduleValue(string typeName, Submodule gsdSubmodule)
+        {
+            throw new NotImplementedException();
         }
     }
 }

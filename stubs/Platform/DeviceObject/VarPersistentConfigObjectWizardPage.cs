@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public class VarPersistentConfigObjectWizardPage : System.Windows.Forms.Control
+    public class VarPersistentConfigObjectWizardPage : Control
     {
         public VarPersistentConfigObjectWizardPage()
         {
         }
-        public System.Windows.Forms.Control ObjectNameControl { get; set; }
+        public Control ObjectNameControl { get; set; }
     }
 }

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.DeviceScan
 {
     public interface IDeviceScannerFactory
@@ -7,13 +11,13 @@ namespace PELTELOR.ElreVia.DeviceScan
 
         bool Enabled(int iDeviceType, out bool bMatch);
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceDescriptionConverterFactory GetConverter();
+        IDeviceDescriptionConverterFactory GetConverter();
 
-        string GetDeviceType(int iDeviceType, int arg1, int arg2, int arg3, System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.DeviceScanAdditionalParameters> additionalParams);
+        string GetDeviceType(int iDeviceType, int arg1, int arg2, int arg3, List<DeviceScanAdditionalParameters> additionalParams);
 
-        byte[] ConvertParameterToData(int iDeviceType, PELTELOR.ElreVia.DeviceObject.DeviceScanAdditionalParameters param, ref bool bUseDefaultConverter);
+        byte[] ConvertParameterToData(int iDeviceType, DeviceScanAdditionalParameters param, ref bool bUseDefaultConverter);
 
-        string ConvertStringFromParameter(int iDeviceType, long lParameterID, PELTELOR.ElreVia.Core.Online.IServiceTagReader str, ref bool bConvert);
-        bool SaveData(System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.DeviceScanAdditionalParameters> paramlist, PELTELOR.ElreVia.DeviceObject.IDeviceObject device, PELTELOR.ElreVia.DeviceObject.IDeviceObject rootdevice);
+        string ConvertStringFromParameter(int iDeviceType, long lParameterID, IServiceTagReader str, ref bool bConvert);
+        bool SaveData(List<DeviceScanAdditionalParameters> paramlist, IDeviceObject device, IDeviceObject rootdevice);
     }
 }

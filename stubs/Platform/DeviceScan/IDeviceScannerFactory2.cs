@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.DeviceScan
 {
-    public interface IDeviceScannerFactory2 : PELTELOR.ElreVia.DeviceScan.IDeviceScannerFactory
+    public interface IDeviceScannerFactory2 : IDeviceScannerFactory
     {
-        string GetImportName(PELTELOR.ElreVia.DeviceObject.ScannerDeviceItem item);
+        string GetImportName(ScannerDeviceItem item);
     }
 }

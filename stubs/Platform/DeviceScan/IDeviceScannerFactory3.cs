@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceScan
 {
-    public interface IDeviceScannerFactory3 : PELTELOR.ElreVia.DeviceScan.IDeviceScannerFactory2
+    public interface IDeviceScannerFactory3 : IDeviceScannerFactory2
     {
-        PELTELOR.ElreVia.DeviceScan.IDeviceScannerFactory3 GetInstance(int projectHandle, System.Guid rootGuid);
+        IDeviceScannerFactory3 GetInstance(int projectHandle, Guid rootGuid);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.ProfinetIO.Online;
+
 namespace PELTELOR.ElreVia.DeviceScan
 {
-    public interface IDeviceScannerFactory4 : PELTELOR.ElreVia.DeviceScan.IDeviceScannerFactory3
+    public interface IDeviceScannerFactory4 : IDeviceScannerFactory3
     {
-        PELTELOR.ElreVia.DeviceScan.IDeviceScannerFactory4 GetInstance(int projectHandle, System.Guid rootGuid, PELTELOR.ElreVia.ProfinetIO.Online.IScanDialogService dialogService);
+        IDeviceScannerFactory4 GetInstance(int projectHandle, Guid rootGuid, IScanDialogService dialogService);
     }
 }

@@ -1,19 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.DeviceScan
 {
     public interface IScannedDevice
     {
         string BuildIecIdentifier(string stBase);
 
-        void AddMultiDevDesc(System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.IDeviceDescription> liDevsDesc);
+        void AddMultiDevDesc(List<IDeviceDescription> liDevsDesc);
 
-        void AddSubDevice(PELTELOR.ElreVia.DeviceScan.IScannedDevice subDevice);
+        void AddSubDevice(IScannedDevice subDevice);
 
         int Index { get; set; }
 
         string DeviceTypeName { get; set; }
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification DevIdentification { get; set; }
+        IDeviceIdentification DevIdentification { get; set; }
 
         int Slotnumber { get; set; }
 
@@ -21,7 +25,7 @@ namespace PELTELOR.ElreVia.DeviceScan
 
         string DeviceName { get; set; }
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceDescription DevDesc { get; }
+        IDeviceDescription DevDesc { get; }
 
         int Revision { get; }
 
@@ -33,7 +37,7 @@ namespace PELTELOR.ElreVia.DeviceScan
 
         string DeviceID { get; set; }
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.DeviceObject.DeviceScanAdditionalParameters> AdditionalParams { get; }
+        List<DeviceScanAdditionalParameters> AdditionalParams { get; }
 
         int ExplicitConnectorID { get; set; }
     }

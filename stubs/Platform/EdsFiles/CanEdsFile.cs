@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.EdsFiles
 {
     public class CanEdsFile
     {
         public static int GetBase(ref string str)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public CanEdsFile(string devEdsFileName)
         {
         }
 
-        public CanEdsFile(System.IO.Stream stream, string stFilePath)
+        public CanEdsFile(Stream stream, string stFilePath)
         {
         }
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Ethercat
 {
     public interface IEtherCATSafetyApplication
     {
-        System.Guid[] GetLogicalIOs();
+        Guid[] GetLogicalIOs();
     }
 }

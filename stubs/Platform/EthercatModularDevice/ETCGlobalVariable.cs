@@ -1,16 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.EthercatModularDevice
 {
     public class ETCGlobalVariable
     {
-        public static PELTELOR.ElreVia.Core.Objects.IMetaObject GetTaskConfig(System.Guid objectGuid, out System.Guid refobjectGuid)
+        public static IMetaObject GetTaskConfig(Guid objectGuid, out Guid refobjectGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.Guid GetBusTask(PELTELOR.ElreVia.DeviceObject.IDeviceObject2 arg0)
+        public static Guid GetBusTask(IDeviceObject2 arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public ETCGlobalVariable()
@@ -20,14 +24,14 @@ namespace PELTELOR.ElreVia.EthercatModularDevice
         public ETCGlobalVariable(object applicationGuid)
         {
         }
-        public void RemoveTaskCalls(int iProjectHandle, System.Guid objectGuid, PELTELOR.ElreVia.Core.Objects.IMetaObjectStub arg2)
+        public void RemoveTaskCalls(int iProjectHandle, Guid objectGuid, IMetaObjectStub arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void CheckTaskconfig(bool arg0, object objectGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,27 +1,32 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.FPlot
 {
-    public class FPlotControl : System.Windows.Forms.Control
+    public class FPlotControl : Control
     {
-        public static void DrawVLine(System.Drawing.Graphics g, int arg1, PELTELOR.ElreVia.FPlot.PlotAxis aT, System.Drawing.Pen penSelected, ulong ts)
+        public static void DrawVLine(Graphics g, int arg1, PlotAxis aT, Pen penSelected, ulong ts)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public FPlotControl()
         {
         }
-        public event System.Windows.Forms.MouseEventHandler MouseUp;
+        public event MouseEventHandler MouseUp;
 
-        public event System.Windows.Forms.MouseEventHandler MouseMove;
+        public event MouseEventHandler MouseMove;
 
-        public event System.Windows.Forms.MouseEventHandler MouseDown;
+        public event MouseEventHandler MouseDown;
 
-        public event System.Windows.Forms.KeyEventHandler KeyUp;
+        public event KeyEventHandler KeyUp;
 
-        public event System.Windows.Forms.KeyEventHandler KeyDown;
+        public event KeyEventHandler KeyDown;
 
-        public event System.Windows.Forms.PaintEventHandler Paint;
+        public event PaintEventHandler Paint;
 
         public string Name { get; set; }
 
@@ -29,120 +34,120 @@ namespace PELTELOR.ElreVia.FPlot
 
         public int NumDiagrams { get; set; }
 
-        public PELTELOR.ElreVia.FPlot.PlotAxis XAxis { get; set; }
+        public PlotAxis XAxis { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.Proc0 Invalidate { get; set; }
+        public Proc0 Invalidate { get; set; }
 
         public bool MixedChannel { get; set; }
 
-        public System.Windows.Forms.Cursor Cursor { get; set; }
+        public Cursor Cursor { get; set; }
 
         public object MinimumHeight { get; set; }
 
         public object Height { get; set; }
 
-        public event System.Windows.Forms.MouseEventHandler MouseWheel;
+        public event MouseEventHandler MouseWheel;
 
         public bool TabStop { get; set; }
 
-        public static void DrawVLine(System.Drawing.Graphics graphics, System.Drawing.Pen m_penTriggerLine, double arg2)
+        public static void DrawVLine(Graphics graphics, Pen m_penTriggerLine, double arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SelectDiagram(int iNew)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int GetSelectedDiagram()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.FPlot.PlotAxis GetYAxis(int iYIdx)
+        public PlotAxis GetYAxis(int iYIdx)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ScaleAxes()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.FPlot.PlotDiagram GetDiagram(int diagIndex)
+        public PlotDiagram GetDiagram(int diagIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int GetDiagramAt(int x, int y)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SelectPlot(int iPlot)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int GetSelectedPlot()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int GetPlotAt(int x, int y)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public int AddDiagram(PELTELOR.ElreVia.FPlot.PlotAxisConfig yAxisConfig, PELTELOR.ElreVia.FPlot.PlotDiagramConfig plotDiagramConfig)
+        public int AddDiagram(PlotAxisConfig yAxisConfig, PlotDiagramConfig plotDiagramConfig)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void EndUpdate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddPlot(PELTELOR.ElreVia.Utilities.PlotConfig plotConfig, int iDiag)
+        public void AddPlot(PlotConfig plotConfig, int iDiag)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetCommonXAxisConfig(PELTELOR.ElreVia.FPlot.PlotAxisConfig tAxisConfig)
+        public void SetCommonXAxisConfig(PlotAxisConfig tAxisConfig)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void ChangeScaler(PELTELOR.ElreVia.FPlot.IAxisScaler m_scaler)
+        public void ChangeScaler(IAxisScaler m_scaler)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void RemoveAllPlots()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void BeginUpdate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetLeftBorder(int arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetCommonYAxisConfig(PELTELOR.ElreVia.FPlot.PlotAxisConfig yAxisConfig)
+        public void SetCommonYAxisConfig(PlotAxisConfig yAxisConfig)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetCommonDiagramConfig(PELTELOR.ElreVia.FPlot.PlotDiagramConfig diagramConfig)
+        public void SetCommonDiagramConfig(PlotDiagramConfig diagramConfig)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

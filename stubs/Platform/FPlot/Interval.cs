@@ -1,21 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.FPlot
 {
     public class Interval
     {
-        public static PELTELOR.ElreVia.FPlot.Interval Identity()
+        public static Interval Identity()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.FPlot.Interval Union(PELTELOR.ElreVia.FPlot.Interval iYRange, PELTELOR.ElreVia.FPlot.Interval dRange)
+        public static Interval Union(Interval iYRange, Interval dRange)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool Intersects(PELTELOR.ElreVia.FPlot.Interval iXrange, PELTELOR.ElreVia.FPlot.Interval arg1)
+        public static bool Intersects(Interval iXrange, Interval arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public Interval(object dTMin, object dYMax)
@@ -29,7 +31,7 @@ namespace PELTELOR.ElreVia.FPlot
 
         public bool IsIdentity()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,37 +1,40 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.FPlot
 {
     public class PlotAxis
     {
-        public PlotAxis(PELTELOR.ElreVia.FPlot.PlotAxisConfig tAxisConfig, PELTELOR.ElreVia.Utilities.Vector2 v2, double nWidth, PELTELOR.ElreVia.Utilities.IDisplayDriver driver)
+        public PlotAxis(PlotAxisConfig tAxisConfig, Vector2 v2, double nWidth, IDisplayDriver driver)
         {
         }
-        public PELTELOR.ElreVia.FPlot.IConfig Config { get; set; }
+        public IConfig Config { get; set; }
 
         public PELTELOR.ElreVia.Composer.IPos Pos { get; set; }
 
-        public PELTELOR.ElreVia.FPlot.PlotAxisConfig.EType Type { get; set; }
+        public PlotAxisConfig.EType Type { get; set; }
 
         public int Length { get; set; }
 
-        public PELTELOR.ElreVia.FPlot.IAxisToGlobal AxisToGlobal(object arg0)
+        public IAxisToGlobal AxisToGlobal(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetUseTickMarkFixedDistance(bool useTickMarks)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetRange(PELTELOR.ElreVia.FPlot.Interval iXrange)
+        public void SetRange(Interval iXrange)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public double GlobalToAxis(PELTELOR.ElreVia.Utilities.Vector2 vGlobal)
+        public double GlobalToAxis(Vector2 vGlobal)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

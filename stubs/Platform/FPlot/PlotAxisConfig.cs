@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.FPlot
 {
     public class PlotAxisConfig
@@ -10,15 +13,15 @@ namespace PELTELOR.ElreVia.FPlot
 
         public object tValueToStr { get; set; }
 
-        public System.Collections.Generic.IEnumerable<uint> eTickMarkShrinkDivisors { get; set; }
+        public IEnumerable<uint> eTickMarkShrinkDivisors { get; set; }
 
-        public System.Collections.Generic.IEnumerable<uint> eTickMarkGrowFactors { get; set; }
+        public IEnumerable<uint> eTickMarkGrowFactors { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.AxisScaleConfig sclMinor { get; set; }
+        public AxisScaleConfig sclMinor { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.AxisScaleConfig sclMajor { get; set; }
+        public AxisScaleConfig sclMajor { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.FontConfig fntLabel { get; set; }
+        public FontConfig fntLabel { get; set; }
 
         public object stDescription { get; set; }
 

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.FPlot
 {
     public class PlotDiagramConfig
     {
-        public PlotDiagramConfig(System.Drawing.Color bgColor, System.Drawing.Color bgColorSel)
+        public PlotDiagramConfig(Color bgColor, Color bgColorSel)
         {
         }
     }

@@ -1,11 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.FdtCommunicationManager
 {
     public interface IFdtAsyncService
     {
-        void SendAsyncService(PELTELOR.ElreVia.Core.Online.IOnlineDevice onlineDevice, PELTELOR.ElreVia.Core.Objects.IFdtService fdtService);
+        void SendAsyncService(IOnlineDevice onlineDevice, IFdtService fdtService);
 
-        PELTELOR.ElreVia.Core.Objects.IFdtService CreateService(uint arg0, uint uiNetworkID, System.Guid guidInvokeId, object readWrite, PELTELOR.ElreVia.Core.FdtWriterCallback arg4, PELTELOR.ElreVia.Core.FdtReaderCallback arg5, System.AsyncCallback serviceEndCallback);
+        IFdtService CreateService(uint arg0, uint uiNetworkID, Guid guidInvokeId, object readWrite, FdtWriterCallback arg4, FdtReaderCallback arg5, AsyncCallback serviceEndCallback);
 
         void CloseService();
     }

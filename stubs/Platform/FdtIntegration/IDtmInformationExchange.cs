@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.FdtIntegration
 {
     public interface IDtmInformationExchange
     {
         string FdtXml { get; }
 
-        System.Collections.Generic.IEnumerable<string> SupportedProtocols { get; }
+        IEnumerable<string> SupportedProtocols { get; }
 
         string DtmType { get; }
 
@@ -19,7 +21,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 
         string DtmName { get; }
 
-        PELTELOR.ElreVia.FdtIntegration.IBitmap Bitmap { get; }
+        IBitmap Bitmap { get; }
 
         PELTELOR.ElreVia.PackageManagement.IIcon Icon { get; }
 

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.FdtIntegration
 {
     public interface IFdtIntegration
     {
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification[] SelectAndInstallDtms(System.Windows.Forms.Form arg0);
+        IDeviceIdentification[] SelectAndInstallDtms(Form arg0);
     }
 }

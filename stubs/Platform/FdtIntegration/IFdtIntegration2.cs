@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.FdtIntegration
 {
-    public interface IFdtIntegration2 : PELTELOR.ElreVia.FdtIntegration.IFdtIntegration
+    public interface IFdtIntegration2 : IFdtIntegration
     {
-        void SetDtmOffline(object projectHandle, System.Guid guidTopLevelDeviceObject);
+        void SetDtmOffline(object projectHandle, Guid guidTopLevelDeviceObject);
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.FdtIntegration
 {
-    public interface IFdtIntegration4 : PELTELOR.ElreVia.FdtIntegration.IFdtIntegration3
+    public interface IFdtIntegration4 : IFdtIntegration3
     {
-        event PELTELOR.ElreVia.Core.DtmStateChangedEventHandler DtmStateChanged;
+        event DtmStateChangedEventHandler DtmStateChanged;
 
         string GetDtmStateString(object projectHandle, object objectGuid);
 

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VarDeclObject;
+
 namespace PELTELOR.ElreVia.GVLObject
 {
-    public interface IGVLObject : PELTELOR.ElreVia.Core.Objects.IObject
+    public interface IGVLObject : IObject
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.VarDeclObject.IVarDeclObject Interface { get; }
+        IVarDeclObject Interface { get; }
     }
 }

@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.GVLObject
 {
-    public interface IGVLObject2 : PELTELOR.ElreVia.GVLObject.IGVLObject
+    public interface IGVLObject2 : IGVLObject
     {
-        PELTELOR.ElreVia.GVLObject.INetVarProperties NetVarProperties { get; set; }
+        INetVarProperties NetVarProperties { get; set; }
 
-        PELTELOR.ElreVia.GVLObject.INetVarProperties CreateNetVarProperties();
+        INetVarProperties CreateNetVarProperties();
     }
 }

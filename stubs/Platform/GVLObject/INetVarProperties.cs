@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.GVLObject
 {
     public interface INetVarProperties
@@ -27,7 +28,7 @@ namespace PELTELOR.ElreVia.GVLObject
 
         bool TransmitOnChange { get; }
 
-        bool HasEqualSettings(PELTELOR.ElreVia.GVLObject.INetVarProperties nwProps);
+        bool HasEqualSettings(INetVarProperties nwProps);
 
         bool GetParameterValue(string name, out string value2);
         bool Enabled { get; }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
     public interface IControl
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.IECTextEditor
 
         void Focus();
 
-        void Invoke(System.Action arg0);
+        void Invoke(Action arg0);
     }
 }

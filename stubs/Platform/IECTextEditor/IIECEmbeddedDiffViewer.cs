@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
     public interface IIECEmbeddedDiffViewer
@@ -31,9 +35,9 @@ namespace PELTELOR.ElreVia.IECTextEditor
 
         bool CanNextDiff { get; }
 
-        System.Windows.Forms.Control[] Panes { get; }
+        Control[] Panes { get; }
 
-        System.Windows.Forms.Control EmbeddedControl { get; }
+        Control EmbeddedControl { get; }
 
         bool IsDirty();
 
@@ -51,6 +55,6 @@ namespace PELTELOR.ElreVia.IECTextEditor
 
         void UpdateContents(bool bOpposeChanges);
 
-        void Initialize(int nLeftProjectHandle, System.Guid leftObjectGuid, int nRightProjectHandle, System.Guid rightObjectGuid, bool bIgnoreWhitespace, bool bIgnoreComments, bool bIgnoreProperties, string stLeftLabel, string stRightLabel, PELTELOR.ElreVia.Core.Objects.ITextDocumentProvider arg9);
+        void Initialize(int nLeftProjectHandle, Guid leftObjectGuid, int nRightProjectHandle, Guid rightObjectGuid, bool bIgnoreWhitespace, bool bIgnoreComments, bool bIgnoreProperties, string stLeftLabel, string stRightLabel, ITextDocumentProvider arg9);
     }
 }

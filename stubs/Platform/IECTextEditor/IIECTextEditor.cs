@@ -1,9 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface IIECTextEditor : PELTELOR.ElreVia.Core.Views.IEditorView, PELTELOR.ElreVia.Core.Views.IView
+    public interface IIECTextEditor : IEditorView, IView
     {
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
         void Reload();
 
@@ -11,9 +16,9 @@ namespace PELTELOR.ElreVia.IECTextEditor
 
         void Select(long lTexteditorStyleOffset, int iLength);
 
-        void Initialize(PELTELOR.ElreVia.Core.Objects.IEditor editor, object smallIcon, object largeIcon, PELTELOR.ElreVia.Core.Objects.ITextDocumentProvider textDocumentProvider, PELTELOR.ElreVia.Core.Objects.MonitoringMode monitoringMode, bool bAutoDeclare);
+        void Initialize(IEditor editor, object smallIcon, object largeIcon, ITextDocumentProvider textDocumentProvider, MonitoringMode monitoringMode, bool bAutoDeclare);
 
-        void SetObject(int nProjectHandle, System.Guid objectGuid);
+        void SetObject(int nProjectHandle, Guid objectGuid);
 
         void Mark(long nPosition, int nLength, object tag);
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface IIECTextEditor2 : PELTELOR.ElreVia.IECTextEditor.IIECTextEditor
+    public interface IIECTextEditor2 : IIECTextEditor
     {
     }
 }

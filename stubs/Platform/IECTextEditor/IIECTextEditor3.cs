@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface IIECTextEditor3 : PELTELOR.ElreVia.IECTextEditor.IIECTextEditor2
+    public interface IIECTextEditor3 : IIECTextEditor2
     {
         bool EnableInputAssistant { get; set; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface IIECTextEditor5 : PELTELOR.ElreVia.IECTextEditor.IIECTextEditor4
+    public interface IIECTextEditor5 : IIECTextEditor4
     {
     }
 }

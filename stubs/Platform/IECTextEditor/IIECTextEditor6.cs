@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface IIECTextEditor6 : PELTELOR.ElreVia.IECTextEditor.IIECTextEditor5
+    public interface IIECTextEditor6 : IIECTextEditor5
     {
         bool ShowPrecompileErrors { get; set; }
     }

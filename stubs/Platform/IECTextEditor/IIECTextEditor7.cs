@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface IIECTextEditor7 : PELTELOR.ElreVia.IECTextEditor.IIECTextEditor6
+    public interface IIECTextEditor7 : IIECTextEditor6
     {
     }
 }

@@ -1,11 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
     public interface ISingleLineIECTextEditor
     {
-        System.Drawing.Rectangle Bounds { set; }
+        Rectangle Bounds { set; }
 
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
         int SelectionLength { get; }
 
@@ -13,18 +17,18 @@ namespace PELTELOR.ElreVia.IECTextEditor
 
         string Text { get; set; }
 
-        System.Drawing.Color ForeColor { get; set; }
+        Color ForeColor { get; set; }
 
-        System.Drawing.Font Font { get; set; }
+        Font Font { get; set; }
 
-        System.Drawing.Color BackColor { get; set; }
+        Color BackColor { get; set; }
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory[] InputAssistantCategories { get; set; }
+        IInputAssistantCategory[] InputAssistantCategories { get; set; }
 
         void Select(int intPositionOffset, int intSelectionLength);
 
         void SelectAll();
 
-        void SetIntelliSenseItemsCallback(PELTELOR.ElreVia.IECTextEditor.IntelliSenseItemsCallback callback);
+        void SetIntelliSenseItemsCallback(IntelliSenseItemsCallback callback);
     }
 }

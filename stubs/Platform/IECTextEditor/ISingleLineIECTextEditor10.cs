@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface ISingleLineIECTextEditor10 : PELTELOR.ElreVia.IECTextEditor.ISingleLineIECTextEditor9
+    public interface ISingleLineIECTextEditor10 : ISingleLineIECTextEditor9
     {
     }
 }

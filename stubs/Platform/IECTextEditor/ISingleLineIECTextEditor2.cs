@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface ISingleLineIECTextEditor2 : PELTELOR.ElreVia.IECTextEditor.ISingleLineIECTextEditor
+    public interface ISingleLineIECTextEditor2 : ISingleLineIECTextEditor
     {
     }
 }

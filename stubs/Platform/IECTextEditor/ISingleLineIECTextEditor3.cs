@@ -1,26 +1,31 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface ISingleLineIECTextEditor3 : PELTELOR.ElreVia.IECTextEditor.ISingleLineIECTextEditor2
+    public interface ISingleLineIECTextEditor3 : ISingleLineIECTextEditor2
     {
-        System.Drawing.Rectangle Bounds { get; set; }
+        Rectangle Bounds { get; set; }
 
         string Text { get; set; }
 
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
         bool ReadOnly { get; set; }
 
-        event System.Windows.Forms.KeyEventHandler KeyDown;
+        event KeyEventHandler KeyDown;
 
-        event System.EventHandler TextChanged;
+        event EventHandler TextChanged;
 
-        System.Drawing.Font Font { get; set; }
+        Font Font { get; set; }
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory[] InputAssistantCategories { get; set; }
+        IInputAssistantCategory[] InputAssistantCategories { get; set; }
 
         void Select(int nStart, int nLength);
 
-        void SetIntelliSenseItemsCallback(PELTELOR.ElreVia.IECTextEditor.IntelliSenseItemsCallback callback);
+        void SetIntelliSenseItemsCallback(IntelliSenseItemsCallback callback);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface ISingleLineIECTextEditor4 : PELTELOR.ElreVia.IECTextEditor.ISingleLineIECTextEditor3
+    public interface ISingleLineIECTextEditor4 : ISingleLineIECTextEditor3
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface ISingleLineIECTextEditor5 : PELTELOR.ElreVia.IECTextEditor.ISingleLineIECTextEditor4
+    public interface ISingleLineIECTextEditor5 : ISingleLineIECTextEditor4
     {
     }
 }

@@ -1,23 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface ISingleLineIECTextEditor6 : PELTELOR.ElreVia.IECTextEditor.ISingleLineIECTextEditor5
+    public interface ISingleLineIECTextEditor6 : ISingleLineIECTextEditor5
     {
         string Text { get; set; }
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory[] InputAssistantCategories { get; set; }
+        IInputAssistantCategory[] InputAssistantCategories { get; set; }
 
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
         bool ReadOnly { get; set; }
 
-        event System.EventHandler TextChanged;
+        event EventHandler TextChanged;
 
-        System.Drawing.Color ForeColor { get; set; }
+        Color ForeColor { get; set; }
 
-        System.Drawing.Color BackColor { get; set; }
+        Color BackColor { get; set; }
 
-        System.Drawing.Font Font { get; set; }
+        Font Font { get; set; }
 
         bool AcceptsEscape { get; set; }
 
@@ -25,8 +30,8 @@ namespace PELTELOR.ElreVia.IECTextEditor
 
         bool AcceptsEnter { get; set; }
 
-        event System.Windows.Forms.KeyEventHandler KeyDown;
+        event KeyEventHandler KeyDown;
 
-        void SetIntelliSenseItemsCallback(PELTELOR.ElreVia.IECTextEditor.IntelliSenseItemsCallback callback);
+        void SetIntelliSenseItemsCallback(IntelliSenseItemsCallback callback);
     }
 }

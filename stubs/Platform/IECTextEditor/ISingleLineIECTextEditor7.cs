@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface ISingleLineIECTextEditor7 : PELTELOR.ElreVia.IECTextEditor.ISingleLineIECTextEditor6
+    public interface ISingleLineIECTextEditor7 : ISingleLineIECTextEditor6
     {
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
         string Text { get; set; }
 

@@ -1,21 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface ISingleLineIECTextEditor8 : PELTELOR.ElreVia.IECTextEditor.ISingleLineIECTextEditor7
+    public interface ISingleLineIECTextEditor8 : ISingleLineIECTextEditor7
     {
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
-        event System.EventHandler TextChanged;
+        event EventHandler TextChanged;
 
         string Text { get; set; }
 
-        System.Drawing.Color ForeColor { get; set; }
+        Color ForeColor { get; set; }
 
-        System.Drawing.Color BackColor { get; set; }
+        Color BackColor { get; set; }
 
-        System.Drawing.Font Font { get; set; }
+        Font Font { get; set; }
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory[] InputAssistantCategories { get; set; }
+        IInputAssistantCategory[] InputAssistantCategories { get; set; }
 
         bool AcceptsEscape { get; set; }
 
@@ -25,6 +30,6 @@ namespace PELTELOR.ElreVia.IECTextEditor
 
         bool ConsiderIntelliSenseOptions { get; set; }
 
-        void SetIntelliSenseItemsCallback(PELTELOR.ElreVia.IECTextEditor.IntelliSenseItemsCallback callback);
+        void SetIntelliSenseItemsCallback(IntelliSenseItemsCallback callback);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public interface ISingleLineIECTextEditor9 : PELTELOR.ElreVia.IECTextEditor.ISingleLineIECTextEditor8
+    public interface ISingleLineIECTextEditor9 : ISingleLineIECTextEditor8
     {
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public delegate void IntelliSenseItemsCallback(string stAccessPath, System.Drawing.Icon[] icons, string[] texts, string[] descriptions, bool bIncludeKeywordsIfAppropriate);
+    public delegate void IntelliSenseItemsCallback(string stAccessPath, Icon[] icons, string[] texts, string[] descriptions, bool bIncludeKeywordsIfAppropriate);
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ImagePool
 {
     public interface IGlobalImagePoolObject
     {
-        PELTELOR.ElreVia.ImagePool.IImagePoolItem AddImagePoolItem(string stFileName);
+        IImagePoolItem AddImagePoolItem(string stFileName);
     }
 }

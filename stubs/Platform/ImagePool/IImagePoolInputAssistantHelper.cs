@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.ImagePool
 {
     public interface IImagePoolInputAssistantHelper
     {
-        string OpenImagePoolInputAssistantDialog(System.Windows.Forms.IWin32Window owner, System.Windows.Forms.Control control, string stValue);
+        string OpenImagePoolInputAssistantDialog(IWin32Window owner, Control control, string stValue);
 
-        void Initialize(int nProjectHandle, System.Guid objectGuid);
+        void Initialize(int nProjectHandle, Guid objectGuid);
     }
 }

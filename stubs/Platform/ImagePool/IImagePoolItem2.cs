@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ImagePool
 {
-    public interface IImagePoolItem2 : PELTELOR.ElreVia.ImagePool.IImagePoolItem
+    public interface IImagePoolItem2 : IImagePoolItem
     {
         int ItemId { get; }
 

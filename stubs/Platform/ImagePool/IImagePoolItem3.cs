@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.ImagePool
 {
-    public interface IImagePoolItem3 : PELTELOR.ElreVia.ImagePool.IImagePoolItem2
+    public interface IImagePoolItem3 : IImagePoolItem2
     {
-        PELTELOR.ElreVia.Core.IImageInfo ImageInfo { get; }
+        IImageInfo ImageInfo { get; }
 
         string ID { get; }
     }

@@ -1,17 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.ImagePool
 {
     public interface IImagePoolObject
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.ImagePool.IImagePoolItem this[int i] { get; }
+        IImagePoolItem this[int i] { get; }
 
-        System.Drawing.Image GetImageFromID(string stId);
+        Image GetImageFromID(string stId);
 
-        PELTELOR.ElreVia.ImagePool.IImagePoolItem GetImagePoolItem(int i);
+        IImagePoolItem GetImagePoolItem(int i);
 
         bool ContainsID(string stId, out int i);
     }

@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ImagePool
 {
-    public interface IImagePoolObject2 : PELTELOR.ElreVia.ImagePool.IImagePoolObject
+    public interface IImagePoolObject2 : IImagePoolObject
     {
-        void Add(PELTELOR.ElreVia.ImagePool.IImagePoolItem ipi);
+        void Add(IImagePoolItem ipi);
 
-        PELTELOR.ElreVia.ImagePool.IImagePoolItem CreateItem();
+        IImagePoolItem CreateItem();
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.ImagePool
 {
-    public interface IImagePoolObject4 : PELTELOR.ElreVia.ImagePool.IImagePoolObject3
+    public interface IImagePoolObject4 : IImagePoolObject3
     {
-        PELTELOR.ElreVia.Core.IImageInfo GetImageInfoFromID(string imageID);
+        IImageInfo GetImageInfoFromID(string imageID);
     }
 }

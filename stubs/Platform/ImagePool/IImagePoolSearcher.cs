@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.ImagePool
 {
     public interface IImagePoolSearcher
     {
-        PELTELOR.ElreVia.ImagePool.IImagePoolObject SearchForImagePool(string fullPath);
+        IImagePoolObject SearchForImagePool(string fullPath);
 
-        void Initialize(int projectHandle, System.Guid guidOwningObject, bool arg2);
+        void Initialize(int projectHandle, Guid guidOwningObject, bool arg2);
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.ImagePool
 {
-    public interface IImagePoolSearcher2 : PELTELOR.ElreVia.ImagePool.IImagePoolSearcher
+    public interface IImagePoolSearcher2 : IImagePoolSearcher
     {
         bool LookInLibraries { get; set; }
 
         bool LookInGlobalImagePool { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub[] GetImagePoolStubsInSearchOrder();
+        IMetaObjectStub[] GetImagePoolStubsInSearchOrder();
 
-        void Initialize(int nProjectHandle, System.Guid gdObject, bool arg2);
+        void Initialize(int nProjectHandle, Guid gdObject, bool arg2);
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.IniFiles
 {
     public class IniFile
@@ -6,24 +8,24 @@ namespace PELTELOR.ElreVia.IniFiles
         public IniFile()
         {
         }
-        public PELTELOR.ElreVia.IniFiles.IniSection ReadSection(string iniSection)
+        public IniSection ReadSection(string iniSection)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Load(string devEdsFileName)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.IniFiles.IniSection Find(string arg0)
+        public IniSection Find(string arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddSection(PELTELOR.ElreVia.IniFiles.IniSection secLastSection)
+        public void AddSection(IniSection secLastSection)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

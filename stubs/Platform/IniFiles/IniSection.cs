@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.IniFiles
 {
     public class IniSection
@@ -6,24 +8,24 @@ namespace PELTELOR.ElreVia.IniFiles
         public IniSection()
         {
         }
-        public PELTELOR.ElreVia.IniFiles.IniSectionEntry GetSectionEntry(object name)
+        public IniSectionEntry GetSectionEntry(object name)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int GetCount()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AddSectionEntry(string arg0, string stEntryValue)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetSectionName(string arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

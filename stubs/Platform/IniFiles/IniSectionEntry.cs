@@ -1,21 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.IniFiles
 {
     public class IniSectionEntry
     {
         public string GetValue()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetKey()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object GetValueInt()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

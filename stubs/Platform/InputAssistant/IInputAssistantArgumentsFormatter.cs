@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IInputAssistantArgumentsFormatter
     {
-        string FormatString(PELTELOR.ElreVia.Core.LanguageModel.ISignature signature);
+        string FormatString(ISignature signature);
     }
 }

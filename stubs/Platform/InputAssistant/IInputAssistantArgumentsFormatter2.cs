@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IInputAssistantArgumentsFormatter2 : PELTELOR.ElreVia.InputAssistant.IInputAssistantArgumentsFormatter
+    public interface IInputAssistantArgumentsFormatter2 : IInputAssistantArgumentsFormatter
     {
-        void SetFlag(PELTELOR.ElreVia.Core.Components.FormatterFlags surroundWithNewLines, bool arg1);
+        void SetFlag(FormatterFlags surroundWithNewLines, bool arg1);
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IInputAssistantCategory
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.InputAssistant
 
         bool EnableStructuredView { get; }
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantItem[] GetItems(bool cacheOnly, int projectHandle, System.Guid empty);
+        IInputAssistantItem[] GetItems(bool cacheOnly, int projectHandle, Guid empty);
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IInputAssistantCategory2 : PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory
+    public interface IInputAssistantCategory2 : IInputAssistantCategory
     {
         string Name { get; set; }
 
-        void SetFlag(PELTELOR.ElreVia.InputAssistant.CategoryFlags insertWithArguments, bool arg1);
+        void SetFlag(CategoryFlags insertWithArguments, bool arg1);
 
-        bool GetFlag(PELTELOR.ElreVia.InputAssistant.CategoryFlags argsCheckBoxAlwaysEnabled);
+        bool GetFlag(CategoryFlags argsCheckBoxAlwaysEnabled);
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantItem[] GetItems(bool arg0, int nProj, System.Guid gdApp);
+        IInputAssistantItem[] GetItems(bool arg0, int nProj, Guid gdApp);
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IInputAssistantItem : PELTELOR.ElreVia.DeviceObject.IDeviceDescriptionConverterFactory
+    public interface IInputAssistantItem : IDeviceDescriptionConverterFactory
     {
         string Name { get; }
 
-        System.Drawing.Icon Icon { get; }
+        Icon Icon { get; }
 
         string QualifiedName { get; }
 
@@ -13,6 +16,6 @@ namespace PELTELOR.ElreVia.InputAssistant
 
         string HtmlDocumentation { get; }
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantItem[] GetItems();
+        IInputAssistantItem[] GetItems();
     }
 }

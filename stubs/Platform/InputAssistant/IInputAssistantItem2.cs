@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IInputAssistantItem2 : PELTELOR.ElreVia.InputAssistant.IInputAssistantItem
+    public interface IInputAssistantItem2 : IInputAssistantItem
     {
         bool Selectable { set; }
 
@@ -9,8 +12,8 @@ namespace PELTELOR.ElreVia.InputAssistant
 
         string Name { get; }
 
-        System.Drawing.Icon Icon { get; }
+        Icon Icon { get; }
 
-        void AddIntelliSenseItems(string stInnerPath, System.Collections.Generic.Dictionary<string, PELTELOR.ElreVia.InputAssistant.IInputAssistantItem> items);
+        void AddIntelliSenseItems(string stInnerPath, Dictionary<string, IInputAssistantItem> items);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IInputAssistantItem3 : PELTELOR.ElreVia.InputAssistant.IInputAssistantItem2
+    public interface IInputAssistantItem3 : IInputAssistantItem2
     {
         string Origin { get; }
     }

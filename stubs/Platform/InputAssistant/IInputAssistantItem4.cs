@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IInputAssistantItem4 : PELTELOR.ElreVia.InputAssistant.IInputAssistantItem3
+    public interface IInputAssistantItem4 : IInputAssistantItem3
     {
         string Name { get; }
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IInputAssistantItem5 : PELTELOR.ElreVia.InputAssistant.IInputAssistantItem4
+    public interface IInputAssistantItem5 : IInputAssistantItem4
     {
         string Namespace { get; }
 

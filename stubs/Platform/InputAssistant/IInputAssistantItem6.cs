@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IInputAssistantItem6 : PELTELOR.ElreVia.InputAssistant.IInputAssistantItem5
+    public interface IInputAssistantItem6 : IInputAssistantItem5
     {
-        System.Drawing.Image Image { get; }
+        Image Image { get; }
 
         string Origin { get; }
 

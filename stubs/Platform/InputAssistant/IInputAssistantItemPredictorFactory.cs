@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IInputAssistantItemPredictorFactory
     {
-        PELTELOR.ElreVia.InputAssistant.IPredictor Predictor { get; }
+        IPredictor Predictor { get; }
     }
 }

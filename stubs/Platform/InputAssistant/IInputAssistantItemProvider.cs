@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IInputAssistantItemProvider
     {
-        object GetItems(int projectHandle, System.Guid objectGuid);
+        object GetItems(int projectHandle, Guid objectGuid);
     }
 }

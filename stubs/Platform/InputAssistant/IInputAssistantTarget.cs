@@ -1,21 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IInputAssistantTarget
     {
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantArgumentsFormatter FunctionArgumentsFormatter { get; }
+        IInputAssistantArgumentsFormatter FunctionArgumentsFormatter { get; }
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantArgumentsFormatter MethodArgumentsFormatter { get; }
+        IInputAssistantArgumentsFormatter MethodArgumentsFormatter { get; }
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantArgumentsFormatter ProgramArgumentsFormatter { get; }
+        IInputAssistantArgumentsFormatter ProgramArgumentsFormatter { get; }
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantArgumentsFormatter ActionArgumentsFormatter { get; }
+        IInputAssistantArgumentsFormatter ActionArgumentsFormatter { get; }
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantArgumentsFormatter FunctionBlockArgumentsFormatter { get; }
+        IInputAssistantArgumentsFormatter FunctionBlockArgumentsFormatter { get; }
 
         bool IsEnabled { get; }
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory[] GetInputAssistantCategories();
+        IInputAssistantCategory[] GetInputAssistantCategories();
 
         void InputAssistantCompleted(string arg0);
     }

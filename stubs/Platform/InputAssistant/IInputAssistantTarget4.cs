@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IInputAssistantTarget4 : PELTELOR.ElreVia.Controls.IInputAssistantTarget3
+    public interface IInputAssistantTarget4 : IInputAssistantTarget3
     {
-        void InputAssistantCompleted(string itemID, string formatterstring, PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory2 arg2, PELTELOR.ElreVia.InputAssistant.IInputAssistantItem item);
+        void InputAssistantCompleted(string itemID, string formatterstring, IInputAssistantCategory2 arg2, IInputAssistantItem item);
     }
 }

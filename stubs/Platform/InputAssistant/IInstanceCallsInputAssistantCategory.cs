@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IInstanceCallsInputAssistantCategory : PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory
+    public interface IInstanceCallsInputAssistantCategory : IInputAssistantCategory
     {
-        PELTELOR.ElreVia.Core.AcceptSubSignatureEventHandler CallbackSubSignature { get; set; }
+        AcceptSubSignatureEventHandler CallbackSubSignature { get; set; }
 
         string Name { get; set; }
 
-        void SetFlag(PELTELOR.ElreVia.InputAssistant.CategoryFlags generateTopLevel, bool arg1);
+        void SetFlag(CategoryFlags generateTopLevel, bool arg1);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IIntelliSenseBuilder
     {
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory[] Categories { get; set; }
+        IInputAssistantCategory[] Categories { get; set; }
 
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantItem[] GetItems(string stAccessPath, int nProjectHandle, System.Guid gdObject);
+        IInputAssistantItem[] GetItems(string stAccessPath, int nProjectHandle, Guid gdObject);
     }
 }

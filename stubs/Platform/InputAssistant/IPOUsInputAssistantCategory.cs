@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IPOUsInputAssistantCategory : PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory
+    public interface IPOUsInputAssistantCategory : IInputAssistantCategory
     {
-        PELTELOR.ElreVia.Core.LanguageModel.AcceptSignatureEventHandler CallbackSignature { get; set; }
+        AcceptSignatureEventHandler CallbackSignature { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator[] POUTypes { get; set; }
+        Operator[] POUTypes { get; set; }
 
         object Name { get; set; }
     }

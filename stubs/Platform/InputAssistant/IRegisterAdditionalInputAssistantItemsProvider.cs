@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IRegisterAdditionalInputAssistantItemsProvider
     {
-        void SetProvider(PELTELOR.ElreVia.InputAssistant.IAdditionalInputAssistantItemsProvider arg0);
+        void SetProvider(IAdditionalInputAssistantItemsProvider arg0);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface ISTImplementationKeywordsInputAssistantCategory : PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory
+    public interface ISTImplementationKeywordsInputAssistantCategory : IInputAssistantCategory
     {
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface ISignatureInputAssistantItem : PELTELOR.ElreVia.InputAssistant.IInputAssistantItem
+    public interface ISignatureInputAssistantItem : IInputAssistantItem
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext PreCompileContext { get; }
+        IPreCompileContext PreCompileContext { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; }
+        ISignature Signature { get; }
     }
 }

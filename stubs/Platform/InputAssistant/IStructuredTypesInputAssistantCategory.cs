@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IStructuredTypesInputAssistantCategory : PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory
+    public interface IStructuredTypesInputAssistantCategory : IInputAssistantCategory
     {
-        PELTELOR.ElreVia.Core.LanguageModel.Operator[] POUTypes { get; set; }
+        Operator[] POUTypes { get; set; }
 
         object Name { get; set; }
 
-        void SetFlag(PELTELOR.ElreVia.InputAssistant.CategoryFlags bracketAfterSelect, bool arg1);
+        void SetFlag(CategoryFlags bracketAfterSelect, bool arg1);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IUnitConversionInputAssistantCategory : PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory
+    public interface IUnitConversionInputAssistantCategory : IInputAssistantCategory
     {
-        void SetObjectData(int nProjectHandle, System.Guid objGuid, string name);
+        void SetObjectData(int nProjectHandle, Guid objGuid, string name);
     }
 }

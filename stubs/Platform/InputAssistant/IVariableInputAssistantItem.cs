@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IVariableInputAssistantItem : PELTELOR.ElreVia.InputAssistant.IInputAssistantItem
+    public interface IVariableInputAssistantItem : IInputAssistantItem
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable Variable { get; }
+        IVariable Variable { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext PreCompileContext { get; }
+        IPreCompileContext PreCompileContext { get; }
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IVariablesInputAssistantCategory : PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory
+    public interface IVariablesInputAssistantCategory : IInputAssistantCategory
     {
-        PELTELOR.ElreVia.Core.LanguageModel.AcceptVariableEventHandler CallbackVariable { get; set; }
+        AcceptVariableEventHandler CallbackVariable { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass[] typeClasses { get; set; }
+        TypeClass[] typeClasses { get; set; }
 
         string Name { get; set; }
 
-        void SetFlag(PELTELOR.ElreVia.InputAssistant.CategoryFlags sectionLocal, bool arg1);
+        void SetFlag(CategoryFlags sectionLocal, bool arg1);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IVariablesInputAssistantCategory2 : PELTELOR.ElreVia.InputAssistant.IVariablesInputAssistantCategory
+    public interface IVariablesInputAssistantCategory2 : IVariablesInputAssistantCategory
     {
         void SetFilter(object filter);
     }

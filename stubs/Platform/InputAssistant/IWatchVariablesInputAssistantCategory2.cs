@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IWatchVariablesInputAssistantCategory2 : PELTELOR.ElreVia.InputAssistant.IWatchVariablesInputAssistantCategory, PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory
+    public interface IWatchVariablesInputAssistantCategory2 : IWatchVariablesInputAssistantCategory, IInputAssistantCategory
     {
-        System.Guid ApplicationGuid { get; set; }
+        Guid ApplicationGuid { get; set; }
     }
 }

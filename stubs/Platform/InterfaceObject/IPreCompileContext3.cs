@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.InterfaceObject
 {
-    public interface IPreCompileContext3 : PELTELOR.ElreVia.Core.IPreCompileContext2
+    public interface IPreCompileContext3 : IPreCompileContext2
     {
-        string GetNamespaceOfLibrary(PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext precomInterface, object arg1);
+        string GetNamespaceOfLibrary(IPreCompileContext precomInterface, object arg1);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature[] GetSubSignatures(object objectGuid);
+        ISignature[] GetSubSignatures(object objectGuid);
     }
 }

@@ -1,152 +1,177 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ImagePool;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Logging;
+using PELTELOR.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.PropertyView;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.TextList;
+using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.UserManagement;
+using PELTELOR.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IAPEnvironment
     {
-        PELTELOR.ElreVia.Core.IPackageEngine PackageEngine { get; }
+        IPackageEngine PackageEngine { get; }
 
-        PELTELOR.ElreVia.LanguageModelUtilities.ICompilerVersionMgr CompilerVersionMgr { get; }
+        ICompilerVersionMgr CompilerVersionMgr { get; }
 
         PELTELOR.ElreVia.LanguageModelUtilities.IObjectMgr ObjectMgr { get; }
 
-        PELTELOR.ElreVia.Core.IEngine Engine { get; }
+        IEngine Engine { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceRepository DeviceRepository { get; }
+        IDeviceRepository DeviceRepository { get; }
 
-        PELTELOR.ElreVia.Core.ILibraryLoader LibraryLoader { get; }
+        ILibraryLoader LibraryLoader { get; }
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibraryManager ManagedLibraryMgr { get; }
+        IManagedLibraryManager ManagedLibraryMgr { get; }
 
-        PELTELOR.ElreVia.Core.IMessageService MessageService { get; }
+        IMessageService MessageService { get; }
 
-        PELTELOR.ElreVia.LanguageModelUtilities.IObjectMgrUtilities ObjectMgrUtilities { get; }
+        IObjectMgrUtilities ObjectMgrUtilities { get; }
 
-        PELTELOR.ElreVia.Logging.ILogging LoggingOrNull { get; }
+        ILogging LoggingOrNull { get; }
 
-        PELTELOR.ElreVia.LanguageModelUtilities.ILanguageModelMgr LanguageModelMgr { get; }
+        ILanguageModelMgr LanguageModelMgr { get; }
 
-        PELTELOR.ElreVia.Refactoring.IRefactoringService RefactoringService { get; }
+        IRefactoringService RefactoringService { get; }
 
-        PELTELOR.ElreVia.LanguageModelUtilities.IGatewayConnectionCustomizerOrNull GatewayConnectionCustomizerOrNull { get; }
+        IGatewayConnectionCustomizerOrNull GatewayConnectionCustomizerOrNull { get; }
 
-        PELTELOR.ElreVia.Core.IOnlineMgr OnlineMgr { get; }
+        IOnlineMgr OnlineMgr { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.NavigatorControl.INavigatorControlExtension> NavigatorControlExtensions { get; }
+        IEnumerable<INavigatorControlExtension> NavigatorControlExtensions { get; }
 
-        PELTELOR.ElreVia.Core.IVisualElementRepository VisualElementRepository { get; }
+        IVisualElementRepository VisualElementRepository { get; }
 
-        PELTELOR.ElreVia.Core.IStyleUtilities StyleUtilities { get; }
+        IStyleUtilities StyleUtilities { get; }
 
-        PELTELOR.ElreVia.Core.ITargetSettingsMgr TargetSettingsMgr { get; }
+        ITargetSettingsMgr TargetSettingsMgr { get; }
 
-        PELTELOR.ElreVia.LanguageModelUtilities.IBPMgrOrNull BPMgrOrNull { get; }
+        IBPMgrOrNull BPMgrOrNull { get; }
 
-        System.Guid CFCSelectorElementTypeGuid { get; }
+        Guid CFCSelectorElementTypeGuid { get; }
 
-        System.Guid CFCComposerElementTypeGuid { get; }
+        Guid CFCComposerElementTypeGuid { get; }
 
-        System.Guid CFCBoxElementTypeGuid { get; }
+        Guid CFCBoxElementTypeGuid { get; }
 
-        PELTELOR.ElreVia.LanguageModelUtilities.ICustomDeviceIdentificationFilterOrNull CustomDeviceIdentificationFilterOrNull { get; }
+        ICustomDeviceIdentificationFilterOrNull CustomDeviceIdentificationFilterOrNull { get; }
 
-        System.Guid CFCOutputElementTypeGuid { get; }
+        Guid CFCOutputElementTypeGuid { get; }
 
-        System.Guid CFCInputElementTypeGuid { get; }
+        Guid CFCInputElementTypeGuid { get; }
 
-        PELTELOR.ElreVia.LanguageModelUtilities.ILocalizationManagerOrNull LocalizationManagerOrNull { get; }
+        ILocalizationManagerOrNull LocalizationManagerOrNull { get; }
 
         string ProfileName { get; }
 
-        PELTELOR.ElreVia.UserManagement.IUserManagement UserManagement { get; }
+        IUserManagement UserManagement { get; }
 
-        PELTELOR.ElreVia.LanguageModelUtilities.IBPMgr BPMgr { get; }
+        IBPMgr BPMgr { get; }
 
-        PELTELOR.ElreVia.LanguageModelUtilities.ILanguageModelUtilities LanguageModelUtilities { get; }
+        ILanguageModelUtilities LanguageModelUtilities { get; }
 
-        PELTELOR.ElreVia.Core.Options.IOptionStorage OptionStorage { get; }
+        IOptionStorage OptionStorage { get; }
 
-        PELTELOR.ElreVia.Core.Messages.IMessageStorage MessageStorage { get; }
+        IMessageStorage MessageStorage { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IParamHelper ParamHelper { get; }
+        IParamHelper ParamHelper { get; }
 
-        PELTELOR.ElreVia.LanguageModelUtilities.IHiddenObjectAdorners HiddenObjectAdorners { get; }
+        IHiddenObjectAdorners HiddenObjectAdorners { get; }
 
-        System.Guid CFCSourceConnectionMarkTypeGuid { get; }
+        Guid CFCSourceConnectionMarkTypeGuid { get; }
 
-        System.Guid CFCSinkConnectionMarkTypeGuid { get; }
+        Guid CFCSinkConnectionMarkTypeGuid { get; }
 
-        System.Guid CFCCommentElementTypeGuid { get; }
+        Guid CFCCommentElementTypeGuid { get; }
 
-        System.Guid CFCReturnElementTypeGuid { get; }
+        Guid CFCReturnElementTypeGuid { get; }
 
-        System.Guid CFCLabelElementTypeGuid { get; }
+        Guid CFCLabelElementTypeGuid { get; }
 
-        System.Guid CFCJumpElementTypeGuid { get; }
+        Guid CFCJumpElementTypeGuid { get; }
 
-        PELTELOR.ElreVia.OnlineUI.IOnlineUIServices5 OnlineUIMgrOrNull { get; }
+        IOnlineUIServices5 OnlineUIMgrOrNull { get; }
 
         object CompilerMessageCategory { get; }
 
-        PELTELOR.ElreVia.TextList.ITextListObjectChangeNotifier TextListObjectChangeNotifier { get; }
+        ITextListObjectChangeNotifier TextListObjectChangeNotifier { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Device.IDeviceCategoryFilterFactory> CreateDeviceCategoryFactories();
+        IEnumerable<IDeviceCategoryFilterFactory> CreateDeviceCategoryFactories();
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.IDeviceCatalogueFactory> CreateDeviceCatalogueFactories();
+        IEnumerable<IDeviceCatalogueFactory> CreateDeviceCatalogueFactories();
 
-        PELTELOR.ElreVia.TextList.ITextListEnumerationInfo CreateTextListEnumerationInfo();
+        ITextListEnumerationInfo CreateTextListEnumerationInfo();
 
-        PELTELOR.ElreVia.Core.Objects.IVisualInterfaceService CreateVisualInterfaceService();
+        IVisualInterfaceService CreateVisualInterfaceService();
 
-        PELTELOR.ElreVia.VarDeclObject.IVarDeclObject CreateVarDeclObject();
+        IVarDeclObject CreateVarDeclObject();
 
-        PELTELOR.ElreVia.VisualObject.IVisualObjectSearchAlgorithms2 CreateVisualizationAlgorithmHelper();
+        IVisualObjectSearchAlgorithms2 CreateVisualizationAlgorithmHelper();
 
-        PELTELOR.ElreVia.VisualObject.ITargetVisuLight TryCreateTargetVisuLight();
+        ITargetVisuLight TryCreateTargetVisuLight();
 
-        PELTELOR.ElreVia.VisualElem.IStyleEntriesVisualElementAttributesEvaluator CreateStyleEntriesVisualElementAttributesEvaluator();
+        IStyleEntriesVisualElementAttributesEvaluator CreateStyleEntriesVisualElementAttributesEvaluator();
 
-        PELTELOR.ElreVia.Core.IStyleElementImageUtilities CreateStyleElemImageUtil();
+        IStyleElementImageUtilities CreateStyleElemImageUtil();
 
-        PELTELOR.ElreVia.Core.ICustomGatewaySelector TryCreateFirstCustomGatewaySelector();
+        ICustomGatewaySelector TryCreateFirstCustomGatewaySelector();
 
-        PELTELOR.ElreVia.CFCObject.ICFCMonitoringConnection CreateCFCMonitoringConnection();
+        ICFCMonitoringConnection CreateCFCMonitoringConnection();
 
-        PELTELOR.ElreVia.CFCObject.ICFCText CreateCFCText();
+        ICFCText CreateCFCText();
 
-        PELTELOR.ElreVia.CFCObject.ICFCPin CreateCFCInputPin();
+        ICFCPin CreateCFCInputPin();
 
-        PELTELOR.ElreVia.CFCObject.ICFCPin CreateCFCInOutPin();
+        ICFCPin CreateCFCInOutPin();
 
-        PELTELOR.ElreVia.CFCObject.ICFCPin CreateCFCOutputPin();
+        ICFCPin CreateCFCOutputPin();
 
-        PELTELOR.ElreVia.VisualObject.IAvailableHotkeysProvider CreateAllStandardKeysHotkeyProvider();
+        IAvailableHotkeysProvider CreateAllStandardKeysHotkeyProvider();
 
-        PELTELOR.ElreVia.VisualObject.IHotkeysNameChecker CreateHotkeysNameChecker();
+        IHotkeysNameChecker CreateHotkeysNameChecker();
 
-        PELTELOR.ElreVia.Core.IGenericInterfaceExtensionProvider TryCreateGenericInterfaceExtensionProviderImpl();
+        IGenericInterfaceExtensionProvider TryCreateGenericInterfaceExtensionProviderImpl();
 
-        PELTELOR.ElreVia.Core.IComplexPropertyChangeListener TryCreateComplexPropertyChangeListener(System.Guid guid);
+        IComplexPropertyChangeListener TryCreateComplexPropertyChangeListener(Guid guid);
 
-        PELTELOR.ElreVia.Core.IVisualElemDelegate TryCreateVisualElemDelegate(System.Guid guid);
+        IVisualElemDelegate TryCreateVisualElemDelegate(Guid guid);
 
-        PELTELOR.ElreVia.PropertyView.IPropertyViewNodeItemFactory CreatePropertyViewNodeItemFactory();
+        IPropertyViewNodeItemFactory CreatePropertyViewNodeItemFactory();
 
-        PELTELOR.ElreVia.Core.ISTSnippetProvider CreateSTSnippetProvider();
+        ISTSnippetProvider CreateSTSnippetProvider();
 
-        PELTELOR.ElreVia.TextDocument.ITextDocument CreateTextDocument();
+        ITextDocument CreateTextDocument();
 
-        PELTELOR.ElreVia.ImagePool.IImagePoolSearcher CreateImagePoolSearcher();
+        IImagePoolSearcher CreateImagePoolSearcher();
 
-        PELTELOR.ElreVia.TraceObject.ITraceVariable CreateTraceVariable();
+        ITraceVariable CreateTraceVariable();
 
-        PELTELOR.ElreVia.Core.IProjectConverter CreateProjectConverter(System.Guid guidProjectConverter);
+        IProjectConverter CreateProjectConverter(Guid guidProjectConverter);
 
-        PELTELOR.ElreVia.STObject.ISTImplementationObject CreateSTImplementationObject();
+        ISTImplementationObject CreateSTImplementationObject();
 
-        PELTELOR.ElreVia.Core.IRecipeDefinitionChecker TryCreateRecipeDefinitionChecker();
+        IRecipeDefinitionChecker TryCreateRecipeDefinitionChecker();
 
-        PELTELOR.ElreVia.Core.Objects.IDataSourceExtensionProvider TryCreateDataSourceExtensionProvider(System.Guid guid);
+        IDataSourceExtensionProvider TryCreateDataSourceExtensionProvider(Guid guid);
 
-        PELTELOR.ElreVia.Core.Objects.IArchiveWriter CreateBinaryArchiveWriter();
+        IArchiveWriter CreateBinaryArchiveWriter();
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IAddressInfoCreator
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo GetAddressInfo(string instancePath, PELTELOR.ElreVia.Core.LanguageModel.IExpression exp, out string message);
+        IAddressInfo GetAddressInfo(string instancePath, IExpression exp, out string message);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Breakpoints;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IBPMgr
     {
-        bool IsSet(PELTELOR.ElreVia.Core.IBP6 arg0);
+        bool IsSet(IBP6 arg0);
 
-        void RaiseBreakpointChanged(PELTELOR.ElreVia.Breakpoints.BPEventArgs arg0);
+        void RaiseBreakpointChanged(BPEventArgs arg0);
     }
 }

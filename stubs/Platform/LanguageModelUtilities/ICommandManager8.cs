@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
-    public interface ICommandManager8 : PELTELOR.ElreVia.Core.ICommandManager7
+    public interface ICommandManager8 : ICommandManager7
     {
     }
 }

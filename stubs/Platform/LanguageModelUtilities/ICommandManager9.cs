@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
-    public interface ICommandManager9 : PELTELOR.ElreVia.LanguageModelUtilities.ICommandManager8
+    public interface ICommandManager9 : ICommandManager8
     {
-        object GetCustomizedCommand(System.Guid arg0);
+        object GetCustomizedCommand(Guid arg0);
     }
 }

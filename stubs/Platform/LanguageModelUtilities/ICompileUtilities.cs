@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ICompileUtilities
     {
-        PELTELOR.ElreVia.LanguageModelUtilities.IAddressInfoCreator CreateAddressInfoCreator();
+        IAddressInfoCreator CreateAddressInfoCreator();
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression ParseAndTypifyExpression(System.Guid gdApp, string stExp, int arg2, out System.Collections.Generic.IEnumerable<object> messages);
+        IExpression ParseAndTypifyExpression(Guid gdApp, string stExp, int arg2, out IEnumerable<object> messages);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
-    public interface ICompileUtilities2 : PELTELOR.ElreVia.LanguageModelUtilities.ICompileUtilities
+    public interface ICompileUtilities2 : ICompileUtilities
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocationInformation GetInformationForDataLocation(System.Guid applicationGuid, PELTELOR.ElreVia.Core.LanguageModel.IDataLocation locationPOU, PELTELOR.ElreVia.Core.LanguageModel.IDataLocation locationInstance, bool arg3);
+        IDataLocationInformation GetInformationForDataLocation(Guid applicationGuid, IDataLocation locationPOU, IDataLocation locationInstance, bool arg3);
     }
 }

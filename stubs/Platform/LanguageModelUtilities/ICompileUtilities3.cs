@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
-    public interface ICompileUtilities3 : PELTELOR.ElreVia.LanguageModelUtilities.ICompileUtilities2
+    public interface ICompileUtilities3 : ICompileUtilities2
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature GetCalledSignatureForStackVariable(PELTELOR.ElreVia.Core.LanguageModel.IVarRef3 varRef, out PELTELOR.ElreVia.Core.LanguageModel.IExpression expression);
+        ISignature GetCalledSignatureForStackVariable(IVarRef3 varRef, out IExpression expression);
     }
 }

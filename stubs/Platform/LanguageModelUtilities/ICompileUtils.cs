@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ICompileUtils
     {
-        void VisitAllVariables(PELTELOR.ElreVia.LanguageModelUtilities.IVariableVisitor visitor, object parseTree);
+        void VisitAllVariables(IVariableVisitor visitor, object parseTree);
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ICompilerVersionMgr
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 
         bool CompilerVersionGreaterEq(int arg0, int arg1, int arg2);
 
-        System.Version CompilerVersionToUse();
+        Version CompilerVersionToUse();
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ICrossReferenceNode
@@ -7,19 +10,19 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 
         long Position { get; }
 
-        PELTELOR.ElreVia.Core.IAccessInfo AccessInfo { get; }
+        IAccessInfo AccessInfo { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.CrossRefOccurence Occurence { get; }
+        CrossRefOccurence Occurence { get; }
 
-        PELTELOR.ElreVia.LanguageModelUtilities.CrossReferenceMatchType MatchType { get; }
+        CrossReferenceMatchType MatchType { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable Variable { get; }
+        IVariable Variable { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; }
+        ISignature Signature { get; }
 
         object ObjectGuid { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IIdentifierInfo IdentifierInfo { get; }
+        IIdentifierInfo IdentifierInfo { get; }
 
         string Name { get; }
 

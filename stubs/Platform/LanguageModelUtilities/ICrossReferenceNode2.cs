@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
-    public interface ICrossReferenceNode2 : PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceNode
+    public interface ICrossReferenceNode2 : ICrossReferenceNode
     {
         string ShadowedNewText { get; }
 

@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ICrossReferenceService
     {
-        System.Collections.Generic.IEnumerable<object> GetRelatedSignatures(PELTELOR.ElreVia.Core.LanguageModel.ISignature accessor, PELTELOR.ElreVia.Core.Components.SignatureRelationFlags fLAGS);
+        IEnumerable<object> GetRelatedSignatures(ISignature accessor, SignatureRelationFlags fLAGS);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IEvaluationContext
     {
-        System.Guid ScopeIdentification { get; }
+        Guid ScopeIdentification { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
-    public interface IEvaluationContext2 : PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext
+    public interface IEvaluationContext2 : IEvaluationContext
     {
         int AttractingProjectHandle { get; }
 

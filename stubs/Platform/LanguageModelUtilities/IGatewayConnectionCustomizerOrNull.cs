@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IGatewayConnectionCustomizerOrNull
     {
-        bool OverrideConnectionTimeout(PELTELOR.ElreVia.Core.IGatewayConnection connection, out int overrideTimeout);
+        bool OverrideConnectionTimeout(IGatewayConnection connection, out int overrideTimeout);
     }
 }

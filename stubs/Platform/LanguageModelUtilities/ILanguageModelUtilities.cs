@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ILanguageModelUtilities
     {
         object PreCompileUtils { get; }
-        PELTELOR.ElreVia.LanguageModelUtilities.ICompileUtils CompileUtils { get; }
+        ICompileUtils CompileUtils { get; }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
-    public interface ILanguageModelUtilities2 : PELTELOR.ElreVia.LanguageModelUtilities.ILanguageModelUtilities
+    public interface ILanguageModelUtilities2 : ILanguageModelUtilities
     {
-        PELTELOR.ElreVia.LanguageModelUtilities.ICompileUtilities CompileUtils { get; }
+        ICompileUtilities CompileUtils { get; }
 
         object PreCompileUtils { get; }
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ProjectLocalization;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ILocalizationManagerOrNull
     {
-        PELTELOR.ElreVia.ProjectLocalization.IHelper Helper { get; }
+        IHelper Helper { get; }
     }
 }

@@ -1,47 +1,53 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IObjectMgr
     {
-        PELTELOR.ElreVia.Core.Objects.IObjectFactoryManager ObjectFactoryManager { get; }
+        IObjectFactoryManager ObjectFactoryManager { get; }
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.ProjectSavedEventArgs> ProjectSaved;
+        event EventHandler<ProjectSavedEventArgs> ProjectSaved;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ObjectRenamedEventArgs> ObjectRenamed;
+        event EventHandler<ObjectRenamedEventArgs> ObjectRenamed;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectRemovedEventHandler ObjectRemoved;
+        event ObjectRemovedEventHandler ObjectRemoved;
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToRead(int projectHandle, System.Guid parentObjectGuid);
+        IMetaObject GetObjectToRead(int projectHandle, Guid parentObjectGuid);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub GetMetaObjectStub(int projectHandle, System.Guid parentObjectGuid);
+        IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid parentObjectGuid);
 
-        object GetUniqueName(int projectHandle, System.Guid parentObjectGuid, System.Guid gUID_TEXTLISTENUMERATIONNAMESPACE, string name, out System.Guid guidConflictingObject);
+        object GetUniqueName(int projectHandle, Guid parentObjectGuid, Guid gUID_TEXTLISTENUMERATIONNAMESPACE, string name, out Guid guidConflictingObject);
 
-        System.Guid[] GetAllObjects(int projectHandle);
+        Guid[] GetAllObjects(int projectHandle);
 
-        bool ExistsObject(int projectHandle, System.Guid objectGuid);
+        bool ExistsObject(int projectHandle, Guid objectGuid);
 
-        void SetObject(PELTELOR.ElreVia.Core.Objects.IMetaObject moRecipe, bool arg1, PELTELOR.ElreVia.Core.Objects.IEditor editor);
+        void SetObject(IMetaObject moRecipe, bool arg1, IEditor editor);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToModify(int nProjectHandle, System.Guid guidRD);
+        IMetaObject GetObjectToModify(int nProjectHandle, Guid guidRD);
 
-        System.Guid AddObject(int nProjectHandle, System.Guid guidRM, System.Guid arg2, PELTELOR.ElreVia.Core.Objects.IObject recipeDefinitionObject, string arg4, int arg5);
+        Guid AddObject(int nProjectHandle, Guid guidRM, Guid arg2, IObject recipeDefinitionObject, string arg4, int arg5);
 
-        PELTELOR.ElreVia.Core.Objects.IUndoManager GetUndoManager(int nProjectHandle);
+        IUndoManager GetUndoManager(int nProjectHandle);
 
-        System.DateTime GetLastChange(int arg0);
+        DateTime GetLastChange(int arg0);
 
-        PELTELOR.ElreVia.Core.Objects.IStructuredView GetStructuredView(int effectiveProjectHandle, System.Guid structuredViewGuid);
+        IStructuredView GetStructuredView(int effectiveProjectHandle, Guid structuredViewGuid);
 
-        string GetFullName(int handle, System.Guid applicationGuid);
+        string GetFullName(int handle, Guid applicationGuid);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToModify(PELTELOR.ElreVia.Core.Objects.IMetaObject mo);
+        IMetaObject GetObjectToModify(IMetaObject mo);
 
         void FinishLoadProject(int handle);
 
-        void GetAuxiliaryFileEntry(int handle, string entryKey, PELTELOR.ElreVia.Utilities.ChunkedMemoryStream stream);
+        void GetAuxiliaryFileEntry(int handle, string entryKey, ChunkedMemoryStream stream);
 
-        System.Collections.Generic.IEnumerable<string> GetAuxiliaryFileEntries(int handle);
+        IEnumerable<string> GetAuxiliaryFileEntries(int handle);
 
         bool ExistsAuxiliaryFileEntry(int handle, string arg1);
     }

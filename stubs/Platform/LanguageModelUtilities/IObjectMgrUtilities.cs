@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IObjectMgrUtilities
     {
-        System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub> GetAllMetaObjectStubs(int handle, System.Type arg1, System.Guid oid);
+        List<IMetaObjectStub> GetAllMetaObjectStubs(int handle, Type arg1, Guid oid);
     }
 }

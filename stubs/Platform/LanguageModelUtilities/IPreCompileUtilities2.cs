@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
-    public interface IPreCompileUtilities2 : PELTELOR.ElreVia.LanguageModelUtilities.IPreCompileUtilities
+    public interface IPreCompileUtilities2 : IPreCompileUtilities
     {
-        object CreateConstantEvaluator(PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext eva);
+        object CreateConstantEvaluator(IEvaluationContext eva);
 
-        PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext CreateContext2(int nProjPos, int arg1, System.Guid gdPos);
+        IEvaluationContext CreateContext2(int nProjPos, int arg1, Guid gdPos);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
-    public interface IPreCompileUtilities3 : PELTELOR.ElreVia.LanguageModelUtilities.IPreCompileUtilities2
+    public interface IPreCompileUtilities3 : IPreCompileUtilities2
     {
-        PELTELOR.ElreVia.Core.InitialValueResult DetermineInitialValue(PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext arg0, string stAccessPath, out PELTELOR.ElreVia.Core.LanguageModel.IExpression ei, out PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext ctxEval);
+        InitialValueResult DetermineInitialValue(IEvaluationContext arg0, string stAccessPath, out IExpression ei, out IEvaluationContext ctxEval);
     }
 }

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
-    public interface IPreCompileUtilities6 : PELTELOR.ElreVia.Utilities.IPreCompileUtilities5
+    public interface IPreCompileUtilities6 : IPreCompileUtilities5
     {
-        void VisitAllVariables(PELTELOR.ElreVia.LanguageModelUtilities.IVariableVisitor visitor, PELTELOR.ElreVia.Core.ISignature4 sign, PELTELOR.ElreVia.Core.IPreCompileContext9 precom, object expr);
+        void VisitAllVariables(IVariableVisitor visitor, ISignature4 sign, IPreCompileContext9 precom, object expr);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IType ResolveAliasType(PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext lmContext, PELTELOR.ElreVia.Core.LanguageModel.IType type);
+        IType ResolveAliasType(IEvaluationContext lmContext, IType type);
     }
 }

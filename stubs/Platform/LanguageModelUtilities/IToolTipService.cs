@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Resources;
+
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IToolTipService
     {
-        string CreateSymbolInfoToolTip(PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext pcc, PELTELOR.ElreVia.Core.LanguageModel.ISignature signature, PELTELOR.ElreVia.Core.LanguageModel.IVariable variable);
+        string CreateSymbolInfoToolTip(IPreCompileContext pcc, ISignature signature, IVariable variable);
 
-        void SetToolTipCommentSizeCallback(PELTELOR.ElreVia.Core.Resources.ToolTipCommentSizeCallback arg0);
+        void SetToolTipCommentSizeCallback(ToolTipCommentSizeCallback arg0);
     }
 }

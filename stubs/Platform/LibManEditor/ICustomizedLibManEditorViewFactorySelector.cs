@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.LibManEditor
 {
     public interface ICustomizedLibManEditorViewFactorySelector
     {
-        void EditEditorViewFactoryList(PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.LibManEditor.ILibManEditorViewFactory> viewFactories, PELTELOR.ElreVia.LibManObject.ILibManItem selectedLibItem, object projectHandle, object objectGuid);
+        void EditEditorViewFactoryList(LList<ILibManEditorViewFactory> viewFactories, ILibManItem selectedLibItem, object projectHandle, object objectGuid);
     }
 }

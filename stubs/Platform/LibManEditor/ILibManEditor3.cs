@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManEditor
 {
-    public interface ILibManEditor3 : PELTELOR.ElreVia.LibManEditor.ILibManEditor2
+    public interface ILibManEditor3 : ILibManEditor2
     {
     }
 }

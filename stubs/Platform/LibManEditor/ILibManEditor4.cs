@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManEditor
 {
-    public interface ILibManEditor4 : PELTELOR.ElreVia.LibManEditor.ILibManEditor3
+    public interface ILibManEditor4 : ILibManEditor3
     {
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManEditor
 {
     public interface ILibManEditorExtension
@@ -7,7 +8,7 @@ namespace PELTELOR.ElreVia.LibManEditor
 
         void Save(bool bCommit);
 
-        void Initialize(PELTELOR.ElreVia.LibManEditor.ILibManEditor4 arg0);
+        void Initialize(ILibManEditor4 arg0);
 
         void Reload();
     }

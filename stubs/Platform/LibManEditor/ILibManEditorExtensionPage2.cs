@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManEditor
 {
-    public interface ILibManEditorExtensionPage2 : PELTELOR.ElreVia.LibManEditor.ILibManEditorExtensionPage
+    public interface ILibManEditorExtensionPage2 : ILibManEditorExtensionPage
     {
         void GetSelection(ref long nPosition, ref int nLength);
     }

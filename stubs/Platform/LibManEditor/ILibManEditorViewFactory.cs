@@ -1,12 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.LibManEditor
 {
     public interface ILibManEditorViewFactory
     {
         string Name { get; }
 
-        System.Windows.Forms.Control CreateView(PELTELOR.ElreVia.LibManObject.ILibManItem item, int nProjectHandle, System.Guid objectGuid);
+        Control CreateView(ILibManItem item, int nProjectHandle, Guid objectGuid);
 
-        bool AcceptsObject(PELTELOR.ElreVia.LibManObject.ILibManItem item, int nProjectHandle, System.Guid objectGuid);
+        bool AcceptsObject(ILibManItem item, int nProjectHandle, Guid objectGuid);
     }
 }

@@ -1,8 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.LibManEditor
 {
-    public interface ILibManEditorViewFactory3 : PELTELOR.ElreVia.LibManEditor.ILibManEditorViewFactory2
+    public interface ILibManEditorViewFactory3 : ILibManEditorViewFactory2
     {
-        System.Windows.Forms.Control CreateView(PELTELOR.ElreVia.LibManObject.ILibManItem item, int nProjectHandle, System.Guid objectGuid, PELTELOR.ElreVia.Core.LanguageModel.ILibManEditor owner, bool bTopLevelItem);
+        Control CreateView(ILibManItem item, int nProjectHandle, Guid objectGuid, ILibManEditor owner, bool bTopLevelItem);
     }
 }

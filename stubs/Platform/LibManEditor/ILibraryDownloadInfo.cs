@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.LibManEditor
 {
     public interface ILibraryDownloadInfo
     {
-        System.Uri DownloadUrl { get; }
+        Uri DownloadUrl { get; }
 
-        PELTELOR.ElreVia.Utilities.LibraryType LibraryType { get; }
+        LibraryType LibraryType { get; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManEditor
 {
     public interface ILibraryDownloadUrlProvider
     {
-        PELTELOR.ElreVia.LibManEditor.ILibraryDownloadInfo[] GetDownloadUrls(string stTitle, string stVersion, string stVendor);
+        ILibraryDownloadInfo[] GetDownloadUrls(string stTitle, string stVersion, string stVendor);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
     public interface ICompilerVersionRange
     {
-        System.Version ToVersion { get; }
+        Version ToVersion { get; }
 
-        System.Version FromVersion { get; }
+        Version FromVersion { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
     public interface IEmptyObject
     {
-        System.Guid OriginalObjectTypeGuid { get; }
+        Guid OriginalObjectTypeGuid { get; }
     }
 }

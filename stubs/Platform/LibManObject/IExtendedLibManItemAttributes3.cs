@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface IExtendedLibManItemAttributes3 : PELTELOR.ElreVia.LibManObject.IExtendedLibManItemAttributes2
+    public interface IExtendedLibManItemAttributes3 : IExtendedLibManItemAttributes2
     {
         bool LinkAllContent { get; set; }
     }

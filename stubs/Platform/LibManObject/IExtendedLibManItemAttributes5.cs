@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface IExtendedLibManItemAttributes5 : PELTELOR.ElreVia.LibManObject.IExtendedLibManItemAttributes4
+    public interface IExtendedLibManItemAttributes5 : IExtendedLibManItemAttributes4
     {
         bool Optional { get; set; }
     }

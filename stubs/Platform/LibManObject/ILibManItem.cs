@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.External;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
     public interface ILibManItem
@@ -7,17 +10,17 @@ namespace PELTELOR.ElreVia.LibManObject
 
         long Id { get; }
 
-        event System.EventHandler ContentChanged;
+        event EventHandler ContentChanged;
 
-        event System.EventHandler Changed;
+        event EventHandler Changed;
 
         string Namespace { get; set; }
 
-        PELTELOR.ElreVia.Core.External.IFileReference FileReference { get; }
+        IFileReference FileReference { get; }
 
         bool SystemLibrary { get; }
 
-        PELTELOR.ElreVia.LibManObject.ILibManItem[] GetDependencies();
+        ILibManItem[] GetDependencies();
 
         void Load();
 

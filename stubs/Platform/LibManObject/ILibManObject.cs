@@ -1,28 +1,33 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface ILibManObject : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.LibManObject.ILibManItem>, PELTELOR.ElreVia.Core.Objects.IObject
+    public interface ILibManObject : IEnumerable<ILibManItem>, IObject
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        event PELTELOR.ElreVia.Core.LibManItemEventHandler ItemContentChanged;
+        event LibManItemEventHandler ItemContentChanged;
 
-        PELTELOR.ElreVia.LibManObject.ILibManItem[] GetAllLibraries(bool bRecurse);
+        ILibManItem[] GetAllLibraries(bool bRecurse);
 
         void Remove(object iLibman);
 
-        int Add(PELTELOR.ElreVia.LibManObject.ILibManItem newItem);
+        int Add(ILibManItem newItem);
 
-        PELTELOR.ElreVia.LibManObject.ILibManItem CreateManagedLibManItem(PELTELOR.ElreVia.LibManObject.IManagedLibrary lib);
+        ILibManItem CreateManagedLibManItem(IManagedLibrary lib);
 
-        PELTELOR.ElreVia.LibManObject.ILibManItem Find(long itemId);
+        ILibManItem Find(long itemId);
 
-        PELTELOR.ElreVia.LibManObject.ILibManItem CreateConvertedLibManItem(string stPath, System.Guid projectConverterFactoryGuid);
+        ILibManItem CreateConvertedLibManItem(string stPath, Guid projectConverterFactoryGuid);
 
-        PELTELOR.ElreVia.LibManObject.ILibManItem CreateUnmanagedLibManItem(string stPath);
+        ILibManItem CreateUnmanagedLibManItem(string stPath);
 
         void RemoveAt(int index);
 
-        PELTELOR.ElreVia.LibManObject.ILibManItem this[int nIndex] { get; }
+        ILibManItem this[int nIndex] { get; }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface ILibManObject2 : PELTELOR.ElreVia.LibManObject.ILibManObject
+    public interface ILibManObject2 : ILibManObject
     {
-        PELTELOR.ElreVia.LibManObject.ILibManItem CreateConvertedLibManItem(string stPath, System.Guid projectConverterFactoryGuid, long nItemId);
+        ILibManItem CreateConvertedLibManItem(string stPath, Guid projectConverterFactoryGuid, long nItemId);
 
-        PELTELOR.ElreVia.LibManObject.ILibManItem CreateUnmanagedLibManItem(string stPath, long nItemId);
+        ILibManItem CreateUnmanagedLibManItem(string stPath, long nItemId);
 
-        PELTELOR.ElreVia.LibManObject.ILibManItem CreateManagedLibManItem(string stName, long nItemId);
+        ILibManItem CreateManagedLibManItem(string stName, long nItemId);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface ILibManObject3 : PELTELOR.ElreVia.LibManObject.ILibManObject2
+    public interface ILibManObject3 : ILibManObject2
     {
-        PELTELOR.ElreVia.LibManObject.ILibManItem CreatePlaceholderLibManItem(string stPlaceholderName, string stDefaultResolution, long nItemId);
+        ILibManItem CreatePlaceholderLibManItem(string stPlaceholderName, string stDefaultResolution, long nItemId);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface ILibManObject4 : PELTELOR.ElreVia.LibManObject.ILibManObject3
+    public interface ILibManObject4 : ILibManObject3
     {
     }
 }

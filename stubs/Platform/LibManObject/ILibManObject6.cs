@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface ILibManObject6 : PELTELOR.ElreVia.LibManObject.ILibManObject5
+    public interface ILibManObject6 : ILibManObject5
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.ILibManNode> GetLibraryHierarchy();
+        IEnumerable<ILibManNode> GetLibraryHierarchy();
 
-        PELTELOR.ElreVia.LibManObject.ILibManItem Find(long lSafetyNodeID);
+        ILibManItem Find(long lSafetyNodeID);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface ILibManObject7 : PELTELOR.ElreVia.LibManObject.ILibManObject6
+    public interface ILibManObject7 : ILibManObject6
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface ILibManObject8 : PELTELOR.ElreVia.LibManObject.ILibManObject7
+    public interface ILibManObject8 : ILibManObject7
     {
     }
 }

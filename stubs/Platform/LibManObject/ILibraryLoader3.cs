@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface ILibraryLoader3 : PELTELOR.ElreVia.Core.ILibraryLoader2
+    public interface ILibraryLoader3 : ILibraryLoader2
     {
         bool ParseDisplayName(string stIf, out string pubId, out string csVer, out string stIfName);
 
-        System.Collections.Generic.IEnumerable<string> GetReferencedLibraries(object handle, System.Guid empty, object arg2, object arg3);
+        IEnumerable<string> GetReferencedLibraries(object handle, Guid empty, object arg2, object arg3);
     }
 }

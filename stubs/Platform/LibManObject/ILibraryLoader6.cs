@@ -1,15 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface ILibraryLoader6 : PELTELOR.ElreVia.Core.ILibraryLoader5
+    public interface ILibraryLoader6 : ILibraryLoader5
     {
-        void LoadPlaceholderLibrary(string stPlaceholderToLoad, string stDefaultDisplayNameToLoad, int iProjectHandle_, System.Guid appGuid, System.Guid empty, bool arg5);
+        void LoadPlaceholderLibrary(string stPlaceholderToLoad, string stDefaultDisplayNameToLoad, int iProjectHandle_, Guid appGuid, Guid empty, bool arg5);
 
         bool ParseDisplayName(string stCur, out string stCurCompany, out string stCurTitel, out string stCurVersion);
 
-        void LoadSystemLibrary(string stDefaultDisplayNameToLoad, int nProjectHandle, System.Guid gdApplication);
+        void LoadSystemLibrary(string stDefaultDisplayNameToLoad, int nProjectHandle, Guid gdApplication);
 
-        System.Collections.Generic.IEnumerable<string> GetReferencedLibraries(int nProjectHandle, System.Guid gdApplication, object arg2, object arg3);
+        IEnumerable<string> GetReferencedLibraries(int nProjectHandle, Guid gdApplication, object arg2, object arg3);
 
         void UnloadSystemLibrary(object name, object projectHandle, object parentObjectGuid);
     }

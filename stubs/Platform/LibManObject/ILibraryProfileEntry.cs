@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
     public interface ILibraryProfileEntry
     {
-        System.Version CompilerVersion { get; }
+        Version CompilerVersion { get; }
 
         string PlaceholderName { get; }
 

@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.ProjectInfoObject;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
     public interface IManagedLibrary
     {
         string DisplayName { get; }
 
-        PELTELOR.ElreVia.ProjectInfoObject.IProjectInfoObject ProjectInfo { get; }
+        IProjectInfoObject ProjectInfo { get; }
 
         string Company { get; }
 
-        System.Version Version { get; }
+        Version Version { get; }
 
         string Title { get; }
 

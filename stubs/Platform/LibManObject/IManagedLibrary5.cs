@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface IManagedLibrary5 : PELTELOR.ElreVia.Core.LanguageModel.IManagedLibrary4
+    public interface IManagedLibrary5 : IManagedLibrary4
     {
-        PELTELOR.ElreVia.Core.ILibraryLicenseInfo RequiredLicenseInfo { get; }
+        ILibraryLicenseInfo RequiredLicenseInfo { get; }
     }
 }

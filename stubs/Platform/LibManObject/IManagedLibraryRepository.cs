@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManObject
 {
     public interface IManagedLibraryRepository
     {
-        event PELTELOR.ElreVia.LibManObject.ManagedLibraryEventHandler Uninstalled;
+        event ManagedLibraryEventHandler Uninstalled;
 
-        event PELTELOR.ElreVia.LibManObject.ManagedLibraryEventHandler Installed;
+        event ManagedLibraryEventHandler Installed;
 
         string Name { get; }
 

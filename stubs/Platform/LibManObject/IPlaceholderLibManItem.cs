@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManObject
 {
     public interface IPlaceholderLibManItem
     {
         string DefaultResolution { get; set; }
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary EffectiveResolution { get; }
+        IManagedLibrary EffectiveResolution { get; }
 
         string PlaceholderName { get; }
 

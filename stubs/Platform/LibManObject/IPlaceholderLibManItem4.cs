@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface IPlaceholderLibManItem4 : PELTELOR.ElreVia.DeviceObject.IPlaceholderLibManItem3, PELTELOR.ElreVia.LibManObject.ILibManItem
+    public interface IPlaceholderLibManItem4 : IPlaceholderLibManItem3, ILibManItem
     {
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary EffectiveResolution { get; }
+        IManagedLibrary EffectiveResolution { get; }
 
         string EffectiveResolutionIgnoreRedirection { get; }
 

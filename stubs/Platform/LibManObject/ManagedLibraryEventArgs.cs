@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public class ManagedLibraryEventArgs : System.EventArgs
+    public class ManagedLibraryEventArgs : EventArgs
     {
-        public ManagedLibraryEventArgs(object result, PELTELOR.ElreVia.Core.Objects.GenericObject2 arg1)
+        public ManagedLibraryEventArgs(object result, GenericObject2 arg1)
         {
         }
-        public PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository Repository { get; set; }
+        public IManagedLibraryRepository Repository { get; set; }
 
-        public PELTELOR.ElreVia.LibManObject.IManagedLibrary Library { get; set; }
+        public IManagedLibrary Library { get; set; }
     }
 }

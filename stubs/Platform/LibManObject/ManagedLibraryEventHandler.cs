@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public delegate void ManagedLibraryEventHandler(object sender, PELTELOR.ElreVia.LibManObject.ManagedLibraryEventArgs e);
+    public delegate void ManagedLibraryEventHandler(object sender, ManagedLibraryEventArgs e);
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.LibRepositoryObject
 {
-    public interface IPackageInstallationInfo4 : PELTELOR.ElreVia.Controls.Controls.IPackageInstallationInfo3
+    public interface IPackageInstallationInfo4 : IPackageInstallationInfo3
     {
     }
 }

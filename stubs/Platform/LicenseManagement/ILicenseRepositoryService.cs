@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.LicenseManagement
 {
     public interface ILicenseRepositoryService
     {
-        PELTELOR.ElreVia.Utilities.ILicenseRepositoryResult Invoke();
+        ILicenseRepositoryResult Invoke();
     }
 }

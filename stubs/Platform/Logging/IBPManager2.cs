@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Logging
 {
-    public interface IBPManager2 : PELTELOR.ElreVia.Logging.IBPManager
+    public interface IBPManager2 : IBPManager
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Logging
 {
-    public interface IBPManager3 : PELTELOR.ElreVia.Logging.IBPManager2
+    public interface IBPManager3 : IBPManager2
     {
     }
 }

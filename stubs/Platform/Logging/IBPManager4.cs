@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Logging
 {
-    public interface IBPManager4 : PELTELOR.ElreVia.Logging.IBPManager3
+    public interface IBPManager4 : IBPManager3
     {
-        uint GetExecutionpointsCRC(System.Guid applicationGuid);
+        uint GetExecutionpointsCRC(Guid applicationGuid);
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Logging
 {
-    public delegate void LogCategoryEventHandler(PELTELOR.ElreVia.Logging.ILogCategory category);
+    public delegate void LogCategoryEventHandler(ILogCategory category);
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Logging
 {
     public class MessageSeverity
     {
-        public static PELTELOR.ElreVia.Core.Online.LoggerError SEVERITY_INFO { get; set; }
+        public static LoggerError SEVERITY_INFO { get; set; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.MethodObject
 {
-    public interface IInterfaceMethodObject : PELTELOR.ElreVia.MethodObject.IPOUMethodObject
+    public interface IInterfaceMethodObject : IPOUMethodObject
     {
         object Interface { get; }
     }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ImplementationObject;
+
 namespace PELTELOR.ElreVia.MethodObject
 {
-    public interface IPOUMethodObject : PELTELOR.ElreVia.Core.Objects.IObject
+    public interface IPOUMethodObject : IObject
     {
-        PELTELOR.ElreVia.ImplementationObject.IImplementationObject Implementation { get; set; }
+        IImplementationObject Implementation { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.IEmbeddedObject Interface { get; set; }
+        IEmbeddedObject Interface { get; set; }
     }
 }

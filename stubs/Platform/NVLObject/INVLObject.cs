@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.NVLObject
 {
-    public interface INVLObject : PELTELOR.ElreVia.Core.Objects.IObject
+    public interface INVLObject : IObject
     {
-        System.Guid SenderGVLGuid { get; set; }
+        Guid SenderGVLGuid { get; set; }
 
         string TaskName { get; set; }
     }

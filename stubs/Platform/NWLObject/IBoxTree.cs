@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTree : PELTELOR.ElreVia.NWLObject.INWLItem
+    public interface IBoxTree : INWLItem
     {
-        PELTELOR.ElreVia.Core.Objects.IFlags Flags { get; }
+        IFlags Flags { get; }
 
         long Id { get; }
 

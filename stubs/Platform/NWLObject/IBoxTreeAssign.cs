@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeAssign : PELTELOR.ElreVia.NWLObject.INWLItem
+    public interface IBoxTreeAssign : INWLItem
     {
         PELTELOR.ElreVia.NWLObject.IOutputs Outputs { get; }
 
-        PELTELOR.ElreVia.NWLObject.IRValue RValue { get; }
+        IRValue RValue { get; }
 
         long Id { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IFlags Flags { get; }
+        IFlags Flags { get; }
     }
 }

@@ -1,23 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeBox : PELTELOR.ElreVia.NWLObject.INWLItem
+    public interface IBoxTreeBox : INWLItem
     {
         string BoxType { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator CallType { get; }
+        Operator CallType { get; }
 
         long Id { get; }
 
-        PELTELOR.ElreVia.NWLObject.INWLItem Instance { get; }
+        INWLItem Instance { get; }
 
-        PELTELOR.ElreVia.NWLObject.IOutputParams OutputParams { get; }
+        IOutputParams OutputParams { get; }
 
-        PELTELOR.ElreVia.NWLObject.IInputParams InputParams { get; }
+        IInputParams InputParams { get; }
 
         PELTELOR.ElreVia.NWLObject.IOutputs Outputs { get; }
 
-        PELTELOR.ElreVia.NWLObject.IBoxTree[] InputItemList { get; }
+        IBoxTree[] InputItemList { get; }
 
         object Flags { get; }
 
@@ -25,6 +28,6 @@ namespace PELTELOR.ElreVia.NWLObject
 
         void RemoveInputItem(int i);
 
-        void AppendInputItem(PELTELOR.ElreVia.Core.Objects.BoxTreeOperand op);
+        void AppendInputItem(BoxTreeOperand op);
     }
 }

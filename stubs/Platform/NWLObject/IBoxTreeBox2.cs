@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeBox2 : PELTELOR.ElreVia.NWLObject.IBoxTreeBox
+    public interface IBoxTreeBox2 : IBoxTreeBox
     {
     }
 }

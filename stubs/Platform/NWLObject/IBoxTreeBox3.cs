@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeBox3 : PELTELOR.ElreVia.NWLObject.IBoxTreeBox2
+    public interface IBoxTreeBox3 : IBoxTreeBox2
     {
     }
 }

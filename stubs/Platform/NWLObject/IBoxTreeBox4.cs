@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeBox4 : PELTELOR.ElreVia.NWLObject.IBoxTreeBox3
+    public interface IBoxTreeBox4 : IBoxTreeBox3
     {
     }
 }

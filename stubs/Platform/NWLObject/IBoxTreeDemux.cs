@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeDemux : PELTELOR.ElreVia.NWLObject.INWLItem
+    public interface IBoxTreeDemux : INWLItem
     {
-        PELTELOR.ElreVia.NWLObject.IInput Input { get; }
+        IInput Input { get; }
 
         object Flags { get; }
 

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeMux : PELTELOR.ElreVia.NWLObject.INWLItem
+    public interface IBoxTreeMux : INWLItem
     {
-        PELTELOR.ElreVia.NWLObject.IMerger Merger { get; }
+        IMerger Merger { get; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeOperand : PELTELOR.ElreVia.NWLObject.INWLItem
+    public interface IBoxTreeOperand : INWLItem
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IOperand Operand { get; }
+        IOperand Operand { get; }
 
         object Id { get; }
     }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeParallel : PELTELOR.ElreVia.NWLObject.INWLItem
+    public interface IBoxTreeParallel : INWLItem
     {
-        System.Collections.IEnumerable Trees { get; }
+        IEnumerable Trees { get; }
 
         object Id { get; }
 
-        PELTELOR.ElreVia.NWLObject.IInput Input { get; }
+        IInput Input { get; }
 
-        PELTELOR.ElreVia.Core.OperationMode Mode { get; }
+        OperationMode Mode { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeTerminator : PELTELOR.ElreVia.NWLObject.INWLItem
+    public interface IBoxTreeTerminator : INWLItem
     {
         object Input { get; }
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeVisitor4 : PELTELOR.ElreVia.Core.Objects.IBoxTreeVisitor3
+    public interface IBoxTreeVisitor4 : IBoxTreeVisitor3
     {
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IILStatement : PELTELOR.ElreVia.NWLObject.INWLItem
+    public interface IILStatement : INWLItem
     {
-        PELTELOR.ElreVia.Core.Objects.Operand Operand { get; set; }
+        Operand Operand { get; set; }
 
         string PostFix { get; set; }
 

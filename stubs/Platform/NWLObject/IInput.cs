@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.NWLObject
 {
     public interface IInput
     {
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IODataTDataItem[] DataItem { get; }
+        IODataTDataItem[] DataItem { get; }
 
         object Flags { get; }
 

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.NWLObject
 {
     public interface IMerger
     {
-        PELTELOR.ElreVia.NWLObject.IBoxTree[] InputItemList { get; }
+        IBoxTree[] InputItemList { get; }
     }
 }

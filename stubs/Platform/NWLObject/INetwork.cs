@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface INetwork : PELTELOR.ElreVia.NWLObject.INWLItem
+    public interface INetwork : INWLItem
     {
         string Label { get; set; }
 
@@ -17,12 +19,12 @@ namespace PELTELOR.ElreVia.NWLObject
 
         void AppendTree(object box);
 
-        void SetTree(int networkItemIndex, PELTELOR.ElreVia.NWLObject.IBoxTreeAssign arg1);
+        void SetTree(int networkItemIndex, IBoxTreeAssign arg1);
 
         object GetItemById(long id);
 
-        PELTELOR.ElreVia.NWLObject.IBoxTree GetTree(int j);
+        IBoxTree GetTree(int j);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IOperand GetSplitPoint(int j);
+        IOperand GetSplitPoint(int j);
     }
 }

@@ -1,15 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.NWLObject
 {
     public interface IOutputs
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IOperand[] List { get; }
+        IOperand[] List { get; }
 
         void InsertOutputItem(int i, object op);
 
         void RemoveOutputItem(int i);
 
-        void AppendOutputItem(PELTELOR.ElreVia.Core.Objects.Operand opRight);
-        bool Any(System.Action<object> arg0);
+        void AppendOutputItem(Operand opRight);
+        bool Any(Action<object> arg0);
     }
 }

@@ -1,31 +1,36 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.NavigatorControl
 {
-    public interface INavigatorControl : PELTELOR.ElreVia.Core.Views.IView
+    public interface INavigatorControl : IView
     {
-        PELTELOR.ElreVia.Core.Objects.ISVNode[] SelectedSVNodes { get; set; }
+        ISVNode[] SelectedSVNodes { get; set; }
 
         int ProjectHandle { get; }
 
-        PELTELOR.ElreVia.Core.Objects.ISVNode[] AllSVNodes { get; }
+        ISVNode[] AllSVNodes { get; }
 
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
-        event System.EventHandler PerformAction;
+        event EventHandler PerformAction;
 
-        event System.EventHandler SelectionChanged;
+        event EventHandler SelectionChanged;
 
         bool ReadOnly { get; set; }
 
         bool MultiSelect { get; set; }
 
-        System.Guid StructuredViewGuid { get; }
+        Guid StructuredViewGuid { get; }
 
         object CallbackData { get; }
 
-        event System.EventHandler PopupContextMenu;
+        event EventHandler PopupContextMenu;
 
-        event System.EventHandler FocusEnter;
+        event EventHandler FocusEnter;
 
         bool SortByType { get; set; }
 
@@ -35,7 +40,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
 
         bool EnablePerformAction { get; set; }
 
-        System.Guid PersistenceGuid { get; set; }
+        Guid PersistenceGuid { get; set; }
 
         void Focus();
 
@@ -43,8 +48,8 @@ namespace PELTELOR.ElreVia.NavigatorControl
 
         void Refill();
 
-        void SetContent(int nPleaseWaitProjectHandle, System.Guid gUID_STRUCTUREDVIEW, PELTELOR.ElreVia.NavigatorControl.NavigatorControlFilterCallback navigatorCallback, object pcc);
+        void SetContent(int nPleaseWaitProjectHandle, Guid gUID_STRUCTUREDVIEW, NavigatorControlFilterCallback navigatorCallback, object pcc);
 
-        void SetAppearance(object smallIcon, object largeIcon, string stName, PELTELOR.ElreVia.Core.Views.DockingPosition defaultDockingPosition, PELTELOR.ElreVia.Core.Views.DockingPosition arg4, PELTELOR.ElreVia.Core.Objects.NavigatorRenderingCallback arg5, PELTELOR.ElreVia.Core.Views.IViewFactory arg6);
+        void SetAppearance(object smallIcon, object largeIcon, string stName, DockingPosition defaultDockingPosition, DockingPosition arg4, NavigatorRenderingCallback arg5, IViewFactory arg6);
     }
 }

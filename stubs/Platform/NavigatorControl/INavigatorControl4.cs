@@ -1,15 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.NavigatorControl
 {
-    public interface INavigatorControl4 : PELTELOR.ElreVia.Controls.INavigatorControl3, PELTELOR.ElreVia.Core.Views.IView
+    public interface INavigatorControl4 : INavigatorControl3, IView
     {
-        event System.EventHandler FocusEnter;
+        event EventHandler FocusEnter;
 
-        event System.EventHandler PopupContextMenu;
+        event EventHandler PopupContextMenu;
 
-        event System.EventHandler SelectionChanged;
+        event EventHandler SelectionChanged;
 
-        event System.EventHandler PerformAction;
+        event EventHandler PerformAction;
 
         bool ShowMenuSortType { get; set; }
 
@@ -23,12 +28,12 @@ namespace PELTELOR.ElreVia.NavigatorControl
 
         bool ReadOnly { get; set; }
 
-        System.Guid PersistenceGuid { get; set; }
+        Guid PersistenceGuid { get; set; }
 
         void Refill();
 
-        void SetContent(int arg0, System.Guid theGuid, PELTELOR.ElreVia.NavigatorControl.NavigatorControlFilterCallback arg2, object arg3);
+        void SetContent(int arg0, Guid theGuid, NavigatorControlFilterCallback arg2, object arg3);
 
-        void SetAppearance(object m_icoSmall, object m_icoLarge, string name, PELTELOR.ElreVia.Core.Views.DockingPosition left, PELTELOR.ElreVia.Core.Views.DockingPosition all, PELTELOR.ElreVia.Core.Objects.NavigatorRenderingCallback arg5, object arg6);
+        void SetAppearance(object m_icoSmall, object m_icoLarge, string name, DockingPosition left, DockingPosition all, NavigatorRenderingCallback arg5, object arg6);
     }
 }

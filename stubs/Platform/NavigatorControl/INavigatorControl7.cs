@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Commands.SystemCommands;
+
 namespace PELTELOR.ElreVia.NavigatorControl
 {
-    public interface INavigatorControl7 : PELTELOR.ElreVia.Core.Commands.SystemCommands.INavigatorControl6
+    public interface INavigatorControl7 : INavigatorControl6
     {
-        PELTELOR.ElreVia.NavigatorControl.NavigatorControlAddObjectFilterCallback AddObjectFilterCallback { get; set; }
+        NavigatorControlAddObjectFilterCallback AddObjectFilterCallback { get; set; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.NavigatorControl
 {
     public interface INavigatorControlExtension
     {
-        PELTELOR.ElreVia.NavigatorControl.NavigatorControlFilterCallback GetAdditionalFilterCallback(PELTELOR.ElreVia.NavigatorControl.INavigatorControl control);
+        NavigatorControlFilterCallback GetAdditionalFilterCallback(INavigatorControl control);
 
-        PELTELOR.ElreVia.Core.Objects.NavigatorRenderingCallback GetAdditionalRenderingCallback(PELTELOR.ElreVia.NavigatorControl.INavigatorControl control);
+        NavigatorRenderingCallback GetAdditionalRenderingCallback(INavigatorControl control);
     }
 }

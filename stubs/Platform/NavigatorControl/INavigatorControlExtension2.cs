@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.NavigatorControl
 {
-    public interface INavigatorControlExtension2 : PELTELOR.ElreVia.NavigatorControl.INavigatorControlExtension
+    public interface INavigatorControlExtension2 : INavigatorControlExtension
     {
-        PELTELOR.ElreVia.Core.NavigatorIconCallback GetAdditionalIconCallback(PELTELOR.ElreVia.NavigatorControl.INavigatorControl control);
+        NavigatorIconCallback GetAdditionalIconCallback(INavigatorControl control);
     }
 }

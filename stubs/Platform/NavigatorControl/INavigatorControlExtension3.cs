@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.NavigatorControl
 {
-    public interface INavigatorControlExtension3 : PELTELOR.ElreVia.NavigatorControl.INavigatorControlExtension2
+    public interface INavigatorControlExtension3 : INavigatorControlExtension2
     {
-        PELTELOR.ElreVia.Core.NavigatorProjectRenderingCallback GetProjectRenderingCallback(PELTELOR.ElreVia.NavigatorControl.INavigatorControl control);
+        NavigatorProjectRenderingCallback GetProjectRenderingCallback(INavigatorControl control);
     }
 }

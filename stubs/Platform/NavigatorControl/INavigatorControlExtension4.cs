@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.NavigatorControl
 {
-    public interface INavigatorControlExtension4 : PELTELOR.ElreVia.NavigatorControl.INavigatorControlExtension3
+    public interface INavigatorControlExtension4 : INavigatorControlExtension3
     {
-        PELTELOR.ElreVia.Core.NavigatorActionButtonCallback GetAdditionalActionButtonCallback(PELTELOR.ElreVia.NavigatorControl.INavigatorControl control);
+        NavigatorActionButtonCallback GetAdditionalActionButtonCallback(INavigatorControl control);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.NavigatorControl
 {
-    public interface INavigatorControlObjectNodeData2 : PELTELOR.ElreVia.NavigatorControl.INavigatorControlObjectNodeData
+    public interface INavigatorControlObjectNodeData2 : INavigatorControlObjectNodeData
     {
     }
 }

@@ -1,30 +1,35 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.NavigatorControl
 {
     public interface IProjectModel
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ProjectModelNodeEventArgs> NodeRenamed;
+        event EventHandler<ProjectModelNodeEventArgs> NodeRenamed;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ProjectModelNodeEventArgs> NodeMoved;
+        event EventHandler<ProjectModelNodeEventArgs> NodeMoved;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ProjectModelNodeEventArgs> NodeModified;
+        event EventHandler<ProjectModelNodeEventArgs> NodeModified;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ProjectModelNodeEventArgs> NodeLoaded;
+        event EventHandler<ProjectModelNodeEventArgs> NodeLoaded;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ProjectModelNodeEventArgs> NodeRemoved;
+        event EventHandler<ProjectModelNodeEventArgs> NodeRemoved;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ProjectModelNodeEventArgs> NodeAdded;
+        event EventHandler<ProjectModelNodeEventArgs> NodeAdded;
 
-        void Remove(PELTELOR.ElreVia.Core.Objects.IProjectModelNode[] arg0);
+        void Remove(IProjectModelNode[] arg0);
 
-        void PasteFromStream(PELTELOR.ElreVia.Core.Objects.IProjectModelNode destinationNode, System.IO.Stream stream, bool drop, out bool objectsWereSkipped);
+        void PasteFromStream(IProjectModelNode destinationNode, Stream stream, bool drop, out bool objectsWereSkipped);
 
-        void CopyToStream(PELTELOR.ElreVia.Core.Objects.IProjectModelNode[] nodes, System.IO.Stream stream, bool drag, bool recursive);
+        void CopyToStream(IProjectModelNode[] nodes, Stream stream, bool drag, bool recursive);
 
-        PELTELOR.ElreVia.Core.Objects.IProjectModelNode GetNode(System.Guid objectGuid);
+        IProjectModelNode GetNode(Guid objectGuid);
 
         void Dispose();
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IProjectModelNode> GetNodes();
+        IEnumerable<IProjectModelNode> GetNodes();
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.NavigatorControl
 {
     public interface IProjectModelProvider
     {
-        PELTELOR.ElreVia.NavigatorControl.IProjectModel CreateProjectModel(PELTELOR.ElreVia.NavigatorControl.INavigatorControl control, int effectiveProjectHandle, System.Guid structuredViewGuid);
+        IProjectModel CreateProjectModel(INavigatorControl control, int effectiveProjectHandle, Guid structuredViewGuid);
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.NavigatorControl
 {
-    public delegate object NavigatorControlAddObjectFilterCallback(PELTELOR.ElreVia.NavigatorControl.INavigatorControl control, PELTELOR.ElreVia.Core.Objects.IObjectFactory objectFactory, object data);
+    public delegate object NavigatorControlAddObjectFilterCallback(INavigatorControl control, IObjectFactory objectFactory, object data);
 }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.NavigatorControl
 {
-    public delegate object NavigatorControlFilterCallback(PELTELOR.ElreVia.NavigatorControl.INavigatorControl control, PELTELOR.ElreVia.Core.Objects.IMetaObjectStub metaObject, object data);
+    public delegate object NavigatorControlFilterCallback(INavigatorControl control, IMetaObjectStub metaObject, object data);
 }

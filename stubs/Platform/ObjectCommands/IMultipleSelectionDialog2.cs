@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ObjectCommands
 {
-    public interface IMultipleSelectionDialog2 : PELTELOR.ElreVia.ObjectCommands.IMultipleSelectionDialog
+    public interface IMultipleSelectionDialog2 : IMultipleSelectionDialog
     {
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.ObjectManagerUtilities
 {
     public interface IObjectManagerUtilities
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub FindOwningObject(int nProjectHandle, System.Guid gdObjectAppChild, System.Type arg2);
+        IMetaObjectStub FindOwningObject(int nProjectHandle, Guid gdObjectAppChild, Type arg2);
 
-        object GetAllObjects(int iProjectHandle, System.Type arg1, System.Guid gdApplication);
+        object GetAllObjects(int iProjectHandle, Type arg1, Guid gdApplication);
     }
 }

@@ -1,12 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.ObjectManagerUtilities
 {
-    public interface IObjectManagerUtilities2 : PELTELOR.ElreVia.ObjectManagerUtilities.IObjectManagerUtilities
+    public interface IObjectManagerUtilities2 : IObjectManagerUtilities
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub FindOwningObject(object projectHandle, object objectGuid, System.Type arg2);
+        IMetaObjectStub FindOwningObject(object projectHandle, object objectGuid, Type arg2);
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub> FindOwningObjects(int iHProject, object objectGuid, System.Type arg2);
+        List<IMetaObjectStub> FindOwningObjects(int iHProject, object objectGuid, Type arg2);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub> GetAllMetaObjectStubs(int iHProject, System.Type typeToDisplay);
+        IEnumerable<IMetaObjectStub> GetAllMetaObjectStubs(int iHProject, Type typeToDisplay);
     }
 }

@@ -1,24 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.ObjectManagerUtilities
 {
-    public interface IObjectManagerUtilities3 : PELTELOR.ElreVia.ObjectManagerUtilities.IObjectManagerUtilities2
+    public interface IObjectManagerUtilities3 : IObjectManagerUtilities2
     {
-        System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub> GetAllMetaObjectStubs(object handle, System.Type arg1);
+        List<IMetaObjectStub> GetAllMetaObjectStubs(object handle, Type arg1);
 
-        bool HasParent(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub metaObjectStub, PELTELOR.ElreVia.Core.Objects.IMetaObjectStub applicationMetaObjectStub);
+        bool HasParent(IMetaObjectStub metaObjectStub, IMetaObjectStub applicationMetaObjectStub);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub FindOwningObject(int m_nProj, System.Guid m_gdObj, System.Type arg2);
+        IMetaObjectStub FindOwningObject(int m_nProj, Guid m_gdObj, Type arg2);
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IObject> GetAllObjects(object projectHandle, System.Type arg1, System.Guid objectGuid);
+        List<IObject> GetAllObjects(object projectHandle, Type arg1, Guid objectGuid);
 
-        int GetChildObjectCount(object arg0, System.Type arg1);
+        int GetChildObjectCount(object arg0, Type arg1);
 
-        string GetFullApplicationName(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub appStub);
+        string GetFullApplicationName(IMetaObjectStub appStub);
 
-        bool HaveSameParent(PELTELOR.ElreVia.Core.Objects.IMetaObject metaObject, object metaObject1, System.Type arg2);
+        bool HaveSameParent(IMetaObject metaObject, object metaObject1, Type arg2);
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IObject> GetAllObjects(object projectHandle, System.Type arg1);
+        List<IObject> GetAllObjects(object projectHandle, Type arg1);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject FindObject(int nProjectHandle, System.Type arg1, string trendRecordingName);
+        IMetaObject FindObject(int nProjectHandle, Type arg1, string trendRecordingName);
     }
 }

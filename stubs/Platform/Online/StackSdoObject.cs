@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Online
 {
     public class StackSdoObject
     {
-        public StackSdoObject(PELTELOR.ElreVia.Controls.Controls.ITreeTableNode node, bool arg1)
+        public StackSdoObject(ITreeTableNode node, bool arg1)
         {
         }
-        public PELTELOR.ElreVia.Controls.Controls.ITreeTableNode Node { get; set; }
+        public ITreeTableNode Node { get; set; }
 
         public bool Write { get; set; }
     }

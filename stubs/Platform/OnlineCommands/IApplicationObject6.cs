@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ApplicationObject;
+
 namespace PELTELOR.ElreVia.OnlineCommands
 {
-    public interface IApplicationObject6 : PELTELOR.ElreVia.ApplicationObject.IApplicationObject5
+    public interface IApplicationObject6 : IApplicationObject5
     {
     }
 }

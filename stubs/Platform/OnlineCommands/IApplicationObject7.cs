@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.OnlineCommands
 {
-    public interface IApplicationObject7 : PELTELOR.ElreVia.OnlineCommands.IApplicationObject6
+    public interface IApplicationObject7 : IApplicationObject6
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.OnlineCommands
 {
-    public interface IApplicationObject8 : PELTELOR.ElreVia.OnlineCommands.IApplicationObject7
+    public interface IApplicationObject8 : IApplicationObject7
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.OnlineCommands
 {
-    public interface IApplicationObject9 : PELTELOR.ElreVia.OnlineCommands.IApplicationObject8
+    public interface IApplicationObject9 : IApplicationObject8
     {
         bool StopParentAppsOnException { get; }
     }

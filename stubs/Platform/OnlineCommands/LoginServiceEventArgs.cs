@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.OnlineCommands
 {
-    public class LoginServiceEventArgs : System.EventArgs
+    public class LoginServiceEventArgs : EventArgs
     {
-        public System.Collections.Generic.IEnumerable<System.Guid> ApplicationObjectGuids { get; set; }
+        public IEnumerable<Guid> ApplicationObjectGuids { get; set; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.OnlineExpressionInterpreter
 {
     public interface IOnlineExpression
     {
-        PELTELOR.ElreVia.Core.LanguageModel.PreparedValues Value { get; }
+        PreparedValues Value { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression Expression { get; }
+        IExpression Expression { get; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.OnlineExpressionInterpreter
 {
     public interface IOnlineVarRefCreateArgumentsFactory
     {
-        void Initialize(System.Guid applicationGuid);
+        void Initialize(Guid applicationGuid);
 
-        PELTELOR.ElreVia.OnlineExpressionInterpreter.IOnlineVarRefCreateArguments CreateInstance(string resolvedIndexExpression);
+        IOnlineVarRefCreateArguments CreateInstance(string resolvedIndexExpression);
     }
 }

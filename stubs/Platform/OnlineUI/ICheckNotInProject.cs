@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.OnlineUI
 {
     public interface ICheckNotInProject
     {
-        event System.EventHandler CheckedChanged;
+        event EventHandler CheckedChanged;
     }
 }

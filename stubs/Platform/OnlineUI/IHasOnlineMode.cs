@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.OnlineUI
 {
     public interface IHasOnlineMode
     {
-        PELTELOR.ElreVia.OnlineUI.OnlineState OnlineState { get; set; }
+        OnlineState OnlineState { get; set; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.OnlineUI
 {
-    public interface IHasOnlineMode2 : PELTELOR.ElreVia.OnlineUI.IHasOnlineMode
+    public interface IHasOnlineMode2 : IHasOnlineMode
     {
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.OnlineUI
 {
-    public interface IOnlineUIServices2 : PELTELOR.ElreVia.OnlineUI.IOnlineUIServices
+    public interface IOnlineUIServices2 : IOnlineUIServices
     {
-        event System.EventHandler<PELTELOR.ElreVia.OnlineUI.OnlineUIServicesEventArgs> AfterLogout;
+        event EventHandler<OnlineUIServicesEventArgs> AfterLogout;
 
-        event System.EventHandler<PELTELOR.ElreVia.OnlineUI.OnlineUIServicesEventArgs> AfterLogin;
+        event EventHandler<OnlineUIServicesEventArgs> AfterLogin;
     }
 }

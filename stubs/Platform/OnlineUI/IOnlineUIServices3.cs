@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.OnlineUI
 {
-    public interface IOnlineUIServices3 : PELTELOR.ElreVia.OnlineUI.IOnlineUIServices2
+    public interface IOnlineUIServices3 : IOnlineUIServices2
     {
     }
 }

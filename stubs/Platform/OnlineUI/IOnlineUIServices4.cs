@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.OnlineUI
 {
-    public interface IOnlineUIServices4 : PELTELOR.ElreVia.OnlineUI.IOnlineUIServices3
+    public interface IOnlineUIServices4 : IOnlineUIServices3
     {
     }
 }

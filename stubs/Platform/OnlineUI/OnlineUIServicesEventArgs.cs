@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.OnlineUI
 {
-    public class OnlineUIServicesEventArgs : System.EventArgs
+    public class OnlineUIServicesEventArgs : EventArgs
     {
-        public System.Guid OnlineApplicationGuid { get; set; }
+        public Guid OnlineApplicationGuid { get; set; }
     }
 }

@@ -1,14 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.OnlineUI
 {
-    public class ScanControl : System.Windows.Forms.Control
+    public class ScanControl : Control
     {
         public ScanControl()
         {
         }
-        public PELTELOR.ElreVia.DeviceObject.IScanViewModel2 ViewModel { get; set; }
+        public IScanViewModel2 ViewModel { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.IDeviceObject RootDevice { get; set; }
+        public IDeviceObject RootDevice { get; set; }
 
         public string Name { get; set; }
 
@@ -16,25 +23,25 @@ namespace PELTELOR.ElreVia.OnlineUI
 
         public bool ShowDifferencesActive { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.Core.LanguageModel.IScannedDevice2> ConfigDevices { get; set; }
+        public LList<IScannedDevice2> ConfigDevices { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.Core.LanguageModel.IScannedDevice2> SelectedDevices { get; set; }
+        public LList<IScannedDevice2> SelectedDevices { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.Core.LanguageModel.IScannedDevice2> Devices { get; set; }
+        public LList<IScannedDevice2> Devices { get; set; }
 
         public int NumberSelected { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.Core.LanguageModel.IScannedDevice2> ScannedDevices { get; set; }
+        public LList<IScannedDevice2> ScannedDevices { get; set; }
 
         public bool ConfigIsEqual { get; set; }
 
-        public PELTELOR.ElreVia.OnlineUI.ICheckNotInProject CheckNotInProject { get; set; }
+        public ICheckNotInProject CheckNotInProject { get; set; }
 
         public int ModuleType { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.IExplicitConnector ExplicitCon { get; set; }
+        public IExplicitConnector ExplicitCon { get; set; }
 
-        public PELTELOR.ElreVia.DeviceScan.IDeviceScannerFactory ScanFactory { get; set; }
+        public IDeviceScannerFactory ScanFactory { get; set; }
 
         public bool Enabled { get; set; }
 
@@ -42,24 +49,24 @@ namespace PELTELOR.ElreVia.OnlineUI
 
         public object _parametersTree { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.Core.LanguageModel.IScannedDevice2> GetSelectedDevices()
+        public LList<IScannedDevice2> GetSelectedDevices()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void RefreshDeviceList()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void GetActualDeviceConfig()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void CheckForMultipleDevices()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Options;
+
 namespace PELTELOR.ElreVia.OptionStorage
 {
-    public interface IOptionStorage3 : PELTELOR.ElreVia.Core.Options.IOptionStorage2
+    public interface IOptionStorage3 : IOptionStorage2
     {
     }
 }

@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+using PELTELOR.ElreVia.Core.Options;
+
 namespace PELTELOR.ElreVia.OptionStorage
 {
-    public class OptionStorageLoadException : System.Exception
+    public class OptionStorageLoadException : Exception
     {
         public OptionStorageLoadException() { }
 
         public OptionStorageLoadException(string message) : base(message) { }
 
-        public OptionStorageLoadException(string message, System.Exception innerException) : base(message, innerException) { }
-        public OptionStorageLoadException(PELTELOR.ElreVia.Core.Options.OptionRoot user, System.IO.Stream stream, System.Exception e)
+        public OptionStorageLoadException(string message, Exception innerException) : base(message, innerException) { }
+        public OptionStorageLoadException(OptionRoot user, Stream stream, Exception e)
         {
         }
     }

@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+using PELTELOR.ElreVia.Core.Options;
+
 namespace PELTELOR.ElreVia.OptionStorage
 {
-    public class OptionStorageSaveException : System.Exception
+    public class OptionStorageSaveException : Exception
     {
         public OptionStorageSaveException() { }
 
         public OptionStorageSaveException(string message) : base(message) { }
 
-        public OptionStorageSaveException(string message, System.Exception innerException) : base(message, innerException) { }
-        public OptionStorageSaveException(PELTELOR.ElreVia.Core.Options.OptionRoot user, System.IO.Stream stream, System.Exception e)
+        public OptionStorageSaveException(string message, Exception innerException) : base(message, innerException) { }
+        public OptionStorageSaveException(OptionRoot user, Stream stream, Exception e)
         {
         }
     }

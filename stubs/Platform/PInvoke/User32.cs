@@ -1,26 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PInvoke
 {
     public class User32
     {
-        public static int SendMessage(System.IntPtr handle, int arg1, int arg2, int arg3)
+        public static int SendMessage(IntPtr handle, int arg1, int arg2, int arg3)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void DestroyIcon(System.IntPtr hIcon)
+        public static void DestroyIcon(IntPtr hIcon)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void MessageBeep(int arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.IntPtr GetFocus()
+        public static IntPtr GetFocus()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

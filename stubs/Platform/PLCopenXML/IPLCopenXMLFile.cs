@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.PLCopenXML
 {
     public interface IPLCopenXMLFile
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.PLCopenXML.IPLCopenXMLImportObject> Objects { get; }
+        IEnumerable<IPLCopenXMLImportObject> Objects { get; }
     }
 }

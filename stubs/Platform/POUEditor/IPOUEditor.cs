@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.POUEditor
 {
-    public interface IPOUEditor : PELTELOR.ElreVia.Core.Views.IEditorView
+    public interface IPOUEditor : IEditorView
     {
         object ImplementationEditorView { get; }
 

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.POUImage
 {
-    public interface IPOUImageProperty2 : PELTELOR.ElreVia.POUImage.IPOUImageProperty
+    public interface IPOUImageProperty2 : IPOUImageProperty
     {
-        System.Drawing.Image RenderedImage { get; }
+        Image RenderedImage { get; }
     }
 }

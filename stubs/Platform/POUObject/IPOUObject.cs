@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.STObject;
+
 namespace PELTELOR.ElreVia.POUObject
 {
-    public interface IPOUObject : PELTELOR.ElreVia.Core.Objects.IObject
+    public interface IPOUObject : IObject
     {
-        PELTELOR.ElreVia.STObject.ISTImplementationObject Implementation { get; set; }
+        ISTImplementationObject Implementation { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.IEmbeddedObject Interface { get; }
+        IEmbeddedObject Interface { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.POUObject
 {
-    public interface IPOUObject2 : PELTELOR.ElreVia.POUObject.IPOUObject
+    public interface IPOUObject2 : IPOUObject
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
         object Implementation { get; }
 

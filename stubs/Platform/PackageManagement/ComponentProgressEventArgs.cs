@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public class ComponentProgressEventArgs : System.EventArgs
+    public class ComponentProgressEventArgs : EventArgs
     {
         public ComponentProgressEventArgs(string stCurrentComponent, int nFinishedComponents, int nTotalComponents)
         {

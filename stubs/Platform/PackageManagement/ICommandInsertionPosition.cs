@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface ICommandInsertionPosition
     {
-        PELTELOR.ElreVia.PackageManagement.Where Where { get; set; }
+        Where Where { get; set; }
 
-        System.Guid CommandGuid { get; }
+        Guid CommandGuid { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IComponent4 : PELTELOR.ElreVia.PackageManagement.IComponent3
+    public interface IComponent4 : IComponent3
     {
     }
 }

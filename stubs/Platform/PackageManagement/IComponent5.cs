@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IComponent5 : PELTELOR.ElreVia.PackageManagement.IComponent4
+    public interface IComponent5 : IComponent4
     {
-        PELTELOR.ElreVia.PackageManagement.IPostInstallAction[] PostInstallActions { get; set; }
+        IPostInstallAction[] PostInstallActions { get; set; }
     }
 }

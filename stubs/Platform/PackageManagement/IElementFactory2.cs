@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IElementFactory2 : PELTELOR.ElreVia.Core.IElementFactory
+    public interface IElementFactory2 : IElementFactory
     {
     }
 }

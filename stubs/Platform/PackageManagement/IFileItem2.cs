@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IFileItem2 : PELTELOR.ElreVia.PackageManagement.IFileItem
+    public interface IFileItem2 : IFileItem
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IFileItem3 : PELTELOR.ElreVia.PackageManagement.IFileItem2
+    public interface IFileItem3 : IFileItem2
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IFileItem4 : PELTELOR.ElreVia.PackageManagement.IFileItem3
+    public interface IFileItem4 : IFileItem3
     {
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IFileItem5 : PELTELOR.ElreVia.PackageManagement.IFileItem4
+    public interface IFileItem5 : IFileItem4
     {
-        string GetTargetPath(PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext context);
+        string GetTargetPath(IPackageInstallationContext context);
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IIcon
     {
-        void Save(PELTELOR.ElreVia.Utilities.AuthFileStream fileStream);
-        System.IntPtr Handle { get; }
+        void Save(AuthFileStream fileStream);
+        IntPtr Handle { get; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IInsertionPath
     {
-        PELTELOR.ElreVia.PackageManagement.IPopup[] Popups { get; }
+        IPopup[] Popups { get; }
     }
 }

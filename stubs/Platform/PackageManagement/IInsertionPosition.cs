@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IInsertionPosition : PELTELOR.ElreVia.PackageManagement.IPopupInsertionPosition
+    public interface IInsertionPosition : IPopupInsertionPosition
     {
         object PopupName { get; }
 
-        System.Guid CommandGuid { get; }
+        Guid CommandGuid { get; }
 
         object Where { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface ILocalizedPath2 : PELTELOR.ElreVia.PackageManagement.ILocalizedPath
+    public interface ILocalizedPath2 : ILocalizedPath
     {
     }
 }

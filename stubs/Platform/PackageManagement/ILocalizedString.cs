@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Globalization;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface ILocalizedString
     {
-        System.Globalization.CultureInfo[] DefinedCultures { get; }
+        CultureInfo[] DefinedCultures { get; }
 
         string NeutralString { get; }
 
         string LocalizedString { get; }
 
-        string GetLocalizedString(System.Globalization.CultureInfo culture);
+        string GetLocalizedString(CultureInfo culture);
     }
 }

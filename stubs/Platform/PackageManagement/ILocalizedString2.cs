@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface ILocalizedString2 : PELTELOR.ElreVia.PackageManagement.ILocalizedString
+    public interface ILocalizedString2 : ILocalizedString
     {
     }
 }

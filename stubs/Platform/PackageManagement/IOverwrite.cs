@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IOverwrite
     {
-        PELTELOR.ElreVia.Core.OnlineHelp.OverwriteOption Option { get; }
+        OverwriteOption Option { get; }
 
-        System.Version Version { get; }
+        Version Version { get; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IPackage3 : PELTELOR.ElreVia.Utilities.IPackage2
+    public interface IPackage3 : IPackage2
     {
-        PELTELOR.ElreVia.PackageManagement.IStoreInfo StoreInfo { get; set; }
+        IStoreInfo StoreInfo { get; set; }
 
         string OriginURL { get; }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IPackageEngine5 : PELTELOR.ElreVia.Core.IPackageEngine4
+    public interface IPackageEngine5 : IPackageEngine4
     {
-        void UACAwareUninstall(PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext context);
+        void UACAwareUninstall(IPackageInstallationContext context);
 
         bool SupportsUAC();
     }

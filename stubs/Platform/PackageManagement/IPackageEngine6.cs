@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IPackageEngine6 : PELTELOR.ElreVia.PackageManagement.IPackageEngine5
+    public interface IPackageEngine6 : IPackageEngine5
     {
         string LogFileName { get; }
     }

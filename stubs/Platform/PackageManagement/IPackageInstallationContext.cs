@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IPackageInstallationContext
@@ -7,23 +10,23 @@ namespace PELTELOR.ElreVia.PackageManagement
 
         string CurrentTargetProfile { get; }
 
-        event System.EventHandler<PELTELOR.ElreVia.Utilities.LogItemExceptionEventArgs> LogItemException;
+        event EventHandler<LogItemExceptionEventArgs> LogItemException;
 
-        event System.EventHandler<PELTELOR.ElreVia.Utilities.LogItemInfoEventArgs> LogItemInfo;
+        event EventHandler<LogItemInfoEventArgs> LogItemInfo;
 
-        event System.EventHandler<PELTELOR.ElreVia.Utilities.LogItemEventArgs> LogItem;
+        event EventHandler<LogItemEventArgs> LogItem;
 
         string InstallationKey { get; }
 
-        PELTELOR.ElreVia.Utilities.IPackage Package { get; }
+        IPackage Package { get; }
 
-        System.DateTime Timestamp { get; }
+        DateTime Timestamp { get; }
 
         bool NeedRestart { get; }
 
-        event System.EventHandler<PELTELOR.ElreVia.PackageManagement.ItemProgressEventArgs> ItemProgress;
+        event EventHandler<ItemProgressEventArgs> ItemProgress;
 
-        event System.EventHandler<PELTELOR.ElreVia.PackageManagement.ComponentProgressEventArgs> ComponentProgress;
+        event EventHandler<ComponentProgressEventArgs> ComponentProgress;
 
         string GetTargetDirectory(int id);
 
@@ -45,24 +48,24 @@ namespace PELTELOR.ElreVia.PackageManagement
 
         bool RequiresTargetProfile();
 
-        bool AssertEnvironmentPrerequisites(out int componentId_1, out System.Exception ex);
+        bool AssertEnvironmentPrerequisites(out int componentId_1, out Exception ex);
 
         void SelectTypical();
 
         void SelectComplete();
 
         bool IsTargetProfileSelected(string stProfile);
-        PELTELOR.ElreVia.PackageManagement.InstallationMode Mode { get; }
+        InstallationMode Mode { get; }
 
         string Log { get; set; }
 
-        void ReportLogItemInfo(PELTELOR.ElreVia.Utilities.IItem item, string arg1);
+        void ReportLogItemInfo(IItem item, string arg1);
 
-        void ReportLogItemException(PELTELOR.ElreVia.Utilities.IItem item, System.Exception ex);
+        void ReportLogItemException(IItem item, Exception ex);
 
-        void ReportLogItemInfo(PELTELOR.ElreVia.Utilities.IItem item, string stPattern, params object[] args);
+        void ReportLogItemInfo(IItem item, string stPattern, params object[] args);
 
-        void ReportLogItem(PELTELOR.ElreVia.Utilities.IItem item);
+        void ReportLogItem(IItem item);
 
         bool ReportPostInstallActionProgress(string stCurrentComponent, int nFinishedComponents, int nTotalComponents, string stCurrentAction, int nFinishedActions, int nTotalActions);
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IPackageInstallationContext6 : PELTELOR.ElreVia.Core.IPackageInstallationContext5
+    public interface IPackageInstallationContext6 : IPackageInstallationContext5
     {
         string PackageHash { get; }
 

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IPackageInstallationContext7 : PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext6
+    public interface IPackageInstallationContext7 : IPackageInstallationContext6
     {
-        PELTELOR.ElreVia.PackageManagement.KindOfCaches? CachesToRebuild { get; }
+        KindOfCaches? CachesToRebuild { get; }
 
-        event System.EventHandler<PELTELOR.ElreVia.Utilities.LogHandledItemExceptionEventArgs> LogHandledItemException;
+        event EventHandler<LogHandledItemExceptionEventArgs> LogHandledItemException;
 
-        void AddCacheForRebuild(PELTELOR.ElreVia.PackageManagement.KindOfCaches deviceRepository);
+        void AddCacheForRebuild(KindOfCaches deviceRepository);
     }
 }

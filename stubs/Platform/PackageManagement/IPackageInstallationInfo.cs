@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IPackageInstallationInfo
     {
-        System.Version Version { get; }
+        Version Version { get; }
 
-        System.Guid Id { get; }
+        Guid Id { get; }
 
-        System.DateTime Timestamp { get; }
+        DateTime Timestamp { get; }
 
-        PELTELOR.ElreVia.PackageManagement.ILocalizedString Name { get; }
+        ILocalizedString Name { get; }
 
-        System.Drawing.Icon Icon { get; }
+        Icon Icon { get; }
     }
 }

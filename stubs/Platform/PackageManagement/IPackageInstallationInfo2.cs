@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IPackageInstallationInfo2 : PELTELOR.ElreVia.PackageManagement.IPackageInstallationInfo
+    public interface IPackageInstallationInfo2 : IPackageInstallationInfo
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.PackageManagement.IPluginInfo> PluginInfos { get; }
+        IList<IPluginInfo> PluginInfos { get; }
 
-        PELTELOR.ElreVia.PackageManagement.IStoreInfo StoreInfo { get; }
+        IStoreInfo StoreInfo { get; }
 
         bool StorePackage { get; }
 
-        PELTELOR.ElreVia.PackageManagement.IUpdateInfo UpdateInfo { get; }
+        IUpdateInfo UpdateInfo { get; }
 
-        PELTELOR.ElreVia.PackageManagement.ILocalizedString Name { get; }
+        ILocalizedString Name { get; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.OnlineHelp;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IPathBasedItem
     {
-        PELTELOR.ElreVia.PackageManagement.IPath Path { get; set; }
+        IPath Path { get; set; }
 
-        event PELTELOR.ElreVia.Core.OnlineHelp.PathChangedEventHandler PathChanged;
+        event PathChangedEventHandler PathChanged;
     }
 }

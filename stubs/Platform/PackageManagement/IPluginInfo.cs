@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IPluginInfo
     {
-        System.Version PluginVersion { get; }
+        Version PluginVersion { get; }
 
-        System.Guid PluginGuid { get; }
+        Guid PluginGuid { get; }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IPopupInsertionPosition
     {
-        PELTELOR.ElreVia.PackageManagement.ILocalizedString PopupName { get; }
+        ILocalizedString PopupName { get; }
 
-        System.Guid CommandGuid { get; }
+        Guid CommandGuid { get; }
 
-        PELTELOR.ElreVia.PackageManagement.Where Where { get; }
+        Where Where { get; }
     }
 }

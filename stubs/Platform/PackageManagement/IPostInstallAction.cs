@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IPostInstallAction
@@ -10,6 +12,6 @@ namespace PELTELOR.ElreVia.PackageManagement
         object GetDataText();
 
         object GetKindText();
-        PELTELOR.ElreVia.Utilities.ExecutionMode ExecutionMode { get; }
+        ExecutionMode ExecutionMode { get; }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IProcessExit
     {
-        PELTELOR.ElreVia.PackageManagement.ILocalizedString Message { get; set; }
+        ILocalizedString Message { get; set; }
 
         bool IsError { get; }
 

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IProcessInfo
@@ -7,9 +9,9 @@ namespace PELTELOR.ElreVia.PackageManagement
 
         string Arguments { get; }
 
-        PELTELOR.ElreVia.PackageManagement.IProcessExit[] Exits { get; set; }
+        IProcessExit[] Exits { get; set; }
 
-        System.Collections.Generic.IDictionary<string, string> EnvironmentVariables { get; set; }
+        IDictionary<string, string> EnvironmentVariables { get; set; }
 
         bool CreateNoWindow { get; }
     }

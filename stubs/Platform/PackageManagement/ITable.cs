@@ -1,30 +1,34 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface ITable
     {
-        event System.EventHandler ItemChanged;
+        event EventHandler ItemChanged;
 
         string[] GetIdList();
 
-        void DeleteLanguage(System.Globalization.CultureInfo currentinfo);
+        void DeleteLanguage(CultureInfo currentinfo);
 
-        void DeleteString(string id, System.Globalization.CultureInfo arg1);
+        void DeleteString(string id, CultureInfo arg1);
 
-        void SetLocalizedString(string id, System.Globalization.CultureInfo key, string value);
+        void SetLocalizedString(string id, CultureInfo key, string value);
 
         void SetNeutralString(string id, string value);
 
-        System.Globalization.CultureInfo[] GetDefinedLanguages();
+        CultureInfo[] GetDefinedLanguages();
 
         void DeleteEntry(string stOldId);
 
         string GetNeutralString(string stOldId);
 
-        System.Collections.Generic.Dictionary<System.Globalization.CultureInfo, string> GetLocalizations(string stOldId);
+        Dictionary<CultureInfo, string> GetLocalizations(string stOldId);
 
-        string GetLocalizedString(string oldId, System.Globalization.CultureInfo cultureInfo);
+        string GetLocalizedString(string oldId, CultureInfo cultureInfo);
 
-        System.Collections.Generic.Dictionary<string, string> GetStringByCulture(System.Globalization.CultureInfo culture);
+        Dictionary<string, string> GetStringByCulture(CultureInfo culture);
     }
 }

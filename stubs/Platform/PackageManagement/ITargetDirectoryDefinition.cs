@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface ITargetDirectoryDefinition
@@ -9,8 +10,8 @@ namespace PELTELOR.ElreVia.PackageManagement
 
         bool PromptUser { get; }
 
-        PELTELOR.ElreVia.PackageManagement.ILocalizedString Description { get; set; }
+        ILocalizedString Description { get; set; }
 
-        PELTELOR.ElreVia.PackageManagement.ILocalizedString Name { get; set; }
+        ILocalizedString Name { get; set; }
     }
 }

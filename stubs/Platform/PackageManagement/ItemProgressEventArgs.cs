@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public class ItemProgressEventArgs : System.EventArgs
+    public class ItemProgressEventArgs : EventArgs
     {
         public ItemProgressEventArgs(string stCurrentComponent, string stCurrentItem, int nFinishedItems, int nTotalItems)
         {

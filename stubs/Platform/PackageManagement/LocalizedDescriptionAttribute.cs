@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
-    public class LocalizedDescriptionAttribute : System.Attribute
+    public class LocalizedDescriptionAttribute : Attribute
     {
         public LocalizedDescriptionAttribute(string arg0)
         {

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
-    public class LocalizedDisplayNameAttribute : System.Attribute
+    public class LocalizedDisplayNameAttribute : Attribute
     {
         public LocalizedDisplayNameAttribute(string arg0)
         {

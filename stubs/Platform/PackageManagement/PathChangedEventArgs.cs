@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public class PathChangedEventArgs : System.EventArgs
+    public class PathChangedEventArgs : EventArgs
     {
-        public PathChangedEventArgs(object arg0, PELTELOR.ElreVia.PackageManagement.IPath oldPath, PELTELOR.ElreVia.PackageManagement.IPath value)
+        public PathChangedEventArgs(object arg0, IPath oldPath, IPath value)
         {
         }
-        public PELTELOR.ElreVia.PackageManagement.IOldPath OldPath { get; set; }
+        public IOldPath OldPath { get; set; }
 
-        public PELTELOR.ElreVia.PackageManagement.INewPath NewPath { get; set; }
+        public INewPath NewPath { get; set; }
     }
 }

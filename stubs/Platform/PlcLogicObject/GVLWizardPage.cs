@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.PlcLogicObject
 {
-    public class GVLWizardPage : System.Windows.Forms.Control
+    public class GVLWizardPage : Control
     {
         public GVLWizardPage()
         {
         }
-        public System.Windows.Forms.Control ObjectNameControl { get; set; }
+        public Control ObjectNameControl { get; set; }
     }
 }

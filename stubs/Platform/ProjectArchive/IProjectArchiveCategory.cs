@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.ProjectArchive
 {
     public interface IProjectArchiveCategory
@@ -9,6 +11,6 @@ namespace PELTELOR.ElreVia.ProjectArchive
 
         string Name { get; }
 
-        System.Collections.Generic.IEnumerable<string> GetArchiveItemIds(int nProjectHandle);
+        IEnumerable<string> GetArchiveItemIds(int nProjectHandle);
     }
 }

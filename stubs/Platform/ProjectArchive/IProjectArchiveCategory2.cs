@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ProjectArchive
 {
-    public interface IProjectArchiveCategory2 : PELTELOR.ElreVia.ProjectArchive.IProjectArchiveCategory
+    public interface IProjectArchiveCategory2 : IProjectArchiveCategory
     {
     }
 }

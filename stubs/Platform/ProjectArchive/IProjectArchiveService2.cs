@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ProjectArchive
 {
-    public interface IProjectArchiveService2 : PELTELOR.ElreVia.ProjectArchive.IProjectArchiveService
+    public interface IProjectArchiveService2 : IProjectArchiveService
     {
     }
 }

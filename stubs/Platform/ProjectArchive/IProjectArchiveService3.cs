@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ProjectArchive
 {
-    public interface IProjectArchiveService3 : PELTELOR.ElreVia.ProjectArchive.IProjectArchiveService2
+    public interface IProjectArchiveService3 : IProjectArchiveService2
     {
     }
 }

@@ -1,12 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.IO;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.ProjectArchive
 {
-    public interface IProjectArchiveService4 : PELTELOR.ElreVia.ProjectArchive.IProjectArchiveService3
+    public interface IProjectArchiveService4 : IProjectArchiveService3
     {
-        void ExtractArchiveFile(System.IO.FileStream archiveStream, string path, System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.ProjectArchive.IProjectArchiveItem> archiveItems, System.Collections.Generic.IDictionary<string, string> missingItemsDefaultLocations, PELTELOR.ElreVia.ProjectArchive.IExtractProjectArchiveNotifyHandler extractProjectArchiveNotify);
+        void ExtractArchiveFile(FileStream archiveStream, string path, IEnumerable<IProjectArchiveItem> archiveItems, IDictionary<string, string> missingItemsDefaultLocations, IExtractProjectArchiveNotifyHandler extractProjectArchiveNotify);
 
-        void LoadArchiveFile(object archiveStream, out string archiveProjectName, out System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.ProjectArchive.IProjectArchiveItem> archiveItems, out System.Collections.Generic.IEnumerable<string> misingItems, out string readMeText);
+        void LoadArchiveFile(object archiveStream, out string archiveProjectName, out IEnumerable<IProjectArchiveItem> archiveItems, out IEnumerable<string> misingItems, out string readMeText);
 
-        void GetArchiveItemContent(PELTELOR.ElreVia.ProjectArchive.IProjectArchiveItem projectArchiveItem, PELTELOR.ElreVia.Utilities.AuthFileStream stream, out System.IO.Stream aStream);
+        void GetArchiveItemContent(IProjectArchiveItem projectArchiveItem, AuthFileStream stream, out Stream aStream);
     }
 }

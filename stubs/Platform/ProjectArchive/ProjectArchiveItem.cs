@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ProjectArchive
 {
     public class ProjectArchiveItem
     {
-        public ProjectArchiveItem(PELTELOR.ElreVia.ProjectArchive.IProjectArchiveCategory rawCategory, string id)
+        public ProjectArchiveItem(IProjectArchiveCategory rawCategory, string id)
         {
         }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
-    public interface IDiffEngine2 : PELTELOR.ElreVia.ProjectCompare.IDiffEngine
+    public interface IDiffEngine2 : IDiffEngine
     {
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
-    public interface IDiffGenericContentProvider : PELTELOR.ElreVia.ProjectCompare.IDiffGenericContentProviderBase
+    public interface IDiffGenericContentProvider : IDiffGenericContentProviderBase
     {
-        PELTELOR.ElreVia.ProjectCompare.IDiffGenericViewer ParentViewer { get; }
+        IDiffGenericViewer ParentViewer { get; }
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
-    public interface IDiffGenericListNode : PELTELOR.ElreVia.ProjectCompare.IDiffGenericNode
+    public interface IDiffGenericListNode : IDiffGenericNode
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.ProjectCompare.IDiffGenericNode> ChildNodes { get; }
+        IList<IDiffGenericNode> ChildNodes { get; }
 
-        void InsertAndDeleteFromList(PELTELOR.ElreVia.Core.Objects.IObject obj, System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.ProjectCompare.IDiffGenericListMemberNode> insertions, System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.ProjectCompare.IDiffGenericListMemberNode> deletions);
+        void InsertAndDeleteFromList(IObject obj, IEnumerable<IDiffGenericListMemberNode> insertions, IEnumerable<IDiffGenericListMemberNode> deletions);
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IDiffGenericModificationsTable
@@ -7,16 +10,16 @@ namespace PELTELOR.ElreVia.ProjectCompare
 
         void AssignModifications(object obj);
 
-        void AcceptValueModification(PELTELOR.ElreVia.ProjectCompare.IDiffGenericNodePair selection);
+        void AcceptValueModification(IDiffGenericNodePair selection);
 
-        void AcceptInsertionToList(PELTELOR.ElreVia.ProjectCompare.IDiffGenericListNode listNode, PELTELOR.ElreVia.ProjectCompare.IDiffGenericListMemberNode listMemberNode);
+        void AcceptInsertionToList(IDiffGenericListNode listNode, IDiffGenericListMemberNode listMemberNode);
 
-        void AcceptChildReplacements(PELTELOR.ElreVia.Core.Objects.IDiffGenericNodeWithReplacableChildren actionNode, int arg1, PELTELOR.ElreVia.ProjectCompare.IDiffGenericNode nodeToInsert);
+        void AcceptChildReplacements(IDiffGenericNodeWithReplacableChildren actionNode, int arg1, IDiffGenericNode nodeToInsert);
 
-        void AcceptDeletionFromList(PELTELOR.ElreVia.ProjectCompare.IDiffGenericListNode listNode, PELTELOR.ElreVia.ProjectCompare.IDiffGenericListMemberNode listMemberNode);
+        void AcceptDeletionFromList(IDiffGenericListNode listNode, IDiffGenericListMemberNode listMemberNode);
 
         bool TryGetAcceptValue(object arg0, out object effectiveValue);
 
-        bool TryGetChildReplacements(PELTELOR.ElreVia.Core.Objects.IDiffGenericNodeWithReplacableChildren root, out System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IDiffGenericChildReplacement> replacements);
+        bool TryGetChildReplacements(IDiffGenericNodeWithReplacableChildren root, out IEnumerable<IDiffGenericChildReplacement> replacements);
     }
 }

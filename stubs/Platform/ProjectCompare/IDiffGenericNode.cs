@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IDiffGenericNode
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.ProjectCompare.IDiffGenericNode> ChildNodes { get; }
+        IList<IDiffGenericNode> ChildNodes { get; }
 
-        System.Drawing.Icon Icon { get; }
+        Icon Icon { get; }
 
         string GetString();
 
-        bool EqualsFlat(PELTELOR.ElreVia.ProjectCompare.IDiffGenericNode arg0);
+        bool EqualsFlat(IDiffGenericNode arg0);
     }
 }

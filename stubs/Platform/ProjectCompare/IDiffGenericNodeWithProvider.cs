@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IDiffGenericNodeWithProvider
     {
-        PELTELOR.ElreVia.ProjectCompare.IDiffGenericContentProviderBase Provider { get; }
+        IDiffGenericContentProviderBase Provider { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
-    public interface IDiffGenericNodeWithSimpleValue : PELTELOR.ElreVia.ProjectCompare.IDiffGenericNode
+    public interface IDiffGenericNodeWithSimpleValue : IDiffGenericNode
     {
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IDiffGenericSnippetProvider
     {
-        PELTELOR.ElreVia.ProjectCompare.IDiffGenericContentProviderBase Parent { get; set; }
+        IDiffGenericContentProviderBase Parent { get; set; }
 
-        void Finish(PELTELOR.ElreVia.Core.Objects.IObject obj, bool commit);
+        void Finish(IObject obj, bool commit);
 
         bool IsDirty();
 
-        PELTELOR.ElreVia.ProjectCompare.IDiffGenericNode GetTree(PELTELOR.ElreVia.Core.Objects.IObject obj, PELTELOR.ElreVia.ProjectCompare.IDiffGenericSnippetContext ctx);
+        IDiffGenericNode GetTree(IObject obj, IDiffGenericSnippetContext ctx);
     }
 }

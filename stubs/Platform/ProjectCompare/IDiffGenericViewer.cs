@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
-    public interface IDiffGenericViewer : PELTELOR.ElreVia.ProjectCompare.IEmbeddedDiffViewer
+    public interface IDiffGenericViewer : IEmbeddedDiffViewer
     {
-        PELTELOR.ElreVia.ProjectCompare.IDiffGenericNodePair GetParentNode(object node);
+        IDiffGenericNodePair GetParentNode(object node);
 
-        void Initialize(PELTELOR.ElreVia.ProjectCompare.IDiffGenericContentProvider provider, bool bIgnoreWhitespace, bool bIgnoreComments, bool bIgnoreProperties, string stLeftLabel, string stRightLabel);
+        void Initialize(IDiffGenericContentProvider provider, bool bIgnoreWhitespace, bool bIgnoreComments, bool bIgnoreProperties, string stLeftLabel, string stRightLabel);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.ProjectCompare.IDiffGenericNodePair> FindNodes(string aTTRIBUTE_COLUMN_TEMPLATE);
+        IEnumerable<IDiffGenericNodePair> FindNodes(string aTTRIBUTE_COLUMN_TEMPLATE);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.ProjectCompare.IDiffGenericNodePair> GetChildren(PELTELOR.ElreVia.ProjectCompare.IDiffGenericNodePair nodePair);
+        IEnumerable<IDiffGenericNodePair> GetChildren(IDiffGenericNodePair nodePair);
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IDiffItem
     {
-        PELTELOR.ElreVia.ProjectCompare.DiffState DiffState { get; }
+        DiffState DiffState { get; }
 
-        PELTELOR.ElreVia.CFCObject.ICFCItem LeftItem { get; }
+        ICFCItem LeftItem { get; }
 
-        PELTELOR.ElreVia.CFCObject.ICFCItem RightItem { get; }
+        ICFCItem RightItem { get; }
     }
 }

@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IEmbeddedDiffViewer
     {
-        System.Action AcceptSingle { get; }
+        Action AcceptSingle { get; }
 
-        System.Action AcceptBlock { get; }
+        Action AcceptBlock { get; }
 
-        System.Action AcceptProperties { get; }
+        Action AcceptProperties { get; }
 
         int ChangesCount { get; }
 
@@ -37,9 +40,9 @@ namespace PELTELOR.ElreVia.ProjectCompare
 
         bool CanNextDiff { get; }
 
-        System.Windows.Forms.Control EmbeddedControl { get; }
+        Control EmbeddedControl { get; }
 
-        System.Windows.Forms.Control[] Panes { get; }
+        Control[] Panes { get; }
 
         void UpdateContents(bool arg0);
 

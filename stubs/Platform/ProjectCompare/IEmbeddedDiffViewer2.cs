@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
-    public interface IEmbeddedDiffViewer2 : PELTELOR.ElreVia.ProjectCompare.IEmbeddedDiffViewer
+    public interface IEmbeddedDiffViewer2 : IEmbeddedDiffViewer
     {
         object? CurrentAcceptState { get; }
     }

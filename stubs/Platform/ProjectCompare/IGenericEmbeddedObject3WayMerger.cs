@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IGenericEmbeddedObject3WayMerger
     {
-        object Merge(object flags, PELTELOR.ElreVia.Core.Objects.IObject destinationObject, PELTELOR.ElreVia.Core.Objects.IObject baseObject, PELTELOR.ElreVia.Core.Objects.IObject incomingObject, PELTELOR.ElreVia.Core.Objects.IObject olderObject);
+        object Merge(object flags, IObject destinationObject, IObject baseObject, IObject incomingObject, IObject olderObject);
 
-        object Merge(object flags, PELTELOR.ElreVia.Core.Objects.IObject destinationObject, PELTELOR.ElreVia.Core.Objects.IObject baseObject, PELTELOR.ElreVia.Core.Objects.IObject incomingObject);
+        object Merge(object flags, IObject destinationObject, IObject baseObject, IObject incomingObject);
 
-        object GetSupportedMergeFlags(System.Type[] embeddedObjectTypes);
+        object GetSupportedMergeFlags(Type[] embeddedObjectTypes);
 
-        bool AcceptsObjectType(System.Type[] embeddedObjectTypes);
+        bool AcceptsObjectType(Type[] embeddedObjectTypes);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.ImagePool;
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IImagePoolUtilities
     {
-        void SetImageInImagePoolItem(PELTELOR.ElreVia.ImagePool.IImagePoolItem imagePoolItem, int nRequestingProjHandle, System.Guid gdrequestingObj);
+        void SetImageInImagePoolItem(IImagePoolItem imagePoolItem, int nRequestingProjHandle, Guid gdrequestingObj);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IObjectComparer
     {
-        bool CheckEquality(PELTELOR.ElreVia.Core.Objects.IObject leftObject, PELTELOR.ElreVia.Core.Objects.IObject rightObject, bool bIgnoreWhitespace, bool bIgnoreComments, bool bIgnoreProperties);
+        bool CheckEquality(IObject leftObject, IObject rightObject, bool bIgnoreWhitespace, bool bIgnoreComments, bool bIgnoreProperties);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IProjectDiffTreeElement
     {
-        System.Collections.IEnumerable ChildNodes { get; }
+        IEnumerable ChildNodes { get; }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface ITraceMgrPacketDiffGenericContentProvider
     {
-        PELTELOR.ElreVia.VisualElem.ITraceMgrPacket GetPacket(PELTELOR.ElreVia.Core.Objects.IObject modifiableObject);
+        ITraceMgrPacket GetPacket(IObject modifiableObject);
     }
 }

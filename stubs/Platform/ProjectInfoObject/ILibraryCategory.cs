@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Globalization;
+
 namespace PELTELOR.ElreVia.ProjectInfoObject
 {
     public interface ILibraryCategory
     {
-        PELTELOR.ElreVia.ProjectInfoObject.IVersion Version { get; }
+        IVersion Version { get; }
 
         string DefaultName { get; }
 
-        System.Guid ParentCategoryId { get; }
+        Guid ParentCategoryId { get; }
 
-        System.Guid Id { get; }
+        Guid Id { get; }
 
-        string GetLocalizedName(System.Globalization.CultureInfo cultureInfo, bool arg1);
+        string GetLocalizedName(CultureInfo cultureInfo, bool arg1);
     }
 }

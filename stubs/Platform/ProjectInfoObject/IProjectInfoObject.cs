@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.ProjectInfoObject
 {
     public interface IProjectInfoObject
     {
-        System.Collections.Generic.IEnumerable<string> Keys { get; }
+        IEnumerable<string> Keys { get; }
 
         object GetValue(string providesElements);
 

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.ProjectInfoObject
 {
     public interface IVersion
     {
-        System.Version ToVersion();
+        Version ToVersion();
 
         void FromString(string guess);
     }

@@ -1,9 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.ProjectLocalization
 {
     public interface IHelper
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Components.ILocalizableText> GetLocalizableTextsForEmbeddedObjects(PELTELOR.ElreVia.Utilities.LocalizationEventArgs args, PELTELOR.ElreVia.Core.Objects.IEmbeddedObject[] arg1);
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Components.ILocalizableText> GetLocalizableTextsFromTextDocument(PELTELOR.ElreVia.Utilities.LocalizationEventArgs args, System.Guid objectGuid, PELTELOR.ElreVia.TextDocument.ITextDocument textDocument);
+        IEnumerable<ILocalizableText> GetLocalizableTextsForEmbeddedObjects(LocalizationEventArgs args, IEmbeddedObject[] arg1);
+        IList<ILocalizableText> GetLocalizableTextsFromTextDocument(LocalizationEventArgs args, Guid objectGuid, ITextDocument textDocument);
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.ProjectLocalization
 {
     public class LocalizationContent
@@ -16,7 +18,7 @@ namespace PELTELOR.ElreVia.ProjectLocalization
         public static object StringConstants { get; set; }
         public bool HasFlag(object stringLiterals)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

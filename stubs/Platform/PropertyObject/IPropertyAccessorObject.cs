@@ -1,12 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia.MethodObject;
+
 namespace PELTELOR.ElreVia.PropertyObject
 {
-    public interface IPropertyAccessorObject : PELTELOR.ElreVia.Core.Objects.IObject, PELTELOR.ElreVia.MethodObject.IPOUMethodObject
+    public interface IPropertyAccessorObject : IObject, IPOUMethodObject
     {
         bool IsGetAccessor { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.IEmbeddedObject Interface { get; set; }
+        IEmbeddedObject Interface { get; set; }
 
-        PELTELOR.ElreVia.ImplementationObject.IImplementationObject Implementation { get; set; }
+        IImplementationObject Implementation { get; set; }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VarDeclObject;
+
 namespace PELTELOR.ElreVia.PropertyObject
 {
-    public interface IPropertyObject : PELTELOR.ElreVia.Core.Objects.IObject
+    public interface IPropertyObject : IObject
     {
-        PELTELOR.ElreVia.VarDeclObject.IVarDeclObject Interface { get; }
+        IVarDeclObject Interface { get; }
     }
 }

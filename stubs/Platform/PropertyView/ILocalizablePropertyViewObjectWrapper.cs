@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+
 namespace PELTELOR.ElreVia.PropertyView
 {
     public interface ILocalizablePropertyViewObjectWrapper
     {
-        System.Collections.ArrayList LocalizedArrayListObject { get; }
+        ArrayList LocalizedArrayListObject { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PropertyView
 {
     public interface IParentNode
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.PropertyView
 {
     public interface IPropertyViewEditor
     {
-        object AcceptEdit(PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription nodeDescription, System.Windows.Forms.Control control);
+        object AcceptEdit(IPropertyViewNodeDescription nodeDescription, Control control);
 
-        System.Windows.Forms.Control BeginEdit(PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription nodeDesc, int nColumnIndex, char cImmediate, ref bool dummy);
+        Control BeginEdit(IPropertyViewNodeDescription nodeDesc, int nColumnIndex, char cImmediate, ref bool dummy);
 
-        bool OneClickEdit(PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription desc, int nColumnIndex);
+        bool OneClickEdit(IPropertyViewNodeDescription desc, int nColumnIndex);
     }
 }

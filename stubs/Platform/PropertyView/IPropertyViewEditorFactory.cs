@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PropertyView
 {
     public interface IPropertyViewEditorFactory
     {
-        PELTELOR.ElreVia.PropertyView.IPropertyViewEditor CreatePropertyViewEditor(System.Guid objectGuid);
+        IPropertyViewEditor CreatePropertyViewEditor(Guid objectGuid);
     }
 }

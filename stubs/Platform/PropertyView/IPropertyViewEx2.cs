@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PropertyView
 {
-    public interface IPropertyViewEx2 : PELTELOR.ElreVia.PropertyView.IPropertyViewEx
+    public interface IPropertyViewEx2 : IPropertyViewEx
     {
-        event PELTELOR.ElreVia.PropertyView.PropertyViewModelEventHandler ChangedViewProperties;
+        event PropertyViewModelEventHandler ChangedViewProperties;
     }
 }

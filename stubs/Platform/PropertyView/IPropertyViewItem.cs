@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PropertyView
 {
     public interface IPropertyViewItem
@@ -7,15 +9,15 @@ namespace PELTELOR.ElreVia.PropertyView
 
         string Tag { get; set; }
 
-        PELTELOR.ElreVia.PropertyView.PropertyViewAccess Access { get; set; }
+        PropertyViewAccess Access { get; set; }
 
-        PELTELOR.ElreVia.PropertyView.IPropertyViewObjectWrapper ObjectWrapper { get; set; }
+        IPropertyViewObjectWrapper ObjectWrapper { get; set; }
 
-        PELTELOR.ElreVia.PropertyView.PropertyViewType Type { get; set; }
+        PropertyViewType Type { get; set; }
 
-        System.Guid RendererGuid { get; set; }
+        Guid RendererGuid { get; set; }
 
-        PELTELOR.ElreVia.PropertyView.IPropertyViewRendererFactory RendererFactory { get; set; }
+        IPropertyViewRendererFactory RendererFactory { get; set; }
 
         string Category { get; set; }
 
@@ -23,8 +25,8 @@ namespace PELTELOR.ElreVia.PropertyView
 
         string Name { get; set; }
 
-        PELTELOR.ElreVia.PropertyView.IPropertyViewEditorFactory EditorFactory { get; set; }
+        IPropertyViewEditorFactory EditorFactory { get; set; }
 
-        System.Guid EditorGuid { get; set; }
+        Guid EditorGuid { get; set; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.PropertyView
 {
-    public interface IPropertyViewItem3 : PELTELOR.ElreVia.PropertyView.IPropertyViewItem2
+    public interface IPropertyViewItem3 : IPropertyViewItem2
     {
-        System.Collections.Generic.IDictionary<string, object> Tags { get; }
+        IDictionary<string, object> Tags { get; }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PropertyView
 {
     public interface IPropertyViewModelProvider
     {
-        PELTELOR.ElreVia.PropertyView.IPropertyViewNode[] PropertyRootNodes { get; }
+        IPropertyViewNode[] PropertyRootNodes { get; }
 
         string ProviderName { get; }
     }

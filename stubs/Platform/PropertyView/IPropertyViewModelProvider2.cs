@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PropertyView
 {
-    public interface IPropertyViewModelProvider2 : PELTELOR.ElreVia.PropertyView.IPropertyViewModelProvider
+    public interface IPropertyViewModelProvider2 : IPropertyViewModelProvider
     {
         string CategoryFilter { get; set; }
 

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.PropertyView
 {
-    public interface IPropertyViewModelProvider3 : PELTELOR.ElreVia.PropertyView.IPropertyViewModelProvider2
+    public interface IPropertyViewModelProvider3 : IPropertyViewModelProvider2
     {
-        System.Guid PersistenceGuid { get; }
+        Guid PersistenceGuid { get; }
 
-        PELTELOR.ElreVia.PropertyView.PropertyViewNodeExpansionType ExpansionType { get; }
+        PropertyViewNodeExpansionType ExpansionType { get; }
 
-        void SetExpandedNodes(System.Guid persistenceGuid, string[] expandedNodes);
+        void SetExpandedNodes(Guid persistenceGuid, string[] expandedNodes);
 
-        string[] GetExpandedNodes(System.Guid persistenceGuid);
+        string[] GetExpandedNodes(Guid persistenceGuid);
     }
 }

@@ -1,13 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PropertyView
 {
-    public interface IPropertyViewNode2 : PELTELOR.ElreVia.PropertyView.IPropertyViewNode
+    public interface IPropertyViewNode2 : IPropertyViewNode
     {
         int ChildCount { get; }
 
-        PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetChild(int x);
+        IPropertyViewNode GetChild(int x);
 
-        void AppendChild(PELTELOR.ElreVia.PropertyView.IPropertyViewNode node);
+        void AppendChild(IPropertyViewNode node);
 
         void RemoveAllChilds();
     }

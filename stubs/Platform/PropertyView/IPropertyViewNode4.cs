@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PropertyView
 {
-    public interface IPropertyViewNode4 : PELTELOR.ElreVia.PropertyView.IPropertyViewNode3
+    public interface IPropertyViewNode4 : IPropertyViewNode3
     {
         int AdditionalFlag { get; set; }
     }

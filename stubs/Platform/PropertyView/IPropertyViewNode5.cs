@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.PropertyView
 {
-    public interface IPropertyViewNode5 : PELTELOR.ElreVia.PropertyView.IPropertyViewNode4
+    public interface IPropertyViewNode5 : IPropertyViewNode4
     {
-        PELTELOR.ElreVia.PropertyView.IPropertyViewItem ItemNoClone { get; set; }
+        IPropertyViewItem ItemNoClone { get; set; }
     }
 }

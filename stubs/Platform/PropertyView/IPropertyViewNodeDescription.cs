@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.PropertyView
 {
     public interface IPropertyViewNodeDescription
     {
-        System.Drawing.Color ForeColor { get; }
+        Color ForeColor { get; }
 
-        System.Drawing.Font Font { get; }
+        Font Font { get; }
 
-        System.Drawing.Rectangle Bounds { get; }
+        Rectangle Bounds { get; }
 
         object Value { get; }
 
-        System.Drawing.Color BackColor { get; }
+        Color BackColor { get; }
 
-        System.Windows.Forms.HorizontalAlignment Alignment { get; }
+        HorizontalAlignment Alignment { get; }
     }
 }

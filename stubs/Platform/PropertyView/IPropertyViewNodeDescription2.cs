@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.PropertyView
 {
-    public interface IPropertyViewNodeDescription2 : PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription
+    public interface IPropertyViewNodeDescription2 : IPropertyViewNodeDescription
     {
-        System.Drawing.Rectangle ViewBounds { get; }
+        Rectangle ViewBounds { get; }
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+
 namespace PELTELOR.ElreVia.PropertyView
 {
     public interface IPropertyViewObjectWrapper
     {
         object StandardObject { get; set; }
 
-        System.Collections.ArrayList ArrayListObject { get; set; }
+        ArrayList ArrayListObject { get; set; }
 
-        System.Collections.ArrayList ConvertToArrayObject(object standardObject);
+        ArrayList ConvertToArrayObject(object standardObject);
 
-        object ConvertToStandardObject(System.Collections.ArrayList arrayObject);
+        object ConvertToStandardObject(ArrayList arrayObject);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ProjectCompare;
+
 namespace PELTELOR.ElreVia.PropertyView
 {
     public interface IPropertyViewObjectWrapperGenericDiffTree
     {
-        PELTELOR.ElreVia.ProjectCompare.IDiffGenericNode GetTree(PELTELOR.ElreVia.ProjectCompare.IDiffGenericContentProviderBase provider, PELTELOR.ElreVia.ProjectCompare.IDiffGenericNode parent);
+        IDiffGenericNode GetTree(IDiffGenericContentProviderBase provider, IDiffGenericNode parent);
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.PropertyView
 {
     public interface IPropertyViewRenderer
     {
-        string GetStringRepresentation(PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription desc, int nColumnIndex);
+        string GetStringRepresentation(IPropertyViewNodeDescription desc, int nColumnIndex);
 
-        int GetPreferredWidth(PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription desc, int nColumnIndex, System.Drawing.Graphics g);
+        int GetPreferredWidth(IPropertyViewNodeDescription desc, int nColumnIndex, Graphics g);
 
-        System.Drawing.Rectangle GetEditableArea(PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription desc, int nColumnIndex, System.Drawing.Graphics g);
+        Rectangle GetEditableArea(IPropertyViewNodeDescription desc, int nColumnIndex, Graphics g);
 
-        void DrawCell(PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription desc, int nColumnIndex, System.Drawing.Graphics g);
+        void DrawCell(IPropertyViewNodeDescription desc, int nColumnIndex, Graphics g);
     }
 }

@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+
 namespace PELTELOR.ElreVia.PropertyView
 {
-    public class PropertyViewModelEventArgs : System.EventArgs
+    public class PropertyViewModelEventArgs : EventArgs
     {
-        public PropertyViewModelEventArgs(PELTELOR.ElreVia.PropertyView.IPropertyViewNode[] nodes, System.Collections.ArrayList arlist)
+        public PropertyViewModelEventArgs(IPropertyViewNode[] nodes, ArrayList arlist)
         {
         }
 
-        public PropertyViewModelEventArgs(PELTELOR.ElreVia.PropertyView.IPropertyViewNode[] inNodes, object values, object immediateUpdate)
+        public PropertyViewModelEventArgs(IPropertyViewNode[] inNodes, object values, object immediateUpdate)
         {
         }
         public System.Collections.Generic.IList<object> Values { get; set; }

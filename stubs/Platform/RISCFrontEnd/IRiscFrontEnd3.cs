@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.RISCFrontEnd
 {
-    public interface IRiscFrontEnd3 : PELTELOR.ElreVia.RISCFrontEnd.IRiscFrontEnd2
+    public interface IRiscFrontEnd3 : IRiscFrontEnd2
     {
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.RecipeManObject
 {
     public interface IRecipe
     {
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IRecipeValue[] RecipeValues { get; }
+        IRecipeValue[] RecipeValues { get; }
     }
 }

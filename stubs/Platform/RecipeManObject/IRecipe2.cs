@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.RecipeManObject
 {
-    public interface IRecipe2 : PELTELOR.ElreVia.RecipeManObject.IRecipe
+    public interface IRecipe2 : IRecipe
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IRecipeValue[] RecipeValues { get; }
+        IRecipeValue[] RecipeValues { get; }
 
         int Id { get; }
 

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.RecipeManObject
 {
     public interface IRecipeDefinitionObject
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IRecipeVariableList Variables { get; }
+        IRecipeVariableList Variables { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IRecipeList Recipes { get; }
+        IRecipeList Recipes { get; }
 
-        PELTELOR.ElreVia.RecipeManObject.ISourcePositionHelper SourcePositionHelper { get; }
+        ISourcePositionHelper SourcePositionHelper { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.RecipeManObject
 {
-    public interface IRecipeManObject2 : PELTELOR.ElreVia.RecipeManObject.IRecipeManObject
+    public interface IRecipeManObject2 : IRecipeManObject
     {
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.RecipeManObject
 {
     public interface IRecipeManagerStorageSettings
@@ -7,7 +9,7 @@ namespace PELTELOR.ElreVia.RecipeManObject
 
         string TokenSeparator { get; }
 
-        PELTELOR.ElreVia.Core.RecipeManagerStorageType StorageType { get; }
+        RecipeManagerStorageType StorageType { get; }
 
         string FilePath { get; }
 

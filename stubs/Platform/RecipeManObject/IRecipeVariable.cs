@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.RecipeManObject
 {
     public interface IRecipeVariable
@@ -7,10 +9,10 @@ namespace PELTELOR.ElreVia.RecipeManObject
 
         string TypeAsString { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IRecipeVariableBoundaries Boundaries { get; }
+        IRecipeVariableBoundaries Boundaries { get; }
 
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass Type { get; }
+        TypeClass Type { get; }
     }
 }

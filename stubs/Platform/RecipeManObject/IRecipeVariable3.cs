@@ -1,17 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.RecipeManObject
 {
-    public interface IRecipeVariable3 : PELTELOR.ElreVia.Core.LanguageModel.IRecipeVariable2
+    public interface IRecipeVariable3 : IRecipeVariable2
     {
         string TypeAsString { get; }
 
         int Id { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IRecipeVariableBoundaries Boundaries { get; set; }
+        IRecipeVariableBoundaries Boundaries { get; set; }
 
         string VariableName { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass Type { get; }
+        TypeClass Type { get; }
 
         string Comment { get; set; }
 

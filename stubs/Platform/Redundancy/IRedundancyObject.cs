@@ -1,13 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Redundancy
 {
     public interface IRedundancyObject
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        System.Collections.Generic.IEnumerable<System.Guid> OrderedRegisteredAreas { get; }
+        IEnumerable<Guid> OrderedRegisteredAreas { get; }
 
-        System.Collections.Generic.IList<object> RedundantAreas { get; }
+        IList<object> RedundantAreas { get; }
 
         void RegisterRedundantArea(string startOutputAddress, long size);
     }

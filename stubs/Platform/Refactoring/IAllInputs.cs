@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IAllInputs
     {
-        bool Any(System.Action<object> arg0);
+        bool Any(Action<object> arg0);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IAutomaticRefactoringHelper
     {
-        PELTELOR.ElreVia.Refactoring.AutomaticRefactoringQueryResult TryQueryAndPerformRenameOfObject(System.Guid configContext_Navigator, int projectHandle, System.Guid objectGuid, string newName);
+        AutomaticRefactoringQueryResult TryQueryAndPerformRenameOfObject(Guid configContext_Navigator, int projectHandle, Guid objectGuid, string newName);
     }
 }

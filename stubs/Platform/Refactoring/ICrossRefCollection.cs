@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface ICrossRefCollection : System.Collections.Generic.IEnumerable<object>
+    public interface ICrossRefCollection : IEnumerable<object>
     {
-        PELTELOR.ElreVia.Core.Online.IRefactoringOperation GetOperationFor(PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceNode crossReference);
+        IRefactoringOperation GetOperationFor(ICrossReferenceNode crossReference);
 
-        object this[PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceNode cr] { get; }
+        object this[ICrossReferenceNode cr] { get; }
 
-        System.Collections.Generic.IDictionary<long, PELTELOR.ElreVia.Refactoring.ICrossRefCollection> SplitByPositionId();
+        IDictionary<long, ICrossRefCollection> SplitByPositionId();
 
-        PELTELOR.ElreVia.Refactoring.ICrossRefCollection GetUnion(PELTELOR.ElreVia.Refactoring.ICrossRefCollection crossRefsLine);
+        ICrossRefCollection GetUnion(ICrossRefCollection crossRefsLine);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IFactories
     {
-        PELTELOR.ElreVia.Refactoring.IRefactoringRenamePropertyOperation CreateRenamePropertyOperation(System.Guid parentGuid, string orgPropName, object reason, object newName);
+        IRefactoringRenamePropertyOperation CreateRenamePropertyOperation(Guid parentGuid, string orgPropName, object reason, object newName);
 
-        PELTELOR.ElreVia.Refactoring.IRefactoringRenameSignatureOperation CreateRenameSignatureOperation(System.Guid objectGuid, object refactoringGeneratedSignature, object arg2);
+        IRefactoringRenameSignatureOperation CreateRenameSignatureOperation(Guid objectGuid, object refactoringGeneratedSignature, object arg2);
     }
 }

@@ -1,17 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.NWLObject;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IOldSignature
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator POUType { get; }
+        Operator POUType { get; }
 
-        PELTELOR.ElreVia.NWLObject.IOutputs Outputs { get; }
+        IOutputs Outputs { get; }
 
-        PELTELOR.ElreVia.Refactoring.IAllInputs AllInputs { get; }
+        IAllInputs AllInputs { get; }
 
-        PELTELOR.ElreVia.Refactoring.IAll All { get; }
+        IAll All { get; }
 
         string LibraryPath { get; }
     }

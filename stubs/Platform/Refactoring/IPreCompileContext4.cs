@@ -1,10 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.InterfaceObject;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface IPreCompileContext4 : PELTELOR.ElreVia.InterfaceObject.IPreCompileContext3
+    public interface IPreCompileContext4 : IPreCompileContext3
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.IIdentifierInfo> FindSubelements(System.Guid empty, object arg1, PELTELOR.ElreVia.Core.LanguageModel.FindSubelementsFlags keepImplicits, ref bool bRetain);
+        IEnumerable<IIdentifierInfo> FindSubelements(Guid empty, object arg1, FindSubelementsFlags keepImplicits, ref bool bRetain);
 
-        void CalculateVariableSizes(System.Collections.Generic.List<PELTELOR.ElreVia.Core.LanguageModel.ISignature> linearSigns, System.Collections.Generic.List<PELTELOR.ElreVia.Core.LanguageModel.IVariable> linearVars, ref System.Collections.Generic.List<int> lstSizes);
+        void CalculateVariableSizes(List<ISignature> linearSigns, List<IVariable> linearVars, ref List<int> lstSizes);
     }
 }

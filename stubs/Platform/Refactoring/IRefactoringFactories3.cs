@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface IRefactoringFactories3 : PELTELOR.ElreVia.Refactoring.IRefactoringFactories2
+    public interface IRefactoringFactories3 : IRefactoringFactories2
     {
         object CreateAddVariableOperation(object signature, object variableDeclaration, object reason);
 
-        PELTELOR.ElreVia.Refactoring.IRefactoringRemoveVariableOperation CreateRemoveVariableOperation(object signature, PELTELOR.ElreVia.Core.LanguageModel.IVariable relatedDeclaration, object reason, bool arg3);
+        IRefactoringRemoveVariableOperation CreateRemoveVariableOperation(object signature, IVariable relatedDeclaration, object reason, bool arg3);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IRefactoringHelper
     {
-        bool PerformRefactoringForEmbeddedObjects(PELTELOR.ElreVia.Refactoring.RefactoringExecutionPerformerEventArgs refactoringEvent, PELTELOR.ElreVia.Refactoring.ICrossRefCollection crossReferences, PELTELOR.ElreVia.Core.Objects.IEmbeddedObject[] arg2);
+        bool PerformRefactoringForEmbeddedObjects(RefactoringExecutionPerformerEventArgs refactoringEvent, ICrossRefCollection crossReferences, IEmbeddedObject[] arg2);
 
-        bool CheckRefactoringSupportForEmbeddedObjects(System.Type operation, PELTELOR.ElreVia.Core.Objects.IEmbeddedObject[] arg1);
+        bool CheckRefactoringSupportForEmbeddedObjects(Type operation, IEmbeddedObject[] arg1);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface IRefactoringHelper2 : PELTELOR.ElreVia.Refactoring.IRefactoringHelper
+    public interface IRefactoringHelper2 : IRefactoringHelper
     {
     }
 }

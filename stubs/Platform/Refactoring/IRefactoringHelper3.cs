@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.TextDocument;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface IRefactoringHelper3 : PELTELOR.ElreVia.Refactoring.IRefactoringHelper2
+    public interface IRefactoringHelper3 : IRefactoringHelper2
     {
-        bool PerformStandardOperationForTextSnippet(PELTELOR.ElreVia.Refactoring.RefactoringExecutionPerformerEventArgs refactoringEvent, PELTELOR.ElreVia.Refactoring.ICrossRefCollection crossReferences, System.Guid objectGuid, long position, ref string stPositionY);
+        bool PerformStandardOperationForTextSnippet(RefactoringExecutionPerformerEventArgs refactoringEvent, ICrossRefCollection crossReferences, Guid objectGuid, long position, ref string stPositionY);
 
-        bool PerformStandardOperationForTextDocument(PELTELOR.ElreVia.Refactoring.RefactoringExecutionPerformerEventArgs refactoringEvent, PELTELOR.ElreVia.Refactoring.ICrossRefCollection crossReferences, object objectGuid, PELTELOR.ElreVia.TextDocument.ITextDocument textDocument);
+        bool PerformStandardOperationForTextDocument(RefactoringExecutionPerformerEventArgs refactoringEvent, ICrossRefCollection crossReferences, object objectGuid, ITextDocument textDocument);
 
-        bool SupportsStandardOperationForText(System.Type operation);
+        bool SupportsStandardOperationForText(Type operation);
 
-        PELTELOR.ElreVia.Refactoring.ICrossRefCollection CreateCrossRefCollection(PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceNode[] arg0, object arg1);
+        ICrossRefCollection CreateCrossRefCollection(ICrossReferenceNode[] arg0, object arg1);
     }
 }

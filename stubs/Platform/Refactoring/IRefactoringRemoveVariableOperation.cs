@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IRefactoringRemoveVariableOperation
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable Variable { get; }
+        IVariable Variable { get; }
 
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; }
+        ISignature Signature { get; }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IRefactoringRenameLanguageModelProvidingObjectOperation
@@ -9,8 +12,8 @@ namespace PELTELOR.ElreVia.Refactoring
 
         object OldName { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub MetaObjectStub { get; }
+        IMetaObjectStub MetaObjectStub { get; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IRefactoringRenameOperation
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.Refactoring
 
         string NewName { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; }
+        ISignature Signature { get; }
     }
 }

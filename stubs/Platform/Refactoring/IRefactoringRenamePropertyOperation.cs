@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IRefactoringRenamePropertyOperation
@@ -7,10 +9,10 @@ namespace PELTELOR.ElreVia.Refactoring
 
         string OldName { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature Setter { get; }
+        ISignature Setter { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature Getter { get; }
+        ISignature Getter { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; }
+        ISignature Signature { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IRefactoringReorderVariablesOperation
     {
-        System.Collections.Generic.IList<object> NewOrder { get; }
+        IList<object> NewOrder { get; }
     }
 }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IRefactoringService
     {
-        PELTELOR.ElreVia.Refactoring.IRefactoringHelper Helper { get; }
+        IRefactoringHelper Helper { get; }
 
-        PELTELOR.ElreVia.Refactoring.IFactories Factories { get; }
+        IFactories Factories { get; }
 
-        PELTELOR.ElreVia.Refactoring.IAutomaticRefactoringHelper AutomaticRefactoringHelper { get; }
-        event System.EventHandler<PELTELOR.ElreVia.Refactoring.RefactoringCommittedEventArgs> RefactoringCommitted;
+        IAutomaticRefactoringHelper AutomaticRefactoringHelper { get; }
+        event EventHandler<RefactoringCommittedEventArgs> RefactoringCommitted;
     }
 }

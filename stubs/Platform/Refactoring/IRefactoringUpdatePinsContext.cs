@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IRefactoringUpdatePinsContext
     {
-        PELTELOR.ElreVia.Refactoring.IOldSignature OldSignature { get; }
+        IOldSignature OldSignature { get; }
     }
 }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public class RefactoringCollectDependingRefactoringsEventArgs : System.EventArgs
+    public class RefactoringCollectDependingRefactoringsEventArgs : EventArgs
     {
         public object Operation { get; set; }
 
         public void AddOperation(object variableOp)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

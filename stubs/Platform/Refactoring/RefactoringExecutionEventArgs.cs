@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public class RefactoringExecutionEventArgs : System.EventArgs
+    public class RefactoringExecutionEventArgs : EventArgs
     {
         public object DestinationProject { get; set; }
 
-        public void MarkAsFailure(object objectGuid, System.Exception e)
+        public void MarkAsFailure(object objectGuid, Exception e)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

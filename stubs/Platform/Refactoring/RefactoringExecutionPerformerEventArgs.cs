@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public class RefactoringExecutionPerformerEventArgs : System.EventArgs
+    public class RefactoringExecutionPerformerEventArgs : EventArgs
     {
     }
 }

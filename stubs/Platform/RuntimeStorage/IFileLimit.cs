@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.RuntimeStorage
 {
     public interface IFileLimit
     {
-        PELTELOR.ElreVia.RuntimeStorage.FileLimit Type { get; }
+        FileLimit Type { get; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.RuntimeStorage
 {
-    public interface IStorageSizeLimit : PELTELOR.ElreVia.RuntimeStorage.IFileLimit
+    public interface IStorageSizeLimit : IFileLimit
     {
-        PELTELOR.ElreVia.Core.Components.StorageSizeUnit Unit { get; set; }
+        StorageSizeUnit Unit { get; set; }
 
         ulong Size { get; set; }
     }

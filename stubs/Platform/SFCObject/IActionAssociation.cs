@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.SFCObject
 {
     public interface IActionAssociation
     {
-        void Accept(PELTELOR.ElreVia.SFCObject.ISFCElementVisitor arg0);
+        void Accept(ISFCElementVisitor arg0);
     }
 }

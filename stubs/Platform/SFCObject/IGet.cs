@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.SFCObject
 {
     public interface IGet
     {
-        object GetAvailableToolBoxItems(bool arg0, System.Collections.Hashtable htAvailableTargetVisualElements, System.Collections.Hashtable htNotAvailableTargetVisualElements, System.Collections.Hashtable htInverseAvailableTargetVisualElements, PELTELOR.ElreVia.Core.Objects.IMetaObject metaObject);
+        object GetAvailableToolBoxItems(bool arg0, Hashtable htAvailableTargetVisualElements, Hashtable htNotAvailableTargetVisualElements, Hashtable htInverseAvailableTargetVisualElements, IMetaObject metaObject);
 
-        void Accept(PELTELOR.ElreVia.SFCObject.ISFCElementVisitor arg0);
+        void Accept(ISFCElementVisitor arg0);
     }
 }

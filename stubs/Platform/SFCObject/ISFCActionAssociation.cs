@@ -1,17 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.SFCObject
 {
-    public interface ISFCActionAssociation : PELTELOR.ElreVia.SFCObject.ISFCElement
+    public interface ISFCActionAssociation : ISFCElement
     {
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute Name { get; }
+        ISFCAttribute Name { get; }
 
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute Qualifier { get; }
+        ISFCAttribute Qualifier { get; }
 
         object Id { get; }
 
         string VariableName { get; }
 
-        PELTELOR.ElreVia.SFCObject.ISymbol Symbol { get; }
+        ISymbol Symbol { get; }
 
         string GetVariableType(string stNamespace);
     }

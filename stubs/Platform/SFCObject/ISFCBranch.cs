@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.SFCObject
 {
-    public interface ISFCBranch : PELTELOR.ElreVia.SFCObject.ISFCElement
+    public interface ISFCBranch : ISFCElement
     {
         int SegmentCount { get; }
 
@@ -11,8 +12,8 @@ namespace PELTELOR.ElreVia.SFCObject
 
         long Id { get; set; }
 
-        PELTELOR.ElreVia.SFCObject.ISFCSegment GetSegment(int i);
+        ISFCSegment GetSegment(int i);
 
-        void Accept(PELTELOR.ElreVia.SFCObject.ISFCElementVisitor sfcvisitor);
+        void Accept(ISFCElementVisitor sfcvisitor);
     }
 }

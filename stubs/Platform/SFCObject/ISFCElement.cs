@@ -1,20 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.SFCObject
 {
-    public interface ISFCElement : PELTELOR.ElreVia.Core.ISFCSegmentElement
+    public interface ISFCElement : ISFCSegmentElement
     {
         long Id { get; set; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.SFCObject.ISFCAttribute> Attributes { get; }
+        IEnumerable<ISFCAttribute> Attributes { get; }
 
         string VariableName { get; }
 
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute Name { get; set; }
+        ISFCAttribute Name { get; set; }
 
         PELTELOR.ElreVia.Utilities.IComment Comment { get; }
 
         string GetVariableType(string stNamespace);
 
-        void Accept(PELTELOR.ElreVia.SFCObject.ISFCElementVisitor finder2);
+        void Accept(ISFCElementVisitor finder2);
     }
 }

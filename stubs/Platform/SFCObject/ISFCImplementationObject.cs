@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.SFCObject
 {
     public interface ISFCImplementationObject
     {
         object IDVOID { get; }
 
-        PELTELOR.ElreVia.SFCObject.IRoot Root { get; }
+        IRoot Root { get; }
 
-        PELTELOR.ElreVia.Utilities.ISFCAttributeDescription GetAttributeDescription(object attributeId);
+        ISFCAttributeDescription GetAttributeDescription(object attributeId);
 
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute FindItem(object idParent);
+        ISFCAttribute FindItem(object idParent);
 
-        PELTELOR.ElreVia.SFCObject.ISFCElement GetElement(PELTELOR.ElreVia.SFCObject.ISFCAttribute attribute);
+        ISFCElement GetElement(ISFCAttribute attribute);
     }
 }

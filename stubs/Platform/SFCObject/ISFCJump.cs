@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.SFCObject
 {
-    public interface ISFCJump : PELTELOR.ElreVia.SFCObject.ISFCElement
+    public interface ISFCJump : ISFCElement
     {
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute Name { get; }
+        ISFCAttribute Name { get; }
 
         long Id { get; set; }
 

@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.SFCObject
 {
-    public interface ISFCSegment : PELTELOR.ElreVia.SFCObject.ISFCElement
+    public interface ISFCSegment : ISFCElement
     {
         int ElementCount { get; }
 
         int Count { get; }
 
-        PELTELOR.ElreVia.Core.ISFCSegmentElement GetElement(int idx);
+        ISFCSegmentElement GetElement(int idx);
 
-        PELTELOR.ElreVia.SFCObject.IGet Get(int idx);
+        IGet Get(int idx);
 
-        void Accept(PELTELOR.ElreVia.SFCObject.ISFCElementVisitor sfcvisitor);
+        void Accept(ISFCElementVisitor sfcvisitor);
     }
 }

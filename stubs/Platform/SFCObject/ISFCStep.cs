@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.SFCObject
 {
-    public interface ISFCStep : PELTELOR.ElreVia.SFCObject.ISFCElement
+    public interface ISFCStep : ISFCElement
     {
         int ActionCount { get; }
 
@@ -9,21 +10,21 @@ namespace PELTELOR.ElreVia.SFCObject
 
         bool InitStep { get; set; }
 
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute MinTime { get; }
+        ISFCAttribute MinTime { get; }
 
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute MainAction { get; }
+        ISFCAttribute MainAction { get; }
 
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute ExitAction { get; }
+        ISFCAttribute ExitAction { get; }
 
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute EntryAction { get; }
+        ISFCAttribute EntryAction { get; }
 
         long Id { get; set; }
 
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute MaxTime { get; }
+        ISFCAttribute MaxTime { get; }
 
         string VariableName { get; }
 
-        PELTELOR.ElreVia.SFCObject.ISFCActionAssociation GetActionAssociation(int idx);
+        ISFCActionAssociation GetActionAssociation(int idx);
 
         string GetVariableType(string stNamespace);
     }

@@ -1,26 +1,30 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.SFCObject
 {
-    public interface ISFCStep2 : PELTELOR.ElreVia.SFCObject.ISFCStep
+    public interface ISFCStep2 : ISFCStep
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Objects.IObjectProperty> EmbeddedExitActionProperties { get; }
+        IList<IObjectProperty> EmbeddedExitActionProperties { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IObject EmbeddedExitAction { get; set; }
+        IObject EmbeddedExitAction { get; set; }
 
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute ExitAction { get; }
+        ISFCAttribute ExitAction { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Objects.IObjectProperty> EmbeddedEntryActionProperties { get; }
+        IList<IObjectProperty> EmbeddedEntryActionProperties { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IObject EmbeddedEntryAction { get; set; }
+        IObject EmbeddedEntryAction { get; set; }
 
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute EntryAction { get; }
+        ISFCAttribute EntryAction { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Objects.IObjectProperty> EmbeddedMainActionProperties { get; }
+        IList<IObjectProperty> EmbeddedMainActionProperties { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IObject EmbeddedMainAction { get; set; }
+        IObject EmbeddedMainAction { get; set; }
 
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute MainAction { get; }
+        ISFCAttribute MainAction { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IAttribute GetAttribute(object attributeId);
+        IAttribute GetAttribute(object attributeId);
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.SFCObject
 {
-    public interface ISFCTransition2 : PELTELOR.ElreVia.SFCObject.ISFCTransition
+    public interface ISFCTransition2 : ISFCTransition
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Objects.IObjectProperty> EmbeddedTransitionProperties { get; }
+        IList<IObjectProperty> EmbeddedTransitionProperties { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IObject EmbeddedTransition { get; set; }
+        IObject EmbeddedTransition { get; set; }
 
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute Name { get; }
+        ISFCAttribute Name { get; }
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.STObject
 {
     public class BreakpointCollector
     {
-        public static void Run(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU pou, out long[] posArray, out int[] lenArray)
+        public static void Run(ICompiledPOU pou, out long[] posArray, out int[] lenArray)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia.TextDocument;
+
 namespace PELTELOR.ElreVia.STObject
 {
-    public interface ISTImplementationObject : PELTELOR.ElreVia.ImplementationObject.IImplementationObject, PELTELOR.ElreVia.Core.Objects.IEmbeddedObject
+    public interface ISTImplementationObject : IImplementationObject, IEmbeddedObject
     {
-        PELTELOR.ElreVia.TextDocument.ITextDocument TextDocument { get; }
+        ITextDocument TextDocument { get; }
         string GetPositionText(long nObjId);
         string GetImplementationSnippet();
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.ScriptEngine
 {
     public class StringsCategory
     {
-        public StringsCategory(System.Collections.Generic.IEnumerable<string> allPaths, object inpCat_Apps)
+        public StringsCategory(IEnumerable<string> allPaths, object inpCat_Apps)
         {
         }
     }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.SymbolConfigObject
 {
     public interface ISymbolConfigObject
     {
-        PELTELOR.ElreVia.SymbolConfigObject.ISelectedTypes SelectedTypes { get; }
+        ISelectedTypes SelectedTypes { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Utilities.ISymbolConfigSignature> SelectedSignatures { get; }
+        IList<ISymbolConfigSignature> SelectedSignatures { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.ISymbolConfigSignature> GetAvailableTopLevelSignatures(bool bForceCompile);
+        IEnumerable<ISymbolConfigSignature> GetAvailableTopLevelSignatures(bool bForceCompile);
     }
 }

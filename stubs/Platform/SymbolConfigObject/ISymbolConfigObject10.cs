@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.SymbolConfigObject
 {
-    public interface ISymbolConfigObject10 : PELTELOR.ElreVia.SymbolConfigObject.ISymbolConfigObject9
+    public interface ISymbolConfigObject10 : ISymbolConfigObject9
     {
-        PELTELOR.ElreVia.SymbolConfigObject.IEffectiveContentFeatureFlags EffectiveContentFeatureFlags { get; }
+        IEffectiveContentFeatureFlags EffectiveContentFeatureFlags { get; }
     }
 }

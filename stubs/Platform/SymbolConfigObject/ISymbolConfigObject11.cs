@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.SymbolConfigObject
 {
-    public interface ISymbolConfigObject11 : PELTELOR.ElreVia.SymbolConfigObject.ISymbolConfigObject10
+    public interface ISymbolConfigObject11 : ISymbolConfigObject10
     {
         object GetSymbolconfigurationXsd();
     }

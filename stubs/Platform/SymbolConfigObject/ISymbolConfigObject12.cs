@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.SymbolConfigObject
 {
-    public interface ISymbolConfigObject12 : PELTELOR.ElreVia.SymbolConfigObject.ISymbolConfigObject11
+    public interface ISymbolConfigObject12 : ISymbolConfigObject11
     {
         bool IsBelowDeviceApplication { get; }
 

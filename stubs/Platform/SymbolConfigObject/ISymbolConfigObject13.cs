@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.SymbolConfigObject
 {
-    public interface ISymbolConfigObject13 : PELTELOR.ElreVia.SymbolConfigObject.ISymbolConfigObject12
+    public interface ISymbolConfigObject13 : ISymbolConfigObject12
     {
         bool GenerateAsSeparateApplication { get; }
 
-        void GetOpcUaTargetSettings(out PELTELOR.ElreVia.Utilities.SymbolConfigOpcUaTargetSetting supportedTransports, out PELTELOR.ElreVia.Utilities.SymbolConfigOpcUaTargetSetting supportedFeatureFlags);
+        void GetOpcUaTargetSettings(out SymbolConfigOpcUaTargetSetting supportedTransports, out SymbolConfigOpcUaTargetSetting supportedFeatureFlags);
 
-        void GetOpcUaTargetSettings(out PELTELOR.ElreVia.Utilities.SymbolConfigOpcUaTargetSetting symbolConfigOpcUaTargetSetting, out PELTELOR.ElreVia.Utilities.SymbolConfigOpcUaTargetSetting symbolConfigOpcUaCallTargetSetting, object arg2);
+        void GetOpcUaTargetSettings(out SymbolConfigOpcUaTargetSetting symbolConfigOpcUaTargetSetting, out SymbolConfigOpcUaTargetSetting symbolConfigOpcUaCallTargetSetting, object arg2);
     }
 }

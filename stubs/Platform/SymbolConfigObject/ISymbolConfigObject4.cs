@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.SymbolConfigObject
 {
-    public interface ISymbolConfigObject4 : PELTELOR.ElreVia.SymbolConfigObject.ISymbolConfigObject3
+    public interface ISymbolConfigObject4 : ISymbolConfigObject3
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.SymbolConfigObject
 {
-    public interface ISymbolConfigObject5 : PELTELOR.ElreVia.SymbolConfigObject.ISymbolConfigObject4
+    public interface ISymbolConfigObject5 : ISymbolConfigObject4
     {
         bool ExportCommentsInXML { get; }
     }

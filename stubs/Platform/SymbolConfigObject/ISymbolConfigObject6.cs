@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.SymbolConfigObject
 {
-    public interface ISymbolConfigObject6 : PELTELOR.ElreVia.SymbolConfigObject.ISymbolConfigObject5
+    public interface ISymbolConfigObject6 : ISymbolConfigObject5
     {
         bool SupportOPCUA { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.SymbolConfigObject
 {
-    public interface ISymbolConfigObject7 : PELTELOR.ElreVia.SymbolConfigObject.ISymbolConfigObject6
+    public interface ISymbolConfigObject7 : ISymbolConfigObject6
     {
     }
 }

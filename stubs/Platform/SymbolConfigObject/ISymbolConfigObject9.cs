@@ -1,14 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.SymbolConfigObject
 {
-    public interface ISymbolConfigObject9 : PELTELOR.ElreVia.Core.Objects.ISymbolConfigObject8
+    public interface ISymbolConfigObject9 : ISymbolConfigObject8
     {
         bool EnableDirectIoAccessSetting { get; }
 
         object CheckEffectiveDirectIoAccess();
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.ISymbolConfigSignature> GetAvailableTopLevelSignatures(bool bForceCompile, ref PELTELOR.ElreVia.Core.Objects.ICompileContext17 comCon);
+        IEnumerable<ISymbolConfigSignature> GetAvailableTopLevelSignatures(bool bForceCompile, ref ICompileContext17 comCon);
 
-        PELTELOR.ElreVia.Core.VariableUsingOrMappingState CalculateVariableUsageAndMappingState(PELTELOR.ElreVia.Core.LanguageModel.IVariable4 compilerVariable, object compilerSignature, object lastSeenCompileContext);
+        VariableUsingOrMappingState CalculateVariableUsageAndMappingState(IVariable4 compilerVariable, object compilerSignature, object lastSeenCompileContext);
     }
 }

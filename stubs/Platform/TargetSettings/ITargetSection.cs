@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.TargetSettings
 {
     public interface ITargetSection
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.TargetSettings.ITargetSetting> Settings { get; }
+        IEnumerable<ITargetSetting> Settings { get; }
 
         string Name { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.TargetSettings.ITargetSection> SubSections { get; }
+        IEnumerable<ITargetSection> SubSections { get; }
     }
 }

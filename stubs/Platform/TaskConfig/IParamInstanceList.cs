@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface IParamInstanceList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.TaskConfig.IParamInstance>
+    public interface IParamInstanceList : IEnumerable<IParamInstance>
     {
-        PELTELOR.ElreVia.TaskConfig.IParamInstance AddNewParameter();
+        IParamInstance AddNewParameter();
 
         object FindParameter(string name);
 
-        void Remove(PELTELOR.ElreVia.TaskConfig.IParamInstance instance);
+        void Remove(IParamInstance instance);
 
-        PELTELOR.ElreVia.TaskConfig.IParamInstanceList ShallowCopy();
+        IParamInstanceList ShallowCopy();
     }
 }

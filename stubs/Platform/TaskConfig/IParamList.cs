@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface IParamList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.TaskConfig.IParameterBase>
+    public interface IParamList : IEnumerable<IParameterBase>
     {
         object FindParameter(string stName);
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
     public interface IProfilerManager
     {
-        PELTELOR.ElreVia.Core.IProfiler GetProfiler(object parentObjectGuid, int nProjectHandle);
+        IProfiler GetProfiler(object parentObjectGuid, int nProjectHandle);
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
     public interface ISysEvent
@@ -17,7 +18,7 @@ namespace PELTELOR.ElreVia.TaskConfig
 
         short Position { get; set; }
 
-        bool IsEqualEvent(PELTELOR.ElreVia.TaskConfig.ISysEvent sysevent);
+        bool IsEqualEvent(ISysEvent sysevent);
 
         string GetCallCounterVariable();
 

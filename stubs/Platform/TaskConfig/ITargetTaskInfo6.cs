@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface ITargetTaskInfo6 : PELTELOR.ElreVia.Core.Objects.ITargetTaskInfo5
+    public interface ITargetTaskInfo6 : ITargetTaskInfo5
     {
-        System.Collections.Generic.ICollection<string> SystemEventLibraries { get; }
+        ICollection<string> SystemEventLibraries { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.TaskConfig.ISysEvent> SystemEventList { get; }
+        ICollection<ISysEvent> SystemEventList { get; }
     }
 }

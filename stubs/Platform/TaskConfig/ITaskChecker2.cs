@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface ITaskChecker2 : PELTELOR.ElreVia.TaskConfig.ITaskChecker
+    public interface ITaskChecker2 : ITaskChecker
     {
     }
 }

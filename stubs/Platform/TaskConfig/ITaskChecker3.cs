@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface ITaskChecker3 : PELTELOR.ElreVia.TaskConfig.ITaskChecker2
+    public interface ITaskChecker3 : ITaskChecker2
     {
         bool ScanDurationUs(string systemTick, out uint systemtickus);
 

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
     public interface ITaskConfigObject
     {
-        PELTELOR.ElreVia.TaskConfig.ITaskObject[] Tasks { get; }
+        ITaskObject[] Tasks { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.TaskConfig.IChecker Checker { get; }
+        IChecker Checker { get; }
     }
 }

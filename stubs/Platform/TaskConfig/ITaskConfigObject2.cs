@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface ITaskConfigObject2 : PELTELOR.ElreVia.TaskConfig.ITaskConfigObject
+    public interface ITaskConfigObject2 : ITaskConfigObject
     {
-        PELTELOR.ElreVia.Core.Objects.ITargetTaskInfo GetITargetTaskInfo();
+        ITargetTaskInfo GetITargetTaskInfo();
     }
 }

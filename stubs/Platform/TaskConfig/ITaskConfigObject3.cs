@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface ITaskConfigObject3 : PELTELOR.ElreVia.TaskConfig.ITaskConfigObject2
+    public interface ITaskConfigObject3 : ITaskConfigObject2
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        System.Collections.Generic.List<string> ExternalEvents { get; }
+        List<string> ExternalEvents { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface ITaskConfigObject4 : PELTELOR.ElreVia.TaskConfig.ITaskConfigObject3
+    public interface ITaskConfigObject4 : ITaskConfigObject3
     {
-        System.Collections.Generic.List<PELTELOR.ElreVia.TaskConfig.ISysEvent> SystemEventList { get; set; }
+        List<ISysEvent> SystemEventList { get; set; }
     }
 }

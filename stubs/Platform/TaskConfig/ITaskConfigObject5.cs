@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface ITaskConfigObject5 : PELTELOR.ElreVia.TaskConfig.ITaskConfigObject4
+    public interface ITaskConfigObject5 : ITaskConfigObject4
     {
-        System.Collections.Generic.IEnumerable<string> ExternalEvents { get; }
+        IEnumerable<string> ExternalEvents { get; }
 
         void AddExternalEvent(string arg0);
 

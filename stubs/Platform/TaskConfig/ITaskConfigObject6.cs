@@ -1,13 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface ITaskConfigObject6 : PELTELOR.ElreVia.TaskConfig.ITaskConfigObject5
+    public interface ITaskConfigObject6 : ITaskConfigObject5
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        System.Collections.Generic.IList<System.Guid> ParentTasks { get; }
+        IList<Guid> ParentTasks { get; }
 
-        void RegisterParentTasks(System.Guid[] guidsToRegister, System.Guid guidApplication);
+        void RegisterParentTasks(Guid[] guidsToRegister, Guid guidApplication);
 
         void UnregisterParentTasks();
     }

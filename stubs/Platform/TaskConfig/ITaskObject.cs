@@ -1,17 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface ITaskObject : PELTELOR.ElreVia.Core.Objects.IObject
+    public interface ITaskObject : IObject
     {
-        PELTELOR.ElreVia.TaskConfig.IParamInstanceList CustomParameters { get; }
+        IParamInstanceList CustomParameters { get; }
 
-        PELTELOR.ElreVia.TaskConfig.IParamInstanceList EventParameters { get; }
+        IParamInstanceList EventParameters { get; }
 
-        PELTELOR.ElreVia.TaskConfig.IParamInstanceList IntervalParameters { get; }
+        IParamInstanceList IntervalParameters { get; }
 
-        PELTELOR.ElreVia.TaskConfig.IParamInstanceList ExternalEventParameters { get; }
+        IParamInstanceList ExternalEventParameters { get; }
 
-        PELTELOR.ElreVia.TaskConfig.IParamInstanceList FreewheelingParameters { get; }
+        IParamInstanceList FreewheelingParameters { get; }
 
         string Priority { get; set; }
 
@@ -19,13 +22,13 @@ namespace PELTELOR.ElreVia.TaskConfig
 
         string Interval { get; set; }
 
-        PELTELOR.ElreVia.TaskConfig.KindOfTask KindOf { get; set; }
+        KindOfTask KindOf { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
         PELTELOR.ElreVia.TaskConfig.IWatchdog Watchdog { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.TaskConfig.IPouObject> POUs { get; }
+        IList<IPouObject> POUs { get; }
 
         string Name { get; }
 
@@ -33,6 +36,6 @@ namespace PELTELOR.ElreVia.TaskConfig
 
         string ExternalEvent { get; set; }
 
-        PELTELOR.ElreVia.TaskConfig.IPouObject CreatePOU(string stPou);
+        IPouObject CreatePOU(string stPou);
     }
 }

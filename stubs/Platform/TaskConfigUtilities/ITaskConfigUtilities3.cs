@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.TaskConfigUtilities
 {
-    public interface ITaskConfigUtilities3 : PELTELOR.ElreVia.TaskConfigUtilities.ITaskConfigUtilities2
+    public interface ITaskConfigUtilities3 : ITaskConfigUtilities2
     {
         void RemovePou(string pOU_TO_CALL_IN_TASK, bool arg1);
 
@@ -9,6 +11,6 @@ namespace PELTELOR.ElreVia.TaskConfigUtilities
 
         void AddTask(string pOU_TO_CALL_IN_TASK, string arg1, string arg2, int arg3, bool arg4, bool arg5);
 
-        void Initialize(int iProjectHandle, System.Guid guidAlarmConfiguration);
+        void Initialize(int iProjectHandle, Guid guidAlarmConfiguration);
     }
 }

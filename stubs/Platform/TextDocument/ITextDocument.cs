@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TextDocument
 {
     public interface ITextDocument
@@ -27,7 +29,7 @@ namespace PELTELOR.ElreVia.TextDocument
 
         int GetLineLength(int nLineIndex);
 
-        void SetUniqueIdGenerator(PELTELOR.ElreVia.Core.Objects.IUniqueIdGenerator uniqueIdGenerator);
+        void SetUniqueIdGenerator(IUniqueIdGenerator uniqueIdGenerator);
 
         int GetLineEndOffset(int line);
     }

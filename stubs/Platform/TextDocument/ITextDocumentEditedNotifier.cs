@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.TextDocument
 {
     public interface ITextDocumentEditedNotifier
     {
-        event System.EventHandler TextDocumentEdited;
+        event EventHandler TextDocumentEdited;
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TextList
 {
     public interface IGlobalTextListSearcher
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub SearchForTextList(string stGroupName, out bool bWasComposite, out string stGroupIndex);
+        IMetaObjectStub SearchForTextList(string stGroupName, out bool bWasComposite, out string stGroupIndex);
 
-        void Initialize(int iProjectHandle, System.Guid objectGuid, bool bApplicationGuid);
+        void Initialize(int iProjectHandle, Guid objectGuid, bool bApplicationGuid);
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.TextList
 {
     public interface ITextListEnumerationInfo
     {
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; set; }
+        IType Type { get; set; }
 
-        void Initialize(string name, PELTELOR.ElreVia.Core.LanguageModel.IType type);
+        void Initialize(string name, IType type);
     }
 }

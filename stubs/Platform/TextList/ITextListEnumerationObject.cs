@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VarDeclObject;
+
 namespace PELTELOR.ElreVia.TextList
 {
     public interface ITextListEnumerationObject
     {
-        PELTELOR.ElreVia.VarDeclObject.IVarDeclObject Interface { get; set; }
-        PELTELOR.ElreVia.Core.Objects.IUniqueIdGenerator UniqueIdGenerator { get; }
+        IVarDeclObject Interface { get; set; }
+        IUniqueIdGenerator UniqueIdGenerator { get; }
     }
 }

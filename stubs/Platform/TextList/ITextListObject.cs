@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TextList
 {
     public interface ITextListObject
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        System.Collections.ArrayList Languages { get; set; }
+        ArrayList Languages { get; set; }
 
-        PELTELOR.ElreVia.TextList.ITextListRow GetTextListRowAt(int i);
+        ITextListRow GetTextListRowAt(int i);
 
         bool ContainsText(string stText, int nColumnIndex, out int nPos);
 
@@ -17,7 +20,7 @@ namespace PELTELOR.ElreVia.TextList
 
         string GetTextFromID(string stId, string stLang);
 
-        void Import(string stData, PELTELOR.ElreVia.TextList.TextListFileType fileType);
+        void Import(string stData, TextListFileType fileType);
 
         void Dump(object streamWriter);
 

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TextList
 {
-    public interface ITextListObject2 : PELTELOR.ElreVia.TextList.ITextListObject, PELTELOR.ElreVia.Core.Objects.IObject
+    public interface ITextListObject2 : ITextListObject, IObject
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.TextList.ITextListRow GetTextListRowAt(int i);
+        ITextListRow GetTextListRowAt(int i);
 
         void AddLanguage(string language);
 
@@ -13,7 +15,7 @@ namespace PELTELOR.ElreVia.TextList
 
         void RemoveRow(int i);
 
-        void InsertRow(PELTELOR.ElreVia.TextList.ITextListRow row, int nRow);
+        void InsertRow(ITextListRow row, int nRow);
 
         void AddEmptyRow();
     }

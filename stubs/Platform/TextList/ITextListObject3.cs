@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.TextList
 {
-    public interface ITextListObject3 : PELTELOR.ElreVia.TextList.ITextListObject2
+    public interface ITextListObject3 : ITextListObject2
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+
 namespace PELTELOR.ElreVia.TextList
 {
-    public interface ITextListObject4 : PELTELOR.ElreVia.TextList.ITextListObject3
+    public interface ITextListObject4 : ITextListObject3
     {
-        void Dump(System.IO.TextWriter textwriter, char cSeparator);
+        void Dump(TextWriter textwriter, char cSeparator);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.TextList
 {
-    public interface ITextListObject5 : PELTELOR.ElreVia.TextList.ITextListObject4
+    public interface ITextListObject5 : ITextListObject4
     {
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.TextList
 {
     public interface ITextListObjectChangeNotifier
     {
-        void RaiseTextListRowChanged(object sender, PELTELOR.ElreVia.TextList.TextListRowChangedEventArgs e);
+        void RaiseTextListRowChanged(object sender, TextListRowChangedEventArgs e);
     }
 }

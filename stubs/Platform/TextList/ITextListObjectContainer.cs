@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.TextList
 {
     public interface ITextListObjectContainer
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.ITextListObjectImplementation> TextListObjectImplementations { get; }
+        IEnumerable<ITextListObjectImplementation> TextListObjectImplementations { get; }
     }
 }

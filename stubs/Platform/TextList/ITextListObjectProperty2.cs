@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.TextList
 {
-    public interface ITextListObjectProperty2 : PELTELOR.ElreVia.TextList.ITextListObjectProperty
+    public interface ITextListObjectProperty2 : ITextListObjectProperty
     {
     }
 }

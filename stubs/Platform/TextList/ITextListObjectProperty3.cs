@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.TextList
 {
-    public interface ITextListObjectProperty3 : PELTELOR.ElreVia.TextList.ITextListObjectProperty2
+    public interface ITextListObjectProperty3 : ITextListObjectProperty2
     {
         bool Internal { get; }
     }

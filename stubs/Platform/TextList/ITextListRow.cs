@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+
 namespace PELTELOR.ElreVia.TextList
 {
     public interface ITextListRow
     {
         string ID { get; set; }
 
-        System.Collections.ArrayList LanguageTexts { get; set; }
+        ArrayList LanguageTexts { get; set; }
 
         string Default { get; set; }
 

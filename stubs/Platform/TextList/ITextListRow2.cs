@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+
 namespace PELTELOR.ElreVia.TextList
 {
-    public interface ITextListRow2 : PELTELOR.ElreVia.TextList.ITextListRow
+    public interface ITextListRow2 : ITextListRow
     {
-        System.Collections.ArrayList LanguageTexts { get; set; }
+        ArrayList LanguageTexts { get; set; }
 
-        PELTELOR.ElreVia.TextList.ITextListObject2 OwningTextList { get; set; }
+        ITextListObject2 OwningTextList { get; set; }
 
         string Default { get; set; }
 

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.TextList
 {
-    public class TextListNotFoundException : System.Exception
+    public class TextListNotFoundException : Exception
     {
         public TextListNotFoundException() { }
 
         public TextListNotFoundException(string message) : base(message) { }
 
-        public TextListNotFoundException(string message, System.Exception innerException) : base(message, innerException) { }
+        public TextListNotFoundException(string message, Exception innerException) : base(message, innerException) { }
         public object TextListName { get; set; }
     }
 }

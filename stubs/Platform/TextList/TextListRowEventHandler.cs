@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.TextList
 {
-    public delegate void TextListRowEventHandler(object sender, System.EventArgs e);
+    public delegate void TextListRowEventHandler(object sender, EventArgs e);
 }

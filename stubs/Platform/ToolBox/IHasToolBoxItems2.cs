@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ToolBox
 {
-    public interface IHasToolBoxItems2 : PELTELOR.ElreVia.ToolBox.IHasToolBoxItems
+    public interface IHasToolBoxItems2 : IHasToolBoxItems
     {
     }
 }

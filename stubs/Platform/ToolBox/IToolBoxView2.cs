@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.ToolBox
 {
-    public interface IToolBoxView2 : PELTELOR.ElreVia.ToolBox.IToolBoxView
+    public interface IToolBoxView2 : IToolBoxView
     {
-        event System.EventHandler SelectedTabChanged;
+        event EventHandler SelectedTabChanged;
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Trace
 {
-    public interface IDeviceTraceManager3 : PELTELOR.ElreVia.Trace.IDeviceTraceManager2
+    public interface IDeviceTraceManager3 : IDeviceTraceManager2
     {
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Trace
 {
-    public interface IDeviceTraceManager4 : PELTELOR.ElreVia.Trace.IDeviceTraceManager3
+    public interface IDeviceTraceManager4 : IDeviceTraceManager3
     {
         bool ReadPacket3(object tmp, ulong ulPacketTimeStamp);
 
@@ -17,6 +19,6 @@ namespace PELTELOR.ElreVia.Trace
 
         object ReadPacketConfig(string stRecordName);
 
-        System.Collections.Generic.List<string> ReadPacketList();
+        List<string> ReadPacketList();
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.Trace
 {
     public interface ITraceDefaultConfiguration
     {
-        PELTELOR.ElreVia.TraceObject.IAppearanceSettings GetDefaultAppearance();
+        IAppearanceSettings GetDefaultAppearance();
 
-        void SetDefaultAppearance(PELTELOR.ElreVia.TraceObject.IAppearanceSettings settingsDefault);
+        void SetDefaultAppearance(IAppearanceSettings settingsDefault);
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
     public interface IAxisSettings
@@ -9,18 +11,18 @@ namespace PELTELOR.ElreVia.TraceObject
 
         double Range { get; set; }
 
-        PELTELOR.ElreVia.TraceObject.EAxisScaleMode Mode { get; set; }
+        EAxisScaleMode Mode { get; set; }
 
         double MinVal { get; set; }
 
         double MaxVal { get; set; }
 
-        System.Drawing.Color GridColor { get; set; }
+        Color GridColor { get; set; }
 
-        PELTELOR.ElreVia.TraceObject.IFont Font { get; }
+        IFont Font { get; }
 
         bool DrawGrid { get; set; }
 
-        System.Drawing.Color Color { get; set; }
+        Color Color { get; set; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface IAxisSettings2 : PELTELOR.ElreVia.TraceObject.IAxisSettings
+    public interface IAxisSettings2 : IAxisSettings
     {
         int TickMarkFixedSubdivisions { get; set; }
 
@@ -15,18 +17,18 @@ namespace PELTELOR.ElreVia.TraceObject
 
         double MaxVal { get; set; }
 
-        PELTELOR.ElreVia.TraceObject.EAxisScaleMode Mode { get; set; }
+        EAxisScaleMode Mode { get; set; }
 
-        PELTELOR.ElreVia.TraceObject.IFontDesc2 Font { get; set; }
+        IFontDesc2 Font { get; set; }
 
         string Description { get; set; }
 
         bool DrawDescription { get; set; }
 
-        System.Drawing.Color GridColor { get; set; }
+        Color GridColor { get; set; }
 
         bool DrawGrid { get; set; }
 
-        System.Drawing.Color Color { get; set; }
+        Color Color { get; set; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
     public interface IDiagramSettings
     {
-        System.Drawing.Color BgColorSel { get; set; }
+        Color BgColorSel { get; set; }
 
-        System.Drawing.Color BgColor { get; set; }
+        Color BgColor { get; set; }
     }
 }

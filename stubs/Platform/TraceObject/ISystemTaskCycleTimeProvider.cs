@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
     public interface ISystemTaskCycleTimeProvider
     {
-        ulong? GetCycleTimeMicros(int nProj, System.Guid gd, string stTaskName);
+        ulong? GetCycleTimeMicros(int nProj, Guid gd, string stTaskName);
     }
 }

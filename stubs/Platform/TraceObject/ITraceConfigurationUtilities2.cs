@@ -1,7 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.TaskConfig;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceConfigurationUtilities2 : PELTELOR.ElreVia.TraceObject.ITraceConfigurationUtilities
+    public interface ITraceConfigurationUtilities2 : ITraceConfigurationUtilities
     {
         double BufferDurationMicros(uint uiSamples, uint uiEveryNth, ulong ulTaskCycleTimeMicros);
 
@@ -9,8 +13,8 @@ namespace PELTELOR.ElreVia.TraceObject
 
         bool ParseIECToDouble(string stValue, out double d);
 
-        ulong? TaskCycleTimeMicros2(int iProjectHandle, System.Guid gdApplication, string name, PELTELOR.ElreVia.TaskConfig.ITaskObject taskObject);
+        ulong? TaskCycleTimeMicros2(int iProjectHandle, Guid gdApplication, string name, ITaskObject taskObject);
 
-        string ConvertToIEC(object fMaxWarningArea, PELTELOR.ElreVia.Core.LanguageModel.TypeClass lReal);
+        string ConvertToIEC(object fMaxWarningArea, TypeClass lReal);
     }
 }

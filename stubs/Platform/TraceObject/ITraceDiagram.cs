@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
     public interface ITraceDiagram
     {
-        PELTELOR.ElreVia.Core.Objects.IArchivable Appearance { get; }
+        IArchivable Appearance { get; }
 
         string Name { get; set; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.TraceObject.ITraceDiagramVariable> Variables { get; }
+        IList<ITraceDiagramVariable> Variables { get; }
 
         bool CanRename { get; }
 

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceDiagramCollection : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.TraceObject.ITraceDiagram>
+    public interface ITraceDiagramCollection : IEnumerable<ITraceDiagram>
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.TraceObject.ITraceDiagram this[int iDiag] { get; }
+        ITraceDiagram this[int iDiag] { get; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
     public interface ITraceDiagramVariable
     {
-        System.Guid RelatedVariableIdentification { get; }
+        Guid RelatedVariableIdentification { get; }
 
-        PELTELOR.ElreVia.TraceObject.ITraceVariable GetVariable(PELTELOR.ElreVia.TraceObject.ITraceRecord6 traceRecordWorkingCopy);
+        ITraceVariable GetVariable(ITraceRecord6 traceRecordWorkingCopy);
     }
 }

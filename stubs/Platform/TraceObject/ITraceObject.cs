@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
     public interface ITraceObject
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        System.Guid ApplicationGuid { get; }
+        Guid ApplicationGuid { get; }
     }
 }

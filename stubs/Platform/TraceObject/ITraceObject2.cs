@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceObject2 : PELTELOR.ElreVia.TraceObject.ITraceObject
+    public interface ITraceObject2 : ITraceObject
     {
     }
 }

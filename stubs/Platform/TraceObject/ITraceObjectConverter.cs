@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
     public interface ITraceObjectConverter
     {
-        PELTELOR.ElreVia.VisualElem.ITraceMgrPacket Convert(PELTELOR.ElreVia.Core.Objects.ITraceObject6 tobj);
+        ITraceMgrPacket Convert(ITraceObject6 tobj);
     }
 }

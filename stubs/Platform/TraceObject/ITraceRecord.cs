@@ -1,11 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
     public interface ITraceRecord
     {
         string stComment { get; set; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.TraceObject.ITraceVariable> VariableList { get; }
+        System.Collections.Generic.IList<ITraceVariable> VariableList { get; }
 
         uint uiBufferEntries { get; set; }
 
@@ -21,17 +26,17 @@ namespace PELTELOR.ElreVia.TraceObject
 
         string stRecordName { get; set; }
 
-        PELTELOR.ElreVia.Core.ETraceEdge teTriggerEdge { get; set; }
+        ETraceEdge teTriggerEdge { get; set; }
 
         object tfTriggerFlags { get; set; }
 
-        System.Guid guidPOU { get; }
+        Guid guidPOU { get; }
 
         string stTaskName { get; set; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.TraceVariable> Variables { get; }
+        System.Collections.Generic.IEnumerable<TraceVariable> Variables { get; }
 
-        System.Collections.Hashtable htPlotLib { get; set; }
+        Hashtable htPlotLib { get; set; }
 
         bool bVisible { get; set; }
 
@@ -43,7 +48,7 @@ namespace PELTELOR.ElreVia.TraceObject
 
         bool bMicroSeconds { get; set; }
 
-        PELTELOR.ElreVia.Core.Online.PacketFlags pfPacketFlags { get; set; }
+        PacketFlags pfPacketFlags { get; set; }
 
         string stApplicationName { get; set; }
 

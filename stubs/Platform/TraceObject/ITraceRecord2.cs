@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceRecord2 : PELTELOR.ElreVia.TraceObject.ITraceRecord
+    public interface ITraceRecord2 : ITraceRecord
     {
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceRecord5 : PELTELOR.ElreVia.Core.ITraceRecord4
+    public interface ITraceRecord5 : ITraceRecord4
     {
         object tfTriggerFlags { get; set; }
 
-        System.Collections.Generic.IList<object> VariableList { get; }
+        IList<object> VariableList { get; }
 
         string TriggerLevel { get; set; }
 

@@ -1,9 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceRecord6 : PELTELOR.ElreVia.TraceObject.ITraceRecord5, PELTELOR.ElreVia.Core.Online.ITraceMgrPacket3
+    public interface ITraceRecord6 : ITraceRecord5, ITraceMgrPacket3
     {
-        PELTELOR.ElreVia.TraceObject.IAxisSettings TimeAxis { get; }
+        IAxisSettings TimeAxis { get; }
 
         uint uiBufferEntries { get; set; }
 
@@ -23,7 +27,7 @@ namespace PELTELOR.ElreVia.TraceObject
 
         bool bAutostart { get; set; }
 
-        PELTELOR.ElreVia.Core.Online.PacketFlags pfPacketFlags { get; set; }
+        PacketFlags pfPacketFlags { get; set; }
 
         string stCondition { get; set; }
 
@@ -33,9 +37,9 @@ namespace PELTELOR.ElreVia.TraceObject
 
         bool bMicroSeconds { get; set; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.TraceObject.ITraceVariable> VariableList { get; }
+        IList<ITraceVariable> VariableList { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.TraceObject.ITraceDiagram> Diagrams { get; }
+        IList<ITraceDiagram> Diagrams { get; }
 
         string stRecordName { get; set; }
 
@@ -43,7 +47,7 @@ namespace PELTELOR.ElreVia.TraceObject
 
         uint VariableCount { get; }
 
-        PELTELOR.ElreVia.Utilities.ITraceMgrStatus tmsStatus { get; }
+        ITraceMgrStatus tmsStatus { get; }
 
         int nPacketHandle { get; set; }
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceSettings2 : PELTELOR.ElreVia.TraceObject.ITraceSettings
+    public interface ITraceSettings2 : ITraceSettings
     {
         bool bOverrideRTSBufferSize { get; set; }
 

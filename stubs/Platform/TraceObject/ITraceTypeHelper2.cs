@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceTypeHelper2 : PELTELOR.ElreVia.Core.Objects.ITraceTypeHelper
+    public interface ITraceTypeHelper2 : ITraceTypeHelper
     {
         bool IsPointerDeref(string stExp, out string sVariable);
 
-        PELTELOR.ElreVia.Core.Objects.IIECExprInfo GetIECExprInfo(string stTriggerVariable, System.Guid gdApplication);
+        IIECExprInfo GetIECExprInfo(string stTriggerVariable, Guid gdApplication);
 
         bool ContainsPointerDeref(string stCondition);
     }

@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceVariable : PELTELOR.ElreVia.Core.Online.ITraceMgrVariable
+    public interface ITraceVariable : ITraceMgrVariable
     {
         string stVariableName { get; set; }
 
@@ -9,7 +12,7 @@ namespace PELTELOR.ElreVia.TraceObject
 
         int nGraphType { get; set; }
 
-        System.Guid guid { get; set; }
+        Guid guid { get; set; }
 
         int nMinColor { get; set; }
 
@@ -25,7 +28,7 @@ namespace PELTELOR.ElreVia.TraceObject
 
         object stGraphName { get; set; }
 
-        PELTELOR.ElreVia.Core.Online.ITraceMgrInfo tmiVariableInfo { get; }
+        ITraceMgrInfo tmiVariableInfo { get; }
         byte[] TraceBuffer { get; set; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceVariable2 : PELTELOR.ElreVia.TraceObject.ITraceVariable
+    public interface ITraceVariable2 : ITraceVariable
     {
         bool bVisible { get; }
 

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceVariableList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.TraceObject.ITraceVariable>
+    public interface ITraceVariableList : IEnumerable<ITraceVariable>
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.TraceObject.ITraceVariable this[int i] { get; }
+        ITraceVariable this[int i] { get; }
     }
 }

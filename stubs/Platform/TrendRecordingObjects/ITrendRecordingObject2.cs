@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.RuntimeStorage;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.TrendRecordingObjects
 {
-    public interface ITrendRecordingObject2 : PELTELOR.ElreVia.TrendRecordingObjects.ITrendRecordingObject
+    public interface ITrendRecordingObject2 : ITrendRecordingObject
     {
-        PELTELOR.ElreVia.VisualElem.ITraceMgrPacket Packet { get; set; }
+        ITraceMgrPacket Packet { get; set; }
 
         byte MaxNumberOfVariables { get; set; }
 
-        PELTELOR.ElreVia.RuntimeStorage.IFileLimit Limit { get; set; }
+        IFileLimit Limit { get; set; }
 
         uint StoreEveryNMilliseconds { get; set; }
     }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.UnitConversionObject
 {
     public interface IUnitConversionObject
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.IUnitConversionBase> ConversionList { get; }
+        IEnumerable<IUnitConversionBase> ConversionList { get; }
     }
 }

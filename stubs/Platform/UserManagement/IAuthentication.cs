@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.UserManagement
 {
     public interface IAuthentication
     {
-        bool CheckPassword(System.Guid userId, string text);
+        bool CheckPassword(Guid userId, string text);
     }
 }

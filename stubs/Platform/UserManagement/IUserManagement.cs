@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.UserManagement
 {
     public interface IUserManagement
     {
-        PELTELOR.ElreVia.UserManagement.IAuthentication GetAuthentication(int appHandle);
+        IAuthentication GetAuthentication(int appHandle);
 
         object GetUsers(object handle);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.UserManagement.IGroup> GetGroups(object handle);
+        IEnumerable<IGroup> GetGroups(object handle);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.UserManagement
 {
-    public interface IUserManagement2 : PELTELOR.ElreVia.UserManagement.IUserManagement
+    public interface IUserManagement2 : IUserManagement
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.UserManagement
 {
-    public interface IUserManagement3 : PELTELOR.ElreVia.UserManagement.IUserManagement2
+    public interface IUserManagement3 : IUserManagement2
     {
     }
 }

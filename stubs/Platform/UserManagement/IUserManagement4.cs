@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.UserManagement
 {
-    public interface IUserManagement4 : PELTELOR.ElreVia.UserManagement.IUserManagement3
+    public interface IUserManagement4 : IUserManagement3
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.UserManagement
 {
-    public interface IUserManagement5 : PELTELOR.ElreVia.UserManagement.IUserManagement4
+    public interface IUserManagement5 : IUserManagement4
     {
     }
 }

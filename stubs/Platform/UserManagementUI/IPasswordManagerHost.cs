@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.UserManagementUI
 {
     public interface IPasswordManagerHost
     {
-        System.Windows.Forms.IWin32Window Dialog { get; }
+        IWin32Window Dialog { get; }
 
-        PELTELOR.ElreVia.UserManagementUI.IPasswordTextBox PasswordTextBox { get; }
+        IPasswordTextBox PasswordTextBox { get; }
 
-        PELTELOR.ElreVia.UserManagementUI.IUserNameTextBox UserNameTextBox { get; }
+        IUserNameTextBox UserNameTextBox { get; }
 
         object Subject { get; }
 
-        System.Windows.Forms.Control PasswordManagerButton { get; }
+        Control PasswordManagerButton { get; }
     }
 }

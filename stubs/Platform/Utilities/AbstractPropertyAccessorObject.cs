@@ -1,17 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ImplementationObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class AbstractPropertyAccessorObject
     {
-        public virtual PELTELOR.ElreVia.Core.Objects.IObjectFactory ObjectFactory { get; set; }
+        public virtual IObjectFactory ObjectFactory { get; set; }
 
-        public virtual string GetLanguageModelImplementation() { throw new System.NotImplementedException(); }
+        public virtual string GetLanguageModelImplementation() { throw new NotImplementedException(); }
 
-        public virtual PELTELOR.ElreVia.Core.Objects.IEmbeddedObject[] EmbeddedObjects { get; set; }
+        public virtual IEmbeddedObject[] EmbeddedObjects { get; set; }
 
-        public virtual PELTELOR.ElreVia.ImplementationObject.IImplementationObject Implementation { get; set; }
+        public virtual IImplementationObject Implementation { get; set; }
 
-        public virtual string GetLanguageModelInterfaceRaw() { throw new System.NotImplementedException(); }
+        public virtual string GetLanguageModelInterfaceRaw() { throw new NotImplementedException(); }
 
         public bool _bGet { get; set; }
 
@@ -19,16 +23,16 @@ namespace PELTELOR.ElreVia.Utilities
 
         public object _metaObject { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.IEmbeddedObject Interface { get; set; }
+        public IEmbeddedObject Interface { get; set; }
 
         public string GetLanguageModelName()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void UpdateImplementation()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,190 +1,195 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class AuthFile
     {
         public static bool Exists(string targetFile)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void WriteAllText(string stTempFile, string stWebReply)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.IO.Stream Create(string targetFile)
+        public static Stream Create(string targetFile)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Utilities.AuthFileStream OpenRead(string fileName)
+        public static AuthFileStream OpenRead(string fileName)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.IO.Stream Open(string sourceFile, System.IO.FileMode open)
+        public static Stream Open(string sourceFile, FileMode open)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void Delete(string stFile)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Utilities.AuthFileStream OpenWrite(string fileName)
+        public static AuthFileStream OpenWrite(string fileName)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void PackIntoZip(object arg0, string[] arg1, string[] arg2, int arg3)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static string ReadAllText(string contextFile, System.Text.Encoding aSCII)
+        public static string ReadAllText(string contextFile, Encoding aSCII)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void Move(string filename, string filenameTarget)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static string[] ReadAllLines(string stPath, System.Text.Encoding uTF8)
+        public static string[] ReadAllLines(string stPath, Encoding uTF8)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string ReadAllText(string stTempFile)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void AppendAllText(string stTempFile, string arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void Copy(string file, string dest, bool arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void PackIntoZip(string fileName, string[] stFiles, string[] stNames)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void WriteAllText(string arg0, string lmObject, System.Text.UnicodeEncoding arg2)
+        public static void WriteAllText(string arg0, string lmObject, UnicodeEncoding arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static object ReadAllBytes(string stFile)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static object Open(string stTmpFileName, System.IO.FileMode create, System.IO.FileAccess write, System.IO.FileShare none)
+        public static object Open(string stTmpFileName, FileMode create, FileAccess write, FileShare none)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void WriteAllBytes(string fileName, object arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string GetSignatureFileName(string stProjectPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.DateTime GetLastWriteTime(string stPath)
+        public static DateTime GetLastWriteTime(string stPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.IO.FileAttributes GetAttributes(object path)
+        public static FileAttributes GetAttributes(object path)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void SetAttributes(object path, object arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public static string[] ReadAllLines(string progressFile)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void SetLastAccessTime(string file, object dateTime)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void SetLastWriteTime(string file, object dateTime)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void SetCreationTime(string file, object dateTime)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void WriteAllLines(string stMetaInfoFilePath, System.Collections.Generic.IList<string> lines, System.Text.Encoding uTF8)
+        public static void WriteAllLines(string stMetaInfoFilePath, IList<string> lines, Encoding uTF8)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Utilities.AuthFileStream Open(string fullfileNam, System.IO.FileMode open, System.IO.FileAccess read)
+        public static AuthFileStream Open(string fullfileNam, FileMode open, FileAccess read)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void WriteAllLines(string stDependenciesFile, PELTELOR.ElreVia.Utilities.LList<string> libraryManagerDependencies)
+        public static void WriteAllLines(string stDependenciesFile, LList<string> libraryManagerDependencies)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void SetLastWriteTimeUtc(string stFile, System.DateTime time)
+        public static void SetLastWriteTimeUtc(string stFile, DateTime time)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.DateTime GetLastWriteTimeUtc(string path)
+        public static DateTime GetLastWriteTimeUtc(string path)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void SetLastAccessTimeUtc(string stFile, System.DateTime time)
+        public static void SetLastAccessTimeUtc(string stFile, DateTime time)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.DateTime GetLastAccessTimeUtc(string path)
+        public static DateTime GetLastAccessTimeUtc(string path)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void SetCreationTimeUtc(string stFile, System.DateTime time)
+        public static void SetCreationTimeUtc(string stFile, DateTime time)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.DateTime GetCreationTimeUtc(string path)
+        public static DateTime GetCreationTimeUtc(string path)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void WriteAllSignatureBytes(string arg0, byte[] bytesSignature)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

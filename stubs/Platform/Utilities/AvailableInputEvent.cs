@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class AvailableInputEvent
     {
-        public AvailableInputEvent(string inputEventName, string methodName, PELTELOR.ElreVia.Utilities.LocalizedEntity<string> localizedCategories, PELTELOR.ElreVia.Utilities.LocalizedEntity<string> localizedDescription, string strCategory, string strDescriptionTextId, object libraryPath)
+        public AvailableInputEvent(string inputEventName, string methodName, LocalizedEntity<string> localizedCategories, LocalizedEntity<string> localizedDescription, string strCategory, string strDescriptionTextId, object libraryPath)
         {
         }
-        public void UpdateStoredTexts(PELTELOR.ElreVia.Core.LanguageModel.PersistantTextsTable persistantTexts)
+        public void UpdateStoredTexts(PersistantTextsTable persistantTexts)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

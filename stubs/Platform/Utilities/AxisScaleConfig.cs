@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class AxisScaleConfig
@@ -6,12 +7,12 @@ namespace PELTELOR.ElreVia.Utilities
         public AxisScaleConfig()
         {
         }
-        public PELTELOR.ElreVia.Utilities.PenConfig penGrid { get; set; }
+        public PenConfig penGrid { get; set; }
 
         public bool bGrid { get; set; }
 
         public double dTickMarkLength { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.PenConfig pen { get; set; }
+        public PenConfig pen { get; set; }
     }
 }

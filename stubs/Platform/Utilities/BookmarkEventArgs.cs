@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class BookmarkEventArgs : System.EventArgs
+    public class BookmarkEventArgs : EventArgs
     {
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCEditor;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class CFCCommentElementCell
     {
-        public CFCCommentElementCell(PELTELOR.ElreVia.CFCEditor.ICFCViewModel adapter, object id)
+        public CFCCommentElementCell(ICFCViewModel adapter, object id)
         {
         }
     }

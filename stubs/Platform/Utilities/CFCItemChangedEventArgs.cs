@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class CFCItemChangedEventArgs : System.EventArgs
+    public class CFCItemChangedEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.CFCObject.ICFCItem Item { get; set; }
+        public ICFCItem Item { get; set; }
     }
 }

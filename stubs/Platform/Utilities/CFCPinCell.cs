@@ -1,28 +1,34 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class CFCPinCell
     {
-        public CFCPinCell(PELTELOR.ElreVia.CFCEditor.ICFCViewModel adapter, object id)
+        public CFCPinCell(ICFCViewModel adapter, object id)
         {
         }
         public bool PretendsToBeConnected { get; set; }
 
-        public System.Drawing.Pen Pen { get; set; }
+        public Pen Pen { get; set; }
 
         public object PadLockRectangle { get; set; }
 
         public long ItemId { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.GfxCell Parent { get; set; }
+        public GfxCell Parent { get; set; }
 
-        public System.Drawing.Point AbsoluteLocation { get; set; }
+        public Point AbsoluteLocation { get; set; }
 
         public bool IsCollisionDetected { get; set; }
 
-        public void DrawPadLock(System.Windows.Forms.PaintEventArgs e)
+        public void DrawPadLock(PaintEventArgs e)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

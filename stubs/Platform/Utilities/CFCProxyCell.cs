@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class CFCProxyCell : PELTELOR.ElreVia.Controls.Controls.GfxCell
+    public class CFCProxyCell : GfxCell
     {
-        public CFCProxyCell(PELTELOR.ElreVia.Controls.Controls.GfxCell cellInfo)
+        public CFCProxyCell(GfxCell cellInfo)
         {
         }
-        public PELTELOR.ElreVia.Utilities.ICell Cell { get; set; }
+        public ICell Cell { get; set; }
 
-        public System.Drawing.Rectangle Bounds { get; set; }
+        public Rectangle Bounds { get; set; }
     }
 }

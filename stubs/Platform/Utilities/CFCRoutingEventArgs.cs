@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class CFCRoutingEventArgs : System.EventArgs
+    public class CFCRoutingEventArgs : EventArgs
     {
-        public CFCRoutingEventArgs(int projectHandle, System.Guid objectGuid)
+        public CFCRoutingEventArgs(int projectHandle, Guid objectGuid)
         {
         }
     }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.CFCEditor;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class CFCSynEdTextCell
     {
-        public CFCSynEdTextCell(PELTELOR.ElreVia.CFCEditor.ICFCViewModel adapter, object id)
+        public CFCSynEdTextCell(ICFCViewModel adapter, object id)
         {
         }
         public bool AutoTextPrepared { get; set; }
@@ -14,11 +17,11 @@ namespace PELTELOR.ElreVia.Utilities
 
         public void BeginEdit()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public void BeginEdit(char value)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

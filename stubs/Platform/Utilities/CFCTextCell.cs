@@ -1,7 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class CFCTextCell : PELTELOR.ElreVia.Controls.Controls.GfxCell
+    public class CFCTextCell : GfxCell
     {
         public int SelectionLength { get; set; }
 
@@ -11,37 +18,37 @@ namespace PELTELOR.ElreVia.Utilities
 
         public bool Selected { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.GfxCell Parent { get; set; }
+        public GfxCell Parent { get; set; }
 
         public void BeginEdit(char keyChar)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void DrawMessageIndication(System.Drawing.Graphics g, object messages)
+        public void DrawMessageIndication(Graphics g, object messages)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void DoEdit(string stText)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public void BeginEdit(short index, int length)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public event System.EventHandler EditDone;
+        public event EventHandler EditDone;
 
-        public event System.EventHandler<System.ComponentModel.CancelEventArgs> BeforeEdit;
+        public event EventHandler<CancelEventArgs> BeforeEdit;
 
-        public event System.EventHandler<PELTELOR.ElreVia.Core.GfxCellTextChangedEventArgs> TextChanged;
+        public event EventHandler<GfxCellTextChangedEventArgs> TextChanged;
 
-        public event System.EventHandler<PELTELOR.ElreVia.CFCEditor.AfterEditCancelEventArgs> AfterEdit;
+        public event EventHandler<AfterEditCancelEventArgs> AfterEdit;
 
         public void EndEdit(bool arg0, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class CRCSum32
@@ -10,7 +12,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public void CRC32Update(object unsignedLong)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class CodegenerationTypesMap
@@ -14,12 +17,12 @@ namespace PELTELOR.ElreVia.Utilities
 
         public void MergeWith(object typesMap)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void LoadFromComments(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>> textListEntries)
+        public void LoadFromComments(List<KeyValuePair<string, string>> textListEntries)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

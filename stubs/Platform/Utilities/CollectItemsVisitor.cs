@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class CollectItemsVisitor
@@ -6,6 +9,6 @@ namespace PELTELOR.ElreVia.Utilities
         public CollectItemsVisitor(object predicate)
         {
         }
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.CFCObject.ICFCItem> Result { get; set; }
+        public IEnumerable<ICFCItem> Result { get; set; }
     }
 }

@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class DPath
     {
-        public static PELTELOR.ElreVia.Utilities.DPath Empty { get; set; }
+        public static DPath Empty { get; set; }
 
-        public static PELTELOR.ElreVia.Utilities.DPath SubPath(PELTELOR.ElreVia.Utilities.DPath path, int i)
+        public static DPath SubPath(DPath path, int i)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Utilities.DPath SubPath(PELTELOR.ElreVia.Utilities.DPath pth, int arg1, int arg2)
+        public static DPath SubPath(DPath pth, int arg1, int arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public DPath(string category, char arg1)
@@ -28,12 +31,12 @@ namespace PELTELOR.ElreVia.Utilities
         }
         public int NumComponents { get; set; }
 
-        public System.Collections.Generic.IEnumerable<string> Components { get; set; }
+        public IEnumerable<string> Components { get; set; }
 
         public string this[int i]
         {
-            get { throw new System.NotImplementedException(); }
-            set { throw new System.NotImplementedException(); }
+            get { throw new NotImplementedException(); }
+            set { throw new NotImplementedException(); }
         }
     }
 }

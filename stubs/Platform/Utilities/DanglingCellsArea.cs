@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class DanglingCellsArea
     {
-        public DanglingCellsArea(System.Drawing.Rectangle arg0, bool arg1)
+        public DanglingCellsArea(Rectangle arg0, bool arg1)
         {
         }
-        public PELTELOR.ElreVia.Utilities.IRectangle Rectangle { get; set; }
+        public IRectangle Rectangle { get; set; }
     }
 }

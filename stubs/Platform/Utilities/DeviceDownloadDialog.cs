@@ -1,19 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class DeviceDownloadDialog
     {
-        public DeviceDownloadDialog(PELTELOR.ElreVia.DeviceObject.DeviceDownloadItem[] arg0, PELTELOR.ElreVia.VisualElemRepository.IRepositorySource selectedSource)
+        public DeviceDownloadDialog(DeviceDownloadItem[] arg0, IRepositorySource selectedSource)
         {
         }
-        public void ShowDialog(System.Windows.Forms.Form arg0)
+        public void ShowDialog(Form arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

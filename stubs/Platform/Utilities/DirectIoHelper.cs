@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class DirectIoHelper
@@ -8,7 +10,7 @@ namespace PELTELOR.ElreVia.Utilities
         }
         public void AddExportSignatures(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

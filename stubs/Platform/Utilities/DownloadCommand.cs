@@ -1,52 +1,57 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class DownloadCommand
     {
         public static void ParseDisplayName(object libraryPath, out string dummy1, out string strVersion, out string dummy2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public DownloadCommand(PELTELOR.ElreVia.Core.IOnlineApplication22 arg0, bool bOnlineChange, bool arg2, object transferMode)
+        public DownloadCommand(IOnlineApplication22 arg0, bool bOnlineChange, bool arg2, object transferMode)
         {
         }
 
-        public DownloadCommand(PELTELOR.ElreVia.Core.IOnlineApplication22 arg0, bool arg1)
+        public DownloadCommand(IOnlineApplication22 arg0, bool arg1)
         {
         }
-        public PELTELOR.ElreVia.Core.Online.ERROR Reply { get; set; }
+        public ERROR Reply { get; set; }
 
         public bool ServiceNotImplemented { get; set; }
 
-        public void CreateBootProject(System.IO.BinaryWriter writer, bool arg1)
+        public void CreateBootProject(BinaryWriter writer, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.VersionMismatch[] GetVersionMismatches()
+        public VersionMismatch[] GetVersionMismatches()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.SignatureMismatch[] GetSignatureMismatches()
+        public SignatureMismatch[] GetSignatureMismatches()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string[] GetUnresolvedReferences()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Execute(ref System.Guid guidData, ref System.Guid guidCode, PELTELOR.ElreVia.Utilities.IDownloadInfo dli, System.IO.BinaryWriter bw, int nSize)
+        public void Execute(ref Guid guidData, ref Guid guidCode, IDownloadInfo dli, BinaryWriter bw, int nSize)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string[] GetUnresolvedApplications()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class DrawContextWinForms
     {
-        public DrawContextWinForms(System.Drawing.Graphics g)
+        public DrawContextWinForms(Graphics g)
         {
         }
     }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class ECUEditorPage
@@ -6,26 +8,26 @@ namespace PELTELOR.ElreVia.Utilities
         public ECUEditorPage()
         {
         }
-        public event System.EventHandler Disposed;
+        public event EventHandler Disposed;
 
         public void Save(bool bCommit)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Reload()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void unregister()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void register(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

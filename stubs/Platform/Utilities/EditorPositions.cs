@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class EditorPositions
     {
-        public static PELTELOR.ElreVia.Utilities.IUnnamed Unnamed { get; set; }
+        public static IUnnamed Unnamed { get; set; }
     }
 }

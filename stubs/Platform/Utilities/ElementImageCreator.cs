@@ -1,11 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using PELTELOR.ElreVia.VisualStyles;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class ElementImageCreator
     {
-        public static System.Drawing.Image LoadOrCreatePreviewImage(int iPreferedImageSize, PELTELOR.ElreVia.VisualStyles.IVisualizationStyle style, out System.Collections.Generic.List<string> list)
+        public static Image LoadOrCreatePreviewImage(int iPreferedImageSize, IVisualizationStyle style, out List<string> list)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.TaskConfig;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class EventInfoDialog
     {
-        public EventInfoDialog(PELTELOR.ElreVia.TaskConfig.ISysEvent systemEvent)
+        public EventInfoDialog(ISysEvent systemEvent)
         {
         }
-        public void ShowDialog(System.Windows.Forms.UserControl arg0)
+        public void ShowDialog(UserControl arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

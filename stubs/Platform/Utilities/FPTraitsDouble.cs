@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class FPTraitsDouble
     {
-        public static PELTELOR.ElreVia.Utilities.IFPTraits<double> Inst { get; set; }
+        public static IFPTraits<double> Inst { get; set; }
     }
 }

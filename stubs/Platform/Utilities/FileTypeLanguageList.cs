@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class FileTypeLanguageList
@@ -6,7 +8,7 @@ namespace PELTELOR.ElreVia.Utilities
         public FileTypeLanguageList()
         {
         }
-        public System.Collections.Generic.IList<object> filelist { get; set; }
+        public IList<object> filelist { get; set; }
 
         public string stLanguage { get; set; }
     }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class FileTypeNameSpace
@@ -8,6 +10,6 @@ namespace PELTELOR.ElreVia.Utilities
         }
         public string stNameSpace { get; set; }
 
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Utilities.FileTypeLanguageList> languages { get; set; }
+        public IList<FileTypeLanguageList> languages { get; set; }
     }
 }

@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class FloatFormat
     {
-        public static string FixedAbs<T>(object inst, PELTELOR.ElreVia.Utilities.IFormatTraits instance, double dT, int iAbsDigitPos)
+        public static string FixedAbs<T>(object inst, IFormatTraits instance, double dT, int iAbsDigitPos)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static string Free(PELTELOR.ElreVia.Utilities.IFPTraits<object> traits, PELTELOR.ElreVia.Utilities.IFormatTraits instance, object dT)
+        public static string Free(IFPTraits<object> traits, IFormatTraits instance, object dT)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class Fun1<T1, T2>
@@ -8,12 +10,12 @@ namespace PELTELOR.ElreVia.Utilities
         }
         public object Filter(object all)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool Invoke(T1 stMainSlotId)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

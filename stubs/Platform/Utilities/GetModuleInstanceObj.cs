@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class GetModuleInstanceObj
     {
-        public GetModuleInstanceObj(System.Action arg0)
+        public GetModuleInstanceObj(Action arg0)
         {
         }
-        public PELTELOR.ElreVia.Composer.IModuleInstanceObject Invoke(bool arg0)
+        public IModuleInstanceObject Invoke(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class GfxCellCollection
@@ -7,7 +9,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public void Add(object cell)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,30 +1,34 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class GraphicsHelper
     {
-        public static System.Drawing.Icon IconFromBitmap(System.Drawing.Bitmap bmp)
+        public static Icon IconFromBitmap(Bitmap bmp)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool IsWellformedIcon(System.IO.Stream stream)
+        public static bool IsWellformedIcon(Stream stream)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.Drawing.Icon ScaleIcon(System.Drawing.Icon icon, int arg1)
+        public static Icon ScaleIcon(Icon icon, int arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public static void DrawRoundRectangle(System.Drawing.Graphics g, System.Drawing.Pen eXECUTIONORDER_FOREGROUND_PEN, System.Drawing.Rectangle r, int arg3)
+        public static void DrawRoundRectangle(Graphics g, Pen eXECUTIONORDER_FOREGROUND_PEN, Rectangle r, int arg3)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void FillRoundRectangle(System.Drawing.Graphics g, System.Drawing.Brush eXECUTIONORDER_BACKGROUND_BRUSH, System.Drawing.Rectangle r, int arg3)
+        public static void FillRoundRectangle(Graphics g, Brush eXECUTIONORDER_BACKGROUND_BRUSH, Rectangle r, int arg3)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

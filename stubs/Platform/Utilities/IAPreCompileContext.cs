@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class IAPreCompileContext
     {
-        public IAPreCompileContext(PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext pccProject)
+        public IAPreCompileContext(IPreCompileContext pccProject)
         {
         }
 
-        public IAPreCompileContext(PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext context, object arg1, bool bQualifiedOnly, string arg3)
+        public IAPreCompileContext(IPreCompileContext context, object arg1, bool bQualifiedOnly, string arg3)
         {
         }
-        public PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext PCC { get; set; }
+        public IPreCompileContext PCC { get; set; }
 
         public string LibraryPath { get; set; }
 

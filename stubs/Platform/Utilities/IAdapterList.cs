@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IAdapterList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IAdapter>
+    public interface IAdapterList : IEnumerable<IAdapter>
     {
-        PELTELOR.ElreVia.DeviceObject.IAdapter this[int arg0] { get; }
+        IAdapter this[int arg0] { get; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IAddressInfo4 : PELTELOR.ElreVia.Core.IAddressInfo3
+    public interface IAddressInfo4 : IAddressInfo3
     {
         bool ContainsStackRelativeAddress { get; }
     }

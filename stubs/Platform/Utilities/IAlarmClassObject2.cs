@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IAlarmClassObject2 : PELTELOR.ElreVia.Core.IAlarmClassObject
+    public interface IAlarmClassObject2 : IAlarmClassObject
     {
         uint InternalID { get; }
     }

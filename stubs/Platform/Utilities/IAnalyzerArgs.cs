@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IAnalyzerArgs
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Composer.IMsg> Messages { get; }
+        IList<IMsg> Messages { get; }
 
-        PELTELOR.ElreVia.Composer.ICompileInfo CompileInfo { get; }
+        ICompileInfo CompileInfo { get; }
 
-        PELTELOR.ElreVia.Composer.IModuleRepository Repository { get; }
+        IModuleRepository Repository { get; }
     }
 }

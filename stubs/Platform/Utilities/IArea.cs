@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IArea
     {
-        PELTELOR.ElreVia.Utilities.AreaFlags Flags { get; }
+        AreaFlags Flags { get; }
 
         object Index { get; }
 

@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IBP4 : PELTELOR.ElreVia.Core.IBP3
+    public interface IBP4 : IBP3
     {
         string CodeToExecute { get; set; }
 
@@ -13,6 +16,6 @@ namespace PELTELOR.ElreVia.Utilities
 
         void RemoveWatchVariable(string stExpression);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVarRef AddWatchVariable(string stExpression);
+        IVarRef AddWatchVariable(string stExpression);
     }
 }

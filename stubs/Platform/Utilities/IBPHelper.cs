@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Breakpoints;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IBPHelper
     {
-        void PaintBreakpoint(PELTELOR.ElreVia.Breakpoints.IBP breakpoint, System.Drawing.Graphics g, System.Drawing.Rectangle r);
+        void PaintBreakpoint(IBP breakpoint, Graphics g, Rectangle r);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IBuilderDeviceModuleElements2 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceModuleElements
+    public interface IBuilderDeviceModuleElements2 : IBuilderDeviceModuleElements
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IBuilderDeviceModuleElements3 : PELTELOR.ElreVia.Utilities.IBuilderDeviceModuleElements2
+    public interface IBuilderDeviceModuleElements3 : IBuilderDeviceModuleElements2
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IBuilderDeviceModuleElements4 : PELTELOR.ElreVia.Utilities.IBuilderDeviceModuleElements3
+    public interface IBuilderDeviceModuleElements4 : IBuilderDeviceModuleElements3
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IBuilderParameter10 : PELTELOR.ElreVia.Utilities.IBuilderParameter9
+    public interface IBuilderParameter10 : IBuilderParameter9
     {
     }
 }

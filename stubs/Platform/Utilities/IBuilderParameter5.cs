@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IBuilderParameter5 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderParameter4
+    public interface IBuilderParameter5 : IBuilderParameter4
     {
     }
 }

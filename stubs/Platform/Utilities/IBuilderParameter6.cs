@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IBuilderParameter6 : PELTELOR.ElreVia.Utilities.IBuilderParameter5
+    public interface IBuilderParameter6 : IBuilderParameter5
     {
     }
 }

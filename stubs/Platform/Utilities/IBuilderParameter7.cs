@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IBuilderParameter7 : PELTELOR.ElreVia.Utilities.IBuilderParameter6
+    public interface IBuilderParameter7 : IBuilderParameter6
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IBuilderParameter8 : PELTELOR.ElreVia.Utilities.IBuilderParameter7
+    public interface IBuilderParameter8 : IBuilderParameter7
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IBuilderParameter9 : PELTELOR.ElreVia.Utilities.IBuilderParameter8
+    public interface IBuilderParameter9 : IBuilderParameter8
     {
     }
 }

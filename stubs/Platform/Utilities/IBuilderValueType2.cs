@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IBuilderValueType2 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderValueType
+    public interface IBuilderValueType2 : IBuilderValueType
     {
-        PELTELOR.ElreVia.Utilities.IBuilderElementValue AddElementValue(string stName, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderValueType valueType);
+        IBuilderElementValue AddElementValue(string stName, IBuilderValueType valueType);
     }
 }

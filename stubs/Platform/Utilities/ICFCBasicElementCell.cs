@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ICFCBasicElementCell
     {
-        PELTELOR.ElreVia.Controls.Controls.IGfxCell GetNeighborCellOfTextCell(PELTELOR.ElreVia.Utilities.ICFCTextCell textCell, PELTELOR.ElreVia.Utilities.NeighborDirection direction);
+        IGfxCell GetNeighborCellOfTextCell(ICFCTextCell textCell, NeighborDirection direction);
 
-        PELTELOR.ElreVia.Utilities.ICFCTextCell GetTextCellForPinCell(PELTELOR.ElreVia.Utilities.ICFCPinCell pinCell);
+        ICFCTextCell GetTextCellForPinCell(ICFCPinCell pinCell);
 
         int MinOutputPinCount { get; }
 
@@ -15,6 +17,6 @@ namespace PELTELOR.ElreVia.Utilities
 
         int MaxInputPinCount { get; }
 
-        PELTELOR.ElreVia.Utilities.ICFCTextCell NameTextCell { get; }
+        ICFCTextCell NameTextCell { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ICFCCell
     {
-        PELTELOR.ElreVia.Controls.Controls.IGfxCell GetNeighborCell(PELTELOR.ElreVia.Utilities.NeighborDirection direction, bool alternative);
+        IGfxCell GetNeighborCell(NeighborDirection direction, bool alternative);
     }
 }

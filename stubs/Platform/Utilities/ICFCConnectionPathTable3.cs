@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ICFCConnectionPathTable3 : PELTELOR.ElreVia.Utilities.ICFCConnectionPathTable2
+    public interface ICFCConnectionPathTable3 : ICFCConnectionPathTable2
     {
-        PELTELOR.ElreVia.Utilities.ICFCRoutingConnection GetConnection(long id);
+        ICFCRoutingConnection GetConnection(long id);
 
-        PELTELOR.ElreVia.CFCObject.ICFCPoint[] GetPoints(PELTELOR.ElreVia.CFCObject.ICFCRoutingConnection2 routingConn);
+        ICFCPoint[] GetPoints(ICFCRoutingConnection2 routingConn);
 
-        void ClearConnectionPoints(PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.Utilities.ICFCRoutingConnection> arg0);
+        void ClearConnectionPoints(LList<ICFCRoutingConnection> arg0);
 
-        void CheckErrors(PELTELOR.ElreVia.CFCObject.ICFCRoutingImplementationObject implObject);
+        void CheckErrors(ICFCRoutingImplementationObject implObject);
     }
 }

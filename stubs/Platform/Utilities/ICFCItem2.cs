@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ICFCItem2 : PELTELOR.ElreVia.CFCObject.ICFCItem
+    public interface ICFCItem2 : ICFCItem
     {
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ICFCItem5 : PELTELOR.ElreVia.Core.Components.ICFCItem4
+    public interface ICFCItem5 : ICFCItem4
     {
         bool IsPartOfAGroup { get; }
 
-        System.Guid? ElementGroupId { get; set; }
+        Guid? ElementGroupId { get; set; }
 
         string FullStatementsNotImplicit { get; }
 

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ICFCParameter
@@ -9,6 +11,6 @@ namespace PELTELOR.ElreVia.Utilities
 
         object Identifier { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; }
+        IType Type { get; }
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ICFCRoutingConnection
     {
         long ConnectionId { get; }
 
-        PELTELOR.ElreVia.CFCObject.ICFCPoint StartPoint { get; set; }
+        ICFCPoint StartPoint { get; set; }
 
         bool IsUnroutable { get; set; }
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ICheck
     {
-        System.Collections.Generic.IEnumerable<object> GetResultingMessages();
+        IEnumerable<object> GetResultingMessages();
     }
 }

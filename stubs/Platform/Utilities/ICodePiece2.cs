@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ICodePiece2 : PELTELOR.ElreVia.Core.Objects.ICodePiece
+    public interface ICodePiece2 : ICodePiece
     {
         byte[] Code { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation Destination { get; }
+        IDataLocation Destination { get; }
     }
 }

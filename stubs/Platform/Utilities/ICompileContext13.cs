@@ -1,20 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ICompileContext13 : PELTELOR.ElreVia.Core.LanguageModel.ICompileContext12
+    public interface ICompileContext13 : ICompileContext12
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.ISignature> AllSignatures { get; }
+        IEnumerable<ISignature> AllSignatures { get; }
 
-        void AddWatchVariable(string stName, object type, PELTELOR.ElreVia.Core.LanguageModel.IDataLocation location);
+        void AddWatchVariable(string stName, object type, IDataLocation location);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable GetWatchVariable(string stName);
+        IVariable GetWatchVariable(string stName);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable AddWatchVariable(string stName, object type);
+        IVariable AddWatchVariable(string stName, object type);
 
         void RemoveWatchVariables();
 
-        string GetDisassembly(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU cpou);
+        string GetDisassembly(ICompiledPOU cpou);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU GetCompiledPOUById(object id);
+        ICompiledPOU GetCompiledPOUById(object id);
     }
 }

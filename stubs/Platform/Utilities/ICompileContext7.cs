@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ICompileContext7 : PELTELOR.ElreVia.Core.LanguageModel.ICompileContext6
+    public interface ICompileContext7 : ICompileContext6
     {
     }
 }

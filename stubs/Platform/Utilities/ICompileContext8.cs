@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ICompileContext8 : PELTELOR.ElreVia.Utilities.ICompileContext7
+    public interface ICompileContext8 : ICompileContext7
     {
-        string[] InstancePaths(PELTELOR.ElreVia.Core.LanguageModel.ISignature sig, out PELTELOR.ElreVia.Core.LanguageModel.IVariable[] ssVars, out PELTELOR.ElreVia.Core.LanguageModel.ISignature[] ssPous, bool useForNetVarInfo, bool syncPathAllowed, bool includeExecAs);
+        string[] InstancePaths(ISignature sig, out IVariable[] ssVars, out ISignature[] ssPous, bool useForNetVarInfo, bool syncPathAllowed, bool includeExecAs);
 
         string GetLibraryNamespace(object libraryPath);
     }

@@ -1,8 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ICompileUtilities4 : PELTELOR.ElreVia.LanguageModelUtilities.ICompileUtilities3
+    public interface ICompileUtilities4 : ICompileUtilities3
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocationInformation GetInformationForDataLocation(System.Guid applicationGuid, PELTELOR.ElreVia.Core.LanguageModel.IDataLocation locationPOU, PELTELOR.ElreVia.Core.LanguageModel.IDataLocation locationInstance, PELTELOR.ElreVia.Core.Online.ICallStackEntry2 csOldEntry, bool bNoBPLocation);
+        IDataLocationInformation GetInformationForDataLocation(Guid applicationGuid, IDataLocation locationPOU, IDataLocation locationInstance, ICallStackEntry2 csOldEntry, bool bNoBPLocation);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IConnector4 : PELTELOR.ElreVia.DeviceObject.IConnector3
+    public interface IConnector4 : IConnector3
     {
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IConnector7 : PELTELOR.ElreVia.Core.IConnector6
+    public interface IConnector7 : IConnector6
     {
-        System.Collections.ArrayList AdditionalInterfaces { get; }
+        ArrayList AdditionalInterfaces { get; }
 
         string Interface { get; }
     }

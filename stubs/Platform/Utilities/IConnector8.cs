@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IConnector8 : PELTELOR.ElreVia.Utilities.IConnector7
+    public interface IConnector8 : IConnector7
     {
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification[] AllowOnlyDevices { get; }
+        IDeviceIdentification[] AllowOnlyDevices { get; }
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Text;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ICurrent
     {
         int TagId { get; }
 
-        string ReadString(System.Text.Encoding encoding);
+        string ReadString(Encoding encoding);
 
         uint ReadUInt();
 

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IDeclSpec
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Composer.ISecSpec> SecSpecs { get; }
+        IEnumerable<ISecSpec> SecSpecs { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.IExtensionDeclCreator> DeclCreators { get; }
+        IEnumerable<IExtensionDeclCreator> DeclCreators { get; }
 
         object Check { get; }
     }

@@ -1,12 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IDef : PELTELOR.ElreVia.Utilities.IEntry
+    public interface IDef : IEntry
     {
         object Value { get; }
 
-        PELTELOR.ElreVia.Utilities.IDefSyn DefSyn { get; }
+        IDefSyn DefSyn { get; }
 
-        PELTELOR.ElreVia.Utilities.IEntrySyn EntrySyn { get; }
+        IEntrySyn EntrySyn { get; }
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IDefSyn : PELTELOR.ElreVia.Utilities.IEntrySyn
+    public interface IDefSyn : IEntrySyn
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Composer.IMToken> ValTokens { get; }
+        IList<IMToken> ValTokens { get; }
 
-        PELTELOR.ElreVia.Composer.ISourcePos Pos { get; }
+        ISourcePos Pos { get; }
 
         string Name { get; }
     }

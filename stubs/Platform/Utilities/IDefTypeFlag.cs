@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IDefTypeFlag
     {
-        System.Collections.Generic.IEnumerable<string> Flags { get; }
+        IEnumerable<string> Flags { get; }
     }
 }

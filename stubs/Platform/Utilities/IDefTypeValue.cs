@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IDefTypeValue
     {
-        System.Collections.Generic.IEnumerable<string> Values { get; }
+        IEnumerable<string> Values { get; }
     }
 }

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Net;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IDeviceAddressHandler2 : PELTELOR.ElreVia.Controls.IDeviceAddressHandler
+    public interface IDeviceAddressHandler2 : IDeviceAddressHandler
     {
-        PELTELOR.ElreVia.Core.Online.IDeviceAddress GetDeviceAddressForIPAddress(System.Net.IPAddress ipAddr, ushort usPort, PELTELOR.ElreVia.Core.Online.IGateway gateway);
+        IDeviceAddress GetDeviceAddressForIPAddress(IPAddress ipAddr, ushort usPort, IGateway gateway);
 
-        PELTELOR.ElreVia.Core.Online.IDeviceAddress GetDeviceAddressForName(string stDeviceName, PELTELOR.ElreVia.Core.Online.IGateway gateway);
+        IDeviceAddress GetDeviceAddressForName(string stDeviceName, IGateway gateway);
     }
 }

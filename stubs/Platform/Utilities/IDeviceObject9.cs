@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IDeviceObject9 : PELTELOR.ElreVia.DeviceObject.IDeviceObject8
+    public interface IDeviceObject9 : IDeviceObject8
     {
     }
 }

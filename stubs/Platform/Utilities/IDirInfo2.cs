@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IDirInfo2 : PELTELOR.ElreVia.Core.Online.IDirInfo
+    public interface IDirInfo2 : IDirInfo
     {
-        PELTELOR.ElreVia.Core.AdditionalDirInfo AdditionalDirInfoFlags { get; }
+        AdditionalDirInfo AdditionalDirInfoFlags { get; }
     }
 }

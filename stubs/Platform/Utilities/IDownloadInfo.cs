@@ -1,25 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IDownloadInfo
     {
-        PELTELOR.ElreVia.Utilities.IDownloadPOUPointerLocation DownloadPOUPointerLocation { get; }
+        IDownloadPOUPointerLocation DownloadPOUPointerLocation { get; }
 
-        PELTELOR.ElreVia.Utilities.IRelocCodeLocation RelocCodeLocation { get; }
+        IRelocCodeLocation RelocCodeLocation { get; }
 
-        PELTELOR.ElreVia.Utilities.IGlobalExitPointerLocation GlobalExitPointerLocation { get; }
+        IGlobalExitPointerLocation GlobalExitPointerLocation { get; }
 
-        PELTELOR.ElreVia.Utilities.IGlobalInitPointerLocation GlobalInitPointerLocation { get; }
+        IGlobalInitPointerLocation GlobalInitPointerLocation { get; }
 
-        PELTELOR.ElreVia.Utilities.ICodeInitLocation CodeInitLocation { get; }
+        ICodeInitLocation CodeInitLocation { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IExternalReference[] ExternalReferences { get; }
+        IExternalReference[] ExternalReferences { get; }
 
-        PELTELOR.ElreVia.Utilities.IArea[] Areas { get; }
+        IArea[] Areas { get; }
 
-        System.Guid DataId { get; }
+        Guid DataId { get; }
 
-        System.Guid CodeId { get; }
+        Guid CodeId { get; }
 
         object[] CodePieces { get; }
     }

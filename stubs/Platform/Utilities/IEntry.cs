@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.ProjectCompare;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IEntry : PELTELOR.ElreVia.Composer.IModuleParamDecl, PELTELOR.ElreVia.Composer.IModuleIoDecl, PELTELOR.ElreVia.ProjectCompare.IDiffGenericNodePair, PELTELOR.ElreVia.Composer.IEmbeddedVisuInfo
+    public interface IEntry : IModuleParamDecl, IModuleIoDecl, IDiffGenericNodePair, IEmbeddedVisuInfo
     {
-        PELTELOR.ElreVia.Utilities.IEntrySyn EntrySyn { get; }
+        IEntrySyn EntrySyn { get; }
     }
 }

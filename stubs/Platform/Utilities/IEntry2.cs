@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IEntry2 : PELTELOR.ElreVia.Utilities.IEntry
+    public interface IEntry2 : IEntry
     {
-        PELTELOR.ElreVia.Composer.IEntrySpec Spec { get; }
+        IEntrySpec Spec { get; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IEntrySpec2 : PELTELOR.ElreVia.Composer.IEntrySpec
+    public interface IEntrySpec2 : IEntrySpec
     {
         string GetOnlineHelpUrl();
     }

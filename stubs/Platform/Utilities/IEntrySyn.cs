@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IEntrySyn
     {
-        PELTELOR.ElreVia.Composer.ISourcePos Pos { get; }
+        ISourcePos Pos { get; }
 
         string Name { get; }
 
-        System.Collections.Generic.IList<string> Modifiers { get; }
+        IList<string> Modifiers { get; }
     }
 }

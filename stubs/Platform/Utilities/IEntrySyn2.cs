@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IEntrySyn2 : PELTELOR.ElreVia.Utilities.IEntrySyn
+    public interface IEntrySyn2 : IEntrySyn
     {
-        PELTELOR.ElreVia.Composer.IMTokenComment Comment { get; }
+        IMTokenComment Comment { get; }
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IExternalCallItem
     {
-        PELTELOR.ElreVia.PackageManagement.IProcessInfo Uninstallation { get; set; }
+        IProcessInfo Uninstallation { get; set; }
 
-        PELTELOR.ElreVia.PackageManagement.IProcessInfo Installation { get; set; }
+        IProcessInfo Installation { get; set; }
 
         string GetKindText();
     }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IFileDownload2 : PELTELOR.ElreVia.Core.IFileDownload
+    public interface IFileDownload2 : IFileDownload
     {
-        void EndDownload(System.IAsyncResult ar);
+        void EndDownload(IAsyncResult ar);
 
-        void GetProgress(System.IAsyncResult ar, out PELTELOR.ElreVia.Utilities.DownloadProgress progress, out long iDownloadedSize, out long iSize);
+        void GetProgress(IAsyncResult ar, out DownloadProgress progress, out long iDownloadedSize, out long iSize);
 
-        System.IAsyncResult BeginDownload(bool bForceOverwrite, System.AsyncCallback callback, object state);
+        IAsyncResult BeginDownload(bool bForceOverwrite, AsyncCallback callback, object state);
 
-        void CancelDownload(System.IAsyncResult result);
+        void CancelDownload(IAsyncResult result);
     }
 }

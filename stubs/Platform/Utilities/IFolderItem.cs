@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IFolderItem
     {
-        PELTELOR.ElreVia.PackageManagement.IPath Path { get; set; }
+        IPath Path { get; set; }
 
-        string GetTargetDirectory(PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext context, bool arg1);
+        string GetTargetDirectory(IPackageInstallationContext context, bool arg1);
     }
 }

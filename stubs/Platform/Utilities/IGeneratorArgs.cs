@@ -1,20 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IGeneratorArgs
     {
-        PELTELOR.ElreVia.Composer.IModuleRepository Repository { get; }
+        IModuleRepository Repository { get; }
 
-        PELTELOR.ElreVia.Composer.ICompileInfo CompileInfo { get; }
+        ICompileInfo CompileInfo { get; }
 
         int ProjectHandle { get; }
 
-        PELTELOR.ElreVia.Core.IProgressCallback ProgressCB { get; }
+        IProgressCallback ProgressCB { get; }
 
-        PELTELOR.ElreVia.Utilities.ILogger Logger { get; }
+        ILogger Logger { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IUndoManager UndoManager { get; }
+        IUndoManager UndoManager { get; }
 
-        PELTELOR.ElreVia.Composer.IGeneratorSettings Settings { get; }
+        IGeneratorSettings Settings { get; }
     }
 }

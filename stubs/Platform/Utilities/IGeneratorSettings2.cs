@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IGeneratorSettings2 : PELTELOR.ElreVia.Composer.IGeneratorSettings
+    public interface IGeneratorSettings2 : IGeneratorSettings
     {
         byte[] GetGeneratorSettingsHashCode();
     }

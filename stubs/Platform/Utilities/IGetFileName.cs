@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IGetFileName
     {
-        System.Collections.Generic.IEnumerable<string> GetLanguages { get; }
+        IEnumerable<string> GetLanguages { get; }
 
         string GetFileName(string name, string language);
     }

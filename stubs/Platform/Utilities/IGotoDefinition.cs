@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IGotoDefinition
     {
-        PELTELOR.ElreVia.Composer.ISourcePos GetDefinitionPos(PELTELOR.ElreVia.Composer.IMTokenId selTok, PELTELOR.ElreVia.Utilities.IEntry2 entry, PELTELOR.ElreVia.Utilities.IMDecl me);
+        ISourcePos GetDefinitionPos(IMTokenId selTok, IEntry2 entry, IMDecl me);
     }
 }

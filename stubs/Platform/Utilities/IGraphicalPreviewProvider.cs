@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IGraphicalPreviewProvider
     {
-        void Paint(System.Drawing.Graphics graphics, System.Drawing.Rectangle clipRectangle);
+        void Paint(Graphics graphics, Rectangle clipRectangle);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IIdList
     {
-        System.Collections.Generic.List<string> ToList();
+        List<string> ToList();
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IImports
     {
         string Name { get; }
 
-        PELTELOR.ElreVia.Composer.ISourcePos Pos { get; }
+        ISourcePos Pos { get; }
     }
 }

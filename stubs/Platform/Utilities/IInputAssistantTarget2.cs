@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IInputAssistantTarget2 : PELTELOR.ElreVia.InputAssistant.IInputAssistantTarget
+    public interface IInputAssistantTarget2 : IInputAssistantTarget
     {
-        System.Guid InputAssistantGuid { get; }
+        Guid InputAssistantGuid { get; }
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IInsertDeclSpec
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Composer.IEntrySpec> EntrySpecs { get; }
+        IEnumerable<IEntrySpec> EntrySpecs { get; }
 
         object ParentSecPath { get; }
     }

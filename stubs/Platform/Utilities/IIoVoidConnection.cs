@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IIoVoidConnection : PELTELOR.ElreVia.Composer.IIoConnection
+    public interface IIoVoidConnection : IIoConnection
     {
     }
 }

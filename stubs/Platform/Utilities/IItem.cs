@@ -1,15 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IItem
     {
-        PELTELOR.ElreVia.PackageManagement.ItemKind Kind { get; }
+        ItemKind Kind { get; }
 
-        string GetDataId(PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext context);
+        string GetDataId(IPackageInstallationContext context);
 
-        string GetTargetChecksum(PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext context);
+        string GetTargetChecksum(IPackageInstallationContext context);
 
-        string GetSourceChecksum(PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext context);
+        string GetSourceChecksum(IPackageInstallationContext context);
 
         string GetDataText();
 

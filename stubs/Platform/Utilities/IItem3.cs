@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IItem3 : PELTELOR.ElreVia.Core.Components.IItem2
+    public interface IItem3 : IItem2
     {
-        System.Collections.Generic.IEnumerable<string> LocalizedKindTexts { get; }
+        IEnumerable<string> LocalizedKindTexts { get; }
     }
 }

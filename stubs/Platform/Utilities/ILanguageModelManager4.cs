@@ -1,16 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ILanguageModelManager4 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager3
+    public interface ILanguageModelManager4 : ILanguageModelManager3
     {
         object GetBaseSignature { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext GetPrecompileContext(System.Guid gdApp);
+        IPreCompileContext GetPrecompileContext(Guid gdApp);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature2[] GetAllMethods(PELTELOR.ElreVia.Core.LanguageModel.ISignature2 m_sig);
+        ISignature2[] GetAllMethods(ISignature2 m_sig);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.IVariable> GetAllVariables(PELTELOR.ElreVia.Core.LanguageModel.ISignature2 userDefdSignature);
+        IEnumerable<IVariable> GetAllVariables(ISignature2 userDefdSignature);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.ISignature2> GetAllInterfaces(PELTELOR.ElreVia.Core.LanguageModel.ISignature2 sig);
+        IEnumerable<ISignature2> GetAllInterfaces(ISignature2 sig);
     }
 }

@@ -1,17 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.IO;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ILibraryProfileManager
     {
-        PELTELOR.ElreVia.LibManObject.ILibraryProfileEntry[] GetEntries();
+        ILibraryProfileEntry[] GetEntries();
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.LibManObject.ILibraryProfileEntry> GetEntries(object placeholderName);
+        IEnumerable<ILibraryProfileEntry> GetEntries(object placeholderName);
 
-        void Export(System.IO.Stream stream, System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.LibManObject.ILibraryProfileEntry> entries);
+        void Export(Stream stream, IEnumerable<ILibraryProfileEntry> entries);
 
-        PELTELOR.ElreVia.LibManObject.ILibraryProfileEntry Resolve(string stArchiveItemId);
-        PELTELOR.ElreVia.LibManObject.ILibraryProfileEntry[] Import(System.IO.Stream stream, PELTELOR.ElreVia.Utilities.LibraryProfileImportOverwriteHandler overwriteHandler);
+        ILibraryProfileEntry Resolve(string stArchiveItemId);
+        ILibraryProfileEntry[] Import(Stream stream, LibraryProfileImportOverwriteHandler overwriteHandler);
 
-        PELTELOR.ElreVia.LibManObject.ILibraryProfileEntry Resolve(string placeholderName, bool defaultResolution);
+        ILibraryProfileEntry Resolve(string placeholderName, bool defaultResolution);
     }
 }

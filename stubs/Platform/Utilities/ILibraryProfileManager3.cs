@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ILibraryProfileManager3 : PELTELOR.ElreVia.Core.ILibraryProfileManager2
+    public interface ILibraryProfileManager3 : ILibraryProfileManager2
     {
     }
 }

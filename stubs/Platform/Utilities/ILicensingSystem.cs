@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ILicensingSystem
     {
         uint FirmCode { get; }
 
-        System.Collections.Generic.IList<object> ActivationSchemes { get; }
+        IList<object> ActivationSchemes { get; }
     }
 }

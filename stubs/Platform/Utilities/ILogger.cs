@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ILogger
     {
-        void Log(PELTELOR.ElreVia.Composer.ELogSeverity severity, PELTELOR.ElreVia.Core.Objects.ILoggerPos pos, string stMsg);
+        void Log(ELogSeverity severity, ILoggerPos pos, string stMsg);
     }
 }

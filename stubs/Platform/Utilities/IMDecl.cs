@@ -1,20 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IMDecl
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.ISec> Sections { get; }
+        IEnumerable<ISec> Sections { get; }
 
-        PELTELOR.ElreVia.Utilities.IMDeclSyn DeclSyn { get; }
+        IMDeclSyn DeclSyn { get; }
 
-        PELTELOR.ElreVia.Composer.IDecl ImplementedBy { get; }
+        IDecl ImplementedBy { get; }
 
-        PELTELOR.ElreVia.Utilities.IMDecl Imports { get; }
+        IMDecl Imports { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Utilities.IEntry> FindByPath(string arg0, string arg1);
+        IList<IEntry> FindByPath(string arg0, string arg1);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.IEntry> FindByPath(string stSecName);
+        IEnumerable<IEntry> FindByPath(string stSecName);
 
-        PELTELOR.ElreVia.Utilities.ISec FindSec(string arg0, string arg1);
+        ISec FindSec(string arg0, string arg1);
     }
 }

@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IMDeclSyn
     {
-        PELTELOR.ElreVia.Utilities.IEntrySyn ModuleName { get; }
+        IEntrySyn ModuleName { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Utilities.ISecSyn> Sections { get; }
+        IList<ISecSyn> Sections { get; }
 
-        PELTELOR.ElreVia.Composer.ISourcePos Pos { get; }
+        ISourcePos Pos { get; }
 
-        PELTELOR.ElreVia.Utilities.IEntrySyn Imports { get; }
+        IEntrySyn Imports { get; }
 
-        PELTELOR.ElreVia.Utilities.IEntrySyn ImplementedBy { get; }
+        IEntrySyn ImplementedBy { get; }
     }
 }

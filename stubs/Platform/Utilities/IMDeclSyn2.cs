@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IMDeclSyn2 : PELTELOR.ElreVia.Utilities.IMDeclSyn
+    public interface IMDeclSyn2 : IMDeclSyn
     {
-        PELTELOR.ElreVia.Composer.IMTokenComment Comment { get; }
+        IMTokenComment Comment { get; }
     }
 }

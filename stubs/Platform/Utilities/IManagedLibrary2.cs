@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IManagedLibrary2 : PELTELOR.ElreVia.LibManObject.IManagedLibrary
+    public interface IManagedLibrary2 : IManagedLibrary
     {
         string DisplayName { get; }
 
-        System.Guid[] CategoryIds { get; }
+        Guid[] CategoryIds { get; }
 
-        System.Version Version { get; }
+        Version Version { get; }
 
         string Company { get; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IManagedLibraryManager4 : PELTELOR.ElreVia.Core.IManagedLibraryManager3
+    public interface IManagedLibraryManager4 : IManagedLibraryManager3
     {
     }
 }

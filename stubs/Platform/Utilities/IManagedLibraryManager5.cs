@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IManagedLibraryManager5 : PELTELOR.ElreVia.Utilities.IManagedLibraryManager4
+    public interface IManagedLibraryManager5 : IManagedLibraryManager4
     {
-        PELTELOR.ElreVia.Utilities.ILibraryProfileManager LibraryProfileMgr { get; }
+        ILibraryProfileManager LibraryProfileMgr { get; }
     }
 }

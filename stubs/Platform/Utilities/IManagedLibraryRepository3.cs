@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IManagedLibraryRepository3 : PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository2
+    public interface IManagedLibraryRepository3 : IManagedLibraryRepository2
     {
-        System.IO.Stream OpenLibraryProfileStream();
+        Stream OpenLibraryProfileStream();
 
-        System.IO.Stream CreateLibraryProfileStream();
+        Stream CreateLibraryProfileStream();
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IMinimumPlugInVersionDependency
     {
-        System.Version MinimumVersion { get; }
+        Version MinimumVersion { get; }
 
-        System.Guid PlugInGuid { get; }
+        Guid PlugInGuid { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IMinimumProfileDependency
     {
-        PELTELOR.ElreVia.PackageManagement.IPath Path { get; }
+        IPath Path { get; }
     }
 }

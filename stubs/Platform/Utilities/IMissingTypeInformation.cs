@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IMissingTypeInformation
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.MissingTypeInformation2> Where(System.Action<object> arg0);
+        IEnumerable<MissingTypeInformation2> Where(Action<object> arg0);
     }
 }

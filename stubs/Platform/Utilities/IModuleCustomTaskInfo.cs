@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IModuleCustomTaskInfo
@@ -7,8 +9,8 @@ namespace PELTELOR.ElreVia.Utilities
 
         byte Priority { get; }
 
-        System.TimeSpan Interval { get; }
+        TimeSpan Interval { get; }
 
-        PELTELOR.ElreVia.Utilities.EModuleCustomTaskFlags Flags { get; }
+        EModuleCustomTaskFlags Flags { get; }
     }
 }

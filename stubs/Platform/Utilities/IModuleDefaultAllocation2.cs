@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IModuleDefaultAllocation2 : PELTELOR.ElreVia.Utilities.IModuleDefaultAllocation
+    public interface IModuleDefaultAllocation2 : IModuleDefaultAllocation
     {
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IModuleInstRef
     {
         string DeclId { get; }
 
-        System.Collections.Generic.IList<string> Instances { get; }
+        IList<string> Instances { get; }
     }
 }

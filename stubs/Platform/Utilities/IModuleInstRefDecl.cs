@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IModuleInstRefDecl
@@ -11,9 +13,9 @@ namespace PELTELOR.ElreVia.Utilities
 
         string VarPath { get; }
 
-        PELTELOR.ElreVia.Composer.IIECUserDefType Type { get; }
+        IIECUserDefType Type { get; }
 
-        PELTELOR.ElreVia.Utilities.EInstRefType InstRefType { get; }
+        EInstRefType InstRefType { get; }
 
         bool IsInterfaceType { get; }
 

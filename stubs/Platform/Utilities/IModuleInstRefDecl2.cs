@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IModuleInstRefDecl2 : PELTELOR.ElreVia.Utilities.IModuleInstRefDecl
+    public interface IModuleInstRefDecl2 : IModuleInstRefDecl
     {
-        System.Collections.Generic.IList<string> Modifiers { get; }
+        IList<string> Modifiers { get; }
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IModuleInstanceDataFactory
     {
         string DataId { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IInstanceData Create(PELTELOR.ElreVia.Core.Objects.IModuleDataElemFactory instance, PELTELOR.ElreVia.Composer.IModuleDataElem de, bool arg2);
+        IInstanceData Create(IModuleDataElemFactory instance, IModuleDataElem de, bool arg2);
 
-        PELTELOR.ElreVia.Composer.IModuleDataElem CreateElem(PELTELOR.ElreVia.Core.Objects.IModuleDataElemFactory instance);
+        IModuleDataElem CreateElem(IModuleDataElemFactory instance);
     }
 }

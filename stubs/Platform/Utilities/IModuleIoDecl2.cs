@@ -1,17 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IModuleIoDecl2 : PELTELOR.ElreVia.Composer.IModuleIoDecl
+    public interface IModuleIoDecl2 : IModuleIoDecl
     {
-        System.Collections.Generic.IList<string> Modifiers { get; }
+        IList<string> Modifiers { get; }
 
-        PELTELOR.ElreVia.Utilities.IModuleTaskRef IoTask { get; }
+        IModuleTaskRef IoTask { get; }
 
         string VarPath { get; }
 
-        PELTELOR.ElreVia.Composer.IInstanceAccess VarInstancePath { get; }
+        IInstanceAccess VarInstancePath { get; }
 
-        PELTELOR.ElreVia.Composer.EModuleIo Dir { get; }
+        EModuleIo Dir { get; }
 
         string Type { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IModuleMetaData2 : PELTELOR.ElreVia.Utilities.IModuleMetaData
+    public interface IModuleMetaData2 : IModuleMetaData
     {
         string DefaultInstName { get; }
     }

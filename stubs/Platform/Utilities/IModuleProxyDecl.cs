@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IModuleProxyDecl
     {
-        PELTELOR.ElreVia.Composer.IDecl FBDecl { get; }
+        IDecl FBDecl { get; }
     }
 }

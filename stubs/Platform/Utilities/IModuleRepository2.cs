@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IModuleRepository2 : PELTELOR.ElreVia.Composer.IModuleRepository
+    public interface IModuleRepository2 : IModuleRepository
     {
-        System.Collections.Generic.IList<string> AllModulePathes { get; }
+        IList<string> AllModulePathes { get; }
     }
 }

@@ -1,27 +1,30 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IModuleSlotDecl
     {
         int MaxConnections { get; }
 
-        PELTELOR.ElreVia.Utilities.ESlotOwnership Ownership { get; }
+        ESlotOwnership Ownership { get; }
 
-        PELTELOR.ElreVia.Utilities.ESlotType SlotType { get; }
+        ESlotType SlotType { get; }
 
         string Role { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Utilities.IModuleDefaultAllocation> DefaultAllocations { get; }
+        ICollection<IModuleDefaultAllocation> DefaultAllocations { get; }
 
         string Id { get; }
 
         int MinConnections { get; }
 
-        PELTELOR.ElreVia.Composer.IIECUserDefType Type { get; }
+        IIECUserDefType Type { get; }
 
         string VarPath { get; }
 
-        System.Collections.Generic.ICollection<string> Pragmas { get; }
+        ICollection<string> Pragmas { get; }
 
         string ArraySizeVarPath { get; }
 

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IModuleSlotDecl2 : PELTELOR.ElreVia.Utilities.IModuleSlotDecl
+    public interface IModuleSlotDecl2 : IModuleSlotDecl
     {
-        PELTELOR.ElreVia.Utilities.ESlotType SlotType { get; }
+        ESlotType SlotType { get; }
 
         int MinConnections { get; }
 
-        System.Collections.Generic.IList<string> Modifiers { get; }
+        IList<string> Modifiers { get; }
 
         string DefaultInstName { get; }
     }

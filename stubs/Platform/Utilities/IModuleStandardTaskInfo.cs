@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IModuleStandardTaskInfo
     {
-        PELTELOR.ElreVia.Utilities.EModuleStandardTaskFlags Flags { get; }
+        EModuleStandardTaskFlags Flags { get; }
 
         string Description { get; }
 

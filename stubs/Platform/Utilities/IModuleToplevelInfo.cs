@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IModuleToplevelInfo
     {
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Utilities.IModuleCustomTaskInfo> CustomTasks { get; }
+        ICollection<IModuleCustomTaskInfo> CustomTasks { get; }
 
         string DefaultHome { get; }
 
-        PELTELOR.ElreVia.Utilities.IModuleStandardTaskInfo GetStandardTaskinfo(PELTELOR.ElreVia.Composer.EStandardTask low);
+        IModuleStandardTaskInfo GetStandardTaskinfo(EStandardTask low);
         string GVLName { get; }
 
-        System.Collections.Generic.ICollection<string> Pragmas { get; }
+        ICollection<string> Pragmas { get; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IModuleVarArray
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.Utilities
 
         string InstanceName { get; }
 
-        System.Collections.Generic.ICollection<string> Pragmas { get; }
+        ICollection<string> Pragmas { get; }
     }
 }

@@ -1,15 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IModuleVarArray2 : PELTELOR.ElreVia.Utilities.IModuleVarArray
+    public interface IModuleVarArray2 : IModuleVarArray
     {
         string Id { get; }
 
         string ArraySizeVarPath { get; }
 
-        PELTELOR.ElreVia.Composer.IInstanceAccess ArraySizeVarInstancePath { get; }
+        IInstanceAccess ArraySizeVarInstancePath { get; }
 
-        PELTELOR.ElreVia.Composer.IIECType Type { get; }
+        IIECType Type { get; }
 
         string VarPath { get; }
     }

@@ -1,26 +1,30 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IMonitoringServiceWriter
     {
-        PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter GetServiceWriter();
+        ITaggedServiceWriter GetServiceWriter();
 
         void EndExpressions();
 
-        bool AddReadExpression(PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo ai, PELTELOR.ElreVia.Core.LanguageModel.TypeClass expResultClass, ushort usVarId, out string stErrorMsg);
+        bool AddReadExpression(IAddressInfo ai, TypeClass expResultClass, ushort usVarId, out string stErrorMsg);
 
         void BeginExpressions();
 
-        void CreateService(PELTELOR.ElreVia.Utilities.EMonitoringServiceCmd eRead);
+        void CreateService(EMonitoringServiceCmd eRead);
 
-        bool AddWriteExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression expression, out string stTrace);
+        bool AddWriteExpression(IMonitoringExpression expression, out string stTrace);
 
-        PELTELOR.ElreVia.Core.Online.MonitoringErrorCode CheckForceReply(PELTELOR.ElreVia.Core.Online.IServiceReader reader);
+        MonitoringErrorCode CheckForceReply(IServiceReader reader);
 
-        bool AddForceExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression moniexp, out string stWarning);
+        bool AddForceExpression(IMonitoringExpression moniexp, out string stWarning);
 
-        void WriteAppHeader(int applicationSessionId, System.Guid guidIdBefore);
+        void WriteAppHeader(int applicationSessionId, Guid guidIdBefore);
 
-        bool EmbedFlowExpression(PELTELOR.ElreVia.Core.Online.IComplexNodeWriter cnode, PELTELOR.ElreVia.Core.LanguageModel.IFlowVarRef flowvarref, int iId, bool bWrite);
+        bool EmbedFlowExpression(IComplexNodeWriter cnode, IFlowVarRef flowvarref, int iId, bool bWrite);
     }
 }

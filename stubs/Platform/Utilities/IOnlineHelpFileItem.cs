@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Globalization;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IOnlineHelpFileItem
     {
-        System.Globalization.CultureInfo Culture { get; }
+        CultureInfo Culture { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IPackage2 : PELTELOR.ElreVia.Utilities.IPackage
+    public interface IPackage2 : IPackage
     {
-        PELTELOR.ElreVia.PackageManagement.ILocalizedPath ReadMe { get; set; }
+        ILocalizedPath ReadMe { get; set; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IPackage4 : PELTELOR.ElreVia.PackageManagement.IPackage3
+    public interface IPackage4 : IPackage3
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IPackage5 : PELTELOR.ElreVia.Utilities.IPackage4
+    public interface IPackage5 : IPackage4
     {
         string Build { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IPackage6 : PELTELOR.ElreVia.Utilities.IPackage5
+    public interface IPackage6 : IPackage5
     {
         bool Is64BitCompatible { get; }
     }

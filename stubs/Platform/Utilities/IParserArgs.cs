@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IParserArgs
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Composer.IMsg> Messages { get; }
+        IList<IMsg> Messages { get; }
 
-        PELTELOR.ElreVia.Composer.ITokenStream Tokens { get; }
+        ITokenStream Tokens { get; }
 
-        PELTELOR.ElreVia.Utilities.CreateSourcePos CreateSourcePos { get; }
+        CreateSourcePos CreateSourcePos { get; }
     }
 }

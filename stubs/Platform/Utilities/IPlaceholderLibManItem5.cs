@@ -1,8 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IPlaceholderLibManItem5 : PELTELOR.ElreVia.LibManObject.IPlaceholderLibManItem4
+    public interface IPlaceholderLibManItem5 : IPlaceholderLibManItem4
     {
-        System.Collections.Generic.IDictionary<System.Guid, string> GetDeviceResolutions(PELTELOR.ElreVia.Core.ILibraryResolutionContext ctx);
+        IDictionary<Guid, string> GetDeviceResolutions(ILibraryResolutionContext ctx);
     }
 }

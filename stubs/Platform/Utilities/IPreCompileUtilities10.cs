@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IPreCompileUtilities10 : PELTELOR.ElreVia.Utilities.IPreCompileUtilities9
+    public interface IPreCompileUtilities10 : IPreCompileUtilities9
     {
-        bool IsQualifiedOnly(PELTELOR.ElreVia.Core.LanguageModel.IUserdefType type, PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext12 arg1, out string typeName);
+        bool IsQualifiedOnly(IUserdefType type, IPreCompileContext12 arg1, out string typeName);
     }
 }

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IPreCompileUtilities5 : PELTELOR.ElreVia.Utilities.IPreCompileUtilities4
+    public interface IPreCompileUtilities5 : IPreCompileUtilities4
     {
-        PELTELOR.ElreVia.Core.IConstantEvaluator CreateConstantEvaluator(PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext ec);
+        IConstantEvaluator CreateConstantEvaluator(IEvaluationContext ec);
 
-        PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext CreateContext(System.Guid appGuid, System.Guid empty);
+        IEvaluationContext CreateContext(Guid appGuid, Guid empty);
     }
 }

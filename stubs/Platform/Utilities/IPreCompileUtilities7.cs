@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.LanguageModelUtilities;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IPreCompileUtilities7 : PELTELOR.ElreVia.LanguageModelUtilities.IPreCompileUtilities6
+    public interface IPreCompileUtilities7 : IPreCompileUtilities6
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IPreCompileUtilities8 : PELTELOR.ElreVia.Utilities.IPreCompileUtilities7
+    public interface IPreCompileUtilities8 : IPreCompileUtilities7
     {
     }
 }

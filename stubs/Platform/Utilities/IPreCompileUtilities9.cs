@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IPreCompileUtilities9 : PELTELOR.ElreVia.Utilities.IPreCompileUtilities8
+    public interface IPreCompileUtilities9 : IPreCompileUtilities8
     {
     }
 }

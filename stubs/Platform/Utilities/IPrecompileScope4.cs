@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IPrecompileScope4 : PELTELOR.ElreVia.Core.IPrecompileScope3
+    public interface IPrecompileScope4 : IPrecompileScope3
     {
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IProfileExtensionService2 : PELTELOR.ElreVia.Utilities.IProfileExtensionService
+    public interface IProfileExtensionService2 : IProfileExtensionService
     {
-        PELTELOR.ElreVia.Utilities.IMissingTypeInformation GetMissingTypeInformation(System.Collections.Generic.IEnumerable<System.Guid> unserializableTypes);
+        IMissingTypeInformation GetMissingTypeInformation(IEnumerable<Guid> unserializableTypes);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.RecipeManObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IRecipeVariable4 : PELTELOR.ElreVia.RecipeManObject.IRecipeVariable3
+    public interface IRecipeVariable4 : IRecipeVariable3
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IRecipeVariable5 : PELTELOR.ElreVia.Utilities.IRecipeVariable4
+    public interface IRecipeVariable5 : IRecipeVariable4
     {
     }
 }

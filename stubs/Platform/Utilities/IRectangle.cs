@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IRectangle
@@ -13,6 +15,6 @@ namespace PELTELOR.ElreVia.Utilities
 
         int Width { get; }
 
-        bool Contains(System.Drawing.Point ptCanvas);
+        bool Contains(Point ptCanvas);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.ImagePool;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IReferencedImagePool
     {
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Utilities.IImagePoolItemDescription> ImagePoolItems { get; }
+        ICollection<IImagePoolItemDescription> ImagePoolItems { get; }
 
-        PELTELOR.ElreVia.ImagePool.IImagePoolObject ImagePool { get; }
+        IImagePoolObject ImagePool { get; }
     }
 }

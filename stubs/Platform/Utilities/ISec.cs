@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ISec
     {
-        PELTELOR.ElreVia.Utilities.ISecSyn SecSyn { get; }
+        ISecSyn SecSyn { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.IEntry> Entries { get; }
+        IEnumerable<IEntry> Entries { get; }
 
-        PELTELOR.ElreVia.Utilities.IEntrySyn EntrySyn { get; }
+        IEntrySyn EntrySyn { get; }
 
         object GetDefVal<T>(string arg0);
     }

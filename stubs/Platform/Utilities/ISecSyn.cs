@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ISecSyn : PELTELOR.ElreVia.Utilities.IEntrySyn
+    public interface ISecSyn : IEntrySyn
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Utilities.IEntrySyn> Entries { get; }
+        IList<IEntrySyn> Entries { get; }
 
         string Target { get; }
 
-        PELTELOR.ElreVia.Composer.ISourcePos Pos { get; }
+        ISourcePos Pos { get; }
 
-        System.Collections.Generic.IList<string> Modifiers { get; }
+        IList<string> Modifiers { get; }
 
         string Name { get; }
     }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IServiceTagEnumerator
     {
-        PELTELOR.ElreVia.Utilities.ICurrent Current { get; }
+        ICurrent Current { get; }
 
         bool MoveNext();
     }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IShortcutConfiguration
     {
-        void UnassignShortcut(System.Guid command, System.Windows.Forms.Shortcut shortcut);
+        void UnassignShortcut(Guid command, Shortcut shortcut);
 
-        System.Guid[] GetCommands(System.Windows.Forms.Shortcut shortcut);
+        Guid[] GetCommands(Shortcut shortcut);
 
-        System.Windows.Forms.Shortcut[] GetShortcuts(System.Guid commandGuid);
+        Shortcut[] GetShortcuts(Guid commandGuid);
 
-        void AssignShortcut(System.Guid commandGuid, System.Windows.Forms.Shortcut shortcut);
+        void AssignShortcut(Guid commandGuid, Shortcut shortcut);
     }
 }

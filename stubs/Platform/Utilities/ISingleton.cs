@@ -1,13 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ISingleton
     {
-        void InjectDependencies(PELTELOR.ElreVia.Core.ComponentModel.IDependencyInjectable arg0, System.Type arg1);
+        void InjectDependencies(IDependencyInjectable arg0, Type arg1);
 
-        System.Collections.Generic.IEnumerable<object> GetDependencies(System.Guid plugInGuid, System.Version version);
+        IEnumerable<object> GetDependencies(Guid plugInGuid, Version version);
 
-        PELTELOR.ElreVia.Core.IDependencyResolveContext CreateDependencyResolveContext(PELTELOR.ElreVia.Core.Components.Profile profile);
+        IDependencyResolveContext CreateDependencyResolveContext(Profile profile);
 
         void UpdateState(bool bCertSelected);
     }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ISlotInstance
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.IModuleConnection> Modules { get; }
+        IList<IModuleConnection> Modules { get; }
 
         string SlotId { get; }
     }

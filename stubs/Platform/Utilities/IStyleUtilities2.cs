@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.VisualStyles;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IStyleUtilities2 : PELTELOR.ElreVia.Core.IStyleUtilities
+    public interface IStyleUtilities2 : IStyleUtilities
     {
-        PELTELOR.ElreVia.VisualStyles.IVisualizationStyle DeriveStyle(int projectHandle, System.Guid objectGuid, bool arg2, out string errReason);
+        IVisualizationStyle DeriveStyle(int projectHandle, Guid objectGuid, bool arg2, out string errReason);
     }
 }

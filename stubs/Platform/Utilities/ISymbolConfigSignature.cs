@@ -1,16 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ISymbolConfigSignature
     {
         string LibraryId { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.ISymbolConfigVariable> Variables { get; }
+        IEnumerable<ISymbolConfigVariable> Variables { get; }
 
-        System.Guid SignatureGuid { get; }
+        Guid SignatureGuid { get; }
 
         object Name { get; }
 
-        PELTELOR.ElreVia.Utilities.ISymbolConfigVariable CreateVariable(object name, string typeId, object currentValue, object arg3, PELTELOR.ElreVia.Core.LanguageModel.Operator variableType);
+        ISymbolConfigVariable CreateVariable(object name, string typeId, object currentValue, object arg3, Operator variableType);
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ISymbolConfigVariable
@@ -11,6 +13,6 @@ namespace PELTELOR.ElreVia.Utilities
 
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator VariableType { get; }
+        Operator VariableType { get; }
     }
 }

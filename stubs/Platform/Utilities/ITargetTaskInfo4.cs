@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ITargetTaskInfo4 : PELTELOR.ElreVia.Core.Objects.ITargetTaskInfo3
+    public interface ITargetTaskInfo4 : ITargetTaskInfo3
     {
         bool SupportExtendedWatchdog { get; }
 

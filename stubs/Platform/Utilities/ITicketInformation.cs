@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ITicketInformation
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.ITicketLicense> TicketLicenses { get; }
+        IEnumerable<ITicketLicense> TicketLicenses { get; }
 
         bool TempBlocked { get; }
     }

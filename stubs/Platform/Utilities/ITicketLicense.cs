@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ITicketLicense
     {
         int TicketLicenseId { get; }
 
-        System.Collections.Generic.IList<object> Activations { get; }
+        IList<object> Activations { get; }
 
         string ActivationType { get; }
 
@@ -19,7 +21,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         string TicketIdentificationExt { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.ILicensingSystem> LicensingSystems { get; }
+        IEnumerable<ILicensingSystem> LicensingSystems { get; }
 
         string Url { get; }
     }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceScan;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IToLList
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.DeviceScan.IScannedDevice> AsReadOnly();
+        IList<IScannedDevice> AsReadOnly();
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ITraceMgrInfo3 : PELTELOR.ElreVia.Utilities.ITraceMgrInfo2
+    public interface ITraceMgrInfo3 : ITraceMgrInfo2
     {
-        System.Collections.Generic.IList<byte> Monitoring2ByteCode { get; set; }
+        IList<byte> Monitoring2ByteCode { get; set; }
 
         int nBitOffset { get; set; }
 
         uint uiSize { get; set; }
 
-        PELTELOR.ElreVia.Core.Online.AddressFlags afAddressFlags { get; set; }
+        AddressFlags afAddressFlags { get; set; }
     }
 }

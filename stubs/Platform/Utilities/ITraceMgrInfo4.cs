@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ITraceMgrInfo4 : PELTELOR.ElreVia.Utilities.ITraceMgrInfo3
+    public interface ITraceMgrInfo4 : ITraceMgrInfo3
     {
-        bool IsEqualTo(PELTELOR.ElreVia.Core.Online.ITraceMgrInfo other);
+        bool IsEqualTo(ITraceMgrInfo other);
     }
 }

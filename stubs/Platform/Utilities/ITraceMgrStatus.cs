@@ -1,18 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface ITraceMgrStatus
     {
-        System.Collections.Generic.List<ulong> alTriggerTimeStampHistory { get; set; }
+        List<ulong> alTriggerTimeStampHistory { get; set; }
 
         ulong ulTriggerTimeStamp { get; set; }
 
         ulong ulTraceStartTimeStamp { get; set; }
 
-        System.DateTime dtTriggerStartDate { get; set; }
+        DateTime dtTriggerStartDate { get; set; }
 
-        PELTELOR.ElreVia.Core.Online.TriggerState tsTriggerState { get; set; }
+        TriggerState tsTriggerState { get; set; }
 
-        PELTELOR.ElreVia.Core.PacketState psPacketState { get; set; }
+        PacketState psPacketState { get; set; }
     }
 }

@@ -1,7 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ITraceRecord3 : PELTELOR.ElreVia.TraceObject.ITraceRecord2
+    public interface ITraceRecord3 : ITraceRecord2
     {
         uint uiPostTriggerSamples { get; set; }
 
@@ -13,11 +17,11 @@ namespace PELTELOR.ElreVia.Utilities
 
         uint uiBufferEntries { get; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.TraceObject.ITraceVariable> VariableList { get; }
+        IList<ITraceVariable> VariableList { get; }
 
-        PELTELOR.ElreVia.Core.Online.ITraceMgrInfo tmiCondition { get; }
+        ITraceMgrInfo tmiCondition { get; }
 
-        PELTELOR.ElreVia.Core.Online.ITraceMgrInfo tmiTrigger { get; }
+        ITraceMgrInfo tmiTrigger { get; }
 
         object bGenerateVisuCode { get; }
 

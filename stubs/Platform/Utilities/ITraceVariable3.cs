@@ -1,15 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ITraceVariable3 : PELTELOR.ElreVia.TraceObject.ITraceVariable2
+    public interface ITraceVariable3 : ITraceVariable2
     {
-        System.Guid guid { get; set; }
+        Guid guid { get; set; }
 
         object tmiVariableInfo { get; }
 
         object ValueBuffer { get; }
 
-        System.Collections.Generic.IList<ulong> TimeStampBuffer { get; }
+        IList<ulong> TimeStampBuffer { get; }
 
         int nMinColor { get; set; }
 

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IUnroutableConnection
     {
-        System.Drawing.Point EndPoint { get; }
+        Point EndPoint { get; }
 
         long ConnectionId { get; }
 
-        System.Drawing.Point StartPoint { get; }
+        Point StartPoint { get; }
     }
 }

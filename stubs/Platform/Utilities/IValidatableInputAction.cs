@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IValidatableInputAction : PELTELOR.ElreVia.VisualElem.IInputAction
+    public interface IValidatableInputAction : IInputAction
     {
-        bool Validate(System.Windows.Forms.Control actionControl, ref string msg, ref System.Windows.Forms.Control controlWithInvalidInput);
+        bool Validate(Control actionControl, ref string msg, ref Control controlWithInvalidInput);
     }
 }

@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IValue
     {
         string Value { get; set; }
 
-        PELTELOR.ElreVia.Utilities.DPath second { get; }
+        DPath second { get; }
 
         int first { get; }
 

@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IVisualInterfaceVariable2 : PELTELOR.ElreVia.VisualObject.IVisualInterfaceVariable
+    public interface IVisualInterfaceVariable2 : IVisualInterfaceVariable
     {
         long SourcePosition { get; }
 
@@ -9,7 +12,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         string OrgName { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator VariableType { get; }
+        Operator VariableType { get; }
 
         string Name { get; }
     }

@@ -1,25 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class ImageHelper
     {
-        public static System.Drawing.Icon[] ReadSquareElementIconsFromRectangle(int proj, object objectGuid, string imageId, out bool large, out System.Drawing.Color transparent, out string elementName, out System.Drawing.Icon[] smallIcons)
+        public static Icon[] ReadSquareElementIconsFromRectangle(int proj, object objectGuid, string imageId, out bool large, out Color transparent, out string elementName, out Icon[] smallIcons)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.Drawing.Icon StretchIcon(System.Drawing.Icon arg0, int arg1, System.Drawing.Color transparent)
+        public static Icon StretchIcon(Icon arg0, int arg1, Color transparent)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.Drawing.Icon IconFromBitmap(System.Drawing.Bitmap bmp)
+        public static Icon IconFromBitmap(Bitmap bmp)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public static System.Drawing.Image ReadSquareElementIconsFromImage(System.Drawing.Image image, int iPreferedImageSize, int iPos)
+        public static Image ReadSquareElementIconsFromImage(Image image, int iPreferedImageSize, int iPos)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

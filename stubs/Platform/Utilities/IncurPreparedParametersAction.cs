@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class IncurPreparedParametersAction
     {
-        public IncurPreparedParametersAction(object host, PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.Utilities.ICFCParameter> parameters)
+        public IncurPreparedParametersAction(object host, LList<ICFCParameter> parameters)
         {
         }
     }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class Int32Union
     {
-        public static PELTELOR.ElreVia.Utilities.Int32Union Empty()
+        public static Int32Union Empty()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public Int32Union()
@@ -19,17 +21,17 @@ namespace PELTELOR.ElreVia.Utilities
 
         public void GetBytes(byte[] bytes)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ToArray(int arg0, byte[] byBuffer)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetBytes(byte[] abyValue)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class Int64Union
     {
-        public static PELTELOR.ElreVia.Utilities.Int64Union Empty()
+        public static Int64Union Empty()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public Int64Union()
@@ -33,7 +35,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public void GetBytes(byte[] bytes)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public delegate void ItemChangedEventHandler(object sender, System.EventArgs e);
+    public delegate void ItemChangedEventHandler(object sender, EventArgs e);
 }

@@ -1,30 +1,33 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class J1939Helper
     {
         public static bool IsLocalDevice(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string BuildIecIdentifier(string sName)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.Guid GetIoApplicationGuid(PELTELOR.ElreVia.DeviceObject.IDeviceObject PLC)
+        public static Guid GetIoApplicationGuid(IDeviceObject PLC)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public static PELTELOR.ElreVia.DeviceObject.IDeviceObject GetPLCDevice(object arg0)
+        public static IDeviceObject GetPLCDevice(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string GetDatabaseFolder()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class KeyedSignatureList
@@ -6,14 +9,14 @@ namespace PELTELOR.ElreVia.Utilities
         public KeyedSignatureList()
         {
         }
-        public bool TryGetValue(PELTELOR.ElreVia.Core.LanguageModel.ISignature6 compilerSignature, out object topLevel)
+        public bool TryGetValue(ISignature6 compilerSignature, out object topLevel)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Add(object topLevelSignature)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

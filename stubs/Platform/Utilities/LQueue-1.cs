@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class LQueue<T>
@@ -14,22 +16,22 @@ namespace PELTELOR.ElreVia.Utilities
 
         public void Enqueue(T item)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public T Dequeue()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object Peek()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Clear()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

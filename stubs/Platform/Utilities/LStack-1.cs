@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class LStack<T>
@@ -8,29 +11,29 @@ namespace PELTELOR.ElreVia.Utilities
         }
         public int Count { get; set; }
 
-        public System.Collections.IEnumerable ToArray()
+        public IEnumerable ToArray()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Push(T id)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public T Peek()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public T Pop()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool Contains(object name)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,33 +1,37 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class LegacyTraceDiagramVariableCollectionBase
     {
         public virtual void RemoveAt(int index) { }
 
-        public virtual bool Remove(PELTELOR.ElreVia.TraceObject.ITraceDiagramVariable item) { throw new System.NotImplementedException(); }
+        public virtual bool Remove(ITraceDiagramVariable item) { throw new NotImplementedException(); }
 
-        public virtual void Insert(int index, PELTELOR.ElreVia.TraceObject.ITraceDiagramVariable item) { }
+        public virtual void Insert(int index, ITraceDiagramVariable item) { }
 
-        public virtual int IndexOf(PELTELOR.ElreVia.TraceObject.ITraceDiagramVariable item) { throw new System.NotImplementedException(); }
+        public virtual int IndexOf(ITraceDiagramVariable item) { throw new NotImplementedException(); }
 
-        public virtual System.Collections.Generic.IEnumerator<PELTELOR.ElreVia.TraceObject.ITraceDiagramVariable> GetEnumerator() { throw new System.NotImplementedException(); }
+        public virtual IEnumerator<ITraceDiagramVariable> GetEnumerator() { throw new NotImplementedException(); }
 
-        public virtual void CopyTo(PELTELOR.ElreVia.TraceObject.ITraceDiagramVariable[] array, int arrayIndex) { }
+        public virtual void CopyTo(ITraceDiagramVariable[] array, int arrayIndex) { }
 
-        public virtual bool Contains(PELTELOR.ElreVia.TraceObject.ITraceDiagramVariable item) { throw new System.NotImplementedException(); }
+        public virtual bool Contains(ITraceDiagramVariable item) { throw new NotImplementedException(); }
 
         public virtual void Clear() { }
 
-        public virtual void Add(PELTELOR.ElreVia.TraceObject.ITraceDiagramVariable item) { }
+        public virtual void Add(ITraceDiagramVariable item) { }
 
         public virtual int Count { get; set; }
 
-        public virtual PELTELOR.ElreVia.TraceObject.ITraceDiagramVariable this[int index] { get { throw new System.NotImplementedException(); } set { } }
+        public virtual ITraceDiagramVariable this[int index] { get { throw new NotImplementedException(); } set { } }
 
-        public PELTELOR.ElreVia.TraceObject.ITraceDiagramVariable CreateVar(PELTELOR.ElreVia.TraceObject.ITraceVariable traceVar)
+        public ITraceDiagramVariable CreateVar(ITraceVariable traceVar)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

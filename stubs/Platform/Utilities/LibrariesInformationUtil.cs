@@ -1,25 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class LibrariesInformationUtil
     {
-        public static PELTELOR.ElreVia.Core.LanguageModel.LibraryPlaceholderDefinitions CreateVisuLibraryPlaceholderDefinitionsIf(string stMainLib)
+        public static LibraryPlaceholderDefinitions CreateVisuLibraryPlaceholderDefinitionsIf(string stMainLib)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string[] GetDependantLibrariesFromLoadedLib(object library)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.Objects.LibraryPropertiesInformation GetLibraryPropertyInformation(string key)
+        public static LibraryPropertiesInformation GetLibraryPropertyInformation(string key)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public static object VisuLibraryPlaceholderName(object installationLibrary)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class LibraryCollector
     {
         public static string LibraryDisplayNameFromDependency(string strDependency)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.LibManObject.IManagedLibrary[] CollectDependantLibraries(PELTELOR.ElreVia.LibManObject.IManagedLibrary[] arg0)
+        public static IManagedLibrary[] CollectDependantLibraries(IManagedLibrary[] arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

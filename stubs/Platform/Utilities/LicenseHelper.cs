@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class LicenseHelper
@@ -7,7 +9,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static string GetTemporaryAbsoluteFilename(string arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public static uint FIRMCODE_3S_SOFTLICENSE { get; set; }
 

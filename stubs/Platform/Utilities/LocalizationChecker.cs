@@ -1,19 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class LocalizationChecker
     {
-        public LocalizationChecker(PELTELOR.ElreVia.VisualElem.ITypeNodeTree tnt, string stLibId, PELTELOR.ElreVia.Core.LanguageModel.ISignature sig, PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext ctx)
+        public LocalizationChecker(ITypeNodeTree tnt, string stLibId, ISignature sig, IPreCompileContext ctx)
         {
         }
-        public PELTELOR.ElreVia.Utilities.ICheck Check()
+        public ICheck Check()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void CheckForNecessaryTexts(PELTELOR.ElreVia.Core.LanguageModel.PersistantTextsTable texts)
+        public void CheckForNecessaryTexts(PersistantTextsTable texts)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.ProjectLocalization;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class LocalizationEventArgs : System.EventArgs
+    public class LocalizationEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.ProjectLocalization.LocalizationContent Content { get; set; }
+        public LocalizationContent Content { get; set; }
     }
 }

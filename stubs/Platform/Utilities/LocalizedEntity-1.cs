@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class LocalizedEntity<T>
@@ -8,22 +10,22 @@ namespace PELTELOR.ElreVia.Utilities
         }
         public void Invalidate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public T GetLocalization()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object GetAllLanguageEntries()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public T GetDefault()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class LogHandledItemExceptionEventArgs : System.EventArgs
+    public class LogHandledItemExceptionEventArgs : EventArgs
     {
-        public LogHandledItemExceptionEventArgs(string stItemName, System.Exception ex)
+        public LogHandledItemExceptionEventArgs(string stItemName, Exception ex)
         {
         }
-        public PELTELOR.ElreVia.Utilities.IException Exception { get; set; }
+        public IException Exception { get; set; }
 
         public object ItemName { get; set; }
     }

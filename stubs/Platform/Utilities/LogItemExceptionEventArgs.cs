@@ -1,15 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class LogItemExceptionEventArgs : System.EventArgs
+    public class LogItemExceptionEventArgs : EventArgs
     {
-        public LogItemExceptionEventArgs(object item, System.Exception ex)
+        public LogItemExceptionEventArgs(object item, Exception ex)
         {
         }
         public bool Cancel { get; set; }
 
-        public System.Exception Exception { get; set; }
+        public Exception Exception { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.IItem Item { get; set; }
+        public IItem Item { get; set; }
     }
 }

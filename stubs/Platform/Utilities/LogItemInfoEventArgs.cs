@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class LogItemInfoEventArgs : System.EventArgs
+    public class LogItemInfoEventArgs : EventArgs
     {
         public LogItemInfoEventArgs(object item, string stCurrentTargetProfile, string stPattern, object[] args)
         {
@@ -10,6 +12,6 @@ namespace PELTELOR.ElreVia.Utilities
 
         public string Pattern { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.IItem Item { get; set; }
+        public IItem Item { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class MessageStorageMessage
@@ -11,7 +13,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public long Position { get; set; }
 
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
 
         public int ProjectHandle { get; set; }
 
@@ -19,7 +21,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public object SeverityInt { get; set; }
 
-        protected MessageStorageMessage(int projectHandleIntern, System.Guid objGuid, string stText, int arg3, short arg4, long arg5, short arg6)
+        protected MessageStorageMessage(int projectHandleIntern, Guid objGuid, string stText, int arg3, short arg4, long arg5, short arg6)
         {
         }
     }

@@ -1,11 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class MethodExtensions
     {
-        public static bool SequenceContain(System.Collections.Generic.IList<System.Drawing.Point> endPoints, System.Collections.Generic.IList<System.Drawing.Point> indexPoints)
+        public static bool SequenceContain(IList<Point> endPoints, IList<Point> indexPoints)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

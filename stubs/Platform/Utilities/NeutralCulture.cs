@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Globalization;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class NeutralCulture : System.Globalization.CultureInfo
+    public class NeutralCulture : CultureInfo
     {
         public NeutralCulture() : base("")
         {

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class OverlappingPinVisitor
     {
-        public OverlappingPinVisitor(PELTELOR.ElreVia.CFCEditor.ICFCViewModel arg0)
+        public OverlappingPinVisitor(ICFCViewModel arg0)
         {
         }
-        public PELTELOR.ElreVia.CFCObject.ICFCPin[] OverlappingPins { get; set; }
+        public ICFCPin[] OverlappingPins { get; set; }
     }
 }

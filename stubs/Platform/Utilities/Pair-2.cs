@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class Pair<T1, T2>
@@ -14,7 +15,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public T1 first { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.IValue Value { get; set; }
+        public IValue Value { get; set; }
 
         public bool HasValue { get; set; }
     }

@@ -1,21 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class ParamLoc
     {
-        public static PELTELOR.ElreVia.Utilities.ParamLoc Parse(string stVariable)
+        public static ParamLoc Parse(string stVariable)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public ParamLoc(PELTELOR.ElreVia.Utilities.DPath devicePath, int? connID, uint parameterId, PELTELOR.ElreVia.Utilities.DPath elemPath, string visibleParamName)
+        public ParamLoc(DPath devicePath, int? connID, uint parameterId, DPath elemPath, string visibleParamName)
         {
         }
         public string VisibleParamName { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.DPath DevicePath { get; set; }
+        public DPath DevicePath { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.DPath SubElemPath { get; set; }
+        public DPath SubElemPath { get; set; }
 
         public uint ParameterId { get; set; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing.Design;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class PathEditor : System.Drawing.Design.UITypeEditor
+    public class PathEditor : UITypeEditor
     {
         public PathEditor(string arg0)
         {

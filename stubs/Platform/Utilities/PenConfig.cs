@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class PenConfig
     {
-        public PenConfig(System.Drawing.Color col, object solid)
+        public PenConfig(Color col, object solid)
         {
         }
     }

@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class PersistantTextListLocalizationHelper
     {
-        public PersistantTextListLocalizationHelper(PELTELOR.ElreVia.Core.LanguageModel.PersistantTextsTable persistantTexts, string subElementLibrary)
+        public PersistantTextListLocalizationHelper(PersistantTextsTable persistantTexts, string subElementLibrary)
         {
         }
-        public bool TryGetAllLanguageTexts(string arg0, out System.Collections.Generic.Dictionary<string, string> localizedTexts, out string defaultLocalization)
+        public bool TryGetAllLanguageTexts(string arg0, out Dictionary<string, string> localizedTexts, out string defaultLocalization)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,29 +1,32 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.FPlot;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class PlotSheet
     {
-        public PlotSheet(PELTELOR.ElreVia.Utilities.Vector2 arg0, PELTELOR.ElreVia.FPlot.IAxisScaler fs, PELTELOR.ElreVia.Utilities.IDisplayDriver driver, bool arg3)
+        public PlotSheet(Vector2 arg0, IAxisScaler fs, IDisplayDriver driver, bool arg3)
         {
         }
-        public void Draw(PELTELOR.ElreVia.Utilities.IDrawContext dc)
+        public void Draw(IDrawContext dc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ScaleAxes()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddDiagram(PELTELOR.ElreVia.FPlot.PlotDiagram pd)
+        public void AddDiagram(PlotDiagram pd)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddAxis(PELTELOR.ElreVia.FPlot.PlotAxis aV)
+        public void AddAxis(PlotAxis aV)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

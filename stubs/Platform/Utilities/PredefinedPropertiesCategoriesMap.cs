@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class PredefinedPropertiesCategoriesMap
@@ -10,9 +14,9 @@ namespace PELTELOR.ElreVia.Utilities
         public PredefinedPropertiesCategoriesMap(object categoriesMap, object categoryDefaultValues)
         {
         }
-        public void LoadFromComments(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<PELTELOR.ElreVia.Core.LanguageModel.ISignature, string>> categoriesEntries)
+        public void LoadFromComments(List<KeyValuePair<ISignature, string>> categoriesEntries)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public object CategoriesLocalizationKeys { get; set; }
 

@@ -1,29 +1,34 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.CodeMeter;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class RTSCommunicationManager
     {
-        public RTSCommunicationManager(PELTELOR.ElreVia.Core.Online.IOnlineDevice5 onlineDevice)
+        public RTSCommunicationManager(IOnlineDevice5 onlineDevice)
         {
         }
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.CodeMeter.LicenseItem> ReadLicensePerDongle(object dongleItem, out bool doContinue)
+        public IList<LicenseItem> ReadLicensePerDongle(object dongleItem, out bool doContinue)
         {
-            throw new System.NotImplementedException();
-        }
-
-        public System.Collections.Generic.IList<object> ReadListOfDongles(out bool doContinue)
-        {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public string CreateContextFile(object dongle, System.Collections.Generic.HashSet<uint> firmCodes, out bool cont)
+        public IList<object> ReadListOfDongles(out bool doContinue)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
+        }
+
+        public string CreateContextFile(object dongle, HashSet<uint> firmCodes, out bool cont)
+        {
+            throw new NotImplementedException();
         }
 
         public void ActivateUpdatedContextFile(string information, object dongle, out bool cont)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class Rational
@@ -7,16 +10,16 @@ namespace PELTELOR.ElreVia.Utilities
         {
         }
 
-        public Rational(PELTELOR.ElreVia.Core.Int nominator, PELTELOR.ElreVia.Core.Int denominator)
+        public Rational(Int nominator, Int denominator)
         {
         }
         public object Denumerator { get; set; }
 
         public object Numerator { get; set; }
 
-        public int CompareTo(PELTELOR.ElreVia.Utilities.Rational rIndex2)
+        public int CompareTo(Rational rIndex2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Xml;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class RepositoryFileReferenceCollection
@@ -7,12 +10,12 @@ namespace PELTELOR.ElreVia.Utilities
         {
         }
 
-        public RepositoryFileReferenceCollection(System.Xml.XmlReader reader, object fileTable)
+        public RepositoryFileReferenceCollection(XmlReader reader, object fileTable)
         {
         }
         public object GetFileRef(string stKey)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class ResetOverlappingPinVisitor
     {
-        public ResetOverlappingPinVisitor(PELTELOR.ElreVia.CFCEditor.ICFCViewModel arg0)
+        public ResetOverlappingPinVisitor(ICFCViewModel arg0)
         {
         }
-        public PELTELOR.ElreVia.CFCObject.ICFCPin[] ResetPins { get; set; }
+        public ICFCPin[] ResetPins { get; set; }
     }
 }

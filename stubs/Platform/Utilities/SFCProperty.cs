@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class SFCProperty
@@ -8,9 +11,9 @@ namespace PELTELOR.ElreVia.Utilities
 
         public string LibNamespace { get; set; }
 
-        public PELTELOR.ElreVia.Core.ISFCPropertyFlagData GetFlagData(PELTELOR.ElreVia.Core.Flags flag)
+        public ISFCPropertyFlagData GetFlagData(Flags flag)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

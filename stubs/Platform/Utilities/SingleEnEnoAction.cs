@@ -1,19 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class SingleEnEnoAction
     {
-        public SingleEnEnoAction(object host, PELTELOR.ElreVia.CFCObject.ICFCElement elem, bool bEnEno)
+        public SingleEnEnoAction(object host, ICFCElement elem, bool bEnEno)
         {
         }
-        public void Redo(PELTELOR.ElreVia.CFCObject.ICFCImplementationObject impl)
+        public void Redo(ICFCImplementationObject impl)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Undo(PELTELOR.ElreVia.CFCObject.ICFCImplementationObject impl)
+        public void Undo(ICFCImplementationObject impl)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class SparsePointArray
     {
-        public static PELTELOR.ElreVia.Utilities.PointFlags FlagsOffset { get; set; }
+        public static PointFlags FlagsOffset { get; set; }
 
         public SparsePointArray()
         {
@@ -12,114 +15,114 @@ namespace PELTELOR.ElreVia.Utilities
 
         public int Width { get; set; }
 
-        public System.Drawing.Rectangle GetBoundingRectangle()
+        public Rectangle GetBoundingRectangle()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Utilities.PointFlags GetPointFlags(System.Drawing.Point currentPoint)
+        public PointFlags GetPointFlags(Point currentPoint)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool HasPointConnectionIndex(System.Drawing.Point newPoint, int connectionIndex)
+        public bool HasPointConnectionIndex(Point newPoint, int connectionIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddPointFlags(System.Drawing.Point p, PELTELOR.ElreVia.Utilities.PointFlags flagsOffset, int connectionIndex)
+        public void AddPointFlags(Point p, PointFlags flagsOffset, int connectionIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void ClearPointFlags(System.Drawing.Point point, PELTELOR.ElreVia.Utilities.PointFlags controlPoint)
+        public void ClearPointFlags(Point point, PointFlags controlPoint)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.IEnumerable<int> GetPointConnectionIndices(System.Drawing.Point point)
+        public System.Collections.Generic.IEnumerable<int> GetPointConnectionIndices(Point point)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Utilities.PointFlags GetPointFlags(int nNeighborPointX, int nNeighborPointY)
+        public PointFlags GetPointFlags(int nNeighborPointX, int nNeighborPointY)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public short GetDistance(int nNeighborPointX, int nNeighborPointY)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public short GetDistance(System.Drawing.Point currentPoint)
+        public short GetDistance(Point currentPoint)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object GetPoint(object ind)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetDistance(System.Drawing.Point nextPoint, int connectionDistance)
+        public void SetDistance(Point nextPoint, int connectionDistance)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ClearDistances()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.IEnumerable<int> GetCollisionConnections(PELTELOR.ElreVia.Utilities.LList<System.Drawing.Point> pointsToCheck, PELTELOR.ElreVia.Utilities.LList<System.Drawing.Point> originalEndPoints)
+        public System.Collections.Generic.IEnumerable<int> GetCollisionConnections(LList<Point> pointsToCheck, LList<Point> originalEndPoints)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool HasPointConnectionIndex(int arg0, int arg1, int connectionIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public System.Collections.IEnumerable GetPointConnectionIndices(int x, int y)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetPointFlags(int x, int y, PELTELOR.ElreVia.Utilities.PointFlags flags)
+        public void SetPointFlags(int x, int y, PointFlags flags)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ClearConnectionIndices(int index)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void ClearPointFlags(object x, object y, PELTELOR.ElreVia.Utilities.PointFlags flagsOffset)
+        public void ClearPointFlags(object x, object y, PointFlags flagsOffset)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void ClearPointFlags(PELTELOR.ElreVia.Utilities.PointFlags tempObstacle)
+        public void ClearPointFlags(PointFlags tempObstacle)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddPointFlags(int x, int y, PELTELOR.ElreVia.Utilities.PointFlags tempObstacle, int arg3)
+        public void AddPointFlags(int x, int y, PointFlags tempObstacle, int arg3)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ClearPointFlags()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.IEnumerable<System.Drawing.Point> GetCeckpoints()
+        public System.Collections.Generic.IEnumerable<Point> GetCeckpoints()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

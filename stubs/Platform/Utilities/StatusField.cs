@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class StatusField
     {
-        public static PELTELOR.ElreVia.Utilities.ISingleton Singleton { get; set; }
+        public static ISingleton Singleton { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class Swapper
@@ -8,7 +10,7 @@ namespace PELTELOR.ElreVia.Utilities
         }
         public ushort Swap(object ret)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

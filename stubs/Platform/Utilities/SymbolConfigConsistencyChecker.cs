@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class SymbolConfigConsistencyChecker
     {
-        public SymbolConfigConsistencyChecker(object instance, System.Collections.Generic.IList<PELTELOR.ElreVia.Core.LanguageModel.ISignature> compiledSignatures)
+        public SymbolConfigConsistencyChecker(object instance, IList<ISignature> compiledSignatures)
         {
         }
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.SymbolConfigConsistencyProblem> Check()
+        public IEnumerable<SymbolConfigConsistencyProblem> Check()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class SymbolConfigContentFeatureFlags
@@ -36,7 +38,7 @@ namespace PELTELOR.ElreVia.Utilities
         public static object IncludeTypeNodeAttributes { get; set; }
         public bool HasFlag(object includeTypeNodeComments)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

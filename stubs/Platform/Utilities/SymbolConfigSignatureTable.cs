@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class SymbolConfigSignatureTable
@@ -8,29 +11,29 @@ namespace PELTELOR.ElreVia.Utilities
         }
         public bool TypesWereModified { get; set; }
 
-        public void CheckModifiedSignature(PELTELOR.ElreVia.Core.LanguageModel.ISignature2 sign, PELTELOR.ElreVia.Core.LanguageModel.IVariable3 variable)
+        public void CheckModifiedSignature(ISignature2 sign, IVariable3 variable)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Utilities.ISymbolConfigVariable FindSymbolVariable(PELTELOR.ElreVia.Utilities.ISymbolConfigSignature signatureNode, PELTELOR.ElreVia.Core.LanguageModel.IVariable variable)
+        public ISymbolConfigVariable FindSymbolVariable(ISymbolConfigSignature signatureNode, IVariable variable)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Utilities.ISymbolConfigSignature FindSymbolSignature(PELTELOR.ElreVia.Core.LanguageModel.ISignature signature)
+        public ISymbolConfigSignature FindSymbolSignature(ISignature signature)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public object GetMemberMatcher(PELTELOR.ElreVia.Core.LanguageModel.ISignature6 signature, string arg1)
+        public object GetMemberMatcher(ISignature6 signature, string arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void UpdateCollection(object selectedTypes)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class SyntaxStyle
     {
-        public SyntaxStyle(PELTELOR.ElreVia.Controls.Controls.Properties properties, System.Drawing.Color foldLineForegroundColor, System.Drawing.Color foldLineBackgroundColor, System.Drawing.FontStyle foldLineFontStyle)
+        public SyntaxStyle(Properties properties, Color foldLineForegroundColor, Color foldLineBackgroundColor, FontStyle foldLineFontStyle)
         {
         }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class TValueToStr
     {
-        public TValueToStr(System.Func<double, double, string> lTimeToStr)
+        public TValueToStr(Func<double, double, string> lTimeToStr)
         {
         }
     }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class TagTypeException : System.Exception
+    public class TagTypeException : Exception
     {
         public TagTypeException() { }
 
         public TagTypeException(string message) : base(message) { }
 
-        public TagTypeException(string message, System.Exception innerException) : base(message, innerException) { }
+        public TagTypeException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

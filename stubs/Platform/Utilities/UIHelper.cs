@@ -1,34 +1,41 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Security.Cryptography.X509Certificates;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class UIHelper
     {
-        public static System.Drawing.Image BITMAP_SECURITY_ADD { get; set; }
+        public static Image BITMAP_SECURITY_ADD { get; set; }
 
-        public static System.Drawing.Image BITMAP_GENERIC_DELETE { get; set; }
+        public static Image BITMAP_GENERIC_DELETE { get; set; }
 
-        public static System.Drawing.Image BITMAP_CERT_STORE_OPEN { get; set; }
+        public static Image BITMAP_CERT_STORE_OPEN { get; set; }
 
         public static object DoubleClickTreeView { get; set; }
 
-        public static void AssureFormIsVisibleOnScreen(System.Windows.Forms.Form arg0)
+        public static void AssureFormIsVisibleOnScreen(Form arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.InputAssistant.IInputAssistantTarget GetFirstFocusedUiElement<T>()
+        public static IInputAssistantTarget GetFirstFocusedUiElement<T>()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void InitializeCertView(PELTELOR.ElreVia.Controls.Controls.TreeTableView treeTableSignature)
+        public static void InitializeCertView(TreeTableView treeTableSignature)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void UpdateCertView(PELTELOR.ElreVia.Controls.Controls.TreeTableView treeTableSignature, System.Security.Cryptography.X509Certificates.X509Certificate2Collection certsSignature, string signatureThumbprint, object signing)
+        public static void UpdateCertView(TreeTableView treeTableSignature, X509Certificate2Collection certsSignature, string signatureThumbprint, object signing)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,21 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class UniqueStringIdGenerator
     {
-        public UniqueStringIdGenerator(PELTELOR.ElreVia.Utilities.LHashSet<string> usedVariableNames)
+        public UniqueStringIdGenerator(LHashSet<string> usedVariableNames)
         {
         }
         public bool IsEmpty { get; set; }
 
-        public System.Collections.IEnumerable GetSorted()
+        public IEnumerable GetSorted()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetOrGenerateUniqueIdFor(string encoded)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

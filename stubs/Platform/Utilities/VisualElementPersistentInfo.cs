@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class VisualElementPersistentInfo
@@ -22,9 +26,9 @@ namespace PELTELOR.ElreVia.Utilities
 
         public uint MinimalPaintBufferSize { get; set; }
 
-        public System.Collections.Hashtable Interfaces { get; set; }
+        public Hashtable Interfaces { get; set; }
 
-        public System.Collections.Hashtable Attributes { get; set; }
+        public Hashtable Attributes { get; set; }
 
         public string VisualElemDelegate { get; set; }
 
@@ -32,19 +36,19 @@ namespace PELTELOR.ElreVia.Utilities
 
         public int NumberOfLmGuids { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.AvailableInputEvent[] AvailableEvents { get; set; }
+        public AvailableInputEvent[] AvailableEvents { get; set; }
 
         public string[] AdditionalLibraries { get; set; }
 
         public string SubElemMember { get; set; }
 
-        public PELTELOR.ElreVia.VisualElemRepository.VisualElementType Type { get; set; }
+        public VisualElementType Type { get; set; }
 
         public string Description { get; set; }
 
         public string[] Inputs { get; set; }
 
-        public PELTELOR.ElreVia.VisualElem.ITypeNodeTree TypeNodeTree { get; set; }
+        public ITypeNodeTree TypeNodeTree { get; set; }
 
         public string Name { get; set; }
 

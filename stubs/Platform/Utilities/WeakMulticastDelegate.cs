@@ -1,25 +1,27 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class WeakMulticastDelegate
     {
-        public static PELTELOR.ElreVia.Utilities.WeakMulticastDelegate CombineUnique(PELTELOR.ElreVia.Utilities.WeakMulticastDelegate ehBeforeProjectConversion, object value)
+        public static WeakMulticastDelegate CombineUnique(WeakMulticastDelegate ehBeforeProjectConversion, object value)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Utilities.WeakMulticastDelegate Remove(PELTELOR.ElreVia.Utilities.WeakMulticastDelegate ehBeforeProjectConversion, object value)
+        public static WeakMulticastDelegate Remove(WeakMulticastDelegate ehBeforeProjectConversion, object value)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public object Invoke(object[] arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Invoke(object converter, object e)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
     public class WizardForm
@@ -6,13 +10,13 @@ namespace PELTELOR.ElreVia.Utilities
         public WizardForm(object arg0)
         {
         }
-        public PELTELOR.ElreVia.Utilities.ILibSelector LibSelector { get; set; }
+        public ILibSelector LibSelector { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.IDeviceDescription DeviceDescription { get; set; }
+        public IDeviceDescription DeviceDescription { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.IWin32Window frameForm)
+        public DialogResult ShowDialog(IWin32Window frameForm)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TextDocument;
+
 namespace PELTELOR.ElreVia.VarDeclObject
 {
     public interface ITextVarDeclObject
     {
-        PELTELOR.ElreVia.TextDocument.ITextDocument TextDocument { get; }
+        ITextDocument TextDocument { get; }
     }
 }

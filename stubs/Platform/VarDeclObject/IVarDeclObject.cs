@@ -1,15 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.VarDeclObject
 {
     public interface IVarDeclObject
     {
-        PELTELOR.ElreVia.Core.Objects.IObject OwnerObject { get; set; }
+        IObject OwnerObject { get; set; }
 
         void HandleRenamed();
 
-        string CheckVarDeclaration(PELTELOR.ElreVia.VarDeclObject.IVarDeclaration declaration, string stProperty);
+        string CheckVarDeclaration(IVarDeclaration declaration, string stProperty);
 
-        void Declare(PELTELOR.ElreVia.VarDeclObject.IVarDeclaration declaration);
+        void Declare(IVarDeclaration declaration);
         string GetDeclarationSnippet();
     }
 }

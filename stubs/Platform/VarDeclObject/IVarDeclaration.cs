@@ -1,13 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VarDeclObject
 {
     public interface IVarDeclaration
     {
         string Comment { get; }
 
-        PELTELOR.ElreVia.VarDeclObject.VarDeclarationFlags Flags { get; }
+        VarDeclarationFlags Flags { get; }
 
-        PELTELOR.ElreVia.VarDeclObject.VarDeclarationScope Scope { get; }
+        VarDeclarationScope Scope { get; }
 
         string InitValue { get; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.VarDeclObject
 {
-    public interface IVarDeclaration3 : PELTELOR.ElreVia.Core.Components.IVarDeclaration2
+    public interface IVarDeclaration3 : IVarDeclaration2
     {
         bool InstancePath { get; }
 

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.VersionCompatibilityManager
 {
-    public interface IVersionCompatibilityManager2 : PELTELOR.ElreVia.VersionCompatibilityManager.IVersionCompatibilityManager
+    public interface IVersionCompatibilityManager2 : IVersionCompatibilityManager
     {
-        void SetVersionUpdateFlags(PELTELOR.ElreVia.Core.Components.VersionUpdateFlags value);
+        void SetVersionUpdateFlags(VersionUpdateFlags value);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VersionCompatibilityManager
 {
-    public interface IVersionCompatibilityManager3 : PELTELOR.ElreVia.VersionCompatibilityManager.IVersionCompatibilityManager2
+    public interface IVersionCompatibilityManager3 : IVersionCompatibilityManager2
     {
     }
 }

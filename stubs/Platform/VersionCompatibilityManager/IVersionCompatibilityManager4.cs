@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VersionCompatibilityManager
 {
-    public interface IVersionCompatibilityManager4 : PELTELOR.ElreVia.VersionCompatibilityManager.IVersionCompatibilityManager3
+    public interface IVersionCompatibilityManager4 : IVersionCompatibilityManager3
     {
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.VersionCompatibilityManager
 {
     public interface IVersionSelectionControl
     {
-        System.Collections.Generic.Dictionary<string, string> SetAllItemsToNewestVersion();
+        Dictionary<string, string> SetAllItemsToNewestVersion();
 
         void Save();
 

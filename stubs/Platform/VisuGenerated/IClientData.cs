@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface IClientData
@@ -7,8 +9,8 @@ namespace PELTELOR.ElreVia.VisuGenerated
 
         short Get_flags();
 
-        PELTELOR.ElreVia.Core.Components.IVisuStructGlobalClientData Get_globaldata();
+        IVisuStructGlobalClientData Get_globaldata();
 
-        PELTELOR.ElreVia.VisuGenerated.IGet_inputdata Get_inputdata();
+        IGet_inputdata Get_inputdata();
     }
 }

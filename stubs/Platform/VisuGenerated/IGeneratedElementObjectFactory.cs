@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface IGeneratedElementObjectFactory
     {
-        PELTELOR.ElreVia.VisuGenerated.IVisualElementIEC CreateElement(object typeName, object globalContext);
+        IVisualElementIEC CreateElement(object typeName, object globalContext);
     }
 }

@@ -1,21 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.ConvertedIECCode;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.VisualPaintCommands;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface IGeneratedVisualizationInstance
     {
-        PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext GlobalContext { get; }
+        IGlobalContext GlobalContext { get; }
 
-        PELTELOR.ElreVia.VisuGenerated.IVisuManager VisuManager { get; }
+        IVisuManager VisuManager { get; }
 
-        PELTELOR.ElreVia.Core.IVisualizationData3 VisualizationData { get; set; }
+        IVisualizationData3 VisualizationData { get; set; }
 
-        PELTELOR.ElreVia.VisuGenerated.IEventQueue EventQueue { get; }
+        IEventQueue EventQueue { get; }
 
-        PELTELOR.ElreVia.Core.IGeneratedPaintResult PaintResult { get; }
+        IGeneratedPaintResult PaintResult { get; }
 
         uint ClientId { get; }
 
-        event System.EventHandler<PELTELOR.ElreVia.VisualPaintCommands.LogMessageEventArgs> LoggedMessage;
+        event EventHandler<LogMessageEventArgs> LoggedMessage;
 
         void CyclicCall();
     }

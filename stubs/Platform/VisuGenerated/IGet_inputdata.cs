@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface IGet_inputdata
     {
-        PELTELOR.ElreVia.Core.IVisu_EditboxInput Get_editboxinput();
+        IVisu_EditboxInput Get_editboxinput();
     }
 }

@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.OnlineExpressionInterpreter;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface IInputVariable
     {
-        PELTELOR.ElreVia.Core.Online.IOnlineVarRef OnlineVarRef { get; }
+        IOnlineVarRef OnlineVarRef { get; }
 
-        PELTELOR.ElreVia.OnlineExpressionInterpreter.IOnlineExpression OnlineExpression { get; set; }
+        IOnlineExpression OnlineExpression { get; set; }
 
         object Tag { get; }
 
-        PELTELOR.ElreVia.VisuGenerated.IInputVariableType RequiredType { get; }
+        IInputVariableType RequiredType { get; }
 
         string Name { get; }
     }

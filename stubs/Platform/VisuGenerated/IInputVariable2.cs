@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
-    public interface IInputVariable2 : PELTELOR.ElreVia.VisuGenerated.IInputVariable
+    public interface IInputVariable2 : IInputVariable
     {
     }
 }

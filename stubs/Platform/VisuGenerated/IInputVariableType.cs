@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface IInputVariableType
     {
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass AllowedTypeClass { get; }
+        TypeClass AllowedTypeClass { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType Type { get; }
+        ICompiledType Type { get; }
     }
 }

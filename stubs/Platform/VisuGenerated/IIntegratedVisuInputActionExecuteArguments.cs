@@ -1,17 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface IIntegratedVisuInputActionExecuteArguments
     {
-        PELTELOR.ElreVia.VisuGenerated.IClientData ClientData { get; }
+        IClientData ClientData { get; }
 
-        PELTELOR.ElreVia.VisuGenerated.IEnumValueLookup EnumValueLookup { get; }
+        IEnumValueLookup EnumValueLookup { get; }
 
-        PELTELOR.ElreVia.VisuGenerated.IGeneratedVisualizationInstance GeneratedVisualizationInstance { get; }
+        IGeneratedVisualizationInstance GeneratedVisualizationInstance { get; }
 
-        System.Guid OnlineApplication { get; }
+        Guid OnlineApplication { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IObjectFactory ObjectFactory { get; }
+        IObjectFactory ObjectFactory { get; }
 
         object VisualElementIEC { get; }
 

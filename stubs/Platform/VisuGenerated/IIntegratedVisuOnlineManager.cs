@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface IIntegratedVisuOnlineManager
     {
-        void WriteVariable(PELTELOR.ElreVia.Core.Online.IOnlineVarRef refToggle);
+        void WriteVariable(IOnlineVarRef refToggle);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface ILocalVisualizationVarRef
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable Variable { get; }
+        IVariable Variable { get; }
     }
 }

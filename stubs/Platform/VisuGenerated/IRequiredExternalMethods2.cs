@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
-    public interface IRequiredExternalMethods2 : PELTELOR.ElreVia.Core.IRequiredExternalMethods
+    public interface IRequiredExternalMethods2 : IRequiredExternalMethods
     {
     }
 }

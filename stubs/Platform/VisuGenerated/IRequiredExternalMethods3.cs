@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
-    public interface IRequiredExternalMethods3 : PELTELOR.ElreVia.VisuGenerated.IRequiredExternalMethods2
+    public interface IRequiredExternalMethods3 : IRequiredExternalMethods2
     {
     }
 }

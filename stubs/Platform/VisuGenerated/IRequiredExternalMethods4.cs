@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
-    public interface IRequiredExternalMethods4 : PELTELOR.ElreVia.VisuGenerated.IRequiredExternalMethods3
+    public interface IRequiredExternalMethods4 : IRequiredExternalMethods3
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
-    public interface IRequiredExternalMethods5 : PELTELOR.ElreVia.VisuGenerated.IRequiredExternalMethods4
+    public interface IRequiredExternalMethods5 : IRequiredExternalMethods4
     {
     }
 }

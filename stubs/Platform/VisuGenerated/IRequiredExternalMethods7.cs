@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
-    public interface IRequiredExternalMethods7 : PELTELOR.ElreVia.Core.IRequiredExternalMethods6
+    public interface IRequiredExternalMethods7 : IRequiredExternalMethods6
     {
     }
 }

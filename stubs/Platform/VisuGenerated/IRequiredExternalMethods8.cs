@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
-    public interface IRequiredExternalMethods8 : PELTELOR.ElreVia.VisuGenerated.IRequiredExternalMethods7
+    public interface IRequiredExternalMethods8 : IRequiredExternalMethods7
     {
-        void VisuFctConvertHighResToUtc(long liTime, PELTELOR.ElreVia.VisuGenerated.ISysTimeDate sysTimeDate);
+        void VisuFctConvertHighResToUtc(long liTime, ISysTimeDate sysTimeDate);
     }
 }

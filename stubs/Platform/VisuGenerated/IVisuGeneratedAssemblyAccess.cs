@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface IVisuGeneratedAssemblyAccess
     {
-        PELTELOR.ElreVia.VisuGenerated.IGeneratedElementObjectFactory ElementFactory { get; }
+        IGeneratedElementObjectFactory ElementFactory { get; }
 
-        PELTELOR.ElreVia.VisuGenerated.IGeneratedVisualizationInstance CreateVisualizationInstance(System.Collections.Generic.Dictionary<string, object> dicParams);
+        IGeneratedVisualizationInstance CreateVisualizationInstance(Dictionary<string, object> dicParams);
     }
 }

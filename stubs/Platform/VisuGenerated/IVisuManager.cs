@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ConvertedIECCode;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
-    public interface IVisuManager : PELTELOR.ElreVia.DeviceObject.IVisuManagerBase
+    public interface IVisuManager : IVisuManagerBase
     {
-        PELTELOR.ElreVia.Core.IDialogManagerBase GetDialogManagerBase(PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext context);
+        IDialogManagerBase GetDialogManagerBase(IGlobalContext context);
 
-        PELTELOR.ElreVia.Core.IFrameManagerBase GetFrameManagerBase(PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext context);
+        IFrameManagerBase GetFrameManagerBase(IGlobalContext context);
 
-        PELTELOR.ElreVia.VisuGenerated.IInternCommandManagerBase GetInternCommandManagerBase(PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext);
+        IInternCommandManagerBase GetInternCommandManagerBase(IGlobalContext globalContext);
 
-        void RegisterVisu(PELTELOR.ElreVia.VisuGenerated.IVisualisationIEC vis, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext);
+        void RegisterVisu(IVisualisationIEC vis, IGlobalContext globalContext);
     }
 }

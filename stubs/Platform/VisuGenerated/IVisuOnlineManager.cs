@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ConvertedIECCode;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface IVisuOnlineManager
     {
-        PELTELOR.ElreVia.Core.IVisuOnlineVariable RegisterVariable(object arg0, string variableName, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext);
+        IVisuOnlineVariable RegisterVariable(object arg0, string variableName, IGlobalContext globalContext);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
-    public interface IVisuOnlineVariableVarRef2 : PELTELOR.ElreVia.Core.IVisuOnlineVariableVarRef
+    public interface IVisuOnlineVariableVarRef2 : IVisuOnlineVariableVarRef
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; }
+        IType Type { get; }
     }
 }

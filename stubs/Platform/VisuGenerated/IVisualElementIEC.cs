@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ConvertedIECCode;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface IVisualElementIEC
     {
-        void Paint(long lPaintFlags, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext);
+        void Paint(long lPaintFlags, IGlobalContext globalContext);
 
-        void Update(PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext);
+        void Update(IGlobalContext globalContext);
 
-        void SetClientData(PELTELOR.ElreVia.VisuGenerated.IVisuStructClientData clientData, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext);
+        void SetClientData(IVisuStructClientData clientData, IGlobalContext globalContext);
 
-        void SetStaticState(PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext);
+        void SetStaticState(IGlobalContext globalContext);
 
-        void Initialize(PELTELOR.ElreVia.VisuGenerated.IVisualisationIEC parentVisu, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext);
+        void Initialize(IVisualisationIEC parentVisu, IGlobalContext globalContext);
     }
 }

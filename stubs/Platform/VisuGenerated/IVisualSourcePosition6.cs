@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisuGenerated
 {
-    public interface IVisualSourcePosition6 : PELTELOR.ElreVia.Core.IVisualSourcePosition5
+    public interface IVisualSourcePosition6 : IVisualSourcePosition5
     {
         bool IsSubValueConversion { get; set; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualEditor
 {
-    public interface IVisualEditor2 : PELTELOR.ElreVia.Core.IVisualEditor
+    public interface IVisualEditor2 : IVisualEditor
     {
     }
 }

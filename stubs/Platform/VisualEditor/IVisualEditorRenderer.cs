@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualEditor
 {
     public interface IVisualEditorRenderer
     {
-        PELTELOR.ElreVia.Core.IVisuState VisuState { get; }
+        IVisuState VisuState { get; }
     }
 }

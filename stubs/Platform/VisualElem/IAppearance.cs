@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IAppearance : PELTELOR.ElreVia.TraceObject.IAppearanceSettings
+    public interface IAppearance : IAppearanceSettings
     {
-        PELTELOR.ElreVia.TraceObject.IAxisSettings TimeAxis { get; }
+        IAxisSettings TimeAxis { get; }
 
-        PELTELOR.ElreVia.VisualElem.IYAxisCommon YAxisCommon { get; }
+        IYAxisCommon YAxisCommon { get; }
 
-        PELTELOR.ElreVia.VisualElem.IDiagram Diagram { get; }
+        IDiagram Diagram { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IApplicationConfigurationEvaluator
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub GetDataContainingApplication(PELTELOR.ElreVia.Core.Objects.IMetaObject moVisu, PELTELOR.ElreVia.VisualElem.IVisualElem visuElem);
+        IMetaObjectStub GetDataContainingApplication(IMetaObject moVisu, IVisualElem visuElem);
     }
 }

@@ -1,23 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IBasicTypeNode : PELTELOR.ElreVia.VisualElem.ITypeNode
+    public interface IBasicTypeNode : ITypeNode
     {
         object Value { get; set; }
 
         long CRCIdNumber { get; }
 
-        PELTELOR.ElreVia.VisualElem.ITypeNode FlatCopy { get; }
+        ITypeNode FlatCopy { get; }
 
-        PELTELOR.ElreVia.Core.ITypeNodeAttributes Attributes { get; }
+        ITypeNodeAttributes Attributes { get; }
 
-        PELTELOR.ElreVia.VisualElem.ITypeNode Parent { get; }
+        ITypeNode Parent { get; }
 
         string[] EnumValues { get; }
 
         bool AcceptsExpression { get; }
 
-        PELTELOR.ElreVia.Core.Objects.ITypeNodeType Type { get; set; }
+        ITypeNodeType Type { get; set; }
 
         string Name { get; }
 

@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IBasicTypeNode2 : PELTELOR.ElreVia.VisualElem.IBasicTypeNode
+    public interface IBasicTypeNode2 : IBasicTypeNode
     {
-        PELTELOR.ElreVia.VisualElem.BasicTypeNodeFlags Flags { get; }
+        BasicTypeNodeFlags Flags { get; }
 
-        bool HasFlag(PELTELOR.ElreVia.VisualElem.BasicTypeNodeFlags varInput);
+        bool HasFlag(BasicTypeNodeFlags varInput);
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IBasicTypeNode3 : PELTELOR.ElreVia.VisualElem.IBasicTypeNode2
+    public interface IBasicTypeNode3 : IBasicTypeNode2
     {
-        PELTELOR.ElreVia.VisualElem.IEnumValueInformation EnumInfo { get; }
+        IEnumValueInformation EnumInfo { get; }
 
         object Value { get; }
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IDiagram
     {
-        System.Drawing.Color BgColor { get; set; }
+        Color BgColor { get; set; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IElement
     {
-        System.Guid OwningObjectGuid { get; }
+        Guid OwningObjectGuid { get; }
 
         object InstanceName { get; }
     }

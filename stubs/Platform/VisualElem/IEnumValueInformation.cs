@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IEnumValueInformation
     {
         string LibraryId { get; }
 
-        PELTELOR.ElreVia.Core.Components.IEnumValue[] EnumValues { get; }
+        IEnumValue[] EnumValues { get; }
     }
 }

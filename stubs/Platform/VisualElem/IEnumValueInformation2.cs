@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IEnumValueInformation2 : PELTELOR.ElreVia.VisualElem.IEnumValueInformation
+    public interface IEnumValueInformation2 : IEnumValueInformation
     {
         string DynamicEnumMemberVisibilityCheckerTypeGuid { get; }
     }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IFontDescription
@@ -7,7 +9,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         string Name { get; }
 
-        System.Drawing.FontStyle Style { get; }
+        FontStyle Style { get; }
 
         int Size { get; }
     }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IInputAction
     {
         string Clone();
 
-        void Save(System.Windows.Forms.Control control);
+        void Save(Control control);
 
-        void Load(System.Windows.Forms.Control control, PELTELOR.ElreVia.VisualElem.IVisualElem elemToConf);
+        void Load(Control control, IVisualElem elemToConf);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IInputAction2 : PELTELOR.ElreVia.VisualElem.IInputAction
+    public interface IInputAction2 : IInputAction
     {
-        void Load(System.Windows.Forms.Control control, int nProjectHandle, System.Guid gdOwningObject, PELTELOR.ElreVia.VisualElem.IVisualElem elem);
+        void Load(Control control, int nProjectHandle, Guid gdOwningObject, IVisualElem elem);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IInputAction3 : PELTELOR.ElreVia.VisualElem.IInputAction2
+    public interface IInputAction3 : IInputAction2
     {
     }
 }

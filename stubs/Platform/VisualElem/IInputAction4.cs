@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IInputAction4 : PELTELOR.ElreVia.VisualElem.IInputAction3
+    public interface IInputAction4 : IInputAction3
     {
     }
 }

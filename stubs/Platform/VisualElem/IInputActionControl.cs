@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IInputActionControl
     {
-        long GetPositionOffset(System.Windows.Forms.Control control);
+        long GetPositionOffset(Control control);
 
-        void SetPositionOffset(long lPositionOffset, System.Windows.Forms.Control control);
+        void SetPositionOffset(long lPositionOffset, Control control);
 
-        void InitializeBounds(System.Drawing.Rectangle nodeBounds, System.Drawing.Rectangle viewBounds);
+        void InitializeBounds(Rectangle nodeBounds, Rectangle viewBounds);
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IInputActionData
@@ -7,8 +8,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
         int EventNr { get; }
 
-        PELTELOR.ElreVia.VisualElem.IVisualElem VisualElem { get; }
+        IVisualElem VisualElem { get; }
 
-        PELTELOR.ElreVia.VisualElem.IInputAction InputAction { get; set; }
+        IInputAction InputAction { get; set; }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IInputActionFactory
@@ -7,14 +10,14 @@ namespace PELTELOR.ElreVia.VisualElem
 
         string Name { get; }
 
-        System.Drawing.Icon SmallIcon { get; }
+        Icon SmallIcon { get; }
 
-        System.Drawing.Icon LargeIcon { get; }
+        Icon LargeIcon { get; }
 
-        System.Windows.Forms.Control CreateControl();
+        Control CreateControl();
 
-        PELTELOR.ElreVia.VisualElem.IInputAction CreateInputAction();
+        IInputAction CreateInputAction();
 
-        bool IsAvailable(PELTELOR.ElreVia.VisualElem.IVisualElem elemToConf, string configurationEvent);
+        bool IsAvailable(IVisualElem elemToConf, string configurationEvent);
     }
 }

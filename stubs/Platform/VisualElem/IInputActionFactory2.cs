@@ -1,18 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IInputActionFactory2 : PELTELOR.ElreVia.VisualElem.IInputActionFactory
+    public interface IInputActionFactory2 : IInputActionFactory
     {
-        System.Drawing.Icon SmallIcon { get; }
+        Icon SmallIcon { get; }
 
         string Name { get; }
 
-        bool IsAvailable(PELTELOR.ElreVia.VisualElem.IVisualElem elem, PELTELOR.ElreVia.VisualElem.InputActionCondition condition, string stEvent);
+        bool IsAvailable(IVisualElem elem, InputActionCondition condition, string stEvent);
 
-        System.Type GetActionType();
+        Type GetActionType();
 
-        PELTELOR.ElreVia.VisualElem.IInputAction CreateInputAction();
+        IInputAction CreateInputAction();
 
-        System.Windows.Forms.Control CreateControl();
+        Control CreateControl();
     }
 }

@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Drawing;
+using PELTELOR.ElreVia.ProjectCompare;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IInputActionFactoryProvidingDiffGeneric
     {
-        System.Drawing.Icon SmallIcon { get; }
+        Icon SmallIcon { get; }
 
         string Name { get; }
 
-        PELTELOR.ElreVia.VisualElem.IInputAction CreateInputAction();
+        IInputAction CreateInputAction();
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.ProjectCompare.IDiffGenericNode> ProvideDiffNodes(PELTELOR.ElreVia.ProjectCompare.IDiffGenericContentProviderBase provider, PELTELOR.ElreVia.ProjectCompare.IDiffGenericSnippetContext ctx, PELTELOR.ElreVia.VisualElem.IInputAction action);
+        IEnumerable<IDiffGenericNode> ProvideDiffNodes(IDiffGenericContentProviderBase provider, IDiffGenericSnippetContext ctx, IInputAction action);
     }
 }

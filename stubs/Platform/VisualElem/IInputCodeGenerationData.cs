@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IInputCodeGenerationData
     {
         long BasePosition { get; }
 
-        PELTELOR.ElreVia.VisualElem.IElement Element { get; }
+        IElement Element { get; }
     }
 }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface INamedFontDescription : PELTELOR.ElreVia.VisualElem.IFontDescription
+    public interface INamedFontDescription : IFontDescription
     {
         object Color { get; }
 
         string Identifier { get; }
 
-        System.Drawing.FontStyle Style { get; }
+        FontStyle Style { get; }
 
         int Size { get; }
 

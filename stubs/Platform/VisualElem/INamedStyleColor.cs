@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface INamedStyleColor
     {
         string CanonicalName { get; }
 
-        System.Drawing.Color OriginalColor { get; }
+        Color OriginalColor { get; }
 
         object FallbackValue { get; }
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IPointerTypeNode : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.ITypeNode>, PELTELOR.ElreVia.VisualElem.ITypeNode
+    public interface IPointerTypeNode : IEnumerable<ITypeNode>, ITypeNode
     {
         string Name { get; }
     }

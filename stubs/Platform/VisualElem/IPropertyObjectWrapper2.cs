@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IPropertyObjectWrapper2 : PELTELOR.ElreVia.Core.IPropertyObjectWrapper
+    public interface IPropertyObjectWrapper2 : IPropertyObjectWrapper
     {
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IRectangularElementCreator
     {
-        System.Drawing.Point Center { get; set; }
+        Point Center { get; set; }
 
-        System.Drawing.Rectangle Position { get; set; }
+        Rectangle Position { get; set; }
     }
 }

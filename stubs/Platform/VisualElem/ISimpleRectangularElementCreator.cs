@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface ISimpleRectangularElementCreator
     {
-        System.Drawing.Rectangle Position { get; }
+        Rectangle Position { get; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IStructuredTypeNode : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.ITypeNode>, PELTELOR.ElreVia.VisualElem.ITypeNode
+    public interface IStructuredTypeNode : System.Collections.Generic.IEnumerable<ITypeNode>, ITypeNode
     {
         string Name { get; }
 
@@ -9,9 +11,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
         long CRCIdNumber { get; }
 
-        PELTELOR.ElreVia.Core.ITypeNodeAttributes Attributes { get; }
+        ITypeNodeAttributes Attributes { get; }
 
-        PELTELOR.ElreVia.VisualElem.ITypeNode GetChild(int i);
+        ITypeNode GetChild(int i);
 
         System.Collections.IEnumerator GetEnumerator();
     }

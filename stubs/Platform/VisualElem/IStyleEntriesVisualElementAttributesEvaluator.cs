@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IStyleEntriesVisualElementAttributesEvaluator
     {
-        System.Collections.Generic.List<PELTELOR.ElreVia.Core.IInitializationFromStyle> GetStyleInitializations();
+        List<IInitializationFromStyle> GetStyleInitializations();
 
         void Intialize(object typeName);
     }

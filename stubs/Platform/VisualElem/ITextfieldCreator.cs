@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface ITextfieldCreator : PELTELOR.ElreVia.VisualElem.IVisualElemCreator
+    public interface ITextfieldCreator : IVisualElemCreator
     {
-        System.Drawing.Rectangle Position { get; set; }
+        Rectangle Position { get; set; }
 
         string TextVariableExpression { get; set; }
 

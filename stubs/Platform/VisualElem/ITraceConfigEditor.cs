@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface ITraceConfigEditor
     {
-        PELTELOR.ElreVia.VisualElem.ITraceMgrPacket SaveChanges();
+        ITraceMgrPacket SaveChanges();
 
-        void Initialize(int iProjectHandle, System.Guid gdApplication, System.Guid gdVisualization, PELTELOR.ElreVia.VisualElem.ITraceMgrPacket traceMgrPacket, object eConsumer, PELTELOR.ElreVia.Core.Objects.ITrendStorageConfigurator trendStorageConfigurator, bool bModal);
+        void Initialize(int iProjectHandle, Guid gdApplication, Guid gdVisualization, ITraceMgrPacket traceMgrPacket, object eConsumer, ITrendStorageConfigurator trendStorageConfigurator, bool bModal);
 
         string GetOnlineHelpUrl();
 
-        void SetOwningEditor(PELTELOR.ElreVia.Core.Objects.IEditor arg0);
+        void SetOwningEditor(IEditor arg0);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface ITraceMgrPacket : PELTELOR.ElreVia.Core.IPersistableTrendRecordingPacket
+    public interface ITraceMgrPacket : IPersistableTrendRecordingPacket
     {
         string TaskName { get; set; }
 

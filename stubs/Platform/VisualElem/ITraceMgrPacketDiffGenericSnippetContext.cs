@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ProjectCompare;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface ITraceMgrPacketDiffGenericSnippetContext : PELTELOR.ElreVia.ProjectCompare.IDiffGenericSnippetContext
+    public interface ITraceMgrPacketDiffGenericSnippetContext : IDiffGenericSnippetContext
     {
         bool ShowXAxisFixedDistance { get; set; }
 
@@ -17,6 +19,6 @@ namespace PELTELOR.ElreVia.VisualElem
 
         bool ShowTrigger { get; set; }
 
-        PELTELOR.ElreVia.VisualElem.ITraceMgrPacket Packet { get; set; }
+        ITraceMgrPacket Packet { get; set; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ProjectCompare;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface ITraceMgrVariableDiffGenericSnippetContext : PELTELOR.ElreVia.ProjectCompare.IDiffGenericSnippetContext
+    public interface ITraceMgrVariableDiffGenericSnippetContext : IDiffGenericSnippetContext
     {
         void SetVariables(object[] variables);
 

@@ -1,30 +1,34 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface ITypeNode : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.ITypeNode>
+    public interface ITypeNode : IEnumerable<ITypeNode>
     {
-        PELTELOR.ElreVia.Core.ITypeNodeAttributes Attributes { get; }
+        ITypeNodeAttributes Attributes { get; }
 
         string Name { get; }
 
-        PELTELOR.ElreVia.VisualElem.ITypeNode Parent { get; set; }
+        ITypeNode Parent { get; set; }
 
         int ChildCount { get; }
 
         long CRCIdNumber { get; }
 
-        PELTELOR.ElreVia.VisualElem.ITypeNode FlatCopy { get; }
+        ITypeNode FlatCopy { get; }
 
         string CompletePath { get; }
 
-        PELTELOR.ElreVia.Core.Objects.ITypeNodeType Type { get; set; }
+        ITypeNodeType Type { get; set; }
 
         short IdNumber { get; }
 
-        void Accept(PELTELOR.ElreVia.VisualElem.ITypeNodeVisitor cur);
+        void Accept(ITypeNodeVisitor cur);
 
-        PELTELOR.ElreVia.VisualElem.ITypeNode GetChild(int i);
+        ITypeNode GetChild(int i);
 
-        bool PathEquals(PELTELOR.ElreVia.VisualElem.ITypeNode tnOther);
+        bool PathEquals(ITypeNode tnOther);
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface ITypeNodeTree
     {
-        PELTELOR.ElreVia.VisualElem.ITypeNode[] TypeNodes { get; }
+        ITypeNode[] TypeNodes { get; }
 
         string Name { get; }
 
-        void Accept(PELTELOR.ElreVia.VisualElem.ITypeNodeVisitor vemlgv);
+        void Accept(ITypeNodeVisitor vemlgv);
 
-        void MergeWithLanguageModel(PELTELOR.ElreVia.Core.LanguageModel.ISignature signCurrent);
+        void MergeWithLanguageModel(ISignature signCurrent);
     }
 }

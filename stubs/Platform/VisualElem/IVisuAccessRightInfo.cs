@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisuAccessRightInfo
     {
-        PELTELOR.ElreVia.VisualElem.VisuAccessRightType AccessRight { get; set; }
+        VisuAccessRightType AccessRight { get; set; }
 
         string GroupName { get; set; }
 

@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElem10 : PELTELOR.ElreVia.VisualElem.IVisualElem9
+    public interface IVisualElem10 : IVisualElem9
     {
         int Id { get; set; }
 
@@ -9,12 +12,12 @@ namespace PELTELOR.ElreVia.VisualElem
 
         string Text { get; }
 
-        System.Guid Identification { get; set; }
+        Guid Identification { get; set; }
 
-        System.Guid OwningObjectGuid { get; set; }
+        Guid OwningObjectGuid { get; set; }
 
-        PELTELOR.ElreVia.VisualElem.IVisualElemMemberList GetMemberList(object createArguments, object visualObject);
+        IVisualElemMemberList GetMemberList(object createArguments, object visualObject);
 
-        void Update(PELTELOR.ElreVia.Core.VisualUpdateFlags visualUpdateResource);
+        void Update(VisualUpdateFlags visualUpdateResource);
     }
 }

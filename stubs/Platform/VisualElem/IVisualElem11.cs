@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElem11 : PELTELOR.ElreVia.VisualElem.IVisualElem10
+    public interface IVisualElem11 : IVisualElem10
     {
-        PELTELOR.ElreVia.Core.IVisualFrameInfo FrameInformation { get; }
+        IVisualFrameInfo FrameInformation { get; }
 
-        void Update(PELTELOR.ElreVia.Core.VisualUpdateFlags visualUpdateResource);
+        void Update(VisualUpdateFlags visualUpdateResource);
 
-        PELTELOR.ElreVia.VisualElem.IVisualElemMember GetVisualElemMember(string arg0);
+        IVisualElemMember GetVisualElemMember(string arg0);
 
-        PELTELOR.ElreVia.VisualElem.ITypeNodeTree GetDescriptionTree(PELTELOR.ElreVia.VisualElem.VisualTargetType real);
+        ITypeNodeTree GetDescriptionTree(VisualTargetType real);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElem12 : PELTELOR.ElreVia.VisualElem.IVisualElem11
+    public interface IVisualElem12 : IVisualElem11
     {
-        void SetEditorContext(PELTELOR.ElreVia.VisualElem.IVisualElemEditiorContext editorContext);
+        void SetEditorContext(IVisualElemEditiorContext editorContext);
     }
 }

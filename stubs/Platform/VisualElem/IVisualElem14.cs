@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElem14 : PELTELOR.ElreVia.Core.Objects.IVisualElem13
+    public interface IVisualElem14 : IVisualElem13
     {
-        System.Collections.ArrayList UserMgmtAccesRights { get; }
+        ArrayList UserMgmtAccesRights { get; }
 
         int ElementId { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElem16 : PELTELOR.ElreVia.VisualElem.IVisualElem15
+    public interface IVisualElem16 : IVisualElem15
     {
     }
 }

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.PropertyView;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElem18 : PELTELOR.ElreVia.VisualElem.IVisualElem17
+    public interface IVisualElem18 : IVisualElem17
     {
-        event System.EventHandler<PELTELOR.ElreVia.VisualObject.VisualElementHotkeyConfigurationChangedEventArgsWithAccessRights> HotkeysWithAccessRightsChanged;
+        event EventHandler<VisualElementHotkeyConfigurationChangedEventArgsWithAccessRights> HotkeysWithAccessRightsChanged;
 
-        PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyRootNodeForDiff();
+        IPropertyViewNode GetPropertyRootNodeForDiff();
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElem19 : PELTELOR.ElreVia.VisualElem.IVisualElem18
+    public interface IVisualElem19 : IVisualElem18
     {
     }
 }

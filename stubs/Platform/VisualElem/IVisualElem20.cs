@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElem20 : PELTELOR.ElreVia.VisualElem.IVisualElem19
+    public interface IVisualElem20 : IVisualElem19
     {
-        PELTELOR.ElreVia.VisualElem.IVisualElemTransformation Transformation { get; }
+        IVisualElemTransformation Transformation { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElem3 : PELTELOR.ElreVia.VisualElem.IVisualElem2
+    public interface IVisualElem3 : IVisualElem2
     {
-        System.Guid[] GetElementSpecificLanguageModelGuids();
+        Guid[] GetElementSpecificLanguageModelGuids();
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElem4 : PELTELOR.ElreVia.VisualElem.IVisualElem3
+    public interface IVisualElem4 : IVisualElem3
     {
-        System.Guid[] GetElementSpecificLanguageModelGuids();
+        Guid[] GetElementSpecificLanguageModelGuids();
 
         void UpdateElementSpecificLanguageModelGuids();
     }

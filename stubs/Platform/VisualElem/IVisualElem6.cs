@@ -1,15 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElem6 : PELTELOR.ElreVia.VisualElem.IVisualElem5
+    public interface IVisualElem6 : IVisualElem5
     {
         int Id { get; set; }
 
         string ElementName { get; }
 
-        PELTELOR.ElreVia.Core.IVisualFrameInfo FrameInformation { get; }
+        IVisualFrameInfo FrameInformation { get; }
 
-        PELTELOR.ElreVia.VisualElem.IVisualElem[] NestedElements { get; set; }
+        IVisualElem[] NestedElements { get; set; }
 
         string TypeName { get; }
 
@@ -17,14 +21,14 @@ namespace PELTELOR.ElreVia.VisualElem
 
         bool Selected { get; set; }
 
-        PELTELOR.ElreVia.VisualElem.IVisualElemEditState EditState { get; set; }
+        IVisualElemEditState EditState { get; set; }
 
-        System.Guid Identification { get; }
+        Guid Identification { get; }
 
         object GetPropertyRootNode();
 
-        void GetRect(ref System.Drawing.Rectangle elemRect, bool arg1, bool arg2);
+        void GetRect(ref Rectangle elemRect, bool arg1, bool arg2);
 
-        PELTELOR.ElreVia.VisualElem.IVisualElemMember GetVisualElemMember(string iSOTROPIC_TYPE);
+        IVisualElemMember GetVisualElemMember(string iSOTROPIC_TYPE);
     }
 }

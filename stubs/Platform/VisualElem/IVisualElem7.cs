@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElem7 : PELTELOR.ElreVia.VisualElem.IVisualElem6
+    public interface IVisualElem7 : IVisualElem6
     {
-        event PELTELOR.ElreVia.VisualElem.VisualElementHotkeyConfigurationChangedEventHandler HotkeysChanged;
+        event VisualElementHotkeyConfigurationChangedEventHandler HotkeysChanged;
 
-        void Update(PELTELOR.ElreVia.Core.VisualUpdateFlags paintCommandData);
+        void Update(VisualUpdateFlags paintCommandData);
 
         void SetHotkeysInformation(object availableKeysProvider, object hotkeysConfig);
     }

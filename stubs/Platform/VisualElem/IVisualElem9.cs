@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElem9 : PELTELOR.ElreVia.VisualElem.IVisualElem8
+    public interface IVisualElem9 : IVisualElem8
     {
     }
 }

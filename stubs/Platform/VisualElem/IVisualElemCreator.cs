@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElemCreator
     {
-        PELTELOR.ElreVia.VisualElem.IVisualElem CreateVisualElement(string empty);
+        IVisualElem CreateVisualElement(string empty);
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.VisualElem.IInputActionCreator> GetInputActions(string stEvent);
+        List<IInputActionCreator> GetInputActions(string stEvent);
 
-        void AddComplexInput(PELTELOR.ElreVia.Core.Components.IToggleCreator creatorToggle);
+        void AddComplexInput(IToggleCreator creatorToggle);
     }
 }

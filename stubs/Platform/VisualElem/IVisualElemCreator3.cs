@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElemCreator3 : PELTELOR.ElreVia.VisualElem.IVisualElemCreator2
+    public interface IVisualElemCreator3 : IVisualElemCreator2
     {
-        PELTELOR.ElreVia.VisualElem.IVisualElemEditiorContext EditorContext { get; set; }
+        IVisualElemEditiorContext EditorContext { get; set; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElemCreatorFactory
     {
-        PELTELOR.ElreVia.VisualElem.IVisualElemCreator CreateInstance(object stElementTypeName);
+        IVisualElemCreator CreateInstance(object stElementTypeName);
     }
 }

@@ -1,17 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualStyles;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElemEditiorContext
     {
-        PELTELOR.ElreVia.VisualElem.IVisualElemTargetConstraint[] TargetConstraints { get; }
+        IVisualElemTargetConstraint[] TargetConstraints { get; }
 
-        PELTELOR.ElreVia.VisualStyles.IVisualizationStyle CurrentlyActiveStyle { get; }
+        IVisualizationStyle CurrentlyActiveStyle { get; }
 
         object HotkeysConfiguration { get; }
 
         object AvailableHotkeysProvider { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         int ProjectHandle { get; }
     }

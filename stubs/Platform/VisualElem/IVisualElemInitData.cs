@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElemInitData
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ISubElementType SubElementType { get; }
+        ISubElementType SubElementType { get; }
 
         bool InitByDefault { get; }
 
-        System.Guid OwningObjectGuid { get; }
+        Guid OwningObjectGuid { get; }
 
         string Identifier { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; }
+        ISignature Signature { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElemInitData4 : PELTELOR.ElreVia.VisualElem.IVisualElemInitData3
+    public interface IVisualElemInitData4 : IVisualElemInitData3
     {
         object HotkeysConfiguration { get; }
 

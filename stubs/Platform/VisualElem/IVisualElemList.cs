@@ -1,49 +1,54 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElemList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.IVisualElem>
+    public interface IVisualElemList : IEnumerable<IVisualElem>
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.VisualElem.IVisualElem[] SelectedElements { get; }
+        IVisualElem[] SelectedElements { get; }
 
         int SelectionCount { get; }
 
-        PELTELOR.ElreVia.VisualElem.IVisualElem this[int m] { get; set; }
+        IVisualElem this[int m] { get; set; }
 
-        int FindElement(PELTELOR.ElreVia.VisualElem.IVisualElem toDeleteElem);
+        int FindElement(IVisualElem toDeleteElem);
 
-        PELTELOR.ElreVia.VisualElem.IVisualElem GetVisualElem(int i);
+        IVisualElem GetVisualElem(int i);
 
-        void Insert(int index, PELTELOR.ElreVia.VisualElem.IVisualElem elem);
+        void Insert(int index, IVisualElem elem);
 
-        void Remove(PELTELOR.ElreVia.VisualElem.IVisualElem visualElemToBeRemoved);
+        void Remove(IVisualElem visualElemToBeRemoved);
 
-        int Add(PELTELOR.ElreVia.VisualElem.IVisualElem visualElem);
+        int Add(IVisualElem visualElem);
 
         void SelectAll(bool bAll);
 
-        void Update(PELTELOR.ElreVia.Core.VisualUpdateFlags reloadDisplayFormat);
+        void Update(VisualUpdateFlags reloadDisplayFormat);
 
-        System.Windows.Forms.Cursor GetCursor(int x, int y, ref object csState);
+        Cursor GetCursor(int x, int y, ref object csState);
 
-        int GetSelectionRect(ref System.Drawing.Rectangle rect);
+        int GetSelectionRect(ref Rectangle rect);
 
-        bool SelectRect(ref System.Drawing.Rectangle rectArea, bool bShift);
+        bool SelectRect(ref Rectangle rectArea, bool bShift);
 
         int FindElement(int x, int y);
 
-        bool Select(System.Windows.Forms.Control cControl, int x, int y, bool bShift, bool bCtrl);
+        bool Select(Control cControl, int x, int y, bool bShift, bool bCtrl);
 
-        PELTELOR.ElreVia.VisualElem.IVisualElem GetVisualElemToModify(int nElement);
+        IVisualElem GetVisualElemToModify(int nElement);
 
-        int FindToEdit(int x, int y, ref System.Drawing.Rectangle rectElem);
+        int FindToEdit(int x, int y, ref Rectangle rectElem);
 
         int FindToModify(int x, int y);
 
-        bool IsToUpdate(PELTELOR.ElreVia.Core.VisualUpdateFlags update);
+        bool IsToUpdate(VisualUpdateFlags update);
 
-        void PaintSelection(System.Drawing.Graphics grfx);
+        void PaintSelection(Graphics grfx);
 
         void OffsetSelection(int xOff, int yOff);
     }

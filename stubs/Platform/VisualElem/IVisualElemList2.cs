@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElemList2 : PELTELOR.ElreVia.VisualElem.IVisualElemList, System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.IVisualElem>
+    public interface IVisualElemList2 : IVisualElemList, IEnumerable<IVisualElem>
     {
-        void Update(PELTELOR.ElreVia.Core.VisualUpdateFlags useEditor);
+        void Update(VisualUpdateFlags useEditor);
 
         void UpdateGlobalTextList(object globalTextListIn);
     }

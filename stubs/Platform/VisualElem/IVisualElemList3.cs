@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElemList3 : PELTELOR.ElreVia.VisualElem.IVisualElemList2
+    public interface IVisualElemList3 : IVisualElemList2
     {
-        PELTELOR.ElreVia.Core.IBackgroundSettings Background { get; }
+        IBackgroundSettings Background { get; }
     }
 }

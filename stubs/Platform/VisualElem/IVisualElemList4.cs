@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElemList4 : PELTELOR.ElreVia.VisualElem.IVisualElemList3
+    public interface IVisualElemList4 : IVisualElemList3
     {
-        void DoAdditionalPainting(System.Drawing.Graphics grfx);
+        void DoAdditionalPainting(Graphics grfx);
     }
 }

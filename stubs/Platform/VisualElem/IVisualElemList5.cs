@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElemList5 : PELTELOR.ElreVia.VisualElem.IVisualElemList4
+    public interface IVisualElemList5 : IVisualElemList4
     {
         int FindElementId(int x, int y);
 
-        int FindToEditId(int x, int y, ref System.Drawing.Rectangle rectElem);
+        int FindToEditId(int x, int y, ref Rectangle rectElem);
 
         int FindToModifyId(int x, int y);
     }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElemMemberList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.IVisualElemMember>
+    public interface IVisualElemMemberList : IEnumerable<IVisualElemMember>
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.VisualElem.IVisualElemMember GetVisualElemMember(int i);
+        IVisualElemMember GetVisualElemMember(int i);
 
-        void Remove(PELTELOR.ElreVia.VisualElem.IVisualElemMember member);
+        void Remove(IVisualElemMember member);
 
-        PELTELOR.ElreVia.VisualElem.IVisualElemMember this[int j] { get; }
+        IVisualElemMember this[int j] { get; }
     }
 }

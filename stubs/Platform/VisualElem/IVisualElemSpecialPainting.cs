@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElemSpecialPainting
     {
-        PELTELOR.ElreVia.Core.Components.SpecialPaintMode PaintMode { get; }
+        SpecialPaintMode PaintMode { get; }
 
-        void Paint(PELTELOR.ElreVia.Core.Components.SpecialPaintMode paintInfo, System.Drawing.Graphics g);
+        void Paint(SpecialPaintMode paintInfo, Graphics g);
     }
 }

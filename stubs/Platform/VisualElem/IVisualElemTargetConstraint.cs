@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElemTargetConstraint
@@ -11,6 +12,6 @@ namespace PELTELOR.ElreVia.VisualElem
 
         string ElementList { get; }
 
-        PELTELOR.ElreVia.VisualElem.VisualElemTargetContraintFlags Flag { get; }
+        VisualElemTargetContraintFlags Flag { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElementIdentification2 : PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification
+    public interface IVisualElementIdentification2 : IVisualElementIdentification
     {
-        PELTELOR.ElreVia.VisualElem.IAvailableInputEvent[] AvailableInputEvents { get; }
+        IAvailableInputEvent[] AvailableInputEvents { get; }
     }
 }

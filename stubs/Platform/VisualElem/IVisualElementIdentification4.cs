@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElementIdentification4 : PELTELOR.ElreVia.VisualElem.IVisualElementIdentification3
+    public interface IVisualElementIdentification4 : IVisualElementIdentification3
     {
-        PELTELOR.ElreVia.VisualElemRepository.Profiles.IRepositoryProfile InstallationProfile { get; set; }
+        IRepositoryProfile InstallationProfile { get; set; }
 
         bool Visible { get; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElementInputInformation2 : PELTELOR.ElreVia.VisualElemRepository.IVisualElementInputInformation
+    public interface IVisualElementInputInformation2 : IVisualElementInputInformation
     {
     }
 }

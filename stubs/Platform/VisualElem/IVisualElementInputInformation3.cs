@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElementInputInformation3 : PELTELOR.ElreVia.VisualElem.IVisualElementInputInformation2
+    public interface IVisualElementInputInformation3 : IVisualElementInputInformation2
     {
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElementInputInformation5 : PELTELOR.ElreVia.Core.IVisualElementInputInformation4
+    public interface IVisualElementInputInformation5 : IVisualElementInputInformation4
     {
         string Description { get; }
 

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualPaintCommands;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElementPainter
     {
-        PELTELOR.ElreVia.VisualPaintCommands.IOfflinePaintCommandStream DrawElement(string stElementType, PELTELOR.ElreVia.VisualElem.ITypeNodeTree elemDesc);
+        IOfflinePaintCommandStream DrawElement(string stElementType, ITypeNodeTree elemDesc);
     }
 }

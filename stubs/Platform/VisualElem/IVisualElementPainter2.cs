@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualPaintCommands;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElementPainter2 : PELTELOR.ElreVia.VisualElem.IVisualElementPainter
+    public interface IVisualElementPainter2 : IVisualElementPainter
     {
-        PELTELOR.ElreVia.VisualPaintCommands.IOfflinePaintCommandStream DrawElement(PELTELOR.ElreVia.VisualElem.IVisualElem elem);
+        IOfflinePaintCommandStream DrawElement(IVisualElem elem);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElementPainter4 : PELTELOR.ElreVia.VisualElemRepository.IVisualElementPainter3
+    public interface IVisualElementPainter4 : IVisualElementPainter3
     {
     }
 }

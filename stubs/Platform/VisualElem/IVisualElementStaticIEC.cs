@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ConvertedIECCode;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElementStaticIEC
     {
-        bool IsStaticElement(PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext);
+        bool IsStaticElement(IGlobalContext globalContext);
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualizationNode2 : PELTELOR.ElreVia.VisualElem.IVisualizationNode, System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.ITypeNode>, PELTELOR.ElreVia.VisualElem.ITypeNode
+    public interface IVisualizationNode2 : IVisualizationNode, IEnumerable<ITypeNode>, ITypeNode
     {
         string ReferencedVisualization { get; }
 
-        void UpdateChildren(PELTELOR.ElreVia.VisualElem.IVisualizationNode2 visuInstanceNode, PELTELOR.ElreVia.VisualElem.IVisualElem frameElem);
+        void UpdateChildren(IVisualizationNode2 visuInstanceNode, IVisualElem frameElem);
 
-        PELTELOR.ElreVia.VisualElem.IVisualizationNode2 GetDuplicateWithRecentChildren();
+        IVisualizationNode2 GetDuplicateWithRecentChildren();
     }
 }

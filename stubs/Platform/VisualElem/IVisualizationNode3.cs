@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualizationNode3 : PELTELOR.ElreVia.VisualElem.IVisualizationNode2
+    public interface IVisualizationNode3 : IVisualizationNode2
     {
     }
 }

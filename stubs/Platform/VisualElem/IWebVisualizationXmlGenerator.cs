@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IWebVisualizationXmlGenerator
     {
         object OnlineApplication { get; }
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.Core.IXmlSnippet> GetRPN(string stRPN);
+        ICollection<IXmlSnippet> GetRPN(string stRPN);
 
         void AddError(string arg0);
 

@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IYAxisCommon
     {
-        PELTELOR.ElreVia.TraceObject.IFont Font { get; }
+        IFont Font { get; }
 
         string Description { get; set; }
 
-        System.Drawing.Color GridColor { get; set; }
+        Color GridColor { get; set; }
 
         bool DrawDescription { get; set; }
 
@@ -19,6 +22,6 @@ namespace PELTELOR.ElreVia.VisualElem
 
         double MinVal { get; set; }
 
-        PELTELOR.ElreVia.TraceObject.EAxisScaleMode Mode { get; set; }
+        EAxisScaleMode Mode { get; set; }
     }
 }

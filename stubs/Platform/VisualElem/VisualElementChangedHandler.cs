@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public delegate void VisualElementChangedHandler(object sender, PELTELOR.ElreVia.VisualElem.VisualElementChangedEventArgs e);
+    public delegate void VisualElementChangedHandler(object sender, VisualElementChangedEventArgs e);
 }

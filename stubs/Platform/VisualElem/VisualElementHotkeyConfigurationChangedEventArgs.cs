@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public class VisualElementHotkeyConfigurationChangedEventArgs : System.EventArgs
+    public class VisualElementHotkeyConfigurationChangedEventArgs : EventArgs
     {
-        public VisualElementHotkeyConfigurationChangedEventArgs(PELTELOR.ElreVia.VisualElem.VisualElementHotkeyConfigurationChangedValue valueType, object value, int iElementId)
+        public VisualElementHotkeyConfigurationChangedEventArgs(VisualElementHotkeyConfigurationChangedValue valueType, object value, int iElementId)
         {
         }
-        public PELTELOR.ElreVia.VisualObject.HotkeyRaiseEvents HotkeyEvents { get; set; }
+        public HotkeyRaiseEvents HotkeyEvents { get; set; }
 
-        public PELTELOR.ElreVia.VisualElem.VisualElementHotkeyConfigurationChangedValue ChangedValue { get; set; }
+        public VisualElementHotkeyConfigurationChangedValue ChangedValue { get; set; }
 
         public bool Control { get; set; }
 

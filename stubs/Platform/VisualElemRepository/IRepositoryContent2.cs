@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public interface IRepositoryContent2 : PELTELOR.ElreVia.VisualElemRepository.IRepositoryContent
+    public interface IRepositoryContent2 : IRepositoryContent
     {
         string ContentAssembly { get; }
 
-        PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification[] Elements { get; }
+        IVisualElementIdentification[] Elements { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElemRepository.IVisualElementInputInformation> Inputs { get; }
-        PELTELOR.ElreVia.Core.RepositoryDrawingMode DrawingMode { get; }
+        IEnumerable<IVisualElementInputInformation> Inputs { get; }
+        RepositoryDrawingMode DrawingMode { get; }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public interface IVisualElementIdentification
@@ -11,21 +14,21 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         string[] SubElementTypes { get; set; }
 
-        System.Drawing.Icon[] SmallIcons { get; set; }
+        Icon[] SmallIcons { get; set; }
 
-        PELTELOR.ElreVia.VisualElemRepository.IVisualElementInputInformation[] AvailableInputs { get; }
+        IVisualElementInputInformation[] AvailableInputs { get; }
 
-        PELTELOR.ElreVia.VisualElem.ITypeNodeTree GenericElementTree { get; }
+        ITypeNodeTree GenericElementTree { get; }
 
         string ConfigId { get; }
 
         string SubElementMember { get; }
 
-        PELTELOR.ElreVia.VisualElemRepository.IRepositorySource Source { get; }
+        IRepositorySource Source { get; }
 
-        PELTELOR.ElreVia.VisualElemRepository.VisualElementType ElementType { get; }
+        VisualElementType ElementType { get; }
 
-        System.Drawing.Icon[] LargeIcons { get; set; }
+        Icon[] LargeIcons { get; set; }
 
         string Description { get; }
 

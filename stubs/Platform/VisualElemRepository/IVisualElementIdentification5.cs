@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public interface IVisualElementIdentification5 : PELTELOR.ElreVia.VisualElem.IVisualElementIdentification4
+    public interface IVisualElementIdentification5 : IVisualElementIdentification4
     {
         bool HasAttribute(string attrName);
 

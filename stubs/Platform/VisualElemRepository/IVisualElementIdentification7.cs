@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public interface IVisualElementIdentification7 : PELTELOR.ElreVia.VisualObject.IVisualElementIdentification6
+    public interface IVisualElementIdentification7 : IVisualElementIdentification6
     {
         string LocalizedName { get; }
 
         string TypeName { get; }
 
-        System.Drawing.Icon[] SmallIcons { get; }
+        Icon[] SmallIcons { get; }
 
         bool IsInterfaceImplemented(string stInterface);
     }

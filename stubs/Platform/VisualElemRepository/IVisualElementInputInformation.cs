@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public interface IVisualElementInputInformation
@@ -9,7 +11,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         string Name { get; }
 
-        PELTELOR.ElreVia.VisualElem.ITypeNodeTree GenericInputTree { get; }
+        ITypeNodeTree GenericInputTree { get; }
 
         string InstallationLibrary { get; }
     }

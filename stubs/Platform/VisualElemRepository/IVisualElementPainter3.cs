@@ -1,10 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualPaintCommands;
+
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public interface IVisualElementPainter3 : PELTELOR.ElreVia.VisualElem.IVisualElementPainter2
+    public interface IVisualElementPainter3 : IVisualElementPainter2
     {
-        PELTELOR.ElreVia.VisualPaintCommands.IOfflinePaintCommandStream DrawElement(PELTELOR.ElreVia.VisualElem.IVisualElem elem, bool bForStaticElements, PELTELOR.ElreVia.Core.IStaticElementBuffer staticElementBuffer, PELTELOR.ElreVia.Core.LanguageModel.ByteOrder byteOrder, out bool bStaticElement);
+        IOfflinePaintCommandStream DrawElement(IVisualElem elem, bool bForStaticElements, IStaticElementBuffer staticElementBuffer, ByteOrder byteOrder, out bool bStaticElement);
 
-        void Initialize(int nProjectHandle, System.Guid gdVisu);
+        void Initialize(int nProjectHandle, Guid gdVisu);
     }
 }

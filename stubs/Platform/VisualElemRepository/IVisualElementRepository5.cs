@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Messages;
+
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public interface IVisualElementRepository5 : PELTELOR.ElreVia.Core.IVisualElementRepository4
+    public interface IVisualElementRepository5 : IVisualElementRepository4
     {
-        PELTELOR.ElreVia.Core.IPredefinedPropertyCategories PredefinedCategories { get; }
+        IPredefinedPropertyCategories PredefinedCategories { get; }
 
-        bool CheckProfile(PELTELOR.ElreVia.VisualElemRepository.IRepositorySource repository, string stProfile, out System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Messages.IMessage> messages);
+        bool CheckProfile(IRepositorySource repository, string stProfile, out IEnumerable<IMessage> messages);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public interface IVisualizationExtension : PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile
+    public interface IVisualizationExtension : IVisualizationProfile
     {
         string Version { get; }
 
@@ -13,6 +15,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         string ProfilePathToLink { get; set; }
 
-        PELTELOR.ElreVia.VisualElemRepository.Profiles.IRepositoryProfile RepositoryProfile { get; }
+        IRepositoryProfile RepositoryProfile { get; }
     }
 }

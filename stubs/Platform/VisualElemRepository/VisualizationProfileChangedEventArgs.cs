@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public class VisualizationProfileChangedEventArgs : System.EventArgs
+    public class VisualizationProfileChangedEventArgs : EventArgs
     {
-        public VisualizationProfileChangedEventArgs(PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile oldProfile, PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile activeProfile)
+        public VisualizationProfileChangedEventArgs(IVisualizationProfile oldProfile, IVisualizationProfile activeProfile)
         {
         }
     }

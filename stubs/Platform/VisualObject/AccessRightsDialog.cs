@@ -1,21 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public class AccessRightsDialog
     {
-        public AccessRightsDialog(System.Collections.ArrayList entries, bool showErrorProvider, object useGroupHierarchy)
+        public AccessRightsDialog(ArrayList entries, bool showErrorProvider, object useGroupHierarchy)
         {
         }
         public object GroupsAndRights { get; set; }
 
         public bool SetNodeToDefault()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Windows.Forms.DialogResult ShowDialog(PELTELOR.ElreVia.Controls.Controls.TreeTableView view)
+        public DialogResult ShowDialog(TreeTableView view)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,22 +1,25 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public class ColorFontView
     {
-        public ColorFontView(System.Drawing.Color c, System.Drawing.Font f)
+        public ColorFontView(Color c, Font f)
         {
         }
-        public System.Drawing.Font Font { get; set; }
+        public Font Font { get; set; }
 
-        public System.Drawing.Color Color { get; set; }
+        public Color Color { get; set; }
 
         public string FontName { get; set; }
 
         public string WindowsFontName { get; set; }
 
-        public PELTELOR.ElreVia.VisualObject.ColorFontView Clone()
+        public ColorFontView Clone()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

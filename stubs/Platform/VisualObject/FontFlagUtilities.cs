@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public class FontFlagUtilities
     {
-        public static System.Drawing.FontStyle FontStyleFromFontStyleFlags(uint uFontStyle)
+        public static FontStyle FontStyleFromFontStyleFlags(uint uFontStyle)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

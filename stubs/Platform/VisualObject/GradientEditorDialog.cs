@@ -1,16 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public class GradientEditorDialog
     {
-        public GradientEditorDialog(PELTELOR.ElreVia.Controls.Controls.GradientView gradient1, bool bUseTransparency)
+        public GradientEditorDialog(GradientView gradient1, bool bUseTransparency)
         {
         }
         public object Gradient { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog()
+        public DialogResult ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

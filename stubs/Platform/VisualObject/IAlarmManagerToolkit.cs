@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IAlarmManagerToolkit
     {
-        string DetermineAlarmGroups(string alarmGroups, PELTELOR.ElreVia.Core.Objects.IMetaObjectStub metaAlarmConfigurationContainingApplication, out PELTELOR.ElreVia.Core.Objects.IAlarmGroupObject[] alarmGroups2, out bool bOkay);
+        string DetermineAlarmGroups(string alarmGroups, IMetaObjectStub metaAlarmConfigurationContainingApplication, out IAlarmGroupObject[] alarmGroups2, out bool bOkay);
     }
 }

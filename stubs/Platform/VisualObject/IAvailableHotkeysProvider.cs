@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IAvailableHotkeysProvider
     {
-        PELTELOR.ElreVia.VisualObject.HotkeyModifiers AvailableModifiers { get; }
+        HotkeyModifiers AvailableModifiers { get; }
 
-        System.Collections.Generic.IEnumerable<string> AvailableKeys { get; }
+        IEnumerable<string> AvailableKeys { get; }
 
         string GetLocalizedKeyName(string stCanonicalKey);
     }

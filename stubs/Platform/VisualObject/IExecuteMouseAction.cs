@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IExecuteMouseAction : PELTELOR.ElreVia.VisualObject.IHotkeyAction
+    public interface IExecuteMouseAction : IHotkeyAction
     {
     }
 }

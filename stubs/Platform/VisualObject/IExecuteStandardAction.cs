@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IExecuteStandardAction : PELTELOR.ElreVia.VisualObject.IHotkeyAction
+    public interface IExecuteStandardAction : IHotkeyAction
     {
-        PELTELOR.ElreVia.VisualElem.IInputAction InputAction { get; }
+        IInputAction InputAction { get; }
     }
 }

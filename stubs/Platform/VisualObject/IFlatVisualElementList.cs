@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IFlatVisualElementList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.IVisualElem>
+    public interface IFlatVisualElementList : IEnumerable<IVisualElem>
     {
         int Count { get; }
 
         void Initialize(object visualElemList);
 
-        PELTELOR.ElreVia.VisualElem.IVisualElem this[int index] { get; }
+        IVisualElem this[int index] { get; }
     }
 }

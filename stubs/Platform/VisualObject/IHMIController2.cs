@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IHMIController2 : PELTELOR.ElreVia.VisualObject.IHMIController
+    public interface IHMIController2 : IHMIController
     {
         void AllowImplicitChanges(bool arg0);
     }

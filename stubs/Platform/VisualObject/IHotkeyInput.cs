@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualObject.ElementVisitors;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IHotkeyInput
@@ -7,9 +9,9 @@ namespace PELTELOR.ElreVia.VisualObject
 
         int ElementId { get; set; }
 
-        PELTELOR.ElreVia.VisualObject.IHotkeyAction InputAction { get; set; }
+        IHotkeyAction InputAction { get; set; }
 
-        PELTELOR.ElreVia.VisualObject.ElementVisitors.IHotkey Hotkey { get; }
+        IHotkey Hotkey { get; }
 
         object Clone();
     }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VisualObject.ElementVisitors;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IHotkeyInput2 : PELTELOR.ElreVia.VisualObject.IHotkeyInput
+    public interface IHotkeyInput2 : IHotkeyInput
     {
-        System.Collections.Generic.List<PELTELOR.ElreVia.VisualObject.IVisuAccessRightHotkeyInfo> AccessRights { get; set; }
+        List<IVisuAccessRightHotkeyInfo> AccessRights { get; set; }
 
         int ElementId { get; }
 
-        PELTELOR.ElreVia.VisualObject.IHotkeyAction InputAction { get; }
+        IHotkeyAction InputAction { get; }
 
-        PELTELOR.ElreVia.VisualObject.ElementVisitors.IHotkey Hotkey { get; }
+        IHotkey Hotkey { get; }
     }
 }

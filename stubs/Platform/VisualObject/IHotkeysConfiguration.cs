@@ -1,26 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VisualEditor.Hotkeys;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IHotkeysConfiguration
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.VisualObject.IHotkeyInput> ConfiguredHotkeys { get; }
+        IList<IHotkeyInput> ConfiguredHotkeys { get; }
 
-        PELTELOR.ElreVia.VisualEditor.Hotkeys.IHotkeyActionFactory ActionFactory { get; }
+        IHotkeyActionFactory ActionFactory { get; }
 
         long IdRangeMask { get; }
 
-        void SetHotkeyInputId(PELTELOR.ElreVia.VisualObject.IHotkeyInput newInput, long hotkeyInputId);
+        void SetHotkeyInputId(IHotkeyInput newInput, long hotkeyInputId);
 
-        PELTELOR.ElreVia.VisualObject.IHotkeyInput InsertHotkeyAt(int iInsertIndex, PELTELOR.ElreVia.VisualObject.IHotkeyInput input);
+        IHotkeyInput InsertHotkeyAt(int iInsertIndex, IHotkeyInput input);
 
-        PELTELOR.ElreVia.VisualObject.IHotkeyInput CreateHotkey(string newCanonicalKeyName, PELTELOR.ElreVia.VisualObject.HotkeyModifiers newKewModifiers, bool newReactToKeyDown, PELTELOR.ElreVia.VisualObject.IHotkeyAction newInputAction, int newVisualizationElementId);
+        IHotkeyInput CreateHotkey(string newCanonicalKeyName, HotkeyModifiers newKewModifiers, bool newReactToKeyDown, IHotkeyAction newInputAction, int newVisualizationElementId);
 
-        PELTELOR.ElreVia.VisualObject.IHotkeyInput AddHotkeyInput(PELTELOR.ElreVia.VisualObject.IHotkeyInput hotkey);
+        IHotkeyInput AddHotkeyInput(IHotkeyInput hotkey);
 
         void RemoveHotkeyInput(long hotkeyInputId);
 
-        PELTELOR.ElreVia.VisualObject.IHotkeyInput GetHotkey(long id);
+        IHotkeyInput GetHotkey(long id);
 
-        PELTELOR.ElreVia.VisualObject.IHotkeyInput RemoveHotkeyAt(int iOldIndex);
+        IHotkeyInput RemoveHotkeyAt(int iOldIndex);
     }
 }

@@ -1,15 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IHotkeysConfigurationEditor
     {
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
-        event System.EventHandler ModificationDone;
+        event EventHandler ModificationDone;
 
         void Reload();
 
-        void Initialize(PELTELOR.ElreVia.Core.Objects.IEditor editor, PELTELOR.ElreVia.Core.Components.IHotkeysConfigurationProvider hotkeysProvider, PELTELOR.ElreVia.VisualObject.IAvailableHotkeysProvider availableHotkeys);
+        void Initialize(IEditor editor, IHotkeysConfigurationProvider hotkeysProvider, IAvailableHotkeysProvider availableHotkeys);
 
         void Select(long nPosition, int nLength);
 
@@ -17,8 +22,8 @@ namespace PELTELOR.ElreVia.VisualObject
 
         int ComparePositions(long nPosition1, long nPosition2);
 
-        void ExecuteStandardCommand(System.Guid gd);
+        void ExecuteStandardCommand(Guid gd);
 
-        bool CanExecuteStandardCommand(System.Guid gd);
+        bool CanExecuteStandardCommand(Guid gd);
     }
 }

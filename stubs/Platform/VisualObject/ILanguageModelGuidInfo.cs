@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public interface ILanguageModelGuidInfo
     {
-        System.Guid VisuInputsFBGuid { get; }
+        Guid VisuInputsFBGuid { get; }
 
         void Update();
     }

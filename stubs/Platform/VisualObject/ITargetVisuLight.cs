@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public interface ITargetVisuLight
@@ -7,7 +9,7 @@ namespace PELTELOR.ElreVia.VisualObject
 
         bool IsTargetVisuLight();
 
-        void Initialize(int projectHandle, System.Guid guidOwningObject);
+        void Initialize(int projectHandle, Guid guidOwningObject);
 
         bool IsSupportedElement(string nameMappedElem);
     }

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IVisualElementForHotkeysProvider
     {
-        PELTELOR.ElreVia.VisualElem.IVisualElem GetElementById(PELTELOR.ElreVia.Core.Objects.IObject obj, int elementId);
+        IVisualElem GetElementById(IObject obj, int elementId);
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.VisualElem.IVisualElem> GetAllElements(PELTELOR.ElreVia.Core.Objects.IObject providingObject);
+        ICollection<IVisualElem> GetAllElements(IObject providingObject);
     }
 }

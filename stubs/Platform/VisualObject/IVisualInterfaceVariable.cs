@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IVisualInterfaceVariable
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.VisualObject
 
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator VariableType { get; }
+        Operator VariableType { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IVisualManagerObject
     {
-        PELTELOR.ElreVia.Core.IVisualManagerViewSettings ViewSettings { get; }
+        IVisualManagerViewSettings ViewSettings { get; }
     }
 }

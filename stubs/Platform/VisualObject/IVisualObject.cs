@@ -1,17 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IVisualObject : PELTELOR.ElreVia.Core.Objects.IObject
+    public interface IVisualObject : IObject
     {
-        PELTELOR.ElreVia.VisualElem.IVisualElemList VisualElemList { get; }
+        IVisualElemList VisualElemList { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        System.Drawing.Size Size { get; }
+        Size Size { get; }
 
-        System.Guid ApplicationGuid { get; }
+        Guid ApplicationGuid { get; }
 
-        PELTELOR.ElreVia.TextDocument.ITextDocument Interface { get; }
+        ITextDocument Interface { get; }
 
         string UniqueIdentifier { get; }
 

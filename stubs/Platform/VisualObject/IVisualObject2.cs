@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IVisualObject2 : PELTELOR.ElreVia.VisualObject.IVisualObject
+    public interface IVisualObject2 : IVisualObject
     {
         long ProfileCompatibilityId { get; set; }
     }

@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IVisualObject4 : PELTELOR.ElreVia.VisualObject.IVisualObject3, PELTELOR.ElreVia.Core.Objects.IObject
+    public interface IVisualObject4 : IVisualObject3, IObject
     {
-        PELTELOR.ElreVia.VisualObject.IHotkeysConfiguration Hotkeys { get; }
+        IHotkeysConfiguration Hotkeys { get; }
 
-        PELTELOR.ElreVia.VisualElem.IVisualElemList VisualElemList { get; }
+        IVisualElemList VisualElemList { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        System.Drawing.Size Size { get; }
+        Size Size { get; }
     }
 }

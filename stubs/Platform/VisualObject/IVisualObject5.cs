@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IVisualObject5 : PELTELOR.ElreVia.VisualObject.IVisualObject4
+    public interface IVisualObject5 : IVisualObject4
     {
-        PELTELOR.ElreVia.VisualObject.ILanguageModelGuidInfo LanguageModelGuidInfo { get; }
+        ILanguageModelGuidInfo LanguageModelGuidInfo { get; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IVisualObjectId
     {
-        System.Guid VisualObject { get; }
+        Guid VisualObject { get; }
 
         int ProjectHandle { get; }
     }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IVisualObjectSearchAlgorithms2 : PELTELOR.ElreVia.VisualObject.IVisualObjectSearchAlgorithms
+    public interface IVisualObjectSearchAlgorithms2 : IVisualObjectSearchAlgorithms
     {
-        bool FindVisualization(string stObjectName, int nSearchingProjectHandle, System.Guid gdVisuSearchApplication, ref int iProjHandle, ref System.Guid gdObj);
+        bool FindVisualization(string stObjectName, int nSearchingProjectHandle, Guid gdVisuSearchApplication, ref int iProjHandle, ref Guid gdObj);
 
-        string GetVisualizationPathWithContext(object projectHandle, object objectGuid, int nProjectHandleApp, System.Guid gdApp);
+        string GetVisualizationPathWithContext(object projectHandle, object objectGuid, int nProjectHandleApp, Guid gdApp);
 
-        bool FindVisualization(string stStartVisu, int nProjectHandleVisuMan, out int nStartProjectHandle, out System.Guid startVisuGuid);
+        bool FindVisualization(string stStartVisu, int nProjectHandleVisuMan, out int nStartProjectHandle, out Guid startVisuGuid);
 
         string GetLibraryDisplayName(int nLibraryHandle);
     }

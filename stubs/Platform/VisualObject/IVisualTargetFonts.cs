@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IVisualTargetFonts
     {
-        PELTELOR.ElreVia.VisualObject.IVisualTargetFont[] TargetFonts { get; }
+        IVisualTargetFont[] TargetFonts { get; }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.VisualEditor;
+
 namespace PELTELOR.ElreVia.VisualPaintCommands
 {
     public interface IOfflinePaintCommandStream
     {
-        void Execute(System.Drawing.Graphics g, PELTELOR.ElreVia.VisualEditor.IVisualEditorRenderer rend);
+        void Execute(Graphics g, IVisualEditorRenderer rend);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualPaintCommands
 {
     public interface ITextPropertiesService
     {
-        System.Drawing.FontStyle DetermineFontStyle(uint num2);
+        FontStyle DetermineFontStyle(uint num2);
 
-        System.Drawing.StringFormat DetermineStringFormat(uint num);
+        StringFormat DetermineStringFormat(uint num);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.VisualPaintCommands
 {
     public interface IUtilitiesVisuUserMgmt
     {
-        bool CheckRemoteUserMgmtsSettings(PELTELOR.ElreVia.Core.Objects.IVisualManagerObject5 managerObject5, out PELTELOR.ElreVia.Core.Objects.IVisuUserManagement visuUsermanagement);
+        bool CheckRemoteUserMgmtsSettings(IVisualManagerObject5 managerObject5, out IVisuUserManagement visuUsermanagement);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.VisualPaintCommands
 {
-    public class LogMessageEventArgs : System.EventArgs
+    public class LogMessageEventArgs : EventArgs
     {
         public int ClassId { get; set; }
 

@@ -1,12 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualStyles
 {
     public interface IFontPicker
     {
-        PELTELOR.ElreVia.VisualElem.INamedFontDescription NamedFontSelection { get; set; }
+        INamedFontDescription NamedFontSelection { get; set; }
 
-        event System.EventHandler SelectedFontChanged;
+        event EventHandler SelectedFontChanged;
 
-        void Initialize(System.Collections.Generic.List<PELTELOR.ElreVia.VisualElem.INamedFontDescription> namedStyleFonts);
+        void Initialize(List<INamedFontDescription> namedStyleFonts);
     }
 }

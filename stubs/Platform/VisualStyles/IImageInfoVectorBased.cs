@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualStyles
 {
     public interface IImageInfoVectorBased
     {
         object IntrinsicSize { get; }
 
-        System.Drawing.Image RenderIntriniscSize();
+        Image RenderIntriniscSize();
     }
 }

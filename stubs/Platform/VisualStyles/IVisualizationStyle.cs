@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualStyles
 {
-    public interface IVisualizationStyle : PELTELOR.ElreVia.Core.IStyle
+    public interface IVisualizationStyle : IStyle
     {
-        PELTELOR.ElreVia.VisualStyles.IIdentification Identification { get; }
+        IIdentification Identification { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualStyles.IVisualizationStyleEntry> StyleEntries { get; }
+        IEnumerable<IVisualizationStyleEntry> StyleEntries { get; }
 
-        PELTELOR.ElreVia.VisualStyles.ILocalization Localization { get; }
+        ILocalization Localization { get; }
 
-        bool TryGetEntry(string identifier, out PELTELOR.ElreVia.VisualStyles.IVisualizationStyleEntry entry);
+        bool TryGetEntry(string identifier, out IVisualizationStyleEntry entry);
     }
 }

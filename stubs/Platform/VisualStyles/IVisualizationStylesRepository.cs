@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.VisualStyles
 {
     public interface IVisualizationStylesRepository
     {
-        System.Collections.Generic.IList<object> Sources { get; }
+        IList<object> Sources { get; }
 
-        event System.EventHandler InstallationChanged;
+        event EventHandler InstallationChanged;
 
-        PELTELOR.ElreVia.VisualStyles.IVisualizationStyle InstallVisualizationStyle(object repoSource, string stFilePath);
+        IVisualizationStyle InstallVisualizationStyle(object repoSource, string stFilePath);
 
         void UninstallVisualizationStyle(object repoSource, object stStyleDisplayName);
 
-        PELTELOR.ElreVia.VisualStyles.IVisualizationStyle CreateVisualizationStyle(object extractedLocalPath);
+        IVisualizationStyle CreateVisualizationStyle(object extractedLocalPath);
 
-        PELTELOR.ElreVia.VisualStyles.IVisualizationStyle FindStyle(string displayName, object mainRepos);
+        IVisualizationStyle FindStyle(string displayName, object mainRepos);
     }
 }

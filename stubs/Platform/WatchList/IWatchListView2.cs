@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.WatchList
 {
-    public interface IWatchListView2 : PELTELOR.ElreVia.Core.LanguageModel.IWatchListView
+    public interface IWatchListView2 : IWatchListView
     {
     }
 }

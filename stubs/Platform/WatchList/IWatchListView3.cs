@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.WatchList
 {
-    public interface IWatchListView3 : PELTELOR.ElreVia.WatchList.IWatchListView2
+    public interface IWatchListView3 : IWatchListView2
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.WatchList
 {
-    public interface IWatchListView5 : PELTELOR.ElreVia.WatchList.IWatchListView4
+    public interface IWatchListView5 : IWatchListView4
     {
-        System.Guid PersistenceGuid2 { get; set; }
+        Guid PersistenceGuid2 { get; set; }
     }
 }

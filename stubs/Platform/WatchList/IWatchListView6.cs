@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.WatchList
 {
-    public interface IWatchListView6 : PELTELOR.ElreVia.WatchList.IWatchListView5
+    public interface IWatchListView6 : IWatchListView5
     {
-        void SetObject(int projectHandle, System.Guid objectGuid);
+        void SetObject(int projectHandle, Guid objectGuid);
     }
 }

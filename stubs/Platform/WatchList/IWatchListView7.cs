@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.WatchList
 {
-    public interface IWatchListView7 : PELTELOR.ElreVia.WatchList.IWatchListView6
+    public interface IWatchListView7 : IWatchListView6
     {
         object ApplicationGuid { get; set; }
     }

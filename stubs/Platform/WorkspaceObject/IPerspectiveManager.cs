@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.WorkspaceObject
 {
     public interface IPerspectiveManager
     {
-        PELTELOR.ElreVia.Core.Views.IPerspective GetPerspective(string perspectiveName2);
+        IPerspective GetPerspective(string perspectiveName2);
 
-        PELTELOR.ElreVia.Core.Views.IPerspective CreatePerspective(string perspectiveName1);
+        IPerspective CreatePerspective(string perspectiveName1);
     }
 }

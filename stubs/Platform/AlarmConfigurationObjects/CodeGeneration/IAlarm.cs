@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
 {
     public interface IAlarm
     {
         string ID { get; }
 
-        PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration.IObservationType ObservationType { get; }
+        IObservationType ObservationType { get; }
 
         string LatchVariable2 { get; }
 

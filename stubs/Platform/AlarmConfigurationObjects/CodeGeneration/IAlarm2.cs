@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
 {
-    public interface IAlarm2 : PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration.IAlarm
+    public interface IAlarm2 : IAlarm
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
 {
-    public interface IAlarm3 : PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration.IAlarm2
+    public interface IAlarm3 : IAlarm2
     {
         int CountLatchVariables { get; }
 

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
 {
     public interface IObservationType
     {
-        PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration.ObservationType Type { get; }
+        ObservationType Type { get; }
     }
 }

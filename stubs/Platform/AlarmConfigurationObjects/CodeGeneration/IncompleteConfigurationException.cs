@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
 {
-    public class IncompleteConfigurationException : System.Exception
+    public class IncompleteConfigurationException : Exception
     {
         public IncompleteConfigurationException() { }
 
         public IncompleteConfigurationException(string message) : base(message) { }
 
-        public IncompleteConfigurationException(string message, System.Exception innerException) : base(message, innerException) { }
+        public IncompleteConfigurationException(string message, Exception innerException) : base(message, innerException) { }
         public int EditorPosition { get; set; }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.AlarmConfigurationObjects.Download
 {
-    public class FileReferenceNotFoundException : System.Exception
+    public class FileReferenceNotFoundException : Exception
     {
         public FileReferenceNotFoundException() { }
 
         public FileReferenceNotFoundException(string message) : base(message) { }
 
-        public FileReferenceNotFoundException(string message, System.Exception innerException) : base(message, innerException) { }
+        public FileReferenceNotFoundException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.CommonUtility.GenericValue
 {
     public interface IGenericValueFactory
     {
-        PELTELOR.ElreVia.Core.Components.IEnumValue CreateString();
+        IEnumValue CreateString();
 
-        PELTELOR.ElreVia.Core.Components.IEnumValue CreateBool();
+        IEnumValue CreateBool();
 
-        PELTELOR.ElreVia.Core.Components.IEnumValue Create(PELTELOR.ElreVia.CommonUtility.GenericValue.IEnumValueTemplate template);
+        IEnumValue Create(IEnumValueTemplate template);
 
-        object CreateTemplate(System.Type arg0);
+        object CreateTemplate(Type arg0);
 
-        object GetEnumValueTemplate(System.Guid gUID_ENUMTEMPLATE_MONITORING);
+        object GetEnumValueTemplate(Guid gUID_ENUMTEMPLATE_MONITORING);
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Compression.Checksums
 {
     public class Crc32
@@ -10,17 +12,17 @@ namespace PELTELOR.ElreVia.Compression.Checksums
 
         public void Update(byte[] buf, int arg1, int bytesRead)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Update(object buffer)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Reset()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Compression.Zip
 {
     public class ZipEntry
@@ -8,7 +11,7 @@ namespace PELTELOR.ElreVia.Compression.Zip
         }
         public string Name { get; set; }
 
-        public System.DateTime DateTime { get; set; }
+        public DateTime DateTime { get; set; }
 
         public bool IsDirectory { get; set; }
 
@@ -16,6 +19,6 @@ namespace PELTELOR.ElreVia.Compression.Zip
 
         public int Size { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.GeneralBitFlags BitFlags { get; set; }
+        public GeneralBitFlags BitFlags { get; set; }
     }
 }

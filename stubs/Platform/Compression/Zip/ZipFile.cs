@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Compression.Zip
 {
     public class ZipFile
@@ -6,19 +9,19 @@ namespace PELTELOR.ElreVia.Compression.Zip
         public ZipFile(object fs)
         {
         }
-        public System.IO.Stream GetInputStream(PELTELOR.ElreVia.Compression.Zip.ZipEntry entry)
+        public Stream GetInputStream(ZipEntry entry)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Close()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Compression.Zip.ZipEntry GetEntry(string stLine)
+        public ZipEntry GetEntry(string stLine)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Compression.Zip
 {
-    public class ZipOutputStream : System.IO.MemoryStream
+    public class ZipOutputStream : MemoryStream
     {
         public ZipOutputStream(object fs)
         {
@@ -9,22 +12,22 @@ namespace PELTELOR.ElreVia.Compression.Zip
 
         public void Finish()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void PutNextEntry(PELTELOR.ElreVia.Compression.Zip.ZipEntry zipEntry)
+        public void PutNextEntry(ZipEntry zipEntry)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetComment(string arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetLevel(int compressionLevel)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
     }

@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Globalization;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+
 namespace PELTELOR.ElreVia.Controls.Collections
 {
-    public interface IOnlineHelpService2 : PELTELOR.ElreVia.Core.OnlineHelp.IOnlineHelpService
+    public interface IOnlineHelpService2 : IOnlineHelpService
     {
-        System.Collections.Generic.IEnumerable<System.Globalization.CultureInfo> GetAvailableCultures();
+        IEnumerable<CultureInfo> GetAvailableCultures();
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Controls.Collections
 {
-    public interface ITargetTaskInfo8 : PELTELOR.ElreVia.Core.Objects.ITargetTaskInfo7
+    public interface ITargetTaskInfo8 : ITargetTaskInfo7
     {
-        System.Collections.Generic.IList<int> MultiCoreCores { get; }
+        IList<int> MultiCoreCores { get; }
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Controls.Collections
 {
     public class SelectedTreeTableViewNodeCollection
     {
         public int Count { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode this[int arg0]
+        public TreeTableViewNode this[int arg0]
         {
-            get { throw new System.NotImplementedException(); }
-            set { throw new System.NotImplementedException(); }
+            get { throw new NotImplementedException(); }
+            set { throw new NotImplementedException(); }
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Controls.Collections
 {
     public class TreeTableViewNodeCollection
@@ -8,19 +11,19 @@ namespace PELTELOR.ElreVia.Controls.Collections
         }
         public int Count { get; set; }
 
-        public void Add(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node)
+        public void Add(TreeTableViewNode node)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool Contains(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node)
+        public bool Contains(TreeTableViewNode node)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode this[int arg0]
+        public TreeTableViewNode this[int arg0]
         {
-            get { throw new System.NotImplementedException(); }
-            set { throw new System.NotImplementedException(); }
+            get { throw new NotImplementedException(); }
+            set { throw new NotImplementedException(); }
         }
     }
 }

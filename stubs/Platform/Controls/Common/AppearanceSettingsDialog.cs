@@ -1,14 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElem.Trace.Common;
+
 namespace PELTELOR.ElreVia.Controls.Common
 {
     public class AppearanceSettingsDialog
     {
-        public AppearanceSettingsDialog(PELTELOR.ElreVia.VisualElem.ITraceMgrPacket traceMgrPacketWorkingCopy, ulong? arg1, int iProjectHandle, System.Guid gdVisualization, PELTELOR.ElreVia.VisualElem.Trace.Common.ETraceMgrPacketConsumer eConsumer)
+        public AppearanceSettingsDialog(ITraceMgrPacket traceMgrPacketWorkingCopy, ulong? arg1, int iProjectHandle, Guid gdVisualization, ETraceMgrPacketConsumer eConsumer)
         {
         }
-        public System.Windows.Forms.DialogResult ShowDialogAndStorePosition(System.Windows.Forms.IWin32Window owner)
+        public DialogResult ShowDialogAndStorePosition(IWin32Window owner)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls.Common
 {
-    public class DeviceConverterNotificationEventArgs : System.EventArgs
+    public class DeviceConverterNotificationEventArgs : EventArgs
     {
         public object Message { get; set; }
 

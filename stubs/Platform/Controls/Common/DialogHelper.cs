@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls.Common
 {
     public class DialogHelper
     {
-        public static void RestoreStateWithPosition(object fse, System.Guid dialogGuid)
+        public static void RestoreStateWithPosition(object fse, Guid dialogGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void StoreState(object fse, System.Guid dialogGuid)
+        public static void StoreState(object fse, Guid dialogGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

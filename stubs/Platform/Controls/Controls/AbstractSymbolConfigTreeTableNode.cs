@@ -1,17 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class AbstractSymbolConfigTreeTableNode
     {
         public bool CheckBoxEnabled { get; set; }
 
-        public System.Drawing.Color Color { get; set; }
+        public Color Color { get; set; }
 
-        public System.Drawing.Icon Icon { get; set; }
+        public Icon Icon { get; set; }
 
         public bool CheckStateAsWildCard { get; set; }
 
-        public System.Windows.Forms.CheckState CheckState { get; set; }
+        public CheckState CheckState { get; set; }
 
         public bool CheckBoxPresent { get; set; }
 
@@ -19,7 +23,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public object HandleCheckBoxClick()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

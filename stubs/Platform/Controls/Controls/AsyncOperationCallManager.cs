@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.ComponentModel;
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class AsyncOperationCallManager
@@ -6,11 +10,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public AsyncOperationCallManager()
         {
         }
-        public event System.ComponentModel.AsyncCompletedEventHandler GetLicenseStateCompleted;
+        public event AsyncCompletedEventHandler GetLicenseStateCompleted;
 
-        public void GetLicenseStateAsync(PELTELOR.ElreVia.PackageManagement.IPackageInstallationInfo2 pi2)
+        public void GetLicenseStateAsync(IPackageInstallationInfo2 pi2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class AutoCompleteComboBox : System.Windows.Forms.Control
+    public class AutoCompleteComboBox : Control
     {
         public AutoCompleteComboBox()
         {
@@ -10,11 +13,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public string Text { get; set; }
 
-        public event System.EventHandler SelectionChangeCommitted;
+        public event EventHandler SelectionChangeCommitted;
 
-        public event System.EventHandler CancelEdit;
+        public event EventHandler CancelEdit;
 
-        public event System.EventHandler AcceptEdit;
+        public event EventHandler AcceptEdit;
 
         public string Name { get; set; }
     }

@@ -1,71 +1,77 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class CFCGfxEdControl : PELTELOR.ElreVia.Controls.Controls.GfxEdControl
+    public class CFCGfxEdControl : GfxEdControl
     {
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Controls.Controls.GfxCell> SelectedCells { get; set; }
+        public IList<GfxCell> SelectedCells { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.DanglingCellsArea DanglingCellsArea { get; set; }
+        public DanglingCellsArea DanglingCellsArea { get; set; }
 
-        public System.Windows.Forms.Cursor Cursor { get; set; }
+        public Cursor Cursor { get; set; }
 
         public bool OppressRubberline { get; set; }
 
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Controls.Controls.GfxCell> Cells { get; set; }
+        public IList<GfxCell> Cells { get; set; }
 
-        public System.Drawing.Size CanvasSize { get; set; }
+        public Size CanvasSize { get; set; }
 
         public bool AutoUpdateCanvasSize { get; set; }
 
-        public System.Drawing.Rectangle FilterRect { get; set; }
+        public Rectangle FilterRect { get; set; }
 
         public bool IsDisposed { get; set; }
 
-        public event System.Windows.Forms.MouseEventHandler MouseWheel;
+        public event MouseEventHandler MouseWheel;
 
-        public event System.EventHandler ZoomFactorChanged;
+        public event EventHandler ZoomFactorChanged;
 
-        public event System.Windows.Forms.ScrollEventHandler Scroll;
+        public event ScrollEventHandler Scroll;
 
-        public event System.EventHandler DoubleClick;
+        public event EventHandler DoubleClick;
 
-        public event System.Windows.Forms.PaintEventHandler PaintOverlay;
+        public event PaintEventHandler PaintOverlay;
 
-        public event System.EventHandler SizeChanged;
+        public event EventHandler SizeChanged;
 
-        public event System.Windows.Forms.DragEventHandler DragOver;
+        public event DragEventHandler DragOver;
 
-        public event System.Windows.Forms.DragEventHandler DragEnter;
+        public event DragEventHandler DragEnter;
 
         public object NeighborCellHandler { get; set; }
 
-        public event System.Windows.Forms.DragEventHandler DragDrop;
+        public event DragEventHandler DragDrop;
 
-        public event System.Windows.Forms.KeyPressEventHandler KeyPress;
+        public event KeyPressEventHandler KeyPress;
 
-        public event System.Windows.Forms.KeyEventHandler KeyDown;
+        public event KeyEventHandler KeyDown;
 
-        public event System.EventHandler MouseLeave;
+        public event EventHandler MouseLeave;
 
-        public event System.Windows.Forms.MouseEventHandler MouseMove;
+        public event MouseEventHandler MouseMove;
 
-        public event System.Windows.Forms.MouseEventHandler MouseUp;
+        public event MouseEventHandler MouseUp;
 
-        public event System.Windows.Forms.MouseEventHandler MouseDown;
+        public event MouseEventHandler MouseDown;
 
-        public event System.EventHandler SelectionChanged;
+        public event EventHandler SelectionChanged;
 
-        public event System.Windows.Forms.PaintEventHandler AdditionalPaintBelow;
+        public event PaintEventHandler AdditionalPaintBelow;
 
-        public event System.Windows.Forms.PaintEventHandler AdditionalPaint;
+        public event PaintEventHandler AdditionalPaint;
 
-        public System.Drawing.Font Font { get; set; }
+        public Font Font { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IVerticalScroll VerticalScroll { get; set; }
+        public IVerticalScroll VerticalScroll { get; set; }
 
         public int Width { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IPadLockRectangles PadLockRectangles { get; set; }
+        public IPadLockRectangles PadLockRectangles { get; set; }
 
         public object ClientRectangle { get; set; }
 
@@ -77,143 +83,143 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool DuringMultiSelection { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IHorizontalScroll HorizontalScroll { get; set; }
+        public IHorizontalScroll HorizontalScroll { get; set; }
 
         public bool IsHandleCreated { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.ICFCCell HoveredCell { get; set; }
+        public ICFCCell HoveredCell { get; set; }
 
         public int ZoomFactor { get; set; }
 
         public int Height { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IDisplayRectangle DisplayRectangle { get; set; }
+        public IDisplayRectangle DisplayRectangle { get; set; }
 
-        public System.Drawing.Size MinimumCanvasSize { get; set; }
+        public Size MinimumCanvasSize { get; set; }
 
         public void EnsureVisible(object next)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.GfxCell GetSelectableBottomNeighborCell(PELTELOR.ElreVia.Controls.Controls.GfxCell current)
+        public GfxCell GetSelectableBottomNeighborCell(GfxCell current)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.GfxCell GetSelectableRightNeighborCell(PELTELOR.ElreVia.Controls.Controls.GfxCell current)
+        public GfxCell GetSelectableRightNeighborCell(GfxCell current)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.GfxCell GetSelectableTopNeighborCell(PELTELOR.ElreVia.Controls.Controls.GfxCell current)
+        public GfxCell GetSelectableTopNeighborCell(GfxCell current)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.GfxCell GetSelectableLeftNeighborCell(PELTELOR.ElreVia.Controls.Controls.GfxCell current)
+        public GfxCell GetSelectableLeftNeighborCell(GfxCell current)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool SetDanglingCells(PELTELOR.ElreVia.Controls.Controls.GfxCell[] arg0, System.Drawing.Point empty)
+        public bool SetDanglingCells(GfxCell[] arg0, Point empty)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void DoDragDrop(object data, System.Windows.Forms.DragDropEffects arg1)
+        public void DoDragDrop(object data, DragDropEffects arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void EraseRubberbandLine()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.GfxCell GetCellAt(System.Drawing.Point ptCanvas)
+        public GfxCell GetCellAt(Point ptCanvas)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Drawing.Point PointToCanvas(System.Drawing.Point ptClient)
+        public Point PointToCanvas(Point ptClient)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Repaint()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Drawing.Point PointToClient(System.Drawing.Point mousePosition)
+        public Point PointToClient(Point mousePosition)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Drawing.Graphics CreateGraphics()
+        public Graphics CreateGraphics()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Drawing.Point PointToControl(System.Drawing.Point absLocation)
+        public Point PointToControl(Point absLocation)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Drawing.Rectangle RectangleToCanvas(object bounds)
+        public Rectangle RectangleToCanvas(object bounds)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Focus()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void DeselectAll()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool ZoomControlsContain(System.Drawing.Point location)
+        public bool ZoomControlsContain(Point location)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void EndMultiSelection()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void BeginMultiSelection()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Invalidate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Drawing.Rectangle RectangleToControl(System.Drawing.Rectangle newBox)
+        public Rectangle RectangleToControl(Rectangle newBox)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void DrawRubberbandLine(System.Drawing.Point from, System.Drawing.Point to)
+        public void DrawRubberbandLine(Point from, Point to)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void EndUpdate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void BeginUpdate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

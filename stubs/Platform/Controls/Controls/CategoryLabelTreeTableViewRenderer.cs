@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class CategoryLabelTreeTableViewRenderer
     {
-        public static PELTELOR.ElreVia.Controls.Controls.ITreeTableViewRenderer CategoryString { get; set; }
+        public static ITreeTableViewRenderer CategoryString { get; set; }
     }
 }

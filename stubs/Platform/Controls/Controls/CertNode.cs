@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Security.Cryptography.X509Certificates;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class CertNode
     {
-        public CertNode(System.Security.Cryptography.X509Certificates.X509Certificate2 cert)
+        public CertNode(X509Certificate2 cert)
         {
         }
-        public System.Security.Cryptography.X509Certificates.X509Certificate2 Certificate { get; set; }
+        public X509Certificate2 Certificate { get; set; }
     }
 }

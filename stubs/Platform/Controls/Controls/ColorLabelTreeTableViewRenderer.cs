@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class ColorLabelTreeTableViewRenderer
     {
-        public static PELTELOR.ElreVia.Controls.Controls.ITreeTableViewRenderer ColorLabel { get; set; }
+        public static ITreeTableViewRenderer ColorLabel { get; set; }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class ColorOrNamedColor
     {
-        public ColorOrNamedColor(System.Drawing.Color black)
+        public ColorOrNamedColor(Color black)
         {
         }
-        public System.Drawing.Color Color { get; set; }
+        public Color Color { get; set; }
 
         public object[] NamedColor { get; set; }
     }

@@ -1,12 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class ColorPicker : System.Windows.Forms.Control
+    public class ColorPicker : Control
     {
         public ColorPicker()
         {
         }
-        public System.Drawing.Color Color { get; set; }
+        public Color Color { get; set; }
 
         public bool Enabled { get; set; }
 
@@ -14,14 +18,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public string Name { get; set; }
 
-        public System.Type Tag { get; set; }
+        public Type Tag { get; set; }
 
-        public System.Drawing.Color[] Colors { get; set; }
+        public Color[] Colors { get; set; }
 
         public object[][] NamedColors { get; set; }
 
         public bool Visible { get; set; }
 
-        public event System.EventHandler SelectedColorChanged;
+        public event EventHandler SelectedColorChanged;
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class ColorTreeTableViewEditor
@@ -12,6 +14,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
         }
         public int[] CustomColors { get; set; }
 
-        public System.Drawing.Color[] Colors { get; set; }
+        public Color[] Colors { get; set; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class ContentChangedEventArgs : System.EventArgs
+    public class ContentChangedEventArgs : EventArgs
     {
         public int Length { get; set; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class ContextMenuEventArgs : System.EventArgs
+    public class ContextMenuEventArgs : EventArgs
     {
         public bool InvokedByKeyboard { get; set; }
     }

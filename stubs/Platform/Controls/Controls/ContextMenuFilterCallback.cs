@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public delegate object ContextMenuFilterCallback(System.Guid commandGuid);
+    public delegate object ContextMenuFilterCallback(Guid commandGuid);
 }

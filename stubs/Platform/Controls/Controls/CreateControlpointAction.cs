@@ -1,9 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Drawing;
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class CreateControlpointAction
     {
-        public CreateControlpointAction(object host, PELTELOR.ElreVia.CFCObject.ICFCRoutingImplementationObject impl, System.Collections.Generic.IEnumerable<long> linesIndices, System.Drawing.Point gridPos)
+        public CreateControlpointAction(object host, ICFCRoutingImplementationObject impl, IEnumerable<long> linesIndices, Point gridPos)
         {
         }
     }

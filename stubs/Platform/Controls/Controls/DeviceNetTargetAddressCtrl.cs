@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class DeviceNetTargetAddressCtrl : PELTELOR.ElreVia.DeviceObject.ControlGroupBase
+    public class DeviceNetTargetAddressCtrl : ControlGroupBase
     {
         public DeviceNetTargetAddressCtrl()
         {

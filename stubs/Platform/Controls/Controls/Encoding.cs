@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class Encoding
     {
-        public static PELTELOR.ElreVia.Controls.Controls.IASCII ASCII { get; set; }
+        public static IASCII ASCII { get; set; }
     }
 }

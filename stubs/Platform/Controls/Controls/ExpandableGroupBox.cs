@@ -1,7 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class ExpandableGroupBox : System.Windows.Forms.Control
+    public class ExpandableGroupBox : Control
     {
         public ExpandableGroupBox()
         {
@@ -14,13 +18,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public int ExpandedHeight { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IControls Controls { get; set; }
+        public IControls Controls { get; set; }
 
-        public System.Drawing.Color BackColor { get; set; }
+        public Color BackColor { get; set; }
 
         public bool Collapsible { get; set; }
 
-        public System.Drawing.Font HeaderFont { get; set; }
+        public Font HeaderFont { get; set; }
 
         public bool Enabled { get; set; }
 
@@ -28,17 +32,17 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public void PerformLayout()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ResumeLayout(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SuspendLayout()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class ExpressionTextBoxTreeTableViewEditor
     {
-        public static PELTELOR.ElreVia.Controls.Controls.ITreeTableViewEditor TextBox { get; set; }
+        public static ITreeTableViewEditor TextBox { get; set; }
     }
 }

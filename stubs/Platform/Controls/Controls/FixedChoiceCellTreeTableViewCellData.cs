@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class FixedChoiceCellTreeTableViewCellData
@@ -6,7 +8,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public FixedChoiceCellTreeTableViewCellData(int nSelectedNode, object listSyncUnits)
         {
         }
-        public System.Collections.Generic.IList<object> Items { get; set; }
+        public IList<object> Items { get; set; }
 
         public int Selection { get; set; }
     }

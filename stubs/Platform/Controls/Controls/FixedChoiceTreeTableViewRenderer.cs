@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class FixedChoiceTreeTableViewRenderer
@@ -6,11 +9,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public FixedChoiceTreeTableViewRenderer(object vs)
         {
         }
-        public virtual int GetPreferredWidth(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex, System.Drawing.Graphics g) { throw new System.NotImplementedException(); }
+        public virtual int GetPreferredWidth(TreeTableViewNode node, int nColumnIndex, Graphics g) { throw new NotImplementedException(); }
 
         public string ConvertToString(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

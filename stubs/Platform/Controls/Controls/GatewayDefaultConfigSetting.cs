@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class GatewayDefaultConfigSetting
     {
         public string ConfigString { get; set; }
 
-        public System.Collections.Generic.IList<object> DefaultValues { get; set; }
+        public IList<object> DefaultValues { get; set; }
 
-        public PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.GatewayConfigNodeEditorType ConfigNodeEditor { get; set; }
+        public GatewayConfigNodeEditorType ConfigNodeEditor { get; set; }
 
         public bool IsGlobalSetting { get; set; }
 
@@ -21,7 +24,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool IsAdvancedSetting { get; set; }
 
-        public PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.GatewayConfigInterfaceType AssociatedInterface { get; set; }
+        public GatewayConfigInterfaceType AssociatedInterface { get; set; }
 
         public int ExplicitDefault { get; set; }
     }

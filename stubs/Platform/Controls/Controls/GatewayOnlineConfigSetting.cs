@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class GatewayOnlineConfigSetting
@@ -7,6 +8,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public object ConfigString { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IAssociatedDefaultSetting AssociatedDefaultSetting { get; set; }
+        public IAssociatedDefaultSetting AssociatedDefaultSetting { get; set; }
     }
 }

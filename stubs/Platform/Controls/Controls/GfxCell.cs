@@ -1,10 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class GfxCell
     {
-        public static PELTELOR.ElreVia.Core.GfxCellAttributes DefaultAttributes { get; set; }
-        public virtual System.Drawing.Size PreferredSize { get; set; }
+        public static GfxCellAttributes DefaultAttributes { get; set; }
+        public virtual Size PreferredSize { get; set; }
 
         public virtual bool UserCanMove { get; set; }
 
@@ -12,23 +18,23 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public virtual bool UserCanSelect { get; set; }
 
-        public virtual System.Drawing.Rectangle DisplayRectangle { get; set; }
+        public virtual Rectangle DisplayRectangle { get; set; }
 
-        protected virtual void OnPaintBelowCellLayer(System.Windows.Forms.PaintEventArgs e) { }
+        protected virtual void OnPaintBelowCellLayer(PaintEventArgs e) { }
 
-        protected virtual void OnSelectedChanged(System.EventArgs e) { }
+        protected virtual void OnSelectedChanged(EventArgs e) { }
 
-        public virtual System.Drawing.Size GetPreferredSize(System.Drawing.Graphics measurementGraphics) { throw new System.NotImplementedException(); }
+        public virtual Size GetPreferredSize(Graphics measurementGraphics) { throw new NotImplementedException(); }
 
-        protected virtual void OnPaintAboveCellLayer(System.Windows.Forms.PaintEventArgs e) { }
+        protected virtual void OnPaintAboveCellLayer(PaintEventArgs e) { }
 
-        protected virtual void OnDoubleClick(System.EventArgs e) { }
+        protected virtual void OnDoubleClick(EventArgs e) { }
 
-        protected virtual void OnPaintCellLayer(System.Windows.Forms.PaintEventArgs e) { }
+        protected virtual void OnPaintCellLayer(PaintEventArgs e) { }
 
-        protected virtual void OnMouseLeave(System.EventArgs e) { }
+        protected virtual void OnMouseLeave(EventArgs e) { }
 
-        protected virtual void OnMouseEnter(System.EventArgs e) { }
+        protected virtual void OnMouseEnter(EventArgs e) { }
 
         public bool Visible { get; set; }
 
@@ -36,13 +42,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public string Text { get; set; }
 
-        public System.Drawing.Rectangle Bounds { get; set; }
+        public Rectangle Bounds { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.GfxCell Parent { get; set; }
+        public GfxCell Parent { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.GfxCellCollection Cells { get; set; }
+        public GfxCellCollection Cells { get; set; }
 
-        public System.Drawing.Rectangle AbsoluteBounds { get; set; }
+        public Rectangle AbsoluteBounds { get; set; }
 
         public bool Selected { get; set; }
 
@@ -50,13 +56,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public int Width { get; set; }
 
-        public System.Drawing.Size Size { get; set; }
+        public Size Size { get; set; }
 
-        public System.Drawing.Point Location { get; set; }
+        public Point Location { get; set; }
 
         public int Bottom { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IAbsoluteLocation AbsoluteLocation { get; set; }
+        public IAbsoluteLocation AbsoluteLocation { get; set; }
 
         public int Top { get; set; }
 
@@ -64,41 +70,41 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public int Right { get; set; }
 
-        public System.Drawing.Color BackColor { get; set; }
+        public Color BackColor { get; set; }
 
         public void Focus()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool Contains(PELTELOR.ElreVia.Controls.Controls.GfxCell arg0, bool recursive)
+        public bool Contains(GfxCell arg0, bool recursive)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public object GetChildAt(System.Drawing.Point point)
+        public object GetChildAt(Point point)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object RectangleToCanvas(object displayRectangle)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Invalidate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Refresh()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public object Item { get; set; }
 
         public bool LocalEnabled { get; set; }
 
-        public PELTELOR.ElreVia.Core.GfxCellAttributes Attributes { get; set; }
+        public GfxCellAttributes Attributes { get; set; }
     }
 }

@@ -1,30 +1,35 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class GfxEdControl
     {
-        public PELTELOR.ElreVia.Utilities.GfxCellCollection Cells { get; set; }
+        public GfxCellCollection Cells { get; set; }
 
         public float ZoomFactor { get; set; }
 
-        public System.Drawing.Graphics CreateGraphics()
+        public Graphics CreateGraphics()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Refresh()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Print(System.Windows.Forms.PaintEventArgs pe)
+        public void Print(PaintEventArgs pe)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Dispose()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

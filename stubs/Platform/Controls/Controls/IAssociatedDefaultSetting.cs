@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface IAssociatedDefaultSetting
@@ -11,6 +13,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         string ConfigString { get; }
 
-        PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.GatewayConfigNodeEditorType ConfigNodeEditor { get; }
+        GatewayConfigNodeEditorType ConfigNodeEditor { get; }
     }
 }

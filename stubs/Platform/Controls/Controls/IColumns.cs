@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface IColumns
     {
-        void Add(PELTELOR.ElreVia.Controls.Controls.TableColumnHeader descriptionColumn);
+        void Add(TableColumnHeader descriptionColumn);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface IDataBindings
     {
-        void Add(System.Windows.Forms.Binding arg0);
+        void Add(Binding arg0);
     }
 }

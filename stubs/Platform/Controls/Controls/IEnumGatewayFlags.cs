@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface IEnumGatewayFlags
     {
-        PELTELOR.ElreVia.Core.Online.GatewayFlags IsGroup { get; }
+        GatewayFlags IsGroup { get; }
     }
 }

@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface IGfxCell
     {
         void Focus();
 
-        bool Contains(PELTELOR.ElreVia.Controls.Controls.IGfxCell cell, bool recursive);
+        bool Contains(IGfxCell cell, bool recursive);
 
-        PELTELOR.ElreVia.Controls.Controls.IGfxCell GetChildAt(System.Drawing.Point point);
+        IGfxCell GetChildAt(Point point);
 
         bool Visible { get; }
 
@@ -15,10 +18,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         string Text { get; }
 
-        System.Drawing.Rectangle Bounds { get; }
+        Rectangle Bounds { get; }
 
-        PELTELOR.ElreVia.Controls.Controls.IGfxCell Parent { get; }
+        IGfxCell Parent { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Controls.Controls.IGfxCell> Cells { get; }
+        IEnumerable<IGfxCell> Cells { get; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface IGlobalOptionsHelper
     {
         string SUB_KEY { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IConverterToIEC GetCurrentConverterToIEC();
+        IConverterToIEC GetCurrentConverterToIEC();
     }
 }

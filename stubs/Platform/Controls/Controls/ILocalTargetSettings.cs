@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface ILocalTargetSettings
     {
-        PELTELOR.ElreVia.Controls.Controls.ISetActivePathForChild SetActivePathForChild { get; }
+        ISetActivePathForChild SetActivePathForChild { get; }
     }
 }

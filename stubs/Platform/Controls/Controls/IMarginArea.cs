@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface IMarginArea
     {
         void Repaint();
 
-        System.Drawing.Point PointToClient(System.Drawing.Point mousePosition);
+        Point PointToClient(Point mousePosition);
 
-        void AddExtension(PELTELOR.ElreVia.Controls.Controls.TextAreaExtension currentStatementMarginExtension);
+        void AddExtension(TextAreaExtension currentStatementMarginExtension);
     }
 }

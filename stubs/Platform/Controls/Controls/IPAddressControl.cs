@@ -1,7 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class IPAddressControl : System.Windows.Forms.Control
+    public class IPAddressControl : Control
     {
         public IPAddressControl()
         {
@@ -10,26 +14,26 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public string Name { get; set; }
 
-        public System.Drawing.Size MinimumSize { get; set; }
+        public Size MinimumSize { get; set; }
 
-        public System.Drawing.Color BackColor { get; set; }
+        public Color BackColor { get; set; }
 
         public byte[] AddressBytes { get; set; }
 
-        public event System.EventHandler<object> FieldChangedEvent;
+        public event EventHandler<object> FieldChangedEvent;
 
         public bool Enabled { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IDataBindings DataBindings { get; set; }
+        public IDataBindings DataBindings { get; set; }
 
         public byte[] GetAddressBytes()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetAddressBytes(byte[] iPArray)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public interface IPackageInstallationInfo3 : PELTELOR.ElreVia.PackageManagement.IPackageInstallationInfo2
+    public interface IPackageInstallationInfo3 : IPackageInstallationInfo2
     {
         bool HideInUI { get; }
     }

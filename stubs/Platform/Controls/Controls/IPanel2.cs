@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface IPanel2
     {
-        PELTELOR.ElreVia.Controls.Controls.IControls Controls { get; }
+        IControls Controls { get; }
 
         void ResumeLayout(bool arg0);
 

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface IPropertyItem
     {
-        System.Guid EditorGuid { get; }
+        Guid EditorGuid { get; }
 
-        PELTELOR.ElreVia.Controls.Controls.ITreeTableViewEditorFactory EditorFactory { get; set; }
+        ITreeTableViewEditorFactory EditorFactory { get; set; }
 
-        PELTELOR.ElreVia.Controls.Controls.IObjectWrapper ObjectWrapper { get; }
+        IObjectWrapper ObjectWrapper { get; }
 
         string Category { get; set; }
 

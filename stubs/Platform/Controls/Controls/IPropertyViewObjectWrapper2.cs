@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PropertyView;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public interface IPropertyViewObjectWrapper2 : PELTELOR.ElreVia.PropertyView.IPropertyViewObjectWrapper
+    public interface IPropertyViewObjectWrapper2 : IPropertyViewObjectWrapper
     {
         bool IsAllowedValueObject(object value);
     }

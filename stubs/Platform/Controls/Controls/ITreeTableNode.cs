@@ -1,19 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public interface ITreeTableNode : PELTELOR.ElreVia.Core.Objects.IParent
+    public interface ITreeTableNode : IParent
     {
         int ChildCount { get; }
 
-        PELTELOR.ElreVia.Controls.Controls.ITreeTableNode Parent { get; set; }
+        ITreeTableNode Parent { get; set; }
 
         bool HasChildren { get; }
 
-        PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.GatewayConfigInterfaceType InterfaceType { get; }
+        GatewayConfigInterfaceType InterfaceType { get; }
 
-        PELTELOR.ElreVia.Controls.Controls.ITreeTableNode GetChild(int i);
+        ITreeTableNode GetChild(int i);
 
-        int GetIndex(PELTELOR.ElreVia.Controls.Controls.ITreeTableNode node);
+        int GetIndex(ITreeTableNode node);
 
         object GetValue(int nColumnIndex);
 
@@ -22,7 +26,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         void SwapChildren(int nIndex, int arg1);
         object ItemData { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType CompiledType { get; set; }
+        ICompiledType CompiledType { get; set; }
 
         object WriteValue { get; }
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public interface ITreeTableNode2 : PELTELOR.ElreVia.Controls.Controls.ITreeTableNode
+    public interface ITreeTableNode2 : ITreeTableNode
     {
     }
 }

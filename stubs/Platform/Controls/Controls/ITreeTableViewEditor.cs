@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface ITreeTableViewEditor
     {
-        bool OneClickEdit(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex);
+        bool OneClickEdit(TreeTableViewNode node, int nColumnIndex);
 
-        object AcceptEdit(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, System.Windows.Forms.Control control);
+        object AcceptEdit(TreeTableViewNode node, Control control);
 
-        System.Windows.Forms.Control BeginEdit(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex, char cImmediate, out bool bEditComplete);
+        Control BeginEdit(TreeTableViewNode node, int nColumnIndex, char cImmediate, out bool bEditComplete);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public interface ITreeTableViewEditor2 : PELTELOR.ElreVia.Controls.Controls.ITreeTableViewEditor
+    public interface ITreeTableViewEditor2 : ITreeTableViewEditor
     {
-        long GetPositionOffset(System.Windows.Forms.Control control);
+        long GetPositionOffset(Control control);
 
-        void SetPositionOffset(long lPositionOffset, System.Windows.Forms.Control control);
+        void SetPositionOffset(long lPositionOffset, Control control);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public interface ITreeTableViewEditor3 : PELTELOR.ElreVia.Controls.Controls.ITreeTableViewEditor2
+    public interface ITreeTableViewEditor3 : ITreeTableViewEditor2
     {
         bool ImmediateUpdate { get; }
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface ITreeTableViewEditorFactory
     {
-        PELTELOR.ElreVia.Controls.Controls.ITreeTableViewEditor CreateTreeTableViewEditor(System.Guid guid);
+        ITreeTableViewEditor CreateTreeTableViewEditor(Guid guid);
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface ITreeTableViewRenderer
     {
-        string GetStringRepresentation(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex);
+        string GetStringRepresentation(TreeTableViewNode node, int nColumnIndex);
 
-        int GetPreferredWidth(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex, System.Drawing.Graphics g);
+        int GetPreferredWidth(TreeTableViewNode node, int nColumnIndex, Graphics g);
 
-        System.Drawing.Rectangle GetEditableArea(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex, System.Drawing.Graphics g);
+        Rectangle GetEditableArea(TreeTableViewNode node, int nColumnIndex, Graphics g);
 
-        void DrawCell(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex, System.Drawing.Graphics g);
+        void DrawCell(TreeTableViewNode node, int nColumnIndex, Graphics g);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public interface ITreeTableViewRenderer2 : PELTELOR.ElreVia.Controls.Controls.ITreeTableViewRenderer
+    public interface ITreeTableViewRenderer2 : ITreeTableViewRenderer
     {
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface IUnderlyingModel
     {
-        PELTELOR.ElreVia.Controls.Controls.ITreeTableNode Sentinel { get; }
+        ITreeTableNode Sentinel { get; }
 
         int ColumnCount { get; }
 
@@ -11,19 +14,19 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         int AddRootNode(object diagramNode);
 
-        int AddColumn(string diagrams_Title, System.Windows.Forms.HorizontalAlignment left, object renderer, object textBox, bool taskGroupsEditable);
+        int AddColumn(string diagrams_Title, HorizontalAlignment left, object renderer, object textBox, bool taskGroupsEditable);
 
-        void Sort(object sentinel, bool ascending, System.Collections.IComparer comparer);
+        void Sort(object sentinel, bool ascending, IComparer comparer);
 
         void ClearRootNodes();
 
         void InsertRootNode(int newIndex, object node);
 
-        void RaiseRemoved(PELTELOR.ElreVia.Controls.Controls.TreeTableModelEventArgs arg0);
+        void RaiseRemoved(TreeTableModelEventArgs arg0);
 
-        void RaiseInserted(PELTELOR.ElreVia.Controls.Controls.TreeTableModelEventArgs arg0);
+        void RaiseInserted(TreeTableModelEventArgs arg0);
 
-        void RaiseStructureChanged(PELTELOR.ElreVia.Controls.Controls.TreeTableModelEventArgs arg0);
+        void RaiseStructureChanged(TreeTableModelEventArgs arg0);
 
         void RemoveColumn(int col);
 

@@ -1,7 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class IconComboBox : System.Windows.Forms.Control
+    public class IconComboBox : Control
     {
         public IconComboBox()
         {
@@ -16,13 +20,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool FormattingEnabled { get; set; }
 
-        public System.Windows.Forms.DrawMode DrawMode { get; set; }
+        public DrawMode DrawMode { get; set; }
 
-        public event System.EventHandler SelectedIndexChanged;
+        public event EventHandler SelectedIndexChanged;
 
-        public System.Windows.Forms.ComboBoxStyle DropDownStyle { get; set; }
+        public ComboBoxStyle DropDownStyle { get; set; }
 
-        public System.Drawing.Rectangle Bounds { get; set; }
+        public Rectangle Bounds { get; set; }
 
         public bool Visible { get; set; }
 

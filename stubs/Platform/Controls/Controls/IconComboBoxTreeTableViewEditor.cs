@@ -1,15 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class IconComboBoxTreeTableViewEditor
     {
-        public IconComboBoxTreeTableViewEditor(PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.Controls.Controls.IconComboBoxItem> comboItems)
+        public IconComboBoxTreeTableViewEditor(LList<IconComboBoxItem> comboItems)
         {
         }
-        public virtual int GetIndexToSelect(object value) { throw new System.NotImplementedException(); }
+        public virtual int GetIndexToSelect(object value) { throw new NotImplementedException(); }
 
-        public virtual System.Windows.Forms.Control BeginEdit(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex, char cImmediate, ref bool bEditComplete) { throw new System.NotImplementedException(); }
+        public virtual Control BeginEdit(TreeTableViewNode node, int nColumnIndex, char cImmediate, ref bool bEditComplete) { throw new NotImplementedException(); }
 
-        public PELTELOR.ElreVia.Controls.Controls.IconComboBoxItem[] Items { get; set; }
+        public IconComboBoxItem[] Items { get; set; }
     }
 }

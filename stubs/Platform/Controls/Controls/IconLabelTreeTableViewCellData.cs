@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class IconLabelTreeTableViewCellData
@@ -8,6 +10,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
         }
         public object Label { get; set; }
 
-        public System.Drawing.Image Image { get; set; }
+        public Image Image { get; set; }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class IconLabelTreeTableViewRenderer
@@ -8,19 +11,19 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public IconLabelTreeTableViewRenderer(bool arg0)
         {
         }
-        protected virtual System.Drawing.Brush GetForeColorBrush(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex) { throw new System.NotImplementedException(); }
+        protected virtual Brush GetForeColorBrush(TreeTableViewNode node, int nColumnIndex) { throw new NotImplementedException(); }
 
-        protected virtual System.Drawing.FontStyle GetFontStyle(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex) { throw new System.NotImplementedException(); }
+        protected virtual FontStyle GetFontStyle(TreeTableViewNode node, int nColumnIndex) { throw new NotImplementedException(); }
 
-        public virtual void DrawCell(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex, System.Drawing.Graphics g) { }
-        public System.Drawing.StringFormat GetStringFormat(PELTELOR.ElreVia.Controls.Controls.TreeTableView view, int nColumnIndex)
+        public virtual void DrawCell(TreeTableViewNode node, int nColumnIndex, Graphics g) { }
+        public StringFormat GetStringFormat(TreeTableView view, int nColumnIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public string ConvertToString(PELTELOR.ElreVia.Controls.Controls.IconLabelTreeTableViewCellData label)
+        public string ConvertToString(IconLabelTreeTableViewCellData label)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,23 +1,27 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class InputHelpComboBoxTreeTableViewEditor
     {
-        public InputHelpComboBoxTreeTableViewEditor(System.Collections.Generic.List<PELTELOR.ElreVia.Controls.Controls.InputHelpComboBoxTreeTableViewEditorData> keyList)
+        public InputHelpComboBoxTreeTableViewEditor(List<InputHelpComboBoxTreeTableViewEditorData> keyList)
         {
         }
-        public virtual object AcceptEdit(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, System.Windows.Forms.Control control) { throw new System.NotImplementedException(); }
+        public virtual object AcceptEdit(TreeTableViewNode node, Control control) { throw new NotImplementedException(); }
 
         public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
 
         public bool OneClickEdit(object arg0, int nColumnIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Windows.Forms.Control BeginEdit(object value, object bounds, object backColor, object foreColor, object font, int nColumnIndex, char cImmediate, ref bool bEditComplete)
+        public Control BeginEdit(object value, object bounds, object backColor, object foreColor, object font, int nColumnIndex, char cImmediate, ref bool bEditComplete)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class IntelliSenseItem
@@ -7,16 +10,16 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
         }
 
-        public IntelliSenseItem(System.Drawing.Icon icon, string name, string comment)
+        public IntelliSenseItem(Icon icon, string name, string comment)
         {
         }
-        public virtual int CompareTo(object obj) { throw new System.NotImplementedException(); }
+        public virtual int CompareTo(object obj) { throw new NotImplementedException(); }
 
         public string Description { get; set; }
 
         public string Text { get; set; }
 
-        public System.Drawing.Icon Icon { get; set; }
+        public Icon Icon { get; set; }
 
         public string MainText { get; set; }
     }

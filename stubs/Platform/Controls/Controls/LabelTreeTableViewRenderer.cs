@@ -1,28 +1,31 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class LabelTreeTableViewRenderer
     {
         public static object NormalStringWithReadOnly { get; set; }
 
-        public static PELTELOR.ElreVia.Controls.Controls.ITreeTableViewRenderer NormalString { get; set; }
-        protected virtual System.Drawing.Brush GetForeColorBrush(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex) { throw new System.NotImplementedException(); }
+        public static ITreeTableViewRenderer NormalString { get; set; }
+        protected virtual Brush GetForeColorBrush(TreeTableViewNode node, int nColumnIndex) { throw new NotImplementedException(); }
 
-        protected virtual System.Drawing.FontStyle GetFontStyle(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex) { throw new System.NotImplementedException(); }
+        protected virtual FontStyle GetFontStyle(TreeTableViewNode node, int nColumnIndex) { throw new NotImplementedException(); }
 
-        protected virtual string ConvertToString(object value) { throw new System.NotImplementedException(); }
+        protected virtual string ConvertToString(object value) { throw new NotImplementedException(); }
 
-        public virtual void DrawCell(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex, System.Drawing.Graphics g) { }
+        public virtual void DrawCell(TreeTableViewNode node, int nColumnIndex, Graphics g) { }
 
-        public virtual int GetPreferredWidth(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex, System.Drawing.Graphics g) { throw new System.NotImplementedException(); }
+        public virtual int GetPreferredWidth(TreeTableViewNode node, int nColumnIndex, Graphics g) { throw new NotImplementedException(); }
 
-        public virtual System.Drawing.Rectangle GetEditableArea(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex, System.Drawing.Graphics g) { throw new System.NotImplementedException(); }
+        public virtual Rectangle GetEditableArea(TreeTableViewNode node, int nColumnIndex, Graphics g) { throw new NotImplementedException(); }
 
-        public virtual string GetStringRepresentation(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex) { throw new System.NotImplementedException(); }
+        public virtual string GetStringRepresentation(TreeTableViewNode node, int nColumnIndex) { throw new NotImplementedException(); }
 
-        protected virtual System.Drawing.Brush GetBackColorBrush(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex) { throw new System.NotImplementedException(); }
+        protected virtual Brush GetBackColorBrush(TreeTableViewNode node, int nColumnIndex) { throw new NotImplementedException(); }
 
-        public System.Drawing.StringFormat _leftFormat { get; set; }
+        public StringFormat _leftFormat { get; set; }
 
         public object _rightFormat { get; set; }
 
@@ -32,9 +35,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
         }
 
-        public System.Drawing.StringFormat GetStringFormat(PELTELOR.ElreVia.Controls.Controls.TreeTableView view, int nColumnIndex)
+        public StringFormat GetStringFormat(TreeTableView view, int nColumnIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class LoggerEntries
@@ -6,6 +8,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public LoggerEntries()
         {
         }
-        public PELTELOR.ElreVia.Core.Objects.LoggerEntriesLogger Logger { get; set; }
+        public LoggerEntriesLogger Logger { get; set; }
     }
 }

@@ -1,31 +1,34 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class MultilineTextTreeTableViewRenderer
     {
-        protected virtual System.Drawing.FontStyle GetFontStyle(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex) { throw new System.NotImplementedException(); }
+        protected virtual FontStyle GetFontStyle(TreeTableViewNode node, int nColumnIndex) { throw new NotImplementedException(); }
 
-        public virtual int GetPreferredWidth(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex, System.Drawing.Graphics g) { throw new System.NotImplementedException(); }
+        public virtual int GetPreferredWidth(TreeTableViewNode node, int nColumnIndex, Graphics g) { throw new NotImplementedException(); }
 
-        public virtual void DrawCell(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex, System.Drawing.Graphics g) { }
+        public virtual void DrawCell(TreeTableViewNode node, int nColumnIndex, Graphics g) { }
 
-        public string GetStringForPreferredWidth(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex)
+        public string GetStringForPreferredWidth(TreeTableViewNode node, int nColumnIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Drawing.StringFormat GetStringFormat(PELTELOR.ElreVia.Controls.Controls.TreeTableView view, int nColumnIndex)
+        public StringFormat GetStringFormat(TreeTableView view, int nColumnIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Drawing.Brush GetForeColorBrush(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex)
+        public Brush GetForeColorBrush(TreeTableViewNode node, int nColumnIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public System.Drawing.Brush GetBackColorBrush(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex)
+        public Brush GetBackColorBrush(TreeTableViewNode node, int nColumnIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

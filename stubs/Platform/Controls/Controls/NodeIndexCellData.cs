@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class NodeIndexCellData
     {
-        public NodeIndexCellData(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex)
+        public NodeIndexCellData(TreeTableViewNode node, int nColumnIndex)
         {
         }
         public int ColumnIndex { get; set; }

@@ -1,23 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class ObjectTreeTableNode
     {
-        public ObjectTreeTableNode(PELTELOR.ElreVia.Core.Online.IDeviceRightsObject obj, PELTELOR.ElreVia.Controls.Controls.ITreeTableNode viewFiles)
+        public ObjectTreeTableNode(IDeviceRightsObject obj, ITreeTableNode viewFiles)
         {
         }
-        public PELTELOR.ElreVia.Core.Online.IDeviceRightsObject Object { get; set; }
+        public IDeviceRightsObject Object { get; set; }
 
         public int ChildCount { get; set; }
 
         public object GetChild(int nIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.ITreeTableNode GetActionNode()
+        public ITreeTableNode GetActionNode()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

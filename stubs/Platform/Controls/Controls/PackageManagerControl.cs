@@ -1,18 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class PackageManagerControl : System.Windows.Forms.Control
+    public class PackageManagerControl : Control
     {
-        public PackageManagerControl(PELTELOR.ElreVia.PackageManagement.InstallationMode mode)
+        public PackageManagerControl(InstallationMode mode)
         {
         }
         public bool Visible { get; set; }
 
-        public System.Windows.Forms.DockStyle Dock { get; set; }
+        public DockStyle Dock { get; set; }
 
         public void SetStoreControlVisibility(bool storeConntrolVisiblity)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

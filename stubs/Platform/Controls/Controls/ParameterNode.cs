@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class ParameterNode
     {
-        public ParameterNode(PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel arg0, PELTELOR.ElreVia.Core.Online.IGatewayParamDescription paramDesc)
+        public ParameterNode(AbstractTreeTableModel arg0, IGatewayParamDescription paramDesc)
         {
         }
         public object ParameterId { get; set; }

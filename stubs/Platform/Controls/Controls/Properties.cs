@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class Properties
@@ -10,41 +13,41 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public Properties()
         {
         }
-        public PELTELOR.ElreVia.Utilities.SyntaxStyle[] SyntaxStyles { get; set; }
+        public SyntaxStyle[] SyntaxStyles { get; set; }
 
         public bool MarginHighlightCurrentLine { get; set; }
 
         public bool MarginLineNumbers { get; set; }
 
-        public System.Drawing.FontStyle MarginFontStyle { get; set; }
+        public FontStyle MarginFontStyle { get; set; }
 
         public float MarginFontSize { get; set; }
 
         public string MarginFont { get; set; }
 
-        public System.Drawing.Color MarginNoFocusBorderColor { get; set; }
+        public Color MarginNoFocusBorderColor { get; set; }
 
-        public System.Drawing.Color MarginFocusBorderColor { get; set; }
+        public Color MarginFocusBorderColor { get; set; }
 
-        public System.Drawing.Color MarginBracketHighlightColor { get; set; }
+        public Color MarginBracketHighlightColor { get; set; }
 
         public bool MarginBracketHighlight { get; set; }
 
-        public System.Drawing.Color MarginHighlightColor { get; set; }
+        public Color MarginHighlightColor { get; set; }
 
-        public System.Drawing.Color MarginForegroundColor { get; set; }
+        public Color MarginForegroundColor { get; set; }
 
-        public System.Drawing.Color MarginBackgroundColor { get; set; }
+        public Color MarginBackgroundColor { get; set; }
 
-        public System.Drawing.Color SelectionColor { get; set; }
+        public Color SelectionColor { get; set; }
 
-        public System.Drawing.Color CaretColor { get; set; }
+        public Color CaretColor { get; set; }
 
-        public System.Drawing.Color BracketHighlightColor { get; set; }
+        public Color BracketHighlightColor { get; set; }
 
         public bool BracketHighlight { get; set; }
 
-        public System.Drawing.Color LineHighlightColor { get; set; }
+        public Color LineHighlightColor { get; set; }
 
         public bool LineHighlight { get; set; }
 
@@ -53,31 +56,31 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public string Font { get; set; }
 
         public int UndoCount { get; set; }
-        public PELTELOR.ElreVia.Utilities.SyntaxStyle FoldLineStyle { get; set; }
+        public SyntaxStyle FoldLineStyle { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.ClickAction MarginAltClickAction { get; set; }
+        public ClickAction MarginAltClickAction { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.ClickAction MarginControlClickAction { get; set; }
+        public ClickAction MarginControlClickAction { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.ClickAction MarginShiftClickAction { get; set; }
+        public ClickAction MarginShiftClickAction { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.ClickAction MarginClickAction { get; set; }
+        public ClickAction MarginClickAction { get; set; }
 
-        public System.Drawing.Color InactiveSelectionColor { get; set; }
+        public Color InactiveSelectionColor { get; set; }
 
-        public System.Drawing.Color WrapGuideColor { get; set; }
+        public Color WrapGuideColor { get; set; }
 
         public bool WrapGuide { get; set; }
 
-        public System.Drawing.Color EolMarkerColor { get; set; }
+        public Color EolMarkerColor { get; set; }
 
         public bool EolMarkers { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.Folding Folding { get; set; }
+        public Folding Folding { get; set; }
 
         public int MaxLineLength { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.Wrap Wrap { get; set; }
+        public Wrap Wrap { get; set; }
 
         public bool NoTabs { get; set; }
 

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class PropertyModel
@@ -6,20 +9,20 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public PropertyModel()
         {
         }
-        public event PELTELOR.ElreVia.Controls.Controls.PropertyModelEventHandler ChangedProperties;
+        public event PropertyModelEventHandler ChangedProperties;
 
-        public PELTELOR.ElreVia.Controls.Controls.IPropertyModelProvider PropertyModelProvider { get; set; }
+        public IPropertyModelProvider PropertyModelProvider { get; set; }
 
-        protected PropertyModel(PELTELOR.ElreVia.Controls.Controls.IPropertyModelProvider provider)
+        protected PropertyModel(IPropertyModelProvider provider)
         {
         }
-        public event System.EventHandler<PELTELOR.ElreVia.Core.Components.PropertyModelEventArgs> DialogClosed;
+        public event EventHandler<PropertyModelEventArgs> DialogClosed;
 
-        public PELTELOR.ElreVia.Controls.Controls.IUnderlyingModel UnderlyingModel { get; set; }
+        public IUnderlyingModel UnderlyingModel { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.ITreeTableViewEditor GetColumnEditor(int arg0)
+        public ITreeTableViewEditor GetColumnEditor(int arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

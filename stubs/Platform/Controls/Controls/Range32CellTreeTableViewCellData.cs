@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class Range32CellTreeTableViewCellData
     {
-        public Range32CellTreeTableViewCellData(string sValue, long min, long max, bool signed, System.Func<string, bool, long> converter)
+        public Range32CellTreeTableViewCellData(string sValue, long min, long max, bool signed, Func<string, bool, long> converter)
         {
         }
 
@@ -12,7 +14,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         }
         public string Value { get; set; }
 
-        public System.Func<string, bool, long> Converter { get; set; }
+        public Func<string, bool, long> Converter { get; set; }
 
         public bool Signed { get; set; }
 
@@ -22,16 +24,16 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public string Trim(string s)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool Validate(string s)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public class Range32ValueConverter
         {
-            public Range32ValueConverter(System.Func<string, bool, long> rangeConverter)
+            public Range32ValueConverter(Func<string, bool, long> rangeConverter)
             {
             }
         }

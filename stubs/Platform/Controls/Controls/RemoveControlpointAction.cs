@@ -1,9 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Drawing;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class RemoveControlpointAction
     {
-        public RemoveControlpointAction(object host, PELTELOR.ElreVia.CFCObject.ICFCRoutingImplementationObject impl, PELTELOR.ElreVia.Utilities.IRoutingTable routingTable, System.Collections.Generic.IEnumerable<long> connectionIds, System.Drawing.Point pointGrid)
+        public RemoveControlpointAction(object host, ICFCRoutingImplementationObject impl, IRoutingTable routingTable, IEnumerable<long> connectionIds, Point pointGrid)
         {
         }
     }

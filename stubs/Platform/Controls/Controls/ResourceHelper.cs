@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class ResourceHelper
     {
-        public static System.Drawing.Image LoadBitmap(System.Type arg0, string arg1)
+        public static Image LoadBitmap(Type arg0, string arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.Drawing.Image LoadBitmap(System.Type arg0, string arg1, System.Drawing.Point empty)
+        public static Image LoadBitmap(Type arg0, string arg1, Point empty)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

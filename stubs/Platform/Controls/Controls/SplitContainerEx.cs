@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class SplitContainerEx : System.Windows.Forms.Control
+    public class SplitContainerEx : Control
     {
         public SplitContainerEx()
         {
@@ -16,37 +19,37 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool Panel2Minimized { get; set; }
 
-        public event System.Windows.Forms.SplitterEventHandler SplitterMoved;
+        public event SplitterEventHandler SplitterMoved;
 
-        public PELTELOR.ElreVia.Controls.Controls.IPanel1 Panel1 { get; set; }
+        public IPanel1 Panel1 { get; set; }
 
         public string Name { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IPanel2 Panel2 { get; set; }
+        public IPanel2 Panel2 { get; set; }
 
         public void MinimizePanel1()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void MinimizePanel2()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void RestorePanels()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ResumeLayout(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SuspendLayout()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class StringChoiceTreeTableViewEditor
     {
-        public StringChoiceTreeTableViewEditor(System.Collections.ArrayList stringValues)
+        public StringChoiceTreeTableViewEditor(ArrayList stringValues)
         {
         }
     }

@@ -1,24 +1,30 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class SynEdControl : System.Windows.Forms.Control
+    public class SynEdControl : Control
     {
         public SynEdControl()
         {
         }
-        public System.Windows.Forms.IWin32Window TextArea { get; set; }
+        public IWin32Window TextArea { get; set; }
 
         public object[] Buffer { get; set; }
 
         public PELTELOR.ElreVia.Controls.Controls.Properties Properties { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IMarginArea MarginArea { get; set; }
+        public IMarginArea MarginArea { get; set; }
 
         public int CaretLine { get; set; }
 
         public int CaretPosition { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IIntelliSense IntelliSense { get; set; }
+        public IIntelliSense IntelliSense { get; set; }
 
         public int IntelliSensePosition { get; set; }
 
@@ -30,7 +36,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool SingleLine { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.Selection[] Selection { get; set; }
+        public Selection[] Selection { get; set; }
 
         public string SelectedText { get; set; }
 
@@ -54,27 +60,27 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool AcceptsEnter { get; set; }
 
-        public event System.EventHandler ScrollHorizontally;
+        public event EventHandler ScrollHorizontally;
 
-        public event System.EventHandler ScrollVertically;
+        public event EventHandler ScrollVertically;
 
         public bool ContainsFocus { get; set; }
 
         public float ZoomFactor { get; set; }
 
-        public event System.EventHandler CaretUpdate;
+        public event EventHandler CaretUpdate;
 
         public bool ShowZoomButtons { get; set; }
 
-        public event System.EventHandler TextAreaContextMenu;
+        public event EventHandler TextAreaContextMenu;
 
-        public event System.EventHandler<PELTELOR.ElreVia.Controls.Controls.ContentChangedEventArgs> ContentRemoved;
+        public event EventHandler<ContentChangedEventArgs> ContentRemoved;
 
-        public event System.EventHandler<PELTELOR.ElreVia.Controls.Controls.ContentChangedEventArgs> ContentInserted;
+        public event EventHandler<ContentChangedEventArgs> ContentInserted;
 
-        public System.Drawing.Color ForeColor { get; set; }
+        public Color ForeColor { get; set; }
 
-        public System.Drawing.Color BackColor { get; set; }
+        public Color BackColor { get; set; }
 
         public int SelectionCount { get; set; }
 
@@ -82,9 +88,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public int VisibleLineCount { get; set; }
 
-        public event System.EventHandler<PELTELOR.ElreVia.Core.LineChangeCommittedEventArgs> LineChangeCommitted;
+        public event EventHandler<LineChangeCommittedEventArgs> LineChangeCommitted;
 
-        public event System.Action<PELTELOR.ElreVia.Controls.Controls.Buffer, bool> ContentModifying;
+        public event Action<PELTELOR.ElreVia.Controls.Controls.Buffer, bool> ContentModifying;
 
         public bool CanSelectAll { get; set; }
 
@@ -100,146 +106,146 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool CanUndo { get; set; }
 
-        public event System.EventHandler MarginContextMenu;
+        public event EventHandler MarginContextMenu;
 
-        public event System.EventHandler ZoomFactorChanged;
+        public event EventHandler ZoomFactorChanged;
 
-        public event System.EventHandler<PELTELOR.ElreVia.Controls.Controls.QueryTextToDropEventArgs> TextAreaQueryTextToDrop;
+        public event EventHandler<QueryTextToDropEventArgs> TextAreaQueryTextToDrop;
 
-        public event System.EventHandler<PELTELOR.ElreVia.Core.BeginDragDropEventArgs> TextAreaBeginDragDrop;
+        public event EventHandler<BeginDragDropEventArgs> TextAreaBeginDragDrop;
 
-        public event System.EventHandler VisiblePartChanged;
+        public event EventHandler VisiblePartChanged;
 
         public object Width { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IOffsetToXY OffsetToXY(int nPhysicalLine, int offset)
+        public IOffsetToXY OffsetToXY(int nPhysicalLine, int offset)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.Token GetToken(int caretPosition)
+        public Token GetToken(int caretPosition)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int FindPhysicalLineByScreenLine(int i)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int FindScreenLineByOffset(int nPosition)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void GotoEndOfLine(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void GotoNextLine(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void OpenIntelliSense(int caretPosition, PELTELOR.ElreVia.Controls.Controls.IntelliSenseItem[] items)
+        public void OpenIntelliSense(int caretPosition, IntelliSenseItem[] items)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void CloseIntelliSense(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void DisplayQuickTip(PELTELOR.ElreVia.Core.LanguageModel.QuickTipData data, int pos)
+        public void DisplayQuickTip(QuickTipData data, int pos)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.Token GetToken(int lineNumber, int lineOffset)
+        public Token GetToken(int lineNumber, int lineOffset)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int GetScreenLineStartOffset(int screenLineIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public string GetSelectedText(PELTELOR.ElreVia.Controls.Controls.Selection selection)
+        public string GetSelectedText(Selection selection)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void InvalidateLine(int nVirtualLine)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Delete()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SelectAll()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void MoveCaretPosition(int length)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetSelection(object s)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object OffsetToXY(int endOffset)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public int XYToOffset(int x, int y, bool arg2, out PELTELOR.ElreVia.Core.LanguageModel.IInlineTextBox inlineTextBox, out int left, out int width)
+        public int XYToOffset(int x, int y, bool arg2, out IInlineTextBox inlineTextBox, out int left, out int width)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void InvalidateTokens()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Paste()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Copy()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Cut()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Redo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Undo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int XYToOffset(int x, int y)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class SynPrint
     {
-        public SynPrint(PELTELOR.ElreVia.Controls.Controls.SynPrintChunk[] parChunks, PELTELOR.ElreVia.Controls.Controls.Properties propertie, int arg2, int nLine)
+        public SynPrint(SynPrintChunk[] parChunks, Properties propertie, int arg2, int nLine)
         {
         }
-        public bool PrintPage(System.Drawing.Graphics graphics, System.Drawing.Rectangle thisPageRect, out int nConsumedHeight)
+        public bool PrintPage(Graphics graphics, Rectangle thisPageRect, out int nConsumedHeight)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.ComponentModel;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class TableColumnHeader
     {
-        public TableColumnHeader(System.ComponentModel.IContainer components)
+        public TableColumnHeader(IContainer components)
         {
         }
         public object Value { get; set; }

@@ -1,7 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class TextBoxCue : System.Windows.Forms.Control
+    public class TextBoxCue : Control
     {
         public TextBoxCue()
         {
@@ -12,15 +16,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public string CueText { get; set; }
 
-        public System.Drawing.Rectangle Bounds { get; set; }
+        public Rectangle Bounds { get; set; }
 
         public string Text { get; set; }
 
         public bool Visible { get; set; }
 
-        public event System.EventHandler LostFocus;
+        public event EventHandler LostFocus;
 
-        public event System.EventHandler TextChanged;
+        public event EventHandler TextChanged;
 
         public bool Enabled { get; set; }
     }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class Token
@@ -62,8 +63,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public byte Id { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.Token Prev { get; set; }
+        public Token Prev { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.Token Next { get; set; }
+        public Token Next { get; set; }
     }
 }

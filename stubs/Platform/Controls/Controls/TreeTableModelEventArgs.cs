@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class TreeTableModelEventArgs : System.EventArgs
+    public class TreeTableModelEventArgs : EventArgs
     {
         public TreeTableModelEventArgs(object node, int nColumnIndex, object node2)
         {

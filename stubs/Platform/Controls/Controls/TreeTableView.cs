@@ -1,7 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class TreeTableView : System.Windows.Forms.Control
+    public class TreeTableView : Control
     {
         public TreeTableView()
         {
@@ -28,7 +33,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool MultiSelect { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel Model { get; set; }
+        public AbstractTreeTableModel Model { get; set; }
 
         public bool KeepColumnWidthsAdjusted { get; set; }
 
@@ -36,7 +41,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool ImmediateEdit { get; set; }
 
-        public System.Windows.Forms.ColumnHeaderStyle HeaderStyle { get; set; }
+        public ColumnHeaderStyle HeaderStyle { get; set; }
 
         public bool GridLines { get; set; }
 
@@ -44,59 +49,59 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool DoNotShrinkColumnsAutomatically { get; set; }
 
-        public System.Windows.Forms.BorderStyle BorderStyle { get; set; }
+        public BorderStyle BorderStyle { get; set; }
 
-        public System.Drawing.Color BackColor { get; set; }
+        public Color BackColor { get; set; }
 
         public bool AutoRestoreSelection { get; set; }
 
         public bool AllowColumnReorder { get; set; }
 
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode> Nodes { get; set; }
+        public IList<TreeTableViewNode> Nodes { get; set; }
 
-        public System.Windows.Forms.ListView.ColumnHeaderCollection Columns { get; set; }
+        public ListView.ColumnHeaderCollection Columns { get; set; }
 
         public int Width { get; set; }
 
-        public event System.EventHandler DoubleClick;
+        public event EventHandler DoubleClick;
 
-        public event System.Windows.Forms.MouseEventHandler MouseUp;
+        public event MouseEventHandler MouseUp;
 
-        public event System.EventHandler Load;
+        public event EventHandler Load;
 
-        public event System.EventHandler SelectionChanged;
+        public event EventHandler SelectionChanged;
 
-        public event System.Windows.Forms.ColumnClickEventHandler ColumnClick;
+        public event ColumnClickEventHandler ColumnClick;
 
         public bool HideSelection { get; set; }
 
         public bool CausesValidation { get; set; }
 
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode> SelectedNodes { get; set; }
+        public IList<TreeTableViewNode> SelectedNodes { get; set; }
 
         public bool Visible { get; set; }
 
-        public System.Drawing.Color ForeColor { get; set; }
+        public Color ForeColor { get; set; }
 
-        public System.Drawing.Font Font { get; set; }
+        public Font Font { get; set; }
 
-        public System.Drawing.Rectangle Bounds { get; set; }
+        public Rectangle Bounds { get; set; }
 
-        public event System.Windows.Forms.KeyEventHandler KeyDown;
+        public event KeyEventHandler KeyDown;
 
-        public event System.EventHandler LostFocus;
+        public event EventHandler LostFocus;
 
-        public event System.EventHandler GotFocus;
+        public event EventHandler GotFocus;
 
-        public event System.Windows.Forms.DragEventHandler DragOver;
+        public event DragEventHandler DragOver;
 
-        public event System.Windows.Forms.DragEventHandler DragEnter;
+        public event DragEventHandler DragEnter;
 
-        public event System.Windows.Forms.DragEventHandler DragDrop;
+        public event DragEventHandler DragDrop;
 
-        public event PELTELOR.ElreVia.Controls.Controls.TreeTableViewDragEventHandler NodeDrag;
+        public event TreeTableViewDragEventHandler NodeDrag;
 
-        public event System.EventHandler SizeChanged;
+        public event EventHandler SizeChanged;
 
         public int VisibleRowCount { get; set; }
 
@@ -106,37 +111,37 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public object AccessibleDescription { get; set; }
 
-        public event System.EventHandler<PELTELOR.ElreVia.Controls.Controls.TreeTableViewCancelEventArgs> BeforeCollapse;
+        public event EventHandler<TreeTableViewCancelEventArgs> BeforeCollapse;
 
-        public event System.EventHandler<PELTELOR.ElreVia.Controls.Controls.TreeTableViewCancelEventArgs> BeforeExpand;
+        public event EventHandler<TreeTableViewCancelEventArgs> BeforeExpand;
 
-        public event System.Windows.Forms.MouseEventHandler MouseDown;
+        public event MouseEventHandler MouseDown;
 
-        public System.Windows.Forms.DockStyle Dock { get; set; }
+        public DockStyle Dock { get; set; }
 
-        public event PELTELOR.ElreVia.Controls.Controls.TreeTableViewEditEventHandler AfterEditAccepted;
+        public event TreeTableViewEditEventHandler AfterEditAccepted;
 
-        public PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode TopNode { get; set; }
+        public TreeTableViewNode TopNode { get; set; }
 
-        public System.Windows.Forms.RightToLeft RightToLeft { get; set; }
+        public RightToLeft RightToLeft { get; set; }
 
-        public System.Windows.Forms.ImageList SmallImageList { get; set; }
+        public ImageList SmallImageList { get; set; }
 
-        public event System.EventHandler ColumnWidthChanged;
+        public event EventHandler ColumnWidthChanged;
 
-        public event System.Windows.Forms.KeyEventHandler KeyUp;
+        public event KeyEventHandler KeyUp;
 
         public bool AllowDrop { get; set; }
 
         public object Controls { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode FocusedNode { get; set; }
+        public TreeTableViewNode FocusedNode { get; set; }
 
         public object Columns2 { get; set; }
 
-        public event System.Windows.Forms.PaintEventHandler Paint;
+        public event PaintEventHandler Paint;
 
-        public System.Windows.Forms.ContextMenuStrip ContextMenuStrip { get; set; }
+        public ContextMenuStrip ContextMenuStrip { get; set; }
 
         public bool ContainsFocus { get; set; }
 
@@ -144,235 +149,235 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool Enabled { get; set; }
 
-        public event System.Windows.Forms.MouseEventHandler ColumnRClick;
+        public event MouseEventHandler ColumnRClick;
 
         public bool AutoScroll { get; set; }
 
         public int TabIndex { get; set; }
 
-        public System.Drawing.Size Size { get; set; }
+        public Size Size { get; set; }
 
-        public System.Drawing.Point Location { get; set; }
+        public Point Location { get; set; }
 
-        public event System.Windows.Forms.MouseEventHandler MouseMove;
+        public event MouseEventHandler MouseMove;
 
-        public event System.EventHandler Click;
+        public event EventHandler Click;
 
-        public System.Windows.Forms.AnchorStyles Anchor { get; set; }
+        public AnchorStyles Anchor { get; set; }
 
         public int Right { get; set; }
 
-        public event PELTELOR.ElreVia.Controls.Controls.TreeTableViewEventHandler AfterCollapse;
+        public event TreeTableViewEventHandler AfterCollapse;
 
-        public event PELTELOR.ElreVia.Controls.Controls.TreeTableViewEventHandler AfterExpand;
+        public event TreeTableViewEventHandler AfterExpand;
 
-        public event PELTELOR.ElreVia.Controls.Controls.TreeTableViewEditEventHandler AfterEdit;
+        public event TreeTableViewEditEventHandler AfterEdit;
 
-        public event System.Windows.Forms.KeyPressEventHandler KeyPress;
+        public event KeyPressEventHandler KeyPress;
 
         public int Height { get; set; }
 
-        public event PELTELOR.ElreVia.Controls.Controls.TreeTableViewEditEventHandler BeforeEdit;
+        public event TreeTableViewEditEventHandler BeforeEdit;
 
-        public event PELTELOR.ElreVia.Controls.Controls.TreeTableViewEditEventHandler AfterEditCancelled;
+        public event TreeTableViewEditEventHandler AfterEditCancelled;
 
-        public event System.EventHandler Leave;
+        public event EventHandler Leave;
 
-        public event System.EventHandler Scroll;
+        public event EventHandler Scroll;
 
-        public System.Windows.Forms.Cursor Cursor { get; set; }
+        public Cursor Cursor { get; set; }
 
         public bool IsHandleCreated { get; set; }
 
         public void EndUpdate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void BeginUpdate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.ITreeTableNode GetModelNode(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node)
+        public ITreeTableNode GetModelNode(TreeTableViewNode node)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AdjustColumnWidth(int iCol, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void DistributeColumnWidths(int[] arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Clear()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void DeselectAll()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode GetViewNode(object selectedNode)
+        public TreeTableViewNode GetViewNode(object selectedNode)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ExpandAll()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void DoDragDrop(object dragDropDataObject, System.Windows.Forms.DragDropEffects dragDropEffects)
+        public void DoDragDrop(object dragDropDataObject, DragDropEffects dragDropEffects)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode GetNodeAt(int x, int y)
+        public TreeTableViewNode GetNodeAt(int x, int y)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Drawing.Point PointToClient(System.Drawing.Point targetPosition)
+        public Point PointToClient(Point targetPosition)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode GetNodeAtRow(int i)
+        public TreeTableViewNode GetNodeAtRow(int i)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int GetNodeCount(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetColumnHeaderSortOrderIcon(int iColumnIndex, System.Windows.Forms.SortOrder descending)
+        public void SetColumnHeaderSortOrderIcon(int iColumnIndex, SortOrder descending)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode GetFocusedNode(out int col)
+        public TreeTableViewNode GetFocusedNode(out int col)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetColumnEditor(int arg0, object textBox)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetColumnEditable(int i, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetColumnRenderer(int arg0, object normalString)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public int GetRowOfNode(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node)
+        public int GetRowOfNode(TreeTableViewNode node)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Drawing.Graphics CreateGraphics()
+        public Graphics CreateGraphics()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Focus()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Drawing.Point PointToScreen(System.Drawing.Point pt)
+        public Point PointToScreen(Point pt)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public long GetEditPositionOffset(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode viewNode, int iColumnIndex)
+        public long GetEditPositionOffset(TreeTableViewNode viewNode, int iColumnIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetEditPositionOffset(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode viewNode, int iActionIndex, long lOffset, bool arg3)
+        public void SetEditPositionOffset(TreeTableViewNode viewNode, int iActionIndex, long lOffset, bool arg3)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode GetNodeAt(int x, int y, out int col)
+        public TreeTableViewNode GetNodeAt(int x, int y, out int col)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public int[] GetViewColumnIndices()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetViewColumnIndices(int[] indices)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Refresh()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ResumeLayout()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SuspendLayout()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void FitToControl(bool arg0, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Dispose()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Update()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void CollapseAll()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void FitToControl()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void RestoreExpandedNodes()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void StoreExpandedNodes()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public PELTELOR.ElreVia.Controls.Controls.IDisplayRectangle DisplayRectangle { get; set; }
+        public IDisplayRectangle DisplayRectangle { get; set; }
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class TreeTableViewCancelEventArgs : System.EventArgs
+    public class TreeTableViewCancelEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.Core.Objects.TreeTableViewAction Action { get; set; }
+        public TreeTableViewAction Action { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode Node { get; set; }
+        public TreeTableViewNode Node { get; set; }
 
         public bool Cancel { get; set; }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public delegate void TreeTableViewCancelEventHandler(object sender, PELTELOR.ElreVia.Controls.Controls.TreeTableViewCancelEventArgs e);
+    public delegate void TreeTableViewCancelEventHandler(object sender, TreeTableViewCancelEventArgs e);
 }

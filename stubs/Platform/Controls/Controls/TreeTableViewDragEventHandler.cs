@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public delegate void TreeTableViewDragEventHandler(object sender, PELTELOR.ElreVia.Core.TreeTableViewDragEventArgs e);
+    public delegate void TreeTableViewDragEventHandler(object sender, TreeTableViewDragEventArgs e);
 }

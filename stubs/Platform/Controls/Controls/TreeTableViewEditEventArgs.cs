@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class TreeTableViewEditEventArgs : System.EventArgs
+    public class TreeTableViewEditEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode Node { get; set; }
+        public TreeTableViewNode Node { get; set; }
 
         public object Value { get; set; }
 

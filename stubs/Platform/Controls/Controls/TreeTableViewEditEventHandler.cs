@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public delegate void TreeTableViewEditEventHandler(object sender, PELTELOR.ElreVia.Controls.Controls.TreeTableViewEditEventArgs e);
+    public delegate void TreeTableViewEditEventHandler(object sender, TreeTableViewEditEventArgs e);
 }

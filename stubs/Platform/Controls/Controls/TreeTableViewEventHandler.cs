@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public delegate void TreeTableViewEventHandler(object sender, PELTELOR.ElreVia.Core.TreeTableViewEventArgs e);
+    public delegate void TreeTableViewEventHandler(object sender, TreeTableViewEventArgs e);
 }

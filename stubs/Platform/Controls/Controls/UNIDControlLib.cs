@@ -1,22 +1,25 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class UNIDControlLib
     {
-        public class UNIDControl : System.Windows.Forms.Control
+        public class UNIDControl : Control
         {
             public UNIDControl()
             {
             }
             public string Text { get; set; }
 
-            public System.Drawing.Rectangle Bounds { get; set; }
+            public Rectangle Bounds { get; set; }
 
-            public System.Drawing.Color ForeColor { get; set; }
+            public Color ForeColor { get; set; }
 
-            public System.Windows.Forms.BorderStyle BorderStyle { get; set; }
+            public BorderStyle BorderStyle { get; set; }
 
-            public System.Drawing.Color BackColor { get; set; }
+            public Color BackColor { get; set; }
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.ControlsContrib.CommandBar
 {
     public class CommandBarContextMenu
@@ -8,14 +11,14 @@ namespace PELTELOR.ElreVia.ControlsContrib.CommandBar
         }
         public PELTELOR.ElreVia.DeviceEditorCIP.Ctrl.IItems Items { get; set; }
 
-        public void Show(PELTELOR.ElreVia.Controls.Controls.CFCGfxEdControl control, object arg1)
+        public void Show(CFCGfxEdControl control, object arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Dispose()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.ControlsContrib.Common
 {
     public class ColorHelper
     {
-        public static System.Drawing.Color GetVSNetSelectionColor()
+        public static Color GetVSNetSelectionColor()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.Drawing.Color CalculateColor(System.Drawing.Color highlight, System.Drawing.Color window, int arg2)
+        public static Color CalculateColor(Color highlight, Color window, int arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.ControlsContrib.Controls
 {
     public class WizardControl
     {
-        public static PELTELOR.ElreVia.ControlsContrib.Controls.IStatus Status { get; set; }
+        public static IStatus Status { get; set; }
         public string WizardPages { get; set; }
 
         public int SelectedIndex { get; set; }
@@ -22,7 +24,7 @@ namespace PELTELOR.ElreVia.ControlsContrib.Controls
 
         public object EnableBackButton { get; set; }
 
-        public System.Drawing.Image Picture { get; set; }
+        public Image Picture { get; set; }
 
         public string Title { get; set; }
     }

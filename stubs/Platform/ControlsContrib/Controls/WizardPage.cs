@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.ControlsContrib.Controls
 {
     public class WizardPage
@@ -16,17 +18,17 @@ namespace PELTELOR.ElreVia.ControlsContrib.Controls
 
         public void ResumeLayout(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SuspendLayout()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void PerformLayout()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,24 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.ControlsContrib.Controls;
+
 namespace PELTELOR.ElreVia.ControlsContrib.Forms
 {
     public class WizardDialog
     {
-        public static PELTELOR.ElreVia.ControlsContrib.Forms.ITitleModes TitleModes { get; set; }
-        protected virtual void OnCancelClick(object sender, System.EventArgs e) { }
+        public static ITitleModes TitleModes { get; set; }
+        protected virtual void OnCancelClick(object sender, EventArgs e) { }
 
-        protected virtual void OnBackClick(object sender, System.ComponentModel.CancelEventArgs e) { }
+        protected virtual void OnBackClick(object sender, CancelEventArgs e) { }
 
-        protected virtual void OnNextClick(object sender, System.ComponentModel.CancelEventArgs e) { }
+        protected virtual void OnNextClick(object sender, CancelEventArgs e) { }
 
-        protected virtual void OnFinishClick(object sender, System.EventArgs e) { }
+        protected virtual void OnFinishClick(object sender, EventArgs e) { }
 
-        protected virtual void OnWizardPageEnter(PELTELOR.ElreVia.ControlsContrib.Controls.WizardPage wp, PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl wc) { }
+        protected virtual void OnWizardPageEnter(WizardPage wp, WizardControl wc) { }
 
-        protected virtual void OnLoad(System.EventArgs e) { }
+        protected virtual void OnLoad(EventArgs e) { }
 
         protected virtual void Dispose(bool disposing) { }
 
-        public PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl wizardControl { get; set; }
+        public WizardControl wizardControl { get; set; }
 
         public object TitleMode { get; set; }
 
@@ -30,31 +35,31 @@ namespace PELTELOR.ElreVia.ControlsContrib.Forms
 
         public bool MaximizeBox { get; set; }
 
-        public System.Windows.Forms.FormBorderStyle FormBorderStyle { get; set; }
+        public FormBorderStyle FormBorderStyle { get; set; }
 
-        public System.Windows.Forms.AutoScaleMode AutoScaleMode { get; set; }
+        public AutoScaleMode AutoScaleMode { get; set; }
 
-        public PELTELOR.ElreVia.ControlsContrib.Forms.IDisplayMessage DisplayMessage { get; set; }
+        public IDisplayMessage DisplayMessage { get; set; }
 
         public void Activate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ResumeLayout(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SuspendLayout()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public bool ShowIcon { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.IWin32Window owner)
+        public DialogResult ShowDialog(IWin32Window owner)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

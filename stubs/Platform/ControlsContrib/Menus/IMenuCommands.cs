@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ControlsContrib.Menus
 {
     public interface IMenuCommands
     {
         int Count { get; }
 
-        void Add(PELTELOR.ElreVia.ControlsContrib.Menus.MenuCommand mcOrigin);
+        void Add(MenuCommand mcOrigin);
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.ControlsContrib.Menus
 {
     public class PopupMenu
@@ -6,11 +9,11 @@ namespace PELTELOR.ElreVia.ControlsContrib.Menus
         public PopupMenu()
         {
         }
-        public PELTELOR.ElreVia.ControlsContrib.Menus.IMenuCommands MenuCommands { get; set; }
+        public IMenuCommands MenuCommands { get; set; }
 
-        public PELTELOR.ElreVia.ControlsContrib.Menus.MenuCommand TrackPopup(System.Drawing.Point clientPos)
+        public MenuCommand TrackPopup(Point clientPos)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.ControlsContrib.Menus
 {
-    public class TableViewExContextMenuEventArgs : System.EventArgs
+    public class TableViewExContextMenuEventArgs : EventArgs
     {
         public object ClientPosition { get; set; }
     }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Application
 {
     public class GeneratedCode
@@ -8,7 +10,7 @@ namespace PELTELOR.ElreVia.Core.Application
         }
         public void ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

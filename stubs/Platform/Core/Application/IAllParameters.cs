@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Application
 {
     public interface IAllParameters
     {
-        System.Collections.Generic.IEnumerable<long> Select(System.Action<object> arg0);
+        IEnumerable<long> Select(Action<object> arg0);
     }
 }

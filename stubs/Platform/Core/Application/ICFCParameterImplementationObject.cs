@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Application
 {
     public interface ICFCParameterImplementationObject
     {
-        PELTELOR.ElreVia.Core.Application.IParameterManager ParameterManager { get; }
+        IParameterManager ParameterManager { get; }
 
         object Find(long elementId);
     }

@@ -1,10 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Application
 {
     public interface IParameterManager
     {
-        PELTELOR.ElreVia.Core.Application.IAllParameters GetAllParameters(PELTELOR.ElreVia.Utilities.ParameterOrigin manual, PELTELOR.ElreVia.Core.Components.ICFCElement4 element);
+        IAllParameters GetAllParameters(ParameterOrigin manual, ICFCElement4 element);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.CFCObject.ICFCParameter2> GetAllParameters(PELTELOR.ElreVia.Utilities.ParameterOrigin project);
+        IEnumerable<ICFCParameter2> GetAllParameters(ParameterOrigin project);
     }
 }

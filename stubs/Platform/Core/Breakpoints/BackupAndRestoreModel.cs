@@ -1,23 +1,27 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Breakpoints
 {
-    public class BackupAndRestoreModel : PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel
+    public class BackupAndRestoreModel : AbstractTreeTableModel
     {
         public BackupAndRestoreModel(bool bUserCanSelect)
         {
         }
         public PELTELOR.ElreVia.Core.Breakpoints.ISentinel Sentinel { get; set; }
 
-        public event PELTELOR.ElreVia.Core.TreeTableModelEventHandler Changed;
+        public event TreeTableModelEventHandler Changed;
 
-        public void Refill(PELTELOR.ElreVia.Utilities.LList<object> modelNodes)
+        public void Refill(LList<object> modelNodes)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Clear()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.Breakpoints
 {
     public interface ISentinel
@@ -7,12 +11,12 @@ namespace PELTELOR.ElreVia.Core.Breakpoints
 
         object Name { get; }
 
-        void AddItem(PELTELOR.ElreVia.Core.Objects.GenericObject2 typesEntry);
+        void AddItem(GenericObject2 typesEntry);
 
         object GetChild(int i);
 
-        void FillInitCode(PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement2 initCode, object lMHelp);
+        void FillInitCode(ISequenceStatement2 initCode, object lMHelp);
 
-        void FillDeclarations(System.Collections.Generic.List<object> declarations, string arg1);
+        void FillDeclarations(List<object> declarations, string arg1);
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Commands
 {
-    public class BatchInteractiveException : System.Exception
+    public class BatchInteractiveException : Exception
     {
         public BatchInteractiveException() { }
 
         public BatchInteractiveException(string message) : base(message) { }
 
-        public BatchInteractiveException(string message, System.Exception innerException) : base(message, innerException) { }
+        public BatchInteractiveException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Commands
 {
-    public class BatchTooManyArgumentsException : System.Exception
+    public class BatchTooManyArgumentsException : Exception
     {
         public BatchTooManyArgumentsException() { }
 
         public BatchTooManyArgumentsException(string message) : base(message) { }
 
-        public BatchTooManyArgumentsException(string message, System.Exception innerException) : base(message, innerException) { }
+        public BatchTooManyArgumentsException(string message, Exception innerException) : base(message, innerException) { }
         public BatchTooManyArgumentsException(string[] batchCommand, int length, int m_nArgs)
         {
         }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core.Commands
 {
     public interface ICommand
     {
-        System.Guid Category { get; }
+        Guid Category { get; }
 
-        System.Drawing.Icon SmallIcon { get; }
+        Icon SmallIcon { get; }
 
         string Name { get; }
 

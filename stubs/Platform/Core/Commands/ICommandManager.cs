@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Commands
 {
     public interface ICommandManager
     {
-        PELTELOR.ElreVia.Core.Commands.ICommand GetCommand(System.Guid gdCmd);
-        PELTELOR.ElreVia.Core.Commands.ICommand GetBatchCommand(string[] batchCommand);
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Commands.ICommandCategory> Categories { get; }
+        ICommand GetCommand(Guid gdCmd);
+        ICommand GetBatchCommand(string[] batchCommand);
+        IEnumerable<ICommandCategory> Categories { get; }
 
-        System.Collections.Generic.IEnumerable<object> GetCommands(System.Guid commandCategoryGuid);
+        IEnumerable<object> GetCommands(Guid commandCategoryGuid);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core.Commands
 {
-    public interface ICommandManager5 : PELTELOR.ElreVia.Core.Commands.ICommandManager4
+    public interface ICommandManager5 : ICommandManager4
     {
-        System.Drawing.Icon GetCommandSmallIcon(System.Guid commandGuid);
+        Icon GetCommandSmallIcon(Guid commandGuid);
 
-        string GetCommandContextlessName(System.Guid commandGuid);
+        string GetCommandContextlessName(Guid commandGuid);
     }
 }

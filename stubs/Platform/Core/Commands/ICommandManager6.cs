@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Commands
 {
-    public interface ICommandManager6 : PELTELOR.ElreVia.Core.Commands.ICommandManager5
+    public interface ICommandManager6 : ICommandManager5
     {
-        bool GetCommandHidden(System.Guid commandGuid);
+        bool GetCommandHidden(Guid commandGuid);
     }
 }

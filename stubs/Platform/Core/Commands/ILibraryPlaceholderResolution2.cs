@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.TargetSettings;
+
 namespace PELTELOR.ElreVia.Core.Commands
 {
-    public interface ILibraryPlaceholderResolution2 : PELTELOR.ElreVia.Core.LanguageModel.ILibraryPlaceholderResolution
+    public interface ILibraryPlaceholderResolution2 : ILibraryPlaceholderResolution
     {
-        string ResolvePlaceholder(PELTELOR.ElreVia.Core.TargetSettings.ITargetSettings targetSettings, string ph, string empty, out string defaultNamespace);
+        string ResolvePlaceholder(ITargetSettings targetSettings, string ph, string empty, out string defaultNamespace);
 
-        string[] GetPlaceholderNames(PELTELOR.ElreVia.Core.TargetSettings.ITargetSettings tarset);
+        string[] GetPlaceholderNames(ITargetSettings tarset);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core.Commands
 {
-    public interface IOnlineDevice4 : PELTELOR.ElreVia.Core.Online.IOnlineDevice3
+    public interface IOnlineDevice4 : IOnlineDevice3
     {
-        PELTELOR.ElreVia.Core.Online.IDeviceAddress GetDeviceAddressInUse();
+        IDeviceAddress GetDeviceAddressInUse();
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Commands
 {
-    public interface ITextCommand2 : PELTELOR.ElreVia.Core.Commands.ITextCommand
+    public interface ITextCommand2 : ITextCommand
     {
     }
 }

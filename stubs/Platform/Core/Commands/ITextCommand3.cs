@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Commands
 {
-    public interface ITextCommand3 : PELTELOR.ElreVia.Core.Commands.ITextCommand2
+    public interface ITextCommand3 : ITextCommand2
     {
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core.Commands
 {
     public interface IWpfUserControlWrapper
@@ -11,9 +14,9 @@ namespace PELTELOR.ElreVia.Core.Commands
 
         string PageName { get; }
 
-        System.Drawing.Icon Icon { get; }
+        Icon Icon { get; }
 
-        event System.EventHandler OnRequestRefresh;
+        event EventHandler OnRequestRefresh;
 
         object WpfUserControl { get; }
 

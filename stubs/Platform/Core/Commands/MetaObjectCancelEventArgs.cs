@@ -1,20 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.Commands
 {
-    public class MetaObjectCancelEventArgs : System.EventArgs
+    public class MetaObjectCancelEventArgs : EventArgs
     {
-        public MetaObjectCancelEventArgs(PELTELOR.ElreVia.Core.Objects.IMetaObject objectToModify)
+        public MetaObjectCancelEventArgs(IMetaObject objectToModify)
         {
         }
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
 
         public int ProjectHandle { get; set; }
 
         public object Exception { get; set; }
 
-        public void Cancel(System.Exception arg0)
+        public void Cancel(Exception arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core.Commands
 {
     public class PNIOSubmoduleParametersPage
@@ -6,25 +9,25 @@ namespace PELTELOR.ElreVia.Core.Commands
         public PNIOSubmoduleParametersPage()
         {
         }
-        public event System.Action Disposed;
+        public event Action Disposed;
 
         public void Save(bool bCommit)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Reload()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void register(PELTELOR.ElreVia.DeviceEditor.IConnectorEditor arg0)
+        public void register(IConnectorEditor arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public void unregister(PELTELOR.ElreVia.DeviceEditor.IConnectorEditor arg0)
+        public void unregister(IConnectorEditor arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Compile
 {
-    public interface ICompileContext19 : PELTELOR.ElreVia.Core.ICompileContext18
+    public interface ICompileContext19 : ICompileContext18
     {
         bool bFastOnlineChange { get; }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.ComponentModel
 {
     public interface IMultipleInstancesProvider<T>
     {
-        System.Collections.Generic.IEnumerable<T> Create();
+        IEnumerable<T> Create();
 
         T CreateFirst();
     }

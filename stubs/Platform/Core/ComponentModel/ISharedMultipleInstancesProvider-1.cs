@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.ComponentModel
 {
     public interface ISharedMultipleInstancesProvider<T>
     {
-        System.Collections.Generic.IEnumerable<T> Value { get; }
+        IEnumerable<T> Value { get; }
     }
 }

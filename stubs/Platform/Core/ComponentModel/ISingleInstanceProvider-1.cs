@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.ComponentModel
 {
     public interface ISingleInstanceProvider<T>
     {
-        System.Guid TypeGuid { get; }
+        Guid TypeGuid { get; }
 
         T Create();
     }

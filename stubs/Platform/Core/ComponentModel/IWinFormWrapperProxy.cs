@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core.ComponentModel
 {
     public interface IWinFormWrapperProxy
     {
-        PELTELOR.ElreVia.Core.Views.IWinFormWrapper FrameForm { get; }
+        IWinFormWrapper FrameForm { get; }
     }
 }

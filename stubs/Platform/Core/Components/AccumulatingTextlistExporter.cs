@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class AccumulatingTextlistExporter
@@ -10,12 +12,12 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public object Export(string stPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AddLanguageExporter(object defaultLang)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

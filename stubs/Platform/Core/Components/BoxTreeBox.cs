@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class BoxTreeBox
@@ -10,10 +14,10 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public string BoxType { get; set; }
 
-        public void AppendInputItem(PELTELOR.ElreVia.Core.Objects.BoxTreeOperand param2)
+        public void AppendInputItem(BoxTreeOperand param2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public PELTELOR.ElreVia.Core.LanguageModel.Operator CallType { get; set; }
+        public Operator CallType { get; set; }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class ButtonRendererEditorFactory
     {
-        protected ButtonRendererEditorFactory(PELTELOR.ElreVia.Core.Components.ButtonRendererEditor arg0)
+        protected ButtonRendererEditorFactory(ButtonRendererEditor arg0)
         {
         }
     }

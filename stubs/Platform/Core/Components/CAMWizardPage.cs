@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class CAMWizardPage : System.Windows.Forms.Control
+    public class CAMWizardPage : Control
     {
         public CAMWizardPage()
         {
         }
-        public System.Windows.Forms.Control NameControl { get; set; }
+        public Control NameControl { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class CFCCompareWrapper
@@ -6,7 +8,7 @@ namespace PELTELOR.ElreVia.Core.Components
         public CFCCompareWrapper()
         {
         }
-        public PELTELOR.ElreVia.CFCObject.ICFCImplementationObject ImplementationObject { get; set; }
+        public ICFCImplementationObject ImplementationObject { get; set; }
 
         public object OriginalImplementationObjectProvider { get; set; }
     }

@@ -1,16 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class CFCViewer : System.Windows.Forms.Control
+    public class CFCViewer : Control
     {
         public CFCViewer(bool arg0)
         {
         }
-        public System.Drawing.Point ScrollPosition { get; set; }
+        public Point ScrollPosition { get; set; }
 
         public int ProjectHandle { get; set; }
 
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
 
         public string Name { get; set; }
 
@@ -18,51 +25,51 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public object Editor { get; set; }
 
-        public event System.EventHandler<PELTELOR.ElreVia.CFCEditor.SelectedPageChangedEventArgs> SelectedPageIdChanged;
+        public event EventHandler<SelectedPageChangedEventArgs> SelectedPageIdChanged;
 
-        public event System.EventHandler<System.Windows.Forms.MouseEventArgs> Wheeled;
+        public event EventHandler<MouseEventArgs> Wheeled;
 
-        public event System.EventHandler<System.Windows.Forms.ScrollEventArgs> VertScroll;
+        public event EventHandler<ScrollEventArgs> VertScroll;
 
-        public PELTELOR.ElreVia.DeviceObject.IAdapter Adapter { get; set; }
+        public IAdapter Adapter { get; set; }
 
         public bool ContainsFocus { get; set; }
 
-        public event System.EventHandler Enter;
+        public event EventHandler Enter;
 
         public void DrawShadowElements()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void UpdateContent(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void RemoveShadowItem(PELTELOR.ElreVia.CFCObject.ICFCItem item)
+        public void RemoveShadowItem(ICFCItem item)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetImplementationObject(PELTELOR.ElreVia.CFCObject.ICFCImplementationObject implObj)
+        public void SetImplementationObject(ICFCImplementationObject implObj)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetDiff(object cfcDiff)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(PELTELOR.ElreVia.Core.Components.CFCCompareWrapper arg0)
+        public void Initialize(CFCCompareWrapper arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetBuddyViewer(PELTELOR.ElreVia.Core.Components.CFCViewer leftCFCViewer)
+        public void SetBuddyViewer(CFCViewer leftCFCViewer)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

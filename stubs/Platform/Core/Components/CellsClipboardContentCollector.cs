@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class CellsClipboardContentCollector
     {
-        public CellsClipboardContentCollector(PELTELOR.ElreVia.CFCEditor.ICFCViewModel adapter)
+        public CellsClipboardContentCollector(ICFCViewModel adapter)
         {
         }
-        public PELTELOR.ElreVia.CFCObject.ICFCItem[] ItemsToCopy { get; set; }
+        public ICFCItem[] ItemsToCopy { get; set; }
     }
 }

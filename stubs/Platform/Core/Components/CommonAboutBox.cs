@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class CommonAboutBox
@@ -8,12 +10,12 @@ namespace PELTELOR.ElreVia.Core.Components
         }
         public void ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void BindData(PELTELOR.ElreVia.Core.Components.CommonAboutBoxModel data)
+        public void BindData(CommonAboutBoxModel data)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

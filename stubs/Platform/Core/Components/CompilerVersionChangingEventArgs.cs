@@ -1,15 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class CompilerVersionChangingEventArgs : System.EventArgs
+    public class CompilerVersionChangingEventArgs : EventArgs
     {
-        public System.Version PreviousCompilerVersion { get; set; }
+        public Version PreviousCompilerVersion { get; set; }
 
-        public System.Version NewCompilerVersion { get; set; }
+        public Version NewCompilerVersion { get; set; }
 
-        public void Cancel(System.Exception arg0)
+        public void Cancel(Exception arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,130 +1,135 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using PELTELOR.ElreVia.Core.Licensing;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public partial class ComponentManager
     {
 
-        public static PELTELOR.ElreVia.Core.Components.IAssemblyResolutionType AssemblyResolutionType { get; set; }
+        public static IAssemblyResolutionType AssemblyResolutionType { get; set; }
 
         public static void SetRootFolder(string rootFolder)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string CalculatePlugInCacheFile(string rootFolder, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Globalization.CultureInfo SpecificStartupCulture { get; set; }
+        public CultureInfo SpecificStartupCulture { get; set; }
 
         public bool SameStartupCultureAsOS { get; set; }
 
-        public PELTELOR.ElreVia.Core.Components.PlugInCache PlugInCache { get; set; }
+        public PlugInCache PlugInCache { get; set; }
 
-        public PELTELOR.ElreVia.Core.ProfileList ProfileList { get; set; }
+        public ProfileList ProfileList { get; set; }
 
         public bool Is64BitProcess { get; set; }
 
-        public event System.EventHandler EffectiveCultureChanged;
+        public event EventHandler EffectiveCultureChanged;
 
-        public PELTELOR.ElreVia.Core.Components.IInformationalProfileList InformationalProfileList { get; set; }
+        public IInformationalProfileList InformationalProfileList { get; set; }
 
-        public System.Globalization.CultureInfo EffectiveCulture { get; set; }
+        public CultureInfo EffectiveCulture { get; set; }
 
         public bool PermitUnresolvedAssembliesIfPresentInGAC { get; set; }
 
-        public PELTELOR.ElreVia.Core.Components.IActiveProfile ActiveProfile { get; set; }
+        public IActiveProfile ActiveProfile { get; set; }
 
         public bool DisableReferenceChecksDuringInstall { get; set; }
 
-        public PELTELOR.ElreVia.Core.Components.IAdditionalGacSearchPathesDuringInstall AdditionalGacSearchPathesDuringInstall { get; set; }
+        public IAdditionalGacSearchPathesDuringInstall AdditionalGacSearchPathesDuringInstall { get; set; }
 
         public string ProfilesFolder { get; set; }
 
-        public void InstallInterfaceSatelliteAssembly(object extractedLocalPath, System.Globalization.CultureInfo culture)
+        public void InstallInterfaceSatelliteAssembly(object extractedLocalPath, CultureInfo culture)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void InstallGACAssembly(object extractedLocalPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void UninstallPlugInSatelliteAssembly(PELTELOR.ElreVia.Core.Components.PlugInName name, System.Globalization.CultureInfo culture)
+        public void UninstallPlugInSatelliteAssembly(PlugInName name, CultureInfo culture)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void InstallPlugInSatelliteAssembly(object extractedLocalPath, PELTELOR.ElreVia.Core.Components.PlugInName name, System.Globalization.CultureInfo culture)
+        public void InstallPlugInSatelliteAssembly(object extractedLocalPath, PlugInName name, CultureInfo culture)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public T GetInterface<T>(System.Guid projInfoProvider)
+        public T GetInterface<T>(Guid projInfoProvider)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.Components.PlugInInformationContext GetPlugInformationContext(object extractedLocalPath)
+        public PlugInInformationContext GetPlugInformationContext(object extractedLocalPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.ICollection<object> ResolvePluginDependencies(string extractedLocalPath, out System.Collections.Generic.ICollection<string> complainMoreInformation)
+        public ICollection<object> ResolvePluginDependencies(string extractedLocalPath, out ICollection<string> complainMoreInformation)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void UninstallPlugIn(PELTELOR.ElreVia.Core.Components.PlugInName name)
+        public void UninstallPlugIn(PlugInName name)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object InstallPlugIn(string extractedLocalPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void InitializePlugInCache(object arg0, PELTELOR.ElreVia.Core.Licensing.ILicensingInitializationReporter arg1, ref bool bGetLicencedPluginsIncludingFloating)
+        public void InitializePlugInCache(object arg0, ILicensingInitializationReporter arg1, ref bool bGetLicencedPluginsIncludingFloating)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public PELTELOR.ElreVia.SFCObject.IGet Get<T>()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void InitializePlugInCache(object arg0, out bool bComManInitializedSucessfully)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetActiveProfile(string arg0, PELTELOR.ElreVia.Core.Components.Profile profile)
+        public void SetActiveProfile(string arg0, Profile profile)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void InitializePlugInCache(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ResetPlugInCache()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool CheckProfile(object activeProfile, PELTELOR.ElreVia.Core.ICheckProfileReporter reporter)
+        public bool CheckProfile(object activeProfile, ICheckProfileReporter reporter)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.Components.PlugInInformation GetPlugInInformation(string plugInPath)
+        public PlugInInformation GetPlugInInformation(string plugInPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public class RelatedFile
         {
@@ -134,13 +139,13 @@ namespace PELTELOR.ElreVia.Core.Components
         }
         public class ReferencedAssembly
         {
-            public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Components.ComponentManager.RelatedFile> RelatedFiles { get; set; }
+            public IEnumerable<ComponentManager.RelatedFile> RelatedFiles { get; set; }
 
             public string Location { get; set; }
 
             public object FullName { get; set; }
 
-            public PELTELOR.ElreVia.Core.Components.IResolutionType ResolutionType { get; set; }
+            public IResolutionType ResolutionType { get; set; }
 
             public string Explanation { get; set; }
             public class AssemblyResolutionType
@@ -153,19 +158,19 @@ namespace PELTELOR.ElreVia.Core.Components
 
                 public static object MissingAssemblyComponent { get; set; }
 
-                public static PELTELOR.ElreVia.Core.Components.ComponentManager.ReferencedAssembly.AssemblyResolutionType MissingInterfaceInstalledInGac { get; set; }
+                public static ComponentManager.ReferencedAssembly.AssemblyResolutionType MissingInterfaceInstalledInGac { get; set; }
 
-                public static PELTELOR.ElreVia.Core.Components.ComponentManager.ReferencedAssembly.AssemblyResolutionType ValidGacBinary { get; set; }
+                public static ComponentManager.ReferencedAssembly.AssemblyResolutionType ValidGacBinary { get; set; }
 
-                public static PELTELOR.ElreVia.Core.Components.ComponentManager.ReferencedAssembly.AssemblyResolutionType ValidInterfaceAssembly { get; set; }
+                public static ComponentManager.ReferencedAssembly.AssemblyResolutionType ValidInterfaceAssembly { get; set; }
 
-                public static PELTELOR.ElreVia.Core.Components.ComponentManager.ReferencedAssembly.AssemblyResolutionType ValidRootPlugin { get; set; }
+                public static ComponentManager.ReferencedAssembly.AssemblyResolutionType ValidRootPlugin { get; set; }
 
-                public static PELTELOR.ElreVia.Core.Components.IResolutionType Assembly { get; set; }
+                public static IResolutionType Assembly { get; set; }
 
-                public static PELTELOR.ElreVia.Core.Components.IResolutionType DotnetAssembly { get; set; }
+                public static IResolutionType DotnetAssembly { get; set; }
 
-                public static PELTELOR.ElreVia.Core.Components.IResolutionType DashmanifestAssembly { get; set; }
+                public static IResolutionType DashmanifestAssembly { get; set; }
             }
         }
     }

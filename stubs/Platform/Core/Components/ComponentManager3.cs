@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class ComponentManager3
@@ -8,7 +10,7 @@ namespace PELTELOR.ElreVia.Core.Components
         }
         public void InitializePlugInCache(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

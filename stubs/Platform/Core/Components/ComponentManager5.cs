@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class ComponentManager5 : PELTELOR.ElreVia.Core.Components.ComponentManager
+    public class ComponentManager5 : ComponentManager
     {
         public ComponentManager5()
         {
         }
-        public PELTELOR.ElreVia.Core.Components.IProfileList ProfileList { get; set; }
+        public IProfileList ProfileList { get; set; }
 
         public string ActiveProfileName { get; set; }
 
@@ -16,24 +19,24 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public bool PermitUnresolvedAssembliesIfPresentInGAC { get; set; }
 
-        public PELTELOR.ElreVia.Core.Views.IFrame CreateInstance<T>(System.Guid engineFrame)
+        public IFrame CreateInstance<T>(Guid engineFrame)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void CreateSystemInstances(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void InitializePlugInCache(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.Components.PlugInInformation InstallPlugIn(string pluginPath)
+        public PlugInInformation InstallPlugIn(string pluginPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

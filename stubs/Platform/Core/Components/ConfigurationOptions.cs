@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class ConfigurationOptions
     {
-        public static PELTELOR.ElreVia.Core.Components.IShowPageIec61850ServerAdvancedSettings ShowPageIec61850ServerAdvancedSettings { get; set; }
+        public static IShowPageIec61850ServerAdvancedSettings ShowPageIec61850ServerAdvancedSettings { get; set; }
     }
 }

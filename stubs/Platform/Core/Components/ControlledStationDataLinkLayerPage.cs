@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class ControlledStationDataLinkLayerPage
     {
-        public ControlledStationDataLinkLayerPage(PELTELOR.ElreVia.DeviceEditor.IDeviceEditorFrame deviceEditorFrame)
+        public ControlledStationDataLinkLayerPage(IDeviceEditorFrame deviceEditorFrame)
         {
         }
     }

@@ -1,29 +1,33 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Data.SQLite;
+using PELTELOR.ElreVia.ProfinetIO.GSDML;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class DevdescDAO
     {
-        public DevdescDAO(System.Data.SQLite.SQLiteConnection con)
+        public DevdescDAO(SQLiteConnection con)
         {
         }
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.DevdescEntry InsertDevdesc(object id, object version, int gsdmlID, string dapID)
+        public DevdescEntry InsertDevdesc(object id, object version, int gsdmlID, string dapID)
         {
-            throw new System.NotImplementedException();
-        }
-
-        public void DeleteDevdesc(PELTELOR.ElreVia.ProfinetIO.GSDML.DevdescEntry devdescEntry)
-        {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.Components.DapEntry FindDAP(ushort vendorID, ushort deviceID, string dapID, string filename, System.DateTime filedate)
+        public void DeleteDevdesc(DevdescEntry devdescEntry)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.DevdescEntry FindDevdesc(object id, object version)
+        public DapEntry FindDAP(ushort vendorID, ushort deviceID, string dapID, string filename, DateTime filedate)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
+        }
+
+        public DevdescEntry FindDevdesc(object id, object version)
+        {
+            throw new NotImplementedException();
         }
     }
 }

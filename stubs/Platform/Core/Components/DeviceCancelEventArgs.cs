@@ -1,17 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class DeviceCancelEventArgs : System.EventArgs
+    public class DeviceCancelEventArgs : EventArgs
     {
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
 
         public int ProjectHandle { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo DeviceIdentification { get; set; }
+        public IDeviceManagerInfo DeviceIdentification { get; set; }
 
-        public void Cancel(System.Exception arg0)
+        public void Cancel(Exception arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public delegate void DeviceCancelEventHandler(object sender, PELTELOR.ElreVia.Core.Components.DeviceCancelEventArgs e);
+    public delegate void DeviceCancelEventHandler(object sender, DeviceCancelEventArgs e);
 }

@@ -1,34 +1,38 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class DnpServerGeneralParametersControl : System.Windows.Forms.Control
+    public class DnpServerGeneralParametersControl : Control
     {
-        public DnpServerGeneralParametersControl(PELTELOR.ElreVia.DeviceEditor.IDeviceEditorFrame deviceEditorFrame)
+        public DnpServerGeneralParametersControl(IDeviceEditorFrame deviceEditorFrame)
         {
         }
         public void Dispose()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool CanSelectPosition(long position, int length)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SelectPosition(long nPosition, int nLength)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Save()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Reload()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

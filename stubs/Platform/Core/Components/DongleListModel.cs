@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class DongleListModel : PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel
+    public class DongleListModel : AbstractTreeTableModel
     {
         public DongleListModel()
         {
         }
-        public void Load(PELTELOR.ElreVia.Core.Objects.IDongleEncryption dongleEncryption)
+        public void Load(IDongleEncryption dongleEncryption)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class ExactVersionConstraint
     {
-        public ExactVersionConstraint(System.Version version)
+        public ExactVersionConstraint(Version version)
         {
         }
-        public System.Version Version { get; set; }
+        public Version Version { get; set; }
     }
 }

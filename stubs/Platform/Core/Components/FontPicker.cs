@@ -1,17 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class FontPicker : System.Windows.Forms.Control
+    public class FontPicker : Control
     {
-        public FontPicker(System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.INamedFontDescription> namedFonts)
+        public FontPicker(IEnumerable<INamedFontDescription> namedFonts)
         {
         }
-        public PELTELOR.ElreVia.VisualElem.IFontDescription ExplicitFontSelection { get; set; }
+        public IFontDescription ExplicitFontSelection { get; set; }
 
-        public PELTELOR.ElreVia.VisualElem.INamedFontDescription NamedFontSelection { get; set; }
+        public INamedFontDescription NamedFontSelection { get; set; }
 
-        public System.Drawing.Size Size { get; set; }
+        public Size Size { get; set; }
 
-        public System.Drawing.Point Location { get; set; }
+        public Point Location { get; set; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class Frame
     {
-        public static PELTELOR.ElreVia.Core.Components.IConfiguration Configuration { get; set; }
+        public static IConfiguration Configuration { get; set; }
     }
 }

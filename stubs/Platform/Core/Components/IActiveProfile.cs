@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IActiveProfile
     {
-        bool IsExtension(System.Guid pluginId);
+        bool IsExtension(Guid pluginId);
 
-        PELTELOR.ElreVia.Core.Components.VersionConstraint GetVersionConstraint(System.Guid pluginId);
+        VersionConstraint GetVersionConstraint(Guid pluginId);
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IAlarmTableComplexElementDelegate
@@ -9,6 +11,6 @@ namespace PELTELOR.ElreVia.Core.Components
 
         string GetAlarmGroups();
 
-        void Initialize(PELTELOR.ElreVia.VisualElem.IVisualElem elem);
+        void Initialize(IVisualElem elem);
     }
 }

@@ -1,17 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IBuilderDevice
     {
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModule CreateModuleDevice(string moduleName);
+        IBuilderModule CreateModuleDevice(string moduleName);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModuleList CreateModuleList(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModule module);
+        IBuilderModuleList CreateModuleList(IBuilderModule module);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderSlotAdapter CreateSlotAdapter(int count, bool arg1);
+        IBuilderSlotAdapter CreateSlotAdapter(int count, bool arg1);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderVarAdapter CreateVarAdapter();
+        IBuilderVarAdapter CreateVarAdapter();
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderFixedAdapter CreateFixedAdapter(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModuleList moduleList);
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderConnector AddConnector(int nModuleType, string stInterface, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderAdapter adapter);
+        IBuilderFixedAdapter CreateFixedAdapter(IBuilderModuleList moduleList);
+        IBuilderConnector AddConnector(int nModuleType, string stInterface, IBuilderAdapter adapter);
     }
 }

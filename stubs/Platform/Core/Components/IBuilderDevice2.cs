@@ -1,24 +1,27 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Xml;
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IBuilderDevice2 : PELTELOR.ElreVia.Core.Components.IBuilderDevice
+    public interface IBuilderDevice2 : IBuilderDevice
     {
-        void AddExtendedSetting(System.Xml.XmlElement xFamily);
+        void AddExtendedSetting(XmlElement xFamily);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModule CreateModuleDevice(string stModuleId);
+        IBuilderModule CreateModuleDevice(string stModuleId);
 
         void AddFunctionalAttribute(string arg0, string info);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderConnector AddConnector(int nModuleType, string stInterface, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderAdapter adapter);
+        IBuilderConnector AddConnector(int nModuleType, string stInterface, IBuilderAdapter adapter);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderVarAdapter CreateVarAdapter();
+        IBuilderVarAdapter CreateVarAdapter();
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderSlotAdapter CreateSlotAdapter(int numInstances, bool arg1);
+        IBuilderSlotAdapter CreateSlotAdapter(int numInstances, bool arg1);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModuleList CreateModuleList(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModule modul);
+        IBuilderModuleList CreateModuleList(IBuilderModule modul);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderFixedAdapter CreateFixedAdapter(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModuleList fixedModList);
+        IBuilderFixedAdapter CreateFixedAdapter(IBuilderModuleList fixedModList);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModule CreateModule(int nDeviceType, string stDeviceId, string stVersion);
+        IBuilderModule CreateModule(int nDeviceType, string stDeviceId, string stVersion);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IBuilderModuleDevice : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModule
+    public interface IBuilderModuleDevice : IBuilderModule
     {
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderConnector AddConnector(int nModuleType, string stInterface, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderAdapter adapter);
+        IBuilderConnector AddConnector(int nModuleType, string stInterface, IBuilderAdapter adapter);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ICFCCustomToolBoxItem2 : PELTELOR.ElreVia.CFCObject.ICFCCustomToolBoxItem
+    public interface ICFCCustomToolBoxItem2 : ICFCCustomToolBoxItem
     {
         string DefaultBoxInstance { get; }
     }

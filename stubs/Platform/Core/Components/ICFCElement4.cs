@@ -1,17 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ICFCElement4 : PELTELOR.ElreVia.CFCObject.ICFCElement3
+    public interface ICFCElement4 : ICFCElement3
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Utilities.ICFCParameter> PreparedParameters { get; }
+        IList<ICFCParameter> PreparedParameters { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.ICFCParameter> Parameters { get; }
+        IEnumerable<ICFCParameter> Parameters { get; }
 
         object Texts { get; }
 
-        System.Collections.Generic.IList<object> Outputs { get; }
+        IList<object> Outputs { get; }
 
-        System.Collections.Generic.IList<object> Inputs { get; }
+        IList<object> Inputs { get; }
 
         long Id { get; }
     }

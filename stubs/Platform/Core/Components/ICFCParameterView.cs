@@ -1,15 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface ICFCParameterView
     {
-        event System.EventHandler<System.EventArgs> ViewClosing;
+        event EventHandler<EventArgs> ViewClosing;
 
-        System.Collections.Generic.IDictionary<long, string> ChangedParameters { get; }
+        IDictionary<long, string> ChangedParameters { get; }
 
         void Execute();
 
-        void Initialize(PELTELOR.ElreVia.CFCEditor.ICFCParameterPresenter cfcParameterPresenter);
+        void Initialize(ICFCParameterPresenter cfcParameterPresenter);
 
         void Dispose();
 
@@ -17,6 +24,6 @@ namespace PELTELOR.ElreVia.Core.Components
 
         void Refresh();
 
-        void SetParameters(PELTELOR.ElreVia.Utilities.LDictionary<PELTELOR.ElreVia.CFCObject.ICFCParameter2, PELTELOR.ElreVia.Core.LanguageModel.ICFCWatchBox> parameterToWatchBox);
+        void SetParameters(LDictionary<ICFCParameter2, ICFCWatchBox> parameterToWatchBox);
     }
 }

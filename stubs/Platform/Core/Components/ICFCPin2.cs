@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ICFCPin2 : PELTELOR.ElreVia.CFCObject.ICFCPin
+    public interface ICFCPin2 : ICFCPin
     {
-        PELTELOR.ElreVia.CFCObject.SetResetRef SetResetRef { get; }
+        SetResetRef SetResetRef { get; }
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceEditorSercos3.ExternalConverter;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface ICSos
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceEditorSercos3.ExternalConverter.CSosTypeProfile> Profile { get; }
+        IEnumerable<CSosTypeProfile> Profile { get; }
 
-        PELTELOR.ElreVia.Core.Components.IConfigurationData ConfigurationData { get; }
+        IConfigurationData ConfigurationData { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ICodeAdapter3 : PELTELOR.ElreVia.Core.ICodeAdapter2
+    public interface ICodeAdapter3 : ICodeAdapter2
     {
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ICodeAdapter6 : PELTELOR.ElreVia.Core.ICodeAdapter5
+    public interface ICodeAdapter6 : ICodeAdapter5
     {
-        bool GenerateExceptionInfo(PELTELOR.ElreVia.Core.LanguageModel.ISignature signToCall);
+        bool GenerateExceptionInfo(ISignature signToCall);
 
-        object GetExpressionProperty(object isIntermediateResult, PELTELOR.ElreVia.Core.LanguageModel.IExpression expr);
+        object GetExpressionProperty(object isIntermediateResult, IExpression expr);
     }
 }

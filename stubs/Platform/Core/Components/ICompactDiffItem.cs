@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface ICompactDiffItem
@@ -7,8 +9,8 @@ namespace PELTELOR.ElreVia.Core.Components
 
         int SkipCount { get; }
 
-        System.Collections.Generic.IEnumerable<object> LeftItems { get; }
+        IEnumerable<object> LeftItems { get; }
 
-        System.Collections.Generic.IEnumerable<object> RightItems { get; }
+        IEnumerable<object> RightItems { get; }
     }
 }

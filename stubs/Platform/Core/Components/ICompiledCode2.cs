@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ICompiledCode2 : PELTELOR.ElreVia.Core.ICompiledCode
+    public interface ICompiledCode2 : ICompiledCode
     {
-        System.IO.Stream GetCode();
+        Stream GetCode();
 
-        bool GenerateDisassembly(System.IO.TextWriter textwriter);
+        bool GenerateDisassembly(TextWriter textwriter);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IComponent2 : PELTELOR.ElreVia.PackageManagement.IComponent
+    public interface IComponent2 : IComponent
     {
-        PELTELOR.ElreVia.Core.OnlineHelp.IProfileSelectionList ProfileSelectionList { get; set; }
+        IProfileSelectionList ProfileSelectionList { get; set; }
     }
 }

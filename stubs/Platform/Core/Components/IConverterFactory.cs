@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ProfinetIO.Util;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IConverterFactory
     {
-        PELTELOR.ElreVia.ProfinetIO.Util.ISubmoduleConverter GetSubmoduleConverter();
+        ISubmoduleConverter GetSubmoduleConverter();
 
-        PELTELOR.ElreVia.Core.Components.ISafeSubmoduleConverter GetSafeSubmoduleConverter();
+        ISafeSubmoduleConverter GetSafeSubmoduleConverter();
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IDataLocationUpdate
     {
-        void AddDeviceBindingType(System.Type type);
+        void AddDeviceBindingType(Type type);
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IDateRangeSelectorCreator
@@ -7,8 +9,8 @@ namespace PELTELOR.ElreVia.Core.Components
 
         object Resolution { get; set; }
 
-        System.Drawing.Rectangle Position { get; set; }
+        Rectangle Position { get; set; }
 
-        void SetFont(System.Drawing.Font arg0, System.Drawing.Color black);
+        void SetFont(Font arg0, Color black);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VarDeclObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IDiagnosticVariable
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VarDeclObject.IVarDeclaration> GetModuleVariables();
+        IEnumerable<IVarDeclaration> GetModuleVariables();
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VarDeclObject.IVarDeclaration> GetSystemVariables();
+        IEnumerable<IVarDeclaration> GetSystemVariables();
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IDiff3Item
     {
-        PELTELOR.ElreVia.Core.Components.Diff3SequenceState SequenceState { get; }
+        Diff3SequenceState SequenceState { get; }
 
         object RightItem { get; }
 
@@ -11,6 +12,6 @@ namespace PELTELOR.ElreVia.Core.Components
 
         object LeftItem { get; }
 
-        PELTELOR.ElreVia.Core.Components.Diff3ItemState ItemState { get; }
+        Diff3ItemState ItemState { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IEditorFrameBase
     {
-        PELTELOR.ElreVia.DeviceEditor.IEditorPage GetActiveEditorPage();
+        IEditorPage GetActiveEditorPage();
     }
 }

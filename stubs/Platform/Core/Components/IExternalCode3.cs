@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IExternalCode3 : PELTELOR.ElreVia.Core.IExternalCode2
+    public interface IExternalCode3 : IExternalCode2
     {
     }
 }

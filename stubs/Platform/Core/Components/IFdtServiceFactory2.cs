@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IFdtServiceFactory2 : PELTELOR.ElreVia.Core.Components.IFdtServiceFactory
+    public interface IFdtServiceFactory2 : IFdtServiceFactory
     {
     }
 }

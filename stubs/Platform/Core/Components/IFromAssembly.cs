@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IFromAssembly
     {
-        System.Guid Guid { get; }
+        Guid Guid { get; }
     }
 }

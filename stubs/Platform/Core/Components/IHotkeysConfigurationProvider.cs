@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IHotkeysConfigurationProvider
     {
-        PELTELOR.ElreVia.VisualObject.IVisualElementForHotkeysProvider ElementProvider { get; }
+        IVisualElementForHotkeysProvider ElementProvider { get; }
 
-        PELTELOR.ElreVia.VisualObject.IHotkeysConfiguration GetHotkeysConfiguration(PELTELOR.ElreVia.Core.Objects.IObject obj);
+        IHotkeysConfiguration GetHotkeysConfiguration(IObject obj);
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IInformationalProfileList
     {
-        PELTELOR.ElreVia.Core.Components.Profile GetProfile(string stProfile);
+        Profile GetProfile(string stProfile);
 
-        System.Collections.Generic.IEnumerable<string> GetProfiles();
+        IEnumerable<string> GetProfiles();
 
         void DeleteProfile(string stProfileName);
 

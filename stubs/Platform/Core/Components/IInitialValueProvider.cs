@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IInitialValueProvider
     {
-        string GetInitialValue(PELTELOR.ElreVia.VisualElem.IBasicTypeNode basicTypeNode);
+        string GetInitialValue(IBasicTypeNode basicTypeNode);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisuGenerated;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IInitializeAssignmentsCollector
     {
-        PELTELOR.ElreVia.Core.Components.IAssignment[] InitializeAssignments { get; }
+        IAssignment[] InitializeAssignments { get; }
 
-        void Initialize(PELTELOR.ElreVia.VisuGenerated.IVisualisationFactoryCreateArguments createArguments, PELTELOR.ElreVia.VisualElem.ITypeNodeTree tnt);
+        void Initialize(IVisualisationFactoryCreateArguments createArguments, ITypeNodeTree tnt);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Messages;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IInputActionConsistencyCheckResult
     {
-        PELTELOR.ElreVia.Core.Messages.Severity Severity { get; }
+        Severity Severity { get; }
     }
 }

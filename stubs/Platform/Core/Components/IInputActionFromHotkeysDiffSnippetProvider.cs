@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ProjectCompare;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IInputActionFromHotkeysDiffSnippetProvider : PELTELOR.ElreVia.ProjectCompare.IDiffGenericSnippetProvider
+    public interface IInputActionFromHotkeysDiffSnippetProvider : IDiffGenericSnippetProvider
     {
-        PELTELOR.ElreVia.ProjectCompare.IDiffGenericContentProviderBase Parent { get; set; }
+        IDiffGenericContentProviderBase Parent { get; set; }
 
         void Initialize(object hotkeysProvider);
 
-        void Finish(PELTELOR.ElreVia.Core.Objects.IObject obj, bool commit);
+        void Finish(IObject obj, bool commit);
 
         bool IsDirty();
     }

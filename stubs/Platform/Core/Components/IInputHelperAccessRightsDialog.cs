@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IInputHelperAccessRightsDialog
@@ -7,8 +11,8 @@ namespace PELTELOR.ElreVia.Core.Components
 
         bool NoUserMgmtConfigured { get; }
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.VisualObject.IVisuAccessRightHotkeyInfo> GetEntriesForHotkeyDialog();
+        List<IVisuAccessRightHotkeyInfo> GetEntriesForHotkeyDialog();
 
-        void InitializeForHotkeys(System.Collections.Generic.List<PELTELOR.ElreVia.VisualObject.IVisuAccessRightHotkeyInfo> lList, System.Guid parentGuid, bool arg2);
+        void InitializeForHotkeys(List<IVisuAccessRightHotkeyInfo> lList, Guid parentGuid, bool arg2);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IInputHelperAccessRightsDialog2 : PELTELOR.ElreVia.Core.Components.IInputHelperAccessRightsDialog
+    public interface IInputHelperAccessRightsDialog2 : IInputHelperAccessRightsDialog
     {
-        bool UserMgmtExistsToUse(System.Guid gdObject);
+        bool UserMgmtExistsToUse(Guid gdObject);
     }
 }

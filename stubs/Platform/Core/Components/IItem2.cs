@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IItem2 : PELTELOR.ElreVia.Utilities.IItem
+    public interface IItem2 : IItem
     {
-        bool RequiresElevation(PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext context);
+        bool RequiresElevation(IPackageInstallationContext context);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IItemRequiresEnvironmentPrerequisites2 : PELTELOR.ElreVia.PackageManagement.IItemRequiresEnvironmentPrerequisites
+    public interface IItemRequiresEnvironmentPrerequisites2 : IItemRequiresEnvironmentPrerequisites
     {
-        System.Exception AssertEnvironmentPrerequisites(PELTELOR.ElreVia.PackageManagement.IPackageInstallationContext context);
+        Exception AssertEnvironmentPrerequisites(IPackageInstallationContext context);
     }
 }

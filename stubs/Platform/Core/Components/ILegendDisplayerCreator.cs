@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface ILegendDisplayerCreator
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.Core.Components
 
         ushort MaxNumberOfColumns { get; set; }
 
-        System.Drawing.Rectangle Position { get; set; }
+        Rectangle Position { get; set; }
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ILoggerPosSubeditor : PELTELOR.ElreVia.Core.Objects.ILoggerPos
+    public interface ILoggerPosSubeditor : ILoggerPos
     {
         uint Position { get; }
 
-        System.Guid SubeditorGuid { get; }
+        Guid SubeditorGuid { get; }
 
-        System.Guid ModuleInstanceGuid { get; }
+        Guid ModuleInstanceGuid { get; }
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ILoggerPosTree : PELTELOR.ElreVia.Core.Objects.ILoggerPos
+    public interface ILoggerPosTree : ILoggerPos
     {
         int SlotIndex { get; }
 
-        System.Guid ModuleInstanceGuid { get; }
+        Guid ModuleInstanceGuid { get; }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Logging;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface ILoggerTextTranslatorFactory
     {
-        PELTELOR.ElreVia.Logging.ILoggerTextTranslator CreateLoggerTextTranslator(PELTELOR.ElreVia.DeviceObject.IDeviceObject3 devObj);
+        ILoggerTextTranslator CreateLoggerTextTranslator(IDeviceObject3 devObj);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IMinimumPlugInVersionDependency2 : PELTELOR.ElreVia.Utilities.IMinimumPlugInVersionDependency
+    public interface IMinimumPlugInVersionDependency2 : IMinimumPlugInVersionDependency
     {
     }
 }

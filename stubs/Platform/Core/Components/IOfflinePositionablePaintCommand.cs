@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IOfflinePositionablePaintCommand
     {
-        System.Drawing.Rectangle SurroundingRectangle { get; }
+        Rectangle SurroundingRectangle { get; }
 
         void Offset(int x, int y);
 
-        void Scale(System.Drawing.Point ptRef, double x, double y);
+        void Scale(Point ptRef, double x, double y);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IOperand2 : PELTELOR.ElreVia.Core.LanguageModel.IOperand
+    public interface IOperand2 : IOperand
     {
         bool Boolean { get; set; }
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IOutput
     {
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IODataTDataItem[] DataItem { get; }
+        IODataTDataItem[] DataItem { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IPDO3 : PELTELOR.ElreVia.Core.Components.IPDO2
+    public interface IPDO3 : IPDO2
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IProfileChangeItem2 : PELTELOR.ElreVia.Core.Components.IProfileChangeItem
+    public interface IProfileChangeItem2 : IProfileChangeItem
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IProfileItem2 : PELTELOR.ElreVia.Core.Components.IProfileItem
+    public interface IProfileItem2 : IProfileItem
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IProjectStructure7 : PELTELOR.ElreVia.Core.IProjectStructure6
+    public interface IProjectStructure7 : IProjectStructure6
     {
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IRTSComponentExporter
@@ -19,6 +21,6 @@ namespace PELTELOR.ElreVia.Core.Components
 
         string ProjectDirectory { get; set; }
 
-        void Run(PELTELOR.ElreVia.Core.LanguageModel.ICompileContext comcon, PELTELOR.ElreVia.Core.LanguageModel.ISignature[] arg1);
+        void Run(ICompileContext comcon, ISignature[] arg1);
     }
 }

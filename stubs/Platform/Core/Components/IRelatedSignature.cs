@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IRelatedSignature
     {
         object Reason { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; }
+        ISignature Signature { get; }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IRepositorySource2 : PELTELOR.ElreVia.VisualElemRepository.IRepositorySource
+    public interface IRepositorySource2 : IRepositorySource
     {
-        PELTELOR.ElreVia.VisualElemRepository.Profiles.IRepositoryProfile[] AvailableProfiles { get; }
+        IRepositoryProfile[] AvailableProfiles { get; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IRepositorySource3 : PELTELOR.ElreVia.Core.Components.IRepositorySource2
+    public interface IRepositorySource3 : IRepositorySource2
     {
-        PELTELOR.ElreVia.VisualElemRepository.Profiles.IRepositoryProfile[] AvailableExtensions { get; }
+        IRepositoryProfile[] AvailableExtensions { get; }
 
-        PELTELOR.ElreVia.VisualElemRepository.Profiles.IRepositoryProfile[] AvailableProfiles { get; }
+        IRepositoryProfile[] AvailableProfiles { get; }
     }
 }

@@ -1,16 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IRuntimeTraceCreator
     {
-        PELTELOR.ElreVia.Core.Objects.INameGuidObject Application { get; set; }
+        INameGuidObject Application { get; set; }
 
         bool ShowCursor { get; set; }
 
-        PELTELOR.ElreVia.VisualElem.ITraceMgrPacketContainer Packet { get; set; }
+        ITraceMgrPacketContainer Packet { get; set; }
 
-        System.Drawing.Rectangle Position { get; set; }
+        Rectangle Position { get; set; }
 
-        PELTELOR.ElreVia.VisualElem.IVisualElem CreateVisualElement(object instanceName);
+        IVisualElem CreateVisualElement(object instanceName);
     }
 }

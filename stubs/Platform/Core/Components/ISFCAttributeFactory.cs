@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.SFCObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface ISFCAttributeFactory
     {
-        PELTELOR.ElreVia.SFCObject.ISFCAttribute[] CreateAttributes(System.Type type);
+        ISFCAttribute[] CreateAttributes(Type type);
     }
 }

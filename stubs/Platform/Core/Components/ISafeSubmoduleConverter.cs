@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.ProfinetIO.Util;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ISafeSubmoduleConverter : PELTELOR.ElreVia.ProfinetIO.Util.ISubmoduleConverter
+    public interface ISafeSubmoduleConverter : ISubmoduleConverter
     {
-        PELTELOR.ElreVia.Core.Components.IIoData IoData { get; }
+        IIoData IoData { get; }
 
-        PELTELOR.ElreVia.Core.Components.IFParamRecordData FParamRecordData { get; }
+        IFParamRecordData FParamRecordData { get; }
 
-        string GenerateDevice(string projectFile, string submodName, string submodID, out System.Collections.Generic.Dictionary<string, string> fileRefs);
+        string GenerateDevice(string projectFile, string submodName, string submodID, out Dictionary<string, string> fileRefs);
     }
 }

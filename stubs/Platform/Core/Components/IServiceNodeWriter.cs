@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IServiceNodeWriter
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.Core.Components
 
         int Size { get; }
 
-        void WriteTo(System.IO.BinaryWriter writer);
+        void WriteTo(BinaryWriter writer);
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IStoreDiagnosticVariable
@@ -7,6 +8,6 @@ namespace PELTELOR.ElreVia.Core.Components
 
         void NeedUpdate();
 
-        void Add(PELTELOR.ElreVia.Core.Components.IDiagnosticVariable diagnosticVariable);
+        void Add(IDiagnosticVariable diagnosticVariable);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IStoreListenDeviceBinding
     {
-        System.Collections.Generic.IEnumerable<System.Type> GetTypes();
+        IEnumerable<Type> GetTypes();
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IStructureInitialization
     {
-        System.Collections.IEnumerable CompoInits { get; }
+        IEnumerable CompoInits { get; }
     }
 }

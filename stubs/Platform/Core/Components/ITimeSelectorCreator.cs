@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface ITimeSelectorCreator
@@ -11,6 +13,6 @@ namespace PELTELOR.ElreVia.Core.Components
 
         string Text { get; set; }
 
-        System.Drawing.Rectangle Position { get; set; }
+        Rectangle Position { get; set; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ITimeSelectorCreator2 : PELTELOR.ElreVia.Core.Components.ITimeSelectorCreator
+    public interface ITimeSelectorCreator2 : ITimeSelectorCreator
     {
         object Orientation { get; set; }
     }

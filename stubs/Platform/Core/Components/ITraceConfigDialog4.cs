@@ -1,10 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.VisualEditor.Wizards.Trace;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ITraceConfigDialog4 : PELTELOR.ElreVia.VisualEditor.Wizards.Trace.ITraceConfigDialog3, PELTELOR.ElreVia.Core.IConfigurationDialog
+    public interface ITraceConfigDialog4 : ITraceConfigDialog3, IConfigurationDialog
     {
-        System.Windows.Forms.DialogResult ShowDialogAndStorePosition(System.Windows.Forms.IWin32Window owner);
+        DialogResult ShowDialogAndStorePosition(IWin32Window owner);
 
-        void Initialize(int iProjectHandle, System.Guid gdApplication, System.Guid gdVisualization, PELTELOR.ElreVia.VisualElem.ITraceMgrPacket traceMgrPacket, PELTELOR.ElreVia.VisualElem.IVisualElem element);
+        void Initialize(int iProjectHandle, Guid gdApplication, Guid gdVisualization, ITraceMgrPacket traceMgrPacket, IVisualElem element);
     }
 }

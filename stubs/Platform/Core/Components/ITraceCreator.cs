@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface ITraceCreator
     {
         bool ShowCursor { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.INameGuidObject Trace { get; set; }
+        INameGuidObject Trace { get; set; }
 
-        System.Drawing.Rectangle Position { get; set; }
+        Rectangle Position { get; set; }
 
-        PELTELOR.ElreVia.VisualElem.IVisualElem CreateVisualElement(object instanceName);
+        IVisualElem CreateVisualElement(object instanceName);
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ITraceRecordList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.TraceObject.ITraceRecord>
+    public interface ITraceRecordList : IEnumerable<ITraceRecord>
     {
         void Clear();
         int Count { get; }
 
-        PELTELOR.ElreVia.TraceObject.ITraceRecord this[int nIndex] { get; set; }
+        ITraceRecord this[int nIndex] { get; set; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VarDeclObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IVarDeclaration2 : PELTELOR.ElreVia.VarDeclObject.IVarDeclaration
+    public interface IVarDeclaration2 : IVarDeclaration
     {
         string[] Pragmas { get; }
     }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VersionCompatibilityManager;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IVersionSelectionControl2 : PELTELOR.ElreVia.VersionCompatibilityManager.IVersionSelectionControl
+    public interface IVersionSelectionControl2 : IVersionSelectionControl
     {
         object Provider { get; }
     }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Core.PlugIns;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IVisualElemListItem2 : PELTELOR.ElreVia.Core.PlugIns.IVisualElemListItem
+    public interface IVisualElemListItem2 : IVisualElemListItem
     {
-        System.Drawing.Rectangle Position { get; set; }
+        Rectangle Position { get; set; }
 
         string Name { get; set; }
 
@@ -15,6 +18,6 @@ namespace PELTELOR.ElreVia.Core.Components
 
         string Index { get; set; }
 
-        System.Drawing.Bitmap Image { get; set; }
+        Bitmap Image { get; set; }
     }
 }

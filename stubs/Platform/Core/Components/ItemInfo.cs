@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class ItemInfo
     {
-        public ItemInfo(string localInstancePath, string stInfo, PELTELOR.ElreVia.Core.LanguageModel.IType type, string stNamespace, bool bQualifiedOnly)
+        public ItemInfo(string localInstancePath, string stInfo, IType type, string stNamespace, bool bQualifiedOnly)
         {
         }
         public object LocalInstancePath { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; set; }
+        public IType Type { get; set; }
 
         public string Namespace { get; set; }
 

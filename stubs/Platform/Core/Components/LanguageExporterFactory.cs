@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class LanguageExporterFactory
     {
-        public static object CreateInstance(string stLibraryGuid, string stLang, string stDefaultLanguage, System.Collections.Generic.ICollection<PELTELOR.ElreVia.Core.Components.FullyQualifiedTextlistRow> allModelTexts)
+        public static object CreateInstance(string stLibraryGuid, string stLang, string stDefaultLanguage, ICollection<FullyQualifiedTextlistRow> allModelTexts)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

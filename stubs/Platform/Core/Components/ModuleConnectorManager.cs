@@ -1,24 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ProfinetIO.GSDML;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class ModuleConnectorManager
     {
-        public ModuleConnectorManager(object deviceBuilder, PELTELOR.ElreVia.ProfinetIO.GSDML.ISO15745Profile source)
+        public ModuleConnectorManager(object deviceBuilder, ISO15745Profile source)
         {
         }
-        public string CreateInterfaceName(PELTELOR.ElreVia.ProfinetIO.GSDML.ModuleItemT moduleItem)
+        public string CreateInterfaceName(ModuleItemT moduleItem)
         {
-            throw new System.NotImplementedException();
-        }
-
-        public PELTELOR.ElreVia.DeviceObject.IBuilderConnector3 CreateConnector(PELTELOR.ElreVia.Core.Components.IBuilderDevice moduleDevice, string iecIntfName, object adapter, System.Collections.Generic.List<PELTELOR.ElreVia.ProfinetIO.GSDML.ModuleItemT> possibleModules)
-        {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public string CreateMainInterfaceName(PELTELOR.ElreVia.ProfinetIO.GSDML.DeviceAccessPointItemT dapItem)
+        public IBuilderConnector3 CreateConnector(IBuilderDevice moduleDevice, string iecIntfName, object adapter, List<ModuleItemT> possibleModules)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
+        }
+
+        public string CreateMainInterfaceName(DeviceAccessPointItemT dapItem)
+        {
+            throw new NotImplementedException();
         }
     }
 }

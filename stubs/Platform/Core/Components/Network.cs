@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class Network
@@ -6,9 +9,9 @@ namespace PELTELOR.ElreVia.Core.Components
         public Network()
         {
         }
-        public void GetImplementationSnippetFromIL(PELTELOR.ElreVia.Utilities.LStringBuilder sb, bool arg1, bool arg2)
+        public void GetImplementationSnippetFromIL(LStringBuilder sb, bool arg1, bool arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

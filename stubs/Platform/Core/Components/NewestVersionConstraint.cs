@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class NewestVersionConstraint
@@ -6,9 +9,9 @@ namespace PELTELOR.ElreVia.Core.Components
         public NewestVersionConstraint()
         {
         }
-        public System.Version FindVersionFast(System.Collections.Generic.IEnumerable<System.Version> versions)
+        public Version FindVersionFast(IEnumerable<Version> versions)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class OldestAfterVersionConstraint : PELTELOR.ElreVia.Core.Components.VersionConstraint
+    public class OldestAfterVersionConstraint : VersionConstraint
     {
-        public OldestAfterVersionConstraint(System.Version minimumVersion)
+        public OldestAfterVersionConstraint(Version minimumVersion)
         {
         }
     }

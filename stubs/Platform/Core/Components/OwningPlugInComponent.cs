@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class OwningPlugInComponent
     {
-        public PELTELOR.ElreVia.Core.Components.IPlugInName PlugInName { get; set; }
+        public IPlugInName PlugInName { get; set; }
     }
 }

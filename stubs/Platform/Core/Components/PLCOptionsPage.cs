@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class PLCOptionsPage
@@ -6,16 +9,16 @@ namespace PELTELOR.ElreVia.Core.Components
         public PLCOptionsPage()
         {
         }
-        public PELTELOR.ElreVia.DeviceEditor.IDeviceEditorFrame DeviceEditorFrame { get; set; }
+        public IDeviceEditorFrame DeviceEditorFrame { get; set; }
 
         public void Reload()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(PELTELOR.ElreVia.Core.Components.ICommunicationEditor arg0)
+        public void Initialize(ICommunicationEditor arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

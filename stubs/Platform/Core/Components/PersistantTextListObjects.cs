@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class PersistantTextListObjects
     {
-        public System.Collections.Generic.ICollection<PELTELOR.ElreVia.Core.Components.FullyQualifiedTextlistRow> GetAllTexts(string stLang)
+        public ICollection<FullyQualifiedTextlistRow> GetAllTexts(string stLang)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.IEnumerable<string> GetLanguages()
+        public IEnumerable<string> GetLanguages()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,60 +1,63 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class PlugInCache
     {
-        public PELTELOR.ElreVia.Core.Components.PlugInInformation GetPlugInInformation(PELTELOR.ElreVia.Core.Components.PlugInName name)
+        public PlugInInformation GetPlugInInformation(PlugInName name)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.IEnumerable<System.Version> GetPlugInVersionsFast(System.Guid pluginGuid)
+        public IEnumerable<Version> GetPlugInVersionsFast(Guid pluginGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.IEnumerable<System.Guid> GetTypesFast(string fullName, PELTELOR.ElreVia.Core.Components.NewestVersionConstraint arg1)
+        public IEnumerable<Guid> GetTypesFast(string fullName, NewestVersionConstraint arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public System.Guid[] GetTypes(string fullName, object arg1)
+        public Guid[] GetTypes(string fullName, object arg1)
         {
-            throw new System.NotImplementedException();
-        }
-
-        public System.Collections.Generic.IEnumerable<System.Guid> GetPlugInsFast()
-        {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.IEnumerable<System.Guid> GetTypesFast(string fullName)
+        public IEnumerable<Guid> GetPlugInsFast()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.Components.TypeInformation GetTypeInformation(System.Guid aUTHORING_GUID, PELTELOR.ElreVia.Core.Components.NewestVersionConstraint arg1)
+        public IEnumerable<Guid> GetTypesFast(string fullName)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Guid[] GetTypes()
+        public TypeInformation GetTypeInformation(Guid aUTHORING_GUID, NewestVersionConstraint arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Guid[] GetPlugIns()
+        public Guid[] GetTypes()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Guid[] GetTypesFast()
+        public Guid[] GetPlugIns()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.IEnumerable<System.Version> GetPlugInVersions(System.Guid plugInGuid)
+        public Guid[] GetTypesFast()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
+        }
+
+        public IEnumerable<Version> GetPlugInVersions(Guid plugInGuid)
+        {
+            throw new NotImplementedException();
         }
     }
 }

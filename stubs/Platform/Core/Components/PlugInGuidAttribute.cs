@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Reflection;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class PlugInGuidAttribute
     {
-        public static PELTELOR.ElreVia.Core.Components.IFromAssembly FromAssembly(System.Reflection.Assembly arg0)
+        public static IFromAssembly FromAssembly(Assembly arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public System.Guid Guid { get; set; }
+        public Guid Guid { get; set; }
     }
 }

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class PlugInInformation
@@ -7,9 +11,9 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public string Title { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Components.TypeInformation> TypeInfosFast { get; set; }
+        public IEnumerable<TypeInformation> TypeInfosFast { get; set; }
 
-        public PELTELOR.ElreVia.Core.Components.TypeInformation[] TypeInfos { get; set; }
+        public TypeInformation[] TypeInfos { get; set; }
 
         public string Company { get; set; }
 
@@ -21,10 +25,10 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public object[] LicenseProtectionData { get; set; }
 
-        public string CalculateChecksum(PELTELOR.ElreVia.Core.Components.CalculateChecksumFlags cALCULATE_CHECKSUM_FLAGS)
+        public string CalculateChecksum(CalculateChecksumFlags cALCULATE_CHECKSUM_FLAGS)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public System.Collections.Generic.IEnumerable<System.Globalization.CultureInfo> CulturesFast { get; set; }
+        public IEnumerable<CultureInfo> CulturesFast { get; set; }
     }
 }

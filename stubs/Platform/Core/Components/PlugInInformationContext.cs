@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class PlugInInformationContext
     {
-        public PELTELOR.ElreVia.Core.Components.IPlugInInformation PlugInInformation { get; set; }
+        public IPlugInInformation PlugInInformation { get; set; }
     }
 }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class PlugInName
     {
-        public PlugInName(System.Guid pluginGuid, System.Version version)
+        public PlugInName(Guid pluginGuid, Version version)
         {
         }
-        public System.Version Version { get; set; }
+        public Version Version { get; set; }
 
-        public System.Guid Guid { get; set; }
+        public Guid Guid { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class PluggableModule
@@ -12,11 +14,11 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public bool bVendorCodeSpecified { get; set; }
 
-        public System.Collections.Generic.IList<int> _listFixedSlots { get; set; }
+        public IList<int> _listFixedSlots { get; set; }
 
-        public System.Collections.Generic.IList<int> _listAllowedSlots { get; set; }
+        public IList<int> _listAllowedSlots { get; set; }
 
-        public System.Collections.Generic.IEnumerable<int> _listUsedSlots { get; set; }
+        public IEnumerable<int> _listUsedSlots { get; set; }
 
         public string stModuleRefId { get; set; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class PostInstallActionProgressEventArgs : System.EventArgs
+    public class PostInstallActionProgressEventArgs : EventArgs
     {
         public PostInstallActionProgressEventArgs(string stCurrentComponent, int nFinishedComponents, int nTotalComponents, string stCurrentAction, int nFinishedActions, int nTotalActions)
         {

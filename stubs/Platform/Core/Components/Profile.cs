@@ -1,59 +1,63 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class Profile
     {
-        public static PELTELOR.ElreVia.Core.Components.Profile FromFile(string extractedLocalPath)
+        public static Profile FromFile(string extractedLocalPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.Components.Profile FromStream(System.IO.FileStream fs)
+        public static Profile FromStream(FileStream fs)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public Profile()
         {
         }
-        public PELTELOR.ElreVia.Core.Components.VersionConstraint GetVersionConstraint(System.Guid entry)
+        public VersionConstraint GetVersionConstraint(Guid entry)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.IEnumerable<System.Guid> GetEntries()
+        public IEnumerable<Guid> GetEntries()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddControlledExtension(string stOriginator, System.Guid pluginGuid, System.Version pluginVersion)
+        public void AddControlledExtension(string stOriginator, Guid pluginGuid, Version pluginVersion)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetVersionConstraint(System.Guid plugInGuid, object svnRequirement)
+        public void SetVersionConstraint(Guid plugInGuid, object svnRequirement)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetExtension(System.Guid plugInGuid, bool arg1)
+        public void SetExtension(Guid plugInGuid, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool HasExtensions()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void RemoveControlledExtension(string stOriginator, System.Guid plugInGuid)
+        public void RemoveControlledExtension(string stOriginator, Guid plugInGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Version GetControlledExtension(string stOriginator, System.Guid plugInGuid)
+        public Version GetControlledExtension(string stOriginator, Guid plugInGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class ProjectUpdate
     {
-        public static void AddBeforeUpdateDeviceAction(int arg0, string arg1, System.Action<int, System.Guid> fixCpuParameters)
+        public static void AddBeforeUpdateDeviceAction(int arg0, string arg1, Action<int, Guid> fixCpuParameters)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class PropertyHelper
     {
-        public static PELTELOR.ElreVia.Controls.Controls.IPropertyItem CreatePropertyItem()
+        public static IPropertyItem CreatePropertyItem()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Controls.Controls.IPropertyNode CreatePropertyNode()
+        public static IPropertyNode CreatePropertyNode()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

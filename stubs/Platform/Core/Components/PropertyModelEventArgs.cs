@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class PropertyModelEventArgs : System.EventArgs
+    public class PropertyModelEventArgs : EventArgs
     {
-        public System.Collections.ArrayList Values { get; set; }
+        public ArrayList Values { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.IPropertyNode[] PropertyNodes { get; set; }
+        public IPropertyNode[] PropertyNodes { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class SFCAttribute
@@ -6,8 +8,8 @@ namespace PELTELOR.ElreVia.Core.Components
         public SFCAttribute()
         {
         }
-        public PELTELOR.ElreVia.Core.Components.IEnumValue Value { get; set; }
+        public IEnumValue Value { get; set; }
 
-        public System.Guid AttributeId { get; set; }
+        public Guid AttributeId { get; set; }
     }
 }

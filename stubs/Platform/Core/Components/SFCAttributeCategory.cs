@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class SFCAttributeCategory
@@ -6,14 +8,14 @@ namespace PELTELOR.ElreVia.Core.Components
         public SFCAttributeCategory()
         {
         }
-        public System.Guid Factory { get; set; }
+        public Guid Factory { get; set; }
 
-        public System.Guid ParentCategory { get; set; }
+        public Guid ParentCategory { get; set; }
 
         public string Description { get; set; }
 
         public string Identifier { get; set; }
 
-        public System.Guid Id { get; set; }
+        public Guid Id { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class SFCAttributeDescription
@@ -18,8 +20,8 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public string Identifier { get; set; }
 
-        public System.Guid ParentCategory { get; set; }
+        public Guid ParentCategory { get; set; }
 
-        public System.Guid Id { get; set; }
+        public Guid Id { get; set; }
     }
 }

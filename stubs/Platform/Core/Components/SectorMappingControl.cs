@@ -1,51 +1,56 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class SectorMappingControl : System.Windows.Forms.Control
+    public class SectorMappingControl : Control
     {
-        public SectorMappingControl(PELTELOR.ElreVia.DeviceEditor.IDeviceEditorFrame deviceEditorFrame)
+        public SectorMappingControl(IDeviceEditorFrame deviceEditorFrame)
         {
         }
-        public System.Collections.Generic.IList<System.Windows.Forms.Control> OnlineModeExcludeList { get; set; }
+        public IList<Control> OnlineModeExcludeList { get; set; }
 
         public void Dispose()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool CanSelectPosition(long position, int length)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SelectPosition(long nPosition, int nLength)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void ExecuteStandardCommand(System.Guid commandGuid)
+        public void ExecuteStandardCommand(Guid commandGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool CanExecuteStandardCommand(System.Guid commandGuid)
+        public bool CanExecuteStandardCommand(Guid commandGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Save()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Reload()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void UpdateOnlineMode(bool value)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class Sercos3Device : PELTELOR.ElreVia.Core.Components.Sercos3Module
+    public class Sercos3Device : Sercos3Module
     {
         public Sercos3Device()
         {
@@ -16,7 +19,7 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public string strVendorCode { get; set; }
 
-        public System.Collections.Generic.IList<object> liSubDevices { get; set; }
+        public IList<object> liSubDevices { get; set; }
 
         public string strProductCode { get; set; }
 
@@ -24,13 +27,13 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public string strFilename { get; set; }
 
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Components.Sercos3Module> _modules { get; set; }
+        public IList<Sercos3Module> _modules { get; set; }
 
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Components.Sercos3LogicalDevice> LogicalDevices { get; set; }
+        public IList<Sercos3LogicalDevice> LogicalDevices { get; set; }
 
         public bool bHasModuleDiagnosis { get; set; }
 
-        public System.Collections.Generic.IList<object> liScpTypes { get; set; }
+        public IList<object> liScpTypes { get; set; }
 
         public ushort usRevision { get; set; }
 
@@ -60,7 +63,7 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public string strProductRevisionNo { get; set; }
 
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Components.Sercos3Device> liDependentDevices { get; set; }
+        public IList<Sercos3Device> liDependentDevices { get; set; }
 
         public string strModulIndex { get; set; }
 
@@ -78,7 +81,7 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public string GetDeviceIdString()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

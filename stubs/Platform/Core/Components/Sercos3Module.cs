@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class Sercos3Module
@@ -6,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.Components
         public Sercos3Module()
         {
         }
-        public System.Collections.Generic.IList<object> _ParamsPhase2 { get; set; }
+        public IList<object> _ParamsPhase2 { get; set; }
 
         public object _FunctionsGroups { get; set; }
 
@@ -16,11 +19,11 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public ulong uiModulTypeCodeSoll { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef strInterface { get; set; }
+        public IBuilderStringRef strInterface { get; set; }
 
         public string ModuleRefId { get; set; }
 
-        public PELTELOR.ElreVia.Core.Components.IModul Modul { get; set; }
+        public IModul Modul { get; set; }
 
         public string strModuleName { get; set; }
 

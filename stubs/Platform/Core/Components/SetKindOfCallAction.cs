@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class SetKindOfCallAction
     {
-        public SetKindOfCallAction(object host, long boxId, PELTELOR.ElreVia.CFCObject.KindOfCall kindOfCall)
+        public SetKindOfCallAction(object host, long boxId, KindOfCall kindOfCall)
         {
         }
     }

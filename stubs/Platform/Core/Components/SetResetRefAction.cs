@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class SetResetRefAction
     {
-        public SetResetRefAction(object host, long itemId, PELTELOR.ElreVia.CFCObject.SetResetRef setResetRef)
+        public SetResetRefAction(object host, long itemId, SetResetRef setResetRef)
         {
         }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class ShellLink
     {
-        public static PELTELOR.ElreVia.Core.Components.ILinkDisplayMode LinkDisplayMode { get; set; }
+        public static ILinkDisplayMode LinkDisplayMode { get; set; }
 
         public ShellLink()
         {
@@ -22,7 +24,7 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public void Save(string stStartMenuFile)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

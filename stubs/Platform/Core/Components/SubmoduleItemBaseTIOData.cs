@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class SubmoduleItemBaseTIOData
     {
-        public PELTELOR.ElreVia.Core.Components.IOutput Output { get; set; }
+        public IOutput Output { get; set; }
 
         public PELTELOR.ElreVia.NWLObject.IInput Input { get; set; }
         public object F_IO_StructureDescVersion { get; set; }

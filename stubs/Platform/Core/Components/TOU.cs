@@ -1,40 +1,43 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class TOU
     {
         public static object ParseExpression(string stExp)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public static bool IsPointerDeref(string stVariableName, out string stIsBitAccess)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.Collections.Generic.IEnumerable<string> GetPointerDerefs(object stVariableName)
+        public static IEnumerable<string> GetPointerDerefs(object stVariableName)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static bool ContainsPointerDeref(string stVariableName)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static string Conjunction(System.Collections.Generic.List<string> conds)
+        public static string Conjunction(List<string> conds)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static System.Collections.Generic.List<string> GetRecordGuards(object stCondition, object variableList, System.Version arg2)
+        public static List<string> GetRecordGuards(object stCondition, object variableList, Version arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.IECExprInfo GetIECExprInfo(object stVariableName, object parentObjectGuid)
+        public static IECExprInfo GetIECExprInfo(object stVariableName, object parentObjectGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

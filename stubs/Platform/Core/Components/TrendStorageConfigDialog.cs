@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.TrendRecordingObjects;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class TrendStorageConfigDialog
     {
-        public TrendStorageConfigDialog(PELTELOR.ElreVia.TrendRecordingObjects.ITrendRecordingObject2 trendRecordingObject)
+        public TrendStorageConfigDialog(ITrendRecordingObject2 trendRecordingObject)
         {
         }
-        public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.IWin32Window owner)
+        public DialogResult ShowDialog(IWin32Window owner)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

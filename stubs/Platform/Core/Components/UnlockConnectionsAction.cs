@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class UnlockConnectionsAction
     {
-        public UnlockConnectionsAction(object host, PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.CFCObject.ICFCRoutingConnection2> unlockedConnections)
+        public UnlockConnectionsAction(object host, LList<ICFCRoutingConnection2> unlockedConnections)
         {
         }
     }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class VersionConstraint
     {
-        public System.Version FindVersionFast(object versions)
+        public Version FindVersionFast(object versions)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class WpfFormWrapper
     {
-        public WpfFormWrapper(PELTELOR.ElreVia.Core.Components.WpfUCWrapper wpfUcWrapper)
+        public WpfFormWrapper(WpfUCWrapper wpfUcWrapper)
         {
         }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class WpfUCWrapper
     {
-        public WpfUCWrapper(object arg0, System.Drawing.Icon smallIcon, object wizardName, string arg3)
+        public WpfUCWrapper(object arg0, Icon smallIcon, object wizardName, string arg3)
         {
         }
     }

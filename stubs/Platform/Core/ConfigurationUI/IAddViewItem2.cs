@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.ConfigurationUI
 {
-    public interface IAddViewItem2 : PELTELOR.ElreVia.Core.ConfigurationUI.IAddViewItem
+    public interface IAddViewItem2 : IAddViewItem
     {
     }
 }

@@ -1,29 +1,34 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Net;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
     public class AddDeviceForm
     {
-        public AddDeviceForm(System.Windows.Forms.UserControl arg0)
+        public AddDeviceForm(UserControl arg0)
         {
         }
         public ushort PortNumber { get; set; }
 
-        public System.Net.IPAddress IpAddress { get; set; }
+        public IPAddress IpAddress { get; set; }
 
-        public PELTELOR.ElreVia.Core.Device.DeviceTrackingMode TrackingMode { get; set; }
+        public DeviceTrackingMode TrackingMode { get; set; }
 
         public string SystemAddress { get; set; }
 
         public string DeviceName { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(object arg0)
+        public DialogResult ShowDialog(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel networkModel, PELTELOR.ElreVia.Core.NetworkNode selectedNetworkNode)
+        public void Initialize(AbstractTreeTableModel networkModel, NetworkNode selectedNetworkNode)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

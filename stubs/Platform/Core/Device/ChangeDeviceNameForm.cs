@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
     public class ChangeDeviceNameForm
@@ -6,18 +9,18 @@ namespace PELTELOR.ElreVia.Core.Device
         public ChangeDeviceNameForm()
         {
         }
-        public PELTELOR.ElreVia.Core.NetworkNode NetworkNode { get; set; }
+        public NetworkNode NetworkNode { get; set; }
 
         public string NewName { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(object arg0)
+        public DialogResult ShowDialog(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Initialize(object stOldDeviceName)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

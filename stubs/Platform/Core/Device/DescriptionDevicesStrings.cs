@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
     public class DescriptionDevicesStrings
@@ -6,7 +8,7 @@ namespace PELTELOR.ElreVia.Core.Device
         public DescriptionDevicesStrings()
         {
         }
-        public System.Collections.Generic.IList<object> dictLanguages { get; set; }
+        public IList<object> dictLanguages { get; set; }
 
         public string stNamespace { get; set; }
     }

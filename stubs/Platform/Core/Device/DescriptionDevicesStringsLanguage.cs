@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
     public class DescriptionDevicesStringsLanguage
@@ -6,7 +8,7 @@ namespace PELTELOR.ElreVia.Core.Device
         public DescriptionDevicesStringsLanguage()
         {
         }
-        public System.Collections.Generic.IList<object> dictLanguageStrings { get; set; }
+        public IList<object> dictLanguageStrings { get; set; }
 
         public string stLanguage { get; set; }
     }

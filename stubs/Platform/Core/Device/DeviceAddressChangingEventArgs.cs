@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public class DeviceAddressChangingEventArgs : System.EventArgs
+    public class DeviceAddressChangingEventArgs : EventArgs
     {
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
 
         public object DeviceAddress { get; set; }
     }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
     public class DeviceCache
@@ -6,29 +9,29 @@ namespace PELTELOR.ElreVia.Core.Device
         public DeviceCache()
         {
         }
-        public void AddDevice(PELTELOR.ElreVia.DeviceObject.IDeviceDescription tmpDevDesc, object curSrc)
+        public void AddDevice(IDeviceDescription tmpDevDesc, object curSrc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.DeviceObject.IDeviceDescription GetDevice(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceIdentification, out object curSrc)
+        public IDeviceDescription GetDevice(IDeviceIdentification deviceIdentification, out object curSrc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.DeviceObject.IDeviceCollection GetDevices()
+        public IDeviceCollection GetDevices()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.DeviceObject.IDeviceCollection GetDevices(object source)
+        public IDeviceCollection GetDevices(object source)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void RemoveDevice(PELTELOR.ElreVia.Core.Device.IDeviceIdentification device, object src)
+        public void RemoveDevice(IDeviceIdentification device, object src)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

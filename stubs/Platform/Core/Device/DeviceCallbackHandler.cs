@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public delegate void DeviceCallbackHandler(PELTELOR.ElreVia.Core.Online.ITargetDescription devDesc, PELTELOR.ElreVia.Core.GatewayNetworkNode gwNode);
+    public delegate void DeviceCallbackHandler(ITargetDescription devDesc, GatewayNetworkNode gwNode);
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public class DeviceRepositoryCancelEventArgs : System.EventArgs
+    public class DeviceRepositoryCancelEventArgs : EventArgs
     {
-        public DeviceRepositoryCancelEventArgs(PELTELOR.ElreVia.VisualElemRepository.IRepositorySource src, PELTELOR.ElreVia.Core.Device.IDeviceIdentification devId)
+        public DeviceRepositoryCancelEventArgs(IRepositorySource src, IDeviceIdentification devId)
         {
         }
-        public System.Exception Exception { get; set; }
+        public Exception Exception { get; set; }
     }
 }

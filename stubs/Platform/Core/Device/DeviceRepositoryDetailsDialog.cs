@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
     public class DeviceRepositoryDetailsDialog
@@ -6,14 +10,14 @@ namespace PELTELOR.ElreVia.Core.Device
         public DeviceRepositoryDetailsDialog()
         {
         }
-        public void ShowDialog(System.Windows.Forms.Form arg0)
+        public void ShowDialog(Form arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(PELTELOR.ElreVia.DeviceObject.IDeviceDescription description, bool arg1)
+        public void Initialize(IDeviceDescription description, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
     public interface ICustomDeviceScanner
     {
-        void ScanDevice(PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj);
+        void ScanDevice(IDeviceObject devObj);
     }
 }

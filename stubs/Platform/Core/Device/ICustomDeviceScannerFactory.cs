@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
     public interface ICustomDeviceScannerFactory
     {
-        PELTELOR.ElreVia.Core.Device.ICustomDeviceScanner CreateDeviceScanner(PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj);
+        ICustomDeviceScanner CreateDeviceScanner(IDeviceObject devObj);
     }
 }

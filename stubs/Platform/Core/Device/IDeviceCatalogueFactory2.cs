@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IDeviceCatalogueFactory2 : PELTELOR.ElreVia.Core.IDeviceCatalogueFactory
+    public interface IDeviceCatalogueFactory2 : IDeviceCatalogueFactory
     {
-        bool Match(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos, PELTELOR.ElreVia.DeviceObject.IDeviceDescription device, object source, ref bool bSkipDevice, PELTELOR.ElreVia.Core.Device.AddDeviceContext addDeviceContext);
+        bool Match(IMetaObjectStub mos, IDeviceDescription device, object source, ref bool bSkipDevice, AddDeviceContext addDeviceContext);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
     public interface IDeviceCategoryFilterFactory
     {
-        bool Match(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos, System.Guid typeGuid, out bool bSkip, PELTELOR.ElreVia.Core.Device.AddDeviceContext addDeviceContext);
+        bool Match(IMetaObjectStub mos, Guid typeGuid, out bool bSkip, AddDeviceContext addDeviceContext);
     }
 }

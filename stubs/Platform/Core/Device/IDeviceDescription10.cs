@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IDeviceDescription10 : PELTELOR.ElreVia.Core.Device.IDeviceDescription9
+    public interface IDeviceDescription10 : IDeviceDescription9
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IDeviceDescription11 : PELTELOR.ElreVia.Core.Device.IDeviceDescription10
+    public interface IDeviceDescription11 : IDeviceDescription10
     {
     }
 }

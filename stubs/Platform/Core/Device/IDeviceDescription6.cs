@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IDeviceDescription6 : PELTELOR.ElreVia.DeviceObject.IDeviceDescription5
+    public interface IDeviceDescription6 : IDeviceDescription5
     {
-        PELTELOR.ElreVia.DeviceObject.IDeviceInfo DeviceInfo { get; }
+        IDeviceInfo DeviceInfo { get; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IDeviceDescription9 : PELTELOR.ElreVia.DeviceObject.IDeviceDescription8
+    public interface IDeviceDescription9 : IDeviceDescription8
     {
     }
 }

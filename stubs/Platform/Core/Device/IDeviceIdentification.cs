@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IDeviceIdentification : PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo
+    public interface IDeviceIdentification : IDeviceManagerInfo
     {
         string Id { get; }
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IDeviceInfo4 : PELTELOR.ElreVia.Core.IDeviceInfo3
+    public interface IDeviceInfo4 : IDeviceInfo3
     {
     }
 }

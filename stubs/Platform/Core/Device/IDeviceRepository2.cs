@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IDeviceRepository2 : PELTELOR.ElreVia.DeviceObject.IDeviceRepository
+    public interface IDeviceRepository2 : IDeviceRepository
     {
-        PELTELOR.ElreVia.Core.IRepositorySourceCollection Sources { get; }
+        IRepositorySourceCollection Sources { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IDeviceDescription> GetAllDevices(object repositorySource);
+        IEnumerable<IDeviceDescription> GetAllDevices(object repositorySource);
     }
 }

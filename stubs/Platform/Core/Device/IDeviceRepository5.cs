@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IDeviceRepository5 : PELTELOR.ElreVia.Core.IDeviceRepository4
+    public interface IDeviceRepository5 : IDeviceRepository4
     {
     }
 }

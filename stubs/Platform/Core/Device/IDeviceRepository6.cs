@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IDeviceRepository6 : PELTELOR.ElreVia.Core.Device.IDeviceRepository5
+    public interface IDeviceRepository6 : IDeviceRepository5
     {
     }
 }

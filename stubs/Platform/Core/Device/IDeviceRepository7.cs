@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IDeviceRepository7 : PELTELOR.ElreVia.Core.Device.IDeviceRepository6
+    public interface IDeviceRepository7 : IDeviceRepository6
     {
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Device
 {
     public interface IDeviceResolver
     {
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification GetDeviceIdentification(string fullName);
+        IDeviceIdentification GetDeviceIdentification(string fullName);
     }
 }

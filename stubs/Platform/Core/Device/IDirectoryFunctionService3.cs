@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.CommonIcons;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IDirectoryFunctionService3 : PELTELOR.ElreVia.CommonIcons.IDirectoryFunctionService2
+    public interface IDirectoryFunctionService3 : IDirectoryFunctionService2
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IModuleIdentification : PELTELOR.ElreVia.Core.Device.IDeviceIdentification
+    public interface IModuleIdentification : IDeviceIdentification
     {
         string ModuleId { get; }
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IProvideDeviceCredentialsArgs2 : PELTELOR.ElreVia.Core.Device.IProvideDeviceCredentialsArgs
+    public interface IProvideDeviceCredentialsArgs2 : IProvideDeviceCredentialsArgs
     {
     }
 }

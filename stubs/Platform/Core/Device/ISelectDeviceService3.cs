@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface ISelectDeviceService3 : PELTELOR.ElreVia.Core.Device.ISelectDeviceService2
+    public interface ISelectDeviceService3 : ISelectDeviceService2
     {
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+using System.Xml;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
     public class LogicalDevice
     {
-        public LogicalDevice(System.Xml.XmlReader reader)
+        public LogicalDevice(XmlReader reader)
         {
         }
-        public System.Collections.IEnumerable MatchingDevices { get; set; }
+        public IEnumerable MatchingDevices { get; set; }
     }
 }

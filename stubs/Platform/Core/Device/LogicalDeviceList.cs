@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Device
 {
     public class LogicalDeviceList
@@ -8,9 +10,9 @@ namespace PELTELOR.ElreVia.Core.Device
         }
         public int Count { get; set; }
 
-        public void Add(PELTELOR.ElreVia.Core.Device.LogicalDevice arg0)
+        public void Add(LogicalDevice arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

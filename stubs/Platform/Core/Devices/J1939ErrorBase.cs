@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Devices
 {
     public class J1939ErrorBase
@@ -9,13 +11,13 @@ namespace PELTELOR.ElreVia.Core.Devices
 
         public virtual string Text { get; set; }
 
-        public PELTELOR.ElreVia.Core.Devices.IMessagePositionHelper MessagePositionHelper { get; set; }
+        public IMessagePositionHelper MessagePositionHelper { get; set; }
 
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
 
         public int ProjectHandle { get; set; }
 
-        protected J1939ErrorBase(int nProjectHandle, System.Guid objectGuid, bool bCompileMessage)
+        protected J1939ErrorBase(int nProjectHandle, Guid objectGuid, bool bCompileMessage)
         {
         }
     }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.External
 {
     public interface IFileReference
@@ -6,7 +8,7 @@ namespace PELTELOR.ElreVia.Core.External
         byte[] GetPhysicalData();
         string RelativePath { get; }
 
-        System.DateTime LastModification { get; }
+        DateTime LastModification { get; }
 
         int ProjectHandle { get; }
 

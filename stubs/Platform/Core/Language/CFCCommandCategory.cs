@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Language
 {
     public class CFCCommandCategory
     {
-        public static System.Guid TypeGuid { get; set; }
+        public static Guid TypeGuid { get; set; }
     }
 }

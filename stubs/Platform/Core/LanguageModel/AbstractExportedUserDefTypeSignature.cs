@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Messages;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class AbstractExportedUserDefTypeSignature
     {
         public System.Collections.IEnumerable ExportedExecutables { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.ISignature6 Signature { get; set; }
+        public ISignature6 Signature { get; set; }
 
         public System.Collections.IEnumerable ExportedMembers { get; set; }
 
@@ -15,9 +18,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public System.Collections.Generic.IList<object> ExportedVars { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.ICommentsAndAttributes CommentsAndAttributes { get; set; }
+        public ICommentsAndAttributes CommentsAndAttributes { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.IBaseSignature BaseSignature { get; set; }
+        public IBaseSignature BaseSignature { get; set; }
 
         public object TypeClass { get; set; }
 
@@ -33,13 +36,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public int ExportedMemberCount { get; set; }
 
-        public PELTELOR.ElreVia.Core.Messages.SymbolConfigMessageHandler Model { get; set; }
+        public SymbolConfigMessageHandler Model { get; set; }
 
         public bool SystemNameSpaceForced { get; set; }
 
         public object GetFullQualifiedInstanceIdentifier()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

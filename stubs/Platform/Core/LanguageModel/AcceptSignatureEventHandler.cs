@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public delegate object AcceptSignatureEventHandler(PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext pcc, PELTELOR.ElreVia.Core.LanguageModel.ISignature sign, PELTELOR.ElreVia.Core.LanguageModel.ISignature signParent, PELTELOR.ElreVia.Core.LanguageModel.ISignature signCurrent);
+    public delegate object AcceptSignatureEventHandler(IPreCompileContext pcc, ISignature sign, ISignature signParent, ISignature signCurrent);
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class AddLanguageModelEventArgs : System.EventArgs
+    public class AddLanguageModelEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelList LanguageModelList { get; set; }
+        public ILanguageModelList LanguageModelList { get; set; }
 
-        public System.Guid ApplicationGuid { get; set; }
+        public Guid ApplicationGuid { get; set; }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class CheckSRDO
@@ -6,28 +9,28 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public CheckSRDO(object srdo)
         {
         }
-        public System.Collections.Generic.SortedList<uint, System.Collections.Generic.List<object>> COBIDs { get; set; }
+        public SortedList<uint, List<object>> COBIDs { get; set; }
 
         public long BusCycleTime { get; set; }
 
         public object CheckSRVT()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object CheckSCT()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object CheckRefreshTime()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object CheckCOBID()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class CompileEventArgs : System.EventArgs
+    public class CompileEventArgs : EventArgs
     {
-        public System.Guid ApplicationGuid { get; set; }
+        public Guid ApplicationGuid { get; set; }
     }
 }

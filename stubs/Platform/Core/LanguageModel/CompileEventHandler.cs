@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public delegate void CompileEventHandler(object sender, PELTELOR.ElreVia.Core.LanguageModel.CompileEventArgs e);
+    public delegate void CompileEventHandler(object sender, CompileEventArgs e);
 }

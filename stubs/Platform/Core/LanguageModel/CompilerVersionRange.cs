@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class CompilerVersionRange
@@ -12,6 +14,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public CompilerVersionRange(object compilerVersion, object arg1)
         {
         }
-        public System.Version FromVersion { get; set; }
+        public Version FromVersion { get; set; }
     }
 }

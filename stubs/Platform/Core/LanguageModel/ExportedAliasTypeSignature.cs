@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Messages;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class ExportedAliasTypeSignature : PELTELOR.ElreVia.Core.LanguageModel.ExportedSignatureWithBaseType
+    public class ExportedAliasTypeSignature : ExportedSignatureWithBaseType
     {
-        public ExportedAliasTypeSignature(PELTELOR.ElreVia.Core.Messages.SymbolConfigMessageHandler arg0, PELTELOR.ElreVia.Core.LanguageModel.IType compiledType, PELTELOR.ElreVia.Core.LanguageModel.ISignature6 signature, PELTELOR.ElreVia.Core.LanguageModel.ISignature contextSignature)
+        public ExportedAliasTypeSignature(SymbolConfigMessageHandler arg0, IType compiledType, ISignature6 signature, ISignature contextSignature)
         {
         }
-        public PELTELOR.ElreVia.Core.LanguageModel.IBaseSignature BaseSignature { get; set; }
+        public IBaseSignature BaseSignature { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.ICommentsAndAttributes CommentsAndAttributes { get; set; }
+        public ICommentsAndAttributes CommentsAndAttributes { get; set; }
 
         public string Name { get; set; }
 
@@ -18,7 +21,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public object GetFullQualifiedInstanceIdentifier()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,20 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Messages;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class ExportedExecutableSignature : PELTELOR.ElreVia.Core.LanguageModel.AbstractExportedUserDefTypeSignature
+    public class ExportedExecutableSignature : AbstractExportedUserDefTypeSignature
     {
-        public ExportedExecutableSignature(PELTELOR.ElreVia.Core.Messages.SymbolConfigMessageHandler model, PELTELOR.ElreVia.Core.LanguageModel.ISignature6 arg1, object arg2, string name)
+        public ExportedExecutableSignature(SymbolConfigMessageHandler model, ISignature6 arg1, object arg2, string name)
         {
         }
         public System.Collections.IEnumerable ExportedMembers { get; set; }
 
         public object CommentsAndAttributes { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.IBaseSignature BaseSignature { get; set; }
+        public IBaseSignature BaseSignature { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.IContainingSignature ContainingSignature { get; set; }
+        public IContainingSignature ContainingSignature { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; set; }
+        public ISignature Signature { get; set; }
 
         public object TypeClass { get; set; }
 
@@ -48,17 +51,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public void SetCallableIndex(object count)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void EnsureMembersAndSubTypes()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetFullQualifiedInstanceIdentifier()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class ExportedSignatureWithBaseType
@@ -11,15 +14,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public virtual void Visit(object visitor) { }
 
-        public virtual void CalculateSortOrderRank(System.Collections.Generic.HashSet<object> cycleDetector) { }
+        public virtual void CalculateSortOrderRank(HashSet<object> cycleDetector) { }
 
-        public virtual string GetFullQualifiedInstanceIdentifier(string stGetSetPrefix = null) { throw new System.NotImplementedException(); }
+        public virtual string GetFullQualifiedInstanceIdentifier(string stGetSetPrefix = null) { throw new NotImplementedException(); }
 
         public virtual object EffectiveType { get; set; }
 
-        public virtual void CheckTypeRecursively(System.Collections.Generic.HashSet<object> usedTypes) { }
+        public virtual void CheckTypeRecursively(HashSet<object> usedTypes) { }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.IBaseSignature BaseSignature { get; set; }
+        public IBaseSignature BaseSignature { get; set; }
 
         public PELTELOR.ElreVia.Core.Objects.IModel Model { get; set; }
 
@@ -33,33 +36,33 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public int _sortOrderRank { get; set; }
 
-        protected ExportedSignatureWithBaseType(object model, PELTELOR.ElreVia.Core.LanguageModel.IType compilerType, PELTELOR.ElreVia.Core.LanguageModel.ISignature contextSignature, string arg3, object arg4)
+        protected ExportedSignatureWithBaseType(object model, IType compilerType, ISignature contextSignature, string arg3, object arg4)
         {
         }
 
-        protected ExportedSignatureWithBaseType(object model, PELTELOR.ElreVia.Core.LanguageModel.IType compilerType, PELTELOR.ElreVia.Core.LanguageModel.ISignature contextSignature, object arg3)
+        protected ExportedSignatureWithBaseType(object model, IType compilerType, ISignature contextSignature, object arg3)
         {
         }
 
         public void EnsureMembersAndSubTypes()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        protected ExportedSignatureWithBaseType(object model, PELTELOR.ElreVia.Core.LanguageModel.IType type, PELTELOR.ElreVia.Core.LanguageModel.ISignature contextSignature, PELTELOR.ElreVia.Core.LanguageModel.IType arg3, object arg4, object orgName, PELTELOR.ElreVia.Core.LanguageModel.TypeClass eNUM)
+        protected ExportedSignatureWithBaseType(object model, IType type, ISignature contextSignature, IType arg3, object arg4, object orgName, TypeClass eNUM)
         {
         }
 
-        protected ExportedSignatureWithBaseType(object model, PELTELOR.ElreVia.Core.LanguageModel.IType compilerType, PELTELOR.ElreVia.Core.LanguageModel.ISignature contextSignature, PELTELOR.ElreVia.Core.LanguageModel.IType baseType, object arg4, string stName)
+        protected ExportedSignatureWithBaseType(object model, IType compilerType, ISignature contextSignature, IType baseType, object arg4, string stName)
         {
         }
-        public PELTELOR.ElreVia.Core.LanguageModel.IBaseType BaseType { get; set; }
+        public IBaseType BaseType { get; set; }
 
         public string InstanceBaseName { get; set; }
 
         public object NativeSize { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.ICommentsAndAttributes CommentsAndAttributes { get; set; }
+        public ICommentsAndAttributes CommentsAndAttributes { get; set; }
         protected ExportedSignatureWithBaseType()
         {
         }

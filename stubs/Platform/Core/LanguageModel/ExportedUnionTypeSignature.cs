@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Messages;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class ExportedUnionTypeSignature : PELTELOR.ElreVia.Core.LanguageModel.AbstractExportedUserDefTypeSignature
+    public class ExportedUnionTypeSignature : AbstractExportedUserDefTypeSignature
     {
-        public ExportedUnionTypeSignature(PELTELOR.ElreVia.Core.Messages.SymbolConfigMessageHandler arg0, PELTELOR.ElreVia.Core.LanguageModel.ISignature6 signature)
+        public ExportedUnionTypeSignature(SymbolConfigMessageHandler arg0, ISignature6 signature)
         {
         }
         public int OutputSwapSize { get; set; }
@@ -18,7 +21,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public void EnsureMembersAndSubTypes()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Messages;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class ExportedUserDefTypeSignature : PELTELOR.ElreVia.Core.LanguageModel.AbstractExportedUserDefTypeSignature
+    public class ExportedUserDefTypeSignature : AbstractExportedUserDefTypeSignature
     {
-        public ExportedUserDefTypeSignature(PELTELOR.ElreVia.Core.Messages.SymbolConfigMessageHandler arg0, PELTELOR.ElreVia.Core.LanguageModel.ISignature6 signature)
+        public ExportedUserDefTypeSignature(SymbolConfigMessageHandler arg0, ISignature6 signature)
         {
         }
         public int OutputSwapSize { get; set; }
@@ -18,16 +21,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public System.Collections.IEnumerable ExportedExecutables { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; set; }
+        public ISignature Signature { get; set; }
 
         public void EnsureMembersAndSubTypes()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetFullQualifiedInstanceIdentifier()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

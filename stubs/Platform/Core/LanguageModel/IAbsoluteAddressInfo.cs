@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IAbsoluteAddressInfo : PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo
+    public interface IAbsoluteAddressInfo : IAddressInfo
     {
         byte BitOffset { get; }
 

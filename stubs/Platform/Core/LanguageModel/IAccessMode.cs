@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IAccessMode
     {
-        bool GetAccessMode(PELTELOR.ElreVia.Core.AccessModeFlags set);
+        bool GetAccessMode(AccessModeFlags set);
     }
 }

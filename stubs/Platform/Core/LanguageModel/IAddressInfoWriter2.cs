@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IAddressInfoWriter2 : PELTELOR.ElreVia.Core.LanguageModel.IAddressInfoWriter
+    public interface IAddressInfoWriter2 : IAddressInfoWriter
     {
-        bool WriteAddressInfo(PELTELOR.ElreVia.Core.Online.IComplexNodeWriter tagList, System.Version RuntimeVersion, bool bByteSupport, PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo addrInfo, int? nVarId, byte[] rawDataToWrite, ushort? usForceFlags, out string stErrorMsg);
+        bool WriteAddressInfo(IComplexNodeWriter tagList, Version RuntimeVersion, bool bByteSupport, IAddressInfo addrInfo, int? nVarId, byte[] rawDataToWrite, ushort? usForceFlags, out string stErrorMsg);
     }
 }

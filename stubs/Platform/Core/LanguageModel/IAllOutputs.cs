@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IAllOutputs
     {
-        object FirstOrDefault(System.Action<object> arg0);
+        object FirstOrDefault(Action<object> arg0);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IFirst First();
+        IFirst First();
 
         bool Any();
     }

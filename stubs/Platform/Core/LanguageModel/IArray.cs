@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter.VisualElem.TypeNode;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IArray
     {
         string BaseType { get; set; }
 
-        string GetObjectCast(PELTELOR.ElreVia.Core.LanguageModel.IConverterContext converterContext, PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter.VisualElem.TypeNode.TypeNodeTypeInformation arg1, string arg2);
+        string GetObjectCast(IConverterContext converterContext, TypeNodeTypeInformation arg1, string arg2);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IArrayAccessAddressInfo
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo> Indexes { get; }
+        IEnumerable<IAddressInfo> Indexes { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo Base { get; }
+        IAddressInfo Base { get; }
     }
 }

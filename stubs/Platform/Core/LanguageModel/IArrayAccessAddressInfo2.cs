@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IArrayAccessAddressInfo2 : PELTELOR.ElreVia.Core.LanguageModel.IArrayAccessAddressInfo
+    public interface IArrayAccessAddressInfo2 : IArrayAccessAddressInfo
     {
         int BaseSize { get; }
 
@@ -9,6 +10,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         object[] Bounds { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo Base { get; }
+        IAddressInfo Base { get; }
     }
 }

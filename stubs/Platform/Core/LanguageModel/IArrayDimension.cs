@@ -1,16 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IArrayDimension
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression LowerBorder { get; }
+        IExpression LowerBorder { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression UpperBorder { get; }
+        IExpression UpperBorder { get; }
 
-        int UpperBorderInt(out bool bValidUpper, PELTELOR.ElreVia.Core.LanguageModel.IScope scope);
+        int UpperBorderInt(out bool bValidUpper, IScope scope);
 
-        int LowerBorderInt(out bool bValidLower, PELTELOR.ElreVia.Core.LanguageModel.IScope scope);
+        int LowerBorderInt(out bool bValidLower, IScope scope);
 
-        object Range(ref bool bDummy, PELTELOR.ElreVia.Core.LanguageModel.IScope scope);
+        object Range(ref bool bDummy, IScope scope);
     }
 }

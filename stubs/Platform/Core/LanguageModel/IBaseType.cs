@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IBaseType : PELTELOR.ElreVia.Core.LanguageModel.IType
+    public interface IBaseType : IType
     {
         object Class { get; }
-        int Size(PELTELOR.ElreVia.Core.LanguageModel.IScope scope);
+        int Size(IScope scope);
     }
 }

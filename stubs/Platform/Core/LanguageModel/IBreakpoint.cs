@@ -1,13 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IBreakpoint
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IPosition Position { get; }
+        IPosition Position { get; }
 
         int[] Successors { get; }
 
-        PELTELOR.ElreVia.Core.IStepInPosition[] StepInSuccessors { get; }
+        IStepInPosition[] StepInSuccessors { get; }
 
         int Offset { get; set; }
 

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IBreakpointList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint>
+    public interface IBreakpointList : IEnumerable<IBreakpoint>
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint GetByCodePosition(int arg0);
+        IBreakpoint GetByCodePosition(int arg0);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint FindBySourcePosition(object arg0);
-        PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint GetByStepOutPosition(int nCodeOffset, ref PELTELOR.ElreVia.Core.IStepInPosition stepInPosition);
+        IBreakpoint FindBySourcePosition(object arg0);
+        IBreakpoint GetByStepOutPosition(int nCodeOffset, ref IStepInPosition stepInPosition);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint this[int nIndex] { get; }
+        IBreakpoint this[int nIndex] { get; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IBuildProperty : PELTELOR.ElreVia.Core.Objects.IObjectProperty
+    public interface IBuildProperty : IObjectProperty
     {
         string CompilerDefines { get; set; }
 

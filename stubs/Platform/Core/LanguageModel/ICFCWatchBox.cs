@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ICFCWatchBox
     {
-        PELTELOR.ElreVia.Core.Online.IOnlineVarRef OnlineVarRef { get; }
+        IOnlineVarRef OnlineVarRef { get; }
     }
 }

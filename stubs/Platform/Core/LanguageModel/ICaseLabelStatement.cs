@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICaseLabelStatement : PELTELOR.ElreVia.Core.LanguageModel.IExprement
+    public interface ICaseLabelStatement : IExprement
     {
         object[] cases { get; }
     }

@@ -1,46 +1,47 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ICodeAdapter
     {
-        PELTELOR.ElreVia.Core.IDataManager DataManager { get; }
+        IDataManager DataManager { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExprement CurrentExpression { get; }
+        IExprement CurrentExpression { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU CurrentPOU { get; }
+        ICompiledPOU CurrentPOU { get; }
 
-        bool IsSigned(PELTELOR.ElreVia.Core.LanguageModel.TypeClass opType);
+        bool IsSigned(TypeClass opType);
 
-        bool IsReal(PELTELOR.ElreVia.Core.LanguageModel.TypeClass opType);
+        bool IsReal(TypeClass opType);
 
         string MakeUniqueLabel(string stUntilKey);
 
-        string GetOperatorText(PELTELOR.ElreVia.Core.LanguageModel.Operator cond);
+        string GetOperatorText(Operator cond);
 
-        bool IsScalar(PELTELOR.ElreVia.Core.LanguageModel.TypeClass type);
+        bool IsScalar(TypeClass type);
 
         void Generate(object expCallTarget);
 
-        bool IsLInteger(PELTELOR.ElreVia.Core.LanguageModel.TypeClass typeOp);
+        bool IsLInteger(TypeClass typeOp);
 
-        int GetTypeSize(PELTELOR.ElreVia.Core.LanguageModel.TypeClass typeOp);
+        int GetTypeSize(TypeClass typeOp);
 
-        bool IsLType(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc);
+        bool IsLType(TypeClass tc);
 
         bool AddError(string stError);
 
-        PELTELOR.ElreVia.Core.IJumpTable[] MakeJumpTables(PELTELOR.ElreVia.Core.LanguageModel.ICaseStatement casest, int arg1);
+        IJumpTable[] MakeJumpTables(ICaseStatement casest, int arg1);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature FindSignature(object signatureId);
+        ISignature FindSignature(object signatureId);
 
-        int GetInstancePtrOffset(PELTELOR.ElreVia.Core.LanguageModel.ISignature signature);
+        int GetInstancePtrOffset(ISignature signature);
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator NegateCondition(PELTELOR.ElreVia.Core.LanguageModel.Operator opJump);
+        Operator NegateCondition(Operator opJump);
 
-        bool IsComparison(PELTELOR.ElreVia.Core.LanguageModel.Operator op);
+        bool IsComparison(Operator op);
 
         bool IsCommutative(object code);
 
-        bool IsString(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc);
+        bool IsString(TypeClass tc);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICodegenerator2 : PELTELOR.ElreVia.Core.LanguageModel.ICodegenerator
+    public interface ICodegenerator2 : ICodegenerator
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICodegenerator4 : PELTELOR.ElreVia.Core.LanguageModel.ICodegenerator3
+    public interface ICodegenerator4 : ICodegenerator3
     {
     }
 }

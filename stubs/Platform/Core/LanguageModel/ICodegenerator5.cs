@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICodegenerator5 : PELTELOR.ElreVia.Core.LanguageModel.ICodegenerator4
+    public interface ICodegenerator5 : ICodegenerator4
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICodegenerator6 : PELTELOR.ElreVia.Core.LanguageModel.ICodegenerator5
+    public interface ICodegenerator6 : ICodegenerator5
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICodegenerator8 : PELTELOR.ElreVia.Core.LanguageModel.ICodegenerator7
+    public interface ICodegenerator8 : ICodegenerator7
     {
     }
 }

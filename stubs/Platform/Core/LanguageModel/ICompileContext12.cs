@@ -1,18 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICompileContext12 : PELTELOR.ElreVia.Core.ICompileContext11
+    public interface ICompileContext12 : ICompileContext11
     {
         int PointerSize { get; }
 
         object FindChangedObjects();
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature GetSignatureById(int parentSignatureId);
+        ISignature GetSignatureById(int parentSignatureId);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature GetSignature(string arg0);
+        ISignature GetSignature(string arg0);
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.ICompiledPOU4> GetAllCompiledPOUsEx();
+        IList<ICompiledPOU4> GetAllCompiledPOUsEx();
 
-        PELTELOR.ElreVia.Core.IDataManager GetDataManager();
+        IDataManager GetDataManager();
     }
 }

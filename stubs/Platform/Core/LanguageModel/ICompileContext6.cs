@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICompileContext6 : PELTELOR.ElreVia.Core.ICompileContext5
+    public interface ICompileContext6 : ICompileContext5
     {
-        PELTELOR.ElreVia.Utilities.IMemoryManager GetMemoryManager(ushort arg0);
+        IMemoryManager GetMemoryManager(ushort arg0);
     }
 }

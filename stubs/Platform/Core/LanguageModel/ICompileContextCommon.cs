@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ICompileContextCommon
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature[] AllSignatures { get; }
+        ISignature[] AllSignatures { get; }
 
-        System.Guid ApplicationGuid { get; }
+        Guid ApplicationGuid { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature GetSignature(string objectGuid);
+        ISignature GetSignature(string objectGuid);
     }
 }

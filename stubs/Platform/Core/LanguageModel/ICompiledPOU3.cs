@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICompiledPOU3 : PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU2
+    public interface ICompiledPOU3 : ICompiledPOU2
     {
     }
 }

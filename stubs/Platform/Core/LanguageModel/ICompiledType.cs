@@ -1,16 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICompiledType : PELTELOR.ElreVia.Core.LanguageModel.IType
+    public interface ICompiledType : IType
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType BaseType { get; }
+        ICompiledType BaseType { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass Class { get; }
+        TypeClass Class { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDeRefType DeRefType { get; }
+        IDeRefType DeRefType { get; }
 
         bool IsInteger { get; }
 
-        int Size(PELTELOR.ElreVia.Core.LanguageModel.IScope scope);
+        int Size(IScope scope);
     }
 }

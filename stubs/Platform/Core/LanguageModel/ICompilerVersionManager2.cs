@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICompilerVersionManager2 : PELTELOR.ElreVia.Core.Objects.ICompilerVersionManager
+    public interface ICompilerVersionManager2 : ICompilerVersionManager
     {
     }
 }

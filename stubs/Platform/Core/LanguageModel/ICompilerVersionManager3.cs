@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICompilerVersionManager3 : PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager2
+    public interface ICompilerVersionManager3 : ICompilerVersionManager2
     {
     }
 }

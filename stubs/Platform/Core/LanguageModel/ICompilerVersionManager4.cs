@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICompilerVersionManager4 : PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager3
+    public interface ICompilerVersionManager4 : ICompilerVersionManager3
     {
     }
 }

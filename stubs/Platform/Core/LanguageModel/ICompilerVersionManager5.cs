@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICompilerVersionManager5 : PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager4
+    public interface ICompilerVersionManager5 : ICompilerVersionManager4
     {
     }
 }

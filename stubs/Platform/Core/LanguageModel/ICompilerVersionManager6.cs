@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICompilerVersionManager6 : PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager5
+    public interface ICompilerVersionManager6 : ICompilerVersionManager5
     {
         bool CompilerVersionGreaterEq(int arg0, int arg1, int arg2, int arg3);
 
         bool CompilerVersionGreaterEq(int arg0, int arg1, int arg2);
 
-        System.Version CompilerVersionToUse();
+        Version CompilerVersionToUse();
     }
 }

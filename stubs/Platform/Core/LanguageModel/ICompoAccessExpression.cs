@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICompoAccessExpression : PELTELOR.ElreVia.Core.LanguageModel.IExpression2, PELTELOR.ElreVia.Core.LanguageModel.IExpression
+    public interface ICompoAccessExpression : IExpression2, IExpression
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression Right { get; }
+        IExpression Right { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression Left { get; }
+        IExpression Left { get; }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IContainingSignature
     {
         string InstanceBaseName { get; }
-        PELTELOR.ElreVia.Core.LanguageModel.Operator POUType { get; }
+        Operator POUType { get; }
     }
 }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceEditorCANbus.FileHandling;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IConverterFromIEC : PELTELOR.ElreVia.DeviceEditorCANbus.FileHandling.IStandardDTs
+    public interface IConverterFromIEC : IStandardDTs
     {
-        bool GetInteger(string interval, ref object literalObject, ref PELTELOR.ElreVia.Core.LanguageModel.TypeClass literalType);
+        bool GetInteger(string interval, ref object literalObject, ref TypeClass literalType);
 
         int GetDuration(object interval);
 
-        void GetLiteralValue(string stValue, ref object literalObject, ref PELTELOR.ElreVia.Core.LanguageModel.TypeClass literalType);
+        void GetLiteralValue(string stValue, ref object literalObject, ref TypeClass literalType);
 
         bool GetBoolean(string value);
 
@@ -17,6 +19,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string GetSingleByteString(string value);
 
-        void GetReal(string stValue, out object retValue, out PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcResult);
+        void GetReal(string stValue, out object retValue, out TypeClass tcResult);
     }
 }

@@ -1,24 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IConverterToIEC : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelConverter, PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelIDEConverter
+    public interface IConverterToIEC : ILanguageModelConverter, ILanguageModelIDEConverter
     {
-        string GetInteger(object uiExcluded, PELTELOR.ElreVia.Core.LanguageModel.TypeClass uDInt);
+        string GetInteger(object uiExcluded, TypeClass uDInt);
 
-        string GetLiteralText(object value, PELTELOR.ElreVia.Core.LanguageModel.TypeClass type);
+        string GetLiteralText(object value, TypeClass type);
 
         string GetBoolean(bool bECUSupervisionEnabled);
 
-        string GetReal(double a, PELTELOR.ElreVia.Core.LanguageModel.TypeClass lReal);
+        string GetReal(double a, TypeClass lReal);
 
         string GetDuration(long lDuration);
 
         string GetSingleByteString(string arg0);
 
-        string GetDateAndTime(System.DateTime dtDateAndTime);
+        string GetDateAndTime(DateTime dtDateAndTime);
 
-        string GetDate(System.DateTime dtDate);
+        string GetDate(DateTime dtDate);
 
-        string GetTimeOfDay(System.DateTime dtTimeOfDay);
+        string GetTimeOfDay(DateTime dtTimeOfDay);
     }
 }

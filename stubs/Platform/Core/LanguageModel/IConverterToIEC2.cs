@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IConverterToIEC2 : PELTELOR.ElreVia.Core.LanguageModel.IConverterToIEC
+    public interface IConverterToIEC2 : IConverterToIEC
     {
-        string GetReal(System.IConvertible numericValue, PELTELOR.ElreVia.Core.LanguageModel.TypeClass complexType);
+        string GetReal(IConvertible numericValue, TypeClass complexType);
 
         string GetLDuration(long arg0);
 

@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IConverterToIEC3 : PELTELOR.ElreVia.Core.LanguageModel.IConverterToIEC2
+    public interface IConverterToIEC3 : IConverterToIEC2
     {
         object GetDoubleByteString(string sUnit, bool arg1);
 
-        string GetInteger(int oDMappingEntry, PELTELOR.ElreVia.Core.LanguageModel.TypeClass t_BYTE);
+        string GetInteger(int oDMappingEntry, TypeClass t_BYTE);
 
         string GetBoolean(bool bIgnoreCRCMismatch);
 

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IDataLocation
@@ -13,6 +14,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         bool IsBitLocation { get; }
 
-        bool IsEqual(PELTELOR.ElreVia.Core.LanguageModel.IDataLocation loc2);
+        bool IsEqual(IDataLocation loc2);
     }
 }

@@ -1,14 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Xml;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DataSourceObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IDataSourceSelection
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+        IMetaObject MetaObject { get; set; }
 
-        bool GetGlobalVarEntries(out string gvlName, out System.Guid guidGvl, out string[] vars, out string[] types);
+        bool GetGlobalVarEntries(out string gvlName, out Guid guidGvl, out string[] vars, out string[] types);
 
-        PELTELOR.ElreVia.DataSourceObject.IDataSourceItem FindItemByPath(string stPath);
+        IDataSourceItem FindItemByPath(string stPath);
 
-        bool AddLanguageModelSnippet(System.Xml.XmlWriter xmlwriter);
+        bool AddLanguageModelSnippet(XmlWriter xmlwriter);
     }
 }

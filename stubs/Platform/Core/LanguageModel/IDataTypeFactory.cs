@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IDataTypeFactory
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IDataType GetDataType(object dINT);
+        IDataType GetDataType(object dINT);
     }
 }

@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IDeRefAccessExpression : PELTELOR.ElreVia.Core.LanguageModel.IExpression2, PELTELOR.ElreVia.Core.LanguageModel.IExpression
+    public interface IDeRefAccessExpression : IExpression2, IExpression
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression Base { get; }
+        IExpression Base { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType Type { get; }
+        ICompiledType Type { get; }
     }
 }

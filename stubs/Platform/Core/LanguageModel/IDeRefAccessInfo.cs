@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IDeRefAccessInfo
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo Base { get; }
+        IAddressInfo Base { get; }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IDeRefAccessInfo2 : PELTELOR.ElreVia.Core.LanguageModel.IDeRefAccessInfo
+    public interface IDeRefAccessInfo2 : IDeRefAccessInfo
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo Base { get; }
+        IAddressInfo Base { get; }
 
         int Offset { get; }
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IDefTypeVariable2 : PELTELOR.ElreVia.Utilities.IDefTypeVariable
+    public interface IDefTypeVariable2 : IDefTypeVariable
     {
-        PELTELOR.ElreVia.Utilities.EVarKind? Kind { get; }
+        EVarKind? Kind { get; }
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IDevDesc
     {
-        PELTELOR.ElreVia.DeviceObject.IDeviceInfo DeviceInfo { get; }
+        IDeviceInfo DeviceInfo { get; }
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification { get; }
+        IDeviceIdentification DeviceIdentification { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IDisassembler2 : PELTELOR.ElreVia.Core.LanguageModel.IDisassembler
+    public interface IDisassembler2 : IDisassembler
     {
     }
 }

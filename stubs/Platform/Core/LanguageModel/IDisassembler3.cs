@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IDisassembler3 : PELTELOR.ElreVia.Core.LanguageModel.IDisassembler2
+    public interface IDisassembler3 : IDisassembler2
     {
     }
 }

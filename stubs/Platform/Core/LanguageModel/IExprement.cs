@@ -1,25 +1,27 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IExprement
     {
-        PELTELOR.ElreVia.Utilities.ICodeGeneratorAttributes CGAttributes { get; set; }
+        ICodeGeneratorAttributes CGAttributes { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISourcePosition Position { get; }
+        ISourcePosition Position { get; }
 
         void AddWarning(string stWarning);
 
         void AddError(string stError);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint SetBreakpoint(int nOffset, byte bySize);
+        IBreakpoint SetBreakpoint(int nOffset, byte bySize);
         object[] cases { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType Type { get; }
+        ICompiledType Type { get; }
 
         bool IsLiteral { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ILiteralValue Literal(PELTELOR.ElreVia.Core.LanguageModel.IScope m_scope);
+        ILiteralValue Literal(IScope m_scope);
 
-        void AcceptVisitor(PELTELOR.ElreVia.Core.LanguageModel.IExprVisitor visitor);
+        void AcceptVisitor(IExprVisitor visitor);
     }
 }

@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IExpression3 : PELTELOR.ElreVia.Core.LanguageModel.IExpression2
+    public interface IExpression3 : IExpression2
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType Type { get; }
+        ICompiledType Type { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable GetVariable(PELTELOR.ElreVia.Core.LanguageModel.IScope globalScope);
+        IVariable GetVariable(IScope globalScope);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IExpression5 : PELTELOR.ElreVia.DeviceObject.IExpression4
+    public interface IExpression5 : IExpression4
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType Type { get; }
+        ICompiledType Type { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable GetVariable(PELTELOR.ElreVia.Core.LanguageModel.IScope global);
+        IVariable GetVariable(IScope global);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IExpressionStatement
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression Expr { get; }
+        IExpression Expr { get; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IExpressionTypifier2 : PELTELOR.ElreVia.Core.IExpressionTypifier
+    public interface IExpressionTypifier2 : IExpressionTypifier
     {
-        void TypifyExpression(PELTELOR.ElreVia.Core.LanguageModel.IExpression expr);
+        void TypifyExpression(IExpression expr);
     }
 }

@@ -1,16 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IFlowVarRef
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo AddressInfo { get; }
+        IAddressInfo AddressInfo { get; }
 
         bool Reached { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IWatchExpression WatchExpression { get; }
+        IWatchExpression WatchExpression { get; }
 
         bool ReadAccess { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint Breakpoint { get; }
+        IBreakpoint Breakpoint { get; }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IFunctionAddressInfo
@@ -20,6 +21,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         object FunctionPointerOffset { get; }
 
         object FunctionPointerArea { get; }
-        PELTELOR.ElreVia.Core.LanguageModel.IType ResultCompiledType { get; }
+        IType ResultCompiledType { get; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IGlobalScopeExpression : PELTELOR.ElreVia.Core.LanguageModel.IExpression
+    public interface IGlobalScopeExpression : IExpression
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression Base { get; }
+        IExpression Base { get; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IIdentifierGenerator
     {
-        string GetNormalizedIdentifier(string orgName, PELTELOR.ElreVia.Core.LanguageModel.IdentifierType variable);
+        string GetNormalizedIdentifier(string orgName, IdentifierType variable);
     }
 }

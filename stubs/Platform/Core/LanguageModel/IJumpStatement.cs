@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IJumpStatement
     {
         string Label { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression Condition { get; }
+        IExpression Condition { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILMApplication2 : PELTELOR.ElreVia.Core.LanguageModel.ILMApplication
+    public interface ILMApplication2 : ILMApplication
     {
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILMDataType
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement Interface { get; set; }
+        ISequenceStatement Interface { get; set; }
 
         bool InhibitOnlineChange { get; set; }
     }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILMPOU
@@ -9,12 +11,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         bool InhibitOnlineChange { get; set; }
 
-        System.Guid MessageGuid { get; set; }
+        Guid MessageGuid { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement Interface { get; set; }
+        ISequenceStatement Interface { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement2 Body { get; set; }
+        ISequenceStatement2 Body { get; set; }
 
-        System.Guid ParentObjectGuid { get; set; }
+        Guid ParentObjectGuid { get; set; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILabelStatement : PELTELOR.ElreVia.Core.LanguageModel.IStatement
+    public interface ILabelStatement : IStatement
     {
         string Text { get; }
     }

@@ -1,24 +1,27 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModel
     {
-        PELTELOR.ElreVia.Core.ILMLibraryList LMLibraryList { get; set; }
+        ILMLibraryList LMLibraryList { get; set; }
 
         object LMApplication { get; }
 
-        System.Guid LanguageModelObject { get; }
+        Guid LanguageModelObject { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.ILMPOU> Pous { get; }
+        IEnumerable<ILMPOU> Pous { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.ILMGlobVarlist> GlobalVariableLists { get; }
+        IEnumerable<ILMGlobVarlist> GlobalVariableLists { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.ILMDataType> DataTypes { get; }
+        IEnumerable<ILMDataType> DataTypes { get; }
 
-        void AddPou(PELTELOR.ElreVia.Core.LanguageModel.ILMPOU method);
+        void AddPou(ILMPOU method);
 
-        void AddGlobalVariableList(PELTELOR.ElreVia.Core.LanguageModel.ILMGlobVarlist gvl);
+        void AddGlobalVariableList(ILMGlobVarlist gvl);
 
-        void AddDataType(PELTELOR.ElreVia.Core.LanguageModel.ILMDataType type);
+        void AddDataType(ILMDataType type);
     }
 }

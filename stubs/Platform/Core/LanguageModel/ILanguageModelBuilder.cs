@@ -1,64 +1,67 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelBuilder
     {
-        PELTELOR.ElreVia.Core.ILibParameterTable CreateLibraryParameterTable();
+        ILibParameterTable CreateLibraryParameterTable();
 
-        PELTELOR.ElreVia.Core.ILMLibraryInfo CreateLibInfo(string arg0, string stNamespace, object arg2, object systemLibrary, object publishSymbolsInContainer, object linkAllContent, bool bLinkInSimulation, bool bQualifiedOnly);
+        ILMLibraryInfo CreateLibInfo(string arg0, string stNamespace, object arg2, object systemLibrary, object publishSymbolsInContainer, object linkAllContent, bool bLinkInSimulation, bool bQualifiedOnly);
 
-        PELTELOR.ElreVia.Core.ILMPlaceholderInfo CreateLibraryPlaceholder(string stDisplayName, string stLibraryId, string stNamespace, object publishSymbolsInContainer, object linkAllContent, bool bLinkInSimulation, System.Guid resolverGuid);
+        ILMPlaceholderInfo CreateLibraryPlaceholder(string stDisplayName, string stLibraryId, string stNamespace, object publishSymbolsInContainer, object linkAllContent, bool bLinkInSimulation, Guid resolverGuid);
 
-        PELTELOR.ElreVia.Core.ILMLibraryList CreateLibraryList(object objectGuid);
+        ILMLibraryList CreateLibraryList(object objectGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ILanguageModel CreateLanguageModel(System.Guid applicationGuid, System.Guid pouGuid, object objectGuid, string sLibraryID);
+        ILanguageModel CreateLanguageModel(Guid applicationGuid, Guid pouGuid, object objectGuid, string sLibraryID);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression CreateLiteralExpression(object arg0, object yAxis, PELTELOR.ElreVia.Core.LanguageModel.TypeClass wSTRING);
+        IExpression CreateLiteralExpression(object arg0, object yAxis, TypeClass wSTRING);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPragmaIfStatement CreatePragmaIfStatement(object arg0, PELTELOR.ElreVia.Core.LanguageModel.IDefinedExpression existDefineExpression, PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement2 sequenceThen, PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement2 sequenceElse);
+        IPragmaIfStatement CreatePragmaIfStatement(object arg0, IDefinedExpression existDefineExpression, ISequenceStatement2 sequenceThen, ISequenceStatement2 sequenceElse);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression CreateConversionExpression(object arg0, PELTELOR.ElreVia.Core.LanguageModel.TypeClass dWORD, PELTELOR.ElreVia.Core.LanguageModel.TypeClass dINT, object rightId);
+        IExpression CreateConversionExpression(object arg0, TypeClass dWORD, TypeClass dINT, object rightId);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression CreateLiteralExpression(object arg0, uint graphColor, PELTELOR.ElreVia.Core.LanguageModel.TypeClass dWORD, int arg3);
+        IExpression CreateLiteralExpression(object arg0, uint graphColor, TypeClass dWORD, int arg3);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement2 CreateSequenceStatement(object arg0);
+        ISequenceStatement2 CreateSequenceStatement(object arg0);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDefinedExpression CreateDefinedExpression(object arg0, object existVariableReference);
+        IDefinedExpression CreateDefinedExpression(object arg0, object existVariableReference);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariableReference CreateVariableReference(object arg0, object rightId);
+        IVariableReference CreateVariableReference(object arg0, object rightId);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression2 CreateCompoAccessExpression(object arg0, PELTELOR.ElreVia.Core.LanguageModel.IExpression ptrVariable, object arg2);
+        IExpression2 CreateCompoAccessExpression(object arg0, IExpression ptrVariable, object arg2);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression2 CreateVariableExpression(object arg0, string stEnumMember);
+        IExpression2 CreateVariableExpression(object arg0, string stEnumMember);
 
-        void CreateCompilerMessage(PELTELOR.ElreVia.Core.IExprementPosition experimentPosition, PELTELOR.ElreVia.Core.LanguageModel.IStatement emptyStatement, string msg, object sev);
+        void CreateCompilerMessage(IExprementPosition experimentPosition, IStatement emptyStatement, string msg, object sev);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IStatement CreateEmptyStatement(object arg0);
+        IStatement CreateEmptyStatement(object arg0);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression CreateOperatorExpression(object arg0, PELTELOR.ElreVia.Core.LanguageModel.Operator bitOffsetOf, PELTELOR.ElreVia.Core.LanguageModel.IExpression expressionInfo);
+        IExpression CreateOperatorExpression(object arg0, Operator bitOffsetOf, IExpression expressionInfo);
 
-        object CreateIfStatement(object arg0, PELTELOR.ElreVia.Core.LanguageModel.IExpression defineExpression, PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement2 sequenceProperty, PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement2 sequenceVariable);
+        object CreateIfStatement(object arg0, IExpression defineExpression, ISequenceStatement2 sequenceProperty, ISequenceStatement2 sequenceVariable);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression CreateOperatorExpression(object arg0, PELTELOR.ElreVia.Core.LanguageModel.Operator and, PELTELOR.ElreVia.Core.LanguageModel.IExpression expressionInfo, PELTELOR.ElreVia.Core.LanguageModel.IExpression2 getterAccess);
+        IExpression CreateOperatorExpression(object arg0, Operator and, IExpression expressionInfo, IExpression2 getterAccess);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression CreateLiteralExpression(object arg0, object uiMaxRecordCount);
+        IExpression CreateLiteralExpression(object arg0, object uiMaxRecordCount);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IStatement CreateExpressionStatement(PELTELOR.ElreVia.Core.LanguageModel.IExpression callExpression);
+        IStatement CreateExpressionStatement(IExpression callExpression);
 
-        PELTELOR.ElreVia.Core.IExprementPosition CreateExprementPosition(long position);
+        IExprementPosition CreateExprementPosition(long position);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IIndexAccessExpression CreateIndexAccessExpression(object arg0, object arg1, object arg2);
+        IIndexAccessExpression CreateIndexAccessExpression(object arg0, object arg1, object arg2);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IStatement CreateForStatement(object arg0, object arg1, object arg2, object arg3, PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement sequenceStatement0);
+        IStatement CreateForStatement(object arg0, object arg1, object arg2, object arg3, ISequenceStatement sequenceStatement0);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IAssignmentExpression CreateAssignmentExpression(object arg0, object arg1, object arg2);
+        IAssignmentExpression CreateAssignmentExpression(object arg0, object arg1, object arg2);
 
-        object CreateAssignmentStatement(object arg0, PELTELOR.ElreVia.Core.LanguageModel.IIndexAccessExpression arg1, PELTELOR.ElreVia.Core.LanguageModel.IIndexAccessExpression arg2);
+        object CreateAssignmentStatement(object arg0, IIndexAccessExpression arg1, IIndexAccessExpression arg2);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression CreateCallExpression(object arg0, object arg1, object arg2, object arg3, System.Collections.Generic.List<PELTELOR.ElreVia.Core.LanguageModel.IAssignmentExpression> arguments, System.Collections.Generic.List<PELTELOR.ElreVia.Core.LanguageModel.IAssignmentExpression> arg5);
+        IExpression CreateCallExpression(object arg0, object arg1, object arg2, object arg3, List<IAssignmentExpression> arguments, List<IAssignmentExpression> arg5);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPouReference CreatePouReference(object arg0, PELTELOR.ElreVia.Core.LanguageModel.IExpression trendMgrGetConfigFromFilePtr);
+        IPouReference CreatePouReference(object arg0, IExpression trendMgrGetConfigFromFilePtr);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression CreateDeRefAccessExpression(object arg0, object arg1);
+        IExpression CreateDeRefAccessExpression(object arg0, object arg1);
     }
 }

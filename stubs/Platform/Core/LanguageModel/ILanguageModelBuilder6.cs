@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelBuilder6 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder5
+    public interface ILanguageModelBuilder6 : ILanguageModelBuilder5
     {
     }
 }

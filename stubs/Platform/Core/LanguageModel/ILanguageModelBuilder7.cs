@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelBuilder7 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder6
+    public interface ILanguageModelBuilder7 : ILanguageModelBuilder6
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelBuilder8 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder7
+    public interface ILanguageModelBuilder8 : ILanguageModelBuilder7
     {
     }
 }

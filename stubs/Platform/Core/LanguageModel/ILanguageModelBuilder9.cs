@@ -1,18 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelBuilder9 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder8
+    public interface ILanguageModelBuilder9 : ILanguageModelBuilder8
     {
-        void SetType(object andExpression, PELTELOR.ElreVia.Core.LanguageModel.ICompiledType typeBool);
+        void SetType(object andExpression, ICompiledType typeBool);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IOperatorExpression CreateOperatorExpression(object arg0, PELTELOR.ElreVia.Core.LanguageModel.Operator aND, PELTELOR.ElreVia.Core.LanguageModel.IExpression expUserCondition, PELTELOR.ElreVia.Core.LanguageModel.IExpression instExpression);
+        IOperatorExpression CreateOperatorExpression(object arg0, Operator aND, IExpression expUserCondition, IExpression instExpression);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression CreateOperatorExpression(object arg0, PELTELOR.ElreVia.Core.LanguageModel.Operator symbolicAccess, PELTELOR.ElreVia.Core.LanguageModel.IExpression strippedPath);
+        IExpression CreateOperatorExpression(object arg0, Operator symbolicAccess, IExpression strippedPath);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression CreateThisExpression(object arg0);
+        IExpression CreateThisExpression(object arg0);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType CreateSimpleType(PELTELOR.ElreVia.Core.LanguageModel.TypeClass arg0);
+        ICompiledType CreateSimpleType(TypeClass arg0);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression ParseExpression(object condition, bool arg1);
+        IExpression ParseExpression(object condition, bool arg1);
     }
 }

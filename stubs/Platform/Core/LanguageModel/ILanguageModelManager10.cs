@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager10 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager9
+    public interface ILanguageModelManager10 : ILanguageModelManager9
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager11 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager10
+    public interface ILanguageModelManager11 : ILanguageModelManager10
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager12 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager11
+    public interface ILanguageModelManager12 : ILanguageModelManager11
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager13 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager12
+    public interface ILanguageModelManager13 : ILanguageModelManager12
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager15 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager14
+    public interface ILanguageModelManager15 : ILanguageModelManager14
     {
     }
 }

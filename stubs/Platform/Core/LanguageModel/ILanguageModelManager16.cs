@@ -1,39 +1,42 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Controls;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager16 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager15
+    public interface ILanguageModelManager16 : ILanguageModelManager15
     {
-        PELTELOR.ElreVia.Core.ITypeInfo TypeInfo { get; }
+        ITypeInfo TypeInfo { get; }
 
-        event PELTELOR.ElreVia.Core.LanguageModel.CompileEventHandler TaskConfigChanged;
+        event CompileEventHandler TaskConfigChanged;
 
-        event PELTELOR.ElreVia.Core.LanguageModel.CompileEventHandler BeforeCompile;
+        event CompileEventHandler BeforeCompile;
 
-        event System.Action<object, PELTELOR.ElreVia.Core.SimulationModeArgs> AfterSimulationModeChanged;
+        event Action<object, SimulationModeArgs> AfterSimulationModeChanged;
 
-        PELTELOR.ElreVia.Core.LanguageModel.IConverterToIEC GetConverterToIEC(bool arg0, bool arg1, PELTELOR.ElreVia.Core.LanguageModel.DisplayMode itfSort);
+        IConverterToIEC GetConverterToIEC(bool arg0, bool arg1, DisplayMode itfSort);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IConverterFromIEC GetConverterFromIEC();
+        IConverterFromIEC GetConverterFromIEC();
 
-        PELTELOR.ElreVia.Core.LanguageModel.IScanner CreateScanner(string stToken, bool arg1, bool arg2, bool arg3, bool arg4);
+        IScanner CreateScanner(string stToken, bool arg1, bool arg2, bool arg3, bool arg4);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder CreateLanguageModelBuilder();
+        ILanguageModelBuilder CreateLanguageModelBuilder();
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVarRef GetVarReference(string stTriggerVarRefName);
+        IVarRef GetVarReference(string stTriggerVarRefName);
 
         string GetApplicationNameByGuid(object applicationGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext GetPrecompileContext(System.Guid applicationGuid);
+        IPreCompileContext GetPrecompileContext(Guid applicationGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetCompileContext(System.Guid guidApplication);
+        ICompileContext GetCompileContext(Guid guidApplication);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IParser CreateParser(PELTELOR.ElreVia.Core.LanguageModel.IScanner s_scanner);
+        IParser CreateParser(IScanner s_scanner);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExprement FindExpressionAtSourcePosition(PELTELOR.ElreVia.Core.LanguageModel.ISourcePosition position, object expression, out PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext pcc);
+        IExprement FindExpressionAtSourcePosition(ISourcePosition position, object expression, out IPreCompileContext pcc);
 
-        void PutLanguageModel(PELTELOR.ElreVia.Core.Controls.ICANNotification arg0, bool arg1);
+        void PutLanguageModel(ICANNotification arg0, bool arg1);
 
-        void RemoveLanguageModelOfObject(int iProjectHandle, System.Guid CanErrorGuid);
+        void RemoveLanguageModelOfObject(int iProjectHandle, Guid CanErrorGuid);
 
         bool IsUpToDate(object applicationGuid, ref bool isUpToDate);
 

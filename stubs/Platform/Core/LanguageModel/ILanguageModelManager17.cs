@@ -1,17 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager17 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager16
+    public interface ILanguageModelManager17 : ILanguageModelManager16
     {
-        event PELTELOR.ElreVia.Core.LanguageModel.CompileEventHandler BeforeLocation;
+        event CompileEventHandler BeforeLocation;
 
-        event PELTELOR.ElreVia.Core.LanguageModel.AddLanguageModelEventHandler AddLateLanguageModel;
+        event AddLanguageModelEventHandler AddLateLanguageModel;
 
-        event PELTELOR.ElreVia.Core.LanguageModel.CompileEventHandler AfterLocation;
+        event CompileEventHandler AfterLocation;
 
-        event PELTELOR.ElreVia.Core.LanguageModel.CompileEventHandler AfterCompile;
+        event CompileEventHandler AfterCompile;
 
-        event PELTELOR.ElreVia.Core.LanguageModel.CompileEventHandler BeforeCompile;
+        event CompileEventHandler BeforeCompile;
 
         bool IsExcludedFromBuild(object projectHandle, object objectGuid);
     }

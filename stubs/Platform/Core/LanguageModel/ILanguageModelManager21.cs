@@ -1,88 +1,91 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.EthercatModularDevice;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelManager21
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext[] LibraryContexts { get; }
+        IPreCompileContext[] LibraryContexts { get; }
 
-        event System.Func<object, object, bool> SignatureDeleted;
+        event Func<object, object, bool> SignatureDeleted;
 
-        event PELTELOR.ElreVia.Core.LanguageModel.SignatureChangedEventHandler SignatureChanged;
+        event SignatureChangedEventHandler SignatureChanged;
 
-        event PELTELOR.ElreVia.Core.LanguageModel.SignatureChangedEventHandler SignatureInserted;
+        event SignatureChangedEventHandler SignatureInserted;
 
         object TypeInfo { get; }
 
         int PendingLibrariesInLoadQueue { get; }
 
-        event PELTELOR.ElreVia.Core.LanguageModel.CompileEventHandler BeforeCompile;
+        event CompileEventHandler BeforeCompile;
 
-        PELTELOR.ElreVia.Core.LanguageModel.IConverterFromIEC GetConverterFromIEC();
+        IConverterFromIEC GetConverterFromIEC();
 
-        object CreateTypifier(System.Guid appGuid, int arg1);
+        object CreateTypifier(Guid appGuid, int arg1);
 
         bool IsExcludedFromBuild(object projectHandle, object objectGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature[] AllPrecompiledSignatures(bool arg0, bool arg1);
+        ISignature[] AllPrecompiledSignatures(bool arg0, bool arg1);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext GetPrecompileContext(System.Guid objectGuid);
+        IPreCompileContext GetPrecompileContext(Guid objectGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IScanner CreateScanner(string stName, bool arg1, bool arg2, bool arg3, bool arg4);
+        IScanner CreateScanner(string stName, bool arg1, bool arg2, bool arg3, bool arg4);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetReferenceContextIfAvailable(System.Guid appGuid);
+        ICompileContext GetReferenceContextIfAvailable(Guid appGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IParser CreateParser(PELTELOR.ElreVia.Core.LanguageModel.IScanner scanner);
+        IParser CreateParser(IScanner scanner);
 
-        bool IsHiddenVariable(PELTELOR.ElreVia.Core.LanguageModel.ISignature6 arg0, PELTELOR.ElreVia.Core.LanguageModel.IVariable variable, PELTELOR.ElreVia.Core.LanguageModel.GUIHidingFlags editor);
+        bool IsHiddenVariable(ISignature6 arg0, IVariable variable, GUIHidingFlags editor);
 
-        bool IsHiddenSignature(PELTELOR.ElreVia.Core.LanguageModel.ISignature sign, PELTELOR.ElreVia.Core.LanguageModel.GUIHidingFlags editor);
+        bool IsHiddenSignature(ISignature sign, GUIHidingFlags editor);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExprement FindExpressionAtSourcePosition(object position, object expression, out PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext precom);
+        IExprement FindExpressionAtSourcePosition(object position, object expression, out IPreCompileContext precom);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext[] AllPreCompileContexts(bool arg0, bool arg1);
+        IPreCompileContext[] AllPreCompileContexts(bool arg0, bool arg1);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature FindSignature(System.Guid objectGuid, out PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext context);
+        ISignature FindSignature(Guid objectGuid, out IPreCompileContext context);
 
-        void RemoveLanguageModelOfObject(object projectHandle, System.Guid guidCyclicFunction);
+        void RemoveLanguageModelOfObject(object projectHandle, Guid guidCyclicFunction);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetCompileContext(System.Guid applicationGuid);
+        ICompileContext GetCompileContext(Guid applicationGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature6 GetSignatureForPrecompileID(int precompileId);
+        ISignature6 GetSignatureForPrecompileID(int precompileId);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext GetPrecompileContextOfSignature(object sign);
+        IPreCompileContext GetPrecompileContextOfSignature(object sign);
 
         string GetApplicationNameByGuid(object applicationGuid);
 
         void ClearDownloadContext(object objectGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature[] FindSignaturesByName(int projectHandle, System.Guid objectGuid, string stPOUName);
+        ISignature[] FindSignaturesByName(int projectHandle, Guid objectGuid, string stPOUName);
 
         object CreateLanguageModelBuilder();
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable2[] GetAllVariables(PELTELOR.ElreVia.Core.LanguageModel.ISignature2 sign);
+        IVariable2[] GetAllVariables(ISignature2 sign);
 
         void ProcessQueuedLibraryPreCompileContexts(bool arg0);
 
-        object FindSignaturesByName(int nProjectHandle, System.Guid empty, System.Guid callingObjectGuid, string stName);
+        object FindSignaturesByName(int nProjectHandle, Guid empty, Guid callingObjectGuid, string stName);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IConverterToIEC GetConverterToIEC(bool arg0, bool arg1, PELTELOR.ElreVia.Core.LanguageModel.DisplayMode arg2);
+        IConverterToIEC GetConverterToIEC(bool arg0, bool arg1, DisplayMode arg2);
 
-        object CreateTypifier(System.Guid applicationGuid, int arg1, bool arg2, bool arg3);
+        object CreateTypifier(Guid applicationGuid, int arg1, bool arg2, bool arg3);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVarRef GetVarReference(System.Guid applicationGuid, string stData);
+        IVarRef GetVarReference(Guid applicationGuid, string stData);
 
-        void GetDownloadIds(System.Guid applicationGuid, ref System.Guid guidIdAfter, ref System.Guid guidIdBefore);
+        void GetDownloadIds(Guid applicationGuid, ref Guid guidIdAfter, ref Guid guidIdBefore);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVarRef GetVarReference(string stRef);
+        IVarRef GetVarReference(string stRef);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature2[] GetAllMethods(PELTELOR.ElreVia.Core.LanguageModel.ISignature6 signature, object applicationGuid);
+        ISignature2[] GetAllMethods(ISignature6 signature, object applicationGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable2[] GetAllVariables(PELTELOR.ElreVia.Core.LanguageModel.ISignature2 arg0, System.Guid guidApplication);
+        IVariable2[] GetAllVariables(ISignature2 arg0, Guid guidApplication);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature2 GetBaseSignature(PELTELOR.ElreVia.Core.LanguageModel.ISignature2 signBase);
+        ISignature2 GetBaseSignature(ISignature2 signBase);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature2 GetBaseSignature(PELTELOR.ElreVia.Core.LanguageModel.ISignature2 signCurrent, object applicationGuid);
+        ISignature2 GetBaseSignature(ISignature2 signCurrent, object applicationGuid);
 
-        void PutLanguageModel(PELTELOR.ElreVia.EthercatModularDevice.ETCGlobalVariable arg0, bool arg1);
+        void PutLanguageModel(ETCGlobalVariable arg0, bool arg1);
     }
 }

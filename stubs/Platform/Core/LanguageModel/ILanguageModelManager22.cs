@@ -1,46 +1,49 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager22 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager21
+    public interface ILanguageModelManager22 : ILanguageModelManager21
     {
-        event System.EventHandler AfterClearAll;
+        event EventHandler AfterClearAll;
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext> LibraryContexts { get; }
+        IEnumerable<IPreCompileContext> LibraryContexts { get; }
 
-        PELTELOR.ElreVia.Core.ITypeInfo TypeInfo { get; }
+        ITypeInfo TypeInfo { get; }
 
-        object ConvertRaw(byte[] btData, PELTELOR.ElreVia.Core.LanguageModel.IType type, System.Guid gdApplication, PELTELOR.ElreVia.Core.LanguageModel.ByteOrder byteOrder);
+        object ConvertRaw(byte[] btData, IType type, Guid gdApplication, ByteOrder byteOrder);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IConverterToIEC GetConverterToIEC(bool arg0, bool arg1, PELTELOR.ElreVia.Core.LanguageModel.DisplayMode sourceCode);
+        IConverterToIEC GetConverterToIEC(bool arg0, bool arg1, DisplayMode sourceCode);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IParser CreateParser(PELTELOR.ElreVia.Core.LanguageModel.IScanner lScanner);
+        IParser CreateParser(IScanner lScanner);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IScanner CreateScanner(string stType, bool arg1, bool arg2, bool arg3, bool arg4);
+        IScanner CreateScanner(string stType, bool arg1, bool arg2, bool arg3, bool arg4);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext GetPrecompileContext(System.Guid gdApplication);
+        IPreCompileContext GetPrecompileContext(Guid gdApplication);
 
-        bool IsHiddenVariable(PELTELOR.ElreVia.Core.LanguageModel.ISignature6 sig6, PELTELOR.ElreVia.Core.LanguageModel.IVariable var, PELTELOR.ElreVia.Core.LanguageModel.GUIHidingFlags flags);
+        bool IsHiddenVariable(ISignature6 sig6, IVariable var, GUIHidingFlags flags);
 
-        bool IsHiddenSignature(PELTELOR.ElreVia.Core.LanguageModel.ISignature6 sig6, PELTELOR.ElreVia.Core.LanguageModel.GUIHidingFlags flags);
+        bool IsHiddenSignature(ISignature6 sig6, GUIHidingFlags flags);
 
-        byte[] ConvertToRaw(object vValue, PELTELOR.ElreVia.Core.LanguageModel.IType value, System.Guid gdApplication, PELTELOR.ElreVia.Core.LanguageModel.ByteOrder byteOrder);
+        byte[] ConvertToRaw(object vValue, IType value, Guid gdApplication, ByteOrder byteOrder);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IConverterFromIEC GetConverterFromIEC();
+        IConverterFromIEC GetConverterFromIEC();
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetReferenceContextIfAvailable(System.Guid gdApplication);
+        ICompileContext GetReferenceContextIfAvailable(Guid gdApplication);
 
-        void FindSignature(object objectGuid, out PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext currentContext);
+        void FindSignature(object objectGuid, out IPreCompileContext currentContext);
 
-        void PutLanguageModel(PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelProvider arg0, bool arg1, bool arg2);
+        void PutLanguageModel(ILanguageModelProvider arg0, bool arg1, bool arg2);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext GetPrecompileContextOfSignature(PELTELOR.ElreVia.Core.LanguageModel.ISignature6 pouSignature);
+        IPreCompileContext GetPrecompileContextOfSignature(ISignature6 pouSignature);
 
         object GetSignatureForPrecompileID(int id);
 
-        bool CanConvertRaw(object rawValue, object baseType, System.Guid appGuid, PELTELOR.ElreVia.Core.LanguageModel.ByteOrder order);
+        bool CanConvertRaw(object rawValue, object baseType, Guid appGuid, ByteOrder order);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVarRef GetVarReference(System.Guid appGuid, object variableName);
+        IVarRef GetVarReference(Guid appGuid, object variableName);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetCompileContext(System.Guid appGuid);
+        ICompileContext GetCompileContext(Guid appGuid);
     }
 }

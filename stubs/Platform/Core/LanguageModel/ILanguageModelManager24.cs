@@ -1,23 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelManager24
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext> LibraryContexts { get; }
+        IEnumerable<IPreCompileContext> LibraryContexts { get; }
 
         int PendingLibrariesInLoadQueue { get; }
 
-        void GetDownloadIds(System.Guid applicationGuid, ref System.Guid code, ref System.Guid data);
+        void GetDownloadIds(Guid applicationGuid, ref Guid code, ref Guid data);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetCompileContext(System.Guid empty);
+        ICompileContext GetCompileContext(Guid empty);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext[] AllPreCompileContexts(bool arg0, bool arg1);
+        IPreCompileContext[] AllPreCompileContexts(bool arg0, bool arg1);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature FindSignature(object objectGuid, out PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext precomp);
+        ISignature FindSignature(object objectGuid, out IPreCompileContext precomp);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.ISignature> GetAllMethods(PELTELOR.ElreVia.Core.LanguageModel.ISignature2 arg0, object applicationGuid);
+        IEnumerable<ISignature> GetAllMethods(ISignature2 arg0, object applicationGuid);
 
-        object[] CheckInterfaceLibraryCompatibility(PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext context1, PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext context2);
+        object[] CheckInterfaceLibraryCompatibility(IPreCompileContext context1, IPreCompileContext context2);
 
         void ProcessQueuedLibraryPreCompileContexts(bool arg0);
     }

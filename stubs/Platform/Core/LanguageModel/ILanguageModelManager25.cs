@@ -1,28 +1,31 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.GVLObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager25 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager24
+    public interface ILanguageModelManager25 : ILanguageModelManager24
     {
-        event System.EventHandler BeforeClearAll;
+        event EventHandler BeforeClearAll;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.LanguageModel.CompileEventArgs> AfterLocation;
+        event EventHandler<CompileEventArgs> AfterLocation;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.LanguageModel.CompileEventArgs> BeforeCompile;
+        event EventHandler<CompileEventArgs> BeforeCompile;
 
-        object CreateParser(PELTELOR.ElreVia.Core.LanguageModel.IScanner scanner);
+        object CreateParser(IScanner scanner);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IScanner CreateScanner(string type, bool bVersion3532x3540, bool arg2, bool arg3, bool arg4);
+        IScanner CreateScanner(string type, bool bVersion3532x3540, bool arg2, bool arg3, bool arg4);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetCompileContext(System.Guid parentObjectGuid);
+        ICompileContext GetCompileContext(Guid parentObjectGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext GetPrecompileContext(System.Guid parentObjectGuid);
+        IPreCompileContext GetPrecompileContext(Guid parentObjectGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetReferenceContextIfAvailable(object objectGuid);
+        ICompileContext GetReferenceContextIfAvailable(object objectGuid);
 
-        int CalculatePointerSize(System.Guid value);
+        int CalculatePointerSize(Guid value);
 
-        void PutLanguageModel(PELTELOR.ElreVia.GVLObject.IPersistentGVLObject3 persObj, bool arg1);
+        void PutLanguageModel(IPersistentGVLObject3 persObj, bool arg1);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IConverterFromIEC GetConverterFromIEC();
+        IConverterFromIEC GetConverterFromIEC();
     }
 }

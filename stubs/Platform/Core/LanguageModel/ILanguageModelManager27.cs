@@ -1,26 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelManager27
     {
-        object CreateParser(PELTELOR.ElreVia.Core.LanguageModel.IScanner s_scanner);
+        object CreateParser(IScanner s_scanner);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IScanner CreateScanner(string strippedPragmaString, bool arg1, bool arg2, bool arg3, bool arg4);
+        IScanner CreateScanner(string strippedPragmaString, bool arg1, bool arg2, bool arg3, bool arg4);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVarRef[] GetAllVarReferences(System.Guid objectguid, object instancePath, object arg2);
+        IVarRef[] GetAllVarReferences(Guid objectguid, object instancePath, object arg2);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVarRef[] GetAllVarReferences(System.Guid objectguid, object onlineApplication, object instancePath, object arg3);
+        IVarRef[] GetAllVarReferences(Guid objectguid, object onlineApplication, object instancePath, object arg3);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVarRef[] GetAllFlowVarReferences(System.Guid objectguid, object onlineApplication, object instancePath, object arg3);
+        IVarRef[] GetAllFlowVarReferences(Guid objectguid, object onlineApplication, object instancePath, object arg3);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetCompileContext(object applicationGuid);
+        ICompileContext GetCompileContext(object applicationGuid);
 
         int CalculatePointerSize(object applicationGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IConverterToIEC GetConverterToIEC(bool arg0, bool arg1, PELTELOR.ElreVia.Core.LanguageModel.DisplayMode hexadecimal);
+        IConverterToIEC GetConverterToIEC(bool arg0, bool arg1, DisplayMode hexadecimal);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext GetPrecompileContext(System.Guid gdApplication);
+        IPreCompileContext GetPrecompileContext(Guid gdApplication);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExprement FindExpressionAtSourcePosition(PELTELOR.ElreVia.Core.LanguageModel.ISourcePosition sp, object identifier, out PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext pcc);
+        IExprement FindExpressionAtSourcePosition(ISourcePosition sp, object identifier, out IPreCompileContext pcc);
     }
 }

@@ -1,38 +1,40 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager28 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager27
+    public interface ILanguageModelManager28 : ILanguageModelManager27
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.LanguageModel.SignatureChangedEventArgs> SignatureDeleted;
+        event EventHandler<SignatureChangedEventArgs> SignatureDeleted;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.LanguageModel.SignatureChangedEventArgs> SignatureInserted;
+        event EventHandler<SignatureChangedEventArgs> SignatureInserted;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.LanguageModel.SignatureChangedEventArgs> SignatureChanged;
+        event EventHandler<SignatureChangedEventArgs> SignatureChanged;
 
         object CompiledPOUChanged { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetReferenceContextIfAvailable(System.Guid applicationGuid);
+        ICompileContext GetReferenceContextIfAvailable(Guid applicationGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVarRef GetVarReference(string cIdString);
+        IVarRef GetVarReference(string cIdString);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetCompileContext(System.Guid applicationGuid);
+        ICompileContext GetCompileContext(Guid applicationGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVarRef GetVarReference(System.Guid applicationGuid, string data);
+        IVarRef GetVarReference(Guid applicationGuid, string data);
 
-        void FindSignature(System.Guid objectGuid, out PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext cc);
+        void FindSignature(Guid objectGuid, out IPreCompileContext cc);
 
-        bool ExecutionpointLoggingEnabled(System.Guid appGuid);
+        bool ExecutionpointLoggingEnabled(Guid appGuid);
 
         object CreateLanguageModelBuilder();
 
-        object CreateTypifier(System.Guid applicationGuid, object scope, bool arg2, bool arg3);
+        object CreateTypifier(Guid applicationGuid, object scope, bool arg2, bool arg3);
 
-        void GetDownloadIds(System.Guid activeApplicationGuid, ref System.Guid compileId, ref System.Guid downloadId);
+        void GetDownloadIds(Guid activeApplicationGuid, ref Guid compileId, ref Guid downloadId);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext[] AllPreCompileContexts(bool arg0, bool arg1);
+        IPreCompileContext[] AllPreCompileContexts(bool arg0, bool arg1);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext GetPrecompileContext(System.Guid empty);
+        IPreCompileContext GetPrecompileContext(Guid empty);
 
-        bool IsUpToDate(System.Guid objectGuid, out bool lmPendingCalls);
+        bool IsUpToDate(Guid objectGuid, out bool lmPendingCalls);
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager3 : PELTELOR.ElreVia.Core.Online.ILanguageModelManager2
+    public interface ILanguageModelManager3 : ILanguageModelManager2
     {
-        PELTELOR.ElreVia.Core.ITypeInfo TypeInfo { get; }
+        ITypeInfo TypeInfo { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext GetPrecompileContext(System.Guid activeApplication);
+        IPreCompileContext GetPrecompileContext(Guid activeApplication);
 
-        object CreateParser(PELTELOR.ElreVia.Core.LanguageModel.IScanner scanner);
+        object CreateParser(IScanner scanner);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IScanner CreateScanner(string expressionText, bool arg1, bool arg2, bool arg3, bool arg4);
+        IScanner CreateScanner(string expressionText, bool arg1, bool arg2, bool arg3, bool arg4);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager5 : PELTELOR.ElreVia.Utilities.ILanguageModelManager4
+    public interface ILanguageModelManager5 : ILanguageModelManager4
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager7 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager6
+    public interface ILanguageModelManager7 : ILanguageModelManager6
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager8 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager7
+    public interface ILanguageModelManager8 : ILanguageModelManager7
     {
     }
 }

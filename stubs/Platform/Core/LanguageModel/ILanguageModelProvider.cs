@@ -1,9 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelProvider : PELTELOR.ElreVia.TraceObject.ITraceObject7
+    public interface ILanguageModelProvider : ITraceObject7
     {
         string GetLanguageModel();
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.TaskConfig.ITaskObject> Tasks { get; }
+        IEnumerable<ITaskObject> Tasks { get; }
     }
 }

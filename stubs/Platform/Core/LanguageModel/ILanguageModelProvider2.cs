@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelProvider2 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelProvider
+    public interface ILanguageModelProvider2 : ILanguageModelProvider
     {
     }
 }

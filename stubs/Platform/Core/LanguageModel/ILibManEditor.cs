@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILibManEditor
     {
-        PELTELOR.ElreVia.Core.Objects.IEditor Editor { get; }
+        IEditor Editor { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToModify();
+        IMetaObject GetObjectToModify();
     }
 }

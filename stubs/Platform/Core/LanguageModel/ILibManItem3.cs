@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILibManItem3 : PELTELOR.ElreVia.Core.ILibManItem2
+    public interface ILibManItem3 : ILibManItem2
     {
         long Id { get; }
 
-        System.Collections.Generic.Dictionary<string, PELTELOR.ElreVia.Core.LanguageModel.IExpression> GetParameterValues();
+        Dictionary<string, IExpression> GetParameterValues();
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILibraryProfileEntry2 : PELTELOR.ElreVia.LibManObject.ILibraryProfileEntry
+    public interface ILibraryProfileEntry2 : ILibraryProfileEntry
     {
-        PELTELOR.ElreVia.LibManObject.ICompilerVersionRange CompilerVersionRange { get; }
+        ICompilerVersionRange CompilerVersionRange { get; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILineScannerContext
     {
-        PELTELOR.ElreVia.Core.LanguageModel.TokenType IncompleteTokenType { get; }
+        TokenType IncompleteTokenType { get; }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILineScannerToken
@@ -7,6 +8,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int LineOffset { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.TokenType Type { get; }
+        TokenType Type { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILiteralExpression2 : PELTELOR.ElreVia.Core.LanguageModel.ILiteralExpression
+    public interface ILiteralExpression2 : ILiteralExpression
     {
         double RealValue { get; }
 
@@ -11,6 +12,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         object OriginalType { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ILiteralValue LiteralValue { get; }
+        ILiteralValue LiteralValue { get; }
     }
 }

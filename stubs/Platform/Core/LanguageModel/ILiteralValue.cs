@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILiteralValue
     {
         ulong UnsignedLong { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.KindOfLiteral KindOf { get; }
+        KindOfLiteral KindOf { get; }
 
         long SignedLong { get; }
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IManagedLibrary4 : PELTELOR.ElreVia.Core.IManagedLibrary3
+    public interface IManagedLibrary4 : IManagedLibrary3
     {
         string PublicKeyToken();
 

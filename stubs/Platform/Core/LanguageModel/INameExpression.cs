@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface INameExpression
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ISourcePosition Position { get; }
+        ISourcePosition Position { get; }
     }
 }

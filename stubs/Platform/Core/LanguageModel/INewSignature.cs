@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface INewSignature
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
-        System.Guid MessageGuid { get; }
+        Guid MessageGuid { get; }
 
         string Name { get; }
 

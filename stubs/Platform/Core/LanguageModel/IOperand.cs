@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.NWLObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IOperand : PELTELOR.ElreVia.NWLObject.INWLItem
+    public interface IOperand : INWLItem
     {
-        PELTELOR.ElreVia.Core.Objects.IFlags Flags { get; }
+        IFlags Flags { get; }
 
         string OperandExpr { get; set; }
 

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IOperatorAddressInfo
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo> Operands { get; }
+        IEnumerable<IAddressInfo> Operands { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator Operator { get; }
+        Operator Operator { get; }
     }
 }

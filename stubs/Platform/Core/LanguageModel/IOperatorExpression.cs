@@ -1,12 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IOperatorExpression : PELTELOR.ElreVia.Core.LanguageModel.IExprement, PELTELOR.ElreVia.Core.LanguageModel.IExpression2, PELTELOR.ElreVia.Core.LanguageModel.IExpression
+    public interface IOperatorExpression : IExprement, IExpression2, IExpression
     {
-        PELTELOR.ElreVia.Core.LanguageModel.Operator Code { get; }
+        Operator Code { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression[] Operands { get; }
+        IExpression[] Operands { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType Type { get; }
+        ICompiledType Type { get; }
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IPOUDeclarationStatement : PELTELOR.ElreVia.Core.LanguageModel.IStatement
+    public interface IPOUDeclarationStatement : IStatement
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType ReturnType { get; set; }
+        ICompiledType ReturnType { get; set; }
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.Core.LanguageModel.IVariableDeclarationListStatement> DeclarationLists { get; set; }
+        List<IVariableDeclarationListStatement> DeclarationLists { get; set; }
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.Core.LanguageModel.IExpression> ImplementsList { get; set; }
+        List<IExpression> ImplementsList { get; set; }
 
-        System.Collections.Generic.List<PELTELOR.ElreVia.Core.LanguageModel.IExpression> ExtendsList { get; set; }
+        List<IExpression> ExtendsList { get; set; }
     }
 }

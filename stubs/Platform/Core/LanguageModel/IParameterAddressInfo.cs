@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IParameterAddressInfo : PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo
+    public interface IParameterAddressInfo : IAddressInfo
     {
         string Type { get; }
 
@@ -15,6 +16,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int BitSize { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType CompiledType { get; }
+        ICompiledType CompiledType { get; }
     }
 }

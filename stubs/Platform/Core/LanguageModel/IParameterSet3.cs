@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IParameterSet3 : PELTELOR.ElreVia.DeviceObject.IParameterSet2
+    public interface IParameterSet3 : IParameterSet2
     {
     }
 }

@@ -1,16 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IParser3 : PELTELOR.ElreVia.Core.LanguageModel.IParser2
+    public interface IParser3 : IParser2
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature ParseInterface();
+        ISignature ParseInterface();
 
         object ParseGlobalVarlist(string stName);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IStatement ParseVariableDeclarationList();
+        IStatement ParseVariableDeclarationList();
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression ParseExpression();
+        IExpression ParseExpression();
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType ParseTypeDeclaration();
+        ICompiledType ParseTypeDeclaration();
     }
 }

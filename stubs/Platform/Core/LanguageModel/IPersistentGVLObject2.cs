@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.GVLObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IPersistentGVLObject2 : PELTELOR.ElreVia.GVLObject.IPersistentGVLObject
+    public interface IPersistentGVLObject2 : IPersistentGVLObject
     {
         int SaveActualValues();
 

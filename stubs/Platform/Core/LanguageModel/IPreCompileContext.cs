@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IPreCompileContext : PELTELOR.ElreVia.Core.Objects.IPrecompileContext
+    public interface IPreCompileContext : IPrecompileContext
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.ISignature> GVLSignatures { get; }
+        System.Collections.Generic.IEnumerable<ISignature> GVLSignatures { get; }
 
         string LibraryPath { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature[] AllSignatures { get; }
+        ISignature[] AllSignatures { get; }
 
-        System.Guid ApplicationGuid { get; }
+        Guid ApplicationGuid { get; }
 
         System.Collections.IEnumerable LibraryContexts { get; }
 
@@ -17,24 +20,24 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         object AllValidSignatures { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IIdentifierInfo[] FindSubelements(System.Guid objectGuid, string stAccessPath, PELTELOR.ElreVia.Core.LanguageModel.FindSubelementsFlags fsf, out bool bCompleted);
+        IIdentifierInfo[] FindSubelements(Guid objectGuid, string stAccessPath, FindSubelementsFlags fsf, out bool bCompleted);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPrecompileScope CreatePrecompileScope(System.Guid empty);
+        IPrecompileScope CreatePrecompileScope(Guid empty);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpressionInfo GetExpressionInfo(System.Guid gdIntelliAppGuid, string stVariableName);
+        IExpressionInfo GetExpressionInfo(Guid gdIntelliAppGuid, string stVariableName);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature GetSignature(object objectGuid);
+        ISignature GetSignature(object objectGuid);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IIdentifierInfo[] GetIdentifierInfo(System.Guid empty, string stVariable);
+        IIdentifierInfo[] GetIdentifierInfo(Guid empty, string stVariable);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature[] FindSignature(string typeName);
+        ISignature[] FindSignature(string typeName);
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature[] GetSubSignatures(System.Guid objectGuid);
+        ISignature[] GetSubSignatures(Guid objectGuid);
 
         object ParseForUnknownIdentifiers(string arg0, string stPOU, string empty);
 
         bool IsEmpty();
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU GetCompiledPOU(System.Guid objectGuid);
+        ICompiledPOU GetCompiledPOU(Guid objectGuid);
     }
 }

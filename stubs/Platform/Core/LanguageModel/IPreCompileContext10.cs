@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IPreCompileContext10 : PELTELOR.ElreVia.Core.IPreCompileContext9
+    public interface IPreCompileContext10 : IPreCompileContext9
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IPreCompileContext11 : PELTELOR.ElreVia.Core.LanguageModel.IPreCompileContext10
+    public interface IPreCompileContext11 : IPreCompileContext10
     {
     }
 }

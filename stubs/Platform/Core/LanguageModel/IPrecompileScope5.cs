@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IPrecompileScope5 : PELTELOR.ElreVia.Utilities.IPrecompileScope4
+    public interface IPrecompileScope5 : IPrecompileScope4
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IIdentifierInfo[] GetIdentifierInfo(string expression);
+        IIdentifierInfo[] GetIdentifierInfo(string expression);
 
-        bool FindDeclaration(object name, out PELTELOR.ElreVia.Core.LanguageModel.IVariable var, out PELTELOR.ElreVia.Core.LanguageModel.ISignature sign, out PELTELOR.ElreVia.Core.LanguageModel.IPrecompileScope scp);
+        bool FindDeclaration(object name, out IVariable var, out ISignature sign, out IPrecompileScope scp);
 
         object FindSignatureGlobal(object baseExpression);
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IProfileInformation2 : PELTELOR.ElreVia.Core.IProfileInformation
+    public interface IProfileInformation2 : IProfileInformation
     {
         bool LoadLibrariesIntoProject { get; }
     }

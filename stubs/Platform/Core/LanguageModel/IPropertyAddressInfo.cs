@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IPropertyAddressInfo : PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo
+    public interface IPropertyAddressInfo : IAddressInfo
     {
         int Size { get; }
 

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.RecipeManObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IRecipeList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.RecipeManObject.IRecipe>
+    public interface IRecipeList : IEnumerable<IRecipe>
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.RecipeManObject.IRecipe this[int i] { get; }
-        void Add(PELTELOR.ElreVia.RecipeManObject.IRecipe recipe1);
+        IRecipe this[int i] { get; }
+        void Add(IRecipe recipe1);
     }
 }

@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IRecipeValue
     {
         string Value { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass Type { get; }
+        TypeClass Type { get; }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IRecipeVariableBoundaries
@@ -6,6 +7,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         string UpperBound { get; set; }
 
         string LowerBound { get; set; }
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass Type { get; }
+        TypeClass Type { get; }
     }
 }

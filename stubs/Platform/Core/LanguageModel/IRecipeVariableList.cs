@@ -1,12 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.RecipeManObject;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IRecipeVariableList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.RecipeManObject.IRecipeVariable>
+    public interface IRecipeVariableList : IEnumerable<IRecipeVariable>
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.RecipeManObject.IRecipeVariable this[int j] { get; }
-        void Remove(PELTELOR.ElreVia.Utilities.IRecipeVariable5 rVar);
-        void Add(PELTELOR.ElreVia.RecipeManObject.IRecipeVariable recipevar);
+        IRecipeVariable this[int j] { get; }
+        void Remove(IRecipeVariable5 rVar);
+        void Add(IRecipeVariable recipevar);
     }
 }

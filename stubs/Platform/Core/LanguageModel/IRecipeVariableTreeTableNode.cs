@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IRecipeVariableTreeTableNode
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IRecipeVariableTreeTableNode RecipeVariableParent { get; }
+        IRecipeVariableTreeTableNode RecipeVariableParent { get; }
 
         int IndexInParent { get; set; }
 
@@ -11,12 +12,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int ChildCount { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.StructuredNodeType NodeType { get; }
+        StructuredNodeType NodeType { get; }
 
         object[] VariablePathToNode { get; }
 
         string VariableName { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IRecipeVariableTreeTableNode GetRecipeVariableChild(int i);
+        IRecipeVariableTreeTableNode GetRecipeVariableChild(int i);
     }
 }

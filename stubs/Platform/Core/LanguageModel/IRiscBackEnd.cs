@@ -1,15 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.TargetSettings;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IRiscBackEnd
     {
-        PELTELOR.ElreVia.Core.IRegister FramePointer { get; }
+        IRegister FramePointer { get; }
 
-        PELTELOR.ElreVia.Core.IRegister InstancePointer { get; }
+        IRegister InstancePointer { get; }
 
         bool MotorolaByteOrder { get; }
 
-        PELTELOR.ElreVia.Core.IRegister StackPointer { get; }
+        IRegister StackPointer { get; }
 
         string[] FunctionsToLinkAlways { get; }
 
@@ -19,27 +21,27 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         void Assert(bool arg0, string arg1);
 
-        void CodeMove(PELTELOR.ElreVia.Core.IRegister framePointer, PELTELOR.ElreVia.Core.IRegister reg);
+        void CodeMove(IRegister framePointer, IRegister reg);
 
-        PELTELOR.ElreVia.Core.IRegister AllocateRegister(PELTELOR.ElreVia.Core.LanguageModel.TypeClass pOINTER);
+        IRegister AllocateRegister(TypeClass pOINTER);
 
-        void CodeLoad(PELTELOR.ElreVia.Core.LanguageModel.TypeClass dWORD, PELTELOR.ElreVia.Core.IRegister framePointer, PELTELOR.ElreVia.Core.IRegister regIndex, int value, PELTELOR.ElreVia.Core.IRegister instancePointer, int nScale);
+        void CodeLoad(TypeClass dWORD, IRegister framePointer, IRegister regIndex, int value, IRegister instancePointer, int nScale);
 
-        void DefineBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.IExprement expr);
+        void DefineBreakpoint(IExprement expr);
 
-        void CodeCall(PELTELOR.ElreVia.Core.IRegister regAddress, bool bExternal);
+        void CodeCall(IRegister regAddress, bool bExternal);
 
-        void FreeRegister(PELTELOR.ElreVia.Core.IRegister regZero);
+        void FreeRegister(IRegister regZero);
 
-        void CodeJump(PELTELOR.ElreVia.Core.IRegister regZero, string stLabel, bool bJumpIfFalse);
+        void CodeJump(IRegister regZero, string stLabel, bool bJumpIfFalse);
 
-        void CodeOperator(PELTELOR.ElreVia.Core.LanguageModel.Operator opCond, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, PELTELOR.ElreVia.Core.IRegister reg, PELTELOR.ElreVia.Core.IRegister regZero, ref PELTELOR.ElreVia.Core.IRegister regZero4);
+        void CodeOperator(Operator opCond, TypeClass tc, IRegister reg, IRegister regZero, ref IRegister regZero4);
 
-        bool CodeJump(PELTELOR.ElreVia.Core.LanguageModel.Operator opCond, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, PELTELOR.ElreVia.Core.IRegister reg, object regZero, string stLabel);
+        bool CodeJump(Operator opCond, TypeClass tc, IRegister reg, object regZero, string stLabel);
 
-        void CodeLoadConstant(long lImm, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, PELTELOR.ElreVia.Core.IRegister regZero);
+        void CodeLoadConstant(long lImm, TypeClass tc, IRegister regZero);
 
-        bool CodeOperatorConst(PELTELOR.ElreVia.Core.LanguageModel.Operator opCond, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, PELTELOR.ElreVia.Core.IRegister reg, long lImm, ref PELTELOR.ElreVia.Core.IRegister regZero, bool bInv);
+        bool CodeOperatorConst(Operator opCond, TypeClass tc, IRegister reg, long lImm, ref IRegister regZero, bool bInv);
 
         string DefineLabel(string stLabel2);
 
@@ -47,48 +49,48 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         void CodeJump(string stEnd);
 
-        void CodeIncrement(PELTELOR.ElreVia.Core.IRegister Reg, byte byCount);
+        void CodeIncrement(IRegister Reg, byte byCount);
 
         void CodeFreeStack(int nSize);
 
-        PELTELOR.ElreVia.Core.IRegister GetGlobalDataPointer(int nAddress, int iArea, out int nOffset);
+        IRegister GetGlobalDataPointer(int nAddress, int iArea, out int nOffset);
 
-        void CodeStore(PELTELOR.ElreVia.Core.LanguageModel.TypeClass pOINTER, PELTELOR.ElreVia.Core.IRegister stackPointer, PELTELOR.ElreVia.Core.IRegister regIndex, int parameterDisplacement, PELTELOR.ElreVia.Core.IRegister reg2, int nScale);
+        void CodeStore(TypeClass pOINTER, IRegister stackPointer, IRegister regIndex, int parameterDisplacement, IRegister reg2, int nScale);
 
         void CodeAllocateStack(int nSize);
 
-        void CodeJumpTable(PELTELOR.ElreVia.Core.IRegister regSwitch, PELTELOR.ElreVia.Core.LanguageModel.IRiscJumpTable j);
+        void CodeJumpTable(IRegister regSwitch, IRiscJumpTable j);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IRiscJumpTable CreateJumpTable(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, long lStart, long lEnd);
+        IRiscJumpTable CreateJumpTable(TypeClass tc, long lStart, long lEnd);
 
-        void CodeLoadAddress(PELTELOR.ElreVia.Core.IRegister regPointer, PELTELOR.ElreVia.Core.IRegister regIndex, int nOffset, PELTELOR.ElreVia.Core.IRegister reg, int nScale);
+        void CodeLoadAddress(IRegister regPointer, IRegister regIndex, int nOffset, IRegister reg, int nScale);
 
-        PELTELOR.ElreVia.Core.IRegister CodeConvert(PELTELOR.ElreVia.Core.IRegister RegSrc, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcFrom, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcTo, bool bImplicit);
+        IRegister CodeConvert(IRegister RegSrc, TypeClass tcFrom, TypeClass tcTo, bool bImplicit);
 
-        bool NeedsExternalFunctionCall(PELTELOR.ElreVia.Core.LanguageModel.IConversionExpression conv, ref string stFunctionName, ref PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcWithType);
+        bool NeedsExternalFunctionCall(IConversionExpression conv, ref string stFunctionName, ref TypeClass tcWithType);
 
-        bool NeedsExternalFunctionCall(PELTELOR.ElreVia.Core.LanguageModel.IOperatorExpression op, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcOperator, ref string stFunctionName, ref PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcWithType);
+        bool NeedsExternalFunctionCall(IOperatorExpression op, TypeClass tcOperator, ref string stFunctionName, ref TypeClass tcWithType);
 
         bool CheckRegisterManager();
 
-        void CodeMemcopy(PELTELOR.ElreVia.Core.IRegister regRead, PELTELOR.ElreVia.Core.IRegister regAddress, uint sizeWrite);
+        void CodeMemcopy(IRegister regRead, IRegister regAddress, uint sizeWrite);
 
-        void CodeStringCopy(PELTELOR.ElreVia.Core.IRegister regRead, PELTELOR.ElreVia.Core.IRegister regAddress, uint sizeWrite, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc);
+        void CodeStringCopy(IRegister regRead, IRegister regAddress, uint sizeWrite, TypeClass tc);
 
-        void CodeRegisterBitAccess(PELTELOR.ElreVia.Core.IRegister RegSrc, PELTELOR.ElreVia.Core.IRegister RegDest, object access, int nBitNr);
+        void CodeRegisterBitAccess(IRegister RegSrc, IRegister RegDest, object access, int nBitNr);
 
-        void CodeMemoryBitAccess(PELTELOR.ElreVia.Core.IRegister RegSrc, PELTELOR.ElreVia.Core.IRegister RegDest, object access, int nBitNr);
+        void CodeMemoryBitAccess(IRegister RegSrc, IRegister RegDest, object access, int nBitNr);
 
-        bool HasDirectAccess(PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc, object access);
+        bool HasDirectAccess(TypeClass tc, object access);
 
-        PELTELOR.ElreVia.Core.ICompiledCode GenerateCode(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU cpou);
+        ICompiledCode GenerateCode(ICompiledPOU cpou);
 
         void GeneratePOUEpilog(bool bNeedsFrame, int nTotalFrameSize);
 
-        void GeneratePOUProlog(bool bNeedsFrame, int nTotalFrameSize, int nFirstArea, PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU cpou);
+        void GeneratePOUProlog(bool bNeedsFrame, int nTotalFrameSize, int nFirstArea, ICompiledPOU cpou);
 
-        void Initialize(PELTELOR.ElreVia.Core.IRiscFrontEnd frontend, PELTELOR.ElreVia.Core.LanguageModel.ICodeAdapter adapter, PELTELOR.ElreVia.Core.LanguageModel.IScope scope);
+        void Initialize(IRiscFrontEnd frontend, ICodeAdapter adapter, IScope scope);
 
-        void Setup(PELTELOR.ElreVia.Core.TargetSettings.ITargetSettings targetSettings);
+        void Setup(ITargetSettings targetSettings);
     }
 }

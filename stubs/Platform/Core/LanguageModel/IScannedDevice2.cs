@@ -1,20 +1,25 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IScannedDevice2 : PELTELOR.ElreVia.DeviceScan.IScannedDevice
+    public interface IScannedDevice2 : IScannedDevice
     {
         bool DeviceError { get; set; }
 
         object DeviceTypeName { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDevDesc DevDesc { get; }
+        IDevDesc DevDesc { get; }
 
         object DeviceName { get; set; }
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.DeviceScan.IScannedDevice> SubDevices { get; }
+        IList<IScannedDevice> SubDevices { get; }
 
         object BuildIecIdentifier(object name);
 
-        void AddMultiDevDesc(PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.DeviceObject.IDeviceDescription> liDevsDesc);
+        void AddMultiDevDesc(LList<IDeviceDescription> liDevsDesc);
     }
 }

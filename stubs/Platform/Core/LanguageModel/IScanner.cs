@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IScanner
@@ -13,7 +15,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int Match(object identifier, bool arg1, out object token);
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator GetOperator(object token);
+        Operator GetOperator(object token);
 
         void SetPosition(object waitToken);
 
@@ -23,7 +25,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         void Initialize(string stToken);
 
-        string GetOperatorText(PELTELOR.ElreVia.Core.LanguageModel.Operator pOUType);
+        string GetOperatorText(Operator pOUType);
 
         string GetTokenText(object tok);
 
@@ -33,26 +35,26 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string[] GetConversionOperators();
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator[] GetDataTypes();
+        Operator[] GetDataTypes();
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator[] GetOperators(object sT);
+        Operator[] GetOperators(object sT);
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator[] GetKeywords(object sT);
+        Operator[] GetKeywords(object sT);
 
-        void GetConversion(object token, ref PELTELOR.ElreVia.Core.LanguageModel.Operator opSourceType, ref PELTELOR.ElreVia.Core.LanguageModel.Operator opDestinationType);
+        void GetConversion(object token, ref Operator opSourceType, ref Operator opDestinationType);
 
         void GetReal(object t, ref double val, ref object exp, ref bool ovr);
 
-        void GetTimeOfDay(object t, out System.DateTime val, out bool ovr);
+        void GetTimeOfDay(object t, out DateTime val, out bool ovr);
 
-        void GetDateAndTime(object t, out System.DateTime val, out bool ovr);
+        void GetDateAndTime(object t, out DateTime val, out bool ovr);
 
-        void GetDate(object t, out System.DateTime val, out bool ovr);
+        void GetDate(object t, out DateTime val, out bool ovr);
 
         bool GetBoolean(object t);
 
         string GetOperatorText(object pOUType, bool arg1);
 
-        void GetDirectVariable(object idtoken, out PELTELOR.ElreVia.Core.LanguageModel.DirectVariableLocation location, out PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize size, out int[] indices, out bool isIncomplete);
+        void GetDirectVariable(object idtoken, out DirectVariableLocation location, out DirectVariableSize size, out int[] indices, out bool isIncomplete);
     }
 }

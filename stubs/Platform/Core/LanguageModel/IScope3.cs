@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IScope3 : PELTELOR.ElreVia.Core.LanguageModel.IScope2
+    public interface IScope3 : IScope2
     {
     }
 }

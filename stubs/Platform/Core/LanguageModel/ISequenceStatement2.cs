@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ISequenceStatement2 : PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement, PELTELOR.ElreVia.Core.LanguageModel.IStatement
+    public interface ISequenceStatement2 : ISequenceStatement, IStatement
     {
         void AddStatement(object frameMgrInit);
     }

@@ -1,25 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ISignature
     {
         string OrgName { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature[] SubSignatures { get; }
+        ISignature[] SubSignatures { get; }
 
         string LibraryPath { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable[] All { get; }
+        IVariable[] All { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable[] AllInputs { get; }
+        IVariable[] AllInputs { get; }
 
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator POUType { get; }
+        Operator POUType { get; }
 
-        System.Guid ParentObjectGuid { get; }
+        Guid ParentObjectGuid { get; }
 
         int BaseSignatureId { get; }
 
@@ -29,13 +32,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         byte[] TaskReferenceList { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable[] Outputs { get; }
+        IVariable[] Outputs { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable[] Constant { get; }
+        IVariable[] Constant { get; }
 
-        System.Collections.Generic.IEnumerable<int> InterfaceIds { get; }
+        IEnumerable<int> InterfaceIds { get; }
 
-        System.Func<string, string> GetAttributeValue { get; }
+        Func<string, string> GetAttributeValue { get; }
 
         object BaseSignature { get; }
 
@@ -43,31 +46,31 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int CalleeSize { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable[] InOuts { get; }
+        IVariable[] InOuts { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable[] Inputs { get; }
+        IVariable[] Inputs { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable[] Locals { get; }
+        IVariable[] Locals { get; }
 
         int ParentSignatureId { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IAllOutputs AllOutputs { get; }
+        IAllOutputs AllOutputs { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation FPDataLocation { get; }
+        IDataLocation FPDataLocation { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IMessages Messages { get; }
+        IMessages Messages { get; }
 
         object Temps { get; }
 
-        System.Guid MessageGuid { get; }
+        Guid MessageGuid { get; }
 
-        bool GetFlag(PELTELOR.ElreVia.Core.LanguageModel.SignatureFlag isTypeSignature);
+        bool GetFlag(SignatureFlag isTypeSignature);
 
         bool HasAttribute(object stAttributeName);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable this[object stVarName] { get; }
+        IVariable this[object stVarName] { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature GetSubSignature(string arg0);
+        ISignature GetSubSignature(string arg0);
         object LibraryId { get; }
     }
 }

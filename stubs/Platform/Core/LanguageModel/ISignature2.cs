@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ISignature2 : PELTELOR.ElreVia.Core.LanguageModel.ISignature
+    public interface ISignature2 : ISignature
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable[] AllInputs { get; }
+        IVariable[] AllInputs { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.Operator POUType { get; }
+        Operator POUType { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
-        System.Guid ParentObjectGuid { get; }
+        Guid ParentObjectGuid { get; }
 
         int Size { get; }
 
@@ -17,19 +20,19 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int Id { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression[] InterfaceExpressions { get; }
+        IExpression[] InterfaceExpressions { get; }
 
         string LibraryPath { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable[] All { get; }
+        IVariable[] All { get; }
 
-        System.Collections.Generic.IEnumerable<string> Attributes { get; }
+        IEnumerable<string> Attributes { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.INameExpression NameExpression { get; }
+        INameExpression NameExpression { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression BaseExpression { get; }
+        IExpression BaseExpression { get; }
 
-        System.Collections.Generic.IEnumerable<object> Messages { get; }
+        IEnumerable<object> Messages { get; }
 
         string Name { get; }
 
@@ -37,7 +40,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         object IterateNull(object getBaseSignature);
 
-        bool GetFlag(PELTELOR.ElreVia.Core.LanguageModel.SignatureFlag method);
+        bool GetFlag(SignatureFlag method);
 
         string GetAttributeValue(object stAttr);
 

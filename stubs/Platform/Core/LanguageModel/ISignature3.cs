@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ISignature3 : PELTELOR.ElreVia.Core.LanguageModel.ISignature2
+    public interface ISignature3 : ISignature2
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ISignature5 : PELTELOR.ElreVia.Core.ISignature4
+    public interface ISignature5 : ISignature4
     {
     }
 }

@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ISignature6 : PELTELOR.ElreVia.Core.LanguageModel.ISignature5
+    public interface ISignature6 : ISignature5
     {
-        PELTELOR.ElreVia.Core.LanguageModel.Operator POUType { get; }
+        Operator POUType { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVariable[] All { get; }
+        IVariable[] All { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
-        System.Collections.Generic.IEnumerable<int> PrecompileInterfaceSignatureIds { get; }
+        IEnumerable<int> PrecompileInterfaceSignatureIds { get; }
 
         int PrecompileBaseSignatureId { get; }
 
@@ -17,7 +20,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int PrecompileParentId { get; }
 
-        System.Guid ParentObjectGuid { get; }
+        Guid ParentObjectGuid { get; }
 
         string Name { get; }
 
@@ -27,11 +30,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         bool IsCompiledLibraryObject { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature[] SubSignatures { get; }
+        ISignature[] SubSignatures { get; }
 
         object[] Outputs { get; }
 
-        bool GetFlag(PELTELOR.ElreVia.Core.LanguageModel.SignatureFlag uSERDEF_UNION);
+        bool GetFlag(SignatureFlag uSERDEF_UNION);
 
         string GetAttributeValue(object aTTRIBUTE_SIGNATURE_CRC);
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IStackRelativeAddressInfo2 : PELTELOR.ElreVia.Utilities.IStackRelativeAddressInfo
+    public interface IStackRelativeAddressInfo2 : IStackRelativeAddressInfo
     {
         bool StackRelative { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IStackRelativeAddressInfo3 : PELTELOR.ElreVia.Core.LanguageModel.IStackRelativeAddressInfo2
+    public interface IStackRelativeAddressInfo3 : IStackRelativeAddressInfo2
     {
         ulong BasePointer { get; set; }
     }

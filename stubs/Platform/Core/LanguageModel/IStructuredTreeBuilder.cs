@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IStructuredTreeBuilder
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.IRecipeVariableTreeTableNode> RootNodes { get; }
+        IEnumerable<IRecipeVariableTreeTableNode> RootNodes { get; }
 
-        void Initialize(PELTELOR.ElreVia.Core.Objects.IRecipeDefinitionObject2 obj);
+        void Initialize(IRecipeDefinitionObject2 obj);
     }
 }

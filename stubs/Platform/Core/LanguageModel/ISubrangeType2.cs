@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ISubrangeType2 : PELTELOR.ElreVia.Core.LanguageModel.ISubrangeType
+    public interface ISubrangeType2 : ISubrangeType
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IType BaseType { get; }
+        IType BaseType { get; }
     }
 }

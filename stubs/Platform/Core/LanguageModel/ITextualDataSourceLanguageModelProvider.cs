@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DataSourceObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ITextualDataSourceLanguageModelProvider
     {
-        string GetLanguageModel(string stPrefix, string stAppPath, System.Collections.Generic.ICollection<PELTELOR.ElreVia.DataSourceObject.IDutEntryMember> dutMembers);
+        string GetLanguageModel(string stPrefix, string stAppPath, ICollection<IDutEntryMember> dutMembers);
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IToken
     {
-        PELTELOR.ElreVia.Core.LanguageModel.TokenType Type { get; }
+        TokenType Type { get; }
 
         int Length { get; }
 

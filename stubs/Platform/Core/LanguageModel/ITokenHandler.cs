@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ITokenHandler
     {
-        void HandleToken(byte nId, int nLineOffset, int nLength, System.Drawing.Graphics graphics, PELTELOR.ElreVia.Core.LanguageModel.IInlineTextBox wb);
+        void HandleToken(byte nId, int nLineOffset, int nLength, Graphics graphics, IInlineTextBox wb);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ITraceMgrVariable4 : PELTELOR.ElreVia.Core.ITraceMgrVariable3
+    public interface ITraceMgrVariable4 : ITraceMgrVariable3
     {
         string DescriptionTextID { get; set; }
 

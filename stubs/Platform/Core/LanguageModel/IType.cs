@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IType : PELTELOR.ElreVia.Composer.IIECType
+    public interface IType : IIECType
     {
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass Class { get; }
-        PELTELOR.ElreVia.Core.LanguageModel.IType DeRefType { get; }
+        TypeClass Class { get; }
+        IType DeRefType { get; }
 
         string ModuleIdent { get; }
 
@@ -18,7 +21,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string Value { get; }
 
-        string GetQualifiedName(int projectHandle, System.Guid empty);
-        int Size(PELTELOR.ElreVia.Core.LanguageModel.IScope scp);
+        string GetQualifiedName(int projectHandle, Guid empty);
+        int Size(IScope scp);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ITypeDeclarationStatement : PELTELOR.ElreVia.Core.LanguageModel.IStatement
+    public interface ITypeDeclarationStatement : IStatement
     {
     }
 }

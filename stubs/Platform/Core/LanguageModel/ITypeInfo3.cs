@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ITypeInfo3 : PELTELOR.ElreVia.Core.ITypeInfo2
+    public interface ITypeInfo3 : ITypeInfo2
     {
     }
 }

@@ -1,17 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Text;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IUtilities
     {
-        string GetDataType(PELTELOR.ElreVia.Core.LanguageModel.IConverterContext converterContext, PELTELOR.ElreVia.Core.LanguageModel.IVariable itVariable);
+        string GetDataType(IConverterContext converterContext, IVariable itVariable);
 
-        bool IsExplicitlyOverridenDatatype(PELTELOR.ElreVia.Core.LanguageModel.IConverterContext converterContext, PELTELOR.ElreVia.Core.LanguageModel.IVariable itVariable);
-        object GetFullyQualified(PELTELOR.ElreVia.Core.LanguageModel.IConverterContext converterContext, string arg1, string arg2);
+        bool IsExplicitlyOverridenDatatype(IConverterContext converterContext, IVariable itVariable);
+        object GetFullyQualified(IConverterContext converterContext, string arg1, string arg2);
 
-        string GetGlobalContextParameter(PELTELOR.ElreVia.Core.LanguageModel.IConverterContext converterContext, bool arg1);
+        string GetGlobalContextParameter(IConverterContext converterContext, bool arg1);
 
-        object GetGlobalContextParameterDeclaration(PELTELOR.ElreVia.Core.LanguageModel.IConverterContext converterContext, bool arg1);
+        object GetGlobalContextParameterDeclaration(IConverterContext converterContext, bool arg1);
 
-        void AddGlobalContextParameter(System.Text.StringBuilder sbParameters, PELTELOR.ElreVia.Core.LanguageModel.IConverterContext converterContext, bool arg2);
+        void AddGlobalContextParameter(StringBuilder sbParameters, IConverterContext converterContext, bool arg2);
     }
 }

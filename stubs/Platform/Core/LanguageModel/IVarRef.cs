@@ -1,18 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IVarRef
     {
-        System.Guid ApplicationGuid { get; }
+        Guid ApplicationGuid { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo AddressInfo { get; }
+        IAddressInfo AddressInfo { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression WatchExpression { get; }
+        IExpression WatchExpression { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISourcePosition Position { get; }
+        ISourcePosition Position { get; }
 
         object ConstantValue { get; }
 
-        bool GetFlag(PELTELOR.ElreVia.Core.LanguageModel.VarRefFlag implicitMonitoringActive);
+        bool GetFlag(VarRefFlag implicitMonitoringActive);
     }
 }

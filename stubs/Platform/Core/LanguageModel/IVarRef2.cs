@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IVarRef2 : PELTELOR.ElreVia.Core.LanguageModel.IVarRef
+    public interface IVarRef2 : IVarRef
     {
         int SignatureId { get; }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IVariable2 : PELTELOR.ElreVia.Core.LanguageModel.IVariable
+    public interface IVariable2 : IVariable
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; }
+        IType Type { get; }
 
         string OrgName { get; }
 
@@ -13,21 +15,21 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         object Name { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation DataLocation { get; }
+        IDataLocation DataLocation { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDirectVariable Address { get; }
+        IDirectVariable Address { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType CompiledType { get; }
+        ICompiledType CompiledType { get; }
 
-        System.Collections.Generic.IEnumerable<string> Attributes { get; }
+        IEnumerable<string> Attributes { get; }
 
-        bool GetFlag(PELTELOR.ElreVia.Core.LanguageModel.VarFlag input);
+        bool GetFlag(VarFlag input);
 
         bool HasAttribute(object aTTRIBUTE_PROPERTY);
 
         string GetAttributeValue(string sT_DEFAULT_NUMBER);
 
-        bool HasFlag(PELTELOR.ElreVia.Core.LanguageModel.VarFlag anyLengthArray1);
+        bool HasFlag(VarFlag anyLengthArray1);
         void AddAttribute(string arg0, string arg1);
     }
 }

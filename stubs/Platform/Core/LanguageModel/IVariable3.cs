@@ -1,17 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IVariable3 : PELTELOR.ElreVia.Core.LanguageModel.IVariable2
+    public interface IVariable3 : IVariable2
     {
         string Comment { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ISourcePosition SourcePosition { get; }
+        ISourcePosition SourcePosition { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; }
+        IType Type { get; }
 
         string OrgName { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression Initial { get; }
+        IExpression Initial { get; }
 
         object Address { get; }
 
@@ -19,18 +20,18 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string[] Attributes { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation DataLocation { get; }
+        IDataLocation DataLocation { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType CompiledType { get; }
+        ICompiledType CompiledType { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IOriginalType OriginalType { get; }
+        IOriginalType OriginalType { get; }
 
         string GetAttributeValue(string stAttr);
 
-        bool GetFlag(PELTELOR.ElreVia.Core.LanguageModel.VarFlag var);
+        bool GetFlag(VarFlag var);
 
         bool HasAttribute(object aTTRIBUTE_PROPERTY);
 
-        bool HasFlag(PELTELOR.ElreVia.Core.LanguageModel.VarFlag attribute);
+        bool HasFlag(VarFlag attribute);
     }
 }

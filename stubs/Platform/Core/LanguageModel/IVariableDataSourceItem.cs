@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IVariableDataSourceItem
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo AddressInfo { get; set; }
+        IAddressInfo AddressInfo { get; set; }
 
         string Type { get; }
 
@@ -11,9 +12,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string Path { get; }
 
-        PELTELOR.ElreVia.Core.DataSourceAccessRights AccessRight { get; set; }
+        DataSourceAccessRights AccessRight { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass TypeClass { get; }
+        TypeClass TypeClass { get; }
 
         string GetAttributeValue(string arg0);
 

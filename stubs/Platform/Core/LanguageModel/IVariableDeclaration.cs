@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IVariableDeclaration
     {
-        System.Collections.Generic.List<object> Variables { get; }
+        List<object> Variables { get; }
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IVariableDeclarationListStatement : PELTELOR.ElreVia.Core.LanguageModel.IStatement
+    public interface IVariableDeclarationListStatement : IStatement
     {
-        PELTELOR.ElreVia.Core.LanguageModel.VarFlag Flags { get; }
+        VarFlag Flags { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.IVariableDeclarationStatement> Declarations { get; }
+        IEnumerable<IVariableDeclarationStatement> Declarations { get; }
     }
 }

@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IVariableMappingCollection : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.IVariableMapping2>
+    public interface IVariableMappingCollection : IEnumerable<IVariableMapping2>
     {
         int Count { get; }
 
-        void Remove(PELTELOR.ElreVia.Core.LanguageModel.IVariableMapping vm);
+        void Remove(IVariableMapping vm);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IAddMapping AddMapping(string stInstName, bool createVariable);
+        IAddMapping AddMapping(string stInstName, bool createVariable);
 
         object this[int arg0] { get; }
 

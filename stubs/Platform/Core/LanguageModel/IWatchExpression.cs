@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IWatchExpression
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; }
+        IType Type { get; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class LibraryPlaceholderDefinitions
     {
-        public LibraryPlaceholderDefinitions(string stMainLib, PELTELOR.ElreVia.Core.VisualizationProfile content)
+        public LibraryPlaceholderDefinitions(string stMainLib, VisualizationProfile content)
         {
         }
 
@@ -12,14 +14,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         }
         public string MainLibDisplayName { get; set; }
 
-        public void Merge(PELTELOR.ElreVia.Core.LanguageModel.LibraryPlaceholderDefinitions addedPlaceholders)
+        public void Merge(LibraryPlaceholderDefinitions addedPlaceholders)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AddIfNew(string key, string value)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class LoadingRawDataException : System.Exception
+    public class LoadingRawDataException : Exception
     {
         public LoadingRawDataException() { }
 
         public LoadingRawDataException(string message) : base(message) { }
 
-        public LoadingRawDataException(string message, System.Exception innerException) : base(message, innerException) { }
-        public PELTELOR.ElreVia.Core.Online.VarRefState VarState { get; set; }
+        public LoadingRawDataException(string message, Exception innerException) : base(message, innerException) { }
+        public VarRefState VarState { get; set; }
     }
 }

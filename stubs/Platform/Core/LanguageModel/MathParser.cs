@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class MathParser
@@ -6,11 +8,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public MathParser()
         {
         }
-        public PELTELOR.ElreVia.Core.LanguageModel.IParameters Parameters { get; set; }
+        public IParameters Parameters { get; set; }
 
         public object Calculate(string stFormula)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.NWLObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class NWLLanguageModelBuilder
     {
-        public NWLLanguageModelBuilder(PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder5 builder5)
+        public NWLLanguageModelBuilder(ILanguageModelBuilder5 builder5)
         {
         }
-        public PELTELOR.ElreVia.NWLObject.INWLItem CurrentItem { get; set; }
+        public INWLItem CurrentItem { get; set; }
     }
 }

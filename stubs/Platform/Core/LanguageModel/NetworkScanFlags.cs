@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DataSourceObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class NetworkScanFlags
     {
-        public static PELTELOR.ElreVia.DataSourceObject.PlcCommNetworkScanSearchTypeFlags IgnoreNetwork { get; set; }
+        public static PlcCommNetworkScanSearchTypeFlags IgnoreNetwork { get; set; }
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class PairH
     {
-        public static object Create(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode n, int iRow)
+        public static object Create(TreeTableViewNode n, int iRow)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class PersistantTextsTable
@@ -8,12 +10,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         }
         public void FillTable()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddReference(object displayName, int handle, System.Guid objId)
+        public void AddReference(object displayName, int handle, Guid objId)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class QuickTipData
@@ -6,14 +8,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public QuickTipData()
         {
         }
-        public void AddParameterLine(PELTELOR.ElreVia.Core.QuickTipParameterLine qtpl)
+        public void AddParameterLine(QuickTipParameterLine qtpl)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddHeaderLine(PELTELOR.ElreVia.Core.QuickTipHeaderLine commentLine)
+        public void AddHeaderLine(QuickTipHeaderLine commentLine)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class RelayCommand
     {
-        public RelayCommand(System.Action saveToDrive, System.Action arg1)
+        public RelayCommand(Action saveToDrive, Action arg1)
         {
         }
     }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class SignatureChangedEventArgs : System.EventArgs
+    public class SignatureChangedEventArgs : EventArgs
     {
-        public System.Guid ApplicationGuid { get; set; }
+        public Guid ApplicationGuid { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.INewSignature NewSignature { get; set; }
+        public INewSignature NewSignature { get; set; }
 
         public PELTELOR.ElreVia.Refactoring.IOldSignature OldSignature { get; set; }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public delegate void SignatureChangedEventHandler(object sender, PELTELOR.ElreVia.Core.LanguageModel.SignatureChangedEventArgs e);
+    public delegate void SignatureChangedEventHandler(object sender, SignatureChangedEventArgs e);
 }

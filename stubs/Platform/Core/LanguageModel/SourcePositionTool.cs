@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.RecipeManObject;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class SourcePositionTool
@@ -7,19 +11,19 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public static object EmptyPositionPragma { get; set; }
 
-        public static PELTELOR.ElreVia.Core.LanguageModel.SourcePositionTool CreateForVariable(PELTELOR.ElreVia.RecipeManObject.IRecipeVariable rvar, object name)
+        public static SourcePositionTool CreateForVariable(IRecipeVariable rvar, object name)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.LanguageModel.SourcePositionTool CreateForRecipeName(PELTELOR.ElreVia.RecipeManObject.IRecipe recipe)
+        public static SourcePositionTool CreateForRecipeName(IRecipe recipe)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static PELTELOR.ElreVia.Core.LanguageModel.SourcePositionTool CreateForRecipe(PELTELOR.ElreVia.RecipeManObject.IRecipe recipe, int i)
+        public static SourcePositionTool CreateForRecipe(IRecipe recipe, int i)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public SourcePositionTool(long nPosition)
@@ -29,16 +33,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public string PositionPragma { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.VariablePositionInfo VariableInfo { get; set; }
+        public VariablePositionInfo VariableInfo { get; set; }
 
-        public string GetContent(PELTELOR.ElreVia.Core.Objects.IRecipeDefinitionObject2 arg0)
+        public string GetContent(IRecipeDefinitionObject2 arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public string GetPositionText(PELTELOR.ElreVia.Core.Objects.IRecipeDefinitionObject2 arg0)
+        public string GetPositionText(IRecipeDefinitionObject2 arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

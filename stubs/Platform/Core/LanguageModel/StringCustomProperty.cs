@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class StringCustomProperty
@@ -12,7 +14,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public void SetDropDownStyle(string[] arg0, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class SymbolConfigGvlEntryDict
@@ -8,12 +10,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         }
         public void Add(string variableName, string type, int arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool NeedsToBeDeleted(object orgName, string typeString, int arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

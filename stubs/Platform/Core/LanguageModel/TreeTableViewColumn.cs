@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class TreeTableViewColumn
     {
         public object Tag { get; set; }
 
-        public System.Windows.Forms.HorizontalAlignment TextAlign { get; set; }
+        public HorizontalAlignment TextAlign { get; set; }
     }
 }

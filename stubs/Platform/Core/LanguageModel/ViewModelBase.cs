@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class ViewModelBase
@@ -7,8 +10,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public void OnPropertyChanged(string arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public PELTELOR.ElreVia.Core.Objects.IEditor DriveCustomizationEditor { get; set; }
+        public IEditor DriveCustomizationEditor { get; set; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.Messages
 {
     public class ExportExtensionMessage
     {
-        public ExportExtensionMessage(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub metaObjectStub)
+        public ExportExtensionMessage(IMetaObjectStub metaObjectStub)
         {
         }
     }

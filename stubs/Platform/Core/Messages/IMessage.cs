@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Messages
 {
     public interface IMessage
@@ -11,10 +13,10 @@ namespace PELTELOR.ElreVia.Core.Messages
 
         long Position { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         int ProjectHandle { get; }
 
-        PELTELOR.ElreVia.Core.Messages.Severity Severity { get; }
+        Severity Severity { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core.Messages
 {
-    public interface IMessage2 : PELTELOR.ElreVia.Core.Messages.IMessage
+    public interface IMessage2 : IMessage
     {
-        System.Drawing.Color FontColor { get; }
+        Color FontColor { get; }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Messages
 {
-    public interface IMessage4 : PELTELOR.ElreVia.Core.Messages.IMessage3
+    public interface IMessage4 : IMessage3
     {
-        PELTELOR.ElreVia.Core.Messages.INumber Number { get; }
+        INumber Number { get; }
 
         string Prefix { get; }
 

@@ -1,18 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Messages
 {
     public interface IMessageStorage
     {
-        event System.Action<PELTELOR.ElreVia.Core.Messages.IMessageCategory> MessagesCleared;
+        event Action<IMessageCategory> MessagesCleared;
 
-        event System.Action<PELTELOR.ElreVia.Core.Messages.IMessageCategory, PELTELOR.ElreVia.Core.Messages.IMessage> MessageAdded;
+        event Action<IMessageCategory, IMessage> MessageAdded;
 
-        PELTELOR.ElreVia.Core.Messages.IMessage[] GetMessages(PELTELOR.ElreVia.Core.Messages.IMessageCategory compilationMessages);
+        IMessage[] GetMessages(IMessageCategory compilationMessages);
 
-        void ClearMessages(PELTELOR.ElreVia.Core.Messages.IMessageCategory compilationMessages);
+        void ClearMessages(IMessageCategory compilationMessages);
 
         void AddMessage(object compilationMessages, object message);
 
-        PELTELOR.ElreVia.Core.Messages.IMessage[] GetMessages(PELTELOR.ElreVia.Core.Messages.IMessageCategory instance, PELTELOR.ElreVia.Core.Messages.Severity error);
+        IMessage[] GetMessages(IMessageCategory instance, Severity error);
     }
 }

@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Messages
 {
-    public interface IMessageStorage2 : PELTELOR.ElreVia.Core.Messages.IMessageStorage
+    public interface IMessageStorage2 : IMessageStorage
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.Messages.MessagesRemovedEventArgs> MessagesRemoved;
+        event EventHandler<MessagesRemovedEventArgs> MessagesRemoved;
 
-        event System.Action<PELTELOR.ElreVia.Core.Messages.IMessageCategory> MessagesCleared;
+        event Action<IMessageCategory> MessagesCleared;
 
-        event System.Action<PELTELOR.ElreVia.Core.Messages.IMessageCategory, PELTELOR.ElreVia.Core.Messages.IMessage> MessageAdded;
+        event Action<IMessageCategory, IMessage> MessageAdded;
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Messages.IMessageCategory> Categories { get; }
+        IEnumerable<IMessageCategory> Categories { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Messages.IMessage> GetMessages(PELTELOR.ElreVia.Core.Messages.IMessageCategory category);
+        IEnumerable<IMessage> GetMessages(IMessageCategory category);
     }
 }

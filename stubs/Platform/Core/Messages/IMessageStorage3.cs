@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Messages
 {
-    public interface IMessageStorage3 : PELTELOR.ElreVia.Core.Messages.IMessageStorage2
+    public interface IMessageStorage3 : IMessageStorage2
     {
-        PELTELOR.ElreVia.Core.Messages.IMessageCategory[] Categories { get; }
+        IMessageCategory[] Categories { get; }
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Messages.MessageCategoryEventArgs> CategoryRemoved;
+        event EventHandler<MessageCategoryEventArgs> CategoryRemoved;
 
-        event PELTELOR.ElreVia.Core.Messages.MessageCategoryEventHandler CategoryAdded;
+        event MessageCategoryEventHandler CategoryAdded;
 
-        PELTELOR.ElreVia.Core.Messages.IMessage[] GetMessages(PELTELOR.ElreVia.Core.Messages.IMessageCategory preCompileMessageCategory);
+        IMessage[] GetMessages(IMessageCategory preCompileMessageCategory);
 
-        void ClearMessages(PELTELOR.ElreVia.Core.Messages.IMessageCategory category);
+        void ClearMessages(IMessageCategory category);
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Messages
 {
-    public delegate void MessageCategoryEventHandler(PELTELOR.ElreVia.Core.Messages.IMessageCategory category);
+    public delegate void MessageCategoryEventHandler(IMessageCategory category);
 }

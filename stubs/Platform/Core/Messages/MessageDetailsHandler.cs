@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Messages
 {
-    public delegate void MessageDetailsHandler(PELTELOR.ElreVia.Core.Messages.IMessage msg, object data);
+    public delegate void MessageDetailsHandler(IMessage msg, object data);
 }

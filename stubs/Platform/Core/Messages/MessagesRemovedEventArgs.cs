@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Messages
 {
-    public class MessagesRemovedEventArgs : System.EventArgs
+    public class MessagesRemovedEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.Core.Messages.IMessageCategory Category { get; set; }
+        public IMessageCategory Category { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Messages.IMessage> Messages { get; set; }
+        public IEnumerable<IMessage> Messages { get; set; }
 
-        public bool Match(PELTELOR.ElreVia.Core.Messages.IMessage message)
+        public bool Match(IMessage message)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Messages
 {
     public class Sercos3MessageCategory
     {
-        public static PELTELOR.ElreVia.Core.Messages.IMessageCategory Instance { get; set; }
+        public static IMessageCategory Instance { get; set; }
     }
 }

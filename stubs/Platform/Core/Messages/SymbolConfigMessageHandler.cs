@@ -1,4 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.Messages
 {
     public class SymbolConfigMessageHandler
@@ -7,50 +12,50 @@ namespace PELTELOR.ElreVia.Core.Messages
 
         public PELTELOR.ElreVia.DeviceObject.IInstance Instance { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.ICompilerVersions CompilerVersions { get; set; }
+        public ICompilerVersions CompilerVersions { get; set; }
 
         public object ProjectHandle { get; set; }
 
         public object ObjectGuid { get; set; }
 
-        public PELTELOR.ElreVia.Core.Messages.IApplicationMos ApplicationMos { get; set; }
+        public IApplicationMos ApplicationMos { get; set; }
 
         public bool AnyErrors { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+        public IMetaObject MetaObject { get; set; }
 
-        public System.Exception Fatal(string arg0)
+        public Exception Fatal(string arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddMessage(string errorMsg2, object signature, PELTELOR.ElreVia.Core.Messages.Severity error)
+        public void AddMessage(string errorMsg2, object signature, Severity error)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AddMessage(object message, object objectGuid, object projectHandle, object position, int arg4, int arg5, object severity)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Core.LanguageModel.ISignature> GetAllSignatures()
+        public IList<ISignature> GetAllSignatures()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddMessage(string symbolConfig_Warning_DevAppGenerateAsSeparateApp, PELTELOR.ElreVia.Core.Messages.Severity warning)
+        public void AddMessage(string symbolConfig_Warning_DevAppGenerateAsSeparateApp, Severity warning)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         protected SymbolConfigMessageHandler(object instance)
         {
         }
 
-        public void AddMessage(string message, object signature, object variable, PELTELOR.ElreVia.Core.Messages.Severity high)
+        public void AddMessage(string message, object signature, object variable, Severity high)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

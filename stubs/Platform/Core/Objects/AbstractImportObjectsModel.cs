@@ -1,45 +1,49 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class AbstractImportObjectsModel
     {
         public static PELTELOR.ElreVia.Core.Objects.IComparer Comparer { get; set; }
-        public virtual System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IPSObjectStreamEntry> GetChildEntries(PELTELOR.ElreVia.Controls.Controls.ITreeTableNode node, PELTELOR.ElreVia.Core.Objects.IMetaObject selectedMetaObject) { throw new System.NotImplementedException(); }
+        public virtual IEnumerable<IPSObjectStreamEntry> GetChildEntries(ITreeTableNode node, IMetaObject selectedMetaObject) { throw new NotImplementedException(); }
 
         public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
 
         public int ProjectHandle { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IPSObjectStreamEntry> Entries { get; set; }
+        public IEnumerable<IPSObjectStreamEntry> Entries { get; set; }
 
-        public void RaiseChanged(PELTELOR.ElreVia.Controls.Controls.TreeTableModelEventArgs arg0)
+        public void RaiseChanged(TreeTableModelEventArgs arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool AcceptsParentObject(PELTELOR.ElreVia.Core.Objects.IPSObjectStreamEntry entry, PELTELOR.ElreVia.Core.Objects.IMetaObject selectedMetaObject, out string stMissingDeviceDesc)
+        public bool AcceptsParentObject(IPSObjectStreamEntry entry, IMetaObject selectedMetaObject, out string stMissingDeviceDesc)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IPSObjectStreamEntry> GetAllChildEntries(PELTELOR.ElreVia.Core.Objects.IPSObjectStreamEntry entry)
+        public IEnumerable<IPSObjectStreamEntry> GetAllChildEntries(IPSObjectStreamEntry entry)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public object GetIcon(PELTELOR.ElreVia.Core.Objects.IPSObjectStreamEntry entry)
+        public object GetIcon(IPSObjectStreamEntry entry)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        protected AbstractImportObjectsModel(int projectHandle, PELTELOR.ElreVia.Core.Objects.IPSObjectStreamEntry[] entries, bool arg2)
+        protected AbstractImportObjectsModel(int projectHandle, IPSObjectStreamEntry[] entries, bool arg2)
         {
         }
-        public PELTELOR.ElreVia.Controls.Controls.IUnderlyingModel UnderlyingModel { get; set; }
+        public IUnderlyingModel UnderlyingModel { get; set; }
 
         public void Sort(object arg0, bool arg1, object singleton)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

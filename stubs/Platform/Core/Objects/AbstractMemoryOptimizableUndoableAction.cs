@@ -1,19 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class AbstractMemoryOptimizableUndoableAction
     {
         public virtual void Dispose() { }
 
-        protected virtual System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.SwappedObject> GetSwappedObjects() { throw new System.NotImplementedException(); }
+        protected virtual IEnumerable<SwappedObject> GetSwappedObjects() { throw new NotImplementedException(); }
 
-        protected virtual bool DoMerge(PELTELOR.ElreVia.Core.Objects.IUndoableAction action) { throw new System.NotImplementedException(); }
+        protected virtual bool DoMerge(IUndoableAction action) { throw new NotImplementedException(); }
 
         public virtual string Description { get; set; }
 
-        protected virtual object DoRedo() { throw new System.NotImplementedException(); }
+        protected virtual object DoRedo() { throw new NotImplementedException(); }
 
-        protected virtual object DoUndo() { throw new System.NotImplementedException(); }
+        protected virtual object DoUndo() { throw new NotImplementedException(); }
 
         public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
     }

@@ -1,18 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class AbstractTrendRecordingObject
     {
         public object _metaObject { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.ICodeGeneration CodeGeneration { get; set; }
+        public ICodeGeneration CodeGeneration { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.IRelationType RelationType { get; set; }
+        public IRelationType RelationType { get; set; }
 
-        public void GetParentObjects(out System.Guid guidParentType, out PELTELOR.ElreVia.Core.Objects.IMetaObjectStub parentObject)
+        public void GetParentObjects(out Guid guidParentType, out IMetaObjectStub parentObject)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+        public IMetaObject MetaObject { get; set; }
     }
 }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class AlarmConfigurationSTCodeGenerator
     {
         public static object AlarmConfigurationGvlName { get; set; }
 
-        public static object GetAlarmClassInstanceName(PELTELOR.ElreVia.Core.Objects.AlarmClassObject alarmClass)
+        public static object GetAlarmClassInstanceName(AlarmClassObject alarmClass)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

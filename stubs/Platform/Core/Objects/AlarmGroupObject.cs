@@ -1,15 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration;
+using PELTELOR.ElreVia.TextList;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class AlarmGroupObject
     {
-        public PELTELOR.ElreVia.TextList.ITextListObject TextList { get; set; }
+        public ITextListObject TextList { get; set; }
 
-        public PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration.IAlarm[] Alarms { get; set; }
+        public IAlarm[] Alarms { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+        public IMetaObject MetaObject { get; set; }
 
-        public PELTELOR.ElreVia.Core.NameGuidReference TextListReference { get; set; }
+        public NameGuidReference TextListReference { get; set; }
 
         public uint InternalID { get; set; }
 
@@ -21,32 +25,32 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public void SetChanged()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ReleaseAlarmClassReferences(object projectHandle)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool ContainsAlarmID0()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool EliminateInternalAlarmIDs0()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool ContainsAmbigousAlarmIDs()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool DistributeInternalAlarmIDs()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

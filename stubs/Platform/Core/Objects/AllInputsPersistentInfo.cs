@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class AllInputsPersistentInfo
     {
-        public PELTELOR.ElreVia.VisualElemRepository.IVisualElementInputInformation[] AllInputs { get; set; }
+        public IVisualElementInputInformation[] AllInputs { get; set; }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class AssignInterfaceVersionAction
     {
-        public AssignInterfaceVersionAction(PELTELOR.ElreVia.Core.VisualizationProfile profile, string stInterfaceVersion)
+        public AssignInterfaceVersionAction(VisualizationProfile profile, string stInterfaceVersion)
         {
         }
     }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.NWLObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class BoxTreeAssign
@@ -8,13 +11,13 @@ namespace PELTELOR.ElreVia.Core.Objects
         }
         public long Id { get; set; }
 
-        public PELTELOR.ElreVia.NWLObject.IBoxTreeBox RValue { get; set; }
+        public IBoxTreeBox RValue { get; set; }
 
         public PELTELOR.ElreVia.NWLObject.IOutputs Outputs { get; set; }
 
-        public void SetInputTree(int arg0, PELTELOR.ElreVia.Core.Objects.BoxTreeOperand toLeft)
+        public void SetInputTree(int arg0, BoxTreeOperand toLeft)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.NWLObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class BoxTreeOperand
@@ -6,6 +8,6 @@ namespace PELTELOR.ElreVia.Core.Objects
         public BoxTreeOperand()
         {
         }
-        public PELTELOR.ElreVia.NWLObject.INWLItem Operand { get; set; }
+        public INWLItem Operand { get; set; }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ChildObjectIsAncestorException : System.Exception
+    public class ChildObjectIsAncestorException : Exception
     {
         public ChildObjectIsAncestorException() { }
 
         public ChildObjectIsAncestorException(string message) : base(message) { }
 
-        public ChildObjectIsAncestorException(string message, System.Exception innerException) : base(message, innerException) { }
+        public ChildObjectIsAncestorException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

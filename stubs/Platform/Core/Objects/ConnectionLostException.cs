@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ConnectionLostException : System.Exception
+    public class ConnectionLostException : Exception
     {
         public ConnectionLostException() { }
 
         public ConnectionLostException(string message) : base(message) { }
 
-        public ConnectionLostException(string message, System.Exception innerException) : base(message, innerException) { }
+        public ConnectionLostException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

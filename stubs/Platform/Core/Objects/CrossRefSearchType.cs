@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class CrossRefSearchType
@@ -7,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public static object Variable { get; set; }
 
-        public static PELTELOR.ElreVia.Core.Objects.CrossRefSearchType Exact { get; set; }
+        public static CrossRefSearchType Exact { get; set; }
 
         public static object Access { get; set; }
 
@@ -20,7 +22,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         public static object UNMATCHED { get; set; }
         public bool HasFlag(object inActiveConfiguration)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

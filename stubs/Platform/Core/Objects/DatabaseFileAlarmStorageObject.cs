@@ -1,17 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.RuntimeStorage;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class DatabaseFileAlarmStorageObject
     {
         public static int? GetPageSize(object objectGuid, object projectHandle)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public PELTELOR.ElreVia.Core.Objects.ILanguageModelData LanguageModelData { get; set; }
 
-        public PELTELOR.ElreVia.RuntimeStorage.IFileLimit FileLimit { get; set; }
+        public IFileLimit FileLimit { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+        public IMetaObject MetaObject { get; set; }
 
         public object MessageGuidPragma { get; set; }
 
@@ -21,22 +25,22 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public object CreateInitialDownload(object name, int? pageSize)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void OnDuringDownload(PELTELOR.ElreVia.Core.Online.OnlineEventArgs e)
+        public void OnDuringDownload(OnlineEventArgs e)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetAlarmStorageFileName(string stApplication, int? iPageSize)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool CheckSubdirectoryAndCreateIfNeeded(PELTELOR.ElreVia.Core.Online.IDirectoryFunctionService directoryFunctionService, ref PELTELOR.ElreVia.Core.Online.IDirInfo[] infos, bool arg2, string stAlarmStorageDirectory)
+        public bool CheckSubdirectoryAndCreateIfNeeded(IDirectoryFunctionService directoryFunctionService, ref IDirInfo[] infos, bool arg2, string stAlarmStorageDirectory)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

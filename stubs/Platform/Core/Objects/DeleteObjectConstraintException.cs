@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class DeleteObjectConstraintException : System.Exception
+    public class DeleteObjectConstraintException : Exception
     {
         public DeleteObjectConstraintException() { }
 
         public DeleteObjectConstraintException(string message) : base(message) { }
 
-        public DeleteObjectConstraintException(string message, System.Exception innerException) : base(message, innerException) { }
+        public DeleteObjectConstraintException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
@@ -15,6 +16,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public string TableName { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.IExtraDataType ExtraDataType { get; set; }
+        public IExtraDataType ExtraDataType { get; set; }
     }
 }

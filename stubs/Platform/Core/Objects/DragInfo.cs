@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class DragInfo
     {
-        public static PELTELOR.ElreVia.Core.Objects.IDragType DragType { get; set; }
+        public static IDragType DragType { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class GlobalTextListObject
@@ -6,36 +8,36 @@ namespace PELTELOR.ElreVia.Core.Objects
         public GlobalTextListObject()
         {
         }
-        public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+        public IMetaObject MetaObject { get; set; }
 
         public void SetUsedFlag(object descriptionTextID, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void RemoveAllUnusedItems()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetAllUsedFlags(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.Objects.ITextListRowAt GetTextListRowAt(int iIndex)
+        public ITextListRowAt GetTextListRowAt(int iIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public bool ContainsText(string groupNameIndex, int arg1, out int iIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void RemoveRow(int nIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

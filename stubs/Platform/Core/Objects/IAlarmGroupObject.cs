@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TextList;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IAlarmGroupObject
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
         object[] Alarms { get; }
 
-        PELTELOR.ElreVia.TextList.ITextListObject TextList { get; }
+        ITextListObject TextList { get; }
     }
 }

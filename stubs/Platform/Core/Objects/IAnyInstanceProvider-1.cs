@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IAnyInstanceProvider<T>
     {
-        T TryCreate(System.Guid typeGuid);
+        T TryCreate(Guid typeGuid);
 
-        T Create(System.Guid typeGuid);
+        T Create(Guid typeGuid);
     }
 }

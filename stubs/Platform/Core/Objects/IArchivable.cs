@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IArchivable
@@ -8,8 +10,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         void SetSerializableValue(string stValueName, object value);
 
         object GetSerializableValue(string arg0);
-        PELTELOR.ElreVia.TraceObject.IAxisSettings YAxisDefault { get; }
+        IAxisSettings YAxisDefault { get; }
 
-        PELTELOR.ElreVia.TraceObject.IDiagramSettings DiagramSettings { get; }
+        IDiagramSettings DiagramSettings { get; }
     }
 }

@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IArchiveReader
     {
         bool ThrowIfTypeIsMissing { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.IArchivable Load();
+        IArchivable Load();
 
         void Initialize(object stream);
 

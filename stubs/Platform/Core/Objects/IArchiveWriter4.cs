@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IArchiveWriter4 : PELTELOR.ElreVia.Core.IArchiveWriter3
+    public interface IArchiveWriter4 : IArchiveWriter3
     {
         bool ForceNonGenericCollectionSerialization { get; set; }
     }

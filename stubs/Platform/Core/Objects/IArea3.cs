@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IArea3 : PELTELOR.ElreVia.Core.IArea2
+    public interface IArea3 : IArea2
     {
     }
 }

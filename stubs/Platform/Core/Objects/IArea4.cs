@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IArea4 : PELTELOR.ElreVia.Core.Objects.IArea3
+    public interface IArea4 : IArea3
     {
         int Index { get; }
 

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IArrayInitialization
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression[] InitValues { get; }
+        IExpression[] InitValues { get; }
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Messages;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IAssociatedMessage
     {
-        System.Guid CategoryGuid { get; }
+        Guid CategoryGuid { get; }
 
-        PELTELOR.ElreVia.Core.Messages.IMessage Message { get; }
+        IMessage Message { get; }
     }
 }

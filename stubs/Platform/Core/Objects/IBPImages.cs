@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IBPImages
     {
-        System.Drawing.Image GetImageForBreakpoint(PELTELOR.ElreVia.Core.IBP6 arg0);
+        Image GetImageForBreakpoint(IBP6 arg0);
     }
 }

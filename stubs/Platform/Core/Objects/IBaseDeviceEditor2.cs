@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IBaseDeviceEditor2 : PELTELOR.ElreVia.Core.Objects.IBaseDeviceEditor
+    public interface IBaseDeviceEditor2 : IBaseDeviceEditor
     {
     }
 }

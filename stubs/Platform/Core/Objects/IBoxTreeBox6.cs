@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.NWLObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IBoxTreeBox6 : PELTELOR.ElreVia.Core.IBoxTreeBox5, PELTELOR.ElreVia.NWLObject.INWLItem
+    public interface IBoxTreeBox6 : IBoxTreeBox5, INWLItem
     {
         object[] InputFlags { get; }
 
@@ -13,6 +15,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         object[] InputItemList { get; }
 
-        void SetInputFlag(int indexInParent, PELTELOR.ElreVia.Core.IFlags2 inputFlags);
+        void SetInputFlag(int indexInParent, IFlags2 inputFlags);
     }
 }

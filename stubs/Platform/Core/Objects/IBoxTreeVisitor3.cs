@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IBoxTreeVisitor3 : PELTELOR.ElreVia.Core.IBoxTreeVisitor2
+    public interface IBoxTreeVisitor3 : IBoxTreeVisitor2
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ICFCImplementationObject3 : PELTELOR.ElreVia.Core.ICFCImplementationObject2
+    public interface ICFCImplementationObject3 : ICFCImplementationObject2
     {
         bool HideWorkingSheet { get; }
     }

@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ICFCLineSegment
     {
-        PELTELOR.ElreVia.Core.Objects.IEndPoint EndPoint { get; }
+        IEndPoint EndPoint { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IStartPoint StartPoint { get; }
+        IStartPoint StartPoint { get; }
 
-        PELTELOR.ElreVia.CFCObject.Orientation Orientation { get; }
+        Orientation Orientation { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.ICFCRoutingConnection> ExistingConnections { get; set; }
+        IEnumerable<ICFCRoutingConnection> ExistingConnections { get; set; }
     }
 }

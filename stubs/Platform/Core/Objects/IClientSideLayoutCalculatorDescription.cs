@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IClientSideLayoutCalculatorDescription
     {
-        System.Guid TypeGuid { get; }
+        Guid TypeGuid { get; }
 
         string Description { get; }
 
-        System.Exception CheckAvailability(PELTELOR.ElreVia.Core.Objects.ISymbolConfigObject8 instance, PELTELOR.ElreVia.Core.Objects.IMetaObject metaObject);
+        Exception CheckAvailability(ISymbolConfigObject8 instance, IMetaObject metaObject);
     }
 }

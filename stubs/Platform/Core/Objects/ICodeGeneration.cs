@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ICodeGeneration
     {
-        PELTELOR.ElreVia.Core.Objects.ICompilerVersions CompilerVersions { get; }
+        ICompilerVersions CompilerVersions { get; }
     }
 }

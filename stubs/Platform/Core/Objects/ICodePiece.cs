@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ICodePiece
     {
-        PELTELOR.ElreVia.Core.Objects.IDestination Destination { get; }
+        IDestination Destination { get; }
 
         byte[] Code { get; }
     }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.InputAssistant;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ICommonInputAssistantCategories
     {
-        PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory[] GetExpressionCategoriesWithContext(int projectHandle, System.Guid objectGuid);
+        IInputAssistantCategory[] GetExpressionCategoriesWithContext(int projectHandle, Guid objectGuid);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ICompileContext17 : PELTELOR.ElreVia.Core.ICompileContext16
+    public interface ICompileContext17 : ICompileContext16
     {
         object FindChangedObjects();
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ICompileContext3 : PELTELOR.ElreVia.Core.ICompileContext2
+    public interface ICompileContext3 : ICompileContext2
     {
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ICompileContext4 : PELTELOR.ElreVia.Core.Objects.ICompileContext3
+    public interface ICompileContext4 : ICompileContext3
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.ISignature> AllSignatures { get; }
+        IEnumerable<ISignature> AllSignatures { get; }
 
-        string[] InstancePaths(PELTELOR.ElreVia.Core.LanguageModel.ISignature curSignature, ref PELTELOR.ElreVia.Core.LanguageModel.IVariable[] foundVar, ref PELTELOR.ElreVia.Core.LanguageModel.ISignature[] foundSignature);
+        string[] InstancePaths(ISignature curSignature, ref IVariable[] foundVar, ref ISignature[] foundSignature);
 
-        PELTELOR.ElreVia.Core.LanguageModel.IScope CreateGlobalIScope();
+        IScope CreateGlobalIScope();
     }
 }

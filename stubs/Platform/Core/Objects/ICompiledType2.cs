@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ICompiledType2 : PELTELOR.ElreVia.Core.LanguageModel.ICompiledType
+    public interface ICompiledType2 : ICompiledType
     {
-        bool IsCompatible(PELTELOR.ElreVia.Core.Objects.ICompiledType2 ctDest, object arg1);
+        bool IsCompatible(ICompiledType2 ctDest, object arg1);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IConnector5 : PELTELOR.ElreVia.Utilities.IConnector4
+    public interface IConnector5 : IConnector4
     {
-        PELTELOR.ElreVia.DeviceObject.IIoModuleIterator CreateModuleIterator();
+        IIoModuleIterator CreateModuleIterator();
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IDataElement7 : PELTELOR.ElreVia.DeviceObject.IDataElement6
+    public interface IDataElement7 : IDataElement6
     {
         string BaseType { get; }
 
-        PELTELOR.ElreVia.Composer.IIoMapping IoMapping { get; }
+        IIoMapping IoMapping { get; }
 
         string Description { get; }
 

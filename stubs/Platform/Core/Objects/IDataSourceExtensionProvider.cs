@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DataSourceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IDataSourceExtensionProvider
     {
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.DataSourceObject.IDataSourceItem> GetExtensionToRemove(PELTELOR.ElreVia.DataSourceObject.IDataSourceItem dataSourceItem);
+        ICollection<IDataSourceItem> GetExtensionToRemove(IDataSourceItem dataSourceItem);
 
-        System.Collections.Generic.ICollection<PELTELOR.ElreVia.DataSourceObject.IDataSourceItem> GetExtensionToAdd(PELTELOR.ElreVia.Core.LanguageModel.ICompileContext ccAppl, PELTELOR.ElreVia.DataSourceObject.IDataSourceItem dataSourceItem, PELTELOR.ElreVia.Core.IDataSourceItemFactory dataSourceItemFactory, PELTELOR.ElreVia.Core.LanguageModel.IDataSourceSelection dataSourceSelection, PELTELOR.ElreVia.DataSourceObject.IDataSourceItem originallyInsertedItem);
+        ICollection<IDataSourceItem> GetExtensionToAdd(ICompileContext ccAppl, IDataSourceItem dataSourceItem, IDataSourceItemFactory dataSourceItemFactory, IDataSourceSelection dataSourceSelection, IDataSourceItem originallyInsertedItem);
     }
 }

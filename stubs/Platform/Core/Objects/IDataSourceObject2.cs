@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DataSourcesObject;
+using PELTELOR.ElreVia.DataSourcesObject.Provider;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IDataSourceObject2 : PELTELOR.ElreVia.DataSourcesObject.IDataSourceObject
+    public interface IDataSourceObject2 : IDataSourceObject
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DataSourcesObject.Provider.ITaskDescription> Tasks { get; }
+        IEnumerable<ITaskDescription> Tasks { get; }
     }
 }

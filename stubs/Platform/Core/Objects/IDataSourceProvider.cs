@@ -1,16 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Xml;
+using PELTELOR.ElreVia.DataSourceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IDataSourceProvider
     {
-        PELTELOR.ElreVia.Core.IDataSourceProviderSourceNode ProviderSource { get; set; }
+        IDataSourceProviderSourceNode ProviderSource { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+        IMetaObject MetaObject { get; set; }
 
-        PELTELOR.ElreVia.Core.IDataSourceProviderSourceNode[] GetPossibleProviderSources(int nProjectHandle, System.Guid guidObject);
+        IDataSourceProviderSourceNode[] GetPossibleProviderSources(int nProjectHandle, Guid guidObject);
 
-        PELTELOR.ElreVia.DataSourceObject.IDataSourceItem[] GetItems(bool arg0);
+        IDataSourceItem[] GetItems(bool arg0);
 
-        bool AddLanguageModelSnippet(System.Xml.XmlWriter xmlwriter);
+        bool AddLanguageModelSnippet(XmlWriter xmlwriter);
     }
 }

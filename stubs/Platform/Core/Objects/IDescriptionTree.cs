@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IDescriptionTree
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.ITypeNode> TypeNodes { get; }
+        IEnumerable<ITypeNode> TypeNodes { get; }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IDeviceManagerBuffer
     {
-        System.Collections.Generic.IList<System.Guid> DeviceGuids { get; }
+        IList<Guid> DeviceGuids { get; }
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IDeviceObject15 : PELTELOR.ElreVia.DeviceObject.IDeviceObject14
+    public interface IDeviceObject15 : IDeviceObject14
     {
         bool UseDeviceApplicationStructure { get; set; }
 
         bool AllowSymbolicVarAccessInSyncWithIecCycle { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification { get; }
+        IDeviceIdentification DeviceIdentification { get; }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IDownloadInfo2 : PELTELOR.ElreVia.Utilities.IDownloadInfo
+    public interface IDownloadInfo2 : IDownloadInfo
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation TargetInformationLocation { get; }
+        IDataLocation TargetInformationLocation { get; }
     }
 }

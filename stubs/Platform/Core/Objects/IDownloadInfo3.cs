@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IDownloadInfo3 : PELTELOR.ElreVia.Core.Objects.IDownloadInfo2
+    public interface IDownloadInfo3 : IDownloadInfo2
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IDownloadInfo4 : PELTELOR.ElreVia.Core.Objects.IDownloadInfo3
+    public interface IDownloadInfo4 : IDownloadInfo3
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation SegmentInfoLocation { get; }
+        IDataLocation SegmentInfoLocation { get; }
     }
 }

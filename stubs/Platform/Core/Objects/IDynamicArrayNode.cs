@@ -1,23 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IDynamicArrayNode : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.ITypeNode>, PELTELOR.ElreVia.VisualElem.ITypeNode
+    public interface IDynamicArrayNode : IEnumerable<ITypeNode>, ITypeNode
     {
         string Name { get; }
 
         int ChildCount { get; }
 
-        PELTELOR.ElreVia.VisualElem.IBasicTypeNode CounterNode { get; set; }
+        IBasicTypeNode CounterNode { get; set; }
 
         string CompletePath { get; }
 
-        PELTELOR.ElreVia.VisualElem.ITypeNode Parent { get; set; }
+        ITypeNode Parent { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.ITypeNodeType Type { get; set; }
+        ITypeNodeType Type { get; set; }
 
         void AddChildren(int nNum);
 
-        PELTELOR.ElreVia.VisualElem.ITypeNode GetChild(int iIndex);
+        ITypeNode GetChild(int iIndex);
 
         void AddChild();
 

@@ -1,30 +1,35 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IEditor
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         int ProjectHandle { get; }
 
         void Save(bool arg0);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToRead();
+        IMetaObject GetObjectToRead();
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToModify();
+        IMetaObject GetObjectToModify();
 
         void Reload();
 
-        void SetObject(int nProjectHandle, System.Guid objectGuid);
-        PELTELOR.ElreVia.Core.Objects.IDeviceParameterSetProvider DeviceParameterSetProvider { get; }
+        void SetObject(int nProjectHandle, Guid objectGuid);
+        IDeviceParameterSetProvider DeviceParameterSetProvider { get; }
 
-        System.Collections.ObjectModel.ObservableCollection<object> SoftParameterUnitSelectors { get; }
+        ObservableCollection<object> SoftParameterUnitSelectors { get; }
 
-        System.Collections.ObjectModel.ObservableCollection<object> SoftParameterEnums { get; }
+        ObservableCollection<object> SoftParameterEnums { get; }
 
         object HostDevice { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
         void UpdateSoftParameter(object softParameterToUpdate, long originalTag);
 
@@ -32,7 +37,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         void AddSoftParameter(object softParameterToCreate, bool addToDeviceParameters = true);
 
-        bool EditGVL(PELTELOR.ElreVia.Core.LanguageModel.TypeClass fB_STRUCT, ref string name);
+        bool EditGVL(TypeClass fB_STRUCT, ref string name);
 
         void BrowseToGVForSoftParameter(object softParameter);
 
@@ -44,13 +49,13 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         void AddParameterAlias(object parentSoftParameter);
 
-        System.Collections.Generic.List<long> AvailableTags(long tag);
+        List<long> AvailableTags(long tag);
 
         void UpdateSoftParameterUnitSelector(object softParameterUnitSelector);
 
         void CheckUnitSelector(object selectedSoftParameterUnitSelector);
 
-        string BrowseToGV(System.Collections.Generic.List<PELTELOR.ElreVia.Core.LanguageModel.TypeClass> filterTypes);
+        string BrowseToGV(List<TypeClass> filterTypes);
 
         object NewSoftParameterUnitSelector(string name = null);
 
@@ -58,6 +63,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         object CreateExampleTemperatureSelector();
 
-        PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelProvider GetTaskConfigObjectToRead();
+        ILanguageModelProvider GetTaskConfigObjectToRead();
     }
 }

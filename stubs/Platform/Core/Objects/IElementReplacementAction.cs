@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IElementReplacementAction : PELTELOR.ElreVia.Core.Objects.IUndoableAction
+    public interface IElementReplacementAction : IUndoableAction
     {
         object CountReplacements { get; }
 
-        void Initialize(PELTELOR.ElreVia.Core.Objects.IMetaObject moVisu, System.Collections.Generic.List<PELTELOR.ElreVia.VisualElem.IVisualElem> lstElemToDelete, System.Collections.Generic.List<PELTELOR.ElreVia.VisualElem.IVisualElem> lstElemToInsert);
+        void Initialize(IMetaObject moVisu, List<IVisualElem> lstElemToDelete, List<IVisualElem> lstElemToInsert);
     }
 }

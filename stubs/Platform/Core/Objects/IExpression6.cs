@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IExpression6 : PELTELOR.ElreVia.Core.LanguageModel.IExpression5, PELTELOR.ElreVia.Core.LanguageModel.IExprement
+    public interface IExpression6 : IExpression5, IExprement
     {
         int PrecompileVariableId { get; }
 
         int PrecompileSignatureId { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IIdentifierInfo IdentifierInfo { get; }
+        IIdentifierInfo IdentifierInfo { get; }
     }
 }

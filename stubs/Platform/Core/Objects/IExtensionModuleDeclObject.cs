@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IExtensionModuleDeclObject : PELTELOR.ElreVia.Core.Objects.IObject
+    public interface IExtensionModuleDeclObject : IObject
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IDeclText DeclText { get; }
+        IDeclText DeclText { get; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IExternalReference2 : PELTELOR.ElreVia.Core.Objects.IExternalReference
+    public interface IExternalReference2 : IExternalReference
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; }
+        ISignature Signature { get; }
 
         uint CRC { get; }
     }

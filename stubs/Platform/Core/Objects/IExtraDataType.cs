@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IExtraDataType
     {
         object FullName { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IAssembly Assembly { get; }
+        IAssembly Assembly { get; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IFdtComService2 : PELTELOR.ElreVia.DeviceObject.IFdtComService
+    public interface IFdtComService2 : IFdtComService
     {
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IFdtService
     {
         object FieldbusService { get; set; }
 
-        PELTELOR.ElreVia.Core.FdtServiceResults ServiceResult { get; }
+        FdtServiceResults ServiceResult { get; }
 
-        System.Guid ReferenceNumber { get; }
+        Guid ReferenceNumber { get; }
     }
 }

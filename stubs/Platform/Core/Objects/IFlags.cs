@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IFlags
@@ -10,11 +11,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         bool Return { get; }
 
-        PELTELOR.ElreVia.Core.SubItemTypeFlagsPdoMapping PdoMapping { get; }
+        SubItemTypeFlagsPdoMapping PdoMapping { get; }
 
         bool PdoMappingSpecified { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IAccess Access { get; }
+        IAccess Access { get; }
 
         bool HasFlag(object persistent);
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IFolderObject : PELTELOR.ElreVia.Core.Objects.IObject
+    public interface IFolderObject : IObject
     {
-        System.Guid StructuredViewGuid { get; set; }
+        Guid StructuredViewGuid { get; set; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IFrame12 : PELTELOR.ElreVia.Core.IFrame11
+    public interface IFrame12 : IFrame11
     {
     }
 }

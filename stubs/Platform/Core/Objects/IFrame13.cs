@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IFrame13 : PELTELOR.ElreVia.Core.Objects.IFrame12
+    public interface IFrame13 : IFrame12
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IFrame14 : PELTELOR.ElreVia.Core.Objects.IFrame13
+    public interface IFrame14 : IFrame13
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IFrame15 : PELTELOR.ElreVia.Core.Objects.IFrame14
+    public interface IFrame15 : IFrame14
     {
     }
 }

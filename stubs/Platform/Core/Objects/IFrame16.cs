@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IFrame16 : PELTELOR.ElreVia.Core.Objects.IFrame15
+    public interface IFrame16 : IFrame15
     {
-        event System.EventHandler MainFormClosing;
+        event EventHandler MainFormClosing;
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Commands;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IGeneratedObjectProtector
     {
-        void CheckPermissionToModify(object editor, PELTELOR.ElreVia.Core.Commands.MetaObjectCancelEventArgs args);
+        void CheckPermissionToModify(object editor, MetaObjectCancelEventArgs args);
     }
 }

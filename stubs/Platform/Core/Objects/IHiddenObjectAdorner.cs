@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IHiddenObjectAdorner
     {
-        bool ShouldBeHidden(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub moStub);
+        bool ShouldBeHidden(IMetaObjectStub moStub);
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IIECExprInfo
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; }
+        IType Type { get; }
 
-        PELTELOR.ElreVia.Composer.IVar Var { get; }
+        IVar Var { get; }
 
         bool IsProperty { get; }
     }

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IIOTaskUsage
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.ITaskInfo> UsedTasks { get; }
+        IEnumerable<ITaskInfo> UsedTasks { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IParameter Parameter { get; }
+        IParameter Parameter { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IIOrderedSubObjects
     {
-        bool IsAssignableFrom(System.Type objectType);
+        bool IsAssignableFrom(Type objectType);
     }
 }

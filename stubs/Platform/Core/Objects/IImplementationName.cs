@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IImplementationName
     {
-        object CompareTo(PELTELOR.ElreVia.Core.Objects.IImplementationName implementationName);
+        object CompareTo(IImplementationName implementationName);
     }
 }

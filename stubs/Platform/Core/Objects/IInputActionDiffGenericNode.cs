@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IInputActionDiffGenericNode
     {
-        PELTELOR.ElreVia.VisualElem.IInputAction InputAction { get; }
+        IInputAction InputAction { get; }
 
         int VirtualIndex { get; }
     }

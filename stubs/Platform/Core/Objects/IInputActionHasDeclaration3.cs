@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IInputActionHasDeclaration3 : PELTELOR.ElreVia.Core.IInputActionHasDeclaration2
+    public interface IInputActionHasDeclaration3 : IInputActionHasDeclaration2
     {
     }
 }

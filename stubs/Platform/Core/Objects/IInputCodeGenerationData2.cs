@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IInputCodeGenerationData2 : PELTELOR.ElreVia.VisualElem.IInputCodeGenerationData
+    public interface IInputCodeGenerationData2 : IInputCodeGenerationData
     {
-        PELTELOR.ElreVia.Core.Objects.ISpecialVariables SpecialVariables { get; }
+        ISpecialVariables SpecialVariables { get; }
 
-        PELTELOR.ElreVia.VisualElem.IVariableToDeclare[] DeclaredVariables { get; }
+        IVariableToDeclare[] DeclaredVariables { get; }
     }
 }

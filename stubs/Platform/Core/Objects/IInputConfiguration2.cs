@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IInputConfiguration2 : PELTELOR.ElreVia.Core.Objects.IInputConfiguration
+    public interface IInputConfiguration2 : IInputConfiguration
     {
-        void SetInputActions(PELTELOR.ElreVia.Core.Objects.IInputEvent inputEvent, System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.IInputAction> arg1);
+        void SetInputActions(IInputEvent inputEvent, IEnumerable<IInputAction> arg1);
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IInputEvent
     {
-        PELTELOR.ElreVia.VisualElem.IInputAction[] Actions { get; }
+        IInputAction[] Actions { get; }
 
         string MethodName { get; }
 

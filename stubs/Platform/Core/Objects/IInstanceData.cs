@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IInstanceData
     {
-        PELTELOR.ElreVia.Core.Objects.IInstanceDataDiff Diff(PELTELOR.ElreVia.Composer.ICompileInfo ci, PELTELOR.ElreVia.Composer.IModule newMetaData);
+        IInstanceDataDiff Diff(ICompileInfo ci, IModule newMetaData);
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IInstanceDataDiff
     {
         bool NeedsChange { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IUndoableAction Apply(PELTELOR.ElreVia.Composer.IModuleInstance mi);
+        IUndoableAction Apply(IModuleInstance mi);
 
         string GetDataLossWarning();
     }

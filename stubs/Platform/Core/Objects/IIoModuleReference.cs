@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IIoModuleReference
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         bool IsConnector { get; }
 
-        PELTELOR.ElreVia.DeviceObject.IIoModuleEditorHelper CreateEditorHelper();
+        IIoModuleEditorHelper CreateEditorHelper();
         object ProjectHandle { get; }
     }
 }

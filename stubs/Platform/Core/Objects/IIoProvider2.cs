@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IIoProvider2 : PELTELOR.ElreVia.DeviceObject.IIoProvider
+    public interface IIoProvider2 : IIoProvider
     {
-        PELTELOR.ElreVia.DeviceObject.IDriverInfo DriverInfo { get; }
+        IDriverInfo DriverInfo { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IIoProvider2> Children { get; }
+        IEnumerable<IIoProvider2> Children { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetMetaObject();
+        IMetaObject GetMetaObject();
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class ILStatement
@@ -8,7 +10,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         }
         public object PostFix { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.IOperand Operand { get; set; }
+        public IOperand Operand { get; set; }
 
         public object PreFix { get; set; }
 

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ILanguageModelData
@@ -49,8 +51,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         object MethodGetAlarmsGuid { get; }
 
-        System.Guid MethodIsDeactivatedGuid_LT_3_5_1_0 { get; }
+        Guid MethodIsDeactivatedGuid_LT_3_5_1_0 { get; }
 
-        System.Guid MethodIsDeactivatedGuid_GE_3_5_1_0 { get; }
+        Guid MethodIsDeactivatedGuid_GE_3_5_1_0 { get; }
     }
 }

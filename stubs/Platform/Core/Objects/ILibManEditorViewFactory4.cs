@@ -1,12 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LibManEditor;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ILibManEditorViewFactory4 : PELTELOR.ElreVia.LibManEditor.ILibManEditorViewFactory3
+    public interface ILibManEditorViewFactory4 : ILibManEditorViewFactory3
     {
         bool SupportsVariableSelection { get; }
 
-        System.Windows.Forms.Control CreateView(PELTELOR.ElreVia.LibManObject.ILibManItem item, int nProjectHandle, System.Guid objectGuid, PELTELOR.ElreVia.Core.LanguageModel.ILibManEditor owner, bool bTopLevelItem);
+        Control CreateView(ILibManItem item, int nProjectHandle, Guid objectGuid, ILibManEditor owner, bool bTopLevelItem);
 
-        System.Windows.Forms.Control CreateView(PELTELOR.ElreVia.LibManObject.ILibManItem item, int nProjectHandle, System.Guid objectGuid, PELTELOR.ElreVia.Core.LanguageModel.ILibManEditor owner, bool bTopLevelItem, string variableToSelect, out System.Windows.Forms.Control variableControlToFocus);
+        Control CreateView(ILibManItem item, int nProjectHandle, Guid objectGuid, ILibManEditor owner, bool bTopLevelItem, string variableToSelect, out Control variableControlToFocus);
     }
 }

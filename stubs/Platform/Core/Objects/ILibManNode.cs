@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ILibManNode
     {
         long Id { get; }
 
-        PELTELOR.ElreVia.Core.Objects.ILibManNode ParentNode { get; }
+        ILibManNode ParentNode { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.ILibManNode> ChildNodes { get; }
+        IEnumerable<ILibManNode> ChildNodes { get; }
 
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary ManagedLibrary { get; }
+        IManagedLibrary ManagedLibrary { get; }
 
         object RecursionNode { get; }
     }

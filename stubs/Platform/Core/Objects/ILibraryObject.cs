@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ILibraryObject
     {
-        PELTELOR.ElreVia.Core.IProjectConverter ProjectConverter { get; set; }
+        IProjectConverter ProjectConverter { get; set; }
     }
 }

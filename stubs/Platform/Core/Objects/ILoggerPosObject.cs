@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ILoggerPosObject : PELTELOR.ElreVia.Core.Objects.ILoggerPos
+    public interface ILoggerPosObject : ILoggerPos
     {
         long Position { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         int Project { get; }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ILogicalDevice
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IMappedDevice> MappedDevices { get; }
+        IEnumerable<IMappedDevice> MappedDevices { get; }
 
         bool IsPhysical { get; }
 

@@ -1,15 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IManagedLibManItem
     {
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary ManagedLibrary { get; }
+        IManagedLibrary ManagedLibrary { get; }
 
         string Name { get; }
 
         void Release();
 
-        PELTELOR.ElreVia.LibManObject.ILibManItem[] GetDependencies();
+        ILibManItem[] GetDependencies();
 
         void Load();
     }

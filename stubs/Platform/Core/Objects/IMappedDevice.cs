@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IMappedDevice
     {
-        System.Guid GetMappedDevice { get; }
+        Guid GetMappedDevice { get; }
 
         bool IsMapped { get; }
     }

@@ -1,40 +1,43 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IMetaObject : PELTELOR.ElreVia.Core.Objects.IObject, PELTELOR.ElreVia.Core.Objects.IArchivable
+    public interface IMetaObject : IObject, IArchivable
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         string Name { get; }
 
         int ProjectHandle { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IObjectProperty[] Properties { get; }
+        IObjectProperty[] Properties { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IObject Object { get; }
+        IObject Object { get; }
 
-        System.Guid ParentObjectGuid { get; }
+        Guid ParentObjectGuid { get; }
 
         bool IsToModify { get; }
 
         int Index { get; }
 
-        System.Guid[] SubObjectGuids { get; }
+        Guid[] SubObjectGuids { get; }
 
         bool ContainsObjects { get; }
 
-        System.Guid Namespace { get; }
+        Guid Namespace { get; }
 
         object GetObjects(object communicationChannel);
 
-        PELTELOR.ElreVia.Core.Objects.IObjectProperty GetProperty(System.Guid visualPropertyGuid);
+        IObjectProperty GetProperty(Guid visualPropertyGuid);
 
-        void RemoveProperty(System.Guid propertyGuid);
+        void RemoveProperty(Guid propertyGuid);
 
-        void AddProperty(PELTELOR.ElreVia.Core.Objects.IObjectProperty property);
+        void AddProperty(IObjectProperty property);
 
         object Clone();
 
-        PELTELOR.ElreVia.DeviceObject.IDeviceObject GetDeviceObject();
+        IDeviceObject GetDeviceObject();
     }
 }

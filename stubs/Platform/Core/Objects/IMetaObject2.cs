@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IMetaObject2 : PELTELOR.ElreVia.Core.Objects.IMetaObject
+    public interface IMetaObject2 : IMetaObject
     {
         void ReplaceObject(object newDevice);
     }

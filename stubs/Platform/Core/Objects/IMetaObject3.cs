@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IMetaObject3 : PELTELOR.ElreVia.Core.Objects.IMetaObject2
+    public interface IMetaObject3 : IMetaObject2
     {
         long TimeStamp { get; }
     }

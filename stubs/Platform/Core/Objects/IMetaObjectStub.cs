@@ -1,25 +1,31 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IMetaObjectStub : PELTELOR.ElreVia.Composer.IModuleInstanceObject, PELTELOR.ElreVia.Core.IProject, PELTELOR.ElreVia.Composer.IVar, PELTELOR.ElreVia.Composer.IGeneratorFactory, PELTELOR.ElreVia.Composer.IComposerExtension, PELTELOR.ElreVia.Core.Objects.IPSNode, PELTELOR.ElreVia.Composer.IIoMapping, PELTELOR.ElreVia.Composer.IDecl, PELTELOR.ElreVia.Composer.IModuleInstance, PELTELOR.ElreVia.Composer.IModuleSlotObject, PELTELOR.ElreVia.Controls.Controls.ITreeTableNode, PELTELOR.ElreVia.Utilities.IModuleInstRef
+    public interface IMetaObjectStub : IModuleInstanceObject, IProject, IVar, IGeneratorFactory, IComposerExtension, IPSNode, IIoMapping, IDecl, IModuleInstance, IModuleSlotObject, ITreeTableNode, IModuleInstRef
     {
-        System.Guid ParentObjectGuid { get; }
+        Guid ParentObjectGuid { get; }
 
         string Name { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         int ProjectHandle { get; }
 
-        System.Type ObjectType { get; }
+        Type ObjectType { get; }
 
-        System.Type[] EmbeddedObjectTypes { get; }
+        Type[] EmbeddedObjectTypes { get; }
 
-        System.Guid[] SubObjectGuids { get; }
+        Guid[] SubObjectGuids { get; }
 
         int Index { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IObjectProperty[] Properties { get; }
+        IObjectProperty[] Properties { get; }
 
         string InitialValue { get; }
 
@@ -27,13 +33,13 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         bool OrderedSubObjects { get; }
 
-        System.Guid Namespace { get; }
+        Guid Namespace { get; }
 
         string SlotId { get; }
 
-        object GetProperty(System.Guid gdProp);
+        object GetProperty(Guid gdProp);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub> EnumChildrenOrdered();
+        IEnumerable<IMetaObjectStub> EnumChildrenOrdered();
 
         object GetRelativePath(object arg0);
 

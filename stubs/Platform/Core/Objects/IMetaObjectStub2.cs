@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IMetaObjectStub2 : PELTELOR.ElreVia.Core.Objects.IMetaObjectStub
+    public interface IMetaObjectStub2 : IMetaObjectStub
     {
     }
 }

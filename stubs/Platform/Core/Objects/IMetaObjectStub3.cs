@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IMetaObjectStub3 : PELTELOR.ElreVia.Core.Objects.IMetaObjectStub2
+    public interface IMetaObjectStub3 : IMetaObjectStub2
     {
         int ModificationCounter { get; }
 
         string Name { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         int ProjectHandle { get; }
     }

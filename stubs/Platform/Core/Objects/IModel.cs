@@ -1,15 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IModel
     {
-        PELTELOR.ElreVia.Core.Objects.IUndoManager UndoManager { get; }
+        IUndoManager UndoManager { get; }
 
-        System.Windows.Forms.UserControl SymbolConfigEditor { get; }
+        UserControl SymbolConfigEditor { get; }
 
-        PELTELOR.ElreVia.Core.Objects.INodesWithUnusedNormalVariables NodesWithUnusedNormalVariables { get; }
+        INodesWithUnusedNormalVariables NodesWithUnusedNormalVariables { get; }
 
-        PELTELOR.ElreVia.Core.Objects.INodesWithUnusedIOs NodesWithUnusedIOs { get; }
+        INodesWithUnusedIOs NodesWithUnusedIOs { get; }
 
         object LastSeenCompileContext { get; }
 
@@ -25,14 +30,14 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         object AllExportedTypesCount { get; }
 
-        void Insert(int arg0, string iD, string arg2, System.Collections.ArrayList languageTexts);
+        void Insert(int arg0, string iD, string arg2, ArrayList languageTexts);
 
         void Remove(int iPos);
 
-        void GetArrayBorders(PELTELOR.ElreVia.Core.LanguageModel.IArrayDimension d, PELTELOR.ElreVia.Core.LanguageModel.ISignature contextSignature, out int lower_border, out int upper_border);
+        void GetArrayBorders(IArrayDimension d, ISignature contextSignature, out int lower_border, out int upper_border);
 
         void AddMessage(string stReason, object error);
 
-        object GetTypeSignature(PELTELOR.ElreVia.Utilities.SignatureType fromCompiler, string typeId, string fullQualifiedBaseType);
+        object GetTypeSignature(SignatureType fromCompiler, string typeId, string fullQualifiedBaseType);
     }
 }

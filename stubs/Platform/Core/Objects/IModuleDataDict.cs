@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IModuleDataDict : PELTELOR.ElreVia.Composer.IModuleDataElem
+    public interface IModuleDataDict : IModuleDataElem
     {
-        System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, PELTELOR.ElreVia.Composer.IModuleDataElem>> Elems { get; }
+        IEnumerable<KeyValuePair<string, IModuleDataElem>> Elems { get; }
 
         object NumElems { get; }
 
-        PELTELOR.ElreVia.Composer.IModuleDataElem Get(string arg0);
+        IModuleDataElem Get(string arg0);
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IModuleDataDictW
     {
-        void Set(string stName, PELTELOR.ElreVia.Composer.IModuleDataElem elem);
+        void Set(string stName, IModuleDataElem elem);
 
         bool Remove(string propEmbeddedVisus);
 
-        PELTELOR.ElreVia.Composer.IModuleDataElem Get(string propEmbeddedVisus);
+        IModuleDataElem Get(string propEmbeddedVisus);
 
-        void Insert(string stName, PELTELOR.ElreVia.Composer.IModuleDataElem elem);
+        void Insert(string stName, IModuleDataElem elem);
     }
 }

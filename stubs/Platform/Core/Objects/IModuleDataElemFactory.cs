@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IModuleDataElemFactory
     {
-        PELTELOR.ElreVia.Core.Objects.IModuleDataListW CreateList();
+        IModuleDataListW CreateList();
 
-        PELTELOR.ElreVia.Composer.IModuleDataItem CreateItem(object value);
+        IModuleDataItem CreateItem(object value);
 
-        PELTELOR.ElreVia.Core.Objects.IModuleDataDictW CreateDict();
+        IModuleDataDictW CreateDict();
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IModuleDataList : PELTELOR.ElreVia.Composer.IModuleDataElem
+    public interface IModuleDataList : IModuleDataElem
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Composer.IModuleDataElem> Elems { get; }
+        IList<IModuleDataElem> Elems { get; }
 
         object NumElems { get; }
     }

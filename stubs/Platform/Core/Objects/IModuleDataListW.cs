@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IModuleDataListW : PELTELOR.ElreVia.Composer.IModuleDataElem
+    public interface IModuleDataListW : IModuleDataElem
     {
         int NumElems { get; }
 
-        void Insert(int idx, PELTELOR.ElreVia.Composer.IModuleDataElem elem);
+        void Insert(int idx, IModuleDataElem elem);
 
         void Remove(int idx);
     }

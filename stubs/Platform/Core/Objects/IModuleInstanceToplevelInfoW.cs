@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IModuleInstanceToplevelInfoW
     {
-        void SetTaskName(PELTELOR.ElreVia.Composer.EStandardTask task, string stName);
+        void SetTaskName(EStandardTask task, string stName);
 
         void SetHomeLocation(string stPath);
     }

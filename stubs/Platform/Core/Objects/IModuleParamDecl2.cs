@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IModuleParamDecl2 : PELTELOR.ElreVia.Composer.IModuleParamDecl
+    public interface IModuleParamDecl2 : IModuleParamDecl
     {
-        System.Collections.Generic.IList<string> Modifiers { get; }
+        IList<string> Modifiers { get; }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IModuleSlotObject2 : PELTELOR.ElreVia.Composer.IModuleSlotObject
+    public interface IModuleSlotObject2 : IModuleSlotObject
     {
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IModuleStatusEventArgs
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         object ProjectHandle { get; }
 

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.NWLObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface INWLImplementationObject
     {
-        PELTELOR.ElreVia.NWLObject.INetwork[] NetworkList { get; }
+        INetwork[] NetworkList { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IObject OwnerObject { get; }
+        IObject OwnerObject { get; }
 
-        PELTELOR.ElreVia.NWLObject.INetwork GetNetwork(int i);
+        INetwork GetNetwork(int i);
     }
 }

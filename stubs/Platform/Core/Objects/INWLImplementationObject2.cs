@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface INWLImplementationObject2 : PELTELOR.ElreVia.Core.Objects.INWLImplementationObject
+    public interface INWLImplementationObject2 : INWLImplementationObject
     {
-        void Accept(PELTELOR.ElreVia.Core.INWLItemVisitor visitor);
+        void Accept(INWLItemVisitor visitor);
     }
 }

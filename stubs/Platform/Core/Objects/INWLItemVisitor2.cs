@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface INWLItemVisitor2 : PELTELOR.ElreVia.Core.INWLItemVisitor
+    public interface INWLItemVisitor2 : INWLItemVisitor
     {
     }
 }

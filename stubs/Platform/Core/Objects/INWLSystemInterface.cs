@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface INWLSystemInterface
@@ -9,6 +10,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         bool CriticalWarning { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IProjectVersions ProjectVersions { get; }
+        IProjectVersions ProjectVersions { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface INetwork4 : PELTELOR.ElreVia.Core.INetwork3
+    public interface INetwork4 : INetwork3
     {
         void Accept(object visitor);
     }

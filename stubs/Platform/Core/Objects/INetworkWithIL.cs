@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.NWLObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface INetworkWithIL : PELTELOR.ElreVia.NWLObject.INetwork
+    public interface INetworkWithIL : INetwork
     {
         int ILLineCount { get; }
 
@@ -9,13 +12,13 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         long Id { get; }
 
-        void AppendILLine(PELTELOR.ElreVia.NWLObject.IILStatement il);
+        void AppendILLine(IILStatement il);
 
-        PELTELOR.ElreVia.NWLObject.IILStatement GetILLine(int no);
+        IILStatement GetILLine(int no);
 
-        void ActivateIL(System.Guid empty);
+        void ActivateIL(Guid empty);
 
-        void InsertILLine(int arg0, PELTELOR.ElreVia.NWLObject.IILStatement iILStatement);
+        void InsertILLine(int arg0, IILStatement iILStatement);
 
         void RemoveILLine(int i);
     }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface INodes
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IProjectModelNode> Select(System.Action<object> arg0);
+        IEnumerable<IProjectModelNode> Select(Action<object> arg0);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IPSNode> Where(System.Action<object> arg0);
+        IEnumerable<IPSNode> Where(Action<object> arg0);
     }
 }

@@ -1,15 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObject : PELTELOR.ElreVia.Core.Objects.IArchivable
+    public interface IObject : IArchivable
     {
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IEmbeddedObject[] EmbeddedObjects { get; }
+        IEmbeddedObject[] EmbeddedObjects { get; }
 
-        System.Guid Namespace { get; }
+        Guid Namespace { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IUniqueIdGenerator UniqueIdGenerator { get; }
+        IUniqueIdGenerator UniqueIdGenerator { get; }
 
         bool CheckImplementsInterface(string typePoUnit);
 

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.ConvertedIECCode;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectFactory
     {
-        System.Type ObjectType { get; }
+        Type ObjectType { get; }
 
-        System.Guid Namespace { get; }
+        Guid Namespace { get; }
 
         string Name { get; }
 
@@ -13,17 +16,17 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         System.Drawing.Icon SmallIcon { get; }
 
-        void ObjectCreated(int nProjectHandle, System.Guid guidNewObj);
+        void ObjectCreated(int nProjectHandle, Guid guidNewObj);
 
         object Create(object arg0, object id, object version, string moduleId, string arg4, string arg5, string arg6);
 
-        PELTELOR.ElreVia.Core.Objects.IObject Create();
+        IObject Create();
 
-        PELTELOR.ElreVia.Core.Objects.IObject Create(string[] stBatchArguments);
+        IObject Create(string[] stBatchArguments);
 
-        bool AcceptsParentObject(PELTELOR.ElreVia.Core.Objects.IObject objPar);
+        bool AcceptsParentObject(IObject objPar);
 
         object Create(object arg0, object id, object version, string arg3);
-        object CreateArray(string arg0, int count, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext context);
+        object CreateArray(string arg0, int count, IGlobalContext context);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectFactory2 : PELTELOR.ElreVia.Core.Objects.IObjectFactory
+    public interface IObjectFactory2 : IObjectFactory
     {
     }
 }

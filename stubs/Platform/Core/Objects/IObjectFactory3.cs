@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectFactory3 : PELTELOR.ElreVia.Core.Objects.IObjectFactory2
+    public interface IObjectFactory3 : IObjectFactory2
     {
-        void ObjectCreated(int projectHandle, System.Guid objectGuid);
+        void ObjectCreated(int projectHandle, Guid objectGuid);
 
-        PELTELOR.ElreVia.Core.Objects.IObject Create();
+        IObject Create();
     }
 }

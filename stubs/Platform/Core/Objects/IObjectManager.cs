@@ -1,88 +1,95 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography.X509Certificates;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager
     {
-        event PELTELOR.ElreVia.Core.Objects.ObjectAddingEventHandler ObjectAdding;
+        event ObjectAddingEventHandler ObjectAdding;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ObjectRenamedEventArgs> ObjectRenamed;
+        event EventHandler<ObjectRenamedEventArgs> ObjectRenamed;
 
-        PELTELOR.ElreVia.Core.IProjectConverterFactoryManager ProjectConverterFactoryManager { get; }
+        IProjectConverterFactoryManager ProjectConverterFactoryManager { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IObjectFactoryManager ObjectFactoryManager { get; }
+        IObjectFactoryManager ObjectFactoryManager { get; }
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectEventHandler ObjectAdded;
+        event ObjectEventHandler ObjectAdded;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ObjectRemovedEventArgs> ObjectRemoved;
+        event EventHandler<ObjectRemovedEventArgs> ObjectRemoved;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ObjectModifiedEventArgs> ObjectModified;
+        event EventHandler<ObjectModifiedEventArgs> ObjectModified;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.ProjectSavingEventArgs> ProjectSaving;
+        event EventHandler<ProjectSavingEventArgs> ProjectSaving;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ObjectRenamingEventArgs> ObjectRenaming;
+        event EventHandler<ObjectRenamingEventArgs> ObjectRenaming;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ObjectCancelEventArgs> ObjectRemoving;
+        event EventHandler<ObjectCancelEventArgs> ObjectRemoving;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectMovedEventHandler ObjectMoved;
+        event ObjectMovedEventHandler ObjectMoved;
 
-        event PELTELOR.ElreVia.Core.ProjectLoadedEventHandler ProjectLoaded;
+        event ProjectLoadedEventHandler ProjectLoaded;
 
-        event PELTELOR.ElreVia.Core.ProjectClosedEventHandler ProjectClosed;
+        event ProjectClosedEventHandler ProjectClosed;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ObjectCancelEventArgs> ObjectModificationRequested;
+        event EventHandler<ObjectCancelEventArgs> ObjectModificationRequested;
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToRead(int projectHandle, System.Guid objectGuid);
+        IMetaObject GetObjectToRead(int projectHandle, Guid objectGuid);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub GetMetaObjectStub(int handle, System.Guid guidApp);
+        IMetaObjectStub GetMetaObjectStub(int handle, Guid guidApp);
 
-        PELTELOR.ElreVia.Core.Objects.IStructuredView GetStructuredView(int handle, System.Guid gUID_DEVICES_STRUCTUREDVIEW);
+        IStructuredView GetStructuredView(int handle, Guid gUID_DEVICES_STRUCTUREDVIEW);
 
-        void SetObject(PELTELOR.ElreVia.Core.Objects.IMetaObject metaObj, bool changed, object editor);
+        void SetObject(IMetaObject metaObj, bool changed, object editor);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToModify(int projectHandle, System.Guid guid);
+        IMetaObject GetObjectToModify(int projectHandle, Guid guid);
 
-        bool ExistsObject(int nProjectHandle, System.Guid objectGuid);
+        bool ExistsObject(int nProjectHandle, Guid objectGuid);
 
         bool IsLoadProjectFinished(object handle, out int nOpenStatus);
 
-        System.Guid AddObject(int projectHandle, System.Guid gdApplicationForTrendRecording, System.Guid gdTrendRecordingManager, object objParent, string sVisuTrendRecording, int idx);
+        Guid AddObject(int projectHandle, Guid gdApplicationForTrendRecording, Guid gdTrendRecordingManager, object objParent, string sVisuTrendRecording, int idx);
 
-        System.Guid[] GetAllObjects(int nProj);
+        Guid[] GetAllObjects(int nProj);
 
         bool ExistsProject(object handle);
 
-        string GetDottedFullName(int projectHandle, System.Guid objectGuid);
+        string GetDottedFullName(int projectHandle, Guid objectGuid);
 
-        string GetFullName(int nProjectHandle, System.Guid objectGuid);
+        string GetFullName(int nProjectHandle, Guid objectGuid);
 
         void FinishLoadProject(object handle);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToModify(PELTELOR.ElreVia.Core.Objects.IMetaObject mo);
+        IMetaObject GetObjectToModify(IMetaObject mo);
 
-        PELTELOR.ElreVia.Core.Objects.IUndoManager GetUndoManager(int projectHandle);
+        IUndoManager GetUndoManager(int projectHandle);
 
         void RenameObject(object projectHandle, object objectGuid, string appsName);
 
-        void SetObject(PELTELOR.ElreVia.Core.Objects.IMetaObject moToModify, bool modified);
+        void SetObject(IMetaObject moToModify, bool modified);
 
-        string GetUniqueName(int handle, System.Guid parent, System.Guid gUID_VARDECLOBJECT, string stProposal, ref System.Guid refObjGuid);
+        string GetUniqueName(int handle, Guid parent, Guid gUID_VARDECLOBJECT, string stProposal, ref Guid refObjGuid);
 
-        bool IsObjectToModify(PELTELOR.ElreVia.Core.Objects.IMetaObject m_metaObject);
+        bool IsObjectToModify(IMetaObject m_metaObject);
 
-        System.Guid[] GetAllObjects(int projectHandle, object gvlName);
+        Guid[] GetAllObjects(int projectHandle, object gvlName);
 
-        void RemoveObject(int projectHandle, System.Guid objectGuid);
+        void RemoveObject(int projectHandle, Guid objectGuid);
 
-        System.Collections.Generic.IEnumerable<System.Guid> GetUnserializableTypes(object handle, PELTELOR.ElreVia.Core.Components.Profile lProfile);
+        IEnumerable<Guid> GetUnserializableTypes(object handle, Profile lProfile);
 
-        void PutAuxiliaryFileEntry(int projectHandle, string arg1, PELTELOR.ElreVia.Utilities.ChunkedMemoryStream stream);
+        void PutAuxiliaryFileEntry(int projectHandle, string arg1, ChunkedMemoryStream stream);
 
-        void EnableX509ProjectEncryption(int hPrj, System.Collections.Generic.IList<System.Security.Cryptography.X509Certificates.X509Certificate2> x509CircleOfTrust);
+        void EnableX509ProjectEncryption(int hPrj, IList<X509Certificate2> x509CircleOfTrust);
 
-        System.Collections.Generic.IList<System.Security.Cryptography.X509Certificates.X509Certificate2> GetX509CircleOfTrust(int hPrj);
+        IList<X509Certificate2> GetX509CircleOfTrust(int hPrj);
         object GetLastChange(int projectHandle);
 
-        void GetAuxiliaryFileEntry(int projectHandle, string projectHashAuxiliaryFileName, System.IO.MemoryStream auxiliaryFileStream);
+        void GetAuxiliaryFileEntry(int projectHandle, string projectHashAuxiliaryFileName, MemoryStream auxiliaryFileStream);
 
         bool ExistsAuxiliaryFileEntry(int projectHandle, string projectHashAuxiliaryFileName);
     }

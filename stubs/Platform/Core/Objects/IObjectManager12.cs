@@ -1,47 +1,51 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectManager12 : PELTELOR.ElreVia.Core.IObjectManager11
+    public interface IObjectManager12 : IObjectManager11
     {
-        event PELTELOR.ElreVia.Core.ProjectLoadFinishedEventHandler ProjectLoadFinished;
+        event ProjectLoadFinishedEventHandler ProjectLoadFinished;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectRenamedEventHandler ObjectRenamed;
+        event ObjectRenamedEventHandler ObjectRenamed;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectAddingEventHandler ObjectAdding;
+        event ObjectAddingEventHandler ObjectAdding;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectEventHandler ObjectAdded;
+        event ObjectEventHandler ObjectAdded;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectRemovedEventHandler ObjectRemoved;
+        event ObjectRemovedEventHandler ObjectRemoved;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectModifiedEventHandler ObjectModified;
+        event ObjectModifiedEventHandler ObjectModified;
 
         object GetUndoManager(int iPrimaryProjectHandle);
 
-        void SetObject(PELTELOR.ElreVia.Core.Objects.IMetaObject metaObject, bool bCommit);
+        void SetObject(IMetaObject metaObject, bool bCommit);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToModify(int projectHandle, System.Guid objectGuid);
+        IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid);
 
-        void SetObject(PELTELOR.ElreVia.Core.Objects.IMetaObject device, bool bDone, object arg2);
+        void SetObject(IMetaObject device, bool bDone, object arg2);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToRead(int nProjectHandle, System.Guid objectGuid);
+        IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub GetMetaObjectStub(int projectHandle, System.Guid appGuid);
+        IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid appGuid);
 
         object GetAllObjects(int iProjectHandle);
 
         void ForceUpgradeStorageProfile(int nProjectHandle);
 
-        bool GetProfile(int nProjectHandle, out PELTELOR.ElreVia.Core.Components.Profile primaryProfile, out string sStorageProfile);
+        bool GetProfile(int nProjectHandle, out Profile primaryProfile, out string sStorageProfile);
 
-        bool ExistsObject(int iProjectHandle, System.Guid guidObject);
+        bool ExistsObject(int iProjectHandle, Guid guidObject);
 
-        System.Guid AddObject(int nProjectHandle, object objectGuid, System.Guid arg2, PELTELOR.ElreVia.DeviceObject.IDeviceObject childDevice, string sName, int i);
+        Guid AddObject(int nProjectHandle, object objectGuid, Guid arg2, IDeviceObject childDevice, string sName, int i);
 
-        void RenameObject(int nProjectHandle, System.Guid objectGuid, string sName);
+        void RenameObject(int nProjectHandle, Guid objectGuid, string sName);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToModify(object metaObject);
+        IMetaObject GetObjectToModify(object metaObject);
 
-        System.Guid[] GetAllObjects(int nProjectHandle, string stIdentifier);
+        Guid[] GetAllObjects(int nProjectHandle, string stIdentifier);
 
         bool IsLoadProjectFinished(object handle, out int iCompileID);
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectManager15 : PELTELOR.ElreVia.Core.IObjectManager14
+    public interface IObjectManager15 : IObjectManager14
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectManager16 : PELTELOR.ElreVia.Core.Objects.IObjectManager15
+    public interface IObjectManager16 : IObjectManager15
     {
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectManager4 : PELTELOR.ElreVia.Core.IObjectManager3
+    public interface IObjectManager4 : IObjectManager3
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.ObjectRenamingEventArgs> ObjectRenaming;
+        event EventHandler<ObjectRenamingEventArgs> ObjectRenaming;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.ProjectClosingEventArgs> ProjectClosing;
+        event EventHandler<ProjectClosingEventArgs> ProjectClosing;
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectManager6 : PELTELOR.ElreVia.Core.IObjectManager5
+    public interface IObjectManager6 : IObjectManager5
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.ProjectLoadFinishedEventArgs> ProjectLoadFinished;
+        event EventHandler<ProjectLoadFinishedEventArgs> ProjectLoadFinished;
     }
 }

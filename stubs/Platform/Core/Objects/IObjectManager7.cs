@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectManager7 : PELTELOR.ElreVia.Core.Objects.IObjectManager6
+    public interface IObjectManager7 : IObjectManager6
     {
     }
 }

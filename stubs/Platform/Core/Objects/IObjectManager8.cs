@@ -1,82 +1,85 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectManager8 : PELTELOR.ElreVia.Core.Objects.IObjectManager7
+    public interface IObjectManager8 : IObjectManager7
     {
-        event PELTELOR.ElreVia.Core.Objects.ObjectCancelEventHandler ObjectRemoving;
+        event ObjectCancelEventHandler ObjectRemoving;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectEventHandler ObjectModifying;
+        event ObjectEventHandler ObjectModifying;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectAddingEventHandler ObjectAdding;
+        event ObjectAddingEventHandler ObjectAdding;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectEventHandler ObjectAdded;
+        event ObjectEventHandler ObjectAdded;
 
-        PELTELOR.ElreVia.Core.Objects.IObjectFactoryManager ObjectFactoryManager { get; }
+        IObjectFactoryManager ObjectFactoryManager { get; }
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectModifiedEventHandler ObjectModified;
+        event ObjectModifiedEventHandler ObjectModified;
 
-        PELTELOR.ElreVia.Core.IProjectConverterFactoryManager ProjectConverterFactoryManager { get; }
+        IProjectConverterFactoryManager ProjectConverterFactoryManager { get; }
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectRemovedEventHandler ObjectRemoved;
+        event ObjectRemovedEventHandler ObjectRemoved;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.ProjectClosingEventArgs> ProjectClosing;
+        event EventHandler<ProjectClosingEventArgs> ProjectClosing;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.ProjectSavingEventArgs> ProjectSaving;
+        event EventHandler<ProjectSavingEventArgs> ProjectSaving;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.ProjectLoadFinishedEventArgs> ProjectLoadFinished;
+        event EventHandler<ProjectLoadFinishedEventArgs> ProjectLoadFinished;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectMovedEventHandler ObjectMoved;
+        event ObjectMovedEventHandler ObjectMoved;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectRenamedEventHandler ObjectRenamed;
+        event ObjectRenamedEventHandler ObjectRenamed;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectCancelEventHandler ObjectModificationRequested;
+        event ObjectCancelEventHandler ObjectModificationRequested;
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub GetMetaObjectStub(int nProjectHandle, System.Guid gdObj);
+        IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid gdObj);
 
-        void SetObject(PELTELOR.ElreVia.Core.Objects.IMetaObject mo, bool bEditorDirtyStatus, object e);
+        void SetObject(IMetaObject mo, bool bEditorDirtyStatus, object e);
 
-        bool IsObjectToModify(PELTELOR.ElreVia.Core.Objects.IMetaObject mo);
+        bool IsObjectToModify(IMetaObject mo);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToRead(int nProjectHandle, System.Guid objectGuid);
+        IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToModify(int nProjectHandle, System.Guid objectGuid);
+        IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
 
-        bool ExistsObject(int iProjectHandle, System.Guid globalTextListObject);
+        bool ExistsObject(int iProjectHandle, Guid globalTextListObject);
 
-        System.Guid[] GetAllObjects(int iProjectHandle);
+        Guid[] GetAllObjects(int iProjectHandle);
 
-        System.Guid[] GetAllObjects(int handle, string stObjectName);
+        Guid[] GetAllObjects(int handle, string stObjectName);
 
         void FinishLoadProject(int handle);
 
         bool ExistsProject(int projectHandle);
 
-        System.Guid AddObject(int nProj, System.Guid gdParent, System.Guid gdNewDev, object newDev, string name, int arg5);
+        Guid AddObject(int nProj, Guid gdParent, Guid gdNewDev, object newDev, string name, int arg5);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToModify(PELTELOR.ElreVia.Core.Objects.IMetaObject metaObject);
+        IMetaObject GetObjectToModify(IMetaObject metaObject);
 
-        PELTELOR.ElreVia.Core.Objects.IProjectStructure GetProjectStructure(int handle);
+        IProjectStructure GetProjectStructure(int handle);
 
-        PELTELOR.ElreVia.Core.Objects.IStructuredView GetStructuredView(int iProjectHandle, System.Guid structuredViewGuid);
+        IStructuredView GetStructuredView(int iProjectHandle, Guid structuredViewGuid);
 
-        string GetFullName(int nProjectHandle, System.Guid objectGuid);
+        string GetFullName(int nProjectHandle, Guid objectGuid);
 
-        PELTELOR.ElreVia.Core.Objects.IUndoManager GetUndoManager(int nProjectHandle);
+        IUndoManager GetUndoManager(int nProjectHandle);
 
-        void RenameObject(int projectHandle, System.Guid folderId, string newFolderName);
+        void RenameObject(int projectHandle, Guid folderId, string newFolderName);
 
-        void SetObject(PELTELOR.ElreVia.Core.Objects.IMetaObject obj, bool objChanged);
+        void SetObject(IMetaObject obj, bool objChanged);
 
-        void PutAuxiliaryFileEntry(object handle, string arg1, PELTELOR.ElreVia.Utilities.ChunkedMemoryStream auxFileEntryStream);
+        void PutAuxiliaryFileEntry(object handle, string arg1, ChunkedMemoryStream auxFileEntryStream);
 
-        void GetAuxiliaryFileEntry(object handle, string arg1, PELTELOR.ElreVia.Utilities.ChunkedMemoryStream auxFileEntryStream);
+        void GetAuxiliaryFileEntry(object handle, string arg1, ChunkedMemoryStream auxFileEntryStream);
 
         bool ExistsAuxiliaryFileEntry(object handle, string arg1);
 
         bool IsLoadProjectFinished(object handle, out object timestamp);
 
-        void RemoveObject(int nProj, System.Guid gdObj);
+        void RemoveObject(int nProj, Guid gdObj);
 
-        void RemoveObjectWithoutParentCheck(int projectHandle, System.Guid objectGuid);
+        void RemoveObjectWithoutParentCheck(int projectHandle, Guid objectGuid);
     }
 }

@@ -1,38 +1,42 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectManager9 : PELTELOR.ElreVia.Core.Objects.IObjectManager8
+    public interface IObjectManager9 : IObjectManager8
     {
-        event PELTELOR.ElreVia.Core.Objects.ObjectRemovedEventHandler ObjectRemoved;
+        event ObjectRemovedEventHandler ObjectRemoved;
 
-        event PELTELOR.ElreVia.Core.Objects.ObjectEventHandler ObjectAdded;
+        event ObjectEventHandler ObjectAdded;
 
         object ProjectConverterFactoryManager { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToRead(int projectHandle, System.Guid objectGuid);
+        IMetaObject GetObjectToRead(int projectHandle, Guid objectGuid);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub GetMetaObjectStub(int projectHandle, System.Guid objectGuid);
+        IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid objectGuid);
 
-        System.Collections.Generic.IEnumerable<System.Guid> GetAllObjects(int projectHandle);
+        IEnumerable<Guid> GetAllObjects(int projectHandle);
 
         bool IsObjectLoaded(object projectHandle, object objectGuid);
 
         bool ExistsProject(int projectHandle);
 
-        bool ExistsObject(int handle, System.Guid appObjectGuid);
+        bool ExistsObject(int handle, Guid appObjectGuid);
 
-        PELTELOR.ElreVia.Core.Objects.IStructuredView GetStructuredView(int nProjectHandle, object gUID_SVPOUS);
+        IStructuredView GetStructuredView(int nProjectHandle, object gUID_SVPOUS);
 
         void FinishLoadProject(object handle);
 
-        void GetAuxiliaryFileEntry(object handle, string entryKey, PELTELOR.ElreVia.Utilities.ChunkedMemoryStream stream);
+        void GetAuxiliaryFileEntry(object handle, string entryKey, ChunkedMemoryStream stream);
 
-        System.Collections.Generic.IEnumerable<string> GetAuxiliaryFileEntries(object handle);
+        IEnumerable<string> GetAuxiliaryFileEntries(object handle);
 
         bool ExistsAuxiliaryFileEntry(object handle, string bROWSER_CACHE_ID);
 
-        void SetObject(PELTELOR.ElreVia.Core.Objects.IMetaObject objectToModify, bool bResult, object arg2);
+        void SetObject(IMetaObject objectToModify, bool bResult, object arg2);
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToModify(int iProjectHandle, System.Guid guidLibMan);
+        IMetaObject GetObjectToModify(int iProjectHandle, Guid guidLibMan);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectNameConflictChecker
     {
-        void ChangeBaseName(System.Guid parentObjectGuid, System.Guid namespaceGuid, ref string baseName);
+        void ChangeBaseName(Guid parentObjectGuid, Guid namespaceGuid, ref string baseName);
 
-        bool CheckNameConflict(int projectHandle, System.Guid parentObjectGuid, System.Guid namespaceGuid, PELTELOR.ElreVia.Core.Objects.IObject obj, string name, out string errorMessage);
+        bool CheckNameConflict(int projectHandle, Guid parentObjectGuid, Guid namespaceGuid, IObject obj, string name, out string errorMessage);
     }
 }

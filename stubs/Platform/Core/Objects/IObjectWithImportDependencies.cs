@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectWithImportDependencies
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IPSObjectStreamEntry> GetAdditionalEntriesToImport(System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IPSObjectStreamEntry> entries);
+        IEnumerable<IPSObjectStreamEntry> GetAdditionalEntriesToImport(IEnumerable<IPSObjectStreamEntry> entries);
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IPSObjectStream
     {
         int EntryCount { get; }
 
-        void AddEntry(PELTELOR.ElreVia.Core.Objects.IPSObjectStreamEntry entry);
+        void AddEntry(IPSObjectStreamEntry entry);
 
-        PELTELOR.ElreVia.Core.Objects.IPSObjectStreamEntry GetEntry(int i);
+        IPSObjectStreamEntry GetEntry(int i);
 
-        void Read(PELTELOR.ElreVia.Utilities.AuthFileStream memStream, System.Guid gUID_XMLARCHIVEREADER);
+        void Read(AuthFileStream memStream, Guid gUID_XMLARCHIVEREADER);
     }
 }

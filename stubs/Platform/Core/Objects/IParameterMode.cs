@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IParameterMode
     {
-        PELTELOR.ElreVia.Core.LanguageModel.ParameterMode AliasParameter { get; }
+        ParameterMode AliasParameter { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ParameterMode MultiParameter { get; }
+        ParameterMode MultiParameter { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ParameterMode SingleParameter { get; }
+        ParameterMode SingleParameter { get; }
     }
 }

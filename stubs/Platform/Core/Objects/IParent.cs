@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IParent
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         int ChildCount { get; }
 
-        int GetIndex(PELTELOR.ElreVia.Controls.Controls.ITreeTableNode node);
+        int GetIndex(ITreeTableNode node);
     }
 }

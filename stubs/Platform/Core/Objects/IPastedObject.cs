@@ -1,17 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.MethodObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IPastedObject
     {
         string Name { get; }
 
-        System.Guid ParentSVNodeGuid { get; set; }
+        Guid ParentSVNodeGuid { get; set; }
 
         object PastePosition { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.IProperties Properties { get; }
+        IProperties Properties { get; }
 
-        PELTELOR.ElreVia.MethodObject.IPOUMethodObject Object { get; set; }
+        IPOUMethodObject Object { get; set; }
 
         object ObjectGuid { get; }
     }

@@ -1,28 +1,30 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IPastedObject2 : PELTELOR.ElreVia.Core.Objects.IPastedObject
+    public interface IPastedObject2 : IPastedObject
     {
         object SrcChildIndex { get; }
 
         object PastePosition { get; set; }
 
-        System.Guid SrcParentSVNodeGuid { get; }
+        Guid SrcParentSVNodeGuid { get; }
 
-        System.Guid ParentSVNodeGuid { get; set; }
+        Guid ParentSVNodeGuid { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.IObject Object { get; }
+        IObject Object { get; }
 
         string Name { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
-        System.Guid OldObjectGuid { get; }
+        Guid OldObjectGuid { get; }
 
         object OldParentSVNodeGuid { get; }
 
         void ChangeName(string stUniqueName);
 
-        void RemoveProperty(System.Guid arg0);
+        void RemoveProperty(Guid arg0);
     }
 }

@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IPersistentGVLConfigObject
     {
         int StaticAreaSize { get; }
 
-        System.Collections.Generic.IEnumerable<System.Guid> ApplicationGuids { get; }
+        IEnumerable<Guid> ApplicationGuids { get; }
 
         bool CheckSegments(out string message);
 
-        PELTELOR.ElreVia.Core.Objects.IPersistentGVLConfigMemorySegment GetApplicationConfiguration(System.Guid guid);
+        IPersistentGVLConfigMemorySegment GetApplicationConfiguration(Guid guid);
 
-        void RemoveApplicationConfiguration(System.Guid missingApp);
+        void RemoveApplicationConfiguration(Guid missingApp);
     }
 }

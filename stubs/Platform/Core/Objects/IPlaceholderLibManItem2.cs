@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IPlaceholderLibManItem2 : PELTELOR.ElreVia.LibManObject.IPlaceholderLibManItem
+    public interface IPlaceholderLibManItem2 : IPlaceholderLibManItem
     {
-        PELTELOR.ElreVia.LibManObject.IManagedLibrary EffectiveResolution { get; }
+        IManagedLibrary EffectiveResolution { get; }
 
-        System.Guid ResolverGuid { get; set; }
+        Guid ResolverGuid { get; set; }
 
         string PlaceholderName { get; }
     }

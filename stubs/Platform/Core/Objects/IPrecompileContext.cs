@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IPrecompileContext
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IPrecompileScope CreatePrecompileScope(System.Guid empty);
+        IPrecompileScope CreatePrecompileScope(Guid empty);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IProject3 : PELTELOR.ElreVia.Core.Objects.IProject2
+    public interface IProject3 : IProject2
     {
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IProject6 : PELTELOR.ElreVia.Core.Objects.IProject5
+    public interface IProject6 : IProject5
     {
-        event System.Action<PELTELOR.ElreVia.Core.IProject> WriteProtectionModeChanged;
+        event Action<IProject> WriteProtectionModeChanged;
 
         object Path { get; }
 

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IProjectAttributes
     {
-        System.Guid ReadOnly { get; }
+        Guid ReadOnly { get; }
 
-        System.Guid ProvidesLanguageModel { get; }
+        Guid ProvidesLanguageModel { get; }
 
-        System.Guid Library { get; }
+        Guid Library { get; }
     }
 }

@@ -1,19 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IProjectModelNode
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IProjectModelNode ParentNode { get; }
+        IProjectModelNode ParentNode { get; }
 
         int ProjectHandle { get; }
 
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.Objects.ISVNode SVNode { get; }
+        ISVNode SVNode { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IProjectModelNode> GetChildNodes();
+        IEnumerable<IProjectModelNode> GetChildNodes();
 
         void Rename(string newName);
     }

@@ -1,20 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IProjectStructure
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.PSChangedEventArgs> Changed;
+        event EventHandler<PSChangedEventArgs> Changed;
 
         int ProjectHandle { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IPSNode FindNode(System.Guid objectGuid, bool arg1);
+        IPSNode FindNode(Guid objectGuid, bool arg1);
 
-        void RemoveNodes(PELTELOR.ElreVia.Core.Objects.IPSNode[] psNodes);
+        void RemoveNodes(IPSNode[] psNodes);
 
-        PELTELOR.ElreVia.Core.Objects.INodes GetNodes();
+        INodes GetNodes();
 
-        void PasteFromStream(System.IO.Stream stream, System.Guid gUID_BINARYARCHIVEREADER, object arg2, object arg3, System.Action<object, object> arg4);
+        void PasteFromStream(Stream stream, Guid gUID_BINARYARCHIVEREADER, object arg2, object arg3, Action<object, object> arg4);
 
-        void CopyToStream(PELTELOR.ElreVia.Core.Objects.IPSNode[] psNodes, System.IO.Stream stream, bool recursive);
+        void CopyToStream(IPSNode[] psNodes, Stream stream, bool recursive);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IProjectStructure4 : PELTELOR.ElreVia.Core.IProjectStructure3
+    public interface IProjectStructure4 : IProjectStructure3
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.PSAbortEventArgs> TransactionAborted;
+        event EventHandler<PSAbortEventArgs> TransactionAborted;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Objects.PSChangedEventArgs> TransactionCompleted;
+        event EventHandler<PSChangedEventArgs> TransactionCompleted;
     }
 }

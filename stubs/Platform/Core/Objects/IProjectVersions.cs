@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IProjectVersions
     {
-        bool TryGetValue(int projectHandle, out System.Version version);
+        bool TryGetValue(int projectHandle, out Version version);
     }
 }

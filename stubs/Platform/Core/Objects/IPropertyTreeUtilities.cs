@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PropertyView;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IPropertyTreeUtilities
     {
-        string GetCategoryCombinationOfAllChildren(PELTELOR.ElreVia.PropertyView.IPropertyViewNode2 parentNode2);
+        string GetCategoryCombinationOfAllChildren(IPropertyViewNode2 parentNode2);
 
-        void AssignCategoryRecursively(PELTELOR.ElreVia.PropertyView.IPropertyViewNode2 pnRoot2, string arg1);
+        void AssignCategoryRecursively(IPropertyViewNode2 pnRoot2, string arg1);
     }
 }

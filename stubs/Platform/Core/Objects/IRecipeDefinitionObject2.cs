@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.RecipeManObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IRecipeDefinitionObject2 : PELTELOR.ElreVia.RecipeManObject.IRecipeDefinitionObject
+    public interface IRecipeDefinitionObject2 : IRecipeDefinitionObject
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IRecipeList Recipes { get; }
+        IRecipeList Recipes { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IRecipeVariableList Variables { get; }
+        IRecipeVariableList Variables { get; }
 
-        PELTELOR.ElreVia.Core.IRecipeDefinitionOnlineAccess CreateOnlineAccess();
+        IRecipeDefinitionOnlineAccess CreateOnlineAccess();
 
-        PELTELOR.ElreVia.RecipeManObject.IRecipeVariable CreateVariable();
+        IRecipeVariable CreateVariable();
 
-        PELTELOR.ElreVia.RecipeManObject.IRecipe CreateRecipe(string arg0);
+        IRecipe CreateRecipe(string arg0);
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.RecipeManObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IRecipeList2 : PELTELOR.ElreVia.Core.LanguageModel.IRecipeList
+    public interface IRecipeList2 : IRecipeList
     {
         int Count { get; }
 
-        PELTELOR.ElreVia.RecipeManObject.IRecipe this[int iIndex] { get; }
+        IRecipe this[int iIndex] { get; }
 
-        PELTELOR.ElreVia.RecipeManObject.IRecipe2 GetRecipeById(int iId);
+        IRecipe2 GetRecipeById(int iId);
     }
 }

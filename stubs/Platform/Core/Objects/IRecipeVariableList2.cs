@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.RecipeManObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IRecipeVariableList2 : PELTELOR.ElreVia.Core.LanguageModel.IRecipeVariableList
+    public interface IRecipeVariableList2 : IRecipeVariableList
     {
-        PELTELOR.ElreVia.RecipeManObject.IRecipeVariable3 GetVariableById(int id);
+        IRecipeVariable3 GetVariableById(int id);
 
-        int IndexOf(PELTELOR.ElreVia.RecipeManObject.IRecipeVariable var);
+        int IndexOf(IRecipeVariable var);
     }
 }

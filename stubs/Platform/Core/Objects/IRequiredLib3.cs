@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IRequiredLib3 : PELTELOR.ElreVia.DeviceObject.IRequiredLib2
+    public interface IRequiredLib3 : IRequiredLib2
     {
         string PlaceHolderLib { get; }
     }

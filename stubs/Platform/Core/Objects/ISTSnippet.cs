@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.STObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ISTSnippet
     {
-        PELTELOR.ElreVia.STObject.ISTImplementationObject Snippet { get; set; }
+        ISTImplementationObject Snippet { get; set; }
 
         object Id { get; }
     }

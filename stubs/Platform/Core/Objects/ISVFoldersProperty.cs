@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ISVFoldersProperty
     {
-        System.Guid GetParentObject(object structuredViewGuid);
+        Guid GetParentObject(object structuredViewGuid);
     }
 }

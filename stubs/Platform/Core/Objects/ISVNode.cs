@@ -1,35 +1,37 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ISVNode
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         int ProjectHandle { get; }
 
-        PELTELOR.ElreVia.Core.Objects.ISVNode Parent { get; }
+        ISVNode Parent { get; }
 
         bool IsFolder { get; }
 
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.Objects.ISVNode[] Children { get; }
+        ISVNode[] Children { get; }
 
         int Index { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IStructuredView StructuredView { get; }
+        IStructuredView StructuredView { get; }
 
-        System.Type ObjectType { get; }
+        Type ObjectType { get; }
 
         int ChildCount { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub GetMetaObjectStub();
+        IMetaObjectStub GetMetaObjectStub();
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToRead();
+        IMetaObject GetObjectToRead();
 
-        void AddObject(System.Guid objectGuid, PELTELOR.ElreVia.Core.Objects.IObject obj, string stName, int nIndex);
+        void AddObject(Guid objectGuid, IObject obj, string stName, int nIndex);
 
-        void MoveObject(PELTELOR.ElreVia.Core.Objects.ISVNode svnParent, int index);
+        void MoveObject(ISVNode svnParent, int index);
 
         void Remove();
 

@@ -1,24 +1,27 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ISVNode2 : PELTELOR.ElreVia.Core.Objects.ISVNode
+    public interface ISVNode2 : ISVNode
     {
         string Name { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.ISVNode2> Children { get; }
+        IEnumerable<ISVNode2> Children { get; }
 
         PELTELOR.ElreVia.Core.Objects.IParent Parent { get; }
 
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         int ChildCount { get; }
 
         bool IsFolder { get; }
 
-        void AddObject(System.Guid textListGuid, object dut, string typeName, int arg3);
+        void AddObject(Guid textListGuid, object dut, string typeName, int arg3);
 
         void Remove();
 
-        void MoveObject(PELTELOR.ElreVia.Core.Objects.ISVNode2 driveCustomizationFolderNode, int arg1);
+        void MoveObject(ISVNode2 driveCustomizationFolderNode, int arg1);
     }
 }

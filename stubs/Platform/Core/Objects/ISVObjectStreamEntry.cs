@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ISVObjectStreamEntry
     {
         object Path { get; }
 
-        System.Guid ParentSVNodeGuid { get; }
+        Guid ParentSVNodeGuid { get; }
 
         bool IsRoot { get; }
     }

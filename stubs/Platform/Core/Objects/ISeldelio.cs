@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ISeldelio
     {
-        PELTELOR.ElreVia.Core.Objects.ICommon Common { get; }
+        ICommon Common { get; }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ISelectionConfiguration
     {
-        PELTELOR.ElreVia.Core.Objects.SelectionCardinality SelectionCardinality { get; }
+        SelectionCardinality SelectionCardinality { get; }
 
         bool AllowEmptySelection { get; }
 

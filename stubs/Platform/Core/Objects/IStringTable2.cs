@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IStringTable2 : PELTELOR.ElreVia.DeviceObject.IStringTable
+    public interface IStringTable2 : IStringTable
     {
         bool ResolveString(string arg0, string arg1, string empty, out string stValue);
     }

@@ -1,33 +1,37 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IStructuredView
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.ISVNode> Children { get; }
+        IEnumerable<ISVNode> Children { get; }
 
-        event PELTELOR.ElreVia.Core.Objects.SVNodeRenamedEventHandler NodeRenamed;
+        event SVNodeRenamedEventHandler NodeRenamed;
 
-        event PELTELOR.ElreVia.Core.Objects.SVNodeMovedEventHandler NodeMoved;
+        event SVNodeMovedEventHandler NodeMoved;
 
-        event PELTELOR.ElreVia.Core.Objects.SVNodeModifiedEventHandler NodeModified;
+        event SVNodeModifiedEventHandler NodeModified;
 
-        event PELTELOR.ElreVia.Core.Objects.SVNodeEventHandler NodeLoaded;
+        event SVNodeEventHandler NodeLoaded;
 
-        event PELTELOR.ElreVia.Core.Objects.SVNodeEventHandler NodeRemoved;
+        event SVNodeEventHandler NodeRemoved;
 
-        event PELTELOR.ElreVia.Core.Objects.SVNodeEventHandler NodeAdded;
+        event SVNodeEventHandler NodeAdded;
 
         int ProjectHandle { get; }
 
-        System.Guid StructuredViewGuid { get; }
+        Guid StructuredViewGuid { get; }
 
-        PELTELOR.ElreVia.Core.Objects.ISVNode GetNode(System.Guid folderObjectGuid);
+        ISVNode GetNode(Guid folderObjectGuid);
 
-        void PasteFromStream(PELTELOR.ElreVia.Core.Objects.ISVNode svDestNode, System.IO.Stream stream, object arg2, object arg3);
+        void PasteFromStream(ISVNode svDestNode, Stream stream, object arg2, object arg3);
 
-        void CopyToStream(PELTELOR.ElreVia.Core.Objects.ISVNode[] svNodes, System.IO.Stream stream, bool recursive);
+        void CopyToStream(ISVNode[] svNodes, Stream stream, bool recursive);
 
-        void AddObject(System.Guid folderObjectGuid, PELTELOR.ElreVia.Core.Objects.IFolderObject folder, string strFolderName);
+        void AddObject(Guid folderObjectGuid, IFolderObject folder, string strFolderName);
 
         void Remove(object sel);
     }

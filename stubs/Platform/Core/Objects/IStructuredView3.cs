@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IStructuredView3 : PELTELOR.ElreVia.Core.Objects.IStructuredView2
+    public interface IStructuredView3 : IStructuredView2
     {
     }
 }

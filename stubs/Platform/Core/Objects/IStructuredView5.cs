@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IStructuredView5 : PELTELOR.ElreVia.Core.IStructuredView4
+    public interface IStructuredView5 : IStructuredView4
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IStructuredView6 : PELTELOR.ElreVia.Core.Objects.IStructuredView5
+    public interface IStructuredView6 : IStructuredView5
     {
     }
 }

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+using PELTELOR.ElreVia.SymbolConfigObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ISymbolConfigObject8 : PELTELOR.ElreVia.SymbolConfigObject.ISymbolConfigObject7
+    public interface ISymbolConfigObject8 : ISymbolConfigObject7
     {
-        System.Guid ClientSideLayoutCalculator { get; }
+        Guid ClientSideLayoutCalculator { get; }
 
-        System.Collections.IEnumerable KnownClientSideLayoutCalculators { get; }
+        IEnumerable KnownClientSideLayoutCalculators { get; }
     }
 }

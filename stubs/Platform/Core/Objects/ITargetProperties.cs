@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ITargetProperties
     {
-        PELTELOR.ElreVia.VisualObject.IAvailableHotkeysProvider AvailableHotkeys { get; }
+        IAvailableHotkeysProvider AvailableHotkeys { get; }
     }
 }

@@ -1,11 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.TaskConfig;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ITargetTaskInfo10 : PELTELOR.ElreVia.Core.Components.ITargetTaskInfo9
+    public interface ITargetTaskInfo10 : ITargetTaskInfo9
     {
         bool MultiCore { get; }
 
-        System.Collections.Generic.IList<object> SystemEventList { get; }
+        IList<object> SystemEventList { get; }
 
         bool TaskGroupsEditable { get; }
 
@@ -15,9 +19,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         bool bExternalEventCycleTime { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.IExternalEventInfo> ExternalEvents { get; }
+        IEnumerable<IExternalEventInfo> ExternalEvents { get; }
 
-        PELTELOR.ElreVia.TaskConfig.IParamList FreewheelingParameters { get; }
+        IParamList FreewheelingParameters { get; }
 
         bool SupportMicroseconds { get; }
 

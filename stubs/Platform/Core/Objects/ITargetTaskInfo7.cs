@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TaskConfig;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ITargetTaskInfo7 : PELTELOR.ElreVia.TaskConfig.ITargetTaskInfo6
+    public interface ITargetTaskInfo7 : ITargetTaskInfo6
     {
         int MaxWatchDogSensitivity { get; }
 
         uint WatchDogTimeMax { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IPriorityInfo PriorityInfo { get; }
+        IPriorityInfo PriorityInfo { get; }
     }
 }

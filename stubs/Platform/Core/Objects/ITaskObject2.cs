@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TaskConfig;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ITaskObject2 : PELTELOR.ElreVia.TaskConfig.ITaskObject
+    public interface ITaskObject2 : ITaskObject
     {
         bool Implicit { get; }
 

@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.TaskConfig;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ITaskObject5 : PELTELOR.ElreVia.Core.Objects.ITaskObject4
+    public interface ITaskObject5 : ITaskObject4
     {
         string ExternalEvent { get; }
 
@@ -15,7 +18,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         object Priority { get; }
 
-        PELTELOR.ElreVia.TaskConfig.KindOfTask KindOf { get; }
+        KindOfTask KindOf { get; }
 
         object TaskGuid { get; }
 
@@ -27,8 +30,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         object ParentSynchronTask { get; }
 
-        System.Collections.Generic.IList<object> POUs { get; }
+        IList<object> POUs { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TextDocument;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ITextDocumentProvider
     {
-        PELTELOR.ElreVia.TextDocument.ITextDocument GetTextDocument(PELTELOR.ElreVia.Core.Objects.IObject rightObject);
+        ITextDocument GetTextDocument(IObject rightObject);
     }
 }

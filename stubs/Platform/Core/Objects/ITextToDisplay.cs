@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ITextToDisplay
     {
-        int CompareTo(PELTELOR.ElreVia.Core.Objects.ITextToDisplay textToDisplay);
+        int CompareTo(ITextToDisplay textToDisplay);
     }
 }

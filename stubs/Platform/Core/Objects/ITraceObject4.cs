@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ITraceObject4 : PELTELOR.ElreVia.Core.Objects.ITraceObject3
+    public interface ITraceObject4 : ITraceObject3
     {
     }
 }

@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ITraceObject6 : PELTELOR.ElreVia.Core.ITraceObject5
+    public interface ITraceObject6 : ITraceObject5
     {
-        PELTELOR.ElreVia.TraceObject.ITraceRecord Record { get; set; }
+        ITraceRecord Record { get; set; }
 
-        PELTELOR.ElreVia.TraceObject.ITraceSettings TraceSettings { get; set; }
+        ITraceSettings TraceSettings { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
         void UpdateGuids(string stName, bool bVisuOnly);
 
-        PELTELOR.ElreVia.TraceObject.ITraceRecord CreateTraceRecord();
+        ITraceRecord CreateTraceRecord();
     }
 }

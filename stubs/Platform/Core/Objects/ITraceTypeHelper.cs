@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ITraceTypeHelper
     {
-        PELTELOR.ElreVia.Core.Objects.IIECExprInfo GetIECExprInfo(string stExpr, System.Guid guidApp);
+        IIECExprInfo GetIECExprInfo(string stExpr, Guid guidApp);
     }
 }

@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ITranslationHelper
     {
-        void AddToResultWithPositionCheck(PELTELOR.ElreVia.Utilities.LocalizationEventArgs args, System.Guid objectGuid, PELTELOR.ElreVia.Core.Components.ILocalizableText text, int arg3, PELTELOR.ElreVia.Utilities.LList<PELTELOR.ElreVia.Core.Components.ILocalizableText> result);
+        void AddToResultWithPositionCheck(LocalizationEventArgs args, Guid objectGuid, ILocalizableText text, int arg3, LList<ILocalizableText> result);
 
-        PELTELOR.ElreVia.Core.Components.ILocalizableText CreateText(string s);
+        ILocalizableText CreateText(string s);
     }
 }

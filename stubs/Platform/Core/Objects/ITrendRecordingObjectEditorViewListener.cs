@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ITrendRecordingObjectEditorViewListener
@@ -7,14 +10,14 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         string Description { get; }
 
-        void SetTraceConfigEditor(PELTELOR.ElreVia.VisualElem.ITraceConfigEditor traceConfigEditor);
+        void SetTraceConfigEditor(ITraceConfigEditor traceConfigEditor);
 
-        bool IsEditingSameObject(PELTELOR.ElreVia.Core.Objects.ITrendRecordingObjectEditorViewListener trendRecordingObjectEditorViewListener);
+        bool IsEditingSameObject(ITrendRecordingObjectEditorViewListener trendRecordingObjectEditorViewListener);
 
         void BeforeClose();
 
-        void ExecuteStandardCommand(System.Guid commandGuid);
+        void ExecuteStandardCommand(Guid commandGuid);
 
-        bool CanExecuteStandardCommand(System.Guid commandGuid);
+        bool CanExecuteStandardCommand(Guid commandGuid);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ITypeNodeType
     {
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass Class { get; }
+        TypeClass Class { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IUndoManager4 : PELTELOR.ElreVia.Core.IUndoManager3
+    public interface IUndoManager4 : IUndoManager3
     {
         bool InRedo { get; }
 
@@ -13,7 +14,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         bool CanUndo { get; }
 
-        void AddAction(PELTELOR.ElreVia.Core.Objects.IUndoableAction action);
+        void AddAction(IUndoableAction action);
 
         void Redo();
 

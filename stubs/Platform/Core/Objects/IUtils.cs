@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IUtils
     {
-        bool IsEnabled(PELTELOR.ElreVia.TraceObject.ITraceVariable traceVariable);
+        bool IsEnabled(ITraceVariable traceVariable);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IVariableList
     {
-        void Add(PELTELOR.ElreVia.Core.TraceVariable trVariable);
+        void Add(TraceVariable trVariable);
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IVisuUserManagement
     {
-        PELTELOR.ElreVia.Core.IVisuMgmtCollection GetGroups();
+        IVisuMgmtCollection GetGroups();
         int GetNumberofGroups();
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IVisualElemDelegate2 : PELTELOR.ElreVia.Core.IVisualElemDelegate
+    public interface IVisualElemDelegate2 : IVisualElemDelegate
     {
-        void DynamicArrayChildInserted(object visualElemMemberProvider, PELTELOR.ElreVia.Core.Objects.IDynamicArrayNode dynamicArrayNode, PELTELOR.ElreVia.VisualElem.ITypeNode child);
+        void DynamicArrayChildInserted(object visualElemMemberProvider, IDynamicArrayNode dynamicArrayNode, ITypeNode child);
 
-        void DynamicArrayChildDeleted(object visualElemMemberProvider, PELTELOR.ElreVia.Core.Objects.IDynamicArrayNode dynamicArrayNode, int iDeleteIndex);
+        void DynamicArrayChildDeleted(object visualElemMemberProvider, IDynamicArrayNode dynamicArrayNode, int iDeleteIndex);
     }
 }

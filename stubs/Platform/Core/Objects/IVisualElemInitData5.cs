@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IVisualElemInitData5 : PELTELOR.ElreVia.VisualElem.IVisualElemInitData4
+    public interface IVisualElemInitData5 : IVisualElemInitData4
     {
         int ProjectHandle { get; }
     }

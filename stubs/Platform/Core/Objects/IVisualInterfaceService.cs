@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IVisualInterfaceService
     {
-        PELTELOR.ElreVia.VisualObject.IVisualInterfaceVariable[] GetVariables(object localVariables);
+        IVisualInterfaceVariable[] GetVariables(object localVariables);
 
-        void Initialize(PELTELOR.ElreVia.VisualObject.IVisualObject visualObject);
+        void Initialize(IVisualObject visualObject);
     }
 }

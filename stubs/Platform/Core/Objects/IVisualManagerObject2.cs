@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IVisualManagerObject2 : PELTELOR.ElreVia.VisualObject.IVisualManagerObject
+    public interface IVisualManagerObject2 : IVisualManagerObject
     {
-        PELTELOR.ElreVia.Core.Objects.ITargetProperties TargetProperties { get; }
+        ITargetProperties TargetProperties { get; }
 
-        PELTELOR.ElreVia.Core.IVisualManagerViewSettings ViewSettings { get; }
+        IVisualManagerViewSettings ViewSettings { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
     }
 }

@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IVisualManagerObject5 : PELTELOR.ElreVia.Core.Objects.IVisualManagerObject4
+    public interface IVisualManagerObject5 : IVisualManagerObject4
     {
-        PELTELOR.ElreVia.Core.Objects.IVisuUserManagement VisuUserMgmt { get; }
+        IVisuUserManagement VisuUserMgmt { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; }
 
         string RemoteUserMgmtPath { get; }
 

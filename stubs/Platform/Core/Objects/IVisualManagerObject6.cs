@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IVisualManagerObject6 : PELTELOR.ElreVia.Core.Objects.IVisualManagerObject5
+    public interface IVisualManagerObject6 : IVisualManagerObject5
     {
         object VisuUserMgmt { get; }
     }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IVisualizationNode4 : PELTELOR.ElreVia.VisualElem.IVisualizationNode3
+    public interface IVisualizationNode4 : IVisualizationNode3
     {
-        PELTELOR.ElreVia.Core.Objects.IVisualizationNode4 GetDuplicateWithRecentChildren(int nProjectHandleContext, System.Guid gdAppContext);
+        IVisualizationNode4 GetDuplicateWithRecentChildren(int nProjectHandleContext, Guid gdAppContext);
     }
 }

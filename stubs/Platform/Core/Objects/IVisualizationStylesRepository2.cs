@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualStyles;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IVisualizationStylesRepository2 : PELTELOR.ElreVia.VisualStyles.IVisualizationStylesRepository
+    public interface IVisualizationStylesRepository2 : IVisualizationStylesRepository
     {
-        PELTELOR.ElreVia.VisualStyles.IVisualizationStyle FindStyleUnchecked(string displayName, object mainRepos);
+        IVisualizationStyle FindStyleUnchecked(string displayName, object mainRepos);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class Iec104ServerCommon
     {
-        public static PELTELOR.ElreVia.Core.Objects.IAllServerTypes AllServerTypes { get; set; }
+        public static IAllServerTypes AllServerTypes { get; set; }
     }
 }

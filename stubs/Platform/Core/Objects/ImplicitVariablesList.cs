@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class ImplicitVariablesList
@@ -6,16 +9,16 @@ namespace PELTELOR.ElreVia.Core.Objects
         public ImplicitVariablesList()
         {
         }
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.ImplicitVariable> List { get; set; }
+        public IEnumerable<ImplicitVariable> List { get; set; }
 
         public void Add(string stActionName, object id, int iIndex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void RemoveAll()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class InstallableVisualElement
     {
-        public static PELTELOR.ElreVia.Core.Objects.InstallableVisualElement[] CreateInstances(object content)
+        public static InstallableVisualElement[] CreateInstances(object content)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public string InstallationLibrary { get; set; }
 
-        public System.Collections.Generic.IEnumerable<string> NecessaryLibraries { get; set; }
+        public IEnumerable<string> NecessaryLibraries { get; set; }
 
         public object[] AvailableInputs { get; set; }
 
@@ -27,7 +30,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public object TypeName { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.RequiredIdentifier> RequiredIdentifiers { get; set; }
+        public IEnumerable<RequiredIdentifier> RequiredIdentifiers { get; set; }
 
         public bool NeedsRequiredIdentifiers { get; set; }
     }

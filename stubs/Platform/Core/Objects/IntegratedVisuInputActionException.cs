@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class IntegratedVisuInputActionException : System.Exception
+    public class IntegratedVisuInputActionException : Exception
     {
         public IntegratedVisuInputActionException() { }
 
         public IntegratedVisuInputActionException(string message) : base(message) { }
 
-        public IntegratedVisuInputActionException(string message, System.Exception innerException) : base(message, innerException) { }
+        public IntegratedVisuInputActionException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

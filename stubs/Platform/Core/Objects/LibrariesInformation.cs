@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class LibrariesInformation
@@ -6,15 +9,15 @@ namespace PELTELOR.ElreVia.Core.Objects
         public LibrariesInformation()
         {
         }
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.SingleLibraryInformation> _Libraries { get; set; }
+        public IEnumerable<SingleLibraryInformation> _Libraries { get; set; }
 
-        public void Add(PELTELOR.ElreVia.Core.Objects.SingleLibraryInformation arg0)
+        public void Add(SingleLibraryInformation arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public bool IsEqual(PELTELOR.ElreVia.Core.Objects.LibrariesInformation libraries)
+        public bool IsEqual(LibrariesInformation libraries)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class LibraryPropertiesInformation
@@ -9,7 +11,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public object NecessaryVisuUpdates { get; set; }
 
-        public System.Guid UpdateProviderGuid { get; set; }
+        public Guid UpdateProviderGuid { get; set; }
 
         public bool LoadLibrariesIntoProject { get; set; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class LineCountingStringWriter : System.IO.StringWriter
+    public class LineCountingStringWriter : StringWriter
     {
         public LineCountingStringWriter()
         {

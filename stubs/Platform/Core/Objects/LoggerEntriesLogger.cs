@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class LoggerEntriesLogger
@@ -6,7 +8,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         public LoggerEntriesLogger()
         {
         }
-        public PELTELOR.ElreVia.Controls.Controls.LoggerEntriesLoggerEntry[] Entry { get; set; }
+        public LoggerEntriesLoggerEntry[] Entry { get; set; }
 
         public string name { get; set; }
     }

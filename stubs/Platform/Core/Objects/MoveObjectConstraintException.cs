@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class MoveObjectConstraintException : System.Exception
+    public class MoveObjectConstraintException : Exception
     {
         public MoveObjectConstraintException() { }
 
         public MoveObjectConstraintException(string message) : base(message) { }
 
-        public MoveObjectConstraintException(string message, System.Exception innerException) : base(message, innerException) { }
-        public MoveObjectConstraintException(int nProjectHandle, System.Guid objectGuid, System.Guid oldParentObjectGuid, System.Guid newParentObjectGuid)
+        public MoveObjectConstraintException(string message, Exception innerException) : base(message, innerException) { }
+        public MoveObjectConstraintException(int nProjectHandle, Guid objectGuid, Guid oldParentObjectGuid, Guid newParentObjectGuid)
         {
         }
     }

@@ -1,5 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.NavigatorControl;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void NavigatorRenderingCallback(PELTELOR.ElreVia.NavigatorControl.INavigatorControl control, PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos, object data, string stText, System.Drawing.Color foreColor, System.Drawing.Color backColor, System.Drawing.FontStyle fontStyle, System.Drawing.Icon[] decoratingIcons);
+    public delegate void NavigatorRenderingCallback(INavigatorControl control, IMetaObjectStub mos, object data, string stText, Color foreColor, Color backColor, FontStyle fontStyle, System.Drawing.Icon[] decoratingIcons);
 }

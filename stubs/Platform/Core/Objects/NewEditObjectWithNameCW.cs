@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class NewEditObjectWithNameCW
@@ -10,7 +12,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public bool? ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectAddingEventArgs : System.EventArgs
+    public class ObjectAddingEventArgs : EventArgs
     {
         public object ParentObjectGuid { get; set; }
 
@@ -11,9 +13,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public object Object { get; set; }
 
-        public void Cancel(System.Exception ex)
+        public void Cancel(Exception ex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

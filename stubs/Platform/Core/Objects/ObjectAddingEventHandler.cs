@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void ObjectAddingEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.ObjectAddingEventArgs e);
+    public delegate void ObjectAddingEventHandler(object sender, ObjectAddingEventArgs e);
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectAlreadyInUseException : System.Exception
+    public class ObjectAlreadyInUseException : Exception
     {
         public ObjectAlreadyInUseException() { }
 
         public ObjectAlreadyInUseException(string message) : base(message) { }
 
-        public ObjectAlreadyInUseException(string message, System.Exception innerException) : base(message, innerException) { }
+        public ObjectAlreadyInUseException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

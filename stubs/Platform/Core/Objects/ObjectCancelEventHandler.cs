@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void ObjectCancelEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.ObjectCancelEventArgs e);
+    public delegate void ObjectCancelEventHandler(object sender, ObjectCancelEventArgs e);
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void ObjectEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.ObjectEventArgs e);
+    public delegate void ObjectEventHandler(object sender, ObjectEventArgs e);
 }

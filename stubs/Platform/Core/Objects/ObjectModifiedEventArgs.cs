@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectModifiedEventArgs : System.EventArgs
+    public class ObjectModifiedEventArgs : EventArgs
     {
-        public ObjectModifiedEventArgs(object projectHandle, object objectGuid, PELTELOR.ElreVia.Core.Objects.ITransactionObjectData arg2)
+        public ObjectModifiedEventArgs(object projectHandle, object objectGuid, ITransactionObjectData arg2)
         {
         }
         public int ProjectHandle { get; set; }
 
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
     }
 }

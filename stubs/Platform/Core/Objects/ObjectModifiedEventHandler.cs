@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void ObjectModifiedEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.ObjectModifiedEventArgs e);
+    public delegate void ObjectModifiedEventHandler(object sender, ObjectModifiedEventArgs e);
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void ObjectMovedEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.ObjectMovedEventArgs e);
+    public delegate void ObjectMovedEventHandler(object sender, ObjectMovedEventArgs e);
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void ObjectMovingEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.ObjectMovingEventArgs e);
+    public delegate void ObjectMovingEventHandler(object sender, ObjectMovingEventArgs e);
 }

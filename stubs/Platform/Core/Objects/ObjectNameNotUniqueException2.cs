@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectNameNotUniqueException2 : System.Exception
+    public class ObjectNameNotUniqueException2 : Exception
     {
-        public ObjectNameNotUniqueException2(int handle, System.Guid objectGuid, System.Guid subObjectGuid, string stName)
+        public ObjectNameNotUniqueException2(int handle, Guid objectGuid, Guid subObjectGuid, string stName)
         {
         }
     }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectNodeEventArgs : System.EventArgs
+    public class ObjectNodeEventArgs : EventArgs
     {
-        public ObjectNodeEventArgs(PELTELOR.ElreVia.Controls.Controls.ITreeTableNode2 objectNode)
+        public ObjectNodeEventArgs(ITreeTableNode2 objectNode)
         {
         }
     }

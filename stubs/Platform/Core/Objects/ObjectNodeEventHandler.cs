@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void ObjectNodeEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.ObjectNodeEventArgs e);
+    public delegate void ObjectNodeEventHandler(object sender, ObjectNodeEventArgs e);
 }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectPropertyCancelEventArgs : System.EventArgs
+    public class ObjectPropertyCancelEventArgs : EventArgs
     {
         public int ProjectHandle { get; set; }
 
-        public void Cancel(System.Exception ex)
+        public void Cancel(Exception ex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void ObjectPropertyModifyingEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.ObjectPropertyCancelEventArgs e);
+    public delegate void ObjectPropertyModifyingEventHandler(object sender, ObjectPropertyCancelEventArgs e);
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectReadOnlyException : System.Exception
+    public class ObjectReadOnlyException : Exception
     {
         public ObjectReadOnlyException() { }
 
         public ObjectReadOnlyException(string message) : base(message) { }
 
-        public ObjectReadOnlyException(string message, System.Exception innerException) : base(message, innerException) { }
+        public ObjectReadOnlyException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

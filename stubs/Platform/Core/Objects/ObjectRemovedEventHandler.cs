@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void ObjectRemovedEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.ObjectRemovedEventArgs e);
+    public delegate void ObjectRemovedEventHandler(object sender, ObjectRemovedEventArgs e);
 }

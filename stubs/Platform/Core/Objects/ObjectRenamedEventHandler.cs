@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void ObjectRenamedEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.ObjectRenamedEventArgs e);
+    public delegate void ObjectRenamedEventHandler(object sender, ObjectRenamedEventArgs e);
 }

@@ -1,17 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectRenamingEventArgs : System.EventArgs
+    public class ObjectRenamingEventArgs : EventArgs
     {
         public int ProjectHandle { get; set; }
 
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
 
         public string NewName { get; set; }
 
-        public void Cancel(System.Exception ex)
+        public void Cancel(Exception ex)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void ObjectRenamingEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.ObjectRenamingEventArgs e);
+    public delegate void ObjectRenamingEventHandler(object sender, ObjectRenamingEventArgs e);
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectSetEventArgs : System.EventArgs
+    public class ObjectSetEventArgs : EventArgs
     {
-        public ObjectSetEventArgs(PELTELOR.ElreVia.Core.MetaObject mo, bool arg1, object timeStamp, bool arg3, PELTELOR.ElreVia.Core.Objects.ITransactionObjectData arg4)
+        public ObjectSetEventArgs(MetaObject mo, bool arg1, object timeStamp, bool arg3, ITransactionObjectData arg4)
         {
         }
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectTakeOverRequiredEventArgs : System.EventArgs
+    public class ObjectTakeOverRequiredEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.Core.IProjectSourceNode Node { get; set; }
+        public IProjectSourceNode Node { get; set; }
     }
 }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class ObjectToCheckAfterProjectLoad
     {
-        public ObjectToCheckAfterProjectLoad(System.Guid calledPouGuid, object objectGuid, object orgName)
+        public ObjectToCheckAfterProjectLoad(Guid calledPouGuid, object objectGuid, object orgName)
         {
         }
         public object ObjectGuidToLoad { get; set; }
 
-        public System.Guid ObjectGuidSignature { get; set; }
+        public Guid ObjectGuidSignature { get; set; }
     }
 }

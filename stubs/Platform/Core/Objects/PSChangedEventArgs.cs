@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class PSChangedEventArgs : System.EventArgs
+    public class PSChangedEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.Core.IPSChange[] Changes { get; set; }
+        public IPSChange[] Changes { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class ParentInfo
@@ -8,14 +10,14 @@ namespace PELTELOR.ElreVia.Core.Objects
         }
         public object ObjectGuid { get; set; }
 
-        public void SetFolderObjectGuid(System.Guid structuredViewGuid, object objectGuid)
+        public void SetFolderObjectGuid(Guid structuredViewGuid, object objectGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Guid GetFolderObjectGuid(System.Guid structuredViewGuid)
+        public Guid GetFolderObjectGuid(Guid structuredViewGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

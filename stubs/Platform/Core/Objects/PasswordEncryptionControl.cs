@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class PasswordEncryptionControl : System.Windows.Forms.Control
+    public class PasswordEncryptionControl : Control
     {
         public PasswordEncryptionControl()
         {
         }
-        public bool Save(ref string stMessage, ref System.Windows.Forms.Control failedControl)
+        public bool Save(ref string stMessage, ref Control failedControl)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

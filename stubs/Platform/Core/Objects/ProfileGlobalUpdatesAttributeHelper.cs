@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class ProfileGlobalUpdatesAttributeHelper
@@ -6,11 +9,11 @@ namespace PELTELOR.ElreVia.Core.Objects
         public ProfileGlobalUpdatesAttributeHelper()
         {
         }
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.ProfileSwitchGlobalChangeDescription> ResultingUpdates { get; set; }
+        public IEnumerable<ProfileSwitchGlobalChangeDescription> ResultingUpdates { get; set; }
 
-        public void AddUpdatesFromAttribute(string stName, string stLocation, System.Version theStdVersion, object necessaryVisuUpdates, object necessaryLibUpdates)
+        public void AddUpdatesFromAttribute(string stName, string stLocation, Version theStdVersion, object necessaryVisuUpdates, object necessaryLibUpdates)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

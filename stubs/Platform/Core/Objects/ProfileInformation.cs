@@ -1,32 +1,36 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class ProfileInformation
     {
-        public static PELTELOR.ElreVia.Core.Objects.ProfileInformation CreateEmpty()
+        public static ProfileInformation CreateEmpty()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public ProfileInformation(PELTELOR.ElreVia.Core.Objects.LibrariesInformation retvalLibs, PELTELOR.ElreVia.Core.Objects.ProfileSwitchUpdateInformation updates, object resultingConstraints)
+        public ProfileInformation(LibrariesInformation retvalLibs, ProfileSwitchUpdateInformation updates, object resultingConstraints)
         {
         }
 
-        public ProfileInformation(string profileName, PELTELOR.ElreVia.Core.Components.Profile profile)
+        public ProfileInformation(string profileName, Profile profile)
         {
         }
-        public PELTELOR.ElreVia.VisualElemRepository.Profiles.IVersionInfo InterfaceVersionInfo { get; set; }
+        public IVersionInfo InterfaceVersionInfo { get; set; }
 
         public bool DevicePlaceholdersUsed { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.LibrariesInformation Libraries { get; set; }
+        public LibrariesInformation Libraries { get; set; }
 
         public string Name { get; set; }
 
-        public PELTELOR.ElreVia.Core.Components.Profile Profile { get; set; }
+        public Profile Profile { get; set; }
 
         public bool LoadLibrariesIntoProject { get; set; }
 
-        public PELTELOR.ElreVia.VisualElemRepository.Profiles.IVersionInfo LanguageModelVersionInfo { get; set; }
+        public IVersionInfo LanguageModelVersionInfo { get; set; }
     }
 }

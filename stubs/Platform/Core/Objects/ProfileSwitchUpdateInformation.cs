@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class ProfileSwitchUpdateInformation
@@ -8,18 +11,18 @@ namespace PELTELOR.ElreVia.Core.Objects
         }
         public long CalculateId()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AddNecessaryUpdate(object elementUpdate)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AddProvider(string stName, string stLocation, object updateProviderGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.ProfileSwitchChangeDescriptionBase> NecessaryUpdates { get; set; }
+        public IEnumerable<ProfileSwitchChangeDescriptionBase> NecessaryUpdates { get; set; }
     }
 }

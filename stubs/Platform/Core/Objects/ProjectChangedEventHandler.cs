@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void ProjectChangedEventHandler(PELTELOR.ElreVia.Core.IProject project);
+    public delegate void ProjectChangedEventHandler(IProject project);
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ProjectModelNodeEventArgs : System.EventArgs
+    public class ProjectModelNodeEventArgs : EventArgs
     {
-        public ProjectModelNodeEventArgs(PELTELOR.ElreVia.Core.Objects.IProjectModelNode arg0)
+        public ProjectModelNodeEventArgs(IProjectModelNode arg0)
         {
         }
-        public PELTELOR.ElreVia.Core.Objects.IProjectModelNode Node { get; set; }
+        public IProjectModelNode Node { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class RepositoryPersistentInfo
@@ -13,7 +14,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public bool ConvertedCodeDrawingMode { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.IElementsIndex ElementsIndex { get; set; }
+        public IElementsIndex ElementsIndex { get; set; }
 
         public object TypesMap { get; set; }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void SVNodeEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.SVNodeEventArgs e);
+    public delegate void SVNodeEventHandler(object sender, SVNodeEventArgs e);
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void SVNodeModifiedEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.SVNodeModifiedEventArgs e);
+    public delegate void SVNodeModifiedEventHandler(object sender, SVNodeModifiedEventArgs e);
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class SVNodeMovedEventArgs : System.EventArgs
+    public class SVNodeMovedEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.Core.Objects.ISVNode Node { get; set; }
+        public ISVNode Node { get; set; }
     }
 }

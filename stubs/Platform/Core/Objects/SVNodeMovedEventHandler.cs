@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void SVNodeMovedEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.SVNodeMovedEventArgs e);
+    public delegate void SVNodeMovedEventHandler(object sender, SVNodeMovedEventArgs e);
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public delegate void SVNodeRenamedEventHandler(object sender, PELTELOR.ElreVia.Core.Objects.SVNodeRenamedEventArgs e);
+    public delegate void SVNodeRenamedEventHandler(object sender, SVNodeRenamedEventArgs e);
 }

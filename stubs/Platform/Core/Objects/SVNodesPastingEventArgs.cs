@@ -1,25 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class SVNodesPastingEventArgs : System.EventArgs
+    public class SVNodesPastingEventArgs : EventArgs
     {
-        public static bool CanHandlePasteEvent(PELTELOR.ElreVia.Core.Objects.SVNodesPastingEventArgs pastingEvent)
+        public static bool CanHandlePasteEvent(SVNodesPastingEventArgs pastingEvent)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public SVNodesPastingEventArgs(object nodes)
         {
         }
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Objects.IPastedObject2> ObjectsToPaste { get; set; }
+        public IList<IPastedObject2> ObjectsToPaste { get; set; }
 
-        public System.Guid SelectedNodeGuid { get; set; }
+        public Guid SelectedNodeGuid { get; set; }
 
         public int ProjectHandle { get; set; }
 
         public object GetPasteAdjustment(object nodeToPaste)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class Sercos3ExportParameterData
@@ -6,7 +8,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         public Sercos3ExportParameterData()
         {
         }
-        public System.Collections.Generic.IList<object> subelements { get; set; }
+        public IList<object> subelements { get; set; }
 
         public uint uiParameterId { get; set; }
 

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class SingleLibraryInformation
@@ -8,7 +10,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         }
         public string DisplayName { get; set; }
 
-        public System.Version Version { get; set; }
+        public Version Version { get; set; }
 
         public object UsageType { get; set; }
 

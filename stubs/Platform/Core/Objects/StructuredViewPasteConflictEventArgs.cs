@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class StructuredViewPasteConflictEventArgs : System.EventArgs
+    public class StructuredViewPasteConflictEventArgs : EventArgs
     {
-        public StructuredViewPasteConflictEventArgs(PELTELOR.ElreVia.Core.Objects.PasteConflict[] conflicts)
+        public StructuredViewPasteConflictEventArgs(PasteConflict[] conflicts)
         {
         }
         public object[] Conflicts { get; set; }
@@ -12,12 +14,12 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public bool GetOverwriteFlag(int i)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void SetOverwriteFlag(int i, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class StructuredViewPasteNodeEventArgs : System.EventArgs
+    public class StructuredViewPasteNodeEventArgs : EventArgs
     {
         public PELTELOR.ElreVia.Utilities.IException Exception { get; set; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class StructuredViewPasteSkipEventArgs : System.EventArgs
+    public class StructuredViewPasteSkipEventArgs : EventArgs
     {
         public string[] ObjectNames { get; set; }
 

@@ -1,20 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class SwappedObject
     {
-        public static void Set(ref PELTELOR.ElreVia.Core.Objects.SwappedObject mergeTargetOriginal, PELTELOR.ElreVia.Core.Objects.IObject obj)
+        public static void Set(ref SwappedObject mergeTargetOriginal, IObject obj)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public void Dispose()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.Objects.IObject GetObject()
+        public IObject GetObject()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

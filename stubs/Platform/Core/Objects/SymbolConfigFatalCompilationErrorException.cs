@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class SymbolConfigFatalCompilationErrorException : System.Exception
+    public class SymbolConfigFatalCompilationErrorException : Exception
     {
         public SymbolConfigFatalCompilationErrorException() { }
 
         public SymbolConfigFatalCompilationErrorException(string message) : base(message) { }
 
-        public SymbolConfigFatalCompilationErrorException(string message, System.Exception innerException) : base(message, innerException) { }
+        public SymbolConfigFatalCompilationErrorException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,29 +1,32 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.TextList;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class TextListEditor
     {
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
 
         public object ProjectHandle { get; set; }
 
-        public PELTELOR.ElreVia.TextList.ITextListObject CurrentTextList { get; set; }
+        public ITextListObject CurrentTextList { get; set; }
 
         public PELTELOR.ElreVia.Core.Objects.IModel Model { get; set; }
 
         public void ImportExportFromFile(string importFileName, string exportFileName, object importExportType)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void GetObjectToModify()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToRead()
+        public IMetaObject GetObjectToRead()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

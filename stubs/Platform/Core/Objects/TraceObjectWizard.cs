@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class TraceObjectWizard : System.Windows.Forms.Control
+    public class TraceObjectWizard : Control
     {
         public TraceObjectWizard()
         {
         }
-        public System.Windows.Forms.Control NameControl { get; set; }
+        public Control NameControl { get; set; }
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class TraceRecord
@@ -18,9 +21,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public string stRecordName { get; set; }
 
-        public PELTELOR.ElreVia.Core.Objects.IVariableList VariableList { get; set; }
+        public IVariableList VariableList { get; set; }
 
-        public System.Guid guidPOU { get; set; }
+        public Guid guidPOU { get; set; }
 
         public uint uiEveryNCycles { get; set; }
 
@@ -42,32 +45,32 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public string stComment { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.ITraceMgrInfo4 tmiCondition { get; set; }
+        public ITraceMgrInfo4 tmiCondition { get; set; }
 
-        public PELTELOR.ElreVia.Utilities.ITraceMgrInfo4 tmiTrigger { get; set; }
+        public ITraceMgrInfo4 tmiTrigger { get; set; }
 
         public object TimeAxis { get; set; }
 
-        public PELTELOR.ElreVia.Core.TraceDiagramCollection Diagrams { get; set; }
+        public TraceDiagramCollection Diagrams { get; set; }
 
         public void SetOwnerInformation(object projectHandle, object objectGuid)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void UpdatePostTriggerSamples()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ResetDiagramBasedAppearance()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public bool StorageFormatUpgradeForDiagramsNecessary(int nProj, System.Guid gd)
+        public bool StorageFormatUpgradeForDiagramsNecessary(int nProj, Guid gd)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

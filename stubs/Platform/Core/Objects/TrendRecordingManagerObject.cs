@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class TrendRecordingManagerObject
     {
         public string GetTrendRecordingDescription()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

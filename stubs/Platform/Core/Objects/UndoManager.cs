@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class UndoManager
@@ -20,37 +22,37 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public void Finish()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void RestoreState()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void DoAction(object copyAct)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void CreateSavePoint()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Clear()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void Undo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void OptimizeMemoryOneStep()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

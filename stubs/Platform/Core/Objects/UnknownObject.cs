@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class UnknownObject
@@ -7,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         {
         }
 
-        public UnknownObject(System.Exception ex)
+        public UnknownObject(Exception ex)
         {
         }
     }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class VersionedExportObject
     {
-        public VersionedExportObject(PELTELOR.ElreVia.Core.MetaObject metaObject, PELTELOR.ElreVia.Core.Objects.ProfileInformation arg1)
+        public VersionedExportObject(MetaObject metaObject, ProfileInformation arg1)
         {
         }
     }

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class VisualElementUpdatesHelper
@@ -6,11 +10,11 @@ namespace PELTELOR.ElreVia.Core.Objects
         public VisualElementUpdatesHelper()
         {
         }
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.ProfileSwitchElementChangeDescription> ResultingElementUpdates { get; set; }
+        public IEnumerable<ProfileSwitchElementChangeDescription> ResultingElementUpdates { get; set; }
 
-        public void AddUpdatesFromSignature(string stName, string stLocation, System.Version theStdVersion, PELTELOR.ElreVia.Core.LanguageModel.ISignature sign)
+        public void AddUpdatesFromSignature(string stName, string stLocation, Version theStdVersion, ISignature sign)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

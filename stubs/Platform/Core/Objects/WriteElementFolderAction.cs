@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElemRepository;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class WriteElementFolderAction
     {
-        public WriteElementFolderAction(string profileRootPath, PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification elemInfo, PELTELOR.ElreVia.Core.Objects.UndoManager undoMan)
+        public WriteElementFolderAction(string profileRootPath, IVisualElementIdentification elemInfo, UndoManager undoMan)
         {
         }
     }

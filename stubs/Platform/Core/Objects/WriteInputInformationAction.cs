@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class WriteInputInformationAction
     {
-        public WriteInputInformationAction(string inputsFile, PELTELOR.ElreVia.Core.LanguageModel.RepositoryContent content)
+        public WriteInputInformationAction(string inputsFile, RepositoryContent content)
         {
         }
         public void Redo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class WriteProfileInfoFileAction
     {
-        public WriteProfileInfoFileAction(string arg0, PELTELOR.ElreVia.Core.Objects.ProfileInformation profileInfo)
+        public WriteProfileInfoFileAction(string arg0, ProfileInformation profileInfo)
         {
         }
     }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class WriteRepositoryInfoAction
     {
-        public WriteRepositoryInfoAction(string repositoryInfoFile, PELTELOR.ElreVia.Core.LanguageModel.RepositoryContent content, bool bConvertedCodeDrawingMode)
+        public WriteRepositoryInfoAction(string repositoryInfoFile, RepositoryContent content, bool bConvertedCodeDrawingMode)
         {
         }
         public void Redo()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

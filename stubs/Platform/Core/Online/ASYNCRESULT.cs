@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class ASYNCRESULT
@@ -6,9 +8,9 @@ namespace PELTELOR.ElreVia.Core.Online
         public ASYNCRESULT()
         {
         }
-        public System.IntPtr pUser { get; set; }
+        public IntPtr pUser { get; set; }
 
-        public PELTELOR.ElreVia.Core.PFASYNCCALLBACK pfCallback { get; set; }
+        public PFASYNCCALLBACK pfCallback { get; set; }
 
         public uint ulRequestId { get; set; }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public delegate void AfterDeviceLogoutEventHandler(object sender, PELTELOR.ElreVia.Core.Online.OnlineEventArgs e);
+    public delegate void AfterDeviceLogoutEventHandler(object sender, OnlineEventArgs e);
 }

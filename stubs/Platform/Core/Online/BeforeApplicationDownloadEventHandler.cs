@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public delegate void BeforeApplicationDownloadEventHandler(object sender, PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs e);
+    public delegate void BeforeApplicationDownloadEventHandler(object sender, OnlineCancelEventArgs e);
 }

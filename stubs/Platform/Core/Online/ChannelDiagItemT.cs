@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class ChannelDiagItemT
     {
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Online.ExtChannelDiagItemT> ExtChannelDiagList { get; set; }
+        public IEnumerable<ExtChannelDiagItemT> ExtChannelDiagList { get; set; }
 
         public PELTELOR.ElreVia.ProfinetIO.GSDML.IHelp Help { get; set; }
 

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class DeviceNoMoreChannelsException : System.Exception
+    public class DeviceNoMoreChannelsException : Exception
     {
         public DeviceNoMoreChannelsException() { }
 
         public DeviceNoMoreChannelsException(string message) : base(message) { }
 
-        public DeviceNoMoreChannelsException(string message, System.Exception innerException) : base(message, innerException) { }
+        public DeviceNoMoreChannelsException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public delegate void EntriesClearedEventHandler(object sender, System.EventArgs args);
+    public delegate void EntriesClearedEventHandler(object sender, EventArgs args);
 }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public delegate void EnumDevicesCallback(PELTELOR.ElreVia.Core.Online.ITargetDescription devDesc, System.IAsyncResult asyncRes);
+    public delegate void EnumDevicesCallback(ITargetDescription devDesc, IAsyncResult asyncRes);
 }

@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class ExtChannelDiagItemT
     {
         public PELTELOR.ElreVia.ProfinetIO.GSDML.IHelp Help { get; set; }
 
-        public PELTELOR.ElreVia.Core.Online.ExtChannelAddValueItemT[] ExtChannelAddValue { get; set; }
+        public ExtChannelAddValueItemT[] ExtChannelAddValue { get; set; }
 
         public PELTELOR.ElreVia.ProfinetIO.GSDML.IName Name { get; set; }
 

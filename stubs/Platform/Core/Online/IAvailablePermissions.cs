@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IAvailablePermissions
     {
-        bool HasFlag(PELTELOR.ElreVia.Core.Online.DevicePermissions execute);
+        bool HasFlag(DevicePermissions execute);
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IBackupAndRestoreService
     {
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
         void Shutdown();
 
-        void Invoke(PELTELOR.ElreVia.Core.Online.IOnlineDevice11 dev, bool arg1);
+        void Invoke(IOnlineDevice11 dev, bool arg1);
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface ICallStackEntry2 : PELTELOR.ElreVia.Core.LanguageModel.ICallStackEntry
+    public interface ICallStackEntry2 : ICallStackEntry
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocationInformation LocationInformation { get; }
+        IDataLocationInformation LocationInformation { get; }
 
         ulong StackPointer { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation LocationPOU { get; }
+        IDataLocation LocationPOU { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation LocationInstance { get; }
+        IDataLocation LocationInstance { get; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IComplexNodeWriter
@@ -7,11 +9,11 @@ namespace PELTELOR.ElreVia.Core.Online
 
         int Count { get; }
 
-        PELTELOR.ElreVia.Core.Online.IDataNodeWriter AddDataTag(long tAG_USER_PASSWORD, PELTELOR.ElreVia.Core.Online.ContentAlignment align40);
+        IDataNodeWriter AddDataTag(long tAG_USER_PASSWORD, ContentAlignment align40);
 
-        PELTELOR.ElreVia.Core.Online.IComplexNodeWriter AddComplexTag(long arg0);
+        IComplexNodeWriter AddComplexTag(long arg0);
 
-        void WriteTo(System.IO.BinaryWriter wr);
+        void WriteTo(BinaryWriter wr);
 
         void RemoveAt(int iIndex_Container);
     }

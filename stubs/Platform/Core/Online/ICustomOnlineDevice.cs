@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface ICustomOnlineDevice : PELTELOR.ElreVia.Core.Online.IOnlineDevice
+    public interface ICustomOnlineDevice : IOnlineDevice
     {
-        void Initialize(System.Guid empty);
+        void Initialize(Guid empty);
     }
 }

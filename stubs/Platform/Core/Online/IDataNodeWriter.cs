@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Text;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IDataNodeWriter
@@ -11,7 +13,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void AlignWithFillByte(int arg0);
 
-        void Write(string stApplication, System.Text.Encoding aSCII);
+        void Write(string stApplication, Encoding aSCII);
 
         void Write(byte[] filename, int arg1, int length);
     }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IDeviceAddress
@@ -7,6 +8,6 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void SetAddress(string oldAddress);
 
-        bool IsAncestorOf(PELTELOR.ElreVia.Core.Online.IDeviceAddress deviceAddress);
+        bool IsAncestorOf(IDeviceAddress deviceAddress);
     }
 }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Xml;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IDeviceRightsManagement
     {
-        PELTELOR.ElreVia.Core.Online.IDeviceRightsObject[] TopLevelObjects { get; }
+        IDeviceRightsObject[] TopLevelObjects { get; }
 
-        void Save(System.Xml.XmlWriter writer);
+        void Save(XmlWriter writer);
 
-        void Load(System.Xml.XmlElement documentElement);
+        void Load(XmlElement documentElement);
 
         void Download();
 

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IDeviceRightsObject2 : PELTELOR.ElreVia.Core.Online.IDeviceRightsObject
+    public interface IDeviceRightsObject2 : IDeviceRightsObject
     {
-        PELTELOR.ElreVia.Core.Online.DevicePermissions AvailablePermissions { get; set; }
+        DevicePermissions AvailablePermissions { get; set; }
 
         uint ID { get; set; }
     }

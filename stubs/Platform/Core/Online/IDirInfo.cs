@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IDirInfo
     {
         string Name { get; }
 
-        System.DateTime LastModification { get; }
+        DateTime LastModification { get; }
 
         uint Flag { get; set; }
 

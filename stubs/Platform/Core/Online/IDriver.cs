@@ -1,16 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IDriver
     {
-        System.Guid DriverGuid { get; }
+        Guid DriverGuid { get; }
 
         int MinPingInterval { get; }
 
-        PELTELOR.ElreVia.Core.Online.IGatewayParamDescription[] GetParameterDescriptions();
+        IGatewayParamDescription[] GetParameterDescriptions();
 
-        PELTELOR.ElreVia.Core.Online.IDeviceAddress CreateDeviceAddress();
+        IDeviceAddress CreateDeviceAddress();
 
-        PELTELOR.ElreVia.Core.Online.IDeviceAddress CreateDeviceAddress(object stSystemAddress);
+        IDeviceAddress CreateDeviceAddress(object stSystemAddress);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online.GwClient;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IGateway3 : PELTELOR.ElreVia.Core.Online.IGateway2
+    public interface IGateway3 : IGateway2
     {
-        System.Guid GatewayGuid { get; }
+        Guid GatewayGuid { get; }
 
-        void FinishResolveOperation(uint uiRemainingTimeoutMs, PELTELOR.ElreVia.Core.Online.GwClient.AdjustTimeoutUseCase useCase);
+        void FinishResolveOperation(uint uiRemainingTimeoutMs, AdjustTimeoutUseCase useCase);
     }
 }

@@ -1,19 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IGatewayDriver
     {
         string Name { get; }
 
-        System.Guid DriverGuid { get; }
+        Guid DriverGuid { get; }
 
-        PELTELOR.ElreVia.Core.Online.IGatewayParams CreateParams();
+        IGatewayParams CreateParams();
 
-        PELTELOR.ElreVia.Core.Online.IGatewayParamDescription[] GetParameterDescriptions();
+        IGatewayParamDescription[] GetParameterDescriptions();
         int MinPingInterval { get; }
 
-        PELTELOR.ElreVia.Core.Online.IDeviceAddress CreateDeviceAddress();
+        IDeviceAddress CreateDeviceAddress();
 
-        PELTELOR.ElreVia.Core.Online.IDeviceAddress CreateDeviceAddress(object stSystemAddress);
+        IDeviceAddress CreateDeviceAddress(object stSystemAddress);
     }
 }

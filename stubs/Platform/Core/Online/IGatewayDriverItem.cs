@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IGatewayDriverItem
     {
-        PELTELOR.ElreVia.Core.Online.IGatewayParams Params { get; }
+        IGatewayParams Params { get; }
 
         PELTELOR.ElreVia.Core.Online.IDriver Driver { get; }
     }

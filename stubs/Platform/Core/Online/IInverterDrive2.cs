@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IInverterDrive2 : PELTELOR.ElreVia.Core.Online.IInverterDrive
+    public interface IInverterDrive2 : IInverterDrive
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IInverterDrive4 : PELTELOR.ElreVia.Core.Online.IInverterDrive3
+    public interface IInverterDrive4 : IInverterDrive3
     {
     }
 }

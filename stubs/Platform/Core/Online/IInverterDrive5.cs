@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IInverterDrive5 : PELTELOR.ElreVia.Core.Online.IInverterDrive4
+    public interface IInverterDrive5 : IInverterDrive4
     {
     }
 }

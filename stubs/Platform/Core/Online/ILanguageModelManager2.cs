@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface ILanguageModelManager2 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager
+    public interface ILanguageModelManager2 : ILanguageModelManager
     {
-        object GetCompileContext(System.Guid applicationGuidForDevice);
+        object GetCompileContext(Guid applicationGuidForDevice);
 
-        object GetReferenceContextIfAvailable(System.Guid appGuid);
+        object GetReferenceContextIfAvailable(Guid appGuid);
 
-        System.Guid GetApplicationGuidByName(object arg0);
+        Guid GetApplicationGuidByName(object arg0);
     }
 }

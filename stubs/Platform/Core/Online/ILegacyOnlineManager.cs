@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ILegacyOnlineManager
     {
-        event System.EventHandler AfterDeviceLogout;
+        event EventHandler AfterDeviceLogout;
 
-        event System.EventHandler AfterDeviceLogin;
+        event EventHandler AfterDeviceLogin;
 
         bool IsOnline(object objectGuid);
     }

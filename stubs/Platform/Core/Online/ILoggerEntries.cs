@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ILoggerEntries
     {
         uint TimestampTick { get; }
 
-        PELTELOR.ElreVia.Core.Online.TimeFormat TimeFormat { get; }
+        TimeFormat TimeFormat { get; }
 
-        System.DateTime TimeStamp { get; }
+        DateTime TimeStamp { get; }
 
         uint InfoID { get; }
 

@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ILoggerServiceHandler
     {
-        string[] EndGetLoggerNames(System.IAsyncResult asRes);
+        string[] EndGetLoggerNames(IAsyncResult asRes);
 
-        System.IAsyncResult BeginGetLoggerNames(System.AsyncCallback arg0, PELTELOR.ElreVia.Core.Online.ILoggerServiceHandler handler);
+        IAsyncResult BeginGetLoggerNames(AsyncCallback arg0, ILoggerServiceHandler handler);
 
-        System.Collections.Hashtable EndGetComponentName(System.IAsyncResult ar);
+        Hashtable EndGetComponentName(IAsyncResult ar);
 
-        System.IAsyncResult BeginGetComponentName(System.AsyncCallback arg0, PELTELOR.ElreVia.Core.Online.ILoggerServiceHandler loggerServiceHandler, uint[] arCompIDs);
+        IAsyncResult BeginGetComponentName(AsyncCallback arg0, ILoggerServiceHandler loggerServiceHandler, uint[] arCompIDs);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Online.ILoggerEntries> EndGetLoggerEntries(System.IAsyncResult asyncResult);
+        System.Collections.Generic.IEnumerable<ILoggerEntries> EndGetLoggerEntries(IAsyncResult asyncResult);
 
-        System.IAsyncResult BeginGetLoggerEntries(System.AsyncCallback arg0, PELTELOR.ElreVia.Core.Online.ILoggerServiceHandler handler, uint handle, System.DateTime oldTimeStamp, string identifier);
+        IAsyncResult BeginGetLoggerEntries(AsyncCallback arg0, ILoggerServiceHandler handler, uint handle, DateTime oldTimeStamp, string identifier);
     }
 }

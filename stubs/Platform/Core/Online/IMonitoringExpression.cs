@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IMonitoringExpression
@@ -7,9 +10,9 @@ namespace PELTELOR.ElreVia.Core.Online
 
         bool Forced { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVarRef VarRef { get; }
+        IVarRef VarRef { get; }
 
-        PELTELOR.ElreVia.Core.Online.VarRefState State { get; set; }
+        VarRefState State { get; set; }
 
         bool MonitoringSuspended { get; }
 
@@ -17,6 +20,6 @@ namespace PELTELOR.ElreVia.Core.Online
 
         byte[] PreparedRawValue { get; }
 
-        System.DateTime Timestamp { get; }
+        DateTime Timestamp { get; }
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IMonitoringServiceReader
     {
-        PELTELOR.ElreVia.Core.Online.MonitoringErrorCode ErrorCode { get; }
+        MonitoringErrorCode ErrorCode { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Online.MonitoringReadResult> GetValues(PELTELOR.ElreVia.Core.Online.IServiceReader reader);
+        IEnumerable<MonitoringReadResult> GetValues(IServiceReader reader);
 
-        int GetResultValueSize(PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo ai);
+        int GetResultValueSize(IAddressInfo ai);
     }
 }

@@ -1,41 +1,46 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication
     {
         bool IsLoggedIn { get; }
 
-        PELTELOR.ElreVia.Core.Online.ApplicationState ApplicationState { get; }
+        ApplicationState ApplicationState { get; }
 
-        System.Guid ApplicationGuid { get; }
+        Guid ApplicationGuid { get; }
 
         int ApplicationSessionId { get; }
 
-        PELTELOR.ElreVia.Core.Online.IOnlineDevice OnlineDevice { get; }
+        IOnlineDevice OnlineDevice { get; }
 
-        PELTELOR.ElreVia.Core.OperatingState OperatingState { get; }
+        OperatingState OperatingState { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICallStackEntry[] CallStack { get; }
+        ICallStackEntry[] CallStack { get; }
 
-        event PELTELOR.ElreVia.Core.CurrentPositionChangedEventHandler CurrentPositionChanged;
+        event CurrentPositionChangedEventHandler CurrentPositionChanged;
 
-        event PELTELOR.ElreVia.Core.Online.OperatingStateChangedEventHandler OperatingStateChanged;
+        event OperatingStateChangedEventHandler OperatingStateChanged;
 
-        event PELTELOR.ElreVia.Core.Online.ApplicationStateChangedEventHandler ApplicationStateChanged;
+        event ApplicationStateChangedEventHandler ApplicationStateChanged;
 
-        event PELTELOR.ElreVia.Core.BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
+        event BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
 
-        event PELTELOR.ElreVia.Utilities.BeforeApplicationLoginEventHandler BeforeApplicationLogin;
+        event BeforeApplicationLoginEventHandler BeforeApplicationLogin;
 
-        event PELTELOR.ElreVia.Core.Online.AfterApplicationLogoutEventHandler AfterApplicationLogout;
+        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
-        event PELTELOR.ElreVia.Core.Online.AfterApplicationLoginEventHandler AfterApplicationLogin;
+        event AfterApplicationLoginEventHandler AfterApplicationLogin;
 
-        System.Guid DataId { get; }
+        Guid DataId { get; }
 
-        System.Guid CodeId { get; }
+        Guid CodeId { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation CurrentPosition { get; }
+        IDataLocation CurrentPosition { get; }
 
         int CurrentHitCount { get; }
 
@@ -47,7 +52,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         bool Login(bool arg0);
 
-        void WriteVariables(PELTELOR.ElreVia.Core.Online.IOnlineVarRef[] ivrsa);
+        void WriteVariables(IOnlineVarRef[] ivrsa);
 
         void Stop();
 
@@ -55,16 +60,16 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void CreateAppOnDevice(string stParentObjectName);
 
-        void StreamDownloadCommand(System.IO.BinaryWriter writer);
+        void StreamDownloadCommand(BinaryWriter writer);
 
-        void RemoveMonitoringExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression monexp);
+        void RemoveMonitoringExpression(IMonitoringExpression monexp);
 
-        void AddMonitoringExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression monexp);
+        void AddMonitoringExpression(IMonitoringExpression monexp);
 
-        void SetTemporaryBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string stInstancePath, string[] tasks);
+        void SetTemporaryBreakpoint(ICompiledPOU compiledPOU, IBreakpoint breakpoint, string stInstancePath, string[] tasks);
 
-        void ClearPermanentBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint);
+        void ClearPermanentBreakpoint(ICompiledPOU compiledPOU, IBreakpoint breakpoint);
 
-        void SetPermanentBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string instancePath, string[] tasks, PELTELOR.ElreVia.Core.Online.HitCountCondition hitCountCondition, int hitCount);
+        void SetPermanentBreakpoint(ICompiledPOU compiledPOU, IBreakpoint breakpoint, string instancePath, string[] tasks, HitCountCondition hitCountCondition, int hitCount);
     }
 }

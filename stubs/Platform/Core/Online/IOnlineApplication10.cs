@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication10 : PELTELOR.ElreVia.Core.Online.IOnlineApplication9
+    public interface IOnlineApplication10 : IOnlineApplication9
     {
-        PELTELOR.ElreVia.Core.Online.ApplicationState ApplicationState { get; }
+        ApplicationState ApplicationState { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.ICallStackEntry[] CallStack { get; }
+        ICallStackEntry[] CallStack { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation CurrentPosition { get; }
+        IDataLocation CurrentPosition { get; }
 
-        System.Guid CodeId { get; }
+        Guid CodeId { get; }
 
-        System.Guid DataId { get; }
+        Guid DataId { get; }
 
-        PELTELOR.ElreVia.Core.Online.IOnlineApplicationInfo ReadApplicationInfo();
+        IOnlineApplicationInfo ReadApplicationInfo();
     }
 }

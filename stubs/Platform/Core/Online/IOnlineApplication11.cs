@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication11 : PELTELOR.ElreVia.Core.Online.IOnlineApplication10
+    public interface IOnlineApplication11 : IOnlineApplication10
     {
-        void StreamDownloadCommandForHexFile(System.IO.BinaryWriter bw);
+        void StreamDownloadCommandForHexFile(BinaryWriter bw);
     }
 }

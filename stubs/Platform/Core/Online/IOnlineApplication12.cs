@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication12 : PELTELOR.ElreVia.Core.Online.IOnlineApplication11
+    public interface IOnlineApplication12 : IOnlineApplication11
     {
         bool FlowControlEnabled { get; }
 
-        event System.EventHandler FlowControlEnabledChanged;
+        event EventHandler FlowControlEnabledChanged;
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication14 : PELTELOR.ElreVia.Core.Online.IOnlineApplication13
+    public interface IOnlineApplication14 : IOnlineApplication13
     {
-        PELTELOR.ElreVia.Core.IApplicationContent ReadApplicationContent();
+        IApplicationContent ReadApplicationContent();
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication16 : PELTELOR.ElreVia.Core.Online.IOnlineApplication15
+    public interface IOnlineApplication16 : IOnlineApplication15
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication17 : PELTELOR.ElreVia.Core.Online.IOnlineApplication16
+    public interface IOnlineApplication17 : IOnlineApplication16
     {
-        void SetConditionalBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string empty, string[] tasks, PELTELOR.ElreVia.Core.Online.HitCountCondition hitCountCondition, int hitCount, string condition);
+        void SetConditionalBreakpoint(ICompiledPOU compiledPOU, IBreakpoint breakpoint, string empty, string[] tasks, HitCountCondition hitCountCondition, int hitCount, string condition);
     }
 }

@@ -1,13 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication18 : PELTELOR.ElreVia.Core.Online.IOnlineApplication17
+    public interface IOnlineApplication18 : IOnlineApplication17
     {
         bool IsLoggedIn { get; }
 
-        System.Guid ApplicationGuid { get; }
+        Guid ApplicationGuid { get; }
 
-        PELTELOR.ElreVia.Core.OperatingState OperatingState { get; }
+        OperatingState OperatingState { get; }
 
         bool ExecutionpointsRemainActive { get; set; }
 
@@ -17,12 +20,12 @@ namespace PELTELOR.ElreVia.Core.Online
 
         bool Login(bool arg0);
 
-        PELTELOR.ElreVia.Core.Online.IOnlineVarRef[] GetForcedVarRefs();
+        IOnlineVarRef[] GetForcedVarRefs();
 
         bool ClaimExecutionpoints(uint crc);
 
-        void ClearExecutionpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint);
+        void ClearExecutionpoint(ICompiledPOU compiledPOU, IBreakpoint breakpoint);
 
-        void SetConditionalBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string empty, string[] tasks, PELTELOR.ElreVia.Core.Online.HitCountCondition hitCountCondition, int hitCount, bool watchpoint, string arg7, string stCodeToExecute, string logMessageFormat);
+        void SetConditionalBreakpoint(ICompiledPOU compiledPOU, IBreakpoint breakpoint, string empty, string[] tasks, HitCountCondition hitCountCondition, int hitCount, bool watchpoint, string arg7, string stCodeToExecute, string logMessageFormat);
     }
 }

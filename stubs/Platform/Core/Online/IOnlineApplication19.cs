@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication19 : PELTELOR.ElreVia.Core.Online.IOnlineApplication18
+    public interface IOnlineApplication19 : IOnlineApplication18
     {
     }
 }

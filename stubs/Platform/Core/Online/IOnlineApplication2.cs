@@ -1,14 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication2 : PELTELOR.ElreVia.Core.Online.IOnlineApplication
+    public interface IOnlineApplication2 : IOnlineApplication
     {
-        event PELTELOR.ElreVia.Core.Online.BeforeApplicationDownloadEventHandler BeforeApplicationDownload;
+        event BeforeApplicationDownloadEventHandler BeforeApplicationDownload;
 
-        event PELTELOR.ElreVia.Core.BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
+        event BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
 
-        event PELTELOR.ElreVia.Core.Online.AfterApplicationDownloadEventHandler AfterApplicationDownload;
+        event AfterApplicationDownloadEventHandler AfterApplicationDownload;
 
-        event PELTELOR.ElreVia.Core.DuringApplicationDownloadEventHandler DuringApplicationDownload;
+        event DuringApplicationDownloadEventHandler DuringApplicationDownload;
     }
 }

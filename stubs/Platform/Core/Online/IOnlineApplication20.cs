@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication20 : PELTELOR.ElreVia.Core.Online.IOnlineApplication19
+    public interface IOnlineApplication20 : IOnlineApplication19
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs2> BeforeForceVariables;
+        event EventHandler<OnlineCancelEventArgs2> BeforeForceVariables;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs2> BeforeWriteVariables;
+        event EventHandler<OnlineCancelEventArgs2> BeforeWriteVariables;
     }
 }

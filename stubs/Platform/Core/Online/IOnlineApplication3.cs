@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication3 : PELTELOR.ElreVia.Core.Online.IOnlineApplication2
+    public interface IOnlineApplication3 : IOnlineApplication2
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication4 : PELTELOR.ElreVia.Core.Online.IOnlineApplication3
+    public interface IOnlineApplication4 : IOnlineApplication3
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication5 : PELTELOR.ElreVia.Core.Online.IOnlineApplication4
+    public interface IOnlineApplication5 : IOnlineApplication4
     {
     }
 }

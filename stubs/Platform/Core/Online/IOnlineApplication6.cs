@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication6 : PELTELOR.ElreVia.Core.Online.IOnlineApplication5
+    public interface IOnlineApplication6 : IOnlineApplication5
     {
-        event PELTELOR.ElreVia.Core.OnWritingVariablesEventHandler OnWritingVariables;
+        event OnWritingVariablesEventHandler OnWritingVariables;
 
-        event PELTELOR.ElreVia.Core.OnForcingVariablesEventHandler OnForcingVariables;
+        event OnForcingVariablesEventHandler OnForcingVariables;
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication7 : PELTELOR.ElreVia.Core.Online.IOnlineApplication6
+    public interface IOnlineApplication7 : IOnlineApplication6
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplication8 : PELTELOR.ElreVia.Core.Online.IOnlineApplication7
+    public interface IOnlineApplication8 : IOnlineApplication7
     {
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplicationInfo
@@ -13,6 +14,6 @@ namespace PELTELOR.ElreVia.Core.Online
 
         object Author { get; }
 
-        PELTELOR.ElreVia.Core.Online.ILastModification LastModification { get; }
+        ILastModification LastModification { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplicationInfo2 : PELTELOR.ElreVia.Core.Online.IOnlineApplicationInfo
+    public interface IOnlineApplicationInfo2 : IOnlineApplicationInfo
     {
         string CompilerVersion { get; }
     }

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplicationObject
     {
-        System.Guid DeviceGuid { get; }
+        Guid DeviceGuid { get; }
 
-        System.Guid ParentApplicationGuid { get; }
+        Guid ParentApplicationGuid { get; }
 
-        System.Guid ApplicationGuid { get; }
+        Guid ApplicationGuid { get; }
 
         string Name { get; }
     }

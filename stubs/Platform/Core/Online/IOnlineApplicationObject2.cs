@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplicationObject2 : PELTELOR.ElreVia.Core.Online.IOnlineApplicationObject
+    public interface IOnlineApplicationObject2 : IOnlineApplicationObject
     {
         string ApplicationName { get; }
 
-        System.Guid ParentApplicationGuid { get; }
+        Guid ParentApplicationGuid { get; }
 
-        System.Guid ApplicationGuid { get; }
+        Guid ApplicationGuid { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplicationObject3 : PELTELOR.ElreVia.Core.Online.IOnlineApplicationObject2
+    public interface IOnlineApplicationObject3 : IOnlineApplicationObject2
     {
     }
 }

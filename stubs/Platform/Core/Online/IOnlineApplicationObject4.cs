@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplicationObject4 : PELTELOR.ElreVia.Core.Online.IOnlineApplicationObject3
+    public interface IOnlineApplicationObject4 : IOnlineApplicationObject3
     {
     }
 }

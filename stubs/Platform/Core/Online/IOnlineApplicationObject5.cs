@@ -1,15 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplicationObject5 : PELTELOR.ElreVia.Core.Online.IOnlineApplicationObject4
+    public interface IOnlineApplicationObject5 : IOnlineApplicationObject4
     {
-        System.Guid ApplicationGuid { get; }
+        Guid ApplicationGuid { get; }
 
         string ApplicationName { get; }
 
-        System.Guid DeviceGuid { get; }
+        Guid DeviceGuid { get; }
 
-        PELTELOR.ElreVia.Core.Online.IBootApplicationSettings BootApplicationSettings { get; }
+        IBootApplicationSettings BootApplicationSettings { get; }
 
         bool TargetSupportsBootApplicationOnDownload { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplicationObject6 : PELTELOR.ElreVia.Core.Online.IOnlineApplicationObject5
+    public interface IOnlineApplicationObject6 : IOnlineApplicationObject5
     {
     }
 }

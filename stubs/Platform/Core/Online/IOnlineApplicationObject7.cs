@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplicationObject7 : PELTELOR.ElreVia.Core.Online.IOnlineApplicationObject6
+    public interface IOnlineApplicationObject7 : IOnlineApplicationObject6
     {
         bool TargetSupportsBootApplicationOnOnlineChange { get; }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplicationObject8 : PELTELOR.ElreVia.Core.Online.IOnlineApplicationObject7
+    public interface IOnlineApplicationObject8 : IOnlineApplicationObject7
     {
     }
 }

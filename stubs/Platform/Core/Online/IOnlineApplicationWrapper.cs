@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineApplicationWrapper : PELTELOR.ElreVia.Core.Online.IOnlineApplication
+    public interface IOnlineApplicationWrapper : IOnlineApplication
     {
-        void Initialize(PELTELOR.ElreVia.Core.Online.IOnlineApplicationObject app, PELTELOR.ElreVia.Core.IOnlineApplication22 arg1);
+        void Initialize(IOnlineApplicationObject app, IOnlineApplication22 arg1);
     }
 }

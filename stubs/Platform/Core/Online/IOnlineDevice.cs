@@ -1,31 +1,33 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice
     {
         bool IsConnected { get; }
 
-        event PELTELOR.ElreVia.Core.Online.AfterDeviceLogoutEventHandler AfterDeviceLogout;
+        event AfterDeviceLogoutEventHandler AfterDeviceLogout;
 
-        event PELTELOR.ElreVia.Core.Online.AfterDeviceLoginEventHandler AfterDeviceLogin;
+        event AfterDeviceLoginEventHandler AfterDeviceLogin;
 
         int SessionId { get; }
 
-        event PELTELOR.ElreVia.Core.BeforeDeviceLogoutEventHandler BeforeDeviceLogout;
+        event BeforeDeviceLogoutEventHandler BeforeDeviceLogout;
 
-        event PELTELOR.ElreVia.Core.BeforeDeviceLoginEventHandler BeforeDeviceLogin;
+        event BeforeDeviceLoginEventHandler BeforeDeviceLogin;
 
-        PELTELOR.ElreVia.Core.Online.IServiceReader ExecuteService(PELTELOR.ElreVia.Core.Online.IServiceWriter service);
+        IServiceReader ExecuteService(IServiceWriter service);
 
-        PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter CreateService(long lCommandGroup, int nCommand);
+        ITaggedServiceWriter CreateService(long lCommandGroup, int nCommand);
 
         void Disconnect();
 
         void Connect();
 
-        System.IAsyncResult BeginExecuteService(PELTELOR.ElreVia.Core.Online.IServiceWriter service, System.AsyncCallback callback, object state);
+        IAsyncResult BeginExecuteService(IServiceWriter service, AsyncCallback callback, object state);
 
-        PELTELOR.ElreVia.Core.Online.IServiceReader EndExecuteService(System.IAsyncResult asyncResult);
+        IServiceReader EndExecuteService(IAsyncResult asyncResult);
 
         void DeleteApplication(string applicationName);
 

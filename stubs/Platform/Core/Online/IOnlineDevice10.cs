@@ -1,26 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice10 : PELTELOR.ElreVia.Core.Online.IOnlineDevice9
+    public interface IOnlineDevice10 : IOnlineDevice9
     {
-        System.Guid DeviceObjectGuid { get; }
+        Guid DeviceObjectGuid { get; }
 
         bool IsConnected { get; }
 
-        PELTELOR.ElreVia.Core.Online.IDirectoryFunctionService CreateDirFunctionService();
+        IDirectoryFunctionService CreateDirFunctionService();
 
-        PELTELOR.ElreVia.Core.IFileDownload CreateFileDownload(System.IO.Stream file, string stTargetFileName);
+        IFileDownload CreateFileDownload(Stream file, string stTargetFileName);
 
-        PELTELOR.ElreVia.Core.Online.IServiceReader ExecuteService(PELTELOR.ElreVia.Core.Online.IServiceWriter service);
+        IServiceReader ExecuteService(IServiceWriter service);
 
-        PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter CreateService(long lCommandGroup, int nCommand);
+        ITaggedServiceWriter CreateService(long lCommandGroup, int nCommand);
 
         void SharedDisconnect(object owner);
 
-        void ReadApplicationList(out string[] stAppNames, out PELTELOR.ElreVia.Core.Online.ApplicationState[] appStates);
+        void ReadApplicationList(out string[] stAppNames, out ApplicationState[] appStates);
 
         void SharedConnect(object owner);
 
-        PELTELOR.ElreVia.Core.IFileUpload CreateFileUpload(System.IO.Stream file, string stRuntimetFileName);
+        IFileUpload CreateFileUpload(Stream file, string stRuntimetFileName);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice12 : PELTELOR.ElreVia.Core.Online.IOnlineDevice11
+    public interface IOnlineDevice12 : IOnlineDevice11
     {
     }
 }

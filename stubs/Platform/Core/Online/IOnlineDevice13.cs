@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice13 : PELTELOR.ElreVia.Core.Online.IOnlineDevice12
+    public interface IOnlineDevice13 : IOnlineDevice12
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice14 : PELTELOR.ElreVia.Core.Online.IOnlineDevice13
+    public interface IOnlineDevice14 : IOnlineDevice13
     {
     }
 }

@@ -1,7 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice15 : PELTELOR.ElreVia.Core.Online.IOnlineDevice14
+    public interface IOnlineDevice15 : IOnlineDevice14
     {
         long MonitoringIntervalTicks { get; }
 
@@ -13,12 +17,12 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void SharedConnect(object owner);
 
-        System.Collections.Generic.IList<byte> CreateMonitoring2ReadByteCode2(PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo ai, out uint uiSize, out string stErrMsg);
+        IList<byte> CreateMonitoring2ReadByteCode2(IAddressInfo ai, out uint uiSize, out string stErrMsg);
 
-        bool HasProperty(PELTELOR.ElreVia.Core.TargetProperties tarp);
+        bool HasProperty(TargetProperties tarp);
 
-        byte[] CreateReadMonitoringService2(PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo ai, int arg1, out string stErrorMsg);
+        byte[] CreateReadMonitoringService2(IAddressInfo ai, int arg1, out string stErrorMsg);
 
-        PELTELOR.ElreVia.Core.Device.IDeviceTraceManager CreateTraceManager(PELTELOR.ElreVia.Core.ITraceObjectFactory traceObjectFactory);
+        IDeviceTraceManager CreateTraceManager(ITraceObjectFactory traceObjectFactory);
     }
 }

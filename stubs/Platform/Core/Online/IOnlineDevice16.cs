@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice16 : PELTELOR.ElreVia.Core.Online.IOnlineDevice15
+    public interface IOnlineDevice16 : IOnlineDevice15
     {
         string LoggedOnPassword { get; }
 
@@ -9,10 +11,10 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void Disconnect();
 
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification GetTargetIdent(out string stDeviceName, out string stVendorName, out string stNodeName);
+        IDeviceIdentification GetTargetIdent(out string stDeviceName, out string stVendorName, out string stNodeName);
 
         void Connect();
 
-        void SetDeviceIdentification(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceIdentToFind);
+        void SetDeviceIdentification(IDeviceIdentification deviceIdentToFind);
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice17 : PELTELOR.ElreVia.Core.Online.IOnlineDevice16
+    public interface IOnlineDevice17 : IOnlineDevice16
     {
-        System.Version RuntimeSystemVersion { get; }
+        Version RuntimeSystemVersion { get; }
 
         bool IsConnected { get; }
 
@@ -13,6 +15,6 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void SharedConnect(object login);
 
-        bool SendFileDownloadNotificationService(string stApplicationName, PELTELOR.ElreVia.Core.FileDownloadNotificationMode mode);
+        bool SendFileDownloadNotificationService(string stApplicationName, FileDownloadNotificationMode mode);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice18 : PELTELOR.ElreVia.Core.Online.IOnlineDevice17
+    public interface IOnlineDevice18 : IOnlineDevice17
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs2> BeforeWriteVariables;
+        event EventHandler<OnlineCancelEventArgs2> BeforeWriteVariables;
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice19 : PELTELOR.ElreVia.Core.Online.IOnlineDevice18
+    public interface IOnlineDevice19 : IOnlineDevice18
     {
         bool IsConnected { get; }
 
@@ -11,7 +13,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void SharedDisconnect(object objConnectToken);
 
-        bool SendEchoService(bool arg0, out System.TimeSpan utRespTime, out int iPayload);
+        bool SendEchoService(bool arg0, out TimeSpan utRespTime, out int iPayload);
 
         void SharedConnect(object objConnectToken);
     }

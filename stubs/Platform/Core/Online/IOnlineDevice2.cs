@@ -1,20 +1,23 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice2 : PELTELOR.ElreVia.Core.Online.IOnlineDevice
+    public interface IOnlineDevice2 : IOnlineDevice
     {
         bool IsConnected { get; }
 
-        PELTELOR.ElreVia.Core.Online.IServiceReader ExecuteService(PELTELOR.ElreVia.Core.Online.IServiceWriter service);
+        IServiceReader ExecuteService(IServiceWriter service);
 
-        PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter CreateService(long lCommandGroup, int nCommand);
+        ITaggedServiceWriter CreateService(long lCommandGroup, int nCommand);
 
-        PELTELOR.ElreVia.Core.Online.IServiceReader EndExecuteService(System.IAsyncResult result);
+        IServiceReader EndExecuteService(IAsyncResult result);
 
-        System.IAsyncResult BeginExecuteService(PELTELOR.ElreVia.Core.Online.IServiceWriter service, System.AsyncCallback callback, object state);
+        IAsyncResult BeginExecuteService(IServiceWriter service, AsyncCallback callback, object state);
 
-        void GetServiceStatus(System.IAsyncResult downloadAsyncResult, out int usStatus, out byte bType, out int usProgress, out int usMaxProgress);
+        void GetServiceStatus(IAsyncResult downloadAsyncResult, out int usStatus, out byte bType, out int usProgress, out int usMaxProgress);
 
-        PELTELOR.ElreVia.Core.IFileDownload CreateFileDownload(System.IO.Stream file, string stTargetFileName);
+        IFileDownload CreateFileDownload(Stream file, string stTargetFileName);
     }
 }

@@ -1,28 +1,30 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Commands;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice5 : PELTELOR.ElreVia.Core.Commands.IOnlineDevice4
+    public interface IOnlineDevice5 : IOnlineDevice4
     {
         bool IsConnected { get; }
 
-        event PELTELOR.ElreVia.Core.Online.AfterDeviceLogoutEventHandler AfterDeviceLogout;
+        event AfterDeviceLogoutEventHandler AfterDeviceLogout;
 
         void SharedDisconnect(object arg0);
 
-        PELTELOR.ElreVia.Core.IDeviceUserManagement CreateUserManagement();
+        IDeviceUserManagement CreateUserManagement();
 
         void SharedConnect(object arg0);
 
-        void AddMonitoringExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression monexp);
+        void AddMonitoringExpression(IMonitoringExpression monexp);
 
-        bool HasProperty(PELTELOR.ElreVia.Core.TargetProperties tarp);
+        bool HasProperty(TargetProperties tarp);
 
         void Disconnect();
 
         void Connect();
 
-        PELTELOR.ElreVia.Core.Online.IDeviceAddress GetDeviceAddressInUse();
+        IDeviceAddress GetDeviceAddressInUse();
 
-        PELTELOR.ElreVia.Core.Online.IDeviceRightsManagement CreateRightsManagement();
+        IDeviceRightsManagement CreateRightsManagement();
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice7 : PELTELOR.ElreVia.Core.Online.IOnlineDevice6
+    public interface IOnlineDevice7 : IOnlineDevice6
     {
         void ResetOrigin();
     }

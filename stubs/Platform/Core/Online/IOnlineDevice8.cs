@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice8 : PELTELOR.ElreVia.Core.Online.IOnlineDevice7
+    public interface IOnlineDevice8 : IOnlineDevice7
     {
     }
 }

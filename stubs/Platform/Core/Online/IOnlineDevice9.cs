@@ -1,13 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDevice9 : PELTELOR.ElreVia.Core.Online.IOnlineDevice8
+    public interface IOnlineDevice9 : IOnlineDevice8
     {
         bool IsConnected { get; }
 
         void SharedDisconnect(object owner);
 
-        PELTELOR.ElreVia.Core.Online.IPLCShellServiceHandler CreatePLCShellServiceHandler();
+        IPLCShellServiceHandler CreatePLCShellServiceHandler();
 
         void SharedConnect(object owner);
         int CommunicationBufferSize { get; }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineDeviceWrapper : PELTELOR.ElreVia.Core.Online.IOnlineDevice
+    public interface IOnlineDeviceWrapper : IOnlineDevice
     {
-        void Initialize(System.Guid empty, object iWrap);
+        void Initialize(Guid empty, object iWrap);
     }
 }

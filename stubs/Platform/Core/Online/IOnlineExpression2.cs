@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.OnlineExpressionInterpreter;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineExpression2 : PELTELOR.ElreVia.OnlineExpressionInterpreter.IOnlineExpression
+    public interface IOnlineExpression2 : IOnlineExpression
     {
     }
 }

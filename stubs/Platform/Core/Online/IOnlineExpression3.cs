@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineExpression3 : PELTELOR.ElreVia.Core.Online.IOnlineExpression2
+    public interface IOnlineExpression3 : IOnlineExpression2
     {
     }
 }

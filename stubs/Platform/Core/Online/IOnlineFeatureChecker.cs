@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineFeatureChecker
     {
-        bool CheckActiveApplicationFeatureSupport(PELTELOR.ElreVia.Utilities.OnlineFeatureEnum featureName, ref bool bIsSupported);
+        bool CheckActiveApplicationFeatureSupport(OnlineFeatureEnum featureName, ref bool bIsSupported);
     }
 }

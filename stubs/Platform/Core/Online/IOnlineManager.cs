@@ -1,24 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineManager
     {
-        event PELTELOR.ElreVia.Core.Online.ApplicationStateChangedEventHandler ApplicationStateChanged;
+        event ApplicationStateChangedEventHandler ApplicationStateChanged;
 
-        event PELTELOR.ElreVia.Core.Online.AfterDeviceLogoutEventHandler AfterDeviceLogout;
+        event AfterDeviceLogoutEventHandler AfterDeviceLogout;
 
-        event PELTELOR.ElreVia.Core.Online.AfterDeviceLoginEventHandler AfterDeviceLogin;
+        event AfterDeviceLoginEventHandler AfterDeviceLogin;
 
-        event PELTELOR.ElreVia.Core.Online.AfterApplicationLogoutEventHandler AfterApplicationLogout;
+        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
-        event PELTELOR.ElreVia.Core.Online.AfterApplicationLoginEventHandler AfterApplicationLogin;
+        event AfterApplicationLoginEventHandler AfterApplicationLogin;
 
-        PELTELOR.ElreVia.Core.Online.IOnlineDevice GetOnlineDevice(System.Guid objectGuid);
+        IOnlineDevice GetOnlineDevice(Guid objectGuid);
 
-        PELTELOR.ElreVia.Core.Online.IOnlineDevice CreateOnlineDevice(System.Guid guidGateway);
+        IOnlineDevice CreateOnlineDevice(Guid guidGateway);
 
-        PELTELOR.ElreVia.Core.Online.IOnlineApplication GetApplication(System.Guid objectGuid);
+        IOnlineApplication GetApplication(Guid objectGuid);
 
-        PELTELOR.ElreVia.Core.Online.IGateway GetGateway(object gateway);
+        IGateway GetGateway(object gateway);
     }
 }

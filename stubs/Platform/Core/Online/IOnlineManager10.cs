@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineManager10 : PELTELOR.ElreVia.Core.Online.IOnlineManager9
+    public interface IOnlineManager10 : IOnlineManager9
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineManager11 : PELTELOR.ElreVia.Core.Online.IOnlineManager10
+    public interface IOnlineManager11 : IOnlineManager10
     {
-        bool SetStackFrameInStackRelativeVarRef(PELTELOR.ElreVia.Core.Online.IOnlineApplication onlineApp, PELTELOR.ElreVia.Core.LanguageModel.IVarRef3 varRef);
+        bool SetStackFrameInStackRelativeVarRef(IOnlineApplication onlineApp, IVarRef3 varRef);
     }
 }

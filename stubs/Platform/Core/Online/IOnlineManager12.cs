@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineManager12 : PELTELOR.ElreVia.Core.Online.IOnlineManager11
+    public interface IOnlineManager12 : IOnlineManager11
     {
     }
 }

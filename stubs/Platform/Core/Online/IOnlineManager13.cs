@@ -1,30 +1,33 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineManager13 : PELTELOR.ElreVia.Core.Online.IOnlineManager12
+    public interface IOnlineManager13 : IOnlineManager12
     {
-        event PELTELOR.ElreVia.Utilities.BeforeApplicationLoginEventHandler BeforeApplicationLogin;
+        event BeforeApplicationLoginEventHandler BeforeApplicationLogin;
 
-        event PELTELOR.ElreVia.Core.Online.OperatingStateChangedEventHandler OperatingStateChanged;
+        event OperatingStateChangedEventHandler OperatingStateChanged;
 
-        event PELTELOR.ElreVia.Core.CurrentPositionChangedEventHandler CurrentPositionChanged;
+        event CurrentPositionChangedEventHandler CurrentPositionChanged;
 
-        event PELTELOR.ElreVia.Core.Online.AfterApplicationLogoutEventHandler AfterApplicationLogout;
+        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
-        event PELTELOR.ElreVia.Core.BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
+        event BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
 
-        event PELTELOR.ElreVia.Core.AfterApplicationDownload2EventHandler AfterApplicationDownload2;
+        event AfterApplicationDownload2EventHandler AfterApplicationDownload2;
 
         object GatewayClientManager { get; }
 
-        PELTELOR.ElreVia.Core.Online.IOnlineApplication GetApplication(System.Guid guidObject);
+        IOnlineApplication GetApplication(Guid guidObject);
 
-        PELTELOR.ElreVia.Core.Online.IMonitoringExpression[] GetMonitoringExpressions(PELTELOR.ElreVia.Core.Online.IOnlineVarRef[] ovrs);
+        IMonitoringExpression[] GetMonitoringExpressions(IOnlineVarRef[] ovrs);
 
-        bool CheckActiveApplicationFeatureSupport(PELTELOR.ElreVia.Utilities.OnlineFeatureEnum feature);
+        bool CheckActiveApplicationFeatureSupport(OnlineFeatureEnum feature);
 
-        PELTELOR.ElreVia.Core.Online.IGatewayDriver GetGatewayDriver(System.Guid guidDriver);
+        IGatewayDriver GetGatewayDriver(Guid guidDriver);
 
-        void SendUserNotification(PELTELOR.ElreVia.Core.Online.IOnlineDevice device, string text, uint seconds, int milliseconds1, int milliseconds2, int infotext_size, string currtask);
+        void SendUserNotification(IOnlineDevice device, string text, uint seconds, int milliseconds1, int milliseconds2, int infotext_size, string currtask);
     }
 }

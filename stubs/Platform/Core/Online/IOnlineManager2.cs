@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineManager2 : PELTELOR.ElreVia.Core.Online.IOnlineManager
+    public interface IOnlineManager2 : IOnlineManager
     {
-        event PELTELOR.ElreVia.Core.Online.BeforeApplicationDownloadEventHandler BeforeApplicationDownload;
+        event BeforeApplicationDownloadEventHandler BeforeApplicationDownload;
 
-        event PELTELOR.ElreVia.Core.Online.AfterApplicationDownloadEventHandler AfterApplicationDownload;
+        event AfterApplicationDownloadEventHandler AfterApplicationDownload;
 
-        PELTELOR.ElreVia.Core.Online.IOnlineVarRef CreateWatch(PELTELOR.ElreVia.Core.LanguageModel.IVarRef varRef);
+        IOnlineVarRef CreateWatch(IVarRef varRef);
 
-        PELTELOR.ElreVia.Core.Online.IOnlineApplication GetApplication(System.Guid applicationGuid);
+        IOnlineApplication GetApplication(Guid applicationGuid);
 
-        PELTELOR.ElreVia.Core.Online.IOnlineDevice GetOnlineDevice(System.Guid resObjectGuid);
+        IOnlineDevice GetOnlineDevice(Guid resObjectGuid);
     }
 }

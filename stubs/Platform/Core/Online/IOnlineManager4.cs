@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineManager4 : PELTELOR.ElreVia.Core.Online.IOnlineManager3
+    public interface IOnlineManager4 : IOnlineManager3
     {
-        PELTELOR.ElreVia.Core.Online.IOnlineApplication[] GetLoggedInApplications(bool bIgnoreHidden);
+        IOnlineApplication[] GetLoggedInApplications(bool bIgnoreHidden);
     }
 }

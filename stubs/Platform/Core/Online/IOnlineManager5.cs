@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineManager5 : PELTELOR.ElreVia.Core.Online.IOnlineManager4
+    public interface IOnlineManager5 : IOnlineManager4
     {
-        event PELTELOR.ElreVia.Core.OnForcingVariablesEventHandler OnForcingVariables;
+        event OnForcingVariablesEventHandler OnForcingVariables;
 
-        event PELTELOR.ElreVia.Core.OnWritingVariablesEventHandler OnWritingVariables;
+        event OnWritingVariablesEventHandler OnWritingVariables;
 
-        event PELTELOR.ElreVia.Core.OnChangingPreparedValuesEventHandler OnChangingPreparedValues;
+        event OnChangingPreparedValuesEventHandler OnChangingPreparedValues;
 
-        PELTELOR.ElreVia.Core.Online.IOnlineVarRef CreateWatch(PELTELOR.ElreVia.Core.LanguageModel.IVarRef varRef);
+        IOnlineVarRef CreateWatch(IVarRef varRef);
 
-        PELTELOR.ElreVia.Core.Online.IOnlineApplication GetApplication(System.Guid onlineApplicationObjectGuid);
+        IOnlineApplication GetApplication(Guid onlineApplicationObjectGuid);
     }
 }

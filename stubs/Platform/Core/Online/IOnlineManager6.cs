@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineManager6 : PELTELOR.ElreVia.Core.Online.IOnlineManager5
+    public interface IOnlineManager6 : IOnlineManager5
     {
         object MonitoringInstance { get; }
 
-        event PELTELOR.ElreVia.Core.Online.AfterApplicationLogoutEventHandler AfterApplicationLogout;
+        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
-        event PELTELOR.ElreVia.Core.Online.AfterApplicationLoginEventHandler AfterApplicationLogin;
+        event AfterApplicationLoginEventHandler AfterApplicationLogin;
 
-        void RaiseFlowControlEnabledChanged(PELTELOR.ElreVia.Core.IOnlineApplication22 onlineApplication);
+        void RaiseFlowControlEnabledChanged(IOnlineApplication22 onlineApplication);
 
-        PELTELOR.ElreVia.Core.Online.IOnlineVarRef CreateWatch(PELTELOR.ElreVia.Core.LanguageModel.IVarRef vr);
+        IOnlineVarRef CreateWatch(IVarRef vr);
 
-        PELTELOR.ElreVia.Core.Online.IOnlineApplication GetApplication(System.Guid appGuid);
+        IOnlineApplication GetApplication(Guid appGuid);
     }
 }

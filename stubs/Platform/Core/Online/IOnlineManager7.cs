@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineManager7 : PELTELOR.ElreVia.Core.Online.IOnlineManager6
+    public interface IOnlineManager7 : IOnlineManager6
     {
     }
 }

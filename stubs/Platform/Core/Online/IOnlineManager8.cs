@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineManager8 : PELTELOR.ElreVia.Core.Online.IOnlineManager7
+    public interface IOnlineManager8 : IOnlineManager7
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineManager9 : PELTELOR.ElreVia.Core.Online.IOnlineManager8
+    public interface IOnlineManager9 : IOnlineManager8
     {
     }
 }

@@ -1,17 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineVarRef
     {
-        event PELTELOR.ElreVia.Core.Online.OnlineVarRefEventHandler Changed;
+        event OnlineVarRefEventHandler Changed;
 
-        PELTELOR.ElreVia.Core.LanguageModel.PreparedValues Value { get; }
+        PreparedValues Value { get; }
 
         byte[] RawValue { get; }
 
-        PELTELOR.ElreVia.Core.Online.VarRefState State { get; }
+        VarRefState State { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression Expression { get; }
+        IExpression Expression { get; }
 
         object PreparedValue { get; set; }
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineVarRef4 : PELTELOR.ElreVia.Core.Online.IOnlineVarRef3
+    public interface IOnlineVarRef4 : IOnlineVarRef3
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineVarRef5 : PELTELOR.ElreVia.Core.Online.IOnlineVarRef4
+    public interface IOnlineVarRef5 : IOnlineVarRef4
     {
         bool FlowControl { get; }
 

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineVarRef6 : PELTELOR.ElreVia.Core.Online.IOnlineVarRef5
+    public interface IOnlineVarRef6 : IOnlineVarRef5
     {
-        PELTELOR.ElreVia.Core.IMonitoringExpression3 GetMonitoringExpression();
+        IMonitoringExpression3 GetMonitoringExpression();
     }
 }

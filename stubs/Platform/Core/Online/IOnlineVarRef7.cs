@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineVarRef7 : PELTELOR.ElreVia.Core.Online.IOnlineVarRef6
+    public interface IOnlineVarRef7 : IOnlineVarRef6
     {
     }
 }

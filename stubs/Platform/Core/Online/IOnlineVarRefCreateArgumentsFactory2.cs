@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.OnlineExpressionInterpreter;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineVarRefCreateArgumentsFactory2 : PELTELOR.ElreVia.OnlineExpressionInterpreter.IOnlineVarRefCreateArgumentsFactory
+    public interface IOnlineVarRefCreateArgumentsFactory2 : IOnlineVarRefCreateArgumentsFactory
     {
-        PELTELOR.ElreVia.OnlineExpressionInterpreter.IOnlineVarRefCreateArguments CreateInstance(PELTELOR.ElreVia.Core.LanguageModel.IExpression exp);
+        IOnlineVarRefCreateArguments CreateInstance(IExpression exp);
     }
 }

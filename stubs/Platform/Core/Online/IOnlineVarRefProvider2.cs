@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.OnlineExpressionInterpreter;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineVarRefProvider2 : PELTELOR.ElreVia.Core.Online.IOnlineVarRefProvider
+    public interface IOnlineVarRefProvider2 : IOnlineVarRefProvider
     {
-        PELTELOR.ElreVia.Core.Online.IOnlineVarRef GetVarRef(PELTELOR.ElreVia.OnlineExpressionInterpreter.IOnlineVarRefCreateArguments createargs);
+        IOnlineVarRef GetVarRef(IOnlineVarRefCreateArguments createargs);
 
-        PELTELOR.ElreVia.OnlineExpressionInterpreter.IOnlineVarRefCreateArgumentsFactory GetFactory();
+        IOnlineVarRefCreateArgumentsFactory GetFactory();
     }
 }

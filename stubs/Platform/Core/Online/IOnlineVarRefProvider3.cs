@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IOnlineVarRefProvider3 : PELTELOR.ElreVia.Core.Online.IOnlineVarRefProvider2
+    public interface IOnlineVarRefProvider3 : IOnlineVarRefProvider2
     {
-        object GetKeyOfExpression(PELTELOR.ElreVia.Core.LanguageModel.IExpression exp);
+        object GetKeyOfExpression(IExpression exp);
     }
 }

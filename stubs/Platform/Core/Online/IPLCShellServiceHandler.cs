@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IPLCShellServiceHandler
     {
-        string EndExecuteShellCommand(System.IAsyncResult asyncResult);
+        string EndExecuteShellCommand(IAsyncResult asyncResult);
 
-        void CancelCommand(System.IAsyncResult asyncResult);
+        void CancelCommand(IAsyncResult asyncResult);
 
-        System.IAsyncResult BeginExecuteShellCommand(System.AsyncCallback arg0, PELTELOR.ElreVia.Core.Online.IPLCShellServiceHandler plcShellServiceHandler, string arg2);
+        IAsyncResult BeginExecuteShellCommand(AsyncCallback arg0, IPLCShellServiceHandler plcShellServiceHandler, string arg2);
     }
 }

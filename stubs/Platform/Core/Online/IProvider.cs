@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IProvider
     {
-        System.IO.Stream GetFileStream(System.Guid deviceObject, System.Guid application, string name, object tag);
+        Stream GetFileStream(Guid deviceObject, Guid application, string name, object tag);
     }
 }

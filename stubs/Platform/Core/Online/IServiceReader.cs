@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IServiceReader : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Online.IServiceTagReader>
+    public interface IServiceReader : IEnumerable<IServiceTagReader>
     {
-        PELTELOR.ElreVia.Utilities.IServiceHeader Header { get; }
+        IServiceHeader Header { get; }
 
-        PELTELOR.ElreVia.Core.Online.TargetByteOrder ByteOrder { get; }
+        TargetByteOrder ByteOrder { get; }
 
         void Close();
         byte[] GetContent();

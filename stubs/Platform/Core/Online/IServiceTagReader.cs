@@ -1,7 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Text;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IServiceTagReader : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Online.IServiceTagReader>
+    public interface IServiceTagReader : IEnumerable<IServiceTagReader>
     {
         int TagId { get; }
 
@@ -15,7 +19,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         int ReadInt();
 
-        PELTELOR.ElreVia.Utilities.IServiceTagEnumerator GetEnumerator();
+        IServiceTagEnumerator GetEnumerator();
 
         byte[] ReadBytes(int iSize);
 
@@ -29,7 +33,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         byte ReadByte();
 
-        string ReadString(System.Text.Encoding aSCII);
+        string ReadString(Encoding aSCII);
 
         long ReadLong();
     }

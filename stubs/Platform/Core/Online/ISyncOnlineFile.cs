@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ISyncOnlineFile
@@ -13,14 +15,14 @@ namespace PELTELOR.ElreVia.Core.Online
 
         object Tag { get; }
 
-        System.Guid Application { get; }
+        Guid Application { get; }
 
-        System.Guid DeviceObject { get; }
+        Guid DeviceObject { get; }
 
-        PELTELOR.ElreVia.Core.Online.ISyncOnlineFileProvider Provider { get; }
+        ISyncOnlineFileProvider Provider { get; }
 
         bool IsDynamicStream { get; }
 
-        PELTELOR.ElreVia.Core.Online.SyncOnlineFileTiming Timing { get; }
+        SyncOnlineFileTiming Timing { get; }
     }
 }

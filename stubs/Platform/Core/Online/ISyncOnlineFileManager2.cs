@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface ISyncOnlineFileManager2 : PELTELOR.ElreVia.Core.Online.ISyncOnlineFileManager
+    public interface ISyncOnlineFileManager2 : ISyncOnlineFileManager
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Online.ISyncOnlineFile> GetSyncFileInformation(System.Guid guidDeviceObject, bool bShowAllSyncFiles);
+        IList<ISyncOnlineFile> GetSyncFileInformation(Guid guidDeviceObject, bool bShowAllSyncFiles);
     }
 }

@@ -1,15 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ISyncOnlineFileProvider
     {
-        void CleanUpTransfer(System.Guid guidDeviceObject, System.Guid guidApplication);
+        void CleanUpTransfer(Guid guidDeviceObject, Guid guidApplication);
 
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Online.ISyncOnlineFile> UpdateFileInformation(System.Guid deviceObjectGuid);
+        IList<ISyncOnlineFile> UpdateFileInformation(Guid deviceObjectGuid);
 
-        bool IsUpToDate(System.Guid deviceObjectGuid);
+        bool IsUpToDate(Guid deviceObjectGuid);
 
-        bool PrepareTransfer(System.Guid guidDeviceObject, System.Guid guidApplication, PELTELOR.ElreVia.Core.Online.SyncOnlineFileTiming timing);
-        System.IO.FileStream GetFileStream(System.Guid guidDeviceObject, System.Guid guidApplication, string stFileName, object tag);
+        bool PrepareTransfer(Guid guidDeviceObject, Guid guidApplication, SyncOnlineFileTiming timing);
+        FileStream GetFileStream(Guid guidDeviceObject, Guid guidApplication, string stFileName, object tag);
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface ISyncOnlineFileProvider2 : PELTELOR.ElreVia.Core.Online.ISyncOnlineFileProvider
+    public interface ISyncOnlineFileProvider2 : ISyncOnlineFileProvider
     {
         bool IsVisible { get; }
 
-        bool PrepareTransfer(System.Guid guidDeviceObject, System.Guid guidApplication, PELTELOR.ElreVia.Core.Online.SyncOnlineFileTiming timing, bool bIsOnlineChange);
-        System.IO.Stream GetStream(System.Guid guidDeviceObject, System.Guid guidApplication, string stFileName, object tag);
+        bool PrepareTransfer(Guid guidDeviceObject, Guid guidApplication, SyncOnlineFileTiming timing, bool bIsOnlineChange);
+        Stream GetStream(Guid guidDeviceObject, Guid guidApplication, string stFileName, object tag);
     }
 }

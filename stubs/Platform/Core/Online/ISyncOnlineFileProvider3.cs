@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface ISyncOnlineFileProvider3 : PELTELOR.ElreVia.Core.Online.ISyncOnlineFileProvider2
+    public interface ISyncOnlineFileProvider3 : ISyncOnlineFileProvider2
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Online.ISyncOnlineFile> GetSyncFilesFast(object deviceObjectGuid, System.Guid guidApplication, PELTELOR.ElreVia.Core.Online.SyncOnlineFileTiming timing, bool bIsOnlineChange);
+        IList<ISyncOnlineFile> GetSyncFilesFast(object deviceObjectGuid, Guid guidApplication, SyncOnlineFileTiming timing, bool bIsOnlineChange);
     }
 }

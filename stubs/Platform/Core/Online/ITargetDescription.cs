@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ITargetDescription
     {
-        PELTELOR.ElreVia.Core.Online.IDeviceAddress Address { get; }
+        IDeviceAddress Address { get; }
 
-        PELTELOR.ElreVia.Core.Online.IDeviceAddress ParentAddress { get; }
+        IDeviceAddress ParentAddress { get; }
 
         string Name { get; }
 
@@ -13,6 +14,6 @@ namespace PELTELOR.ElreVia.Core.Online
 
         bool LockToCache { get; set; }
 
-        PELTELOR.ElreVia.Core.Online.ITargetIdent Ident { get; }
+        ITargetIdent Ident { get; }
     }
 }

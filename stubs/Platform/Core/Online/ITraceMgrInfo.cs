@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ITraceMgrInfo
     {
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcTypeClass { get; set; }
+        TypeClass tcTypeClass { get; set; }
 
         uint uiSize { get; set; }
 
@@ -13,7 +15,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         ushort usArea { get; set; }
 
-        PELTELOR.ElreVia.Core.Online.AddressFlags afAddressFlags { get; set; }
+        AddressFlags afAddressFlags { get; set; }
 
         int nBitOffset { get; set; }
 

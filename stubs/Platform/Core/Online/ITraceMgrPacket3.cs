@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem.Trace;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface ITraceMgrPacket3 : PELTELOR.ElreVia.VisualElem.Trace.ITraceMgrPacket2
+    public interface ITraceMgrPacket3 : ITraceMgrPacket2
     {
         uint uiBufferEntries { get; }
 
@@ -13,7 +15,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         string TriggerLevel { get; }
 
-        PELTELOR.ElreVia.Core.Online.ITraceMgrInfo tmiTrigger { get; }
+        ITraceMgrInfo tmiTrigger { get; }
 
         string stApplicationName { get; }
 

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ITraceMgrVariable
@@ -39,7 +40,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         string VariableName { get; set; }
 
-        PELTELOR.ElreVia.Core.Online.ITraceMgrInfo tmiVariableInfo { get; set; }
+        ITraceMgrInfo tmiVariableInfo { get; set; }
 
         int nYAxis { get; set; }
 

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class InvalidOnlineConfigException : System.Exception
+    public class InvalidOnlineConfigException : Exception
     {
         public InvalidOnlineConfigException() { }
 
         public InvalidOnlineConfigException(string message) : base(message) { }
 
-        public InvalidOnlineConfigException(string message, System.Exception innerException) : base(message, innerException) { }
+        public InvalidOnlineConfigException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

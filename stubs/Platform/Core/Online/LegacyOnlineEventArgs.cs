@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class LegacyOnlineEventArgs : System.EventArgs
+    public class LegacyOnlineEventArgs : EventArgs
     {
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class MinMaxOnlineVariable
     {
-        public PELTELOR.ElreVia.Core.LanguageModel.TypeClass TypeClass { get; set; }
+        public TypeClass TypeClass { get; set; }
 
         public object Expression { get; set; }
 
@@ -11,10 +14,10 @@ namespace PELTELOR.ElreVia.Core.Online
 
         public string CheckForFatalError(string arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
         public object Value { get; set; }
 
-        public PELTELOR.ElreVia.Core.Online.VarRefState State { get; set; }
+        public VarRefState State { get; set; }
     }
 }

@@ -1,20 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class MinMaxOnlineVariables
     {
-        public PELTELOR.ElreVia.Core.Online.MinMaxOnlineVariable MaxOnlineVar { get; set; }
+        public MinMaxOnlineVariable MaxOnlineVar { get; set; }
 
-        public PELTELOR.ElreVia.Core.Online.MinMaxOnlineVariable MinOnlineVar { get; set; }
+        public MinMaxOnlineVariable MinOnlineVar { get; set; }
 
         public void SuspendMonitoring()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ResumeMonitoring()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

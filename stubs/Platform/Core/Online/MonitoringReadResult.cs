@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class MonitoringReadResult
@@ -7,11 +8,11 @@ namespace PELTELOR.ElreVia.Core.Online
         {
         }
 
-        public MonitoringReadResult(PELTELOR.ElreVia.Core.Online.MonitoringErrorCode unknown, ushort usId)
+        public MonitoringReadResult(MonitoringErrorCode unknown, ushort usId)
         {
         }
 
-        public MonitoringReadResult(PELTELOR.ElreVia.Core.Online.MonitoringErrorCode unknown, ushort usId, byte[] arrbData)
+        public MonitoringReadResult(MonitoringErrorCode unknown, ushort usId, byte[] arrbData)
         {
         }
         public byte[] Value { get; set; }

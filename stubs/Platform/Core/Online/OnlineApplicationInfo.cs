@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class OnlineApplicationInfo
@@ -14,7 +16,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         public object Author { get; set; }
 
-        public System.DateTime LastModification { get; set; }
+        public DateTime LastModification { get; set; }
 
         public object Version { get; set; }
 

@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineCancelDownloadEventArgs : System.EventArgs
+    public class OnlineCancelDownloadEventArgs : EventArgs
     {
-        public OnlineCancelDownloadEventArgs(System.Guid applicationGuid, PELTELOR.ElreVia.Core.KindOfDownloadCommand arg1)
+        public OnlineCancelDownloadEventArgs(Guid applicationGuid, KindOfDownloadCommand arg1)
         {
         }
-        public PELTELOR.ElreVia.Core.KindOfDownloadCommand KindOf { get; set; }
+        public KindOfDownloadCommand KindOf { get; set; }
 
-        public System.Exception Exception { get; set; }
+        public Exception Exception { get; set; }
     }
 }

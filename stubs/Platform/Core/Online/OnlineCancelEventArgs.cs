@@ -1,18 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineCancelEventArgs : System.EventArgs
+    public class OnlineCancelEventArgs : EventArgs
     {
-        public OnlineCancelEventArgs(System.Guid applicationGuid)
+        public OnlineCancelEventArgs(Guid applicationGuid)
         {
         }
-        public System.Exception Exception { get; set; }
+        public Exception Exception { get; set; }
 
-        public System.Guid ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; set; }
 
         public void Cancel(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,26 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class OnlineDeviceFeatureSupportProvider
     {
-        public static bool OnlineApplicationFeatureSupported(PELTELOR.ElreVia.Utilities.OnlineFeatureEnum sendCycleIndependentMonitoringRequest, object onlineApplication)
+        public static bool OnlineApplicationFeatureSupported(OnlineFeatureEnum sendCycleIndependentMonitoringRequest, object onlineApplication)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void AttachToEvents()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool OnlineFeatureSupported(PELTELOR.ElreVia.Utilities.OnlineFeatureEnum featureName)
+        public static bool OnlineFeatureSupported(OnlineFeatureEnum featureName)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void OnPrimaryProjectSwitched(PELTELOR.ElreVia.Core.IProject oldProject, PELTELOR.ElreVia.Core.IProject newProject)
+        public static void OnPrimaryProjectSwitched(IProject oldProject, IProject newProject)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineDownloadEventArgs : System.EventArgs
+    public class OnlineDownloadEventArgs : EventArgs
     {
-        public OnlineDownloadEventArgs(System.Guid applicationGuid, PELTELOR.ElreVia.Core.KindOfDownloadCommand arg1)
+        public OnlineDownloadEventArgs(Guid applicationGuid, KindOfDownloadCommand arg1)
         {
         }
-        public PELTELOR.ElreVia.Core.KindOfDownloadCommand KindOf { get; set; }
+        public KindOfDownloadCommand KindOf { get; set; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineDownloadEventArgs2 : PELTELOR.ElreVia.Core.Online.OnlineEventArgs
+    public class OnlineDownloadEventArgs2 : OnlineEventArgs
     {
-        public OnlineDownloadEventArgs2(System.Guid applicationGuid, PELTELOR.ElreVia.Core.KindOfDownloadCommand arg1, System.Exception ex)
+        public OnlineDownloadEventArgs2(Guid applicationGuid, KindOfDownloadCommand arg1, Exception ex)
         {
         }
         public object DownloadException { get; set; }

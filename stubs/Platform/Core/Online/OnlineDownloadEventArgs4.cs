@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineDownloadEventArgs4 : PELTELOR.ElreVia.Core.Online.OnlineEventArgs
+    public class OnlineDownloadEventArgs4 : OnlineEventArgs
     {
-        public OnlineDownloadEventArgs4(System.Guid applicationGuid, PELTELOR.ElreVia.Core.KindOfDownloadCommand arg1, System.Exception ex, PELTELOR.ElreVia.Core.BootProjectTransferMode transferMode, bool bFastOnlineChage)
+        public OnlineDownloadEventArgs4(Guid applicationGuid, KindOfDownloadCommand arg1, Exception ex, BootProjectTransferMode transferMode, bool bFastOnlineChage)
         {
         }
     }

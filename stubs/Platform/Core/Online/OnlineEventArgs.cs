@@ -1,17 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineEventArgs : System.EventArgs
+    public class OnlineEventArgs : EventArgs
     {
         public OnlineEventArgs()
         {
         }
 
-        public OnlineEventArgs(System.Guid applicationGuid)
+        public OnlineEventArgs(Guid applicationGuid)
         {
             GuidObject = applicationGuid;
         }
 
-        public System.Guid GuidObject { get; set; }
+        public Guid GuidObject { get; set; }
     }
 }

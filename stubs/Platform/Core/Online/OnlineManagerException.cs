@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineManagerException : System.Exception
+    public class OnlineManagerException : Exception
     {
         public OnlineManagerException() { }
 
         public OnlineManagerException(string message) : base(message) { }
 
-        public OnlineManagerException(string message, System.Exception innerException) : base(message, innerException) { }
+        public OnlineManagerException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

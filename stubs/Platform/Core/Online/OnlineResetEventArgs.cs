@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineResetEventArgs : System.EventArgs
+    public class OnlineResetEventArgs : EventArgs
     {
-        public OnlineResetEventArgs(System.Guid applicationGuid, PELTELOR.ElreVia.Core.ResetOption option)
+        public OnlineResetEventArgs(Guid applicationGuid, ResetOption option)
         {
         }
     }

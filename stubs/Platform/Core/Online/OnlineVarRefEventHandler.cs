@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public delegate void OnlineVarRefEventHandler(PELTELOR.ElreVia.Core.Online.IOnlineVarRef onlineVarRef);
+    public delegate void OnlineVarRefEventHandler(IOnlineVarRef onlineVarRef);
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class PNIOReaderCallback
     {
-        public bool Invoke(PELTELOR.ElreVia.Core.Online.IServiceTagReader subnode, object service)
+        public bool Invoke(IServiceTagReader subnode, object service)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class PNIOWriterCallback
     {
-        public void Invoke(PELTELOR.ElreVia.Core.Online.IDataNodeWriter dnode, object etcservice)
+        public void Invoke(IDataNodeWriter dnode, object etcservice)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class RecipesOnlineException : System.Exception
+    public class RecipesOnlineException : Exception
     {
         public RecipesOnlineException() { }
 
         public RecipesOnlineException(string message) : base(message) { }
 
-        public RecipesOnlineException(string message, System.Exception innerException) : base(message, innerException) { }
+        public RecipesOnlineException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

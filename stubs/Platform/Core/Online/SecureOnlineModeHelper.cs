@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class SecureOnlineModeHelper
     {
-        public SecureOnlineModeHelper(int nProjectHandle, System.Guid gdApplication)
+        public SecureOnlineModeHelper(int nProjectHandle, Guid gdApplication)
         {
         }
         public bool PromptWriteRecipeIfNecessary(object name)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

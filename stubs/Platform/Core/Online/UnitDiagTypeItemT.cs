@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class UnitDiagTypeItemT
     {
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Online.UnitDiagTypeItemTRef> Ref { get; set; }
+        public IEnumerable<UnitDiagTypeItemTRef> Ref { get; set; }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class UnknownCommandException : System.Exception
+    public class UnknownCommandException : Exception
     {
         public UnknownCommandException() { }
 
         public UnknownCommandException(string message) : base(message) { }
 
-        public UnknownCommandException(string message, System.Exception innerException) : base(message, innerException) { }
+        public UnknownCommandException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

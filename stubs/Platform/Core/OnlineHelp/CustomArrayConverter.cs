@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.ComponentModel;
+
 namespace PELTELOR.ElreVia.Core.OnlineHelp
 {
-    public class CustomArrayConverter : System.ComponentModel.TypeConverter
+    public class CustomArrayConverter : TypeConverter
     {
         public CustomArrayConverter()
         {

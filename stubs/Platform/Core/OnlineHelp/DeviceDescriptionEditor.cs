@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing.Design;
+
 namespace PELTELOR.ElreVia.Core.OnlineHelp
 {
-    public class DeviceDescriptionEditor : System.Drawing.Design.UITypeEditor
+    public class DeviceDescriptionEditor : UITypeEditor
     {
         public DeviceDescriptionEditor()
         {

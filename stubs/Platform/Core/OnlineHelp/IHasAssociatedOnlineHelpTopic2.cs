@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.OnlineHelp
 {
-    public interface IHasAssociatedOnlineHelpTopic2 : PELTELOR.ElreVia.Core.OnlineHelp.IHasAssociatedOnlineHelpTopic
+    public interface IHasAssociatedOnlineHelpTopic2 : IHasAssociatedOnlineHelpTopic
     {
-        System.Collections.Generic.IEnumerable<string> GetOnlineHelpUrls();
+        IEnumerable<string> GetOnlineHelpUrls();
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.PlugIns;
+
 namespace PELTELOR.ElreVia.Core.OnlineHelp
 {
     public interface IVisualElemListNodeItemFactory
     {
-        PELTELOR.ElreVia.Core.PlugIns.IVisualElemListItem CreateVisualElemListItem();
+        IVisualElemListItem CreateVisualElemListItem();
 
-        PELTELOR.ElreVia.Core.IVisualElemListNode CreateVisualElemListNode();
+        IVisualElemListNode CreateVisualElemListNode();
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.OnlineHelp
 {
     public interface IVisualElemListProvider
     {
-        PELTELOR.ElreVia.Core.IVisualElemListNode[] VisualElemListNodes { get; }
+        IVisualElemListNode[] VisualElemListNodes { get; }
 
-        event System.EventHandler VisualElemListUpdate;
+        event EventHandler VisualElemListUpdate;
 
-        void ChangeSelection(PELTELOR.ElreVia.Core.IVisualElemListNode[] selNodes);
+        void ChangeSelection(IVisualElemListNode[] selNodes);
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+
 namespace PELTELOR.ElreVia.Core.OnlineHelp
 {
-    public delegate void PathChangedEventHandler(object sender, PELTELOR.ElreVia.PackageManagement.PathChangedEventArgs e);
+    public delegate void PathChangedEventHandler(object sender, PathChangedEventArgs e);
 }

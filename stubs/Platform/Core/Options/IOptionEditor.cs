@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Options
 {
     public interface IOptionEditor
     {
-        PELTELOR.ElreVia.Core.Options.OptionRoot OptionRoot { get; }
+        OptionRoot OptionRoot { get; }
     }
 }

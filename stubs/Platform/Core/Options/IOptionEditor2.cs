@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Options
 {
-    public interface IOptionEditor2 : PELTELOR.ElreVia.Core.Options.IOptionEditor
+    public interface IOptionEditor2 : IOptionEditor
     {
     }
 }

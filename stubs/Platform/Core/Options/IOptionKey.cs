@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Options
 {
     public interface IOptionKey
@@ -9,15 +11,15 @@ namespace PELTELOR.ElreVia.Core.Options
 
         string Name { get; }
 
-        PELTELOR.ElreVia.Core.Options.IOptionKey ParentKey { get; }
+        IOptionKey ParentKey { get; }
 
         object this[string stValue] { get; set; }
 
-        bool HasValue(string vIEW_INFO_TABLE, System.Type arg1);
+        bool HasValue(string vIEW_INFO_TABLE, Type arg1);
 
-        PELTELOR.ElreVia.Core.Options.IOptionKey CreateSubKey(string stProfile);
+        IOptionKey CreateSubKey(string stProfile);
 
-        PELTELOR.ElreVia.Core.Options.IOptionKey OpenSubKey(string stProfile);
+        IOptionKey OpenSubKey(string stProfile);
 
         bool HasSubKey(string stProfile);
 

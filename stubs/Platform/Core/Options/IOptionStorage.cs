@@ -1,14 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Options
 {
     public interface IOptionStorage
     {
-        event PELTELOR.ElreVia.Core.Options.OptionEventHandler OptionChanged;
+        event OptionEventHandler OptionChanged;
 
-        event PELTELOR.ElreVia.Core.Options.OptionEventHandler OptionCreated;
+        event OptionEventHandler OptionCreated;
 
-        PELTELOR.ElreVia.Core.Options.IOptionKey GetRootKey(PELTELOR.ElreVia.Core.Options.OptionRoot configuration);
+        IOptionKey GetRootKey(OptionRoot configuration);
 
-        void Save(PELTELOR.ElreVia.Core.Options.OptionRoot currentWorkspace, object stream);
+        void Save(OptionRoot currentWorkspace, object stream);
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Options
 {
-    public interface IOptionStorage2 : PELTELOR.ElreVia.Core.Options.IOptionStorage
+    public interface IOptionStorage2 : IOptionStorage
     {
-        PELTELOR.ElreVia.Core.Options.IOptionKey GetRootKey(PELTELOR.ElreVia.Core.Options.OptionRoot root);
+        IOptionKey GetRootKey(OptionRoot root);
 
-        PELTELOR.ElreVia.Core.Options.IOptionKey Load(System.IO.Stream stream);
+        IOptionKey Load(Stream stream);
 
         void Save(object project, object stream);
     }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Options
 {
-    public class OptionEventArgs : System.EventArgs
+    public class OptionEventArgs : EventArgs
     {
         public OptionEventArgs(object key, string stName)
         {
         }
-        public PELTELOR.ElreVia.Core.Options.IOptionKey OptionKey { get; set; }
+        public IOptionKey OptionKey { get; set; }
 
         public string Value { get; set; }
     }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Parameter
 {
     public class VendorDescriptionFile
     {
-        public static PELTELOR.ElreVia.Core.IVendorDescription LoadVendorDescription(System.IO.Stream stream)
+        public static IVendorDescription LoadVendorDescription(Stream stream)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

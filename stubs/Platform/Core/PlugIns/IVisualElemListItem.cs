@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.PlugIns
 {
     public interface IVisualElemListItem
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.Core.PlugIns
 
         object Name { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IPosition Position { get; }
+        IPosition Position { get; }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core.Printing
 {
     public interface IPrintContext
     {
-        System.Drawing.Rectangle ThisPageRect { get; set; }
+        Rectangle ThisPageRect { get; set; }
 
-        System.Drawing.Graphics Graphics { get; }
+        Graphics Graphics { get; }
 
-        System.Drawing.Rectangle FullPageRect { get; }
+        Rectangle FullPageRect { get; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Properties
 {
-    public interface ILibraryLoader11 : PELTELOR.ElreVia.Core.ILibraryLoader10
+    public interface ILibraryLoader11 : ILibraryLoader10
     {
-        PELTELOR.ElreVia.Core.ILibraryResolutionContext CreateResolutionContext();
+        ILibraryResolutionContext CreateResolutionContext();
     }
 }

@@ -1,21 +1,25 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Security.Cryptography.X509Certificates;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core.Security
 {
     public class CertSelectionDialog
     {
-        public CertSelectionDialog(System.Security.Cryptography.X509Certificates.X509Certificate2Collection existingCerts, PELTELOR.ElreVia.Core.Security.X509UseCase useCase)
+        public CertSelectionDialog(X509Certificate2Collection existingCerts, X509UseCase useCase)
         {
         }
-        public System.Security.Cryptography.X509Certificates.X509Certificate2Collection SelectedCertificates { get; set; }
+        public X509Certificate2Collection SelectedCertificates { get; set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.IWin32Window arg0)
+        public DialogResult ShowDialog(IWin32Window arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Windows.Forms.DialogResult ShowDialog()
+        public DialogResult ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.Core.Security
 {
-    public interface ISecurityManager2 : PELTELOR.ElreVia.Core.Security.ISecurityManager
+    public interface ISecurityManager2 : ISecurityManager
     {
-        PELTELOR.ElreVia.Core.IX509CertificateProvider X509CertificateProvider { get; }
+        IX509CertificateProvider X509CertificateProvider { get; }
 
-        PELTELOR.ElreVia.Core.IX509UIProvider X509UIProvider { get; }
+        IX509UIProvider X509UIProvider { get; }
 
-        PELTELOR.ElreVia.Core.Security.IX509CurrentUser CurrentUser { get; set; }
+        IX509CurrentUser CurrentUser { get; set; }
 
-        PELTELOR.ElreVia.Core.Security.ITlsCommunicationValidator GetTlsCommunicationValidator(string stNodeName, PELTELOR.ElreVia.Core.Device.IDeviceIdentification ident, System.Guid objectGuid);
+        ITlsCommunicationValidator GetTlsCommunicationValidator(string stNodeName, IDeviceIdentification ident, Guid objectGuid);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Security
 {
-    public interface ISecurityManager3 : PELTELOR.ElreVia.Core.Security.ISecurityManager2
+    public interface ISecurityManager3 : ISecurityManager2
     {
     }
 }

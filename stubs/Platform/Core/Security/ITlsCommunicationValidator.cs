@@ -1,16 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.Core.Security
 {
     public interface ITlsCommunicationValidator
     {
-        bool IsTlsCommunicationEnforced(string stChannelString, PELTELOR.ElreVia.Core.Device.IDeviceIdentification devident, System.Guid guidDeviceObject);
+        bool IsTlsCommunicationEnforced(string stChannelString, IDeviceIdentification devident, Guid guidDeviceObject);
 
-        System.Security.Cryptography.X509Certificates.X509Certificate SelectCertForClientAuthentication(string stServerName, System.Security.Cryptography.X509Certificates.X509CertificateCollection localCertificates, System.Security.Cryptography.X509Certificates.X509Certificate remoteCertificate, string[] acceptableIssuers);
+        X509Certificate SelectCertForClientAuthentication(string stServerName, X509CertificateCollection localCertificates, X509Certificate remoteCertificate, string[] acceptableIssuers);
 
-        bool ValidateServerCert(string stNodeName, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors);
+        bool ValidateServerCert(string stNodeName, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors);
 
-        void CheckTlsStream(string stNodeName, System.Net.Security.SslStream sslStream);
+        void CheckTlsStream(string stNodeName, SslStream sslStream);
 
-        PELTELOR.ElreVia.Core.Device.ValidationSupport CheckValidationSupport(string stNodeName, PELTELOR.ElreVia.Core.Device.IDeviceIdentification ident, System.Guid objectGuid);
+        ValidationSupport CheckValidationSupport(string stNodeName, IDeviceIdentification ident, Guid objectGuid);
     }
 }

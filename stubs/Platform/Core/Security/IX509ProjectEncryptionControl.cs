@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core.Security
 {
     public interface IX509ProjectEncryptionControl
     {
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
-        bool Save(ref string stMessage, ref System.Windows.Forms.Control failedControl);
+        bool Save(ref string stMessage, ref Control failedControl);
 
         void Initialize(int handle);
     }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Security.Cryptography.X509Certificates;
+
 namespace PELTELOR.ElreVia.Core.Security
 {
     public interface IX509UIService
     {
-        void DisplayCertificateDetails(System.Security.Cryptography.X509Certificates.X509Certificate2 certificate, System.IntPtr handle);
-        System.Security.Cryptography.X509Certificates.X509Certificate2Collection DisplayAndSelectCertificates(PELTELOR.ElreVia.Core.Security.X509UseCase applicationDownload, System.Security.Cryptography.X509Certificates.X509Certificate2Collection currentSigner, int projectHandle, System.Guid objectGuid, object arg4);
+        void DisplayCertificateDetails(X509Certificate2 certificate, IntPtr handle);
+        X509Certificate2Collection DisplayAndSelectCertificates(X509UseCase applicationDownload, X509Certificate2Collection currentSigner, int projectHandle, Guid objectGuid, object arg4);
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Security
 {
-    public class TlsCommunicationException : System.Exception
+    public class TlsCommunicationException : Exception
     {
         public TlsCommunicationException() { }
 
         public TlsCommunicationException(string message) : base(message) { }
 
-        public TlsCommunicationException(string message, System.Exception innerException) : base(message, innerException) { }
+        public TlsCommunicationException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

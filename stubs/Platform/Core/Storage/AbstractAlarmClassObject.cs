@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Storage
 {
     public class AbstractAlarmClassObject
@@ -7,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.Storage
 
         public void RemoveNotificationActionAt(int arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

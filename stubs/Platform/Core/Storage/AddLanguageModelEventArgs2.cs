@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Storage
 {
     public class AddLanguageModelEventArgs2
     {
-        public PELTELOR.ElreVia.Core.Storage.IStructuredLanguageModelList StructuredLanguageModelList { get; set; }
+        public IStructuredLanguageModelList StructuredLanguageModelList { get; set; }
 
         public object LanguageModelBuilder { get; set; }
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Storage
 {
     public interface IStructuredLanguageModelList
     {
-        void Add(PELTELOR.ElreVia.Core.LanguageModel.ILanguageModel result);
+        void Add(ILanguageModel result);
     }
 }

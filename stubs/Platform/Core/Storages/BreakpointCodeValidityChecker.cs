@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Storages
 {
     public class BreakpointCodeValidityChecker
     {
-        public BreakpointCodeValidityChecker(PELTELOR.ElreVia.Core.LanguageModel.ICompileContext cc, PELTELOR.ElreVia.Core.LanguageModel.IScope scope, PELTELOR.ElreVia.Core.LanguageModel.IStatement stBody)
+        public BreakpointCodeValidityChecker(ICompileContext cc, IScope scope, IStatement stBody)
         {
         }
         public bool CheckForUnsupportedLangElements(out string[] notSupportedLangElements)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

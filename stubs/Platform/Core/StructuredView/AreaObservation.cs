@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.StructuredView
 {
     public class AreaObservation
@@ -29,57 +33,57 @@ namespace PELTELOR.ElreVia.Core.StructuredView
 
         public object GetUpperBoundComparisonOperator(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetUpperLimitHysteresisExpression(string stExpression, object arg1, string stHysteresis, string stUpperBound, object stUpperBound4)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public object GetLowerBoundComparisonOperator(bool arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetLowerLimitHysteresisExpression(string stExpression, object arg1, string stHysteresis, string stLowerBound, object stLowerBound4)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetHysteresisExpressionPragma(string stMessageGuidPragma, object tablePosition)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetUpperBoundExpressionPragma(string stMessageGuidPragma, object tablePosition)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetLowerBoundExpressionPragma(string stMessageGuidPragma, object tablePosition)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetExpressionPragma(string stMessageGuidPragma, object tablePosition)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void CheckIncompleteConfiguration()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public string GetAlarmCondition(string stMessageGuidPragma, object tablePosition)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void AddSearchableTextBlock(System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.SearchableTextBlock> lstSearchableTextBlocks, object stHysteresis, object outOfAreaObservationHysteresis, object tablePosition)
+        public void AddSearchableTextBlock(List<SearchableTextBlock> lstSearchableTextBlocks, object stHysteresis, object outOfAreaObservationHysteresis, object tablePosition)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.TargetSettings
 {
-    public interface ILanguageModel2 : PELTELOR.ElreVia.Core.LanguageModel.ILanguageModel
+    public interface ILanguageModel2 : ILanguageModel
     {
-        void AddStaticMemorySegment(System.Guid appGuid, int offset, int size);
+        void AddStaticMemorySegment(Guid appGuid, int offset, int size);
     }
 }

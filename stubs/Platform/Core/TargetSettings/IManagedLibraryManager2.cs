@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.ProjectInfoObject;
+
 namespace PELTELOR.ElreVia.Core.TargetSettings
 {
-    public interface IManagedLibraryManager2 : PELTELOR.ElreVia.LibManObject.IManagedLibraryManager
+    public interface IManagedLibraryManager2 : IManagedLibraryManager
     {
-        PELTELOR.ElreVia.ProjectInfoObject.ILibraryCategory GetLibraryCategory(System.Guid parentCategoryId);
+        ILibraryCategory GetLibraryCategory(Guid parentCategoryId);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.TargetSettings
 {
-    public interface IParser4 : PELTELOR.ElreVia.Core.LanguageModel.IParser3
+    public interface IParser4 : IParser3
     {
-        PELTELOR.ElreVia.Core.LanguageModel.IExpression ParseExpression();
+        IExpression ParseExpression();
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.TargetSettings
 {
     public interface IRegisteredTargetSetting
@@ -7,10 +8,10 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 
         object DefaultValue { get; }
 
-        bool GetBoolValue(PELTELOR.ElreVia.Core.TargetSettings.ITargetSettings targetSettings);
+        bool GetBoolValue(ITargetSettings targetSettings);
 
-        int GetIntValue(PELTELOR.ElreVia.Core.TargetSettings.ITargetSettings targetSettings);
+        int GetIntValue(ITargetSettings targetSettings);
 
-        string GetStringValue(PELTELOR.ElreVia.Core.TargetSettings.ITargetSettings targetSettings);
+        string GetStringValue(ITargetSettings targetSettings);
     }
 }

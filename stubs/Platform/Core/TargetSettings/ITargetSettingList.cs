@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.TargetSettings
 {
-    public interface ITargetSettingList : System.Collections.Generic.IEnumerable<object>
+    public interface ITargetSettingList : IEnumerable<object>
     {
     }
 }

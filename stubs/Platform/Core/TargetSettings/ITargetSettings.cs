@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.TargetSettings
 {
     public interface ITargetSettings
     {
-        PELTELOR.ElreVia.Core.ITargetSectionList Sections { get; }
+        ITargetSectionList Sections { get; }
 
         string GetStringValue(string key, string empty);
 

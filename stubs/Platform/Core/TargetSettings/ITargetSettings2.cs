@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.TargetSettings
 {
-    public interface ITargetSettings2 : PELTELOR.ElreVia.Core.TargetSettings.ITargetSettings
+    public interface ITargetSettings2 : ITargetSettings
     {
         bool HasSetting(object path);
     }

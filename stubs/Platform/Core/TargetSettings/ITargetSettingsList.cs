@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Device;
+
 namespace PELTELOR.ElreVia.Core.TargetSettings
 {
     public interface ITargetSettingsList
     {
-        PELTELOR.ElreVia.Core.TargetSettings.ITargetSettings GetTargetSettingsById(PELTELOR.ElreVia.Core.Device.IDeviceIdentification pBiggest);
+        ITargetSettings GetTargetSettingsById(IDeviceIdentification pBiggest);
     }
 }

@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.TargetSettings
 {
     public interface ITargetSettingsProvider
     {
-        PELTELOR.ElreVia.Core.TargetSettings.IRegisteredTargetSetting GetSetting(string tRG_ATOMIC_READ_WRITE_64BIT);
+        IRegisteredTargetSetting GetSetting(string tRG_ATOMIC_READ_WRITE_64BIT);
 
-        PELTELOR.ElreVia.Core.TargetSettings.IRegisteredTargetSetting GetSetting(string path, object ovrDefaultValue);
+        IRegisteredTargetSetting GetSetting(string path, object ovrDefaultValue);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.TargetSettings
 {
-    public interface ITargetSettingsProvider2 : PELTELOR.ElreVia.Core.TargetSettings.ITargetSettingsProvider
+    public interface ITargetSettingsProvider2 : ITargetSettingsProvider
     {
     }
 }

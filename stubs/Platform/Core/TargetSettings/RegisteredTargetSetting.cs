@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.TargetSettings
 {
     public class RegisteredTargetSetting
@@ -11,7 +13,7 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 
         public object Duplicate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public class CallTreeView
@@ -7,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.Views
 
         public void ShowCallTree(object variableString)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

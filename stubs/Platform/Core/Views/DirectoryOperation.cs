@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Globalization;
+using System.IO;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public class DirectoryOperation
@@ -7,87 +11,87 @@ namespace PELTELOR.ElreVia.Core.Views
 
         public static void DeleteFileSync(string targetFile)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string CreateLocalizedFilesDirectory(string id)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string CopyLocalizedFile(object key, string id, string value)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static string GetRelativePath(object baseDirectory, string id)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void MoveDirectory(string stOldIdDirectory, string stNewIdDirectory)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void DeleteUnusedLocalizedFilesDirectories(object arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void DeleteCultureFiles(object arg0, System.Globalization.CultureInfo culture, object localizedFilesPath)
+        public static void DeleteCultureFiles(object arg0, CultureInfo culture, object localizedFilesPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static void CopyAll(System.IO.DirectoryInfo directory, System.IO.DirectoryInfo arg1)
+        public static void CopyAll(DirectoryInfo directory, DirectoryInfo arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void CopyFolder(string stSource, string stDestination)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void FileCopy(string stRevisionsFile, string stRelativeFilePath, bool arg2)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void CreateDirectory(string stVersionPath)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void FileCopy(string stOriginFilename, string stNewDirectory)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void DeleteDirectorySync(string stParentFolderPath, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void DeleteEmptyDirectories(object baseDirectory)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static bool IsDirectory(string filename)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static bool DeleteDirectoryIfEmpty(string stDeletableDir)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public static void DeleteDirectorySync(string stDeletableDir)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

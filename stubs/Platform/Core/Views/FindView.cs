@@ -1,15 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using PELTELOR.ElreVia.FindReplace;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public class FindView : PELTELOR.ElreVia.Core.Views.ReplaceView
+    public class FindView : ReplaceView
     {
-        public PELTELOR.ElreVia.FindReplace.ISearchFilter Filter { get; set; }
+        public ISearchFilter Filter { get; set; }
 
         public string FindWhat { get; set; }
 
-        public void UpdateSettings(string stFindWhat, PELTELOR.ElreVia.FindReplace.ISearchFilter filter, System.Drawing.Rectangle floatingRectangle)
+        public void UpdateSettings(string stFindWhat, ISearchFilter filter, Rectangle floatingRectangle)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

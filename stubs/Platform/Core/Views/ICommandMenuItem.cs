@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public interface ICommandMenuItem
     {
-        System.Guid CommandGuid { get; }
+        Guid CommandGuid { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface ICommandToolbarItem : PELTELOR.ElreVia.Core.IToolbarItemBase
+    public interface ICommandToolbarItem : IToolbarItemBase
     {
-        System.Guid CommandGuid { get; }
+        Guid CommandGuid { get; }
     }
 }

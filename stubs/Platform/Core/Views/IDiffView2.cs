@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IDiffView2 : PELTELOR.ElreVia.Core.IDiffView
+    public interface IDiffView2 : IDiffView
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IDiffView3 : PELTELOR.ElreVia.Core.Views.IDiffView2
+    public interface IDiffView3 : IDiffView2
     {
     }
 }

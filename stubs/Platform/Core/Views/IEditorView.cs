@@ -1,21 +1,25 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IEditorView : PELTELOR.ElreVia.Core.Views.IView
+    public interface IEditorView : IView
     {
-        PELTELOR.ElreVia.Core.Objects.IEditor Editor { get; }
+        IEditor Editor { get; }
 
-        System.Windows.Forms.Control[] Panes { get; }
+        Control[] Panes { get; }
 
         string Caption { get; }
 
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
         void Select(long lPosition, int nLength);
 
-        void ExecuteStandardCommand(System.Guid commandGuid);
+        void ExecuteStandardCommand(Guid commandGuid);
 
-        bool CanExecuteStandardCommand(System.Guid commandGuid);
+        bool CanExecuteStandardCommand(Guid commandGuid);
 
         void GetSelection(out long pos, out int nLength);
 

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IEditorViewFactory
     {
-        System.Drawing.Icon SmallIcon { get; }
+        Icon SmallIcon { get; }
 
-        bool AcceptsObjectType(System.Type objectType, System.Type[] embeddedObjectTypes);
+        bool AcceptsObjectType(Type objectType, Type[] embeddedObjectTypes);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IExternalEditorViewFactory
     {
-        void Create(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos);
+        void Create(IMetaObjectStub mos);
     }
 }

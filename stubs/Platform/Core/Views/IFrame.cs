@@ -1,42 +1,48 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IFrame : PELTELOR.ElreVia.Core.IEditorFrame
+    public interface IFrame : IEditorFrame
     {
-        PELTELOR.ElreVia.Core.Views.ReplaceView ActiveView { get; set; }
+        ReplaceView ActiveView { get; set; }
 
-        PELTELOR.ElreVia.Core.Views.IEditorView EditorViewInFront { get; }
+        IEditorView EditorViewInFront { get; }
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Views.ViewCancelEventArgs> ViewOpening;
+        event EventHandler<ViewCancelEventArgs> ViewOpening;
 
-        PELTELOR.ElreVia.Core.Views.IView OpenView(object typeGuid, object arg1);
+        IView OpenView(object typeGuid, object arg1);
 
-        void CloseView(PELTELOR.ElreVia.Core.Views.IView view);
+        void CloseView(IView view);
 
-        PELTELOR.ElreVia.Core.Views.IView[] GetViews(object typeGuid);
-        PELTELOR.ElreVia.Core.Views.IViewFactoryManager ViewFactoryManager { get; }
+        IView[] GetViews(object typeGuid);
+        IViewFactoryManager ViewFactoryManager { get; }
 
-        System.Windows.Forms.IWin32Window Form { get; }
+        IWin32Window Form { get; }
 
-        PELTELOR.ElreVia.Core.IMessageService MessageService { get; }
+        IMessageService MessageService { get; }
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Views.ViewEventArgs> ViewClosed;
+        event EventHandler<ViewEventArgs> ViewClosed;
 
-        event System.EventHandler<PELTELOR.ElreVia.Core.Views.ViewEventArgs> ViewOpened;
+        event EventHandler<ViewEventArgs> ViewOpened;
 
-        void DisplayContextMenu(System.Guid empty, System.Guid[] arg1, object contextMenuCallback, object textArea, System.Drawing.Point point);
+        void DisplayContextMenu(Guid empty, Guid[] arg1, object contextMenuCallback, object textArea, Point point);
 
-        PELTELOR.ElreVia.Core.Views.IEditorView OpenEditorView(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos, System.Guid fact, object arg2);
+        IEditorView OpenEditorView(IMetaObjectStub mos, Guid fact, object arg2);
 
-        PELTELOR.ElreVia.Core.Views.IEditorView[] GetEditorViews();
+        IEditorView[] GetEditorViews();
 
-        System.Drawing.Icon GetIconForObject(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub signature, bool arg1);
+        System.Drawing.Icon GetIconForObject(IMetaObjectStub signature, bool arg1);
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Views.IView> GetViews();
+        IEnumerable<IView> GetViews();
 
-        PELTELOR.ElreVia.Core.Views.IView OpenView(System.Guid gUID_MESSAGEVIEWFACTORY, object arg1, bool arg2);
+        IView OpenView(Guid gUID_MESSAGEVIEWFACTORY, object arg1, bool arg2);
 
-        void UpdateCaption(PELTELOR.ElreVia.Core.Views.IView2 arg0);
+        void UpdateCaption(IView2 arg0);
         object GetCommonIcon(string arg0);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IFrame3 : PELTELOR.ElreVia.Core.IFrame2
+    public interface IFrame3 : IFrame2
     {
     }
 }

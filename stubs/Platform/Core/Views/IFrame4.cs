@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IFrame4 : PELTELOR.ElreVia.Core.Views.IFrame3
+    public interface IFrame4 : IFrame3
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.Views.ViewCancelEventArgs> ViewClosing;
+        event EventHandler<ViewCancelEventArgs> ViewClosing;
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IFrame6 : PELTELOR.ElreVia.Core.IFrame5
+    public interface IFrame6 : IFrame5
     {
     }
 }

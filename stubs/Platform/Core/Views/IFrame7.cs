@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IFrame7 : PELTELOR.ElreVia.Core.Views.IFrame6
+    public interface IFrame7 : IFrame6
     {
-        PELTELOR.ElreVia.Core.IFrameConfiguration Configuration { get; }
+        IFrameConfiguration Configuration { get; }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IFrame8 : PELTELOR.ElreVia.Core.Views.IFrame7
+    public interface IFrame8 : IFrame7
     {
-        event System.EventHandler ActiveViewChanged;
+        event EventHandler ActiveViewChanged;
         void RaiseActiveViewChanged();
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.WorkspaceObject;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IFrame9 : PELTELOR.ElreVia.Core.Views.IFrame8
+    public interface IFrame9 : IFrame8
     {
-        PELTELOR.ElreVia.WorkspaceObject.IPerspectiveManager PerspectiveMgr { get; }
+        IPerspectiveManager PerspectiveMgr { get; }
 
-        PELTELOR.ElreVia.Core.Views.ViewVisibility GetVisibility(PELTELOR.ElreVia.Core.Views.IView view);
-        void FlashView(PELTELOR.ElreVia.Core.Views.IView messageViewToFlash);
+        ViewVisibility GetVisibility(IView view);
+        void FlashView(IView messageViewToFlash);
     }
 }

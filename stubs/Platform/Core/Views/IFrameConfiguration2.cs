@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IFrameConfiguration2 : PELTELOR.ElreVia.Core.IFrameConfiguration
+    public interface IFrameConfiguration2 : IFrameConfiguration
     {
         string GetMenuConfigurationFilePath(string profile, object currentCallDataValue);
 

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IModalEditorViewFactory
     {
-        PELTELOR.ElreVia.Core.Views.IModalEditorView Create();
+        IModalEditorView Create();
     }
 }

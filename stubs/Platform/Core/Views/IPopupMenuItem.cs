@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using System.Globalization;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IPopupMenuItem : PELTELOR.ElreVia.Core.Views.IMenuItemBase
+    public interface IPopupMenuItem : IMenuItemBase
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Views.IMenuItemBase> Items { get; }
+        IList<IMenuItemBase> Items { get; }
 
-        System.Collections.Generic.IDictionary<System.Globalization.CultureInfo, string> LocalizedNames { get; }
+        IDictionary<CultureInfo, string> LocalizedNames { get; }
 
         string DefaultName { get; }
 
-        string GetLocalizedText(System.Globalization.CultureInfo culture, bool arg1);
+        string GetLocalizedText(CultureInfo culture, bool arg1);
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IToolbar
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.IToolbarItemBase> Items { get; }
+        IList<IToolbarItemBase> Items { get; }
 
         object LocalizedNames { get; }
     }

@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IToolbarConfiguration
     {
-        System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Views.IToolbar> Toolbars { get; }
+        IList<IToolbar> Toolbars { get; }
 
-        PELTELOR.ElreVia.Core.Views.IToolbar FindToolbar(object arg0, string text);
+        IToolbar FindToolbar(object arg0, string text);
 
-        PELTELOR.ElreVia.Core.Views.IToolbar CreateToolbar(string neutralString);
+        IToolbar CreateToolbar(string neutralString);
 
-        PELTELOR.ElreVia.Core.ISeparatorToolbarItem CreateSeparatorToolbarItem();
+        ISeparatorToolbarItem CreateSeparatorToolbarItem();
 
-        PELTELOR.ElreVia.Core.Views.ICommandToolbarItem CreateCommandToolbarItem(System.Guid commandGuid);
+        ICommandToolbarItem CreateCommandToolbarItem(Guid commandGuid);
 
-        object FindCommandToolbarItem(System.Guid commandGuid);
+        object FindCommandToolbarItem(Guid commandGuid);
     }
 }

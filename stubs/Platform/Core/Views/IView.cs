@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IView
     {
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
-        void ExecuteStandardCommand(System.Guid gd);
+        void ExecuteStandardCommand(Guid gd);
 
-        bool CanExecuteStandardCommand(System.Guid gd);
+        bool CanExecuteStandardCommand(Guid gd);
     }
 }

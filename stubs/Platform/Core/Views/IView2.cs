@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IView2 : PELTELOR.ElreVia.Core.Views.IView
+    public interface IView2 : IView
     {
     }
 }

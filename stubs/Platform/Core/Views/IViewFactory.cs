@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IViewFactory
     {
-        PELTELOR.ElreVia.Core.Views.IView Create();
+        IView Create();
     }
 }

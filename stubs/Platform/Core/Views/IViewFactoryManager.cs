@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IViewFactoryManager
     {
-        PELTELOR.ElreVia.Core.Views.IViewFactory GetViewFactory(System.Guid factoryGuid);
+        IViewFactory GetViewFactory(Guid factoryGuid);
 
-        PELTELOR.ElreVia.Core.Views.IEditorViewFactory GetEditorViewFactory(System.Guid factoryGuid);
+        IEditorViewFactory GetEditorViewFactory(Guid factoryGuid);
 
-        System.Guid GetDefaultEditorViewFactory(System.Type objectType, System.Type[] embeddedObjectTypes);
-        System.Guid[] GetEditorViewFactories(System.Type type, System.Type[] embeddedTypes);
+        Guid GetDefaultEditorViewFactory(Type objectType, Type[] embeddedObjectTypes);
+        Guid[] GetEditorViewFactories(Type type, Type[] embeddedTypes);
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IViewInfo
     {
-        System.Guid FactoryGuid { get; }
+        Guid FactoryGuid { get; }
 
         object InstanceData { get; }
     }

@@ -1,14 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IVisualElemListEditor
     {
-        System.Windows.Forms.Control Control { get; }
+        Control Control { get; }
 
-        void Initialize(PELTELOR.ElreVia.Core.IVisualEditor arg0, PELTELOR.ElreVia.Core.OnlineHelp.IVisualElemListProvider arg1);
+        void Initialize(IVisualEditor arg0, IVisualElemListProvider arg1);
 
-        void ExecuteStandardCommand(System.Guid gd);
+        void ExecuteStandardCommand(Guid gd);
 
-        bool CanExecuteStandardCommand(System.Guid gd);
+        bool CanExecuteStandardCommand(Guid gd);
     }
 }

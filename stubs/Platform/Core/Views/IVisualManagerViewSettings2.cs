@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IVisualManagerViewSettings2 : PELTELOR.ElreVia.Core.IVisualManagerViewSettings
+    public interface IVisualManagerViewSettings2 : IVisualManagerViewSettings
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IVisualManagerViewSettings3 : PELTELOR.ElreVia.Core.Views.IVisualManagerViewSettings2
+    public interface IVisualManagerViewSettings3 : IVisualManagerViewSettings2
     {
     }
 }

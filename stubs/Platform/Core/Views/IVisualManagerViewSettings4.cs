@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IVisualManagerViewSettings4 : PELTELOR.ElreVia.Core.Views.IVisualManagerViewSettings3
+    public interface IVisualManagerViewSettings4 : IVisualManagerViewSettings3
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IVisualManagerViewSettings5 : PELTELOR.ElreVia.Core.Views.IVisualManagerViewSettings4
+    public interface IVisualManagerViewSettings5 : IVisualManagerViewSettings4
     {
         string VisualizationStyle { get; set; }
     }

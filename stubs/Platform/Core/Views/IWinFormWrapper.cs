@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IWinFormWrapper : System.Windows.Forms.IWin32Window
+    public interface IWinFormWrapper : IWin32Window
     {
         bool InvokeRequired { get; }
 
-        System.IntPtr Handle { get; }
+        IntPtr Handle { get; }
 
-        System.Windows.Forms.Cursor Cursor { get; set; }
+        Cursor Cursor { get; set; }
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public delegate void ModalViewCancelEventHandler(object sender, System.EventArgs e);
+    public delegate void ModalViewCancelEventHandler(object sender, EventArgs e);
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public class ProjectDiffView
@@ -12,9 +14,9 @@ namespace PELTELOR.ElreVia.Core.Views
 
         public bool CanForwardToObject { get; set; }
 
-        public event System.EventHandler TreeDoubleClick;
+        public event EventHandler TreeDoubleClick;
 
-        public System.Guid SelectedObjectGuid { get; set; }
+        public Guid SelectedObjectGuid { get; set; }
 
         public int ChangesCount { get; set; }
 
@@ -24,14 +26,14 @@ namespace PELTELOR.ElreVia.Core.Views
 
         public bool ExplicitNodeExpand { get; set; }
 
-        public bool GetForwardToObjectTarget(out int nLeftProjectHandle, out System.Guid leftObjectGuid, out int nRightProjectHandle, out System.Guid rightObjectGuid, out object acceptState)
+        public bool GetForwardToObjectTarget(out int nLeftProjectHandle, out Guid leftObjectGuid, out int nRightProjectHandle, out Guid rightObjectGuid, out object acceptState)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(PELTELOR.ElreVia.Core.ICompareProject leftProject, PELTELOR.ElreVia.Core.ICompareProject rightProject, bool bIgnoreWhitespace, bool bIgnoreComments, bool bIgnoreProperties)
+        public void Initialize(ICompareProject leftProject, ICompareProject rightProject, bool bIgnoreWhitespace, bool bIgnoreComments, bool bIgnoreProperties)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

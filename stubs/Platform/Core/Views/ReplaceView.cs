@@ -1,14 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.FindReplace;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public class ReplaceView
     {
         public string FindWhat { get; set; }
 
-        public void UpdateSettings(string stFindWhat, PELTELOR.ElreVia.FindReplace.ISearchFilter filter, System.Drawing.Rectangle floatingRectangle)
+        public void UpdateSettings(string stFindWhat, ISearchFilter filter, Rectangle floatingRectangle)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
-        public System.Windows.Forms.Control Control { get; set; }
+        public Control Control { get; set; }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.ToolBox;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public class ViewEventArgs : System.EventArgs
+    public class ViewEventArgs : EventArgs
     {
-        public PELTELOR.ElreVia.ToolBox.IToolBoxView View { get; set; }
+        public IToolBoxView View { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public delegate void ViewEventHandler(object sender, PELTELOR.ElreVia.Core.Views.ViewEventArgs e);
+    public delegate void ViewEventHandler(object sender, ViewEventArgs e);
 }

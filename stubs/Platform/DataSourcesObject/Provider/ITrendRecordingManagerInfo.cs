@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DataSourcesObject.Provider
 {
     public interface ITrendRecordingManagerInfo
     {
         string Application { get; }
 
-        PELTELOR.ElreVia.DataSourcesObject.ITrendRecordingInfo[] GetTrendRecordings();
+        ITrendRecordingInfo[] GetTrendRecordings();
     }
 }

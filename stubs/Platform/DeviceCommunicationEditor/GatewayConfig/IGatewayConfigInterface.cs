@@ -1,17 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig
 {
     public interface IGatewayConfigInterface
     {
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Controls.Controls.GatewayOnlineConfigSetting> InterfaceSettingsOnline { get; }
+        IEnumerable<GatewayOnlineConfigSetting> InterfaceSettingsOnline { get; }
 
-        System.Guid AssociatedDriverGuid { get; }
+        Guid AssociatedDriverGuid { get; }
 
-        PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig.GatewayConfigInterfaceType InterfaceType { get; }
+        GatewayConfigInterfaceType InterfaceType { get; }
 
         string HumanReadableName { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Controls.Controls.GatewayDefaultConfigSetting> InterfaceSettingsAvailable { get; }
+        IEnumerable<GatewayDefaultConfigSetting> InterfaceSettingsAvailable { get; }
 
         void UpdateGlobalValue(object configString, string stSetting);
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
 {
-    public interface IFdtAdditionalControl2 : PELTELOR.ElreVia.DeviceEditorCANbus.Controls.IFdtAdditionalControl
+    public interface IFdtAdditionalControl2 : IFdtAdditionalControl
     {
     }
 }

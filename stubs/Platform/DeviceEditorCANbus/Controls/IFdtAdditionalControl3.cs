@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
 {
-    public interface IFdtAdditionalControl3 : PELTELOR.ElreVia.DeviceEditorCANbus.Controls.IFdtAdditionalControl2
+    public interface IFdtAdditionalControl3 : IFdtAdditionalControl2
     {
     }
 }

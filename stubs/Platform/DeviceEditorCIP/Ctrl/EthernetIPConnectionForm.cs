@@ -1,4 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.DeviceEditorCIP.Ctrl
 {
     public class EthernetIPConnectionForm
@@ -10,17 +15,17 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Ctrl
 
         public object GetForm()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public System.Windows.Forms.DialogResult ShowDialog()
+        public DialogResult ShowDialog()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void SetForm(object itemData, PELTELOR.ElreVia.DeviceEditor.CIPTargetEditorBase editor, System.Collections.Generic.List<object> eIPconnections)
+        public void SetForm(object itemData, CIPTargetEditorBase editor, List<object> eIPconnections)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.DeviceEditorCIP.Ctrl
 {
-    public class ExtendedComboBox : System.Windows.Forms.Control
+    public class ExtendedComboBox : Control
     {
         public ExtendedComboBox()
         {
         }
         public string SelectedItem { get; set; }
 
-        public PELTELOR.ElreVia.DeviceEditorCIP.Ctrl.IItems Items { get; set; }
+        public IItems Items { get; set; }
 
         public int SelectedIndex { get; set; }
 
@@ -16,12 +19,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Ctrl
 
         public bool ReadOnly { get; set; }
 
-        public event System.EventHandler SelectedIndexChanged;
+        public event EventHandler SelectedIndexChanged;
 
         public string Name { get; set; }
 
         public bool FormattingEnabled { get; set; }
 
-        public System.Windows.Forms.ComboBoxStyle DropDownStyle { get; set; }
+        public ComboBoxStyle DropDownStyle { get; set; }
     }
 }

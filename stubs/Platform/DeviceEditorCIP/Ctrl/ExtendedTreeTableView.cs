@@ -1,12 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.DeviceEditorCIP.Ctrl
 {
-    public class ExtendedTreeTableView : PELTELOR.ElreVia.Controls.Controls.TreeTableView
+    public class ExtendedTreeTableView : TreeTableView
     {
         public ExtendedTreeTableView()
         {
         }
-        public event System.EventHandler SelectionChanged;
+        public event EventHandler SelectionChanged;
 
         public bool ToggleOnDblClk { get; set; }
 
@@ -30,7 +36,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Ctrl
 
         public bool MultiSelect { get; set; }
 
-        public PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel Model { get; set; }
+        public AbstractTreeTableModel Model { get; set; }
 
         public bool KeepColumnWidthsAdjusted { get; set; }
 
@@ -40,7 +46,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Ctrl
 
         public bool HideSelection { get; set; }
 
-        public System.Windows.Forms.ColumnHeaderStyle HeaderStyle { get; set; }
+        public ColumnHeaderStyle HeaderStyle { get; set; }
 
         public bool GridLines { get; set; }
 
@@ -48,9 +54,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Ctrl
 
         public bool DoNotShrinkColumnsAutomatically { get; set; }
 
-        public System.Windows.Forms.BorderStyle BorderStyle { get; set; }
+        public BorderStyle BorderStyle { get; set; }
 
-        public System.Drawing.Color BackColor { get; set; }
+        public Color BackColor { get; set; }
 
         public bool AutoRestoreSelection { get; set; }
 
@@ -58,59 +64,59 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Ctrl
 
         public bool Enabled { get; set; }
 
-        public System.Collections.Generic.IList<PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode> Nodes { get; set; }
+        public IList<TreeTableViewNode> Nodes { get; set; }
 
-        public System.Collections.Generic.IList<object> SelectedNodes { get; set; }
+        public IList<object> SelectedNodes { get; set; }
 
         public int VisibleRowCount { get; set; }
 
-        public System.Collections.Generic.IList<object> Columns { get; set; }
+        public IList<object> Columns { get; set; }
 
-        public PELTELOR.ElreVia.DeviceEditorCIP.Ctrl.ITopNode TopNode { get; set; }
+        public ITopNode TopNode { get; set; }
 
-        public event System.EventHandler Leave;
+        public event EventHandler Leave;
 
-        public event PELTELOR.ElreVia.Controls.Controls.TreeTableViewEditEventHandler AfterEditAccepted;
+        public event TreeTableViewEditEventHandler AfterEditAccepted;
 
-        public event System.Windows.Forms.KeyEventHandler KeyUp;
+        public event KeyEventHandler KeyUp;
 
-        public event System.Windows.Forms.KeyPressEventHandler KeyPress;
+        public event KeyPressEventHandler KeyPress;
 
-        public event System.EventHandler DoubleClick;
+        public event EventHandler DoubleClick;
 
-        public PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode GetViewNode(PELTELOR.ElreVia.Controls.Controls.ITreeTableNode node)
+        public TreeTableViewNode GetViewNode(ITreeTableNode node)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.Controls.Controls.ITreeTableNode GetModelNode(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode viewNode)
+        public ITreeTableNode GetModelNode(TreeTableViewNode viewNode)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void EndUpdate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void BeginUpdate()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void FitToControl(bool arg0, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void AdjustColumnWidth(int n, bool arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
         public void ExpandAll()
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

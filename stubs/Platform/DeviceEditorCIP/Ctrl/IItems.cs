@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceEditorCIP.Ctrl
 {
     public interface IItems
@@ -15,6 +17,6 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Ctrl
 
         bool Contains(string inputObject);
 
-        object AddButton(object showNextCollisionText, System.EventHandler onAutoRoutingContextMenuClickShowNextCollision);
+        object AddButton(object showNextCollisionText, EventHandler onAutoRoutingContextMenuClickShowNextCollision);
     }
 }

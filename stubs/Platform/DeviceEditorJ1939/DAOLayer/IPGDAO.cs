@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer
 {
     public interface IPGDAO
     {
-        void LoadSignalRelations(System.Collections.Generic.List<object> list);
+        void LoadSignalRelations(List<object> list);
 
-        System.Collections.Generic.List<object> GetAllPGs();
+        List<object> GetAllPGs();
 
-        System.Collections.Generic.List<object> FindByText(string stSearchText);
+        List<object> FindByText(string stSearchText);
 
         void Close();
     }

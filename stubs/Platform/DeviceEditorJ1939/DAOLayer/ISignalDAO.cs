@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer
 {
     public interface ISignalDAO
     {
         void Close();
 
-        System.Collections.Generic.List<object> GetAllSignals();
+        List<object> GetAllSignals();
 
-        System.Collections.Generic.List<object> FindByText(string stSearchText);
+        List<object> FindByText(string stSearchText);
     }
 }

@@ -1,21 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilder2 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilder
+    public interface IBuilder2 : IBuilder
     {
-        void BuildDeviceDescription(System.IO.Stream stream);
+        void BuildDeviceDescription(Stream stream);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef AddStringRef(string lANG_EN, string s2, string odname);
+        IBuilderStringRef AddStringRef(string lANG_EN, string s2, string odname);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderValueType CreateValueType(string dateType2);
+        IBuilderValueType CreateValueType(string dateType2);
 
-        PELTELOR.ElreVia.Core.Components.IBuilderDevice2 CreateDevice2(bool bHide, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceIdentification idendification, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceInfo deviceInfo);
+        IBuilderDevice2 CreateDevice2(bool bHide, IBuilderDeviceIdentification idendification, IBuilderDeviceInfo deviceInfo);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceInfo CreateDeviceInfo(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef deviceNameRef, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef deviceDescrRef, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef vendorRef, string empty, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderFileRef deviceImage, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderFileRef iconRef);
+        IBuilderDeviceInfo CreateDeviceInfo(IBuilderStringRef deviceNameRef, IBuilderStringRef deviceDescrRef, IBuilderStringRef vendorRef, string empty, IBuilderFileRef deviceImage, IBuilderFileRef iconRef);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderFileRef AddFileRef(string lANG_EN, string pREFIX_LOCAL, string fILEID_SAFETYIPARDESCRIPTION_CRC, string bitmapFileName);
+        IBuilderFileRef AddFileRef(string lANG_EN, string pREFIX_LOCAL, string fILEID_SAFETYIPARDESCRIPTION_CRC, string bitmapFileName);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceIdentification CreateDeviceIdentification(int lOGICAL_TYPE, string temp, string revNumber);
+        IBuilderDeviceIdentification CreateDeviceIdentification(int lOGICAL_TYPE, string temp, string revNumber);
 
         void SetFilesNamespace(string pREFIX_LOCAL);
 
@@ -23,17 +26,17 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 
         void SetStringsNamespace(string pREFIX_LOCAL);
 
-        PELTELOR.ElreVia.Core.Components.IBuilderDevice2 CreateDevice2(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceIdentification deviceIdentification, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceInfo deviceInfo);
+        IBuilderDevice2 CreateDevice2(IBuilderDeviceIdentification deviceIdentification, IBuilderDeviceInfo deviceInfo);
 
-        PELTELOR.ElreVia.Core.Components.IBuilderModuleDevice AddModuleDevice(string nameModDev, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceInfo subDevInfo);
+        IBuilderModuleDevice AddModuleDevice(string nameModDev, IBuilderDeviceInfo subDevInfo);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStructType AddStructType(string sTRUCTSAFETYCONNECTIONSMP);
+        IBuilderStructType AddStructType(string sTRUCTSAFETYCONNECTIONSMP);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderBitfieldType AddBitfieldType(string bITFIELDDWORD, string baseType);
+        IBuilderBitfieldType AddBitfieldType(string bITFIELDDWORD, string baseType);
 
-        PELTELOR.ElreVia.Core.Components.IBuilderDevice CreateDevice(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceIdentification deviceIdentification, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceInfo deviceInfo);
+        IBuilderDevice CreateDevice(IBuilderDeviceIdentification deviceIdentification, IBuilderDeviceInfo deviceInfo);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModuleDevice2 AddModuleDevice2(string stModuleId, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceInfo deviceInfo);
+        IBuilderModuleDevice2 AddModuleDevice2(string stModuleId, IBuilderDeviceInfo deviceInfo);
 
         void AddRangeType(string cAN_RANGETYPE_GRANULARITY, string arg1, string arg2, string arg3, string arg4);
 

@@ -1,25 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilder3 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilder2
+    public interface IBuilder3 : IBuilder2
     {
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef AddStringRef(string stLanguage, string stIdentifier, string stValue);
+        IBuilderStringRef AddStringRef(string stLanguage, string stIdentifier, string stValue);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderValueType CreateValueType(string pREFIX_STD_BYTE);
+        IBuilderValueType CreateValueType(string pREFIX_STD_BYTE);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderEnumType AddEnumType(string arg0, string arg1);
+        IBuilderEnumType AddEnumType(string arg0, string arg1);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStructType AddStructType(string cAN_STRUCT_SDO);
+        IBuilderStructType AddStructType(string cAN_STRUCT_SDO);
 
-        void BuildDeviceDescription(System.IO.Stream stream);
+        void BuildDeviceDescription(Stream stream);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderFileRef AddFileRef(string stLanguage, string stFileRefType, string stIdentifier, string stFileName);
+        IBuilderFileRef AddFileRef(string stLanguage, string stFileRefType, string stIdentifier, string stFileName);
 
-        PELTELOR.ElreVia.Core.Components.IBuilderDevice2 CreateDevice2(bool bHide, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceIdentification iDent, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceInfo iInfo);
+        IBuilderDevice2 CreateDevice2(bool bHide, IBuilderDeviceIdentification iDent, IBuilderDeviceInfo iInfo);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceInfo CreateDeviceInfo(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef name, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef description, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef vendor, string stOrderNumber, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderFileRef image, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderFileRef icon, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef defaultInstanceName);
+        IBuilderDeviceInfo CreateDeviceInfo(IBuilderStringRef name, IBuilderStringRef description, IBuilderStringRef vendor, string stOrderNumber, IBuilderFileRef image, IBuilderFileRef icon, IBuilderStringRef defaultInstanceName);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceIdentification CreateDeviceIdentification(int nType, string stId, string stVersion);
+        IBuilderDeviceIdentification CreateDeviceIdentification(int nType, string stId, string stVersion);
 
         void SetFilesNamespace(string pREFIX_LOCAL);
 

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilder4 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilder3
+    public interface IBuilder4 : IBuilder3
     {
         void AddArrayType(string typeName, string arg1, int arg2, int arg3);
 
@@ -13,7 +14,7 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 
         bool ContainsTypeName(string st);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStructType AddStructType(string typeName);
+        IBuilderStructType AddStructType(string typeName);
 
         string GetNewUniqueTypeName(string arg0);
     }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilder5 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilder4
+    public interface IBuilder5 : IBuilder4
     {
-        void SetImportPluginVersion(System.Version import3510);
+        void SetImportPluginVersion(Version import3510);
     }
 }

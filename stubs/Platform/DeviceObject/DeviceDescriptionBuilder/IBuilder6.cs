@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilder6 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilder5
+    public interface IBuilder6 : IBuilder5
     {
         void SetExternalConverterMissing();
 
-        void SetExternalConverterPluginVersion(System.Version sDDMLExternalImportVersion);
+        void SetExternalConverterPluginVersion(Version sDDMLExternalImportVersion);
     }
 }

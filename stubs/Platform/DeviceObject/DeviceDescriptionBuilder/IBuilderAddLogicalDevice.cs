@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderAddLogicalDevice
     {
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderLogicalDevice AddLogicalDevice();
+        IBuilderLogicalDevice AddLogicalDevice();
     }
 }

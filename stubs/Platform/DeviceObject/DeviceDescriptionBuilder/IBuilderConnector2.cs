@@ -1,15 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilderConnector2 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderConnector
+    public interface IBuilderConnector2 : IBuilderConnector
     {
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderExtendedDriverInfo SetExtendedDriverInfo(bool bNeedsBusCycle);
+        IBuilderExtendedDriverInfo SetExtendedDriverInfo(bool bNeedsBusCycle);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderParameterSection AddParameterSection(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef paramFgGroupSR);
+        IBuilderParameterSection AddParameterSection(IBuilderStringRef paramFgGroupSR);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderParameter AddParameter(int sERCOS_DIALOGSWITCH, string pREFIX_STD_DWORD, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef dialogSwitchSR, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderValueType parDummyVal);
+        IBuilderParameter AddParameter(int sERCOS_DIALOGSWITCH, string pREFIX_STD_DWORD, IBuilderStringRef dialogSwitchSR, IBuilderValueType parDummyVal);
 
-        void SetInterfaceName(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef strInterface);
+        void SetInterfaceName(IBuilderStringRef strInterface);
 
         void SetConnectorId(int connIDNr);
 
@@ -17,6 +18,6 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 
         void SetExplicit(bool arg0);
 
-        void SetConnectorRole(PELTELOR.ElreVia.DeviceObject.ConnectorRole master);
+        void SetConnectorRole(ConnectorRole master);
     }
 }

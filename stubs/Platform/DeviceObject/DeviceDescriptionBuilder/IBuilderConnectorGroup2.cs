@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilderConnectorGroup2 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderConnectorGroup
+    public interface IBuilderConnectorGroup2 : IBuilderConnectorGroup
     {
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderDependentDevice
     {
-        void AddDependentDevice(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceIdentification ident);
+        void AddDependentDevice(IBuilderDeviceIdentification ident);
     }
 }

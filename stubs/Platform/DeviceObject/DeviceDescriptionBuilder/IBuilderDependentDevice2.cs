@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilderDependentDevice2 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDependentDevice
+    public interface IBuilderDependentDevice2 : IBuilderDependentDevice
     {
-        void AddDependentDevice(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDeviceIdentification deviceIdentification, bool bAutoInsertDevice);
+        void AddDependentDevice(IBuilderDeviceIdentification deviceIdentification, bool bAutoInsertDevice);
     }
 }

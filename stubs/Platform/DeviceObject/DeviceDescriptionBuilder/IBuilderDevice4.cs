@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilderDevice4 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderDevice3
+    public interface IBuilderDevice4 : IBuilderDevice3
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilderDeviceModuleElements5 : PELTELOR.ElreVia.Utilities.IBuilderDeviceModuleElements4
+    public interface IBuilderDeviceModuleElements5 : IBuilderDeviceModuleElements4
     {
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderSlotAdapter CreateSlotAdapter(int nCount, bool bAllowEmpty, uint uiStartSlotNumber);
+        IBuilderSlotAdapter CreateSlotAdapter(int nCount, bool bAllowEmpty, uint uiStartSlotNumber);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilderFixedAdapter : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderAdapter
+    public interface IBuilderFixedAdapter : IBuilderAdapter
     {
     }
 }

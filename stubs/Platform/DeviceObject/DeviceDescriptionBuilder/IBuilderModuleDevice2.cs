@@ -1,16 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Xml;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilderModuleDevice2 : PELTELOR.ElreVia.Core.Components.IBuilderModuleDevice
+    public interface IBuilderModuleDevice2 : IBuilderModuleDevice
     {
-        void AddExtendedSetting(System.Xml.XmlElement categoryElement);
+        void AddExtendedSetting(XmlElement categoryElement);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderConnector AddConnector(int nModuleType, string stInterface, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderAdapter adapter);
+        IBuilderConnector AddConnector(int nModuleType, string stInterface, IBuilderAdapter adapter);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderSlotAdapter CreateSlotAdapter(int arg0, bool arg1);
+        IBuilderSlotAdapter CreateSlotAdapter(int arg0, bool arg1);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderFixedAdapter CreateFixedAdapter(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModuleList moduleList);
+        IBuilderFixedAdapter CreateFixedAdapter(IBuilderModuleList moduleList);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderVarAdapter CreateVarAdapter();
+        IBuilderVarAdapter CreateVarAdapter();
     }
 }

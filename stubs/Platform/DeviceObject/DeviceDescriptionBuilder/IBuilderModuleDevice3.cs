@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilderModuleDevice3 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModuleDevice2
+    public interface IBuilderModuleDevice3 : IBuilderModuleDevice2
     {
     }
 }

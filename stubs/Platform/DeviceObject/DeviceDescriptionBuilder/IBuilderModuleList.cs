@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderModuleList
     {
-        void AddModule(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderModule module);
+        void AddModule(IBuilderModule module);
     }
 }

@@ -1,24 +1,25 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilderParameter2 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderParameter
+    public interface IBuilderParameter2 : IBuilderParameter
     {
-        void SetAttributeDiag(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.DiagType atClearDiag);
+        void SetAttributeDiag(DiagType atClearDiag);
 
-        void SetAttributeOnlineAccess(PELTELOR.ElreVia.DeviceObject.AccessRight axReadWriteForce);
+        void SetAttributeOnlineAccess(AccessRight axReadWriteForce);
 
-        void SetAttributeOfflineAccess(PELTELOR.ElreVia.DeviceObject.AccessRight axReadWrite);
+        void SetAttributeOfflineAccess(AccessRight axReadWrite);
 
         void SetAttributeFunctional(bool arg0);
 
         void SetAttributeDownload(bool arg0);
 
-        void SetDescription(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef diagAckDescriptionRef);
+        void SetDescription(IBuilderStringRef diagAckDescriptionRef);
 
         void AddCustomType(string stPrimitiveDataTypeSpecificProperty);
 
-        void SetUnit(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef paraUnit);
+        void SetUnit(IBuilderStringRef paraUnit);
 
-        void SetAttributeChannel(PELTELOR.ElreVia.DeviceObject.ChannelType channeltype);
+        void SetAttributeChannel(ChannelType channeltype);
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilderParameter4 : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderParameter3
+    public interface IBuilderParameter4 : IBuilderParameter3
     {
         void SetMapSize(ulong ulMapSize);
 

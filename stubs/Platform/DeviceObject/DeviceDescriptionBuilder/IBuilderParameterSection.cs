@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
-    public interface IBuilderParameterSection : PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderAddParameter
+    public interface IBuilderParameterSection : IBuilderAddParameter
     {
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderParameter AddParameter(int structId, string dateType2, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef paraNameRef, PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderValueType paraTypeRef);
+        IBuilderParameter AddParameter(int structId, string dateType2, IBuilderStringRef paraNameRef, IBuilderValueType paraTypeRef);
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderParameterSection AddParameterSection(PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IBuilderStringRef pdoSecEntryInfoNv);
+        IBuilderParameterSection AddParameterSection(IBuilderStringRef pdoSecEntryInfoNv);
     }
 }

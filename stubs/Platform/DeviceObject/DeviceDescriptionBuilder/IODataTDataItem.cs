@@ -1,15 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IODataTDataItem
     {
-        PELTELOR.ElreVia.DeviceObject.DataItemTypeEnumT DataType { get; }
+        DataItemTypeEnumT DataType { get; }
 
         int Length { get; }
 
         bool UseAsBits { get; }
 
-        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.IODataTDataItemBitDataItem[] BitDataItem { get; }
+        IODataTDataItemBitDataItem[] BitDataItem { get; }
 
         string TextId { get; }
     }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
 {
     public class EtherCATModule
     {
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.ModuleType> Modules { get; set; }
+        public IEnumerable<ModuleType> Modules { get; set; }
 
-        public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.EtherCATModuleVendor Vendor { get; set; }
+        public EtherCATModuleVendor Vendor { get; set; }
     }
 }

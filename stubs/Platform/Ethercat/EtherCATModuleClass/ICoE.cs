@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
 {
     public interface ICoE
     {
-        PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.ModuleTypeMailboxCoEInitCmd[] InitCmd { get; }
+        ModuleTypeMailboxCoEInitCmd[] InitCmd { get; }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
 {
     public interface IData
     {
         object[] Value { get; }
-        PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.INumerics Numerics { get; }
+        INumerics Numerics { get; }
     }
 }

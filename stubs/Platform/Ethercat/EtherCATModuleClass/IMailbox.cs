@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
 {
     public interface IMailbox
     {
-        PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.ICoE CoE { get; }
+        ICoE CoE { get; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
 {
     public interface INumerics
     {
-        PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IResamplingMode ResamplingMode { get; }
+        IResamplingMode ResamplingMode { get; }
     }
 }

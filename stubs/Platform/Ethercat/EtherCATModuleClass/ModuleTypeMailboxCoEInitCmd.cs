@@ -1,15 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
 {
     public class ModuleTypeMailboxCoEInitCmd
     {
-        public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IData Data { get; set; }
+        public IData Data { get; set; }
 
         public string Comment { get; set; }
 
         public object[] Transition { get; set; }
 
-        public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IIndex Index { get; set; }
+        public IIndex Index { get; set; }
 
         public bool CompleteAccess { get; set; }
 

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
 {
     public class PdoType
@@ -6,9 +7,9 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
         public PdoType()
         {
         }
-        public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.PdoTypeEntry[] Entry { get; set; }
+        public PdoTypeEntry[] Entry { get; set; }
 
-        public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IIndex Index { get; set; }
+        public IIndex Index { get; set; }
 
         public object Su { get; set; }
 

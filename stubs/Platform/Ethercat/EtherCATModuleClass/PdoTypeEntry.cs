@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
 {
     public class PdoTypeEntry
@@ -6,11 +8,11 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
         public PdoTypeEntry()
         {
         }
-        public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IIndex Index { get; set; }
+        public IIndex Index { get; set; }
 
         public string Comment { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.IDataType DataType { get; set; }
+        public IDataType DataType { get; set; }
 
         public object[] Name { get; set; }
 

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Views;
+
 namespace PELTELOR.ElreVia.LicenseManagement.GUI
 {
     public class LicenseDialog
@@ -6,14 +10,14 @@ namespace PELTELOR.ElreVia.LicenseManagement.GUI
         public LicenseDialog()
         {
         }
-        public void ShowDialog(PELTELOR.ElreVia.Core.Views.IWinFormWrapper frameForm)
+        public void ShowDialog(IWinFormWrapper frameForm)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public void Initialize(PELTELOR.ElreVia.Core.Online.IOnlineDevice5 onlineDevice)
+        public void Initialize(IOnlineDevice5 onlineDevice)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

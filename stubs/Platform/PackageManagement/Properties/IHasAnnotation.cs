@@ -1,24 +1,27 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Utilities;
+
 namespace PELTELOR.ElreVia.PackageManagement.Properties
 {
-    public interface IHasAnnotation : PELTELOR.ElreVia.Utilities.IPackage4, PELTELOR.ElreVia.Utilities.IPackage
+    public interface IHasAnnotation : IPackage4, IPackage
     {
         string BaseDirectory { get; set; }
 
-        PELTELOR.ElreVia.Utilities.IModifiable FileTable { get; }
+        IModifiable FileTable { get; }
 
-        PELTELOR.ElreVia.Utilities.IModifiable StringTable { get; }
+        IModifiable StringTable { get; }
 
-        PELTELOR.ElreVia.PackageManagement.IComponent[] Components { get; set; }
+        IComponent[] Components { get; set; }
 
-        System.Collections.Generic.List<int> GetComponentIdList();
+        List<int> GetComponentIdList();
 
-        PELTELOR.ElreVia.PackageManagement.ITargetDirectoryDefinition[] GetTargetDirectoryDefinitions();
+        ITargetDirectoryDefinition[] GetTargetDirectoryDefinitions();
 
-        PELTELOR.ElreVia.PackageManagement.IComponent[] GetComponentsRecursively();
+        IComponent[] GetComponentsRecursively();
 
         void RemoveObject(object obj);
 
-        System.Collections.Generic.List<int> GetTargetDirectoryDefinitionIds();
+        List<int> GetTargetDirectoryDefinitionIds();
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.ProfinetIO.Data
 {
     public interface IPNIODevice
     {
-        PELTELOR.ElreVia.ProfinetIO.Data.IPNIODeviceIdentificationBase PNIODeviceID { get; }
+        IPNIODeviceIdentificationBase PNIODeviceID { get; }
 
-        System.Guid Guid { get; }
+        Guid Guid { get; }
     }
 }

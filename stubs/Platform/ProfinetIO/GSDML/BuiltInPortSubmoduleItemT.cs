@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
     public class BuiltInPortSubmoduleItemT
     {
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.ParameterRecordDataT[] RecordDataList { get; set; }
+        public ParameterRecordDataT[] RecordDataList { get; set; }
 
         public ushort SubslotNumber { get; set; }
 

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
     public class DevdescEntry
@@ -6,7 +8,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.GSDML
         public DevdescEntry()
         {
         }
-        public System.DateTime fileDate { get; set; }
+        public DateTime fileDate { get; set; }
 
         public int gsdmlID { get; set; }
 

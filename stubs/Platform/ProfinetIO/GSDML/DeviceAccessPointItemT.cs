@@ -1,19 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
     public class DeviceAccessPointItemT
     {
         public string ID { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.ProfinetIO.GSDML.UseableModulesTModuleItemRef> UseableModules { get; set; }
+        public IEnumerable<UseableModulesTModuleItemRef> UseableModules { get; set; }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.ModuleInfoT ModuleInfo { get; set; }
+        public ModuleInfoT ModuleInfo { get; set; }
 
         public string ModuleIdentNumber { get; set; }
 
         public string FixedInSlots { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.BuiltInSubmoduleItemT[] VirtualSubmoduleList { get; set; }
+        public BuiltInSubmoduleItemT[] VirtualSubmoduleList { get; set; }
 
         public string PhysicalSlots { get; set; }
 
@@ -21,7 +24,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 
         public uint MinDeviceInterval { get; set; }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.IIOConfigData IOConfigData { get; set; }
+        public IIOConfigData IOConfigData { get; set; }
 
         public object IOXS_Required { get; set; }
 
@@ -29,12 +32,12 @@ namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 
         public string DNS_CompatibleName { get; set; }
 
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.ProfinetIO.GSDML.UseableSubmodulesTSubmoduleItemRef> UseableSubmodules { get; set; }
+        public IEnumerable<UseableSubmodulesTSubmoduleItemRef> UseableSubmodules { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.GraphicsReferenceTGraphicItemRef[] Graphics { get; set; }
+        public GraphicsReferenceTGraphicItemRef[] Graphics { get; set; }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.ISystemDefinedSubmoduleList SystemDefinedSubmoduleList { get; set; }
+        public ISystemDefinedSubmoduleList SystemDefinedSubmoduleList { get; set; }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.IApplicationRelations ApplicationRelations { get; set; }
+        public IApplicationRelations ApplicationRelations { get; set; }
     }
 }

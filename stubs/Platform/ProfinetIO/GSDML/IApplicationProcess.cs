@@ -1,18 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
     public interface IApplicationProcess
     {
-        PELTELOR.ElreVia.ProfinetIO.GSDML.ApplicationProcessTExternalTextList ExternalTextList { get; }
+        ApplicationProcessTExternalTextList ExternalTextList { get; }
 
         System.Collections.IEnumerable SubmoduleList { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.CategoryItemT> CategoryList { get; }
+        System.Collections.Generic.IEnumerable<CategoryItemT> CategoryList { get; }
 
-        PELTELOR.ElreVia.ProfinetIO.GSDML.DeviceAccessPointItemT[] DeviceAccessPointList { get; }
+        DeviceAccessPointItemT[] DeviceAccessPointList { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.ProfinetIO.GSDML.ModuleItemT> ModuleList { get; }
+        System.Collections.Generic.IEnumerable<ModuleItemT> ModuleList { get; }
 
-        PELTELOR.ElreVia.DeviceObject.GraphicItemT[] GraphicsList { get; }
+        GraphicItemT[] GraphicsList { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
     public interface IApplicationRelations
     {
-        PELTELOR.ElreVia.DeviceObject.ApplicationRelationsObsoleteTTimingProperties TimingProperties { get; }
+        ApplicationRelationsObsoleteTTimingProperties TimingProperties { get; }
     }
 }

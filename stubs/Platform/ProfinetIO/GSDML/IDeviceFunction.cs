@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
     public interface IDeviceFunction
     {
-        PELTELOR.ElreVia.Core.FamilyT Family { get; }
+        FamilyT Family { get; }
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.SFCObject;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
-    public interface IName : PELTELOR.ElreVia.SFCObject.ISFCAttribute
+    public interface IName : ISFCAttribute
     {
-        System.Version Version { get; }
+        Version Version { get; }
 
-        System.Guid Guid { get; }
+        Guid Guid { get; }
 
         string TextId { get; }
 

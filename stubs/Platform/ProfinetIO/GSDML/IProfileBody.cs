@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
     public interface IProfileBody
     {
-        PELTELOR.ElreVia.ProfinetIO.GSDML.IApplicationProcess ApplicationProcess { get; }
+        IApplicationProcess ApplicationProcess { get; }
 
-        PELTELOR.ElreVia.Core.DeviceIdentityT DeviceIdentity { get; }
+        DeviceIdentityT DeviceIdentity { get; }
 
-        PELTELOR.ElreVia.ProfinetIO.GSDML.IDeviceFunction DeviceFunction { get; }
+        IDeviceFunction DeviceFunction { get; }
     }
 }

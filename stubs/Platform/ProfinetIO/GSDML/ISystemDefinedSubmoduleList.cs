@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
     public interface ISystemDefinedSubmoduleList
     {
-        System.Collections.IEnumerable PortSubmoduleItem { get; }
+        IEnumerable PortSubmoduleItem { get; }
 
-        PELTELOR.ElreVia.ProfinetIO.GSDML.InterfaceSubmoduleItemT InterfaceSubmoduleItem { get; }
+        InterfaceSubmoduleItemT InterfaceSubmoduleItem { get; }
     }
 }

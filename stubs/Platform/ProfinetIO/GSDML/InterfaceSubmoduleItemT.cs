@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
     public class InterfaceSubmoduleItemT
@@ -7,13 +9,13 @@ namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 
         public ushort SubslotNumber { get; set; }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.ParameterRecordDataT[] RecordDataList { get; set; }
+        public ParameterRecordDataT[] RecordDataList { get; set; }
 
         public object TextId { get; set; }
-        public PELTELOR.ElreVia.DeviceObject.RT_ClassEnumT SupportedRT_Class { get; set; }
+        public RT_ClassEnumT SupportedRT_Class { get; set; }
 
         public string SupportedRT_Classes { get; set; }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.IApplicationRelations ApplicationRelations { get; set; }
+        public IApplicationRelations ApplicationRelations { get; set; }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
     public class ParameterRecordDataT
     {
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.ProfinetIO.GSDML.RecordDataRefT> Ref { get; set; }
+        public System.Collections.Generic.IEnumerable<RecordDataRefT> Ref { get; set; }
 
         public object TransferSequence { get; set; }
 
@@ -11,7 +12,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 
         public ushort Index { get; set; }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.IName Name { get; set; }
+        public IName Name { get; set; }
 
         public System.Collections.IEnumerable Const { get; set; }
     }

@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
-    public class RecordDataRefT : PELTELOR.ElreVia.ProfinetIO.GSDML.ValueItemReferenceT
+    public class RecordDataRefT : ValueItemReferenceT
     {
         public string AllowedValues { get; set; }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.RefTypeEnumT DataType { get; set; }
+        public RefTypeEnumT DataType { get; set; }
 
         public object BitOffset { get; set; }
 

@@ -1,15 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
-    public class SubmoduleItemBaseT : PELTELOR.ElreVia.ProfinetIO.GSDML.ModuleItemT
+    public class SubmoduleItemBaseT : ModuleItemT
     {
         public string ID { get; set; }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.ModuleInfoT ModuleInfo { get; set; }
+        public ModuleInfoT ModuleInfo { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.GraphicsReferenceTGraphicItemRef[] Graphics { get; set; }
+        public GraphicsReferenceTGraphicItemRef[] Graphics { get; set; }
 
-        public PELTELOR.ElreVia.Core.Components.SubmoduleItemBaseTIOData IOData { get; set; }
+        public SubmoduleItemBaseTIOData IOData { get; set; }
 
         public uint API { get; set; }
 
@@ -17,6 +20,6 @@ namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 
         public string SubmoduleIdentNumber { get; set; }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.IRecordDataList RecordDataList { get; set; }
+        public IRecordDataList RecordDataList { get; set; }
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
-    public class SubmoduleItemT : PELTELOR.ElreVia.ProfinetIO.GSDML.SubmoduleItemBaseT
+    public class SubmoduleItemT : SubmoduleItemBaseT
     {
         public string ID { get; set; }
 
         public bool PROFIsafeSupported { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.GraphicsReferenceTGraphicItemRef[] Graphics { get; set; }
+        public GraphicsReferenceTGraphicItemRef[] Graphics { get; set; }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.ModuleInfoT ModuleInfo { get; set; }
+        public ModuleInfoT ModuleInfo { get; set; }
     }
 }

@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
     public class ValueItemReferenceT
     {
         public string BitLength { get; set; }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.RefTypeEnumT DataType { get; set; }
+        public RefTypeEnumT DataType { get; set; }
 
         public ushort Length { get; set; }
 

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
     public class ValueItemT
     {
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.LanguageModel.ValueAssignmentsTAssign> Assignments { get; set; }
+        public IEnumerable<ValueAssignmentsTAssign> Assignments { get; set; }
 
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.IHelp Help { get; set; }
+        public IHelp Help { get; set; }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.ProfinetIO.Online
 {
     public interface IScanDialogService
     {
-        PELTELOR.ElreVia.DeviceObject.IScanViewModel ViewModel { get; }
+        IScanViewModel ViewModel { get; }
 
         void Scan();
 
-        void NominateDevice(PELTELOR.ElreVia.DeviceObject.ScannerDeviceItem pItem);
+        void NominateDevice(ScannerDeviceItem pItem);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.ProfinetIO.Util
 {
     public interface ISubmoduleConverter
     {
         void CleanUp();
 
-        string GenerateDevice(string projectFile, string submodName, string submodID, out System.Collections.Generic.Dictionary<string, string> fileRefs);
+        string GenerateDevice(string projectFile, string submodName, string submodID, out Dictionary<string, string> fileRefs);
     }
 }

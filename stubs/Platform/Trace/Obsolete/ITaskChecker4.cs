@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.TaskConfig;
+
 namespace PELTELOR.ElreVia.Trace.Obsolete
 {
-    public interface ITaskChecker4 : PELTELOR.ElreVia.TaskConfig.ITaskChecker3
+    public interface ITaskChecker4 : ITaskChecker3
     {
-        bool EvaluateTaskInterval(PELTELOR.ElreVia.TaskConfig.ITaskObject to, out System.TimeSpan ts, out string stRemark);
+        bool EvaluateTaskInterval(ITaskObject to, out TimeSpan ts, out string stRemark);
 
-        bool HasKnownInterval(PELTELOR.ElreVia.TaskConfig.ITaskObject to);
+        bool HasKnownInterval(ITaskObject to);
     }
 }

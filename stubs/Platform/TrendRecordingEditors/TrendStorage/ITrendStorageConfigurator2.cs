@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.TrendRecordingEditors.TrendStorage
 {
-    public interface ITrendStorageConfigurator2 : PELTELOR.ElreVia.Core.Objects.ITrendStorageConfigurator
+    public interface ITrendStorageConfigurator2 : ITrendStorageConfigurator
     {
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+
 namespace PELTELOR.ElreVia.TrendRecordingObjects.Download
 {
     public interface ITrendStorageDownload
     {
         string TrendStorageFileName { get; }
 
-        System.IO.FileStream GetFileStream();
+        FileStream GetFileStream();
     }
 }

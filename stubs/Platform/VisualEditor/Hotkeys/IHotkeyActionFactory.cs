@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualObject;
+
 namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
 {
     public interface IHotkeyActionFactory
     {
-        PELTELOR.ElreVia.VisualObject.IExecuteStandardAction CreateStandardAction(PELTELOR.ElreVia.VisualElem.IInputAction newInputAction);
+        IExecuteStandardAction CreateStandardAction(IInputAction newInputAction);
 
-        PELTELOR.ElreVia.VisualObject.IExecuteMouseAction CreateMouseAction();
+        IExecuteMouseAction CreateMouseAction();
     }
 }

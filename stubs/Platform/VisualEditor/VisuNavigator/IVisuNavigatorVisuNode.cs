@@ -1,12 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Controls.Controls;
+
 namespace PELTELOR.ElreVia.VisualEditor.VisuNavigator
 {
     public interface IVisuNavigatorVisuNode
     {
-        System.Guid ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         int ProjectHandle { get; }
 
-        PELTELOR.ElreVia.Controls.Controls.ITreeTableNode Parent { get; }
+        ITreeTableNode Parent { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualEditor.VisualPaintCommands
 {
-    public interface IVisualPaintCommandFactoryEx2 : PELTELOR.ElreVia.VisualEditor.VisualPaintCommands.IVisualPaintCommandFactoryEx
+    public interface IVisualPaintCommandFactoryEx2 : IVisualPaintCommandFactoryEx
     {
-        PELTELOR.ElreVia.VisualEditor.VisualPaintCommands.IVisualPaintCommand CreateDrawBitmap(string strInvalidElement, System.Drawing.Rectangle rect, uint nTransparent, int arg3, byte[] bHSF, byte[] bVSF);
+        IVisualPaintCommand CreateDrawBitmap(string strInvalidElement, Rectangle rect, uint nTransparent, int arg3, byte[] bHSF, byte[] bVSF);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.VisualElem.AlarmTable
 {
-    public interface IAlarmTableComplexElementDelegate2 : PELTELOR.ElreVia.Core.Components.IAlarmTableComplexElementDelegate
+    public interface IAlarmTableComplexElementDelegate2 : IAlarmTableComplexElementDelegate
     {
     }
 }

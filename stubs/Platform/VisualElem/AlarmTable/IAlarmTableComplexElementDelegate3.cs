@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem.AlarmTable
 {
-    public interface IAlarmTableComplexElementDelegate3 : PELTELOR.ElreVia.VisualElem.AlarmTable.IAlarmTableComplexElementDelegate2
+    public interface IAlarmTableComplexElementDelegate3 : IAlarmTableComplexElementDelegate2
     {
     }
 }

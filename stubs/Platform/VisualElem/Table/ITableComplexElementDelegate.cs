@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem.Table
 {
     public interface ITableComplexElementDelegate
     {
-        PELTELOR.ElreVia.VisualElem.IStructuredTypeNode GetTemplateNode(PELTELOR.ElreVia.VisualElem.ITypeNode columnNode);
+        IStructuredTypeNode GetTemplateNode(ITypeNode columnNode);
     }
 }

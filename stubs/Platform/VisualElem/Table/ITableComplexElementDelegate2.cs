@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem.Table
 {
-    public interface ITableComplexElementDelegate2 : PELTELOR.ElreVia.VisualElem.Table.ITableComplexElementDelegate
+    public interface ITableComplexElementDelegate2 : ITableComplexElementDelegate
     {
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem.Table
 {
-    public interface ITableComplexElementDelegate3 : PELTELOR.ElreVia.VisualElem.Table.ITableComplexElementDelegate2
+    public interface ITableComplexElementDelegate3 : ITableComplexElementDelegate2
     {
     }
 }

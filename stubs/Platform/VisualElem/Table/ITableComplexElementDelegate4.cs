@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem.Table
 {
-    public interface ITableComplexElementDelegate4 : PELTELOR.ElreVia.VisualElem.Table.ITableComplexElementDelegate3
+    public interface ITableComplexElementDelegate4 : ITableComplexElementDelegate3
     {
     }
 }

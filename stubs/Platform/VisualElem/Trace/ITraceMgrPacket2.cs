@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem.Trace
 {
-    public interface ITraceMgrPacket2 : PELTELOR.ElreVia.VisualElem.ITraceMgrPacket
+    public interface ITraceMgrPacket2 : ITraceMgrPacket
     {
         uint AdditionalRuntimeBufferForNMilliseconds { get; set; }
     }

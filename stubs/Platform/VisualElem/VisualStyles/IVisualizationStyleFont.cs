@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualElem.VisualStyles
 {
     public interface IVisualizationStyleFont
     {
-        System.Drawing.FontStyle Style { get; }
+        FontStyle Style { get; }
 
         int Size { get; }
 

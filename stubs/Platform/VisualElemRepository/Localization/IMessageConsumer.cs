@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Messages;
+
 namespace PELTELOR.ElreVia.VisualElemRepository.Localization
 {
     public interface IMessageConsumer
     {
-        void ProcessMessage(string stMessage, PELTELOR.ElreVia.Core.Messages.Severity eSeverity);
+        void ProcessMessage(string stMessage, Severity eSeverity);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
     public interface ICustomInformationalProfileService
     {
-        System.Collections.Generic.IEnumerable<string> ProfileNames { get; }
+        IEnumerable<string> ProfileNames { get; }
 
-        PELTELOR.ElreVia.Core.Components.Profile GetProfile(string stProfile);
+        Profile GetProfile(string stProfile);
     }
 }

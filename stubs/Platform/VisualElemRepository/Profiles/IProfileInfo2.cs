@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
     public interface IProfileInfo2
     {
-        PELTELOR.ElreVia.VisualElemRepository.Profiles.IVersionInfo LanguageModelVersionInfo { get; }
+        IVersionInfo LanguageModelVersionInfo { get; }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
-    public interface IVisualizationProfile2 : PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile
+    public interface IVisualizationProfile2 : IVisualizationProfile
     {
-        PELTELOR.ElreVia.VisualElemRepository.Profiles.IRepositoryProfile RepositoryProfile { get; }
+        IRepositoryProfile RepositoryProfile { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
-    public interface IVisualizationProfileManager2 : PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfileManager
+    public interface IVisualizationProfileManager2 : IVisualizationProfileManager
     {
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
-    public interface IVisualizationProfileManager4 : PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfileManager3
+    public interface IVisualizationProfileManager4 : IVisualizationProfileManager3
     {
-        void AddNecessaryLibrariesFromNewestProfile(int nProjectHandle, System.Guid empty);
+        void AddNecessaryLibrariesFromNewestProfile(int nProjectHandle, Guid empty);
     }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
+
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
-    public interface IVisualizationProfileManager5 : PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfileManager4
+    public interface IVisualizationProfileManager5 : IVisualizationProfileManager4
     {
-        PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile[] ActiveExtensions { get; }
+        IVisualizationProfile[] ActiveExtensions { get; }
 
-        event PELTELOR.ElreVia.Core.VisualizationExtensionsChangedEventHandler AfterActiveExtensionsChanged;
+        event VisualizationExtensionsChangedEventHandler AfterActiveExtensionsChanged;
     }
 }

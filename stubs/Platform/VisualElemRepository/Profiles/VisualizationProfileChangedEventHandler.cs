@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
-    public delegate void VisualizationProfileChangedEventHandler(object sender, PELTELOR.ElreVia.VisualElemRepository.VisualizationProfileChangedEventArgs e);
+    public delegate void VisualizationProfileChangedEventHandler(object sender, VisualizationProfileChangedEventArgs e);
 }

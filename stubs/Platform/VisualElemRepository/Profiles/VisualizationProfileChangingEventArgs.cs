@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
-    public class VisualizationProfileChangingEventArgs : System.EventArgs
+    public class VisualizationProfileChangingEventArgs : EventArgs
     {
-        public VisualizationProfileChangingEventArgs(PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile activeProfile, PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile newProfile)
+        public VisualizationProfileChangingEventArgs(IVisualizationProfile activeProfile, IVisualizationProfile newProfile)
         {
         }
-        public System.Exception CancelException { get; set; }
+        public Exception CancelException { get; set; }
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
-    public class VisualizationProfileEventArgs : System.EventArgs
+    public class VisualizationProfileEventArgs : EventArgs
     {
         public VisualizationProfileEventArgs(object profile)
         {
         }
-        public PELTELOR.ElreVia.VisualElemRepository.Profiles.IProfile Profile { get; set; }
+        public IProfile Profile { get; set; }
     }
 }

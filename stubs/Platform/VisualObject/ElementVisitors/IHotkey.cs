@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualObject.ElementVisitors
 {
     public interface IHotkey
     {
-        PELTELOR.ElreVia.VisualObject.HotkeyModifiers Modifiers { get; }
+        HotkeyModifiers Modifiers { get; }
 
         string CanonicalKeyName { get; }
         bool ReactToKeyDown { get; set; }

@@ -1,4 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.DeviceEditor;
+
 namespace PELTELOR.ElreVia.ProfinetIO.ExternalConverter.Config
 {
     public class SlaveIOConfigValidator
@@ -6,9 +10,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.ExternalConverter.Config
         public SlaveIOConfigValidator()
         {
         }
-        public void Validate(object slaveConfig, System.Collections.Generic.List<PELTELOR.ElreVia.DeviceEditor.ValidationResult> validationResults)
+        public void Validate(object slaveConfig, List<ValidationResult> validationResults)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualEditor.Wizards.Trace
 {
     public interface ITraceConfigDialog
     {
-        void Initialize(int iProjectHandle, System.Guid gdApplication, PELTELOR.ElreVia.VisualElem.ITraceMgrPacket traceMgrPacket);
+        void Initialize(int iProjectHandle, Guid gdApplication, ITraceMgrPacket traceMgrPacket);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualEditor.Wizards.Trace
 {
-    public interface ITraceConfigDialog2 : PELTELOR.ElreVia.VisualEditor.Wizards.Trace.ITraceConfigDialog
+    public interface ITraceConfigDialog2 : ITraceConfigDialog
     {
-        void Initialize(int iProjectHandle, System.Guid gdApplication, System.Guid gdVisualization, PELTELOR.ElreVia.VisualElem.ITraceMgrPacket traceMgrPacket);
+        void Initialize(int iProjectHandle, Guid gdApplication, Guid gdVisualization, ITraceMgrPacket traceMgrPacket);
     }
 }

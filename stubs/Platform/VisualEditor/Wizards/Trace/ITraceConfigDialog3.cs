@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualEditor.Wizards.Trace
 {
-    public interface ITraceConfigDialog3 : PELTELOR.ElreVia.VisualEditor.Wizards.Trace.ITraceConfigDialog2
+    public interface ITraceConfigDialog3 : ITraceConfigDialog2
     {
-        void Initialize(int iProjectHandle, System.Guid gdApplication, System.Guid gdVisualization, PELTELOR.ElreVia.VisualElem.ITraceMgrPacket traceMgrPacket, PELTELOR.ElreVia.VisualElem.IVisualElem element);
+        void Initialize(int iProjectHandle, Guid gdApplication, Guid gdVisualization, ITraceMgrPacket traceMgrPacket, IVisualElem element);
     }
 }

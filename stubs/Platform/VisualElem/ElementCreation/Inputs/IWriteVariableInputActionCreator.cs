@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.VisualElem.ElementCreation.Inputs
 {
-    public interface IWriteVariableInputActionCreator : PELTELOR.ElreVia.VisualElem.IInputActionCreator
+    public interface IWriteVariableInputActionCreator : IInputActionCreator
     {
         string Variable { get; set; }
 

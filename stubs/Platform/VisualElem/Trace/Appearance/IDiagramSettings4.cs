@@ -1,10 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.VisualElem.Trace.Common;
+using PELTELOR.ElreVia.VisualElem.Trace.Objects;
+
 namespace PELTELOR.ElreVia.VisualElem.Trace.Appearance
 {
-    public interface IDiagramSettings4 : PELTELOR.ElreVia.VisualElem.Trace.Common.IDiagramSettings3
+    public interface IDiagramSettings4 : IDiagramSettings3
     {
-        PELTELOR.ElreVia.VisualElem.Trace.Objects.EDiagramBackground DrawBackground { get; set; }
+        EDiagramBackground DrawBackground { get; set; }
 
-        PELTELOR.ElreVia.TraceObject.IAxisSettings[] AdditionalYAxes { get; set; }
+        IAxisSettings[] AdditionalYAxes { get; set; }
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.TraceObject;
+
 namespace PELTELOR.ElreVia.VisualElem.Trace.Common
 {
-    public interface IAxisSettings3 : PELTELOR.ElreVia.TraceObject.IAxisSettings2
+    public interface IAxisSettings3 : IAxisSettings2
     {
-        PELTELOR.ElreVia.VisualElem.INamedStyleColor GridStyleColor { get; set; }
+        INamedStyleColor GridStyleColor { get; set; }
 
-        PELTELOR.ElreVia.VisualElem.INamedFontDescription StyleFont { get; set; }
+        INamedFontDescription StyleFont { get; set; }
 
         object Font { get; }
     }

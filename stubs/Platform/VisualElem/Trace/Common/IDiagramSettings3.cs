@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualElem.Trace.Appearance;
+
 namespace PELTELOR.ElreVia.VisualElem.Trace.Common
 {
-    public interface IDiagramSettings3 : PELTELOR.ElreVia.VisualElem.Trace.Appearance.IDiagramSettings2
+    public interface IDiagramSettings3 : IDiagramSettings2
     {
-        PELTELOR.ElreVia.VisualElem.INamedStyleColor BgStyleColor { get; set; }
+        INamedStyleColor BgStyleColor { get; set; }
     }
 }

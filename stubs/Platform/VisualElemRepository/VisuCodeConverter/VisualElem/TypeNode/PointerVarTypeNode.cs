@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter.VisualElem.TypeNode
 {
     public class PointerVarTypeNode
     {
-        public PointerVarTypeNode(PELTELOR.ElreVia.Core.LanguageModel.IConverterContext converterContext, PELTELOR.ElreVia.Composer.IVar varInputVariable, long arg2)
+        public PointerVarTypeNode(IConverterContext converterContext, IVar varInputVariable, long arg2)
         {
         }
     }

@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter.VisualElem.TypeNode
 {
     public class StructureComponentVarTypeNode
     {
-        public StructureComponentVarTypeNode(PELTELOR.ElreVia.Core.LanguageModel.IConverterContext converterContext, string stVarChildElementsListName, PELTELOR.ElreVia.Core.LanguageModel.IVariable arg2, long nCompleteIdNumber)
+        public StructureComponentVarTypeNode(IConverterContext converterContext, string stVarChildElementsListName, IVariable arg2, long nCompleteIdNumber)
         {
         }
     }

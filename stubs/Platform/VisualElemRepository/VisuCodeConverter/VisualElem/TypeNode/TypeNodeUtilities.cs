@@ -1,31 +1,35 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter.VisualElem.TypeNode
 {
     public class TypeNodeUtilities
     {
-        public static bool BelongsToMultipleUsageNode(PELTELOR.ElreVia.VisualElem.ITypeNode arg0)
+        public static bool BelongsToMultipleUsageNode(ITypeNode arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static string GetRootNodeInstanceName(PELTELOR.ElreVia.Core.LanguageModel.IConverterContext converterContext, PELTELOR.ElreVia.VisualElem.ITypeNode arg1)
+        public static string GetRootNodeInstanceName(IConverterContext converterContext, ITypeNode arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static bool BelongsToAnimationNode(PELTELOR.ElreVia.VisualElem.ITypeNode arg0)
+        public static bool BelongsToAnimationNode(ITypeNode arg0)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static string GetAnimationParentNodeInstanceName(PELTELOR.ElreVia.Core.LanguageModel.IConverterContext converterContext, PELTELOR.ElreVia.VisualElem.ITypeNode arg1)
+        public static string GetAnimationParentNodeInstanceName(IConverterContext converterContext, ITypeNode arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
 
-        public static string GetBasicTypeNodePath(PELTELOR.ElreVia.Core.LanguageModel.IConverterContext converterContext, PELTELOR.ElreVia.VisualElem.ITypeNode arg1)
+        public static string GetBasicTypeNodePath(IConverterContext converterContext, ITypeNode arg1)
         {
-            throw new System.NotImplementedException();
+            throw new NotImplementedException();
         }
     }
 }
