@@ -18,7 +18,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Controls;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core.Style;
 using PELTELOR.ElreVia.CSourceCodeObject;
 using PELTELOR.ElreVia.STObject;
 

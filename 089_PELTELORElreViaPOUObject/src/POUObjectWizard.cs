@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.PluginMenuItem;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ImplementationObject;
 using PELTELOR.ElreVia.InputAssistant;

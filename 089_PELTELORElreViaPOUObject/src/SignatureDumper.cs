@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.LocalizationProvider;
 
 //Our namespace
 namespace PELTELOR.ElreVia.POUObject

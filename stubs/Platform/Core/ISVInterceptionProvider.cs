@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ISVInterceptionProvider
     {
-        event EventHandler<SVNodesPastingEventArgs> SVNodesPastingInterception;
+        event SVNodesPastingInterceptionHandler SVNodesPastingInterception;
 
         event EventHandler<SVNodesRemovingEventArgs> SVNodesRemovingInterception;
     }

@@ -1,12 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ICrossReferenceService
     {
-        IEnumerable<object> GetRelatedSignatures(ISignature accessor, SignatureRelationFlags fLAGS);
+        IEnumerable<IRelatedSignature> GetRelatedSignatures(ISignature accessor, SignatureRelationFlags fLAGS);
     }
 }

@@ -1,9 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace PELTELOR.ElreVia.MethodObject
 {
-    public interface IInterfaceMethodObject : IPOUMethodObject
+    /// <summary>
+    /// A method declared in an interface: a declaration and no implementation.
+    /// </summary>
+    public interface IInterfaceMethodObject : IObject
     {
-        object Interface { get; }
+        IVarDeclObject Interface { get; }
     }
 }

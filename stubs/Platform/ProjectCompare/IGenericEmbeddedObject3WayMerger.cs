@@ -6,11 +6,11 @@ namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IGenericEmbeddedObject3WayMerger
     {
-        object Merge(object flags, IObject destinationObject, IObject baseObject, IObject incomingObject, IObject olderObject);
+        MergeResult Merge(MergeFlags flags, IObject destinationObject, IObject baseObject, IObject incomingObject, IObject olderObject);
 
-        object Merge(object flags, IObject destinationObject, IObject baseObject, IObject incomingObject);
+        MergeResult Merge(MergeFlags flags, IObject destinationObject, IObject baseObject, IObject incomingObject);
 
-        object GetSupportedMergeFlags(Type[] embeddedObjectTypes);
+        MergeFlags GetSupportedMergeFlags(Type[] embeddedObjectTypes);
 
         bool AcceptsObjectType(Type[] embeddedObjectTypes);
     }

@@ -1,6 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 
 namespace PELTELOR.ElreVia.Refactoring

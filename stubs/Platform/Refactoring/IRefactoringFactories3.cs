@@ -1,12 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IRefactoringFactories3 : IRefactoringFactories2
     {
-        object CreateAddVariableOperation(object signature, object variableDeclaration, object reason);
+        IRefactoringAddVariableOperation CreateAddVariableOperation(ISignature signature, IVarDeclaration variableDeclaration, object reason);
 
-        IRefactoringRemoveVariableOperation CreateRemoveVariableOperation(object signature, IVariable relatedDeclaration, object reason, bool arg3);
+        IRefactoringRemoveVariableOperation CreateRemoveVariableOperation(ISignature signature, IVariable variable, object reason, bool bRemoveUsages);
     }
 }

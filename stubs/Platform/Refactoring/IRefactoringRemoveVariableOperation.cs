@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface IRefactoringRemoveVariableOperation
+    public interface IRefactoringRemoveVariableOperation : IRefactoringOperation
     {
         IVariable Variable { get; }
 

@@ -1,15 +1,30 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Refactoring
 {
+    /// <summary>
+    /// Handed to each dependent refactoring provider: the operations of the refactoring so far,
+    /// to which a provider adds the ones that follow from them.
+    /// </summary>
     public class RefactoringCollectDependingRefactoringsEventArgs : EventArgs
     {
-        public object Operation { get; set; }
+        private readonly List<IRefactoringOperation> _operations;
 
-        public void AddOperation(object variableOp)
+        public RefactoringCollectDependingRefactoringsEventArgs(IEnumerable<IRefactoringOperation> operations)
         {
-            throw new NotImplementedException();
+            _operations = new List<IRefactoringOperation>(operations);
+        }
+
+        public IEnumerable<IRefactoringOperation> Operation
+        {
+            get { return _operations; }
+        }
+
+        public void AddOperation(IRefactoringOperation operation)
+        {
+            _operations.Add(operation);
         }
     }
 }

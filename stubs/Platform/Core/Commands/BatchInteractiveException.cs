@@ -10,5 +10,10 @@ namespace PELTELOR.ElreVia.Core.Commands
         public BatchInteractiveException(string message) : base(message) { }
 
         public BatchInteractiveException(string message, Exception innerException) : base(message, innerException) { }
+
+        public BatchInteractiveException(string[] batchCommand)
+            : base("The command '" + string.Join(" ", batchCommand ?? new string[0]) + "' can only run interactively.")
+        {
+        }
     }
 }

@@ -1,17 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.TraceObject;
-
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>
+    /// An object whose state the archive stores as named values.
+    /// </summary>
     public interface IArchivable
     {
         string[] SerializableValueNames { get; }
 
+        object GetSerializableValue(string stValueName);
+
         void SetSerializableValue(string stValueName, object value);
 
-        object GetSerializableValue(string arg0);
-        IAxisSettings YAxisDefault { get; }
+        void BeforeSerialize();
 
-        IDiagramSettings DiagramSettings { get; }
+        void AfterDeserialize();
     }
 }

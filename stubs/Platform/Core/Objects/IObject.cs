@@ -3,9 +3,12 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>
+    /// An object of a project; the object manager binds it to its meta object.
+    /// </summary>
     public interface IObject : IArchivable
     {
-        IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; set; }
 
         IEmbeddedObject[] EmbeddedObjects { get; }
 
@@ -13,11 +16,20 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         IUniqueIdGenerator UniqueIdGenerator { get; }
 
-        bool CheckImplementsInterface(string typePoUnit);
-
-        string GetContentString(ref long nPosition, ref int nLength, bool arg2);
+        bool CanRename { get; }
 
         bool CheckName(string stName);
+
+        bool AcceptsParentObject(IObject parentObject);
+
+        bool AcceptsChildObject(Type childObjectType);
+
+        int CheckRelationships(IObject parentObject, IObject[] childObjects);
+
+        void HandleRenamed();
+
+        string GetContentString(ref long nPosition, ref int nLength, bool bWord);
+
         string GetPositionText(long nPosition);
     }
 }

@@ -1,12 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
-using PELTELOR.ElreVia.MethodObject;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>
+    /// An object on its way into the structured view; interceptors may replace it.
+    /// </summary>
     public interface IPastedObject
     {
         string Name { get; }
+
+        Guid ObjectGuid { get; }
 
         Guid ParentSVNodeGuid { get; set; }
 
@@ -14,8 +18,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         IProperties Properties { get; }
 
-        IPOUMethodObject Object { get; set; }
-
-        object ObjectGuid { get; }
+        IObject Object { get; set; }
     }
 }

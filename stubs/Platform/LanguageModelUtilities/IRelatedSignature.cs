@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace PELTELOR.ElreVia.Core.Components
+namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IRelatedSignature
     {

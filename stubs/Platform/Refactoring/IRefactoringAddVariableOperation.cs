@@ -1,10 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.VarDeclObject;
 
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface IRefactoringAddVariableOperation
+    public interface IRefactoringAddVariableOperation : IRefactoringOperation
     {
+        ISignature Signature { get; }
+
         IVarDeclaration VariableDeclaration { get; }
 
         string Name { get; }
