@@ -12,7 +12,6 @@ using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.ImplementationObject;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.POUObject.Client;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.InputAssistant;
 using System.Runtime.InteropServices;

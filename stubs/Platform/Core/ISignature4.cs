@@ -8,15 +8,6 @@ namespace PELTELOR.ElreVia.Core
         string ChecksumNoInit { get; }
 
         string Checksum { get; }
-
-        string OrgName { get; }
-
-        string LibraryPath { get; }
-
-        object Name { get; }
-
-        object ParentSignatureId { get; }
-
         int PackMode { get; }
     }
 }

@@ -38,7 +38,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IEnumerable<int> InterfaceIds { get; }
 
-        Func<string, string> GetAttributeValue { get; }
+        string GetAttributeValue(string stAttributeName);
 
         object BaseSignature { get; }
 
@@ -66,9 +66,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         bool GetFlag(SignatureFlag isTypeSignature);
 
-        bool HasAttribute(object stAttributeName);
+        bool HasAttribute(string stAttributeName);
 
-        IVariable this[object stVarName] { get; }
+        IVariable this[string stVarName] { get; }
 
         ISignature GetSubSignature(string arg0);
         object LibraryId { get; }
