@@ -6,8 +6,5 @@ namespace PELTELOR.ElreVia.ApplicationObject
 {
     public interface IApplicationObject5 : IApplicationObject4
     {
-        IMetaObject MetaObject { get; }
-
-        Guid ApplicationGuid { get; }
     }
 }

@@ -6,19 +6,10 @@ namespace PELTELOR.ElreVia.Breakpoints
 {
     public interface IBP5 : IBP4
     {
-        int Length { get; }
-
-        long Position { get; }
-
-        Guid ObjectGuid { get; }
-
-        int ProjectHandle { get; }
 
         string Data { get; }
 
         int DataLength { get; }
-
-        bool IsEnabled { get; }
 
         string Condition { get; }
 

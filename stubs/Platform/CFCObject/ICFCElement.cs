@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.CFCObject
 {
     public interface ICFCElement : ICFCItem
     {
-        long Id { get; }
 
         IList<ICFCPin> Inputs { get; }
 
@@ -17,8 +16,6 @@ namespace PELTELOR.ElreVia.CFCObject
         IList<ICFCText> Texts { get; }
 
         KindOfCall KindOfCall { get; }
-
-        Rectangle Bounds { get; set; }
 
         int MinOutputPinCount { get; }
 

@@ -5,14 +5,7 @@ namespace PELTELOR.ElreVia.CFCObject
 {
     public interface ICFCElement3 : ICFCElement2
     {
-        KindOfCall KindOfCall { get; }
 
         IEnumerable<object> Items { get; }
-
-        IList<object> Texts { get; }
-
-        IList<object> Outputs { get; }
-
-        IList<object> Inputs { get; }
     }
 }

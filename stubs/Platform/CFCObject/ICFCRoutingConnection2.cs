@@ -5,12 +5,9 @@ namespace PELTELOR.ElreVia.CFCObject
 {
     public interface ICFCRoutingConnection2 : ICFCRoutingConnection
     {
-        long ConnectionId { get; set; }
 
         bool IsLocked { get; set; }
 
         long? CorrespondingPageId { get; set; }
-
-        ICFCPoint StartPoint { get; set; }
     }
 }

@@ -5,6 +5,5 @@ namespace PELTELOR.ElreVia.CFCObject
 {
     public interface IPOUObject3 : IPOUObject2
     {
-        object Implementation { get; }
     }
 }

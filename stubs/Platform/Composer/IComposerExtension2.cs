@@ -7,7 +7,6 @@ namespace PELTELOR.ElreVia.Composer
 {
     public interface IComposerExtension2 : IComposerExtension
     {
-        string ExtensionPrefix { get; }
 
         IEnumerable<IInsertDeclSpec> InsertDeclSpecs { get; }
 

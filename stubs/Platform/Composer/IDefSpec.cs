@@ -5,7 +5,5 @@ namespace PELTELOR.ElreVia.Composer
     public interface IDefSpec : IEntrySpec
     {
         IDefType Type { get; }
-
-        string Name { get; }
     }
 }

@@ -5,9 +5,7 @@ namespace PELTELOR.ElreVia.Composer
 {
     public interface IIECUserDefType : IIECType
     {
-        string Name { get; }
 
         ISourcePos Pos { get; }
-        string GetQualifiedName(int projectHandle, Guid empty);
     }
 }

@@ -7,7 +7,5 @@ namespace PELTELOR.ElreVia.Composer
         string OtherInstancePath { get; }
 
         string OtherIoId { get; }
-
-        string Display();
     }
 }

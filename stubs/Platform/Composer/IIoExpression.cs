@@ -4,7 +4,5 @@ namespace PELTELOR.ElreVia.Composer
 {
     public interface IIoExpression : IIoConnection
     {
-        string Serialize();
-        string Display();
     }
 }

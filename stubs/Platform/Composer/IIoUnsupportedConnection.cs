@@ -4,6 +4,5 @@ namespace PELTELOR.ElreVia.Composer
 {
     public interface IIoUnsupportedConnection : IIoConnection
     {
-        string Display();
     }
 }

@@ -5,7 +5,5 @@ namespace PELTELOR.ElreVia.Composer
     public interface IMTokenId : IMToken
     {
         string Name { get; }
-
-        IPos Pos { get; }
     }
 }

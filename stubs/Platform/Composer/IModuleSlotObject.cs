@@ -9,7 +9,6 @@ namespace PELTELOR.ElreVia.Composer
 {
     public interface IModuleSlotObject : IObject
     {
-        IMetaObject MetaObject { get; set; }
 
         IModuleSlotDecl Declaration { get; }
 

@@ -8,8 +8,6 @@ namespace PELTELOR.ElreVia.Composer
     {
         IList<IEntrySpec> EntrySpecs { get; }
 
-        string Name { get; }
-
         bool HasTarget { get; }
 
         bool Check(IAnalyzerArgs args, IMDecl mdcl, IMDecl mdclFull, ISec sec, ISec secFull);

@@ -5,10 +5,5 @@ namespace PELTELOR.ElreVia.Controls
 {
     public interface INavigatorControl3 : INavigatorControl2
     {
-        bool SortAscending { get; }
-
-        Guid StructuredViewGuid { get; }
-
-        int ProjectHandle { get; }
     }
 }

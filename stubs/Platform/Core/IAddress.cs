@@ -6,7 +6,5 @@ namespace PELTELOR.ElreVia.Core
     public interface IAddress : IDeviceAddress
     {
         object Clone();
-
-        void SetAddress(string arg0);
     }
 }

@@ -7,14 +7,11 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IArchiveWriter2 : IArchiveWriter
     {
-        void Save(object obj);
 
         void Save(IArchivable obj, ISharedDataStorage sharedDataStorage);
 
         void Save(object exportObject, Profile profile, object reporter);
 
         void Save(IArchivable2 arg0, ISharedDataStorage sharedDataStorage, Profile profile, SaveArchiveReporter reporter);
-
-        void Initialize(object stream, Encoding uTF8);
     }
 }

@@ -5,12 +5,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IArea2 : IArea
     {
-        int Index { get; }
-
-        int Size { get; }
-
-        int StartAddress { get; }
-
-        ushort Flags { get; }
     }
 }

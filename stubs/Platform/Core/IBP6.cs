@@ -14,28 +14,10 @@ namespace PELTELOR.ElreVia.Core
 
         bool Visible { get; set; }
 
-        string Condition { get; }
-
-        string CodeToExecute { get; set; }
-
-        Guid ObjectGuid { get; }
-
         string LogMessageFormat { get; }
 
         int HitCount { get; }
 
         HitCountCondition HitCountCondition { get; }
-
-        string[] Tasks { get; }
-
-        int Length { get; }
-
-        long Position { get; }
-
-        int ProjectHandle { get; }
-
-        string Data { get; }
-
-        bool Watchpoint { get; }
     }
 }

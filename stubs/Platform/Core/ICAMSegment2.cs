@@ -16,8 +16,6 @@ namespace PELTELOR.ElreVia.Core
 
         object MinV { get; }
 
-        object EndPoint { get; }
-
         bool DeterminesJ { get; }
 
         bool DeterminesA { get; }
@@ -25,8 +23,6 @@ namespace PELTELOR.ElreVia.Core
         bool DeterminesV { get; }
 
         bool DeterminesY { get; }
-
-        object StartPoint { get; }
 
         void SetPoints(ICAMPoint startPoint, ICAMPoint endPoint);
     }

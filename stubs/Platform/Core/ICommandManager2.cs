@@ -7,8 +7,6 @@ namespace PELTELOR.ElreVia.Core
     public interface ICommandManager2 : ICommandManager
     {
         void ExecuteStandardCommand(Guid gdCmd, bool bContextMenu);
-
-        object GetCommand(Guid gUID_GOTODEFINITIONCOMMAND);
         void ExecuteCommand(Guid gUID_FILEOPENCOMMAND, object stPath);
 
         void ExecuteCommand(Guid gUID_PROJECTINFOCOMMAND);

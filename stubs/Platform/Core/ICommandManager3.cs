@@ -22,7 +22,5 @@ namespace PELTELOR.ElreVia.Core
         Icon GetCommandSmallIcon(Guid commandGuid);
 
         string GetCommandName(Guid commandGuid);
-
-        void ExecuteCommand(Guid cMD_SET_ACTIVE_PATH);
     }
 }

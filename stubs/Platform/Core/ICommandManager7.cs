@@ -7,9 +7,5 @@ namespace PELTELOR.ElreVia.Core
     public interface ICommandManager7 : ICommandManager6
     {
         event EventHandler<CommandExceptionEventArgs> CommandRaisedException;
-
-        event EventHandler<CommandExecutedEventArgs> CommandExecuted;
-
-        event EventHandler<CommandExecutingEventArgs> CommandExecuting;
     }
 }

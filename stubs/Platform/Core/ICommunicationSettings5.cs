@@ -9,9 +9,5 @@ namespace PELTELOR.ElreVia.Core
         IScanInformation ScanInformation { get; }
 
         DeviceTrackingMode TrackingMode { get; }
-
-        string Name { get; }
-
-        bool SecureOnlineMode { get; }
     }
 }

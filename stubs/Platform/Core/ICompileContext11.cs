@@ -6,15 +6,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ICompileContext11 : ICompileContext10
     {
-        object GetSignatureById(object parentSignatureId);
-
-        IBreakpoint FindBreakpointByCodePosition(ushort area, uint areaOffset, bool arg2, out ICompiledPOU crashedPOU);
-
-        ICompiledPOU GetCompiledPOUById(object id);
 
         IEnumerable<ISignature> GetAllSignaturesFlatEx();
-
-        IScope CreateGlobalIScope();
 
         IDirectVariable FindDirectVariable(IAbsoluteAddressInfo arg0);
     }

@@ -7,7 +7,5 @@ namespace PELTELOR.ElreVia.Core
     public interface ICompileContext20 : ICompileContext19
     {
         IScope CreateOnlineExpressionScope(int signId);
-
-        IScope CreateGlobalIScope();
     }
 }

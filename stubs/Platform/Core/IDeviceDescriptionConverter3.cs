@@ -7,15 +7,10 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IDeviceDescriptionConverter3 : IDeviceDescriptionConverter2
     {
-        int DeviceDescriptionCount { get; }
 
         uint[] ResponsibleDeviceTypes { get; }
 
-        void CleanUp();
-
         void EndReImport();
-
-        string GetDeviceDescription(int nIndex, Stream stream);
 
         bool ReImport(Stream stream, string stStreamName, IDeviceDescription devdesc);
 

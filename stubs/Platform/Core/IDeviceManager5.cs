@@ -10,12 +10,6 @@ namespace PELTELOR.ElreVia.Core
     {
         bool IsPLCOpenXMLImport { get; }
 
-        event DeviceEventHandler DeviceUpdated;
-
-        event DeviceCancelEventHandler DeviceUpdating;
-
-        event DeviceEventHandler DevicePlugged;
-
         IDeviceManagerInfo CreateInfo(object projectHandle, object objectGuid);
 
         IDeviceManagerBuffer CreateDeviceBuffer(Predicate<IDeviceManagerInfo> arg0);

@@ -8,7 +8,5 @@ namespace PELTELOR.ElreVia.Core
     public interface IDeviceManager6 : IDeviceManager5
     {
         event DeviceAddressChangingEventHandler DeviceAddressChanging;
-
-        event EventHandler<DeviceEventArgs> DeviceUpdated;
     }
 }

@@ -8,22 +8,11 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IDeviceRepository3 : IDeviceRepository2
     {
-        IRepositorySourceCollection Sources { get; }
 
         event DescriptionEventHandler DescriptionUpdated;
 
         event DescriptionEventHandler DescriptionInstalled;
 
         event DescriptionEventHandler DescriptionUninstalled;
-
-        IDeviceIdentification ImportDevice(MemoryStream stream, object arg1, string stDevDesc);
-
-        IDeviceIdentification ImportDevice(string stFile, object src);
-
-        IDeviceDescription GetDevice(IDeviceIdentification device);
-
-        IEnumerable<IDeviceDescription> GetAllDevices(object deviceIdentification);
-
-        IDeviceCollection GetAllDevices();
     }
 }

@@ -6,11 +6,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IDeviceRepository4 : IDeviceRepository3
     {
-        IRepositorySourceCollection Sources { get; }
-
-        void RemoveDevice(IDeviceIdentification device, object src);
-
-        IDeviceIdentification ImportDevice(string stFile, object src);
 
         void SaveDeviceCache();
 

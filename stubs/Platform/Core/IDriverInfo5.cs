@@ -6,6 +6,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IDriverInfo5 : IDriverInfo4
     {
-        Guid IoApplication { get; }
     }
 }

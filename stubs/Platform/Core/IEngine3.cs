@@ -6,24 +6,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IEngine3 : IEngine2
     {
-        IResourceManager ResourceManager { get; }
-
-        IProjects Projects { get; }
-
-        ICommandManager CommandManager { get; }
-
-        IOEMCustomization OEMCustomization { get; }
-
-        IFrame Frame { get; }
-
-        IEditorManager EditorManager { get; }
-
-        IMessageService MessageService { get; }
-
-        IProgressCallback StartLengthyOperation();
 
         void UpdateLanguageModel(object handle);
-
-        void InvokeInPrimaryThread(object a, object[] arg1, bool arg2);
     }
 }

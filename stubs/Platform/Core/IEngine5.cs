@@ -5,11 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IEngine5 : IEngine4
     {
-        IResourceManager ResourceManager { get; }
-
-        IProjects Projects { get; }
-
-        IFrame Frame { get; }
 
         void EndSuppressUpdateLanguageModel();
 

@@ -6,13 +6,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IEngine7 : IEngine6
     {
-        IFrame Frame { get; }
-
-        IProjects Projects { get; }
 
         event Action ConsoleReady;
-
-        event Action UIReady;
 
         string GetUserOptionFilePath(string stUser);
         void ReportConsoleReady();

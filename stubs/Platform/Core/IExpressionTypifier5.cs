@@ -5,6 +5,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IExpressionTypifier5 : IExpressionTypifier4
     {
-        void TypifyExpression(IExpression expression);
     }
 }

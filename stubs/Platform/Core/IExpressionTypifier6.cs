@@ -9,7 +9,5 @@ namespace PELTELOR.ElreVia.Core
         void TypifyAndCheckExpression(IExpression condition, out IEnumerable<object> messages);
 
         void TypifyAndCheckStatement(object stBody, out IEnumerable<object> colMessages);
-
-        void TypifyExpression(IExpression instanceRoot);
     }
 }

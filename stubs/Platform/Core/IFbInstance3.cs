@@ -7,7 +7,5 @@ namespace PELTELOR.ElreVia.Core
         string InitMethodName { get; }
 
         string FbNameDiag { get; }
-
-        string FbName { get; }
     }
 }

@@ -4,10 +4,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IFbInstance4 : IFbInstance3
     {
-        string InitMethodName { get; set; }
-
-        string FbNameDiag { get; set; }
-
-        PELTELOR.ElreVia.DeviceObject.IInstance Instance { get; }
     }
 }

@@ -5,12 +5,9 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IFileUpload2 : IFileUpload
     {
-        void EndUpload(IAsyncResult result);
 
         void CancelUpload(IAsyncResult result);
 
         void GetProgress(IAsyncResult asRes, out UploadProgress state, out long lBytesSent, out long lBytesTotal);
-
-        IAsyncResult BeginUpload(bool _bforceOverride, AsyncCallback callback, object state);
     }
 }

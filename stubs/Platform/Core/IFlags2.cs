@@ -11,12 +11,6 @@ namespace PELTELOR.ElreVia.Core
 
         bool Set2 { get; }
 
-        bool Return { get; }
-
-        bool Rtrig { get; }
-
-        bool Ftrig { get; }
-
         void CopyFrom(IFlags2 arg0);
     }
 }

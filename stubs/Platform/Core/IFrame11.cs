@@ -8,13 +8,5 @@ namespace PELTELOR.ElreVia.Core
     public interface IFrame11 : IFrame10
     {
         Rectangle GetFloatingRectangle(IView view, bool arg1);
-
-        void CloseView(IView viewToClose);
-
-        void OpenView(object factoryGuid, object instanceData);
-
-        IViewInfo GetViewInfo(IView view);
-
-        IEnumerable<IView> GetViews();
     }
 }

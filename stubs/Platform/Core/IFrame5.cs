@@ -8,8 +8,6 @@ namespace PELTELOR.ElreVia.Core
     {
         IViewInfo GetViewInfo(IView q);
 
-        IViews GetViews();
-
         bool IsVisible(INavigatorControl mtreeNavi);
     }
 }

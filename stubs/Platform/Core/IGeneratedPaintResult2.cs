@@ -4,10 +4,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IGeneratedPaintResult2 : IGeneratedPaintResult
     {
-        object AvailableCommandCount { get; }
 
         object AvailableUsedBufferSize { get; }
-
-        object PaintInformation { get; }
     }
 }

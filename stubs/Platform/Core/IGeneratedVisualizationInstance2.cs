@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IGeneratedVisualizationInstance2 : IGeneratedVisualizationInstance
     {
-        object VisualizationData { get; }
 
         object CreateOrGetClient();
     }

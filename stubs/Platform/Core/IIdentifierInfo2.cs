@@ -5,8 +5,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IIdentifierInfo2 : IIdentifierInfo
     {
-        IVariable Variable { get; }
-
-        ISignature ContainingSignature { get; }
     }
 }

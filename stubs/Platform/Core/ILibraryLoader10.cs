@@ -8,8 +8,6 @@ namespace PELTELOR.ElreVia.Core
     {
         event EventHandler<LibrarySetChangedEventArgs> LibrarySetChanged;
 
-        void ParseDisplayName(string sLibName, out string sName, out string sVersion, out string sManufacturer);
-
         IEnumerable<string> GetReferencedLibraries(int nProjectHandle, Guid ioApplication, string arg2, string arg3, bool arg4, bool arg5);
     }
 }

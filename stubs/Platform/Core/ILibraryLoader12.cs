@@ -9,11 +9,7 @@ namespace PELTELOR.ElreVia.Core
     {
         object DefaultPlaceholderResolverTypeGuid { get; }
 
-        bool ParseDisplayName(string libraryPath, out string stLibT, out string stCatT, out string stCompT);
-
         string LoadSystemPlaceholderLibrary(string arg0, string stLibraryId, object projectHandle, object objectGuid, Guid placeholderResolutionTypeGuid, bool arg5);
-
-        IObject LoadPlaceholderLibrary(string cmpSchedulePlacholder, string name, int nProjectHandle, Guid parentAppObject, Guid empty, bool arg5);
 
         void UnloadSystemPlaceholderLibrary(string cmpSchedulePlacholder, object projectHandle, Guid objectGuid, Guid empty);
 

@@ -7,14 +7,9 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ILibraryLoader15 : ILibraryLoader14
     {
-        object DefaultPlaceholderResolverTypeGuid { get; }
 
         void ResolveUnboundPlaceholdersRecursively(object projectHandle, object objectGuid, object lmi, List<string> arg3);
 
         object ResolvePlaceholderLibrary(int projectHandle, object arg1, string placeholder, object arg3, bool arg4, object defaultPlaceholderResolverTypeGuid, out string redirection, out bool error);
-
-        void UnloadTemporaryLibrary(string stLibraryId);
-
-        string LoadTemporaryLibrary(IManagedLibrary library, string file, out IFileReference fr);
     }
 }

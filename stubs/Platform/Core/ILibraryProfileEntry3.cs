@@ -5,6 +5,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ILibraryProfileEntry3 : ILibraryProfileEntry2
     {
-        string Resolution { get; }
     }
 }

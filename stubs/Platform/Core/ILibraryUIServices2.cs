@@ -8,7 +8,5 @@ namespace PELTELOR.ElreVia.Core
     public interface ILibraryUIServices2 : ILibraryUIServices
     {
         bool ExportLibrary(IWin32Window owner, IManagedLibrary managedLibrary);
-
-        IManagedLibrary ConvertAndInstallLibrary(IWin32Window owner, IManagedLibraryRepository repos, string stPath, Guid converterFactoryGuid);
     }
 }

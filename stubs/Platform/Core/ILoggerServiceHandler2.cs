@@ -7,7 +7,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ILoggerServiceHandler2 : ILoggerServiceHandler
     {
-        IEnumerable<ILoggerEntries> EndGetLoggerEntries(IAsyncResult ar);
 
         IAsyncResult BeginGetLoggerEntries(AsyncCallback arg0, ILoggerServiceHandler2 loggerServiceHandler, int handle, int timeStamp, string identifier);
     }

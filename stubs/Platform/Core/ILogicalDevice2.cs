@@ -7,9 +7,5 @@ namespace PELTELOR.ElreVia.Core
     public interface ILogicalDevice2 : ILogicalDevice
     {
         bool MappingPossible { get; set; }
-
-        IList<object> MappedDevices { get; }
-
-        bool IsPhysical { get; }
     }
 }

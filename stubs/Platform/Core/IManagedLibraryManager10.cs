@@ -4,6 +4,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IManagedLibraryManager10 : IManagedLibraryManager9
     {
-        ILibraryDocumentationProvider DocumentationProvider { get; }
     }
 }

@@ -5,17 +5,10 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IMessageService3 : IMessageService2
     {
-        void Error(string message, string arg1);
 
         PromptResult Prompt(string stMessage, object choice, object defaultResult, object stStoreResultText, out object stStoredResultKey, string stMessageKey, object[] messageArguments);
 
         PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, object[] messageArguments);
-
-        void Information(string stMessage, string stMessageKey, object[] messageArguments);
-
-        void Warning(string stMessage, string stMessageKey, object[] messageArguments);
-
-        void Error(string stMessage, string stMessageKey, object[] messageArguments);
 
         void Information(object twoProjectsAreEqual, string arg1, ICompareProject leftProject, ICompareProject rightProject);
 

@@ -5,6 +5,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IMonitoringExpression3 : IMonitoringExpression2
     {
-        IVarRef VarRef { get; }
     }
 }

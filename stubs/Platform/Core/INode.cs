@@ -7,13 +7,10 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface INode : IPSNode
     {
-        PELTELOR.ElreVia.Core.INode ParentNode { get; }
 
         object CellValues { get; }
 
         TreeTableView View { get; }
-
-        IEnumerable GetNodes();
 
         void EndEdit(int columnIndex, bool arg1);
     }

@@ -9,8 +9,6 @@ namespace PELTELOR.ElreVia.Core
     {
         event EventHandler<PostInstallActionProgressEventArgs> PostInstallActionProgress;
 
-        InstallationMode Mode { get; }
-
         bool NeedOptionProtection { get; }
 
         bool HideInUI { get; }

@@ -6,11 +6,5 @@ namespace PELTELOR.ElreVia.Core
     public interface IParameter13 : IParameter12
     {
         string DriverSpecific { get; set; }
-
-        string UserComment { get; set; }
-
-        ChannelType ChannelType { get; }
-
-        void SetDescription(IStringRef desRef);
     }
 }

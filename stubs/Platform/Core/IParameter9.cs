@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.Core
     {
         bool LogicalParameter { get; }
 
-        object ChannelType { get; }
+        ChannelType ChannelType { get; }
     }
 }

@@ -6,8 +6,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IPreCompileContext2 : IPreCompileContext
     {
-        string LibraryPath { get; }
-
-        object CreatePrecompileScope(Guid empty);
     }
 }

@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IPreCompileContext9 : IPreCompileContext8
     {
-        object[] AllSignatures { get; }
 
         IIdentifierInfo[] GetIdentifierInfo(object objectGuid, string searchStr);
 

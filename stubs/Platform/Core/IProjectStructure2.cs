@@ -7,7 +7,5 @@ namespace PELTELOR.ElreVia.Core
     public interface IProjectStructure2 : IProjectStructure
     {
         event EventHandler<PSChangedEventArgs> TransactionCompleted;
-
-        IPSNode FindNode(Guid parentObj, bool arg1);
     }
 }

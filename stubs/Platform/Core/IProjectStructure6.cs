@@ -10,8 +10,6 @@ namespace PELTELOR.ElreVia.Core
 
         IPSObjectStream CreateObjectStream();
 
-        INode FindNode(Guid guidObject, bool arg1);
-
         void RemoveNodes(object[] arg0);
     }
 }

@@ -9,13 +9,7 @@ namespace PELTELOR.ElreVia.Core
 
         string Checksum { get; }
 
-        string OrgName { get; }
-
-        string LibraryPath { get; }
-
-        object Name { get; }
-
-        object ParentSignatureId { get; }
+        string Name { get; }
 
         int PackMode { get; }
     }

@@ -5,11 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ITargetDescription2 : ITargetDescription
     {
-        ITargetIdent Ident { get; }
-
-        string TypeName { get; }
-
-        IDeviceAddress Address { get; }
 
         string VendorName { get; set; }
     }

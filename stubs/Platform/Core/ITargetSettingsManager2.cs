@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ITargetSettingsManager2 : ITargetSettingsManager
     {
-        PELTELOR.ElreVia.Core.TargetSettings.ISettings Settings { get; }
 
         IRegisterSetting RegisterSetting(string path, object defaultValue);
 

@@ -11,7 +11,5 @@ namespace PELTELOR.ElreVia.Core
         INamedStyleColor MinStyleColor { get; set; }
 
         INamedStyleColor GraphStyleColor { get; set; }
-
-        int GraphColor { get; }
     }
 }

@@ -11,7 +11,5 @@ namespace PELTELOR.ElreVia.Core
         List<ulong> TimeStampBuffer { get; }
 
         IValueBuffer ValueBuffer { get; }
-
-        ITraceMgrInfo tmiVariableInfo { get; }
     }
 }

@@ -7,8 +7,6 @@ namespace PELTELOR.ElreVia.Core
     {
         string LibraryId { get; }
 
-        ITypeNode Parent { get; set; }
-
         string DisplayTextId { get; }
 
         bool IsLocalizable { get; }

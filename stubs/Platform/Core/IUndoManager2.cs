@@ -12,16 +12,6 @@ namespace PELTELOR.ElreVia.Core
 
         event EventHandler AfterEndCompoundAction;
 
-        bool InRedo { get; }
-
-        bool InUndo { get; }
-
-        bool InCompoundAction { get; }
-
         event EventHandler BeforeBeginCompoundAction;
-
-        void EndCompoundAction();
-
-        void BeginCompoundAction(string arg0);
     }
 }

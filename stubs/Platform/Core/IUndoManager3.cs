@@ -7,16 +7,10 @@ namespace PELTELOR.ElreVia.Core
     {
         string NextUndoAction { get; }
 
-        bool CanUndo { get; }
-
         object[] UndoActions { get; }
 
         event EventHandler<UndoEventArgs> ActionPerformed;
 
         void RemoveLastAction();
-
-        void EndCompoundAction();
-
-        void BeginCompoundAction(string actionDescription);
     }
 }

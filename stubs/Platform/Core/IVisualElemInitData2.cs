@@ -8,13 +8,5 @@ namespace PELTELOR.ElreVia.Core
     public interface IVisualElemInitData2 : IVisualElemInitData
     {
         string TypeName { get; }
-
-        ISubElementType SubElementType { get; }
-
-        Guid OwningObjectGuid { get; }
-
-        bool InitByDefault { get; }
-
-        string Identifier { get; }
     }
 }

@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualFrameInfo3 : IVisualFrameInfo2
     {
-        object ContainedVisualizations { get; }
 
         void SetContainedVisualizations(string[] references, int projectHandle, Guid appGuid);
     }

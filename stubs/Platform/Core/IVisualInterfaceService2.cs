@@ -7,9 +7,5 @@ namespace PELTELOR.ElreVia.Core
     public interface IVisualInterfaceService2 : IVisualInterfaceService
     {
         object GetDeclarationForLanguageModel();
-
-        void Initialize(IVisualObject visu);
-
-        IVisualInterfaceVariable[] GetVariables(object local);
     }
 }

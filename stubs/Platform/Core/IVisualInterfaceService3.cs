@@ -8,7 +8,5 @@ namespace PELTELOR.ElreVia.Core
         object[] GetErrorMessages();
 
         IVisualInterfaceVariable[] GetVariables(int arg0);
-
-        void Initialize(IVisualObject vo);
     }
 }

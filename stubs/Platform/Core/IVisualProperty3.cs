@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualProperty3 : IVisualProperty2
     {
-        VisualUsageType UsageType { get; }
 
         bool Internal { get; }
     }

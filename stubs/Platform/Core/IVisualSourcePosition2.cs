@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualSourcePosition2 : IVisualSourcePosition
     {
-        long Position { get; }
 
         int ConfiguredInputActionNr { get; set; }
 

@@ -6,8 +6,6 @@ namespace PELTELOR.ElreVia.Core
     {
         bool HotkeyPosition { get; }
 
-        long Position { get; set; }
-
         bool IsHotkeyActionPosition { get; set; }
 
         bool IsHotkeyKeyPosition { get; set; }

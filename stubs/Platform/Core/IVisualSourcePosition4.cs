@@ -4,8 +4,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualSourcePosition4 : IVisualSourcePosition3
     {
-        long Position { get; }
-
-        void SetElementNumber(short arg0);
     }
 }

@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualSourcePosition5 : IVisualSourcePosition4
     {
-        long Position { get; }
 
         ushort VisuManagerGeneralPosition { get; set; }
 

@@ -7,7 +7,5 @@ namespace PELTELOR.ElreVia.DUTObject
     public interface IDUTObject : IObject
     {
         IVarDeclObject Interface { get; }
-
-        object MetaObject { get; }
     }
 }

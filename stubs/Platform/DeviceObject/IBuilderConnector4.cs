@@ -5,9 +5,5 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface IBuilderConnector4 : IBuilderConnector3
     {
         void SetHideInStatusPage(bool arg0);
-
-        void AddAdditionalInterface(string alternativInterfaceName);
-
-        void AddShowEditor(string arg0);
     }
 }

@@ -4,10 +4,5 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IConnector10 : IConnector9
     {
-        IHostParameterSet HostParameterSet { get; }
-
-        IDriverInfo DriverInfo { get; }
-
-        object GetDeviceObject();
     }
 }

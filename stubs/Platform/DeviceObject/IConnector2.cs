@@ -5,13 +5,5 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface IConnector2 : IConnector
     {
         IDriverInfo DriverInfo { get; }
-
-        int ModuleType { get; }
-
-        IParameterSet HostParameterSet { get; }
-
-        bool IsExplicit { get; }
-
-        IDeviceObject GetDeviceObject();
     }
 }

@@ -5,14 +5,5 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IConnector9 : IConnector8
     {
-        int ModuleType { get; }
-
-        bool AlwaysMapping { get; set; }
-
-        IDriverInfo DriverInfo { get; }
-
-        IHostParameterSet HostParameterSet { get; }
-
-        IIoModuleIterator CreateModuleIterator();
     }
 }

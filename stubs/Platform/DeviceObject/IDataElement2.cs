@@ -11,28 +11,10 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         bool HasBaseType { get; }
 
-        IIoMapping IoMapping { get; }
-
-        string BaseType { get; }
-
-        IEnumerable<IDataElement2> SubElements { get; }
-
-        string VisibleName { get; }
-
-        string Description { get; }
-
         bool CanWatch { get; }
-
-        bool HasSubElements { get; }
-
-        string Identifier { get; }
 
         object EditorPositionId { get; }
 
-        string GetTypeString();
-
         IOnlineVarRef CreateWatch();
-
-        long GetBitSize();
     }
 }

@@ -4,8 +4,5 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDataElement6 : IDataElement5
     {
-        string Value { get; }
-
-        AccessRight GetAccessRight(bool arg0);
     }
 }

@@ -6,19 +6,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDataElement8 : IDataElement7
     {
-        IDataElementCollection SubElements { get; }
-
-        string VisibleName { get; }
-
-        string UserComment { get; set; }
-
-        string Value { get; set; }
-
-        string Identifier { get; }
-
-        bool HasSubElements { get; }
-
-        IIoMapping IoMapping { get; }
 
         void SetName(object arg0);
 

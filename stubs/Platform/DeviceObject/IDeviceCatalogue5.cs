@@ -24,7 +24,5 @@ namespace PELTELOR.ElreVia.DeviceObject
         void EndUpdate();
 
         void BeginUpdate();
-
-        IDeviceCatalogueFilter CreateChildConnectorFilter(string[] arg0);
     }
 }

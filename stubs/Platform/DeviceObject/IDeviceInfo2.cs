@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceInfo2 : IDeviceInfo
     {
-        string Name { get; }
 
         string DefaultInstanceName { get; }
     }

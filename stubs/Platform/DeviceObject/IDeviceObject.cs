@@ -9,7 +9,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceObject : IObject
     {
-        IMetaObject MetaObject { get; }
 
         IDeviceIdentification DeviceIdentification { get; }
 
@@ -30,8 +29,6 @@ namespace PELTELOR.ElreVia.DeviceObject
         IParameterSet DeviceParameterSet { get; }
 
         ICustomItemList CustomItems { get; }
-
-        Guid Namespace { get; }
 
         void GetFiltersForDevice(bool arg0, List<string> filterList, List<IDeviceIdentification> allowedList);
 

@@ -8,7 +8,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceObject10 : IDeviceObject9
     {
-        object DriverInfo { get; }
 
         List<IIOTaskUsage> GetTaskMappings(Guid io);
     }

@@ -9,11 +9,5 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface IDeviceObject2 : IDeviceObject
     {
         IDriverInfo DriverInfo { get; }
-
-        IMetaObject MetaObject { get; }
-
-        IDeviceIdentification DeviceIdentification { get; }
-
-        IEnumerable<IConnector7> Connectors { get; }
     }
 }

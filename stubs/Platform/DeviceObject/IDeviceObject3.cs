@@ -5,9 +5,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceObject3 : IDeviceObject2
     {
-        bool Disable { get; }
-
-        ICommunicationSettings CommunicationSettings { get; }
 
         IIoModuleIterator CreateModuleIterator();
     }

@@ -7,9 +7,5 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface IDeviceObject4 : IDeviceObject3
     {
         bool SimulationMode { get; }
-
-        IMetaObject MetaObject { get; }
-
-        ICommunicationSettings CommunicationSettings { get; }
     }
 }

@@ -7,9 +7,5 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface IDeviceObject5 : IDeviceObject4
     {
         IDeviceIdentification DeviceIdentificationNoSimulation { get; }
-
-        object DeviceInfo { get; }
-
-        IMetaObject MetaObject { get; }
     }
 }

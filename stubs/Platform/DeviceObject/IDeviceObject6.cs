@@ -11,9 +11,5 @@ namespace PELTELOR.ElreVia.DeviceObject
         string RightsManagement { get; set; }
 
         IStringTable2 StringTable { get; }
-
-        IMetaObject MetaObject { get; }
-
-        ICommunicationSettings CommunicationSettings { get; }
     }
 }

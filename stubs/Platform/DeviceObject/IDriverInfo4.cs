@@ -6,6 +6,5 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDriverInfo4 : IDriverInfo3
     {
-        Guid IoApplication { get; }
     }
 }

@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDriverInfo8 : IDriverInfo7
     {
-        IRequiredLibsList RequiredLibs { get; }
 
         bool NeedsBusCycleBeforeRead { get; }
     }

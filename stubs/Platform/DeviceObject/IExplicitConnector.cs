@@ -6,19 +6,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IExplicitConnector : IConnector
     {
-        int ModuleType { get; }
 
         IMetaObject MetaObject { get; }
-
-        string Interface { get; }
-
-        int? ConnectorId { get; }
-
-        IParameterSet HostParameterSet { get; }
-
-        IEnumerable<IAdapter> Adapters { get; }
-
-        IDeviceObject GetDeviceObject();
 
         string[] GetPossibleInterfacesForInsert(object length);
     }

@@ -8,38 +8,10 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         int Id { get; }
 
-        string Value { get; set; }
-
-        IList<IDataElement> SubElements { get; }
-
         ChannelType ChannelType { get; }
 
         bool Download { get; }
 
-        string VisibleName { get; }
-
-        string BaseType { get; }
-
         IParameterSection Section { get; }
-
-        IList<ICustomItem> CustomItems { get; }
-
-        string Identifier { get; }
-
-        string Description { get; }
-
-        bool HasSubElements { get; }
-
-        IIoMapping IoMapping { get; }
-
-        string UserComment { get; }
-
-        string DefaultValue { get; }
-
-        AccessRight GetAccessRight(bool arg0);
-
-        object GetBitSize();
-
-        object this[string arg0] { get; }
     }
 }

@@ -4,14 +4,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IParameter16 : IParameter15
     {
-        ISubElements SubElements { get; }
 
         object AlwaysMappingMode { get; set; }
-
-        bool AlwaysMapping { get; set; }
-
-        object DriverSpecific { get; }
-
-        void SetAccessRight(bool arg0, AccessRight nONE);
     }
 }

@@ -5,7 +5,5 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface IParameter2 : IParameter
     {
         void SetParameterId(long arg0);
-
-        AccessRight GetAccessRight(bool arg0);
     }
 }

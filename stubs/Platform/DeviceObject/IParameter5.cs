@@ -4,8 +4,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IParameter5 : IParameter4
     {
-        object AlwaysMapping { get; }
-
-        void SetDownload(bool arg0);
+        bool AlwaysMapping { get; }
     }
 }

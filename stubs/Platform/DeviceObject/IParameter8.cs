@@ -4,9 +4,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IParameter8 : IParameter7
     {
-        string Value { get; }
-
-        bool HasSubElements { get; }
 
         void SetAccessRight(bool arg0, AccessRight right);
     }

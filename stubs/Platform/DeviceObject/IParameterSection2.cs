@@ -6,8 +6,6 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         IParameterSection2[] SubSections { get; }
 
-        string Name { get; }
-
         IParameterSection2 AddSubSection(IStringRef srName, IStringRef srHelp, int arg2);
 
         void RemoveSubSection(object section);

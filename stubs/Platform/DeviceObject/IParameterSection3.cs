@@ -5,13 +5,10 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IParameterSection3 : IParameterSection2
     {
-        string Name { get; }
 
         int Id { get; }
 
         object Section { get; }
-
-        IEnumerable<IParameterSection3> SubSections { get; }
 
         void SetName(IStringRef strRef);
     }

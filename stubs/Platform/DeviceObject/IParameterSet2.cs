@@ -8,8 +8,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         IParameter AddParameter(long eTC_FSOE_NUMBEROFCRCSLAVES, IStringRef strName, IStringRef strDesc, AccessRight read, AccessRight read4, ChannelType none, string datatypestr, object section);
 
-        IParameter GetParameter(long cAN_DEVICE_DEVICETYPE);
-
         IParameterSection2 AddParameterSection(object arg0, object arg1, int arg2);
 
         IParameterSection2[] GetTopLevelSections();
@@ -19,7 +17,5 @@ namespace PELTELOR.ElreVia.DeviceObject
         void RemoveParameter(long lParameterID);
 
         bool Contains(long lParameterID);
-
-        IParameter AddParameter(long cAN_DEVICE_EXPERTSETTINGS, string stname, AccessRight readWrite, AccessRight readWrite3, ChannelType chtype, string arg5);
     }
 }

@@ -6,16 +6,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IRequiredLib4 : IRequiredLib3
     {
-        IList<IFbInstance> FbInstances { get; }
 
         object Identifier { get; }
-
-        object Vendor { get; }
-
-        object Version { get; }
-
-        object LibName { get; }
-
-        object PlaceHolderLib { get; }
     }
 }

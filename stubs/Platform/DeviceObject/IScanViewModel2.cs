@@ -8,8 +8,6 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         Guid SelectedConfiguredDevice { get; }
 
-        List<ScannerDeviceItem> SelectedScannedDevices { get; }
-
         event ScanViewEventHandler SelectedConfiguredDeviceChanged;
     }
 }

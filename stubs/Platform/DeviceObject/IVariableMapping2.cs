@@ -9,8 +9,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         bool CreateVariable { get; set; }
 
-        string Variable { get; set; }
-
         string DefaultVariable { get; set; }
     }
 }

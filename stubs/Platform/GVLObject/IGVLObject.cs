@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.GVLObject
 {
     public interface IGVLObject : IObject
     {
-        IMetaObject MetaObject { get; }
 
         IVarDeclObject Interface { get; }
     }

@@ -4,6 +4,5 @@ namespace PELTELOR.ElreVia.GVLObject
 {
     public interface IGVLObject3 : IGVLObject2
     {
-        object Interface { get; }
     }
 }

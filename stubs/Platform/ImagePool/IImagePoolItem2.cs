@@ -5,7 +5,5 @@ namespace PELTELOR.ElreVia.ImagePool
     public interface IImagePoolItem2 : IImagePoolItem
     {
         int ItemId { get; }
-
-        string ID { get; }
     }
 }

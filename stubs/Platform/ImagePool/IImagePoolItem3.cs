@@ -6,7 +6,5 @@ namespace PELTELOR.ElreVia.ImagePool
     public interface IImagePoolItem3 : IImagePoolItem2
     {
         IImageInfo ImageInfo { get; }
-
-        string ID { get; }
     }
 }

@@ -11,7 +11,5 @@ namespace PELTELOR.ElreVia.ImagePool
         bool LookInGlobalImagePool { get; set; }
 
         IMetaObjectStub[] GetImagePoolStubsInSearchOrder();
-
-        void Initialize(int nProjectHandle, Guid gdObject, bool arg2);
     }
 }

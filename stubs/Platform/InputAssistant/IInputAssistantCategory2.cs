@@ -5,12 +5,9 @@ namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IInputAssistantCategory2 : IInputAssistantCategory
     {
-        string Name { get; set; }
 
         void SetFlag(CategoryFlags insertWithArguments, bool arg1);
 
         bool GetFlag(CategoryFlags argsCheckBoxAlwaysEnabled);
-
-        IInputAssistantItem[] GetItems(bool arg0, int nProj, Guid gdApp);
     }
 }

@@ -6,13 +6,8 @@ namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IInputAssistantItem2 : IInputAssistantItem
     {
-        bool Selectable { set; }
 
         string Comment { get; }
-
-        string Name { get; }
-
-        Icon Icon { get; }
 
         void AddIntelliSenseItems(string stInnerPath, Dictionary<string, IInputAssistantItem> items);
     }

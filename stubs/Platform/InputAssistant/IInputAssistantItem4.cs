@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IInputAssistantItem4 : IInputAssistantItem3
     {
-        string Name { get; }
 
         string Namespace { get; }
     }

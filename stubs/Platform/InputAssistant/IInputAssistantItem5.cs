@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IInputAssistantItem5 : IInputAssistantItem4
     {
-        string Namespace { get; }
 
         string GVLPrefix { get; }
 

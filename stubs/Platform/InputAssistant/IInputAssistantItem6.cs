@@ -6,9 +6,5 @@ namespace PELTELOR.ElreVia.InputAssistant
     public interface IInputAssistantItem6 : IInputAssistantItem5
     {
         Image Image { get; }
-
-        string Origin { get; }
-
-        string Name { get; }
     }
 }

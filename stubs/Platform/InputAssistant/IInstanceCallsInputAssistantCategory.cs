@@ -7,8 +7,6 @@ namespace PELTELOR.ElreVia.InputAssistant
     {
         AcceptSubSignatureEventHandler CallbackSubSignature { get; set; }
 
-        string Name { get; set; }
-
         void SetFlag(CategoryFlags generateTopLevel, bool arg1);
     }
 }

@@ -8,7 +8,5 @@ namespace PELTELOR.ElreVia.InputAssistant
         AcceptSignatureEventHandler CallbackSignature { get; set; }
 
         Operator[] POUTypes { get; set; }
-
-        object Name { get; set; }
     }
 }

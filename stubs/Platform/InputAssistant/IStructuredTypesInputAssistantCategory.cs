@@ -7,8 +7,6 @@ namespace PELTELOR.ElreVia.InputAssistant
     {
         Operator[] POUTypes { get; set; }
 
-        object Name { get; set; }
-
         void SetFlag(CategoryFlags bracketAfterSelect, bool arg1);
     }
 }

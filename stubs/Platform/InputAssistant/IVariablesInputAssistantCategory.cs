@@ -9,8 +9,6 @@ namespace PELTELOR.ElreVia.InputAssistant
 
         TypeClass[] typeClasses { get; set; }
 
-        string Name { get; set; }
-
         void SetFlag(CategoryFlags sectionLocal, bool arg1);
     }
 }

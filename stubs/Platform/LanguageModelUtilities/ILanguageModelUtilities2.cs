@@ -4,8 +4,5 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ILanguageModelUtilities2 : ILanguageModelUtilities
     {
-        ICompileUtilities CompileUtils { get; }
-
-        object PreCompileUtils { get; }
     }
 }

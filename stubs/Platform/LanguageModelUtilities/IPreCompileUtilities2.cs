@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IPreCompileUtilities2 : IPreCompileUtilities
     {
-        object CreateConstantEvaluator(IEvaluationContext eva);
+        PELTELOR.ElreVia.Core.IConstantEvaluator CreateConstantEvaluator(IEvaluationContext eva);
 
         IEvaluationContext CreateContext2(int nProjPos, int arg1, Guid gdPos);
     }

@@ -5,9 +5,5 @@ namespace PELTELOR.ElreVia.LibManObject
     public interface ILibManObject5 : ILibManObject4
     {
         IPlaceholderRedirection PlaceholderRedirection { get; }
-
-        ILibManItem[] GetAllLibraries(bool arg0);
-
-        ILibManItem CreateManagedLibManItem(string stName, long nItemId);
     }
 }

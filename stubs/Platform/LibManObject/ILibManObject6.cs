@@ -7,7 +7,5 @@ namespace PELTELOR.ElreVia.LibManObject
     public interface ILibManObject6 : ILibManObject5
     {
         IEnumerable<ILibManNode> GetLibraryHierarchy();
-
-        ILibManItem Find(long lSafetyNodeID);
     }
 }

@@ -9,8 +9,6 @@ namespace PELTELOR.ElreVia.LibManObject
     {
         void LoadPlaceholderLibrary(string stPlaceholderToLoad, string stDefaultDisplayNameToLoad, int iProjectHandle_, Guid appGuid, Guid empty, bool arg5);
 
-        bool ParseDisplayName(string stCur, out string stCurCompany, out string stCurTitel, out string stCurVersion);
-
         void LoadSystemLibrary(string stDefaultDisplayNameToLoad, int nProjectHandle, Guid gdApplication);
 
         IEnumerable<string> GetReferencedLibraries(int nProjectHandle, Guid gdApplication, object arg2, object arg3);

@@ -29,9 +29,9 @@ namespace PELTELOR.ElreVia.LibManObject
         void UninstallLibrary(IManagedLibraryRepository repos, IManagedLibrary lib);
 
         void MoveRepository(IManagedLibraryRepository repos, int nIndex);
-        object LibraryProfileMgr { get; }
+        PELTELOR.ElreVia.Utilities.ILibraryProfileManager LibraryProfileMgr { get; }
 
-        object DocumentationProvider { get; }
+        ILibraryDocumentationProvider DocumentationProvider { get; }
 
         IManagedLibrary FindLibrary(ILibraryResolutionContext ctx, string newEffectiveResolution, out IManagedLibraryRepository effectiveRepos);
     }

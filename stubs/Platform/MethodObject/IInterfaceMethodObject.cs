@@ -4,6 +4,5 @@ namespace PELTELOR.ElreVia.MethodObject
 {
     public interface IInterfaceMethodObject : IPOUMethodObject
     {
-        object Interface { get; }
     }
 }

@@ -7,8 +7,6 @@ namespace PELTELOR.ElreVia.NWLObject
     {
         IFlags Flags { get; }
 
-        long Id { get; }
-
         void Visit(object arg0);
 
         bool IsOperand();

@@ -9,8 +9,6 @@ namespace PELTELOR.ElreVia.NWLObject
 
         IRValue RValue { get; }
 
-        long Id { get; }
-
         IFlags Flags { get; }
     }
 }

@@ -10,8 +10,6 @@ namespace PELTELOR.ElreVia.NWLObject
 
         Operator CallType { get; }
 
-        long Id { get; }
-
         INWLItem Instance { get; }
 
         IOutputParams OutputParams { get; }

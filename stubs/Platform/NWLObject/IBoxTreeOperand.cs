@@ -6,7 +6,5 @@ namespace PELTELOR.ElreVia.NWLObject
     public interface IBoxTreeOperand : INWLItem
     {
         IOperand Operand { get; }
-
-        object Id { get; }
     }
 }

@@ -8,8 +8,6 @@ namespace PELTELOR.ElreVia.NWLObject
     {
         IEnumerable Trees { get; }
 
-        object Id { get; }
-
         IInput Input { get; }
 
         OperationMode Mode { get; }

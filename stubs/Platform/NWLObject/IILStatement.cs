@@ -12,7 +12,5 @@ namespace PELTELOR.ElreVia.NWLObject
         string PreFix { get; set; }
 
         string Operator { get; set; }
-
-        int Id { get; set; }
     }
 }

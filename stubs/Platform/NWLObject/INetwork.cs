@@ -11,8 +11,6 @@ namespace PELTELOR.ElreVia.NWLObject
 
         string Comment { get; set; }
 
-        long Id { get; }
-
         int NetworkItemCount { get; }
 
         bool OutCommented { get; }

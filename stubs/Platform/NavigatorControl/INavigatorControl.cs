@@ -14,8 +14,6 @@ namespace PELTELOR.ElreVia.NavigatorControl
 
         ISVNode[] AllSVNodes { get; }
 
-        Control Control { get; }
-
         event EventHandler PerformAction;
 
         event EventHandler SelectionChanged;

@@ -11,8 +11,6 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
 
         bool HasParent(IMetaObjectStub metaObjectStub, IMetaObjectStub applicationMetaObjectStub);
 
-        IMetaObjectStub FindOwningObject(int m_nProj, Guid m_gdObj, Type arg2);
-
         List<IObject> GetAllObjects(object projectHandle, Type arg1, Guid objectGuid);
 
         int GetChildObjectCount(object arg0, Type arg1);

@@ -5,6 +5,5 @@ namespace PELTELOR.ElreVia.POUImage
 {
     public interface IPOUImageProperty2 : IPOUImageProperty
     {
-        Image RenderedImage { get; }
     }
 }

@@ -9,7 +9,5 @@ namespace PELTELOR.ElreVia.POUObject
         ISTImplementationObject Implementation { get; set; }
 
         IEmbeddedObject Interface { get; }
-
-        IMetaObject MetaObject { get; }
     }
 }

@@ -5,10 +5,5 @@ namespace PELTELOR.ElreVia.POUObject
 {
     public interface IPOUObject2 : IPOUObject
     {
-        IMetaObject MetaObject { get; }
-
-        object Implementation { get; }
-
-        object Interface { get; }
     }
 }

@@ -5,10 +5,5 @@ namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IInsertionPosition : IPopupInsertionPosition
     {
-        object PopupName { get; }
-
-        Guid CommandGuid { get; }
-
-        object Where { get; }
     }
 }

@@ -12,7 +12,5 @@ namespace PELTELOR.ElreVia.PackageManagement
         bool StorePackage { get; }
 
         IUpdateInfo UpdateInfo { get; }
-
-        ILocalizedString Name { get; }
     }
 }

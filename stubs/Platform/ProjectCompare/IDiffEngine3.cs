@@ -9,7 +9,5 @@ namespace PELTELOR.ElreVia.ProjectCompare
         IDiffItem2 CreateDiffItem(object leftItem, object rightItem, DiffState diffState);
 
         IDiffItem CompareObject(object left, object right, IDiffComparer comparer, bool bIgnoreWhitespace, bool bIgnoreComments, bool bIgnoreProperties, bool bOpposeChanges);
-
-        IDiffItem[] Compare(IList leftList, IList rightList, IDiffComparer diffComparer, bool bIgnoreWhitespace, bool bIgnoreComments, bool bIgnoreProperties, bool bOpposeChanges);
     }
 }

@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IDiffGenericListNode : IDiffGenericNode
     {
-        IList<IDiffGenericNode> ChildNodes { get; }
 
         void InsertAndDeleteFromList(IObject obj, IEnumerable<IDiffGenericListMemberNode> insertions, IEnumerable<IDiffGenericListMemberNode> deletions);
     }

@@ -4,12 +4,7 @@ namespace PELTELOR.ElreVia.PropertyView
 {
     public interface IPropertyViewNode2 : IPropertyViewNode
     {
-        int ChildCount { get; }
 
         IPropertyViewNode GetChild(int x);
-
-        void AppendChild(IPropertyViewNode node);
-
-        void RemoveAllChilds();
     }
 }

@@ -5,10 +5,7 @@ namespace PELTELOR.ElreVia.RecipeManObject
 {
     public interface IRecipe2 : IRecipe
     {
-        IRecipeValue[] RecipeValues { get; }
 
         int Id { get; }
-
-        string Name { get; }
     }
 }

@@ -4,16 +4,9 @@ namespace PELTELOR.ElreVia.SFCObject
 {
     public interface ISFCActionAssociation : ISFCElement
     {
-        ISFCAttribute Name { get; }
 
         ISFCAttribute Qualifier { get; }
 
-        object Id { get; }
-
-        string VariableName { get; }
-
         ISymbol Symbol { get; }
-
-        string GetVariableType(string stNamespace);
     }
 }

@@ -8,12 +8,6 @@ namespace PELTELOR.ElreVia.SFCObject
 
         bool Parallel { get; }
 
-        object Name { get; set; }
-
-        long Id { get; set; }
-
         ISFCSegment GetSegment(int i);
-
-        void Accept(ISFCElementVisitor sfcvisitor);
     }
 }

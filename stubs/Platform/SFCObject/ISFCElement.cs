@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.SFCObject
 {
     public interface ISFCElement : ISFCSegmentElement
     {
-        long Id { get; set; }
 
         IEnumerable<ISFCAttribute> Attributes { get; }
 
@@ -17,7 +16,5 @@ namespace PELTELOR.ElreVia.SFCObject
         PELTELOR.ElreVia.Utilities.IComment Comment { get; }
 
         string GetVariableType(string stNamespace);
-
-        void Accept(ISFCElementVisitor finder2);
     }
 }

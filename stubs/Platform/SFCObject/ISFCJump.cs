@@ -4,10 +4,5 @@ namespace PELTELOR.ElreVia.SFCObject
 {
     public interface ISFCJump : ISFCElement
     {
-        ISFCAttribute Name { get; }
-
-        long Id { get; set; }
-
-        object IdParent { get; }
     }
 }

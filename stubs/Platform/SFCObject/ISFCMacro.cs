@@ -4,9 +4,6 @@ namespace PELTELOR.ElreVia.SFCObject
 {
     public interface ISFCMacro : ISFCElement
     {
-        ISFCAttribute Name { get; }
-
-        long Id { get; set; }
 
         ISFCSegment GetSegment();
     }

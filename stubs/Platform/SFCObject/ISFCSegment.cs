@@ -12,7 +12,5 @@ namespace PELTELOR.ElreVia.SFCObject
         ISFCSegmentElement GetElement(int idx);
 
         IGet Get(int idx);
-
-        void Accept(ISFCElementVisitor sfcvisitor);
     }
 }

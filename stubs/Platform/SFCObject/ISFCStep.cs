@@ -6,8 +6,6 @@ namespace PELTELOR.ElreVia.SFCObject
     {
         int ActionCount { get; }
 
-        object Name { get; set; }
-
         bool InitStep { get; set; }
 
         ISFCAttribute MinTime { get; }
@@ -18,14 +16,8 @@ namespace PELTELOR.ElreVia.SFCObject
 
         ISFCAttribute EntryAction { get; }
 
-        long Id { get; set; }
-
         ISFCAttribute MaxTime { get; }
 
-        string VariableName { get; }
-
         ISFCActionAssociation GetActionAssociation(int idx);
-
-        string GetVariableType(string stNamespace);
     }
 }

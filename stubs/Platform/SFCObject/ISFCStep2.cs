@@ -11,19 +11,13 @@ namespace PELTELOR.ElreVia.SFCObject
 
         IObject EmbeddedExitAction { get; set; }
 
-        ISFCAttribute ExitAction { get; }
-
         IList<IObjectProperty> EmbeddedEntryActionProperties { get; }
 
         IObject EmbeddedEntryAction { get; set; }
 
-        ISFCAttribute EntryAction { get; }
-
         IList<IObjectProperty> EmbeddedMainActionProperties { get; }
 
         IObject EmbeddedMainAction { get; set; }
-
-        ISFCAttribute MainAction { get; }
 
         IAttribute GetAttribute(object attributeId);
     }

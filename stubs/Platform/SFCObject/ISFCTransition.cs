@@ -4,10 +4,5 @@ namespace PELTELOR.ElreVia.SFCObject
 {
     public interface ISFCTransition : ISFCElement
     {
-        string VariableName { get; }
-
-        ISFCAttribute Name { get; }
-
-        long Id { get; set; }
     }
 }

@@ -9,7 +9,5 @@ namespace PELTELOR.ElreVia.SFCObject
         IList<IObjectProperty> EmbeddedTransitionProperties { get; }
 
         IObject EmbeddedTransition { get; set; }
-
-        ISFCAttribute Name { get; }
     }
 }

@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.TaskConfig
 {
     public interface ITaskConfigObject3 : ITaskConfigObject2
     {
-        IMetaObject MetaObject { get; }
 
         List<string> ExternalEvents { get; }
     }

@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.TaskConfig
 {
     public interface ITaskConfigObject5 : ITaskConfigObject4
     {
-        IEnumerable<string> ExternalEvents { get; }
 
         void AddExternalEvent(string arg0);
 

@@ -7,7 +7,6 @@ namespace PELTELOR.ElreVia.TaskConfig
 {
     public interface ITaskConfigObject6 : ITaskConfigObject5
     {
-        IMetaObject MetaObject { get; }
 
         IList<Guid> ParentTasks { get; }
 

@@ -6,15 +6,8 @@ namespace PELTELOR.ElreVia.TaskConfig
 {
     public interface ITaskConfigObject7 : ITaskConfigObject6
     {
-        IList<object> SystemEventList { get; }
 
         bool UseTaskGroups { get; }
-
-        IList<Guid> ParentTasks { get; }
-
-        IEnumerable<ITaskObject> Tasks { get; }
-
-        object GetITargetTaskInfo();
 
         object GetTaskGroup(object taskGroup);
 

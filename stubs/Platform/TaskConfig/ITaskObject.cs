@@ -24,8 +24,6 @@ namespace PELTELOR.ElreVia.TaskConfig
 
         KindOfTask KindOf { get; set; }
 
-        IMetaObject MetaObject { get; }
-
         PELTELOR.ElreVia.TaskConfig.IWatchdog Watchdog { get; }
 
         IList<IPouObject> POUs { get; }

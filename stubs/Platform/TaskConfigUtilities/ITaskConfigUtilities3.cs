@@ -8,9 +8,5 @@ namespace PELTELOR.ElreVia.TaskConfigUtilities
         void RemovePou(string pOU_TO_CALL_IN_TASK, bool arg1);
 
         void Initialize2(int nProjectHandle, object parentObjectGuid);
-
-        void AddTask(string pOU_TO_CALL_IN_TASK, string arg1, string arg2, int arg3, bool arg4, bool arg5);
-
-        void Initialize(int iProjectHandle, Guid guidAlarmConfiguration);
     }
 }

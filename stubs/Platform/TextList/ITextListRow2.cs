@@ -5,12 +5,7 @@ namespace PELTELOR.ElreVia.TextList
 {
     public interface ITextListRow2 : ITextListRow
     {
-        ArrayList LanguageTexts { get; set; }
 
         ITextListObject2 OwningTextList { get; set; }
-
-        string Default { get; set; }
-
-        string ID { get; set; }
     }
 }

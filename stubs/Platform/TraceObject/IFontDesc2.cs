@@ -6,9 +6,5 @@ namespace PELTELOR.ElreVia.TraceObject
     public interface IFontDesc2 : IFontDesc
     {
         uint Flags { get; set; }
-
-        float Size { get; set; }
-
-        string Name { get; set; }
     }
 }

@@ -6,8 +6,6 @@ namespace PELTELOR.ElreVia.TraceObject
     {
         bool bOverrideRTSBufferSize { get; set; }
 
-        uint uiBufferPerVariable { get; }
-
         string Clone();
     }
 }

@@ -8,8 +8,6 @@ namespace PELTELOR.ElreVia.TraceObject
     {
         bool IsPointerDeref(string stExp, out string sVariable);
 
-        IIECExprInfo GetIECExprInfo(string stTriggerVariable, Guid gdApplication);
-
         bool ContainsPointerDeref(string stCondition);
     }
 }

@@ -6,9 +6,9 @@ namespace PELTELOR.ElreVia.Utilities
     {
         AreaFlags Flags { get; }
 
-        object Index { get; }
+        int Index { get; }
 
-        object Size { get; }
+        int Size { get; }
 
         uint StartAddress { get; }
     }

@@ -10,8 +10,6 @@ namespace PELTELOR.ElreVia.Utilities
 
         bool Watchpoint { get; }
 
-        bool IsEnabled { get; }
-
         bool IsSet { get; }
 
         void RemoveWatchVariable(string stExpression);

@@ -11,7 +11,5 @@ namespace PELTELOR.ElreVia.Utilities
         Guid? ElementGroupId { get; set; }
 
         string FullStatementsNotImplicit { get; }
-
-        long Id { get; }
     }
 }

@@ -6,8 +6,5 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface ICodePiece2 : ICodePiece
     {
-        byte[] Code { get; }
-
-        IDataLocation Destination { get; }
     }
 }

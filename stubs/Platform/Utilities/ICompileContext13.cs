@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface ICompileContext13 : ICompileContext12
     {
-        IEnumerable<ISignature> AllSignatures { get; }
 
         void AddWatchVariable(string stName, object type, IDataLocation location);
 
@@ -17,7 +16,5 @@ namespace PELTELOR.ElreVia.Utilities
         void RemoveWatchVariables();
 
         string GetDisassembly(ICompiledPOU cpou);
-
-        ICompiledPOU GetCompiledPOUById(object id);
     }
 }

@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface IComplexNodeWriter2 : IComplexNodeWriter
     {
-        int Count { get; }
 
         TargetByteOrder ByteOrder { get; }
 

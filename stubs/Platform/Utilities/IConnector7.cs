@@ -7,7 +7,5 @@ namespace PELTELOR.ElreVia.Utilities
     public interface IConnector7 : IConnector6
     {
         ArrayList AdditionalInterfaces { get; }
-
-        string Interface { get; }
     }
 }

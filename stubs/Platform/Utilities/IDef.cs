@@ -7,7 +7,5 @@ namespace PELTELOR.ElreVia.Utilities
         object Value { get; }
 
         IDefSyn DefSyn { get; }
-
-        IEntrySyn EntrySyn { get; }
     }
 }

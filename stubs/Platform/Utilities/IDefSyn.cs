@@ -7,9 +7,5 @@ namespace PELTELOR.ElreVia.Utilities
     public interface IDefSyn : IEntrySyn
     {
         IList<IMToken> ValTokens { get; }
-
-        ISourcePos Pos { get; }
-
-        string Name { get; }
     }
 }

@@ -9,8 +9,6 @@ namespace PELTELOR.ElreVia.Utilities
     {
         object GetBaseSignature { get; }
 
-        IPreCompileContext GetPrecompileContext(Guid gdApp);
-
         ISignature2[] GetAllMethods(ISignature2 m_sig);
 
         IEnumerable<IVariable> GetAllVariables(ISignature2 userDefdSignature);

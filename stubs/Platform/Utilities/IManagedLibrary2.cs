@@ -6,14 +6,7 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface IManagedLibrary2 : IManagedLibrary
     {
-        string DisplayName { get; }
 
         Guid[] CategoryIds { get; }
-
-        Version Version { get; }
-
-        string Company { get; }
-
-        string Title { get; }
     }
 }

@@ -4,6 +4,5 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface IManagedLibraryManager5 : IManagedLibraryManager4
     {
-        ILibraryProfileManager LibraryProfileMgr { get; }
     }
 }

@@ -10,12 +10,6 @@ namespace PELTELOR.ElreVia.Utilities
 
         IModuleTaskRef IoTask { get; }
 
-        string VarPath { get; }
-
         IInstanceAccess VarInstancePath { get; }
-
-        EModuleIo Dir { get; }
-
-        string Type { get; }
     }
 }

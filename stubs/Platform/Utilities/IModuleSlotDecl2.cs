@@ -5,9 +5,6 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface IModuleSlotDecl2 : IModuleSlotDecl
     {
-        ESlotType SlotType { get; }
-
-        int MinConnections { get; }
 
         IList<string> Modifiers { get; }
 

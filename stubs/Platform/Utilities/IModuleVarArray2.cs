@@ -12,7 +12,5 @@ namespace PELTELOR.ElreVia.Utilities
         IInstanceAccess ArraySizeVarInstancePath { get; }
 
         IIECType Type { get; }
-
-        string VarPath { get; }
     }
 }

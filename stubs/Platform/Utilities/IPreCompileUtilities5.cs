@@ -7,7 +7,6 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface IPreCompileUtilities5 : IPreCompileUtilities4
     {
-        IConstantEvaluator CreateConstantEvaluator(IEvaluationContext ec);
 
         IEvaluationContext CreateContext(Guid appGuid, Guid empty);
     }

@@ -9,11 +9,5 @@ namespace PELTELOR.ElreVia.Utilities
         IList<IEntrySyn> Entries { get; }
 
         string Target { get; }
-
-        ISourcePos Pos { get; }
-
-        IList<string> Modifiers { get; }
-
-        string Name { get; }
     }
 }

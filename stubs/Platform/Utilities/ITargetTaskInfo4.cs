@@ -9,30 +9,8 @@ namespace PELTELOR.ElreVia.Utilities
 
         string SystemTick { get; }
 
-        object MaxStatusTasks { get; }
-
-        bool SupportStatus { get; }
-
-        object MaxExternalEvents { get; }
-
-        bool SupportExternal { get; }
-
-        object MaxEventTasks { get; }
-
-        bool SupportEvent { get; }
-
-        object MaxFreeTasks { get; }
-
-        bool SupportFreewheeling { get; }
-
         uint CycleTimeMax { get; }
 
         uint CycleTimeMin { get; }
-
-        object MaxIntervalTasks { get; }
-
-        bool SupportInterval { get; }
-
-        object MaxNumOfTasks { get; }
     }
 }

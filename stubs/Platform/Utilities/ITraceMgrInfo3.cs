@@ -7,11 +7,5 @@ namespace PELTELOR.ElreVia.Utilities
     public interface ITraceMgrInfo3 : ITraceMgrInfo2
     {
         IList<byte> Monitoring2ByteCode { get; set; }
-
-        int nBitOffset { get; set; }
-
-        uint uiSize { get; set; }
-
-        AddressFlags afAddressFlags { get; set; }
     }
 }

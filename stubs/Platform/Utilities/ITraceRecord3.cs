@@ -9,38 +9,14 @@ namespace PELTELOR.ElreVia.Utilities
     {
         uint uiPostTriggerSamples { get; set; }
 
-        string stTriggerVariable { get; }
-
-        string stCondition { get; }
-
-        string uiEveryNCycles { get; }
-
-        uint uiBufferEntries { get; }
-
-        IList<ITraceVariable> VariableList { get; }
-
         ITraceMgrInfo tmiCondition { get; }
 
         ITraceMgrInfo tmiTrigger { get; }
 
-        object bGenerateVisuCode { get; }
+        string TriggerLevel { get; }
 
-        string stTaskName { get; }
+        bool bAutostart { get; }
 
-        string stTriggerLevel { get; }
-
-        object teTriggerEdge { get; }
-
-        string stComment { get; }
-
-        object guidPOU { get; }
-
-        object TriggerLevel { get; }
-
-        object tfTriggerFlags { get; }
-
-        object bAutostart { get; }
-
-        object bMicroSeconds { get; }
+        bool bMicroSeconds { get; }
     }
 }

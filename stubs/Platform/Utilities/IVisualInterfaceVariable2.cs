@@ -8,12 +8,6 @@ namespace PELTELOR.ElreVia.Utilities
     {
         long SourcePosition { get; }
 
-        string Type { get; }
-
         string OrgName { get; }
-
-        Operator VariableType { get; }
-
-        string Name { get; }
     }
 }

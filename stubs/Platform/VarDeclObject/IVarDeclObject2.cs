@@ -7,7 +7,5 @@ namespace PELTELOR.ElreVia.VarDeclObject
         bool ReplaceDeclaration(string stIdentifier, IVarDeclaration declaration);
 
         bool RemoveDeclaration(string name);
-
-        void Declare(IVarDeclaration declaration);
     }
 }

@@ -6,6 +6,5 @@ namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface IVisuOnlineVariableVarRef2 : IVisuOnlineVariableVarRef
     {
-        IType Type { get; }
     }
 }

@@ -6,9 +6,5 @@ namespace PELTELOR.ElreVia.VisuGenerated
     public interface IVisualSourcePosition6 : IVisualSourcePosition5
     {
         bool IsSubValueConversion { get; set; }
-
-        long Position { get; }
-
-        void SetTypeNodeId(object idNumber);
     }
 }

@@ -5,10 +5,5 @@ namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IAppearance : IAppearanceSettings
     {
-        IAxisSettings TimeAxis { get; }
-
-        IYAxisCommon YAxisCommon { get; }
-
-        IDiagram Diagram { get; }
     }
 }

@@ -8,23 +8,9 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         object Value { get; set; }
 
-        long CRCIdNumber { get; }
-
-        ITypeNode FlatCopy { get; }
-
-        ITypeNodeAttributes Attributes { get; }
-
-        ITypeNode Parent { get; }
-
         string[] EnumValues { get; }
 
         bool AcceptsExpression { get; }
-
-        ITypeNodeType Type { get; set; }
-
-        string Name { get; }
-
-        string CompletePath { get; }
 
         void CreateValueContent();
     }

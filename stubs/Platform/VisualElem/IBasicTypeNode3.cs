@@ -5,7 +5,5 @@ namespace PELTELOR.ElreVia.VisualElem
     public interface IBasicTypeNode3 : IBasicTypeNode2
     {
         IEnumValueInformation EnumInfo { get; }
-
-        object Value { get; }
     }
 }

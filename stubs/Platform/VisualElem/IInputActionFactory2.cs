@@ -7,16 +7,9 @@ namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IInputActionFactory2 : IInputActionFactory
     {
-        Icon SmallIcon { get; }
-
-        string Name { get; }
 
         bool IsAvailable(IVisualElem elem, InputActionCondition condition, string stEvent);
 
         Type GetActionType();
-
-        IInputAction CreateInputAction();
-
-        Control CreateControl();
     }
 }

@@ -5,15 +5,8 @@ namespace PELTELOR.ElreVia.VisualElem
 {
     public interface INamedFontDescription : IFontDescription
     {
-        object Color { get; }
 
         string Identifier { get; }
-
-        FontStyle Style { get; }
-
-        int Size { get; }
-
-        string Name { get; }
 
         string LocalizedName { get; }
     }

@@ -15,8 +15,6 @@ namespace PELTELOR.ElreVia.VisualElem
 
         object PacketFlags { get; set; }
 
-        string Condition { get; set; }
-
         string TriggerLevel { get; set; }
 
         string TriggerVariable { get; set; }
@@ -24,8 +22,6 @@ namespace PELTELOR.ElreVia.VisualElem
         uint EveryNCycles { get; set; }
 
         object Appearance { get; set; }
-
-        object[] Variables { get; set; }
 
         uint BufferEntries { get; set; }
 

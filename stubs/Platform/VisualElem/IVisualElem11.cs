@@ -5,11 +5,6 @@ namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElem11 : IVisualElem10
     {
-        IVisualFrameInfo FrameInformation { get; }
-
-        void Update(VisualUpdateFlags visualUpdateResource);
-
-        IVisualElemMember GetVisualElemMember(string arg0);
 
         ITypeNodeTree GetDescriptionTree(VisualTargetType real);
     }

@@ -5,10 +5,7 @@ namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElem17 : IVisualElem16
     {
-        string ElementName { get; }
 
         bool RectangleType { get; }
-
-        void GetRect(ref Rectangle rect, bool arg1, bool arg2, bool arg3);
     }
 }

@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElem2 : IVisualElem
     {
-        string InstanceName { get; set; }
 
         ITypeNode GetTypeNodeByObject(object propertyNode);
     }

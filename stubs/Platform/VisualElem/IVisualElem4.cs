@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElem4 : IVisualElem3
     {
-        Guid[] GetElementSpecificLanguageModelGuids();
 
         void UpdateElementSpecificLanguageModelGuids();
     }

@@ -10,26 +10,12 @@ namespace PELTELOR.ElreVia.VisualElem
 
         IVisualElemMemberList MemberList { get; }
 
-        string ElementName { get; }
-
-        ITypeNodeTree DescriptionTree { get; }
-
-        Guid Identification { get; set; }
-
-        bool Selected { get; set; }
-
         IVisualElemMember GetVisualElemMember(object completePath);
 
         void DoAdditionalPainting(Graphics graphics);
 
         void StretchElement(Point arg0, double dXStretch, double dYStretch);
 
-        void GetRect(ref Rectangle rect, bool arg1, bool arg2);
-
         void UpdateCenter();
-
-        void SetRect(int left, int top, int width, int height);
-
-        IVisualElem Duplicate();
     }
 }

@@ -9,26 +9,6 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         int Id { get; set; }
 
-        string ElementName { get; }
-
-        IVisualFrameInfo FrameInformation { get; }
-
-        IVisualElem[] NestedElements { get; set; }
-
-        string TypeName { get; }
-
-        string InstanceName { get; set; }
-
-        bool Selected { get; set; }
-
         IVisualElemEditState EditState { get; set; }
-
-        Guid Identification { get; }
-
-        object GetPropertyRootNode();
-
-        void GetRect(ref Rectangle elemRect, bool arg1, bool arg2);
-
-        IVisualElemMember GetVisualElemMember(string iSOTROPIC_TYPE);
     }
 }

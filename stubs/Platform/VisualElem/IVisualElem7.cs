@@ -7,8 +7,6 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         event VisualElementHotkeyConfigurationChangedEventHandler HotkeysChanged;
 
-        void Update(VisualUpdateFlags paintCommandData);
-
         void SetHotkeysInformation(object availableKeysProvider, object hotkeysConfig);
     }
 }

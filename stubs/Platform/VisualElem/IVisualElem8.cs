@@ -8,13 +8,9 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         IInputEvent[] InputEvents { get; }
 
-        string InstanceName { get; }
-
         IVisualElemList GetSubElements();
 
         IVisualElemMember GetVisualElemMember(string typeName, bool arg1, object bStaticElemChange);
-
-        IVisualElemMember GetVisualElemMember(string stPath);
 
         void SetTargetConstraints(IVisualElemTargetConstraint[] targetConstraints);
 

@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElementInputInformation5 : IVisualElementInputInformation4
     {
-        string Description { get; }
 
         string LocalizedName { get; }
     }

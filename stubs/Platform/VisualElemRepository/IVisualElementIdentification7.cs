@@ -6,11 +6,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public interface IVisualElementIdentification7 : IVisualElementIdentification6
     {
-        string LocalizedName { get; }
-
-        string TypeName { get; }
-
-        Icon[] SmallIcons { get; }
 
         bool IsInterfaceImplemented(string stInterface);
     }

@@ -7,8 +7,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository
     {
         string Version { get; }
 
-        string Name { get; }
-
         string Company { get; }
 
         string DisplayName { get; }

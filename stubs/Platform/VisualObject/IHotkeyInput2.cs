@@ -7,11 +7,5 @@ namespace PELTELOR.ElreVia.VisualObject
     public interface IHotkeyInput2 : IHotkeyInput
     {
         List<IVisuAccessRightHotkeyInfo> AccessRights { get; set; }
-
-        int ElementId { get; }
-
-        IHotkeyAction InputAction { get; }
-
-        IHotkey Hotkey { get; }
     }
 }

@@ -7,8 +7,6 @@ namespace PELTELOR.ElreVia.VisualObject
     {
         string LocalizedName { get; }
 
-        string SubElementMember { get; }
-
         string[] LocalizedSubElementTypes { get; }
     }
 }

@@ -11,8 +11,6 @@ namespace PELTELOR.ElreVia.VisualObject
     {
         IVisualElemList VisualElemList { get; }
 
-        IMetaObject MetaObject { get; }
-
         Size Size { get; }
 
         Guid ApplicationGuid { get; }

@@ -7,7 +7,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface ITreeTableNode : IParent
     {
-        int ChildCount { get; }
 
         ITreeTableNode Parent { get; set; }
 
@@ -16,8 +15,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
         GatewayConfigInterfaceType InterfaceType { get; }
 
         ITreeTableNode GetChild(int i);
-
-        int GetIndex(ITreeTableNode node);
 
         object GetValue(int nColumnIndex);
 

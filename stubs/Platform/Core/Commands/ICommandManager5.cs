@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.Core.Commands
 {
     public interface ICommandManager5 : ICommandManager4
     {
-        Icon GetCommandSmallIcon(Guid commandGuid);
 
         string GetCommandContextlessName(Guid commandGuid);
     }

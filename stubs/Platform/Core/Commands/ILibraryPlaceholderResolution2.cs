@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.Core.Commands
 {
     public interface ILibraryPlaceholderResolution2 : ILibraryPlaceholderResolution
     {
-        string ResolvePlaceholder(ITargetSettings targetSettings, string ph, string empty, out string defaultNamespace);
 
         string[] GetPlaceholderNames(ITargetSettings tarset);
     }

@@ -8,19 +8,7 @@ namespace PELTELOR.ElreVia.Core.Components
     {
         void AddExtendedSetting(XmlElement xFamily);
 
-        IBuilderModule CreateModuleDevice(string stModuleId);
-
         void AddFunctionalAttribute(string arg0, string info);
-
-        IBuilderConnector AddConnector(int nModuleType, string stInterface, IBuilderAdapter adapter);
-
-        IBuilderVarAdapter CreateVarAdapter();
-
-        IBuilderSlotAdapter CreateSlotAdapter(int numInstances, bool arg1);
-
-        IBuilderModuleList CreateModuleList(IBuilderModule modul);
-
-        IBuilderFixedAdapter CreateFixedAdapter(IBuilderModuleList fixedModList);
 
         IBuilderModule CreateModule(int nDeviceType, string stDeviceId, string stVersion);
     }

@@ -9,14 +9,6 @@ namespace PELTELOR.ElreVia.Core.Components
     {
         IList<ICFCParameter> PreparedParameters { get; }
 
-        IEnumerable<ICFCParameter> Parameters { get; }
-
-        object Texts { get; }
-
-        IList<object> Outputs { get; }
-
-        IList<object> Inputs { get; }
-
-        long Id { get; }
+        string Texts { get; }
     }
 }

@@ -8,16 +8,6 @@ namespace PELTELOR.ElreVia.Core.Components
     {
         bool Forced { get; set; }
 
-        KindOfCall KindOfCall { get; }
-
         bool CanForceValue { get; }
-
-        IInputs Inputs { get; }
-
-        string Texts { get; }
-
-        IList<object> Outputs { get; }
-
-        long Id { get; }
     }
 }

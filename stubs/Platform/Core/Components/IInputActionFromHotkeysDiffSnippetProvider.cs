@@ -6,12 +6,7 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IInputActionFromHotkeysDiffSnippetProvider : IDiffGenericSnippetProvider
     {
-        IDiffGenericContentProviderBase Parent { get; set; }
 
         void Initialize(object hotkeysProvider);
-
-        void Finish(IObject obj, bool commit);
-
-        bool IsDirty();
     }
 }

@@ -6,7 +6,5 @@ namespace PELTELOR.ElreVia.Core.Components
     public interface IRepositorySource3 : IRepositorySource2
     {
         IRepositoryProfile[] AvailableExtensions { get; }
-
-        IRepositoryProfile[] AvailableProfiles { get; }
     }
 }

@@ -9,7 +9,5 @@ namespace PELTELOR.ElreVia.Core.Components
         IIoData IoData { get; }
 
         IFParamRecordData FParamRecordData { get; }
-
-        string GenerateDevice(string projectFile, string submodName, string submodID, out Dictionary<string, string> fileRefs);
     }
 }

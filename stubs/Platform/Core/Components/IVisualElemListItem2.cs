@@ -6,13 +6,8 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IVisualElemListItem2 : IVisualElemListItem
     {
-        Rectangle Position { get; set; }
-
-        string Name { get; set; }
 
         bool LimitedAccessRights { get; set; }
-
-        int Id { get; set; }
 
         string Type { get; set; }
 

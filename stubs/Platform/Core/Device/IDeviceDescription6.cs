@@ -5,6 +5,5 @@ namespace PELTELOR.ElreVia.Core.Device
 {
     public interface IDeviceDescription6 : IDeviceDescription5
     {
-        IDeviceInfo DeviceInfo { get; }
     }
 }

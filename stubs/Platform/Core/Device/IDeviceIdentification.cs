@@ -5,10 +5,5 @@ namespace PELTELOR.ElreVia.Core.Device
 {
     public interface IDeviceIdentification : IDeviceManagerInfo
     {
-        string Id { get; }
-
-        int Type { get; }
-
-        string Version { get; }
     }
 }

@@ -6,8 +6,5 @@ namespace PELTELOR.ElreVia.Core.Device
 {
     public interface IDeviceRepository2 : IDeviceRepository
     {
-        IRepositorySourceCollection Sources { get; }
-
-        IEnumerable<IDeviceDescription> GetAllDevices(object repositorySource);
     }
 }

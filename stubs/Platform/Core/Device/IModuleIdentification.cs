@@ -5,11 +5,5 @@ namespace PELTELOR.ElreVia.Core.Device
     public interface IModuleIdentification : IDeviceIdentification
     {
         string ModuleId { get; }
-
-        int Type { get; }
-
-        string Id { get; }
-
-        string Version { get; }
     }
 }

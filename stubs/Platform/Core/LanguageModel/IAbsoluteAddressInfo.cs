@@ -9,7 +9,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         int Area { get; }
 
         int Offset { get; }
-
-        int Size { get; }
     }
 }

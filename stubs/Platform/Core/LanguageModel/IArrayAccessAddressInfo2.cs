@@ -6,10 +6,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         int BaseSize { get; }
 
-        object[] Indexes { get; }
-
         object[] Bounds { get; }
-
-        IAddressInfo Base { get; }
     }
 }

@@ -4,7 +4,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IBaseType : IType
     {
-        object Class { get; }
-        int Size(IScope scope);
     }
 }

@@ -4,6 +4,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ICaseLabelStatement : IExprement
     {
-        object[] cases { get; }
     }
 }

@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ICompileContext10 : ICompileContext9
     {
-        ISignature[] AllSignatures { get; }
 
         ITaskInfo[] AllTasks { get; }
 
@@ -12,17 +11,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         uint CheckSumCode { get; }
 
-        ICodegenerator Codegenerator { get; }
-
         int PointerSize { get; }
 
         IScope CreateIScope(object id);
-
-        ICompiledPOU GetCompiledPOUById(object id);
-
-        ISignature GetSignature(string arg0);
-
-        bool IsUpToDate(out bool bLastCompileSuccessful);
 
         ISignature GetSignatureById(object signatureId);
     }

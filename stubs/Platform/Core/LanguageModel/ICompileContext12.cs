@@ -5,13 +5,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ICompileContext12 : ICompileContext11
     {
-        int PointerSize { get; }
 
         object FindChangedObjects();
-
-        ISignature GetSignatureById(int parentSignatureId);
-
-        ISignature GetSignature(string arg0);
 
         IList<ICompiledPOU4> GetAllCompiledPOUsEx();
 

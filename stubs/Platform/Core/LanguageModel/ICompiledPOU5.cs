@@ -4,10 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ICompiledPOU5 : ICompiledPOU4
     {
-        ICompiledCode CompiledCode { get; }
 
         int CodeGeneratorStackSize { get; set; }
-
-        ISourcePosition GetSourcePositionOfBreakpoint(IBreakpoint bp);
     }
 }

@@ -6,12 +6,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         ICompiledType BaseType { get; }
 
-        TypeClass Class { get; }
-
-        IDeRefType DeRefType { get; }
-
         bool IsInteger { get; }
-
-        int Size(IScope scope);
     }
 }

@@ -8,9 +8,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         string GetReal(IConvertible numericValue, TypeClass complexType);
 
         string GetLDuration(long arg0);
-
-        string GetDuration(long arg0);
-
-        string GetBoolean(bool bEMCY);
     }
 }

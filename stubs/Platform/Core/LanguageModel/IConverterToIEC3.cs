@@ -8,8 +8,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string GetInteger(int oDMappingEntry, TypeClass t_BYTE);
 
-        string GetBoolean(bool bIgnoreCRCMismatch);
-
         string GetSingleByteString(string cOBID1Formula, bool arg1);
     }
 }

@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IDeRefAccessInfo2 : IDeRefAccessInfo
     {
-        IAddressInfo Base { get; }
 
         int Offset { get; }
     }

@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IExpression2 : IExpression
     {
-        bool IsLiteral { get; }
 
         ILiteralValue Literal(IPrecompileScope scope);
     }

@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IExpression3 : IExpression2
     {
-        ICompiledType Type { get; }
 
         IVariable GetVariable(IScope globalScope);
     }

@@ -5,8 +5,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IExpression5 : IExpression4
     {
-        ICompiledType Type { get; }
-
-        IVariable GetVariable(IScope global);
     }
 }

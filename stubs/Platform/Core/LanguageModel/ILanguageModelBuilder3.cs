@@ -16,23 +16,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ITypeDeclarationStatement CreateStructDeclaration(object arg0, string name, IExpression baseExpr, object arg3, ISequenceStatement2 structBlock, SignatureFlag none);
 
-        ISequenceStatement2 CreateSequenceStatement(object arg0);
-
         IVariableDeclarationListStatement CreateVariableDeclarationListStatement(object arg0, VarFlag local, object varBlock);
 
         object CreatePragmaIfStatement(object arg0, IExpression enCond, object assigns, ISequenceStatement2 arg3);
 
         IExpression CreatePragmaOperatorExpression(object arg0, Operator not, IExpression arg2, object arg3);
 
-        IStatement CreateEmptyStatement(object arg0);
-
         IExpression CreateOperatorExpression(object arg0, Operator or, IExpression eDestination, IExpression arg3);
 
         IExpression ParseExpression(string driverInitTypeConstantName, bool arg1);
-
-        IExpression CreateConversionExpression(object arg0, TypeClass dInt, TypeClass dWord, object arg3);
-
-        IExpression CreateOperatorExpression(object arg0, Operator sIZEOF, IExpression driverInit);
 
         IExpression CreateHasAttributeExpression(object arg0, IExpression providerType, string arg2);
 
@@ -68,21 +60,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IStatement CreatePragmaStatement2(object arg0, string line);
 
-        IExpression CreateDefinedExpression(object arg0, object arg1);
-
-        object CreateVariableReference(object arg0, object condition1);
-
-        ILiteralExpression CreateLiteralExpression(object arg0, object value);
-
         IExpression CreateIndexAccessExpression(object arg0, IExpression array, ILiteralExpression arg2);
 
         IExpression CreateNonFormalCallExpression(object arg0, object methodExpr, object arg2, object arg3, object arguments, List<IAssignmentExpression> arg5);
 
-        IStatement CreateExpressionStatement(IExpression arg0);
-
         object CreateDefineReference(object arg0, string define);
-
-        IVariableExpression2 CreateVariableExpression(object arg0, string ident);
 
         ISequenceStatement2 CreateSequenceStatement(object arg0, List<IStatement> stmts);
 

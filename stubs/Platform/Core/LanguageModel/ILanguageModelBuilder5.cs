@@ -6,12 +6,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         IStatement ParseInterfaceSnippet(string arg0, bool arg1);
 
-        ISequenceStatement CreateSequenceStatement(object arg0);
-
         object CreateGlobVarlist(string dUMMY_SIGNATURE_NAME, object objectGuid);
 
         object CreateLanguageModel(object nsGuid, object poGuid, object objectGuid, string empty);
-
-        IType CreateSimpleType(TypeClass lREAL);
     }
 }

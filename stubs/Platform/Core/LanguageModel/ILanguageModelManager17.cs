@@ -6,13 +6,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         event CompileEventHandler BeforeLocation;
 
-        event AddLanguageModelEventHandler AddLateLanguageModel;
-
         event CompileEventHandler AfterLocation;
-
-        event CompileEventHandler AfterCompile;
-
-        event CompileEventHandler BeforeCompile;
 
         bool IsExcludedFromBuild(object projectHandle, object objectGuid);
     }

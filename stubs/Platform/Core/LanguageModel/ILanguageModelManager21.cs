@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         event SignatureChangedEventHandler SignatureInserted;
 
-        object TypeInfo { get; }
+        ITypeInfo TypeInfo { get; }
 
         int PendingLibrariesInLoadQueue { get; }
 

@@ -8,29 +8,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         event EventHandler AfterClearAll;
 
-        IEnumerable<IPreCompileContext> LibraryContexts { get; }
-
-        ITypeInfo TypeInfo { get; }
-
         object ConvertRaw(byte[] btData, IType type, Guid gdApplication, ByteOrder byteOrder);
-
-        IConverterToIEC GetConverterToIEC(bool arg0, bool arg1, DisplayMode sourceCode);
-
-        IParser CreateParser(IScanner lScanner);
-
-        IScanner CreateScanner(string stType, bool arg1, bool arg2, bool arg3, bool arg4);
-
-        IPreCompileContext GetPrecompileContext(Guid gdApplication);
-
-        bool IsHiddenVariable(ISignature6 sig6, IVariable var, GUIHidingFlags flags);
 
         bool IsHiddenSignature(ISignature6 sig6, GUIHidingFlags flags);
 
         byte[] ConvertToRaw(object vValue, IType value, Guid gdApplication, ByteOrder byteOrder);
-
-        IConverterFromIEC GetConverterFromIEC();
-
-        ICompileContext GetReferenceContextIfAvailable(Guid gdApplication);
 
         void FindSignature(object objectGuid, out IPreCompileContext currentContext);
 
@@ -38,12 +20,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IPreCompileContext GetPrecompileContextOfSignature(ISignature6 pouSignature);
 
-        object GetSignatureForPrecompileID(int id);
-
         bool CanConvertRaw(object rawValue, object baseType, Guid appGuid, ByteOrder order);
 
         IVarRef GetVarReference(Guid appGuid, object variableName);
-
-        ICompileContext GetCompileContext(Guid appGuid);
     }
 }

@@ -16,8 +16,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IScanner CreateScanner(string type, bool bVersion3532x3540, bool arg2, bool arg3, bool arg4);
 
-        ICompileContext GetCompileContext(Guid parentObjectGuid);
-
         IPreCompileContext GetPrecompileContext(Guid parentObjectGuid);
 
         ICompileContext GetReferenceContextIfAvailable(object objectGuid);

@@ -33,8 +33,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IPreCompileContext[] AllPreCompileContexts(bool arg0, bool arg1);
 
-        IPreCompileContext GetPrecompileContext(Guid empty);
-
         bool IsUpToDate(Guid objectGuid, out bool lmPendingCalls);
     }
 }

@@ -7,11 +7,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface ILanguageModelManager3 : ILanguageModelManager2
     {
         ITypeInfo TypeInfo { get; }
-
-        IPreCompileContext GetPrecompileContext(Guid activeApplication);
-
-        object CreateParser(IScanner scanner);
-
-        IScanner CreateScanner(string expressionText, bool arg1, bool arg2, bool arg3, bool arg4);
     }
 }

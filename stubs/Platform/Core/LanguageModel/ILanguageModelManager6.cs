@@ -8,14 +8,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         event EventHandler<SignatureChangedEventArgs> SignatureChanged;
 
-        IEnumerable<IPreCompileContext> LibraryContexts { get; }
-
-        IConverterFromIEC GetConverterFromIEC();
-
-        IConverterToIEC GetConverterToIEC(bool arg0, bool arg1, DisplayMode signatureFromIECToElreVia);
-
-        IScanner CreateScanner(string stvalue, bool arg1, bool arg2, bool arg3, bool arg4);
-
-        object CreateParser(IScanner scanner);
+        IParser CreateParser(IScanner scanner);
     }
 }

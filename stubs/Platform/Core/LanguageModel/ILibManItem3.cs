@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILibManItem3 : ILibManItem2
     {
-        long Id { get; }
 
         Dictionary<string, IExpression> GetParameterValues();
     }

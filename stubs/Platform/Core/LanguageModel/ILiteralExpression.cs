@@ -10,10 +10,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ILiteralValue LiteralValue { get; }
 
-        IType Type { get; }
-
         string StringValue { get; }
-
-        ILiteralValue Literal(IScope global);
     }
 }

@@ -6,12 +6,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         double RealValue { get; }
 
-        object LongValue { get; }
-
         int ULongValue { get; }
 
         object OriginalType { get; }
-
-        ILiteralValue LiteralValue { get; }
     }
 }

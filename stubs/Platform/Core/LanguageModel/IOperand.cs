@@ -8,10 +8,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         IFlags Flags { get; }
 
-        string OperandExpr { get; set; }
-
         string Comment { get; set; }
-
-        object Id { get; }
     }
 }

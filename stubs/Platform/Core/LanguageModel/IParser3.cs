@@ -9,9 +9,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         object ParseGlobalVarlist(string stName);
 
         IStatement ParseVariableDeclarationList();
-
-        IExpression ParseExpression();
-
-        ICompiledType ParseTypeDeclaration();
     }
 }

@@ -22,8 +22,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IIdentifierInfo[] FindSubelements(Guid objectGuid, string stAccessPath, FindSubelementsFlags fsf, out bool bCompleted);
 
-        IPrecompileScope CreatePrecompileScope(Guid empty);
-
         IExpressionInfo GetExpressionInfo(Guid gdIntelliAppGuid, string stVariableName);
 
         ISignature GetSignature(object objectGuid);

@@ -7,8 +7,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         IIdentifierInfo[] GetIdentifierInfo(string expression);
 
-        bool FindDeclaration(object name, out IVariable var, out ISignature sign, out IPrecompileScope scp);
-
         object FindSignatureGlobal(object baseExpression);
     }
 }

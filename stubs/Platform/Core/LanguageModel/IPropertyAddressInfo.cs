@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IPropertyAddressInfo : IAddressInfo
     {
-        int Size { get; }
 
         int OffsetSet { get; }
 

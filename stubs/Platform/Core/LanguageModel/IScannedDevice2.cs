@@ -8,13 +8,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IScannedDevice2 : IScannedDevice
     {
-        bool DeviceError { get; set; }
-
-        object DeviceTypeName { get; set; }
-
-        IDevDesc DevDesc { get; }
-
-        object DeviceName { get; set; }
 
         IList<IScannedDevice> SubDevices { get; }
 

@@ -5,7 +5,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface IScope2 : IScope
     {
         ISignature[] FindSignature(IExpression baseExpression);
-
-        ISignature this[int iImplementedId] { get; }
     }
 }

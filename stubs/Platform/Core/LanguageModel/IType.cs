@@ -13,15 +13,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string ModuleClass { get; }
 
-        string Name { get; }
-
         object ModulePdoGroup { get; }
 
         bool ModulePdoGroupSpecified { get; }
 
         string Value { get; }
-
-        string GetQualifiedName(int projectHandle, Guid empty);
         int Size(IScope scp);
     }
 }

@@ -6,10 +6,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         object InstancePathExpression { get; }
 
-        object ApplicationGuid { get; }
-
-        IAddressInfo AddressInfo { get; }
-
         bool GetFlag(object nORMAL_LOCATION);
     }
 }

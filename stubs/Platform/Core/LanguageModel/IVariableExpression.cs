@@ -6,8 +6,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         string Name { get; }
 
-        IType Type { get; }
-
         IPosition Position { get; }
 
         int VariableId { get; }

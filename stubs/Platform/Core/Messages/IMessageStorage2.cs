@@ -8,12 +8,6 @@ namespace PELTELOR.ElreVia.Core.Messages
     {
         event EventHandler<MessagesRemovedEventArgs> MessagesRemoved;
 
-        event Action<IMessageCategory> MessagesCleared;
-
-        event Action<IMessageCategory, IMessage> MessageAdded;
-
         IEnumerable<IMessageCategory> Categories { get; }
-
-        IEnumerable<IMessage> GetMessages(IMessageCategory category);
     }
 }

@@ -5,14 +5,9 @@ namespace PELTELOR.ElreVia.Core.Messages
 {
     public interface IMessageStorage3 : IMessageStorage2
     {
-        IMessageCategory[] Categories { get; }
 
         event EventHandler<MessageCategoryEventArgs> CategoryRemoved;
 
         event MessageCategoryEventHandler CategoryAdded;
-
-        IMessage[] GetMessages(IMessageCategory preCompileMessageCategory);
-
-        void ClearMessages(IMessageCategory category);
     }
 }

@@ -4,10 +4,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IArea4 : IArea3
     {
-        int Index { get; }
 
         int MaximalAreaSize { get; }
-
-        long Size { get; }
     }
 }

@@ -4,6 +4,5 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ICompileContext17 : ICompileContext16
     {
-        object FindChangedObjects();
     }
 }

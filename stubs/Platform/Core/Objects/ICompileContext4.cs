@@ -6,10 +6,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ICompileContext4 : ICompileContext3
     {
-        IEnumerable<ISignature> AllSignatures { get; }
 
         string[] InstancePaths(ISignature curSignature, ref IVariable[] foundVar, ref ISignature[] foundSignature);
-
-        IScope CreateGlobalIScope();
     }
 }

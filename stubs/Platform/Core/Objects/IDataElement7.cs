@@ -6,16 +6,5 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IDataElement7 : IDataElement6
     {
-        string BaseType { get; }
-
-        IIoMapping IoMapping { get; }
-
-        string Description { get; }
-
-        string Unit { get; }
-
-        bool HasBaseType { get; }
-
-        string VisibleName { get; }
     }
 }

@@ -9,9 +9,5 @@ namespace PELTELOR.ElreVia.Core.Objects
         bool UseDeviceApplicationStructure { get; set; }
 
         bool AllowSymbolicVarAccessInSyncWithIecCycle { get; }
-
-        IMetaObject MetaObject { get; }
-
-        IDeviceIdentification DeviceIdentification { get; }
     }
 }

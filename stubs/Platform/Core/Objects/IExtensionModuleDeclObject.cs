@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IExtensionModuleDeclObject : IObject
     {
-        IMetaObject MetaObject { get; }
 
         IDeclText DeclText { get; }
     }

@@ -3,8 +3,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IFontDesc
     {
-        object Size { get; }
+        float Size { get; }
 
-        object Name { get; }
+        string Name { get; }
     }
 }

@@ -7,9 +7,5 @@ namespace PELTELOR.ElreVia.Core.Objects
     public interface IIoProvider2 : IIoProvider
     {
         IDriverInfo DriverInfo { get; }
-
-        IEnumerable<IIoProvider2> Children { get; }
-
-        IMetaObject GetMetaObject();
     }
 }

@@ -11,8 +11,6 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         bool SupportsVariableSelection { get; }
 
-        Control CreateView(ILibManItem item, int nProjectHandle, Guid objectGuid, ILibManEditor owner, bool bTopLevelItem);
-
         Control CreateView(ILibManItem item, int nProjectHandle, Guid objectGuid, ILibManEditor owner, bool bTopLevelItem, string variableToSelect, out Control variableControlToFocus);
     }
 }

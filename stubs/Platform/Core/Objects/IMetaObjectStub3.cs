@@ -6,11 +6,5 @@ namespace PELTELOR.ElreVia.Core.Objects
     public interface IMetaObjectStub3 : IMetaObjectStub2
     {
         int ModificationCounter { get; }
-
-        string Name { get; }
-
-        Guid ObjectGuid { get; }
-
-        int ProjectHandle { get; }
     }
 }

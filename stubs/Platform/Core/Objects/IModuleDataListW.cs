@@ -7,8 +7,6 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         int NumElems { get; }
 
-        void Insert(int idx, IModuleDataElem elem);
-
         void Remove(int idx);
     }
 }

@@ -10,8 +10,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         bool ILActive { get; }
 
-        long Id { get; }
-
         void AppendILLine(IILStatement il);
 
         IILStatement GetILLine(int no);

@@ -5,8 +5,5 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectFactory3 : IObjectFactory2
     {
-        void ObjectCreated(int projectHandle, Guid objectGuid);
-
-        IObject Create();
     }
 }

@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager17 : IObjectManager16
     {
-        event EventHandler<ProjectSavingEventArgs> ProjectSaving;
 
         object GetX509CircleOfTrust(object projectHandle);
 

@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager4 : IObjectManager3
     {
-        event EventHandler<ObjectRenamingEventArgs> ObjectRenaming;
 
         event EventHandler<ProjectClosingEventArgs> ProjectClosing;
     }

@@ -16,6 +16,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         IPOUMethodObject Object { get; set; }
 
-        object ObjectGuid { get; }
+        Guid ObjectGuid { get; }
     }
 }

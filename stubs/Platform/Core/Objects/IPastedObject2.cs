@@ -7,17 +7,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         object SrcChildIndex { get; }
 
-        object PastePosition { get; set; }
-
         Guid SrcParentSVNodeGuid { get; }
-
-        Guid ParentSVNodeGuid { get; set; }
-
-        IObject Object { get; }
-
-        string Name { get; }
-
-        Guid ObjectGuid { get; }
 
         Guid OldObjectGuid { get; }
 

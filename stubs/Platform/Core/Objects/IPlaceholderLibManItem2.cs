@@ -6,10 +6,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IPlaceholderLibManItem2 : IPlaceholderLibManItem
     {
-        IManagedLibrary EffectiveResolution { get; }
 
         Guid ResolverGuid { get; set; }
-
-        string PlaceholderName { get; }
     }
 }

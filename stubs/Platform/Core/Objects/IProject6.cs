@@ -7,10 +7,6 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         event Action<IProject> WriteProtectionModeChanged;
 
-        object Path { get; }
-
-        bool ExplicitlySaved { get; set; }
-
         int GetWriteProtectionMode();
 
         void MakeWriteable(object released);

@@ -6,7 +6,5 @@ namespace PELTELOR.ElreVia.Core.Objects
     public interface IProjectStructure4 : IProjectStructure3
     {
         event EventHandler<PSAbortEventArgs> TransactionAborted;
-
-        event EventHandler<PSChangedEventArgs> TransactionCompleted;
     }
 }

@@ -6,9 +6,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IRecipeDefinitionObject2 : IRecipeDefinitionObject
     {
-        IRecipeList Recipes { get; }
-
-        IRecipeVariableList Variables { get; }
 
         IRecipeDefinitionOnlineAccess CreateOnlineAccess();
 

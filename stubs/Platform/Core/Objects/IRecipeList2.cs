@@ -6,9 +6,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IRecipeList2 : IRecipeList
     {
-        int Count { get; }
-
-        IRecipe this[int iIndex] { get; }
 
         IRecipe2 GetRecipeById(int iId);
     }

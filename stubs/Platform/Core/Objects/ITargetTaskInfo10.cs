@@ -7,13 +7,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ITargetTaskInfo10 : ITargetTaskInfo9
     {
-        bool MultiCore { get; }
-
-        IList<object> SystemEventList { get; }
 
         bool TaskGroupsEditable { get; }
-
-        int MaxTaskPriority { get; }
 
         string MinTaskPriority { get; }
 
@@ -25,24 +20,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         bool SupportMicroseconds { get; }
 
-        string SystemTick { get; }
-
         uint CycleTimeModulo { get; }
-
-        uint CycleTimeMax { get; }
-
-        uint CycleTimeMin { get; }
-
-        bool SupportExtendedWatchdog { get; }
-
-        bool SupportStatus { get; }
-
-        bool SupportFreewheeling { get; }
-
-        bool SupportExternal { get; }
-
-        bool SupportEvent { get; }
-
-        bool SupportInterval { get; }
     }
 }

@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ITargetTaskInfo3 : ITargetTaskInfo2
     {
-        int MaxTaskPriority { get; }
 
         IApplicationDefinedTask GetApplicationDefinedTask(string stTaskKey);
     }

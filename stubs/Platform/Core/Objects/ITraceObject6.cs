@@ -9,8 +9,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         ITraceSettings TraceSettings { get; set; }
 
-        IMetaObject MetaObject { get; }
-
         void UpdateGuids(string stName, bool bVisuOnly);
 
         ITraceRecord CreateTraceRecord();

@@ -15,9 +15,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         void AddAction(object action);
 
-        object Redo();
+        void Redo();
 
-        object Undo();
+        void Undo();
 
         void EndCompoundAction();
 

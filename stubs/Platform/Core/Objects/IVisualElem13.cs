@@ -11,8 +11,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         IVisualElem NestedElementParent { get; set; }
 
-        IVisualElem[] NestedElements { get; set; }
-
         void GetRect(ref Rectangle rect, bool arg1, bool arg2, bool arg3);
     }
 }

@@ -7,8 +7,6 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         ITargetProperties TargetProperties { get; }
 
-        IVisualManagerViewSettings ViewSettings { get; }
-
         IMetaObject MetaObject { get; }
     }
 }

@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IVisualManagerObject4 : IVisualManagerObject3
     {
-        IViewSettings ViewSettings { get; }
 
         void CreateVisualizationFiles(string path, bool arg1);
 

@@ -6,8 +6,6 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         IVisuUserManagement VisuUserMgmt { get; }
 
-        IMetaObject MetaObject { get; }
-
         string RemoteUserMgmtPath { get; }
 
         bool UseLocalUserMgmt { get; }

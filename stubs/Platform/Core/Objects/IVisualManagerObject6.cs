@@ -4,6 +4,5 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IVisualManagerObject6 : IVisualManagerObject5
     {
-        object VisuUserMgmt { get; }
     }
 }

@@ -8,9 +8,5 @@ namespace PELTELOR.ElreVia.Core.Online
         IDataLocationInformation LocationInformation { get; }
 
         ulong StackPointer { get; }
-
-        IDataLocation LocationPOU { get; }
-
-        IDataLocation LocationInstance { get; }
     }
 }

@@ -5,15 +5,10 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IGateway2 : IGateway
     {
-        bool IsConnected { get; }
-
-        void Disconnect();
 
         void EndResolveBlockDriverAddress(IAsyncResult asyncResForEnumDevices);
 
         IAsyncResult BeginResolveAddress(byte byAddrComponentLength, byte[] byAddress, EnumDevicesCallback deviceCallback, AsyncCallback asyncCallback, object state);
-
-        void Connect();
 
         IAsyncResult BeginEnumDevices(EnumDevicesCallback deviceCallback, AsyncCallback asyncCallback, object state);
 

@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IGateway3 : IGateway2
     {
-        Guid GatewayGuid { get; }
 
         void FinishResolveOperation(uint uiRemainingTimeoutMs, AdjustTimeoutUseCase useCase);
     }

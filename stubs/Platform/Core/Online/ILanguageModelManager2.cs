@@ -6,9 +6,9 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ILanguageModelManager2 : ILanguageModelManager
     {
-        object GetCompileContext(Guid applicationGuidForDevice);
+        ICompileContext GetCompileContext(Guid applicationGuidForDevice);
 
-        object GetReferenceContextIfAvailable(Guid appGuid);
+        ICompileContext GetReferenceContextIfAvailable(Guid appGuid);
 
         Guid GetApplicationGuidByName(object arg0);
     }

@@ -6,15 +6,6 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication10 : IOnlineApplication9
     {
-        ApplicationState ApplicationState { get; }
-
-        ICallStackEntry[] CallStack { get; }
-
-        IDataLocation CurrentPosition { get; }
-
-        Guid CodeId { get; }
-
-        Guid DataId { get; }
 
         IOnlineApplicationInfo ReadApplicationInfo();
     }

@@ -6,19 +6,10 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication18 : IOnlineApplication17
     {
-        bool IsLoggedIn { get; }
-
-        Guid ApplicationGuid { get; }
-
-        OperatingState OperatingState { get; }
 
         bool ExecutionpointsRemainActive { get; set; }
 
-        void Logout();
-
         void CheckFileConsistency(out bool bBootProjectUpToDate, out bool bArchiveUpToDate);
-
-        bool Login(bool arg0);
 
         IOnlineVarRef[] GetForcedVarRefs();
 

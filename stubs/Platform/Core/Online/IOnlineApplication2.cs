@@ -6,8 +6,6 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         event BeforeApplicationDownloadEventHandler BeforeApplicationDownload;
 
-        event BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
-
         event AfterApplicationDownloadEventHandler AfterApplicationDownload;
 
         event DuringApplicationDownloadEventHandler DuringApplicationDownload;

@@ -6,9 +6,5 @@ namespace PELTELOR.ElreVia.Core.Online
     public interface IOnlineApplicationObject2 : IOnlineApplicationObject
     {
         string ApplicationName { get; }
-
-        Guid ParentApplicationGuid { get; }
-
-        Guid ApplicationGuid { get; }
     }
 }

@@ -5,11 +5,6 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplicationObject5 : IOnlineApplicationObject4
     {
-        Guid ApplicationGuid { get; }
-
-        string ApplicationName { get; }
-
-        Guid DeviceGuid { get; }
 
         IBootApplicationSettings BootApplicationSettings { get; }
 

@@ -11,15 +11,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         bool AreStatusAndMonitoringUpdatesSuspended { get; }
 
-        bool IsConnected { get; }
-
-        void SharedDisconnect(object owner);
-
-        void SharedConnect(object owner);
-
         IList<byte> CreateMonitoring2ReadByteCode2(IAddressInfo ai, out uint uiSize, out string stErrMsg);
-
-        bool HasProperty(TargetProperties tarp);
 
         byte[] CreateReadMonitoringService2(IAddressInfo ai, int arg1, out string stErrorMsg);
 

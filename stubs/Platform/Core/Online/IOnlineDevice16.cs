@@ -8,13 +8,5 @@ namespace PELTELOR.ElreVia.Core.Online
         string LoggedOnPassword { get; }
 
         string LoggedOnUsername { get; }
-
-        void Disconnect();
-
-        IDeviceIdentification GetTargetIdent(out string stDeviceName, out string stVendorName, out string stNodeName);
-
-        void Connect();
-
-        void SetDeviceIdentification(IDeviceIdentification deviceIdentToFind);
     }
 }

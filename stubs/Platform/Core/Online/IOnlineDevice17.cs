@@ -7,13 +7,7 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         Version RuntimeSystemVersion { get; }
 
-        bool IsConnected { get; }
-
-        void SharedDisconnect(object login);
-
         void Wink();
-
-        void SharedConnect(object login);
 
         bool SendFileDownloadNotificationService(string stApplicationName, FileDownloadNotificationMode mode);
     }

@@ -5,16 +5,11 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice19 : IOnlineDevice18
     {
-        bool IsConnected { get; }
 
         void ResetLoggedOnUser();
 
         void SetLoggedOnUser(string stLoggedOnUser, string stLoggedOnPw);
 
-        void SharedDisconnect(object objConnectToken);
-
         bool SendEchoService(bool arg0, out TimeSpan utRespTime, out int iPayload);
-
-        void SharedConnect(object objConnectToken);
     }
 }

@@ -7,17 +7,6 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice3 : IOnlineDevice2
     {
-        bool IsConnected { get; }
-
-        event AfterDeviceLogoutEventHandler AfterDeviceLogout;
-
-        IServiceReader EndExecuteService(IAsyncResult asyncResult);
-
-        IAsyncResult BeginExecuteService(IServiceWriter service, AsyncCallback callback, object state);
-
-        ITaggedServiceWriter CreateService(long lCommandGroup, int nCommand);
-
-        IServiceReader ExecuteService(IServiceWriter service);
 
         void SharedDisconnect(object ConnectObject);
 
@@ -27,11 +16,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         IDirectoryFunctionService CreateDirFunctionService();
 
-        void Connect();
-
         IFileUpload CreateFileUpload(Stream file, string stRuntimetFileName);
-
-        IFileDownload CreateFileDownload(Stream file, string stTargetFileName);
 
         void SetDeviceIdentification(IDeviceIdentification ident);
     }

@@ -5,7 +5,5 @@ namespace PELTELOR.ElreVia.Core.Online
     public interface IOnlineDevice6 : IOnlineDevice5
     {
         void RegisterBootApplication(string applicationName);
-
-        IDirectoryFunctionService CreateDirFunctionService();
     }
 }

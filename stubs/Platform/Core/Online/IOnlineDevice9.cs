@@ -4,13 +4,8 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice9 : IOnlineDevice8
     {
-        bool IsConnected { get; }
-
-        void SharedDisconnect(object owner);
 
         IPLCShellServiceHandler CreatePLCShellServiceHandler();
-
-        void SharedConnect(object owner);
         int CommunicationBufferSize { get; }
     }
 }

@@ -12,15 +12,11 @@ namespace PELTELOR.ElreVia.Core.Online
 
         event CurrentPositionChangedEventHandler CurrentPositionChanged;
 
-        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
-
         event BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
 
         event AfterApplicationDownload2EventHandler AfterApplicationDownload2;
 
         object GatewayClientManager { get; }
-
-        IOnlineApplication GetApplication(Guid guidObject);
 
         IMonitoringExpression[] GetMonitoringExpressions(IOnlineVarRef[] ovrs);
 

@@ -11,9 +11,5 @@ namespace PELTELOR.ElreVia.Core.Online
         event AfterApplicationDownloadEventHandler AfterApplicationDownload;
 
         IOnlineVarRef CreateWatch(IVarRef varRef);
-
-        IOnlineApplication GetApplication(Guid applicationGuid);
-
-        IOnlineDevice GetOnlineDevice(Guid resObjectGuid);
     }
 }

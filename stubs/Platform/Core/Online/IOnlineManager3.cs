@@ -5,11 +5,6 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineManager3 : IOnlineManager2
     {
-        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
-
-        event AfterApplicationLoginEventHandler AfterApplicationLogin;
-
-        IOnlineDevice GetOnlineDevice(Guid deviceGuid);
 
         ITargetDescription CreateTargetDescription(IDeviceAddress addrDevice, IDeviceAddress addrParent, string stNodeName, string stTargetName);
 
@@ -24,8 +19,6 @@ namespace PELTELOR.ElreVia.Core.Online
         IGateway[] GetGateways();
 
         IGateway GetGateway(Guid gateway);
-
-        IOnlineApplication GetApplication(Guid appGuid);
 
         IGatewayDriver[] GetGatewayDrivers();
 

@@ -11,9 +11,5 @@ namespace PELTELOR.ElreVia.Core.Online
         event OnWritingVariablesEventHandler OnWritingVariables;
 
         event OnChangingPreparedValuesEventHandler OnChangingPreparedValues;
-
-        IOnlineVarRef CreateWatch(IVarRef varRef);
-
-        IOnlineApplication GetApplication(Guid onlineApplicationObjectGuid);
     }
 }

@@ -8,14 +8,6 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         object MonitoringInstance { get; }
 
-        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
-
-        event AfterApplicationLoginEventHandler AfterApplicationLogin;
-
         void RaiseFlowControlEnabledChanged(IOnlineApplication22 onlineApplication);
-
-        IOnlineVarRef CreateWatch(IVarRef vr);
-
-        IOnlineApplication GetApplication(Guid appGuid);
     }
 }

@@ -13,8 +13,6 @@ namespace PELTELOR.ElreVia.Core.Online
 
         uint uiPostTriggerSamples { get; set; }
 
-        string TriggerLevel { get; }
-
         ITraceMgrInfo tmiTrigger { get; }
 
         string stApplicationName { get; }

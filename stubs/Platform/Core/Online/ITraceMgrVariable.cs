@@ -32,7 +32,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         bool ActivateMinWarning { get; set; }
 
-        object nGraphType { get; set; }
+        int nGraphType { get; set; }
 
         int nGraphColor { get; set; }
 

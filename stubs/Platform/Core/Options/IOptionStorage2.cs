@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.Core.Options
 {
     public interface IOptionStorage2 : IOptionStorage
     {
-        IOptionKey GetRootKey(OptionRoot root);
 
         IOptionKey Load(Stream stream);
 

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Core.PlugIns
     {
         int Id { get; }
 
-        object Name { get; }
+        string Name { get; }
 
         IPosition Position { get; }
     }

@@ -5,6 +5,5 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 {
     public interface IParser4 : IParser3
     {
-        IExpression ParseExpression();
     }
 }

@@ -13,13 +13,7 @@ namespace PELTELOR.ElreVia.Core.Views
 
         string Caption { get; }
 
-        Control Control { get; }
-
         void Select(long lPosition, int nLength);
-
-        void ExecuteStandardCommand(Guid commandGuid);
-
-        bool CanExecuteStandardCommand(Guid commandGuid);
 
         void GetSelection(out long pos, out int nLength);
 

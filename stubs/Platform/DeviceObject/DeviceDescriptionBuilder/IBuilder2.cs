@@ -8,15 +8,9 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
     {
         void BuildDeviceDescription(Stream stream);
 
-        IBuilderStringRef AddStringRef(string lANG_EN, string s2, string odname);
-
-        IBuilderValueType CreateValueType(string dateType2);
-
         IBuilderDevice2 CreateDevice2(bool bHide, IBuilderDeviceIdentification idendification, IBuilderDeviceInfo deviceInfo);
 
         IBuilderDeviceInfo CreateDeviceInfo(IBuilderStringRef deviceNameRef, IBuilderStringRef deviceDescrRef, IBuilderStringRef vendorRef, string empty, IBuilderFileRef deviceImage, IBuilderFileRef iconRef);
-
-        IBuilderFileRef AddFileRef(string lANG_EN, string pREFIX_LOCAL, string fILEID_SAFETYIPARDESCRIPTION_CRC, string bitmapFileName);
 
         IBuilderDeviceIdentification CreateDeviceIdentification(int lOGICAL_TYPE, string temp, string revNumber);
 
@@ -29,8 +23,6 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
         IBuilderDevice2 CreateDevice2(IBuilderDeviceIdentification deviceIdentification, IBuilderDeviceInfo deviceInfo);
 
         IBuilderModuleDevice AddModuleDevice(string nameModDev, IBuilderDeviceInfo subDevInfo);
-
-        IBuilderStructType AddStructType(string sTRUCTSAFETYCONNECTIONSMP);
 
         IBuilderBitfieldType AddBitfieldType(string bITFIELDDWORD, string baseType);
 

@@ -11,11 +11,5 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
         void AddArrayType(string stName, string stBaseType, int iLowerBorderFirst, int iUpperBorderFirst, int iLowerBorderSecond, int iUpperBorderSecond, int iLowerBorderThird, int iUpperBorderThird);
 
         void AddArrayType(string stName, string stBaseType, int iLowerBorderFirst, int iUpperBorderFirst, int iLowerBorderSecond, int iUpperBorderSecond);
-
-        bool ContainsTypeName(string st);
-
-        IBuilderStructType AddStructType(string typeName);
-
-        string GetNewUniqueTypeName(string arg0);
     }
 }

@@ -8,8 +8,6 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
     {
         void AddExtendedSetting(XmlElement categoryElement);
 
-        IBuilderConnector AddConnector(int nModuleType, string stInterface, IBuilderAdapter adapter);
-
         IBuilderSlotAdapter CreateSlotAdapter(int arg0, bool arg1);
 
         IBuilderFixedAdapter CreateFixedAdapter(IBuilderModuleList moduleList);

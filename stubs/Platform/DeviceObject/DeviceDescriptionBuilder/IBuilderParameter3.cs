@@ -4,10 +4,5 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderParameter3 : IBuilderParameter2
     {
-        void SetAttributeOnlineAccess(AccessRight readWriteAccess);
-
-        void SetAttributeOfflineAccess(AccessRight readAccess);
-
-        void SetAttributeDownload(bool arg0);
     }
 }

@@ -4,8 +4,5 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderParameterSection : IBuilderAddParameter
     {
-        IBuilderParameter AddParameter(int structId, string dateType2, IBuilderStringRef paraNameRef, IBuilderValueType paraTypeRef);
-
-        IBuilderParameterSection AddParameterSection(IBuilderStringRef pdoSecEntryInfoNv);
     }
 }

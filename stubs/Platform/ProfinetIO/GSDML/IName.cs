@@ -15,6 +15,5 @@ namespace PELTELOR.ElreVia.ProfinetIO.GSDML
         string NeutralString { get; }
 
         object ToCharArray();
-        PELTELOR.ElreVia.Utilities.IValue Value { get; }
     }
 }

@@ -6,8 +6,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     {
         IProfileInfo2 ProfileInfo2 { get; }
 
-        string Name { get; }
-
         bool IsInterfaceVersionCompatible(IVisualizationExtension extLoc);
     }
 }

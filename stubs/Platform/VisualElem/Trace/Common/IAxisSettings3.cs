@@ -8,7 +8,5 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Common
         INamedStyleColor GridStyleColor { get; set; }
 
         INamedFontDescription StyleFont { get; set; }
-
-        object Font { get; }
     }
 }
