@@ -8,6 +8,9 @@ namespace PELTELOR.ElreVia.Core
         string ChecksumNoInit { get; }
 
         string Checksum { get; }
+
+        string Name { get; }
+
         int PackMode { get; }
     }
 }

@@ -13,5 +13,6 @@ namespace PELTELOR.ElreVia.POUObject
         IVarDeclObject Interface { get; }
 
         IImplementationObject Implementation { get; set; }
+        IEmbeddedObject Interface { get; }
     }
 }
