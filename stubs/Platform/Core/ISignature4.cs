@@ -9,8 +9,6 @@ namespace PELTELOR.ElreVia.Core
 
         string Checksum { get; }
 
-        string Name { get; }
-
         int PackMode { get; }
     }
 }

@@ -13,6 +13,5 @@ namespace PELTELOR.ElreVia.POUObject
         IVarDeclObject Interface { get; }
 
         IImplementationObject Implementation { get; set; }
-        IEmbeddedObject Interface { get; }
     }
 }

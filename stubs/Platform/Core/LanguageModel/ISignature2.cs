@@ -8,18 +8,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         IExpression[] InterfaceExpressions { get; }
 
-        IExpression[] InterfaceExpressions { get; }
-
         INameExpression NameExpression { get; }
 
         IExpression BaseExpression { get; }
 
         IEnumerable<object> Messages { get; }
         object IterateNull(object getBaseSignature);
-        object IterateNull(object getBaseSignature);
-
-        string GetAttributeValue(object stAttr);
-
-        bool HasAttribute(string arg0);
     }
 }

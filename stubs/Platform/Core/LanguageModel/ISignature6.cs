@@ -13,15 +13,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         int PrecompileId { get; }
         bool IsCompiledLibraryObject { get; }
         object this[int offset] { get; }
-
-        IEnumerable<int> PrecompileInterfaceSignatureIds { get; }
-
-        int PrecompileBaseSignatureId { get; }
-
-        int PrecompileParentId { get; }
-
-        int PrecompileId { get; }
-
-        bool IsCompiledLibraryObject { get; }
     }
 }

@@ -19,8 +19,5 @@ namespace PELTELOR.ElreVia.Core.Objects
         IProperties Properties { get; }
 
         IObject Object { get; set; }
-        IPOUMethodObject Object { get; set; }
-
-        Guid ObjectGuid { get; }
     }
 }
