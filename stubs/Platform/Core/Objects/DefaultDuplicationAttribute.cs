@@ -1,10 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: how GenericObject.Clone copies a member (deep when not given).
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    /// <summary>
-    /// Says how GenericObject2.Clone copies a serialized member.
-    /// </summary>
-    [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
+    [System.AttributeUsage(System.AttributeTargets.Field | System.AttributeTargets.Property, AllowMultiple = false)]
     public class DefaultDuplicationAttribute : System.Attribute
     {
         public DefaultDuplicationAttribute(DuplicationMethod method)

@@ -1,9 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: an object that the archive writers store as named values.
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    /// <summary>
-    /// An object whose state the archive stores as named values.
-    /// </summary>
     public interface IArchivable
     {
         string[] SerializableValueNames { get; }
