@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Refactoring
     {
         IRefactoringHelper Helper { get; }
 
-        IFactories Factories { get; }
+        IRefactoringFactories Factories { get; }
 
         IAutomaticRefactoringHelper AutomaticRefactoringHelper { get; }
         event EventHandler<RefactoringCommittedEventArgs> RefactoringCommitted;

@@ -88,7 +88,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         TypeOf,
         BitOffsetOf,
         FB,
-        FunctionBlock,
+        FunctionBlock = FB,
         BREAKPOINT,
         SQRT,
         AND_BIT,
