@@ -3,21 +3,17 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    /// <summary>
-    /// An object on its way into the structured view; interceptors may replace it.
-    /// </summary>
+    /// <summary>An object being pasted: its new guid, name and parent, its object and properties.</summary>
     public interface IPastedObject
     {
-        string Name { get; }
-
         Guid ObjectGuid { get; }
+
+        string Name { get; }
 
         Guid ParentSVNodeGuid { get; set; }
 
-        object PastePosition { get; set; }
-
-        IProperties Properties { get; }
-
         IObject Object { get; set; }
+
+        IObjectProperty[] Properties { get; }
     }
 }
