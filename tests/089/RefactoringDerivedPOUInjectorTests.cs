@@ -32,8 +32,8 @@ namespace Tests.P089
                 "CreateAddVariableOperation", F(a => Fake.Of<IRefactoringAddVariableOperation>("Signature", a[0], "VariableDeclaration", a[1])));
             var service = Fake.Of<IRefactoringService>("Factories", factories);
             var args = new RefactoringCollectDependingRefactoringsEventArgs(operations);
-            using (Bag.Set(typeof(APEnvironment), "CrossReferenceServiceProvider", Fake.Of<ISharedSingleInstanceProvider<ICrossReferenceService>>("Value", crossReferences)))
-            using (Bag.Set(typeof(APEnvironment), "RefactoringServiceProvider", Fake.Of<ISharedSingleInstanceProvider<IRefactoringService>>("Value", service)))
+            using (Bag.Set(typeof(PELTELOR.ElreVia.POUObject.APEnvironment), "CrossReferenceServiceProvider", Fake.Of<ISharedSingleInstanceProvider<ICrossReferenceService>>("Value", crossReferences)))
+            using (Bag.Set(typeof(PELTELOR.ElreVia.POUObject.APEnvironment), "RefactoringServiceProvider", Fake.Of<ISharedSingleInstanceProvider<IRefactoringService>>("Value", service)))
             {
                 var injector = (IProvideDependentRefactorings)ComponentManager.Singleton.CreateInstance(InjectorGuid);
                 injector.ProvideDependentRefactorings(args);
