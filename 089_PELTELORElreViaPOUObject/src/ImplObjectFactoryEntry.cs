@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.POUObject
 	/// <summary>
 	/// Encapsulates one implementation object factory and the associated combo box entries
 	/// </summary>
-	internal class ImplObjectFactoryEntry
+	public class ImplObjectFactoryEntry
 	{
 		private ImplementationObject.IImplementationObjectFactory _factory;
 

@@ -12,7 +12,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.ImplementationObject;
 using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.POUObject;
-using PELTELOR.ElreVia.TextDocumentObject;
 
 #pragma warning disable 1591
 namespace PELTELOR.ElreVia.PropertyObject {

@@ -2,13 +2,11 @@ using System;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Plugins;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 using PELTELOR.ElreVia.ImplementationObject;
 using PELTELOR.ElreVia.VarDeclObject;
-using PELTELOR.ElreVia.TextDocumentObject;
 using PELTELOR.ElreVia.ProjectCompare;
 
 namespace PELTELOR.ElreVia.PropertyObject {

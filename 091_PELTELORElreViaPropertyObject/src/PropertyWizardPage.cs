@@ -16,6 +16,7 @@ namespace PELTELOR.ElreVia.PropertyObject
 	using PELTELOR.ElreVia.ImplementationObject;
 	using PELTELOR.ElreVia.InputAssistant;
 	using PELTELOR.ElreVia.LanguageModelUtilities;
+	using PELTELOR.ElreVia.POUObject;
 	using PELTELOR.ElreVia.Utilities;
 	
 	[AssociatedOnlineHelpTopic("elrevia.chm::/_cds_obj_property.htm")]
@@ -242,7 +243,7 @@ namespace PELTELOR.ElreVia.PropertyObject
 			base.OnHandleCreated(e);
 
 			ImplObjectFactoryEntry[] languages = APEnvironment.CreateImplementationObjectFactories()
-				.Where(f => f.TypeGuidString != ImplementationObject.AWLGUIDSTRING)	// remove older AWL version
+				.Where(f => new ImplObjectFactoryEntry(f).TypeGuidString != ImplementationObject.AWLGUIDSTRING)	// remove older AWL version
 				.Where(f => !(f is IImplementationObjectFactory2) || ((IImplementationObjectFactory2)f).IsAvailable) // only add supported languages
 				.Select(f => new ImplObjectFactoryEntry(f)).ToArray();
 			

@@ -1,16 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.ImplementationObject;
 using PELTELOR.ElreVia.MethodObject;
 
 namespace PELTELOR.ElreVia.PropertyObject
 {
-    public interface IPropertyAccessorObject : IObject, IPOUMethodObject
+    /// <summary>
+    /// The get or set accessor of a property of a POU: a method with an implementation.
+    /// </summary>
+    public interface IPropertyAccessorObject : IPOUMethodObject
     {
         bool IsGetAccessor { get; set; }
-
-        IEmbeddedObject Interface { get; set; }
-
-        IImplementationObject Implementation { get; set; }
     }
 }

@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface IRefactoringRenamePropertyOperation
+    public interface IRefactoringRenamePropertyOperation : IRefactoringOperation
     {
         object NewName { get; }
 
