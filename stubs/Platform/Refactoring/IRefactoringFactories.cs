@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.Refactoring
     /// </summary>
     public interface IRefactoringFactories
     {
-        IRefactoringRenamePropertyOperation CreateRenamePropertyOperation(Guid parentGuid, string orgPropName, object reason, object newName);
+        IRefactoringRenamePropertyOperation CreateRenamePropertyOperation(Guid parentGuid, string orgPropName, object reason, string newName);
 
         IRefactoringRenameSignatureOperation CreateRenameSignatureOperation(Guid objectGuid, object refactoringGeneratedSignature, object arg2);
     }

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IRefactoringRenamePropertyOperation : IRefactoringOperation
     {
-        object NewName { get; }
+        string NewName { get; }
 
         string OldName { get; }
 
