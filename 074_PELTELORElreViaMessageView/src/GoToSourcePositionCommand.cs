@@ -10,7 +10,6 @@ using PELTELOR.ElreVia.Controls;
 
 namespace PELTELOR.ElreVia.MessageView
 {
-	using Path = PELTELOR.ElreVia.Core.Path;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.Utilities;
     using PELTELOR.ElreVia.LibManEditor;

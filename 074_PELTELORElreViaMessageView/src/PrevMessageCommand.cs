@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core.OnlineHelp;
 
 namespace PELTELOR.ElreVia.MessageView
 {
-	using Path = PELTELOR.ElreVia.Core.Path;
 
 	/// <summary>
 	/// Command to select the Message previous to the current one.

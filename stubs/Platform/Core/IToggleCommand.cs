@@ -1,7 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's commands: a command shown checked or unchecked.
+using PELTELOR.ElreVia.Core.Commands;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IToggleCommand
+    public interface IToggleCommand : IStandardCommand
     {
+        bool Checked { get; }
+
+        bool RadioCheck { get; }
     }
 }

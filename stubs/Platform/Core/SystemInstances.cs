@@ -1,5 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's system instances: each property is the instance that the component
+// manager serves for its interface.
 using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
@@ -7,24 +9,52 @@ using PELTELOR.ElreVia.Core.Options;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class SystemInstances
+    public static class SystemInstances
     {
-        public static IEngine Engine { get; set; }
+        public static IEngine Engine
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<IEngine>(); }
+        }
 
-        public static IMessageService MessageService { get; set; }
+        public static IMessageService MessageService
+        {
+            get { return Engine.MessageService; }
+        }
 
-        public static IObjectManager ObjectMgr { get; set; }
+        public static IObjectManager ObjectMgr
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<IObjectManager>(); }
+        }
 
-        public static IMessageStorage MessageStorage { get; set; }
+        public static IMessageStorage MessageStorage
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<IMessageStorage>(); }
+        }
 
-        public static ILanguageModelManager LanguageModelMgr { get; set; }
+        public static ILanguageModelManager LanguageModelMgr
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>(); }
+        }
 
-        public static IOnlineMgr OnlineMgr { get; set; }
+        public static IOnlineMgr OnlineMgr
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<IOnlineMgr>(); }
+        }
 
-        public static IOptionStorage OptionStorage { get; set; }
+        public static IOptionStorage OptionStorage
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<IOptionStorage>(); }
+        }
 
-        public static IWin32Window FrameForm { get; set; }
+        public static ITargetSettingsMgr TargetSettingsMgr
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<ITargetSettingsMgr>(); }
+        }
 
-        public static ITargetSettingsMgr TargetSettingsMgr { get; set; }
+        /// <summary>The frame's window, or null without one.</summary>
+        public static IWin32Window FrameForm
+        {
+            get { return Engine.Frame == null ? null : Engine.Frame.Form; }
+        }
     }
 }

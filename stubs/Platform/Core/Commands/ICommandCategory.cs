@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's commands: a category that groups commands in the menus.
 namespace PELTELOR.ElreVia.Core.Commands
 {
     public interface ICommandCategory

@@ -1,16 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's commands: a command that also runs from its batch words.
 namespace PELTELOR.ElreVia.Core.Commands
 {
-    public interface IStandardCommand
+    public interface IStandardCommand : ICommand
     {
-        bool Enabled { get; }
+        /// <summary>The words that name the command in a batch, e.g. { "messages", "next" }.</summary>
+        string[] BatchCommand { get; }
 
-        string Name { get; }
-
+        /// <summary>The arguments for ExecuteBatch when the command runs from the user interface; null to cancel.</summary>
         string[] CreateBatchArguments();
-
-        void ExecuteBatch(string[] args2);
-
-        bool IsVisible(bool arg0);
     }
 }

@@ -109,7 +109,7 @@ namespace PELTELOR.ElreVia.Core.Components
                     {
                         found = ex.Types.Where(t => t != null).ToArray();
                     }
-                    types.AddRange(found.Where(t => t.IsClass && !t.IsAbstract));
+                    types.AddRange(found.Where(t => t.IsClass && !t.IsAbstract && IsLoadable(t)));
                 }
                 _types = types;
                 _typesByGuid = new Dictionary<Guid, Type>();
@@ -119,6 +119,20 @@ namespace PELTELOR.ElreVia.Core.Components
                     if (attribute != null && !_typesByGuid.ContainsKey(attribute.Guid))
                         _typesByGuid[attribute.Guid] = type;
                 }
+            }
+        }
+
+        /// <summary>False for a class that the runtime cannot lay out (one that needs WPF under Mono).</summary>
+        static bool IsLoadable(Type type)
+        {
+            try
+            {
+                typeof(IDisposable).IsAssignableFrom(type);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
             }
         }
 

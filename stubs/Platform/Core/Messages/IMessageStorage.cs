@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's message storage: messages by category.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Messages
@@ -9,12 +9,12 @@ namespace PELTELOR.ElreVia.Core.Messages
 
         event Action<IMessageCategory, IMessage> MessageAdded;
 
-        IMessage[] GetMessages(IMessageCategory compilationMessages);
+        IMessage[] GetMessages(IMessageCategory category);
 
-        void ClearMessages(IMessageCategory compilationMessages);
+        IMessage[] GetMessages(IMessageCategory category, Severity severity);
 
-        void AddMessage(object compilationMessages, object message);
+        void ClearMessages(IMessageCategory category);
 
-        IMessage[] GetMessages(IMessageCategory instance, Severity error);
+        void AddMessage(IMessageCategory category, IMessage message);
     }
 }

@@ -1,6 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's message storage: its categories and removed messages.
 using System;
-using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.Messages
 {
@@ -8,6 +7,6 @@ namespace PELTELOR.ElreVia.Core.Messages
     {
         event EventHandler<MessagesRemovedEventArgs> MessagesRemoved;
 
-        IEnumerable<IMessageCategory> Categories { get; }
+        IMessageCategory[] Categories { get; }
     }
 }

@@ -1,10 +1,15 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's message storage: a category was added or removed.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Messages
 {
     public class MessageCategoryEventArgs : EventArgs
     {
-        public object Category { get; set; }
+        public MessageCategoryEventArgs(IMessageCategory category)
+        {
+            Category = category;
+        }
+
+        public IMessageCategory Category { get; private set; }
     }
 }

@@ -1,18 +1,26 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's message storage: messages were removed from a category.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.Messages
 {
     public class MessagesRemovedEventArgs : EventArgs
     {
-        public IMessageCategory Category { get; set; }
+        public MessagesRemovedEventArgs(IMessageCategory category, IEnumerable<IMessage> messages)
+        {
+            Category = category;
+            Messages = messages.ToList();
+        }
 
-        public IEnumerable<IMessage> Messages { get; set; }
+        public IMessageCategory Category { get; private set; }
 
+        public IEnumerable<IMessage> Messages { get; private set; }
+
+        /// <summary>True when the message is one of the removed ones.</summary>
         public bool Match(IMessage message)
         {
-            throw new NotImplementedException();
+            return Messages.Contains(message);
         }
     }
 }

@@ -9,10 +9,6 @@ namespace PELTELOR.ElreVia.Core.Views
     {
         IEditor Editor { get; }
 
-        Control[] Panes { get; }
-
-        string Caption { get; }
-
         void Select(long lPosition, int nLength);
 
         void GetSelection(out long pos, out int nLength);

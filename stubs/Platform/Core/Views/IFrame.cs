@@ -9,17 +9,17 @@ namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IFrame : IEditorFrame
     {
-        ReplaceView ActiveView { get; set; }
+        IView ActiveView { get; set; }
 
         IEditorView EditorViewInFront { get; }
 
         event EventHandler<ViewCancelEventArgs> ViewOpening;
 
-        IView OpenView(object typeGuid, object arg1);
+        IView OpenView(Guid factoryGuid, object instanceData);
 
         void CloseView(IView view);
 
-        IView[] GetViews(object typeGuid);
+        IView[] GetViews(Guid factoryGuid);
         IViewFactoryManager ViewFactoryManager { get; }
 
         IWin32Window Form { get; }
@@ -40,9 +40,9 @@ namespace PELTELOR.ElreVia.Core.Views
 
         IEnumerable<IView> GetViews();
 
-        IView OpenView(Guid gUID_MESSAGEVIEWFACTORY, object arg1, bool arg2);
+        IView OpenView(Guid factoryGuid, object instanceData, bool bActivate);
 
-        void UpdateCaption(IView2 arg0);
+        void UpdateCaption(IView view);
         object GetCommonIcon(string arg0);
     }
 }

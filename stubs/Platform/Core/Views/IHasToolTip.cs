@@ -1,7 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's frame: an item that shows a tool tip.
 namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IHasToolTip
     {
+        string ToolTipText { get; }
     }
 }

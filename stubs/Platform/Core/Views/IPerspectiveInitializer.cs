@@ -1,7 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's frame: opens the views that a perspective starts with.
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IPerspectiveInitializer
     {
+        IEnumerable<IView> OpenViews(IPerspective perspective);
+
+        bool ShouldRemainOpen(IPerspective perspective, IView view);
     }
 }

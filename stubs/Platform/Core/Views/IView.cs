@@ -1,5 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's views: a window part that the frame docks and shows.
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Core.Views
@@ -8,8 +9,22 @@ namespace PELTELOR.ElreVia.Core.Views
     {
         Control Control { get; }
 
-        void ExecuteStandardCommand(Guid gd);
+        Control[] Panes { get; }
 
-        bool CanExecuteStandardCommand(Guid gd);
+        string Caption { get; }
+
+        string Description { get; }
+
+        Icon SmallIcon { get; }
+
+        Icon LargeIcon { get; }
+
+        DockingPosition DefaultDockingPosition { get; }
+
+        DockingPosition PossibleDockingPositions { get; }
+
+        void ExecuteStandardCommand(Guid commandGuid);
+
+        bool CanExecuteStandardCommand(Guid commandGuid);
     }
 }

@@ -1,15 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's views: a view is about to open or close; a listener may cancel.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Views
 {
     public class ViewCancelEventArgs : EventArgs
     {
-        public ViewCancelEventArgs(object editorView)
+        public ViewCancelEventArgs(IView view)
         {
+            View = view;
         }
-        public bool Cancel { get; set; }
 
-        public IDiffView3 View { get; set; }
+        public IView View { get; private set; }
+
+        public bool Cancel { get; set; }
     }
 }

@@ -1,11 +1,15 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's views: a view was opened or closed.
 using System;
-using PELTELOR.ElreVia.ToolBox;
 
 namespace PELTELOR.ElreVia.Core.Views
 {
     public class ViewEventArgs : EventArgs
     {
-        public IToolBoxView View { get; set; }
+        public ViewEventArgs(IView view)
+        {
+            View = view;
+        }
+
+        public IView View { get; private set; }
     }
 }

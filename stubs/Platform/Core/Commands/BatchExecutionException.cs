@@ -1,7 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's commands: a batch command failed.
 using System;
 
-namespace PELTELOR.ElreVia.Controls
+namespace PELTELOR.ElreVia.Core.Commands
 {
     public class BatchExecutionException : Exception
     {

@@ -1,0 +1,197 @@
+// Stand-in for the platform's engine: holds the projects, the frame, the command manager, the
+// message storage and service, and the resources. It is the system instance behind IEngine.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Licensing;
+using PELTELOR.ElreVia.Core.Views;
+
+namespace PELTELOR.ElreVia.Core.Host
+{
+    [TypeGuid("{6B1C9D2E-3F4A-4E5B-9C6D-7E8F90A1B2C3}")]
+    [SystemInterface("PELTELOR.ElreVia.Core.IEngine")]
+    public class Engine : IEngine10
+    {
+        readonly ProjectList _projects = new ProjectList();
+        readonly CommandManager _commandManager = new CommandManager();
+        IMessageService _messageService = new ConsoleMessageService();
+        int _nLengthyOperations;
+        bool _bInitialized;
+
+        public IProjects Projects
+        {
+            get { return _projects; }
+        }
+
+        public IResourceManager ResourceManager
+        {
+            get { return Core.ResourceManager.Singleton; }
+        }
+
+        /// <summary>Null until the host opens its window: commands that need the user interface refuse to run without it.</summary>
+        public IFrame Frame { get; set; }
+
+        public IMessageService MessageService
+        {
+            get { return Frame != null && Frame.MessageService != null ? Frame.MessageService : _messageService; }
+        }
+
+        public ICommandManager CommandManager
+        {
+            get { return _commandManager; }
+        }
+
+        public IEditorManager EditorManager { get; set; }
+
+        public IFileReferenceManager FileReferenceManager { get; set; }
+
+        public IOEMCustomization OEMCustomization { get; set; }
+
+        public ICommandLineManager CommandLineManager { get; set; }
+
+        public ITemporaryFileService TemporaryFileService { get; set; }
+
+        /// <summary>The folder for settings and option files of this machine's user.</summary>
+        public object SettingsFolder
+        {
+            get
+            {
+                string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ElreVia");
+                Directory.CreateDirectory(folder);
+                return folder;
+            }
+        }
+
+        public bool LengthyOperationIsActive
+        {
+            get { return _nLengthyOperations > 0; }
+        }
+
+        public event EngineStateHandler Initialized;
+
+        public event EngineStateHandler UIReady;
+
+        public event EngineStateHandler Exiting;
+
+        public event Action ConsoleReady;
+
+        /// <summary>Creates the system instances of the loaded parts once, then raises Initialized.</summary>
+        public void Initialize()
+        {
+            if (_bInitialized)
+                return;
+            _bInitialized = true;
+            if (!ComponentManager.Singleton.SystemInstancesCreated)
+                ComponentManager.Singleton.CreateSystemInstances(null);
+            if (Initialized != null)
+                Initialized();
+        }
+
+        public void Initialize(string productPathComponent)
+        {
+            Initialize();
+        }
+
+        /// <summary>Called by the host once its window shows.</summary>
+        public void ReportUIReady()
+        {
+            if (UIReady != null)
+                UIReady();
+        }
+
+        public void ReportConsoleReady()
+        {
+            if (ConsoleReady != null)
+                ConsoleReady();
+        }
+
+        public void Shutdown()
+        {
+            if (Exiting != null)
+                Exiting();
+            foreach (IProject project in new List<IProject>(_projects.Projects))
+                project.Close();
+        }
+
+        public string GetUserOptionFilePath(string stUser)
+        {
+            return Path.Combine((string)SettingsFolder, (stUser ?? "default") + ".opt");
+        }
+
+        public void SetMessageService(MessageService service)
+        {
+        }
+
+        public void InvokeInPrimaryThread(object callback, object[] arguments, bool bWait)
+        {
+            ((Delegate)callback).DynamicInvoke(arguments);
+        }
+
+        public IProgressCallback StartLengthyOperation()
+        {
+            _nLengthyOperations++;
+            return new ProgressCallback(() => _nLengthyOperations--);
+        }
+
+        public void EnterOptionProtectionMode()
+        {
+        }
+
+        public void BeginSuppressUpdateLanguageModel()
+        {
+        }
+
+        public void EndSuppressUpdateLanguageModel()
+        {
+        }
+
+        public void UpdateLanguageModel(object projectHandle)
+        {
+        }
+
+        public void UpdateLanguageModel(object projectHandle, object parentObjectGuid)
+        {
+        }
+
+        public void UpdateLanguageModel(int nRootLibManProjectHandle, Guid rootLibManObjectGuid)
+        {
+        }
+
+        /// <summary>Progress of a lengthy operation, printed; Finish ends the operation.</summary>
+        class ProgressCallback : IProgressCallback
+        {
+            readonly Action _finish;
+
+            public ProgressCallback(Action finish)
+            {
+                _finish = finish;
+            }
+
+            public bool Abortable { get; set; }
+
+            public bool Aborting
+            {
+                get { return false; }
+            }
+
+            public void NextTask(string stTask, int nSteps, string stDetail)
+            {
+            }
+
+            public void TaskProgress(string stDetail)
+            {
+            }
+
+            public void TaskProgress(string stDetail, int nStep)
+            {
+            }
+
+            public void Finish()
+            {
+                _finish();
+            }
+        }
+    }
+}

@@ -1,0 +1,395 @@
+// Stand-in for the platform's frame: a Windows Forms window with a menu of the command categories
+// and their commands, a View menu of the view factories, the views as tabs and the status fields.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.VisualEditor;
+
+namespace PELTELOR.ElreVia.Core.Host
+{
+    public class Frame : Form, IFrame9
+    {
+        class OpenedView
+        {
+            public IView View;
+            public Guid FactoryGuid;
+            public object InstanceData;
+            public TabPage Page;
+        }
+
+        readonly TabControl _tabs = new TabControl { Dock = DockStyle.Fill };
+        readonly MenuStrip _menu = new MenuStrip();
+        readonly StatusStrip _status = new StatusStrip();
+        readonly List<OpenedView> _views = new List<OpenedView>();
+        readonly ViewFactoryManager _factories = new ViewFactoryManager();
+        readonly Timer _statusTimer = new Timer { Interval = 500 };
+
+        public Frame()
+        {
+            Text = "ElreVia";
+            Size = new Size(1024, 768);
+            Controls.Add(_tabs);
+            Controls.Add(_status);
+            Controls.Add(_menu);
+            MainMenuStrip = _menu;
+            _tabs.SelectedIndexChanged += delegate { RaiseActiveViewChanged(); };
+            BuildMenus();
+            BuildStatusFields();
+        }
+
+        public event EventHandler<ViewCancelEventArgs> ViewOpening;
+
+        public event EventHandler<ViewEventArgs> ViewOpened;
+
+        public event EventHandler<ViewCancelEventArgs> ViewClosing;
+
+        public event EventHandler<ViewEventArgs> ViewClosed;
+
+        public event EventHandler ActiveViewChanged;
+
+        public IWin32Window Form
+        {
+            get { return this; }
+        }
+
+        public IMessageService MessageService
+        {
+            get { return SystemInstances.Engine.MessageService; }
+        }
+
+        public IViewFactoryManager ViewFactoryManager
+        {
+            get { return _factories; }
+        }
+
+        public WorkspaceObject.IPerspectiveManager PerspectiveMgr
+        {
+            get { return null; }
+        }
+
+        public IFrameConfiguration Configuration
+        {
+            get { return null; }
+        }
+
+        public IView ActiveView
+        {
+            get
+            {
+                OpenedView opened = _views.FirstOrDefault(v => v.Page == _tabs.SelectedTab);
+                return opened == null ? null : opened.View;
+            }
+            set
+            {
+                OpenedView opened = _views.FirstOrDefault(v => v.View == value);
+                if (opened != null)
+                    _tabs.SelectedTab = opened.Page;
+            }
+        }
+
+        public IEditorView EditorViewInFront
+        {
+            get { return ActiveView as IEditorView; }
+        }
+
+        public IView OpenView(Guid factoryGuid, object instanceData)
+        {
+            return OpenView(factoryGuid, instanceData, true);
+        }
+
+        /// <summary>Shows the view of the factory; a view already open for the same instance is brought to front instead.</summary>
+        public IView OpenView(Guid factoryGuid, object instanceData, bool bActivate)
+        {
+            OpenedView opened = _views.FirstOrDefault(v => v.FactoryGuid == factoryGuid && Equals(v.InstanceData, instanceData));
+            if (opened == null)
+            {
+                IViewFactory factory = _factories.GetViewFactory(factoryGuid);
+                if (factory == null)
+                    return null;
+                IView view = factory.Create();
+                if (view == null || !RaiseOpening(view))
+                    return null;
+                opened = Show(view, factoryGuid, instanceData);
+            }
+            if (bActivate)
+                _tabs.SelectedTab = opened.Page;
+            return opened.View;
+        }
+
+        bool RaiseOpening(IView view)
+        {
+            var args = new ViewCancelEventArgs(view);
+            if (ViewOpening != null)
+                ViewOpening(this, args);
+            return !args.Cancel;
+        }
+
+        OpenedView Show(IView view, Guid factoryGuid, object instanceData)
+        {
+            var page = new TabPage(view.Caption ?? string.Empty);
+            view.Control.Dock = DockStyle.Fill;
+            page.Controls.Add(view.Control);
+            _tabs.TabPages.Add(page);
+            var opened = new OpenedView { View = view, FactoryGuid = factoryGuid, InstanceData = instanceData, Page = page };
+            _views.Add(opened);
+            if (ViewOpened != null)
+                ViewOpened(this, new ViewEventArgs(view));
+            return opened;
+        }
+
+        public void CloseView(IView view)
+        {
+            OpenedView opened = _views.FirstOrDefault(v => v.View == view);
+            if (opened == null)
+                return;
+            var args = new ViewCancelEventArgs(view);
+            if (ViewClosing != null)
+                ViewClosing(this, args);
+            if (args.Cancel)
+                return;
+            _views.Remove(opened);
+            _tabs.TabPages.Remove(opened.Page);
+            opened.Page.Dispose();
+            if (ViewClosed != null)
+                ViewClosed(this, new ViewEventArgs(view));
+        }
+
+        public IView[] GetViews(Guid factoryGuid)
+        {
+            return _views.Where(v => v.FactoryGuid == factoryGuid).Select(v => v.View).ToArray();
+        }
+
+        public IEnumerable<IView> GetViews()
+        {
+            return _views.Select(v => v.View).ToList();
+        }
+
+        public IEditorView[] GetEditorViews()
+        {
+            return _views.Select(v => v.View).OfType<IEditorView>().ToArray();
+        }
+
+        /// <summary>Opens the object in the editor view of the factory (the object's default one when Guid.Empty).</summary>
+        public IEditorView OpenEditorView(IMetaObjectStub mos, Guid factoryGuid, object instanceData)
+        {
+            if (factoryGuid == Guid.Empty)
+                factoryGuid = _factories.GetDefaultEditorViewFactory(mos.ObjectType, mos.EmbeddedObjectTypes);
+            OpenedView opened = _views.FirstOrDefault(v => v.FactoryGuid == factoryGuid && Equals(v.InstanceData, mos.ObjectGuid));
+            if (opened == null)
+            {
+                IEditorViewFactory factory = _factories.GetEditorViewFactory(factoryGuid);
+                if (factory == null)
+                    return null;
+                IEditorView view = factory.Create();
+                if (view == null)
+                    return null;
+                view.Editor.SetObject(mos.ProjectHandle, mos.ObjectGuid);
+                if (!RaiseOpening(view))
+                    return null;
+                opened = Show(view, factoryGuid, mos.ObjectGuid);
+            }
+            _tabs.SelectedTab = opened.Page;
+            return (IEditorView)opened.View;
+        }
+
+        public IViewInfo GetViewInfo(IView view)
+        {
+            OpenedView opened = _views.FirstOrDefault(v => v.View == view);
+            return opened == null ? null : new ViewInfo(opened.FactoryGuid, opened.InstanceData);
+        }
+
+        public void UpdateCaption(IView view)
+        {
+            OpenedView opened = _views.FirstOrDefault(v => v.View == view);
+            if (opened != null)
+                opened.Page.Text = view.Caption ?? string.Empty;
+        }
+
+        public void FlashView(IView view)
+        {
+            ActiveView = view;
+        }
+
+        public bool IsVisible(INavigatorControl navigator)
+        {
+            return ActiveView == navigator;
+        }
+
+        public ViewVisibility GetVisibility(IView view)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void RaiseActiveViewChanged()
+        {
+            if (ActiveViewChanged != null)
+                ActiveViewChanged(this, EventArgs.Empty);
+        }
+
+        public System.Drawing.Icon GetIconForObject(IMetaObjectStub mos, bool bSmall)
+        {
+            return null;
+        }
+
+        public Image GetComplexIconForObject(IMetaObjectStub mos, bool bSmall)
+        {
+            return null;
+        }
+
+        public object GetCommonIcon(string stName)
+        {
+            return null;
+        }
+
+        /// <summary>Shows the commands with the type guids as a context menu at the point of the control.</summary>
+        public void DisplayContextMenu(Guid category, Guid[] commandGuids, object callback, object control, Point point)
+        {
+            var menu = new ContextMenuStrip();
+            foreach (Guid guid in commandGuids ?? new Guid[0])
+                AddCommandItem(menu.Items, guid, true);
+            menu.Show(control as Control ?? this, point);
+        }
+
+        public void DisplayContextMenu(Guid category, object commands, object callback, IVisualEditor3 editor, Point point)
+        {
+            DisplayContextMenu(category, commands as Guid[], callback, (object)editor, point);
+        }
+
+        void BuildMenus()
+        {
+            var manager = (CommandManager)SystemInstances.Engine.CommandManager;
+            foreach (ICommandCategory category in manager.Categories)
+            {
+                var item = new ToolStripMenuItem(category.Text);
+                Guid categoryGuid = TypeGuidAttribute.FromObject(category).Guid;
+                foreach (ICommand command in manager.GetCommands(categoryGuid).Cast<ICommand>())
+                    AddCommandItem(item.DropDownItems, TypeGuidAttribute.FromObject(command).Guid, false);
+                item.DropDownOpening += delegate
+                {
+                    foreach (ToolStripItem sub in item.DropDownItems)
+                        sub.Enabled = ((ICommand)sub.Tag).Enabled;
+                };
+                _menu.Items.Add(item);
+            }
+            var views = new ToolStripMenuItem("View");
+            foreach (KeyValuePair<Guid, IViewFactory> factory in _factories.ViewFactories)
+            {
+                Guid guid = factory.Key;
+                views.DropDownItems.Add(factory.Value.Name, null, delegate { OpenView(guid, null); });
+            }
+            _menu.Items.Add(views);
+        }
+
+        void AddCommandItem(ToolStripItemCollection items, Guid commandGuid, bool bContextMenu)
+        {
+            ICommandManager3 manager = (ICommandManager3)SystemInstances.Engine.CommandManager;
+            ICommand command = manager.GetCommand(commandGuid);
+            if (command == null || !command.IsVisible(bContextMenu))
+                return;
+            var item = new ToolStripMenuItem(command.Name) { ToolTipText = command.ToolTipText, Tag = command, Enabled = command.Enabled };
+            item.Click += delegate
+            {
+                try
+                {
+                    manager.ExecuteStandardCommand(commandGuid, bContextMenu);
+                }
+                catch (Exception ex)
+                {
+                    MessageService.Error(ex.Message);
+                }
+            };
+            items.Add(item);
+            command.AddedToUI();
+        }
+
+        void BuildStatusFields()
+        {
+            foreach (Type type in ComponentManager.Singleton.Types.Where(t => typeof(IStatusField).IsAssignableFrom(t) && TypeGuidAttribute.FromType(t) != null))
+            {
+                var field = (IStatusField)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(type).Guid);
+                var label = new ToolStripStatusLabel { AutoSize = false, Width = Math.Max(field.Width, 20), ForeColor = field.ForeColor, BackColor = field.BackColor, Visible = field.Visible };
+                var drawn = field as IOwnerDrawnStatusField;
+                if (drawn != null)
+                    label.Paint += (sender, e) => drawn.Draw(e.Graphics, new Rectangle(Point.Empty, label.Size));
+                var tip = field as IHasToolTip;
+                if (tip != null)
+                    label.MouseHover += delegate { label.ToolTipText = tip.ToolTipText; };
+                label.DoubleClick += delegate
+                {
+                    IStandardCommand command = field.DoubleClickCommand as IStandardCommand;
+                    if (command != null && command.Enabled)
+                        command.ExecuteBatch(command.CreateBatchArguments());
+                };
+                _statusTimer.Tick += delegate
+                {
+                    label.Visible = field.Visible;
+                    if (drawn != null && drawn.NeedsRedraw)
+                        label.Invalidate();
+                };
+                _status.Items.Add(label);
+            }
+            _statusTimer.Start();
+        }
+
+        /// <summary>Opens the views that the perspective initializers name, then one view of every view factory.</summary>
+        public void OpenInitialViews()
+        {
+            var perspective = new Perspective();
+            foreach (IPerspectiveInitializer initializer in ComponentManager.Singleton.CreateAll(typeof(IPerspectiveInitializer)).Cast<IPerspectiveInitializer>())
+                foreach (IView view in initializer.OpenViews(perspective))
+                    if (!_views.Any(v => v.View == view))
+                        Show(view, Guid.Empty, null);
+            foreach (Guid guid in _factories.ViewFactories.Select(f => f.Key).ToList())
+            {
+                try
+                {
+                    OpenView(guid, null, false);
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine("Could not open the view of {0}: {1}", guid, ex.Message);
+                }
+            }
+        }
+
+        class ViewInfo : IViewInfo
+        {
+            public ViewInfo(Guid factoryGuid, object instanceData)
+            {
+                FactoryGuid = factoryGuid;
+                InstanceData = instanceData;
+            }
+
+            public Guid FactoryGuid { get; private set; }
+
+            public object InstanceData { get; private set; }
+        }
+
+        class Perspective : IPerspective
+        {
+            public string Name
+            {
+                get { return "Default"; }
+            }
+
+            public void Activate(bool bForce)
+            {
+            }
+
+            public void Update()
+            {
+            }
+
+            public void Remove()
+            {
+            }
+        }
+    }
+}
