@@ -1,9 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's commands: a batch command that can only run with the user interface.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Commands
 {
-    public class BatchInteractiveException : Exception
+    public class BatchInteractiveException : BatchExecutionException
     {
         public BatchInteractiveException() { }
 
@@ -13,6 +13,7 @@ namespace PELTELOR.ElreVia.Core.Commands
 
         public BatchInteractiveException(string[] batchCommand)
             : base("The command '" + string.Join(" ", batchCommand ?? new string[0]) + "' can only run interactively.")
+            : base(string.Format("Command '{0}' needs the user interface.", string.Join(" ", batchCommand)))
         {
         }
     }
