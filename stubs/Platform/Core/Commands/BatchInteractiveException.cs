@@ -12,7 +12,6 @@ namespace PELTELOR.ElreVia.Core.Commands
         public BatchInteractiveException(string message, Exception innerException) : base(message, innerException) { }
 
         public BatchInteractiveException(string[] batchCommand)
-            : base("The command '" + string.Join(" ", batchCommand ?? new string[0]) + "' can only run interactively.")
             : base(string.Format("Command '{0}' needs the user interface.", string.Join(" ", batchCommand)))
         {
         }

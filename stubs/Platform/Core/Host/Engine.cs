@@ -47,7 +47,7 @@ namespace PELTELOR.ElreVia.Core.Host
 
         public IFileReferenceManager FileReferenceManager { get; set; }
 
-        public IOEMCustomization OEMCustomization { get; set; }
+        public IOEMCustomization OEMCustomization { get; set; } = new OEMCustomization();
 
         public ICommandLineManager CommandLineManager { get; set; }
 
