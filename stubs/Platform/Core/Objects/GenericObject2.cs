@@ -1,11 +1,77 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class GenericObject2
+    /// <summary>
+    /// Base of the archivable objects: its values are the fields and properties that carry a
+    /// [DefaultSerialization] attribute, in this class and its bases.
+    /// </summary>
+    public class GenericObject2 : IArchivable
     {
+        static readonly Dictionary<Type, Dictionary<string, MemberInfo>> s_members = new Dictionary<Type, Dictionary<string, MemberInfo>>();
+
+        static Dictionary<string, MemberInfo> SerializableMembers(Type type)
+        {
+            lock (s_members)
+            {
+                Dictionary<string, MemberInfo> members;
+                if (s_members.TryGetValue(type, out members))
+                    return members;
+                members = new Dictionary<string, MemberInfo>();
+                const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
+                for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+                {
+                    foreach (MemberInfo member in t.GetFields(flags).Cast<MemberInfo>().Concat(t.GetProperties(flags)))
+                    {
+                        foreach (DefaultSerializationAttribute attribute in member.GetCustomAttributes(typeof(DefaultSerializationAttribute), false))
+                        {
+                            if (attribute.ValueName != null && !members.ContainsKey(attribute.ValueName))
+                                members[attribute.ValueName] = member;
+                        }
+                    }
+                }
+                s_members[type] = members;
+                return members;
+            }
+        }
+
+        public virtual string[] SerializableValueNames
+        {
+            get { return SerializableMembers(GetType()).Keys.ToArray(); }
+        }
+
+        /// <summary>The value archived under the name, or null for a name this class does not archive.</summary>
+        public virtual object GetSerializableValue(string stValueName)
+        {
+            MemberInfo member;
+            if (!SerializableMembers(GetType()).TryGetValue(stValueName, out member))
+                return null;
+            FieldInfo field = member as FieldInfo;
+            return field != null ? field.GetValue(this) : ((PropertyInfo)member).GetValue(this, null);
+        }
+
+        /// <summary>Sets the value archived under the name; a name this class does not archive is ignored.</summary>
+        public virtual void SetSerializableValue(string stValueName, object value)
+        {
+            MemberInfo member;
+            if (!SerializableMembers(GetType()).TryGetValue(stValueName, out member))
+                return;
+            FieldInfo field = member as FieldInfo;
+            Type type = field != null ? field.FieldType : ((PropertyInfo)member).PropertyType;
+            if (value != null && !type.IsInstanceOfType(value))
+                value = type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type, CultureInfo.InvariantCulture);
+            if (field != null)
+                field.SetValue(this, value);
+            else
+                ((PropertyInfo)member).SetValue(this, value, null);
+        }
+
         public virtual void AfterDeserialize() { }
 
         public virtual string Clone() { throw new NotImplementedException(); }
@@ -75,10 +141,6 @@ namespace PELTELOR.ElreVia.Core.Objects
             throw new NotImplementedException();
         }
 
-        public object GetSerializableValue(string arg0)
-        {
-            throw new NotImplementedException();
-        }
         public int Tag { get; set; }
         public ArrayList _ChildOrder { get; set; }
 

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
 
 namespace PELTELOR.ElreVia.Core.Options
 {
@@ -8,8 +9,18 @@ namespace PELTELOR.ElreVia.Core.Options
 
         event OptionEventHandler OptionCreated;
 
-        IOptionKey GetRootKey(OptionRoot configuration);
+        event OptionEventHandler OptionDeleted;
 
-        void Save(OptionRoot currentWorkspace, object stream);
+        IOptionKey GetRootKey(OptionRoot root);
+
+        IOptionEditor[] GetEditors(OptionRoot root);
+
+        void Load(OptionRoot root, Stream stream);
+
+        void Save(OptionRoot root, Stream stream);
+
+        void BeginUpdate();
+
+        void EndUpdate();
     }
 }

@@ -5,11 +5,16 @@ namespace PELTELOR.ElreVia.Core.Options
 {
     public class OptionEventArgs : EventArgs
     {
-        public OptionEventArgs(object key, string stName)
+        public OptionEventArgs(IOptionKey key, string stValue)
         {
+            OptionKey = key;
+            Value = stValue;
         }
-        public IOptionKey OptionKey { get; set; }
 
-        public string Value { get; set; }
+        /// <summary>The key whose value (or, when Value is null, whose values) changed.</summary>
+        public IOptionKey OptionKey { get; private set; }
+
+        /// <summary>The name of the value, or null when the notice is for the whole key.</summary>
+        public string Value { get; private set; }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Options;
+using System.IO;
 
-namespace PELTELOR.ElreVia.OptionStorage
+namespace PELTELOR.ElreVia.Core.Options
 {
     public interface IOptionStorage3 : IOptionStorage2
     {
+        void Merge(IOptionKey optionKey, Stream stream);
     }
 }
