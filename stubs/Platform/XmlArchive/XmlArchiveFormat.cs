@@ -37,7 +37,8 @@ namespace PELTELOR.ElreVia.XmlArchive
         {
             Type type = System.Type.GetType(stName,
                 name => AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == name.Name) ?? Assembly.Load(name),
-                null, false);
+                (assembly, name, bIgnoreCase) => assembly != null ? assembly.GetType(name, false, bIgnoreCase) : System.Type.GetType(name, false, bIgnoreCase),
+                false);
             if (type == null)
                 throw new TypeLoadException("The archived type " + stName + " cannot be found.");
             return type;
