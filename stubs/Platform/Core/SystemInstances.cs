@@ -1,4 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's system instances: each property is the instance that the component
+// manager serves for its interface.
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
@@ -8,38 +9,52 @@ using PELTELOR.ElreVia.Core.Options;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class SystemInstances
+    public static class SystemInstances
     {
-        public static IEngine Engine { get; set; }
+        public static IEngine Engine
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<IEngine>(); }
+        }
 
-        public static IMessageService MessageService { get; set; }
+        public static IMessageService MessageService
+        {
+            get { return Engine.MessageService; }
+        }
 
-        public static IObjectManager ObjectMgr { get; set; }
+        public static IObjectManager ObjectMgr
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<IObjectManager>(); }
+        }
 
-        public static IMessageStorage MessageStorage { get; set; }
+        public static IMessageStorage MessageStorage
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<IMessageStorage>(); }
+        }
 
-        static ILanguageModelManager s_languageModelMgr;
-
-        /// <summary>The language model manager system instance (part 070) unless one is set.</summary>
         public static ILanguageModelManager LanguageModelMgr
         {
-            get { return s_languageModelMgr ?? ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>(); }
-            set { s_languageModelMgr = value; }
+            get { return ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>(); }
         }
 
-        public static IOnlineMgr OnlineMgr { get; set; }
+        public static IOnlineMgr OnlineMgr
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<IOnlineMgr>(); }
+        }
 
-        static IOptionStorage s_optionStorage;
-
-        /// <summary>The option storage system instance (part 083) unless one is set.</summary>
         public static IOptionStorage OptionStorage
         {
-            get { return s_optionStorage ?? ComponentManager.Singleton.GetSystemInstance<IOptionStorage>(); }
-            set { s_optionStorage = value; }
+            get { return ComponentManager.Singleton.GetSystemInstance<IOptionStorage>(); }
         }
 
-        public static IWin32Window FrameForm { get; set; }
+        public static ITargetSettingsMgr TargetSettingsMgr
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<ITargetSettingsMgr>(); }
+        }
 
-        public static ITargetSettingsMgr TargetSettingsMgr { get; set; }
+        /// <summary>The frame's window, or null without one.</summary>
+        public static IWin32Window FrameForm
+        {
+            get { return Engine.Frame == null ? null : Engine.Frame.Form; }
+        }
     }
 }
