@@ -6,6 +6,7 @@ using System.IO;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Licensing;
+using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Core.Views;
 
 namespace PELTELOR.ElreVia.Core.Host
@@ -47,7 +48,7 @@ namespace PELTELOR.ElreVia.Core.Host
 
         public IFileReferenceManager FileReferenceManager { get; set; }
 
-        public IOEMCustomization OEMCustomization { get; set; }
+        public IOEMCustomization OEMCustomization { get; set; } = new OEMCustomization();
 
         public ICommandLineManager CommandLineManager { get; set; }
 
@@ -85,6 +86,7 @@ namespace PELTELOR.ElreVia.Core.Host
             _bInitialized = true;
             if (!ComponentManager.Singleton.SystemInstancesCreated)
                 ComponentManager.Singleton.CreateSystemInstances(null);
+            LoadOptions();
             if (Initialized != null)
                 Initialized();
         }
@@ -111,6 +113,7 @@ namespace PELTELOR.ElreVia.Core.Host
         {
             if (Exiting != null)
                 Exiting();
+            SaveOptions();
             foreach (IProject project in new List<IProject>(_projects.Projects))
                 project.Close();
         }
@@ -118,6 +121,59 @@ namespace PELTELOR.ElreVia.Core.Host
         public string GetUserOptionFilePath(string stUser)
         {
             return Path.Combine((string)SettingsFolder, (stUser ?? "default") + ".opt");
+        }
+
+        /// <summary>The option roots kept in files between starts: this machine's user's and the machine's.</summary>
+        static readonly OptionRoot[] s_persistentOptionRoots = { OptionRoot.User, OptionRoot.Machine };
+
+        string GetOptionFilePath(OptionRoot root)
+        {
+            return root == OptionRoot.User ? GetUserOptionFilePath(null) : Path.Combine((string)SettingsFolder, "machine.opt");
+        }
+
+        /// <summary>Reads the options that an earlier start saved; a file that cannot be read is reported and left.</summary>
+        void LoadOptions()
+        {
+            IOptionStorage storage = SystemInstances.OptionStorage;
+            if (storage == null)
+                return;
+            foreach (OptionRoot root in s_persistentOptionRoots)
+            {
+                string stPath = GetOptionFilePath(root);
+                if (!File.Exists(stPath))
+                    continue;
+                try
+                {
+                    using (Stream stream = File.OpenRead(stPath))
+                        storage.Load(root, stream);
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine("Could not read the options {0}: {1}", stPath, ex.Message);
+                }
+            }
+        }
+
+        /// <summary>Writes the options for the next start; a file is replaced only once its root is written whole.</summary>
+        void SaveOptions()
+        {
+            IOptionStorage storage = SystemInstances.OptionStorage;
+            if (storage == null)
+                return;
+            foreach (OptionRoot root in s_persistentOptionRoots)
+            {
+                string stPath = GetOptionFilePath(root);
+                try
+                {
+                    var stream = new MemoryStream();
+                    storage.Save(root, stream);
+                    File.WriteAllBytes(stPath, stream.ToArray());
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine("Could not save the options {0}: {1}", stPath, ex.Message);
+                }
+            }
         }
 
         public void SetMessageService(MessageService service)

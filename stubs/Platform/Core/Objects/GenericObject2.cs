@@ -88,8 +88,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public ITraceObjectFactory TraceObjectFactory { get; set; }
 
-        public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
-
         public IPropertyTreeUtilities PropertyTreeUtilities { get; set; }
 
         public object PairH { get; set; }
@@ -148,11 +146,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public static object SoftParameterEnumDelimiter { get; set; }
 
-        public static IStrings Strings { get; set; }
-
         public static IModels Models { get; set; }
-
-        public static ICommon Common { get; set; }
 
         public static object GetGeneratorData(int handle)
         {
