@@ -1,84 +1,115 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
 using System;
 using System.Collections;
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.LanguageModel;
+using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class AbstractTreeTableModel
+    /// <summary>
+    /// The base of most tree-table models: a subclass fills the columns and root nodes of its
+    /// UnderlyingModel; the events of that model are raised again as this model's events.
+    /// </summary>
+    public abstract class AbstractTreeTableModel : ITreeTableModel
     {
-        public virtual void RaiseChanged(TreeTableModelEventArgs e) { }
+        private readonly DefaultTreeTableModel _underlyingModel = new DefaultTreeTableModel();
 
-        public IUnderlyingModel UnderlyingModel { get; set; }
-
-        public ITreeTableNode Sentinel { get; set; }
-
-        public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
-
-        public IIconTextBoxTreeTableViewEditor IconTextBoxTreeTableViewEditor { get; set; }
-
-        public IObjectNodeEditor ObjectNodeEditor { get; set; }
-
-        public IPlaceholderNode2Renderer PlaceholderNode2Renderer { get; set; }
-
-        public IConfigNodeEditor ConfigNodeEditor { get; set; }
-
-        public IRes Res { get; set; }
-
-        public ILocalTargetSettings LocalTargetSettings { get; set; }
-
-        public IEnumGatewayFlags EnumGatewayFlags { get; set; }
-
-        public IGenericCellTreeTableViewEditor GenericCellTreeTableViewEditor { get; set; }
-
-        public IGlobalOptionsHelper GlobalOptionsHelper { get; set; }
-
-        public object ProjectAttributes { get; set; }
-
-        public IRightsTreeTableViewEditor RightsTreeTableViewEditor { get; set; }
-
-        public IRightsTreeTableViewRenderer RightsTreeTableViewRenderer { get; set; }
-
-        public void RaiseInserted(TreeTableModelEventArgs e)
+        protected AbstractTreeTableModel()
         {
-            throw new NotImplementedException();
+            _underlyingModel.Changed += (sender, e) => RaiseChanged(e);
+            _underlyingModel.Inserted += (sender, e) => RaiseInserted(e);
+            _underlyingModel.Removed += (sender, e) => RaiseRemoved(e);
+            _underlyingModel.StructureChanged += (sender, e) => RaiseStructureChanged(e);
+            _underlyingModel.ColumnsChanged += (sender, e) => RaiseColumnsChanged();
         }
 
-        public void RaiseRemoved(TreeTableModelEventArgs arg0)
+        protected DefaultTreeTableModel UnderlyingModel
         {
-            throw new NotImplementedException();
+            get { return _underlyingModel; }
         }
 
-        public void Sort(object root, bool arg1, IComparer sINGLETON)
+        public ITreeTableNode Sentinel
         {
-            throw new NotImplementedException();
+            get { return _underlyingModel.Sentinel; }
         }
 
-        public void RaiseStructureChanged(TreeTableModelEventArgs arg0)
+        public int ColumnCount
         {
-            throw new NotImplementedException();
+            get { return _underlyingModel.ColumnCount; }
         }
 
-        public TreeTableViewColumn GetColumn(int nColumn)
+        public TreeTableViewColumn GetColumn(int nColumnIndex)
         {
-            throw new NotImplementedException();
+            return _underlyingModel.GetColumn(nColumnIndex);
         }
-        public int ColumnCount { get; set; }
 
-        public event EventHandler<TreeTableModelEventArgs> Changed;
-
-        public ITreeTableViewEditor GetColumnEditor(int arg0)
+        public virtual string GetColumnName(int nColumnIndex)
         {
-            throw new NotImplementedException();
+            return _underlyingModel.GetColumnName(nColumnIndex);
         }
+
+        public virtual HorizontalAlignment GetColumnAlignment(int nColumnIndex)
+        {
+            return _underlyingModel.GetColumnAlignment(nColumnIndex);
+        }
+
+        public virtual ITreeTableViewRenderer GetColumnRenderer(int nColumnIndex)
+        {
+            return _underlyingModel.GetColumnRenderer(nColumnIndex);
+        }
+
+        public virtual ITreeTableViewEditor GetColumnEditor(int nColumnIndex)
+        {
+            return _underlyingModel.GetColumnEditor(nColumnIndex);
+        }
+
+        public virtual bool IsColumnEditable(int nColumnIndex)
+        {
+            return _underlyingModel.IsColumnEditable(nColumnIndex);
+        }
+
+        public virtual void Sort(ITreeTableNode rootNode, bool bRecursive, IComparer comparer)
+        {
+            _underlyingModel.Sort(rootNode, bRecursive, comparer);
+        }
+
+        public event TreeTableModelEventHandler Changed;
+
         public event TreeTableModelEventHandler Inserted;
 
-        public static IPromptUpdateModelColumns PromptUpdateModelColumns { get; set; }
+        public event TreeTableModelEventHandler Removed;
 
-        public void RaiseColumnsChanged()
+        public event TreeTableModelEventHandler StructureChanged;
+
+        public event EventHandler ColumnsChanged;
+
+        public virtual void RaiseChanged(TreeTableModelEventArgs e)
         {
-            throw new NotImplementedException();
+            if (Changed != null)
+                Changed(this, e);
+        }
+
+        public virtual void RaiseInserted(TreeTableModelEventArgs e)
+        {
+            if (Inserted != null)
+                Inserted(this, e);
+        }
+
+        public virtual void RaiseRemoved(TreeTableModelEventArgs e)
+        {
+            if (Removed != null)
+                Removed(this, e);
+        }
+
+        public virtual void RaiseStructureChanged(TreeTableModelEventArgs e)
+        {
+            if (StructureChanged != null)
+                StructureChanged(this, e);
+        }
+
+        public virtual void RaiseColumnsChanged()
+        {
+            if (ColumnsChanged != null)
+                ColumnsChanged(this, EventArgs.Empty);
         }
     }
 }

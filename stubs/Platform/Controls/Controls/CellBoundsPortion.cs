@@ -1,93 +1,61 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class CellBoundsPortion
+    /// <summary>
+    /// The part of a cell that TreeTableViewNode.GetBounds returns. The callers know it under many
+    /// names; each name is either the whole cell (in the tree column with the indent and the
+    /// plus/minus box) or its content (in the tree column after the indent).
+    /// </summary>
+    [Flags]
+    public enum CellBoundsPortion
     {
-        public static object LabelAndBorders { get; set; }
+        Content = 1,
+        ContentArea = Content,
+        ContentBounds = Content,
+        Contents = Content,
+        CellContentArea = Content,
+        CellContents = Content,
+        Value = Content,
+        ValueOnly = Content,
+        ValuePortion = Content,
+        LabelAndValue = Content,
+        Text = Content,
+        TextArea = Content,
+        TextBounds = Content,
+        TextOnly = Content,
+        Label = Content,
+        LabelOnly = Content,
+        Name = Content,
+        Icon = Content,
+        Inner = Content,
+        EditTextbox = Content,
+        EditWindowBounds = Content,
+        EditableBounds = Content,
+        WithoutLabel = Content,
+        WithoutCheckBox = Content,
+        CellWithoutButton = Content,
+        ExcludeOpenButton = Content,
+        VisiblePartWithoutBorders = Content,
+        CellBoundsPortion_EditingNode = Content,
+        Main = Content,
+        Client = Content,
+        View = Content,
+        FocusRectangle = Content,
 
-        public static object TextBounds { get; set; }
+        Cell = 2,
+        CellBounds = Cell,
+        CellOnly = Cell,
+        All = Cell,
+        Entire = Cell,
+        EntireCell = Cell,
+        Complete = Cell,
+        Rectangle = Cell,
+        Border = Cell,
+        LabelAndBorders = Cell,
+        Header = Cell,
 
-        public static object EditWindowBounds { get; set; }
-
-        public static object Content { get; set; }
-
-        public static object ContentBounds { get; set; }
-
-        public static object Value { get; set; }
-
-        public static object VisiblePartWithoutBorders { get; set; }
-        public static object CellOnly { get; set; }
-
-        public static object ContentArea { get; set; }
-
-        public static object LabelOnly { get; set; }
-
-        public static object Rectangle { get; set; }
-
-        public static object CellContentArea { get; set; }
-
-        public static object Client { get; set; }
-
-        public static object All { get; set; }
-
-        public static object Entire { get; set; }
-
-        public static object Border { get; set; }
-
-        public static object ValueOnly { get; set; }
-
-        public static object Cell { get; set; }
-
-        public static object Main { get; set; }
-
-        public static object LabelAndValue { get; set; }
-
-        public static object Complete { get; set; }
-
-        public static object Icon { get; set; }
-
-        public static object Name { get; set; }
-
-        public static object TextArea { get; set; }
-
-        public static object Label { get; set; }
-
-        public static object EditTextbox { get; set; }
-
-        public static object LevelIndent { get; set; }
-
-        public static object Inner { get; set; }
-
-        public static object CellBoundsPortion_EditingNode { get; set; }
-
-        public static object Text { get; set; }
-
-        public static object WithoutLabel { get; set; }
-
-        public static object CellBounds { get; set; }
-
-        public static object EntireCell { get; set; }
-
-        public static object Contents { get; set; }
-
-        public static object View { get; set; }
-
-        public static object FocusRectangle { get; set; }
-
-        public static object CellContents { get; set; }
-
-        public static object ExcludeOpenButton { get; set; }
-
-        public static object EditableBounds { get; set; }
-
-        public static object TextOnly { get; set; }
-
-        public static object CellWithoutButton { get; set; }
-
-        public static object WithoutCheckBox { get; set; }
-
-        public static object ValuePortion { get; set; }
-
-        public static object Header { get; set; }
+        LevelIndent = 4
     }
 }

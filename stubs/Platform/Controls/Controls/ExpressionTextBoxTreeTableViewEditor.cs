@@ -1,9 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class ExpressionTextBoxTreeTableViewEditor
+    /// <summary>Edits an expression (plain text) in a text box.</summary>
+    public class ExpressionTextBoxTreeTableViewEditor : TextBoxTreeTableViewEditor
     {
-        public static ITreeTableViewEditor TextBox { get; set; }
+        public static new readonly ITreeTableViewEditor TextBox = new ExpressionTextBoxTreeTableViewEditor();
     }
 }

@@ -1,19 +1,36 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
+using System.Collections;
 using System.Drawing;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class FixedChoiceTreeTableViewRenderer
+    /// <summary>
+    /// Draws a value out of a fixed list of items: an int value is the index of the item shown,
+    /// any other value is shown itself.
+    /// </summary>
+    public class FixedChoiceTreeTableViewRenderer : LabelTreeTableViewRenderer
     {
-        public FixedChoiceTreeTableViewRenderer(object vs)
-        {
-        }
-        public virtual int GetPreferredWidth(TreeTableViewNode node, int nColumnIndex, Graphics g) { throw new NotImplementedException(); }
+        private readonly ArrayList _items;
 
-        public string ConvertToString(object arg0)
+        public FixedChoiceTreeTableViewRenderer(ICollection items)
+            : base(false)
         {
-            throw new NotImplementedException();
+            _items = items != null ? new ArrayList(items) : new ArrayList();
+        }
+
+        protected override string ConvertToString(object value)
+        {
+            if (value is int && (int)value >= 0 && (int)value < _items.Count)
+                return base.ConvertToString(_items[(int)value]);
+            return base.ConvertToString(value);
+        }
+
+        public override int GetPreferredWidth(TreeTableViewNode node, int nColumnIndex, Graphics g)
+        {
+            int width = base.GetPreferredWidth(node, nColumnIndex, g);
+            foreach (object item in _items)
+                width = System.Math.Max(width, MeasureText(node, nColumnIndex, g, base.ConvertToString(item)));
+            return width;
         }
     }
 }

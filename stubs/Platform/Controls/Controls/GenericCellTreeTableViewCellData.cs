@@ -1,14 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
 using System;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class GenericCellTreeTableViewCellData
+    /// <summary>The value of a cell whose kind (a fixed choice, a 32-bit range, a real, a text) says how it is edited.</summary>
+    public abstract class GenericCellTreeTableViewCellData : IComparable
     {
-        public virtual int CompareTo(object obj) { throw new NotImplementedException(); }
+        public abstract GenericCellDataType Type { get; }
 
-        public virtual GenericCellDataType Type { get; set; }
-
-        public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
+        public virtual int CompareTo(object obj)
+        {
+            return string.Compare(ToString(), obj != null ? obj.ToString() : null, StringComparison.CurrentCulture);
+        }
     }
 }

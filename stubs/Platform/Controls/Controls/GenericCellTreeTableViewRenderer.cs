@@ -1,12 +1,14 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using System.Drawing;
-
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class GenericCellTreeTableViewRenderer
+    /// <summary>Draws a GenericCellTreeTableViewCellData as the text it gives.</summary>
+    public class GenericCellTreeTableViewRenderer : LabelTreeTableViewRenderer
     {
-        public static object Generic { get; set; }
-        protected virtual Brush GetForeColorBrush(TreeTableViewNode node, int nColumnIndex) { throw new NotImplementedException(); }
+        public static readonly ITreeTableViewRenderer Generic = new GenericCellTreeTableViewRenderer();
+
+        public GenericCellTreeTableViewRenderer()
+            : base(false)
+        {
+        }
     }
 }

@@ -1,27 +1,53 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class InputHelpComboBoxTreeTableViewEditor
+    /// <summary>Edits a text in a combo box that offers the texts of the given entries and completes them.</summary>
+    public class InputHelpComboBoxTreeTableViewEditor : ITreeTableViewEditor
     {
-        public InputHelpComboBoxTreeTableViewEditor(List<InputHelpComboBoxTreeTableViewEditorData> keyList)
-        {
-        }
-        public virtual object AcceptEdit(TreeTableViewNode node, Control control) { throw new NotImplementedException(); }
+        private readonly List<InputHelpComboBoxTreeTableViewEditorData> _entries;
 
-        public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
-
-        public bool OneClickEdit(object arg0, int nColumnIndex)
+        public InputHelpComboBoxTreeTableViewEditor(IEnumerable<InputHelpComboBoxTreeTableViewEditorData> entries)
         {
-            throw new NotImplementedException();
+            _entries = entries != null ? new List<InputHelpComboBoxTreeTableViewEditorData>(entries) : new List<InputHelpComboBoxTreeTableViewEditorData>();
         }
 
-        public Control BeginEdit(object value, object bounds, object backColor, object foreColor, object font, int nColumnIndex, char cImmediate, ref bool bEditComplete)
+        public Control BeginEdit(TreeTableViewNode node, int nColumnIndex, char cImmediate, ref bool bEditComplete)
         {
-            throw new NotImplementedException();
+            TreeTableView view = node.View;
+            return BeginEdit(node.CellValues[nColumnIndex], node.GetBounds(nColumnIndex, CellBoundsPortion.Content),
+                view != null ? view.BackColor : SystemColors.Window, view != null ? view.ForeColor : SystemColors.WindowText,
+                view != null ? view.Font : Control.DefaultFont, nColumnIndex, cImmediate, ref bEditComplete);
+        }
+
+        /// <summary>The same edit for a cell given by its value, bounds, colours and font.</summary>
+        public Control BeginEdit(object value, Rectangle bounds, Color backColor, Color foreColor, Font font, int nColumnIndex, char cImmediate, ref bool bEditComplete)
+        {
+            ComboBox comboBox = new ComboBox();
+            comboBox.DropDownStyle = ComboBoxStyle.DropDown;
+            comboBox.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
+            comboBox.AutoCompleteSource = AutoCompleteSource.ListItems;
+            comboBox.Bounds = bounds;
+            comboBox.BackColor = backColor;
+            comboBox.ForeColor = foreColor;
+            comboBox.Font = font;
+            foreach (InputHelpComboBoxTreeTableViewEditorData entry in _entries)
+                comboBox.Items.Add(entry.Text);
+            comboBox.Text = cImmediate != '\0' ? cImmediate.ToString() : value != null ? value.ToString() : string.Empty;
+            return comboBox;
+        }
+
+        public virtual object AcceptEdit(TreeTableViewNode node, Control control)
+        {
+            return control.Text;
+        }
+
+        public bool OneClickEdit(TreeTableViewNode node, int nColumnIndex)
+        {
+            return false;
         }
     }
 }

@@ -1,9 +1,14 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class MultiLineTextBoxTreeTableViewEditor
+    /// <summary>Edits a text of several lines in a multi-line text box (Ctrl+Enter ends the edit).</summary>
+    public class MultiLineTextBoxTreeTableViewEditor : TextBoxTreeTableViewEditor
     {
-        public static ITreeTableViewEditor TextBox { get; set; }
+        public static new readonly ITreeTableViewEditor TextBox = new MultiLineTextBoxTreeTableViewEditor();
+
+        public MultiLineTextBoxTreeTableViewEditor()
+            : base(true)
+        {
+        }
     }
 }

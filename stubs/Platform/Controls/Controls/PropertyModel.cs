@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class PropertyModel
+    public class PropertyModel : AbstractTreeTableModel
     {
         public PropertyModel()
         {
@@ -17,12 +17,5 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
         }
         public event EventHandler<PropertyModelEventArgs> DialogClosed;
-
-        public IUnderlyingModel UnderlyingModel { get; set; }
-
-        public ITreeTableViewEditor GetColumnEditor(int arg0)
-        {
-            throw new NotImplementedException();
-        }
     }
 }

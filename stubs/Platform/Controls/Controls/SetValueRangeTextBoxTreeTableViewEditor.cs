@@ -1,10 +1,14 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class SetValueRangeTextBoxTreeTableViewEditor
+    /// <summary>Edits a value in a text box; the allowed range is given as text and kept.</summary>
+    public class SetValueRangeTextBoxTreeTableViewEditor : TextBoxTreeTableViewEditor
     {
-        public SetValueRangeTextBoxTreeTableViewEditor(string arg0)
+        private readonly string _stRange;
+
+        public SetValueRangeTextBoxTreeTableViewEditor(string stRange)
         {
+            _stRange = stRange;
         }
     }
 }

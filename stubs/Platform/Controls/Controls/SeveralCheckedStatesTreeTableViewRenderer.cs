@@ -1,10 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
-using System.Drawing;
-
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class SeveralCheckedStatesTreeTableViewRenderer
+    /// <summary>A check box renderer whose values may also be CheckState.Indeterminate.</summary>
+    public class SeveralCheckedStatesTreeTableViewRenderer : CheckBoxTreeTableViewRenderer
     {
-        public virtual void DrawCell(TreeTableViewNode node, int nColumnIndex, Graphics g) { }
+        public SeveralCheckedStatesTreeTableViewRenderer()
+        {
+        }
     }
 }

@@ -1,15 +1,25 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
 using System;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
+    /// <summary>
+    /// Tells which node changed: the parent node (null for the sentinel), the index of the child in
+    /// it, and the child.
+    /// </summary>
     public class TreeTableModelEventArgs : EventArgs
     {
-        public TreeTableModelEventArgs(object node, int nColumnIndex, object node2)
+        public TreeTableModelEventArgs(ITreeTableNode node, int nIndex, ITreeTableNode child)
         {
+            Node = node;
+            ChildIndex = nIndex;
+            Child = child;
         }
-        public object Child { get; set; }
 
-        public int ChildIndex { get; set; }
+        public ITreeTableNode Node { get; }
+
+        public int ChildIndex { get; }
+
+        public ITreeTableNode Child { get; }
     }
 }

@@ -1,15 +1,19 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using PELTELOR.ElreVia.Core.Objects;
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
+using System.ComponentModel;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class TreeTableViewCancelEventArgs : EventArgs
+    public class TreeTableViewCancelEventArgs : CancelEventArgs
     {
-        public TreeTableViewAction Action { get; set; }
+        public TreeTableViewCancelEventArgs(TreeTableViewNode node, bool bCancel, TreeTableViewAction action)
+            : base(bCancel)
+        {
+            Node = node;
+            Action = action;
+        }
 
-        public TreeTableViewNode Node { get; set; }
+        public TreeTableViewNode Node { get; }
 
-        public bool Cancel { get; set; }
+        public TreeTableViewAction Action { get; }
     }
 }

@@ -1,15 +1,23 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
 using System;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
+    /// <summary>Raised around the edit of one cell; Value is the accepted value after the edit.</summary>
     public class TreeTableViewEditEventArgs : EventArgs
     {
-        public TreeTableViewNode Node { get; set; }
+        public TreeTableViewEditEventArgs(TreeTableViewNode node, int nColumnIndex, object value)
+        {
+            Node = node;
+            ColumnIndex = nColumnIndex;
+            Value = value;
+        }
+
+        public TreeTableViewNode Node { get; }
+
+        public int ColumnIndex { get; }
 
         public object Value { get; set; }
-
-        public int ColumnIndex { get; set; }
 
         public bool Cancel { get; set; }
     }

@@ -1,5 +1,4 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {

@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class AbstractImportObjectsModel
+    public class AbstractImportObjectsModel : AbstractTreeTableModel
     {
         public static PELTELOR.ElreVia.Core.Objects.IComparer Comparer { get; set; }
         public virtual IEnumerable<IPSObjectStreamEntry> GetChildEntries(ITreeTableNode node, IMetaObject selectedMetaObject) { throw new NotImplementedException(); }
@@ -15,11 +15,6 @@ namespace PELTELOR.ElreVia.Core.Objects
         public int ProjectHandle { get; set; }
 
         public IEnumerable<IPSObjectStreamEntry> Entries { get; set; }
-
-        public void RaiseChanged(TreeTableModelEventArgs arg0)
-        {
-            throw new NotImplementedException();
-        }
 
         public bool AcceptsParentObject(IPSObjectStreamEntry entry, IMetaObject selectedMetaObject, out string stMissingDeviceDesc)
         {
@@ -38,12 +33,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         protected AbstractImportObjectsModel(int projectHandle, IPSObjectStreamEntry[] entries, bool arg2)
         {
-        }
-        public IUnderlyingModel UnderlyingModel { get; set; }
-
-        public void Sort(object arg0, bool arg1, object singleton)
-        {
-            throw new NotImplementedException();
         }
     }
 }

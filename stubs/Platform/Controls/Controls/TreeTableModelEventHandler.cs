@@ -1,0 +1,5 @@
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    public delegate void TreeTableModelEventHandler(object sender, TreeTableModelEventArgs e);
+}

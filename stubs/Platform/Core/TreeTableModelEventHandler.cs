@@ -1,7 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Controls.Controls;
-
-namespace PELTELOR.ElreVia.Core
-{
-    public delegate void TreeTableModelEventHandler(object sender, TreeTableModelEventArgs e);
-}
