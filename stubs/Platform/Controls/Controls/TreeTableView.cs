@@ -60,6 +60,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
         private bool _dragRaised;
         private bool _autoScroll;
         private bool _adjustPending;
+        private bool _buildingRows;
+        private int _lastClickTicks;
+        private static readonly Bitmap MeasureBitmap = new Bitmap(1, 1);
         private int _indent = 19;
 
         public TreeTableView()
@@ -459,7 +462,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 if (nColumnIndex < ModelColumnCount)
                 {
                     ITreeTableViewRenderer renderer = GetColumnRenderer(nColumnIndex);
-                    foreach (TreeTableViewNode node in Rows)
+                    // Long lists are measured from the first shown row on, as far as a user scrolls at once.
+                    List<TreeTableViewNode> rows = Rows;
+                    int first = rows.Count > MeasuredRows ? Math.Min(_topRow, rows.Count - MeasuredRows) : 0;
+                    foreach (TreeTableViewNode node in rows.GetRange(first, Math.Min(MeasuredRows, rows.Count)))
                     {
                         int cell;
                         try { cell = renderer.GetPreferredWidth(node, nColumnIndex, g); }
@@ -473,11 +479,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
             return width;
         }
 
+        private const int MeasuredRows = 2000;
+
         private Graphics CreateMeasureGraphics()
         {
             if (IsHandleCreated)
                 return CreateGraphics();
-            return Graphics.FromImage(new Bitmap(1, 1));
+            return Graphics.FromImage(MeasureBitmap);
         }
 
         private void SetColumnWidth(int nColumnIndex, int width)
@@ -844,14 +852,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 }
                 updated.Add(node);
             }
-            foreach (TreeTableViewNode node in old)
-            {
-                if (!kept.Contains(node))
-                    DropSubtree(node);
-            }
+            List<TreeTableViewNode> dropped = old.FindAll(node => !kept.Contains(node));
             old.Clear();
             old.AddRange(updated);
             RowsChanged();
+            foreach (TreeTableViewNode node in dropped)
+                DropSubtree(node);
         }
 
         private void DropSubtree(TreeTableViewNode node)
@@ -925,6 +931,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         private void RowsChanged()
         {
+            // Children made while the rows are being listed are listed with them.
+            if (_buildingRows)
+                return;
             _rows = null;
             _adjustPending = KeepColumnWidthsAdjusted;
             if (_updateCount == 0)
@@ -942,10 +951,18 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 {
                     EnsureRoots();
                     FlushPending();
-                    _rowsVersion++;
-                    List<TreeTableViewNode> rows = new List<TreeTableViewNode>();
-                    AddRows(_nodes, rows);
-                    _rows = rows;
+                    _buildingRows = true;
+                    try
+                    {
+                        _rowsVersion++;
+                        List<TreeTableViewNode> rows = new List<TreeTableViewNode>();
+                        AddRows(_nodes, rows);
+                        _rows = rows;
+                    }
+                    finally
+                    {
+                        _buildingRows = false;
+                    }
                 }
                 return _rows;
             }
@@ -1863,7 +1880,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 }
                 else if (e.Button == MouseButtons.Left || !_selection.Contains(node))
                 {
-                    bool bWasFocusedCell = node == _focused && col == _focusedColumn && _selection.Contains(node);
+                    // A second click on the focused cell opens its editor, unless it is the second click of a double click.
+                    int now = Environment.TickCount;
+                    bool bWasFocusedCell = node == _focused && col == _focusedColumn && _selection.Contains(node)
+                        && unchecked(now - _lastClickTicks) > SystemInformation.DoubleClickTime;
+                    _lastClickTicks = now;
                     SelectByUser(node, ModifierKeys);
                     SetFocusedNode(node, col);
                     if (e.Button == MouseButtons.Left && col >= 0 && (ModifierKeys & (Keys.Control | Keys.Shift)) == 0)
