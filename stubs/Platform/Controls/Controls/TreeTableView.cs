@@ -61,6 +61,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         private bool _autoScroll;
         private bool _adjustPending;
         private bool _buildingRows;
+        private bool _scrollBarsPending;
         private int _lastClickTicks;
         private static readonly Bitmap MeasureBitmap = new Bitmap(1, 1);
         private int _indent = 19;
@@ -717,23 +718,50 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 Invalidate();
                 return;
             }
-            if (parent == null)
+            if (parent == null ? !_rootsLoaded : !parent.ChildrenLoaded)
             {
-                if (!_rootsLoaded)
-                    return;
-                if (_updateCount > 0)
+                Invalidate();
+                return;
+            }
+            if (_updateCount > 0)
+            {
+                if (parent == null)
                     _pendingRoots = true;
                 else
-                    Resync(null);
-            }
-            else if (parent.ChildrenLoaded)
-            {
-                if (_updateCount > 0)
                     _pending.Add(parent);
-                else
-                    Resync(parent);
+            }
+            else if (!(_pending.Count == 0 && !_pendingRoots && ApplySingleChange(parent, e)))
+            {
+                FlushPending();
+                Resync(parent);
             }
             RowsChanged();
+        }
+
+        // One child inserted or removed where the event says: the view follows without comparing
+        // all children.
+        private bool ApplySingleChange(TreeTableViewNode parent, TreeTableModelEventArgs e)
+        {
+            if (e.Child == null || e.ChildIndex < 0 || _model == null)
+                return false;
+            ITreeTableNode modelParent = parent == null ? _model.Sentinel : parent.ModelNode;
+            List<TreeTableViewNode> list = (parent == null ? _nodes : parent.LoadedNodes).InnerList;
+            int count = modelParent.ChildCount;
+            if (count == list.Count + 1 && e.ChildIndex < count && e.ChildIndex <= list.Count
+                && ReferenceEquals(modelParent.GetChild(e.ChildIndex), e.Child) && !_map.ContainsKey(e.Child))
+            {
+                list.Insert(e.ChildIndex, CreateViewNode(e.Child, parent));
+                return true;
+            }
+            if (count == list.Count - 1 && e.ChildIndex < list.Count && ReferenceEquals(list[e.ChildIndex].ModelNode, e.Child))
+            {
+                TreeTableViewNode node = list[e.ChildIndex];
+                list.RemoveAt(e.ChildIndex);
+                RowsChanged();
+                DropSubtree(node);
+                return true;
+            }
+            return false;
         }
 
         private void OnModelChanged(object sender, TreeTableModelEventArgs e)
@@ -936,11 +964,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 return;
             _rows = null;
             _adjustPending = KeepColumnWidthsAdjusted;
+            _scrollBarsPending = true;
             if (_updateCount == 0)
-            {
-                UpdateScrollBars();
                 Invalidate();
-            }
         }
 
         private List<TreeTableViewNode> Rows
@@ -1084,6 +1110,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         private void ScrollToRow(int nRow)
         {
+            if (_scrollBarsPending)
+                UpdateScrollBars();
             int max = Math.Max(0, Rows.Count - RowsOnScreen);
             nRow = Math.Max(0, Math.Min(nRow, max));
             if (nRow == _topRow)
@@ -1115,6 +1143,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
             if (_updateCount > 0)
                 return;
+            _scrollBarsPending = false;
             int rowCount = Rows.Count;
             bool bH = Scrollable && TotalColumnWidth > ClientSize.Width;
             _hScroll.Visible = bH;
@@ -1317,6 +1346,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
         internal void EnsureNodeVisible(TreeTableViewNode node, int nColumnIndex)
         {
             ExpandParents(node);
+            if (_scrollBarsPending)
+                UpdateScrollBars();
             int row = GetRowOfNode(node);
             if (row < 0)
                 return;
@@ -1668,6 +1699,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
             base.OnPaint(e);
             if (_adjustPending && _updateCount == 0)
                 AdjustColumnsIfKept();
+            if (_scrollBarsPending)
+                UpdateScrollBars();
             Graphics g = e.Graphics;
             List<TreeTableViewNode> rows = Rows;
             int rowHeight = RowHeight;
