@@ -8,6 +8,7 @@ namespace PELTELOR.ElreVia.MessageView
     using System.Resources;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Views;
     using System.Collections.Generic;
     using PELTELOR.ElreVia.Utilities;
     using PELTELOR.ElreVia.LibManEditor;

@@ -75,6 +75,8 @@ namespace PELTELOR.ElreVia.Host
                 catch (Exception ex)
                 {
                     Console.Error.WriteLine("Error: {0}", (ex.InnerException ?? ex).Message);
+                    if (Environment.GetEnvironmentVariable("HOST_TRACE") != null)
+                        Console.Error.WriteLine(ex);
                     return 1;
                 }
                 Console.WriteLine("Done: {0}", string.Join(" ", command.BatchCommand));

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ICore
     {
-        ICredentials Credentials { get; }
+        object Credentials { get; }
     }
 }

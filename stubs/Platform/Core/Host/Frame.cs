@@ -40,8 +40,14 @@ namespace PELTELOR.ElreVia.Core.Host
             Controls.Add(_menu);
             MainMenuStrip = _menu;
             _tabs.SelectedIndexChanged += delegate { RaiseActiveViewChanged(); };
+        }
+
+        /// <summary>The menus and status fields are built once the window shows and is the engine's frame.</summary>
+        protected override void OnLoad(EventArgs e)
+        {
             BuildMenus();
             BuildStatusFields();
+            base.OnLoad(e);
         }
 
         public event EventHandler<ViewCancelEventArgs> ViewOpening;
@@ -293,7 +299,7 @@ namespace PELTELOR.ElreVia.Core.Host
             ICommand command = manager.GetCommand(commandGuid);
             if (command == null || !command.IsVisible(bContextMenu))
                 return;
-            var item = new ToolStripMenuItem(command.Name) { ToolTipText = command.ToolTipText, Tag = command, Enabled = command.Enabled };
+            var item = new ToolStripMenuItem(command.Name) { ToolTipText = command.ToolTipText, Tag = command };
             item.Click += delegate
             {
                 try

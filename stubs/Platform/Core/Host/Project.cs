@@ -47,7 +47,7 @@ namespace PELTELOR.ElreVia.Core.Host
         /// <summary>A library project is never the primary one.</summary>
         public bool Library
         {
-            get { return _path.EndsWith(".library", StringComparison.OrdinalIgnoreCase) || _path.EndsWith(".compiled-library", StringComparison.OrdinalIgnoreCase); }
+            get { return HasAttribute(ProjectAttributes.Library) || HasAttribute(ProjectAttributes.CompiledLibrary); }
         }
 
         public bool Dirty

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public class AbstractImportObjectsModel : AbstractTreeTableModel
     {
-        public static PELTELOR.ElreVia.Core.Objects.IComparer Comparer { get; set; }
+        public static object Comparer { get; set; }
         public virtual IEnumerable<IPSObjectStreamEntry> GetChildEntries(ITreeTableNode node, IMetaObject selectedMetaObject) { throw new NotImplementedException(); }
 
         public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
