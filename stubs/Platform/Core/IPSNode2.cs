@@ -6,6 +6,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IPSNode2 : IPSNode
     {
-        void PasteFromStream(IPSObjectStream newStream, EventHandler<PSPasteEventArgs> progressHandler, EventHandler<PSPasteConflictEventArgs> conflictHandler, EventHandler<PSPasteSkipEventArgs> skipHandler);
     }
 }

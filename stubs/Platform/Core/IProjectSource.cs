@@ -5,9 +5,10 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IProjectSource
+    /// <summary>Provides the objects of a project from elsewhere than a project file.</summary>
+    public interface IProjectSource : IDisposable
     {
-        IFlags Flags { get; }
+        ProjectSourceFlags Flags { get; }
 
         bool HasUntakenObjects { get; }
 
@@ -15,10 +16,8 @@ namespace PELTELOR.ElreVia.Core
 
         event EventHandler<ObjectTakeOverRequiredEventArgs> ObjectTakeOverRequired;
 
-        void Dispose();
-
         bool PushOneUntakenObject();
 
-        object this[Guid orphanGuid] { get; }
+        IProjectSourceNode this[Guid objectGuid] { get; }
     }
 }

@@ -11,9 +11,13 @@ namespace PELTELOR.ElreVia.Core
 
         Guid ObjectGuid { get; }
 
+        Guid ParentObjectGuid { get; }
+
+        string Name { get; }
+
         IEnumerable<IProjectSourceNode> ChildNodes { get; }
 
-        object ObjectType { get; }
+        Type ObjectType { get; }
 
         void MarkAsTaken();
 

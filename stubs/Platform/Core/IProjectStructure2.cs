@@ -6,8 +6,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IProjectStructure2 : IProjectStructure
     {
+        /// <summary>The changes of a compound action, once it has ended.</summary>
         event EventHandler<PSChangedEventArgs> TransactionCompleted;
-
-        IPSNode FindNode(Guid parentObj, bool arg1);
     }
 }

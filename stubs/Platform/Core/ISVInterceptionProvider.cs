@@ -4,10 +4,13 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core
 {
+    /// <summary>Lets listeners adjust or refuse the nodes of a structured view being pasted or removed.</summary>
     public interface ISVInterceptionProvider
     {
         event EventHandler<SVNodesPastingEventArgs> SVNodesPastingInterception;
 
         event EventHandler<SVNodesRemovingEventArgs> SVNodesRemovingInterception;
+
+        void RaiseNodesPasting(IStructuredView structuredView, SVNodesPastingEventArgs e);
     }
 }

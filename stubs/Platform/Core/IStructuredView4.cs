@@ -8,6 +8,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IStructuredView4 : IStructuredView3
     {
-        void CopyToStream(ISVNode[] nodes, Stream outStream, Guid gUID_COMPACTXMLARCHIVEWRITER, Profile profile, string stProfileName, bool arg5, StructuredViewCopyNodeEventHandler arg6, IArchiveReporter archiveReporter);
+        void CopyToStream(ISVNode[] nodes, Stream stream, Guid archiveWriterGuid, Profile profile, string stProfileName, bool bRecursive, StructuredViewCopyNodeEventHandler copyHandler, IArchiveReporter reporter);
     }
 }

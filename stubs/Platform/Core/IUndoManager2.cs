@@ -6,22 +6,12 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IUndoManager2 : IUndoManager
     {
-        event UndoEventHandler ActionRedone;
-
         event UndoEventHandler ActionUndone;
 
-        event EventHandler AfterEndCompoundAction;
-
-        bool InRedo { get; }
-
-        bool InUndo { get; }
-
-        bool InCompoundAction { get; }
+        event UndoEventHandler ActionRedone;
 
         event EventHandler BeforeBeginCompoundAction;
 
-        void EndCompoundAction();
-
-        void BeginCompoundAction(string arg0);
+        event EventHandler AfterEndCompoundAction;
     }
 }

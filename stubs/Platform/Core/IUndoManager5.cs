@@ -6,8 +6,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IUndoManager5 : IUndoManager4
     {
-        event EventHandler<UndoEventArgs> BeforeActionRedo;
-
         event EventHandler<UndoEventArgs> BeforeActionUndo;
+
+        event EventHandler<UndoEventArgs> BeforeActionRedo;
     }
 }

@@ -5,8 +5,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IUndoManager6 : IUndoManager5
     {
-        event EventHandler<UndoEventArgs> ActionRedoFailed;
+        event EventHandler<UndoEventArgs2> ActionUndoFailed;
 
-        event EventHandler<UndoEventArgs> ActionUndoFailed;
+        event EventHandler<UndoEventArgs2> ActionRedoFailed;
     }
 }

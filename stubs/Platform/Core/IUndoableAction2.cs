@@ -3,7 +3,11 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core
 {
+    /// <summary>An undoable action that may refuse to be undone or redone now.</summary>
     public interface IUndoableAction2 : IUndoableAction
     {
+        bool CheckUndo();
+
+        bool CheckRedo();
     }
 }

@@ -5,5 +5,11 @@ namespace PELTELOR.ElreVia.Core
 {
     public class PSAbortEventArgs : EventArgs
     {
+        public PSAbortEventArgs(Exception exception)
+        {
+            Exception = exception;
+        }
+
+        public Exception Exception { get; private set; }
     }
 }

@@ -1,24 +1,26 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
+    /// <summary>What happened to a node of the project structure. The parts name each kind in more than one way.</summary>
     public enum PSChangeAction
     {
         Add,
-        Modify,
+        Added = Add,
+        Insert = Add,
+        Inserted = Add,
         Remove,
+        Removed = Remove,
+        Delete = Remove,
+        Modify,
+        Modified = Modify,
+        Changed = Modify,
+        ContentChanged = Modify,
         Move,
+        Moved = Move,
         Rename,
-        Added,
-        Removed,
-        Changed,
-        Insert,
-        Delete,
+        Renamed = Rename,
         MetaDataChanged,
-        ContentChanged,
-        Moved,
-        Renamed,
         Copied,
-        Inserted,
-        Modified
     }
 }

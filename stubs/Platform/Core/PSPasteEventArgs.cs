@@ -1,20 +1,32 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core
 {
+    /// <summary>An object was pasted into the project structure, or failed to be (Exception).</summary>
     public class PSPasteEventArgs : EventArgs
     {
-        public object Exception { get; set; }
+        public PSPasteEventArgs(string stName, IPSNode parentNode, Guid objectGuid, IObject obj, IObjectProperty[] properties, Exception exception)
+        {
+            Name = stName;
+            ParentNode = parentNode;
+            ObjectGuid = objectGuid;
+            Object = obj;
+            Properties = properties;
+            Exception = exception;
+        }
 
-        public object Properties { get; set; }
+        public string Name { get; private set; }
 
-        public object Object { get; set; }
+        public IPSNode ParentNode { get; private set; }
 
-        public object ObjectGuid { get; set; }
+        public Guid ObjectGuid { get; private set; }
 
-        public PELTELOR.ElreVia.PropertyView.IParentNode ParentNode { get; set; }
+        public IObject Object { get; private set; }
 
-        public object Name { get; set; }
+        public IObjectProperty[] Properties { get; private set; }
+
+        public Exception Exception { get; private set; }
     }
 }

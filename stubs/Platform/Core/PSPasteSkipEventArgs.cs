@@ -1,10 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace PELTELOR.ElreVia.Core
 {
     public class PSPasteSkipEventArgs : EventArgs
     {
-        public object[] ObjectNames { get; set; }
+        public PSPasteSkipEventArgs(IEnumerable<string> objectNames)
+        {
+            ObjectNames = objectNames.ToArray();
+        }
+
+        public string[] ObjectNames { get; private set; }
     }
 }

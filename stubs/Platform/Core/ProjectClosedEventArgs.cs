@@ -5,6 +5,11 @@ namespace PELTELOR.ElreVia.Core
 {
     public class ProjectClosedEventArgs : EventArgs
     {
-        public int ProjectHandle { get; set; }
+        public ProjectClosedEventArgs(int nProjectHandle)
+        {
+            ProjectHandle = nProjectHandle;
+        }
+
+        public int ProjectHandle { get; private set; }
     }
 }

@@ -5,13 +5,18 @@ namespace PELTELOR.ElreVia.Core
 {
     public class ProjectClosingEventArgs : EventArgs
     {
-        public object Exception { get; set; }
-
-        public int ProjectHandle { get; set; }
-
-        public void Cancel(CancelledByUserException arg0)
+        public ProjectClosingEventArgs(int nProjectHandle)
         {
-            throw new NotImplementedException();
+            ProjectHandle = nProjectHandle;
+        }
+
+        public int ProjectHandle { get; private set; }
+
+        public Exception Exception { get; private set; }
+
+        public void Cancel(Exception ex)
+        {
+            Exception = ex ?? new CancelledByUserException();
         }
     }
 }

@@ -5,6 +5,11 @@ namespace PELTELOR.ElreVia.Core
 {
     public class ProjectLoadFinishedEventArgs : EventArgs
     {
-        public int ProjectHandle { get; set; }
+        public ProjectLoadFinishedEventArgs(int nProjectHandle)
+        {
+            ProjectHandle = nProjectHandle;
+        }
+
+        public int ProjectHandle { get; private set; }
     }
 }

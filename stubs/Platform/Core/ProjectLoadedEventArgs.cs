@@ -5,5 +5,11 @@ namespace PELTELOR.ElreVia.Core
 {
     public class ProjectLoadedEventArgs : EventArgs
     {
+        public ProjectLoadedEventArgs(int nProjectHandle)
+        {
+            ProjectHandle = nProjectHandle;
+        }
+
+        public int ProjectHandle { get; private set; }
     }
 }

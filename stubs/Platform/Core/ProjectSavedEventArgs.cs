@@ -5,5 +5,11 @@ namespace PELTELOR.ElreVia.Core
 {
     public class ProjectSavedEventArgs : EventArgs
     {
+        public ProjectSavedEventArgs(int nProjectHandle)
+        {
+            ProjectHandle = nProjectHandle;
+        }
+
+        public int ProjectHandle { get; private set; }
     }
 }

@@ -5,13 +5,18 @@ namespace PELTELOR.ElreVia.Core
 {
     public class ProjectSavingEventArgs : EventArgs
     {
-        public int ProjectHandle { get; set; }
-
-        public object Exception { get; set; }
-
-        public void Cancel(SilentOperationCancelledException arg0)
+        public ProjectSavingEventArgs(int nProjectHandle)
         {
-            throw new NotImplementedException();
+            ProjectHandle = nProjectHandle;
+        }
+
+        public int ProjectHandle { get; private set; }
+
+        public Exception Exception { get; private set; }
+
+        public void Cancel(Exception ex)
+        {
+            Exception = ex ?? new CancelledByUserException();
         }
     }
 }

@@ -7,6 +7,11 @@ namespace PELTELOR.ElreVia.Core
 {
     public class SVNodesRemovingEventArgs : EventArgs
     {
-        public IList<ISVNode> SVNodesToDelete { get; set; }
+        public SVNodesRemovingEventArgs(IList<ISVNode> nodesToDelete)
+        {
+            SVNodesToDelete = nodesToDelete;
+        }
+
+        public IList<ISVNode> SVNodesToDelete { get; private set; }
     }
 }

@@ -6,6 +6,11 @@ namespace PELTELOR.ElreVia.Core
 {
     public class StructuredViewCopyNodeEventArgs : EventArgs
     {
-        public ISVNode SVNode { get; set; }
+        public StructuredViewCopyNodeEventArgs(ISVNode node)
+        {
+            SVNode = node;
+        }
+
+        public ISVNode SVNode { get; private set; }
     }
 }

@@ -1,10 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core
 {
     public class UndoEventArgs : EventArgs
     {
-        public IAction Action { get; set; }
+        public UndoEventArgs(IUndoableAction action)
+        {
+            Action = action;
+        }
+
+        public IUndoableAction Action { get; private set; }
     }
 }

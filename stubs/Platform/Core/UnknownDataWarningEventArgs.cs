@@ -3,10 +3,17 @@ using System;
 
 namespace PELTELOR.ElreVia.Core
 {
+    /// <summary>An object was read back without all of its data.</summary>
     public class UnknownDataWarningEventArgs : EventArgs
     {
-        public UnknownDataWarningEventArgs(int nProjectHandle, Guid raiseUnknownDataWarningForObjectGuid)
+        public UnknownDataWarningEventArgs(int nProjectHandle, Guid objectGuid)
         {
+            ProjectHandle = nProjectHandle;
+            ObjectGuid = objectGuid;
         }
+
+        public int ProjectHandle { get; private set; }
+
+        public Guid ObjectGuid { get; private set; }
     }
 }

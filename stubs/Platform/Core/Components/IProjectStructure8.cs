@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IProjectStructure8 : IProjectStructure7
     {
-        void PasteFromStream(Stream stream, Guid gUID_BINARYARCHIVEREADER, object arg2, object arg3, Action<object, object> arg4, PasteFolderHandling alwaysAsk);
+        void PasteFromStream(Stream stream, Guid archiveReaderGuid, EventHandler<PSPasteEventArgs> progressHandler, EventHandler<PSPasteConflictEventArgs> conflictHandler, EventHandler<PSPasteSkipEventArgs> skipHandler, PasteFolderHandling folderHandling);
     }
 }

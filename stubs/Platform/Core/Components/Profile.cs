@@ -5,6 +5,7 @@ using System.IO;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
+    [Serializable]
     public class Profile
     {
         public static Profile FromFile(string extractedLocalPath)

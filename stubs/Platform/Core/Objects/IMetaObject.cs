@@ -1,43 +1,38 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
-using PELTELOR.ElreVia.DeviceObject;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IMetaObject : IObject, IArchivable
+    /// <summary>An object of a project with its meta data: guid, name, place in the tree and properties.</summary>
+    public interface IMetaObject : IGenericObject
     {
         Guid ObjectGuid { get; }
 
-        string Name { get; }
-
         int ProjectHandle { get; }
-
-        IObjectProperty[] Properties { get; }
 
         IObject Object { get; }
 
-        Guid ParentObjectGuid { get; }
-
-        bool IsToModify { get; }
-
-        int Index { get; }
-
-        Guid[] SubObjectGuids { get; }
-
-        bool ContainsObjects { get; }
+        string Name { get; }
 
         Guid Namespace { get; }
 
-        object GetObjects(object communicationChannel);
+        Guid[] SubObjectGuids { get; }
 
-        IObjectProperty GetProperty(Guid visualPropertyGuid);
+        bool OrderedSubObjects { get; }
 
-        void RemoveProperty(Guid propertyGuid);
+        int Index { get; }
+
+        Guid ParentObjectGuid { get; }
+
+        /// <summary>Whether this is the copy handed out to be modified (else it is to read).</summary>
+        bool IsToModify { get; }
+
+        IObjectProperty[] Properties { get; }
+
+        IObjectProperty GetProperty(Guid propertyGuid);
 
         void AddProperty(IObjectProperty property);
 
-        object Clone();
-
-        IDeviceObject GetDeviceObject();
+        void RemoveProperty(Guid propertyGuid);
     }
 }

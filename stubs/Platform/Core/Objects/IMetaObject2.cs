@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IMetaObject2 : IMetaObject
     {
-        void ReplaceObject(object newDevice);
+        void ReplaceObject(IObject newObject);
     }
 }

@@ -1,21 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
-using System.Collections.Generic;
-using PELTELOR.ElreVia.Composer;
-using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IMetaObjectStub : IModuleInstanceObject, IProject, IVar, IGeneratorFactory, IComposerExtension, IPSNode, IIoMapping, IDecl, IModuleInstance, IModuleSlotObject, ITreeTableNode, IModuleInstRef
+    /// <summary>The meta data of an object of a project, read without loading the object.</summary>
+    public interface IMetaObjectStub
     {
-        Guid ParentObjectGuid { get; }
-
-        string Name { get; }
-
         Guid ObjectGuid { get; }
 
         int ProjectHandle { get; }
+
+        string Name { get; }
+
+        Guid ParentObjectGuid { get; }
 
         Type ObjectType { get; }
 
@@ -23,26 +20,14 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         Guid[] SubObjectGuids { get; }
 
-        int Index { get; }
-
-        IObjectProperty[] Properties { get; }
-
-        string InitialValue { get; }
-
-        string Value { get; }
-
         bool OrderedSubObjects { get; }
+
+        int Index { get; }
 
         Guid Namespace { get; }
 
-        string SlotId { get; }
+        IObjectProperty[] Properties { get; }
 
-        object GetProperty(Guid gdProp);
-
-        IEnumerable<IMetaObjectStub> EnumChildrenOrdered();
-
-        object GetRelativePath(object arg0);
-
-        T Resolve<T>();
+        IObjectProperty GetProperty(Guid propertyGuid);
     }
 }

@@ -4,93 +4,185 @@ using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>
+    /// Holds the objects of the open projects. The engine's projects hand their storage on to it
+    /// (CreateProject, LoadProject, SaveProject, CloseProject); everything else is the object work
+    /// the parts call.
+    /// </summary>
     public interface IObjectManager
     {
+        #region Projects (called by the engine)
+
+        /// <summary>Opens an empty project under the engine's handle.</summary>
+        void CreateProject(int nProjectHandle);
+
+        /// <summary>Opens a project under the engine's handle and reads its objects from the stream.</summary>
+        void LoadProject(int nProjectHandle, Stream stream, string stStreamName);
+
+        /// <summary>Writes the project's objects to the stream.</summary>
+        void SaveProject(int nProjectHandle, Stream stream, string stStreamName);
+
+        void CloseProject(int nProjectHandle);
+
+        bool ExistsProject(int nProjectHandle);
+
+        /// <summary>Whether the project changed since it was created, loaded or saved.</summary>
+        bool IsProjectDirty(int nProjectHandle);
+
+        #endregion
+
+        #region Events
+
         event ObjectAddingEventHandler ObjectAdding;
-
-        event EventHandler<ObjectRenamedEventArgs> ObjectRenamed;
-
-        IProjectConverterFactoryManager ProjectConverterFactoryManager { get; }
-
-        IObjectFactoryManager ObjectFactoryManager { get; }
 
         event ObjectEventHandler ObjectAdded;
 
-        event EventHandler<ObjectRemovedEventArgs> ObjectRemoved;
+        event ObjectRenamingEventHandler ObjectRenaming;
 
-        event EventHandler<ObjectModifiedEventArgs> ObjectModified;
+        event ObjectRenamedEventHandler ObjectRenamed;
 
-        event EventHandler<ProjectSavingEventArgs> ProjectSaving;
+        event ObjectCancelEventHandler ObjectRemoving;
 
-        event EventHandler<ObjectRenamingEventArgs> ObjectRenaming;
+        event ObjectRemovedEventHandler ObjectRemoved;
 
-        event EventHandler<ObjectCancelEventArgs> ObjectRemoving;
+        event ObjectMovingEventHandler ObjectMoving;
 
         event ObjectMovedEventHandler ObjectMoved;
 
+        event ObjectCancelEventHandler ObjectModificationRequested;
+
+        event ObjectEventHandler ObjectModifying;
+
+        event ObjectModifiedEventHandler ObjectModified;
+
+        event ObjectEventHandler ObjectLoaded;
+
+        event ObjectPropertyModifyingEventHandler ObjectPropertyModifying;
+
+        event EventHandler<ObjectPropertyEventArgs> ObjectPropertyModified;
+
         event ProjectLoadedEventHandler ProjectLoaded;
+
+        event ProjectLoadFinishedEventHandler ProjectLoadFinished;
+
+        event EventHandler<ProjectSavingEventArgs> ProjectSaving;
+
+        event EventHandler<ProjectSavedEventArgs> ProjectSaved;
+
+        event ProjectClosingEventHandler ProjectClosing;
 
         event ProjectClosedEventHandler ProjectClosed;
 
-        event EventHandler<ObjectCancelEventArgs> ObjectModificationRequested;
+        #endregion
 
-        IMetaObject GetObjectToRead(int projectHandle, Guid objectGuid);
+        IObjectFactoryManager ObjectFactoryManager { get; }
 
-        IMetaObjectStub GetMetaObjectStub(int handle, Guid guidApp);
+        IProjectConverterFactoryManager ProjectConverterFactoryManager { get; }
 
-        IStructuredView GetStructuredView(int handle, Guid gUID_DEVICES_STRUCTUREDVIEW);
+        #region Objects
 
-        void SetObject(IMetaObject metaObj, bool changed, object editor);
+        Guid[] GetAllObjects(int nProjectHandle);
 
-        IMetaObject GetObjectToModify(int projectHandle, Guid guid);
+        /// <summary>The objects of that name (case ignored).</summary>
+        Guid[] GetAllObjects(int nProjectHandle, string stName);
+
+        int GetObjectCount(int nProjectHandle);
 
         bool ExistsObject(int nProjectHandle, Guid objectGuid);
 
-        bool IsLoadProjectFinished(object handle, out int nOpenStatus);
+        IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid);
 
-        Guid AddObject(int projectHandle, Guid gdApplicationForTrendRecording, Guid gdTrendRecordingManager, object objParent, string sVisuTrendRecording, int idx);
+        IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);
 
-        Guid[] GetAllObjects(int nProj);
+        /// <summary>A copy of the object to change and hand back by SetObject.</summary>
+        IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
 
-        bool ExistsProject(object handle);
+        IMetaObject GetObjectToModify(IMetaObject metaObject);
 
-        string GetDottedFullName(int projectHandle, Guid objectGuid);
+        bool IsObjectToModify(IMetaObject metaObject);
+
+        /// <summary>Stores the changed copy (bCommit) or gives it up; editor tells who changed it.</summary>
+        void SetObject(IMetaObject metaObject, bool bCommit, object editor);
+
+        void SetObject(IMetaObject metaObject, bool bCommit);
+
+        bool IsObjectLoaded(int nProjectHandle, Guid objectGuid);
+
+        Guid AddObject(int nProjectHandle, Guid parentObjectGuid, Guid objectGuid, IObject obj, string stName, int nIndex);
+
+        void RenameObject(int nProjectHandle, Guid objectGuid, string stNewName);
+
+        void MoveObject(int nProjectHandle, Guid objectGuid, Guid newParentObjectGuid, int nNewIndex);
+
+        void RemoveObject(int nProjectHandle, Guid objectGuid);
+
+        void RemoveObjectWithoutParentCheck(int nProjectHandle, Guid objectGuid);
+
+        string GetUniqueName(int nProjectHandle, Guid parentObjectGuid, Guid namespaceGuid, string stBaseName, out Guid conflictingObjectGuid);
+
+        /// <summary>The names from the top down to the object.</summary>
+        string[] GetObjectNamePath(int nProjectHandle, Guid objectGuid);
 
         string GetFullName(int nProjectHandle, Guid objectGuid);
 
-        void FinishLoadProject(object handle);
+        string GetDottedFullName(int nProjectHandle, Guid objectGuid);
 
-        IMetaObject GetObjectToModify(IMetaObject mo);
+        IUndoManager GetUndoManager(int nProjectHandle);
 
-        IUndoManager GetUndoManager(int projectHandle);
+        IStructuredView GetStructuredView(int nProjectHandle, Guid structuredViewGuid);
 
-        void RenameObject(object projectHandle, object objectGuid, string appsName);
+        IProjectStructure GetProjectStructure(int nProjectHandle);
 
-        void SetObject(IMetaObject moToModify, bool modified);
+        DateTime GetLastChange(int nProjectHandle);
 
-        string GetUniqueName(int handle, Guid parent, Guid gUID_VARDECLOBJECT, string stProposal, ref Guid refObjGuid);
+        #endregion
 
-        bool IsObjectToModify(IMetaObject m_metaObject);
+        #region Loading
 
-        Guid[] GetAllObjects(int projectHandle, object gvlName);
+        void FinishLoadProject(int nProjectHandle);
 
-        void RemoveObject(int projectHandle, Guid objectGuid);
+        bool IsLoadProjectFinished(int nProjectHandle, out int nObjectsRemaining);
 
-        IEnumerable<Guid> GetUnserializableTypes(object handle, Profile lProfile);
+        #endregion
 
-        void PutAuxiliaryFileEntry(int projectHandle, string arg1, ChunkedMemoryStream stream);
+        #region Auxiliary files
 
-        void EnableX509ProjectEncryption(int hPrj, IList<X509Certificate2> x509CircleOfTrust);
+        string[] GetAuxiliaryFileEntries(int nProjectHandle);
 
-        IList<X509Certificate2> GetX509CircleOfTrust(int hPrj);
-        object GetLastChange(int projectHandle);
+        bool ExistsAuxiliaryFileEntry(int nProjectHandle, string stName);
 
-        void GetAuxiliaryFileEntry(int projectHandle, string projectHashAuxiliaryFileName, MemoryStream auxiliaryFileStream);
+        void GetAuxiliaryFileEntry(int nProjectHandle, string stName, Stream writableStream);
 
-        bool ExistsAuxiliaryFileEntry(int projectHandle, string projectHashAuxiliaryFileName);
+        /// <summary>Stores the stream's contents under the name; a null stream removes the entry.</summary>
+        void PutAuxiliaryFileEntry(int nProjectHandle, string stName, Stream readableStream);
+
+        #endregion
+
+        #region Storage profile and encryption
+
+        bool GetProfile(int nProjectHandle, out Profile profile, out string stProfileName);
+
+        void ForceUpgradeStorageProfile(int nProjectHandle);
+
+        bool UpgradeStorageProfileWithUserInteraction(int nProjectHandle, Guid objectGuid);
+
+        IEnumerable<Guid> GetUnserializableTypes(int nProjectHandle, Profile profile);
+
+        void EnableEncryption(int nProjectHandle, string stPassword);
+
+        void DisableEncryption(int nProjectHandle);
+
+        string GetEncryptionPassword(int nProjectHandle);
+
+        IDongleEncryption GetDongleEncryption(int nProjectHandle);
+
+        void EnableX509ProjectEncryption(int nProjectHandle, IList<X509Certificate2> x509CircleOfTrust);
+
+        IList<X509Certificate2> GetX509CircleOfTrust(int nProjectHandle);
+
+        #endregion
     }
 }

@@ -1,16 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
-using System;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager17 : IObjectManager16
     {
-        event EventHandler<ProjectSavingEventArgs> ProjectSaving;
-
-        object GetX509CircleOfTrust(object projectHandle);
-
-        IObjectToRead GetObjectToRead(object handle, object objectGuid);
-
-        bool ExistsObject(object handle, object objectGuid);
     }
 }

@@ -1,12 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
-using System;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager4 : IObjectManager3
     {
-        event EventHandler<ObjectRenamingEventArgs> ObjectRenaming;
-
-        event EventHandler<ProjectClosingEventArgs> ProjectClosing;
     }
 }

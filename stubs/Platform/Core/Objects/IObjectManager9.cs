@@ -1,42 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
-using System;
-using System.Collections.Generic;
-using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager9 : IObjectManager8
     {
-        event ObjectRemovedEventHandler ObjectRemoved;
-
-        event ObjectEventHandler ObjectAdded;
-
-        object ProjectConverterFactoryManager { get; }
-
-        IMetaObject GetObjectToRead(int projectHandle, Guid objectGuid);
-
-        IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid objectGuid);
-
-        IEnumerable<Guid> GetAllObjects(int projectHandle);
-
-        bool IsObjectLoaded(object projectHandle, object objectGuid);
-
-        bool ExistsProject(int projectHandle);
-
-        bool ExistsObject(int handle, Guid appObjectGuid);
-
-        IStructuredView GetStructuredView(int nProjectHandle, object gUID_SVPOUS);
-
-        void FinishLoadProject(object handle);
-
-        void GetAuxiliaryFileEntry(object handle, string entryKey, ChunkedMemoryStream stream);
-
-        IEnumerable<string> GetAuxiliaryFileEntries(object handle);
-
-        bool ExistsAuxiliaryFileEntry(object handle, string bROWSER_CACHE_ID);
-
-        void SetObject(IMetaObject objectToModify, bool bResult, object arg2);
-
-        IMetaObject GetObjectToModify(int iProjectHandle, Guid guidLibMan);
     }
 }

@@ -5,6 +5,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectMerger
     {
-        void Merge(object arg0, int nProjectHandle, Guid objectGuid);
+        /// <summary>Merges the source object into the object with that guid.</summary>
+        void Merge(IObject sourceObject, int nProjectHandle, Guid objectGuid);
     }
 }

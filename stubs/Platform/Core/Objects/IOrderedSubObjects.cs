@@ -3,8 +3,17 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IOrderedSubObjects
+    /// <summary>An object whose children stand in an order that the object keeps.</summary>
+    public interface IOrderedSubObjects : IObject
     {
+        bool AcceptsChildObject(Type childObjectType, int nIndex);
+
         int GetChildIndex(Guid objectGuid);
+
+        Guid GetChildAt(int nIndex);
+
+        void AddChild(Guid objectGuid, int nIndex);
+
+        void RemoveChild(IMetaObject moRemoved);
     }
 }

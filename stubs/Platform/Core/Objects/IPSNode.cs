@@ -4,30 +4,33 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>A node of the project structure: an object in the tree of all objects, folders included.</summary>
     public interface IPSNode
     {
-        Guid ObjectGuid { get; }
-
-        IPSNode ParentNode { get; }
-
-        bool IsFolder { get; }
-
         int ProjectHandle { get; }
+
+        Guid ObjectGuid { get; }
 
         Type ObjectType { get; }
 
-        string GetName(bool arg0);
+        bool IsFolder { get; }
 
-        IObject GetObject(bool arg0);
+        /// <summary>The parent node, or null at the top level.</summary>
+        IPSNode ParentNode { get; }
 
-        IPSNode AddNode(Guid pouGuid, object pouObject, string pouName, int iDutObject);
+        string GetName(bool bLoadObject);
 
-        IEnumerable<IPSNode> GetAllNodes();
+        IObject GetObject(bool bToModify);
 
         IPSNode[] GetNodes();
 
-        void Rename(string name);
+        /// <summary>All nodes below this one.</summary>
+        IEnumerable<IPSNode> GetAllNodes();
 
-        void Move(IPSNode folderDestination, int arg1);
+        IPSNode AddNode(Guid objectGuid, IObject obj, string stName, int nIndex);
+
+        void Rename(string stNewName);
+
+        void Move(IPSNode newParent, int nIndex);
     }
 }

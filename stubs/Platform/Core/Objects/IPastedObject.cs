@@ -1,21 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
-using PELTELOR.ElreVia.MethodObject;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>An object being pasted: its new guid, name and parent, its object and properties.</summary>
     public interface IPastedObject
     {
+        Guid ObjectGuid { get; }
+
         string Name { get; }
 
         Guid ParentSVNodeGuid { get; set; }
 
-        object PastePosition { get; set; }
+        IObject Object { get; }
 
-        IProperties Properties { get; }
-
-        IPOUMethodObject Object { get; set; }
-
-        object ObjectGuid { get; }
+        IObjectProperty[] Properties { get; }
     }
 }

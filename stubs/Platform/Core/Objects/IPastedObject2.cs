@@ -5,26 +5,19 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IPastedObject2 : IPastedObject
     {
-        object SrcChildIndex { get; }
-
-        object PastePosition { get; set; }
-
-        Guid SrcParentSVNodeGuid { get; }
-
-        Guid ParentSVNodeGuid { get; set; }
-
-        IObject Object { get; }
-
-        string Name { get; }
-
-        Guid ObjectGuid { get; }
-
+        /// <summary>The guid the object had where it was copied.</summary>
         Guid OldObjectGuid { get; }
 
-        object OldParentSVNodeGuid { get; }
+        /// <summary>The parent the object had where it was copied.</summary>
+        Guid OldParentSVNodeGuid { get; }
 
-        void ChangeName(string stUniqueName);
+        /// <summary>The parent the object had where it was copied, when that is in the same project.</summary>
+        Guid SrcParentSVNodeGuid { get; }
 
-        void RemoveProperty(Guid arg0);
+        int SrcChildIndex { get; }
+
+        void ChangeName(string stName);
+
+        void RemoveProperty(Guid propertyGuid);
     }
 }

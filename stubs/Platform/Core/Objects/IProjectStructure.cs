@@ -4,20 +4,23 @@ using System.IO;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>The tree of all objects of a project, folders included.</summary>
     public interface IProjectStructure
     {
-        event EventHandler<PSChangedEventArgs> Changed;
-
         int ProjectHandle { get; }
 
-        IPSNode FindNode(Guid objectGuid, bool arg1);
+        event EventHandler<PSChangedEventArgs> Changed;
 
-        void RemoveNodes(IPSNode[] psNodes);
+        /// <summary>The node of the object; null when there is none, unless bThrow.</summary>
+        IPSNode FindNode(Guid objectGuid, bool bThrow);
 
-        INodes GetNodes();
+        /// <summary>The top-level nodes.</summary>
+        IPSNode[] GetNodes();
 
-        void PasteFromStream(Stream stream, Guid gUID_BINARYARCHIVEREADER, object arg2, object arg3, Action<object, object> arg4);
+        void RemoveNodes(IPSNode[] nodes);
 
-        void CopyToStream(IPSNode[] psNodes, Stream stream, bool recursive);
+        void CopyToStream(IPSNode[] nodes, Stream stream, bool bRecursive);
+
+        void PasteFromStream(Stream stream, Guid archiveReaderGuid, EventHandler<PSPasteEventArgs> progressHandler, EventHandler<PSPasteConflictEventArgs> conflictHandler, EventHandler<PSPasteSkipEventArgs> skipHandler);
     }
 }

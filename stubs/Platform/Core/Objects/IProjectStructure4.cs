@@ -7,6 +7,5 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         event EventHandler<PSAbortEventArgs> TransactionAborted;
 
-        event EventHandler<PSChangedEventArgs> TransactionCompleted;
     }
 }

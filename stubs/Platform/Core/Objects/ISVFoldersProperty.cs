@@ -3,8 +3,9 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ISVFoldersProperty
+    /// <summary>The folder an object sits in, for each structured view.</summary>
+    public interface ISVFoldersProperty : IObjectProperty
     {
-        Guid GetParentObject(object structuredViewGuid);
+        Guid GetParentObject(Guid structuredViewGuid);
     }
 }

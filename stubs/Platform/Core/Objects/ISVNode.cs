@@ -3,27 +3,31 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>A node of a structured view: an object of the project or a folder of the view.</summary>
     public interface ISVNode
     {
-        Guid ObjectGuid { get; }
+        IStructuredView StructuredView { get; }
 
         int ProjectHandle { get; }
 
-        ISVNode Parent { get; }
-
-        bool IsFolder { get; }
+        Guid ObjectGuid { get; }
 
         string Name { get; }
 
-        ISVNode[] Children { get; }
-
-        int Index { get; }
-
-        IStructuredView StructuredView { get; }
-
         Type ObjectType { get; }
 
+        bool IsFolder { get; }
+
+        bool OrderedSubObjects { get; }
+
+        /// <summary>The parent node, or null at the top level.</summary>
+        ISVNode Parent { get; }
+
+        ISVNode[] Children { get; }
+
         int ChildCount { get; }
+
+        int Index { get; }
 
         IMetaObjectStub GetMetaObjectStub();
 
@@ -31,11 +35,10 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         void AddObject(Guid objectGuid, IObject obj, string stName, int nIndex);
 
-        void MoveObject(ISVNode svnParent, int index);
+        void MoveObject(ISVNode newParent, int nIndex);
+
+        void Rename(string stNewName);
 
         void Remove();
-
-        void Rename(string newName);
-        bool OrderedSubObjects { get; }
     }
 }

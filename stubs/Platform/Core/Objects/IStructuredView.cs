@@ -1,13 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>A view of a project's objects as a tree, with folders of its own.</summary>
     public interface IStructuredView
     {
-        IEnumerable<ISVNode> Children { get; }
+        Guid StructuredViewGuid { get; }
+
+        int ProjectHandle { get; }
+
+        /// <summary>The top-level nodes.</summary>
+        ISVNode[] Children { get; }
+
+        event SVNodeEventHandler NodeAdded;
+
+        event SVNodeEventHandler NodeRemoved;
+
+        event SVNodeEventHandler NodeLoaded;
 
         event SVNodeRenamedEventHandler NodeRenamed;
 
@@ -15,24 +26,17 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         event SVNodeModifiedEventHandler NodeModified;
 
-        event SVNodeEventHandler NodeLoaded;
+        /// <summary>The node of the object, or null when the view does not show it.</summary>
+        ISVNode GetNode(Guid objectGuid);
 
-        event SVNodeEventHandler NodeRemoved;
+        /// <summary>Adds an object at the top level of the view.</summary>
+        void AddObject(Guid objectGuid, IObject obj, string stName);
 
-        event SVNodeEventHandler NodeAdded;
+        void Remove(ISVNode node);
 
-        int ProjectHandle { get; }
+        void CopyToStream(ISVNode[] nodes, Stream stream, bool bRecursive);
 
-        Guid StructuredViewGuid { get; }
-
-        ISVNode GetNode(Guid folderObjectGuid);
-
-        void PasteFromStream(ISVNode svDestNode, Stream stream, object arg2, object arg3);
-
-        void CopyToStream(ISVNode[] svNodes, Stream stream, bool recursive);
-
-        void AddObject(Guid folderObjectGuid, IFolderObject folder, string strFolderName);
-
-        void Remove(object sel);
+        /// <summary>Pastes what CopyToStream wrote below the node (at the top level when null).</summary>
+        void PasteFromStream(ISVNode destNode, Stream stream, StructuredViewPasteNodeEventHandler progressHandler, StructuredViewPasteConflictEventHandler conflictHandler);
     }
 }

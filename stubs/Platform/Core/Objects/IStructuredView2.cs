@@ -6,8 +6,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IStructuredView2 : IStructuredView
     {
-        void CopyToStream(ISVNode[] nodes, Stream outStream, Guid gUID_COMPACTXMLARCHIVEWRITER, bool arg3, StructuredViewCopyNodeEventHandler arg4);
+        void CopyToStream(ISVNode[] nodes, Stream stream, Guid archiveWriterGuid, bool bRecursive, StructuredViewCopyNodeEventHandler copyHandler);
 
-        void PasteFromStream(ISVNode destSVNode, Stream stream, Guid gUID_BINARYARCHIVEREADER, object arg3, object arg4, Action arg5);
+        void PasteFromStream(ISVNode destNode, Stream stream, Guid archiveReaderGuid, StructuredViewPasteNodeEventHandler progressHandler, StructuredViewPasteConflictEventHandler conflictHandler, StructuredViewPasteSkipEventHandler skipHandler);
     }
 }

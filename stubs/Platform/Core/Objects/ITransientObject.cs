@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ITransientObject
+    /// <summary>An object that is not saved with the project.</summary>
+    public interface ITransientObject : IObject
     {
     }
 }

@@ -1,27 +1,30 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>The undo stack of a project.</summary>
     public interface IUndoManager
     {
-        bool CanRedo { get; }
-
         bool CanUndo { get; }
+
+        bool CanRedo { get; }
 
         bool InCompoundAction { get; }
 
-        bool InRedo { get; }
-
         bool InUndo { get; }
 
-        void AddAction(object action);
+        bool InRedo { get; }
 
-        object Redo();
+        /// <summary>Performs the action (its redo) and puts it on the stack.</summary>
+        void AddAction(IUndoableAction action);
 
         object Undo();
 
-        void EndCompoundAction();
+        object Redo();
 
-        void BeginCompoundAction(string convertToTextListEnumeration_Name);
+        void BeginCompoundAction(string stDescription);
+
+        void EndCompoundAction();
 
         void Clear();
     }

@@ -1,29 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IUndoManager4 : IUndoManager3
     {
-        bool InRedo { get; }
-
-        bool InUndo { get; }
-
-        bool InCompoundAction { get; }
-
-        bool CanRedo { get; }
-
-        bool CanUndo { get; }
-
-        void AddAction(IUndoableAction action);
-
-        void Redo();
-
-        void Undo();
-
-        void Clear();
-
-        void EndCompoundAction();
-
-        void BeginCompoundAction(string stDesc);
     }
 }

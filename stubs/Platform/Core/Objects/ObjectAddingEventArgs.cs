@@ -5,17 +5,30 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public class ObjectAddingEventArgs : EventArgs
     {
-        public object ParentObjectGuid { get; set; }
+        public ObjectAddingEventArgs(int nProjectHandle, Guid parentObjectGuid, Guid objectGuid, IObject obj, string stName)
+        {
+            ProjectHandle = nProjectHandle;
+            ParentObjectGuid = parentObjectGuid;
+            ObjectGuid = objectGuid;
+            Object = obj;
+            Name = stName;
+        }
 
-        public int ProjectHandle { get; set; }
+        public int ProjectHandle { get; private set; }
 
-        public string Name { get; set; }
+        public Guid ParentObjectGuid { get; private set; }
 
-        public object Object { get; set; }
+        public Guid ObjectGuid { get; private set; }
+
+        public IObject Object { get; private set; }
+
+        public string Name { get; private set; }
+
+        public Exception Exception { get; private set; }
 
         public void Cancel(Exception ex)
         {
-            throw new NotImplementedException();
+            Exception = ex ?? new OperationCanceledException();
         }
     }
 }

@@ -3,17 +3,19 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectCancelEventArgs : EventArgs
+    /// <summary>A listener may veto the coming change by Cancel; the exception is then thrown.</summary>
+    public class ObjectCancelEventArgs : ObjectEventArgs
     {
-        public Guid ObjectGuid { get; set; }
-
-        public int ProjectHandle { get; set; }
-
-        public PELTELOR.ElreVia.Utilities.IException Exception { get; set; }
-
-        public void Cancel(object ex)
+        public ObjectCancelEventArgs(int nProjectHandle, Guid objectGuid)
+            : base(nProjectHandle, objectGuid)
         {
-            throw new NotImplementedException();
+        }
+
+        public Exception Exception { get; private set; }
+
+        public void Cancel(Exception ex)
+        {
+            Exception = ex ?? new OperationCanceledException();
         }
     }
 }

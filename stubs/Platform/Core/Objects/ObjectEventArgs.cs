@@ -5,8 +5,14 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public class ObjectEventArgs : EventArgs
     {
-        public Guid ObjectGuid { get; set; }
+        public ObjectEventArgs(int nProjectHandle, Guid objectGuid)
+        {
+            ProjectHandle = nProjectHandle;
+            ObjectGuid = objectGuid;
+        }
 
-        public int ProjectHandle { get; set; }
+        public int ProjectHandle { get; private set; }
+
+        public Guid ObjectGuid { get; private set; }
     }
 }

@@ -3,13 +3,15 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectModifiedEventArgs : EventArgs
+    public class ObjectModifiedEventArgs : ObjectEventArgs
     {
-        public ObjectModifiedEventArgs(object projectHandle, object objectGuid, ITransactionObjectData arg2)
+        /// <param name="editor">The editor that stored the object, or what else did; may be null.</param>
+        public ObjectModifiedEventArgs(int nProjectHandle, Guid objectGuid, object editor)
+            : base(nProjectHandle, objectGuid)
         {
+            Editor = editor;
         }
-        public int ProjectHandle { get; set; }
 
-        public Guid ObjectGuid { get; set; }
+        public object Editor { get; private set; }
     }
 }

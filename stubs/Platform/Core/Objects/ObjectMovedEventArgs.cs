@@ -3,10 +3,17 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectMovedEventArgs : EventArgs
+    public class ObjectMovedEventArgs : ObjectEventArgs
     {
-        public Guid ObjectGuid { get; set; }
+        public ObjectMovedEventArgs(int nProjectHandle, Guid objectGuid, Guid oldParentObjectGuid, Guid newParentObjectGuid)
+            : base(nProjectHandle, objectGuid)
+        {
+            OldParentObjectGuid = oldParentObjectGuid;
+            NewParentObjectGuid = newParentObjectGuid;
+        }
 
-        public int ProjectHandle { get; set; }
+        public Guid OldParentObjectGuid { get; private set; }
+
+        public Guid NewParentObjectGuid { get; private set; }
     }
 }

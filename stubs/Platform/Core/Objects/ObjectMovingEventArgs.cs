@@ -3,13 +3,17 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectMovingEventArgs : EventArgs
+    public class ObjectMovingEventArgs : ObjectCancelEventArgs
     {
-        public int ProjectHandle { get; set; }
-
-        public void Cancel(Exception ex)
+        public ObjectMovingEventArgs(int nProjectHandle, Guid objectGuid, Guid newParentObjectGuid, int nNewIndex)
+            : base(nProjectHandle, objectGuid)
         {
-            throw new NotImplementedException();
+            NewParentObjectGuid = newParentObjectGuid;
+            NewIndex = nNewIndex;
         }
+
+        public Guid NewParentObjectGuid { get; private set; }
+
+        public int NewIndex { get; private set; }
     }
 }

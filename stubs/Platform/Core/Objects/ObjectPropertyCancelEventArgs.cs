@@ -3,13 +3,18 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectPropertyCancelEventArgs : EventArgs
+    public class ObjectPropertyCancelEventArgs : ObjectPropertyEventArgs
     {
-        public int ProjectHandle { get; set; }
+        public ObjectPropertyCancelEventArgs(int nProjectHandle, Guid objectGuid, IObjectProperty oldProperty, IObjectProperty newProperty)
+            : base(nProjectHandle, objectGuid, oldProperty, newProperty)
+        {
+        }
+
+        public Exception Exception { get; private set; }
 
         public void Cancel(Exception ex)
         {
-            throw new NotImplementedException();
+            Exception = ex ?? new OperationCanceledException();
         }
     }
 }

@@ -3,8 +3,15 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectRemovedEventArgs : EventArgs
+    public class ObjectRemovedEventArgs : ObjectEventArgs
     {
-        public IMetaObject MetaObject { get; set; }
+        public ObjectRemovedEventArgs(int nProjectHandle, Guid objectGuid, IMetaObject metaObject)
+            : base(nProjectHandle, objectGuid)
+        {
+            MetaObject = metaObject;
+        }
+
+        /// <summary>The removed object, as it was.</summary>
+        public IMetaObject MetaObject { get; private set; }
     }
 }

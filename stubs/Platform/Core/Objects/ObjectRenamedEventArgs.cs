@@ -3,14 +3,17 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectRenamedEventArgs : EventArgs
+    public class ObjectRenamedEventArgs : ObjectEventArgs
     {
-        public Guid ObjectGuid { get; set; }
+        public ObjectRenamedEventArgs(int nProjectHandle, Guid objectGuid, string stOldName, string stNewName)
+            : base(nProjectHandle, objectGuid)
+        {
+            OldName = stOldName;
+            NewName = stNewName;
+        }
 
-        public int ProjectHandle { get; set; }
+        public string OldName { get; private set; }
 
-        public object[] NewName { get; set; }
-
-        public string OldName { get; set; }
+        public string NewName { get; private set; }
     }
 }

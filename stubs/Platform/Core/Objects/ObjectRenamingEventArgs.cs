@@ -3,17 +3,14 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectRenamingEventArgs : EventArgs
+    public class ObjectRenamingEventArgs : ObjectCancelEventArgs
     {
-        public int ProjectHandle { get; set; }
-
-        public Guid ObjectGuid { get; set; }
-
-        public string NewName { get; set; }
-
-        public void Cancel(Exception ex)
+        public ObjectRenamingEventArgs(int nProjectHandle, Guid objectGuid, string stNewName)
+            : base(nProjectHandle, objectGuid)
         {
-            throw new NotImplementedException();
+            NewName = stNewName;
         }
+
+        public string NewName { get; private set; }
     }
 }

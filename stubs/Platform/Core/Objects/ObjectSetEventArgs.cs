@@ -3,10 +3,26 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>The object of a meta-object was set back from stored data.</summary>
     public class ObjectSetEventArgs : EventArgs
     {
-        public ObjectSetEventArgs(MetaObject mo, bool arg1, object timeStamp, bool arg3, ITransactionObjectData arg4)
+        public ObjectSetEventArgs(IMetaObject metaObject, bool bCommit, long nTimeStamp, bool bRestored, ITransactionObjectData transactionData)
         {
+            MetaObject = metaObject;
+            Commit = bCommit;
+            TimeStamp = nTimeStamp;
+            Restored = bRestored;
+            TransactionData = transactionData;
         }
+
+        public IMetaObject MetaObject { get; private set; }
+
+        public bool Commit { get; private set; }
+
+        public long TimeStamp { get; private set; }
+
+        public bool Restored { get; private set; }
+
+        public ITransactionObjectData TransactionData { get; private set; }
     }
 }

@@ -5,6 +5,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public class PSChangedEventArgs : EventArgs
     {
-        public IPSChange[] Changes { get; set; }
+        public PSChangedEventArgs(IPSChange[] changes)
+        {
+            Changes = changes;
+        }
+
+        public IPSChange[] Changes { get; private set; }
     }
 }

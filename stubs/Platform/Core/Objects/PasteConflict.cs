@@ -3,16 +3,42 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>A pasted object whose name is taken by an existing object below the same parent.</summary>
     public class PasteConflict
     {
-        public PasteConflict(object arg0, Guid existingObjectGuid, object parentSVNodeGuid, object objectGuid, object arg4, object properties, PastedObject context)
+        public PasteConflict(string stName, Guid existingObjectGuid, Guid newParentObjectGuid, Guid newObjectGuid, IObject newObject, IObjectProperty[] newProperties, object context)
         {
+            Name = stName;
+            ExistingObjectGuid = existingObjectGuid;
+            NewParentObjectGuid = newParentObjectGuid;
+            NewObjectGuid = newObjectGuid;
+            NewObject = newObject;
+            NewProperties = newProperties;
+            Context = context;
         }
-        public object NewObjectGuid { get; set; }
 
+        public string Name { get; private set; }
+
+        public Guid ExistingObjectGuid { get; private set; }
+
+        public Guid NewParentObjectGuid { get; private set; }
+
+        public Guid NewObjectGuid { get; private set; }
+
+        public IObject NewObject { get; private set; }
+
+        public IObjectProperty[] NewProperties { get; private set; }
+
+        /// <summary>What the paste keeps with the conflict to find the pasted object again.</summary>
+        public object Context { get; private set; }
+
+        /// <summary>Follows a pasted object that got another guid.</summary>
         public void Redirect(Guid originalObjectGuid, Guid newObjectGuid)
         {
-            throw new NotImplementedException();
+            if (NewObjectGuid == originalObjectGuid)
+                NewObjectGuid = newObjectGuid;
+            if (NewParentObjectGuid == originalObjectGuid)
+                NewParentObjectGuid = newObjectGuid;
         }
     }
 }

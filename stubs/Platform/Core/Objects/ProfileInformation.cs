@@ -5,8 +5,21 @@ using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ProfileInformation
+    /// <summary>The storage profile a project was saved with: its name and the profile; stored with the project.</summary>
+    [TypeGuid("{6F1D8E62-3B0A-4C55-8E9A-2E7C1D4B5A90}")]
+    public class ProfileInformation : GenericObject
     {
+        [DefaultSerialization("Name")]
+        private string _stName;
+
+        [DefaultSerialization("Profile")]
+        [DefaultDuplication(DuplicationMethod.ByReference)]
+        private Profile _profile;
+
+        private ProfileInformation()
+        {
+        }
+
         public static ProfileInformation CreateEmpty()
         {
             throw new NotImplementedException();
@@ -18,6 +31,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public ProfileInformation(string profileName, Profile profile)
         {
+            _stName = profileName;
+            _profile = profile;
         }
         public IVersionInfo InterfaceVersionInfo { get; set; }
 
@@ -25,9 +40,17 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public LibrariesInformation Libraries { get; set; }
 
-        public string Name { get; set; }
+        public string Name
+        {
+            get { return _stName; }
+            set { _stName = value; }
+        }
 
-        public Profile Profile { get; set; }
+        public Profile Profile
+        {
+            get { return _profile; }
+            set { _profile = value; }
+        }
 
         public bool LoadLibrariesIntoProject { get; set; }
 

@@ -5,6 +5,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public class SVNodeEventArgs : EventArgs
     {
-        public ISVNode Node { get; set; }
+        public SVNodeEventArgs(ISVNode node)
+        {
+            Node = node;
+        }
+
+        public ISVNode Node { get; private set; }
     }
 }

@@ -5,6 +5,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public class SVNodeModifiedEventArgs : EventArgs
     {
-        public ISVNode Node { get; set; }
+        public SVNodeModifiedEventArgs(ISVNode node)
+        {
+            Node = node;
+        }
+
+        public ISVNode Node { get; private set; }
     }
 }

@@ -5,6 +5,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public class SVNodeMovedEventArgs : EventArgs
     {
-        public ISVNode Node { get; set; }
+        public SVNodeMovedEventArgs(ISVNode node)
+        {
+            Node = node;
+        }
+
+        public ISVNode Node { get; private set; }
     }
 }

@@ -5,6 +5,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public class SVNodeRenamedEventArgs : EventArgs
     {
-        public ISVNode Node { get; set; }
+        public SVNodeRenamedEventArgs(ISVNode node)
+        {
+            Node = node;
+        }
+
+        public ISVNode Node { get; private set; }
     }
 }

@@ -3,23 +3,29 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>Pasted objects whose names are taken; the handler flags those to overwrite, or cancels.</summary>
     public class StructuredViewPasteConflictEventArgs : EventArgs
     {
+        readonly bool[] _overwrite;
+
         public StructuredViewPasteConflictEventArgs(PasteConflict[] conflicts)
         {
+            Conflicts = conflicts;
+            _overwrite = new bool[conflicts.Length];
         }
-        public object[] Conflicts { get; set; }
+
+        public PasteConflict[] Conflicts { get; private set; }
 
         public bool Cancel { get; set; }
 
         public bool GetOverwriteFlag(int i)
         {
-            throw new NotImplementedException();
+            return _overwrite[i];
         }
 
-        public void SetOverwriteFlag(int i, bool arg1)
+        public void SetOverwriteFlag(int i, bool bOverwrite)
         {
-            throw new NotImplementedException();
+            _overwrite[i] = bOverwrite;
         }
     }
 }
