@@ -555,7 +555,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 			if (null == certificate)
 				throw new X509UsageException(X509UseCase.EncryptProject, APEnvironment.Engine.ResourceManager.GetString(Typeof.Strings, "ErrorNoX509CertificateFound"));
 
-			Stream decryptedStream = APEnvironment.SecurityMgr.LoadEncryptedStream(certificate, stream, stStreamName, ref _x509CircleOfTrust, ref warnings);
+			Stream decryptedStream = APEnvironment.SecurityMgr.LoadEncryptedStream(certificate, stream, stStreamName, out _x509CircleOfTrust, out warnings);
 			LoadWithoutEncryption(decryptedStream, stStreamName);
 		}
 
@@ -864,7 +864,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 						string stProjectPath = APEnvironment.Engine.Projects.GetProjectByHandle(Handle).Path;
 						if (null != currentUser)
 							certificate = APEnvironment.SecurityMgr.X509CertificateProvider.GetCertForThumbprint(X509UseCase.SignProject, currentUser.SignatureThumbprint);
-						byte[] signature = APEnvironment.SecurityMgr.SignBytesPkcs7(X509UseCase.SignProject, certificate, ((ChunkedMemoryStream)stream).ToArray(), stProjectPath, ref timeStamp);
+						byte[] signature = APEnvironment.SecurityMgr.SignBytesPkcs7(X509UseCase.SignProject, certificate, ((ChunkedMemoryStream)stream).ToArray(), stProjectPath, out timeStamp);
 						if (null != signature)
 							File.WriteAllBytes(AuthFile.GetSignatureFileName(stProjectPath), signature);
 						IX509SignatureInformationProvider signatureInformation = APEnvironment.Engine.Projects.PrimaryProject as IX509SignatureInformationProvider;
@@ -1401,7 +1401,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 			errorMessage = null;
 			foreach (IObjectNameConflictChecker checker in APEnvironment.ObjectNameConflictCheckers)
 			{
-				if (!checker.CheckNameConflict(Handle, parentObjectGuid, namespaceGuid, obj, name, ref errorMessage))
+				if (!checker.CheckNameConflict(Handle, parentObjectGuid, namespaceGuid, obj, name, out errorMessage))
 					return false;
 			}
 			errorMessage = null;

@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.Controls
         public string StreamName { get; set; }
 
         public object Stream { get; set; }
+
+        /// <summary>Set by the handler; null cancels the load.</summary>
+        public string Password { get; set; }
     }
 }

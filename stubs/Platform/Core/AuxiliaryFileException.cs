@@ -10,5 +10,10 @@ namespace PELTELOR.ElreVia.Core
         public AuxiliaryFileException(string message) : base(message) { }
 
         public AuxiliaryFileException(string message, Exception innerException) : base(message, innerException) { }
+
+        public AuxiliaryFileException(Exception innerException)
+            : base("The auxiliary file entry could not be read or written.", innerException)
+        {
+        }
     }
 }

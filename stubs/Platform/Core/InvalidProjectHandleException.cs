@@ -10,5 +10,13 @@ namespace PELTELOR.ElreVia.Core
         public InvalidProjectHandleException(string message) : base(message) { }
 
         public InvalidProjectHandleException(string message, Exception innerException) : base(message, innerException) { }
+
+        public InvalidProjectHandleException(int nProjectHandle)
+            : base("No project with the handle " + nProjectHandle + " is open.")
+        {
+            ProjectHandle = nProjectHandle;
+        }
+
+        public int ProjectHandle { get; private set; }
     }
 }

@@ -10,5 +10,13 @@ namespace PELTELOR.ElreVia.Core
         public X509UsageException(string message) : base(message) { }
 
         public X509UsageException(string message, Exception innerException) : base(message, innerException) { }
+
+        public X509UsageException(PELTELOR.ElreVia.Core.Security.X509UseCase useCase, string message)
+            : base(message)
+        {
+            UseCase = useCase;
+        }
+
+        public PELTELOR.ElreVia.Core.Security.X509UseCase UseCase { get; private set; }
     }
 }

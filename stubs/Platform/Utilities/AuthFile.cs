@@ -1,4 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's Utilities assembly: file access (the platform signs what it writes;
+// here the files are plain). Declared from what its callers use; the members the object manager
+// uses work on the file system.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,7 +12,7 @@ namespace PELTELOR.ElreVia.Utilities
     {
         public static bool Exists(string targetFile)
         {
-            throw new NotImplementedException();
+            return File.Exists(targetFile);
         }
 
         public static void WriteAllText(string stTempFile, string stWebReply)
@@ -18,14 +20,14 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static Stream Create(string targetFile)
+        public static AuthFileStream Create(string targetFile)
         {
-            throw new NotImplementedException();
+            return new AuthFileStream(targetFile, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
         }
 
         public static AuthFileStream OpenRead(string fileName)
         {
-            throw new NotImplementedException();
+            return new AuthFileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
         }
 
         public static Stream Open(string sourceFile, FileMode open)
@@ -35,7 +37,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static void Delete(string stFile)
         {
-            throw new NotImplementedException();
+            File.Delete(stFile);
         }
 
         public static AuthFileStream OpenWrite(string fileName)
@@ -75,7 +77,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static void Copy(string file, string dest, bool arg2)
         {
-            throw new NotImplementedException();
+            File.Copy(file, dest, arg2);
         }
 
         public static void PackIntoZip(string fileName, string[] stFiles, string[] stNames)
@@ -105,7 +107,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static string GetSignatureFileName(string stProjectPath)
         {
-            throw new NotImplementedException();
+            return stProjectPath + ".sig";
         }
 
         public static DateTime GetLastWriteTime(string stPath)

@@ -1,34 +1,99 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's zip library: writes a zip file entry by entry (System.IO.Compression);
+// what is written after PutNextEntry goes into that entry.
 using System;
 using System.IO;
+using System.IO.Compression;
 
 namespace PELTELOR.ElreVia.Compression.Zip
 {
-    public class ZipOutputStream : MemoryStream
+    public class ZipOutputStream : Stream
     {
-        public ZipOutputStream(object fs)
+        readonly ZipArchive _archive;
+        Stream _entryStream;
+        CompressionLevel _level = CompressionLevel.Optimal;
+
+        public ZipOutputStream(Stream stream)
+        {
+            if (stream == null)
+                throw new ArgumentNullException("stream");
+            _archive = new ZipArchive(stream, ZipArchiveMode.Create, true);
+        }
+
+        /// <summary>0 stores, 1 to 5 compress fast, above that compress best.</summary>
+        public void SetLevel(int nLevel)
+        {
+            _level = nLevel <= 0 ? CompressionLevel.NoCompression : nLevel <= 5 ? CompressionLevel.Fastest : CompressionLevel.Optimal;
+        }
+
+        /// <summary>The zip file comment is not written.</summary>
+        public void SetComment(string stComment)
         {
         }
 
+        public void PutNextEntry(ZipEntry entry)
+        {
+            if (entry == null)
+                throw new ArgumentNullException("entry");
+            CloseEntry();
+            ZipArchiveEntry archiveEntry = _archive.CreateEntry(entry.Name, _level);
+            archiveEntry.LastWriteTime = entry.DateTime;
+            _entryStream = archiveEntry.Open();
+        }
+
+        public void CloseEntry()
+        {
+            if (_entryStream != null)
+            {
+                _entryStream.Dispose();
+                _entryStream = null;
+            }
+        }
+
+        /// <summary>Writes the zip file's directory; the stream it writes to stays open.</summary>
         public void Finish()
         {
-            throw new NotImplementedException();
+            CloseEntry();
+            _archive.Dispose();
         }
 
-        public void PutNextEntry(ZipEntry zipEntry)
+        public override void Write(byte[] buffer, int offset, int count)
         {
-            throw new NotImplementedException();
+            if (_entryStream == null)
+                throw new InvalidOperationException("No zip entry has been begun.");
+            _entryStream.Write(buffer, offset, count);
         }
 
-        public void SetComment(string arg0)
+        public override void Flush()
         {
-            throw new NotImplementedException();
         }
 
-        public void SetLevel(int compressionLevel)
+        public override bool CanRead { get { return false; } }
+
+        public override bool CanSeek { get { return false; } }
+
+        public override bool CanWrite { get { return true; } }
+
+        public override long Length { get { throw new NotSupportedException(); } }
+
+        public override long Position
         {
-            throw new NotImplementedException();
+            get { throw new NotSupportedException(); }
+            set { throw new NotSupportedException(); }
         }
 
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override long Seek(long offset, SeekOrigin origin)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override void SetLength(long value)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

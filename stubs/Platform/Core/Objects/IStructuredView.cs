@@ -32,7 +32,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>Adds an object at the top level of the view.</summary>
         void AddObject(Guid objectGuid, IObject obj, string stName);
 
-        void Remove(ISVNode node);
+        /// <summary>Removes the nodes with everything below them.</summary>
+        void Remove(ISVNode[] nodes);
 
         void CopyToStream(ISVNode[] nodes, Stream stream, bool bRecursive);
 
