@@ -13,5 +13,8 @@ namespace PELTELOR.ElreVia.Core
         event EventHandler BeforeBeginCompoundAction;
 
         event EventHandler AfterEndCompoundAction;
+        event EventHandler AfterEndCompoundAction;
+
+        event EventHandler BeforeBeginCompoundAction;
     }
 }

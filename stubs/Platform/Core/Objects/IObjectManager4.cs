@@ -5,5 +5,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager4 : IObjectManager3
     {
+
+        event EventHandler<ProjectClosingEventArgs> ProjectClosing;
     }
 }

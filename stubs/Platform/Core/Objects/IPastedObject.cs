@@ -15,5 +15,10 @@ namespace PELTELOR.ElreVia.Core.Objects
         IObject Object { get; }
 
         IObjectProperty[] Properties { get; }
+        IProperties Properties { get; }
+
+        IPOUMethodObject Object { get; set; }
+
+        Guid ObjectGuid { get; }
     }
 }

@@ -17,8 +17,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>Performs the action (its redo) and puts it on the stack.</summary>
         void AddAction(IUndoableAction action);
+        void Redo();
 
-        object Undo();
+        void Undo();
 
         object Redo();
 
