@@ -5,11 +5,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IObjectManager14 : IObjectManager13
     {
-
-        bool UpgradeStorageProfileWithUserInteraction(int nProj, Guid gd);
-
-        Guid[] GetAllObjects(object projectHandle);
-
-        void ForceUpgradeStorageProfile(object projectHandle);
     }
 }

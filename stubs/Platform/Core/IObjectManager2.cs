@@ -5,9 +5,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IObjectManager2 : IObjectManager
     {
-
-        void SetObject(IMetaObject gvlObjectM, bool commit, IEditor editor);
-
-        void RemoveObjectWithoutParentCheck(int nProj, Guid gDevice);
     }
 }

@@ -5,10 +5,5 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IProjectStructure6 : IProjectStructure5
     {
-        void PasteFromStream(IPSObjectStream newStream, EventHandler<PSPasteEventArgs> progressHandler, EventHandler<PSPasteConflictEventArgs> conflictHandler, EventHandler<PSPasteSkipEventArgs> skipHandler);
-
-        IPSObjectStream CreateObjectStream();
-
-        void RemoveNodes(object[] arg0);
     }
 }

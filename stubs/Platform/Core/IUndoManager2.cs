@@ -13,8 +13,5 @@ namespace PELTELOR.ElreVia.Core
         event EventHandler BeforeBeginCompoundAction;
 
         event EventHandler AfterEndCompoundAction;
-        event EventHandler AfterEndCompoundAction;
-
-        event EventHandler BeforeBeginCompoundAction;
     }
 }

@@ -6,10 +6,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IUndoManager3 : IUndoManager2
     {
-        string NextUndoAction { get; }
-
-        object[] UndoActions { get; }
-
         event EventHandler<UndoEventArgs> ActionPerformed;
 
         /// <summary>The description of the action that Undo would undo, or null.</summary>

@@ -5,11 +5,5 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager17 : IObjectManager16
     {
-
-        object GetX509CircleOfTrust(object projectHandle);
-
-        IObjectToRead GetObjectToRead(object handle, object objectGuid);
-
-        bool ExistsObject(object handle, object objectGuid);
     }
 }

@@ -5,7 +5,5 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager4 : IObjectManager3
     {
-
-        event EventHandler<ProjectClosingEventArgs> ProjectClosing;
     }
 }

@@ -5,11 +5,5 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager9 : IObjectManager8
     {
-
-        bool IsObjectLoaded(object projectHandle, object objectGuid);
-
-        IStructuredView GetStructuredView(int nProjectHandle, object gUID_SVPOUS);
-
-        IEnumerable<string> GetAuxiliaryFileEntries(object handle);
     }
 }

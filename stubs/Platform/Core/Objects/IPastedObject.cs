@@ -15,10 +15,5 @@ namespace PELTELOR.ElreVia.Core.Objects
         IObject Object { get; }
 
         IObjectProperty[] Properties { get; }
-        IProperties Properties { get; }
-
-        IPOUMethodObject Object { get; set; }
-
-        Guid ObjectGuid { get; }
     }
 }

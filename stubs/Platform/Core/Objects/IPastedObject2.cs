@@ -6,10 +6,6 @@ namespace PELTELOR.ElreVia.Core.Objects
     public interface IPastedObject2 : IPastedObject
     {
         /// <summary>The guid the object had where it was copied.</summary>
-        object SrcChildIndex { get; }
-
-        Guid SrcParentSVNodeGuid { get; }
-
         Guid OldObjectGuid { get; }
 
         /// <summary>The parent the object had where it was copied.</summary>

@@ -4,9 +4,5 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ISVNode2 : ISVNode
     {
-
-        void AddObject(Guid textListGuid, object dut, string typeName, int arg3);
-
-        void MoveObject(ISVNode2 driveCustomizationFolderNode, int arg1);
     }
 }

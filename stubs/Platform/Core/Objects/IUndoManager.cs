@@ -17,9 +17,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>Performs the action (its redo) and puts it on the stack.</summary>
         void AddAction(IUndoableAction action);
-        void Redo();
 
-        void Undo();
+        object Undo();
 
         object Redo();
 

@@ -5,7 +5,5 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IUndoManager4 : IUndoManager3
     {
-
-        void AddAction(IUndoableAction action);
     }
 }
