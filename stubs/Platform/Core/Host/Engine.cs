@@ -43,7 +43,7 @@ namespace PELTELOR.ElreVia.Core.Host
             get { return _commandManager; }
         }
 
-        public IEditorManager EditorManager { get; set; }
+        public IEditorManager EditorManager { get; set; } = new EditorManager();
 
         public IFileReferenceManager FileReferenceManager { get; set; }
 

@@ -116,6 +116,11 @@ namespace PELTELOR.ElreVia.Core.Host
             ProjectFile.Load(this);
         }
 
+        internal void Create()
+        {
+            ProjectFile.Create(this);
+        }
+
         public bool Close()
         {
             ProjectFile.Close(this);

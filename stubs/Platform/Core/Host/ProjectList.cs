@@ -105,6 +105,8 @@ namespace PELTELOR.ElreVia.Core.Host
             _projects.Add(project);
             if (bLoad)
                 project.Load();
+            else
+                project.Create();
             if (_primary == null && !project.Library)
                 SetPrimary(project);
             return project;
