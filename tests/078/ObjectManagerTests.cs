@@ -77,5 +77,135 @@ namespace Tests.P078
             Assert.Equal(7, read.Scores["x"]);
             Assert.Same(_om.GetObjectToRead(H, child), read.MetaObject);
         }
+        [Fact]
+        public void TreeChangesUndoAndRedo()
+        {
+            IUndoManager undo = _om.GetUndoManager(H);
+            Guid parent = Add(Guid.Empty, "Parent", new TestObject());
+            Guid other = Add(Guid.Empty, "Other", new TestObject());
+            Guid child = Add(parent, "Child", new TestObject { Value = 5 });
+
+            _om.RenameObject(H, child, "Renamed");
+            _om.MoveObject(H, child, other, -1);
+            Assert.Equal("Other/Renamed", _om.GetFullName(H, child));
+            undo.Undo();
+            undo.Undo();
+            Assert.Equal("Parent/Child", _om.GetFullName(H, child));
+            undo.Redo();
+            Assert.Equal("Parent/Renamed", _om.GetFullName(H, child));
+
+            _om.RemoveObject(H, parent);
+            Assert.False(_om.ExistsObject(H, child));
+            undo.Undo();
+            Assert.Equal(new[] { child }, _om.GetMetaObjectStub(H, parent).SubObjectGuids);
+            Assert.Equal(5, ((TestObject)_om.GetObjectToRead(H, child).Object).Value);
+
+            undo.Undo();
+            undo.Undo();
+            Assert.False(_om.ExistsObject(H, child));
+            undo.Redo();
+            Assert.Equal(5, ((TestObject)_om.GetObjectToRead(H, child).Object).Value);
+        }
+
+        [Fact]
+        public void ChangesTheTreeRefusesThrowAndLeaveItAsItWas()
+        {
+            Guid parent = Add(Guid.Empty, "Parent", new TestObject());
+            Guid child = Add(parent, "Child", new TestObject());
+            Assert.Throws<ObjectNameNotUniqueException2>(() => Add(parent, "CHILD", new TestObject()));
+            Assert.Throws<AddObjectConstraintException>(() => Add(parent, "Top", new TopLevelObject()));
+            Assert.Throws<ChildObjectIsAncestorException>(() => _om.MoveObject(H, parent, child, -1));
+            Assert.Equal(2, _om.GetAllObjects(H).Length);
+            Assert.Equal("Parent/Child", _om.GetFullName(H, child));
+
+            IMetaObject copy = _om.GetObjectToModify(H, child);
+            Assert.Throws<ObjectAlreadyInUseException>(() => _om.GetObjectToModify(H, child));
+            Assert.Throws<ObjectReadOnlyException>(() => _om.SetObject(_om.GetObjectToRead(H, child), true));
+            _om.SetObject(copy, false);
+            _om.GetObjectToModify(H, child);
+
+            ObjectAddingEventHandler veto = (sender, e) => e.Cancel(new InvalidOperationException("no"));
+            _om.ObjectAdding += veto;
+            try
+            {
+                Assert.Throws<InvalidOperationException>(() => Add(Guid.Empty, "Vetoed", new TestObject()));
+            }
+            finally
+            {
+                _om.ObjectAdding -= veto;
+            }
+            Assert.Empty(_om.GetAllObjects(H, "Vetoed"));
+            Assert.Throws<InvalidProjectHandleException>(() => _om.GetAllObjects(-1));
+        }
+
+        [Fact]
+        public void SavingSetsTheDirtyStateThatUndoReturnsTo()
+        {
+            Guid obj = Add(Guid.Empty, "Obj", new TestObject());
+            _project.Save();
+            _om.RenameObject(H, obj, "New");
+            Assert.True(_om.IsProjectDirty(H));
+            _om.GetUndoManager(H).Undo();
+            Assert.False(_om.IsProjectDirty(H));
+        }
+
+        [Fact]
+        public void AnEncryptedProjectOpensOnlyWithItsPassword()
+        {
+            Guid obj = Add(Guid.Empty, "Secret", new TestObject { Value = 3 });
+            _om.EnableEncryption(H, "pw");
+            _project.Save();
+            string path = _project.Path;
+            _project.Close();
+            _project = null;
+
+            var manager = (ObjectManager)_om;
+            string answer = "wrong";
+            EventHandler<PELTELOR.ElreVia.Controls.PromptEncryptionPasswordEventArgs> prompt = (sender, e) => e.Password = answer;
+            manager.PromptEncryptionPassword += prompt;
+            try
+            {
+                Assert.Throws<WrongEncryptionPasswordException>(() => SystemInstances.Engine.Projects.OpenProject(path));
+                answer = null;
+                Assert.Throws<CancelledByUserException>(() => SystemInstances.Engine.Projects.OpenProject(path));
+                answer = "pw";
+                _project = SystemInstances.Engine.Projects.OpenProject(path);
+            }
+            finally
+            {
+                manager.PromptEncryptionPassword -= prompt;
+            }
+            Assert.Equal(3, ((TestObject)_om.GetObjectToRead(H, obj).Object).Value);
+            Assert.Equal("pw", _om.GetEncryptionPassword(H));
+        }
+        [Fact]
+        public void AFolderOfAStructuredViewHoldsObjectsThatCopyAndPasteAndRemoveWithIt()
+        {
+            IStructuredView view = _om.GetStructuredView(H, SVPOUS);
+            Guid folder = Guid.NewGuid();
+            view.AddObject(folder, new TestFolder { StructuredViewGuid = SVPOUS }, "Folder");
+            Guid obj = Add(Guid.Empty, "Obj", new TestObject { Value = 9 });
+            Add(obj, "Sub", new TestObject());
+
+            ISVNode folderNode = view.GetNode(folder);
+            view.GetNode(obj).MoveObject(folderNode, -1);
+            Assert.Equal(folder, view.GetNode(obj).Parent.ObjectGuid);
+            Assert.Equal(Guid.Empty, _om.GetMetaObjectStub(H, obj).ParentObjectGuid);
+
+            var stream = new MemoryStream();
+            view.CopyToStream(new[] { view.GetNode(obj) }, stream, true);
+            stream.Position = 0;
+            view.PasteFromStream(folderNode, stream, null, null);
+            ISVNode copy = view.GetNode(folder).Children.Single(n => n.ObjectGuid != obj);
+            Assert.Equal("Obj_1", copy.Name);
+            Assert.Equal(new[] { "Sub" }, copy.Children.Select(n => n.Name));
+            Assert.Equal(9, ((TestObject)copy.GetObjectToRead().Object).Value);
+
+            view.Remove(new[] { view.GetNode(folder) });
+            Assert.Empty(_om.GetAllObjects(H));
+            _om.GetUndoManager(H).Undo();
+            Assert.Equal(5, _om.GetAllObjects(H).Length);
+            Assert.Equal(folder, view.GetNode(obj).Parent.ObjectGuid);
+        }
     }
 }

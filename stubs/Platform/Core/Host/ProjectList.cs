@@ -103,10 +103,18 @@ namespace PELTELOR.ElreVia.Core.Host
         {
             var project = new Project(this, _nNextHandle++, path, attributes ?? new Guid[0]);
             _projects.Add(project);
-            if (bLoad)
-                project.Load();
-            else
-                project.Create();
+            try
+            {
+                if (bLoad)
+                    project.Load();
+                else
+                    project.Create();
+            }
+            catch
+            {
+                _projects.Remove(project);
+                throw;
+            }
             if (_primary == null && !project.Library)
                 SetPrimary(project);
             return project;
