@@ -81,6 +81,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 			try
 			{
 				project.Load(stream, stStreamName);
+				ReportMissingTypes(project, stStreamName);
 			}
 			catch
 			{
@@ -92,6 +93,26 @@ namespace PELTELOR.ElreVia.ObjectManager
 			int nObjectsRemaining;
 			if (project.IsLoadFinished(out nObjectsRemaining))
 				RaiseProjectLoadFinished(nProjectHandle);
+		}
+
+		/// <summary>
+		/// Tells of the types the project uses that no loaded plug-in has: with a frame the user is
+		/// asked whether to go on, without one the report goes to the error output. Throws when the
+		/// user refuses.
+		/// </summary>
+		private static void ReportMissingTypes(Project project, string stStreamName)
+		{
+			MissingTypeInformation2[] missingTypes = project.MissingTypes.ToArray();
+			if (0 == missingTypes.Length)
+				return;
+			Profile profile;
+			string stProfileName;
+			project.GetProfile(out profile, out stProfileName);
+			IProjectInspectionReporter reporter = null != APEnvironment.Engine.Frame
+				? (IProjectInspectionReporter)new DefaultProjectInspectionReporter()
+				: new NoUiProjectInspectionReporter();
+			if (!reporter.ReportMissingTypes(missingTypes, stStreamName, stProfileName ?? string.Empty))
+				throw new CancelledByUserException();
 		}
 
 		public void SaveProject(int nProjectHandle, Stream stream, string stStreamName)
