@@ -1,13 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use); part 079 implements it.
 using System;
+using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.ObjectManagerUtilities
 {
+    /// <summary>Searches of the objects of a project by their type and place in the tree.</summary>
     public interface IObjectManagerUtilities
     {
-        IMetaObjectStub FindOwningObject(int nProjectHandle, Guid gdObjectAppChild, Type arg2);
+        /// <summary>The nearest of the object and its ancestors whose object is of the type, or null.</summary>
+        IMetaObjectStub FindOwningObject(int nProjectHandle, Guid objectGuid, Type ownerType);
 
-        object GetAllObjects(int iProjectHandle, Type arg1, Guid gdApplication);
+        /// <summary>The objects of the type below the parent object.</summary>
+        List<IObject> GetAllObjects(int nProjectHandle, Type objectType, Guid parentObjectGuid);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use); part 079 implements it.
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Objects;
@@ -7,10 +7,15 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
 {
     public interface IObjectManagerUtilities2 : IObjectManagerUtilities
     {
-        IMetaObjectStub FindOwningObject(object projectHandle, object objectGuid, Type arg2);
+        /// <summary>The object and its ancestors whose objects are of the type, the nearest first.</summary>
+        List<IMetaObjectStub> FindOwningObjects(int nProjectHandle, Guid objectGuid, Type ownerType);
 
-        List<IMetaObjectStub> FindOwningObjects(int iHProject, object objectGuid, Type arg2);
+        List<IMetaObjectStub> GetAllMetaObjectStubs(int nProjectHandle, Type objectType);
 
-        IEnumerable<IMetaObjectStub> GetAllMetaObjectStubs(int iHProject, Type typeToDisplay);
+        /// <summary>The objects of the type below the parent object.</summary>
+        List<IMetaObjectStub> GetAllMetaObjectStubs(int nProjectHandle, Type objectType, Guid parentObjectGuid);
+
+        /// <summary>Whether the second object is an ancestor of the first.</summary>
+        bool HasParent(IMetaObjectStub metaObjectStub, IMetaObjectStub parentStub);
     }
 }

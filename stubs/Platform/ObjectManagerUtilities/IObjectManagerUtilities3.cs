@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use); part 079 implements it.
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Objects;
@@ -7,20 +7,18 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
 {
     public interface IObjectManagerUtilities3 : IObjectManagerUtilities2
     {
-        List<IMetaObjectStub> GetAllMetaObjectStubs(object handle, Type arg1);
+        List<IObject> GetAllObjects(int nProjectHandle, Type objectType);
 
-        bool HasParent(IMetaObjectStub metaObjectStub, IMetaObjectStub applicationMetaObjectStub);
+        /// <summary>How many children of the object are of the type.</summary>
+        int GetChildObjectCount(IObject parentObject, Type childType);
 
-        List<IObject> GetAllObjects(object projectHandle, Type arg1, Guid objectGuid);
+        /// <summary>The names from the top down to the application, separated by dots.</summary>
+        string GetFullApplicationName(IMetaObjectStub applicationStub);
 
-        int GetChildObjectCount(object arg0, Type arg1);
+        /// <summary>Whether both objects have the same owning object of the type.</summary>
+        bool HaveSameParent(IMetaObject metaObject1, IMetaObject metaObject2, Type ownerType);
 
-        string GetFullApplicationName(IMetaObjectStub appStub);
-
-        bool HaveSameParent(IMetaObject metaObject, object metaObject1, Type arg2);
-
-        List<IObject> GetAllObjects(object projectHandle, Type arg1);
-
-        IMetaObject FindObject(int nProjectHandle, Type arg1, string trendRecordingName);
+        /// <summary>The first object of the type with that name, or null.</summary>
+        IMetaObject FindObject(int nProjectHandle, Type objectType, string stName);
     }
 }
