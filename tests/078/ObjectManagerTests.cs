@@ -9,6 +9,7 @@ using Xunit;
 namespace Tests.P078
 {
     /// <summary>The object manager as the host hands projects on to it.</summary>
+    [Collection("Projects of the engine")]
     public class ObjectManagerTests : IDisposable
     {
         static readonly Guid SVPOUS = new Guid("{21AF5390-2942-461a-BF89-951AAF6999F1}");
@@ -60,6 +61,8 @@ namespace Tests.P078
             Assert.Equal(42, ((TestObject)_om.GetObjectToRead(H, child).Object).Value);
             Assert.True(_om.IsProjectDirty(H));
 
+            _om.PutAuxiliaryFileEntry(H, "Notes", new MemoryStream(new byte[] { 1, 2, 3 }));
+
             string path = _project.Path;
             Assert.True(_project.Save());
             Assert.False(_om.IsProjectDirty(H));
@@ -76,6 +79,9 @@ namespace Tests.P078
             Assert.Equal("nested", read.Part.Label);
             Assert.Equal(7, read.Scores["x"]);
             Assert.Same(_om.GetObjectToRead(H, child), read.MetaObject);
+            var notes = new MemoryStream();
+            _om.GetAuxiliaryFileEntry(H, "Notes", notes);
+            Assert.Equal(new byte[] { 1, 2, 3 }, notes.ToArray());
         }
         [Fact]
         public void TreeChangesUndoAndRedo()

@@ -1,6 +1,7 @@
 // Stand-in for the platform's Utilities assembly: file access (the platform signs what it writes;
 // here the files are plain). Declared from what its callers use; the members the object manager
-// uses work on the file system.
+// uses work on the file system, with names matched regardless of case as the platform's file
+// system matches them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,9 +11,26 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public class AuthFile
     {
+        /// <summary>The path of the file whose name matches regardless of case, else the path as given.</summary>
+        static string Resolve(string stPath)
+        {
+            if (File.Exists(stPath))
+                return stPath;
+            string stFolder = Path.GetDirectoryName(stPath);
+            if (string.IsNullOrEmpty(stFolder) || !Directory.Exists(stFolder))
+                return stPath;
+            string stName = Path.GetFileName(stPath);
+            foreach (string stFile in Directory.GetFiles(stFolder))
+            {
+                if (string.Equals(Path.GetFileName(stFile), stName, StringComparison.OrdinalIgnoreCase))
+                    return stFile;
+            }
+            return stPath;
+        }
+
         public static bool Exists(string targetFile)
         {
-            return File.Exists(targetFile);
+            return File.Exists(Resolve(targetFile));
         }
 
         public static void WriteAllText(string stTempFile, string stWebReply)
@@ -22,12 +40,12 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static AuthFileStream Create(string targetFile)
         {
-            return new AuthFileStream(targetFile, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
+            return new AuthFileStream(Resolve(targetFile), FileMode.Create, FileAccess.ReadWrite, FileShare.None);
         }
 
         public static AuthFileStream OpenRead(string fileName)
         {
-            return new AuthFileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
+            return new AuthFileStream(Resolve(fileName), FileMode.Open, FileAccess.Read, FileShare.Read);
         }
 
         public static Stream Open(string sourceFile, FileMode open)
@@ -37,7 +55,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static void Delete(string stFile)
         {
-            File.Delete(stFile);
+            File.Delete(Resolve(stFile));
         }
 
         public static AuthFileStream OpenWrite(string fileName)
@@ -77,7 +95,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static void Copy(string file, string dest, bool arg2)
         {
-            File.Copy(file, dest, arg2);
+            File.Copy(Resolve(file), Resolve(dest), arg2);
         }
 
         public static void PackIntoZip(string fileName, string[] stFiles, string[] stNames)
