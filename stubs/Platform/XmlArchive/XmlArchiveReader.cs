@@ -24,11 +24,17 @@ namespace PELTELOR.ElreVia.XmlArchive
         /// <summary>When false, an object whose type guid no loaded class has is read as null.</summary>
         public bool ThrowIfTypeIsMissing { get; set; }
 
-        public void Initialize(object stream)
+        public void Initialize(Stream stream)
         {
             if (stream == null)
                 throw new ArgumentNullException("stream");
-            _stream = (Stream)stream;
+            _stream = stream;
+        }
+
+        /// <summary>Reads the archive from the file of that name.</summary>
+        public void Initialize(string stFileName)
+        {
+            Initialize(new MemoryStream(File.ReadAllBytes(stFileName)));
         }
 
         public IArchivable Load()
@@ -37,12 +43,12 @@ namespace PELTELOR.ElreVia.XmlArchive
         }
 
         /// <summary>Sets the archived values of the root object on the given object.</summary>
-        public void Fill(object obj)
+        public void Fill(IArchivable obj)
         {
             XElement root = ReadRoot();
             if (root.Name != XmlArchiveFormat.Object)
                 throw new FormatException("The archive holds no object.");
-            FillObject((IArchivable)obj, root);
+            FillObject(obj, root);
         }
 
         XElement ReadRoot()
