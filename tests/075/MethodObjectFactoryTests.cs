@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Tests.P075
 {
+    [Collection("Projects of the engine")]
     public class MethodObjectFactoryTests
     {
         internal static readonly Guid POUMethodFactory = new Guid("{6D2D77C4-2B7E-4A58-9D1C-3F2E0B5C7A11}");

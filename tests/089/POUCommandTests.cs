@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Tests.P089
 {
+    [Collection("Projects of the engine")]
     public class POUCommandTests
     {
         [Fact]

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Tests.P089
 {
+    [Collection("Projects of the engine")]
     public class POUObjectFactoryTests
     {
         internal static readonly Guid POUFactory = new Guid("{39C4ED2B-903C-464c-9041-7DF4ECEE9609}");

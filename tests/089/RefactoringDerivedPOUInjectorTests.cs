@@ -12,6 +12,7 @@ using Xunit;
 
 namespace Tests.P089
 {
+    [Collection("Projects of the engine")]
     public class RefactoringDerivedPOUInjectorTests
     {
         static readonly Guid InjectorGuid = new Guid("{e25808b4-113d-42d5-9880-6b73a95e9b88}");

@@ -10,6 +10,7 @@ using Xunit;
 
 namespace Tests.P091
 {
+    [Collection("Projects of the engine")]
     public class RefactoringDerivedMethodInjectorTests
     {
         static Func<object[], object> F(Func<object[], object> f) { return f; }
