@@ -84,6 +84,7 @@ namespace PELTELOR.ElreVia.Host
             return 0;
         }
 
+        [TypeGuid("{0C2E4A6B-8D1F-4E3A-9B5C-7D9F1A3B5C7E}")]
         class HostMessageCategory : IMessageCategory
         {
             public string Text

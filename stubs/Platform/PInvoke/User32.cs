@@ -1,28 +1,27 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's Win32 calls: there is no Win32 under Mono, so window messages are not
+// sent (0), icons need no release, and no native window reports the focus.
 using System;
 
 namespace PELTELOR.ElreVia.PInvoke
 {
-    public class User32
+    public static class User32
     {
-        public static int SendMessage(IntPtr handle, int arg1, int arg2, int arg3)
+        public static int SendMessage(IntPtr handle, int nMessage, int wParam, int lParam)
         {
-            throw new NotImplementedException();
+            return 0;
         }
 
         public static void DestroyIcon(IntPtr hIcon)
         {
-            throw new NotImplementedException();
         }
 
-        public static void MessageBeep(int arg0)
+        public static void MessageBeep(int nType)
         {
-            throw new NotImplementedException();
         }
 
         public static IntPtr GetFocus()
         {
-            throw new NotImplementedException();
+            return IntPtr.Zero;
         }
     }
 }
