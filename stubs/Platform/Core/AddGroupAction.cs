@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
 using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core
 {

@@ -1,6 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core
 {

@@ -1,14 +1,14 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's structured tag ids of the trace services (the tags that hold other tags).
 namespace PELTELOR.ElreVia.Core
 {
-    public enum ServiceTag
+    public enum ServiceTag : ushort
     {
-        trace_trigger_config,
-        trace_trigger_variable,
-        trace_condition_variable,
-        trace_variable_info,
-        trace_mini_status,
-        trace_buffer_data,
-        trace_packet_name_list
+        trace_trigger_config = 0x81,
+        trace_trigger_variable = 0x82,
+        trace_condition_variable = 0x83,
+        trace_variable_info = 0x84,
+        trace_mini_status = 0x85,
+        trace_buffer_data = 0x86,
+        trace_packet_name_list = 0x87
     }
 }

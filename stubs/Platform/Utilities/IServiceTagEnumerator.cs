@@ -1,10 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's service tag enumerator: walks the tags of a service reply or of a
+// complex tag.
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IServiceTagEnumerator
     {
-        ICurrent Current { get; }
+        IServiceTagReader Current { get; }
 
         bool MoveNext();
     }

@@ -1,19 +1,24 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's IDataLocation interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IDataLocation
     {
-        int Offset { get; }
+        bool HasRetainLocation { get; }
 
-        ushort Area { get; }
+        int OffsetRetain { get; }
+
+        bool IsEqual(PELTELOR.ElreVia.Core.LanguageModel.IDataLocation locIn);
+
+        ushort AreaRetain { get; }
 
         bool IsRelativ { get; }
 
-        byte BitNr { get; }
-
         bool IsBitLocation { get; }
 
-        bool IsEqual(IDataLocation loc2);
+        ushort Area { get; }
+
+        int Offset { get; }
+
+        byte BitNr { get; }
     }
 }

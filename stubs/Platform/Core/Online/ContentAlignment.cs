@@ -1,18 +1,21 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's content alignment of a service tag: the tag header is padded so that
+// the content starts at Remainder modulo Modulus.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class ContentAlignment
     {
-        public static ContentAlignment Align40 { get; set; }
+        public static readonly ContentAlignment Align40 = new ContentAlignment(4, 0);
 
-        public static ContentAlignment Align42 { get; set; }
+        public static readonly ContentAlignment Align42 = new ContentAlignment(4, 2);
 
-        public ContentAlignment(int arg0, int arg1)
+        public ContentAlignment(int nModulus, int nRemainder)
         {
+            Modulus = nModulus;
+            Remainder = nRemainder;
         }
-        public int Modulus { get; set; }
 
-        public int Remainder { get; set; }
+        public int Modulus { get; private set; }
+
+        public int Remainder { get; private set; }
     }
 }

@@ -1,16 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.LanguageModel;
-
+// Stand-in for the platform's ICallStackEntry interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ICallStackEntry2 : ICallStackEntry
     {
-        IDataLocationInformation LocationInformation { get; }
-
-        ulong StackPointer { get; }
-
-        IDataLocation LocationPOU { get; }
-
-        IDataLocation LocationInstance { get; }
     }
 }

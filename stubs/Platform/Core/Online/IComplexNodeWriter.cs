@@ -1,20 +1,14 @@
-// Stand-in for the platform (declared from what its callers use).
-using System.IO;
-
+// Stand-in for the platform's complex node writer: a node that holds data tags and complex tags.
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IComplexNodeWriter
+    public interface IComplexNodeWriter : IServiceNodeWriter
     {
-        int Size { get; }
-
         int Count { get; }
 
-        IDataNodeWriter AddDataTag(long tAG_USER_PASSWORD, ContentAlignment align40);
+        IDataNodeWriter AddDataTag(uint nTagId, ContentAlignment alignment);
 
-        IComplexNodeWriter AddComplexTag(long arg0);
+        IComplexNodeWriter AddComplexTag(uint nTagId);
 
-        void WriteTo(BinaryWriter wr);
-
-        void RemoveAt(int iIndex_Container);
+        void RemoveAt(int nIndex);
     }
 }

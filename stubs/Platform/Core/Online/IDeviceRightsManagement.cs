@@ -1,18 +1,18 @@
-// Stand-in for the platform (declared from what its callers use).
-using System.Xml;
-
+// Stand-in for the platform's IDeviceRightsManagement interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IDeviceRightsManagement
     {
-        IDeviceRightsObject[] TopLevelObjects { get; }
+        PELTELOR.ElreVia.Core.Online.IDeviceRightsObject[] TopLevelObjects { get; }
 
-        void Save(XmlWriter writer);
-
-        void Load(XmlElement documentElement);
+        void Upload();
 
         void Download();
 
-        void Upload();
+        void Load(System.Xml.XmlElement element);
+
+        void Save(System.Xml.XmlWriter writer);
+
+        PELTELOR.ElreVia.Core.Online.IOnlineDevice OnlineDevice { get; }
     }
 }

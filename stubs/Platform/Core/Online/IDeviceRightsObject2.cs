@@ -1,11 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's IDeviceRightsObject interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IDeviceRightsObject2 : IDeviceRightsObject
     {
-        DevicePermissions AvailablePermissions { get; set; }
-
-        uint ID { get; set; }
     }
 }

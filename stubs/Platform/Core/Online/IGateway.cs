@@ -1,39 +1,14 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
+// Stand-in for the platform's IGateway interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IGateway
     {
-        GatewayFlags Flags { get; }
+        System.Guid GatewayGuid { get; }
 
-        bool IsConnected { get; }
+        PELTELOR.ElreVia.Core.Online.IGatewayDriver Driver { get; }
 
-        IGatewayParams DriverParameters { get; }
+        void EndConnect(System.IAsyncResult asyncResult);
 
-        IGatewayDriver Driver { get; }
-
-        Guid GatewayGuid { get; }
-
-        string Name { get; }
-
-        void Disconnect();
-
-        void EndEnumDevices(IAsyncResult asyncRes);
-
-        void Connect();
-
-        void EndConnect(IAsyncResult asyncResult);
-
-        IAsyncResult BeginConnect(AsyncCallback callback, object state);
-
-        ITargetDescription[] GetCachedDevices();
-        Guid DriverGuid { get; set; }
-
-        void AddDeviceToCache(ITargetDescription device);
-
-        void RemoveDeviceFromCache(ITargetDescription device);
-
-        void ClearDeviceCache();
+        PELTELOR.ElreVia.Core.Online.ITargetDescription[] GetCachedDevices();
     }
 }

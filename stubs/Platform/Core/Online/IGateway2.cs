@@ -1,6 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
+// Stand-in for the platform's IGateway interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IGateway2 : IGateway
@@ -9,16 +7,16 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void Disconnect();
 
-        void EndResolveBlockDriverAddress(IAsyncResult asyncResForEnumDevices);
+        System.IAsyncResult BeginEnumDevices(PELTELOR.ElreVia.Core.Online.EnumDevicesCallback deviceCallback, System.AsyncCallback asyncCallback, object state);
 
-        IAsyncResult BeginResolveAddress(byte byAddrComponentLength, byte[] byAddress, EnumDevicesCallback deviceCallback, AsyncCallback asyncCallback, object state);
+        void EndEnumDevices(System.IAsyncResult asyncResult);
 
-        void Connect();
+        System.IAsyncResult BeginResolveBlockDriverAddress(PELTELOR.ElreVia.Core.Online.BlockDriverType blkDrvType, byte byBlkDrvFlags, byte byAddrBitLength, byte[] byAddress, PELTELOR.ElreVia.Core.Online.EnumDevicesCallback deviceCallback, System.AsyncCallback asyncCallback, object state);
 
-        IAsyncResult BeginEnumDevices(EnumDevicesCallback deviceCallback, AsyncCallback asyncCallback, object state);
+        void EndResolveBlockDriverAddress(System.IAsyncResult asyncResult);
 
-        IAsyncResult BeginResolveBlockDriverAddress(BlockDriverType blkDrvType, byte byBlkDrvFlags, byte byAddrBitLength, byte[] byAddress, EnumDevicesCallback deviceCallback, AsyncCallback asyncCallback, object state);
+        System.IAsyncResult BeginResolveAddress(byte byAddrComponentLength, byte[] byAddress, PELTELOR.ElreVia.Core.Online.EnumDevicesCallback deviceCallback, System.AsyncCallback asyncCallback, object state);
 
-        void EndResolveAddress(IAsyncResult asyncResult);
+        void EndResolveAddress(System.IAsyncResult asyncResult);
     }
 }

@@ -1,13 +1,34 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using PELTELOR.ElreVia.Core.Online.GwClient;
-
+// Stand-in for the platform's IGateway interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IGateway3 : IGateway2
     {
-        Guid GatewayGuid { get; }
+        string Name { get; set; }
 
-        void FinishResolveOperation(uint uiRemainingTimeoutMs, AdjustTimeoutUseCase useCase);
+        string DriverName { get; }
+
+        System.Guid DriverGuid { set; get; }
+
+        PELTELOR.ElreVia.Core.Online.IGatewayParams DriverParameters { get; set; }
+
+        bool Matches(System.Guid guidDriver, PELTELOR.ElreVia.Core.Online.IGatewayParams parameters);
+
+        void Connect();
+
+        System.IAsyncResult BeginConnect(System.AsyncCallback callback, object state);
+
+        void FinishResolveOperation(uint uiRemainingTimeoutMs, PELTELOR.ElreVia.Core.Online.GwClient.AdjustTimeoutUseCase useCase);
+
+        System.IAsyncResult BeginEnumDevicesByName(string stNodeName, PELTELOR.ElreVia.Core.Online.EnumDevicesCallback deviceCallback, System.AsyncCallback asyncCallback, object state);
+
+        void EndEnumDevicesByName(System.IAsyncResult asyncResult);
+
+        void AddDeviceToCache(PELTELOR.ElreVia.Core.Online.ITargetDescription device);
+
+        void RemoveDeviceFromCache(PELTELOR.ElreVia.Core.Online.ITargetDescription device);
+
+        void ClearDeviceCache();
+
+        PELTELOR.ElreVia.Core.Online.GatewayFlags Flags { get; set; }
     }
 }

@@ -1,10 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's IGatewayParams interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IGatewayParams
     {
+        object this[long lParamId] { get; set; }
+
         long[] Ids { get; }
 
-        object this[long arg0] { get; }
+        bool Equals(PELTELOR.ElreVia.Core.Online.IGatewayParams value);
     }
 }

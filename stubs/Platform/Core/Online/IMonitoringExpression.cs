@@ -1,25 +1,36 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using PELTELOR.ElreVia.Core.LanguageModel;
-
+// Stand-in for the platform's IMonitoringExpression interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IMonitoringExpression
     {
-        byte[] RawValue { get; set; }
+        bool MonitoringSuspended { get; }
+
+        System.DateTime Timestamp { get; }
+
+        PELTELOR.ElreVia.Core.Online.VarRefState State { get; set; }
 
         bool Forced { get; set; }
 
-        IVarRef VarRef { get; }
-
-        VarRefState State { get; set; }
-
-        bool MonitoringSuspended { get; }
-
         object PreparedValue { get; set; }
 
-        byte[] PreparedRawValue { get; }
+        object Value { get; }
 
-        DateTime Timestamp { get; }
+        bool Reached { get; set; }
+
+        byte[] RawValue { get; set; }
+
+        bool ArraysEqual(byte[] a, byte[] b);
+
+        byte[] PreparedRawValue { get; set; }
+
+        PELTELOR.ElreVia.Core.LanguageModel.IExpression Expression { get; }
+
+        PELTELOR.ElreVia.Core.LanguageModel.IVarRef VarRef { get; set; }
+
+        bool HasMonitoringExpressionTag(object key);
+
+        object GetMonitoringExpressionTag(object key);
+
+        void SetMonitoringExpressionTag(object key, object value);
     }
 }

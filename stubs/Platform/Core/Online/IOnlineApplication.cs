@@ -1,75 +1,160 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using System.IO;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Utilities;
-
+// Stand-in for the platform's IOnlineApplication interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication
     {
-        bool IsLoggedIn { get; }
+        event PELTELOR.ElreVia.Utilities.BeforeApplicationLoginEventHandler BeforeApplicationLogin;
 
-        ApplicationState ApplicationState { get; }
+        event PELTELOR.ElreVia.Core.Online.AfterApplicationLoginEventHandler AfterApplicationLogin;
 
-        Guid ApplicationGuid { get; }
+        event PELTELOR.ElreVia.Core.BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
 
-        int ApplicationSessionId { get; }
+        event PELTELOR.ElreVia.Core.Online.AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
-        IOnlineDevice OnlineDevice { get; }
+        event PELTELOR.ElreVia.Core.Online.ApplicationStateChangedEventHandler ApplicationStateChanged;
 
-        OperatingState OperatingState { get; }
+        event PELTELOR.ElreVia.Core.Online.OperatingStateChangedEventHandler OperatingStateChanged;
 
-        ICallStackEntry[] CallStack { get; }
+        event PELTELOR.ElreVia.Core.CurrentPositionChangedEventHandler CurrentPositionChanged;
 
-        event CurrentPositionChangedEventHandler CurrentPositionChanged;
+        event PELTELOR.ElreVia.Core.Online.BeforeApplicationDownloadEventHandler BeforeApplicationDownload;
 
-        event OperatingStateChangedEventHandler OperatingStateChanged;
+        event PELTELOR.ElreVia.Core.DuringApplicationDownloadEventHandler DuringApplicationDownload;
 
-        event ApplicationStateChangedEventHandler ApplicationStateChanged;
+        event PELTELOR.ElreVia.Core.Online.AfterApplicationDownloadEventHandler AfterApplicationDownload;
 
-        event BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
+        event PELTELOR.ElreVia.Core.AfterApplicationDownload2EventHandler AfterApplicationDownload2;
 
-        event BeforeApplicationLoginEventHandler BeforeApplicationLogin;
+        event PELTELOR.ElreVia.Core.OnForcingVariablesEventHandler OnForcingVariables;
 
-        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
+        event PELTELOR.ElreVia.Core.OnWritingVariablesEventHandler OnWritingVariables;
 
-        event AfterApplicationLoginEventHandler AfterApplicationLogin;
+        event PELTELOR.ElreVia.Core.BeforeOfflineBootApplicationEventHandler BeforeOfflineBootapplication;
 
-        Guid DataId { get; }
+        event PELTELOR.ElreVia.Core.AfterOfflineBootApplicationEventHandler AfterOfflineBootapplication;
 
-        Guid CodeId { get; }
+        event PELTELOR.ElreVia.Core.AfterApplicationResetEventHandler AfterApplicationReset;
 
-        IDataLocation CurrentPosition { get; }
+        event PELTELOR.ElreVia.Core.BeforeMonitoringCycleStartingEventHandler BeforeMonitoringCycleStarting;
 
-        int CurrentHitCount { get; }
+        event PELTELOR.ElreVia.Core.AfterMonitoringCycleFinishedEventHandler AfterMonitoringCycleFinished;
 
-        string CurrentInstancePath { get; }
+        event PELTELOR.ElreVia.Core.BeforeApplicationResetEventHandler BeforeApplicationReset;
 
-        void Logout();
-
-        void Download(bool arg0);
-
-        bool Login(bool arg0);
-
-        void WriteVariables(IOnlineVarRef[] ivrsa);
+        bool ReleaseForceValues();
 
         void Stop();
 
+        void SingleCycle();
+
+        void Reset(PELTELOR.ElreVia.Core.ResetOption option);
+
+        void AddMonitoringExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression monexp);
+
+        void RemoveMonitoringExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression monexp);
+
+        void AddFlowExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression monexp);
+
+        void RemoveFlowExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression monexp);
+
+        void SuspendFlowExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression monexp);
+
+        void ResumeFlowExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression monexp);
+
+        void DownloadCompact(bool bOnlineChange, PELTELOR.ElreVia.Utilities.IDownloadInfo dli, PELTELOR.ElreVia.Core.BootProjectTransferMode transferMode);
+
+        void CreateBootProject();
+
+        System.IAsyncResult BeginDownload(System.AsyncCallback callback, object state, bool bOnlineChange);
+
+        void EndDownload(System.IAsyncResult asyncResult);
+
+        void ReadCallStack();
+
+        bool DoUpDateCurrentPositionInRunState { get; set; }
+
+        void WriteVariables(PELTELOR.ElreVia.Core.Online.IOnlineVarRef[] ovrs);
+
+        void ForceVariables(PELTELOR.ElreVia.Core.Online.IOnlineVarRef[] ovrs);
+
         void Start();
 
-        void CreateAppOnDevice(string stParentObjectName);
+        void ClearPermanentBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU cpou, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint);
 
-        void StreamDownloadCommand(BinaryWriter writer);
+        void ClearDataBreakpoint(string stData, int nLength);
 
-        void RemoveMonitoringExpression(IMonitoringExpression monexp);
+        void ClearPermanentBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.IDataLocation datloc);
 
-        void AddMonitoringExpression(IMonitoringExpression monexp);
+        void ClearExecutionpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU cpou, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint);
 
-        void SetTemporaryBreakpoint(ICompiledPOU compiledPOU, IBreakpoint breakpoint, string stInstancePath, string[] tasks);
+        void SetNextStatement(PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU);
 
-        void ClearPermanentBreakpoint(ICompiledPOU compiledPOU, IBreakpoint breakpoint);
+        void SetPermanentBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string stInstancePath, string[] tasks, PELTELOR.ElreVia.Core.Online.HitCountCondition hitCountCondition, int nHitCount);
 
-        void SetPermanentBreakpoint(ICompiledPOU compiledPOU, IBreakpoint breakpoint, string instancePath, string[] tasks, HitCountCondition hitCountCondition, int hitCount);
+        void SetConditionalBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string stInstancePath, string[] tasks, PELTELOR.ElreVia.Core.Online.HitCountCondition hitCountCondition, int nHitCount, string stCondition);
+
+        void SetConditionalBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string stInstancePath, string[] tasks, PELTELOR.ElreVia.Core.Online.HitCountCondition hitCountCondition, int nHitCount, bool bExecutionpoint, string stCondition, string stCodeToExecute, string stLogMessageFormat);
+
+        void SetConditionalBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string stInstancePath, string[] tasks, PELTELOR.ElreVia.Core.Online.HitCountCondition hitCountCondition, int nHitCount, bool bExecutionpoint, PELTELOR.ElreVia.Core.LanguageModel.IExpression condition, string stCodeToExecute, string stLogMessageFormat);
+
+        void SetDataBreakpoint(string stData, int nLength, string[] tasks, PELTELOR.ElreVia.Core.Online.HitCountCondition hitCountCondition, int nHitCount, bool bExecutionpoint, string stCondition, string stCodeToExecute, string stLogMessageFormat);
+
+        void SetTemporaryBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string stInstancePath, string[] tasks);
+
+        bool ClaimExecutionpoints(uint crc);
+
+        void CheckFileConsistency(out bool bBootProjectUpToDate, out bool bArchiveUpToDate);
+
+        PELTELOR.ElreVia.Core.Online.IOnlineVarRef[] GetForcedVarRefs();
+
+        string FindIoVariableForDirectAddress(PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo addressInfo);
+
+        PELTELOR.ElreVia.Core.Online.IOnlineVarRef CreateWatch(PELTELOR.ElreVia.Core.LanguageModel.IVarRef varRef);
+
+        System.Guid ApplicationGuid { get; }
+
+        PELTELOR.ElreVia.Core.Online.IOnlineDevice OnlineDevice { get; }
+
+        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation CurrentPosition { get; }
+
+        bool IsLoggedIn { get; set; }
+
+        System.Guid CodeId { get; }
+
+        System.Guid DataId { get; }
+
+        void GetPersistentInfo(out uint uiCRC, out uint uiLength);
+
+        int ApplicationSessionId { get; }
+
+        bool Login(bool bTest);
+
+        System.IAsyncResult BeginLogin(System.AsyncCallback callback, object state);
+
+        void EndLogin(System.IAsyncResult asyncResult);
+
+        void Logout();
+
+        System.IAsyncResult BeginLogout(System.AsyncCallback callback, object state);
+
+        void EndLogout(System.IAsyncResult asyncResult);
+
+        PELTELOR.ElreVia.Core.IApplicationContent ReadApplicationContent();
+
+        PELTELOR.ElreVia.Core.Online.IOnlineApplicationInfo ReadApplicationInfo();
+
+        void StreamDownloadCommand(System.IO.BinaryWriter writer);
+
+        void StreamDownloadCommandForHexFile(System.IO.BinaryWriter writer);
+
+        void DownloadSystemApplication(string stLibraryId);
+
+        void DownloadNoGenerateCode(bool bOnlineChange);
+
+        void Download(bool bOnlineChange);
+
+        void Download(bool bOnlineChange, PELTELOR.ElreVia.Core.BootProjectTransferMode transferMode);
+
+        void DownloadEncrypted(bool bOnlineChange, bool bGenerateCode, uint uiFirmCode, uint uiProductCode);
     }
 }

@@ -1,21 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using PELTELOR.ElreVia.Core.LanguageModel;
-
+// Stand-in for the platform's IOnlineApplication interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication10 : IOnlineApplication9
     {
-        ApplicationState ApplicationState { get; }
-
-        ICallStackEntry[] CallStack { get; }
-
-        IDataLocation CurrentPosition { get; }
-
-        Guid CodeId { get; }
-
-        Guid DataId { get; }
-
-        IOnlineApplicationInfo ReadApplicationInfo();
+        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs2> BeforeForceVariables;
     }
 }

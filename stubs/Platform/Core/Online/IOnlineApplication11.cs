@@ -1,10 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-using System.IO;
-
+// Stand-in for the platform's IOnlineApplication interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication11 : IOnlineApplication10
     {
-        void StreamDownloadCommandForHexFile(BinaryWriter bw);
     }
 }

@@ -1,17 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's IOnlineApplication interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication13 : IOnlineApplication12
     {
-        event AfterApplicationDownload2EventHandler AfterApplicationDownload2;
-
-        void RemoveFlowExpression(IMonitoringExpression monexp);
-
-        void AddFlowExpression(IMonitoringExpression monexp);
-
-        void SuspendFlowExpression(IMonitoringExpression monexp);
-
-        void ResumeFlowExpression(IMonitoringExpression monexp);
     }
 }

@@ -1,31 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using PELTELOR.ElreVia.Core.LanguageModel;
-
+// Stand-in for the platform's IOnlineApplication interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication18 : IOnlineApplication17
     {
-        bool IsLoggedIn { get; }
-
-        Guid ApplicationGuid { get; }
-
-        OperatingState OperatingState { get; }
-
-        bool ExecutionpointsRemainActive { get; set; }
-
-        void Logout();
-
-        void CheckFileConsistency(out bool bBootProjectUpToDate, out bool bArchiveUpToDate);
-
-        bool Login(bool arg0);
-
-        IOnlineVarRef[] GetForcedVarRefs();
-
-        bool ClaimExecutionpoints(uint crc);
-
-        void ClearExecutionpoint(ICompiledPOU compiledPOU, IBreakpoint breakpoint);
-
-        void SetConditionalBreakpoint(ICompiledPOU compiledPOU, IBreakpoint breakpoint, string empty, string[] tasks, HitCountCondition hitCountCondition, int hitCount, bool watchpoint, string arg7, string stCodeToExecute, string logMessageFormat);
     }
 }

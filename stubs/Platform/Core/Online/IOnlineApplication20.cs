@@ -1,12 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
+// Stand-in for the platform's IOnlineApplication interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication20 : IOnlineApplication19
     {
-        event EventHandler<OnlineCancelEventArgs2> BeforeForceVariables;
-
-        event EventHandler<OnlineCancelEventArgs2> BeforeWriteVariables;
     }
 }

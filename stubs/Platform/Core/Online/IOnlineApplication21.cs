@@ -1,11 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's IOnlineApplication interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication21 : IOnlineApplication20
     {
-        void ClearDataBreakpoint(string data, int dataLength);
-
-        void SetDataBreakpoint(string stData, int nLength, string[] tasks, HitCountCondition hitCountCondition, int nHitCount, bool bExecutionpoint, string stCondition, string stCodeToExecute, string stLogMessageFormat);
     }
 }

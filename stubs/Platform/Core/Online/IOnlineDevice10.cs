@@ -1,29 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using System.IO;
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice10 : IOnlineDevice9
     {
-        Guid DeviceObjectGuid { get; }
-
-        bool IsConnected { get; }
-
-        IDirectoryFunctionService CreateDirFunctionService();
-
-        IFileDownload CreateFileDownload(Stream file, string stTargetFileName);
-
-        IServiceReader ExecuteService(IServiceWriter service);
-
-        ITaggedServiceWriter CreateService(long lCommandGroup, int nCommand);
-
-        void SharedDisconnect(object owner);
-
-        void ReadApplicationList(out string[] stAppNames, out ApplicationState[] appStates);
-
-        void SharedConnect(object owner);
-
-        IFileUpload CreateFileUpload(Stream file, string stRuntimetFileName);
+        System.IAsyncResult BeginExecuteThreadedService(PELTELOR.ElreVia.Core.Online.IServiceWriter service, System.AsyncCallback callback, object state, int nThreadID);
     }
 }

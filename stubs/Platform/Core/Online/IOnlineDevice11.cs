@@ -1,22 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Device;
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice11 : IOnlineDevice10
     {
-        bool IsConnected { get; }
-
-        void ForceDisconnect();
-
-        IServiceReader ExecuteService(IServiceWriter service);
-
-        ITaggedServiceWriter CreateService(long arg0, int arg1);
-
-        IDeviceIdentification GetTargetIdent(out string stVendorIdent, out string stDeviceIdent, out string stVersion);
-
-        void SharedDisconnect(object realInstance);
-
-        void SharedConnect(object realInstance);
     }
 }

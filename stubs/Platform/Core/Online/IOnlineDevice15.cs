@@ -1,28 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
-using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.LanguageModel;
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice15 : IOnlineDevice14
     {
         long MonitoringIntervalTicks { get; }
 
-        bool AreStatusAndMonitoringUpdatesSuspended { get; }
+        byte[] CreateReadMonitoringService2(PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo ai, int id, out string stErrorMsg);
 
-        bool IsConnected { get; }
-
-        void SharedDisconnect(object owner);
-
-        void SharedConnect(object owner);
-
-        IList<byte> CreateMonitoring2ReadByteCode2(IAddressInfo ai, out uint uiSize, out string stErrMsg);
-
-        bool HasProperty(TargetProperties tarp);
-
-        byte[] CreateReadMonitoringService2(IAddressInfo ai, int arg1, out string stErrorMsg);
-
-        IDeviceTraceManager CreateTraceManager(ITraceObjectFactory traceObjectFactory);
+        System.Collections.Generic.IList<byte> CreateMonitoring2ReadByteCode2(PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo ai, out uint uiByteSize, out string stErrorMsg);
     }
 }

@@ -1,20 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Device;
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice16 : IOnlineDevice15
     {
-        string LoggedOnPassword { get; }
-
-        string LoggedOnUsername { get; }
-
-        void Disconnect();
-
-        IDeviceIdentification GetTargetIdent(out string stDeviceName, out string stVendorName, out string stNodeName);
-
-        void Connect();
-
-        void SetDeviceIdentification(IDeviceIdentification deviceIdentToFind);
     }
 }

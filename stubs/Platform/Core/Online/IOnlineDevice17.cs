@@ -1,20 +1,30 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice17 : IOnlineDevice16
     {
-        Version RuntimeSystemVersion { get; }
+        bool IsLoggedIn { get; }
 
-        bool IsConnected { get; }
+        void CheckTargetIdent();
 
-        void SharedDisconnect(object login);
+        uint Login();
+
+        System.Version RuntimeSystemVersion { get; }
+
+        bool SendFileDownloadNotificationService(string stApplicationName, PELTELOR.ElreVia.Core.FileDownloadNotificationMode mode);
 
         void Wink();
 
-        void SharedConnect(object login);
+        PELTELOR.ElreVia.Core.Device.DeviceOperatingMode OperatingMode { get; }
 
-        bool SendFileDownloadNotificationService(string stApplicationName, FileDownloadNotificationMode mode);
+        void SwitchOperatingMode(PELTELOR.ElreVia.Core.Device.DeviceOperatingMode mode);
+
+        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs2> BeforeWriteVariables;
+
+        void ResetLoggedOnUser();
+
+        void SetLoggedOnUser(string stUser, string stPassword);
+
+        bool SendEchoService(bool bSendPayload, out System.TimeSpan duration, out int nPayloadSize);
     }
 }

@@ -1,10 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice18 : IOnlineDevice17
     {
-        event EventHandler<OnlineCancelEventArgs2> BeforeWriteVariables;
     }
 }

@@ -1,23 +1,40 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using System.IO;
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice2 : IOnlineDevice
     {
-        bool IsConnected { get; }
+        void SharedConnect(object owner);
 
-        IServiceReader ExecuteService(IServiceWriter service);
+        System.IAsyncResult BeginSharedConnect(object owner, System.AsyncCallback callback, object state);
 
-        ITaggedServiceWriter CreateService(long lCommandGroup, int nCommand);
+        void EndSharedConnect(System.IAsyncResult asyncResult);
 
-        IServiceReader EndExecuteService(IAsyncResult result);
+        System.IAsyncResult BeginSharedDisconnect(object owner, System.AsyncCallback callback, object state);
 
-        IAsyncResult BeginExecuteService(IServiceWriter service, AsyncCallback callback, object state);
+        void EndSharedDisconnect(System.IAsyncResult asyncResult);
 
-        void GetServiceStatus(IAsyncResult downloadAsyncResult, out int usStatus, out byte bType, out int usProgress, out int usMaxProgress);
+        void SharedDisconnect(object owner);
 
-        IFileDownload CreateFileDownload(Stream file, string stTargetFileName);
+        bool HasProperty(PELTELOR.ElreVia.Core.TargetProperties tarp);
+
+        PELTELOR.ElreVia.Core.Online.IDirectoryFunctionService CreateDirFunctionService();
+
+        PELTELOR.ElreVia.Core.Online.ILoggerServiceHandler CreateLoggerServiceHandler();
+
+        void SetDeviceIdentification(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceId);
+
+        System.Guid GetGatewayInUse();
+
+        PELTELOR.ElreVia.Core.Online.IDeviceAddress GetDeviceAddressInUse();
+
+        void AddMonitoringExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression monexp);
+
+        void RemoveMonitoringExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression monexp);
+
+        PELTELOR.ElreVia.Core.Online.IServiceReader ExecuteServiceSyncronously(PELTELOR.ElreVia.Core.Online.IServiceWriter serviceWriter, System.TimeSpan timeout);
+
+        PELTELOR.ElreVia.Core.Online.IDeviceUserManagement CreateUserManagement();
+
+        PELTELOR.ElreVia.Core.Online.IDeviceRightsManagement CreateRightsManagement();
     }
 }

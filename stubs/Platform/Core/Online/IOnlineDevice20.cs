@@ -1,9 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice20 : IOnlineDevice19
     {
-        void ResetOrigin(ResetOriginConfigurations resetOrigin);
     }
 }

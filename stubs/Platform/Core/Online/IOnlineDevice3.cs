@@ -1,38 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using System.IO;
-using PELTELOR.ElreVia.Core.Device;
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice3 : IOnlineDevice2
     {
-        bool IsConnected { get; }
+        PELTELOR.ElreVia.Core.Online.IDeviceTraceManager CreateTraceManager(PELTELOR.ElreVia.Core.ITraceObjectFactory traceObjectFactory);
 
-        event AfterDeviceLogoutEventHandler AfterDeviceLogout;
+        void LoadBootApplication(string stAppName);
 
-        IServiceReader EndExecuteService(IAsyncResult asyncResult);
-
-        IAsyncResult BeginExecuteService(IServiceWriter service, AsyncCallback callback, object state);
-
-        ITaggedServiceWriter CreateService(long lCommandGroup, int nCommand);
-
-        IServiceReader ExecuteService(IServiceWriter service);
-
-        void SharedDisconnect(object ConnectObject);
-
-        ILoggerServiceHandler CreateLoggerServiceHandler();
-
-        void SharedConnect(object ConnectObject);
-
-        IDirectoryFunctionService CreateDirFunctionService();
-
-        void Connect();
-
-        IFileUpload CreateFileUpload(Stream file, string stRuntimetFileName);
-
-        IFileDownload CreateFileDownload(Stream file, string stTargetFileName);
-
-        void SetDeviceIdentification(IDeviceIdentification ident);
+        void RegisterBootApplication(string stAppName);
     }
 }

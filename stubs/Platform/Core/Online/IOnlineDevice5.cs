@@ -1,30 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Commands;
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice5 : IOnlineDevice4
     {
-        bool IsConnected { get; }
+        void ResetOrigin();
 
-        event AfterDeviceLogoutEventHandler AfterDeviceLogout;
-
-        void SharedDisconnect(object arg0);
-
-        IDeviceUserManagement CreateUserManagement();
-
-        void SharedConnect(object arg0);
-
-        void AddMonitoringExpression(IMonitoringExpression monexp);
-
-        bool HasProperty(TargetProperties tarp);
-
-        void Disconnect();
-
-        void Connect();
-
-        IDeviceAddress GetDeviceAddressInUse();
-
-        IDeviceRightsManagement CreateRightsManagement();
+        void ResetOrigin(PELTELOR.ElreVia.Core.ResetOriginConfigurations config);
     }
 }

@@ -1,9 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice7 : IOnlineDevice6
     {
-        void ResetOrigin();
+        PELTELOR.ElreVia.Core.Online.IPLCShellServiceHandler CreatePLCShellServiceHandler();
+
+        System.Guid DeviceObjectGuid { get; }
     }
 }

@@ -1,16 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice9 : IOnlineDevice8
     {
-        bool IsConnected { get; }
-
-        void SharedDisconnect(object owner);
-
-        IPLCShellServiceHandler CreatePLCShellServiceHandler();
-
-        void SharedConnect(object owner);
-        int CommunicationBufferSize { get; }
+        void ForceDisconnect();
     }
 }

@@ -1,26 +1,32 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
+// Stand-in for the platform's IOnlineManager interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineManager
     {
-        event ApplicationStateChangedEventHandler ApplicationStateChanged;
+        PELTELOR.ElreVia.Core.Online.IGatewayDriver[] GetGatewayDrivers();
 
-        event AfterDeviceLogoutEventHandler AfterDeviceLogout;
+        PELTELOR.ElreVia.Core.Online.IGatewayDriver GetGatewayDriver(System.Guid driverGuid);
 
-        event AfterDeviceLoginEventHandler AfterDeviceLogin;
+        PELTELOR.ElreVia.Core.Online.IOnlineDevice CreateOnlineDevice(string stGatewayName, PELTELOR.ElreVia.Core.Online.IDeviceAddress addrDevice);
 
-        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
+        PELTELOR.ElreVia.Core.Online.IOnlineDevice CreateOnlineDevice(System.Guid resObjectGuid);
 
-        event AfterApplicationLoginEventHandler AfterApplicationLogin;
+        PELTELOR.ElreVia.Core.Online.IMonitoringExpression[] GetMonitoringExpressions(PELTELOR.ElreVia.Core.Online.IOnlineVarRef[] variables);
 
-        IOnlineDevice GetOnlineDevice(Guid objectGuid);
+        PELTELOR.ElreVia.Core.Online.IOnlineDevice GetOnlineDevice(System.Guid resObjectGuid);
 
-        IOnlineDevice CreateOnlineDevice(Guid guidGateway);
+        PELTELOR.ElreVia.Core.Online.IOnlineApplication GetApplication(System.Guid onlineApplicationObjectGuid);
 
-        IOnlineApplication GetApplication(Guid objectGuid);
+        PELTELOR.ElreVia.Core.Online.ITargetDescription CreateTargetDescription(PELTELOR.ElreVia.Core.Online.IDeviceAddress addrDevice, PELTELOR.ElreVia.Core.Online.IDeviceAddress addrParent, string stNodeName, string stTargetName);
 
-        IGateway GetGateway(object gateway);
+        PELTELOR.ElreVia.Core.Online.ITargetDescription CreateTargetDescription(PELTELOR.ElreVia.Core.Online.IDeviceAddress address, PELTELOR.ElreVia.Core.Online.IDeviceAddress parent, string stName);
+
+        PELTELOR.ElreVia.Core.Online.IGatewayParams CreateGatewayParams();
+
+        PELTELOR.ElreVia.Core.Online.IOnlineVarRef CreateWatch(PELTELOR.ElreVia.Core.LanguageModel.IVarRef varRef);
+
+        PELTELOR.ElreVia.Core.Online.ITargetDescription2 CreateTargetDescription2(PELTELOR.ElreVia.Core.Online.IDeviceAddress addrDevice, PELTELOR.ElreVia.Core.Online.IDeviceAddress addrParent, uint uiTargetType, uint uiTargetId, uint uiTargetVersion, string stNodeName, string stDeviceName, string stVendorName);
+
+        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineEventArgs> FlowControlEnabledChanged;
     }
 }

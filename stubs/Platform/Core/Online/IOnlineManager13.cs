@@ -1,33 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using PELTELOR.ElreVia.Utilities;
-
+// Stand-in for the platform's IOnlineManager interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineManager13 : IOnlineManager12
     {
-        event BeforeApplicationLoginEventHandler BeforeApplicationLogin;
+        PELTELOR.ElreVia.Core.Online.IOnlineDevice CreateOnlineDevice(string stGatewayName, PELTELOR.ElreVia.Core.Online.IDeviceAddress addrDevice, PELTELOR.ElreVia.Core.Device.IDeviceIdentification ident, bool bLookForCustomImplementation);
 
-        event OperatingStateChangedEventHandler OperatingStateChanged;
+        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs2> BeforeWriteVariables;
 
-        event CurrentPositionChangedEventHandler CurrentPositionChanged;
-
-        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
-
-        event BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
-
-        event AfterApplicationDownload2EventHandler AfterApplicationDownload2;
-
-        object GatewayClientManager { get; }
-
-        IOnlineApplication GetApplication(Guid guidObject);
-
-        IMonitoringExpression[] GetMonitoringExpressions(IOnlineVarRef[] ovrs);
-
-        bool CheckActiveApplicationFeatureSupport(OnlineFeatureEnum feature);
-
-        IGatewayDriver GetGatewayDriver(Guid guidDriver);
-
-        void SendUserNotification(IOnlineDevice device, string text, uint seconds, int milliseconds1, int milliseconds2, int infotext_size, string currtask);
+        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs2> BeforeForceVariables;
     }
 }

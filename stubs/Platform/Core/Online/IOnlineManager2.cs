@@ -1,19 +1,24 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using PELTELOR.ElreVia.Core.LanguageModel;
-
+// Stand-in for the platform's IOnlineManager interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineManager2 : IOnlineManager
     {
-        event BeforeApplicationDownloadEventHandler BeforeApplicationDownload;
+        PELTELOR.ElreVia.Core.Online.IGateway GetGateway(string stName);
 
-        event AfterApplicationDownloadEventHandler AfterApplicationDownload;
+        PELTELOR.ElreVia.Core.Online.IGateway GetGateway(System.Guid guidGateway);
 
-        IOnlineVarRef CreateWatch(IVarRef varRef);
+        PELTELOR.ElreVia.Core.Online.IGateway[] GetGateways();
 
-        IOnlineApplication GetApplication(Guid applicationGuid);
+        PELTELOR.ElreVia.Core.Online.IGateway AddGateway(string stName, System.Guid guidDriver, PELTELOR.ElreVia.Core.Online.IGatewayParams paramsDriver);
 
-        IOnlineDevice GetOnlineDevice(Guid resObjectGuid);
+        PELTELOR.ElreVia.Core.Online.IGateway AddGateway(string stName, System.Guid guidGateway, System.Guid guidDriver, PELTELOR.ElreVia.Core.Online.IGatewayParams paramsDriver);
+
+        void RemoveGateway(System.Guid guidGateway);
+
+        void RemoveGateway(string stName);
+
+        event PELTELOR.ElreVia.Core.DuringApplicationDownloadEventHandler DuringApplicationDownload;
+
+        event PELTELOR.ElreVia.Core.Online.AfterApplicationDownloadEventHandler AfterApplicationDownload;
     }
 }

@@ -1,34 +1,28 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
+// Stand-in for the platform's IOnlineManager interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineManager3 : IOnlineManager2
     {
-        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
+        event PELTELOR.ElreVia.Core.BeforeDeviceLoginEventHandler BeforeDeviceLogin;
 
-        event AfterApplicationLoginEventHandler AfterApplicationLogin;
+        event PELTELOR.ElreVia.Core.Online.AfterDeviceLoginEventHandler AfterDeviceLogin;
 
-        IOnlineDevice GetOnlineDevice(Guid deviceGuid);
+        event PELTELOR.ElreVia.Core.BeforeDeviceLogoutEventHandler BeforeDeviceLogout;
 
-        ITargetDescription CreateTargetDescription(IDeviceAddress addrDevice, IDeviceAddress addrParent, string stNodeName, string stTargetName);
+        event PELTELOR.ElreVia.Core.Online.AfterDeviceLogoutEventHandler AfterDeviceLogout;
 
-        IOnlineDevice CreateOnlineDevice(string stGatewayName, IDeviceAddress addrDevice);
+        event PELTELOR.ElreVia.Utilities.BeforeApplicationLoginEventHandler BeforeApplicationLogin;
 
-        ITargetDescription CreateTargetDescription(IDeviceAddress deviceAddress, IDeviceAddress parentAddress, string stName);
+        event PELTELOR.ElreVia.Core.Online.AfterApplicationLoginEventHandler AfterApplicationLogin;
 
-        void RemoveGateway(Guid gatewayGuid);
+        event PELTELOR.ElreVia.Core.BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
 
-        IGateway AddGateway(string stName, Guid guidDriver, IGatewayParams paramsDriver);
+        event PELTELOR.ElreVia.Core.Online.AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
-        IGateway[] GetGateways();
+        event PELTELOR.ElreVia.Core.Online.ApplicationStateChangedEventHandler ApplicationStateChanged;
 
-        IGateway GetGateway(Guid gateway);
+        event PELTELOR.ElreVia.Core.Online.OperatingStateChangedEventHandler OperatingStateChanged;
 
-        IOnlineApplication GetApplication(Guid appGuid);
-
-        IGatewayDriver[] GetGatewayDrivers();
-
-        ITargetDescription2 CreateTargetDescription2(IDeviceAddress addrDevice, IDeviceAddress addrParent, uint uiTargetType, uint uiTargetId, uint uiTargetVersion, string stNodeName, string stDeviceName, string stVendorName);
+        event PELTELOR.ElreVia.Core.CurrentPositionChangedEventHandler CurrentPositionChanged;
     }
 }

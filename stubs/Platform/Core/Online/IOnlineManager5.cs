@@ -1,19 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using PELTELOR.ElreVia.Core.LanguageModel;
-
+// Stand-in for the platform's IOnlineManager interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineManager5 : IOnlineManager4
     {
-        event OnForcingVariablesEventHandler OnForcingVariables;
-
-        event OnWritingVariablesEventHandler OnWritingVariables;
-
-        event OnChangingPreparedValuesEventHandler OnChangingPreparedValues;
-
-        IOnlineVarRef CreateWatch(IVarRef varRef);
-
-        IOnlineApplication GetApplication(Guid onlineApplicationObjectGuid);
     }
 }

@@ -1,21 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using PELTELOR.ElreVia.Core.LanguageModel;
-
+// Stand-in for the platform's IOnlineManager interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineManager6 : IOnlineManager5
     {
-        object MonitoringInstance { get; }
+        PELTELOR.ElreVia.Core.Online.IOnlineVarRef2 CreateParameterWatch(System.Guid guidDevice, int nModuleType, int nInstance, long lParameterId, int nBitOffset, string stType, bool bClientControlled);
 
-        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
-
-        event AfterApplicationLoginEventHandler AfterApplicationLogin;
-
-        void RaiseFlowControlEnabledChanged(IOnlineApplication22 onlineApplication);
-
-        IOnlineVarRef CreateWatch(IVarRef vr);
-
-        IOnlineApplication GetApplication(Guid appGuid);
+        void SetProvideCredentialsHandler(PELTELOR.ElreVia.Core.ProvideCredentialsHandler callback, bool bAllowOverwrite);
     }
 }

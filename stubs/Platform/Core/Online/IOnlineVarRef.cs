@@ -1,29 +1,36 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.LanguageModel;
-
+// Stand-in for the platform's IOnlineVarRef interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineVarRef
     {
-        event OnlineVarRefEventHandler Changed;
+        event PELTELOR.ElreVia.Core.OnChangingPreparedValuesEventHandler OnChangingPreparedValues;
 
-        PreparedValues Value { get; }
+        System.DateTime Timestamp { get; }
 
-        byte[] RawValue { get; }
+        PELTELOR.ElreVia.Core.Online.VarRefState State { get; set; }
 
-        VarRefState State { get; }
-
-        IExpression Expression { get; }
+        bool Forced { get; set; }
 
         object PreparedValue { get; set; }
 
-        bool Forced { get; }
+        object Value { get; }
 
-        void Release();
+        void SuspendMonitoring();
 
         void ResumeMonitoring();
 
-        void SuspendMonitoring();
         string GetStateMessage();
+
+        void Release();
+
+        bool Reached { get; }
+
+        bool FlowControl { get; }
+
+        PELTELOR.ElreVia.Core.LanguageModel.IExpression Expression { get; }
+
+        event PELTELOR.ElreVia.Core.Online.OnlineVarRefEventHandler Changed;
+
+        void ResetMonitoringValue();
     }
 }

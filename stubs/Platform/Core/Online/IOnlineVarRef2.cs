@@ -1,8 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's IOnlineVarRef interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineVarRef2 : IOnlineVarRef
     {
+        byte[] RawValue { get; set; }
+
+        byte[] PreparedRawValue { get; }
     }
 }

@@ -1,9 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's IOnlineVarRef interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineVarRef3 : IOnlineVarRef2
     {
-        event OnChangingPreparedValuesEventHandler OnChangingPreparedValues;
+        object Tag { get; set; }
     }
 }

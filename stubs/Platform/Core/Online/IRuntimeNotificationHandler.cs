@@ -1,14 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's IRuntimeNotificationHandler interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IRuntimeNotificationHandler
     {
-        void Exception(string arg0, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sText);
+        void OnRuntimeNotificationDetails(object sender, System.EventArgs e);
 
-        void Error(string arg0, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sText);
+        void Exception(string sDialogText, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sInfoText);
 
-        void Warning(string arg0, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sText);
+        void Error(string sDialogText, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sInfoText);
 
-        void Information(string arg0, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sText);
+        void Warning(string sDialogText, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sInfoText);
+
+        void Information(string sDialogText, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sInfoText);
     }
 }

@@ -1,16 +1,19 @@
-// Stand-in for the platform (declared from what its callers use).
-using System.Collections.Generic;
+// Stand-in for the platform's service reader: the reply of a service, its header and its tags.
+using System;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IServiceReader : IEnumerable<IServiceTagReader>
+    public interface IServiceReader : IServiceTagEnumerator, IDisposable
     {
         IServiceHeader Header { get; }
 
-        TargetByteOrder ByteOrder { get; }
+        TargetByteOrder ByteOrder { get; set; }
+
+        IServiceTagEnumerator GetEnumerator();
+
+        byte[] GetContent();
 
         void Close();
-        byte[] GetContent();
     }
 }

@@ -1,40 +1,42 @@
-// Stand-in for the platform (declared from what its callers use).
-using System.Collections.Generic;
+// Stand-in for the platform's service tag reader: one tag of a service reply; a data tag is read as
+// values in the target's byte order, a complex tag is enumerated for its subtags.
 using System.Text;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IServiceTagReader : IEnumerable<IServiceTagReader>
+    public interface IServiceTagReader : IServiceTagEnumerator
     {
         int TagId { get; }
 
-        int UnreadContentSize { get; }
-
         bool IsDataTag { get; }
+
+        bool EndOfContent { get; }
 
         int ContentSize { get; }
 
-        uint ReadUInt();
-
-        int ReadInt();
+        int UnreadContentSize { get; }
 
         IServiceTagEnumerator GetEnumerator();
 
-        byte[] ReadBytes(int iSize);
-
-        short ReadShort();
-
-        ushort ReadUShort();
-
-        ulong ReadULong();
+        byte[] ReadBytes(int nMaxBytes);
 
         byte[] ReadBytes();
 
         byte ReadByte();
 
-        string ReadString(Encoding aSCII);
+        short ReadShort();
+
+        ushort ReadUShort();
+
+        int ReadInt();
+
+        uint ReadUInt();
 
         long ReadLong();
+
+        ulong ReadULong();
+
+        string ReadString(Encoding encoding);
     }
 }

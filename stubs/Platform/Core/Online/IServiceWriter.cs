@@ -1,7 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's service writer: a complete service request.
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IServiceWriter
+    public interface IServiceWriter : IServiceNodeWriter
     {
+        /// <summary>The bytes that may still be added before the request outgrows the communication buffer.</summary>
+        int AvailableBytes { get; }
+
+        int MaxContentSize { get; }
     }
 }

@@ -1,11 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using System.Collections.Generic;
-
+// Stand-in for the platform's ISyncOnlineFileManager interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ISyncOnlineFileManager2 : ISyncOnlineFileManager
     {
-        IList<ISyncOnlineFile> GetSyncFileInformation(Guid guidDeviceObject, bool bShowAllSyncFiles);
     }
 }

@@ -1,13 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's tagged service writer: a service request whose content is a list of tags.
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface ITaggedServiceWriter : IServiceWriter
+    public interface ITaggedServiceWriter : IServiceWriter, IComplexNodeWriter
     {
-        int Size { get; }
-
-        IDataNodeWriter AddDataTag(int tAG_GROUP_MANAGEMENT_FLAGS, object align40);
-
-        IComplexNodeWriter AddComplexTag(long tAG_USER_DATA);
     }
 }

@@ -1,12 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's ITargetIdent interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ITargetIdent
     {
-        long Version { get; }
+        long Type { get; }
 
         long Id { get; }
 
-        long Type { get; }
+        long Version { get; }
     }
 }

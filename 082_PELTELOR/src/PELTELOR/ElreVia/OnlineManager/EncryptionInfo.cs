@@ -1,8 +1,6 @@
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Security;
-using PELTELOR.ElreVia.Core.PlcLogicObject;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Collections.Generic;

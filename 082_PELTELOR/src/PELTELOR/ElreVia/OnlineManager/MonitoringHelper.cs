@@ -8,7 +8,6 @@ namespace PELTELOR.ElreVia.OnlineManager {
     using PELTELOR.ElreVia.Core;
     using PELTELOR.ElreVia.Core.Online;
     using PELTELOR.ElreVia.Core.LanguageModel;
-    using PELTELOR.ElreVia.Core.ProjectManager;
 
     using PELTELOR.ElreVia.Utilities;
     

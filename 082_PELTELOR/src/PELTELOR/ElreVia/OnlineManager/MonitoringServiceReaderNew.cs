@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.Symbols;
 
 using PELTELOR.ElreVia.Utilities;
 

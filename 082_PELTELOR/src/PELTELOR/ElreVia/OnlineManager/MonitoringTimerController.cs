@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.OnlineManager {
 
     using PELTELOR.ElreVia.Core;
     using PELTELOR.ElreVia.Core.LanguageModel;
-    using PELTELOR.ElreVia.Core.ProjectManager;
 
     using System.Windows.Forms;
 

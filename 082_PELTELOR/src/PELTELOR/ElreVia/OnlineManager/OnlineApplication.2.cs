@@ -5,15 +5,10 @@ using System.Diagnostics;
 
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Command;
 using PELTELOR.ElreVia.Core.Compile;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.ProjectInfo;
-using PELTELOR.ElreVia.Core.UserManagement;
-using PELTELOR.ElreVia.BreakpointsPlugin;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.LanguageModelEngine;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.Utilities;

@@ -6,17 +6,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Symbol;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.SourceCode;
 using PELTELOR.ElreVia.Core.Object;
-using PELTELOR.ElreVia.PersistenceManagement;
 using PELTELOR.ElreVia.Core.Project;
-using PELTELOR.ElreVia.Utilities.AdoNetWrapper;
-using PELTELOR.ElreVia.Utilities.SetupDatabase;
 using PELTELOR.ElreVia.Core.Debug;
 using PELTELOR.ElreVia.Breakpoints;
 using PELTELOR.ElreVia.UserManagement;

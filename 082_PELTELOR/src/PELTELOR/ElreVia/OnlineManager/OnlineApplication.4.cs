@@ -796,18 +796,6 @@ namespace PELTELOR.ElreVia.OnlineManager
 		}
 
 		/// <summary>
-		/// This is a mutable struct, but the flow list is a reference, so adding to _lflows of a
-		/// copy made by foreach still updates the stored entry.
-		/// </summary>
-		struct BreakpointFlows
-		{
-			public IBreakpoint _bp;
-			public ICompiledPOU _cpou;
-			public string _stInstancePath;
-			public LList<KeyValuePair<IMonitoringExpression, bool>> _lflows;
-		};
-
-		/// <summary>
 		/// Create a list of breakpoints and according flows. For each breakpoint, there may be several flows.
 		/// </summary>
 		/// <param name="watchlist">The WatchList to analyze.</param>

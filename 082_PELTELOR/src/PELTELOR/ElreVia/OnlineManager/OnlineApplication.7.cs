@@ -6,26 +6,14 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Application;
-using PELTELOR.ElreVia.Core.CheckResults;
-using PELTELOR.ElreVia.Core.ConnectFiles;
-using PELTELOR.ElreVia.Core.DebugModel;
-using PELTELOR.ElreVia.Core.DeviceObject;
-using PELTELOR.ElreVia.Core.Glue;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.Online.CodeMeter;
-using PELTELOR.ElreVia.Core.OnlineCommand;
-using PELTELOR.ElreVia.Core.PlcLogicObject;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Core.Security;
-using PELTELOR.ElreVia.Core.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Logging;
-using PELTELOR.ElreVia.OnlineExtensions;
 using PELTELOR.ElreVia.ProjectInfoObject;
 using PELTELOR.ElreVia.Utilities;
 using Enum = System.Enum;
-using FilterPredicate = System.Func<PELTELOR.ElreVia.Core.Projects.IProject, System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.DebugModel.IGlueMonitoringAvailability>, PELTELOR.ElreVia.Core.DebugModel.IBreakpointInfo2>;
 using PELTELOR.ElreVia.OnlineManager.ApplicationDataLoader;
 
 namespace PELTELOR.ElreVia.OnlineManager
@@ -109,6 +97,10 @@ namespace PELTELOR.ElreVia.OnlineManager
 
 		#region " IBreakOnFlowCapability "
 
+		/// <summary>
+		/// This is a mutable struct, but the flow list is a reference, so adding to _lflows of a
+		/// copy made by foreach still updates the stored entry.
+		/// </summary>
 		private struct BreakpointFlows
 		{
 			public IBreakpoint _bp;

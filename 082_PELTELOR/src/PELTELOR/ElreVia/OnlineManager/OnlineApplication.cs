@@ -6,14 +6,12 @@ using PELTELOR.ElreVia.Core.Compile;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Instrumentation;
 using PELTELOR.ElreVia.Core.TargetSettings;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.OnlineCommands;
 using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.ProjectInfoObject;
 using PELTELOR.ElreVia.TaskConfig;
-using PELTELOR.ElreVia.Core.ControlHost;
 
 using System.Reflection;
 using PELTELOR.ElreVia.Utilities;

@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.OnlineManager.BreakpointManagement;
 
 namespace PELTELOR.ElreVia.OnlineManager
 {

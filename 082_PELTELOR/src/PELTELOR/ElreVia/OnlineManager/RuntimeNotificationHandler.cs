@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.TargetSettings;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.OnlineManager.BreakpointManagement;
 
 namespace PELTELOR.ElreVia.OnlineManager
 {

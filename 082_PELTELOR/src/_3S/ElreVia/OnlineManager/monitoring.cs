@@ -34,12 +34,12 @@ namespace PELTELOR.ElreVia.OnlineManager
 			// Checked before any address work: a null AddressInfo or an Invalid flag throws with a
 			// localized message instead of registering a watch.
 			if (varRef.AddressInfo == null || varRef.GetFlag(VarRefFlag.Invalid)) 
-			    throw new InvalidVarRefException(PELTELOR.ElreVia.Core.APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "Monitoring_InvalidExpression"));
+			    throw new InvalidVarRefException(APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "Monitoring_InvalidExpression"));
 			
 			// Sizes above 32767 are refused, so every size that gets past here fits a signed
 			// 16-bit value.
 			if (varRef.AddressInfo.Size > 32767)
-    			throw new InvalidVarRefException(PELTELOR.ElreVia.Core.APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "Monitoring_ExpressionTooLarge"));
+    			throw new InvalidVarRefException(APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "Monitoring_ExpressionTooLarge"));
 			
 			// A property watch is accepted only with property monitoring active or, failing that,
 			// implicit monitoring active; with property monitoring active, a user-defined result

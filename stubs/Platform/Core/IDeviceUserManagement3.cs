@@ -1,9 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Device;
-
-namespace PELTELOR.ElreVia.Core
-{
-    public interface IDeviceUserManagement3 : IDeviceUserManagement2
-    {
-    }
-}

@@ -1,0 +1,44 @@
+// Stand-in for the platform's IDeviceTraceManager interfaces: the members that the part implementing them has.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public interface IDeviceTraceManager
+    {
+        void AddTrigger(PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter sw, ITraceMgrPacket tracePacket);
+
+        void CreatePacket(ITraceMgrPacket tracePacket);
+
+        void StartPacket(int nPacketHandle);
+
+        void StopPacket(int nPacketHandle);
+
+        void ReadPacket(ITraceMgrPacket tmp);
+
+        bool ReadPacket2(ITraceMgrPacket tmp);
+
+        bool ReadPacket3(ITraceMgrPacket tmp, ulong ulPacketTimeStamp);
+
+        void StorePacket(int nPacketHandle, string stFilename);
+
+        int RestorePacket(string stFilename);
+
+        ITraceMgrPacket GetConfigFromFile(string stFilename);
+
+        System.IAsyncResult BeginReadPacket(ITraceMgrPacket tmp, ulong ulPacketTimeStamp, System.AsyncCallback callback, object state);
+
+        bool EndReadPacket(System.IAsyncResult asyncResult);
+
+        System.Collections.Generic.List<string> ReadPacketList();
+
+        void ResetTrigger(int nPacketHandle);
+
+        void DeletePacket(string stPacketName);
+
+        ITraceMgrPacket ReadPacketConfig(string stPacketName);
+
+        ITraceMgrPacket ReadPacketConfig(int nPacketHandle);
+
+        bool IsTriggerLevelValid(string stTriggerLevel, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcTrigger, System.Guid gdApp);
+
+        byte[] GetTriggerLevelRaw(string stTriggerLevel, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcTrigger, System.Guid gdApp);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform's IFileUpload interfaces: the members that the part implementing them has.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public interface IFileUpload3 : IFileUpload2
+    {
+        bool AlreadyUpToDate { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform's IOnlineApplication interfaces: the members that the part implementing them has.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public interface IOnlineApplication22 : IOnlineApplication21
+    {
+        ulong GetAreaStartAddress(int pointerSize, int areaIndex);
+
+        byte[] ReadFromArea(int pointerSize, int areaIndex, int offset, int size, out int sizeRead);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public interface IOnlineDevice4 : IOnlineDevice3
+    {
+        string LoggedOnUsername { get; }
+
+        string LoggedOnPassword { get; }
+    }
+}
