@@ -5,9 +5,9 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         int Count { get; }
 
-        IDataNodeWriter AddDataTag(uint nTagId, ContentAlignment alignment);
+        IDataNodeWriter AddDataTag(long lTagId, ContentAlignment alignment);
 
-        IComplexNodeWriter AddComplexTag(uint nTagId);
+        IComplexNodeWriter AddComplexTag(long lTagId);
 
         void RemoveAt(int nIndex);
     }

@@ -61,6 +61,10 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void ResumeFlowExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression monexp);
 
+        ulong GetAreaStartAddress(int pointerSize, int areaIndex);
+
+        byte[] ReadFromArea(int pointerSize, int areaIndex, int offset, int size, out int sizeRead);
+
         void DownloadCompact(bool bOnlineChange, PELTELOR.ElreVia.Utilities.IDownloadInfo dli, PELTELOR.ElreVia.Core.BootProjectTransferMode transferMode);
 
         void CreateBootProject();
@@ -101,6 +105,12 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void SetTemporaryBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string stInstancePath, string[] tasks);
 
+        PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter CreateAppOnDeviceService(PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter service, string stParentApplication);
+
+        void CreateAppOnDevice(string stParentApplication);
+
+        void ReinitAppOnDevice(string stParentAppName, bool bForceCreate);
+
         bool ClaimExecutionpoints(uint crc);
 
         void CheckFileConsistency(out bool bBootProjectUpToDate, out bool bArchiveUpToDate);
@@ -109,15 +119,43 @@ namespace PELTELOR.ElreVia.Core.Online
 
         string FindIoVariableForDirectAddress(PELTELOR.ElreVia.Core.LanguageModel.IAddressInfo addressInfo);
 
+        bool FlowControlEnabled { get; set; }
+
+        event System.EventHandler FlowControlEnabledChanged;
+
+        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs2> BeforeWriteVariables;
+
+        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs2> BeforeForceVariables;
+
         PELTELOR.ElreVia.Core.Online.IOnlineVarRef CreateWatch(PELTELOR.ElreVia.Core.LanguageModel.IVarRef varRef);
 
         System.Guid ApplicationGuid { get; }
 
         PELTELOR.ElreVia.Core.Online.IOnlineDevice OnlineDevice { get; }
 
+        PELTELOR.ElreVia.Core.Online.ApplicationState ApplicationState { get; }
+
+        PELTELOR.ElreVia.Core.OperatingState OperatingState { get; }
+
         PELTELOR.ElreVia.Core.LanguageModel.IDataLocation CurrentPosition { get; }
 
+        PELTELOR.ElreVia.Core.Online.ICallStackEntry[] CallStack { get; }
+
+        string CurrentInstancePath { get; }
+
+        PELTELOR.ElreVia.Core.LanguageModel.IVarRef CurrentInstanceVarRef { get; }
+
+        int CurrentHitCount { get; }
+
+        int StatusTaskIndex { get; set; }
+
         bool IsLoggedIn { get; set; }
+
+        bool ExecutionpointsRemainActive { get; set; }
+
+        PELTELOR.ElreVia.Core.Online.IOnlineDevice GetDevice();
+
+        PELTELOR.ElreVia.Core.Online.IOnlineVarRef[] PreparedVarRefs { get; }
 
         System.Guid CodeId { get; }
 

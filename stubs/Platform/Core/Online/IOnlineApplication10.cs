@@ -3,6 +3,5 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication10 : IOnlineApplication9
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs2> BeforeForceVariables;
     }
 }

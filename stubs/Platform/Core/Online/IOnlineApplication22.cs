@@ -3,8 +3,5 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication22 : IOnlineApplication21
     {
-        ulong GetAreaStartAddress(int pointerSize, int areaIndex);
-
-        byte[] ReadFromArea(int pointerSize, int areaIndex, int offset, int size, out int sizeRead);
     }
 }

@@ -3,6 +3,5 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication8 : IOnlineApplication7
     {
-        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs2> BeforeWriteVariables;
     }
 }

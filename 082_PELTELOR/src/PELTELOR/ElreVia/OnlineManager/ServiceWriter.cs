@@ -92,16 +92,16 @@ namespace PELTELOR.ElreVia.OnlineManager
 			get { return _parent == null ? int.MaxValue : _parent.AvailableBytes; }
 		}
 
-		public IDataNodeWriter AddDataTag(uint nTagId, ContentAlignment alignment)
+		public IDataNodeWriter AddDataTag(long lTagId, ContentAlignment alignment)
 		{
-			DataTagWriter tag = new DataTagWriter(nTagId, this, _byteOrder, alignment);
+			DataTagWriter tag = new DataTagWriter((uint)lTagId, this, _byteOrder, alignment);
 			_children.Add(tag);
 			return tag;
 		}
 
-		public IComplexNodeWriter AddComplexTag(uint nTagId)
+		public IComplexNodeWriter AddComplexTag(long lTagId)
 		{
-			ComplexNodeWriter tag = new ComplexNodeWriter(nTagId, this, _byteOrder);
+			ComplexNodeWriter tag = new ComplexNodeWriter((uint)lTagId, this, _byteOrder);
 			_children.Add(tag);
 			return tag;
 		}
