@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IGatewayConfigEditorFactory
     {
+        System.Guid DriverGuid { get; }
     }
 }

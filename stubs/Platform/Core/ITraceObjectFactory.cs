@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.Core
     {
         ITraceMgrVariable CreateTraceMgrVariable();
 
-        object CreateTraceMgrPacket();
+        PELTELOR.ElreVia.Core.Online.ITraceMgrPacket CreateTraceMgrPacket();
         bool AcceptsParent(IObject objPar);
     }
 }

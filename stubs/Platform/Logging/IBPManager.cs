@@ -3,5 +3,8 @@ namespace PELTELOR.ElreVia.Logging
 {
     public interface IBPManager
     {
+        PELTELOR.ElreVia.Breakpoints.IBP[] GetBreakpoints(System.Guid applicationGuid);
+
+        void UpdateBreakpointHitCount(System.Guid applicationGuid, ushort uiAppl, uint uiAdr, bool bByte, bool bSingle, int iPart);
     }
 }

@@ -52,5 +52,32 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         object FindExpressionAtSourcePosition(object position, object assignmentExpression, ref IPreCompileContext resPreCCtx);
         void RemoveLanguageModelOfObject(int handle, Guid guid, bool arg2);
         IScanner CreateScanner(string text, bool arg1);
+        PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetReferenceContextIfAvailable(System.Guid applicationGuid);
+
+        PELTELOR.ElreVia.Utilities.IDownloadInfo GetDownloadInfo(System.Guid applicationGuid, bool bOnlineChange, bool arg2);
+
+        bool GenerateCodeForSystemApp(System.Guid applicationGuid, string stLibraryId);
+
+        PELTELOR.ElreVia.Utilities.IDownloadInfo GetOfflineBootProjectInfo(System.Guid applicationGuid);
+
+        PELTELOR.ElreVia.Core.IApplicationContent BuildApplicationContentFromUpload(byte[] arrbytDevContent, bool bMotorola, bool bByteSupport);
+
+        object CreateLanguageModelBuilder();
+
+        PELTELOR.ElreVia.Core.LanguageModel.IVarRef GetVarReference(string stRef);
+
+        PELTELOR.ElreVia.Core.LanguageModel.IVariable GetVariable(string arg0, bool arg1);
+
+        void CreateBootDuplicate(System.Guid applicationGuid);
+
+        PELTELOR.ElreVia.Utilities.IDownloadInfo GetOnlineBootProjectInfo(System.Guid applicationGuid);
+
+        bool GenerateCode(System.Guid applicationGuid, bool bOnlineChange, bool arg2);
+
+        bool IsUpToDate(System.Guid applicationGuid, out bool bUnknownVariables);
+
+        bool CanConvertRaw(byte[] raw, PELTELOR.ElreVia.Core.LanguageModel.IType ltype, System.Guid applicationGuid, PELTELOR.ElreVia.Core.LanguageModel.ByteOrder eByteOrder);
+
+        object CreateTypifier(System.Guid applicationGuid, object scope, bool arg2, bool arg3);
     }
 }

@@ -87,5 +87,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ISignature2 GetBaseSignature(ISignature2 signCurrent, object applicationGuid);
 
         void PutLanguageModel(ETCGlobalVariable arg0, bool arg1);
+        object ConvertRaw(byte[] arg0, PELTELOR.ElreVia.Core.LanguageModel.ICompiledType tgt, System.Guid empty, PELTELOR.ElreVia.Core.LanguageModel.ByteOrder value);
     }
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         object InstancePathExpression { get; }
 
-        object ApplicationGuid { get; }
+        System.Guid ApplicationGuid { get; }
 
         IAddressInfo AddressInfo { get; }
 

@@ -3,5 +3,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ICompilerVersionManager
     {
+        bool CompilerVersionGreaterEq(int arg0, int arg1, int arg2, int arg3);
+
+        System.Version CompilerVersionToUse();
     }
 }

@@ -6,9 +6,6 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IDataNodeWriter : IServiceNodeWriter
     {
-        /// <summary>The content bytes that may still be written.</summary>
-        int AvailableBytes { get; }
-
         /// <summary>Appends fill bytes until the content ends on the tag's alignment.</summary>
         void AlignWithFillByte(byte byFill);
 

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ILanguageModelManager2 : ILanguageModelManager
     {
-        object GetCompileContext(Guid applicationGuidForDevice);
+        PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetCompileContext(Guid applicationGuidForDevice);
 
         object GetReferenceContextIfAvailable(Guid appGuid);
 

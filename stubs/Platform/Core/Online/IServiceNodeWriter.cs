@@ -12,6 +12,9 @@ namespace PELTELOR.ElreVia.Core.Online
         /// <summary>The number of bytes that WriteTo writes.</summary>
         int Size { get; }
 
+        /// <summary>The bytes that may still be added before the request outgrows the communication buffer.</summary>
+        int AvailableBytes { get; }
+
         void WriteTo(BinaryWriter writer);
     }
 }

@@ -3,9 +3,6 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IServiceWriter : IServiceNodeWriter
     {
-        /// <summary>The bytes that may still be added before the request outgrows the communication buffer.</summary>
-        int AvailableBytes { get; }
-
         int MaxContentSize { get; }
     }
 }

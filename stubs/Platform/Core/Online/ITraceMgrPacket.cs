@@ -3,5 +3,38 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ITraceMgrPacket
     {
+        string stTriggerVariable { get; set; }
+
+        PELTELOR.ElreVia.Core.Online.ITraceMgrInfo tmiTrigger { get; }
+
+        object tfTriggerFlags { get; set; }
+
+        byte byTriggerPosition { get; set; }
+
+        object teTriggerEdge { get; set; }
+
+        PELTELOR.ElreVia.Core.Online.ITraceMgrVariable[] Variables { get; set; }
+
+        string stCondition { get; set; }
+
+        PELTELOR.ElreVia.Core.Online.ITraceMgrInfo tmiCondition { get; }
+
+        PELTELOR.ElreVia.Core.Online.PacketFlags pfPacketFlags { get; set; }
+
+        uint uiBufferEntries { get; set; }
+
+        uint uiEveryNCycles { get; set; }
+
+        string stComment { get; set; }
+
+        string stTaskName { get; set; }
+
+        string stApplicationName { get; set; }
+
+        string stPacketName { get; set; }
+
+        int nPacketHandle { get; set; }
+
+        PELTELOR.ElreVia.Utilities.ITraceMgrStatus tmsStatus { get; }
     }
 }

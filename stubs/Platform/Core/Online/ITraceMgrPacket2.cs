@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ITraceMgrPacket2 : ITraceMgrPacket
     {
+        string TriggerLevel { get; set; }
     }
 }

@@ -13,5 +13,6 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
         int GetIntValue(ITargetSettings targetSettings);
 
         string GetStringValue(ITargetSettings targetSettings);
+        string GetCDATAValue(PELTELOR.ElreVia.Core.TargetSettings.ITargetSettings settings);
     }
 }
