@@ -52,8 +52,6 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 
         IRefactoringService RefactoringService { get; }
 
-        IGatewayConnectionCustomizerOrNull GatewayConnectionCustomizerOrNull { get; }
-
         IOnlineMgr OnlineMgr { get; }
 
         IEnumerable<INavigatorControlExtension> NavigatorControlExtensions { get; }
@@ -93,8 +91,6 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         IMessageStorage MessageStorage { get; }
 
         IParamHelper ParamHelper { get; }
-
-        IHiddenObjectAdorners HiddenObjectAdorners { get; }
 
         Guid CFCSourceConnectionMarkTypeGuid { get; }
 

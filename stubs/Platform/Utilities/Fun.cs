@@ -9,7 +9,7 @@ using PELTELOR.ElreVia.InputAssistant;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class Fun
+    public static class Fun
     {
         public static System.Collections.IEnumerable Sorted<T>(object cmpElem, object elems)
         {
@@ -101,9 +101,9 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static IInputAssistantCategory[] ToArr(object lstAttributes)
+        public static T[] ToArr<T>(this IEnumerable<T> sequence)
         {
-            throw new NotImplementedException();
+            return new List<T>(sequence).ToArray();
         }
 
         public static int FindFirstIdx(object arg0, System.Collections.Generic.IEnumerable<IMetaObjectStub> slots)
