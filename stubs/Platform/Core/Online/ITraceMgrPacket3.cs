@@ -12,8 +12,6 @@ namespace PELTELOR.ElreVia.Core.Online
 
         uint uiPostTriggerSamples { get; set; }
 
-        string TriggerLevel { get; }
-
         ITraceMgrInfo tmiTrigger { get; }
 
         string stApplicationName { get; }
