@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Core
         }
         public IGroupMembers GroupMembers { get; set; }
 
-        public IUserMembers UserMembers { get; set; }
+        public System.Collections.Generic.IList<string> UserMembers { get; set; }
 
         public object GroupName { get; set; }
 

@@ -1,20 +1,15 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's communication status of a request on a channel, as the gateway reports
+// it while the request runs.
 namespace PELTELOR.ElreVia.Core
 {
-    public class CommunicationStatus
+    public enum CommunicationStatus
     {
-        public static object ProgressInfo { get; set; }
-
-        public static object Ok { get; set; }
-
-        public static object DeviceBusy { get; set; }
-
-        public static object DeviceAlreadyConnected { get; set; }
-
-        public static object Waiting { get; set; }
-
-        public static object Busy { get; set; }
-
-        public static object UserAnswerNeeded { get; set; }
+        Ok = 0,
+        ProgressInfo = 1,
+        Waiting = 2,
+        Busy = 3,
+        DeviceBusy = 4,
+        DeviceAlreadyConnected = 5,
+        UserAnswerNeeded = 6
     }
 }

@@ -1,15 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's file download notification mode: what the device is told before and
+// after files of an application or of a resource are transferred.
 namespace PELTELOR.ElreVia.Core
 {
-    public class FileDownloadNotificationMode
+    public enum FileDownloadNotificationMode : uint
     {
-        public static FileDownloadNotificationMode Resource { get; set; }
-
-        public static FileDownloadNotificationMode Application { get; set; }
-
-        public static FileDownloadNotificationMode ResourceFinished { get; set; }
-
-        public static FileDownloadNotificationMode ApplicationFinished { get; set; }
+        Application = 1,
+        ApplicationFinished = 2,
+        Resource = 3,
+        ResourceFinished = 4
     }
 }

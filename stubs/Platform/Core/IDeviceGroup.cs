@@ -1,4 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's device group: a group of the device's user management and its members.
+using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core
@@ -9,6 +10,6 @@ namespace PELTELOR.ElreVia.Core
 
         DeviceUserManagementFlags Flags { get; }
 
-        IUserMembers UserMembers { get; }
+        IList<string> UserMembers { get; }
     }
 }

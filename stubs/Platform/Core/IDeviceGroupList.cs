@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's device group list: the groups of the device's user management.
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Online;
 
@@ -10,6 +10,8 @@ namespace PELTELOR.ElreVia.Core
 
         DeviceUserManagementFlags Flags { get; }
 
-        IDeviceGroup this[object i] { get; }
+        IDeviceGroup this[int nIndex] { get; }
+
+        IDeviceGroup this[string stName] { get; }
     }
 }

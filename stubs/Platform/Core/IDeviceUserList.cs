@@ -1,14 +1,15 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's device user list: the users of the device's user management.
+using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDeviceUserList
+    public interface IDeviceUserList : IEnumerable<IDeviceUser>
     {
         int Count { get; }
 
         DeviceUserManagementFlags Flags { get; }
 
-        object this[int arg0] { get; }
+        IDeviceUser this[int nIndex] { get; }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's target mismatch exception: the device found on the network is not the
+// device that the project describes.
 using System;
 
 namespace PELTELOR.ElreVia.Core
@@ -11,13 +12,27 @@ namespace PELTELOR.ElreVia.Core
 
         public TargetMismatchException(string message, Exception innerException) : base(message, innerException) { }
 
-        public class MismatchReason
+        public TargetMismatchException(string message, MismatchReason reason) : base(message)
         {
-            public static object VersionMismatch { get; set; }
+            Reason = reason;
+        }
 
-            public static object IdMismatch { get; set; }
+        /// <summary>What differs: the device type, its id or its version.</summary>
+        [Flags]
+        public enum MismatchReason
+        {
+            TypeMismatch = 1,
+            IdMismatch = 2,
+            VersionMismatch = 4
+        }
 
-            public static object TypeMismatch { get; set; }
+        public MismatchReason Reason { get; private set; }
+
+        public PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceId { get; protected set; }
+
+        public PELTELOR.ElreVia.Core.MismatchReason GetMismatchReason
+        {
+            get { return (PELTELOR.ElreVia.Core.MismatchReason)(int)Reason; }
         }
     }
 }

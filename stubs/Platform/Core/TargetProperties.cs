@@ -1,11 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's target properties: flags that the device reports at login (the device
+// properties tag).
 namespace PELTELOR.ElreVia.Core
 {
-    public class TargetProperties
+    [System.Flags]
+    public enum TargetProperties
     {
-        public static TargetProperties SUPPORTED_MONITORING_V2 { get; set; }
-
-        public static TargetProperties SupportsChangingInterfaces { get; set; }
+        None = 0,
+        SUPPORTED_MONITORING_V2 = 0x1,
+        SupportsChangingInterfaces = 0x2
     }
 }

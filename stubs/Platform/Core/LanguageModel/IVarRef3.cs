@@ -5,11 +5,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface IVarRef3 : IVarRef2
     {
         object InstancePathExpression { get; }
-
-        System.Guid ApplicationGuid { get; }
-
-        IAddressInfo AddressInfo { get; }
-
-        bool GetFlag(object nORMAL_LOCATION);
     }
 }

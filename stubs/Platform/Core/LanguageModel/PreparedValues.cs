@@ -1,9 +1,25 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's prepared values: marker values that stand for an action instead of a
+// value when they are prepared for a variable (compared by reference).
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public enum PreparedValues
+    public sealed class PreparedValues
     {
-        Unforce,
-        UnforceAndRestore
+        public static readonly PreparedValues Unforce = new PreparedValues("<Unforce>");
+
+        public static readonly PreparedValues UnforceAndRestore = new PreparedValues("<Unforce and restore>");
+
+        public static readonly PreparedValues Invoke = new PreparedValues("<Invoke>");
+
+        private readonly string _stName;
+
+        private PreparedValues(string stName)
+        {
+            _stName = stName;
+        }
+
+        public override string ToString()
+        {
+            return _stName;
+        }
     }
 }

@@ -1,14 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's device user management flags: what may be done with a user, a group
+// or a whole list on the device (a 32-bit value on the wire).
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public enum DeviceUserManagementFlags
+    [System.Flags]
+    public enum DeviceUserManagementFlags : uint
     {
-        IsAdmin,
-        AllowRightsChange,
-        AddRemove,
-        CanChangePassword,
-        MustChangePasswordAtNextLogin,
-        AdministratorGroup,
-        UsersAreLoggedIn
+        None = 0,
+        IsAdmin = 0x1,
+        AllowRightsChange = 0x2,
+        AddRemove = 0x4,
+        CanChangePassword = 0x8,
+        MustChangePasswordAtNextLogin = 0x10,
+        AdministratorGroup = 0x20,
+        UsersAreLoggedIn = 0x40
     }
 }

@@ -15,22 +15,15 @@ namespace PELTELOR.ElreVia.Core.Online
 
         object Value { get; }
 
-        bool Reached { get; set; }
+        bool Reached { get; }
 
         byte[] RawValue { get; set; }
 
-        bool ArraysEqual(byte[] a, byte[] b);
 
-        byte[] PreparedRawValue { get; set; }
+        byte[] PreparedRawValue { get; }
 
         PELTELOR.ElreVia.Core.LanguageModel.IExpression Expression { get; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.IVarRef VarRef { get; set; }
-
-        bool HasMonitoringExpressionTag(object key);
-
-        object GetMonitoringExpressionTag(object key);
-
-        void SetMonitoringExpressionTag(object key, object value);
+        PELTELOR.ElreVia.Core.LanguageModel.IVarRef VarRef { get; }
     }
 }

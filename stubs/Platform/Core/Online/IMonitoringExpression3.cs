@@ -3,5 +3,10 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IMonitoringExpression3 : IMonitoringExpression2
     {
+        bool HasMonitoringExpressionTag(object key);
+
+        object GetMonitoringExpressionTag(object key);
+
+        void SetMonitoringExpressionTag(object key, object value);
     }
 }

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         PELTELOR.ElreVia.Core.Online.VarRefState State { get; set; }
 
-        bool Forced { get; set; }
+        bool Forced { get; }
 
         object PreparedValue { get; set; }
 
@@ -31,6 +31,5 @@ namespace PELTELOR.ElreVia.Core.Online
 
         event PELTELOR.ElreVia.Core.Online.OnlineVarRefEventHandler Changed;
 
-        void ResetMonitoringValue();
     }
 }

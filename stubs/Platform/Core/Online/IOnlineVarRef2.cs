@@ -3,7 +3,7 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineVarRef2 : IOnlineVarRef
     {
-        byte[] RawValue { get; set; }
+        byte[] RawValue { get; }
 
         byte[] PreparedRawValue { get; }
     }

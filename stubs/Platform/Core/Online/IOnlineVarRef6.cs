@@ -3,6 +3,8 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineVarRef6 : IOnlineVarRef5
     {
+        void ResetMonitoringValue();
+
         PELTELOR.ElreVia.Core.Online.IMonitoringExpression3 GetMonitoringExpression();
     }
 }

@@ -1,7 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's X.509 operation that a certificate check on the device is asked about
+// (a 32-bit value on the wire).
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineX509Operation
+    public enum OnlineX509Operation : uint
     {
     }
 }

@@ -3426,24 +3426,24 @@ namespace PELTELOR.ElreVia.OnlineManager {
 								bError = true;
 							}
 
-							if ((oa.OperatingState & ApplicationState.FlowTraceActive) > 0)
+							if ((oa.OperatingState & OperatingState.FlowTraceActive) > 0)
 							{
 								stError += string.Format(Strings.ErrAppIsFlowEnabled, stAppName) + Environment.NewLine;
 								bError = true;
 							}
 
-							if (((oa.OperatingState & ApplicationState.OutputsDisabled) > 0) ||
-								((oa.OperatingState & ApplicationState.ForcedOutputs) > 0) ||
-								((oa.OperatingState & ApplicationState.SimulationActive) > 0) ||
-								((oa.OperatingState & ApplicationState.Undefined) > 0) ||
-								((oa.OperatingState & ApplicationState.InputsWritable) > 0) ||
-								((oa.OperatingState & ApplicationState.InputsDisabled) > 0) ||
-								((oa.OperatingState & ApplicationState.PersistenceDataChanged) > 0) ||
-								((oa.OperatingState & ApplicationState.ForcedInputs) > 0) ||
-								((oa.OperatingState & ApplicationState.InsertWritable) > 0) ||
-								((oa.OperatingState & ApplicationState.ResetActive) > 0) ||
-								((oa.OperatingState & ApplicationState.OutputsWritable) > 0) ||
-								((oa.OperatingState & ApplicationState.ReadOnlyKanelActive) > 0)
+							if (((oa.OperatingState & OperatingState.OutputsDisabled) > 0) ||
+								((oa.OperatingState & OperatingState.ForcedOutputs) > 0) ||
+								((oa.OperatingState & OperatingState.SimulationActive) > 0) ||
+								((oa.OperatingState & OperatingState.Undefined) > 0) ||
+								((oa.OperatingState & OperatingState.InputsWritable) > 0) ||
+								((oa.OperatingState & OperatingState.InputsDisabled) > 0) ||
+								((oa.OperatingState & OperatingState.PersistenceDataChanged) > 0) ||
+								((oa.OperatingState & OperatingState.ForcedInputs) > 0) ||
+								((oa.OperatingState & OperatingState.InsertWritable) > 0) ||
+								((oa.OperatingState & OperatingState.ResetActive) > 0) ||
+								((oa.OperatingState & OperatingState.OutputsWritable) > 0) ||
+								((oa.OperatingState & OperatingState.ReadOnlyKanelActive) > 0)
 								)
 							{
 								stError += string.Format(Strings.ErrAppIsInWrongOperatingState, stAppName) + Environment.NewLine;

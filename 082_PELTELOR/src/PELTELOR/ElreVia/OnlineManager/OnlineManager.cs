@@ -1537,7 +1537,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 				&& varRef.AddressInfo is LanguageModel.IAddressInfo4
 				&& (varRef.AddressInfo as LanguageModel.IAddressInfo4).ContainsStackRelativeAddress)
 			{
-				if((onlineApp.ApplicationState == ApplicationState.RUNNING) || ((onlineApp.OperatingState & OperatingStates.BREAKPOINT) != 0))
+				if((onlineApp.ApplicationState == ApplicationState.Run) || ((onlineApp.OperatingState & OperatingState.BreakpointTriggered) != 0))
 				{
 					// app is in a proper state and may be queried for information about call stack
 					stackFrame = StackMonitoringHelper.FindStackFrameForVarRef(onlineApp, varRef);
