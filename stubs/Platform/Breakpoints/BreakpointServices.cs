@@ -1,9 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's breakpoint commands of the application service group.
 namespace PELTELOR.ElreVia.Breakpoints
 {
-    public enum BreakpointServices
+    public enum BreakpointServices : ushort
     {
-        BPRemove,
-        BPNextStep
+        BPRemove = 41,
+        BPNextStep = 42
     }
 }

@@ -10,5 +10,7 @@ namespace PELTELOR.ElreVia.Core
         public AppInvalidException(string message) : base(message) { }
 
         public AppInvalidException(string message, Exception innerException) : base(message, innerException) { }
+        public AppInvalidException(string message, string stApplicationName) : base(message) { ApplicationName = stApplicationName; }
+        public string ApplicationName { get; private set; }
     }
 }

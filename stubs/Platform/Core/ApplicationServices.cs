@@ -1,8 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's commands of the application service group that have names.
 namespace PELTELOR.ElreVia.Core
 {
-    public enum ApplicationServices
+    public enum ApplicationServices : ushort
     {
-        Start
+        Start = 16,
+        Stop = 17
     }
 }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IAddressCalculator
     {
-        void CalculateAddress(ref object msg, ref bool error, ref bool noContext, object position, ICompileContext context, object directAddress, object arg6);
+        void CalculateAddress(ref PELTELOR.ElreVia.Core.Messages.IMessage msg, ref bool error, ref bool noContext, object position, ICompileContext context, object directAddress, object arg6);
     }
 }

@@ -6,8 +6,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IExpressionTypifier6 : IExpressionTypifier5
     {
-        void TypifyAndCheckExpression(IExpression condition, out IEnumerable<object> messages);
+        void TypifyAndCheckExpression(IExpression condition, out IEnumerable<PELTELOR.ElreVia.Core.Messages.IMessage> messages);
 
-        void TypifyAndCheckStatement(object stBody, out IEnumerable<object> colMessages);
+        void TypifyAndCheckStatement(IStatement stBody, ref IEnumerable<PELTELOR.ElreVia.Core.Messages.IMessage> colMessages);
     }
 }

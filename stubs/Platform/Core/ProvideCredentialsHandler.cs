@@ -1,7 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's callback that provides credentials when a device asks for a login.
+using PELTELOR.ElreVia.Core.Online;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class ProvideCredentialsHandler
-    {
-    }
+    public delegate void ProvideCredentialsHandler(object sender, IOnlineManagerProvideCredentialsArgs args);
 }

@@ -1,8 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's service group of the trace manager.
 namespace PELTELOR.ElreVia.Core
 {
-    public enum ServiceId
+    public enum ServiceId : ushort
     {
-        TraceManagement
+        TraceManagement = 15
     }
 }

@@ -1,8 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's service groups of the runtime protocol that have names.
 namespace PELTELOR.ElreVia.Core
 {
-    public enum Services
+    public enum Services : ushort
     {
-        Application
+        Device = 1,
+        Application = 2
     }
 }

@@ -1,22 +1,22 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's commands of the trace manager service group.
 namespace PELTELOR.ElreVia.Core
 {
-    public enum TraceCommand
+    public enum TraceCommand : ushort
     {
-        createPacket,
-        addVariable,
-        startPacket,
-        stopPacket,
-        completePacket,
-        storePacket,
-        restorePacket,
-        getConfigFromFile,
-        readPacket,
-        readPacketList,
-        cfgOpen,
-        cfgClose,
-        resetTrigger,
-        deletePacket,
-        readPacketConfig
+        createPacket = 1,
+        addVariable = 2,
+        startPacket = 3,
+        stopPacket = 4,
+        completePacket = 5,
+        storePacket = 6,
+        restorePacket = 7,
+        getConfigFromFile = 8,
+        readPacket = 9,
+        readPacketList = 10,
+        cfgOpen = 11,
+        cfgClose = 12,
+        resetTrigger = 13,
+        deletePacket = 14,
+        readPacketConfig = 15
     }
 }

@@ -10,5 +10,7 @@ namespace PELTELOR.ElreVia.Core
         public UnresolvedSystemApplicationsException(string message) : base(message) { }
 
         public UnresolvedSystemApplicationsException(string message, Exception innerException) : base(message, innerException) { }
+        public UnresolvedSystemApplicationsException(string message, string[] unresolvedApplications) : base(message) { UnresolvedApplications = unresolvedApplications; }
+        public string[] UnresolvedApplications { get; private set; }
     }
 }

@@ -44,7 +44,7 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public void Execute(ref Guid guidData, ref Guid guidCode, IDownloadInfo dli, BinaryWriter bw, int nSize)
+        public void Execute(ref Guid guidData, ref Guid guidCode, IDownloadInfo dli, BinaryWriter bw, uint nSize)
         {
             throw new NotImplementedException();
         }

@@ -1,10 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's kind of a monitoring service: read, write or force values.
 namespace PELTELOR.ElreVia.Utilities
 {
     public enum EMonitoringServiceCmd
     {
-        ERead,
-        EWrite,
-        EForce
+        ERead = 0,
+        EWrite = 1,
+        EForce = 2
     }
 }

@@ -1,8 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's tag ids of FlowContextTags (ids of complex tags, which hold subtags, have bit 0x80 set).
 namespace PELTELOR.ElreVia.Utilities
 {
-    public enum FlowContextTags
+    public enum FlowContextTags : ushort
     {
-        BytecodeData
+        BytecodeData = 0x01
     }
 }

@@ -1,8 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's commands of the force service group.
 namespace PELTELOR.ElreVia.Utilities
 {
-    public enum ForceCommands
+    public enum ForceCommands : ushort
     {
-        CyclicForce
+        CyclicForce = 1
     }
 }

@@ -1,8 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's tag ids of the force service group.
 namespace PELTELOR.ElreVia.Utilities
 {
-    public enum ForceTags
+    public enum ForceTags : ushort
     {
-        ForceState
+        ForceState = 1
     }
 }

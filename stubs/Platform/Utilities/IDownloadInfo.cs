@@ -24,6 +24,6 @@ namespace PELTELOR.ElreVia.Utilities
 
         Guid CodeId { get; }
 
-        object[] CodePieces { get; }
+        ICodePiece[] CodePieces { get; }
     }
 }

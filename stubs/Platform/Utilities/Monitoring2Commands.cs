@@ -1,10 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's commands of the monitoring service group.
 namespace PELTELOR.ElreVia.Utilities
 {
-    public enum Monitoring2Commands
+    public enum Monitoring2Commands : ushort
     {
-        Read,
-        Write,
-        Force
+        Read = 1,
+        Write = 2,
+        Force = 3
     }
 }

@@ -1,10 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's constants of the monitoring service: the id of a read expression is
+// 14 bits wide, and the two bits above it code its size (1, 2 or 4 bytes, or 0 for an explicit size).
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class Monitoring2Constants
+    public static class Monitoring2Constants
     {
-        public static ushort MonitoringID_SizeFlagMask { get; set; }
+        public const ushort MonitoringID_SizeFlagMask = 0x3FFF;
 
-        public static ushort MonitoringID_BitflagsOffset { get; set; }
+        public const int MonitoringID_BitflagsOffset = 14;
     }
 }

@@ -1,12 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's tag ids of ReadExpInfoTags (ids of complex tags, which hold subtags, have bit 0x80 set).
 namespace PELTELOR.ElreVia.Utilities
 {
-    public enum ReadExpInfoTags
+    public enum ReadExpInfoTags : ushort
     {
-        ExpId,
-        AddrInfoBytes,
-        ExpValueType,
-        AddrInfoLength,
-        AddrInfoData
+        ExpId = 0x01,
+        AddrInfoBytes = 0x02,
+        ExpValueType = 0x03,
+        AddrInfoLength = 0x04,
+        AddrInfoData = 0x05
     }
 }

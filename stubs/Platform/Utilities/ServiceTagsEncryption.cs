@@ -1,8 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's tag ids of encrypted services: the tag of an encryption error reply.
 namespace PELTELOR.ElreVia.Utilities
 {
-    public enum ServiceTagsEncryption
+    public static class ServiceTagsEncryption
     {
-        ENCRYPTION_ERROR
+        public const ushort ENCRYPTION_ERROR = 65406;
     }
 }

@@ -10,8 +10,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int UpperBorderInt(out bool bValidUpper, IScope scope);
 
-        int LowerBorderInt(out bool bValidLower, IScope scope);
+        int LowerBorderInt(ref bool bValidLower, IScope scope);
 
-        object Range(ref bool bDummy, IScope scope);
+        int Range(ref bool bDummy, IScope scope);
     }
 }

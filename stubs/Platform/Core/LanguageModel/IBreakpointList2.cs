@@ -5,5 +5,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface IBreakpointList2 : IBreakpointList
     {
         IBreakpoint First { get; }
+
+        int Count { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ICaseLabelStatement : IExprement
     {
+        object[] cases { get; }
     }
 }

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ISignature GetSignatureById(int baseSignatureId);
 
-        IBreakpoint GetBreakpointByCodePosition(ushort area, uint uiOffsetBP, out ICompiledPOU compiledPOU);
+        IBreakpoint GetBreakpointByCodePosition(ushort area, uint uiOffsetBP, ref ICompiledPOU compiledPOU);
 
         ICompiledPOU GetCompiledPOUById(object id);
 

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int GetDuration(object interval);
 
-        void GetLiteralValue(string stValue, ref object literalObject, ref TypeClass literalType);
+        void GetLiteralValue(string stValue, out object literalObject, out TypeClass literalType);
 
         bool GetBoolean(string value);
 

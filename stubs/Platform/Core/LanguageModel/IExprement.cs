@@ -14,7 +14,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         void AddError(string stError);
 
         IBreakpoint SetBreakpoint(int nOffset, byte bySize);
-        object[] cases { get; }
 
         ICompiledType Type { get; }
 

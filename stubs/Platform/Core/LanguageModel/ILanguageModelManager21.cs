@@ -74,7 +74,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IVarRef GetVarReference(Guid applicationGuid, string stData);
 
-        void GetDownloadIds(Guid applicationGuid, ref Guid guidIdAfter, ref Guid guidIdBefore);
+        void GetDownloadIds(Guid applicationGuid, out Guid guidIdAfter, out Guid guidIdBefore);
 
         IVarRef GetVarReference(string stRef);
 

@@ -11,6 +11,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public LoadingRawDataException(string message) : base(message) { }
 
         public LoadingRawDataException(string message, Exception innerException) : base(message, innerException) { }
+        public LoadingRawDataException(string message, VarRefState varState) : base(message) { VarState = varState; }
         public VarRefState VarState { get; set; }
     }
 }

@@ -1,9 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's service groups of monitoring.
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public enum MonitoringServiceGroups
+    public enum MonitoringServiceGroups : ushort
     {
-        Monitoring2,
-        MonitoringCmd
+        Monitoring2 = 27,
+        MonitoringCmd = 28
     }
 }

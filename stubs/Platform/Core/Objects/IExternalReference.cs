@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IExternalReference
     {
-        PELTELOR.ElreVia.ProfinetIO.GSDML.IName Name { get; }
+        string Name { get; }
 
         IPointerLocation PointerLocation { get; }
     }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IStringTable2 : IStringTable
     {
-        bool ResolveString(string arg0, string arg1, string empty, out string stValue);
+        bool ResolveString(string arg0, string arg1, string empty, ref string stValue);
     }
 }

@@ -19,9 +19,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void FinishResolveOperation(uint uiRemainingTimeoutMs, PELTELOR.ElreVia.Core.Online.GwClient.AdjustTimeoutUseCase useCase);
 
-        System.IAsyncResult BeginEnumDevicesByName(string stNodeName, PELTELOR.ElreVia.Core.Online.EnumDevicesCallback deviceCallback, System.AsyncCallback asyncCallback, object state);
 
-        void EndEnumDevicesByName(System.IAsyncResult asyncResult);
 
         void AddDeviceToCache(PELTELOR.ElreVia.Core.Online.ITargetDescription device);
 

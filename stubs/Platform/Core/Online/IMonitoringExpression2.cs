@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IMonitoringExpression2 : IMonitoringExpression
     {
+        new bool Reached { get; set; }
     }
 }

@@ -1,19 +1,21 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's online application info: what the device tells about an application
+// that was downloaded to it.
+using System;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplicationInfo
     {
-        object Profile { get; }
+        string ProjectName { get; }
 
-        object ProjectName { get; }
+        string Version { get; }
 
-        object Description { get; }
+        string Author { get; }
 
-        object Version { get; }
+        string Description { get; }
 
-        object Author { get; }
+        string Profile { get; }
 
-        ILastModification LastModification { get; }
+        DateTime LastModification { get; }
     }
 }

@@ -10,6 +10,7 @@ namespace PELTELOR.ElreVia.Core.Online
         public InteractiveLoginFailedException(string message) : base(message) { }
 
         public InteractiveLoginFailedException(string message, Exception innerException) : base(message, innerException) { }
+        public InteractiveLoginFailedException(string message, bool bShouldBeHandledSilently) : base(message) { ShouldBeHandledSilently = bShouldBeHandledSilently; }
         public bool ShouldBeHandledSilently { get; set; }
     }
 }

@@ -1,11 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's monitoring error code: how a device answered one monitored expression.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public enum MonitoringErrorCode
     {
-        OK,
-        Unknown,
-        ConsistencyError,
-        BufferSizeExceeded
+        OK = 0,
+        Unknown = 1,
+        ConsistencyError = 2,
+        BufferSizeExceeded = 3
     }
 }

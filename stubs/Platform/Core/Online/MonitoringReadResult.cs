@@ -1,24 +1,30 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's monitoring read result: the answer of the device for one monitored
+// expression, by its id.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public class MonitoringReadResult
     {
-        public MonitoringReadResult(object unknown)
+        public MonitoringReadResult(MonitoringErrorCode code)
+            : this(code, 0, null)
         {
         }
 
-        public MonitoringReadResult(MonitoringErrorCode unknown, ushort usId)
+        public MonitoringReadResult(MonitoringErrorCode code, ushort usId)
+            : this(code, usId, null)
         {
         }
 
-        public MonitoringReadResult(MonitoringErrorCode unknown, ushort usId, byte[] arrbData)
+        public MonitoringReadResult(MonitoringErrorCode code, ushort usId, byte[] arrbData)
         {
+            Code = code;
+            VarId = usId;
+            Value = arrbData;
         }
-        public byte[] Value { get; set; }
 
-        public int Code { get; set; }
+        public MonitoringErrorCode Code { get; private set; }
 
-        public int VarId { get; set; }
+        public ushort VarId { get; private set; }
+
+        public byte[] Value { get; private set; }
     }
 }

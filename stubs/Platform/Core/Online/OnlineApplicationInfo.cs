@@ -1,25 +1,23 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's online application info as the online manager fills it from the
+// device's reply.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineApplicationInfo
+    public class OnlineApplicationInfo : IOnlineApplicationInfo
     {
-        public OnlineApplicationInfo()
-        {
-        }
-        public object CompilerVersion { get; set; }
+        public string ProjectName { get; set; }
 
-        public object Profile { get; set; }
+        public string Version { get; set; }
 
-        public object Description { get; set; }
+        public string Author { get; set; }
 
-        public object Author { get; set; }
+        public string Description { get; set; }
+
+        public string Profile { get; set; }
+
+        public string CompilerVersion { get; set; }
 
         public DateTime LastModification { get; set; }
-
-        public object Version { get; set; }
-
-        public object ProjectName { get; set; }
     }
 }

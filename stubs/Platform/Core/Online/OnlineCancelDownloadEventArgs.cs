@@ -1,15 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's cancelable online event arguments of a download.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineCancelDownloadEventArgs : EventArgs
+    public class OnlineCancelDownloadEventArgs : OnlineCancelEventArgs
     {
-        public OnlineCancelDownloadEventArgs(Guid applicationGuid, KindOfDownloadCommand arg1)
+        public OnlineCancelDownloadEventArgs(Guid guidObject, KindOfDownloadCommand kindOf)
+            : base(guidObject)
         {
+            KindOf = kindOf;
         }
-        public KindOfDownloadCommand KindOf { get; set; }
 
-        public Exception Exception { get; set; }
+        public KindOfDownloadCommand KindOf { get; private set; }
     }
 }

@@ -1,20 +1,26 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's online event arguments of an action that a handler may cancel by an exception.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineCancelEventArgs : EventArgs
+    public class OnlineCancelEventArgs : OnlineEventArgs
     {
-        public OnlineCancelEventArgs(Guid applicationGuid)
+        public OnlineCancelEventArgs(Guid guidObject)
+            : base(guidObject)
         {
         }
+
+        public Guid ObjectGuid
+        {
+            get { return GuidObject; }
+        }
+
+        /// <summary>The exception that cancels the action, or null.</summary>
         public Exception Exception { get; set; }
 
-        public Guid ObjectGuid { get; set; }
-
-        public void Cancel(object arg0)
+        public void Cancel(Exception ex)
         {
-            throw new NotImplementedException();
+            Exception = ex;
         }
     }
 }

@@ -1,13 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's cancelable online event arguments of writing or forcing variables: the expressions.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineCancelEventArgs2
+    public class OnlineCancelEventArgs2 : OnlineCancelEventArgs
     {
-        public OnlineCancelEventArgs2(Guid onlapplobjectguid, IMonitoringExpression[] arg1)
+        public OnlineCancelEventArgs2(Guid guidObject, IMonitoringExpression[] expressions)
+            : base(guidObject)
         {
+            Expressions = expressions;
         }
-        public object Exception { get; set; }
+
+        public IMonitoringExpression[] Expressions { get; private set; }
     }
 }

@@ -1,8 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's service group of forcing.
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public enum OnlineCommandGroup
+    public enum OnlineCommandGroup : ushort
     {
-        Force
+        Force = 29
     }
 }

@@ -1,13 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's online event arguments of a download.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineDownloadEventArgs : EventArgs
+    public class OnlineDownloadEventArgs : OnlineEventArgs
     {
-        public OnlineDownloadEventArgs(Guid applicationGuid, KindOfDownloadCommand arg1)
+        public OnlineDownloadEventArgs(Guid guidObject, KindOfDownloadCommand kindOf)
+            : base(guidObject)
         {
+            KindOf = kindOf;
         }
-        public KindOfDownloadCommand KindOf { get; set; }
+
+        public KindOfDownloadCommand KindOf { get; private set; }
     }
 }

@@ -1,13 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's online event arguments of a finished download and its failure.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineDownloadEventArgs2 : OnlineEventArgs
+    public class OnlineDownloadEventArgs2 : OnlineDownloadEventArgs
     {
-        public OnlineDownloadEventArgs2(Guid applicationGuid, KindOfDownloadCommand arg1, Exception ex)
+        public OnlineDownloadEventArgs2(Guid guidObject, KindOfDownloadCommand kindOf, Exception ex)
+            : base(guidObject, kindOf)
         {
+            DownloadException = ex;
         }
-        public object DownloadException { get; set; }
+
+        public Exception DownloadException { get; private set; }
     }
 }

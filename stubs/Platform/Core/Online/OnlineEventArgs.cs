@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's event arguments of the online events: the object (device or application) the event is about.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Online
@@ -9,9 +9,9 @@ namespace PELTELOR.ElreVia.Core.Online
         {
         }
 
-        public OnlineEventArgs(Guid applicationGuid)
+        public OnlineEventArgs(Guid guidObject)
         {
-            GuidObject = applicationGuid;
+            GuidObject = guidObject;
         }
 
         public Guid GuidObject { get; set; }

@@ -1,9 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's commands of the application service group for forces and flow control.
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public enum OnlinePlcService
+    public enum OnlinePlcService : ushort
     {
-        FlowControlEx,
-        ListForcedVariables
+        ListForcedVariables = 50,
+        FlowControlEx = 52
     }
 }

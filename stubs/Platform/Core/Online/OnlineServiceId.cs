@@ -1,8 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's online service ids: the service group of the PLC services of an
+// application (forces, flow control).
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineServiceId
+    public static class OnlineServiceId
     {
-        public static long Plc { get; set; }
+        public const long Plc = 2;
     }
 }

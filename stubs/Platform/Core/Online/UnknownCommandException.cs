@@ -10,5 +10,7 @@ namespace PELTELOR.ElreVia.Core.Online
         public UnknownCommandException(string message) : base(message) { }
 
         public UnknownCommandException(string message, Exception innerException) : base(message, innerException) { }
+        public UnknownCommandException(string message, bool bUnknownCommandGroup) : base(message) { UnknownCommandGroup = bUnknownCommandGroup; }
+        public bool UnknownCommandGroup { get; private set; }
     }
 }

@@ -1,8 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's state of a monitored variable reference; Ok, OK and Valid are other
+// names of the good state.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public enum VarRefState
     {
+        Good = 0,
         AreaOverflow,
         Uninitialized,
         Evaluated,
@@ -10,7 +12,6 @@ namespace PELTELOR.ElreVia.Core.Online
         Bad,
         Void,
         NotLoggedIn,
-        Good,
         MonitoringSuspended,
         NoBP,
         InvalidPointer,
@@ -36,10 +37,7 @@ namespace PELTELOR.ElreVia.Core.Online
         UnknownInstance,
         Suspended,
         Blocked,
-        OK,
         Unreachable,
-        Valid,
-        Ok,
         Error,
         VARREFSTATE_UNHANDLED_ERROR,
         NotDefinedInCode,
@@ -50,6 +48,9 @@ namespace PELTELOR.ElreVia.Core.Online
         Unknown,
         Queued,
         Error_DeviceNotConnected,
-        ValueInvalid
+        ValueInvalid,
+        Ok = Good,
+        OK = Good,
+        Valid = Good
     }
 }

@@ -5,8 +5,8 @@ using PELTELOR.ElreVia.Core.Online;
 namespace PELTELOR.ElreVia.OnlineManager
 {
 	/// <summary>
-	/// A variable reference to the implicit retain copy of a variable: its name and the address
-	/// of the copy, without an expression of its own.
+	/// A variable reference that is only a name and an address, without an expression of its
+	/// own: the implicit retain copy of a variable, or a memory range read as raw data.
 	/// </summary>
 	internal class ImplicitVarRef : IVarRef
 	{

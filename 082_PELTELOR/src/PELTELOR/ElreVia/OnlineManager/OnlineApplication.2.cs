@@ -582,7 +582,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 		{
 			try
 			{
-				string sPrefixedApplicationName = this.GetDevicePrefixedApplicationName(this.ApplicationGuid);
+				string sPrefixedApplicationName = GetDevicePrefixedApplicationName(this.ApplicationGuid);
 				ImplicitMonitoringExpression exprImplicit = null;
 				PELTELOR.ElreVia.Core.LanguageModel.IVariable retainVariable = null;
 				PELTELOR.ElreVia.Core.LanguageModel.ICompoAccessExpression accessExpr = null;

@@ -11,8 +11,6 @@ using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Object;
-using PELTELOR.ElreVia.Core.Project;
-using PELTELOR.ElreVia.Core.Debug;
 using PELTELOR.ElreVia.Breakpoints;
 using PELTELOR.ElreVia.UserManagement;
 using PELTELOR.ElreVia.Logging;
@@ -43,7 +41,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 			// Only the "before" download id goes into the header; the device uses it to match the
 			// request against the loaded code.
 			Guid guidIdAfter = Guid.Empty, guidIdBefore = Guid.Empty;
-			((ILanguageModelManager21)(APEnvironment.LanguageModelMgr)).GetDownloadIds(ApplicationGuid, ref guidIdAfter, ref guidIdBefore);
+			((ILanguageModelManager21)(APEnvironment.LanguageModelMgr)).GetDownloadIds(ApplicationGuid, out guidIdAfter, out guidIdBefore);
 
 			IMonitoringServiceWriter monServiceWriter = MonH.CreateMonitoringServiceWriter(this.OnlineDevice);
 			monServiceWriter.CreateService(EMonitoringServiceCmd.EWrite);
@@ -188,7 +186,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 			if (!IsLoggedIn) throw new ApplicationNotLoggedInException(Strings.ApplicationNotLoggedIn);
 					
 			Guid guidIdAfter = Guid.Empty, guidIdBefore = Guid.Empty;
-			((ILanguageModelManager21)(APEnvironment.LanguageModelMgr)).GetDownloadIds(ApplicationGuid, ref guidIdAfter, ref guidIdBefore);
+			((ILanguageModelManager21)(APEnvironment.LanguageModelMgr)).GetDownloadIds(ApplicationGuid, out guidIdAfter, out guidIdBefore);
 		
 			IMonitoringServiceWriter monServiceWriter = MonH.CreateMonitoringServiceWriter(this.OnlineDevice);
 			monServiceWriter.CreateService(EMonitoringServiceCmd.EForce);
@@ -281,7 +279,7 @@ namespace PELTELOR.ElreVia.OnlineManager
                 throw new ApplicationNotLoggedInException(Strings.ApplicationNotLoggedIn);
 
             PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter tsw0 = _device.CreateService(
-				(ulong) Services.Application, (ushort) ApplicationServices.Start);
+				(long) Services.Application, (ushort) ApplicationServices.Start);
 
 			PELTELOR.ElreVia.Core.Online.IComplexNodeWriter node0 = tsw0.AddComplexTag(
 				(uint) TagsApplication.Selector);
@@ -370,7 +368,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 					ushort iSize = (ushort)ai.Size;
 			
 					// create service request
-					PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter tsw0 = _device.CreateService((ulong)Services.Application, (ushort)BreakpointServices.BPRemove);
+					PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter tsw0 = _device.CreateService((long)Services.Application, (ushort)BreakpointServices.BPRemove);
 					PELTELOR.ElreVia.Core.Online.IComplexNodeWriter node0 = tsw0.AddComplexTag((uint)TagsBreakpoint.Selector);
 					node0.AddDataTag((uint)TagsBreakpoint.SessionID, ContentAlignment.Align40).Write(_dwSessionId);
 					// The order area, size, offset is the layout of the data address tag and must
@@ -399,7 +397,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 			ushort iAreaStart = dl.Area;            
 			
 			PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter tsw0 = _device.CreateService(
-				(ulong) Services.Application, (ushort) BreakpointServices.BPRemove);
+				(long) Services.Application, (ushort) BreakpointServices.BPRemove);
 
 			PELTELOR.ElreVia.Core.Online.IComplexNodeWriter node0 = tsw0.AddComplexTag(
 				(uint) TagsBreakpoint.Selector);
@@ -444,7 +442,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 			ushort iAreaStart = cpou.CompiledCode.Location.Area;
 
 			// create service request
-			PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter tsw0 = _device.CreateService((ulong)Services.Application, (ushort)BreakpointServices.BPRemove);
+			PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter tsw0 = _device.CreateService((long)Services.Application, (ushort)BreakpointServices.BPRemove);
 			PELTELOR.ElreVia.Core.Online.IComplexNodeWriter node0 = tsw0.AddComplexTag((uint)TagsBreakpoint.Selector);
 			node0.AddDataTag((uint)TagsBreakpoint.SessionID, ContentAlignment.Align40).Write(_dwSessionId);
 			PELTELOR.ElreVia.Core.Online.IDataNodeWriter node1 = node0.AddDataTag((uint)TagsBreakpoint.BPAddress, ContentAlignment.Align42);
@@ -472,7 +470,7 @@ namespace PELTELOR.ElreVia.OnlineManager
             if (!IsLoggedIn)
                 throw new ApplicationNotLoggedInException(Strings.ApplicationNotLoggedIn);
 
-			PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter tsw0 = _device.CreateService((ulong)Services.Application, (ushort)BreakpointServices.BPNextStep);
+			PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter tsw0 = _device.CreateService((long)Services.Application, (ushort)BreakpointServices.BPNextStep);
 			PELTELOR.ElreVia.Core.Online.IComplexNodeWriter node0 = tsw0.AddComplexTag((uint)TagsBreakpoint.Selector);
 			node0.AddDataTag((uint)TagsBreakpoint.SessionID, ContentAlignment.Align40).Write(_dwSessionId); 
 			PELTELOR.ElreVia.Core.Online.IDataNodeWriter node1 = node0.AddDataTag((uint)TagsBreakpoint.BPAddress, ContentAlignment.Align42);

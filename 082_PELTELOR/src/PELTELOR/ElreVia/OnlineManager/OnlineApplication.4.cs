@@ -807,6 +807,46 @@ namespace PELTELOR.ElreVia.OnlineManager
 		}
 
 		/// <summary>
+		/// Create a list of breakpoints and according flows, and find the entry of the breakpoint
+		/// the application halts on.
+		/// </summary>
+		/// <param name="watchlist">The WatchList to analyze.</param>
+		/// <param name="context">The compile context to look the POUs up in; the reference context when null.</param>
+		/// <param name="nBreakpointPouIndex">The index of the entry of the current breakpoint, or -1.</param>
+		/// <returns>List of BreakpointFlows containing the breakpoints and flows.</returns>
+		private LList<BreakpointFlows> SortByBreakpoints(WatchList watchlist, ICompileContext context, out int nBreakpointPouIndex)
+		{
+			nBreakpointPouIndex = -1;
+			LList<BreakpointFlows> lbps = new LList<BreakpointFlows>();
+			if (context == null)
+				context = ((ILanguageModelManager21)APEnvironment.LanguageModelMgr).GetReferenceContextIfAvailable(ApplicationGuid);
+			if (context == null)
+				return lbps;
+			foreach (IMonitoringExpression exp in watchlist.GetExpressions())
+			{
+				IFlowVarRef fvr = exp.VarRef as IFlowVarRef;
+				IVarRef2 vr2 = exp.VarRef as IVarRef2;
+				if (fvr == null || vr2 == null || fvr.Breakpoint == null)
+					continue;
+				ICompiledPOU cpou = context.GetCompiledPOUById(vr2.SignatureId);
+				if (cpou == null)
+					continue;
+				IVarRef3 vr3 = exp.VarRef as IVarRef3;
+				string stInstancePath = vr3 != null && vr3.InstancePathExpression != null ? vr3.InstancePathExpression.ToString() : null;
+				InsertBreakpointInfo(fvr.Breakpoint, lbps, cpou, stInstancePath, exp, fvr);
+			}
+			for (int i = 0; i < lbps.Count && _bpCurrent != null && _cpouCurrent != null; i++)
+			{
+				if (lbps[i]._bp.Offset == _bpCurrent.Offset && lbps[i]._cpou.SignatureId == _cpouCurrent.SignatureId)
+				{
+					nBreakpointPouIndex = i;
+					break;
+				}
+			}
+			return lbps;
+		}
+
+		/// <summary>
 		/// This splits a path of the form "device.application.access" at its first two dots. With
 		/// one dot, the whole input stays in stAccess and only stDevice is set. A leading dot
 		/// (position 0) is not treated as a separator.

@@ -4,6 +4,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.OnlineManager
 {

@@ -251,7 +251,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 					drpr.AddDataTag(9, ContentAlignment.Align40).Write((uint)denied);
 				}
 			}
-			IServiceTagReader[] replies = this._onlineDevice.ExecuteService(serviceCreateUserMgmt);
+			IServiceReader replies = this._onlineDevice.ExecuteService(serviceCreateUserMgmt);
 			foreach (IServiceTagReader serTag in replies)
 			{
 				if (serTag.TagId == (ushort)ServiceTags.ERROR)		//Fehler vom Gateway

@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.OnlineManager;
 

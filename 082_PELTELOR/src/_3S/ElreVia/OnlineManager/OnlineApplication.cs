@@ -634,7 +634,7 @@ namespace PELTELOR.ElreVia.OnlineManager
                     if ((arrayIndex >= 0) && (arrayIndex < monExpList.Count))
                     {
                         IMonitoringExpression expr = monExpList[arrayIndex];
-                        if (rr.Code != MonitoringResultCodes.Ok)
+                        if (rr.Code != MonitoringErrorCode.OK)
                         {
                             // An error code still counts as a present answer, so the expression is
                             // not treated as missing below.

@@ -174,7 +174,7 @@ namespace PELTELOR.ElreVia.OnlineManager.ApplicationDataLoader
 				tlw.AddDataTag(17, ContentAlignment.Align40).Write(_onlApp.ApplicationSessionId);		// AppSessionID
 				tlw.AddDataTag(19, ContentAlignment.Align40).Write(area);		// area
 
-				IServiceTagReader[] replies = device.ExecuteService(tlw);
+				IServiceReader replies = device.ExecuteService(tlw);
 				foreach (IServiceTagReader reply in replies)
 				{
 					if (reply.TagId == 20)		// Base address

@@ -1,5 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.TargetSettings
+namespace PELTELOR.ElreVia.Core.TargetSettings
 {
     public interface ITargetSetting
     {

@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 using PELTELOR.ElreVia.Core;
 
-namespace PELTELOR.ElreVia.Utilities
+namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IAddressInfo4 : IAddressInfo3
     {

@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 using System.Collections.Generic;
 
-namespace PELTELOR.ElreVia.TargetSettings
+namespace PELTELOR.ElreVia.Core.TargetSettings
 {
     public interface ITargetSection
     {

@@ -1,5 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public enum CodegeneratorProperties
     {
@@ -9,6 +9,7 @@ namespace PELTELOR.ElreVia.Core
         DirectCallBackend,
         InstancePointerReused,
         DestIsSecondOperand,
-        cgNeedsTimer
+        cgNeedsTimer,
+        CgpIsStackDisplacementReverse
     }
 }
