@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ITargetSectionList
     {
-        object this[string arg0] { get; }
+        PELTELOR.ElreVia.Core.TargetSettings.ITargetSection this[string stName] { get; }
     }
 }

@@ -2,12 +2,11 @@
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IBitAddressInfo
+    public interface IBitAddressInfo : IAddressInfo
     {
         IAddressInfo Base { get; }
 
         int BitOffset { get; }
 
-        int Size { get; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
+using PELTELOR.ElreVia.Logging;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
@@ -21,6 +22,6 @@ namespace PELTELOR.ElreVia.Core.Online
 
         uint EntryHandle { get; }
 
-        object GetSeverity();
+        LogSeverity GetSeverity();
     }
 }

@@ -1,21 +1,23 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's logger service handler: reads the loggers of a device, their entries
+// and the names of the components that wrote them.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ILoggerServiceHandler
     {
-        string[] EndGetLoggerNames(IAsyncResult asRes);
+        IAsyncResult BeginGetLoggerNames(AsyncCallback callback, object state);
 
-        IAsyncResult BeginGetLoggerNames(AsyncCallback arg0, ILoggerServiceHandler handler);
+        string[] EndGetLoggerNames(IAsyncResult asyncResult);
 
-        Hashtable EndGetComponentName(IAsyncResult ar);
+        IAsyncResult BeginGetComponentName(AsyncCallback callback, object state, uint[] arCompIDs);
 
-        IAsyncResult BeginGetComponentName(AsyncCallback arg0, ILoggerServiceHandler loggerServiceHandler, uint[] arCompIDs);
+        Hashtable EndGetComponentName(IAsyncResult asyncResult);
 
-        System.Collections.Generic.IEnumerable<ILoggerEntries> EndGetLoggerEntries(IAsyncResult asyncResult);
+        IAsyncResult BeginGetLoggerEntries(AsyncCallback callback, object state, uint uiHandle, DateTime oldTimeStamp, string stLogger);
 
-        IAsyncResult BeginGetLoggerEntries(AsyncCallback arg0, ILoggerServiceHandler handler, uint handle, DateTime oldTimeStamp, string identifier);
+        IEnumerable<ILoggerEntries> EndGetLoggerEntries(IAsyncResult asyncResult);
     }
 }

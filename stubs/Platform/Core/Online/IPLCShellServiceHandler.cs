@@ -1,14 +1,15 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's PLC shell service handler: executes a command of the device's shell and
+// returns its answer.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IPLCShellServiceHandler
     {
+        IAsyncResult BeginExecuteShellCommand(AsyncCallback callback, object state, string stCommand);
+
         string EndExecuteShellCommand(IAsyncResult asyncResult);
 
         void CancelCommand(IAsyncResult asyncResult);
-
-        IAsyncResult BeginExecuteShellCommand(AsyncCallback arg0, IPLCShellServiceHandler plcShellServiceHandler, string arg2);
     }
 }

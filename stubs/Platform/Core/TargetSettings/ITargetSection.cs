@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 {
     public interface ITargetSection
     {
-        IEnumerable<ITargetSetting> Settings { get; }
+        ITargetSettingList Settings { get; }
 
         string Name { get; }
 

@@ -4,5 +4,9 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
     public interface ITargetSetting
     {
         object DefaultValue { get; }
+
+        SettingType Type { get; }
+
+        string TypeName { get; }
     }
 }

@@ -3,7 +3,7 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 {
     public interface ITargetSettingsManager
     {
-        PELTELOR.ElreVia.Core.TargetSettings.ISettings Settings { get; }
+        ITargetSettingsList Settings { get; }
 
         void Reload();
     }
