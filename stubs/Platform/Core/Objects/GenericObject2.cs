@@ -1,10 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's serializable base of the object kinds: GenericObject with the
+// version-aware archive calls; a null version info means the current version.
 using System;
-using System.Collections;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class GenericObject2
+    [Serializable]
+    public class GenericObject2 : GenericObject, IArchivable2
     {
         public virtual void AfterDeserialize() { }
 
@@ -70,30 +71,24 @@ namespace PELTELOR.ElreVia.Core.Objects
         public IEventTag EventTag { get; set; }
 
         public void ExecuteOnlineRecipeCommand(string command, string recipe, string param)
+        public virtual void BeforeSerialize(IArchiveVersionInfo info)
         {
-            throw new NotImplementedException();
+            BeforeSerialize();
         }
 
-        public object GetSerializableValue(string arg0)
+        public virtual void SetSerializableValue(string stValueName, object value, IArchiveReporter reporter)
         {
-            throw new NotImplementedException();
+            SetSerializableValue(stValueName, value);
         }
-        public int Tag { get; set; }
-        public ArrayList _ChildOrder { get; set; }
 
-        public static IMessageType MessageType { get; set; }
-
-        public static object SoftParameterEnumDelimiter { get; set; }
-
-        public static IStrings Strings { get; set; }
-
-        public static IModels Models { get; set; }
-
-        public static ICommon Common { get; set; }
-
-        public static object GetGeneratorData(int handle)
+        public virtual string[] GetSerializableValueNames(IArchiveVersionInfo info, IArchiveReporter reporter)
         {
-            throw new NotImplementedException();
+            return SerializableValueNames;
+        }
+
+        public virtual object GetSerializableValue(string stValueName, IArchiveVersionInfo info, IArchiveReporter reporter)
+        {
+            return GetSerializableValue(stValueName);
         }
     }
 }

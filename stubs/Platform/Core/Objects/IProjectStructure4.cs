@@ -6,5 +6,6 @@ namespace PELTELOR.ElreVia.Core.Objects
     public interface IProjectStructure4 : IProjectStructure3
     {
         event EventHandler<PSAbortEventArgs> TransactionAborted;
+
     }
 }
