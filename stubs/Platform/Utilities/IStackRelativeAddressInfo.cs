@@ -1,16 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's stack relative address info: an address relative to the stack frame,
+// given by area code, offset and size codes.
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IStackRelativeAddressInfo
     {
         int Offset { get; }
 
-        object SizeCode { get; }
+        byte SizeCode { get; }
 
-        object OffsetCode { get; }
+        byte OffsetCode { get; }
 
-        object Size { get; }
+        int Size { get; }
 
-        object AreaCode { get; }
+        int AreaCode { get; }
     }
 }

@@ -1,11 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
-using System.Collections.Generic;
-
+// Stand-in for the platform's array access address info: an element of an array, by the base and the
+// index expressions.
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IArrayAccessAddressInfo
+    public interface IArrayAccessAddressInfo : IAddressInfo
     {
-        IEnumerable<IAddressInfo> Indexes { get; }
+        IAddressInfo[] Indexes { get; }
 
         IAddressInfo Base { get; }
     }

@@ -1,11 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's array access address info, second version: the bounds of the
+// dimensions and the size of an element.
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IArrayAccessAddressInfo2 : IArrayAccessAddressInfo
     {
         int BaseSize { get; }
 
-        object[] Bounds { get; }
+        PELTELOR.ElreVia.Core.IArrayBounds[] Bounds { get; }
     }
 }

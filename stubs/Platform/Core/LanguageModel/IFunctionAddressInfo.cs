@@ -1,26 +1,27 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's function address info: a function call monitored as an expression, with
+// the addresses of its input parameters and the layout of its frame.
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IFunctionAddressInfo
+    public interface IFunctionAddressInfo : IAddressInfo
     {
         int SignatureSize { get; }
 
-        object InputParameterAddressInfos { get; }
+        IAddressInfo[] InputParameterAddressInfos { get; }
 
-        object InputParameterOffsets { get; }
+        int[] InputParameterOffsets { get; }
 
         int ResultOffset { get; }
 
         int InputParameterCount { get; }
 
-        object ResultSize { get; }
+        int ResultSize { get; }
 
-        object ImplementationStyle { get; }
+        ushort ImplementationStyle { get; }
 
-        object FunctionPointerOffset { get; }
+        int FunctionPointerOffset { get; }
 
-        object FunctionPointerArea { get; }
+        ushort FunctionPointerArea { get; }
+
         IType ResultCompiledType { get; }
     }
 }

@@ -3,27 +3,27 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IDeviceTraceManager
     {
-        void AddTrigger(PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter sw, ITraceMgrPacket tracePacket);
+        void AddTrigger(PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter sw, PELTELOR.ElreVia.Core.Online.ITraceMgrPacket tracePacket);
 
-        void CreatePacket(ITraceMgrPacket tracePacket);
+        void CreatePacket(PELTELOR.ElreVia.Core.Online.ITraceMgrPacket tracePacket);
 
         void StartPacket(int nPacketHandle);
 
         void StopPacket(int nPacketHandle);
 
-        void ReadPacket(ITraceMgrPacket tmp);
+        void ReadPacket(PELTELOR.ElreVia.Core.Online.ITraceMgrPacket tmp);
 
-        bool ReadPacket2(ITraceMgrPacket tmp);
+        bool ReadPacket2(PELTELOR.ElreVia.Core.Online.ITraceMgrPacket tmp);
 
-        bool ReadPacket3(ITraceMgrPacket tmp, ulong ulPacketTimeStamp);
+        bool ReadPacket3(PELTELOR.ElreVia.Core.Online.ITraceMgrPacket tmp, ulong ulPacketTimeStamp);
 
         void StorePacket(int nPacketHandle, string stFilename);
 
         int RestorePacket(string stFilename);
 
-        ITraceMgrPacket GetConfigFromFile(string stFilename);
+        PELTELOR.ElreVia.Core.Online.ITraceMgrPacket GetConfigFromFile(string stFilename);
 
-        System.IAsyncResult BeginReadPacket(ITraceMgrPacket tmp, ulong ulPacketTimeStamp, System.AsyncCallback callback, object state);
+        System.IAsyncResult BeginReadPacket(PELTELOR.ElreVia.Core.Online.ITraceMgrPacket tmp, ulong ulPacketTimeStamp, System.AsyncCallback callback, object state);
 
         bool EndReadPacket(System.IAsyncResult asyncResult);
 
@@ -33,9 +33,9 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void DeletePacket(string stPacketName);
 
-        ITraceMgrPacket ReadPacketConfig(string stPacketName);
+        PELTELOR.ElreVia.Core.Online.ITraceMgrPacket ReadPacketConfig(string stPacketName);
 
-        ITraceMgrPacket ReadPacketConfig(int nPacketHandle);
+        PELTELOR.ElreVia.Core.Online.ITraceMgrPacket ReadPacketConfig(int nPacketHandle);
 
         bool IsTriggerLevelValid(string stTriggerLevel, PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcTrigger, System.Guid gdApp);
 

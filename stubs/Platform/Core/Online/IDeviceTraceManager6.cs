@@ -1,9 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's IDeviceTraceManager interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IDeviceTraceManager6 : IDeviceTraceManager5
     {
-        object ReadTrVariableByTimestamp(object variable, ulong ulPacketTimeStamp, out uint dwOffsetTime, out byte[] bufData);
     }
 }

@@ -7,11 +7,11 @@ namespace PELTELOR.ElreVia.Core.Online
 
         PELTELOR.ElreVia.Core.Online.ITraceMgrInfo tmiTrigger { get; }
 
-        object tfTriggerFlags { get; set; }
+        TriggerFlags tfTriggerFlags { get; set; }
 
         byte byTriggerPosition { get; set; }
 
-        object teTriggerEdge { get; set; }
+        TriggerEdge teTriggerEdge { get; set; }
 
         PELTELOR.ElreVia.Core.Online.ITraceMgrVariable[] Variables { get; set; }
 

@@ -1,23 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's trace packet configuration, third version: the samples taken after the
+// trigger.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ITraceMgrPacket3 : ITraceMgrPacket2
     {
-        uint uiBufferEntries { get; }
-
-        uint uiEveryNCycles { get; }
-
-        object stComment { get; }
-
         uint uiPostTriggerSamples { get; set; }
-
-        ITraceMgrInfo tmiTrigger { get; }
-
-        string stApplicationName { get; }
-
-        string stTriggerVariable { get; }
-
-        object tfTriggerFlags { get; set; }
     }
 }
