@@ -4,7 +4,9 @@
 // variable: queries answer null or empty, and the language models handed in are not built.
 using System;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.LanguageModelManager
 {
@@ -117,6 +119,76 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         public byte[] ConvertToRaw(object value, IType type, Guid applicationGuid, ByteOrder bo)
         {
             return null;
+        }
+
+        public ICompileContext GetReferenceContextIfAvailable(Guid applicationGuid)
+        {
+            return null;
+        }
+
+        public IDownloadInfo GetDownloadInfo(Guid applicationGuid, bool bOnlineChange, bool bForBootProject)
+        {
+            return null;
+        }
+
+        public IDownloadInfo GetOnlineBootProjectInfo(Guid applicationGuid)
+        {
+            return null;
+        }
+
+        public IDownloadInfo GetOfflineBootProjectInfo(Guid applicationGuid)
+        {
+            return null;
+        }
+
+        public bool GenerateCode(Guid applicationGuid, bool bOnlineChange, bool bForBootProject)
+        {
+            return false;
+        }
+
+        public bool GenerateCodeForSystemApp(Guid applicationGuid, string stLibraryId)
+        {
+            return false;
+        }
+
+        public bool IsUpToDate(Guid applicationGuid, out bool bUnknownVariables)
+        {
+            bUnknownVariables = false;
+            return false;
+        }
+
+        public void CreateBootDuplicate(Guid applicationGuid)
+        {
+        }
+
+        public IApplicationContent BuildApplicationContentFromUpload(byte[] arrbytDevContent, bool bMotorola, bool bByteSupport)
+        {
+            return null;
+        }
+
+        public object CreateLanguageModelBuilder()
+        {
+            return null;
+        }
+
+        public object CreateTypifier(Guid applicationGuid, object scope, bool arg2, bool arg3)
+        {
+            return null;
+        }
+
+        public IVarRef GetVarReference(string stExpression)
+        {
+            return null;
+        }
+
+        public IVariable GetVariable(string stName, bool arg1)
+        {
+            return null;
+        }
+
+        public bool CanConvertRaw(byte[] raw, IType type, Guid applicationGuid, ByteOrder bo)
+        {
+            return false;
         }
 
         public object FindExpressionAtSourcePosition(object position, object expression, ref IPreCompileContext context)
