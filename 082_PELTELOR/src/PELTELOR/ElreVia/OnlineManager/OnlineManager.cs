@@ -253,7 +253,7 @@ namespace PELTELOR.ElreVia.OnlineManager
             {
                 return;
             }
-            IOptionKey iKey = APEnvironment.OptionStorage.GetRootKey(OptionRoot.Folder).CreateSubKey(GATEWAYS_OPTION_KEY);
+            IOptionKey iKey = APEnvironment.OptionStorage.GetRootKey(OptionRoot.User).CreateSubKey(GATEWAYS_OPTION_KEY);
             ChunkedMemoryStream memory = new ChunkedMemoryStream();
             IArchiveWriter archWriter = APEnvironment.CreateXmlArchiveWriter();
             if (archWriter is IArchiveWriter4)
@@ -279,7 +279,7 @@ namespace PELTELOR.ElreVia.OnlineManager
         /// </summary>
         private void LoadGateways()
         {
-            IOptionKey iKey = APEnvironment.OptionStorage.GetRootKey(OptionRoot.Folder).CreateSubKey(GATEWAYS_OPTION_KEY);
+            IOptionKey iKey = APEnvironment.OptionStorage.GetRootKey(OptionRoot.User).CreateSubKey(GATEWAYS_OPTION_KEY);
 
             _gatewayInstanceList = new GatewayInstanceList();
 

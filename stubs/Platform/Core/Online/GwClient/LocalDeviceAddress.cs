@@ -1,0 +1,52 @@
+// Stand-in for the address of a device behind the local gateway: its node address, components
+// separated by dots (for example "0000.0001").
+using System;
+
+namespace PELTELOR.ElreVia.Core.Online.GwClient
+{
+    public class LocalDeviceAddress : IDeviceAddress2
+    {
+        private string _stAddress;
+
+        public LocalDeviceAddress(string stAddress)
+        {
+            _stAddress = stAddress ?? string.Empty;
+        }
+
+        /// <summary>The number of address components.</summary>
+        public int Length
+        {
+            get { return _stAddress.Length == 0 ? 0 : _stAddress.Split('.').Length; }
+        }
+
+        public string VolatileNodeName { get; set; }
+
+        public void SetAddress(string stAddress)
+        {
+            _stAddress = stAddress ?? string.Empty;
+        }
+
+        /// <summary>An address is the ancestor of the addresses that start with its components.</summary>
+        public bool IsAncestorOf(IDeviceAddress deviceAddress)
+        {
+            string stOther = deviceAddress == null ? string.Empty : deviceAddress.ToString();
+            return _stAddress.Length > 0 && stOther.StartsWith(_stAddress + ".", StringComparison.OrdinalIgnoreCase);
+        }
+
+        public override bool Equals(object obj)
+        {
+            LocalDeviceAddress other = obj as LocalDeviceAddress;
+            return other != null && string.Equals(other._stAddress, _stAddress, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public override int GetHashCode()
+        {
+            return _stAddress.ToUpperInvariant().GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return _stAddress;
+        }
+    }
+}

@@ -1,0 +1,428 @@
+// Stand-in for a controller (the device that runs the applications), reached through the local
+// gateway: it answers the services of the online manager from memory. It knows its identity, logs
+// clients in and out, lists its applications and their states, reads, writes and forces the memory
+// that the monitoring byte code addresses, runs a few PLC shell commands, and keeps a logger of what
+// happened. A service it does not know is answered as unsupported.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Logging;
+using PELTELOR.ElreVia.Utilities;
+
+namespace PELTELOR.ElreVia.Core.Online.GwClient
+{
+    public class SimulatedDevice
+    {
+        public const string DEFAULT_ADDRESS = "0000.0001";
+
+        private const int HEADER_SIZE = 16;
+        private const uint TAG_UNSUPPORTED = 65407;
+        private const uint FIRST_SESSION_ID = 0x1000;
+        private const int AREA_SIZE = 0x10000;
+
+        private const byte OP_READ = 0x01;
+        private const byte OP_READ_BIT = 0x02;
+        private const byte OP_WRITE = 0x11;
+        private const byte OP_WRITE_BIT = 0x12;
+        private const byte OP_FORCE = 0x21;
+        private const byte OP_FORCE_BIT = 0x22;
+
+        private static readonly object s_lock = new object();
+        private static readonly List<SimulatedDevice> s_devices = new List<SimulatedDevice>();
+
+        private readonly object _lock = new object();
+        private readonly HashSet<uint> _sessions = new HashSet<uint>();
+        private readonly Dictionary<ushort, byte[]> _areas = new Dictionary<ushort, byte[]>();
+        private readonly Dictionary<string, byte[]> _forces = new Dictionary<string, byte[]>();
+        private readonly List<SimulatedLogEntry> _log = new List<SimulatedLogEntry>();
+        private uint _uiNextSession = FIRST_SESSION_ID;
+
+        static SimulatedDevice()
+        {
+            Add(DEFAULT_ADDRESS, "localdevice");
+        }
+
+        private SimulatedDevice(string stAddress, string stNodeName)
+        {
+            Address = stAddress;
+            NodeName = stNodeName;
+            DeviceName = "Simulated controller";
+            VendorName = "ElreVia";
+            TargetType = 0x1006;
+            TargetId = 0x00001234;
+            TargetVersion = 0x03050F00;
+            Properties = TargetProperties.SUPPORTED_MONITORING_V2;
+            Applications = new List<SimulatedApplication>();
+        }
+
+        public static IList<SimulatedDevice> All
+        {
+            get
+            {
+                lock (s_lock)
+                    return s_devices.ToList();
+            }
+        }
+
+        /// <summary>A device at the address; one that is there already is replaced.</summary>
+        public static SimulatedDevice Add(string stAddress, string stNodeName)
+        {
+            SimulatedDevice device = new SimulatedDevice(stAddress, stNodeName);
+            lock (s_lock)
+            {
+                s_devices.RemoveAll(d => string.Equals(d.Address, stAddress, StringComparison.OrdinalIgnoreCase));
+                s_devices.Add(device);
+            }
+            return device;
+        }
+
+        public static void Remove(SimulatedDevice device)
+        {
+            lock (s_lock)
+                s_devices.Remove(device);
+        }
+
+        public static SimulatedDevice Find(string stAddress)
+        {
+            lock (s_lock)
+                return s_devices.FirstOrDefault(d => string.Equals(d.Address, stAddress, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>The address components as bytes, two a component, read back as "hhhh.hhhh".</summary>
+        public static string AddressFromBytes(byte[] byAddress)
+        {
+            List<string> parts = new List<string>();
+            for (int i = 0; i + 1 < (byAddress == null ? 0 : byAddress.Length); i += 2)
+                parts.Add(((byAddress[i] << 8) | byAddress[i + 1]).ToString("X4"));
+            return string.Join(".", parts);
+        }
+
+        public string Address { get; private set; }
+
+        public string NodeName { get; private set; }
+
+        public string DeviceName { get; set; }
+
+        public string VendorName { get; set; }
+
+        public uint TargetType { get; set; }
+
+        public uint TargetId { get; set; }
+
+        public uint TargetVersion { get; set; }
+
+        public TargetProperties Properties { get; set; }
+
+        public IList<SimulatedApplication> Applications { get; private set; }
+
+        /// <summary>The sessions of the clients logged in.</summary>
+        public int SessionCount
+        {
+            get
+            {
+                lock (_lock)
+                    return _sessions.Count;
+            }
+        }
+
+        public IList<SimulatedLogEntry> Log
+        {
+            get
+            {
+                lock (_lock)
+                    return _log.ToList();
+            }
+        }
+
+        /// <summary>The memory of an area: 64 KiB, zero until written.</summary>
+        public byte[] Area(ushort usArea)
+        {
+            lock (_lock)
+            {
+                byte[] memory;
+                if (!_areas.TryGetValue(usArea, out memory))
+                    _areas[usArea] = memory = new byte[AREA_SIZE];
+                return memory;
+            }
+        }
+
+        public bool IsForced(ushort usArea, int nOffset)
+        {
+            lock (_lock)
+                return _forces.ContainsKey(usArea + ":" + nOffset);
+        }
+
+        /// <summary>Answers one request: the service header, then the tags.</summary>
+        public byte[] Process(byte[] request)
+        {
+            if (request.Length < HEADER_SIZE)
+                throw new InvalidDataException("The request is shorter than a service header.");
+            BinaryReader reader = new BinaryReader(new MemoryStream(request));
+            ushort usProtocol = reader.ReadUInt16();
+            ushort usHeaderLength = reader.ReadUInt16();
+            ushort usGroup = reader.ReadUInt16();
+            ushort usCommand = reader.ReadUInt16();
+            uint uiSession = reader.ReadUInt32();
+            uint uiContentLength = reader.ReadUInt32();
+            int nContent = usHeaderLength + 4;
+            List<ServiceTag> tags = ServiceTag.ReadAll(request, nContent, Math.Min(request.Length, nContent + (int)uiContentLength));
+            List<ServiceTag> reply;
+            lock (_lock)
+                reply = Answer(usGroup, usCommand, uiSession, tags);
+
+            byte[] content = ServiceTag.ContentOf(reply);
+            MemoryStream stream = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(stream);
+            writer.Write(usProtocol);
+            writer.Write((ushort)(HEADER_SIZE - 4));
+            writer.Write((ushort)(usGroup | 0x80));
+            writer.Write(usCommand);
+            writer.Write(uiSession);
+            writer.Write((uint)content.Length);
+            writer.Write(content);
+            writer.Flush();
+            return stream.ToArray();
+        }
+
+        private List<ServiceTag> Answer(ushort usGroup, ushort usCommand, uint uiSession, List<ServiceTag> tags)
+        {
+            switch ((usGroup << 16) | usCommand)
+            {
+                case (1 << 16) | 1:
+                    return Identify();
+                case (1 << 16) | 2:
+                    return Login();
+                case (1 << 16) | 3:
+                    return Logout(tags);
+                case (1 << 16) | 5:
+                    return new List<ServiceTag>();
+                case (2 << 16) | 0x18:
+                    return ApplicationNames();
+                case (2 << 16) | 0x25:
+                    return ApplicationStates();
+                case (5 << 16) | 1:
+                    return new List<ServiceTag> { ServiceTag.Of(0x10, "StdLogger") };
+                case (5 << 16) | 2:
+                    return tags.Where(t => t.Id == 0x11).Select(t => ServiceTag.Of(0x12, BitConverter.ToUInt32(t.Data, 0), ComponentName(BitConverter.ToUInt32(t.Data, 0)))).ToList();
+                case (5 << 16) | 3:
+                    return LogEntries(tags);
+                case (0x11 << 16) | 1:
+                    return Shell(tags);
+                case (27 << 16) | 1:
+                    return Read(tags);
+                case (27 << 16) | 2:
+                case (27 << 16) | 3:
+                    return Write(tags, usCommand == 3);
+                default:
+                    return new List<ServiceTag> { ServiceTag.Of(TAG_UNSUPPORTED, (ushort)ERROR.NotSupported) };
+            }
+        }
+
+        private List<ServiceTag> Identify()
+        {
+            return new List<ServiceTag>
+            {
+                ServiceTag.Of(1, TargetType, TargetId, TargetVersion),
+                ServiceTag.Of(2, 0u, Encoding.Unicode.GetBytes(DeviceName + "\0")),
+                ServiceTag.Of(3, 0u, Encoding.Unicode.GetBytes(VendorName + "\0")),
+                ServiceTag.Of(4, 0u, Encoding.Unicode.GetBytes(NodeName + "\0"))
+            };
+        }
+
+        /// <summary>The device has no user management, so every client is logged in with a new session.</summary>
+        private List<ServiceTag> Login()
+        {
+            uint uiSession = _uiNextSession++;
+            _sessions.Add(uiSession);
+            AddLog(LogSeverity.Information, 1, string.Format("Client logged in, session {0}", uiSession));
+            return new List<ServiceTag>
+            {
+                new ServiceTag(130, new[]
+                {
+                    ServiceTag.Of(32, (ushort)ERROR.Ok),
+                    ServiceTag.Of(33, uiSession),
+                    ServiceTag.Of(36, (uint)Properties)
+                })
+            };
+        }
+
+        private List<ServiceTag> Logout(List<ServiceTag> tags)
+        {
+            ServiceTag session = tags.FirstOrDefault(t => t.Id == 1);
+            if (session != null && _sessions.Remove(BitConverter.ToUInt32(session.Data, 0)))
+                AddLog(LogSeverity.Information, 1, string.Format("Client logged out, session {0}", BitConverter.ToUInt32(session.Data, 0)));
+            return new List<ServiceTag>();
+        }
+
+        private List<ServiceTag> ApplicationNames()
+        {
+            return new List<ServiceTag> { new ServiceTag(129, Applications.Select(a => ServiceTag.Of(3, a.Name))) };
+        }
+
+        private List<ServiceTag> ApplicationStates()
+        {
+            return new List<ServiceTag> { new ServiceTag(129, Applications.Select(a => ServiceTag.Of(4, (byte)a.State, a.Name))) };
+        }
+
+        private List<ServiceTag> LogEntries(List<ServiceTag> tags)
+        {
+            ServiceTag since = tags.FirstOrDefault(t => t.Id == 0x13);
+            long lSince = since == null ? 0 : BitConverter.ToInt64(since.Data, 0);
+            return _log.Where(e => e.TimeStamp.Ticks > lSince).Select(e => new ServiceTag(0x81, new[]
+            {
+                ServiceTag.Of(0x20, e.TimeStamp.Ticks),
+                ServiceTag.Of(0x21, (uint)e.Severity),
+                ServiceTag.Of(0x22, e.ComponentId),
+                ServiceTag.Of(0x23, 0u),
+                ServiceTag.Of(0x24, 0),
+                ServiceTag.Of(0x25, e.Text)
+            })).ToList();
+        }
+
+        private static string ComponentName(uint uiComponentId)
+        {
+            return uiComponentId == 1 ? "CmpDevice" : uiComponentId == 2 ? "CmpPlcShell" : "Cmp" + uiComponentId;
+        }
+
+        /// <summary>The PLC shell: "help" lists the commands, "rtsinfo" tells the identity of the device,
+        /// "mem area offset length" dumps memory.</summary>
+        private List<ServiceTag> Shell(List<ServiceTag> tags)
+        {
+            ServiceTag command = tags.FirstOrDefault(t => t.Id == 0x10);
+            string stCommand = command == null ? string.Empty : command.ReadString(Encoding.ASCII).Trim();
+            string[] words = stCommand.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            string stReply;
+            if (words.Length == 0 || words[0] == "help")
+                stReply = "help: list the commands\nrtsinfo: the identity of the device\nmem <area> <offset> <length>: dump memory";
+            else if (words[0] == "rtsinfo")
+                stReply = string.Format("{0} ({1}), node {2}, version {3:X8}", DeviceName, VendorName, NodeName, TargetVersion);
+            else if (words[0] == "mem" && words.Length == 4)
+            {
+                byte[] memory = Area(ushort.Parse(words[1]));
+                int nOffset = int.Parse(words[2]);
+                int nLength = Math.Min(int.Parse(words[3]), memory.Length - nOffset);
+                stReply = BitConverter.ToString(memory, nOffset, Math.Max(0, nLength));
+            }
+            else
+                stReply = "Unknown command: " + words[0];
+            AddLog(LogSeverity.Information, 2, "PLC shell: " + stCommand);
+            return new List<ServiceTag> { ServiceTag.Of(0x20, stReply) };
+        }
+
+        /// <summary>
+        /// Reads the expressions of a monitoring request. The list holds an id (the low 14 bits)
+        /// with a size code above it (1, 2 or 4 bytes, or 0 when the size follows as 4 bytes), the
+        /// length of the byte code and the byte code; the second form holds a complex tag per
+        /// expression. The reply holds the id and the value of each.
+        /// </summary>
+        private List<ServiceTag> Read(List<ServiceTag> tags)
+        {
+            MemoryStream result = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(result);
+            ServiceTag list = tags.FirstOrDefault(t => t.Id == (uint)Monitoring2Tags.ReadExpressionList);
+            if (list != null)
+            {
+                BinaryReader reader = list.OpenData();
+                while (reader.BaseStream.Length - reader.BaseStream.Position >= 4)
+                {
+                    ushort usIdWithSize = reader.ReadUInt16();
+                    if (usIdWithSize == 0)
+                        break;
+                    int nSizeCode = usIdWithSize >> Monitoring2Constants.MonitoringID_BitflagsOffset;
+                    int nSize = nSizeCode == 0 ? (int)reader.ReadUInt32() : nSizeCode == 3 ? 4 : nSizeCode;
+                    byte[] byteCode = reader.ReadBytes(reader.ReadUInt16());
+                    writer.Write((ushort)(usIdWithSize & Monitoring2Constants.MonitoringID_SizeFlagMask));
+                    writer.Write(Execute(byteCode, nSize, null));
+                }
+            }
+            ServiceTag list2 = tags.FirstOrDefault(t => t.Id == (uint)Monitoring2Tags.ReadExpressionList2);
+            if (list2 != null)
+            {
+                foreach (ServiceTag expression in list2.Children.Where(t => t.Id == (uint)Monitoring2Tags.ReadExpression))
+                {
+                    ushort usId = BitConverter.ToUInt16(expression[(uint)ReadExpInfoTags.ExpId].Data, 0);
+                    int nSize = (int)BitConverter.ToUInt32(expression[(uint)ReadExpInfoTags.AddrInfoBytes].Data, 0);
+                    int nCodeLength = BitConverter.ToUInt16(expression[(uint)ReadExpInfoTags.AddrInfoLength].Data, 0);
+                    byte[] byteCode = expression[(uint)ReadExpInfoTags.AddrInfoData].Data.Take(nCodeLength).ToArray();
+                    byte[] value = Execute(byteCode, nSize, null);
+                    writer.Write(usId);
+                    writer.Write(value.Length);
+                    writer.Write(value);
+                }
+            }
+            writer.Flush();
+            return new List<ServiceTag> { new ServiceTag((uint)MonitoringTags.VariableResult, result.ToArray()) };
+        }
+
+        /// <summary>
+        /// Writes or forces the values of a request: each entry is the way the value is applied,
+        /// the length and the bytes of the value, the length of the byte code and the byte code.
+        /// </summary>
+        private List<ServiceTag> Write(List<ServiceTag> tags, bool bForce)
+        {
+            ServiceTag list = tags.FirstOrDefault(t => t.Id == (uint)Monitoring2Tags.ExpressionList);
+            if (list != null)
+            {
+                BinaryReader reader = list.OpenData();
+                while (reader.BaseStream.Length - reader.BaseStream.Position >= 8)
+                {
+                    Monitoring2EntityCreationMode mode = (Monitoring2EntityCreationMode)reader.ReadUInt16();
+                    byte[] value = reader.ReadBytes((int)reader.ReadUInt32());
+                    int nCodeLength = reader.ReadUInt16();
+                    if (nCodeLength == 0)
+                        break;
+                    byte[] byteCode = reader.ReadBytes(nCodeLength);
+                    Execute(byteCode, value.Length, mode == Monitoring2EntityCreationMode.ForceOld || mode == Monitoring2EntityCreationMode.ForceOldRestore ? null : value);
+                    if (bForce)
+                        Force(byteCode, mode);
+                }
+            }
+            return new List<ServiceTag>();
+        }
+
+        private void Force(byte[] byteCode, Monitoring2EntityCreationMode mode)
+        {
+            string stKey = BitConverter.ToUInt16(byteCode, 1) + ":" + BitConverter.ToInt32(byteCode, 3);
+            if (mode == Monitoring2EntityCreationMode.Force)
+                _forces[stKey] = byteCode;
+            else
+                _forces.Remove(stKey);
+        }
+
+        /// <summary>
+        /// Runs one monitoring byte code: the operation, the area, the offset and the size (or the
+        /// bit). A read returns the value; a write stores the value given.
+        /// </summary>
+        private byte[] Execute(byte[] byteCode, int nSize, byte[] value)
+        {
+            byte byOperation = byteCode[0];
+            byte[] memory = Area(BitConverter.ToUInt16(byteCode, 1));
+            int nOffset = BitConverter.ToInt32(byteCode, 3);
+            bool bBit = byOperation == OP_READ_BIT || byOperation == OP_WRITE_BIT || byOperation == OP_FORCE_BIT;
+            if (bBit)
+            {
+                int nBit = byteCode[7];
+                if (value != null && byOperation != OP_READ_BIT)
+                    memory[nOffset] = (byte)(value[0] != 0 ? memory[nOffset] | (1 << nBit) : memory[nOffset] & ~(1 << nBit));
+                return new[] { (byte)((memory[nOffset] >> nBit) & 1) };
+            }
+            int nLength = BitConverter.ToInt32(byteCode, 7);
+            if (value != null && byOperation != OP_READ)
+                Array.Copy(value, 0, memory, nOffset, Math.Min(nLength, value.Length));
+            byte[] result = new byte[nSize];
+            Array.Copy(memory, nOffset, result, 0, Math.Min(nSize, nLength));
+            return result;
+        }
+
+        private void AddLog(LogSeverity severity, uint uiComponentId, string stText)
+        {
+            DateTime now = DateTime.UtcNow;
+            if (_log.Count > 0 && now <= _log[_log.Count - 1].TimeStamp)
+                now = _log[_log.Count - 1].TimeStamp.AddTicks(1);
+            _log.Add(new SimulatedLogEntry(now, severity, uiComponentId, stText));
+        }
+    }
+}
