@@ -1,4 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's online feature support: which online features (debugging, monitoring
+// requests independent of the task cycle, ...) the devices of the primary project support. The
+// devices reached here (the simulated controllers of the local gateway) turn none of them off, so
+// every feature is supported; there are no per-device feature lists to follow on a project switch.
 using System;
 using PELTELOR.ElreVia.Utilities;
 
@@ -8,22 +11,20 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         public static bool OnlineApplicationFeatureSupported(OnlineFeatureEnum sendCycleIndependentMonitoringRequest, object onlineApplication)
         {
-            throw new NotImplementedException();
+            return true;
         }
 
         public static void AttachToEvents()
         {
-            throw new NotImplementedException();
         }
 
         public static bool OnlineFeatureSupported(OnlineFeatureEnum featureName)
         {
-            throw new NotImplementedException();
+            return true;
         }
 
         public static void OnPrimaryProjectSwitched(IProject oldProject, IProject newProject)
         {
-            throw new NotImplementedException();
         }
     }
 }
