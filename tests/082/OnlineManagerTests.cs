@@ -52,6 +52,19 @@ namespace Tests.P082
             Assert.Equal(nSessions, plc.SessionCount);
         }
 
+        /// <summary>The gateways are kept in the user's options: another online manager reads them back.</summary>
+        [Fact]
+        public void GatewaysAreKeptInTheOptions()
+        {
+            Connect(device =>
+            {
+                IGateway3 gateway = (IGateway3)new OnlineManager().GetGateway(GATEWAY);
+                Assert.Equal(LocalGatewayDriver.DRIVER_GUID, gateway.DriverGuid);
+                Assert.Equal(LocalGatewayDriver.DEFAULT_ADDRESS, gateway.DriverParameters[LocalGatewayDriver.PARAM_ADDRESS]);
+            });
+            Assert.Null(new OnlineManager().GetGateway(GATEWAY));
+        }
+
         /// <summary>The services of the device: its applications, the PLC shell, the logger and the echo.</summary>
         [Fact]
         public void TheServicesOfTheDeviceAreAnswered()
