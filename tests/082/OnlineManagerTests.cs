@@ -20,7 +20,7 @@ namespace Tests.P082
         /// <summary>A device of the online manager at the simulated controller, connected through the local gateway.</summary>
         private static IOnlineDevice Connect(Action<IOnlineDevice> job)
         {
-            IOnlineManager3 onlineMgr = (IOnlineManager3)ComponentManager.Singleton.GetSystemInstance<IOnlineManager>();
+            IOnlineManager3 onlineMgr = (IOnlineManager3)PELTELOR.ElreVia.Core.SystemInstances.OnlineMgr;
             IGatewayDriver driver = onlineMgr.GetGatewayDrivers().Single(d => d.DriverGuid == LocalGatewayDriver.DRIVER_GUID);
             IGateway gateway = onlineMgr.AddGateway(GATEWAY, driver.DriverGuid, driver.CreateParams());
             IOnlineDevice device = onlineMgr.CreateOnlineDevice(GATEWAY, driver.CreateDeviceAddress(SimulatedDevice.DEFAULT_ADDRESS));

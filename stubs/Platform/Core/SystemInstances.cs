@@ -36,9 +36,9 @@ namespace PELTELOR.ElreVia.Core
             get { return ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>(); }
         }
 
-        public static IOnlineMgr OnlineMgr
+        public static Online.IOnlineManager OnlineMgr
         {
-            get { return ComponentManager.Singleton.GetSystemInstance<IOnlineMgr>(); }
+            get { return ComponentManager.Singleton.GetSystemInstance<Online.IOnlineManager>(); }
         }
 
         public static IOptionStorage OptionStorage
