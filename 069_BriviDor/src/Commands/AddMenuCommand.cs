@@ -4,7 +4,7 @@ using _3SComponents = PELTELOR.ElreVia.Core.Components;
 using _3SViews = PELTELOR.ElreVia.Core.Views;
 using _3SDevice = PELTELOR.ElreVia.DeviceObject;
 using BriviDor.Elrevia;
-using BriviDor.Elrevia.AP;
+using static BriviDor.Elrevia.AP;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Core.Objects;

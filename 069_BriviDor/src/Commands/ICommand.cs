@@ -1,5 +1,3 @@
-using IpmCli;
-
 namespace BriviDor.Commands
 {
 	/// <summary>

@@ -1,6 +1,6 @@
 using PELTELOR.ElreVia.DeviceObject;
 using BriviDor.Elrevia;
-using BriviDor.Elrevia.AP;
+using static BriviDor.Elrevia.AP;
 using BriviDor.Commands.Helpers;
 using System;
 using System.Linq;

@@ -1,5 +1,5 @@
 using BriviDor.Elrevia;
-using BriviDor.Elrevia.AP;
+using static BriviDor.Elrevia.AP;
 using BriviDor.Commands.Helpers;
 using System;
 using System.Linq;

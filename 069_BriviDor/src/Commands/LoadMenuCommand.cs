@@ -1,5 +1,5 @@
 using BriviDor.Elrevia;
-using BriviDor.Elrevia.AP;
+using static BriviDor.Elrevia.AP;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
 using _3SViews = PELTELOR.ElreVia.Core.Views;

@@ -5,7 +5,7 @@ using _3SViews = PELTELOR.ElreVia.Core.Views;
 using _3SDevice = PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.Resources;
-using BriviDor.Elrevia.AP;
+using static BriviDor.Elrevia.AP;
 using System.Globalization;
 
 namespace BriviDor.Commands

@@ -1,5 +1,5 @@
 using BriviDor.Elrevia;
-using BriviDor.Elrevia.AP;
+using static BriviDor.Elrevia.AP;
 using System;
 
 namespace BriviDor.Commands

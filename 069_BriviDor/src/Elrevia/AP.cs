@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Controls.LogControl;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceObject;

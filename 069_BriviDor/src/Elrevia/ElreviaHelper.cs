@@ -8,7 +8,6 @@ using System.IO;
 using System.Reflection;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.ComponentModel;
-using PELTELOR.ElreVia.Core.Objects.Controls;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceObject;
