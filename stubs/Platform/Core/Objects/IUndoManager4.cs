@@ -1,10 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IUndoManager4 : IUndoManager3
     {
-
-        void AddAction(IUndoableAction action);
     }
 }
