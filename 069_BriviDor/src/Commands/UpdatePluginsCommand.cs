@@ -249,7 +249,7 @@ namespace BriviDor.Commands
             options.ProfileName = commandOptions.RetrieveOption("profile", "p");
 
             var pluginsFile = commandOptions.TryRetrieveOption("files", "f");
-            var pluginsDirectory = commandOptions.TryRetrieveOption("diretory", "d");
+            var pluginsDirectory = commandOptions.TryRetrieveOption("directory", "d");
             if (pluginsDirectory != null && Directory.Exists(pluginsDirectory))
             {
                 options.PluginsPath = Directory.GetFiles(pluginsDirectory, "*.plugin.dll");

@@ -11,23 +11,9 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public static IAssemblyResolutionType AssemblyResolutionType { get; set; }
 
-        public static void SetRootFolder(string rootFolder)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static string CalculatePlugInCacheFile(string rootFolder, bool arg1)
-        {
-            throw new NotImplementedException();
-        }
-
         public CultureInfo SpecificStartupCulture { get; set; }
 
         public bool SameStartupCultureAsOS { get; set; }
-
-        public PlugInCache PlugInCache { get; set; }
-
-        public ProfileList ProfileList { get; set; }
 
         public bool Is64BitProcess { get; set; }
 
@@ -44,8 +30,6 @@ namespace PELTELOR.ElreVia.Core.Components
         public bool DisableReferenceChecksDuringInstall { get; set; }
 
         public IAdditionalGacSearchPathesDuringInstall AdditionalGacSearchPathesDuringInstall { get; set; }
-
-        public string ProfilesFolder { get; set; }
 
         public void InstallInterfaceSatelliteAssembly(object extractedLocalPath, CultureInfo culture)
         {
@@ -87,11 +71,6 @@ namespace PELTELOR.ElreVia.Core.Components
             throw new NotImplementedException();
         }
 
-        public object InstallPlugIn(string extractedLocalPath)
-        {
-            throw new NotImplementedException();
-        }
-
         public void InitializePlugInCache(object arg0, ILicensingInitializationReporter arg1, ref bool bGetLicencedPluginsIncludingFloating)
         {
             throw new NotImplementedException();
@@ -108,11 +87,6 @@ namespace PELTELOR.ElreVia.Core.Components
         }
 
         public void SetActiveProfile(string arg0, Profile profile)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void InitializePlugInCache(object arg0)
         {
             throw new NotImplementedException();
         }

@@ -1,4 +1,4 @@
-// Stand-in for the platform's component manager: loads the part assemblies from the plug-in folder
+// Stand-in for the platform's component manager: loads the part assemblies from the platform's folder
 // (all assemblies beside the platform, or those the active profile names), finds classes by
 // [TypeGuid] and [SystemInterface], creates instances and the system instances, and injects them.
 using System;
@@ -26,7 +26,13 @@ namespace PELTELOR.ElreVia.Core.Components
             if (s_singleton == null)
                 s_singleton = this;
             InstanceFactory = new InstanceFactory(this);
-            RootFolder = Path.GetDirectoryName(typeof(ComponentManager).Assembly.Location);
+            RootFolder = Environment.GetEnvironmentVariable("ELREVIA_ROOT") ?? AssemblyFolder;
+        }
+
+        /// <summary>The folder of the platform, where the part assemblies are loaded from.</summary>
+        static string AssemblyFolder
+        {
+            get { return Path.GetDirectoryName(typeof(ComponentManager).Assembly.Location); }
         }
 
         public static ComponentManager Singleton
@@ -39,17 +45,20 @@ namespace PELTELOR.ElreVia.Core.Components
             }
         }
 
-        /// <summary>The folder the plug-in assemblies are loaded from; the platform's own by default.</summary>
+        /// <summary>
+        /// The installation's folder (plug-ins, profiles, settings): the platform's own, or the
+        /// folder that the environment variable ELREVIA_ROOT names.
+        /// </summary>
         public string RootFolder { get; set; }
 
         public string PlugInsFolder
         {
-            get { return RootFolder; }
+            get { return Path.Combine(RootFolder, "PlugIns"); }
         }
 
         public string CommonFolder
         {
-            get { return RootFolder; }
+            get { return AssemblyFolder; }
         }
 
         public string ActiveProfileName { get; set; }
@@ -83,7 +92,7 @@ namespace PELTELOR.ElreVia.Core.Components
                 if (_types != null)
                     return;
                 var assemblies = new List<Assembly> { typeof(ComponentManager).Assembly };
-                foreach (string file in Directory.GetFiles(RootFolder, "*.dll").OrderBy(f => f, StringComparer.Ordinal))
+                foreach (string file in Directory.GetFiles(AssemblyFolder, "*.dll").OrderBy(f => f, StringComparer.Ordinal))
                 {
                     string name = Path.GetFileNameWithoutExtension(file);
                     if (ProfileAssemblies == null ? !IsPartAssemblyName(name) : !ProfileAssemblies.Contains(name))
@@ -254,9 +263,14 @@ namespace PELTELOR.ElreVia.Core.Components
             return SystemInterfaceNames(type).Length > 0;
         }
 
-        /// <summary>The one shared instance that serves the interface, or null.</summary>
+        /// <summary>The one shared instance that serves the interface, or null; a frame is the engine's.</summary>
         internal object CreateSingle(Type wanted, bool bShared)
         {
+            if (typeof(Views.IFrame).IsAssignableFrom(wanted))
+            {
+                IEngine engine = SystemInstances.Engine;
+                return engine != null && wanted.IsInstanceOfType(engine.Frame) ? engine.Frame : null;
+            }
             Type type = FindImplementation(wanted);
             if (type == null)
                 return null;

@@ -1,13 +1,38 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's exact version constraint: a profile takes this one version of a plug-in.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class ExactVersionConstraint
+    public class ExactVersionConstraint : VersionConstraint
     {
         public ExactVersionConstraint(Version version)
         {
+            Version = version;
         }
+
         public Version Version { get; set; }
+
+        public override Version FindVersionFast(IEnumerable<Version> versions)
+        {
+            return versions.Contains(Version) ? Version : null;
+        }
+
+        internal override string ToText()
+        {
+            return Version.ToString();
+        }
+
+        public override bool Equals(object obj)
+        {
+            ExactVersionConstraint other = obj as ExactVersionConstraint;
+            return other != null && Equals(Version, other.Version);
+        }
+
+        public override int GetHashCode()
+        {
+            return Version == null ? 0 : Version.GetHashCode();
+        }
     }
 }

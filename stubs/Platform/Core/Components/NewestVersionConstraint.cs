@@ -1,17 +1,32 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's newest version constraint: a profile takes the newest installed version.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class NewestVersionConstraint
+    public class NewestVersionConstraint : VersionConstraint
     {
-        public NewestVersionConstraint()
+        internal const string Text = "newest";
+
+        public override Version FindVersionFast(IEnumerable<Version> versions)
         {
+            return versions.DefaultIfEmpty().Max();
         }
-        public Version FindVersionFast(IEnumerable<Version> versions)
+
+        internal override string ToText()
         {
-            throw new NotImplementedException();
+            return Text;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is NewestVersionConstraint;
+        }
+
+        public override int GetHashCode()
+        {
+            return Text.GetHashCode();
         }
     }
 }

@@ -1,15 +1,23 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's plug-in guid attribute: the guid that names a plug-in assembly.
 using System;
 using System.Reflection;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class PlugInGuidAttribute
+    [AttributeUsage(AttributeTargets.Assembly)]
+    public class PlugInGuidAttribute : System.Attribute
     {
-        public static IFromAssembly FromAssembly(Assembly arg0)
+        public PlugInGuidAttribute(string stGuid)
         {
-            throw new NotImplementedException();
+            Guid = new Guid(stGuid);
         }
-        public Guid Guid { get; set; }
+
+        /// <summary>The attribute of the assembly, or null when it is no plug-in.</summary>
+        public static PlugInGuidAttribute FromAssembly(Assembly assembly)
+        {
+            return (PlugInGuidAttribute)GetCustomAttribute(assembly, typeof(PlugInGuidAttribute));
+        }
+
+        public Guid Guid { get; private set; }
     }
 }

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public class PlugInInformation
     {
-        public PELTELOR.ElreVia.ProfinetIO.GSDML.IName Name { get; set; }
+        public PlugInName Name { get; set; }
 
         public string Title { get; set; }
 

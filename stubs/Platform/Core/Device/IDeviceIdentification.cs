@@ -1,9 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.DeviceObject;
-
+// Stand-in for the platform: the identification of a device description (its type, id and version).
 namespace PELTELOR.ElreVia.Core.Device
 {
-    public interface IDeviceIdentification : IDeviceManagerInfo
+    public interface IDeviceIdentification
     {
+        int Type { get; }
+
+        string Id { get; }
+
+        string Version { get; }
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface ICommandMenuItem
+    public interface ICommandMenuItem : IMenuItemBase
     {
         Guid CommandGuid { get; }
     }
