@@ -274,7 +274,9 @@ namespace Tests.P069
                 installation.Run("savemenu", "-f:menus/frame.xml");
                 var reader = new XmlArchiveReader();
                 reader.Initialize(installation[Path.Combine("Common", "menus", "frame.xml")]);
-                Assert.IsType<MenuConfiguration>(reader.Load());
+                var saved = (IMenuConfiguration)reader.Load();
+                // 074's message view category is a popup with its commands.
+                Assert.NotNull(saved.FindCommandMenuItem(new Guid("{213CEE13-E457-468b-9313-4279FC8E7134}")).Parent);
             }
         }
 
