@@ -17,7 +17,7 @@ namespace PELTELOR.ElreVia.Core.Host
     {
         readonly ProjectList _projects = new ProjectList();
         readonly CommandManager _commandManager = new CommandManager();
-        IMessageService _messageService = new ConsoleMessageService();
+        readonly IMessageService _messageService = new ConsoleMessageService();
         int _nLengthyOperations;
         bool _bInitialized;
 
@@ -36,7 +36,7 @@ namespace PELTELOR.ElreVia.Core.Host
 
         public IMessageService MessageService
         {
-            get { return Frame != null && Frame.MessageService != null ? Frame.MessageService : _messageService; }
+            get { return _messageService; }
         }
 
         public ICommandManager CommandManager
@@ -215,7 +215,7 @@ namespace PELTELOR.ElreVia.Core.Host
         {
         }
 
-        /// <summary>Progress of a lengthy operation, printed; Finish ends the operation.</summary>
+        /// <summary>Progress of a lengthy operation; Finish ends the operation.</summary>
         class ProgressCallback : IProgressCallback
         {
             readonly Action _finish;
