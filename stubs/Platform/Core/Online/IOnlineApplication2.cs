@@ -1,13 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's IOnlineApplication interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication2 : IOnlineApplication
     {
-        event BeforeApplicationDownloadEventHandler BeforeApplicationDownload;
-
-        event AfterApplicationDownloadEventHandler AfterApplicationDownload;
-
-        event DuringApplicationDownloadEventHandler DuringApplicationDownload;
     }
 }

@@ -1,0 +1,15 @@
+// Stand-in for the platform (declared from what its callers use).
+using System;
+
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class ProjectSavedEventArgs : EventArgs
+    {
+        public ProjectSavedEventArgs(int nProjectHandle)
+        {
+            ProjectHandle = nProjectHandle;
+        }
+
+        public int ProjectHandle { get; private set; }
+    }
+}
