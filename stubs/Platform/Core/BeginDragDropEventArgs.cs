@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public class BeginDragDropEventArgs : EventArgs
     {
-        public IDataObject DataObject { get; set; }
+        public System.Windows.Forms.IDataObject DataObject { get; set; }
     }
 }

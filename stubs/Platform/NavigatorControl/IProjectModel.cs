@@ -22,9 +22,9 @@ namespace PELTELOR.ElreVia.NavigatorControl
 
         void Remove(IProjectModelNode[] arg0);
 
-        void PasteFromStream(IProjectModelNode destinationNode, Stream stream, bool drop, out bool objectsWereSkipped);
+        void PasteFromStream(IProjectModelNode destinationNode, Stream stream, bool bCut, out bool objectsWereSkipped);
 
-        void CopyToStream(IProjectModelNode[] nodes, Stream stream, bool drag, bool recursive);
+        void CopyToStream(IProjectModelNode[] nodes, Stream stream, bool bCut, bool bForceTextual);
 
         IProjectModelNode GetNode(Guid objectGuid);
 

@@ -3,5 +3,5 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.NavigatorControl
 {
-    public delegate object NavigatorControlAddObjectFilterCallback(INavigatorControl control, IObjectFactory objectFactory, object data);
+    public delegate bool NavigatorControlAddObjectFilterCallback(INavigatorControl control, IObjectFactory objectFactory, object data);
 }

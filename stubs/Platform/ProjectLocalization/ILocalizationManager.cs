@@ -7,6 +7,10 @@ namespace PELTELOR.ElreVia.ProjectLocalization
     {
         IHelper Helper { get; }
 
+        bool IsLocalizationActive { get; }
+
+        string GetLocalization(string stText, LocalizationContent content);
+
         bool TryGetLocalizedPosition(Guid objectguid, object position, object positionOffset, out short localizedPositionStartOffset, out int localizedPositionLength);
     }
 }

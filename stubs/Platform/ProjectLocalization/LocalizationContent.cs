@@ -3,22 +3,14 @@ using System;
 
 namespace PELTELOR.ElreVia.ProjectLocalization
 {
-    public class LocalizationContent
+    [Flags]
+    public enum LocalizationContent
     {
-        public static object UI { get; set; }
-
-        public static object AllComments { get; set; }
-
-        public static object Comments { get; set; }
-
-        public static object StringLiterals { get; set; }
-
-        public static object AllIdentifiers { get; set; }
-
-        public static object StringConstants { get; set; }
-        public bool HasFlag(object stringLiterals)
-        {
-            throw new NotImplementedException();
-        }
+        Comments = 1,
+        AllComments = 2,
+        StringLiterals = 4,
+        StringConstants = 8,
+        AllIdentifiers = 16,
+        UI = 32
     }
 }

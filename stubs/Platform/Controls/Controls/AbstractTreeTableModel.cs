@@ -14,8 +14,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public ITreeTableNode Sentinel { get; set; }
 
-        public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
-
         public IIconTextBoxTreeTableViewEditor IconTextBoxTreeTableViewEditor { get; set; }
 
         public IObjectNodeEditor ObjectNodeEditor { get; set; }

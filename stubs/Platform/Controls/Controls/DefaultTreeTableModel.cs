@@ -13,8 +13,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public IIconTextBoxTreeTableViewEditor IconTextBoxTreeTableViewEditor { get; set; }
 
-        public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
-
         public IOptionsHelper OptionsHelper { get; set; }
 
         public int ColumnCount { get; set; }

@@ -1,35 +1,24 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
-
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public interface ITreeTableNode : IParent
+    public interface ITreeTableNode
     {
         int ChildCount { get; }
 
-        ITreeTableNode Parent { get; set; }
+        ITreeTableNode Parent { get; }
 
         bool HasChildren { get; }
 
-        GatewayConfigInterfaceType InterfaceType { get; }
-
-        ITreeTableNode GetChild(int i);
+        ITreeTableNode GetChild(int nIndex);
 
         int GetIndex(ITreeTableNode node);
 
         object GetValue(int nColumnIndex);
 
-        void SetValue(int columnIndex, object updatedFont);
+        void SetValue(int nColumnIndex, object value);
 
-        void SwapChildren(int nIndex, int arg1);
-        object ItemData { get; set; }
+        bool IsEditable(int nColumnIndex);
 
-        ICompiledType CompiledType { get; set; }
-
-        object WriteValue { get; }
-
-        object CurrentValue { get; set; }
+        void SwapChildren(int nIndex1, int nIndex2);
     }
 }

@@ -31,7 +31,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ICompileContext GetCompileContext(Guid gdApp);
 
-        ISignature FindSignature(Guid objectGuid, ref IPreCompileContext context);
+        ISignature FindSignature(Guid objectGuid, out IPreCompileContext context);
 
         void GetCompiledIds(Guid appGuid, out Guid codeId, out Guid dataId);
 

@@ -87,7 +87,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         void EnableX509ProjectEncryption(int hPrj, IList<X509Certificate2> x509CircleOfTrust);
 
         IList<X509Certificate2> GetX509CircleOfTrust(int hPrj);
-        object GetLastChange(int projectHandle);
+        DateTime GetLastChange(int projectHandle);
 
         void GetAuxiliaryFileEntry(int projectHandle, string projectHashAuxiliaryFileName, MemoryStream auxiliaryFileStream);
 

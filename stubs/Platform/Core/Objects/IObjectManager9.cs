@@ -7,6 +7,12 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager9 : IObjectManager8
     {
+        event ObjectEventHandler ObjectLoaded;
+
+        event EventHandler<ProjectSavedEventArgs> ProjectSaved;
+
+        int GetObjectCount(int nProjectHandle);
+
         event ObjectRemovedEventHandler ObjectRemoved;
 
         event ObjectEventHandler ObjectAdded;
@@ -17,7 +23,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid objectGuid);
 
-        IEnumerable<Guid> GetAllObjects(int projectHandle);
+        Guid[] GetAllObjects(int projectHandle);
 
         bool IsObjectLoaded(object projectHandle, object objectGuid);
 

@@ -8,6 +8,6 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         void CopyToStream(ISVNode[] nodes, Stream outStream, Guid gUID_COMPACTXMLARCHIVEWRITER, bool arg3, StructuredViewCopyNodeEventHandler arg4);
 
-        void PasteFromStream(ISVNode destSVNode, Stream stream, Guid gUID_BINARYARCHIVEREADER, object arg3, object arg4, Action arg5);
+        void PasteFromStream(ISVNode destSVNode, Stream stream, Guid gUID_BINARYARCHIVEREADER, StructuredViewPasteNodeEventHandler progressHandler, StructuredViewPasteConflictEventHandler conflictHandler, StructuredViewPasteSkipEventHandler skipHandler);
     }
 }

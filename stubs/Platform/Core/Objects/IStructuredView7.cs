@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IStructuredView7 : IStructuredView6
     {
-        void PasteFromStream(ISVNode destSVNode, Stream stream, Guid gUID_BINARYARCHIVEREADER, object arg3, object arg4, Action arg5, PasteFolderHandling pasteFolderHandling_Default);
+        void PasteFromStream(ISVNode destSVNode, Stream stream, Guid gUID_BINARYARCHIVEREADER, StructuredViewPasteNodeEventHandler progressHandler, StructuredViewPasteConflictEventHandler conflictHandler, StructuredViewPasteSkipEventHandler skipHandler, PasteFolderHandling pasteFolderHandling_Default);
     }
 }

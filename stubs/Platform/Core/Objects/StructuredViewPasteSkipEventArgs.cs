@@ -7,8 +7,9 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         public string[] ObjectNames { get; set; }
 
-        public StructuredViewPasteSkipEventArgs(object objectNames)
+        public StructuredViewPasteSkipEventArgs(string[] objectNames)
         {
+            ObjectNames = objectNames;
         }
     }
 }

@@ -1,7 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class StructuredViewPasteSkipEventHandler
-    {
-    }
+    public delegate void StructuredViewPasteSkipEventHandler(object sender, StructuredViewPasteSkipEventArgs e);
 }

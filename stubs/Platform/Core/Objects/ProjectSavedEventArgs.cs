@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
 
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.Core.Objects
 {
     public class ProjectSavedEventArgs : EventArgs
     {

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.NavigatorControl
+{
+    public delegate void NavigatorIconCallback(INavigatorControl control, IMetaObjectStub mos, object data, ref Image icon);
+}
