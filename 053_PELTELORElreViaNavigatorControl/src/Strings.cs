@@ -29,5 +29,15 @@ namespace PELTELOR.ElreVia.NavigatorControl
 		{
 			get { return ResourceManager.GetString("DocumentationNotYetAvailable", Culture); }
 		}
+
+		internal static string SortByType
+		{
+			get { return ResourceManager.GetString("SortByType", Culture); }
+		}
+
+		internal static string SortAscending
+		{
+			get { return ResourceManager.GetString("SortAscending", Culture); }
+		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
@@ -8,29 +9,27 @@ namespace PELTELOR.ElreVia.NavigatorControl
 {
     public interface INavigatorControl : IView
     {
-        ISVNode[] SelectedSVNodes { get; set; }
-
-        int ProjectHandle { get; }
-
-        ISVNode[] AllSVNodes { get; }
-
-        Control Control { get; }
-
         event EventHandler PerformAction;
 
         event EventHandler SelectionChanged;
 
-        bool ReadOnly { get; set; }
+        event EventHandler PopupContextMenu;
 
-        bool MultiSelect { get; set; }
+        event EventHandler FocusEnter;
+
+        ISVNode[] SelectedSVNodes { get; set; }
+
+        ISVNode[] AllSVNodes { get; }
+
+        int ProjectHandle { get; }
 
         Guid StructuredViewGuid { get; }
 
         object CallbackData { get; }
 
-        event EventHandler PopupContextMenu;
+        bool ReadOnly { get; set; }
 
-        event EventHandler FocusEnter;
+        bool MultiSelect { get; set; }
 
         bool SortByType { get; set; }
 
@@ -44,12 +43,12 @@ namespace PELTELOR.ElreVia.NavigatorControl
 
         void Focus();
 
-        void UpdateNodes(object gdsToUpdate);
+        void UpdateNodes(Guid[] objectGuids);
 
         void Refill();
 
-        void SetContent(int nPleaseWaitProjectHandle, Guid gUID_STRUCTUREDVIEW, NavigatorControlFilterCallback navigatorCallback, object pcc);
+        void SetContent(int nProjectHandle, Guid structuredViewGuid, NavigatorControlFilterCallback callback, object callbackData);
 
-        void SetAppearance(object smallIcon, object largeIcon, string stName, DockingPosition defaultDockingPosition, DockingPosition arg4, NavigatorRenderingCallback arg5, IViewFactory arg6);
+        void SetAppearance(Icon smallIcon, Icon largeIcon, string stCaption, DockingPosition defaultDockingPosition, DockingPosition possibleDockingPositions, NavigatorRenderingCallback renderingCallback, object renderingCallbackData);
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Commands.SystemCommands;
 
 namespace PELTELOR.ElreVia.NavigatorControl
 {

@@ -16,8 +16,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public IIconTextBoxTreeTableViewEditor IconTextBoxTreeTableViewEditor { get; set; }
 
-        public IObjectNodeEditor ObjectNodeEditor { get; set; }
-
         public IPlaceholderNode2Renderer PlaceholderNode2Renderer { get; set; }
 
         public IConfigNodeEditor ConfigNodeEditor { get; set; }

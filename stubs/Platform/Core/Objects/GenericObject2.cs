@@ -22,13 +22,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public ITraceObjectFactory TraceObjectFactory { get; set; }
 
-        public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
-
         public IPropertyTreeUtilities PropertyTreeUtilities { get; set; }
 
         public object PairH { get; set; }
-
-        public object Engine { get; set; }
 
         public IBPImages BPImages { get; set; }
 

@@ -7,7 +7,6 @@ namespace PELTELOR.ElreVia.DefaultNavigators
 	using PELTELOR.ElreVia.Core.Components;
 	using PELTELOR.ElreVia.Core.Views;
 	using PELTELOR.ElreVia.NavigatorControl;
-	using PELTELOR.ElreVia.TaskConfigObject;
 
 	/// <summary>
 	/// The same Guid serves as type, persistence and structured view id; the HMI navigators switch

@@ -1,7 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.NavigatorControl;
-
-namespace PELTELOR.ElreVia.Controls
+namespace PELTELOR.ElreVia.NavigatorControl
 {
     public interface INavigatorControl2 : INavigatorControl
     {

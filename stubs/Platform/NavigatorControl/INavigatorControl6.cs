@@ -1,7 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.NavigatorControl;
-
-namespace PELTELOR.ElreVia.Core.Commands.SystemCommands
+namespace PELTELOR.ElreVia.NavigatorControl
 {
     public interface INavigatorControl6 : INavigatorControl5
     {
