@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.DefaultNavigators
 	using System.Diagnostics;
 	using System.Collections;
 	using PELTELOR.ElreVia.Core;
-	using PELTELOR.ElreVia.Core.Actions;
 	using PELTELOR.ElreVia.Core.Components;
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Core.Views;

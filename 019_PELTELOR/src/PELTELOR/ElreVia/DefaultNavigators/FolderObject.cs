@@ -3,12 +3,9 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.AddIn;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Help;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Settings;
 using PELTELOR.ElreVia.Core.UndoManagement;
 using PELTELOR.ElreVia.Core.Views;
 

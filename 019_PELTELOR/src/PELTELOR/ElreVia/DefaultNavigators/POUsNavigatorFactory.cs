@@ -3,7 +3,6 @@ namespace PELTELOR.ElreVia.DefaultNavigators
 	using System;
 	using System.Windows.Forms;
 	using PELTELOR.ElreVia.Core;
-	using PELTELOR.ElreVia.Core.Actions;
 	using PELTELOR.ElreVia.Core.Components;
 	using PELTELOR.ElreVia.Core.Views;
 	using PELTELOR.ElreVia.NavigatorControl;
