@@ -10,5 +10,6 @@ namespace PELTELOR.ElreVia.Core.Commands
         public BatchInteractiveException(string message) : base(message) { }
 
         public BatchInteractiveException(string message, Exception innerException) : base(message, innerException) { }
+        public BatchInteractiveException(string[] batchCommand) : base(string.Join(" ", batchCommand ?? new string[0]) + ": this command needs the user interface") { }
     }
 }

@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
     public class DefaultDuplicationAttribute : System.Attribute
     {
-        public DefaultDuplicationAttribute(object arg0)
+        public DefaultDuplicationAttribute(DuplicationMethod method)
         {
         }
 

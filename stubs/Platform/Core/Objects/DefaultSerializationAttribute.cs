@@ -6,6 +6,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         public DefaultSerializationAttribute(string arg0)
         {
+            ValueName = arg0;
         }
         public object ValueName { get; set; }
     }

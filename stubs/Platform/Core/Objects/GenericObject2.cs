@@ -4,8 +4,40 @@ using System.Collections;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class GenericObject2
+    public class GenericObject2 : IArchivable
     {
+        const System.Reflection.BindingFlags FieldFlags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+
+        /// <summary>The fields of this class and its bases that carry [DefaultSerialization], by value name.</summary>
+        System.Collections.Generic.Dictionary<string, System.Reflection.FieldInfo> SerializedFields()
+        {
+            var fields = new System.Collections.Generic.Dictionary<string, System.Reflection.FieldInfo>();
+            for (Type t = GetType(); t != null && t != typeof(GenericObject2); t = t.BaseType)
+            {
+                foreach (System.Reflection.FieldInfo field in t.GetFields(FieldFlags | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    foreach (DefaultSerializationAttribute attribute in field.GetCustomAttributes(typeof(DefaultSerializationAttribute), false))
+                    {
+                        if (!fields.ContainsKey((string)attribute.ValueName))
+                            fields.Add((string)attribute.ValueName, field);
+                    }
+                }
+            }
+            return fields;
+        }
+
+        public string[] SerializableValueNames
+        {
+            get { return new System.Collections.Generic.List<string>(SerializedFields().Keys).ToArray(); }
+        }
+
+        public void SetSerializableValue(string stValueName, object value)
+        {
+            System.Reflection.FieldInfo field;
+            if (SerializedFields().TryGetValue(stValueName, out field))
+                field.SetValue(this, value);
+        }
+
         public virtual void AfterDeserialize() { }
 
         public virtual string Clone() { throw new NotImplementedException(); }
@@ -71,9 +103,10 @@ namespace PELTELOR.ElreVia.Core.Objects
             throw new NotImplementedException();
         }
 
-        public object GetSerializableValue(string arg0)
+        public object GetSerializableValue(string stValueName)
         {
-            throw new NotImplementedException();
+            System.Reflection.FieldInfo field;
+            return SerializedFields().TryGetValue(stValueName, out field) ? field.GetValue(this) : null;
         }
         public int Tag { get; set; }
         public ArrayList _ChildOrder { get; set; }

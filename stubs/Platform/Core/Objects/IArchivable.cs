@@ -10,8 +10,6 @@ namespace PELTELOR.ElreVia.Core.Objects
         void SetSerializableValue(string stValueName, object value);
 
         object GetSerializableValue(string arg0);
-        IAxisSettings YAxisDefault { get; }
 
-        IDiagramSettings DiagramSettings { get; }
     }
 }

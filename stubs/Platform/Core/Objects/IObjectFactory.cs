@@ -18,7 +18,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         void ObjectCreated(int nProjectHandle, Guid guidNewObj);
 
-        object Create(object arg0, object id, object version, string moduleId, string arg4, string arg5, string arg6);
 
         IObject Create();
 
@@ -26,7 +25,5 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         bool AcceptsParentObject(IObject objPar);
 
-        object Create(object arg0, object id, object version, string arg3);
-        object CreateArray(string arg0, int count, IGlobalContext context);
     }
 }

@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         event ObjectAddingEventHandler ObjectAdding;
 
-        event EventHandler<ObjectRenamedEventArgs> ObjectRenamed;
+        event ObjectRenamedEventHandler ObjectRenamed;
 
         IProjectConverterFactoryManager ProjectConverterFactoryManager { get; }
 
@@ -20,9 +20,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         event ObjectEventHandler ObjectAdded;
 
-        event EventHandler<ObjectRemovedEventArgs> ObjectRemoved;
+        event ObjectRemovedEventHandler ObjectRemoved;
 
-        event EventHandler<ObjectModifiedEventArgs> ObjectModified;
+        event ObjectModifiedEventHandler ObjectModified;
 
         event EventHandler<ProjectSavingEventArgs> ProjectSaving;
 

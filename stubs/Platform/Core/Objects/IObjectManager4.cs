@@ -5,8 +5,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager4 : IObjectManager3
     {
-        event EventHandler<ObjectRenamingEventArgs> ObjectRenaming;
 
-        event EventHandler<ProjectClosingEventArgs> ProjectClosing;
+        event ProjectClosingEventHandler ProjectClosing;
     }
 }

@@ -27,22 +27,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         bool IsObjectLoaded(object projectHandle, object objectGuid);
 
-        bool ExistsProject(int projectHandle);
-
-        bool ExistsObject(int handle, Guid appObjectGuid);
-
         IStructuredView GetStructuredView(int nProjectHandle, object gUID_SVPOUS);
 
-        void FinishLoadProject(object handle);
-
-        void GetAuxiliaryFileEntry(object handle, string entryKey, ChunkedMemoryStream stream);
-
         IEnumerable<string> GetAuxiliaryFileEntries(object handle);
-
-        bool ExistsAuxiliaryFileEntry(object handle, string bROWSER_CACHE_ID);
-
-        void SetObject(IMetaObject objectToModify, bool bResult, object arg2);
-
-        IMetaObject GetObjectToModify(int iProjectHandle, Guid guidLibMan);
     }
 }

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IStructuredView
     {
-        IEnumerable<ISVNode> Children { get; }
+        ISVNode[] Children { get; }
 
         event SVNodeRenamedEventHandler NodeRenamed;
 

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IFrame : IEditorFrame
     {
-        ReplaceView ActiveView { get; set; }
+        IView ActiveView { get; set; }
 
         IEditorView EditorViewInFront { get; }
 
