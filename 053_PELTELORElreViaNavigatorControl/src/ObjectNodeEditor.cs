@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
 			return false;
 		}
 
-		public Control BeginEdit(TreeTableViewNode node, int nColumnIndex, char cImmediate, out bool bEditComplete)
+		public Control BeginEdit(TreeTableViewNode node, int nColumnIndex, char cImmediate, ref bool bEditComplete)
 		{
 			if (node == null)
 				throw new ArgumentNullException("node");

@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         object AcceptEdit(TreeTableViewNode node, Control control);
 
-        Control BeginEdit(TreeTableViewNode node, int nColumnIndex, char cImmediate, out bool bEditComplete);
+        Control BeginEdit(TreeTableViewNode node, int nColumnIndex, char cImmediate, ref bool bEditComplete);
     }
 }
