@@ -1,41 +1,75 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>
+    /// Base of the archivable objects: its values are the fields and properties that carry a
+    /// [DefaultSerialization] attribute, in this class and its bases.
+    /// </summary>
     public class GenericObject2 : IArchivable
     {
-        const System.Reflection.BindingFlags FieldFlags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+        static readonly Dictionary<Type, Dictionary<string, MemberInfo>> s_members = new Dictionary<Type, Dictionary<string, MemberInfo>>();
 
-        /// <summary>The fields of this class and its bases that carry [DefaultSerialization], by value name.</summary>
-        System.Collections.Generic.Dictionary<string, System.Reflection.FieldInfo> SerializedFields()
+        static Dictionary<string, MemberInfo> SerializableMembers(Type type)
         {
-            var fields = new System.Collections.Generic.Dictionary<string, System.Reflection.FieldInfo>();
-            for (Type t = GetType(); t != null && t != typeof(GenericObject2); t = t.BaseType)
+            lock (s_members)
             {
-                foreach (System.Reflection.FieldInfo field in t.GetFields(FieldFlags | System.Reflection.BindingFlags.DeclaredOnly))
+                Dictionary<string, MemberInfo> members;
+                if (s_members.TryGetValue(type, out members))
+                    return members;
+                members = new Dictionary<string, MemberInfo>();
+                const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
+                for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                 {
-                    foreach (DefaultSerializationAttribute attribute in field.GetCustomAttributes(typeof(DefaultSerializationAttribute), false))
+                    foreach (MemberInfo member in t.GetFields(flags).Cast<MemberInfo>().Concat(t.GetProperties(flags)))
                     {
-                        if (!fields.ContainsKey((string)attribute.ValueName))
-                            fields.Add((string)attribute.ValueName, field);
+                        foreach (DefaultSerializationAttribute attribute in member.GetCustomAttributes(typeof(DefaultSerializationAttribute), false))
+                        {
+                            if (attribute.ValueName != null && !members.ContainsKey(attribute.ValueName))
+                                members[attribute.ValueName] = member;
+                        }
                     }
                 }
+                s_members[type] = members;
+                return members;
             }
-            return fields;
         }
 
-        public string[] SerializableValueNames
+        public virtual string[] SerializableValueNames
         {
-            get { return new System.Collections.Generic.List<string>(SerializedFields().Keys).ToArray(); }
+            get { return SerializableMembers(GetType()).Keys.ToArray(); }
         }
 
-        public void SetSerializableValue(string stValueName, object value)
+        /// <summary>The value archived under the name, or null for a name this class does not archive.</summary>
+        public virtual object GetSerializableValue(string stValueName)
         {
-            System.Reflection.FieldInfo field;
-            if (SerializedFields().TryGetValue(stValueName, out field))
+            MemberInfo member;
+            if (!SerializableMembers(GetType()).TryGetValue(stValueName, out member))
+                return null;
+            FieldInfo field = member as FieldInfo;
+            return field != null ? field.GetValue(this) : ((PropertyInfo)member).GetValue(this, null);
+        }
+
+        /// <summary>Sets the value archived under the name; a name this class does not archive is ignored.</summary>
+        public virtual void SetSerializableValue(string stValueName, object value)
+        {
+            MemberInfo member;
+            if (!SerializableMembers(GetType()).TryGetValue(stValueName, out member))
+                return;
+            FieldInfo field = member as FieldInfo;
+            Type type = field != null ? field.FieldType : ((PropertyInfo)member).PropertyType;
+            if (value != null && !type.IsInstanceOfType(value))
+                value = type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type, CultureInfo.InvariantCulture);
+            if (field != null)
                 field.SetValue(this, value);
+            else
+                ((PropertyInfo)member).SetValue(this, value, null);
         }
 
         public virtual void AfterDeserialize() { }
@@ -57,6 +91,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         public IPropertyTreeUtilities PropertyTreeUtilities { get; set; }
 
         public object PairH { get; set; }
+
+        public object Engine { get; set; }
 
         public IBPImages BPImages { get; set; }
 
@@ -103,11 +139,6 @@ namespace PELTELOR.ElreVia.Core.Objects
             throw new NotImplementedException();
         }
 
-        public object GetSerializableValue(string stValueName)
-        {
-            System.Reflection.FieldInfo field;
-            return SerializedFields().TryGetValue(stValueName, out field) ? field.GetValue(this) : null;
-        }
         public int Tag { get; set; }
         public ArrayList _ChildOrder { get; set; }
 
@@ -115,11 +146,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public static object SoftParameterEnumDelimiter { get; set; }
 
-        public static IStrings Strings { get; set; }
-
         public static IModels Models { get; set; }
-
-        public static ICommon Common { get; set; }
 
         public static object GetGeneratorData(int handle)
         {

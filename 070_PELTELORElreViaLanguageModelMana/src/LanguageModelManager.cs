@@ -1,0 +1,276 @@
+// Stand-in for the rest of the platform's language model manager (the compiler and language model,
+// which this repo holds only AddressInfoBase of): the system instance that the host creates for
+// ILanguageModelManager. It compiles nothing, so it knows no application, context, signature or
+// variable: queries answer null or empty, and the language models handed in are not built.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Controls;
+using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.LanguageModelManager
+{
+    [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
+    public class LanguageModelManager : ILanguageModelManager17
+    {
+        public event CompileEventHandler BeforeCompile;
+
+        public event AddLanguageModelEventHandler AddLateLanguageModel;
+
+        public event EventHandler<CompileEventArgs> AfterCompile;
+
+        public event EventHandler BeforeClearAll;
+
+        public IPreCompileContext[] LibraryContexts
+        {
+            get { return new IPreCompileContext[0]; }
+        }
+
+        public void PutLanguageModel(ILanguageModelProvider modProvider, bool bNotify)
+        {
+        }
+
+        public void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid)
+        {
+        }
+
+        public void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid, bool bNotify)
+        {
+        }
+
+        public IConverterFromIEC GetConverterFromIEC()
+        {
+            return null;
+        }
+
+        public IConverterToIEC GetConverterToIEC(bool bWithType, bool bWithPrefix, DisplayMode mode)
+        {
+            return null;
+        }
+
+        public IParser CreateParser(IScanner scanner)
+        {
+            return null;
+        }
+
+        public IScanner CreateScanner(string stText, bool arg1, bool arg2, bool arg3, bool arg4)
+        {
+            return null;
+        }
+
+        public IScanner CreateScanner(string stText, bool arg1)
+        {
+            return null;
+        }
+
+        public ISignature[] AllPrecompiledSignatures(bool arg0, bool arg1)
+        {
+            return new ISignature[0];
+        }
+
+        public IPreCompileContext[] AllPreCompileContexts(bool bSearchInResources, bool bSearchInLibraries)
+        {
+            return new IPreCompileContext[0];
+        }
+
+        public ICompileContext GetCompileContext(Guid applicationGuid)
+        {
+            return null;
+        }
+
+        public IPreCompileContext GetPrecompileContext(Guid applicationGuid)
+        {
+            return null;
+        }
+
+        public ISignature FindSignature(Guid objectGuid, out IPreCompileContext context)
+        {
+            context = null;
+            return null;
+        }
+
+        public void GetCompiledIds(Guid applicationGuid, out Guid codeId, out Guid dataId)
+        {
+            codeId = Guid.Empty;
+            dataId = Guid.Empty;
+        }
+
+        public void GetDownloadIds(object applicationGuid, out Guid codeId, out Guid dataId)
+        {
+            codeId = Guid.Empty;
+            dataId = Guid.Empty;
+        }
+
+        public IVarRef GetVarReference(Guid applicationGuid, string stPOUName, object name)
+        {
+            return null;
+        }
+
+        public IVarRef GetVarReference(Guid applicationGuid, string stExpression)
+        {
+            return null;
+        }
+
+        public object ConvertRaw(byte[] value, IType type, Guid applicationGuid, ByteOrder bo)
+        {
+            return null;
+        }
+
+        public byte[] ConvertToRaw(object value, IType type, Guid applicationGuid, ByteOrder bo)
+        {
+            return null;
+        }
+
+        public object FindExpressionAtSourcePosition(object position, object expression, ref IPreCompileContext context)
+        {
+            context = null;
+            return null;
+        }
+
+        // The numbered versions the parts ask for: no libraries load and nothing is compiled,
+        // excluded, found or converted.
+
+        public event EventHandler<SignatureChangedEventArgs> SignatureChanged;
+
+        public event EventHandler<CompileEventArgs> CodeChanged;
+
+        public event CompileEventHandler TaskConfigChanged;
+
+        public event Action<object, SimulationModeArgs> AfterSimulationModeChanged;
+
+        public event CompileEventHandler BeforeLocation;
+
+        public event CompileEventHandler AfterLocation;
+
+        public int PendingLibrariesInLoadQueue
+        {
+            get { return 0; }
+        }
+
+        public ITypeInfo TypeInfo
+        {
+            get { return null; }
+        }
+
+        public object GetBaseSignature
+        {
+            get { return null; }
+        }
+
+        public ICompileContext GetReferenceContextIfAvailable(Guid appGuid)
+        {
+            return null;
+        }
+
+        public Guid GetApplicationGuidByName(object stName)
+        {
+            return Guid.Empty;
+        }
+
+        public string GetApplicationNameByGuid(object applicationGuid)
+        {
+            return null;
+        }
+
+        public ISignature2[] GetAllMethods(ISignature2 signature)
+        {
+            return new ISignature2[0];
+        }
+
+        public IEnumerable<IVariable> GetAllVariables(ISignature2 signature)
+        {
+            return new IVariable[0];
+        }
+
+        public IEnumerable<ISignature2> GetAllInterfaces(ISignature2 signature)
+        {
+            return new ISignature2[0];
+        }
+
+        public IVarRef GetVarReference(string stPath)
+        {
+            return null;
+        }
+
+        public IVarRef GetVarReference(Guid applicationGuid, string stExpression, bool bSimple)
+        {
+            return null;
+        }
+
+        public void PutLanguageModel(object languageModel, bool bNotify)
+        {
+        }
+
+        public void PutLanguageModel(ITraceObject7 languageModel, bool bNotify)
+        {
+        }
+
+        public void PutLanguageModel(ICANNotification languageModel, bool bNotify)
+        {
+        }
+
+        public object CreateTypifier(object applicationGuid, int nSignatureId, bool arg2, bool arg3)
+        {
+            return null;
+        }
+
+        public IParser CreateParser(object scanner)
+        {
+            return null;
+        }
+
+        public ILanguageModelBuilder CreateLanguageModelBuilder()
+        {
+            return null;
+        }
+
+        public bool Compile(Guid applicationGuid)
+        {
+            return false;
+        }
+
+        public bool GenerateCode(object applicationGuid, bool arg1, bool arg2)
+        {
+            return false;
+        }
+
+        public bool IsUpToDate(Guid applicationGuid, out bool bCompiled)
+        {
+            bCompiled = false;
+            return false;
+        }
+
+        public bool IsUpToDate(object applicationGuid, ref bool bUpToDate)
+        {
+            bUpToDate = false;
+            return false;
+        }
+
+        public void GetDownloadIds(Guid applicationGuid, out Guid codeId, out Guid dataId)
+        {
+            codeId = Guid.Empty;
+            dataId = Guid.Empty;
+        }
+
+        public void ClearDownloadContext(object applicationGuid)
+        {
+        }
+
+        public void ForceRebuildAll(object applicationGuid)
+        {
+        }
+
+        public IExprement FindExpressionAtSourcePosition(ISourcePosition position, object expression, out IPreCompileContext context)
+        {
+            context = null;
+            return null;
+        }
+
+        public bool IsExcludedFromBuild(object projectHandle, object objectGuid)
+        {
+            return false;
+        }
+    }
+}
