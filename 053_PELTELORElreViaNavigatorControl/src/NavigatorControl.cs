@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
 		public NavigatorControl()
 		{
 			_model = new TreeTableModel(this);
-			_renderer = (ObjectNodeRenderer)_model.UnderlyingModel.GetColumnRenderer(0);
+			_renderer = (ObjectNodeRenderer)_model.GetColumnRenderer(0);
 
 			_view = new TreeTableView();
 			_view.Dock = DockStyle.Fill;

@@ -215,7 +215,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
 			_actionButtonCallbacks = lList5.ToArray();
 			// _renderingCallbackData is still null at this point, because SetRenderingCallback can
 			// only run after construction, so the renderer receives null here.
-			base.UnderlyingModel.AddColumn(string.Empty, HorizontalAlignment.Left, new ObjectNodeRenderer(iNavigatorControlObjectNodeRenderer, _renderingCallbackData, this), ObjectNodeEditor.Singleton, sorted: true);
+			base.UnderlyingModel.AddColumn(string.Empty, HorizontalAlignment.Left, new ObjectNodeRenderer(iNavigatorControlObjectNodeRenderer, _renderingCallbackData, this), ObjectNodeEditor.Singleton, true);
 		}
 
 		/// <summary>

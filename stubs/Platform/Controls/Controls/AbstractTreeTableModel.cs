@@ -64,6 +64,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public event EventHandler<TreeTableModelEventArgs> Changed;
 
+        public virtual ITreeTableViewRenderer GetColumnRenderer(int nColumnIndex)
+        {
+            return UnderlyingModel.GetColumnRenderer(nColumnIndex) as ITreeTableViewRenderer;
+        }
+
         public ITreeTableViewEditor GetColumnEditor(int arg0)
         {
             throw new NotImplementedException();

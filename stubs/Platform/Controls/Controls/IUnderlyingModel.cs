@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         int AddRootNode(object diagramNode);
 
-        int AddColumn(string diagrams_Title, HorizontalAlignment left, object renderer, object textBox, bool sorted);
+        int AddColumn(string diagrams_Title, HorizontalAlignment left, object renderer, object textBox, bool taskGroupsEditable);
 
         void Sort(object sentinel, bool ascending, IComparer comparer);
 
