@@ -6,12 +6,12 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IUndoManager2 : IUndoManager
     {
-        event UndoEventHandler ActionRedone;
-
         event UndoEventHandler ActionUndone;
 
-        event EventHandler AfterEndCompoundAction;
+        event UndoEventHandler ActionRedone;
 
         event EventHandler BeforeBeginCompoundAction;
+
+        event EventHandler AfterEndCompoundAction;
     }
 }

@@ -17,15 +17,24 @@ namespace PELTELOR.ElreVia.XmlArchive
         Encoding _encoding;
 
         /// <summary>The stream stays open; the archive is written at its position.</summary>
-        public void Initialize(object stream, Encoding encoding)
+        public void Initialize(Stream stream, Encoding encoding)
         {
             if (stream == null)
                 throw new ArgumentNullException("stream");
-            _stream = (Stream)stream;
+            _stream = stream;
             _encoding = encoding ?? Encoding.UTF8;
         }
 
-        public void Save(object obj)
+        /// <summary>Writes the archive to a new file of that name (replacing one that exists).</summary>
+        public void Initialize(string stFileName, Encoding encoding)
+        {
+            _stFileName = stFileName;
+            Initialize(new MemoryStream(), encoding);
+        }
+
+        string _stFileName;
+
+        public void Save(IArchivable obj)
         {
             if (_stream == null)
                 throw new InvalidOperationException("The writer is not initialized.");
@@ -38,6 +47,8 @@ namespace PELTELOR.ElreVia.XmlArchive
                 writer.WriteEndElement();
                 writer.WriteEndDocument();
             }
+            if (_stFileName != null)
+                File.WriteAllBytes(_stFileName, ((MemoryStream)_stream).ToArray());
         }
 
         static void WriteValue(XmlWriter writer, string stName, object value)

@@ -1,13 +1,14 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
 namespace PELTELOR.ElreVia.Controls.Controls
 {
+    /// <summary>A node of a tree-table model: its children, its parent and one value per column.</summary>
     public interface ITreeTableNode
     {
         int ChildCount { get; }
 
-        ITreeTableNode Parent { get; }
-
         bool HasChildren { get; }
+
+        ITreeTableNode Parent { get; }
 
         ITreeTableNode GetChild(int nIndex);
 

@@ -1,34 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
-using System;
-using System.Collections.Generic;
-using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager9 : IObjectManager8
     {
-        event ObjectEventHandler ObjectLoaded;
-
-        event EventHandler<ProjectSavedEventArgs> ProjectSaved;
-
-        int GetObjectCount(int nProjectHandle);
-
-        event ObjectRemovedEventHandler ObjectRemoved;
-
-        event ObjectEventHandler ObjectAdded;
-
-        object ProjectConverterFactoryManager { get; }
-
-        IMetaObject GetObjectToRead(int projectHandle, Guid objectGuid);
-
-        IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid objectGuid);
-
-        Guid[] GetAllObjects(int projectHandle);
-
-        bool IsObjectLoaded(object projectHandle, object objectGuid);
-
-        IStructuredView GetStructuredView(int nProjectHandle, object gUID_SVPOUS);
-
-        IEnumerable<string> GetAuxiliaryFileEntries(object handle);
     }
 }
