@@ -121,9 +121,10 @@ namespace PELTELOR.ElreVia.ObjectManager
 			}
 		}
 
+		/// <summary>The child nodes; a removed object's children went with it.</summary>
 		public ISVNode[] Children
 		{
-			get { return View.GetChildren(_objectGuid); }
+			get { return null != _removed ? new ISVNode[0] : View.GetChildren(_objectGuid); }
 		}
 
 		public int ChildCount

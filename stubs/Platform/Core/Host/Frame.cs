@@ -30,6 +30,7 @@ namespace PELTELOR.ElreVia.Core.Host
         readonly List<OpenedView> _views = new List<OpenedView>();
         readonly ViewFactoryManager _factories = new ViewFactoryManager();
         readonly Timer _statusTimer = new Timer { Interval = 500 };
+        readonly Dictionary<string, Perspective> _perspectives = new Dictionary<string, Perspective>();
 
         public Frame()
         {
@@ -77,7 +78,7 @@ namespace PELTELOR.ElreVia.Core.Host
 
         public WorkspaceObject.IPerspectiveManager PerspectiveMgr
         {
-            get { return null; }
+            get { return new PerspectiveManager(this); }
         }
 
         public IFrameConfiguration Configuration
@@ -378,23 +379,74 @@ namespace PELTELOR.ElreVia.Core.Host
             public object InstanceData { get; private set; }
         }
 
+        /// <summary>The named layouts of the frame: the views opened by factory when it was last updated.</summary>
+        class PerspectiveManager : WorkspaceObject.IPerspectiveManager
+        {
+            readonly Frame _frame;
+
+            public PerspectiveManager(Frame frame)
+            {
+                _frame = frame;
+            }
+
+            public IPerspective GetPerspective(string stName)
+            {
+                Perspective perspective;
+                return _frame._perspectives.TryGetValue(stName, out perspective) ? perspective : null;
+            }
+
+            public IPerspective CreatePerspective(string stName)
+            {
+                var perspective = new Perspective(_frame, stName);
+                _frame._perspectives[stName] = perspective;
+                return perspective;
+            }
+        }
+
         class Perspective : IPerspective
         {
+            readonly Frame _frame;
+            readonly string _stName;
+            List<ViewInfo> _views = new List<ViewInfo>();
+
+            public Perspective()
+                : this(null, "Default")
+            {
+            }
+
+            public Perspective(Frame frame, string stName)
+            {
+                _frame = frame;
+                _stName = stName;
+            }
+
             public string Name
             {
-                get { return "Default"; }
+                get { return _stName; }
             }
 
+            /// <summary>Shows the views of the layout and closes the other views opened by a factory.</summary>
             public void Activate(bool bForce)
             {
+                if (_frame == null)
+                    return;
+                foreach (OpenedView opened in _frame._views.Where(v => v.FactoryGuid != Guid.Empty && !_views.Any(i => i.FactoryGuid == v.FactoryGuid && Equals(i.InstanceData, v.InstanceData))).ToList())
+                    _frame.CloseView(opened.View);
+                foreach (ViewInfo info in _views)
+                    _frame.OpenView(info.FactoryGuid, info.InstanceData, false);
             }
 
+            /// <summary>Takes the views that the frame shows now as the layout.</summary>
             public void Update()
             {
+                if (_frame != null)
+                    _views = _frame._views.Where(v => v.FactoryGuid != Guid.Empty).Select(v => new ViewInfo(v.FactoryGuid, v.InstanceData)).ToList();
             }
 
             public void Remove()
             {
+                if (_frame != null)
+                    _frame._perspectives.Remove(_stName);
             }
         }
     }

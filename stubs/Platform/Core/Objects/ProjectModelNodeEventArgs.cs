@@ -5,8 +5,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public class ProjectModelNodeEventArgs : EventArgs
     {
-        public ProjectModelNodeEventArgs(IProjectModelNode arg0)
+        public ProjectModelNodeEventArgs(IProjectModelNode node)
         {
+            Node = node;
         }
         public IProjectModelNode Node { get; set; }
     }

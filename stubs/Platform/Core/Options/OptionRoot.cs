@@ -15,7 +15,6 @@ namespace PELTELOR.ElreVia.Core.Options
         Personal,
         PluginUser,
         CommonAppData,
-        CurrentUser,
         ActiveProject,
         NoUser,
         UserNoUser,
@@ -44,12 +43,14 @@ namespace PELTELOR.ElreVia.Core.Options
         COMMON,
         User_Local,
         Environment,
-        CurrentMachineProject,
         WORKBENCH,
         Default,
         ElreVia,
         SystemOptions,
         CFC,
-        Computer
+        Computer,
+        // The parts name the user and machine-project roots also by these names.
+        CurrentUser = User,
+        CurrentMachineProject = MachineProject
     }
 }
