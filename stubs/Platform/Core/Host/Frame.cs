@@ -334,9 +334,12 @@ namespace PELTELOR.ElreVia.Core.Host
                     if (command != null && command.Enabled)
                         command.ExecuteBatch(command.CreateBatchArguments());
                 };
+                var text = field as ITextStatusField;
                 _statusTimer.Tick += delegate
                 {
                     label.Visible = field.Visible;
+                    if (text != null)
+                        label.Text = text.Text;
                     if (drawn != null && drawn.NeedsRedraw)
                         label.Invalidate();
                 };
