@@ -8,7 +8,9 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Controls;
 using PELTELOR.ElreVia.TraceObject;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.LanguageModelManager
 {
@@ -123,6 +125,76 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
+        public ICompileContext GetReferenceContextIfAvailable(Guid applicationGuid)
+        {
+            return null;
+        }
+
+        public IDownloadInfo GetDownloadInfo(Guid applicationGuid, bool bOnlineChange, bool bForBootProject)
+        {
+            return null;
+        }
+
+        public IDownloadInfo GetOnlineBootProjectInfo(Guid applicationGuid)
+        {
+            return null;
+        }
+
+        public IDownloadInfo GetOfflineBootProjectInfo(Guid applicationGuid)
+        {
+            return null;
+        }
+
+        public bool GenerateCode(Guid applicationGuid, bool bOnlineChange, bool bForBootProject)
+        {
+            return false;
+        }
+
+        public bool GenerateCodeForSystemApp(Guid applicationGuid, string stLibraryId)
+        {
+            return false;
+        }
+
+        public bool IsUpToDate(Guid applicationGuid, out bool bUnknownVariables)
+        {
+            bUnknownVariables = false;
+            return false;
+        }
+
+        public void CreateBootDuplicate(Guid applicationGuid)
+        {
+        }
+
+        public IApplicationContent BuildApplicationContentFromUpload(byte[] arrbytDevContent, bool bMotorola, bool bByteSupport)
+        {
+            return null;
+        }
+
+        public ILanguageModelBuilder CreateLanguageModelBuilder()
+        {
+            return null;
+        }
+
+        public object CreateTypifier(Guid applicationGuid, object scope, bool arg2, bool arg3)
+        {
+            return null;
+        }
+
+        public IVarRef GetVarReference(string stExpression)
+        {
+            return null;
+        }
+
+        public IVariable GetVariable(string stName, bool arg1)
+        {
+            return null;
+        }
+
+        public bool CanConvertRaw(byte[] raw, IType type, Guid applicationGuid, ByteOrder bo)
+        {
+            return false;
+        }
+
         public object FindExpressionAtSourcePosition(object position, object expression, ref IPreCompileContext context)
         {
             context = null;
@@ -159,11 +231,6 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             get { return null; }
         }
 
-        public ICompileContext GetReferenceContextIfAvailable(Guid appGuid)
-        {
-            return null;
-        }
-
         public Guid GetApplicationGuidByName(object stName)
         {
             return Guid.Empty;
@@ -187,11 +254,6 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         public IEnumerable<ISignature2> GetAllInterfaces(ISignature2 signature)
         {
             return new ISignature2[0];
-        }
-
-        public IVarRef GetVarReference(string stPath)
-        {
-            return null;
         }
 
         public IVarRef GetVarReference(Guid applicationGuid, string stExpression, bool bSimple)
@@ -221,11 +283,6 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
-        public ILanguageModelBuilder CreateLanguageModelBuilder()
-        {
-            return null;
-        }
-
         public bool Compile(Guid applicationGuid)
         {
             return false;
@@ -233,12 +290,6 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         public bool GenerateCode(object applicationGuid, bool arg1, bool arg2)
         {
-            return false;
-        }
-
-        public bool IsUpToDate(Guid applicationGuid, out bool bCompiled)
-        {
-            bCompiled = false;
             return false;
         }
 

@@ -1,25 +1,29 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using PELTELOR.ElreVia.Core.LanguageModel;
-
+// Stand-in for the platform's IMonitoringExpression interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IMonitoringExpression
     {
-        byte[] RawValue { get; set; }
+        bool MonitoringSuspended { get; }
+
+        System.DateTime Timestamp { get; }
+
+        PELTELOR.ElreVia.Core.Online.VarRefState State { get; set; }
 
         bool Forced { get; set; }
 
-        IVarRef VarRef { get; }
-
-        VarRefState State { get; set; }
-
-        bool MonitoringSuspended { get; }
-
         object PreparedValue { get; set; }
+
+        object Value { get; }
+
+        bool Reached { get; }
+
+        byte[] RawValue { get; set; }
+
 
         byte[] PreparedRawValue { get; }
 
-        DateTime Timestamp { get; }
+        PELTELOR.ElreVia.Core.LanguageModel.IExpression Expression { get; }
+
+        PELTELOR.ElreVia.Core.LanguageModel.IVarRef VarRef { get; }
     }
 }

@@ -1,17 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Commands;
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice5 : IOnlineDevice4
     {
+        void ResetOrigin();
 
-        IDeviceUserManagement CreateUserManagement();
-
-        void AddMonitoringExpression(IMonitoringExpression monexp);
-
-        bool HasProperty(TargetProperties tarp);
-
-        IDeviceRightsManagement CreateRightsManagement();
+        void ResetOrigin(PELTELOR.ElreVia.Core.ResetOriginConfigurations config);
     }
 }
