@@ -96,7 +96,8 @@ namespace PELTELOR.ElreVia.NavigatorControl
 			{
 				Application.Idle -= OnApplicationIdle;
 				_model.DetachFromEvents();
-				_model.Clear();
+				// A closed navigator shows no project any more (-2: no content).
+				_model.SetContent(-2, Guid.Empty, null, null);
 			}
 			base.Dispose(disposing);
 		}
@@ -385,7 +386,9 @@ namespace PELTELOR.ElreVia.NavigatorControl
 		{
 			for (int i = 0; i < node.ChildCount; i++)
 			{
-				ObjectNode child = (ObjectNode)node.GetChild(i);
+				ObjectNode child = node.GetChild(i) as ObjectNode;
+				if (child == null)
+					continue;
 				IProjectModelNode pmNode = _model.GetPMNode(child.ObjectGuid);
 				if (pmNode != null && pmNode.SVNode != null)
 					svNodes.Add(pmNode.SVNode);

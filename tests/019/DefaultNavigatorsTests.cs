@@ -104,6 +104,59 @@ namespace Tests.P019
         }
 
         [Fact]
+        public void ViewDevicesOpensTheDevicesNavigatorOverTheDevicesOfTheProject()
+        {
+            Guid device = Add(Guid.Empty, "Device", new TestDevice());
+            Guid below = Add(device, "Below");
+            Add(Guid.Empty, "Pou");
+            Run("view", "devices");
+            var navigator = (INavigatorControl)_frame.ActiveView;
+
+            Assert.Equal(Filter.Devices, navigator.CallbackData);
+            Assert.Equal(new[] { device, below }, navigator.AllSVNodes.Select(n => n.ObjectGuid));
+        }
+
+        [Fact]
+        public void TheHmiViewCommandsOpenTheHmiPanesOverTheirOwnProjectModel()
+        {
+            var opened = new[] { "hmivisualizationsview", "hmidatasourcesview", "hmifeaturesview", "hmiprogrammingview" }.Select(word =>
+            {
+                Run("view", word);
+                return (INavigatorControl5)_frame.ActiveView;
+            }).ToList();
+
+            Assert.Equal(new object[] { Filter.HMIVisualizations, Filter.HMIDatasources, Filter.HMIFeatures, Filter.HMIProgramming }, opened.Select(n => n.CallbackData));
+            Assert.All(opened, n => Assert.IsType<HMIViewsProjectModelProvider>(n.ProjectModelProvider));
+        }
+
+        [Fact]
+        public void TheHmiPerspectiveIsStoredWithTheProjectAndSwapsTheNavigatorsForTheHmiPanes()
+        {
+            _om.AddObject(H, Guid.Empty, PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject.ObjectGuid, new PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject(), "Workspace", -1);
+            OpenPous();
+            try
+            {
+                Run("view", "sethmiperspective");
+                Assert.True(OptionHelper.IsProjectUsingHMIPerspective(H));
+                Assert.Equal(new[] { Filter.HMIDatasources, Filter.HMIFeatures, Filter.HMIVisualizations }, Navigators());
+
+                Run("view", "setstandardperspective");
+                Assert.False(OptionHelper.IsProjectUsingHMIPerspective(H));
+                Assert.Equal(new[] { Filter.POUs }, Navigators());
+                Assert.Null(_frame.PerspectiveMgr.GetPerspective("HMI_Backup"));
+            }
+            finally
+            {
+                OptionHelper.UseHmiPerspective = false;
+            }
+        }
+
+        Filter[] Navigators()
+        {
+            return _frame.GetViews().OfType<INavigatorControl>().Select(n => (Filter)n.CallbackData).OrderBy(f => f.ToString()).ToArray();
+        }
+
+        [Fact]
         public void TheFilterSortsObjectsByTheirRootIntoDevicesAndPous()
         {
             Guid device = Add(Guid.Empty, "Device", new TestDevice());

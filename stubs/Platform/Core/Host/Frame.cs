@@ -414,6 +414,7 @@ namespace PELTELOR.ElreVia.Core.Host
             readonly Frame _frame;
             readonly string _stName;
             List<ViewInfo> _views = new List<ViewInfo>();
+            bool _bTaken;
 
             public Perspective()
                 : this(null, "Default")
@@ -431,22 +432,37 @@ namespace PELTELOR.ElreVia.Core.Host
                 get { return _stName; }
             }
 
-            /// <summary>Shows the views of the layout and closes the other views opened by a factory.</summary>
+            /// <summary>
+            /// Shows the views of the layout and closes the other views opened by a factory unless a
+            /// perspective initializer keeps them; a layout never taken opens the views that the
+            /// initializers give for the perspective.
+            /// </summary>
             public void Activate(bool bForce)
             {
                 if (_frame == null)
                     return;
+                var initializers = ComponentManager.Singleton.CreateAll(typeof(IPerspectiveInitializer)).Cast<IPerspectiveInitializer>().ToList();
                 foreach (OpenedView opened in _frame._views.Where(v => v.FactoryGuid != Guid.Empty && !_views.Any(i => i.FactoryGuid == v.FactoryGuid && Equals(i.InstanceData, v.InstanceData))).ToList())
-                    _frame.CloseView(opened.View);
+                {
+                    if (!initializers.Any(i => i.ShouldRemainOpen(this, opened.View)))
+                        _frame.CloseView(opened.View);
+                }
                 foreach (ViewInfo info in _views)
                     _frame.OpenView(info.FactoryGuid, info.InstanceData, false);
+                if (!_bTaken)
+                {
+                    foreach (IPerspectiveInitializer initializer in initializers)
+                        initializer.OpenViews(this).ToList();
+                }
             }
 
             /// <summary>Takes the views that the frame shows now as the layout.</summary>
             public void Update()
             {
-                if (_frame != null)
-                    _views = _frame._views.Where(v => v.FactoryGuid != Guid.Empty).Select(v => new ViewInfo(v.FactoryGuid, v.InstanceData)).ToList();
+                if (_frame == null)
+                    return;
+                _views = _frame._views.Where(v => v.FactoryGuid != Guid.Empty).Select(v => new ViewInfo(v.FactoryGuid, v.InstanceData)).ToList();
+                _bTaken = true;
             }
 
             public void Remove()
