@@ -23,6 +23,13 @@ namespace Tests.P019
     {
     }
 
+    public class TestApplication : TestObject, PELTELOR.ElreVia.ApplicationObject.IApplicationObject
+    {
+        public Guid ApplicationGuid { get { return MetaObject.ObjectGuid; } }
+        public Guid ParentApplicationGuid { get { return Guid.Empty; } }
+        public Guid DeviceGuid { get { return MetaObject.ParentObjectGuid; } }
+    }
+
     /// <summary>A device of the kind the device plug-ins add.</summary>
     public class TestDevice : TestObject, IDeviceObject
     {
@@ -148,6 +155,32 @@ namespace Tests.P019
             finally
             {
                 OptionHelper.UseHmiPerspective = false;
+            }
+        }
+
+        [Fact]
+        public void TheApplicationListSwitchesTheHmiPanesBetweenAnApplicationAndThePous()
+        {
+            Guid device = Add(Guid.Empty, "Device", new TestDevice());
+            Guid app = Add(device, "App", new TestApplication());
+            var list = (ITextCommand3)ComponentManager.Singleton.CreateInstance(new Guid("{CB65A30D-212C-4492-9881-4EDBD0CC60BB}"));
+            Run("view", "hmivisualizationsview");
+            var pane = (INavigatorControl)_frame.ActiveView;
+            try
+            {
+                Assert.Equal(new[] { "Device.App", "POUs" }, list.ListItems);
+                list.ExecuteBatch(list.CreateBatchArguments("Device.App", false));
+                Assert.Equal(app, _project.ActiveApplication);
+                Assert.Equal("Device.App", list.CurrentText);
+                Assert.Equal(new Guid("{D9B2B2CC-EA99-4c3b-AA42-1E5C49E65B84}"), pane.StructuredViewGuid);
+
+                list.ExecuteBatch(list.CreateBatchArguments("POUs"));
+                Assert.Equal("POUs", list.CurrentText);
+                Assert.Equal(SVPOUS, pane.StructuredViewGuid);
+            }
+            finally
+            {
+                OptionHelper.PousActive = false;
             }
         }
 

@@ -1,9 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.Core
 {
-    public class DropDownListStyle
+    /// <summary>Whether the list of a text command only offers its items or also takes typed text.</summary>
+    public enum DropDownListStyle
     {
-        public DropDownListStyle Static { get; set; }
+        Static,
+        Editable
     }
 }
