@@ -184,6 +184,22 @@ namespace Tests.P019
             }
         }
 
+        [Fact]
+        public void WhenTheFrameIsReadyTheStoredHmiPerspectiveIsShown()
+        {
+            Assert.NotNull(HMIPerspectiveInitialization.Singleton);
+            OptionHelper.UseHmiPerspective = true;
+            try
+            {
+                ((Engine)SystemInstances.Engine).ReportUIReady();
+                Assert.Equal(new[] { Filter.HMIDatasources, Filter.HMIFeatures, Filter.HMIVisualizations }, Navigators());
+            }
+            finally
+            {
+                OptionHelper.UseHmiPerspective = false;
+            }
+        }
+
         Filter[] Navigators()
         {
             return _frame.GetViews().OfType<INavigatorControl>().Select(n => (Filter)n.CallbackData).OrderBy(f => f.ToString()).ToArray();
