@@ -59,6 +59,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
 			_view.ShowPlusMinus = true;
 			_view.ShowRootLines = true;
 			_view.AllowDrop = true;
+			_view.KeepColumnWidthsAdjusted = true;
 			_view.Model = _model;
 			_view.SelectionChanged += OnViewSelectionChanged;
 			_view.DoubleClick += OnViewDoubleClick;
