@@ -46,9 +46,9 @@ namespace PELTELOR.ElreVia.Core
             get { return ComponentManager.Singleton.GetSystemInstance<IOptionStorage>(); }
         }
 
-        public static ITargetSettingsMgr TargetSettingsMgr
+        public static TargetSettings.ITargetSettingsManager TargetSettingsMgr
         {
-            get { return ComponentManager.Singleton.GetSystemInstance<ITargetSettingsMgr>(); }
+            get { return ComponentManager.Singleton.GetSystemInstance<TargetSettings.ITargetSettingsManager>(); }
         }
 
         /// <summary>The frame's window, or null without one.</summary>

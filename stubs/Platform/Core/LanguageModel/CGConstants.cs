@@ -1,259 +1,136 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's code generator constants: the paths of the target settings that the
+// code generators read (registered by the target settings provider) and the names of the external
+// functions that generated code calls where the processor has no instruction for an operation.
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class CGConstants
+    public static class CGConstants
     {
-        public static string TRG_MOTOROLABYTEORDER { get; set; }
-        public static string get_time { get; set; }
-
-        public static string int64_to_any32 { get; set; }
-
-        public static string any32_to_real64 { get; set; }
-
-        public static string any64_to_real64 { get; set; }
-
-        public static string any32_to_real32 { get; set; }
-
-        public static string any64_to_real32 { get; set; }
-
-        public static string real64_to_any32 { get; set; }
-
-        public static string real64_to_real32 { get; set; }
-
-        public static string real64_to_any64 { get; set; }
-
-        public static string real32_to_any32 { get; set; }
-
-        public static string real32_to_real64 { get; set; }
-
-        public static string real32_to_any64 { get; set; }
-
-        public static string any32_to_wstring { get; set; }
-
-        public static string any64_to_wstring { get; set; }
-
-        public static string real64_to_wstring { get; set; }
-
-        public static string real32_to_wstring { get; set; }
-
-        public static string new_real32_to_wstring { get; set; }
-
-        public static string any32_to_string { get; set; }
-
-        public static string any64_to_string { get; set; }
-
-        public static string real64_to_string { get; set; }
-
-        public static string real32_to_string { get; set; }
-
-        public static string new_real32_to_string { get; set; }
-
-        public static string wstring_to_any32 { get; set; }
-
-        public static string wstring_to_any64 { get; set; }
-
-        public static string wstring_to_string { get; set; }
-
-        public static string wstring_to_real64 { get; set; }
-
-        public static string wstring_to_real32 { get; set; }
-
-        public static string string_to_any32 { get; set; }
-
-        public static string string_to_any64 { get; set; }
-
-        public static string string_to_wstring { get; set; }
-
-        public static string string_to_real64 { get; set; }
-
-        public static string string_to_real32 { get; set; }
-
-        public static string TRG_BREAKPOINT_MARK_AFTER_EXTERNAL_CALL { get; set; }
-
-        public static string TRG_RESERVED_REGISTERS { get; set; }
-
-        public static string TRG_CESTACKFRAME { get; set; }
-
-        public static string TRG_ATOMIC_READ_WRITE_64BIT { get; set; }
-
-        public static string TRG_C_CALLING_CONVENTION { get; set; }
-
-        public static string TRG_FPU { get; set; }
-
-        public static string int64_mod { get; set; }
-
-        public static string uint64_mod { get; set; }
-
-        public static string int64_div { get; set; }
-
-        public static string uint64_div { get; set; }
-
-        public static string int64_mul { get; set; }
-
-        public static string uint64_mul { get; set; }
-
-        public static string int64_limit { get; set; }
-
-        public static string uint64_limit { get; set; }
-
-        public static string uint64_ror { get; set; }
-
-        public static string uint64_rol { get; set; }
-
-        public static string uint64_shl { get; set; }
-
-        public static string uint64_shr { get; set; }
-
-        public static string int64_shr { get; set; }
-
-        public static string int64_abs { get; set; }
-
-        public static string real32_ge { get; set; }
-
-        public static string real64_ge { get; set; }
-
-        public static string real32_gt { get; set; }
-
-        public static string real64_gt { get; set; }
-
-        public static string real32_le { get; set; }
-
-        public static string real64_le { get; set; }
-
-        public static string real32_limit { get; set; }
-
-        public static string real64_limit { get; set; }
-
-        public static string real32_max { get; set; }
-
-        public static string real64_max { get; set; }
-
-        public static string real32_min { get; set; }
-
-        public static string real64_min { get; set; }
-
-        public static string real32_lt { get; set; }
-
-        public static string real64_lt { get; set; }
-
-        public static string real32_ne { get; set; }
-
-        public static string real64_ne { get; set; }
-
-        public static string real32_eq { get; set; }
-
-        public static string real64_eq { get; set; }
-
-        public static string real32_div { get; set; }
-
-        public static string real64_div { get; set; }
-
-        public static string real32_mul { get; set; }
-
-        public static string real64_mul { get; set; }
-
-        public static string real32_add { get; set; }
-
-        public static string real64_add { get; set; }
-
-        public static string real32_sub { get; set; }
-
-        public static string real64_sub { get; set; }
-
-        public static string real32_sqrt { get; set; }
-
-        public static string real64_sqrt { get; set; }
-
-        public static string real32_cos { get; set; }
-
-        public static string real64_cos { get; set; }
-
-        public static string real32_sin { get; set; }
-
-        public static string real64_sin { get; set; }
-
-        public static string real32_abs { get; set; }
-
-        public static string real64_abs { get; set; }
-
-        public static string real32_expt { get; set; }
-
-        public static string real64_expt { get; set; }
-
-        public static string real32_exp { get; set; }
-
-        public static string real64_exp { get; set; }
-
-        public static string real32_log { get; set; }
-
-        public static string real64_log { get; set; }
-
-        public static string real32_ln { get; set; }
-
-        public static string real64_ln { get; set; }
-
-        public static string real32_acos { get; set; }
-
-        public static string real64_acos { get; set; }
-
-        public static string real32_asin { get; set; }
-
-        public static string real64_asin { get; set; }
-
-        public static string real32_atan { get; set; }
-
-        public static string real64_atan { get; set; }
-
-        public static string real32_tan { get; set; }
-
-        public static string real64_tan { get; set; }
-
-        public static string real32_trunc { get; set; }
-
-        public static string real64_trunc { get; set; }
-
-        public static string get_ltime { get; set; }
-
-        public static string TRG_LTICK { get; set; }
-
-        public static string TRG_SSE2_UNIT { get; set; }
-
-        public static string TRG_WINDOWS_STACK_ALLOCATION { get; set; }
-
-        public static string TRG_BREAKPOINT_SIZE { get; set; }
-
-        public static string TRG_GENERATE_DIV { get; set; }
-
-        public static string TRG_HEXFILE { get; set; }
-
-        public static string TRG_RTS_OPERATING_SYSTEM { get; set; }
-
-        public static string TRG_VECTORUNIT { get; set; }
-
-        public static string TRG_MISALIGNED_ACCESS { get; set; }
-
-        public static string TRG_RTS_GLOBALDATAPOINTER_AREA { get; set; }
-
-        public static string TRG_OPERATING_SYSTEM { get; set; }
-
-        public static string TRG_BYTESUPPORT { get; set; }
-
-        public static string int64_max { get; set; }
-
-        public static string uint64_max { get; set; }
-
-        public static string int64_min { get; set; }
-
-        public static string uint64_min { get; set; }
-
-        public static string int32_div { get; set; }
-
-        public static string uint32_div { get; set; }
-
-        public static string int32_mod { get; set; }
-
-        public static string uint32_mod { get; set; }
-
-        public static string any32_to_int64 { get; set; }
+        public const string TRG_MOTOROLABYTEORDER = "codegenerator\\motorolabyteorder";
+        public const string get_time = "get_time";
+        public const string int64_to_any32 = "int64_to_any32";
+        public const string any32_to_real64 = "any32_to_real64";
+        public const string any64_to_real64 = "any64_to_real64";
+        public const string any32_to_real32 = "any32_to_real32";
+        public const string any64_to_real32 = "any64_to_real32";
+        public const string real64_to_any32 = "real64_to_any32";
+        public const string real64_to_real32 = "real64_to_real32";
+        public const string real64_to_any64 = "real64_to_any64";
+        public const string real32_to_any32 = "real32_to_any32";
+        public const string real32_to_real64 = "real32_to_real64";
+        public const string real32_to_any64 = "real32_to_any64";
+        public const string any32_to_wstring = "any32_to_wstring";
+        public const string any64_to_wstring = "any64_to_wstring";
+        public const string real64_to_wstring = "real64_to_wstring";
+        public const string real32_to_wstring = "real32_to_wstring";
+        public const string new_real32_to_wstring = "new_real32_to_wstring";
+        public const string any32_to_string = "any32_to_string";
+        public const string any64_to_string = "any64_to_string";
+        public const string real64_to_string = "real64_to_string";
+        public const string real32_to_string = "real32_to_string";
+        public const string new_real32_to_string = "new_real32_to_string";
+        public const string wstring_to_any32 = "wstring_to_any32";
+        public const string wstring_to_any64 = "wstring_to_any64";
+        public const string wstring_to_string = "wstring_to_string";
+        public const string wstring_to_real64 = "wstring_to_real64";
+        public const string wstring_to_real32 = "wstring_to_real32";
+        public const string string_to_any32 = "string_to_any32";
+        public const string string_to_any64 = "string_to_any64";
+        public const string string_to_wstring = "string_to_wstring";
+        public const string string_to_real64 = "string_to_real64";
+        public const string string_to_real32 = "string_to_real32";
+        public const string TRG_BREAKPOINT_MARK_AFTER_EXTERNAL_CALL = "codegenerator\\breakpoint-mark-after-external-call";
+        public const string TRG_RESERVED_REGISTERS = "codegenerator\\reserved-registers";
+        public const string TRG_CESTACKFRAME = "codegenerator\\cestackframe";
+        public const string TRG_ATOMIC_READ_WRITE_64BIT = "codegenerator\\atomic-read-write-64bit";
+        public const string TRG_C_CALLING_CONVENTION = "codegenerator\\c-calling-convention";
+        public const string TRG_FPU = "codegenerator\\fpu";
+        public const string int64_mod = "int64_mod";
+        public const string uint64_mod = "uint64_mod";
+        public const string int64_div = "int64_div";
+        public const string uint64_div = "uint64_div";
+        public const string int64_mul = "int64_mul";
+        public const string uint64_mul = "uint64_mul";
+        public const string int64_limit = "int64_limit";
+        public const string uint64_limit = "uint64_limit";
+        public const string uint64_ror = "uint64_ror";
+        public const string uint64_rol = "uint64_rol";
+        public const string uint64_shl = "uint64_shl";
+        public const string uint64_shr = "uint64_shr";
+        public const string int64_shr = "int64_shr";
+        public const string int64_abs = "int64_abs";
+        public const string real32_ge = "real32_ge";
+        public const string real64_ge = "real64_ge";
+        public const string real32_gt = "real32_gt";
+        public const string real64_gt = "real64_gt";
+        public const string real32_le = "real32_le";
+        public const string real64_le = "real64_le";
+        public const string real32_limit = "real32_limit";
+        public const string real64_limit = "real64_limit";
+        public const string real32_max = "real32_max";
+        public const string real64_max = "real64_max";
+        public const string real32_min = "real32_min";
+        public const string real64_min = "real64_min";
+        public const string real32_lt = "real32_lt";
+        public const string real64_lt = "real64_lt";
+        public const string real32_ne = "real32_ne";
+        public const string real64_ne = "real64_ne";
+        public const string real32_eq = "real32_eq";
+        public const string real64_eq = "real64_eq";
+        public const string real32_div = "real32_div";
+        public const string real64_div = "real64_div";
+        public const string real32_mul = "real32_mul";
+        public const string real64_mul = "real64_mul";
+        public const string real32_add = "real32_add";
+        public const string real64_add = "real64_add";
+        public const string real32_sub = "real32_sub";
+        public const string real64_sub = "real64_sub";
+        public const string real32_sqrt = "real32_sqrt";
+        public const string real64_sqrt = "real64_sqrt";
+        public const string real32_cos = "real32_cos";
+        public const string real64_cos = "real64_cos";
+        public const string real32_sin = "real32_sin";
+        public const string real64_sin = "real64_sin";
+        public const string real32_abs = "real32_abs";
+        public const string real64_abs = "real64_abs";
+        public const string real32_expt = "real32_expt";
+        public const string real64_expt = "real64_expt";
+        public const string real32_exp = "real32_exp";
+        public const string real64_exp = "real64_exp";
+        public const string real32_log = "real32_log";
+        public const string real64_log = "real64_log";
+        public const string real32_ln = "real32_ln";
+        public const string real64_ln = "real64_ln";
+        public const string real32_acos = "real32_acos";
+        public const string real64_acos = "real64_acos";
+        public const string real32_asin = "real32_asin";
+        public const string real64_asin = "real64_asin";
+        public const string real32_atan = "real32_atan";
+        public const string real64_atan = "real64_atan";
+        public const string real32_tan = "real32_tan";
+        public const string real64_tan = "real64_tan";
+        public const string real32_trunc = "real32_trunc";
+        public const string real64_trunc = "real64_trunc";
+        public const string get_ltime = "get_ltime";
+        public const string TRG_LTICK = "codegenerator\\ltick";
+        public const string TRG_SSE2_UNIT = "codegenerator\\sse2-unit";
+        public const string TRG_WINDOWS_STACK_ALLOCATION = "codegenerator\\windows-stack-allocation";
+        public const string TRG_BREAKPOINT_SIZE = "codegenerator\\breakpoint-size";
+        public const string TRG_GENERATE_DIV = "codegenerator\\generate-div";
+        public const string TRG_HEXFILE = "codegenerator\\hexfile";
+        public const string TRG_RTS_OPERATING_SYSTEM = "codegenerator\\rts-operating-system";
+        public const string TRG_VECTORUNIT = "codegenerator\\vectorunit";
+        public const string TRG_MISALIGNED_ACCESS = "codegenerator\\misaligned-access";
+        public const string TRG_RTS_GLOBALDATAPOINTER_AREA = "codegenerator\\rts-globaldatapointer-area";
+        public const string TRG_OPERATING_SYSTEM = "codegenerator\\operating-system";
+        public const string TRG_BYTESUPPORT = "codegenerator\\bytesupport";
+        public const string int64_max = "int64_max";
+        public const string uint64_max = "uint64_max";
+        public const string int64_min = "int64_min";
+        public const string uint64_min = "uint64_min";
+        public const string int32_div = "int32_div";
+        public const string uint32_div = "uint32_div";
+        public const string int32_mod = "int32_mod";
+        public const string uint32_mod = "uint32_mod";
+        public const string any32_to_int64 = "any32_to_int64";
     }
 }
