@@ -119,7 +119,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
-        public object FindExpressionAtSourcePosition(object position, object expression, ref IPreCompileContext context)
+        public IExprement FindExpressionAtSourcePosition(object position, object expression, ref IPreCompileContext context)
         {
             context = null;
             return null;

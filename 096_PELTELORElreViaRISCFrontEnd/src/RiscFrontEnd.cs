@@ -6,7 +6,6 @@ using System.IO;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.FileBrowser;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Utilities;
@@ -523,8 +522,8 @@ namespace PELTELOR.ElreVia.RISCFrontEnd
           tc,
           nAddress,
           iArea,
-          ref nOffset,
-          ref bMisaligned);
+          out nOffset,
+          out bMisaligned);
       }
       else if (BackEnd is IRiscBackEnd3)
       {
@@ -532,14 +531,14 @@ namespace PELTELOR.ElreVia.RISCFrontEnd
   tc,
   nAddress,
     iArea,
-      ref nOffset);
+      out nOffset);
       }
       else
       {
         RegStruct = BackEnd.GetGlobalDataPointer(
           nAddress,
           iArea,
-          ref nOffset);
+          out nOffset);
       }
 
       if (am.GetAccessMode(AccessModeFlags.Read))
@@ -4243,11 +4242,11 @@ namespace PELTELOR.ElreVia.RISCFrontEnd
 
               if (BackEnd is IRiscBackEnd3)
               {
-                regData = (BackEnd as IRiscBackEnd3).GetGlobalDataPointer(TypeClass.POINTER, nAddress, iArea, ref nOffset);
+                regData = (BackEnd as IRiscBackEnd3).GetGlobalDataPointer(TypeClass.POINTER, nAddress, iArea, out nOffset);
               }
               else
               {
-                regData = BackEnd.GetGlobalDataPointer(nAddress, iArea, ref nOffset);
+                regData = BackEnd.GetGlobalDataPointer(nAddress, iArea, out nOffset);
               }
 
               BackEnd.CodeLoad(TypeClass.POINTER, regData, null, nOffset, regTemp, -1);
@@ -4401,11 +4400,11 @@ namespace PELTELOR.ElreVia.RISCFrontEnd
 
               if (BackEnd is IRiscBackEnd3)
               {
-                regData = (BackEnd as IRiscBackEnd3).GetGlobalDataPointer(TypeClass.POINTER, nAddress, iArea, ref nOffset);
+                regData = (BackEnd as IRiscBackEnd3).GetGlobalDataPointer(TypeClass.POINTER, nAddress, iArea, out nOffset);
               }
               else
               {
-                regData = BackEnd.GetGlobalDataPointer(nAddress, iArea, ref nOffset);
+                regData = BackEnd.GetGlobalDataPointer(nAddress, iArea, out nOffset);
               }
 
               IRegister regTemp = BackEnd.AllocateRegister(TypeClass.POINTER);

@@ -1,7 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class CompiledCodeFlags
+    [Flags]
+    public enum CompiledCodeFlags
     {
+        None = 0
     }
 }

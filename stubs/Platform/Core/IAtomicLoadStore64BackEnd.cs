@@ -1,11 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Core
 {
     public interface IAtomicLoadStore64BackEnd
     {
-        bool CodeStoreAbsoluteAtomic64(object arg0, IRegister regPointer, IRegister regIndex, int nOffset, int nScale, object register);
+        IRegister CodeLoadAbsoluteAtomic64(TypeClass tc, IRegister RegBase, IRegister RegIndex, int nOffset, int nScale, ref bool bAtomicHandled);
 
-        IRegister CodeLoadAbsoluteAtomic64(object arg0, IRegister regPointer, IRegister regIndex, int nOffset, int nScale, ref bool bAtomic64NotNeededNitLoaded);
+        bool CodeStoreAbsoluteAtomic64(TypeClass tc, IRegister RegBase, IRegister RegIndex, int nOffset, int nScale, IRegister RegSrc);
     }
 }

@@ -5,8 +5,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ICase
     {
-        IExprement Controlled { get; }
+        IStatement Controlled { get; }
 
-        IExprement Label { get; }
+        ICaseLabelStatement Label { get; }
     }
 }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ICodeAdapter5 : ICodeAdapter4
     {
-        byte[] GetStringBytes(object arg0, TypeClass tc, bool motorolaByteOrder, int stringConstantAlignment);
+        byte[] GetStringBytes(string st, TypeClass tc, bool bMotorolaByteOrder, int nStringConstantAlignment);
     }
 }

@@ -1,4 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.TargetSettings;
 
 namespace PELTELOR.ElreVia.Core
 {

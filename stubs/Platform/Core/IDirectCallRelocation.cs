@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDirectCallRelocation
+    public interface IDirectCallRelocation : IRelocation
     {
+        int SignatureId { get; }
     }
 }

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IIntermediateValueLocation
     {
-        IRegister ValueLocation { get; set; }
+        object ValueLocation { get; set; }
     }
 }

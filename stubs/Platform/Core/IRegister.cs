@@ -2,9 +2,10 @@
 
 namespace PELTELOR.ElreVia.Core
 {
+    /// <summary>A processor register as the RISC front end and its back ends hand it around.</summary>
     public interface IRegister
     {
-        int Num { get; }
+        uint Num { get; }
 
         IRegister PartnerReg { get; set; }
 

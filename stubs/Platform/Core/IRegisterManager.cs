@@ -3,22 +3,25 @@ using System.Collections;
 
 namespace PELTELOR.ElreVia.Core
 {
+    /// <summary>The registers that a RISC back end hands out to the front end.</summary>
     public interface IRegisterManager
     {
-        ArrayList GetRegisterList(RegisterType general);
+        IRegister CreateRegister(uint nNum, RegisterType type);
+
+        void AddRegister(IRegister reg);
+
+        ArrayList GetRegisterList(RegisterType type);
+
+        IRegister AllocateRegister(RegisterType type);
+
+        IRegister AllocateRegisterPair(bool bAligned);
+
+        IRegister AllocateRegisterPair(RegisterType type, bool bAligned);
+
+        void FreeRegister(IRegister reg);
 
         void Reset();
 
         bool CheckState();
-
-        void FreeRegister(IRegister reg);
-
-        IRegister AllocateRegister(RegisterType general);
-
-        IRegister AllocateRegisterPair(bool arg0);
-
-        void AddRegister(IRegister r_WORK);
-
-        IRegister CreateRegister(uint arg0, RegisterType general);
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
     public interface IRelocation
     {
-        long Offset { get; }
+        int Area { get; }
+
+        int Offset { get; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Core
 {

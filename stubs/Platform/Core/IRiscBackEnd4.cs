@@ -1,9 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Core
 {
     public interface IRiscBackEnd4 : IRiscBackEnd3
     {
-        bool GetProperty(CodegeneratorProperties destIsSecondOperand);
+        bool GetProperty(CodegeneratorProperties cgpProperty);
     }
 }

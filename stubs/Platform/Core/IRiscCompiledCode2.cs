@@ -4,18 +4,14 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRiscCompiledCode2 : IRiscCompiledCode, ICompiledCode
+    public interface IRiscCompiledCode2 : IRiscCompiledCode
     {
         uint CurrentOffset { get; }
 
         IEnumerable<IRiscCompiledCodeEntry> InstructionList { get; }
 
-        string DefineLabel(string stLabel);
-
-        void UseLabel(string stLabel);
+        void AppendEntry(IRiscCompiledCodeEntry cceNew);
 
         void Generate(ICompiledPOU cpou);
-
-        void AppendEntry(IRiscCompiledCodeEntry cceNew);
     }
 }

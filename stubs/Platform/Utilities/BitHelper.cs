@@ -1,47 +1,74 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's Utilities bit helper: bit fields of instruction words, halves of words,
+// byte order swaps and range checks.
 using System;
 
 namespace PELTELOR.ElreVia.Utilities
 {
     public class BitHelper
     {
-        public static ushort HiWord(uint arg0)
+        public static ushort HiWord(uint ui)
         {
-            throw new NotImplementedException();
+            return (ushort)(ui >> 16);
         }
 
-        public static ushort LoWord(uint arg0)
+        public static ushort LoWord(uint ui)
         {
-            throw new NotImplementedException();
+            return (ushort)ui;
         }
 
-        public static int LoByte(ushort usAddressLow)
+        public static int LoByte(ushort us)
         {
-            throw new NotImplementedException();
+            return us & 0xFF;
         }
 
-        public static int HiByte(ushort usAddressLow)
+        public static int HiByte(ushort us)
         {
-            throw new NotImplementedException();
+            return us >> 8;
         }
 
-        public static void Swap(ref int ustype)
+        /// <summary>A word of the low and the high half.</summary>
+        public static uint MakeLong(ushort usLow, ushort usHigh)
         {
-            throw new NotImplementedException();
-        }
-        public static void SetBits(ref uint instruction, int nBitPos, int arg2, int num)
-        {
-            throw new NotImplementedException();
+            return ((uint)usHigh << 16) | usLow;
         }
 
-        public static void SetBit(ref uint instruction, int bitNum, bool arg2)
+        /// <summary>Reverses the byte order.</summary>
+        public static void Swap(ref uint ui)
         {
-            throw new NotImplementedException();
+            ui = (ui >> 24) | ((ui >> 8) & 0xFF00) | ((ui << 8) & 0xFF0000) | (ui << 24);
         }
 
-        public static uint MakeLong(ushort used, ushort arg1)
+        public static void Swap(ref int n)
         {
-            throw new NotImplementedException();
+            uint ui = (uint)n;
+            Swap(ref ui);
+            n = (int)ui;
+        }
+
+        /// <summary>Sets the nCount bits from nBitPos on to the low bits of the value.</summary>
+        public static void SetBits(ref uint uiWord, int nBitPos, int nCount, uint uiValue)
+        {
+            uint uiMask = nCount >= 32 ? uint.MaxValue : ((1u << nCount) - 1);
+            uiWord = (uiWord & ~(uiMask << nBitPos)) | ((uiValue & uiMask) << nBitPos);
+        }
+
+        public static void SetBits(ref uint uiWord, int nBitPos, int nCount, int nValue)
+        {
+            SetBits(ref uiWord, nBitPos, nCount, (uint)nValue);
+        }
+
+        public static uint GetBits(uint uiWord, int nBitPos, int nCount)
+        {
+            uint uiMask = nCount >= 32 ? uint.MaxValue : ((1u << nCount) - 1);
+            return (uiWord >> nBitPos) & uiMask;
+        }
+
+        public static void SetBit(ref uint uiWord, int nBitPos, bool bSet)
+        {
+            if (bSet)
+                uiWord |= 1u << nBitPos;
+            else
+                uiWord &= ~(1u << nBitPos);
         }
 
         public static object GetBit(object val, int m_nBitOffset)
@@ -49,14 +76,11 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static bool FitsInSigned(int uiConstant, int arg1)
+        /// <summary>True when the value fits into a signed field of nBits bits.</summary>
+        public static bool FitsInSigned(long lValue, int nBits)
         {
-            throw new NotImplementedException();
-        }
-
-        public static uint GetBits(uint arg0, int arg1, int arg2)
-        {
-            throw new NotImplementedException();
+            long lLimit = 1L << (nBits - 1);
+            return lValue >= -lLimit && lValue < lLimit;
         }
     }
 }

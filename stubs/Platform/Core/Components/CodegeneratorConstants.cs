@@ -1,8 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's code generator constants shared with the runtime system: the marker
+// word that generated code pushes in front of a frame with exception information (this stand-in's value).
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class CodegeneratorConstants
+    public static class CodegeneratorConstants
     {
-        public static object STACKMARKER32 { get; set; }
+        public const uint STACKMARKER32 = 0x5354414D;
     }
 }

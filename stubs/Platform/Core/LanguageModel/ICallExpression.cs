@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         int ScratchOffset { get; }
 
-        object[] OutputAssigns { get; }
+        IAssignmentExpression[] OutputAssigns { get; }
 
         IAssignmentExpression[] InputAssigns { get; }
 

@@ -1,8 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICaseLabelStatement : IExprement
+    public interface ICaseLabelStatement : IStatement
     {
+        IExpression[] cases { get; }
     }
 }

@@ -1,11 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICaseRangeExpression : IExprement
+    public interface ICaseRangeExpression : IExpression
     {
-        IExprement High { get; }
+        IExpression Low { get; }
 
-        IExprement Low { get; }
+        IExpression High { get; }
     }
 }

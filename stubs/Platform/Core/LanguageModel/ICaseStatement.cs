@@ -1,13 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICaseStatement
+    public interface ICaseStatement : IStatement
     {
-        IExprement Else { get; }
+        IExpression Switch { get; }
 
         ICase[] Cases { get; }
 
-        IExprement Switch { get; }
+        IStatement Else { get; }
     }
 }

@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
+    /// <summary>
+    /// The compiler's side of code generation: it visits the parse tree and calls the code
+    /// generator for each node, and answers what the generator asks about types and signatures.
+    /// </summary>
     public interface ICodeAdapter
     {
         IDataManager DataManager { get; }
@@ -10,38 +13,38 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ICompiledPOU CurrentPOU { get; }
 
-        bool IsSigned(TypeClass opType);
+        void Generate(IExprement expr);
 
-        bool IsReal(TypeClass opType);
+        bool IsSigned(TypeClass tc);
 
-        string MakeUniqueLabel(string stUntilKey);
+        bool IsReal(TypeClass tc);
 
-        string GetOperatorText(Operator cond);
+        bool IsScalar(TypeClass tc);
 
-        bool IsScalar(TypeClass type);
-
-        void Generate(object expCallTarget);
-
-        bool IsLInteger(TypeClass typeOp);
-
-        int GetTypeSize(TypeClass typeOp);
+        bool IsLInteger(TypeClass tc);
 
         bool IsLType(TypeClass tc);
 
-        bool AddError(string stError);
+        bool IsString(TypeClass tc);
 
-        IJumpTable[] MakeJumpTables(ICaseStatement casest, int arg1);
+        int GetTypeSize(TypeClass tc);
 
-        ISignature FindSignature(object signatureId);
+        string MakeUniqueLabel(string stKey);
 
-        int GetInstancePtrOffset(ISignature signature);
+        string GetOperatorText(Operator op);
 
-        Operator NegateCondition(Operator opJump);
+        Operator NegateCondition(Operator op);
 
         bool IsComparison(Operator op);
 
-        bool IsCommutative(object code);
+        bool IsCommutative(Operator op);
 
-        bool IsString(TypeClass tc);
+        bool AddError(string stError);
+
+        IJumpTable[] MakeJumpTables(ICaseStatement casest, int nMinEntries);
+
+        ISignature FindSignature(int nSignatureId);
+
+        int GetInstancePtrOffset(ISignature signature);
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.TargetSettings;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ICodegenerator3 : ICodegenerator2
     {
-        bool GetProperty(CodegeneratorProperties cgpIsStackDisplacementReverse);
+        bool GetProperty(CodegeneratorProperties cgpProperty);
     }
 }

@@ -16,12 +16,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ISourcePosition ImplicitReturnPosition { get; }
 
-        object ParseTree { get; }
+        IStatement ParseTree { get; }
 
         int ScratchSize { get; }
 
         ISourcePosition GetSourcePositionOfBreakpoint(IBreakpoint breakpoint);
 
-        bool GetFlag(object localVariables);
+        bool GetFlag(CompiledPOUFlags flag);
     }
 }

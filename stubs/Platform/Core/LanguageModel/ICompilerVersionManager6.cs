@@ -5,9 +5,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ICompilerVersionManager6 : ICompilerVersionManager5
     {
-        bool CompilerVersionGreaterEq(int arg0, int arg1, int arg2, int arg3);
+        bool CompilerVersionGreaterEq(int major, int minor, int build, int revision);
 
-        bool CompilerVersionGreaterEq(int arg0, int arg1, int arg2);
+        bool CompilerVersionGreaterEq(int major, int minor, int build);
 
         Version CompilerVersionToUse();
     }

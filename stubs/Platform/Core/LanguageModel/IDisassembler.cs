@@ -1,7 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.IO;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.TargetSettings;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IDisassembler
     {
+        bool DisassembleCode(ICompiledCode2 code, IBreakpointList2 bplist, ICompiledPOU5 cpou, TextWriter textwriter);
     }
 }

@@ -1,8 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IExpressionStatement
+    public interface IExpressionStatement : IStatement
     {
         IExpression Expr { get; }
     }

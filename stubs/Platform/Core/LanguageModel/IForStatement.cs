@@ -1,19 +1,18 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IForStatement
+    public interface IForStatement : IStatement
     {
-        IExprement Counter { get; }
+        IExpression Counter { get; }
 
-        IExprement By { get; }
+        IExpression CounterStart { get; }
 
-        IExprement Controlled { get; }
+        IExpression UpperBound { get; }
+
+        IExpression By { get; }
 
         IExpression Condition { get; }
 
-        IExprement CounterStart { get; }
-
-        object UpperBound { get; }
+        IStatement Controlled { get; }
     }
 }

@@ -1,8 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IJumpStatement
+    public interface IJumpStatement : IStatement
     {
         string Label { get; }
 

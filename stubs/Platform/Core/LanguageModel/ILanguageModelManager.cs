@@ -49,7 +49,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         void GetDownloadIds(object applicationGuid, out Guid guidCode, out Guid guidData);
 
-        object FindExpressionAtSourcePosition(object position, object assignmentExpression, ref IPreCompileContext resPreCCtx);
+        IExprement FindExpressionAtSourcePosition(object position, object whatToFind, ref IPreCompileContext resPreCCtx);
         void RemoveLanguageModelOfObject(int handle, Guid guid, bool arg2);
         IScanner CreateScanner(string text, bool arg1);
     }

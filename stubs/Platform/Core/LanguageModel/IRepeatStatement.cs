@@ -1,11 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IRepeatStatement
+    public interface IRepeatStatement : IStatement
     {
         IExpression Condition { get; }
 
-        IExprement Controlled { get; }
+        IStatement Controlled { get; }
     }
 }

@@ -3,15 +3,16 @@ using PELTELOR.ElreVia.Core.TargetSettings;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
+    /// <summary>A processor's back end under the RISC front end: registers, loads, stores, jumps and operators as instructions.</summary>
     public interface IRiscBackEnd
     {
         IRegister FramePointer { get; }
 
         IRegister InstancePointer { get; }
 
-        bool MotorolaByteOrder { get; }
-
         IRegister StackPointer { get; }
+
+        bool MotorolaByteOrder { get; }
 
         string[] FunctionsToLinkAlways { get; }
 
@@ -19,78 +20,82 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int StackDisplacement { get; }
 
-        void Assert(bool arg0, string arg1);
+        void Setup(ITargetSettings targetSettings);
 
-        void CodeMove(IRegister framePointer, IRegister reg);
+        void Initialize(IRiscFrontEnd frontend, ICodeAdapter adapter, IScope scope);
 
-        IRegister AllocateRegister(TypeClass pOINTER);
-
-        void CodeLoad(TypeClass dWORD, IRegister framePointer, IRegister regIndex, int value, IRegister instancePointer, int nScale);
-
-        void DefineBreakpoint(IExprement expr);
-
-        void CodeCall(IRegister regAddress, bool bExternal);
-
-        void FreeRegister(IRegister regZero);
-
-        void CodeJump(IRegister regZero, string stLabel, bool bJumpIfFalse);
-
-        void CodeOperator(Operator opCond, TypeClass tc, IRegister reg, IRegister regZero, ref IRegister regZero4);
-
-        bool CodeJump(Operator opCond, TypeClass tc, IRegister reg, object regZero, string stLabel);
-
-        void CodeLoadConstant(long lImm, TypeClass tc, IRegister regZero);
-
-        bool CodeOperatorConst(Operator opCond, TypeClass tc, IRegister reg, long lImm, ref IRegister regZero, bool bInv);
-
-        string DefineLabel(string stLabel2);
+        void Assert(bool bAssert, string stError);
 
         void AppendComment(string stComment);
 
-        void CodeJump(string stEnd);
+        void DefineBreakpoint(IExprement expr);
 
-        void CodeIncrement(IRegister Reg, byte byCount);
+        IRegister AllocateRegister(TypeClass tc);
 
-        void CodeFreeStack(int nSize);
+        void FreeRegister(IRegister Reg);
+
+        bool CheckRegisterManager();
 
         IRegister GetGlobalDataPointer(int nAddress, int iArea, out int nOffset);
 
-        void CodeStore(TypeClass pOINTER, IRegister stackPointer, IRegister regIndex, int parameterDisplacement, IRegister reg2, int nScale);
+        void GeneratePOUProlog(bool bSystemEntry, int nStackSize, int iArea, ICompiledPOU cpou);
+
+        void GeneratePOUEpilog(bool bSystemExit, int nStackSize);
+
+        ICompiledCode GenerateCode(ICompiledPOU cpou);
+
+        void CodeJump(IRegister RegCond, string stLabel, bool bJumpIfFalse);
+
+        void CodeJump(string stLabel);
+
+        bool CodeJump(Operator op, TypeClass tcOperands, IRegister Reg1, IRegister Reg2, string stLabel);
+
+        bool CodeJump(Operator op, TypeClass tcOperands, IRegister Reg, long l, string stLabel);
+
+        string DefineLabel(string stLabel);
+
+        void CodeCall(IRegister RegAddress, bool bExternal);
+
+        void CodeMove(IRegister RegSource, IRegister RegDest);
+
+        void CodeIncrement(IRegister Reg, byte byCount);
+
+        void CodeStringCopy(IRegister RegSrc, IRegister RegDest, uint uiSize, TypeClass tc);
+
+        void CodeMemcopy(IRegister RegSrc, IRegister RegDest, uint nCount);
+
+        bool HasDirectAccess(TypeClass tc, Access access);
+
+        void CodeRegisterBitAccess(IRegister RegSrc, IRegister RegDest, Access access, int nBitNr);
+
+        void CodeMemoryBitAccess(IRegister RegSrc, IRegister RegDest, Access access, int nBitNr);
 
         void CodeAllocateStack(int nSize);
 
-        void CodeJumpTable(IRegister regSwitch, IRiscJumpTable j);
+        void CodeFreeStack(int nSize);
+
+        void CodeLoadConstant(long l, TypeClass tc, IRegister RegDest);
+
+        void CodeLoadConstant(string st, TypeClass tc, IRegister RegDest);
+
+        void CodeLoad(TypeClass tc, IRegister RegBase, IRegister RegIndex, int nOffset, IRegister RegDest, int nScale);
+
+        void CodeStore(TypeClass tc, IRegister RegBase, IRegister RegIndex, int nOffset, IRegister RegSrc, int nScale);
+
+        void CodeLoadAddress(IRegister RegBase, IRegister RegIndex, int nOffset, IRegister RegDest, int nScale);
+
+        void CodeOperator(Operator op, TypeClass tc, IRegister Reg1, IRegister Reg2, ref IRegister RegDest);
+
+        bool CodeOperatorConst(Operator op, TypeClass tc, IRegister Reg1, long l, ref IRegister RegDest, bool bOp1IsConst);
+
+        IRegister CodeConvert(IRegister RegSrc, TypeClass tcFrom, TypeClass tcTo, bool bImplicit);
 
         IRiscJumpTable CreateJumpTable(TypeClass tc, long lStart, long lEnd);
 
-        void CodeLoadAddress(IRegister regPointer, IRegister regIndex, int nOffset, IRegister reg, int nScale);
-
-        IRegister CodeConvert(IRegister RegSrc, TypeClass tcFrom, TypeClass tcTo, bool bImplicit);
+        void CodeJumpTable(IRegister RegSwitch, IRiscJumpTable jt);
 
         bool NeedsExternalFunctionCall(IConversionExpression conv, ref string stFunctionName, ref TypeClass tcWithType);
 
         bool NeedsExternalFunctionCall(IOperatorExpression op, TypeClass tcOperator, ref string stFunctionName, ref TypeClass tcWithType);
-
-        bool CheckRegisterManager();
-
-        void CodeMemcopy(IRegister regRead, IRegister regAddress, uint sizeWrite);
-
-        void CodeStringCopy(IRegister regRead, IRegister regAddress, uint sizeWrite, TypeClass tc);
-
-        void CodeRegisterBitAccess(IRegister RegSrc, IRegister RegDest, object access, int nBitNr);
-
-        void CodeMemoryBitAccess(IRegister RegSrc, IRegister RegDest, object access, int nBitNr);
-
-        bool HasDirectAccess(TypeClass tc, object access);
-
-        ICompiledCode GenerateCode(ICompiledPOU cpou);
-
-        void GeneratePOUEpilog(bool bNeedsFrame, int nTotalFrameSize);
-
-        void GeneratePOUProlog(bool bNeedsFrame, int nTotalFrameSize, int nFirstArea, ICompiledPOU cpou);
-
-        void Initialize(IRiscFrontEnd frontend, ICodeAdapter adapter, IScope scope);
-
-        void Setup(ITargetSettings targetSettings);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IRiscCompiledCode
+    public interface IRiscCompiledCode : ICompiledCode
     {
-        void UseLabel(string arg0);
+        string DefineLabel(string stLabel);
+
+        void UseLabel(string stLabel);
     }
 }

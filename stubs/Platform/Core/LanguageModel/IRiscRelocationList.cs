@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IRiscRelocationList
     {
-        void AddRelocation(int area, int nCurrentOffset);
+        void AddRelocation(int iArea, int nOffset);
     }
 }

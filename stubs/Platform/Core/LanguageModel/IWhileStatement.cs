@@ -1,11 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IWhileStatement
+    public interface IWhileStatement : IStatement
     {
-        IExprement Controlled { get; }
-
         IExpression Condition { get; }
+
+        IStatement Controlled { get; }
     }
 }

@@ -1434,7 +1434,7 @@ namespace PELTELOR.ElreVia.Code386 {
 			CodePop(Register.ESP);
 			RecordCodeGenStack(-(12));
 		}
-		public void CodeClearStack(int iSizeStackFrame, bool bCodegenStack) {
+		public void CodeClearStack(int iSizeStackFrame, bool bCodegenStack = false) {
 			if(iSizeStackFrame==0)
 				return;
 
@@ -1450,7 +1450,7 @@ namespace PELTELOR.ElreVia.Code386 {
 			}
 		}
 
-		public void CodeAllocateStack(int iSizeStackFrame, bool bCodegeStack) {
+		public void CodeAllocateStack(int iSizeStackFrame, bool bCodegeStack = false) {
 			if(iSizeStackFrame == 0)
 				return;
 				

@@ -2,7 +2,6 @@ namespace PELTELOR.ElreVia.Code386 {
 	using System;
 	using PELTELOR.ElreVia.Core.LanguageModel;
 	using PELTELOR.ElreVia.Core.Components;
-	using PELTELOR.ElreVia.Core.Misc;
 
     public partial class Code386 : ICodegenerator8, ICodegenerator7, ICodegenerator6, ICodegenerator5, ICodegenerator4, ICodegenerator3, ICodegenerator2, ICodegenerator, IDisassembler3, IDisassembler2, IDisassembler
 	{

@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.Code386
     using System.Collections;
     using System.IO;
     using PELTELOR.ElreVia.Core.Components;
-    using PELTELOR.ElreVia.Core.ErrorHandling;
     using PELTELOR.ElreVia.Core.LanguageModel;
 
     public partial class Code386 : ICodegenerator8, ICodegenerator7, ICodegenerator6,

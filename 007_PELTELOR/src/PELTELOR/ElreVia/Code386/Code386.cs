@@ -1,8 +1,6 @@
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Log;
-using PELTELOR.ElreVia.Core.Operators;
 using PELTELOR.ElreVia.Core.TargetSettings;
 using System;
 using System.Collections;

@@ -325,7 +325,7 @@ namespace PELTELOR.ElreVia.Code386
 
       // Encodes an absolute displacement with no base register; the returned byte count is added
       // so the offset points at the displacement field.
-      nRelocationOffset += CPU.CodeModRegRm((int)RegDest.Num, Register.NONE, Register.NONE, -1, nOffset, true, _bw);
+      nRelocationOffset += CPU.CodeModRegRm((byte)RegDest.Num, Register.NONE, Register.NONE, -1, nOffset, true, _bw);
 
       _bw.Flush();
       _ms.Flush();
@@ -357,7 +357,7 @@ namespace PELTELOR.ElreVia.Code386
 
       // Three bytes: prefix, 0F, and the movss/movsd opcode byte 10.
       int nRelocationOffset = 3;
-      nRelocationOffset += CPU.CodeModRegRm((int)RegDest.Num, Register.NONE, byRegIndex, nScale, nAddress, true, _bw);
+      nRelocationOffset += CPU.CodeModRegRm((byte)RegDest.Num, Register.NONE, byRegIndex, nScale, nAddress, true, _bw);
 
       _bw.Flush();
       _ms.Flush();
@@ -387,7 +387,7 @@ namespace PELTELOR.ElreVia.Code386
       _bw.Write((byte)0x11);
 
       int nRelocationOffset = 3;
-      nRelocationOffset += CPU.CodeModRegRm((int)RegSource.Num, Register.NONE, byRegIndex, nScale, nAddress, true, _bw);
+      nRelocationOffset += CPU.CodeModRegRm((byte)RegSource.Num, Register.NONE, byRegIndex, nScale, nAddress, true, _bw);
 
       _bw.Flush();
       _ms.Flush();
@@ -415,7 +415,7 @@ namespace PELTELOR.ElreVia.Code386
       _bw.Write((byte)0x10);
 
       // Relative to a base register, so no relocation is recorded, unlike the absolute forms.
-      CPU.CodeModRegRm((int)RegDest.Num, byRegBase, byRegIndex, nScale, nOffset, false, _bw);
+      CPU.CodeModRegRm((byte)RegDest.Num, byRegBase, byRegIndex, nScale, nOffset, false, _bw);
 
       _bw.Flush();
       _ms.Flush();
@@ -438,7 +438,7 @@ namespace PELTELOR.ElreVia.Code386
       _bw.Write((byte)0x0F);
       _bw.Write((byte)0x11);
 
-      CPU.CodeModRegRm((int)RegSrc.Num, byRegBase, byRegIndex, nScale, nOffset, false, _bw);
+      CPU.CodeModRegRm((byte)RegSrc.Num, byRegBase, byRegIndex, nScale, nOffset, false, _bw);
 
       _bw.Flush();
       _ms.Flush();

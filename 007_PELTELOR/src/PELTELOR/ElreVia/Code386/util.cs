@@ -17,6 +17,7 @@ namespace PELTELOR.ElreVia.Code386
 	    ESI     = 6, 
 	    EDI     = 7,
 	    NONE    = 255,
+	    AL      = EAX,
     }
 
     /// <summary>
@@ -43,6 +44,11 @@ namespace PELTELOR.ElreVia.Code386
         NP              = 0x0B,
         FALSE           = 0XF6,
         TRUE            = 0xF7,
+        NOCONDITION     = VOID,
+        z               = EQ,
+        NZ              = NE,
+        NOT_E           = NE,
+        ODD_PARITY      = P,
     }
 
     [Flags]

@@ -1,10 +1,7 @@
 using System;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Meta;
-using PELTELOR.ElreVia.Core.Config;
 using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Property;
 
 namespace PELTELOR.ElreVia.DravoTec
 {

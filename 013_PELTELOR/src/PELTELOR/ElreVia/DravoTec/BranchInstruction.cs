@@ -66,7 +66,7 @@ namespace PELTELOR.ElreVia.DravoTec
 		public virtual void AddBreakpointSuccessors(int nCurrentOffset, IRiscCompiledCode rcc)
 		{
 			// A conditional branch can also fall through to the next word; an unconditional one,
-			// CONDITION_FLAG.none, only reaches the target.
+			// CONDITION_FLAG.always, only reaches the target.
 			if (IsConditional())
 			{
 				Breakpoint.AddAssemblySuccessor(nCurrentOffset + (int)CodeSize);
@@ -105,7 +105,7 @@ namespace PELTELOR.ElreVia.DravoTec
 		
 		private bool IsConditional()
 		{
-			return m_cf != CONDITION_FLAG.none;
+			return m_cf != CONDITION_FLAG.always;
 		}
 
 		public bool IsBranch()

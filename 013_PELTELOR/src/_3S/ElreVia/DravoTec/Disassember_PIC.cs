@@ -5,8 +5,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.LanguageModelObject;
-using PELTELOR.ElreVia.LanguageModelUtils;
 using _3S.Utilities;
 
 namespace PELTELOR.ElreVia.DravoTec

@@ -1560,7 +1560,7 @@ namespace PELTELOR.ElreVia.DravoTec
 				CodeShiftImmediate( RegSrc, RegDest, (uint)( 31 - nBitNr ), true, true );
 				CodeShiftImmediate( RegDest, RegDest, 31, false, true );
 				break;
-			case Access.Set:
+			case Access.Write:
 			case Access.SetIfTrue:
 			case Access.ResetIfTrue:
 				
@@ -1617,7 +1617,7 @@ namespace PELTELOR.ElreVia.DravoTec
 					DefineLabel( sSetResetLabel );					
 				}
 					break;
-				case Access.Set:
+				case Access.Write:
 				{
 					uint uiModify = (uint)1 << nBitNr;
 					string sSRLabel2;

@@ -1,0 +1,35 @@
+// Stand-in for the platform's compiler version manager: the compiler version that the project uses
+// (the newest one the parts know, unless set) and the comparison the code generators ask for.
+using System;
+using PELTELOR.ElreVia.Core.Components;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    [SystemInterface("_3S.ElreVia.Core.LanguageModel.ICompilerVersionManager")]
+    public class CompilerVersionManager : ICompilerVersionManager6
+    {
+        public static readonly Version Newest = new Version(3, 5, 12, 0);
+
+        public CompilerVersionManager()
+        {
+            Version = Newest;
+        }
+
+        public Version Version { get; set; }
+
+        public Version CompilerVersionToUse()
+        {
+            return Version;
+        }
+
+        public bool CompilerVersionGreaterEq(int major, int minor, int build, int revision)
+        {
+            return Version >= new Version(major, minor, build, revision);
+        }
+
+        public bool CompilerVersionGreaterEq(int major, int minor, int build)
+        {
+            return CompilerVersionGreaterEq(major, minor, build, 0);
+        }
+    }
+}
