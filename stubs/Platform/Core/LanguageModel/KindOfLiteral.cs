@@ -1,15 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
+// The parts name some values in several spellings; those are one value.
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public enum KindOfLiteral
     {
         Signed,
         Unsigned,
-        SignedLongType,
-        BoolType,
-        UnsignedLongType,
-        StringType,
-        FloatType,
         LT_SIGNED,
         LT_UNSIGNED,
         Bool,
@@ -30,12 +26,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Time,
         KindOfSigned,
         KindOfUnsigned,
-        UnsignedLong,
-        SignedLong,
         UnsignedInteger,
         SignedInt,
         UnsignedInt,
         Double,
-        BoolValue
+        BoolValue,
+        SignedLongType = Signed,
+        BoolType = Bool,
+        UnsignedLongType = Unsigned,
+        StringType = String,
+        FloatType = Float,
+        UnsignedLong = Unsigned,
+        SignedLong = Signed
     }
 }

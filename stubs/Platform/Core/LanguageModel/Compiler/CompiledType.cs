@@ -1,0 +1,96 @@
+// Stand-in for the platform's compiler: a compiled data type of the stand-in language model, its
+// class and size (a pointer or reference to its base type).
+using System;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
+{
+    public class CompiledType : ICompiledType
+    {
+        readonly TypeClass _class;
+        readonly int _nSize;
+        readonly ICompiledType _baseType;
+
+        public CompiledType(TypeClass tc)
+            : this(tc, CodeAdapter.TypeSize(tc), null)
+        {
+        }
+
+        public CompiledType(TypeClass tc, int nSize, ICompiledType baseType)
+        {
+            _class = tc;
+            _nSize = nSize;
+            _baseType = baseType;
+        }
+
+        public TypeClass Class
+        {
+            get { return _class; }
+        }
+
+        public ICompiledType BaseType
+        {
+            get { return _baseType; }
+        }
+
+        /// <summary>A reference stands for the type it refers to.</summary>
+        public IType DeRefType
+        {
+            get { return _class == TypeClass.Reference && _baseType != null ? _baseType : this; }
+        }
+
+        public bool IsInteger
+        {
+            get { return CodeAdapter.IsIntegerClass(_class); }
+        }
+
+        public int Size(IScope scope)
+        {
+            return _nSize;
+        }
+
+        public string Name
+        {
+            get { return _class.ToString().ToUpperInvariant(); }
+        }
+
+        public IType LMMType
+        {
+            get { return this; }
+        }
+
+        public string GetQualifiedName(int nProj, Guid gdApp)
+        {
+            return Name;
+        }
+
+        public string Value
+        {
+            get { return null; }
+        }
+
+        public string ModuleIdent
+        {
+            get { return null; }
+        }
+
+        public string ModuleClass
+        {
+            get { return null; }
+        }
+
+        public object ModulePdoGroup
+        {
+            get { return null; }
+        }
+
+        public bool ModulePdoGroupSpecified
+        {
+            get { return false; }
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+}

@@ -1,0 +1,35 @@
+// Stand-in for the platform's compiler: where a variable lives, an offset in a data area or,
+// relative, in the frame of the POU.
+namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
+{
+    public class DataLocation : IDataLocation
+    {
+        public DataLocation(ushort area, int nOffset, bool bRelative)
+        {
+            Area = area;
+            Offset = nOffset;
+            IsRelativ = bRelative;
+        }
+
+        public ushort Area { get; private set; }
+
+        public int Offset { get; private set; }
+
+        public bool IsRelativ { get; private set; }
+
+        public byte BitNr
+        {
+            get { return 0; }
+        }
+
+        public bool IsBitLocation
+        {
+            get { return false; }
+        }
+
+        public bool IsEqual(IDataLocation loc2)
+        {
+            return loc2 != null && loc2.Area == Area && loc2.Offset == Offset && loc2.IsRelativ == IsRelativ;
+        }
+    }
+}

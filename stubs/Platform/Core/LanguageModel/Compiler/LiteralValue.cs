@@ -1,0 +1,117 @@
+// Stand-in for the platform's compiler: the value of a literal of the stand-in language model.
+using System;
+using System.Globalization;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
+{
+    public class LiteralValue : ILiteralValue
+    {
+        readonly object _value;
+
+        public LiteralValue(long lValue)
+        {
+            KindOf = KindOfLiteral.Signed;
+            _value = lValue;
+        }
+
+        public LiteralValue(ulong ulValue)
+        {
+            KindOf = KindOfLiteral.Unsigned;
+            _value = ulValue;
+        }
+
+        public LiteralValue(bool bValue)
+        {
+            KindOf = KindOfLiteral.Bool;
+            _value = bValue;
+        }
+
+        public LiteralValue(double dValue)
+        {
+            KindOf = KindOfLiteral.Float;
+            _value = dValue;
+        }
+
+        public LiteralValue(string stValue)
+        {
+            KindOf = KindOfLiteral.String;
+            _value = stValue;
+        }
+
+        public KindOfLiteral KindOf { get; private set; }
+
+        public long SignedLong
+        {
+            get { return _value is ulong ? (long)(ulong)_value : Convert.ToInt64(_value, CultureInfo.InvariantCulture); }
+        }
+
+        public ulong UnsignedLong
+        {
+            get { return _value is long ? (ulong)(long)_value : Convert.ToUInt64(_value, CultureInfo.InvariantCulture); }
+        }
+
+        public bool Bool
+        {
+            get { return Convert.ToBoolean(_value, CultureInfo.InvariantCulture); }
+        }
+
+        public double Float
+        {
+            get { return Convert.ToDouble(_value, CultureInfo.InvariantCulture); }
+        }
+
+        public string String
+        {
+            get { return _value as string; }
+        }
+
+        public object GetUnsignedLong(out object ulValue)
+        {
+            ulValue = KindOf == KindOfLiteral.Unsigned ? (object)UnsignedLong : null;
+            return ulValue != null;
+        }
+
+        public object GetSignedLong(out object value)
+        {
+            value = KindOf == KindOfLiteral.Signed ? (object)SignedLong : null;
+            return value != null;
+        }
+
+        public int GetInt(ref bool bUnsigned)
+        {
+            bUnsigned = KindOf == KindOfLiteral.Unsigned;
+            return (int)SignedLong;
+        }
+
+        public object GetString(ref bool bOk)
+        {
+            bOk = KindOf == KindOfLiteral.String;
+            return String;
+        }
+
+        public object GetFloat(ref bool bOk)
+        {
+            bOk = KindOf == KindOfLiteral.Float;
+            return bOk ? (object)Float : null;
+        }
+
+        public object GetBoolV(ref bool bOk)
+        {
+            bOk = KindOf == KindOfLiteral.Bool;
+            return bOk ? (object)Bool : null;
+        }
+
+        public override string ToString()
+        {
+            switch (KindOf)
+            {
+                case KindOfLiteral.Bool:
+                    return Bool ? "TRUE" : "FALSE";
+                case KindOfLiteral.String:
+                    return "'" + String + "'";
+                default:
+                    return Convert.ToString(_value, CultureInfo.InvariantCulture);
+            }
+        }
+    }
+}

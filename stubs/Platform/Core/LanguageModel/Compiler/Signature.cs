@@ -1,0 +1,192 @@
+// Stand-in for the platform's compiler: the signature of a POU of the stand-in language model, its
+// kind, variables and attributes. Its local variables lie in the frame of a call, below the frame
+// pointer, in the order they are added.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
+{
+    public class Signature : ISignature
+    {
+        readonly List<IVariable> _locals = new List<IVariable>();
+        readonly List<IVariable> _inputs = new List<IVariable>();
+        int _nCalleeSize;
+
+        public Signature(int nId, string stName, Operator pouType, params string[] attributes)
+        {
+            Id = nId;
+            Name = stName;
+            POUType = pouType;
+            Attributes = attributes;
+            ObjectGuid = Guid.NewGuid();
+        }
+
+        public int Id { get; private set; }
+
+        public string Name { get; private set; }
+
+        public string OrgName
+        {
+            get { return Name; }
+        }
+
+        public Operator POUType { get; private set; }
+
+        public string[] Attributes { get; private set; }
+
+        public Guid ObjectGuid { get; private set; }
+
+        /// <summary>Adds a local variable in the frame (aligned to its size, at most 4) and returns it.</summary>
+        public Variable AddLocal(string stName, TypeClass tc)
+        {
+            int nSize = CodeAdapter.TypeSize(tc);
+            int nAlign = Math.Min(Math.Max(nSize, 1), 4);
+            _nCalleeSize = (_nCalleeSize + nSize + nAlign - 1) / nAlign * nAlign;
+            var variable = new Variable(stName, new CompiledType(tc), new DataLocation(0, -_nCalleeSize, true));
+            _locals.Add(variable);
+            return variable;
+        }
+
+        /// <summary>The frame size of the local variables, rounded up to 4 bytes.</summary>
+        public int CalleeSize
+        {
+            get { return (_nCalleeSize + 3) / 4 * 4; }
+        }
+
+        public int Size
+        {
+            get { return 0; }
+        }
+
+        public IVariable[] Locals
+        {
+            get { return _locals.ToArray(); }
+        }
+
+        public IVariable[] Inputs
+        {
+            get { return _inputs.ToArray(); }
+        }
+
+        public IVariable[] AllInputs
+        {
+            get { return _inputs.ToArray(); }
+        }
+
+        public IVariable[] Outputs
+        {
+            get { return new IVariable[0]; }
+        }
+
+        public IVariable[] InOuts
+        {
+            get { return new IVariable[0]; }
+        }
+
+        public IVariable[] Constant
+        {
+            get { return new IVariable[0]; }
+        }
+
+        public IVariable[] All
+        {
+            get { return _inputs.Concat(_locals).ToArray(); }
+        }
+
+        public IVariable this[object stVarName]
+        {
+            get { return All.FirstOrDefault(v => string.Equals(v.Name, Convert.ToString(stVarName), StringComparison.OrdinalIgnoreCase)); }
+        }
+
+        public bool HasAttribute(object stAttributeName)
+        {
+            return Attributes.Contains(Convert.ToString(stAttributeName), StringComparer.OrdinalIgnoreCase);
+        }
+
+        public Func<string, string> GetAttributeValue
+        {
+            get { return stName => null; }
+        }
+
+        public bool GetFlag(SignatureFlag flag)
+        {
+            return false;
+        }
+
+        public ISignature[] SubSignatures
+        {
+            get { return new ISignature[0]; }
+        }
+
+        public ISignature GetSubSignature(string stName)
+        {
+            return null;
+        }
+
+        public int BaseSignatureId
+        {
+            get { return -1; }
+        }
+
+        public object BaseSignature
+        {
+            get { return null; }
+        }
+
+        public int ParentSignatureId
+        {
+            get { return -1; }
+        }
+
+        public Guid ParentObjectGuid
+        {
+            get { return Guid.Empty; }
+        }
+
+        public IEnumerable<int> InterfaceIds
+        {
+            get { return new int[0]; }
+        }
+
+        public string LibraryPath
+        {
+            get { return null; }
+        }
+
+        public object LibraryId
+        {
+            get { return null; }
+        }
+
+        public byte[] TaskReferenceList
+        {
+            get { return null; }
+        }
+
+        public IAllOutputs AllOutputs
+        {
+            get { return null; }
+        }
+
+        public IDataLocation FPDataLocation
+        {
+            get { return null; }
+        }
+
+        public IMessages Messages
+        {
+            get { return null; }
+        }
+
+        public object Temps
+        {
+            get { return null; }
+        }
+
+        public Guid MessageGuid
+        {
+            get { return Guid.Empty; }
+        }
+    }
+}
