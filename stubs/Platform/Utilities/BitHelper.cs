@@ -77,10 +77,16 @@ namespace PELTELOR.ElreVia.Utilities
         }
 
         /// <summary>True when the value fits into a signed field of nBits bits.</summary>
-        public static bool FitsInSigned(long lValue, int nBits)
+        public static bool FitsInSigned(int nValue, int nBits)
         {
             long lLimit = 1L << (nBits - 1);
-            return lValue >= -lLimit && lValue < lLimit;
+            return nValue >= -lLimit && nValue < lLimit;
+        }
+
+        /// <summary>The same for a word read as a signed 32-bit value (0xFFFFFFFC is -4).</summary>
+        public static bool FitsInSigned(uint uiValue, int nBits)
+        {
+            return FitsInSigned((int)uiValue, nBits);
         }
     }
 }
