@@ -4,8 +4,8 @@
 // variable: queries answer null or empty, and the language models handed in are not built.
 using System;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.LanguageModelManager
@@ -121,6 +121,12 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
+        public IExprement FindExpressionAtSourcePosition(object position, object expression, ref IPreCompileContext context)
+        {
+            context = null;
+            return null;
+        }
+
         public ICompileContext GetReferenceContextIfAvailable(Guid applicationGuid)
         {
             return null;
@@ -189,12 +195,6 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         public bool CanConvertRaw(byte[] raw, IType type, Guid applicationGuid, ByteOrder bo)
         {
             return false;
-        }
-
-        public object FindExpressionAtSourcePosition(object position, object expression, ref IPreCompileContext context)
-        {
-            context = null;
-            return null;
         }
     }
 }

@@ -3,10 +3,7 @@ using System.Text;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Object;
-using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.LanguageModelObject;
-using PELTELOR.ElreVia.LanguageModelUtils;
 using _3S.Utilities;
 
 namespace PELTELOR.ElreVia.DravoTec
