@@ -1,6 +1,4 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.TraceObject;
-
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IArchivable
@@ -10,8 +8,5 @@ namespace PELTELOR.ElreVia.Core.Objects
         void SetSerializableValue(string stValueName, object value);
 
         object GetSerializableValue(string arg0);
-        IAxisSettings YAxisDefault { get; }
-
-        IDiagramSettings DiagramSettings { get; }
     }
 }

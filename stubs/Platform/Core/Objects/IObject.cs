@@ -13,8 +13,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         IUniqueIdGenerator UniqueIdGenerator { get; }
 
-        bool CheckImplementsInterface(string typePoUnit);
-
         string GetContentString(ref long nPosition, ref int nLength, bool arg2);
 
         bool CheckName(string stName);
