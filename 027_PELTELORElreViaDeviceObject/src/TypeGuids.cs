@@ -3,10 +3,8 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Document;
-using PELTELOR.ElreVia.Core.LibraryManager;
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.DeviceObject.Core;
 
 namespace PELTELOR.ElreVia.DeviceObject 
 {

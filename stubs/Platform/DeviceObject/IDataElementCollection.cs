@@ -2,7 +2,7 @@
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDataElementCollection : System.Collections.Generic.IEnumerable<IDataElement>
+    public interface IDataElementCollection : System.Collections.IEnumerable
     {
         int Count { get; }
 
