@@ -10,8 +10,6 @@ using System.Resources;
 using PELTELOR.ElreVia.Core.TargetSettings;
 using PELTELOR.ElreVia.OnlineCommands;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceObject.Commands;
-using PELTELOR.ElreVia.Core.Configuration;
 
 namespace PELTELOR.ElreVia.ApplicationObject
 {

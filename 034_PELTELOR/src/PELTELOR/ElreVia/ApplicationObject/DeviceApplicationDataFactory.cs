@@ -10,7 +10,6 @@ using System.Drawing;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core.BatchManagement;
 
 namespace PELTELOR.ElreVia.ApplicationObject
 {

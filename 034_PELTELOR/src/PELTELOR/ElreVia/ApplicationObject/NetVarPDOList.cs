@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.AutomationComponentInterfaces;
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.GVLObject;

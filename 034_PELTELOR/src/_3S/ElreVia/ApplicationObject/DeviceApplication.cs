@@ -13,13 +13,9 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.DeviceObject;
 
 using PELTELOR.ElreVia.LibManObject;
-using PELTELOR.ElreVia.Core.MetaObjectDescriptions;
-using PELTELOR.ElreVia.Core.Interpreter;
-using PELTELOR.ElreVia.Core.XStorage;
 using PELTELOR.ElreVia.GVLObject;
 
 using PELTELOR.ElreVia.OnlineCommands;
-using PELTELOR.ElreVia.Core.Actions;
 using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.Core.TargetSettings;

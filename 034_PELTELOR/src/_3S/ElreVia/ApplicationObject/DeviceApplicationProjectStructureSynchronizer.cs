@@ -6,12 +6,10 @@ namespace PELTELOR.ElreVia.ApplicationObject
     using System.Linq;
     using System.Runtime.InteropServices;
     using System.Diagnostics;
-    using PELTELOR.ElreVia.Control;
     using PELTELOR.ElreVia.Core;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.DeviceObject;
-    using PELTELOR.ElreVia.Core.Logging;
     using PELTELOR.ElreVia.TaskConfig;
     using PELTELOR.ElreVia.OnlineCommands;
     using PELTELOR.ElreVia.NavigatorControl;
