@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Core
 
         string LoadSystemPlaceholderLibrary(string arg0, string stLibraryId, object projectHandle, object objectGuid, Guid placeholderResolutionTypeGuid, bool arg5);
 
-        IObject LoadPlaceholderLibrary(string cmpSchedulePlacholder, string name, int nProjectHandle, Guid parentAppObject, Guid empty, bool arg5);
+        string LoadPlaceholderLibrary(string cmpSchedulePlacholder, string name, int nProjectHandle, Guid parentAppObject, Guid empty, bool arg5);
 
         void UnloadSystemPlaceholderLibrary(string cmpSchedulePlacholder, object projectHandle, Guid objectGuid, Guid empty);
 

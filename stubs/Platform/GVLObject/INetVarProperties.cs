@@ -30,7 +30,7 @@ namespace PELTELOR.ElreVia.GVLObject
 
         bool HasEqualSettings(INetVarProperties nwProps);
 
-        bool GetParameterValue(string name, out string value2);
+        bool GetParameterValue(string name, ref string value);
         bool Enabled { get; }
     }
 }

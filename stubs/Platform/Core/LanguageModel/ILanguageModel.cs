@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         ILMLibraryList LMLibraryList { get; set; }
 
-        object LMApplication { get; }
+        ILMApplication LMApplication { get; }
 
         Guid LanguageModelObject { get; }
 

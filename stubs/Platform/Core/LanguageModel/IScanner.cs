@@ -11,9 +11,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         bool IncludeWhitespaces { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.TokenType GetNext(out object token);
+        PELTELOR.ElreVia.Core.LanguageModel.TokenType GetNext(out IToken token);
 
-        int Match(object identifier, bool arg1, out object token);
+        int Match(TokenType identifier, bool arg1, out IToken token);
 
         Operator GetOperator(object token);
 
@@ -31,7 +31,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         void GetLDuration(object tok1, out ulong ulTickMult, out bool bOverflow);
 
-        void GetDuration(object tok1, out uint ulVal, out bool bOverflow);
+        void GetDuration(IToken tok1, ref uint ulVal, ref bool bOverflow);
 
         string[] GetConversionOperators();
 

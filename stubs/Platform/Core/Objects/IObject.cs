@@ -5,7 +5,17 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObject : IArchivable
     {
-        IMetaObject MetaObject { get; }
+        IMetaObject MetaObject { get; set; }
+
+        bool CanRename { get; }
+
+        void HandleRenamed();
+
+        bool AcceptsParentObject(IObject parentObject);
+
+        bool AcceptsChildObject(Type childObjectType);
+
+        int CheckRelationships(IObject parentObject, IObject[] childObjects);
 
         IEmbeddedObject[] EmbeddedObjects { get; }
 

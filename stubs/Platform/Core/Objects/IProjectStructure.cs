@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         void RemoveNodes(IPSNode[] psNodes);
 
-        INodes GetNodes();
+        IPSNode[] GetNodes();
 
         void PasteFromStream(Stream stream, Guid gUID_BINARYARCHIVEREADER, object arg2, object arg3, Action<object, object> arg4);
 

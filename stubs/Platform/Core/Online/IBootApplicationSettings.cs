@@ -3,10 +3,10 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IBootApplicationSettings
     {
-        bool RemindBootApplicationOnProjectClose { get; }
+        bool RemindBootApplicationOnProjectClose { get; set; }
 
-        bool CreateBootApplicationOnOnlineChange { get; }
+        bool CreateBootApplicationOnOnlineChange { get; set; }
 
-        bool CreateBootApplicationOnDownload { get; }
+        bool CreateBootApplicationOnDownload { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         bool EncryptedDownloadWithX509Certificates { get; }
 
-        IList<object> EncryptedDownloadX509Thumbprints { get; }
+        IList<string> EncryptedDownloadX509Thumbprints { get; }
 
         bool SignDownloadWithX509Certificate { get; }
     }

@@ -295,7 +295,7 @@ namespace PELTELOR.ElreVia.ApplicationObject
                             string value = string.Empty;
                             // If the properties do not provide this parameter, the library default
                             // is used.
-                            bool boRes = _nwProps.GetParameterValue(param.Name, out value);
+                            bool boRes = _nwProps.GetParameterValue(param.Name, ref value);
                             if (boRes == false)
                             {
                                 value = param.DefaultValue;
@@ -357,9 +357,9 @@ namespace PELTELOR.ElreVia.ApplicationObject
                     string value1 = string.Empty;
                     // The results of GetParameterValue are ignored, so two values that are both
                     // missing compare by whatever the out values hold.
-                    _nwProps.GetParameterValue(param.Name, out value1);
+                    _nwProps.GetParameterValue(param.Name, ref value1);
                     string value2 = string.Empty;
-                    nwProps.GetParameterValue(param.Name, out value2);
+                    nwProps.GetParameterValue(param.Name, ref value2);
                     if (value1 != value2) return false;
                 }
             }

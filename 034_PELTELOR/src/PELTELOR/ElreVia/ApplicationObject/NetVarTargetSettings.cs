@@ -303,7 +303,7 @@ namespace PELTELOR.ElreVia.ApplicationObject
 		
 			// T#10ms or TIME#10ms = 10 ms
 			s_scanner.Initialize(stDuration);
-			TokenType tt = s_scanner.GetNext(ref s_token);
+			TokenType tt = s_scanner.GetNext(out s_token);
 			if (tt == TokenType.C_t_TIME)
 			{
 				bInvalidDuration = false;
@@ -312,7 +312,7 @@ namespace PELTELOR.ElreVia.ApplicationObject
 				{
 					return uiInfiniteTime;
 				}
-				if (s_scanner.GetNext(ref s_token) != TokenType.C_EOF)
+				if (s_scanner.GetNext(out s_token) != TokenType.C_EOF)
 				{
 					return uiInfiniteTime;
 				}

@@ -216,7 +216,7 @@ namespace PELTELOR.ElreVia.ApplicationObject
 			// older compilers the language model is built without it.
 			if (APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3, 5, 12, 0))
 			{
-				IObject obj = APEnvironment.LibraryLoader.LoadPlaceholderLibrary(CmpSchedulePlacholder,
+				string obj = APEnvironment.LibraryLoader.LoadPlaceholderLibrary(CmpSchedulePlacholder,
 				                                                       CmpScheduleDefaultResolution,
 				                                                       MetaObject.ProjectHandle,
 				                                                       MetaObject.ObjectGuid, 

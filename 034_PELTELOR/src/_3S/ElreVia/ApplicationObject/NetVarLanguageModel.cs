@@ -395,7 +395,7 @@ namespace PELTELOR.ElreVia.ApplicationObject
 			// use.
 			s_scanner.Initialize(stDuration);
             TokenType tt;
-			tt = s_scanner.GetNext(ref s_token);
+			tt = s_scanner.GetNext(out s_token);
 			if (TokenType.T_TIME_VALUE == tt)
             {
                 bool overflow = false;
@@ -404,7 +404,7 @@ namespace PELTELOR.ElreVia.ApplicationObject
                 {
                     return false;
                 }
-				tt = s_scanner.GetNext(ref s_token);
+				tt = s_scanner.GetNext(out s_token);
 				if (TokenType.T_EOF != tt)
                 {
                     return false;
