@@ -3,7 +3,7 @@ using System;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class BeforeCompileEventArgs : EventArgs
+    public class BeforeCompileEventArgs : PELTELOR.ElreVia.Core.LanguageModel.CompileEventArgs
     {
         public void AddMessage(object msg)
         {

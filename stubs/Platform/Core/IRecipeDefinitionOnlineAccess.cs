@@ -2,7 +2,7 @@
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IRecipeDefinitionOnlineAccess
+    public interface IRecipeDefinitionOnlineAccess : System.IDisposable
     {
         void WriteRecipe(string arg0, int arg1, bool arg2);
 

@@ -1,38 +1,53 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's unique id generator: hands out ids not used yet, counting up from 1,
+// and stores the used ids as a comma separated list.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace PELTELOR.ElreVia.Utilities
 {
     public class DefaultUniqueIdGenerator
     {
+        private readonly SortedSet<long> _used = new SortedSet<long>();
+        private long _nNext = 1;
+
         public long GetNext(bool bMarkAsUsed)
         {
-            throw new NotImplementedException();
+            while (_used.Contains(_nNext))
+                _nNext++;
+            long nId = _nNext;
+            if (bMarkAsUsed)
+                Use(nId);
+            return nId;
         }
 
         public void Use(long nId)
         {
-            throw new NotImplementedException();
-        }
-
-        public string StoreToString()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void RestoreFromString(string st)
-        {
-            throw new NotImplementedException();
+            _used.Add(nId);
         }
 
         public bool IsUsed(long nId)
         {
-            throw new NotImplementedException();
+            return _used.Contains(nId);
         }
 
         public void Reset()
         {
-            throw new NotImplementedException();
+            _used.Clear();
+            _nNext = 1;
+        }
+
+        public string StoreToString()
+        {
+            return string.Join(",", _used);
+        }
+
+        public void RestoreFromString(string st)
+        {
+            Reset();
+            if (!string.IsNullOrEmpty(st))
+                foreach (string stId in st.Split(','))
+                    _used.Add(long.Parse(stId));
         }
     }
 }

@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IAttribute
     {
-        PELTELOR.ElreVia.Utilities.IValue Value { get; }
+        string Name { get; }
     }
 }

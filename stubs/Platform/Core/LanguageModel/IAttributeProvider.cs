@@ -1,7 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IAttributeProvider
     {
+        IEnumerable<IAttribute> ProvidedAttributes { get; }
     }
 }

@@ -25,6 +25,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ISignature GetSignature(string objectGuid);
 
+        ISignature GetSignature(Guid objectGuid);
+
         IScope CreateIScope(int id);
 
         ISignature[] GetSubSignatures(object objectGuid);

@@ -10,5 +10,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Guid ApplicationGuid { get; }
 
         ISignature GetSignature(string objectGuid);
+
+        ISignature GetSignature(Guid objectGuid);
     }
 }

@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         int Count { get; }
 
         IRecipeVariable this[int j] { get; }
-        void Remove(IRecipeVariable5 rVar);
+        void Remove(IRecipeVariable rVar);
         void Add(IRecipeVariable recipevar);
     }
 }

@@ -82,7 +82,7 @@ namespace PELTELOR.ElreVia.GVLObject
                     // Exceptions are traced only while a debugger is attached and are otherwise
                     // dropped, so a failing object yields no node and no message.
                     if (Debugger.IsAttached)
-                        Trace.WriteLine(exc);
+                        System.Diagnostics.Trace.WriteLine(exc);
                 }
             }
 
