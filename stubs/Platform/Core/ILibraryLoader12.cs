@@ -9,8 +9,6 @@ namespace PELTELOR.ElreVia.Core
     {
         object DefaultPlaceholderResolverTypeGuid { get; }
 
-        bool ParseDisplayName(string libraryPath, out string stLibT, out string stCatT, out string stCompT);
-
         string LoadSystemPlaceholderLibrary(string arg0, string stLibraryId, object projectHandle, object objectGuid, Guid placeholderResolutionTypeGuid, bool arg5);
 
         string LoadPlaceholderLibrary(string cmpSchedulePlacholder, string name, int nProjectHandle, Guid parentAppObject, Guid empty, bool arg5);
