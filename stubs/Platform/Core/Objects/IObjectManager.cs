@@ -28,7 +28,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         event EventHandler<ObjectRenamingEventArgs> ObjectRenaming;
 
-        event EventHandler<ObjectCancelEventArgs> ObjectRemoving;
+        event ObjectCancelEventHandler ObjectRemoving;
 
         event ObjectMovedEventHandler ObjectMoved;
 
