@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.TextDocument;
 
 namespace PELTELOR.ElreVia.VarDeclObject
 {
-    public interface ITextVarDeclObject
+    public interface ITextVarDeclObject : IVarDeclObject
     {
         ITextDocument TextDocument { get; }
     }

@@ -3,10 +3,8 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.VarDeclObject
 {
-    public interface IVarDeclObject
+    public interface IVarDeclObject : IEmbeddedObject
     {
-        IObject OwnerObject { get; set; }
-
         void HandleRenamed();
 
         string CheckVarDeclaration(IVarDeclaration declaration, string stProperty);

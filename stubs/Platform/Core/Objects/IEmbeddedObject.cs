@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.TextList;
-
 namespace PELTELOR.ElreVia.Core.Objects
 {
+    /// <summary>
+    /// A part of an object (its declaration, its implementation) stored inside it.
+    /// </summary>
     public interface IEmbeddedObject
     {
-        ITextListEnumerationObject OwnerObject { get; set; }
+        IObject OwnerObject { get; set; }
 
         string GetContentString(ref long nPosition, ref int nLength, bool bWord);
 

@@ -20,7 +20,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         event ObjectEventHandler ObjectAdded;
 
-        event EventHandler<ObjectRemovedEventArgs> ObjectRemoved;
+        event ObjectRemovedEventHandler ObjectRemoved;
 
         event EventHandler<ObjectModifiedEventArgs> ObjectModified;
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IPersistentGVLConfigObject
+    public interface IPersistentGVLConfigObject : IObject
     {
         int StaticAreaSize { get; }
 

@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IValidateableControl
     {
+        bool Validate(ref string stMessage, ref System.Windows.Forms.Control failedControl);
     }
 }

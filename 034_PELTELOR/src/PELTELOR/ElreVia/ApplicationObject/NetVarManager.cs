@@ -356,7 +356,7 @@ namespace PELTELOR.ElreVia.ApplicationObject
                 {
                     string value1 = string.Empty;
                     // The results of GetParameterValue are ignored, so two values that are both
-                    // missing compare by whatever the out values hold.
+                    // missing compare as equal empty strings.
                     _nwProps.GetParameterValue(param.Name, ref value1);
                     string value2 = string.Empty;
                     nwProps.GetParameterValue(param.Name, ref value2);

@@ -11,6 +11,7 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ApplicationObject;
+using LocalTargetSettings = PELTELOR.ElreVia.GVLObject.TargetSettings;
 
 namespace PELTELOR.ElreVia.GVLObject
 {
