@@ -3,11 +3,21 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObject : IArchivable
+    /// <summary>An object of a project; the object manager keeps it in a meta-object.</summary>
+    public interface IObject : IGenericObject
     {
+        /// <summary>Set by the object manager to the meta-object that holds the object.</summary>
         IMetaObject MetaObject { get; set; }
 
+        Guid Namespace { get; }
+
+        IEmbeddedObject[] EmbeddedObjects { get; }
+
+        IUniqueIdGenerator UniqueIdGenerator { get; }
+
         bool CanRename { get; }
+
+        bool CheckName(string stName);
 
         void HandleRenamed();
 
@@ -15,17 +25,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         bool AcceptsChildObject(Type childObjectType);
 
+        /// <summary>0 when the object accepts that parent and these children.</summary>
         int CheckRelationships(IObject parentObject, IObject[] childObjects);
 
-        IEmbeddedObject[] EmbeddedObjects { get; }
+        string GetContentString(ref long nPosition, ref int nLength, bool bWord);
 
-        Guid Namespace { get; }
-
-        IUniqueIdGenerator UniqueIdGenerator { get; }
-
-        string GetContentString(ref long nPosition, ref int nLength, bool arg2);
-
-        bool CheckName(string stName);
         string GetPositionText(long nPosition);
     }
 }
