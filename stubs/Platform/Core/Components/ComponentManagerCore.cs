@@ -229,10 +229,23 @@ namespace PELTELOR.ElreVia.Core.Components
             Type system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Contains(name));
             if (system != null)
                 return system;
-            system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Length > 0 && wanted.IsAssignableFrom(t));
+            system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Length > 0 && SafeIsAssignable(wanted, t));
             if (system != null)
                 return system;
-            return _types.FirstOrDefault(t => wanted.IsAssignableFrom(t) && SafeTypeGuid(t) != null);
+            return _types.FirstOrDefault(t => SafeIsAssignable(wanted, t) && SafeTypeGuid(t) != null);
+        }
+
+        /// <summary>False for a class whose fields name types that do not load here (WPF under Mono).</summary>
+        static bool SafeIsAssignable(Type wanted, Type type)
+        {
+            try
+            {
+                return wanted.IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         internal bool IsSystemInstanceType(Type type)
@@ -263,7 +276,7 @@ namespace PELTELOR.ElreVia.Core.Components
         internal IEnumerable<object> CreateAll(Type wanted)
         {
             EnsureLoaded();
-            foreach (Type type in _types.Where(t => wanted.IsAssignableFrom(t) && (SafeTypeGuid(t) != null || IsSystemInstanceType(t))).ToList())
+            foreach (Type type in _types.Where(t => SafeIsAssignable(wanted, t) && (SafeTypeGuid(t) != null || IsSystemInstanceType(t))).ToList())
                 yield return IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type);
         }
 

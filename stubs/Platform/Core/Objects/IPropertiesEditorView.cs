@@ -1,7 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IPropertiesEditorView
+    /// <summary>A page of the properties dialog; it edits the object through the dialog's editor.</summary>
+    public interface IPropertiesEditorView : IEditor
     {
+        Control Control { get; }
+
+        void Initialize(IEditor editor);
     }
 }

@@ -6,7 +6,13 @@ namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IEditorViewFactory
     {
+        string Name { get; }
+
+        string Description { get; }
+
         Icon SmallIcon { get; }
+
+        Icon LargeIcon { get; }
 
         bool AcceptsObjectType(Type objectType, Type[] embeddedObjectTypes);
     }
