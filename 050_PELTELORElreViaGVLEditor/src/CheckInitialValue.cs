@@ -2,8 +2,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 using PELTELOR.ElreVia.LanguageModelUtilities;
-using PELTELOR.ElreVia.LanguageModelUtilities.DerivationGraph;
-using PELTELOR.ElreVia.LanguageModelUtilities.CompileContext;
 
 namespace PELTELOR.ElreVia.GVLEditor
 {

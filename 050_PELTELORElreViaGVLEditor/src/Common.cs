@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Settings;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.GVLObject;
 using PELTELOR.ElreVia.Utilities;

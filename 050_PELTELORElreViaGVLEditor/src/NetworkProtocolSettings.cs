@@ -331,10 +331,10 @@ namespace PELTELOR.ElreVia.GVLEditor
                 // scanned as "INT#16#FF". GetInteger reports a value it cannot hold through
                 // bOverflow.
                 s_scanner.Initialize( _nwParam.Type + "#" + stValue );
-                s_scanner.GetNext( ref s_token );
+                s_scanner.GetNext( out s_token );
                 if ( s_token.Type == PELTELOR.ElreVia.Core.LanguageModel.TokenType.IntegerLiteral )
                 {
-                    s_scanner.GetInteger( s_token, ref nIntValue, ref   bBinOrOct, ref   intBase, ref   bOverflow );
+                    s_scanner.GetInteger( s_token, out nIntValue, out   bBinOrOct, out   intBase, out   bOverflow );
                     if ( bOverflow )
                     {
                         return false;
@@ -348,7 +348,7 @@ namespace PELTELOR.ElreVia.GVLEditor
             case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.BOOL:
                 // BOOL values are scanned as typed, with no type prefix added.
                 s_scanner.Initialize( stValue );
-                s_scanner.GetNext( ref s_token );
+                s_scanner.GetNext( out s_token );
                 if ( s_token.Type != PELTELOR.ElreVia.Core.LanguageModel.TokenType.BooleanLiteral )
                 {
                     return false;
@@ -360,7 +360,7 @@ namespace PELTELOR.ElreVia.GVLEditor
                 stValue = stValue.Insert( 0, "'" );
                 stValue = stValue + "'";
                 s_scanner.Initialize( stValue );
-                s_scanner.GetNext( ref s_token );
+                s_scanner.GetNext( out s_token );
                 if ( s_token.Type != PELTELOR.ElreVia.Core.LanguageModel.TokenType.CharLiteral )
                 {
                     return false;
@@ -372,7 +372,7 @@ namespace PELTELOR.ElreVia.GVLEditor
                 stValue = stValue.Insert( 0, "\"" );
                 stValue = stValue + "\"";
                 s_scanner.Initialize( stValue );
-                s_scanner.GetNext( ref s_token );
+                s_scanner.GetNext( out s_token );
                 if ( s_token.Type != PELTELOR.ElreVia.Core.LanguageModel.TokenType.StringLiteral )
                 {
                     return false;
@@ -382,7 +382,7 @@ namespace PELTELOR.ElreVia.GVLEditor
             case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.REAL:
                 // REAL and LREAL use the same type-prefixed form as the integers.
                 s_scanner.Initialize( _nwParam.Type + "#" + stValue );
-                s_scanner.GetNext( ref s_token );
+                s_scanner.GetNext( out s_token );
                 if ( s_token.Type == PELTELOR.ElreVia.Core.LanguageModel.TokenType.RealLiteral )
                 {
                     double dbVal = 0;
@@ -401,7 +401,7 @@ namespace PELTELOR.ElreVia.GVLEditor
             // must be entered as the complete literal itself.
             case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.TIME:
                 s_scanner.Initialize( stValue );
-                s_scanner.GetNext( ref s_token );
+                s_scanner.GetNext( out s_token );
                 if ( s_token.Type == PELTELOR.ElreVia.Core.LanguageModel.TokenType.TimeLiteral )
                 {
                     uint uiTime = 0;
@@ -418,7 +418,7 @@ namespace PELTELOR.ElreVia.GVLEditor
                 break;
             case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.LTIME:
                 s_scanner.Initialize( stValue );
-                s_scanner.GetNext( ref s_token );
+                s_scanner.GetNext( out s_token );
                 if ( s_token.Type == PELTELOR.ElreVia.Core.LanguageModel.TokenType.LTimeLiteral )
                 {
                     s_scanner.GetLDuration( s_token, ref nIntValue, ref   bOverflow );
@@ -434,7 +434,7 @@ namespace PELTELOR.ElreVia.GVLEditor
                 break;
             case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.DATE:
                 s_scanner.Initialize( stValue );
-                s_scanner.GetNext( ref s_token );
+                s_scanner.GetNext( out s_token );
                 if ( s_token.Type != PELTELOR.ElreVia.Core.LanguageModel.TokenType.DateLiteral )
                 {
                     return false;
@@ -442,7 +442,7 @@ namespace PELTELOR.ElreVia.GVLEditor
                 break;
             case PELTELOR.ElreVia.Core.LanguageModel.TypeClass.TIME_OF_DAY:
                 s_scanner.Initialize( stValue );
-                s_scanner.GetNext( ref s_token );
+                s_scanner.GetNext( out s_token );
                 if ( s_token.Type != PELTELOR.ElreVia.Core.LanguageModel.TokenType.TodLiteral )
                 {
                     return false;
@@ -454,7 +454,7 @@ namespace PELTELOR.ElreVia.GVLEditor
 
             // The whole text must form a single token. For example, type INT with value "5 6"
             // scans "INT#5" and then "6", so it fails here.
-            if ( s_scanner.GetNext( ref s_token ) != PELTELOR.ElreVia.Core.LanguageModel.TokenType.EOS )
+            if ( s_scanner.GetNext( out s_token ) != PELTELOR.ElreVia.Core.LanguageModel.TokenType.EOS )
             {
                 return false;
             }

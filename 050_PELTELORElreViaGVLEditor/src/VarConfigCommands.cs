@@ -147,7 +147,7 @@ namespace PELTELOR.ElreVia.GVLEditor
                     string[] instPaths = null;
                     // The extended overload gives absolute paths that include exec-as instances.
                     if (compileContext is ICompileContext8 contextEx8)
-                        instPaths = contextEx8.InstancePaths(curSignature, ref foundVar, ref foundSignature, useForNetVarInfo: true, syncPathAllowed: false, includeExecAs: true);
+                        instPaths = contextEx8.InstancePaths(curSignature, out foundVar, out foundSignature, useForNetVarInfo: true, syncPathAllowed: false, includeExecAs: true);
                     else
                         instPaths = compileContext.InstancePaths(curSignature, ref foundVar, ref foundSignature);
 

@@ -6,16 +6,12 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Core.Views;
-using PELTELOR.ElreVia.Core.Views.CommandHandling;
-using PELTELOR.ElreVia.GVLEditor.Interactions;
 using PELTELOR.ElreVia.GVLObject;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.TabularDeclarationEditor;
 
 using PELTELOR.ElreVia.LanguageModelUtilities;
-using PELTELOR.ElreVia.LanguageModelUtilities.VarDeclObject;
 
 namespace PELTELOR.ElreVia.GVLEditor
 {

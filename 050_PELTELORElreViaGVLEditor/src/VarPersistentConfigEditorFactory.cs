@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.GVLObject;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.LanguageModelUtilities.VarDeclObject;
 using PELTELOR.ElreVia.GVLObject;
 using PELTELOR.ElreVia.Utilities;
 

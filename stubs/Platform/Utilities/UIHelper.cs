@@ -23,9 +23,19 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static IInputAssistantTarget GetFirstFocusedUiElement<T>()
+        /// <summary>
+        /// The innermost focused control of the active window, or the first of its parents, that is
+        /// a T; null when there is none.
+        /// </summary>
+        public static T GetFirstFocusedUiElement<T>() where T : class
         {
-            throw new NotImplementedException();
+            Control focused = Form.ActiveForm;
+            for (var container = focused as ContainerControl; container != null && container.ActiveControl != null; container = focused as ContainerControl)
+                focused = container.ActiveControl;
+            for (Control control = focused; control != null; control = control.Parent)
+                if (control is T)
+                    return control as T;
+            return null;
         }
 
         public static void InitializeCertView(TreeTableView treeTableSignature)

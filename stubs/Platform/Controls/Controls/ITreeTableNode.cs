@@ -1,32 +1,25 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
-
+// Stand-in for the platform: the tree-table control family (written from what its callers use).
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public interface ITreeTableNode : IParent
+    /// <summary>A node of a tree-table model: its children, its parent and one value per column.</summary>
+    public interface ITreeTableNode
     {
-
-        ITreeTableNode Parent { get; set; }
+        int ChildCount { get; }
 
         bool HasChildren { get; }
 
-        GatewayConfigInterfaceType InterfaceType { get; }
+        ITreeTableNode Parent { get; }
 
-        ITreeTableNode GetChild(int i);
+        ITreeTableNode GetChild(int nIndex);
+
+        int GetIndex(ITreeTableNode node);
 
         object GetValue(int nColumnIndex);
 
-        void SetValue(int columnIndex, object updatedFont);
+        void SetValue(int nColumnIndex, object value);
 
-        void SwapChildren(int nIndex, int arg1);
-        object ItemData { get; set; }
+        bool IsEditable(int nColumnIndex);
 
-        ICompiledType CompiledType { get; set; }
-
-        object WriteValue { get; }
-
-        object CurrentValue { get; set; }
+        void SwapChildren(int nIndex1, int nIndex2);
     }
 }

@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string GetIdentifier(object tokenFirst);
 
-        void GetInteger(object token, out ulong uiCalc, out bool bSigned, out object op, out bool bDuplicate);
+        void GetInteger(IToken token, out ulong uiCalc, out bool bSigned, out Operator op, out bool bDuplicate);
 
         void Initialize(string stToken);
 
@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string GetTokenText(object tok);
 
-        void GetLDuration(object tok1, out ulong ulTickMult, out bool bOverflow);
+        void GetLDuration(IToken tok1, ref ulong ulTickMult, ref bool bOverflow);
 
         void GetDuration(IToken tok1, ref uint ulVal, ref bool bOverflow);
 
@@ -43,7 +43,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         void GetConversion(object token, ref Operator opSourceType, ref Operator opDestinationType);
 
-        void GetReal(object t, ref double val, ref object exp, ref bool ovr);
+        void GetReal(IToken t, ref double val, ref Operator exp, ref bool ovr);
 
         void GetTimeOfDay(object t, out DateTime val, out bool ovr);
 

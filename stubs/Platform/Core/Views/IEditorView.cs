@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IEditorView : IView
+    public interface IEditorView : IView, PELTELOR.ElreVia.Core.Objects.IEditor
     {
         IEditor Editor { get; }
 

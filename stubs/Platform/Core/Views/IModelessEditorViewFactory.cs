@@ -2,7 +2,7 @@
 
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IModelessEditorViewFactory
+    public interface IModelessEditorViewFactory : IEditorViewFactory
     {
         IEditorView Create();
     }
