@@ -98,6 +98,31 @@ namespace PELTELOR.ElreVia.GVLEditor
             }
         }
 
+        public string Description
+        {
+            get { return Strings.GVLEditorFactory_Description; }
+        }
+
+        public Icon SmallIcon
+        {
+            get { return APEnvironment.Engine.ResourceManager.GetIcon(GetType(), "PELTELOR.ElreVia.GVLObject.Resources.GVLSmall.ico"); }
+        }
+
+        public Icon LargeIcon
+        {
+            get { return SmallIcon; }
+        }
+
+        public DockingPosition DefaultDockingPosition
+        {
+            get { return DockingPosition.MDI; }
+        }
+
+        public DockingPosition PossibleDockingPositions
+        {
+            get { return DockingPosition.MDI; }
+        }
+
         public bool CanExecuteStandardCommand(Guid commandGuid)
         {
             return false;

@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's views: creates the editor view for objects of the types it accepts.
 using System;
 using System.Drawing;
 
