@@ -3,11 +3,17 @@ using System;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class ReflectionHelper
+    public static class ReflectionHelper
     {
-        public static bool CheckImplementsInterface(object action, string fullName)
+        /// <summary>
+        /// Whether the object (or, for a Type, that type) implements the interface of that full name.
+        /// </summary>
+        public static bool CheckImplementsInterface(this object obj, string fullName)
         {
-            throw new NotImplementedException();
+            if (obj == null || fullName == null)
+                return false;
+            Type type = obj as Type ?? obj.GetType();
+            return type.GetInterface(fullName) != null;
         }
     }
 }
