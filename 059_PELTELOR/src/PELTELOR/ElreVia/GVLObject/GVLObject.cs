@@ -100,7 +100,7 @@ namespace PELTELOR.ElreVia.GVLObject
 
 		public IEmbeddedObject[] EmbeddedObjects
 		{
-			get { return new IEmbeddedObject[] { _interface }; }
+			get { return _interface == null ? new IEmbeddedObject[0] : new IEmbeddedObject[] { _interface }; }
 		}
 
 		/// <summary>One generator for the ids of all embedded objects.</summary>
