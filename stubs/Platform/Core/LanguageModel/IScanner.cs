@@ -15,11 +15,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int Match(TokenType identifier, bool arg1, out IToken token);
 
-        Operator GetOperator(object token);
+        Operator GetOperator(IToken token);
 
-        void SetPosition(object waitToken);
+        void SetPosition(IToken token);
 
-        string GetIdentifier(object tokenFirst);
+        string GetIdentifier(IToken token);
 
         void GetInteger(IToken token, out ulong uiCalc, out bool bSigned, out Operator op, out bool bDuplicate);
 
@@ -27,7 +27,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string GetOperatorText(Operator pOUType);
 
-        string GetTokenText(object tok);
+        string GetTokenText(IToken token);
 
         void GetLDuration(IToken tok1, ref ulong ulTickMult, ref bool bOverflow);
 
