@@ -102,6 +102,7 @@ namespace Tests.P034
 
         [Theory]
         [InlineData("{C2B19761-48BA-4e42-B0D8-897B24E11255}")]
+        [InlineData("{468DDFBC-F2BA-4BAD-A046-05C5B875329B}")]
         [InlineData("{72CCC0FB-F32E-4084-A483-E79123B29F26}")]
         [InlineData("{7B1D1E59-6F7C-4D27-A4E5-2E1B0B6E3A11}")]
         public void ThePropertyPagesAreOfferedForApplicationsAndBuildTheirControls(string stTypeGuid)
