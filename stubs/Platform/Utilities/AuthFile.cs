@@ -1,4 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's Utilities assembly: file access (the platform signs what it writes;
+// here the files are plain). Declared from what its callers use; the members the object manager
+// uses work on the file system, with names matched regardless of case as the platform's file
+// system matches them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,9 +11,26 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public class AuthFile
     {
+        /// <summary>The path of the file whose name matches regardless of case, else the path as given.</summary>
+        static string Resolve(string stPath)
+        {
+            if (File.Exists(stPath))
+                return stPath;
+            string stFolder = Path.GetDirectoryName(stPath);
+            if (string.IsNullOrEmpty(stFolder) || !Directory.Exists(stFolder))
+                return stPath;
+            string stName = Path.GetFileName(stPath);
+            foreach (string stFile in Directory.GetFiles(stFolder))
+            {
+                if (string.Equals(Path.GetFileName(stFile), stName, StringComparison.OrdinalIgnoreCase))
+                    return stFile;
+            }
+            return stPath;
+        }
+
         public static bool Exists(string targetFile)
         {
-            throw new NotImplementedException();
+            return File.Exists(Resolve(targetFile));
         }
 
         public static void WriteAllText(string stTempFile, string stWebReply)
@@ -18,14 +38,14 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static Stream Create(string targetFile)
+        public static AuthFileStream Create(string targetFile)
         {
-            throw new NotImplementedException();
+            return new AuthFileStream(Resolve(targetFile), FileMode.Create, FileAccess.ReadWrite, FileShare.None);
         }
 
         public static AuthFileStream OpenRead(string fileName)
         {
-            throw new NotImplementedException();
+            return new AuthFileStream(Resolve(fileName), FileMode.Open, FileAccess.Read, FileShare.Read);
         }
 
         public static Stream Open(string sourceFile, FileMode open)
@@ -35,7 +55,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static void Delete(string stFile)
         {
-            throw new NotImplementedException();
+            File.Delete(Resolve(stFile));
         }
 
         public static AuthFileStream OpenWrite(string fileName)
@@ -75,7 +95,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static void Copy(string file, string dest, bool arg2)
         {
-            throw new NotImplementedException();
+            File.Copy(Resolve(file), Resolve(dest), arg2);
         }
 
         public static void PackIntoZip(string fileName, string[] stFiles, string[] stNames)
@@ -105,7 +125,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static string GetSignatureFileName(string stProjectPath)
         {
-            throw new NotImplementedException();
+            return stProjectPath + ".sig";
         }
 
         public static DateTime GetLastWriteTime(string stPath)

@@ -31,6 +31,7 @@ namespace PELTELOR.ElreVia.XmlArchive
             _stream = stream;
         }
 
+        /// <summary>Reads the archive from the file of that name.</summary>
         public void Initialize(string stFileName)
         {
             Initialize(new MemoryStream(File.ReadAllBytes(stFileName)));
@@ -47,7 +48,7 @@ namespace PELTELOR.ElreVia.XmlArchive
             XElement root = ReadRoot();
             if (root.Name != XmlArchiveFormat.Object)
                 throw new FormatException("The archive holds no object.");
-            FillObject((IArchivable)obj, root);
+            FillObject(obj, root);
         }
 
         XElement ReadRoot()

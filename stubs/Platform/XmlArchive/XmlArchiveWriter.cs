@@ -25,14 +25,14 @@ namespace PELTELOR.ElreVia.XmlArchive
             _encoding = encoding ?? Encoding.UTF8;
         }
 
-        /// <summary>Writes to a new file of that name (replacing one that exists).</summary>
+        /// <summary>Writes the archive to a new file of that name (replacing one that exists).</summary>
         public void Initialize(string stFileName, Encoding encoding)
         {
-            Initialize(new FileStream(stFileName, FileMode.Create, FileAccess.Write), encoding);
-            _bOwnsStream = true;
+            _stFileName = stFileName;
+            Initialize(new MemoryStream(), encoding);
         }
 
-        bool _bOwnsStream;
+        string _stFileName;
 
         public void Save(IArchivable obj)
         {
@@ -47,11 +47,8 @@ namespace PELTELOR.ElreVia.XmlArchive
                 writer.WriteEndElement();
                 writer.WriteEndDocument();
             }
-            if (_bOwnsStream)
-            {
-                _stream.Close();
-                _stream = null;
-            }
+            if (_stFileName != null)
+                File.WriteAllBytes(_stFileName, ((MemoryStream)_stream).ToArray());
         }
 
         static void WriteValue(XmlWriter writer, string stName, object value)
