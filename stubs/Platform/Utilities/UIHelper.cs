@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
+using System.Linq;
 using System.Drawing;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
@@ -24,12 +25,12 @@ namespace PELTELOR.ElreVia.Utilities
         }
 
         /// <summary>
-        /// The innermost focused control of the active window, or the first of its parents, that is
-        /// a T; null when there is none.
+        /// The innermost focused control of the active window (or of the window that holds the
+        /// focus), or the first of its parents, that is a T; null when there is none.
         /// </summary>
         public static T GetFirstFocusedUiElement<T>() where T : class
         {
-            Control focused = Form.ActiveForm;
+            Control focused = Form.ActiveForm ?? Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.ContainsFocus);
             for (var container = focused as ContainerControl; container != null && container.ActiveControl != null; container = focused as ContainerControl)
                 focused = container.ActiveControl;
             for (Control control = focused; control != null; control = control.Parent)

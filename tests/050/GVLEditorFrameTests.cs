@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.GVLEditor;
+using Xunit;
+
+namespace Tests.P050
+{
+    /// <summary>The GVL editor in the frame, on a list of a project.</summary>
+    [Collection("Projects of the engine")]
+    public class GVLEditorFrameTests : IDisposable
+    {
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "050-" + Guid.NewGuid().ToString("N"));
+        readonly IProject _project;
+        readonly Frame _frame = new Frame();
+
+        public GVLEditorFrameTests()
+        {
+            SystemInstances.Engine.Initialize();
+            Directory.CreateDirectory(_folder);
+            _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
+            SystemInstances.Engine.Frame = _frame;
+        }
+
+        public void Dispose()
+        {
+            SystemInstances.Engine.Frame = null;
+            _frame.Dispose();
+            _project.Close();
+            Directory.Delete(_folder, true);
+        }
+
+        Guid Add(Guid parent, string stName, string stTypeGuid)
+        {
+            var obj = (IObject)ComponentManager.Singleton.CreateInstance(new Guid(stTypeGuid));
+            return SystemInstances.ObjectMgr.AddObject(_project.Handle, parent, Guid.NewGuid(), obj, stName, -1);
+        }
+
+        [Fact]
+        public void TheFrameOpensAListInTheGVLEditorAndItsCommandsFollowTheFocus()
+        {
+            Guid plc = Add(Guid.Empty, "Plc Logic", "{40b404f9-e5dc-42c6-907f-c89f4a517386}");
+            Guid app = Add(plc, "App", "{639B491F-5557-464c-AF91-1471BAC9F549}");
+            Guid gvl = Add(app, "GVL", "{ffbfa93a-b94d-45fc-a329-229860183b1d}");
+            _frame.Show();
+            IEditorView view = _frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, gvl), Guid.Empty, null);
+            var editor = Assert.IsType<GVLEditor>(view);
+            Assert.Equal("GVL", editor.Caption);
+            Assert.Equal(gvl, editor.GetObjectToRead().ObjectGuid);
+            _frame.Activate();
+            editor.Focus();
+            Application.DoEvents();
+            Assert.Same(editor, Common.FocusedGVLEditor);
+            Assert.False(Common.IsPersistentObjectEdited);
+            string[] arguments;
+            var command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(new[] { "var_config", "addallinstpaths" }, out arguments);
+            Assert.True(command.Enabled);
+        }
+    }
+}
