@@ -82,6 +82,14 @@ namespace Tests.P034
         }
 
         [Fact]
+        public void TheStructureSynchronizerLeavesApplicationsOfAControllerWithoutDeviceApplication()
+        {
+            Assert.NotNull(ComponentManager.Singleton.GetSystemInstance<DeviceApplicationProjectStructureSynchronizer>());
+            Guid app = Add(_plcLogic, "App", "{ECADC42E-716E-4ff3-A93C-0CD143F9743F}");
+            Assert.Equal(_plcLogic, _om.GetMetaObjectStub(_project.Handle, app).ParentObjectGuid);
+        }
+
+        [Fact]
         public void ApplicationsSitBelowAControllerAndListsBelowAnApplication()
         {
             Assert.Throws<AddObjectConstraintException>(() => Add(Guid.Empty, "App", "{ECADC42E-716E-4ff3-A93C-0CD143F9743F}"));
