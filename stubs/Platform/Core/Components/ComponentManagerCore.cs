@@ -243,14 +243,14 @@ namespace PELTELOR.ElreVia.Core.Components
             Type system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Contains(name));
             if (system != null)
                 return system;
-            system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Length > 0 && SafeIsAssignable(wanted, t));
+            system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Length > 0 && IsAssignable(wanted, t));
             if (system != null)
                 return system;
-            return _types.FirstOrDefault(t => SafeIsAssignable(wanted, t) && SafeTypeGuid(t) != null);
+            return _types.FirstOrDefault(t => IsAssignable(wanted, t) && SafeTypeGuid(t) != null);
         }
 
-        /// <summary>False for a class whose fields name types that do not load here (WPF under Mono).</summary>
-        static bool SafeIsAssignable(Type wanted, Type type)
+        /// <summary>False for a class whose fields name types that cannot load here (WPF under Mono).</summary>
+        static bool IsAssignable(Type wanted, Type type)
         {
             try
             {
@@ -290,7 +290,7 @@ namespace PELTELOR.ElreVia.Core.Components
         internal IEnumerable<object> CreateAll(Type wanted)
         {
             EnsureLoaded();
-            foreach (Type type in _types.Where(t => SafeIsAssignable(wanted, t) && (SafeTypeGuid(t) != null || IsSystemInstanceType(t))).ToList())
+            foreach (Type type in _types.Where(t => IsAssignable(wanted, t) && (SafeTypeGuid(t) != null || IsSystemInstanceType(t))).ToList())
                 yield return IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type);
         }
 
