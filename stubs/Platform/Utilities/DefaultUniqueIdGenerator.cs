@@ -1,5 +1,4 @@
-// Stand-in for the platform's unique id generator: hands out ids not used yet, counting up from 1,
-// and stores the used ids as a comma separated list.
+// Stand-in for the platform's unique id generator: hands out ids that are not yet used, from 1 up.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +7,7 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public class DefaultUniqueIdGenerator
     {
-        private readonly SortedSet<long> _used = new SortedSet<long>();
+        private readonly HashSet<long> _used = new HashSet<long>();
         private long _nNext = 1;
 
         public long GetNext(bool bMarkAsUsed)
@@ -37,17 +36,21 @@ namespace PELTELOR.ElreVia.Utilities
             _nNext = 1;
         }
 
+        /// <summary>
+        /// The used ids, comma-separated in ascending order.
+        /// </summary>
         public string StoreToString()
         {
-            return string.Join(",", _used);
+            return string.Join(",", _used.OrderBy(n => n));
         }
 
         public void RestoreFromString(string st)
         {
             Reset();
-            if (!string.IsNullOrEmpty(st))
-                foreach (string stId in st.Split(','))
-                    _used.Add(long.Parse(stId));
+            if (string.IsNullOrEmpty(st))
+                return;
+            foreach (string stId in st.Split(','))
+                Use(long.Parse(stId));
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the platform: the names of the compiler's attributes ({attribute 'name'}).
+// Stand-in for the platform: the names of the compiler attributes (written {attribute 'name'}
+// in a declaration) and of their values.
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public static class CompileAttributes
@@ -20,8 +21,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public const string ATTRIBUTE_GET = "get";
         public const string ATTRIBUTE_SET = "set";
         public const string ATTRIBUTE_MONITORING = "monitoring";
-        public const string ATTRIBUTEVALUE_VARIABLE = "attributevalue_variable";
-        public const string ATTRIBUTEVALUE_CALL = "attributevalue_call";
+        public const string ATTRIBUTEVALUE_VARIABLE = "variable";
+        public const string ATTRIBUTEVALUE_CALL = "call";
         public const string ATTRIBUTE_SIGNATURE_FLAG = "signature_flag";
         public const string ATTRIBUTE_HIDE_FROM_TASK_CONFIGURATION = "hide_from_task_configuration";
         public const string ATTRIBUTE_LINK_ALWAYS = "link_always";

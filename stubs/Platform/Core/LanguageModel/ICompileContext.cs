@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ISignature GetSignatureById(int baseSignatureId);
 
-        IBreakpoint GetBreakpointByCodePosition(ushort area, uint uiOffsetBP, out ICompiledPOU compiledPOU);
+        IBreakpoint GetBreakpointByCodePosition(ushort area, uint uiOffsetBP, ref ICompiledPOU compiledPOU);
 
         ICompiledPOU GetCompiledPOUById(object id);
 
@@ -25,7 +25,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ISignature GetSignature(string objectGuid);
 
-        ISignature GetSignature(Guid objectGuid);
+        ISignature GetSignature(System.Guid objectGuid);
 
         IScope CreateIScope(int id);
 
