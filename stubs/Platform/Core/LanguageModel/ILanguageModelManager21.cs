@@ -74,7 +74,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IVarRef GetVarReference(Guid applicationGuid, string stData);
 
-        void GetDownloadIds(Guid applicationGuid, ref Guid guidIdAfter, ref Guid guidIdBefore);
+        void GetDownloadIds(Guid applicationGuid, out Guid guidIdAfter, out Guid guidIdBefore);
 
         IVarRef GetVarReference(string stRef);
 
@@ -87,5 +87,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ISignature2 GetBaseSignature(ISignature2 signCurrent, object applicationGuid);
 
         void PutLanguageModel(ETCGlobalVariable arg0, bool arg1);
+        object ConvertRaw(byte[] arg0, PELTELOR.ElreVia.Core.LanguageModel.ICompiledType tgt, System.Guid empty, PELTELOR.ElreVia.Core.LanguageModel.ByteOrder value);
     }
 }

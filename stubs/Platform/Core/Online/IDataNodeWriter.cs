@@ -1,20 +1,41 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's data node writer: a tag whose content is raw data, written in the
+// byte order of the target.
 using System.Text;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IDataNodeWriter
+    public interface IDataNodeWriter : IServiceNodeWriter
     {
-        int AvailableBytes { get; }
+        /// <summary>Appends fill bytes until the content ends on the tag's alignment.</summary>
+        void AlignWithFillByte(byte byFill);
 
-        int Size { get; }
+        void Write(bool bValue);
 
-        void Write(object tmpData);
+        void Write(byte byValue);
 
-        void AlignWithFillByte(int arg0);
+        void Write(sbyte sbyValue);
 
-        void Write(string stApplication, Encoding aSCII);
+        void Write(short nValue);
 
-        void Write(byte[] filename, int arg1, int length);
+        void Write(ushort usValue);
+
+        void Write(int nValue);
+
+        void Write(uint uiValue);
+
+        void Write(long lValue);
+
+        void Write(ulong ulValue);
+
+        void Write(float fValue);
+
+        void Write(double dValue);
+
+        void Write(byte[] byValues);
+
+        void Write(byte[] byValues, int nOffset, int nCount);
+
+        /// <summary>Writes the string in the encoding, followed by a terminating zero.</summary>
+        void Write(string stValue, Encoding encoding);
     }
 }
