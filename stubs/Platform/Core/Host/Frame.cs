@@ -175,9 +175,9 @@ namespace PELTELOR.ElreVia.Core.Host
             return _views.Where(v => v.FactoryGuid == factoryGuid).Select(v => v.View).ToArray();
         }
 
-        public IEnumerable<IView> GetViews()
+        public IView[] GetViews()
         {
-            return _views.Select(v => v.View).ToList();
+            return _views.Select(v => v.View).ToArray();
         }
 
         public IEditorView[] GetEditorViews()
@@ -193,7 +193,7 @@ namespace PELTELOR.ElreVia.Core.Host
             OpenedView opened = _views.FirstOrDefault(v => v.FactoryGuid == factoryGuid && Equals(v.InstanceData, mos.ObjectGuid));
             if (opened == null)
             {
-                IEditorViewFactory factory = _factories.GetEditorViewFactory(factoryGuid);
+                var factory = _factories.GetEditorViewFactory(factoryGuid) as IModelessEditorViewFactory;
                 if (factory == null)
                     return null;
                 IEditorView view = factory.Create();

@@ -7,19 +7,14 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.ProjectInfoObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.DeviceObject;
 
 using PELTELOR.ElreVia.LibManObject;
-using PELTELOR.ElreVia.Core.MetaObjectDescriptions;
-using PELTELOR.ElreVia.Core.Interpreter;
-using PELTELOR.ElreVia.Core.XStorage;
 using PELTELOR.ElreVia.GVLObject;
 
 using PELTELOR.ElreVia.OnlineCommands;
-using PELTELOR.ElreVia.Core.Actions;
 using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.Core.TargetSettings;
@@ -220,7 +215,7 @@ namespace PELTELOR.ElreVia.ApplicationObject
 			// older compilers the language model is built without it.
 			if (APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3, 5, 12, 0))
 			{
-				IObject obj = APEnvironment.LibraryLoader.LoadPlaceholderLibrary(CmpSchedulePlacholder,
+				string obj = APEnvironment.LibraryLoader.LoadPlaceholderLibrary(CmpSchedulePlacholder,
 				                                                       CmpScheduleDefaultResolution,
 				                                                       MetaObject.ProjectHandle,
 				                                                       MetaObject.ObjectGuid, 
