@@ -8,8 +8,8 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Controls;
 using PELTELOR.ElreVia.TraceObject;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.LanguageModelManager
@@ -125,6 +125,12 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
+        public IExprement FindExpressionAtSourcePosition(object position, object expression, ref IPreCompileContext context)
+        {
+            context = null;
+            return null;
+        }
+
         public ICompileContext GetReferenceContextIfAvailable(Guid applicationGuid)
         {
             return null;
@@ -193,12 +199,6 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         public bool CanConvertRaw(byte[] raw, IType type, Guid applicationGuid, ByteOrder bo)
         {
             return false;
-        }
-
-        public object FindExpressionAtSourcePosition(object position, object expression, ref IPreCompileContext context)
-        {
-            context = null;
-            return null;
         }
 
         // The numbered versions the parts ask for: no libraries load and nothing is compiled,

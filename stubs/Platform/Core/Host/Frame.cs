@@ -31,7 +31,6 @@ namespace PELTELOR.ElreVia.Core.Host
         readonly List<OpenedView> _views = new List<OpenedView>();
         readonly ViewFactoryManager _factories = new ViewFactoryManager();
         readonly Timer _statusTimer = new Timer { Interval = 500 };
-        readonly Dictionary<string, Perspective> _perspectives = new Dictionary<string, Perspective>();
 
         public Frame()
         {
@@ -176,9 +175,9 @@ namespace PELTELOR.ElreVia.Core.Host
             return _views.Where(v => v.FactoryGuid == factoryGuid).Select(v => v.View).ToArray();
         }
 
-        public IEnumerable<IView> GetViews()
+        public IView[] GetViews()
         {
-            return _views.Select(v => v.View).ToList();
+            return _views.Select(v => v.View).ToArray();
         }
 
         public IEditorView[] GetEditorViews()
@@ -194,7 +193,7 @@ namespace PELTELOR.ElreVia.Core.Host
             OpenedView opened = _views.FirstOrDefault(v => v.FactoryGuid == factoryGuid && Equals(v.InstanceData, mos.ObjectGuid));
             if (opened == null)
             {
-                IEditorViewFactory factory = _factories.GetEditorViewFactory(factoryGuid);
+                var factory = _factories.GetEditorViewFactory(factoryGuid) as IModelessEditorViewFactory;
                 if (factory == null)
                     return null;
                 IEditorView view = factory.Create();
@@ -385,30 +384,6 @@ namespace PELTELOR.ElreVia.Core.Host
             public object InstanceData { get; private set; }
         }
 
-        /// <summary>The named layouts of the frame: the views opened by factory when it was last updated.</summary>
-        class PerspectiveManager : WorkspaceObject.IPerspectiveManager
-        {
-            readonly Frame _frame;
-
-            public PerspectiveManager(Frame frame)
-            {
-                _frame = frame;
-            }
-
-            public IPerspective GetPerspective(string stName)
-            {
-                Perspective perspective;
-                return _frame._perspectives.TryGetValue(stName, out perspective) ? perspective : null;
-            }
-
-            public IPerspective CreatePerspective(string stName)
-            {
-                var perspective = new Perspective(_frame, stName);
-                _frame._perspectives[stName] = perspective;
-                return perspective;
-            }
-        }
-
         class Perspective : IPerspective
         {
             readonly Frame _frame;
@@ -469,6 +444,31 @@ namespace PELTELOR.ElreVia.Core.Host
             {
                 if (_frame != null)
                     _frame._perspectives.Remove(_stName);
+            }
+        }
+        readonly Dictionary<string, Perspective> _perspectives = new Dictionary<string, Perspective>();
+
+        /// <summary>The named layouts of the frame: the views opened by factory when it was last updated.</summary>
+        class PerspectiveManager : WorkspaceObject.IPerspectiveManager
+        {
+            readonly Frame _frame;
+
+            public PerspectiveManager(Frame frame)
+            {
+                _frame = frame;
+            }
+
+            public IPerspective GetPerspective(string stName)
+            {
+                Perspective perspective;
+                return _frame._perspectives.TryGetValue(stName, out perspective) ? perspective : null;
+            }
+
+            public IPerspective CreatePerspective(string stName)
+            {
+                var perspective = new Perspective(_frame, stName);
+                _frame._perspectives[stName] = perspective;
+                return perspective;
             }
         }
     }

@@ -11,27 +11,27 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         bool IncludeWhitespaces { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.TokenType GetNext(out object token);
+        PELTELOR.ElreVia.Core.LanguageModel.TokenType GetNext(out IToken token);
 
-        int Match(object identifier, bool arg1, out object token);
+        int Match(TokenType identifier, bool arg1, out IToken token);
 
-        Operator GetOperator(object token);
+        Operator GetOperator(IToken token);
 
-        void SetPosition(object waitToken);
+        void SetPosition(IToken token);
 
-        string GetIdentifier(object tokenFirst);
+        string GetIdentifier(IToken token);
 
-        void GetInteger(object token, out ulong uiCalc, out bool bSigned, out object op, out bool bDuplicate);
+        void GetInteger(IToken token, out ulong uiCalc, out bool bSigned, out Operator op, out bool bDuplicate);
 
         void Initialize(string stToken);
 
         string GetOperatorText(Operator pOUType);
 
-        string GetTokenText(object tok);
+        string GetTokenText(IToken token);
 
-        void GetLDuration(object tok1, out ulong ulTickMult, out bool bOverflow);
+        void GetLDuration(IToken tok1, ref ulong ulTickMult, ref bool bOverflow);
 
-        void GetDuration(object tok1, out uint ulVal, out bool bOverflow);
+        void GetDuration(IToken tok1, ref uint ulVal, ref bool bOverflow);
 
         string[] GetConversionOperators();
 
@@ -43,7 +43,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         void GetConversion(object token, ref Operator opSourceType, ref Operator opDestinationType);
 
-        void GetReal(object t, ref double val, ref object exp, ref bool ovr);
+        void GetReal(IToken t, ref double val, ref Operator exp, ref bool ovr);
 
         void GetTimeOfDay(object t, out DateTime val, out bool ovr);
 

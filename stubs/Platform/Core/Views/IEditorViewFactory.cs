@@ -15,7 +15,5 @@ namespace PELTELOR.ElreVia.Core.Views
         Icon LargeIcon { get; }
 
         bool AcceptsObjectType(Type objectType, Type[] embeddedObjectTypes);
-
-        IEditorView Create();
     }
 }

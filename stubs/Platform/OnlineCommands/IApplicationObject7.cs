@@ -1,8 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-
-namespace PELTELOR.ElreVia.OnlineCommands
-{
-    public interface IApplicationObject7 : IApplicationObject6
-    {
-    }
-}
