@@ -1,9 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ICaseLabelStatement : IExprement
+    public interface ICaseLabelStatement : IStatement
     {
-        object[] cases { get; }
+        IExpression[] cases { get; }
     }
 }

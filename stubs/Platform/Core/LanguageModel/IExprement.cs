@@ -3,11 +3,16 @@ using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
+    /// <summary>A node of the parse tree: a statement or an expression.</summary>
     public interface IExprement
     {
         ICodeGeneratorAttributes CGAttributes { get; set; }
 
         ISourcePosition Position { get; }
+
+        ICompiledType Type { get; }
+
+        bool IsLiteral { get; }
 
         void AddWarning(string stWarning);
 
@@ -15,11 +20,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IBreakpoint SetBreakpoint(int nOffset, byte bySize);
 
-        ICompiledType Type { get; }
-
-        bool IsLiteral { get; }
-
-        ILiteralValue Literal(IScope m_scope);
+        ILiteralValue Literal(IScope scope);
 
         void AcceptVisitor(IExprVisitor visitor);
     }

@@ -38,7 +38,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IEnumerable<int> InterfaceIds { get; }
 
-        string GetAttributeValue(string stAttributeName);
+        Func<string, string> GetAttributeValue { get; }
 
         object BaseSignature { get; }
 
@@ -66,9 +66,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         bool GetFlag(SignatureFlag isTypeSignature);
 
-        bool HasAttribute(string stAttributeName);
+        bool HasAttribute(object stAttributeName);
 
-        IVariable this[string stVarName] { get; }
+        IVariable this[object stVarName] { get; }
 
         ISignature GetSubSignature(string arg0);
         object LibraryId { get; }

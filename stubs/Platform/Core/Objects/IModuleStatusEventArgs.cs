@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         Guid ObjectGuid { get; }
 
-        object ProjectHandle { get; }
+        int ProjectHandle { get; }
 
         int ConnectorId { get; }
     }

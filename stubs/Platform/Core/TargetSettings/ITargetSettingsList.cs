@@ -1,10 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Device;
-
+// Stand-in for the platform's target settings: the target settings of the devices.
 namespace PELTELOR.ElreVia.Core.TargetSettings
 {
-    public interface ITargetSettingsList
+    public interface ITargetSettingsList : ISettings
     {
-        ITargetSettings GetTargetSettingsById(IDeviceIdentification pBiggest);
     }
 }

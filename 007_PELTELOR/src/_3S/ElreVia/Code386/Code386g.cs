@@ -7,7 +7,6 @@ using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Object;        // for object-interfaces
-using PELTELOR.ElreVia.Core.Project;       // for project-interface
 using PELTELOR.ElreVia.Core.LanguageModel; // for class ILiteralValue, IVariableExpression, IDerefAccessExpression, IAccessMode
 
 namespace PELTELOR.ElreVia.Code386

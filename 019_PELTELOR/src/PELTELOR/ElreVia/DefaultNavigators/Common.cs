@@ -7,11 +7,8 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Composer;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.Commands.SystemCommands;
 using PELTELOR.ElreVia.Core.ComponentModel;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.MenuExtension;
-using PELTELOR.ElreVia.Core.Navigation;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Options;
@@ -127,6 +124,135 @@ namespace PELTELOR.ElreVia.DefaultNavigators
             case Filter.All:
                 return true;
             }
+        }
+
+        /// <summary>
+        /// Used as rendering callback of the navigators: objects excluded from build are grey,
+        /// external implementations italic, the active application bold and, while logged in,
+        /// shown with its state; the source control binding and the module status of a device
+        /// each add a decorating icon.
+        /// </summary>
+        public static void RenderingCallback(INavigatorControl control, IMetaObjectStub mos, object data, ref string stText, ref Color foreColor, ref Color backColor, ref FontStyle fontStyle, ref Icon[] decoratingIcons)
+        {
+            if (mos == null)
+            {
+                return;
+            }
+            if (IsExcludedFromBuild(mos))
+            {
+                foreColor = Color.Gray;
+            }
+            if (IsExternalImplementation(mos))
+            {
+                fontStyle |= FontStyle.Italic;
+            }
+            if (typeof(ApplicationObject.IApplicationObject).IsAssignableFrom(mos.ObjectType))
+            {
+                IProject project = APEnvironment.Engine.Projects.GetProjectByHandle(mos.ProjectHandle);
+                if (project != null && project.ActiveApplication == mos.ObjectGuid)
+                {
+                    fontStyle |= FontStyle.Bold;
+                }
+                IOnlineApplication app = APEnvironment.OnlineMgr.GetApplication(mos.ObjectGuid);
+                if (app != null && app.IsLoggedIn)
+                {
+                    backColor = Color.LightGreen;
+                    stText = string.Format("{0} [{1}]", stText, app.ApplicationState);
+                }
+            }
+            System.Collections.Generic.List<Icon> icons = new System.Collections.Generic.List<Icon>(decoratingIcons ?? new Icon[0]);
+            Icon icon = GetSourceControlIcon(mos);
+            if (icon != null)
+            {
+                icons.Add(icon);
+            }
+            icon = GetModuleStatusIcon(mos);
+            if (icon != null)
+            {
+                icons.Add(icon);
+            }
+            decoratingIcons = icons.ToArray();
+        }
+
+        /// <summary>
+        /// The icon of the object's source control state, or null when it is not bound. A binding
+        /// to another repository than the project's one is foreign.
+        /// </summary>
+        private static Icon GetSourceControlIcon(IMetaObjectStub mos)
+        {
+            ISourceControl sc = APEnvironment.SourceControlOrNull;
+            if (sc == null || !sc.UseSourceControl)
+            {
+                return null;
+            }
+            ISourceControlBinding binding = sc.GetBinding(mos.ObjectGuid);
+            if (binding == null)
+            {
+                return null;
+            }
+            bool bForeign = binding.Host != sc.Host || binding.Port != sc.Port || binding.Location != sc.Location;
+            string stUser;
+            bool bCheckedOutToMe;
+            if (!sc.IsCheckedOut(mos.ObjectGuid, out stUser, out bCheckedOutToMe))
+            {
+                return bForeign ? ICON_SOURCECONTROLBOUNDFOREIGN : ICON_SOURCECONTROLBOUND;
+            }
+            if (bCheckedOutToMe)
+            {
+                return bForeign ? ICON_SOURCECONTROLBOUNDFOREIGNCHECKEDOUTTOME : ICON_SOURCECONTROLBOUNDCHECKEDOUTTOME;
+            }
+            return bForeign ? ICON_SOURCECONTROLBOUNDFOREIGNCHECKEDOUTTOSBELSE : ICON_SOURCECONTROLBOUNDCHECKEDOUTTOSBELSE;
+        }
+
+        /// <summary>
+        /// The icon of a device's module status as its first connector with a known status reports
+        /// it, or null for other objects and when no status is known.
+        /// </summary>
+        private static Icon GetModuleStatusIcon(IMetaObjectStub mos)
+        {
+            IDeviceController dc = APEnvironment.DeviceControllerOrNull;
+            if (dc == null || !typeof(IDeviceObject).IsAssignableFrom(mos.ObjectType))
+            {
+                return null;
+            }
+            IDeviceObject device = APEnvironment.ObjectMgr.GetObjectToRead(mos.ProjectHandle, mos.ObjectGuid).Object as IDeviceObject;
+            if (device == null || device.Connectors == null)
+            {
+                return null;
+            }
+            foreach (IConnector connector in device.Connectors)
+            {
+                DeviceObject.ModuleStatus flags;
+                if (dc.GetModuleStatus(mos.ProjectHandle, mos.ObjectGuid, connector.ConnectorId, out flags))
+                {
+                    return GetModuleStatusIcon(flags);
+                }
+            }
+            return null;
+        }
+
+        internal static Icon GetModuleStatusIcon(DeviceObject.ModuleStatus flags)
+        {
+            // Bits this plug-in does not know make the status unknown.
+            if ((flags & ~DefinedModuleStatusBits) != 0)
+            {
+                return ICON_MODULEUNKNOWN;
+            }
+            DeviceObject.ModuleStatus configured = DeviceObject.ModuleStatus.Enable | DeviceObject.ModuleStatus.DriverAvailable | DeviceObject.ModuleStatus.ConnectorConfigured;
+            if ((flags & configured) != configured || (flags & DeviceObject.ModuleStatus.ConnectorActive) == 0)
+            {
+                return ICON_EMPTY;
+            }
+            bool bDiagnosis = (flags & DeviceObject.ModuleStatus.ConnectorDiagnosticAvailable) != 0;
+            if ((flags & (DeviceObject.ModuleStatus.ConnectorBusError | DeviceObject.ModuleStatus.ConnectorError)) != 0)
+            {
+                return bDiagnosis ? ICON_MODULEERROR_DIAGNOSIS : ICON_MODULEERROR;
+            }
+            if ((flags & DeviceObject.ModuleStatus.ConnectorFound) == 0)
+            {
+                return ICON_MODULECONNECTING;
+            }
+            return bDiagnosis ? ICON_MODULEDIAGNOSIS : ICON_MODULEOK;
         }
 
         /// <summary>

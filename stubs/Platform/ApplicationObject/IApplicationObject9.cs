@@ -1,0 +1,9 @@
+// Stand-in for the platform (declared from what its callers use).
+
+namespace PELTELOR.ElreVia.ApplicationObject
+{
+    public interface IApplicationObject9 : IApplicationObject8
+    {
+        bool StopParentAppsOnException { get; }
+    }
+}
