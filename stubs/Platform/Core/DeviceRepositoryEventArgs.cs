@@ -1,7 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): a device description that was
+// installed, updated or removed in a device repository source.
 using System;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PELTELOR.ElreVia.Core
 {
@@ -9,6 +10,12 @@ namespace PELTELOR.ElreVia.Core
     {
         public DeviceRepositoryEventArgs(IRepositorySource src, IDeviceIdentification devId)
         {
+            Source = src;
+            DeviceIdentification = devId;
         }
+
+        public IRepositorySource Source { get; private set; }
+
+        public IDeviceIdentification DeviceIdentification { get; private set; }
     }
 }

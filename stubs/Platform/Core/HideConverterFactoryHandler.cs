@@ -1,7 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the OEM customization hook ("DeviceRepository",
+// "HideConverterFactory") that hides a device description converter from the install dialog when
+// it answers true.
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class HideConverterFactoryHandler
-    {
-    }
+    public delegate bool HideConverterFactoryHandler(IDeviceDescriptionConverterFactory factory);
 }

@@ -1,4 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers and its implementer use).
+using System.IO;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;
 
@@ -6,19 +7,12 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IDeviceRepository4 : IDeviceRepository3
     {
-
         void SaveDeviceCache();
 
-        IVendorDescription LoadVendorDescription(string stFile);
+        IDeviceIdentification ImportDevice(string stFile, IRepositorySource src, bool bSaveDeviceCache);
 
-        void RemoveVendorDescription(int nVendorId, object src);
+        IDeviceIdentification ImportDevice(Stream stream, IRepositorySource src, string stSourcePath, bool bSaveDeviceCache);
 
-        IVendorDescription ImportVendorDescription(string stFile, object src);
-
-        IDeviceDescription LoadDevice(string stFile);
-
-        void RemoveDevice(IDeviceIdentification device, object src, bool bSaveDeviceCache);
-
-        void ImportDevice(object extractedLocalPath, object arg1, bool arg2);
+        void RemoveDevice(IDeviceIdentification device, IRepositorySource src, bool bSaveDeviceCache);
     }
 }

@@ -1,29 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform (declared from what its callers use): the message service whose
+// messages and questions carry keys (the engine's message service).
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IMessageServiceWithKeys
+    public interface IMessageServiceWithKeys : IMessageService5
     {
-        void Error(string stMessages, string error_FDT_Blocked);
+        void Error(string message, string stMessageKey, object e);
 
-        PromptResult Prompt(string s, PromptChoice yesNo, PromptResult no, string updgradeStorageFormat);
+        PromptResult Prompt(string message, PromptChoice choice, PromptResult defaultResult, string stMessageKey, object id);
 
-        void Error(string message, string keyEDSFileNotFound, object e);
+        PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, string stMessageKey, object[] messageArguments);
 
-        void Information(string message, string empty);
+        void Warning(string stMessage, string stMessageKey, object argument);
 
-        void Information(string resourceObsoleteMessage, string empty, object retVal);
-
-        PromptResult Prompt(string message, PromptChoice yESNO, PromptResult yES, string stMessageKey, object id);
-
-        PromptResult Prompt(string stMessage, PromptChoice yesNo, PromptResult no, string sourceLibraryInProjectArchiveDoNotAsk, string thisInstance, string stMessageKey, object[] messageArguments);
-
-        void Warning(string stMessage, string arg1);
-
-        void Warning(string sp, string arg1, object sLocation);
-
-        int MultipleChoicePrompt(object promptSwitchToSyncMode, string[] arg1, int arg2, bool arg3, string arg4);
-
-        void ResetStoredResult(string stStoredResultKey);
+        int MultipleChoicePrompt(object message, string[] options, int nInitialSelection, bool bCancellable, string stMessageKey);
     }
 }

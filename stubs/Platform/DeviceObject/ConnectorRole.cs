@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         Client,
         ClientConnector,
         MasterConnector,
-        HOST,
-        CLIENT
+        HOST = Parent,
+        CLIENT = Child
     }
 }

@@ -1,12 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
-using System.Collections.Generic;
+// Stand-in for the platform (declared from what its callers and its implementers use): the
+// connectors of a device.
+using System.Collections;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IConnectorCollection : IEnumerable<IConnector>
+    public interface IConnectorCollection : ICollection
     {
-        int Count { get; }
-
         IConnector this[int nIndex] { get; }
     }
 }

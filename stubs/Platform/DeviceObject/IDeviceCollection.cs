@@ -1,10 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
-using System.Collections.Generic;
+// Stand-in for the platform (declared from what its callers and its implementer use): a list of
+// device descriptions.
+using System.Collections;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDeviceCollection : IEnumerable<IDeviceDescription>
+    public interface IDeviceCollection : ICollection
     {
-        int Count { get; }
+        string[] Vendors { get; }
+
+        IDeviceCollection GetDevicesOfVendor(string stVendor);
     }
 }

@@ -1,4 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): a device family of a vendor
+// description.
+using System.Drawing;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
@@ -6,8 +8,9 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         string Name { get; }
 
-        ISmallIcon SmallIcon { get; }
+        Icon SmallIcon { get; }
 
+        /// <summary>The parent family as "VendorID:FamilyID", or null.</summary>
         string ParentFamily { get; }
     }
 }

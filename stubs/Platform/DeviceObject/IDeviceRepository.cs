@@ -1,6 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's device repository interface (the system instance
+// "_3S.ElreVia.DeviceObject.IDeviceRepository", part 028's DeviceRepository): device descriptions
+// installed into, listed from and removed from the repository sources.
+using System;
 using System.IO;
-using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Device;
 
 namespace PELTELOR.ElreVia.DeviceObject
@@ -9,27 +11,32 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         IRepositorySourceCollection Sources { get; }
 
-        IDeviceDescription GetDevice(IDeviceIdentification devId);
-
-        IDeviceCollection GetAllDevices();
+        IDeviceIdentification CreateDeviceIdentification(int nType, string stId, string stVersion);
 
         IModuleIdentification CreateModuleIdentification(int nType, string stId, string stVersion, string stModuleId);
 
-        IDeviceIdentification CreateDeviceIdentification(int nType, string devdescID, string deviceVersion);
+        IDeviceDescription LoadDevice(string stFile);
 
-        IDeviceCollection GetAllDevices(object deviceIdentification);
+        IDeviceDescription LoadDevice(Stream stream, string stSourcePath);
 
-        void RemoveDevice(IDeviceIdentification device, object src);
+        IDeviceIdentification ImportDevice(string stFile, IRepositorySource src);
 
-        void ImportDevice(MemoryStream ms, object arg1, string stDirectory);
+        IDeviceIdentification ImportDevice(Stream stream, IRepositorySource src, string stSourcePath);
 
-        IDeviceIdentification ImportDevice(string stFile, object src);
+        void RemoveDevice(IDeviceIdentification device, IRepositorySource src);
 
-        IDeviceDescription GetDevice(IDeviceIdentification device, out object source);
-        IRepositorySourceCollection2 SourceList { get; }
+        void AddReference(IDeviceIdentification device, Guid guidObject);
 
-        IDeviceFamily GetDeviceFamily(string stDeviceFamily);
+        void RemoveReference(IDeviceIdentification device, Guid guidObject);
 
-        IDeviceCategory GetDeviceCategory(object typeGuid);
+        IDeviceCollection GetAllDevices();
+
+        IDeviceCollection GetAllDevices(IRepositorySource source);
+
+        IDeviceCollection GetDevicesConnectableTo(string stConnectorType);
+
+        IDeviceDescription GetDevice(IDeviceIdentification device);
+
+        IDeviceDescription GetDevice(IDeviceIdentification device, out IRepositorySource source);
     }
 }

@@ -1,10 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers and its implementer use).
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 
 namespace PELTELOR.ElreVia.Utilities
 {
     public interface IBuilderValueType2 : IBuilderValueType
     {
-        IBuilderElementValue AddElementValue(string stName, IBuilderValueType valueType);
+        new IBuilderElementValue AddElementValue(string stName, string stValue);
+
+        new IBuilderElementValue AddElementValue(string stName, IBuilderValueType valueType);
     }
 }

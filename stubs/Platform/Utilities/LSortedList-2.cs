@@ -1,52 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform's Utilities: a sorted dictionary.
 using System.Collections.Generic;
-using PELTELOR.ElreVia.InputAssistant;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class LSortedList<T1, T2>
+    public class LSortedList<T1, T2> : SortedList<T1, T2>
     {
-        public LSortedList(object commonStringComparer)
-        {
-        }
-
         public LSortedList()
         {
         }
-        public IList<IInputAssistantItem> Values { get; set; }
 
-        public int Count { get; set; }
-
-        public T2 this[T1 iSm]
+        public LSortedList(IComparer<T1> comparer)
+            : base(comparer)
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
-        }
-
-        public void Clear()
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool TryGetValue(T1 iSm, out T2 entryArray)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void Add(T1 stValue, T2 slaveinfo)
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool ContainsKey(T1 stValue)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int IndexOfKey(T1 key)
-        {
-            throw new NotImplementedException();
         }
     }
 }

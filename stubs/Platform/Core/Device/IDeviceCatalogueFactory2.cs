@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.Core.Device
 {
     public interface IDeviceCatalogueFactory2 : IDeviceCatalogueFactory
     {
-        bool Match(IMetaObjectStub mos, IDeviceDescription device, object source, ref bool bSkipDevice, AddDeviceContext addDeviceContext);
+        bool Match(IMetaObjectStub mos, IDeviceDescription device, IRepositorySource source, ref bool bSkipDevice, AddDeviceContext addDeviceContext);
     }
 }

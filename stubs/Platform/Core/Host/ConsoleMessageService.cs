@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core.Host
 {
-    public class ConsoleMessageService : IMessageService5
+    public class ConsoleMessageService : IMessageServiceWithKeys
     {
         static void Write(string stKind, object message)
         {
@@ -199,6 +199,33 @@ namespace PELTELOR.ElreVia.Core.Host
         public void Warning(string message, string arg1, object[] arg2)
         {
             Write("Warning", message);
+        }
+        public void Error(string message, string stMessageKey, object e)
+        {
+            Write("Error", message);
+        }
+
+        public PromptResult Prompt(string message, PromptChoice choice, PromptResult defaultResult, string stMessageKey, object id)
+        {
+            Write("Prompt", message);
+            return defaultResult;
+        }
+
+        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, string stMessageKey, object[] messageArguments)
+        {
+            Write("Prompt", stMessage);
+            return defaultResult;
+        }
+
+        public void Warning(string stMessage, string stMessageKey, object argument)
+        {
+            Write("Warning", stMessage);
+        }
+
+        public int MultipleChoicePrompt(object message, string[] options, int nInitialSelection, bool bCancellable, string stMessageKey)
+        {
+            Write("Prompt", message);
+            return nInitialSelection;
         }
     }
 }

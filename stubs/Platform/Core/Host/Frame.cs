@@ -175,9 +175,9 @@ namespace PELTELOR.ElreVia.Core.Host
             return _views.Where(v => v.FactoryGuid == factoryGuid).Select(v => v.View).ToArray();
         }
 
-        public IEnumerable<IView> GetViews()
+        public IView[] GetViews()
         {
-            return _views.Select(v => v.View).ToList();
+            return _views.Select(v => v.View).ToArray();
         }
 
         public IEditorView[] GetEditorViews()

@@ -38,7 +38,7 @@ namespace PELTELOR.ElreVia.Core.Views
 
         System.Drawing.Icon GetIconForObject(IMetaObjectStub signature, bool arg1);
 
-        IEnumerable<IView> GetViews();
+        IView[] GetViews();
 
         IView OpenView(Guid factoryGuid, object instanceData, bool bActivate);
 

@@ -1,10 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers and its implementer use).
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderValueType
     {
-        void SetDefaultValue(string defValue);
+        void SetDefaultValue(string stValue);
 
-        void AddElementValue(string cAN_PARAMETER_SDO_LINE, object defValue);
+        void AddElementValue(string stName, string stValue);
+
+        void AddElementValue(string stName, IBuilderValueType valueType);
     }
 }

@@ -4,14 +4,11 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.TargetSettings;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Core.Options;
-using PELTELOR.ElreVia.Core.UndoProvider;
 using PELTELOR.ElreVia.Core.Security;
 using PELTELOR.ElreVia.Core.Properties;
 using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Default;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
@@ -21,7 +18,6 @@ using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.FdtIntegration;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Plugins;
 
 
 namespace PELTELOR.ElreVia.DeviceRepository

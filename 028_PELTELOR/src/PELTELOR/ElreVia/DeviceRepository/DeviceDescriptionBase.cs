@@ -580,7 +580,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 
 					if (LongPathFile.Exists(fileName))
 					{
-						if (((ISecurityManager2)APEnvironment.SecurityMgr).X509CertificateProvider.IsUseCaseEnforced(X509UseCase.DeviceDescription))
+						if (APEnvironment.SecurityMgr != null && ((ISecurityManager2)APEnvironment.SecurityMgr).X509CertificateProvider.IsUseCaseEnforced(X509UseCase.DeviceDescription))
 						{
 							string stFileContent = AuthFile.ReadAllText(fileName);
 							FileSystemRepository.VerifyX509SignedXml(null, stFileContent);

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.Core.Preferences;
 using PELTELOR.ElreVia.Core.UI;
 using PELTELOR.ElreVia.DeviceRepository;
 

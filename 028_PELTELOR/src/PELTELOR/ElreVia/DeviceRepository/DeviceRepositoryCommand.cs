@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Controls.Common;
 using System;
+using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;
 using System.Windows.Forms;
 using System.Drawing;

@@ -1,4 +1,3 @@
-using ProjectArchive;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -236,7 +235,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
                             if (factory is IDeviceCatalogueFactory2)
                                 bHideDevice = (factory as IDeviceCatalogueFactory2).Match(mos, deviceInfo.Device, deviceInfo.Source, ref bSkipDevice, _addDeviceContext);
                             else
-                                bHideDevice = factory.Match(mos, deviceInfo.Device, deviceInfo.Source, ref bSkipDevice);
+                                bHideDevice = factory.Match(mos, deviceInfo.Device, deviceInfo.Source, out bSkipDevice);
                             // The first factory that returns true stops the loop. A hidden device
                             // is not dropped; it only bypasses the version-match check below and
                             // still reaches the remaining filters.

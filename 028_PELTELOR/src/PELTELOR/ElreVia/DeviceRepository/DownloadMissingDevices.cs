@@ -15,7 +15,6 @@ using System.Drawing;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.NavigatorControl;
-using PELTELOR.ElreVia.Core.Projects;
 #endregion
 
 namespace PELTELOR.ElreVia.DeviceRepository

@@ -5,8 +5,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Project;
-using PELTELOR.ElreVia.Core.MetadataProxy;
-using PELTELOR.ElreVia.Core.ProjectFactory;
 
 namespace PELTELOR.ElreVia.DeviceRepository
 {

@@ -6,8 +6,6 @@ using System.Diagnostics;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.ProjectArchive;
-using PELTELOR.ElreVia.Core.Archive;
 
 namespace PELTELOR.ElreVia.DeviceRepository
 {

@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.XmlTools;
 using PELTELOR.ElreVia.Core.Project;
 
 namespace PELTELOR.ElreVia.DeviceRepository

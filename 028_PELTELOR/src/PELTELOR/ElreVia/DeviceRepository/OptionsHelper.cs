@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;

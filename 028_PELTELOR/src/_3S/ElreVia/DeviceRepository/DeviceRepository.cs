@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using PELTELOR.ElreVia.Core.Device;
 using System.IO;
 using System.Collections;
-using PELTELOR.ElreVia.Core.Parameter;
 using PELTELOR.ElreVia.Core.TargetSettings;
 using System.Linq;
 using System.Diagnostics;
@@ -1678,13 +1677,13 @@ namespace PELTELOR.ElreVia.DeviceRepository
 												curCacheSubModule.hideInCatalogue = submod.HideInCatalogue;
 												curCacheDevice.Modules[curmodule] = curCacheSubModule;
 
-												DeviceCacheClass.DeviceCacheDescriptionDevicesDeviceDeviceInfo curDeviceInfo = new DeviceCacheClass.DeviceCacheDescriptionDevicesDeviceDeviceInfo();
-												curCacheSubModule.DeviceInfo = curDeviceInfo;
+												DeviceCacheClass.DeviceCacheDescriptionDevicesDeviceDeviceInfo curModuleInfo = new DeviceCacheClass.DeviceCacheDescriptionDevicesDeviceDeviceInfo();
+												curCacheSubModule.DeviceInfo = curModuleInfo;
 
 												DeviceInfo curDi = (DeviceInfo)submod.DeviceInfo;
 												if (curDi != null)
 												{
-													curDi.ExportForDeviceCache(curDeviceInfo, fileNameSpace, dictStringRefs);
+													curDi.ExportForDeviceCache(curModuleInfo, fileNameSpace, dictStringRefs);
 												}
 
 												if (submod.DeviceIdentification != null)

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using Console = PELTELOR.ElreVia.Core.Console;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.Core.TargetSettings
+{
+    public interface ITargetSection
+    {
+        IEnumerable<ITargetSetting> Settings { get; }
+
+        string Name { get; }
+
+        ITargetSectionList SubSections { get; }
+    }
+}
