@@ -220,13 +220,13 @@ namespace Tests.P069
         {
             using (var installation = new Installation())
             {
-                const string stDescription = "<DeviceDescription xmlns='urn:dd'><Device><DeviceIdentification><Type>{0}</Type><Id>0000 000{0}</Id><Version>3.5.0.0</Version></DeviceIdentification></Device></DeviceDescription>";
+                const string stDescription = "<DeviceDescription xmlns='urn:dd'><Device><DeviceIdentification><Type>{0}</Type><Id>0000 000{0}</Id><Version>3.5.0.0</Version></DeviceIdentification><DeviceInfo><Name name='local:Name'>D{0}</Name></DeviceInfo></Device></DeviceDescription>";
                 File.WriteAllText(installation["a.devdesc.xml"], string.Format(stDescription, 1));
                 File.WriteAllText(installation["b.devdesc.xml"], string.Format(stDescription, 2));
                 File.WriteAllText(installation["devices.txt"], "../a.devdesc.xml\n");
                 installation.Run("importdevices", "-devdescfile:../devices.txt", "-dd:../b.devdesc.xml;../a.devdesc.xml");
-                Assert.True(File.Exists(installation[Path.Combine("Devices", "1", "0000 0001", "3.5.0.0", "a.devdesc.xml")]));
-                Assert.True(File.Exists(installation[Path.Combine("Devices", "2", "0000 0002", "3.5.0.0", "b.devdesc.xml")]));
+                Assert.True(File.Exists(installation[Path.Combine("Devices", "1", "0000 0001", "3.5.0.0", "device.xml")]));
+                Assert.True(File.Exists(installation[Path.Combine("Devices", "2", "0000 0002", "3.5.0.0", "device.xml")]));
             }
         }
 

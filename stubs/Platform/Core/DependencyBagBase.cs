@@ -155,10 +155,14 @@ namespace PELTELOR.ElreVia.Core
             return instance;
         }
 
-        /// <summary>A provider of the part's own instance, made by the function.</summary>
+        /// <summary>
+        /// A provider of the part's own instance: the system instance when the class is one (so
+        /// the part and its callers share it), else one made by the function.
+        /// </summary>
         protected Lazy<T> DeferCreate<T>(Func<T> create)
         {
-            return Provider(create);
+            ComponentManager manager = ComponentManager.Singleton;
+            return Provider(() => manager.IsSystemInstanceType(typeof(T)) ? (T)manager.GetOrCreateSystemInstance(typeof(T)) : create());
         }
 
         /// <summary>The one instance that serves the interface; there must be one.</summary>

@@ -1,7 +1,7 @@
 // Stand-in for the platform's Utilities assembly: file access (the platform signs what it writes;
 // here the files are plain). Declared from what its callers use; the members the object manager
 // uses work on the file system, with names matched regardless of case as the platform's file
-// system matches them.
+// system matches them. The callers write paths for Windows: a backslash separates folders here too.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +14,7 @@ namespace PELTELOR.ElreVia.Utilities
         /// <summary>The path of the file whose name matches regardless of case, else the path as given.</summary>
         static string Resolve(string stPath)
         {
+            stPath = stPath.Replace('\\', Path.DirectorySeparatorChar);
             if (File.Exists(stPath))
                 return stPath;
             string stFolder = Path.GetDirectoryName(stPath);
@@ -98,9 +99,18 @@ namespace PELTELOR.ElreVia.Utilities
             File.Copy(Resolve(file), Resolve(dest), arg2);
         }
 
+        /// <summary>Writes a zip file of the files, each under its entry name.</summary>
         public static void PackIntoZip(string fileName, string[] stFiles, string[] stNames)
         {
-            throw new NotImplementedException();
+            using (var zip = new System.IO.Compression.ZipArchive(new FileStream(Resolve(fileName), FileMode.Create), System.IO.Compression.ZipArchiveMode.Create))
+            {
+                for (int i = 0; i < stFiles.Length; i++)
+                {
+                    using (Stream entry = zip.CreateEntry(stNames[i]).Open())
+                    using (Stream file = File.OpenRead(Resolve(stFiles[i])))
+                        file.CopyTo(entry);
+                }
+            }
         }
 
         public static void WriteAllText(string arg0, string lmObject, UnicodeEncoding arg2)

@@ -18,9 +18,13 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static object DoubleClickTreeView { get; set; }
 
-        public static void AssureFormIsVisibleOnScreen(Form arg0)
+        /// <summary>Moves the form into the working area of the screen nearest to it when it lies outside.</summary>
+        public static void AssureFormIsVisibleOnScreen(Form form)
         {
-            throw new NotImplementedException();
+            Rectangle area = Screen.FromRectangle(form.Bounds).WorkingArea;
+            if (area.IntersectsWith(form.Bounds))
+                return;
+            form.Location = new Point(area.Left + Math.Max(0, (area.Width - form.Width) / 2), area.Top + Math.Max(0, (area.Height - form.Height) / 2));
         }
 
         public static IInputAssistantTarget GetFirstFocusedUiElement<T>()

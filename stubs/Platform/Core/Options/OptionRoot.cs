@@ -1,4 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use). NoUser names the machine-wide
+// root and UserNoUser the user root (the device repository keeps its options there).
 namespace PELTELOR.ElreVia.Core.Options
 {
     public enum OptionRoot
@@ -17,8 +18,6 @@ namespace PELTELOR.ElreVia.Core.Options
         CommonAppData,
         CurrentUser,
         ActiveProject,
-        NoUser,
-        UserNoUser,
         Application,
         DEZENTRAL,
         UserDefined,
@@ -50,6 +49,8 @@ namespace PELTELOR.ElreVia.Core.Options
         ElreVia,
         SystemOptions,
         CFC,
-        Computer
+        Computer,
+        NoUser = Machine,
+        UserNoUser = User
     }
 }

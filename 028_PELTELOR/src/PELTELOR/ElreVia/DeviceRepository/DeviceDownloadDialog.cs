@@ -48,15 +48,8 @@ namespace PELTELOR.ElreVia.DeviceRepository
 			DeviceDownloadItem[] items = Enumerable.Range(0, _model.Sentinel.ChildCount)
 				.Select(i => (DevicesDownloadNode)_model.Sentinel.GetChild(i))
 				.Where(node => node.Checked).Select(node => node.Device).ToArray();
-			IProgressCallback progress = ((IEngine)APEnvironment.Engine).StartLengthyOperation();
-			try
-			{
-				DevicesDownloadManager.Instance().Download(_source, items, progress);
-			}
-			finally
-			{
-				progress.Finish();
-			}
+			// The download finishes the progress when it ends.
+			DevicesDownloadManager.Instance().Download(_source, items, ((IEngine)APEnvironment.Engine).StartLengthyOperation());
 			_view.Invalidate();
 		}
 	}

@@ -77,9 +77,17 @@ namespace PELTELOR.ElreVia.DeviceRepository
 				throw new CryptographicException("Verification failed: Document is not valid");
 		}
 
+		/// <summary>
+		/// The callers build paths for Windows: a backslash separates folders on this machine too.
+		/// </summary>
+		private static string LocalPath(string stPath)
+		{
+			return stPath.Replace('\\', Path.DirectorySeparatorChar);
+		}
+
 		internal static FileStream OpenRead(string stFile)
 		{
-			return new FileStream(stFile, FileMode.Open, FileAccess.Read, FileShare.Read);
+			return new FileStream(LocalPath(stFile), FileMode.Open, FileAccess.Read, FileShare.Read);
 		}
 
 		/// <summary>
@@ -87,15 +95,15 @@ namespace PELTELOR.ElreVia.DeviceRepository
 		/// </summary>
 		internal static FileStream OpenWrite(string stFile)
 		{
-			string stPath = stFile;
+			string stPath = LocalPath(stFile);
 			CreateDirectoryIfNotExisting(Path.GetDirectoryName(stPath));
 			return new FileStream(stPath, FileMode.Create, FileAccess.Write, FileShare.None);
 		}
 
 		internal static void CreateDirectoryIfNotExisting(string stDirectory)
 		{
-			if (!string.IsNullOrEmpty(stDirectory) && !Directory.Exists(stDirectory))
-				Directory.CreateDirectory(stDirectory);
+			if (!string.IsNullOrEmpty(stDirectory) && !Directory.Exists(LocalPath(stDirectory)))
+				Directory.CreateDirectory(LocalPath(stDirectory));
 		}
 
 		/// <summary>
@@ -156,8 +164,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 		/// <summary>
 		/// Stores the description (the stream) as device.xml in the device's folder, with the files
 		/// that its file tables name, copied from the folder stDirectory (an update overwrites
-		/// them). The import plug-in version of the converter that made the description is stored
-		/// with it.
+		/// them).
 		/// </summary>
 		internal static DeviceDescription ImportDevice(Stream stream, IRepositorySource source, DeviceDescription loadedDescr, string stDirectory, bool bReImport, Guid converterFactoryGuid)
 		{
@@ -187,33 +194,9 @@ namespace PELTELOR.ElreVia.DeviceRepository
 				}
 			}
 
-			IDeviceDescriptionConverter3 converter = CreateConverter(converterFactoryGuid) as IDeviceDescriptionConverter3;
-			XmlElement root = doc.GetElementsByTagName("DeviceDescription").Count > 0 ? (XmlElement)doc.GetElementsByTagName("DeviceDescription")[0] : null;
-			if (converter != null && root != null && root["ImportPluginVersion"] == null)
-			{
-				XmlElement version = doc.CreateElement("ImportPluginVersion", root.NamespaceURI);
-				version.InnerText = converter.GetImportPluginVersion(loadedDescr).ToString();
-				root.AppendChild(version);
-			}
-
 			string stDeviceFile = Path.Combine(stDeviceDirectory, DEVICE_FILE);
 			doc.Save(stDeviceFile);
 			return DeviceDescriptionFile.LoadDeviceDescription(stDeviceFile, source);
-		}
-
-		/// <summary>
-		/// A converter of the factory with the type guid, or null.
-		/// </summary>
-		private static IDeviceDescriptionConverter CreateConverter(Guid converterFactoryGuid)
-		{
-			if (converterFactoryGuid == Guid.Empty)
-				return null;
-			foreach (IDeviceDescriptionConverterFactory factory in APEnvironment.CreateDeviceDescriptionConverterFactories())
-			{
-				if (TypeGuidAttribute.FromObject(factory).Guid == converterFactoryGuid)
-					return factory.Create();
-			}
-			return null;
 		}
 
 		/// <summary>

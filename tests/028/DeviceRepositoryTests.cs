@@ -1,0 +1,297 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+using PELTELOR.ElreVia.DeviceRepository;
+using Xunit;
+
+namespace Tests.P028
+{
+    /// <summary>
+    /// The device repository of the test process: the host's system instance, initialized once
+    /// with the component manager's root folder pointed at a temporary folder (put back after), so
+    /// that its system source is ROOT/Devices there.
+    /// </summary>
+    static class Repository
+    {
+        public static readonly string Root = Path.Combine(Path.GetTempPath(), "028-" + Guid.NewGuid().ToString("N"));
+        static DeviceRepository s_repository;
+
+        public static DeviceRepository Instance
+        {
+            get
+            {
+                if (s_repository == null)
+                {
+                    SystemInstances.Engine.Initialize();
+                    s_repository = (DeviceRepository)ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>();
+                    WithRoot(() => s_repository.Sources.GetType());
+                    AppDomain.CurrentDomain.ProcessExit += delegate { Directory.Delete(Root, true); };
+                }
+                return s_repository;
+            }
+        }
+
+        /// <summary>The folder of the system source.</summary>
+        public static string Devices
+        {
+            get { return new Uri(Instance.Sources[0].LocationUrl).LocalPath; }
+        }
+
+        /// <summary>Runs the action with the component manager's root folder at Root.</summary>
+        public static void WithRoot(Action action)
+        {
+            string stOld = ComponentManager.Singleton.RootFolder;
+            ComponentManager.Singleton.RootFolder = Root;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                ComponentManager.Singleton.RootFolder = stOld;
+            }
+        }
+
+        /// <summary>A device description file (type 4096) in the folder, naming an icon beside it.</summary>
+        public static string Describe(string stFolder, string stFile, string stId, string stVersion, string stName)
+        {
+            Directory.CreateDirectory(stFolder);
+            File.WriteAllBytes(Path.Combine(stFolder, "dev.ico"), new byte[] { 0, 0, 1, 0 });
+            string stPath = Path.Combine(stFolder, stFile);
+            File.WriteAllText(stPath, string.Format(
+                "<DeviceDescription><Strings namespace='local'><Language lang='en'><String identifier='Name'>{2}</String></Language></Strings>" +
+                "<Files namespace='local'><Language lang='en'><File fileref='local' identifier='Icon'><LocalFile>dev.ico</LocalFile></File></Language></Files>" +
+                "<Device><DeviceIdentification><Type>4096</Type><Id>{0}</Id><Version>{1}</Version></DeviceIdentification>" +
+                "<DeviceInfo><Name name='local:Name'>unnamed</Name><Vendor name='local:Vendor'>Vendor</Vendor><Icon name='local:Icon'>dev.ico</Icon><Category>4096</Category></DeviceInfo>" +
+                "<Connector moduleType='8' interface='Common.PCI' role='parent' connectorId='1' hostpath='-1' /></Device></DeviceDescription>", stId, stVersion, stName));
+            return stPath;
+        }
+    }
+
+    public class DeviceRepositoryTests : IDisposable
+    {
+        class Notify : PELTELOR.ElreVia.ProjectArchive.IExtractProjectArchiveNotifyHandler
+        {
+            public PELTELOR.ElreVia.ProjectArchive.PromptOverwriteResult PromptOverwrite(string a, string b) { throw new Exception("overwrite " + a); }
+            public PELTELOR.ElreVia.ProjectArchive.PromptErrorResult PromptError(string a, string b) { throw new Exception("error " + a + b); }
+        }
+
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "028s-" + Guid.NewGuid().ToString("N"));
+        readonly DeviceRepository _repository = Repository.Instance;
+        readonly System.Globalization.CultureInfo _culture = System.Threading.Thread.CurrentThread.CurrentUICulture;
+
+        public DeviceRepositoryTests()
+        {
+            // The descriptions' strings are looked up in the user interface's language.
+            System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
+        }
+
+        public void Dispose()
+        {
+            System.Threading.Thread.CurrentThread.CurrentUICulture = _culture;
+            foreach (IDeviceDescription device in _repository.GetAllDevices().Cast<IDeviceDescription>().ToList())
+                _repository.RemoveDevice(device.DeviceIdentification, null);
+            if (Directory.Exists(_folder))
+                Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void InstalledDescriptionIsListedCachedReadBackAndRemoved()
+        {
+            IDeviceIdentification id = _repository.ImportDevice(Repository.Describe(_folder, "a.devdesc.xml", "A 1/x", "1.2.0.0", "Device A"), null);
+            Assert.Equal(new object[] { 4096, "A 1/x", "1.2.0.0" }, new object[] { id.Type, id.Id, id.Version });
+            string stDirectory = Path.Combine(Repository.Devices, "4096", "A 1%2Fx", "1.2.0.0");
+            Assert.True(File.Exists(Path.Combine(stDirectory, "device.xml")));
+            Assert.True(File.Exists(Path.Combine(stDirectory, "dev.ico")));
+            Assert.Equal("Device A", _repository.GetDevice(id).DeviceInfo.Name);
+
+            // Another repository reads the devices from the cache file of the source.
+            var other = new DeviceRepository();
+            Repository.WithRoot(() => other.Sources.GetType());
+            IDeviceDescription cached = other.GetDevice(_repository.CreateDeviceIdentification(4096, "A 1/x", "1.2.0.0"));
+            Assert.Equal("Device A", cached.DeviceInfo.Name);
+            Assert.Equal("Vendor", cached.DeviceInfo.Vendor);
+            Assert.Equal("Common.PCI", cached.Connectors[0].Interface);
+            Assert.True(((DeviceDescriptionBase)cached).DeviceNode != null);
+
+            _repository.RemoveDevice(id, null);
+            Assert.Null(_repository.GetDevice(id));
+            Assert.False(Directory.Exists(Path.Combine(Repository.Devices, "4096")));
+        }
+
+        [Fact]
+        public void ConverterFactoryImportsByContent()
+        {
+            var factory = (IDeviceDescriptionConverterFactory)ComponentManager.Singleton.CreateInstance(new Guid("{C633F245-876F-45E8-AAB4-3FBD994C08B8}"));
+            Assert.IsType<AllDeviceDescriptionConverterFactory>(factory);
+            Assert.StartsWith("All supported files (*.xml)|*.xml", factory.FileFilter);
+            string stFile = Repository.Describe(_folder, "b.xml", "B", "2.0.0.0", "Device B");
+            IDeviceIdentification id = _repository.ImportDevice(stFile, null, TypeGuidAttribute.FromObject(factory).Guid, true);
+            Assert.Equal("B", id.Id);
+            Assert.Equal("Device B", _repository.GetDevice(id).DeviceInfo.Name);
+        }
+
+        [Fact]
+        public void ProjectArchiveCarriesADeviceAndPutsItBack()
+        {
+            IDeviceIdentification id = _repository.ImportDevice(Repository.Describe(_folder, "g.devdesc.xml", "G", "1.0.0.0", "Device G"), null);
+            var category = (ProjectArchiveCategory)ComponentManager.Singleton.CreateInstance(new Guid("{" + TypeGuidAttribute.FromType(typeof(ProjectArchiveCategory)).Guid + "}"));
+            const string stItem = "Device G     G     1.0.0.0     4096     .zip";
+            var archive = new MemoryStream();
+            category.SaveArchiveItem(0, stItem, archive);
+            _repository.RemoveDevice(id, null);
+
+            archive.Position = 0;
+            Assert.True(category.ExtractArchiveItem(null, stItem, archive, new Notify()));
+            category.FinishArchiveItems(null, new[] { stItem });
+            Assert.Equal("Device G", _repository.GetDevice(id).DeviceInfo.Name);
+            Assert.True(File.Exists(Path.Combine(Repository.Devices, "4096", "G", "1.0.0.0", "dev.ico")));
+        }
+
+        [Fact]
+        public void DownloadServersOfTheOptionPageGiveTheDownloadUrlsOfAMissingDevice()
+        {
+            var editor = (PELTELOR.ElreVia.Core.Options.IOptionEditor2)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(DevoceDownloadOptionEditor)).Guid);
+            var control = (DeviceDownloadOptionControl)editor.CreateControl();
+            var model = (DownloadUrlsModel)control.Controls.OfType<PELTELOR.ElreVia.Controls.Controls.TreeTableView>().Single().Model;
+            try
+            {
+                // The default server is listed first, an empty row to type into after it.
+                Assert.Equal(2, model.Sentinel.ChildCount);
+                model.SetUrl((DownloadUrlNode)model.Sentinel.GetChild(1), "http://localhost:8080/devices/");
+                model.SetUrl((DownloadUrlNode)model.Sentinel.GetChild(2), "not a url");
+                model.SetUrl((DownloadUrlNode)model.Sentinel.GetChild(0), "");
+                string stMessage = null;
+                System.Windows.Forms.Control failed = null;
+                Assert.True(editor.Save(control, ref stMessage, ref failed));
+
+                var item = new DeviceDownloadItem(_repository.CreateDeviceIdentification(4096, "H", "1.0.0.0"), null);
+                Assert.Equal(new[] { "http://localhost:8080/devices/4096/H/1.0.0.0" }, item.DownloadInfo.Select(i => i.DownloadUrl.ToString()).ToArray());
+                Assert.Equal("H", item.ToString());
+            }
+            finally
+            {
+                PELTELOR.ElreVia.Core.SystemInstances.OptionStorage.GetRootKey(PELTELOR.ElreVia.Core.Options.OptionRoot.User).CreateSubKey(OptionsHelper.SUB_KEY).DeleteValue("DeviceDownloadServers");
+                control.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ImportsRaiseInstallingAndUpdatingWhichMayRefuseThem()
+        {
+            string stFile = Repository.Describe(_folder, "d.devdesc.xml", "D", "1.0.0.0", "Device D");
+            string stEvents = string.Empty;
+            EventHandler<DeviceRepositoryCancelEventArgs> refuse = (sender, e) => { stEvents += "refused;"; e.Exception = new InvalidOperationException(); };
+            DescriptionEventHandler installed = (sender, e) => stEvents += "installed " + e.DeviceIdentification.Id + ";";
+            DescriptionEventHandler updated = (sender, e) => stEvents += "updated;";
+            _repository.DescriptionInstalling += refuse;
+            Assert.Null(_repository.ImportDevice(File.OpenRead(stFile), null, _folder));
+            Assert.Null(_repository.GetDevice(_repository.CreateDeviceIdentification(4096, "D", "1.0.0.0")));
+            _repository.DescriptionInstalling -= refuse;
+            _repository.DescriptionInstalled += installed;
+            _repository.DescriptionUpdated += updated;
+            try
+            {
+                _repository.ImportDevice(stFile, null);
+                _repository.ImportDevice(stFile, null);
+            }
+            finally
+            {
+                _repository.DescriptionInstalled -= installed;
+                _repository.DescriptionUpdated -= updated;
+            }
+            Assert.Equal("refused;installed D;updated;", stEvents);
+        }
+
+        [Fact]
+        public void BadDescriptionsModulesAndUnknownDevicesAreRefused()
+        {
+            Directory.CreateDirectory(_folder);
+            string stFile = Path.Combine(_folder, "e.devdesc.xml");
+            File.WriteAllText(stFile, "<DeviceDescription><Device><DeviceIdentification><Type>1</Type><Id>E</Id><Version>1</Version></DeviceIdentification></Device></DeviceDescription>");
+            Assert.Throws<XmlException>(() => _repository.ImportDevice(stFile, null));
+            Assert.Equal(0, _repository.GetAllDevices().Count);
+            Assert.Throws<ArgumentException>(() => _repository.RemoveDevice(_repository.CreateModuleIdentification(1, "E", "1", "m"), null));
+            Assert.Throws<ArgumentException>(() => _repository.RemoveDevice(_repository.CreateDeviceIdentification(1, "E", "1"), null));
+        }
+
+        [Fact]
+        public void VendorDescriptionsGiveTheFamiliesOfDevices()
+        {
+            Directory.CreateDirectory(_folder);
+            string stFile = Path.Combine(_folder, "vendor.xml");
+            File.WriteAllText(stFile, "<VendorDescription><VendorId>42</VendorId><Family id='1'><Name>Drives</Name></Family><Family id='12' parent='42:1'><Name>Servo</Name></Family></VendorDescription>");
+            Assert.Equal(42, _repository.ImportVendorDescription(stFile, null).VendorId);
+            try
+            {
+                Assert.True(File.Exists(Path.Combine(Repository.Devices, "Additional", "Vendors", "42", "vendor.xml")));
+                IDeviceFamily family = _repository.GetDeviceFamily("42:12");
+                Assert.Equal("Servo", family.Name);
+                Assert.Equal("Drives", _repository.GetDeviceFamily(family.ParentFamily).Name);
+                Assert.Null(_repository.GetDeviceFamily("42:99"));
+                Assert.Throws<ArgumentException>(() => _repository.GetDeviceFamily("42"));
+            }
+            finally
+            {
+                _repository.RemoveVendorDescription(42, null);
+            }
+            Assert.Empty(_repository.GetAllVendorDescriptions());
+        }
+
+        [Fact]
+        public void RepositoryCommandShowsTheInstalledDevicesInItsDialog()
+        {
+            _repository.ImportDevice(Repository.Describe(_folder, "f.devdesc.xml", "F", "1.0.0.0", "Device F"), null);
+            var commands = (CommandManager)SystemInstances.Engine.CommandManager;
+            string[] arguments;
+            IStandardCommand command = commands.FindBatchCommand(new[] { "installation", "devicerepository" }, out arguments);
+            Assert.IsType<DeviceRepositoryCommand>(command);
+            Assert.Throws<BatchInteractiveException>(() => command.ExecuteBatch(arguments));
+            Assert.Throws<BatchTooManyArgumentsException>(() => command.ExecuteBatch(new[] { "x" }));
+
+            var frame = new Frame();
+            SystemInstances.Engine.Frame = frame;
+            string stShown = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                DeviceRepositoryDialog dialog = System.Windows.Forms.Application.OpenForms.OfType<DeviceRepositoryDialog>().FirstOrDefault();
+                if (dialog == null)
+                    return;
+                var view = dialog.Controls.Find("_treeTableView", true).OfType<PELTELOR.ElreVia.Controls.Controls.TreeTableView>().Single();
+                stShown = string.Join(",", view.Nodes.Cast<PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode>().SelectMany(Rows).ToArray());
+                timer.Stop();
+                dialog.Close();
+            };
+            try
+            {
+                timer.Start();
+                command.ExecuteBatch(arguments);
+            }
+            finally
+            {
+                timer.Dispose();
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
+            }
+            Assert.Contains("Device F", stShown);
+        }
+
+        static System.Collections.Generic.IEnumerable<string> Rows(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node)
+        {
+            node.Expand();
+            yield return node.CellValues[0] == null ? string.Empty : node.CellValues[0].ToString();
+            foreach (PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode child in node.Nodes)
+                foreach (string row in Rows(child))
+                    yield return row;
+        }
+    }
+}
