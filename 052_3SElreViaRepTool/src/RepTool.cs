@@ -32,7 +32,6 @@ using PELTELOR.ElreVia.TextList;
 using PELTELOR.ElreVia.VisualStyles;
 using PELTELOR.ElreVia.UserManagement;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.DataTypes;
 
 
 namespace PELTELOR.ElreVia.RepTool
@@ -2442,7 +2441,7 @@ namespace PELTELOR.ElreVia.RepTool
                     return 4;
                 }
                 IEnumerable<Core.Messages.IMessage> checkResults = null;
-                rep.CheckProfile(source, stProfile, ref checkResults);
+                rep.CheckProfile(source, stProfile, out checkResults);
                 bool bErrorOccured = false;
                 bool bWarningOccured = false;
                 foreach (var message in checkResults)
@@ -2833,16 +2832,19 @@ namespace PELTELOR.ElreVia.RepTool
                 }
                 
                 bool bSucceed;
+                // The file stays open until the converter has given its descriptions: a converter
+                // may read it only then.
+                System.IO.FileStream fs = null;
 
                 try
                 {
-                    using (System.IO.FileStream fs = System.IO.File.OpenRead(dev))
-                    {
-                        bSucceed = converter.Import(fs, dev);
-                    }
+                    fs = System.IO.File.OpenRead(dev);
+                    bSucceed = converter.Import(fs, dev);
                 }
                 catch (Exception ex)
                 {
+                    if (fs != null)
+                        fs.Close();
                     Error(string.Format("Could not import device file '{0}': {1}", dev, ex.Message));
                     nErrorCount = 1;
                     continue;
@@ -2880,6 +2882,7 @@ namespace PELTELOR.ElreVia.RepTool
                     if (nErrorCount == 0)
                         System.Console.WriteLine("Device imported: {0}", dev);
                 }
+                fs.Close();
             }
 
             return nErrorCount;
@@ -4001,11 +4004,11 @@ namespace PELTELOR.ElreVia.RepTool
                                 string resolvedPlaceholder;
                                 if (tempResolver is ILibraryPlaceholderResolution)
                                 {
-                                    resolvedPlaceholder = ((ILibraryPlaceholderResolution)tempResolver).ResolvePlaceholder(null, name, "", ref customParameters);
+                                    resolvedPlaceholder = ((ILibraryPlaceholderResolution)tempResolver).ResolvePlaceholder(null, name, "", out customParameters);
                                 }
                                 else if (tempResolver is ILibraryPlaceholderResolutionEx)
                                 {
-                                    resolvedPlaceholder = ((ILibraryPlaceholderResolutionEx)tempResolver).ResolvePlaceholder(Guid.Empty, name, "", ref customParameters);
+                                    resolvedPlaceholder = ((ILibraryPlaceholderResolutionEx)tempResolver).ResolvePlaceholder(Guid.Empty, name, "", out customParameters);
                                 }
                                 else { resolvedPlaceholder = null; }
 
@@ -4223,7 +4226,7 @@ namespace PELTELOR.ElreVia.RepTool
                                         {
                                             textlist.Languages.Add(allLanguages[textlist.Languages.Count]);
                                         }
-                                        if (textlist.ContainsText(item._stID,0,ref matchindex))
+                                        if (textlist.ContainsText(item._stID,0,out matchindex))
                                         {
                                             ITextListRow row = textlist.GetTextListRowAt(matchindex);
                                             if (!row.Default.Equals(item._stDefault))

@@ -98,7 +98,7 @@ namespace PELTELOR.ElreVia.LibManObject
             throw new NotImplementedException();
         }
 
-        public IEnumerable<IManagedLibrary> GetAllLibraries(object libRepo)
+        public IManagedLibrary[] GetAllLibraries(IManagedLibraryRepository libRepo)
         {
             throw new NotImplementedException();
         }

@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.LibManObject
 
         IManagedLibrary FindLibrary(string reqLib, out IManagedLibraryRepository rep);
 
-        IEnumerable<IManagedLibrary> GetAllLibraries(object libRepo);
+        IManagedLibrary[] GetAllLibraries(IManagedLibraryRepository libRepo);
 
         string GetFilePath(IManagedLibrary lib);
 

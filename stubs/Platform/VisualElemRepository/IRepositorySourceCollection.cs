@@ -1,17 +1,19 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the repository sources of the
+// visual element repository.
 using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public interface IRepositorySourceCollection : IEnumerable<object>
+    public interface IRepositorySourceCollection : IEnumerable<IRepositorySource>
     {
-        object this[int nIndex] { get; }
+        IRepositorySource this[int nIndex] { get; }
+
         int Count { get; }
 
-        void RemoveRepositorySource(object src, bool bDestroy);
+        void RemoveRepositorySource(IRepositorySource src, bool bDestroy);
 
-        void AddRepositorySource(string stName, string stVisuRepository, bool bInternal);
+        void AddRepositorySource(string stName, string stRootFolder, bool bInternal);
 
-        void MoveRepositorySource(object src, int nIndex);
+        void MoveRepositorySource(IRepositorySource src, int nIndex);
     }
 }

@@ -71,11 +71,6 @@ namespace PELTELOR.ElreVia.Core.Components
             throw new NotImplementedException();
         }
 
-        public void InitializePlugInCache(object arg0, ILicensingInitializationReporter arg1, ref bool bGetLicencedPluginsIncludingFloating)
-        {
-            throw new NotImplementedException();
-        }
-
         public PELTELOR.ElreVia.SFCObject.IGet Get<T>()
         {
             throw new NotImplementedException();

@@ -53,6 +53,15 @@ namespace PELTELOR.ElreVia.Core.Components
         }
 
         /// <summary>
+        /// As InitializePlugInCache(arg0). The cached plug-ins carry no licence protection data, so
+        /// there is no licence to ask the reporter about.
+        /// </summary>
+        public void InitializePlugInCache(object arg0, Licensing.ILicensingInitializationReporter reporter, ref bool bGetLicencedPluginsIncludingFloating)
+        {
+            InitializePlugInCache(arg0);
+        }
+
+        /// <summary>
         /// Copies the plug-in assembly to PlugIns\{guid}\{version}\ and lists it in the cache file.
         /// Null when the assembly carries no plug-in guid.
         /// </summary>

@@ -23,7 +23,7 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public object Description { get; set; }
 
-        public object[] LicenseProtectionData { get; set; }
+        public string[] LicenseProtectionData { get; set; }
 
         public string CalculateChecksum(CalculateChecksumFlags cALCULATE_CHECKSUM_FLAGS)
         {

@@ -62,7 +62,7 @@ namespace PELTELOR.ElreVia.Core.Host
             return OpenProject(path, new Guid[0]);
         }
 
-        public IProject OpenProject(string fileName, Guid[] attributes)
+        public IProject OpenProject(string fileName, params Guid[] attributes)
         {
             if (!File.Exists(fileName))
                 throw new FileNotFoundException("The project file does not exist.", fileName);

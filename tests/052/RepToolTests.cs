@@ -1,0 +1,101 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Tests.P052
+{
+    /// <summary>
+    /// Runs the program as its start does (mono 052_3SElreViaRepTool.exe --profile=P --ACTION ...)
+    /// in a temporary installation that ELREVIA_ROOT points the component manager at.
+    /// </summary>
+    public class RepToolTests : IDisposable
+    {
+        readonly string _root = Path.Combine(Path.GetTempPath(), "reptool-" + Guid.NewGuid().ToString("N"));
+
+        public RepToolTests()
+        {
+            Directory.CreateDirectory(_root);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_root, true);
+        }
+
+        int Run(out string stOutput, params string[] args)
+        {
+            var info = new ProcessStartInfo("mono", "\"" + typeof(PELTELOR.ElreVia.RepTool.MainClass).Assembly.Location + "\" " + string.Join(" ", args.Select(a => a.Contains(" ") ? "\"" + a + "\"" : a)))
+            {
+                WorkingDirectory = _root,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            info.EnvironmentVariables["ELREVIA_ROOT"] = _root;
+            using (Process process = Process.Start(info))
+            {
+                var error = process.StandardError.ReadToEndAsync();
+                stOutput = process.StandardOutput.ReadToEnd() + error.Result;
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+
+        string Describe(string stFile, string stId)
+        {
+            string stPath = Path.Combine(_root, stFile);
+            Directory.CreateDirectory(Path.GetDirectoryName(stPath));
+            File.WriteAllText(stPath, "<DeviceDescription><Device><DeviceIdentification><Type>4096</Type><Id>" + stId + "</Id><Version>1.0.0.0</Version></DeviceIdentification>" +
+                "<DeviceInfo><Name name='local:Name'>" + stId + "</Name></DeviceInfo></Device></DeviceDescription>");
+            return stFile;
+        }
+
+        bool Installed(string stId)
+        {
+            return File.Exists(Path.Combine(_root, "Devices", "4096", stId, "1.0.0.0", "device.xml"));
+        }
+
+        [Fact]
+        public void DevicesAreInstalledImportedFoundInFoldersAndUninstalled()
+        {
+            string stOutput;
+            Assert.Equal(0, Run(out stOutput, "--profile=Test", "--installDevice", Describe("a.devdesc.xml", "A")));
+            Assert.Contains("Device installed: a.devdesc.xml", stOutput);
+            Describe(Path.Combine("sub", "deep", "b.devdesc.xml"), "B");
+            Describe(Path.Combine("sub", "c.xml"), "C");
+            Assert.Equal(0, Run(out stOutput, "--profile=Test", "--installDevicesRecurs", "sub"));
+            Assert.True(Installed("A") && Installed("B") && !Installed("C"));
+            Assert.Equal(0, Run(out stOutput, "--profile=Test", "--importDevice", "--converter={C633F245-876F-45E8-AAB4-3FBD994C08B8}", Path.Combine("sub", "c.xml")));
+            Assert.True(Installed("C"));
+            Assert.Equal(0, Run(out stOutput, "--profile=Test", "--uninstallDevice", "4096", "A", "1.0.0.0"));
+            Assert.False(Installed("A"));
+            Assert.True(Installed("B"));
+            Assert.Equal(1, Run(out stOutput, "--profile=Test", "--uninstallDevice", "4096", "A", "1.0.0.0"));
+            Assert.Contains("Could not uninstall device A", stOutput);
+
+            // The reduced list keeps the newest version of each device.
+            File.WriteAllLines(Path.Combine(_root, "devices.txt"), new[] { "; list", "Vendor/Drive/1.2.0.0", "Vendor/Drive/1.10.0.0", "Vendor/IO/2.0.0.0" });
+            Assert.Equal(0, Run(out stOutput, "--profile=Test", "--calculateReducedListOfDevices", "devices.txt", "reduced.txt"));
+            Assert.Equal(new[] { "Vendor/Drive/1.10.0.0", "Vendor/IO/2.0.0.0" }, File.ReadAllLines(Path.Combine(_root, "reduced.txt")));
+        }
+
+        [Fact]
+        public void WrongCommandLinesEndWithExitCodeOne()
+        {
+            string stOutput;
+            Assert.Equal(1, Run(out stOutput, "--installDevice", "x.devdesc.xml"));
+            Assert.Contains("No profile name specified.", stOutput);
+            Assert.Equal(1, Run(out stOutput, "--profile=Test", "--installDevice", "--uninstallDevice"));
+            Assert.Contains("More than one action specified.", stOutput);
+            Assert.Equal(1, Run(out stOutput, "--profile=Test", "--importDevice", "x.xml"));
+            Assert.Contains("--importDevice requires option --converter", stOutput);
+            Assert.Equal(1, Run(out stOutput, "--profile=Test", "--importDevice", "--converter={00000000-0000-0000-0000-000000000001}", "x.xml"));
+            Assert.Contains("Could not create the device description converter", stOutput);
+            Assert.Equal(1, Run(out stOutput, "--profile=Test", "--uninstallDevice", "type", "A", "1"));
+            Assert.Equal(1, Run(out stOutput, "--profile=Test", "--installDevice", "missing.devdesc.xml"));
+            Assert.Contains("Could not import device missing.devdesc.xml", stOutput);
+        }
+    }
+}
