@@ -36,9 +36,9 @@ namespace PELTELOR.ElreVia.Core
             get { return ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>(); }
         }
 
-        public static IOnlineMgr OnlineMgr
+        public static Online.IOnlineManager OnlineMgr
         {
-            get { return ComponentManager.Singleton.GetSystemInstance<IOnlineMgr>(); }
+            get { return ComponentManager.Singleton.GetSystemInstance<Online.IOnlineManager>(); }
         }
 
         public static IOptionStorage OptionStorage
@@ -46,9 +46,9 @@ namespace PELTELOR.ElreVia.Core
             get { return ComponentManager.Singleton.GetSystemInstance<IOptionStorage>(); }
         }
 
-        public static ITargetSettingsMgr TargetSettingsMgr
+        public static TargetSettings.ITargetSettingsManager TargetSettingsMgr
         {
-            get { return ComponentManager.Singleton.GetSystemInstance<ITargetSettingsMgr>(); }
+            get { return ComponentManager.Singleton.GetSystemInstance<TargetSettings.ITargetSettingsManager>(); }
         }
 
         /// <summary>The frame's window, or null without one.</summary>

@@ -193,7 +193,7 @@ namespace PELTELOR.ElreVia.Core.Host
             OpenedView opened = _views.FirstOrDefault(v => v.FactoryGuid == factoryGuid && Equals(v.InstanceData, mos.ObjectGuid));
             if (opened == null)
             {
-                IEditorViewFactory factory = _factories.GetEditorViewFactory(factoryGuid);
+                var factory = _factories.GetEditorViewFactory(factoryGuid) as IModelessEditorViewFactory;
                 if (factory == null)
                     return null;
                 IEditorView view = factory.Create();

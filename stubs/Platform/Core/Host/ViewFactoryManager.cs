@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.Core.Host
     public class ViewFactoryManager : IViewFactoryManager
     {
         Dictionary<Guid, IViewFactory> _viewFactories;
-        Dictionary<Guid, IEditorViewFactory> _editorFactories;
+        Dictionary<Guid, IModelessEditorViewFactory> _editorFactories;
 
         static Dictionary<Guid, T> Create<T>()
         {
@@ -35,9 +35,10 @@ namespace PELTELOR.ElreVia.Core.Host
             get { return _viewFactories ?? (_viewFactories = Create<IViewFactory>()); }
         }
 
-        public IDictionary<Guid, IEditorViewFactory> EditorViewFactories
+        /// <summary>The factories of the editors that open on objects (not the properties pages).</summary>
+        public IDictionary<Guid, IModelessEditorViewFactory> EditorViewFactories
         {
-            get { return _editorFactories ?? (_editorFactories = Create<IEditorViewFactory>()); }
+            get { return _editorFactories ?? (_editorFactories = Create<IModelessEditorViewFactory>()); }
         }
 
         public IViewFactory GetViewFactory(Guid factoryGuid)
@@ -48,7 +49,7 @@ namespace PELTELOR.ElreVia.Core.Host
 
         public IEditorViewFactory GetEditorViewFactory(Guid factoryGuid)
         {
-            IEditorViewFactory factory;
+            IModelessEditorViewFactory factory;
             return EditorViewFactories.TryGetValue(factoryGuid, out factory) ? factory : null;
         }
 

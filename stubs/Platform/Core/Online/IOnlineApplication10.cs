@@ -1,12 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using PELTELOR.ElreVia.Core.LanguageModel;
-
+// Stand-in for the platform's IOnlineApplication interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineApplication10 : IOnlineApplication9
     {
-
-        IOnlineApplicationInfo ReadApplicationInfo();
     }
 }

@@ -1,7 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's service writer: a complete service request.
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public interface IServiceWriter
+    public interface IServiceWriter : IServiceNodeWriter
     {
+        int MaxContentSize { get; }
     }
 }

@@ -5,10 +5,10 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 {
     public interface ITargetSection
     {
-        IEnumerable<ITargetSetting> Settings { get; }
+        ITargetSettingList Settings { get; }
 
         string Name { get; }
 
-        ITargetSectionList SubSections { get; }
+        PELTELOR.ElreVia.Core.ITargetSectionList SubSections { get; }
     }
 }

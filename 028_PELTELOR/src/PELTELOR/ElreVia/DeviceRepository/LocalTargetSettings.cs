@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.Project;
 
 namespace PELTELOR.ElreVia.DeviceRepository
 {

@@ -1313,15 +1313,15 @@ namespace PELTELOR.ElreVia.OnlineManager {
 				int iTimeout = LocalTargetSettings.InteractiveLoginTimeoutSeconds.GetIntValue(settings);
 				if (mode == InteractiveLoginMode.ServerID)
 				{
-					((IDeviceObject6)this.DeviceObject).StringTable.ResolveString("security", "interactivelogin_id_string", "", ref stMessageTable);
+					((IDeviceObject6)this.DeviceObject).StringTable.ResolveString("security", "interactivelogin_id_string", "", out stMessageTable);
 				}
 				else if (mode == InteractiveLoginMode.KeyPress)
 				{
-                    ((IDeviceObject6)this.DeviceObject).StringTable.ResolveString("security", "interactivelogin_key_press", "", ref stMessageTable);
+                    ((IDeviceObject6)this.DeviceObject).StringTable.ResolveString("security", "interactivelogin_key_press", "", out stMessageTable);
 				}
 				else if (mode == InteractiveLoginMode.Wink)
 				{
-					((IDeviceObject6)this.DeviceObject).StringTable.ResolveString("security", "interactivelogin_blink", "", ref stMessageTable);
+					((IDeviceObject6)this.DeviceObject).StringTable.ResolveString("security", "interactivelogin_blink", "", out stMessageTable);
 				}
 				if (!string.IsNullOrEmpty(stMessageTable))
 					return new Tuple<InteractiveLoginMode, int, string>(mode, iTimeout, stMessageTable);
@@ -3426,24 +3426,24 @@ namespace PELTELOR.ElreVia.OnlineManager {
 								bError = true;
 							}
 
-							if ((oa.OperatingState & ApplicationState.FlowTraceActive) > 0)
+							if ((oa.OperatingState & OperatingState.FlowTraceActive) > 0)
 							{
 								stError += string.Format(Strings.ErrAppIsFlowEnabled, stAppName) + Environment.NewLine;
 								bError = true;
 							}
 
-							if (((oa.OperatingState & ApplicationState.OutputsDisabled) > 0) ||
-								((oa.OperatingState & ApplicationState.ForcedOutputs) > 0) ||
-								((oa.OperatingState & ApplicationState.SimulationActive) > 0) ||
-								((oa.OperatingState & ApplicationState.Undefined) > 0) ||
-								((oa.OperatingState & ApplicationState.InputsWritable) > 0) ||
-								((oa.OperatingState & ApplicationState.InputsDisabled) > 0) ||
-								((oa.OperatingState & ApplicationState.PersistenceDataChanged) > 0) ||
-								((oa.OperatingState & ApplicationState.ForcedInputs) > 0) ||
-								((oa.OperatingState & ApplicationState.InsertWritable) > 0) ||
-								((oa.OperatingState & ApplicationState.ResetActive) > 0) ||
-								((oa.OperatingState & ApplicationState.OutputsWritable) > 0) ||
-								((oa.OperatingState & ApplicationState.ReadOnlyKanelActive) > 0)
+							if (((oa.OperatingState & OperatingState.OutputsDisabled) > 0) ||
+								((oa.OperatingState & OperatingState.ForcedOutputs) > 0) ||
+								((oa.OperatingState & OperatingState.SimulationActive) > 0) ||
+								((oa.OperatingState & OperatingState.Undefined) > 0) ||
+								((oa.OperatingState & OperatingState.InputsWritable) > 0) ||
+								((oa.OperatingState & OperatingState.InputsDisabled) > 0) ||
+								((oa.OperatingState & OperatingState.PersistenceDataChanged) > 0) ||
+								((oa.OperatingState & OperatingState.ForcedInputs) > 0) ||
+								((oa.OperatingState & OperatingState.InsertWritable) > 0) ||
+								((oa.OperatingState & OperatingState.ResetActive) > 0) ||
+								((oa.OperatingState & OperatingState.OutputsWritable) > 0) ||
+								((oa.OperatingState & OperatingState.ReadOnlyKanelActive) > 0)
 								)
 							{
 								stError += string.Format(Strings.ErrAppIsInWrongOperatingState, stAppName) + Environment.NewLine;

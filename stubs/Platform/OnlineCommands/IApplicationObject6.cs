@@ -1,9 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.ApplicationObject;
-
-namespace PELTELOR.ElreVia.OnlineCommands
-{
-    public interface IApplicationObject6 : IApplicationObject5
-    {
-    }
-}
