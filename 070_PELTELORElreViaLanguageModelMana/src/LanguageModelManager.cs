@@ -15,6 +15,11 @@ namespace PELTELOR.ElreVia.LanguageModelManager
     {
         public event CompileEventHandler BeforeCompile;
 
+        /// <summary>Nothing of the project is compiled, so nothing follows its new path.</summary>
+        public void OnSaveProjectAs(string stOldPath, string stPath)
+        {
+        }
+
         public event AddLanguageModelEventHandler AddLateLanguageModel;
 
         public event EventHandler<CompileEventArgs> AfterCompile;

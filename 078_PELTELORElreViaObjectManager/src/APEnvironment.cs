@@ -223,6 +223,12 @@ namespace PELTELOR.ElreVia.ObjectManager
 			get { return null; }
 		}
 
+		/// <summary>No certificate is trusted.</summary>
+		public IList<X509Certificate2> GetX509CircleOfTrust(X509UseCase useCase, object arg1)
+		{
+			return new List<X509Certificate2>();
+		}
+
 		public X509Certificate2 GetCertForThumbprint(X509UseCase useCase, string stThumbprint)
 		{
 			return null;

@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IAdditionalFileOpenDialogFilter
     {
+        void Open(string stPath);
     }
 }

@@ -6,5 +6,9 @@ namespace PELTELOR.ElreVia.Core
     public interface IManagedLibraryManager3 : IManagedLibraryManager2
     {
         void SavePrimaryProjectAsCompiledLibrary(string stLibCompiled);
+
+        void SavePrimaryProjectAsCompiledLibrary(string stLibCompiled, PELTELOR.ElreVia.Core.Components.Profile profile, object arg2, System.Security.Cryptography.RSA strongName);
+
+        System.Security.Cryptography.RSA LoadStrongNameFile(string strongNameFilePath);
     }
 }

@@ -23,5 +23,7 @@ namespace PELTELOR.ElreVia.Core
         DateTime GetUtcTimeStamp(X509UseCase useCase);
 
         void Initialize(ISecurityManager securityManager);
+
+        System.Collections.Generic.IList<System.Security.Cryptography.X509Certificates.X509Certificate2> GetX509CircleOfTrust(PELTELOR.ElreVia.Core.Security.X509UseCase useCase, object arg1);
     }
 }

@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IX509UIProvider
     {
+        PELTELOR.ElreVia.Core.Security.IX509ProjectEncryptionControl ServeProjectEncryptionControl();
     }
 }

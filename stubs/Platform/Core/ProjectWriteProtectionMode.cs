@@ -1,9 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): how a project is protected
+// against writing (flags).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
+    [Flags]
     public enum ProjectWriteProtectionMode
     {
-        Generally,
-        Released
+        Generally = 1,
+        Released = 2
     }
 }

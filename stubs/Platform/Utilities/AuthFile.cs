@@ -145,12 +145,12 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static FileAttributes GetAttributes(object path)
         {
-            throw new NotImplementedException();
+            return File.GetAttributes(Resolve(Convert.ToString(path)));
         }
 
-        public static void SetAttributes(object path, object arg1)
+        public static void SetAttributes(object path, object attributes)
         {
-            throw new NotImplementedException();
+            File.SetAttributes(Resolve(Convert.ToString(path)), (FileAttributes)attributes);
         }
         public static string[] ReadAllLines(string progressFile)
         {

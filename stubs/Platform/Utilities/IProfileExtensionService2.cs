@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface IProfileExtensionService2 : IProfileExtensionService
     {
-        IMissingTypeInformation GetMissingTypeInformation(IEnumerable<Guid> unserializableTypes);
+        IEnumerable<PELTELOR.ElreVia.Core.MissingTypeInformation2> GetMissingTypeInformation(IEnumerable<Guid> unserializableTypes);
     }
 }

@@ -17,6 +17,18 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public Version Version { get; set; }
 
+        /// <summary>The compiler versions there are: the newest one.</summary>
+        public System.Collections.Generic.IEnumerable<Version> AvailableCompilerVersionsOEMFilteredNotReplaced
+        {
+            get { return new[] { Newest }; }
+        }
+
+        /// <summary>The project uses this compiler version (the newest one for null).</summary>
+        public void SetCompilerVersion(Version version)
+        {
+            Version = version ?? Newest;
+        }
+
         public Version CompilerVersionToUse()
         {
             return Version;

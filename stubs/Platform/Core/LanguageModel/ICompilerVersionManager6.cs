@@ -10,5 +10,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         bool CompilerVersionGreaterEq(int major, int minor, int build);
 
         Version CompilerVersionToUse();
+        System.Collections.Generic.IEnumerable<System.Version> AvailableCompilerVersionsOEMFilteredNotReplaced { get; }
+
+        void SetCompilerVersion(System.Version highestVersion);
     }
 }

@@ -7,6 +7,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         event CompileEventHandler BeforeCompile;
 
+        void OnSaveProjectAs(string stOldPath, string stPath);
+
         event AddLanguageModelEventHandler AddLateLanguageModel;
 
         event EventHandler<CompileEventArgs> AfterCompile;

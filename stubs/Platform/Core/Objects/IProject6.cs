@@ -7,9 +7,9 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         event Action<IProject> WriteProtectionModeChanged;
 
-        int GetWriteProtectionMode();
+        ProjectWriteProtectionMode GetWriteProtectionMode();
 
-        void MakeWriteable(object released);
+        void MakeWriteable(ProjectWriteProtectionMode mode);
 
         void SetReadOnlyAttribute();
     }

@@ -20,5 +20,6 @@ namespace PELTELOR.ElreVia.Core.Online
         event PELTELOR.ElreVia.Core.DuringApplicationDownloadEventHandler DuringApplicationDownload;
 
         event PELTELOR.ElreVia.Core.Online.AfterApplicationDownloadEventHandler AfterApplicationDownload;
+        event BeforeApplicationDownloadEventHandler BeforeApplicationDownload;
     }
 }

@@ -11,5 +11,6 @@ namespace PELTELOR.ElreVia.Core.Views
         IntPtr Handle { get; }
 
         Cursor Cursor { get; set; }
+        void Close();
     }
 }

@@ -4,10 +4,11 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
     public interface IVisualizationProfileManager
     {
-        IVisualizationProfile ActiveProfile { get; }
+        IVisualizationProfile ActiveProfile { get; set; }
 
         event VisualizationProfileChangedEventHandler AfterActiveProfileChanged;
 
         IVisualizationProfile LoadedProfile { get; }
+        PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile FindNewestProfile();
     }
 }

@@ -3,14 +3,8 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Security.Cryptography.X509Certificates;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Core.Reporting;
-using PELTELOR.ElreVia.Core.DeviceRepository;
-using PELTELOR.ElreVia.Core.CodeMeter;
 using PELTELOR.ElreVia.Core.Security;
-using PELTELOR.ElreVia.DeviceRepository;
-using PELTELOR.ElreVia.DeviceRepositoryObject;
-using PELTELOR.ElreVia.LibraryManagerObject;
 
 namespace PELTELOR.ElreVia.FileCommands
 {

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Engineering.SchemaHandling;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 
