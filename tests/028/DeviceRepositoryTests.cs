@@ -104,6 +104,14 @@ namespace Tests.P028
         }
 
         [Fact]
+        public void EachClassWithATypeGuidIsCreatedByTheComponentManager()
+        {
+            foreach (Type type in typeof(DeviceRepository).Assembly.GetTypes().Where(t => t.IsDefined(typeof(TypeGuidAttribute), false)))
+                Assert.IsType(type, ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(type).Guid));
+            Assert.Same(_repository, ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>());
+        }
+
+        [Fact]
         public void InstalledDescriptionIsListedCachedReadBackAndRemoved()
         {
             IDeviceIdentification id = _repository.ImportDevice(Repository.Describe(_folder, "a.devdesc.xml", "A 1/x", "1.2.0.0", "Device A"), null);
@@ -185,6 +193,26 @@ namespace Tests.P028
         }
 
         [Fact]
+        public void TheSystemSourceIsTheFolderThatTheRepositoryLocationsNameElseDevices()
+        {
+            string stRoot = Path.Combine(_folder, "root");
+            Directory.CreateDirectory(Path.Combine(stRoot, "Settings"));
+            string stOld = ComponentManager.Singleton.RootFolder;
+            ComponentManager.Singleton.RootFolder = stRoot;
+            try
+            {
+                var plain = new DeviceRepository();
+                Assert.Equal(Path.Combine(stRoot, "Devices"), new Uri(plain.Sources[0].LocationUrl).LocalPath);
+                File.WriteAllLines(Path.Combine(stRoot, "Settings", "RepositoryLocations.ini"), new[] { "; locations", "[Default]", "Devices = " + Path.Combine(_folder, "Elsewhere") });
+                Assert.Equal(Path.Combine(_folder, "Elsewhere"), new Uri(new DeviceRepository().Sources[0].LocationUrl).LocalPath);
+            }
+            finally
+            {
+                ComponentManager.Singleton.RootFolder = stOld;
+            }
+        }
+
+        [Fact]
         public void ImportsRaiseInstallingAndUpdatingWhichMayRefuseThem()
         {
             string stFile = Repository.Describe(_folder, "d.devdesc.xml", "D", "1.0.0.0", "Device D");
@@ -256,6 +284,7 @@ namespace Tests.P028
             Assert.IsType<DeviceRepositoryCommand>(command);
             Assert.Throws<BatchInteractiveException>(() => command.ExecuteBatch(arguments));
             Assert.Throws<BatchTooManyArgumentsException>(() => command.ExecuteBatch(new[] { "x" }));
+            Assert.Throws<BatchTooFewArgumentsException>(() => new DownloadMissingDevices().ExecuteBatch(new[] { "1" }));
 
             var frame = new Frame();
             SystemInstances.Engine.Frame = frame;

@@ -95,6 +95,8 @@ namespace Tests.P057
         [Fact]
         public void CommandsRefuseWrongArgumentsAndMissingProjects()
         {
+            foreach (Type type in typeof(FileNewCommand).Assembly.GetTypes().Where(t => t.IsDefined(typeof(PELTELOR.ElreVia.Core.Components.TypeGuidAttribute), false)))
+                Assert.IsType(type, PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(PELTELOR.ElreVia.Core.Components.TypeGuidAttribute.FromType(type).Guid));
             Assert.IsType<FileNewCommand>(Command("file", "new"));
             Assert.Throws<BatchTooFewArgumentsException>(() => Command("file", "new").ExecuteBatch(new string[0]));
             Assert.Throws<BatchTooManyArgumentsException>(() => Command("file", "save").ExecuteBatch(new[] { "x" }));

@@ -1,31 +1,38 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's INI files: one section and its entries.
 using System;
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.IniFiles
 {
     public class IniSection
     {
+        readonly List<IniSectionEntry> _entries = new List<IniSectionEntry>();
+
         public IniSection()
         {
         }
+
+        public string Name { get; private set; }
+
+        /// <summary>The entry of that key, or null.</summary>
         public IniSectionEntry GetSectionEntry(object name)
         {
-            throw new NotImplementedException();
+            return _entries.Find(e => string.Equals(e.GetKey(), Convert.ToString(name), StringComparison.OrdinalIgnoreCase));
         }
 
         public int GetCount()
         {
-            throw new NotImplementedException();
+            return _entries.Count;
         }
 
-        public void AddSectionEntry(string arg0, string stEntryValue)
+        public void AddSectionEntry(string stKey, string stEntryValue)
         {
-            throw new NotImplementedException();
+            _entries.Add(new IniSectionEntry(stKey, stEntryValue));
         }
 
-        public void SetSectionName(string arg0)
+        public void SetSectionName(string stName)
         {
-            throw new NotImplementedException();
+            Name = stName;
         }
     }
 }

@@ -1,23 +1,36 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's INI files: one key=value entry of a section.
 using System;
+using System.Globalization;
 
 namespace PELTELOR.ElreVia.IniFiles
 {
     public class IniSectionEntry
     {
+        readonly string _stKey;
+        readonly string _stValue;
+
+        public IniSectionEntry(string stKey, string stValue)
+        {
+            _stKey = stKey;
+            _stValue = stValue;
+        }
+
         public string GetValue()
         {
-            throw new NotImplementedException();
+            return _stValue;
         }
 
         public string GetKey()
         {
-            throw new NotImplementedException();
+            return _stKey;
         }
 
+        /// <summary>The value as a number (decimal, or hexadecimal after 0x).</summary>
         public object GetValueInt()
         {
-            throw new NotImplementedException();
+            return _stValue.StartsWith("0x", StringComparison.OrdinalIgnoreCase)
+                ? Convert.ToInt32(_stValue.Substring(2), 16)
+                : int.Parse(_stValue, CultureInfo.InvariantCulture);
         }
     }
 }
