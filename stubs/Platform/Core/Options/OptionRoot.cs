@@ -1,5 +1,4 @@
-// Stand-in for the platform (declared from what its callers use). NoUser names the machine-wide
-// root and UserNoUser the user root (the device repository keeps its options there).
+// Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core.Options
 {
     public enum OptionRoot
@@ -16,8 +15,9 @@ namespace PELTELOR.ElreVia.Core.Options
         Personal,
         PluginUser,
         CommonAppData,
-        CurrentUser,
         ActiveProject,
+        NoUser = Machine,
+        UserNoUser = User,
         Application,
         DEZENTRAL,
         UserDefined,
@@ -43,14 +43,14 @@ namespace PELTELOR.ElreVia.Core.Options
         COMMON,
         User_Local,
         Environment,
-        CurrentMachineProject,
         WORKBENCH,
         Default,
         ElreVia,
         SystemOptions,
         CFC,
         Computer,
-        NoUser = Machine,
-        UserNoUser = User
+        // The parts name the user and machine-project roots also by these names.
+        CurrentUser = User,
+        CurrentMachineProject = MachineProject
     }
 }
