@@ -65,7 +65,11 @@ namespace PELTELOR.ElreVia.CoreInstallerSupport
 			InstallerAppDomainManager script;
 			
 			// Run in a separate domain.
-			script = AppDomain.CreateDomain("Installer AppDomain").DomainManager as InstallerAppDomainManager;
+			AppDomain domain = AppDomain.CreateDomain("Installer AppDomain");
+			script = domain.DomainManager as InstallerAppDomainManager;
+			// A runtime that sets up no domain manager (Mono) leaves it to be created in the domain.
+			if (script == null)
+				script = (InstallerAppDomainManager)domain.CreateInstanceAndUnwrap(typeof(InstallerAppDomainManager).Assembly.FullName, typeof(InstallerAppDomainManager).FullName);
 			
 			Debug.Assert(script != null);
 			

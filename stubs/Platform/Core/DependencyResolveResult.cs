@@ -1,8 +1,21 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: whether a dependency resolved, and why not.
 namespace PELTELOR.ElreVia.Core
 {
     public class DependencyResolveResult
     {
-        public bool Success { get; set; }
+        public DependencyResolveResult(bool bSuccess, string stMessage)
+        {
+            Success = bSuccess;
+            Message = stMessage;
+        }
+
+        public bool Success { get; private set; }
+
+        public string Message { get; private set; }
+
+        public override string ToString()
+        {
+            return (Success ? "OK: " : "FAILED: ") + Message;
+        }
     }
 }

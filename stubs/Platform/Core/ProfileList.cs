@@ -1,33 +1,82 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's profile list: the profiles of this machine, one file NAME.profile
+// each in the profiles folder.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class ProfileList
+    public class ProfileList : IProfileList, IInformationalProfileList
     {
+        const string EXTENSION = ".profile";
+
+        public ProfileList(string stFolder)
+        {
+            Folder = stFolder;
+        }
+
+        public string Folder { get; private set; }
+
+        string FileOf(string stProfile)
+        {
+            if (string.IsNullOrEmpty(stProfile) || stProfile.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+                throw new ArgumentException(string.Format("Invalid profile name '{0}'.", stProfile));
+            return Path.Combine(Folder, stProfile + EXTENSION);
+        }
+
         public string[] GetProfiles()
         {
-            throw new NotImplementedException();
+            if (!Directory.Exists(Folder))
+                return new string[0];
+            return Directory.GetFiles(Folder, "*" + EXTENSION).Select(Path.GetFileNameWithoutExtension).OrderBy(n => n, StringComparer.OrdinalIgnoreCase).ToArray();
         }
+
+        IEnumerable<string> IInformationalProfileList.GetProfiles()
+        {
+            return GetProfiles();
+        }
+
+        public bool ProfileExists(string stProfile)
+        {
+            return File.Exists(FileOf(stProfile));
+        }
+
+        /// <summary>Throws when there is no such profile.</summary>
         public Profile GetProfile(string stProfile)
         {
-            throw new NotImplementedException();
+            string file = FileOf(stProfile);
+            if (!File.Exists(file))
+                throw new ArgumentException(string.Format("The profile '{0}' does not exist.", stProfile));
+            return Profile.FromFile(file);
         }
 
-        public void DeleteProfile(string stProfileName)
+        public Profile CreateProfile(string stProfile)
         {
-            throw new NotImplementedException();
+            var profile = new Profile();
+            SaveProfile(stProfile, profile);
+            return profile;
         }
 
-        public void ImportProfile(string extractedLocalPath)
+        public void SaveProfile(string stProfile, Profile profile)
         {
-            throw new NotImplementedException();
+            string file = FileOf(stProfile);
+            Directory.CreateDirectory(Folder);
+            using (FileStream fs = File.Create(file))
+                profile.Save(fs);
         }
 
-        public void SaveProfile(string currentTargetProfile, Profile profile)
+        public void DeleteProfile(string stProfile)
         {
-            throw new NotImplementedException();
+            File.Delete(FileOf(stProfile));
+        }
+
+        /// <summary>Adds a profile file (NAME.profile) to the list under its name.</summary>
+        public void ImportProfile(string stPath)
+        {
+            Profile profile = Profile.FromFile(stPath);
+            SaveProfile(Path.GetFileNameWithoutExtension(stPath), profile);
         }
     }
 }

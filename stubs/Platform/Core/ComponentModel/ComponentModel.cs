@@ -9,7 +9,7 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core.ComponentModel
 {
-    public class ComponentModel
+    public partial class ComponentModel
     {
         static readonly ComponentModel s_singleton = new ComponentModel();
 
@@ -212,15 +212,8 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 if (type == null)
                     return null;
                 SystemInterfaceAttribute system = (SystemInterfaceAttribute)System.Attribute.GetCustomAttribute(type, typeof(SystemInterfaceAttribute), false);
-                return new TypeInformation
-                {
-                    TypeGuid = typeGuid,
-                    TypeName = type.FullName,
-                    OwningComponent = type.Assembly.GetName().Name,
-                    SystemItf = system == null ? null : system.Interface,
-                    ItfTypesFast = type.GetInterfaces().Select(i => i.FullName).ToList(),
-                    ItfTypes = type.GetInterfaces()
-                };
+                return new TypeInformation(typeGuid, type.FullName, system == null ? null : system.Interface,
+                    type.GetInterfaces().Select(i => i.FullName).ToArray(), PlugInReader.NameOf(type.Assembly));
             }
         }
     }

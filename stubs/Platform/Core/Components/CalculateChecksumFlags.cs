@@ -3,6 +3,7 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public enum CalculateChecksumFlags
     {
+        FileName,
         FileNameAndFileData
     }
 }

@@ -11,41 +11,11 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public static IAssemblyResolutionType AssemblyResolutionType { get; set; }
 
-        public static void SetRootFolder(string rootFolder)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static string CalculatePlugInCacheFile(string rootFolder, bool arg1)
-        {
-            throw new NotImplementedException();
-        }
-
-        public CultureInfo SpecificStartupCulture { get; set; }
-
-        public bool SameStartupCultureAsOS { get; set; }
-
-        public PlugInCache PlugInCache { get; set; }
-
-        public ProfileList ProfileList { get; set; }
-
         public bool Is64BitProcess { get; set; }
 
         public event EventHandler EffectiveCultureChanged;
 
-        public IInformationalProfileList InformationalProfileList { get; set; }
-
         public CultureInfo EffectiveCulture { get; set; }
-
-        public bool PermitUnresolvedAssembliesIfPresentInGAC { get; set; }
-
-        public IActiveProfile ActiveProfile { get; set; }
-
-        public bool DisableReferenceChecksDuringInstall { get; set; }
-
-        public IAdditionalGacSearchPathesDuringInstall AdditionalGacSearchPathesDuringInstall { get; set; }
-
-        public string ProfilesFolder { get; set; }
 
         public void InstallInterfaceSatelliteAssembly(object extractedLocalPath, CultureInfo culture)
         {
@@ -53,11 +23,6 @@ namespace PELTELOR.ElreVia.Core.Components
         }
 
         public void InstallGACAssembly(object extractedLocalPath)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void UninstallPlugInSatelliteAssembly(PlugInName name, CultureInfo culture)
         {
             throw new NotImplementedException();
         }
@@ -72,27 +37,7 @@ namespace PELTELOR.ElreVia.Core.Components
             throw new NotImplementedException();
         }
 
-        public PlugInInformationContext GetPlugInformationContext(object extractedLocalPath)
-        {
-            throw new NotImplementedException();
-        }
-
-        public ICollection<object> ResolvePluginDependencies(string extractedLocalPath, out ICollection<string> complainMoreInformation)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void UninstallPlugIn(PlugInName name)
-        {
-            throw new NotImplementedException();
-        }
-
-        public object InstallPlugIn(string extractedLocalPath)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void InitializePlugInCache(object arg0, ILicensingInitializationReporter arg1, ref bool bGetLicencedPluginsIncludingFloating)
+        public void UninstallPlugInSatelliteAssembly(PlugInName name, CultureInfo culture)
         {
             throw new NotImplementedException();
         }
@@ -102,76 +47,5 @@ namespace PELTELOR.ElreVia.Core.Components
             throw new NotImplementedException();
         }
 
-        public void InitializePlugInCache(object arg0, out bool bComManInitializedSucessfully)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void SetActiveProfile(string arg0, Profile profile)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void InitializePlugInCache(object arg0)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void ResetPlugInCache()
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool CheckProfile(object activeProfile, ICheckProfileReporter reporter)
-        {
-            throw new NotImplementedException();
-        }
-
-        public PlugInInformation GetPlugInInformation(string plugInPath)
-        {
-            throw new NotImplementedException();
-        }
-        public class RelatedFile
-        {
-            public string RelPath { get; set; }
-
-            public object Type { get; set; }
-        }
-        public class ReferencedAssembly
-        {
-            public IEnumerable<ComponentManager.RelatedFile> RelatedFiles { get; set; }
-
-            public string Location { get; set; }
-
-            public object FullName { get; set; }
-
-            public IResolutionType ResolutionType { get; set; }
-
-            public string Explanation { get; set; }
-            public class AssemblyResolutionType
-            {
-                public static object ScanFailure { get; set; }
-
-                public static object MissingInterfaceInstalledLocally { get; set; }
-
-                public static object MissingInterfaceNotInComponents { get; set; }
-
-                public static object MissingAssemblyComponent { get; set; }
-
-                public static ComponentManager.ReferencedAssembly.AssemblyResolutionType MissingInterfaceInstalledInGac { get; set; }
-
-                public static ComponentManager.ReferencedAssembly.AssemblyResolutionType ValidGacBinary { get; set; }
-
-                public static ComponentManager.ReferencedAssembly.AssemblyResolutionType ValidInterfaceAssembly { get; set; }
-
-                public static ComponentManager.ReferencedAssembly.AssemblyResolutionType ValidRootPlugin { get; set; }
-
-                public static IResolutionType Assembly { get; set; }
-
-                public static IResolutionType DotnetAssembly { get; set; }
-
-                public static IResolutionType DashmanifestAssembly { get; set; }
-            }
-        }
     }
 }

@@ -1,16 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
+// Stand-in for the platform: the component manager of the version that checks profiles with a reporter.
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class ComponentManager3
+    public class ComponentManager3 : ComponentManager
     {
-        public ComponentManager3()
-        {
-        }
-        public void InitializePlugInCache(object arg0)
-        {
-            throw new NotImplementedException();
-        }
     }
 }

@@ -26,7 +26,8 @@ namespace PELTELOR.ElreVia.Core.Components
             if (s_singleton == null)
                 s_singleton = this;
             InstanceFactory = new InstanceFactory(this);
-            RootFolder = Path.GetDirectoryName(typeof(ComponentManager).Assembly.Location);
+            // The code base, not the location: under shadow copying the location is the copy.
+            RootFolder = s_stRootFolder ?? Path.GetDirectoryName(new Uri(typeof(ComponentManager).Assembly.CodeBase).LocalPath);
         }
 
         public static ComponentManager Singleton

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core.Components
     {
         Profile GetProfile(string profileName);
 
-        object GetProfiles();
+        string[] GetProfiles();
 
         void SaveProfile(string profileName, Profile profile);
 

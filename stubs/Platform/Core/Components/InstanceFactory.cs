@@ -53,7 +53,7 @@ namespace PELTELOR.ElreVia.Core.Components
             return _manager.CreateInstance(typeGuid);
         }
 
-        public Type GetPlugInType(Guid typeGuid, ExactVersionConstraint version, bool bThrow)
+        public Type GetPlugInType(Guid typeGuid, VersionConstraint version, bool bThrow)
         {
             return _manager.GetPlugInType(typeGuid, bThrow);
         }

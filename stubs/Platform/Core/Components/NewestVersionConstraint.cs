@@ -1,17 +1,23 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's constraint on the newest installed version.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class NewestVersionConstraint
+    [Serializable]
+    public class NewestVersionConstraint : VersionConstraint
     {
-        public NewestVersionConstraint()
+        internal const string Text = "Newest";
+
+        public override Version FindVersionFast(IEnumerable<Version> versions)
         {
+            return Valid(versions).OrderByDescending(v => v).FirstOrDefault();
         }
-        public Version FindVersionFast(IEnumerable<Version> versions)
+
+        public override string ToString()
         {
-            throw new NotImplementedException();
+            return Text;
         }
     }
 }

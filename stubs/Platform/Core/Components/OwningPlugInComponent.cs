@@ -1,9 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform: the plug-in a type belongs to.
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class OwningPlugInComponent
     {
-        public IPlugInName PlugInName { get; set; }
+        public OwningPlugInComponent(PlugInName plugInName)
+        {
+            PlugInName = plugInName;
+        }
+
+        public PlugInName PlugInName { get; private set; }
     }
 }

@@ -1,63 +1,100 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's plug-in cache: what is known of every plug-in version on this machine
+// (the part assemblies beside the platform and the plug-ins installed in its PlugIns folder), read
+// from the assemblies once and kept in a cache file (see ComponentManager.CalculatePlugInCacheFile).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class PlugInCache
     {
-        public PlugInInformation GetPlugInInformation(PlugInName name)
+        readonly List<PlugInInformation> _plugIns;
+        readonly Func<Guid, VersionConstraint> _profileConstraint;
+
+        internal PlugInCache(IEnumerable<PlugInInformation> plugIns, Func<Guid, VersionConstraint> profileConstraint)
         {
-            throw new NotImplementedException();
+            _plugIns = plugIns.ToList();
+            _profileConstraint = profileConstraint;
         }
 
-        public IEnumerable<Version> GetPlugInVersionsFast(Guid pluginGuid)
+        internal IList<PlugInInformation> PlugIns
         {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Guid> GetTypesFast(string fullName, NewestVersionConstraint arg1)
-        {
-            throw new NotImplementedException();
-        }
-        public Guid[] GetTypes(string fullName, object arg1)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Guid> GetPlugInsFast()
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Guid> GetTypesFast(string fullName)
-        {
-            throw new NotImplementedException();
-        }
-
-        public TypeInformation GetTypeInformation(Guid aUTHORING_GUID, NewestVersionConstraint arg1)
-        {
-            throw new NotImplementedException();
-        }
-
-        public Guid[] GetTypes()
-        {
-            throw new NotImplementedException();
+            get { return _plugIns; }
         }
 
         public Guid[] GetPlugIns()
         {
-            throw new NotImplementedException();
+            return _plugIns.Select(p => p.Name.Guid).Distinct().ToArray();
         }
 
-        public Guid[] GetTypesFast()
+        public Guid[] GetPlugInsFast()
         {
-            throw new NotImplementedException();
+            return GetPlugIns();
         }
 
         public IEnumerable<Version> GetPlugInVersions(Guid plugInGuid)
         {
-            throw new NotImplementedException();
+            return _plugIns.Where(p => p.Name.Guid == plugInGuid).Select(p => p.Name.Version).OrderBy(v => v).ToArray();
+        }
+
+        public IEnumerable<Version> GetPlugInVersionsFast(Guid plugInGuid)
+        {
+            return GetPlugInVersions(plugInGuid);
+        }
+
+        /// <summary>Null when that version of the plug-in is not installed.</summary>
+        public PlugInInformation GetPlugInInformation(PlugInName name)
+        {
+            return name == null ? null : _plugIns.FirstOrDefault(p => p.Name.Equals(name));
+        }
+
+        public Guid[] GetTypes()
+        {
+            return _plugIns.SelectMany(p => p.TypeInfos).Select(t => t.TypeGuid).Distinct().ToArray();
+        }
+
+        public Guid[] GetTypesFast()
+        {
+            return GetTypes();
+        }
+
+        /// <summary>The type guids of the classes that implement the interface, in the versions the constraint picks.</summary>
+        public Guid[] GetTypes(string itfName, VersionConstraint constraint)
+        {
+            return GetTypes().Where(g =>
+            {
+                TypeInformation info = GetTypeInformation(g, constraint);
+                return info != null && info.ItfTypes.Contains(itfName);
+            }).ToArray();
+        }
+
+        public Guid[] GetTypesFast(string itfName, VersionConstraint constraint)
+        {
+            return GetTypes(itfName, constraint);
+        }
+
+        public Guid[] GetTypesFast(string itfName)
+        {
+            return GetTypes(itfName, null);
+        }
+
+        /// <summary>
+        /// The class with the type guid in the plug-in version the constraint picks; without a
+        /// constraint, the version the active profile names, else the newest. Null when none.
+        /// </summary>
+        public TypeInformation GetTypeInformation(Guid typeGuid, VersionConstraint constraint)
+        {
+            var owners = _plugIns.Where(p => p.TypeInfos.Any(t => t.TypeGuid == typeGuid)).ToList();
+            foreach (Guid plugInGuid in owners.Select(p => p.Name.Guid).Distinct())
+            {
+                VersionConstraint effective = constraint ?? (_profileConstraint == null ? null : _profileConstraint(plugInGuid)) ?? new NewestVersionConstraint();
+                Version version = effective.FindVersionFast(GetPlugInVersions(plugInGuid));
+                PlugInInformation plugIn = owners.FirstOrDefault(p => p.Name.Guid == plugInGuid && p.Name.Version == version);
+                if (plugIn != null)
+                    return plugIn.TypeInfos.First(t => t.TypeGuid == typeGuid);
+            }
+            return null;
         }
     }
 }

@@ -1,15 +1,23 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the guid that names a plug-in assembly.
 using System;
 using System.Reflection;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class PlugInGuidAttribute
+    [AttributeUsage(AttributeTargets.Assembly)]
+    public class PlugInGuidAttribute : System.Attribute
     {
-        public static IFromAssembly FromAssembly(Assembly arg0)
+        public PlugInGuidAttribute(string guid)
         {
-            throw new NotImplementedException();
+            Guid = new Guid(guid);
         }
-        public Guid Guid { get; set; }
+
+        public Guid Guid { get; private set; }
+
+        /// <summary>The attribute of the assembly, or null when it has none.</summary>
+        public static PlugInGuidAttribute FromAssembly(Assembly assembly)
+        {
+            return (PlugInGuidAttribute)System.Attribute.GetCustomAttribute(assembly, typeof(PlugInGuidAttribute), false);
+        }
     }
 }

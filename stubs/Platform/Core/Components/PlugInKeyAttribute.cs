@@ -1,8 +1,19 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the licence key a plug-in needs, with its flags.
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class PlugInKeyAttribute
+    [AttributeUsage(AttributeTargets.Assembly)]
+    public class PlugInKeyAttribute : System.Attribute
     {
-        public object Flags { get; set; }
+        public PlugInKeyAttribute(string key, params string[] flags)
+        {
+            Key = key;
+            Flags = flags;
+        }
+
+        public string Key { get; private set; }
+
+        public string[] Flags { get; private set; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: what the plug-in cache knows of one class of a plug-in.
 using System;
 using System.Collections.Generic;
 
@@ -6,16 +6,30 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public class TypeInformation
     {
-        public Guid TypeGuid { get; set; }
+        public TypeInformation(Guid typeGuid, string typeName, string systemItf, string[] itfTypes, PlugInName owner)
+        {
+            TypeGuid = typeGuid;
+            TypeName = typeName;
+            SystemItf = systemItf;
+            ItfTypes = itfTypes ?? new string[0];
+            OwningComponent = owner == null ? null : new OwningPlugInComponent(owner);
+        }
 
-        public object OwningComponent { get; set; }
+        public Guid TypeGuid { get; private set; }
 
-        public string SystemItf { get; set; }
+        public string TypeName { get; private set; }
 
-        public IEnumerable<string> ItfTypesFast { get; set; }
+        /// <summary>The system interface the class serves, or null.</summary>
+        public string SystemItf { get; private set; }
 
-        public object TypeName { get; set; }
+        /// <summary>Full names of every interface the class implements.</summary>
+        public string[] ItfTypes { get; private set; }
 
-        public object ItfTypes { get; set; }
+        public IEnumerable<string> ItfTypesFast
+        {
+            get { return ItfTypes; }
+        }
+
+        public object OwningComponent { get; private set; }
     }
 }

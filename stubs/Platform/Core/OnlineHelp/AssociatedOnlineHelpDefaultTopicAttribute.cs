@@ -1,8 +1,14 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the default online help topic (URL "file.chm::/topic.htm") of a plug-in.
 namespace PELTELOR.ElreVia.Core.OnlineHelp
 {
-    public class AssociatedOnlineHelpDefaultTopicAttribute
+    [System.AttributeUsage(System.AttributeTargets.Assembly, AllowMultiple = true)]
+    public class AssociatedOnlineHelpDefaultTopicAttribute : System.Attribute
     {
-        public object Url { get; set; }
+        public AssociatedOnlineHelpDefaultTopicAttribute(string url)
+        {
+            Url = url;
+        }
+
+        public string Url { get; private set; }
     }
 }

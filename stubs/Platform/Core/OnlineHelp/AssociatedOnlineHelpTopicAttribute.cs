@@ -1,12 +1,14 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the online help topic (URL "file.chm::/topic.htm") of a class.
 namespace PELTELOR.ElreVia.Core.OnlineHelp
 {
     [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
     public class AssociatedOnlineHelpTopicAttribute : System.Attribute
     {
-        public AssociatedOnlineHelpTopicAttribute(string arg0)
+        public AssociatedOnlineHelpTopicAttribute(string url)
         {
+            Url = url;
         }
-        public object Url { get; set; }
+
+        public string Url { get; private set; }
     }
 }

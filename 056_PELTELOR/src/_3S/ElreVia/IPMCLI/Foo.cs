@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Resources;
+using ResourceManager = System.Resources.ResourceManager;
 using System.Xml;
 
 using PELTELOR.ElreVia.Core;
@@ -9,6 +10,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.ComponentModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Utilities;
 using System.Threading;
 using System.Globalization;
 using System.Diagnostics;
@@ -515,7 +517,7 @@ namespace PELTELOR.ElreVia.IPMCLI
 
                 // The trace listener is attached only for the duration of one install and is
                 // always removed afterwards.
-                Trace.Listeners.Add(CMTraceListener.SINGLETON);
+                System.Diagnostics.Trace.Listeners.Add(CMTraceListener.SINGLETON);
                 if (ComponentManager.Singleton.InstallPlugIn(stValue) != null)
                 {
                     System.Console.WriteLine(s_resourceMgr.GetString("InstallPlugInSucceeded"));
@@ -547,7 +549,7 @@ namespace PELTELOR.ElreVia.IPMCLI
                 ComponentManager.Singleton.PermitUnresolvedAssembliesIfPresentInGAC = false;
                 ComponentManager.Singleton.DisableReferenceChecksDuringInstall = false;
 
-                Trace.Listeners.Remove(CMTraceListener.SINGLETON);
+                System.Diagnostics.Trace.Listeners.Remove(CMTraceListener.SINGLETON);
             }
         }
 

@@ -1,0 +1,328 @@
+// Stand-in for the platform's component manager: its plug-in cache, profiles and plug-in
+// installation over folders of this machine. Under the root folder: Profiles/NAME.profile, and
+// PlugIns/GUID/VERSION/ for each installed plug-in; the part assemblies beside the platform
+// count as installed plug-ins too. The plug-in cache file lies in the local application data
+// folder (CalculatePlugInCacheFile).
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using PELTELOR.ElreVia.Core.Licensing;
+
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public partial class ComponentManager
+    {
+        static string s_stRootFolder;
+
+        PlugInCache _plugInCache;
+        ProfileList _profileList;
+        string _stProfilesFolder;
+        IActiveProfile _activeProfile;
+        readonly GacSearchPathes _gacSearchPathes = new GacSearchPathes();
+
+        /// <summary>The root folder of the component managers created from now on (and of the current one).</summary>
+        public static void SetRootFolder(string rootFolder)
+        {
+            s_stRootFolder = rootFolder;
+            if (s_singleton != null)
+                s_singleton.RootFolder = rootFolder;
+        }
+
+        /// <summary>
+        /// The plug-in cache file of the root folder: in the local application data folder, named
+        /// after the root folder. With bCreateFolder its folder is created.
+        /// </summary>
+        public static string CalculatePlugInCacheFile(string rootFolder, bool bCreateFolder)
+        {
+            string full = Path.GetFullPath(rootFolder).TrimEnd(Path.DirectorySeparatorChar);
+            string hash;
+            using (var md5 = MD5.Create())
+                hash = BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(full))).Replace("-", "");
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ElreVia", "PlugInCaches");
+            if (bCreateFolder)
+                Directory.CreateDirectory(folder);
+            return Path.Combine(folder, hash + ".cache");
+        }
+
+        /// <summary>Where installed plug-ins go: PlugIns/GUID/VERSION/ under the root folder.</summary>
+        public string InstalledPlugInsFolder
+        {
+            get { return Path.Combine(RootFolder, "PlugIns"); }
+        }
+
+        public string ProfilesFolder
+        {
+            get { return _stProfilesFolder ?? Path.Combine(RootFolder, "Profiles"); }
+            set { _stProfilesFolder = value; _profileList = null; }
+        }
+
+        public ProfileList ProfileList
+        {
+            get
+            {
+                if (_profileList == null || _profileList.Folder != ProfilesFolder)
+                    _profileList = new ProfileList(ProfilesFolder);
+                return _profileList;
+            }
+        }
+
+        public IInformationalProfileList InformationalProfileList
+        {
+            get { return ProfileList; }
+        }
+
+        /// <summary>The profile set by SetActiveProfile, else the saved profile of ActiveProfileName, else null.</summary>
+        public IActiveProfile ActiveProfile
+        {
+            get
+            {
+                if (_activeProfile != null)
+                    return _activeProfile;
+                if (ActiveProfileName == null || !ProfileList.ProfileExists(ActiveProfileName))
+                    return null;
+                return ProfileList.GetProfile(ActiveProfileName);
+            }
+            set { _activeProfile = value; }
+        }
+
+        public void SetActiveProfile(string stProfileName, Profile profile)
+        {
+            ActiveProfileName = stProfileName;
+            _activeProfile = profile;
+        }
+
+        public bool PermitUnresolvedAssembliesIfPresentInGAC { get; set; }
+
+        public bool DisableReferenceChecksDuringInstall { get; set; }
+
+        /// <summary>Further folders (relative to the plug-in or absolute) where signed references are looked for during an install.</summary>
+        public IAdditionalGacSearchPathesDuringInstall AdditionalGacSearchPathesDuringInstall
+        {
+            get { return _gacSearchPathes; }
+        }
+
+        class GacSearchPathes : List<string>, IAdditionalGacSearchPathesDuringInstall
+        {
+        }
+
+        string StartupCultureFile
+        {
+            get { return Path.Combine(RootFolder, "StartupCulture.txt"); }
+        }
+
+        /// <summary>Kept in the root folder: an empty file (or none) means the culture of the system.</summary>
+        public bool SameStartupCultureAsOS
+        {
+            get { return !File.Exists(StartupCultureFile) || File.ReadAllText(StartupCultureFile).Trim().Length == 0; }
+            set
+            {
+                if (value)
+                    File.WriteAllText(StartupCultureFile, "");
+                else if (SameStartupCultureAsOS)
+                    File.WriteAllText(StartupCultureFile, CultureInfo.CurrentUICulture.Name);
+            }
+        }
+
+        /// <summary>The culture the program starts in, or null when it follows the system.</summary>
+        public CultureInfo SpecificStartupCulture
+        {
+            get { return SameStartupCultureAsOS ? null : CultureInfo.GetCultureInfo(File.ReadAllText(StartupCultureFile).Trim()); }
+            set { File.WriteAllText(StartupCultureFile, value == null ? "" : value.Name); }
+        }
+
+        /// <summary>The plug-in cache, read when first asked for.</summary>
+        public PlugInCache PlugInCache
+        {
+            get
+            {
+                if (_plugInCache == null)
+                    InitializePlugInCache(null);
+                return _plugInCache;
+            }
+        }
+
+        public void InitializePlugInCache(object reporter)
+        {
+            bool bSuccess;
+            InitializePlugInCache(reporter, out bSuccess);
+        }
+
+        public void InitializePlugInCache(object reporter, ILicensingInitializationReporter licensingReporter, ref bool bGetLicencedPluginsIncludingFloating)
+        {
+            InitializePlugInCache(reporter);
+        }
+
+        /// <summary>
+        /// Reads the plug-in cache file; the plug-ins whose files changed, came or went since are
+        /// read again from their assemblies and the file is written anew.
+        /// </summary>
+        public void InitializePlugInCache(object reporter, out bool bComManInitializedSucessfully)
+        {
+            string cacheFile = CalculatePlugInCacheFile(RootFolder, true);
+            var stamps = new Dictionary<string, string>();
+            List<PlugInInformation> cached = PlugInReader.Read(cacheFile, stamps);
+            var plugIns = new List<PlugInInformation>();
+            var current = new Dictionary<string, string>();
+            bool bChanged = false;
+            foreach (string file in PlugInFiles())
+            {
+                string stamp = PlugInReader.Stamp(file);
+                current[file] = stamp;
+                PlugInInformation info = cached.FirstOrDefault(p => p._stCodeBase == file);
+                if (info == null || stamps[file] != stamp)
+                {
+                    try
+                    {
+                        info = PlugInReader.Read(file);
+                    }
+                    catch (FileIsNotAPlugInException ex)
+                    {
+                        System.Diagnostics.Trace.WriteLine(ex.Message);
+                        continue;
+                    }
+                    bChanged = true;
+                }
+                plugIns.Add(info);
+            }
+            if (bChanged || cached.Count != plugIns.Count || !File.Exists(cacheFile))
+                PlugInReader.Write(cacheFile, current, plugIns);
+            _plugInCache = new PlugInCache(plugIns, ProfileConstraint);
+            bComManInitializedSucessfully = true;
+        }
+
+        VersionConstraint ProfileConstraint(Guid plugInGuid)
+        {
+            IActiveProfile profile = ActiveProfile;
+            return profile == null ? null : profile.GetVersionConstraint(plugInGuid);
+        }
+
+        /// <summary>The part assemblies beside the platform (or those the profile assemblies name) and every assembly of the installed plug-ins.</summary>
+        IEnumerable<string> PlugInFiles()
+        {
+            var files = new List<string>();
+            foreach (string file in Directory.GetFiles(RootFolder, "*.dll"))
+            {
+                string name = Path.GetFileNameWithoutExtension(file);
+                if (ProfileAssemblies == null ? IsPartAssemblyName(name) : ProfileAssemblies.Contains(name))
+                    files.Add(Path.GetFullPath(file));
+            }
+            if (Directory.Exists(InstalledPlugInsFolder))
+                foreach (string versionFolder in Directory.GetDirectories(InstalledPlugInsFolder).SelectMany(Directory.GetDirectories))
+                    files.AddRange(Directory.GetFiles(versionFolder, "*.dll").Select(Path.GetFullPath));
+            return files.OrderBy(f => f, StringComparer.Ordinal);
+        }
+
+        /// <summary>Deletes the cache file; the cache is read from the assemblies when next asked for.</summary>
+        public void ResetPlugInCache()
+        {
+            File.Delete(CalculatePlugInCacheFile(RootFolder, false));
+            _plugInCache = null;
+        }
+
+        /// <summary>Reads the plug-in information of an assembly file, installed or not.</summary>
+        public PlugInInformation GetPlugInInformation(string plugInPath)
+        {
+            return PlugInReader.Read(plugInPath);
+        }
+
+        public PlugInInformationContext GetPlugInformationContext(string plugInPath)
+        {
+            return new PlugInInformationContext { PlugInInformation = GetPlugInInformation(plugInPath) };
+        }
+
+        /// <summary>
+        /// Installs the plug-in assembly with its satellite assemblies into PlugIns/GUID/VERSION/
+        /// and adds it to the cache. Unless the reference checks are off, every reference must
+        /// resolve (in the GAC too where that is permitted). Returns the installed plug-in.
+        /// </summary>
+        public PlugInInformation InstallPlugIn(string plugInPath)
+        {
+            PlugInInformation info = PlugInReader.Read(plugInPath);
+            if (PlugInCache.GetPlugInInformation(info.Name) != null)
+                throw new InvalidOperationException(string.Format("The plug-in {0} is already installed.", info.Name));
+            if (!DisableReferenceChecksDuringInstall)
+            {
+                ICollection<string> failed;
+                ICollection<ReferencedAssembly> references = ResolvePluginDependencies(plugInPath, out failed);
+                var unresolved = references.Where(r => (r.ResolutionType & ReferencedAssembly.AssemblyResolutionType.Failed) != 0
+                    && !(PermitUnresolvedAssembliesIfPresentInGAC && r.ResolutionType == ReferencedAssembly.AssemblyResolutionType.MissingInterfaceInstalledInGac)).ToList();
+                foreach (ReferencedAssembly reference in unresolved)
+                    System.Diagnostics.Trace.WriteLine(string.Format("Unresolved reference {0}: {1}", reference.FullName, reference.Explanation));
+                if (unresolved.Count > 0)
+                    throw new InvalidOperationException(string.Format("The plug-in {0} has {1} unresolved reference(s).", info.Name, unresolved.Count));
+            }
+            string target = Path.Combine(InstalledPlugInsFolder, info.Name.Guid.ToString(), info.Name.Version.ToString());
+            Directory.CreateDirectory(target);
+            string source = Path.GetDirectoryName(Path.GetFullPath(plugInPath));
+            string fileName = Path.GetFileName(plugInPath);
+            File.Copy(plugInPath, Path.Combine(target, fileName), true);
+            foreach (CultureInfo culture in info.Cultures)
+            {
+                Directory.CreateDirectory(Path.Combine(target, culture.Name));
+                string satellite = Path.Combine(culture.Name, Path.ChangeExtension(fileName, ".resources.dll"));
+                File.Copy(Path.Combine(source, satellite), Path.Combine(target, satellite), true);
+            }
+            System.Diagnostics.Trace.WriteLine(string.Format("Installed plug-in {0} into {1}", info.Name, target));
+            InitializePlugInCache(null);
+            return PlugInCache.GetPlugInInformation(info.Name);
+        }
+
+        /// <summary>Removes a plug-in installed in the PlugIns folder; the parts beside the platform cannot be uninstalled.</summary>
+        public void UninstallPlugIn(PlugInName name)
+        {
+            PlugInInformation info = PlugInCache.GetPlugInInformation(name);
+            if (info == null)
+                throw new InvalidOperationException(string.Format("The plug-in {0} is not installed.", name));
+            string folder = Path.GetDirectoryName(info._stCodeBase);
+            if (!folder.StartsWith(Path.GetFullPath(InstalledPlugInsFolder) + Path.DirectorySeparatorChar))
+                throw new InvalidOperationException(string.Format("The plug-in {0} is part of the platform and cannot be uninstalled.", name));
+            Directory.Delete(folder, true);
+            string guidFolder = Path.GetDirectoryName(folder);
+            if (!Directory.EnumerateFileSystemEntries(guidFolder).Any())
+                Directory.Delete(guidFolder);
+            InitializePlugInCache(null);
+        }
+
+        /// <summary>
+        /// Checks that the profile's plug-ins are installed in a version its constraints pick, and
+        /// that a plug-in that needs a licence key has one; there is no licence store here, so such
+        /// a plug-in always lacks its key. Tells the reporter of each problem; false on any.
+        /// </summary>
+        public bool CheckProfile(object profile, ICheckProfileReporter reporter)
+        {
+            IActiveProfile active = profile as IActiveProfile;
+            if (active == null)
+                return false;
+            bool bOk = true;
+            Guid[] entries = profile is Profile ? ((Profile)profile).GetEntries() : PlugInCache.GetPlugIns().Where(g => active.GetVersionConstraint(g) != null).ToArray();
+            foreach (Guid plugInGuid in entries)
+            {
+                Version version = active.GetVersionConstraint(plugInGuid).FindVersionFast(PlugInCache.GetPlugInVersionsFast(plugInGuid));
+                if (version == null)
+                {
+                    if (reporter != null && reporter.CheckMissingPlugInVersions)
+                    {
+                        bOk = false;
+                        if (!reporter.OnPlugInVersionIsMissing(plugInGuid))
+                            return false;
+                    }
+                    continue;
+                }
+                PlugInInformation info = PlugInCache.GetPlugInInformation(new PlugInName(plugInGuid, version));
+                if (info.PlugInKey != null && reporter != null && reporter.CheckMissingPlugInKeys)
+                {
+                    bOk = false;
+                    if (!reporter.OnPlugInKeyIsMissing(info))
+                        return false;
+                }
+            }
+            return bOk;
+        }
+    }
+}
