@@ -43,13 +43,11 @@ namespace PELTELOR.ElreVia.Core
             return File.Exists(FileOf(stProfile));
         }
 
-        /// <summary>Throws when there is no such profile.</summary>
+        /// <summary>Null when there is no such profile.</summary>
         public Profile GetProfile(string stProfile)
         {
             string file = FileOf(stProfile);
-            if (!File.Exists(file))
-                throw new ArgumentException(string.Format("The profile '{0}' does not exist.", stProfile));
-            return Profile.FromFile(file);
+            return File.Exists(file) ? Profile.FromFile(file) : null;
         }
 
         public Profile CreateProfile(string stProfile)

@@ -84,9 +84,7 @@ namespace PELTELOR.ElreVia.Core.Components
             {
                 if (_activeProfile != null)
                     return _activeProfile;
-                if (ActiveProfileName == null || !ProfileList.ProfileExists(ActiveProfileName))
-                    return null;
-                return ProfileList.GetProfile(ActiveProfileName);
+                return ActiveProfileName == null ? null : ProfileList.GetProfile(ActiveProfileName);
             }
             set { _activeProfile = value; }
         }
