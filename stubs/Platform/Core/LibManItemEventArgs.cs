@@ -10,6 +10,6 @@ namespace PELTELOR.ElreVia.Core
         public LibManItemEventArgs(ILibManItem item)
         {
         }
-        public IItem Item { get; set; }
+        public ILibManItem Item { get; set; }
     }
 }

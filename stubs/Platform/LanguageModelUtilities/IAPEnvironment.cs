@@ -28,7 +28,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IAPEnvironment
     {
-        IPackageEngine PackageEngine { get; }
+        PELTELOR.ElreVia.PackageManagement.IPackageEngine PackageEngine { get; }
 
         ICompilerVersionMgr CompilerVersionMgr { get; }
 

@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's package interfaces: the progress of the components of an installation; Cancel stops it.
 using System;
 
 namespace PELTELOR.ElreVia.PackageManagement
@@ -7,13 +7,17 @@ namespace PELTELOR.ElreVia.PackageManagement
     {
         public ComponentProgressEventArgs(string stCurrentComponent, int nFinishedComponents, int nTotalComponents)
         {
+            CurrentComponent = stCurrentComponent;
+            FinishedComponents = nFinishedComponents;
+            TotalComponents = nTotalComponents;
         }
+
         public bool Cancel { get; set; }
 
-        public int FinishedComponents { get; set; }
+        public string CurrentComponent { get; private set; }
 
-        public int TotalComponents { get; set; }
+        public int FinishedComponents { get; private set; }
 
-        public string CurrentComponent { get; set; }
+        public int TotalComponents { get; private set; }
     }
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.PackageManagement
     {
         IComponent[] ChildComponents { get; set; }
 
-        object[] Items { get; set; }
+        IItem[] Items { get; set; }
 
         IDependency[] Dependencies { get; }
 

@@ -57,26 +57,7 @@ namespace PELTELOR.ElreVia.PackageManagement
         bool IsTargetProfileSelected(string stProfile);
         InstallationMode Mode { get; }
 
-        string Log { get; set; }
+        string Log { get; }
 
-        void ReportLogItemInfo(IItem item, string arg1);
-
-        void ReportLogItemException(IItem item, Exception ex);
-
-        void ReportLogItemInfo(IItem item, string stPattern, params object[] args);
-
-        void ReportLogItem(IItem item);
-
-        bool ReportPostInstallActionProgress(string stCurrentComponent, int nFinishedComponents, int nTotalComponents, string stCurrentAction, int nFinishedActions, int nTotalActions);
-
-        void FlagNeedOptionProtection();
-
-        void FlagNeedRestart();
-
-        bool ReportItemProgress(string stCurrentComponent, string stCurrentItem, int nFinishedItems, int nTotalItems);
-
-        bool DequeueAllFinalizations();
-
-        bool ReportComponentProgress(string stCurrentComponent, int nFinishedComponents, int nTotalComponents);
     }
 }

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface ITable
     {
-        event EventHandler ItemChanged;
+        event ItemChangedEventHandler ItemChanged;
 
         string[] GetIdList();
 

@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's package interfaces: the progress of the items of a component; Cancel stops the installation.
 using System;
 
 namespace PELTELOR.ElreVia.PackageManagement
@@ -7,15 +7,20 @@ namespace PELTELOR.ElreVia.PackageManagement
     {
         public ItemProgressEventArgs(string stCurrentComponent, string stCurrentItem, int nFinishedItems, int nTotalItems)
         {
+            CurrentComponent = stCurrentComponent;
+            CurrentItem = stCurrentItem;
+            FinishedItems = nFinishedItems;
+            TotalItems = nTotalItems;
         }
+
         public bool Cancel { get; set; }
 
-        public int FinishedItems { get; set; }
+        public string CurrentComponent { get; private set; }
 
-        public int TotalItems { get; set; }
+        public string CurrentItem { get; private set; }
 
-        public string CurrentItem { get; set; }
+        public int FinishedItems { get; private set; }
 
-        public string CurrentComponent { get; set; }
+        public int TotalItems { get; private set; }
     }
 }

@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public class DeviceDownloadDialog
     {
-        public DeviceDownloadDialog(DeviceDownloadItem[] arg0, IRepositorySource selectedSource)
+        public DeviceDownloadDialog(DeviceDownloadItem[] arg0, PELTELOR.ElreVia.VisualElemRepository.IRepositorySource selectedSource)
         {
         }
         public void ShowDialog(Form arg0)

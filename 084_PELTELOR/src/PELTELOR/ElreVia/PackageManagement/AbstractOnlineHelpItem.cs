@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.PackageManagement
     using System.ComponentModel;
 
     using PELTELOR.ElreVia.PackageManagement.Properties;
-    using PELTELOR.ElreVia.Core.Components.GenericItems;
     using PELTELOR.ElreVia.Core.OnlineHelp;
 
     /// <summary>

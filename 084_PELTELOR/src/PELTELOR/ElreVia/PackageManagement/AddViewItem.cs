@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.PackageManagement
 
 	using PELTELOR.ElreVia.Core.Components;
 	using PELTELOR.ElreVia.Core.Views;
-	using PELTELOR.ElreVia.Core.ConfigurationUI;
 	using PELTELOR.ElreVia.PackageManagement.Properties;
     using PELTELOR.ElreVia.Core.OnlineHelp;
 

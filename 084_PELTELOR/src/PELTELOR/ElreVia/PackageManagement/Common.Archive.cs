@@ -109,7 +109,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 
         private IDeviceObject _device = null;
 
-        private TargetSettings.ITargetSettings _targetsettings = null;
+        private Core.TargetSettings.ITargetSettings _targetsettings = null;
 
         private LHashSet<string> _skippedLibs = new LHashSet<string>();
 

@@ -20,8 +20,6 @@ using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.LibManObject;
-using PELTELOR.ElreVia.PackageManagement.GUI;
-using PELTELOR.ElreVia.PackageManagement.VisuElements;
 using PELTELOR.ElreVia.ProjectArchive;
 using PELTELOR.ElreVia.Utilities;
 

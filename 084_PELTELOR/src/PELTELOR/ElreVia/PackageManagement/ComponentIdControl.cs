@@ -9,8 +9,6 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.LibManObject;
-using PELTELOR.ElreVia.LibManObject.Dialogs;
-using PELTELOR.ElreVia.LibManObject.Tools;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.PackageManagement

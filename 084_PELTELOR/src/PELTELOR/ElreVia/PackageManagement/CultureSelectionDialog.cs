@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.LibManObject.Tools;
 
 namespace PELTELOR.ElreVia.PackageManagement
 {

@@ -10,16 +10,10 @@ using System.Windows.Forms;
 using System.Drawing.Design;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
-using PELTELOR.ElreVia.Core.ObjectDirectory;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.PackageManagement.Entities;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.DevObj;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Logging;
 using PELTELOR.ElreVia.ProjectInfoObject;
-using PELTELOR.ElreVia.PackageManagement.ProtectionStore;
-using PELTELOR.ElreVia.PackageManagement.PathReplacing;
 using System.Resources;
 
 namespace PELTELOR.ElreVia.PackageManagement

@@ -6,7 +6,6 @@ using System.IO;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.LibRepositoryObject;
 using System.Diagnostics;
 
 namespace PELTELOR.ElreVia.PackageManagement

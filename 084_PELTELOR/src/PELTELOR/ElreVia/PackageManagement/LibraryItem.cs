@@ -6,26 +6,16 @@ using System.IO;
 using System.ComponentModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
-using PELTELOR.ElreVia.Core.ObjectDirectory;
-using PELTELOR.ElreVia.Core.CommandSystem;
 
-using PELTELOR.ElreVia.PackageManagement.Entities;
-using PELTELOR.ElreVia.PackageManagement.ItemEditor;
 
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.DevObj;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Logging;
-using PELTELOR.ElreVia.Core.ProjCat;
-using PELTELOR.ElreVia.Core.BaseDirs;
 
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.VisualStyles;
 using PELTELOR.ElreVia.ProjectInfoObject;
-using PELTELOR.ElreVia.Core.CompileServices;
 using PELTELOR.ElreVia.ProjectArchive;
-using PELTELOR.ElreVia.PackageManagement.PathReplacing;
 
 namespace PELTELOR.ElreVia.PackageManagement
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.Core.Compilation;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Controls.Controls;

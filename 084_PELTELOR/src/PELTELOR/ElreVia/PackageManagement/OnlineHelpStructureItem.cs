@@ -7,7 +7,6 @@ namespace PELTELOR.ElreVia.PackageManagement
 
 	using PELTELOR.ElreVia.Core.Components;
 	using PELTELOR.ElreVia.Utilities;
-	using PELTELOR.ElreVia.Core.Components.GenericItems;
 	using PELTELOR.ElreVia.PackageManagement.Properties;
 
     /// <summary>

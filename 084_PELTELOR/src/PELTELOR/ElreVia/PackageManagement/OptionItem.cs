@@ -13,17 +13,9 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Document;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Projects;
-using PELTELOR.ElreVia.Core.Struc;
 using PELTELOR.ElreVia.Core.Devices;
-using PELTELOR.ElreVia.Core.Session;
-using PELTELOR.ElreVia.Core.DataExchange;
-using PELTELOR.ElreVia.Core.VisualComponent;
 using PELTELOR.ElreVia.Core.Dialogs;
-using PELTELOR.ElreVia.Core.Search;
 using PELTELOR.ElreVia.Core.Engine;
-using PELTELOR.ElreVia.Core.Mic;
-using PELTELOR.ElreVia.Core.XmlSerializer;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 
 using PELTELOR.ElreVia.DeviceObject;

@@ -1,13 +1,10 @@
-using PELTELOR.ElreVia.Core.CommandLine;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Documents;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.ProjectArchive;
-using PELTELOR.ElreVia.VisualElemRepository.Controls.PropertyPages.Options;
 using PELTELOR.ElreVia.Core.Options;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.ProjectArchive.Forms.Packaging;
 
 namespace PELTELOR.ElreVia.PackageManagement
 {

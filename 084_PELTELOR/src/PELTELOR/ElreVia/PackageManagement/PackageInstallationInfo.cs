@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 
-using PELTELOR.ElreVia.LibRepositoryObject;
 using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.PackageManagement

@@ -8,7 +8,6 @@ using System.Linq;
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.Utilities;
 using AssemblyInfo = System.Reflection.Assembly;
-using PELTELOR.ElreVia.LibraryManagerObject;
 
 namespace PELTELOR.ElreVia.PackageManagement
 {

@@ -5,7 +5,6 @@ using System;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Commands;
-using Action=PELTELOR.ElreVia.Core.Commands.Action;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Utilities;
 

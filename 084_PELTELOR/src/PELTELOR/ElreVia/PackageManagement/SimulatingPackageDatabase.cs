@@ -1,6 +1,5 @@
 using System;
 
-using PELTELOR.ElreVia.LibRepositoryObject;
 
 namespace PELTELOR.ElreVia.PackageManagement
 {

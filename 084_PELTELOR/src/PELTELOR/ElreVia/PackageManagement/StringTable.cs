@@ -8,7 +8,6 @@ using System.Xml.XPath;
 using System.Xml.Schema;
 using System.Windows.Forms;
 using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.Core.Utilities;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.PackageManagement;
 using PELTELOR.ElreVia.Utilities;

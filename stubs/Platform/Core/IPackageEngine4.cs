@@ -1,9 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-
-namespace PELTELOR.ElreVia.Core
-{
-    public interface IPackageEngine4 : IPackageEngine3
-    {
-        bool CreatePackageArchive(string packageDirectory, string targetFile);
-    }
-}

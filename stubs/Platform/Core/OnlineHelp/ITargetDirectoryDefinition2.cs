@@ -1,9 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.PackageManagement;
-
-namespace PELTELOR.ElreVia.Core.OnlineHelp
-{
-    public interface ITargetDirectoryDefinition2 : ITargetDirectoryDefinition
-    {
-    }
-}

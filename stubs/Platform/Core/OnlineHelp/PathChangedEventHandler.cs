@@ -1,7 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.PackageManagement;
-
-namespace PELTELOR.ElreVia.Core.OnlineHelp
-{
-    public delegate void PathChangedEventHandler(object sender, PathChangedEventArgs e);
-}

@@ -1,9 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Controls.Controls;
-
-namespace PELTELOR.ElreVia.LibRepositoryObject
-{
-    public interface IPackageInstallationInfo4 : IPackageInstallationInfo3
-    {
-    }
-}

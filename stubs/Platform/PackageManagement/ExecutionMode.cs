@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    public enum ExecutionMode
+    {
+        Always,
+        NormalInstallation,
+        Install
+    }
+}

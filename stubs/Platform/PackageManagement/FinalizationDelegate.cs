@@ -1,0 +1,5 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    public delegate void FinalizationDelegate(object finalizationData, bool bNeedRestart);
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    public interface IExternalCallItem
+    {
+        IProcessInfo Uninstallation { get; set; }
+
+        IProcessInfo Installation { get; set; }
+
+        string GetKindText();
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the platform (declared from what its callers use).
+
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    public interface IExternalDependency
+    {
+        IExternalCode ExternalCode { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    public interface IFolderItem
+    {
+        IPath Path { get; set; }
+
+        string GetTargetDirectory(IPackageInstallationContext context, bool arg1);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    public interface IPackageDesignEntity
+    {
+        bool AcceptsChild(object child);
+    }
+}

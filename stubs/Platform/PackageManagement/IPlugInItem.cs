@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PackageManagement;
+
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    public interface IPlugInItem
+    {
+        IPath Path { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    public enum OverwriteOption
+    {
+        Yes,
+        No,
+        TargetVersionSmaller,
+        TargetVersionEqual,
+        TargetVersionGreater,
+        TargetVersionSmallerOrEqual,
+        TargetVersionGreaterOrEqual
+    }
+}

@@ -1,9 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-
-namespace PELTELOR.ElreVia.Utilities
-{
-    public interface IPackage6 : IPackage5
-    {
-        bool Is64BitCompatible { get; }
-    }
-}

@@ -1,7 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
-namespace PELTELOR.ElreVia.Utilities
-{
-    public delegate void ItemChangedEventHandler(object sender, EventArgs e);
-}
