@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.Core
 
         ICommandLineManager CommandLineManager { get; }
 
-        object SettingsFolder { get; }
+        string SettingsFolder { get; }
 
         bool LengthyOperationIsActive { get; }
 

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IRepositorySourceCollection : IEnumerable<object>
     {
-        object this[int nIndex] { get; }
+        PELTELOR.ElreVia.DeviceObject.IRepositorySource this[int nIndex] { get; }
         int Count { get; }
 
         void RemoveRepositorySource(object src, bool bDestroy);

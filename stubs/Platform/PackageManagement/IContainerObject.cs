@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.PackageManagement
     public interface IContainerObject
     {
         void AddObject(object child);
+        void RemoveObject(object tag);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's package interfaces: a factory of the elements of a package design.
 using System.Drawing;
 
 namespace PELTELOR.ElreVia.PackageManagement
@@ -12,5 +12,9 @@ namespace PELTELOR.ElreVia.PackageManagement
         Icon Icon { get; }
 
         object Create(object tag);
+
+        FactoryCategory Category { get; }
+
+        bool AcceptsParent(object tag);
     }
 }

@@ -5,5 +5,6 @@ namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IElementFactory2 : IElementFactory
     {
+        bool Enabled { get; }
     }
 }

@@ -7,5 +7,6 @@ namespace PELTELOR.ElreVia.PackageManagement
     public interface IItem3 : IItem2
     {
         IEnumerable<string> LocalizedKindTexts { get; }
+        string NativeKindText { get; }
     }
 }

@@ -55,7 +55,7 @@ namespace PELTELOR.ElreVia.Core.Host
         public ITemporaryFileService TemporaryFileService { get; set; }
 
         /// <summary>The folder for settings and option files of this machine's user.</summary>
-        public object SettingsFolder
+        public string SettingsFolder
         {
             get
             {

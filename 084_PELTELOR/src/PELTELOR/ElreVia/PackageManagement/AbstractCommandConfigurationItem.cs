@@ -36,7 +36,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			// required, and Profile must hold plain text only.
 			XmlHelper.CheckAllowedElementsNoAttributes(element, new string[]{"Path", "Profile", "Annotation"});
 			XmlElement pathElement = XmlHelper.GetRequiredSingleElement(element, "Path");
-			this._path = new Path(pathElement, package);
+			this._path = new PackagePath(pathElement, package);
 			this._stAnnotation = XmlHelper.GetOptionalStringElement(element, "Annotation");
 			XmlElement profileElement = XmlHelper.GetRequiredSingleElement(element, "Profile");
 			XmlHelper.CheckAllowedElementsNoAttributes(profileElement, new string[]{});
@@ -65,7 +65,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			{
 				IPath originalPath = this._path;
 				// The cast throws InvalidCastException for an IPath that is not a Path.
-				this._path = (Path)value;
+				this._path = (PackagePath)value;
 				if(this.PathChanged != null) {
 					this.PathChanged(this,new PathChangedEventArgs(this,originalPath,this._path));
 				}

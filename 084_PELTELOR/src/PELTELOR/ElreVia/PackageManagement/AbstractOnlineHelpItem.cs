@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.PackageManagement
     {
         #region Fields (1) 
 
-        protected Path _path;
+        protected PackagePath _path;
 
         #endregion Fields 
 

@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 	{
 		string _stTargetDirectory;
 		int _nTargetDirectoryId;
-		Path _path;
+		PackagePath _path;
 		bool _bIgnoreArchiveFolder;
 		IOverwrite _overwrite;
 		int? _nId;
@@ -71,7 +71,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			}
 
 			XmlElement oPath = XmlHelper.GetRequiredSingleElement(element, "Path");
-			_path = new Path(oPath, package);
+			_path = new PackagePath(oPath, package);
 
 			this._stAnnotation = XmlHelper.GetOptionalStringElement(element, "Annotation");
 			this._bIgnoreArchiveFolder = XmlHelper.GetOptionalBoolElement(element, "IgnoreArchiveFolder");
@@ -184,7 +184,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 				IPath oldPath = this._path;
 				// The cast accepts only Path instances, so any other IPath implementation throws
 				// here. Handlers run after the field is set and therefore see the new value.
-				this._path = (Path)value;
+				this._path = (PackagePath)value;
 
 				if(PathChanged != null)
 				{

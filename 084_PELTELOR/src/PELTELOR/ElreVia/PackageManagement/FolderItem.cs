@@ -63,7 +63,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 
 			XmlElement oPath = XmlHelper.GetRequiredSingleElement(element, "Path");
 			// The path is parsed as a directory.
-			this._path = new Path(oPath, package, true /*IsDirectory*/);
+			this._path = new PackagePath(oPath, package, true /*IsDirectory*/);
 
 			this._stAnnotation = XmlHelper.GetOptionalStringElement(element, "Annotation");
 			this._bIgnoreArchiveFolder = XmlHelper.GetOptionalBoolElement(element, "IgnoreArchiveFolder");
@@ -74,7 +74,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 		/// </summary>
 		internal FolderItem()
 		{
-			this._path = new Path(string.Empty, false /*IsDirectory*/);
+			this._path = new PackagePath(string.Empty, false /*IsDirectory*/);
 			this._stTargetDirectory = string.Empty;
 			// A new folder item lands directly under the target directory by its own name.
 			this._bIgnoreArchiveFolder = true;
@@ -132,7 +132,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 #pragma warning disable 618
 				IPath oldPath = this._path;
 				// Only Path instances are accepted. Handlers see the new value.
-				this._path = (Path)value;
+				this._path = (PackagePath)value;
 
 				if(PathChanged != null)
 				{

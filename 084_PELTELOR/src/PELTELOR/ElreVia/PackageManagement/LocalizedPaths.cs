@@ -65,7 +65,7 @@ namespace PELTELOR.ElreVia.PackageManagement
             if (st == null)
                 throw new ArgumentNullException("st");
 
-            _path = new Path(st, package);
+            _path = new PackagePath(st, package);
         }
         #endregion
 
@@ -79,7 +79,7 @@ namespace PELTELOR.ElreVia.PackageManagement
         /// <summary>
         /// The setter casts to Path; this holds because the constructor always stores a Path.
         /// </summary>
-        public override string Id { get { return _path.ArchivePath; } set { ((Path)_path).ArchivePath = value; } }
+        public override string Id { get { return _path.ArchivePath; } set { ((PackagePath)_path).ArchivePath = value; } }
         public override string ToString()
         {
             return Id;
@@ -112,13 +112,13 @@ namespace PELTELOR.ElreVia.PackageManagement
         /// The path text is read from the package's StringTable, not from a FileTable, and a new
         /// Path is built on each call.
         /// </summary>
-        public override IPath LocalizedPath { get { return new Path(_package.StringTable.GetLocalizedString(_stId), _package); } }
+        public override IPath LocalizedPath { get { return new PackagePath(_package.StringTable.GetLocalizedString(_stId), _package); } }
 
         public override CultureInfo[] DefinedCultures { get { return _package.StringTable.GetDefinedCultures(_stId); } }
 
-        public override IPath GetLocalizedPath(CultureInfo culture) { return new Path(_package.StringTable.GetLocalizedString(_stId, culture), _package); }
+        public override IPath GetLocalizedPath(CultureInfo culture) { return new PackagePath(_package.StringTable.GetLocalizedString(_stId, culture), _package); }
 
-        public override IPath NeutralPath { get { return new Path(_package.StringTable.GetNeutralString(_stId), _package); } }
+        public override IPath NeutralPath { get { return new PackagePath(_package.StringTable.GetNeutralString(_stId), _package); } }
         /// <summary>
         /// The setter stores the value without the "$" prefix, while the getter adds one, so
         /// setting Id to "$X" yields "$$X".

@@ -51,7 +51,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 
 			_culture = XmlHelper.GetRequiredCultureInfoElement (element, "Culture");
 			XmlElement pathelement =XmlHelper.GetRequiredSingleElement (element, "Path");
-			_path = new Path(pathelement, package);
+			_path = new PackagePath(pathelement, package);
 			_stAnnotation = XmlHelper.GetOptionalStringElement (element, "Annotation");
 		}
 
@@ -103,7 +103,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 				IPath oldPath = _path;
 				// The cast requires a concrete Path; another IPath implementation throws
 				// InvalidCastException here.
-				_path = (Path)value;
+				_path = (PackagePath)value;
 				OnPathChanged(new PathChangedEventArgs(this, oldPath, _path));
 			}
 		}

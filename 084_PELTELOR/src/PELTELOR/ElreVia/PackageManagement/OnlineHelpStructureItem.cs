@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			XmlHelper.CheckAllowedElementsNoAttributes(element, "Path", "Annotation");
 			
 			XmlElement pathelement = XmlHelper.GetRequiredSingleElement (element, "Path");
-			_path = new Path(pathelement, package);
+			_path = new PackagePath(pathelement, package);
 			_stAnnotation = XmlHelper.GetOptionalStringElement (element, "Annotation");
 		}
 
@@ -60,7 +60,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 				IPath oldPath = _path;
 				// The cast requires a concrete Path; another IPath implementation throws
 				// InvalidCastException.
-				_path = (Path)value;
+				_path = (PackagePath)value;
 				OnPathChanged(new PathChangedEventArgs(this, oldPath, _path));
 			}
 		}

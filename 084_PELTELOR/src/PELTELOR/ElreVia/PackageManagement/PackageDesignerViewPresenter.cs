@@ -150,7 +150,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                     Manager.SaveStreamToFile(stream, stFullPath);
 
                     string stNewPath = Common.HandleDeviceDescription(stFullPath, item);
-                    (item as DeviceDescriptionItem).Path = new Path(stNewPath, false);
+                    (item as DeviceDescriptionItem).Path = new PackagePath(stNewPath, false);
                     AddDeviceDescriptionsLibraries(item as DeviceDescriptionItem);
                 }
                 else if (i > 0)
@@ -168,7 +168,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                     Manager.SaveStreamToFile(stream, stFullPath);
 
                     string stNewPath = Common.HandleDeviceDescription(stFullPath, item2);
-                    item2.Path = new Path(stNewPath, false);
+                    item2.Path = new PackagePath(stNewPath, false);
                     // The handler is attached only after Path has been set. The assignment above
                     // therefore does not raise the delete, prompt and library logic of
                     // Item_PathChanged.
@@ -328,7 +328,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                 //if object is a source file -> delete origin files
                 if (obj is IPathBasedItem)
                 {
-                    (obj as IPathBasedItem).Path = new Path(stFilePath, true);
+                    (obj as IPathBasedItem).Path = new PackagePath(stFilePath, true);
                     DirectoryOperation.DeleteFileSync(path);
                 }
 
@@ -374,7 +374,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                                         AuthFile.Move(stFilename, stDevDescPath);
                                     }
                                     path = CreateFilePath(obj, stDevDescPath, null, PackageDesignerFileOptions.Link);
-                                    (obj as IPathBasedItem).Path = new Path(path, false);
+                                    (obj as IPathBasedItem).Path = new PackagePath(path, false);
                                 }
                             }
                             else
@@ -385,7 +385,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                                 if (stFilename.EndsWith("styledef.xml"))
                                 {
                                     path = CreateFilePath(obj, stFilename, null, PackageDesignerFileOptions.Link);
-                                    (obj as IPathBasedItem).Path = new Path(stFilename, false);
+                                    (obj as IPathBasedItem).Path = new PackagePath(stFilename, false);
                                 }
                             }
                         }
@@ -423,7 +423,7 @@ namespace PELTELOR.ElreVia.PackageManagement
             if (obj is IPathBasedItem && !string.IsNullOrEmpty(stPath))
             {
                 (obj as IPathBasedItem).PathChanged += Item_PathChanged;
-                (obj as IPathBasedItem).Path = new Path(stPath, false);
+                (obj as IPathBasedItem).Path = new PackagePath(stPath, false);
             }
 
             return obj;
@@ -1200,7 +1200,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                                             }
                                         }
 
-                                        ((IPathBasedItem)item).Path = new Path(stNewDirectory, false);
+                                        ((IPathBasedItem)item).Path = new PackagePath(stNewDirectory, false);
                                     }
                                 }
                             }
@@ -1993,7 +1993,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                             }
 
                             var libItem = new LibraryItem();
-                            libItem.Path = new Path(stFilePath, true);
+                            libItem.Path = new PackagePath(stFilePath, true);
 
                             //check if a lib with the same name already exists
                             if (IsLibraryAlreadyAdded(libItem.DisplayName))
@@ -2009,7 +2009,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                             // The tree node and the model entry are added before CreateFilePath,
                             // because the target path is derived from the node's tree position.
                             stFilePath = CreateFilePath(libItem, stFilePath, null, PackageDesignerFileOptions.Move);
-                            libItem.Path = new Path(stFilePath, true);
+                            libItem.Path = new PackagePath(stFilePath, true);
                             libItem.PathChanged += Item_PathChanged;
                         }
                         else
@@ -2065,7 +2065,7 @@ namespace PELTELOR.ElreVia.PackageManagement
             string stPath = _context.CheckDirectory(sender, fp ? string.Empty : ((OnlineHelpFileItem)sender).Path.ArchivePath, PackageDesignerFileOptions.Link);
             if (!string.IsNullOrEmpty(stPath))
             {
-                ((OnlineHelpFileItem)sender).Path = new Path(stPath, true);
+                ((OnlineHelpFileItem)sender).Path = new PackagePath(stPath, true);
             }
         }
 
@@ -2076,7 +2076,7 @@ namespace PELTELOR.ElreVia.PackageManagement
             string stPath = _context.CheckDirectory(sender, fp ? string.Empty : ((AbstractResourceFileItem)sender).Path.ArchivePath, PackageDesignerFileOptions.Link);
             if (!string.IsNullOrEmpty(stPath))
             {
-                ((AbstractResourceFileItem)sender).Path = new Path(stPath, true);
+                ((AbstractResourceFileItem)sender).Path = new PackagePath(stPath, true);
             }
         }
 

@@ -176,13 +176,13 @@ namespace PELTELOR.ElreVia.PackageManagement
 		{
 			get
 			{
-				return new Path(_stExtractedLocalPath, true);
+				return new PackagePath(_stExtractedLocalPath, true);
 			}
 			// Both the local and the archive path are replaced before PathChanged is raised, so
 			// handlers see the new values on this item.
 			set
 			{
-				IPath oldPath = new Path(_stExtractedLocalPath, true);
+				IPath oldPath = new PackagePath(_stExtractedLocalPath, true);
 				_stExtractedLocalPath = value.ExtractedLocalPath;
 				_stArchivePath = value.ArchivePath;
 				if (PathChanged != null)

@@ -137,7 +137,7 @@ namespace PELTELOR.ElreVia.PackageManagement
             }
             XmlHelper.CheckAllowedElementsNoAttributes(element, new string[] { "AssemblyPath", "AssemblyType" });
             XmlElement x = XmlHelper.GetRequiredSingleElement(element, "AssemblyPath");
-            _assemblyPath = new Path(x, package);
+            _assemblyPath = new PackagePath(x, package);
             XmlElement x2 = XmlHelper.GetRequiredSingleElement(element, "AssemblyType");
             _stAssemblyType = x2.InnerText;
         }
@@ -158,14 +158,14 @@ namespace PELTELOR.ElreVia.PackageManagement
             set
             {
                 IPath previous = _assemblyPath;
-                _assemblyPath = (Path)value;
+                _assemblyPath = (PackagePath)value;
                 if (this.PathChanged != null)
                 {
                     this.PathChanged(this, new PathChangedEventArgs(this, previous, _assemblyPath));
                 }
             }
         }
-        private Path _assemblyPath;
+        private PackagePath _assemblyPath;
 
         [Mandatory(MandatoryCheckType.String)]
         [LocalizedDisplayName("PropertyGridExternalCodeDisplayNameAttributeAssemblyAssemblyType")]
@@ -267,9 +267,9 @@ namespace PELTELOR.ElreVia.PackageManagement
     }
 
     [Serializable]
-    class Path : IPath
+    class PackagePath : IPath
     {
-        internal Path(XmlElement element, Package package)
+        internal PackagePath(XmlElement element, Package package)
         {
             if (element == null)
                 throw new ArgumentNullException("element");
@@ -277,12 +277,12 @@ namespace PELTELOR.ElreVia.PackageManagement
             Initialize(element.InnerText, package, false);
         }
 
-        internal Path(string stArchivePath, Package package)
+        internal PackagePath(string stArchivePath, Package package)
         {
             Initialize(stArchivePath, package, false);
         }
 
-        internal Path(string stExtractedLocalPath, bool bCheckExistance)
+        internal PackagePath(string stExtractedLocalPath, bool bCheckExistance)
         {
             if (stExtractedLocalPath == null)
                 throw new ArgumentNullException("stExtractedLocalPath");
@@ -305,7 +305,7 @@ namespace PELTELOR.ElreVia.PackageManagement
             }
         }
 
-        internal Path(XmlElement element, Package package, bool bIsFolder)
+        internal PackagePath(XmlElement element, Package package, bool bIsFolder)
         {
             if (element == null)
                 throw new ArgumentNullException("element");
@@ -367,7 +367,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                 throw new ArgumentNullException("element");
             CheckAllowedElements(element);
             XmlElement pathElement = XmlHelper.GetRequiredSingleElement(element, "Path");
-            this._path = new Path(pathElement, package);
+            this._path = new PackagePath(pathElement, package);
             this._stAnnotation = XmlHelper.GetOptionalStringElement(element, "Annotation");
         }
 
@@ -390,14 +390,14 @@ namespace PELTELOR.ElreVia.PackageManagement
             set
             {
                 IPath previous = _path;
-                _path = (Path)value;
+                _path = (PackagePath)value;
                 if (this.PathChanged != null)
                 {
                     this.PathChanged(this, new PathChangedEventArgs(this, previous, _path));
                 }
             }
         }
-        private Path _path;
+        private PackagePath _path;
 
         /// <summary>Returns a string which is unique among all items of all packages.</summary>
         /// <returns>A string which is unique among all items of all packages.</returns>
@@ -502,7 +502,7 @@ namespace PELTELOR.ElreVia.PackageManagement
             {
                 string x64FilePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(this.Path.ExtractedLocalPath), "x64", System.IO.Path.GetFileName(this.Path.ExtractedLocalPath));
                 if(AuthFile.Exists(x64FilePath))
-                    this.PathX64 = new Path(x64FilePath, package);
+                    this.PathX64 = new PackagePath(x64FilePath, package);
             }
             catch
             { }
@@ -539,7 +539,7 @@ namespace PELTELOR.ElreVia.PackageManagement
             set
             {
                 IPath previous = _pathX64;
-                _pathX64 = (Path)value;
+                _pathX64 = (PackagePath)value;
                 OnPathChanged(new PathChangedEventArgs(this, previous, _pathX64));
             }
         }

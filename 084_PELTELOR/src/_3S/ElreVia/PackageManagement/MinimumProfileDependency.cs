@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.PackageManagement
     class MinimumProfileDependency : AbstractAnnotation, IMinimumProfileDependency2 
     {
         
-        private Path _path;
+        private PackagePath _path;
 
         /// <summary>
         /// The dependency holds a single required Path, read with the package context. There is no
@@ -31,7 +31,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 
             XmlHelper.CheckAllowedElementsNoAttributes(element, new String[] { "Path", "Annotation" });
             XmlElement versionElement = XmlHelper.GetRequiredSingleElement(element, "Path");
-            this._path = new Path(versionElement, package);
+            this._path = new PackagePath(versionElement, package);
             _stAnnotation = XmlHelper.GetOptionalStringElement(element, "Annotation");
         }
 
@@ -62,7 +62,7 @@ namespace PELTELOR.ElreVia.PackageManagement
             set
             {
                 IPath oldPath = this._path;
-                this._path = (Path)value;
+                this._path = (PackagePath)value;
                 if (PathChanged != null) PathChanged(this, new PathChangedEventArgs(this, oldPath, this._path));
             }
         }

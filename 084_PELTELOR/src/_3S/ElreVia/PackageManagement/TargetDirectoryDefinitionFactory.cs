@@ -45,6 +45,11 @@ namespace PELTELOR.ElreVia.PackageManagement
             get { return null; }
         }
 
+        public FactoryCategory Category
+        {
+            get { return FactoryCategory.Common; }
+        }
+
         public bool Enabled
         {
             get
