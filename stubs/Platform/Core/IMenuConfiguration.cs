@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Core.Views;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IMenuConfiguration
+    public interface IMenuConfiguration : PELTELOR.ElreVia.Core.Objects.IArchivable
     {
         IList<IMenuItemBase> Items { get; }
 

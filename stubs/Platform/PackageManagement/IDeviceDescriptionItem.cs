@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IDeviceDescriptionItem
+    public interface IDeviceDescriptionItem : IItem
     {
     }
 }

@@ -2,7 +2,7 @@
 
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IExternalDependency
+    public interface IExternalDependency : IDependency
     {
         IExternalCode ExternalCode { get; set; }
     }

@@ -3,7 +3,7 @@ using System;
 
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IMinimumPlugInVersionDependency
+    public interface IMinimumPlugInVersionDependency : IDependency
     {
         Version MinimumVersion { get; }
 

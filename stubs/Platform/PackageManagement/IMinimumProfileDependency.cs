@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.PackageManagement;
 
 namespace PELTELOR.ElreVia.PackageManagement
 {
-    public interface IMinimumProfileDependency
+    public interface IMinimumProfileDependency : IDependency
     {
         IPath Path { get; }
     }

@@ -1,17 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
-
+// Stand-in for the platform's package interfaces: an action run after a package's items are
+// installed.
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IPostInstallAction
     {
-        object Kind { get; }
+        PostInstallActionKind Kind { get; }
 
-        void Execute(object context);
-
-        object GetDataText();
-
-        object GetKindText();
         ExecutionMode ExecutionMode { get; }
+
+        void Execute(IPackageInstallationContext context);
+
+        string GetDataText();
+
+        string GetKindText();
     }
 }

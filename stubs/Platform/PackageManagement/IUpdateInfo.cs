@@ -1,9 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's package interfaces: an update of a package.
 namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IUpdateInfo
     {
-        object UpdateType { get; }
+        UpdateType UpdateType { get; }
 
         string Version { get; }
 

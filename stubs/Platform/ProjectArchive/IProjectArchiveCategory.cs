@@ -12,5 +12,7 @@ namespace PELTELOR.ElreVia.ProjectArchive
         string Name { get; }
 
         IEnumerable<string> GetArchiveItemIds(int nProjectHandle);
+
+        string GetArchiveItemDisplayName(string stArchiveItemId);
     }
 }

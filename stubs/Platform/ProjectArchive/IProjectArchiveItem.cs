@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.ProjectArchive
     {
         string Id { get; }
 
-        PELTELOR.ElreVia.DeviceObject.ICategory Category { get; }
+        IProjectArchiveCategory Category { get; }
     }
 }

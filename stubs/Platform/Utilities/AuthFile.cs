@@ -48,9 +48,9 @@ namespace PELTELOR.ElreVia.Utilities
             return new AuthFileStream(Resolve(fileName), FileMode.Open, FileAccess.Read, FileShare.Read);
         }
 
-        public static Stream Open(string sourceFile, FileMode open)
+        public static AuthFileStream Open(string sourceFile, FileMode mode)
         {
-            throw new NotImplementedException();
+            return new AuthFileStream(Resolve(sourceFile), mode);
         }
 
         public static void Delete(string stFile)
@@ -108,14 +108,14 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static object ReadAllBytes(string stFile)
+        public static byte[] ReadAllBytes(string stFile)
         {
-            throw new NotImplementedException();
+            return File.ReadAllBytes(Resolve(stFile));
         }
 
-        public static object Open(string stTmpFileName, FileMode create, FileAccess write, FileShare none)
+        public static AuthFileStream Open(string stFile, FileMode mode, FileAccess access, FileShare share)
         {
-            throw new NotImplementedException();
+            return new AuthFileStream(Resolve(stFile), mode, access, share);
         }
 
         public static void WriteAllBytes(string fileName, object arg1)
@@ -167,9 +167,9 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static AuthFileStream Open(string fullfileNam, FileMode open, FileAccess read)
+        public static AuthFileStream Open(string stFile, FileMode mode, FileAccess access)
         {
-            throw new NotImplementedException();
+            return new AuthFileStream(Resolve(stFile), mode, access);
         }
 
         public static void WriteAllLines(string stDependenciesFile, LList<string> libraryManagerDependencies)

@@ -1,7 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: asked, when an imported library profile entry meets an existing one,
+// whether the new entry replaces it.
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class LibraryProfileImportOverwriteHandler
-    {
-    }
+    public delegate bool LibraryProfileImportOverwriteHandler(PELTELOR.ElreVia.LibManObject.ILibraryProfileEntry existingEntry, PELTELOR.ElreVia.LibManObject.ILibraryProfileEntry newEntry);
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.VisualStyles
 {
     public interface IVisualizationStylesRepository
     {
-        IList<object> Sources { get; }
+        IRepositorySources Sources { get; }
 
         event EventHandler InstallationChanged;
 

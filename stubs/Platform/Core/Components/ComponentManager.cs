@@ -9,8 +9,6 @@ namespace PELTELOR.ElreVia.Core.Components
     public partial class ComponentManager
     {
 
-        public static IAssemblyResolutionType AssemblyResolutionType { get; set; }
-
         public bool Is64BitProcess { get; set; }
 
         public event EventHandler EffectiveCultureChanged;

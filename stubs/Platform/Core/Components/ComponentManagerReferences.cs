@@ -59,6 +59,14 @@ namespace PELTELOR.ElreVia.Core.Components
             public ICollection<RelatedFile> RelatedFiles { get; internal set; }
         }
 
+        /// <summary>The resolution types under the names of the platform version that had no flags.</summary>
+        public static class AssemblyResolutionType
+        {
+            public const ReferencedAssembly.AssemblyResolutionType NotFound = ReferencedAssembly.AssemblyResolutionType.MissingAssemblyComponent;
+
+            public const ReferencedAssembly.AssemblyResolutionType NotFoundInPlugInDirs = ReferencedAssembly.AssemblyResolutionType.MissingInterfaceInstalledInGac;
+        }
+
         static readonly string[] FRAMEWORK_TOKENS = { "b77a5c561934e089", "b03f5f7f11d50a3a", "31bf3856ad364e35", "cc7b13ffcd2ddd51" };
 
         /// <summary>

@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.Core.Views
     {
         IList<IToolbarItemBase> Items { get; }
 
-        object LocalizedNames { get; }
+        System.Collections.Generic.IDictionary<System.Globalization.CultureInfo, string> LocalizedNames { get; }
     }
 }

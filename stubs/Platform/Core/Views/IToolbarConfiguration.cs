@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IToolbarConfiguration
+    public interface IToolbarConfiguration : PELTELOR.ElreVia.Core.Objects.IArchivable
     {
         IList<IToolbar> Toolbars { get; }
 

@@ -69,7 +69,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			if (icon == null)
 				icon = APEnvironment.Engine.ResourceManager.GetIcon (this.GetType (), "PELTELOR.ElreVia.PackageManagement.Resources.NoIcon.ico");
 
-			_image = Image.FromHicon (icon.Handle);
+			_image = Bitmap.FromHicon (icon.Handle);
 		}
 		#endregion //region Constructors
 

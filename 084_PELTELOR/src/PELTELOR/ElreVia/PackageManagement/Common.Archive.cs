@@ -407,7 +407,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 
                         if (!(devId is Core.Device.IModuleIdentification))
                         {
-                            TargetSettings.ITargetSettings targetSettings = APEnvironment.TargetSettingsMgr.Settings.GetTargetSettingsById(devId);
+                            Core.TargetSettings.ITargetSettings targetSettings = APEnvironment.TargetSettingsMgr.Settings.GetTargetSettingsById(devId);
                             if (targetSettings != null)
                             {
                                 string stResolvedPlaceholderLibName = null;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using PELTELOR.ElreVia.Core.Filter;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Messages;
@@ -460,7 +459,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 									errorMessage = string.Format(PackageManagement.Properties.Resources.ConstraintsNoEnumeration, (stParent != null ? stParent : objectToCheck.GetType().Name), propName, propName);
 								}
 							}
-							else if ((customAttrs[i] as Mandatory).Type == MandatoryCheckType.Object)
+							else if ((customAttrs[i] as Mandatory).Type == MandatoryCheckType.Null)
 							{
 								result = propertyValue != null;
 								if (result == false)

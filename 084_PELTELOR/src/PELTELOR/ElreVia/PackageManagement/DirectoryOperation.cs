@@ -123,6 +123,16 @@ namespace PELTELOR.ElreVia.PackageManagement
 			Directory.CreateDirectory(stDirectory);
 		}
 
+		/// <summary>
+		/// Creates the folder when it is missing; true when it exists afterwards.
+		/// </summary>
+		public static bool CheckDirectoryExistsAndCreate(DirectoryInfo directory)
+		{
+			if (!directory.Exists)
+				directory.Create();
+			return Directory.Exists(directory.FullName);
+		}
+
 		public static bool IsDirectory(string stPath)
 		{
 			return Directory.Exists(stPath);

@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 		static EmptyForAppendTreeTableNode ()
 		{
 			// Uses a blank icon so the slot shows as an empty row.
-			IMAGE = Image.FromHicon (APEnvironment.Engine.ResourceManager.GetIcon (typeof (PopupMenuTreeTableNode), "PELTELOR.ElreVia.PackageManagement.Resources.NoIcon.ico").Handle);
+			IMAGE = Bitmap.FromHicon (APEnvironment.Engine.ResourceManager.GetIcon (typeof (PopupMenuTreeTableNode), "PELTELOR.ElreVia.PackageManagement.Resources.NoIcon.ico").Handle);
 		}
 
 		internal EmptyForAppendTreeTableNode (ITreeTableNode parentNode, bool toolbar)

@@ -55,7 +55,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			if(_stTargetDirectory.StartsWith("$"))
 			{
 				_nTargetDirectoryId = int.Parse(_stTargetDirectory.Substring(1));
-				TargetDirectoryDefinitionMapping map = package.FindTargetDirectoryDefinition(_nTargetDirectoryId);
+				ITargetDirectoryDefinition map = package.FindTargetDirectoryDefinition(_nTargetDirectoryId);
 				// An unresolved reference is rejected while loading, so a later lookup by id can
 				// rely on the definition being there.
 				if(map == null)
@@ -74,7 +74,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			_path = new PackagePath(oPath, package);
 
 			this._stAnnotation = XmlHelper.GetOptionalStringElement(element, "Annotation");
-			this._bIgnoreArchiveFolder = XmlHelper.GetOptionalBoolElement(element, "IgnoreArchiveFolder");
+			this._bIgnoreArchiveFolder = XmlHelper.GetOptionalBoolElement(element, "IgnoreArchiveFolder", false);
 
 			XmlElement oOverwrite = XmlHelper.GetOptionalSingleElement(element, "Overwrite");
 			if(oOverwrite != null)

@@ -49,7 +49,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			if(_stTargetDirectory.StartsWith("$"))
 			{
 				_nTargetDirectoryId = int.Parse(_stTargetDirectory.Substring(1));
-				TargetDirectoryDefinitionMapping map = package.FindTargetDirectoryDefinition(_nTargetDirectoryId);
+				ITargetDirectoryDefinition map = package.FindTargetDirectoryDefinition(_nTargetDirectoryId);
 				if(map == null)
 				{
 					throw new System.Xml.Schema.XmlSchemaException(string.Format(PackageManagement.Properties.Resources.UnresolvedTargetDirectoryDefinitionReference, _nTargetDirectoryId));
@@ -66,7 +66,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			this._path = new PackagePath(oPath, package, true /*IsDirectory*/);
 
 			this._stAnnotation = XmlHelper.GetOptionalStringElement(element, "Annotation");
-			this._bIgnoreArchiveFolder = XmlHelper.GetOptionalBoolElement(element, "IgnoreArchiveFolder");
+			this._bIgnoreArchiveFolder = XmlHelper.GetOptionalBoolElement(element, "IgnoreArchiveFolder", false);
 		}
 
 		/// <summary>

@@ -30,7 +30,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 		static MissingCommandTreeTableNode ()
 		{
 			// Same blank icon as the append slot.
-			IMAGE = Image.FromHicon (APEnvironment.Engine.ResourceManager.GetIcon (typeof (PopupMenuTreeTableNode), "PELTELOR.ElreVia.PackageManagement.Resources.NoIcon.ico").Handle);
+			IMAGE = Bitmap.FromHicon (APEnvironment.Engine.ResourceManager.GetIcon (typeof (PopupMenuTreeTableNode), "PELTELOR.ElreVia.PackageManagement.Resources.NoIcon.ico").Handle);
 		}
 
 		internal MissingCommandTreeTableNode (ITreeTableNode parentNode, Guid commandGuid)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace PELTELOR.ElreVia.PackageManagement
 {
@@ -16,7 +17,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 	/// View of the Package Designer Control.
 	/// <seealso cref="FileOperationEventHandler"/>
 	/// </summary>
-	internal interface IPackageDesignerView
+	internal interface IPackageDesignerView : IView
 	{
 		/// <summary>
 		/// Invoked when the package shall be checked

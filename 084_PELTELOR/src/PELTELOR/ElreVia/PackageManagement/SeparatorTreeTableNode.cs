@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 		/// <summary>
 		/// Loaded once per type and shared by every separator row, so rows never dispose it.
 		/// </summary>
-		private static Image IMAGE = Image.FromHicon(((IEngine)APEnvironment.Engine).ResourceManager.GetIcon(
+		private static Image IMAGE = Bitmap.FromHicon(((IEngine)APEnvironment.Engine).ResourceManager.GetIcon(
 			typeof(PopupMenuTreeTableNode), "PELTELOR.ElreVia.PackageManagement.Resources.Empty.ico").Handle);
 
 		static SeparatorTreeTableNode(){

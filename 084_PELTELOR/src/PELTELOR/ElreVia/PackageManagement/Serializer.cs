@@ -229,7 +229,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 
                     if (!String.IsNullOrEmpty(stPath) && !PathHandler.IsEqual(((IPathBasedItem)obj).Path.ExtractedLocalPath, stPath))
                     {
-                        Manager.PackageDesignerViewPresenter.CreateFilePath(obj, PathHandler.GetSourcePath(stPath));
+                        Manager.PackageDesignerViewPresenter.CreateFilePath(obj, PathHandler.GetSourcePath(stPath), null, PackageDesignerFileOptions.Copy);
                     }
                 }
                 catch { }

@@ -48,7 +48,7 @@ namespace PELTELOR.ElreVia.PackageManagement
         /// </summary>
         static ToolbarTreeTableNode ()
         {
-            IMAGE = Image.FromHicon (APEnvironment.Engine.ResourceManager.GetIcon (typeof (ToolbarTreeTableNode), "PELTELOR.ElreVia.PackageManagement.Resources.PopupMenu.ico").Handle);
+            IMAGE = Bitmap.FromHicon (APEnvironment.Engine.ResourceManager.GetIcon (typeof (ToolbarTreeTableNode), "PELTELOR.ElreVia.PackageManagement.Resources.PopupMenu.ico").Handle);
         }
 
         internal ToolbarTreeTableNode(ToolbarTreeTableModel model, IToolbar toolbar)

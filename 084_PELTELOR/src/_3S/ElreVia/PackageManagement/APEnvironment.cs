@@ -186,7 +186,7 @@ namespace PELTELOR.ElreVia.PackageManagement
         {
             // Injection happens inside the constructor, so the providers are filled in before the
             // Lazy in APEnvironment hands out the bag.
-            ComponentModel.ComponentModel.Singleton.InjectDependencies(this, this.GetType());
+            ComponentModel.Singleton.InjectDependencies(this, this.GetType());
         }
 
         public void InjectionComplete()

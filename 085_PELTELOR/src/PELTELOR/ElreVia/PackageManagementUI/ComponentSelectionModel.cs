@@ -186,8 +186,8 @@ namespace PELTELOR.ElreVia.PackageManagementUI
         /// <summary>
         /// Loaded once per type and shared by every node.
         /// </summary>
-        private static Image IMAGE_CHECKED = Image.FromHicon(Resources.Ico_Checked.Handle);
-        private static Image IMAGE_UNCHECKED = Image.FromHicon(Resources.Ico_Unchecked.Handle);
+        private static Image IMAGE_CHECKED = Bitmap.FromHicon(Resources.Ico_Checked.Handle);
+        private static Image IMAGE_UNCHECKED = Bitmap.FromHicon(Resources.Ico_Unchecked.Handle);
 
         private IComponent _component;
         private ComponentSelectionModel _model;

@@ -48,7 +48,7 @@ namespace PELTELOR.ElreVia.PackageManagementUI
 
 			if (_contexts[0].Package.Icon != null)
 			{
-				wizardControl.Picture = Image.FromHicon(_contexts[0].Package.Icon.Handle);
+				wizardControl.Picture = Bitmap.FromHicon(_contexts[0].Package.Icon.Handle);
 			}
 			
 			wizardControl.EnableBackButton = WizardControl.Status.Disabled;

@@ -425,6 +425,10 @@ namespace PELTELOR.ElreVia.PackageManagement.Properties {
             get { return ResourceManager.GetString("OnlineHelpStructureItem", Culture); }
         }
 
+        internal static string OpenFileDialogProjectArchiveTitle {
+            get { return ResourceManager.GetString("OpenFileDialogProjectArchiveTitle", Culture); }
+        }
+
         internal static string OpenFileDialogTitle {
             get { return ResourceManager.GetString("OpenFileDialogTitle", Culture); }
         }

@@ -1,0 +1,8 @@
+// Stand-in for the platform's package interfaces: a library a package installed.
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    public class LibraryInfo : ILibraryInfo
+    {
+        public string DisplayName { get; set; }
+    }
+}
