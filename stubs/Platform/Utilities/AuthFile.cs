@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.Utilities
         /// <summary>The path of the file whose name matches regardless of case, else the path as given.</summary>
         static string Resolve(string stPath)
         {
-            if (File.Exists(stPath))
+            if (string.IsNullOrEmpty(stPath) || File.Exists(stPath))
                 return stPath;
             string stFolder = Path.GetDirectoryName(stPath);
             if (string.IsNullOrEmpty(stFolder) || !Directory.Exists(stFolder))
@@ -35,7 +35,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static void WriteAllText(string stTempFile, string stWebReply)
         {
-            throw new NotImplementedException();
+            File.WriteAllText(Resolve(stTempFile), stWebReply);
         }
 
         public static AuthFileStream Create(string targetFile)
@@ -60,37 +60,48 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static AuthFileStream OpenWrite(string fileName)
         {
-            throw new NotImplementedException();
+            return new AuthFileStream(Resolve(fileName), FileMode.OpenOrCreate, FileAccess.Write);
         }
 
-        public static void PackIntoZip(object arg0, string[] arg1, string[] arg2, int arg3)
+        /// <summary>Writes the files into a new zip file under the entry names; level 0 stores them uncompressed.</summary>
+        public static void PackIntoZip(string fileName, string[] stFiles, string[] stNames, int nCompressionLevel)
         {
-            throw new NotImplementedException();
+            using (FileStream stream = File.Create(fileName))
+            using (var archive = new System.IO.Compression.ZipArchive(stream, System.IO.Compression.ZipArchiveMode.Create))
+            {
+                for (int i = 0; i < stFiles.Length; i++)
+                {
+                    var entry = archive.CreateEntry(stNames[i].Replace('\\', '/'), nCompressionLevel == 0 ? System.IO.Compression.CompressionLevel.NoCompression : System.IO.Compression.CompressionLevel.Optimal);
+                    using (Stream target = entry.Open())
+                    using (FileStream source = File.OpenRead(Resolve(stFiles[i])))
+                        source.CopyTo(target);
+                }
+            }
         }
 
         public static string ReadAllText(string contextFile, Encoding aSCII)
         {
-            throw new NotImplementedException();
+            return File.ReadAllText(Resolve(contextFile), aSCII);
         }
 
         public static void Move(string filename, string filenameTarget)
         {
-            throw new NotImplementedException();
+            File.Move(Resolve(filename), filenameTarget);
         }
 
         public static string[] ReadAllLines(string stPath, Encoding uTF8)
         {
-            throw new NotImplementedException();
+            return File.ReadAllLines(Resolve(stPath), uTF8);
         }
 
         public static string ReadAllText(string stTempFile)
         {
-            throw new NotImplementedException();
+            return File.ReadAllText(Resolve(stTempFile));
         }
 
         public static void AppendAllText(string stTempFile, string arg1)
         {
-            throw new NotImplementedException();
+            File.AppendAllText(Resolve(stTempFile), arg1);
         }
 
         public static void Copy(string file, string dest, bool arg2)
@@ -100,12 +111,12 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static void PackIntoZip(string fileName, string[] stFiles, string[] stNames)
         {
-            throw new NotImplementedException();
+            PackIntoZip(fileName, stFiles, stNames, 6);
         }
 
         public static void WriteAllText(string arg0, string lmObject, UnicodeEncoding arg2)
         {
-            throw new NotImplementedException();
+            File.WriteAllText(Resolve(arg0), lmObject, arg2);
         }
 
         public static byte[] ReadAllBytes(string stFile)
@@ -118,9 +129,9 @@ namespace PELTELOR.ElreVia.Utilities
             return new AuthFileStream(Resolve(stFile), mode, access, share);
         }
 
-        public static void WriteAllBytes(string fileName, object arg1)
+        public static void WriteAllBytes(string fileName, byte[] bytes)
         {
-            throw new NotImplementedException();
+            File.WriteAllBytes(Resolve(fileName), bytes);
         }
 
         public static string GetSignatureFileName(string stProjectPath)
@@ -130,7 +141,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static DateTime GetLastWriteTime(string stPath)
         {
-            throw new NotImplementedException();
+            return File.GetLastWriteTime(Resolve(stPath));
         }
 
         public static FileAttributes GetAttributes(object path)
@@ -144,27 +155,27 @@ namespace PELTELOR.ElreVia.Utilities
         }
         public static string[] ReadAllLines(string progressFile)
         {
-            throw new NotImplementedException();
+            return File.ReadAllLines(Resolve(progressFile));
         }
 
-        public static void SetLastAccessTime(string file, object dateTime)
+        public static void SetLastAccessTime(string file, DateTime dateTime)
         {
-            throw new NotImplementedException();
+            File.SetLastAccessTime(Resolve(file), dateTime);
         }
 
-        public static void SetLastWriteTime(string file, object dateTime)
+        public static void SetLastWriteTime(string file, DateTime dateTime)
         {
-            throw new NotImplementedException();
+            File.SetLastWriteTime(Resolve(file), dateTime);
         }
 
-        public static void SetCreationTime(string file, object dateTime)
+        public static void SetCreationTime(string file, DateTime dateTime)
         {
-            throw new NotImplementedException();
+            File.SetCreationTime(Resolve(file), dateTime);
         }
 
         public static void WriteAllLines(string stMetaInfoFilePath, IList<string> lines, Encoding uTF8)
         {
-            throw new NotImplementedException();
+            File.WriteAllLines(Resolve(stMetaInfoFilePath), lines, uTF8);
         }
 
         public static AuthFileStream Open(string stFile, FileMode mode, FileAccess access)
@@ -174,37 +185,37 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static void WriteAllLines(string stDependenciesFile, LList<string> libraryManagerDependencies)
         {
-            throw new NotImplementedException();
+            File.WriteAllLines(Resolve(stDependenciesFile), libraryManagerDependencies);
         }
 
         public static void SetLastWriteTimeUtc(string stFile, DateTime time)
         {
-            throw new NotImplementedException();
+            File.SetLastWriteTimeUtc(Resolve(stFile), time);
         }
 
         public static DateTime GetLastWriteTimeUtc(string path)
         {
-            throw new NotImplementedException();
+            return File.GetLastWriteTimeUtc(Resolve(path));
         }
 
         public static void SetLastAccessTimeUtc(string stFile, DateTime time)
         {
-            throw new NotImplementedException();
+            File.SetLastAccessTimeUtc(Resolve(stFile), time);
         }
 
         public static DateTime GetLastAccessTimeUtc(string path)
         {
-            throw new NotImplementedException();
+            return File.GetLastAccessTimeUtc(Resolve(path));
         }
 
         public static void SetCreationTimeUtc(string stFile, DateTime time)
         {
-            throw new NotImplementedException();
+            File.SetCreationTimeUtc(Resolve(stFile), time);
         }
 
         public static DateTime GetCreationTimeUtc(string path)
         {
-            throw new NotImplementedException();
+            return File.GetCreationTimeUtc(Resolve(path));
         }
 
         public static void WriteAllSignatureBytes(string arg0, byte[] bytesSignature)

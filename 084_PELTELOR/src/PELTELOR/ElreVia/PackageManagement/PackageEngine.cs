@@ -132,14 +132,14 @@ namespace PELTELOR.ElreVia.PackageManagement
 
     private static string GetEntryPath(string workPath, string entryName)
     {
-      // The base path gets exactly one trailing backslash so a sibling directory whose name merely
+      // The base path gets exactly one trailing separator so a sibling directory whose name merely
       // starts with the work folder name does not pass the prefix test.
-      string basePath = Path.GetFullPath(workPath).TrimEnd('\\') + '\\';
+      string basePath = Path.GetFullPath(workPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
       string fullPath = Path.GetFullPath(Path.Combine(workPath, entryName));
 
       // Rejects any entry whose resolved path leaves the work folder, for example one containing
       // "..\", by reporting a format error instead of writing outside it.
-      if (!(fullPath.TrimEnd('\\') + '\\').StartsWith(basePath, StringComparison.OrdinalIgnoreCase)) {
+      if (!(fullPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar).StartsWith(basePath, StringComparison.OrdinalIgnoreCase)) {
         throw new FormatException(Resources.InvalidPackageFileFormat);
       }
 

@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.PackageManagement;
+using Xunit;
+
+namespace Tests.P084
+{
+    /// <summary>
+    /// The package engine as the host creates it, with the component manager's root folder (where
+    /// the package database lies) in a temporary folder.
+    /// </summary>
+    public class PackageEngineTests : IDisposable
+    {
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "pkg-" + Guid.NewGuid().ToString("N"));
+        readonly string _root;
+        readonly string _oldRoot;
+
+        public PackageEngineTests()
+        {
+            _root = Path.Combine(_folder, "root");
+            Directory.CreateDirectory(_root);
+            ComponentManager manager = ComponentManager.Singleton;
+            Assert.NotEmpty(manager.Types);
+            _oldRoot = manager.RootFolder;
+            manager.RootFolder = _root;
+        }
+
+        public void Dispose()
+        {
+            ComponentManager.Singleton.RootFolder = _oldRoot;
+            Directory.Delete(_folder, true);
+        }
+
+        static readonly Guid PACKAGE = new Guid("{5E0C3A55-3B0A-4C4E-9E37-0D1C8B7E2A10}");
+
+        string WritePackage(string target)
+        {
+            string dir = Path.Combine(_folder, "package");
+            Directory.CreateDirectory(Path.Combine(dir, "data"));
+            File.WriteAllText(Path.Combine(dir, "data", "readme.txt"), "hello");
+            File.WriteAllText(Path.Combine(dir, "package.manifest"),
+                "<Package><General><Id>" + PACKAGE.ToString("B") + "</Id><Version>1.0.0.0</Version><Name>Test package</Name></General>" +
+                "<Components><Component><General><Id>1</Id><Name>Files</Name></General>" +
+                "<Items><File><TargetFolder>" + target + "</TargetFolder><Path>data/readme.txt</Path></File></Items>" +
+                "</Component></Components></Package>");
+            return Path.Combine(dir, "package.manifest");
+        }
+
+        [Fact]
+        public void InstallsListsAndUninstallsAPackage()
+        {
+            IPackageEngine engine = ComponentManager.Singleton.GetSystemInstance<IPackageEngine>();
+            string target = Path.Combine(_folder, "target");
+            string manifest = WritePackage(target);
+
+            IPackage package;
+            using (Stream s = File.OpenRead(manifest))
+                package = engine.LoadExtractedPackage(s, Path.GetDirectoryName(manifest));
+            IPackageInstallationContext context = engine.CreateContext(package);
+            context.SelectComplete();
+            Assert.True(engine.Install(context));
+
+            Assert.Equal("hello", File.ReadAllText(Path.Combine(target, "data", "readme.txt")));
+            IPackageInstallationInfo installed = engine.GetInstalledPackages().Single();
+            Assert.Equal(PACKAGE, installed.Id);
+
+            engine.Uninstall(engine.GetInstalledPackage(PACKAGE, new Version(1, 0, 0, 0)));
+            Assert.False(File.Exists(Path.Combine(target, "data", "readme.txt")));
+            Assert.Empty(engine.GetInstalledPackages());
+        }
+    }
+}
