@@ -1,8 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's zip library: the general purpose flags of a zip entry.
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
+    [Flags]
     public enum GeneralBitFlags
     {
-        UnicodeText
+        None = 0,
+        UnicodeText = 0x0800
     }
 }

@@ -1,28 +1,50 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's zip library: the CRC-32 checksum of zip entries (polynomial 0xEDB88320).
 using System;
 
 namespace PELTELOR.ElreVia.Compression.Checksums
 {
     public class Crc32
     {
-        public Crc32()
-        {
-        }
-        public long Value { get; set; }
+        static readonly uint[] TABLE = CreateTable();
 
-        public void Update(byte[] buf, int arg1, int bytesRead)
+        uint _crc;
+
+        static uint[] CreateTable()
         {
-            throw new NotImplementedException();
+            var table = new uint[256];
+            for (uint n = 0; n < 256; n++)
+            {
+                uint c = n;
+                for (int k = 0; k < 8; k++)
+                    c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
+                table[n] = c;
+            }
+            return table;
         }
 
-        public void Update(object buffer)
+        /// <summary>The checksum of what was added since the last reset.</summary>
+        public long Value
         {
-            throw new NotImplementedException();
+            get { return _crc; }
+            set { _crc = (uint)value; }
+        }
+
+        public void Update(byte[] buffer, int offset, int count)
+        {
+            uint crc = _crc ^ 0xFFFFFFFF;
+            for (int i = offset; i < offset + count; i++)
+                crc = TABLE[(crc ^ buffer[i]) & 0xFF] ^ (crc >> 8);
+            _crc = crc ^ 0xFFFFFFFF;
+        }
+
+        public void Update(byte[] buffer)
+        {
+            Update(buffer, 0, buffer.Length);
         }
 
         public void Reset()
         {
-            throw new NotImplementedException();
+            _crc = 0;
         }
     }
 }

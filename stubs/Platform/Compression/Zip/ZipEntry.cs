@@ -31,7 +31,7 @@ namespace PELTELOR.ElreVia.Compression.Zip
             set { }
         }
 
-        public object Crc { get; set; }
+        public long Crc { get; set; }
 
         /// <summary>The uncompressed size (of an entry read from a zip file).</summary>
         public long Size { get; set; }

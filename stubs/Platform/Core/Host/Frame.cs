@@ -14,6 +14,7 @@ using PELTELOR.ElreVia.VisualEditor;
 
 namespace PELTELOR.ElreVia.Core.Host
 {
+    [TypeGuid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}")]
     public class Frame : Form, IFrame9
     {
         class OpenedView
