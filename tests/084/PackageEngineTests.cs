@@ -73,3 +73,23 @@ namespace Tests.P084
         }
     }
 }
+
+namespace Tests.P084
+{
+    using PELTELOR.ElreVia.Core.Views;
+
+    public class PackageDesignerViewTests
+    {
+        [Fact]
+        public void TheDesignerViewFactoryCreatesTheView()
+        {
+            var factory = (IViewFactory)ComponentManager.Singleton.CreateInstance(new Guid("{E65D7C32-7CB4-4401-8833-C600C3EE404F}"));
+
+            IView view = factory.Create();
+
+            Assert.IsType<PackageDesignerView>(view);
+            Assert.NotNull(view.Control);
+            ((IDisposable)view).Dispose();
+        }
+    }
+}
