@@ -5,7 +5,9 @@ namespace PELTELOR.ElreVia.PackageManagement
 {
     public interface IPackageEngine3 : IPackageEngine2
     {
-        void AutomaticUpdateSearch(bool arg0);
+        void AutomaticUpdateSearch(bool enabled);
+
+        System.Collections.Generic.IDictionary<string, IUpdateInfo> SearchForNewPackageUpdates();
 
         IPackageInstallationInfo GetLastInstalledStorePackage();
     }

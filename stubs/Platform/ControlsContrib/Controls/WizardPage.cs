@@ -1,34 +1,18 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform's controls: a page of a wizard; a full page hides the wizard's title area.
+using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.ControlsContrib.Controls
 {
-    public class WizardPage
+    public class WizardPage : Panel
     {
         public WizardPage()
         {
+            Dock = DockStyle.Fill;
         }
-        public PELTELOR.ElreVia.Controls.Controls.IControls Controls { get; set; }
-
-        public bool Selected { get; set; }
-
-        public string Name { get; set; }
 
         public bool FullPage { get; set; }
 
-        public void ResumeLayout(bool arg0)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void SuspendLayout()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void PerformLayout()
-        {
-            throw new NotImplementedException();
-        }
+        /// <summary>Whether the page is the wizard's current one.</summary>
+        public bool Selected { get; set; }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's forms: a dialog around a wizard control that hands the wizard's
+// buttons and page changes to its overridable handlers.
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -6,60 +7,58 @@ using PELTELOR.ElreVia.ControlsContrib.Controls;
 
 namespace PELTELOR.ElreVia.ControlsContrib.Forms
 {
-    public class WizardDialog
+    public class WizardDialog : Form
     {
-        public static ITitleModes TitleModes { get; set; }
-        protected virtual void OnCancelClick(object sender, EventArgs e) { }
+        public enum TitleModes
+        {
+            Form,
+            WizardControl
+        }
 
-        protected virtual void OnBackClick(object sender, CancelEventArgs e) { }
+        protected WizardControl wizardControl;
 
-        protected virtual void OnNextClick(object sender, CancelEventArgs e) { }
+        public WizardDialog()
+        {
+            wizardControl = new WizardControl { Dock = DockStyle.Fill };
+            Controls.Add(wizardControl);
+            wizardControl.CancelClick += (s, e) => OnCancelClick(s, e);
+            wizardControl.CloseClick += (s, e) => OnCancelClick(s, e);
+            wizardControl.BackClick += (s, e) => OnBackClick(s, e);
+            wizardControl.NextClick += (s, e) => OnNextClick(s, e);
+            wizardControl.FinishClick += (s, e) => OnFinishClick(s, e);
+            wizardControl.SelectedIndexChanged += (s, e) =>
+            {
+                if (wizardControl.SelectedPage != null)
+                    OnWizardPageEnter(wizardControl.SelectedPage, wizardControl);
+            };
+        }
 
-        protected virtual void OnFinishClick(object sender, EventArgs e) { }
+        /// <summary>Whether the title shows in the wizard control or in the form's caption.</summary>
+        public TitleModes TitleMode { get; set; }
 
-        protected virtual void OnWizardPageEnter(WizardPage wp, WizardControl wc) { }
-
-        protected virtual void OnLoad(EventArgs e) { }
-
-        protected virtual void Dispose(bool disposing) { }
-
-        public WizardControl wizardControl { get; set; }
-
-        public object TitleMode { get; set; }
-
-        public bool ShowInTaskbar { get; set; }
-
-        public string Name { get; set; }
-
-        public bool MinimizeBox { get; set; }
-
-        public bool MaximizeBox { get; set; }
-
-        public FormBorderStyle FormBorderStyle { get; set; }
-
-        public AutoScaleMode AutoScaleMode { get; set; }
-
+        /// <summary>Shows messages to the user; null shows none.</summary>
         public IDisplayMessage DisplayMessage { get; set; }
 
-        public void Activate()
+        protected virtual void OnCancelClick(object sender, EventArgs e)
         {
-            throw new NotImplementedException();
+            DialogResult = DialogResult.Cancel;
         }
 
-        public void ResumeLayout(bool arg0)
+        protected virtual void OnBackClick(object sender, CancelEventArgs e)
         {
-            throw new NotImplementedException();
         }
 
-        public void SuspendLayout()
+        protected virtual void OnNextClick(object sender, CancelEventArgs e)
         {
-            throw new NotImplementedException();
         }
-        public bool ShowIcon { get; set; }
 
-        public DialogResult ShowDialog(IWin32Window owner)
+        protected virtual void OnFinishClick(object sender, EventArgs e)
         {
-            throw new NotImplementedException();
+            DialogResult = DialogResult.OK;
+        }
+
+        protected virtual void OnWizardPageEnter(WizardPage wp, WizardControl wc)
+        {
         }
     }
 }

@@ -27,7 +27,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 {
 	#region Common
 
-	internal static class Common
+	internal static partial class Common
 	{
 		#region constructor, destructor
 

@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.LibraryManagerObject;
 using PELTELOR.ElreVia.PackageManagement;
 using PELTELOR.ElreVia.Utilities;
 

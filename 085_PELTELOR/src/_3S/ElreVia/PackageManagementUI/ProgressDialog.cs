@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.OnlineHelp;
-using PELTELOR.ElreVia.Core.Extensibility;
 
 namespace PELTELOR.ElreVia.PackageManagementUI
 {

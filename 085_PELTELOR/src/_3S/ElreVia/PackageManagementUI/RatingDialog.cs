@@ -8,6 +8,7 @@ using System.Text;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.PackageManagement;
 
 namespace PELTELOR.ElreVia.PackageManagementUI
 {
