@@ -41,15 +41,15 @@ namespace Tests.P033
                 string installed = Path.Combine(run.Folder, "target", "data", "readme.txt");
                 string progress = Path.Combine(run.Folder, "progress.txt");
 
-                Assert.Equal(0, run.Run("--profile=Std", "--createPackageArchive=" + dir + ";" + archive));
-                Assert.Equal(0, run.Run("--profile=Std", "--install=" + archive, "--verbose", "--progressFile=" + progress));
+                Assert.True(run.Run("--profile=Std", "--createPackageArchive=" + dir + ";" + archive) == 0, run.Output);
+                Assert.True(run.Run("--profile=Std", "--install=" + archive, "--verbose", "--progressFile=" + progress) == 0, run.Output);
                 Assert.Equal("hello", File.ReadAllText(installed));
                 Assert.Contains("CFiles;0;2", File.ReadAllText(progress));
 
                 Assert.Equal(1, run.Run("--profile=Std", "--install=" + archive));
                 Assert.Contains("already installed", run.Output);
 
-                Assert.Equal(0, run.Run("--profile=Std", "--uninstall=" + ID + ";1.0.0.0"));
+                Assert.True(run.Run("--profile=Std", "--uninstall=" + ID + ";1.0.0.0") == 0, run.Output);
                 Assert.False(File.Exists(installed));
                 Assert.Equal(1, run.Run("--profile=Std", "--uninstall=" + ID + ";1.0.0.0"));
                 Assert.Contains("not installed", run.Output);
@@ -62,9 +62,9 @@ namespace Tests.P033
             using (ProgramRun run = Start())
             {
                 string dir = WritePackage(run);
-                Assert.Equal(0, run.Run("--profile=Std", "--install=" + Path.Combine(dir, "package.manifest"), "--components=1"));
+                Assert.True(run.Run("--profile=Std", "--install=" + Path.Combine(dir, "package.manifest"), "--components=1") == 0, run.Output);
                 Assert.True(File.Exists(Path.Combine(run.Folder, "target", "data", "readme.txt")));
-                Assert.Equal(0, run.Run("--profile=Std", "--uninstallAll"));
+                Assert.True(run.Run("--profile=Std", "--uninstallAll") == 0, run.Output);
                 Assert.False(Directory.Exists(Path.Combine(run.Folder, "target")));
             }
         }
