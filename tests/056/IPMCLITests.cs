@@ -121,5 +121,62 @@ namespace Tests.P056
                 Assert.Contains("--checkolh requires --culture", run.Output);
             }
         }
+    
+        /// <summary>A compiled help file holding the files named: one directory chunk listing them.</summary>
+        static void WriteHelpFile(string path, params string[] files)
+        {
+            const int CHUNK = 0x1000;
+            var chunk = new System.IO.MemoryStream();
+            var entries = new System.IO.BinaryWriter(chunk);
+            entries.Write(System.Text.Encoding.ASCII.GetBytes("PMGL"));
+            entries.Write(0);
+            entries.Write(0);
+            entries.Write(-1);
+            entries.Write(-1);
+            foreach (string file in files)
+            {
+                byte[] name = System.Text.Encoding.UTF8.GetBytes("/" + file);
+                entries.Write((byte)name.Length);
+                entries.Write(name);
+                entries.Write(new byte[] { 0, 0, 0 });
+            }
+            byte[] data = chunk.ToArray();
+            Array.Resize(ref data, CHUNK);
+            BitConverter.GetBytes(CHUNK - (int)chunk.Length).CopyTo(data, 4);
+            using (var writer = new System.IO.BinaryWriter(File.Create(path)))
+            {
+                var header = new byte[0x60];
+                System.Text.Encoding.ASCII.GetBytes("ITSF").CopyTo(header, 0);
+                BitConverter.GetBytes(0x60L).CopyTo(header, 0x48);
+                writer.Write(header);
+                var directory = new byte[0x54];
+                System.Text.Encoding.ASCII.GetBytes("ITSP").CopyTo(directory, 0);
+                BitConverter.GetBytes(0x54).CopyTo(directory, 0x08);
+                BitConverter.GetBytes(CHUNK).CopyTo(directory, 0x10);
+                BitConverter.GetBytes(1).CopyTo(directory, 0x2C);
+                writer.Write(directory);
+                writer.Write(data);
+            }
+        }
+
+        [Fact]
+        public void ChecksTheOnlineHelpTopicsOfAProfilesPlugIns()
+        {
+            using (var run = new ProgramRun(EXE))
+            {
+                Assert.Equal(0, run.Run("--idrc=" + run.CopyOf("074_PELTELORElreViaMessageView.dll")));
+                string guid = Path.GetFileName(Assert.Single(Directory.GetDirectories(Path.Combine(run.Root, "PlugIns"))));
+                CreateProfile(run, "Std");
+                Assert.Equal(0, run.Run("--addplugin=Std;" + guid + ";0.0.0.0"));
+                Directory.CreateDirectory(Path.Combine(run.Root, "Online Help", "en"));
+                WriteHelpFile(Path.Combine(run.Root, "Online Help", "en", "elrevia.chm"), "_cds_cmd_go_to_source_position.htm", "other.htm");
+
+                Assert.Equal(0, run.Run("--checkolh=Std", "--culture=en"));
+
+                Assert.Contains("GoToSourcePositionCommand" + Environment.NewLine + "   OK", run.Output);
+                Assert.Contains("ViewMessagesCommand" + Environment.NewLine + "   FAILED", run.Output);
+                Assert.Contains("elrevia.chm::/_cds_cmd_messages.htm (urlmapping=False)", run.Output);
+            }
+        }
     }
 }

@@ -216,6 +216,25 @@ namespace PELTELOR.ElreVia.Core.Components
             return files.OrderBy(f => f, StringComparer.Ordinal);
         }
 
+        /// <summary>The class with the type guid in the installed plug-in version the constraint picks, loaded from its assembly; null when none.</summary>
+        internal Type GetInstalledPlugInType(Guid typeGuid, VersionConstraint constraint)
+        {
+            TypeInformation info = PlugInCache.GetTypeInformation(typeGuid, constraint);
+            OwningPlugInComponent owner = info == null ? null : info.OwningComponent as OwningPlugInComponent;
+            PlugInInformation plugIn = owner == null ? null : PlugInCache.GetPlugInInformation(owner.PlugInName);
+            if (plugIn == null)
+                return null;
+            try
+            {
+                return Assembly.LoadFrom(plugIn.CodeBase).GetType(info.TypeName, false);
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.WriteLine(ex.Message);
+                return null;
+            }
+        }
+
         /// <summary>Deletes the cache file; the cache is read from the assemblies when next asked for.</summary>
         public void ResetPlugInCache()
         {

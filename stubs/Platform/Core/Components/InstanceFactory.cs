@@ -53,9 +53,16 @@ namespace PELTELOR.ElreVia.Core.Components
             return _manager.CreateInstance(typeGuid);
         }
 
+        /// <summary>
+        /// A class of the loaded parts, else the class of an installed plug-in (in the version the
+        /// constraint picks), loaded from the plug-in's assembly.
+        /// </summary>
         public Type GetPlugInType(Guid typeGuid, VersionConstraint version, bool bThrow)
         {
-            return _manager.GetPlugInType(typeGuid, bThrow);
+            Type type = _manager.GetPlugInType(typeGuid, false) ?? _manager.GetInstalledPlugInType(typeGuid, version);
+            if (type == null && bThrow)
+                throw new ArgumentException("No component with the type guid " + typeGuid);
+            return type;
         }
     }
 }

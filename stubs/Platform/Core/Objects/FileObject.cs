@@ -1,8 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: a file of a compiled help file (its path inside, without the leading '/').
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class FileObject
     {
-        public object FileName { get; set; }
+        public FileObject(string stFileName)
+        {
+            FileName = stFileName;
+        }
+
+        public string FileName { get; private set; }
     }
 }
