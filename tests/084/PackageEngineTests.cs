@@ -93,3 +93,43 @@ namespace Tests.P084
         }
     }
 }
+
+namespace Tests.P084
+{
+    using System.Windows.Forms;
+    using PELTELOR.ElreVia.Core.Messages;
+
+    public class PackageCheckTests
+    {
+        static int CheckErrors(PackageDesignContext context)
+        {
+            Assert.False(context.CheckContraints(false, new TreeView()));
+            return SystemInstances.MessageStorage.GetMessages(PackageDesignerMessageCategory.Singleton).Count(m => m.Severity == Severity.Error);
+        }
+
+        [Fact]
+        public void TheCheckOfAPackageDesignRequiresTheMandatoryValues()
+        {
+            var engine = (PackageEngine)ComponentManager.Singleton.GetSystemInstance<IPackageEngine>();
+            var context = (PackageDesignContext)engine.CreatePackageDesignContext();
+            Manager.PackageDesignContext = context;
+            Manager.Package = (Package)context.CreateNewPackage();
+            try
+            {
+                var component = (Component)new ComponentFactory().Create(Manager.Package);
+                var option = (OptionItem)new OptionItemFactory().Create(component);
+
+                int nErrors = CheckErrors(context);
+                option.Value = 42;
+
+                Assert.Equal(nErrors - 1, CheckErrors(context));
+            }
+            finally
+            {
+                Directory.Delete(Manager.Package.BaseDirectory, true);
+                Manager.Package = null;
+                Manager.PackageDesignContext = null;
+            }
+        }
+    }
+}
