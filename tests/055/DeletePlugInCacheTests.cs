@@ -16,18 +16,15 @@ namespace Tests.P055
             {
                 // The installation manager builds the cache of its root folder.
                 Assert.Equal(1, ipm.Run("--checkprofile=None"));
-                string[] caches = Directory.GetFiles(ipm.Home, "*.cache", SearchOption.AllDirectories);
-                Assert.Single(caches);
+                string cache = Path.Combine(ipm.Root, "Settings", "PlugInCache.xml");
+                Assert.True(File.Exists(cache));
                 string old = Path.Combine(ipm.Root, "PlugIns", "plugin.cache");
                 Directory.CreateDirectory(Path.GetDirectoryName(old));
                 File.WriteAllText(old, "");
 
-                // 055 run as the same user (same local application data) on that root folder.
-                Directory.Delete(run.Home);
-                Directory.Move(ipm.Home, run.Home);
                 Assert.Equal(0, run.Run(ipm.Root));
 
-                Assert.Empty(Directory.GetFiles(run.Home, "*.cache", SearchOption.AllDirectories));
+                Assert.False(File.Exists(cache));
                 Assert.False(File.Exists(old));
                 Assert.Equal(0, run.Run(ipm.Root));
                 Assert.Contains("Does not exist.", run.Output);

@@ -10,14 +10,22 @@ namespace Tests.P056
     public class IPMCLITests
     {
         const string EXE = "056_PELTELOR.exe";
-        const string PLUGIN = "083_PELTELORElreViaOptionStorage.dll";
+        const string PLUGIN = "Sample.plugin.dll";
+        static readonly Guid PLUGIN_GUID = new Guid("{0F1E2D3C-4B5A-4968-8776-A5B4C3D2E1F0}");
+        static readonly Guid TYPE_GUID = new Guid("{E34814C3-777F-43DA-9828-BD1014776EB8}");
+
+        /// <summary>A plug-in (version 1.2.0.0) with the classes Sample.Found and Sample.Missing and their help topics.</summary>
+        static string WritePlugIn(ProgramRun run)
+        {
+            return PlugInBuilder.Write(Path.Combine(run.Folder, "build"), PLUGIN, PLUGIN_GUID, new Version(1, 2, 0, 0),
+                Tuple.Create("Sample.Found", TYPE_GUID, new[] { "elrevia.chm::/found.htm" }),
+                Tuple.Create("Sample.Missing", Guid.NewGuid(), new[] { "elrevia.chm::/missing.htm" }));
+        }
 
         static string InstallPlugIn(ProgramRun run)
         {
-            string plugIn = run.CopyOf(PLUGIN);
-            Assert.Equal(0, run.Run("--install=" + plugIn));
-            string guidFolder = Assert.Single(Directory.GetDirectories(Path.Combine(run.Root, "PlugIns")));
-            return Path.GetFileName(guidFolder);
+            Assert.Equal(0, run.Run("--install=" + WritePlugIn(run)));
+            return PLUGIN_GUID.ToString();
         }
 
         static void CreateProfile(ProgramRun run, string name)
@@ -32,7 +40,7 @@ namespace Tests.P056
             using (var run = new ProgramRun(EXE))
             {
                 string guid = InstallPlugIn(run);
-                Assert.True(File.Exists(Path.Combine(run.Root, "PlugIns", guid, "0.0.0.0", PLUGIN)));
+                Assert.True(File.Exists(Path.Combine(run.Root, "PlugIns", guid, "1.2.0.0", PLUGIN)));
 
                 string types = Path.Combine(run.Folder, "types.xml");
                 Assert.Equal(0, run.Run("--dumptypesxml=" + types));
@@ -40,12 +48,14 @@ namespace Tests.P056
                 doc.Load(types);
                 XmlElement type = (XmlElement)doc.SelectSingleNode("/Types/Type[TypeGUID='{e34814c3-777f-43da-9828-bd1014776eb8}']");
                 Assert.Equal(new Guid(guid).ToString("B"), type["PlugInGUID"].InnerText);
-                Assert.Equal("083_PELTELORElreViaOptionStorage", type["PlugInTitle"].InnerText);
+                Assert.StartsWith("Sample.plugin", type["PlugInTitle"].InnerText);
 
-                Assert.Equal(1, run.Run("--install=" + Path.Combine(run.Folder, PLUGIN)));
+                Assert.Equal(1, run.Run("--install=" + Path.Combine(run.Folder, "build", PLUGIN)));
                 Assert.Contains("already installed", run.Output);
+                Assert.Equal(1, run.Run("--install=" + run.CopyOf("083_PELTELORElreViaOptionStorage.dll")));
+                Assert.Contains("The plug-in was not installed.", run.Output);
 
-                Assert.Equal(0, run.Run("--uninstall=" + guid + ",0.0.0.0"));
+                Assert.Equal(0, run.Run("--uninstall=" + guid + ",1.2.0.0"));
                 Assert.False(Directory.Exists(Path.Combine(run.Root, "PlugIns", guid)));
                 Assert.Equal(1, run.Run("--uninstall=" + guid));
                 Assert.Contains("Invalid plug-in name", run.Output);
@@ -61,7 +71,7 @@ namespace Tests.P056
                 CreateProfile(run, "Std");
                 const string missing = "{11111111-2222-3333-4444-555555555555}";
 
-                Assert.Equal(0, run.Run("--addplugin=Std;" + guid + ";0.0.0.0"));
+                Assert.Equal(0, run.Run("--addplugin=Std;" + guid + ";1.2.0.0"));
                 Assert.Equal(0, run.Run("--checkprofile=Std"));
                 Assert.Equal(0, run.Run("--addextension=Std;" + missing + ";1.0"));
                 Assert.Equal(1, run.Run("--checkprofile=Std"));
@@ -71,11 +81,11 @@ namespace Tests.P056
 
                 Assert.Equal(0, run.Run("--cleanupprofile=Std"));
                 Assert.Equal(0, run.Run("--checkprofile=Std"));
-                Assert.Contains("OK      083_PELTELORElreViaOptionStorage [0.0.0.0]", run.Output);
+                Assert.Contains("OK      Sample.plugin", run.Output);
 
                 Assert.Equal(0, run.Run("--removeplugin=Std;" + guid));
                 Assert.DoesNotContain(guid, File.ReadAllText(Path.Combine(run.Root, "Profiles", "Std.profile")));
-                Assert.Equal(1, run.Run("--addplugin=Other;" + guid + ";0.0.0.0"));
+                Assert.Equal(1, run.Run("--addplugin=Other;" + guid + ";1.2.0.0"));
             }
         }
 
@@ -84,7 +94,7 @@ namespace Tests.P056
         {
             using (var run = new ProgramRun(EXE))
             {
-                Assert.Equal(0, run.Run("--resolvegacreferences=" + run.CopyOf(PLUGIN)));
+                Assert.Equal(0, run.Run("--resolvegacreferences=" + run.CopyOf("083_PELTELORElreViaOptionStorage.dll")));
                 Assert.Contains("Main Plugin: 1", run.Output);
                 Assert.Contains("Platform, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null: " + Path.Combine(run.Root, "Platform.dll"), run.Output);
                 Assert.Contains("Failed: 0", run.Output);
@@ -97,9 +107,9 @@ namespace Tests.P056
             using (var run = new ProgramRun(EXE))
             {
                 Assert.Equal(0, run.Run("--setstartupculture=de-DE"));
-                Assert.Equal("de-DE", File.ReadAllText(Path.Combine(run.Root, "StartupCulture.txt")));
+                Assert.Equal("de-DE", File.ReadAllText(Path.Combine(run.Root, "Settings", "StartupCulture.txt")));
                 Assert.Equal(0, run.Run("--setstartupculture=default"));
-                Assert.Equal("", File.ReadAllText(Path.Combine(run.Root, "StartupCulture.txt")));
+                Assert.Equal("", File.ReadAllText(Path.Combine(run.Root, "Settings", "StartupCulture.txt")));
                 Assert.Equal(1, run.Run("--setstartupculture=no-such-culture-x"));
             }
         }
@@ -164,18 +174,18 @@ namespace Tests.P056
         {
             using (var run = new ProgramRun(EXE))
             {
-                Assert.Equal(0, run.Run("--idrc=" + run.CopyOf("074_PELTELORElreViaMessageView.dll")));
-                string guid = Path.GetFileName(Assert.Single(Directory.GetDirectories(Path.Combine(run.Root, "PlugIns"))));
+                string guid = InstallPlugIn(run);
                 CreateProfile(run, "Std");
-                Assert.Equal(0, run.Run("--addplugin=Std;" + guid + ";0.0.0.0"));
+                Assert.Equal(0, run.Run("--addplugin=Std;" + guid + ";1.2.0.0"));
                 Directory.CreateDirectory(Path.Combine(run.Root, "Online Help", "en"));
-                WriteHelpFile(Path.Combine(run.Root, "Online Help", "en", "elrevia.chm"), "_cds_cmd_go_to_source_position.htm", "other.htm");
+                WriteHelpFile(Path.Combine(run.Root, "Online Help", "en", "elrevia.chm"), "found.htm", "other.htm");
 
                 Assert.Equal(0, run.Run("--checkolh=Std", "--culture=en"));
 
-                Assert.Contains("GoToSourcePositionCommand" + Environment.NewLine + "   OK", run.Output);
-                Assert.Contains("ViewMessagesCommand" + Environment.NewLine + "   FAILED", run.Output);
-                Assert.Contains("elrevia.chm::/_cds_cmd_messages.htm (urlmapping=False)", run.Output);
+                Assert.Contains("Sample.Found" + Environment.NewLine + "   OK", run.Output);
+                Assert.Contains("Sample.Missing" + Environment.NewLine + "   FAILED", run.Output);
+                Assert.Contains("elrevia.chm::/missing.htm (urlmapping=False)", run.Output);
+                Assert.Contains("1 error(s) in 1 plug-in(s)", run.Output);
             }
         }
     }

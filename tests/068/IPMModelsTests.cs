@@ -4,6 +4,7 @@ using System.Linq;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.IPM;
+using Tests.Programs;
 using Xunit;
 
 namespace Tests.P068
@@ -20,44 +21,42 @@ namespace Tests.P068
         public void TheModelsShowTheInstalledPlugInsAndTheConstraintsOfTheSelectedProfile()
         {
             ComponentManager manager = ComponentManager.Singleton;
-            string home = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
             string folder = Path.Combine(Path.GetTempPath(), "ipm-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
-            manager.ProfilesFolder = Path.Combine(folder, "Profiles");
+            string old = manager.RootFolder;
+            manager.RootFolder = folder;
+            manager.PlugInCache = null;
             try
             {
-                PlugInInformation info = manager.PlugInCache.GetPlugInInformation(new PlugInName(
-                    manager.PlugInCache.GetPlugIns().Single(g => manager.PlugInCache.GetPlugInInformation(new PlugInName(g, new Version(0, 0, 0, 0))).Title == "068_PELTELORElreViaIPM"),
-                    new Version(0, 0, 0, 0)));
+                var plugIn = new Guid("{1A2B3C4D-5E6F-4A0B-9C8D-7E6F5A4B3C2D}");
+                PlugInInformation info = manager.InstallPlugIn(PlugInBuilder.Write(Path.Combine(folder, "build"), "Ipm.plugin.dll", plugIn, new Version(3, 1, 0, 0)));
 
                 var installed = new InstalledPlugInsModel();
-                Assert.Equal(manager.PlugInCache.GetPlugIns().Length, installed.Sentinel.ChildCount);
-                PlugInNode node = Roots(installed).OfType<PlugInNode>().Single(n => n.PlugInGuid == info.Name.Guid);
-                Assert.Equal("0.0.0.0", node.GetChild(0).GetValue(0));
+                PlugInNode node = (PlugInNode)Roots(installed).Single();
+                Assert.Equal(plugIn, node.PlugInGuid);
+                Assert.Equal("3.1.0.0", node.GetChild(0).GetValue(0));
                 installed.Remove(info.Name);
-                Assert.DoesNotContain(Roots(installed), n => ((PlugInNode)n).PlugInGuid == info.Name.Guid);
+                Assert.Empty(Roots(installed));
                 Assert.Equal(info.Name.Version, installed.Add(info).Version);
 
                 var profile = new Profile();
                 var missing = new Guid("{11111111-2222-3333-4444-555555555555}");
-                profile.SetVersionConstraint(info.Name.Guid, new NewestVersionConstraint());
+                profile.SetVersionConstraint(plugIn, new NewestVersionConstraint());
+                profile.SetVersionConstraint(missing, new ExactVersionConstraint(new Version(9, 9)));
                 manager.ProfileList.SaveProfile("P", profile);
                 var constraints = new ConstraintsModel { SelectedProfile = "P" };
                 constraints.Add(missing, true);
-                profile.SetVersionConstraint(missing, new ExactVersionConstraint(new Version(9, 9)));
-                manager.ProfileList.SaveProfile("P", profile);
 
-                ITreeTableNode row = Roots(constraints).Single(n => ((ConstraintNode)n).PlugInGuid == info.Name.Guid);
-                Assert.Equal("Newest", row.GetValue(1));
-                Assert.Equal("0.0.0.0", row.GetValue(2));
+                ITreeTableNode row = Roots(constraints).Single(n => ((ConstraintNode)n).PlugInGuid == plugIn);
+                Assert.Equal("newest", row.GetValue(1));
+                Assert.Equal("3.1.0.0", row.GetValue(2));
                 row = Roots(constraints).Single(n => ((ConstraintNode)n).PlugInGuid == missing);
                 Assert.Equal("9.9", row.GetValue(1));
                 Assert.Equal("", row.GetValue(2));
             }
             finally
             {
-                manager.ProfilesFolder = null;
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
+                manager.RootFolder = old;
+                manager.PlugInCache = null;
                 Directory.Delete(folder, true);
             }
         }

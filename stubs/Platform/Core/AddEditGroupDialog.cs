@@ -2,6 +2,7 @@
 using System;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core
 {
@@ -12,7 +13,7 @@ namespace PELTELOR.ElreVia.Core
         }
         public IGroupMembers GroupMembers { get; set; }
 
-        public IUserMembers UserMembers { get; set; }
+        public System.Collections.Generic.IList<string> UserMembers { get; set; }
 
         public object GroupName { get; set; }
 

@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.Core
     {
         public Guid ObjectGuid { get; set; }
 
-        public object ProjectHandle { get; set; }
+        public int ProjectHandle { get; set; }
     }
 }

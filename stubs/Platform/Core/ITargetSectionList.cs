@@ -1,8 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITargetSectionList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.TargetSettings.ITargetSection>
+    public interface ITargetSectionList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.TargetSettings.ITargetSection>
     {
-        object this[string arg0] { get; }
+        PELTELOR.ElreVia.Core.TargetSettings.ITargetSection this[string stName] { get; }
     }
 }

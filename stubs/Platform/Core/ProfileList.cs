@@ -1,5 +1,5 @@
-// Stand-in for the platform's profile list: the profiles of this machine, one file NAME.profile
-// each in the profiles folder.
+// Stand-in for the platform's profile list: the profiles are the files NAME.profile in the
+// component manager's profiles folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,14 +12,19 @@ namespace PELTELOR.ElreVia.Core
     {
         const string EXTENSION = ".profile";
 
-        public ProfileList(string stFolder)
+        readonly ComponentManager _manager;
+
+        internal ProfileList(ComponentManager manager)
         {
-            Folder = stFolder;
+            _manager = manager;
         }
 
-        public string Folder { get; private set; }
+        string Folder
+        {
+            get { return _manager.ProfilesFolder; }
+        }
 
-        string FileOf(string stProfile)
+        string GetPath(string stProfile)
         {
             if (string.IsNullOrEmpty(stProfile) || stProfile.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
                 throw new ArgumentException(string.Format("Invalid profile name '{0}'.", stProfile));
@@ -30,7 +35,7 @@ namespace PELTELOR.ElreVia.Core
         {
             if (!Directory.Exists(Folder))
                 return new string[0];
-            return Directory.GetFiles(Folder, "*" + EXTENSION).Select(Path.GetFileNameWithoutExtension).OrderBy(n => n, StringComparer.OrdinalIgnoreCase).ToArray();
+            return Directory.GetFiles(Folder, "*" + EXTENSION).Select(Path.GetFileNameWithoutExtension).OrderBy(s => s, StringComparer.Ordinal).ToArray();
         }
 
         IEnumerable<string> IInformationalProfileList.GetProfiles()
@@ -38,43 +43,35 @@ namespace PELTELOR.ElreVia.Core
             return GetProfiles();
         }
 
-        public bool ProfileExists(string stProfile)
-        {
-            return File.Exists(FileOf(stProfile));
-        }
-
-        /// <summary>Null when there is no such profile.</summary>
+        /// <summary>Reads the profile's file; null when there is no such profile.</summary>
         public Profile GetProfile(string stProfile)
         {
-            string file = FileOf(stProfile);
-            return File.Exists(file) ? Profile.FromFile(file) : null;
+            string stPath = GetPath(stProfile);
+            return File.Exists(stPath) ? Profile.FromFile(stPath) : null;
         }
 
+        /// <summary>A new empty profile; it is stored once it is saved.</summary>
         public Profile CreateProfile(string stProfile)
         {
-            var profile = new Profile();
-            SaveProfile(stProfile, profile);
-            return profile;
+            return new Profile();
         }
 
         public void SaveProfile(string stProfile, Profile profile)
         {
-            string file = FileOf(stProfile);
+            string stPath = GetPath(stProfile);
             Directory.CreateDirectory(Folder);
-            using (FileStream fs = File.Create(file))
-                profile.Save(fs);
+            profile.Save(stPath);
         }
 
         public void DeleteProfile(string stProfile)
         {
-            File.Delete(FileOf(stProfile));
+            File.Delete(GetPath(stProfile));
         }
 
         /// <summary>Adds a profile file (NAME.profile) to the list under its name.</summary>
         public void ImportProfile(string stPath)
         {
-            Profile profile = Profile.FromFile(stPath);
-            SaveProfile(Path.GetFileNameWithoutExtension(stPath), profile);
+            SaveProfile(Path.GetFileNameWithoutExtension(stPath), Profile.FromFile(stPath));
         }
     }
 }

@@ -25,6 +25,11 @@ namespace PELTELOR.ElreVia.Core.Components
             throw new NotImplementedException();
         }
 
+        public void UninstallPlugInSatelliteAssembly(PlugInName name, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+
         public void InstallPlugInSatelliteAssembly(object extractedLocalPath, PlugInName name, CultureInfo culture)
         {
             throw new NotImplementedException();
@@ -35,15 +40,9 @@ namespace PELTELOR.ElreVia.Core.Components
             throw new NotImplementedException();
         }
 
-        public void UninstallPlugInSatelliteAssembly(PlugInName name, CultureInfo culture)
-        {
-            throw new NotImplementedException();
-        }
-
         public PELTELOR.ElreVia.SFCObject.IGet Get<T>()
         {
             throw new NotImplementedException();
         }
-
     }
 }

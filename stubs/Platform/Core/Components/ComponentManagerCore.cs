@@ -1,4 +1,4 @@
-// Stand-in for the platform's component manager: loads the part assemblies from the plug-in folder
+// Stand-in for the platform's component manager: loads the part assemblies from the platform's folder
 // (all assemblies beside the platform, or those the active profile names), finds classes by
 // [TypeGuid] and [SystemInterface], creates instances and the system instances, and injects them.
 using System;
@@ -26,8 +26,14 @@ namespace PELTELOR.ElreVia.Core.Components
             if (s_singleton == null)
                 s_singleton = this;
             InstanceFactory = new InstanceFactory(this);
+            RootFolder = Environment.GetEnvironmentVariable("ELREVIA_ROOT") ?? AssemblyFolder;
+        }
+
+        /// <summary>The folder of the platform, where the part assemblies are loaded from.</summary>
+        static string AssemblyFolder
+        {
             // The code base, not the location: under shadow copying the location is the copy.
-            RootFolder = s_stRootFolder ?? Path.GetDirectoryName(new Uri(typeof(ComponentManager).Assembly.CodeBase).LocalPath);
+            get { return Path.GetDirectoryName(new Uri(typeof(ComponentManager).Assembly.CodeBase).LocalPath); }
         }
 
         public static ComponentManager Singleton
@@ -40,17 +46,20 @@ namespace PELTELOR.ElreVia.Core.Components
             }
         }
 
-        /// <summary>The folder the plug-in assemblies are loaded from; the platform's own by default.</summary>
+        /// <summary>
+        /// The installation's folder (plug-ins, profiles, settings): the platform's own, or the
+        /// folder that the environment variable ELREVIA_ROOT names.
+        /// </summary>
         public string RootFolder { get; set; }
 
         public string PlugInsFolder
         {
-            get { return RootFolder; }
+            get { return Path.Combine(RootFolder, "PlugIns"); }
         }
 
         public string CommonFolder
         {
-            get { return RootFolder; }
+            get { return AssemblyFolder; }
         }
 
         public string ActiveProfileName { get; set; }
@@ -84,7 +93,7 @@ namespace PELTELOR.ElreVia.Core.Components
                 if (_types != null)
                     return;
                 var assemblies = new List<Assembly> { typeof(ComponentManager).Assembly };
-                foreach (string file in Directory.GetFiles(RootFolder, "*.dll").OrderBy(f => f, StringComparer.Ordinal))
+                foreach (string file in Directory.GetFiles(AssemblyFolder, "*.dll").OrderBy(f => f, StringComparer.Ordinal))
                 {
                     string name = Path.GetFileNameWithoutExtension(file);
                     if (ProfileAssemblies == null ? !IsPartAssemblyName(name) : !ProfileAssemblies.Contains(name))
@@ -244,10 +253,23 @@ namespace PELTELOR.ElreVia.Core.Components
             Type system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Contains(name));
             if (system != null)
                 return system;
-            system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Length > 0 && wanted.IsAssignableFrom(t));
+            system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Length > 0 && IsAssignable(wanted, t));
             if (system != null)
                 return system;
-            return _types.FirstOrDefault(t => wanted.IsAssignableFrom(t) && SafeTypeGuid(t) != null);
+            return _types.FirstOrDefault(t => IsAssignable(wanted, t) && SafeTypeGuid(t) != null);
+        }
+
+        /// <summary>False for a class whose fields name types that cannot load here (WPF under Mono).</summary>
+        static bool IsAssignable(Type wanted, Type type)
+        {
+            try
+            {
+                return wanted.IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         internal bool IsSystemInstanceType(Type type)
@@ -255,9 +277,14 @@ namespace PELTELOR.ElreVia.Core.Components
             return SystemInterfaceNames(type).Length > 0;
         }
 
-        /// <summary>The one shared instance that serves the interface, or null.</summary>
+        /// <summary>The one shared instance that serves the interface, or null; a frame is the engine's.</summary>
         internal object CreateSingle(Type wanted, bool bShared)
         {
+            if (typeof(Views.IFrame).IsAssignableFrom(wanted))
+            {
+                IEngine engine = SystemInstances.Engine;
+                return engine != null && wanted.IsInstanceOfType(engine.Frame) ? engine.Frame : null;
+            }
             Type type = FindImplementation(wanted);
             if (type == null)
                 return null;
@@ -278,7 +305,7 @@ namespace PELTELOR.ElreVia.Core.Components
         internal IEnumerable<object> CreateAll(Type wanted)
         {
             EnsureLoaded();
-            foreach (Type type in _types.Where(t => wanted.IsAssignableFrom(t) && (SafeTypeGuid(t) != null || IsSystemInstanceType(t))).ToList())
+            foreach (Type type in _types.Where(t => IsAssignable(wanted, t) && (SafeTypeGuid(t) != null || IsSystemInstanceType(t))).ToList())
                 yield return IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type);
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for the platform's component manager: how the references of a plug-in assembly
-// resolve. Unsigned references are the plug-in's interface assemblies, looked for beside it and
-// in the root folder; signed ones that are not the framework's are binaries, looked for beside it
-// in the root folder and in the additional search folders, then in the global assembly cache.
+// resolve. Unsigned references are the plug-in's interface assemblies, looked for beside it, in the
+// root folder and the platform's folder; signed ones that are not the framework's are binaries,
+// looked for there and in the additional search folders, then in the global assembly cache.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -104,14 +104,14 @@ namespace PELTELOR.ElreVia.Core.Components
                 ReferencedAssembly reference;
                 if (stToken.Length == 0)
                 {
-                    string file = new[] { folder, RootFolder }.Select(f => Path.Combine(f, name.Name + ".dll")).FirstOrDefault(File.Exists);
+                    string file = new[] { folder, RootFolder, CommonFolder }.Select(f => Path.Combine(f, name.Name + ".dll")).FirstOrDefault(File.Exists);
                     reference = file != null
                         ? Referenced(name.FullName, file, ReferencedAssembly.AssemblyResolutionType.ValidInterfaceAssembly, "interface assembly")
                         : Referenced(name.FullName, null, ReferencedAssembly.AssemblyResolutionType.MissingAssemblyComponent, "not found beside the plug-in nor in the root folder");
                 }
                 else
                 {
-                    string file = new[] { folder, RootFolder }.Concat(_gacSearchPathes.Select(p => Path.Combine(folder, p)))
+                    string file = new[] { folder, RootFolder, CommonFolder }.Concat(_gacSearchPathes.Select(p => Path.Combine(folder, p)))
                         .SelectMany(f => new[] { Path.Combine(f, name.Name + ".dll"), Path.Combine(f, name.Name, name.Version.ToString(), name.Name + ".dll") })
                         .FirstOrDefault(File.Exists);
                     if (file != null)

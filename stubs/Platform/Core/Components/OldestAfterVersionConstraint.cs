@@ -1,14 +1,13 @@
-// Stand-in for the platform's constraint on the oldest installed version from a minimum on.
+// Stand-in for the platform's constraint that takes the oldest installed version from a minimum on.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
-    [Serializable]
     public class OldestAfterVersionConstraint : VersionConstraint
     {
-        internal const string Prefix = "OldestAfter ";
+        internal const string Prefix = ">=";
 
         public OldestAfterVersionConstraint(Version minimumVersion)
         {
@@ -19,10 +18,10 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public override Version FindVersionFast(IEnumerable<Version> versions)
         {
-            return Valid(versions).Where(v => v >= MinimumVersion).OrderBy(v => v).FirstOrDefault();
+            return versions == null ? null : versions.Where(v => v >= MinimumVersion).DefaultIfEmpty().Min();
         }
 
-        public override string ToString()
+        internal override string ToText()
         {
             return Prefix + MinimumVersion;
         }

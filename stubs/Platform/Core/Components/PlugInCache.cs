@@ -1,6 +1,6 @@
-// Stand-in for the platform's plug-in cache: what is known of every plug-in version on this machine
-// (the part assemblies beside the platform and the plug-ins installed in its PlugIns folder), read
-// from the assemblies once and kept in a cache file (see ComponentManager.CalculatePlugInCacheFile).
+// Stand-in for the platform's plug-in cache: what is known of every plug-in version installed in the
+// plug-ins folder (PlugIns\{guid}\{version}\file), read from the assemblies once and kept in the
+// cache file (ComponentManager.CalculatePlugInCacheFile).
 using System;
 using System.Collections.Generic;
 using System.Linq;

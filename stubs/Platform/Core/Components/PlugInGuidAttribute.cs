@@ -1,4 +1,4 @@
-// Stand-in for the platform: the guid that names a plug-in assembly.
+// Stand-in for the platform's plug-in guid attribute: the guid that names a plug-in assembly.
 using System;
 using System.Reflection;
 
@@ -7,17 +7,17 @@ namespace PELTELOR.ElreVia.Core.Components
     [AttributeUsage(AttributeTargets.Assembly)]
     public class PlugInGuidAttribute : System.Attribute
     {
-        public PlugInGuidAttribute(string guid)
+        public PlugInGuidAttribute(string stGuid)
         {
-            Guid = new Guid(guid);
+            Guid = new Guid(stGuid);
+        }
+
+        /// <summary>The attribute of the assembly, or null when it is no plug-in.</summary>
+        public static PlugInGuidAttribute FromAssembly(Assembly assembly)
+        {
+            return (PlugInGuidAttribute)GetCustomAttribute(assembly, typeof(PlugInGuidAttribute));
         }
 
         public Guid Guid { get; private set; }
-
-        /// <summary>The attribute of the assembly, or null when it has none.</summary>
-        public static PlugInGuidAttribute FromAssembly(Assembly assembly)
-        {
-            return (PlugInGuidAttribute)System.Attribute.GetCustomAttribute(assembly, typeof(PlugInGuidAttribute), false);
-        }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the platform: the licence key a plug-in needs, with its flags.
+// Stand-in for the platform's plug-in key attribute: the licence key a plug-in assembly needs and
+// its flags. There is no licence store here: a plug-in with a key is reported as lacking it.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Components
@@ -6,14 +7,13 @@ namespace PELTELOR.ElreVia.Core.Components
     [AttributeUsage(AttributeTargets.Assembly)]
     public class PlugInKeyAttribute : System.Attribute
     {
-        public PlugInKeyAttribute(string key, params string[] flags)
+        public PlugInKeyAttribute(string stKey)
         {
-            Key = key;
-            Flags = flags;
+            Key = stKey;
         }
 
         public string Key { get; private set; }
 
-        public string[] Flags { get; private set; }
+        public string[] Flags { get; set; }
     }
 }

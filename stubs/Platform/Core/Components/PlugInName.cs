@@ -1,4 +1,4 @@
-// Stand-in for the platform's plug-in name: the plug-in guid and one of its versions.
+// Stand-in for the platform's plug-in name: a plug-in's guid and version.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Components
@@ -12,24 +12,24 @@ namespace PELTELOR.ElreVia.Core.Components
             Version = version;
         }
 
-        public Guid Guid { get; private set; }
+        public Version Version { get; set; }
 
-        public Version Version { get; private set; }
+        public Guid Guid { get; set; }
 
         public override bool Equals(object obj)
         {
             PlugInName other = obj as PlugInName;
-            return other != null && other.Guid == Guid && Equals(other.Version, Version);
+            return other != null && Guid == other.Guid && Equals(Version, other.Version);
         }
 
         public override int GetHashCode()
         {
-            return Guid.GetHashCode() ^ (Version == null ? 0 : Version.GetHashCode());
+            return Guid.GetHashCode();
         }
 
         public override string ToString()
         {
-            return string.Format("{0} {1}", Guid.ToString("B"), Version);
+            return Guid.ToString("B") + " " + Version;
         }
     }
 }

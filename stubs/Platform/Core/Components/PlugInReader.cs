@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     internal static class PlugInReader
     {
-        /// <summary>Reads the plug-in; a file that is no loadable assembly throws FileIsNotAPlugInException.</summary>
+        /// <summary>Reads the plug-in; a file that is no loadable assembly or carries no plug-in guid throws FileIsNotAPlugInException.</summary>
         internal static PlugInInformation Read(string path)
         {
             Assembly assembly;
@@ -26,6 +26,8 @@ namespace PELTELOR.ElreVia.Core.Components
             {
                 throw new FileIsNotAPlugInException(string.Format("The file '{0}' is no plug-in: {1}", path, ex.Message), ex) { Reason = ex };
             }
+            if (PlugInGuidAttribute.FromAssembly(assembly) == null)
+                throw new FileIsNotAPlugInException(string.Format("The file '{0}' carries no plug-in guid.", path));
             AssemblyName name = assembly.GetName();
             var info = new PlugInInformation
             {
@@ -135,9 +137,9 @@ namespace PELTELOR.ElreVia.Core.Components
                 foreach (PlugInInformation info in plugIns)
                 {
                     writer.WriteStartElement("PlugIn");
-                    writer.WriteAttributeString("guid", info.Name.Guid.ToString());
-                    writer.WriteAttributeString("version", info.Name.Version.ToString());
-                    writer.WriteAttributeString("codeBase", info._stCodeBase);
+                    writer.WriteAttributeString("Guid", info.Name.Guid.ToString("B"));
+                    writer.WriteAttributeString("Version", info.Name.Version.ToString());
+                    writer.WriteAttributeString("File", info._stCodeBase);
                     writer.WriteAttributeString("stamp", stamps[info._stCodeBase]);
                     writer.WriteAttributeString("assemblyName", info.AssemblyName);
                     Optional(writer, "title", info.Title);
@@ -187,10 +189,10 @@ namespace PELTELOR.ElreVia.Core.Components
             }
             foreach (XmlElement element in doc.DocumentElement.GetElementsByTagName("PlugIn"))
             {
-                var name = new PlugInName(new Guid(element.GetAttribute("guid")), new Version(element.GetAttribute("version")));
+                var name = new PlugInName(new Guid(element.GetAttribute("Guid")), new Version(element.GetAttribute("Version")));
                 var info = new PlugInInformation
                 {
-                    _stCodeBase = element.GetAttribute("codeBase"),
+                    _stCodeBase = element.GetAttribute("File"),
                     AssemblyName = element.GetAttribute("assemblyName"),
                     Name = name,
                     Title = Value(element, "title"),

@@ -1,123 +1,106 @@
-// Stand-in for the platform's profile: the plug-ins a product is made of, each with the version
-// constraint that picks its version, whether it is an extension, and the extensions other
-// components (originators) control. Stored as XML.
+// Stand-in for the platform's profile: the plug-ins it takes, each with a version constraint and
+// whether it is an extension, and the extensions that other components (originators) control. A
+// profile file is XML: <Profile><PlugIn Guid="..." Version="1.2.3.4|newest|>=1.2" Extension="true" />
+// <ControlledExtension Originator="..." Guid="..." Version="..." /></Profile>.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Xml;
+using System.Xml.Linq;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
     [Serializable]
     public class Profile : IActiveProfile
     {
-        class Entry
-        {
-            internal VersionConstraint Constraint;
-            internal bool Extension;
-        }
-
-        readonly Dictionary<Guid, Entry> _entries = new Dictionary<Guid, Entry>();
+        readonly Dictionary<Guid, VersionConstraint> _constraints = new Dictionary<Guid, VersionConstraint>();
+        readonly HashSet<Guid> _extensions = new HashSet<Guid>();
         readonly Dictionary<string, Dictionary<Guid, Version>> _controlledExtensions = new Dictionary<string, Dictionary<Guid, Version>>();
 
         public Profile()
         {
         }
 
-        public static Profile FromFile(string path)
+        public static Profile FromFile(string stPath)
         {
-            using (FileStream fs = File.OpenRead(path))
+            using (FileStream fs = File.OpenRead(stPath))
                 return FromStream(fs);
         }
 
         public static Profile FromStream(Stream stream)
         {
-            var doc = new XmlDocument();
-            doc.Load(stream);
             var profile = new Profile();
-            foreach (XmlElement element in doc.DocumentElement.GetElementsByTagName("PlugIn"))
+            XElement root = XDocument.Load(stream).Root;
+            foreach (XElement plugIn in root.Elements("PlugIn"))
             {
-                Guid guid = new Guid(element.GetAttribute("guid"));
-                profile.SetVersionConstraint(guid, VersionConstraint.Parse(element.GetAttribute("version")));
-                profile.SetExtension(guid, element.GetAttribute("extension") == "true");
+                Guid guid = new Guid((string)plugIn.Attribute("Guid"));
+                profile._constraints[guid] = VersionConstraint.FromText((string)plugIn.Attribute("Version"));
+                if ((string)plugIn.Attribute("Extension") == "true")
+                    profile._extensions.Add(guid);
             }
-            foreach (XmlElement element in doc.DocumentElement.GetElementsByTagName("ControlledExtension"))
-                profile.AddControlledExtension(element.GetAttribute("originator"), new Guid(element.GetAttribute("guid")), new Version(element.GetAttribute("version")));
+            foreach (XElement extension in root.Elements("ControlledExtension"))
+                profile.AddControlledExtension((string)extension.Attribute("Originator"), new Guid((string)extension.Attribute("Guid")), Version.Parse((string)extension.Attribute("Version")));
             return profile;
         }
 
         public void Save(Stream stream)
         {
-            using (var writer = new XmlTextWriter(stream, System.Text.Encoding.UTF8) { Formatting = Formatting.Indented })
-            {
-                writer.WriteStartElement("Profile");
-                foreach (var pair in _entries)
-                {
-                    writer.WriteStartElement("PlugIn");
-                    writer.WriteAttributeString("guid", pair.Key.ToString());
-                    writer.WriteAttributeString("version", pair.Value.Constraint.ToString());
-                    if (pair.Value.Extension)
-                        writer.WriteAttributeString("extension", "true");
-                    writer.WriteEndElement();
-                }
-                foreach (var originator in _controlledExtensions)
-                    foreach (var pair in originator.Value)
-                    {
-                        writer.WriteStartElement("ControlledExtension");
-                        writer.WriteAttributeString("originator", originator.Key);
-                        writer.WriteAttributeString("guid", pair.Key.ToString());
-                        writer.WriteAttributeString("version", pair.Value.ToString());
-                        writer.WriteEndElement();
-                    }
-                writer.WriteEndElement();
-            }
+            new XDocument(new XElement("Profile",
+                _constraints.Select(c => new XElement("PlugIn", new XAttribute("Guid", c.Key.ToString("B")), new XAttribute("Version", c.Value.ToText()),
+                    _extensions.Contains(c.Key) ? new XAttribute("Extension", "true") : null)),
+                _controlledExtensions.SelectMany(o => o.Value.Select(e => new XElement("ControlledExtension",
+                    new XAttribute("Originator", o.Key), new XAttribute("Guid", e.Key.ToString("B")), new XAttribute("Version", e.Value))))))
+                .Save(stream);
         }
 
-        /// <summary>The plug-ins the profile names.</summary>
+        internal void Save(string stPath)
+        {
+            using (FileStream fs = File.Create(stPath))
+                Save(fs);
+        }
+
+        /// <summary>The plug-ins the profile takes.</summary>
         public Guid[] GetEntries()
         {
-            return _entries.Keys.ToArray();
+            return _constraints.Keys.ToArray();
         }
 
-        /// <summary>Null when the profile does not name the plug-in.</summary>
+        /// <summary>The constraint of the plug-in, or null when the profile does not take it.</summary>
         public VersionConstraint GetVersionConstraint(Guid plugInGuid)
         {
-            Entry entry;
-            return _entries.TryGetValue(plugInGuid, out entry) ? entry.Constraint : null;
+            VersionConstraint constraint;
+            return _constraints.TryGetValue(plugInGuid, out constraint) ? constraint : null;
         }
 
-        /// <summary>Null removes the plug-in from the profile.</summary>
+        /// <summary>A null constraint takes the plug-in out of the profile.</summary>
         public void SetVersionConstraint(Guid plugInGuid, VersionConstraint constraint)
         {
             if (constraint == null)
             {
-                _entries.Remove(plugInGuid);
-                return;
+                _constraints.Remove(plugInGuid);
+                _extensions.Remove(plugInGuid);
             }
-            Entry entry;
-            if (!_entries.TryGetValue(plugInGuid, out entry))
-                _entries[plugInGuid] = entry = new Entry();
-            entry.Constraint = constraint;
+            else
+                _constraints[plugInGuid] = constraint;
         }
 
-        /// <summary>Only a plug-in the profile names can be an extension.</summary>
+        /// <summary>Only a plug-in the profile takes can be an extension.</summary>
         public void SetExtension(Guid plugInGuid, bool bExtension)
         {
-            Entry entry;
-            if (_entries.TryGetValue(plugInGuid, out entry))
-                entry.Extension = bExtension;
+            if (bExtension && _constraints.ContainsKey(plugInGuid))
+                _extensions.Add(plugInGuid);
+            else
+                _extensions.Remove(plugInGuid);
         }
 
         public bool IsExtension(Guid plugInGuid)
         {
-            Entry entry;
-            return _entries.TryGetValue(plugInGuid, out entry) && entry.Extension;
+            return _extensions.Contains(plugInGuid);
         }
 
         public bool HasExtensions()
         {
-            return _entries.Values.Any(e => e.Extension);
+            return _extensions.Count > 0;
         }
 
         public void AddControlledExtension(string stOriginator, Guid plugInGuid, Version plugInVersion)

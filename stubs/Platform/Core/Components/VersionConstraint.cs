@@ -1,15 +1,14 @@
-// Stand-in for the platform's version constraint: which of the installed versions of a plug-in a
-// profile means. Its text form ("Newest", "1.2.3.4", "OldestAfter 1.2") is how profiles store it.
+// Stand-in for the platform's plug-in version constraint: which of the installed versions of a
+// plug-in a profile takes. A profile file keeps each constraint as its text ("newest",
+// ">=VERSION" or an exact version), which is also how a constraint shows.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
-    [Serializable]
     public abstract class VersionConstraint : IVersionConstraint
     {
-        /// <summary>The version the constraint picks among those given, or null.</summary>
+        /// <summary>The version among these that the constraint takes, or null.</summary>
         public abstract Version FindVersionFast(IEnumerable<Version> versions);
 
         public Version FindVersion(IEnumerable<Version> versions)
@@ -17,31 +16,21 @@ namespace PELTELOR.ElreVia.Core.Components
             return FindVersionFast(versions);
         }
 
-        /// <summary>Reads the text form back; null for an empty or unknown text.</summary>
-        public static VersionConstraint Parse(string text)
+        internal abstract string ToText();
+
+        /// <summary>"newest", "&gt;=VERSION" (the oldest from that one on) or an exact version.</summary>
+        internal static VersionConstraint FromText(string stText)
         {
-            if (string.IsNullOrEmpty(text))
-                return null;
-            if (text == NewestVersionConstraint.Text)
+            if (stText == NewestVersionConstraint.Text)
                 return new NewestVersionConstraint();
-            if (text.StartsWith(OldestAfterVersionConstraint.Prefix))
-                return new OldestAfterVersionConstraint(new Version(text.Substring(OldestAfterVersionConstraint.Prefix.Length)));
-            return new ExactVersionConstraint(new Version(text));
+            if (stText.StartsWith(OldestAfterVersionConstraint.Prefix))
+                return new OldestAfterVersionConstraint(Version.Parse(stText.Substring(OldestAfterVersionConstraint.Prefix.Length)));
+            return new ExactVersionConstraint(Version.Parse(stText));
         }
 
-        protected static IEnumerable<Version> Valid(IEnumerable<Version> versions)
+        public override string ToString()
         {
-            return versions == null ? Enumerable.Empty<Version>() : versions.Where(v => v != null);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is VersionConstraint && obj.GetType() == GetType() && obj.ToString() == ToString();
-        }
-
-        public override int GetHashCode()
-        {
-            return ToString().GetHashCode();
+            return ToText();
         }
     }
 }

@@ -78,12 +78,14 @@ namespace PELTELOR.ElreVia.Core.Host
 
         public WorkspaceObject.IPerspectiveManager PerspectiveMgr
         {
-            get { return null; }
+            get { return new PerspectiveManager(this); }
         }
+
+        readonly FrameConfiguration _configuration = new FrameConfiguration();
 
         public IFrameConfiguration Configuration
         {
-            get { return null; }
+            get { return _configuration; }
         }
 
         public IView ActiveView
@@ -173,9 +175,9 @@ namespace PELTELOR.ElreVia.Core.Host
             return _views.Where(v => v.FactoryGuid == factoryGuid).Select(v => v.View).ToArray();
         }
 
-        public IEnumerable<IView> GetViews()
+        public IView[] GetViews()
         {
-            return _views.Select(v => v.View).ToList();
+            return _views.Select(v => v.View).ToArray();
         }
 
         public IEditorView[] GetEditorViews()
@@ -191,7 +193,7 @@ namespace PELTELOR.ElreVia.Core.Host
             OpenedView opened = _views.FirstOrDefault(v => v.FactoryGuid == factoryGuid && Equals(v.InstanceData, mos.ObjectGuid));
             if (opened == null)
             {
-                IEditorViewFactory factory = _factories.GetEditorViewFactory(factoryGuid);
+                var factory = _factories.GetEditorViewFactory(factoryGuid) as IModelessEditorViewFactory;
                 if (factory == null)
                     return null;
                 IEditorView view = factory.Create();
@@ -334,9 +336,12 @@ namespace PELTELOR.ElreVia.Core.Host
                     if (command != null && command.Enabled)
                         command.ExecuteBatch(command.CreateBatchArguments());
                 };
+                var text = field as ITextStatusField;
                 _statusTimer.Tick += delegate
                 {
                     label.Visible = field.Visible;
+                    if (text != null)
+                        label.Text = text.Text;
                     if (drawn != null && drawn.NeedsRedraw)
                         label.Invalidate();
                 };
@@ -381,21 +386,89 @@ namespace PELTELOR.ElreVia.Core.Host
 
         class Perspective : IPerspective
         {
+            readonly Frame _frame;
+            readonly string _stName;
+            List<ViewInfo> _views = new List<ViewInfo>();
+            bool _bTaken;
+
+            public Perspective()
+                : this(null, "Default")
+            {
+            }
+
+            public Perspective(Frame frame, string stName)
+            {
+                _frame = frame;
+                _stName = stName;
+            }
+
             public string Name
             {
-                get { return "Default"; }
+                get { return _stName; }
             }
 
+            /// <summary>
+            /// Shows the views of the layout and closes the other views opened by a factory unless a
+            /// perspective initializer keeps them; a layout never taken opens the views that the
+            /// initializers give for the perspective.
+            /// </summary>
             public void Activate(bool bForce)
             {
+                if (_frame == null)
+                    return;
+                var initializers = ComponentManager.Singleton.CreateAll(typeof(IPerspectiveInitializer)).Cast<IPerspectiveInitializer>().ToList();
+                foreach (OpenedView opened in _frame._views.Where(v => v.FactoryGuid != Guid.Empty && !_views.Any(i => i.FactoryGuid == v.FactoryGuid && Equals(i.InstanceData, v.InstanceData))).ToList())
+                {
+                    if (!initializers.Any(i => i.ShouldRemainOpen(this, opened.View)))
+                        _frame.CloseView(opened.View);
+                }
+                foreach (ViewInfo info in _views)
+                    _frame.OpenView(info.FactoryGuid, info.InstanceData, false);
+                if (!_bTaken)
+                {
+                    foreach (IPerspectiveInitializer initializer in initializers)
+                        initializer.OpenViews(this).ToList();
+                }
             }
 
+            /// <summary>Takes the views that the frame shows now as the layout.</summary>
             public void Update()
             {
+                if (_frame == null)
+                    return;
+                _views = _frame._views.Where(v => v.FactoryGuid != Guid.Empty).Select(v => new ViewInfo(v.FactoryGuid, v.InstanceData)).ToList();
+                _bTaken = true;
             }
 
             public void Remove()
             {
+                if (_frame != null)
+                    _frame._perspectives.Remove(_stName);
+            }
+        }
+        readonly Dictionary<string, Perspective> _perspectives = new Dictionary<string, Perspective>();
+
+        /// <summary>The named layouts of the frame: the views opened by factory when it was last updated.</summary>
+        class PerspectiveManager : WorkspaceObject.IPerspectiveManager
+        {
+            readonly Frame _frame;
+
+            public PerspectiveManager(Frame frame)
+            {
+                _frame = frame;
+            }
+
+            public IPerspective GetPerspective(string stName)
+            {
+                Perspective perspective;
+                return _frame._perspectives.TryGetValue(stName, out perspective) ? perspective : null;
+            }
+
+            public IPerspective CreatePerspective(string stName)
+            {
+                var perspective = new Perspective(_frame, stName);
+                _frame._perspectives[stName] = perspective;
+                return perspective;
             }
         }
     }

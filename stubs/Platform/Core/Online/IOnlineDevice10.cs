@@ -1,13 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using System.IO;
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice10 : IOnlineDevice9
     {
-        Guid DeviceObjectGuid { get; }
-
-        void ReadApplicationList(out string[] stAppNames, out ApplicationState[] appStates);
+        System.IAsyncResult BeginExecuteThreadedService(PELTELOR.ElreVia.Core.Online.IServiceWriter service, System.AsyncCallback callback, object state, int nThreadID);
     }
 }

@@ -1,23 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using System.IO;
-using PELTELOR.ElreVia.Core.Device;
-
+// Stand-in for the platform's IOnlineDevice interfaces: the members that the part implementing them has.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice3 : IOnlineDevice2
     {
+        PELTELOR.ElreVia.Core.Online.IDeviceTraceManager CreateTraceManager(PELTELOR.ElreVia.Core.ITraceObjectFactory traceObjectFactory);
 
-        void SharedDisconnect(object ConnectObject);
+        void LoadBootApplication(string stAppName);
 
-        ILoggerServiceHandler CreateLoggerServiceHandler();
-
-        void SharedConnect(object ConnectObject);
-
-        IDirectoryFunctionService CreateDirFunctionService();
-
-        IFileUpload CreateFileUpload(Stream file, string stRuntimetFileName);
-
-        void SetDeviceIdentification(IDeviceIdentification ident);
+        void RegisterBootApplication(string stAppName);
     }
 }
