@@ -109,7 +109,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 
         private IDeviceObject _device = null;
 
-        private TargetSettings.ITargetSettings _targetsettings = null;
+        private Core.TargetSettings.ITargetSettings _targetsettings = null;
 
         private LHashSet<string> _skippedLibs = new LHashSet<string>();
 
@@ -165,15 +165,15 @@ namespace PELTELOR.ElreVia.PackageManagement
                     // names with no matching library are reported as skipped.
                     if (_targetsettings != null)
                     {
-                        foreach (TargetSettings.ITargetSection ts in _targetsettings.Sections)
+                        foreach (Core.TargetSettings.ITargetSection ts in _targetsettings.Sections)
                         {
                             if (ts.Name == "library-management")
                             {
-                                foreach (TargetSettings.ITargetSection tss in ts.SubSections)
+                                foreach (Core.TargetSettings.ITargetSection tss in ts.SubSections)
                                 {
                                     if (tss.Name == "placeholder-libraries")
                                     {
-                                        foreach (TargetSettings.ITargetSetting tset in tss.Settings)
+                                        foreach (Core.TargetSettings.ITargetSetting tset in tss.Settings)
                                         {
                                             if (tset != null && tset.DefaultValue != null)
                                             {
@@ -407,7 +407,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 
                         if (!(devId is Core.Device.IModuleIdentification))
                         {
-                            TargetSettings.ITargetSettings targetSettings = APEnvironment.TargetSettingsMgr.Settings.GetTargetSettingsById(devId);
+                            Core.TargetSettings.ITargetSettings targetSettings = APEnvironment.TargetSettingsMgr.Settings.GetTargetSettingsById(devId);
                             if (targetSettings != null)
                             {
                                 string stResolvedPlaceholderLibName = null;
