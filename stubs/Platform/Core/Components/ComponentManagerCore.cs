@@ -32,7 +32,8 @@ namespace PELTELOR.ElreVia.Core.Components
         /// <summary>The folder of the platform, where the part assemblies are loaded from.</summary>
         static string AssemblyFolder
         {
-            get { return Path.GetDirectoryName(typeof(ComponentManager).Assembly.Location); }
+            // The code base, not the location: under shadow copying the location is the copy.
+            get { return Path.GetDirectoryName(new Uri(typeof(ComponentManager).Assembly.CodeBase).LocalPath); }
         }
 
         public static ComponentManager Singleton

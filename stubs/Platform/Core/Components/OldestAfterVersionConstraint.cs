@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public override Version FindVersionFast(IEnumerable<Version> versions)
         {
-            return versions.Where(v => v >= MinimumVersion).DefaultIfEmpty().Min();
+            return versions == null ? null : versions.Where(v => v >= MinimumVersion).DefaultIfEmpty().Min();
         }
 
         internal override string ToText()

@@ -1,120 +1,100 @@
-// Stand-in for the platform's plug-in cache: the plug-ins installed in the plug-ins folder
-// (PlugIns\{guid}\{version}\*.dll), kept in a cache file so a start need not look at the folder:
-// <PlugInCache><PlugIn Guid="..." Version="..." File="..." /></PlugInCache>.
+// Stand-in for the platform's plug-in cache: what is known of every plug-in version installed in the
+// plug-ins folder (PlugIns\{guid}\{version}\file), read from the assemblies once and kept in the
+// cache file (ComponentManager.CalculatePlugInCacheFile).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Xml.Linq;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
     public class PlugInCache
     {
-        class Entry
+        readonly List<PlugInInformation> _plugIns;
+        readonly Func<Guid, VersionConstraint> _profileConstraint;
+
+        internal PlugInCache(IEnumerable<PlugInInformation> plugIns, Func<Guid, VersionConstraint> profileConstraint)
         {
-            public Guid Guid;
-            public Version Version;
-            public string File;
+            _plugIns = plugIns.ToList();
+            _profileConstraint = profileConstraint;
         }
 
-        readonly List<Entry> _entries = new List<Entry>();
-
-        PlugInCache()
+        internal IList<PlugInInformation> PlugIns
         {
-        }
-
-        /// <summary>Lists the plug-in assemblies of the folder; folders not named by a guid and a version are left out.</summary>
-        internal static PlugInCache Scan(string stPlugInsFolder)
-        {
-            var cache = new PlugInCache();
-            if (!Directory.Exists(stPlugInsFolder))
-                return cache;
-            foreach (string stGuidFolder in Directory.GetDirectories(stPlugInsFolder).OrderBy(s => s, StringComparer.Ordinal))
-            {
-                Guid guid;
-                if (!Guid.TryParse(Path.GetFileName(stGuidFolder), out guid))
-                    continue;
-                foreach (string stVersionFolder in Directory.GetDirectories(stGuidFolder).OrderBy(s => s, StringComparer.Ordinal))
-                {
-                    Version version;
-                    if (!Version.TryParse(Path.GetFileName(stVersionFolder), out version))
-                        continue;
-                    foreach (string stFile in Directory.GetFiles(stVersionFolder, "*.dll").Where(f => !f.EndsWith(".resources.dll", StringComparison.OrdinalIgnoreCase)))
-                        cache._entries.Add(new Entry { Guid = guid, Version = version, File = stFile });
-                }
-            }
-            return cache;
-        }
-
-        internal static PlugInCache Load(string stCacheFile)
-        {
-            var cache = new PlugInCache();
-            foreach (XElement plugIn in XDocument.Load(stCacheFile).Root.Elements("PlugIn"))
-                cache._entries.Add(new Entry { Guid = new Guid((string)plugIn.Attribute("Guid")), Version = Version.Parse((string)plugIn.Attribute("Version")), File = (string)plugIn.Attribute("File") });
-            return cache;
-        }
-
-        internal void Save(string stCacheFile)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(stCacheFile));
-            new XDocument(new XElement("PlugInCache", _entries.Select(e =>
-                new XElement("PlugIn", new XAttribute("Guid", e.Guid.ToString("B")), new XAttribute("Version", e.Version), new XAttribute("File", e.File)))))
-                .Save(stCacheFile);
-        }
-
-        public PlugInInformation GetPlugInInformation(PlugInName name)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Version> GetPlugInVersionsFast(Guid pluginGuid)
-        {
-            return GetPlugInVersions(pluginGuid);
-        }
-
-        public IEnumerable<Guid> GetTypesFast(string fullName, NewestVersionConstraint arg1)
-        {
-            throw new NotImplementedException();
-        }
-        public Guid[] GetTypes(string fullName, object arg1)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Guid> GetPlugInsFast()
-        {
-            return GetPlugIns();
-        }
-
-        public IEnumerable<Guid> GetTypesFast(string fullName)
-        {
-            throw new NotImplementedException();
-        }
-
-        public TypeInformation GetTypeInformation(Guid aUTHORING_GUID, NewestVersionConstraint arg1)
-        {
-            throw new NotImplementedException();
-        }
-
-        public Guid[] GetTypes()
-        {
-            throw new NotImplementedException();
+            get { return _plugIns; }
         }
 
         public Guid[] GetPlugIns()
         {
-            return _entries.Select(e => e.Guid).Distinct().ToArray();
+            return _plugIns.Select(p => p.Name.Guid).Distinct().ToArray();
         }
 
-        public Guid[] GetTypesFast()
+        public Guid[] GetPlugInsFast()
         {
-            throw new NotImplementedException();
+            return GetPlugIns();
         }
 
         public IEnumerable<Version> GetPlugInVersions(Guid plugInGuid)
         {
-            return _entries.Where(e => e.Guid == plugInGuid).Select(e => e.Version).Distinct().ToList();
+            return _plugIns.Where(p => p.Name.Guid == plugInGuid).Select(p => p.Name.Version).OrderBy(v => v).ToArray();
+        }
+
+        public IEnumerable<Version> GetPlugInVersionsFast(Guid plugInGuid)
+        {
+            return GetPlugInVersions(plugInGuid);
+        }
+
+        /// <summary>Null when that version of the plug-in is not installed.</summary>
+        public PlugInInformation GetPlugInInformation(PlugInName name)
+        {
+            return name == null ? null : _plugIns.FirstOrDefault(p => p.Name.Equals(name));
+        }
+
+        public Guid[] GetTypes()
+        {
+            return _plugIns.SelectMany(p => p.TypeInfos).Select(t => t.TypeGuid).Distinct().ToArray();
+        }
+
+        public Guid[] GetTypesFast()
+        {
+            return GetTypes();
+        }
+
+        /// <summary>The type guids of the classes that implement the interface, in the versions the constraint picks.</summary>
+        public Guid[] GetTypes(string itfName, VersionConstraint constraint)
+        {
+            return GetTypes().Where(g =>
+            {
+                TypeInformation info = GetTypeInformation(g, constraint);
+                return info != null && info.ItfTypes.Contains(itfName);
+            }).ToArray();
+        }
+
+        public Guid[] GetTypesFast(string itfName, VersionConstraint constraint)
+        {
+            return GetTypes(itfName, constraint);
+        }
+
+        public Guid[] GetTypesFast(string itfName)
+        {
+            return GetTypes(itfName, null);
+        }
+
+        /// <summary>
+        /// The class with the type guid in the plug-in version the constraint picks; without a
+        /// constraint, the version the active profile names, else the newest. Null when none.
+        /// </summary>
+        public TypeInformation GetTypeInformation(Guid typeGuid, VersionConstraint constraint)
+        {
+            var owners = _plugIns.Where(p => p.TypeInfos.Any(t => t.TypeGuid == typeGuid)).ToList();
+            foreach (Guid plugInGuid in owners.Select(p => p.Name.Guid).Distinct())
+            {
+                VersionConstraint effective = constraint ?? (_profileConstraint == null ? null : _profileConstraint(plugInGuid)) ?? new NewestVersionConstraint();
+                Version version = effective.FindVersionFast(GetPlugInVersions(plugInGuid));
+                PlugInInformation plugIn = owners.FirstOrDefault(p => p.Name.Guid == plugInGuid && p.Name.Version == version);
+                if (plugIn != null)
+                    return plugIn.TypeInfos.First(t => t.TypeGuid == typeGuid);
+            }
+            return null;
         }
     }
 }
