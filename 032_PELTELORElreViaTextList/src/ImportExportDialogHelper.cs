@@ -10,7 +10,6 @@ using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.Reflection;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.InputAssistant;
 

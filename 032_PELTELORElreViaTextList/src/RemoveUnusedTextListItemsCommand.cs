@@ -4,7 +4,6 @@ using System.Resources;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.Menus;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects; 
 using PELTELOR.ElreVia.Core.Reporting;

@@ -1,5 +1,6 @@
 using System;
 using System.Resources;
+using ResourceManager = System.Resources.ResourceManager;
 using System.Runtime.CompilerServices;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;

@@ -4,6 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Text; 
 using System.Resources; 
+using ResourceManager = System.Resources.ResourceManager;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;

@@ -8,6 +8,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Resources;
+using ResourceManager = System.Resources.ResourceManager;
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.TextList

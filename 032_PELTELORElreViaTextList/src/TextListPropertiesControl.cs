@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Core.Views;
 namespace PELTELOR.ElreVia.TextList
 {

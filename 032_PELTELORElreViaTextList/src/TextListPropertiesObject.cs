@@ -1,9 +1,7 @@
 using System;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Export;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Projects;
 namespace PELTELOR.ElreVia.TextList
 {
 	/// <summary>

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Resources;
+using ResourceManager = System.Resources.ResourceManager;
 
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Core;

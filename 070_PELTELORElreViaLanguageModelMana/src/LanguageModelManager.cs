@@ -21,6 +21,8 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         public event EventHandler BeforeClearAll;
 
+        public event EventHandler AfterLazyLibraryLoad;
+
         public IPreCompileContext[] LibraryContexts
         {
             get { return new IPreCompileContext[0]; }

@@ -1,10 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
 using System.Drawing;
-using PELTELOR.ElreVia.DeviceObject;
 
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IInputAssistantItem : IDeviceDescriptionConverterFactory
+    public interface IInputAssistantItem
     {
         string Name { get; }
 

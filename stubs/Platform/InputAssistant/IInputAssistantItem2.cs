@@ -10,5 +10,7 @@ namespace PELTELOR.ElreVia.InputAssistant
         string Comment { get; }
 
         void AddIntelliSenseItems(string stInnerPath, Dictionary<string, IInputAssistantItem> items);
+
+        new bool Selectable { set; }
     }
 }

@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ILanguageModelUtilities
     {
-        object PreCompileUtils { get; }
+        IPreCompileUtilities PreCompileUtils { get; }
         ICompileUtils CompileUtils { get; }
     }
 }

@@ -5,8 +5,6 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IPreCompileUtilities2 : IPreCompileUtilities
     {
-        PELTELOR.ElreVia.Core.IConstantEvaluator CreateConstantEvaluator(IEvaluationContext eva);
-
         IEvaluationContext CreateContext2(int nProjPos, int arg1, Guid gdPos);
     }
 }

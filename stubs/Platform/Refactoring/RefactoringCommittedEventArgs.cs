@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Refactoring
 {
     public class RefactoringCommittedEventArgs : EventArgs
     {
-        public object Operation { get; set; }
+        public object[] Operation { get; set; }
     }
 }

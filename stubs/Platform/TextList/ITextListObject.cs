@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TextList
 {
-    public interface ITextListObject
+    public interface ITextListObject : IObject
     {
         int Count { get; }
 
@@ -22,7 +22,9 @@ namespace PELTELOR.ElreVia.TextList
 
         void Import(string stData, TextListFileType fileType);
 
-        void Dump(object streamWriter);
+        void Dump(System.Xml.XmlWriter writer);
+
+        void Dump(System.IO.TextWriter textwriter);
 
         void RemoveRow(int iPos);
     }

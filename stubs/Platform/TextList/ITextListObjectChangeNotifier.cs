@@ -4,6 +4,8 @@ namespace PELTELOR.ElreVia.TextList
 {
     public interface ITextListObjectChangeNotifier
     {
+        event TextListRowEventHandler TextListRowChanged;
+
         void RaiseTextListRowChanged(object sender, TextListRowChangedEventArgs e);
     }
 }

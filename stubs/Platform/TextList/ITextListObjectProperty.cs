@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.TextList
 {
-    public interface ITextListObjectProperty
+    public interface ITextListObjectProperty : PELTELOR.ElreVia.Core.Objects.IObjectProperty
     {
         bool DownloadForVisu { get; }
     }

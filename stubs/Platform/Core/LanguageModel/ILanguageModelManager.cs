@@ -13,6 +13,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         event EventHandler BeforeClearAll;
 
+        event EventHandler AfterLazyLibraryLoad;
+
         IPreCompileContext[] LibraryContexts { get; }
 
         IConverterFromIEC GetConverterFromIEC();

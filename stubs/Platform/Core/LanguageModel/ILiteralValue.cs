@@ -16,9 +16,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string String { get; }
 
-        object GetUnsignedLong(out object ulValue);
+        void GetUnsignedLong(out ulong ulValue);
 
-        object GetSignedLong(out object value);
+        void GetSignedLong(out long lValue);
+
+        ulong GetUnsignedLong(ref bool bOk);
+
+        long GetSignedLong(ref bool bOk);
 
         int GetInt(ref bool unsigned);
 

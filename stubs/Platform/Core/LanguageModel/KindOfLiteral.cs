@@ -24,8 +24,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         UNDEFINED,
         Integer,
         Time,
-        KindOfSigned,
-        KindOfUnsigned,
         UnsignedInteger,
         SignedInt,
         UnsignedInt,
@@ -37,6 +35,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         StringType = String,
         FloatType = Float,
         UnsignedLong = Unsigned,
-        SignedLong = Signed
+        SignedLong = Signed,
+        KindOfSigned = Signed,
+        KindOfUnsigned = Unsigned
     }
 }

@@ -65,16 +65,26 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             get { return _value as string; }
         }
 
-        public object GetUnsignedLong(out object ulValue)
+        public void GetUnsignedLong(out ulong ulValue)
         {
-            ulValue = KindOf == KindOfLiteral.Unsigned ? (object)UnsignedLong : null;
-            return ulValue != null;
+            ulValue = UnsignedLong;
         }
 
-        public object GetSignedLong(out object value)
+        public void GetSignedLong(out long lValue)
         {
-            value = KindOf == KindOfLiteral.Signed ? (object)SignedLong : null;
-            return value != null;
+            lValue = SignedLong;
+        }
+
+        public ulong GetUnsignedLong(ref bool bOk)
+        {
+            bOk = KindOf == KindOfLiteral.Unsigned || KindOf == KindOfLiteral.Signed;
+            return bOk ? UnsignedLong : 0;
+        }
+
+        public long GetSignedLong(ref bool bOk)
+        {
+            bOk = KindOf == KindOfLiteral.Unsigned || KindOf == KindOfLiteral.Signed;
+            return bOk ? SignedLong : 0;
         }
 
         public int GetInt(ref bool bUnsigned)

@@ -1,7 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.TextList;
-
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.TextList
 {
     public interface ITextListObjectImplementation
     {

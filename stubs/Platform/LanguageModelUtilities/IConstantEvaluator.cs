@@ -1,10 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
 using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IConstantEvaluator
     {
-        ILiteralValue Evaluate(object stExpression);
+        ILiteralValue Evaluate(string stExpression);
     }
 }
