@@ -3,6 +3,10 @@
 // ILanguageModelManager. It compiles nothing, so it knows no application, context, signature or
 // variable: queries answer null or empty, and the language models handed in are not built.
 using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Controls;
+using PELTELOR.ElreVia.TraceObject;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core;
@@ -11,7 +15,7 @@ using PELTELOR.ElreVia.Utilities;
 namespace PELTELOR.ElreVia.LanguageModelManager
 {
     [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager
+    public class LanguageModelManager : ILanguageModelManager17
     {
         public event CompileEventHandler BeforeCompile;
 
@@ -85,7 +89,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
-        public ISignature FindSignature(Guid objectGuid, ref IPreCompileContext context)
+        public ISignature FindSignature(Guid objectGuid, out IPreCompileContext context)
         {
             context = null;
             return null;
@@ -174,7 +178,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
-        public object CreateLanguageModelBuilder()
+        public ILanguageModelBuilder CreateLanguageModelBuilder()
         {
             return null;
         }
@@ -195,6 +199,129 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         }
 
         public bool CanConvertRaw(byte[] raw, IType type, Guid applicationGuid, ByteOrder bo)
+        {
+            return false;
+        }
+
+        // The numbered versions the parts ask for: no libraries load and nothing is compiled,
+        // excluded, found or converted.
+
+        public event EventHandler<SignatureChangedEventArgs> SignatureChanged;
+
+        public event EventHandler<CompileEventArgs> CodeChanged;
+
+        public event CompileEventHandler TaskConfigChanged;
+
+        public event Action<object, SimulationModeArgs> AfterSimulationModeChanged;
+
+        public event CompileEventHandler BeforeLocation;
+
+        public event CompileEventHandler AfterLocation;
+
+        public int PendingLibrariesInLoadQueue
+        {
+            get { return 0; }
+        }
+
+        public ITypeInfo TypeInfo
+        {
+            get { return null; }
+        }
+
+        public object GetBaseSignature
+        {
+            get { return null; }
+        }
+
+        public Guid GetApplicationGuidByName(object stName)
+        {
+            return Guid.Empty;
+        }
+
+        public string GetApplicationNameByGuid(object applicationGuid)
+        {
+            return null;
+        }
+
+        public ISignature2[] GetAllMethods(ISignature2 signature)
+        {
+            return new ISignature2[0];
+        }
+
+        public IEnumerable<IVariable> GetAllVariables(ISignature2 signature)
+        {
+            return new IVariable[0];
+        }
+
+        public IEnumerable<ISignature2> GetAllInterfaces(ISignature2 signature)
+        {
+            return new ISignature2[0];
+        }
+
+        public IVarRef GetVarReference(Guid applicationGuid, string stExpression, bool bSimple)
+        {
+            return null;
+        }
+
+        public void PutLanguageModel(object languageModel, bool bNotify)
+        {
+        }
+
+        public void PutLanguageModel(ITraceObject7 languageModel, bool bNotify)
+        {
+        }
+
+        public void PutLanguageModel(ICANNotification languageModel, bool bNotify)
+        {
+        }
+
+        public object CreateTypifier(object applicationGuid, int nSignatureId, bool arg2, bool arg3)
+        {
+            return null;
+        }
+
+        public IParser CreateParser(object scanner)
+        {
+            return null;
+        }
+
+        public bool Compile(Guid applicationGuid)
+        {
+            return false;
+        }
+
+        public bool GenerateCode(object applicationGuid, bool arg1, bool arg2)
+        {
+            return false;
+        }
+
+        public bool IsUpToDate(object applicationGuid, ref bool bUpToDate)
+        {
+            bUpToDate = false;
+            return false;
+        }
+
+        public void GetDownloadIds(Guid applicationGuid, out Guid codeId, out Guid dataId)
+        {
+            codeId = Guid.Empty;
+            dataId = Guid.Empty;
+        }
+
+        public void ClearDownloadContext(object applicationGuid)
+        {
+        }
+
+        public void ForceRebuildAll(object applicationGuid)
+        {
+        }
+
+        public IExprement FindExpressionAtSourcePosition(ISourcePosition position, object expression, out IPreCompileContext context)
+        {
+            context = null;
+            return null;
+        }
+
+        public bool IsExcludedFromBuild(object projectHandle, object objectGuid)
         {
             return false;
         }

@@ -28,5 +28,15 @@ namespace PELTELOR.ElreVia.Core.Online
         PELTELOR.ElreVia.Core.Online.ITargetDescription2 CreateTargetDescription2(PELTELOR.ElreVia.Core.Online.IDeviceAddress addrDevice, PELTELOR.ElreVia.Core.Online.IDeviceAddress addrParent, uint uiTargetType, uint uiTargetId, uint uiTargetVersion, string stNodeName, string stDeviceName, string stVendorName);
 
         event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineEventArgs> FlowControlEnabledChanged;
+
+        event PELTELOR.ElreVia.Core.Online.AfterDeviceLoginEventHandler AfterDeviceLogin;
+
+        event PELTELOR.ElreVia.Core.Online.AfterDeviceLogoutEventHandler AfterDeviceLogout;
+
+        event PELTELOR.ElreVia.Core.Online.AfterApplicationLoginEventHandler AfterApplicationLogin;
+
+        event PELTELOR.ElreVia.Core.Online.AfterApplicationLogoutEventHandler AfterApplicationLogout;
+
+        event PELTELOR.ElreVia.Core.Online.ApplicationStateChangedEventHandler ApplicationStateChanged;
     }
 }

@@ -3,11 +3,9 @@ namespace PELTELOR.ElreVia.DefaultNavigators
 	using System;
 	using System.Windows.Forms;
 	using PELTELOR.ElreVia.Core;
-	using PELTELOR.ElreVia.Core.Actions;
 	using PELTELOR.ElreVia.Core.Components;
 	using PELTELOR.ElreVia.Core.Views;
 	using PELTELOR.ElreVia.NavigatorControl;
-	using PELTELOR.ElreVia.TaskConfigObject;
 
 	/// <summary>
 	/// The same Guid serves as type, persistence and structured view id; the HMI navigators switch
