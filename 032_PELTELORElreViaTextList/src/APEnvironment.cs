@@ -30,9 +30,12 @@ namespace PELTELOR.ElreVia.TextList
             get { return s_bag.Value.ObjectMgrProvider.Value; }
         }
 
+        /// <summary>
+        /// The engine's message service.
+        /// </summary>
         public static IMessageService MessageService
         {
-            get { return s_bag.Value.MessageServiceProvider.Value; }
+            get { return Engine.MessageService; }
         }
 
         public static IMessageStorage3 MessageStorage
@@ -117,9 +120,6 @@ namespace PELTELOR.ElreVia.TextList
 
         [InjectSingleInstance(Shared = true)]
         public ISharedSingleInstanceProvider<IObjectManager17> ObjectMgrProvider { get; private set; }
-
-        [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<IMessageService> MessageServiceProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
         public ISharedSingleInstanceProvider<IMessageStorage3> MessageStorageProvider { get; private set; }
