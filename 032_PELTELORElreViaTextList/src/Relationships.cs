@@ -4,8 +4,8 @@ using PELTELOR.ElreVia.Core.Objects;
 namespace PELTELOR.ElreVia.TextList
 {
 	/// <summary>
-	/// Where a text list may stand in a project: below an application or a C source component, or
-	/// at the top. It holds no objects.
+	/// Where a text list may stand in a project: below an application or a C source component, at
+	/// the top, or in an alarm configuration (the texts of its alarm groups). It holds no objects.
 	/// </summary>
 	internal static class Relationships
 	{
@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.TextList
 
 		public static bool AcceptsParentObject(IObject parentObject)
 		{
-			return Common.AcceptsParentObject(parentObject);
+			return Common.AcceptsParentObject(parentObject) || parentObject is PELTELOR.ElreVia.AlarmConfigurationObjects.IAlarmConfigurationObject;
 		}
 
 		/// <summary>

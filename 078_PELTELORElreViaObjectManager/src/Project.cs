@@ -2983,7 +2983,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 			{
 				profile = _profileInformation.Profile;
 				stProfileName = _profileInformation.Name;
-				return true;
+				return null != profile;
 			}
 			else
 			{

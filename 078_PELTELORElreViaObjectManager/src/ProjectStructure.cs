@@ -25,7 +25,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 		private readonly LList<IPSChange> _transaction = new LList<IPSChange>();
 
 		/// <summary>A change of one node.</summary>
-		private class PSChange : IPSChange
+		private class PSChange : IPSChange, IPSAdd
 		{
 			public PSChange(PSChangeAction action, IPSNode affectedNode)
 			{
@@ -36,6 +36,9 @@ namespace PELTELOR.ElreVia.ObjectManager
 			public PSChangeAction Action { get; private set; }
 
 			public IPSNode AffectedNode { get; private set; }
+
+			/// <summary>For an add, the original that was pasted; null for a plain add.</summary>
+			public object PastedObject { get; set; }
 		}
 
 		public ProjectStructure(Project project)
@@ -235,9 +238,14 @@ namespace PELTELOR.ElreVia.ObjectManager
 
 		private void RaiseChanged(PSChangeAction action, IPSNode node)
 		{
+			RaiseChanged(action, node, null);
+		}
+
+		private void RaiseChanged(PSChangeAction action, IPSNode node, object pastedObject)
+		{
 			if (null == node)
 				return;
-			IPSChange[] changes = new IPSChange[] { new PSChange(action, node) };
+			IPSChange[] changes = new IPSChange[] { new PSChange(action, node) { PastedObject = pastedObject } };
 			if (null != Changed)
 				Changed(this, new PSChangedEventArgs(changes));
 			_transaction.AddRange(changes);
@@ -257,7 +265,8 @@ namespace PELTELOR.ElreVia.ObjectManager
 
 		internal void HandleObjectAdded(ObjectEventArgs e)
 		{
-			RaiseChanged(PSChangeAction.Add, FindNode(e.ObjectGuid, false));
+			ObjectAddedEventArgs added = e as ObjectAddedEventArgs;
+			RaiseChanged(PSChangeAction.Add, FindNode(e.ObjectGuid, false), added == null ? null : added.PastedObject);
 		}
 
 		internal void HandleObjectRemoved(ObjectRemovedEventArgs e)

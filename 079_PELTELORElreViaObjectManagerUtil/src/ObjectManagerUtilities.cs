@@ -68,7 +68,7 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
 
 		public List<IMetaObjectStub> GetAllMetaObjectStubs(int nProjectHandle, Type objectType, Guid parentObjectGuid)
 		{
-			return Descendants(nProjectHandle, parentObjectGuid).Where(s => IsOfType(s, objectType)).ToList();
+			return (Guid.Empty == parentObjectGuid ? AllStubs(nProjectHandle) : Descendants(nProjectHandle, parentObjectGuid)).Where(s => IsOfType(s, objectType)).ToList();
 		}
 
 		public List<IObject> GetAllObjects(int nProjectHandle, Type objectType)

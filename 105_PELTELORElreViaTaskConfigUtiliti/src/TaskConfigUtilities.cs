@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.TaskConfigUtilities
 	/// </para>
 	/// </summary>
 	[TypeGuid("{2E14C805-0529-4776-A96F-EC7446113CB4}")]
-	public class TaskConfigUtilities : ITaskConfigUtilities2, ITaskConfigUtilities
+	public class TaskConfigUtilities : ITaskConfigUtilities3, ITaskConfigUtilities2, ITaskConfigUtilities
 	{
 		private int _nProjectHandle;
 		private Guid _gdApplication;
@@ -23,6 +23,49 @@ namespace PELTELOR.ElreVia.TaskConfigUtilities
 			_nProjectHandle = nProjectHandle;
 			IMetaObjectStub mosApplication = APEnvironment.CreateObjectMgrUtilities().FindOwningObject(nProjectHandle, gdObjectAppChild, typeof(IApplicationObject));
 			_gdApplication = mosApplication.ObjectGuid;
+		}
+
+		/// <summary>
+		/// Works on the application itself, where Initialize takes an object below it.
+		/// </summary>
+		public void Initialize2(int nProjectHandle, Guid gdApplication)
+		{
+			_nProjectHandle = nProjectHandle;
+			_gdApplication = gdApplication;
+		}
+
+		/// <summary>
+		/// Removes the calls to the POU from the tasks of the application's task configuration, and
+		/// with bRemoveEmptyTask a task that calls nothing else any more.
+		/// </summary>
+		public void RemovePou(string stPou, bool bRemoveEmptyTask)
+		{
+			try
+			{
+				IMetaObjectStub mosTc = FindOrCreateTaskConfig(false);
+				if (mosTc == null)
+					return;
+				foreach (Guid gd in mosTc.SubObjectGuids)
+				{
+					IMetaObjectStub mosSub = APEnvironment.ObjectMgr.GetMetaObjectStub(_nProjectHandle, gd);
+					if (!typeof(ITaskObject).IsAssignableFrom(mosSub.ObjectType) || !HasCallToPou(mosTc, stPou))
+						continue;
+					IMetaObject moTask = APEnvironment.ObjectMgr.GetObjectToModify(mosSub.ProjectHandle, mosSub.ObjectGuid);
+					ITaskObject task = (ITaskObject)moTask.Object;
+					for (int i = task.POUs.Count - 1; i >= 0; i--)
+					{
+						if (string.Compare(task.POUs[i].Name, stPou.Trim(), StringComparison.OrdinalIgnoreCase) == 0)
+							task.POUs.RemoveAt(i);
+					}
+					bool bEmpty = task.POUs.Count == 0;
+					APEnvironment.ObjectMgr.SetObject(moTask, true, null);
+					if (bEmpty && bRemoveEmptyTask)
+						APEnvironment.ObjectMgr.RemoveObject(mosSub.ProjectHandle, mosSub.ObjectGuid);
+				}
+			}
+			catch
+			{
+			}
 		}
 
 		public void AddTask(string stPouToCall,

@@ -1,6 +1,6 @@
 // Stand-in for the platform's refactoring service (a platform plug-in this repo holds none of). It
-// runs no refactoring of its own, so it commits none; its helper hands a refactoring on to the
-// embedded objects of an object that support it.
+// runs no refactoring of its own, so it commits none and lets a rename go on; its helper hands a
+// refactoring on to the embedded objects of an object that support it.
 using System;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -8,7 +8,7 @@ using PELTELOR.ElreVia.Core.Objects;
 namespace PELTELOR.ElreVia.Refactoring
 {
     [SystemInterface("PELTELOR.ElreVia.Refactoring.IRefactoringService")]
-    public class RefactoringService : IRefactoringService, IRefactoringHelper
+    public class RefactoringService : IRefactoringService, IRefactoringHelper, IAutomaticRefactoringHelper
     {
         public event EventHandler<RefactoringCommittedEventArgs> RefactoringCommitted;
 
@@ -24,7 +24,13 @@ namespace PELTELOR.ElreVia.Refactoring
 
         public IAutomaticRefactoringHelper AutomaticRefactoringHelper
         {
-            get { return null; }
+            get { return this; }
+        }
+
+        /// <summary>No automatic refactoring comes with a rename here: the rename goes on as it is.</summary>
+        public AutomaticRefactoringQueryResult TryQueryAndPerformRenameOfObject(Guid configContext, int nProjectHandle, Guid objectGuid, string stNewName)
+        {
+            return AutomaticRefactoringQueryResult.Succeeded;
         }
 
         /// <summary>True when any of the embedded objects supports the operation.</summary>

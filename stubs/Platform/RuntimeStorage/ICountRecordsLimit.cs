@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.RuntimeStorage
 {
-    public interface ICountRecordsLimit
+    public interface ICountRecordsLimit : IFileLimit
     {
         ulong CountRecords { get; }
     }

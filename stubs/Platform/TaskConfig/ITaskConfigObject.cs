@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface ITaskConfigObject
+    public interface ITaskConfigObject : PELTELOR.ElreVia.Core.Objects.IObject
     {
         ITaskObject[] Tasks { get; }
 

@@ -5,8 +5,8 @@ namespace PELTELOR.ElreVia.TaskConfigUtilities
 {
     public interface ITaskConfigUtilities3 : ITaskConfigUtilities2
     {
-        void RemovePou(string pOU_TO_CALL_IN_TASK, bool arg1);
+        void RemovePou(string stPou, bool bRemoveEmptyTask);
 
-        void Initialize2(int nProjectHandle, object parentObjectGuid);
+        void Initialize2(int nProjectHandle, Guid gdApplication);
     }
 }

@@ -1,15 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's text list interfaces: a text list that a reference names is gone.
 using System;
 
 namespace PELTELOR.ElreVia.TextList
 {
     public class TextListNotFoundException : Exception
     {
-        public TextListNotFoundException() { }
+        public TextListNotFoundException(string stTextListName)
+            : base(string.Format("Text list '{0}' not found", stTextListName))
+        {
+            TextListName = stTextListName;
+        }
 
-        public TextListNotFoundException(string message) : base(message) { }
-
-        public TextListNotFoundException(string message, Exception innerException) : base(message, innerException) { }
-        public object TextListName { get; set; }
+        public string TextListName { get; private set; }
     }
 }

@@ -48,9 +48,9 @@ namespace PELTELOR.ElreVia.Utilities
             return new AuthFileStream(Resolve(fileName), FileMode.Open, FileAccess.Read, FileShare.Read);
         }
 
-        public static Stream Open(string sourceFile, FileMode open)
+        public static AuthFileStream Open(string sourceFile, FileMode mode)
         {
-            throw new NotImplementedException();
+            return new AuthFileStream(Resolve(sourceFile), mode);
         }
 
         public static void Delete(string stFile)

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.AlarmConfigurationObjects;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.VisualObject

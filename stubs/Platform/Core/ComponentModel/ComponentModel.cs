@@ -144,9 +144,13 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 get { return _values ?? (_values = Create().ToList()); }
             }
 
+            /// <summary>
+            /// One instance of each plug-in type that implements T; a type whose instance cannot be
+            /// created here (it needs a plug-in that is not loaded) is left out.
+            /// </summary>
             public IEnumerable<T> Create()
             {
-                return ComponentManager.Singleton.CreateAll(typeof(T)).Cast<T>().ToList();
+                return ComponentManager.Singleton.CreateAllCreatable(typeof(T)).Cast<T>().ToList();
             }
 
             public T CreateFirst()

@@ -9,9 +9,12 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public Version NewCompilerVersion { get; set; }
 
-        public void Cancel(Exception arg0)
+        /// <summary>Cancels the change: the one who changes the version gets this exception.</summary>
+        public void Cancel(Exception reason)
         {
-            throw new NotImplementedException();
+            CancelReason = reason;
         }
+
+        public Exception CancelReason { get; private set; }
     }
 }

@@ -308,6 +308,28 @@ namespace PELTELOR.ElreVia.Core.Components
                 yield return IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type);
         }
 
+        /// <summary>
+        /// As CreateAll, but a type whose instance cannot be created (it needs a plug-in that is not
+        /// loaded) is left out, and the reason printed.
+        /// </summary>
+        internal IEnumerable<object> CreateAllCreatable(Type wanted)
+        {
+            var instances = new List<object>();
+            EnsureLoaded();
+            foreach (Type type in _types.Where(t => IsAssignable(wanted, t) && (SafeTypeGuid(t) != null || IsSystemInstanceType(t))).ToList())
+            {
+                try
+                {
+                    instances.Add(IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type));
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine("No {0} for {1}: {2}", type.FullName, wanted.FullName, (ex.InnerException ?? ex).Message);
+                }
+            }
+            return instances;
+        }
+
         internal object GetOrCreateSystemInstance(Type type)
         {
             object instance;

@@ -10,12 +10,46 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         public static readonly Version Newest = new Version(3, 5, 12, 0);
 
+        Version _version = Newest;
+
         public CompilerVersionManager()
         {
-            Version = Newest;
         }
 
-        public Version Version { get; set; }
+        public event CompilerVersionChangingEventHandler CompilerVersionChanging;
+
+        public event CompilerVersionChangedEventHandler CompilerVersionChanged;
+
+        /// <summary>
+        /// The version the project uses. A change is announced before (a listener may cancel it, then
+        /// the set throws its exception) and after it is made.
+        /// </summary>
+        public Version Version
+        {
+            get { return _version; }
+            set
+            {
+                Version previous = _version;
+                if (Equals(previous, value))
+                    return;
+                if (CompilerVersionChanging != null)
+                {
+                    var changing = new Components.CompilerVersionChangingEventArgs { PreviousCompilerVersion = previous, NewCompilerVersion = value };
+                    CompilerVersionChanging(this, changing);
+                    if (changing.CancelReason != null)
+                        throw changing.CancelReason;
+                }
+                _version = value;
+                if (CompilerVersionChanged != null)
+                    CompilerVersionChanged(this, new CompilerVersionChangedEventArgs { PreviousCompilerVersion = previous, NewCompilerVersion = value });
+            }
+        }
+
+        /// <summary>The stand-in knows no OEM numbering: the version stays as it is.</summary>
+        public Version MapFromInternalToOEM(Version version)
+        {
+            return version;
+        }
 
         public Version CompilerVersionToUse()
         {

@@ -10,5 +10,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         bool CompilerVersionGreaterEq(int major, int minor, int build);
 
         Version CompilerVersionToUse();
+
+        /// <summary>The version as the OEM names it.</summary>
+        Version MapFromInternalToOEM(Version version);
+
+        event CompilerVersionChangingEventHandler CompilerVersionChanging;
+
+        event CompilerVersionChangedEventHandler CompilerVersionChanged;
     }
 }

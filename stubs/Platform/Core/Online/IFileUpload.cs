@@ -10,5 +10,6 @@ namespace PELTELOR.ElreVia.Core.Online
         System.IAsyncResult BeginUpload(bool _bforceOverride, System.AsyncCallback callback, object state);
 
         void DisableCheckedFileTransfer();
+        void EndUpload(System.IAsyncResult result);
     }
 }

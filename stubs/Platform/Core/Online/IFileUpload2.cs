@@ -3,8 +3,6 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IFileUpload2 : IFileUpload
     {
-        void EndUpload(System.IAsyncResult result);
-
         void CancelUpload(System.IAsyncResult result);
     }
 }

@@ -9,12 +9,7 @@ using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.TargetProfile;
-using PELTELOR.ElreVia.Core.VisuElems;
-using PELTELOR.ElreVia.Core.Parser;
-using PELTELOR.ElreVia.Core.Online.Impl;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.ToolBox;
 using PELTELOR.ElreVia.Core.Commands;
 
 using PELTELOR.ElreVia.TextList;
@@ -720,7 +715,7 @@ namespace PELTELOR.ElreVia.AlarmConfigurationObjects
         private void AddPredefinedAlarmClass(int iProjectHandle, Guid gdAlarmConfiguration, string stLocalizedName, string stDefaultName, byte byPriority, AcknowledgeMethod eAcknowledgeMethod)
         {
             string stName = stLocalizedName;
-            if (AlarmConfigurationChildObject.IsValidObjectName(stName))
+            if (!AlarmConfigurationChildObject.IsValidObjectName(stName))
             {
                 stName = stDefaultName;
             }
@@ -733,7 +728,7 @@ namespace PELTELOR.ElreVia.AlarmConfigurationObjects
         private void AddPredefinedObject<T>(int iProjectHandle, System.Func<T> creatorFunc, Guid gdAlarmConfiguration, string stLocalizedName, string stDefaultName) where T : IObject
         {
             string stName = stLocalizedName;
-            if (AlarmConfigurationChildObject.IsValidObjectName(stName))
+            if (!AlarmConfigurationChildObject.IsValidObjectName(stName))
             {
                 stName = stDefaultName;
             }

@@ -7,8 +7,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.StructuredView;
-using PELTELOR.ElreVia.Core.TransferObject;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.AlarmConfigurationObjects.Refactoring;
 using PELTELOR.ElreVia.Refactoring;

@@ -35,7 +35,7 @@ namespace PELTELOR.ElreVia.AlarmConfigurationObjects
 		{
 			string reason = null;
 			Profile profile = null;
-			if (((IObjectManager7) APEnvironment.ObjectMgr).GetProfile(_iProjectHandle, ref profile, ref reason))
+			if (((IObjectManager7) APEnvironment.ObjectMgr).GetProfile(_iProjectHandle, out profile, out reason))
 			{
 				var alarmCfgObjectPlugin = new Guid("{3C90B672-65CE-4998-B4D1-9F5CA3ACF41E}");
 				var versionConstraint = profile.GetVersionConstraint(alarmCfgObjectPlugin);

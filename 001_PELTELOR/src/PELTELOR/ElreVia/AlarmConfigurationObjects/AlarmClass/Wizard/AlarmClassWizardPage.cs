@@ -14,6 +14,7 @@ using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Controls.Controls;
 using System.Resources;
+using ResourceManager = System.Resources.ResourceManager;
 
 using PELTELOR.ElreVia.LanguageModelUtilities;
 

@@ -1,0 +1,9 @@
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects
+{
+    public enum AlarmState
+    {
+        Ready,
+        Coming,
+        Going
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the platform (declared from what its callers use).
+
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects
+{
+    public interface IObservationType
+    {
+        ObservationType Type { get; }
+    }
+}
