@@ -26,6 +26,7 @@ namespace CodeBase
     using global::CodeBase.Guids;
     using global::CodeBase.Helper;
     using global::CodeBase.Messages;
+    using Message = global::CodeBase.Messages.Message;
 
     /// <summary>
     /// Common code for all PLCOpen plugins.

@@ -1155,15 +1155,7 @@ namespace CodeBase.DeviceBinding
                 {
                     // When there is no size offset, the size comes from resolving the variable
                     // name through a temporary mapping variable.
-                    var mVar = new MappingVariable(
-                        hasType: false,
-                        hasDate: false,
-                        hasInstance: false,
-                        hasFormat: false,
-                        hasFrom: false,
-                        hasTo: false,
-                        isMandatoryField: true,
-                        hasExplicitOnline: false);
+                    var mVar = new MappingVariable(false, false, false, false, false, false, true, false);
 
                     mVar.SetMetaObject(deviceBinding.MetaObject);
                     mVar.VariableName = variableName;
@@ -1461,6 +1453,75 @@ namespace CodeBase.DeviceBinding
                         });
                 }
             }
+        }
+
+        private ParameterBinding.ParameterBindAbstract GetParameterBinding(Type deviceBindType, ParameterBindAttribute parameterBind)
+        {
+            if (parameterBind == null)
+            {
+                return null;
+            }
+
+            return CreateParameterBinding(deviceBindType, metaObject => GetDeviceConnector(deviceBindType, metaObject), parameterBind.Id, parameterBind.SubElementName, parameterBind.GroupId, parameterBind.IgnoreDefaultVerifier, parameterBind.IgnoreWhenNonExistent);
+        }
+
+        /// <summary>
+        /// Describes each bound property by its parameter in the newest device description that
+        /// the type matches: the bound parameter, or the one its PropertyDescription attribute
+        /// names (the list's default parameter when it names no id).
+        /// </summary>
+        private void SetPropertyDescriptions(Type deviceBindType)
+        {
+            var deviceDescription = GetDeviceDescription(_deviceMatches[deviceBindType]);
+            if (deviceDescription == null || !_propertyBindingList.ContainsKey(deviceBindType))
+            {
+                return;
+            }
+
+            var connector = _deviceMatches[deviceBindType].FindConnector(deviceDescription.Connectors);
+            if (connector == null)
+            {
+                return;
+            }
+
+            var descriptions = new PropertyDescriptionList();
+            foreach (var propertyBinding in _propertyBindingList[deviceBindType])
+            {
+                var attribute = propertyBinding.PropertyInfo.GetCustomAttributes(typeof(PropertyDescriptionAttribute), true).OfType<PropertyDescriptionAttribute>().FirstOrDefault();
+                var describedBinding = propertyBinding;
+                if (attribute != null && propertyBinding.ParameterBind == null)
+                {
+                    // The property is described by a parameter it is not bound to.
+                    describedBinding = new PropertyBinding
+                    {
+                        PropertyInfo = propertyBinding.PropertyInfo,
+                        ParameterBind = CreateParameterBinding(
+                            deviceBindType,
+                            metaObject => GetDeviceConnector(deviceBindType, metaObject),
+                            attribute.HasParameterId ? attribute.ParameterId : (long?)null,
+                            attribute.ParameterSubElementName,
+                            attribute.HasGroupId ? attribute.GroupId : (int?)null,
+                            false,
+                            false),
+                        ValueAccessProvider = propertyBinding.ValueAccessProvider,
+                        PositionId = propertyBinding.PositionId,
+                        Verifiers = propertyBinding.Verifiers
+                    };
+                }
+
+                if (describedBinding.ParameterBind == null)
+                {
+                    continue;
+                }
+
+                var dataElement = describedBinding.ParameterBind.GetDataElement(connector);
+                if (dataElement != null || describedBinding.ParameterBind.IgnoreWhenNonExistent)
+                {
+                    descriptions.Add(new PropertyDescription(propertyBinding.PropertyInfo.Name, dataElement, describedBinding, attribute));
+                }
+            }
+
+            _propertyDescriptionList[deviceBindType] = descriptions;
         }
 
         private ParameterBinding.ParameterBindAbstract CreateParameterBinding(Type deviceBindType, Func<IMetaObject, IConnector> findConnector, long? parameterId, string subElementPath, int? groupId, bool ignoreDefaultVerifier, bool ignoreWhenNonExistent)

@@ -1,13 +1,19 @@
 namespace CodeBase.DeviceBinding
 {
     /// <summary>
-    /// Selects how a device binding is persisted: through the object manager or by first trying the
-    /// editor.
+    /// Selects how a device binding is persisted: through the object manager, by first trying the
+    /// editor, or saved by its own editor.
     /// </summary>
     public enum SaveMode
     {
         UseObjectManager,
         TryUseEditor,
-        TryUseEditorSave
+        TryUseEditorSave,
+        ForceOwnSave,
+
+        /// <summary>
+        /// Updates the object that the open editor holds, as TryUseEditor does.
+        /// </summary>
+        Update = TryUseEditor
     }
 }

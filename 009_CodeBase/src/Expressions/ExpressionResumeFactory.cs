@@ -19,6 +19,23 @@ namespace CodeBase.Expressions
 		private IScope _scope;
 
 		/// <summary>
+		/// Takes the scope and the contexts of the project's active application; expression texts
+		/// may start with its name and a dot.
+		/// </summary>
+		public ExpressionResumeFactory(int projectHandle)
+		{
+			IProject project = SystemInstances.Engine.Projects.GetProjectByHandle(projectHandle);
+			this._applicationGuid = project.ActiveApplication;
+			this._applicationName = SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, this._applicationGuid).Name + ".";
+
+			ILanguageModelManager21 lm = (ILanguageModelManager21)SystemInstances.LanguageModelMgr;
+			this._preCompileContext = SystemInstances.LanguageModelMgr.GetPrecompileContext(this._applicationGuid);
+			this._compileContext = SystemInstances.LanguageModelMgr.GetCompileContext(this._applicationGuid);
+			this._typifier = (IExpressionTypifier5)lm.CreateTypifier(this._applicationGuid, -1, false, false);
+			this._scope = this._compileContext.CreateGlobalIScope();
+		}
+
+		/// <summary>
 		/// Returns null when the parsed expression has no type; the original text, with any
 		/// application prefix still in it, is kept in the result.
 		/// </summary>

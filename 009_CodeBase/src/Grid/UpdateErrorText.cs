@@ -4,6 +4,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using CodeBase.DeviceBinding;
 using CodeBase.Messages;
+using Message = CodeBase.Messages.Message;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

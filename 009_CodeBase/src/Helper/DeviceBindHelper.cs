@@ -11,7 +11,7 @@ namespace CodeBase.Helper
         /// An explicit connector is returned as-is without checking the predicate; for a device,
         /// the first matching connector or null.
         /// </summary>
-        public static IConnector GetConnector(IMetaObject metaObject, Func<IConnector, bool> predicate)
+        public static IConnector GetConnector(this IMetaObject metaObject, Func<IConnector, bool> predicate)
         {
             IObject objectToRead = metaObject.Object;
 

@@ -63,6 +63,23 @@ namespace CodeBase.Helper
             return node;
         }
         
+        /// <summary>
+        /// The node of the first folder anywhere in the project with this exact name, or null.
+        /// </summary>
+        public static IPSNode FindFolder(int projectHandle, string folderName)
+        {
+            IFolderObject folder = GetFolder(projectHandle, folderName);
+            return folder == null ? null : AP.GetProjectStructure(projectHandle).FindNode(((IObject)folder).MetaObject.ObjectGuid, true);
+        }
+
+        /// <summary>
+        /// Moves the object into the folder, after the folder's other children.
+        /// </summary>
+        public static void MoveObjectToFolder(int projectHandle, Guid objectGuid, IPSNode folderNode)
+        {
+            AP.ObjectMgr.MoveObject(projectHandle, objectGuid, folderNode.ObjectGuid, -1);
+        }
+
         private static IFolderObject GetFolder(IEnumerable<IFolderObject> folders, string folderName)
         {
             IFolderObject folderObject = folders.FirstOrDefault(folder => ((IObject)folder).MetaObject.Name == folderName);

@@ -4,14 +4,12 @@ using System.Globalization;
 using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.ObjectManagement;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.GVLObject;
 using PELTELOR.ElreVia.VarDeclObject;
 using CodeBase.Extensions;
 using CodeBase.Gvl;
 using CodeBase.Guids;
-using Engine;
 
 namespace CodeBase.Helper
 {

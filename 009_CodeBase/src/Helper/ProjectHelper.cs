@@ -2,7 +2,7 @@ using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.ProjectInfoObject;
-using CodeBase.Customization.Oem;
+using static CodeBase.Customization.Oem;
 using CodeBase.Extensions;
 using CodeBase.Guids;
 using AP = PELTELOR.ElreVia.Core.SystemInstances;

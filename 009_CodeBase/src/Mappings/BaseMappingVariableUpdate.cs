@@ -146,7 +146,7 @@ namespace CodeBase.Mappings
         private void OnBeforeCompile(object sender, PELTELOR.ElreVia.Core.LanguageModel.CompileEventArgs e)
         {
             // The primary project is saved on every compile, whatever the compile event refers to.
-            Save(Projects.PrimaryProject.Handle);
+            Save(Engine.Projects.PrimaryProject.Handle);
         }
     }
 }

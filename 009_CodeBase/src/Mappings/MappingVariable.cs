@@ -76,10 +76,10 @@ namespace CodeBase.Mappings
         [SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1612:ElementParameterDocumentationMustMatchElementParameters", Justification = "TODO: Fix and remove this when possible.")]
         public MappingVariable(bool allowConstant = false, bool allowReplacedConstant = false, bool allowNonReplacedConstant = false, bool allowLiteral = false, bool allowDirectAddress = false, bool allowBitAddressing = false, bool isAccessNameWithApplication = true, bool allowApplication = false)
         {
-            // Giving both replaced and non-replaced constants collapses to VarConstant.All, the
+            // Giving both replaced and non-replaced constants collapses to VarConstant.Constant, the
             // same as allowConstant. Otherwise each flag ORs in its own bit, so with both false
             // the mask is NoConstant and no constant kind is accepted.
-            _allowConstants = (allowConstant || (allowReplacedConstant && allowNonReplacedConstant)) ? VarConstant.All : ((allowReplacedConstant ? VarConstant.ReplacedConstant : VarConstant.NoConstant) | (allowNonReplacedConstant ? VarConstant.NonReplacedConstant : VarConstant.NoConstant));
+            _allowConstants = (allowConstant || (allowReplacedConstant && allowNonReplacedConstant)) ? VarConstant.Constant : ((allowReplacedConstant ? VarConstant.ReplacedConstant : VarConstant.NoConstant) | (allowNonReplacedConstant ? VarConstant.NonReplacedConstant : VarConstant.NoConstant));
             _allowLiteral = allowLiteral;
             _allowDirectAddress = allowDirectAddress;
             _allowBitAddressing = allowBitAddressing;

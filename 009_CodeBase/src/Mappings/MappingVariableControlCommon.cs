@@ -84,8 +84,8 @@ namespace CodeBase.Mappings
 			}
 
 			var existed = true;
-			// The existed flag is passed by reference and its result is not used afterwards.
-			var elements = precompileContext.FindSubelements(Guid.Empty, matchingString, FindSubelementsFlags.Instances, ref existed);
+			// The existed flag is an out argument and its result is not used afterwards.
+			var elements = precompileContext.FindSubelements(Guid.Empty, matchingString, FindSubelementsFlags.Instances, out existed);
 			if (elements == null || elements.Length == 0)
 			{
 				return;

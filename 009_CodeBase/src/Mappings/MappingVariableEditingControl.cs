@@ -7,7 +7,6 @@ namespace CodeBase.Mappings
 	using System.Windows.Forms;
 	using CodeBase.Extensions;
 	using PELTELOR.ElreVia.Core.Components;
-	using PELTELOR.ElreVia.Core.Settings;
 	using PELTELOR.ElreVia.DeviceObject;
 	using PELTELOR.ElreVia.InputAssistant;
 	using PELTELOR.ElreVia.IECTextEditor;

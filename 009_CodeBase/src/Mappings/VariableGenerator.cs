@@ -19,7 +19,6 @@ namespace CodeBase.Mappings
     using CodeBase.Gvl;
     using CodeBase.Grid;
     using CodeBase.Helper;
-    using CodeBase.Strings;
 
     using Utility;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 
-using CodeBase.Validators;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Messages;

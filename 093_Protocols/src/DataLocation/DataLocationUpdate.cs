@@ -52,6 +52,41 @@ namespace Protocols.DataLocation
             _eventManager.OnAddLateLanguageModel += new LocalAddLanguageModelEventHandler(OnAddLateLanguageModel);
         }
 
+        /// <summary>
+        /// When the late language model of the primary project's application is added, each data
+        /// location parameter gets the size, base type and bit offset of the variable it names;
+        /// the device objects are saved afterwards. Variables that the application does not know
+        /// are left to the verifiers.
+        /// </summary>
+        private void OnAddLateLanguageModel(object sender, AddLanguageModelEventArgs e)
+        {
+            var project = SystemInstances.Engine.Projects.PrimaryProject;
+            if (project == null || _deviceBindTypes.Count == 0)
+            {
+                return;
+            }
+
+            var deviceEditors = new Dictionary<IMetaObjectStub, DeviceEditor>();
+            var expressionFactory = new CodeBase.Expressions.ExpressionResumeFactory(project.Handle);
+            foreach (var reference in GetReferences(project.Handle, deviceEditors).ToList())
+            {
+                var expression = string.IsNullOrEmpty(reference.VariableName) ? null : expressionFactory.GetExpression(reference.VariableName);
+                if (expression == null)
+                {
+                    continue;
+                }
+
+                var isBit = expression.DataLocation != null && expression.DataLocation.IsBitLocation;
+                var baseType = expression.Type.BaseType ?? expression.Type;
+                reference.SetDataLocation(isBit ? 1 : expression.Size * 8, isBit ? 1 : expression.Size * 8, baseType.Class, isBit ? expression.DataLocation.BitNr : 0);
+            }
+
+            foreach (var deviceEditor in deviceEditors.Values)
+            {
+                deviceEditor.Save(true);
+            }
+        }
+
         private bool HasMappingVariableAccessProvider(PropertyInfo propertyInfo)
         {
             return propertyInfo.GetCustomAttributes(typeof(MappingVariableAccessProviderAttribute), true).Any();

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.CFCObject
     {
         long Id { get; set; }
 
-        IOwningList OwningList { get; set; }
+        ICFCItemList OwningList { get; set; }
 
         Rectangle Bounds { get; set; }
 

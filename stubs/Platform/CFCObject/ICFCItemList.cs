@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCItemList : IEnumerable<object>
+    public interface ICFCItemList : IEnumerable<object>, IOwningList
     {
         int Count { get; }
 

@@ -6,5 +6,7 @@ namespace PELTELOR.ElreVia.DeviceEditor
         string PageName { get; }
 
         void Reload();
+
+        void Select(long nPosition, int nLength);
     }
 }

@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         IInfo Info { get; }
 
-        IList<IDataElement> SubElements { get; }
+        IDataElementCollection SubElements { get; }
 
         object Name { get; }
 

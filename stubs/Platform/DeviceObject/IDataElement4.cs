@@ -11,6 +11,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         void SetName(IStringRef stringRefName);
 
-        object GetBitOffset();
+        long GetBitOffset();
     }
 }

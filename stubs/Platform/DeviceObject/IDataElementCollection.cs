@@ -1,14 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the sub-elements of a data
+// element, by position or by identifier.
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDataElementCollection : System.Collections.IEnumerable
+    public interface IDataElementCollection : IEnumerable<IDataElement>
     {
         int Count { get; }
 
-        object this[int i] { get; }
+        IDataElement this[int nIndex] { get; }
 
-        System.Collections.IEnumerator GetEnumerator();
-        bool Contains(string arg0);
+        IDataElement this[string stIdentifier] { get; }
+
+        bool Contains(string stIdentifier);
     }
 }

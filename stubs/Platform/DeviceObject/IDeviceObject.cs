@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         IDeviceIdentification DeviceIdentification { get; }
 
-        IList<IConnector> Connectors { get; }
+        IConnectorCollection Connectors { get; }
 
         bool Disable { get; set; }
 

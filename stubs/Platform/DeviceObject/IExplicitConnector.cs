@@ -4,11 +4,8 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IExplicitConnector : IConnector
+    public interface IExplicitConnector : IConnector, IObject
     {
-
-        IMetaObject MetaObject { get; }
-
         string[] GetPossibleInterfacesForInsert(object length);
     }
 }

@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         void SetName(IStringRef str);
 
-        void MoveToSection(IParameterSection2 section);
+        void MoveToSection(IParameterSection section);
     }
 }

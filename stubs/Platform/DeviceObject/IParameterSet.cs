@@ -9,11 +9,14 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         IParameter AddParameter(long parameterID, string stName, AccessRight readWrite, AccessRight readWrite3, ChannelType chtype, string stType);
 
-        void RemoveParameter(int outputInfoParamID);
+        void RemoveParameter(long parameterId);
 
         IParameter GetParameter(long parameterId);
 
-        bool Contains(int parameterId);
-        IDataElement this[int j] { get; }
+        bool Contains(long parameterId);
+
+        new IEnumerator<IParameter> GetEnumerator();
+
+        new IDataElement this[int nIndex] { get; }
     }
 }

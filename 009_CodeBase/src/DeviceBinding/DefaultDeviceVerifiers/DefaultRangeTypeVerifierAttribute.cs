@@ -56,7 +56,7 @@ namespace CodeBase.DeviceBinding.DefaultDeviceVerifiers
                 // A null property value throws here.
                 string numberValue = prop.GetValue(deviceBinding, null).ToString();
 
-                if (Helper.TypeHelper.VerifyIsValidValue(PropertyDescription, numberValue) != CodeBase.Helper.ValueVerifierResult.Valid)
+                if (Helper.TypeHelper.VerifyIsValidValue(PropertyDescription, numberValue) != CodeBase.Helper.VerificationsResult.NoError)
                 {
                     string msg = string.Format(CultureInfo.InvariantCulture, Strings.DeviceDataGrid_OutOfRange, numberValue, MinValue.ToString(CultureInfo.InvariantCulture), MaxValue.ToString(CultureInfo.InvariantCulture));
                     FullMessage = msg;

@@ -49,7 +49,7 @@ namespace CodeBase.DeviceBinding.DefaultDeviceVerifiers
             {
                 string floatingValue = prop.GetValue(deviceBinding, null).ToString();
 
-                if (Helper.TypeHelper.VerifyIsValidValue(PropertyDescription, floatingValue) != CodeBase.Helper.ValueVerifierResult.Valid)
+                if (Helper.TypeHelper.VerifyIsValidValue(PropertyDescription, floatingValue) != CodeBase.Helper.VerificationsResult.NoError)
                 {
                     // Because deniedSave is always true, the opt-out branch below never runs and
                     // an invalid value always blocks saving.

@@ -5,7 +5,6 @@ namespace CodeBase.Mappings.Evaluation
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
     using CodeBase.CommonInterfaces;
-    using CodeBase.VarDecl;
     using PELTELOR.ElreVia.ApplicationObject;
     using PELTELOR.ElreVia.Core;
     using PELTELOR.ElreVia.Core.Components;

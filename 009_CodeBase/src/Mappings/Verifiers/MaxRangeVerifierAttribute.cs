@@ -6,7 +6,6 @@ namespace CodeBase.Mappings.Verifiers
     using PELTELOR.ElreVia.Core.Messages;
 
     using CodeBase.DeviceBinding;
-    using CodeBase.Strings;
 
     /// <summary>
     /// Provides a class that allows to verify if the variable mapping type is valid.

@@ -8,7 +8,6 @@ namespace CodeBase.Mappings.Verifiers
     using PELTELOR.ElreVia.Core.Messages;
 
     using CodeBase.DeviceBinding;
-    using CodeBase.Strings;
 
     /// <summary>
     /// Class to verify the overlap index.

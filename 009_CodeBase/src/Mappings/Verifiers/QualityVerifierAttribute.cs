@@ -7,7 +7,6 @@ namespace CodeBase.Mappings.Verifiers
     using PELTELOR.ElreVia.Core.Messages;
 
     using CodeBase.DeviceBinding;
-    using CodeBase.Strings;
 
     /// <summary>
     /// Provides a class to allow verification on variable name and a given mapping variable.

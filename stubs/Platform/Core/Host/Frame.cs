@@ -252,7 +252,7 @@ namespace PELTELOR.ElreVia.Core.Host
             return null;
         }
 
-        public object GetCommonIcon(string stName)
+        public System.Drawing.Icon GetCommonIcon(string stName)
         {
             return null;
         }

@@ -17,6 +17,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public Version Version { get; set; }
 
+        /// <summary>The versions installed here: the newest one the parts know.</summary>
+        public System.Collections.Generic.IEnumerable<Version> AvailableCompilerVersions
+        {
+            get { return new[] { Newest }; }
+        }
+
+        public void SetCompilerVersion(Version version)
+        {
+            Version = version;
+        }
+
         public Version CompilerVersionToUse()
         {
             return Version;

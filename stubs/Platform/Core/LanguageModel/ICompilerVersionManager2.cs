@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ICompilerVersionManager2 : ICompilerVersionManager
     {
+        System.Collections.Generic.IEnumerable<System.Version> AvailableCompilerVersions { get; }
+
+        void SetCompilerVersion(System.Version maxVersion);
     }
 }

@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IDirectVariable
     {
-        object[] Components { get; }
+        int[] Components { get; }
 
         DirectVariableLocation Location { get; }
 

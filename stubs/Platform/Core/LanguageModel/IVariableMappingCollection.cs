@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IAddMapping AddMapping(string stInstName, bool createVariable);
 
-        object this[int arg0] { get; }
+        IVariableMapping2 this[int index] { get; }
 
         void RemoveAt(int arg0);
     }

@@ -2,13 +2,9 @@
 
 namespace PELTELOR.ElreVia.Core.TargetSettings
 {
-    public interface IRegisteredTargetSetting
+    public interface IRegisteredTargetSetting : ITargetSetting
     {
         string Path { get; }
-
-        object DefaultValue { get; }
-
-        bool GetBoolValue(ITargetSettings targetSettings);
 
         int GetIntValue(ITargetSettings targetSettings);
 

@@ -8,5 +8,7 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
         SettingType Type { get; }
 
         string TypeName { get; }
+
+        bool GetBoolValue(ITargetSettings targetSettings);
     }
 }

@@ -37,6 +37,17 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 
         public object ForcedValue { get; set; }
 
+        /// <summary>A text default makes a string setting; the type name is that of the default value.</summary>
+        public SettingType Type
+        {
+            get { return DefaultValue is string ? SettingType.String : SettingType.Identifier; }
+        }
+
+        public string TypeName
+        {
+            get { return DefaultValue == null ? null : DefaultValue.GetType().Name; }
+        }
+
         public bool Forced { get; set; }
 
         public RegisteredTargetSetting Duplicate()

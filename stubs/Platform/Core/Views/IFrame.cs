@@ -43,6 +43,6 @@ namespace PELTELOR.ElreVia.Core.Views
         IView OpenView(Guid factoryGuid, object instanceData, bool bActivate);
 
         void UpdateCaption(IView view);
-        object GetCommonIcon(string arg0);
+        System.Drawing.Icon GetCommonIcon(string stIconName);
     }
 }

@@ -1,8 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
     public interface IVisualizationProfileManager2 : IVisualizationProfileManager
     {
+        IEnumerable<IVisualizationProfile> AvailableProfiles { get; }
+
+        new IVisualizationProfile ActiveProfile { get; set; }
     }
 }
