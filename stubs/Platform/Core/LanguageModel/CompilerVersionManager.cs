@@ -17,15 +17,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public Version Version { get; set; }
 
-        /// <summary>The versions installed here: the newest one the parts know.</summary>
-        public System.Collections.Generic.IEnumerable<Version> AvailableCompilerVersions
+        /// <summary>The compiler versions there are: the newest one.</summary>
+        public System.Collections.Generic.IEnumerable<Version> AvailableCompilerVersionsOEMFilteredNotReplaced
         {
             get { return new[] { Newest }; }
         }
 
+        /// <summary>The project uses this compiler version (the newest one for null).</summary>
         public void SetCompilerVersion(Version version)
         {
-            Version = version;
+            Version = version ?? Newest;
         }
 
         public Version CompilerVersionToUse()
@@ -41,6 +42,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public bool CompilerVersionGreaterEq(int major, int minor, int build)
         {
             return CompilerVersionGreaterEq(major, minor, build, 0);
+        }
+
+        /// <summary>The versions installed here: the newest one the parts know.</summary>
+        public System.Collections.Generic.IEnumerable<Version> AvailableCompilerVersions
+        {
+            get { return new[] { Newest }; }
         }
     }
 }
