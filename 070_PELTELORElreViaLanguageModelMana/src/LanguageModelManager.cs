@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         public event AddLanguageModelEventHandler AddLateLanguageModel;
 
-        public event EventHandler<CompileEventArgs> AfterCompile;
+        public event CompileEventHandler AfterCompile;
 
         public event EventHandler BeforeClearAll;
 

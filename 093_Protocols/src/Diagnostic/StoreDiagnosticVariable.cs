@@ -18,6 +18,7 @@ namespace Protocols.Diagnostic
     using System.Text;
     using System.Text.RegularExpressions;
     using System.Windows.Forms;
+    using Message = CodeBase.Messages.Message;
 
     /// <summary>
     /// This Singleton component stores diagnostic variable

@@ -33,6 +33,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         IDeviceCollection GetAllDevices(IRepositorySource source);
 
+        IDeviceCollection GetAllDevices(IDeviceIdentification contextDeviceId);
+
         IDeviceCollection GetDevicesConnectableTo(string stConnectorType);
 
         IDeviceDescription GetDevice(IDeviceIdentification device);

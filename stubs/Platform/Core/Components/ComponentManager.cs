@@ -13,7 +13,8 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public CultureInfo SpecificStartupCulture { get; set; }
 
-        public bool SameStartupCultureAsOS { get; set; }
+        /// <summary>The platform starts in the culture of the system unless a specific culture is chosen.</summary>
+        public bool SameStartupCultureAsOS { get; set; } = true;
 
         public bool Is64BitProcess { get; set; }
 

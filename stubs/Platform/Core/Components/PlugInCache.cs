@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 
 namespace PELTELOR.ElreVia.Core.Components
@@ -63,9 +64,27 @@ namespace PELTELOR.ElreVia.Core.Components
                 .Save(stCacheFile);
         }
 
+        /// <summary>
+        /// The plug-in of that guid and version, titled by its assembly's title (read without
+        /// running it) or else by its file name; null when the cache does not list it.
+        /// </summary>
         public PlugInInformation GetPlugInInformation(PlugInName name)
         {
-            throw new NotImplementedException();
+            Entry entry = _entries.FirstOrDefault(e => e.Guid == name.Guid && Equals(e.Version, name.Version));
+            if (entry == null)
+                return null;
+            string stTitle = Path.GetFileNameWithoutExtension(entry.File);
+            try
+            {
+                CustomAttributeData title = System.Reflection.Assembly.ReflectionOnlyLoadFrom(entry.File).GetCustomAttributesData()
+                    .FirstOrDefault(a => a.AttributeType.FullName == typeof(System.Reflection.AssemblyTitleAttribute).FullName);
+                if (title != null && title.ConstructorArguments.Count == 1)
+                    stTitle = (string)title.ConstructorArguments[0].Value;
+            }
+            catch (Exception ex) when (ex is IOException || ex is BadImageFormatException)
+            {
+            }
+            return new PlugInInformation { Name = name, Title = stTitle };
         }
 
         public IEnumerable<Version> GetPlugInVersionsFast(Guid pluginGuid)

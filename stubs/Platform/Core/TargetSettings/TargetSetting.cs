@@ -19,5 +19,12 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
         {
             get { return "string"; }
         }
+
+        /// <summary>The value as a boolean; it is the device's own, whatever settings are given.</summary>
+        public bool GetBoolValue(ITargetSettings targetSettings)
+        {
+            bool bValue;
+            return bool.TryParse((string)DefaultValue, out bValue) && bValue;
+        }
     }
 }
