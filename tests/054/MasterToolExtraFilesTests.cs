@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
 using PELTELOR.ElreVia.Core.Components;
 using Utility;
 using Xunit;
@@ -16,9 +18,15 @@ namespace Tests.P054
         public MasterToolExtraFilesTests()
         {
             Assert.NotNull(ComponentManager.Singleton);
-            string stFolder = Path.Combine(_root, "PlugIns", Guid.NewGuid().ToString(), "1.2.3.4");
+            Guid guid = Guid.NewGuid();
+            string stFolder = Path.Combine(_root, "PlugIns", guid.ToString(), "1.2.3.4");
             Directory.CreateDirectory(stFolder);
-            File.Copy(typeof(MasterToolExtraFiles).Assembly.Location, Path.Combine(stFolder, "054_Utility.dll"));
+            var name = new AssemblyName("Plug" + guid.ToString("N")) { Version = new Version(1, 2, 3, 4) };
+            AssemblyBuilder builder = AppDomain.CurrentDomain.DefineDynamicAssembly(name, AssemblyBuilderAccess.Save, stFolder);
+            builder.SetCustomAttribute(new CustomAttributeBuilder(typeof(PlugInGuidAttribute).GetConstructor(new[] { typeof(string) }), new object[] { guid.ToString() }));
+            builder.SetCustomAttribute(new CustomAttributeBuilder(typeof(AssemblyTitleAttribute).GetConstructor(new[] { typeof(string) }), new object[] { "Protocols" }));
+            builder.DefineDynamicModule(name.Name, "Plug.dll");
+            builder.Save("Plug.dll");
             _componentManager = new ComponentManager5 { RootFolder = _root, ActiveProfileName = "Test" };
             _componentManager.InitializePlugInCache(null);
         }
@@ -49,7 +57,7 @@ namespace Tests.P054
             string[] lines = VersionsFile();
             Assert.Contains(" Test Versions File ", lines);
             Assert.Contains("Startup Profile:" + new string(' ', 1) + new string('.', 23) + " Test", lines);
-            Assert.Contains("054_Utility " + new string('.', 28) + " 1.2.3.4", lines);
+            Assert.Contains("Protocols " + new string('.', 30) + " 1.2.3.4", lines);
         }
 
         [Fact]

@@ -100,10 +100,18 @@ namespace Tests.P093
         public void TheModuleDiagnosticsListIsInstalledUnlessTheDeviceSaysNo()
         {
             Assert.IsAssignableFrom<ITargetSettingsUser>(ComponentManager.Singleton.CreateInstance(new Guid("{61c141d7-e388-4f29-b404-6c7077822b68}")));
+            const string stPath = "mastertool_configuration\\diagnostics\\install_gvl_module_diagnostics";
             var off = new Identification { Version = "1.0" };
-            ((TargetSettings)SystemInstances.TargetSettingsMgr.Settings.GetTargetSettingsById(off)).SetValue("mastertool_configuration\\diagnostics\\install_gvl_module_diagnostics", false);
-            Assert.False(LocalTargetSettings.ShouldInstallGvlModuleDiagnostics(off));
-            Assert.True(LocalTargetSettings.ShouldInstallGvlModuleDiagnostics(new Identification { Version = "2.0" }));
+            ((TargetSettings)SystemInstances.TargetSettingsMgr.Settings.GetTargetSettingsById(off)).SetValue(stPath, false);
+            try
+            {
+                Assert.False(LocalTargetSettings.ShouldInstallGvlModuleDiagnostics(off));
+                Assert.True(LocalTargetSettings.ShouldInstallGvlModuleDiagnostics(new Identification { Version = "2.0" }));
+            }
+            finally
+            {
+                ((TargetSettingsManager)SystemInstances.TargetSettingsMgr).Registered.Remove(stPath);
+            }
         }
 
         class Info : IIdentifierInfo

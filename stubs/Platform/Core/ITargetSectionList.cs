@@ -1,9 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
-using System.Collections.Generic;
-
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITargetSectionList : IEnumerable<PELTELOR.ElreVia.Core.TargetSettings.ITargetSection>
+    public interface ITargetSectionList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.TargetSettings.ITargetSection>
     {
         PELTELOR.ElreVia.Core.TargetSettings.ITargetSection this[string stName] { get; }
     }

@@ -1,10 +1,11 @@
-// Stand-in for the platform (declared from what its callers use): a repository source of the
-// visualization styles repository.
+// Stand-in for the platform's visualization styles repository: a folder the styles are kept in.
 namespace PELTELOR.ElreVia.VisualStyles
 {
     public interface IRepositorySource
     {
         string Name { get; }
+
+        string GetFilePath(IIdentification identification);
 
         string RootFolder { get; }
 

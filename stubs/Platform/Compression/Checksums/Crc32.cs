@@ -1,12 +1,12 @@
-// Stand-in for the platform's compression library: the CRC-32 checksum of zip files
-// (polynomial 0xEDB88320).
+// Stand-in for the platform's zip library: the CRC-32 checksum of zip entries (polynomial 0xEDB88320).
 using System;
 
 namespace PELTELOR.ElreVia.Compression.Checksums
 {
     public class Crc32
     {
-        static readonly uint[] s_table = CreateTable();
+        static readonly uint[] TABLE = CreateTable();
+
         uint _crc;
 
         static uint[] CreateTable()
@@ -22,33 +22,30 @@ namespace PELTELOR.ElreVia.Compression.Checksums
             return table;
         }
 
+        /// <summary>The checksum of what was added since the last reset.</summary>
         public long Value
         {
             get { return _crc; }
             set { _crc = (uint)value; }
         }
 
-        public void Update(byte[] buf, int offset, int count)
+        public void Update(byte[] buffer, int offset, int count)
         {
-            uint c = ~_crc;
+            uint crc = _crc ^ 0xFFFFFFFF;
             for (int i = offset; i < offset + count; i++)
-                c = s_table[(c ^ buf[i]) & 0xFF] ^ (c >> 8);
-            _crc = ~c;
+                crc = TABLE[(crc ^ buffer[i]) & 0xFF] ^ (crc >> 8);
+            _crc = crc ^ 0xFFFFFFFF;
         }
 
-        /// <summary>A whole byte array, or one byte given as a number.</summary>
-        public void Update(object buffer)
+        public void Update(byte[] buffer)
         {
-            byte[] bytes = buffer as byte[];
-            if (bytes != null)
-                Update(bytes, 0, bytes.Length);
-            else
-                Update(new[] { Convert.ToByte(Convert.ToInt32(buffer) & 0xFF) }, 0, 1);
+            Update(buffer, 0, buffer.Length);
         }
 
         public void Reset()
         {
             _crc = 0;
         }
+        static readonly uint[] s_table = CreateTable();
     }
 }

@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public override Version FindVersionFast(IEnumerable<Version> versions)
         {
-            return versions.DefaultIfEmpty().Max();
+            return versions == null ? null : versions.DefaultIfEmpty().Max();
         }
 
         internal override string ToText()
