@@ -1,11 +1,11 @@
-// Stand-in for the platform's CRC-32 (the zip checksum, polynomial 0xEDB88320).
+// Stand-in for the platform's zip library: the CRC-32 checksum of zip entries (polynomial 0xEDB88320).
 using System;
 
 namespace PELTELOR.ElreVia.Compression.Checksums
 {
     public class Crc32
     {
-        static readonly uint[] s_table = CreateTable();
+        static readonly uint[] TABLE = CreateTable();
 
         uint _crc;
 
@@ -16,29 +16,25 @@ namespace PELTELOR.ElreVia.Compression.Checksums
             {
                 uint c = n;
                 for (int k = 0; k < 8; k++)
-                    c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
+                    c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
                 table[n] = c;
             }
             return table;
         }
 
-        public Crc32()
-        {
-        }
-
-        /// <summary>The checksum of the bytes so far.</summary>
+        /// <summary>The checksum of what was added since the last reset.</summary>
         public long Value
         {
             get { return _crc; }
             set { _crc = (uint)value; }
         }
 
-        public void Update(byte[] buf, int offset, int count)
+        public void Update(byte[] buffer, int offset, int count)
         {
-            uint c = _crc ^ 0xFFFFFFFFu;
+            uint crc = _crc ^ 0xFFFFFFFF;
             for (int i = offset; i < offset + count; i++)
-                c = s_table[(c ^ buf[i]) & 0xFF] ^ (c >> 8);
-            _crc = c ^ 0xFFFFFFFFu;
+                crc = TABLE[(crc ^ buffer[i]) & 0xFF] ^ (crc >> 8);
+            _crc = crc ^ 0xFFFFFFFF;
         }
 
         public void Update(byte[] buffer)
@@ -50,5 +46,6 @@ namespace PELTELOR.ElreVia.Compression.Checksums
         {
             _crc = 0;
         }
+        static readonly uint[] s_table = CreateTable();
     }
 }

@@ -10,15 +10,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         public static readonly Version Newest = new Version(3, 5, 12, 0);
 
-        Version _version = Newest;
-
         public CompilerVersionManager()
         {
         }
-
-        public event CompilerVersionChangingEventHandler CompilerVersionChanging;
-
-        public event CompilerVersionChangedEventHandler CompilerVersionChanged;
 
         /// <summary>
         /// The version the project uses. A change is announced before (a listener may cancel it, then
@@ -45,10 +39,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             }
         }
 
-        /// <summary>The stand-in knows no OEM numbering: the version stays as it is.</summary>
-        public Version MapFromInternalToOEM(Version version)
+        /// <summary>The compiler versions there are: the newest one.</summary>
+        public System.Collections.Generic.IEnumerable<Version> AvailableCompilerVersionsOEMFilteredNotReplaced
         {
-            return version;
+            get { return new[] { Newest }; }
+        }
+
+        /// <summary>The project uses this compiler version (the newest one for null).</summary>
+        public void SetCompilerVersion(Version version)
+        {
+            Version = version ?? Newest;
         }
 
         public Version CompilerVersionToUse()
@@ -64,6 +64,24 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public bool CompilerVersionGreaterEq(int major, int minor, int build)
         {
             return CompilerVersionGreaterEq(major, minor, build, 0);
+        }
+
+        /// <summary>The versions installed here: the newest one the parts know.</summary>
+        public System.Collections.Generic.IEnumerable<Version> AvailableCompilerVersions
+        {
+            get { return new[] { Newest }; }
+        }
+
+        Version _version = Newest;
+
+        public event CompilerVersionChangingEventHandler CompilerVersionChanging;
+
+        public event CompilerVersionChangedEventHandler CompilerVersionChanged;
+
+        /// <summary>The stand-in knows no OEM numbering: the version stays as it is.</summary>
+        public Version MapFromInternalToOEM(Version version)
+        {
+            return version;
         }
     }
 }

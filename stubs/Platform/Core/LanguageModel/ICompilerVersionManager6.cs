@@ -10,6 +10,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         bool CompilerVersionGreaterEq(int major, int minor, int build);
 
         Version CompilerVersionToUse();
+        System.Collections.Generic.IEnumerable<System.Version> AvailableCompilerVersionsOEMFilteredNotReplaced { get; }
+
+        void SetCompilerVersion(System.Version highestVersion);
 
         /// <summary>The version as the OEM names it.</summary>
         Version MapFromInternalToOEM(Version version);

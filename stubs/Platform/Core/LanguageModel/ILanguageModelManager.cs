@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         event AddLanguageModelEventHandler AddLateLanguageModel;
 
-        event EventHandler<CompileEventArgs> AfterCompile;
+        event CompileEventHandler AfterCompile;
 
         event EventHandler BeforeClearAll;
 
@@ -79,6 +79,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         bool CanConvertRaw(byte[] raw, PELTELOR.ElreVia.Core.LanguageModel.IType ltype, System.Guid applicationGuid, PELTELOR.ElreVia.Core.LanguageModel.ByteOrder eByteOrder);
 
         object CreateTypifier(System.Guid applicationGuid, object scope, bool arg2, bool arg3);
+
+        void OnSaveProjectAs(string stOldPath, string stPath);
 
         event EventHandler AfterLazyLibraryLoad;
     }

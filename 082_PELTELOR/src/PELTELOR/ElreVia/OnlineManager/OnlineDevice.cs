@@ -1313,15 +1313,15 @@ namespace PELTELOR.ElreVia.OnlineManager {
 				int iTimeout = LocalTargetSettings.InteractiveLoginTimeoutSeconds.GetIntValue(settings);
 				if (mode == InteractiveLoginMode.ServerID)
 				{
-					((IDeviceObject6)this.DeviceObject).StringTable.ResolveString("security", "interactivelogin_id_string", "", ref stMessageTable);
+					((IDeviceObject6)this.DeviceObject).StringTable.ResolveString("security", "interactivelogin_id_string", "", out stMessageTable);
 				}
 				else if (mode == InteractiveLoginMode.KeyPress)
 				{
-                    ((IDeviceObject6)this.DeviceObject).StringTable.ResolveString("security", "interactivelogin_key_press", "", ref stMessageTable);
+                    ((IDeviceObject6)this.DeviceObject).StringTable.ResolveString("security", "interactivelogin_key_press", "", out stMessageTable);
 				}
 				else if (mode == InteractiveLoginMode.Wink)
 				{
-					((IDeviceObject6)this.DeviceObject).StringTable.ResolveString("security", "interactivelogin_blink", "", ref stMessageTable);
+					((IDeviceObject6)this.DeviceObject).StringTable.ResolveString("security", "interactivelogin_blink", "", out stMessageTable);
 				}
 				if (!string.IsNullOrEmpty(stMessageTable))
 					return new Tuple<InteractiveLoginMode, int, string>(mode, iTimeout, stMessageTable);
