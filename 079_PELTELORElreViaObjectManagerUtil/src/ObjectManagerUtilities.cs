@@ -68,6 +68,9 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
 
 		public List<IMetaObjectStub> GetAllMetaObjectStubs(int nProjectHandle, Type objectType, Guid parentObjectGuid)
 		{
+			// Guid.Empty is the project itself; a parent the project does not hold has no objects below it.
+			if (Guid.Empty != parentObjectGuid && !ObjectMgr.ExistsObject(nProjectHandle, parentObjectGuid))
+				return new List<IMetaObjectStub>();
 			return (Guid.Empty == parentObjectGuid ? AllStubs(nProjectHandle) : Descendants(nProjectHandle, parentObjectGuid)).Where(s => IsOfType(s, objectType)).ToList();
 		}
 
