@@ -26,9 +26,11 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         public event AddLanguageModelEventHandler AddLateLanguageModel;
 
-        public event EventHandler<CompileEventArgs> AfterCompile;
+        public event CompileEventHandler AfterCompile;
 
         public event EventHandler BeforeClearAll;
+
+        public event EventHandler AfterLazyLibraryLoad;
 
         public IPreCompileContext[] LibraryContexts
         {

@@ -44,5 +44,6 @@ namespace PELTELOR.ElreVia.Core.Components
         {
             throw new NotImplementedException();
         }
+
     }
 }

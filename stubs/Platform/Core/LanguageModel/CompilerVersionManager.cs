@@ -12,10 +12,32 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public CompilerVersionManager()
         {
-            Version = Newest;
         }
 
-        public Version Version { get; set; }
+        /// <summary>
+        /// The version the project uses. A change is announced before (a listener may cancel it, then
+        /// the set throws its exception) and after it is made.
+        /// </summary>
+        public Version Version
+        {
+            get { return _version; }
+            set
+            {
+                Version previous = _version;
+                if (Equals(previous, value))
+                    return;
+                if (CompilerVersionChanging != null)
+                {
+                    var changing = new Components.CompilerVersionChangingEventArgs { PreviousCompilerVersion = previous, NewCompilerVersion = value };
+                    CompilerVersionChanging(this, changing);
+                    if (changing.CancelReason != null)
+                        throw changing.CancelReason;
+                }
+                _version = value;
+                if (CompilerVersionChanged != null)
+                    CompilerVersionChanged(this, new CompilerVersionChangedEventArgs { PreviousCompilerVersion = previous, NewCompilerVersion = value });
+            }
+        }
 
         /// <summary>The compiler versions there are: the newest one.</summary>
         public System.Collections.Generic.IEnumerable<Version> AvailableCompilerVersionsOEMFilteredNotReplaced
@@ -42,6 +64,24 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public bool CompilerVersionGreaterEq(int major, int minor, int build)
         {
             return CompilerVersionGreaterEq(major, minor, build, 0);
+        }
+
+        /// <summary>The versions installed here: the newest one the parts know.</summary>
+        public System.Collections.Generic.IEnumerable<Version> AvailableCompilerVersions
+        {
+            get { return new[] { Newest }; }
+        }
+
+        Version _version = Newest;
+
+        public event CompilerVersionChangingEventHandler CompilerVersionChanging;
+
+        public event CompilerVersionChangedEventHandler CompilerVersionChanged;
+
+        /// <summary>The stand-in knows no OEM numbering: the version stays as it is.</summary>
+        public Version MapFromInternalToOEM(Version version)
+        {
+            return version;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         event AddLanguageModelEventHandler AddLateLanguageModel;
 
-        event EventHandler<CompileEventArgs> AfterCompile;
+        event CompileEventHandler AfterCompile;
 
         event EventHandler BeforeClearAll;
 
@@ -81,5 +81,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         object CreateTypifier(System.Guid applicationGuid, object scope, bool arg2, bool arg3);
 
         void OnSaveProjectAs(string stOldPath, string stPath);
+
+        event EventHandler AfterLazyLibraryLoad;
     }
 }
