@@ -3,6 +3,7 @@
 // ILanguageModelManager. It compiles nothing, so it knows no application, context, signature or
 // variable: queries answer null or empty, and the language models handed in are not built.
 using System;
+using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
@@ -11,7 +12,7 @@ using PELTELOR.ElreVia.Utilities;
 namespace PELTELOR.ElreVia.LanguageModelManager
 {
     [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager
+    public class LanguageModelManager : ILanguageModelManager, ILanguageModelManager24
     {
         public event CompileEventHandler BeforeCompile;
 
@@ -195,6 +196,37 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         {
             context = null;
             return null;
+        }
+
+        // What the library manager (072) asks: no library is precompiled, none waits to be, and
+        // without contexts there is nothing to find incompatible.
+        public int PendingLibrariesInLoadQueue
+        {
+            get { return 0; }
+        }
+
+        public void ProcessQueuedLibraryPreCompileContexts(bool bWait)
+        {
+        }
+
+        public PELTELOR.ElreVia.Core.Messages.IMessage[] CheckInterfaceLibraryCompatibility(IPreCompileContext context1, IPreCompileContext context2)
+        {
+            return new PELTELOR.ElreVia.Core.Messages.IMessage[0];
+        }
+
+        void ILanguageModelManager24.GetDownloadIds(Guid applicationGuid, ref Guid code, ref Guid data)
+        {
+        }
+
+        ISignature ILanguageModelManager24.FindSignature(object objectGuid, out IPreCompileContext precomp)
+        {
+            precomp = null;
+            return null;
+        }
+
+        IEnumerable<ISignature> ILanguageModelManager24.GetAllMethods(ISignature2 signature, object applicationGuid)
+        {
+            return new ISignature[0];
         }
     }
 }

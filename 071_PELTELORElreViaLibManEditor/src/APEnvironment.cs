@@ -16,7 +16,6 @@ using PELTELOR.ElreVia.NavigatorControl;
 using PELTELOR.ElreVia.ProjectInfoObject;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.Core.IEC61131_3;
 
 namespace PELTELOR.ElreVia.LibManEditor
 {

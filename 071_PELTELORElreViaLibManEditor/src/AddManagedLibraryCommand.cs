@@ -3,12 +3,10 @@
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.DocumentObject;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Controls.Common;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.VisualElemRepository.Repository;
 using PELTELOR.ElreVia.VisualObject;
 using System;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.TargetSettings;
-using PELTELOR.ElreVia.Utilities.ComponentModel;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.ProjectInfoObject;

@@ -96,7 +96,7 @@ namespace PELTELOR.ElreVia.LibManEditor
 				}
 				// Roots are added first and sorted once, with the shared comparer, after the whole
 				// tree is built.
-				this.UnderlyingModel.Sort(null, ascending: true, comparer: LibraryBrowserNodeComparer.Singleton);
+				this.UnderlyingModel.Sort(null, true, LibraryBrowserNodeComparer.Singleton);
 			}
 			finally
 			{

@@ -3,7 +3,6 @@
 using PELTELOR.ElreVia.Core.ComponentModel;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Library;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
@@ -19,7 +18,6 @@ using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.LibManEditor;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core.DocumentObject;
 #endregion
 
 

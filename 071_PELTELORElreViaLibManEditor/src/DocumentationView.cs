@@ -3,7 +3,6 @@
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.OnlineConfiguration;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.LibManObject;

@@ -3,7 +3,6 @@
 using System;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Library;
 
 #endregion
 

@@ -95,7 +95,7 @@ namespace PELTELOR.ElreVia.LibManEditor
             if (sigPropInfo == null)
                 return false;
 
-            Signature sig = sigPropInfo.Signature;
+            ISignature sig = sigPropInfo.Signature;
             if (sig == null)
                 return false;
 

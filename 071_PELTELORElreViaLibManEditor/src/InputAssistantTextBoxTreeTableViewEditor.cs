@@ -10,14 +10,10 @@ using PELTELOR.ElreVia.UserManagement;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using System.ComponentModel;
 using System.ComponentModel.Design;
-using PELTELOR.ElreVia.Core.Compiler;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Application;
-using PELTELOR.ElreVia.Core.Dll;
 using System.Runtime.InteropServices;
-using PELTELOR.ElreVia.Core.ProjectSettings;
-using PELTELOR.ElreVia.Core.MessageBox;
 
 namespace PELTELOR.ElreVia.LibManEditor
 {

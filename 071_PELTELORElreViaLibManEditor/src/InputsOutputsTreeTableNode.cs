@@ -8,7 +8,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Dialogs;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Controls.Controls;
 

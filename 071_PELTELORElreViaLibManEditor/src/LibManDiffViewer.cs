@@ -13,7 +13,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Controls.Collections;
-using PELTELOR.ElreVia.Controls.ControlStates;
 using PELTELOR.ElreVia.ProjectCompare;
 
 namespace PELTELOR.ElreVia.LibManEditor

@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.PlugInManagement;
 using PELTELOR.ElreVia.Core.Views;
 
 using System;

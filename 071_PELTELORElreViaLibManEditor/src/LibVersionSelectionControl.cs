@@ -12,7 +12,6 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Runtime.InteractionInterface;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VersionCompatibilityManager;
@@ -304,7 +303,7 @@ namespace PELTELOR.ElreVia.LibManEditor
             var mo = APEnvironment.ObjectMgr.GetObjectToRead(projectHandle, objectGuid);
             var lmo = mo.Object as ILibManObject;
             if (lmo != null)
-                result.AddRange(lmo.GetAllLibraries(true).OfType<IPlaceholderLibManItem>().Select(plmi => plmi.PlaceholderName));
+                result.UnionWith(lmo.GetAllLibraries(true).OfType<IPlaceholderLibManItem>().Select(plmi => plmi.PlaceholderName));
             return result;
         }
 

@@ -10,7 +10,6 @@ using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Utilities.Comparers;
 using PELTELOR.ElreVia.ProjectInfoObject;
 
 namespace PELTELOR.ElreVia.LibManEditor

@@ -813,8 +813,8 @@ namespace PELTELOR.ElreVia.LibManEditor
         /// Built once for all nodes from icon resources; these images are shared and must not be
         /// disposed per node.
         /// </summary>
-        private static readonly Image IMAGE_CHECKED = Image.FromHicon(Strings.Checked.Handle);
-        private static readonly Image IMAGE_UNCHECKED = Image.FromHicon(Strings.Unchecked.Handle);
+        private static readonly Image IMAGE_CHECKED = Bitmap.FromHicon(Strings.Checked.Handle);
+        private static readonly Image IMAGE_UNCHECKED = Bitmap.FromHicon(Strings.Unchecked.Handle);
 
         #region ITreeTableNode Members
 

@@ -130,7 +130,7 @@ namespace PELTELOR.ElreVia.LibManEditor
                         }
                         break;
 
-                    case LibraryErrorState.None:
+                    case LibraryErrorState.NoError:
                         // Nothing to do
                         break;
 

@@ -7,6 +7,7 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.LibManEditor

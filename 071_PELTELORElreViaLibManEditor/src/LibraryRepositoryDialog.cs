@@ -8,7 +8,6 @@ using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.LibManEditor;
-using PELTELOR.ElreVia.Core.PersistentProperties;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;

@@ -39,7 +39,7 @@ namespace PELTELOR.ElreVia.LibManEditor
 					LibraryBrowserLibraryTreeTableNode newNode = new LibraryBrowserLibraryTreeTableNode(null, libTitle, ((ExactVersion)libVersionRange).ToVersion(), libCompany);
 					this.UnderlyingModel.AddRootNode(newNode);
 				}
-				this.UnderlyingModel.Sort(null, ascending: true, comparer: LibraryBrowserNodeComparer.Singleton);
+				this.UnderlyingModel.Sort(null, true, LibraryBrowserNodeComparer.Singleton);
 			}
 			finally
 			{

@@ -1,7 +1,6 @@
 using System;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Information;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.LibManEditor

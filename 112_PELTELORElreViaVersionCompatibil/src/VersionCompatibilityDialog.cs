@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Helpers;
 
 #endregion
 

@@ -1,8 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the repository asked for: the system's, or the workspace's where
+// downloaded libraries go (the first repository the user added, else the system's).
 namespace PELTELOR.ElreVia.Core
 {
-    public class ERepositoryType
+    public enum ERepositoryType
     {
-        public static int Workspace { get; set; }
+        System,
+        Workspace
     }
 }

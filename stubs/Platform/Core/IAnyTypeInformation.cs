@@ -7,5 +7,7 @@ namespace PELTELOR.ElreVia.Core
     public interface IAnyTypeInformation
     {
         TypeInformation GetTypeInformation(Guid typeGuid);
+
+        Type GetType(Guid typeGuid);
     }
 }

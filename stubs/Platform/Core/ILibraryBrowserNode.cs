@@ -17,7 +17,7 @@ namespace PELTELOR.ElreVia.Core
 
         ILibraryBrowserNode Parent { get; }
 
-        object[] EmbeddedTypeGuids { get; }
+        Guid[] EmbeddedTypeGuids { get; }
 
         Guid TypeGuid { get; }
 

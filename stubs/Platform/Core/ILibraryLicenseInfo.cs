@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core
     {
         string NoLicenseText { get; }
 
-        object DetailsText { get; }
+        string DetailsText { get; }
 
         bool CheckLicense();
     }

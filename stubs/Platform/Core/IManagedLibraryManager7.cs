@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IManagedLibraryManager7 : IManagedLibraryManager6
     {
-        void MoveBlacklistLibrariesIntoQuarantine(object arg0);
+        void MoveBlacklistLibrariesIntoQuarantine(IProgressCallback callback);
     }
 }

@@ -6,19 +6,18 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IManagedLibraryManager8 : IManagedLibraryManager7
     {
-
         event EventHandler<GlobalManagedLibraryEventArgs> Uninstalled;
 
         event EventHandler<GlobalManagedLibraryEventArgs> Installed;
 
-        IManagedLibraryRepository GetRepository(int userRepository);
+        IManagedLibraryRepository GetRepository(ERepositoryType type);
 
-        void EndCompoundOperation(IManagedLibraryRepository libraryRepository);
+        void BeginCompoundOperation(IManagedLibraryRepository repository);
 
-        bool IsInCompoundOperation(IManagedLibraryRepository libraryRepository);
+        void EndCompoundOperation(IManagedLibraryRepository repository);
 
-        void BeginCompoundOperation(IManagedLibraryRepository repos);
+        bool IsInCompoundOperation(IManagedLibraryRepository repository);
 
-        IManagedLibrary InstallLibrary(IManagedLibraryRepository repository, object extractedLocalPath, bool arg2);
+        IManagedLibrary FindLibrary(ILibraryResolutionContext ctx, string stDisplayName, out IManagedLibraryRepository repository);
     }
 }

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IManagedLibraryManager9 : IManagedLibraryManager8
     {
-        ILibraryBrowser GetLibraryBrowser(IProgressCallback arg0, bool arg1);
+        ILibraryBrowser GetLibraryBrowser(IProgressCallback callback, bool bNewestVersionsOnly);
     }
 }

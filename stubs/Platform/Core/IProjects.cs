@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.Core
 
         IProject GetProjectByPath(string stFile);
 
-        IProject OpenProject(string fileName, Guid[] readOnly);
+        IProject OpenProject(string fileName, params Guid[] readOnly);
 
         IProject ImportProject(string stPath, string stLibraryDestination, Guid converterFactoryGuid, Guid[] arg3);
         void ImportProject(string stPath, string stNewPath, object factoryGuid);

@@ -22,7 +22,7 @@ namespace PELTELOR.ElreVia.Core
 
         public bool SortAscending { get; set; }
 
-        public IView PropertyModelProvider { get; set; }
+        public IPropertyModelProvider PropertyModelProvider { get; set; }
 
         public string Name { get; set; }
 

@@ -3,5 +3,5 @@ using System.Drawing;
 
 namespace PELTELOR.ElreVia.IECTextEditor
 {
-    public delegate void IntelliSenseItemsCallback(string stAccessPath, Icon[] icons, string[] texts, string[] descriptions, bool bIncludeKeywordsIfAppropriate);
+    public delegate void IntelliSenseItemsCallback(string stAccessPath, out Icon[] icons, out string[] texts, out string[] descriptions, out bool bIncludeKeywordsIfAppropriate);
 }

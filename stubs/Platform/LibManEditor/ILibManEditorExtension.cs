@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.LibManEditor
 {
     public interface ILibManEditorExtension
     {
-        object Pages { get; }
+        System.Collections.Generic.IEnumerable<ILibManEditorExtensionPage> Pages { get; }
 
         void Save(bool bCommit);
 

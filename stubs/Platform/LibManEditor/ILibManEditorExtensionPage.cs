@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.LibManEditor
     {
         string Identifier { get; }
 
-        object Control { get; }
+        System.Windows.Forms.Control Control { get; }
 
         string Caption { get; }
     }

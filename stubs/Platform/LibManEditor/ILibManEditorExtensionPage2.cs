@@ -5,5 +5,9 @@ namespace PELTELOR.ElreVia.LibManEditor
     public interface ILibManEditorExtensionPage2 : ILibManEditorExtensionPage
     {
         void GetSelection(ref long nPosition, ref int nLength);
+
+        bool ContainsRange(long nPosition, int nLength);
+
+        void Select(long nPosition, int nLength);
     }
 }

@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.LibManObject
 
         void Release();
 
-        string Clone();
+        object Clone();
 
         void SetSerializableValue(string arg0, object oParams);
 

@@ -1,12 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
-using System.Collections.Generic;
+using System.Collections;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface ILibManObject : IEnumerable<ILibManItem>, IObject
+    public interface ILibManObject : IEnumerable, IObject
     {
         IMetaObject MetaObject { get; }
 
@@ -14,7 +14,11 @@ namespace PELTELOR.ElreVia.LibManObject
 
         ILibManItem[] GetAllLibraries(bool bRecurse);
 
-        void Remove(object iLibman);
+        void Remove(ILibManItem item);
+
+        void Remove(long nItemId);
+
+        bool Contains(ILibManItem item);
 
         int Add(ILibManItem newItem);
 

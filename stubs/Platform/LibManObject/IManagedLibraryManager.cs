@@ -1,5 +1,4 @@
 // Stand-in for the platform (declared from what its callers use).
-using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.LibManObject
@@ -8,31 +7,32 @@ namespace PELTELOR.ElreVia.LibManObject
     {
         int RepositoryCount { get; }
 
-        IManagedLibrary FindLibrary(string reqLib, out IManagedLibraryRepository rep);
+        IManagedLibraryRepository[] GetAllRepositories();
 
-        IEnumerable<IManagedLibrary> GetAllLibraries(object libRepo);
+        IManagedLibraryRepository InsertRepository(int nIndex, string stRootFolder, string stName);
 
-        string GetFilePath(IManagedLibrary lib);
+        void RemoveRepository(IManagedLibraryRepository repository, bool bDestroy);
 
-        bool CheckConsistency(string stRootFolder, out string[] errorMessages);
+        void MoveRepository(IManagedLibraryRepository repository, int nIndex);
 
-        IEnumerable<IManagedLibraryRepository> GetAllRepositories();
+        IManagedLibrary[] GetAllLibraries(IManagedLibraryRepository repository);
 
-        void RemoveRepository(IManagedLibraryRepository sourceLibRepo, bool bDestroy);
+        IManagedLibrary[] GetAllLibraries(bool bAllVersions);
 
-        IManagedLibrary GetLibrary(IManagedLibraryRepository sourceLibRepo, string lib);
+        IManagedLibrary GetLibrary(IManagedLibraryRepository repository, string stDisplayName);
 
-        IManagedLibrary InstallLibrary(IManagedLibraryRepository sourceLibRepo, string libPath, bool arg2);
+        IManagedLibrary FindLibrary(string stDisplayName, out IManagedLibraryRepository repository);
 
-        IManagedLibraryRepository InsertRepository(int repositoryCount, string stSourceRepoPath, string stName);
+        IManagedLibrary InstallLibrary(IManagedLibraryRepository repository, string stPath, bool bOverwrite);
 
-        void UninstallLibrary(IManagedLibraryRepository repos, IManagedLibrary lib);
+        void UninstallLibrary(IManagedLibraryRepository repository, IManagedLibrary library);
 
-        void MoveRepository(IManagedLibraryRepository repos, int nIndex);
+        string GetFilePath(IManagedLibrary library);
+
+        bool CheckConsistency(string stRootFolder, out string[] messages);
+
         PELTELOR.ElreVia.Utilities.ILibraryProfileManager LibraryProfileMgr { get; }
 
         ILibraryDocumentationProvider DocumentationProvider { get; }
-
-        IManagedLibrary FindLibrary(ILibraryResolutionContext ctx, string newEffectiveResolution, out IManagedLibraryRepository effectiveRepos);
     }
 }

@@ -2,14 +2,12 @@
 
 namespace PELTELOR.ElreVia.LibManObject
 {
-    public interface IPlaceholderLibManItem
+    public interface IPlaceholderLibManItem : ILibManItem
     {
         string DefaultResolution { get; set; }
 
         IManagedLibrary EffectiveResolution { get; }
 
         string PlaceholderName { get; }
-
-        string Namespace { get; }
     }
 }

@@ -1,16 +1,18 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: a library installed into or removed from a repository.
 using System;
-using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.LibManObject
 {
     public class ManagedLibraryEventArgs : EventArgs
     {
-        public ManagedLibraryEventArgs(object result, GenericObject2 arg1)
+        public ManagedLibraryEventArgs(IManagedLibrary library, IManagedLibraryRepository repository)
         {
+            Library = library;
+            Repository = repository;
         }
-        public IManagedLibraryRepository Repository { get; set; }
 
-        public IManagedLibrary Library { get; set; }
+        public IManagedLibraryRepository Repository { get; private set; }
+
+        public IManagedLibrary Library { get; private set; }
     }
 }

@@ -3,5 +3,5 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.NavigatorControl
 {
-    public delegate object NavigatorControlFilterCallback(INavigatorControl control, IMetaObjectStub metaObject, object data);
+    public delegate bool NavigatorControlFilterCallback(INavigatorControl control, IMetaObjectStub metaObject, object data);
 }

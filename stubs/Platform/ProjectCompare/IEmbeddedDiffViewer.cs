@@ -6,11 +6,11 @@ namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IEmbeddedDiffViewer
     {
-        Action AcceptSingle { get; }
+        void AcceptSingle();
 
-        Action AcceptBlock { get; }
+        void AcceptBlock();
 
-        Action AcceptProperties { get; }
+        void AcceptProperties();
 
         int ChangesCount { get; }
 

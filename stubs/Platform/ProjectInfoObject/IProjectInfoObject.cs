@@ -3,9 +3,9 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.ProjectInfoObject
 {
-    public interface IProjectInfoObject
+    public interface IProjectInfoObject : PELTELOR.ElreVia.Core.Objects.IObject
     {
-        IEnumerable<string> Keys { get; }
+        string[] Keys { get; }
 
         object GetValue(string providesElements);
 

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Utilities
     {
         ILibraryProfileEntry[] GetEntries();
 
-        IEnumerable<ILibraryProfileEntry> GetEntries(object placeholderName);
+        ILibraryProfileEntry[] GetEntries(string stPlaceholderName);
 
         void Export(Stream stream, IEnumerable<ILibraryProfileEntry> entries);
 

@@ -1,7 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: asks whether an imported library profile entry replaces an existing one.
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class LibraryProfileImportOverwriteHandler
-    {
-    }
+    public delegate bool LibraryProfileImportOverwriteHandler(ILibraryProfileEntry existingEntry, ILibraryProfileEntry newEntry);
 }

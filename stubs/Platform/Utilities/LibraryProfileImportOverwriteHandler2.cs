@@ -1,7 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: asks whether an imported library profile entry replaces an existing
+// one, telling default resolutions apart.
+using PELTELOR.ElreVia.LibManObject;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class LibraryProfileImportOverwriteHandler2
-    {
-    }
+    public delegate bool LibraryProfileImportOverwriteHandler2(ILibraryProfileEntry existingEntry, ILibraryProfileEntry newEntry, bool bDefaultResolution);
 }

@@ -9,13 +9,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         ITreeTableViewEditorFactory EditorFactory { get; set; }
 
-        IObjectWrapper ObjectWrapper { get; }
+        PELTELOR.ElreVia.Core.IPropertyObjectWrapper ObjectWrapper { get; set; }
 
         string Category { get; set; }
 
         object Type { get; set; }
 
-        string DataObject { get; set; }
+        object DataObject { get; set; }
 
         object Access { get; set; }
 

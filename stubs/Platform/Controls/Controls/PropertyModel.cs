@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class PropertyModel : AbstractTreeTableModel
+    public class PropertyModel : AbstractTreeTableModel, IPropertyModel
     {
         public PropertyModel()
         {

@@ -222,6 +222,12 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                     ItfTypes = type.GetInterfaces()
                 };
             }
+
+            /// <summary>The class with the type guid, or null.</summary>
+            public Type GetType(Guid typeGuid)
+            {
+                return ComponentManager.Singleton.GetPlugInType(typeGuid, false);
+            }
         }
     }
 }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IVersionSelectionControl2 : IVersionSelectionControl
     {
-        object Provider { get; }
+        System.Guid Provider { get; }
     }
 }

@@ -1,17 +1,21 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): what the version compatibility
+// manager does when a project has been opened; callers combine the flags.
+using System;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
+    [Flags]
     public enum VersionUpdateFlags
     {
-        ForceLMMRefresh,
-        ForceLibraryRefresh,
-        ForceVisuRefresh,
-        ForceVisuStylesRefresh,
-        ForceDeviceRefresh,
-        CustomsOnly,
-        SkipErrorMessages,
-        VersionCompatibility,
-        NoAutomaticVersionUpdate,
-        Default
+        Default = 0,
+        ForceLMMRefresh = 1,
+        ForceLibraryRefresh = 2,
+        ForceVisuRefresh = 4,
+        ForceVisuStylesRefresh = 8,
+        ForceDeviceRefresh = 16,
+        CustomsOnly = 32,
+        SkipErrorMessages = 64,
+        VersionCompatibility = 128,
+        NoAutomaticVersionUpdate = 256
     }
 }

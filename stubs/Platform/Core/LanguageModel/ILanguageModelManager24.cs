@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelManager24
     {
-        IEnumerable<IPreCompileContext> LibraryContexts { get; }
+        IPreCompileContext[] LibraryContexts { get; }
 
         int PendingLibrariesInLoadQueue { get; }
 
@@ -20,7 +20,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IEnumerable<ISignature> GetAllMethods(ISignature2 arg0, object applicationGuid);
 
-        object[] CheckInterfaceLibraryCompatibility(IPreCompileContext context1, IPreCompileContext context2);
+        PELTELOR.ElreVia.Core.Messages.IMessage[] CheckInterfaceLibraryCompatibility(IPreCompileContext context1, IPreCompileContext context2);
 
         void ProcessQueuedLibraryPreCompileContexts(bool arg0);
     }

@@ -6,7 +6,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface ILibraryPlaceholderResolution
     {
         string ResolvePlaceholder(ITargetSettings targetSettings, string stPlaceholderLibName, string stDisplayName, out string librarytoken);
-
-        string ResolvePlaceholder(ITargetSettings targetsettings, string placeHolder, string specificInfo);
     }
 }

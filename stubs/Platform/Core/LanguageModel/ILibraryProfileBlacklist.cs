@@ -6,5 +6,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         string[] GetEntries();
 
         void Add(string entry);
+
+        bool Contains(string displayName);
     }
 }

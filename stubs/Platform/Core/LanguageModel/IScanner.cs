@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         PELTELOR.ElreVia.Core.LanguageModel.TokenType GetNext(out object token);
 
-        int Match(object identifier, bool arg1, out object token);
+        int Match(TokenType tokenType, bool arg1, out IToken token);
 
         Operator GetOperator(object token);
 

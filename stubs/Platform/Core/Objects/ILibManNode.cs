@@ -14,6 +14,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         IManagedLibrary ManagedLibrary { get; }
 
-        object RecursionNode { get; }
+        ILibManNode RecursionNode { get; }
     }
 }

@@ -1,7 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: asks whether an installed library may be overwritten.
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class QueryOverwriteDelegate
-    {
-    }
+    public delegate bool QueryOverwriteDelegate();
 }

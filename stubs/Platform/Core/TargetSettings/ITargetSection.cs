@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 
         string Name { get; }
 
-        IEnumerable<ITargetSection> SubSections { get; }
+        ITargetSectionList SubSections { get; }
     }
 }

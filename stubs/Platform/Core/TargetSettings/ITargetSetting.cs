@@ -8,5 +8,6 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
         SettingType Type { get; }
 
         string TypeName { get; }
+        string Name { get; }
     }
 }

@@ -6,5 +6,9 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
     public interface ITargetSettingList : IEnumerable<ITargetSetting>
     {
         ITargetSetting this[string stName] { get; }
+
+        ITargetSetting this[int nIndex] { get; }
+
+        int Count { get; }
     }
 }

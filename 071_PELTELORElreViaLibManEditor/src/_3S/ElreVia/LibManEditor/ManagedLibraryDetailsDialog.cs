@@ -3,10 +3,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.IO;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.OnlineHelp;
-using PELTELOR.ElreVia.Core.SearchCollector;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.ProjectInfoObject;
 

@@ -21,6 +21,14 @@ namespace PELTELOR.ElreVia.LibManEditor
 		internal const int COLIDX_CURRENTVERSION = 1;
 		internal const int COLIDX_RECOMMENDED_VERSION = 2;
 		internal const int COLIDX_UPDATEACTION = 3;
+
+		/// <summary>The columns by what they show: the library, its current and its new version.</summary>
+		internal static class PromptUpdateModelColumns
+		{
+			internal const int Name = COLIDX_LIBRARY;
+			internal const int Current = COLIDX_CURRENTVERSION;
+			internal const int Version = COLIDX_RECOMMENDED_VERSION;
+		}
 		
 		
 		/// <summary>

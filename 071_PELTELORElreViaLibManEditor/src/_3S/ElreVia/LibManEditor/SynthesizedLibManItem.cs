@@ -8,7 +8,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.LibManEditor;
 using PELTELOR.ElreVia.Core.External;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.SearchCollector;
 
 namespace PELTELOR.ElreVia.LibManEditor
 {

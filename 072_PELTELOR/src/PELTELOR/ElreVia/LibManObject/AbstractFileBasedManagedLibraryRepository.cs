@@ -5,6 +5,7 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Globalization;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.LibManEditor;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.ProjectInfoObject;
 using PELTELOR.ElreVia.Utilities;

@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Application;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.LibManObject.Common;
 
 namespace PELTELOR.ElreVia.LibManObject
 {

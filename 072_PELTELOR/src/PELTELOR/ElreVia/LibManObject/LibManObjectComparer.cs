@@ -7,6 +7,7 @@ namespace PELTELOR.ElreVia.LibManObject
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.LanguageModel;
     using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.LibManEditor;
     using PELTELOR.ElreVia.ProjectCompare;
     using PELTELOR.ElreVia.Utilities;
 

@@ -6,9 +6,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.External;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Parameters;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.ManagedLibraries;
 
 namespace PELTELOR.ElreVia.LibManObject
 {

@@ -97,7 +97,7 @@ namespace PELTELOR.ElreVia.LibManObject
 
         if (resolvedLibName != null)
         {
-          stResolutionInfo = LibManObject.Strings.ResolutionInfoLibraryMapping;
+          stResolutionInfo = Strings.ResolutionInfoLibraryMapping;
 
           break;
         }

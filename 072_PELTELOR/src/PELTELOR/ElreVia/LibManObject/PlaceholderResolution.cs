@@ -70,7 +70,7 @@ namespace PELTELOR.ElreVia.LibManObject
           resolved = stDefaultLibrary;
           if (APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq (3, 5, 2, 0) && APEnvironment.ManagedLibraryMgr.LibraryProfileMgr is ILibraryProfileManager3)
           {
-            ILibraryProfileEntry3 entry = ((ILibraryProfileManager3)APEnvironment.ManagedLibraryMgr.LibraryProfileMgr).Resolve (stPlaceholderName, true);
+            ILibraryProfileEntry entry = ((ILibraryProfileManager3)APEnvironment.ManagedLibraryMgr.LibraryProfileMgr).Resolve (stPlaceholderName, true);
             if (entry != null)
               resolved = entry.Resolution;
           }
@@ -231,7 +231,7 @@ namespace PELTELOR.ElreVia.LibManObject
         resolved = stDefaultLibrary;
         if (APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq (3, 5, 2, 0) && APEnvironment.ManagedLibraryMgr.LibraryProfileMgr is ILibraryProfileManager3)
         {
-          ILibraryProfileEntry3 entry = ((ILibraryProfileManager3)APEnvironment.ManagedLibraryMgr.LibraryProfileMgr).Resolve (stPlaceholderName, true);
+          ILibraryProfileEntry entry = ((ILibraryProfileManager3)APEnvironment.ManagedLibraryMgr.LibraryProfileMgr).Resolve (stPlaceholderName, true);
           if (entry != null)
             resolved = entry.Resolution;
         }

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.LibManEditor;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.LanguageModel;

@@ -23,7 +23,7 @@ namespace PELTELOR.ElreVia.LibManObject
 			_stPath = stPath;
 		}
 
-		public ManagedLibrary(string stPath, string stTitle, Version version, string stCompany, string stDefaultNamespace, Guid[] categoryIds, ILibraryLicenseInfo requiredLicenseInfo)
+		public ManagedLibrary(string stPath, string stTitle, Version version, string stCompany, string stDefaultNamespace = null, Guid[] categoryIds = null, ILibraryLicenseInfo requiredLicenseInfo = null)
 			: this(stPath)
 		{
 			_stTitle = stTitle;

@@ -10,6 +10,8 @@ using PELTELOR.ElreVia.Compression;
 using PELTELOR.ElreVia.Compression.Checksums;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ProjectArchive;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.LibManEditor;
 
 namespace PELTELOR.ElreVia.LibManObject
 {

@@ -1,7 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class PlaceholderGroupNode
+    public enum AcceptState
     {
+        Undecided,
+        Accepted
     }
 }
