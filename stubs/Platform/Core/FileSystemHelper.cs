@@ -1,13 +1,14 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform's file system helpers (those its callers use).
+using System.IO;
 
 namespace PELTELOR.ElreVia.Core
 {
     public class FileSystemHelper
     {
-        public static void CreateDirectoryIfNotExisting(string stUnzipPath)
+        /// <summary>Creates the folder and the folders above it that are missing.</summary>
+        public static void CreateDirectoryIfNotExisting(string stPath)
         {
-            throw new NotImplementedException();
+            Directory.CreateDirectory(stPath);
         }
     }
 }

@@ -33,9 +33,9 @@ namespace PELTELOR.ElreVia.Utilities
             return File.Exists(Resolve(targetFile));
         }
 
-        public static void WriteAllText(string stTempFile, string stWebReply)
+        public static void WriteAllText(string stFile, string stText)
         {
-            throw new NotImplementedException();
+            File.WriteAllText(Resolve(stFile), stText);
         }
 
         public static AuthFileStream Create(string targetFile)
@@ -58,9 +58,10 @@ namespace PELTELOR.ElreVia.Utilities
             File.Delete(Resolve(stFile));
         }
 
+        /// <summary>The file written anew (its callers write whole files).</summary>
         public static AuthFileStream OpenWrite(string fileName)
         {
-            throw new NotImplementedException();
+            return new AuthFileStream(Resolve(fileName), FileMode.Create, FileAccess.Write, FileShare.None);
         }
 
         public static void PackIntoZip(object arg0, string[] arg1, string[] arg2, int arg3)
@@ -130,21 +131,21 @@ namespace PELTELOR.ElreVia.Utilities
 
         public static DateTime GetLastWriteTime(string stPath)
         {
-            throw new NotImplementedException();
+            return File.GetLastWriteTime(Resolve(stPath));
         }
 
-        public static FileAttributes GetAttributes(object path)
+        public static FileAttributes GetAttributes(string path)
         {
-            throw new NotImplementedException();
+            return File.GetAttributes(Resolve(path));
         }
 
-        public static void SetAttributes(object path, object arg1)
+        public static void SetAttributes(string path, FileAttributes attributes)
         {
-            throw new NotImplementedException();
+            File.SetAttributes(Resolve(path), attributes);
         }
-        public static string[] ReadAllLines(string progressFile)
+        public static string[] ReadAllLines(string stFile)
         {
-            throw new NotImplementedException();
+            return File.ReadAllLines(Resolve(stFile));
         }
 
         public static void SetLastAccessTime(string file, object dateTime)
@@ -172,39 +173,39 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static void WriteAllLines(string stDependenciesFile, LList<string> libraryManagerDependencies)
+        public static void WriteAllLines(string stFile, LList<string> lines)
         {
-            throw new NotImplementedException();
+            File.WriteAllLines(Resolve(stFile), lines);
         }
 
         public static void SetLastWriteTimeUtc(string stFile, DateTime time)
         {
-            throw new NotImplementedException();
+            File.SetLastWriteTimeUtc(Resolve(stFile), time);
         }
 
         public static DateTime GetLastWriteTimeUtc(string path)
         {
-            throw new NotImplementedException();
+            return File.GetLastWriteTimeUtc(Resolve(path));
         }
 
         public static void SetLastAccessTimeUtc(string stFile, DateTime time)
         {
-            throw new NotImplementedException();
+            File.SetLastAccessTimeUtc(Resolve(stFile), time);
         }
 
         public static DateTime GetLastAccessTimeUtc(string path)
         {
-            throw new NotImplementedException();
+            return File.GetLastAccessTimeUtc(Resolve(path));
         }
 
         public static void SetCreationTimeUtc(string stFile, DateTime time)
         {
-            throw new NotImplementedException();
+            File.SetCreationTimeUtc(Resolve(stFile), time);
         }
 
         public static DateTime GetCreationTimeUtc(string path)
         {
-            throw new NotImplementedException();
+            return File.GetCreationTimeUtc(Resolve(path));
         }
 
         public static void WriteAllSignatureBytes(string arg0, byte[] bytesSignature)

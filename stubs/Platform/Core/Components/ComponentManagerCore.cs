@@ -203,10 +203,14 @@ namespace PELTELOR.ElreVia.Core.Components
             return attribute == null ? Guid.Empty : attribute.Guid;
         }
 
-        /// <summary>Creates an instance of the class with the type guid, injected; throws when there is none.</summary>
+        /// <summary>
+        /// Creates an instance of the class with the type guid, injected; throws when there is none.
+        /// A system instance's class gives the system instance.
+        /// </summary>
         public object CreateInstance(Guid typeGuid)
         {
-            return Create(GetPlugInType(typeGuid, true));
+            Type type = GetPlugInType(typeGuid, true);
+            return IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type);
         }
 
         public T CreateInstance<T>(Guid typeGuid)
@@ -223,7 +227,9 @@ namespace PELTELOR.ElreVia.Core.Components
         internal object CreateInstanceOrNull(Guid typeGuid)
         {
             Type type = GetPlugInType(typeGuid, false);
-            return type == null ? null : Create(type);
+            if (type == null)
+                return null;
+            return IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type);
         }
 
         internal object Create(Type type)

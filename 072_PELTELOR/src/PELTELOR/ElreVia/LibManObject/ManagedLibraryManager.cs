@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.LibManObject
 	/// and removed from the repositories; the library profiles and the documentation of the
 	/// installed libraries hang off it too.
 	/// </summary>
-	[TypeGuid("{3B7DA7D6-2B4D-4C38-9F0A-6E3E2A5D8C11}")]
+	[TypeGuid("{2846ad45-4ab1-4511-8fb7-fa0376c588d6}")]
 	[SystemInterface("PELTELOR.ElreVia.LibManObject.IManagedLibraryManager")]
 	public class ManagedLibraryManager : IManagedLibraryManager11
 	{

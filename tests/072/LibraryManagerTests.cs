@@ -1,0 +1,144 @@
+using System;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.ProjectInfoObject;
+using Xunit;
+
+namespace Tests.P072
+{
+    /// <summary>
+    /// Library files as a library project is saved: a project with its project information
+    /// (title, version, company) and, if asked, a library manager referencing other libraries.
+    /// </summary>
+    static class Libraries
+    {
+        public static string Make(string stFolder, string stFile, string stTitle, string stVersion, string stCompany, params string[] references)
+        {
+            IProject project = SystemInstances.Engine.Projects.CreateProject(stFolder, stFile, new[] { ProjectAttributes.Library });
+            try
+            {
+                if (stTitle != null)
+                {
+                    var info = new ProjectInfoObject();
+                    info.PutValue("Title", stTitle);
+                    info.PutValue("Version", new VersionImpl(new Version(stVersion)));
+                    info.PutValue("Company", stCompany);
+                    SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, ProjectInfoObject.ObjectGuid, info, "Project Information", -1);
+                }
+                if (references.Length > 0)
+                {
+                    var libMan = new LibManObject();
+                    foreach (string reference in references)
+                        libMan.Add(libMan.CreateManagedLibManItem(reference, -1));
+                    SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), libMan, "Library Manager", -1);
+                }
+                project.Save();
+                return project.Path;
+            }
+            finally
+            {
+                project.Close();
+            }
+        }
+    }
+
+    /// <summary>The library manager as the host creates it, with a repository of the user in a temporary folder.</summary>
+    [Collection("Projects of the engine")]
+    public class LibraryManagerTests : IDisposable
+    {
+        protected readonly string Folder = Path.Combine(Path.GetTempPath(), "072-" + Guid.NewGuid().ToString("N"));
+        protected readonly IManagedLibraryManager11 Manager = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager11>();
+        protected readonly IManagedLibraryRepository Repository;
+
+        public LibraryManagerTests()
+        {
+            SystemInstances.Engine.Initialize();
+            Directory.CreateDirectory(Path.Combine(Folder, "Repository"));
+            Repository = Manager.InsertRepository(0, Path.Combine(Folder, "Repository"), "Test");
+        }
+
+        public virtual void Dispose()
+        {
+            Manager.RemoveRepository(Repository, false);
+            Directory.Delete(Folder, true);
+        }
+
+        protected string Library(string stTitle, string stVersion, params string[] references)
+        {
+            return Libraries.Make(Folder, stTitle + "-" + stVersion + ".library", stTitle, stVersion, "Acme", references);
+        }
+
+        [Fact]
+        public void TheHostsLibraryManagerIsThisPartsAndServesEveryCaller()
+        {
+            Assert.IsType<ManagedLibraryManager>(Manager);
+            Assert.Same(Manager, ComponentManager.Singleton.CreateInstance(new Guid("{2846ad45-4ab1-4511-8fb7-fa0376c588d6}")));
+            Assert.Same(Repository, Manager.GetAllRepositories()[0]);
+            Assert.IsType<SystemManagedLibraryRepository>(Manager.GetRepository(ERepositoryType.System));
+            Assert.Same(Repository, Manager.GetRepository(ERepositoryType.Workspace));
+        }
+
+        [Fact]
+        public void LibrariesAreInstalledListedFoundAndRemoved()
+        {
+            GlobalManagedLibraryEventArgs installed = null, uninstalled = null;
+            ((IManagedLibraryManager8)Manager).Installed += (s, e) => installed = e;
+            ((IManagedLibraryManager8)Manager).Uninstalled += (s, e) => uninstalled = e;
+
+            IManagedLibrary util = Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);
+            Manager.InstallLibrary(Repository, Library("Util", "1.2.0.0", "Util, 1.0.0.0 (Acme)"), false);
+
+            Assert.Equal("Util, 1.0.0.0 (Acme)", util.DisplayName);
+            Assert.Same(util, installed != null ? Manager.FindLibrary("Util, 1.0.0.0 (Acme)", out _) : null);
+            string stVersionFolder = Path.Combine(Folder, "Repository", "Acme", "Util", "1.2.0.0");
+            Assert.True(File.Exists(Path.Combine(stVersionFolder, "Util-1.2.0.0.library")));
+            Assert.Equal(new[] { "Util, 1.0.0.0 (Acme)" }, File.ReadAllLines(Path.Combine(stVersionFolder, "dependencies")));
+            Assert.Equal(new[] { "Util, 1.0.0.0 (Acme)", "Util, 1.2.0.0 (Acme)" }, Manager.GetAllLibraries(Repository).Select(l => l.DisplayName).OrderBy(n => n));
+
+            IManagedLibraryRepository found;
+            IManagedLibrary newest = Manager.FindLibrary("Util, * (Acme)", out found);
+            Assert.Equal(new Version(1, 2, 0, 0), newest.Version);
+            Assert.Same(Repository, found);
+            Assert.Equal("Acme", newest.ProjectInfo.GetValue("Company"));
+            Assert.Equal(Path.Combine(stVersionFolder, "Util-1.2.0.0.library"), Manager.GetFilePath(newest));
+
+            // A repository on the same folder reads the index the installs wrote.
+            var other = new UserDefinedManagedLibraryRepository(Path.Combine(Folder, "Repository"), "Other");
+            Assert.Equal(2, other.GetLibraryCount());
+
+            Manager.UninstallLibrary(Repository, newest);
+            Assert.Equal("Util, 1.2.0.0 (Acme)", uninstalled.Library.DisplayName);
+            Assert.False(Directory.Exists(stVersionFolder));
+            Assert.Equal(new Version(1, 0, 0, 0), Manager.FindLibrary("Util, * (Acme)", out found).Version);
+            Manager.UninstallLibrary(Repository, util);
+            Assert.Null(Manager.FindLibrary("Util, * (Acme)", out found));
+            Assert.False(Directory.Exists(Path.Combine(Folder, "Repository", "Acme")));
+        }
+
+        [Fact]
+        public void AnInstalledLibraryIsReplacedOnlyWhenOverwriting()
+        {
+            string stPath = Library("Util", "1.0.0.0");
+            Manager.InstallLibrary(Repository, stPath, false);
+            Assert.Throws<IOException>(() => Manager.InstallLibrary(Repository, stPath, false));
+            Assert.NotNull(Manager.InstallLibrary(Repository, stPath, true));
+            Assert.Null(Manager.InstallLibrary(Repository, stPath, (QueryOverwriteDelegate)(() => false)));
+        }
+
+        [Fact]
+        public void OnlyLibraryFilesThatTellTitleVersionAndCompanyAreInstalled()
+        {
+            Assert.Throws<ManagedLibraryNoProjectInfoException>(() =>
+                Manager.InstallLibrary(Repository, Libraries.Make(Folder, "Plain.library", null, null, null), false));
+            Assert.Throws<ManagedLibraryNoCompanyException>(() =>
+                Manager.InstallLibrary(Repository, Libraries.Make(Folder, "NoCompany.library", "NoCompany", "1.0.0.0", " "), false));
+            Assert.Throws<ManagedLibraryWrongExtensionException>(() =>
+                Manager.InstallLibrary(Repository, Libraries.Make(Folder, "Util.project", "Util", "1.0.0.0", "Acme"), false));
+            Assert.Empty(Manager.GetAllLibraries(Repository));
+        }
+    }
+}
