@@ -231,14 +231,15 @@ namespace Tests.P069
         }
 
         [Fact]
-        public void InstallLibrariesCopiesThemIntoTheFirstRepository()
+        public void InstallLibrariesInstallsThemIntoTheFirstRepository()
         {
             using (var installation = new Installation())
             {
-                File.WriteAllText(installation["Util.library"], "library");
+                Directory.CreateDirectory(installation["Managed Libraries"]);
+                Tests.P072.Libraries.Make(installation.Root, "Util.library", "Util", "1.0.0.0", "Acme");
                 string stOutput = installation.Run("installlibraries", "-p:Test", "-libraries:../Util.library");
                 Assert.Contains("Installing ../Util.library", stOutput);
-                Assert.Equal("library", File.ReadAllText(installation[Path.Combine("Managed Libraries", "Util.library")]));
+                Assert.True(File.Exists(installation[Path.Combine("Managed Libraries", "Acme", "Util", "1.0.0.0", "Util.library")]));
             }
         }
 

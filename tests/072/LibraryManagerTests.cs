@@ -18,6 +18,7 @@ namespace Tests.P072
     {
         public static string Make(string stFolder, string stFile, string stTitle, string stVersion, string stCompany, params string[] references)
         {
+            SystemInstances.Engine.Initialize();
             IProject project = SystemInstances.Engine.Projects.CreateProject(stFolder, stFile, new[] { ProjectAttributes.Library });
             try
             {
@@ -48,13 +49,13 @@ namespace Tests.P072
 
     /// <summary>The library manager as the host creates it, with a repository of the user in a temporary folder.</summary>
     [Collection("Projects of the engine")]
-    public class LibraryManagerTests : IDisposable
+    public abstract class RepositoryTests : IDisposable
     {
         protected readonly string Folder = Path.Combine(Path.GetTempPath(), "072-" + Guid.NewGuid().ToString("N"));
         protected readonly IManagedLibraryManager11 Manager = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager11>();
         protected readonly IManagedLibraryRepository Repository;
 
-        public LibraryManagerTests()
+        protected RepositoryTests()
         {
             SystemInstances.Engine.Initialize();
             Directory.CreateDirectory(Path.Combine(Folder, "Repository"));
@@ -71,7 +72,10 @@ namespace Tests.P072
         {
             return Libraries.Make(Folder, stTitle + "-" + stVersion + ".library", stTitle, stVersion, "Acme", references);
         }
+    }
 
+    public class LibraryManagerTests : RepositoryTests
+    {
         [Fact]
         public void TheHostsLibraryManagerIsThisPartsAndServesEveryCaller()
         {
@@ -139,6 +143,65 @@ namespace Tests.P072
             Assert.Throws<ManagedLibraryWrongExtensionException>(() =>
                 Manager.InstallLibrary(Repository, Libraries.Make(Folder, "Util.project", "Util", "1.0.0.0", "Acme"), false));
             Assert.Empty(Manager.GetAllLibraries(Repository));
+        }
+    }
+}
+
+namespace Tests.P072
+{
+    /// <summary>The library manager object: added to a project, referencing installed libraries, saved and read back.</summary>
+    public class LibManObjectTests : RepositoryTests
+    {
+        static readonly Guid LIBMANOBJECT_FACTORY = new Guid("{0D8EDE18-D6B2-4ca1-B541-41D7623886A8}");
+        IProject _project;
+
+        public override void Dispose()
+        {
+            if (_project != null)
+                _project.Close();
+            base.Dispose();
+        }
+
+        [Fact]
+        public void ALibraryManagerAddedToAProjectKeepsItsLibrariesThroughSaveAndOpen()
+        {
+            Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);
+            Manager.InstallLibrary(Repository, Library("Base", "2.0.0.0"), false);
+            Manager.InstallLibrary(Repository, Library("Util", "1.1.0.0", "Base, 2.0.0.0 (Acme)"), false);
+            _project = SystemInstances.Engine.Projects.CreateProject(Folder, "Test.project", new Guid[0]);
+            var factory = (IObjectFactory)ComponentManager.Singleton.CreateInstance(LIBMANOBJECT_FACTORY);
+            Assert.True(factory.AcceptsParentObject(null));
+            var libMan = (ILibManObject)factory.Create();
+            libMan.Add(libMan.CreateManagedLibManItem(Manager.FindLibrary("Util, * (Acme)", out _)));
+            Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), libMan, factory.ObjectBaseName, -1);
+
+            string stPath = _project.Path;
+            _project.Save();
+            _project.Close();
+            _project = SystemInstances.Engine.Projects.OpenProject(stPath);
+
+            var read = (ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object;
+            var item = (IManagedLibManItem)read[0];
+            Assert.Equal("Util, 1.1.0.0 (Acme)", read[0].Name);
+            Assert.Equal("Util", read[0].Namespace);
+            Assert.Equal(new Version(1, 1, 0, 0), item.ManagedLibrary.Version);
+            // The referenced library's own references come with it.
+            Assert.Equal(new[] { "Base, 2.0.0.0 (Acme)", "Util, 1.1.0.0 (Acme)" }, read.GetAllLibraries(true).Select(i => i.Name).OrderBy(n => n));
+            Assert.Equal(1, ((ILibManObject6)read).GetLibraryHierarchy().Single().ChildNodes.Count());
+        }
+
+        [Fact]
+        public void AnItemIsListedOnceByNameAndFoundByItsId()
+        {
+            var libMan = new LibManObject();
+            ILibManItem item = libMan.CreateManagedLibManItem("Util, 1.0.0.0 (Acme)", -1);
+            Assert.Equal(0, libMan.Add(item));
+            Assert.Equal(0, libMan.Add(libMan.CreateManagedLibManItem("util, 1.0.0.0 (acme)", -1)));
+            Assert.Equal(1, libMan.Count);
+            Assert.Same(item, libMan.Find(item.Id));
+            libMan.Remove(item.Id);
+            Assert.Null(libMan.Find(item.Id));
+            Assert.NotEqual(libMan.CreateManagedLibManItem("A, 1.0 (B)", -1).Id, libMan.CreateManagedLibManItem("A, 1.0 (B)", -1).Id);
         }
     }
 }
