@@ -80,7 +80,7 @@ namespace Tests.P072
         public void TheHostsLibraryManagerIsThisPartsAndServesEveryCaller()
         {
             Assert.IsType<ManagedLibraryManager>(Manager);
-            Assert.Same(Manager, ComponentManager.Singleton.CreateInstance(new Guid("{2846ad45-4ab1-4511-8fb7-fa0376c588d6}")));
+            Assert.Same(Manager, PELTELOR.ElreVia.LibManObject.APEnvironment.ManagedLibraryMgr);
             Assert.Same(Repository, Manager.GetAllRepositories()[0]);
             Assert.IsType<SystemManagedLibraryRepository>(Manager.GetRepository(ERepositoryType.System));
             Assert.Same(Repository, Manager.GetRepository(ERepositoryType.Workspace));

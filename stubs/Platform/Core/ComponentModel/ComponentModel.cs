@@ -54,7 +54,7 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 if (specific != null)
                 {
                     Guid guid = specific.TypeGuid;
-                    return CreateProvider(memberType, elementType => manager.CreateInstanceOrNull(guid), specific.Shared, guid);
+                    return CreateProvider(memberType, elementType => manager.CreateSpecificOrNull(guid, specific.Shared), specific.Shared, guid);
                 }
                 if (attribute is InjectSingleInstanceAttribute)
                 {

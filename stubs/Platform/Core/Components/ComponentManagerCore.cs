@@ -203,14 +203,10 @@ namespace PELTELOR.ElreVia.Core.Components
             return attribute == null ? Guid.Empty : attribute.Guid;
         }
 
-        /// <summary>
-        /// Creates an instance of the class with the type guid, injected; throws when there is none.
-        /// A system instance's class gives the system instance.
-        /// </summary>
+        /// <summary>Creates an instance of the class with the type guid, injected; throws when there is none.</summary>
         public object CreateInstance(Guid typeGuid)
         {
-            Type type = GetPlugInType(typeGuid, true);
-            return IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type);
+            return Create(GetPlugInType(typeGuid, true));
         }
 
         public T CreateInstance<T>(Guid typeGuid)
@@ -224,12 +220,22 @@ namespace PELTELOR.ElreVia.Core.Components
             return instance is T ? (T)instance : default(T);
         }
 
-        internal object CreateInstanceOrNull(Guid typeGuid)
+        /// <summary>
+        /// The instance a provider of the type guid hands out: for a shared provider of a system
+        /// instance's class the system instance, else a new one; null when there is no class.
+        /// </summary>
+        internal object CreateSpecificOrNull(Guid typeGuid, bool bShared)
         {
             Type type = GetPlugInType(typeGuid, false);
             if (type == null)
                 return null;
-            return IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type);
+            return bShared && IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type);
+        }
+
+        internal object CreateInstanceOrNull(Guid typeGuid)
+        {
+            Type type = GetPlugInType(typeGuid, false);
+            return type == null ? null : Create(type);
         }
 
         internal object Create(Type type)
