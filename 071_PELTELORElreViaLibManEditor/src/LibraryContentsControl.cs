@@ -976,7 +976,6 @@ namespace PELTELOR.ElreVia.LibManEditor
 			// 
 			resources.ApplyResources(this._tabControl, "_tabControl");
 			this._tabControl.Name = "_tabControl";
-			this._tabControl.SelectedIndex = 0;
 			// 
 			// _pleaseWaitPictureBox
 			// 

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ILibraryLoader12 : ILibraryLoader11
     {
-        object DefaultPlaceholderResolverTypeGuid { get; }
+        Guid DefaultPlaceholderResolverTypeGuid { get; }
 
         string LoadSystemPlaceholderLibrary(string arg0, string stLibraryId, object projectHandle, object objectGuid, Guid placeholderResolutionTypeGuid, bool arg5);
 

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ILibraryLoader2 : ILibraryLoader
     {
-        int GetProjectHandle(object arg0);
+        int GetProjectHandle(string stLibraryPath);
     }
 }

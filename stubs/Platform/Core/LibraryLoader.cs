@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Properties;
 using PELTELOR.ElreVia.Core.External;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.LibManObject;
@@ -16,7 +17,7 @@ namespace PELTELOR.ElreVia.Core
 {
     [TypeGuid("{5E0B61A7-0C84-4A8E-A7F6-2B0C8F3D9E14}")]
     [SystemInterface("PELTELOR.ElreVia.Core.LibraryLoader")]
-    public class LibraryLoader : ILibraryLoader
+    public class LibraryLoader : ILibraryLoader15
     {
         readonly Dictionary<string, IProject> _libraries = new Dictionary<string, IProject>(StringComparer.OrdinalIgnoreCase);
 
@@ -125,12 +126,139 @@ namespace PELTELOR.ElreVia.Core
             return stVersion.Length > 0;
         }
 
+        /// <summary>The file of a loaded library: its path, time of change and library project.</summary>
+        class FileReference : IFileReference
+        {
+            readonly LibraryLoader _loader;
+            readonly string _stPath;
+
+            public FileReference(LibraryLoader loader, string stPath)
+            {
+                _loader = loader;
+                _stPath = Path.GetFullPath(stPath);
+                Update();
+            }
+
+            public string RelativePath
+            {
+                get { return Path.GetFileName(_stPath); }
+            }
+
+            public DateTime LastModification { get; private set; }
+
+            public int ProjectHandle
+            {
+                get { return _loader.GetProjectHandle(_stPath); }
+            }
+
+            public void Update()
+            {
+                LastModification = File.Exists(_stPath) ? File.GetLastWriteTimeUtc(_stPath) : DateTime.MinValue;
+            }
+
+            public string GetAbsolutePath(bool bResolve)
+            {
+                return _stPath;
+            }
+
+            public byte[] GetPhysicalData()
+            {
+                return File.ReadAllBytes(_stPath);
+            }
+        }
+
         public IFileReference GetFileReference(string stFileName)
+        {
+            return new FileReference(this, stFileName);
+        }
+
+        public void LoadSystemLibrary(string strLibrary, int iProjectHandle, Guid empty)
         {
             throw new NotImplementedException();
         }
 
-        public void LoadSystemLibrary(string strLibrary, int iProjectHandle, Guid empty)
+        /// <summary>The resolution context of one pass (the library manager keeps its own where it needs one).</summary>
+        class ResolutionContext : ILibraryResolutionContext
+        {
+        }
+
+        public ILibraryResolutionContext CreateResolutionContext()
+        {
+            return new ResolutionContext();
+        }
+
+        /// <summary>The handle of the library project of the file, loaded if need be; -1 when it cannot be opened.</summary>
+        public int GetProjectHandle(string stLibraryPath)
+        {
+            Exception error;
+            IProject project = Load(stLibraryPath, out error);
+            return project == null ? -1 : project.Handle;
+        }
+
+        /// <summary>The placeholder resolution of the library manager (part 072).</summary>
+        public Guid DefaultPlaceholderResolverTypeGuid
+        {
+            get { return new Guid("{b303f5ce-75ff-4668-a777-7da8debb449c}"); }
+        }
+
+        public event EventHandler<LibrarySetChangedEventArgs> LibrarySetChanged;
+
+        public IEnumerable<string> GetReferencedLibraries(object handle, Guid applicationGuid, object arg2, object arg3)
+        {
+            throw new NotImplementedException();
+        }
+
+        public IEnumerable<string> GetReferencedLibraries(int nProjectHandle, Guid applicationGuid, object arg2, object arg3)
+        {
+            throw new NotImplementedException();
+        }
+
+        public string[] GetReferencedLibraries(int nProjectHandle, Guid applicationGuid, object arg2, object arg3, bool arg4, bool arg5)
+        {
+            throw new NotImplementedException();
+        }
+
+        public IEnumerable<string> GetReferencedLibraries(int nProjectHandle, Guid applicationGuid, string arg2, string arg3, bool arg4, bool arg5)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool ParseDisplayName(object displayName, out string stTitle, out string stVersion, out string stCompany)
+        {
+            return ParseDisplayName((string)displayName, out stTitle, out stVersion, out stCompany);
+        }
+
+        public void LoadPlaceholderLibrary(string stPlaceholderToLoad, string stDefaultDisplayNameToLoad, int nProjectHandle, Guid appGuid, Guid empty, bool arg5)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UnloadSystemLibrary(object name, object projectHandle, object parentObjectGuid)
+        {
+            throw new NotImplementedException();
+        }
+
+        public string LoadSystemPlaceholderLibrary(string arg0, string stLibraryId, object projectHandle, object objectGuid, Guid placeholderResolutionTypeGuid, bool arg5)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UnloadSystemPlaceholderLibrary(string stPlaceholder, object projectHandle, Guid objectGuid, Guid empty)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void ResolvePlaceholderLibrary(int nProjectHandle, Guid appGuid, string lib, string opt, bool arg4, object defaultPlaceholderResolverTypeGuid, out string libProjectPath, out bool bChanged)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void ResolveUnboundPlaceholdersRecursively(object projectHandle, object objectGuid, object lmi, List<string> placeholders)
+        {
+            throw new NotImplementedException();
+        }
+
+        public object ResolvePlaceholderLibrary(int projectHandle, object arg1, string placeholder, object arg3, bool arg4, object defaultPlaceholderResolverTypeGuid, out string redirection, out bool error)
         {
             throw new NotImplementedException();
         }

@@ -1,24 +1,121 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's undo manager of an editor (the object manager keeps its own per
+// project): actions done by their callers are recorded; actions recorded between
+// BeginCompoundAction and EndCompoundAction are undone and redone as one. Where the platform's
+// other members are not needed they are declared from what their callers use.
 using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class UndoManager
+    [TypeGuid("{80b00ace-b8b1-454a-83f8-f96f29308ec6}")]
+    public class UndoManager : IUndoManager
     {
+        readonly Stack<List<IUndoableAction>> _undoStack = new Stack<List<IUndoableAction>>();
+        readonly Stack<List<IUndoableAction>> _redoStack = new Stack<List<IUndoableAction>>();
+        List<IUndoableAction> _compound;
+        int _nCompoundDepth;
+
         public UndoManager()
         {
         }
 
-        public UndoManager(object arg0)
+        public UndoManager(object owner)
         {
         }
+
         public bool Dirty { get; set; }
 
         public bool InRedo { get; set; }
 
         public bool InUndo { get; set; }
 
-        public bool InCompoundAction { get; set; }
+        public bool InCompoundAction
+        {
+            get { return _nCompoundDepth > 0; }
+            set { }
+        }
+
+        public bool CanUndo
+        {
+            get { return _undoStack.Count > 0; }
+        }
+
+        public bool CanRedo
+        {
+            get { return _redoStack.Count > 0; }
+        }
+
+        /// <summary>Records an action its caller has done.</summary>
+        public void AddAction(IUndoableAction action)
+        {
+            if (action == null)
+                throw new ArgumentNullException("action");
+            _redoStack.Clear();
+            if (_compound != null)
+                _compound.Add(action);
+            else
+                _undoStack.Push(new List<IUndoableAction> { action });
+            Dirty = true;
+        }
+
+        public void BeginCompoundAction(string stDescription)
+        {
+            if (_nCompoundDepth++ == 0)
+                _compound = new List<IUndoableAction>();
+        }
+
+        public void EndCompoundAction()
+        {
+            if (_nCompoundDepth == 0 || --_nCompoundDepth > 0)
+                return;
+            if (_compound.Count > 0)
+                _undoStack.Push(_compound);
+            _compound = null;
+        }
+
+        /// <summary>Undoes the last action (a compound one as a whole, last part first); the result of its last undo.</summary>
+        public object Undo()
+        {
+            List<IUndoableAction> actions = _undoStack.Pop();
+            object result = null;
+            InUndo = true;
+            try
+            {
+                for (int i = actions.Count - 1; i >= 0; i--)
+                    result = actions[i].Undo();
+            }
+            finally
+            {
+                InUndo = false;
+            }
+            _redoStack.Push(actions);
+            return result;
+        }
+
+        public object Redo()
+        {
+            List<IUndoableAction> actions = _redoStack.Pop();
+            object result = null;
+            InRedo = true;
+            try
+            {
+                foreach (IUndoableAction action in actions)
+                    result = action.Redo();
+            }
+            finally
+            {
+                InRedo = false;
+            }
+            _undoStack.Push(actions);
+            return result;
+        }
+
+        public void Clear()
+        {
+            _undoStack.Clear();
+            _redoStack.Clear();
+        }
 
         public void Finish()
         {
@@ -36,16 +133,6 @@ namespace PELTELOR.ElreVia.Core.Objects
         }
 
         public void CreateSavePoint()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void Clear()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void Undo()
         {
             throw new NotImplementedException();
         }

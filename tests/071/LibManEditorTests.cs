@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.LibManEditor;
+using PELTELOR.ElreVia.LibManObject;
+using Tests.P072;
+using Xunit;
+
+namespace Tests.P071
+{
+    /// <summary>The library manager's editor in the frame and its commands, run by their batch words.</summary>
+    public class LibManEditorTests : RepositoryTests
+    {
+        readonly CommandManager _commands;
+        Frame _frame;
+        IProject _project;
+
+        public LibManEditorTests()
+        {
+            _commands = (CommandManager)SystemInstances.Engine.CommandManager;
+        }
+
+        public override void Dispose()
+        {
+            if (_frame != null)
+            {
+                SystemInstances.Engine.Frame = null;
+                _frame.Dispose();
+            }
+            if (_project != null)
+                _project.Close();
+            base.Dispose();
+        }
+
+        void Run(params string[] words)
+        {
+            string[] arguments;
+            _commands.FindBatchCommand(words, out arguments).ExecuteBatch(arguments);
+        }
+
+        [Fact]
+        public void WithoutAFrameTheEditorsCommandsRefuseToRun()
+        {
+            foreach (string[] words in new[] { new[] { "libman", "add" }, new[] { "libman", "placeholders" }, new[] { "libman", "export" }, new[] { "installation", "libraryrepository" } })
+                Assert.Throws<BatchInteractiveException>(() => Run(words));
+        }
+
+        /// <summary>
+        /// The editor as the frame creates it for the object (the frame does not show it here: its
+        /// library contents pane is part 053's navigator control, which is not in the build).
+        /// </summary>
+        [Fact]
+        public void TheEditorAddsALibraryToItsObjectAndUndoesIt()
+        {
+            Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);
+            _project = SystemInstances.Engine.Projects.CreateProject(Folder, "Test.project", new Guid[0]);
+            Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new LibManObject(), "Library Manager", -1);
+            var factory = (IEditorViewFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(LibManEditorFactory.TypeGuid);
+            Assert.True(factory.AcceptsObjectType(typeof(LibManObject), null));
+            using (var editor = (LibManControl)factory.Create())
+            {
+                editor.SetObject(_project.Handle, guid);
+                long[] ids = editor.AddManagedLibraries(new[] { "Util, 1.0.0.0 (Acme)" }, new[] { "Utilities" }, false);
+
+                var libMan = (ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object;
+                Assert.Equal("Utilities", libMan.Find(ids.Single()).Namespace);
+                Assert.Equal("Util, 1.0.0.0 (Acme)", libMan[0].Name);
+
+                editor.ExecuteStandardCommand(new Guid("{9ECCAF22-3293-4165-943E-88C2C40B4A58}"));
+                Assert.Equal(0, ((ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object).GetAllLibraries(false).Length);
+            }
+        }
+    }
+}
