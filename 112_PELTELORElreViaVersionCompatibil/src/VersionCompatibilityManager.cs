@@ -7,7 +7,8 @@ using PELTELOR.ElreVia.Core.Objects;
 namespace PELTELOR.ElreVia.VersionCompatibilityManager
 {
 	/// <summary>
-	/// Checks, once the primary project has finished loading, whether the versions it uses
+	/// Checks, once the primary project has finished loading (it is primary and all its objects
+	/// are read; once per project), whether the versions it uses
 	/// (libraries and the rest that the version selection control providers offer) have newer
 	/// ones, as the flags set for that project say:
 	/// - a Force flag (or CustomsOnly) takes those providers; where they report newer versions
@@ -46,13 +47,31 @@ namespace PELTELOR.ElreVia.VersionCompatibilityManager
 			IObjectManager objectMgr = APEnvironment.ObjectMgr;
 			if (objectMgr != null)
 				objectMgr.ProjectLoadFinished += OnProjectLoadFinished;
+			APEnvironment.Engine.Projects.AfterPrimaryProjectSwitched += OnAfterPrimaryProjectSwitched;
 		}
 
 		private void OnProjectLoadFinished(object sender, ProjectLoadFinishedEventArgs e)
 		{
+			CheckWhenLoaded();
+		}
+
+		private void OnAfterPrimaryProjectSwitched(IProject oldProject, IProject newProject)
+		{
+			CheckWhenLoaded();
+		}
+
+		/// <summary>The primary project that was checked last, so that each is checked once.</summary>
+		private IProject _checkedProject;
+
+		private void CheckWhenLoaded()
+		{
 			IProject primary = APEnvironment.Engine.Projects.PrimaryProject;
-			if (primary != null && primary.Handle == e.ProjectHandle)
-				CheckPrimaryProject();
+			int nObjectsRemaining;
+			if (primary == null || primary == _checkedProject || !APEnvironment.ObjectMgr.ExistsProject(primary.Handle)
+				|| !APEnvironment.ObjectMgr.IsLoadProjectFinished(primary.Handle, out nObjectsRemaining))
+				return;
+			_checkedProject = primary;
+			CheckPrimaryProject();
 		}
 
 		/// <summary>
