@@ -190,6 +190,12 @@ namespace PELTELOR.ElreVia.LibManObject
 
 		public abstract object Clone(ILibraryResolutionContext ctx);
 
+		/// <summary>A copy that belongs to no library manager object yet.</summary>
+		public override object Clone()
+		{
+			return Clone(null);
+		}
+
 		public void Load()
 		{
 			Load(null);
