@@ -205,3 +205,47 @@ namespace Tests.P072
         }
     }
 }
+
+namespace Tests.P072
+{
+    /// <summary>
+    /// The library profiles of the repositories: which library a placeholder stands for, and the
+    /// libraries that may not be installed. (The entries stay in the host's library manager; the
+    /// names are this test's own.)
+    /// </summary>
+    public class LibraryProfileTests : RepositoryTests
+    {
+        IProject _project;
+
+        public override void Dispose()
+        {
+            if (_project != null)
+                _project.Close();
+            base.Dispose();
+        }
+
+        [Fact]
+        public void AProfileResolvesPlaceholdersAndKeepsBlacklistedLibrariesOut()
+        {
+            Manager.InstallLibrary(Repository, Library("Util072", "1.0.0.0"), false);
+            Manager.InstallLibrary(Repository, Library("Util072", "1.1.0.0"), false);
+            const string PROFILE = "<LibraryProfile><Resolution PlaceholderName=\"Util072\">Util072, 1.1.0.0 (Acme)</Resolution>"
+                + "<BlacklistEntry>Banned072, 1.0.0.0 (Acme)</BlacklistEntry></LibraryProfile>";
+            Manager.LibraryProfileMgr.Import(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(PROFILE)), null);
+            // The profile is kept in the repositories.
+            Assert.Contains("Util072, 1.1.0.0 (Acme)", File.ReadAllText(Path.Combine(Folder, "Repository", "profile")));
+
+            _project = SystemInstances.Engine.Projects.CreateProject(Folder, "Test.project", new Guid[0]);
+            var libMan = new LibManObject();
+            libMan.Add(libMan.CreatePlaceholderLibManItem("Util072", "Util072, 1.0.0.0 (Acme)", -1));
+            libMan.Add(libMan.CreatePlaceholderLibManItem("Other072", "Util072, 1.0.0.0 (Acme)", -1));
+            Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), libMan, "Library Manager", -1);
+            var read = (ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object;
+            read.GetAllLibraries(true);
+            Assert.Equal(new Version(1, 1, 0, 0), ((IPlaceholderLibManItem)read[0]).EffectiveResolution.Version);
+            Assert.Equal(new Version(1, 0, 0, 0), ((IPlaceholderLibManItem)read[1]).EffectiveResolution.Version);
+
+            Assert.Throws<ManagedLibraryIsInBlacklistException>(() => Manager.InstallLibrary(Repository, Library("Banned072", "1.0.0.0"), false));
+        }
+    }
+}
