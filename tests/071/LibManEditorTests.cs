@@ -44,6 +44,15 @@ namespace Tests.P071
         }
 
         [Fact]
+        public void TheHostCreatesEveryClassOfTheLibraryManagerByItsTypeGuid()
+        {
+            var assembly = typeof(LibManEditorFactory).Assembly;
+            foreach (Type type in assembly.GetTypes().Where(t => PELTELOR.ElreVia.Core.Components.TypeGuidAttribute.FromType(t) != null))
+                Assert.IsType(type, PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(PELTELOR.ElreVia.Core.Components.TypeGuidAttribute.FromType(type).Guid));
+            Assert.NotNull(PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<IReloadedSourceLibraries>());
+        }
+
+        [Fact]
         public void WithoutAFrameTheEditorsCommandsRefuseToRun()
         {
             foreach (string[] words in new[] { new[] { "libman", "add" }, new[] { "libman", "placeholders" }, new[] { "libman", "export" }, new[] { "installation", "libraryrepository" } })

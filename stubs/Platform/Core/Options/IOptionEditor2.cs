@@ -1,8 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers and implementers use).
 
 namespace PELTELOR.ElreVia.Core.Options
 {
     public interface IOptionEditor2 : IOptionEditor
     {
+        /// <summary>Whether the options dialog offers the page.</summary>
+        bool IsVisible();
     }
 }

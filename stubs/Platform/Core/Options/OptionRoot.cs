@@ -12,7 +12,6 @@ namespace PELTELOR.ElreVia.Core.Options
         Global,
         HKCU,
         UserProject,
-        Personal,
         PluginUser,
         CommonAppData,
         CurrentUser,
@@ -50,6 +49,9 @@ namespace PELTELOR.ElreVia.Core.Options
         ElreVia,
         SystemOptions,
         CFC,
-        Computer
+        Computer,
+
+        /// <summary>The user's personal options: the same root as User.</summary>
+        Personal = User
     }
 }
