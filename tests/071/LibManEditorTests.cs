@@ -69,7 +69,7 @@ namespace Tests.P071
             Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);
             _project = SystemInstances.Engine.Projects.CreateProject(Folder, "Test.project", new Guid[0]);
             Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new LibManObject(), "Library Manager", -1);
-            var factory = (IEditorViewFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(LibManEditorFactory.TypeGuid);
+            var factory = (IModelessEditorViewFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(LibManEditorFactory.TypeGuid);
             Assert.True(factory.AcceptsObjectType(typeof(LibManObject), null));
             using (var editor = (LibManControl)factory.Create())
             {

@@ -228,7 +228,12 @@ namespace PELTELOR.ElreVia.Core
             return ParseDisplayName((string)displayName, out stTitle, out stVersion, out stCompany);
         }
 
-        public void LoadPlaceholderLibrary(string stPlaceholderToLoad, string stDefaultDisplayNameToLoad, int nProjectHandle, Guid appGuid, Guid empty, bool arg5)
+        void ILibraryLoader6.LoadPlaceholderLibrary(string stPlaceholderToLoad, string stDefaultDisplayNameToLoad, int nProjectHandle, Guid appGuid, Guid empty, bool arg5)
+        {
+            throw new NotImplementedException();
+        }
+
+        public string LoadPlaceholderLibrary(string stPlaceholder, string stName, int nProjectHandle, Guid parentAppObject, Guid empty, bool arg5)
         {
             throw new NotImplementedException();
         }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.LibManObject
@@ -7,32 +8,31 @@ namespace PELTELOR.ElreVia.LibManObject
     {
         int RepositoryCount { get; }
 
-        IManagedLibraryRepository[] GetAllRepositories();
-
-        IManagedLibraryRepository InsertRepository(int nIndex, string stRootFolder, string stName);
-
-        void RemoveRepository(IManagedLibraryRepository repository, bool bDestroy);
-
-        void MoveRepository(IManagedLibraryRepository repository, int nIndex);
-
-        IManagedLibrary[] GetAllLibraries(IManagedLibraryRepository repository);
-
-        IManagedLibrary[] GetAllLibraries(bool bAllVersions);
-
-        IManagedLibrary GetLibrary(IManagedLibraryRepository repository, string stDisplayName);
-
         IManagedLibrary FindLibrary(string stDisplayName, out IManagedLibraryRepository repository);
 
-        IManagedLibrary InstallLibrary(IManagedLibraryRepository repository, string stPath, bool bOverwrite);
-
-        void UninstallLibrary(IManagedLibraryRepository repository, IManagedLibrary library);
+        IManagedLibrary[] GetAllLibraries(IManagedLibraryRepository libRepo);
 
         string GetFilePath(IManagedLibrary library);
 
         bool CheckConsistency(string stRootFolder, out string[] messages);
 
+        IManagedLibraryRepository[] GetAllRepositories();
+
+        void RemoveRepository(IManagedLibraryRepository repository, bool bDestroy);
+
+        IManagedLibrary GetLibrary(IManagedLibraryRepository repository, string stDisplayName);
+
+        IManagedLibrary InstallLibrary(IManagedLibraryRepository repository, string stPath, bool bOverwrite);
+
+        IManagedLibraryRepository InsertRepository(int nIndex, string stRootFolder, string stName);
+
+        void UninstallLibrary(IManagedLibraryRepository repository, IManagedLibrary library);
+
+        void MoveRepository(IManagedLibraryRepository repository, int nIndex);
         PELTELOR.ElreVia.Utilities.ILibraryProfileManager LibraryProfileMgr { get; }
 
         ILibraryDocumentationProvider DocumentationProvider { get; }
+
+        IManagedLibrary[] GetAllLibraries(bool bAllVersions);
     }
 }

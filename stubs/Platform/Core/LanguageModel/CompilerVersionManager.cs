@@ -1,30 +1,49 @@
-// Stand-in for the platform's compiler version manager: the compiler version in use is this
-// build's newest, 3.5.19.0 (there is no compiler to choose among).
+// Stand-in for the platform's compiler version manager: the compiler version that the project uses
+// (the newest one the parts know, unless set) and the comparison the code generators ask for.
 using System;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    [TypeGuid("{1D7C3E52-6A0F-4B91-8E24-93C5F0A7B6D8}")]
-    [SystemInterface("PELTELOR.ElreVia.Core.Objects.ICompilerVersionManager")]
-    public class CompilerVersionManager : ICompilerVersionManager6
+    [SystemInterface("_3S.ElreVia.Core.LanguageModel.ICompilerVersionManager")]
+    public class CompilerVersionManager  : ICompilerVersionManager6
     {
-        public static readonly Version COMPILER_VERSION = new Version(3, 5, 19, 0);
+        public static readonly Version Newest = new Version(3, 5, 12, 0);
+
+        public CompilerVersionManager()
+        {
+            Version = Newest;
+        }
+
+        public Version Version { get; set; }
+
+        /// <summary>The compiler versions there are: the newest one.</summary>
+        public System.Collections.Generic.IEnumerable<Version> AvailableCompilerVersionsOEMFilteredNotReplaced
+        {
+            get { return new[] { Newest }; }
+        }
+
+        /// <summary>The project uses this compiler version (the newest one for null).</summary>
+        public void SetCompilerVersion(Version version)
+        {
+            Version = version ?? Newest;
+        }
 
         public Version CompilerVersionToUse()
         {
-            return COMPILER_VERSION;
+            return Version;
         }
 
-        public bool CompilerVersionGreaterEq(int nMajor, int nMinor, int nBuild, int nRevision)
+        public bool CompilerVersionGreaterEq(int major, int minor, int build, int revision)
         {
-            return CompilerVersionToUse() >= new Version(nMajor, nMinor, nBuild, nRevision);
+            return Version >= new Version(major, minor, build, revision);
         }
 
-        public bool CompilerVersionGreaterEq(int nMajor, int nMinor, int nBuild)
+        public bool CompilerVersionGreaterEq(int major, int minor, int build)
         {
-            return CompilerVersionGreaterEq(nMajor, nMinor, nBuild, 0);
+            return CompilerVersionGreaterEq(major, minor, build, 0);
         }
+        public static readonly Version COMPILER_VERSION = new Version(3, 5, 19, 0);
     }
 }

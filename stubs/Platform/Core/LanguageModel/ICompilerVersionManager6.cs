@@ -5,10 +5,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ICompilerVersionManager6 : ICompilerVersionManager5
     {
-        bool CompilerVersionGreaterEq(int arg0, int arg1, int arg2, int arg3);
+        bool CompilerVersionGreaterEq(int major, int minor, int build, int revision);
 
-        bool CompilerVersionGreaterEq(int arg0, int arg1, int arg2);
+        bool CompilerVersionGreaterEq(int major, int minor, int build);
 
         Version CompilerVersionToUse();
+        System.Collections.Generic.IEnumerable<System.Version> AvailableCompilerVersionsOEMFilteredNotReplaced { get; }
+
+        void SetCompilerVersion(System.Version highestVersion);
     }
 }

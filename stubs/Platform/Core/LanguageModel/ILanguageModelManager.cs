@@ -31,7 +31,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ICompileContext GetCompileContext(Guid gdApp);
 
-        ISignature FindSignature(Guid objectGuid, ref IPreCompileContext context);
+        ISignature FindSignature(Guid objectGuid, out IPreCompileContext context);
 
         void GetCompiledIds(Guid appGuid, out Guid codeId, out Guid dataId);
 
@@ -49,7 +49,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         void GetDownloadIds(object applicationGuid, out Guid guidCode, out Guid guidData);
 
-        object FindExpressionAtSourcePosition(object position, object assignmentExpression, ref IPreCompileContext resPreCCtx);
+        IExprement FindExpressionAtSourcePosition(object position, object whatToFind, ref IPreCompileContext resPreCCtx);
         void RemoveLanguageModelOfObject(int handle, Guid guid, bool arg2);
         IScanner CreateScanner(string text, bool arg1);
         PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetReferenceContextIfAvailable(System.Guid applicationGuid);
@@ -62,7 +62,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         PELTELOR.ElreVia.Core.IApplicationContent BuildApplicationContentFromUpload(byte[] arrbytDevContent, bool bMotorola, bool bByteSupport);
 
-        object CreateLanguageModelBuilder();
+        ILanguageModelBuilder CreateLanguageModelBuilder();
 
         PELTELOR.ElreVia.Core.LanguageModel.IVarRef GetVarReference(string stRef);
 
@@ -79,5 +79,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         bool CanConvertRaw(byte[] raw, PELTELOR.ElreVia.Core.LanguageModel.IType ltype, System.Guid applicationGuid, PELTELOR.ElreVia.Core.LanguageModel.ByteOrder eByteOrder);
 
         object CreateTypifier(System.Guid applicationGuid, object scope, bool arg2, bool arg3);
+
+        void OnSaveProjectAs(string stOldPath, string stPath);
     }
 }

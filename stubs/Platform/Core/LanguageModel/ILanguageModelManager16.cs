@@ -11,7 +11,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         event Action<object, SimulationModeArgs> AfterSimulationModeChanged;
 
-        ILanguageModelBuilder CreateLanguageModelBuilder();
 
         string GetApplicationNameByGuid(object applicationGuid);
 

@@ -1,8 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {

@@ -5,21 +5,11 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         event PELTELOR.ElreVia.Core.BeforeDeviceLoginEventHandler BeforeDeviceLogin;
 
-        event PELTELOR.ElreVia.Core.Online.AfterDeviceLoginEventHandler AfterDeviceLogin;
-
         event PELTELOR.ElreVia.Core.BeforeDeviceLogoutEventHandler BeforeDeviceLogout;
-
-        event PELTELOR.ElreVia.Core.Online.AfterDeviceLogoutEventHandler AfterDeviceLogout;
 
         event PELTELOR.ElreVia.Utilities.BeforeApplicationLoginEventHandler BeforeApplicationLogin;
 
-        event PELTELOR.ElreVia.Core.Online.AfterApplicationLoginEventHandler AfterApplicationLogin;
-
         event PELTELOR.ElreVia.Core.BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
-
-        event PELTELOR.ElreVia.Core.Online.AfterApplicationLogoutEventHandler AfterApplicationLogout;
-
-        event PELTELOR.ElreVia.Core.Online.ApplicationStateChangedEventHandler ApplicationStateChanged;
 
         event PELTELOR.ElreVia.Core.Online.OperatingStateChangedEventHandler OperatingStateChanged;
 

@@ -19,7 +19,6 @@ namespace PELTELOR.ElreVia.Core.Options
 
         Control CreateControl();
 
-        /// <summary>Stores what the page's control shows; false (with a message and the control at fault) when it cannot.</summary>
         bool Save(Control control, ref string stMessage, ref Control failedControl);
     }
 }

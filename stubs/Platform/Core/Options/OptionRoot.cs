@@ -14,10 +14,9 @@ namespace PELTELOR.ElreVia.Core.Options
         UserProject,
         PluginUser,
         CommonAppData,
-        CurrentUser,
         ActiveProject,
-        NoUser,
-        UserNoUser,
+        NoUser = Machine,
+        UserNoUser = User,
         Application,
         DEZENTRAL,
         UserDefined,
@@ -43,13 +42,15 @@ namespace PELTELOR.ElreVia.Core.Options
         COMMON,
         User_Local,
         Environment,
-        CurrentMachineProject,
         WORKBENCH,
         Default,
         ElreVia,
         SystemOptions,
         CFC,
         Computer,
+        // The parts name the user and machine-project roots also by these names.
+        CurrentUser = User,
+        CurrentMachineProject = MachineProject,
 
         /// <summary>The user's personal options: the same root as User.</summary>
         Personal = User

@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 
         string Name { get; }
 
-        ITargetSectionList SubSections { get; }
+        PELTELOR.ElreVia.Core.ITargetSectionList SubSections { get; }
     }
 }

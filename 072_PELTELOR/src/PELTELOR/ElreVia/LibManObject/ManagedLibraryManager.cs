@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -338,6 +339,19 @@ namespace PELTELOR.ElreVia.LibManObject
 		public void SavePrimaryProjectAsCompiledLibrary(string stPath)
 		{
 			throw new NotSupportedException("Saving a compiled library needs the compiler, which is not available.");
+		}
+
+		public void SavePrimaryProjectAsCompiledLibrary(string stPath, Profile profile, object options, RSA strongName)
+		{
+			SavePrimaryProjectAsCompiledLibrary(stPath);
+		}
+
+		/// <summary>The key pair of a strong name key file (a key blob), to sign compiled libraries with.</summary>
+		public RSA LoadStrongNameFile(string stPath)
+		{
+			RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
+			rsa.ImportCspBlob(File.ReadAllBytes(stPath));
+			return rsa;
 		}
 
 		#endregion
