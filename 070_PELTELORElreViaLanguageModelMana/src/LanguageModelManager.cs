@@ -15,7 +15,7 @@ using PELTELOR.ElreVia.Utilities;
 namespace PELTELOR.ElreVia.LanguageModelManager
 {
     [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager17, ILanguageModelManager24
+    public class LanguageModelManager : ILanguageModelManager17, ILanguageModelManager22, ILanguageModelManager24
     {
         public event CompileEventHandler BeforeCompile;
 
@@ -354,5 +354,63 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         {
             return new ISignature[0];
         }
+
+        // What the library manager's editor (071) asks, through ILanguageModelManager22: without a
+        // compiler there are no signatures, variables or contexts, and nothing is hidden.
+        event Func<object, object, bool> ILanguageModelManager21.SignatureDeleted { add { } remove { } }
+
+        event SignatureChangedEventHandler ILanguageModelManager21.SignatureChanged { add { } remove { } }
+
+        event SignatureChangedEventHandler ILanguageModelManager21.SignatureInserted { add { } remove { } }
+
+        event EventHandler ILanguageModelManager22.AfterClearAll { add { } remove { } }
+
+        object ILanguageModelManager21.ConvertRaw(byte[] data, ICompiledType type, Guid applicationGuid, ByteOrder byteOrder) { return null; }
+
+        object ILanguageModelManager21.CreateLanguageModelBuilder() { return CreateLanguageModelBuilder(); }
+
+        object ILanguageModelManager21.CreateTypifier(Guid applicationGuid, int nScope) { return null; }
+
+        object ILanguageModelManager21.CreateTypifier(Guid applicationGuid, int nScope, bool arg2, bool arg3) { return null; }
+
+        IExprement ILanguageModelManager21.FindExpressionAtSourcePosition(object position, object expression, out IPreCompileContext context) { context = null; return null; }
+
+        object ILanguageModelManager21.FindSignaturesByName(int nProjectHandle, Guid applicationGuid, Guid callingObjectGuid, string stName) { return new ISignature[0]; }
+
+        ISignature[] ILanguageModelManager21.FindSignaturesByName(int nProjectHandle, Guid objectGuid, string stName) { return new ISignature[0]; }
+
+        ISignature2[] ILanguageModelManager21.GetAllMethods(ISignature6 signature, object applicationGuid) { return new ISignature2[0]; }
+
+        IVariable2[] ILanguageModelManager21.GetAllVariables(ISignature2 signature) { return new IVariable2[0]; }
+
+        IVariable2[] ILanguageModelManager21.GetAllVariables(ISignature2 signature, Guid applicationGuid) { return new IVariable2[0]; }
+
+        ISignature2 ILanguageModelManager21.GetBaseSignature(ISignature2 signature) { return null; }
+
+        ISignature2 ILanguageModelManager21.GetBaseSignature(ISignature2 signature, object applicationGuid) { return null; }
+
+        IPreCompileContext ILanguageModelManager21.GetPrecompileContextOfSignature(object signature) { return null; }
+
+        ISignature6 ILanguageModelManager21.GetSignatureForPrecompileID(int nPrecompileId) { return null; }
+
+        bool ILanguageModelManager21.IsHiddenSignature(ISignature signature, GUIHidingFlags flags) { return false; }
+
+        bool ILanguageModelManager21.IsHiddenVariable(ISignature6 signature, IVariable variable, GUIHidingFlags flags) { return false; }
+
+        void ILanguageModelManager21.PutLanguageModel(PELTELOR.ElreVia.EthercatModularDevice.ETCGlobalVariable languageModel, bool bNotify) { }
+
+        void ILanguageModelManager21.RemoveLanguageModelOfObject(object projectHandle, Guid objectGuid) { }
+
+        bool ILanguageModelManager22.CanConvertRaw(object rawValue, object baseType, Guid applicationGuid, ByteOrder byteOrder) { return false; }
+
+        void ILanguageModelManager22.FindSignature(object objectGuid, out IPreCompileContext context) { context = null; }
+
+        IPreCompileContext ILanguageModelManager22.GetPrecompileContextOfSignature(ISignature6 signature) { return null; }
+
+        IVarRef ILanguageModelManager22.GetVarReference(Guid applicationGuid, object variableName) { return null; }
+
+        bool ILanguageModelManager22.IsHiddenSignature(ISignature6 signature, GUIHidingFlags flags) { return false; }
+
+        void ILanguageModelManager22.PutLanguageModel(ILanguageModelProvider provider, bool bNotify, bool bLate) { }
     }
 }

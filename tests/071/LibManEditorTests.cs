@@ -59,29 +59,39 @@ namespace Tests.P071
                 Assert.Throws<BatchInteractiveException>(() => Run(words));
         }
 
-        /// <summary>
-        /// The editor as the frame creates it for the object (the frame does not show it here: its
-        /// library contents pane is part 053's navigator control, which is not in the build).
-        /// </summary>
         [Fact]
-        public void TheEditorAddsALibraryToItsObjectAndUndoesIt()
+        public void TheEditorOpensInTheFrameAndItsAddCommandAddsALibrary()
+        {
+            Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);
+            _project = SystemInstances.Engine.Projects.CreateProject(Folder, "Test.project", new Guid[0]);
+            Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new LibManObject(), "Library Manager", -1);
+            _frame = new Frame();
+            SystemInstances.Engine.Frame = _frame;
+            _frame.Show();
+
+            Assert.IsType<LibManControl>(_frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, guid), Guid.Empty, null));
+            Run("libman", "add", "AddLibraryInfo", "Util, 1.0.0.0 (Acme)", "Utilities");
+
+            var libMan = (ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object;
+            Assert.Equal("Util, 1.0.0.0 (Acme)", libMan[0].Name);
+            Assert.Equal("Utilities", libMan[0].Namespace);
+        }
+
+        [Fact]
+        public void TheEditorTakesBackTheLibraryItAdded()
         {
             Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);
             _project = SystemInstances.Engine.Projects.CreateProject(Folder, "Test.project", new Guid[0]);
             Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new LibManObject(), "Library Manager", -1);
             var factory = (IModelessEditorViewFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(LibManEditorFactory.TypeGuid);
-            Assert.True(factory.AcceptsObjectType(typeof(LibManObject), null));
             using (var editor = (LibManControl)factory.Create())
             {
                 editor.SetObject(_project.Handle, guid);
                 long[] ids = editor.AddManagedLibraries(new[] { "Util, 1.0.0.0 (Acme)" }, new[] { "Utilities" }, false);
-
-                var libMan = (ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object;
-                Assert.Equal("Utilities", libMan.Find(ids.Single()).Namespace);
-                Assert.Equal("Util, 1.0.0.0 (Acme)", libMan[0].Name);
+                Assert.Equal("Utilities", ((ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object).Find(ids.Single()).Namespace);
 
                 editor.ExecuteStandardCommand(new Guid("{9ECCAF22-3293-4165-943E-88C2C40B4A58}"));
-                Assert.Equal(0, ((ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object).GetAllLibraries(false).Length);
+                Assert.Empty(((ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object).GetAllLibraries(false));
             }
         }
     }
