@@ -5,6 +5,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.ProjectArchive;
 using PELTELOR.ElreVia.ProjectInfoObject;
 using Xunit;
 
@@ -246,6 +247,48 @@ namespace Tests.P072
             Assert.Equal(new Version(1, 0, 0, 0), ((IPlaceholderLibManItem)read[1]).EffectiveResolution.Version);
 
             Assert.Throws<ManagedLibraryIsInBlacklistException>(() => Manager.InstallLibrary(Repository, Library("Banned072", "1.0.0.0"), false));
+        }
+    }
+}
+
+namespace Tests.P072
+{
+    /// <summary>The libraries of a project put into its project archive and installed again from there.</summary>
+    public class ProjectArchiveTests : RepositoryTests
+    {
+        IProject _project;
+        IManagedLibraryRepository _target;
+
+        public override void Dispose()
+        {
+            if (_target != null)
+                Manager.RemoveRepository(_target, false);
+            if (_project != null)
+                _project.Close();
+            base.Dispose();
+        }
+
+        [Fact]
+        public void TheProjectsLibrariesAreArchivedAndInstalledFromTheArchive()
+        {
+            Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);
+            _project = SystemInstances.Engine.Projects.CreateProject(Folder, "Test.project", new Guid[0]);
+            var libMan = new LibManObject();
+            libMan.Add(libMan.CreateManagedLibManItem("Util, 1.0.0.0 (Acme)", -1));
+            Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), libMan, "Library Manager", -1);
+            ((ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object).GetAllLibraries(true);
+
+            var category = (PELTELOR.ElreVia.Compression.IProjectArchiveCategory3)ComponentManager.Singleton.CreateInstance(new Guid("{E179EBB1-79B1-40b1-8583-9F7105500317}"));
+            string stItem = category.GetArchiveItemIds(_project.Handle).Single(id => id.StartsWith("Util, 1.0.0.0 (Acme)"));
+            var archived = new MemoryStream();
+            category.SaveArchiveItem(_project.Handle, stItem, archived);
+
+            Directory.CreateDirectory(Path.Combine(Folder, "Target"));
+            _target = Manager.InsertRepository(0, Path.Combine(Folder, "Target"), "Target");
+            archived.Position = 0;
+            Assert.True(category.ExtractArchiveItem(_project.Path, null, Path.Combine(Folder, "Target"), stItem, archived, null));
+            category.FinishArchiveItems(_project.Path, null, Path.Combine(Folder, "Target"), new[] { stItem });
+            Assert.Equal("Util, 1.0.0.0 (Acme)", Manager.GetAllLibraries(_target).Single().DisplayName);
         }
     }
 }

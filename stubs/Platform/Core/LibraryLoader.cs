@@ -54,10 +54,14 @@ namespace PELTELOR.ElreVia.Core
             }
         }
 
-        /// <summary>Null when the library is loaded, else why not.</summary>
+        /// <summary>Null when the library is loaded (its project's id is the library's display name), else why not.</summary>
         public Exception TryLoadLibrary(IManagedLibrary library, string stPath, object context, bool bSystem)
         {
-            return TryLoadLibrary(stPath);
+            Exception error;
+            IProject project = Load(stPath, out error);
+            if (project != null && library != null)
+                project.Id = library.DisplayName;
+            return error;
         }
 
         public Exception TryLoadLibrary(string stPath, Guid projectConverterFactoryGuid)
