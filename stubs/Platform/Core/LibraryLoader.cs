@@ -1,6 +1,6 @@
 // Stand-in for the platform's library loader: the library projects that library manager objects
-// reference are opened in the engine as library projects (once per file) and stay open; a
-// temporary library is opened read-only and closed again. Libraries are not compiled (there is
+// reference are opened in the engine as library projects (once per file) and stay open until no
+// project is primary any more; a temporary library is opened read-only and closed again. Libraries are not compiled (there is
 // no compiler), so what the loader tells the compiler about libraries per application is not
 // kept.
 using System;
@@ -33,9 +33,29 @@ namespace PELTELOR.ElreVia.Core
             return new[] { IsCompiledLibrary(stPath) ? ProjectAttributes.CompiledLibrary : ProjectAttributes.Library, ProjectAttributes.ReadOnly };
         }
 
+        bool _bListening;
+
+        /// <summary>When no project is primary any more, the libraries it loaded are closed.</summary>
+        void OnPrimaryProjectSwitched(IProject oldProject, IProject newProject)
+        {
+            if (newProject != null)
+                return;
+            foreach (IProject project in _libraries.Values.ToArray())
+            {
+                if (SystemInstances.Engine.Projects.GetProjectByHandle(project.Handle) == project)
+                    project.Close();
+            }
+            _libraries.Clear();
+        }
+
         /// <summary>The library project of the file, opened once; null when it cannot be opened.</summary>
         IProject Load(string stPath, out Exception error)
         {
+            if (!_bListening)
+            {
+                SystemInstances.Engine.Projects.PrimaryProjectSwitched += OnPrimaryProjectSwitched;
+                _bListening = true;
+            }
             error = null;
             string stFullPath = Path.GetFullPath(stPath);
             IProject project;
