@@ -1,5 +1,4 @@
-// Stand-in for the platform's device repository source (a named folder of device descriptions,
-// given by its location url).
+// Stand-in for the platform's device repository: a folder the device descriptions are kept in.
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IRepositorySource

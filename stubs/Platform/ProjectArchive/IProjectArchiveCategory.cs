@@ -1,5 +1,4 @@
-// Stand-in for the platform (declared from what its callers and implementers use): a kind of item
-// that the project archive holds besides the project (libraries, device descriptions, ...).
+// Stand-in for the platform (declared from what its callers use).
 using System.Collections.Generic;
 using System.IO;
 

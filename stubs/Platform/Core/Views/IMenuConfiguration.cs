@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IMenuConfiguration
+    public interface IMenuConfiguration : PELTELOR.ElreVia.Core.Objects.IArchivable
     {
         IList<IMenuItemBase> Items { get; }
 
