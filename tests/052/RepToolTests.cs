@@ -97,5 +97,30 @@ namespace Tests.P052
             Assert.Equal(1, Run(out stOutput, "--profile=Test", "--installDevice", "missing.devdesc.xml"));
             Assert.Contains("Could not import device missing.devdesc.xml", stOutput);
         }
+
+        [Fact]
+        public void LibrariesAreInstalledIntoACreatedRepositoryListedAndUninstalled()
+        {
+            // The repositories are the user's options, kept between the program's starts.
+            string stOutput, stLibrary = Path.Combine(_root, "Repo", "Acme", "Util", "1.0.0.0", "Util.library");
+            Tests.P072.Libraries.Make(_root, "Util.library", "Util", "1.0.0.0", "Acme");
+            Assert.Equal(0, Run(out stOutput, "--profile=Test", "--createLibRepos", Path.Combine(_root, "Repo"), "Mine052"));
+            try
+            {
+                Assert.Equal(0, Run(out stOutput, "--profile=Test", "--installLib", "--repos=Mine052", "Util.library"));
+                Assert.True(File.Exists(stLibrary), stOutput);
+                Assert.Equal(0, Run(out stOutput, "--profile=Test", "--dumpLibsAsCSV", "Mine052", "libs.csv"));
+                Assert.Contains("\"Util\";\"1.0.0.0\";\"Acme\"", File.ReadAllText(Path.Combine(_root, "libs.csv")));
+                Assert.Equal(0, Run(out stOutput, "--profile=Test", "--uninstallLib", "--repos=Mine052", "Util, 1.0.0.0 (Acme)"));
+                Assert.False(File.Exists(stLibrary));
+                Assert.Equal(1, Run(out stOutput, "--profile=Test", "--uninstallLib", "--repos=Mine052", "Util, 1.0.0.0 (Acme)"));
+                Assert.Contains("The specified library does not exist.", stOutput);
+            }
+            finally
+            {
+                Run(out stOutput, "--profile=Test", "--removeLibRepos", "Mine052");
+            }
+            Assert.Equal(1, Run(out stOutput, "--profile=Test", "--installLib", "--repos=Mine052", "Util.library"));
+        }
     }
 }

@@ -126,6 +126,8 @@ namespace PELTELOR.ElreVia.LibManObject
 		public IManagedLibraryRepository InsertRepository(int nIndex, string stRootFolder, string stName)
 		{
 			UserDefinedManagedLibraryRepository repository = new UserDefinedManagedLibraryRepository(stRootFolder, stName);
+			// A new repository is made in its folder: a folder that is not there yet is created.
+			Directory.CreateDirectory(stRootFolder);
 			Repositories.Insert(Math.Max(0, Math.Min(nIndex, Repositories.Count)), repository);
 			Attach(repository);
 			SaveRepositories();
