@@ -44,6 +44,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         {
             return CompilerVersionGreaterEq(major, minor, build, 0);
         }
+
+        /// <summary>The versions installed here: the newest one the parts know.</summary>
+        public System.Collections.Generic.IEnumerable<Version> AvailableCompilerVersions
+        {
+            get { return new[] { Newest }; }
+        }
         public static readonly Version COMPILER_VERSION = new Version(3, 5, 19, 0);
     }
 }

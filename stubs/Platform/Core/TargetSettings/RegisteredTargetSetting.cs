@@ -21,6 +21,12 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 
         public string Path { get; private set; }
 
+        /// <summary>The setting's own name: the last part of its path (parts separated by backslashes).</summary>
+        public string Name
+        {
+            get { return Path == null ? null : Path.Substring(Path.LastIndexOf('\\') + 1); }
+        }
+
         public object DefaultValue { get; set; }
 
         public object RecommendedValue { get; private set; }
@@ -36,6 +42,17 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
         public bool IsDynamicSection { get; private set; }
 
         public object ForcedValue { get; set; }
+
+        /// <summary>A text default makes a string setting; the type name is that of the default value.</summary>
+        public SettingType Type
+        {
+            get { return DefaultValue is string ? SettingType.String : SettingType.Identifier; }
+        }
+
+        public string TypeName
+        {
+            get { return DefaultValue == null ? null : DefaultValue.GetType().Name; }
+        }
 
         public bool Forced { get; set; }
 
