@@ -8,31 +8,31 @@ namespace PELTELOR.ElreVia.LibManObject
     {
         int RepositoryCount { get; }
 
-        IManagedLibrary FindLibrary(string reqLib, out IManagedLibraryRepository rep);
+        IManagedLibrary FindLibrary(string stDisplayName, out IManagedLibraryRepository repository);
 
         IManagedLibrary[] GetAllLibraries(IManagedLibraryRepository libRepo);
 
-        string GetFilePath(IManagedLibrary lib);
+        string GetFilePath(IManagedLibrary library);
 
-        bool CheckConsistency(string stRootFolder, out string[] errorMessages);
+        bool CheckConsistency(string stRootFolder, out string[] messages);
 
-        IEnumerable<IManagedLibraryRepository> GetAllRepositories();
+        IManagedLibraryRepository[] GetAllRepositories();
 
-        void RemoveRepository(IManagedLibraryRepository sourceLibRepo, bool bDestroy);
+        void RemoveRepository(IManagedLibraryRepository repository, bool bDestroy);
 
-        IManagedLibrary GetLibrary(IManagedLibraryRepository sourceLibRepo, string lib);
+        IManagedLibrary GetLibrary(IManagedLibraryRepository repository, string stDisplayName);
 
-        IManagedLibrary InstallLibrary(IManagedLibraryRepository sourceLibRepo, string libPath, bool arg2);
+        IManagedLibrary InstallLibrary(IManagedLibraryRepository repository, string stPath, bool bOverwrite);
 
-        IManagedLibraryRepository InsertRepository(int repositoryCount, string stSourceRepoPath, string stName);
+        IManagedLibraryRepository InsertRepository(int nIndex, string stRootFolder, string stName);
 
-        void UninstallLibrary(IManagedLibraryRepository repos, IManagedLibrary lib);
+        void UninstallLibrary(IManagedLibraryRepository repository, IManagedLibrary library);
 
-        void MoveRepository(IManagedLibraryRepository repos, int nIndex);
+        void MoveRepository(IManagedLibraryRepository repository, int nIndex);
         PELTELOR.ElreVia.Utilities.ILibraryProfileManager LibraryProfileMgr { get; }
 
         ILibraryDocumentationProvider DocumentationProvider { get; }
 
-        IManagedLibrary FindLibrary(ILibraryResolutionContext ctx, string newEffectiveResolution, out IManagedLibraryRepository effectiveRepos);
+        IManagedLibrary[] GetAllLibraries(bool bAllVersions);
     }
 }

@@ -2,11 +2,12 @@
 // (the newest one the parts know, unless set) and the comparison the code generators ask for.
 using System;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     [SystemInterface("_3S.ElreVia.Core.LanguageModel.ICompilerVersionManager")]
-    public class CompilerVersionManager : ICompilerVersionManager6
+    public class CompilerVersionManager  : ICompilerVersionManager6
     {
         public static readonly Version Newest = new Version(3, 5, 12, 0);
 
@@ -71,6 +72,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         {
             get { return new[] { Newest }; }
         }
+        public static readonly Version COMPILER_VERSION = new Version(3, 5, 19, 0);
 
         Version _version = Newest;
 

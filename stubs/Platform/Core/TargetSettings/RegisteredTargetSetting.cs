@@ -21,6 +21,12 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 
         public string Path { get; private set; }
 
+        /// <summary>The setting's own name: the last part of its path (parts separated by backslashes).</summary>
+        public string Name
+        {
+            get { return Path == null ? null : Path.Substring(Path.LastIndexOf('\\') + 1); }
+        }
+
         public object DefaultValue { get; set; }
 
         public object RecommendedValue { get; private set; }

@@ -36,14 +36,24 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
             get
             {
                 string value;
-                return _values.TryGetValue(_stPath + stName, out value) ? new TargetSetting(value) : null;
+                return _values.TryGetValue(_stPath + stName, out value) ? new TargetSetting(value, stName) : null;
             }
+        }
+
+        public ITargetSetting this[int nIndex]
+        {
+            get { return Enumerable.ElementAt(this, nIndex); }
+        }
+
+        public int Count
+        {
+            get { return Enumerable.Count(this); }
         }
 
         public IEnumerator<ITargetSetting> GetEnumerator()
         {
             return _values.Where(e => e.Key.StartsWith(_stPath, StringComparison.OrdinalIgnoreCase) && e.Key.IndexOf('\\', _stPath.Length) < 0)
-                .Select(e => (ITargetSetting)new TargetSetting(e.Value)).ToList().GetEnumerator();
+                .Select(e => (ITargetSetting)new TargetSetting(e.Value, e.Key.Substring(_stPath.Length))).ToList().GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()

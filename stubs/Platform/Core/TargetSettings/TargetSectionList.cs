@@ -28,6 +28,16 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
             }
         }
 
+        public ITargetSection this[int nIndex]
+        {
+            get { return Enumerable.ElementAt(this, nIndex); }
+        }
+
+        public int Count
+        {
+            get { return Enumerable.Count(this); }
+        }
+
         public IEnumerator<ITargetSection> GetEnumerator()
         {
             return _values.Keys.Where(k => k.StartsWith(_stPrefix, StringComparison.OrdinalIgnoreCase) && k.IndexOf('\\', _stPrefix.Length) > 0)
