@@ -2,7 +2,6 @@ using System.ComponentModel.Composition;
 
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.ComponentModel;
-using PELTELOR.ElreVia.Core.Compilers;
 using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.TextDocument

@@ -15,6 +15,7 @@ using PELTELOR.ElreVia.NavigatorControl;
 using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.STSnippetProvider;
 using PELTELOR.ElreVia.STObject;
 using PELTELOR.ElreVia.TextDocument;
 using PELTELOR.ElreVia.TextList;

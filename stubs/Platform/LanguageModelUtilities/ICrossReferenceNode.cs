@@ -20,7 +20,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 
         ISignature Signature { get; }
 
-        object ObjectGuid { get; }
+        System.Guid ObjectGuid { get; }
 
         IIdentifierInfo IdentifierInfo { get; }
 

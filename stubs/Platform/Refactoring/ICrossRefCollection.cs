@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.LanguageModelUtilities;
 
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface ICrossRefCollection : IEnumerable<object>
+    public interface ICrossRefCollection : IEnumerable<ICrossReferenceNode>
     {
         IRefactoringOperation GetOperationFor(ICrossReferenceNode crossReference);
 

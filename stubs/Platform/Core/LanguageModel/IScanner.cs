@@ -11,15 +11,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         bool IncludeWhitespaces { get; set; }
 
-        PELTELOR.ElreVia.Core.LanguageModel.TokenType GetNext(out object token);
+        PELTELOR.ElreVia.Core.LanguageModel.TokenType GetNext(out IToken token);
 
-        int Match(object identifier, bool arg1, out object token);
+        int Match(TokenType type, bool arg1, out IToken token);
 
-        Operator GetOperator(object token);
+        Operator GetOperator(IToken token);
 
-        void SetPosition(object waitToken);
+        void SetPosition(IToken token);
 
-        string GetIdentifier(object tokenFirst);
+        string GetIdentifier(IToken token);
 
         void GetInteger(object token, out ulong uiCalc, out bool bSigned, out object op, out bool bDuplicate);
 
@@ -27,7 +27,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string GetOperatorText(Operator pOUType);
 
-        string GetTokenText(object tok);
+        string GetTokenText(IToken token);
 
         void GetLDuration(object tok1, out ulong ulTickMult, out bool bOverflow);
 

@@ -10,6 +10,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int SourceOffset { get; }
 
-        object SourceLine { get; }
+        int SourceLine { get; }
     }
 }

@@ -22,8 +22,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public ITraceObjectFactory TraceObjectFactory { get; set; }
 
-        public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
-
         public IPropertyTreeUtilities PropertyTreeUtilities { get; set; }
 
         public object PairH { get; set; }

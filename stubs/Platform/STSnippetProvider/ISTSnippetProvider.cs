@@ -2,7 +2,7 @@
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.TextDocument;
 
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.STSnippetProvider
 {
     public interface ISTSnippetProvider
     {
