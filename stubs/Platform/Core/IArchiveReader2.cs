@@ -1,12 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: an archive reader for archives whose strings stand in a shared data storage.
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core
 {
     public interface IArchiveReader2 : IArchiveReader
     {
-        object Load(ISharedDataStorage sharedDataStorage);
+        IArchivable Load(ISharedDataStorage sharedDataStorage);
 
-        void Fill(MetaObject moTmp, ISharedDataStorage sharedDataStorage);
+        void Fill(IArchivable obj, ISharedDataStorage sharedDataStorage);
     }
 }

@@ -1,11 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: an archive reader that reports what it could not restore.
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core
 {
     public interface IArchiveReader3 : IArchiveReader2
     {
-        object Load(LoadArchiveReporter reporter);
+        IArchivable Load(IArchiveReporter reporter);
 
-        object Load(ISharedDataStorage sharedDataStorage, LoadArchiveReporter reporter);
+        IArchivable Load(ISharedDataStorage sharedDataStorage, IArchiveReporter reporter);
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
-using System.Text;
+// Stand-in for the platform: an archive writer that can put its strings in a shared data storage
+// and write for a storage profile.
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 
@@ -7,14 +7,10 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IArchiveWriter2 : IArchiveWriter
     {
-        void Save(object obj);
-
         void Save(IArchivable obj, ISharedDataStorage sharedDataStorage);
 
-        void Save(object exportObject, Profile profile, object reporter);
+        void Save(IArchivable2 obj, Profile profile, IArchiveReporter reporter);
 
-        void Save(IArchivable2 arg0, ISharedDataStorage sharedDataStorage, Profile profile, SaveArchiveReporter reporter);
-
-        void Initialize(object stream, Encoding uTF8);
+        void Save(IArchivable2 obj, ISharedDataStorage sharedDataStorage, Profile profile, IArchiveReporter reporter);
     }
 }

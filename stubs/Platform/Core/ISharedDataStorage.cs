@@ -1,6 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the string table that the new binary archives of a project share.
 using System.IO;
-using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Core
 {
@@ -8,6 +7,6 @@ namespace PELTELOR.ElreVia.Core
     {
         void Save(Stream stringTableStream, Stream schemaTableStream);
 
-        void Load(ChunkedMemoryStream stringTableStream, ChunkedMemoryStream schemaTableStream);
+        void Load(Stream stringTableStream, Stream schemaTableStream);
     }
 }

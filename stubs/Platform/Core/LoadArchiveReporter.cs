@@ -1,11 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: collects what a reader could not restore while loading.
 namespace PELTELOR.ElreVia.Core
 {
-    public class LoadArchiveReporter
+    public class LoadArchiveReporter : IArchiveReporter
     {
         public LoadArchiveReporter()
         {
         }
-        public object IncompleteDeserializationInfo { get; set; }
+
+        /// <summary>Null when everything read was restored.</summary>
+        public IncompleteDeserializationInfo IncompleteDeserializationInfo { get; set; }
     }
 }

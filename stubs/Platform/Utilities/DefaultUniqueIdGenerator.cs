@@ -1,38 +1,56 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's unique id generator: hands out ids that are not yet used, from 1 up.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace PELTELOR.ElreVia.Utilities
 {
     public class DefaultUniqueIdGenerator
     {
+        private readonly HashSet<long> _used = new HashSet<long>();
+        private long _nNext = 1;
+
         public long GetNext(bool bMarkAsUsed)
         {
-            throw new NotImplementedException();
+            while (_used.Contains(_nNext))
+                _nNext++;
+            long nId = _nNext;
+            if (bMarkAsUsed)
+                Use(nId);
+            return nId;
         }
 
         public void Use(long nId)
         {
-            throw new NotImplementedException();
-        }
-
-        public string StoreToString()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void RestoreFromString(string st)
-        {
-            throw new NotImplementedException();
+            _used.Add(nId);
         }
 
         public bool IsUsed(long nId)
         {
-            throw new NotImplementedException();
+            return _used.Contains(nId);
         }
 
         public void Reset()
         {
-            throw new NotImplementedException();
+            _used.Clear();
+            _nNext = 1;
+        }
+
+        /// <summary>
+        /// The used ids, comma-separated in ascending order.
+        /// </summary>
+        public string StoreToString()
+        {
+            return string.Join(",", _used.OrderBy(n => n));
+        }
+
+        public void RestoreFromString(string st)
+        {
+            Reset();
+            if (string.IsNullOrEmpty(st))
+                return;
+            foreach (string stId in st.Split(','))
+                Use(long.Parse(stId));
         }
     }
 }

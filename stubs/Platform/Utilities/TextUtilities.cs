@@ -24,14 +24,27 @@ namespace PELTELOR.ElreVia.Utilities
         {
             throw new NotImplementedException();
         }
+        /// <summary>The offset behind the word characters (letters, digits, '_') from the position on.</summary>
         public static int FindWordEnd(string stLine, int nTextPosition)
         {
-            throw new NotImplementedException();
+            int i = nTextPosition;
+            while (i < stLine.Length && IsWordChar(stLine[i]))
+                i++;
+            return i;
         }
 
+        /// <summary>The offset of the first of the word characters that directly precede the position.</summary>
         public static int FindWordStart(string stLine, int nTextPosition)
         {
-            throw new NotImplementedException();
+            int i = nTextPosition;
+            while (i > 0 && IsWordChar(stLine[i - 1]))
+                i--;
+            return i;
+        }
+
+        static bool IsWordChar(char c)
+        {
+            return char.IsLetterOrDigit(c) || c == '_';
         }
 
         public static string SpacesToTabs(string spaces, int indentSize)

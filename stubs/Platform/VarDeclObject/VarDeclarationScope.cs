@@ -1,27 +1,28 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use). The Scope* names are the same
+// scopes under the names other callers use.
 namespace PELTELOR.ElreVia.VarDeclObject
 {
     public enum VarDeclarationScope
     {
-        Persistent,
-        VarConfig,
-        Global,
-        ScopeNone,
-        ScopeInput,
-        ScopeInOut,
-        ScopeOutput,
-        ScopeGlobal,
-        ScopeLocal,
-        ScopeTemp,
-        ScopeStatic,
-        ScopeRetain,
-        InOut,
+        None,
+        Local,
         Input,
         Output,
-        Local,
+        InOut,
+        Global,
         External,
         Access,
         Auto,
-        None
+        ScopeTemp,
+        ScopeStatic,
+        ScopeRetain,
+        Persistent,
+        VarConfig,
+        ScopeNone = None,
+        ScopeLocal = Local,
+        ScopeInput = Input,
+        ScopeOutput = Output,
+        ScopeInOut = InOut,
+        ScopeGlobal = Global
     }
 }

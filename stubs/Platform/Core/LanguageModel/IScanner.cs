@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         PELTELOR.ElreVia.Core.LanguageModel.TokenType GetNext(out IToken token);
 
-        int Match(TokenType type, bool arg1, out IToken token);
+        int Match(TokenType identifier, bool arg1, out IToken token);
 
         Operator GetOperator(IToken token);
 
@@ -31,7 +31,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         void GetLDuration(object tok1, out ulong ulTickMult, out bool bOverflow);
 
-        void GetDuration(object tok1, out uint ulVal, out bool bOverflow);
+        void GetDuration(IToken tok1, ref uint ulVal, ref bool bOverflow);
 
         string[] GetConversionOperators();
 

@@ -626,6 +626,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Abstract,
         Final,
         Public,
-        ENUM_FUNC
+        ENUM_FUNC,
+        VarTemp,
+        VarStat,
+        VarConfig,
+        VarInst,
+        LeftSquareBracket,
+        RightSquareBracket
     }
 }

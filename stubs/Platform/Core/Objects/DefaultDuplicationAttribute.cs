@@ -1,15 +1,19 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: how GenericObject.Clone copies a member (deep when not given).
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    [System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
+    [System.AttributeUsage(System.AttributeTargets.Field | System.AttributeTargets.Property, AllowMultiple = false)]
     public class DefaultDuplicationAttribute : System.Attribute
     {
-        public DefaultDuplicationAttribute(object arg0)
+        public DefaultDuplicationAttribute(DuplicationMethod method)
         {
+            Method = method;
         }
 
         public DefaultDuplicationAttribute()
+            : this(DuplicationMethod.Deep)
         {
         }
+
+        public DuplicationMethod Method { get; private set; }
     }
 }

@@ -1,17 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.TraceObject;
-
+// Stand-in for the platform: an object that the archive writers store as named values.
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IArchivable
     {
         string[] SerializableValueNames { get; }
 
+        object GetSerializableValue(string stValueName);
+
         void SetSerializableValue(string stValueName, object value);
 
-        object GetSerializableValue(string arg0);
-        IAxisSettings YAxisDefault { get; }
+        void BeforeSerialize();
 
-        IDiagramSettings DiagramSettings { get; }
+        void AfterDeserialize();
     }
 }

@@ -1,12 +1,15 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: stores an archivable object with its serializable values.
+using System.IO;
 using System.Text;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IArchiveWriter
     {
-        void Save(object traceObject);
+        void Initialize(Stream stream, Encoding encoding);
 
-        void Initialize(object ms, Encoding unicode);
+        void Initialize(string stFileName, Encoding encoding);
+
+        void Save(IArchivable obj);
     }
 }

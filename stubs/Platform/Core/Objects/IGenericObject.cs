@@ -1,7 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: an archivable, cloneable object of a project.
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IGenericObject
+    public interface IGenericObject : IArchivable, ICloneable, IComparable
     {
     }
 }

@@ -1020,9 +1020,10 @@ namespace PELTELOR.ElreVia.VarDeclObject
 		{
 			Debug.Assert(declaration != null);
 
-			// The block keyword is the enum name of the scope, so the enum names have to match the
-			// keywords of the language.
-			string stVarBlockStart = declaration.Scope.ToString();
+			// The block keyword of the scope, as FindInsertPosition reads the blocks.
+			string stVarBlockStart;
+			if (!s_blockKeywords.TryGetValue(declaration.Scope, out stVarBlockStart))
+				stVarBlockStart = declaration.Scope.ToString();
 			if ((declaration.Flags & VarDeclarationFlags.Constant) != VarDeclarationFlags.None)
 				stVarBlockStart += " CONSTANT";
 			if ((declaration.Flags & VarDeclarationFlags.Retain) != VarDeclarationFlags.None)
@@ -1032,6 +1033,15 @@ namespace PELTELOR.ElreVia.VarDeclObject
 
 			return stVarBlockStart;
 		}
+
+		private static readonly Dictionary<VarDeclarationScope, string> s_blockKeywords = new Dictionary<VarDeclarationScope, string>
+		{
+			{ VarDeclarationScope.Local, "VAR" }, { VarDeclarationScope.InOut, "VAR_IN_OUT" },
+			{ VarDeclarationScope.Input, "VAR_INPUT" }, { VarDeclarationScope.Output, "VAR_OUTPUT" },
+			{ VarDeclarationScope.Global, "VAR_GLOBAL" }, { VarDeclarationScope.External, "VAR_EXTERNAL" },
+			{ VarDeclarationScope.Access, "VAR_ACCESS" }, { VarDeclarationScope.Auto, "VAR_AUTO" },
+			{ VarDeclarationScope.ScopeTemp, "VAR_TEMP" }, { VarDeclarationScope.ScopeStatic, "VAR_STAT" },
+		};
 
 		private static string GetDeclStringBlockEnd(IVarDeclaration declaration)
 		{

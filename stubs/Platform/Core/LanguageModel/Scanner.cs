@@ -1,0 +1,282 @@
+// Stand-in for the platform's language model: a plain scanner for structured text. Keywords and
+// punctuation are Operator tokens, names Identifier tokens, "%IX0.0" LocatedVariable tokens; comments
+// and pragmas are returned only when asked for, and the end of the text is a Null token.
+using System;
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public class Scanner : IScanner
+    {
+        static readonly Dictionary<string, Operator> s_keywords = new Dictionary<string, Operator>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "VAR", Operator.VarBegin }, { "VAR_INPUT", Operator.VarInput }, { "VAR_OUTPUT", Operator.VarOutput },
+            { "VAR_IN_OUT", Operator.VarInOut }, { "VAR_GLOBAL", Operator.VarGlobal }, { "VAR_EXTERNAL", Operator.VarExternal },
+            { "VAR_ACCESS", Operator.VarAccess }, { "VAR_AUTO", Operator.VarAuto }, { "VAR_TEMP", Operator.VarTemp },
+            { "VAR_STAT", Operator.VarStat }, { "VAR_CONFIG", Operator.VarConfig }, { "VAR_INST", Operator.VarInst },
+            { "END_VAR", Operator.EndVar }, { "CONSTANT", Operator.Constant }, { "RETAIN", Operator.Retain },
+            { "PERSISTENT", Operator.Persistent }, { "AT", Operator.At }, { "FUNCTION", Operator.Function },
+            { "FUNCTION_BLOCK", Operator.FunctionBlock }, { "PROGRAM", Operator.Program }, { "TYPE", Operator.Type },
+            { "METHOD", Operator.Method }, { "PROPERTY", Operator.Property }, { "ACTION", Operator.Action },
+            { "STRUCT", Operator.Struct },
+        };
+
+        static readonly Dictionary<string, Operator> s_punctuation = new Dictionary<string, Operator>
+        {
+            { ":=", Operator.Assign }, { ":", Operator.Colon }, { ";", Operator.Semicolon }, { ",", Operator.Comma },
+            { "..", Operator.Range }, { ".", Operator.Dot }, { "(", Operator.OpenParen }, { ")", Operator.CloseParen },
+            { "[", Operator.LeftSquareBracket }, { "]", Operator.RightSquareBracket }, { "+", Operator.Plus },
+            { "-", Operator.Minus }, { "*", Operator.Mul }, { "/", Operator.Div }, { "=", Operator.Equal },
+            { "<=", Operator.LessEqual }, { ">=", Operator.GreaterEqual }, { "<", Operator.Less }, { ">", Operator.Greater },
+            { "^", Operator.Dereference },
+        };
+
+        string _stText;
+        int _nPos;
+        readonly bool _bComments;
+        readonly bool _bPragmas;
+
+        public Scanner(string stText, bool bComments, bool bPragmas)
+        {
+            Initialize(stText);
+            _bComments = bComments;
+            _bPragmas = bPragmas;
+        }
+
+        public bool AllowMultipleUnderlines { get; set; }
+
+        public bool IncludeWhitespaces { get; set; }
+
+        public int SourceOffset
+        {
+            get { return _nPos; }
+        }
+
+        public void Initialize(string stText)
+        {
+            _stText = stText ?? string.Empty;
+            _nPos = 0;
+        }
+
+        public TokenType GetNext(out IToken token)
+        {
+            Token next;
+            do
+            {
+                next = Read();
+            }
+            while ((next.Type == TokenType.Comment && !_bComments) || (next.Type == TokenType.Pragma && !_bPragmas) ||
+                (next.Type == TokenType.Whitespace && !IncludeWhitespaces));
+            token = next;
+            return next.Type;
+        }
+
+        /// <summary>Reads the next token; its offset when it is of the type, else -1.</summary>
+        public int Match(TokenType identifier, bool arg1, out IToken token)
+        {
+            return GetNext(out token) == identifier ? token.SourceOffset : -1;
+        }
+
+        public Operator GetOperator(IToken token)
+        {
+            Token t = token as Token;
+            return t == null ? Operator.None : t.Operator;
+        }
+
+        public void SetPosition(IToken token)
+        {
+            _nPos = token.SourceOffset;
+        }
+
+        public string GetIdentifier(IToken token)
+        {
+            return GetTokenText(token);
+        }
+
+        public string GetTokenText(IToken token)
+        {
+            return _stText.Substring(token.SourceOffset, token.Length);
+        }
+
+        Token Read()
+        {
+            int nStart = _nPos;
+            if (nStart >= _stText.Length)
+                return Make(TokenType.Null, Operator.None, nStart);
+            char c = _stText[nStart];
+            if (char.IsWhiteSpace(c))
+            {
+                while (_nPos < _stText.Length && char.IsWhiteSpace(_stText[_nPos]))
+                    _nPos++;
+                return Make(TokenType.Whitespace, Operator.None, nStart);
+            }
+            if (Follows("(*") || Follows("/*"))
+            {
+                int nEnd = _stText.IndexOf(c == '(' ? "*)" : "*/", nStart + 2, StringComparison.Ordinal);
+                _nPos = nEnd < 0 ? _stText.Length : nEnd + 2;
+                return Make(TokenType.Comment, Operator.None, nStart);
+            }
+            if (Follows("//"))
+            {
+                while (_nPos < _stText.Length && _stText[_nPos] != '\n' && _stText[_nPos] != '\r')
+                    _nPos++;
+                return Make(TokenType.Comment, Operator.None, nStart);
+            }
+            if (c == '{')
+            {
+                int nEnd = _stText.IndexOf('}', nStart);
+                _nPos = nEnd < 0 ? _stText.Length : nEnd + 1;
+                return Make(TokenType.Pragma, Operator.None, nStart);
+            }
+            if (c == '\'' || c == '"')
+            {
+                int nEnd = _stText.IndexOf(c, nStart + 1);
+                _nPos = nEnd < 0 ? _stText.Length : nEnd + 1;
+                return Make(nEnd < 0 ? TokenType.Error : c == '\'' ? TokenType.SingleByteStringLiteral : TokenType.DoubleByteStringLiteral, Operator.None, nStart);
+            }
+            if (c == '%')
+            {
+                _nPos++;
+                while (_nPos < _stText.Length && (char.IsLetterOrDigit(_stText[_nPos]) || _stText[_nPos] == '.' || _stText[_nPos] == '*'))
+                    _nPos++;
+                return Make(_nPos - nStart > 1 ? TokenType.LocatedVariable : TokenType.Error, Operator.None, nStart);
+            }
+            if (char.IsDigit(c))
+            {
+                while (_nPos < _stText.Length && (char.IsLetterOrDigit(_stText[_nPos]) || _stText[_nPos] == '_' || _stText[_nPos] == '#'))
+                    _nPos++;
+                bool bReal = _nPos + 1 < _stText.Length && _stText[_nPos] == '.' && char.IsDigit(_stText[_nPos + 1]);
+                if (bReal)
+                {
+                    _nPos++;
+                    while (_nPos < _stText.Length && (char.IsLetterOrDigit(_stText[_nPos]) || _stText[_nPos] == '_'))
+                        _nPos++;
+                }
+                return Make(bReal ? TokenType.RealLiteral : TokenType.IntegerLiteral, Operator.None, nStart);
+            }
+            if (char.IsLetter(c) || c == '_')
+            {
+                while (_nPos < _stText.Length && (char.IsLetterOrDigit(_stText[_nPos]) || _stText[_nPos] == '_'))
+                    _nPos++;
+                if (_nPos < _stText.Length && _stText[_nPos] == '#')
+                {
+                    // a typed literal such as T#1s or INT#5
+                    while (_nPos < _stText.Length && (char.IsLetterOrDigit(_stText[_nPos]) || "#_.:-".IndexOf(_stText[_nPos]) >= 0))
+                        _nPos++;
+                    return Make(TokenType.TypedLiteral, Operator.None, nStart);
+                }
+                string stWord = _stText.Substring(nStart, _nPos - nStart);
+                Operator op;
+                if (s_keywords.TryGetValue(stWord, out op))
+                    return Make(TokenType.Operator, op, nStart);
+                bool bValid = AllowMultipleUnderlines || (!stWord.Contains("__") && !stWord.EndsWith("_"));
+                return Make(bValid ? TokenType.Identifier : TokenType.Error, Operator.None, nStart);
+            }
+            foreach (int nLength in new[] { 2, 1 })
+            {
+                Operator op;
+                if (nStart + nLength <= _stText.Length && s_punctuation.TryGetValue(_stText.Substring(nStart, nLength), out op))
+                {
+                    _nPos += nLength;
+                    return Make(TokenType.Operator, op, nStart);
+                }
+            }
+            _nPos++;
+            return Make(TokenType.Operator, Operator.Unknown, nStart);
+        }
+
+        bool Follows(string st)
+        {
+            return string.CompareOrdinal(_stText, _nPos, st, 0, st.Length) == 0;
+        }
+
+        Token Make(TokenType type, Operator op, int nStart)
+        {
+            int nLine = 0;
+            for (int i = 0; i < nStart; i++)
+                if (_stText[i] == '\n')
+                    nLine++;
+            return new Token(type, op, nStart, _nPos - nStart, nLine);
+        }
+
+        public void GetInteger(object token, out ulong uiCalc, out bool bSigned, out object op, out bool bDuplicate)
+        {
+            throw new NotImplementedException();
+        }
+
+        public string GetOperatorText(Operator pOUType)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void GetLDuration(object tok1, out ulong ulTickMult, out bool bOverflow)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void GetDuration(IToken tok1, ref uint ulVal, ref bool bOverflow)
+        {
+            throw new NotImplementedException();
+        }
+
+        public string[] GetConversionOperators()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Operator[] GetDataTypes()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Operator[] GetOperators(object sT)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Operator[] GetKeywords(object sT)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void GetConversion(object token, ref Operator opSourceType, ref Operator opDestinationType)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void GetReal(object t, ref double val, ref object exp, ref bool ovr)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void GetTimeOfDay(object t, out DateTime val, out bool ovr)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void GetDateAndTime(object t, out DateTime val, out bool ovr)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void GetDate(object t, out DateTime val, out bool ovr)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool GetBoolean(object t)
+        {
+            throw new NotImplementedException();
+        }
+
+        public string GetOperatorText(object pOUType, bool arg1)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void GetDirectVariable(object idtoken, out DirectVariableLocation location, out DirectVariableSize size, out int[] indices, out bool isIncomplete)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
