@@ -7,12 +7,10 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IArchiveWriter2 : IArchiveWriter
     {
-
         void Save(IArchivable obj, ISharedDataStorage sharedDataStorage);
 
         void Save(IArchivable2 obj, Profile profile, IArchiveReporter reporter);
 
         void Save(IArchivable2 obj, ISharedDataStorage sharedDataStorage, Profile profile, IArchiveReporter reporter);
-        void Save(IArchivable2 arg0, ISharedDataStorage sharedDataStorage, Profile profile, SaveArchiveReporter reporter);
     }
 }
