@@ -53,6 +53,18 @@ namespace Tests.P051
         }
 
         [Fact]
+        public void ADuplicateHasTheLinesAndIdsAndIsEditedOnItsOwn()
+        {
+            ITextDocument document = Create("ab\ncd");
+            var copy = (ITextDocument)((ICloneable)document).Clone();
+            Assert.Equal(Ids(document), Ids(copy));
+            copy.SetUniqueIdGenerator(new IdGenerator());
+            copy.Insert(0, "x\n");
+            Assert.Equal("ab\ncd", document.Text);
+            Assert.Equal("x\nab\ncd", copy.Text);
+        }
+
+        [Fact]
         public void EditsKeepTextLinesAndOffsetsInStepWithAPlainString()
         {
             ITextDocument document = Create(string.Empty);

@@ -132,7 +132,12 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public virtual object Clone()
         {
-            var copy = (GenericObject)MemberwiseClone();
+            // A new object of the class, so that state the members do not hold (buffers built from
+            // them) is not shared with the original; a class without a parameterless constructor is
+            // copied member by member.
+            var copy = GetType().GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? (GenericObject)Activator.CreateInstance(GetType(), true)
+                : (GenericObject)MemberwiseClone();
             var done = new HashSet<MemberInfo>();
             for (Type t = GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
