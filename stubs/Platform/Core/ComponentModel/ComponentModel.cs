@@ -66,7 +66,7 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 {
                     Type wanted = memberType.GetGenericArguments()[0];
                     Type provider = typeof(MultipleInstancesProvider<>).MakeGenericType(wanted);
-                    return Activator.CreateInstance(provider, ((InjectMultipleInstancesAttribute)attribute).Shared);
+                    return Activator.CreateInstance(provider, new object[] { ((InjectMultipleInstancesAttribute)attribute).Shared });
                 }
                 if (attribute is InjectAnyInstanceAttribute)
                     return Activator.CreateInstance(typeof(AnyInstanceProvider<>).MakeGenericType(memberType.GetGenericArguments()[0]));

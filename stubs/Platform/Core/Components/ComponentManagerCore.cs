@@ -109,7 +109,7 @@ namespace PELTELOR.ElreVia.Core.Components
                     {
                         found = ex.Types.Where(t => t != null).ToArray();
                     }
-                    types.AddRange(found.Where(t => t.IsClass && !t.IsAbstract));
+                    types.AddRange(found.Where(t => t.IsClass && !t.IsAbstract && IsLoadable(t)));
                 }
                 _types = types;
                 _typesByGuid = new Dictionary<Guid, Type>();
@@ -119,6 +119,20 @@ namespace PELTELOR.ElreVia.Core.Components
                     if (attribute != null && !_typesByGuid.ContainsKey(attribute.Guid))
                         _typesByGuid[attribute.Guid] = type;
                 }
+            }
+        }
+
+        /// <summary>False for a class that the runtime cannot lay out (one that needs WPF under Mono).</summary>
+        static bool IsLoadable(Type type)
+        {
+            try
+            {
+                typeof(IDisposable).IsAssignableFrom(type);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
             }
         }
 
@@ -229,10 +243,23 @@ namespace PELTELOR.ElreVia.Core.Components
             Type system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Contains(name));
             if (system != null)
                 return system;
-            system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Length > 0 && wanted.IsAssignableFrom(t));
+            system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Length > 0 && IsAssignable(wanted, t));
             if (system != null)
                 return system;
-            return _types.FirstOrDefault(t => wanted.IsAssignableFrom(t) && SafeTypeGuid(t) != null);
+            return _types.FirstOrDefault(t => IsAssignable(wanted, t) && SafeTypeGuid(t) != null);
+        }
+
+        /// <summary>False for a class whose fields name types that cannot load here (WPF under Mono).</summary>
+        static bool IsAssignable(Type wanted, Type type)
+        {
+            try
+            {
+                return wanted.IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         internal bool IsSystemInstanceType(Type type)
@@ -263,7 +290,7 @@ namespace PELTELOR.ElreVia.Core.Components
         internal IEnumerable<object> CreateAll(Type wanted)
         {
             EnsureLoaded();
-            foreach (Type type in _types.Where(t => wanted.IsAssignableFrom(t) && (SafeTypeGuid(t) != null || IsSystemInstanceType(t))).ToList())
+            foreach (Type type in _types.Where(t => IsAssignable(wanted, t) && (SafeTypeGuid(t) != null || IsSystemInstanceType(t))).ToList())
                 yield return IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type);
         }
 

@@ -632,6 +632,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         VarConfig,
         VarInst,
         LeftSquareBracket,
-        RightSquareBracket
+        RightSquareBracket,
+        Private,
+        Protected,
+        Internal,
+        Extends,
+        Implements
     }
 }

@@ -18,7 +18,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             { "PERSISTENT", Operator.Persistent }, { "AT", Operator.At }, { "FUNCTION", Operator.Function },
             { "FUNCTION_BLOCK", Operator.FunctionBlock }, { "PROGRAM", Operator.Program }, { "TYPE", Operator.Type },
             { "METHOD", Operator.Method }, { "PROPERTY", Operator.Property }, { "ACTION", Operator.Action },
-            { "STRUCT", Operator.Struct },
+            { "STRUCT", Operator.Struct }, { "INTERFACE", Operator.Interface }, { "PUBLIC", Operator.Public },
+            { "PRIVATE", Operator.Private }, { "PROTECTED", Operator.Protected }, { "INTERNAL", Operator.Internal },
+            { "ABSTRACT", Operator.Abstract }, { "FINAL", Operator.Final }, { "EXTENDS", Operator.Extends },
+            { "IMPLEMENTS", Operator.Implements },
         };
 
         static readonly Dictionary<string, Operator> s_punctuation = new Dictionary<string, Operator>

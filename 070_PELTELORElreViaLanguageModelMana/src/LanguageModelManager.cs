@@ -1,0 +1,131 @@
+// Stand-in for the rest of the platform's language model manager (the compiler and language model,
+// which this repo holds only AddressInfoBase of): the system instance that the host creates for
+// ILanguageModelManager. It compiles nothing, so it knows no application, context, signature or
+// variable: queries answer null or empty, and the language models handed in are not built. Its
+// scanners and parsers are the platform stand-in's plain ones.
+using System;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.LanguageModelManager
+{
+    [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
+    public class LanguageModelManager : ILanguageModelManager
+    {
+        public event CompileEventHandler BeforeCompile;
+
+        public event AddLanguageModelEventHandler AddLateLanguageModel;
+
+        public event EventHandler<CompileEventArgs> AfterCompile;
+
+        public event EventHandler BeforeClearAll;
+
+        public IPreCompileContext[] LibraryContexts
+        {
+            get { return new IPreCompileContext[0]; }
+        }
+
+        public void PutLanguageModel(ILanguageModelProvider modProvider, bool bNotify)
+        {
+        }
+
+        public void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid)
+        {
+        }
+
+        public void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid, bool bNotify)
+        {
+        }
+
+        public IConverterFromIEC GetConverterFromIEC()
+        {
+            return null;
+        }
+
+        public IConverterToIEC GetConverterToIEC(bool bWithType, bool bWithPrefix, DisplayMode mode)
+        {
+            return null;
+        }
+
+        /// <summary>The platform's plain operand parser over the scanner.</summary>
+        public IParser CreateParser(IScanner scanner)
+        {
+            return new Parser(scanner);
+        }
+
+        /// <summary>The platform's plain scanner; arg1 and arg2 make it return comments and pragmas.</summary>
+        public IScanner CreateScanner(string stText, bool arg1, bool arg2, bool arg3, bool arg4)
+        {
+            return new Scanner(stText, arg1, arg2);
+        }
+
+        public IScanner CreateScanner(string stText, bool arg1)
+        {
+            return new Scanner(stText, arg1, false);
+        }
+
+        public ISignature[] AllPrecompiledSignatures(bool arg0, bool arg1)
+        {
+            return new ISignature[0];
+        }
+
+        public IPreCompileContext[] AllPreCompileContexts(bool bSearchInResources, bool bSearchInLibraries)
+        {
+            return new IPreCompileContext[0];
+        }
+
+        public ICompileContext GetCompileContext(Guid applicationGuid)
+        {
+            return null;
+        }
+
+        public IPreCompileContext GetPrecompileContext(Guid applicationGuid)
+        {
+            return null;
+        }
+
+        public ISignature FindSignature(Guid objectGuid, ref IPreCompileContext context)
+        {
+            context = null;
+            return null;
+        }
+
+        public void GetCompiledIds(Guid applicationGuid, out Guid codeId, out Guid dataId)
+        {
+            codeId = Guid.Empty;
+            dataId = Guid.Empty;
+        }
+
+        public void GetDownloadIds(object applicationGuid, out Guid codeId, out Guid dataId)
+        {
+            codeId = Guid.Empty;
+            dataId = Guid.Empty;
+        }
+
+        public IVarRef GetVarReference(Guid applicationGuid, string stPOUName, object name)
+        {
+            return null;
+        }
+
+        public IVarRef GetVarReference(Guid applicationGuid, string stExpression)
+        {
+            return null;
+        }
+
+        public object ConvertRaw(byte[] value, IType type, Guid applicationGuid, ByteOrder bo)
+        {
+            return null;
+        }
+
+        public byte[] ConvertToRaw(object value, IType type, Guid applicationGuid, ByteOrder bo)
+        {
+            return null;
+        }
+
+        public object FindExpressionAtSourcePosition(object position, object expression, ref IPreCompileContext context)
+        {
+            context = null;
+            return null;
+        }
+    }
+}
