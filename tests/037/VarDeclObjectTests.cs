@@ -141,5 +141,40 @@ namespace Tests.P037
             copy.TextDocument.Remove(0, 4);
             Assert.Equal("VAR\n\tx : INT; (* a\n b *)\nEND_VAR", Text(obj));
         }
+
+        [Fact]
+        public void ChecksNameWhatFailsAndAFailedDeclarationLeavesTheTextAlone()
+        {
+            VarDeclObject obj = Create("VAR\nEND_VAR");
+            Func<string, Declaration> named = name => new Declaration { Name = name, Type = "INT", Scope = VarDeclarationScope.Local };
+            Assert.Null(obj.CheckVarDeclaration(named("x_1"), "Name"));
+            Assert.Equal("Identifier expected", obj.CheckVarDeclaration(named("1x"), "Name"));
+            Assert.Equal("Identifier expected", obj.CheckVarDeclaration(named("a__b"), "Name"));
+            Declaration implicitName = named("a__b");
+            implicitName.Implicit = true;
+            Assert.Null(obj.CheckVarDeclaration(implicitName, "Name"));
+            Declaration path = named("a.b[1].c");
+            path.InstancePath = true;
+            Assert.Null(obj.CheckVarDeclaration(path, "Name"));
+            path.Name = "a.b[1] c";
+            Assert.Equal("Identifier expected", obj.CheckVarDeclaration(path, "Name"));
+
+            Declaration decl = named("x");
+            decl.Address = "%IX0.1";
+            Assert.Null(obj.CheckVarDeclaration(decl, "Address"));
+            decl.Address = "x";
+            Assert.Equal("Direct variable expected", obj.CheckVarDeclaration(decl, "Address"));
+            decl.Flags = VarDeclarationFlags.Persistent;
+            Assert.Equal("Persistent variables must also be retain", obj.CheckVarDeclaration(decl, "Flags"));
+            decl.Scope = VarDeclarationScope.None;
+            Assert.Equal("Invalid scope", obj.CheckVarDeclaration(decl, "Scope"));
+            Assert.Throws<ArgumentException>(() => obj.CheckVarDeclaration(decl, "Size"));
+
+            decl.Scope = VarDeclarationScope.Local;
+            Assert.Equal("Direct variable expected", Assert.Throws<AutoDeclareException>(() => obj.Declare(decl)).Message);
+            Assert.Equal("VAR\nEND_VAR", Text(obj));
+            Assert.Equal("Position 2", obj.GetPositionText(obj.TextDocument.GetLineId(1)));
+            Assert.Null(obj.GetPositionText(12345));
+        }
     }
 }
