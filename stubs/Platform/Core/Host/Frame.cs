@@ -222,9 +222,10 @@ namespace PELTELOR.ElreVia.Core.Host
             return ActiveView == navigator;
         }
 
+        /// <summary>An open view is a tab, so it is visible (never hidden automatically); others are hidden.</summary>
         public ViewVisibility GetVisibility(IView view)
         {
-            throw new NotImplementedException();
+            return _views.Any(v => v.View == view) ? ViewVisibility.Visible : ViewVisibility.Hidden;
         }
 
         public void RaiseActiveViewChanged()

@@ -3,6 +3,8 @@ namespace PELTELOR.ElreVia.Core.Views
 {
     public enum ViewVisibility
     {
-        AutoHide
+        AutoHide,
+        Hidden,
+        Visible
     }
 }
