@@ -31,6 +31,7 @@ namespace PELTELOR.ElreVia.XmlArchive
             _stream = stream;
         }
 
+        /// <summary>Reads the archive from the file of that name.</summary>
         public void Initialize(string stFileName)
         {
             Initialize(new MemoryStream(File.ReadAllBytes(stFileName)));
