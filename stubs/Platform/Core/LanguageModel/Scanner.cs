@@ -36,6 +36,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string _stText;
         int _nPos;
+        int _nCountedTo;
+        int _nCountedLines;
         readonly bool _bComments;
         readonly bool _bPragmas;
 
@@ -58,7 +60,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public void Initialize(string stText)
         {
             _stText = stText ?? string.Empty;
-            _nPos = 0;
+            _nPos = _nCountedTo = _nCountedLines = 0;
         }
 
         public TokenType GetNext(out IToken token)
@@ -195,11 +197,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         Token Make(TokenType type, Operator op, int nStart)
         {
-            int nLine = 0;
-            for (int i = 0; i < nStart; i++)
-                if (_stText[i] == '\n')
-                    nLine++;
-            return new Token(type, op, nStart, _nPos - nStart, nLine);
+            // Lines are counted on from the last token; a position set back counts from the start.
+            if (nStart < _nCountedTo)
+                _nCountedTo = _nCountedLines = 0;
+            for (; _nCountedTo < nStart; _nCountedTo++)
+                if (_stText[_nCountedTo] == '\n')
+                    _nCountedLines++;
+            return new Token(type, op, nStart, _nPos - nStart, _nCountedLines);
         }
 
         public void GetInteger(object token, out ulong uiCalc, out bool bSigned, out object op, out bool bDuplicate)
