@@ -15,7 +15,6 @@ using PELTELOR.ElreVia.NavigatorControl;
 using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.Refactoring;
-using PELTELOR.ElreVia.STSnippetProvider;
 using PELTELOR.ElreVia.STObject;
 using PELTELOR.ElreVia.TextDocument;
 using PELTELOR.ElreVia.TextList;
@@ -24,6 +23,7 @@ using PELTELOR.ElreVia.UserManagement;
 using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.STSnippetProvider;
 
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
@@ -52,8 +52,6 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         ILanguageModelMgr LanguageModelMgr { get; }
 
         IRefactoringService RefactoringService { get; }
-
-        IGatewayConnectionCustomizerOrNull GatewayConnectionCustomizerOrNull { get; }
 
         IOnlineMgr OnlineMgr { get; }
 
@@ -94,8 +92,6 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         IMessageStorage MessageStorage { get; }
 
         IParamHelper ParamHelper { get; }
-
-        IHiddenObjectAdorners HiddenObjectAdorners { get; }
 
         Guid CFCSourceConnectionMarkTypeGuid { get; }
 

@@ -1,0 +1,12 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Core.TargetSettings
+{
+    public interface ITargetSetting
+    {
+        object DefaultValue { get; }
+
+        SettingType Type { get; }
+
+        string TypeName { get; }
+    }
+}
