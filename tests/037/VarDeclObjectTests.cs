@@ -12,7 +12,7 @@ namespace Tests.P037
 {
     public class VarDeclObjectTests
     {
-        class Declaration : IVarDeclaration3
+        internal class Declaration : IVarDeclaration3
         {
             public string Name { get; set; }
             public string Type { get; set; }
