@@ -5,8 +5,8 @@
 // scanners and parsers are the platform stand-in's plain ones.
 using System;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.LanguageModelManager
@@ -124,6 +124,12 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
+        public IExprement FindExpressionAtSourcePosition(object position, object expression, ref IPreCompileContext context)
+        {
+            context = null;
+            return null;
+        }
+
         public ICompileContext GetReferenceContextIfAvailable(Guid applicationGuid)
         {
             return null;
@@ -192,12 +198,6 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         public bool CanConvertRaw(byte[] raw, IType type, Guid applicationGuid, ByteOrder bo)
         {
             return false;
-        }
-
-        public object FindExpressionAtSourcePosition(object position, object expression, ref IPreCompileContext context)
-        {
-            context = null;
-            return null;
         }
     }
 }

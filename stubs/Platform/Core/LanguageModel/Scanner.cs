@@ -206,7 +206,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return new Token(type, op, nStart, _nPos - nStart, _nCountedLines);
         }
 
-        public void GetInteger(object token, out ulong uiCalc, out bool bSigned, out object op, out bool bDuplicate)
+        public void GetInteger(IToken token, out ulong uiCalc, out bool bSigned, out Operator op, out bool bDuplicate)
         {
             throw new NotImplementedException();
         }
@@ -216,7 +216,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             throw new NotImplementedException();
         }
 
-        public void GetLDuration(object tok1, out ulong ulTickMult, out bool bOverflow)
+        public void GetLDuration(IToken tok1, ref ulong ulTickMult, ref bool bOverflow)
         {
             throw new NotImplementedException();
         }
@@ -251,7 +251,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             throw new NotImplementedException();
         }
 
-        public void GetReal(object t, ref double val, ref object exp, ref bool ovr)
+        public void GetReal(IToken t, ref double val, ref Operator exp, ref bool ovr)
         {
             throw new NotImplementedException();
         }
