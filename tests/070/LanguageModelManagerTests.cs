@@ -16,7 +16,7 @@ namespace Tests.P070
             Assert.Same(manager, ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>());
             Assert.Null(manager.GetCompileContext(Guid.NewGuid()));
             IPreCompileContext context = null;
-            Assert.Null(manager.FindSignature(Guid.NewGuid(), ref context));
+            Assert.Null(manager.FindSignature(Guid.NewGuid(), out context));
             Assert.Empty(manager.AllPreCompileContexts(true, true));
         }
     }
