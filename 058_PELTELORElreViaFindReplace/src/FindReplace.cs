@@ -11,8 +11,8 @@ namespace PELTELOR.ElreVia.FindReplace
 	/// <summary>
 	/// The search that the find and replace commands and views share: what is searched for and how,
 	/// where (the filter), and the last match, from which the next search goes on. The objects are
-	/// searched through their searchable text blocks (IFindReplace), the object's own and those of
-	/// its embedded objects.
+	/// searched through their searchable text blocks (IFindReplace), the object's own or else those
+	/// of its embedded objects.
 	/// </summary>
 	public class FindReplace
 	{
@@ -123,15 +123,17 @@ namespace PELTELOR.ElreVia.FindReplace
 			return matches;
 		}
 
-		/// <summary>The object itself and its embedded objects, those that can be searched.</summary>
+		/// <summary>
+		/// The object when it can be searched (its text blocks then cover its embedded objects),
+		/// else those of its embedded objects that can.
+		/// </summary>
 		static IFindReplace[] SearchableParts(IObject obj)
 		{
-			var parts = new List<IFindReplace>();
 			if (obj is IFindReplace)
-				parts.Add((IFindReplace)obj);
-			if (obj != null && obj.EmbeddedObjects != null)
-				parts.AddRange(obj.EmbeddedObjects.OfType<IFindReplace>());
-			return parts.ToArray();
+				return new[] { (IFindReplace)obj };
+			if (obj == null || obj.EmbeddedObjects == null)
+				return new IFindReplace[0];
+			return obj.EmbeddedObjects.OfType<IFindReplace>().ToArray();
 		}
 
 		/// <summary>Replaces matches of one object, from the last to the first so that none moves the others.</summary>
@@ -188,7 +190,7 @@ namespace PELTELOR.ElreVia.FindReplace
 
 			public Guid ObjectGuid { get; private set; }
 
-			/// <summary>The searchable part of the object: the object first, then its embedded objects.</summary>
+			/// <summary>The searchable part of the object: the object itself or one of its embedded objects.</summary>
 			public int Part { get; private set; }
 
 			public int Block { get; private set; }

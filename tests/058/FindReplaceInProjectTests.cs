@@ -1,0 +1,57 @@
+using System;
+using PELTELOR.ElreVia.FindReplace;
+using Tests.P037;
+using Xunit;
+
+namespace Tests.P058
+{
+    /// <summary>The search through the objects of the primary project (global variable lists, which search their declarations).</summary>
+    [Collection("Projects of the engine")]
+    public class FindReplaceInProjectTests : IDisposable
+    {
+        readonly DeclarationInProjectTests _project = new DeclarationInProjectTests();
+
+        public void Dispose()
+        {
+            _project.Dispose();
+        }
+
+        [Fact]
+        public void MatchesAreFoundInTurnAroundTheProjectAndReplacedThroughTheObjectManager()
+        {
+            Guid first = _project.AddList("A", "VAR\n\tcount : INT;\nEND_VAR");
+            Guid second = _project.AddList("B", "VAR\n\tCount : INT; (* count_2 *)\nEND_VAR");
+            var search = new PELTELOR.ElreVia.FindReplace.FindReplace { Filter = Common.Filter_Project, FindWhat = "count" };
+
+            Func<string> where = () => search.LastMatch.ObjectGuid == first ? "A" + search.LastMatch.Offset : "B" + search.LastMatch.Offset;
+            Assert.True(search.FindNext());
+            Assert.Equal("A5", where());
+            search.FindNext();
+            Assert.Equal("B5", where());
+            search.FindNext();
+            Assert.Equal("B21", where());
+            search.FindNext();
+            Assert.Equal("A5", where());
+            search.SearchUp = true;
+            search.FindNext();
+            Assert.Equal("B21", where());
+
+            search.SearchUp = false;
+            search.MatchWholeWord = true;
+            search.MatchCase = true;
+            search.ReplaceWith = "total";
+            Assert.Equal(1, search.ReplaceAll());
+            Assert.Equal("VAR\n\ttotal : INT;\nEND_VAR", _project.Declaration(first).TextDocument.Text);
+
+            search.MatchCase = false;
+            search.UseRegularExpressions = true;
+            search.FindWhat = @"count(_\d)?";
+            Assert.True(search.FindNext());
+            Assert.True(search.Replace());
+            Assert.Equal("B21", where());
+            Assert.Equal("VAR\n\ttotal : INT; (* count_2 *)\nEND_VAR", _project.Declaration(second).TextDocument.Text);
+            search.FindWhat = "missing";
+            Assert.False(search.FindNext());
+        }
+    }
+}
