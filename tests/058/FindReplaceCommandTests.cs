@@ -9,7 +9,7 @@ namespace Tests.P058
 {
     public class FindReplaceCommandTests
     {
-        static void Run(params string[] words)
+        internal static void Run(params string[] words)
         {
             string[] arguments;
             IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(words, out arguments);

@@ -1,4 +1,5 @@
 using System;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.FindReplace;
 using Tests.P037;
 using Xunit;
@@ -52,6 +53,33 @@ namespace Tests.P058
             Assert.Equal("VAR\n\ttotal : INT; (* count_2 *)\nEND_VAR", _project.Declaration(second).TextDocument.Text);
             search.FindWhat = "missing";
             Assert.False(search.FindNext());
+        }
+
+        [Fact]
+        public void FindNextAndPreviousCommandsShowTheMatchInTheEditorOfItsObject()
+        {
+            Guid list = _project.AddList("A", "VAR\n\tcount : INT;\n\tcounter : INT;\nEND_VAR");
+            var frame = new PELTELOR.ElreVia.Core.Host.Frame();
+            SystemInstances.Engine.Frame = frame;
+            PELTELOR.ElreVia.FindReplace.FindReplace search = PELTELOR.ElreVia.FindReplace.FindReplace.Singleton;
+            try
+            {
+                search.Filter = Common.Filter_Project;
+                search.FindWhat = "count";
+                FindReplaceCommandTests.Run("edit", "findnext");
+                FindReplaceCommandTests.Run("edit", "findnext");
+                FindReplaceCommandTests.Run("edit", "findprevious");
+                Assert.False(search.SearchUp);
+                Assert.Equal(5, search.LastMatch.Offset);
+                Assert.Equal(list, frame.EditorViewInFront.Editor.ObjectGuid);
+            }
+            finally
+            {
+                search.Filter = Common.Filter_ActiveEditor;
+                search.FindWhat = null;
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
+            }
         }
     }
 }
