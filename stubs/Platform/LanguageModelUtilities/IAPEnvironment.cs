@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IAPEnvironment
     {
-        IPackageEngine PackageEngine { get; }
+        PELTELOR.ElreVia.PackageManagement.IPackageEngine PackageEngine { get; }
 
         ICompilerVersionMgr CompilerVersionMgr { get; }
 

@@ -3,7 +3,8 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class PlugInName
+    [Serializable]
+    public class PlugInName : IPlugInName
     {
         public PlugInName(Guid pluginGuid, Version version)
         {

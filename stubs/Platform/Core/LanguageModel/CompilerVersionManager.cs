@@ -43,5 +43,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         {
             return CompilerVersionGreaterEq(major, minor, build, 0);
         }
+
+        /// <summary>The versions installed here: the newest one the parts know.</summary>
+        public System.Collections.Generic.IEnumerable<Version> AvailableCompilerVersions
+        {
+            get { return new[] { Newest }; }
+        }
     }
 }
