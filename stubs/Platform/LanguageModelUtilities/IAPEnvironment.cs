@@ -23,6 +23,7 @@ using PELTELOR.ElreVia.UserManagement;
 using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.STSnippetProvider;
 
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {

@@ -132,7 +132,12 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public virtual object Clone()
         {
-            var copy = (GenericObject)MemberwiseClone();
+            return DuplicateInto((GenericObject)MemberwiseClone());
+        }
+
+        /// <summary>Sets the copy's members as their [DefaultDuplication] says, then lets it know it is a clone.</summary>
+        GenericObject DuplicateInto(GenericObject copy)
+        {
             var done = new HashSet<MemberInfo>();
             for (Type t = GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
@@ -195,6 +200,13 @@ namespace PELTELOR.ElreVia.Core.Objects
         {
             if (value == null || value is string || value.GetType().IsValueType || value is Type)
                 return value;
+            // A deep copy of an object that clones as this class does is a new object of its class
+            // with its members duplicated, so that it shares no state built from them (buffers,
+            // caches) with the original.
+            var generic = value as GenericObject;
+            if (generic != null && generic.GetType().GetMethod("Clone", Type.EmptyTypes).DeclaringType == typeof(GenericObject)
+                && generic.GetType().GetConstructor(MEMBER_FLAGS & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null)
+                return generic.DuplicateInto((GenericObject)Activator.CreateInstance(generic.GetType(), true));
             var array = value as Array;
             if (array != null)
             {
