@@ -1,7 +1,8 @@
 // Stand-in for the rest of the platform's language model manager (the compiler and language model,
 // which this repo holds only AddressInfoBase of): the system instance that the host creates for
 // ILanguageModelManager. It compiles nothing, so it knows no application, context, signature or
-// variable: queries answer null or empty, and the language models handed in are not built.
+// variable: queries answer null or empty, and the language models handed in are not built. Its
+// scanners and parsers are the platform stand-in's plain ones.
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
@@ -15,7 +16,7 @@ using PELTELOR.ElreVia.Utilities;
 namespace PELTELOR.ElreVia.LanguageModelManager
 {
     [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager17
+    public class LanguageModelManager : ILanguageModelManager17, ILanguageModelManager22, ILanguageModelManager24
     {
         public event CompileEventHandler BeforeCompile;
 
@@ -59,19 +60,21 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
+        /// <summary>The platform's plain operand parser over the scanner.</summary>
         public IParser CreateParser(IScanner scanner)
         {
-            return null;
+            return new Parser(scanner);
         }
 
+        /// <summary>The platform's plain scanner; arg1 and arg2 make it return comments and pragmas.</summary>
         public IScanner CreateScanner(string stText, bool arg1, bool arg2, bool arg3, bool arg4)
         {
-            return null;
+            return new Scanner(stText, arg1, arg2);
         }
 
         public IScanner CreateScanner(string stText, bool arg1)
         {
-            return null;
+            return new Scanner(stText, arg1, false);
         }
 
         public ISignature[] AllPrecompiledSignatures(bool arg0, bool arg1)
@@ -330,5 +333,89 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         {
             return false;
         }
+
+        // What the library manager (072) asks: no library waits to be precompiled, and without
+        // contexts there is nothing to find incompatible.
+        public void ProcessQueuedLibraryPreCompileContexts(bool bWait)
+        {
+        }
+
+        public PELTELOR.ElreVia.Core.Messages.IMessage[] CheckInterfaceLibraryCompatibility(IPreCompileContext context1, IPreCompileContext context2)
+        {
+            return new PELTELOR.ElreVia.Core.Messages.IMessage[0];
+        }
+
+        void ILanguageModelManager24.GetDownloadIds(Guid applicationGuid, ref Guid code, ref Guid data)
+        {
+        }
+
+        ISignature ILanguageModelManager24.FindSignature(object objectGuid, out IPreCompileContext precomp)
+        {
+            precomp = null;
+            return null;
+        }
+
+        IEnumerable<ISignature> ILanguageModelManager24.GetAllMethods(ISignature2 signature, object applicationGuid)
+        {
+            return new ISignature[0];
+        }
+
+        // What the library manager's editor (071) asks, through ILanguageModelManager22: without a
+        // compiler there are no signatures, variables or contexts, and nothing is hidden.
+        event Func<object, object, bool> ILanguageModelManager21.SignatureDeleted { add { } remove { } }
+
+        event SignatureChangedEventHandler ILanguageModelManager21.SignatureChanged { add { } remove { } }
+
+        event SignatureChangedEventHandler ILanguageModelManager21.SignatureInserted { add { } remove { } }
+
+        event EventHandler ILanguageModelManager22.AfterClearAll { add { } remove { } }
+
+        object ILanguageModelManager21.ConvertRaw(byte[] data, ICompiledType type, Guid applicationGuid, ByteOrder byteOrder) { return null; }
+
+        object ILanguageModelManager21.CreateLanguageModelBuilder() { return CreateLanguageModelBuilder(); }
+
+        object ILanguageModelManager21.CreateTypifier(Guid applicationGuid, int nScope) { return null; }
+
+        object ILanguageModelManager21.CreateTypifier(Guid applicationGuid, int nScope, bool arg2, bool arg3) { return null; }
+
+        IExprement ILanguageModelManager21.FindExpressionAtSourcePosition(object position, object expression, out IPreCompileContext context) { context = null; return null; }
+
+        object ILanguageModelManager21.FindSignaturesByName(int nProjectHandle, Guid applicationGuid, Guid callingObjectGuid, string stName) { return new ISignature[0]; }
+
+        ISignature[] ILanguageModelManager21.FindSignaturesByName(int nProjectHandle, Guid objectGuid, string stName) { return new ISignature[0]; }
+
+        ISignature2[] ILanguageModelManager21.GetAllMethods(ISignature6 signature, object applicationGuid) { return new ISignature2[0]; }
+
+        IVariable2[] ILanguageModelManager21.GetAllVariables(ISignature2 signature) { return new IVariable2[0]; }
+
+        IVariable2[] ILanguageModelManager21.GetAllVariables(ISignature2 signature, Guid applicationGuid) { return new IVariable2[0]; }
+
+        ISignature2 ILanguageModelManager21.GetBaseSignature(ISignature2 signature) { return null; }
+
+        ISignature2 ILanguageModelManager21.GetBaseSignature(ISignature2 signature, object applicationGuid) { return null; }
+
+        IPreCompileContext ILanguageModelManager21.GetPrecompileContextOfSignature(object signature) { return null; }
+
+        ISignature6 ILanguageModelManager21.GetSignatureForPrecompileID(int nPrecompileId) { return null; }
+
+        bool ILanguageModelManager21.IsHiddenSignature(ISignature signature, GUIHidingFlags flags) { return false; }
+
+        bool ILanguageModelManager21.IsHiddenVariable(ISignature6 signature, IVariable variable, GUIHidingFlags flags) { return false; }
+
+        void ILanguageModelManager21.PutLanguageModel(PELTELOR.ElreVia.EthercatModularDevice.ETCGlobalVariable languageModel, bool bNotify) { }
+
+        void ILanguageModelManager21.RemoveLanguageModelOfObject(object projectHandle, Guid objectGuid) { }
+
+        bool ILanguageModelManager22.CanConvertRaw(object rawValue, object baseType, Guid applicationGuid, ByteOrder byteOrder) { return false; }
+
+        void ILanguageModelManager22.FindSignature(object objectGuid, out IPreCompileContext context) { context = null; }
+
+        IPreCompileContext ILanguageModelManager22.GetPrecompileContextOfSignature(ISignature6 signature) { return null; }
+
+        IVarRef ILanguageModelManager22.GetVarReference(Guid applicationGuid, object variableName) { return null; }
+
+        bool ILanguageModelManager22.IsHiddenSignature(ISignature6 signature, GUIHidingFlags flags) { return false; }
+
+        void ILanguageModelManager22.PutLanguageModel(ILanguageModelProvider provider, bool bNotify, bool bLate) { }
     }
 }

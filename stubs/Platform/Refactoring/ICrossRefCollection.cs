@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
 using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface ICrossRefCollection : IEnumerable<object>
+    public interface ICrossRefCollection : IEnumerable<ICrossReferenceNode>
     {
         IRefactoringOperation GetOperationFor(ICrossReferenceNode crossReference);
 

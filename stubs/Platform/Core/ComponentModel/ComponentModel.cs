@@ -54,7 +54,7 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 if (specific != null)
                 {
                     Guid guid = specific.TypeGuid;
-                    return CreateProvider(memberType, elementType => manager.CreateInstanceOrNull(guid), specific.Shared, guid);
+                    return CreateProvider(memberType, elementType => manager.CreateSpecificOrNull(guid, specific.Shared), specific.Shared, guid);
                 }
                 if (attribute is InjectSingleInstanceAttribute)
                 {
@@ -218,6 +218,12 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 SystemInterfaceAttribute system = (SystemInterfaceAttribute)System.Attribute.GetCustomAttribute(type, typeof(SystemInterfaceAttribute), false);
                 return new TypeInformation(typeGuid, type.FullName, system == null ? null : system.Interface,
                     type.GetInterfaces().Select(i => i.FullName).ToArray(), PlugInReader.NameOf(type.Assembly));
+            }
+
+            /// <summary>The class with the type guid, or null.</summary>
+            public Type GetType(Guid typeGuid)
+            {
+                return ComponentManager.Singleton.GetPlugInType(typeGuid, false);
             }
         }
     }

@@ -393,6 +393,18 @@ namespace PELTELOR.ElreVia.Core.Components
         }
 
         /// <summary>
+        /// The instance a provider of the type guid hands out: for a shared provider of a system
+        /// instance's class the system instance, else a new one; null when there is no class.
+        /// </summary>
+        internal object CreateSpecificOrNull(Guid typeGuid, bool bShared)
+        {
+            Type type = GetPlugInType(typeGuid, false);
+            if (type == null)
+                return null;
+            return bShared && IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type);
+        }
+
+        /// <summary>
         /// As CreateAll, but a type whose instance cannot be created (it needs a plug-in that is not
         /// loaded) is left out, and the reason printed.
         /// </summary>

@@ -627,6 +627,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ucSHR = Shr,
         ucSHL = Shl,
         ucRol = Rol,
-        ucRor = Ror
+        ucRor = Ror,
+        VarTemp,
+        VarStat,
+        VarConfig,
+        VarInst,
+        LeftSquareBracket,
+        RightSquareBracket,
+        Private,
+        Protected,
+        Internal,
+        Extends,
+        Implements
     }
 }
