@@ -1,8 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's EDS file library: the optional functions an EDS file declares.
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
+    [Flags]
     public enum EDSsupported
     {
-        SupportMultipleSDOChannel
+        None = 0,
+        SupportMultipleSDOChannel = 1
     }
 }

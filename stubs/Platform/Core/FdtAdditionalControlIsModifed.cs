@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class FdtAdditionalControlIsModifed
-    {
-    }
+    public delegate void FdtAdditionalControlIsModifed(object sender, EventArgs e);
 }

@@ -4,5 +4,5 @@ using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate object FdtReaderCallback(IServiceTagReader reader, IFdtService fdtservice);
+    public delegate bool FdtReaderCallback(IServiceTagReader reader, IFdtService fdtservice);
 }

@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IDeviceCatalogueFactory
     {
-        bool Match(IMetaObjectStub mos, IDeviceDescription devdesc, object source, out bool bDoNotShowDevice);
+        bool Match(IMetaObjectStub mos, IDeviceDescription devdesc, IRepositorySource source, out bool bDoNotShowDevice);
     }
 }

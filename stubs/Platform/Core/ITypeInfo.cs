@@ -16,6 +16,6 @@ namespace PELTELOR.ElreVia.Core
         bool IsBoolean(TypeClass expectedType);
 
         bool IsSigned(TypeClass expectedType);
-        object BaseDataType { get; }
+        PELTELOR.ElreVia.Core.Objects.DataType BaseDataType { get; }
     }
 }

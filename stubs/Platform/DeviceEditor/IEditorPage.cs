@@ -1,10 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.DeviceEditor
 {
     public interface IEditorPage
     {
         string PageName { get; }
 
-        void Reload();
+        Icon Icon { get; }
+
+        Control Control { get; }
     }
 }

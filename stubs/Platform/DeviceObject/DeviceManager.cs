@@ -17,7 +17,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public event EventHandler<DeviceCancelEventArgs> DevicePlugging;
 
-        public event EventHandler<DeviceEventArgs> DevicePlugged;
+        public event DeviceEventHandler DevicePlugged;
 
         public IDeviceManagerInfo CreateInfo(IDeviceObject device)
         {

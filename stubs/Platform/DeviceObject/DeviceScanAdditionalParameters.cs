@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         }
         public string stValue { get; set; }
 
-        public int lParameterID { get; set; }
+        public long lParameterID { get; set; }
 
         public bool bEditable { get; set; }
 

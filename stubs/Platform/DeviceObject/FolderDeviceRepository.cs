@@ -41,22 +41,87 @@ namespace PELTELOR.ElreVia.DeviceObject
         /// </summary>
         public IDeviceIdentification ImportDevice(string stFile, object src)
         {
-            if (src != null)
+            using (FileStream stream = File.OpenRead(stFile))
+                return ImportDevice(stream, src, Path.GetFileName(stFile));
+        }
+
+        /// <summary>
+        /// Stores a description read from the stream in the system repository under the file name
+        /// given (a name without an extension gets ".devdesc.xml").
+        /// </summary>
+        public IDeviceIdentification ImportDevice(Stream stream, object src, string stFileName)
+        {
+            if (src != null && src != SystemSource)
                 throw new NotSupportedException("The device repository stand-in imports into the system repository only.");
-            XElement element = XDocument.Load(stFile).Descendants().FirstOrDefault(e => e.Name.LocalName == "DeviceIdentification");
+            MemoryStream copy = new MemoryStream();
+            stream.CopyTo(copy);
+            copy.Position = 0;
+            XElement element = XDocument.Load(copy).Descendants().FirstOrDefault(e => e.Name.LocalName == "DeviceIdentification");
             if (element == null)
-                throw new FormatException("The file " + stFile + " holds no device identification.");
+                throw new FormatException("The description " + stFileName + " holds no device identification.");
             Func<string, string> child = name => element.Elements().Where(e => e.Name.LocalName == name).Select(e => e.Value.Trim()).FirstOrDefault();
             var ident = new DeviceIdentification { Type = int.Parse(child("Type")), Id = child("Id"), Version = child("Version") };
             string stFolder = Path.Combine(SystemFolder, ident.Type.ToString(), Escape(ident.Id), Escape(ident.Version));
             Directory.CreateDirectory(stFolder);
-            File.Copy(stFile, Path.Combine(stFolder, Path.GetFileName(stFile)), true);
+            string stName = Path.GetFileName(stFileName ?? string.Empty);
+            if (string.IsNullOrEmpty(stName))
+                stName = "device";
+            if (!stName.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
+                stName += ".devdesc.xml";
+            File.WriteAllBytes(Path.Combine(stFolder, stName), copy.ToArray());
             return ident;
         }
 
+        class RepositorySource : IRepositorySource
+        {
+        }
+
+        static readonly RepositorySource SystemSource = new RepositorySource();
+
+        class SourceCollection : IRepositorySourceCollection
+        {
+            public object this[int nIndex]
+            {
+                get { return new object[] { SystemSource }[nIndex]; }
+            }
+
+            public int Count
+            {
+                get { return 1; }
+            }
+
+            public void RemoveRepositorySource(object src, bool bDestroy)
+            {
+                throw new NotSupportedException();
+            }
+
+            public void AddRepositorySource(string stName, string stVisuRepository, bool bInternal)
+            {
+                throw new NotSupportedException();
+            }
+
+            public void MoveRepositorySource(object src, int nIndex)
+            {
+                throw new NotSupportedException();
+            }
+
+            public System.Collections.Generic.IEnumerator<object> GetEnumerator()
+            {
+                yield return SystemSource;
+            }
+
+            System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+            {
+                return GetEnumerator();
+            }
+        }
+
+        /// <summary>
+        /// The system repository alone.
+        /// </summary>
         public IRepositorySourceCollection Sources
         {
-            get { throw new NotImplementedException(); }
+            get { return new SourceCollection(); }
         }
 
         public IDeviceDescription GetDevice(IDeviceIdentification devId)
@@ -85,11 +150,6 @@ namespace PELTELOR.ElreVia.DeviceObject
         }
 
         public void RemoveDevice(IDeviceIdentification device, object src)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void ImportDevice(MemoryStream ms, object arg1, string stDirectory)
         {
             throw new NotImplementedException();
         }

@@ -10,9 +10,9 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         IInfo Info { get; }
 
-        IList<IDataElement> SubElements { get; }
+        IDataElementCollection SubElements { get; }
 
-        object Name { get; }
+        string Name { get; }
 
         string BaseType { get; }
 

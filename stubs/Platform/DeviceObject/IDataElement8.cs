@@ -12,5 +12,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         void SetAccessRight(bool arg0, AccessRight read);
 
         void SetDescription(object arg0);
+
+        void SetDefaultValue(string stDefaultValue);
     }
 }

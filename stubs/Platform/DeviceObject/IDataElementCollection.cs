@@ -1,14 +1,19 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDataElementCollection : System.Collections.IEnumerable
+    /// <summary>
+    /// The sub-elements of a data element, by position or by identifier.
+    /// </summary>
+    public interface IDataElementCollection : IEnumerable
     {
         int Count { get; }
 
-        object this[int i] { get; }
+        IDataElement this[int index] { get; }
 
-        System.Collections.IEnumerator GetEnumerator();
-        bool Contains(string arg0);
+        IDataElement this[string stIdentifier] { get; }
+
+        bool Contains(string stIdentifier);
     }
 }

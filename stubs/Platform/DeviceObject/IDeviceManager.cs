@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         event EventHandler<DeviceCancelEventArgs> DevicePlugging;
 
-        event EventHandler<DeviceEventArgs> DevicePlugged;
+        event DeviceEventHandler DevicePlugged;
 
         IDeviceManagerInfo CreateInfo(IDeviceObject device);
 

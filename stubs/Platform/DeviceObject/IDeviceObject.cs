@@ -34,12 +34,5 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         string[] GetPossibleInterfacesForInsert(int usedPlaces);
 
-        IConnector GetRemoteDeviceConnector();
-
-        object GetCanOpenManagerDevice();
-
-        IConnector GetCANManagerConnector();
-
-        object GetSupportedFunctions();
     }
 }

@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         void RemoveDevice(IDeviceIdentification device, object src);
 
-        void ImportDevice(MemoryStream ms, object arg1, string stDirectory);
+        IDeviceIdentification ImportDevice(Stream stream, object src, string stDirectory);
 
         IDeviceIdentification ImportDevice(string stFile, object src);
 

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IParameter : IDataElement
     {
-        int Id { get; }
+        long Id { get; }
 
         ChannelType ChannelType { get; }
 

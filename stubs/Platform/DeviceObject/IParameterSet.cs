@@ -3,17 +3,21 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IParameterSet : IEnumerable<IParameter>, IDataElementCollection
+    /// <summary>
+    /// The parameters of a device or connector, by id.
+    /// </summary>
+    public interface IParameterSet : IEnumerable<IParameter>
     {
         int Count { get; }
 
-        IParameter AddParameter(long parameterID, string stName, AccessRight readWrite, AccessRight readWrite3, ChannelType chtype, string stType);
+        IParameter this[int index] { get; }
 
-        void RemoveParameter(int outputInfoParamID);
+        IParameter AddParameter(long lParameterId, string stName, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType);
 
-        IParameter GetParameter(long parameterId);
+        void RemoveParameter(long lParameterId);
 
-        bool Contains(int parameterId);
-        IDataElement this[int j] { get; }
+        IParameter GetParameter(long lParameterId);
+
+        bool Contains(long lParameterId);
     }
 }

@@ -14,8 +14,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         void RemoveParameterSection(IParameterSection2 section);
 
-        void RemoveParameter(long lParameterID);
 
-        bool Contains(long lParameterID);
     }
 }

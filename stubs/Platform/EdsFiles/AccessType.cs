@@ -1,21 +1,23 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's EDS file library: the access type of an object dictionary entry
+// (AccessType= of an EDS entry). The callers spell some values in several ways; each spelling
+// names one value.
 namespace PELTELOR.ElreVia.EdsFiles
 {
     public enum AccessType
     {
-        Write,
-        Read,
-        Const,
-        NotExist,
-        ReadOnly,
         none,
         CONST,
         RO,
+        WO,
         RW,
         RWR,
         RWW,
-        WO,
-        wo,
-        WriteOnly
+        NotExist = none,
+        Const = CONST,
+        ReadOnly = RO,
+        Read = RO,
+        WriteOnly = WO,
+        wo = WO,
+        Write = WO
     }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.VisualElemRepository;
 
 namespace PELTELOR.ElreVia.Utilities
 {

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IConverterFromIEC : IStandardDTs
     {
-        bool GetInteger(string interval, ref object literalObject, ref TypeClass literalType);
+        bool GetInteger(string stValue, out object literalObject, out TypeClass literalType);
 
         int GetDuration(object interval);
 

@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IList<IScannedDevice> SubDevices { get; }
 
-        object BuildIecIdentifier(object name);
+        string BuildIecIdentifier(object name);
 
         void AddMultiDevDesc(LList<IDeviceDescription> liDevsDesc);
     }

@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IVariableMapping
     {
-        string Variable { get; }
+        string Variable { get; set; }
     }
 }

@@ -1,13 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
-using System;
-
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class BaseDataTypes
     {
-        public static bool IsStructureType(object baseDataType)
+        /// <summary>
+        /// A structure, array or bit field: a type whose values are held by sub-elements.
+        /// </summary>
+        public static bool IsStructureType(DataType baseDataType)
         {
-            throw new NotImplementedException();
+            return baseDataType == DataType.STRUCT || baseDataType == DataType.ARRAY || baseDataType == DataType.BITFIELD;
         }
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
 
+using PELTELOR.ElreVia.FdtCommunicationManager;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IFdtService

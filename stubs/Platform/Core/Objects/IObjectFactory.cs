@@ -32,7 +32,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         IObject Create();
 
-        IObject Create(string[] stBatchArguments);
+        IObject Create(params string[] stBatchArguments);
 
         void ObjectCreated(int nProjectHandle, Guid guidNewObj);
 

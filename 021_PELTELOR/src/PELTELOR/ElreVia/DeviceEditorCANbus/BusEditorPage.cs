@@ -98,6 +98,49 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             this._bReload = true;
         }
 
+        /// <summary>
+        /// Loads the bus parameters of the connector (baud rate, network id, blocked FDT access)
+        /// into the controls; the controls' handlers write nothing while it runs.
+        /// </summary>
+        public void Reload()
+        {
+            this._bReloadActive = true;
+            try
+            {
+                IConnector connector = this.ConnectorEditorFrame.GetConnector(this.ConnectorId, false);
+                if (connector != null)
+                {
+                    if (connector.HostParameterSet.Contains(CANConstants.CAN_CANBUS_BAUDRATE))
+                    {
+                        IParameter parameter = connector.HostParameterSet.GetParameter(CANConstants.CAN_CANBUS_BAUDRATE);
+                        string stBaudrate = ((IDataElement)parameter).Value;
+                        this._cbbBaudrate.Text = (stBaudrate == "0") ? this._strUseCurrentSetting : stBaudrate;
+                        this.SetAccessRight(parameter, this._cbbBaudrate);
+                    }
+                    if (connector.HostParameterSet.Contains(CANConstants.CAN_CANBUS_NETID))
+                    {
+                        IParameter parameter = connector.HostParameterSet.GetParameter(CANConstants.CAN_CANBUS_NETID);
+                        decimal dNetId;
+                        if (decimal.TryParse(((IDataElement)parameter).Value, out dNetId))
+                            this._numNetID.Value = Math.Max(this._numNetID.Minimum, Math.Min(this._numNetID.Maximum, dNetId));
+                        this.SetAccessRight(parameter, this._numNetID);
+                    }
+                    this._grbFDT.Visible = connector.HostParameterSet.Contains(CANConstants.CAN_CANBUS_FDTBLOCKACCESS);
+                    if (this._grbFDT.Visible)
+                    {
+                        IParameter parameter = connector.HostParameterSet.GetParameter(CANConstants.CAN_CANBUS_FDTBLOCKACCESS);
+                        this._ckbBlockSdo.Checked = string.Equals(((IDataElement)parameter).Value, "TRUE", StringComparison.OrdinalIgnoreCase);
+                    }
+                }
+                this._errorProvider1.SetError(this._cbbBaudrate, null);
+                this._bFirstReloadDone = true;
+            }
+            finally
+            {
+                this._bReloadActive = false;
+            }
+        }
+
         public void SetAccessRight(IParameter param, Control ctrl)
         {
             AccessRight accessRight = param.GetAccessRight(false);
@@ -122,11 +165,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             this._ckbBlockSdo = new CheckBox();
             this._grbFDT = new PELTELOR.ElreVia.Controls.Controls.ExpandableGroupBox();
             this.pictureBox1 = new PELTELOR.ElreVia.DeviceEditorCANbus.Controls.HighQualitySmoothPictureBox();
-            this._errorProvider1.BeginInit();
+            ((ISupportInitialize)this._errorProvider1).BeginInit();
             this._grbGeneral.SuspendLayout();
             this._numNetID.BeginInit();
             this._grbFDT.SuspendLayout();
-            this.pictureBox1.BeginInit();
+            ((ISupportInitialize)this.pictureBox1).BeginInit();
             base.SuspendLayout();
             this._errorProvider1.ContainerControl = this;
             this._grbGeneral.BackColor = Color.Transparent;
@@ -177,13 +220,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             base.Controls.Add(this._grbGeneral);
             base.Controls.Add(this._grbFDT);
             base.Name = "BusEditorPage";
-            this._errorProvider1.EndInit();
+            ((ISupportInitialize)this._errorProvider1).EndInit();
             this._grbGeneral.ResumeLayout(false);
             this._grbGeneral.PerformLayout();
             this._numNetID.EndInit();
             this._grbFDT.ResumeLayout(false);
             this._grbFDT.PerformLayout();
-            this.pictureBox1.EndInit();
+            ((ISupportInitialize)this.pictureBox1).EndInit();
             base.ResumeLayout(false);
         }
 

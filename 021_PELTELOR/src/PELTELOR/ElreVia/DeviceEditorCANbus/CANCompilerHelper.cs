@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 using System.Windows.Forms;
-using PELTELOR.ElreVia.DeviceEditorCANbus.Forms;
 
 namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {

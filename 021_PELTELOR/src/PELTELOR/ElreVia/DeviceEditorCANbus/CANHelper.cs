@@ -17,12 +17,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
   /// <summary>
   /// Summary description for CANHelper.
   /// </summary>
-  public partial class CANHelper
+  public static partial class CANHelper
   {
     /// <summary>
     /// Get the IDeviceObject from an META Object.
     /// </summary>
-    public static IDeviceObject GetDeviceObject(IMetaObject meta)
+    public static IDeviceObject GetDeviceObject(this IMetaObject meta)
     {
       IDeviceObject device = null;
 
@@ -114,7 +114,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
       PDF = slavecon.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_SDOTIMEOUT) as IParameter4;
 
       object vobj = null;
-      TypeClass tclass = null;
+      TypeClass tclass = default(TypeClass);
 
       if (PDF != null)
       {
@@ -418,6 +418,77 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
       // Array types are always accepted because their values are not checked here.
       return stDatatype.ToUpper().StartsWith("ARRAY") ? true : CheckValues(stDatatype, stValues);  //at this point we cannot check the arrays
+    }
+
+    /// <summary>
+    /// Checks that each of the comma separated values is a literal of the IEC type (BOOL, the
+    /// integer types in their range, REAL/LREAL, STRING); other types are not checked.
+    /// </summary>
+    public static bool CheckValues(string stDatatype, string stValues)
+    {
+      foreach (string stPart in stValues.Split(','))
+      {
+        string stValue = stPart.Trim().ToUpperInvariant();
+        if (stValue.Length == 0)
+          return false;
+        int nHash = stValue.IndexOf('#');
+        // A typed literal such as UINT#5 carries its own type prefix.
+        if (nHash > 0 && !char.IsDigit(stValue[0]))
+          stValue = stValue.Substring(nHash + 1);
+        switch (stDatatype.Trim().ToUpperInvariant())
+        {
+          case "BOOL":
+            if (stValue != "TRUE" && stValue != "FALSE" && stValue != "0" && stValue != "1")
+              return false;
+            break;
+          case "SINT": if (!CheckIntegerValue(stValue, sbyte.MinValue, sbyte.MaxValue)) return false; break;
+          case "USINT": case "BYTE": if (!CheckIntegerValue(stValue, 0, byte.MaxValue)) return false; break;
+          case "INT": if (!CheckIntegerValue(stValue, short.MinValue, short.MaxValue)) return false; break;
+          case "UINT": case "WORD": if (!CheckIntegerValue(stValue, 0, ushort.MaxValue)) return false; break;
+          case "DINT": if (!CheckIntegerValue(stValue, int.MinValue, int.MaxValue)) return false; break;
+          case "UDINT": case "DWORD": if (!CheckIntegerValue(stValue, 0, uint.MaxValue)) return false; break;
+          case "LINT": if (!CheckIntegerValue(stValue, long.MinValue, long.MaxValue)) return false; break;
+          case "ULINT": case "LWORD": if (!CheckIntegerValue(stValue, 0, long.MaxValue)) return false; break;
+          case "REAL":
+          case "LREAL":
+            double dValue;
+            if (!double.TryParse(stValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dValue))
+              return false;
+            break;
+        }
+      }
+      return true;
+    }
+
+    /// <summary>
+    /// An integer literal (decimal, 2#, 8# or 16#, with _ separators) within the bounds.
+    /// </summary>
+    private static bool CheckIntegerValue(string stValue, long lMin, long lMax)
+    {
+      stValue = stValue.Replace("_", string.Empty);
+      bool bNegative = stValue.StartsWith("-");
+      if (bNegative || stValue.StartsWith("+"))
+        stValue = stValue.Substring(1);
+      int nBase = 10;
+      int nHash = stValue.IndexOf('#');
+      if (nHash > 0)
+      {
+        if (!int.TryParse(stValue.Substring(0, nHash), out nBase) || (nBase != 2 && nBase != 8 && nBase != 10 && nBase != 16))
+          return false;
+        stValue = stValue.Substring(nHash + 1);
+      }
+      ulong ulValue;
+      try
+      {
+        ulValue = Convert.ToUInt64(stValue, nBase);
+      }
+      catch (Exception)
+      {
+        return false;
+      }
+      if (bNegative)
+        return ulValue <= (ulong)(-(lMin + 1)) + 1 && lMin < 0;
+      return ulValue <= (ulong)lMax;
     }
 
     #region IOHelpers
@@ -735,7 +806,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
     /// </summary>
     /// <param name="slavedevice">Device</param>
     /// <returns>manager device object or null</returns>
-    public static IDeviceObject GetCanOpenManagerDevice(IDeviceObject slavedevice)
+    public static IDeviceObject GetCanOpenManagerDevice(this IDeviceObject slavedevice)
     {
       IMetaObject meta = slavedevice.MetaObject;
 
@@ -1133,7 +1204,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
     /// </summary>
     /// <param name="CANManager">CAN Manager device</param>
     /// <returns>the consuming Connector</returns>
-    public static IConnector GetCANManagerConnector(IDeviceObject CANManager)
+    public static IConnector GetCANManagerConnector(this IDeviceObject CANManager)
     {
       IConnector consumeconn = null;
       if (CANManager != null && CANManager.Connectors != null)
@@ -1156,7 +1227,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
     /// </summary>
     /// <param name="RemoteDevice">slave device</param>
     /// <returns>the required Connector</returns>
-    public static IConnector GetRemoteDeviceConnector(IDeviceObject RemoteDevice)
+    public static IConnector GetRemoteDeviceConnector(this IDeviceObject RemoteDevice)
     {
       IConnector requiredcon = null;
       if (RemoteDevice != null && RemoteDevice.Connectors != null)
@@ -1359,7 +1430,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
     /// </summary>
     /// <param name="device">IDeviceObject of the CAN-Device</param>
     /// <returns>a List of SupportedFunctions</returns>
-    public static SupportedFunctions GetSupportedFunctions(IDeviceObject device)
+    public static SupportedFunctions GetSupportedFunctions(this IDeviceObject device)
     {
       IConverterFromIEC ILangConv = APEnvironment.LanguageModelMgr.GetConverterFromIEC();
 

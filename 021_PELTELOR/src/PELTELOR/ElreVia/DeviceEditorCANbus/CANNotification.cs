@@ -11,21 +11,15 @@ using PELTELOR.ElreVia.DeviceEditorCANbus.Safety;
 using PELTELOR.ElreVia.DeviceEditorCANbus.MathFunctions;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Controls;
-using PELTELOR.ElreVia.Core.Compiler;
-using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.OnlineConnection;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.Actions;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.IniFileAccess;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.FdtCommunicationManager;
 using PELTELOR.ElreVia.FdtIntegration;
 using PELTELOR.ElreVia.DeviceScan;
 using PELTELOR.ElreVia.Controls;
-using PELTELOR.ElreVia.CanEdsFile;
 
 namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
@@ -1364,7 +1358,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                             if (CobIDHelper.CheckPDOCobID(pdoEntry.pdodata.uiCobID) == false && pdoEntry.Enabled == true)
                                             {
                                                 UInt32 uiCobID = 0;
-                                                ErrorHandling errorHandling = COBIDFormulaParser.CalculateCOBID(pdoEntry.usNodeId, pdoEntry.stGenericCobID, out uiCobID);
+                                                bool errorHandling = COBIDFormulaParser.CalculateCOBID(pdoEntry.usNodeId, pdoEntry.stGenericCobID, out uiCobID);
                                                 // Only the lower 15 bits of the calculated COB-ID
                                                 // are kept. For example, 0x80000181 becomes 0x181.
                                                 pdoEntry.pdodata.uiCobID = uiCobID & 0x7FFF;

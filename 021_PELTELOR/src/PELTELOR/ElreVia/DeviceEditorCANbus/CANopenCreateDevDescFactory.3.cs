@@ -1,11 +1,8 @@
 using System;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Sys;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-using PELTELOR.ElreVia.Controls.ContentInterfaces;
-using PELTELOR.ElreVia.UtilitiesContrib.IO;
 using PELTELOR.ElreVia.FdtCommunicationManager;
 
 namespace PELTELOR.ElreVia.DeviceEditorCANbus

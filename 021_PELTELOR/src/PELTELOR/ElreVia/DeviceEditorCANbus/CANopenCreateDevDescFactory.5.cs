@@ -659,10 +659,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                 {
                                     try
                                     {
-                                        converterIEC.GetInteger(param.SubElements[CANConstants.CAN_NODEGUARDING_GUARDTIME].Value, ref value, ref typeClass);
+                                        converterIEC.GetInteger(param.SubElements[CANConstants.CAN_NODEGUARDING_GUARDTIME].Value, out value, out typeClass);
                                         uint guardTime = Convert.ToUInt32(value);
 
-                                        converterIEC.GetInteger(param.SubElements[CANConstants.CAN_NODEGUARDING_LIFETIMEFACTOR].Value, ref value, ref typeClass);
+                                        converterIEC.GetInteger(param.SubElements[CANConstants.CAN_NODEGUARDING_LIFETIMEFACTOR].Value, out value, out typeClass);
                                         ushort lifeTimeFactor = Convert.ToUInt16(value);
                                         (param as IParameter4).SetDownload((guardTime != 0) && (lifeTimeFactor != 0));
                                     }

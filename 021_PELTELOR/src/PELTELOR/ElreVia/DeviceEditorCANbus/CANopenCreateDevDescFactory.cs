@@ -6,7 +6,6 @@ using System.IO;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Application;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Manager;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.FdtIntegration;
 using PELTELOR.ElreVia.FdtCommunicationManager;

@@ -400,7 +400,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
                 if (conn.HostParameterSet.Contains(CANConstants.CAN_DEVICE_NODEID))
                 {
-                    cfie.GetInteger(conn.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_NODEID).Value, ref obj, ref tc);
+                    cfie.GetInteger(conn.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_NODEID).Value, out obj, out tc);
                 }
                 // Convert.ToByte(null) yields 0, so a slave without a node id parameter reports 0,
                 // which never matches a valid doubled id.

@@ -9,25 +9,16 @@ using PELTELOR.ElreVia.Core.Application;
 using PELTELOR.ElreVia.FdtCommunicationManager;
 using System;
 using PELTELOR.ElreVia.FdtIntegration;
-using PELTELOR.ElreVia.Core.ObjectExplorer;
-using PELTELOR.ElreVia.Core.Settings;
-using PELTELOR.ElreVia.Core.Text;
-using PELTELOR.ElreVia.Core.Monitoring;
-using PELTELOR.ElreVia.DeviceObject.DeviceRepository;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 using PELTELOR.ElreVia.Core.TargetSettings;
-using PELTELOR.ElreVia.Utilities.XmlSerialization;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.Library;
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.Uninstall;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.Core.ComponentModel;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Storage;
 using System.IO;
-using PELTELOR.ElreVia.DeviceObject.DeviceEditor;
 
 namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
@@ -192,7 +183,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
     {
         public DependencyBag() 
         {
-            ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
+            ComponentModel.Singleton.InjectDependencies(this, GetType());
         }
 
         public void InjectionComplete() { }

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core;
-using _4C.EDS.Lib;
 
 
 namespace PELTELOR.ElreVia.DeviceEditorCANbus

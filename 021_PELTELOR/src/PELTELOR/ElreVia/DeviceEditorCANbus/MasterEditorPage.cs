@@ -529,14 +529,14 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                             // The value is parsed as an IEC integer literal. It must fit the
                             // control range (0 to 2047 for the COB-ID, 0 to 65535 for the time) or
                             // the assignment throws into the catch below.
-                            converter.GetInteger(tmpParam.Value, ref nValue, ref tc);
+                            converter.GetInteger(tmpParam.Value, out nValue, out tc);
                             _numTIMECOBID.Value = Convert.ToInt32(nValue);
                         }
 
                         tmpParam = con.HostParameterSet.GetParameter(291L) as IParameter4;
                         if (!String.IsNullOrWhiteSpace(tmpParam.Value))
                         {
-                            converter.GetInteger(tmpParam.Value, ref nValue2, ref tc2);
+                            converter.GetInteger(tmpParam.Value, out nValue2, out tc2);
                             _numTIMEProducerTime.Value = Convert.ToInt32(nValue2);
                         }
                     }

@@ -2,7 +2,6 @@ using System;
 
 using PELTELOR.ElreVia.Controls.Controls;
 using System.Drawing;
-using PELTELOR.ElreVia.UtilitiesContrib;
 
 namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {

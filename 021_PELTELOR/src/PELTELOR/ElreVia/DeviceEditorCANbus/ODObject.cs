@@ -191,7 +191,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 // The text is upper-cased first so both "0x" and "0X" become the IEC prefix, for
                 // example "0x1a" becomes "16#1A". Any parse failure returns the default, as does a
                 // value outside the uint range such as a negative one.
-                APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(s.ToUpperInvariant().Replace("0X", "16#"), ref oValue, ref eTypeClass);
+                APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(s.ToUpperInvariant().Replace("0X", "16#"), out oValue, out eTypeClass);
                 return Convert.ToUInt32(oValue);
             }
             catch
@@ -215,7 +215,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             {
                 // A parsed value outside the int range, such as 16#FFFFFFFF (4294967295), makes
                 // Convert.ToInt32 throw, so the default is returned.
-                APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(s.ToUpperInvariant().Replace("0X", "16#"), ref oValue, ref eTypeClass);
+                APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(s.ToUpperInvariant().Replace("0X", "16#"), out oValue, out eTypeClass);
                 return Convert.ToInt32(oValue);
             }
             catch
@@ -233,12 +233,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             return GetInt(sValue, iDefault);
         }
 
-        public uint GetUintValue(uint uiDefault)
+        public uint GetUintValue(uint uiDefault = 0)
         {
             return GetUint(sValue, uiDefault);
         }
 
-        public int GetIntDefaultValue(int iDefault)
+        public int GetIntDefaultValue(int iDefault = 0)
         {
             return GetInt(sDefault, iDefault);
         }
@@ -248,7 +248,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             return GetUint(sDefault, uiDefault);
         }
 
-        public int GetIntHighLimit(int iDefault)
+        public int GetIntHighLimit(int iDefault = 0)
         {
             return GetInt(sHighLimit, iDefault);
         }
@@ -258,12 +258,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             return GetUint(sHighLimit, uiDefault);
         }
 
-        public int GetIntLowLimit(int iDefault)
+        public int GetIntLowLimit(int iDefault = 0)
         {
             return GetInt(sLowLimit, iDefault);
         }
 
-        public uint GetUintLowLimit(uint uiDefault)
+        public uint GetUintLowLimit(uint uiDefault = 0)
         {
             return GetUint(sLowLimit, uiDefault);
         }

@@ -2,7 +2,6 @@ using System;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.Communication;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
 using System.Collections.Generic;
@@ -501,7 +500,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                 stValue = pdos.SubElements[CANConstants.CAN_PARAMETER_PDO_COBID].Value;
                                 if (!string.IsNullOrEmpty(stValue))
                                 {
-                                    convert.GetInteger(stValue, ref o, ref tcl);
+                                    convert.GetInteger(stValue, out o, out tcl);
                                     pdo.pdodata.uiCobID = Convert.ToUInt32(o);
                                 }
 
@@ -509,7 +508,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                 stValue = pdos.SubElements[CANConstants.CAN_PARAMETER_PDO_TRANSMISSIONTYPE].Value;
                                 if (!string.IsNullOrEmpty(stValue))
                                 {
-                                    convert.GetInteger(stValue, ref o, ref tcl);
+                                    convert.GetInteger(stValue, out o, out tcl);
                                     pdo.pdodata.usTransmissionType = Convert.ToUInt16(o);
                                 }
 
@@ -517,7 +516,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                 stValue = pdos.SubElements[CANConstants.CAN_PARAMETER_PDO_EVENTTIME].Value;
                                 if (!string.IsNullOrEmpty(stValue))
                                 {
-                                    convert.GetInteger(stValue, ref o, ref tcl);
+                                    convert.GetInteger(stValue, out o, out tcl);
                                     pdo.pdodata.uiEventTimer = Convert.ToUInt32(o);
                                 }
 
@@ -525,7 +524,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                 stValue = pdos.SubElements[CANConstants.CAN_PARAMETER_PDO_INHIBITTIME].Value;
                                 if (!string.IsNullOrEmpty(stValue))
                                 {
-                                    convert.GetInteger(stValue, ref o, ref tcl);
+                                    convert.GetInteger(stValue, out o, out tcl);
                                     pdo.pdodata.uiInhibitTime = Convert.ToUInt32(o);
                                 }
 
@@ -593,7 +592,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                             stValue = param.SubElements["Index"].Value;
                                             if (!string.IsNullOrEmpty(stValue))
                                             {
-                                                convert.GetInteger(stValue, ref o, ref tcl);
+                                                convert.GetInteger(stValue, out o, out tcl);
                                                 table.uiIndex = Convert.ToUInt32(o);
                                             }
 
@@ -601,7 +600,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                             stValue = param.SubElements["SubIndex"].Value;
                                             if (!string.IsNullOrEmpty(stValue))
                                             {
-                                                convert.GetInteger(stValue, ref o, ref tcl);
+                                                convert.GetInteger(stValue, out o, out tcl);
                                                 table.usSubIndex = Convert.ToUInt16(o);
                                             }
 
@@ -609,7 +608,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                             stValue = param.SubElements["ObjectLength"].Value;
                                             if (!string.IsNullOrEmpty(stValue))
                                             {
-                                                convert.GetInteger(stValue, ref o, ref tcl);
+                                                convert.GetInteger(stValue, out o, out tcl);
                                                 table.uiLength = Convert.ToUInt32(o);
                                             }
 
@@ -891,7 +890,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         return false;
                     }
 
-                    convert.GetInteger(stDriverSpecific, ref retval, ref type);
+                    convert.GetInteger(stDriverSpecific, out retval, out type);
                     uint uicheck = (Convert.ToUInt32(retval)) >> 16;
                     if ((ushort)uicheck != uiPDOIndex)
                     {
@@ -2332,10 +2331,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                             // leaves the size at 0.
                             IParameter hcao_param = con.HostParameterSet.GetParameter(iLocalParamAddress - 1);
 
-                            convert.GetLiteralValue(hcao_param.SubElements["Startbit"].Value, ref o, ref tclass);
+                            convert.GetLiteralValue(hcao_param.SubElements["Startbit"].Value, out o, out tclass);
                             uint startbit = Convert.ToUInt32(o);
 
-                            convert.GetLiteralValue(hcao_param.SubElements["Endbit"].Value, ref o, ref tclass);
+                            convert.GetLiteralValue(hcao_param.SubElements["Endbit"].Value, out o, out tclass);
                             uint endbit = Convert.ToUInt32(o);
 
                             uiBitSize = endbit - startbit + 1;
@@ -2814,7 +2813,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 //Fill mapping list
                 for (uint i = 1; i <= mappingcnt; i++)
                 {
-                    tmp = OD.GetObject((int)pdo.uiPDOIndex + 512, (int)i);
+                    tmp = OD.GetObject((int)pdo.uiPDOIndex + 512, (byte)i);
                     if (tmp == null)
                         break;
 
@@ -3166,7 +3165,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                         break;
                                     }
 
-                                    convert.GetInteger(stValue, ref o, ref tc);
+                                    convert.GetInteger(stValue, out o, out tc);
 
                                     bitLength = System.Convert.ToUInt32(o);
                                     if (bitLength == 0)
@@ -3372,7 +3371,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                 string cob = pd.SubElements[CANConstants.CAN_PARAMETER_PDO_COBID].Value;
                                 if (!string.IsNullOrWhiteSpace(cob))
                                 {
-                                    convert.GetInteger(cob, ref o, ref tc);
+                                    convert.GetInteger(cob, out o, out tc);
 
                                     bSetDownload = (System.Convert.ToUInt32(o) & 0x80000000) == 0;
                                 }
@@ -3715,7 +3714,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                     string strDriverSpecific = (param as IParameter13).DriverSpecific;
                                     if (string.IsNullOrEmpty(strDriverSpecific) == false)
                                     {
-                                        convert.GetInteger(strDriverSpecific, ref o, ref tclass);
+                                        convert.GetInteger(strDriverSpecific, out o, out tclass);
                                         try
                                         {
                                             dwDriverSpecificMask = Convert.ToUInt64(o);

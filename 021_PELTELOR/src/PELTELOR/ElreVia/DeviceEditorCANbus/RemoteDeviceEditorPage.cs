@@ -11,7 +11,6 @@ using PELTELOR.ElreVia.DeviceEditorCANbus.Extensions;
 using PELTELOR.ElreVia.DeviceEditorCANbus.MathFunctions;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.FdtIntegration;
-using CanEdsFile;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -347,7 +346,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     try
                     {
                         // convert IEC value to usable string
-                        conv.GetInteger(st, ref val, ref type);
+                        conv.GetInteger(st, out val, out type);
                         // NumericUpDown throws for values outside 1..127, so a stored 0 or 200
                         // lands in the catch, which shows 1 and reports a read error.
                         _numNodeId.Value = Convert.ToUInt32(val);
@@ -367,7 +366,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     try
                     {
                         // convert IEC value to usable string
-                        conv.GetInteger(st, ref val, ref type);
+                        conv.GetInteger(st, out val, out type);
                         // A saved node ID that cannot be read keeps the previous _uiNodeIDSaved
                         // without any message.
                         _uiNodeIDSaved = Convert.ToUInt32(val);
@@ -517,7 +516,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         if (!string.IsNullOrWhiteSpace(st))
                         {
                             // convert IEC value to usable string
-                            conv.GetInteger(st, ref val, ref type);
+                            conv.GetInteger(st, out val, out type);
                             // Only the low 29 bits are kept; for example, 0x40000100 becomes
                             // 0x100. The control allows 0..2047, so a larger masked value makes
                             // the assignment throw, and the catch below reports a read error.
@@ -547,7 +546,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         if (!string.IsNullOrEmpty(st))
                         {
                             // convert IEC value to usable string
-                            conv.GetInteger(st, ref val, ref type);
+                            conv.GetInteger(st, out val, out type);
                             this._numGuardTime.Value = Convert.ToUInt32(val);
                         }
                         nodeGuarding.SubElements[CANConstants.CAN_NODEGUARDING_LIFETIMEFACTOR].ConnectToControl(this._numLifeTimeFactor);
@@ -557,7 +556,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         if (!string.IsNullOrEmpty(st))
                         {
                             // convert IEC value to usable string
-                            conv.GetInteger(st, ref val, ref type);
+                            conv.GetInteger(st, out val, out type);
                             var value = Convert.ToUInt16(val);
                             // A stored life factor of 0 leaves the control unchanged, and
                             // zeroLifetime stays true.
@@ -636,7 +635,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     try
                     {
                         // convert IEC value to usable string
-                        conv.GetInteger(st, ref val, ref type);
+                        conv.GetInteger(st, out val, out type);
                         this._numHeartbeatProducerTime.Value = Convert.ToUInt32(val);
                     }
                     catch
@@ -667,14 +666,14 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         if (!string.IsNullOrEmpty(st))
                         {
                             // convert IEC value to usable string
-                            conv.GetInteger(st, ref val, ref type);
+                            conv.GetInteger(st, out val, out type);
                             hbProperty.usNodeID = Convert.ToUInt16(val);
                         }
                         st = hbConsumer.SubElements[CANConstants.CAN_HEARTBEAT_CONSUMING_HEARTBEATTIME].Value;
                         if (!string.IsNullOrEmpty(st))
                         {
                             // convert IEC value to usable string
-                            conv.GetInteger(st, ref val, ref type);
+                            conv.GetInteger(st, out val, out type);
                             hbProperty.usHeartbeatTime = Convert.ToUInt16(val);
                         }
                         // A consumer counts as enabled when its time is nonzero; its node ID is
@@ -733,7 +732,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         uint dwCob = 0;
                         try
                         {
-                            conv.GetInteger(sync.SubElements[CANConstants.CAN_SYNC_SYNCCOBID].Value, ref val, ref type);
+                            conv.GetInteger(sync.SubElements[CANConstants.CAN_SYNC_SYNCCOBID].Value, out val, out type);
                             dwCob = Convert.ToUInt32(val);
                         }
                         catch { }
@@ -866,7 +865,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     TypeClass type = default(TypeClass);
                     if (param != null)
                     {
-                        conv.GetInteger(param.Value, ref val, ref type);
+                        conv.GetInteger(param.Value, out val, out type);
                         nServerChannelCount = Convert.ToInt32(val);
                         bConfigValid = true;
                     }
@@ -978,7 +977,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         try
                         {
                             // convert IEC value to usable uint
-                            conv.GetInteger(st, ref val, ref type);
+                            conv.GetInteger(st, out val, out type);
                             uiNodeID = Convert.ToUInt32(val);
                         }
                         catch
@@ -2030,7 +2029,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     long TaskTimeStamp = 0;
                     if (devobject is IDeviceObject16)
                     {
-                        (devobject as IDeviceObject16).GetBusTask(ref TaskTimeStamp);
+                        (devobject as IDeviceObject16).GetBusTask(out TaskTimeStamp);
                     }
                     // The bus task cycle is divided by 1000 before use. A cycle of 0, or below
                     // 1000, gives 0 and skips the rounding.
@@ -2426,7 +2425,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         try
                         {
                             // convert IEC value to usable string 
-                            conFromIEC.GetInteger(param.SubElements[CANConstants.CAN_SYNC_SYNCCOBID].Value, ref val, ref type);
+                            conFromIEC.GetInteger(param.SubElements[CANConstants.CAN_SYNC_SYNCCOBID].Value, out val, out type);
                             dwCob = Convert.ToUInt32(val);
                         }
                         catch { }

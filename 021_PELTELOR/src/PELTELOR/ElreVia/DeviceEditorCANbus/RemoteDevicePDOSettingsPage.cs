@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
     using System.Windows.Forms;
     using PELTELOR.ElreVia.Controls.Controls;
     using PELTELOR.ElreVia.Core.OnlineHelp;
-    using PELTELOR.ElreVia.Core.RuntimeMgrHandler;
     using PELTELOR.ElreVia.DeviceEditor;
     using PELTELOR.ElreVia.DeviceObject;
 
@@ -19,7 +18,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
         /// TPDO is 0 and RPDO is 1.
         /// </summary>
         TPDO = 0, 
-        RPDO = 1
+        RPDO = 1,
+        // Other spellings of the same two values in the part's files.
+        SENDER = TPDO,
+        output = TPDO,
+        pdoRPDO = RPDO,
+        input = RPDO
     }
 
     /// <Description>
@@ -52,7 +56,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 return null;
         }
 
-        public Control BeginEdit(TreeTableViewNode node, int nColumnIndex, char cImmediate, out bool bEditComplete)
+        public Control BeginEdit(TreeTableViewNode node, int nColumnIndex, char cImmediate, ref bool bEditComplete)
         {
             // A zero-size text box only carries the current cell value in Tag for AcceptEdit, so
             // no editor is visible.
@@ -80,6 +84,22 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
         ImplicitSDO = 0,
         SendBeforeConfigSDO = 1,
         CreateAllSDO = 2,
-        UserSDO = 3
+        UserSDO = 3,
+        // The object dictionary's own kinds of SDO, after the released values.
+        Default = 4,
+        SDO_DOWNLOAD = 5,
+        SIGNAL = 6,
+        Null = 7,
+        // Other spellings of the same values in the part's files.
+        Implicit = ImplicitSDO,
+        IMPLICIT = ImplicitSDO,
+        SendBeforeConfig = SendBeforeConfigSDO,
+        Explicit = CreateAllSDO,
+        AlwaysWrite = CreateAllSDO,
+        UserDefined = UserSDO,
+        USER = UserSDO,
+        setLByLS_setHByLS = UserSDO,
+        Normal = Default,
+        MANDATORY = Default
     }
 }

@@ -8,11 +8,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
     using PELTELOR.ElreVia.Core;
     using PELTELOR.ElreVia.Core.LanguageModel;
     using PELTELOR.ElreVia.Core.OnlineHelp;
-    using PELTELOR.ElreVia.Core.RuntimeMgrHandler;
     using PELTELOR.ElreVia.DeviceEditor;
     using PELTELOR.ElreVia.DeviceEditorCANbus.Controls;
     using PELTELOR.ElreVia.DeviceObject;
-    using PELTELOR.ElreVia.DeviceObject.DeviceIdentification;
 
     /// <summary>Simple Page for editing remote device pdo's</summary>
     [AssociatedOnlineHelpTopic("core_canbus_configuration_editor.chm::/pdo_mapping.htm")]
@@ -245,11 +243,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
         {
             PDOHelper helper = new PDOHelper(true, device, _editor.EDSHelper);
             helper.LoadPDOFromConfig();
-            _iMaxNumberOfReceivePDO = helper.GetMaxNumberOfPDO;
+            _iMaxNumberOfReceivePDO = helper.MaxNumberOfPDO;
             _pdoReceiveParameter = helper.GetPDOParameter;
             helper = new PDOHelper(false, device, _editor.EDSHelper);
             helper.LoadPDOFromConfig();
-            _iMaxNumberOfSendPDO = helper.GetMaxNumberOfPDO;
+            _iMaxNumberOfSendPDO = helper.MaxNumberOfPDO;
             _pdoSendParameter = helper.GetPDOParameter;
         }
 
@@ -277,7 +275,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 // 16#1400".
                 if (_editor.OD != null)
                 {
-                    SDO sdo = _editor.OD.GetObject(
+                    ODObject sdo = _editor.OD.GetObject(
                         (int)(p.uiPDOIndex), 0);
                     if (sdo != null)
                     {
@@ -325,7 +323,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 string sName = string.Empty;
                 if (_editor.OD != null)
                 {
-                    SDO sdo = _editor.OD.GetObject(
+                    ODObject sdo = _editor.OD.GetObject(
                         (int)(p.uiPDOIndex), 0);
                     if (sdo != null)
                     {
@@ -404,7 +402,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                             IConnector conn = ConnectorEditorFrame.GetConnector(ConnectorId, false);
                             // The COB-ID is recalculated first. Bit 31 is cleared afterwards so
                             // the PDO ends up valid whatever the calculation leaves in that bit.
-                            CobIDHelper.CalcCobID(conn, p);
+                            CobIDHelper.CalcCobID(_uiNodeId, p);
 
                             p.pdodata.uiCobID &= 0x7FFFFFFF;
                         }
@@ -440,7 +438,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                             // recreate COB-ID
                             IConnector conn = ConnectorEditorFrame.GetConnector(ConnectorId, false);
                             // Recalculate first, then clear bit 31 so the PDO is marked valid.
-                            CobIDHelper.CalcCobID(conn, p);
+                            CobIDHelper.CalcCobID(_uiNodeId, p);
 
                             p.pdodata.uiCobID &= 0x7FFFFFFF;
                         }
@@ -493,7 +491,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
         {
             using (PDOPropertiesForm form = new PDOPropertiesForm())
             {
-                form.SetFormData(bRPDO, pdo, _uiNodeId);
+                form.SetFormData(bRPDO, pdo, _uiNodeId, _editor.SupportedStackFeatures);
                 if (form.ShowDialog(this) == DialogResult.OK)
                 {
                     form.GetFormData(pdo);
@@ -502,7 +500,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     if (conn != null)
                     {
                         // recreate COB-ID
-                        CobIDHelper.CalcCobID(conn, pdo);
+                        CobIDHelper.CalcCobID(_uiNodeId, pdo);
                     }
                     SetProjectChange();
                     // ShowConfig runs here outside Reload, so _bReloadActive is false while the

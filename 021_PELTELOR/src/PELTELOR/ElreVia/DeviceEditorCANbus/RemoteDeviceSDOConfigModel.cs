@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using PELTELOR.ElreVia.CanEdsFile;
 
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Utilities;

@@ -15,8 +15,6 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Controls.Common;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceEditor;
-using PELTELOR.ElreVia.CanEdsFile;
-using PELTELOR.ElreVia.Utilities.Services;
 
 namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {

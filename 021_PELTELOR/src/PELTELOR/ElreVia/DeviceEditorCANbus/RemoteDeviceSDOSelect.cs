@@ -10,7 +10,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Controls.Controls;
 
-using CanEdsFile;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.EdsFiles;
 

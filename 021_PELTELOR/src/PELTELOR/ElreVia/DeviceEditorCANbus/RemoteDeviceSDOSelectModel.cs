@@ -1,6 +1,5 @@
 using System;
 using PELTELOR.ElreVia.Controls.Controls;
-using System.Windows;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using System.Drawing.Imaging;
@@ -10,8 +9,6 @@ using PELTELOR.ElreVia.ControlsContrib.Controls;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.LibraryManagement;
-using PELTELOR.ElreVia.LibraryManagement.LibraryPlaceholder;
-using PELTELOR.ElreVia.LibraryManagement.LibreraryInformation;
 using System.Collections;
 
 namespace PELTELOR.ElreVia.DeviceEditorCANbus

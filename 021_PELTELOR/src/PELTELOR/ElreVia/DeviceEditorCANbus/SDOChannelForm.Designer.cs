@@ -129,7 +129,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
         #endregion
 
-        private Controls.Controls.TreeTableView _ChannelTreeView;
+        private PELTELOR.ElreVia.Controls.Controls.TreeTableView _ChannelTreeView;
         private System.Windows.Forms.Button _btOK;
         private System.Windows.Forms.Button _btCancel;
         private System.Windows.Forms.PictureBox _pictureBox;

@@ -1,6 +1,5 @@
 using System;
 using PELTELOR.ElreVia.Controls.Controls;
-using System.Windows;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using System.Drawing;
@@ -11,8 +10,6 @@ using PELTELOR.ElreVia.ControlsContrib.Controls;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.LibraryManagement;
-using PELTELOR.ElreVia.LibraryManagement.LibraryPlaceholder;
-using PELTELOR.ElreVia.LibraryManagement.LibreraryInformation;
 using System.Collections;
 using PELTELOR.ElreVia.Utilities;
 

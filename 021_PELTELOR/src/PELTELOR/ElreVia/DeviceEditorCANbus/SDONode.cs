@@ -1,7 +1,6 @@
 using System;
 
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.CanEdsFile;
 
 using PELTELOR.ElreVia.Core.LanguageModel;
 

@@ -7,8 +7,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceEditor;
 
 using PELTELOR.ElreVia.DeviceEditorCANbus.EditorPages;
-using PELTELOR.ElreVia.DeviceEditorCANbus.TypeEditor;
-using PELTELOR.ElreVia.DeviceEditorCANbus.Scanner;
 
 namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {

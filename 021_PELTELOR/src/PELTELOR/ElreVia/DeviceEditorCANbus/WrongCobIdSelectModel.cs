@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core;
 using System.Collections;
 using System;
-using _4C.EDS.Lib;
 using PELTELOR.ElreVia.DeviceEditorCANbus.MathFunctions;
 
 

@@ -152,7 +152,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
                         object value = null;
                         TypeClass tc = default(TypeClass);
-                        converter.GetInteger(parameter.Value, ref value, ref tc);
+                        converter.GetInteger(parameter.Value, out value, out tc);
                         UInt32 configuaration;
                         try
                         {
@@ -959,10 +959,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                //if one of the values is zero, don't download the node guarding object
                object objGuardTime = null;
                TypeClass tc = default(TypeClass);
-               converter.GetInteger(nodeGuarding.SubElements[CANConstants.CAN_NODEGUARDING_GUARDTIME].Value, ref objGuardTime, ref tc);
+               converter.GetInteger(nodeGuarding.SubElements[CANConstants.CAN_NODEGUARDING_GUARDTIME].Value, out objGuardTime, out tc);
                UInt32 guardTime = Convert.ToUInt32(objGuardTime);
 
-               converter.GetInteger(nodeGuarding.SubElements[CANConstants.CAN_NODEGUARDING_LIFETIMEFACTOR].Value, ref objGuardTime, ref tc);
+               converter.GetInteger(nodeGuarding.SubElements[CANConstants.CAN_NODEGUARDING_LIFETIMEFACTOR].Value, out objGuardTime, out tc);
                UInt16 lifetimeFactor = Convert.ToUInt16(objGuardTime);
 
                // A node guarding with a zero guard time or life time factor is not downloaded,
@@ -979,7 +979,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             {
                object heartbeatTime = null;
                TypeClass tc = default(TypeClass);
-               converter.GetInteger(heartbeat.Value, ref heartbeatTime, ref tc);
+               converter.GetInteger(heartbeat.Value, out heartbeatTime, out tc);
                // A zero heartbeat producer time is likewise kept out of the download.
                if (Convert.ToUInt16(heartbeatTime) == 0)
                {
@@ -1069,10 +1069,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                //if one of the values is zero, don't download the node guarding object
                object objGuardTime = null;
                TypeClass tc = default(TypeClass);
-               converter.GetInteger(nodeGuarding.SubElements[CANConstants.CAN_NODEGUARDING_GUARDTIME].Value, ref objGuardTime, ref tc);
+               converter.GetInteger(nodeGuarding.SubElements[CANConstants.CAN_NODEGUARDING_GUARDTIME].Value, out objGuardTime, out tc);
                UInt32 guardTime = Convert.ToUInt32(objGuardTime);
 
-               converter.GetInteger(nodeGuarding.SubElements[CANConstants.CAN_NODEGUARDING_LIFETIMEFACTOR].Value, ref objGuardTime, ref tc);
+               converter.GetInteger(nodeGuarding.SubElements[CANConstants.CAN_NODEGUARDING_LIFETIMEFACTOR].Value, out objGuardTime, out tc);
                UInt16 lifetimeFactor = Convert.ToUInt16(objGuardTime);
                if (guardTime == 0 || lifetimeFactor == 0)
                {
@@ -1086,7 +1086,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             {
                object heartbeatTime = null;
                TypeClass tc = default(TypeClass);
-               converter.GetInteger(heartbeat.Value, ref heartbeatTime, ref tc);
+               converter.GetInteger(heartbeat.Value, out heartbeatTime, out tc);
                if (Convert.ToUInt16(heartbeatTime) == 0)
                {
                   heartbeat.SetDownload(false);

@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
     using PELTELOR.ElreVia.Core.Device;
     using PELTELOR.ElreVia.Core.LanguageModel;
     using PELTELOR.ElreVia.Core.Objects;
-    using PELTELOR.ElreVia.DeviceEditorCANbus.CanEDSFile;
     using PELTELOR.ElreVia.DeviceObject;
     using PELTELOR.ElreVia.Utilities;
 

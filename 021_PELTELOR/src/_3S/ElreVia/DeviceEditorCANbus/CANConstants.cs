@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Utilities;
 using System.Threading;
 
-using EDSFile = PELTELOR.ElreVia.CanEdsFile.EDSFile;
 
 namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {
@@ -210,6 +208,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
         /// <summary> Guid for HostParameterSet "ExplicitDeactivateTPDO".</summary>
         public static readonly uint CAN_DEVICE_EXPLICITDEACTIVATEPDO = 0x0013;
+
+        ///<summary> Consumer timeouts of SYNC, EMCY and TIME that a device may hold. </summary>
+        public static readonly uint CAN_DEVICE_SYNCTIMEOUTCONSUMER = 0x0014;
+        public static readonly uint CAN_DEVICE_EMCYTIMEOUTCONSUMER = 0x0015;
+        public static readonly uint CAN_DEVICE_TIMESTAMPTIMEOUTCONSUMER = 0x0016;
 
         /// <summary>Alternative way of updating a device</summary>
         public static readonly string CAN_PARAMETER_UPDATE_ID_MISMATCH = "DeviceUpdateIDMismatch";

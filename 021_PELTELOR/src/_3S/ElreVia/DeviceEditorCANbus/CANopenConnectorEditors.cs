@@ -3,11 +3,9 @@ using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Id;
 
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
-using Controls;
 
 namespace PELTELOR.ElreVia.DeviceEditorCANbus
 {

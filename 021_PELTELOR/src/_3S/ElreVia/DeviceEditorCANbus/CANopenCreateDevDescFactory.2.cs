@@ -4,24 +4,14 @@ using System.Windows.Forms;
 using System.Xml;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.PropertyStore;
-using PELTELOR.ElreVia.Core.Logging;
-using PELTELOR.ElreVia.Core.Dispatching;
-using PELTELOR.ElreVia.Core.Project;
-using PELTELOR.ElreVia.Utilities.Enumerator;
-using PELTELOR.ElreVia.Utilities.ExceptionHandling;
-using PELTELOR.ElreVia.Utilities.Scheduling;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.FdtCommunicationManager;
 using PELTELOR.ElreVia.FdtIntegration;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Module;
 using PELTELOR.ElreVia.ControlsContrib;
 using PELTELOR.ElreVia.IniFiles;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.LibraryManagement;
-using PELTELOR.ElreVia.FDTDeviceTypeSystem;
-using PELTELOR.ElreVia.CanEditor;
 using PELTELOR.ElreVia.Controls;
 
 namespace PELTELOR.ElreVia.DeviceEditorCANbus

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Object;
 
-using PELTELOR.ElreVia.DeviceScanInterface;
 
 using PELTELOR.ElreVia.DeviceObject;
 

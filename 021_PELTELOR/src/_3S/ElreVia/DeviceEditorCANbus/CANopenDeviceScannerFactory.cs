@@ -8,7 +8,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceScan;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.CanEdsFile;
 
 
 namespace PELTELOR.ElreVia.DeviceEditorCANbus
@@ -422,7 +421,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                 // The device type text is parsed with the IEC converter; if it
                                 // cannot be parsed, the scan falls back to matching by vendor and
                                 // product only.
-                                APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(devTypeParam.stValue, ref ooutValue, ref toutType);
+                                APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(devTypeParam.stValue, out ooutValue, out toutType);
                                 uiDeviceType = Convert.ToUInt32(ooutValue);
                                 _bProfileBasedScan = true;
                             }
@@ -606,7 +605,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             
                         // A C style "0x" prefix is rewritten into the IEC "16#" form so that the
                         // IEC converter can parse it.
-                        conv.GetInteger(stDeviceType.ToUpperInvariant().Replace("0X", "16#"), ref ooutValue, ref toutType);
+                        conv.GetInteger(stDeviceType.ToUpperInvariant().Replace("0X", "16#"), out ooutValue, out toutType);
                         if (Convert.ToUInt32(ooutValue) == uiDeviceType)
                             return true;
                     }
@@ -632,10 +631,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     object ooutValue = null;
                     TypeClass toutType = default(TypeClass);
 
-                    conv.GetInteger(conDevType.Value.ToUpperInvariant().Replace("0X", "16#"), ref ooutValue, ref toutType);
+                    conv.GetInteger(conDevType.Value.ToUpperInvariant().Replace("0X", "16#"), out ooutValue, out toutType);
                     dwDeviceType = Convert.ToUInt32(ooutValue);
 
-                    conv.GetInteger(deviceTypeParam.stValue.ToUpperInvariant().Replace("0X", "16#"), ref ooutValue, ref toutType);
+                    conv.GetInteger(deviceTypeParam.stValue.ToUpperInvariant().Replace("0X", "16#"), out ooutValue, out toutType);
                     if (Convert.ToUInt32(ooutValue) == dwDeviceType)
                         return true;
                 }
@@ -683,7 +682,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         TypeClass t = default(TypeClass);
                         // The identity number may be given in IEC notation, e.g. "16#1F" shows as
                         // "Identity Number: 16#1F".
-                        APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(moduleIDParam.stValue, ref oId, ref t);
+                        APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(moduleIDParam.stValue, out oId, out t);
                         int id = Convert.ToInt32(oId);
                         device.DeviceTypeName = string.Format("Identity Number: 16#{0:X}", id);
                     }

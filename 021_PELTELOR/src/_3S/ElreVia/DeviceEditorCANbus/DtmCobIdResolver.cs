@@ -4,8 +4,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.FdtCommunicationManager;
 using PELTELOR.ElreVia.FdtIntegration;
-using PELTELOR.ElreVia.FDTDeviceTypeSystem;
-using PELTELOR.ElreVia.Core.Logging;
 using PELTELOR.ElreVia.Core.Messages;
 using System.Xml;
 using System.Diagnostics;

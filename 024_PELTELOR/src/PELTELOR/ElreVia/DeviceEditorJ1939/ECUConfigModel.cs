@@ -367,7 +367,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                     if (con.HostParameterSet.Contains(J1939Constants.ECU_PREFERRED_ADDRESS))
                     {
                         IParameter parAddress = con.HostParameterSet.GetParameter(J1939Constants.ECU_PREFERRED_ADDRESS);
-                        converterFromIEC.GetInteger(parAddress.Value, ref value, ref typeClass);
+                        converterFromIEC.GetInteger(parAddress.Value, out value, out typeClass);
                         byAddress = Convert.ToByte(value);
 
                         right = parAddress.GetAccessRight(false);
@@ -388,7 +388,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                     if (con.HostParameterSet.Contains(J1939Constants.ECU_NAME))
                     {
                         IParameter parName = con.HostParameterSet.GetParameter(J1939Constants.ECU_NAME);
-                        converterFromIEC.GetInteger(parName.Value, ref value, ref typeClass);
+                        converterFromIEC.GetInteger(parName.Value, out value, out typeClass);
                         ulName = Convert.ToUInt64(value);
 
                         right = parName.GetAccessRight(false);
@@ -414,7 +414,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                     if (con.HostParameterSet.Contains(J1939Constants.ECU_SUPERVISION_LIFETIME))
                     {
                         IParameter parLifeTime = con.HostParameterSet.GetParameter(J1939Constants.ECU_SUPERVISION_LIFETIME);
-                        converterFromIEC.GetInteger(parLifeTime.Value, ref value, ref typeClass);
+                        converterFromIEC.GetInteger(parLifeTime.Value, out value, out typeClass);
                         uiLifeTime = Convert.ToUInt32(value);
 
                         right = parLifeTime.GetAccessRight(false);

@@ -75,18 +75,18 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                             // must stay in step.
                             if (!_bTxPGs && bLocalDevice)
                             {
-                                converter.GetInteger(p.SubElements[J1939Constants.PG_P2PONLINE_PGN].Value, ref values, ref typeClass);
+                                converter.GetInteger(p.SubElements[J1939Constants.PG_P2PONLINE_PGN].Value, out values, out typeClass);
                                 cpg.uiPGN = Convert.ToUInt32(values);
-                                converter.GetInteger(p.SubElements[J1939Constants.PG_P2PONLINE_LENGTH].Value, ref values, ref typeClass);
+                                converter.GetInteger(p.SubElements[J1939Constants.PG_P2PONLINE_LENGTH].Value, out values, out typeClass);
                                 cpg.usLength = Convert.ToUInt16(values);
-                                converter.GetInteger(p.SubElements[J1939Constants.PG_P2PONLINE_SOURCEADDRESS].Value, ref values, ref typeClass);
+                                converter.GetInteger(p.SubElements[J1939Constants.PG_P2PONLINE_SOURCEADDRESS].Value, out values, out typeClass);
                                 cpg.SourceAddress = Convert.ToByte(values);
                             }
                             else
                             {
-                                converter.GetInteger(p.SubElements[J1939Constants.PG_ONLINE_PGN].Value, ref values, ref typeClass);
+                                converter.GetInteger(p.SubElements[J1939Constants.PG_ONLINE_PGN].Value, out values, out typeClass);
                                 cpg.uiPGN = Convert.ToUInt32(values);
-                                converter.GetInteger(p.SubElements[J1939Constants.PG_ONLINE_LENGTH].Value, ref values, ref typeClass);
+                                converter.GetInteger(p.SubElements[J1939Constants.PG_ONLINE_LENGTH].Value, out values, out typeClass);
                                 cpg.usLength = Convert.ToUInt16(values);
                             }
                         }
@@ -97,13 +97,13 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                             p = ps.GetParameter(lPGOffset + 2);
                             if (p != null)
                             {
-                                converter.GetInteger(p.SubElements[J1939Constants.PG_TRANSMISSION_PRIORITY].Value, ref values, ref typeClass);
+                                converter.GetInteger(p.SubElements[J1939Constants.PG_TRANSMISSION_PRIORITY].Value, out values, out typeClass);
                                 cpg.byPriority = Convert.ToByte(values);
-                                converter.GetInteger(p.SubElements[J1939Constants.PG_TRANSMISSION_TRANS_MODE].Value, ref values, ref typeClass);
+                                converter.GetInteger(p.SubElements[J1939Constants.PG_TRANSMISSION_TRANS_MODE].Value, out values, out typeClass);
                                 cpg.TxSettings.eMode = (TransmissionMode)Convert.ToByte(values);
-                                converter.GetInteger(p.SubElements[J1939Constants.PG_TRANSMISSION_CYCLETIMEFACTOR].Value, ref values, ref typeClass);
+                                converter.GetInteger(p.SubElements[J1939Constants.PG_TRANSMISSION_CYCLETIMEFACTOR].Value, out values, out typeClass);
                                 cpg.TxSettings.uiCycleTimeFactor = Convert.ToUInt32(values);
-                                converter.GetInteger(p.SubElements[J1939Constants.PG_TRANSMISSION_DEST_ADDRESS].Value, ref values, ref typeClass);
+                                converter.GetInteger(p.SubElements[J1939Constants.PG_TRANSMISSION_DEST_ADDRESS].Value, out values, out typeClass);
                                 cpg.TxSettings.byDestination = Convert.ToByte(values);
                             }
                         }
@@ -121,7 +121,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                             ConfigSignal cs = new ConfigSignal();
 
                             p = ps.GetParameter(lSignalOffset);
-                            converter.GetInteger(p.SubElements[J1939Constants.SIGNAL_OFFLINE_SPN].Value, ref values, ref typeClass);
+                            converter.GetInteger(p.SubElements[J1939Constants.SIGNAL_OFFLINE_SPN].Value, out values, out typeClass);
                             cs.uiSPN = Convert.ToUInt32(values);
                             cs.sName = converter.GetDoubleByteString(p.SubElements[J1939Constants.SIGNAL_OFFLINE_SPNNAME].Value);
                             cs.sDescription = converter.GetDoubleByteString(p.SubElements[J1939Constants.SIGNAL_OFFLINE_DESC].Value);
@@ -135,13 +135,13 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                             p = ps.GetParameter(lSignalOffset + 1);
                             if (p != null)
                             {
-                                converter.GetInteger(p.SubElements[J1939Constants.SIGNAL_ONLINE_BITSIZE].Value, ref values, ref typeClass);
+                                converter.GetInteger(p.SubElements[J1939Constants.SIGNAL_ONLINE_BITSIZE].Value, out values, out typeClass);
                                 cs.usBitSize = Convert.ToUInt16(values);
                                 // The link copies the group's PGN, so uiPGN must be read before
                                 // the signals are.
                                 cs.Link = new DAOLayer.Signal.PGLink();
                                 cs.Link.uiPGN = cpg.uiPGN;
-                                converter.GetInteger(p.SubElements[J1939Constants.SIGNAL_ONLINE_BITPOS].Value, ref values, ref typeClass);
+                                converter.GetInteger(p.SubElements[J1939Constants.SIGNAL_ONLINE_BITPOS].Value, out values, out typeClass);
                                 cs.Link.usBitPos = Convert.ToUInt16(values);
                             }
 
@@ -152,7 +152,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                             if (p != null && (p as IParameter12).ParamType == J1939Constants.TYPE_NAMESPACE + ":" + J1939Constants.SIGNAL_CONVERT64_PARAMS_TYPE)
                             {
                                 cs.bEnableConversion = p.Download;
-                                converter.GetInteger(p.SubElements[J1939Constants.SIGNAL_CONVERT_RAWDATATYPE].Value, ref values, ref typeClass);
+                                converter.GetInteger(p.SubElements[J1939Constants.SIGNAL_CONVERT_RAWDATATYPE].Value, out values, out typeClass);
                                 cs.eDatatype = (J1939Datatype)Convert.ToByte(values);
                                 byte byFlags = 0;
                                 Byte.TryParse(p.SubElements[J1939Constants.SIGNAL_CONVERT_FLAGS].Value, out byFlags);

@@ -10,7 +10,6 @@ using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.FdtIntegration;
 using PELTELOR.ElreVia.DeviceEditorCANbus;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.CanEdsFile;
 using PELTELOR.ElreVia.DeviceEditorCANbus.MathFunctions;
 using PELTELOR.ElreVia.DeviceObject;
 using System.Globalization;

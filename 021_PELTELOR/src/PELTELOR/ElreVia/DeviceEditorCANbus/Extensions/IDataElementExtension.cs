@@ -54,7 +54,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Extensions
             PELTELOR.ElreVia.Core.LanguageModel.TypeClass typeClass = default(PELTELOR.ElreVia.Core.LanguageModel.TypeClass);
             try
             {
-                APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(dataElement.DefaultValue, ref iVal, ref typeClass);
+                APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(dataElement.DefaultValue, out iVal, out typeClass);
                 iValue = System.Convert.ToUInt32(iVal);
             }
             catch
@@ -77,7 +77,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Extensions
             PELTELOR.ElreVia.Core.LanguageModel.TypeClass typeClass = default(PELTELOR.ElreVia.Core.LanguageModel.TypeClass);
             try
             {
-                APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(dataElement.Value, ref iVal, ref typeClass);
+                APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(dataElement.Value, out iVal, out typeClass);
                 iValue = System.Convert.ToUInt32(iVal);
             }
             catch

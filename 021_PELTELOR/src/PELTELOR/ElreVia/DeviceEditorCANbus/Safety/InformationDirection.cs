@@ -8,6 +8,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
         /// </summary>
         NONE,
         TX,
-        RX
+        RX,
+        Invalid = NONE
     }
 }

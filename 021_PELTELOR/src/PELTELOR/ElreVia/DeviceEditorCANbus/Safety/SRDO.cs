@@ -672,7 +672,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
                     {
                         // objValue is shared across elements and reused. If GetInteger fails to
                         // set it, the previous element's value would be converted.
-                        converterFromIEC.GetInteger(element.Value, ref objValue, ref typeClass);
+                        converterFromIEC.GetInteger(element.Value, out objValue, out typeClass);
                         this._uiCOBID1InConfig = Convert.ToUInt32(objValue);
                         this.COBID1 = this._uiCOBID1InConfig;
                         // The access right is taken from the whole parameter, not the element, so
@@ -683,25 +683,25 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
                 }
                 if (identifier == "RefreshTime")
                 {
-                    converterFromIEC.GetInteger(element.Value, ref objValue, ref typeClass);
+                    converterFromIEC.GetInteger(element.Value, out objValue, out typeClass);
                     this._usRefreshTime = Convert.ToUInt16(objValue);
                     this._bSub2ReadOnly = parameter.GetAccessRight(false) == AccessRight.Read;
                 }
                 else if (identifier == "SCT")
                 {
-                    converterFromIEC.GetInteger(element.Value, ref objValue, ref typeClass);
+                    converterFromIEC.GetInteger(element.Value, out objValue, out typeClass);
                     this._usSCT = Convert.ToUInt16(objValue);
                     this._bSub2ReadOnly = parameter.GetAccessRight(false) == AccessRight.Read;
                 }
                 else if (identifier == "SRVT")
                 {
-                    converterFromIEC.GetInteger(element.Value, ref objValue, ref typeClass);
+                    converterFromIEC.GetInteger(element.Value, out objValue, out typeClass);
                     this._bySRVT = Convert.ToByte(objValue);
                     this._bSub3ReadOnly = parameter.GetAccessRight(false) == AccessRight.Read;
                 }
                 else if (identifier == "Direction")
                 {
-                    converterFromIEC.GetInteger(element.Value, ref objValue, ref typeClass);
+                    converterFromIEC.GetInteger(element.Value, out objValue, out typeClass);
                     direction = (InformationDirection) Convert.ToByte(objValue);
                     // Any direction other than NONE enables the object. NONE leaves the type as it
                     // was set from the comment.
@@ -718,7 +718,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
                 }
                 else if (identifier == "CRC")
                 {
-                    converterFromIEC.GetInteger(element.Value, ref objValue, ref typeClass);
+                    converterFromIEC.GetInteger(element.Value, out objValue, out typeClass);
                     this._usCRC = Convert.ToUInt16(objValue);
                 }
             }

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Collections;
-using PELTELOR.ElreVia.Util;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceEditorCANbus.Controls;
 

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceEditorCANbus.Alias;
 using PELTELOR.ElreVia.DeviceEditorCANbus.Safety.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.DeviceEditorCANbus.MathFunctions;
