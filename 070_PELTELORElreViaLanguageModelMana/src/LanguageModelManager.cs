@@ -42,14 +42,17 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         {
         }
 
+        /// <summary>
+        /// The platform's IEC literal converters (stubs/Platform IecLiteralConverter).
+        /// </summary>
         public IConverterFromIEC GetConverterFromIEC()
         {
-            return null;
+            return new IecLiteralConverter();
         }
 
         public IConverterToIEC GetConverterToIEC(bool bWithType, bool bWithPrefix, DisplayMode mode)
         {
-            return null;
+            return new IecLiteralConverter(mode);
         }
 
         public IParser CreateParser(IScanner scanner)

@@ -1,42 +1,44 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's device object: the IO channel kind of a parameter. The parts spell
+// the same kinds in several ways; each spelling names one value.
 namespace PELTELOR.ElreVia.DeviceObject
 {
     public enum ChannelType
     {
         None,
-        Output,
         Input,
+        Output,
         OutputReadOnly,
-        INPUT,
-        OUTPUT,
-        CT_NONE,
-        CT_INPUT,
-        CT_OUTPUT,
         ParameterArrayIn,
         ParameterArrayOut,
-        NoChannel,
-        ixIn,
-        ixOut,
-        ixNone,
-        NONE,
-        ctDefault,
         Invalid,
         AsynchronousInputs,
         SynchronousInputs,
         SynchronousOutputs,
         MessageChannel,
         DigitalInput,
-        Default,
-        Parameter,
-        unknown,
-        output,
-        input,
         AnalogInput,
         DigitalOutput,
-        Out,
-        In,
         State,
-        Unspecified,
-        none
+
+        NONE = None,
+        none = None,
+        CT_NONE = None,
+        NoChannel = None,
+        ixNone = None,
+        ctDefault = None,
+        Default = None,
+        Parameter = None,
+        unknown = None,
+        Unspecified = None,
+        INPUT = Input,
+        CT_INPUT = Input,
+        input = Input,
+        In = Input,
+        ixIn = Input,
+        OUTPUT = Output,
+        CT_OUTPUT = Output,
+        output = Output,
+        Out = Output,
+        ixOut = Output
     }
 }

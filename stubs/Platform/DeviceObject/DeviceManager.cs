@@ -1,15 +1,20 @@
 // Stand-in for the platform's device manager (of the device object plug-in, which this repo holds
-// only a sliver of): the system instance for IDeviceManager. No device objects are built here, so it
-// knows no devices; its events are never raised.
+// only a sliver of): the system instance for IDeviceManager. It answers from the device objects of
+// the open projects (the stand-in's GenericDeviceObject and any other IDeviceObject): their
+// information, parents and children, and buffers of the devices a predicate picks. Devices are
+// not plugged, updated or readdressed here, so those events are never raised.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
     [SystemInterface("PELTELOR.ElreVia.DeviceObject.IDeviceManager")]
-    public class DeviceManager : IDeviceManager
+    public class DeviceManager : IDeviceManager9
     {
         public event DeviceCancelEventHandler DeviceUpdating;
 
@@ -19,29 +24,102 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public event DeviceEventHandler DevicePlugged;
 
+        public event DeviceAddressChangingEventHandler DeviceAddressChanging;
+
         public IDeviceManagerInfo CreateInfo(IDeviceObject device)
         {
-            return null;
+            if (device == null || device.MetaObject == null)
+                return null;
+            return new DeviceManagerInfo(device.MetaObject.ProjectHandle, device.MetaObject.ObjectGuid, device);
         }
 
         public IDeviceManagerInfo CreateInfo(int projectHandle, Guid slaveGuid)
         {
-            return null;
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToRead(projectHandle, slaveGuid);
+            return meta == null ? null : new DeviceManagerInfo(projectHandle, slaveGuid, meta.Object);
         }
 
+        public IDeviceManagerInfo CreateInfo(object projectHandle, object objectGuid)
+        {
+            return CreateInfo(Convert.ToInt32(projectHandle), (Guid)objectGuid);
+        }
+
+        /// <summary>
+        /// The device that the connector's device sits below.
+        /// </summary>
         public IDeviceManagerInfo GetParent(IConnector slaveConn)
         {
-            return null;
+            IDeviceObject device = slaveConn == null ? null : slaveConn.GetDeviceObject();
+            if (device == null || device.MetaObject == null || device.MetaObject.ParentObjectGuid == Guid.Empty)
+                return null;
+            return CreateInfo(device.MetaObject.ProjectHandle, device.MetaObject.ParentObjectGuid);
         }
 
+        /// <summary>
+        /// The devices below the connector's device.
+        /// </summary>
         public IList<IDeviceManagerInfo> GetChildDevices(IConnector masterCon)
         {
-            return new List<IDeviceManagerInfo>();
+            IDeviceObject device = masterCon == null ? null : masterCon.GetDeviceObject();
+            var children = new List<IDeviceManagerInfo>();
+            if (device == null || device.MetaObject == null)
+                return children;
+            foreach (Guid guid in device.MetaObject.SubObjectGuids)
+            {
+                IDeviceManagerInfo info = CreateInfo(device.MetaObject.ProjectHandle, guid);
+                if (info != null && info.IsDevice)
+                    children.Add(info);
+            }
+            return children;
+        }
+
+        /// <summary>
+        /// No PLCopen XML import runs in the stand-in.
+        /// </summary>
+        public bool IsPLCOpenXMLImport
+        {
+            get { return false; }
+        }
+
+        public void ChangeActiveChildConnector(int handle, Guid guid, object connectorId)
+        {
         }
 
         public IDeviceManagerBuffer CreateDeviceBuffer(object checkIsPNSlaveDevice)
         {
-            return null;
+            var predicate = checkIsPNSlaveDevice as Predicate<IDeviceManagerInfo>;
+            var function = checkIsPNSlaveDevice as Func<IDeviceManagerInfo, bool>;
+            if (predicate != null)
+                return CreateDeviceBuffer(predicate);
+            if (function != null)
+                return CreateDeviceBuffer(function);
+            return new DeviceManagerBuffer(this, info => true);
+        }
+
+        public IDeviceManagerBuffer CreateDeviceBuffer(Predicate<IDeviceManagerInfo> isDevice)
+        {
+            return new DeviceManagerBuffer(this, info => isDevice(info));
+        }
+
+        public IDeviceManagerBuffer CreateDeviceBuffer(Func<IDeviceManagerInfo, bool> isDevice)
+        {
+            return new DeviceManagerBuffer(this, isDevice);
+        }
+
+        /// <summary>
+        /// The device objects of the primary project.
+        /// </summary>
+        internal IEnumerable<IDeviceManagerInfo> GetDevices()
+        {
+            IProject project = SystemInstances.Engine.Projects.PrimaryProject;
+            if (project == null)
+                yield break;
+            foreach (Guid guid in SystemInstances.ObjectMgr.GetAllObjects(project.Handle))
+            {
+                IMetaObjectStub mos = SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, guid);
+                if (mos != null && typeof(IDeviceObject).IsAssignableFrom(mos.ObjectType))
+                    yield return CreateInfo(project.Handle, guid);
+            }
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the platform's device repository (part 028 holds the real one): the system
 // repository is the folder Devices in the component manager's root folder; a device description
 // imported into it is stored under TYPE\ID\VERSION\ as its description file names them. Serves
-// IDeviceRepository where no part's system instance does.
+// IDeviceRepository (to IDeviceRepository3) where no part's system instance does.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,8 +13,16 @@ using PELTELOR.ElreVia.Core.Device;
 namespace PELTELOR.ElreVia.DeviceObject
 {
     [TypeGuid("{e8aa504e-0c14-40e3-901f-989be936d493}")]
-    public class FolderDeviceRepository : IDeviceRepository
+    public class FolderDeviceRepository : IDeviceRepository3
     {
+        // Descriptions are not installed, updated or removed apart from an import, so these are
+        // never raised.
+        public event DescriptionEventHandler DescriptionUpdated;
+
+        public event DescriptionEventHandler DescriptionInstalled;
+
+        public event DescriptionEventHandler DescriptionUninstalled;
+
         class DeviceIdentification : IDeviceIdentification
         {
             public int Type { get; set; }

@@ -1,48 +1,47 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform's controls: a group box that can be collapsed to its header and
+// expanded again to its expanded height.
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class ExpandableGroupBox : Control
+    public class ExpandableGroupBox : GroupBox
     {
-        public ExpandableGroupBox()
-        {
-        }
-        public bool Collapsed { get; set; }
-
-        public string Name { get; set; }
+        private bool _bCollapsed;
+        private int _nExpandedHeight = 100;
 
         public object HeaderTooltip { get; set; }
 
-        public int ExpandedHeight { get; set; }
-
-        public IControls Controls { get; set; }
-
-        public Color BackColor { get; set; }
-
         public bool Collapsible { get; set; }
 
-        public Font HeaderFont { get; set; }
-
-        public bool Enabled { get; set; }
-
-        public bool TabStop { get; set; }
-
-        public void PerformLayout()
+        public Font HeaderFont
         {
-            throw new NotImplementedException();
+            get { return Font; }
+            set { Font = value; }
         }
 
-        public void ResumeLayout(bool arg0)
+        public int ExpandedHeight
         {
-            throw new NotImplementedException();
+            get { return _nExpandedHeight; }
+            set
+            {
+                _nExpandedHeight = value;
+                if (!_bCollapsed)
+                    Height = value;
+            }
         }
 
-        public void SuspendLayout()
+        /// <summary>
+        /// Collapsed, only the header shows.
+        /// </summary>
+        public bool Collapsed
         {
-            throw new NotImplementedException();
+            get { return _bCollapsed; }
+            set
+            {
+                _bCollapsed = value;
+                Height = value ? Font.Height + 8 : _nExpandedHeight;
+            }
         }
     }
 }

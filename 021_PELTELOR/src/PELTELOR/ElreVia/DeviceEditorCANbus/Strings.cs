@@ -39,8 +39,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 		internal static string CRCOK { get { return Get("CRCOK"); } }
 		internal static string CRCWarning { get { return Get("CRCWarning"); } }
 		internal static string ChangesUndone { get { return Get("ChangesUndone"); } }
-		internal static string CheckError { get { return Get("CheckError"); } }
-		internal static string CheckOK { get { return Get("CheckOK"); } }
+		internal static Icon CheckError { get { return (Icon)ResourceManager.GetObject("CheckError", Culture); } }
+		internal static Icon CheckOK { get { return (Icon)ResourceManager.GetObject("CheckOK", Culture); } }
 		internal static Icon CheckWarning { get { return (Icon)ResourceManager.GetObject("CheckWarning", Culture); } }
 		internal static string CheckboxResetSubIndex { get { return Get("CheckboxResetSubIndex"); } }
 		internal static string ConfigCRCMismatch { get { return Get("ConfigCRCMismatch"); } }
@@ -54,7 +54,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 		internal static string DowngradeWarning3500 { get { return Get("DowngradeWarning3500"); } }
 		internal static string EDSFileNotFound { get { return Get("EDSFileNotFound"); } }
 		internal static Bitmap Edit { get { return (Bitmap)ResourceManager.GetObject("Edit", Culture); } }
-		internal static string Enabled { get { return Get("Enabled"); } }
+		internal static Icon Enabled { get { return (Icon)ResourceManager.GetObject("Enabled", Culture); } }
 		internal static string ErrorBaudrateNotSupported { get { return Get("ErrorBaudrateNotSupported"); } }
 		internal static string ErrorCobIDOutsideRange { get { return Get("ErrorCobIDOutsideRange"); } }
 		internal static string ErrorDoubleCobID { get { return Get("ErrorDoubleCobID"); } }
@@ -194,6 +194,6 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 		internal static string UseCurrentSetting { get { return Get("UseCurrentSetting"); } }
 		internal static Bitmap _109_AllAnnotations_Info_24x24_72 { get { return (Bitmap)ResourceManager.GetObject("_109_AllAnnotations_Info_24x24_72", Culture); } }
 		internal static Bitmap logo { get { return (Bitmap)ResourceManager.GetObject("logo", Culture); } }
-		internal static string safety { get { return Get("safety"); } }
+		internal static Icon safety { get { return (Icon)ResourceManager.GetObject("safety", Culture); } }
 	}
 }

@@ -1,0 +1,285 @@
+// Stand-in for the platform's device editor: the editor view of a device object. For each
+// connector of the device it asks the loaded parts' connector editor factories
+// (IConnectorEditorFactory) for the best matching editor, hands it this frame and shows the
+// editor's pages as tabs. The frame gives the editors the device's connectors: to read, the
+// device as stored; to modify, a copy taken from the object manager and stored on Save.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
+
+namespace PELTELOR.ElreVia.DeviceEditor
+{
+    public class DeviceEditorView : UserControl, IEditorView, IEditor, IConnectorEditorFrame, IDeviceEditorFrame
+    {
+        private readonly TabControl _tabs = new TabControl();
+        private readonly List<IConnectorEditor> _editors = new List<IConnectorEditor>();
+        private int _nProjectHandle = -1;
+        private Guid _objectGuid = Guid.Empty;
+        private IMetaObject _metaToModify;
+
+        public event ParameterChangedEventHandler ParameterChanged;
+
+        public event EventHandler OnlineStateChanged;
+
+        public DeviceEditorView()
+        {
+            _tabs.Dock = DockStyle.Fill;
+            _tabs.SelectedIndexChanged += (sender, e) => ShowSelectedPage();
+            Controls.Add(_tabs);
+        }
+
+        /// <summary>
+        /// The connector editors the factories gave for the device.
+        /// </summary>
+        public IList<IConnectorEditor> ConnectorEditors
+        {
+            get { return _editors; }
+        }
+
+        /// <summary>
+        /// The pages shown, in tab order.
+        /// </summary>
+        public IList<IEditorPage> Pages
+        {
+            get { return _tabs.TabPages.Cast<TabPage>().Select(page => (IEditorPage)page.Tag).ToList(); }
+        }
+
+        public int ProjectHandle
+        {
+            get { return _nProjectHandle; }
+        }
+
+        public Guid ObjectGuid
+        {
+            get { return _objectGuid; }
+        }
+
+        public void SetObject(int nProjectHandle, Guid objectGuid)
+        {
+            _nProjectHandle = nProjectHandle;
+            _objectGuid = objectGuid;
+            CreateEditors();
+            Reload();
+        }
+
+        private static List<IConnectorEditorFactory> CreateFactories()
+        {
+            var factories = new List<IConnectorEditorFactory>();
+            foreach (Type type in ComponentManager.Singleton.Types.Where(t => typeof(IConnectorEditorFactory).IsAssignableFrom(t) && TypeGuidAttribute.FromType(t) != null))
+            {
+                try
+                {
+                    factories.Add((IConnectorEditorFactory)ComponentManager.Singleton.Create(type));
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine("Could not create {0}: {1}", type.FullName, (ex.InnerException ?? ex).Message);
+                }
+            }
+            return factories;
+        }
+
+        private void CreateEditors()
+        {
+            _editors.Clear();
+            _tabs.TabPages.Clear();
+            IDeviceObject device = GetDeviceObject(false);
+            if (device == null)
+                return;
+            List<IConnectorEditorFactory> factories = CreateFactories();
+            foreach (IConnector connector in device.Connectors)
+            {
+                IConnectorEditorFactory best = null;
+                int nBest = -1;
+                foreach (IConnectorEditorFactory factory in factories)
+                {
+                    int nMatch = factory.GetMatch(device, connector);
+                    if (nMatch > nBest)
+                    {
+                        nBest = nMatch;
+                        best = factory;
+                    }
+                }
+                if (best == null)
+                    continue;
+                IConnectorEditor editor = best.Create(device, connector, null);
+                if (editor == null)
+                    continue;
+                editor.ConnectorId = connector.ConnectorId;
+                editor.ConnectorEditorFrame = this;
+                _editors.Add(editor);
+            }
+        }
+
+        /// <summary>
+        /// Reloads each connector editor and shows its pages again.
+        /// </summary>
+        public void Reload()
+        {
+            _tabs.TabPages.Clear();
+            foreach (IConnectorEditor editor in _editors)
+            {
+                editor.Reload();
+                foreach (IEditorPage page in editor.Pages ?? new IEditorPage[0])
+                {
+                    if (page == null || page.Control == null)
+                        continue;
+                    var tab = new TabPage(page.PageName ?? string.Empty) { Tag = page };
+                    page.Control.Dock = DockStyle.Fill;
+                    tab.Controls.Add(page.Control);
+                    _tabs.TabPages.Add(tab);
+                }
+            }
+            ShowSelectedPage();
+        }
+
+        /// <summary>
+        /// Tells the pages that can be hidden which one is in front.
+        /// </summary>
+        private void ShowSelectedPage()
+        {
+            foreach (TabPage tab in _tabs.TabPages)
+            {
+                var property = tab.Tag == null ? null : tab.Tag.GetType().GetProperty("IsHidden");
+                if (property != null && property.CanWrite && property.PropertyType == typeof(bool))
+                    property.SetValue(tab.Tag, tab != _tabs.SelectedTab, null);
+            }
+        }
+
+        /// <summary>
+        /// Saves each connector editor, then stores (bCommit) or gives up the device's copy.
+        /// </summary>
+        public void Save(bool bCommit)
+        {
+            foreach (IConnectorEditor editor in _editors)
+                editor.Save(bCommit);
+            if (_metaToModify != null)
+            {
+                IMetaObject meta = _metaToModify;
+                _metaToModify = null;
+                SystemInstances.ObjectMgr.SetObject(meta, bCommit, this);
+            }
+        }
+
+        public IMetaObject GetObjectToRead()
+        {
+            return SystemInstances.ObjectMgr.GetObjectToRead(_nProjectHandle, _objectGuid);
+        }
+
+        public IMetaObject GetObjectToModify()
+        {
+            if (_metaToModify == null)
+                _metaToModify = SystemInstances.ObjectMgr.GetObjectToModify(_nProjectHandle, _objectGuid);
+            return _metaToModify;
+        }
+
+        public IDeviceObject GetDeviceObject(bool bToModify)
+        {
+            IMetaObject meta = bToModify ? GetObjectToModify() : (_metaToModify ?? GetObjectToRead());
+            return meta == null ? null : meta.Object as IDeviceObject;
+        }
+
+        public IDeviceObject GetAssociatedDeviceObject(bool bToModify)
+        {
+            return GetDeviceObject(bToModify);
+        }
+
+        /// <summary>
+        /// The device's connector with the id, from its copy to modify when asked for writing.
+        /// </summary>
+        public IConnector GetConnector(int connectorId, bool writable)
+        {
+            IDeviceObject device = GetDeviceObject(writable);
+            return device == null ? null : device.Connectors.FirstOrDefault(c => c.ConnectorId == connectorId);
+        }
+
+        /// <summary>
+        /// Tells the editors that a parameter of the device changed.
+        /// </summary>
+        public void RaiseParameterChanged(IParameter parameter)
+        {
+            if (ParameterChanged != null)
+                ParameterChanged(this, new ParameterChangedEventArgs { Parameter = parameter });
+        }
+
+        public IEditor Editor
+        {
+            get { return this; }
+        }
+
+        public Control Control
+        {
+            get { return this; }
+        }
+
+        public Control[] Panes
+        {
+            get { return new Control[0]; }
+        }
+
+        public string Caption
+        {
+            get
+            {
+                IMetaObjectStub mos = SystemInstances.ObjectMgr.GetMetaObjectStub(_nProjectHandle, _objectGuid);
+                return mos == null ? string.Empty : mos.Name;
+            }
+        }
+
+        public string Description
+        {
+            get { return "Device editor"; }
+        }
+
+        public Icon SmallIcon
+        {
+            get { return null; }
+        }
+
+        public Icon LargeIcon
+        {
+            get { return null; }
+        }
+
+        public DockingPosition DefaultDockingPosition
+        {
+            get { return DockingPosition.MDI; }
+        }
+
+        public DockingPosition PossibleDockingPositions
+        {
+            get { return DockingPosition.MDI; }
+        }
+
+        public void ExecuteStandardCommand(Guid commandGuid)
+        {
+        }
+
+        public bool CanExecuteStandardCommand(Guid commandGuid)
+        {
+            return false;
+        }
+
+        public void Select(long lPosition, int nLength)
+        {
+        }
+
+        public void GetSelection(out long pos, out int nLength)
+        {
+            pos = -1;
+            nLength = 0;
+        }
+
+        public int ComparePositions(long posX, long posY)
+        {
+            return posX.CompareTo(posY);
+        }
+    }
+}
