@@ -1,18 +1,23 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceEditorCANbus;
 using PELTELOR.ElreVia.DeviceObject;
 using Xunit;
+using IPDO = PELTELOR.ElreVia.DeviceEditorCANbus.IPDO;
 
 namespace Tests.P021
 {
-    /// <summary>The CANopen editors in the frame, on devices of a project.</summary>
+    /// <summary>The CANbus and CANopen editors on a bus, a manager and a remote device of a project.</summary>
     [Collection("Projects of the engine")]
     public class CANopenEditorTests : IDisposable
     {
@@ -20,6 +25,7 @@ namespace Tests.P021
         readonly string _folder = Path.Combine(Path.GetTempPath(), "021-" + Guid.NewGuid().ToString("N"));
         readonly IProject _project;
         readonly Frame _frame = new Frame();
+        readonly Guid _bus, _manager, _remote;
 
         public CANopenEditorTests()
         {
@@ -27,6 +33,9 @@ namespace Tests.P021
             Directory.CreateDirectory(_folder);
             _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
             SystemInstances.Engine.Frame = _frame;
+            _bus = AddDevice(Guid.Empty, "CANbus", "Bus.devdesc.xml");
+            _manager = AddDevice(_bus, "Manager", "Manager.devdesc.xml");
+            _remote = AddDevice(_manager, "IO", "Remote.devdesc.xml");
         }
 
         public void Dispose()
@@ -43,16 +52,111 @@ namespace Tests.P021
             return SystemInstances.ObjectMgr.AddObject(_project.Handle, parent, Guid.NewGuid(), device, stName, -1);
         }
 
-        [Fact]
-        public void TheRemoteDeviceOpensInTheFrameWithItsCANopenPages()
+        IDeviceObject Read(Guid device)
         {
-            Guid remote = AddDevice(Guid.Empty, "IO", "Remote.devdesc.xml");
-            _frame.Show();
-            IEditorView view = _frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, remote), Guid.Empty, null);
-            var editor = Assert.IsType<DeviceEditorView>(view);
+            return (IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, device).Object;
+        }
+
+        DeviceEditorView Open(Guid device)
+        {
+            IEditorView view = _frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, device), Guid.Empty, null);
             Application.DoEvents();
-            Assert.IsType<CANopenRemoteDeviceConnectorEditor>(editor.ConnectorEditors.Single());
-            Assert.Contains(editor.Pages, page => page is RemoteDeviceEditorPage);
+            return Assert.IsType<DeviceEditorView>(view);
+        }
+
+        static ICANConfigurationManager2 ConfigurationManager
+        {
+            get { return (ICANConfigurationManager2)ComponentManager.Singleton.CreateInstance(new Guid("{BB721E61-A03E-47e4-9205-FD7F299972ED}")); }
+        }
+
+        [Fact]
+        public void TheCANbusAndCANopenEditorsOpenOnTheirDevicesInTheFrame()
+        {
+            _frame.Show();
+            DeviceEditorView bus = Open(_bus);
+            Assert.IsType<CANbusConnectorEditor>(bus.ConnectorEditors.Single());
+            var busPage = Assert.IsType<BusEditorPage>(bus.Pages.Single());
+            Assert.Equal("250", busPage.Controls.Find("_cbbBaudrate", true).Single().Text);
+
+            DeviceEditorView manager = Open(_manager);
+            Assert.IsType<CANopenMasterConnectorEditor>(manager.ConnectorEditors.Single());
+            Assert.IsType<MasterEditorPage>(manager.Pages.Single());
+
+            DeviceEditorView remote = Open(_remote);
+            Assert.IsType<CANopenRemoteDeviceConnectorEditor>(remote.ConnectorEditors.Single());
+            Assert.Contains(remote.Pages, page => page is RemoteDeviceEditorPage);
+            Assert.Equal(new[] { "CANbus", "Manager", "IO" }, _frame.GetEditorViews().Select(view => view.Caption));
+        }
+
+        [Fact]
+        public void AddingARemoteDeviceBelowAManagerInitializesItsCANopenConfiguration()
+        {
+            IParameterSet parameters = Read(_remote).GetRemoteDeviceConnector().HostParameterSet;
+            Assert.Equal("2", parameters.GetParameter(CANConstants.CAN_DEVICE_NODEIDSAVED).Value);
+            Assert.Equal(_manager, Read(_remote).GetCanOpenManagerDevice().MetaObject.ObjectGuid);
+        }
+
+        [Fact]
+        public void APDOIsCreatedFromTheEDSEditedSavedToTheDeviceAndLoadedBack()
+        {
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _remote);
+            IPDOManager pdos = ConfigurationManager.CreatePDOManager(meta);
+            IPDO pdo = pdos.CreatePDO(PDOType.TPDO, 0);
+            // The COB-ID of the EDS, $NODEID+0x180, for node 2.
+            Assert.Equal(0x182u, pdo.COBID.CANID);
+            pdo.EventTime = 250;
+            pdo.Mapping.Add(pdos.CreateMapping(0x6000, 1, 8));
+            pdos.SavePDOs(PDOType.TPDO, new List<IPDO> { pdo });
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
+
+            IPDO loaded = ConfigurationManager.CreatePDOManager(SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _remote)).LoadPDOs(PDOType.TPDO).Single();
+            Assert.Equal(0x1800u, loaded.CommunicationIndex);
+            Assert.Equal(250u, loaded.EventTime);
+            IPDOMapping mapping = loaded.Mapping.Single();
+            Assert.Equal(new uint[] { 0x6000, 1, 8 }, new uint[] { mapping.Index, mapping.SubIndex, mapping.BitLength });
+            Assert.Empty(ConfigurationManager.CreatePDOManager(SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _remote)).LoadPDOs(PDOType.RPDO));
+        }
+
+        [Fact]
+        public void SDOsAreSavedToTheDeviceAndLoadedBack()
+        {
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _remote);
+            ISDOManager sdos = ConfigurationManager.CreateSDOManager(meta);
+            ISDO sdo = sdos.CreateSDO(0x2000, 0, "Filter Constant", TypeClass.UInt, "7");
+            sdos.SaveSDOs(new List<ISDO> { sdo });
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
+
+            ISDO loaded = ConfigurationManager.CreateSDOManager(SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _remote)).LoadSDOs().Single(s => s.Index == 0x2000);
+            Assert.Equal(0, loaded.SubIndex);
+            Assert.Equal("7", loaded.Value);
+        }
+
+        [Fact]
+        public void TheObjectDictionaryIsReadFromTheDevicesEDSFile()
+        {
+            ObjectDictionary od = new EDSFileHelper(Read(_remote).MetaObject).CreateObjectDirectory();
+            ODObject filter = od.GetObject(0x2000, 0);
+            Assert.Equal("Filter Constant", filter.sName);
+            Assert.Equal("RW", filter.sAccessType);
+            Assert.True(od.GetObject(0x6000, 1).bIsMappable);
+            Assert.Null(od.GetObject(0x3000, 0));
+        }
+
+        [Fact]
+        public void TheBusCheckFindsANodeIdUsedTwiceAndOffersTheFreeOnes()
+        {
+            Guid second = AddDevice(_manager, "IO2", "Remote.devdesc.xml");
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, second);
+            ((IDeviceObject)meta.Object).GetRemoteDeviceConnector().HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_NODEID).Value = "2";
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
+
+            var check = new CheckCANbusSettings();
+            List<byte> free = check.GetFreeNodeIDs(Read(_manager));
+            Assert.Equal(new[] { "IO", "IO2" }, check.DoubleNodeIdByNodeID[2].OrderBy(s => s));
+            Assert.DoesNotContain((byte)2, free);
+            Assert.DoesNotContain((byte)127, free);
+            Assert.Contains((byte)3, free);
+            Assert.Equal(1, check.GetUnusedNodeId(Read(second)));
         }
     }
 }

@@ -38,6 +38,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         public List<DeviceDataElement> _liSubElements = new List<DeviceDataElement>();
         [DefaultSerialization("UserComment")]
         public string _stUserComment = string.Empty;
+        [DefaultSerialization("CustomItems")]
+        public List<string> _liCustomItems = new List<string>();
 
         public DeviceDataElement()
         {
@@ -158,7 +160,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public IEnumerable<ICustomItem> CustomItems
         {
-            get { return Enumerable.Empty<ICustomItem>(); }
+            get { return new DeviceCustomItemList(_liCustomItems); }
         }
 
         public string GetTypeString()

@@ -19,6 +19,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         public List<DeviceParameter> _liParameters = new List<DeviceParameter>();
 
         private readonly DeviceStringTable _stringTable = new DeviceStringTable();
+        private readonly List<IParameterSection2> _liSections = new List<IParameterSection2>();
 
         /// <summary>
         /// The device's types; set by the device that holds the set.
@@ -80,18 +81,32 @@ namespace PELTELOR.ElreVia.DeviceObject
             return _liParameters.FirstOrDefault(p => p._lId == lParameterId);
         }
 
+        /// <summary>
+        /// A top-level section (kept while the set is in memory; sections group for display only).
+        /// </summary>
         public IParameterSection2 AddParameterSection(object name, object description, int nIndex)
         {
-            return null;
+            var section = new DeviceParameterSection(Text(name), Text(description));
+            if (nIndex < 0 || nIndex > _liSections.Count)
+                _liSections.Add(section);
+            else
+                _liSections.Insert(nIndex, section);
+            return section;
+        }
+
+        private static string Text(object value)
+        {
+            return value is IStringRef ? DeviceStringRef.TextOf((IStringRef)value) : System.Convert.ToString(value);
         }
 
         public IParameterSection2[] GetTopLevelSections()
         {
-            return new IParameterSection2[0];
+            return _liSections.ToArray();
         }
 
         public void RemoveParameterSection(IParameterSection2 section)
         {
+            _liSections.Remove(section);
         }
 
         public IEnumerator<IParameter> GetEnumerator()

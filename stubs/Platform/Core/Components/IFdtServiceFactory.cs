@@ -1,7 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers and implementers use): a factory of
+// the FDT communication services of the devices it matches.
+using PELTELOR.ElreVia.DeviceObject;
+
 namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IFdtServiceFactory
     {
+        bool GetMatch(IDeviceObject device);
     }
 }

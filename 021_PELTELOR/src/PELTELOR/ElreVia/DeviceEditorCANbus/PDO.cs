@@ -22,7 +22,6 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
         /// </summary>
         public string stGenericCobID = string.Empty;
         public string stEDSCOBIDDefault = string.Empty;
-        public uint uiNumberOfPdoMapping;
         public uint uiSuggestedCobID;
         public ushort usNodeId;
         public bool bReadOnly;
@@ -88,6 +87,14 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     uiBits += mapping.uiLength;
                 return uiBits;
             }
+        }
+
+        /// <summary>
+        /// The mapping entries of the PDO.
+        /// </summary>
+        public uint uiNumberOfPdoMapping
+        {
+            get { return (uint)pdomapping.Count; }
         }
 
         public uint PDOLength

@@ -17,7 +17,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
             Text = "16#" + pdo.uiPDOIndex.ToString("X") + ": " + pdo.stName;
             string stCobId = "16#" + pdo.COBID.ToString("X");
             if (MathFunctions.COBIDFormulaParser.NeedsCalculation(pdo.stGenericCobID))
-                stCobId += " (" + MathFunctions.COBIDFormulaParser.NormalizeFormula(pdo.stGenericCobID) + ")";
+                stCobId += " (" + pdo.stGenericCobID + ")";
             SubItems.Add(stCobId);
             SubItems.Add(pdo.PDOBitLength.ToString());
             Checked = pdo.Enabled;
