@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IConverterToIEC3 : IConverterToIEC2
     {
-        object GetDoubleByteString(string sUnit, bool arg1);
+        string GetDoubleByteString(string sUnit, bool arg1);
 
         string GetInteger(int oDMappingEntry, TypeClass t_BYTE);
 

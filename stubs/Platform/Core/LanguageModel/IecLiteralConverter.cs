@@ -229,7 +229,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             if (value is float || value is double || value is decimal)
                 return GetReal(Convert.ToDouble(value), type);
             if (value is string)
-                return type == TypeClass.WString ? (string)GetDoubleByteString((string)value, false) : GetSingleByteString((string)value, false);
+                return type == TypeClass.WString ? GetDoubleByteString((string)value, false) : GetSingleByteString((string)value, false);
             return GetInteger(value, type);
         }
 
@@ -274,7 +274,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return ((IConverterToIEC)this).GetSingleByteString(value);
         }
 
-        public object GetDoubleByteString(string value, bool bWithType)
+        public string GetDoubleByteString(string value, bool bWithType)
         {
             return "\"" + (value ?? string.Empty).Replace("$", "$$").Replace("\"", "$\"") + "\"";
         }

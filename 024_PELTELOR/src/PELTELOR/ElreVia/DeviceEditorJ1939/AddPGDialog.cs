@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
             _CustomPGModel.LocalDevice = bLocalDevice;
             // The data source is set between BeginInit and EndInit so the bound controls see the
             // model only once it is fully configured.
-            _AddPGBinding.BeginInit();
+            ((ISupportInitialize)_AddPGBinding).BeginInit();
             _sDatabasePath = sDatabasePath;
             if (null == _factory)
             {
@@ -54,7 +54,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
             }
             _bTxPGs = bTxPGs;
             _AddPGBinding.DataSource = _CustomPGModel;
-            _AddPGBinding.EndInit();
+            ((ISupportInitialize)_AddPGBinding).EndInit();
             // Subscribed only after EndInit, so the initial binding pass does not touch the OK
             // button.
             _CustomPGModel.PropertyChanged += _CustomPGModel_PropertyChanged;

@@ -81,7 +81,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                 case COLUMN_TYPE:
                     // Any PGType other than the default value is shown as peer-to-peer; only the
                     // default is broadcast.
-                    if (_node.Type != default(PGType))
+                    if (_node.Type != default(DAOLayer.ParameterGroup.PGType))
                         return Strings.Peer2Peer;
                     return Strings.Broadcast;
                 default:

@@ -3,7 +3,6 @@ using System;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceEditor;
-using PELTELOR.ElreVia.LanguageModelUtil;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Utilities;
 

@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
         {
             // Binding stays suspended until EndInit, so the controls first read the model only
             // after Reload has filled it.
-            _managerConfigBindingSource.BeginInit();
+            ((ISupportInitialize)_managerConfigBindingSource).BeginInit();
 
             _editor = editor;
             // Initialize the updatehandler.
@@ -56,7 +56,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
             // Replaces the designer's type placeholder with this instance. The database list
             // source is chained to this one, so DatabaseList is read from the same model.
             _managerConfigBindingSource.DataSource = _configModel;
-            _managerConfigBindingSource.EndInit();
+            ((ISupportInitialize)_managerConfigBindingSource).EndInit();
         }
 
         /// <summary>

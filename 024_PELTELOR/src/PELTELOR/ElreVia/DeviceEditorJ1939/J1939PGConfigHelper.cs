@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.Utilities;
 
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using ParameterHelper = PELTELOR.ElreVia.DeviceEditorCANbus.ParameterHelper;
 using PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer;
 
 #endregion

@@ -13,7 +13,7 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.DeviceEditorJ1939.Controls.PropertyGridHelper;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Compile;
+using PELTELOR.ElreVia.DeviceEditor.Util;
 
 namespace PELTELOR.ElreVia.DeviceEditorJ1939
 {

@@ -16,6 +16,14 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer
         /// </summary>
         public const int SQLITE = 1;
 
+        /// <summary>
+        /// The data access layers by name: the application's database is the SQLite one.
+        /// </summary>
+        public enum DAOLayerType
+        {
+            DAVApplication = SQLITE
+        }
+
         public abstract IPGDAO GetPgDAO();
         public abstract ISignalDAO GetSignalDAO();
 
