@@ -40,6 +40,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         public string _stUserComment = string.Empty;
         [DefaultSerialization("CustomItems")]
         public List<string> _liCustomItems = new List<string>();
+        [DefaultSerialization("IoMapping")]
+        public DeviceIoMapping _ioMapping = new DeviceIoMapping();
 
         public DeviceDataElement()
         {
@@ -137,7 +139,12 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public IIoMapping IoMapping
         {
-            get { return null; }
+            get
+            {
+                if (_ioMapping == null)
+                    _ioMapping = new DeviceIoMapping();
+                return _ioMapping;
+            }
         }
 
         public bool HasSubElements

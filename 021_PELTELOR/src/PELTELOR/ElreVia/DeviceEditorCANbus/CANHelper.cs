@@ -584,6 +584,15 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
     /// </summary>
     /// <param name="stBase">the new name</param>
     /// <returns>cleared Iec-Identifier</returns>
+    private static readonly System.Collections.Generic.HashSet<string> IecReservedWords = new System.Collections.Generic.HashSet<string>(StringComparer.OrdinalIgnoreCase)
+    {
+      "ABS", "ACTION", "AND", "ANY", "ARRAY", "AT", "BIT", "BOOL", "BY", "BYTE", "CASE", "CONFIGURATION", "CONSTANT", "DATE", "DATE_AND_TIME", "DINT", "DO", "DT", "DWORD", "ELSE", "ELSIF",
+      "END_ACTION", "END_CASE", "END_FOR", "END_FUNCTION", "END_FUNCTION_BLOCK", "END_IF", "END_PROGRAM", "END_REPEAT", "END_STRUCT", "END_TYPE", "END_VAR", "END_WHILE", "EXIT", "FALSE",
+      "FOR", "FUNCTION", "FUNCTION_BLOCK", "IF", "INT", "LDATE", "LDT", "LINT", "LREAL", "LTIME", "LTOD", "LWORD", "MOD", "NOT", "OF", "OR", "POINTER", "PROGRAM", "REAL", "REFERENCE",
+      "REPEAT", "RETURN", "SINT", "STRING", "STRUCT", "THEN", "TIME", "TIME_OF_DAY", "TO", "TOD", "TRUE", "TYPE", "UDINT", "UINT", "ULINT", "UNTIL", "USINT", "VAR", "VAR_CONFIG",
+      "VAR_EXTERNAL", "VAR_GLOBAL", "VAR_IN_OUT", "VAR_INPUT", "VAR_OUTPUT", "VAR_STAT", "VAR_TEMP", "WHILE", "WORD", "WSTRING", "XOR"
+    };
+
     public static string BuildIecIdentifier(string stBase)
     {
       bool bStartofIdentifier = false;
@@ -625,6 +634,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
       IToken token;
       ILanguageModelManager languagemodell = APEnvironment.LanguageModelMgr;
       IScanner scanner = languagemodell.CreateScanner(groupName, false, false, false, false);
+      if (scanner == null)
+      {
+        // Without the compiler's scanner (the language model gives none here) the name is
+        // checked against the IEC keywords and types that it could collide with.
+        return IecReservedWords.Contains(groupName) ? groupName + "_" : groupName;
+      }
       scanner.GetNext(out token);
       //Check whether the given symbol is scanned as a plain identifier
       if (token.Type != TokenType.Identifier)

@@ -56,6 +56,11 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
             // Replaces the designer's type placeholder with this instance. The database list
             // source is chained to this one, so DatabaseList is read from the same model.
             _managerConfigBindingSource.DataSource = _configModel;
+            // The list is bound to the model's database list itself: Mono's BindingSource does not
+            // resolve a data member of an object (chained or not), so the combo would list the
+            // model instead of its databases.
+            databaseListBindingSource.DataMember = string.Empty;
+            databaseListBindingSource.DataSource = _configModel.DatabaseList;
             ((ISupportInitialize)_managerConfigBindingSource).EndInit();
         }
 

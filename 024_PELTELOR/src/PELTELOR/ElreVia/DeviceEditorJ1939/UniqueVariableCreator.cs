@@ -36,8 +36,10 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
             IPrecompileContext context = APEnvironment.LanguageModelMgr.GetPrecompileContext(appGuid);
 
             //all global variables of the application
-            IPrecompileScope scope = context.CreatePrecompileScope(System.Guid.Empty);
-            _declInfo = scope.GetAllDeclarations();
+            // Without a precompile context (no compiler has seen the application) no declaration
+            // is known, and only the names handed out here are kept apart.
+            IPrecompileScope scope = context == null ? null : context.CreatePrecompileScope(System.Guid.Empty);
+            _declInfo = scope == null ? new IIdentifierInfo[0] : scope.GetAllDeclarations();
 
             _hsIdentifier = new HashSet<string>();
             foreach (IIdentifierInfo info in _declInfo)
