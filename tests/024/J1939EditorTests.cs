@@ -70,7 +70,7 @@ namespace Tests.P024
 
         IConnector Connector(IDeviceObject device, int nModuleType)
         {
-            return device.Connectors.Single(c => c.ModuleType == nModuleType);
+            return device.Connectors.Cast<IConnector>().Single(c => c.ModuleType == nModuleType);
         }
 
         DeviceEditorView Open(Guid device)

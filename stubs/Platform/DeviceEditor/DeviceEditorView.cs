@@ -197,7 +197,7 @@ namespace PELTELOR.ElreVia.DeviceEditor
         public IConnector GetConnector(int connectorId, bool writable)
         {
             IDeviceObject device = GetDeviceObject(writable);
-            return device == null ? null : device.Connectors.FirstOrDefault(c => c.ConnectorId == connectorId);
+            return device == null ? null : device.Connectors.Cast<IConnector>().FirstOrDefault(c => c.ConnectorId == connectorId);
         }
 
         /// <summary>

@@ -8,9 +8,9 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public class DeviceCustomItemList : ICustomItemList2
+    public class DeviceCustomItemList : ICustomItemList2, IEnumerable<ICustomItem>
     {
-        private class Item : ICustomItem
+        private class CustomItem : ICustomItem
         {
             public string Name { get; set; }
 
@@ -62,14 +62,93 @@ namespace PELTELOR.ElreVia.DeviceObject
             _liItems.Clear();
         }
 
-        public IEnumerator<ICustomItem> GetEnumerator()
+        public ICustomItem this[int nIndex]
         {
-            return _liItems.Select(xml => (ICustomItem)new Item { Name = NameOf(xml), Data = xml }).ToList().GetEnumerator();
+            get { return new CustomItem { Name = NameOf(_liItems[nIndex]), Data = _liItems[nIndex] }; }
         }
 
-        IEnumerator IEnumerable.GetEnumerator()
+        object IList.this[int nIndex]
         {
-            return GetEnumerator();
+            get { return this[nIndex]; }
+            set { _liItems[nIndex] = XmlOf(value); }
+        }
+
+        /// <summary>
+        /// The XML of an item given as a custom item or as its XML.
+        /// </summary>
+        private static string XmlOf(object item)
+        {
+            ICustomItem custom = item as ICustomItem;
+            return custom != null ? custom.Data : item as string;
+        }
+
+        public int Count
+        {
+            get { return _liItems.Count; }
+        }
+
+        public bool IsFixedSize
+        {
+            get { return false; }
+        }
+
+        public bool IsReadOnly
+        {
+            get { return false; }
+        }
+
+        public bool IsSynchronized
+        {
+            get { return false; }
+        }
+
+        public object SyncRoot
+        {
+            get { return _liItems; }
+        }
+
+        public int Add(object item)
+        {
+            _liItems.Add(XmlOf(item));
+            return _liItems.Count - 1;
+        }
+
+        public bool Contains(object item)
+        {
+            return IndexOf(item) >= 0;
+        }
+
+        public int IndexOf(object item)
+        {
+            return _liItems.IndexOf(XmlOf(item));
+        }
+
+        public void Insert(int nIndex, object item)
+        {
+            _liItems.Insert(nIndex, XmlOf(item));
+        }
+
+        public void Remove(object item)
+        {
+            int nIndex = IndexOf(item);
+            if (nIndex >= 0)
+                _liItems.RemoveAt(nIndex);
+        }
+
+        public void CopyTo(System.Array array, int nIndex)
+        {
+            for (int i = 0; i < _liItems.Count; i++)
+                array.SetValue(this[i], nIndex + i);
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return ((IEnumerable<ICustomItem>)this).GetEnumerator();
+        }
+
+        IEnumerator<ICustomItem> IEnumerable<ICustomItem>.GetEnumerator()
+        {
+            return Enumerable.Range(0, _liItems.Count).Select(i => this[i]).ToList().GetEnumerator();
         }
     }
 }

@@ -228,7 +228,7 @@ namespace PELTELOR.ElreVia.DeviceObject
             return null;
         }
 
-        public object GetBitOffset()
+        public long GetBitOffset()
         {
             return 0L;
         }

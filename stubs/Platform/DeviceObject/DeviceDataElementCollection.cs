@@ -35,9 +35,14 @@ namespace PELTELOR.ElreVia.DeviceObject
             return _liElements.Any(e => e._stIdentifier == stIdentifier);
         }
 
-        public IEnumerator GetEnumerator()
+        public IEnumerator<IDataElement> GetEnumerator()
         {
-            return _liElements.GetEnumerator();
+            return _liElements.Cast<IDataElement>().GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 }

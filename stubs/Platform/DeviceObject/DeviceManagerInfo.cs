@@ -44,7 +44,7 @@ namespace PELTELOR.ElreVia.DeviceObject
             if (Device == null)
                 return new List<IConnector>();
             int nModuleType = Convert.ToInt32(moduleType);
-            return Device.Connectors.Where(c => c.ModuleType == nModuleType && c.ConnectorRole == role).ToList();
+            return Device.Connectors.Cast<IConnector>().Where(c => c.ModuleType == nModuleType && c.ConnectorRole == role).ToList();
         }
 
         public string Version

@@ -63,7 +63,7 @@ namespace PELTELOR.ElreVia.DeviceObject
             _lId = lId;
         }
 
-        public void MoveToSection(IParameterSection2 section)
+        public void MoveToSection(IParameterSection section)
         {
         }
 

@@ -31,7 +31,7 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return _liParameters.Count; }
         }
 
-        public IParameter this[int index]
+        public IDataElement this[int index]
         {
             get { return _liParameters[index]; }
         }

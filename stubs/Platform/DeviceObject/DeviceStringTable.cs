@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.DeviceObject
             return new DeviceStringRef(stNamespace, stIdentifier, stDefault);
         }
 
-        public bool ResolveString(string stNamespace, string stIdentifier, string stDefault, ref string stValue)
+        public bool ResolveString(string stNamespace, string stIdentifier, string stDefault, out string stValue)
         {
             stValue = string.IsNullOrEmpty(stDefault) ? stIdentifier : stDefault;
             return stValue != null;

@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return _mappings.Count; }
         }
 
-        public object this[int nIndex]
+        public IVariableMapping2 this[int nIndex]
         {
             get { return _mappings[nIndex]; }
         }

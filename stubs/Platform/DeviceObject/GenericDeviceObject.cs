@@ -287,9 +287,9 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return DeviceIdentification; }
         }
 
-        public IList<IConnector> Connectors
+        public IConnectorCollection Connectors
         {
-            get { return _liConnectors.Cast<IConnector>().ToList(); }
+            get { return new DeviceConnectorCollection(_liConnectors); }
         }
 
         public bool Disable

@@ -1,16 +1,15 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the sub-elements of a data
+// element, by position or by identifier.
+using System.Collections.Generic;
 using System.Collections;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    /// <summary>
-    /// The sub-elements of a data element, by position or by identifier.
-    /// </summary>
-    public interface IDataElementCollection : IEnumerable
+    public interface IDataElementCollection  : IEnumerable<IDataElement>, IEnumerable
     {
         int Count { get; }
 
-        IDataElement this[int index] { get; }
+        IDataElement this[int nIndex] { get; }
 
         IDataElement this[string stIdentifier] { get; }
 

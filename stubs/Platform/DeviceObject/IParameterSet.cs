@@ -10,14 +10,16 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         int Count { get; }
 
-        IParameter this[int index] { get; }
-
         IParameter AddParameter(long lParameterId, string stName, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType);
 
-        void RemoveParameter(long lParameterId);
+        void RemoveParameter(long parameterId);
 
         IParameter GetParameter(long lParameterId);
 
-        bool Contains(long lParameterId);
+        bool Contains(long parameterId);
+
+        new IEnumerator<IParameter> GetEnumerator();
+
+        new IDataElement this[int nIndex] { get; }
     }
 }

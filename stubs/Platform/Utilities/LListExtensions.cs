@@ -1,13 +1,13 @@
-// Stand-in for the platform's Utilities assembly: a sequence copied into an LList.
+// Stand-in for the platform's Utilities assembly: a sequence copied into a list.
 using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Utilities
 {
     public static class LListExtensions
     {
-        public static LList<T> ToLList<T>(this IEnumerable<T> source)
+        public static LList<T> ToLList<T>(this IEnumerable<T> items)
         {
-            return new LList<T>(source);
+            return new LList<T>(items);
         }
     }
 }

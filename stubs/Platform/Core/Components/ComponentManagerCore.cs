@@ -32,7 +32,8 @@ namespace PELTELOR.ElreVia.Core.Components
         /// <summary>The folder of the platform, where the part assemblies are loaded from.</summary>
         static string AssemblyFolder
         {
-            get { return Path.GetDirectoryName(typeof(ComponentManager).Assembly.Location); }
+            // The code base, not the location: under shadow copying the location is the copy.
+            get { return Path.GetDirectoryName(new Uri(typeof(ComponentManager).Assembly.CodeBase).LocalPath); }
         }
 
         public static ComponentManager Singleton
@@ -389,6 +390,40 @@ namespace PELTELOR.ElreVia.Core.Components
             }
             if (AllSystemInstancesCreated != null)
                 AllSystemInstancesCreated(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The instance a provider of the type guid hands out: for a shared provider of a system
+        /// instance's class the system instance, else a new one; null when there is no class.
+        /// </summary>
+        internal object CreateSpecificOrNull(Guid typeGuid, bool bShared)
+        {
+            Type type = GetPlugInType(typeGuid, false);
+            if (type == null)
+                return null;
+            return bShared && IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type);
+        }
+
+        /// <summary>
+        /// As CreateAll, but a type whose instance cannot be created (it needs a plug-in that is not
+        /// loaded) is left out, and the reason printed.
+        /// </summary>
+        internal IEnumerable<object> CreateAllCreatable(Type wanted)
+        {
+            var instances = new List<object>();
+            EnsureLoaded();
+            foreach (Type type in _types.Where(t => IsAssignable(wanted, t) && (SafeTypeGuid(t) != null || IsSystemInstanceType(t))).ToList())
+            {
+                try
+                {
+                    instances.Add(IsSystemInstanceType(type) ? GetOrCreateSystemInstance(type) : Create(type));
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine("No {0} for {1}: {2}", type.FullName, wanted.FullName, (ex.InnerException ?? ex).Message);
+                }
+            }
+            return instances;
         }
     }
 }

@@ -15,7 +15,7 @@ using PELTELOR.ElreVia.VisualEditor;
 namespace PELTELOR.ElreVia.Core.Host
 {
     [TypeGuid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}")]
-    public class Frame : Form, IFrame9
+    public class Frame : Form, IFrame9, IWinFormWrapper
     {
         class OpenedView
         {
@@ -231,9 +231,10 @@ namespace PELTELOR.ElreVia.Core.Host
             return ActiveView == navigator;
         }
 
+        /// <summary>An open view is a tab, so it is visible (never hidden automatically); others are hidden.</summary>
         public ViewVisibility GetVisibility(IView view)
         {
-            throw new NotImplementedException();
+            return _views.Any(v => v.View == view) ? ViewVisibility.Visible : ViewVisibility.Hidden;
         }
 
         public void RaiseActiveViewChanged()
@@ -252,7 +253,7 @@ namespace PELTELOR.ElreVia.Core.Host
             return null;
         }
 
-        public object GetCommonIcon(string stName)
+        public System.Drawing.Icon GetCommonIcon(string stName)
         {
             return null;
         }

@@ -21,9 +21,10 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
             return _values.ContainsKey(Convert.ToString(path));
         }
 
+        /// <summary>The sections of the paths (SECTION\...\NAME) that hold values.</summary>
         public ITargetSectionList Sections
         {
-            get { throw new NotImplementedException(); }
+            get { return new TargetSectionList(_values, string.Empty); }
         }
 
         public string GetStringValue(string key, string stDefault)

@@ -35,6 +35,13 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
         public virtual uint EditorPagePosition { get; set; }
 
         /// <summary>
+        /// Shows the position in the page (a page without positions shows none).
+        /// </summary>
+        public virtual void Select(long nPosition, int nLength)
+        {
+        }
+
+        /// <summary>
         /// Selects the position in the page when the page has it (none by default).
         /// </summary>
         public virtual bool TrySelection(long lPosition, short sOffset, int nLength)

@@ -25,7 +25,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
 
         private static IConnector FindConnector(IDeviceObject device, int nModuleType)
         {
-            return device == null ? null : device.Connectors.FirstOrDefault(c => c.ModuleType == nModuleType);
+            return device == null ? null : device.Connectors.Cast<IConnector>().FirstOrDefault(c => c.ModuleType == nModuleType);
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
         {
             while (device != null)
             {
-                if (device.Connectors.Any(c => c.ModuleType == J1939Constants.MANAGER_TYPE && c.ConnectorRole == ConnectorRole.Parent))
+                if (device.Connectors.Cast<IConnector>().Any(c => c.ModuleType == J1939Constants.MANAGER_TYPE && c.ConnectorRole == ConnectorRole.Parent))
                     return device;
                 IMetaObject meta = device.MetaObject;
                 if (meta == null || meta.ParentObjectGuid == Guid.Empty)
@@ -62,7 +62,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
         /// </summary>
         public static string GetCurrentDatabasePath(IDeviceObject manager)
         {
-            IConnector connector = manager == null ? null : manager.Connectors.FirstOrDefault(c => c.ModuleType == J1939Constants.MANAGER_TYPE && c.ConnectorRole == ConnectorRole.Parent);
+            IConnector connector = manager == null ? null : manager.Connectors.Cast<IConnector>().FirstOrDefault(c => c.ModuleType == J1939Constants.MANAGER_TYPE && c.ConnectorRole == ConnectorRole.Parent);
             if (connector == null || !connector.HostParameterSet.Contains(J1939Constants.MANAGER_DATABASE_NAME))
                 return string.Empty;
             string stName = connector.HostParameterSet.GetParameter(J1939Constants.MANAGER_DATABASE_NAME).Value;

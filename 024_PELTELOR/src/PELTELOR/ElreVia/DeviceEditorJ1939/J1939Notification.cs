@@ -40,7 +40,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                 if (mos == null || !typeof(IDeviceObject).IsAssignableFrom(mos.ObjectType))
                     continue;
                 var device = (IDeviceObject)APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, guid).Object;
-                IConnector connector = device.Connectors.FirstOrDefault(c => c.ModuleType == J1939Constants.DEVICE_TYPE);
+                IConnector connector = device.Connectors.Cast<IConnector>().FirstOrDefault(c => c.ModuleType == J1939Constants.DEVICE_TYPE);
                 if (connector == null)
                     continue;
                 var helper = new J1939PGConfigHelper(true);

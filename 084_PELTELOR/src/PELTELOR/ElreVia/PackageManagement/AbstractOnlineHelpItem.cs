@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.PackageManagement
     using System.ComponentModel;
 
     using PELTELOR.ElreVia.PackageManagement.Properties;
-    using PELTELOR.ElreVia.Core.Components.GenericItems;
     using PELTELOR.ElreVia.Core.OnlineHelp;
 
     /// <summary>
@@ -17,7 +16,7 @@ namespace PELTELOR.ElreVia.PackageManagement
     {
         #region Fields (1) 
 
-        protected Path _path;
+        protected PackagePath _path;
 
         #endregion Fields 
 

@@ -194,7 +194,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Diagnosis {
                                         resolvedLib = ((ILibraryPlaceholderResolution3)loc_resolution).ResolvePlaceholder(targetsettings, ApplicationGuid, placeHolder, specificInfo, true, out languageModelInfo, out librarySource, out isPlaceholderWithoutResolution);
                                     }
                                 } else {
-                                    resolvedLib = loc_resolution.ResolvePlaceholder(targetsettings, placeHolder, specificInfo);
+                                    resolvedLib = loc_resolution.ResolvePlaceholder(targetsettings, placeHolder, specificInfo, out _);
                                 }
                                 // fallback: use fixed path from TargetSettings
                                 if (String.IsNullOrEmpty(resolvedLib)) {
