@@ -3,11 +3,9 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface ITaskConfigObject
+    public interface ITaskConfigObject : IObject
     {
         ITaskObject[] Tasks { get; }
-
-        IMetaObject MetaObject { get; }
 
         IChecker Checker { get; }
     }
