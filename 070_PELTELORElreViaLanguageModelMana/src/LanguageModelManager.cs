@@ -1,7 +1,8 @@
 // Stand-in for the rest of the platform's language model manager (the compiler and language model,
 // which this repo holds only AddressInfoBase of): the system instance that the host creates for
 // ILanguageModelManager. It compiles nothing, so it knows no application, context, signature or
-// variable: queries answer null or empty, and the language models handed in are not built.
+// variable: queries answer null or empty, and the language models handed in are not built. Its
+// scanners are the platform stand-in's plain IEC scanner.
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
@@ -62,14 +63,15 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
+        /// <summary>The platform stand-in's plain scanner of IEC text.</summary>
         public IScanner CreateScanner(string stText, bool arg1, bool arg2, bool arg3, bool arg4)
         {
-            return null;
+            return new Scanner(stText);
         }
 
         public IScanner CreateScanner(string stText, bool arg1)
         {
-            return null;
+            return new Scanner(stText);
         }
 
         public ISignature[] AllPrecompiledSignatures(bool arg0, bool arg1)

@@ -1456,12 +1456,12 @@ namespace PELTELOR.ElreVia.TaskConfigObject
         public static bool IsIdentifier(string st)
         {
             s_scanner.Initialize(st);
-            while (s_scanner.GetNext(ref s_token) != TokenType.EOF)
+            while (s_scanner.GetNext(out s_token) != TokenType.EOF)
             {
                 TokenType type = s_token.Type;
                 if (type == TokenType.Identifier)
                 {
-                    s_scanner.GetNext(ref s_token);
+                    s_scanner.GetNext(out s_token);
                     if (s_token.Type == TokenType.EOF)
                         return true;
                     else if (s_token.Type == TokenType.Operator)
@@ -1484,13 +1484,13 @@ namespace PELTELOR.ElreVia.TaskConfigObject
             // "-5" or "16#FF" are parsed as one token instead of as an operator plus a number.
             st = st.Insert(0, "DINT#");
             s_scanner.Initialize(st);
-            TokenType e = s_scanner.GetNext(ref s_token);
+            TokenType e = s_scanner.GetNext(out s_token);
             if (e == TokenType.IntegerLiteral)
             {
                 bool bNeg = false, bOverflow = false;
                 Operator op = default(Operator);
                 ulong ui = 0;
-                s_scanner.GetInteger(s_token, ref ui, ref bNeg, ref op, ref bOverflow);
+                s_scanner.GetInteger(s_token, out ui, out bNeg, out op, out bOverflow);
                 if (bOverflow) return false;
                 Int64 l = (long)ui;
                 if(bNeg)
@@ -1500,7 +1500,7 @@ namespace PELTELOR.ElreVia.TaskConfigObject
                 if (l > 2147483647 || l < -2147483648) return false;
                 // Trailing tokens make the input invalid even when it starts with a valid number,
                 // so "5 6" is rejected.
-                if (s_scanner.GetNext(ref s_token) != TokenType.EOF)
+                if (s_scanner.GetNext(out s_token) != TokenType.EOF)
                     return false;
                 n = (int)l;
                 return true;
@@ -1511,18 +1511,18 @@ namespace PELTELOR.ElreVia.TaskConfigObject
         {
             ui = 0;
             s_scanner.Initialize(st);
-            TokenType e = s_scanner.GetNext(ref s_token);
+            TokenType e = s_scanner.GetNext(out s_token);
             if (e == TokenType.IntegerLiteral)
             {
                 bool bNeg = false, bOverflow = false;
                 Operator op = default(Operator);
                 ulong u = 0;
-                s_scanner.GetInteger(s_token, ref u, ref bNeg, ref op, ref bOverflow);
+                s_scanner.GetInteger(s_token, out u, out bNeg, out op, out bOverflow);
                 if (bNeg || bOverflow) return false;
                 // u < 0 can never be true for a ulong; only the upper bound actually restricts the
                 // value.
                 if (u > UInt32.MaxValue || u < 0) return false;
-                if (s_scanner.GetNext(ref s_token) != TokenType.EOF)
+                if (s_scanner.GetNext(out s_token) != TokenType.EOF)
                     return false;
                 ui = (uint)u;
                 return true;
@@ -1533,14 +1533,14 @@ namespace PELTELOR.ElreVia.TaskConfigObject
         {
             uiDuration = 0;
             s_scanner.Initialize(st);
-            TokenType e = s_scanner.GetNext(ref s_token);
+            TokenType e = s_scanner.GetNext(out s_token);
             if (e == TokenType.TimeLiteral)
             {
                 bool bOverflow = false;
                 s_scanner.GetDuration(s_token, ref uiDuration, ref bOverflow);
                 if (bOverflow) return false;
                 // Same single-token rule as ScanDWORD, so "T#5ms x" is not a duration.
-                if (s_scanner.GetNext(ref s_token) != TokenType.EOF) return false;
+                if (s_scanner.GetNext(out s_token) != TokenType.EOF) return false;
                 return true;
             }
             return false;
@@ -1562,13 +1562,13 @@ namespace PELTELOR.ElreVia.TaskConfigObject
             {
                 ulong ulDuration = 0;
                 s_scanner.Initialize(st);
-                TokenType e = s_scanner.GetNext(ref s_token);
+                TokenType e = s_scanner.GetNext(out s_token);
                 if (e == TokenType.LtimeLiteral)
                 {
                     bool bOverflow = false;
                     s_scanner.GetLDuration(s_token, ref ulDuration, ref bOverflow);
                     if (bOverflow) return false;
-                    if (s_scanner.GetNext(ref s_token) != TokenType.EOF) return false;
+                    if (s_scanner.GetNext(out s_token) != TokenType.EOF) return false;
                     // GetLDuration yields nanoseconds here; dividing by 1000 gives whole
                     // microseconds and truncates, so an LTIME of 1500ns becomes 1µs.
                     ulDuration = ulDuration / 1000;
@@ -1601,7 +1601,7 @@ namespace PELTELOR.ElreVia.TaskConfigObject
             string stExpr = to.Interval.Trim();
 
             s_scanner.Initialize(stExpr);
-            TokenType type = s_scanner.GetNext(ref s_token);
+            TokenType type = s_scanner.GetNext(out s_token);
 
             switch (type)
             {
@@ -1645,10 +1645,10 @@ namespace PELTELOR.ElreVia.TaskConfigObject
                     ulong integerValue_ULINT = 0;
 
                     s_scanner.GetInteger(s_token,
-                        ref integerValue_ULINT,
-                        ref isNegative,
-                        ref opType,
-                        ref isOverflow);
+                        out integerValue_ULINT,
+                        out isNegative,
+                        out opType,
+                        out isOverflow);
 
                     if (isOverflow)
                     {
@@ -1703,7 +1703,7 @@ namespace PELTELOR.ElreVia.TaskConfigObject
 
             // The whole trimmed expression must be one token; "T#10ms + 1" or "10 ms" fails here
             // after the value was parsed.
-            if (s_scanner.GetNext(ref s_token) != TokenType.EOF)
+            if (s_scanner.GetNext(out s_token) != TokenType.EOF)
             {
                 stError = "Unexpected trailing characters";
                 return false;

@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IExternalEventInfo
     {
-        object Name { get; }
+        string Name { get; }
     }
 }

@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.TaskConfig
 
         string Description { get; set; }
 
-        object XMLId { get; set; }
+        string XMLId { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.TaskConfig
     {
         IParamInstance AddNewParameter();
 
-        object FindParameter(string name);
+        IParamInstance FindParameter(string stName);
 
         void Remove(IParamInstance instance);
 

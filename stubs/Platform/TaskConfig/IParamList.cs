@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.TaskConfig
 {
     public interface IParamList : IEnumerable<IParameterBase>
     {
-        object FindParameter(string stName);
+        IParameterBase FindParameter(string stName);
     }
 }

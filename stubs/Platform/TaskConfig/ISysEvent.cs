@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.TaskConfig
     {
         string FunctionToCallName { get; set; }
 
-        object Description { get; }
+        string Description { get; }
 
         string Eventname { get; }
 

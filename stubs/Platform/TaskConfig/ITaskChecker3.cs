@@ -1,13 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.TaskConfig
 {
     public interface ITaskChecker3 : ITaskChecker2
     {
-        bool ScanDurationUs(string systemTick, out uint systemtickus);
+        bool ScanDurationUs(string st, out uint uiDuration);
 
-        bool CheckSystemTick(string arg0, string arg1, uint uiSystemTickUs);
+        bool CheckSystemTick(string stInterval, string stIntervalUnit, uint uiSystemTickUs);
 
-        bool CheckInterval(string arg0, string arg1, uint uiMin, uint uiMax, uint uiModulo);
+        bool CheckInterval(string stInterval, string stIntervalUnit, uint uiMin, uint uiMax, uint uiModulo);
     }
 }

@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.TaskConfig
     {
         ITaskObject[] Tasks { get; }
 
-        IChecker Checker { get; }
+        ITaskChecker Checker { get; }
     }
 }

@@ -1,19 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
-using System;
-using System.Collections.Generic;
-
 namespace PELTELOR.ElreVia.TaskConfig
 {
     public interface ITaskConfigObject7 : ITaskConfigObject6
     {
-
         bool UseTaskGroups { get; }
 
-        object GetTaskGroup(object taskGroup);
+        ITaskGroup GetTaskGroup(string stGroupname);
 
-        IEnumerable<ITaskGroup> GetTaskGroups();
+        ITaskGroup[] GetTaskGroups();
 
-        void SetTaskGroups(ITaskGroup[] arg0);
+        void SetTaskGroups(ITaskGroup[] taskGroups);
 
         ITaskGroup CreateTaskGroup();
     }

@@ -1,11 +1,29 @@
 // Stand-in for the platform (declared from what its callers use).
-using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TaskConfig
 {
+    /// <summary>A task of a task configuration: when the runtime starts it and what it calls.</summary>
     public interface ITaskObject : IObject
     {
+        string Name { get; }
+
+        KindOfTask KindOf { get; set; }
+
+        string Priority { get; set; }
+
+        string Interval { get; set; }
+
+        string IntervalUnit { get; set; }
+
+        string Event { get; set; }
+
+        string ExternalEvent { get; set; }
+
+        IWatchdog Watchdog { get; }
+
+        IPouObjectList POUs { get; }
+
         IParamInstanceList CustomParameters { get; }
 
         IParamInstanceList EventParameters { get; }
@@ -15,24 +33,6 @@ namespace PELTELOR.ElreVia.TaskConfig
         IParamInstanceList ExternalEventParameters { get; }
 
         IParamInstanceList FreewheelingParameters { get; }
-
-        string Priority { get; set; }
-
-        string IntervalUnit { get; set; }
-
-        string Interval { get; set; }
-
-        KindOfTask KindOf { get; set; }
-
-        PELTELOR.ElreVia.TaskConfig.IWatchdog Watchdog { get; }
-
-        IList<IPouObject> POUs { get; }
-
-        string Name { get; }
-
-        string Event { get; set; }
-
-        string ExternalEvent { get; set; }
 
         IPouObject CreatePOU(string stPou);
     }

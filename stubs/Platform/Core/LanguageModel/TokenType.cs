@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         Literal,
         Operator,
-        Eof,
         Comment,
         LiteralString,
         Error,
@@ -18,7 +17,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         StringLiteral,
         RealLiteral,
         TimeLiteral,
-        LTimeLiteral,
         DateLiteral,
         TodLiteral,
         EOS,
@@ -117,6 +115,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         T_EOF,
         T_TIME_VALUE,
         Equal,
-        Name
+        Name,
+
+        // One token under two names in the parts.
+        Eof = EOF,
+        LTimeLiteral = LtimeLiteral
     }
 }

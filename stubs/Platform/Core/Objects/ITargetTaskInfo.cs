@@ -3,7 +3,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ITargetTaskInfo
     {
-        object MaxStatusTasks { get; }
+        int MaxStatusTasks { get; }
 
         bool SupportStatus { get; }
 
@@ -11,15 +11,15 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         bool SupportExternal { get; }
 
-        object MaxEventTasks { get; }
+        int MaxEventTasks { get; }
 
         bool SupportEvent { get; }
 
-        object MaxFreeTasks { get; }
+        int MaxFreeTasks { get; }
 
         bool SupportFreewheeling { get; }
 
-        object MaxIntervalTasks { get; }
+        int MaxIntervalTasks { get; }
 
         bool SupportInterval { get; }
 

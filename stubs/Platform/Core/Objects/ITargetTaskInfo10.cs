@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         bool TaskGroupsEditable { get; }
 
-        string MinTaskPriority { get; }
+        int MinTaskPriority { get; }
 
         bool bExternalEventCycleTime { get; }
 

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ITaskObject3 : ITaskObject2
     {
-        int Core { get; }
+        int Core { get; set; }
     }
 }

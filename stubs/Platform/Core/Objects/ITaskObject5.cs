@@ -1,13 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
-using System.Collections.Generic;
+using System;
 using PELTELOR.ElreVia.TaskConfig;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ITaskObject5 : ITaskObject4
     {
-
-        object TaskGuid { get; }
+        Guid TaskGuid { get; }
 
         string TaskGroup { get; set; }
     }

@@ -1,8 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface IChecker
+    public interface ITaskChecker6 : ITaskChecker5
     {
-        bool CheckPriority(string arg0, object minTaskPriority, int maxTaskPriority);
     }
 }

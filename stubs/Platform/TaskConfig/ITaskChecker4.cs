@@ -1,8 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
-using PELTELOR.ElreVia.TaskConfig;
 
-namespace PELTELOR.ElreVia.Trace.Obsolete
+namespace PELTELOR.ElreVia.TaskConfig
 {
     public interface ITaskChecker4 : ITaskChecker3
     {
