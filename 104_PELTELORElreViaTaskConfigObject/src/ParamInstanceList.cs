@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.TaskConfigObject
     public class ParamInstanceList : GenericObject2, IParamInstanceList
     {
         [DefaultSerialization("Parameters"), StorageVersion("3.3.0.0")]
-        private List<ParamInstance> _parameters = new List<ParamInstance>();
+        private List<IParamInstance> _parameters = new List<IParamInstance>();
 
         public IParamInstance AddNewParameter()
         {
@@ -28,11 +28,6 @@ namespace PELTELOR.ElreVia.TaskConfigObject
             return _parameters.Find(p => string.Equals(p.Name, stName, StringComparison.OrdinalIgnoreCase));
         }
 
-        public void Remove(IParamInstance instance)
-        {
-            _parameters.Remove(instance as ParamInstance);
-        }
-
         /// <summary>A new list that holds the same parameter objects.</summary>
         public IParamInstanceList ShallowCopy()
         {
@@ -41,10 +36,65 @@ namespace PELTELOR.ElreVia.TaskConfigObject
             return copy;
         }
 
+        public IParamInstance this[int nIndex]
+        {
+            get { return _parameters[nIndex]; }
+            set { _parameters[nIndex] = value; }
+        }
+
+        public int Count
+        {
+            get { return _parameters.Count; }
+        }
+
+        public bool IsReadOnly
+        {
+            get { return false; }
+        }
+
+        public void Add(IParamInstance instance)
+        {
+            _parameters.Add(instance);
+        }
+
+        public void Insert(int nIndex, IParamInstance instance)
+        {
+            _parameters.Insert(nIndex, instance);
+        }
+
+        public bool Remove(IParamInstance instance)
+        {
+            return _parameters.Remove(instance);
+        }
+
+        public void RemoveAt(int nIndex)
+        {
+            _parameters.RemoveAt(nIndex);
+        }
+
+        public void Clear()
+        {
+            _parameters.Clear();
+        }
+
+        public int IndexOf(IParamInstance instance)
+        {
+            return _parameters.IndexOf(instance);
+        }
+
+        public bool Contains(IParamInstance instance)
+        {
+            return _parameters.Contains(instance);
+        }
+
+        public void CopyTo(IParamInstance[] array, int nIndex)
+        {
+            _parameters.CopyTo(array, nIndex);
+        }
+
         public IEnumerator<IParamInstance> GetEnumerator()
         {
-            foreach (ParamInstance instance in _parameters)
-                yield return instance;
+            return _parameters.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()

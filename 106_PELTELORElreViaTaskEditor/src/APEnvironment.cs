@@ -6,8 +6,6 @@ using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.Library;
-using PELTELOR.ElreVia.Core.Settings;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.OnlineUI;

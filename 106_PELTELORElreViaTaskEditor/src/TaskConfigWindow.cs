@@ -11,8 +11,6 @@ namespace PELTELOR.ElreVia.TaskEditor {
 	using PELTELOR.ElreVia.Core.LanguageModel;
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Core;
-	using PELTELOR.ElreVia.Core.Idle;
-	using PELTELOR.ElreVia.Core.UndoManager;
 	using PELTELOR.ElreVia.TaskConfig;
 	using PELTELOR.ElreVia.POUEditor;
 	using PELTELOR.ElreVia.NavigatorControl;
@@ -548,7 +546,7 @@ namespace PELTELOR.ElreVia.TaskEditor {
 				// Only the first operator token of the declaration counts. A POU whose declaration
 				// starts with any other operator is refused, and so is one with no declaration
 				// snippet.
-				while (scanner.GetNext(ref token)!= TokenType.Eof) {
+				while (scanner.GetNext(out token)!= TokenType.Eof) {
 					if (token.Type == TokenType.Operator) {
 						opParsedOperator = scanner.GetOperator(token);
 						break;
@@ -596,7 +594,7 @@ namespace PELTELOR.ElreVia.TaskEditor {
 				Debug.Assert(scanner != null);
 				IToken token = null;
 				Operator opParsedOperator = Operator.First;
-				while (scanner.GetNext(ref token) != TokenType.Eof) {
+				while (scanner.GetNext(out token) != TokenType.Eof) {
 					if (token.Type == TokenType.Operator) {
 						opParsedOperator = scanner.GetOperator(token);
 						break;
@@ -842,7 +840,7 @@ namespace PELTELOR.ElreVia.TaskEditor {
 					_parentTaskInfo.SetError(_cbParentApplicationTask, Strings.Info_ParentSynchronTask);
 					break;
 				default:
-					_typeControlsSwitch.Enable();
+					_typeControlsSwitch.Enable(new Control[0]);
 					break;
 			}
 			// Watchdog values, panel height and all checks are refreshed after the type panels are

@@ -26,7 +26,7 @@ namespace Tests.P104
             _app = Add(plcLogic, "App", "{ECADC42E-716E-4ff3-A93C-0CD143F9743F}");
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             if (_project != null)
                 _project.Close();

@@ -3,13 +3,12 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface IParamInstanceList : IEnumerable<IParamInstance>
+    /// <summary>The values of the parameters of a task, in order.</summary>
+    public interface IParamInstanceList : IList<IParamInstance>
     {
         IParamInstance AddNewParameter();
 
         IParamInstance FindParameter(string stName);
-
-        void Remove(IParamInstance instance);
 
         IParamInstanceList ShallowCopy();
     }

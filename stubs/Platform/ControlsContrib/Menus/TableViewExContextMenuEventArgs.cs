@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.ControlsContrib.Menus
 {
     public class TableViewExContextMenuEventArgs : EventArgs
     {
-        public object ClientPosition { get; set; }
+        public System.Drawing.Point ClientPosition { get; set; }
     }
 }

@@ -2,5 +2,5 @@
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public delegate object AcceptSignatureEventHandler(IPreCompileContext pcc, ISignature sign, ISignature signParent, ISignature signCurrent);
+    public delegate bool AcceptSignatureEventHandler(IPreCompileContext pcc, ISignature sign, ISignature signParent, ISignature signCurrent);
 }

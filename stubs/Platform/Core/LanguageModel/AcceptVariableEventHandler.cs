@@ -2,5 +2,5 @@
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public delegate object AcceptVariableEventHandler(IPreCompileContext pcc, ISignature signature, IVariable variable, ISignature signTopLevel, ISignature signCurrent);
+    public delegate bool AcceptVariableEventHandler(IPreCompileContext pcc, ISignature signature, IVariable variable, ISignature signTopLevel, ISignature signCurrent);
 }

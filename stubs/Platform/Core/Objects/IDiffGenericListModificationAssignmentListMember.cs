@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.ProjectCompare;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IDiffGenericListModificationAssignmentListMember
+    public interface IDiffGenericListModificationAssignmentListMember : IDiffGenericListModificationAssignmentBase
     {
-        object ListMember { get; }
+        IDiffGenericListMemberNode ListMember { get; }
     }
 }
