@@ -27,7 +27,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         public event AddLanguageModelEventHandler AddLateLanguageModel;
 
-        public event EventHandler<CompileEventArgs> AfterCompile;
+        public event CompileEventHandler AfterCompile;
 
         public event EventHandler BeforeClearAll;
 
@@ -211,7 +211,11 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         // The numbered versions the parts ask for: no libraries load and nothing is compiled,
         // excluded, found or converted.
 
-        public event EventHandler<SignatureChangedEventArgs> SignatureChanged;
+        public event SignatureChangedEventHandler SignatureChanged;
+
+        public event SignatureChangedEventHandler SignatureInserted;
+
+        public event SignatureChangedEventHandler SignatureDeleted;
 
         public event EventHandler<CompileEventArgs> CodeChanged;
 
@@ -327,6 +331,17 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         }
 
         public bool IsExcludedFromBuild(object projectHandle, object objectGuid)
+        {
+            return false;
+        }
+
+        /// <summary>Nothing is compiled, so no signature or variable is hidden from the user.</summary>
+        public bool IsHiddenSignature(ISignature sign, GUIHidingFlags flags)
+        {
+            return false;
+        }
+
+        public bool IsHiddenVariable(IVariable variable, GUIHidingFlags flags)
         {
             return false;
         }

@@ -11,14 +11,10 @@ using PELTELOR.ElreVia.ControlsContrib.Menus;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.UIServices;
-using PELTELOR.ElreVia.Core.FindReplace;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Application;
 
-using PELTELOR.ElreVia.Utilities.ErrorList.WinFormsAddOn;
-using PELTELOR.ElreVia.ControlsContrib.Design;
 
 using PELTELOR.ElreVia.TaskConfig;
 

@@ -5,8 +5,8 @@ namespace PELTELOR.ElreVia.OnlineUI
 {
     public interface IOnlineUIServices2 : IOnlineUIServices
     {
-        event EventHandler<OnlineUIServicesEventArgs> AfterLogout;
+        event AfterLogoutEventHandler AfterLogout;
 
-        event EventHandler<OnlineUIServicesEventArgs> AfterLogin;
+        event AfterLoginEventHandler AfterLogin;
     }
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.POUObject
 {
     public interface IPOUObject : IObject
     {
-        ISTImplementationObject Implementation { get; set; }
+        PELTELOR.ElreVia.ImplementationObject.IImplementationObject Implementation { get; set; }
 
         IEmbeddedObject Interface { get; }
     }

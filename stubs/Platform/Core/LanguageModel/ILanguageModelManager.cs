@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         event AddLanguageModelEventHandler AddLateLanguageModel;
 
-        event EventHandler<CompileEventArgs> AfterCompile;
+        event CompileEventHandler AfterCompile;
 
         event EventHandler BeforeClearAll;
 

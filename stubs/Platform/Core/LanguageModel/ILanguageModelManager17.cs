@@ -9,5 +9,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         event CompileEventHandler AfterLocation;
 
         bool IsExcludedFromBuild(object projectHandle, object objectGuid);
+
+        bool IsHiddenSignature(ISignature sign, GUIHidingFlags flags);
+
+        bool IsHiddenVariable(IVariable variable, GUIHidingFlags flags);
     }
 }

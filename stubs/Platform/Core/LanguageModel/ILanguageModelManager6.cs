@@ -6,7 +6,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelManager6 : ILanguageModelManager5
     {
-        event EventHandler<SignatureChangedEventArgs> SignatureChanged;
+        event SignatureChangedEventHandler SignatureChanged;
+
+        event SignatureChangedEventHandler SignatureInserted;
+
+        event SignatureChangedEventHandler SignatureDeleted;
 
         IParser CreateParser(IScanner scanner);
     }
