@@ -227,6 +227,17 @@ namespace PELTELOR.ElreVia.Core
 
         public event EventHandler<LibrarySetChangedEventArgs> LibrarySetChanged;
 
+        /// <summary>Which libraries a project references is not recorded here: none.</summary>
+        string[] ILibraryLoader14.GetReferencedLibraries(int nProjectHandle, Guid applicationGuid, string stName, string stVersion)
+        {
+            return new string[0];
+        }
+
+        void ILibraryLoader14.LoadLibrary(string stLibrary, int nProjectHandle, Guid applicationGuid, bool bAdaptVersion)
+        {
+            throw new NotImplementedException();
+        }
+
         public IEnumerable<string> GetReferencedLibraries(object handle, Guid applicationGuid, object arg2, object arg3)
         {
             throw new NotImplementedException();
