@@ -288,7 +288,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
                     r++;
                 }
                 else
-                    Trace.Fail(string.Format("Invalid diffstate combination: {0} vs {1}", leftBaseState, rightBaseState));
+                    System.Diagnostics.Trace.Fail(string.Format("Invalid diffstate combination: {0} vs {1}", leftBaseState, rightBaseState));
             }
             // Closes any run of changes that is still open at the end of the sequence.
             AnalyzeDiff3Run(diff3List, diff3RunStart, comparer);
@@ -330,9 +330,8 @@ namespace PELTELOR.ElreVia.ProjectCompare
         /// </summary>
         public System.Collections.Generic.IList<IDiffItem> ReverseDiff(System.Collections.Generic.IList<IDiffItem> diffList)
         {
-            // The capacity-taking constructor must already expose Count items, because slots are
-            // assigned by index below.
-            Utilities.LList<IDiffItem> destList = new Utilities.LList<IDiffItem>(diffList.Count);
+            // The list starts with Count empty slots, because slots are assigned by index below.
+            Utilities.LList<IDiffItem> destList = new Utilities.LList<IDiffItem>(new IDiffItem[diffList.Count]);
             for (int i = 0; i < diffList.Count; i++)
             {
                 IDiffItem diffItem = diffList[i];
@@ -363,7 +362,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
         /// </summary>
         public System.Collections.Generic.IList<ICompactDiffItem> ReverseDiff(System.Collections.Generic.IList<ICompactDiffItem> diffList)
         {
-            Utilities.LList<ICompactDiffItem> destList = new Utilities.LList<ICompactDiffItem>(diffList.Count);
+            Utilities.LList<ICompactDiffItem> destList = new Utilities.LList<ICompactDiffItem>(new ICompactDiffItem[diffList.Count]);
             for (int i = 0; i < diffList.Count; i++)
             {
                 ICompactDiffItem diffItem = diffList[i];
@@ -491,7 +490,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
 
         public IDiff3Item CreateDiff3Item(object leftItem, object rightItem, object baseItem, DiffState leftBaseState, DiffState rightBaseState, DiffState leftRightState, Diff3ItemState diff3ItemState, Diff3SequenceState diff3SequenceState)
         {
-            return new Diff3Item(leftItem, rightItem, baseItem, leftBaseState, rightBaseState, leftRightState, diff3ItemState, diff3SequenceState);
+            return new Diff3Item(leftItem, baseItem, rightItem, leftBaseState, rightBaseState, leftRightState, diff3ItemState, diff3SequenceState);
         }
 
         /// <summary>

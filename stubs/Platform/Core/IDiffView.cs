@@ -1,13 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IDiffView
+    public interface IDiffView : IView
     {
-        Control Control { get; }
-
         void DisplayTwoProjects(ICompareProject newProject, ICompareProject baseProject, bool ignoreWhitespace, bool ignoreComments, bool ignoreProperties);
 
         ICompareProject CreateCompareProject(int projectHandleBase, string projectLabelBase, bool isProjectBaseFile, bool isProjectBaseXml);

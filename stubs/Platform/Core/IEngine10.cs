@@ -15,5 +15,8 @@ namespace PELTELOR.ElreVia.Core
         bool LengthyOperationIsActive { get; }
 
         void EnterOptionProtectionMode();
+
+        /// <summary>Null when the current user may access the object that way, else the exception telling why not.</summary>
+        Exception CheckObjectAccess(int nProjectHandle, Guid objectGuid, Objects.ObjectPermissionKind kind);
     }
 }

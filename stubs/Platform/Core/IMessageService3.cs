@@ -1,22 +1,20 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Online;
+// Stand-in for the platform (declared from what its callers and implementers use).
 
 namespace PELTELOR.ElreVia.Core
 {
+    /// <summary>Messages and prompts with a key (and its arguments) that identifies the message.</summary>
     public interface IMessageService3 : IMessageService2
     {
+        void Error(string stMessage, string stMessageKey, params object[] messageArguments);
 
-        PromptResult Prompt(string stMessage, object choice, object defaultResult, object stStoreResultText, out object stStoredResultKey, string stMessageKey, object[] messageArguments);
+        void Warning(string stMessage, string stMessageKey, params object[] messageArguments);
 
-        PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, object[] messageArguments);
+        void Information(string stMessage, string stMessageKey, params object[] messageArguments);
 
-        void Information(object twoProjectsAreEqual, string arg1, ICompareProject leftProject, ICompareProject rightProject);
+        PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, params object[] messageArguments);
 
-        void Information(string sDialogText, string arg1, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sInfoText);
+        PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, string stMessageKey, params object[] messageArguments);
 
-        void Warning(string sDialogText, string arg1, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sInfoText);
-
-        void Error(string sDialogText, string arg1, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sInfoText);
-        void Warning(string text, string arg1, ITemporaryLoginCredentialsContext context, IOnlineManager13 onlineManager);
+        PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, string stMessageKey, params object[] messageArguments);
     }
 }

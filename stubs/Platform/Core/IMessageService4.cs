@@ -1,9 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers and implementers use).
 
 namespace PELTELOR.ElreVia.Core
 {
     public interface IMessageService4 : IMessageService3
     {
-        int MultipleChoicePrompt(string stMessage, string[] options, int nInitialSelection, bool bCancellable, string stMessageKey, object[] messageArguments);
+        /// <summary>The index of the option chosen (-1 when cancelled).</summary>
+        int MultipleChoicePrompt(string stMessage, string[] options, int nInitialSelection, bool bCancellable, string stMessageKey, params object[] messageArguments);
     }
 }

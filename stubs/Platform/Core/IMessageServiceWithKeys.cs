@@ -1,17 +1,9 @@
-// Stand-in for the platform (declared from what its callers use): the message service whose
-// messages and questions carry keys (the engine's message service).
+// Stand-in for the platform (declared from what its callers use).
+
 namespace PELTELOR.ElreVia.Core
 {
+    /// <summary>The message service with the keyed messages and prompts of IMessageService3 to 5.</summary>
     public interface IMessageServiceWithKeys : IMessageService5
     {
-        void Error(string message, string stMessageKey, object e);
-
-        PromptResult Prompt(string message, PromptChoice choice, PromptResult defaultResult, string stMessageKey, object id);
-
-        PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, string stMessageKey, object[] messageArguments);
-
-        void Warning(string stMessage, string stMessageKey, object argument);
-
-        int MultipleChoicePrompt(object message, string[] options, int nInitialSelection, bool bCancellable, string stMessageKey);
     }
 }

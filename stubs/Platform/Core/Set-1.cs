@@ -1,26 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform (declared from what its callers use): a set of distinct items.
 using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class Set<T>
+    public class Set<T> : HashSet<T>
     {
         public Set()
         {
         }
 
-        public Set(IEnumerable<string> filteredKeys)
+        public Set(IEnumerable<T> items) : base(items)
         {
-        }
-        public bool Contains(T stMessageKey)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void Add(T handle)
-        {
-            throw new NotImplementedException();
         }
     }
 }

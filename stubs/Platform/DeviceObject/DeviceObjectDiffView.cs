@@ -134,11 +134,11 @@ namespace PELTELOR.ElreVia.DeviceObject
         public int ChangesCount { get; private set; }
 
         // The device object is compared, not merged: nothing is accepted into the left object.
-        public Action AcceptSingle { get { return null; } }
+        public void AcceptSingle() { }
 
-        public Action AcceptBlock { get { return null; } }
+        public void AcceptBlock() { }
 
-        public Action AcceptProperties { get { return null; } }
+        public void AcceptProperties() { }
 
         public bool CanAcceptSingle { get { return false; } }
 

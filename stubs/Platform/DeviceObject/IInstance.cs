@@ -23,10 +23,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         string Variable { get; }
 
-        object ModifiableDiffView { get; }
-
-        object ProjectDiffView { get; }
-
         void Download(Uri url, Form arg1);
 
         Color FindKnownColor(int iColor);
@@ -45,19 +41,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         void StartTimer();
 
-        void ReleaseModification(IDiffView3 arg0);
-
-        bool RequestModification(IDiffView3 arg0);
-
-        bool IsReadOnly(IDiffView3 arg0);
-
-        void RegisterDiffView(IDiffView3 arg0);
-
         void Clear();
 
-        IObjectDiffViews GetObjectDiffViews();
-
-        void UnregisterDiffView(IDiffView3 arg0);
         bool EnableDirectIoAccessSetting { get; }
 
         int SymbolCommentFilterType { get; }

@@ -1,7 +1,4 @@
 // Stand-in for the platform (declared from what its callers use).
-using System.Collections;
-using PELTELOR.ElreVia.Core.Components;
-
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IDiffEngine3 : IDiffEngine2

@@ -1,14 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.CFCObject;
-
 namespace PELTELOR.ElreVia.ProjectCompare
 {
+    /// <summary>One row of a list diff: the item of each side (null where a side has none) and its state.</summary>
     public interface IDiffItem
     {
         DiffState DiffState { get; }
 
-        ICFCItem LeftItem { get; }
+        object LeftItem { get; }
 
-        ICFCItem RightItem { get; }
+        object RightItem { get; }
     }
 }

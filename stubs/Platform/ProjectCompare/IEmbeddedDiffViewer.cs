@@ -1,57 +1,59 @@
 // Stand-in for the platform (declared from what its callers use).
-using System;
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.ProjectCompare
 {
+    /// <summary>The viewer of the differences of two objects (or projects) that a diff view hosts.</summary>
     public interface IEmbeddedDiffViewer
     {
-        Action AcceptSingle { get; }
-
-        Action AcceptBlock { get; }
-
-        Action AcceptProperties { get; }
-
-        int ChangesCount { get; }
-
-        int DeletionsCount { get; }
-
-        int AdditionsCount { get; }
-
-        bool CanHandleIgnoreProperties { get; }
-
-        bool CanHandleIgnoreComments { get; }
-
-        bool CanHandleIgnoreWhitespace { get; }
-
-        string RightLabel { get; }
-
-        string LeftLabel { get; }
-
-        bool CanOpposeChanges { get; }
-
-        bool CanAcceptProperties { get; }
-
-        bool CanAcceptSingle { get; }
-
-        bool CanAcceptBlock { get; }
-
-        bool CanPreviousDiff { get; }
-
-        bool CanNextDiff { get; }
-
         Control EmbeddedControl { get; }
 
         Control[] Panes { get; }
 
-        void UpdateContents(bool arg0);
+        /// <summary>Computes the differences again (opposing changed rows when asked).</summary>
+        void UpdateContents(bool bOpposeChanges);
+
+        /// <summary>Writes the accepted differences into the left side (bCommit) or drops them.</summary>
+        void Finish(bool bCommit);
 
         bool IsDirty();
 
-        void Finish(bool arg0);
+        bool CanNextDiff { get; }
+
+        void NextDiff();
+
+        bool CanPreviousDiff { get; }
 
         void PreviousDiff();
 
-        void NextDiff();
+        bool CanAcceptBlock { get; }
+
+        void AcceptBlock();
+
+        bool CanAcceptSingle { get; }
+
+        void AcceptSingle();
+
+        bool CanAcceptProperties { get; }
+
+        void AcceptProperties();
+
+        bool CanOpposeChanges { get; }
+
+        string LeftLabel { get; }
+
+        string RightLabel { get; }
+
+        bool CanHandleIgnoreWhitespace { get; }
+
+        bool CanHandleIgnoreComments { get; }
+
+        bool CanHandleIgnoreProperties { get; }
+
+        int AdditionsCount { get; }
+
+        int DeletionsCount { get; }
+
+        int ChangesCount { get; }
     }
 }

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IEmbeddedDiffViewer2 : IEmbeddedDiffViewer
     {
-        object? CurrentAcceptState { get; }
+        AcceptState? CurrentAcceptState { get; }
     }
 }

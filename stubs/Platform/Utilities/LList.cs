@@ -8,6 +8,12 @@ namespace PELTELOR.ElreVia.Utilities
         public LList() { }
         public LList(int capacity) : base(capacity) { }
         public LList(IEnumerable<T> collection) : base(collection) { }
+
+        /// <summary>A new list of the count items from the index on.</summary>
+        public new LList<T> GetRange(int index, int count)
+        {
+            return new LList<T>(base.GetRange(index, count));
+        }
         public PELTELOR.ElreVia.Utilities.IToLList ToLList<T>()
         {
             throw new System.NotImplementedException();

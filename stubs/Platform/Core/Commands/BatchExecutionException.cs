@@ -10,5 +10,10 @@ namespace PELTELOR.ElreVia.Core.Commands
         public BatchExecutionException(string message) : base(message) { }
 
         public BatchExecutionException(string message, Exception innerException) : base(message, innerException) { }
+
+        public BatchExecutionException(string[] batchCommand, string message)
+            : base(string.Format("Command '{0}': {1}", string.Join(" ", batchCommand), message))
+        {
+        }
     }
 }

@@ -195,6 +195,12 @@ namespace PELTELOR.ElreVia.Core.Host
         {
         }
 
+        /// <summary>The host has no user management: every user may access every object.</summary>
+        public Exception CheckObjectAccess(int nProjectHandle, Guid objectGuid, Objects.ObjectPermissionKind kind)
+        {
+            return null;
+        }
+
         public void BeginSuppressUpdateLanguageModel()
         {
         }

@@ -51,11 +51,11 @@ namespace PELTELOR.ElreVia.Core.Host
             base.OnLoad(e);
         }
 
-        public event EventHandler<ViewCancelEventArgs> ViewOpening;
+        public event ViewCancelEventHandler ViewOpening;
 
         public event EventHandler<ViewEventArgs> ViewOpened;
 
-        public event EventHandler<ViewCancelEventArgs> ViewClosing;
+        public event ViewCancelEventHandler ViewClosing;
 
         public event EventHandler<ViewEventArgs> ViewClosed;
 

@@ -1,8 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectPermissionKind
+    /// <summary>The kind of access to an object that a user's permission is checked for.</summary>
+    public enum ObjectPermissionKind
     {
-        public static object Reading { get; set; }
+        Reading
     }
 }

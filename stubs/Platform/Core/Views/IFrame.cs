@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Core.Views
 
         IEditorView EditorViewInFront { get; }
 
-        event EventHandler<ViewCancelEventArgs> ViewOpening;
+        event ViewCancelEventHandler ViewOpening;
 
         IView OpenView(Guid factoryGuid, object instanceData);
 

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IFrame4 : IFrame3
     {
-        event EventHandler<ViewCancelEventArgs> ViewClosing;
+        event ViewCancelEventHandler ViewClosing;
     }
 }

@@ -200,9 +200,9 @@ namespace PELTELOR.ElreVia.OnlineManager
 
 		#region Frontend Section
 
-		public static IMessageService MessageService
+		public static IMessageService3 MessageService
 		{
-			get { return s_bag.Value.MessageServiceProvider.Value; }
+			get { return s_bag.Value.MessageServiceProvider.Value as IMessageService3; }
 		}
 
 		public static IWinFormWrapper FrameForm

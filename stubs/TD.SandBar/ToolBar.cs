@@ -1,0 +1,19 @@
+// Stand-in for TD.SandBar's ToolBar: a tool strip holding the bar's items.
+using System;
+using System.Windows.Forms;
+
+namespace TD.SandBar
+{
+    public class ToolBar : ToolStrip
+    {
+        public ToolBar()
+        {
+            Items = new ToolbarItemCollection(this);
+        }
+
+        public new ToolbarItemCollection Items { get; private set; }
+
+        /// <summary>Identifies the bar in the saved layout of its form.</summary>
+        public Guid Guid { get; set; }
+    }
+}
