@@ -15,7 +15,7 @@ using PELTELOR.ElreVia.Utilities;
 namespace PELTELOR.ElreVia.LanguageModelManager
 {
     [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager17
+    public class LanguageModelManager : ILanguageModelManager22
     {
         public event CompileEventHandler BeforeCompile;
 
@@ -327,6 +327,67 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         public bool IsExcludedFromBuild(object projectHandle, object objectGuid)
         {
             return false;
+        }
+
+        public event Func<object, object, bool> SignatureDeleted;
+
+        public event SignatureChangedEventHandler SignatureInserted;
+
+        public event EventHandler AfterClearAll;
+
+        /// <summary>No signature or variable is known, so none is hidden.</summary>
+        public bool IsHiddenVariable(ISignature6 signature, IVariable variable, GUIHidingFlags flags)
+        {
+            return false;
+        }
+
+        public bool IsHiddenSignature(ISignature signature, GUIHidingFlags flags)
+        {
+            return false;
+        }
+
+        public ISignature6 GetSignatureForPrecompileID(int nPrecompileId)
+        {
+            return null;
+        }
+
+        public IPreCompileContext GetPrecompileContextOfSignature(ISignature signature)
+        {
+            return null;
+        }
+
+        public ISignature[] FindSignaturesByName(int nProjectHandle, Guid objectGuid, string stName)
+        {
+            return new ISignature[0];
+        }
+
+        public ISignature[] FindSignaturesByName(int nProjectHandle, Guid applicationGuid, Guid callingObjectGuid, string stName)
+        {
+            return new ISignature[0];
+        }
+
+        /// <summary>No library is queued for precompiling.</summary>
+        public void ProcessQueuedLibraryPreCompileContexts(bool bWait)
+        {
+        }
+
+        public ISignature2[] GetAllMethods(ISignature6 signature, object applicationGuid)
+        {
+            return new ISignature2[0];
+        }
+
+        public IVariable2[] GetAllVariables(ISignature2 signature, Guid applicationGuid)
+        {
+            return new IVariable2[0];
+        }
+
+        public object CreateTypifier(Guid applicationGuid, int nSignatureId)
+        {
+            return null;
+        }
+
+        public void PutLanguageModel(ILanguageModelProvider provider, bool bNotify, bool bLate)
+        {
         }
     }
 }

@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IPrecompileCrossReferenceNode
     {
-        object MessageGuid { get; }
+        System.Guid MessageGuid { get; }
     }
 }

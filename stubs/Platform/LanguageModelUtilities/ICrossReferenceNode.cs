@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
@@ -20,7 +21,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 
         ISignature Signature { get; }
 
-        object ObjectGuid { get; }
+        Guid ObjectGuid { get; }
 
         IIdentifierInfo IdentifierInfo { get; }
 

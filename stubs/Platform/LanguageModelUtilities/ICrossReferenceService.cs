@@ -1,5 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
 using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
@@ -8,5 +10,8 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     public interface ICrossReferenceService
     {
         IEnumerable<object> GetRelatedSignatures(ISignature accessor, SignatureRelationFlags fLAGS);
+
+        /// <summary>The accesses within the application to the symbol (or address) of that name.</summary>
+        IEnumerable<ICrossReferenceNode> GetCrossReferenceNodesWithinApplication(string stName, string stFilter, Guid objectGuid, CrossRefSearchType searchType, CrossRefOccurence occurence, CrossReferenceMatchType matchType, Guid applicationGuid);
     }
 }

@@ -14,11 +14,6 @@ namespace PELTELOR.ElreVia.Utilities
         {
             return new LList<T>(base.GetRange(index, count));
         }
-        public PELTELOR.ElreVia.Utilities.IToLList ToLList<T>()
-        {
-            throw new System.NotImplementedException();
-        }
-
         public System.Collections.Generic.IEnumerable<T> ToReadonlyList()
         {
             throw new System.NotImplementedException();

@@ -1,23 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): what a search at a source
+// position looks for. The spellings of the expression are one value.
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class WhatToFind
+    public enum WhatToFind
     {
-        public static object findSmallestExpression { get; set; }
-
-        public static object EXPRESSION { get; set; }
-
-        public static object Identifier { get; set; }
-
-        public static object Expression { get; set; }
-
-        public static object expression { get; set; }
-        public static object IdentifierResolvingTypes { get; set; }
-
-        public static object Variable { get; set; }
-
-        public static object ProgramPart { get; set; }
-
-        public static object AssignmentExpression { get; set; }
+        Expression,
+        EXPRESSION = Expression,
+        expression = Expression,
+        findSmallestExpression,
+        Identifier,
+        IdentifierResolvingTypes,
+        Variable,
+        ProgramPart,
+        AssignmentExpression
     }
 }

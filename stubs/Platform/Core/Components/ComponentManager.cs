@@ -21,7 +21,8 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public IInformationalProfileList InformationalProfileList { get; set; }
 
-        public CultureInfo EffectiveCulture { get; set; }
+        /// <summary>The culture the user interface runs in: the culture of the process until one is set.</summary>
+        public CultureInfo EffectiveCulture { get; set; } = CultureInfo.CurrentUICulture;
 
         public bool PermitUnresolvedAssembliesIfPresentInGAC { get; set; }
 

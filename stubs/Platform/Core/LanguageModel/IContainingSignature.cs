@@ -2,7 +2,7 @@
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IContainingSignature
+    public interface IContainingSignature : PELTELOR.ElreVia.Core.LanguageModel.ISignature
     {
         string InstanceBaseName { get; }
         Operator POUType { get; }

@@ -1,6 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use; the members of the interfaces
+// it extends are not declared again).
 using System;
-using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
@@ -8,20 +8,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         event EventHandler AfterClearAll;
 
-        object ConvertRaw(byte[] btData, IType type, Guid gdApplication, ByteOrder byteOrder);
-
-        bool IsHiddenSignature(ISignature6 sig6, GUIHidingFlags flags);
-
-        byte[] ConvertToRaw(object vValue, IType value, Guid gdApplication, ByteOrder byteOrder);
-
-        void FindSignature(object objectGuid, out IPreCompileContext currentContext);
-
-        void PutLanguageModel(ILanguageModelProvider arg0, bool arg1, bool arg2);
-
-        IPreCompileContext GetPrecompileContextOfSignature(ISignature6 pouSignature);
-
-        bool CanConvertRaw(object rawValue, object baseType, Guid appGuid, ByteOrder order);
-
-        IVarRef GetVarReference(Guid appGuid, object variableName);
+        void PutLanguageModel(ILanguageModelProvider provider, bool bNotify, bool bLate);
     }
 }

@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string Namespace { get; }
 
-        object AllValidSignatures { get; }
+        ISignature[] AllValidSignatures { get; }
 
         IIdentifierInfo[] FindSubelements(Guid objectGuid, string stAccessPath, FindSubelementsFlags fsf, out bool bCompleted);
 

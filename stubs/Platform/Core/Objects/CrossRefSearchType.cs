@@ -1,28 +1,19 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): what a cross reference search
+// looks for, flags.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class CrossRefSearchType
+    [Flags]
+    public enum CrossRefSearchType
     {
-        public static object Symbol { get; set; }
-
-        public static object Variable { get; set; }
-
-        public static CrossRefSearchType Exact { get; set; }
-
-        public static object Access { get; set; }
-
-        public static object All { get; set; }
-
-        public static object InActiveConfiguration { get; set; }
-
-        public static object MATCHED { get; set; }
-
-        public static object UNMATCHED { get; set; }
-        public bool HasFlag(object inActiveConfiguration)
-        {
-            throw new NotImplementedException();
-        }
+        Symbol = 0x1,
+        Variable = 0x2,
+        Access = 0x4,
+        All = Symbol | Variable | Access,
+        Exact = 0x8,
+        InActiveConfiguration = 0x10,
+        MATCHED = 0x20,
+        UNMATCHED = 0x40
     }
 }

@@ -8,7 +8,6 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Text;
 using PELTELOR.ElreVia.Utilities;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +15,6 @@ using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.Core.Views;
 using System.Runtime.InteropServices;
 using PELTELOR.ElreVia.ControlsContrib;
-using PELTELOR.ElreVia.Core.Forms;
 using System.Diagnostics.CodeAnalysis;
 
 namespace PELTELOR.ElreVia.CrossReferenceView

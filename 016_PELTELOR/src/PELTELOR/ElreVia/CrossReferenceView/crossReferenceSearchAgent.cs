@@ -15,7 +15,6 @@ using PELTELOR.ElreVia.ApplicationObject;
 using System.Text.RegularExpressions;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.CrossReferenceView.Common;
 using System.Diagnostics;
 
 namespace PELTELOR.ElreVia.CrossReferenceView

@@ -35,7 +35,7 @@ namespace PELTELOR.ElreVia.LegacyCrossReferenceView
         /// <returns></returns>
         public IView Create()
         {
-            return new CrossReferenceView();
+            return new PELTELOR.ElreVia.CrossReferenceView.CrossReferenceView();
         }
 
         /// <summary>

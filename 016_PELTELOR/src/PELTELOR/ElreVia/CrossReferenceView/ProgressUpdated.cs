@@ -1,0 +1,5 @@
+namespace PELTELOR.ElreVia.CrossReferenceView
+{
+	/// <summary>The progress of a search has changed.</summary>
+	internal delegate void ProgressUpdated();
+}

@@ -1,0 +1,5 @@
+namespace PELTELOR.ElreVia.CrossReferenceView
+{
+	/// <summary>A search was cancelled.</summary>
+	internal delegate void SearchCancelled();
+}

@@ -1,0 +1,5 @@
+namespace PELTELOR.ElreVia.CrossReferenceView
+{
+	/// <summary>A search has finished; its results are ready.</summary>
+	internal delegate void SearchDone();
+}

@@ -1,0 +1,5 @@
+namespace PELTELOR.ElreVia.CrossReferenceView
+{
+	/// <summary>A search has started.</summary>
+	internal delegate void SearchStarted();
+}

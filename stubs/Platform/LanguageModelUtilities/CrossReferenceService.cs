@@ -1,0 +1,24 @@
+// Stand-in for the platform's cross reference service: the cross references come from the
+// compiler, which the language model stand-in does not have, so it finds none.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.LanguageModelUtilities
+{
+    [SystemInterface("PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceService")]
+    public class CrossReferenceService : ICrossReferenceService
+    {
+        public IEnumerable<object> GetRelatedSignatures(ISignature accessor, SignatureRelationFlags flags)
+        {
+            return new object[0];
+        }
+
+        public IEnumerable<ICrossReferenceNode> GetCrossReferenceNodesWithinApplication(string stName, string stFilter, Guid objectGuid, CrossRefSearchType searchType, CrossRefOccurence occurence, CrossReferenceMatchType matchType, Guid applicationGuid)
+        {
+            return new ICrossReferenceNode[0];
+        }
+    }
+}
