@@ -59,7 +59,8 @@ namespace Tests.P090
             DiffViewManager.Instance.Clear();
             SystemInstances.Engine.Frame = null;
             _frame.Dispose();
-            foreach (IProject project in SystemInstances.Engine.Projects.Projects.ToList())
+            // The primary project closes last, so no other project becomes primary on the way.
+            foreach (IProject project in SystemInstances.Engine.Projects.Projects.OrderBy(p => p.Primary).ToList())
                 project.Close();
             SystemInstances.OptionStorage.GetRootKey(OptionRoot.User).DeleteSubKey(OptionsHelper.SUB_KEY);
             Directory.Delete(_folder, true);

@@ -2,17 +2,9 @@
 
 namespace PELTELOR.ElreVia.Core
 {
-    /// <summary>Messages and prompts with a key (and its arguments) that identifies the message.</summary>
+    /// <summary>Prompts with a list or a stored result and a key (and its arguments) that identifies the message.</summary>
     public interface IMessageService3 : IMessageService2
     {
-        void Error(string stMessage, string stMessageKey, params object[] messageArguments);
-
-        void Warning(string stMessage, string stMessageKey, params object[] messageArguments);
-
-        void Information(string stMessage, string stMessageKey, params object[] messageArguments);
-
-        PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, params object[] messageArguments);
-
         PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, string stMessageKey, params object[] messageArguments);
 
         PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, string stMessageKey, params object[] messageArguments);

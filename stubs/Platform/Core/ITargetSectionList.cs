@@ -1,10 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
-using System.Collections.Generic;
-
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITargetSectionList : IEnumerable<PELTELOR.ElreVia.Core.TargetSettings.ITargetSection>
+    public interface ITargetSectionList : System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.TargetSettings.ITargetSection>
     {
         PELTELOR.ElreVia.Core.TargetSettings.ITargetSection this[string stName] { get; }
+
+        PELTELOR.ElreVia.Core.TargetSettings.ITargetSection this[int nIndex] { get; }
+
+        int Count { get; }
     }
 }

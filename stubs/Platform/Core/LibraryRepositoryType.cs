@@ -1,8 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: another name its callers use for the repository kinds of the library
+// manager (ERepositoryType): the user's repository is the workspace's.
 namespace PELTELOR.ElreVia.Core
 {
-    public class LibraryRepositoryType
+    public static class LibraryRepositoryType
     {
-        public static int UserRepository { get; set; }
+        public static readonly ERepositoryType UserRepository = ERepositoryType.Workspace;
     }
 }

@@ -1,13 +1,14 @@
 // Stand-in for the platform's profile list: the profiles are the files NAME.profile in the
 // component manager's profiles folder.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class ProfileList
+    public class ProfileList : IProfileList, IInformationalProfileList
     {
         const string EXTENSION = ".profile";
 
@@ -18,22 +19,35 @@ namespace PELTELOR.ElreVia.Core
             _manager = manager;
         }
 
+        string Folder
+        {
+            get { return _manager.ProfilesFolder; }
+        }
+
         string GetPath(string stProfile)
         {
-            return Path.Combine(_manager.ProfilesFolder, stProfile + EXTENSION);
+            if (string.IsNullOrEmpty(stProfile) || stProfile.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+                throw new ArgumentException(string.Format("Invalid profile name '{0}'.", stProfile));
+            return Path.Combine(Folder, stProfile + EXTENSION);
         }
 
         public string[] GetProfiles()
         {
-            if (!Directory.Exists(_manager.ProfilesFolder))
+            if (!Directory.Exists(Folder))
                 return new string[0];
-            return Directory.GetFiles(_manager.ProfilesFolder, "*" + EXTENSION).Select(Path.GetFileNameWithoutExtension).OrderBy(s => s, StringComparer.Ordinal).ToArray();
+            return Directory.GetFiles(Folder, "*" + EXTENSION).Select(Path.GetFileNameWithoutExtension).OrderBy(s => s, StringComparer.Ordinal).ToArray();
         }
 
-        /// <summary>Reads the profile's file; a profile that does not exist fails.</summary>
+        IEnumerable<string> IInformationalProfileList.GetProfiles()
+        {
+            return GetProfiles();
+        }
+
+        /// <summary>Reads the profile's file; null when there is no such profile.</summary>
         public Profile GetProfile(string stProfile)
         {
-            return Profile.FromFile(GetPath(stProfile));
+            string stPath = GetPath(stProfile);
+            return File.Exists(stPath) ? Profile.FromFile(stPath) : null;
         }
 
         /// <summary>A new empty profile; it is stored once it is saved.</summary>
@@ -42,20 +56,22 @@ namespace PELTELOR.ElreVia.Core
             return new Profile();
         }
 
-        public void DeleteProfile(string stProfileName)
+        public void SaveProfile(string stProfile, Profile profile)
         {
-            throw new NotImplementedException();
+            string stPath = GetPath(stProfile);
+            Directory.CreateDirectory(Folder);
+            profile.Save(stPath);
         }
 
-        public void ImportProfile(string extractedLocalPath)
+        public void DeleteProfile(string stProfile)
         {
-            throw new NotImplementedException();
+            File.Delete(GetPath(stProfile));
         }
 
-        public void SaveProfile(string currentTargetProfile, Profile profile)
+        /// <summary>Adds a profile file (NAME.profile) to the list under its name.</summary>
+        public void ImportProfile(string stPath)
         {
-            Directory.CreateDirectory(_manager.ProfilesFolder);
-            profile.Save(GetPath(currentTargetProfile));
+            SaveProfile(Path.GetFileNameWithoutExtension(stPath), Profile.FromFile(stPath));
         }
     }
 }

@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         IDeviceIdentification DeviceIdentification { get; }
 
-        IList<IConnector> Connectors { get; }
+        IConnectorCollection Connectors { get; }
 
         bool Disable { get; set; }
 
@@ -33,13 +33,5 @@ namespace PELTELOR.ElreVia.DeviceObject
         void GetFiltersForDevice(bool arg0, List<string> filterList, List<IDeviceIdentification> allowedList);
 
         string[] GetPossibleInterfacesForInsert(int usedPlaces);
-
-        IConnector GetRemoteDeviceConnector();
-
-        object GetCanOpenManagerDevice();
-
-        IConnector GetCANManagerConnector();
-
-        object GetSupportedFunctions();
     }
 }

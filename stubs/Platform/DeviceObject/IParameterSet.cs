@@ -3,17 +3,23 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IParameterSet : IEnumerable<IParameter>, IDataElementCollection
+    /// <summary>
+    /// The parameters of a device or connector, by id.
+    /// </summary>
+    public interface IParameterSet : IEnumerable<IParameter>
     {
         int Count { get; }
 
-        IParameter AddParameter(long parameterID, string stName, AccessRight readWrite, AccessRight readWrite3, ChannelType chtype, string stType);
+        IParameter AddParameter(long lParameterId, string stName, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType);
 
-        void RemoveParameter(int outputInfoParamID);
+        void RemoveParameter(long parameterId);
 
-        IParameter GetParameter(long parameterId);
+        IParameter GetParameter(long lParameterId);
 
-        bool Contains(int parameterId);
-        IDataElement this[int j] { get; }
+        bool Contains(long parameterId);
+
+        new IEnumerator<IParameter> GetEnumerator();
+
+        new IDataElement this[int nIndex] { get; }
     }
 }

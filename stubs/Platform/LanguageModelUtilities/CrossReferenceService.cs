@@ -11,9 +11,9 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     [SystemInterface("PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceService")]
     public class CrossReferenceService : ICrossReferenceService
     {
-        public IEnumerable<object> GetRelatedSignatures(ISignature accessor, SignatureRelationFlags flags)
+        public IEnumerable<IRelatedSignature> GetRelatedSignatures(ISignature accessor, SignatureRelationFlags flags)
         {
-            return new object[0];
+            return new IRelatedSignature[0];
         }
 
         public IEnumerable<ICrossReferenceNode> GetCrossReferenceNodesWithinApplication(string stName, string stFilter, Guid objectGuid, CrossRefSearchType searchType, CrossRefOccurence occurence, CrossReferenceMatchType matchType, Guid applicationGuid)

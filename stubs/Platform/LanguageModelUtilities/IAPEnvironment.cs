@@ -23,12 +23,13 @@ using PELTELOR.ElreVia.UserManagement;
 using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.STSnippetProvider;
 
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IAPEnvironment
     {
-        IPackageEngine PackageEngine { get; }
+        PELTELOR.ElreVia.PackageManagement.IPackageEngine PackageEngine { get; }
 
         ICompilerVersionMgr CompilerVersionMgr { get; }
 

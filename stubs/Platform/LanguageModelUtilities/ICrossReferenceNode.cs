@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
-using System;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using System;
 
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 
         ISignature Signature { get; }
 
-        Guid ObjectGuid { get; }
+        System.Guid ObjectGuid { get; }
 
         IIdentifierInfo IdentifierInfo { get; }
 

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     [SystemInterface("PELTELOR.ElreVia.LanguageModelUtilities.ILanguageModelUtilities")]
     public class LanguageModelUtilities : ILanguageModelUtilities
     {
-        public object PreCompileUtils
+        public IPreCompileUtilities PreCompileUtils
         {
             get { return null; }
         }

@@ -3,7 +3,7 @@ using System;
 
 namespace PELTELOR.ElreVia.ProjectCompare
 {
-    /// <summary>What of a difference the user accepted (flags of a compared project object) or the state of an accepted row.</summary>
+    /// <summary>What of a difference the user accepted (flags of a compared project object) or the state of an accepted row (undecided is not accepted).</summary>
     [Flags]
     public enum AcceptState
     {
@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
         AcceptedInSomeState = AcceptedContent | AcceptedInAnyProperty,
         SetAccept = 0x10,
         Accepted = 0x20,
-        Undecided = 0x40,
+        Undecided = NotAccepted,
         Unaccepted = 0x80
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.ProjectCompare
@@ -6,6 +7,40 @@ namespace PELTELOR.ElreVia.ProjectCompare
     /// <summary>The viewer of the differences of two objects (or projects) that a diff view hosts.</summary>
     public interface IEmbeddedDiffViewer
     {
+        void AcceptSingle();
+
+        void AcceptBlock();
+
+        void AcceptProperties();
+
+        int ChangesCount { get; }
+
+        int DeletionsCount { get; }
+
+        int AdditionsCount { get; }
+
+        bool CanHandleIgnoreProperties { get; }
+
+        bool CanHandleIgnoreComments { get; }
+
+        bool CanHandleIgnoreWhitespace { get; }
+
+        string RightLabel { get; }
+
+        string LeftLabel { get; }
+
+        bool CanOpposeChanges { get; }
+
+        bool CanAcceptProperties { get; }
+
+        bool CanAcceptSingle { get; }
+
+        bool CanAcceptBlock { get; }
+
+        bool CanPreviousDiff { get; }
+
+        bool CanNextDiff { get; }
+
         Control EmbeddedControl { get; }
 
         Control[] Panes { get; }
@@ -13,47 +48,13 @@ namespace PELTELOR.ElreVia.ProjectCompare
         /// <summary>Computes the differences again (opposing changed rows when asked).</summary>
         void UpdateContents(bool bOpposeChanges);
 
+        bool IsDirty();
+
         /// <summary>Writes the accepted differences into the left side (bCommit) or drops them.</summary>
         void Finish(bool bCommit);
 
-        bool IsDirty();
-
-        bool CanNextDiff { get; }
-
-        void NextDiff();
-
-        bool CanPreviousDiff { get; }
-
         void PreviousDiff();
 
-        bool CanAcceptBlock { get; }
-
-        void AcceptBlock();
-
-        bool CanAcceptSingle { get; }
-
-        void AcceptSingle();
-
-        bool CanAcceptProperties { get; }
-
-        void AcceptProperties();
-
-        bool CanOpposeChanges { get; }
-
-        string LeftLabel { get; }
-
-        string RightLabel { get; }
-
-        bool CanHandleIgnoreWhitespace { get; }
-
-        bool CanHandleIgnoreComments { get; }
-
-        bool CanHandleIgnoreProperties { get; }
-
-        int AdditionsCount { get; }
-
-        int DeletionsCount { get; }
-
-        int ChangesCount { get; }
+        void NextDiff();
     }
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.VisualStyles
 {
     public interface IVisualizationStylesRepository
     {
-        IRepositorySourceCollection Sources { get; }
+        IRepositorySources Sources { get; }
 
         event EventHandler InstallationChanged;
 

@@ -9,7 +9,7 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core.ComponentModel
 {
-    public class ComponentModel
+    public partial class ComponentModel
     {
         static readonly ComponentModel s_singleton = new ComponentModel();
 
@@ -54,7 +54,7 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 if (specific != null)
                 {
                     Guid guid = specific.TypeGuid;
-                    return CreateProvider(memberType, elementType => manager.CreateInstanceOrNull(guid), specific.Shared, guid);
+                    return CreateProvider(memberType, elementType => manager.CreateSpecificOrNull(guid, specific.Shared), specific.Shared, guid);
                 }
                 if (attribute is InjectSingleInstanceAttribute)
                 {
@@ -144,9 +144,13 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 get { return _values ?? (_values = Create().ToList()); }
             }
 
+            /// <summary>
+            /// One instance of each plug-in type that implements T; a type whose instance cannot be
+            /// created here (it needs a plug-in that is not loaded) is left out.
+            /// </summary>
             public IEnumerable<T> Create()
             {
-                return ComponentManager.Singleton.CreateAll(typeof(T)).Cast<T>().ToList();
+                return ComponentManager.Singleton.CreateAllCreatable(typeof(T)).Cast<T>().ToList();
             }
 
             public T CreateFirst()
@@ -212,15 +216,14 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 if (type == null)
                     return null;
                 SystemInterfaceAttribute system = (SystemInterfaceAttribute)System.Attribute.GetCustomAttribute(type, typeof(SystemInterfaceAttribute), false);
-                return new TypeInformation
-                {
-                    TypeGuid = typeGuid,
-                    TypeName = type.FullName,
-                    OwningComponent = type.Assembly.GetName().Name,
-                    SystemItf = system == null ? null : system.Interface,
-                    ItfTypesFast = type.GetInterfaces().Select(i => i.FullName).ToList(),
-                    ItfTypes = type.GetInterfaces()
-                };
+                return new TypeInformation(typeGuid, type.FullName, system == null ? null : system.Interface,
+                    type.GetInterfaces().Select(i => i.FullName).ToArray(), PlugInReader.NameOf(type.Assembly));
+            }
+
+            /// <summary>The class with the type guid, or null.</summary>
+            public Type GetType(Guid typeGuid)
+            {
+                return ComponentManager.Singleton.GetPlugInType(typeGuid, false);
             }
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the platform's exact version constraint: a profile takes this one version of a plug-in.
+// Stand-in for the platform's exact version constraint: a profile takes this one version.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,11 +12,15 @@ namespace PELTELOR.ElreVia.Core.Components
             Version = version;
         }
 
+        public ExactVersionConstraint(string stVersion) : this(Version.Parse(stVersion))
+        {
+        }
+
         public Version Version { get; set; }
 
         public override Version FindVersionFast(IEnumerable<Version> versions)
         {
-            return versions.Contains(Version) ? Version : null;
+            return versions != null && versions.Contains(Version) ? Version : null;
         }
 
         internal override string ToText()

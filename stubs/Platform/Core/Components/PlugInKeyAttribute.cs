@@ -1,5 +1,5 @@
-// Stand-in for the platform's plug-in key attribute: the key a plug-in assembly carries and its
-// flags. The stand-in reads them and checks no key.
+// Stand-in for the platform's plug-in key attribute: the licence key a plug-in assembly needs and
+// its flags. There is no licence store here: a plug-in with a key is reported as lacking it.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Components

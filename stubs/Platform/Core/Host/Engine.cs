@@ -55,7 +55,7 @@ namespace PELTELOR.ElreVia.Core.Host
         public ITemporaryFileService TemporaryFileService { get; set; }
 
         /// <summary>The folder for settings and option files of this machine's user.</summary>
-        public object SettingsFolder
+        public string SettingsFolder
         {
             get
             {
@@ -195,12 +195,6 @@ namespace PELTELOR.ElreVia.Core.Host
         {
         }
 
-        /// <summary>The host has no user management: every user may access every object.</summary>
-        public Exception CheckObjectAccess(int nProjectHandle, Guid objectGuid, Objects.ObjectPermissionKind kind)
-        {
-            return null;
-        }
-
         public void BeginSuppressUpdateLanguageModel()
         {
         }
@@ -254,6 +248,12 @@ namespace PELTELOR.ElreVia.Core.Host
             {
                 _finish();
             }
+        }
+
+        /// <summary>The host has no user management: every user may access every object.</summary>
+        public Exception CheckObjectAccess(int nProjectHandle, Guid objectGuid, Objects.ObjectPermissionKind kind)
+        {
+            return null;
         }
     }
 }

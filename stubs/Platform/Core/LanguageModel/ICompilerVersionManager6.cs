@@ -13,5 +13,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         System.Collections.Generic.IEnumerable<System.Version> AvailableCompilerVersionsOEMFilteredNotReplaced { get; }
 
         void SetCompilerVersion(System.Version highestVersion);
+
+        /// <summary>The version as the OEM names it.</summary>
+        Version MapFromInternalToOEM(Version version);
+
+        event CompilerVersionChangingEventHandler CompilerVersionChanging;
+
+        event CompilerVersionChangedEventHandler CompilerVersionChanged;
     }
 }

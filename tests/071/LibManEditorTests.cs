@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.LibManEditor;
+using PELTELOR.ElreVia.LibManObject;
+using Tests.P072;
+using Xunit;
+
+namespace Tests.P071
+{
+    /// <summary>The library manager's editor in the frame and its commands, run by their batch words.</summary>
+    public class LibManEditorTests : RepositoryTests
+    {
+        readonly CommandManager _commands;
+        Frame _frame;
+        IProject _project;
+
+        public LibManEditorTests()
+        {
+            _commands = (CommandManager)SystemInstances.Engine.CommandManager;
+        }
+
+        public override void Dispose()
+        {
+            if (_frame != null)
+            {
+                SystemInstances.Engine.Frame = null;
+                _frame.Dispose();
+            }
+            if (_project != null)
+                _project.Close();
+            base.Dispose();
+        }
+
+        void Run(params string[] words)
+        {
+            string[] arguments;
+            _commands.FindBatchCommand(words, out arguments).ExecuteBatch(arguments);
+        }
+
+        [Fact]
+        public void TheHostCreatesEveryClassOfTheLibraryManagerByItsTypeGuid()
+        {
+            var assembly = typeof(LibManEditorFactory).Assembly;
+            foreach (Type type in assembly.GetTypes().Where(t => PELTELOR.ElreVia.Core.Components.TypeGuidAttribute.FromType(t) != null))
+                Assert.IsType(type, PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(PELTELOR.ElreVia.Core.Components.TypeGuidAttribute.FromType(type).Guid));
+            Assert.NotNull(PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<IReloadedSourceLibraries>());
+        }
+
+        [Fact]
+        public void WithoutAFrameTheEditorsCommandsRefuseToRun()
+        {
+            foreach (string[] words in new[] { new[] { "libman", "add" }, new[] { "libman", "placeholders" }, new[] { "libman", "export" }, new[] { "installation", "libraryrepository" } })
+                Assert.Throws<BatchInteractiveException>(() => Run(words));
+        }
+
+        [Fact]
+        public void TheEditorOpensInTheFrameAndItsAddCommandAddsALibrary()
+        {
+            Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);
+            _project = SystemInstances.Engine.Projects.CreateProject(Folder, "Test.project", new Guid[0]);
+            Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new LibManObject(), "Library Manager", -1);
+            _frame = new Frame();
+            SystemInstances.Engine.Frame = _frame;
+            _frame.Show();
+
+            Assert.IsType<LibManControl>(_frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, guid), Guid.Empty, null));
+            Run("libman", "add", "AddLibraryInfo", "Util, 1.0.0.0 (Acme)", "Utilities");
+
+            var libMan = (ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object;
+            Assert.Equal("Util, 1.0.0.0 (Acme)", libMan[0].Name);
+            Assert.Equal("Utilities", libMan[0].Namespace);
+        }
+
+        [Fact]
+        public void TheEditorTakesBackTheLibraryItAdded()
+        {
+            Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);
+            _project = SystemInstances.Engine.Projects.CreateProject(Folder, "Test.project", new Guid[0]);
+            Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new LibManObject(), "Library Manager", -1);
+            var factory = (IModelessEditorViewFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(LibManEditorFactory.TypeGuid);
+            using (var editor = (LibManControl)factory.Create())
+            {
+                editor.SetObject(_project.Handle, guid);
+                long[] ids = editor.AddManagedLibraries(new[] { "Util, 1.0.0.0 (Acme)" }, new[] { "Utilities" }, false);
+                Assert.Equal("Utilities", ((ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object).Find(ids.Single()).Namespace);
+
+                editor.ExecuteStandardCommand(new Guid("{9ECCAF22-3293-4165-943E-88C2C40B4A58}"));
+                Assert.Empty(((ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object).GetAllLibraries(false));
+            }
+        }
+    }
+}
