@@ -22,6 +22,18 @@ namespace PELTELOR.ElreVia.CoreDump
         private IType _pointerType;
         private ByteOrder _bo;
 
+        internal AddressInfoTranslator(Guid appGuid, ICompileContext10 comcon, IMonitoringExpression monExp, TableOfContents toc, ByteOrder bo)
+        {
+            _appGuid = appGuid;
+            _comcon = comcon;
+            _monExp = monExp;
+            _toc = toc;
+            _bo = bo;
+            _lmb = SystemInstances.LanguageModelMgr.CreateLanguageModelBuilder() as ILanguageModelBuilder5;
+            // A pointer is read as the unsigned integer of the target's pointer size.
+            _pointerType = _lmb.CreateSimpleType(comcon.PointerSize == 4 ? TypeClass.UDInt : TypeClass.ULInt);
+        }
+
         internal byte[] GetRawValue()
         {
             // Entry point. The size recorded in the top-level wrapper decides how many bytes the

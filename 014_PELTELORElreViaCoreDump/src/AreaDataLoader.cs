@@ -152,6 +152,46 @@ namespace PELTELOR.ElreVia.CoreDump
 
 			return bOpenCmdSupportet;
 		}
+
+		/// <summary>
+		/// Calculates the start address of the area from the application's data segment table: the
+		/// pointer to the data segments read from the target, less the offset of the table in the
+		/// area. False when the compile context or the table is not known.
+		/// </summary>
+		private bool TryCalculateAreaAddress( int area, out object areaStartAddress )
+		{
+			areaStartAddress = 0;
+			ICompileContext10 refContext = (SystemInstances.LanguageModelMgr as ILanguageModelManager2).GetReferenceContextIfAvailable( this._appGuid ) as ICompileContext10;
+			if( refContext == null )
+				return false;
+
+			ISignature dataSegmentInfoSig = refContext.GetSignature( "__DataSegmentInfoVariables" );
+			if( dataSegmentInfoSig == null )
+				return false;
+			IScope dataSegmentInfoScope = refContext.CreateIScope( dataSegmentInfoSig.Id );
+			IVariable[] variables = dataSegmentInfoScope.FindVariable( "arrdataSegments" );
+			if( variables.Length < 1 || variables[0].DataLocation.Area != area )
+				return false;
+			int nDataSegmentOffset = variables[0].DataLocation.Offset;
+			variables = dataSegmentInfoScope.FindVariable( "dataSegments" );
+			if( variables.Length < 1 )
+				return false;
+			int nDataSegmentTargetOffset = variables[0].DataLocation.Offset;
+
+			ISignature dataSegmentSig = refContext.GetSignature( "__DataSegments" );
+			if( dataSegmentSig == null )
+				return false;
+			variables = refContext.CreateIScope( dataSegmentSig.Id ).FindVariable( "pDataSegments" );
+			if( variables.Length < 1 )
+				return false;
+			nDataSegmentTargetOffset += variables[0].DataLocation.Offset;
+
+			IType ptrType = (SystemInstances.LanguageModelMgr.CreateLanguageModelBuilder() as ILanguageModelBuilder5).CreateSimpleType( TypeClass.BasicInt );
+			byte[] raw = RawDataLoader.LoadFromOnlineApplication( this._onlApp, (ushort) area, nDataSegmentTargetOffset, this._pointerSize );
+			ulong ulPointer = Convert.ToUInt64( SystemInstances.LanguageModelMgr.ConvertRaw( raw, ptrType, this._appGuid, refContext.Codegenerator.MotorolaByteOrder ? ByteOrder.BigEndian : ByteOrder.LittleEndian ) );
+			areaStartAddress = ulPointer - (ulong) nDataSegmentOffset;
+			return true;
+		}
 		#endregion
 	}
 }

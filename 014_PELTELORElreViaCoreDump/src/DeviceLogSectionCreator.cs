@@ -8,6 +8,7 @@ using PELTELOR.ElreVia.Core.Device;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Logging;
 using System.Linq;
 namespace PELTELOR.ElreVia.CoreDump
 {

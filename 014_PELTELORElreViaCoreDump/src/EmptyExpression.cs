@@ -5,10 +5,7 @@ using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.DeviceCommunication;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.ObjectEditor;
-using PELTELOR.ElreVia.Core.Project;
 
 namespace PELTELOR.ElreVia.CoreDump
 {
@@ -19,9 +16,11 @@ namespace PELTELOR.ElreVia.CoreDump
     internal partial class EmptyExpression : IExpression5, IExpression4, IExpression3, IExpression2, IExpression, IExprement
     {
         /// <summary>
-        /// Returns the _type field set outside this file; every other member here yields a fixed
-        /// value whatever scope is passed.
+        /// An empty expression has no type; every other member here yields a fixed value
+        /// whatever scope is passed.
         /// </summary>
+        private ICompiledType _type = null;
+
         public ICompiledType Type {
             get { return _type; }
         }

@@ -6,6 +6,7 @@ namespace PELTELOR.ElreVia.CoreDump
     /// </summary>
     internal enum RuntimeLogSeverity : uint
     {
+        SEVERITY_NO_SEVERITY = 0u,
         SEVERITY_INFO = 1u,
         SEVERITY_WARNING = 2u,
         SEVERITY_ERROR = 4u,

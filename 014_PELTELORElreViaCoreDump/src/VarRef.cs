@@ -10,6 +10,7 @@ namespace PELTELOR.ElreVia.CoreDump
 		#region members
 		private Guid _appGuid;
 		private IAbsoluteAddressInfo _adrInfo;
+		private IExpression _emptyExpression;
 		#endregion
 		#region methods
 		public VarRef( Guid appGuid, IAbsoluteAddressInfo adrInfo )

@@ -5,5 +5,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IArea2 : IArea
     {
+        /// <summary>The area's flags (LanguageModelAreaFlags) as the core dump (014) tests them.</summary>
+        new ushort Flags { get; }
     }
 }

@@ -3,8 +3,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IArrayBounds
     {
-        object LowerBound { get; }
+        long LowerBound { get; }
 
-        object UpperBound { get; }
+        long UpperBound { get; }
     }
 }

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IOperatorAddressInfo
     {
-        IEnumerable<IAddressInfo> Operands { get; }
+        IAddressInfo[] Operands { get; }
 
         Operator Operator { get; }
     }

@@ -61,21 +61,11 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void ResumeFlowExpression(PELTELOR.ElreVia.Core.Online.IMonitoringExpression monexp);
 
-        ulong GetAreaStartAddress(int pointerSize, int areaIndex);
-
-        byte[] ReadFromArea(int pointerSize, int areaIndex, int offset, int size, out int sizeRead);
-
-        void DownloadCompact(bool bOnlineChange, PELTELOR.ElreVia.Utilities.IDownloadInfo dli, PELTELOR.ElreVia.Core.BootProjectTransferMode transferMode);
-
         void CreateBootProject();
 
         System.IAsyncResult BeginDownload(System.AsyncCallback callback, object state, bool bOnlineChange);
 
         void EndDownload(System.IAsyncResult asyncResult);
-
-        void ReadCallStack();
-
-        bool DoUpDateCurrentPositionInRunState { get; set; }
 
         void WriteVariables(PELTELOR.ElreVia.Core.Online.IOnlineVarRef[] ovrs);
 
@@ -85,12 +75,6 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void ClearPermanentBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU cpou, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint);
 
-        void ClearDataBreakpoint(string stData, int nLength);
-
-        void ClearPermanentBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.IDataLocation datloc);
-
-        void ClearExecutionpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU cpou, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint);
-
         void SetNextStatement(PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU);
 
         void SetPermanentBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string stInstancePath, string[] tasks, PELTELOR.ElreVia.Core.Online.HitCountCondition hitCountCondition, int nHitCount);
@@ -99,19 +83,11 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void SetConditionalBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string stInstancePath, string[] tasks, PELTELOR.ElreVia.Core.Online.HitCountCondition hitCountCondition, int nHitCount, bool bExecutionpoint, string stCondition, string stCodeToExecute, string stLogMessageFormat);
 
-        void SetConditionalBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string stInstancePath, string[] tasks, PELTELOR.ElreVia.Core.Online.HitCountCondition hitCountCondition, int nHitCount, bool bExecutionpoint, PELTELOR.ElreVia.Core.LanguageModel.IExpression condition, string stCodeToExecute, string stLogMessageFormat);
-
-        void SetDataBreakpoint(string stData, int nLength, string[] tasks, PELTELOR.ElreVia.Core.Online.HitCountCondition hitCountCondition, int nHitCount, bool bExecutionpoint, string stCondition, string stCodeToExecute, string stLogMessageFormat);
-
         void SetTemporaryBreakpoint(PELTELOR.ElreVia.Core.LanguageModel.ICompiledPOU compiledPOU, PELTELOR.ElreVia.Core.LanguageModel.IBreakpoint breakpoint, string stInstancePath, string[] tasks);
-
-        PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter CreateAppOnDeviceService(PELTELOR.ElreVia.Core.Online.ITaggedServiceWriter service, string stParentApplication);
 
         void CreateAppOnDevice(string stParentApplication);
 
         void ReinitAppOnDevice(string stParentAppName, bool bForceCreate);
-
-        bool ClaimExecutionpoints(uint crc);
 
         void CheckFileConsistency(out bool bBootProjectUpToDate, out bool bArchiveUpToDate);
 
@@ -122,12 +98,6 @@ namespace PELTELOR.ElreVia.Core.Online
         bool FlowControlEnabled { get; set; }
 
         event System.EventHandler FlowControlEnabledChanged;
-
-        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs2> BeforeWriteVariables;
-
-        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs2> BeforeForceVariables;
-
-        PELTELOR.ElreVia.Core.Online.IOnlineVarRef CreateWatch(PELTELOR.ElreVia.Core.LanguageModel.IVarRef varRef);
 
         System.Guid ApplicationGuid { get; }
 
@@ -147,13 +117,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         int CurrentHitCount { get; }
 
-        int StatusTaskIndex { get; set; }
-
-        bool IsLoggedIn { get; set; }
-
-        bool ExecutionpointsRemainActive { get; set; }
-
-        PELTELOR.ElreVia.Core.Online.IOnlineDevice GetDevice();
+        bool IsLoggedIn { get; }
 
         PELTELOR.ElreVia.Core.Online.IOnlineVarRef[] PreparedVarRefs { get; }
 
@@ -191,8 +155,5 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void Download(bool bOnlineChange);
 
-        void Download(bool bOnlineChange, PELTELOR.ElreVia.Core.BootProjectTransferMode transferMode);
-
-        void DownloadEncrypted(bool bOnlineChange, bool bGenerateCode, uint uiFirmCode, uint uiProductCode);
     }
 }

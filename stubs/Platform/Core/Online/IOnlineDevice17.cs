@@ -26,5 +26,11 @@ namespace PELTELOR.ElreVia.Core.Online
         void SetLoggedOnUser(string stUser, string stPassword);
 
         bool SendEchoService(bool bSendPayload, out System.TimeSpan duration, out int nPayloadSize);
+
+        // Not members of the earlier interfaces: the core dump's device (014, up to
+        // IOnlineDevice16) has neither.
+        void ResetOrigin(PELTELOR.ElreVia.Core.ResetOriginConfigurations config);
+
+        PELTELOR.ElreVia.Core.Device.IDeviceIdentification GetTargetIdent(out string stDeviceName, out string stVendorName, out string stNodeName, out System.Version runtimeVersion);
     }
 }

@@ -4,7 +4,5 @@ namespace PELTELOR.ElreVia.Core.Online
     public interface IOnlineDevice5 : IOnlineDevice4
     {
         void ResetOrigin();
-
-        void ResetOrigin(PELTELOR.ElreVia.Core.ResetOriginConfigurations config);
     }
 }

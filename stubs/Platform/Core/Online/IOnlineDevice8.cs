@@ -4,7 +4,5 @@ namespace PELTELOR.ElreVia.Core.Online
     public interface IOnlineDevice8 : IOnlineDevice7
     {
         PELTELOR.ElreVia.Core.Device.IDeviceIdentification GetTargetIdent(out string stDeviceName, out string stVendorName, out string stNodeName);
-
-        PELTELOR.ElreVia.Core.Device.IDeviceIdentification GetTargetIdent(out string stDeviceName, out string stVendorName, out string stNodeName, out System.Version runtimeVersion);
     }
 }

@@ -29,6 +29,9 @@ namespace PELTELOR.ElreVia.Core.Online
 
         PELTELOR.ElreVia.Core.LanguageModel.IExpression Expression { get; }
 
+        /// <summary>The value's bytes (the core dump's loader, 014, reads them through IOnlineVarRef).</summary>
+        byte[] RawValue { get; }
+
         event PELTELOR.ElreVia.Core.Online.OnlineVarRefEventHandler Changed;
 
     }

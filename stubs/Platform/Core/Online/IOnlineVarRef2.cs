@@ -3,8 +3,6 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineVarRef2 : IOnlineVarRef
     {
-        byte[] RawValue { get; }
-
         byte[] PreparedRawValue { get; }
     }
 }
