@@ -422,7 +422,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         bool ILanguageModelManager22.CanConvertRaw(object rawValue, object baseType, Guid applicationGuid, ByteOrder byteOrder) { return false; }
 
-        void ILanguageModelManager22.FindSignature(object objectGuid, out IPreCompileContext context) { context = null; }
+        ISignature ILanguageModelManager22.FindSignature(object objectGuid, out IPreCompileContext context) { context = null; return null; }
 
         IPreCompileContext ILanguageModelManager22.GetPrecompileContextOfSignature(ISignature6 signature) { return null; }
 

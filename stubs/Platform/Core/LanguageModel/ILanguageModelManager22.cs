@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         byte[] ConvertToRaw(object vValue, IType value, Guid gdApplication, ByteOrder byteOrder);
 
-        void FindSignature(object objectGuid, out IPreCompileContext currentContext);
+        ISignature FindSignature(object objectGuid, out IPreCompileContext currentContext);
 
         void PutLanguageModel(ILanguageModelProvider arg0, bool arg1, bool arg2);
 

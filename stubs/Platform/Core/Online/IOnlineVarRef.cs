@@ -29,9 +29,10 @@ namespace PELTELOR.ElreVia.Core.Online
 
         PELTELOR.ElreVia.Core.LanguageModel.IExpression Expression { get; }
 
-        event PELTELOR.ElreVia.Core.Online.OnlineVarRefEventHandler Changed;
-
+        /// <summary>The value's bytes (the core dump's loader, 014, reads them through IOnlineVarRef).</summary>
         byte[] RawValue { get; }
+
+        event PELTELOR.ElreVia.Core.Online.OnlineVarRefEventHandler Changed;
 
     }
 }
