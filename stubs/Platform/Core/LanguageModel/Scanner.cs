@@ -76,10 +76,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return next.Type;
         }
 
-        /// <summary>Reads the next token; its offset when it is of the type, else -1.</summary>
+        /// <summary>
+        /// Reads the next token; the offset after it when it is of the type (above 0, as callers
+        /// test a match), else -1.
+        /// </summary>
         public int Match(TokenType identifier, bool arg1, out IToken token)
         {
-            return GetNext(out token) == identifier ? token.SourceOffset : -1;
+            return GetNext(out token) == identifier ? token.SourceOffset + token.Length : -1;
         }
 
         public Operator GetOperator(IToken token)
