@@ -1,7 +1,5 @@
 using System;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.StringUtilities;
-using PELTELOR.ElreVia.RecipeMan.ResourceStrings;
 
 namespace PELTELOR.ElreVia.RecipeManObject
 {

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.LibraryManagement;
-using PELTELOR.ElreVia.RecipeMan;
-using PELTELOR.ElreVia.RecipeMan.ResourceStrings;
-using PELTELOR.ElreVia.Core.StringUtilities;
 
 namespace PELTELOR.ElreVia.RecipeManObject
 {

@@ -3,7 +3,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.SourcePositionManagement;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.RecipeManObject

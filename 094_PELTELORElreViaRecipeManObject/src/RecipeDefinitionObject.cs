@@ -10,7 +10,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Refactoring;
-using PELTELOR.ElreVia.Esi.DataType;
 
 namespace PELTELOR.ElreVia.RecipeManObject
 {

@@ -6,14 +6,11 @@ namespace PELTELOR.ElreVia.RecipeManObject
     using System.Windows.Forms;
     using PELTELOR.ElreVia.Core;
     using PELTELOR.ElreVia.Core.Components;
-    using PELTELOR.ElreVia.Core.Compiler;
-    using PELTELOR.ElreVia.Core.DeviceRepository;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.Core.Options;
     using PELTELOR.ElreVia.Core.Commands;
     using PELTELOR.ElreVia.Core.Views;
     using PELTELOR.ElreVia.Core.Messages;
-    using PELTELOR.ElreVia.Core.Workflows;
     using PELTELOR.ElreVia.LibManObject;
     using PELTELOR.ElreVia.Core.OnlineHelp;
     using PELTELOR.ElreVia.DeviceObject;

@@ -4,7 +4,7 @@ using System.Diagnostics;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.TargetSettings;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.RecipeMan;
+using PELTELOR.ElreVia.TargetSettings;
 
 namespace PELTELOR.ElreVia.RecipeManObject
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.ApplicationObject;
 using PELTELOR.ElreVia.Refactoring;
 
 namespace PELTELOR.ElreVia.RecipeManObject.Refactoring

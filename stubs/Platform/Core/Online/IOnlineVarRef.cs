@@ -31,5 +31,6 @@ namespace PELTELOR.ElreVia.Core.Online
 
         event PELTELOR.ElreVia.Core.Online.OnlineVarRefEventHandler Changed;
 
+        byte[] RawValue { get; }
     }
 }

@@ -11,5 +11,7 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 
         bool GetBoolValue(ITargetSettings targetSettings);
         string Name { get; }
+
+        PELTELOR.ElreVia.TargetSettings.TargetSettingAccess Access { get; }
     }
 }

@@ -56,6 +56,11 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 
         public bool Forced { get; set; }
 
+        public PELTELOR.ElreVia.TargetSettings.TargetSettingAccess Access
+        {
+            get { return Forced ? PELTELOR.ElreVia.TargetSettings.TargetSettingAccess.Forced : PELTELOR.ElreVia.TargetSettings.TargetSettingAccess.Default; }
+        }
+
         public RegisteredTargetSetting Duplicate()
         {
             return (RegisteredTargetSetting)MemberwiseClone();

@@ -34,5 +34,8 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
         }
 
         public string Name { get; private set; }
+
+        /// <summary>As the device's description gives it: forced or disabled settings keep the device's value.</summary>
+        public PELTELOR.ElreVia.TargetSettings.TargetSettingAccess Access { get; set; }
     }
 }
