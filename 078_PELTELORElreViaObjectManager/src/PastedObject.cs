@@ -36,7 +36,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 
 		public Guid ParentSVNodeGuid { get; set; }
 
-		public IObject Object { get; private set; }
+		public IObject Object { get; set; }
 
 		public IObjectProperty[] Properties
 		{

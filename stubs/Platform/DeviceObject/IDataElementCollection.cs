@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use): the sub-elements of a data
 // element, by position or by identifier.
 using System.Collections.Generic;
+using System.Collections;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IDataElementCollection : IEnumerable<IDataElement>
+    public interface IDataElementCollection  : IEnumerable<IDataElement>, IEnumerable
     {
         int Count { get; }
 

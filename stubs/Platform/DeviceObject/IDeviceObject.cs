@@ -33,13 +33,5 @@ namespace PELTELOR.ElreVia.DeviceObject
         void GetFiltersForDevice(bool arg0, List<string> filterList, List<IDeviceIdentification> allowedList);
 
         string[] GetPossibleInterfacesForInsert(int usedPlaces);
-
-        IConnector GetRemoteDeviceConnector();
-
-        object GetCanOpenManagerDevice();
-
-        IConnector GetCANManagerConnector();
-
-        object GetSupportedFunctions();
     }
 }

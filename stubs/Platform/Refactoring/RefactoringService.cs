@@ -17,7 +17,7 @@ namespace PELTELOR.ElreVia.Refactoring
             get { return this; }
         }
 
-        public IFactories Factories
+        public IRefactoringFactories Factories
         {
             get { return null; }
         }

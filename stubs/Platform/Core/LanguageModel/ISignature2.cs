@@ -6,17 +6,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ISignature2 : ISignature
     {
-
         IExpression[] InterfaceExpressions { get; }
 
         INameExpression NameExpression { get; }
 
         IExpression BaseExpression { get; }
 
+        IEnumerable<object> Messages { get; }
         object IterateNull(object getBaseSignature);
-
-        string GetAttributeValue(object stAttr);
-
-        bool HasAttribute(string arg0);
     }
 }

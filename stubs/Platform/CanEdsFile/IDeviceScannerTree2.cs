@@ -1,9 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.DeviceScan;
-
-namespace PELTELOR.ElreVia.CanEdsFile
-{
-    public interface IDeviceScannerTree2 : IDeviceScannerTree
-    {
-    }
-}
