@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 	/// </summary>
 	[TypeGuid("{8D2C6A4F-1E3B-4B7D-9F05-3A6C2E8B1D47}")]
 	[StorageVersion("3.3.0.0")]
-	class ObjectStream : GenericObject2
+	class ObjectStream : GenericObject2, IPSObjectStream
 	{
 		[DefaultSerialization("Entries")]
 		private List<SVObjectStreamEntry> _entries = new List<SVObjectStreamEntry>();
@@ -66,5 +66,30 @@ namespace PELTELOR.ElreVia.ObjectManager
 			foreach (SVObjectStreamEntry entry in _entries.Where(e => e.IsRoot && !exists(e.ParentSVNodeGuid)))
 				entry.ParentSVNodeGuid = Guid.Empty;
 		}
+
+		#region IPSObjectStream Members
+
+		public int EntryCount
+		{
+			get { return _entries.Count; }
+		}
+
+		public void AddEntry(IPSObjectStreamEntry entry)
+		{
+			_entries.Add((SVObjectStreamEntry)entry);
+		}
+
+		public IPSObjectStreamEntry GetEntry(int i)
+		{
+			return _entries[i];
+		}
+
+		/// <summary>Takes the entries of the copy that the stream holds (read with the archive reader of that type guid).</summary>
+		public void Read(AuthFileStream stream, Guid archiveReaderGuid)
+		{
+			_entries = new List<SVObjectStreamEntry>(Read((Stream)stream, archiveReaderGuid).Entries);
+		}
+
+		#endregion
 	}
 }

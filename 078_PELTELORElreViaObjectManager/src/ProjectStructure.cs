@@ -176,7 +176,23 @@ namespace PELTELOR.ElreVia.ObjectManager
 		{
 			if (null == stream)
 				throw new ArgumentNullException("stream");
-			ObjectStream objectStream = ObjectStream.Read(stream, archiveReaderGuid);
+			Paste(ObjectStream.Read(stream, archiveReaderGuid), progressHandler, conflictHandler, skipHandler, folderHandling);
+		}
+
+		public IPSObjectStream CreateObjectStream()
+		{
+			return new ObjectStream();
+		}
+
+		/// <summary>Pastes copies of the stream's objects at the top level.</summary>
+		public void PasteFromStream(IPSObjectStream objectStream, EventHandler<PSPasteEventArgs> progressHandler, EventHandler<PSPasteConflictEventArgs> conflictHandler, EventHandler<PSPasteSkipEventArgs> skipHandler)
+		{
+			((ObjectStream)objectStream).SetRootParent(Guid.Empty);
+			Paste((ObjectStream)objectStream, progressHandler, conflictHandler, skipHandler, PasteFolderHandling.NeverSkip);
+		}
+
+		internal void Paste(ObjectStream objectStream, EventHandler<PSPasteEventArgs> progressHandler, EventHandler<PSPasteConflictEventArgs> conflictHandler, EventHandler<PSPasteSkipEventArgs> skipHandler, PasteFolderHandling folderHandling)
+		{
 			objectStream.KeepRootParents(guid => _project.ExistsObject(guid));
 			SVObjectStreamEntry first = objectStream.Entries.FirstOrDefault();
 			if (null == first)

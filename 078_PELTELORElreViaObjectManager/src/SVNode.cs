@@ -237,5 +237,12 @@ namespace PELTELOR.ElreVia.ObjectManager
 		{
 			return Name;
 		}
+
+		/// <summary>Pastes copies of the stream's objects below this node.</summary>
+		public void PasteFromStream(IPSObjectStream objectStream, EventHandler<PSPasteEventArgs> progressHandler, EventHandler<PSPasteConflictEventArgs> conflictHandler, EventHandler<PSPasteSkipEventArgs> skipHandler)
+		{
+			((ObjectStream)objectStream).SetRootParent(_objectGuid);
+			ObjectMgr.GetProject(_nProjectHandle).ProjectStructure.Paste((ObjectStream)objectStream, progressHandler, conflictHandler, skipHandler, PasteFolderHandling.NeverSkip);
+		}
 	}
 }

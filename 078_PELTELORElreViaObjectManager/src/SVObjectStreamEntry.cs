@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 	/// </summary>
 	[TypeGuid("{5A7E3C91-2B4D-4F68-A0E1-7C9B8D6F4E23}")]
 	[StorageVersion("3.3.0.0")]
-	class SVObjectStreamEntry : GenericObject, ISVObjectStreamEntry
+	class SVObjectStreamEntry : GenericObject, ISVObjectStreamEntry, IPSObjectStreamEntry
 	{
 		[DefaultSerialization("ObjectGuid")]
 		private Guid _objectGuid;

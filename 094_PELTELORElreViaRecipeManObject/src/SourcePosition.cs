@@ -1,5 +1,6 @@
 using System;
 using PELTELOR.ElreVia.RecipeManObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.RecipeManObject
 {

@@ -1,7 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the plain archive reporter that an export hands to the archive writers.
 namespace PELTELOR.ElreVia.Core
 {
-    public class ArchiveReporter
+    public class ArchiveReporter : IArchiveReporter
     {
         public ArchiveReporter()
         {

@@ -5,5 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IProjectStructure6 : IProjectStructure5
     {
+        PELTELOR.ElreVia.Core.Objects.IPSObjectStream CreateObjectStream();
     }
 }

@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.RecipeManObject
 {
     public interface ISourcePositionInfo
     {
-        object VariableDetails { get; set; }
+        PELTELOR.ElreVia.Core.LanguageModel.VariablePositionInfo VariableDetails { get; set; }
 
         IRecipeVariable Variable { get; set; }
 

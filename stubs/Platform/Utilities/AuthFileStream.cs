@@ -25,5 +25,9 @@ namespace PELTELOR.ElreVia.Utilities
         public AuthFileStream(string path, System.IO.FileMode mode, System.IO.FileAccess access, System.IO.FileShare share, object arg4) : base(path, mode, access, share)
         {
         }
+
+        public AuthFileStream(string path, System.IO.FileMode mode, System.IO.FileAccess access, System.IO.FileShare share, int bufferSize, System.IO.FileOptions options) : base(path, mode, access, share, bufferSize, options)
+        {
+        }
     }
 }

@@ -31,5 +31,10 @@ namespace PELTELOR.ElreVia.Utilities
                     throw;
             }
         }
+        /// <summary>Opens a scratch file for reading and writing; it is deleted when closed.</summary>
+        public static PELTELOR.ElreVia.Utilities.AuthFileStream OpenTempFile(string stPath, int nBufferSize)
+        {
+            return new PELTELOR.ElreVia.Utilities.AuthFileStream(stPath, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.None, nBufferSize, System.IO.FileOptions.DeleteOnClose);
+        }
     }
 }

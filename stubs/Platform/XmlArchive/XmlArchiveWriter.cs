@@ -34,11 +34,17 @@ namespace PELTELOR.ElreVia.XmlArchive
 
         string _stFileName;
 
+        /// <summary>True where the archive is written into another document (no XML declaration).</summary>
+        protected virtual bool OmitXmlDeclaration
+        {
+            get { return false; }
+        }
+
         public void Save(IArchivable obj)
         {
             if (_stream == null)
                 throw new InvalidOperationException("The writer is not initialized.");
-            var settings = new XmlWriterSettings { Encoding = _encoding, Indent = true, CloseOutput = false, NewLineHandling = NewLineHandling.Entitize };
+            var settings = new XmlWriterSettings { Encoding = _encoding, Indent = true, CloseOutput = false, NewLineHandling = NewLineHandling.Entitize, OmitXmlDeclaration = OmitXmlDeclaration };
             using (XmlWriter writer = XmlWriter.Create(_stream, settings))
             {
                 writer.WriteStartDocument();

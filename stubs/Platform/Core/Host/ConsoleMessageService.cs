@@ -89,11 +89,12 @@ namespace PELTELOR.ElreVia.Core.Host
             return nInitialSelection;
         }
 
-        public PromptResult Prompt(string stMessage, object choice, object defaultResult, object stStoreResultText, out object stStoredResultKey, string stMessageKey, object[] messageArguments)
+        public PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, string stMessageKey, object[] messageArguments)
         {
-            stStoredResultKey = default;
+            // No one answers at the console: each item stays unselected.
+            selection = items == null ? null : new bool[items.Length];
             Write("Prompt", stMessage);
-            return (PromptResult)defaultResult;
+            return defaultResult;
         }
 
         public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, object[] messageArguments)

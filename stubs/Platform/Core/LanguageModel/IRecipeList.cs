@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.RecipeManObject;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IRecipeList : IEnumerable<IRecipe>
+    public interface IRecipeList : System.Collections.IEnumerable
     {
         int Count { get; }
 

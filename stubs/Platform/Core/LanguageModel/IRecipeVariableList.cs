@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IRecipeVariableList : IEnumerable<IRecipeVariable>
+    public interface IRecipeVariableList : System.Collections.IEnumerable
     {
         int Count { get; }
 

@@ -5,5 +5,6 @@ namespace PELTELOR.ElreVia.Core.Objects
     public interface IHiddenObjectAdorner
     {
         bool ShouldBeHidden(IMetaObjectStub moStub);
+        bool ShouldBeHidden(int projectHandle, System.Guid objectGuid);
     }
 }

@@ -4,9 +4,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IPSObjectStreamEntry
     {
-        object Object { get; }
-
-        IMetaObject MetaObject { get; }
+        IObject Object { get; }
 
         bool IsRoot { get; }
     }
