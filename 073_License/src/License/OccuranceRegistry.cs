@@ -53,7 +53,7 @@ namespace License
 
 			// Our product version is stored immediately after the product name
 			int versionLength = stream.ReadByte();
-			if (versionLength > 1)
+			if (versionLength > 0)
 			{
 				byte[] version = new byte[versionLength];
 				stream.Read(version, 0, versionLength);
@@ -63,7 +63,7 @@ namespace License
 			// Our product description was stored next, but we no longer do anything with it.
 			// Skip it if it was stored in this license file.
 			int skip = stream.ReadByte();
-			if (skip > 1)
+			if (skip > 0)
 			{
 				stream.Seek(skip, SeekOrigin.Current);
 			}

@@ -43,10 +43,10 @@ namespace PELTELOR.ElreVia.Compression.Zip
             return GetEnumerator();
         }
 
-        /// <summary>The entry of that name, or null.</summary>
+        /// <summary>The entry of that name (in any case), or null.</summary>
         public ZipEntry GetEntry(string stName)
         {
-            return _entries.FirstOrDefault(e => e.Name == stName);
+            return _entries.FirstOrDefault(e => string.Equals(e.Name, stName, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>The entry's uncompressed contents, to read from the start.</summary>

@@ -23,7 +23,6 @@ namespace PELTELOR.ElreVia.Core.Options
         CurrentProject,
         CurrentWorkspace,
         UserRoot,
-        Component,
         LocalMachine,
         PrimaryProject,
         Workspace,
@@ -53,6 +52,9 @@ namespace PELTELOR.ElreVia.Core.Options
         CurrentMachineProject = MachineProject,
 
         /// <summary>The user's personal options: the same root as User.</summary>
-        Personal = User
+        Personal = User,
+
+        /// <summary>The options of the installed components: the machine's root.</summary>
+        Component = Machine
     }
 }
