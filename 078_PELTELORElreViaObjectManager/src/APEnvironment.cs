@@ -161,7 +161,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 	}
 
 	/// <summary>
-	/// Stands for the security manager while no plug-in serves one: no certificate use case is
+	/// Stands for the security manager when no plug-in serving one (040) is loaded: no certificate use case is
 	/// supported or enforced and no user is logged in, so projects are neither signed nor
 	/// certificate-encrypted.
 	/// </summary>
@@ -201,6 +201,21 @@ namespace PELTELOR.ElreVia.ObjectManager
 		}
 
 		public byte[] SignBytesPkcs7(X509UseCase useCase, X509Certificate2 certWithPrivateKey, byte[] bytesToSign, string stSource, out DateTime timestamp)
+		{
+			throw new X509UsageException(useCase, "No security manager is loaded.");
+		}
+
+		public byte[] SignAndEncryptBytesCms(X509UseCase useCase, X509Certificate2 certForSigning, X509Certificate2Collection certsForEncryption, byte[] bytesToSignAndEncrypt, string stSource, out byte[] signature)
+		{
+			throw new X509UsageException(useCase, "No security manager is loaded.");
+		}
+
+		public byte[] EncryptBytesAES(X509UseCase useCase, byte[] key, byte[] input, string stSource, out byte[] IV, out byte[] HMAC)
+		{
+			throw new X509UsageException(useCase, "No security manager is loaded.");
+		}
+
+		public byte[] SignBytesCms(X509UseCase useCase, X509Certificate2 certForSigning, byte[] bytesToSign, string stSource)
 		{
 			throw new X509UsageException(useCase, "No security manager is loaded.");
 		}

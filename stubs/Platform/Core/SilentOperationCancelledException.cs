@@ -9,6 +9,8 @@ namespace PELTELOR.ElreVia.Core
 
         public SilentOperationCancelledException(string message) : base(message) { }
 
+        public SilentOperationCancelledException(Exception innerException) : base(innerException == null ? "The operation was cancelled." : innerException.Message, innerException) { }
+
         public SilentOperationCancelledException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

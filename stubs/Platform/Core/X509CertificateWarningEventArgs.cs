@@ -8,13 +8,20 @@ namespace PELTELOR.ElreVia.Core
 {
     public class X509CertificateWarningEventArgs : EventArgs
     {
-        public X509CertificateWarningEventArgs(object visualizeSourceFile, string stFileToDecrypt, IList<X509Certificate2> arg2, IList<string> missingCertificates)
+        /// <summary>A warning of a use case about a file or stream (Info), with the certificates that could not be found.</summary>
+        public X509CertificateWarningEventArgs(X509UseCase useCase, string stInfo, IList<X509Certificate2> certificates, IList<string> missingCertificates)
         {
+            UseCase = useCase;
+            Info = stInfo;
+            Certificates = certificates;
+            MissingCertificates = missingCertificates;
         }
         public object Info { get; set; }
 
         public X509UseCase UseCase { get; set; }
 
-        public IEnumerable<string> MissingCertificates { get; set; }
+        public IList<X509Certificate2> Certificates { get; set; }
+
+        public IList<string> MissingCertificates { get; set; }
     }
 }

@@ -14,7 +14,5 @@ namespace PELTELOR.ElreVia.Utilities
         IEnumerable<object> GetDependencies(Guid plugInGuid, Version version);
 
         IDependencyResolveContext CreateDependencyResolveContext(Profile profile);
-
-        void UpdateState(bool bCertSelected);
     }
 }

@@ -11,14 +11,6 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public class UIHelper
     {
-        public static Image BITMAP_SECURITY_ADD { get; set; }
-
-        public static Image BITMAP_GENERIC_DELETE { get; set; }
-
-        public static Image BITMAP_CERT_STORE_OPEN { get; set; }
-
-        public static object DoubleClickTreeView { get; set; }
-
         /// <summary>Moves the form into the working area of the screen nearest to it when it lies outside.</summary>
         public static void AssureFormIsVisibleOnScreen(Form form)
         {
@@ -41,16 +33,6 @@ namespace PELTELOR.ElreVia.Utilities
                 if (control is T)
                     return control as T;
             return null;
-        }
-
-        public static void InitializeCertView(TreeTableView treeTableSignature)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static void UpdateCertView(TreeTableView treeTableSignature, X509Certificate2Collection certsSignature, string signatureThumbprint, object signing)
-        {
-            throw new NotImplementedException();
         }
     }
 }

@@ -285,6 +285,12 @@ namespace PELTELOR.ElreVia.Core.Components
                 IEngine engine = SystemInstances.Engine;
                 return engine != null && wanted.IsInstanceOfType(engine.Frame) ? engine.Frame : null;
             }
+            if (typeof(IMessageService).IsAssignableFrom(wanted))
+            {
+                // The message service is the engine's.
+                IEngine engine = SystemInstances.Engine;
+                return engine != null && wanted.IsInstanceOfType(engine.MessageService) ? engine.MessageService : null;
+            }
             Type type = FindImplementation(wanted);
             if (type == null)
                 return null;

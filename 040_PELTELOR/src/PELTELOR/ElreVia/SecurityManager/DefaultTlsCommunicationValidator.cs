@@ -1,9 +1,11 @@
 using System;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Security;
 using System.Security.Cryptography.X509Certificates;
 using PELTELOR.ElreVia.Core.Device;
 using System.Net.Security;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.SecurityManager.UI;
 
 namespace PELTELOR.ElreVia.SecurityManager
 {

@@ -21,6 +21,7 @@ using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Security;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.SecurityManager.UI;
 
 namespace PELTELOR.ElreVia.SecurityManager
 {

@@ -2,6 +2,7 @@ using System;
 using PELTELOR.ElreVia.Core.Views;
 using System.Drawing;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.SecurityManager.UI;
 
 namespace  PELTELOR.ElreVia.SecurityManager
 {

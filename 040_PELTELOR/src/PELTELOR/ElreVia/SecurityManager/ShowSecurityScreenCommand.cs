@@ -8,7 +8,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Messaging;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Security;
 using PELTELOR.ElreVia.SecurityManager.UI;

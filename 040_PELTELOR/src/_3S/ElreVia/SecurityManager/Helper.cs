@@ -9,7 +9,6 @@ using PELTELOR.ElreVia.Core.Security;
 using PELTELOR.ElreVia.Core.Online;
 using System.Security.Principal;
 using PELTELOR.ElreVia.WorkspaceEditor;
-using PELTELOR.ElreVia.Core.EncodingDetection;
 using System.Text;
 using PELTELOR.ElreVia.Utilities;
 using System.IO;
