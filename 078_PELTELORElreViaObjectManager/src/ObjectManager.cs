@@ -192,7 +192,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 		public event EventHandler<LossOfDataWarningEventArgs> LossOfDataWarning;
 		public event EventHandler<UnserializableDataErrorEventArgs> UnserializableDataError;
 
-		public event EventHandler<SVNodesPastingEventArgs> SVNodesPastingInterception;
+		public event SVNodesPastingInterceptionHandler SVNodesPastingInterception;
 		public event EventHandler<SVNodesRemovingEventArgs> SVNodesRemovingInterception;
 
 		#endregion

@@ -3,9 +3,9 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface IRefactoringRenamePropertyOperation
+    public interface IRefactoringRenamePropertyOperation : IRefactoringOperation
     {
-        object NewName { get; }
+        string NewName { get; }
 
         string OldName { get; }
 

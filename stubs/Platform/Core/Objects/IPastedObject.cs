@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         Guid ParentSVNodeGuid { get; set; }
 
-        IObject Object { get; }
+        IObject Object { get; set; }
 
         IObjectProperty[] Properties { get; }
     }

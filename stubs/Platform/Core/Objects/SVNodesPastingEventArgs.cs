@@ -60,13 +60,19 @@ namespace PELTELOR.ElreVia.Core.Objects
 
             public Guid ParentSVNodeGuid { get; set; }
 
+            IObject _replacement;
+
+            /// <summary>The node's object, or the object a listener put in its place.</summary>
             public IObject Object
             {
                 get
                 {
+                    if (_replacement != null)
+                        return _replacement;
                     IMetaObject metaObject = _node.GetObjectToRead();
                     return metaObject != null ? metaObject.Object : null;
                 }
+                set { _replacement = value; }
             }
 
             public IObjectProperty[] Properties
