@@ -5,13 +5,13 @@ namespace PELTELOR.ElreVia.UserManagementUI
 {
     public interface IPasswordManagerHost
     {
-        IWin32Window Dialog { get; }
+        Form Dialog { get; }
 
         IPasswordTextBox PasswordTextBox { get; }
 
         IUserNameTextBox UserNameTextBox { get; }
 
-        object Subject { get; }
+        string Subject { get; }
 
         Control PasswordManagerButton { get; }
     }
