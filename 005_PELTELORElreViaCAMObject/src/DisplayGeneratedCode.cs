@@ -14,13 +14,7 @@ namespace PELTELOR.ElreVia.CAMObject
 	using PELTELOR.ElreVia.Core.Dialogs;
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Core.Messages;
-    using PELTELOR.ElreVia.UtilityLibrary;
 	using PELTELOR.ElreVia.Core.Options;
-	using PELTELOR.ElreVia.Core.Application.Options;
-    using PELTELOR.ElreVia.Core.DeviceObject;
-    using PELTELOR.ElreVia.Core.Objects.Attributes;
-    using PELTELOR.ElreVia.Core.Project;
-    using PELTELOR.ElreVia.Core.Options.DataProvider;
     using PELTELOR.ElreVia.Core.Views;
 
 	using PELTELOR.ElreVia.Core.Components;

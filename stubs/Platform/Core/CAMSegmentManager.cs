@@ -1,10 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CAM library: the manager of the segment kinds; the polynomial of fifth order is the only kind here.
 namespace PELTELOR.ElreVia.Core
 {
-    public class CAMSegmentManager
+    public class CAMSegmentManager : ICAMSegmentManager
     {
-        public CAMSegmentManager()
-        {
-        }
     }
 }

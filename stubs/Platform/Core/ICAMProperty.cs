@@ -1,8 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CAM library: how a cam is compiled.
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICAMProperty
     {
-        object CompileType { get; }
+        CAMCompileType CompileType { get; }
     }
 }

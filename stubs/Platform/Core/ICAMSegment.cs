@@ -1,25 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's CAM library: a segment of a cam between two points.
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICAMSegment
     {
         ICAMPoint StartPoint { get; }
-
         ICAMPoint EndPoint { get; }
-
-        object Type { get; }
-
+        CAMSegmentType Type { get; }
         double GetJ(double x);
-
         double GetA(double x);
-
         double GetV(double x);
-
         double GetY(double x);
-
-        bool SetPoints(object startPoint, object pOld);
-
+        /// <summary>Joins the segment to its points; false when they leave it no width.</summary>
+        bool SetPoints(ICAMPoint startPoint, ICAMPoint endPoint);
         bool IsInside(double x);
     }
 }

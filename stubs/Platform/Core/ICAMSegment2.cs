@@ -1,29 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's CAM library: a segment with its extremes and the point values it determines itself.
 namespace PELTELOR.ElreVia.Core
 {
     public interface ICAMSegment2 : ICAMSegment
     {
-        object MaxJ { get; }
-
-        object MinJ { get; }
-
-        object MaxA { get; }
-
-        object MinA { get; }
-
-        object MaxV { get; }
-
-        object MinV { get; }
-
+        double MaxJ { get; }
+        double MinJ { get; }
+        double MaxA { get; }
+        double MinA { get; }
+        double MaxV { get; }
+        double MinV { get; }
         bool DeterminesJ { get; }
-
         bool DeterminesA { get; }
-
         bool DeterminesV { get; }
-
         bool DeterminesY { get; }
-
-        void SetPoints(ICAMPoint startPoint, ICAMPoint endPoint);
     }
 }

@@ -1,8 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CAM library: what a tappet does when the master passes it backwards.
 namespace PELTELOR.ElreVia.Core
 {
     public interface INegativePass
     {
-        object ActionType { get; }
+        CAMTappetActionType ActionType { get; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface IRefactoringRenameVariableOperation
+    public interface IRefactoringRenameVariableOperation : IRefactoringOperation
     {
     }
 }

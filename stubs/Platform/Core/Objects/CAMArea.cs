@@ -1,24 +1,30 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CAM library: the master and slave ranges of a cam.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class CAMArea
+    [Serializable]
+    public class CAMArea : ICAMArea, ICloneable
     {
-        public CAMArea(int arg0, int arg1, int arg2, int arg3)
+        public CAMArea(double dMasterStart, double dSlaveStart, double dMasterEnd, double dSlaveEnd)
         {
+            this.dMasterStart = dMasterStart;
+            this.dSlaveStart = dSlaveStart;
+            this.dMasterEnd = dMasterEnd;
+            this.dSlaveEnd = dSlaveEnd;
         }
+
         public double dSlaveEnd { get; set; }
 
-        public int dSlaveStart { get; set; }
+        public double dSlaveStart { get; set; }
 
         public double dMasterEnd { get; set; }
 
-        public int dMasterStart { get; set; }
+        public double dMasterStart { get; set; }
 
         public object Clone()
         {
-            throw new NotImplementedException();
+            return MemberwiseClone();
         }
     }
 }

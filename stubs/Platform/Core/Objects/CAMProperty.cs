@@ -1,16 +1,25 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CAM library: how a cam is compiled (by default its points; sampled
+// tables take the number of samples).
 using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class CAMProperty
+    [Serializable]
+    public class CAMProperty : ICAMProperty2, ICloneable
     {
         public CAMProperty()
         {
+            CompileType = CAMCompileType.XYVA;
+            Points = 256;
         }
+
+        public CAMCompileType CompileType { get; set; }
+
+        public int Points { get; set; }
+
         public object Clone()
         {
-            throw new NotImplementedException();
+            return MemberwiseClone();
         }
     }
 }
