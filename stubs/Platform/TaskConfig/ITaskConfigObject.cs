@@ -1,14 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface ITaskConfigObject : PELTELOR.ElreVia.Core.Objects.IObject
+    public interface ITaskConfigObject  : IObject, ILanguageModelProvider
     {
         ITaskObject[] Tasks { get; }
 
-        IMetaObject MetaObject { get; }
-
-        IChecker Checker { get; }
+        ITaskChecker Checker { get; }
     }
 }

@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         Literal,
         Operator,
-        Eof,
         Comment,
         LiteralString,
         Error,
@@ -18,14 +17,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         StringLiteral,
         RealLiteral,
         TimeLiteral,
-        LTimeLiteral,
         DateLiteral,
         TodLiteral,
         EOS,
         Keyword,
         LocatedVariable,
         Identifier,
-        Null,
         IntegerConstant,
         Operatortoken,
         EndOfText,
@@ -117,6 +114,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         T_EOF,
         T_TIME_VALUE,
         Equal,
-        Name
+        Name,
+
+        // One token under two names in the parts.
+        Eof = EOF,
+        Null = EOF,
+        LTimeLiteral = LtimeLiteral
     }
 }
