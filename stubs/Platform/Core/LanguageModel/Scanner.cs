@@ -1,6 +1,7 @@
 // Stand-in for the platform's language model: a plain scanner for structured text. Keywords and
 // punctuation are Operator tokens, names Identifier tokens, "%IX0.0" LocatedVariable tokens; comments
-// and pragmas are returned only when asked for, and the end of the text is a Null token.
+// and pragmas are returned only when asked for, and the end of the text is a Null token. Integer,
+// TIME and LTIME literals are read back as values through GetInteger, GetDuration and GetLDuration.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -79,12 +80,24 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         }
 
         /// <summary>
-        /// Reads the next token; the offset after it when it is of the type (above 0, as callers
-        /// test a match), else -1.
+        /// The length of the next token when it has that type, else -1; with bEntire the token must
+        /// also end the text.
         /// </summary>
-        public int Match(TokenType identifier, bool arg1, out IToken token)
+        public int Match(TokenType type, bool bEntire, out IToken token)
         {
-            return GetNext(out token) == identifier ? token.SourceOffset + token.Length : -1;
+            bool bWhitespaces = IncludeWhitespaces;
+            IncludeWhitespaces = false;
+            try
+            {
+                IToken rest;
+                if (GetNext(out token) != type || (bEntire && GetNext(out rest) != TokenType.Null))
+                    return -1;
+                return token.Length;
+            }
+            finally
+            {
+                IncludeWhitespaces = bWhitespaces;
+            }
         }
 
         public Operator GetOperator(IToken token)
