@@ -208,7 +208,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 		} // HiddenObjectAdorners
 
 
-		public static LanguageModelUtilities.IProgramBuilder CreateProgramBuilder()
+		public static PELTELOR.ElreVia.LanguageModelUtilities.IProgramBuilder CreateProgramBuilder()
 		{
 			return s_bag.Value.ProgramBuilderProvider.Create();
 		} // CreateProgramBuilder
@@ -289,7 +289,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 		/// </summary>
 		[InjectMultipleInstances(Shared = true, Optional = true)] public ISharedMultipleInstancesProvider<PELTELOR.ElreVia.Core.Objects.IHiddenObjectAdorner> HiddenObjectAdornersProvider { get; private set; }
 
-		[InjectSpecificInstance("{3B084046-3555-4A84-9E2F-F0F8FFCE980E}")] public ISingleInstanceProvider<LanguageModelUtilities.IProgramBuilder> ProgramBuilderProvider { get; private set; }
+		[InjectSpecificInstance("{3B084046-3555-4A84-9E2F-F0F8FFCE980E}")] public ISingleInstanceProvider<PELTELOR.ElreVia.LanguageModelUtilities.IProgramBuilder> ProgramBuilderProvider { get; private set; }
 
 
 	} // class DependencyBag

@@ -153,7 +153,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 			// Every object in the project is scanned and only visualization stubs are kept for the
 			// frame table.
 			Guid[] aguids = APEnvironment.ObjectMgr.GetAllObjects(metaObjectDataServer.ProjectHandle);
-			Guid appGuid = DataSourceObject.Common.ApplicationGuid(metaObjectDataServer);
+			Guid appGuid = Common.ApplicationGuid(metaObjectDataServer);
 			foreach (Guid guid in aguids)
 			{
 				IMetaObjectStub mos = APEnvironment.ObjectMgr.GetMetaObjectStub(metaObjectDataServer.ProjectHandle, guid);
@@ -173,7 +173,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 				try
 				{
 					// must be in same application
-					Guid guidApp = DataSourceObject.Common.ApplicationGuidMos(mosVisualization);
+					Guid guidApp = Common.ApplicationGuidMos(mosVisualization);
 					// Visualizations of other applications are ignored; an empty Guid means the
 					// visualization lies under no application.
 					if (guidApp != Guid.Empty && guidApp == appGuid)
@@ -254,6 +254,19 @@ namespace PELTELOR.ElreVia.DataSourceObject
 
 			// The element is told its description changed after the type nodes were read.
 			elem.Update(VisualUpdateFlags.VisuDescChanged);
+		}
+
+		/// <summary>
+		/// Before compiler 3.4.3 the element's description is read as it stands, without telling
+		/// the element of a change.
+		/// </summary>
+		static void ExtractVisualizationNodesBefore343(IVisualElem elem, List<IVisualizationNode> replacementList)
+		{
+			Debug.Assert(elem != null, "elem != null");
+			Debug.Assert(replacementList != null, "replacementList != null");
+
+			foreach (ITypeNode tn in elem.DescriptionTree.TypeNodes)
+				ExtractVisualizationNodesRecursive(tn, replacementList);
 		}
 
 		/// <summary>
@@ -512,7 +525,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 					itemList1.Add(topLevel);
 					
 					// Add Application as top level object					
-					IMetaObjectStub applicationStub = APEnvironment.ObjectMgr.GetMetaObjectStub(DataSourceObject.APEnvironment.Engine.Projects.PrimaryProject.Handle, gdApp);
+					IMetaObjectStub applicationStub = APEnvironment.ObjectMgr.GetMetaObjectStub(APEnvironment.Engine.Projects.PrimaryProject.Handle, gdApp);
 					string applicationName = applicationStub.Name;
 					NamespacePathItem appIntoItemList = new NamespacePathItem(applicationName, ownerDevice.Name + "." + applicationName, applicationStub.ObjectGuid);
 					topLevel.AddItem(appIntoItemList);
@@ -1087,7 +1100,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 
 			int[] aLowerBounds;
 			int[] aUpperBounds;
-			DataSourceObject.Common.GetArrayDimensions(arrayType, walkInfo.CompileContext, signDeclaring, out aLowerBounds, out aUpperBounds);
+			Common.GetArrayDimensions(arrayType, walkInfo.CompileContext, signDeclaring, out aLowerBounds, out aUpperBounds);
 
 			// An array is shown as one item for the whole variable, not one item per element.
 			string withPath = parentItem.QualifiedName + "." + variable.OrgName;
@@ -1194,7 +1207,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 			{
 				// only check agains application.dataserver root
 				if (!ReflectionHelper.CheckImplementsInterface(parentObject, typeof(IApplicationObject).FullName) ||
-					DataSourceObject.Common.GetDataServerCount(parentObject) != 1 
+					Common.GetDataServerCount(parentObject) != 1 
 					)
 					return -1;
 				return 0; // valid relationship
@@ -1512,7 +1525,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 			{
 				bool overflow = false;
 				lowerBounds[i] = aDims[i].LowerBorderInt(ref overflow, scope);
-				upperBounds[i] = aDims[i].UpperBorderInt(ref overflow, scope);
+				upperBounds[i] = aDims[i].UpperBorderInt(out overflow, scope);
 			}
 		
 		}

@@ -10,7 +10,6 @@ namespace PELTELOR.ElreVia.DataSourceObject
 	using PELTELOR.ElreVia.Core.LanguageModel;
 	using PELTELOR.ElreVia.Core.Messages;
 	using PELTELOR.ElreVia.Core.Objects;
-	using PELTELOR.ElreVia.Core.StructuredViewProvider;
 	using PELTELOR.ElreVia.DeviceObject;
 	using PELTELOR.ElreVia.RepositoryElementsResolver;
 	using PELTELOR.ElreVia.VisualObject;

@@ -88,7 +88,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
                                 }
                             }
 
-                            IDataSourceItem[] itemsExt = ip.GetExtensionToAdd(ccAppl, bundle.ApplicationDataSourceItem, this, this, originallyInsertedItem);
+                            ICollection<IDataSourceItem> itemsExt = ip.GetExtensionToAdd(ccAppl, bundle.ApplicationDataSourceItem, this, this, originallyInsertedItem);
                             foreach (IDataSourceItem item2re in itemsExt)
                             {
                                 // Only the extension items themselves go into the path table, not
@@ -141,7 +141,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
                             }
                         }
 
-                        IDataSourceItem[] itemsExt = ip.GetExtensionToRemove(bundle.ApplicationDataSourceItem);
+                        ICollection<IDataSourceItem> itemsExt = ip.GetExtensionToRemove(bundle.ApplicationDataSourceItem);
                         foreach (IDataSourceItem item2re in itemsExt)
                         {
                             IDataSourceItem itemParent = item2re.Parent;

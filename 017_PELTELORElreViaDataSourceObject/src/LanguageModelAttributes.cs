@@ -1,7 +1,5 @@
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.ObjectAccess;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.DataSourceObject.Viewer;
 using System.Diagnostics.CodeAnalysis;
 using PELTELOR.ElreVia.Core;
 using System.Xml.Serialization;

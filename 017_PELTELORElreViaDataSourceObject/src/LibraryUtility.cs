@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia.Core.LanguageModel;

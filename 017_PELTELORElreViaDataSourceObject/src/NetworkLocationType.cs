@@ -13,5 +13,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 		DirectChildOfAddress,
         /// <summary>Specifies that the scanned network should be inserted in the current selection node.</summary>
 		DirectChildOfPlcOrAddress,
+		/// <summary>Specifies that the scanned network is not inserted at all.</summary>
+		NotUsed,
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.DebugSupport;
 
 namespace PELTELOR.ElreVia.DataSourceObject
 {

@@ -383,7 +383,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
         public virtual IDataSourceProviderSourceNode[] GetPossibleProviderSources(int nProjectHandle, Guid guidObject)
         {
             List<IDataSourceProviderSourceNode> lsNode = new List<IDataSourceProviderSourceNode>();
-            IMetaObjectStub[] arMos = Utilities.GetAllPlcLogicDevices(nProjectHandle, GetOwnDevice(nProjectHandle, guidObject), true);
+            IEnumerable<IMetaObjectStub> arMos = Utilities.GetAllPlcLogicDevices(nProjectHandle, GetOwnDevice(nProjectHandle, guidObject), true);
             foreach (IMetaObjectStub mosDevice in arMos)
             {
                 Targetsettings settings = new Targetsettings(mosDevice);
@@ -508,7 +508,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
             IMetaObjectStub mosPlc = FindPlcLogicObject();
             if (mosPlc == null)
                 return;
-            IMetaObjectStub[] mosApps = Utilities.GetSubApplications(mosPlc.ProjectHandle, mosPlc.ObjectGuid);
+            IEnumerable<IMetaObjectStub> mosApps = Utilities.GetSubApplications(mosPlc.ProjectHandle, mosPlc.ObjectGuid);
             foreach (IMetaObjectStub mosApp in mosApps)
             {
                 Add(new ApplicationProviderSourceNode(mosApp, true));
@@ -556,7 +556,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 
         private void FillChildren()
         {
-            IMetaObjectStub[] mosApps = Utilities.GetSubApplications(_nProjectHandle, _objectGuid);
+            IEnumerable<IMetaObjectStub> mosApps = Utilities.GetSubApplications(_nProjectHandle, _objectGuid);
             foreach (IMetaObjectStub mosApp in mosApps)
             {
                 Add(new ApplicationProviderSourceNode(mosApp, true));

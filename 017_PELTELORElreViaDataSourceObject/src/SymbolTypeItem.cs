@@ -406,7 +406,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 				stbBound.Append("ARRAY [");
 				for (int i = 0; i < dims.Length; ++i) {
 					int ulower = dims[i].LowerBorderInt(ref bOk, scope);
-					int uupper = dims[i].UpperBorderInt(ref bOk, scope);
+					int uupper = dims[i].UpperBorderInt(out bOk, scope);
 					stbBound.AppendFormat("{0}..{1}", ulower, uupper);
 					if (i < dims.Length - 1) {
 						stbBound.Append(", ");
@@ -428,14 +428,14 @@ namespace PELTELOR.ElreVia.DataSourceObject
 		{
 			Debug.Assert(_typeInfo.TypeClass == TypeClass.Array);
 			IArrayType type = _typeInfo.GetAsArrayType();
-			ICompiledType baseType = type.Base;
+			ICompiledType baseType = type.Base as ICompiledType;
 			IArrayDimension[] dims = type.Dimensions;
 
 			ArrayList dimensions = new ArrayList(dims.Length);
 			bool bOk = false;
 			for (int i = 0; i < dims.Length; ++i) {
 				int ulower = dims[i].LowerBorderInt(ref bOk, walkInfo.Scope);
-				int uupper = dims[i].UpperBorderInt(ref bOk, walkInfo.Scope);
+				int uupper = dims[i].UpperBorderInt(out bOk, walkInfo.Scope);
 				dimensions.Add(new ArrayDataSourceDimension(ulower, uupper));
 			}
 

@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.VisualObject.VisualElem;
 
 namespace PELTELOR.ElreVia.DataSourceObject
 {

@@ -208,7 +208,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
                     // so a constant used as a bound becomes its number: [0..MAX] with MAX = 9 is
                     // written as "0..9".
                     int iLo = (int) arDims[i].LowerBorderInt(ref bIsNull, walkInfo.Scope);
-                    int iUp = (int) arDims[i].UpperBorderInt(ref bIsNull, walkInfo.Scope);
+                    int iUp = (int) arDims[i].UpperBorderInt(out bIsNull, walkInfo.Scope);
                     sbDim.AppendFormat("{0}..{1}", iLo, iUp);
                     // Dimensions are comma-separated with no trailing comma; a 2-D array gives
                     // "ARRAY [0..9, 1..3] OF ...".

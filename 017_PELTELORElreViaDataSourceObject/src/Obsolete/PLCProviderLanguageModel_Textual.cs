@@ -107,7 +107,7 @@ namespace PELTELOR.ElreVia.DataSourceObject.Obsolete
 				{
 					// Older compilers take the download ids, falling back to the provider's guids
 					// when none exist.
-					APEnvironment.LanguageModelMgr.GetDownloadIds(_provider.ApplicationGuid, ref code, ref data);
+					APEnvironment.LanguageModelMgr.GetDownloadIds(_provider.ApplicationGuid, out code, out data);
 					if (code == Guid.Empty && data == Guid.Empty)
 					{
 						// this application hasn't been compiled - so we use our guids instead

@@ -24,6 +24,7 @@ using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.STSnippetProvider;
+using PELTELOR.ElreVia.DataSourceObject;
 
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {

@@ -6,7 +6,5 @@ namespace PELTELOR.ElreVia.TaskConfigUtilities
     public interface ITaskConfigUtilities2 : ITaskConfigUtilities
     {
         void AddTask(string arg0, string arg1, string arg2, int arg3, bool arg4, bool arg5);
-
-        void Initialize(int nProjectHandle, Guid gdObjectAppChild);
     }
 }

@@ -101,6 +101,14 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
+        public static IEnumerable<T2> Map<T1, T2>(Func<T1, T2> f, IEnumerable<T1> sequence)
+        {
+            List<T2> result = new List<T2>();
+            foreach (T1 x in sequence)
+                result.Add(f(x));
+            return result;
+        }
+
         public static T[] ToArr<T>(this IEnumerable<T> sequence)
         {
             return new List<T>(sequence).ToArray();

@@ -32,7 +32,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IExpression2 CreateCompoAccessExpression(object arg0, IExpression ptrVariable, object arg2);
 
-        IExpression2 CreateVariableExpression(object arg0, string stEnumMember);
+        IVariableExpression2 CreateVariableExpression(object arg0, string stEnumMember);
 
         void CreateCompilerMessage(IExprementPosition experimentPosition, IStatement emptyStatement, string msg, object sev);
 
@@ -44,7 +44,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IExpression CreateOperatorExpression(object arg0, Operator and, IExpression expressionInfo, IExpression2 getterAccess);
 
-        IExpression CreateLiteralExpression(object arg0, object uiMaxRecordCount);
+        ILiteralExpression CreateLiteralExpression(object arg0, object uiMaxRecordCount);
 
         IStatement CreateExpressionStatement(IExpression callExpression);
 

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelBuilder3 : ILanguageModelBuilder2
     {
-        object CreateStructureInitialisation(object arg0, List<IAssignmentExpression> assignments);
+        IExpression CreateStructureInitialisation(object arg0, List<IAssignmentExpression> assignments);
 
         IAssignmentExpression CreateAssignmentExpression(object arg0, IVariableExpression2 arg1, ILiteralExpression arg2);
 
@@ -56,7 +56,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         object CreateVariableDeclarationStatement(object arg0, string name, ICompiledType type, IExpression optInitialValue, object arg4);
 
-        ICompiledType CreateComplexType(string type, out object errorMessage);
+        ICompiledType CreateComplexType(string type, out PELTELOR.ElreVia.Core.Messages.IMessage errorMessage);
 
         IStatement CreatePragmaStatement2(object arg0, string line);
 

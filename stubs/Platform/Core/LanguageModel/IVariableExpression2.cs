@@ -2,7 +2,7 @@
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IVariableExpression2 : IVariableExpression, IExpression
+    public interface IVariableExpression2 : IVariableExpression, IExpression2
     {
         IVariable GetVariable(object scope);
 

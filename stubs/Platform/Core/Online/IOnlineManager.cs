@@ -38,5 +38,7 @@ namespace PELTELOR.ElreVia.Core.Online
         event PELTELOR.ElreVia.Core.Online.AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
         event PELTELOR.ElreVia.Core.Online.ApplicationStateChangedEventHandler ApplicationStateChanged;
+
+        PELTELOR.ElreVia.Core.Online.IGateway GetGateway(System.Guid guidGateway);
     }
 }

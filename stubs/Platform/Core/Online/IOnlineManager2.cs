@@ -5,8 +5,6 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         PELTELOR.ElreVia.Core.Online.IGateway GetGateway(string stName);
 
-        PELTELOR.ElreVia.Core.Online.IGateway GetGateway(System.Guid guidGateway);
-
         PELTELOR.ElreVia.Core.Online.IGateway[] GetGateways();
 
         PELTELOR.ElreVia.Core.Online.IGateway AddGateway(string stName, System.Guid guidDriver, PELTELOR.ElreVia.Core.Online.IGatewayParams paramsDriver);

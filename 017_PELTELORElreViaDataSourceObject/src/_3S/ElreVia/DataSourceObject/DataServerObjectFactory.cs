@@ -8,6 +8,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Storage;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.TaskConfigUtilities;
 using PELTELOR.ElreVia.DataSourceObject.Obsolete;
 
 namespace PELTELOR.ElreVia.DataSourceObject

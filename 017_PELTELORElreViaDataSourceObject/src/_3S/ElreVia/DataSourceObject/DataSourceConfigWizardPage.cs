@@ -25,7 +25,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
         #region private members
 
         // the resource manager
-        private ResourceManager _resourceMgr = new System.Resources.ResourceManager(typeof(Strings));
+        private System.Resources.ResourceManager _resourceMgr = new System.Resources.ResourceManager(typeof(Strings));
         //The Guid of the new dataSourceObject
         private System.Guid _guidObject = System.Guid.Empty;
         //The handle of the actual project

@@ -12,7 +12,6 @@ using Runtime = System.Runtime.Serialization;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects; 
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.ErrorTracking;
 using PELTELOR.ElreVia.DataSourceObject.Obsolete;
 using PELTELOR.ElreVia.DataSourceObject.CodeGeneration;
 using PELTELOR.ElreVia.Core.Components;

@@ -11,6 +11,7 @@ using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DataSourcesObject;
 using PELTELOR.ElreVia.DataSourceObject;
+using IDataSourceObject = PELTELOR.ElreVia.DataSourceObject.IDataSourceObject;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ImagePool;
 using PELTELOR.ElreVia.NavigatorControl;

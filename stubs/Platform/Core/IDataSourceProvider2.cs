@@ -1,9 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Objects;
-
-namespace PELTELOR.ElreVia.Core
-{
-    public interface IDataSourceProvider2 : IDataSourceProvider
-    {
-    }
-}

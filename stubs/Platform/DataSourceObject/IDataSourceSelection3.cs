@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+
+using PELTELOR.ElreVia.Core;
+
+namespace PELTELOR.ElreVia.DataSourceObject
+{
+    public interface IDataSourceSelection3 : IDataSourceSelection2
+    {
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the platform (declared from what its callers use).
+
+using PELTELOR.ElreVia.Core;
+
+namespace PELTELOR.ElreVia.DataSourceObject
+{
+    public interface IParameterizableDataSourceProvider2 : IParameterizableDataSourceProvider
+    {
+        string[] ConfigurationArguments { get; }
+    }
+}
