@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
     /// </summary>
     [TypeGuid("{1C0B4213-A24D-4f8e-B72F-4F9D0FC0BBBC}")]
     [StorageVersion("3.3.0.0")]
-	public class DataServerObject : GenericObject2, IDataServerObject
+	public class DataServerObject : GenericObject2, IDataServerObject, ILanguageModelProvider, IStructuredLanguageModelProvider
     {
         /// <summary>
         /// Fixed identifiers for the generated data server code. Some of them are listed by
