@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Core
     /// <summary>Lets listeners adjust or refuse the nodes of a structured view being pasted or removed.</summary>
     public interface ISVInterceptionProvider
     {
-        event EventHandler<SVNodesPastingEventArgs> SVNodesPastingInterception;
+        event SVNodesPastingInterceptionHandler SVNodesPastingInterception;
 
         event EventHandler<SVNodesRemovingEventArgs> SVNodesRemovingInterception;
 
