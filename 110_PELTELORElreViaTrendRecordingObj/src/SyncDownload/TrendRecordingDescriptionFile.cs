@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using SNS = PELTELOR.ElreVia.Core.Online.Sns;
 
 namespace PELTELOR.ElreVia.TrendRecordingObjects.SyncDownload
 {

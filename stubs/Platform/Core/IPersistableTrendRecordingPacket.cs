@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core
     {
         string Condition { get; set; }
 
-        object[] Variables { get; set; }
+        PELTELOR.ElreVia.VisualElem.ITraceMgrVariable[] Variables { get; set; }
     }
 }

@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ITraceMgrVariable2 : ITraceMgrVariable
+    public interface ITraceMgrVariable2 : PELTELOR.ElreVia.Core.Online.ITraceMgrVariable
     {
         INamedStyleColor MaxStyleColor { get; set; }
 

@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.Core
     {
         byte LineWidth { get; set; }
 
-        object LineStyle { get; set; }
+        PELTELOR.ElreVia.VisualElem.EPenStyle LineStyle { get; set; }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform's visualization code generation helpers: assignments to the members of
+// one variable of a trace packet (ARRAY[i].m_x := value) and calls of its methods.
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
@@ -7,17 +7,29 @@ namespace PELTELOR.ElreVia.Core
 {
     public class VisuFbTraceMgrVariableAssignmentBuilder
     {
-        public VisuFbTraceMgrVariableAssignmentBuilder(string arg0, ILanguageModelBuilder lmbuilder)
+        readonly string _stArray;
+        readonly ILanguageModelBuilder _lmbuilder;
+
+        public VisuFbTraceMgrVariableAssignmentBuilder(string stArray, ILanguageModelBuilder lmbuilder)
         {
-        }
-        public object CreateAssignment(int iIndex, string stMember, IExpression castExpression)
-        {
-            throw new NotImplementedException();
+            _stArray = stArray;
+            _lmbuilder = lmbuilder;
         }
 
-        public object CreateMethodCall(int iVariableIndex, string arg1, List<IAssignmentExpression> argumentsYAxis)
+        IExpression Member(int iIndex, string stMember)
         {
-            throw new NotImplementedException();
+            IExpression element = _lmbuilder.CreateIndexAccessExpression(null, _lmbuilder.CreateVariableExpression(null, _stArray), _lmbuilder.CreateLiteralExpression(null, iIndex));
+            return _lmbuilder.CreateCompoAccessExpression(null, element, _lmbuilder.CreateVariableExpression(null, stMember));
+        }
+
+        public object CreateAssignment(int iIndex, string stMember, IExpression value)
+        {
+            return _lmbuilder.CreateAssignmentStatement(null, Member(iIndex, stMember), value);
+        }
+
+        public object CreateMethodCall(int iIndex, string stMethod, List<IAssignmentExpression> arguments)
+        {
+            return _lmbuilder.CreateExpressionStatement(_lmbuilder.CreateCallExpression(null, Member(iIndex, stMethod), null, null, arguments, null));
         }
     }
 }

@@ -15,5 +15,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         IType GetParamType(string stParam);
 
         bool ParameterExists(string stTriggerVariable);
+
+        PELTELOR.ElreVia.Core.IParamInfo GetParamInfo(string stParam);
     }
 }

@@ -29,8 +29,6 @@ namespace PELTELOR.ElreVia.VisualElem
 
         uint BufferPerVariable { get; set; }
 
-        PELTELOR.ElreVia.Core.Online.ITraceMgrVariable[] Variables { get; set; }
-
         void RemoveVariable(object variable);
 
         void AddVariable(object variable);

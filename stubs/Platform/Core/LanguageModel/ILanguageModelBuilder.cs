@@ -22,7 +22,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IExpression CreateConversionExpression(object arg0, TypeClass dWORD, TypeClass dINT, object rightId);
 
-        IExpression CreateLiteralExpression(object arg0, uint graphColor, TypeClass dWORD, int arg3);
+        IExpression CreateLiteralExpression(object arg0, object graphColor, TypeClass dWORD, int arg3);
 
         ISequenceStatement2 CreateSequenceStatement(object arg0);
 
@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         object CreateIfStatement(object arg0, IExpression defineExpression, ISequenceStatement2 sequenceProperty, ISequenceStatement2 sequenceVariable);
 
-        IExpression CreateOperatorExpression(object arg0, Operator and, IExpression expressionInfo, IExpression2 getterAccess);
+        IExpression CreateOperatorExpression(object arg0, Operator and, IExpression expressionInfo, IExpression getterAccess);
 
         ILiteralExpression CreateLiteralExpression(object arg0, object uiMaxRecordCount);
 
@@ -56,7 +56,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IAssignmentExpression CreateAssignmentExpression(object arg0, object arg1, object arg2);
 
-        object CreateAssignmentStatement(object arg0, IIndexAccessExpression arg1, IIndexAccessExpression arg2);
+        IStatement CreateAssignmentStatement(object arg0, IExpression arg1, IExpression arg2);
 
         IExpression CreateCallExpression(object arg0, object arg1, object arg2, object arg3, List<IAssignmentExpression> arguments, List<IAssignmentExpression> arg5);
 
