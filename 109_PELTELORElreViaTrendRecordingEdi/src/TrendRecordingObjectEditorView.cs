@@ -38,6 +38,24 @@ namespace PELTELOR.ElreVia.TrendRecordingEditors
 			InitializeComponent();
 		}
 
+		#region IEditor Members
+		// The view is an editor as the platform's editor views are; it hands each call on to
+		// its controller, the Editor.
+		Guid IEditor.ObjectGuid { get { return _trendRecordingObjectObjectEditor.ObjectGuid; } }
+
+		int IEditor.ProjectHandle { get { return _trendRecordingObjectObjectEditor.ProjectHandle; } }
+
+		void IEditor.Save(bool bCommit) { _trendRecordingObjectObjectEditor.Save(bCommit); }
+
+		IMetaObject IEditor.GetObjectToRead() { return _trendRecordingObjectObjectEditor.GetObjectToRead(); }
+
+		IMetaObject IEditor.GetObjectToModify() { return _trendRecordingObjectObjectEditor.GetObjectToModify(); }
+
+		void IEditor.Reload() { _trendRecordingObjectObjectEditor.Reload(); }
+
+		void IEditor.SetObject(int nProjectHandle, Guid objectGuid) { _trendRecordingObjectObjectEditor.SetObject(nProjectHandle, objectGuid); }
+		#endregion
+
 		#region IView Members
 		public IEditor Editor
 		{

@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.RuntimeStorage
 {
     public interface ICountRecordsLimit : IFileLimit
     {
-        ulong CountRecords { get; }
+        ulong CountRecords { get; set; }
     }
 }

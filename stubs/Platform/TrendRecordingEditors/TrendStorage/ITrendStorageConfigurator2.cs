@@ -5,5 +5,6 @@ namespace PELTELOR.ElreVia.TrendRecordingEditors.TrendStorage
 {
     public interface ITrendStorageConfigurator2 : ITrendStorageConfigurator
     {
+        void Initialize(IObject obj);
     }
 }
