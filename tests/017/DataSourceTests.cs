@@ -104,6 +104,14 @@ namespace Tests.P017
         }
 
         [Fact]
+        public void EachClassWithATypeGuidIsCreatedByTheComponentManager()
+        {
+            foreach (Type type in typeof(DataSourceObject).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && t.IsDefined(typeof(TypeGuidAttribute), false)))
+                Assert.IsType(type, ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(type).Guid));
+            Assert.NotNull(ComponentManager.Singleton.GetSystemInstance<DataSourceEventWatcher>());
+        }
+
+        [Fact]
         public void ADataSourceIsSavedAndReadBackWithItsProviderAndSelection()
         {
             Guid guid = AddDataSource(AddServer());

@@ -1,6 +1,7 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -69,6 +70,13 @@ namespace Tests.P110
             Assert.True(factory.AcceptsParentObject(_om.GetObjectToRead(_project.Handle, _manager).Object));
             Assert.False(factory.AcceptsParentObject(new Tests.P078.TestObject()));
             return _om.AddObject(_project.Handle, _manager, Guid.NewGuid(), factory.Create(new string[0]), "Trend", -1);
+        }
+
+        [Fact]
+        public void EachClassWithATypeGuidIsCreatedByTheComponentManager()
+        {
+            foreach (Type type in typeof(TrendRecordingObject).Assembly.GetTypes().Concat(typeof(PELTELOR.ElreVia.TrendRecordingEditors.StandaloneTrendStorageConfigurator).Assembly.GetTypes()).Where(t => t.IsClass && !t.IsAbstract && t.IsDefined(typeof(TypeGuidAttribute), false)))
+                Assert.IsType(type, ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(type).Guid));
         }
 
         [Fact]

@@ -1,8 +1,11 @@
 // Stand-in for the platform's language model: a plain scanner for structured text. Keywords and
 // punctuation are Operator tokens, names Identifier tokens, "%IX0.0" LocatedVariable tokens; comments
-// and pragmas are returned only when asked for, and the end of the text is a Null token.
+// and pragmas are returned only when asked for, and the end of the text is a Null token. Integer,
+// TIME and LTIME literals are read back as values through GetInteger, GetDuration and GetLDuration.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
@@ -76,10 +79,25 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return next.Type;
         }
 
-        /// <summary>Reads the next token; its offset when it is of the type, else -1.</summary>
-        public int Match(TokenType identifier, bool arg1, out IToken token)
+        /// <summary>
+        /// The length of the next token when it has that type, else -1; with bEntire the token must
+        /// also end the text.
+        /// </summary>
+        public int Match(TokenType type, bool bEntire, out IToken token)
         {
-            return GetNext(out token) == identifier ? token.SourceOffset : -1;
+            bool bWhitespaces = IncludeWhitespaces;
+            IncludeWhitespaces = false;
+            try
+            {
+                IToken rest;
+                if (GetNext(out token) != type || (bEntire && GetNext(out rest) != TokenType.Null))
+                    return -1;
+                return token.Length;
+            }
+            finally
+            {
+                IncludeWhitespaces = bWhitespaces;
+            }
         }
 
         public Operator GetOperator(IToken token)
@@ -168,7 +186,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                     // a typed literal such as T#1s or INT#5
                     while (_nPos < _stText.Length && (char.IsLetterOrDigit(_stText[_nPos]) || "#_.:-".IndexOf(_stText[_nPos]) >= 0))
                         _nPos++;
-                    return Make(TokenType.TypedLiteral, Operator.None, nStart);
+                    return Make(TypedLiteralType(_stText.Substring(nStart, _nPos - nStart)), Operator.None, nStart);
                 }
                 string stWord = _stText.Substring(nStart, _nPos - nStart);
                 Operator op;
@@ -190,6 +208,28 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return Make(TokenType.Operator, Operator.Unknown, nStart);
         }
 
+        /// <summary>T# and TIME# are TIME literals, LT# and LTIME# LTIME ones, INT#5 an integer (INT#x an error).</summary>
+        static TokenType TypedLiteralType(string stLiteral)
+        {
+            int nHash = stLiteral.IndexOf('#');
+            switch (stLiteral.Substring(0, nHash).ToUpperInvariant())
+            {
+                case "T":
+                case "TIME":
+                    return TokenType.TimeLiteral;
+                case "LT":
+                case "LTIME":
+                    return TokenType.LtimeLiteral;
+                case "SINT": case "INT": case "DINT": case "LINT": case "USINT": case "UINT": case "UDINT":
+                case "ULINT": case "BYTE": case "WORD": case "DWORD": case "LWORD":
+                    string stValue = stLiteral.Substring(nHash + 1).TrimStart('-', '+');
+                    return stValue.Length > 0 && char.IsDigit(stValue[0]) && stValue.All(c => Uri.IsHexDigit(c) || c == '_' || c == '#')
+                        ? TokenType.IntegerLiteral : TokenType.Error;
+                default:
+                    return TokenType.TypedLiteral;
+            }
+        }
+
         bool Follows(string st)
         {
             return string.CompareOrdinal(_stText, _nPos, st, 0, st.Length) == 0;
@@ -203,25 +243,102 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             for (; _nCountedTo < nStart; _nCountedTo++)
                 if (_stText[_nCountedTo] == '\n')
                     _nCountedLines++;
-            return new Token(type, op, nStart, _nPos - nStart, _nCountedLines);
+            return new Token(type, op, nStart, _nPos - nStart, _nCountedLines) { Text = _stText.Substring(nStart, _nPos - nStart) };
         }
 
-        public void GetInteger(IToken token, out ulong uiCalc, out bool bSigned, out Operator op, out bool bDuplicate)
+        /// <summary>
+        /// The value of an integer literal (TYPE#, a sign after it, BASE# with 2, 8 or 16, '_'
+        /// between digits); op is the type it names.
+        /// </summary>
+        public void GetInteger(IToken token, out ulong uiValue, out bool bNegative, out Operator op, out bool bOverflow)
         {
-            throw new NotImplementedException();
+            string st = GetTokenText(token).Replace("_", "");
+            uiValue = 0;
+            bNegative = false;
+            bOverflow = false;
+            op = default(Operator);
+            int nHash = st.IndexOf('#');
+            if (nHash > 0 && !char.IsDigit(st[0]))
+            {
+                Enum.TryParse(st.Substring(0, nHash), true, out op);
+                st = st.Substring(nHash + 1);
+            }
+            if (st.StartsWith("-") || st.StartsWith("+"))
+            {
+                bNegative = st[0] == '-';
+                st = st.Substring(1);
+            }
+            int nBase = 10;
+            nHash = st.IndexOf('#');
+            if (nHash > 0)
+            {
+                nBase = int.Parse(st.Substring(0, nHash), CultureInfo.InvariantCulture);
+                st = st.Substring(nHash + 1);
+            }
+            foreach (char c in st)
+            {
+                ulong uiDigit = (ulong)Convert.ToInt32(c.ToString(), 16);
+                if (uiValue > (ulong.MaxValue - uiDigit) / (ulong)nBase)
+                {
+                    bOverflow = true;
+                    return;
+                }
+                uiValue = uiValue * (ulong)nBase + uiDigit;
+            }
+        }
+
+        /// <summary>The milliseconds of a TIME literal (T#1h2m3s4ms; the last part may have decimals).</summary>
+        public void GetDuration(IToken token, ref uint uiMilliseconds, ref bool bOverflow)
+        {
+            decimal dNanoseconds;
+            if (!ReadDuration(GetTokenText(token), out dNanoseconds) || dNanoseconds / 1000000m > uint.MaxValue)
+            {
+                bOverflow = true;
+                return;
+            }
+            uiMilliseconds = (uint)(dNanoseconds / 1000000m);
+        }
+
+        /// <summary>The nanoseconds of an LTIME literal.</summary>
+        public void GetLDuration(IToken token, ref ulong ulNanoseconds, ref bool bOverflow)
+        {
+            decimal dNanoseconds;
+            if (!ReadDuration(GetTokenText(token), out dNanoseconds) || dNanoseconds > ulong.MaxValue)
+            {
+                bOverflow = true;
+                return;
+            }
+            ulNanoseconds = (ulong)dNanoseconds;
+        }
+
+        static bool ReadDuration(string stLiteral, out decimal dNanoseconds)
+        {
+            dNanoseconds = 0;
+            string st = stLiteral.Substring(stLiteral.IndexOf('#') + 1).Replace("_", "").ToLowerInvariant();
+            int i = 0;
+            while (i < st.Length)
+            {
+                int nStart = i;
+                while (i < st.Length && (char.IsDigit(st[i]) || st[i] == '.'))
+                    i++;
+                decimal dValue;
+                if (i == nStart || !decimal.TryParse(st.Substring(nStart, i - nStart), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out dValue))
+                    return false;
+                decimal dUnit;
+                if (st.Substring(i).StartsWith("ms")) { dUnit = 1000000m; i += 2; }
+                else if (st.Substring(i).StartsWith("us")) { dUnit = 1000m; i += 2; }
+                else if (st.Substring(i).StartsWith("ns")) { dUnit = 1m; i += 2; }
+                else if (i < st.Length && st[i] == 'd') { dUnit = 86400000000000m; i++; }
+                else if (i < st.Length && st[i] == 'h') { dUnit = 3600000000000m; i++; }
+                else if (i < st.Length && st[i] == 'm') { dUnit = 60000000000m; i++; }
+                else if (i < st.Length && st[i] == 's') { dUnit = 1000000000m; i++; }
+                else return false;
+                dNanoseconds += dValue * dUnit;
+            }
+            return st.Length > 0;
         }
 
         public string GetOperatorText(Operator pOUType)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void GetLDuration(IToken tok1, ref ulong ulTickMult, ref bool bOverflow)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void GetDuration(IToken tok1, ref uint ulVal, ref bool bOverflow)
         {
             throw new NotImplementedException();
         }
