@@ -16,7 +16,7 @@ using PELTELOR.ElreVia.Utilities;
 namespace PELTELOR.ElreVia.LanguageModelManager
 {
     [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager17, ILanguageModelManager22, ILanguageModelManager24
+    public class LanguageModelManager : ILanguageModelManager28
     {
         public event CompileEventHandler BeforeCompile;
 
@@ -214,7 +214,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         // The numbered versions the parts ask for: no libraries load and nothing is compiled,
         // excluded, found or converted.
 
-        public event EventHandler<SignatureChangedEventArgs> SignatureChanged;
+        public event SignatureChangedEventHandler SignatureChanged;
 
         public event EventHandler<CompileEventArgs> CodeChanged;
 
@@ -236,9 +236,9 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             get { return null; }
         }
 
-        public object GetBaseSignature
+        public ISignature2 GetBaseSignature(ISignature2 signature)
         {
-            get { return null; }
+            return null;
         }
 
         public Guid GetApplicationGuidByName(object stName)
@@ -256,9 +256,9 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return new ISignature2[0];
         }
 
-        public IEnumerable<IVariable> GetAllVariables(ISignature2 signature)
+        public IVariable2[] GetAllVariables(ISignature2 signature)
         {
-            return new IVariable[0];
+            return new IVariable2[0];
         }
 
         public IEnumerable<ISignature2> GetAllInterfaces(ISignature2 signature)
@@ -349,22 +349,15 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         {
         }
 
-        ISignature ILanguageModelManager24.FindSignature(object objectGuid, out IPreCompileContext precomp)
-        {
-            precomp = null;
-            return null;
-        }
-
         IEnumerable<ISignature> ILanguageModelManager24.GetAllMethods(ISignature2 signature, object applicationGuid)
         {
             return new ISignature[0];
         }
 
-        // What the library manager's editor (071) asks, through ILanguageModelManager22: without a
-        // compiler there are no signatures, variables or contexts, and nothing is hidden.
-        event Func<object, object, bool> ILanguageModelManager21.SignatureDeleted { add { } remove { } }
-
-        event SignatureChangedEventHandler ILanguageModelManager21.SignatureChanged { add { } remove { } }
+        // What the library manager's editor (071) and the input assistant ask through
+        // ILanguageModelManager21 and 22: without a compiler there are no signatures, variables or
+        // contexts, and nothing is hidden.
+        event SignatureChangedEventHandler ILanguageModelManager21.SignatureDeleted { add { } remove { } }
 
         event SignatureChangedEventHandler ILanguageModelManager21.SignatureInserted { add { } remove { } }
 
@@ -372,25 +365,19 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         object ILanguageModelManager21.ConvertRaw(byte[] data, ICompiledType type, Guid applicationGuid, ByteOrder byteOrder) { return null; }
 
-        object ILanguageModelManager21.CreateLanguageModelBuilder() { return CreateLanguageModelBuilder(); }
-
         object ILanguageModelManager21.CreateTypifier(Guid applicationGuid, int nScope) { return null; }
 
         object ILanguageModelManager21.CreateTypifier(Guid applicationGuid, int nScope, bool arg2, bool arg3) { return null; }
 
         IExprement ILanguageModelManager21.FindExpressionAtSourcePosition(object position, object expression, out IPreCompileContext context) { context = null; return null; }
 
-        object ILanguageModelManager21.FindSignaturesByName(int nProjectHandle, Guid applicationGuid, Guid callingObjectGuid, string stName) { return new ISignature[0]; }
+        ISignature[] ILanguageModelManager21.FindSignaturesByName(int nProjectHandle, Guid applicationGuid, Guid callingObjectGuid, string stName) { return new ISignature[0]; }
 
         ISignature[] ILanguageModelManager21.FindSignaturesByName(int nProjectHandle, Guid objectGuid, string stName) { return new ISignature[0]; }
 
         ISignature2[] ILanguageModelManager21.GetAllMethods(ISignature6 signature, object applicationGuid) { return new ISignature2[0]; }
 
-        IVariable2[] ILanguageModelManager21.GetAllVariables(ISignature2 signature) { return new IVariable2[0]; }
-
         IVariable2[] ILanguageModelManager21.GetAllVariables(ISignature2 signature, Guid applicationGuid) { return new IVariable2[0]; }
-
-        ISignature2 ILanguageModelManager21.GetBaseSignature(ISignature2 signature) { return null; }
 
         ISignature2 ILanguageModelManager21.GetBaseSignature(ISignature2 signature, object applicationGuid) { return null; }
 
@@ -408,7 +395,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         bool ILanguageModelManager22.CanConvertRaw(object rawValue, object baseType, Guid applicationGuid, ByteOrder byteOrder) { return false; }
 
-        void ILanguageModelManager22.FindSignature(object objectGuid, out IPreCompileContext context) { context = null; }
+        ISignature ILanguageModelManager22.FindSignature(object objectGuid, out IPreCompileContext context) { context = null; return null; }
 
         IPreCompileContext ILanguageModelManager22.GetPrecompileContextOfSignature(ISignature6 signature) { return null; }
 
@@ -417,5 +404,31 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         bool ILanguageModelManager22.IsHiddenSignature(ISignature6 signature, GUIHidingFlags flags) { return false; }
 
         void ILanguageModelManager22.PutLanguageModel(ILanguageModelProvider provider, bool bNotify, bool bLate) { }
+
+        // What the GVL object (059), the GVL editor (050), the text and CFC editors and the
+        // breakpoints ask through ILanguageModelManager25..28: no application is compiled, so it
+        // has no pointer size, reference or flow variables, and logs no execution points.
+        public int CalculatePointerSize(Guid applicationGuid)
+        {
+            return 0;
+        }
+
+        int ILanguageModelManager27.CalculatePointerSize(object applicationGuid) { return 0; }
+
+        ICompileContext ILanguageModelManager25.GetReferenceContextIfAvailable(object applicationGuid) { return null; }
+
+        ICompileContext ILanguageModelManager27.GetCompileContext(object applicationGuid) { return null; }
+
+        void ILanguageModelManager25.PutLanguageModel(PELTELOR.ElreVia.GVLObject.IPersistentGVLObject3 languageModel, bool bNotify) { }
+
+        IVarRef[] ILanguageModelManager27.GetAllVarReferences(Guid objectGuid, object instancePath, object arg2) { return new IVarRef[0]; }
+
+        IVarRef[] ILanguageModelManager27.GetAllVarReferences(Guid objectGuid, object onlineApplication, object instancePath, object arg3) { return new IVarRef[0]; }
+
+        IVarRef[] ILanguageModelManager27.GetAllFlowVarReferences(Guid objectGuid, object onlineApplication, object instancePath, object arg3) { return new IVarRef[0]; }
+
+        object ILanguageModelManager28.CompiledPOUChanged { get; set; }
+
+        bool ILanguageModelManager28.ExecutionpointLoggingEnabled(Guid applicationGuid) { return false; }
     }
 }

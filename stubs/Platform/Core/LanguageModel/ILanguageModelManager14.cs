@@ -5,8 +5,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelManager14 : ILanguageModelManager13
     {
-        ITypeInfo TypeInfo { get; }
-
         void PutLanguageModel(ITraceObject7 arg0, bool arg1);
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
-using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
@@ -8,13 +7,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         event EventHandler AfterClearAll;
 
-        object ConvertRaw(byte[] btData, IType type, Guid gdApplication, ByteOrder byteOrder);
-
         bool IsHiddenSignature(ISignature6 sig6, GUIHidingFlags flags);
 
-        byte[] ConvertToRaw(object vValue, IType value, Guid gdApplication, ByteOrder byteOrder);
-
-        void FindSignature(object objectGuid, out IPreCompileContext currentContext);
+        ISignature FindSignature(object objectGuid, out IPreCompileContext currentContext);
 
         void PutLanguageModel(ILanguageModelProvider arg0, bool arg1, bool arg2);
 

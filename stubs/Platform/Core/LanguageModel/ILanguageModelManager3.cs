@@ -1,6 +1,4 @@
 // Stand-in for the platform (declared from what its callers use).
-using System;
-using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {

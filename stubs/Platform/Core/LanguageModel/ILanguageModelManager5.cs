@@ -1,5 +1,4 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {

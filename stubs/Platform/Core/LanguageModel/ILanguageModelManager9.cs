@@ -1,6 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
-using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
@@ -11,8 +10,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         event EventHandler<CompileEventArgs> CodeChanged;
 
-        IVarRef GetVarReference(string path);
-
         IVarRef GetVarReference(Guid applicationGuid, string arg1, bool arg2);
 
         void PutLanguageModel(object dso, bool arg1);
@@ -20,8 +17,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         object CreateTypifier(object applicationGuid, int signatureId, bool arg2, bool arg3);
 
         bool Compile(Guid applicationGuid);
-
-        bool IsUpToDate(Guid applicationGuid, out bool bCompiled);
 
         void GetDownloadIds(Guid applicationGuid, out Guid gdLast1, out Guid gdLast2);
 

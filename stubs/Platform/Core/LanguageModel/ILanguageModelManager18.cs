@@ -1,7 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelManager18 : ILanguageModelManager17
     {
