@@ -146,7 +146,7 @@ namespace Tests.P093
                 var info = new Info();
                 buffer.StoreIdentifierInfo("GVL.x", info);
                 Assert.Null(buffer.GetStoredIdentifierInfo("GVL.x"));
-                Raise("BeforeCompile", new CompileEventArgs { ApplicationGuid = Guid.NewGuid() });
+                Raise("BeforeCompile", new BeforeCompileEventArgs { ApplicationGuid = Guid.NewGuid() });
                 Assert.Equal(1, nBefore);
                 Assert.True(events.IsCompilingOrLocating);
                 buffer.StoreIdentifierInfo("GVL.x", info);
