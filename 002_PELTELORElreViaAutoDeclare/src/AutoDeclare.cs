@@ -878,9 +878,9 @@ namespace PELTELOR.ElreVia.AutoDeclare
             case AutoDeclareItems.ADI_InitValue:
             case AutoDeclareItems.ADI_Type:
             case AutoDeclareItems.ADI_Flags:
-               // The enum member name, such as "ADI_Name", is passed as the property key to the
-               // declaration object's checker.
-               return Check(System.Enum.GetName(typeof(AutoDeclareItems), item));
+               // The enum member name without its prefix, such as "Name", is passed as the
+               // property key to the declaration object's checker.
+               return Check(System.Enum.GetName(typeof(AutoDeclareItems), item).Substring("ADI_".Length));
 
             case AutoDeclareItems.ADI_SelectedObject:               
                return GetObjectError();

@@ -4,8 +4,8 @@ namespace PELTELOR.ElreVia.AutoDeclare
 {
     public interface IAutoDeclareInformationProvider
     {
-        IAutoDeclare2 GetAutoDeclareInformation(object unknownIdentifier, string stPreselectedType);
+        IAutoDeclare2 GetAutoDeclareInformation(PELTELOR.ElreVia.Core.IDeclarationInfo unknownIdentifier, string stPreselectedType);
 
-        object GetAutoDeclareContext();
+        IAutoDeclareContext GetAutoDeclareContext();
     }
 }

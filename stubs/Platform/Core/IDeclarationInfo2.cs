@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IDeclarationInfo2 : IDeclarationInfo
     {
+        string Namespace { get; }
     }
 }

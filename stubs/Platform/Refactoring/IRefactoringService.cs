@@ -11,5 +11,7 @@ namespace PELTELOR.ElreVia.Refactoring
 
         IAutomaticRefactoringHelper AutomaticRefactoringHelper { get; }
         event EventHandler<RefactoringCommittedEventArgs> RefactoringCommitted;
+
+        event EventHandler<RefactoringExecutionEventArgs> RefactoringPerformed;
     }
 }

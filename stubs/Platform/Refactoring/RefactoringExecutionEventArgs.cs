@@ -5,11 +5,17 @@ namespace PELTELOR.ElreVia.Refactoring
 {
     public class RefactoringExecutionEventArgs : EventArgs
     {
-        public object DestinationProject { get; set; }
+        public int DestinationProject { get; set; }
 
-        public void MarkAsFailure(object objectGuid, Exception e)
+        /// <summary>The object whose part of the refactoring failed, and why; null while none failed.</summary>
+        public Exception Failure { get; private set; }
+
+        public Guid FailedObjectGuid { get; private set; }
+
+        public void MarkAsFailure(Guid objectGuid, Exception e)
         {
-            throw new NotImplementedException();
+            FailedObjectGuid = objectGuid;
+            Failure = e;
         }
     }
 }

@@ -12,6 +12,8 @@ namespace PELTELOR.ElreVia.Refactoring
     {
         public event EventHandler<RefactoringCommittedEventArgs> RefactoringCommitted;
 
+        public event EventHandler<RefactoringExecutionEventArgs> RefactoringPerformed;
+
         public IRefactoringHelper Helper
         {
             get { return this; }

@@ -106,6 +106,7 @@ namespace PELTELOR.ElreVia.Core.Host
         public IEditorView EditorViewInFront
         {
             get { return ActiveView as IEditorView; }
+            set { ActiveView = value; }
         }
 
         public IView OpenView(Guid factoryGuid, object instanceData)

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IPreCompileContext : IPrecompileContext
     {
-        System.Collections.Generic.IEnumerable<ISignature> GVLSignatures { get; }
+        ISignature[] GVLSignatures { get; }
 
         string LibraryPath { get; }
 
@@ -32,7 +32,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ISignature[] GetSubSignatures(Guid objectGuid);
 
-        object ParseForUnknownIdentifiers(string arg0, string stPOU, string empty);
+        IDeclarationInfo[] ParseForUnknownIdentifiers(string stContent, string stPOU, string stAction);
 
         bool IsEmpty();
 

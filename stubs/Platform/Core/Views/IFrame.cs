@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.Core.Views
     {
         IView ActiveView { get; set; }
 
-        IEditorView EditorViewInFront { get; }
+        IEditorView EditorViewInFront { get; set; }
 
         event EventHandler<ViewCancelEventArgs> ViewOpening;
 

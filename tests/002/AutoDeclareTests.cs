@@ -1,0 +1,172 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.AutoDeclare;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.VarDeclObject;
+using Tests.P089;
+using Xunit;
+
+namespace Tests.P002
+{
+    /// <summary>
+    /// The auto declaration as the editors call it: the service asks the language model for the
+    /// unknown identifiers of a text, opens the dialog for each and declares it in the POU. The
+    /// dialogs are answered by a timer of the dialog's own message loop.
+    /// </summary>
+    [Collection("Projects of the engine")]
+    public class AutoDeclareTests
+    {
+        public AutoDeclareTests()
+        {
+            SystemInstances.Engine.Initialize();
+        }
+
+        static Func<object[], object> F(Func<object[], object> f) { return f; }
+
+        static string Declaration(Guid pou)
+        {
+            var read = (POUObject)SystemInstances.ObjectMgr.GetObjectToRead(SystemInstances.Engine.Projects.PrimaryProject.Handle, pou).Object;
+            return ((ITextVarDeclObject)read.Interface).TextDocument.Text;
+        }
+
+        /// <summary>A language model whose context reports each name of the text that the POU does not declare.</summary>
+        static Bag LanguageModel(Guid pou)
+        {
+            var context = Fake.Of<IPreCompileContext>("ParseForUnknownIdentifiers", F(x => ((string)x[0]).Split(' ')
+                .Where(name => !Regex.IsMatch(Declaration(pou), "\\b" + name + "\\s*:"))
+                .Select(name => Fake.Of<IDeclarationInfo>("Name", name, "ObjectGuid", pou)).ToArray()));
+            var languageModel = Fake.Of<ILanguageModelManager28>("GetPrecompileContext", context);
+            return Bag.Set(typeof(PELTELOR.ElreVia.AutoDeclare.APEnvironment), "LanguageModelMgrProvider",
+                Fake.Of<ISharedSingleInstanceProvider<ILanguageModelManager28>>("Value", languageModel));
+        }
+
+        /// <summary>Runs the call while a timer answers each dialog of type T it opens (and closes any other form).</summary>
+        internal static void Answer<T>(Action call, Action<T> answer) where T : Form
+        {
+            int nAnswered = 0;
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                    {
+                        if (form is T)
+                        {
+                            nAnswered++;
+                            answer((T)form);
+                        }
+                        else
+                            form.Close();
+                    }
+                };
+                timer.Start();
+                call();
+            }
+            Assert.True(nAnswered > 0, "no dialog opened");
+        }
+
+        [Fact]
+        public void TheServiceDeclaresTheUnknownNamesOfATextInThePOUAndNoDeclaredOne()
+        {
+            using (var project = new TestProject())
+            using (var frame = new Frame())
+            {
+                Guid pou = SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(),
+                    POUObjectTests.CreatePOU("PROGRAM P\nVAR\n\tx : INT;\nEND_VAR\n", POULevel.Program), "P", -1);
+                var service = (IAutoDeclareService4)ComponentManager.Singleton.CreateInstance(new Guid("{6E2568C1-9E75-4f9e-891B-A13CEE274F51}"));
+                SystemInstances.Engine.Frame = frame;
+                try
+                {
+                    using (LanguageModel(pou))
+                    {
+                        IAutoDeclare[] declared = null;
+                        Answer<AutoDeclareDialog>(() => declared = service.Invoke2(project.Handle, pou, "x y", false, "BOOL", null),
+                            dialog => dialog.AcceptButton.PerformClick());
+                        Assert.Equal(new[] { "y" }, declared.Select(d => d.Name));
+                        Assert.Contains("y: BOOL;", Declaration(pou));
+                        Assert.Contains("x : INT;", Declaration(pou));
+                        Assert.Null(service.Invoke2(project.Handle, pou, "x y", false, "BOOL", null));
+                    }
+                }
+                finally
+                {
+                    SystemInstances.Engine.Frame = null;
+                }
+            }
+        }
+
+        [Fact]
+        public void ANameThatIsNoIdentifierIsRefusedAndNothingIsDeclared()
+        {
+            using (var project = new TestProject())
+            {
+                Guid pou = SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(),
+                    POUObjectTests.CreatePOU("PROGRAM P\nVAR\nEND_VAR\n", POULevel.Program), "P", -1);
+                var autoDeclare = (AutoDeclare)ComponentManager.Singleton.CreateInstance(new Guid("{3974FBFC-65D3-4183-9827-3F1CBDDA5FA2}"));
+                autoDeclare.Initialize(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, pou),
+                    Fake.Of<IDeclarationInfo>("Name", "1y", "ObjectGuid", pou), "INT");
+                Assert.Equal(pou, autoDeclare.SelectedObject.ObjectGuid);
+                Assert.NotNull(autoDeclare.GetItemError(AutoDeclareItems.ADI_Name));
+                Assert.Throws<PELTELOR.ElreVia.AutoDeclare.AutoDeclareException>(() => autoDeclare.Apply());
+                Assert.DoesNotContain("1y", Declaration(pou));
+            }
+        }
+
+        [Fact]
+        public void TheNameProposalOfABoxIsTheFirstSuffixNotDeclared()
+        {
+            Guid pou = Guid.NewGuid();
+            var variables = new[] { "TON_0", "TON_1", "TON_3", "TONx", "x" }.Select(n => Fake.Of<IVariable>("Name", n, "Type", Fake.Of<IType>())).ToArray();
+            var caller = Fake.Of<ISignature>("All", variables);
+            var box = Fake.Of<ISignature>("Name", "TON", "OrgName", "TON", "POUType", Operator.FunctionBlock);
+            var languageModel = Fake.Of<ILanguageModelManager28>(
+                "GetPrecompileContext", Fake.Of<IPreCompileContext>("GetSignature", caller),
+                "FindSignaturesByName", F(x => (string)x[3] == "TON" ? new[] { box } : new ISignature[0]));
+            var provider = (IAutoNameServiceProvider)ComponentManager.Singleton.CreateInstance(new Guid("{7D4E44DB-A645-453F-B444-6B8B29A12843}"));
+            using (var project = new TestProject())
+            using (Bag.Set(typeof(PELTELOR.ElreVia.AutoDeclare.APEnvironment), "LanguageModelMgrProvider",
+                Fake.Of<ISharedSingleInstanceProvider<ILanguageModelManager28>>("Value", languageModel)))
+            {
+                pou = SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, pou,
+                    POUObjectTests.CreatePOU("PROGRAM P\n", POULevel.Program), "P", -1);
+                Assert.Equal("TON_2", provider.AutoNameSerice.GetNameProposal(project.Handle, pou, "TON"));
+                Assert.Equal("CTU_0", provider.AutoNameSerice.GetNameProposal(project.Handle, pou, "CTU"));
+            }
+        }
+
+        [Fact]
+        public void TheArrayDialogWritesTheDimensionsAndBaseTypeItStartedFrom()
+        {
+            using (var project = new TestProject())
+            {
+                var service = (ArrayTypeDialogService)ComponentManager.Singleton.CreateInstance(new Guid("{97E98211-CB1D-4607-9030-DF4499C7FB6B}"));
+                string stResult = null;
+                Answer<ArrayTypeDialog>(() => stResult = service.Invoke(null, "array[1..3,0 .. 9] of BOOL"), dialog => dialog.AcceptButton.PerformClick());
+                Assert.Equal("ARRAY [1..3, 0..9] OF BOOL", stResult);
+                var plain = new ArrayTypeDialog();
+                plain.Initialize("INT", project.Handle, Guid.Empty);
+                Assert.NotNull(plain.Take());
+                Assert.Null(plain.Result);
+            }
+        }
+
+        [Fact]
+        public void TheInitValueDialogHandsBackTheValueOrNullWhenCancelled()
+        {
+            var service = (InitValueDialogService)ComponentManager.Singleton.CreateInstance(new Guid("{B099B507-CD99-4274-BB21-10BFDDF19A05}"));
+            string stResult = "";
+            Answer<InitValueDialog>(() => stResult = service.Invoke(null, "x", "INT", " 5 ", null), dialog => dialog.AcceptButton.PerformClick());
+            Assert.Equal("5", stResult);
+            Answer<InitValueDialog>(() => stResult = service.Invoke(null, "x", "INT", "5", null), dialog => dialog.CancelButton.PerformClick());
+            Assert.Null(stResult);
+        }
+    }
+}
