@@ -31,8 +31,6 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         public event EventHandler BeforeClearAll;
 
-        public event EventHandler AfterLazyLibraryLoad;
-
         public IPreCompileContext[] LibraryContexts
         {
             get { return new IPreCompileContext[0]; }
@@ -219,6 +217,10 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         public event SignatureChangedEventHandler SignatureChanged;
 
+        public event SignatureChangedEventHandler SignatureInserted;
+
+        public event SignatureChangedEventHandler SignatureDeleted;
+
         public event EventHandler<CompileEventArgs> CodeChanged;
 
         public event CompileEventHandler TaskConfigChanged;
@@ -337,6 +339,19 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return false;
         }
 
+        /// <summary>Nothing is compiled, so no signature or variable is hidden from the user.</summary>
+        public bool IsHiddenSignature(ISignature sign, GUIHidingFlags flags)
+        {
+            return false;
+        }
+
+        public bool IsHiddenVariable(IVariable variable, GUIHidingFlags flags)
+        {
+            return false;
+        }
+
+        public event EventHandler AfterLazyLibraryLoad;
+
         // What the library manager (072) asks: no library waits to be precompiled, and without
         // contexts there is nothing to find incompatible.
         public void ProcessQueuedLibraryPreCompileContexts(bool bWait)
@@ -360,9 +375,6 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         // What the library manager's editor (071) and the input assistant ask through
         // ILanguageModelManager21 and 22: without a compiler there are no signatures, variables or
         // contexts, and nothing is hidden.
-        event SignatureChangedEventHandler ILanguageModelManager21.SignatureDeleted { add { } remove { } }
-
-        event SignatureChangedEventHandler ILanguageModelManager21.SignatureInserted { add { } remove { } }
 
         event EventHandler ILanguageModelManager22.AfterClearAll { add { } remove { } }
 
@@ -387,8 +399,6 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         IPreCompileContext ILanguageModelManager21.GetPrecompileContextOfSignature(object signature) { return null; }
 
         ISignature6 ILanguageModelManager21.GetSignatureForPrecompileID(int nPrecompileId) { return null; }
-
-        bool ILanguageModelManager21.IsHiddenSignature(ISignature signature, GUIHidingFlags flags) { return false; }
 
         bool ILanguageModelManager21.IsHiddenVariable(ISignature6 signature, IVariable variable, GUIHidingFlags flags) { return false; }
 

@@ -1,33 +1,46 @@
-// Stand-in for the platform's online UI services (a platform plug-in this repo holds none of): the
-// system instance for IOnlineUIServices. No device is logged in, so an editor opens offline (no
-// application, no instance) unless a state was preselected for the views opened meanwhile.
+// Stand-in for the platform's online user interface services (the system instance for
+// IOnlineUIServices): the online state a command preselects for the next login dialog and the
+// login and logout events. This host has no login dialog, so nothing raises those events and no
+// state is chosen without a preselection.
+using PELTELOR.ElreVia.Core.Components;
 using System;
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.OnlineUI
 {
     [SystemInterface("PELTELOR.ElreVia.OnlineUI.IOnlineUIServices")]
-    public class OnlineUIServices : IOnlineUIServices
+    public class OnlineUIServices  : IOnlineUIServices5, IOnlineUIServices
     {
-        private readonly Stack<OnlineState> _preselected = new Stack<OnlineState>();
+        OnlineState _preselected;
+
+        public event AfterLoginEventHandler AfterLogin;
+
+        public event AfterLogoutEventHandler AfterLogout;
 
         public void BeginPreselectOnlineState(OnlineState onlineState)
         {
-            _preselected.Push(onlineState);
+            _preselected = onlineState;
         }
 
         public void EndPreselectOnlineState()
         {
-            if (_preselected.Count > 0)
-                _preselected.Pop();
+            _preselected = null;
         }
 
-        /// <summary>The preselected state if any, else offline; true as the state is always known.</summary>
+        /// <summary>The preselected state; false (no choice) without one.</summary>
         public bool SelectOnlineState(object projectHandle, object objectGuid, out OnlineState onlineState)
         {
-            onlineState = _preselected.Count > 0 ? _preselected.Peek() : new OnlineState { OnlineApplication = Guid.Empty, InstancePath = null };
-            return true;
+            onlineState = _preselected;
+            return _preselected != null;
+        }
+
+        /// <summary>Nothing here guards online applications against changes, so there is nothing to allow.</summary>
+        public void BeginAllowOnlineModification()
+        {
+        }
+
+        public void EndAllowOnlineModification()
+        {
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.STObject;
 using PELTELOR.ElreVia.ImplementationObject;
 using PELTELOR.ElreVia.VarDeclObject;
 
@@ -10,8 +11,7 @@ namespace PELTELOR.ElreVia.POUObject
     /// </summary>
     public interface IPOUObject : IObject
     {
+        PELTELOR.ElreVia.ImplementationObject.IImplementationObject Implementation { get; set; }
         IVarDeclObject Interface { get; }
-
-        IImplementationObject Implementation { get; set; }
     }
 }

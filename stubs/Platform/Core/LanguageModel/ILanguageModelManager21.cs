@@ -6,15 +6,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelManager21 : ILanguageModelManager20
     {
-        event SignatureChangedEventHandler SignatureDeleted;
-
-        event SignatureChangedEventHandler SignatureInserted;
-
         object CreateTypifier(Guid appGuid, int arg1);
 
         bool IsHiddenVariable(ISignature6 arg0, IVariable variable, GUIHidingFlags editor);
-
-        bool IsHiddenSignature(ISignature sign, GUIHidingFlags editor);
 
         IExprement FindExpressionAtSourcePosition(object position, object expression, out IPreCompileContext precom);
 

@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
