@@ -3,11 +3,13 @@
 // login and logout events. This host has no login dialog, so nothing raises those events and no
 // state is chosen without a preselection.
 using PELTELOR.ElreVia.Core.Components;
+using System;
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.OnlineUI
 {
     [SystemInterface("PELTELOR.ElreVia.OnlineUI.IOnlineUIServices")]
-    public class OnlineUIServices : IOnlineUIServices5
+    public class OnlineUIServices  : IOnlineUIServices5, IOnlineUIServices
     {
         OnlineState _preselected;
 
