@@ -326,6 +326,17 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         {
         }
 
+        /// <summary>Without a compiler there are no models or contexts to forget.</summary>
+        public void ClearAll()
+        {
+        }
+
+        /// <summary>Nothing is compiled, so no compile left messages.</summary>
+        public PELTELOR.ElreVia.Core.Messages.IMessage[] GetCompilerMessages(Guid applicationGuid)
+        {
+            return new PELTELOR.ElreVia.Core.Messages.IMessage[0];
+        }
+
         public IExprement FindExpressionAtSourcePosition(ISourcePosition position, object expression, out IPreCompileContext context)
         {
             context = null;

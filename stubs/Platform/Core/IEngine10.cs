@@ -16,6 +16,11 @@ namespace PELTELOR.ElreVia.Core
 
         void EnterOptionProtectionMode();
 
+        /// <summary>Brackets the update of a project's language model while all is cleaned (the build commands' clean all).</summary>
+        void BeginCleanAll();
+
+        void EndCleanAll();
+
         /// <summary>Null when the current user may access the object that way, else the exception telling why not.</summary>
         Exception CheckObjectAccess(int nProjectHandle, Guid objectGuid, Objects.ObjectPermissionKind kind);
     }

@@ -38,6 +38,11 @@ namespace PELTELOR.ElreVia.Utilities
             ui = (ui >> 24) | ((ui >> 8) & 0xFF00) | ((ui << 8) & 0xFF0000) | (ui << 24);
         }
 
+        public static void Swap(ref ushort us)
+        {
+            us = (ushort)((us >> 8) | (us << 8));
+        }
+
         public static void Swap(ref int n)
         {
             uint ui = (uint)n;

@@ -10,6 +10,6 @@ namespace PELTELOR.ElreVia.Utilities
 
         int Size { get; }
 
-        uint StartAddress { get; }
+        int StartAddress { get; }
     }
 }

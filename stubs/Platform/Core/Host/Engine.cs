@@ -195,6 +195,15 @@ namespace PELTELOR.ElreVia.Core.Host
         {
         }
 
+        /// <summary>The host keeps no state while all is cleaned.</summary>
+        public void BeginCleanAll()
+        {
+        }
+
+        public void EndCleanAll()
+        {
+        }
+
         public void BeginSuppressUpdateLanguageModel()
         {
         }

@@ -9,5 +9,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         event CompileEventHandler AfterLocation;
 
         bool IsExcludedFromBuild(object projectHandle, object objectGuid);
+
+        /// <summary>Forgets all language models, compile and download contexts.</summary>
+        void ClearAll();
+
+        /// <summary>The messages of the last compile of the application.</summary>
+        PELTELOR.ElreVia.Core.Messages.IMessage[] GetCompilerMessages(System.Guid applicationGuid);
     }
 }

@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ICodePiece
     {
-        IDestination Destination { get; }
+        PELTELOR.ElreVia.Core.LanguageModel.IDataLocation Destination { get; }
 
         byte[] Code { get; }
     }
