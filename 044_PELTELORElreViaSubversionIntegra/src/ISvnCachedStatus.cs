@@ -1,5 +1,4 @@
 using System;
-using PELTELOR.ElreVia.Core.Threading;
 
 namespace PELTELOR.ElreVia.SubversionIntegration
 {

@@ -46,8 +46,8 @@ namespace PELTELOR.ElreVia.SubversionIntegration
 			set
 			{
 				// Enum.IsDefined rejects numbers cast to the enum that have no named member.
-				// Unknown is also refused, so handlers can only write a real decision.
-				if (Enum.IsDefined(typeof(SvnConflictResolutionQueryResult), value) && value != SvnConflictResolutionQueryResult.Unknown)
+				// None is also refused, so handlers can only write a real decision.
+				if (Enum.IsDefined(typeof(SvnConflictResolutionQueryResult), value) && value != SvnConflictResolutionQueryResult.None)
 					_result = value;
 				else
 					throw new InvalidOperationException("Invalid conflict resolution query result " + value);				
