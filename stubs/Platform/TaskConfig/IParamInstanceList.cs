@@ -3,13 +3,12 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface IParamInstanceList : IEnumerable<IParamInstance>
+    /// <summary>The values of the parameters of a task, in order.</summary>
+    public interface IParamInstanceList : IList<IParamInstance>
     {
         IParamInstance AddNewParameter();
 
-        object FindParameter(string name);
-
-        void Remove(IParamInstance instance);
+        IParamInstance FindParameter(string stName);
 
         IParamInstanceList ShallowCopy();
     }

@@ -10,6 +10,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         bool IsExcludedFromBuild(object projectHandle, object objectGuid);
 
+        bool IsHiddenSignature(ISignature sign, GUIHidingFlags flags);
+
+        bool IsHiddenVariable(IVariable variable, GUIHidingFlags flags);
+
         /// <summary>Forgets all language models, compile and download contexts.</summary>
         void ClearAll();
 
