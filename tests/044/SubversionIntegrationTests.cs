@@ -19,5 +19,18 @@ namespace Tests.P044
             Assert.Equal(SvnConflictResolutionQueryResult.Skip, query.Result);
             Assert.Throws<ArgumentNullException>(() => new SvnConflictResolutionQueryEventArgs(null, Fake.Of<ISvnConflictSolver>()));
         }
+
+        [Fact]
+        public void TheDefaultConflictHandlerOffersConflictMarkersOnlyWhereTheyAreSupported()
+        {
+            var withMarkers = new SvnDefaultConfictHandlerUserQueryEventArgs("conflict", true);
+            var withoutMarkers = new SvnDefaultConfictHandlerUserQueryEventArgs("conflict", false);
+            Assert.Equal((int)ConflictResolutionDefaultImplementationResult.Unknown, withMarkers.Result);
+            withMarkers.Result = (int)ConflictResolutionDefaultImplementationResult.UseConflictMarkers;
+            withoutMarkers.Result = 0;
+            Assert.Throws<InvalidOperationException>(() => withoutMarkers.Result = (int)ConflictResolutionDefaultImplementationResult.UseConflictMarkers);
+            Assert.Throws<InvalidOperationException>(() => withMarkers.Result = -1);
+            Assert.Equal(0, withoutMarkers.Result);
+        }
     }
 }
