@@ -70,8 +70,9 @@ namespace Tests.P016
         [Fact]
         public void ASearchTheLanguageModelKnowsNothingOfFindsNothing()
         {
-            var view = new CrossReferenceView();
-            view.ShowCrossReferences("  Motor ");
+            // As other parts (103) ask it: the view opened in the frame searches a symbol.
+            var view = (CrossReferenceView)_frame.OpenView(Common.GUID_CROSSREFERENCEVIEW, null);
+            ((ICrossReferenceView)view).PerformSearchForSymbol("  Motor ");
             var watch = Stopwatch.StartNew();
             while (!(view.StatusText ?? "").Contains("Nothing found") && watch.ElapsedMilliseconds < 10000)
             {

@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 	/// and "?") to search for, and the accesses found, grouped by symbol. Double-clicking an access
 	/// opens its object at its position.
 	/// </summary>
-	public class CrossReferenceView : UserControl, IView
+	public class CrossReferenceView : UserControl, IView, ICrossReferenceView
 	{
 		private readonly ToolStrip _toolStrip = new ToolStrip();
 		private readonly ToolStripComboBox _searchBox = new ToolStripComboBox();
@@ -74,6 +74,12 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 				return;
 			_searchBox.Text = stSearch.Trim();
 			_model.UpdateCrossReferences(stSearch);
+		}
+
+		/// <summary>Searches the cross references of the symbol (as other parts ask the opened view).</summary>
+		public void PerformSearchForSymbol(string stVariable)
+		{
+			ShowCrossReferences(stVariable);
 		}
 
 		/// <summary>Searches the cross references of the symbols.</summary>
