@@ -1,10 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the attributes of a signature
+// that the runtime system component export reads.
 namespace PELTELOR.ElreVia.Core.OnlineHelp
 {
-    public class RTSExportAttributes
+    public static class RTSExportAttributes
     {
-        public static object ATTRIBUTE_M4EXPORT_HIDE { get; set; }
+        /// <summary>The signature is left out of the export.</summary>
+        public const string ATTRIBUTE_M4EXPORT_HIDE = "m4export_hide";
 
-        public static object ATTRIBUTE_M4EXPORT { get; set; }
+        /// <summary>The signature is exported.</summary>
+        public const string ATTRIBUTE_M4EXPORT = "m4export";
     }
 }
