@@ -1,6 +1,7 @@
 // Stand-in for the platform's message service: messages and questions go to the console; a
 // question takes its default answer.
 using System;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core.Host
 {
@@ -11,23 +12,66 @@ namespace PELTELOR.ElreVia.Core.Host
             Console.WriteLine("{0}: {1}", stKind, message);
         }
 
-        public void Information(string stMessage)
+        public int MultipleChoicePromptWithDetails(string stMessage, string[] options, int nInitialSelection, bool bCancellable, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
         {
-            Write("Information", stMessage);
+            return MultipleChoicePrompt(stMessage, options, nInitialSelection, bCancellable, stMessageKey, messageArguments);
         }
 
-        public void Warning(string stMessage)
+        public PromptResult PromptWithDetails(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
         {
-            Write("Warning", stMessage);
+            return Prompt(stMessage, items, choice, defaultResult, out selection);
         }
 
-        public void Error(string stMessage)
+        public PromptResult PromptWithDetails(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
         {
-            Write("Error", stMessage);
+            return Prompt(stMessage, items, choice, defaultResult, out selection);
         }
 
-        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult)
+        public void InformationWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
         {
+            Information(stMessage);
+        }
+
+        public void WarningWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
+        {
+            Warning(stMessage);
+        }
+
+        public void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
+        {
+            Error(stMessage);
+        }
+
+        public PromptResult PromptWithDetails(string stMessage, PromptChoice choice, PromptResult defaultResult, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
+        {
+            return Prompt(stMessage, choice, defaultResult);
+        }
+
+        public void InformationWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
+        {
+            Information(stMessage);
+        }
+
+        public void WarningWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
+        {
+            Warning(stMessage);
+        }
+
+        public void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
+        {
+            Error(stMessage);
+        }
+
+        public int MultipleChoicePrompt(string stMessage, string[] options, int nInitialSelection, bool bCancellable, string stMessageKey, params object[] messageArguments)
+        {
+            Write("Prompt", stMessage);
+            return nInitialSelection;
+        }
+
+        public PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, string stMessageKey, object[] messageArguments)
+        {
+            // No one answers at the console: each item stays unselected.
+            selection = items == null ? null : new bool[items.Length];
             Write("Prompt", stMessage);
             return defaultResult;
         }
@@ -48,6 +92,37 @@ namespace PELTELOR.ElreVia.Core.Host
             return Prompt(stMessage, choice, defaultResult);
         }
 
+        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult)
+        {
+            Write("Prompt", stMessage);
+            return defaultResult;
+        }
+
+        public void Information(string stMessage)
+        {
+            Write("Information", stMessage);
+        }
+
+        public void Warning(string stMessage)
+        {
+            Write("Warning", stMessage);
+        }
+
+        public void Error(string stMessage)
+        {
+            Write("Error", stMessage);
+        }
+
+        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, params object[] messageArguments)
+        {
+            return Prompt(stMessage, choice, defaultResult);
+        }
+
+        public void Information(string stMessage, string stMessageKey, params object[] messageArguments)
+        {
+            Information(stMessage);
+        }
+
         public void Error(string stMessage, string stMessageKey, params object[] messageArguments)
         {
             Error(stMessage);
@@ -58,55 +133,9 @@ namespace PELTELOR.ElreVia.Core.Host
             Warning(stMessage);
         }
 
-        public void Information(string stMessage, string stMessageKey, params object[] messageArguments)
-        {
-            Information(stMessage);
-        }
-
-        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, params object[] messageArguments)
-        {
-            return Prompt(stMessage, choice, defaultResult);
-        }
-
-        public PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, string stMessageKey, params object[] messageArguments)
-        {
-            return Prompt(stMessage, items, choice, defaultResult, out selection);
-        }
-
         public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, string stMessageKey, params object[] messageArguments)
         {
             return Prompt(stMessage, choice, defaultResult);
-        }
-
-        public int MultipleChoicePrompt(string stMessage, string[] options, int nInitialSelection, bool bCancellable, string stMessageKey, params object[] messageArguments)
-        {
-            Write("Prompt", stMessage);
-            return nInitialSelection;
-        }
-
-        public void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
-        {
-            Error(stMessage);
-        }
-
-        public void WarningWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
-        {
-            Warning(stMessage);
-        }
-
-        public void InformationWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
-        {
-            Information(stMessage);
-        }
-
-        public PromptResult PromptWithDetails(string stMessage, PromptChoice choice, PromptResult defaultResult, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
-        {
-            return Prompt(stMessage, choice, defaultResult);
-        }
-
-        public PromptResult PromptWithDetails(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
-        {
-            return Prompt(stMessage, items, choice, defaultResult, out selection);
         }
 
         public PromptResult PromptWithDetails(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
@@ -114,39 +143,14 @@ namespace PELTELOR.ElreVia.Core.Host
             return Prompt(stMessage, choice, defaultResult);
         }
 
-        public void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
-        {
-            Error(stMessage);
-        }
-
-        public void WarningWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
-        {
-            Warning(stMessage);
-        }
-
-        public void InformationWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
-        {
-            Information(stMessage);
-        }
-
         public PromptResult PromptWithDetails(string stMessage, PromptChoice choice, PromptResult defaultResult, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
         {
             return Prompt(stMessage, choice, defaultResult);
         }
 
-        public PromptResult PromptWithDetails(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
-        {
-            return Prompt(stMessage, items, choice, defaultResult, out selection);
-        }
-
         public PromptResult PromptWithDetails(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
         {
             return Prompt(stMessage, choice, defaultResult);
-        }
-
-        public int MultipleChoicePromptWithDetails(string stMessage, string[] options, int nInitialSelection, bool bCancellable, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
-        {
-            return MultipleChoicePrompt(stMessage, options, nInitialSelection, bCancellable, stMessageKey, messageArguments);
         }
     }
 }

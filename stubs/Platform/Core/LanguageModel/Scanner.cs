@@ -208,28 +208,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return Make(TokenType.Operator, Operator.Unknown, nStart);
         }
 
-        /// <summary>T# and TIME# are TIME literals, LT# and LTIME# LTIME ones, INT#5 an integer (INT#x an error).</summary>
-        static TokenType TypedLiteralType(string stLiteral)
-        {
-            int nHash = stLiteral.IndexOf('#');
-            switch (stLiteral.Substring(0, nHash).ToUpperInvariant())
-            {
-                case "T":
-                case "TIME":
-                    return TokenType.TimeLiteral;
-                case "LT":
-                case "LTIME":
-                    return TokenType.LtimeLiteral;
-                case "SINT": case "INT": case "DINT": case "LINT": case "USINT": case "UINT": case "UDINT":
-                case "ULINT": case "BYTE": case "WORD": case "DWORD": case "LWORD":
-                    string stValue = stLiteral.Substring(nHash + 1).TrimStart('-', '+');
-                    return stValue.Length > 0 && char.IsDigit(stValue[0]) && stValue.All(c => Uri.IsHexDigit(c) || c == '_' || c == '#')
-                        ? TokenType.IntegerLiteral : TokenType.Error;
-                default:
-                    return TokenType.TypedLiteral;
-            }
-        }
-
         bool Follows(string st)
         {
             return string.CompareOrdinal(_stText, _nPos, st, 0, st.Length) == 0;
@@ -287,16 +265,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             }
         }
 
-        /// <summary>The milliseconds of a TIME literal (T#1h2m3s4ms; the last part may have decimals).</summary>
-        public void GetDuration(IToken token, ref uint uiMilliseconds, ref bool bOverflow)
+        public string GetOperatorText(Operator pOUType)
         {
-            decimal dNanoseconds;
-            if (!ReadDuration(GetTokenText(token), out dNanoseconds) || dNanoseconds / 1000000m > uint.MaxValue)
-            {
-                bOverflow = true;
-                return;
-            }
-            uiMilliseconds = (uint)(dNanoseconds / 1000000m);
+            throw new NotImplementedException();
         }
 
         /// <summary>The nanoseconds of an LTIME literal.</summary>
@@ -311,36 +282,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             ulNanoseconds = (ulong)dNanoseconds;
         }
 
-        static bool ReadDuration(string stLiteral, out decimal dNanoseconds)
+        /// <summary>The milliseconds of a TIME literal (T#1h2m3s4ms; the last part may have decimals).</summary>
+        public void GetDuration(IToken token, ref uint uiMilliseconds, ref bool bOverflow)
         {
-            dNanoseconds = 0;
-            string st = stLiteral.Substring(stLiteral.IndexOf('#') + 1).Replace("_", "").ToLowerInvariant();
-            int i = 0;
-            while (i < st.Length)
+            decimal dNanoseconds;
+            if (!ReadDuration(GetTokenText(token), out dNanoseconds) || dNanoseconds / 1000000m > uint.MaxValue)
             {
-                int nStart = i;
-                while (i < st.Length && (char.IsDigit(st[i]) || st[i] == '.'))
-                    i++;
-                decimal dValue;
-                if (i == nStart || !decimal.TryParse(st.Substring(nStart, i - nStart), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out dValue))
-                    return false;
-                decimal dUnit;
-                if (st.Substring(i).StartsWith("ms")) { dUnit = 1000000m; i += 2; }
-                else if (st.Substring(i).StartsWith("us")) { dUnit = 1000m; i += 2; }
-                else if (st.Substring(i).StartsWith("ns")) { dUnit = 1m; i += 2; }
-                else if (i < st.Length && st[i] == 'd') { dUnit = 86400000000000m; i++; }
-                else if (i < st.Length && st[i] == 'h') { dUnit = 3600000000000m; i++; }
-                else if (i < st.Length && st[i] == 'm') { dUnit = 60000000000m; i++; }
-                else if (i < st.Length && st[i] == 's') { dUnit = 1000000000m; i++; }
-                else return false;
-                dNanoseconds += dValue * dUnit;
+                bOverflow = true;
+                return;
             }
-            return st.Length > 0;
-        }
-
-        public string GetOperatorText(Operator pOUType)
-        {
-            throw new NotImplementedException();
+            uiMilliseconds = (uint)(dNanoseconds / 1000000m);
         }
 
         public string[] GetConversionOperators()
@@ -401,6 +352,55 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public void GetDirectVariable(object idtoken, out DirectVariableLocation location, out DirectVariableSize size, out int[] indices, out bool isIncomplete)
         {
             throw new NotImplementedException();
+        }
+
+        /// <summary>T# and TIME# are TIME literals, LT# and LTIME# LTIME ones, INT#5 an integer (INT#x an error).</summary>
+        static TokenType TypedLiteralType(string stLiteral)
+        {
+            int nHash = stLiteral.IndexOf('#');
+            switch (stLiteral.Substring(0, nHash).ToUpperInvariant())
+            {
+                case "T":
+                case "TIME":
+                    return TokenType.TimeLiteral;
+                case "LT":
+                case "LTIME":
+                    return TokenType.LtimeLiteral;
+                case "SINT": case "INT": case "DINT": case "LINT": case "USINT": case "UINT": case "UDINT":
+                case "ULINT": case "BYTE": case "WORD": case "DWORD": case "LWORD":
+                    string stValue = stLiteral.Substring(nHash + 1).TrimStart('-', '+');
+                    return stValue.Length > 0 && char.IsDigit(stValue[0]) && stValue.All(c => Uri.IsHexDigit(c) || c == '_' || c == '#')
+                        ? TokenType.IntegerLiteral : TokenType.Error;
+                default:
+                    return TokenType.TypedLiteral;
+            }
+        }
+
+        static bool ReadDuration(string stLiteral, out decimal dNanoseconds)
+        {
+            dNanoseconds = 0;
+            string st = stLiteral.Substring(stLiteral.IndexOf('#') + 1).Replace("_", "").ToLowerInvariant();
+            int i = 0;
+            while (i < st.Length)
+            {
+                int nStart = i;
+                while (i < st.Length && (char.IsDigit(st[i]) || st[i] == '.'))
+                    i++;
+                decimal dValue;
+                if (i == nStart || !decimal.TryParse(st.Substring(nStart, i - nStart), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out dValue))
+                    return false;
+                decimal dUnit;
+                if (st.Substring(i).StartsWith("ms")) { dUnit = 1000000m; i += 2; }
+                else if (st.Substring(i).StartsWith("us")) { dUnit = 1000m; i += 2; }
+                else if (st.Substring(i).StartsWith("ns")) { dUnit = 1m; i += 2; }
+                else if (i < st.Length && st[i] == 'd') { dUnit = 86400000000000m; i++; }
+                else if (i < st.Length && st[i] == 'h') { dUnit = 3600000000000m; i++; }
+                else if (i < st.Length && st[i] == 'm') { dUnit = 60000000000m; i++; }
+                else if (i < st.Length && st[i] == 's') { dUnit = 1000000000m; i++; }
+                else return false;
+                dNanoseconds += dValue * dUnit;
+            }
+            return st.Length > 0;
         }
     }
 }
