@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.RecipeManObject
 {

@@ -37,14 +37,14 @@ namespace PELTELOR.ElreVia.RecipeManObject
                 TypeClass tcMin = TypeClass.T_Unknown;
                 object oMinValue = null;
                 if (stMin != null)
-                    convFromIEC.GetLiteralValue(stMin, ref oMinValue, ref tcMin);
+                    convFromIEC.GetLiteralValue(stMin, out oMinValue, out tcMin);
                 TypeClass tcMax = TypeClass.T_Unknown;
                 object oMaxValue = null;
                 if (stMax != null)
-                    convFromIEC.GetLiteralValue(stMax, ref oMaxValue, ref tcMax);
+                    convFromIEC.GetLiteralValue(stMax, out oMaxValue, out tcMax);
                 TypeClass tcVal = TypeClass.T_Unknown;
                 object oVal = null;
-                convFromIEC.GetLiteralValue(stVal, ref oVal, ref tcVal);
+                convFromIEC.GetLiteralValue(stVal, out oVal, out tcVal);
                 if (oVal == null)
                 {
                     stError = string.Format(Strings.CouldNotParse_Error, stVal);

@@ -614,7 +614,7 @@ namespace PELTELOR.ElreVia.RecipeManObject
                         return null;
                     }
                     // must be the dot operator
-                    if (s_Scanner.GetOperator(tk) != OperatorTypes.Dot)
+                    if (s_Scanner.GetOperator(tk) != Operator.Dot)
                     {
                         return null;
                     }

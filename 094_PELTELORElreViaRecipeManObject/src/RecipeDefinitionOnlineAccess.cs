@@ -530,7 +530,7 @@ using PELTELOR.ElreVia.Utilities;
                         return stValue;
                     }
                 }
-                converter.GetLiteralValue(stValue, ref objLiteralValue, ref resultType);
+                converter.GetLiteralValue(stValue, out objLiteralValue, out resultType);
             }
             return objLiteralValue;
         }
@@ -940,7 +940,7 @@ using PELTELOR.ElreVia.Utilities;
             // A string value on an integral recipe type is treated as an enum member. The raw
             // bytes are converted using the application's byte order to get the number, and if
             // that cannot be done the read fails.
-            if ((var.OnlineVarRef.Value is string) && var.RecipeVariable.Type.IsNumericIntegralType())
+            if ((var.OnlineVarRef.Value is string) && LanguageModelUtilities.IsNumericIntegralType(var.RecipeVariable.Type))
             {
                 // variable of maybe an enumeration type -> casting value string to int arises an error;
                 IVarRef varRef = APEnvironment.LanguageModelMgr.GetVarReference(appGuid, var.RecipeVariable.VariableName);

@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class RecipeDefinitionFileAccess
+    public class RecipeDefinitionFileAccess : IRecipeDefinitionFileAccess
     {
         public RecipeDefinitionFileAccess(GenericObject2 arg0)
         {

@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.ProjectArchive
 {
-    public interface IScriptProjectArchiveCategories
+    public interface IScriptProjectArchiveCategories : System.Collections.Generic.IEnumerable<IScriptProjectArchiveCategory>
     {
     }
 }

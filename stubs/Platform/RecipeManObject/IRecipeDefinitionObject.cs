@@ -4,11 +4,10 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.RecipeManObject
 {
-    public interface IRecipeDefinitionObject
+    public interface IRecipeDefinitionObject : IObject
     {
         IRecipeVariableList Variables { get; }
 
-        IMetaObject MetaObject { get; }
 
         IRecipeList Recipes { get; }
 

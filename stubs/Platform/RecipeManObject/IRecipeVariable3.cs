@@ -7,5 +7,9 @@ namespace PELTELOR.ElreVia.RecipeManObject
     {
 
         int Id { get; }
+
+        new string Name { get; set; }
+
+        new string Comment { get; set; }
     }
 }

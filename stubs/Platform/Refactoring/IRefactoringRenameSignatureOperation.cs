@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface IRefactoringRenameSignatureOperation
+    public interface IRefactoringRenameSignatureOperation : IRefactoringOperation
     {
         ISignature Signature { get; }
     }

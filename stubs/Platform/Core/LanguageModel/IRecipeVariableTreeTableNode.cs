@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         StructuredNodeType NodeType { get; }
 
-        object[] VariablePathToNode { get; }
+        string VariablePathToNode { get; }
 
         string VariableName { get; }
 

@@ -449,7 +449,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Int8,
         Int32,
         Int16,
-        Enm_NONCODEGEN,
-        IsNumericIntegralType
+        Enm_NONCODEGEN
     }
 }

@@ -17,9 +17,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public static object InActiveConfiguration { get; set; }
 
-        public static object MATCHED { get; set; }
+        public static CrossRefSearchType MATCHED { get; set; }
 
-        public static object UNMATCHED { get; set; }
+        public static CrossRefSearchType UNMATCHED { get; set; }
         public bool HasFlag(object inActiveConfiguration)
         {
             throw new NotImplementedException();

@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         public TypeClass TypeClass { get; set; }
 
-        public object Expression { get; set; }
+        public string Expression { get; set; }
 
         public bool Configured { get; set; }
 

@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.RecipeManObject;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class RecipeOnlineVariable
+    public class RecipeOnlineVariable : IRecipeOnlineVariable
     {
         public RecipeOnlineVariable(IRecipeVariable3 var3, IRecipeDefinitionOnlineAccess arg1)
         {

@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.ScriptEngine.BasicFunctionality
 {
-    public interface IScriptProject
+    public interface IScriptProject : PELTELOR.ElreVia.Core.Objects.IScriptTreeObject
     {
         string path { get; }
         object handle { get; }
