@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.ProjectArchive
 {
-    public interface IScriptProjectArchiveCategories : System.Collections.Generic.IEnumerable<IScriptProjectArchiveCategory>
+    public interface IScriptProjectArchiveCategories : System.Collections.Generic.IList<IScriptProjectArchiveCategory>
     {
     }
 }

@@ -5,6 +5,12 @@ namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IProjectDiffTreeElement
     {
-        IEnumerable ChildNodes { get; }
+        System.Collections.Generic.IEnumerable<IProjectDiffTreeElement> ChildNodes { get; }
+
+        DiffState DiffState { get; }
+
+        System.Guid LeftObjectGuid { get; }
+
+        System.Guid RightObjectGuid { get; }
     }
 }

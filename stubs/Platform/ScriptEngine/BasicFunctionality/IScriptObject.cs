@@ -3,9 +3,9 @@ namespace PELTELOR.ElreVia.ScriptEngine.BasicFunctionality
 {
     public interface IScriptObject
     {
-        object project { get; }
+        PELTELOR.ElreVia.ScriptEngine.IExtendedObject<IScriptProject> project { get; }
 
-        string guid { get; }
+        System.Guid guid { get; }
 
         int handle { get; }
 

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.ScriptEngine.BasicFunctionality
     public interface IScriptProject : PELTELOR.ElreVia.Core.Objects.IScriptTreeObject
     {
         string path { get; }
-        object handle { get; }
+        int handle { get; }
     }
 }
