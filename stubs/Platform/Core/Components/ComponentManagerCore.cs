@@ -289,8 +289,7 @@ namespace PELTELOR.ElreVia.Core.Components
             {
                 // The message service is the engine's.
                 IEngine engine = SystemInstances.Engine;
-                if (engine != null && wanted.IsInstanceOfType(engine.MessageService))
-                    return engine.MessageService;
+                return engine != null && wanted.IsInstanceOfType(engine.MessageService) ? engine.MessageService : null;
             }
             Type type = FindImplementation(wanted);
             if (type == null)

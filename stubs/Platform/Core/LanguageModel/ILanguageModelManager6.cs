@@ -6,8 +6,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelManager6 : ILanguageModelManager5
     {
-        event EventHandler<SignatureChangedEventArgs> SignatureChanged;
+        event SignatureChangedEventHandler SignatureChanged;
 
-        IParser CreateParser(IScanner scanner);
+        event SignatureChangedEventHandler SignatureInserted;
+
+        event SignatureChangedEventHandler SignatureDeleted;
     }
 }

@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelProviderWithDependencies : ILanguageModelProvider
     {
+        System.Guid[] ObjectsToUpdate { get; }
     }
 }

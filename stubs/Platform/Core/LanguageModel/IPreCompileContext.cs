@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IPreCompileContext : IPrecompileContext
     {
-        System.Collections.Generic.IEnumerable<ISignature> GVLSignatures { get; }
+        ISignature[] GVLSignatures { get; }
 
         string LibraryPath { get; }
 
@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string Namespace { get; }
 
-        object AllValidSignatures { get; }
+        ISignature[] AllValidSignatures { get; }
 
         IIdentifierInfo[] FindSubelements(Guid objectGuid, string stAccessPath, FindSubelementsFlags fsf, out bool bCompleted);
 
@@ -32,7 +32,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ISignature[] GetSubSignatures(Guid objectGuid);
 
-        object ParseForUnknownIdentifiers(string arg0, string stPOU, string empty);
+        IDeclarationInfo[] ParseForUnknownIdentifiers(string stContent, string stPOU, string stAction);
 
         bool IsEmpty();
 

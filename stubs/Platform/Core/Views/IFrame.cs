@@ -11,9 +11,9 @@ namespace PELTELOR.ElreVia.Core.Views
     {
         IView ActiveView { get; set; }
 
-        IEditorView EditorViewInFront { get; }
+        IEditorView EditorViewInFront { get; set; }
 
-        event EventHandler<ViewCancelEventArgs> ViewOpening;
+        event ViewCancelEventHandler ViewOpening;
 
         IView OpenView(Guid factoryGuid, object instanceData);
 
