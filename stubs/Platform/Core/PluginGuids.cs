@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public class PluginGuids
     {
-        public static object SeldelioAC30Common { get; set; }
+        public static System.Guid SeldelioAC30Common { get; set; }
     }
 }

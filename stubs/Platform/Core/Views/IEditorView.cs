@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.Views
     {
         IEditor Editor { get; }
 
-        void Select(long lPosition, int nLength);
+        void Select(long nPosition, int nLength);
 
         void GetSelection(out long pos, out int nLength);
 
