@@ -38,6 +38,6 @@ namespace PELTELOR.ElreVia.Core.Online
         event PELTELOR.ElreVia.Core.Online.AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
         event PELTELOR.ElreVia.Core.Online.ApplicationStateChangedEventHandler ApplicationStateChanged;
-        event System.EventHandler<PELTELOR.ElreVia.Core.Online.OnlineCancelEventArgs> BeforeApplicationLogin;
+        event PELTELOR.ElreVia.Utilities.BeforeApplicationLoginEventHandler BeforeApplicationLogin;
     }
 }
