@@ -8,7 +8,6 @@ using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.Core.Components;
 using EvreZo.Common;
-using EvreZo.Common.Constants;
 using EvreZo.Common.ParameterTreeBrowser;
 using EvreZo.Common.PouTreeBrowser;
 using EvreZo.Common.SoftParameters;

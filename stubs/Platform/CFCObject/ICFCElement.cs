@@ -1,6 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 using System.Collections.Generic;
 using System.Drawing;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.CFCObject
 {

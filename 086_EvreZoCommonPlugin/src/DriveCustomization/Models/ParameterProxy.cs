@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Reflection;
 using PELTELOR.ElreVia.Core.Components;
 using EvreZo.Common.SoftParameters;
 

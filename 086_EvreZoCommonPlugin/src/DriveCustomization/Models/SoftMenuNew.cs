@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
 using EvreZo.Common.SoftParameters;
-using EvreZo.Common.SoftParameters.Event;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Devices;
 using PELTELOR.ElreVia.Core.Objects;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
-using EvreZo.Common.Plugin.DriveCustomization.Contract.Model;
 using EvreZo.Common.SoftParameters;
 using System;
 using System.Collections.Generic;

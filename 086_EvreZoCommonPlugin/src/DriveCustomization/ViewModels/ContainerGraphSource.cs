@@ -7,15 +7,12 @@ using System.Runtime.Remoting.Contexts;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Media3D;
-using EvreZo.Common.Interfaces;
 using EvreZo.Common.Plugin.DriveCustomization.Models;
-using EvreZo.Common.Plugin.DriveCustomization.Utilities;
 using EvreZo.Common.SoftParameters;
-using EvreZo.Matrix.Elements;
 using Telerik.Windows.Controls.Diagrams.Core.Enums;
 using Telerik.Windows.Controls.Diagrams.Extensions.ViewModels;
 using Telerik.Windows.Diagrams.Core;
-using Link = EvreZo.Common.Plugin.DriveCustomization.Models.Link;
+using Link = EvreZo.Common.Plugin.DriveCustomization.ViewModels.Link;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
 {

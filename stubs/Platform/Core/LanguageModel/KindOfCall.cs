@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use): how the compiler calls a POU.
+// Stand-in for the platform (declared from what its callers use): how the compiler calls a POU (also the kinds of CFC elements).
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public enum KindOfCall
@@ -12,6 +12,30 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Absolute,
         Relative,
         Relative32,
-        Virtual
+        Virtual,
+        StartConnection,
+        JMP,
+        CAL,
+        RET,
+        RETC,
+        BuiltInFunction,
+        XFunction,
+        Property_Getter,
+        Property_Setter,
+        Action,
+        FunctionCall,
+        ProgramCall,
+        MethodCall,
+        OperatorCall,
+        ActionCall,
+        Goto,
+        InterfaceMethodCall,
+        FBMethodCall,
+        LocalMethodCall,
+        FBCall,
+        CallEnableAndName,
+        ProgramLibraryCallEnableOnly,
+        InterfaceCall,
+        FunctionBlockCall
     }
 }
