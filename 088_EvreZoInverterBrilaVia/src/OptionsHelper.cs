@@ -10,7 +10,6 @@ using System.Globalization;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.GenericTypeExtenders;
 using PELTELOR.ElreVia.Core.Options;
 
 namespace EvreZo.Inverter.BrilaVia

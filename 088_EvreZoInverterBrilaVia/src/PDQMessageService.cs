@@ -10,7 +10,7 @@ namespace EvreZo.Inverter.BrilaVia
     /// Message service for the engine: writes errors, warnings and information into the docked log
     /// pane, answers known engine prompts itself and shows a message box for the rest.
     /// </summary>
-    class PDQMessageService : IMessageService
+    partial class PDQMessageService : IMessageService
     {
         private RichTextBox richTextBoxMessage;
         private SplitContainer splitContainer;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using EvreZo.Common.Views;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
@@ -121,7 +120,7 @@ namespace EvreZo.Inverter.BrilaVia
                 }
 
                 // Set our profile, i.e. decide which plugins to load
-                using (FileStream fs = new FileStream(ComponentManager.Singleton.ProfilesFolder + "\\QuickTool.profile", FileMode.Open, FileAccess.Read))
+                using (FileStream fs = new FileStream(Path.Combine(ComponentManager.Singleton.ProfilesFolder, "QuickTool.profile"), FileMode.Open, FileAccess.Read))
                 {
                     // If QuickTool.profile is missing, FileStream throws. The catch below then
                     // shows the message and startup ends with no main window.

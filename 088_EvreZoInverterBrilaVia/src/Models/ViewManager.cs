@@ -11,7 +11,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.POUEditor;
 using EvreZo.Inverter.BrilaVia.Interfaces;
-using PDQ;
 
 namespace EvreZo.Inverter.BrilaVia.Models
 {

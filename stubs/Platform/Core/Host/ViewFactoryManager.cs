@@ -1,5 +1,6 @@
 // Stand-in for the platform's view factory manager: the view and editor view factories of the
-// loaded parts by type guid, and the editors that accept an object type.
+// loaded parts by type guid, and the editors that accept an object type. Created by its type guid
+// too (the drive tool's view manager asks for it so).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,6 +9,7 @@ using PELTELOR.ElreVia.Core.Views;
 
 namespace PELTELOR.ElreVia.Core.Host
 {
+    [TypeGuid("{B744C7B9-86E1-47E3-AC32-44B756DE8A2B}")]
     public class ViewFactoryManager : IViewFactoryManager
     {
         Dictionary<Guid, IViewFactory> _viewFactories;

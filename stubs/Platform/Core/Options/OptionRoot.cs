@@ -42,7 +42,6 @@ namespace PELTELOR.ElreVia.Core.Options
         COMMON,
         User_Local,
         Environment,
-        WORKBENCH,
         Default,
         ElreVia,
         SystemOptions,
@@ -53,6 +52,9 @@ namespace PELTELOR.ElreVia.Core.Options
         CurrentMachineProject = MachineProject,
 
         /// <summary>The user's personal options: the same root as User.</summary>
-        Personal = User
+        Personal = User,
+
+        /// <summary>The user's workbench options (the drive tool's recent projects): the same root as User.</summary>
+        WORKBENCH = User
     }
 }
