@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.DeviceEditor;
 
 namespace EvreZo.Common.Plugin
 {
-    public partial class HostedWpfEditorPage : UserControl, IEditorView, IEditorPageAppearance, IEditorPageAppearance2
+    public partial class HostedWpfEditorPage : UserControl, IEditorPage, IEditorPageAppearance, IEditorPageAppearance2
     {
         Control control;
         private IWpfUserControlWrapper wpfUserControlWrapper;

@@ -1,3 +1,4 @@
+using System.Windows.Data;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
@@ -235,6 +236,30 @@ namespace EvreZo.Common.Plugin.DriveCustomization
         #endregion
 
     #region ISoftParameterRepository Members
+
+        private CollectionViewSource diagramItemsCVS;
+        private CollectionViewSource applicationMenuCVS;
+
+        public CollectionViewSource DiagramItemsCVS
+        {
+            get { return diagramItemsCVS ?? (diagramItemsCVS = new CollectionViewSource { Source = DiagramItems }); }
+        }
+
+        public CollectionViewSource ApplicationMenuCVS
+        {
+            get { return applicationMenuCVS ?? (applicationMenuCVS = new CollectionViewSource { Source = SoftMenusLinkedList }); }
+        }
+
+        /// <summary>Numbers the application macros in their order, from 0.</summary>
+        public void ReIndexMacros()
+        {
+            for (int i = 0; i < ApplicationMacros.Count; i++)
+                ApplicationMacros[i].Index = i;
+        }
+
+        public IMacro SelectedMacro { get; set; }
+
+        public IDataElementNode SelectedMacroParameter { get; set; }
 
         public event EventHandler DriveCustomizationChanged;
 

@@ -5,6 +5,7 @@ using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Printing;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.Core.Components;
 using EvreZo.Common;

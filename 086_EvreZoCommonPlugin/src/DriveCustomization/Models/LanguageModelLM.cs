@@ -1,7 +1,6 @@
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using static PELTELOR.ElreVia.Core.SystemInstances;
-using PELTELOR.ElreVia.Core.SystemInstances.ExportTags;
 using PELTELOR.ElreVia.CFCObject;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DUTObject;

@@ -52,6 +52,12 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         }
 
         [System.Xml.Serialization.XmlIgnore]
+        public ObservableCollection<ISoftMenuNew> MenuChildren
+        {
+            get { return parentMenuNew != null ? parentMenuNew.Children : null; }
+        }
+
+        [System.Xml.Serialization.XmlIgnore]
         public ObservableCollection<ISoftMenu> SoftMenuChildren
         {
             get

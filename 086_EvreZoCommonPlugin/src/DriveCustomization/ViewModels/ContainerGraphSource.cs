@@ -9,7 +9,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Media3D;
 using EvreZo.Common.Plugin.DriveCustomization.Models;
 using EvreZo.Common.SoftParameters;
-using Telerik.Windows.Controls.Diagrams.Core.Enums;
 using Telerik.Windows.Controls.Diagrams.Extensions.ViewModels;
 using Telerik.Windows.Diagrams.Core;
 using Link = EvreZo.Common.Plugin.DriveCustomization.ViewModels.Link;

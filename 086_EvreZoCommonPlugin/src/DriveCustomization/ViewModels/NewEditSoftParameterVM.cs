@@ -8,6 +8,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Forms.VisualStyles;
 
 using PELTELOR.ElreVia.Core.LanguageModel;
+using EvreZo.Common.Plugin.DriveCustomization.Models;
 
 using Seldelio.Common.Command;
 
