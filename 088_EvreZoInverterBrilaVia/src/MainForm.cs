@@ -40,7 +40,7 @@ namespace EvreZo.Inverter.BrilaVia
             viewManager.ViewClosed += (sender, e) => { if (ViewClosed != null) ViewClosed(this, e); };
         }
 
-        public event EventHandler<ViewCancelEventArgs> ViewOpening;
+        public event ViewCancelEventHandler ViewOpening;
 
         public event EventHandler<ViewEventArgs> ViewOpened;
 
@@ -55,6 +55,7 @@ namespace EvreZo.Inverter.BrilaVia
         public IEditorView EditorViewInFront
         {
             get { return viewManager.EditorViewInFront; }
+            set { viewManager.EditorViewInFront = value; }
         }
 
         public IViewFactoryManager ViewFactoryManager

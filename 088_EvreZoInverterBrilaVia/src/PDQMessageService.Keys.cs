@@ -4,23 +4,13 @@ namespace EvreZo.Inverter.BrilaVia
 {
     /// <summary>
     /// The message service's overloads with a message key (and its arguments): the log shows the
-    /// message as the overloads without a key do.
+    /// message, and prompts are answered, as by the overloads without a key.
     /// </summary>
     partial class PDQMessageService
     {
-        public void Error(string stMessage, string stMessageKey)
+        public void Error(string stMessage, string stMessageKey, params object[] messageArguments)
         {
             Error(stMessage);
-        }
-
-        public void Error(string stMessage, string stMessageKey, object[] messageArguments)
-        {
-            Error(stMessage);
-        }
-
-        public void Information(string stMessage, string stMessageKey)
-        {
-            Information(stMessage);
         }
 
         public void Information(string stMessage, string stMessageKey, params object[] messageArguments)
@@ -28,17 +18,12 @@ namespace EvreZo.Inverter.BrilaVia
             Information(stMessage);
         }
 
-        public void Warning(string stMessage, string stMessageKey)
+        public void Warning(string stMessage, string stMessageKey, params object[] messageArguments)
         {
             Warning(stMessage);
         }
 
-        public void Warning(string stMessage, string stMessageKey, object[] messageArguments)
-        {
-            Warning(stMessage);
-        }
-
-        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey)
+        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, params object[] messageArguments)
         {
             return Prompt(stMessage, choice, defaultResult);
         }

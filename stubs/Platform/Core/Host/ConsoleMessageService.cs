@@ -12,119 +12,75 @@ namespace PELTELOR.ElreVia.Core.Host
             Console.WriteLine("{0}: {1}", stKind, message);
         }
 
-        public int MultipleChoicePromptWithDetails(string stMessage, string[] options, int nInitialSelection, bool bCancellable, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, object[] messageArguments)
+        public int MultipleChoicePromptWithDetails(string stMessage, string[] options, int nInitialSelection, bool bCancellable, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
         {
-            Write("Prompt", stMessage);
-            return nInitialSelection;
+            return MultipleChoicePrompt(stMessage, options, nInitialSelection, bCancellable, stMessageKey, messageArguments);
         }
 
-        public PromptResult PromptWithDetails(string stMessage, object choice, object defaultResult, object stStoreResultText, out object stStoredResultKey, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, object[] messageArguments)
+        public PromptResult PromptWithDetails(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
         {
-            stStoredResultKey = default;
-            Write("Prompt", stMessage);
-            return (PromptResult)defaultResult;
+            return Prompt(stMessage, items, choice, defaultResult, out selection);
         }
 
-        public PromptResult PromptWithDetails(string stMessage, object choice, object defaultResult, object detailsClickHandler, out object detailsClickArgs, object stMessageKey, object messageArguments)
+        public PromptResult PromptWithDetails(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
         {
-            detailsClickArgs = default;
-            Write("Prompt", stMessage);
-            return (PromptResult)defaultResult;
+            return Prompt(stMessage, items, choice, defaultResult, out selection);
         }
 
-        public void InformationWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, object[] messageArguments)
+        public void InformationWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
         {
-            Write("Information", stMessage);
+            Information(stMessage);
         }
 
-        public void WarningWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, object[] messageArguments)
+        public void WarningWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
         {
-            Write("Warning", stMessage);
+            Warning(stMessage);
         }
 
-        public void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, object[] messageArguments)
+        public void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
         {
-            Write("Error", stMessage);
+            Error(stMessage);
         }
 
         public PromptResult PromptWithDetails(string stMessage, PromptChoice choice, PromptResult defaultResult, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
         {
-            Write("Prompt", stMessage);
-            return defaultResult;
+            return Prompt(stMessage, choice, defaultResult);
         }
 
         public void InformationWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
         {
-            Write("Information", stMessage);
+            Information(stMessage);
         }
 
         public void WarningWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
         {
-            Write("Warning", stMessage);
+            Warning(stMessage);
         }
 
         public void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
         {
-            Write("Error", stMessage);
+            Error(stMessage);
         }
 
-        public void InformationWithDetails(string sDialogText, EventHandler arg1, EventArgs args, string arg3, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sInfoText)
-        {
-            Write("Information", sDialogText);
-        }
-
-        public void WarningWithDetails(string sDialogText, EventHandler arg1, EventArgs args, string arg3, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sInfoText)
-        {
-            Write("Warning", sDialogText);
-        }
-
-        public void ErrorWithDetails(string sDialogText, EventHandler arg1, EventArgs args, string arg3, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sInfoText)
-        {
-            Write("Error", sDialogText);
-        }
-
-        public int MultipleChoicePrompt(string stMessage, string[] options, int nInitialSelection, bool bCancellable, string stMessageKey, object[] messageArguments)
+        public int MultipleChoicePrompt(string stMessage, string[] options, int nInitialSelection, bool bCancellable, string stMessageKey, params object[] messageArguments)
         {
             Write("Prompt", stMessage);
             return nInitialSelection;
         }
 
-        public PromptResult Prompt(string stMessage, object choice, object defaultResult, object stStoreResultText, out object stStoredResultKey, string stMessageKey, object[] messageArguments)
+        public PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, string stMessageKey, object[] messageArguments)
         {
-            stStoredResultKey = default;
-            Write("Prompt", stMessage);
-            return (PromptResult)defaultResult;
-        }
-
-        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, object[] messageArguments)
-        {
+            // No one answers at the console: each item stays unselected.
+            selection = items == null ? null : new bool[items.Length];
             Write("Prompt", stMessage);
             return defaultResult;
         }
 
-        public void Information(object twoProjectsAreEqual, string arg1, ICompareProject leftProject, ICompareProject rightProject)
+        public PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection)
         {
-            Write("Information", twoProjectsAreEqual);
-        }
-
-        public void Information(string sDialogText, string arg1, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sInfoText)
-        {
-            Write("Information", sDialogText);
-        }
-
-        public void Warning(string sDialogText, string arg1, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sInfoText)
-        {
-            Write("Warning", sDialogText);
-        }
-
-        public void Error(string sDialogText, string arg1, string sCmpName, uint uiCmpId, int iClassID, int iErrorID, int iInfoID, string sInfoText)
-        {
-            Write("Error", sDialogText);
-        }
-
-        public void Warning(string text, string arg1, ITemporaryLoginCredentialsContext context, IOnlineManager13 onlineManager)
-        {
-            Write("Warning", text);
+            selection = null;
+            Write("Prompt", stMessage);
+            return defaultResult;
         }
 
         public void ResetStoredResult(string stStoredResultKey)
@@ -133,8 +89,7 @@ namespace PELTELOR.ElreVia.Core.Host
 
         public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey)
         {
-            Write("Prompt", stMessage);
-            return defaultResult;
+            return Prompt(stMessage, choice, defaultResult);
         }
 
         public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult)
@@ -158,74 +113,44 @@ namespace PELTELOR.ElreVia.Core.Host
             Write("Error", stMessage);
         }
 
-        public PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection)
+        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, params object[] messageArguments)
         {
-            selection = null;
-            Write("Prompt", stMessage);
-            return defaultResult;
-        }
-
-        public void Error(string msg, string stError)
-        {
-            Write("Error", msg);
-        }
-
-        public PromptResult Prompt(string question, PromptChoice yesNo, PromptResult no, string arg3)
-        {
-            Write("Prompt", question);
-            return no;
-        }
-
-        public void Information(string strMessage, string arg1)
-        {
-            Write("Information", strMessage);
-        }
-
-        public void Warning(string errorStationNameEmpty, string arg1)
-        {
-            Write("Warning", errorStationNameEmpty);
+            return Prompt(stMessage, choice, defaultResult);
         }
 
         public void Information(string stMessage, string stMessageKey, params object[] messageArguments)
         {
-            Write("Information", stMessage);
+            Information(stMessage);
         }
 
-        public void Error(string errorServiceUnknown, string arg1, object[] arg2)
+        public void Error(string stMessage, string stMessageKey, params object[] messageArguments)
         {
-            Write("Error", errorServiceUnknown);
+            Error(stMessage);
         }
 
-        public void Warning(string message, string arg1, object[] arg2)
+        public void Warning(string stMessage, string stMessageKey, params object[] messageArguments)
         {
-            Write("Warning", message);
-        }
-        public void Error(string message, string stMessageKey, object e)
-        {
-            Write("Error", message);
+            Warning(stMessage);
         }
 
-        public PromptResult Prompt(string message, PromptChoice choice, PromptResult defaultResult, string stMessageKey, object id)
+        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, string stMessageKey, params object[] messageArguments)
         {
-            Write("Prompt", message);
-            return defaultResult;
+            return Prompt(stMessage, choice, defaultResult);
         }
 
-        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, string stMessageKey, object[] messageArguments)
+        public PromptResult PromptWithDetails(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
         {
-            Write("Prompt", stMessage);
-            return defaultResult;
+            return Prompt(stMessage, choice, defaultResult);
         }
 
-        public void Warning(string stMessage, string stMessageKey, object argument)
+        public PromptResult PromptWithDetails(string stMessage, PromptChoice choice, PromptResult defaultResult, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
         {
-            Write("Warning", stMessage);
+            return Prompt(stMessage, choice, defaultResult);
         }
 
-        public int MultipleChoicePrompt(object message, string[] options, int nInitialSelection, bool bCancellable, string stMessageKey)
+        public PromptResult PromptWithDetails(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
         {
-            Write("Prompt", message);
-            return nInitialSelection;
+            return Prompt(stMessage, choice, defaultResult);
         }
     }
 }

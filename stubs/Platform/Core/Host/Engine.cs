@@ -249,5 +249,11 @@ namespace PELTELOR.ElreVia.Core.Host
                 _finish();
             }
         }
+
+        /// <summary>The host has no user management: every user may access every object.</summary>
+        public Exception CheckObjectAccess(int nProjectHandle, Guid objectGuid, Objects.ObjectPermissionKind kind)
+        {
+            return null;
+        }
     }
 }

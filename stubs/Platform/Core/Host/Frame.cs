@@ -51,11 +51,11 @@ namespace PELTELOR.ElreVia.Core.Host
             base.OnLoad(e);
         }
 
-        public event EventHandler<ViewCancelEventArgs> ViewOpening;
+        public event ViewCancelEventHandler ViewOpening;
 
         public event EventHandler<ViewEventArgs> ViewOpened;
 
-        public event EventHandler<ViewCancelEventArgs> ViewClosing;
+        public event ViewCancelEventHandler ViewClosing;
 
         public event EventHandler<ViewEventArgs> ViewClosed;
 
@@ -106,6 +106,7 @@ namespace PELTELOR.ElreVia.Core.Host
         public IEditorView EditorViewInFront
         {
             get { return ActiveView as IEditorView; }
+            set { ActiveView = value; }
         }
 
         public IView OpenView(Guid factoryGuid, object instanceData)

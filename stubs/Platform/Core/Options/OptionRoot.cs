@@ -23,7 +23,6 @@ namespace PELTELOR.ElreVia.Core.Options
         CurrentProject,
         CurrentWorkspace,
         UserRoot,
-        Component,
         LocalMachine,
         PrimaryProject,
         Workspace,
@@ -42,6 +41,9 @@ namespace PELTELOR.ElreVia.Core.Options
         COMMON,
         User_Local,
         Environment,
+
+        /// <summary>The user's workbench options (the drive tool's recent projects): the same root as User.</summary>
+        WORKBENCH = User,
         Default,
         ElreVia,
         SystemOptions,
@@ -54,7 +56,7 @@ namespace PELTELOR.ElreVia.Core.Options
         /// <summary>The user's personal options: the same root as User.</summary>
         Personal = User,
 
-        /// <summary>The user's workbench options (the drive tool's recent projects): the same root as User.</summary>
-        WORKBENCH = User
+        /// <summary>The options of the installed components: the machine's root.</summary>
+        Component = Machine
     }
 }
