@@ -1,7 +1,7 @@
 // Stand-in for the rest of the platform's language model manager (the compiler and language model,
 // which this repo holds only AddressInfoBase of): the system instance that the host creates for
 // ILanguageModelManager. It compiles nothing, so it knows no application, context, signature or
-// variable: queries answer null or empty, and the language models handed in are not built. Its
+// variable (only the compile contexts the compiler stand-in makes known): queries answer null or empty, and the language models handed in are not built. Its
 // scanners and parsers are the platform stand-in's plain ones.
 using System;
 using System.Collections.Generic;
@@ -92,7 +92,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         public ICompileContext GetCompileContext(Guid applicationGuid)
         {
-            return null;
+            return PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompileContext.Find(applicationGuid);
         }
 
         public IPreCompileContext GetPrecompileContext(Guid applicationGuid)
@@ -124,6 +124,11 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         }
 
         public IVarRef GetVarReference(Guid applicationGuid, string stExpression)
+        {
+            return null;
+        }
+
+        public IVarRef GetVarReference(Guid applicationGuid, string stPOUName, string stExpression, int nPosition, Guid objectGuid)
         {
             return null;
         }
@@ -379,7 +384,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         object ILanguageModelManager21.CreateTypifier(Guid applicationGuid, int nScope) { return null; }
 
-        object ILanguageModelManager21.CreateTypifier(Guid applicationGuid, int nScope, bool arg2, bool arg3) { return null; }
+        object ILanguageModelManager21.CreateTypifier(Guid applicationGuid, int nScope, bool arg2, bool arg3) { return new PELTELOR.ElreVia.Core.LanguageModel.Compiler.ExpressionTypifier(); }
 
         IExprement ILanguageModelManager21.FindExpressionAtSourcePosition(object position, object expression, out IPreCompileContext context) { context = null; return null; }
 

@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.Utilities;
 
 namespace PELTELOR.ElreVia.OnlineExpressionInterpreter
 {
-    internal sealed class ExpressionTreeAnalyzer : AbstractExprVisitor
+    internal sealed partial class ExpressionTreeAnalyzer : AbstractExprVisitor
     {
         private IOnlineVarRefProvider2 _onlineVarRefProvider;
         private Guid _gdOnlineApplication = Guid.Empty;

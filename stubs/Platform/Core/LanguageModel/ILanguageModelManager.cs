@@ -37,6 +37,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IVarRef GetVarReference(Guid appGuid, string stPOUName, object name);
 
+        IVarRef GetVarReference(Guid applicationGuid, string stPOUName, string stExpression, int nPosition, Guid objectGuid);
+
         IPreCompileContext[] AllPreCompileContexts(bool bSearchInResources, bool bSearchInLibraries);
 
         object ConvertRaw(byte[] value, IType type, Guid appGuid, ByteOrder bo);

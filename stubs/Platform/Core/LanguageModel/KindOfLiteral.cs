@@ -22,9 +22,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         REAL,
         INTEGER,
         UNDEFINED,
-        Integer,
         Time,
-        UnsignedInteger,
         SignedInt,
         UnsignedInt,
         Double,
@@ -37,6 +35,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         UnsignedLong = Unsigned,
         SignedLong = Signed,
         KindOfSigned = Signed,
-        KindOfUnsigned = Unsigned
+        KindOfUnsigned = Unsigned,
+        Integer = Signed,
+        UnsignedInteger = Unsigned
     }
 }

@@ -1,11 +1,16 @@
-// Stand-in for the platform's language model: parses operands (instance paths such as a.b[1].c);
-// the compiler's other parses are not stood in for.
+// Stand-in for the platform's language model: parses operands (instance paths such as a.b[1].c)
+// and expressions of structured text (literals, names, components, indices, X_TO_Y conversions
+// and the operators OR, XOR, AND, comparisons, + - * / MOD, unary - and NOT); the compiler's
+// other parses are not stood in for.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
+using PELTELOR.ElreVia.Core.LanguageModel.Compiler;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class Parser : IParser
+    public class Parser : IParser2
     {
         readonly IScanner _scanner;
 
@@ -49,6 +54,190 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                     return new OperandExpression(text.ToString());
                 }
             }
+        }
+
+        static readonly Dictionary<string, Operator> s_wordOperators = new Dictionary<string, Operator>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "OR", Operator.Or }, { "XOR", Operator.Xor }, { "AND", Operator.And }, { "MOD", Operator.Mod }, { "NOT", Operator.Not }
+        };
+
+        /// <summary>
+        /// Reads an expression and leaves the scanner behind it; null when the text is no expression.
+        /// </summary>
+        public IExpression ParseExpression()
+        {
+            try
+            {
+                return ParseBinary(0);
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+        }
+
+        static readonly Operator[][] s_levels =
+        {
+            new[] { Operator.Or }, new[] { Operator.Xor }, new[] { Operator.And },
+            new[] { Operator.Equal, Operator.NE, Operator.LES, Operator.LE, Operator.GR, Operator.GE },
+            new[] { Operator.Add, Operator.Substraction }, new[] { Operator.Multiply, Operator.Division, Operator.Mod }
+        };
+
+        IExpression ParseBinary(int nLevel)
+        {
+            if (nLevel == s_levels.Length)
+                return ParseUnary();
+            IExpression left = ParseBinary(nLevel + 1);
+            while (true)
+            {
+                IToken token;
+                Operator op = NextOperator(out token);
+                if (Array.IndexOf(s_levels[nLevel], op) < 0)
+                {
+                    _scanner.SetPosition(token);
+                    return left;
+                }
+                left = new OperatorExpression(op, null, left, ParseBinary(nLevel + 1));
+            }
+        }
+
+        IExpression ParseUnary()
+        {
+            IToken token;
+            Operator op = NextOperator(out token);
+            if (op == Operator.Substraction || op == Operator.Not)
+                return new OperatorExpression(op == Operator.Not ? Operator.Not : Operator.Negate, null, ParseUnary());
+            _scanner.SetPosition(token);
+            return ParsePrimary();
+        }
+
+        /// <summary>Reads a token and answers the expression operator it is (None for other tokens).</summary>
+        Operator NextOperator(out IToken token)
+        {
+            TokenType type = _scanner.GetNext(out token);
+            Operator op;
+            if (type == TokenType.Identifier && s_wordOperators.TryGetValue(_scanner.GetTokenText(token), out op))
+                return op;
+            if (type != TokenType.Operator)
+                return Operator.None;
+            switch (_scanner.GetOperator(token))
+            {
+                case Operator.Plus: return Operator.Add;
+                case Operator.Minus: return Operator.Substraction;
+                case Operator.Mul: return Operator.Multiply;
+                case Operator.Div: return Operator.Division;
+                case Operator.Equal: return Operator.Equal;
+                case Operator.LessEqual: return Operator.LE;
+                case Operator.GreaterEqual: return Operator.GE;
+                case Operator.Greater: return Operator.GR;
+                case Operator.Less:
+                    IToken next;
+                    _scanner.GetNext(out next);
+                    if (next.Type == TokenType.Operator && _scanner.GetOperator(next) == Operator.Greater && next.SourceOffset == token.SourceOffset + 1)
+                        return Operator.NE;
+                    _scanner.SetPosition(next);
+                    return Operator.LES;
+                default:
+                    return Operator.None;
+            }
+        }
+
+        IExpression ParsePrimary()
+        {
+            IToken token;
+            TokenType type = _scanner.GetNext(out token);
+            string stText = type == TokenType.Null ? string.Empty : _scanner.GetTokenText(token);
+            switch (type)
+            {
+                case TokenType.IntegerLiteral:
+                    return IntegerLiteral(stText, TypeClass.None);
+                case TokenType.RealLiteral:
+                    return new LiteralExpression(new LiteralValue(double.Parse(stText.Replace("_", ""), CultureInfo.InvariantCulture)), new CompiledType(TypeClass.LReal));
+                case TokenType.SingleByteStringLiteral:
+                    return new LiteralExpression(new LiteralValue(stText.Substring(1, stText.Length - 2)), new CompiledType(TypeClass.String));
+                case TokenType.DoubleByteStringLiteral:
+                    return new LiteralExpression(new LiteralValue(stText.Substring(1, stText.Length - 2)), new CompiledType(TypeClass.WString));
+                case TokenType.TypedLiteral:
+                    int nHash = stText.IndexOf('#');
+                    TypeClass tc;
+                    if (!Enum.TryParse(stText.Substring(0, nHash), true, out tc) || !CodeAdapter.IsIntegerClass(tc))
+                        throw new FormatException(stText);
+                    return IntegerLiteral(stText.Substring(nHash + 1), tc);
+                case TokenType.Operator:
+                    if (_scanner.GetOperator(token) != Operator.OpenParen)
+                        throw new FormatException(stText);
+                    IExpression inner = ParseBinary(0);
+                    Expect(Operator.CloseParen);
+                    return inner;
+                case TokenType.Identifier:
+                    if (string.Equals(stText, "TRUE", StringComparison.OrdinalIgnoreCase) || string.Equals(stText, "FALSE", StringComparison.OrdinalIgnoreCase))
+                        return new LiteralExpression(new LiteralValue(stText.Length == 4), new CompiledType(TypeClass.Bool));
+                    return ParseName(stText);
+                default:
+                    throw new FormatException(stText);
+            }
+        }
+
+        static IExpression IntegerLiteral(string stText, TypeClass tc)
+        {
+            stText = stText.Replace("_", "");
+            int nHash = stText.IndexOf('#');
+            ulong ulValue = nHash < 0 ? ulong.Parse(stText, CultureInfo.InvariantCulture)
+                : Convert.ToUInt64(stText.Substring(nHash + 1), int.Parse(stText.Substring(0, nHash), CultureInfo.InvariantCulture));
+            if (tc == TypeClass.None)
+                tc = ulValue <= int.MaxValue ? TypeClass.DInt : ulValue <= long.MaxValue ? TypeClass.LInt : TypeClass.ULInt;
+            LiteralValue value = tc == TypeClass.ULInt ? new LiteralValue(ulValue) : new LiteralValue((long)ulValue);
+            return new LiteralExpression(value, new CompiledType(tc));
+        }
+
+        /// <summary>A name with its components and indices, or an X_TO_Y conversion of an expression.</summary>
+        IExpression ParseName(string stName)
+        {
+            IToken token;
+            _scanner.GetNext(out token);
+            int nTo = stName.IndexOf("_TO_", StringComparison.OrdinalIgnoreCase);
+            TypeClass from, to;
+            if (nTo > 0 && token.Type == TokenType.Operator && _scanner.GetOperator(token) == Operator.OpenParen &&
+                Enum.TryParse(stName.Substring(0, nTo), true, out from) && Enum.TryParse(stName.Substring(nTo + 4), true, out to))
+            {
+                IExpression operand = ParseBinary(0);
+                Expect(Operator.CloseParen);
+                return new ConversionExpression(from, to, operand);
+            }
+            IExpression exp = new VariableExpression(new Variable(stName, null, null), -1);
+            while (true)
+            {
+                Operator op = token.Type == TokenType.Operator ? _scanner.GetOperator(token) : Operator.None;
+                if (op == Operator.Dot)
+                {
+                    if (_scanner.GetNext(out token) != TokenType.Identifier)
+                        throw new FormatException(stName);
+                    exp = new CompoAccessExpression(exp, new VariableExpression(new Variable(_scanner.GetTokenText(token), null, null), -1));
+                }
+                else if (op == Operator.LeftSquareBracket)
+                {
+                    var accesses = new List<IExpression> { ParseBinary(0) };
+                    IToken sep;
+                    while (_scanner.GetNext(out sep) == TokenType.Operator && _scanner.GetOperator(sep) == Operator.Comma)
+                        accesses.Add(ParseBinary(0));
+                    if (sep.Type != TokenType.Operator || _scanner.GetOperator(sep) != Operator.RightSquareBracket)
+                        throw new FormatException(stName);
+                    exp = new IndexAccessExpression(exp, accesses.ToArray());
+                }
+                else
+                {
+                    _scanner.SetPosition(token);
+                    return exp;
+                }
+                _scanner.GetNext(out token);
+            }
+        }
+
+        void Expect(Operator op)
+        {
+            IToken token;
+            if (_scanner.GetNext(out token) != TokenType.Operator || _scanner.GetOperator(token) != op)
+                throw new FormatException(op.ToString());
         }
 
         public ICompiledType ParseTypeDeclaration()

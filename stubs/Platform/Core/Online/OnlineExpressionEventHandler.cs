@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
-using System;
+using PELTELOR.ElreVia.OnlineExpressionInterpreter;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public delegate void OnlineExpressionEventHandler(object sender, EventArgs e);
+    public delegate void OnlineExpressionEventHandler(IOnlineExpression expression);
 }

@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's error of an online expression: the expression's text and the reason.
 using System;
 
 namespace PELTELOR.ElreVia.Core.Online
@@ -10,9 +10,21 @@ namespace PELTELOR.ElreVia.Core.Online
         public OnlineExpressionException(string message) : base(message) { }
 
         public OnlineExpressionException(string message, Exception innerException) : base(message, innerException) { }
-        public OnlineExpressionException(object expression, string arg1, object indexAccessNotResolvable)
+
+        public OnlineExpressionException(string stExpression, string stReason)
+            : this(stExpression, stReason, OnlineExpressionExceptionType.Unknown)
         {
         }
-        public object Expression { get; set; }
+
+        public OnlineExpressionException(string stExpression, string stReason, OnlineExpressionExceptionType type)
+            : base(stReason)
+        {
+            Expression = stExpression;
+            ExceptionType = type;
+        }
+
+        public string Expression { get; private set; }
+
+        public OnlineExpressionExceptionType ExceptionType { get; private set; }
     }
 }
