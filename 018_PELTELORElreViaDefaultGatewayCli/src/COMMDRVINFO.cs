@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.PInvoke;
-using PELTELOR.ElreVia.Core.Element;
 
 namespace PELTELOR.ElreVia.DefaultGatewayClient
 {

@@ -16,7 +16,6 @@ using System.Threading;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Online.GwClient;
-using PELTELOR.ElreVia.Core.Services;
 using PELTELOR.ElreVia.Core.Online;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Security;
@@ -748,7 +747,7 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient {
                 }
                 catch (Exception exc)
                 {
-                    Trace.WriteLine(exc.Message);
+                    System.Diagnostics.Trace.WriteLine(exc.Message);
                     secureAsyncResult.SetResult(read, rgb, ERROR.TLS_IO_SYSTEM, true);
                     secureAsyncResult.SetWaitHandle();
                     // On failure the chain of pending requests is not advanced here, so the busy

@@ -1,4 +1,5 @@
 using System;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.DefaultGatewayClient
 {

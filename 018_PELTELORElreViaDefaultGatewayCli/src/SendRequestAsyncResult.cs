@@ -1,4 +1,5 @@
 using System;
+using PELTELOR.ElreVia.Core.Online;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;

@@ -1,4 +1,5 @@
 using System;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.DefaultGatewayClient
 {

@@ -1,8 +1,13 @@
 /* Stand-in for the Win32 calls of the parts where there is no Windows (Mono on Linux): the kind
-   of the drive of a folder, no console window to show or hide, and no Windows library to load.
+   of the drive of a folder, no console window to show or hide, and a Windows library loaded as
+   the Linux build of it that stands beside it (as a part's dllmap names it).
    Each part that calls them maps "kernel32.dll" and "user32.dll" to this library in its
    assembly's .config file. */
+#include <dlfcn.h>
 #include <stddef.h>
+#include <stdio.h>
+#include <string.h>
+#include <strings.h>
 #include <stdint.h>
 #include <sys/vfs.h>
 #include <linux/magic.h>
@@ -49,18 +54,26 @@ int32_t ShowWindow(void *hWnd, int32_t nCmdShow)
     return 0;
 }
 
-/* There are no Windows libraries to load. */
+/* "DIR/NAME.dll" is loaded as "DIR/libNAME.so", the Linux build beside it; NULL where there is
+   none (Windows' own libraries, named without a folder, are never there). */
 void *LoadLibrary(const char *lpFileName)
 {
-    return NULL;
+    char path[4096];
+    const char *slash = lpFileName == NULL ? NULL : strrchr(lpFileName, '/');
+    size_t n = lpFileName == NULL ? 0 : strlen(lpFileName);
+    if (slash == NULL || n < 4 || strcasecmp(lpFileName + n - 4, ".dll") != 0)
+        return NULL;
+    if (snprintf(path, sizeof path, "%.*slib%.*s.so", (int)(slash + 1 - lpFileName), lpFileName, (int)(lpFileName + n - 4 - slash - 1), slash + 1) >= (int)sizeof path)
+        return NULL;
+    return dlopen(path, RTLD_NOW);
 }
 
 void *GetProcAddress(void *hModule, const char *lpProcName)
 {
-    return NULL;
+    return hModule == NULL ? NULL : dlsym(hModule, lpProcName);
 }
 
 int32_t FreeLibrary(void *hModule)
 {
-    return 0;
+    return hModule != NULL && dlclose(hModule) == 0;
 }

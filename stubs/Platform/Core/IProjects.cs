@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Core
         IProject GetProjectByHandle(object projectHandle);
         event PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
 
-        event Action<IProject, IProject> AfterPrimaryProjectSwitched;
+        event PrimaryProjectSwitchedEventHandler AfterPrimaryProjectSwitched;
 
         event PrimaryProjectSwitchedEventHandler BeforePrimaryProjectSwitched;
 

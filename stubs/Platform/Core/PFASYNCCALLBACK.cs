@@ -1,13 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform's function that the gateway's native client library calls when an
+// asynchronous call completes.
 using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class PFASYNCCALLBACK
-    {
-        public PFASYNCCALLBACK(Action<ASYNCRESULT> enumDevicesAsyncCallback)
-        {
-        }
-    }
+    public delegate void PFASYNCCALLBACK(ref ASYNCRESULT pAsyncRes);
 }

@@ -28,7 +28,7 @@ namespace PELTELOR.ElreVia.Core.Host
 
         public event PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
 
-        public event Action<IProject, IProject> AfterPrimaryProjectSwitched;
+        public event PrimaryProjectSwitchedEventHandler AfterPrimaryProjectSwitched;
 
         public event EventHandler<QueryProjectConcurrentlyUsedEventArgs> QueryProjectConcurrentlyUsed;
 

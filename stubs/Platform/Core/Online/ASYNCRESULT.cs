@@ -1,17 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's state of an asynchronous call of the gateway's native client
+// library: the caller's value, the function called when the call completes and the request id
+// that the library gives it.
 using System;
+using System.Runtime.InteropServices;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class ASYNCRESULT
+    [StructLayout(LayoutKind.Sequential)]
+    public struct ASYNCRESULT
     {
-        public ASYNCRESULT()
-        {
-        }
-        public IntPtr pUser { get; set; }
-
-        public PFASYNCCALLBACK pfCallback { get; set; }
-
-        public uint ulRequestId { get; set; }
+        public IntPtr pUser;
+        public PFASYNCCALLBACK pfCallback;
+        public uint ulRequestId;
     }
 }

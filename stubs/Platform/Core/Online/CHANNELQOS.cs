@@ -1,13 +1,14 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's wishes for a channel of the gateway's native client library: its
+// name and the size of its communication buffer.
+using System.Runtime.InteropServices;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class CHANNELQOS
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    public struct CHANNELQOS
     {
-        public CHANNELQOS()
-        {
-        }
-        public string stChannelName { get; set; }
-
-        public int dwCommBufferSize { get; set; }
+        [MarshalAs(UnmanagedType.LPWStr)]
+        public string stChannelName;
+        public int dwCommBufferSize;
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the platform's result codes of the runtime services (2 bytes on the wire); Ok is 0,
-// and OK and SUCCESS are other names of it.
+// and OK, SUCCESS, NoError and ERROR_NO_ERROR are other names of it.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public enum ERROR
@@ -10,10 +10,10 @@ namespace PELTELOR.ElreVia.Core.Online
         AppBPConditionTooComplex = 1,
         AppBPInterpCodeTooComplex = 2,
         AppBPBreakpointNotSet = 3,
-        NoError = 4,
+        NoError = Ok,
         Pending = 5,
         CANNOT_UPDATE_WITH_ALL_RIGHTS_REMOVED = 6,
-        ERROR_NO_ERROR = 7,
+        ERROR_NO_ERROR = Ok,
         AppNotCreated = 8,
         Failed = 9,
         NotSupported = 10,

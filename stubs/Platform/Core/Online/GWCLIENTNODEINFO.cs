@@ -1,26 +1,21 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's description of a node that the gateway's native client library
+// found: its target, its runtime's channels, byte order, versions and block drivers.
+using System.Runtime.InteropServices;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class GWCLIENTNODEINFO
+    [StructLayout(LayoutKind.Sequential)]
+    public struct GWCLIENTNODEINFO
     {
-        public uint Flags { get; set; }
-
-        public object RtsBlkDrvType { get; set; }
-
-        public object BlkDrvType { get; set; }
-
-        public uint RtsMaxChannels { get; set; }
-
-        public byte IntelByteOrder { get; set; }
-
-        public short GwRtsNsVersion { get; set; }
-
-        public uint GwClientGwVersion { get; set; }
-
-        public object TargetVersion { get; set; }
-
-        public object TargetId { get; set; }
-
-        public object TargetType { get; set; }
+        public uint Flags;
+        public uint TargetType;
+        public uint TargetId;
+        public uint TargetVersion;
+        public uint RtsMaxChannels;
+        public uint GwClientGwVersion;
+        public short GwRtsNsVersion;
+        public byte IntelByteOrder;
+        public byte BlkDrvType;
+        public byte RtsBlkDrvType;
     }
 }

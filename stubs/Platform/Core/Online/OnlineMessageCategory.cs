@@ -1,8 +1,15 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's message category of the online messages.
+using PELTELOR.ElreVia.Core.Messages;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
-    public class OnlineMessageCategory
+    public class OnlineMessageCategory : IMessageCategory
     {
-        public static object Singleton { get; set; }
+        public static readonly OnlineMessageCategory Singleton = new OnlineMessageCategory();
+
+        public string Text
+        {
+            get { return "Online"; }
+        }
     }
 }

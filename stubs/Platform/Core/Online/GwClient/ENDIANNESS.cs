@@ -1,8 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's byte orders of a target as the gateway's native client library
+// reports them.
 namespace PELTELOR.ElreVia.Core.Online.GwClient
 {
-    public class ENDIANNESS
+    public static class ENDIANNESS
     {
-        public static byte LITTLE { get; set; }
+        public const byte LITTLE = 0;
+        public const byte BIG = 1;
     }
 }

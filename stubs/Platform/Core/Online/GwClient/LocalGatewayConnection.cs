@@ -107,7 +107,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
             {
                 if (!filter(device))
                     continue;
-                ITargetDescription description = onlineMgr.CreateTargetDescription2(new LocalDeviceAddress(device.Address), new LocalDeviceAddress(string.Empty),
+                ITargetDescription description = onlineMgr.CreateTargetDescription2(new DeviceAddress(device.Address), new DeviceAddress(string.Empty),
                     device.TargetType, device.TargetId, device.TargetVersion, device.NodeName, device.DeviceName, device.VendorName);
                 deviceCallback(description, result);
             }

@@ -49,12 +49,12 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
 
         public IDeviceAddress CreateDeviceAddress()
         {
-            return new LocalDeviceAddress(string.Empty);
+            return new DeviceAddress(string.Empty);
         }
 
         public IDeviceAddress CreateDeviceAddress(object stSystemAddress)
         {
-            return new LocalDeviceAddress(stSystemAddress == null ? string.Empty : stSystemAddress.ToString());
+            return new DeviceAddress(stSystemAddress == null ? string.Empty : stSystemAddress.ToString());
         }
     }
 }
