@@ -34,6 +34,7 @@ namespace Tests.P052
                 RedirectStandardError = true,
             };
             info.EnvironmentVariables["ELREVIA_ROOT"] = _root;
+            info.EnvironmentVariables["XDG_DATA_HOME"] = _root; // the user's options of this run only
             using (Process process = Process.Start(info))
             {
                 var error = process.StandardError.ReadToEndAsync();

@@ -158,6 +158,7 @@ namespace Tests.P081
             public bool Forced { get { return false; } }
             public object PreparedValue { get; set; }
             public object Value { get { return _value(); } }
+            public byte[] RawValue { get { return null; } }
             public void SuspendMonitoring() { }
             public void ResumeMonitoring() { }
             public string GetStateMessage() { return string.Empty; }

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.ProjectCompare
 {
+    /// <summary>The viewer of the differences of two objects (or projects) that a diff view hosts.</summary>
     public interface IEmbeddedDiffViewer
     {
         void AcceptSingle();
@@ -44,11 +45,13 @@ namespace PELTELOR.ElreVia.ProjectCompare
 
         Control[] Panes { get; }
 
-        void UpdateContents(bool arg0);
+        /// <summary>Computes the differences again (opposing changed rows when asked).</summary>
+        void UpdateContents(bool bOpposeChanges);
 
         bool IsDirty();
 
-        void Finish(bool arg0);
+        /// <summary>Writes the accepted differences into the left side (bCommit) or drops them.</summary>
+        void Finish(bool bCommit);
 
         void PreviousDiff();
 

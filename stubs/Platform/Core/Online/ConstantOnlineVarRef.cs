@@ -42,6 +42,12 @@ namespace PELTELOR.ElreVia.Core.Online
             get { return _value; }
         }
 
+        /// <summary>A constant is read from no device: it has no raw bytes.</summary>
+        public byte[] RawValue
+        {
+            get { return null; }
+        }
+
         public void SuspendMonitoring()
         {
         }

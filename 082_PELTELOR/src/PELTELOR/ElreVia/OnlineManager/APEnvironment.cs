@@ -88,7 +88,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 			get { return s_bag.Value.BPMgrProvider.Value; }
 		}
 
-		public static ISecurityManager4 SecurityMgr
+		public static ISecurityManager3 SecurityMgr
 		{
 			get { return s_bag.Value.SecurityMgrProvider.Value; }
 		}
@@ -200,9 +200,9 @@ namespace PELTELOR.ElreVia.OnlineManager
 
 		#region Frontend Section
 
-		public static IMessageService MessageService
+		public static IMessageService3 MessageService
 		{
-			get { return s_bag.Value.MessageServiceProvider.Value; }
+			get { return s_bag.Value.MessageServiceProvider.Value as IMessageService3; }
 		}
 
 		public static IWinFormWrapper FrameForm
@@ -259,7 +259,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 		public ISharedSingleInstanceProvider<IBPManager> BPMgrProvider { get; private set; }
 
 		[InjectSingleInstance(Shared = true)]
-		public ISharedSingleInstanceProvider<ISecurityManager4> SecurityMgrProvider { get; private set; }
+		public ISharedSingleInstanceProvider<ISecurityManager3> SecurityMgrProvider { get; private set; }
 
 		[InjectSingleInstance(Shared = true)]
 		public ISharedSingleInstanceProvider<IOptionStorage> OptionStorageProvider { get; private set; }

@@ -65,8 +65,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
                     }
                 }
                 Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
-                Thread thread = new Thread(Accept) { IsBackground = true, Name = "Local gateway" };
-                thread.Start();
+                _listener.BeginAcceptTcpClient(Accept, null);
             }
         }
 
@@ -77,23 +76,22 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
             return listener;
         }
 
-        private void Accept()
+        /// <summary>Serves a client that connected, on a thread of its own, and waits for the next (no thread waits for one).</summary>
+        private void Accept(IAsyncResult result)
         {
-            while (true)
+            TcpClient client;
+            try
             {
-                TcpClient client;
-                try
-                {
-                    client = _listener.AcceptTcpClient();
-                }
-                catch (SocketException)
-                {
-                    return;
-                }
-                client.NoDelay = true;
-                Thread thread = new Thread(() => Serve(client)) { IsBackground = true, Name = "Local gateway connection" };
-                thread.Start();
+                client = _listener.EndAcceptTcpClient(result);
             }
+            catch (Exception)
+            {
+                return;
+            }
+            client.NoDelay = true;
+            Thread thread = new Thread(() => Serve(client)) { IsBackground = true, Name = "Local gateway connection" };
+            thread.Start();
+            _listener.BeginAcceptTcpClient(Accept, null);
         }
 
         /// <summary>Answers the requests of one client until it disconnects.</summary>
