@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
 using CodeBase.DeviceBinding;
-using CodeBase.Projects;
 using Protocols.Verifiers;
 using Dnp3.Client.Bindings;
 using PELTELOR.ElreVia.Core.Components;

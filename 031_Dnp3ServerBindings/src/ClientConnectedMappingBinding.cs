@@ -44,27 +44,10 @@ namespace Dnp3.Server.Bindings
         /// </summary>
         public ClientConnectedMappingBinding()
         {
-            // The value variable may be public and may be a string; the deadband variable further
-            // down may not be public.
-            this.MappingVariable = new MappingVariable(
-                   constant: false,
-                   global: false,
-                   pub: true,
-                   name: false,
-                   boolean: false,
-                   onlyInt: false,
-                   strings: true,
-                   disallowBits: false);
+            // Both variables take no constants, literals or direct addresses.
+            this.MappingVariable = new MappingVariable(false, false, false, false, false, false, true, false);
 
-            this.DeadBandMappingVariable = new MappingVariable(
-                   constant: false,
-                   global: false,
-                   pub: false,
-                   name: false,
-                   boolean: false,
-                   onlyInt: false,
-                   strings: true,
-                   disallowBits: false);
+            this.DeadBandMappingVariable = new MappingVariable(false, false, false, false, false, false, true, false);
         }
 
         /// <summary>

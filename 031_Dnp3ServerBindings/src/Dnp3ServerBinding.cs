@@ -22,16 +22,8 @@ namespace Dnp3.Server.Bindings
         /// </summary>
         public Dnp3ServerBinding()
         {
-            // The diagnostic variable accepts strings but not constants, global or public names.
-            this.DiagnosticMappingVariable = new MappingVariable(
-                   constant: false,
-                   global: false,
-                   pub: false,
-                   name: false,
-                   boolean: false,
-                   onlyInt: false,
-                   strings: true,
-                   disallowBits: false);
+            // The diagnostic variable takes no constants, literals or direct addresses.
+            this.DiagnosticMappingVariable = new MappingVariable(false, false, false, false, false, false, true, false);
         }
 
         #endregion constructors

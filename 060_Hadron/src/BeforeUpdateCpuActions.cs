@@ -5,7 +5,6 @@ namespace Hadron
     using CodeBase.Objects;
     using System;
     using System.Linq;
-    using Evsatro.Devices.ProjectUpdate;
 
     /// <summary>
     /// Performs actions on Cpu devices before its project update.

@@ -11,9 +11,6 @@ using CodeBase.Extensions;
 using CodeBase.IoMappings;
 using CodeBase.Messages;
 using Hadron;
-using Evsatro.Devices.DeviceData;
-using Evsatro.Devices.DeviceData.DevicesBase;
-using Evsatro.Devices.ShapeControllers.DevicesBase;
 using PELTELOR.ElreVia.Core;
 
 namespace Hadron

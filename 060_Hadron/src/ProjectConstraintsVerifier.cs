@@ -20,17 +20,9 @@ using CodeBase.Messages;
 using CodeBase.Objects;
 using PELTELOR.ElreVia.GVLObject;
 using ImportExport;
-using Evsatro.Devices;
-using Evsatro.Devices.Configurations.Helpers;
-using Evsatro.Devices.DeviceData;
-using Evsatro.Devices.DeviceData.DevicesBase;
-using Evsatro.Devices.ShapeControllers.DevicesBase;
-using Evsatro.Forms;
 using Bindings = Hadron.Bindings;
-using Hadron.Devices.DeviceData.Modules.PowerSupply;
 using Hadron.ProjectConstraintsVerifiers.EventsRountingCrossSetting;
 using PELTELOR.ElreVia.Redundancy;
-using Evsatro.Utilities;
 using Protocols.PreventModification;
 
 namespace Hadron

@@ -16,9 +16,6 @@ namespace Hadron
     using CodeBase.Extensions;
     using CodeBase.Helper;
     using CodeBase.Messages;
-    using Evsatro.Devices;
-    using Evsatro.Devices.Configurations.Helpers;
-    using Evsatro.Utilities;
 
     /// <summary>
     /// Static class that implements utilities for variables redundant memory area management.

@@ -172,7 +172,7 @@ namespace ImportExport.Commands
                     var cr = new CommonRoutines();
                     // The selected object and its sub-objects are collected so the export covers
                     // the whole subtree under the node.
-                    var contents = CommonRoutines.GetSubObjectGuids(projectHandle, objectGuid);
+                    var contents = CommonRoutines.GetSubObjectGuids(projectHandle, new[] { objectGuid });
                     var deviceContents = TypeAdapter.LoadDevices(projectHandle, contents, false);
                     exportResult = cr.Export(deviceContents, false);
                 }

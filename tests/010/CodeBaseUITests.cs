@@ -82,6 +82,7 @@ namespace Tests.P010
             public int Reloads;
             public Page(long first, long last) { First = first; Last = last; }
             public string PageName { get { return "Page"; } }
+            public Control Control { get { return null; } }
             public void Reload() { Reloads++; }
             public void Save() { }
             public bool CanSelect(long position, int length) { return position >= First && position <= Last; }

@@ -21,6 +21,26 @@ namespace CodeBase.DeviceBinding
         }
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="IOMappingBindAttribute"/> class from a
+        /// channel kind whose (enumeration) value is the ID of its first channel.
+        /// </summary>
+        /// <param name="firstChannel">The channel kind where the mapping is searched from.</param>
+        /// <param name="searchRange">Defines the range for the mapping search.</param>
+        public IOMappingBindAttribute(object firstChannel, long searchRange)
+            : this(Convert.ToInt64(firstChannel, System.Globalization.CultureInfo.InvariantCulture), searchRange)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="IOMappingBindAttribute"/> class that
+        /// searches from the first channel of one kind to the first channel of another.
+        /// </summary>
+        public IOMappingBindAttribute(object firstChannel, object lastChannel)
+            : this(Convert.ToInt64(firstChannel, System.Globalization.CultureInfo.InvariantCulture), Convert.ToInt64(lastChannel, System.Globalization.CultureInfo.InvariantCulture) - Convert.ToInt64(firstChannel, System.Globalization.CultureInfo.InvariantCulture))
+        {
+        }
+
+        /// <summary>
         /// Gets the first search ID.
         /// </summary>
         /// <value>

@@ -14,6 +14,17 @@ namespace CodeBase.DeviceBinding
         /// <summary>
         /// Updates the object that the open editor holds, as TryUseEditor does.
         /// </summary>
-        Update = TryUseEditor
+        Update = TryUseEditor,
+
+        /// <summary>
+        /// Writes the bindings through the open editor where there is one and saves each device,
+        /// as TryUseEditorSave does (the import's save).
+        /// </summary>
+        FullSave = TryUseEditorSave,
+
+        /// <summary>
+        /// Saves through the object manager, as UseObjectManager does.
+        /// </summary>
+        Object = UseObjectManager
     }
 }

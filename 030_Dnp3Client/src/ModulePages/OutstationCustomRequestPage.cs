@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.Core.Components;
 using CodeBaseUI.DeviceEditor;
 using PELTELOR.ElreVia.DeviceEditor;
 using System.Diagnostics.CodeAnalysis;
-using PELTELOR.ElreVia.Core.StandardCommands;
 
 namespace Dnp3.Client.ModulePages
 {

@@ -4,8 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.OnlineHelp;
-using PELTELOR.ElreVia.Core.Session;
-using PELTELOR.ElreVia.Core.StandardCommands;
 using PELTELOR.ElreVia.DeviceEditor;
 using CodeBase.DeviceBinding;
 using CodeBase.Grid;

@@ -46,8 +46,8 @@ namespace Dnp3.Server.Bindings.Verifiers
             // range computes it.
             int group = binding.StaticGroupDefaultVariation / 100;
 
-            // Only string constants are checked here; non-constant variables always pass.
-            if (binding.MappingVariable.IsConstant(VarConstant.String) &&
+            // Only constants are checked here; non-constant variables always pass.
+            if (binding.MappingVariable.IsConstant(VarConstant.Constant) &&
                 !acceptedGroups.Contains(group))
             {
                 this.FullMessage = string.Format(CultureInfo.InvariantCulture, Strings.ConstantVerifier_FullMessage, binding.ValueVariable, group);

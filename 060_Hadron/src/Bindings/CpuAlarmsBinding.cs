@@ -7,10 +7,7 @@ using CodeBase.Mappings;
 using CodeBase.Mappings.Verifiers;
 using CodeBase.Verifiers;
 using Hadron.Bindings.Verifiers;
-using PELTELOR.ElreVia.Core.Database;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.LanguageModelUI;
-using PELTELOR.ElreVia.Core.Localization;
 using PELTELOR.ElreVia.Core.Objects;
 using ImportExport.Attributes;
 

@@ -4,7 +4,6 @@ using CodeBase.DeviceBinding;
 using CodeBase.Verifiers;
 using Hadron.Bindings.Verifiers;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Localization;
 
 namespace Hadron.Bindings
 {

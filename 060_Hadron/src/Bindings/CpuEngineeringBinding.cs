@@ -6,12 +6,10 @@ using CodeBase.Grid;
 using CodeBase.Mappings;
 using Hadron.Bindings.Verifiers;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.LanguageModelUI;
 using PELTELOR.ElreVia.Core.Objects;
 using CodeBase.Mappings.Verifiers;
 using CodeBase.Verifiers;
 using ImportExport.Attributes;
-using PELTELOR.ElreVia.Core.Localization;
 
 namespace Hadron.Bindings
 {

@@ -2,7 +2,6 @@ using CodeBase;
 using CodeBase.DeviceBinding;
 using CodeBase.Mappings;
 using Hadron.Bindings.Verifiers;
-using PELTELOR.ElreVia.Core.Localization;
 using PELTELOR.ElreVia.Core.Objects;
 using CodeBase.Mappings.Verifiers;
 using CodeBase.Verifiers;

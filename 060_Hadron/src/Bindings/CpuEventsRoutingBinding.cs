@@ -4,7 +4,6 @@ using CodeBase.DeviceBinding;
 using CodeBase.Grid;
 using CodeBase.Mappings;
 using Hadron.Bindings.Verifiers;
-using PELTELOR.ElreVia.Core.LanguageModelUI;
 using PELTELOR.ElreVia.Core.Objects;
 using CodeBase.Mappings.Verifiers;
 using ImportExport.Attributes;

@@ -2,7 +2,6 @@ using CodeBase.DeviceBinding;
 using PELTELOR.ElreVia.Core.Objects;
 using CodeBase.Mappings;
 using System.Diagnostics.CodeAnalysis;
-using CodeBase.ManagedUtil;
 
 namespace Hadron.Bindings
 {

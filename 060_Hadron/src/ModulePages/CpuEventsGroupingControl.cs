@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using CodeBase.DeviceBinding;
 using CodeBaseUI.ControlUserStatus;
-using CodeBaseUI.Controls;
 using CodeBaseUI.Loader;
 using CodeBaseUI.OnlineMode;
 using Hadron.Bindings;

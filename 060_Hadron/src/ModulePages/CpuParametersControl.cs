@@ -8,15 +8,12 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Windows.Forms;
-using Evsatro.Devices.Configurations.Helpers;
-using Evsatro.Forms.ModulePages.CPU;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.UserManagement;
-using Evsatro.Forms.ModulePages;
 
 namespace Hadron.ModulePages
 {

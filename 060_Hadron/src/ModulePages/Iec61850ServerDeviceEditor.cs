@@ -1,7 +1,6 @@
 using CodeBaseUI.DeviceEditor;
 using System.Diagnostics.CodeAnalysis;
 using PELTELOR.ElreVia.Core.Components;
-using Evsatro.Utilities;
 
 namespace Hadron.ModulePages
 {

@@ -15,13 +15,7 @@ namespace Iec104.Client.Bindings
         {
             // Diagnostics may only map to an existing PLC variable: no constants, no creation, no
             // localization, no individual or array access.
-            DiagnosticMappingVariable = new MappingVariable(
-                isOnlyPlcVariable: true,
-                isConstantAllowed: false,
-                canBeCreated: false,
-                canBeLocalized: false,
-                canHaveIndividualAccess: false,
-                isArrayAccessAllowed: false);
+            DiagnosticMappingVariable = new MappingVariable(false, false, false, false, false, false, true, false);
         }
 
         #region IDeviceBinding implementation

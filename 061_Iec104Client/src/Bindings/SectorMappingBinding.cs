@@ -8,7 +8,6 @@ using ImportExport.Attributes;
 using Iec104.Common;
 using Iec104.Common.Verifiers;
 using Iec104.Client.Bindings.Verifiers;
-using VariableType = VarDeclObject.VariableType;
 using System.Globalization;
 using PELTELOR.ElreVia.Core.Objects;
 
@@ -18,7 +17,7 @@ namespace Iec104.Client.Bindings
     [DeviceBind("160E 1042", "1")]
     [ConnectorBind("Pelrito.IEC104_CONTROLLED_STATION")]
     [ParametersListHeader(10000)]
-    [Point(10002, (short)TreeImageIndex.TYPE_DOCU, (short)TreeImageIndex.PELRITO_DEVICE)]
+    [Point(10002, ValueVariableOffSet, SizeOffSet)]
     [DeviceExportable("SectorMapping")]
 	public class SectorMappingBinding : IIec104MappingBinding
 	{
@@ -50,22 +49,10 @@ namespace Iec104.Client.Bindings
         {
             // Unlike the quality variable, the value variable is not limited to PLC variables
             // (isOnlyPlcVariable is false).
-            MappingVariable = new MappingVariable(
-                isOnlyPlcVariable: false,
-                isConstantAllowed: false,
-                canBeCreated: false,
-                canBeLocalized: false,
-                canHaveIndividualAccess: false,
-                isArrayAccessAllowed: false);
+            MappingVariable = new MappingVariable(false, false, false, false, false, false, false, false);
 
             // The quality variable must be an existing PLC variable.
-            QualityMappingVariable = new MappingVariable(
-                isOnlyPlcVariable: true,
-                isConstantAllowed: false,
-                canBeCreated: false,
-                canBeLocalized: false,
-                canHaveIndividualAccess: false,
-                isArrayAccessAllowed: false);
+            QualityMappingVariable = new MappingVariable(false, false, false, false, false, false, true, false);
         }
 
         /// <summary>   Thes the meta object, the <see cref="SectorMappingBinding"/> uses. </summary>

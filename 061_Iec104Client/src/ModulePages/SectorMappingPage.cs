@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using CodeBaseUI.DeviceEditor;
 using Iec104.Common.Verifiers;
-using VarDeclObject;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceEditor;

@@ -14,6 +14,7 @@ namespace Iec104.Server.Bindings
     using CodeBase.Grid;
     using CodeBase.Helper;
     using CodeBase.Mappings;
+    using CodeBase.Verifiers;
     using Iec104.Common;
     using Iec104.Common.Verifiers;
     using ImportExport.Attributes;

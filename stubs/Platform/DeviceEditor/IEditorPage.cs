@@ -5,6 +5,9 @@ namespace PELTELOR.ElreVia.DeviceEditor
     {
         string PageName { get; }
 
+        /// <summary>The page's control, shown as a tab of the device editor.</summary>
+        System.Windows.Forms.Control Control { get; }
+
         void Reload();
 
         void Select(long nPosition, int nLength);

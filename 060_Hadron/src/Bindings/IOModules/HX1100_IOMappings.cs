@@ -1,11 +1,9 @@
 using PELTELOR.ElreVia;
-using Evsatro.Devices.ModuleBindings;
 using CodeBase.DeviceBinding;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 
 using PELTELOR.ElreVia.VarDeclObject;
-using Evsatro.Devices;
 using ImportExport.Attributes;
 
 namespace Hadron.Bindings.IOModules

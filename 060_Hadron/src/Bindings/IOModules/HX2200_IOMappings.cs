@@ -1,6 +1,4 @@
-using Evsatro.Devices.ModuleBindings;
 using CodeBase.DeviceBinding;
-using Evsatro.Devices;
 using ImportExport.Attributes;
 
 namespace Hadron.Bindings.IOModules

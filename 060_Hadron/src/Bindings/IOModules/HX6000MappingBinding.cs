@@ -1,16 +1,5 @@
-using CmpDevice;
-using CmpDeviceMapping;
-using CmpDeviceServices;
-using CmpDeviceSlaveInfo;
 using CodeBase.DeviceBinding;
-using Hadron.Devices;
-using Hadron.Devices.Module;
 using ImportExport.Attributes;
-using IoManager;
-using Evsatro.Devices.ModuleBindings;
-using Evsatro.Devices.ModuleBindings.Enums;
-using Evsatro.Devices.ParameterObjects;
-using Evsatro.Devices.TerminalObject;
 
 namespace Hadron.Bindings.IOModules
 {

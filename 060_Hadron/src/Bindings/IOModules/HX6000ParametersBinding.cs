@@ -1,6 +1,5 @@
 using CodeBase.DeviceBinding;
 using ImportExport.Attributes;
-using Evsatro.Devices.ModuleBindings.Enums;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace Hadron.Bindings.IOModules

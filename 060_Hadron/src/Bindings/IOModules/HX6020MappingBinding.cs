@@ -1,18 +1,6 @@
-using CmpDevice;
-using CmpDeviceMapping;
-using CmpDeviceServices;
-using CmpDeviceSlaveInfo;
 using CodeBase.DeviceBinding;
-using Hadron.Devices;
-using Hadron.Devices.Module;
 using ImportExport.Attributes;
-using IoManager;
 using Microsoft.Win32;
-using Evsatro.Devices.CustomConverters;
-using Evsatro.Devices.ModuleBindings;
-using Evsatro.Devices.ParameterObjects;
-using Evsatro.Devices.ProcessData;
-using Evsatro.Devices.TerminalObject;
 
 namespace Hadron.Bindings.IOModules
 {

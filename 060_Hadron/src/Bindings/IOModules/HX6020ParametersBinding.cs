@@ -1,8 +1,6 @@
-using CmpDevice;
 using CodeBase.DeviceBinding;
 using PELTELOR.ElreVia.Core.Objects;
 using ImportExport.Attributes;
-using Evsatro.Devices.ModuleBindings.Enums;
 
 namespace Hadron.Bindings.IOModules
 {

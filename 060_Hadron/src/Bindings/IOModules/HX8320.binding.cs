@@ -1,8 +1,6 @@
 using PELTELOR.ElreVia.Core.Objects;
 using CodeBase.DeviceBinding;
 using ImportExport.Attributes;
-using Evsatro.Devices.ModuleBindings;
-using Evsatro.Devices.ModuleBindings.Enums;
 
 namespace Hadron.Bindings.IOModules
 {

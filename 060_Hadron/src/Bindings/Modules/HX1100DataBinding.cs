@@ -6,7 +6,7 @@ namespace Hadron.Bindings.Modules
     /// <summary>
     /// Generic <see cref="IDeviceBinding"/> implementation for the HX1100 bind type.
     /// </summary>
-    [DeviceBindAttribute(deviceName: "074B HX1100")]
+    [DeviceBindAttribute("074B HX1100")]
     [ConnectorBindAttribute("Pelrito.WHSB")]
     public class HX1100DataBinding : DeviceDataBinding
     {

@@ -6,7 +6,7 @@ namespace Hadron.Bindings.Modules
     /// <summary>
     /// Generic <see cref="IDeviceBinding"/> implementation for the HX1120 bind type.
     /// </summary>
-    [DeviceBindAttribute(deviceName: "074B HX1120")]
+    [DeviceBindAttribute("074B HX1120")]
     [ConnectorBindAttribute("Pelrito.WHSB")]
     public class HX1120DataBinding : DeviceDataBinding
     {

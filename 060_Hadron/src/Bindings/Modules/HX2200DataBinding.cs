@@ -6,7 +6,7 @@ namespace Hadron.Bindings.Modules
     /// <summary>
     /// Generic <see cref="IDeviceBinding"/> implementation for the HX2200 bind type.
     /// </summary>
-    [DeviceBindAttribute(deviceName: "074B HX2200")]
+    [DeviceBindAttribute("074B HX2200")]
     [ConnectorBindAttribute("Pelrito.WHSB")]
     public class HX2200DataBinding : DeviceDataBinding
     {

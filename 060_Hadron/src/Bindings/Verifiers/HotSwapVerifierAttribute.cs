@@ -1,5 +1,4 @@
 using System;
-using Evsatro.Devices.Configurations.Helpers;
 using CodeBase.DeviceBinding;
 using PELTELOR.ElreVia.Core.Messages;
 using CodeBase.Enuns;

@@ -1,6 +1,4 @@
-using Evsatro.Devices;
 using CodeBase.DeviceBinding;
-using Evsatro.Devices.DiagramBindings.Layout;
 using Hadron.Bindings.DevicesBase;
 
 namespace Hadron.Bindings.Modules.Cpus

@@ -1,0 +1,18 @@
+namespace Utility.Linq
+{
+    using System.Collections.Generic;
+    using System.Linq;
+
+    /// <summary>
+    /// Query helpers over sequences.
+    /// </summary>
+    public static class EnumerableExtensions
+    {
+        /// <summary>The elements that are not null.</summary>
+        public static IEnumerable<T> WhereIsNotNull<T>(this IEnumerable<T> source)
+            where T : class
+        {
+            return source.Where(item => item != null);
+        }
+    }
+}
