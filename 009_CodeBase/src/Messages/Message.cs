@@ -10,6 +10,15 @@ namespace CodeBase.Messages
     public class Message : IMessage
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="Message" /> class for a message that does
+        /// not deny saving and points at no source location.
+        /// </summary>
+        public Message(int projectHandle, Guid objectGuid, string text, Severity severity)
+            : this(projectHandle, objectGuid, text, severity, false)
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="Message" /> class.
         /// </summary>
         /// <param name="projectHandle">The project handle.</param>

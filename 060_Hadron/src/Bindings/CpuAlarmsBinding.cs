@@ -36,36 +36,12 @@ namespace Hadron.Bindings
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.SpacingRules", "SA1024:ColonsMustBeSpacedCorrectly", Justification = "TODO: Fix and remove this when possible")]
 		public CpuAlarmsBinding()
 		{
-			// Input and setpoint accept arrays but the alarm output does not; reads of inputs are
-			// forced.
-			_mappingInput = new MappingVariable(
-				isArrayAllowed: true,
-				isReadAccessAllowed: false,
-				isWriteAccessAllowed: false,
-				isProTarget: false,
-				isGlobalVarAccessScopeAllowed: false,
-				allowPrg: false,
-				isInputReadAccessForced: true);
+			// The three mappings take no constants, literals or direct addresses.
+			_mappingInput = new MappingVariable(false, false, false, false, false, false, true, false);
 
-			// Only the setpoint mapping sets isProTarget to true; the other two mappings keep it
-			// false.
-			_mappingSetPoint = new MappingVariable(
-				isArrayAllowed: true,
-				isReadAccessAllowed: false,
-				isWriteAccessAllowed: false,
-				isProTarget: true,
-				isGlobalVarAccessScopeAllowed: false,
-				allowPrg: false,
-				isInputReadAccessForced: true);
+			_mappingSetPoint = new MappingVariable(false, false, false, false, false, false, true, false);
 
-			_mappingAlarm = new MappingVariable(
-				isArrayAllowed: false,
-				isReadAccessAllowed: false,
-				isWriteAccessAllowed: false,
-				isProTarget: false,
-				isGlobalVarAccessScopeAllowed: false,
-				allowPrg: false,
-				isInputReadAccessForced: true);
+			_mappingAlarm = new MappingVariable(false, false, false, false, false, false, true, false);
 		}
 
 		public IMetaObject MetaObject { get; private set; }

@@ -30,24 +30,10 @@ namespace Hadron.Bindings
 
         public CpuEngineeringBinding()
         {
-            // Neither variable may be an array, unlike the alarm input and setpoint mappings.
-            _inputVariable = new MappingVariable(
-                isArrayAllowed: false,
-                isReadAccessAllowed: false,
-                isWriteAccessAllowed: false,
-                isProTarget: false,
-                isGlobalVarAccessScopeAllowed: false,
-                allowPrg: false,
-                isInputReadAccessForced: true);
+            // Neither variable takes constants, literals or direct addresses.
+            _inputVariable = new MappingVariable(false, false, false, false, false, false, true, false);
 
-            _engineeringVariable = new MappingVariable(
-                isArrayAllowed: false,
-                isReadAccessAllowed: false,
-                isWriteAccessAllowed: false,
-                isProTarget: false,
-                isGlobalVarAccessScopeAllowed: false,
-                allowPrg: false,
-                isInputReadAccessForced: true);
+            _engineeringVariable = new MappingVariable(false, false, false, false, false, false, true, false);
         }
 
         public IMetaObject MetaObject { get; private set; }

@@ -21,15 +21,8 @@ namespace Hadron.Bindings
     {
         public CpuEventsGroupingAlarmBinding()
         {
-            // A single scalar mapping; reads are forced, as in the other bindings.
-            AlarmExcessiveMappingVariable = new MappingVariable(
-                isArrayAllowed: false,
-                isReadAccessAllowed: false,
-                isWriteAccessAllowed: false,
-                isProTarget: false,
-                isGlobalVarAccessScopeAllowed: false,
-                allowPrg: false,
-                isInputReadAccessForced: true);
+            // A single mapping with no constants, literals or direct addresses, as in the other bindings.
+            AlarmExcessiveMappingVariable = new MappingVariable(false, false, false, false, false, false, true, false);
         }
 
         public IMetaObject MetaObject { get; private set; }

@@ -20,23 +20,9 @@ namespace Hadron.Bindings
     {
         public CpuEventsRoutingBinding()
         {
-            InputMappingVariable = new MappingVariable(
-                isArrayAllowed: false,
-                isReadAccessAllowed: false,
-                isWriteAccessAllowed: false,
-                isProTarget: false,
-                isGlobalVarAccessScopeAllowed: false,
-                allowPrg: false,
-                isInputReadAccessForced: true);
+            InputMappingVariable = new MappingVariable(false, false, false, false, false, false, true, false);
 
-            OutputMappingVariable = new MappingVariable(
-                isArrayAllowed: false,
-                isReadAccessAllowed: false,
-                isWriteAccessAllowed: false,
-                isProTarget: false,
-                isGlobalVarAccessScopeAllowed: false,
-                allowPrg: false,
-                isInputReadAccessForced: true);
+            OutputMappingVariable = new MappingVariable(false, false, false, false, false, false, true, false);
         }
 
         public IMetaObject MetaObject { get; private set; }
