@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         IDataElementCollection SubElements { get; }
 
-        object Name { get; }
+        string Name { get; }
 
         string BaseType { get; }
 

@@ -77,7 +77,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         TypeOf,
         BitOffsetOf,
         FB,
-        FunctionBlock,
+        FunctionBlock = FB,
         BREAKPOINT,
         SQRT,
         AND_BIT,
@@ -627,6 +627,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ucSHR = Shr,
         ucSHL = Shl,
         ucRol = Rol,
-        ucRor = Ror
+        ucRor = Ror,
+        VarTemp,
+        VarStat,
+        VarConfig,
+        VarInst,
+        LeftSquareBracket,
+        RightSquareBracket,
+        Private,
+        Protected,
+        Internal,
+        Extends,
+        Implements
     }
 }

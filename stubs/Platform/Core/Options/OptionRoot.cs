@@ -12,7 +12,6 @@ namespace PELTELOR.ElreVia.Core.Options
         Global,
         HKCU,
         UserProject,
-        Personal,
         PluginUser,
         CommonAppData,
         ActiveProject,
@@ -51,6 +50,9 @@ namespace PELTELOR.ElreVia.Core.Options
         Computer,
         // The parts name the user and machine-project roots also by these names.
         CurrentUser = User,
-        CurrentMachineProject = MachineProject
+        CurrentMachineProject = MachineProject,
+
+        /// <summary>The user's personal options: the same root as User.</summary>
+        Personal = User
     }
 }

@@ -10,5 +10,6 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
         string TypeName { get; }
 
         bool GetBoolValue(ITargetSettings targetSettings);
+        string Name { get; }
     }
 }

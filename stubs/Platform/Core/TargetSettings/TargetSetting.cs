@@ -26,5 +26,13 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
             bool bValue;
             return bool.TryParse((string)DefaultValue, out bValue) && bValue;
         }
+
+        public TargetSetting(string value, string stName)
+            : this(value)
+        {
+            Name = stName;
+        }
+
+        public string Name { get; private set; }
     }
 }

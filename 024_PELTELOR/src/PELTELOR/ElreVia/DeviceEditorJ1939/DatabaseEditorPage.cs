@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
         {
             // Binding stays suspended until EndInit, so the controls first read the model only
             // after Reload has filled it.
-            _managerConfigBindingSource.BeginInit();
+            ((ISupportInitialize)_managerConfigBindingSource).BeginInit();
 
             _editor = editor;
             // Initialize the updatehandler.
@@ -56,7 +56,12 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
             // Replaces the designer's type placeholder with this instance. The database list
             // source is chained to this one, so DatabaseList is read from the same model.
             _managerConfigBindingSource.DataSource = _configModel;
-            _managerConfigBindingSource.EndInit();
+            // The list is bound to the model's database list itself: Mono's BindingSource does not
+            // resolve a data member of an object (chained or not), so the combo would list the
+            // model instead of its databases.
+            databaseListBindingSource.DataMember = string.Empty;
+            databaseListBindingSource.DataSource = _configModel.DatabaseList;
+            ((ISupportInitialize)_managerConfigBindingSource).EndInit();
         }
 
         /// <summary>
