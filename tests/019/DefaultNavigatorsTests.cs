@@ -34,7 +34,7 @@ namespace Tests.P019
     public class TestDevice : TestObject, IDeviceObject
     {
         public IDeviceIdentification DeviceIdentification { get { return null; } }
-        public IConnectorCollection Connectors { get { return null; } }
+        public IConnectorCollection Connectors { get { return new DeviceConnectorCollection(new List<DeviceConnector>()); } }
         public bool Disable { get; set; }
         public IDeviceInfo DeviceInfo { get { return null; } }
         public bool Exclude { get; set; }

@@ -1,7 +1,8 @@
 // Stand-in for the platform's device editor: the editor view of a device object. For each
 // connector of the device it asks the loaded parts' connector editor factories
 // (IConnectorEditorFactory) for the best matching editor, hands it this frame and shows the
-// editor's pages as tabs. The frame gives the editors the device's connectors: to read, the
+// editor's pages as tabs; before them, the pages of the device editor that the best matching device
+// editor factory (IDeviceEditorFactory) gives for the whole device. The frame gives the editors the device's connectors: to read, the
 // device as stored; to modify, a copy taken from the object manager and stored on Save.
 using System;
 using System.Collections.Generic;
@@ -20,6 +21,7 @@ namespace PELTELOR.ElreVia.DeviceEditor
     {
         private readonly TabControl _tabs = new TabControl();
         private readonly List<IConnectorEditor> _editors = new List<IConnectorEditor>();
+        private IDeviceEditor _deviceEditor;
         private int _nProjectHandle = -1;
         private Guid _objectGuid = Guid.Empty;
         private IMetaObject _metaToModify;
@@ -41,6 +43,14 @@ namespace PELTELOR.ElreVia.DeviceEditor
         public IList<IConnectorEditor> ConnectorEditors
         {
             get { return _editors; }
+        }
+
+        /// <summary>
+        /// The device editor the best matching device editor factory gave, or null.
+        /// </summary>
+        public IDeviceEditor DeviceEditor
+        {
+            get { return _deviceEditor; }
         }
 
         /// <summary>
@@ -69,14 +79,14 @@ namespace PELTELOR.ElreVia.DeviceEditor
             Reload();
         }
 
-        private static List<IConnectorEditorFactory> CreateFactories()
+        private static List<T> CreateFactories<T>()
         {
-            var factories = new List<IConnectorEditorFactory>();
-            foreach (Type type in ComponentManager.Singleton.Types.Where(t => typeof(IConnectorEditorFactory).IsAssignableFrom(t) && TypeGuidAttribute.FromType(t) != null))
+            var factories = new List<T>();
+            foreach (Type type in ComponentManager.Singleton.Types.Where(t => typeof(T).IsAssignableFrom(t) && TypeGuidAttribute.FromType(t) != null))
             {
                 try
                 {
-                    factories.Add((IConnectorEditorFactory)ComponentManager.Singleton.Create(type));
+                    factories.Add((T)ComponentManager.Singleton.Create(type));
                 }
                 catch (Exception ex)
                 {
@@ -89,11 +99,19 @@ namespace PELTELOR.ElreVia.DeviceEditor
         private void CreateEditors()
         {
             _editors.Clear();
+            _deviceEditor = null;
             _tabs.TabPages.Clear();
             IDeviceObject device = GetDeviceObject(false);
             if (device == null)
                 return;
-            List<IConnectorEditorFactory> factories = CreateFactories();
+            IDeviceEditorFactory bestDevice = CreateFactories<IDeviceEditorFactory>().Where(f => f.GetMatch(device) >= 0).OrderByDescending(f => f.GetMatch(device)).FirstOrDefault();
+            if (bestDevice != null)
+            {
+                _deviceEditor = bestDevice.Create(device, null);
+                if (_deviceEditor != null)
+                    _deviceEditor.DeviceEditorFrame = this;
+            }
+            List<IConnectorEditorFactory> factories = CreateFactories<IConnectorEditorFactory>();
             foreach (IConnector connector in device.Connectors)
             {
                 IConnectorEditorFactory best = null;
@@ -119,23 +137,24 @@ namespace PELTELOR.ElreVia.DeviceEditor
         }
 
         /// <summary>
-        /// Reloads each connector editor and shows its pages again.
+        /// Reloads the device editor and each connector editor and shows their pages again.
         /// </summary>
         public void Reload()
         {
             _tabs.TabPages.Clear();
+            if (_deviceEditor != null)
+                _deviceEditor.Reload();
+            IEnumerable<IEditorPage> devicePages = _deviceEditor == null ? new IEditorPage[0] : _deviceEditor.Pages ?? new IEditorPage[0];
             foreach (IConnectorEditor editor in _editors)
-            {
                 editor.Reload();
-                foreach (IEditorPage page in editor.Pages ?? new IEditorPage[0])
-                {
-                    if (page == null || page.Control == null)
-                        continue;
-                    var tab = new TabPage(page.PageName ?? string.Empty) { Tag = page };
-                    page.Control.Dock = DockStyle.Fill;
-                    tab.Controls.Add(page.Control);
-                    _tabs.TabPages.Add(tab);
-                }
+            foreach (IEditorPage page in devicePages.Concat(_editors.SelectMany(editor => editor.Pages ?? new IEditorPage[0])))
+            {
+                if (page == null || page.Control == null)
+                    continue;
+                var tab = new TabPage(page.PageName ?? string.Empty) { Tag = page };
+                page.Control.Dock = DockStyle.Fill;
+                tab.Controls.Add(page.Control);
+                _tabs.TabPages.Add(tab);
             }
             ShowSelectedPage();
         }
@@ -158,6 +177,8 @@ namespace PELTELOR.ElreVia.DeviceEditor
         /// </summary>
         public void Save(bool bCommit)
         {
+            if (_deviceEditor != null)
+                _deviceEditor.Save(bCommit);
             foreach (IConnectorEditor editor in _editors)
                 editor.Save(bCommit);
             if (_metaToModify != null)

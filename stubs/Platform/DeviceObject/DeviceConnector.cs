@@ -1,6 +1,6 @@
 // Stand-in for the platform's device object: a connector of a device, parent side (it offers
 // slots to other devices) or child side (it plugs into a parent), with its module type, interface
-// and host parameter set.
+// host parameter set and custom items.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,6 +35,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         public bool _bAlwaysMapping;
         [DefaultSerialization("HostParameterSet")]
         public DeviceParameterSet _hostParameterSet = new DeviceParameterSet();
+        [DefaultSerialization("CustomItems")]
+        public List<string> _liCustomItems = new List<string>();
 
         /// <summary>
         /// The device the connector belongs to; set by the device.
@@ -56,9 +58,12 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return _nModuleType; }
         }
 
+        /// <summary>
+        /// The custom items of the connector's description, each an XML fragment named by its root.
+        /// </summary>
         public ICustomItemList CustomItems
         {
-            get { return null; }
+            get { return new DeviceCustomItemList(_liCustomItems); }
         }
 
         public int ConnectorId

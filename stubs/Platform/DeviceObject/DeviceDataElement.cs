@@ -92,9 +92,12 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return _stVisibleName; }
         }
 
+        /// <summary>
+        /// The elementary type's name as the language knows it ("UINT" for "std:UINT").
+        /// </summary>
         public string BaseType
         {
-            get { return _stType; }
+            get { return _stType != null && _stType.StartsWith("std:") ? _stType.Substring(4) : _stType; }
         }
 
         public string MaxValue

@@ -1,7 +1,7 @@
 // Stand-in for the platform's device object: a device of a project made from a device description
 // file on this machine. The description (XML: DeviceDescription with Types and a Device element
 // holding DeviceIdentification, DeviceInfo with AdditionalFiles, Attributes, DeviceParameterSet and
-// Connector elements with their HostParameterSet) gives the identification, the information, the
+// Connector elements with their HostParameterSet and Custom items) gives the identification, the information, the
 // types and the connectors with their parameters; the device keeps its description and its
 // parameters (values as edited, parameters added) when archived and read back.
 using System;
@@ -117,6 +117,7 @@ namespace PELTELOR.ElreVia.DeviceObject
                 connector._nHostPath = int.Parse(Attribute(element, "hostpath", "-1"));
                 connector._bExplicit = bool.Parse(Attribute(element, "explicit", "false"));
                 ReadParameters(Element(element, "HostParameterSet"), connector._hostParameterSet);
+                connector._liCustomItems.AddRange(Elements(element, "Custom").SelectMany(custom => custom.Elements()).Select(item => item.ToString()));
                 _liConnectors.Add(connector);
             }
             Link();
@@ -278,6 +279,8 @@ namespace PELTELOR.ElreVia.DeviceObject
             get
             {
                 XElement identification = Element(DeviceElement, "DeviceIdentification");
+                if (Text(identification, "ModuleId") != null)
+                    return new ModuleIdentificationData(int.Parse(Text(identification, "Type") ?? "0"), Text(identification, "Id"), Text(identification, "Version"), Text(identification, "ModuleId"));
                 return new DeviceIdentificationData(int.Parse(Text(identification, "Type") ?? "0"), Text(identification, "Id"), Text(identification, "Version"));
             }
         }
