@@ -31,8 +31,6 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         public event EventHandler BeforeClearAll;
 
-        public event EventHandler AfterLazyLibraryLoad;
-
         public IPreCompileContext[] LibraryContexts
         {
             get { return new IPreCompileContext[0]; }
@@ -217,7 +215,11 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         // The numbered versions the parts ask for: no libraries load and nothing is compiled,
         // excluded, found or converted.
 
-        public event EventHandler<SignatureChangedEventArgs> SignatureChanged;
+        public event SignatureChangedEventHandler SignatureChanged;
+
+        public event SignatureChangedEventHandler SignatureInserted;
+
+        public event SignatureChangedEventHandler SignatureDeleted;
 
         public event EventHandler<CompileEventArgs> CodeChanged;
 
@@ -337,6 +339,19 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return false;
         }
 
+        /// <summary>Nothing is compiled, so no signature or variable is hidden from the user.</summary>
+        public bool IsHiddenSignature(ISignature sign, GUIHidingFlags flags)
+        {
+            return false;
+        }
+
+        public bool IsHiddenVariable(IVariable variable, GUIHidingFlags flags)
+        {
+            return false;
+        }
+
+        public event EventHandler AfterLazyLibraryLoad;
+
         // What the library manager (072) asks: no library waits to be precompiled, and without
         // contexts there is nothing to find incompatible.
         public void ProcessQueuedLibraryPreCompileContexts(bool bWait)
@@ -363,13 +378,9 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return new ISignature[0];
         }
 
-        // What the library manager's editor (071) asks, through ILanguageModelManager22: without a
-        // compiler there are no signatures, variables or contexts, and nothing is hidden.
         event Func<object, object, bool> ILanguageModelManager21.SignatureDeleted { add { } remove { } }
 
         event SignatureChangedEventHandler ILanguageModelManager21.SignatureChanged { add { } remove { } }
-
-        event SignatureChangedEventHandler ILanguageModelManager21.SignatureInserted { add { } remove { } }
 
         event EventHandler ILanguageModelManager22.AfterClearAll { add { } remove { } }
 
@@ -411,7 +422,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         bool ILanguageModelManager22.CanConvertRaw(object rawValue, object baseType, Guid applicationGuid, ByteOrder byteOrder) { return false; }
 
-        void ILanguageModelManager22.FindSignature(object objectGuid, out IPreCompileContext context) { context = null; }
+        ISignature ILanguageModelManager22.FindSignature(object objectGuid, out IPreCompileContext context) { context = null; return null; }
 
         IPreCompileContext ILanguageModelManager22.GetPrecompileContextOfSignature(ISignature6 signature) { return null; }
 

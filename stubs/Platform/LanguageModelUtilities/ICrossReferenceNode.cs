@@ -1,6 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using System;
 
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {

@@ -13,7 +13,8 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public event EventHandler EffectiveCultureChanged;
 
-        public CultureInfo EffectiveCulture { get; set; }
+        /// <summary>The culture the user interface runs in: the culture of the process until one is set.</summary>
+        public CultureInfo EffectiveCulture { get; set; } = CultureInfo.CurrentUICulture;
 
         public void InstallInterfaceSatelliteAssembly(object extractedLocalPath, CultureInfo culture)
         {

@@ -22,5 +22,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public int Length { get; private set; }
 
         public int SourceLine { get; private set; }
+
+        /// <summary>The text of the token, as the scanner read it.</summary>
+        public string Text { get; set; }
+
+        public override string ToString()
+        {
+            return Text;
+        }
     }
 }
