@@ -32,6 +32,9 @@ namespace Tests.P028
                 {
                     SystemInstances.Engine.Initialize();
                     s_repository = (DeviceRepository)ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>();
+                    // Another test may have asked it first (each device adapter of the protocol
+                    // parts does): its sources are read again, under Root.
+                    typeof(DeviceRepository).GetField("_bIsInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(s_repository, false);
                     WithRoot(() => s_repository.Sources.GetType());
                     AppDomain.CurrentDomain.ProcessExit += delegate { Directory.Delete(Root, true); };
                 }

@@ -28,6 +28,8 @@ namespace Tests.P030
         public Devices()
         {
             SystemInstances.Engine.Initialize();
+            // The device repository that the bindings ask for descriptions is the test process's one, in its own folder.
+            Tests.P028.Repository.Instance.GetType();
             Directory.CreateDirectory(_folder);
             Project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
             SystemInstances.Engine.Frame = Frame;
