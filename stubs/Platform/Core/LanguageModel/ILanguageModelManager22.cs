@@ -8,11 +8,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         event EventHandler AfterClearAll;
 
-        object ConvertRaw(byte[] btData, IType type, Guid gdApplication, ByteOrder byteOrder);
-
         bool IsHiddenSignature(ISignature6 sig6, GUIHidingFlags flags);
-
-        byte[] ConvertToRaw(object vValue, IType value, Guid gdApplication, ByteOrder byteOrder);
 
         ISignature FindSignature(object objectGuid, out IPreCompileContext currentContext);
 
