@@ -41,7 +41,9 @@ namespace PELTELOR.ElreVia.Core.Options
         COMMON,
         User_Local,
         Environment,
-        WORKBENCH,
+
+        /// <summary>The user's workbench options (the drive tool's recent projects): the same root as User.</summary>
+        WORKBENCH = User,
         Default,
         ElreVia,
         SystemOptions,
