@@ -1,12 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.SFCObject
 {
     public interface ISFCActionAssociation : ISFCElement
     {
-
         ISFCAttribute Qualifier { get; }
-
-        ISymbol Symbol { get; }
     }
 }

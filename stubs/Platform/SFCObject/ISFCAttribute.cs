@@ -1,14 +1,17 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
+using PELTELOR.ElreVia.CommonUtility.GenericValue;
+
 namespace PELTELOR.ElreVia.SFCObject
 {
     public interface ISFCAttribute
     {
-        PELTELOR.ElreVia.Utilities.IValue Value { get; }
-
-        object AttributeId { get; }
-
-        object IdParent { get; }
-
         long Id { get; }
+
+        long IdParent { get; }
+
+        Guid AttributeId { get; }
+
+        IGenericValue Value { get; }
     }
 }

@@ -1,19 +1,20 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.SFCObject
 {
     public interface ISFCElementVisitor
     {
-        void VisitStep(ISFCStep sfcstep);
-
-        void VisitMacro(ISFCMacro arg0);
-
-        void VisitBranch(ISFCBranch arg0);
-
-        void VisitJump(ISFCJump arg0);
+        void VisitSegment(ISFCSegment sfcsegment);
 
         void VisitTransition(ISFCTransition sfctrans);
 
-        void VisitSegment(ISFCSegment arg0);
+        void VisitStep(ISFCStep sfcstep);
+
+        void VisitBranch(ISFCBranch sfcbranch);
+
+        void VisitJump(ISFCJump sfcjump);
+
+        void VisitMacro(ISFCMacro sfcmacro);
+
+        void VisitActionAssociation(ISFCActionAssociation sfcaa);
     }
 }

@@ -1,18 +1,22 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
+using System;
+using PELTELOR.ElreVia.ImplementationObject;
 
 namespace PELTELOR.ElreVia.SFCObject
 {
-    public interface ISFCImplementationObject
+    public interface ISFCImplementationObject : IImplementationObject
     {
-        object IDVOID { get; }
+        /// <summary>The position id that names the implementation as a whole, not one of its items.</summary>
+        long IDVOID { get; }
 
-        IRoot Root { get; }
+        ISFCSegment Root { get; }
 
-        ISFCAttributeDescription GetAttributeDescription(object attributeId);
+        ISFCAttributeDescription GetAttributeDescription(Guid attributeId);
 
-        ISFCAttribute FindItem(object idParent);
+        /// <summary>The element or attribute with this id; null when there is none.</summary>
+        object FindItem(long id);
 
-        ISFCElement GetElement(ISFCAttribute attribute);
+        /// <summary>The element itself, or the element an attribute belongs to.</summary>
+        ISFCElement GetElement(object item);
     }
 }

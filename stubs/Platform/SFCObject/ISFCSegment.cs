@@ -1,16 +1,16 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core;
-
 namespace PELTELOR.ElreVia.SFCObject
 {
-    public interface ISFCSegment : ISFCElement
+    public interface ISFCSegment : ISFCContainer
     {
         int ElementCount { get; }
 
-        int Count { get; }
-
         ISFCSegmentElement GetElement(int idx);
 
-        IGet Get(int idx);
+        void InsertElement(int idx, ISFCSegmentElement elem);
+
+        void AppendElement(ISFCSegmentElement elem);
+
+        void RemoveElement(int idx);
     }
 }

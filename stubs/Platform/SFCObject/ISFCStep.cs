@@ -1,8 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.SFCObject
 {
-    public interface ISFCStep : ISFCElement
+    public interface ISFCStep : ISFCContainer
     {
         int ActionCount { get; }
 
@@ -10,14 +9,20 @@ namespace PELTELOR.ElreVia.SFCObject
 
         ISFCAttribute MinTime { get; }
 
-        ISFCAttribute MainAction { get; }
+        ISFCAttribute MaxTime { get; }
 
-        ISFCAttribute ExitAction { get; }
+        ISFCAttribute MainAction { get; }
 
         ISFCAttribute EntryAction { get; }
 
-        ISFCAttribute MaxTime { get; }
+        ISFCAttribute ExitAction { get; }
 
         ISFCActionAssociation GetActionAssociation(int idx);
+
+        void InsertActionAssociation(int idx, ISFCActionAssociation aa);
+
+        void AppendActionAssociation(ISFCActionAssociation aa);
+
+        void RemoveActionAssociation(int idx);
     }
 }

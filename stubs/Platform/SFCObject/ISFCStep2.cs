@@ -1,24 +1,21 @@
 // Stand-in for the platform (declared from what its callers use).
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.SFCObject
 {
     public interface ISFCStep2 : ISFCStep
     {
-        IList<IObjectProperty> EmbeddedExitActionProperties { get; }
-
-        IObject EmbeddedExitAction { get; set; }
-
-        IList<IObjectProperty> EmbeddedEntryActionProperties { get; }
+        IObject EmbeddedMainAction { get; set; }
 
         IObject EmbeddedEntryAction { get; set; }
 
+        IObject EmbeddedExitAction { get; set; }
+
         IList<IObjectProperty> EmbeddedMainActionProperties { get; }
 
-        IObject EmbeddedMainAction { get; set; }
+        IList<IObjectProperty> EmbeddedEntryActionProperties { get; }
 
-        IAttribute GetAttribute(object attributeId);
+        IList<IObjectProperty> EmbeddedExitActionProperties { get; }
     }
 }

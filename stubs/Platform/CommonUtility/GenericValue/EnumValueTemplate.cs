@@ -28,6 +28,17 @@ namespace PELTELOR.ElreVia.CommonUtility.GenericValue
             return _entries[i].Key;
         }
 
+        /// <summary>The identifier of the entry with this value; null when none has it.</summary>
+        public string GetIdentifier(long lValue)
+        {
+            foreach (KeyValuePair<string, long> entry in _entries)
+            {
+                if (entry.Value == lValue)
+                    return entry.Key;
+            }
+            return null;
+        }
+
         public void Add(string stIdentifier, long lValue, object description)
         {
             _entries.Add(new KeyValuePair<string, long>(stIdentifier, lValue));

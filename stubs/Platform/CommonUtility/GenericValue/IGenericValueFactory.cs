@@ -1,4 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the CommonUtility plug-in's generic values: creates the values and the enumeration
+// templates of the values.
 using System;
 using PELTELOR.ElreVia.Core.Components;
 
@@ -6,14 +7,14 @@ namespace PELTELOR.ElreVia.CommonUtility.GenericValue
 {
     public interface IGenericValueFactory
     {
-        IEnumValue CreateString();
+        IGenericValue CreateString();
 
-        IEnumValue CreateBool();
+        IBoolValue CreateBool();
 
         IEnumValue Create(IEnumValueTemplate template);
 
-        object CreateTemplate(Type arg0);
+        object CreateTemplate(Type type);
 
-        object GetEnumValueTemplate(Guid gUID_ENUMTEMPLATE_MONITORING);
+        object GetEnumValueTemplate(Guid templateGuid);
     }
 }

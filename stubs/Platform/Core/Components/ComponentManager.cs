@@ -41,7 +41,7 @@ namespace PELTELOR.ElreVia.Core.Components
             throw new NotImplementedException();
         }
 
-        public PELTELOR.ElreVia.SFCObject.IGet Get<T>()
+        public T Get<T>()
         {
             throw new NotImplementedException();
         }

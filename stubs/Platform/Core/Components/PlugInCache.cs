@@ -70,9 +70,16 @@ namespace PELTELOR.ElreVia.Core.Components
             }).ToArray();
         }
 
+        /// <summary>
+        /// As GetTypes, and the [TypeGuid] classes of the parts loaded beside the platform (which are
+        /// not installed as plug-ins) that implement the interface.
+        /// </summary>
         public Guid[] GetTypesFast(string itfName, VersionConstraint constraint)
         {
-            return GetTypes(itfName, constraint);
+            IEnumerable<Guid> loaded = ComponentManager.Singleton.Types
+                .Where(t => t.GetInterfaces().Any(i => i.FullName == itfName))
+                .Select(t => TypeGuidAttribute.FromType(t)).Where(a => a != null).Select(a => a.Guid);
+            return GetTypes(itfName, constraint).Concat(loaded).Distinct().ToArray();
         }
 
         public Guid[] GetTypesFast(string itfName)

@@ -7,7 +7,6 @@ using System.Collections;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Reflection;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.CommonUtility.GenericValue;
 using PELTELOR.ElreVia.Refactoring;

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using PELTELOR.ElreVia.Core.Application;
 using PELTELOR.ElreVia.InputAssistant;
-using PELTELOR.ElreVia.LibraryManager;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.LanguageModel;
@@ -102,7 +101,7 @@ namespace PELTELOR.ElreVia.SFCObject
 
             // The signature lookup is expected to fill ctx; a null context would throw on the next
             // line.
-            APEnvironment.LanguageModelMgr.FindSignature(objectGuid, ref ctx);
+            APEnvironment.LanguageModelMgr.FindSignature(objectGuid, out ctx);
            
             IPrecompileScope2 scope = ctx.CreatePrecompileScope(objectGuid) as IPrecompileScope2;
 						

@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.CommonUtility.GenericValue;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Application;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.LibraryManager;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.SFCObject

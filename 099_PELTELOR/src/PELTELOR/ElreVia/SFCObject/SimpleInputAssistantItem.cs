@@ -2,7 +2,6 @@ using System;
 using PELTELOR.ElreVia.InputAssistant;
 using System.Drawing;
 using PELTELOR.ElreVia.Core.Application;
-using PELTELOR.ElreVia.LibraryManager;
 using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.SFCObject

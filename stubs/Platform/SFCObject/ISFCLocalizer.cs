@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.SFCObject
 {
-    public interface IValue
+    public interface ISFCLocalizer
     {
+        string GetLocalizedString(string id);
     }
 }

@@ -1,10 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
-
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.SFCObject
 {
     public interface ISFCAttributeDescription2 : ISFCAttributeDescription
     {
         bool EditorVisibilityHint { get; }
+
+        bool MultiLineEdit { get; }
     }
 }

@@ -1,10 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.SFCObject
 {
-    public interface IRoot
+    public interface ISFCContainer : ISFCElement
     {
-        void Accept(object namesCollector);
+        int Count { get; }
 
-        void AppendElement(object jump);
+        ISFCSegmentElement Get(int idx);
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
-using PELTELOR.ElreVia.SFCObject;
 
-namespace PELTELOR.ElreVia.Core.Components
+namespace PELTELOR.ElreVia.SFCObject
 {
     public interface ISFCAttributeFactory
     {
+        ISFCAttributeCategory[] CreateCategories();
+
+        ISFCAttributeDescription[] CreateAttributeDescriptions();
+
         ISFCAttribute[] CreateAttributes(Type type);
     }
 }

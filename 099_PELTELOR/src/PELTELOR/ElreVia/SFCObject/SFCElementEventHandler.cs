@@ -1,0 +1,4 @@
+namespace PELTELOR.ElreVia.SFCObject
+{
+	public delegate void SFCElementEventHandler(object sender, SFCElementEventArgs e);
+}

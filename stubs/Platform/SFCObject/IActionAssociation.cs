@@ -1,9 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-
-namespace PELTELOR.ElreVia.SFCObject
-{
-    public interface IActionAssociation
-    {
-        void Accept(ISFCElementVisitor arg0);
-    }
-}

@@ -1,8 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.SFCObject
-{
-    public interface ISymbol
-    {
-        PELTELOR.ElreVia.Utilities.IValue Value { get; }
-    }
-}
