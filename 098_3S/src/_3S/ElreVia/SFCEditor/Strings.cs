@@ -1,0 +1,21 @@
+using System.Drawing;
+using PELTELOR.ElreVia.Core;
+
+namespace PELTELOR.ElreVia.SFCEditor
+{
+	/// <summary>
+	/// The texts and icons of the part.
+	/// </summary>
+	internal class Strings
+	{
+		public static string GetString(string stName)
+		{
+			return ResourceManager.Singleton.GetString(typeof(Strings), stName) ?? stName;
+		}
+
+		public static Icon GetIcon(string stName)
+		{
+			return ResourceManager.Singleton.GetIcon(typeof(Strings), "PELTELOR.ElreVia.SFCEditor.Resources." + stName);
+		}
+	}
+}

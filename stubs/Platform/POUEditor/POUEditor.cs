@@ -1,0 +1,158 @@
+// Stand-in for the platform's POU editor plug-in: a view of an object whose implementation part
+// (the editor of its body language) is handed in by the language's editor factory and fills it.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+
+namespace PELTELOR.ElreVia.POUEditor
+{
+    [TypeGuid("{2901b2c5-e7fe-4c1d-942a-14b41ed5b3f3}")]
+    public class POUEditor : UserControl, IPOUEditor
+    {
+        int _nProjectHandle = -1;
+        Guid _objectGuid = Guid.Empty;
+        object _implementation;
+
+        /// <summary>The implementation part; a control fills the editor, an IEditor is reloaded with it.</summary>
+        public void Initialize(object v)
+        {
+            _implementation = v;
+            var control = v as Control;
+            if (control != null)
+            {
+                control.Dock = DockStyle.Fill;
+                Controls.Add(control);
+            }
+        }
+
+        public object ImplementationEditorView
+        {
+            get { return _implementation; }
+        }
+
+        public int ProjectHandle
+        {
+            get { return _nProjectHandle; }
+        }
+
+        public Guid ObjectGuid
+        {
+            get { return _objectGuid; }
+        }
+
+        public void SetObject(int nProjectHandle, Guid objectGuid)
+        {
+            _nProjectHandle = nProjectHandle;
+            _objectGuid = objectGuid;
+            Reload();
+        }
+
+        public void Reload()
+        {
+            var editor = _implementation as IEditor;
+            if (editor != null)
+                editor.Reload();
+        }
+
+        public void Save(bool bCommit)
+        {
+        }
+
+        public IMetaObject GetObjectToRead()
+        {
+            return SystemInstances.ObjectMgr.GetObjectToRead(_nProjectHandle, _objectGuid);
+        }
+
+        public IMetaObject GetObjectToModify()
+        {
+            return SystemInstances.ObjectMgr.GetObjectToModify(_nProjectHandle, _objectGuid);
+        }
+
+        public IEditor Editor
+        {
+            get { return this; }
+        }
+
+        public Control Control
+        {
+            get { return this; }
+        }
+
+        public Control[] Panes
+        {
+            get { return new Control[0]; }
+        }
+
+        public string Caption
+        {
+            get
+            {
+                IMetaObjectStub mos = _nProjectHandle < 0 ? null : SystemInstances.ObjectMgr.GetMetaObjectStub(_nProjectHandle, _objectGuid);
+                return mos == null ? string.Empty : mos.Name;
+            }
+        }
+
+        public string Description
+        {
+            get { return Caption; }
+        }
+
+        public Icon SmallIcon
+        {
+            get { return null; }
+        }
+
+        public Icon LargeIcon
+        {
+            get { return null; }
+        }
+
+        public DockingPosition DefaultDockingPosition
+        {
+            get { return DockingPosition.MDI; }
+        }
+
+        public DockingPosition PossibleDockingPositions
+        {
+            get { return DockingPosition.MDI; }
+        }
+
+        public bool CanExecuteStandardCommand(Guid commandGuid)
+        {
+            var view = _implementation as IView;
+            return view != null && view.CanExecuteStandardCommand(commandGuid);
+        }
+
+        public void ExecuteStandardCommand(Guid commandGuid)
+        {
+            var view = _implementation as IView;
+            if (view != null)
+                view.ExecuteStandardCommand(commandGuid);
+        }
+
+        public void Select(long nPosition, int nLength)
+        {
+            var view = _implementation as IEditorView;
+            if (view != null)
+                view.Select(nPosition, nLength);
+        }
+
+        public void GetSelection(out long nPosition, out int nLength)
+        {
+            nPosition = -1;
+            nLength = 0;
+            var view = _implementation as IEditorView;
+            if (view != null)
+                view.GetSelection(out nPosition, out nLength);
+        }
+
+        public int ComparePositions(long nPosition1, long nPosition2)
+        {
+            return nPosition1.CompareTo(nPosition2);
+        }
+    }
+}
