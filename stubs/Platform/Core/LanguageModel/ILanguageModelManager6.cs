@@ -11,7 +11,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         event SignatureChangedEventHandler SignatureInserted;
 
         event SignatureChangedEventHandler SignatureDeleted;
-
-        IParser CreateParser(IScanner scanner);
     }
 }

@@ -23,7 +23,6 @@ namespace PELTELOR.ElreVia.Core.Options
         CurrentProject,
         CurrentWorkspace,
         UserRoot,
-        Component,
         LocalMachine,
         PrimaryProject,
         Workspace,
@@ -42,7 +41,9 @@ namespace PELTELOR.ElreVia.Core.Options
         COMMON,
         User_Local,
         Environment,
-        WORKBENCH,
+
+        /// <summary>The user's workbench options (the drive tool's recent projects): the same root as User.</summary>
+        WORKBENCH = User,
         Default,
         ElreVia,
         SystemOptions,
@@ -53,6 +54,9 @@ namespace PELTELOR.ElreVia.Core.Options
         CurrentMachineProject = MachineProject,
 
         /// <summary>The user's personal options: the same root as User.</summary>
-        Personal = User
+        Personal = User,
+
+        /// <summary>The options of the installed components: the machine's root.</summary>
+        Component = Machine
     }
 }
