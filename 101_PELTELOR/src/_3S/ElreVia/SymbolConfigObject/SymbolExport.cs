@@ -6,11 +6,9 @@ using System.Xml;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.Utilities.FileSystem;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject {
     /// <summary>

@@ -2,14 +2,10 @@ using System;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.StructuredView;
-using PELTELOR.ElreVia.Core.Undo;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.Utilities.FileSystem;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject {
     [TypeGuid("{CAD0ACEB-BA9C-4375-BBC0-014711D3B1F2}"), StorageVersion("3.3.0.0")]

@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.DeviceObject.Symbol;
 using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Linq;

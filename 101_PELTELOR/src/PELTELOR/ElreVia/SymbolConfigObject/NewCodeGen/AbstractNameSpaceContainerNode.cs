@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Utilities.NaturalOrdering;
 using PELTELOR.ElreVia.Core.Messages;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen {

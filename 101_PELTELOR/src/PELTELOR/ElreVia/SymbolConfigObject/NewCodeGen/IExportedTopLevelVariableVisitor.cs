@@ -1,4 +1,3 @@
-using PELTELOR.ElreVia.Core.CodeObject;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen

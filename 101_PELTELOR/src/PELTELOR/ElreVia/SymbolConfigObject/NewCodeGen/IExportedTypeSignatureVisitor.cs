@@ -1,8 +1,6 @@
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Constraints;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core.CodeObject;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {

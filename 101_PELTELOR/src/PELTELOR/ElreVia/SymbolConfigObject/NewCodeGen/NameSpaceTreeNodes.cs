@@ -1,5 +1,4 @@
 using System;
-using PELTELOR.ElreVia.Core.CodeObject;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.DeviceObject;
 

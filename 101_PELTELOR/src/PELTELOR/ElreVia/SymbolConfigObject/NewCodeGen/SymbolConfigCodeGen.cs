@@ -795,6 +795,17 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
         internal readonly IType CompilerType;
         internal readonly ISignature ContextSignature;
 
+        protected ExportedCompiledTypeSignature(SymbolConfigDataModel model, IType compilerType, ISignature contextSignature, String name, CommentAndAttributeInfo commentAndAttributeInfo)
+            : this(model, compilerType, contextSignature, compilerType.Class, name, commentAndAttributeInfo)
+        { }
+
+        protected ExportedCompiledTypeSignature(SymbolConfigDataModel model, IType compilerType, ISignature contextSignature, TypeClass typeClass, String name, CommentAndAttributeInfo commentAndAttributeInfo)
+            : base(model, typeClass, name, commentAndAttributeInfo)
+        {
+            this.CompilerType = compilerType;
+            this.ContextSignature = contextSignature;
+        }
+
         protected ExportedCompiledTypeSignature(SymbolConfigDataModel model, IType compilerType, ISignature contextSignature, String name, CommentAndAttributeInfo commentAndAttributeInfo, String instanceBaseName)
             : base(model, compilerType.Class, name, commentAndAttributeInfo, instanceBaseName)
         {

@@ -51,7 +51,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 
         internal readonly string EffectiveTypememberLeafNodeType;
         internal readonly string EffectiveTypeWithCallPropertyMemberLeafNodeType;
-        internal readonly SymbolConfigGvlEntryDict GVLEntries = new SymbolConfigGvlEntryDict();
+        internal readonly GVLEntryDict GVLEntries = new GVLEntryDict();
 
         internal readonly SymbolConfigDataModel Model;
         private readonly StringWriter _buffer;

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Diagnostics;
 
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.LmUtil;
 using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.Utilities;
 using System;

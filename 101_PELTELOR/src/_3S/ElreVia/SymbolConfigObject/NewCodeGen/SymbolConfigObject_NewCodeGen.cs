@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
