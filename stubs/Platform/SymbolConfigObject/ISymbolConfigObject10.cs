@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 {
     public interface ISymbolConfigObject10 : ISymbolConfigObject9
     {
-        IEffectiveContentFeatureFlags EffectiveContentFeatureFlags { get; }
+        PELTELOR.ElreVia.Utilities.SymbolConfigContentFeatureFlags EffectiveContentFeatureFlags { get; }
     }
 }

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         Guid SignatureGuid { get; }
 
-        object Name { get; }
+        string Name { get; }
 
         ISymbolConfigVariable CreateVariable(object name, string typeId, object currentValue, object arg3, Operator variableType);
     }

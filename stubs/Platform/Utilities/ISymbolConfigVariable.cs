@@ -5,11 +5,11 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface ISymbolConfigVariable
     {
-        object? Access { get; }
+        SymbolAccess Access { get; }
 
         string Type { get; }
 
-        object? MaximalAccess { get; }
+        SymbolAccess? MaximalAccess { get; }
 
         string Name { get; }
 

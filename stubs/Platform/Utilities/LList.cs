@@ -18,10 +18,5 @@ namespace PELTELOR.ElreVia.Utilities
         {
             throw new System.NotImplementedException();
         }
-
-        public object ConcatNullable<T>(PELTELOR.ElreVia.Utilities.LList<object> exportedProps)
-        {
-            throw new System.NotImplementedException();
-        }
     }
 }

@@ -1,44 +1,28 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's symbol configuration content flags: what the symbol information
+// includes besides the variables (one bit each; the combined names join their bits).
 using System;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class SymbolConfigContentFeatureFlags
+    [Flags]
+    public enum SymbolConfigContentFeatureFlags
     {
-        public static object ExportNamespaceNodeFlags { get; set; }
-
-        public static object IncludeComments { get; set; }
-
-        public static object IncludeAttributes { get; set; }
-
-        public static object IncludeTypeNodeAttributesAndComments { get; set; }
-
-        public static object ExportCallables { get; set; }
-
-        public static object EnableDirectIoAccessSetting { get; set; }
-
-        public static object UseConfigurableNodeFlags { get; set; }
-
-        public static object SupportCalls { get; set; }
-
-        public static object FullCoverBitMask { get; set; }
-
-        public static object ExecutablesWithSymbolicAccess { get; set; }
-
-        public static object IncludeIecAttributeNames { get; set; }
-
-        public static object IncludeQualityAndIdenticationProperties { get; set; }
-
-        public static object IncludeIecComments { get; set; }
-
-        public static object IncludeElreviaComments { get; set; }
-
-        public static object IncludeTypeNodeComments { get; set; }
-
-        public static object IncludeTypeNodeAttributes { get; set; }
-        public bool HasFlag(object includeTypeNodeComments)
-        {
-            throw new NotImplementedException();
-        }
+        None = 0,
+        IncludeIecComments = 0x1,
+        IncludeElreviaComments = 0x2,
+        IncludeComments = IncludeIecComments | IncludeElreviaComments,
+        IncludeIecAttributeNames = 0x4,
+        IncludeQualityAndIdenticationProperties = 0x8,
+        IncludeAttributes = IncludeIecAttributeNames | IncludeQualityAndIdenticationProperties,
+        IncludeTypeNodeComments = 0x10,
+        IncludeTypeNodeAttributes = 0x20,
+        IncludeTypeNodeAttributesAndComments = IncludeTypeNodeComments | IncludeTypeNodeAttributes,
+        UseConfigurableNodeFlags = 0x40,
+        ExportNamespaceNodeFlags = 0x80,
+        SupportCalls = 0x100,
+        ExportCallables = 0x200,
+        ExecutablesWithSymbolicAccess = 0x400,
+        EnableDirectIoAccessSetting = 0x800,
+        FullCoverBitMask = 0xFFF
     }
 }

@@ -37,6 +37,12 @@ namespace PELTELOR.ElreVia.Compression.Checksums
             _crc = crc ^ 0xFFFFFFFF;
         }
 
+        /// <summary>Adds one byte: the low 8 bits of the value.</summary>
+        public void Update(int value)
+        {
+            Update(new[] { (byte)value }, 0, 1);
+        }
+
         public void Update(byte[] buffer)
         {
             Update(buffer, 0, buffer.Length);

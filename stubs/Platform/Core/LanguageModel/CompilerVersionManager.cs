@@ -85,5 +85,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         {
             return version;
         }
+
+        /// <summary>The text of the version as it stays.</summary>
+        public string MapFromInternalToOEMText(Version version)
+        {
+            return version == null ? null : version.ToString();
+        }
     }
 }

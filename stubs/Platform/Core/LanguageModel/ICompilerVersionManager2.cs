@@ -8,5 +8,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         System.Collections.Generic.IEnumerable<System.Version> AvailableCompilerVersions { get; }
 
         void SetCompilerVersion(System.Version maxVersion);
+
+        event CompilerVersionChangedEventHandler CompilerVersionChanged;
     }
 }

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ICompilerVersionManager5 : ICompilerVersionManager4
     {
+        /// <summary>The text shown for an internal compiler version, or null where none is mapped.</summary>
+        string MapFromInternalToOEMText(System.Version version);
     }
 }

@@ -19,6 +19,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         event CompilerVersionChangingEventHandler CompilerVersionChanging;
 
-        event CompilerVersionChangedEventHandler CompilerVersionChanged;
     }
 }

@@ -7,6 +7,8 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         Guid TypeGuid { get; }
 
+        string Name { get; }
+
         string Description { get; }
 
         Exception CheckAvailability(ISymbolConfigObject8 instance, IMetaObject metaObject);

@@ -24,7 +24,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
             get { return s_bag.Value.ObjectMgrProvider.Value; }
         }
 
-        public static ICompilerVersionManager CompilerVersionMgr
+        public static ICompilerVersionManager6 CompilerVersionMgr
         {
             get { return s_bag.Value.CompilerVersionMgrProvider.Value; }
         }
@@ -34,17 +34,17 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
             get { return s_bag.Value.DeviceMgrProvider.Value; }
         }
 
-        public static ILanguageModelManager LanguageModelMgr
+        public static ILanguageModelManager28 LanguageModelMgr
         {
             get { return s_bag.Value.LanguageModelMgrProvider.Value; }
         }
 
-        public static ILibraryLoader LibraryLoader
+        public static LibManObject.ILibraryLoader6 LibraryLoader
         {
             get { return s_bag.Value.LibraryLoaderProvider.Value; }
         }
 
-        public static IOnlineManager OnlineMgr
+        public static IOnlineManager13 OnlineMgr
         {
             get { return s_bag.Value.OnlineMgrProvider.Value; }
         }
@@ -70,18 +70,18 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
         public ISharedSingleInstanceProvider<IObjectManager> ObjectMgrProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<ICompilerVersionManager> CompilerVersionMgrProvider { get; private set; }
+        public ISharedSingleInstanceProvider<ICompilerVersionManager6> CompilerVersionMgrProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true, Optional = true)]
         public ISharedSingleInstanceProvider<IDeviceManager> DeviceMgrProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<ILanguageModelManager> LanguageModelMgrProvider { get; private set; }
+        public ISharedSingleInstanceProvider<ILanguageModelManager28> LanguageModelMgrProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true, Optional = true)]
-        public ISharedSingleInstanceProvider<ILibraryLoader> LibraryLoaderProvider { get; private set; }
+        public ISharedSingleInstanceProvider<LibManObject.ILibraryLoader6> LibraryLoaderProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<IOnlineManager> OnlineMgrProvider { get; private set; }
+        public ISharedSingleInstanceProvider<IOnlineManager13> OnlineMgrProvider { get; private set; }
     }
 }

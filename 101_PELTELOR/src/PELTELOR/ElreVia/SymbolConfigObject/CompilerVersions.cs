@@ -84,9 +84,9 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
         }
 
         /// <summary>The active compiler version, for diagnostic messages only.</summary>
-        internal static System.Version ActiveCompilerVersionForDiagnosticsOnly
+        internal static string ActiveCompilerVersionForDiagnosticsOnly
         {
-            get { return APEnvironment.CompilerVersionMgr.CompilerVersionToUse(); }
+            get { return APEnvironment.CompilerVersionMgr.CompilerVersionToUse().ToString(); }
         }
     }
 }

@@ -1,5 +1,6 @@
 namespace PELTELOR.ElreVia.SymbolConfigObject
 {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
 	using System;
 	using System.IO;
 	using System.Windows.Forms;
@@ -34,7 +35,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 			APEnvironment.OnlineMgr.AfterOfflineBootApplication += new AfterOfflineBootApplicationEventHandler(OnAfterOfflineBootapplication);
 			((ILanguageModelManager21)APEnvironment.LanguageModelMgr).BeforeCompile += new CompileEventHandler(OnLanguageModelMgr_BeforeCompile);
 			((ILanguageModelManager21)APEnvironment.LanguageModelMgr).AddLateLanguageModel += new AddLanguageModelEventHandler(OnLanguageModelMgr_AddLateLanguageModel);
-			((ILanguageModelManager21)APEnvironment.LanguageModelMgr).AfterSimulationModeChanged += new SimulationModeChangedEventHandler(LanguageModelMgr_AfterSimulationModeChanged);
+			((ILanguageModelManager21)APEnvironment.LanguageModelMgr).AfterSimulationModeChanged += LanguageModelMgr_AfterSimulationModeChanged;
 			((ILanguageModelManager21)APEnvironment.LanguageModelMgr).AfterLazyLibraryLoad += OnAfterLazyLibraryLoad;
 			((ICompilerVersionManager2)APEnvironment.CompilerVersionMgr).CompilerVersionChanged += OnCompilerVersionChanged;
 			APEnvironment.ObjectMgr.ObjectRemoved += new ObjectRemovedEventHandler(OnObjectRemoved);
@@ -68,7 +69,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 					return;
 
 				Guid guidCodeApp = Guid.Empty, guidDataApp = Guid.Empty;
-				APEnvironment.LanguageModelMgr.GetCompiledIds(guidAppl, ref guidCodeApp, ref guidDataApp);
+				APEnvironment.LanguageModelMgr.GetCompiledIds(guidAppl, out guidCodeApp, out guidDataApp);
 				bool bRet;
 				// Any mismatch between the online code/data ids and the compiled ids, or an
 				// outdated compile, means the target runs other code than the project, so nothing
@@ -202,7 +203,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 				long currentBytes = 0;
 				while (!handle.AsyncWaitHandle.WaitOne(10, false))
 				{
-					fileDownload.GetProgress(handle, ref downloadResult, ref lCurrentBytes, ref lMaxBytes);
+					fileDownload.GetProgress(handle, out downloadResult, out lCurrentBytes, out lMaxBytes);
 					// make progress
 					switch (downloadResult)
 					{

@@ -6,6 +6,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
     /// <summary>
     /// Computes client-side size, alignment and swap width for every exported signature, and member
     /// offsets for composite types. Signatures whose dependencies are not finished yet are put back

@@ -6,6 +6,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
     /// <summary>
     /// Base for nodes that own children: the root and namespace branches. Children are keyed by
     /// name case-insensitively, so two names differing only in case collide.

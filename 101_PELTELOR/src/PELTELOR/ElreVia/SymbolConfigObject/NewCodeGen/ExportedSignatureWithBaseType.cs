@@ -18,12 +18,12 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
         internal ExportedTypesSignature BaseSignature { get; private set; }
 
         protected ExportedSignatureWithBaseType(SymbolConfigDataModel model, IType compilerType, ISignature contextSignature, CommentAndAttributeInfo commentAndAttributeInfo)
-            : this(model, compilerType, contextSignature, compilerType.BaseType, commentAndAttributeInfo, compilerType.ToString())
+            : this(model, compilerType, contextSignature, model.GetBaseType(compilerType), commentAndAttributeInfo, compilerType.ToString())
         {
         }
 
         protected ExportedSignatureWithBaseType(SymbolConfigDataModel model, IType compilerType, ISignature contextSignature, string name, CommentAndAttributeInfo commentAndAttributeInfo)
-            : this(model, compilerType, contextSignature, compilerType.BaseType, commentAndAttributeInfo, name)
+            : this(model, compilerType, contextSignature, model.GetBaseType(compilerType), commentAndAttributeInfo, name)
         {
         }
 

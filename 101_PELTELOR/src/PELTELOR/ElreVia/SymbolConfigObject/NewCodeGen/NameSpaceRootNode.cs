@@ -4,6 +4,7 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
     /// <summary>
     /// Top of the namespace tree. It has no parent, so every flag propagation stops here.
     /// </summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
-using PELTELOR.ElreVia.Core.Utilities.Extensions;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {

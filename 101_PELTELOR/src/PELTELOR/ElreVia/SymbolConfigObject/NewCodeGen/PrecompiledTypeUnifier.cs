@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Utilities.Extensions;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {

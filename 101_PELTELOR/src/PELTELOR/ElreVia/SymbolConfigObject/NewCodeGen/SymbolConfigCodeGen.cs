@@ -17,6 +17,7 @@ using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
     internal abstract class ExportElement
     {
         internal readonly SymbolConfigDataModel Model;

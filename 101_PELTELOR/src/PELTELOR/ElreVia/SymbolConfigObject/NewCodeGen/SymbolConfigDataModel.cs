@@ -15,6 +15,7 @@ using PELTELOR.ElreVia.Core.Device;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
 
     abstract class SymbolConfigDataModel : SymbolConfigMessageHandler
     {

@@ -22,5 +22,10 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
             : base(message, Severity.FatalError)
         {
         }
+
+        internal SymbolConfigFatalCompilationErrorException(string message, Severity severity)
+            : base(message, severity)
+        {
+        }
     }
 }

@@ -66,6 +66,11 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
             Messages.Add(new SymbolConfigurationMessageWithObjectGuid(message, signature != null ? signature.ObjectGuid : ObjectGuid, severity));
         }
 
+        internal void AddMessage(string message, IVariable variable, Severity severity)
+        {
+            AddMessage(message, severity);
+        }
+
         internal void AddMessage(string message, ISignature signature, IVariable variable, Severity severity)
         {
             AddMessage(message, signature, severity);

@@ -16,6 +16,7 @@ using PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
     internal sealed class TextualLanguageModelWriter
     {
         //names of pous, etc. must never be changed!

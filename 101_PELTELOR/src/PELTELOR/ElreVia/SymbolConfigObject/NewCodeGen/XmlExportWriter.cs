@@ -14,6 +14,7 @@ using System.Linq;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
     /// <summary>
     /// Write a .sym/.symxml file
     /// </summary>
@@ -443,7 +444,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
             // clients can tell property kinds apart without a property type element.
             if (HidePropertyTypes)
             {
-                var monitoringAttributeValue = variable.Variable?.GetAttributeValue(Attributes.ATTRIBUTE_MONITORING);
+                var monitoringAttributeValue = variable.Variable?.GetAttributeValue(CompileAttributes.ATTRIBUTE_MONITORING);
                 if (!string.IsNullOrEmpty(monitoringAttributeValue))
                 {
                     _xmlwriterExport.WriteAttributeString("propertytype", monitoringAttributeValue);
@@ -813,7 +814,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
             // variable-like or call-like.
             if (_model.PropertyFixForSp10)
             {
-                DumpCommonLeafNode(node, "propertytype", Attributes.ATTRIBUTEVALUE_VARIABLE);
+                DumpCommonLeafNode(node, "propertytype", CompileAttributes.ATTRIBUTEVALUE_VARIABLE);
             }
             else
             {
@@ -825,7 +826,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
         {
             if (_model.PropertyFixForSp10)
             {
-                DumpCommonLeafNode(node, "propertytype", Attributes.ATTRIBUTEVALUE_CALL);
+                DumpCommonLeafNode(node, "propertytype", CompileAttributes.ATTRIBUTEVALUE_CALL);
             }
             else
             {

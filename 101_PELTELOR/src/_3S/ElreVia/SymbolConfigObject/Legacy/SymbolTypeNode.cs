@@ -1439,7 +1439,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
         /// descriptor and the component array are added, not the pointer or property arrays. The
         /// descriptor entry passes -1 where no array bound applies.
         /// </summary>
-        internal void AddGvlEntries(LegacyLanguageModelGenerator generator, ICompileContext comcon, IScope scope, SymbolConfigSignatureTable datatypeSignsTable, bool bAppendType, SymbolConfigGvlEntryDict symbolConfigGvlEntries)
+        internal void AddGvlEntries(LegacyLanguageModelGenerator generator, ICompileContext comcon, IScope scope, SymbolConfigSignatureTable datatypeSignsTable, bool bAppendType, GVLEntryDict symbolConfigGvlEntries)
         {
             if (bAppendType && VariableName != "")
             {

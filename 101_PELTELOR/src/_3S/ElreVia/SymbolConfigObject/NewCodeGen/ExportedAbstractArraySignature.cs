@@ -3,6 +3,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
   /// <summary>
   /// Holds one lower and upper bound per dimension and the product of the dimension lengths in
   /// TotalCount.

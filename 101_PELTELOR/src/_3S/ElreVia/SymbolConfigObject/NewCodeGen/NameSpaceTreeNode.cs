@@ -2,6 +2,7 @@ using System;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
   /// <summary>
   /// Node of the namespace tree; a child adds itself to its parent when constructed.
   /// </summary>

@@ -10,6 +10,7 @@ using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
 	internal abstract class AbstractExportMember<
 		TVariable,
 		TPropertyVariable, 
