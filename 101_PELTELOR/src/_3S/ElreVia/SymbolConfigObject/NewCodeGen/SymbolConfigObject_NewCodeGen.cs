@@ -6,9 +6,11 @@ using System.Linq;
 using System.Text;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
 	internal abstract class AbstractExportMember<
 		TVariable,
 		TPropertyVariable, 
