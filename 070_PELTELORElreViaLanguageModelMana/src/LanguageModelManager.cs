@@ -459,5 +459,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         object ILanguageModelManager28.CompiledPOUChanged { get; set; }
 
         bool ILanguageModelManager28.ExecutionpointLoggingEnabled(Guid applicationGuid) { return false; }
+        // No application is compiled here (GetReferenceContextIfAvailable answers none).
+        ICompileContext[] ILanguageModelManager28.ReferenceContexts { get { return new ICompileContext[0]; } }
     }
 }

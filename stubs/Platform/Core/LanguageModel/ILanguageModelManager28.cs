@@ -8,5 +8,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         object CompiledPOUChanged { get; set; }
 
         bool ExecutionpointLoggingEnabled(Guid appGuid);
+
+        ICompileContext[] ReferenceContexts { get; }
     }
 }

@@ -67,6 +67,11 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 			get { return GetString("SymbolConfig.Error.PropertyNotSupported"); }
 		}
 
+		internal static string SymbolConfig_Error_ApplicationNotCompiled
+		{
+			get { return GetString("SymbolConfig.Error.ApplicationNotCompiled"); }
+		}
+
 		internal static string SymbolConfig_Error_SymbolConfigWriteProtected
 		{
 			get { return GetString("SymbolConfig.Error.SymbolConfigWriteProtected"); }

@@ -6,6 +6,7 @@ using System.Xml;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen;
@@ -303,9 +304,151 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
             server = client;
         }
 
+        /// <summary>The system library that the generated code calls.</summary>
+        internal const string IECVARACCESS_LIB = "IecVarAccess, 3.3.1.20 (System)";
+
+        /// <summary>The language model last generated; cleared when what it rests on changes.</summary>
+        [NonSerialized]
+        private string _cachedLanguageModel;
+
+        internal bool TransferXMLOnly
+        {
+            get { return false; }
+        }
+
+        internal Guid ApplicationGuid
+        {
+            get { return _metaObject != null ? _metaObject.ParentObjectGuid : Guid.Empty; }
+        }
+
         /// <summary>The generated code needs the variable access library in the application.</summary>
         internal void TryToInsertIecVaraccessLibrary()
         {
+            TryToInsertIecVaraccessLibrary(ApplicationGuid);
+        }
+
+        /// <summary>Loads the variable access library into the application unless a version of it is referenced.</summary>
+        internal void TryToInsertIecVaraccessLibrary(Guid guidApplication)
+        {
+            if (_metaObject == null || guidApplication == Guid.Empty)
+                return;
+            try
+            {
+                bool found;
+                if (FindCorrelatingLibIf(IECVARACCESS_LIB, GetReferencedLibraries(guidApplication), out found) == null)
+                    APEnvironment.LibraryLoader.LoadSystemLibrary(IECVARACCESS_LIB, _metaObject.ProjectHandle, guidApplication);
+            }
+            catch (Exception ex)
+            {
+                Common.AddSymbolConfigurationMessage(ex.Message, Severity.Warning);
+            }
+        }
+
+        internal void TryToRefreshIecVaraccessLibrary()
+        {
+            TryToRefreshIecVaraccessLibrary(ApplicationGuid);
+        }
+
+        /// <summary>Replaces another version of the variable access library in the application by the one the code is generated for.</summary>
+        internal void TryToRefreshIecVaraccessLibrary(Guid guidApplication)
+        {
+            if (_metaObject == null || guidApplication == Guid.Empty)
+                return;
+            try
+            {
+                bool found;
+                string correlating = FindCorrelatingLibIf(IECVARACCESS_LIB, GetReferencedLibraries(guidApplication), out found);
+                if (correlating != null && !found)
+                {
+                    APEnvironment.LibraryLoader.UnloadSystemLibrary(correlating, _metaObject.ProjectHandle, guidApplication);
+                    APEnvironment.LibraryLoader.LoadSystemLibrary(IECVARACCESS_LIB, _metaObject.ProjectHandle, guidApplication);
+                }
+            }
+            catch (Exception ex)
+            {
+                Common.AddSymbolConfigurationMessage(ex.Message, Severity.Warning);
+            }
+        }
+
+        private string[] GetReferencedLibraries(Guid guidApplication)
+        {
+            return (APEnvironment.LibraryLoader.GetReferencedLibraries(_metaObject.ProjectHandle, guidApplication, null, null) ?? new string[0]).ToArray();
+        }
+
+        /// <summary>The generated code depends on the compiler version (OPC UA content of the nodes): a change drops it.</summary>
+        internal void RefreshOPCUAContentSettings(Version previousCompilerVersion, Version newCompilerVersion)
+        {
+            if (previousCompilerVersion != newCompilerVersion)
+                ClearCachedValues();
+        }
+
+        internal void ClearCachedValues()
+        {
+            _cachedLanguageModel = null;
+        }
+
+        /// <summary>Direct access to the I/O areas has no obstacle in this environment.</summary>
+        internal DirectIoAccessObstacles CheckEffectiveDirectIoAccess()
+        {
+            return DirectIoAccessObstacles.None;
+        }
+
+        /// <summary>The exported XML lies beside the project: "project.application.xml".</summary>
+        internal string GetXMLFilename()
+        {
+            string projectPath = APEnvironment.Engine.Projects.GetProjectByHandle(_metaObject.ProjectHandle).Path;
+            return System.IO.Path.Combine(System.IO.Path.GetDirectoryName(projectPath),
+                System.IO.Path.GetFileNameWithoutExtension(projectPath) + "." + GetAppName() + ".xml");
+        }
+
+        /// <summary>A symbol application of its own is generated again and its XML written for the target.</summary>
+        internal void UpdateOnTarget(bool bOnlineChange)
+        {
+            bool bRunStart;
+            SymbolConfigSignatureTable usedSigTable, usedTypeTable;
+            GenerateLanguageModelAndXmlExportFile(out bRunStart, out usedSigTable, out usedTypeTable);
+        }
+
+        /// <summary>Writes the XML export file of the application's symbols.</summary>
+        internal void GenerateXmlExportfile(out bool bRunStart, out SymbolConfigSignatureTable usedSigTable, out SymbolConfigSignatureTable usedTypeTable)
+        {
+            SymbolConfigDataModel model = CreateDataModel(out bRunStart, out usedSigTable, out usedTypeTable);
+            if (model != null)
+                XmlExportWriter.WriteXmlFile(GetXMLFilename(), model);
+        }
+
+        /// <summary>
+        /// The language model of the symbols (the text the compile adds to the application), with
+        /// the XML export file written beside the project; null when nothing can be generated.
+        /// </summary>
+        internal string GenerateLanguageModelAndXmlExportFile(out bool bRunStart, out SymbolConfigSignatureTable usedSigTable, out SymbolConfigSignatureTable usedTypeTable)
+        {
+            SymbolConfigDataModel model = CreateDataModel(out bRunStart, out usedSigTable, out usedTypeTable);
+            if (model == null)
+                return null;
+            _cachedLanguageModel = TextualLanguageModelWriter.GetLanguageModel(model);
+            XmlExportWriter.WriteXmlFile(GetXMLFilename(), model);
+            return _cachedLanguageModel;
+        }
+
+        /// <summary>
+        /// The data model of the symbols over the application's compiled code. The tables are the
+        /// configuration as it was used; bRunStart tells that configured types changed, so the
+        /// tables are to be stored back.
+        /// </summary>
+        private SymbolConfigDataModel CreateDataModel(out bool bRunStart, out SymbolConfigSignatureTable usedSigTable, out SymbolConfigSignatureTable usedTypeTable)
+        {
+            bRunStart = false;
+            usedSigTable = new SymbolConfigSignatureTable(SelectedSignatures);
+            usedTypeTable = new SymbolConfigSignatureTable(SelectedTypes);
+            ICompileContext context = _metaObject != null ? APEnvironment.LanguageModelMgr.GetReferenceContextIfAvailable(ApplicationGuid) : null;
+            if (context == null)
+            {
+                Common.AddSymbolConfigurationMessage(string.Format(Strings.SymbolConfig_Error_ApplicationNotCompiled, ApplicationName), Severity.Error);
+                return null;
+            }
+            // The data model over a compile context (SymbolConfigDataModel's compiled form) is not in the repo.
+            return null;
         }
 
         /// <summary>Programs, global variable lists and function blocks are the top level signatures.</summary>
@@ -423,19 +566,18 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
         }
 
         /// <summary>The IEC text of an array type, e.g. "ARRAY [0..9] OF INT".</summary>
-        internal static string GetArrayTypePrecompile(IArrayType type, IScope scope)
+        /// <remarks>Before the compile the borders are written as they are declared (a literal or a constant's name).</remarks>
+        internal static string GetArrayTypePrecompile(IArrayType type, IPrecompileScope scope)
         {
             var sb = new StringBuilder("ARRAY [");
             IArrayDimension[] dimensions = type.Dimensions ?? new IArrayDimension[0];
             for (int i = 0; i < dimensions.Length; i++)
             {
-                bool bValid = true;
-                bool bValidUpper;
                 if (i > 0)
                     sb.Append(", ");
-                sb.Append(dimensions[i].LowerBorderInt(ref bValid, scope));
+                sb.Append(dimensions[i].LowerBorder);
                 sb.Append("..");
-                sb.Append(dimensions[i].UpperBorderInt(out bValidUpper, scope));
+                sb.Append(dimensions[i].UpperBorder);
             }
             sb.Append("] OF ");
             sb.Append(type.Base);

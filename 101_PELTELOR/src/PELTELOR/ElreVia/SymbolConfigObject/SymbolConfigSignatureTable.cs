@@ -23,6 +23,17 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
         /// <summary>Whether the lookups found configured types that changed since they were stored.</summary>
         internal bool TypesWereModified { get; private set; }
 
+        /// <summary>Stores the configuration as it was used into the object's list.</summary>
+        internal void UpdateCollection(IList<ISymbolConfigSignature> target)
+        {
+            if (ReferenceEquals(target, _signatures))
+                return;
+            var used = _signatures.ToList();
+            target.Clear();
+            foreach (ISymbolConfigSignature signature in used)
+                target.Add(signature);
+        }
+
         internal ISymbolConfigSignature FindSymbolSignature(ISignature signature)
         {
             return _signatures.FirstOrDefault(s => s.SignatureGuid != Guid.Empty && s.SignatureGuid == signature.ObjectGuid)

@@ -533,7 +533,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 			{
 				// When a symbol configuration is removed, its variable-access library is unloaded
 				// from the parent application; errors are ignored.
-				string[] toCheck = ((ILibraryLoader3)APEnvironment.LibraryLoader).GetReferencedLibraries(e.MetaObject.ProjectHandle, e.MetaObject.ParentObjectGuid, null, null);
+				string[] toCheck = System.Linq.Enumerable.ToArray(((ILibraryLoader3)APEnvironment.LibraryLoader).GetReferencedLibraries(e.MetaObject.ProjectHandle, e.MetaObject.ParentObjectGuid, null, null));
 				bool resultIgnored;
 				string correlatingLibName = SymbolConfigObject.FindCorrelatingLibIf("IecVarAccess, 3.3.1.20 (System)", toCheck, out resultIgnored);
 				if (correlatingLibName != null)
