@@ -15,13 +15,11 @@ using PELTELOR.ElreVia.Controls.Collections;
 using System.Drawing;
 using System.Linq;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Utilities.UnmanagedWrappers;
 using PELTELOR.ElreVia.Core.Commands;
 using System.Text;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.SymbolConfigObject;
-using PELTELOR.ElreVia.Utilities.Common;
 
 namespace PELTELOR.ElreVia.SymbolConfigEditor
 {

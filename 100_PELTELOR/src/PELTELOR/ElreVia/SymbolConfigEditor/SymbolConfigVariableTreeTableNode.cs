@@ -9,7 +9,6 @@ using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.LibraryManager;
 using PELTELOR.ElreVia.SymbolConfigObject;
 using PELTELOR.ElreVia.Utilities;
 
