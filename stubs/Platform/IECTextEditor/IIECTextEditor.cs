@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
 
         void Select(long lTexteditorStyleOffset, int iLength);
 
-        void Initialize(IEditor editor, object smallIcon, object largeIcon, ITextDocumentProvider textDocumentProvider, MonitoringMode monitoringMode, bool bAutoDeclare);
+        void Initialize(IEditor editor, System.Drawing.Icon smallIcon, System.Drawing.Icon largeIcon, ITextDocumentProvider textDocumentProvider, MonitoringMode monitoringMode, bool bAutoDeclare);
 
         void SetObject(int nProjectHandle, Guid objectGuid);
 

@@ -1,12 +1,10 @@
 using PELTELOR.ElreVia.Core.ComponentModel;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.Reflection;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Types;
 
 using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.LanguageModelUtilities;

@@ -1,11 +1,9 @@
 using System;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Message;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Debug;
 using PELTELOR.ElreVia.POUEditor;
 using PELTELOR.ElreVia.InputAssistant;
 

@@ -14,6 +14,7 @@ using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.TextDocument;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Controls.Controls;
+using Token = PELTELOR.ElreVia.Controls.Controls.Token;
 using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.Core.Objects;
 
