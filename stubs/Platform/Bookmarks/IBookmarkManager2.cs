@@ -11,6 +11,6 @@ namespace PELTELOR.ElreVia.Bookmarks
 
         event EventHandler<BookmarkEventArgs> BookmarkSet;
 
-        IEnumerable GetBookmarksFast(int projectHandle, Guid objectGuid);
+        System.Collections.Generic.IEnumerable<IBookmark> GetBookmarksFast(int projectHandle, Guid objectGuid);
     }
 }

@@ -1,9 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
+// Stand-in for the platform's syntax editor: the line change of an insert, with the count of lines
+// it spans.
 namespace PELTELOR.ElreVia.Core
 {
-    public class ContentInsertedEventArgs : EventArgs
+    public class ContentInsertedEventArgs : LineChangeCommittedEventArgs
     {
+        public int LineCount { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IProjects
     {
-        IEnumerable<IProject> Projects { get; }
+        IProject[] Projects { get; }
 
         IProject PrimaryProject { get; }
 

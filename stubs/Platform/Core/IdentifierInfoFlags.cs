@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core
 {
+    [System.Flags]
     public enum IdentifierInfoFlags
     {
-        Variable,
-        Signature,
-        InVarIdentifier,
-        InSignatureIdentifier
+        Variable = 1,
+        Signature = 2,
+        InVarIdentifier = 4,
+        InSignatureIdentifier = 8
     }
 }

@@ -7,8 +7,8 @@ namespace PELTELOR.ElreVia.Core
     {
         public Brush Brush { get; set; }
 
-        public object Length { get; set; }
+        public int Length { get; set; }
 
-        public object Offset { get; set; }
+        public int Offset { get; set; }
     }
 }

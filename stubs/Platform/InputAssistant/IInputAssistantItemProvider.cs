@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IInputAssistantItemProvider
     {
-        object GetItems(int projectHandle, Guid objectGuid);
+        System.Collections.Generic.IEnumerable<IInputAssistantItem> GetItems(int projectHandle, Guid objectGuid);
     }
 }

@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IPredictor
     {
-        object GetExpectedItemProviders(string text, out bool procedural);
+        System.Collections.Generic.IEnumerable<IInputAssistantItemProvider> GetExpectedItemProviders(string text, out bool procedural);
     }
 }

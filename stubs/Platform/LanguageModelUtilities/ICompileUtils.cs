@@ -5,5 +5,6 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     public interface ICompileUtils
     {
         void VisitAllVariables(IVariableVisitor visitor, object parseTree);
+        PELTELOR.ElreVia.Core.LanguageModel.IExpression ParseAndTypifyExpression(System.Guid appGuid, string stExpression, int signatureIdOpt, out System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Messages.IMessage> messageOfCondition);
     }
 }

@@ -9,5 +9,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         string CreateSymbolInfoToolTip(IPreCompileContext pcc, ISignature signature, IVariable variable);
 
         void SetToolTipCommentSizeCallback(ToolTipCommentSizeCallback arg0);
+
+        string CreateWatchBoxToolTip(PELTELOR.ElreVia.Core.Online.IOnlineVarRef onlineVarRef, PELTELOR.ElreVia.Core.LanguageModel.IVarRef varRef, string stValue);
     }
 }

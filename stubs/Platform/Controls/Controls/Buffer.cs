@@ -1,7 +1,150 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's text buffer of the syntax editor control: the text, its lines,
+// marks, and edits grouped into compound actions.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class Buffer
     {
+        private string _text = string.Empty;
+
+        private readonly List<MarkRange> _marks = new List<MarkRange>();
+
+        private int _compoundDepth;
+
+        /// <summary>Called before each change; setting the flag cancels the change.</summary>
+        internal Func<bool> Modifying;
+
+        /// <summary>Called after text was inserted (offset, length) or removed (offset, length).</summary>
+        internal Action<int, int> Inserted, Removed;
+
+        public ITokenMarker TokenMarker { get; set; }
+
+        public bool ReadOnly { get; set; }
+
+        public bool Dirty { get; set; }
+
+        public int Length
+        {
+            get { return _text.Length; }
+        }
+
+        public int LineCount
+        {
+            get
+            {
+                int n = 1;
+                foreach (char c in _text)
+                    if (c == '\n')
+                        n++;
+                return n;
+            }
+        }
+
+        public string Text
+        {
+            get { return _text; }
+        }
+
+        public string GetText(int offset, int length)
+        {
+            return _text.Substring(offset, length);
+        }
+
+        public int GetLineStartOffset(int line)
+        {
+            int offset = 0;
+            for (int i = 0; i < line; i++)
+            {
+                int n = _text.IndexOf('\n', offset);
+                if (n < 0)
+                    throw new ArgumentOutOfRangeException("line");
+                offset = n + 1;
+            }
+            return offset;
+        }
+
+        public int GetLineEndOffset(int line)
+        {
+            int start = GetLineStartOffset(line);
+            int n = _text.IndexOf('\n', start);
+            return n < 0 ? _text.Length : n;
+        }
+
+        /// <summary>Length of the line without its line break.</summary>
+        public int GetLineLength(int line)
+        {
+            return GetLineEndOffset(line) - GetLineStartOffset(line);
+        }
+
+        public string GetLineText(int line)
+        {
+            return GetText(GetLineStartOffset(line), GetLineLength(line));
+        }
+
+        public int FindLineByOffset(int offset)
+        {
+            int line = 0;
+            for (int i = 0; i < offset && i < _text.Length; i++)
+                if (_text[i] == '\n')
+                    line++;
+            return line;
+        }
+
+        public void Insert(int offset, string text)
+        {
+            if (string.IsNullOrEmpty(text) || (Modifying != null && Modifying()))
+                return;
+            _text = _text.Insert(offset, text.Replace("\r\n", "\n"));
+            Dirty = true;
+            if (Inserted != null)
+                Inserted(offset, text.Replace("\r\n", "\n").Length);
+        }
+
+        public void Remove(int offset, int length)
+        {
+            if (length <= 0 || (Modifying != null && Modifying()))
+                return;
+            _text = _text.Remove(offset, length);
+            Dirty = true;
+            if (Removed != null)
+                Removed(offset, length);
+        }
+
+        /// <summary>Replaces the whole text without asking, as loading does.</summary>
+        internal void SetText(string text)
+        {
+            _text = (text ?? string.Empty).Replace("\r\n", "\n");
+        }
+
+        public MarkRange AddMark(int offset, int length)
+        {
+            var mark = new MarkRange { Offset = offset, Length = length };
+            _marks.Add(mark);
+            return mark;
+        }
+
+        public void RemoveMark(int offset, int length)
+        {
+            _marks.RemoveAll(m => m.Offset == offset && m.Length == length);
+        }
+
+        public void BeginCompoundAction()
+        {
+            _compoundDepth++;
+        }
+
+        public void EndCompoundAction()
+        {
+            if (_compoundDepth > 0)
+                _compoundDepth--;
+        }
+
+        public void ClearUndoHistory()
+        {
+        }
     }
 }

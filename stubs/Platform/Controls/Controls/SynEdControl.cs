@@ -1,5 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's syntax editor control: a text area and a margin over a text buffer.
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
@@ -11,10 +12,35 @@ namespace PELTELOR.ElreVia.Controls.Controls
     {
         public SynEdControl()
         {
+            Buffer = new Buffer();
+            Buffer.Modifying = () =>
+            {
+                var e = new CancelEventArgs();
+                if (ContentModifying != null)
+                    ContentModifying(this, e);
+                return e.Cancel || Buffer.ReadOnly;
+            };
+            Buffer.Inserted = (offset, length) => OnContentChanged(ContentInserted, offset, length);
+            Buffer.Removed = (offset, length) => OnContentChanged(ContentRemoved, offset, length);
+            TextArea = new TextArea { Dock = DockStyle.Fill };
+            var margin = new MarginArea { Dock = DockStyle.Left, Width = 20 };
+            MarginArea = margin;
+            Controls.Add(TextArea);
+            Controls.Add(margin);
         }
-        public IWin32Window TextArea { get; set; }
 
-        public object[] Buffer { get; set; }
+        private void OnContentChanged(EventHandler<ContentChangedEventArgs> handler, int offset, int length)
+        {
+            if (handler != null)
+                handler(this, new ContentChangedEventArgs { Offset = offset, Length = length });
+            if (LineChangeCommitted != null)
+                LineChangeCommitted(this, new LineChangeCommittedEventArgs { Line = Buffer.FindLineByOffset(offset) });
+            TextArea.Invalidate();
+        }
+
+        public TextArea TextArea { get; private set; }
+
+        public Buffer Buffer { get; private set; }
 
         public PELTELOR.ElreVia.Controls.Controls.Properties Properties { get; set; }
 
@@ -27,8 +53,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public IIntelliSense IntelliSense { get; set; }
 
         public int IntelliSensePosition { get; set; }
-
-        public object Parent { get; set; }
 
         public string SingleLineCueText { get; set; }
 
@@ -43,8 +67,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public bool PaintReadOnlyState { get; set; }
 
         public bool Overwrite { get; set; }
-
-        public string Name { get; set; }
 
         public bool MultiSelect { get; set; }
 
@@ -64,8 +86,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public event EventHandler ScrollVertically;
 
-        public bool ContainsFocus { get; set; }
-
         public float ZoomFactor { get; set; }
 
         public event EventHandler CaretUpdate;
@@ -78,19 +98,23 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public event EventHandler<ContentChangedEventArgs> ContentInserted;
 
-        public Color ForeColor { get; set; }
-
-        public Color BackColor { get; set; }
-
         public int SelectionCount { get; set; }
 
-        public string Text { get; set; }
+        public override string Text
+        {
+            get { return Buffer.Text; }
+            set
+            {
+                Buffer.SetText(value);
+                TextArea.Invalidate();
+            }
+        }
 
         public int VisibleLineCount { get; set; }
 
         public event EventHandler<LineChangeCommittedEventArgs> LineChangeCommitted;
 
-        public event Action<PELTELOR.ElreVia.Controls.Controls.Buffer, bool> ContentModifying;
+        public event CancelEventHandler ContentModifying;
 
         public bool CanSelectAll { get; set; }
 
@@ -116,11 +140,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public event EventHandler VisiblePartChanged;
 
-        public object Width { get; set; }
-
-        public IOffsetToXY OffsetToXY(int nPhysicalLine, int offset)
+        /// <summary>Where the text area shows the given offset of a line (fixed-width columns).</summary>
+        public Point OffsetToXY(int nPhysicalLine, int offset)
         {
-            throw new NotImplementedException();
+            int column = offset - Buffer.GetLineStartOffset(nPhysicalLine);
+            int charWidth = Math.Max(1, TextRenderer.MeasureText("M", TextArea.Font).Width / 2);
+            return new Point(column * charWidth - HorizontalOffset, (nPhysicalLine - FirstLine) * TextArea.LineHeight);
         }
 
         public Token GetToken(int caretPosition)
@@ -203,9 +228,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
             throw new NotImplementedException();
         }
 
-        public object OffsetToXY(int endOffset)
+        public Point OffsetToXY(int endOffset)
         {
-            throw new NotImplementedException();
+            return OffsetToXY(Buffer.FindLineByOffset(endOffset), endOffset);
         }
 
         public int XYToOffset(int x, int y, bool arg2, out IInlineTextBox inlineTextBox, out int left, out int width)

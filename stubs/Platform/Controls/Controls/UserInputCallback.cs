@@ -1,7 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's syntax editor: a callback asked first with each typed character;
+// true consumes the character.
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class UserInputCallback
-    {
-    }
+    public delegate bool UserInputCallback(char ch);
 }

@@ -3,5 +3,5 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public delegate void CaretUpdateCallback(object sender, EventArgs e);
+    public delegate void CaretUpdateCallback(object sender, int nCaretPosition);
 }

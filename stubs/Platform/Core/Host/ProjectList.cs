@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.Core.Host
         int _nNextHandle = 1;
         Project _primary;
 
-        public IEnumerable<IProject> Projects
+        public IProject[] Projects
         {
             get { return _projects.ToArray(); }
         }

@@ -37,9 +37,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         Operator[] GetDataTypes();
 
-        Operator[] GetOperators(object sT);
+        Operator[] GetOperators(PELTELOR.ElreVia.Core.Objects.IECLanguage language);
 
-        Operator[] GetKeywords(object sT);
+        Operator[] GetKeywords(PELTELOR.ElreVia.Core.Objects.IECLanguage language);
 
         void GetConversion(object token, ref Operator opSourceType, ref Operator opDestinationType);
 

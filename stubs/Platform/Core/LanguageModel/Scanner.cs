@@ -265,9 +265,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             }
         }
 
+        /// <summary>The text of a keyword or punctuation operator; a data type by its upper-case name.</summary>
         public string GetOperatorText(Operator pOUType)
         {
-            throw new NotImplementedException();
+            foreach (var table in new[] { s_keywords, s_punctuation })
+                foreach (var pair in table)
+                    if (pair.Value == pOUType)
+                        return pair.Key;
+            return pOUType.ToString().ToUpperInvariant();
         }
 
         /// <summary>The nanoseconds of an LTIME literal.</summary>
@@ -294,24 +299,32 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             uiMilliseconds = (uint)(dNanoseconds / 1000000m);
         }
 
+        static readonly Operator[] s_dataTypes =
+        {
+            Operator.Bool, Operator.Int, Operator.DInt, Operator.LInt, Operator.UInt, Operator.Word, Operator.Real,
+            Operator.String, Operator.Time,
+        };
+
+        /// <summary>This scanner knows no conversion operators (X_TO_Y).</summary>
         public string[] GetConversionOperators()
         {
-            throw new NotImplementedException();
+            return new string[0];
         }
 
         public Operator[] GetDataTypes()
         {
-            throw new NotImplementedException();
+            return (Operator[])s_dataTypes.Clone();
         }
 
-        public Operator[] GetOperators(object sT)
+        /// <summary>The punctuation operators of structured text; the scanner reads no other language.</summary>
+        public Operator[] GetOperators(PELTELOR.ElreVia.Core.Objects.IECLanguage language)
         {
-            throw new NotImplementedException();
+            return language == PELTELOR.ElreVia.Core.Objects.IECLanguage.ST ? s_punctuation.Values.Distinct().ToArray() : new Operator[0];
         }
 
-        public Operator[] GetKeywords(object sT)
+        public Operator[] GetKeywords(PELTELOR.ElreVia.Core.Objects.IECLanguage language)
         {
-            throw new NotImplementedException();
+            return language == PELTELOR.ElreVia.Core.Objects.IECLanguage.ST ? s_keywords.Values.Distinct().ToArray() : new Operator[0];
         }
 
         public void GetConversion(object token, ref Operator opSourceType, ref Operator opDestinationType)

@@ -26,5 +26,6 @@ namespace PELTELOR.ElreVia.Core.Objects
         {
             return GetSerializableValue(stValueName);
         }
+        public PELTELOR.ElreVia.Core.Objects.IBPImages BPImages { get; set; }
     }
 }

@@ -1,7 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's IEC 61131-3 languages, as the scanner's keyword tables are asked by.
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IECLanguage
+    public enum IECLanguage
     {
+        IL,
+        ST,
+        LD,
+        FBD,
+        SFC,
     }
 }

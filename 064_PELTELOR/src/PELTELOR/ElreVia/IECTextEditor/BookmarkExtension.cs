@@ -116,7 +116,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
             {
                 long nBPId; short nOffset;
                 PositionHelper.SplitPosition(bookmark.Position, out nBPId, out nOffset);
-                var line = textEditor.GetTextDocument(emergency: false).FindLineById(nBPId);
+                var line = textEditor.GetTextDocument(bToModify: false).FindLineById(nBPId);
                 if (line >= 0)
                     bmLines.Add(line);
             }

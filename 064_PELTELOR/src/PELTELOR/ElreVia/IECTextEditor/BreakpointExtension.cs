@@ -91,7 +91,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
                     // the editor does not hide it.
                     var bImplicitReturn = APEnvironment.BPMgr.GetImplicitReturnPosition
                         (_textEditor.ProjectHandle, _textEditor.ObjectGuid, out nPosition, out nLength) && !_textEditor.IsImplictReturnHiddden;
-                    var textDocument = _textEditor.GetTextDocument(emergency:false);
+                    var textDocument = _textEditor.GetTextDocument(bToModify:false);
                     Debug.Assert(textDocument != null);
                     foreach (var bp in activeBreakpoints)
                     {
@@ -160,7 +160,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
                     (_textEditor.OnlineState.OnlineApplication, _textEditor.ProjectHandle, _textEditor.ObjectGuid, out aBPIds, out anBPOffsets);
                 if (aBPIds != null)
                 {
-                    var textDocument = _textEditor.GetTextDocument(emergency:false);
+                    var textDocument = _textEditor.GetTextDocument(bToModify:false);
                     Debug.Assert(textDocument != null);
                     for (int i = 0; i < aBPIds.Length; i++)
                     {

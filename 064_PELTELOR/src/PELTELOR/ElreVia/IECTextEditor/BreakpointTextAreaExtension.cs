@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
             // length added to the start offset is the line's end offset from the document instead.
             var lineEndOffset = -1;
             if (_textEditor != null && _textEditor.LocalizationActive)
-                lineEndOffset = _textEditor.GetTextDocument(emergency:false).GetLineEndOffset(nPhysicalLine);
+                lineEndOffset = _textEditor.GetTextDocument(bToModify:false).GetLineEndOffset(nPhysicalLine);
             foreach (var bp in GetActiveBreakpoints(nPhysicalLine))
             {
                 long nBPId; short nOffset;

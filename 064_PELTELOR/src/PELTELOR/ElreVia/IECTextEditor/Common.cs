@@ -22,9 +22,9 @@ internal abstract class Common
 		
 		// Variable is tested before Signature, so an identifier carrying both flags gets a
 		// variable icon.
-		if((iii.Flags & IdentifierType.Variable) != 0)
+		if((iii.Flags & IdentifierInfoFlags.Variable) != 0)
 			return GetIcon(iii.Variable);
-		else if((iii.Flags & IdentifierType.Signature) != 0)
+		else if((iii.Flags & IdentifierInfoFlags.Signature) != 0)
 			return GetIcon(iii.Signature);
 		else
 			return null;

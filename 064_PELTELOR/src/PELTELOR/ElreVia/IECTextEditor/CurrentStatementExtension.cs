@@ -84,13 +84,13 @@ namespace PELTELOR.ElreVia.IECTextEditor
                 // so we can't check for _nCurrentProjectHandle == _textEditor.ProjectHandle etc. before calling it
                 var bReadNewData = APEnvironment.BPMgr.GetStatementOnCallstack
                     (_textEditor.OnlineState.OnlineApplication,
-                     ref _nCurrentProjectHandle, ref _currentObjectGuid, ref nPosition, ref _nCurrentLength, ref _stCurrentInstancePath, ref stTypeName, ref nRuntimeId, ref _bIsOnStackTop);
+                     out _nCurrentProjectHandle, out _currentObjectGuid, out nPosition, out _nCurrentLength, out _stCurrentInstancePath, out stTypeName, out nRuntimeId, out _bIsOnStackTop);
                 if (bReadNewData)
                 {
                     // Only the line id is looked up here. The offset is kept in a field for the
                     // text-area highlight.
                     long nBPId; PositionHelper.SplitPosition(nPosition, out nBPId, out _nCurrentOffset);
-                    var textDocument = _textEditor.GetTextDocument(emergency:false);
+                    var textDocument = _textEditor.GetTextDocument(bToModify:false);
                     Debug.Assert(textDocument!=null);
                     _nCurrentLine = textDocument.FindLineById(nBPId);
                     // While the implicit return is hidden, _bImplicitReturn is not updated here

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
             // localization is active, the line end offset is used instead.
             var lineEndOffset = -1;
             if (_textEditor != null && _textEditor.LocalizationActive)
-                lineEndOffset = _textEditor.GetTextDocument(emergency:false).GetLineEndOffset(nPhysicalLine);
+                lineEndOffset = _textEditor.GetTextDocument(bToModify:false).GetLineEndOffset(nPhysicalLine);
             // Unlike the margin arrow, there is no highlight here for an implicit return, because
             // only a match on _nCurrentLine paints.
             if (_bHasCurrentStatement && _nCurrentProjectHandle == _textEditor.ProjectHandle && _currentObjectGuid == _textEditor.ObjectGuid && _stCurrentInstancePath == _textEditor.OnlineState.InstancePath && _nCurrentLine == nPhysicalLine)

@@ -241,6 +241,24 @@ namespace PELTELOR.ElreVia.IECTextEditor
             return diffState != DiffState.NoDiff;
         }
         
+        /// <summary>
+        /// Diff and accept state of a virtual line for the token marker and the text area
+        /// extensions; lines outside the diff (or before UpdateContents) have no diff.
+        /// </summary>
+        private void TextDiffCallback(int nVirtualLine, out DiffState diffState, out AcceptState acceptState)
+        {
+            if (_textDiff != null && nVirtualLine >= 0 && nVirtualLine < _textDiff.GetVirtualLineCount())
+            {
+                diffState = _textDiff.GetDiffState(nVirtualLine);
+                acceptState = _textDiff.GetAcceptState(nVirtualLine);
+            }
+            else
+            {
+                diffState = DiffState.NoDiff;
+                acceptState = AcceptState.Undecided;
+            }
+        }
+
         private DiffState SelectedDiffState
         { 
             get

@@ -21,6 +21,7 @@ using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
+using Token = PELTELOR.ElreVia.Controls.Controls.Token;
 using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.TextDocument;
 using PELTELOR.ElreVia.OnlineUI;
@@ -29,6 +30,7 @@ using PELTELOR.ElreVia.ProjectLocalization;
 using PELTELOR.ElreVia.AutoDeclare;
 using PELTELOR.ElreVia.Bookmarks;
 using PELTELOR.ElreVia.PInvoke;
+using PELTELOR.ElreVia.LanguageModelUtilities;
 
 namespace PELTELOR.ElreVia.IECTextEditor
 {
@@ -997,7 +999,7 @@ public partial class IECTextEditor
 				IToken tkn = default(IToken);
 				// The first identifier matching case-insensitively is selected. Later occurrences
 				// are never chosen.
-				while (scanner.GetNext(ref tkn) != TokenType.FILE_START)
+				while (scanner.GetNext(out tkn) != TokenType.Null)
 				{
 					if (tkn.Type == TokenType.IDENTIFIER && string.Equals(scanner.GetTokenText(tkn), stExpr, StringComparison.OrdinalIgnoreCase))
 					{
@@ -2473,8 +2475,8 @@ public partial class IECTextEditor
 						    // Scan pragma
 						    IScanner sc = APEnvironment.LanguageModelMgr.CreateScanner(strippedPragmaString, true, true, true, true);
 						    IToken nextToken = default(IToken);
-						    // The scanner signals the end of input by returning FILE_START.
-						    while (sc.GetNext(ref nextToken) != TokenType.FILE_START)
+						    // The scanner signals the end of input by returning a Null token.
+						    while (sc.GetNext(out nextToken) != TokenType.Null)
 						    {
 						    	string txt = sc.GetTokenText(nextToken);
 						    	switch (nextToken.Type)
@@ -2942,6 +2944,30 @@ public partial class IECTextEditor
 		}
 	}
 
+
+	private void OnMouseDoubleClick(object sender, MouseEventArgs e)
+	{
+		// A double click on a watch box opens the dialog that prepares a new value for it.
+		WatchBox wb = GetWatchBox(e.X, e.Y);
+		if (wb == null || wb.OnlineVarRef.Expression == null)
+		{
+			return;
+		}
+
+		IChangeForceValueService cfs = APEnvironment.TryCreateChangeForceValueService();
+		if (cfs == null)
+		{
+			return;
+		}
+
+		object oPreparedValue = wb.OnlineVarRef.PreparedValue;
+		object oValue = wb.OnlineVarRef.Value;
+		if (ChangeForceValueServiceInvoke(cfs, wb.OnlineVarRef.Expression.ToString(), wb.OnlineVarRef.Expression.Type,
+			oValue != null ? oValue.ToString() : string.Empty, ref oPreparedValue, wb.OnlineVarRef.Forced, _onlineState.OnlineApplication))
+		{
+			wb.OnlineVarRef.PreparedValue = oPreparedValue;
+		}
+	}
 
 	private void OnMouseLeave(object sender, EventArgs e)
 	{

@@ -14,6 +14,16 @@ namespace PELTELOR.ElreVia.IECTextEditor
         public const int DISPLAYMODE_BINARY = 0;
         public const int DISPLAYMODE_DECIMAL = 1;
         public const int DISPLAYMODE_HEXADECIMAL = 2;
+
+        /// <summary>
+        /// The display mode values by which inline monitoring shows the initial value or the IEC
+        /// type instead of the current value.
+        /// </summary>
+        public static class InlineMonitoringDisplayMode
+        {
+            public const int DISPLAY_INITIALVALUE = 3;
+            public const int DISPLAY_IECTYPE = 4;
+        }
         
         #region Display-Mode Properties
 

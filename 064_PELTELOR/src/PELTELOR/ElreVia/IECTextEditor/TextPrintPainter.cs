@@ -1,4 +1,5 @@
 using PELTELOR.ElreVia.Controls.Controls;
+using Token = PELTELOR.ElreVia.Controls.Controls.Token;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Printing;
 using PELTELOR.ElreVia.TextDocument;
