@@ -153,7 +153,7 @@ namespace PELTELOR.ElreVia.GVLEditor
         public OnlineState OnlineState
         {
             get { return _onlineState; }
-            set { _onlineState = value ?? new OnlineState(); }
+            set { _onlineState = value; }
         }
     }
 

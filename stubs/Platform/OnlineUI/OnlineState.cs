@@ -1,9 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the online state of an editor, a value
+// (the application it is logged in to, the instance it monitors).
 using System;
 
 namespace PELTELOR.ElreVia.OnlineUI
 {
-    public class OnlineState
+    public struct OnlineState
     {
         public static OnlineState DontKnow { get; set; }
 
@@ -11,9 +12,6 @@ namespace PELTELOR.ElreVia.OnlineUI
 
         public static OnlineState Offline { get; set; }
 
-        public OnlineState()
-        {
-        }
         public Guid OnlineApplication { get; set; }
 
         public string InstancePath { get; set; }

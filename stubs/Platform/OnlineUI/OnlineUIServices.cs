@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.OnlineUI
     [SystemInterface("PELTELOR.ElreVia.OnlineUI.IOnlineUIServices")]
     public class OnlineUIServices  : IOnlineUIServices5, IOnlineUIServices
     {
-        OnlineState _preselected;
+        OnlineState? _preselected;
 
         public event AfterLoginEventHandler AfterLogin;
 
@@ -30,7 +30,7 @@ namespace PELTELOR.ElreVia.OnlineUI
         /// <summary>The preselected state; false (no choice) without one.</summary>
         public bool SelectOnlineState(object projectHandle, object objectGuid, out OnlineState onlineState)
         {
-            onlineState = _preselected;
+            onlineState = _preselected.GetValueOrDefault();
             return _preselected != null;
         }
 

@@ -10,8 +10,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public static object Settings { get; set; }
 
+        /// <summary>One syntax style for each token kind id (a byte).</summary>
         public Properties()
         {
+            SyntaxStyles = new SyntaxStyle[256];
         }
         public SyntaxStyle[] SyntaxStyles { get; set; }
 

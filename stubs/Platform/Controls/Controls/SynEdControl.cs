@@ -13,6 +13,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public SynEdControl()
         {
             Buffer = new Buffer();
+            Properties = new Properties();
             Buffer.Modifying = () =>
             {
                 var e = new CancelEventArgs();

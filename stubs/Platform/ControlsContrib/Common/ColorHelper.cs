@@ -11,9 +11,11 @@ namespace PELTELOR.ElreVia.ControlsContrib.Common
             throw new NotImplementedException();
         }
 
+        /// <summary>The first colour laid over the second with the given opacity (0..255).</summary>
         public static Color CalculateColor(Color highlight, Color window, int arg2)
         {
-            throw new NotImplementedException();
+            return Color.FromArgb((highlight.R * arg2 + window.R * (255 - arg2)) / 255,
+                (highlight.G * arg2 + window.G * (255 - arg2)) / 255, (highlight.B * arg2 + window.B * (255 - arg2)) / 255);
         }
     }
 }

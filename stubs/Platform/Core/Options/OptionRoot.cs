@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.Core.Options
         Global,
         HKCU,
         UserProject,
-        PluginUser,
+        
         CommonAppData,
         ActiveProject,
         NoUser = Machine,
@@ -51,6 +51,8 @@ namespace PELTELOR.ElreVia.Core.Options
         CurrentUser = User,
         CurrentMachineProject = MachineProject,
 
+        /// <summary>The user's options of the plug-ins: the same root as User.</summary>
+        PluginUser = User,
         /// <summary>The user's personal options: the same root as User.</summary>
         Personal = User,
 
