@@ -29,12 +29,13 @@ namespace Tests.P064
             SystemInstances.Engine.Initialize();
         }
 
-        /// <summary>The POU's editor that the implementation editor belongs to.</summary>
+        /// <summary>The POU's editor that the implementation editor belongs to: it holds the object it modifies.</summary>
         static IEditor Editor(int nProjectHandle, Guid pou)
         {
+            IMetaObject toModify = null;
             return Fake.Of<IEditor>("ProjectHandle", nProjectHandle, "ObjectGuid", pou,
-                "GetObjectToRead", (Func<object[], object>)(x => SystemInstances.ObjectMgr.GetObjectToRead(nProjectHandle, pou)),
-                "GetObjectToModify", (Func<object[], object>)(x => SystemInstances.ObjectMgr.GetObjectToModify(nProjectHandle, pou)));
+                "GetObjectToRead", (Func<object[], object>)(x => toModify ?? SystemInstances.ObjectMgr.GetObjectToRead(nProjectHandle, pou)),
+                "GetObjectToModify", (Func<object[], object>)(x => toModify = toModify ?? SystemInstances.ObjectMgr.GetObjectToModify(nProjectHandle, pou)));
         }
 
         static readonly ITextDocumentProvider Implementation = Fake.Of<ITextDocumentProvider>("GetTextDocument",
@@ -44,7 +45,6 @@ namespace Tests.P064
         public void TheEditorOpensOnThePOUsTextAndWritesEachEditBackIntoIt()
         {
             using (var project = new TestProject())
-            using (var form = new Form())
             {
                 POUObject created = POUObjectTests.CreatePOU("PROGRAM P\nVAR\n\tx : INT;\nEND_VAR\n", POULevel.Program);
                 ((ISTImplementationObject)created.Implementation).TextDocument.Text = "x := 1;\nx := x + 1;";
@@ -52,8 +52,6 @@ namespace Tests.P064
 
                 var editor = (IECTextEditor)ComponentManager.Singleton.CreateInstance(EditorGuid);
                 editor.Initialize(Editor(project.Handle, pou), null, null, Implementation, MonitoringMode.InlineMonitoring, false);
-                form.Controls.Add(editor.Control);
-                form.Show();
                 editor.Reload();
                 Assert.Equal("x := 1;\nx := x + 1;", editor.SynEdControl.Text);
                 Assert.Equal(2, editor.SynEdControl.Buffer.LineCount);
