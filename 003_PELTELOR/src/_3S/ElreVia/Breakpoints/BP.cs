@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.LanguageModelUtilities;
-using PELTELOR.ElreVia.Core.PlcLogic;
 using PELTELOR.ElreVia.Utilities;
 using System.Linq;
 

@@ -16,8 +16,6 @@ using PELTELOR.ElreVia.Core.TargetSettings;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Project;
-using PELTELOR.ElreVia.Core.Compilation;
 using PELTELOR.ElreVia.Core.Views;
 namespace PELTELOR.ElreVia.Breakpoints
 {

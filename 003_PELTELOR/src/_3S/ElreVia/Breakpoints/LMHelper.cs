@@ -3,10 +3,8 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Texts;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
-using PELTELOR.ElreVia.Core.IECTextEditor;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Breakpoints
