@@ -440,7 +440,13 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         IVarRef[] ILanguageModelManager27.GetAllFlowVarReferences(Guid objectGuid, object onlineApplication, object instancePath, object arg3) { return new IVarRef[0]; }
 
-        object ILanguageModelManager28.CompiledPOUChanged { get; set; }
+        event EventHandler ILanguageModelManager28.CompiledPOUChanged
+        {
+            add { _compiledPOUChanged += value; }
+            remove { _compiledPOUChanged -= value; }
+        }
+
+        EventHandler _compiledPOUChanged;
 
         bool ILanguageModelManager28.ExecutionpointLoggingEnabled(Guid applicationGuid) { return false; }
     }

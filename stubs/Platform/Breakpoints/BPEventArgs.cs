@@ -6,8 +6,9 @@ namespace PELTELOR.ElreVia.Breakpoints
 {
     public class BPEventArgs : EventArgs
     {
-        public BPEventArgs(GenericObject2 bp)
+        public BPEventArgs(IBP bp)
         {
+            Breakpoint = bp;
         }
         public IBP Breakpoint { get; set; }
     }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ICommandManager9 : ICommandManager8
     {
-        object GetCustomizedCommand(Guid arg0);
+        ICustomizedCommand GetCustomizedCommand(Guid arg0);
     }
 }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ICompileUtilities3 : ICompileUtilities2
     {
-        ISignature GetCalledSignatureForStackVariable(IVarRef3 varRef, out IExpression expression);
+        ISignature GetCalledSignatureForStackVariable(IVarRef2 varRef, out IExpression expression);
     }
 }

@@ -14,5 +14,7 @@ namespace PELTELOR.ElreVia.LibManObject
         IEnumerable<string> GetReferencedLibraries(int nProjectHandle, Guid gdApplication, object arg2, object arg3);
 
         void UnloadSystemLibrary(object name, object projectHandle, object parentObjectGuid);
+
+        void UnloadSystemPlaceholderLibrary(string stPlaceholder, object projectHandle, Guid objectGuid, Guid empty);
     }
 }

@@ -11,5 +11,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IBreakpoint GetByStepOutPosition(int nCodeOffset, ref IStepInPosition stepInPosition);
 
         IBreakpoint this[int nIndex] { get; }
+
+        int Count { get; }
     }
 }

@@ -38,11 +38,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IStatement CreateEmptyStatement(object arg0);
 
-        IExpression CreateOperatorExpression(object arg0, Operator bitOffsetOf, IExpression expressionInfo);
+        IOperatorExpression CreateOperatorExpression(object arg0, Operator bitOffsetOf, IExpression expressionInfo);
 
         object CreateIfStatement(object arg0, IExpression defineExpression, ISequenceStatement2 sequenceProperty, ISequenceStatement2 sequenceVariable);
 
-        IExpression CreateOperatorExpression(object arg0, Operator and, IExpression expressionInfo, IExpression getterAccess);
+        IOperatorExpression CreateOperatorExpression(object arg0, Operator and, IExpression expressionInfo, IExpression getterAccess);
 
         ILiteralExpression CreateLiteralExpression(object arg0, object uiMaxRecordCount);
 

@@ -22,7 +22,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IExpression CreatePragmaOperatorExpression(object arg0, Operator not, IExpression arg2, object arg3);
 
-        IExpression CreateOperatorExpression(object arg0, Operator or, IExpression eDestination, IExpression arg3);
+        IOperatorExpression CreateOperatorExpression(object arg0, Operator or, IExpression eDestination, IExpression arg3);
 
         IExpression ParseExpression(string driverInitTypeConstantName, bool arg1);
 

@@ -5,7 +5,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelManager28 : ILanguageModelManager27
     {
-        object CompiledPOUChanged { get; set; }
+        /// <summary>A POU was compiled anew (its code and breakpoint positions may have moved).</summary>
+        event System.EventHandler CompiledPOUChanged;
 
         bool ExecutionpointLoggingEnabled(Guid appGuid);
     }

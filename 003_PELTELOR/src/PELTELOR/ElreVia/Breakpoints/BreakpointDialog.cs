@@ -1737,7 +1737,7 @@ namespace PELTELOR.ElreVia.Breakpoints
 
                 IStatement stBody = builder.ParseSTSnippet(this._stSnippetEditor.STContent);
 
-                IEnumerable<IMessage> colMessages;
+                IEnumerable<IMessage> colMessages = null;
 
                 if (this._bDataBreakpoint)
                 {
@@ -1750,11 +1750,11 @@ namespace PELTELOR.ElreVia.Breakpoints
                     ((ISequenceStatement)newBody).AddStatement(implicitPragma);
                     ((ISequenceStatement)newBody).AddStatement(stBody);
                     ((ISequenceStatement)newBody).AddStatement(deImplicitPragma);
-                    typifier.TypifyAndCheckStatement(newBody, out colMessages);
+                    typifier.TypifyAndCheckStatement(newBody, ref colMessages);
                 }
                 else
                 {
-                    typifier.TypifyAndCheckStatement(stBody, out colMessages);
+                    typifier.TypifyAndCheckStatement(stBody, ref colMessages);
                 }
                 // The first message ends the handler. The dialog stays open, no breakpoint is
                 // created and _bp is left unchanged.

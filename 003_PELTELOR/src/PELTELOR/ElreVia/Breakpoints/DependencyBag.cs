@@ -198,7 +198,7 @@ namespace PELTELOR.ElreVia.Breakpoints
         {
             // All properties marked with injection attributes are filled here, so the setters stay
             // private and the bag is complete once construction ends.
-            ComponentModel.ComponentModel.Singleton.InjectDependencies(this, this.GetType());
+            Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, this.GetType());
         }
 
         public void InjectionComplete() { }

@@ -68,7 +68,7 @@ namespace PELTELOR.ElreVia.Breakpoints
         }
         private static void InsertBPLoggingLibIfRequired(Guid appGuid)
         {
-            int nProjectHandle = PELTELOR.ElreVia.APEnvironment.Engine.Projects.PrimaryProject.Handle;
+            int nProjectHandle = APEnvironment.Engine.Projects.PrimaryProject.Handle;
                        
             string lib = "BreakpointLogging";
             string opt = "Breakpoint Logging Functions, 3.5.5.0 (PELTELOR - Smart Software Solutions GmbH)";                                 
@@ -78,7 +78,7 @@ namespace PELTELOR.ElreVia.Breakpoints
             // off removes the library again.
             if(APEnvironment.LanguageModelMgr.ExecutionpointLoggingEnabled(appGuid))
             {
-                ((PELTELOR.ElreVia.LibManObject.ILibraryLoader6)PELTELOR.ElreVia.APEnvironment.LibraryLoader).LoadPlaceholderLibrary(lib, opt, nProjectHandle, appGuid, Guid.Empty, true);
+                ((PELTELOR.ElreVia.LibManObject.ILibraryLoader6)APEnvironment.LibraryLoader).LoadPlaceholderLibrary(lib, opt, nProjectHandle, appGuid, Guid.Empty, true);
             }
             else
             {
@@ -86,7 +86,7 @@ namespace PELTELOR.ElreVia.Breakpoints
                 bool bChanged;
 
                 APEnvironment.LibraryLoader.ResolvePlaceholderLibrary(nProjectHandle, appGuid, lib, opt, false, APEnvironment.LibraryLoader.DefaultPlaceholderResolverTypeGuid, out libProjectPath, out bChanged);
-                ((PELTELOR.ElreVia.LibManObject.ILibraryLoader6)PELTELOR.ElreVia.APEnvironment.LibraryLoader).UnloadSystemPlaceholderLibrary(lib, nProjectHandle, appGuid, System.Guid.Empty);
+                ((PELTELOR.ElreVia.LibManObject.ILibraryLoader6)APEnvironment.LibraryLoader).UnloadSystemPlaceholderLibrary(lib, nProjectHandle, appGuid, System.Guid.Empty);
             }
         }
 
@@ -96,13 +96,13 @@ namespace PELTELOR.ElreVia.Breakpoints
 
             try
             {
-                pc = PELTELOR.ElreVia.APEnvironment.Engine.StartLengthyOperation();
+                pc = APEnvironment.Engine.StartLengthyOperation();
                 // A count of -1 gives an open-ended task, since the number of applications is not
                 // known beforehand.
                 pc.NextTask(Strings.LOBPLoggingTaskText, -1, Strings.LOBPLoggingUnitText);
 
-                IPSNode root = PELTELOR.ElreVia.APEnvironment.ObjectMgr.GetProjectStructure(nProjectHandle);
-                foreach (IPSNode node in root.GetAllNodes())
+                IProjectStructure root = APEnvironment.ObjectMgr.GetProjectStructure(nProjectHandle);
+                foreach (IPSNode node in root.GetNodes().SelectMany(n => new[] { n }.Concat(n.GetAllNodes())))
                 {
                     if (typeof(IApplicationObject).IsAssignableFrom(node.ObjectType))
                     {
@@ -1278,8 +1278,8 @@ namespace PELTELOR.ElreVia.Breakpoints
             if (cc == null)
                 return;
 
-            ICompiledPOU compiledPOU;
-            IBreakpoint bp = cc.GetBreakpointByCodePosition(onlApp.CurrentPosition.Area, (uint)onlApp.CurrentPosition.Offset, out compiledPOU);
+            ICompiledPOU compiledPOU = null;
+            IBreakpoint bp = cc.GetBreakpointByCodePosition(onlApp.CurrentPosition.Area, (uint)onlApp.CurrentPosition.Offset, ref compiledPOU);
             if (bp != null)
             {
                 SetStepIntoBreakpoints(onlApp, cc, compiledPOU, bp);
@@ -1303,8 +1303,8 @@ namespace PELTELOR.ElreVia.Breakpoints
             if (cc == null)
                 return;
 
-            ICompiledPOU compiledPOU;
-            IBreakpoint bp = cc.GetBreakpointByCodePosition(onlApp.CurrentPosition.Area, (uint)onlApp.CurrentPosition.Offset, out compiledPOU);
+            ICompiledPOU compiledPOU = null;
+            IBreakpoint bp = cc.GetBreakpointByCodePosition(onlApp.CurrentPosition.Area, (uint)onlApp.CurrentPosition.Offset, ref compiledPOU);
             if (bp != null)
             {
                 SetStepOverBreakpoints(onlApp, cc, compiledPOU, bp);
@@ -1569,6 +1569,34 @@ namespace PELTELOR.ElreVia.Breakpoints
             }
         }
 
+        /// <summary>
+        /// A recompiled POU may have moved its code positions: each breakpoint is reported as
+        /// changed, so the views and editors read them anew.
+        /// </summary>
+        private void OnCompiledPOUChanged(object sender, EventArgs e)
+        {
+            foreach (IBP bp in GetBreakpoints())
+                RaiseBreakpointChanged(new BPEventArgs(bp));
+        }
+
+        /// <summary>
+        /// Adds the method of each POU of the compile context that implements the interface (or an
+        /// interface extending it) and has a method of the interface method's name.
+        /// </summary>
+        private static void FindImplementingPOUsMethod(ICompileContext comcon, ISignature signInterface, ISignature signMethod, List<ISignature> implementations)
+        {
+            if (signInterface == null || signMethod == null)
+                return;
+            foreach (ISignature sign in comcon.AllSignatures)
+            {
+                if (sign == null || sign.InterfaceIds == null || !sign.InterfaceIds.Contains(signInterface.Id))
+                    continue;
+                ISignature impl = sign.GetSubSignature(signMethod.Name);
+                if (impl != null && !implementations.Contains(impl))
+                    implementations.Add(impl);
+            }
+        }
+
         internal void RaiseBreakpointChanged(BPEventArgs e)
         {
             OnBreakpointChanged(e);
@@ -1643,7 +1671,7 @@ namespace PELTELOR.ElreVia.Breakpoints
             sign = null;
             if (cc != null)
             {
-                IBreakpoint bp = cc.GetBreakpointByCodePosition(usAreaBP, uiOffsetBP, out compiledPOU);
+                IBreakpoint bp = cc.GetBreakpointByCodePosition(usAreaBP, uiOffsetBP, ref compiledPOU);
                 if (compiledPOU != null)
                 {
                     sign = cc.GetSignatureById(compiledPOU.SignatureId);
@@ -1679,12 +1707,12 @@ namespace PELTELOR.ElreVia.Breakpoints
 
                      if (cc2 != null)
                      {
-                         bp = cc2.FindBreakpointByCodePosition(dataLoc.Area, (uint)dataLoc.Offset, true, out compiledPOU);
+                         bp = cc2.FindBreakpointByCodePosition(dataLoc.Area, (uint)dataLoc.Offset, true, ref compiledPOU);
                      }
                 }
                 else
                 {
-                    bp = cc.GetBreakpointByCodePosition(dataLoc.Area, (uint)dataLoc.Offset, out compiledPOU);
+                    bp = cc.GetBreakpointByCodePosition(dataLoc.Area, (uint)dataLoc.Offset, ref compiledPOU);
                 }
 
                 if (bp != null && compiledPOU != null)
@@ -1856,7 +1884,7 @@ namespace PELTELOR.ElreVia.Breakpoints
 
             // Optionsänderung der Breakpoints
             if (e.OptionKey.Name == OptionsHelper.SUB_KEY && 
-                PELTELOR.ElreVia.APEnvironment.Engine.Projects.PrimaryProject != null &&
+                APEnvironment.Engine.Projects.PrimaryProject != null &&
                 !_bSelfie)
             {
                 ReloadBreakpoints(APEnvironment.Engine.Projects.PrimaryProject.Handle);
@@ -1865,17 +1893,17 @@ namespace PELTELOR.ElreVia.Breakpoints
                     e.Value == enablePermBP && 
                     APEnvironment.Engine.Projects.PrimaryProject != null)
             {
-                InsertBPLoggingLibInAllApps(PELTELOR.ElreVia.APEnvironment.Engine.Projects.PrimaryProject.Handle);
+                InsertBPLoggingLibInAllApps(APEnvironment.Engine.Projects.PrimaryProject.Handle);
             }
         }
 
         private void OnOptionCreated(object sender, OptionEventArgs e)
         {
             if (e.OptionKey.Name == OptionsHelper.SUB_KEY && 
-                PELTELOR.ElreVia.APEnvironment.Engine.Projects.PrimaryProject != null)
+                APEnvironment.Engine.Projects.PrimaryProject != null)
             {
                 if (!_bSelfie)
-                    ReloadBreakpoints(PELTELOR.ElreVia.APEnvironment.Engine.Projects.PrimaryProject.Handle);
+                    ReloadBreakpoints(APEnvironment.Engine.Projects.PrimaryProject.Handle);
             }
         }
 
@@ -1910,7 +1938,7 @@ namespace PELTELOR.ElreVia.Breakpoints
                 Debug.Assert(al != null);
                 if (al.Count > 0)
                 {
-                    pc = PELTELOR.ElreVia.APEnvironment.Engine.StartLengthyOperation();
+                    pc = APEnvironment.Engine.StartLengthyOperation();
                     pc.NextTask(Strings.LOBreakpointsTaskText, al.Count, Strings.LOBreakpointsUnitText);
                 }
 
@@ -1920,7 +1948,7 @@ namespace PELTELOR.ElreVia.Breakpoints
                     // Stored breakpoints whose application no longer exists in this project are
                     // dropped. The stored project handle is replaced by the current one before the
                     // breakpoint is set again.
-                    if (bp != null && PELTELOR.ElreVia.APEnvironment.ObjectMgr.ExistsObject(nProjectHandle, bp.ApplicationGuid))
+                    if (bp != null && APEnvironment.ObjectMgr.ExistsObject(nProjectHandle, bp.ApplicationGuid))
                     {
                         bp.ProjectHandle = nProjectHandle;
                         SetBreakpoint(bp);

@@ -13,6 +13,21 @@ namespace PELTELOR.ElreVia.Breakpoints
 	{
         private static readonly Guid GUID_PROJECTINFOOBJECT = new Guid("{11C0FC3A-9BCF-4dd8-AC38-EFB93363E521}");
 
+        /// <summary>
+        /// The instance path without its resource (the application it starts with), parsed as an
+        /// expression; null when nothing is left or it cannot be parsed.
+        /// </summary>
+        internal static IExpression StripResourceFromInstancePath(string instancePath)
+        {
+            if (string.IsNullOrEmpty(instancePath))
+                return null;
+            int nDot = instancePath.IndexOf('.');
+            string stPath = nDot >= 0 ? instancePath.Substring(nDot + 1) : instancePath;
+            if (stPath.Length == 0)
+                return null;
+            return ((ILanguageModelBuilder3)APEnvironment.LanguageModelMgr.CreateLanguageModelBuilder()).ParseExpression(stPath, true);
+        }
+
 		/// <summary>
         /// Extract a valid instance path from the user input. An instance path is a variable term, but may not include array indices.
         /// </summary>
@@ -62,17 +77,17 @@ namespace PELTELOR.ElreVia.Breakpoints
                         if (b0 is ICompoAccessExpression)
                         {
                             b0 = (b0 as ICompoAccessExpression).Left as IExpression5;
-                            Trace.Assert(b0 != null);
+                            System.Diagnostics.Trace.Assert(b0 != null);
                         }
                         else if (b0 is IDeRefAccessExpression)
                         {
                             b0 = (b0 as IDeRefAccessExpression).Base as IExpression5;
-                            Trace.Assert(b0 != null);
+                            System.Diagnostics.Trace.Assert(b0 != null);
                         }
                         else if (b0 is IIndexAccessExpression)
                         {
                             b0 = (b0 as IIndexAccessExpression).Var as IExpression5;
-                            Trace.Assert(b0 != null);
+                            System.Diagnostics.Trace.Assert(b0 != null);
                         }
                         else if (b0 is IVariableExpression)
                         {
