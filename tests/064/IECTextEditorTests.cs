@@ -45,6 +45,7 @@ namespace Tests.P064
         public void TheEditorOpensOnThePOUsTextAndWritesEachEditBackIntoIt()
         {
             using (var project = new TestProject())
+            using (var form = new Form())
             {
                 POUObject created = POUObjectTests.CreatePOU("PROGRAM P\nVAR\n\tx : INT;\nEND_VAR\n", POULevel.Program);
                 ((ISTImplementationObject)created.Implementation).TextDocument.Text = "x := 1;\nx := x + 1;";
@@ -52,6 +53,8 @@ namespace Tests.P064
 
                 var editor = (IECTextEditor)ComponentManager.Singleton.CreateInstance(EditorGuid);
                 editor.Initialize(Editor(project.Handle, pou), null, null, Implementation, MonitoringMode.InlineMonitoring, false);
+                form.Controls.Add(editor.Control);
+                form.Show();
                 editor.Reload();
                 Assert.Equal("x := 1;\nx := x + 1;", editor.SynEdControl.Text);
                 Assert.Equal(2, editor.SynEdControl.Buffer.LineCount);

@@ -46,8 +46,9 @@ namespace PELTELOR.ElreVia.Breakpoints
             {
                 string stObject = APEnvironment.ObjectMgr.ExistsObject(bp.ProjectHandle, bp.ObjectGuid)
                     ? APEnvironment.ObjectMgr.GetMetaObjectStub(bp.ProjectHandle, bp.ObjectGuid).Name : bp.ObjectGuid.ToString();
-                _listView.Items.Add(new ListViewItem(new[] { stObject, bp.Position.ToString(),
-                    Common.GetApplicationName(bp.ApplicationGuid), bp.IsEnabled.ToString() }) { Tag = bp });
+                string stApplication = APEnvironment.ObjectMgr.ExistsObject(bp.ProjectHandle, bp.ApplicationGuid)
+                    ? Common.GetApplicationName(bp.ApplicationGuid) : bp.ApplicationGuid.ToString();
+                _listView.Items.Add(new ListViewItem(new[] { stObject, bp.Position.ToString(), stApplication, bp.IsEnabled.ToString() }) { Tag = bp });
             }
         }
 
