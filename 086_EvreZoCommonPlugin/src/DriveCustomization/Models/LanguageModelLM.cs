@@ -1,9 +1,7 @@
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using static PELTELOR.ElreVia.Core.SystemInstances;
-using PELTELOR.ElreVia.Core.SystemInstances.ExportTags;
 using PELTELOR.ElreVia.CFCObject;
-using PELTELOR.ElreVia.CFCObject.Model;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DUTObject;
 using PELTELOR.ElreVia.ImplementationObject;

@@ -13,5 +13,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         bool IsHiddenSignature(ISignature sign, GUIHidingFlags flags);
 
         bool IsHiddenVariable(IVariable variable, GUIHidingFlags flags);
+
+        /// <summary>Forgets all language models, compile and download contexts.</summary>
+        void ClearAll();
+
+        /// <summary>The messages of the last compile of the application.</summary>
+        PELTELOR.ElreVia.Core.Messages.IMessage[] GetCompilerMessages(System.Guid applicationGuid);
     }
 }

@@ -40,5 +40,6 @@ namespace PELTELOR.ElreVia.Core.Online
         event PELTELOR.ElreVia.Core.Online.ApplicationStateChangedEventHandler ApplicationStateChanged;
 
         PELTELOR.ElreVia.Core.Online.IGateway GetGateway(System.Guid guidGateway);
+        event PELTELOR.ElreVia.Utilities.BeforeApplicationLoginEventHandler BeforeApplicationLogin;
     }
 }

@@ -12,7 +12,9 @@ namespace PELTELOR.ElreVia.Core.Options
         Global,
         HKCU,
         UserProject,
-        
+
+        /// <summary>The user's options of the plug-ins: the same root as User.</summary>
+        PluginUser = User,
         CommonAppData,
         ActiveProject,
         NoUser = Machine,
@@ -41,7 +43,9 @@ namespace PELTELOR.ElreVia.Core.Options
         COMMON,
         User_Local,
         Environment,
-        WORKBENCH,
+
+        /// <summary>The user's workbench options (the drive tool's recent projects): the same root as User.</summary>
+        WORKBENCH = User,
         Default,
         ElreVia,
         SystemOptions,
@@ -51,8 +55,6 @@ namespace PELTELOR.ElreVia.Core.Options
         CurrentUser = User,
         CurrentMachineProject = MachineProject,
 
-        /// <summary>The user's options of the plug-ins: the same root as User.</summary>
-        PluginUser = User,
         /// <summary>The user's personal options: the same root as User.</summary>
         Personal = User,
 
