@@ -12,7 +12,9 @@ namespace PELTELOR.ElreVia.Core.Options
         Global,
         HKCU,
         UserProject,
-        PluginUser,
+
+        /// <summary>The user's options of the plug-ins: the same root as User.</summary>
+        PluginUser = User,
         CommonAppData,
         ActiveProject,
         NoUser = Machine,

@@ -39,7 +39,7 @@ namespace PELTELOR.ElreVia.SFCEditor
 		public OnlineState OnlineState
 		{
 			get { return _onlineState; }
-			set { _onlineState = value ?? new OnlineState(); }
+			set { _onlineState = value; }
 		}
 
 		/// <summary>The chart as it is stored.</summary>
