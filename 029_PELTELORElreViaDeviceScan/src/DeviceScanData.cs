@@ -637,12 +637,12 @@ namespace PELTELOR.ElreVia.DeviceScan
 			if (stResult.EndsWith("_"))
 				stResult = stResult.Substring(0, stResult.Length - 1);
 				
-			ILanguageModelScanner lsScanner = APEnvironment.LanguageModelMgr.CreateScanner(stResult, false, false, false, false);
+			IScanner lsScanner = APEnvironment.LanguageModelMgr.CreateScanner(stResult, false, false, false, false);
 			IToken lmToken = null;
 			
 			// Only the first token is inspected, and lmToken is assumed non-null after GetNext.
 			// Any text that does not scan as an identifier gets a trailing '_'.
-			lsScanner.GetNext(ref lmToken);
+			lsScanner.GetNext(out lmToken);
 			if (lmToken.Type != TokenType.Identifier)
 				return stResult + "_";
 

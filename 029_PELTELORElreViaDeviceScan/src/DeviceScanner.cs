@@ -88,9 +88,9 @@ namespace PELTELOR.ElreVia.DeviceScan
 			string stRet = stResult.ToString();
 
             IToken Token;
-			// If the language scanner reads a token from the result, an underscore is appended,
-			// e.g. "ABC" becomes "ABC_".
-			if(APEnvironment.LanguageModelMgr.CreateScanner(stRet).GetNext(out Token)
+			// If the language scanner reads the result as anything but an identifier (a keyword,
+			// for example), an underscore is appended, e.g. "VAR" becomes "VAR_".
+			if(APEnvironment.LanguageModelMgr.CreateScanner(stRet, false, false, false, false).GetNext(out Token) != TokenType.Identifier
                 )
             {
 				return stRet + "_"; 
@@ -961,7 +961,7 @@ namespace PELTELOR.ElreVia.DeviceScan
 								{
 									try
 									{
-										IScanner scanner = APEnvironment.LanguageModelMgr.CreateScanner(((IDataElement)par).BaseType);
+										IScanner scanner = APEnvironment.LanguageModelMgr.CreateScanner(((IDataElement)par).BaseType, false, false, false, false);
 										ICompiledType ctype = APEnvironment.LanguageModelMgr.CreateParser(scanner).ParseTypeDeclaration();
 										if (ctype != null)
 										{

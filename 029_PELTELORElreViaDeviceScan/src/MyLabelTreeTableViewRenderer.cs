@@ -6,6 +6,7 @@ namespace PELTELOR.ElreVia.DeviceScan
 	using System.Drawing;
 	using System.Windows.Forms;
 	using PELTELOR.ElreVia.Controls.Controls;
+	using PELTELOR.ElreVia.DeviceObject;
 
 	#endregion
 

@@ -787,7 +787,7 @@ namespace PELTELOR.ElreVia.DeviceScan
 								{
 									if (tagData.IsDataTag)
 									{
-										switch (tagData.TagId)
+										switch ((uint)tagData.TagId)
 										{
 											case TAG_DEVICESCAN_CONNECTOR:
 												newDevice.iDeviceType = (int)tagData.ReadUShort();

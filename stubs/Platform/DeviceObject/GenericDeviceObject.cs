@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     [TypeGuid("{225bfe47-7336-4dbc-9419-4105a7c831fa}")]
     [StorageVersion("3.3.0.0")]
-    public class GenericDeviceObject : GenericObject2, IDeviceObject16, IObject
+    public class GenericDeviceObject : GenericObject2, IDeviceObject16, IObject, IOrderedSubObjects
     {
         [DefaultSerialization("Description")]
         public string _stDescription = string.Empty;
@@ -36,6 +36,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         public bool _bCreateBitChannels;
         [DefaultSerialization("UseDeviceApplicationStructure")]
         public bool _bUseDeviceApplicationStructure;
+        [DefaultSerialization("Children")]
+        public List<Guid> _liChildren = new List<Guid>();
 
         private XElement _device;
         private DeviceTypeTable _types;
@@ -53,6 +55,18 @@ namespace PELTELOR.ElreVia.DeviceObject
             var device = new GenericDeviceObject();
             device._stDescription = File.ReadAllText(stPath);
             device._stBaseFolder = Path.GetDirectoryName(Path.GetFullPath(stPath));
+            device.CreateFromDescription();
+            return device;
+        }
+
+        /// <summary>
+        /// A device made from the text of a description whose files lie in the folder.
+        /// </summary>
+        public static GenericDeviceObject FromDescriptionText(string stDescription, string stBaseFolder)
+        {
+            var device = new GenericDeviceObject();
+            device._stDescription = stDescription;
+            device._stBaseFolder = stBaseFolder ?? string.Empty;
             device.CreateFromDescription();
             return device;
         }
@@ -258,6 +272,41 @@ namespace PELTELOR.ElreVia.DeviceObject
             return true;
         }
 
+        /// <summary>
+        /// The devices below this one stand in the order of their positions on it (a bus, slots).
+        /// </summary>
+        public bool AcceptsChildObject(Type childObjectType, int nIndex)
+        {
+            return AcceptsChildObject(childObjectType);
+        }
+
+        public int GetChildIndex(Guid objectGuid)
+        {
+            return _liChildren.IndexOf(objectGuid);
+        }
+
+        public Guid GetChildAt(int nIndex)
+        {
+            return _liChildren[nIndex];
+        }
+
+        /// <summary>
+        /// Puts the child at the position; -1 or a position past the end appends it.
+        /// </summary>
+        public void AddChild(Guid objectGuid, int nIndex)
+        {
+            _liChildren.Remove(objectGuid);
+            if (nIndex < 0 || nIndex > _liChildren.Count)
+                _liChildren.Add(objectGuid);
+            else
+                _liChildren.Insert(nIndex, objectGuid);
+        }
+
+        public void RemoveChild(IMetaObject moRemoved)
+        {
+            _liChildren.Remove(moRemoved.ObjectGuid);
+        }
+
         public int CheckRelationships(IObject parentObject, IObject[] childObjects)
         {
             return 0;
@@ -330,9 +379,14 @@ namespace PELTELOR.ElreVia.DeviceObject
             }
         }
 
+        private readonly DeviceCommunicationSettings _communicationSettings = new DeviceCommunicationSettings();
+
+        /// <summary>
+        /// The device's communication settings: no gateway until one is set.
+        /// </summary>
         public ICommunicationSettings CommunicationSettings
         {
-            get { return null; }
+            get { return _communicationSettings; }
         }
 
         public bool AllowsDirectCommunication

@@ -4,6 +4,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceDescriptionConverterFactory
     {
+        string Name { get; }
+
         string FileFilter { get; }
 
         IDeviceDescriptionConverter Create();

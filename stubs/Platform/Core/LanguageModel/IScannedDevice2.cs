@@ -10,9 +10,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
 
         IList<IScannedDevice> SubDevices { get; }
-
-        string BuildIecIdentifier(object name);
-
-        void AddMultiDevDesc(LList<IDeviceDescription> liDevsDesc);
     }
 }

@@ -1,0 +1,122 @@
+// Stand-in for the platform's device object factory: it makes the device of a project from the
+// description that the device repository holds for the identification in the batch arguments
+// (type, id, version), as a GenericDeviceObject with that description's identification,
+// information and connectors.
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    [TypeGuid("{84d12aa5-3225-473b-9df6-18af40889bdf}")]
+    public class DeviceObjectFactory : IObjectFactory
+    {
+        public Type ObjectType
+        {
+            get { return typeof(GenericDeviceObject); }
+        }
+
+        public Type[] EmbeddedObjectTypes
+        {
+            get { return new Type[0]; }
+        }
+
+        public Guid Namespace
+        {
+            get { return Guid.Empty; }
+        }
+
+        public string Name
+        {
+            get { return "Device"; }
+        }
+
+        public string Description
+        {
+            get { return "A device of the device repository"; }
+        }
+
+        public string ObjectBaseName
+        {
+            get { return "Device"; }
+        }
+
+        public Icon SmallIcon
+        {
+            get { return null; }
+        }
+
+        public Icon LargeIcon
+        {
+            get { return null; }
+        }
+
+        public Control WizardPage
+        {
+            get { return null; }
+        }
+
+        public Control ObjectNameControl
+        {
+            get { return null; }
+        }
+
+        public IObject Create()
+        {
+            throw new InvalidOperationException("A device needs its identification: type, id and version.");
+        }
+
+        /// <summary>
+        /// The device with the identification type, id, version (the arguments after them, module
+        /// id, position, project and parent, are not needed here).
+        /// </summary>
+        public IObject Create(params string[] stBatchArguments)
+        {
+            if (stBatchArguments == null || stBatchArguments.Length < 3)
+                throw new ArgumentException("A device needs its identification: type, id and version.");
+            var identification = new DeviceIdentificationData(int.Parse(stBatchArguments[0]), stBatchArguments[1], stBatchArguments[2]);
+            IDeviceRepository repository = ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>();
+            IDeviceDescription description = repository == null ? null : repository.GetDevice(identification);
+            if (description == null)
+                throw new ArgumentException(string.Format("No device description {0} {1} {2} is installed.", identification.Type, identification.Id, identification.Version));
+            return GenericDeviceObject.FromDescriptionText(Describe(description), null);
+        }
+
+        public void ObjectCreated(int nProjectHandle, Guid guidNewObj)
+        {
+        }
+
+        public bool AcceptsParentObject(IObject objPar)
+        {
+            return objPar == null || objPar is IDeviceObject;
+        }
+
+        static string Describe(IDeviceDescription description)
+        {
+            IDeviceInfo info = description.DeviceInfo;
+            var device = new XElement("Device",
+                new XElement("DeviceIdentification",
+                    new XElement("Type", description.DeviceIdentification.Type),
+                    new XElement("Id", description.DeviceIdentification.Id),
+                    new XElement("Version", description.DeviceIdentification.Version)),
+                new XElement("DeviceInfo",
+                    new XElement("Name", info.Name), new XElement("Vendor", info.Vendor),
+                    new XElement("Description", info.Description), new XElement("OrderNumber", info.OrderNumber)));
+            if (description.Connectors != null)
+            {
+                foreach (IConnector connector in description.Connectors.Cast<IConnector>())
+                {
+                    device.Add(new XElement("Connector",
+                        new XAttribute("connectorId", connector.ConnectorId), new XAttribute("moduleType", connector.ModuleType),
+                        new XAttribute("role", connector.ConnectorRole), new XAttribute("interface", connector.Interface ?? string.Empty),
+                        new XAttribute("hostpath", connector.HostPath), new XAttribute("explicit", connector.IsExplicit)));
+                }
+            }
+            return new XElement("DeviceDescription", device).ToString();
+        }
+    }
+}
