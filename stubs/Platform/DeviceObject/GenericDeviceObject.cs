@@ -1,7 +1,7 @@
 // Stand-in for the platform's device object: a device of a project made from a device description
 // file on this machine. The description (XML: DeviceDescription with Types and a Device element
 // holding DeviceIdentification, DeviceInfo with AdditionalFiles, Attributes, DeviceParameterSet and
-// Connector elements with their HostParameterSet) gives the identification, the information, the
+// Connector elements with their HostParameterSet and Custom items) gives the identification, the information, the
 // types and the connectors with their parameters; the device keeps its description and its
 // parameters (values as edited, parameters added) when archived and read back.
 using System;
@@ -36,8 +36,6 @@ namespace PELTELOR.ElreVia.DeviceObject
         public bool _bCreateBitChannels;
         [DefaultSerialization("UseDeviceApplicationStructure")]
         public bool _bUseDeviceApplicationStructure;
-        [DefaultSerialization("Children")]
-        public List<Guid> _liChildren = new List<Guid>();
 
         private XElement _device;
         private DeviceTypeTable _types;
@@ -55,18 +53,6 @@ namespace PELTELOR.ElreVia.DeviceObject
             var device = new GenericDeviceObject();
             device._stDescription = File.ReadAllText(stPath);
             device._stBaseFolder = Path.GetDirectoryName(Path.GetFullPath(stPath));
-            device.CreateFromDescription();
-            return device;
-        }
-
-        /// <summary>
-        /// A device made from the text of a description whose files lie in the folder.
-        /// </summary>
-        public static GenericDeviceObject FromDescriptionText(string stDescription, string stBaseFolder)
-        {
-            var device = new GenericDeviceObject();
-            device._stDescription = stDescription;
-            device._stBaseFolder = stBaseFolder ?? string.Empty;
             device.CreateFromDescription();
             return device;
         }
@@ -131,6 +117,7 @@ namespace PELTELOR.ElreVia.DeviceObject
                 connector._nHostPath = int.Parse(Attribute(element, "hostpath", "-1"));
                 connector._bExplicit = bool.Parse(Attribute(element, "explicit", "false"));
                 ReadParameters(Element(element, "HostParameterSet"), connector._hostParameterSet);
+                connector._liCustomItems.AddRange(Elements(element, "Custom").SelectMany(custom => custom.Elements()).Select(item => item.ToString()));
                 _liConnectors.Add(connector);
             }
             Link();
@@ -272,41 +259,6 @@ namespace PELTELOR.ElreVia.DeviceObject
             return true;
         }
 
-        /// <summary>
-        /// The devices below this one stand in the order of their positions on it (a bus, slots).
-        /// </summary>
-        public bool AcceptsChildObject(Type childObjectType, int nIndex)
-        {
-            return AcceptsChildObject(childObjectType);
-        }
-
-        public int GetChildIndex(Guid objectGuid)
-        {
-            return _liChildren.IndexOf(objectGuid);
-        }
-
-        public Guid GetChildAt(int nIndex)
-        {
-            return _liChildren[nIndex];
-        }
-
-        /// <summary>
-        /// Puts the child at the position; -1 or a position past the end appends it.
-        /// </summary>
-        public void AddChild(Guid objectGuid, int nIndex)
-        {
-            _liChildren.Remove(objectGuid);
-            if (nIndex < 0 || nIndex > _liChildren.Count)
-                _liChildren.Add(objectGuid);
-            else
-                _liChildren.Insert(nIndex, objectGuid);
-        }
-
-        public void RemoveChild(IMetaObject moRemoved)
-        {
-            _liChildren.Remove(moRemoved.ObjectGuid);
-        }
-
         public int CheckRelationships(IObject parentObject, IObject[] childObjects)
         {
             return 0;
@@ -327,6 +279,8 @@ namespace PELTELOR.ElreVia.DeviceObject
             get
             {
                 XElement identification = Element(DeviceElement, "DeviceIdentification");
+                if (Text(identification, "ModuleId") != null)
+                    return new ModuleIdentificationData(int.Parse(Text(identification, "Type") ?? "0"), Text(identification, "Id"), Text(identification, "Version"), Text(identification, "ModuleId"));
                 return new DeviceIdentificationData(int.Parse(Text(identification, "Type") ?? "0"), Text(identification, "Id"), Text(identification, "Version"));
             }
         }
@@ -378,8 +332,6 @@ namespace PELTELOR.ElreVia.DeviceObject
                 return new DeviceAttributes(attributes);
             }
         }
-
-        private readonly DeviceCommunicationSettings _communicationSettings = new DeviceCommunicationSettings();
 
         /// <summary>
         /// The device's communication settings: no gateway until one is set.
@@ -493,5 +445,57 @@ namespace PELTELOR.ElreVia.DeviceObject
             prio = 0;
             return Guid.Empty;
         }
+
+        [DefaultSerialization("Children")]
+        public List<Guid> _liChildren = new List<Guid>();
+
+        /// <summary>
+        /// A device made from the text of a description whose files lie in the folder.
+        /// </summary>
+        public static GenericDeviceObject FromDescriptionText(string stDescription, string stBaseFolder)
+        {
+            var device = new GenericDeviceObject();
+            device._stDescription = stDescription;
+            device._stBaseFolder = stBaseFolder ?? string.Empty;
+            device.CreateFromDescription();
+            return device;
+        }
+
+        /// <summary>
+        /// The devices below this one stand in the order of their positions on it (a bus, slots).
+        /// </summary>
+        public bool AcceptsChildObject(Type childObjectType, int nIndex)
+        {
+            return AcceptsChildObject(childObjectType);
+        }
+
+        public int GetChildIndex(Guid objectGuid)
+        {
+            return _liChildren.IndexOf(objectGuid);
+        }
+
+        public Guid GetChildAt(int nIndex)
+        {
+            return _liChildren[nIndex];
+        }
+
+        /// <summary>
+        /// Puts the child at the position; -1 or a position past the end appends it.
+        /// </summary>
+        public void AddChild(Guid objectGuid, int nIndex)
+        {
+            _liChildren.Remove(objectGuid);
+            if (nIndex < 0 || nIndex > _liChildren.Count)
+                _liChildren.Add(objectGuid);
+            else
+                _liChildren.Insert(nIndex, objectGuid);
+        }
+
+        public void RemoveChild(IMetaObject moRemoved)
+        {
+            _liChildren.Remove(moRemoved.ObjectGuid);
+        }
+
+        private readonly DeviceCommunicationSettings _communicationSettings = new DeviceCommunicationSettings();
     }
 }

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.Core.Lib;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Utilities;
@@ -16,6 +15,7 @@ using PELTELOR.ElreVia.Core.Device;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
 
     abstract class SymbolConfigDataModel : SymbolConfigMessageHandler
     {

@@ -16,6 +16,7 @@ using PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen;
 
 namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 {
+    using Trace = System.Diagnostics.Trace; // PELTELOR.ElreVia.Trace is a namespace here
     internal sealed class TextualLanguageModelWriter
     {
         //names of pous, etc. must never be changed!
@@ -51,7 +52,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 
         internal readonly string EffectiveTypememberLeafNodeType;
         internal readonly string EffectiveTypeWithCallPropertyMemberLeafNodeType;
-        internal readonly SymbolConfigGvlEntryDict GVLEntries = new SymbolConfigGvlEntryDict();
+        internal readonly GVLEntryDict GVLEntries = new GVLEntryDict();
 
         internal readonly SymbolConfigDataModel Model;
         private readonly StringWriter _buffer;
