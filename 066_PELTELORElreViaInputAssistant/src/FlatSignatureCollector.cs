@@ -428,7 +428,7 @@ namespace PELTELOR.ElreVia.InputAssistant
                         // Each member gets a copy of the path so far, so sibling members do not
                         // block each other's expansion.
                         hsRecursionCheckSub.Clear();
-                        hsRecursionCheckSub.AddRange(hsRecursionCheck);
+                        hsRecursionCheckSub.UnionWith(hsRecursionCheck);
 
                         string stName = stQualifier + "." + varTypedItem.OrgName;
                         if (varTypedItem.GetFlag(VarFlag.ConstantValue))

@@ -13,7 +13,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.ControlsContrib;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Imaging;
 using PELTELOR.ElreVia.WatchList;
 
 using Property = PELTELOR.ElreVia.Core.LanguageModel.CompileAttributes;

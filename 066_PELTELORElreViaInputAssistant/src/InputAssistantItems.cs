@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.PlcGeneratorObject;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ProjectInfoObject;

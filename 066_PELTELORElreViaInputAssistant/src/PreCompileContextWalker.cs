@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.Core.Attributes;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.LibraryManagerObject;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.InputAssistant
@@ -373,7 +372,7 @@ namespace PELTELOR.ElreVia.InputAssistant
 	
 		public static int GetProjectByLibraryId(string stLibraryId)
 		{
-			foreach (PELTELOR.ElreVia.Core.IProject proj in PELTELOR.ElreVia.Core.APEnvironment.Engine.Projects.Projects)
+			foreach (PELTELOR.ElreVia.Core.IProject proj in APEnvironment.Engine.Projects.Projects)
 			{
 				// Library ids are compared case-insensitively, and the first matching project
 				// wins.
@@ -638,7 +637,7 @@ namespace PELTELOR.ElreVia.InputAssistant
 						if(methodsAndProperties.ContainsKey(stItem))
 							sign = methodsAndProperties[stItem];
 					
-						if(VisibilityUtil.IsHiddenSignature(sign))
+						if(VisibilityUtil.IsHiddenSignature(sign, GUIHidingFlags.IntellisenseHidden))
 							continue;
 						
 						string stQual = item.QualifiedName + "." + stItem;

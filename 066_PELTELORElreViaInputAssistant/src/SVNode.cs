@@ -1,6 +1,5 @@
 using System;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.LanguageModel.Metta;
 using System.IO;
 using PELTELOR.ElreVia.Utilities;
 

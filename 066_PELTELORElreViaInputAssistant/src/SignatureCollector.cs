@@ -7,8 +7,6 @@ using System.Diagnostics;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.PlcLogicObject;
-using PELTELOR.ElreVia.Core.Attribute;
-using PELTELOR.ElreVia.Core.ApplicationObject;
 
 namespace PELTELOR.ElreVia.InputAssistant
 {

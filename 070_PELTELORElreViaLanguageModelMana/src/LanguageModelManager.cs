@@ -256,6 +256,11 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
+        string ILanguageModelManager16.GetApplicationNameByGuid(Guid applicationGuid, bool bWithDevice)
+        {
+            return GetApplicationNameByGuid(applicationGuid);
+        }
+
         public ISignature2[] GetAllMethods(ISignature2 signature)
         {
             return new ISignature2[0];
@@ -378,6 +383,8 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         {
         }
 
+        bool ILanguageModelManager24.IsHiddenVariable(ISignature signature, IVariable variable, GUIHidingFlags flags, ISignature signCurrent) { return false; }
+
         IEnumerable<ISignature> ILanguageModelManager24.GetAllMethods(ISignature2 signature, object applicationGuid)
         {
             return new ISignature[0];
@@ -411,7 +418,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         ISignature6 ILanguageModelManager21.GetSignatureForPrecompileID(int nPrecompileId) { return null; }
 
-        bool ILanguageModelManager21.IsHiddenVariable(ISignature6 signature, IVariable variable, GUIHidingFlags flags) { return false; }
+        bool ILanguageModelManager21.IsHiddenVariable(ISignature signature, IVariable variable, GUIHidingFlags flags) { return false; }
 
         void ILanguageModelManager21.PutLanguageModel(PELTELOR.ElreVia.EthercatModularDevice.ETCGlobalVariable languageModel, bool bNotify) { }
 

@@ -183,7 +183,7 @@ namespace Tests.P032
             Assert.Equal("TextList\tId\tDefault\tde\r\nTexts\t2\tTwo\tZwei\r\n", System.IO.File.ReadAllText(export));
 
             Run("textlist", "import_export", import, import.ToUpperInvariant(), "3", _project.Handle.ToString(), texts.ToString());
-            Assert.Contains(Strings.ExportFailedSameFile_Error, Messages());
+            Assert.Contains(PELTELOR.ElreVia.TextList.Strings.ExportFailedSameFile_Error, Messages());
         }
 
         [Fact]

@@ -3,5 +3,5 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate object AcceptSubSignatureEventHandler(IPreCompileContext pcc, ISignature signature, ISignature signSub);
+    public delegate bool AcceptSubSignatureEventHandler(IPreCompileContext pcc, ISignature signature, ISignature signSub);
 }

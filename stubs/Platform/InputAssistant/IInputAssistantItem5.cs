@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.InputAssistant
 
         string GVLPrefix { get; }
 
-        bool GetFlag(object itemFlag);
+        bool GetFlag(ItemFlags itemFlag);
     }
 }

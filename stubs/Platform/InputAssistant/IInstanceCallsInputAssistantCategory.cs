@@ -3,9 +3,9 @@ using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IInstanceCallsInputAssistantCategory : IInputAssistantCategory
+    public interface IInstanceCallsInputAssistantCategory : IInputAssistantCategory2
     {
-        AcceptSubSignatureEventHandler CallbackSubSignature { get; set; }
+        AcceptSubSignatureEventHandler CallbackSubSignature { set; }
 
         void SetFlag(CategoryFlags generateTopLevel, bool arg1);
     }

@@ -3,11 +3,11 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IVariablesInputAssistantCategory : IInputAssistantCategory
+    public interface IVariablesInputAssistantCategory : IInputAssistantCategory2
     {
-        AcceptVariableEventHandler CallbackVariable { get; set; }
+        AcceptVariableEventHandler CallbackVariable { set; }
 
-        TypeClass[] typeClasses { get; set; }
+        TypeClass[] typeClasses { set; }
 
         void SetFlag(CategoryFlags sectionLocal, bool arg1);
     }

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IVariablesInputAssistantCategory2 : IVariablesInputAssistantCategory
     {
-        void SetFilter(object filter);
+        void SetFilter(Filter filter);
     }
 }

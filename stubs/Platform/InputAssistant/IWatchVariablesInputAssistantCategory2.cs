@@ -3,7 +3,7 @@ using System;
 
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    public interface IWatchVariablesInputAssistantCategory2 : IWatchVariablesInputAssistantCategory, IInputAssistantCategory
+    public interface IWatchVariablesInputAssistantCategory2 : IWatchVariablesInputAssistantCategory, IInputAssistantCategory2
     {
         Guid ApplicationGuid { get; set; }
     }

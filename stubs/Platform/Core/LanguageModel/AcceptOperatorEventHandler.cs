@@ -1,7 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's filter callback of the standard types category: true keeps the
+// operator (a standard type's name).
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class AcceptOperatorEventHandler
-    {
-    }
+    public delegate bool AcceptOperatorEventHandler(string stOperator);
 }

@@ -14,6 +14,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string GetApplicationNameByGuid(object applicationGuid);
 
+        string GetApplicationNameByGuid(Guid applicationGuid, bool bWithDevice);
+
         IExprement FindExpressionAtSourcePosition(ISourcePosition position, object expression, out IPreCompileContext pcc);
 
         void PutLanguageModel(ICANNotification arg0, bool arg1);

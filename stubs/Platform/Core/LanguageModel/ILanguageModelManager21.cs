@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         object CreateTypifier(Guid appGuid, int arg1);
 
-        bool IsHiddenVariable(ISignature6 arg0, IVariable variable, GUIHidingFlags editor);
+        bool IsHiddenVariable(ISignature signature, IVariable variable, GUIHidingFlags editor);
 
         IExprement FindExpressionAtSourcePosition(object position, object expression, out IPreCompileContext precom);
 

@@ -11,5 +11,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IEnumerable<ISignature> GetAllMethods(ISignature2 arg0, object applicationGuid);
 
         PELTELOR.ElreVia.Core.Messages.IMessage[] CheckInterfaceLibraryCompatibility(IPreCompileContext context1, IPreCompileContext context2);
+
+        bool IsHiddenVariable(ISignature signature, IVariable variable, GUIHidingFlags flags, ISignature signCurrent);
     }
 }

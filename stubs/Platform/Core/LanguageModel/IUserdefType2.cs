@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IUserdefType2 : IUserdefType, IType
     {
-        string NameExpression { get; }
+        IExpression NameExpression { get; }
     }
 }

@@ -1,0 +1,16 @@
+// Stand-in for the platform's flags of an input assistant item. The items answer the flags under
+// their older names (gvl, IsGVL, qualifiedonly); the dialog asks them under the newer ones.
+namespace PELTELOR.ElreVia.InputAssistant
+{
+    public enum ItemFlags
+    {
+        GlobalVariableList,
+        ForceFullScope,
+        HasQualifiedName,
+        NoRestoreSelection,
+
+        gvl = GlobalVariableList,
+        IsGVL = GlobalVariableList,
+        qualifiedonly = ForceFullScope
+    }
+}
