@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IStandardTypesInputAssistantCategory : IInputAssistantCategory
     {
+        PELTELOR.ElreVia.Core.LanguageModel.AcceptOperatorEventHandler CallbackOperator { set; }
     }
 }

@@ -1,0 +1,123 @@
+using System;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.InputAssistant;
+using Tests.P089;
+using Xunit;
+
+namespace Tests.P066
+{
+    public class InputAssistantTests
+    {
+        static readonly Guid PRG = Guid.NewGuid();
+
+        public InputAssistantTests()
+        {
+            SystemInstances.Engine.Initialize();
+        }
+
+        static Func<object[], object> F(Func<object[], object> f) { return f; }
+
+        static T Create<T>(string guid)
+        {
+            return (T)ComponentManager.Singleton.CreateInstance(new Guid(guid));
+        }
+
+        static IVariable2 Variable(string name, VarFlag flag)
+        {
+            return Fake.Of<IVariable2>("Name", name, "OrgName", name, "GetFlag", F(x => (VarFlag)x[0] == flag),
+                "Type", Fake.Of<IType>("Class", TypeClass.Int));
+        }
+
+        /// <summary>A program with an input, an output and a local variable.</summary>
+        static ISignature Program()
+        {
+            return Fake.Of<ISignature>("Name", "PLC_PRG", "OrgName", "PLC_PRG", "ObjectGuid", PRG, "POUType", Operator.prg,
+                "HasAttribute", F(x => (string)x[0] == "show-toplevel"),
+                "All", new[] { Variable("in1", VarFlag.InPut), Variable("out1", VarFlag.OutPut), Variable("loc", VarFlag.Local) });
+        }
+
+        /// <summary>A language model whose one context (of no application) holds the signature.</summary>
+        static Bag LanguageModel(ISignature signature)
+        {
+            var context = Fake.Of<IPreCompileContext>("ApplicationGuid", Guid.Empty, "LibraryPath", string.Empty,
+                "AllSignatures", new[] { signature }, "GetSignature", F(x => PRG.Equals(x[0]) ? signature : null));
+            var languageModel = Fake.Of<ILanguageModelManager28>("AllPreCompileContexts", new[] { context }, "GetApplicationNameByGuid", string.Empty,
+                "GetAllVariables", signature.All.Cast<IVariable2>().ToArray());
+            return Bag.Set(typeof(Common).Assembly.GetType("PELTELOR.ElreVia.InputAssistant.APEnvironment"), "LanguageModelMgrProvider",
+                Fake.Of<ISharedSingleInstanceProvider<ILanguageModelManager28>>("Value", languageModel));
+        }
+
+        static string[] Names(IInputAssistantItem[] items)
+        {
+            return items.Select(i => i.QualifiedName).OrderBy(n => n).ToArray();
+        }
+
+        [Fact]
+        public void TheVariablesCategoryOffersTheVariablesOfTheContextsNarrowedByItsFilter()
+        {
+            var category = Create<IVariablesInputAssistantCategory2>("{F769CD81-01CE-4a23-B68F-9DA743F87FD5}");
+            using (LanguageModel(Program()))
+            {
+                Assert.Equal(new[] { "PLC_PRG.in1", "PLC_PRG.loc", "PLC_PRG.out1" }, Names(category.GetItems(false, -1, Guid.Empty)));
+                // Within the program its variables need no qualifier; the input filter keeps the
+                // program's inputs, the local filter its locals.
+                category.SetFilter(Filter.InPut);
+                Assert.Equal(new[] { "in1" }, Names(category.GetItems(false, -1, PRG)));
+                category.SetFilter(Filter.FILTER_LOCAL);
+                Assert.Equal(new[] { "loc" }, Names(category.GetItems(false, -1, PRG)));
+            }
+        }
+
+        [Fact]
+        public void TheStandardTypesCategoryOffersTheTypesItsCallbackAccepts()
+        {
+            var category = Create<IStandardTypesInputAssistantCategory>("{6922267C-ED90-4ab7-B273-8DA493EA6541}");
+            Assert.Contains("BOOL", category.GetItems(false, -1, Guid.Empty).Select(i => i.Name));
+
+            category = Create<IStandardTypesInputAssistantCategory>("{6922267C-ED90-4ab7-B273-8DA493EA6541}");
+            category.CallbackOperator = name => name.StartsWith("L");
+            Assert.Equal(new[] { "LWORD", "LINT", "LREAL", "LTIME" }, category.GetItems(false, -1, Guid.Empty).Select(i => i.Name));
+        }
+
+        [Fact]
+        public void TheFormattersListTheInputsAndOutputsOfAProgramOrBlock()
+        {
+            var signature = Fake.Of<ISignature>("All", new[] { Variable("a", VarFlag.Input), Variable("t", VarFlag.Temp), Variable("q", VarFlag.Output) });
+            Assert.Equal("(a:= , q=> );", Create<IInputAssistantArgumentsFormatter>("{4FA824C2-D566-44d1-B911-3AC22AC17A97}").FormatString(signature));
+            var formatter = Create<IInputAssistantArgumentsFormatter2>("{026107CA-1E83-452b-988A-A66F14620C84}");
+            formatter.SetFlag(FormatterFlags.PlaceholderForAssignmentTarget, true);
+            Assert.Equal(" := (a:= );", formatter.FormatString(signature));
+        }
+
+        [Fact]
+        public void TheCommandRunsByItsBatchWordAndTakesNoArguments()
+        {
+            SystemInstances.Engine.Frame = new Frame();
+            try
+            {
+                Run();
+            }
+            finally
+            {
+                ((Frame)SystemInstances.Engine.Frame).Dispose();
+                SystemInstances.Engine.Frame = null;
+            }
+        }
+
+        static void Run()
+        {
+            string[] arguments;
+            var commands = (CommandManager)SystemInstances.Engine.CommandManager;
+            IStandardCommand command = commands.FindBatchCommand(new[] { "inputassistant" }, out arguments);
+            Assert.IsType<InputAssistantCommand>(command);
+            command.ExecuteBatch(new string[0]);   // no editor in front of the frame: no dialog opens
+            Assert.Throws<BatchTooManyArgumentsException>(() => command.ExecuteBatch(new[] { "x" }));
+        }
+    }
+}
