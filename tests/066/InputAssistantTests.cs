@@ -95,6 +95,40 @@ namespace Tests.P066
             Assert.Equal(" := (a:= );", formatter.FormatString(signature));
         }
 
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+        }
+
+        [Fact]
+        public void TheDialogShowsTheCategoriesOfItsTargetAndFindsTheirItemsByText()
+        {
+            var categories = new IInputAssistantCategory[] {
+                Create<IInputAssistantCategory>("{F769CD81-01CE-4a23-B68F-9DA743F87FD5}"),
+                Create<IInputAssistantCategory>("{6922267C-ED90-4ab7-B273-8DA493EA6541}") };
+            var target = Fake.Of<IInputAssistantTarget>("IsEnabled", true, "GetInputAssistantCategories", categories);
+            var dialog = new InputAssistantDialog();
+            using (LanguageModel(Program()))
+            try
+            {
+                dialog.Initialize(target, -1, Guid.Empty, null);
+                dialog.Show();
+                System.Windows.Forms.Application.DoEvents();
+                Assert.Equal(2, Field<InputAssistantCategoryModel>(dialog, "_categoryModel").Sentinel.ChildCount);
+
+                Field<System.Windows.Forms.TextBox>(dialog, "_findWhatTextBox").Text = "real";
+                var found = Field<TextSearchItemModel>(dialog, "_textSearchModel").Sentinel;
+                Assert.Equal(new[] { "REAL", "LREAL", "ANY_REAL" }, Enumerable.Range(0, found.ChildCount).Select(i => ((TextSearchItemNode)found.GetChild(i)).Item.Name));
+                Field<System.Windows.Forms.TextBox>(dialog, "_findWhatTextBox").Text = "in1";
+                Assert.Equal(categories[0], ((TextSearchItemNode)found.GetChild(0)).Category);
+                Assert.Equal("PLC_PRG.in1", ((TextSearchItemNode)found.GetChild(0)).Item.Name);
+            }
+            finally
+            {
+                dialog.Close();   // a modeless dialog is disposed by closing it
+            }
+        }
+
         [Fact]
         public void TheCommandRunsByItsBatchWordAndTakesNoArguments()
         {
