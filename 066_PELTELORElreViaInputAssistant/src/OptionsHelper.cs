@@ -36,13 +36,14 @@ namespace PELTELOR.ElreVia.InputAssistant
 
 		internal static bool HasDialogSize()
 		{
-			return OptionKey.HasValue("DialogSize", typeof(Size));
+			return OptionKey.HasValue("DialogWidth", typeof(int));
 		}
 
 		internal static Size DialogSize
 		{
-			get { return Get("DialogSize", Size.Empty); }
-			set { Set("DialogSize", value); }
+			// Kept as width and height: the option storage archives simple values only.
+			get { return new Size(Get("DialogWidth", 0), Get("DialogHeight", 0)); }
+			set { Set("DialogWidth", value.Width); Set("DialogHeight", value.Height); }
 		}
 
 		internal static bool StructuredView
@@ -114,8 +115,12 @@ namespace PELTELOR.ElreVia.InputAssistant
 		/// <summary>The widths of the item view's columns; null while none were saved.</summary>
 		internal static int[] ColumnWidths
 		{
-			get { return Get<int[]>("ColumnWidths", null); }
-			set { Set("ColumnWidths", value); }
+			get
+			{
+				string stWidths = Get("ColumnWidths", string.Empty);
+				return stWidths.Length == 0 ? null : Array.ConvertAll(stWidths.Split(','), int.Parse);
+			}
+			set { Set("ColumnWidths", value == null ? string.Empty : string.Join(",", value)); }
 		}
 
 		internal static Guid SelectedTextSearchFilter
