@@ -37,18 +37,22 @@ namespace Tests.P066
         /// <summary>A program with an input, an output and a local variable.</summary>
         static ISignature Program()
         {
-            return Fake.Of<ISignature>("Name", "PLC_PRG", "OrgName", "PLC_PRG", "ObjectGuid", PRG, "POUType", Operator.prg,
-                "HasAttribute", F(x => (string)x[0] == "show-toplevel"),
-                "All", new[] { Variable("in1", VarFlag.InPut), Variable("out1", VarFlag.OutPut), Variable("loc", VarFlag.Local) });
+            return Signature("PLC_PRG", PRG, Operator.prg, Variable("in1", VarFlag.InPut), Variable("out1", VarFlag.OutPut), Variable("loc", VarFlag.Local));
+        }
+
+        static ISignature Signature(string name, Guid guid, Operator pouType, params IVariable2[] variables)
+        {
+            return Fake.Of<ISignature2>("Name", name, "OrgName", name, "ObjectGuid", guid, "POUType", pouType,
+                "HasAttribute", F(x => (string)x[0] == "show-toplevel"), "All", variables);
         }
 
         /// <summary>A language model whose one context (of no application) holds the signature.</summary>
-        static Bag LanguageModel(ISignature signature)
+        static Bag LanguageModel(params ISignature[] signatures)
         {
             var context = Fake.Of<IPreCompileContext>("ApplicationGuid", Guid.Empty, "LibraryPath", string.Empty,
-                "AllSignatures", new[] { signature }, "GetSignature", F(x => PRG.Equals(x[0]) ? signature : null));
+                "AllSignatures", signatures, "GetSignature", F(x => signatures.FirstOrDefault(s => s.ObjectGuid.Equals(x[0]))));
             var languageModel = Fake.Of<ILanguageModelManager28>("AllPreCompileContexts", new[] { context }, "GetApplicationNameByGuid", string.Empty,
-                "GetAllVariables", signature.All.Cast<IVariable2>().ToArray());
+                "GetAllVariables", F(x => ((ISignature)x[0]).All.Cast<IVariable2>().ToArray()));
             return Bag.Set(typeof(Common).Assembly.GetType("PELTELOR.ElreVia.InputAssistant.APEnvironment"), "LanguageModelMgrProvider",
                 Fake.Of<ISharedSingleInstanceProvider<ILanguageModelManager28>>("Value", languageModel));
         }
@@ -72,6 +76,15 @@ namespace Tests.P066
                 category.SetFilter(Filter.FILTER_LOCAL);
                 Assert.Equal(new[] { "loc" }, Names(category.GetItems(false, -1, PRG)));
             }
+        }
+
+        [Fact]
+        public void TheWatchCategoryOffersTheVariablesOfProgramsButNotOfFunctions()
+        {
+            var category = Create<IWatchVariablesInputAssistantCategory2>("{5E0439CE-2CCA-4606-ABDD-05A9527695A2}");
+            var function = Signature("F", Guid.NewGuid(), Operator.fun, Variable("tmp", VarFlag.Local), Variable("st", VarFlag.Static));
+            using (LanguageModel(Program(), function))
+                Assert.Equal(new[] { "PLC_PRG.in1", "PLC_PRG.loc", "PLC_PRG.out1" }, Names(category.GetItems(false, -1, Guid.Empty)));
         }
 
         [Fact]
