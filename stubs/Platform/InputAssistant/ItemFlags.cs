@@ -1,16 +1,21 @@
-// Stand-in for the platform's input assistant: hints an item carries, asked by GetFlag.
+// Stand-in for the platform's flags of an input assistant item. The items answer the flags under
+// their older names (gvl, IsGVL, qualifiedonly); the dialog asks them under the newer ones.
 using System;
 
 namespace PELTELOR.ElreVia.InputAssistant
 {
-    [Flags]
     public enum ItemFlags
     {
+        GlobalVariableList,
+        ForceFullScope,
+        HasQualifiedName,
+        NoRestoreSelection,
+
+        gvl = GlobalVariableList,
+        IsGVL = GlobalVariableList,
+        qualifiedonly = ForceFullScope,
         None = 0,
-        GlobalVariableList = 0x1,
-        ForceFullScope = 0x2,
-        NoRestoreSelection = 0x4,
         UseGVLQualifier = 0x8,
-        OwnerOfGVLQualifier = 0x10,
+        OwnerOfGVLQualifier = 0x10
     }
 }
