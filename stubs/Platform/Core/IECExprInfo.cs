@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IECExprInfo
+    public interface IECExprInfo : PELTELOR.ElreVia.Core.Objects.IIECExprInfo
     {
         IType Type { get; }
 

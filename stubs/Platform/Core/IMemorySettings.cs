@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.Core
     {
         void AddArea(IArea area);
 
-        IArea CreateArea(object arg0, object notSpecified, int arg2, int arg3, int arg4);
+        IArea CreateArea(PELTELOR.ElreVia.Core.Objects.DataSegmentFlags flags, PELTELOR.ElreVia.Core.Objects.KindOfArea kind, int nSize, int arg3, int arg4);
     }
 }

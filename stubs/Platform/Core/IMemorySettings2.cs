@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IMemorySettings2 : IMemorySettings
     {
-        IArea CreateArea(object arg0, object notSpecified, int arg2, int arg3, int arg4, int maxAreaSize);
+        IArea CreateArea(PELTELOR.ElreVia.Core.Objects.DataSegmentFlags flags, PELTELOR.ElreVia.Core.Objects.KindOfArea kind, int nSize, int arg3, int arg4, int maxAreaSize);
     }
 }

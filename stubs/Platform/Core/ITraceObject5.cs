@@ -10,6 +10,6 @@ namespace PELTELOR.ElreVia.Core
         ITraceRecordList RecordList { get; set; }
 
         ITraceVariable CreateTraceVariable();
-        object CreateTraceMgrPacket();
+        PELTELOR.ElreVia.Core.Online.ITraceMgrPacket CreateTraceMgrPacket();
     }
 }

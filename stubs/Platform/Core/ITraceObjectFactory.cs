@@ -9,6 +9,5 @@ namespace PELTELOR.ElreVia.Core
         ITraceMgrVariable CreateTraceMgrVariable();
 
         PELTELOR.ElreVia.Core.Online.ITraceMgrPacket CreateTraceMgrPacket();
-        bool AcceptsParent(IObject objPar);
     }
 }

@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.TraceObject
 
         Color GridColor { get; set; }
 
-        IFont Font { get; }
+        PELTELOR.ElreVia.Core.Objects.IFontDesc Font { get; }
 
         bool DrawGrid { get; set; }
 

@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceObject
+    public interface ITraceObject : IObject
     {
         IMetaObject MetaObject { get; }
 

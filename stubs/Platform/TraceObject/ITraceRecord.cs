@@ -26,15 +26,15 @@ namespace PELTELOR.ElreVia.TraceObject
 
         string stRecordName { get; set; }
 
-        ETraceEdge teTriggerEdge { get; set; }
+        TriggerEdge teTriggerEdge { get; set; }
 
-        object tfTriggerFlags { get; set; }
+        PELTELOR.ElreVia.Core.Online.TriggerFlags tfTriggerFlags { get; set; }
 
         Guid guidPOU { get; }
 
         string stTaskName { get; set; }
 
-        System.Collections.Generic.IEnumerable<TraceVariable> Variables { get; }
+        System.Collections.Generic.IEnumerable<ITraceVariable> Variables { get; }
 
         Hashtable htPlotLib { get; set; }
 
@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.TraceObject
 
         bool bSelected { get; set; }
 
-        object tmsStatus { get; }
+        PELTELOR.ElreVia.Utilities.ITraceMgrStatus tmsStatus { get; }
 
         bool bAutostart { get; set; }
 
@@ -54,6 +54,6 @@ namespace PELTELOR.ElreVia.TraceObject
 
         string stPacketName { get; set; }
 
-        object nPacketHandle { get; set; }
+        int nPacketHandle { get; set; }
     }
 }

@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.TraceObject
     {
         bool bOverrideRTSBufferSize { get; set; }
 
-        string Clone();
+        object Clone();
     }
 }

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.TraceObject
 
         Guid guid { get; set; }
 
-        object stGraphName { get; set; }
+        string stGraphName { get; set; }
         byte[] TraceBuffer { get; set; }
     }
 }

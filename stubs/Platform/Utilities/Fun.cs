@@ -86,9 +86,24 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static System.Collections.Generic.IEnumerable<IEntry> Cast<T>(object visualElemList)
+        public static IEnumerable<T> Cast<T>(System.Collections.IEnumerable sequence)
         {
-            throw new NotImplementedException();
+            List<T> result = new List<T>();
+            foreach (object x in sequence)
+                result.Add((T)x);
+            return result;
+        }
+
+        public static IEnumerable<T> Join<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            List<T> result = new List<T>(first);
+            result.AddRange(second);
+            return result;
+        }
+
+        public static IEnumerable<T> Tuple<T>(T a, T b, T c)
+        {
+            return new T[] { a, b, c };
         }
 
         public static System.Collections.Generic.IEnumerable<string> Join(object entrySpecs, object entrySpecs1)
@@ -124,9 +139,17 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static System.Collections.Generic.IEnumerable<Pair<System.Collections.Generic.IList<bool>, bool>> Zip(System.Collections.Generic.IEnumerable<System.Collections.Generic.IList<string>> listVarNames, object arg1)
+        public static IEnumerable<Pair<T1, T2>> Zip<T1, T2>(IEnumerable<T1> first, IEnumerable<T2> second)
         {
-            throw new NotImplementedException();
+            List<Pair<T1, T2>> result = new List<Pair<T1, T2>>();
+            using (IEnumerator<T2> e2 = second.GetEnumerator())
+                foreach (T1 x in first)
+                {
+                    if (!e2.MoveNext())
+                        break;
+                    result.Add(new Pair<T1, T2>(x, e2.Current));
+                }
+            return result;
         }
 
         public static object Rep(object arg0)
@@ -164,9 +187,13 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static System.Collections.Generic.IEnumerable<System.Collections.Generic.IList<string>> SeqI(int min, int arg1, int length)
+        /// <summary>nCount numbers from nStart on, nStep apart.</summary>
+        public static IEnumerable<int> SeqI(int nStart, int nStep, int nCount)
         {
-            throw new NotImplementedException();
+            List<int> result = new List<int>();
+            for (int i = 0; i < nCount; i++)
+                result.Add(nStart + i * nStep);
+            return result;
         }
 
         public static int Count(object stats)

@@ -4,8 +4,10 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public class Pair<T1, T2>
     {
-        public Pair(object ent, object mf)
+        public Pair(T1 first, T2 second)
         {
+            this.first = first;
+            this.second = second;
         }
 
         public Pair()

@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.TraceObject;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ITraceRecordList : IEnumerable<ITraceRecord>
+    public interface ITraceRecordList : System.Collections.IEnumerable
     {
         void Clear();
         int Count { get; }

@@ -3,11 +3,12 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class DataSegmentFlags
+    [Flags]
+    public enum DataSegmentFlags
     {
-        public static Enum Code { get; set; }
-        public static object Datasegment { get; set; }
-
-        public static object HoldProtection { get; set; }
+        None = 0,
+        Code = 0x1,
+        Datasegment = 0x2,
+        HoldProtection = 0x4
     }
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         string stVariableName { get; set; }
 
-        object GraphType { get; set; }
+        int GraphType { get; set; }
 
         int nMaxColor { get; set; }
 

@@ -3,6 +3,9 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public enum TriggerEdge : byte
     {
-        None = 0
+        None = 0,
+        Changing,
+        Falling,
+        Rising
     }
 }

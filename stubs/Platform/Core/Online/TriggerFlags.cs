@@ -6,6 +6,7 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         None = 0,
         ActivateTrigger = 0x1,
-        Signed = 0x2
+        Signed = 0x2,
+        UseTrigger = 0x4
     }
 }

@@ -3,10 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.UtilityInterfaces;
-using PELTELOR.ElreVia.OnlineGuids;
-using PELTELOR.ElreVia.OnlineInterface;
-using PELTELOR.ElreVia.TraceConfigInterface;
 using PELTELOR.ElreVia.PlcLogicObject;
 
 namespace PELTELOR.ElreVia.TraceObject

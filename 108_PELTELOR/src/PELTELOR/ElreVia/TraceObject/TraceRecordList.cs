@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TraceObject

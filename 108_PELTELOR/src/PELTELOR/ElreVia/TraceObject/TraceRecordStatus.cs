@@ -5,10 +5,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.TraceConfigInterface;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Utilities.Wizards;
-using PELTELOR.ElreVia.Utilities.XmlUtilities;
 
 
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Options;
 
 using Debug = System.Diagnostics.Debug;

@@ -1,7 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
 using System.Windows.Forms;
 
-namespace PELTELOR.ElreVia.Core.Objects
+namespace PELTELOR.ElreVia.TraceObject
 {
     public class TraceObjectWizard : Control
     {
