@@ -5,7 +5,11 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Refactoring;
 using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.TraceObject.Refactoring;
+using Tests.P089;
 using Tests.P104;
 using Xunit;
 
@@ -77,6 +81,44 @@ namespace Tests.P108
             Add(_app, "Trace", TRACE_OBJECT);
             var provider = (ISimpleFilteredAdditionalCrossReferenceProvider)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(PELTELOR.ElreVia.TraceObject.Refactoring.AdditionalXRefs)).Guid);
             Assert.Empty(provider.ProvideAdditionalCrossReferences(s => true));
+        }
+
+        [Fact]
+        public void RefactoringRenamesAndRemovesTheNamesAtTheirPositionsInTheRecord()
+        {
+            Guid trace = Add(_app, "Trace", TRACE_OBJECT);
+            Modify<ITraceObject6>(trace, to =>
+            {
+                to.Record.stTriggerVariable = "PLC_PRG.bStart";
+                foreach (string name in new[] { "PLC_PRG.nCount", "PLC_PRG.nOld" })
+                {
+                    ITraceVariable tv = to.CreateTraceVariable();
+                    tv.stVariableName = name;
+                    to.Record.VariableList.Add(tv);
+                }
+            });
+            var rename = Fake.Of<IRefactoringRenameLanguageModelProvidingObjectOperation>(typeof(IRefactoringRenameOperation), typeof(IRefactoringOperation),
+                "ObjectGuid", Guid.NewGuid(), "OldName", "nCount", "NewName", "nTotal");
+            var remove = Fake.Of<IRefactoringRemoveVariableOperation>();
+            var nodes = new[] { Node(0, InputPosition.PlotVariable, 6), Node(-1, InputPosition.TriggerVariable, 6), Node(1, InputPosition.PlotVariable, 4) };
+            var refs = Fake.Of<ICrossRefCollection>("GetEnumerator", (Func<object[], object>)(a => ((System.Collections.Generic.IEnumerable<ICrossReferenceNode>)nodes).GetEnumerator()),
+                "GetOperationFor", (Func<object[], object>)(a => a[0] == nodes[0] ? (IRefactoringOperation)rename : remove));
+            var refactoring = (ISupportExternalRefactoring)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(TraceRefactoring)).Guid);
+            Assert.True(refactoring.Supports(typeof(IRefactoringRemoveVariableOperation), typeof(TraceObject), null));
+
+            IMetaObject mo = _om.GetObjectToModify(_project.Handle, trace);
+            Assert.True(refactoring.Perform(null, mo, refs));
+            _om.SetObject(mo, true, null);
+
+            ITraceRecord record = Read<ITraceObject6>(trace).Record;
+            Assert.Equal("PLC_PRG.nTotal", record.VariableList.Single().stVariableName);
+            Assert.Equal("", record.stTriggerVariable);
+        }
+
+        static ICrossReferenceNode Node(int nVar, InputPosition ip, short nLength)
+        {
+            var pos = Fake.Of<PELTELOR.ElreVia.Core.LanguageModel.ISourcePosition>("Position", TraceObject.EncodePosition(nVar, ip, 8), "Length", nLength);
+            return Fake.Of<ICrossReferenceNode>("AccessInfo", Fake.Of<IAccessInfo>("Position", pos));
         }
 
         [Fact]
