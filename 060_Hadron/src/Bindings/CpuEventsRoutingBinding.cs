@@ -4,7 +4,6 @@ using CodeBase.DeviceBinding;
 using CodeBase.Grid;
 using CodeBase.Mappings;
 using Hadron.Bindings.Verifiers;
-using PELTELOR.ElreVia.Core.LanguageModelUI;
 using PELTELOR.ElreVia.Core.Objects;
 using CodeBase.Mappings.Verifiers;
 using ImportExport.Attributes;
@@ -21,23 +20,9 @@ namespace Hadron.Bindings
     {
         public CpuEventsRoutingBinding()
         {
-            InputMappingVariable = new MappingVariable(
-                isArrayAllowed: false,
-                isReadAccessAllowed: false,
-                isWriteAccessAllowed: false,
-                isProTarget: false,
-                isGlobalVarAccessScopeAllowed: false,
-                allowPrg: false,
-                isInputReadAccessForced: true);
+            InputMappingVariable = new MappingVariable(false, false, false, false, false, false, true, false);
 
-            OutputMappingVariable = new MappingVariable(
-                isArrayAllowed: false,
-                isReadAccessAllowed: false,
-                isWriteAccessAllowed: false,
-                isProTarget: false,
-                isGlobalVarAccessScopeAllowed: false,
-                allowPrg: false,
-                isInputReadAccessForced: true);
+            OutputMappingVariable = new MappingVariable(false, false, false, false, false, false, true, false);
         }
 
         public IMetaObject MetaObject { get; private set; }
