@@ -1,10 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Objects;
+// Stand-in for the platform (declared from what its callers use): the visu user management
+// utilities, the same service that IUtilitiesVisuUserMgmt names.
+using PELTELOR.ElreVia.VisualPaintCommands;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisuUserMgmtUtilities
+    public interface IVisuUserMgmtUtilities : IUtilitiesVisuUserMgmt
     {
-        bool CheckRemoteUserMgmtsSettings(IVisualManagerObject5 visManObjParent, out IVisuUserManagement visuUserMgmtToUse);
     }
 }

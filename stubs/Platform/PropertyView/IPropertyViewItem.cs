@@ -5,9 +5,9 @@ namespace PELTELOR.ElreVia.PropertyView
 {
     public interface IPropertyViewItem
     {
-        string DataObject { get; set; }
+        object DataObject { get; set; }
 
-        string Tag { get; set; }
+        object Tag { get; set; }
 
         PropertyViewAccess Access { get; set; }
 

@@ -1,6 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the nodes the property view changed and their new values.
 using System;
 using System.Collections;
+using System.Linq;
 
 namespace PELTELOR.ElreVia.PropertyView
 {
@@ -8,13 +9,20 @@ namespace PELTELOR.ElreVia.PropertyView
     {
         public PropertyViewModelEventArgs(IPropertyViewNode[] nodes, ArrayList arlist)
         {
+            Nodes = nodes;
+            Values = arlist != null ? arlist.Cast<object>().ToList() : new System.Collections.Generic.List<object>();
         }
 
-        public PropertyViewModelEventArgs(IPropertyViewNode[] inNodes, object values, object immediateUpdate)
+        public PropertyViewModelEventArgs(IPropertyViewNode[] inNodes, ArrayList values, bool immediateUpdate)
+            : this(inNodes, values)
         {
+            ImmediateUpdate = immediateUpdate;
         }
+
         public System.Collections.Generic.IList<object> Values { get; set; }
 
-        public object[] Nodes { get; set; }
+        public IPropertyViewNode[] Nodes { get; set; }
+
+        public bool ImmediateUpdate { get; set; }
     }
 }

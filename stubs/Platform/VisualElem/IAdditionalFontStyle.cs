@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.VisualPaintCommands;
+
 namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IAdditionalFontStyle
     {
-        object AdditionalFontStyle { get; set; }
+        FontStyleFlags AdditionalFontStyle { get; set; }
     }
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.PropertyView;
 
 namespace PELTELOR.ElreVia.VisualObject
 {

@@ -7,6 +7,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
     {
         public ColorOrNamedColor(Color black)
         {
+            Color = black;
         }
         public Color Color { get; set; }
 

@@ -1,8 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.PropertyView;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface IGradientControl
     {
-        void Initialize(object gradient);
+        void Initialize(GradientView gradient);
     }
 }

@@ -1,26 +1,18 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform (declared from what its callers use): the item of a property node,
+// which the property view reads as its IPropertyViewItem.
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.PropertyView;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public interface IPropertyItem
+    public interface IPropertyItem : IPropertyViewItem
     {
-        Guid EditorGuid { get; }
+        new ITreeTableViewEditorFactory EditorFactory { get; set; }
 
-        ITreeTableViewEditorFactory EditorFactory { get; set; }
+        new PELTELOR.ElreVia.Core.IPropertyObjectWrapper ObjectWrapper { get; set; }
 
-        PELTELOR.ElreVia.Core.IPropertyObjectWrapper ObjectWrapper { get; set; }
+        new PropertyType Type { get; set; }
 
-        string Category { get; set; }
-
-        object Type { get; set; }
-
-        object DataObject { get; set; }
-
-        object Access { get; set; }
-
-        string Description { get; set; }
-
-        string Name { get; set; }
+        new PropertyAccess Access { get; set; }
     }
 }

@@ -6,14 +6,16 @@ namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class NamedColorHelper
     {
+        /// <summary>A named colour is held as { colour, name, ... }.</summary>
         public static bool IsNamedColor(object namedColor)
         {
-            throw new NotImplementedException();
+            object[] entry = namedColor as object[];
+            return entry != null && entry.Length >= 2 && entry[0] is Color && !string.IsNullOrEmpty(entry[1] as string);
         }
 
         public static Color GetColor(object namedColor)
         {
-            throw new NotImplementedException();
+            return (Color)((object[])namedColor)[0];
         }
 
         public static object[] CreateNamedColor(Color arg0, object key, object localizedKey)

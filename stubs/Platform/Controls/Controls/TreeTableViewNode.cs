@@ -96,7 +96,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         }
 
         /// <summary>One value per column: read from the model node and kept until the model reports a change.</summary>
-        public IList<object> CellValues
+        public CellValueList CellValues
         {
             get { return _cellValues; }
         }
@@ -354,13 +354,16 @@ namespace PELTELOR.ElreVia.Controls.Controls
         /// The cell values: for a model node each value is read from the model the first time it
         /// is asked for and kept until the view drops it; otherwise a plain list.
         /// </summary>
-        private sealed class CellValueList : IList<object>
+        public sealed class CellValueList : IList<object>
         {
             private static readonly object NotRead = new object();
             private readonly TreeTableViewNode _owner;
             private readonly List<object> _values = new List<object>();
 
-            public CellValueList(TreeTableViewNode owner)
+            /// <summary>Values shown in place of the model's while set (index = column).</summary>
+            public IList<object> ReplacementValues { get; set; }
+
+            internal CellValueList(TreeTableViewNode owner)
             {
                 _owner = owner;
             }
@@ -390,6 +393,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
             {
                 get
                 {
+                    if (ReplacementValues != null && index < ReplacementValues.Count)
+                        return ReplacementValues[index];
                     Fill();
                     object value = _values[index];
                     if (value == NotRead)

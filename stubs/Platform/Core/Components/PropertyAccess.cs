@@ -1,8 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the access of a property item.
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class PropertyAccess
+    public enum PropertyAccess
     {
-        public static object ReadOnly { get; set; }
+        ReadWrite,
+        ReadOnly
     }
 }

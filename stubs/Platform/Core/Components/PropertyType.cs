@@ -1,12 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the kind of a property item.
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class PropertyType
+    public enum PropertyType
     {
-        public static object ConfigVariable { get; set; }
-
-        public static object ConfigVariableGroup { get; set; }
-
-        public static object ConfigVariableEnum { get; set; }
+        ConfigVariable,
+        ConfigVariableGroup,
+        ConfigVariableEnum
     }
 }

@@ -460,6 +460,9 @@ namespace PELTELOR.ElreVia.Core.Host
                 _frame = frame;
             }
 
+            /// <summary>The frame switches no perspectives, so this is never raised.</summary>
+            public event EventHandler<PerspectiveActivatedEventArgs> PerspectiveActivated { add { } remove { } }
+
             public IPerspective GetPerspective(string stName)
             {
                 Perspective perspective;

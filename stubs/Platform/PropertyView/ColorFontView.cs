@@ -1,14 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform's colour-and-font value of the property view (declared from what its callers use).
 using System.Drawing;
 
-namespace PELTELOR.ElreVia.VisualObject
+namespace PELTELOR.ElreVia.PropertyView
 {
     public class ColorFontView
     {
         public ColorFontView(Color c, Font f)
         {
+            Color = c;
+            Font = f;
         }
+
         public Font Font { get; set; }
 
         public Color Color { get; set; }
@@ -19,7 +21,7 @@ namespace PELTELOR.ElreVia.VisualObject
 
         public ColorFontView Clone()
         {
-            throw new NotImplementedException();
+            return (ColorFontView)MemberwiseClone();
         }
     }
 }
