@@ -261,6 +261,11 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
+        string ILanguageModelManager16.GetApplicationNameByGuid(Guid applicationGuid, bool bWithDevice)
+        {
+            return GetApplicationNameByGuid(applicationGuid);
+        }
+
         public ISignature2[] GetAllMethods(ISignature2 signature)
         {
             return new ISignature2[0];
@@ -383,6 +388,8 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         {
         }
 
+        bool ILanguageModelManager24.IsHiddenVariable(ISignature signature, IVariable variable, GUIHidingFlags flags, ISignature signCurrent) { return false; }
+
         IEnumerable<ISignature> ILanguageModelManager24.GetAllMethods(ISignature2 signature, object applicationGuid)
         {
             return new ISignature[0];
@@ -416,7 +423,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         ISignature6 ILanguageModelManager21.GetSignatureForPrecompileID(int nPrecompileId) { return null; }
 
-        bool ILanguageModelManager21.IsHiddenVariable(ISignature6 signature, IVariable variable, GUIHidingFlags flags) { return false; }
+        bool ILanguageModelManager21.IsHiddenVariable(ISignature signature, IVariable variable, GUIHidingFlags flags) { return false; }
 
         void ILanguageModelManager21.PutLanguageModel(PELTELOR.ElreVia.EthercatModularDevice.ETCGlobalVariable languageModel, bool bNotify) { }
 
@@ -456,8 +463,16 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         IVarRef[] ILanguageModelManager27.GetAllFlowVarReferences(Guid objectGuid, object onlineApplication, object instancePath, object arg3) { return new IVarRef[0]; }
 
-        object ILanguageModelManager28.CompiledPOUChanged { get; set; }
+        event EventHandler ILanguageModelManager28.CompiledPOUChanged
+        {
+            add { _compiledPOUChanged += value; }
+            remove { _compiledPOUChanged -= value; }
+        }
+
+        EventHandler _compiledPOUChanged;
 
         bool ILanguageModelManager28.ExecutionpointLoggingEnabled(Guid applicationGuid) { return false; }
+        // No application is compiled here (GetReferenceContextIfAvailable answers none).
+        ICompileContext[] ILanguageModelManager28.ReferenceContexts { get { return new ICompileContext[0]; } }
     }
 }
