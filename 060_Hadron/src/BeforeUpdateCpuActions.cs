@@ -2,6 +2,7 @@ namespace Hadron
 {
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.DeviceObject;
+    using Evsatro.Devices.ProjectUpdate;
     using CodeBase.Objects;
     using System;
     using System.Linq;

@@ -24,6 +24,9 @@ using Bindings = Hadron.Bindings;
 using Hadron.ProjectConstraintsVerifiers.EventsRountingCrossSetting;
 using PELTELOR.ElreVia.Redundancy;
 using Protocols.PreventModification;
+using Evsatro.Devices;
+using Evsatro.Devices.Configurations.Helpers;
+using Hadron.Devices;
 
 namespace Hadron
 {

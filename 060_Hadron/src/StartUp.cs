@@ -1,7 +1,9 @@
 namespace Hadron
 {
     using Evsatro.DiagramEditor.Plugin.Interface.IoMappings;
+    using Evsatro.Devices;
     using PELTELOR.ElreVia.Core.Components;
+    using Hadron.Devices;
 
     [TypeGuid("{7ad5f091-b30b-4a32-abb5-61b5d36af01d}")]
     [SystemInterface("Hadron.StartUp")]

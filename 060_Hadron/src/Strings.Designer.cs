@@ -475,6 +475,15 @@ namespace Hadron {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Permission not granted to object '{0}'.
+        /// </summary>
+        internal static string MetaObjectExtension_PermissionNotGrantedException {
+            get {
+                return ResourceManager.GetString("MetaObjectExtension_PermissionNotGrantedException", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Data type of variable &apos;{0}&apos; should be {1}.
         /// </summary>
         internal static string InputVerifier_DataType {

@@ -113,7 +113,7 @@ namespace Hadron
             pattern.AppendFormat(
                 CultureInfo.InvariantCulture,
                 "{0}\nPROGRAM {1}\r\nVAR",
-                Customization.Oem.GetString("AlarmPrgComment"),
+                CodeBase.Customization.Oem.GetString("AlarmPrgComment"),
                 PrgStr);
             foreach (var deviceBinding in da.LoadDevices(projectHandle, false, true))
             {
@@ -127,9 +127,9 @@ namespace Hadron
                         var bufferedOutput = string.Empty;
                         var upperLower = string.Empty;
 
-                        // Any alarm type other than MoreThan or LessThan leaves the operator
+                        // Any alarm type other than GreaterThan or LessThan leaves the operator
                         // empty, and the generated line has no comparison.
-                        if (binding.AlarmType == AlarmTypeEnum.MoreThan)
+                        if (binding.AlarmType == AlarmTypeEnum.GreaterThan)
                         {
                             upperLower += ">";
                         }
@@ -334,7 +334,7 @@ namespace Hadron
             pattern.AppendFormat(
                 CultureInfo.InvariantCulture,
                 "{0}\nPROGRAM {1}\r\nVAR",
-                Customization.Oem.GetString("EngineeringPrgComment"),
+                CodeBase.Customization.Oem.GetString("EngineeringPrgComment"),
                 PrgStr);
             var bindings = da.LoadDevices(projectHandle, false, true);
             int maxArrayDimensions = 0;

@@ -85,7 +85,18 @@ namespace Tests.P030
                 }
                 var header = (ParametersListHeaderAttribute)binding.GetCustomAttributes(typeof(ParametersListHeaderAttribute), true).FirstOrDefault();
                 if (header == null)
+                {
+                    // Without a list, a bound sub-element is one of a structured parameter.
+                    foreach (var group in bound.Where(a => a.bind.Id.HasValue && a.bind.SubElementName != null).GroupBy(a => a.bind.Id.Value))
+                    {
+                        var members = group.GroupBy(a => a.bind.SubElementName).Select(g => g.First()).ToList();
+                        types.Add(new XElement("StructType", new XAttribute("name", "S" + group.Key),
+                            members.Select(a => new XElement("Component", new XAttribute("identifier", a.bind.SubElementName), new XAttribute("type", TypeOf(a.property.PropertyType))))));
+                        parameters[group.Key] = new XElement("Parameter", new XAttribute("ParameterId", group.Key), new XAttribute("type", "localTypes:S" + group.Key), new XElement("Name", "S" + group.Key),
+                            new XElement("Default", members.Select(a => new XElement("Element", new XAttribute("name", a.bind.SubElementName), DefaultOf(a.property.PropertyType)))));
+                    }
                     continue;
+                }
                 if (types.Elements("StructType").All(e => (string)e.Attribute("name") != "Header"))
                     types.Add(new XElement("StructType", new XAttribute("name", "Header"),
                         new[] { "Count", "MaxCount", "DefaultParameterId", "FirstParameterId" }.Select(n => new XElement("Component", new XAttribute("identifier", n), new XAttribute("type", "std:DINT")))));

@@ -8,6 +8,10 @@ namespace CodeBase.Enuns
         NotRedundant = default(int),
         ClusterRedundant,
         CpuRedundant,
-        Invalid
+        Invalid,
+        Simplex,
+        Duplex,
+        Triplex,
+        HasRedundantMasters
     }
 }

@@ -33,6 +33,7 @@ namespace CodeBase.Guids
         public static readonly Guid LibraryProfilesGuid = new Guid("{f0ad5c62-9b90-45e2-b896-74985202b09f}");
         public static readonly Guid ReferencedLibrariesGuid = new Guid("{c117211b-63c0-4279-8dbc-8f13b0b6ba78}");
         public static readonly Guid ReferencedDevicesGuid = new Guid("{9f882c5e-acbc-4cf1-a463-9b64aea4eb91}");
+        public static readonly Guid TaskPOUCallObjectFactoryGuid = new Guid("{09075253-3244-4fb5-a0ed-610205940fc2}");
         public static readonly Guid DownloadInformationFiles = new Guid("{8c45e799-985c-4da4-b185-55340611fd98}");
     }
 }

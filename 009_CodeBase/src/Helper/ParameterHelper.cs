@@ -63,5 +63,27 @@ namespace CodeBase.Helper
             // The as-cast also gives null when the parameter found is not an IParameter8.
             return connector.HostParameterSet.GetParameter(lparameterId) as IParameter8;
         }
+
+        /// <summary>
+        /// Gets the parameter of the device's connector with the given connector id.
+        /// </summary>
+        /// <returns>The parameter; null when the device has no such connector or parameter.</returns>
+        public static IParameter8 GetParameter(long lparameterId, IDeviceObject deviceObject, int connectorId)
+        {
+            if (deviceObject?.Connectors == null)
+            {
+                return null;
+            }
+
+            foreach (IConnector connector in deviceObject.Connectors)
+            {
+                if (connector.ConnectorId == connectorId)
+                {
+                    return GetConnectorParameter(lparameterId, connector);
+                }
+            }
+
+            return null;
+        }
     }
 }

@@ -8,6 +8,12 @@ namespace Utility.Linq
     /// </summary>
     public static class EnumerableExtensions
     {
+        /// <summary>The elements ordered by the comparer.</summary>
+        public static IOrderedEnumerable<T> OrderBy<T>(this IEnumerable<T> source, IComparer<T> comparer)
+        {
+            return source.OrderBy(item => item, comparer);
+        }
+
         /// <summary>The elements that are not null.</summary>
         public static IEnumerable<T> WhereIsNotNull<T>(this IEnumerable<T> source)
             where T : class

@@ -3,7 +3,7 @@ namespace Utility.Linq
     /// <summary>
     /// A range of bytes (or other units): its start and its size.
     /// </summary>
-    public struct Range
+    public class Range
     {
         public Range(int offset, int size)
         {

@@ -72,6 +72,11 @@ namespace Hadron.Iec61850
 
         #region Private Methods
 
+        private void OnAllSystemInstancesCreated(object sender, EventArgs e)
+        {
+            ((IOnlineManager2)SystemInstances.OnlineMgr).BeforeApplicationDownload += this.OnBeforeApplicationDownload;
+        }
+
         private void OnBeforeApplicationDownload(object sender, OnlineCancelEventArgs e)
         {
             var project = SystemInstances.Engine.Projects.PrimaryProject;

@@ -1,6 +1,7 @@
 using CodeBase;
 using CodeBase.DeviceBinding;
 using CodeBase.Objects;
+using Evsatro.Devices.Configurations.Helpers;
 using CodeBaseUI.Loader;
 using Hadron.Bindings;
 using System;

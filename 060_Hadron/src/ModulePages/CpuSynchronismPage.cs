@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Windows.Forms;
+using Evsatro.Forms.ModulePages.CPU;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceEditor;
 

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public class AbstractCommandExecutionEventArgs : EventArgs
     {
-        public object CommandGuid { get; set; }
+        public Guid CommandGuid { get; set; }
     }
 }

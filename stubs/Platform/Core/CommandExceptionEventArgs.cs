@@ -3,7 +3,8 @@ using System;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class CommandExceptionEventArgs : EventArgs
+    public class CommandExceptionEventArgs : AbstractCommandExecutionEventArgs
     {
+        public Exception Exception { get; set; }
     }
 }

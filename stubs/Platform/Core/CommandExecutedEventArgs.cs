@@ -3,10 +3,8 @@ using System;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class CommandExecutedEventArgs : EventArgs
+    public class CommandExecutedEventArgs : AbstractCommandExecutionEventArgs
     {
         public bool ExcecutionCancelled { get; set; }
-
-        public Guid CommandGuid { get; set; }
     }
 }

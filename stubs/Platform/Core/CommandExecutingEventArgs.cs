@@ -3,8 +3,7 @@ using System;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class CommandExecutingEventArgs : EventArgs
+    public class CommandExecutingEventArgs : AbstractCommandExecutionEventArgs
     {
-        public object CommandGuid { get; set; }
     }
 }

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IAvailableConfigurations : IEnumerable<object>
+    public interface IAvailableConfigurations : IEnumerable<Configuration>
     {
-        object FirstOrDefault();
+        Configuration FirstOrDefault();
     }
 }

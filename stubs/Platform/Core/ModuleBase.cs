@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public class ModuleBase
     {
-        public object Family { get; set; }
+        public string Family { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.Redundancy
 
         IEnumerable<Guid> OrderedRegisteredAreas { get; }
 
-        IList<object> RedundantAreas { get; }
+        IList<IRedundantAreas> RedundantAreas { get; }
 
         void RegisterRedundantArea(string startOutputAddress, long size);
     }

@@ -3,5 +3,8 @@ namespace PELTELOR.ElreVia.Redundancy
 {
     public interface IRedundantAreas
     {
+        string Start { get; }
+
+        long Size { get; }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using CodeBase.DeviceBinding;
 using PELTELOR.ElreVia.Core.Messages;
 using CodeBase.Enuns;
+using Evsatro.Devices.Configurations.Helpers;
 
 namespace Hadron.Bindings.Verifiers
 {

@@ -172,7 +172,7 @@ namespace Hadron.Bindings.Verifiers
                         // fails only when the type is none of the three.
                         if (mappingVariable.Size > 1 || (!isBool && !isBit && !isDbpVariable))
                         {
-                            message = string.Format(CultureInfo.CurrentCulture, Strings.InputVerifier_MultiDataType, mappingVariable.VariableName, "BIT", "BOOL", "DBP");
+                            message = string.Format(CultureInfo.CurrentCulture, Hadron.Strings.InputVerifier_MultiDataType, mappingVariable.VariableName, "BIT", "BOOL", "DBP");
                         }
                     }
 

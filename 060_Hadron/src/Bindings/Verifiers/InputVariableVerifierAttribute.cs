@@ -87,8 +87,8 @@ namespace Hadron.Bindings.Verifiers
 
                 if (!result)
                 {
-                    this.FullMessage = Strings.InputVerifier_InvalidVariable_FullMessage;
-                    this.ShortMessage = Strings.InputVerifier_InvalidVariable_ShortMessage;
+                    this.FullMessage = Hadron.Strings.InputVerifier_InvalidVariable_FullMessage;
+                    this.ShortMessage = Hadron.Strings.InputVerifier_InvalidVariable_ShortMessage;
                     this.Severity = Severity.Error;
                     this.IsDeniedSave = false;
 
@@ -97,8 +97,8 @@ namespace Hadron.Bindings.Verifiers
             }
             else
             {
-                this.FullMessage = Strings.InputVerifier_Empty;
-                this.ShortMessage = Strings.InputVerifier_Empty;
+                this.FullMessage = Hadron.Strings.InputVerifier_Empty;
+                this.ShortMessage = Hadron.Strings.InputVerifier_Empty;
                 this.Severity = Severity.Error;
                 this.IsDeniedSave = false;
 

@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IShowPageIec61850ServerAdvancedSettings
     {
-        object Value { get; }
+        bool Value { get; }
     }
 }

@@ -9,7 +9,7 @@ using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.Core.Host
 {
-    public class CommandManager : ICommandManager6
+    public class CommandManager : ICommandManager7
     {
         readonly Dictionary<Guid, ICommand> _commands = new Dictionary<Guid, ICommand>();
         List<Guid> _commandGuids;
@@ -17,6 +17,8 @@ namespace PELTELOR.ElreVia.Core.Host
         public event EventHandler<CommandExecutingEventArgs> CommandExecuting;
 
         public event EventHandler<CommandExecutedEventArgs> CommandExecuted;
+
+        public event EventHandler<CommandExceptionEventArgs> CommandRaisedException;
 
         /// <summary>The type guids of every command class of the loaded parts.</summary>
         IEnumerable<Guid> CommandGuids
@@ -158,7 +160,16 @@ namespace PELTELOR.ElreVia.Core.Host
                 throw new ArgumentException("No command with the type guid " + gdCmd);
             if (CommandExecuting != null)
                 CommandExecuting(this, new CommandExecutingEventArgs { CommandGuid = gdCmd });
-            command.ExecuteBatch(commandArgs);
+            try
+            {
+                command.ExecuteBatch(commandArgs);
+            }
+            catch (Exception ex)
+            {
+                if (CommandRaisedException != null)
+                    CommandRaisedException(this, new CommandExceptionEventArgs { CommandGuid = gdCmd, Exception = ex });
+                throw;
+            }
             if (CommandExecuted != null)
                 CommandExecuted(this, new CommandExecutedEventArgs { CommandGuid = gdCmd });
         }

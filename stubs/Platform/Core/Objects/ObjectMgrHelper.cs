@@ -5,9 +5,18 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public class ObjectMgrHelper
     {
-        public static object FindObject<T>(int projectHandle, Action<object> arg1)
+        /// <summary>The first object of the project of kind T that the filter (when given) accepts; null when none.</summary>
+        public static T FindObject<T>(int projectHandle, Func<T, bool> filter) where T : class
         {
-            throw new NotImplementedException();
+            foreach (var objectGuid in SystemInstances.ObjectMgr.GetAllObjects(projectHandle))
+            {
+                if (SystemInstances.ObjectMgr.GetObjectToRead(projectHandle, objectGuid)?.Object is T found && (filter == null || filter(found)))
+                {
+                    return found;
+                }
+            }
+
+            return null;
         }
     }
 }

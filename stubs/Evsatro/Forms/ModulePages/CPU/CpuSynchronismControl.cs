@@ -1,38 +1,31 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the drive maker's Evsatro.Forms library: the CPU's synchronism page control. It holds
+// no settings of its own here, so there is nothing to load, save or select in it.
 using System.Windows.Forms;
 using PELTELOR.ElreVia.DeviceEditor;
 
-namespace PELTELOR.ElreVia.Core.Components
+namespace Evsatro.Forms.ModulePages.CPU
 {
     public class CpuSynchronismControl : Control
     {
         public CpuSynchronismControl(IDeviceEditorFrame deviceEditorFrame)
         {
         }
-        public void Dispose()
-        {
-            throw new NotImplementedException();
-        }
 
         public void SelectPosition(long nPosition, int nLength)
         {
-            throw new NotImplementedException();
         }
 
         public bool CanSelectPosition(long position, int length)
         {
-            throw new NotImplementedException();
+            return false;
         }
 
         public void Save()
         {
-            throw new NotImplementedException();
         }
 
         public void Reload()
         {
-            throw new NotImplementedException();
         }
     }
 }

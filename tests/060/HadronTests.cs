@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using CodeBase.Customization;
+using CodeBase.Enuns;
+using Evsatro.DiagramEditor.Plugin.Interface.IoMappings;
+using Hadron.Bindings;
+using Hadron.ModulePages;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceEditor;
+using Tests.P030;
+using Xunit;
+
+namespace Tests.P060
+{
+    /// <summary>The controller plug-in's editors, customization and system instances as the host joins them.</summary>
+    [Collection("Projects of the engine")]
+    public class HadronTests : IDisposable
+    {
+        readonly Devices _devices = new Devices();
+        readonly string _oem = Path.GetTempFileName();
+
+        public HadronTests()
+        {
+            // The OEM customization beside the assemblies gives the comments of the programs the controller's bindings generate.
+            File.WriteAllText(_oem, "<OEMCustomization><Profiles/><Strings><String Name='AlarmPrgComment' Language='en'>(* alarms *)</String>" +
+                "<String Name='EngineeringPrgComment' Language='en'>(* engineering *)</String></Strings></OEMCustomization>");
+            ResetOem(_oem);
+        }
+
+        public void Dispose()
+        {
+            ResetOem("OEM.xml");
+            File.Delete(_oem);
+            _devices.Dispose();
+        }
+
+        static void ResetOem(string stFileName)
+        {
+            Oem.OEMFileName = stFileName;
+            foreach (string stField in new[] { "_oem", "_profiles", "_culture" })
+                typeof(Oem).GetField(stField, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        static IObject Create(string stFactoryOrTypeGuid)
+        {
+            object created = ComponentManager.Singleton.CreateInstance(new Guid(stFactoryOrTypeGuid));
+            return created is IObjectFactory ? ((IObjectFactory)created).Create() : (IObject)created;
+        }
+
+        Guid AddCpu()
+        {
+            // The controller's programs are written into the active application.
+            Guid plcLogic = SystemInstances.ObjectMgr.AddObject(_devices.Project.Handle, Guid.Empty, Guid.NewGuid(), Create("{40b404f9-e5dc-42c6-907f-c89f4a517386}"), "Plc Logic", -1);
+            Guid application = SystemInstances.ObjectMgr.AddObject(_devices.Project.Handle, plcLogic, Guid.NewGuid(), Create("{ECADC42E-716E-4ff3-A93C-0CD143F9743F}"), "Application", -1);
+            _devices.Project.ActiveApplication = application;
+            // The controller sits on its bus.
+            Guid bus = _devices.Add(Guid.Empty, "Bus", "074B HX9000", null, "Pelrito.MII", new Type[0]);
+            return _devices.Add(bus, "Cpu", "074B HX3040", null, "Pelrito.HX3040", typeof(CpuBinding), typeof(CpuAlarmsBinding),
+                typeof(CpuEngineeringBinding), typeof(CpuEventsGroupingBinding), typeof(CpuEventsRoutingBinding));
+        }
+
+        [Fact]
+        public void TheCpuEditorOpensOnTheControllerWithItsPages()
+        {
+            DeviceEditorView view = _devices.Open(AddCpu());
+            Assert.IsType<CpuDeviceEditor>(view.DeviceEditor);
+            Assert.Equal(new[] { typeof(CpuParametersPage), typeof(CpuSynchronismPage), typeof(CpuAlarmsPage), typeof(CpuEngineeringPage), typeof(CpuEventsGroupingPage) },
+                view.Pages.Take(5).Select(page => page.GetType()));
+        }
+
+        [Fact]
+        public void TheIec61850ServerEditorShowsItsAdvancedPageOnlyWhenTheOptionIsOn()
+        {
+            Guid server = _devices.Add(Guid.Empty, "Server", "160E 0001", null, "Pelrito.IEC61850_SERVER", typeof(Iec61850ServerBinding), typeof(Iec61850ServerMappingBinding), typeof(Iec61850ServerAdvancedSettingsBinding));
+            DeviceEditorView view = _devices.Open(server);
+            Assert.IsType<Iec61850ServerDeviceEditor>(view.DeviceEditor);
+            Assert.IsType<Iec61850ServerMappingPage>(view.Pages.Single());
+            // The added server asks for the IEC 61850 code at the next save of a project: withdrawn for the other tests.
+            typeof(Hadron.Iec61850.GenerateCode).GetField("_requestGenerateCode", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(ComponentManager.Singleton.InstanceFactory.GetSystemInstance("Hadron.Iec61850.GenerateCode"), false);
+        }
+
+        [Fact]
+        public void TheOemCustomizationGivesTheInternalPointsEditorTheControllersMatch()
+        {
+            // 067's editor factory finds the controller through this part's customization.
+            var factory = (IDeviceEditorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{871bd8cf-f837-4ff3-ba51-630f017205b5}"));
+            Assert.NotEqual(-1, factory.GetMatch(_devices.Open(AddCpu()).GetDeviceObject(false)));
+        }
+
+        [Fact]
+        public void TheSystemInstancesAreCreatedAndTheIoModulesRegistered()
+        {
+            var factory = ComponentManager.Singleton.InstanceFactory;
+            foreach (string name in new[] { "Hadron.StartUp", "Hadron.ProjectConstraintsVerifier", "Hadron.UpdateProgram", "Hadron.Iec61850.GenerateCode", "Hadron.Iec61850.SendConfigurationFile" })
+                Assert.NotNull(factory.GetSystemInstance(name));
+            Assert.True(ComponentManager.Singleton.GetSystemInstance<IIoModulesList>().Contains("074B HX6065"));
+            Assert.Equal(RedundancyInfoEnum.Simplex, Evsatro.Devices.Configurations.Helpers.RedundancyHelper.GetRedundancyInfo(_devices.Project.Handle));
+        }
+    }
+}
