@@ -1,6 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-
-namespace PELTELOR.ElreVia.Core
-{
-    public delegate void SimulationModeChangedEventHandler(object sender, SimulationModeArgs args);
-}

@@ -1,9 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-
-namespace PELTELOR.ElreVia.DeviceEditorEthercat
-{
-    public interface IEtcService
-    {
-        void SendAsyncService(IETCOnlineService etcService);
-    }
-}
