@@ -125,7 +125,11 @@ namespace PELTELOR.ElreVia.ItemSelectionEditor
 		/// The item shall be displayed in an 'invalid' color
 		/// </summary>
 		[PELTELOR.ElreVia.Core.Components.ReleasedEnumMember]
-		Invalid = 0x0002
+		Invalid = 0x0002,
+		/// <summary>
+		/// The item can be dragged into the symbol configuration editor.
+		/// </summary>
+		CanBeDraggedInSymbolConfigEditor = 0x0004
 	}
 
 }

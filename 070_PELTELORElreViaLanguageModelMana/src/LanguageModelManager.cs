@@ -474,5 +474,13 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         bool ILanguageModelManager28.ExecutionpointLoggingEnabled(Guid applicationGuid) { return false; }
         // No application is compiled here (GetReferenceContextIfAvailable answers none).
         ICompileContext[] ILanguageModelManager28.ReferenceContexts { get { return new ICompileContext[0]; } }
+
+        // It loads no library, so none is removed; and it knows no application, so none has a parent.
+        public event EventHandler<LibraryContextDeletedEventArgs> LibraryContextDeleted { add { } remove { } }
+
+        public Guid GetParentApplicationGuid(Guid applicationGuid)
+        {
+            return Guid.Empty;
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.Core
 
         string Comment { get; }
 
-        object AttributeAccess { get; }
+        SymbolAccess AttributeAccess { get; }
 
         bool ExportedViaAttribute { get; }
     }

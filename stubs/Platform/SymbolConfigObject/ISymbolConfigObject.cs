@@ -6,10 +6,13 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 {
     public interface ISymbolConfigObject
     {
-        ISelectedTypes SelectedTypes { get; }
+        IList<ISymbolConfigSignature> SelectedTypes { get; }
 
         IList<ISymbolConfigSignature> SelectedSignatures { get; }
 
         IEnumerable<ISymbolConfigSignature> GetAvailableTopLevelSignatures(bool bForceCompile);
+
+        /// <summary>A signature to store: the name, guid and library of the template with the given variables.</summary>
+        ISymbolConfigSignature CreateSignature(ISymbolConfigSignature template, IList<ISymbolConfigVariable> variables);
     }
 }

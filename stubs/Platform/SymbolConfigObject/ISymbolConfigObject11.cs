@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 {
     public interface ISymbolConfigObject11 : ISymbolConfigObject10
     {
-        object GetSymbolconfigurationXsd();
+        byte[] GetSymbolconfigurationXsd();
     }
 }

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 {
     public interface ISymbolConfigObject5 : ISymbolConfigObject4
     {
-        bool ExportCommentsInXML { get; }
+        bool ExportCommentsInXML { get; set; }
     }
 }

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 {
     public interface ISymbolConfigObject6 : ISymbolConfigObject5
     {
-        bool SupportOPCUA { get; }
+        bool SupportOPCUA { get; set; }
     }
 }

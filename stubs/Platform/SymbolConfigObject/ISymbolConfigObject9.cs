@@ -9,9 +9,9 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 {
     public interface ISymbolConfigObject9 : ISymbolConfigObject8
     {
-        bool EnableDirectIoAccessSetting { get; }
+        bool EnableDirectIoAccessSetting { get; set; }
 
-        object CheckEffectiveDirectIoAccess();
+        DirectIoAccessObstacles CheckEffectiveDirectIoAccess();
 
         IEnumerable<ISymbolConfigSignature> GetAvailableTopLevelSignatures(bool bForceCompile, ref ICompileContext17 comCon);
 

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         string Type { get; }
 
-        SymbolAccess? MaximalAccess { get; }
+        SymbolAccess MaximalAccess { get; }
 
         string Name { get; }
 

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface ICompileContext12 : ICompileContext11
     {
 
-        object FindChangedObjects();
+        System.Collections.Generic.IList<string> FindChangedObjects();
 
         IList<ICompiledPOU4> GetAllCompiledPOUsEx();
 

@@ -11,5 +11,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         bool ExecutionpointLoggingEnabled(Guid appGuid);
 
         ICompileContext[] ReferenceContexts { get; }
+
+        /// <summary>The language model of a library was removed.</summary>
+        event EventHandler<PELTELOR.ElreVia.Core.LibraryContextDeletedEventArgs> LibraryContextDeleted;
+
+        /// <summary>The application above a child application; Guid.Empty for a top application.</summary>
+        Guid GetParentApplicationGuid(Guid applicationGuid);
     }
 }

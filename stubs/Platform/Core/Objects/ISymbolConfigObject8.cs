@@ -1,14 +1,14 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
-using System.Collections;
+using System.Collections.Generic;
 using PELTELOR.ElreVia.SymbolConfigObject;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ISymbolConfigObject8 : ISymbolConfigObject7
     {
-        Guid ClientSideLayoutCalculator { get; }
+        Guid ClientSideLayoutCalculator { get; set; }
 
-        IEnumerable KnownClientSideLayoutCalculators { get; }
+        IEnumerable<IClientSideLayoutCalculatorDescription> KnownClientSideLayoutCalculators { get; }
     }
 }

@@ -1,5 +1,6 @@
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.SymbolConfigObject;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

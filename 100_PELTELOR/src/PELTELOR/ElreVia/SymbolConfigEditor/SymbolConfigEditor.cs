@@ -1593,7 +1593,7 @@ namespace PELTELOR.ElreVia.SymbolConfigEditor
         /// is a miss. Elements that are not IDataElement2 are not matched themselves but their
         /// sub-elements are still searched.
         /// </summary>
-        private static bool CollectionContainsVariable(IDataElementCollection collection, long positionId)
+        private static bool CollectionContainsVariable(IEnumerable<IDataElement> collection, long positionId)
         {
             if (collection == null)
             {
