@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 
         void GetOpcUaTargetSettings(out SymbolConfigOpcUaTargetSetting supportedTransports, out SymbolConfigOpcUaTargetSetting supportedFeatureFlags);
 
-        void GetOpcUaTargetSettings(out SymbolConfigOpcUaTargetSetting symbolConfigOpcUaTargetSetting, out SymbolConfigOpcUaTargetSetting symbolConfigOpcUaCallTargetSetting, object arg2);
+        void GetOpcUaTargetSettings(out SymbolConfigOpcUaTargetSetting symbolConfigOpcUaTargetSetting, out SymbolConfigOpcUaTargetSetting symbolConfigOpcUaCallTargetSetting, System.Action<string> warn);
     }
 }

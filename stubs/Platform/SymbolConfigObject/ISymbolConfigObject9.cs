@@ -15,6 +15,6 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 
         IEnumerable<ISymbolConfigSignature> GetAvailableTopLevelSignatures(bool bForceCompile, ref ICompileContext17 comCon);
 
-        VariableUsingOrMappingState CalculateVariableUsageAndMappingState(IVariable4 compilerVariable, object compilerSignature, object lastSeenCompileContext);
+        VariableUsingOrMappingState CalculateVariableUsageAndMappingState(IVariable4 compilerVariable, object compilerSignature, ICompileContext17 lastSeenCompileContext);
     }
 }

@@ -15,6 +15,6 @@ namespace PELTELOR.ElreVia.Utilities
 
         string Name { get; }
 
-        ISymbolConfigVariable CreateVariable(object name, string typeId, object currentValue, object arg3, Operator variableType);
+        ISymbolConfigVariable CreateVariable(string stName, string stType, SymbolAccess access, SymbolAccess maximalAccess, Operator variableType);
     }
 }

@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
     /// with which access rights, and the settings of the generated symbol information.
     /// </summary>
     [StorageVersion("3.3.0.0")]
-    public class SymbolConfigObject : GenericObject2
+    public class SymbolConfigObject : GenericObject2, ISymbolConfigObject13
     {
         /// <summary>The prefix of the generated symbol names.</summary>
         internal const string NAME_PREFIX = "__";
@@ -235,12 +235,12 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
         }
 
         /// <summary>The symbols are generated into the application itself.</summary>
-        internal bool GenerateAsSeparateApplication
+        public bool GenerateAsSeparateApplication
         {
             get { return false; }
         }
 
-        internal bool IsBelowDeviceApplication
+        public bool IsBelowDeviceApplication
         {
             get { return false; }
         }
@@ -297,11 +297,84 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
             return new OptimizedClientSideLayoutCalculator(model);
         }
 
-        /// <summary>OPC UA transports and calls are used where the target does not refuse them.</summary>
-        internal void GetOpcUaTargetSettings(out SymbolConfigOpcUaTargetSetting client, out SymbolConfigOpcUaTargetSetting server, Action<string> warn)
+        /// <summary>
+        /// OPC UA transports and calls are used where the target does not refuse them; no target
+        /// setting refuses them here (the device's target settings are not in this host).
+        /// </summary>
+        public void GetOpcUaTargetSettings(out SymbolConfigOpcUaTargetSetting client, out SymbolConfigOpcUaTargetSetting server, Action<string> warn)
         {
-            client = _bSupportOPCUA ? SymbolConfigOpcUaTargetSetting.UsePortOrDefault : SymbolConfigOpcUaTargetSetting.None;
+            client = SymbolConfigOpcUaTargetSetting.UsePortOrDefault;
             server = client;
+        }
+
+        public void GetOpcUaTargetSettings(out SymbolConfigOpcUaTargetSetting supportedTransports, out SymbolConfigOpcUaTargetSetting supportedFeatureFlags)
+        {
+            GetOpcUaTargetSettings(out supportedTransports, out supportedFeatureFlags, null);
+        }
+
+        /// <summary>
+        /// The signatures of the application's compile context, each variable with no access and
+        /// the most it may get (read only for constants); none while the application is not compiled.
+        /// </summary>
+        public IEnumerable<ISymbolConfigSignature> GetAvailableTopLevelSignatures(bool bForceCompile, ref ICompileContext17 comCon)
+        {
+            if (bForceCompile && ApplicationGuid != Guid.Empty)
+                APEnvironment.LanguageModelMgr.Compile(ApplicationGuid);
+            ICompileContext context = ApplicationGuid != Guid.Empty ? APEnvironment.LanguageModelMgr.GetCompileContext(ApplicationGuid) : null;
+            comCon = context as ICompileContext17;
+            var result = new List<ISymbolConfigSignature>();
+            if (context == null)
+                return result;
+            foreach (ISignature sign in context.AllSignatures ?? new ISignature[0])
+            {
+                var variables = (sign.All ?? new IVariable[0]).Select(v => (ISymbolConfigVariable)new SymbolConfigVariable(
+                    v.Name,
+                    v.Type != null ? v.Type.ToString() : null,
+                    SymbolAccess.None,
+                    v.GetFlag(VarFlag.Constant) ? SymbolAccess.Read : SymbolAccess.ReadWrite,
+                    default(Operator)));
+                result.Add(new SymbolConfigSignature(sign.Name, sign.ObjectGuid, sign.LibraryId as string, variables));
+            }
+            return result;
+        }
+
+        public IEnumerable<ISymbolConfigSignature> GetAvailableTopLevelSignatures(bool bForceCompile)
+        {
+            ICompileContext17 comCon = null;
+            return GetAvailableTopLevelSignatures(bForceCompile, ref comCon);
+        }
+
+        public ISymbolConfigSignature CreateSignature(ISymbolConfigSignature template, IList<ISymbolConfigVariable> variables)
+        {
+            return new SymbolConfigSignature(template.Name, template.SignatureGuid, template.LibraryId, variables);
+        }
+
+        public bool SymbolConfigWithinApplication
+        {
+            get { return !GenerateAsSeparateApplication; }
+        }
+
+        public IEnumerable<IClientSideLayoutCalculatorDescription> KnownClientSideLayoutCalculators
+        {
+            get { return new IClientSideLayoutCalculatorDescription[] { CompatibilityClientSideLayoutCalculatorDescription.Instance, OptimizedClientSideLayoutCalculatorDescription.Instance }; }
+        }
+
+        /// <summary>The usage search runs in the target system: no device is online here.</summary>
+        public VariableUsingOrMappingState CalculateVariableUsageAndMappingState(IVariable4 compilerVariable, object compilerSignature, ICompileContext17 lastSeenCompileContext)
+        {
+            return VariableUsingOrMappingState.DeviceNotOnline;
+        }
+
+        public byte[] GetSymbolconfigurationXsd()
+        {
+            return Properties.Resources.SymbolconfigurationSchemaXsd;
+        }
+
+        public void TryToRefreshIecVaraccessLibrary(bool showResult)
+        {
+            TryToRefreshIecVaraccessLibrary();
+            if (showResult)
+                Common.AddSymbolConfigurationMessage(IECVARACCESS_LIB, Severity.Information);
         }
 
         /// <summary>The system library that the generated code calls.</summary>
@@ -388,7 +461,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
         }
 
         /// <summary>Direct access to the I/O areas has no obstacle in this environment.</summary>
-        internal DirectIoAccessObstacles CheckEffectiveDirectIoAccess()
+        public DirectIoAccessObstacles CheckEffectiveDirectIoAccess()
         {
             return DirectIoAccessObstacles.None;
         }
