@@ -18,8 +18,9 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
     /// The symbol configuration of an application: which POUs, variables and types are exported
     /// with which access rights, and the settings of the generated symbol information.
     /// </summary>
+    [TypeGuid("{1408A20E-7E7D-4362-9D44-2BF73377938C}")]
     [StorageVersion("3.3.0.0")]
-    public class SymbolConfigObject : GenericObject2, ISymbolConfigObject13
+    public class SymbolConfigObject : GenericObject2, IObject, ISymbolConfigObject13
     {
         /// <summary>The prefix of the generated symbol names.</summary>
         internal const string NAME_PREFIX = "__";
@@ -92,6 +93,64 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
             get { return _metaObject; }
             set { _metaObject = value; }
         }
+
+        #region IObject Members (an object of its own below an application; it holds no text)
+
+        public Guid Namespace
+        {
+            get { return Guid.Empty; }
+        }
+
+        public IEmbeddedObject[] EmbeddedObjects
+        {
+            get { return new IEmbeddedObject[0]; }
+        }
+
+        public IUniqueIdGenerator UniqueIdGenerator
+        {
+            get { return null; }
+        }
+
+        public bool CanRename
+        {
+            get { return true; }
+        }
+
+        public bool CheckName(string stName)
+        {
+            return !string.IsNullOrEmpty(stName);
+        }
+
+        public void HandleRenamed()
+        {
+        }
+
+        public bool AcceptsParentObject(IObject parentObject)
+        {
+            return true;
+        }
+
+        public bool AcceptsChildObject(Type childObjectType)
+        {
+            return false;
+        }
+
+        public int CheckRelationships(IObject parentObject, IObject[] childObjects)
+        {
+            return 0;
+        }
+
+        public string GetContentString(ref long nPosition, ref int nLength, bool bWord)
+        {
+            return string.Empty;
+        }
+
+        public string GetPositionText(long nPosition)
+        {
+            return string.Empty;
+        }
+
+        #endregion
 
         public IList<ISymbolConfigSignature> SelectedSignatures
         {

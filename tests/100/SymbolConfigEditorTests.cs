@@ -1,0 +1,206 @@
+using System;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.SymbolConfigEditor;
+using PELTELOR.ElreVia.SymbolConfigObject;
+using PELTELOR.ElreVia.Utilities;
+using Xunit;
+using Editor = PELTELOR.ElreVia.SymbolConfigEditor.SymbolConfigEditor;
+using ConfigObject = PELTELOR.ElreVia.SymbolConfigObject.SymbolConfigObject;
+
+namespace Tests.P100
+{
+    /// <summary>The symbol configuration editor on a symbol configuration in a project.</summary>
+    [Collection("Projects of the engine")]
+    public class SymbolConfigEditorTests : IDisposable
+    {
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "100-" + Guid.NewGuid().ToString("N"));
+        readonly IObjectManager _om = SystemInstances.ObjectMgr;
+        readonly IProject _project;
+        readonly Guid _config;
+        readonly Editor _editor;
+
+        public SymbolConfigEditorTests()
+        {
+            SystemInstances.Engine.Initialize();
+            Directory.CreateDirectory(_folder);
+            _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
+            var config = new ConfigObject();
+            config.SelectedSignatures.Add(Sig("PLC_PRG", null, Var("x", SymbolAccess.ReadWrite), Var("y", SymbolAccess.Read)));
+            _config = _om.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), config, "Symbols", -1);
+
+            var factory = (IModelessEditorViewFactory)ComponentManager.Singleton.CreateInstance(new Guid("{35E18CD7-67FD-4F23-8857-5E7C51F04B84}"));
+            Assert.True(factory.AcceptsObjectType(typeof(ConfigObject), null));
+            _editor = (Editor)factory.Create();
+            _editor.SetObject(_project.Handle, _config);
+            _editor.Reload();
+        }
+
+        public void Dispose()
+        {
+            _editor.Dispose();
+            _project.Close();
+            Directory.Delete(_folder, true);
+        }
+
+        static SymbolConfigSignature Sig(string stName, string stLibraryId, params ISymbolConfigVariable[] variables)
+        {
+            return new SymbolConfigSignature(stName, Guid.NewGuid(), stLibraryId, variables);
+        }
+
+        static SymbolConfigVariable Var(string stName, SymbolAccess access, SymbolAccess maximal = SymbolAccess.ReadWrite, string stType = "INT")
+        {
+            return new SymbolConfigVariable(stName, stType, access, maximal, default(Operator));
+        }
+
+        ConfigObject Stored
+        {
+            get { return (ConfigObject)_om.GetObjectToRead(_project.Handle, _config).Object; }
+        }
+
+        static AbstractSymbolConfigPouContainerTreeTableNode Root(SymbolConfigEditorBaseModel model)
+        {
+            return (AbstractSymbolConfigPouContainerTreeTableNode)((ITreeTableModel)model).Sentinel;
+        }
+
+        /// <summary>The compiler's signatures, as a compile of the application hands them to a model.</summary>
+        static void Compiled(SymbolConfigEditorBaseModel model, params ISymbolConfigSignature[] sigs)
+        {
+            var root = (SymbolConfigRootTreeTableNode)Root(model);
+            var libraries = new LDictionary<string, LibrarySymbolInfo>();
+            foreach (var lib in sigs.Select(s => s.LibraryId).Where(l => l != null).Distinct())
+                libraries.Add(lib, new LibrarySymbolInfo(model.GetNameSpace(sigs.First(s => s.LibraryId == lib)), -1));
+            root.PrepareForUpdate(SignatureType.FromCompiler);
+            root.RefreshSignaturesHierarchically(SignatureType.FromCompiler, sigs, libraries);
+            root.AfterUpdateSignature();
+            root.UpdateVisibility();
+        }
+
+        [Fact]
+        public void TheEditorShowsTheStoredSelectionAndAClickStoresAndUndoes()
+        {
+            var pou = _editor.PouModel.GetPouNode("PLC_PRG", null);
+            Assert.Same(pou, ((ITreeTableModel)_editor.PouModel).Sentinel.GetChild(0));
+            Assert.Equal(2, pou.ChildCount);
+            Assert.Equal(System.Windows.Forms.CheckState.Checked, pou.CheckState);
+            // The compiler does not know it (the application is not compiled): a cleanup candidate.
+            Assert.Contains(pou, _editor.PouModel.NodesNotPresentInCompileContext);
+
+            // A click on the POU's check box, as the editor handles it.
+            Assert.NotNull(_editor.GetObjectToModify());
+            _editor.PouModel.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { pou }, pou.HandleCheckBoxClick());
+            _editor.Save(true);
+            Assert.Empty(Stored.SelectedSignatures);
+
+            _editor.ExecuteStandardCommand(new Guid("{9ECCAF22-3293-4165-943E-88C2C40B4A58}"));
+            var restored = Stored.SelectedSignatures.Single();
+            Assert.Equal("PLC_PRG", restored.Name);
+            Assert.Equal(new[] { (int)SymbolAccess.ReadWrite, (int)SymbolAccess.Read }, restored.Variables.Select(v => (int)v.Access));
+            Assert.True(_editor.CanExecuteStandardCommand(new Guid("{871B29A1-9E9F-47f9-A5CE-D56C40976743}")));
+        }
+
+        [Fact]
+        public void TheSettingsMenuChangesTheObjectAndUndoTakesItBack()
+        {
+            _editor._supportOPCUAMenuItem.Checked = true;
+            Assert.True(Stored.SupportOPCUA);
+            _editor._includeNodeFlagsInXMLToolStripMenuItem.Checked = true;
+            Assert.True(Stored.EffectiveContentFeatureFlags.HasFlag(SymbolConfigContentFeatureFlags.UseConfigurableNodeFlags));
+
+            _editor.ExecuteStandardCommand(new Guid("{9ECCAF22-3293-4165-943E-88C2C40B4A58}"));
+            _editor.ExecuteStandardCommand(new Guid("{9ECCAF22-3293-4165-943E-88C2C40B4A58}"));
+            Assert.False(Stored.SupportOPCUA);
+            Assert.Equal(0, Stored.ContentFeatureFlags);
+        }
+
+        [Fact]
+        public void SignaturesAreFiledUnderTheirNamespacesAndFoundByEitherName()
+        {
+            var model = _editor.PouModel;
+            Compiled(model, Sig("Lib.FB_Lib", "Lib, 1.0.0.0 (Maker)"), Sig("Timer", "Standard, 3.5.9.0 (System)", Var("q", 0)), Sig("App.Sub.Prog", null, Var("v", 0)));
+
+            Assert.Equal("Timer", model.GetPouNode("nothing", "Standard.Timer").Name);
+            Assert.Equal("Prog", model.GetPouNode("app.sub.prog", null).Name);
+            Assert.NotNull(Root(model).NameSpaceChildren["Lib"].POUChildren["FB_Lib"]);
+            Assert.Null(model.GetPouNode("App.Prog", null));
+            // Known, not exported: shown only with the option to show what is not configured.
+            Assert.False(model.ShowUnusedFromLibs);
+            Assert.False(model.GetPouNode("Standard.Timer", null).HasChildren);
+            model.SetShowFlags(true, false, false);
+            Assert.True(model.GetPouNode("Standard.Timer", null).HasChildren);
+            Assert.False(model.GetPouNode("App.Sub.Prog", null).HasChildren);
+        }
+
+        [Fact]
+        public void CheckingTakesTheMostTheCompilerAllowsAndMarksWhatExceedsIt()
+        {
+            var model = _editor.PouModel;
+            Compiled(model, Sig("PLC_PRG", null, Var("x", 0, SymbolAccess.Read), Var("y", 0, SymbolAccess.ReadWrite), Var("z", 0, SymbolAccess.Read)));
+            var pou = model.GetPouNode("PLC_PRG", null);
+            var x = pou.GetVariable("x");
+            // Stored read-write, the compiler allows reading only: invalid.
+            Assert.Equal(PELTELOR.ElreVia.SymbolConfigObject.NodeColor.Invalid, x.Color);
+            Assert.DoesNotContain(pou, model.NodesNotPresentInCompileContext);
+
+            Assert.NotNull(_editor.GetObjectToModify());
+            model.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { pou.GetVariable("z") }, System.Windows.Forms.CheckState.Checked);
+            Assert.Equal(SymbolAccess.Read, pou.GetVariable("z").CurrentAccessValue);
+            Assert.Equal(System.Windows.Forms.CheckState.Checked, pou.CheckState);
+            // Unchecking a checked row only takes its access away; the other rows keep theirs.
+            model.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { x }, System.Windows.Forms.CheckState.Unchecked);
+            Assert.Equal(SymbolAccess.None, x.CurrentAccessValue);
+            Assert.Equal(SymbolAccess.Read, pou.GetVariable("y").CurrentAccessValue);
+            Assert.Equal(System.Windows.Forms.CheckState.Indeterminate, pou.CheckState);
+        }
+
+        [Fact]
+        public void AnOutdatedLibraryVersionIsUpdatedToTheCompilersAndUndone()
+        {
+            var mo = _om.GetObjectToModify(_project.Handle, _config);
+            ((ConfigObject)mo.Object).SelectedSignatures.Add(Sig("Timer", "Standard, 3.5.8.0 (System)", Var("q", SymbolAccess.Read)));
+            _om.SetObject(mo, true);
+            _editor.Reload();
+            var model = _editor.PouModel;
+            Compiled(model, Sig("Timer", "Standard, 3.5.9.0 (System)", Var("q", 0)));
+            var timer = model.GetPouNode("Standard.Timer", null);
+            Assert.Contains(timer, model.NodesWithChangedLibraryPath);
+
+            var action = new UpdateLibraryIdsAction(_editor, model.NodesWithChangedLibraryPath.ToList());
+            action.Redo();
+            Assert.Equal("Standard, 3.5.9.0 (System)", Stored.SelectedSignatures.Single(s => s.Name == "Timer").LibraryId);
+            Assert.DoesNotContain(timer, model.NodesWithChangedLibraryPath);
+            action.Undo();
+            Assert.Equal("Standard, 3.5.8.0 (System)", Stored.SelectedSignatures.Single(s => s.Name == "Timer").LibraryId);
+        }
+
+        [Fact]
+        public void TheTypeEditorConfiguresTheMembersOfAVariablesType()
+        {
+            var point = Sig("ST_Point", null, Var("px", 0), Var("py", 0));
+            Compiled(_editor.TypeModel, point);
+            Compiled(_editor.PouModel, Sig("PLC_PRG", null, Var("x", 0, stType: "ST_Point"), Var("y", 0)));
+            var x = _editor.PouModel.GetPouNode("PLC_PRG", null).GetVariable("x");
+            Assert.True(x.TypeHasDetails);
+            Assert.False(_editor.PouModel.GetPouNode("PLC_PRG", null).GetVariable("y").TypeHasDetails);
+
+            Assert.NotNull(_editor.GetObjectToModify());
+            using (var typeEditor = new SymbolConfigTypeEditor(x, _editor.TypeModel, _editor))
+            {
+                var type = typeEditor.Model.TypeNode;
+                Assert.Equal(new[] { "px", "py" }, type.Variables.Select(v => v.Name));
+                typeEditor.Model.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { type.GetVariable("py") }, System.Windows.Forms.CheckState.Checked);
+                Assert.Empty(Stored.SelectedTypes);
+                typeEditor.SaveResultToTypeTreeModel();
+            }
+            var stored = Stored.SelectedTypes.Single();
+            Assert.Equal("ST_Point", stored.Name);
+            Assert.Equal(new[] { "py" }, stored.Variables.Select(v => v.Name));
+        }
+    }
+}
