@@ -3,13 +3,14 @@ using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Host;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.SymbolConfigEditor;
 using PELTELOR.ElreVia.SymbolConfigObject;
 using PELTELOR.ElreVia.Utilities;
+using System.Windows.Forms;
 using Xunit;
 using Editor = PELTELOR.ElreVia.SymbolConfigEditor.SymbolConfigEditor;
 using ConfigObject = PELTELOR.ElreVia.SymbolConfigObject.SymbolConfigObject;
@@ -24,6 +25,7 @@ namespace Tests.P100
         readonly IObjectManager _om = SystemInstances.ObjectMgr;
         readonly IProject _project;
         readonly Guid _config;
+        readonly Frame _frame = new Frame();
         readonly Editor _editor;
 
         public SymbolConfigEditorTests()
@@ -35,16 +37,18 @@ namespace Tests.P100
             config.SelectedSignatures.Add(Sig("PLC_PRG", null, Var("x", SymbolAccess.ReadWrite), Var("y", SymbolAccess.Read)));
             _config = _om.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), config, "Symbols", -1);
 
-            var factory = (IModelessEditorViewFactory)ComponentManager.Singleton.CreateInstance(new Guid("{35E18CD7-67FD-4F23-8857-5E7C51F04B84}"));
-            Assert.True(factory.AcceptsObjectType(typeof(ConfigObject), null));
-            _editor = (Editor)factory.Create();
-            _editor.SetObject(_project.Handle, _config);
+            // The frame opens the object in the editor of the factory that accepts it.
+            SystemInstances.Engine.Frame = _frame;
+            _frame.Show();
+            _editor = Assert.IsType<Editor>(_frame.OpenEditorView(_om.GetMetaObjectStub(_project.Handle, _config), Guid.Empty, null));
+            Application.DoEvents();
             _editor.Reload();
         }
 
         public void Dispose()
         {
-            _editor.Dispose();
+            SystemInstances.Engine.Frame = null;
+            _frame.Dispose();
             _project.Close();
             Directory.Delete(_folder, true);
         }
@@ -85,10 +89,11 @@ namespace Tests.P100
         [Fact]
         public void TheEditorShowsTheStoredSelectionAndAClickStoresAndUndoes()
         {
+            Assert.Equal("Symbols", _frame.GetEditorViews().Single().Caption);
             var pou = _editor.PouModel.GetPouNode("PLC_PRG", null);
             Assert.Same(pou, ((ITreeTableModel)_editor.PouModel).Sentinel.GetChild(0));
             Assert.Equal(2, pou.ChildCount);
-            Assert.Equal(System.Windows.Forms.CheckState.Checked, pou.CheckState);
+            Assert.Equal(CheckState.Checked, pou.CheckState);
             // The compiler does not know it (the application is not compiled): a cleanup candidate.
             Assert.Contains(pou, _editor.PouModel.NodesNotPresentInCompileContext);
 
@@ -149,14 +154,14 @@ namespace Tests.P100
             Assert.DoesNotContain(pou, model.NodesNotPresentInCompileContext);
 
             Assert.NotNull(_editor.GetObjectToModify());
-            model.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { pou.GetVariable("z") }, System.Windows.Forms.CheckState.Checked);
+            model.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { pou.GetVariable("z") }, CheckState.Checked);
             Assert.Equal(SymbolAccess.Read, pou.GetVariable("z").CurrentAccessValue);
-            Assert.Equal(System.Windows.Forms.CheckState.Checked, pou.CheckState);
+            Assert.Equal(CheckState.Checked, pou.CheckState);
             // Unchecking a checked row only takes its access away; the other rows keep theirs.
-            model.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { x }, System.Windows.Forms.CheckState.Unchecked);
+            model.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { x }, CheckState.Unchecked);
             Assert.Equal(SymbolAccess.None, x.CurrentAccessValue);
             Assert.Equal(SymbolAccess.Read, pou.GetVariable("y").CurrentAccessValue);
-            Assert.Equal(System.Windows.Forms.CheckState.Indeterminate, pou.CheckState);
+            Assert.Equal(CheckState.Indeterminate, pou.CheckState);
         }
 
         [Fact]
@@ -194,7 +199,7 @@ namespace Tests.P100
             {
                 var type = typeEditor.Model.TypeNode;
                 Assert.Equal(new[] { "px", "py" }, type.Variables.Select(v => v.Name));
-                typeEditor.Model.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { type.GetVariable("py") }, System.Windows.Forms.CheckState.Checked);
+                typeEditor.Model.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { type.GetVariable("py") }, CheckState.Checked);
                 Assert.Empty(Stored.SelectedTypes);
                 typeEditor.SaveResultToTypeTreeModel();
             }

@@ -8,7 +8,6 @@ namespace PELTELOR.ElreVia.Core.Options
         SOFTWARE_User,
         ProjectUser,
         Implementation,
-        Tools,
         Global,
         HKCU,
         UserProject,
@@ -59,6 +58,9 @@ namespace PELTELOR.ElreVia.Core.Options
         Personal = User,
 
         /// <summary>The options of the installed components: the machine's root.</summary>
-        Component = Machine
+        Component = Machine,
+
+        /// <summary>The user's options of the tools (the symbol configuration editor's view): the same root as User.</summary>
+        Tools = User
     }
 }
