@@ -14,10 +14,12 @@ namespace PELTELOR.ElreVia.SymbolConfigEditor
 		private readonly SymbolConfigTypeTreeModel _typeModel;
 		private readonly SymbolConfigEditor _nestedEditor;
 		private readonly SymbolConfigTypeEditorModel _model;
+		private readonly SymbolConfigVariableTreeTableNode _node;
 
 		internal SymbolConfigTypeEditor(SymbolConfigVariableTreeTableNode node, SymbolConfigTypeTreeModel typeModel, SymbolConfigEditor parentEditor)
 		{
 			_parentEditor = parentEditor;
+			_node = node;
 			_typeModel = typeModel;
 			Text = string.Format(Strings.TypeEditorCaptionX0, node.TypeId);
 			StartPosition = FormStartPosition.CenterParent;
@@ -47,7 +49,7 @@ namespace PELTELOR.ElreVia.SymbolConfigEditor
 		internal void SaveResultToTypeTreeModel()
 		{
 			var source = _model.TypeNode;
-			var target = _typeModel.GetPouNode(source == null ? null : source.Name, null);
+			var target = _typeModel.GetPouNode(_node.TypeId, _node.FullQualifiedBaseType);
 			if (source == null || target == null || _parentEditor.GetObjectToModify() == null)
 				return;
 			var operation = new PerformSetAccessStateOperation(_parentEditor);
