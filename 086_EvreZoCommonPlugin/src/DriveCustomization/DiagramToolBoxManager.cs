@@ -36,23 +36,23 @@ namespace EvreZo.Common.Plugin.DriveCustomization
                     ToolBox aTerminalsToolBox = new ToolBox { Name = "Terminals" };
                     // Fixed terminal list; entries with IsOutputTerminal set are outputs, the rest
                     // inputs.
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 01 (X13/02)", ToolBoxItemType = ToolBoxItemType.Terminal });
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 02 (X13/03)", ToolBoxItemType = ToolBoxItemType.Terminal });
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 03 (X13/04)", ToolBoxItemType = ToolBoxItemType.Terminal });
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 04 (X12/01)", ToolBoxItemType = ToolBoxItemType.Terminal });
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 05 (X12/02)", ToolBoxItemType = ToolBoxItemType.Terminal });
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 06 (X12/03)", ToolBoxItemType = ToolBoxItemType.Terminal });
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 07 (X12/04)", ToolBoxItemType = ToolBoxItemType.Terminal });
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGOUT 01 (X12/01)", ToolBoxItemType = ToolBoxItemType.Terminal, IsOutputTerminal = true });
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGOUT 02 (X12/02)", ToolBoxItemType = ToolBoxItemType.Terminal, IsOutputTerminal = true });
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGOUT 03 (X12/03)", ToolBoxItemType = ToolBoxItemType.Terminal, IsOutputTerminal = true });
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGOUT 04 (X12/04)", ToolBoxItemType = ToolBoxItemType.Terminal , IsOutputTerminal = true});
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "ANIN 01 (X11/01)", ToolBoxItemType = ToolBoxItemType.Terminal});
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "ANIN 02 (X11/02)", ToolBoxItemType = ToolBoxItemType.Terminal });
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "ANOUT 01 (X11/03)", ToolBoxItemType = ToolBoxItemType.Terminal, IsOutputTerminal = true });
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "ANOUT 02 (X11/04)", ToolBoxItemType = ToolBoxItemType.Terminal , IsOutputTerminal = true});
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "RELAY 01 (X14/01-02)", ToolBoxItemType = ToolBoxItemType.Terminal, IsOutputTerminal = true });
-                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "RELAY 02 (X14/03-04)", ToolBoxItemType = ToolBoxItemType.Terminal, IsOutputTerminal = true });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 01 (X13/02)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 02 (X13/03)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 03 (X13/04)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 04 (X12/01)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 05 (X12/02)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 06 (X12/03)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGIN 07 (X12/04)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGOUT 01 (X12/01)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock, IsOutputTerminal = true });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGOUT 02 (X12/02)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock, IsOutputTerminal = true });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGOUT 03 (X12/03)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock, IsOutputTerminal = true });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "DIGOUT 04 (X12/04)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock , IsOutputTerminal = true});
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "ANIN 01 (X11/01)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock});
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "ANIN 02 (X11/02)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "ANOUT 01 (X11/03)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock, IsOutputTerminal = true });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "ANOUT 02 (X11/04)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock , IsOutputTerminal = true});
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "RELAY 01 (X14/01-02)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock, IsOutputTerminal = true });
+                    aTerminalsToolBox.ToolBoxItems.Add(new ToolBoxItem { Name = "RELAY 02 (X14/03-04)", ToolBoxItemType = ToolBoxItemType.BaseTerminalBlock, IsOutputTerminal = true });
 
                     // Order fixes display position: General, then Terminals, then Application
                     // Menus.
@@ -90,7 +90,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
                     if (!menuSignatures.Contains(menu.MenuSignature))
                     {
                         menuSignatures.Add(menu.MenuSignature);
-                        ((IDiagramToolBoxItem)menu).ToolBoxItemType = ToolBoxItemType.Menu;
+                        ((IDiagramToolBoxItem)menu).ToolBoxItemType = ToolBoxItemType.ParameterGroup;
                         MenusToolBox.ToolBoxItems.Add(menu as IDiagramToolBoxItem);
                     }
                 }

@@ -1729,7 +1729,7 @@ public List<long> AvailableTags(long existingtagToInsert = 0)
                         ISoftParameterUnitSelector unitSelector = GetSoftParameterUnitSelector(softParameterToCreate.SoftParameterUnitSelectorId);
                         // A variable-units parameter takes its format from its unit selector, or
                         // None if the selector is missing.
-                        softParameterToCreate.Format = (unitSelector == null) ? ValueFormat.None : unitSelector.BaseFormat;
+                        softParameterToCreate.Format = (unitSelector == null) ? ValueFormat.REAL_PRECISION_0 : unitSelector.BaseFormat;
                     }
                     catch { }
                 }
@@ -2069,7 +2069,7 @@ public List<long> AvailableTags(long existingtagToInsert = 0)
         {
             IsDirty = true;
             ISoftParameterUnitSelector sune = this.NewSoftParameterUnitSelector("Temperature Selector Example");
-            sune.BaseFormat = ValueFormat.Real;
+            sune.BaseFormat = ValueFormat.REAL_PRECISION_2;
             // Base units are Celsius; the Fahrenheit unit converts with F = C × 9/5 + 32, so 100
             // reads as 212.
             sune.BaseUnits = "°C";//"\u00B0C";//|   = (Unicode U+00B0) = 176
@@ -2082,12 +2082,12 @@ public List<long> AvailableTags(long existingtagToInsert = 0)
             {
                 unit = sune.NewUnit();
             }
-            unit.Format = ValueFormat.Real;
+            unit.Format = ValueFormat.REAL_PRECISION_2;
             unit.Units = "°F"; //"\u00B0F";//= °F  (Unicode U+00B0) = 176
             unit.WriteExpression = "(var2 - 32) / 9*5";
             unit.ReadExpression = "(var1* 9/5) + 32";
             ISoftParameterUnit unit2 = sune.NewUnit();
-            unit2.Format = ValueFormat.Long;
+            unit2.Format = ValueFormat.REAL_PRECISION_0;
             unit2.Units = "K";
             // The Kelvin unit adds 273.15 on read, so 0 reads as 273.15.
             unit2.WriteExpression = "var2 - 273.15";

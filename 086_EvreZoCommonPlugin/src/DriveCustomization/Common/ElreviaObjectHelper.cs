@@ -21,6 +21,9 @@ using PELTELOR.ElreVia.VarDeclObject;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Common
 {
+    // 039's EvreZo.Common.IToken would be found first here; the declarations read the language model's tokens.
+    using IToken = PELTELOR.ElreVia.Core.LanguageModel.IToken;
+
 	public class ElreviaObjectHelper
 	{
 		public static readonly Guid GUID_DUTOBJECT = new Guid("{2db5746d-d284-4425-9f7f-2663a34b0ebc}");

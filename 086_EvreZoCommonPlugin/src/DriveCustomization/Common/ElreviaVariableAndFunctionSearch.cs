@@ -519,19 +519,19 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
         {
             List<string> filterText = new List<string>();
             // DECIMAL parameters also accept user-defined types and signed long variables.
-            if (parameterType == ParameterType.DECIMAL)
+            if (parameterType == ParameterType.REAL)
             {
                 filterText.Add("userdef");
-                filterText.Add(ParameterType.SIGNEDLONG.ToString().ToLowerInvariant());
+                filterText.Add(ParameterType.DINT.ToString().ToLowerInvariant());
             }
-            else if (parameterType == ParameterType.TIMEOFDAY)
+            else if (parameterType == ParameterType.TIME_OF_DAY)
             {
                 // Both spellings of the type name are accepted, so variables match whichever form
                 // their class name uses.
                 filterText.Add("timeofday");
                 filterText.Add(parameterType.ToString().ToLowerInvariant());
             }
-            else if (parameterType == ParameterType.DATEANDTIME)
+            else if (parameterType == ParameterType.DATE_AND_TIME)
             {
                 filterText.Add("dateandtime");
                 filterText.Add(parameterType.ToString().ToLowerInvariant());

@@ -142,10 +142,8 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                     if (!sp.IsVariableUnits)
                     {
                         // No variable Units
-                        if (sp.ParameterType != ParameterType.INTENS && sp.ParameterType != ParameterType.LONGINTENS && sp.ParameterType != ParameterType.FLOATENS
-                            && sp.ParameterType != ParameterType.ENUMENS && sp.ParameterType != ParameterType.BOOLENS && sp.ParameterType != ParameterType.HICLASSTYPE
-                            && sp.ParameterType != ParameterType.INTERNAL_IN && sp.ParameterType != ParameterType.USTRINGENS && sp.ParameterType != ParameterType.ASTRINGENS
-                            && sp.ParameterType != ParameterType.LONGREALENS)
+                        // The drive's own types (INTENS, ENUMENS, ...) that were left out here are not
+                        // in 039's ParameterType: every type gets its units string.
                         {
                             string pointer = (ParameterNameGenerator.GetName(sp.Name + "_" + sp.Tag.ToString())) + ".Units";
                             LanguageStringPointer lsp = new LanguageStringPointer() { Index = index, ObjectPointer = pointer, KeyString = sp.Units };

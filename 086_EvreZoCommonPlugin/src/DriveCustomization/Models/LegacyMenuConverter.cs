@@ -55,7 +55,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                                     // added.
                                     int parentId = this.newId;
                                     int childId = sm.Id;
-                                    ISoftMenuNew n = new SoftMenuNew(sm, this.newId, ViewLevel.All);
+                                    ISoftMenuNew n = new SoftMenuNew(sm, this.newId, ViewLevel.OPERATOR);
 
                                     ushort val = (ushort)(sm.SoftMenuValidity.ValidityMaskDictionary.ContainsKey(newNodeType) ? sm.SoftMenuValidity.ValidityMaskDictionary[newNodeType] : 0);
                                     
@@ -134,50 +134,50 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         /// </summary>
         public static void CreateStandardMenuScaffolding(ObservableCollection<ISoftMenuNew> softMenusLinkedListNEW)
         {
-            ISoftMenuNew topMenu = new SoftMenuNew("Custom TopMenu", 10000, ViewLevel.All); // custom anchor
+            ISoftMenuNew topMenu = new SoftMenuNew("Custom TopMenu", 10000, ViewLevel.OPERATOR); // custom anchor
             softMenusLinkedListNEW.Add(topMenu);
 
-            ISoftMenuNew controlScreenMenu = new SoftMenuNew("Control Screen", 10001, ViewLevel.All);
+            ISoftMenuNew controlScreenMenu = new SoftMenuNew("Control Screen", 10001, ViewLevel.OPERATOR);
             softMenusLinkedListNEW.Add(controlScreenMenu);
 
             // setup standard top level menu
-            ISoftMenuNew setupMenu = new SoftMenuNew("Setup", 10002, ViewLevel.All);
+            ISoftMenuNew setupMenu = new SoftMenuNew("Setup", 10002, ViewLevel.OPERATOR);
             softMenusLinkedListNEW.Add(setupMenu);
 
             // quickSetup standard menu
-            ISoftMenuNew quickSetupMenu = new SoftMenuNew("Quick Setup", 10003, ViewLevel.All);
+            ISoftMenuNew quickSetupMenu = new SoftMenuNew("Quick Setup", 10003, ViewLevel.OPERATOR);
             quickSetupMenu.ParentId = 10002;
             softMenusLinkedListNEW.Add(quickSetupMenu);
 
             // application standard menu
-            ISoftMenuNew appMenu = new SoftMenuNew("Application", 10004, ViewLevel.All);
+            ISoftMenuNew appMenu = new SoftMenuNew("Application", 10004, ViewLevel.OPERATOR);
             appMenu.ParentId = 10002;
             softMenusLinkedListNEW.Add(appMenu);
 
             // monitor standard top level menu
-            ISoftMenuNew monitorMenu = new SoftMenuNew("Monitor", 10005, ViewLevel.All);
+            ISoftMenuNew monitorMenu = new SoftMenuNew("Monitor", 10005, ViewLevel.OPERATOR);
             softMenusLinkedListNEW.Add(monitorMenu);
 
             // quickMonitor standard menu
-            ISoftMenuNew quickMonitorMenu = new SoftMenuNew("Quick Monitor", 10006, ViewLevel.All);
+            ISoftMenuNew quickMonitorMenu = new SoftMenuNew("Quick Monitor", 10006, ViewLevel.OPERATOR);
             quickMonitorMenu.ParentId = 10005;
             softMenusLinkedListNEW.Add(quickMonitorMenu);
 
             // application standard menu
-            ISoftMenuNew monAppMenu = new SoftMenuNew("Application", 10007, ViewLevel.All);
+            ISoftMenuNew monAppMenu = new SoftMenuNew("Application", 10007, ViewLevel.OPERATOR);
             monAppMenu.ParentId = 10005;
             softMenusLinkedListNEW.Add(monAppMenu);
 
             // favourites
-            ISoftMenuNew favMenu = new SoftMenuNew("Favourites", 10008, ViewLevel.All);
+            ISoftMenuNew favMenu = new SoftMenuNew("Favourites", 10008, ViewLevel.OPERATOR);
             softMenusLinkedListNEW.Add(favMenu);
 
             // all parameters
-            ISoftMenuNew allParametersMenu = new SoftMenuNew("Parameters", 10009, ViewLevel.All);
+            ISoftMenuNew allParametersMenu = new SoftMenuNew("Parameters", 10009, ViewLevel.OPERATOR);
             softMenusLinkedListNEW.Add(allParametersMenu);
 
             // gkp wizard
-            ISoftMenuNew gkpWizard = new SoftMenuNew("GKP Wizard", 10010, ViewLevel.All);
+            ISoftMenuNew gkpWizard = new SoftMenuNew("GKP Wizard", 10010, ViewLevel.OPERATOR);
             softMenusLinkedListNEW.Add(gkpWizard);
         }
 
@@ -192,7 +192,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             foreach (ISoftMenu child in softMenuChildren)
             {
                 newId++;
-                ISoftMenuNew menuNew = new SoftMenuNew(child, newId, ViewLevel.All);
+                ISoftMenuNew menuNew = new SoftMenuNew(child, newId, ViewLevel.OPERATOR);
 
                 menuNew.ParentId = newParentId;
                 softMenusLinkedListNEW.Add(menuNew);

@@ -55,16 +55,16 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             // is present in both cases.
             if (driveCustomization.IsCustomTopMenu)
             {
-                rootMenuNames.Add(SoftMenuType.TopMenu, new MenuNameWrapper { CodeName = "root_top_menu", VisibleName = "Root Top Menu" });
-                rootMenuNames.Add(SoftMenuType.TuningWizardMenu, new MenuNameWrapper { CodeName = "wizard_menu", VisibleName = "Wizard" });
+                rootMenuNames.Add(SoftMenuType.SOFT_MENU_ROOT_TOP_MENU, new MenuNameWrapper { CodeName = "root_top_menu", VisibleName = "Root Top Menu" });
+                rootMenuNames.Add(SoftMenuType.SOFT_MENU_ROOT_WIZARD_APPLICATION, new MenuNameWrapper { CodeName = "wizard_menu", VisibleName = "Wizard" });
             }
             else
             {
-                rootMenuNames.Add(SoftMenuType.ApplicationSetupMenu, new MenuNameWrapper { CodeName = "advanced_setup_application_menu", VisibleName = "Application Setup" });
-                rootMenuNames.Add(SoftMenuType.ApplicationMonitorMenu, new MenuNameWrapper { CodeName = "advanced_monitor_application_menu", VisibleName = "Advanced Monitor" });
-                rootMenuNames.Add(SoftMenuType.StandardSetupMenu, new MenuNameWrapper { CodeName = "setup_menu", VisibleName = "Setup" });
-                rootMenuNames.Add(SoftMenuType.StandardMonitorMenu, new MenuNameWrapper { CodeName = "monitor_menu", VisibleName = "Monitor" });
-                rootMenuNames.Add(SoftMenuType.TuningWizardMenu, new MenuNameWrapper { CodeName = "wizard_menu", VisibleName = "Wizard" });
+                rootMenuNames.Add(SoftMenuType.SOFT_MENU_ROOT_ADVANCED_SETUP_APPLICATION, new MenuNameWrapper { CodeName = "advanced_setup_application_menu", VisibleName = "Application Setup" });
+                rootMenuNames.Add(SoftMenuType.SOFT_MENU_ROOT_ADVANCED_MONITOR_APPLICATION, new MenuNameWrapper { CodeName = "advanced_monitor_application_menu", VisibleName = "Advanced Monitor" });
+                rootMenuNames.Add(SoftMenuType.SOFT_MENU_ROOT_SETUP, new MenuNameWrapper { CodeName = "setup_menu", VisibleName = "Setup" });
+                rootMenuNames.Add(SoftMenuType.SOFT_MENU_ROOT_MONITOR, new MenuNameWrapper { CodeName = "monitor_menu", VisibleName = "Monitor" });
+                rootMenuNames.Add(SoftMenuType.SOFT_MENU_ROOT_WIZARD_APPLICATION, new MenuNameWrapper { CodeName = "wizard_menu", VisibleName = "Wizard" });
             }
         }
 

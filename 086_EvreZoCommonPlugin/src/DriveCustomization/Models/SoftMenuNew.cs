@@ -38,9 +38,9 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         private IParameterSetProvider parameterSetProvider;
 
         private IDataElementNode dataElementNode;
-        private SoftMenuType nodeType = SoftMenuType.None;
+        private SoftMenuType nodeType = SoftMenuType.NONE;
 
-        private ViewLevel viewLevel = ViewLevel.Application;
+        private ViewLevel viewLevel = ViewLevel.OPERATOR;
         #endregion
         #region Public Properties
         [DefaultSerialization("Id")]
@@ -326,7 +326,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             SoftValidityRule.ValidityNumber = SoftValidityMask;
         }
 
-        public SoftMenuNew(ISoftMenu oldMenu, int? newId = null,ViewLevel viewLevel = ViewLevel.Application)
+        public SoftMenuNew(ISoftMenu oldMenu, int? newId = null,ViewLevel viewLevel = ViewLevel.OPERATOR)
         {
             // OldId always keeps the source id, even when newId replaces it.
             Id = !newId.HasValue ? oldMenu.Id : newId.Value;
@@ -353,7 +353,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         /// <param name="id">The id.</param>
         /// <param name="nextIndex">The next index.</param>
         /// <param name="parentId">The parent id.</param>
-        public SoftMenuNew(int id, int nextIndex, int parentId, ObservableCollection<IMacro> macros, ushort validityMask, ViewLevel viewLevel = ViewLevel.Application)
+        public SoftMenuNew(int id, int nextIndex, int parentId, ObservableCollection<IMacro> macros, ushort validityMask, ViewLevel viewLevel = ViewLevel.OPERATOR)
         {
             Id = id;
             Index = nextIndex;
@@ -370,7 +370,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             this.viewLevel = viewLevel;
         }
 
-        public SoftMenuNew(string name, int id, ViewLevel viewLevel = ViewLevel.Application)
+        public SoftMenuNew(string name, int id, ViewLevel viewLevel = ViewLevel.OPERATOR)
         {
             Id = id;
             ParentId = -1;
@@ -391,38 +391,38 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             NodeType = softMenutype;
             switch (softMenutype)
             {
-                case SoftMenuType.RootTopMenu:
+                case SoftMenuType.SOFT_MENU_ROOT_TOP_MENU:
                     ParentId = -1;
                     Id = 100001;
                     Name = "Root Top Menu";
                     IsParameter = false;
                     break;
 
-                case SoftMenuType.SetupApplication:
+                case SoftMenuType.SOFT_MENU_ROOT_ADVANCED_SETUP_APPLICATION:
                     ParentId = -1;
                     Id = 100002;
                     Name = "Application Setup";
                     IsParameter = false;
                     break;
-                case SoftMenuType.MonitorAdvanced:
+                case SoftMenuType.SOFT_MENU_ROOT_ADVANCED_MONITOR_APPLICATION:
                     ParentId = -1;
                     Id = 100003;
                     Name = "Advanced Monitor";
                     IsParameter = false;
                     break;
-                case SoftMenuType.Setup:
+                case SoftMenuType.SOFT_MENU_ROOT_SETUP:
                     ParentId = -1;
                     Id = 100004;
                     Name = "Setup";
                     IsParameter = false;
                     break;
-                case SoftMenuType.Monitor:
+                case SoftMenuType.SOFT_MENU_ROOT_MONITOR:
                     ParentId = -1;
                     Id = 100005;
                     Name = "Monitor";
                     IsParameter = false;
                     break;
-                case SoftMenuType.Wizard:
+                case SoftMenuType.SOFT_MENU_ROOT_WIZARD_APPLICATION:
                     ParentId = -1;
                     Id = 100006;
                     Name = "Wizard";

@@ -236,7 +236,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         {
             // With no entry point, every type allows all applications. Otherwise every type starts
             // at 0 and only the entry point gets validityMask.
-            var value = softMenuEntryPoint == SoftMenuType.None ? 0xFFFF : 0x0000;
+            var value = softMenuEntryPoint == SoftMenuType.NONE ? 0xFFFF : 0x0000;
             Type type = typeof(SoftMenuType);
             // An enum's public static fields are its members, so every SoftMenuType gets exactly
             // one entry.
@@ -246,7 +246,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 SoftMenuType softMenuType = (SoftMenuType)fi.GetValue(null);
                 ValidityMaskDictionary.Add(softMenuType, (ushort)value);
             }
-            if (softMenuEntryPoint != SoftMenuType.None)
+            if (softMenuEntryPoint != SoftMenuType.NONE)
             {
                 ValidityMaskDictionary[softMenuEntryPoint] = validityMask;
             }

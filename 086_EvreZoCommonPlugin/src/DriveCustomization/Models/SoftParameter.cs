@@ -577,7 +577,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 // ReadWrite.
                 switch (WriteQualifier)
                 {
-                    case WriteQualifier.ReadOnly:
+                    case WriteQualifier.NEVER:
                         return AccessRight.Read;
                     default:
                         break;
@@ -607,9 +607,9 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 {
                     switch (ParameterType)
                     {
-                        case ParameterType.Enum:
+                        case ParameterType.ENUM:
                             return "local:" + EnumName;
-                        case ParameterType.String:
+                        case ParameterType.STRING:
                             return "std:string[" + this.MaxStringLength + "]";
                         default:
                             return "std:" + ParameterType.ToString().ToLowerInvariant();
@@ -636,11 +636,11 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         {
             get
             {
-                if (ParameterType == ParameterType.Time)
+                if (ParameterType == ParameterType.TIME)
                 {
                     return TimeFormat.ToString();
                 }
-                else if (ParameterType == ParameterType.Real)
+                else if (ParameterType == ParameterType.REAL)
                 {
                     return Format.ToString();
                 }
@@ -653,36 +653,36 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             get
             {
                 // Time formats outside the listed decimals fall back to the enum member name.
-                if (ParameterType == ParameterType.Time)
+                if (ParameterType == ParameterType.TIME)
                 {
                     switch (TimeFormat)
                     {
-                        case TimeFormat.Decimal_0:
+                        case TimeFormat.TIME_SECONDS_PRECISION_0:
                             return "X";
-                        case TimeFormat.Decimal_1:
+                        case TimeFormat.TIME_SECONDS_PRECISION_1:
                             return "X.X";
-                        case TimeFormat.Decimal_2:
+                        case TimeFormat.TIME_SECONDS_PRECISION_2:
                             return "X.XX";
-                        case TimeFormat.Decimal_3:
+                        case TimeFormat.TIME_SECONDS_PRECISION_3:
                             return "X.XXX";
                         default:
                             return TimeFormat.ToString();
                     }
                 }
-                if (ParameterType == ParameterType.Real)
+                if (ParameterType == ParameterType.REAL)
                 {
                     // Real formats outside the listed decimals give null, unlike the Time branch.
                     switch (Format)
                     {
-                        case ValueFormat.Decimal_0:
+                        case ValueFormat.REAL_PRECISION_0:
                             return "X";
-                        case ValueFormat.Decimal_1:
+                        case ValueFormat.REAL_PRECISION_1:
                             return "X.X";
-                        case ValueFormat.Decimal_2:
+                        case ValueFormat.REAL_PRECISION_2:
                             return "X.XX";
-                        case ValueFormat.Decimal_3:
+                        case ValueFormat.REAL_PRECISION_3:
                             return "X.XXX";
-                        case ValueFormat.Decimal_4:
+                        case ValueFormat.REAL_PRECISION_4:
                             return "X.XXXX";
                     }
                 }
@@ -700,9 +700,9 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             {
                 switch (ParameterType)
                 {
-                    case ParameterType.Time:
+                    case ParameterType.TIME:
                         return (int)TimeFormat;
-                    case ParameterType.Real:
+                    case ParameterType.REAL:
                         return (int)Format;
                     default:
                         return null;
@@ -720,35 +720,35 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             {
                 switch (ParameterType)
                 {
-                    case ParameterType.Byte:
+                    case ParameterType.BYTE:
                         return "Byte_User_Parameter_v2";
-                    case ParameterType.Bool:
+                    case ParameterType.BOOL:
                         return "Bool_User_Parameter_v2";
-                    case ParameterType.Word:
+                    case ParameterType.WORD:
                         return "Word_User_Parameter_v2";
-                    case ParameterType.Dword:
+                    case ParameterType.DWORD:
                         return "DWord_User_Parameter_v2";
-                    case ParameterType.Dint:
+                    case ParameterType.DINT:
                         return "Dint_User_Parameter_v2";
-                    case ParameterType.Udint:
+                    case ParameterType.UDINT:
                         return "Udint_User_Parameter_v2";
-                    case ParameterType.Int:
+                    case ParameterType.INT:
                         return "Int_User_Parameter_v2";
-                    case ParameterType.Uint:
+                    case ParameterType.UINT:
                         return "Uint_User_Parameter_v2";
-                    case ParameterType.Sint:
+                    case ParameterType.SINT:
                         return "Sint_User_Parameter_v2";
-                    case ParameterType.Usint:
+                    case ParameterType.USINT:
                         return "Usint_User_Parameter_v2";
-                    case ParameterType.DateDateTime:
+                    case ParameterType.DATE_AND_TIME:
                         return "Date_And_Time_User_Parameter_v2";
-                    case ParameterType.DateDate:
+                    case ParameterType.DATE:
                         return "Date_User_Parameter_v2";
-                    case ParameterType.Time:
+                    case ParameterType.TIME:
                         return "Time_User_Parameter_v2";
-                    case ParameterType.DateTimeOfDay:
+                    case ParameterType.TIME_OF_DAY:
                         return "Time_Of_Day_User_Parameter_v2";
-                    case ParameterType.Real:
+                    case ParameterType.REAL:
                         // Only Real has a variable-units variant.
                         if (!this.IsVariableUnits)
                         {
@@ -758,9 +758,9 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         {
                             return "Real_User_Parameter_With_Soft_Units";
                         }
-                    case ParameterType.String:
+                    case ParameterType.STRING:
                         return "String_User_Parameter_v2";
-                    case ParameterType.Enum:
+                    case ParameterType.ENUM:
                         return "Enum_User_Parameter_v2";
                     // Any type without its own block falls back to the Real block.
                     default:
@@ -802,7 +802,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         /// <summary>
         /// New and loaded parameters without a stored level are shown at the standard level.
         /// </summary>
-        private ViewLevel viewLevel = ViewLevel.Standard;
+        private ViewLevel viewLevel = ViewLevel.OPERATOR;
 
         #endregion
         #region Constructors
@@ -831,14 +831,14 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             ISoftParameter6 parameter = new SoftParameter();
 
             parameter.IsAliasParameter = true;
-            parameter.ParameterType = ParameterType.Enum;
+            parameter.ParameterType = ParameterType.ENUM;
             parameter.Tag = SELECTED_APP_PARAMETERTAG;
             parameter.CanUserDelete = false;
             parameter.Name = SELECTED_APP_PARAMETERNAME;
 
             parameter.EnumId = SELECTED_APP_ENUM_ID;
             parameter.OverlayParameterTag = (long)Seldelio.Common.Constants.Tag.SelectedMacroID;
-            parameter.WriteQualifier = WriteQualifier.ReadWritePersistent;
+            parameter.WriteQualifier = WriteQualifier.ALWAYS;
             parameter.Default = "0";
             return parameter;
         }
@@ -855,7 +855,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             parameter.ArraySize = 0;
             parameter.Default = "0";
             parameter.EnumId = null;
-            parameter.Format = ValueFormat.Decimal_0;
+            parameter.Format = ValueFormat.REAL_PRECISION_0;
             parameter.Id = id;
             parameter.Index = 0;
             parameter.Max = "100";
@@ -864,9 +864,9 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             parameter.Name = "New Parameter";
             parameter.Retain = false;
             parameter.Tag = tag;
-            parameter.ParameterType = ParameterType.Real;
+            parameter.ParameterType = ParameterType.REAL;
             parameter.Units = "";
-            parameter.WriteQualifier = WriteQualifier.NonPersistent;
+            parameter.WriteQualifier = WriteQualifier.ALWAYS;
             return parameter;
         }
 
@@ -902,8 +902,8 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             // of length 24 with no units, default or range.
             if (this.IsMultiParameter)
             {
-                parameterType = ParameterType.String;
-                this.writeQualifier = WriteQualifier.ReadOnly;
+                parameterType = ParameterType.STRING;
+                this.writeQualifier = WriteQualifier.NEVER;
 
 
                 this.units = null;
@@ -918,7 +918,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 {
                     // Types with no range get null Min and Max. ElreViaType then falls back to the
                     // base type, e.g. "std:bool".
-                    case ParameterType.Bool:
+                    case ParameterType.BOOL:
                         this.units = null;
                         this.enumId = null;
                         this.Default = "FALSE";
@@ -926,7 +926,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         this.Max = null;
                         this.maxStringLength = 0;
                         break;
-                    case ParameterType.Byte:
+                    case ParameterType.BYTE:
                         this.units = null;
                         this.enumId = null;
                         this.Default = "0";
@@ -934,7 +934,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         this.Max = null;
                         this.maxStringLength = 0;
                         break;
-                    case ParameterType.Dword:
+                    case ParameterType.DWORD:
                         this.units = null;
                         this.enumId = null;
                         this.Default = "0";
@@ -942,7 +942,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         this.Max = null;
                         this.maxStringLength = 0;
                         break;
-                    case ParameterType.Word:
+                    case ParameterType.WORD:
                         this.units = null;
                         this.enumId = null;
                         this.Default = "0";
@@ -953,49 +953,49 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                     // Integer and Real types keep their units and get the range 0..100 with
                     // default "0". Because Min and Max are both set, ElreViaType then yields the
                     // range type instead of the plain type.
-                    case ParameterType.Dint:
+                    case ParameterType.DINT:
                         this.enumId = null;
                         this.Default = "0";
                         this.Min = "0";
                         this.Max = "100";
                         this.maxStringLength = 0;
                         break;
-                    case ParameterType.Udint:
+                    case ParameterType.UDINT:
                         this.enumId = null;
                         this.Default = "0";
                         this.Min = "0";
                         this.Max = "100";
                         this.maxStringLength = 0;
                         break;
-                    case ParameterType.Int:
+                    case ParameterType.INT:
                         this.enumId = null;
                         this.Default = "0";
                         this.Min = "0";
                         this.Max = "100";
                         this.maxStringLength = 0;
                         break;
-                    case ParameterType.Uint:
+                    case ParameterType.UINT:
                         this.enumId = null;
                         this.Default = "0";
                         this.Min = "0";
                         this.Max = "100";
                         this.maxStringLength = 0;
                         break;
-                    case ParameterType.Sint:
+                    case ParameterType.SINT:
                         this.enumId = null;
                         this.Default = "0";
                         this.Min = "0";
                         this.Max = "100";
                         this.maxStringLength = 0;
                         break;
-                    case ParameterType.Usint:
+                    case ParameterType.USINT:
                         this.enumId = null;
                         this.Default = "0";
                         this.Min = "0";
                         this.Max = "100";
                         this.maxStringLength = 0;
                         break;
-                    case ParameterType.DateDateTime:
+                    case ParameterType.DATE_AND_TIME:
                         this.units = null;
                         this.enumId = null;
                         this.Default = "DT#2012-10-31-12:00:00";
@@ -1003,7 +1003,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         this.Max = null;
                         this.maxStringLength = 0;
                         break;
-                    case ParameterType.DateDate:
+                    case ParameterType.DATE:
                         this.units = null;
                         this.enumId = null;
                         this.Default = "D#2012-10-31";
@@ -1013,7 +1013,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         break;
                     // Time keeps a range written as time literals, so ElreViaType uses the range
                     // type for it as well.
-                    case ParameterType.Time:
+                    case ParameterType.TIME:
                         this.units = null;
                         this.enumId = null;
                         this.Default = "T#0s";
@@ -1021,7 +1021,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         this.Max = "T#100s";
                         this.maxStringLength = 0;
                         break;
-                    case ParameterType.DateTimeOfDay:
+                    case ParameterType.TIME_OF_DAY:
                         this.units = null;
                         this.enumId = null;
                         this.Default = "TOD#12:00:00";
@@ -1029,7 +1029,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         this.Max = null;
                         this.maxStringLength = 0;
                         break;
-                    case ParameterType.Real:
+                    case ParameterType.REAL:
                         this.enumId = null;
                         this.Default = "0";
                         this.Min = "0";
@@ -1038,7 +1038,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         break;
                     // String leaves enumId untouched and has no default. The length of 21 is set
                     // through the property, so the editor is notified.
-                    case ParameterType.String:
+                    case ParameterType.STRING:
                         this.units = null;
                         this.Default = null;
                         this.Min = null;
@@ -1047,7 +1047,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         break;
                     // Changing to Enum clears any previous EnumId, so a new enumeration must be
                     // assigned afterwards.
-                    case ParameterType.Enum:
+                    case ParameterType.ENUM:
                         this.units = null;
                         this.EnumId = null;
                         this.Default = "0";

@@ -74,14 +74,14 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
 
                 sb.AppendLine(tab2 + "{attribute 'hide'}");
 
-                if (parameter.ParameterType == ParameterType.ParameterType_DRIVE_STRING)
+                if (parameter.ParameterType == ParameterType.STRING)
                 {
                     // VarGlobalName is set here as a side effect and read back when pt_Value is
                     // written below, so this section must run before the constants section.
                     parameter.VarGlobalName = String.Format("GlobalFor{0}", parameter.Tag.ToString());                    
                     sb.AppendLine(tab2 + parameter.VarGlobalName + ": STRING[" + parameter.MaxStringLength.ToString() + "];");
                 }
-                else if (parameter.ParameterType == ParameterType.ParameterType_DRIVE_ENUM)
+                else if (parameter.ParameterType == ParameterType.ENUM)
                 {
                     var parameterenum = driveCustomization.SoftParameterEnums.Where(e => e.Id == parameter.EnumId).FirstOrDefault();
                     // An enum parameter whose enum id matches nothing gets no global and keeps
@@ -170,11 +170,11 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 }
                 
 
-                if (parameter.ParameterType == ParameterType.ParameterType_DRIVE_STRING)
+                if (parameter.ParameterType == ParameterType.STRING)
                 {
                     sb.AppendLine(tab3 + "MAX_Length := " + parameter.MaxStringLength.ToString() + ",");
                 }
-                else if (parameter.ParameterType == ParameterType.ParameterType_DRIVE_ENUM)
+                else if (parameter.ParameterType == ParameterType.ENUM)
                 {
                     var parameterenum = driveCustomization.SoftParameterEnums.Where(e => e.Id == parameter.EnumId).FirstOrDefault();
                     if (parameterenum != null)
@@ -182,31 +182,10 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         sb.AppendLine(tab3 + "pt_Enum_Strings := ADR(" + parameterenum.VarGlobalName + "),");
                     }
                 }
-                else if (parameter.ParameterType == ParameterType.ParameterType_WORDBITS16)
-                {
-                    if (String.IsNullOrEmpty(parameter.FormatIndex) == false)
-                    {
-                        sb.AppendLine(tab3 + "Format := " + parameter.FormatIndex + ",");
-                    }
-
-                    if (String.IsNullOrEmpty(parameter.Max) == false)
-                    {
-                        sb.AppendLine(tab3 + "Max_Value := " + parameter.Max + ",");
-                    }
-
-                    if (String.IsNullOrEmpty(parameter.Min) == false)
-                    {
-                        sb.AppendLine(tab3 + "Min_Value := " + parameter.Min + ",");
-                    }
-                } else if (parameter.ParameterType != ParameterType.ParameterType_WORDBITS16 &&
-                    parameter.ParameterType != ParameterType.ParameterType_DRIVE_MENULOGIC &&
-                    parameter.ParameterType != ParameterType.ParameterType_DRIVE_BITLOGIC &&
-                    parameter.ParameterType != ParameterType.ParameterType_MULTIWORD &&
-                    parameter.ParameterType != ParameterType.ParameterType_WORD &&
-                    parameter.ParameterType != ParameterType.ParameterType_DWORD &&
-                    parameter.ParameterType != ParameterType.ParameterType_DRIVE_MULTIPARAM &&
-                    parameter.ParameterType != ParameterType.ParameterType_DRIVE_STRING &&
-                    parameter.ParameterType != ParameterType.ParameterType_DRIVE_ENUM)
+                else if (parameter.ParameterType != ParameterType.WORD &&
+                    parameter.ParameterType != ParameterType.DWORD &&
+                    parameter.ParameterType != ParameterType.STRING &&
+                    parameter.ParameterType != ParameterType.ENUM)
                 {
                     if (String.IsNullOrEmpty(parameter.Max) == false)
                     {

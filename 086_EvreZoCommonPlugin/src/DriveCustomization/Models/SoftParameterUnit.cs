@@ -310,11 +310,11 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 // after the point. Any other format yields null.
                 switch (Format)
                 {
-                    case ValueFormat.Fixed0: return "X";
-                    case ValueFormat.Fixed1: return "X.X";
-                    case ValueFormat.Fixed2: return "X.XX";
-                    case ValueFormat.Fixed3: return "X.XXX";
-                    case ValueFormat.Fixed4: return "X.XXXX";
+                    case ValueFormat.REAL_PRECISION_0: return "X";
+                    case ValueFormat.REAL_PRECISION_1: return "X.X";
+                    case ValueFormat.REAL_PRECISION_2: return "X.XX";
+                    case ValueFormat.REAL_PRECISION_3: return "X.XXX";
+                    case ValueFormat.REAL_PRECISION_4: return "X.XXXX";
                     default: return null;
                 }
             }

@@ -200,11 +200,11 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             {
                 switch (BaseFormat)
                 {
-                    case ValueFormat.Fixed0: return "X";
-                    case ValueFormat.Fixed1: return "X.X";
-                    case ValueFormat.Fixed2: return "X.XX";
-                    case ValueFormat.Fixed3: return "X.XXX";
-                    case ValueFormat.Fixed4: return "X.XXXX";
+                    case ValueFormat.REAL_PRECISION_0: return "X";
+                    case ValueFormat.REAL_PRECISION_1: return "X.X";
+                    case ValueFormat.REAL_PRECISION_2: return "X.XX";
+                    case ValueFormat.REAL_PRECISION_3: return "X.XXX";
+                    case ValueFormat.REAL_PRECISION_4: return "X.XXXX";
                     default: return null;
                 }
             }
@@ -262,7 +262,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             SoftParameterUnit unitNew = new SoftParameterUnit() 
             { 
                 Id = newId,
-                Format = ValueFormat.Fixed1,
+                Format = ValueFormat.REAL_PRECISION_1,
                 Name = name
             };
             // Fresh guids for each function, used to tag the matching elements in xml.
@@ -294,7 +294,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             SoftParameterUnit unitNew = new SoftParameterUnit()
             {
                 Id = newId,
-                Format = ValueFormat.Fixed1,
+                Format = ValueFormat.REAL_PRECISION_1,
                 Name = name
             };
             unitNew.ReadFunctionGuid = Guid.NewGuid();

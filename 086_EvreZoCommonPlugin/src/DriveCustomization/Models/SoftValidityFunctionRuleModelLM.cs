@@ -44,7 +44,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 //  build an ordered list of the ElreVia functions used for validity rules
                 foreach (ISoftParameter3 parameter in driveCustomization.SoftParameters)
                 {
-                    if (parameter.SoftValidityRule.ValidityRuleType == ValidityRuleType.ElreViaFunction)
+                    if (parameter.SoftValidityRule.ValidityRuleType == ValidityRuleType.ElreviaFunction)
                     {
                         CheckAndAdd(parameter.SoftValidityRule);
                     }
@@ -52,7 +52,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
 
                 foreach (ISoftMenuNew menu in driveCustomization.SoftMenusLinkedList)
                 {
-                    if (menu.SoftValidityRule.ValidityRuleType == ValidityRuleType.ElreViaFunction)
+                    if (menu.SoftValidityRule.ValidityRuleType == ValidityRuleType.ElreviaFunction)
                     {
                         CheckAndAdd(menu.SoftValidityRule);
                     }
@@ -72,7 +72,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 // number of the first rule with the same function name.
                 foreach (ISoftParameter3 parameter in driveCustomization.SoftParameters)
                 {
-                    if (parameter.SoftValidityRule.ValidityRuleType == ValidityRuleType.ElreViaFunction)
+                    if (parameter.SoftValidityRule.ValidityRuleType == ValidityRuleType.ElreviaFunction)
                     {
                         var validityNumber = GetValidityNumberForFunction(parameter.SoftValidityRule.ElreviaFunctionName);
                         // Zero means the function was not in the table, for example because it
@@ -84,7 +84,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
 
                 foreach (ISoftMenuNew menu in driveCustomization.SoftMenusLinkedList)
                 {
-                    if (menu.SoftValidityRule.ValidityRuleType == ValidityRuleType.ElreViaFunction)
+                    if (menu.SoftValidityRule.ValidityRuleType == ValidityRuleType.ElreviaFunction)
                     {
                         var validityNumber = GetValidityNumberForFunction(menu.SoftValidityRule.ElreviaFunctionName);
                         if (validityNumber > 0)

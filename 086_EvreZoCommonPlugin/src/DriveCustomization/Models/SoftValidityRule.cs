@@ -403,20 +403,20 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             {
                 switch (value)
                 {
-                    case ValidityRuleType.Settable:
+                    case ValidityRuleType.AlwaysValid:
                         ValidityNumber = 0;
                         break;
-                    case ValidityRuleType.ApplicationMacroBits:
+                    case ValidityRuleType.Application:
                         // 0x0001 selects the first application only.
                         ValidityNumber = 0x0001;
                         break;
-                    case ValidityRuleType.FixedValidityRule:
+                    case ValidityRuleType.PreDefined:
                         // Goes through SelectedValidityRule so that the cached rule and
                         // ValidityNumber change together. First throws on an empty list.
                         SelectedValidityRule = FixedValidityRules.First();
                        
                         break;
-                    case ValidityRuleType.SoftValidityRule:
+                    case ValidityRuleType.ElreviaFunction:
                         // 49152 is 0xC000, the start of the function range, equal to
                         // SoftValidityRuleFunctionStartingValidityNumber.
                         ValidityNumber = 49152;
@@ -438,25 +438,25 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         {
             if (validityNumber == 0)
             {
-                return ValidityRuleType.Settable;
+                return ValidityRuleType.AlwaysValid;
             }
             else if (validityNumber > 0 && validityNumber <= 0x7FFF)
             {
-                return ValidityRuleType.ApplicationMacroBits;
+                return ValidityRuleType.Application;
             }
             else if (validityNumber > 0x7FFF && validityNumber <= 0xBFFF)
             {
-                return ValidityRuleType.FixedValidityRule;
+                return ValidityRuleType.PreDefined;
             }
 
             else if (validityNumber > 0xBFFF && validityNumber <= 0xFFFF)
             {
-                return ValidityRuleType.SoftValidityRule;
+                return ValidityRuleType.ElreviaFunction;
             }
             else
             {
                 // Negative values and values above 0xFFFF fall back to Settable.
-                return ValidityRuleType.Settable;
+                return ValidityRuleType.AlwaysValid;
             }
         }
 

@@ -128,7 +128,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.UserControls
                 {
                     switch (selectedItem.ToolBoxItemType)
                     {
-                        case ToolBoxItemType.ParameterMenu:
+                        case ToolBoxItemType.ParameterGroup:
                             var selectedItemMenu = selectedItem as SoftMenuNew;
 
                             // Only the first child decides whether the menu is dragged as a
@@ -190,7 +190,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.UserControls
                             };
                             e.Data = dragData3;
                             break;
-                        case ToolBoxItemType.InputTerminal:
+                        case ToolBoxItemType.BaseTerminalBlock:
 
                             var dragData4 = new TerminalDiagramItemProxy()
                             {
@@ -208,7 +208,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.UserControls
                             e.Data = dragData4;
 
                             break;
-                        case ToolBoxItemType.OutputTerminal:
+                        case ToolBoxItemType.OptionTerminalBlock:
 
                             var dragData5 = new TerminalDiagramItemProxy()
                             {

@@ -90,14 +90,14 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
                         case DriveCustomization.Models.ParameterMode.MultiParameter:
                         SelectedParameter.IsAliasParameter = false;
                         SelectedParameter.IsMultiParameter = true;
-                        SelectedParameter.ParameterType = ParameterType.String;
+                        SelectedParameter.ParameterType = ParameterType.STRING;
                         SelectedParameter.ValuePointerOverride = null;
                         SelectedParameter.OverlayParameterTag = null;
                         break;
                         case DriveCustomization.Models.ParameterMode.AliasParameter:
                         SelectedParameter.IsAliasParameter = true;
                         SelectedParameter.IsMultiParameter = false;
-                        SelectedParameter.ParameterType = ParameterType.Float;
+                        SelectedParameter.ParameterType = ParameterType.REAL;
                         SelectedParameter.ValuePointerOverride = null;
                         break;
                 }
@@ -524,23 +524,23 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
           {
             switch (SelectedParameter.ParameterType)
             {
-              case ParameterType.Bool: return TypeClass.Bool;
-              case ParameterType.Byte: return TypeClass.Byte;
-              case ParameterType.ClockDate: return TypeClass.Date;
-              case ParameterType.DateTime: return TypeClass.DateAndTime;
-              case ParameterType.LongInt: return TypeClass.DInt;
-              case ParameterType.LongHex: return TypeClass.DWord;
-              case ParameterType.Enum: return TypeClass.UInt;
-              case ParameterType.Int: return TypeClass.Int;
-              case ParameterType.Float: return TypeClass.Real;
-              case ParameterType.ShortInt: return TypeClass.SInt;
-              case ParameterType.String: return TypeClass.String;
-              case ParameterType.Time: return TypeClass.Time;
-              case ParameterType.ClockTime: return TypeClass.TimeOfDay;
-              case ParameterType.LongUint: return TypeClass.UDInt;
-              case ParameterType.UnInt: return TypeClass.UInt;
-              case ParameterType.ShortUint: return TypeClass.USInt;
-              case ParameterType.Hex: return TypeClass.Word;
+              case ParameterType.BOOL: return TypeClass.Bool;
+              case ParameterType.BYTE: return TypeClass.Byte;
+              case ParameterType.DATE: return TypeClass.Date;
+              case ParameterType.DATE_AND_TIME: return TypeClass.DateAndTime;
+              case ParameterType.DINT: return TypeClass.DInt;
+              case ParameterType.DWORD: return TypeClass.DWord;
+              case ParameterType.ENUM: return TypeClass.UInt;
+              case ParameterType.INT: return TypeClass.Int;
+              case ParameterType.REAL: return TypeClass.Real;
+              case ParameterType.SINT: return TypeClass.SInt;
+              case ParameterType.STRING: return TypeClass.String;
+              case ParameterType.TIME: return TypeClass.Time;
+              case ParameterType.TIME_OF_DAY: return TypeClass.TimeOfDay;
+              case ParameterType.UDINT: return TypeClass.UDInt;
+              case ParameterType.UINT: return TypeClass.UInt;
+              case ParameterType.USINT: return TypeClass.USInt;
+              case ParameterType.WORD: return TypeClass.Word;
 
               default: break;
             }
@@ -590,7 +590,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
                 }           
             }
            // An enum type without an enum chosen blocks saving but keeps the edit open.
-           if (SelectedParameter.ParameterType == ParameterType.Enum && SelectedParameter.EnumId == null)
+           if (SelectedParameter.ParameterType == ParameterType.ENUM && SelectedParameter.EnumId == null)
            {
               System.Windows.MessageBox.Show( "Parameter Enum not set" );
            }
