@@ -1,5 +1,6 @@
 // Stand-in for Telerik's RadTreeView, RadTreeViewItem, RadListBox and RadPanelBar (Telerik's
-// controls): WPF's own tree view, list box and items control under Telerik's names.
+// controls): WPF's own tree view and list box under Telerik's names; the panel bar is a tree view,
+// as Telerik's is.
 using System.Windows.Controls;
 
 namespace Telerik.Windows.Controls
@@ -16,7 +17,7 @@ namespace Telerik.Windows.Controls
     {
     }
 
-    public class RadPanelBar : ItemsControl
+    public class RadPanelBar : RadTreeView
     {
     }
 }

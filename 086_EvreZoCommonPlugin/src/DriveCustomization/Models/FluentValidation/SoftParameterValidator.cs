@@ -22,47 +22,46 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
                "`","\"","'","&","<",">"
             };
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.BYTE)
                 .Must(Is<byte>)
-                .WithMessage("Default Value is Not a Byte");
+                .WithMessage("Default Value is Not a Byte")
+                .When(parameter => parameter.ParameterType == ParameterType.BYTE);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.DINT)
                 .Must(Is<int>)
-                .WithMessage("Default Value is Not a DINT (32bit integer)");
+                .WithMessage("Default Value is Not a DINT (32bit integer)")
+                .When(parameter => parameter.ParameterType == ParameterType.DINT);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.WORD)
                 .Must(WordCheck)
-                .WithMessage("Default Value is Not a WORD");
+                .WithMessage("Default Value is Not a WORD")
+                .When(parameter => parameter.ParameterType == ParameterType.WORD);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.DWORD)
                 .Must(DWordCheck)
-                .WithMessage("Default Value is Not a DWORD");
+                .WithMessage("Default Value is Not a DWORD")
+                .When(parameter => parameter.ParameterType == ParameterType.DWORD);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.ENUM)
                 .Must(Is<ushort>)
-                .WithMessage("Default Value is Not a UINT (Enum value)");
+                .WithMessage("Default Value is Not a UINT (Enum value)")
+                .When(parameter => parameter.ParameterType == ParameterType.ENUM);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.INT)
                 .Must(Is<short>)
-                .WithMessage("Default Value is Not a INT (16bit integer)");
+                .WithMessage("Default Value is Not a INT (16bit integer)")
+                .When(parameter => parameter.ParameterType == ParameterType.INT);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.REAL)
                 .Must(IsNoHex<float>)
-                .WithMessage("Default Value is Not a REAL");
+                .WithMessage("Default Value is Not a REAL")
+                .When(parameter => parameter.ParameterType == ParameterType.REAL);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.SINT)
                 .Must(Is<sbyte>)
-                .WithMessage("Default Value is Not a SINT");
+                .WithMessage("Default Value is Not a SINT")
+                .When(parameter => parameter.ParameterType == ParameterType.SINT);
 
             RuleFor(parameter => parameter.Default)
-                .When(softParameter => softParameter.ParameterType == ParameterType.STRING)
                 .Must((a,p) => {
                       // A null default is allowed for STRING; only a longer text than
                       // MaxStringLength fails.
@@ -71,118 +70,119 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
                       }
                       return true;
                 })
-                .WithMessage("Default Value is longer than String Length");
+                .WithMessage("Default Value is longer than String Length")
+                .When(softParameter => softParameter.ParameterType == ParameterType.STRING);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.TIME)
                 .Must(TimeCheck)
-                .WithMessage("Default Value is Not a TIME");
+                .WithMessage("Default Value is Not a TIME")
+                .When(parameter => parameter.ParameterType == ParameterType.TIME);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.TIME_OF_DAY)
                 .Must(TimeOfDayCheck)
-                .WithMessage("Default Value is Not a TIME_OF_DAY");
+                .WithMessage("Default Value is Not a TIME_OF_DAY")
+                .When(parameter => parameter.ParameterType == ParameterType.TIME_OF_DAY);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.DATE)
                 .Must(DateCheck)
-                .WithMessage("Default Value is Not a DATE");
+                .WithMessage("Default Value is Not a DATE")
+                .When(parameter => parameter.ParameterType == ParameterType.DATE);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.DATE_AND_TIME)
                 .Must(DateTimeCheck)
-                .WithMessage("Default Value is Not a DATE_AND_TIME");
+                .WithMessage("Default Value is Not a DATE_AND_TIME")
+                .When(parameter => parameter.ParameterType == ParameterType.DATE_AND_TIME);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.UDINT)
                 .Must(Is<uint>)
-                .WithMessage("Default Value is Not a UDINT (unsigned 32bit integer)");
+                .WithMessage("Default Value is Not a UDINT (unsigned 32bit integer)")
+                .When(parameter => parameter.ParameterType == ParameterType.UDINT);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.UINT)
                 .Must(Is<ushort>)
-                .WithMessage("Default Value is Not a UINT (unsigned 16bit integer)");
+                .WithMessage("Default Value is Not a UINT (unsigned 16bit integer)")
+                .When(parameter => parameter.ParameterType == ParameterType.UINT);
 
             RuleFor(parameter => parameter.Default)
-                .When(parameter => parameter.ParameterType == ParameterType.USINT)
                 .Must(Is<byte>)
-                .WithMessage("Default Value is Not a USINT (unsigned 8bit integer)");
+                .WithMessage("Default Value is Not a USINT (unsigned 8bit integer)")
+                .When(parameter => parameter.ParameterType == ParameterType.USINT);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.INT)
                 .Must(MinTest<short>)
-                .WithMessage("Min Value Error");
+                .WithMessage("Min Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.INT);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.DINT)
                 .Must(MinTest<int>)
-                .WithMessage("Min Value Error");
+                .WithMessage("Min Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.DINT);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.REAL)
                 .Must(MinTestNoHex<float>)
-                .WithMessage("Min Value Error");
+                .WithMessage("Min Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.REAL);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.SINT)
                 .Must(MinTest<sbyte>)
-                .WithMessage("Min Value Error");
+                .WithMessage("Min Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.SINT);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.UINT)
                 .Must(MinTest<ushort>)
-                .WithMessage("Min Value Error");
+                .WithMessage("Min Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.UINT);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.USINT)
                 .Must(MinTest<byte>)
-                .WithMessage("Min Value Error");
+                .WithMessage("Min Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.USINT);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.UDINT)
                 .Must(MinTest<uint>)
-                .WithMessage("Min Value Error");
+                .WithMessage("Min Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.UDINT);
 
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.TIME)
                 .Must(TimeLimitTest)
-                .WithMessage("Min/Max Value Error");
+                .WithMessage("Min/Max Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.TIME);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.INT)
                 .Must(MaxTest<short>)
-                .WithMessage("Max Value Error");
+                .WithMessage("Max Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.INT);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.DINT)
                 .Must(MaxTest<int>)
-                .WithMessage("Max Value Error");
+                .WithMessage("Max Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.DINT);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.REAL)
                 .Must(MaxTestNoHex<float>)
-                .WithMessage("Max Value Error");
+                .WithMessage("Max Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.REAL);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.SINT)
                 .Must(MaxTest<sbyte>)
-                .WithMessage("Max Value Error");
+                .WithMessage("Max Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.SINT);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.UINT)
                 .Must(MaxTest<ushort>)
-                .WithMessage("Max Value Error");
+                .WithMessage("Max Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.UINT);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.USINT)
                 .Must(MaxTest<byte>)
-                .WithMessage("Max Value Error");
+                .WithMessage("Max Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.USINT);
 
             RuleFor(parameter => parameter)
-                .When(parameter => parameter.ParameterType == ParameterType.UDINT)
                 .Must(MaxTest<uint>)
-                .WithMessage("Max Value Error");
+                .WithMessage("Max Value Error")
+                .When(parameter => parameter.ParameterType == ParameterType.UDINT);
 
             RuleFor(parameter => parameter.Units)
                 .Must(IllegalCharacterCheck)
