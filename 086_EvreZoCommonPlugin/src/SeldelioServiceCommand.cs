@@ -167,7 +167,7 @@ namespace EvreZo.Common.Plugin
         {
             get
             {
-                return Resources.PC_Black;
+                return Seldelio.Common.Properties.Resources.PC_Black;
             }
         }
 
@@ -188,7 +188,7 @@ namespace EvreZo.Common.Plugin
         {
             get 
             {
-                return Resources.PC_Black16;
+                return Seldelio.Common.Properties.Resources.PC_Black16;
             }
         }
 

@@ -59,6 +59,23 @@ namespace EvreZo.Common.Plugin
             }
         }
 
+        /// <summary>
+        /// Hooks this instance's handlers to the object manager's project and object events and to
+        /// the switch of the primary project.
+        /// </summary>
+        private void AddObjectEventHandlers()
+        {
+            SystemInstances.ObjectMgr.ProjectLoadFinished += SeldelioSystemInstance_ProjectLoadFinished;
+            SystemInstances.ObjectMgr.ProjectClosing += ObjectMgr_ProjectClosing;
+            SystemInstances.ObjectMgr.ProjectClosed += ObjectMgr_ProjectClosed;
+            SystemInstances.ObjectMgr.ObjectAdded += OnObjectAdded;
+            SystemInstances.ObjectMgr.ObjectLoaded += OnObjectLoaded;
+            SystemInstances.ObjectMgr.ObjectModified += OnObjectModified;
+            SystemInstances.ObjectMgr.ObjectRemoving += OnObjectRemoving;
+            SystemInstances.ObjectMgr.ObjectRemoved += OnObjectRemoved;
+            SystemInstances.Engine.Projects.PrimaryProjectSwitched += Projects_PrimaryProjectSwitched;
+        }
+
         private void SeldelioSystemInstance_ProjectLoadFinished(object sender, ProjectLoadFinishedEventArgs e)
         {
             // Reacts only to the primary project finishing loading. Other loaded projects are

@@ -42,6 +42,9 @@ using static Seldelio.Common.Constants.SoftParameter;
 
 namespace EvreZo.Common.Plugin.DriveCustomization
 {
+    // The part's namespace EvreZo.Common.Plugin.Resources would be found first here.
+    using Resources = Seldelio.Common.Properties.Resources;
+
     [TypeGuid("{C85D9585-EEAB-4A22-94B4-0598F4743CC8}")]
     public class DriveCustomizationEditor : IEditor, IEditorView, IPrintable, IDisposable, IDriveCustomizationEditor3, IHasOnlineMode
     {

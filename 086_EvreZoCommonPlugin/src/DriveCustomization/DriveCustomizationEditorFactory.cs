@@ -62,6 +62,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
 
         public IEditorView Create()
         {
+            FollowClosedViews();
             return new DriveCustomizationEditor(this.Common);
         }
 
@@ -152,6 +153,30 @@ namespace EvreZo.Common.Plugin.DriveCustomization
         public void Dispose()
         {
             this.Dispose(true);
+        }
+
+        /// <summary>
+        /// The frame's closed views are followed from the first editor created on.
+        /// </summary>
+        private void FollowClosedViews()
+        {
+            IFrame frame = PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame;
+            if (frame != null && this.followedFrame == null)
+            {
+                this.followedFrame = frame;
+                frame.ViewClosed += DriveCustomizationEditorFactory_ViewClosed;
+            }
+        }
+
+        private IFrame followedFrame;
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing && this.followedFrame != null)
+            {
+                this.followedFrame.ViewClosed -= DriveCustomizationEditorFactory_ViewClosed;
+                this.followedFrame = null;
+            }
         }
     }
 }

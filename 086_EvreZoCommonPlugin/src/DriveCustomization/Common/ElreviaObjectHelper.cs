@@ -1116,7 +1116,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
 
 
 			var strName = ObjectMgr.GetUniqueName(PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle,
-				parentMetaObject.ObjectGuid, parentMetaObject.Namespace, baseName, ref dummyGuid);
+				parentMetaObject.ObjectGuid, parentMetaObject.Namespace, baseName, out dummyGuid);
 
 			return strName;
 		}

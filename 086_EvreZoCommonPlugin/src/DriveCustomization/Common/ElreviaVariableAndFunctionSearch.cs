@@ -227,7 +227,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
                                     ICFCImplementationObject impObj = pouObject.Implementation as ICFCImplementationObject;
 
                                     // Get CFC Item List
-                                    ICFCItemList items = impObj.Items;
+                                    IList<ICFCItem> items = impObj.Items;
 
                                     foreach (var obj in items)
                                     {
@@ -326,7 +326,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
                             ICFCImplementationObject impObj = pouObject.Implementation as ICFCImplementationObject;
 
                             // Get CFC Item List
-                            ICFCItemList items = impObj.Items;
+                            IList<ICFCItem> items = impObj.Items;
 
 
                             foreach (var obj in items)
@@ -714,6 +714,50 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
             this.precompileSignatures = precompileSignatures;
             this.InstanceName = instanceName;
             FindVariable();
+        }
+
+        /// <summary>
+        /// Resolves the dotted instance name: its first name is a variable of one of the
+        /// signatures (a global variable list or program), or names the signature that holds the
+        /// next name; each further name is a member of the type of the variable before it.
+        /// </summary>
+        private void FindVariable()
+        {
+            if (!string.IsNullOrEmpty(InstanceName) && precompileSignatures != null)
+            {
+                string[] names = InstanceName.Split('.');
+                int index = 0;
+                IEnumerable<ISignature> owners = precompileSignatures;
+                ISignature namedOwner = precompileSignatures.FirstOrDefault(s => string.Equals(s.OrgName, names[0], StringComparison.OrdinalIgnoreCase));
+                if (namedOwner != null && names.Length > 1)
+                {
+                    AddIdentiferTokenWrapper(new IdentifierTokenWrapper(names[0], null));
+                    owners = new[] { namedOwner };
+                    index = 1;
+                }
+
+                foreach (ISignature owner in owners)
+                {
+                    IVariable variable = owner[names[index]];
+                    if (variable != null)
+                    {
+                        ParentSignature = owner;
+                        Variable = variable;
+                        break;
+                    }
+                }
+                AddIdentiferTokenWrapper(new IdentifierTokenWrapper(names[index], null));
+
+                for (index++; index < names.Length && Variable != null; index++)
+                {
+                    string typeName = Variable.Type.ToString();
+                    ISignature typeSignature = precompileSignatures.FirstOrDefault(s => string.Equals(s.OrgName, typeName, StringComparison.OrdinalIgnoreCase));
+                    ParentSignature = typeSignature;
+                    Variable = typeSignature == null ? null : typeSignature[names[index]];
+                    AddIdentiferTokenWrapper(new IdentifierTokenWrapper(names[index], null));
+                }
+            }
+            SetInitialValueAndVariableType();
         }
 
         private void AddIdentiferTokenWrapper(IdentifierTokenWrapper identifierTokenWrapper)

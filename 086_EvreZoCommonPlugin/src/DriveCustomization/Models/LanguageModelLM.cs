@@ -75,7 +75,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 int enumIndex = 0;
                 // Enum_Strings slot follows the position in the delimited list even when a
                 // repeated text is skipped, so enumIndex advances on every entry.
-                foreach (string enumString in en.EnumList.Split(SoftParameter.SoftParameterEnumDelimiter).ToList())
+                foreach (string enumString in en.EnumList.Split(Seldelio.Common.Constants.SoftParameter.SoftParameterEnumDelimiter).ToList())
                 {
                     string pointer = en.VarGlobalName + ".Enum_Strings[" + enumIndex.ToString() + "]";
                     

@@ -97,7 +97,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             }
         }
 
-        public ISoftMenuNew NewSoftMenu(int parentId, ushort validityMask, ViewLevel viewLevel = ViewLevel.ENGINEER)
+        public ISoftMenuNew NewSoftMenu(int parentId, ushort validityMask = 0, ViewLevel viewLevel = ViewLevel.ENGINEER)
         {
             int newId = 1;
             int newIndex = 0;

@@ -16,6 +16,7 @@ using Seldelio.Common;
 using EvreZo.Common.Plugin.DriveCustomization.Common;
 using PELTELOR.ElreVia.DUTObject;
 using PELTELOR.ElreVia.VarDeclObject;
+using Constants = Seldelio.Common.Constants;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Models
 {

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Constants = Seldelio.Common.Constants;
 
 namespace EvreZo.Common.Plugin.DriveCustomization.Models
 {

@@ -132,7 +132,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                     // i.e. its possible to have a selector that is not used by any user parameter
 
                     List<int> selectorIdInUse = new List<int>();
-                    foreach (var param in this.driveCustomization.SoftParameters)
+                    foreach (ISoftParameter3 param in this.driveCustomization.SoftParameters)
                     {
                         if (param.IsVariableUnits)
                         {

@@ -81,20 +81,20 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
                 // alias forces Float, and both drop any value pointer override.
                 switch ( value )
                 {
-                    case DriveCustomization.Models.ParameterMode.SingleParameter:
+                    case Models.ParameterMode.SingleParameter:
                         SelectedParameter.Description = null;
                         SelectedParameter.IsAliasParameter = false;
                         SelectedParameter.IsMultiParameter = false;
                         SelectedParameter.OverlayParameterTag = null;
                         break;
-                        case DriveCustomization.Models.ParameterMode.MultiParameter:
+                        case Models.ParameterMode.MultiParameter:
                         SelectedParameter.IsAliasParameter = false;
                         SelectedParameter.IsMultiParameter = true;
                         SelectedParameter.ParameterType = ParameterType.STRING;
                         SelectedParameter.ValuePointerOverride = null;
                         SelectedParameter.OverlayParameterTag = null;
                         break;
-                        case DriveCustomization.Models.ParameterMode.AliasParameter:
+                        case Models.ParameterMode.AliasParameter:
                         SelectedParameter.IsAliasParameter = true;
                         SelectedParameter.IsMultiParameter = false;
                         SelectedParameter.ParameterType = ParameterType.REAL;

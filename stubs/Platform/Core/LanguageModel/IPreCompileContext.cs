@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         Guid ApplicationGuid { get; }
 
-        System.Collections.IEnumerable LibraryContexts { get; }
+        IPreCompileContext[] LibraryContexts { get; }
 
         string Namespace { get; }
 

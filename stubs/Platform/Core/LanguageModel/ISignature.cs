@@ -60,7 +60,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IMessages Messages { get; }
 
-        object Temps { get; }
+        IVariable[] Temps { get; }
 
         Guid MessageGuid { get; }
 

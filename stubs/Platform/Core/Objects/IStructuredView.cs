@@ -33,7 +33,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         void AddObject(Guid objectGuid, IObject obj, string stName);
 
         /// <summary>Removes the nodes with everything below them.</summary>
-        void Remove(ISVNode[] nodes);
+        void Remove(params ISVNode[] nodes);
 
         void CopyToStream(ISVNode[] nodes, Stream stream, bool bRecursive);
 

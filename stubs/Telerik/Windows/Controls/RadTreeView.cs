@@ -11,6 +11,11 @@ namespace Telerik.Windows.Controls
 
     public class RadTreeViewItem : System.Windows.Controls.TreeViewItem
     {
+        /// <summary>The data item this tree view item shows.</summary>
+        public object Item
+        {
+            get { return DataContext; }
+        }
     }
 
     public class RadListBox : ListBox

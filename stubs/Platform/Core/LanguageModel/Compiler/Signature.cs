@@ -179,9 +179,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             get { return null; }
         }
 
-        public object Temps
+        public IVariable[] Temps
         {
-            get { return null; }
+            get { return new IVariable[0]; }
         }
 
         public Guid MessageGuid

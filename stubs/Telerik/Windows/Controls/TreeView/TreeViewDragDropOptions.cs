@@ -1,6 +1,6 @@
 // Stand-in for Telerik.Windows.Controls.TreeView.TreeViewDragDropOptions (Telerik's tree view): the
 // items of a tree view drag, its target and what the drop does.
-using System.Collections;
+using System.Collections.Generic;
 
 namespace Telerik.Windows.Controls.TreeView
 {
@@ -8,7 +8,7 @@ namespace Telerik.Windows.Controls.TreeView
     {
         public const string Key = "TreeViewDragDropOptions";
 
-        public IEnumerable DraggedItems { get; set; }
+        public IEnumerable<object> DraggedItems { get; set; }
 
         public RadTreeViewItem DropTargetItem { get; set; }
 

@@ -1,5 +1,5 @@
 // Stand-in for Telerik's NodeViewModelBase (diagram extensions): an item of a diagram with its
-// position, size and content.
+// position, size, rotation and content.
 using System.Windows;
 using Telerik.Windows.Controls;
 
@@ -12,6 +12,7 @@ namespace Telerik.Windows.Controls.Diagrams.Extensions.ViewModels
         double _height;
         object _content;
         bool _isSelected;
+        double _rotationAngle;
 
         public Point Position
         {
@@ -29,6 +30,12 @@ namespace Telerik.Windows.Controls.Diagrams.Extensions.ViewModels
         {
             get { return _height; }
             set { _height = value; OnPropertyChanged("Height"); }
+        }
+
+        public double RotationAngle
+        {
+            get { return _rotationAngle; }
+            set { _rotationAngle = value; OnPropertyChanged("RotationAngle"); }
         }
 
         public object Content

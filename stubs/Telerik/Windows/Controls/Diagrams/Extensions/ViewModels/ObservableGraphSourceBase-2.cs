@@ -25,7 +25,12 @@ namespace Telerik.Windows.Controls.Diagrams.Extensions.ViewModels
             get { return _links; }
         }
 
-        public IEnumerable Items
+        public ObservableCollection<TNode> Items
+        {
+            get { return _items; }
+        }
+
+        IEnumerable IGraphSource.Items
         {
             get { return _items; }
         }
