@@ -1,0 +1,133 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using EvreZo.Common;
+using EvreZo.Common.Plugin.DriveCustomization.Models;
+using EvreZo.Common.Plugin.DriveCustomization.Common;
+using EvreZo.Common.SoftParameters;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Host;
+using Seldelio.Common;
+using Xunit;
+
+namespace Tests.P086
+{
+    /// <summary>
+    /// The drive customization's models beneath its WPF editor (the object kind itself implements
+    /// 039's interface with WPF collection views and does not load under Mono), and the service
+    /// command.
+    /// </summary>
+    [Collection("Projects of the engine")]
+    public class DriveCustomizationTests
+    {
+        static T Create<T>(string guid)
+        {
+            return (T)ComponentManager.Singleton.CreateInstance(new Guid(guid));
+        }
+
+        [Fact]
+        public void ASoftParameterTakesTheDefaultsOfItsTypeAndIsValidatedByIt()
+        {
+            var parameter = Create<SoftParameter>("{A866E5C8-8C3F-4C15-9CEC-DF8E2A9E7695}");
+            ISoftParameter6 fresh = SoftParameter.NewParameter(3, 2003);
+            Assert.Equal(ParameterType.REAL, fresh.ParameterType);
+            Assert.Equal("Real_User_Parameter_v2", ((SoftParameter)fresh).SoftFunctionBlockName);
+            Assert.DoesNotContain("Default Value", ((SoftParameter)fresh).Error);
+
+            parameter.ParameterType = ParameterType.BOOL;
+            parameter.UpdatePropertiesAfterTypeChange();
+            Assert.Equal("FALSE", parameter.Default);
+            Assert.Null(parameter.Min);
+            Assert.Equal("Bool_User_Parameter_v2", parameter.SoftFunctionBlockName);
+
+            // Each default check holds for its own type only.
+            parameter.ParameterType = ParameterType.BYTE;
+            parameter.UpdatePropertiesAfterTypeChange();
+            parameter.Default = "300";
+            Assert.Contains("Default Value is Not a Byte", parameter.Error);
+            parameter.ParameterType = ParameterType.INT;
+            Assert.DoesNotContain("Default Value", parameter.Error);
+            parameter.Default = "70000";
+            Assert.Contains("Default Value is Not a INT (16bit integer)", parameter.Error);
+            Assert.DoesNotContain("Byte", parameter.Error);
+        }
+
+        [Fact]
+        public void AValidityRuleReadsItsKindFromTheRangeOfItsNumber()
+        {
+            var rule = Create<SoftValidityRule>("{C687E333-5AB8-4632-B28C-29AE46F9BF88}");
+            Assert.Equal(ValidityRuleType.AlwaysValid, SoftValidityRule.GetValidityTypeFromValidityId(0));
+            Assert.Equal(ValidityRuleType.Application, SoftValidityRule.GetValidityTypeFromValidityId(0x7FFF));
+            Assert.Equal(ValidityRuleType.PreDefined, SoftValidityRule.GetValidityTypeFromValidityId(0x8000));
+            Assert.Equal(ValidityRuleType.ElreviaFunction, SoftValidityRule.GetValidityTypeFromValidityId(0xC000));
+            Assert.Equal(ValidityRuleType.AlwaysValid, SoftValidityRule.GetValidityTypeFromValidityId(0x10000));
+
+            rule.ValidityRuleType = ValidityRuleType.ElreviaFunction;
+            Assert.Equal(0xC000, rule.ValidityNumber);
+            rule.ValidityRuleType = ValidityRuleType.Application;
+            Assert.Equal(1, rule.ValidityNumber);
+        }
+
+        // The unit editor's view model holds its WPF editor and does not load under Mono; its
+        // conversions do.
+        [Fact]
+        public void AUnitConvertsToItselfAndBackThroughItsExpressions()
+        {
+            var selector = Create<SoftParameterUnitSelector>("{92E45A21-9127-453E-857F-28FCC6EF5D90}");
+            ISoftParameterUnit unit = selector.NewUnit();
+            unit.ReadExpression = "(var1 * 2) + 1";
+            unit.WriteExpression = "(var2 - 1) / 2";
+            var to = new ConverterFunction(unit.Format, unit, true);
+            var from = new ConverterFunction(selector.BaseFormat, unit, false);
+
+            to.InputVariable = 10;
+            Assert.Equal(21, to.OutputVariable);
+            Assert.Equal(10, unit.SampleData);
+            from.InputVariable = to.OutputVariable;
+            Assert.Equal(10, from.OutputVariable);
+
+            // The output keeps the decimals of the format; a broken expression leaves it as it was.
+            unit.ReadExpression = "var1 / 3";
+            to.Format = ValueFormat.REAL_PRECISION_2;
+            Assert.Equal(3.33, to.OutputVariable);
+            unit.ReadExpression = "var1 *";
+            to.Evaluate();
+            Assert.Equal(3.33, to.OutputVariable);
+            Assert.NotNull(to.ErrorMessage);
+        }
+
+        [Fact]
+        public void TheServiceCommandRunsByItsBatchWordsAndShowsTheAboutBox()
+        {
+            SystemInstances.Engine.Initialize();
+            string[] args;
+            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(
+                new[] { "Seldelio service information", "Seldelio service information description" }, out args);
+            Assert.Equal("SeldelioServiceCommand", command.GetType().Name);
+
+            string shown = null;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                CommonAboutBox box = Application.OpenForms.OfType<CommonAboutBox>().FirstOrDefault();
+                if (box != null)
+                {
+                    shown = box.Text;
+                    box.Close();
+                }
+            };
+            timer.Start();
+            try
+            {
+                command.ExecuteBatch(command.CreateBatchArguments());
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            Assert.Equal(Seldelio.Common.Localisation.Strings.SeldelioFennotor, shown);
+        }
+    }
+}
