@@ -149,8 +149,15 @@ namespace PELTELOR.ElreVia.Core.Components
         /// <summary>A part assembly is named after its numbered folder.</summary>
         static bool IsPartAssemblyName(string name)
         {
-            return name.Length > 4 && char.IsDigit(name[0]) && char.IsDigit(name[1]) && char.IsDigit(name[2]) && name[3] == '_';
+            return name.Length > 4 && char.IsDigit(name[0]) && char.IsDigit(name[1]) && char.IsDigit(name[2]) && name[3] == '_'
+                || StandInPlugIns.Contains(name);
         }
+
+        /// <summary>
+        /// Stand-ins in stubs/ that serve plug-in classes of other makers which the parts create by
+        /// type guid (Seldelio: the drive maker's AC30 common library).
+        /// </summary>
+        static readonly string[] StandInPlugIns = { "Seldelio" };
 
         static TypeGuidAttribute SafeTypeGuid(Type type)
         {
