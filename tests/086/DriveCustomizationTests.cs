@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using EvreZo.Common;
@@ -8,6 +9,7 @@ using EvreZo.Common.SoftParameters;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Host;
 using Seldelio.Common;
 using Xunit;
@@ -52,6 +54,48 @@ namespace Tests.P086
             parameter.Default = "70000";
             Assert.Contains("Default Value is Not a INT (16bit integer)", parameter.Error);
             Assert.DoesNotContain("Byte", parameter.Error);
+        }
+
+        static object ArchivedAndReadBack(object model)
+        {
+            var stream = new MemoryStream();
+            var writer = (IArchiveWriter)ComponentManager.Singleton.CreateInstance(new Guid("{faf50513-65d5-400a-9c60-0f93d2fe68a2}"));
+            writer.Initialize(stream, null);
+            writer.Save((IArchivable)model);
+            stream.Position = 0;
+            var reader = (IArchiveReader)ComponentManager.Singleton.CreateInstance(new Guid("{0062bbb3-1cc2-4e64-b515-cab76c9f7ebb}"));
+            reader.Initialize(stream);
+            return reader.Load();
+        }
+
+        // The models are stored within the drive customization: each is archived with its values
+        // and the objects it holds, and read back by its type guid.
+        [Fact]
+        public void ASoftParameterAndAMenuAreArchivedAndReadBack()
+        {
+            ISoftParameter6 parameter = SoftParameter.NewParameter(7, 2007);
+            parameter.Name = "Torque";
+            parameter.Units = "Nm";
+            parameter.Max = "250";
+            parameter.IsVariableUnits = true;
+            parameter.SoftParameterUnitSelectorId = 3;
+            parameter.SoftValidityRule.ValidityNumber = 0x0005;
+            var copy = Assert.IsType<SoftParameter>(ArchivedAndReadBack(parameter));
+            Assert.Equal("Torque", copy.Name);
+            Assert.Equal(2007, copy.Tag);
+            Assert.Equal(ParameterType.REAL, copy.ParameterType);
+            Assert.Equal("Nm", copy.Units);
+            Assert.Equal("250", copy.Max);
+            Assert.True(copy.IsVariableUnits);
+            Assert.Equal(3, copy.SoftParameterUnitSelectorId);
+            Assert.Equal(ValidityRuleType.Application, copy.SoftValidityRule.ValidityRuleType);
+            Assert.Equal(0x0005, copy.SoftValidityRule.ValidityNumber);
+
+            var menu = new SoftMenuNew("Parameters", 10009, ViewLevel.ENGINEER) { NodeType = SoftMenuType.ParameterList };
+            var menuCopy = Assert.IsType<SoftMenuNew>(ArchivedAndReadBack(menu));
+            Assert.Equal("Parameters", menuCopy.Name);
+            Assert.Equal(SoftMenuType.ParameterList, menuCopy.NodeType);
+            Assert.Equal(ViewLevel.ENGINEER, menuCopy.ViewLevel);
         }
 
         [Fact]
