@@ -71,7 +71,7 @@ namespace Tests.P086
         // The models are stored within the drive customization: each is archived with its values
         // and the objects it holds, and read back by its type guid.
         [Fact]
-        public void ASoftParameterAndAMenuAreArchivedAndReadBack()
+        public void ASoftParameterAMenuAndADiagramItemAreArchivedAndReadBack()
         {
             ISoftParameter6 parameter = SoftParameter.NewParameter(7, 2007);
             parameter.Name = "Torque";
@@ -96,6 +96,15 @@ namespace Tests.P086
             Assert.Equal("Parameters", menuCopy.Name);
             Assert.Equal(SoftMenuType.ParameterList, menuCopy.NodeType);
             Assert.Equal(ViewLevel.ENGINEER, menuCopy.ViewLevel);
+
+            var comment = Create<CommentDiagramItem>("{0D52E5AA-E458-4275-A55E-143016178C88}");
+            comment.Comment = "Speed loop";
+            comment.X = 40;
+            comment.RotationAngle = 90;
+            var commentCopy = Assert.IsType<CommentDiagramItem>(ArchivedAndReadBack(comment));
+            Assert.Equal("Speed loop", commentCopy.Comment);
+            Assert.Equal(40, commentCopy.X);
+            Assert.Equal(90, commentCopy.RotationAngle);
         }
 
         [Fact]
