@@ -227,7 +227,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
                                     ICFCImplementationObject impObj = pouObject.Implementation as ICFCImplementationObject;
 
                                     // Get CFC Item List
-                                    ICFCItemList items = impObj.Items;
+                                    IList<ICFCItem> items = impObj.Items;
 
                                     foreach (var obj in items)
                                     {
@@ -326,7 +326,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
                             ICFCImplementationObject impObj = pouObject.Implementation as ICFCImplementationObject;
 
                             // Get CFC Item List
-                            ICFCItemList items = impObj.Items;
+                            IList<ICFCItem> items = impObj.Items;
 
 
                             foreach (var obj in items)
@@ -519,19 +519,19 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
         {
             List<string> filterText = new List<string>();
             // DECIMAL parameters also accept user-defined types and signed long variables.
-            if (parameterType == ParameterType.DECIMAL)
+            if (parameterType == ParameterType.REAL)
             {
                 filterText.Add("userdef");
-                filterText.Add(ParameterType.SIGNEDLONG.ToString().ToLowerInvariant());
+                filterText.Add(ParameterType.DINT.ToString().ToLowerInvariant());
             }
-            else if (parameterType == ParameterType.TIMEOFDAY)
+            else if (parameterType == ParameterType.TIME_OF_DAY)
             {
                 // Both spellings of the type name are accepted, so variables match whichever form
                 // their class name uses.
                 filterText.Add("timeofday");
                 filterText.Add(parameterType.ToString().ToLowerInvariant());
             }
-            else if (parameterType == ParameterType.DATEANDTIME)
+            else if (parameterType == ParameterType.DATE_AND_TIME)
             {
                 filterText.Add("dateandtime");
                 filterText.Add(parameterType.ToString().ToLowerInvariant());
@@ -714,6 +714,50 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
             this.precompileSignatures = precompileSignatures;
             this.InstanceName = instanceName;
             FindVariable();
+        }
+
+        /// <summary>
+        /// Resolves the dotted instance name: its first name is a variable of one of the
+        /// signatures (a global variable list or program), or names the signature that holds the
+        /// next name; each further name is a member of the type of the variable before it.
+        /// </summary>
+        private void FindVariable()
+        {
+            if (!string.IsNullOrEmpty(InstanceName) && precompileSignatures != null)
+            {
+                string[] names = InstanceName.Split('.');
+                int index = 0;
+                IEnumerable<ISignature> owners = precompileSignatures;
+                ISignature namedOwner = precompileSignatures.FirstOrDefault(s => string.Equals(s.OrgName, names[0], StringComparison.OrdinalIgnoreCase));
+                if (namedOwner != null && names.Length > 1)
+                {
+                    AddIdentiferTokenWrapper(new IdentifierTokenWrapper(names[0], null));
+                    owners = new[] { namedOwner };
+                    index = 1;
+                }
+
+                foreach (ISignature owner in owners)
+                {
+                    IVariable variable = owner[names[index]];
+                    if (variable != null)
+                    {
+                        ParentSignature = owner;
+                        Variable = variable;
+                        break;
+                    }
+                }
+                AddIdentiferTokenWrapper(new IdentifierTokenWrapper(names[index], null));
+
+                for (index++; index < names.Length && Variable != null; index++)
+                {
+                    string typeName = Variable.Type.ToString();
+                    ISignature typeSignature = precompileSignatures.FirstOrDefault(s => string.Equals(s.OrgName, typeName, StringComparison.OrdinalIgnoreCase));
+                    ParentSignature = typeSignature;
+                    Variable = typeSignature == null ? null : typeSignature[names[index]];
+                    AddIdentiferTokenWrapper(new IdentifierTokenWrapper(names[index], null));
+                }
+            }
+            SetInitialValueAndVariableType();
         }
 
         private void AddIdentiferTokenWrapper(IdentifierTokenWrapper identifierTokenWrapper)
