@@ -1,8 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
 
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public class Flags
+    /// <summary>The modifiers of a network element (negation, set/reset, edges, jump, return); stored with it.</summary>
+    [TypeGuid("{6C1E2A57-3B8D-4F0E-9A42-7D5B1C3E8F60}")]
+    public class Flags : GenericObject2, IFlags2
     {
         public static Flags SFCInit { get; set; }
 
@@ -64,5 +69,48 @@ namespace PELTELOR.ElreVia.Core
         {
         }
         public bool Fixed { get; set; }
+
+        [DefaultSerialization("Negation")]
+        public bool Negation2 { get; set; }
+
+        [DefaultSerialization("Set")]
+        public bool Set2 { get; set; }
+
+        [DefaultSerialization("Reset")]
+        public bool Reset { get; set; }
+
+        [DefaultSerialization("Rtrig")]
+        public bool Rtrig { get; set; }
+
+        [DefaultSerialization("Ftrig")]
+        public bool Ftrig { get; set; }
+
+        [DefaultSerialization("Jump")]
+        public bool Jump { get; set; }
+
+        [DefaultSerialization("Return")]
+        public bool Return { get; set; }
+
+        public SubItemTypeFlagsPdoMapping PdoMapping { get { return null; } }
+
+        public bool PdoMappingSpecified { get { return false; } }
+
+        public IAccess Access { get { return null; } }
+
+        public bool HasFlag(object flag)
+        {
+            return false;
+        }
+
+        public void CopyFrom(IFlags2 other)
+        {
+            Negation2 = other != null && other.Negation2;
+            Set2 = other != null && other.Set2;
+            Reset = other != null && other.Reset;
+            Rtrig = other != null && other.Rtrig;
+            Ftrig = other != null && other.Ftrig;
+            Jump = other != null && other.Jump;
+            Return = other != null && other.Return;
+        }
     }
 }

@@ -5,8 +5,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IBoxTreeBox5 : IBoxTreeBox4
     {
-        PELTELOR.ElreVia.Core.Objects.IEno Eno { get; }
+        IEno Eno { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IEn En { get; }
+        IEn En { get; }
     }
 }

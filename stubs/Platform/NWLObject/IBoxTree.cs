@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.NWLObject
@@ -7,7 +8,7 @@ namespace PELTELOR.ElreVia.NWLObject
     {
         IFlags Flags { get; }
 
-        void Visit(object arg0);
+        void Visit(IBoxTreeVisitor visitor);
 
         bool IsOperand();
     }

@@ -1,14 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Objects;
-
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeAssign : INWLItem
+    public interface IBoxTreeAssign : IBoxTree
     {
-        PELTELOR.ElreVia.NWLObject.IOutputs Outputs { get; }
+        IOutputs Outputs { get; }
 
-        IRValue RValue { get; }
-
-        IFlags Flags { get; }
+        IBoxTree RValue { get; }
     }
 }

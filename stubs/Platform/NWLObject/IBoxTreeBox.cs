@@ -1,31 +1,28 @@
 // Stand-in for the platform (declared from what its callers use).
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeBox : INWLItem
+    public interface IBoxTreeBox : IBoxTree
     {
         string BoxType { get; set; }
 
         Operator CallType { get; }
 
-        INWLItem Instance { get; }
-
-        IOutputParams OutputParams { get; }
+        IOperand Instance { get; }
 
         IInputParams InputParams { get; }
 
-        PELTELOR.ElreVia.NWLObject.IOutputs Outputs { get; }
+        IOutputParams OutputParams { get; }
+
+        IOutputs Outputs { get; }
 
         IBoxTree[] InputItemList { get; }
 
-        object Flags { get; }
-
-        void InsertInputItem(int i, object op);
+        void InsertInputItem(int i, IBoxTree item);
 
         void RemoveInputItem(int i);
 
-        void AppendInputItem(BoxTreeOperand op);
+        void AppendInputItem(IBoxTree item);
     }
 }

@@ -1,13 +1,10 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeDemux : INWLItem
+    public interface IBoxTreeDemux : IBoxTree
     {
-        IInput Input { get; }
+        IBoxTree Input { get; }
 
-        object Flags { get; }
-
-        object VarId { get; }
+        int VarId { get; set; }
     }
 }

@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeOperand : INWLItem
+    public interface IBoxTreeOperand : IBoxTree
     {
         IOperand Operand { get; }
     }

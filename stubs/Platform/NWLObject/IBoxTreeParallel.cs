@@ -1,14 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
-using System.Collections;
 using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeParallel : INWLItem
+    public interface IBoxTreeParallel : IBoxTree
     {
-        IEnumerable Trees { get; }
+        IBoxTree[] Trees { get; }
 
-        IInput Input { get; }
+        IBoxTree Input { get; }
 
         OperationMode Mode { get; }
     }

@@ -1,9 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public interface IBoxTreeTerminator : INWLItem
+    public interface IBoxTreeTerminator : IBoxTree
     {
-        object Input { get; }
+        IBoxTree Input { get; }
     }
 }

@@ -5,5 +5,6 @@ namespace PELTELOR.ElreVia.NWLObject
 {
     public interface IBoxTreeVisitor4 : IBoxTreeVisitor3
     {
+        void Visit(IBoxTreeTerminator ibtt);
     }
 }

@@ -1,11 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.NWLObject
 {
     public interface IILStatement : INWLItem
     {
-        Operand Operand { get; set; }
+        IOperand Operand { get; set; }
 
         string PostFix { get; set; }
 

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.NWLObject
     {
         string[] Names { get; }
 
-        object Types { get; }
+        string[] Types { get; }
 
         void InsertParam(int index, string name, string type);
 

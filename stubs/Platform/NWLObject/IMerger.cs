@@ -1,5 +1,4 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.NWLObject
 {
     public interface IMerger

@@ -3,6 +3,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.NWLObject
 {
+    /// <summary>A network: a list of items, each a box tree or a split point (a named branch).</summary>
     public interface INetwork : INWLItem
     {
         string Label { get; set; }
@@ -13,13 +14,13 @@ namespace PELTELOR.ElreVia.NWLObject
 
         int NetworkItemCount { get; }
 
-        bool OutCommented { get; }
+        bool OutCommented { get; set; }
 
-        void AppendTree(object box);
+        void AppendTree(IBoxTree tree);
 
-        void SetTree(int networkItemIndex, IBoxTreeAssign arg1);
+        void SetTree(int networkItemIndex, IBoxTree tree);
 
-        object GetItemById(long id);
+        INWLItem GetItemById(long id);
 
         IBoxTree GetTree(int j);
 

@@ -1,7 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
-using System;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.NWLObject
 {
@@ -9,11 +7,10 @@ namespace PELTELOR.ElreVia.NWLObject
     {
         IOperand[] List { get; }
 
-        void InsertOutputItem(int i, object op);
+        void InsertOutputItem(int i, IOperand op);
 
         void RemoveOutputItem(int i);
 
-        void AppendOutputItem(Operand opRight);
-        bool Any(Action<object> arg0);
+        void AppendOutputItem(IOperand op);
     }
 }

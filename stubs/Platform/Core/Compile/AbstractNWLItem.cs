@@ -1,8 +1,18 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the base of the network list elements (an id, stored with the element).
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.NWLObject;
+
 namespace PELTELOR.ElreVia.Core.Compile
 {
-    public class AbstractNWLItem
+    public abstract class AbstractNWLItem : GenericObject2, INWLItem
     {
-        public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
+        [DefaultSerialization("Id")]
+        long _id = -1;
+
+        public long Id
+        {
+            get { return _id; }
+            set { _id = value; }
+        }
     }
 }

@@ -4,5 +4,12 @@ namespace PELTELOR.ElreVia.Core.Components
     public class NWLSystemInterface
     {
         public static object s_formatCheckMessageCategory { get; set; }
+        public static bool CompilerVersionChangeover { get; set; }
+
+        public static bool AlreadySeen { get; set; }
+
+        public static bool CriticalWarning { get; set; }
+
+        public static PELTELOR.ElreVia.Core.Objects.IProjectVersions ProjectVersions { get; set; }
     }
 }

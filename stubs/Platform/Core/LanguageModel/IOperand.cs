@@ -6,8 +6,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IOperand : INWLItem
     {
-        IFlags Flags { get; }
+        string OperandExpr { get; set; }
+
+        string Type { get; set; }
 
         string Comment { get; set; }
+
+        IFlags Flags { get; }
     }
 }

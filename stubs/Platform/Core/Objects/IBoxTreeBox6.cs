@@ -3,17 +3,9 @@ using PELTELOR.ElreVia.NWLObject;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IBoxTreeBox6 : IBoxTreeBox5, INWLItem
+    public interface IBoxTreeBox6 : IBoxTreeBox5
     {
-        object[] InputFlags { get; }
-
-        PELTELOR.ElreVia.Core.Objects.IEno Eno { get; }
-
-        PELTELOR.ElreVia.Core.Objects.IEn En { get; }
-
-        object Id { get; }
-
-        object[] InputItemList { get; }
+        IFlags2[] InputFlags { get; }
 
         void SetInputFlag(int indexInParent, IFlags2 inputFlags);
     }

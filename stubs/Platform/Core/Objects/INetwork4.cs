@@ -1,9 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
-
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface INetwork4 : INetwork3
     {
-        void Accept(object visitor);
+        void Accept(INWLItemVisitor visitor);
     }
 }

@@ -14,9 +14,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         IILStatement GetILLine(int no);
 
-        void ActivateIL(Guid empty);
+        void ActivateIL(Guid guid);
 
-        void InsertILLine(int arg0, IILStatement iILStatement);
+        void InsertILLine(int index, IILStatement il);
 
         void RemoveILLine(int i);
     }

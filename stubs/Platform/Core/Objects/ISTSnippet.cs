@@ -1,12 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.NWLObject;
 using PELTELOR.ElreVia.STObject;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface ISTSnippet
+    /// <summary>An ST text embedded in a network (a box that executes ST).</summary>
+    public interface ISTSnippet : INWLItem
     {
         ISTImplementationObject Snippet { get; set; }
-
-        object Id { get; }
     }
 }

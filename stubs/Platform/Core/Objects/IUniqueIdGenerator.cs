@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         void Use(long nId);
 
-        long GetNext(bool bMarkAsUsed);
+        int GetNext(bool bMarkAsUsed);
 
         void Reset();
     }

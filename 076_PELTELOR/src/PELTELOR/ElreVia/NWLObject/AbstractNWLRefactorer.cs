@@ -9,7 +9,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.ImplementationObject;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.VariableIndication;
 using PELTELOR.ElreVia.VarDeclObject;
 
 namespace PELTELOR.ElreVia.NWLObject

@@ -1,4 +1,3 @@
-using PELTELOR.ElreVia.EditorExtension;
 
 namespace PELTELOR.ElreVia.NWLObject
 {

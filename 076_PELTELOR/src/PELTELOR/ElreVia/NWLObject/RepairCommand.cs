@@ -1,6 +1,5 @@
 using System;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Audit;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Compile;
 using PELTELOR.ElreVia.Core;

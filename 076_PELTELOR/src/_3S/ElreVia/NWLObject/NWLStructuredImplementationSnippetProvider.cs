@@ -6,8 +6,6 @@ using System.Linq;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.DeclarationObject;
-using PELTELOR.ElreVia.DeclEditor;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.NWLObject

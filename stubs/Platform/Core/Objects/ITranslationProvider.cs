@@ -1,10 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class AdapterFormatCheck
+    public interface ITranslationProvider
     {
-        public AdapterFormatCheck()
-        {
-        }
+        object ST { get; }
     }
 }
