@@ -5,8 +5,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IBoxTreeBox5 : IBoxTreeBox4
     {
-        IEno Eno { get; }
+        PELTELOR.ElreVia.Core.Objects.IEno Eno { get; }
 
-        IEn En { get; }
+        PELTELOR.ElreVia.Core.Objects.IEn En { get; }
     }
 }

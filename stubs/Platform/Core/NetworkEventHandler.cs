@@ -3,5 +3,5 @@ using System;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public delegate void NetworkEventHandler(object sender, EventArgs e);
+    public delegate void NetworkEventHandler(object sender, NetworkEventArgs2 e);
 }

@@ -3,7 +3,7 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public class NWLSystemInterface
     {
-        public static object s_formatCheckMessageCategory { get; set; }
+        public static PELTELOR.ElreVia.Core.Messages.IMessageCategory s_formatCheckMessageCategory { get; set; }
         public static bool CompilerVersionChangeover { get; set; }
 
         public static bool AlreadySeen { get; set; }

@@ -43,7 +43,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IStatement CreateIfStatement(IExpression enoexpr, object seqEn);
 
-        IStatement ParseSTSnippet(string knownSignatureImpl);
+        ISequenceStatement2 ParseSTSnippet(string knownSignatureImpl);
 
         IExpression CreateConversionExpression(string csSourceType, string csDestinationType, IExpression arg2);
 

@@ -54,7 +54,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int ParentSignatureId { get; }
 
-        IAllOutputs AllOutputs { get; }
+        IVariable[] AllOutputs { get; }
 
         IDataLocation FPDataLocation { get; }
 

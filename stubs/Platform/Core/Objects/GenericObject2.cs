@@ -27,8 +27,5 @@ namespace PELTELOR.ElreVia.Core.Objects
             return GetSerializableValue(stValueName);
         }
         public PELTELOR.ElreVia.Core.Objects.IBPImages BPImages { get; set; }
-        public PELTELOR.ElreVia.Core.Objects.ITranslationProvider TranslationProvider { get; set; }
-
-        public PELTELOR.ElreVia.Core.Objects.INetworkOperation NetworkOperation { get; set; }
     }
 }

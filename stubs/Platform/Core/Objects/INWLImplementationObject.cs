@@ -1,13 +1,15 @@
 // Stand-in for the platform (declared from what its callers use).
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.NWLObject;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface INWLImplementationObject
+    /// <summary>The implementation of a POU as a list of networks (FBD, LD, IL).</summary>
+    public interface INWLImplementationObject : IImplementationObject, ILanguageModelSnippetProvider, IStructuredLanguageModelSnippetProvider, IFindReplace2, ISupportLocalization
     {
         INetwork[] NetworkList { get; }
-
-        IObject OwnerObject { get; }
 
         INetwork GetNetwork(int i);
     }

@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         void Use(long nId);
 
-        int GetNext(bool bMarkAsUsed);
+        long GetNext(bool bMarkAsUsed);
 
         void Reset();
     }

@@ -1,24 +1,38 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform: the hidden variables of a network, one per element and index, named
+// after them (and after the action that holds them).
 using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public class ImplicitVariablesList
     {
-        public ImplicitVariablesList()
-        {
-        }
-        public IEnumerable<ImplicitVariable> List { get; set; }
+        readonly List<ImplicitVariable> _list = new List<ImplicitVariable>();
 
-        public void Add(string stActionName, object id, int iIndex)
+        public IList<ImplicitVariable> List
         {
-            throw new NotImplementedException();
+            get { return _list.AsReadOnly(); }
+        }
+
+        public static string GetName(string stActionName, long id, int nIndex)
+        {
+            string stName = "_x" + id + "_" + nIndex;
+            return string.IsNullOrEmpty(stActionName) ? stName : stName + "_" + stActionName;
+        }
+
+        /// <summary>Adds the variable of that element and index once.</summary>
+        public void Add(string stActionName, long id, int nIndex)
+        {
+            foreach (ImplicitVariable v in _list)
+            {
+                if (v.Id == id && v.Index == nIndex)
+                    return;
+            }
+            _list.Add(new ImplicitVariable(GetName(stActionName, id, nIndex), id, nIndex));
         }
 
         public void RemoveAll()
         {
-            throw new NotImplementedException();
+            _list.Clear();
         }
     }
 }

@@ -4,8 +4,8 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Objects;
-using Operand = PELTELOR.ElreVia.Core.LanguageModel.Operand;
-using Network = PELTELOR.ElreVia.Core.LanguageModel.Network;
+using Operand = PELTELOR.ElreVia.NWLObject.Operand;
+using Network = PELTELOR.ElreVia.NWLObject.Network;
 
 namespace PELTELOR.ElreVia.NWLObject {
     /// <summary>

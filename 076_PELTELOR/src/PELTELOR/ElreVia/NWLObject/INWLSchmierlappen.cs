@@ -24,7 +24,7 @@ namespace PELTELOR.ElreVia.NWLObject
         /// The repair arguments match the RepairContext constructor; lParentItemId is -1 when there
         /// is no parent.
         /// </summary>
-        void ReportFormatCheckWarning(long lPosition, string stMessage, long lItemId, long lParentItemId, int nIndexInParent, GuessAction guessAction, string stHint);
+        void ReportFormatCheckWarning(long lPosition, string stMessage, long lItemId, long lParentItemId, int nIndexInParent, GuessAction guessAction, string stHint = null);
         bool ProcessCompilerVersion();
         void SetCriticalWarning(bool bValue);
     }

@@ -164,9 +164,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             get { return null; }
         }
 
-        public IAllOutputs AllOutputs
+        public IVariable[] AllOutputs
         {
-            get { return null; }
+            get { return Outputs; }
         }
 
         public IDataLocation FPDataLocation

@@ -1,9 +1,9 @@
-// Stand-in for the platform: the base of the box tree elements of a graphical network (their modifiers; a visitor goes through them).
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Compile;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace PELTELOR.ElreVia.Core.LanguageModel
+namespace PELTELOR.ElreVia.NWLObject
 {
     public abstract class BoxTree : AbstractNWLItem, IBoxTree
     {

@@ -1,9 +1,9 @@
-// Stand-in for the platform: an operand as an input of a box tree.
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace PELTELOR.ElreVia.Core.LanguageModel
+namespace PELTELOR.ElreVia.NWLObject
 {
     [TypeGuid("{8B41D0E2-5C3F-4A96-B7E8-0D2F6A1C9B57}")]
     public class BoxTreeOperand : BoxTree, IBoxTreeOperand

@@ -1,13 +1,13 @@
-// Stand-in for the platform: a network of a network list: title, label, comment and its items (box trees and split points), or its IL lines when IL is active.
 using System;
 using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Compile;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
 
-namespace PELTELOR.ElreVia.Core.LanguageModel
+namespace PELTELOR.ElreVia.NWLObject
 {
     [TypeGuid("{4D7A1E96-C2F5-4B08-A3E7-91B5D6C0F28A}")]
     public class Network : AbstractNWLItem, INetwork4, INetworkWithIL
@@ -161,25 +161,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return null;
         }
 
-        /// <summary>
-        /// The code of the IL lines, one line each (a position pragma with the line's id in front
-        /// when asked for).
-        /// </summary>
+        /// <summary>The ST code of the IL lines.</summary>
         public void GetImplementationSnippetFromIL(LStringBuilder sb, bool bPositionPragmas, bool bImplicitVars)
         {
-            foreach (IILStatement il in _ilLines)
-            {
-                if (bPositionPragmas)
-                    sb.Append("{p " + il.Id + "}");
-                sb.Append(il.Operator);
-                if (!string.IsNullOrEmpty(il.Operator))
-                    sb.Append(" ");
-                sb.Append(il.PreFix);
-                if (il.Operand != null)
-                    sb.Append(il.Operand.OperandExpr);
-                sb.Append(il.PostFix);
-                sb.Append("\r\n");
-            }
+            sb.Append(new AdapterILCode().GetImplementationSnippetFromIL(this, bPositionPragmas, bImplicitVars));
         }
 
         /// <summary>Goes through a box tree down to its operands.</summary>

@@ -1,11 +1,9 @@
-// Stand-in for the platform: the outputs (operands written) of a box or an assignment.
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.NWLObject;
-using IOutputs = PELTELOR.ElreVia.NWLObject.IOutputs;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace PELTELOR.ElreVia.Core.LanguageModel
+namespace PELTELOR.ElreVia.NWLObject
 {
     [TypeGuid("{C07E5B39-2D81-4F6A-9E13-5A8B4D2C7F06}")]
     public class Outputs : GenericObject2, IOutputs

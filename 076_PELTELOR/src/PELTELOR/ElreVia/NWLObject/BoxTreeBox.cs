@@ -1,11 +1,10 @@
-// Stand-in for the platform: a box of a network (an operator, function, function block or program call) with its inputs, outputs and instance.
 using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.NWLObject;
-using IOutputs = PELTELOR.ElreVia.NWLObject.IOutputs;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace PELTELOR.ElreVia.Core.LanguageModel
+namespace PELTELOR.ElreVia.NWLObject
 {
     [TypeGuid("{E2B6F813-09A4-4C57-8F3D-6B1A7C5E2D90}")]
     public class BoxTreeBox : BoxTree, IBoxTreeBox8
@@ -20,16 +19,22 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Operand _instance = new Operand();
 
         [DefaultSerialization("InputParams")]
-        Params _inputParams = new Params();
+        ParamList _inputParams = new ParamList();
 
         [DefaultSerialization("OutputParams")]
-        Params _outputParams = new Params();
+        ParamList _outputParams = new ParamList();
 
         [DefaultSerialization("Outputs")]
         Outputs _outputs = new Outputs();
 
         [DefaultSerialization("Inputs")]
         List<IBoxTree> _inputs = new List<IBoxTree>();
+
+        [DefaultSerialization("En")]
+        EnEno _en = new EnEno();
+
+        [DefaultSerialization("Eno")]
+        EnEno _eno = new EnEno();
 
         [DefaultSerialization("InputFlags")]
         List<Flags> _inputFlags = new List<Flags>();
@@ -101,12 +106,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public IEno Eno
         {
-            get { return null; }
+            get { return _eno; }
         }
 
         public IEn En
         {
-            get { return null; }
+            get { return _en; }
         }
 
         public ISTSnippet STSnippet

@@ -1,10 +1,9 @@
-// Stand-in for the platform: an assignment of a box tree (its right value) to outputs.
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.NWLObject;
-using IOutputs = PELTELOR.ElreVia.NWLObject.IOutputs;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace PELTELOR.ElreVia.Core.LanguageModel
+namespace PELTELOR.ElreVia.NWLObject
 {
     [TypeGuid("{A94F2C18-6E07-4D3B-B5A1-3C8E9D0F7264}")]
     public class BoxTreeAssign : BoxTree, IBoxTreeAssign

@@ -1,13 +1,12 @@
-// Stand-in for the platform: the names and types of the inputs or outputs of a box.
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace PELTELOR.ElreVia.Core.LanguageModel
+namespace PELTELOR.ElreVia.NWLObject
 {
     [TypeGuid("{5E9D3A70-4B12-4C8F-8D06-E1F7A2B93C48}")]
-    public class Params : GenericObject2, IInputParams, IOutputParams
+    public class ParamList : GenericObject2, IInputParams, IOutputParams
     {
         [DefaultSerialization("Names")]
         List<string> _names = new List<string>();

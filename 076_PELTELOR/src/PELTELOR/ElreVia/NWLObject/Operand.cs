@@ -1,9 +1,9 @@
-// Stand-in for the platform: an operand of a network (a variable or expression, its type, comment and modifiers).
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Compile;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 
-namespace PELTELOR.ElreVia.Core.LanguageModel
+namespace PELTELOR.ElreVia.NWLObject
 {
     [TypeGuid("{3F2A9C61-7E04-4B8D-A1C5-92D6E0B7F413}")]
     public class Operand : AbstractNWLItem, IOperand2

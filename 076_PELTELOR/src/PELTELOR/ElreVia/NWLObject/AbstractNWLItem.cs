@@ -1,8 +1,6 @@
-// Stand-in for the platform: the base of the network list elements (an id, stored with the element).
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.NWLObject;
 
-namespace PELTELOR.ElreVia.Core.Compile
+namespace PELTELOR.ElreVia.NWLObject
 {
     public abstract class AbstractNWLItem : GenericObject2, INWLItem
     {

@@ -1,10 +1,9 @@
-// Stand-in for the platform: a line of an IL network: operator, prefix, operand and postfix.
 using PELTELOR.ElreVia.Core.Compile;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace PELTELOR.ElreVia.Core.LanguageModel
+namespace PELTELOR.ElreVia.NWLObject
 {
     [TypeGuid("{17D8C4A5-B3E9-4F20-9C6A-48E2F1D0B735}")]
     public class ILStatement : AbstractNWLItem, IILStatement
