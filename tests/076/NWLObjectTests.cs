@@ -223,7 +223,7 @@ namespace Tests.P076
             SearchableTextBlock block = nwl.GetSearchableTextBlocks().Single(b => b.Text == "ready");
             long position = PositionHelper.CombinePosition(block.PositionIds[0], 0);
             Assert.Equal("Network 2 / " + Strings.NWLOperand + " 'ready'", nwl.GetPositionText(position));
-            nwl.Replace(PositionHelper.CombinePosition(block.PositionIds[0], 1), 4, "EAD");
+            nwl.Replace(PositionHelper.CombinePosition(block.PositionIds[0], 1), 3, "EAD");
             int length = 0;
             Assert.Equal("rEADy", nwl.GetContentString(ref position, ref length, false));
             Assert.Equal(5, length);

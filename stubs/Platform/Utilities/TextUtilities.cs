@@ -15,14 +15,27 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static int FindWordStart(string lineText, int nColumn, string empty)
+        /// <summary>As FindWordStart, with the characters of stWordChars counted as word characters too.</summary>
+        public static int FindWordStart(string lineText, int nColumn, string stWordChars)
         {
-            throw new NotImplementedException();
+            int i = nColumn;
+            while (i > 0 && IsWordChar(lineText[i - 1], stWordChars))
+                i--;
+            return i;
         }
 
-        public static int FindWordEnd(string lineText, int arg1, string empty)
+        /// <summary>As FindWordEnd, with the characters of stWordChars counted as word characters too.</summary>
+        public static int FindWordEnd(string lineText, int nColumn, string stWordChars)
         {
-            throw new NotImplementedException();
+            int i = nColumn;
+            while (i < lineText.Length && IsWordChar(lineText[i], stWordChars))
+                i++;
+            return i;
+        }
+
+        static bool IsWordChar(char c, string stWordChars)
+        {
+            return IsWordChar(c) || (stWordChars != null && stWordChars.IndexOf(c) >= 0);
         }
         /// <summary>The offset behind the word characters (letters, digits, '_') from the position on.</summary>
         public static int FindWordEnd(string stLine, int nTextPosition)
