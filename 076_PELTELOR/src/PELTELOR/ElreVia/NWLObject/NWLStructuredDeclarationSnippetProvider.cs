@@ -46,8 +46,8 @@ namespace PELTELOR.ElreVia.NWLObject
             string stInstance = ibtb.Instance != null ? ibtb.Instance.OperandExpr : null;
             if (!string.IsNullOrEmpty(stInstance) && stInstance != "???")
                 return;
-            Res.AddStatement(Builder.ParseSTSnippet("{attribute 'hide'} {attribute 'instancevar'} "
-                + NWLLanguageImplicitDeclarationProvider.InstanceName(ibtb, IsAction ? ObjectName : null) + " : " + ibtb.BoxType + ";"));
+            Res.AddStatement(Builder.ParseSTSnippet("VAR\r\n\t{attribute 'hide'} {attribute 'instancevar'} "
+                + NWLLanguageImplicitDeclarationProvider.InstanceName(ibtb, IsAction ? ObjectName : null) + " : " + ibtb.BoxType + ";\r\nEND_VAR"));
             AttributeInstanceVarDeclared = true;
         }
     }
