@@ -88,7 +88,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 
 			switch ( _editorPage.Editor.device.DeviceType )
 			{
-				case DeviceType.ENIP:
+				case CIPDeviceType.ETHERNETIP:
 					(( EthernetIPDevice ) _editorPage.Editor.device).InsertChannel(connector, connection , declChanId );
 					(( EthernetIPDevice ) _editorPage.Editor.device).SaveAllConnectionsToConfig(connector, _connectionListControl.Connections);
 					_connectionListControl.SelectedConnectionChanged();
@@ -128,7 +128,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 
 			switch ( _editorPage.Editor.device.DeviceType )
 			{
-				case DeviceType.ENIP:
+				case CIPDeviceType.ETHERNETIP:
 					(( EthernetIPDevice ) _editorPage.Editor.device).RemoveChannel(connector, declChanID);
 					(( EthernetIPDevice ) _editorPage.Editor.device).SaveAllConnectionsToConfig(connector, _connectionListControl.Connections);
 					_connectionListControl.SelectedConnectionChanged();
@@ -170,7 +170,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 
 			switch ( _editorPage.Editor.device.DeviceType )
 			{
-				case DeviceType.ENIP:
+				case CIPDeviceType.ETHERNETIP:
 					(( EthernetIPDevice ) _editorPage.Editor.device).SwapChannels(connector, parameterDeclChanId1, parameterDeclChanId2);
 					_editorPage.Changed = true;
 					break;
@@ -214,7 +214,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 
 				switch ( _editorPage.Editor.device.DeviceType )
 				{
-					case DeviceType.ENIP:
+					case CIPDeviceType.ETHERNETIP:
 						(( EthernetIPDevice ) _editorPage.Editor.device).EditChannel(connector, parameter, declChanId);
 						_editorPage.Changed = true;
 						break;

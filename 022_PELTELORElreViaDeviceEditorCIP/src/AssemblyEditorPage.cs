@@ -233,7 +233,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                 // fall through with the current list.
                 switch ( _editor.device.DeviceType )
                 {
-                    case DeviceType.ENIP:
+                    case CIPDeviceType.ETHERNETIP:
                         _connections = ((EthernetIPDevice)_editor.device).ReadAllConnectionsFromConfig( connector );
                         break;
 
@@ -275,7 +275,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 
 				switch ( _editor.device.DeviceType )
 				{
-					case DeviceType.ENIP:
+					case CIPDeviceType.ETHERNETIP:
 						((EthernetIPDevice)_editor.device).SaveAllConnectionsToConfig( connector, _connections );
 						((EthernetIPDevice)_editor.device).CreateConnectionMapping( connector, _connections );
 						break;

@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 	using System.Xml;
 	using System.Xml.Serialization;
 	using PELTELOR.ElreVia.Core;
-	using PELTELOR.ElreVia.Core.Window;
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Core.LanguageModel;
 	using PELTELOR.ElreVia.DeviceObject;

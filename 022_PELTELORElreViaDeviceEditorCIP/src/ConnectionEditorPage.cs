@@ -676,7 +676,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                         BusCycleTime = CIPHelper.GetBusTaskCycleTime((IDeviceObject2)ConnectorEditorFrame.GetAssociatedDeviceObject(false));
                     }
 
-                    connectionForm.SetForm(((DeviceNetConnectionSelectNode)node).ItemData, _editor, DNconnections, BusCycleTime);
+                    connectionForm.SetForm((DeviceNetConnection)((DeviceNetConnectionSelectNode)node).ItemData, _editor, DNconnections, BusCycleTime);
                     if (connectionForm.ShowDialog() == DialogResult.OK)
                     {
                         connection = connectionForm.GetForm();

@@ -1,4 +1,3 @@
-using EasyIni;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -103,7 +102,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 
         public object GetValue(int nColumnIndex)
         {
-            LanguageConverter conv = APEnvironment.LanguageModelMgr.GetConverterToIEC(true, true, DisplayMode.SignatureFromIECToElreVia);
+            IConverterToIEC conv = APEnvironment.LanguageModelMgr.GetConverterToIEC(true, true, DisplayMode.SignatureFromIECToElreVia);
 
             switch (nColumnIndex)
             {

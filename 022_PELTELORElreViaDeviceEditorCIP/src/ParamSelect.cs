@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Globalization;
 
 using PELTELOR.ElreVia.DeviceEditorCIP.Ctrl;
-using PELTELOR.ElreVia.DeviceObject.Engines;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.OnlineHelp;

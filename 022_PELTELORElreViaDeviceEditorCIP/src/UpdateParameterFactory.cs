@@ -68,7 +68,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 			// so the default behavior applies to them. oldparam is dereferenced without a null
 			// check, so a newly appeared parameter with a null oldparam throws here.
 			if (oldparam.Id != CIPConstants.ETHERNETIPSCANNER_REMOTEADAPTERINSTANCE //Remote Adapter Instance can be changed
-				&& (oldparam.GetAccessRight(false) & ParameterAccessRight.Write) != ParameterAccessRight.Write)
+				&& (oldparam.GetAccessRight(false) & AccessRight.Write) != AccessRight.Write)
 				return false;
             // Keeps writable parameters and the remote adapter instance.
             return true;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Controls = PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace PELTELOR.ElreVia.DeviceEditorCIP
 {

@@ -1,6 +1,5 @@
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Collections;
-using PELTELOR.ElreVia.Controls.CommonDialogs;
 using PELTELOR.ElreVia.Controls.Common;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;

@@ -92,7 +92,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                     _TOUserPath.Clone(_CurrentConnection.InputObject);
                 }
 
-                this.Text = PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet.Strings.EditConnection;
+                this.Text = PELTELOR.ElreVia.DeviceEditorCIP.Strings.EditConnection;
                 _cmbConnectionType.ReadOnly = true;
             }
             else
@@ -112,7 +112,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                 _OTUserPath.ConnectionPath = new EPath();
                 _TOUserPath.ConnectionPath = new EPath();
 
-                this.Text = PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet.Strings.NewConnection;
+                this.Text = PELTELOR.ElreVia.DeviceEditorCIP.Strings.NewConnection;
                 _cmbConnectionType.ReadOnly = false;
                 _bEditMode = false;
             }
@@ -274,19 +274,19 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
             {
                 case DeviceNetConnection.ConnectionType.CYCLIC:
                     {
-                        return PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet.Strings.ConnectionTypeCyclic;
+                        return PELTELOR.ElreVia.DeviceEditorCIP.Strings.ConnectionTypeCyclic;
                     }
                 case DeviceNetConnection.ConnectionType.COS:
                     {
-                        return PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet.Strings.ConnectionTypeCOS;
+                        return PELTELOR.ElreVia.DeviceEditorCIP.Strings.ConnectionTypeCOS;
                     }
                 case DeviceNetConnection.ConnectionType.POLLED:
                     {
-                        return PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet.Strings.ConnectionTypePolled;
+                        return PELTELOR.ElreVia.DeviceEditorCIP.Strings.ConnectionTypePolled;
                     }
                 case DeviceNetConnection.ConnectionType.STROBED:
                     {
-                        return PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet.Strings.ConnectionTypeStrobed;
+                        return PELTELOR.ElreVia.DeviceEditorCIP.Strings.ConnectionTypeStrobed;
                     }
                 // A combined strobed/polled value maps to no combo text, so such a default
                 // connection is never preselected.
@@ -630,7 +630,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
             {
                 if (!String.IsNullOrEmpty(_cmbConnectionType.Text))
                 {
-                    if (_cmbConnectionType.Text.Equals(PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet.Strings.ConnectionTypeCyclic))
+                    if (_cmbConnectionType.Text.Equals(PELTELOR.ElreVia.DeviceEditorCIP.Strings.ConnectionTypeCyclic))
                     {
                         DeviceNetConnection connection;
                         if (_editor.device.IsGenericDevice)
@@ -650,7 +650,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                         _CurrentConnection.CoSCyclicSettings.usTimeout = _CosCyclicSettings.usTimeout;
                         _CurrentConnection.CoSCyclicSettings.usInhibitTime = 0;
                     }
-                    else if (_cmbConnectionType.Text.Equals(PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet.Strings.ConnectionTypeCOS))
+                    else if (_cmbConnectionType.Text.Equals(PELTELOR.ElreVia.DeviceEditorCIP.Strings.ConnectionTypeCOS))
                     {
                         DeviceNetConnection connection;
                         if (_editor.device.IsGenericDevice)
@@ -671,7 +671,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                         _CosCyclicSettings.usInhibitTime = 1;
                         _CurrentConnection.CoSCyclicSettings.usInhibitTime = _CosCyclicSettings.usInhibitTime;
                     }
-                    else if (_cmbConnectionType.Text.Equals(PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet.Strings.ConnectionTypePolled))
+                    else if (_cmbConnectionType.Text.Equals(PELTELOR.ElreVia.DeviceEditorCIP.Strings.ConnectionTypePolled))
                     {
                         DeviceNetConnection connection;
                         if (_editor.device.IsGenericDevice)
@@ -685,7 +685,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                         }
                         _CurrentConnection.Clone(connection);
                     }
-                    else if (_cmbConnectionType.Text.Equals(PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet.Strings.ConnectionTypeStrobed))
+                    else if (_cmbConnectionType.Text.Equals(PELTELOR.ElreVia.DeviceEditorCIP.Strings.ConnectionTypeStrobed))
                     {
                         DeviceNetConnection connection;
                         if (_editor.device.IsGenericDevice)

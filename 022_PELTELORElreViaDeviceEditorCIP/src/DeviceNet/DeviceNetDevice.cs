@@ -318,7 +318,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
           {
             try
             {
-              convfromiec.GetInteger(hex, ref convertvalue, ref typeClass);
+              convfromiec.GetInteger(hex, out convertvalue, out typeClass);
               // A failing or out-of-range element leaves its byte unchanged but still advances the
               // index, keeping later bytes in position. More elements than the array holds also
               // throw here and are swallowed.

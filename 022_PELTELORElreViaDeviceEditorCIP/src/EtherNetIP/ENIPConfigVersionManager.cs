@@ -375,7 +375,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                 if (connector.HostParameterSet.Contains(lParamId))
                 {
                     IParameter parameter = connector.HostParameterSet.GetParameter(lParamId);
-                    converterFromIEC.GetInteger(parameter.Value, ref value, ref typeClass);
+                    converterFromIEC.GetInteger(parameter.Value, out value, out typeClass);
                     // BitConverter assumes a little-endian host, so byte 3 is the most
                     // significant. This reverses SetVersion: 50660352 gives 3.5.4.0.
                     byte[] integerAsBytes = BitConverter.GetBytes(Convert.ToUInt32(value));

@@ -1066,7 +1066,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
         public void GenericConnection()
         {
             bGenericConnection = true;
-            stConnectionName = PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP.Strings.GenericConnection;
+            stConnectionName = PELTELOR.ElreVia.DeviceEditorCIP.Strings.GenericConnection;
             // The formats are set before the sizes below, because the size setters add the 4-byte
             // header only for PURE_DATA.
             this.OTRealTimeFormat = RealTimeFormatType.RUN_IDLE_32BIT;

@@ -620,7 +620,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 		/// <param name="connector">Device's Connector</param>
 		/// <param name="cipParam">Parameter</param>
 		/// <param name="ParameterID"></param>
-		public void EditChannel(IConnector connector, PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP.CIPParameter cipParam, long ParameterID)
+		public void EditChannel(IConnector connector, PELTELOR.ElreVia.DeviceEditorCIP.CIPParameter cipParam, long ParameterID)
 		{
 			CIPParameterMappingCreator ppm = GetChannelMappingCreator(connector, 0x10010000, 0x10020000) as CIPParameterMappingCreator;
 			if (ppm != null)

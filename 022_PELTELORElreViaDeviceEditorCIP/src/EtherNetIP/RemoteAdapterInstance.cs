@@ -43,7 +43,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                                     if (FBInstanceadapter.Instance.Variable.Equals(sVariableName))
                                     {
                                         (lib.FbInstances as IFbInstanceList2).RemoveFbInstance(FBInstanceadapter);
-                                        (((con as IConnector2).DriverInfo.RequiredLibs as IRequiredLibsList2).RemoveRequiredLib(lib));
+                                        ((con as IConnector2).DriverInfo.RequiredLibs as IRequiredLibsList2).RemoveRequiredLib(lib);
                                         bAdpterLibRemoved = true;
                                         bEditorDirtyStatus = true;
                                         break;
@@ -120,7 +120,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                                         {
                                             (reqlib.FbInstances as IFbInstanceList2).RemoveFbInstance(reqlib.FbInstances[i]);
                                             adapterReqlib = reqlib;
-                                            (((con as IConnector2).DriverInfo.RequiredLibs as IRequiredLibsList2).RemoveRequiredLib(reqlib));
+                                            ((con as IConnector2).DriverInfo.RequiredLibs as IRequiredLibsList2).RemoveRequiredLib(reqlib);
                                             bAdpterLibRemoved = true;
                                             bEditorDirtyStatus = true;
                                             break;

@@ -1,54 +1,30 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's device editor: the base of a group of controls on an editor page
+// that edits some connector parameters. An edit runs from BeginEdit to EndEdit, which tells the
+// page (OnSettingsChanged) that the settings changed.
 using System;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public class ControlGroupBase : Control
+    public class ControlGroupBase : UserControl
     {
-        protected virtual void Dispose(bool disposing) { }
+        public delegate void SettingsChangedEvent(object sender, EventArgs e);
 
-        public object OnSettingsChanged { get; set; }
+        public event SettingsChangedEvent OnSettingsChanged;
 
-        public int TabIndex { get; set; }
-
-        public AnchorStyles Anchor { get; set; }
-
-        public void EndEdit()
-        {
-            throw new NotImplementedException();
-        }
+        private object _editSender;
 
         public void BeginEdit(object sender, EventArgs e)
         {
-            throw new NotImplementedException();
-        }
-        public class SettingsChangedEvent
-        {
-            public SettingsChangedEvent(EventHandler bootpctrl_OnSettingsChanged)
-            {
-            }
-        }
-        public string Name { get; set; }
-
-        public IControls Controls { get; set; }
-
-        public AutoScaleMode AutoScaleMode { get; set; }
-
-        public void ResumeLayout(bool arg0)
-        {
-            throw new NotImplementedException();
+            _editSender = sender;
         }
 
-        public void SuspendLayout()
+        public void EndEdit()
         {
-            throw new NotImplementedException();
-        }
-
-        public void PerformLayout()
-        {
-            throw new NotImplementedException();
+            object sender = _editSender ?? this;
+            _editSender = null;
+            if (OnSettingsChanged != null)
+                OnSettingsChanged(sender, EventArgs.Empty);
         }
     }
 }

@@ -3,12 +3,10 @@ using System;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IIoModuleEditorHelper
+    public interface IIoModuleEditorHelper : IDisposable
     {
         Guid ObjectGuid { get; }
 
         IConnector GetConnector(bool arg0);
-
-        void Dispose();
     }
 }

@@ -11,6 +11,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         string LibName { get; }
 
-        IEnumerable<IFbInstance> FbInstances { get; }
+        IList<IFbInstance> FbInstances { get; }
     }
 }

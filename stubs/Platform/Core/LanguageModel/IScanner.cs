@@ -23,6 +23,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         void GetInteger(IToken token, out ulong uiCalc, out bool bSigned, out Operator op, out bool bDuplicate);
 
+        void GetInteger(IToken token, out ulong uiValue, out bool bSigned, out Operator?[] prefix, out bool bHexOrOctalPrefix);
+
+        void GetReal(IToken token, out double val, out Operator?[] prefix, out bool bHexOrOctalPrefix);
+
         void Initialize(string stToken);
 
         string GetOperatorText(Operator pOUType);

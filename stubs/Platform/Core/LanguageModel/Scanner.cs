@@ -265,6 +265,33 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             }
         }
 
+        /// <summary>An integer literal with its type prefix (none: an empty list) and whether it is written with base 16 or 8.</summary>
+        public void GetInteger(IToken token, out ulong uiValue, out bool bSigned, out Operator?[] prefix, out bool bHexOrOctalPrefix)
+        {
+            Operator op;
+            bool bOverflow;
+            GetInteger(token, out uiValue, out bSigned, out op, out bOverflow);
+            prefix = op == default(Operator) ? new Operator?[0] : new Operator?[] { op };
+            string st = GetTokenText(token);
+            bHexOrOctalPrefix = st.Contains("16#") || st.Contains("8#");
+        }
+
+        /// <summary>A real literal with its type prefix (none: an empty list); a real has no base prefix.</summary>
+        public void GetReal(IToken token, out double val, out Operator?[] prefix, out bool bHexOrOctalPrefix)
+        {
+            string st = GetTokenText(token).Replace("_", "");
+            Operator op = default(Operator);
+            int nHash = st.IndexOf('#');
+            if (nHash > 0)
+            {
+                Enum.TryParse(st.Substring(0, nHash), true, out op);
+                st = st.Substring(nHash + 1);
+            }
+            prefix = op == default(Operator) ? new Operator?[0] : new Operator?[] { op };
+            bHexOrOctalPrefix = false;
+            val = double.Parse(st, NumberStyles.Float, CultureInfo.InvariantCulture);
+        }
+
         /// <summary>The text of a keyword or punctuation operator; a data type by its upper-case name.</summary>
         public string GetOperatorText(Operator pOUType)
         {
@@ -354,7 +381,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public bool GetBoolean(object t)
         {
-            throw new NotImplementedException();
+            string st = GetTokenText((IToken)t);
+            return st.EndsWith("TRUE", StringComparison.OrdinalIgnoreCase) || st.EndsWith("1");
         }
 
         public string GetOperatorText(object pOUType, bool arg1)

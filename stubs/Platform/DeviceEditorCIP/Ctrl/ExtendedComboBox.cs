@@ -1,30 +1,21 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the CIP editor controls' combo box: a Windows Forms combo box that can be read-only.
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.DeviceEditorCIP.Ctrl
 {
-    public class ExtendedComboBox : Control
+    public class ExtendedComboBox : ComboBox
     {
+        private bool _bReadOnly;
+
         public ExtendedComboBox()
         {
         }
-        public string SelectedItem { get; set; }
 
-        public IItems Items { get; set; }
-
-        public int SelectedIndex { get; set; }
-
-        public string Text { get; set; }
-
-        public bool ReadOnly { get; set; }
-
-        public event EventHandler SelectedIndexChanged;
-
-        public string Name { get; set; }
-
-        public bool FormattingEnabled { get; set; }
-
-        public ComboBoxStyle DropDownStyle { get; set; }
+        /// <summary>A read-only box shows its item and lets none be chosen.</summary>
+        public bool ReadOnly
+        {
+            get { return _bReadOnly; }
+            set { _bReadOnly = value; Enabled = !value; }
+        }
     }
 }

@@ -25,11 +25,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
         private System.ComponentModel.IContainer components;
         private Label _lblConfig;
         private Label _lblGateway;
-        private IPAddressControl _ipGatewayCtrl;
+        private IPAddressControlLib.IPAddressControl _ipGatewayCtrl;
         private Label _lblSubnetMask;
-        private IPAddressControl _ipSubnetCtrl;
+        private IPAddressControlLib.IPAddressControl _ipSubnetCtrl;
         private Label _lblIPAddress;
-        private IPAddressControl _ipAddressCtrl;
+        private IPAddressControlLib.IPAddressControl _ipAddressCtrl;
         private RadioButton _rbFixedIP;
         private GroupBox _grpFixedIP;
         private RadioButton _rbAutomaticIP;

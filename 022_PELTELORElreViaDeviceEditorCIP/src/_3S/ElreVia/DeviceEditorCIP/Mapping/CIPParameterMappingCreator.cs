@@ -64,7 +64,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
                     stName = cipParam.stParameterName;
                     GetIECType(cipParam, out stType, out stBaseType);
                     
-                    AddChannelMappingParameter(connector, lLastInputChannel, stBaseType, stType, stName, chType, AccessRight.ONLINE, connection.usConnectionNumber, cipParam);
+                    AddChannelMappingParameter(connector, lLastInputChannel, stBaseType, stType, stName, chType, AccessRight.ONLINE, connection.usConnectionNumber);
                     lLastInputChannel++;
 
                     AddChannelParamN(connector, lTmpInputChannel, stName, ChannelType.NONE, AccessRight.NONE, connection.usConnectionNumber, cipParam);
@@ -101,7 +101,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
                     stName = cipParam.stParameterName;
                     GetIECType(cipParam, out stType, out stBaseType);
 
-                    AddChannelMappingParameter(connector, lLastOutputChannel, stBaseType, stType, stName, chType, AccessRight.ONLINE, connection.usConnectionNumber, cipParam);
+                    AddChannelMappingParameter(connector, lLastOutputChannel, stBaseType, stType, stName, chType, AccessRight.ONLINE, connection.usConnectionNumber);
                     lLastOutputChannel++;
 
                     AddChannelParamN(connector, lTmpOutputChannel, stName, ChannelType.NONE, AccessRight.NONE, connection.usConnectionNumber, cipParam);

@@ -1,5 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.Core.Framework
+namespace PELTELOR.ElreVia.DeviceEditorCIP.Gateways
 {
     public interface ICIPGatewayDeviceFactory
     {
