@@ -71,9 +71,19 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return _nConnectorId; }
         }
 
+        /// <summary>
+        /// One slot: on the child side it holds the device above (when there is one), on the
+        /// parent side the devices below.
+        /// </summary>
         public IAdapterList Adapters
         {
-            get { return null; }
+            get
+            {
+                var modules = ConnectorRole == ConnectorRole.Parent
+                    ? IoModuleIterator.ChildrenOf(this).Select(c => c.Device.MetaObject.ObjectGuid)
+                    : (GetHost() == null ? new Guid[0] : new[] { Device.MetaObject.ParentObjectGuid });
+                return new AdapterList { new SlotAdapter(modules.ToArray(), this) };
+            }
         }
 
         public string VisibleInterfaceName
@@ -126,7 +136,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public IIoModuleIterator CreateModuleIterator()
         {
-            return null;
+            return new IoModuleIterator(this);
         }
 
         public bool AlwaysMapping

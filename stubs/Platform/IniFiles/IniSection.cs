@@ -20,6 +20,12 @@ namespace PELTELOR.ElreVia.IniFiles
             return _entries.Find(e => string.Equals(e.GetKey(), Convert.ToString(name), StringComparison.OrdinalIgnoreCase));
         }
 
+        /// <summary>The entry at a position counted from 1, or null.</summary>
+        public IniSectionEntry GetSectionEntry(int nIndex)
+        {
+            return nIndex >= 1 && nIndex <= _entries.Count ? _entries[nIndex - 1] : null;
+        }
+
         public int GetCount()
         {
             return _entries.Count;
@@ -27,7 +33,8 @@ namespace PELTELOR.ElreVia.IniFiles
 
         public void AddSectionEntry(string stKey, string stEntryValue)
         {
-            _entries.Add(new IniSectionEntry(stKey, stEntryValue));
+            // Keys are kept trimmed and in lower case, as the readers of EDS files compare them.
+            _entries.Add(new IniSectionEntry(stKey.Trim().ToLowerInvariant(), stEntryValue));
         }
 
         public void SetSectionName(string stName)
