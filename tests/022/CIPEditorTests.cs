@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceEditorCIP;
@@ -92,6 +93,21 @@ namespace Tests.P022
             CIPEDSFile slave = new CIPEDSFile(Connector(_slave));
             Assert.Equal(DeviceNetConnection.ConnectionType.POLLED, slave.IOInfo.SupportedConnectionTypes);
             Assert.Equal("Inputs", slave.IOInfo.GetConnectionByType(DeviceNetConnection.ConnectionType.POLLED).InputObject.stName);
+        }
+    
+        [Fact]
+        public void AConnectionOfTheEDSIsSavedToTheAdaptersParametersAndReadBack()
+        {
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _adapter);
+            IConnector connector = ((IDeviceObject)meta.Object).Connectors.Cast<IConnector>().Single();
+            new EthernetIPDevice(connector).AddConnection("Exclusive Owner");
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
+
+            IConnector stored = Connector(_adapter);
+            EthernetIPConnection connection = (EthernetIPConnection)new EthernetIPDevice(stored).ReadAllConnectionsFromConfig(stored).Cast<object>().Single();
+            Assert.Equal("Exclusive Owner", connection.stConnectionName);
+            Assert.Equal(new uint[] { 4, 8 }, new[] { connection.uiOTSize, connection.uiTOSize });
+            Assert.Equal(ConnectionType.POINT2POINT, connection.OTConnectionType);
         }
     }
 }

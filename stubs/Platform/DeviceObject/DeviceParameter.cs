@@ -24,6 +24,12 @@ namespace PELTELOR.ElreVia.DeviceObject
         public bool _bAlwaysMapping;
         [DefaultSerialization("IndexInDevDesc")]
         public int _nIndexInDevDesc = -1;
+        [DefaultSerialization("SectionName")]
+        public string _stSectionName;
+        [DefaultSerialization("SectionDescription")]
+        public string _stSectionDescription;
+
+        private IParameterSection _section;
 
         public DeviceParameter()
         {
@@ -53,9 +59,18 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return _bDownload; }
         }
 
+        /// <summary>
+        /// The section the parameter was put in; read back from the archive by its name and
+        /// description.
+        /// </summary>
         public IParameterSection Section
         {
-            get { return null; }
+            get
+            {
+                if (_section == null && _stSectionName != null)
+                    _section = new DeviceParameterSection(_stSectionName, _stSectionDescription);
+                return _section;
+            }
         }
 
         public void SetParameterId(long lId)
@@ -65,6 +80,9 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public void MoveToSection(IParameterSection section)
         {
+            _section = section;
+            _stSectionName = section == null ? null : section.Name;
+            _stSectionDescription = section == null ? null : section.Description;
         }
 
         public void SetDownload(bool download)

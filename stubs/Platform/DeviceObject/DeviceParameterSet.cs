@@ -58,6 +58,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         {
             var parameter = (DeviceParameter)AddParameter(lParameterId, DeviceStringRef.TextOf(strName), onlineAccess, offlineAccess, channelType, stType);
             parameter.SetDescription(strDesc);
+            parameter.MoveToSection(section as IParameterSection);
             return parameter;
         }
 
