@@ -74,6 +74,14 @@ namespace Tests.P022
         }
 
         [Fact]
+        public void AnAddedLocalAdapterGetsItsIdentityFromItsChassisEDS()
+        {
+            IDataElement identity = Read(AddDevice(Guid.Empty, "Local", "LocalAdapter.devdesc.xml")).Connectors.Cast<IConnector>().Single().HostParameterSet.GetParameter(2);
+            Assert.Contains("Test IO Adapter", identity.SubElements["ProductName"].Value);
+            Assert.Equal(new[] { "1234", "42", "1", "2" }, new[] { "VendorID", "ProductCode", "MajorRevision", "MinorRevision" }.Select(name => identity.SubElements[name].Value));
+        }
+
+        [Fact]
         public void AParameterUpdateKeepsWritableValuesAndTheRemoteAdapterInstance()
         {
             var update = Create<IUpdateDeviceParametersFactory>("{9F5DB46E-3E49-467c-9895-4FA2E0FA6B1C}");

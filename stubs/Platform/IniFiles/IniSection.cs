@@ -33,8 +33,9 @@ namespace PELTELOR.ElreVia.IniFiles
 
         public void AddSectionEntry(string stKey, string stEntryValue)
         {
-            // Keys are kept trimmed and in lower case, as the readers of EDS files compare them.
-            _entries.Add(new IniSectionEntry(stKey.Trim().ToLowerInvariant(), stEntryValue));
+            // Keys are kept trimmed and in lower case, as the readers of EDS files compare them;
+            // values trimmed.
+            _entries.Add(new IniSectionEntry(stKey.Trim().ToLowerInvariant(), (stEntryValue ?? string.Empty).Trim()));
         }
 
         public void SetSectionName(string stName)

@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.IniFiles
         }
 
         /// <summary>The value as a number (decimal, or hexadecimal after 0x).</summary>
-        public object GetValueInt()
+        public int GetValueInt()
         {
             return _stValue.StartsWith("0x", StringComparison.OrdinalIgnoreCase)
                 ? Convert.ToInt32(_stValue.Substring(2), 16)
