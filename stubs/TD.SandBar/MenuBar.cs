@@ -1,15 +1,26 @@
-// Stand-in for TD.SandBar: a menu bar, the menus it holds.
-using System.Collections.Generic;
+// Stand-in for TD.SandBar: a menu bar, the menus it holds; SetSandBarMenu makes a menu the context
+// menu of a control (shown on a right click).
+using System.Windows.Forms;
 
 namespace TD.SandBar
 {
-    public class MenuBar
+    public class MenuBar : ToolBar
     {
-        public MenuBar()
-        {
-            Items = new List<MenuBarItem>();
-        }
+        public enum MdiButtonDisplayMode { Always, Never, WhenMaximized }
 
-        public List<MenuBarItem> Items { get; private set; }
+        public MdiButtonDisplayMode MdiButtonDisplay { get; set; }
+
+        public Form OwnerForm { get; set; }
+
+        public bool ShowMdiSystemMenu { get; set; }
+
+        public void SetSandBarMenu(Control control, MenuBarItem menu)
+        {
+            control.MouseUp += (sender, e) =>
+            {
+                if (e.Button == MouseButtons.Right)
+                    menu.Show(control, e.Location);
+            };
+        }
     }
 }

@@ -1,38 +1,29 @@
 // Stand-in for TD.SandBar: a menu of a menu bar; Show pops it up and waits for the choice.
-using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace TD.SandBar
 {
-    public class MenuBarItem
+    public class MenuBarItem : MenuItemBase
     {
-        public MenuBarItem(string text)
+        public MenuBarItem()
+            : this(string.Empty)
         {
-            Text = text;
-            Items = new List<MenuButtonItem>();
         }
 
-        public string Text { get; set; }
+        public MenuBarItem(string text)
+            : base(text)
+        {
+        }
 
-        public List<MenuButtonItem> Items { get; private set; }
-
-        /// <summary>The item chosen at the point of the control; null when the menu closes without a choice.</summary>
+        /// <summary>The item chosen at the point of the control (its Activate is raised); null when the menu closes without a choice.</summary>
         public MenuButtonItem Show(Control control, Point point)
         {
+            OnBeforePopup(new MenuPopupEventArgs());
             MenuButtonItem chosen = null;
             using (ContextMenuStrip menu = new ContextMenuStrip())
             {
-                foreach (MenuButtonItem item in Items)
-                {
-                    if (item.BeginGroup && menu.Items.Count > 0)
-                        menu.Items.Add(new ToolStripSeparator());
-                    MenuButtonItem current = item;
-                    ToolStripMenuItem entry = new ToolStripMenuItem(item.Text, item.Icon == null ? null : item.Icon.ToBitmap(), (sender, e) => chosen = current);
-                    entry.Enabled = item.Enabled;
-                    entry.Checked = item.Checked;
-                    menu.Items.Add(entry);
-                }
+                AddEntries(menu.Items, this, item => chosen = item);
                 bool bClosed = false;
                 menu.Closed += (sender, e) => bClosed = true;
                 menu.Show(control, point);
@@ -40,7 +31,30 @@ namespace TD.SandBar
                     Application.DoEvents();
                 Application.DoEvents();
             }
+            if (chosen != null)
+                chosen.PerformActivate();
             return chosen;
+        }
+
+        static void AddEntries(ToolStripItemCollection entries, MenuItemBase parent, System.Action<MenuButtonItem> choose)
+        {
+            foreach (MenuButtonItem item in parent.Items)
+            {
+                if (!item.Visible)
+                    continue;
+                if (item.BeginGroup && entries.Count > 0)
+                    entries.Add(new ToolStripSeparator());
+                MenuButtonItem current = item;
+                ToolStripMenuItem entry = new ToolStripMenuItem(item.Text, item.Icon == null ? null : item.Icon.ToBitmap());
+                entry.Enabled = item.Enabled;
+                entry.Checked = item.Checked;
+                entry.ShortcutKeys = (Keys)item.Shortcut;
+                if (item.Items.Count > 0)
+                    AddEntries(entry.DropDownItems, item, choose);
+                else
+                    entry.Click += (sender, e) => choose(current);
+                entries.Add(entry);
+            }
         }
     }
 }

@@ -21,6 +21,12 @@ namespace TD.SandBar
             _strip.Items.Add(item.Item);
         }
 
+        public new void Clear()
+        {
+            base.Clear();
+            _strip.Items.Clear();
+        }
+
         public new void AddRange(IEnumerable<ToolbarItemBase> items)
         {
             foreach (ToolbarItemBase item in items)

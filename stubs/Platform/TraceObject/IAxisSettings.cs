@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.TraceObject
 
         Color GridColor { get; set; }
 
-        PELTELOR.ElreVia.Core.Objects.IFontDesc Font { get; }
+        IFontDesc Font { get; set; }
 
         bool DrawGrid { get; set; }
 

@@ -3,7 +3,6 @@ using System.Collections;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.TypeRegistryUtilities;
 
 namespace PELTELOR.ElreVia.Trace
 {

@@ -3,12 +3,9 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Core.Application;
-using PELTELOR.ElreVia.Core.CommandManagement;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
-using PELTELOR.ElreVia.Core.ProjectObject;
-using PELTELOR.ElreVia.Core.Utilities;
 
 namespace PELTELOR.ElreVia.Trace
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Drawing;
 using System.Diagnostics;
 
-using PELTELOR.ElreVia.TraceUtilities;
 using PELTELOR.ElreVia.FPlot;
 using PELTELOR.ElreVia.Utilities;
 

@@ -2,7 +2,6 @@ using PELTELOR.ElreVia.Utilities;
 
 
 
-using PELTELOR.ElreVia.TraceUtilities;
 
 
 namespace PELTELOR.ElreVia.Trace

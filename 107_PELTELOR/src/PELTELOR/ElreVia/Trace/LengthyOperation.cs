@@ -1,6 +1,5 @@
 using System;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Command;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Trace

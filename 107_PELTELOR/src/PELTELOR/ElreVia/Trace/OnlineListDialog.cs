@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Controls.Collections;
 using PELTELOR.ElreVia.Trace.Obsolete.TableModel;
-using PELTELOR.ElreVia.Trace.Obsolete.Nodes;
 using PELTELOR.ElreVia.TraceObject;
 using PELTELOR.ElreVia.Core.Objects;
 using System.Linq;

@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using System.Diagnostics;
 
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.TypeRegistryUtilities;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.ProjectObject;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Application;
 using PELTELOR.ElreVia.Controls;

@@ -1,4 +1,4 @@
-using PELTELOR.ElreVia.FPlot.PlotConfig;
+using static PELTELOR.ElreVia.FPlot.PlotConfig;
 using System.Windows.Forms;
 
 

@@ -2,10 +2,8 @@ using System;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.LanguageModel;
 using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.ObjectManager;
 using PELTELOR.ElreVia.TraceObject;
 
 namespace PELTELOR.ElreVia.Trace

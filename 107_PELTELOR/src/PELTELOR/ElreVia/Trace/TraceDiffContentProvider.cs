@@ -11,9 +11,8 @@ using PELTELOR.ElreVia.TraceObject;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Trace.Configuration.Appearance;
-using PELTELOR.ElreVia.Trace.Configuration.Diagrams.Variables;
 
-using PELTELOR.ElreVia.FPlot.PlotConfig;
+using static PELTELOR.ElreVia.FPlot.PlotConfig;
 
 using Fun = PELTELOR.ElreVia.Utilities.Fun;
 

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.ObjectManager;
 using PELTELOR.ElreVia.ProjectCompare;
 using PELTELOR.ElreVia.Trace;
 using PELTELOR.ElreVia.TraceObject;

@@ -1,5 +1,4 @@
 using System;
-using PELTELOR.ElreVia.Core.Command;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;

@@ -11,10 +11,8 @@ using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.FPlot;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.TraceObject;	// ITrace interface
-using PELTELOR.ElreVia.ObjectManager;
 using PELTELOR.ElreVia.Core.Application;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.PlcHandler;
 using PELTELOR.ElreVia.VisualElemRepository;
 
 using PELTELOR.ElreVia.Trace.Configuration;

@@ -4,11 +4,8 @@ using System.Threading.Tasks;
 
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Outline;
 
 using TraceConfigurationCommon = PELTELOR.ElreVia.Trace.Configuration.Common;
-using ObjectMgrApi = PELTELOR.ElreVia.ObjectMgr;
-using ResourceLangData = PELTELOR.ElreVia.Trace.Resources.Language.Strings;
 using TraceObjectApi = PELTELOR.ElreVia.TraceObject;
 
 namespace PELTELOR.ElreVia.Trace

@@ -3,21 +3,15 @@ using System.Collections.Generic;
 
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Printing;
-using PELTELOR.ElreVia.Core.Sess;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Plotter;
-using PELTELOR.ElreVia.DeviceObject.AddNew;
 using PELTELOR.ElreVia.Controls;
 
 using PELTELOR.ElreVia.Trace.Configuration.Common;
 using PELTELOR.ElreVia.Trace.Configuration.Objects;
 
-using ObjectMgr = PELTELOR.ElreVia.ObjectMgr;
 using TraceObjectApi = PELTELOR.ElreVia.TraceObject;
-using ResourceLangData = PELTELOR.ElreVia.Trace.Resources.Language.Strings;
 using PELTELOR.ElreVia.Trace.Configuration;
-using PELTELOR.ElreVia.Trace.Configuration.TableModel.Variables;
 
 namespace PELTELOR.ElreVia.Trace
 {

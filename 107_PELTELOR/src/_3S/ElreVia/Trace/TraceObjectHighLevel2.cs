@@ -3,17 +3,11 @@ using System.Windows.Forms;
 
 using Core = PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.ObjectMgr;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.PlcHandler;
-using PELTELOR.ElreVia.Plotter;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.PLCRuntime;
-using PELTELOR.ElreVia.Outline;
 
 using Objects = PELTELOR.ElreVia.Trace.Configuration.Objects;
-using Strings = PELTELOR.ElreVia.Trace.Resources.Language.Strings;
 using TraceConfigurationCommon = PELTELOR.ElreVia.Trace.Configuration.Common;
 
 namespace PELTELOR.ElreVia.Trace

@@ -24,8 +24,8 @@ namespace PELTELOR.ElreVia.TraceObject
             _fSize = fSize;
         }
 
-        public string Name { get { return _stName; } }
+        public string Name { get { return _stName; } set { _stName = value; } }
 
-        public float Size { get { return _fSize; } }
+        public float Size { get { return _fSize; } set { _fSize = value; } }
     }
 }

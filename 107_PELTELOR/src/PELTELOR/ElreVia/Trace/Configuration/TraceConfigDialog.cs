@@ -7,10 +7,8 @@ namespace PELTELOR.ElreVia.Trace.Configuration
     using System.Drawing;
     using PELTELOR.ElreVia.Core.Language;
     using PELTELOR.ElreVia.Core.Messages;
-    using PELTELOR.ElreVia.Core.Modeling;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.Utilities;
-    using PELTELOR.ElreVia.Disposal;
     using PELTELOR.ElreVia.DeviceObject;
     using PELTELOR.ElreVia.TraceObject;
     using PELTELOR.ElreVia.Core.OnlineHelp;

@@ -7,7 +7,6 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Appearance
     using Control = System.Windows.Forms.UserControl;
     using PELTELOR.ElreVia.InputAssistant;
     using PELTELOR.ElreVia.IECTextEditor;
-    using PELTELOR.ElreVia.Trace.Configuration.Objects.Settings;
     using Core = PELTELOR.ElreVia.Core;
 
     /// <summary>

@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Common
     using InputAssistant = PELTELOR.ElreVia.InputAssistant;
     using System.Windows.Forms;
     using IECTextEditor = PELTELOR.ElreVia.IECTextEditor;
-    using Trace = PELTELOR.ElreVia.Trace.Configuration.Objects.Trace;
     using Online = PELTELOR.ElreVia.Core.Online;
     using Objects = PELTELOR.ElreVia.Trace.Configuration.Objects;
     using TargetSettings = PELTELOR.ElreVia.Core.TargetSettings;

@@ -9,7 +9,6 @@ using PELTELOR.ElreVia.Trace.Configuration.Common;
 using PELTELOR.ElreVia.Trace.Configuration.Objects;
 
 using Objects = PELTELOR.ElreVia.Trace.Configuration.Objects;
-using TraceStrings = PELTELOR.ElreVia.Trace.Configuration.Objects.Strings;
 using TraceObjectApi = PELTELOR.ElreVia.TraceObject;
 
 namespace PELTELOR.ElreVia.Trace.Configuration.Appearance.Axis
