@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceRecord6 : ITraceRecord5, ITraceMgrPacket3
+    public interface ITraceRecord6 : ITraceRecord5
     {
         IAxisSettings TimeAxis { get; }
 

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.TraceObject
 {
     public interface ITraceVariable2 : ITraceVariable
     {
-        bool bVisible { get; }
+        bool bVisible { get; set; }
     }
 }

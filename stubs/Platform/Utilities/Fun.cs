@@ -11,27 +11,162 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public static class Fun
     {
+        public static bool IsEmpty(System.Collections.IEnumerable sequence)
+        {
+            return !sequence.GetEnumerator().MoveNext();
+        }
+
+        public static int Count(System.Collections.IEnumerable sequence)
+        {
+            int n = 0;
+            foreach (object x in sequence)
+                n++;
+            return n;
+        }
+
+        public static T First<T>(IEnumerable<T> sequence)
+        {
+            foreach (T x in sequence)
+                return x;
+            throw new InvalidOperationException("The sequence is empty.");
+        }
+
+        public static bool Exists<T>(IEnumerable<T> sequence, Fun1<T, bool> pred)
+        {
+            foreach (T x in sequence)
+                if (pred(x))
+                    return true;
+            return false;
+        }
+
+        /// <summary>The first element that fulfils the predicate, else the default.</summary>
+        public static T Find<T>(Fun1<T, bool> pred, IEnumerable<T> sequence)
+        {
+            foreach (T x in sequence)
+                if (pred(x))
+                    return x;
+            return default(T);
+        }
+
+        /// <summary>The index of the first element that fulfils the predicate, else -1.</summary>
+        public static int FindFirstIdx<T>(Fun1<T, bool> pred, IEnumerable<T> sequence)
+        {
+            int i = 0;
+            foreach (T x in sequence)
+            {
+                if (pred(x))
+                    return i;
+                i++;
+            }
+            return -1;
+        }
+
+        /// <summary>The index of the first element equal to the value, else -1.</summary>
+        public static int FindFirstEqIdx<T>(T value, IEnumerable<T> sequence)
+        {
+            return FindFirstIdx(x => EqualityComparer<T>.Default.Equals(x, value), sequence);
+        }
+
+        /// <summary>The results of f for each element; the second argument only names the result type.</summary>
+        public static IEnumerable<T2> Map<T1, T2>(Fun1<T1, T2> f, T2 witness, IEnumerable<T1> sequence)
+        {
+            return Map<T1, T2>(x => f(x), sequence);
+        }
+
+        public static T Foldl1<T>(IEnumerable<T> sequence, Fun2<T, T, T> f)
+        {
+            bool bFirst = true;
+            T acc = default(T);
+            foreach (T x in sequence)
+            {
+                acc = bFirst ? x : f(acc, x);
+                bFirst = false;
+            }
+            if (bFirst)
+                throw new InvalidOperationException("The sequence is empty.");
+            return acc;
+        }
+
+        public static TAcc Foldl<T, TAcc>(IEnumerable<T> sequence, Fun2<TAcc, T, TAcc> f, TAcc init)
+        {
+            TAcc acc = init;
+            foreach (T x in sequence)
+                acc = f(acc, x);
+            return acc;
+        }
+
+        public static IList<T> Tuple<T>(params T[] elements)
+        {
+            return new List<T>(elements);
+        }
+
+        public static IEnumerable<T> Join<T>(params IEnumerable<T>[] sequences)
+        {
+            List<T> result = new List<T>();
+            foreach (IEnumerable<T> sequence in sequences)
+                result.AddRange(sequence);
+            return result;
+        }
+
+        public static IEnumerable<T> DropN<T>(int n, IEnumerable<T> sequence)
+        {
+            List<T> result = new List<T>();
+            foreach (T x in sequence)
+                if (n-- <= 0)
+                    result.Add(x);
+            return result;
+        }
+
+        public static Pair<T1, T2> Pair<T1, T2>(T1 first, T2 second)
+        {
+            return new Pair<T1, T2>(first, second);
+        }
+
+        /// <summary>The k-th smallest element (from 0) in the order of compare; the elements stay in place.</summary>
+        public static T KthElem<T>(IList<T> elements, Fun2<T, T, int> compare, int k)
+        {
+            List<T> sorted = new List<T>(elements);
+            sorted.Sort((a, b) => compare(a, b));
+            return sorted[k];
+        }
+
+        /// <summary>In a sorted list: the index of the first element not below the value (Count if none).</summary>
+        public static int LUB<T>(T value, Fun2<T, T, int> compare, IList<T> sorted)
+        {
+            int lo = 0, hi = sorted.Count;
+            while (lo < hi)
+            {
+                int mid = lo + (hi - lo) / 2;
+                if (compare(sorted[mid], value) < 0)
+                    lo = mid + 1;
+                else
+                    hi = mid;
+            }
+            return lo;
+        }
+
+        /// <summary>In a sorted list: the index of the last element not above the value (-1 if none).</summary>
+        public static int GLB<T>(T value, Fun2<T, T, int> compare, IList<T> sorted)
+        {
+            int lo = 0, hi = sorted.Count;
+            while (lo < hi)
+            {
+                int mid = lo + (hi - lo) / 2;
+                if (compare(sorted[mid], value) <= 0)
+                    lo = mid + 1;
+                else
+                    hi = mid;
+            }
+            return lo - 1;
+        }
+
+        /// <summary>The cast from T1 to T2 as a function.</summary>
+        public static class Ca<T1, T2>
+        {
+            public static readonly Fun1<T1, T2> st = x => (T2)(object)x;
+        }
+
         public static System.Collections.IEnumerable Sorted<T>(object cmpElem, object elems)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static bool Exists(object msgs, object iDDiffNeedsChange)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static System.Collections.Generic.IEnumerable<IMetaObjectStub> Filter(object notNull, object allVariables)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static System.Collections.Generic.IEnumerable<IMetaObjectStub> Map(object createItem, object invalidSlotObjs)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static System.Collections.Generic.IList<object> Tuple<T>()
         {
             throw new NotImplementedException();
         }
@@ -46,42 +181,7 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static IMetaObjectStub Find(object hasObjType, object ioMapping)
-        {
-            throw new NotImplementedException();
-        }
-
         public static IEntry Nth(int index, object groups)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static Pair<int, int> Pair(object l, object stCompany)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static bool IsEmpty(object secs)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static string First(object secs)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static System.Collections.Generic.IList<string> Tuple(object modulePath)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static string Foldl1(object listStDataCfg, object arg1)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static System.Collections.Generic.IEnumerable<string> Map(object uf, object empty, object m_slotRefs)
         {
             throw new NotImplementedException();
         }
@@ -99,16 +199,6 @@ namespace PELTELOR.ElreVia.Utilities
             List<T> result = new List<T>(first);
             result.AddRange(second);
             return result;
-        }
-
-        public static IEnumerable<T> Tuple<T>(T a, T b, T c)
-        {
-            return new T[] { a, b, c };
-        }
-
-        public static System.Collections.Generic.IEnumerable<string> Join(object entrySpecs, object entrySpecs1)
-        {
-            throw new NotImplementedException();
         }
 
         public static System.Collections.Generic.IEnumerable<object> Reversed(object result)
@@ -129,16 +219,6 @@ namespace PELTELOR.ElreVia.Utilities
             return new List<T>(sequence).ToArray();
         }
 
-        public static int FindFirstIdx(object arg0, System.Collections.Generic.IEnumerable<IMetaObjectStub> slots)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static System.Collections.IEnumerable DropN(int m_iLevel, List<string> listCompos)
-        {
-            throw new NotImplementedException();
-        }
-
         public static IEnumerable<Pair<T1, T2>> Zip<T1, T2>(IEnumerable<T1> first, IEnumerable<T2> second)
         {
             List<Pair<T1, T2>> result = new List<Pair<T1, T2>>();
@@ -157,32 +237,12 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static int LUB<T>(ulong arg0, object comp, object ts)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static int GLB<T>(object arg0, Func<object, object, int> compSamp, System.Collections.Generic.IList<object> m_samples)
-        {
-            throw new NotImplementedException();
-        }
-
         public static Fun1<IVariable, bool> And(object filter, Fun1<IMetaObjectStub, bool> arg1)
         {
             throw new NotImplementedException();
         }
 
         public static System.Collections.Generic.IEnumerable<IModuleInstance> IterateNull(object sig, object arg1)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static System.Collections.Generic.IEnumerable<IMetaObjectStub> Join(System.Collections.Generic.IEnumerable<System.Collections.Generic.IEnumerable<object>> tts)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static int FindFirstEqIdx(uint pOINTER, object types)
         {
             throw new NotImplementedException();
         }
@@ -196,32 +256,7 @@ namespace PELTELOR.ElreVia.Utilities
             return result;
         }
 
-        public static int Count(object stats)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static int KthElem<T>(double[] x, Func<double, double, int> compare, int arg2)
-        {
-            throw new NotImplementedException();
-        }
-
         public static System.Collections.Generic.ICollection<IEmbeddedVisuInfo> CollFromEnum<T>(object numElems, object arg1)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static System.Collections.Generic.IEnumerable<uint> Tuple<T>(int arg0, int arg1, int arg2, int arg3, int arg4, int arg5)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static System.Collections.Generic.IEnumerable<uint> Tuple<T>(int arg0, int arg1, int arg2)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static System.Collections.Generic.IEnumerable<uint> Join(System.Collections.Generic.IEnumerable<uint> a_2_5_2_5_2_5, System.Collections.Generic.IEnumerable<uint> a_2_5_2_5_2_51, System.Collections.Generic.IEnumerable<uint> a1_2_3_10_3_2, System.Collections.Generic.IEnumerable<uint> a2_2_6, System.Collections.Generic.IEnumerable<uint> aCyc2_5)
         {
             throw new NotImplementedException();
         }
@@ -281,21 +316,6 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static System.Collections.Generic.IEnumerable<string> Tuple<T>(string arg0, string arg1, string arg2, string arg3, string arg4)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static System.Collections.Generic.IEnumerable<uint> Join(System.Collections.Generic.IEnumerable<uint> t005, System.Collections.Generic.IEnumerable<uint> t01, System.Collections.Generic.IEnumerable<uint> t02, object arg3)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static Interval Foldl(System.Collections.Generic.IList<object> signals, Action<object, object> arg1, object arg2)
-        {
-            throw new NotImplementedException();
-        }
-
         public static object Partition<T>(Func<IModule, IModule, bool> equiv, System.Collections.Generic.IEnumerable<IModule> modules)
         {
             throw new NotImplementedException();
@@ -307,22 +327,11 @@ namespace PELTELOR.ElreVia.Utilities
         }
         public static Func<object, object> Id { get; set; }
 
-        public static object Ca { get; set; }
-
-        public static object Tuple(object arg0, object arg1)
-        {
-            throw new NotImplementedException();
-        }
-
         public static void StableSort(Action arg0, List<object> gis)
         {
             throw new NotImplementedException();
         }
 
-        public static object Tuple<T>(IEntrySpec arg0, IEntrySpec arg1, IEntrySpec arg2, IEntrySpec arg3)
-        {
-            throw new NotImplementedException();
-        }
         public class DFSOrder
         {
             public static Fun.DFSOrder Pre { get; set; }

@@ -1,13 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
+// Stand-in for the platform's utilities: a function without arguments.
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class Fun0<T>
-    {
-        public T Invoke()
-        {
-            throw new NotImplementedException();
-        }
-    }
+    public delegate TResult Fun0<TResult>();
 }

@@ -1,21 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
+// Stand-in for the platform's utilities: a function of one argument.
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class Fun1<T1, T2>
-    {
-        public Fun1(object isProperty)
-        {
-        }
-        public object Filter(object all)
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool Invoke(T1 stMainSlotId)
-        {
-            throw new NotImplementedException();
-        }
-    }
+    public delegate TResult Fun1<T, TResult>(T arg);
 }

@@ -1,10 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's utilities: a function of two arguments.
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class Fun2<T1, T2, T3>
-    {
-        public Fun2(object getStub)
-        {
-        }
-    }
+    public delegate TResult Fun2<T1, T2, TResult>(T1 arg1, T2 arg2);
 }

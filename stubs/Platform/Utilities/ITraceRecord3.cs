@@ -7,16 +7,5 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface ITraceRecord3 : ITraceRecord2
     {
-        uint uiPostTriggerSamples { get; set; }
-
-        ITraceMgrInfo tmiCondition { get; }
-
-        ITraceMgrInfo tmiTrigger { get; }
-
-        string TriggerLevel { get; }
-
-        bool bAutostart { get; }
-
-        bool bMicroSeconds { get; }
     }
 }

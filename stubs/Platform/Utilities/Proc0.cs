@@ -1,7 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's utilities: a procedure without arguments.
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class Proc0
-    {
-    }
+    public delegate void Proc0();
 }

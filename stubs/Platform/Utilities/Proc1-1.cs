@@ -1,10 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's utilities: a procedure of one argument.
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class Proc1<T>
-    {
-        public Proc1(object onModuleDeclarationsChanged)
-        {
-        }
-    }
+    public delegate void Proc1<T>(T arg);
 }

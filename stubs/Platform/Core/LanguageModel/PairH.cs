@@ -1,14 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using PELTELOR.ElreVia.Controls.Controls;
+// Stand-in for the platform's utilities: makes a pair.
+using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public class PairH
     {
-        public static object Create(TreeTableViewNode n, int iRow)
+        public static Pair<T1, T2> Create<T1, T2>(T1 first, T2 second)
         {
-            throw new NotImplementedException();
+            return new Pair<T1, T2>(first, second);
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the platform's trigger edge of a trace packet (one byte on the wire).
+// Stand-in for the platform's trigger edge of a trace packet (one byte on the wire). The parts name
+// the same edges differently; the other names are aliases of the same values.
 namespace PELTELOR.ElreVia.Core.Online
 {
     public enum TriggerEdge : byte
@@ -6,6 +7,13 @@ namespace PELTELOR.ElreVia.Core.Online
         None = 0,
         Changing,
         Falling,
-        Rising
+        Rising,
+        Level,
+        Both = Changing,
+        Negative = Falling,
+        Fall = Falling,
+        Positive = Rising,
+        Rise = Rising,
+        UsePositiveEdge = Rising
     }
 }

@@ -75,7 +75,7 @@ namespace PELTELOR.ElreVia.Trace
 						text.Append(" ");
 						text.Append(traceEditor.GetTriggerStartTime().ToLocalTime());
 					}
-					else if (bTriggerWaiting && (traceEditor.Record.TriggerFlags & TraceTriggerFlags.WaitForTrigger) != 0)
+					else if (bTriggerWaiting && (traceEditor.Record.TriggerFlags & TriggerFlags.WaitForTrigger) != 0)
 					{
 						text.Append("  ");
 						text.Append(Strings.WaitingForTrigger);

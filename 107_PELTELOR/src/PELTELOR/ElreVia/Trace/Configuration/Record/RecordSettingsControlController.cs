@@ -269,7 +269,7 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Record
 
             if (bEnabled)
             {
-                _traceRecordWorkingCopy.tfTriggerFlags |= TriggerFlags.EnableTrigger;
+                _traceRecordWorkingCopy.tfTriggerFlags |= Core.Online.TriggerFlags.EnableTrigger;
 
                 // Enabling the trigger with no edge selected defaults to the positive edge, so an
                 // enabled trigger always has an edge.
@@ -288,7 +288,7 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Record
             }
             else
             {
-                _traceRecordWorkingCopy.tfTriggerFlags &= ~TriggerFlags.EnableTrigger;
+                _traceRecordWorkingCopy.tfTriggerFlags &= ~Core.Online.TriggerFlags.EnableTrigger;
 
                 // Disabling the trigger clears the variable and edge in the record, while the
                 // post-trigger count and level are only cleared in the view.
@@ -605,7 +605,7 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Record
 
             _recordSettingsControlModelListener.ShowComment(_traceRecordWorkingCopy.stComment);
 
-            bool bTriggerEnabled = (_traceRecordWorkingCopy.tfTriggerFlags & TriggerFlags.EnableTrigger) != 0;
+            bool bTriggerEnabled = (_traceRecordWorkingCopy.tfTriggerFlags & Core.Online.TriggerFlags.EnableTrigger) != 0;
             _recordSettingsControlModelListener.ShowTriggerEnabled(bTriggerEnabled);
 
             if (bTriggerEnabled)
