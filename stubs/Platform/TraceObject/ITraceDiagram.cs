@@ -6,11 +6,11 @@ namespace PELTELOR.ElreVia.TraceObject
 {
     public interface ITraceDiagram
     {
-        IArchivable Appearance { get; }
+        ITraceDiagramAppearance Appearance { get; }
 
         string Name { get; set; }
 
-        IList<ITraceDiagramVariable> Variables { get; }
+        ITraceDiagramVariableCollection Variables { get; }
 
         bool CanRename { get; }
 

@@ -1,12 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's trace object interfaces: the diagrams of a trace record, in their
+// order, and how the diagrams relate to the variables; CreateDiagram makes a diagram (not yet added).
 using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceDiagramCollection : IEnumerable<ITraceDiagram>
+    public interface ITraceDiagramCollection : IList<ITraceDiagram>
     {
-        int Count { get; }
+        DiagramCompatibilityOption CompatibilityOption { get; set; }
 
-        ITraceDiagram this[int iDiag] { get; }
+        ITraceDiagram CreateDiagram();
     }
 }

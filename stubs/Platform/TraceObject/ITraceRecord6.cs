@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.TraceObject
     {
         IAxisSettings TimeAxis { get; }
 
-        IList<ITraceDiagram> Diagrams { get; }
+        ITraceDiagramCollection Diagrams { get; }
 
         uint VariableCount { get; }
 

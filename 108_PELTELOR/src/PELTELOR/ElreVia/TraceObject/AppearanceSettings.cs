@@ -1,4 +1,5 @@
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TraceObject
@@ -6,6 +7,7 @@ namespace PELTELOR.ElreVia.TraceObject
     /// <summary>
     /// The look of a trace record: its time axis, the common Y axis and the diagram.
     /// </summary>
+    [TypeGuid("{99DFF181-10AD-4b60-AF8A-66AB1D5EEBE9}")]
     [StorageVersion("3.3.0.0")]
     public class AppearanceSettings : GenericObject2, IAppearanceSettings
     {

@@ -1,5 +1,6 @@
 using System.Drawing;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TraceObject
@@ -7,8 +8,9 @@ namespace PELTELOR.ElreVia.TraceObject
     /// <summary>
     /// How an axis of a trace diagram is scaled and drawn.
     /// </summary>
+    [TypeGuid("{6ACE1446-1A6B-4117-97C0-65C2081A8054}")]
     [StorageVersion("3.3.0.0")]
-    public class AxisSettings : GenericObject2, IAxisSettings
+    public class AxisSettings : GenericObject2, IAxisSettings2
     {
         [DefaultSerialization("Mode")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByValue)]
         private EAxisScaleMode _mode;
@@ -30,6 +32,12 @@ namespace PELTELOR.ElreVia.TraceObject
         private int _nGridColor = Color.Gray.ToArgb();
         [DefaultSerialization("Font")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
         private IFontDesc _font = new FontDesc("Arial", 8.0f);
+        [DefaultSerialization("TickMarkFixedSpacing")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByValue)]
+        private bool _bTickMarkFixedSpacing;
+        [DefaultSerialization("TickMarkFixedDistance")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByValue)]
+        private double _dTickMarkFixedDistance;
+        [DefaultSerialization("TickMarkFixedSubdivisions")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByValue)]
+        private int _nTickMarkFixedSubdivisions;
 
         public EAxisScaleMode Mode { get { return _mode; } set { _mode = value; } }
         public double MinVal { get { return _dMinVal; } set { _dMinVal = value; } }
@@ -41,6 +49,9 @@ namespace PELTELOR.ElreVia.TraceObject
         public Color Color { get { return Color.FromArgb(_nColor); } set { _nColor = value.ToArgb(); } }
         public Color GridColor { get { return Color.FromArgb(_nGridColor); } set { _nGridColor = value.ToArgb(); } }
         public IFontDesc Font { get { return _font; } set { _font = value; } }
+        public bool TickMarkFixedSpacing { get { return _bTickMarkFixedSpacing; } set { _bTickMarkFixedSpacing = value; } }
+        public double TickMarkFixedDistance { get { return _dTickMarkFixedDistance; } set { _dTickMarkFixedDistance = value; } }
+        public int TickMarkFixedSubdivisions { get { return _nTickMarkFixedSubdivisions; } set { _nTickMarkFixedSubdivisions = value; } }
 
         /// <summary>
         /// The time axis runs from 0 to 10000, any other axis from -12 to 12; both scale

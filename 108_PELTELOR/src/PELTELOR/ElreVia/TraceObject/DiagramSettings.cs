@@ -1,5 +1,6 @@
 using System.Drawing;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TraceObject
@@ -7,6 +8,7 @@ namespace PELTELOR.ElreVia.TraceObject
     /// <summary>
     /// The background colors of a trace diagram, plain and selected.
     /// </summary>
+    [TypeGuid("{61889F9A-966B-4cce-8523-BDFA9A5AB097}")]
     [StorageVersion("3.3.0.0")]
     public class DiagramSettings : GenericObject2, IDiagramSettings
     {

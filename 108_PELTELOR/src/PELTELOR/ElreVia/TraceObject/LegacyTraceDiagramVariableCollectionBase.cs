@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.TraceObject
     /// The variables of a diagram of an old-style trace: the list members are the legacy
     /// collections' own; CreateVar makes the diagram variable that refers to a record variable.
     /// </summary>
-    abstract class LegacyTraceDiagramVariableCollectionBase : IList<ITraceDiagramVariable>
+    abstract class LegacyTraceDiagramVariableCollectionBase : ITraceDiagramVariableCollection
     {
         public abstract ITraceDiagramVariable this[int index] { get; set; }
         public abstract int Count { get; }

@@ -13,15 +13,15 @@ namespace PELTELOR.ElreVia.TraceObject
         [DefaultSerialization("Name")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByValue)]
         private string _stName = string.Empty;
         [DefaultSerialization("Appearance")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
-        private DiagramSettings _appearance = new DiagramSettings();
+        private TraceDiagramAppearance _appearance = new TraceDiagramAppearance();
         [DefaultSerialization("Variables")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
-        private List<ITraceDiagramVariable> _variables = new List<ITraceDiagramVariable>();
+        private TraceDiagramVariableCollection _variables = new TraceDiagramVariableCollection();
 
         public string Name { get { return _stName; } set { _stName = value; } }
 
-        public IArchivable Appearance { get { return _appearance; } }
+        public ITraceDiagramAppearance Appearance { get { return _appearance; } }
 
-        public IList<ITraceDiagramVariable> Variables { get { return _variables; } }
+        public ITraceDiagramVariableCollection Variables { get { return _variables; } }
 
         public bool CanRename { get { return true; } }
     }

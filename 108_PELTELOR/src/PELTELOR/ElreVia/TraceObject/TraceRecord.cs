@@ -103,7 +103,7 @@ namespace PELTELOR.ElreVia.TraceObject
         public IAppearanceSettings Appearance { get { return _appearance; } set { _appearance = value; } }
         public IAxisSettings TimeAxis { get { return _timeAxis; } set { _timeAxis = value; } }
         public TraceDiagramCollection Diagrams { get { return _diagrams; } set { _diagrams = value; } }
-        IList<ITraceDiagram> ITraceRecord6.Diagrams { get { return _diagrams.List; } }
+        ITraceDiagramCollection ITraceRecord6.Diagrams { get { return _diagrams; } }
 
         public IList<ITraceVariable> VariableList { get { return _variables; } }
         public IEnumerable<ITraceVariable> Variables { get { return _variables; } }
@@ -183,7 +183,7 @@ namespace PELTELOR.ElreVia.TraceObject
         {
             AssureDiagramConfiguration();
             _appearance = new AppearanceSettings(_timeAxis ?? AxisSettings.CreateDefault(true), AxisSettings.CreateDefault(false),
-                (IDiagramSettings)_diagrams[0].Appearance);
+                _diagrams[0].Appearance.DiagramSettings);
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.TraceObject;
 
-namespace PELTELOR.ElreVia.Trace
+namespace PELTELOR.ElreVia.TraceObject
 {
     public interface ITraceDefaultConfiguration
     {
