@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.FPlot
 
         public Cursor Cursor { get; set; }
 
-        public object MinimumHeight { get; set; }
+        public int MinimumHeight { get; set; }
 
         public object Height { get; set; }
 
@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.FPlot
 
         public bool TabStop { get; set; }
 
-        public static void DrawVLine(Graphics graphics, Pen m_penTriggerLine, double arg2)
+        public void DrawVLine(Graphics graphics, Pen m_penTriggerLine, double arg2)
         {
             throw new NotImplementedException();
         }

@@ -1,15 +1,34 @@
-// Stand-in for the platform's plot library: font style flags (the values of System.Drawing.FontStyle).
-using System;
+// Stand-in for the platform's plot library: the style flags of a font, the bits of
+// System.Drawing.FontStyle; they convert to and from that style and its number.
+using System.Drawing;
 
 namespace PELTELOR.ElreVia.FPlot
 {
-    [Flags]
-    public enum FontStyleFlags : ushort
+    public struct FontStyleFlags
     {
-        Regular = 0,
-        Bold = 1,
-        Italic = 2,
-        Underline = 4,
-        Strikeout = 8
+        private readonly ushort _flags;
+
+        private FontStyleFlags(ushort flags)
+        {
+            _flags = flags;
+        }
+
+        public static implicit operator FontStyleFlags(int flags) { return new FontStyleFlags((ushort)flags); }
+
+        public static explicit operator FontStyleFlags(ushort flags) { return new FontStyleFlags(flags); }
+
+        public static explicit operator uint(FontStyleFlags style) { return style._flags; }
+
+        public static implicit operator FontStyle(FontStyleFlags style) { return (FontStyle)style._flags; }
+
+        public static bool operator ==(FontStyleFlags a, FontStyleFlags b) { return a._flags == b._flags; }
+
+        public static bool operator !=(FontStyleFlags a, FontStyleFlags b) { return a._flags != b._flags; }
+
+        public override bool Equals(object obj) { return obj is FontStyleFlags && ((FontStyleFlags)obj)._flags == _flags; }
+
+        public override int GetHashCode() { return _flags; }
+
+        public override string ToString() { return ((FontStyle)_flags).ToString(); }
     }
 }

@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.FPlot
 {
     public interface IAxisToGlobal
     {
-        object x { get; }
+        double x { get; }
     }
 }

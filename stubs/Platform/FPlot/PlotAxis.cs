@@ -4,20 +4,24 @@ using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.FPlot
 {
-    public class PlotAxis
+    public class PlotAxis : IDisposable
     {
         public PlotAxis(PlotAxisConfig tAxisConfig, Vector2 v2, double nWidth, IDisplayDriver driver)
         {
         }
         public IConfig Config { get; set; }
 
-        public PELTELOR.ElreVia.Composer.IPos Pos { get; set; }
+        public Vector2 Pos { get; set; }
 
         public PlotAxisConfig.EType Type { get; set; }
 
         public int Length { get; set; }
 
-        public IAxisToGlobal AxisToGlobal(object arg0)
+        public void Dispose()
+        {
+        }
+
+        public IAxisToGlobal AxisToGlobal(double arg0)
         {
             throw new NotImplementedException();
         }

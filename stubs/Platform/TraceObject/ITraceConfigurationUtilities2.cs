@@ -11,6 +11,10 @@ namespace PELTELOR.ElreVia.TraceObject
 
         string LTimeToStr(double dT, double dTickDist);
 
+        string TimeToStr(double dT, double dTickDist);
+
+        bool ParseDuration(string stDuration, bool bMicroSeconds, out double d);
+
         bool ParseIECToDouble(string stValue, out double d);
 
         ulong? TaskCycleTimeMicros2(int iProjectHandle, Guid gdApplication, string name, ITaskObject taskObject);

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.TraceObject
 {
     public interface ITraceRecord6 : ITraceRecord5
     {
-        IAxisSettings TimeAxis { get; }
+        IAxisSettings2 TimeAxis { get; }
 
         ITraceDiagramCollection Diagrams { get; }
 

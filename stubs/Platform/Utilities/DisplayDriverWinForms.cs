@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class DisplayDriverWinForms
+    public class DisplayDriverWinForms : IDisplayDriver
     {
         public DisplayDriverWinForms()
         {

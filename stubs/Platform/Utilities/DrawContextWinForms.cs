@@ -3,10 +3,18 @@ using System.Drawing;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class DrawContextWinForms
+    public class DrawContextWinForms : IDrawContext
     {
         public DrawContextWinForms(Graphics g)
         {
+            Graphics = g;
+        }
+
+        public Graphics Graphics { get; private set; }
+
+        public void Dispose()
+        {
+            Graphics = null;
         }
     }
 }

@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.Utilities
             throw new NotImplementedException();
         }
 
-        public static string Free(IFPTraits<object> traits, IFormatTraits instance, object dT)
+        public static string Free<T>(IFPTraits<T> traits, IFormatTraits instance, T dT)
         {
             throw new NotImplementedException();
         }

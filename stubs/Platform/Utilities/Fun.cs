@@ -100,12 +100,12 @@ namespace PELTELOR.ElreVia.Utilities
             return new List<T>(elements);
         }
 
+        /// <summary>The sequences one after the other, read as they are asked for (the last may be endless).</summary>
         public static IEnumerable<T> Join<T>(params IEnumerable<T>[] sequences)
         {
-            List<T> result = new List<T>();
             foreach (IEnumerable<T> sequence in sequences)
-                result.AddRange(sequence);
-            return result;
+                foreach (T x in sequence)
+                    yield return x;
         }
 
         public static IEnumerable<T> DropN<T>(int n, IEnumerable<T> sequence)
@@ -163,7 +163,7 @@ namespace PELTELOR.ElreVia.Utilities
         /// <summary>The cast from T1 to T2 as a function.</summary>
         public static class Ca<T1, T2>
         {
-            public static readonly Fun1<T1, T2> st = x => (T2)(object)x;
+            public static readonly Func<T1, T2> st = x => (T2)(object)x;
         }
 
         public static System.Collections.IEnumerable Sorted<T>(object cmpElem, object elems)

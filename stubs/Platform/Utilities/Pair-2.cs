@@ -1,8 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform's utilities: a pair of values (a value type, so it can be absent as Pair?).
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class Pair<T1, T2>
+    public struct Pair<T1, T2>
     {
         public Pair(T1 first, T2 second)
         {
@@ -10,15 +9,8 @@ namespace PELTELOR.ElreVia.Utilities
             this.second = second;
         }
 
-        public Pair()
-        {
-        }
-        public T2 second { get; set; }
+        public T1 first;
 
-        public T1 first { get; set; }
-
-        public IValue Value { get; set; }
-
-        public bool HasValue { get; set; }
+        public T2 second;
     }
 }

@@ -4,11 +4,15 @@ using PELTELOR.ElreVia.FPlot;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class PlotSheet
+    public class PlotSheet : IDisposable
     {
         public PlotSheet(Vector2 arg0, IAxisScaler fs, IDisplayDriver driver, bool arg3)
         {
         }
+        public void Dispose()
+        {
+        }
+
         public void Draw(IDrawContext dc)
         {
             throw new NotImplementedException();

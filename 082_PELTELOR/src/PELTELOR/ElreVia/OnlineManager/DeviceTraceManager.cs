@@ -482,6 +482,16 @@ namespace PELTELOR.ElreVia.OnlineManager
 				
 		}
 
+		/// <summary>
+		/// The device stand-in keeps no raw sample buffer per variable: nothing is read, so the
+		/// caller keeps the data it has.
+		/// </summary>
+		public void ReadTrVariableByTimestamp(object variable, ulong ulPacketTimeStamp, out uint dwOffsetTime, out byte[] bufData)
+		{
+			dwOffsetTime = 0;
+			bufData = null;
+		}
+
 		public bool ReadPacket2(ITraceMgrPacket tmp)
 		{
 			return ReadPacket3(tmp, 0);

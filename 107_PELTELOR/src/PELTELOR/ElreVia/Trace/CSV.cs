@@ -391,7 +391,7 @@ namespace PELTELOR.ElreVia.Trace
 			List<object> values = new List<object>();
 			// A sample line starts with an empty field. The first line whose leading field is not
 			// empty ends this variable's data.
-			while (!ctx.EOI && ctx.Peek().Type == CSVToken.EType.Field && ctx.Peek().Value == "") {
+			while (!ctx.EOI && ctx.Peek().Type == CSVToken.EType.VAL && ctx.Peek().Value == "") {
 				Pair<uint, object> d = ReadMasurement(ctx, tv.tmiVariableInfo.tcTypeClass);
 				if (ctx.Failed)
 					return null;
@@ -605,7 +605,7 @@ namespace PELTELOR.ElreVia.Trace
 			// Consumes whole lines while the first field starts with the prefix. Matching is by
 			// plain prefix without trimming, so "Condition" also matches keys such as
 			// "ConditionX".
-			while (!ctx.EOI && ctx.Peek().Type == CSVToken.EType.Field && ctx.Peek().Value.StartsWith(stPrefix))
+			while (!ctx.EOI && ctx.Peek().Type == CSVToken.EType.VAL && ctx.Peek().Value.StartsWith(stPrefix))
 				ReadLine(ctx);
 		}
 			
@@ -621,7 +621,7 @@ namespace PELTELOR.ElreVia.Trace
 				return null;
 			CSVToken t = ctx.Peek();
 			// Only peeks at the key, so a missing optional key leaves the input where it was.
-			if (t.Type != CSVToken.EType.Field || t.Value.Trim() != stKey)
+			if (t.Type != CSVToken.EType.VAL || t.Value.Trim() != stKey)
 				return null;
 			return ReadString(ctx, stKey);
 		}
@@ -637,7 +637,7 @@ namespace PELTELOR.ElreVia.Trace
 				return null;
 			}
 			CSVToken t = ctx.Read();
-			if (t.Type != CSVToken.EType.Field || t.Value.Trim() != stKey) {
+			if (t.Type != CSVToken.EType.VAL || t.Value.Trim() != stKey) {
 				ctx.Error(string.Format(Strings.CSV_UnexpectedInputExpectedKey_1, stKey));
 				return null;
 			}
@@ -646,13 +646,13 @@ namespace PELTELOR.ElreVia.Trace
 				return null;
 			}
 			CSVToken t2 = ctx.Read();
-			if (t2.Type != CSVToken.EType.Field) {
+			if (t2.Type != CSVToken.EType.VAL) {
 				ctx.Error(string.Format(Strings.CSV_UnexpectedInputExpectedValue_1, stKey));
 				return null;
 			}
 			
 			//if there is another field we have to bail with an error, since this key/value structure is not for us
-			if (!ctx.EOI && ctx.Read().Type == CSVToken.EType.Field) { //advance, since the structure is in fact correct
+			if (!ctx.EOI && ctx.Read().Type == CSVToken.EType.VAL) { //advance, since the structure is in fact correct
 				ctx.Error(string.Format(Strings.CSV_UnexpectedInputExpectedEOL_1, stKey));
 				return null;
 			}
@@ -667,7 +667,7 @@ namespace PELTELOR.ElreVia.Trace
 		static IList<string> ReadLine(CSVParserContext ctx)
 		{
 			List<string> lst = new List<string>();
-			while (!ctx.EOI && ctx.Peek().Type == CSVToken.EType.Field)
+			while (!ctx.EOI && ctx.Peek().Type == CSVToken.EType.VAL)
 				lst.Add(ctx.Read().Value);
 			if (!ctx.EOI)
 				ctx.Read();

@@ -246,6 +246,10 @@ namespace PELTELOR.ElreVia.Trace
 			int iV = ip == InputPosition.T_INPUTVAR ? iVar + 1 : 0;
 			return ((long)sOffset) << 32 | (iV * 100 + (int)ip);
 		}
+		static public long Pos( InputPosition ip, int iVar )
+		{
+			return Helper.Pos( ip, iVar, (short)0 );
+		}
 		static public long Pos( InputPosition ip )
 		{
 			return Helper.Pos( ip, (int)-1, (short)0 );

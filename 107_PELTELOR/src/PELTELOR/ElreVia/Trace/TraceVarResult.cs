@@ -47,6 +47,11 @@ namespace PELTELOR.ElreVia.Trace
 			return new TraceVarResult( tvr, stErrorMsg );
 		}
 
+		public static TraceVarResult Error( ETraceVarResult tvr )
+		{
+			return Error( tvr, "" );
+		}
+
 		public static TraceVarResult OK()
 		{
 			return new TraceVarResult( ETraceVarResult.OK, "" );

@@ -57,7 +57,7 @@ namespace PELTELOR.ElreVia.TraceObject
         [DefaultSerialization("Diagrams")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
         private TraceDiagramCollection _diagrams = new TraceDiagramCollection();
         [DefaultSerialization("TimeAxis")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
-        private IAxisSettings _timeAxis;
+        private IAxisSettings2 _timeAxis;
         [DefaultSerialization("Appearance")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
         private IAppearanceSettings _appearance;
         [DefaultSerialization("PlotLib")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
@@ -101,7 +101,7 @@ namespace PELTELOR.ElreVia.TraceObject
         public Guid guidPOU { get { return _guidPOU; } set { _guidPOU = value; } }
         public Hashtable htPlotLib { get { return _htPlotLib; } set { _htPlotLib = value; } }
         public IAppearanceSettings Appearance { get { return _appearance; } set { _appearance = value; } }
-        public IAxisSettings TimeAxis { get { return _timeAxis; } set { _timeAxis = value; } }
+        public IAxisSettings2 TimeAxis { get { return _timeAxis; } set { _timeAxis = value; } }
         public TraceDiagramCollection Diagrams { get { return _diagrams; } set { _diagrams = value; } }
         ITraceDiagramCollection ITraceRecord6.Diagrams { get { return _diagrams; } }
 

@@ -475,7 +475,7 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Common
         /// </summary>
         internal static string MillisToStr(double dTMillis)
         {
-            return Appearance.CnfH.TimeToStr(1000 * dTMillis, 1.0);
+            return Configuration.Appearance.CnfH.TimeToStr(1000 * dTMillis, 1.0);
         }
         
         #region TraceDefault stuff

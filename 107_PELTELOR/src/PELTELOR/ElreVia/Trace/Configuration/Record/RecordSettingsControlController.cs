@@ -56,6 +56,39 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Record
 
         #endregion
 
+        /// <summary>
+        /// The trigger variable and level take primitive values, the condition what a condition
+        /// allows; a trigger parameter is offered only when the trace manager is used.
+        /// </summary>
+        internal RecordSettingsControlController(IRecordSettingsControlModelListener recordSettingsControlModelListener,
+            int iProjectHandle, Guid gdApplication, IMetaObject moTrace, ITraceSettings traceSettings,
+            ITraceEditor traceEditor, int iRefreshRateMillis, IInputAssistantCategory paramInputCategory)
+            : base(iProjectHandle, gdApplication, traceEditor)
+        {
+            _recordSettingsControlModelListener = recordSettingsControlModelListener;
+            _moTrace = moTrace;
+            _traceSettings = traceSettings;
+            _iRefreshRateMillis = iRefreshRateMillis;
+
+            IInputAssistantCategory catTrigger = CreateVarInputCategory(Strings.TraceTriggersCategory,
+                s_PrimitiveTypeClasses, new AcceptVariableEventHandler(OnInputAssistantVariable), out _bAllowPointerForTriggerVariable);
+            IInputAssistantCategory catTriggerLevel = CreateVarInputCategory(Strings.TraceTriggerLevelCategory,
+                s_PrimitiveTypeClasses, new AcceptVariableEventHandler(OnInputAssistantVariable), out _bAllowPointerForTriggerLevelVariable);
+            IInputAssistantCategory catCondition = CreateVarInputCategory(Strings.TraceConditionCategory,
+                s_AllowedConditionTypeClasses, new AcceptVariableEventHandler(OnInputAssistantVariable), out _bAllowPointerForConditionVariable);
+
+            _inputAssistantCategoriesTriggerVariable = IsTraceManagerUsed
+                ? new IInputAssistantCategory[] { catTrigger, paramInputCategory }
+                : new IInputAssistantCategory[] { catTrigger };
+            _inputAssistantCategoriesTriggerLevelVariable = new IInputAssistantCategory[] { catTriggerLevel };
+            _inputAssistantCategoriesRecordCondition = new IInputAssistantCategory[] { catCondition };
+
+            _intellisenseCategoriesTriggerVariable = new IInputAssistantCategory[] { catTrigger };
+            _intellisenseCategoriesTriggerLevelVariable = new IInputAssistantCategory[] { catTriggerLevel };
+            if (IsTraceManagerUsed)
+                _intellisenseCategoriesTriggerParameters = new IInputAssistantCategory[] { paramInputCategory };
+        }
+
         #region  checks
 
         private bool CheckTriggerVar()
