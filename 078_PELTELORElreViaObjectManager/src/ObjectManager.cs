@@ -228,6 +228,11 @@ namespace PELTELOR.ElreVia.ObjectManager
 			return GetProject(nProjectHandle).GetAllObjects(stName);
 		}
 
+		public Guid[] GetAllObjects(int nProjectHandle, string[] namePath)
+		{
+			return GetProject(nProjectHandle).GetAllObjects(namePath);
+		}
+
 		public int GetObjectCount(int nProjectHandle)
 		{
 			return GetProject(nProjectHandle).ObjectCount;

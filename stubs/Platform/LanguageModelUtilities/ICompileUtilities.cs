@@ -2,13 +2,17 @@
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
 
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
+    /// <summary>The compile helpers of the language model utilities (also named ICompileUtils by its callers).</summary>
     public interface ICompileUtilities
     {
         IAddressInfoCreator CreateAddressInfoCreator();
 
-        IExpression ParseAndTypifyExpression(Guid gdApp, string stExp, int arg2, out IEnumerable<object> messages);
+        IExpression ParseAndTypifyExpression(Guid appGuid, string stExpression, int signatureIdOpt, out IEnumerable<IMessage> messages);
+
+        void VisitAllVariables(IVariableVisitor visitor, object parseTree);
     }
 }

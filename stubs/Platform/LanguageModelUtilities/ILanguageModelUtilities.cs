@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     public interface ILanguageModelUtilities
     {
         IPreCompileUtilities PreCompileUtils { get; }
-        ICompileUtils CompileUtils { get; }
+        ICompileUtilities CompileUtils { get; }
     }
 }

@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
             get { return null; }
         }
 
-        public ICompileUtils CompileUtils
+        public ICompileUtilities CompileUtils
         {
             get { return null; }
         }

@@ -12,8 +12,8 @@ namespace PELTELOR.ElreVia.OnlineUI
 
         public static OnlineState Offline { get; set; }
 
-        public Guid OnlineApplication { get; set; }
+        public Guid OnlineApplication;
 
-        public string InstancePath { get; set; }
+        public string InstancePath;
     }
 }

@@ -11,6 +11,11 @@ namespace PELTELOR.ElreVia.PInvoke
             return 0;
         }
 
+        public static int SendMessage(IntPtr handle, int nMessage, int wParam, uint lParam)
+        {
+            return 0;
+        }
+
         public static void DestroyIcon(IntPtr hIcon)
         {
         }

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.TraceObject
     /// <summary>A trace record is the packet that the device trace manager sends (its trigger, condition, buffer, task, names and status).</summary>
     public interface ITraceRecord : ITraceMgrPacket3
     {
-        System.Collections.Generic.IList<ITraceVariable> VariableList { get; }
+        ITraceVariableList VariableList { get; }
 
         bool bGenerateVisuCode { get; set; }
 

@@ -16,5 +16,7 @@ namespace PELTELOR.ElreVia.TraceObject
         object GetVariable(int arg0);
 
         bool AssureDiagramConfiguration();
+
+        object Clone();
     }
 }

@@ -1,12 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's trace object interfaces: the variables of a trace record, in their order.
 using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceVariableList : IEnumerable<ITraceVariable>
+    public interface ITraceVariableList : IList<ITraceVariable>
     {
-        int Count { get; }
-
-        ITraceVariable this[int i] { get; }
     }
 }

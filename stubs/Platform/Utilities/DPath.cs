@@ -1,42 +1,69 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's utilities: a dotted path (components separated by a character, by
+// default '.'); + appends a component, SubPath drops leading components.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace PELTELOR.ElreVia.Utilities
 {
     public class DPath
     {
-        public static DPath Empty { get; set; }
+        private readonly List<string> _components;
+        private readonly char _chSeparator;
 
+        public static DPath Empty { get { return new DPath(); } }
+
+        /// <summary>The path without its first i components.</summary>
         public static DPath SubPath(DPath path, int i)
         {
-            throw new NotImplementedException();
+            return SubPath(path, i, Math.Max(0, path.NumComponents - i));
         }
 
-        public static DPath SubPath(DPath pth, int arg1, int arg2)
+        /// <summary>n components of the path from the i-th on.</summary>
+        public static DPath SubPath(DPath path, int i, int n)
         {
-            throw new NotImplementedException();
+            return new DPath(path._components.Skip(i).Take(n), path._chSeparator);
         }
 
-        public DPath(string category, char arg1)
+        public static DPath operator +(DPath path, string stComponent)
+        {
+            return new DPath(path._components.Concat(new[] { stComponent }), path._chSeparator);
+        }
+
+        public DPath(string stPath, char chSeparator)
+            : this(string.IsNullOrEmpty(stPath) ? new string[0] : stPath.Split(chSeparator), chSeparator)
         {
         }
 
-        public DPath(object path)
+        public DPath(string stPath)
+            : this(stPath, '.')
         {
         }
 
         public DPath()
+            : this(new string[0], '.')
         {
         }
-        public int NumComponents { get; set; }
 
-        public IEnumerable<string> Components { get; set; }
+        private DPath(IEnumerable<string> components, char chSeparator)
+        {
+            _components = new List<string>(components);
+            _chSeparator = chSeparator;
+        }
+
+        public int NumComponents { get { return _components.Count; } }
+
+        public IEnumerable<string> Components { get { return _components; } }
 
         public string this[int i]
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get { return _components[i]; }
+            set { _components[i] = value; }
+        }
+
+        public override string ToString()
+        {
+            return string.Join(_chSeparator.ToString(), _components);
         }
     }
 }

@@ -89,6 +89,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The objects of that name (case ignored).</summary>
         Guid[] GetAllObjects(int nProjectHandle, string stName);
 
+        /// <summary>The objects whose names, with those of their parents, end in the path.</summary>
+        Guid[] GetAllObjects(int nProjectHandle, string[] namePath);
+
         int GetObjectCount(int nProjectHandle);
 
         bool ExistsObject(int nProjectHandle, Guid objectGuid);

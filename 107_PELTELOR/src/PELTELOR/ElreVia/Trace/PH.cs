@@ -234,7 +234,7 @@ namespace PELTELOR.ElreVia.Trace
         {
             return DisplayName(tv.VariableName, bHideInstancePath);
         }
-        public static string DisplayName(TraceSignal tv)
+        public static string DisplayName(this TraceSignal tv)
         {
             return DisplayName(tv, false);
         }

@@ -17,7 +17,7 @@ namespace PELTELOR.ElreVia.Trace
             TypeClass tc = TypeClass.None;
             try
             {
-                conv.GetLiteralValue(stValue, ref o, ref tc);
+                conv.GetLiteralValue(stValue, out o, out tc);
             }
             catch (FormatException)
             {
@@ -30,7 +30,7 @@ namespace PELTELOR.ElreVia.Trace
                 {
                     // On overflow the text is retried as an LREAL literal, so a very long integer
                     // is read as a real.
-                    conv.GetReal("LREAL#" + stValue, ref o, ref tc);
+                    conv.GetReal("LREAL#" + stValue, out o, out tc);
                 }
                 catch (FormatException)
                 {

@@ -460,7 +460,7 @@ namespace PELTELOR.ElreVia.Trace
         private bool IsTraceVariable(string stExpression)
         {
             IProject prj = APEnvironment.Engine.Projects.PrimaryProject;
-            IObject obj = APEnvironment.ObjectMgr.GetObjectToRead(prj.Handle, m_gdTrace);
+            IMetaObject obj = APEnvironment.ObjectMgr.GetObjectToRead(prj.Handle, m_gdTrace);
 
             IEC.IType subItemsOwnerType;
             string stErrorMessage;

@@ -152,7 +152,7 @@ namespace PELTELOR.ElreVia.Trace
 		public static IInputAssistantCategory2 CreateParamInputCategory()
 		{
             IInputAssistantCategory2 cat = APEnvironment.CreateParameterInputAssistantCategory();
-            cat.Name = Trace.Strings.TraceParameterCategory;
+            cat.Name = Strings.TraceParameterCategory;
             return cat;
 		}
 		

@@ -105,7 +105,7 @@ namespace PELTELOR.ElreVia.TraceObject
         public TraceDiagramCollection Diagrams { get { return _diagrams; } set { _diagrams = value; } }
         ITraceDiagramCollection ITraceRecord6.Diagrams { get { return _diagrams; } }
 
-        public IList<ITraceVariable> VariableList { get { return _variables; } }
+        public ITraceVariableList VariableList { get { return new TraceVariableList(_variables); } }
         public IEnumerable<ITraceVariable> Variables { get { return _variables; } }
         public uint VariableCount { get { return (uint)_variables.Count; } }
 
