@@ -1,21 +1,27 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform's plot library: one plot of a diagram, its data and configuration.
 using PELTELOR.ElreVia.FPlot;
 
 namespace PELTELOR.ElreVia.Core
 {
     public class Plot
     {
-        public PELTELOR.ElreVia.FPlot.IConfig Config { get; set; }
+        public Plot(PlotConfig config)
+        {
+            Config = config;
+        }
+
+        public PELTELOR.ElreVia.FPlot.IConfig Config { get; private set; }
+
+        internal PlotConfig PlotConfig { get { return (PlotConfig)Config; } }
 
         public Interval ComputeMinMaxY()
         {
-            throw new NotImplementedException();
+            return PlotConfig.Data.ComputeMinMaxY();
         }
 
         public void SetXRange(Interval iXrange)
         {
-            throw new NotImplementedException();
+            PlotConfig.Data.SetXRange(iXrange);
         }
     }
 }

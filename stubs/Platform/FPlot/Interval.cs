@@ -1,4 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's plot library: a closed interval of numbers; the identity (empty)
+// interval is the neutral element of Union.
 using System;
 
 namespace PELTELOR.ElreVia.FPlot
@@ -7,31 +8,38 @@ namespace PELTELOR.ElreVia.FPlot
     {
         public static Interval Identity()
         {
-            throw new NotImplementedException();
+            return new Interval(double.PositiveInfinity, double.NegativeInfinity);
         }
 
-        public static Interval Union(Interval iYRange, Interval dRange)
+        public static Interval Union(Interval a, Interval b)
         {
-            throw new NotImplementedException();
+            if (a.IsIdentity())
+                return b;
+            if (b.IsIdentity())
+                return a;
+            return new Interval(Math.Min(a.Min, b.Min), Math.Max(a.Max, b.Max));
         }
 
-        public static bool Intersects(Interval iXrange, Interval arg1)
+        public static bool Intersects(Interval a, Interval b)
         {
-            throw new NotImplementedException();
+            return !a.IsIdentity() && !b.IsIdentity() && a.Min <= b.Max && b.Min <= a.Max;
         }
 
-        public Interval(object dTMin, object dYMax)
+        public Interval(double dMin, double dMax)
         {
+            Min = dMin;
+            Max = dMax;
         }
-        public double Length { get; set; }
 
-        public double Max { get; set; }
+        public double Length { get { return IsIdentity() ? 0.0 : Max - Min; } }
 
-        public double Min { get; set; }
+        public double Max { get; private set; }
+
+        public double Min { get; private set; }
 
         public bool IsIdentity()
         {
-            throw new NotImplementedException();
+            return Min > Max;
         }
     }
 }

@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.FPlot
 {
-    public class PlotConfig
+    public class PlotConfig : IConfig
     {
         public enum ELineType { AKT, PROP, TRAPEZ }
 
@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.FPlot
             PointType = pointType;
             MaxWarning = maxWarning;
             MinWarning = minWarning;
-            Tag = tag;
+            this.tag = tag;
         }
 
         public IPlotData Data { get; }
@@ -34,6 +34,8 @@ namespace PELTELOR.ElreVia.FPlot
 
         public WarningLimit MinWarning { get; }
 
-        public object Tag { get; }
+        public object tag { get; private set; }
+
+        public TValueToStr tValueToStr { get { return null; } }
     }
 }

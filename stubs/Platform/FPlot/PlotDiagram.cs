@@ -1,5 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform's plot library: a diagram with its time and value axes and its plots.
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Utilities;
@@ -8,16 +7,28 @@ namespace PELTELOR.ElreVia.FPlot
 {
     public class PlotDiagram
     {
-        public PlotDiagram(PlotDiagramConfig plotDiagramConfig, PlotAxis aT, PlotAxis aV, IDisplayDriver driver, bool arg4)
+        private readonly List<Plot> _plots = new List<Plot>();
+
+        public PlotDiagram(PlotDiagramConfig config, PlotAxis aT, PlotAxis aV, IDisplayDriver driver, bool bDrawBackground)
         {
+            Config = config;
+            AxisT = aT;
+            AxisY = aV;
         }
+
+        public PlotDiagramConfig Config { get; private set; }
+
+        public PlotAxis AxisT { get; private set; }
+
         public PlotAxis AxisY { get; set; }
 
-        public IEnumerable<Plot> Plots { get; set; }
+        public IEnumerable<Plot> Plots { get { return _plots; } }
+
+        internal IList<Plot> PlotList { get { return _plots; } }
 
         public void AddPlot(PlotConfig plotConfig)
         {
-            throw new NotImplementedException();
+            _plots.Add(new Plot(plotConfig));
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's plot library: the background colors of a diagram, plain and selected.
 using System.Drawing;
 
 namespace PELTELOR.ElreVia.FPlot
@@ -7,6 +7,12 @@ namespace PELTELOR.ElreVia.FPlot
     {
         public PlotDiagramConfig(Color bgColor, Color bgColorSel)
         {
+            BgColor = bgColor;
+            BgColorSel = bgColorSel;
         }
+
+        public Color BgColor { get; private set; }
+
+        public Color BgColorSel { get; private set; }
     }
 }

@@ -1,16 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's plot library: how a pen is dashed (the parts name the kinds differently).
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class EDashing
+    public enum EDashing
     {
-        public static object Solid { get; set; }
-
-        public static object Dash { get; set; }
-
-        public static object SOLID { get; set; }
-
-        public static object DOTTED { get; set; }
-
-        public static object Plain { get; set; }
+        Solid,
+        Dash,
+        Dotted,
+        SOLID = Solid,
+        Plain = Solid,
+        DOTTED = Dotted
     }
 }

@@ -1,12 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
+// Stand-in for the platform's plot library: how an axis writes a value (with the distance of its ticks).
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class TValueToStr
-    {
-        public TValueToStr(Func<double, double, string> lTimeToStr)
-        {
-        }
-    }
+    public delegate string TValueToStr(double dValue, double dTickDist);
 }

@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's utilities: a point or vector of the plane.
 namespace PELTELOR.ElreVia.Utilities
 {
     public class Vector2
@@ -7,9 +7,12 @@ namespace PELTELOR.ElreVia.Utilities
         {
         }
 
-        public Vector2(object m_iXCoordinate, double value)
+        public Vector2(double x, double y)
         {
+            this.x = x;
+            this.y = y;
         }
+
         public double y { get; set; }
 
         public double x { get; set; }
