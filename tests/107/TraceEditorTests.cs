@@ -1,9 +1,12 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Trace;
 using PELTELOR.ElreVia.TraceObject;
@@ -12,41 +15,84 @@ using Xunit;
 
 namespace Tests.P107
 {
-    /// <summary>A trace below an application of a project, opened in the trace editor of the frame.</summary>
+    /// <summary>A trace with two variables below an application of a project, opened in the trace editor of the frame.</summary>
     [Collection("Projects of the engine")]
     public class TraceEditorTests : TaskProject
     {
-        const string TRACE_FACTORY_OBJECT = "{91215326-F394-4a3a-86FA-9F56013E45B8}";
-        const string TRACE_FACTORY = "{591287C5-97F7-4387-8FB8-40F36EFD07CC}";
+        const string NEW_TRACE_FACTORY = "{91215326-F394-4a3a-86FA-9F56013E45B8}";
+        const string TRACE_EDITOR_FACTORY = "{591287C5-97F7-4387-8FB8-40F36EFD07CC}";
         readonly Frame _frame = new Frame();
         readonly Guid _trace;
+        readonly string _file = Path.Combine(Path.GetTempPath(), "107-" + Guid.NewGuid().ToString("N") + ".trace");
 
         public TraceEditorTests()
         {
             SystemInstances.Engine.Frame = _frame;
-            _trace = Add(_app, "Trace", TRACE_FACTORY_OBJECT);
+            _trace = Add(_app, "Trace", NEW_TRACE_FACTORY);
+            Modify<ITraceObject6>(_trace, to =>
+            {
+                foreach (string name in new[] { "PLC_PRG.nCount", "PLC_PRG.rValue" })
+                {
+                    ITraceVariable tv = to.CreateTraceVariable();
+                    tv.stVariableName = name;
+                    to.Record.VariableList.Add(tv);
+                }
+                ((ITraceRecord6)to.Record).AssureDiagramConfiguration();
+            });
+            _frame.Show();
         }
 
         public override void Dispose()
         {
             SystemInstances.Engine.Frame = null;
             _frame.Dispose();
+            File.Delete(_file);
             base.Dispose();
         }
 
         TraceEditor Open()
         {
-            IEditorView view = _frame.OpenEditorView(_om.GetMetaObjectStub(_project.Handle, _trace), new Guid(TRACE_FACTORY), null);
+            IEditorView view = _frame.OpenEditorView(_om.GetMetaObjectStub(_project.Handle, _trace), new Guid(TRACE_EDITOR_FACTORY), null);
             Application.DoEvents();
             return Assert.IsType<TraceEditor>(view);
         }
 
-        [Fact]
-        public void TheTraceFactoryOpensTheTraceEditorOnATrace()
+        static void Run<T>(params string[] arguments)
         {
-            _frame.Show();
+            var command = (IStandardCommand)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(T)).Guid);
+            Assert.True(command.Enabled);
+            command.ExecuteBatch(arguments);
+            Application.DoEvents();
+        }
+
+        static void Record(TraceEditor editor, params double[] values)
+        {
+            foreach (TraceSignal signal in editor.Record.Signals)
+                for (int i = 0; i < values.Length; i++)
+                    signal.Buffer.AddSample(new TraceSample((ulong)(i * 10), values[i]));
+        }
+
+        [Fact]
+        public void TheTraceFactoryOpensTheTraceEditorOnTheTraceWithItsVariables()
+        {
             TraceEditor editor = Open();
             Assert.Same(editor, _frame.EditorViewInFront);
+            Assert.Equal(new[] { "PLC_PRG.nCount", "PLC_PRG.rValue" }, editor.Record.Signals.Select(s => s.VariableName));
+        }
+
+        [Fact]
+        public void ATraceSavedToAFileIsLoadedBackWithItsSamples()
+        {
+            TraceEditor editor = Open();
+            Record(editor, 1.5, 2.5, -3);
+            Run<SaveTrace>(_file);
+            Assert.True(File.Exists(_file));
+
+            foreach (TraceSignal signal in editor.Record.Signals)
+                signal.Buffer.Clear();
+            Run<LoadTrace>(_file);
+            TraceBuffer buffer = editor.Record.Signals[1].Buffer;
+            Assert.Equal(new[] { 1.5, 2.5, -3 }, Enumerable.Range(0, buffer.SampleCount).Select(i => buffer.GetSample(i).Value));
         }
     }
 }

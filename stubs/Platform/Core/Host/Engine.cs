@@ -52,7 +52,7 @@ namespace PELTELOR.ElreVia.Core.Host
 
         public ICommandLineManager CommandLineManager { get; set; }
 
-        public ITemporaryFileService TemporaryFileService { get; set; }
+        public ITemporaryFileService TemporaryFileService { get; set; } = new TemporaryFileService();
 
         /// <summary>The folder for settings and option files of this machine's user.</summary>
         public string SettingsFolder

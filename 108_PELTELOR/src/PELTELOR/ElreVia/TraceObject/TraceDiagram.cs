@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TraceObject
@@ -7,6 +8,7 @@ namespace PELTELOR.ElreVia.TraceObject
     /// <summary>
     /// A diagram of a trace record: its name, look and the variables it shows.
     /// </summary>
+    [TypeGuid("{CDD5B8A3-F440-48AD-8462-A55F00C7857C}")]
     [StorageVersion("3.3.0.0")]
     public class TraceDiagram : GenericObject2, ITraceDiagram
     {

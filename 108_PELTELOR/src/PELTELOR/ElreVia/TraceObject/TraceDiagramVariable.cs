@@ -1,5 +1,6 @@
 using System;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TraceObject
@@ -7,6 +8,7 @@ namespace PELTELOR.ElreVia.TraceObject
     /// <summary>
     /// A variable shown in a diagram: it refers to a variable of the record by its guid.
     /// </summary>
+    [TypeGuid("{BFC4DF12-F46F-4D6B-81A1-5C806AE666C4}")]
     [StorageVersion("3.3.0.0")]
     public class TraceDiagramVariable : GenericObject2, ITraceDiagramVariable
     {

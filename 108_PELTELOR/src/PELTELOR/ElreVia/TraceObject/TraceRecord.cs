@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Utilities;
@@ -13,6 +14,7 @@ namespace PELTELOR.ElreVia.TraceObject
     /// and how it is shown (diagrams, axes). It is the packet that the trace manager of the device
     /// is configured with.
     /// </summary>
+    [TypeGuid("{988743CB-81F4-49a7-8A04-2490E2AB1C5E}")]
     [StorageVersion("3.3.0.0")]
     public class TraceRecord : GenericObject2, ITraceRecord6
     {

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 
@@ -11,8 +13,9 @@ namespace PELTELOR.ElreVia.TraceObject
     /// The short names (MaxColor, ...) of the trace manager's variable are the same values as the
     /// prefixed ones.
     /// </summary>
+    [TypeGuid("{B6A18D24-A045-4a81-A2AC-7044C6F553C0}")]
     [StorageVersion("3.3.0.0")]
-    public class TraceVariable : GenericObject2, ITraceVariable
+    public class TraceVariable : GenericObject2, ITraceVariable4
     {
         [DefaultSerialization("Guid")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByValue)]
         private Guid _guid;
@@ -42,6 +45,12 @@ namespace PELTELOR.ElreVia.TraceObject
         private IAxisSettings _yAxisSettings;
         [DefaultSerialization("PlotLib")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
         private Hashtable _htPlotLib = new Hashtable();
+        [DefaultSerialization("Visible")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByValue)]
+        private bool _bVisible = true;
+        [DefaultSerialization("Enabled")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByValue)]
+        private bool _bEnabled = true;
+        private readonly List<ulong> _timeStamps = new List<ulong>();
+        private readonly List<object> _values = new List<object>();
 
         public TraceVariable()
         {
@@ -80,5 +89,17 @@ namespace PELTELOR.ElreVia.TraceObject
         public int nHandle { get; set; }
         public ITraceMgrInfo tmiVariableInfo { get; set; }
         public byte[] TraceBuffer { get; set; }
+
+        public bool bVisible { get { return _bVisible; } set { _bVisible = value; } }
+        public bool Enabled { get { return _bEnabled; } set { _bEnabled = value; } }
+
+        public bool IsEnabled()
+        {
+            return _bEnabled;
+        }
+
+        /// <summary>The samples the device trace manager read last: their time stamps and values.</summary>
+        public IList<ulong> TimeStampBuffer { get { return _timeStamps; } }
+        public object ValueBuffer { get { return _values; } }
     }
 }
