@@ -38,6 +38,7 @@ namespace Tests.P107
                     to.Record.VariableList.Add(tv);
                 }
                 ((ITraceRecord6)to.Record).AssureDiagramConfiguration();
+                ((ITraceRecord6)to.Record).TimeAxis.Mode = EAxisScaleMode.All;
             });
             _frame.Show();
         }
@@ -93,6 +94,43 @@ namespace Tests.P107
             Run<LoadTrace>(_file);
             TraceBuffer buffer = editor.Record.Signals[1].Buffer;
             Assert.Equal(new[] { 1.5, 2.5, -3 }, Enumerable.Range(0, buffer.SampleCount).Select(i => buffer.GetSample(i).Value));
+        }
+
+        [Fact]
+        public void StretchAndCompressNarrowAndWidenTheShownTime()
+        {
+            TraceEditor editor = Open();
+            Record(editor, 1, 2, 3, 4);
+            double dRange = editor.Record.ViewSettingsTime.dTRange;
+            Run<StretchTrace>();
+            Assert.True(editor.Record.ViewSettingsTime.dTRange < dRange);
+            Run<CompressTrace>();
+            Assert.Equal(dRange, editor.Record.ViewSettingsTime.dTRange, 6);
+        }
+
+        [Fact]
+        public void ConvertingGivesEachVariableItsDiagramAndBack()
+        {
+            Open();
+            Run<ConvertToMultiChannel>();
+            ITraceRecord6 record = (ITraceRecord6)Read<ITraceObject6>(_trace).Record;
+            Assert.Equal(new[] { 1, 1 }, record.Diagrams.Select(d => d.Variables.Count));
+
+            var single = (IStandardCommand)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(ConvertToSingleChannel)).Guid);
+            single.ExecuteBatch(new string[0]);
+            record = (ITraceRecord6)Read<ITraceObject6>(_trace).Record;
+            Assert.Equal(2, record.Diagrams.Single().Variables.Count);
+        }
+
+        [Fact]
+        public void TheSymbolicExportByItsBatchWordsWritesNothingForVariablesTheCompilerDoesNotKnow()
+        {
+            Open();
+            string[] args;
+            ICommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(new[] { "trace", "ExportSymbolicConfig", _file }, out args);
+            Assert.IsType<ExportSymbolicTraceCfg>(command);
+            command.ExecuteBatch(args);
+            Assert.False(File.Exists(_file));
         }
     }
 }

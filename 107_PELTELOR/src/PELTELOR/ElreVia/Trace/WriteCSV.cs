@@ -281,6 +281,8 @@ namespace PELTELOR.ElreVia.Trace
 
 			//symbolic
 			Pair<IType, string> pair = detType (stName);
+			if (pair.first == null)
+				return pair.second;
 
 			WriteLine(sw, stAddrPrefix + ".AddrFlags", stAddressFlags);
 			WriteLine(sw, stVarPrefix + ".Class",
