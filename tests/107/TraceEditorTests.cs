@@ -78,6 +78,8 @@ namespace Tests.P107
         {
             TraceEditor editor = Open();
             Assert.Same(editor, _frame.EditorViewInFront);
+            var statusField = (ITextStatusField)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(CoordinateStatusBar)).Guid);
+            Assert.True(statusField.Visible);
             Assert.Equal(new[] { "PLC_PRG.nCount", "PLC_PRG.rValue" }, editor.Record.Signals.Select(s => s.VariableName));
         }
 

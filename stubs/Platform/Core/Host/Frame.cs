@@ -201,8 +201,6 @@ namespace PELTELOR.ElreVia.Core.Host
                 if (view == null)
                     return null;
                 view.Editor.SetObject(mos.ProjectHandle, mos.ObjectGuid);
-                // As the platform's editor views do: the editor reads its object after it is set.
-                view.Editor.Reload();
                 if (!RaiseOpening(view))
                     return null;
                 opened = Show(view, factoryGuid, mos.ObjectGuid);

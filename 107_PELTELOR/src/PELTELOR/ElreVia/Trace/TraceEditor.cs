@@ -998,6 +998,7 @@ namespace PELTELOR.ElreVia.Trace
             m_gdObj = gdObj;
             m_nProj = nProjectHandle;
             m_plotter.SetObjectGuid(gdObj);
+            Reload();
         }
 
         private IDataSource CreateDataSource(TraceManager tm)
