@@ -9,12 +9,12 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 {
     public interface ISymbolConfigObject9 : ISymbolConfigObject8
     {
-        bool EnableDirectIoAccessSetting { get; }
+        bool EnableDirectIoAccessSetting { get; set; }
 
-        object CheckEffectiveDirectIoAccess();
+        DirectIoAccessObstacles CheckEffectiveDirectIoAccess();
 
         IEnumerable<ISymbolConfigSignature> GetAvailableTopLevelSignatures(bool bForceCompile, ref ICompileContext17 comCon);
 
-        VariableUsingOrMappingState CalculateVariableUsageAndMappingState(IVariable4 compilerVariable, object compilerSignature, object lastSeenCompileContext);
+        VariableUsingOrMappingState CalculateVariableUsageAndMappingState(IVariable4 compilerVariable, object compilerSignature, ICompileContext17 lastSeenCompileContext);
     }
 }
