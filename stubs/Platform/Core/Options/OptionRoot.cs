@@ -25,7 +25,9 @@ namespace PELTELOR.ElreVia.Core.Options
         CurrentWorkspace,
         UserRoot,
         LocalMachine,
-        PrimaryProject,
+
+        /// <summary>The options stored with the primary project: the same root as Project.</summary>
+        PrimaryProject = Project,
         Workspace,
         ProjectDefaults,
         Machine,
