@@ -5,16 +5,18 @@ using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceRecord6 : ITraceRecord5, ITraceMgrPacket3
+    public interface ITraceRecord6 : ITraceRecord5
     {
-        IAxisSettings TimeAxis { get; }
+        IAxisSettings2 TimeAxis { get; }
 
-        IList<ITraceDiagram> Diagrams { get; }
+        ITraceDiagramCollection Diagrams { get; }
 
         uint VariableCount { get; }
 
         object GetVariable(int arg0);
 
         bool AssureDiagramConfiguration();
+
+        object Clone();
     }
 }

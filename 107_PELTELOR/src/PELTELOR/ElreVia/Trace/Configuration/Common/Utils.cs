@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Common
     using InputAssistant = PELTELOR.ElreVia.InputAssistant;
     using System.Windows.Forms;
     using IECTextEditor = PELTELOR.ElreVia.IECTextEditor;
-    using Trace = PELTELOR.ElreVia.Trace.Configuration.Objects.Trace;
     using Online = PELTELOR.ElreVia.Core.Online;
     using Objects = PELTELOR.ElreVia.Trace.Configuration.Objects;
     using TargetSettings = PELTELOR.ElreVia.Core.TargetSettings;
@@ -476,7 +475,7 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Common
         /// </summary>
         internal static string MillisToStr(double dTMillis)
         {
-            return Appearance.CnfH.TimeToStr(1000 * dTMillis, 1.0);
+            return Configuration.Appearance.CnfH.TimeToStr(1000 * dTMillis, 1.0);
         }
         
         #region TraceDefault stuff

@@ -10,12 +10,8 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
-using PELTELOR.ElreVia.Core.IO;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.IECTextEditor.Intellisense;
-using PELTELOR.ElreVia.Core.BuildSystem;
 using PELTELOR.ElreVia.TraceObject;
-using PELTELOR.ElreVia.Core.DeviceObject;
 using PELTELOR.ElreVia.PInvoke;
 using PELTELOR.ElreVia.Trace.Configuration.Common;
 using PELTELOR.ElreVia.Trace.Configuration.Common.Task;
@@ -59,6 +55,39 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Record
         #endregion
 
         #endregion
+
+        /// <summary>
+        /// The trigger variable and level take primitive values, the condition what a condition
+        /// allows; a trigger parameter is offered only when the trace manager is used.
+        /// </summary>
+        internal RecordSettingsControlController(IRecordSettingsControlModelListener recordSettingsControlModelListener,
+            int iProjectHandle, Guid gdApplication, IMetaObject moTrace, ITraceSettings traceSettings,
+            ITraceEditor traceEditor, int iRefreshRateMillis, IInputAssistantCategory paramInputCategory)
+            : base(iProjectHandle, gdApplication, traceEditor)
+        {
+            _recordSettingsControlModelListener = recordSettingsControlModelListener;
+            _moTrace = moTrace;
+            _traceSettings = traceSettings;
+            _iRefreshRateMillis = iRefreshRateMillis;
+
+            IInputAssistantCategory catTrigger = CreateVarInputCategory(Strings.TraceTriggersCategory,
+                s_PrimitiveTypeClasses, new AcceptVariableEventHandler(OnInputAssistantVariable), out _bAllowPointerForTriggerVariable);
+            IInputAssistantCategory catTriggerLevel = CreateVarInputCategory(Strings.TraceTriggerLevelCategory,
+                s_PrimitiveTypeClasses, new AcceptVariableEventHandler(OnInputAssistantVariable), out _bAllowPointerForTriggerLevelVariable);
+            IInputAssistantCategory catCondition = CreateVarInputCategory(Strings.TraceConditionCategory,
+                s_AllowedConditionTypeClasses, new AcceptVariableEventHandler(OnInputAssistantVariable), out _bAllowPointerForConditionVariable);
+
+            _inputAssistantCategoriesTriggerVariable = IsTraceManagerUsed
+                ? new IInputAssistantCategory[] { catTrigger, paramInputCategory }
+                : new IInputAssistantCategory[] { catTrigger };
+            _inputAssistantCategoriesTriggerLevelVariable = new IInputAssistantCategory[] { catTriggerLevel };
+            _inputAssistantCategoriesRecordCondition = new IInputAssistantCategory[] { catCondition };
+
+            _intellisenseCategoriesTriggerVariable = new IInputAssistantCategory[] { catTrigger };
+            _intellisenseCategoriesTriggerLevelVariable = new IInputAssistantCategory[] { catTriggerLevel };
+            if (IsTraceManagerUsed)
+                _intellisenseCategoriesTriggerParameters = new IInputAssistantCategory[] { paramInputCategory };
+        }
 
         #region  checks
 
@@ -273,7 +302,7 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Record
 
             if (bEnabled)
             {
-                _traceRecordWorkingCopy.tfTriggerFlags |= TriggerFlags.EnableTrigger;
+                _traceRecordWorkingCopy.tfTriggerFlags |= Core.Online.TriggerFlags.EnableTrigger;
 
                 // Enabling the trigger with no edge selected defaults to the positive edge, so an
                 // enabled trigger always has an edge.
@@ -292,7 +321,7 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Record
             }
             else
             {
-                _traceRecordWorkingCopy.tfTriggerFlags &= ~TriggerFlags.EnableTrigger;
+                _traceRecordWorkingCopy.tfTriggerFlags &= ~Core.Online.TriggerFlags.EnableTrigger;
 
                 // Disabling the trigger clears the variable and edge in the record, while the
                 // post-trigger count and level are only cleared in the view.
@@ -609,7 +638,7 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Record
 
             _recordSettingsControlModelListener.ShowComment(_traceRecordWorkingCopy.stComment);
 
-            bool bTriggerEnabled = (_traceRecordWorkingCopy.tfTriggerFlags & TriggerFlags.EnableTrigger) != 0;
+            bool bTriggerEnabled = (_traceRecordWorkingCopy.tfTriggerFlags & Core.Online.TriggerFlags.EnableTrigger) != 0;
             _recordSettingsControlModelListener.ShowTriggerEnabled(bTriggerEnabled);
 
             if (bTriggerEnabled)
