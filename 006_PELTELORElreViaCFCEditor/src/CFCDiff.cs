@@ -9,7 +9,7 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Components;
 
 using PELTELOR.ElreVia.CFCObject;
-using PELTELOR.ElreVia.CFCEditor.ETC;
+
 using PELTELOR.ElreVia.ImplementationObject;
 
 namespace PELTELOR.ElreVia.CFCEditor

@@ -5,6 +5,7 @@ using System.Drawing;
 
 using PELTELOR.ElreVia.Controls.Controls;
 using System.Windows.Forms;
+using Orientation = System.Windows.Forms.Orientation;
 
 using PELTELOR.ElreVia.CFCObject;
 using PELTELOR.ElreVia.Utilities;

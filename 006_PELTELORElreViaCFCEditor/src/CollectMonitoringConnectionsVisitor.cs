@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.LanguageModel;

@@ -11,9 +11,7 @@ using PELTELOR.ElreVia.CFCObject;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.UI;
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.Commands.LanguageModel;
 using PELTELOR.ElreVia.Core.Host;
-using PELTELOR.ElreVia.Core.Project;
 
 using PELTELOR.ElreVia.Utilities;
 

@@ -629,6 +629,7 @@ namespace PELTELOR.ElreVia.CFCEditor
             }
         }
 
+#if CFC_CELLS_BY_GRID_POSITION // another version of Cells, its keys grid positions; the build uses the one of GfxEdAdapter.enumerators.cs (cells by item id)
         public IEnumerable<IGfxCell> Cells
         {
             get
@@ -691,6 +692,7 @@ namespace PELTELOR.ElreVia.CFCEditor
                 }
             }
         }
+#endif
         #endregion
     }
 }

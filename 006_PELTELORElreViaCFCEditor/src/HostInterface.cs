@@ -21,7 +21,12 @@ namespace PELTELOR.ElreVia.CFCEditor
         /// <summary>
         /// System.Windows.Forms.Message-Box
         /// </summary>
-        AdviseUser
+        AdviseUser,
+
+        /// <summary>
+        /// user is offered the automatic routing
+        /// </summary>
+        AdviseToAutomatic
     }
 
     /// <summary>

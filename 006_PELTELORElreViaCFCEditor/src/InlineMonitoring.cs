@@ -12,9 +12,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.Core.UndoMgr;
 using PELTELOR.ElreVia.CFCObject;
-using PELTELOR.ElreVia.Core.Compiler;
 using PELTELOR.ElreVia.OnlineUI;
 
 namespace PELTELOR.ElreVia.CFCEditor

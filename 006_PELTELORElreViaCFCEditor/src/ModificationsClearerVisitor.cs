@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.CFCObject;
-using PELTELOR.ElreVia.Core.CommandManager;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 

@@ -15,7 +15,6 @@ using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.CFCObject;
 using PELTELOR.ElreVia.ControlsContrib.Common;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.Services;
 using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.Utilities;
 

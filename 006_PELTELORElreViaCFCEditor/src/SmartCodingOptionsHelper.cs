@@ -5,9 +5,6 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Utilities.IntVar;
-using PELTELOR.ElreVia.Core.IntVar;
-using PELTELOR.ElreVia.CFCEditor.IntVar;
 using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.CFCEditor

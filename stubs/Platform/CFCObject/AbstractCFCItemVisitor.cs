@@ -1,16 +1,31 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the CFC object's visitor base.
+// ICFCImplementationObject.Accept walks the items: DoAction of an implementation object, page or
+// element returns whether to visit the items below it, DoActionFinal follows them.
 using System;
+using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.CFCObject
 {
     public class AbstractCFCItemVisitor
     {
-        protected virtual bool DoAction(ICFCElement item) { throw new NotImplementedException(); }
+        protected virtual bool DoAction(ICFCImplementationObject item) { return true; }
+
+        protected virtual bool DoAction(ICFCPage item) { return true; }
+
+        protected virtual bool DoAction(ICFCElement item) { return true; }
+
+        protected virtual void DoAction(ICFCPin item) { }
+
+        protected virtual void DoAction(ICFCText item) { }
+
+        protected virtual void DoAction(ICFCConnection item) { }
+
+        protected virtual void DoAction(ICFCParameter item) { }
+
+        protected virtual void DoActionFinal(ICFCImplementationObject item) { }
 
         protected virtual void DoActionFinal(ICFCPage item) { }
 
-        public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
-
-        public object StandardCellAttributes { get; set; }
+        protected virtual void DoActionFinal(ICFCElement item) { }
     }
 }

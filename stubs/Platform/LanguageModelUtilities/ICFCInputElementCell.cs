@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
-    public interface ICFCInputElementCell
+    public interface ICFCInputElementCell : PELTELOR.ElreVia.Utilities.ICFCBasicElementCell
     {
     }
 }

@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ICFCBasicElementCell
+    public interface ICFCBasicElementCell : ICFCCell
     {
         IGfxCell GetNeighborCellOfTextCell(ICFCTextCell textCell, NeighborDirection direction);
 

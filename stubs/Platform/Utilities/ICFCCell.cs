@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ICFCCell
+    public interface ICFCCell : IGfxCell
     {
         IGfxCell GetNeighborCell(NeighborDirection direction, bool alternative);
     }

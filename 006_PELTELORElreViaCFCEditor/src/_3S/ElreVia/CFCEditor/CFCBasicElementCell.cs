@@ -92,7 +92,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 
 		IGfxCell ICFCBasicElementCell.GetNeighborCellOfTextCell(ICFCTextCell textCell, NeighborDirection direction)
         {
-            return GetNeighborCellOfTextCell(textCell as CFCTextCell, direction) as IGfxCell;
+            return GetNeighborCellOfTextCell(textCell as CFCTextCell, (GfxDirection)direction) as IGfxCell;
 		}
 
         ICFCTextCell ICFCBasicElementCell.NameTextCell

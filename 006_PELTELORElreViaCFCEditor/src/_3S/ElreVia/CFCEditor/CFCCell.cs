@@ -56,7 +56,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 
         IGfxCell ICFCCell.GetNeighborCell(NeighborDirection direction, bool alternative)
 	    {
-            return GetNeighborCell(direction, alternative) as IGfxCell;
+            return GetNeighborCell((GfxDirection)direction, alternative) as IGfxCell;
 	    }
 
 		#endregion

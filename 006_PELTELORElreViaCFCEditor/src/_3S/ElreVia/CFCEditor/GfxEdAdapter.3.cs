@@ -11,11 +11,10 @@ using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.CFCObject;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Environments;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
-using PELTELOR.ElreVia.Core.Meta;
 using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.Utilities;
 

@@ -14,8 +14,6 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Object.Symbol;
-using PELTELOR.ElreVia.Core.Object2;
 using PELTELOR.ElreVia.PInvoke;
 using PELTELOR.ElreVia.Utilities;
 
