@@ -80,8 +80,8 @@ namespace PELTELOR.ElreVia.CFCEditor
 		public static ICFCElement CreateCFCCommentElement() { return s_bag.Value.CFCCommentElementProvider.Create(); }
 		public static ICFCElement CreateCFCSourceConnectionMark() { return s_bag.Value.CFCSourceConnectionMarkProvider.Create(); }
 		public static ICFCElement CreateCFCSinkConnectionMark() { return s_bag.Value.CFCSinkConnectionMarkProvider.Create(); }
-		public static ICFCPin CreateCFCInputPin() { return s_bag.Value.CFCInputPinProvider.Create(); }
-		public static ICFCPin CreateCFCOutputPin() { return s_bag.Value.CFCOutputPinProvider.Create(); }
+		public static Core.Components.ICFCInputPin CreateCFCInputPin() { return (Core.Components.ICFCInputPin)s_bag.Value.CFCInputPinProvider.Create(); }
+		public static Core.Components.ICFCOutputPin CreateCFCOutputPin() { return (Core.Components.ICFCOutputPin)s_bag.Value.CFCOutputPinProvider.Create(); }
 		public static ICFCPin CreateCFCInOutPin() { return s_bag.Value.CFCInOutPinProvider.Create(); }
 		public static ICFCText CreateCFCText() { return s_bag.Value.CFCTextProvider.Create(); }
 		public static ICFCConnection CreateCFCConnection() { return s_bag.Value.CFCConnectionProvider.Create(); }

@@ -1,28 +1,66 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Application;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.OnlineUI;
 
 namespace PELTELOR.ElreVia.CFCEditor
 {
 	/// <summary>
-	/// The CFC editor control: it shows the chart of its adapter and runs the editor commands on it.
-	/// Each command asks the adapter's executor whether it can run and hands the actions it creates
-	/// to the host, which records them for undo.
+	/// The CFC editor control: the host of the chart's adapter (its canvas) and of the page list.
+	/// It edits one implementation object, performs the actions of the editor commands on it and
+	/// keeps them for undo; the commands ask the adapter's executors whether they can run.
 	/// </summary>
-	internal class CFCEditor : UserControl
+	internal class CFCEditor : UserControl, IHost
 	{
-		private GfxEdAdapter _adapter;
 		private readonly MessageIndicationController _messageIndicationController = new MessageIndicationController();
+		private readonly Stack<List<IUndoableAction>> _undoStack = new Stack<List<IUndoableAction>>();
+		private List<IUndoableAction> _compound;
+		private int _nCompoundDepth;
+		private GfxEdAdapter _adapter;
+		private PageSelectionAdapter _pageSelectionAdapter;
+		private ICFCImplementationObject _implementationObject;
+		private long[] _selectedPageIds;
+		private OnlineState _onlineState;
+
+		public CFCEditor()
+		{
+			RoutingWithTimeout = true;
+			LastAutoName = string.Empty;
+			AdviseRoutingMode = AdviseToRoutingMode.AdviseUser;
+		}
 
 		/// <summary>
-		/// The adapter between the chart's implementation object and the graphical control.
+		/// Shows an implementation object of an object of a project: a canvas for the chart and a
+		/// list of its pages.
 		/// </summary>
+		internal void Open(int nProjectHandle, Guid objectGuid, ICFCImplementationObject implementationObject, bool bReadOnly)
+		{
+			ProjectHandle = nProjectHandle;
+			ObjectGuid = objectGuid;
+			_implementationObject = implementationObject;
+			ReadOnly = bReadOnly;
+			CFCGfxEdControl control = new CFCGfxEdControl();
+			control.Dock = DockStyle.Fill;
+			ListView pages = new ListView();
+			pages.Dock = DockStyle.Left;
+			Controls.Add(control);
+			Controls.Add(pages);
+			_pageSelectionAdapter = new PageSelectionAdapter(this, pages);
+			_adapter = new GfxEdAdapter(this, control, false, true, bReadOnly);
+		}
+
 		internal GfxEdAdapter Adapter
 		{
 			get { return _adapter; }
-			set { _adapter = value; }
 		}
+
+		internal bool ReadOnly { get; private set; }
 
 		/// <summary>
 		/// True while the edited object is excluded from the build.
@@ -34,22 +72,88 @@ namespace PELTELOR.ElreVia.CFCEditor
 			get { return _messageIndicationController; }
 		}
 
-		internal void UnlockConnections()
+		/// <summary>
+		/// The instance name that the auto declaration proposed last.
+		/// </summary>
+		internal string LastAutoName { get; set; }
+
+		/// <summary>
+		/// False for one routing that may take as long as it needs.
+		/// </summary>
+		internal bool RoutingWithTimeout { get; set; }
+
+		internal event EventHandler<EventArgs> OnlineStateChanged;
+
+		internal event EventHandler<CFCSelectionChangedEventArgs> SelectionChanged;
+
+		internal int[] SelectedPageIndices
+		{
+			get { return _pageSelectionAdapter != null ? _pageSelectionAdapter.SelectedPageIndices : new int[0]; }
+			set
+			{
+				if (_pageSelectionAdapter != null)
+					_pageSelectionAdapter.SelectedPageIndices = value;
+			}
+		}
+
+		internal void ReloadListView()
+		{
+			if (_pageSelectionAdapter != null)
+				_pageSelectionAdapter.Reload();
+		}
+
+		internal void RefreshListView()
+		{
+			if (_pageSelectionAdapter != null)
+				_pageSelectionAdapter.ListView.Refresh();
+		}
+
+		/// <summary>
+		/// The number of actions that Undo can take back.
+		/// </summary>
+		internal int UndoCount
+		{
+			get { return _undoStack.Count; }
+		}
+
+		/// <summary>
+		/// Takes back the last recorded action (a compound action as a whole).
+		/// </summary>
+		internal void Undo()
+		{
+			if (_undoStack.Count == 0)
+				return;
+			List<IUndoableAction> actions = _undoStack.Pop();
+			for (int i = actions.Count - 1; i >= 0; i--)
+				actions[i].Undo();
+			Reload();
+		}
+
+		internal void SetOnlineState(OnlineState onlineState)
+		{
+			_onlineState = onlineState;
+			if (OnlineStateChanged != null)
+				OnlineStateChanged(this, EventArgs.Empty);
+		}
+
+		private void Reload()
 		{
 			if (_adapter != null)
-				_adapter.UnlockConnections(_adapter.SelectedConnections);
+				_adapter.Reload();
 		}
+
+		#region Commands
 
 		private bool Can(ICommandExecutor executor)
 		{
 			return _adapter != null && executor != null && executor.Can()
-				&& !(executor.OfflineOnly && _adapter.Host.OnlineState.OnlineApplication != Guid.Empty);
+				&& !(executor.OfflineOnly && _onlineState.OnlineApplication != Guid.Empty);
 		}
 
 		private void Do(ICommandExecutor executor)
 		{
-			if (Can(executor))
-				_adapter.Host.PerformActions(executor, true, false);
+			if (Can(executor) && AttemptToModify())
+				PerformActions(executor, true, false);
 		}
 
 		internal bool CanMoveUp { get { return Can(_adapter?.MoveUpExecutor); } }
@@ -71,13 +175,33 @@ namespace PELTELOR.ElreVia.CFCEditor
 		internal void OrderByTopology() { Do(_adapter?.OrderByTopologyExecutor); }
 
 		internal bool CanResetPins { get { return Can(_adapter?.ResetPinsExecutor); } }
-		internal void ResetPins() { Do(_adapter?.ResetPinsExecutor); }
+
+		/// <summary>
+		/// Resets the pins of the selected boxes (the executor works on the selection, so the
+		/// item ids are not looked at).
+		/// </summary>
+		internal void ResetPins(long[] itemIds) { Do(_adapter?.ResetPinsExecutor); }
 
 		internal bool CanRemoveUnusedPins { get { return Can(_adapter?.RemoveUnusedPinsExecutor); } }
 		internal void RemoveUnusedPins() { Do(_adapter?.RemoveUnusedPinsExecutor); }
 
 		internal bool CanEditParameters { get { return Can(_adapter?.EditParametersExecutor); } }
 		internal void EditParameters() { Do(_adapter?.EditParametersExecutor); }
+
+		internal bool CanIncurPreparedParameters { get { return Can(_adapter?.IncurPreparedParametersExecutor); } }
+		internal void IncurPreparedParameters() { Do(_adapter?.IncurPreparedParametersExecutor); }
+
+		internal void ExplicitRouting()
+		{
+			if (_adapter != null)
+				_adapter.ExplicitRouting();
+		}
+
+		internal void UnlockConnections()
+		{
+			if (_adapter != null)
+				_adapter.UnlockConnections(_adapter.GetSelectedConnections());
+		}
 
 		internal bool CanSetResetRef(SetResetRef setResetRef)
 		{
@@ -91,18 +215,158 @@ namespace PELTELOR.ElreVia.CFCEditor
 
 		internal void SetResetRef(SetResetRef setResetRef)
 		{
-			if (!CanSetResetRef(setResetRef))
+			if (!CanSetResetRef(setResetRef) || !AttemptToModify())
 				return;
-			IHost host = _adapter.Host;
-			host.BeginCompoundAction();
+			BeginCompoundAction();
 			try
 			{
-				_adapter.SetResetRefExecutor.Do(setResetRef, action => host.PerformAction(action, true, false));
+				_adapter.SetResetRefExecutor.Do(setResetRef, action => PerformAction(action, true, false));
 			}
 			finally
 			{
-				host.EndCompoundAction();
+				EndCompoundAction();
 			}
 		}
+
+		#endregion
+
+		#region IHost
+
+		public int ProjectHandle { get; private set; }
+
+		public Guid ObjectGuid { get; private set; }
+
+		public bool AttemptToModify()
+		{
+			return !ReadOnly && _implementationObject != null;
+		}
+
+		public ICFCImplementationObject ImplementationObject
+		{
+			get { return _implementationObject; }
+		}
+
+		/// <summary>
+		/// The implementation object as the visitors walk it (this editor keeps all pages in one).
+		/// </summary>
+		public ICFCImplementationObject GetReducedImplementationObject(bool includePage)
+		{
+			return _implementationObject;
+		}
+
+		public ICFCImplementationObject GetImplementationObjectFromEditor(IEditor editor)
+		{
+			CFCEditor other = editor as CFCEditor;
+			return other != null ? other.ImplementationObject : null;
+		}
+
+		public ICFCRoutingImplementationObject RoutingImplementationObject
+		{
+			get { return _implementationObject as ICFCRoutingImplementationObject; }
+		}
+
+		public ICFCParameterImplementationObject ParameterImplementationObject
+		{
+			get { return _implementationObject as ICFCParameterImplementationObject; }
+		}
+
+		public long[] SelectedPageIds
+		{
+			get { return _selectedPageIds; }
+			set { _selectedPageIds = value; }
+		}
+
+		public OnlineState OnlineState
+		{
+			get { return _onlineState; }
+		}
+
+		public void BeginCompoundAction()
+		{
+			if (_nCompoundDepth++ == 0)
+				_compound = new List<IUndoableAction>();
+		}
+
+		public void EndCompoundAction()
+		{
+			if (_nCompoundDepth == 0 || --_nCompoundDepth > 0)
+				return;
+			if (_compound.Count > 0)
+				_undoStack.Push(_compound);
+			_compound = null;
+			Reload();
+		}
+
+		/// <summary>
+		/// Runs an action; a recorded one can be undone (within a compound action, with the others).
+		/// </summary>
+		public void PerformAction(IUndoableAction action, bool recordForUndo, bool restoreOldSelection = false, bool bStructuralChanges = true)
+		{
+			action.Redo();
+			if (recordForUndo)
+			{
+				if (_compound != null)
+					_compound.Add(action);
+				else
+					_undoStack.Push(new List<IUndoableAction> { action });
+			}
+			if (_compound == null)
+				Reload();
+		}
+
+		public void PerformActions(ICommandExecutor executor, bool bRecordForUndo, bool restoreOldSelection = false)
+		{
+			BeginCompoundAction();
+			try
+			{
+				executor.Do(action => PerformAction(action, bRecordForUndo, restoreOldSelection));
+			}
+			finally
+			{
+				EndCompoundAction();
+			}
+		}
+
+		public IDataObject CreateDataObject(ICFCItem[] items, string format)
+		{
+			return new DataObject(format, items);
+		}
+
+		public ICFCItem[] ExtractFromDataObject(IDataObject dataObject, string format)
+		{
+			return dataObject != null ? dataObject.GetData(format) as ICFCItem[] : null;
+		}
+
+		public ItemType ToolBoxItemFromDataObject(IDataObject dataObject)
+		{
+			object data = dataObject != null ? dataObject.GetData(typeof(ItemType)) : null;
+			return data is ItemType ? (ItemType)data : SelectedToolBoxItem;
+		}
+
+		public ItemType SelectedToolBoxItem { get; set; }
+
+		public ICFCCustomToolBoxItem SelectedCustomToolBoxItem { get; set; }
+
+		public void SelectPointerTool()
+		{
+			SelectedCustomToolBoxItem = null;
+		}
+
+		public AdviseToRoutingMode AdviseRoutingMode { get; set; }
+
+		public Guid? SelectedGroup { get; set; }
+
+		public void RaiseSelectionChanged(CFCSelectionChangedEventArgs e)
+		{
+			if (SelectionChanged != null)
+				SelectionChanged(this, e);
+		}
+
+		public ICFCImplementationObject GetNeutralImplementationObject()
+		{
+			return _implementationObject;
+		}
+
+		#endregion
 	}
 }

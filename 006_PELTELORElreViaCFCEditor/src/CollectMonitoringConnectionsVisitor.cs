@@ -35,7 +35,7 @@ namespace PELTELOR.ElreVia.CFCEditor
             _host = host;
         }
 
-        public IEnumerable<ICFCMonitoringConnection> MonitoredConnections
+        public LList<ICFCMonitoringConnection> MonitoredConnections
         {
             get { return _monitoredConnections; }
         }

@@ -526,7 +526,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 
         internal IEnumerable<ICFCConnection> GetSelectedConnections()
         {
-            foreach (GfxCell cell in SelectedItems)
+            foreach (GfxCell cell in Control.SelectedCells)
             {
                 if ((cell is CFCCell) && (((CFCCell)cell).Item is ICFCConnection))
                 {

@@ -343,7 +343,7 @@ namespace PELTELOR.ElreVia.CFCEditor
             Point bm = new Point(ul.X + GridSize / 2, ul.Y + GridSize);
             Point center = new Point(ul.X + GridSize / 2, ul.Y + GridSize / 2);
 
-            CrossPointFlags flags = _routingTable.GetPointFlags(point);
+            PointFlags flags = _routingTable.GetPointFlags(point);
 
             // With all four sides occupied, each quadrant gets a corner shadow. The offset sign
             // points away from the centre into that quadrant, for example (-1,-1) for upper left.

@@ -601,7 +601,7 @@ namespace PELTELOR.ElreVia.CFCEditor
             _allItemsAreInvalid = true;
         }
 
-        public void Invalidate(long nItemId, bool bInclConnections)
+        public void Invalidate(long nItemId, bool bInclConnections = false)
         {
             _invalidItems.Add(nItemId);
             if (bInclConnections)

@@ -1,5 +1,6 @@
 using System;
 using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.CFCEditor
@@ -27,7 +28,7 @@ namespace PELTELOR.ElreVia.CFCEditor
                         element = _adapter.Host.ImplementationObject.Find(elementId) as PELTELOR.ElreVia.CFCObject.ICFCElement;
                         // Function block pins get empty text. Every other kind of call gets the
                         // "???" placeholder with the first flag set.
-                        if (element.KindOfCall == PELTELOR.ElreVia.CFCObject.KindOfCall.FunctionBlock)
+                        if (element.KindOfCall == KindOfCall.FunctionBlock)
                         {
                             _adapter.ChangeInputTextOfComplexElement(element.Id, element.Inputs.Count - 1, string.Empty, false, true);
                         }
@@ -113,7 +114,7 @@ namespace PELTELOR.ElreVia.CFCEditor
                     action.Invoke(new AddPinToComplexElementAction(_adapter.Host, element.Id, element.Outputs.Count, PELTELOR.ElreVia.CFCObject.PinDirection.Output, false, ""));
                     element = _adapter.Host.ImplementationObject.Find(elementId) as PELTELOR.ElreVia.CFCObject.ICFCElement;
                     // Function blocks get empty text; other kinds get the "???" placeholder.
-                    if (element.KindOfCall == PELTELOR.ElreVia.CFCObject.KindOfCall.FunctionBlock)
+                    if (element.KindOfCall == KindOfCall.FunctionBlock)
                     {
                         _adapter.ChangeOutputTextOfComplexElement(element.Id, element.Outputs.Count - 1, string.Empty, false, true);
                     }

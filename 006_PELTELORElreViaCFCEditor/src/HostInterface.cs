@@ -89,12 +89,12 @@ namespace PELTELOR.ElreVia.CFCEditor
         /// <summary>
         /// bStructuralChanges defaults to true when left out.
         /// </summary>
-        void PerformAction(IUndoableAction action, bool recordForUndo, bool restoreOldSelection, bool bStructuralChanges = true);
+        void PerformAction(IUndoableAction action, bool recordForUndo, bool restoreOldSelection = false, bool bStructuralChanges = true);
 
         /// <summary>
         /// Runs the executor's actions through the host with the given undo and selection options.
         /// </summary>
-        void PerformActions(ICommandExecutor executor, bool bRecordForUndo, bool restoreOldSelection);
+        void PerformActions(ICommandExecutor executor, bool bRecordForUndo, bool restoreOldSelection = false);
 
         /// <summary>
         /// Packs items into clipboard data under the named format; extraction uses the same format.

@@ -13,6 +13,24 @@ namespace PELTELOR.ElreVia.CFCEditor
 	{
 		private readonly List<MessageIndication> _messageIndications = new List<MessageIndication>();
 
+		/// <summary>
+		/// True while the language model is updated (the indications are about to change).
+		/// </summary>
+		public bool DuringUpdateLanguageModel { get; set; }
+
+		public event MessagesModifiedEventHandler MessagesModified;
+
+		/// <summary>
+		/// Puts new indications in place of the old ones.
+		/// </summary>
+		public void SetMessageIndications(IEnumerable<MessageIndication> indications)
+		{
+			_messageIndications.Clear();
+			_messageIndications.AddRange(indications);
+			if (MessagesModified != null)
+				MessagesModified(this, EventArgs.Empty);
+		}
+
 		public IList<MessageIndication> MessageIndications
 		{
 			get { return _messageIndications; }

@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 
 		#region Constructors
 
-		public TopologicalInsertAction (IHost host, ICFCItem item, bool alwaysAssignNewIds, bool useElementPageId = false) :
+		public TopologicalInsertAction (IHost host, ICFCItem item, bool alwaysAssignNewIds = false, bool useElementPageId = false) :
 			base (host)
 		{
 			if (host == null)

@@ -941,7 +941,7 @@ namespace PELTELOR.ElreVia.CFCEditor
         private Point _location = new Point(-1, -1);
         private DisplayMode _displayMode;
         private IConverterToIEC _converter = null;
-        private OnlineState _onlineState = null;
+        private OnlineState _onlineState;
         private bool _bReleased;
         private bool _bShowPreparedValue = false;
         private bool _bFlowControl = false;

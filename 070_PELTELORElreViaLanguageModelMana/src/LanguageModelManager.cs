@@ -429,6 +429,10 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         void ILanguageModelManager21.RemoveLanguageModelOfObject(object projectHandle, Guid objectGuid) { }
 
+        IVarRef ILanguageModelManager21.GetVarReference(string stExpression, string stInstancePath) { return null; }
+
+        IVarRef ILanguageModelManager21.GetFlowVarReference(string stExpression, string stInstancePath, long lPosition) { return null; }
+
         bool ILanguageModelManager22.CanConvertRaw(object rawValue, object baseType, Guid applicationGuid, ByteOrder byteOrder) { return false; }
 
         ISignature ILanguageModelManager22.FindSignature(object objectGuid, out IPreCompileContext context) { context = null; return null; }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.CFCEditor
 {
     public class SelectedPageChangedEventArgs : EventArgs
     {
-        public object SelectedPageIndices { get; set; }
+        public int[] SelectedPageIndices { get; set; }
     }
 }

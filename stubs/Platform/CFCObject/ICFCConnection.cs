@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.CFCObject
 {
     public interface ICFCConnection : ICFCItem, ICloneable
     {
-        long Id { get; }
 
         ICFCPin SourcePin { get; set; }
 
@@ -15,7 +14,6 @@ namespace PELTELOR.ElreVia.CFCObject
 
         long DestinationPinId { get; }
 
-        void Accept(AbstractCFCItemVisitor assignVisitor);
 
         string GetExpression(int arg0);
     }

@@ -6,13 +6,13 @@ using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCConnectionPathTable
+    public interface ICFCConnectionPathTable : System.ICloneable
     {
         ICFCPoint[] GetPoints(object firstEq);
 
-        IEnumerable GetConnections(long? nSelectedPageId);
+        ICFCRoutingConnection[] GetConnections(long? nSelectedPageId);
 
-        void RemoveConnection(ICFCRoutingConnection2 routingConnection);
+        void RemoveConnection(ICFCRoutingConnection routingConnection);
 
         void AddPoint(ICFCRoutingConnection routingConn, Point point, PointFlags pointFlags, bool isJoint, bool isJoint4);
 

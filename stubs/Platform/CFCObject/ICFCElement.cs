@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
 using System.Collections.Generic;
+using PELTELOR.ElreVia.Utilities;
 using System.Drawing;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
@@ -8,19 +9,19 @@ namespace PELTELOR.ElreVia.CFCObject
     public interface ICFCElement : ICFCItem
     {
 
-        IList<ICFCPin> Inputs { get; }
+        ICFCItemList Inputs { get; }
 
-        IList<ICFCPin> Outputs { get; }
+        ICFCItemList Outputs { get; }
 
-        IList<object> Parameters { get; }
+        IList<ICFCParameter> Parameters { get; }
 
-        IList<ICFCText> Texts { get; }
+        ICFCItemList Texts { get; }
 
-        KindOfCall KindOfCall { get; }
+        KindOfCall KindOfCall { get; set; }
 
         int MinOutputPinCount { get; }
 
-        bool EnEno { get; }
+        bool EnEno { get; set; }
 
         int MinInputPinCount { get; }
 
@@ -30,6 +31,6 @@ namespace PELTELOR.ElreVia.CFCObject
 
         int MaxOutputPinCount { get; }
 
-        object GetExpression(int index);
+        string GetExpression(int index);
     }
 }

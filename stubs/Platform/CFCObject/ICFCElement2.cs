@@ -4,20 +4,12 @@ using System.Drawing;
 
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCElement2 : ICFCElement, ICFCItem
+    public interface ICFCElement2 : ICFCElement
     {
         ICFCPage OwningPage { get; set; }
 
         long OwningPageId { get; }
 
         PageArea PageArea { get; set; }
-
-        long Id { get; }
-
-        IList<object> Outputs { get; }
-
-        IList<object> Inputs { get; }
-
-        Rectangle Bounds { get; set; }
     }
 }

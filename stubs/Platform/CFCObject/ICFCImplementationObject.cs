@@ -6,13 +6,13 @@ namespace PELTELOR.ElreVia.CFCObject
 {
     public interface ICFCImplementationObject : IReducedImplementationObject
     {
-        IList<ICFCItem> Items { get; }
+        ICFCItemList Items { get; }
 
         object OwnerObject { get; set; }
 
         ICFCItem Find(long id);
 
-        void Accept(object visitor);
+        void Accept(AbstractCFCItemVisitor visitor);
 
         int GetExecutionOrder(ICFCItem item);
 

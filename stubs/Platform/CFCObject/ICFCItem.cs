@@ -1,11 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CFC object (declared from what its callers use).
 using System;
 using System.Drawing;
 using PELTELOR.ElreVia.InputAssistant;
 
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCItem : ICloneable, ICFCPin
+    /// <summary>An item of a CFC implementation: element, pin, text, connection, page, parameter.</summary>
+    public interface ICFCItem : ICloneable
     {
         long Id { get; set; }
 
@@ -15,6 +16,6 @@ namespace PELTELOR.ElreVia.CFCObject
 
         IInputAssistantCategory[] InputAssistantCategories { get; }
 
-        void Accept(AbstractCFCItemVisitor assignVis);
+        void Accept(AbstractCFCItemVisitor visitor);
     }
 }

@@ -1,14 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CFC object (declared from what its callers use).
 using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCItemList : IEnumerable<object>, IOwningList
+    /// <summary>A list of items, owned by an implementation object or an element.</summary>
+    public interface ICFCItemList : IList<ICFCItem>
     {
-        int Count { get; }
+        object Owner { get; }
 
-        void RemoveAt(int indexOfCfcPage);
+        /// <summary>The index of the item with the id, or -1.</summary>
+        int IndexOf(long id);
 
-        object this[int arg0] { get; }
+        /// <summary>Removes the item with the id; false where there is none.</summary>
+        bool Remove(long id);
     }
 }

@@ -22,12 +22,10 @@ namespace PELTELOR.ElreVia.CFCObject
 
         string Category { get; set; }
 
-        IType Type { get; set; }
+        new IType Type { get; set; }
 
-        object Identifier { get; set; }
+        new string Identifier { get; set; }
 
-        string Value { get; set; }
-
-        long Id { get; }
+        new string Value { get; set; }
     }
 }

@@ -1,14 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CFC object (declared from what its callers use).
 using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCPin
+    public interface ICFCPin : ICFCItem
     {
-        IOwningList OwningList { get; }
-
-        long Id { get; }
-
         PinDirection Direction { get; }
 
         bool Negated { get; set; }

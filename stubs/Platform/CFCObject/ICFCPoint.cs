@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.CFCObject
 
         PointFlags Flags { get; set; }
 
-        bool IsJoint { get; }
+        bool IsJoint { get; set; }
 
         Point ToPoint();
     }

@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.CFCObject
 {
     public interface ICFCRoutingImplementationObject
     {
-        ICFCConnectionPathTable RoutingPaths { get; }
+        ICFCConnectionPathTable RoutingPaths { get; set; }
 
         ICFCItemList Items { get; }
 

@@ -5,14 +5,11 @@ namespace PELTELOR.ElreVia.CFCObject
 {
     public interface ICFCText : ICFCItem, ICFCItem4
     {
-        long Id { get; }
 
         string Text { get; set; }
 
         bool Modifiable { get; set; }
 
-        IOwningList OwningList { get; }
 
-        void Accept(AbstractCFCItemVisitor arg0);
     }
 }

@@ -1,12 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CFC object (declared from what its callers use).
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public class SetResetRef
+    /// <summary>How an output pin assigns: plainly, set, reset, or as a reference.</summary>
+    public enum SetResetRef
     {
-        public static object SetReset { get; set; }
-
-        public static object Set { get; set; }
-
-        public static object Reset { get; set; }
+        None,
+        Set,
+        Reset,
+        SetReset
     }
 }

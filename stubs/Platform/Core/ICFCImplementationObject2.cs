@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ICFCImplementationObject2 : ICFCImplementationObject
     {
-        object CanvasSize { get; set; }
+        System.Drawing.Size CanvasSize { get; set; }
 
         bool AutoSizeCanvas { get; set; }
     }

@@ -1,10 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CFC object (declared from what its callers use): an input pin.
 using PELTELOR.ElreVia.CFCObject;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICFCInput
+    public interface ICFCInput : ICFCPin
     {
-        void Accept(AbstractCFCItemVisitor arg0);
     }
 }

@@ -1,10 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CFC object (declared from what its callers use): an output pin.
 using PELTELOR.ElreVia.CFCObject;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICFCOutput
+    public interface ICFCOutput : ICFCPin
     {
-        void Accept(AbstractCFCItemVisitor arg0);
     }
 }

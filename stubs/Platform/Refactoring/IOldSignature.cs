@@ -1,7 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.NWLObject;
 
 namespace PELTELOR.ElreVia.Refactoring
 {
@@ -11,11 +10,11 @@ namespace PELTELOR.ElreVia.Refactoring
 
         Operator POUType { get; }
 
-        IOutputs Outputs { get; }
+        IVariable[] Outputs { get; }
 
-        IAllInputs AllInputs { get; }
+        IVariable[] AllInputs { get; }
 
-        IAll All { get; }
+        IVariable[] All { get; }
 
         string LibraryPath { get; }
     }

@@ -1,8 +1,21 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's utilities: compares strings without regard to case (IEC names).
+using System;
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class CaseInsensitiveEqualityComparer
+    public class CaseInsensitiveEqualityComparer : IEqualityComparer<string>
     {
-        public static object Singleton { get; set; }
+        public static readonly CaseInsensitiveEqualityComparer Singleton = new CaseInsensitiveEqualityComparer();
+
+        public bool Equals(string x, string y)
+        {
+            return string.Equals(x, y, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public int GetHashCode(string obj)
+        {
+            return obj == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(obj);
+        }
     }
 }

@@ -1,14 +1,42 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CFC object: a visitor that collects the items it visits that match
+// a predicate.
+using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.CFCObject;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class CollectItemsVisitor
+    public class CollectItemsVisitor : AbstractCFCItemVisitor
     {
-        public CollectItemsVisitor(object predicate)
+        private readonly Predicate<ICFCItem> _predicate;
+        private readonly List<ICFCItem> _result = new List<ICFCItem>();
+
+        public CollectItemsVisitor(Predicate<ICFCItem> predicate)
         {
+            _predicate = predicate;
         }
-        public IEnumerable<ICFCItem> Result { get; set; }
+
+        public IEnumerable<ICFCItem> Result
+        {
+            get { return _result; }
+        }
+
+        private void Collect(ICFCItem item)
+        {
+            if (item != null && _predicate(item))
+                _result.Add(item);
+        }
+
+        protected override bool DoAction(ICFCPage item) { Collect(item); return true; }
+
+        protected override bool DoAction(ICFCElement item) { Collect(item); return true; }
+
+        protected override void DoAction(ICFCPin item) { Collect(item); }
+
+        protected override void DoAction(ICFCText item) { Collect(item); }
+
+        protected override void DoAction(ICFCConnection item) { Collect(item); }
+
+        protected override void DoAction(ICFCParameter item) { Collect(item); }
     }
 }

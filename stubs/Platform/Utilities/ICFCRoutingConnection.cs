@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface ICFCRoutingConnection
     {
-        long ConnectionId { get; }
+        long ConnectionId { get; set; }
 
         ICFCPoint StartPoint { get; set; }
 

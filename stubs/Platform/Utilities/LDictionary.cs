@@ -9,9 +9,7 @@ namespace PELTELOR.ElreVia.Utilities
         public LDictionary(int capacity) : base(capacity) { }
         public LDictionary(IEqualityComparer<TKey> comparer) : base(comparer) { }
         public LDictionary(IDictionary<TKey, TValue> dictionary) : base(dictionary) { }
-        public LDictionary(int arg0, object arg1)
-        {
-        }
+        public LDictionary(int capacity, IEqualityComparer<TKey> comparer) : base(capacity, comparer) { }
 
         public void ChangeKey(TKey oldId, TKey newId)
         {

@@ -1,18 +1,22 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CFC object (declared from what its callers use): what a point of
+// the routing grid is (flags, combined).
+using System;
+
 namespace PELTELOR.ElreVia.Utilities
 {
+    [Flags]
     public enum PointFlags
     {
-        PathInvalid,
-        IsJoint,
-        ConnectionPoint,
-        ControlPoint,
-        Left,
-        Right,
-        Up,
-        Down,
-        Obstacle,
-        TempObstacle,
-        None
+        None = 0,
+        PathInvalid = 1,
+        IsJoint = 2,
+        ConnectionPoint = 4,
+        ControlPoint = 8,
+        Left = 16,
+        Right = 32,
+        Up = 64,
+        Down = 128,
+        Obstacle = 256,
+        TempObstacle = 512
     }
 }

@@ -1,4 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's graphical editor control library: the canvas of the CFC editor, with
+// the cells that hang while they are dragged, a rubber band line, padlocks of locked connections
+// and the cell under the mouse.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -9,217 +11,69 @@ namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class CFCGfxEdControl : GfxEdControl
     {
-        public IList<GfxCell> SelectedCells { get; set; }
+        private readonly Dictionary<long, Rectangle> _padLockRectangles = new Dictionary<long, Rectangle>();
+        private GfxCell[] _danglingCells;
+        private Point? _rubberFrom;
+        private Point _rubberTo;
 
         public DanglingCellsArea DanglingCellsArea { get; set; }
 
-        public Cursor Cursor { get; set; }
-
         public bool OppressRubberline { get; set; }
 
-        public IList<GfxCell> Cells { get; set; }
-
-        public Size CanvasSize { get; set; }
-
-        public bool AutoUpdateCanvasSize { get; set; }
-
-        public Rectangle FilterRect { get; set; }
-
-        public bool IsDisposed { get; set; }
-
-        public event MouseEventHandler MouseWheel;
-
-        public event EventHandler ZoomFactorChanged;
-
-        public event ScrollEventHandler Scroll;
-
-        public event EventHandler DoubleClick;
-
-        public event PaintEventHandler PaintOverlay;
-
-        public event EventHandler SizeChanged;
-
-        public event DragEventHandler DragOver;
-
-        public event DragEventHandler DragEnter;
-
-        public object NeighborCellHandler { get; set; }
-
-        public event DragEventHandler DragDrop;
-
-        public event KeyPressEventHandler KeyPress;
-
-        public event KeyEventHandler KeyDown;
-
-        public event EventHandler MouseLeave;
-
-        public event MouseEventHandler MouseMove;
-
-        public event MouseEventHandler MouseUp;
-
-        public event MouseEventHandler MouseDown;
-
-        public event EventHandler SelectionChanged;
-
-        public event PaintEventHandler AdditionalPaintBelow;
-
-        public event PaintEventHandler AdditionalPaint;
-
-        public Font Font { get; set; }
-
-        public IVerticalScroll VerticalScroll { get; set; }
-
-        public int Width { get; set; }
-
-        public IPadLockRectangles PadLockRectangles { get; set; }
-
-        public object ClientRectangle { get; set; }
-
-        public object Bounds { get; set; }
-
-        public object Parent { get; set; }
-
-        public bool Disposing { get; set; }
-
-        public bool DuringMultiSelection { get; set; }
-
-        public IHorizontalScroll HorizontalScroll { get; set; }
-
-        public bool IsHandleCreated { get; set; }
+        /// <summary>The padlock areas of the locked connections' pins, by pin id.</summary>
+        public IDictionary<long, Rectangle> PadLockRectangles
+        {
+            get { return _padLockRectangles; }
+        }
 
         public ICFCCell HoveredCell { get; set; }
 
-        public int ZoomFactor { get; set; }
-
-        public int Height { get; set; }
-
-        public IDisplayRectangle DisplayRectangle { get; set; }
-
-        public Size MinimumCanvasSize { get; set; }
-
-        public void EnsureVisible(object next)
+        /// <summary>
+        /// Hangs cells at an offset (null drops them); false when they do not fit the dangling area.
+        /// </summary>
+        public bool SetDanglingCells(GfxCell[] cells, Point offset)
         {
-            throw new NotImplementedException();
-        }
-
-        public GfxCell GetSelectableBottomNeighborCell(GfxCell current)
-        {
-            throw new NotImplementedException();
-        }
-
-        public GfxCell GetSelectableRightNeighborCell(GfxCell current)
-        {
-            throw new NotImplementedException();
-        }
-
-        public GfxCell GetSelectableTopNeighborCell(GfxCell current)
-        {
-            throw new NotImplementedException();
-        }
-
-        public GfxCell GetSelectableLeftNeighborCell(GfxCell current)
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool SetDanglingCells(GfxCell[] arg0, Point empty)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void DoDragDrop(object data, DragDropEffects arg1)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void EraseRubberbandLine()
-        {
-            throw new NotImplementedException();
-        }
-
-        public GfxCell GetCellAt(Point ptCanvas)
-        {
-            throw new NotImplementedException();
-        }
-
-        public Point PointToCanvas(Point ptClient)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void Repaint()
-        {
-            throw new NotImplementedException();
-        }
-
-        public Point PointToClient(Point mousePosition)
-        {
-            throw new NotImplementedException();
-        }
-
-        public Graphics CreateGraphics()
-        {
-            throw new NotImplementedException();
-        }
-
-        public Point PointToControl(Point absLocation)
-        {
-            throw new NotImplementedException();
-        }
-
-        public Rectangle RectangleToCanvas(object bounds)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void Focus()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void DeselectAll()
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool ZoomControlsContain(Point location)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void EndMultiSelection()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void BeginMultiSelection()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void Invalidate()
-        {
-            throw new NotImplementedException();
-        }
-
-        public Rectangle RectangleToControl(Rectangle newBox)
-        {
-            throw new NotImplementedException();
+            if (cells != null && DanglingCellsArea != null)
+            {
+                foreach (GfxCell cell in cells)
+                {
+                    Rectangle r = cell.AbsoluteBounds;
+                    r.Offset(offset);
+                    if (!DanglingCellsArea.Rectangle.Contains(r))
+                        return false;
+                }
+            }
+            _danglingCells = cells;
+            Invalidate();
+            return true;
         }
 
         public void DrawRubberbandLine(Point from, Point to)
         {
-            throw new NotImplementedException();
+            if (OppressRubberline)
+                return;
+            _rubberFrom = from;
+            _rubberTo = to;
+            Invalidate();
         }
 
-        public void EndUpdate()
+        public void EraseRubberbandLine()
         {
-            throw new NotImplementedException();
+            _rubberFrom = null;
+            Invalidate();
         }
 
-        public void BeginUpdate()
+        /// <summary>This canvas shows no zoom controls of its own.</summary>
+        public bool ZoomControlsContain(Point location)
         {
-            throw new NotImplementedException();
+            return false;
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            if (_rubberFrom.HasValue)
+                e.Graphics.DrawLine(Pens.Black, PointToControl(_rubberFrom.Value), PointToControl(_rubberTo));
         }
     }
 }

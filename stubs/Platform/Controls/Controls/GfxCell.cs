@@ -1,4 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's graphical editor control library: a cell of a GfxEdControl, a
+// rectangle (relative to its parent cell) with sub-cells, that paints itself in three layers.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -9,8 +10,68 @@ namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class GfxCell
     {
+        private Rectangle _bounds;
+        private GfxCellCollection _cells;
+
+        public GfxCell()
+        {
+            Visible = true;
+            Enabled = true;
+            LocalEnabled = true;
+            Attributes = new GfxCellAttributes(DefaultAttributes);
+        }
+
         public static GfxCellAttributes DefaultAttributes { get; set; }
-        public virtual Size PreferredSize { get; set; }
+
+        public GfxCellAttributes Attributes { get; set; }
+
+        /// <summary>The control that shows the cell: the root cell's.</summary>
+        public GfxEdControl Control
+        {
+            get { return Parent != null ? Parent.Control : OwnerControl; }
+        }
+
+        internal GfxEdControl OwnerControl { get; set; }
+
+        public GfxCell Parent { get; internal set; }
+
+        public GfxCellCollection Cells
+        {
+            get
+            {
+                if (_cells == null)
+                    _cells = new GfxCellCollection(this);
+                return _cells;
+            }
+        }
+
+        public object Item { get; set; }
+
+        public virtual bool Visible { get; set; }
+
+        public bool LocalEnabled { get; set; }
+
+        public virtual bool Enabled
+        {
+            get { return LocalEnabled && (Parent == null || Parent.Enabled); }
+            set { LocalEnabled = value; }
+        }
+
+        public virtual string Text { get; set; }
+
+        public virtual bool Selected { get; set; }
+
+        public Color BackColor { get; set; }
+
+        /// <summary>The font of the cell's attributes, else the control's.</summary>
+        public Font Font
+        {
+            get
+            {
+                Font font = Attributes != null ? Attributes[StandardCellAttributes.FONT] as Font : null;
+                return font ?? (Control != null ? Control.Font : SystemFonts.DefaultFont);
+            }
+        }
 
         public virtual bool UserCanMove { get; set; }
 
@@ -18,93 +79,136 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public virtual bool UserCanSelect { get; set; }
 
-        public virtual Rectangle DisplayRectangle { get; set; }
+        public virtual Size PreferredSize { get; set; }
 
-        protected virtual void OnPaintBelowCellLayer(PaintEventArgs e) { }
+        public Rectangle Bounds
+        {
+            get { return _bounds; }
+            set { _bounds = value; }
+        }
 
-        protected virtual void OnSelectedChanged(EventArgs e) { }
+        public Point Location
+        {
+            get { return _bounds.Location; }
+            set { _bounds.Location = value; }
+        }
 
-        public virtual Size GetPreferredSize(Graphics measurementGraphics) { throw new NotImplementedException(); }
+        public Size Size
+        {
+            get { return _bounds.Size; }
+            set { _bounds.Size = value; }
+        }
 
-        protected virtual void OnPaintAboveCellLayer(PaintEventArgs e) { }
+        public int Left { get { return _bounds.Left; } set { _bounds.X = value; } }
 
-        protected virtual void OnDoubleClick(EventArgs e) { }
+        public int Top { get { return _bounds.Top; } set { _bounds.Y = value; } }
 
-        protected virtual void OnPaintCellLayer(PaintEventArgs e) { }
+        public int Width { get { return _bounds.Width; } set { _bounds.Width = value; } }
 
-        protected virtual void OnMouseLeave(EventArgs e) { }
+        public int Height { get { return _bounds.Height; } set { _bounds.Height = value; } }
 
-        protected virtual void OnMouseEnter(EventArgs e) { }
+        public int Right { get { return _bounds.Right; } }
 
-        public bool Visible { get; set; }
+        public int Bottom { get { return _bounds.Bottom; } }
 
-        public bool Enabled { get; set; }
+        /// <summary>The location on the canvas (the parents' locations added).</summary>
+        public Point AbsoluteLocation
+        {
+            get
+            {
+                Point pt = Location;
+                for (GfxCell p = Parent; p != null; p = p.Parent)
+                    pt.Offset(p.Location);
+                return pt;
+            }
+        }
 
-        public string Text { get; set; }
+        public Rectangle AbsoluteBounds
+        {
+            get { return new Rectangle(AbsoluteLocation, Size); }
+        }
 
-        public Rectangle Bounds { get; set; }
+        /// <summary>The cell's own area, in its coordinates.</summary>
+        public virtual Rectangle DisplayRectangle
+        {
+            get { return new Rectangle(Point.Empty, Size); }
+        }
 
-        public GfxCell Parent { get; set; }
+        public Rectangle RectangleToCanvas(Rectangle rect)
+        {
+            Point pt = AbsoluteLocation;
+            rect.Offset(pt);
+            return rect;
+        }
 
-        public GfxCellCollection Cells { get; set; }
-
-        public Rectangle AbsoluteBounds { get; set; }
-
-        public bool Selected { get; set; }
-
-        public int Height { get; set; }
-
-        public int Width { get; set; }
-
-        public Size Size { get; set; }
-
-        public Point Location { get; set; }
-
-        public int Bottom { get; set; }
-
-        public IAbsoluteLocation AbsoluteLocation { get; set; }
-
-        public int Top { get; set; }
-
-        public int Left { get; set; }
-
-        public int Right { get; set; }
-
-        public Color BackColor { get; set; }
+        public virtual Size GetPreferredSize(Graphics measurementGraphics)
+        {
+            return PreferredSize.IsEmpty ? Size : PreferredSize;
+        }
 
         public void Focus()
         {
-            throw new NotImplementedException();
+            if (Control != null)
+                Control.FocusedCell = this;
         }
 
-        public bool Contains(GfxCell arg0, bool recursive)
+        public bool Contains(GfxCell cell, bool recursive)
         {
-            throw new NotImplementedException();
+            foreach (GfxCell child in Cells)
+            {
+                if (child == cell || (recursive && child.Contains(cell, true)))
+                    return true;
+            }
+            return false;
         }
 
-        public object GetChildAt(Point point)
+        /// <summary>The sub-cell at a point of this cell's coordinates, or null.</summary>
+        public GfxCell GetChildAt(Point point)
         {
-            throw new NotImplementedException();
-        }
-
-        public object RectangleToCanvas(object displayRectangle)
-        {
-            throw new NotImplementedException();
+            for (int i = Cells.Count - 1; i >= 0; i--)
+            {
+                if (Cells[i].Visible && Cells[i].Bounds.Contains(point))
+                    return Cells[i];
+            }
+            return null;
         }
 
         public void Invalidate()
         {
-            throw new NotImplementedException();
+            if (Control != null)
+                Control.Invalidate();
         }
 
         public void Refresh()
         {
-            throw new NotImplementedException();
+            if (Control != null)
+                Control.Refresh();
         }
-        public object Item { get; set; }
 
-        public bool LocalEnabled { get; set; }
+        /// <summary>Paints the cell and its visible sub-cells, layer by layer.</summary>
+        public void Paint(PaintEventArgs e)
+        {
+            if (!Visible)
+                return;
+            OnPaintBelowCellLayer(e);
+            OnPaintCellLayer(e);
+            foreach (GfxCell child in Cells)
+                child.Paint(e);
+            OnPaintAboveCellLayer(e);
+        }
 
-        public GfxCellAttributes Attributes { get; set; }
+        protected virtual void OnPaintBelowCellLayer(PaintEventArgs e) { }
+
+        protected virtual void OnPaintCellLayer(PaintEventArgs e) { }
+
+        protected virtual void OnPaintAboveCellLayer(PaintEventArgs e) { }
+
+        protected virtual void OnSelectedChanged(EventArgs e) { }
+
+        protected virtual void OnDoubleClick(EventArgs e) { }
+
+        protected virtual void OnMouseLeave(EventArgs e) { }
+
+        protected virtual void OnMouseEnter(EventArgs e) { }
     }
 }

@@ -1,24 +1,27 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's command bar controls: a context menu of buttons and separators.
 using System;
-using PELTELOR.ElreVia.Controls.Controls;
+using System.Drawing;
+using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.ControlsContrib.CommandBar
 {
-    public class CommandBarContextMenu
+    public class CommandBarContextMenu : ContextMenuStrip
     {
+        private readonly CommandBarItemCollection _items;
+
         public CommandBarContextMenu()
         {
-        }
-        public PELTELOR.ElreVia.DeviceEditorCIP.Ctrl.IItems Items { get; set; }
-
-        public void Show(CFCGfxEdControl control, object arg1)
-        {
-            throw new NotImplementedException();
+            _items = new CommandBarItemCollection(this);
         }
 
-        public void Dispose()
+        public new CommandBarItemCollection Items
         {
-            throw new NotImplementedException();
+            get { return _items; }
+        }
+
+        public new void Show(Control control, Point position)
+        {
+            base.Show(control, position);
         }
     }
 }

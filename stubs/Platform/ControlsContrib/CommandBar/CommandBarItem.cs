@@ -1,7 +1,19 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's command bar controls: a button of a command bar menu.
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.ControlsContrib.CommandBar
 {
-    public class CommandBarItem
+    public class CommandBarItem : ToolStripMenuItem
     {
+        public CommandBarItem(string stText)
+            : base(stText)
+        {
+        }
+
+        public bool IsEnabled
+        {
+            get { return Enabled; }
+            set { Enabled = value; }
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.Core.Application
 {
     public interface IParameterManager
     {
-        IAllParameters GetAllParameters(ParameterOrigin manual, ICFCElement4 element);
+        IEnumerable<ICFCParameter2> GetAllParameters(ParameterOrigin origin, ICFCElement4 element);
 
         IEnumerable<ICFCParameter2> GetAllParameters(ParameterOrigin project);
     }

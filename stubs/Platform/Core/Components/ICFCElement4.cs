@@ -9,6 +9,5 @@ namespace PELTELOR.ElreVia.Core.Components
     {
         IList<ICFCParameter> PreparedParameters { get; }
 
-        string Texts { get; }
     }
 }

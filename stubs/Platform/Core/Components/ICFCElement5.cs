@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public interface ICFCElement5 : ICFCElement4
     {
-        bool ContainsExtensibleInputs { get; }
+        bool ContainsExtensibleInputs { get; set; }
     }
 }

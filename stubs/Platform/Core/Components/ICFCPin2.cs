@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public interface ICFCPin2 : ICFCPin
     {
-        SetResetRef SetResetRef { get; }
+        SetResetRef SetResetRef { get; set; }
     }
 }

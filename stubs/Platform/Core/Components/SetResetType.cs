@@ -1,7 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's CFC object (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public class SetResetType
+    /// <summary>The older set/reset mode of a pin, in the order of SetResetRef.</summary>
+    public enum SetResetType
     {
+        None,
+        Set,
+        Reset
     }
 }

@@ -1,10 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's language model: where a pragma attribute may stand.
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class AttributeScope
+    public enum AttributeScope
     {
-        public static object Parameter { get; set; }
-
-        public static object Method { get; set; }
+        Parameter,
+        Method
     }
 }

@@ -33,6 +33,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ISignature2 GetBaseSignature(ISignature2 signCurrent, object applicationGuid);
 
         void PutLanguageModel(ETCGlobalVariable arg0, bool arg1);
+        /// <summary>The reference of an expression in an instance of an online application.</summary>
+        IVarRef GetVarReference(string stExpression, string stInstancePath);
+
+        /// <summary>The reference of an expression at a position, where flow control monitors it.</summary>
+        IVarRef GetFlowVarReference(string stExpression, string stInstancePath, long lPosition);
+
         object ConvertRaw(byte[] arg0, PELTELOR.ElreVia.Core.LanguageModel.ICompiledType tgt, System.Guid empty, PELTELOR.ElreVia.Core.LanguageModel.ByteOrder value);
     }
 }

@@ -17,6 +17,5 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Ctrl
 
         bool Contains(string inputObject);
 
-        object AddButton(object showNextCollisionText, EventHandler onAutoRoutingContextMenuClickShowNextCollision);
     }
 }

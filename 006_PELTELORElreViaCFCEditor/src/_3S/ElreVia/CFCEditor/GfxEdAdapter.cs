@@ -58,8 +58,8 @@ namespace PELTELOR.ElreVia.CFCEditor
                 this.Host.PerformAction(
                     new ChangeTextAction(this.Host, text.Id, e.NewText, true /*adaptView*/),
                     true,
-                    executeSilently: false,
-                    checkChangeList: true);
+                    false,
+                    true);
 
                 if (text.OwningList.Owner is ICFCElement)
                 {
@@ -483,8 +483,8 @@ namespace PELTELOR.ElreVia.CFCEditor
                 this.Host.PerformAction(
                     new ChangeTextAction(this.Host, text.Id, newText, true /*adaptView*/),
                     true,
-                    executeSilently: false,
-                    checkChangeList: true);
+                    false,
+                    true);
             }
 
         }

@@ -1,0 +1,62 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Controls.Controls;
+
+namespace PELTELOR.ElreVia.CFCEditor
+{
+	/// <summary>
+	/// Source connection mark cell: the mark's name, after the input pin of the connection it starts.
+	/// </summary>
+	class CFCSourceConnectionMarkCell : CFCBasicElementCell
+	{
+		public CFCSourceConnectionMarkCell(GfxEdAdapter adapter, long nItemId)
+			: base(adapter, nItemId, false)
+		{
+		}
+
+		internal override CFCTextCell GetNameTextCell()
+		{
+			return GetTextCellOfSimpleElement();
+		}
+
+		protected override CFCTextCell GetInputAssistantTargetCell()
+		{
+			return GetInputAssistantTargetCell(false);
+		}
+
+		protected override void OnPaintCellLayer(PaintEventArgs e)
+		{
+			base.OnPaintCellLayer(e);
+			DrawBorder(e.Graphics, AbsoluteBounds);
+			DrawBookmarkIfSet(e.Graphics, false);
+			DrawMessageIndications(e.Graphics);
+		}
+
+		public override GfxCell GetNeighborCell(GfxDirection direction, bool bAlternative)
+		{
+			// Only moving left leads anywhere (to the element's text).
+			if (direction == GfxDirection.Left)
+				return GetTextCellOfSimpleElement();
+			return null;
+		}
+
+		public override GfxCell GetNeighborCellOfTextCell(CFCTextCell textCell, GfxDirection direction)
+		{
+			if (direction == GfxDirection.Left)
+			{
+				ICFCElement element = Adapter.Host.ImplementationObject.Find(ItemId) as ICFCElement;
+				if (element != null && element.Inputs.Count > 0)
+					return Adapter.GetCellForItem(element.Inputs[0].Id);
+			}
+			return this;
+		}
+
+		public override CFCTextCell GetTextCellForPinCell(CFCPinCell pinCell)
+		{
+			return GetTextCellOfSimpleElement();
+		}
+	}
+}
