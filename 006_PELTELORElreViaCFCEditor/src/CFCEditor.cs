@@ -53,6 +53,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 			Controls.Add(pages);
 			_pageSelectionAdapter = new PageSelectionAdapter(this, pages);
 			_adapter = new GfxEdAdapter(this, control, false, true, bReadOnly);
+			_adapter.Reload();
 		}
 
 		internal GfxEdAdapter Adapter

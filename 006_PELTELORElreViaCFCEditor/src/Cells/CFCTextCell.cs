@@ -197,6 +197,15 @@ namespace PELTELOR.ElreVia.CFCEditor
 		}
 
 		/// <summary>
+		/// The size of the text as shown in the cell's font.
+		/// </summary>
+		public override Size GetPreferredSize(Graphics measurementGraphics)
+		{
+			SizeF size = measurementGraphics.MeasureString(DisplayText ?? string.Empty, Font);
+			return new Size((int)Math.Ceiling(size.Width), (int)Math.Ceiling(size.Height));
+		}
+
+		/// <summary>
 		/// The text as shown.
 		/// </summary>
 		protected virtual string DisplayText

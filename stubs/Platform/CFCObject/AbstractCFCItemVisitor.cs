@@ -8,24 +8,24 @@ namespace PELTELOR.ElreVia.CFCObject
 {
     public class AbstractCFCItemVisitor
     {
-        protected virtual bool DoAction(ICFCImplementationObject item) { return true; }
+        protected internal virtual bool DoAction(ICFCImplementationObject item) { return true; }
 
-        protected virtual bool DoAction(ICFCPage item) { return true; }
+        protected internal virtual bool DoAction(ICFCPage item) { return true; }
 
-        protected virtual bool DoAction(ICFCElement item) { return true; }
+        protected internal virtual bool DoAction(ICFCElement item) { return true; }
 
-        protected virtual void DoAction(ICFCPin item) { }
+        protected internal virtual void DoAction(ICFCPin item) { }
 
-        protected virtual void DoAction(ICFCText item) { }
+        protected internal virtual void DoAction(ICFCText item) { }
 
-        protected virtual void DoAction(ICFCConnection item) { }
+        protected internal virtual void DoAction(ICFCConnection item) { }
 
-        protected virtual void DoAction(ICFCParameter item) { }
+        protected internal virtual void DoAction(ICFCParameter item) { }
 
-        protected virtual void DoActionFinal(ICFCImplementationObject item) { }
+        protected internal virtual void DoActionFinal(ICFCImplementationObject item) { }
 
-        protected virtual void DoActionFinal(ICFCPage item) { }
+        protected internal virtual void DoActionFinal(ICFCPage item) { }
 
-        protected virtual void DoActionFinal(ICFCElement item) { }
+        protected internal virtual void DoActionFinal(ICFCElement item) { }
     }
 }

@@ -27,16 +27,16 @@ namespace PELTELOR.ElreVia.Utilities
                 _result.Add(item);
         }
 
-        protected override bool DoAction(ICFCPage item) { Collect(item); return true; }
+        protected internal override bool DoAction(ICFCPage item) { Collect(item); return true; }
 
-        protected override bool DoAction(ICFCElement item) { Collect(item); return true; }
+        protected internal override bool DoAction(ICFCElement item) { Collect(item); return true; }
 
-        protected override void DoAction(ICFCPin item) { Collect(item); }
+        protected internal override void DoAction(ICFCPin item) { Collect(item); }
 
-        protected override void DoAction(ICFCText item) { Collect(item); }
+        protected internal override void DoAction(ICFCText item) { Collect(item); }
 
-        protected override void DoAction(ICFCConnection item) { Collect(item); }
+        protected internal override void DoAction(ICFCConnection item) { Collect(item); }
 
-        protected override void DoAction(ICFCParameter item) { Collect(item); }
+        protected internal override void DoAction(ICFCParameter item) { Collect(item); }
     }
 }

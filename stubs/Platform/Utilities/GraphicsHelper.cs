@@ -1,6 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.IO;
 
 namespace PELTELOR.ElreVia.Utilities
@@ -21,14 +22,30 @@ namespace PELTELOR.ElreVia.Utilities
         {
             throw new NotImplementedException();
         }
-        public static void DrawRoundRectangle(Graphics g, Pen eXECUTIONORDER_FOREGROUND_PEN, Rectangle r, int arg3)
+        /// <summary>Draws the outline of a rectangle with corners rounded by a radius.</summary>
+        public static void DrawRoundRectangle(Graphics g, Pen pen, Rectangle r, int nRadius)
         {
-            throw new NotImplementedException();
+            using (GraphicsPath path = RoundRectangle(r, nRadius))
+                g.DrawPath(pen, path);
         }
 
-        public static void FillRoundRectangle(Graphics g, Brush eXECUTIONORDER_BACKGROUND_BRUSH, Rectangle r, int arg3)
+        /// <summary>Fills a rectangle with corners rounded by a radius.</summary>
+        public static void FillRoundRectangle(Graphics g, Brush brush, Rectangle r, int nRadius)
         {
-            throw new NotImplementedException();
+            using (GraphicsPath path = RoundRectangle(r, nRadius))
+                g.FillPath(brush, path);
+        }
+
+        private static GraphicsPath RoundRectangle(Rectangle r, int nRadius)
+        {
+            int d = Math.Max(1, Math.Min(2 * nRadius, Math.Min(r.Width, r.Height)));
+            GraphicsPath path = new GraphicsPath();
+            path.AddArc(r.Left, r.Top, d, d, 180, 90);
+            path.AddArc(r.Right - d, r.Top, d, d, 270, 90);
+            path.AddArc(r.Right - d, r.Bottom - d, d, d, 0, 90);
+            path.AddArc(r.Left, r.Bottom - d, d, d, 90, 90);
+            path.CloseFigure();
+            return path;
         }
     }
 }
