@@ -32,7 +32,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 		{
 			RoutingWithTimeout = true;
 			LastAutoName = string.Empty;
-			AdviseRoutingMode = AdviseToRoutingMode.AdviseUser;
+			AdviseRoutingMode = AdviseToRoutingMode.None;
 		}
 
 		/// <summary>

@@ -1,6 +1,5 @@
 using System;
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.Language;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.CFCObject;

@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.Language;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Components;
 

@@ -22,6 +22,16 @@ namespace PELTELOR.ElreVia.CFCEditor
 
 		internal static CultureInfo Culture { get; set; }
 
+		internal static string CFCCommandCategory_Description
+		{
+			get { return ResourceManager.GetString("CFCCommandCategory_Description", Culture); }
+		}
+
+		internal static string CFCCommandCategory_Name
+		{
+			get { return ResourceManager.GetString("CFCCommandCategory_Name", Culture); }
+		}
+
 		internal static string AttributePinPresentationOrderInputs_Description
 		{
 			get { return ResourceManager.GetString("AttributePinPresentationOrderInputs_Description", Culture); }

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.P006
 {
-    /// <summary>The CFC editor on a chart, and its commands by their batch words.</summary>
+    /// <summary>The CFC editor on a chart in a window, and the actions of its commands.</summary>
     public class CFCEditorTests : IDisposable
     {
         readonly Form _form = new Form();
@@ -41,12 +41,6 @@ namespace Tests.P006
             _form.Dispose();
         }
 
-        static IStandardCommand Command(params string[] words)
-        {
-            string[] arguments;
-            return ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(words, out arguments);
-        }
-
         long[] Order()
         {
             return _impl.Items.OfType<FakeBox>().Select(b => b.Id).ToArray();
@@ -57,12 +51,59 @@ namespace Tests.P006
         {
             _editor.Adapter.Select(new[] { _third.Id }, false);
             Assert.Same(_editor, Common.FocusedCFCEditor);
-            IStandardCommand command = Command("cfc", "moveup");
+            string[] arguments;
+            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(new[] { "cfc", "moveup" }, out arguments);
             Assert.True(command.Enabled);
-            command.ExecuteBatch(new string[0]);
+            command.ExecuteBatch(arguments);
             Assert.Equal(new[] { _first.Id, _third.Id, _second.Id }, Order());
             _editor.Undo();
             Assert.Equal(new[] { _first.Id, _second.Id, _third.Id }, Order());
+        }
+
+        [Fact]
+        public void OrderActionsKeepTheOrderOfTheSelectionAndStopAtTheEnds()
+        {
+            _editor.PerformAction(new SendToFrontAction(_editor, new[] { _third.Id, _second.Id }, _page.Id), true);
+            Assert.Equal(new[] { _second.Id, _third.Id, _first.Id }, Order());
+            _editor.PerformAction(new SendToBackAction(_editor, new[] { _second.Id }, _page.Id), true);
+            Assert.Equal(new[] { _third.Id, _first.Id, _second.Id }, Order());
+            _editor.PerformAction(new MoveDownAction(_editor, new[] { _second.Id }, _page.Id), true);
+            Assert.Equal(new[] { _third.Id, _first.Id, _second.Id }, Order());
+            _editor.PerformAction(new SetExecutionOrderAction(_editor, _second.Id, 0, _page.Id), true);
+            Assert.Equal(new[] { _second.Id, _third.Id, _first.Id }, Order());
+            Assert.Equal(0, _impl.Items.IndexOf(_page));
+            while (_editor.UndoCount > 0)
+                _editor.Undo();
+            Assert.Equal(new[] { _first.Id, _second.Id, _third.Id }, Order());
+        }
+
+        [Fact]
+        public void RemovingABoxTakesItsConnectionsAlongAndUndoPutsBothBackInPlace()
+        {
+            FakeConnection connection = _impl.Connect(_first, _second);
+            long[] before = _impl.Items.Select(i => i.Id).ToArray();
+            _editor.PerformAction(new RemoveAction(_editor, new[] { _second.Id }, true, false), true);
+            Assert.Null(_impl.Find(_second.Id));
+            Assert.Null(_impl.Find(connection.Id));
+            Assert.NotNull(_impl.Find(_first.Id));
+            _editor.PerformAction(new RemoveAction(_editor, new[] { _third.Id }, false, false), true);
+            _editor.Undo();
+            _editor.Undo();
+            Assert.Equal(before, _impl.Items.Select(i => i.Id).ToArray());
+        }
+
+        [Fact]
+        public void TextsOfABoxChangeByPinAndByTypeOrInstanceAndChangeBack()
+        {
+            _editor.BeginCompoundAction();
+            _editor.PerformAction(new ChangeTextAction(_editor, _first.Id, 0, false, "Q", true), true);
+            _editor.PerformAction(new ChangeTextAction(_editor, _first.Id, true, "inst", true), true);
+            _editor.PerformAction(new ChangeTextAction(_editor, _first.Id, false, "NAND", true), true);
+            _editor.EndCompoundAction();
+            Assert.Equal(new[] { "IN", "Q", "NAND", "inst" }, _first.Texts.Cast<FakeText>().Select(t => t.Text));
+            Assert.Equal(1, _editor.UndoCount);
+            _editor.Undo();
+            Assert.Equal(new[] { "IN", "OUT", "AND", string.Empty }, _first.Texts.Cast<FakeText>().Select(t => t.Text));
         }
     }
 }

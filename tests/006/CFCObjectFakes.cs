@@ -54,6 +54,16 @@ namespace Tests.P006
         public override void Accept(AbstractCFCItemVisitor visitor) { visitor.DoAction(this); }
     }
 
+    public class FakeConnection : FakeItem, ICFCConnection
+    {
+        public ICFCPin SourcePin { get; set; }
+        public ICFCPin DestinationPin { get; set; }
+        public long SourcePinId { get { return SourcePin.Id; } }
+        public long DestinationPinId { get { return DestinationPin.Id; } }
+        public string GetExpression(int index) { return string.Empty; }
+        public override void Accept(AbstractCFCItemVisitor visitor) { visitor.DoAction(this); }
+    }
+
     public class FakeInputPin : FakePin, ICFCInput
     {
     }
@@ -116,8 +126,29 @@ namespace Tests.P006
         }
     }
 
-    public class FakeImplementation : ICFCImplementationObject
+    /// <summary>A routing table that keeps the connections added to it, without stored paths.</summary>
+    public class FakePathTable : ICFCConnectionPathTable
     {
+        readonly List<ICFCRoutingConnection> _connections = new List<ICFCRoutingConnection>();
+        public ICFCPoint[] GetPoints(object connection) { return null; }
+        public ICFCRoutingConnection[] GetConnections(long? nSelectedPageId) { return _connections.ToArray(); }
+        public void RemoveConnection(ICFCRoutingConnection connection) { _connections.RemoveAll(c => c.ConnectionId == connection.ConnectionId); }
+        public void AddPoint(ICFCRoutingConnection connection, Point point, PointFlags flags, bool bJoint, bool bJoint2) { if (!ContainsConnection(connection)) _connections.Add(connection); }
+        public bool ContainsConnection(ICFCRoutingConnection connection) { return _connections.Any(c => c.ConnectionId == connection.ConnectionId); }
+        public int Count { get { return _connections.Count; } }
+        public void Clear() { _connections.Clear(); }
+        public void ClearControlpoints() { }
+        public PELTELOR.ElreVia.Core.Objects.ICFCLineSegment GetLineSegment(Point gridPoint) { return null; }
+        public void RemovePoint(LList<ICFCRoutingConnection> connections, ICFCPoint end) { }
+        public ICFCRoutingPath this[long nEntry] { get { return null; } }
+        public object Clone() { return MemberwiseClone(); }
+    }
+
+    public class FakeImplementation : ICFCImplementationObject, ICFCRoutingImplementationObject
+    {
+        public ICFCConnectionPathTable RoutingPaths { get; set; } = new FakePathTable();
+        object ICFCRoutingImplementationObject.Find(long id) { return Find(id); }
+
         long _nextId = 1;
 
         public FakeImplementation()
@@ -148,6 +179,13 @@ namespace Tests.P006
             box.Texts.Add(new FakeText { Id = _nextId++, Text = string.Empty });
             Items.Add(box);
             return box;
+        }
+
+        public FakeConnection Connect(FakeBox from, FakeBox to)
+        {
+            var connection = new FakeConnection { Id = _nextId++, SourcePin = (ICFCPin)from.Outputs[0], DestinationPin = (ICFCPin)to.Inputs[0] };
+            Items.Add(connection);
+            return connection;
         }
 
         public ICFCItem Find(long id)

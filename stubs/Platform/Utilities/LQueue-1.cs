@@ -1,37 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform's utilities: a first-in first-out queue.
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class LQueue<T>
+    public class LQueue<T> : Queue<T>
     {
-        public LQueue(object pendingObjectGuids)
-        {
-        }
-
         public LQueue()
         {
         }
-        public int Count { get; set; }
 
-        public void Enqueue(T item)
+        public LQueue(IEnumerable<T> items)
+            : base(items)
         {
-            throw new NotImplementedException();
-        }
-
-        public T Dequeue()
-        {
-            throw new NotImplementedException();
-        }
-
-        public object Peek()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void Clear()
-        {
-            throw new NotImplementedException();
         }
     }
 }

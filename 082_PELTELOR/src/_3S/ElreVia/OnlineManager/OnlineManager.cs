@@ -22,7 +22,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.OnlineManager;
-using PELTELOR.ElreVia.Core.Language;
 
 namespace PELTELOR.ElreVia.OnlineManager
 {
