@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.CFCEditor;
@@ -6,13 +7,18 @@ using PELTELOR.ElreVia.CFCObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
 using Xunit;
 
 namespace Tests.P006
 {
     /// <summary>The CFC editor on a chart in a window, and the actions of its commands.</summary>
+    [Collection("Projects of the engine")]
     public class CFCEditorTests : IDisposable
     {
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "006-" + Guid.NewGuid().ToString("N"));
+        readonly IProject _project;
         readonly Form _form = new Form();
         readonly CFCEditor _editor = new CFCEditor();
         readonly FakeImplementation _impl = new FakeImplementation();
@@ -22,13 +28,15 @@ namespace Tests.P006
         public CFCEditorTests()
         {
             SystemInstances.Engine.Initialize();
+            Directory.CreateDirectory(_folder);
+            _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Cfc.project", new Guid[0]);
             _page = _impl.AddPage("Page");
             _first = _impl.AddBox(_page, "AND", 2, 2);
             _second = _impl.AddBox(_page, "OR", 2, 8);
             _third = _impl.AddBox(_page, "XOR", 2, 14);
             _editor.Dock = DockStyle.Fill;
             _form.Controls.Add(_editor);
-            _editor.Open(0, Guid.NewGuid(), _impl, false);
+            _editor.Open(_project.Handle, Guid.NewGuid(), _impl, false);
             _editor.SelectedPageIds = new[] { _page.Id };
             _form.Show();
             _form.Activate();
@@ -39,6 +47,8 @@ namespace Tests.P006
         public void Dispose()
         {
             _form.Dispose();
+            _project.Close();
+            Directory.Delete(_folder, true);
         }
 
         long[] Order()
@@ -58,6 +68,26 @@ namespace Tests.P006
             Assert.Equal(new[] { _first.Id, _third.Id, _second.Id }, Order());
             _editor.Undo();
             Assert.Equal(new[] { _first.Id, _second.Id, _third.Id }, Order());
+        }
+
+        [Fact]
+        public void EditParametersShowsTheBoxParametersAndTakesTheEditedValuesWhenTheViewCloses()
+        {
+            var parameter = new FakeParameter { Id = 1000, Identifier = "Gain", Value = "1", Origin = ParameterOrigin.Declaration };
+            _second.Parameters.Add(parameter);
+            _editor.Adapter.Select(new[] { _second.Id }, false);
+            string[] arguments;
+            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(new[] { "cfc", "editparameters" }, out arguments);
+            Assert.True(command.Enabled);
+            command.ExecuteBatch(arguments);
+            var dialog = Application.OpenForms.OfType<EditParametersDialog>().Single();
+            DataGridView grid = dialog.Controls.OfType<DataGridView>().Single();
+            Assert.Equal("Gain", grid.Rows[0].Cells["Name"].Value);
+            grid.Rows[0].Cells["Value"].Value = "5";
+            dialog.Close();
+            Assert.Equal("5", parameter.Value);
+            _editor.Undo();
+            Assert.Equal("1", parameter.Value);
         }
 
         [Fact]

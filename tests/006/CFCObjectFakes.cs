@@ -64,6 +64,22 @@ namespace Tests.P006
         public override void Accept(AbstractCFCItemVisitor visitor) { visitor.DoAction(this); }
     }
 
+    public class FakeParameter : FakeItem, ICFCParameter2
+    {
+        public string InitialValue { get; set; }
+        public string Instance { get; set; }
+        public ParameterOrigin Origin { get; set; }
+        public object Description { get; set; }
+        public string Unit { get; set; }
+        public string Min { get; set; }
+        public string Max { get; set; }
+        public string Category { get; set; }
+        public IType Type { get; set; }
+        public string Identifier { get; set; }
+        public string Value { get; set; }
+        public override void Accept(AbstractCFCItemVisitor visitor) { visitor.DoAction(this); }
+    }
+
     public class FakeInputPin : FakePin, ICFCInput
     {
     }
@@ -90,7 +106,7 @@ namespace Tests.P006
 
     /// <summary>A box: an input, an output, their texts, its type and instance texts.</summary>
     [TypeGuid("{f5becf35-b1f3-4274-b411-81d4b63a1516}")]
-    public class FakeBox : FakeItem, ICFCElement2
+    public class FakeBox : FakeItem, ICFCElement4
     {
         public FakeBox()
         {
@@ -98,7 +114,10 @@ namespace Tests.P006
             Outputs = new FakeList(this);
             Texts = new FakeList(this);
             Parameters = new List<ICFCParameter>();
+            PreparedParameters = new List<ICFCParameter>();
         }
+        public IList<ICFCParameter> PreparedParameters { get; private set; }
+        public IEnumerable<object> Items { get { return Inputs.Concat(Outputs).Concat(Texts); } }
         public ICFCItemList Inputs { get; private set; }
         public ICFCItemList Outputs { get; private set; }
         public IList<ICFCParameter> Parameters { get; private set; }
@@ -202,7 +221,7 @@ namespace Tests.P006
                 if (page != null) { yield return page.Name; yield return page.Description; }
                 var box = item as FakeBox;
                 if (box != null)
-                    foreach (ICFCItem sub in box.Inputs.Concat(box.Outputs).Concat(box.Texts))
+                    foreach (ICFCItem sub in box.Inputs.Concat(box.Outputs).Concat(box.Texts).Concat(box.Parameters))
                         yield return sub;
             }
         }
