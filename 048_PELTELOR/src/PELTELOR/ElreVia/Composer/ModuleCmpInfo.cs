@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.Composer
 
 	using PELTELOR.ElreVia.Core;
 	using PELTELOR.ElreVia.Core.Device;
-	using PELTELOR.ElreVia.Core.Language;
 	using PELTELOR.ElreVia.DeviceObject;
 	using PELTELOR.ElreVia.Controls;
 	using PELTELOR.ElreVia.LanguageModelUtilities;

@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.Trace.Configuration
     using System.Windows.Forms;
     using System.Windows.Forms.Layout;
     using System.Drawing;
-    using PELTELOR.ElreVia.Core.Language;
     using PELTELOR.ElreVia.Core.Messages;
     using PELTELOR.ElreVia.Core.Modeling;
     using PELTELOR.ElreVia.Core.Objects;
