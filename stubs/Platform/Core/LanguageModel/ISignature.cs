@@ -54,13 +54,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         int ParentSignatureId { get; }
 
-        IAllOutputs AllOutputs { get; }
+        IVariable[] AllOutputs { get; }
 
         IDataLocation FPDataLocation { get; }
 
         IMessages Messages { get; }
 
-        object Temps { get; }
+        IVariable[] Temps { get; }
 
         Guid MessageGuid { get; }
 
