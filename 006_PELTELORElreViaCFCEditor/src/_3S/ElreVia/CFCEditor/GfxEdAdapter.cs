@@ -14,8 +14,6 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Object.Symbol;
-using PELTELOR.ElreVia.Core.Object2;
 using PELTELOR.ElreVia.PInvoke;
 using PELTELOR.ElreVia.Utilities;
 
@@ -60,8 +58,8 @@ namespace PELTELOR.ElreVia.CFCEditor
                 this.Host.PerformAction(
                     new ChangeTextAction(this.Host, text.Id, e.NewText, true /*adaptView*/),
                     true,
-                    executeSilently: false,
-                    checkChangeList: true);
+                    false,
+                    true);
 
                 if (text.OwningList.Owner is ICFCElement)
                 {
@@ -485,8 +483,8 @@ namespace PELTELOR.ElreVia.CFCEditor
                 this.Host.PerformAction(
                     new ChangeTextAction(this.Host, text.Id, newText, true /*adaptView*/),
                     true,
-                    executeSilently: false,
-                    checkChangeList: true);
+                    false,
+                    true);
             }
 
         }
