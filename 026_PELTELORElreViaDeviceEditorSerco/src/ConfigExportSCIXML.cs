@@ -9,13 +9,10 @@ using System.Globalization;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.ApplicationObject;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.UtilitiesNET;
 using PELTELOR.ElreVia.DeviceEditor;
-using PELTELOR.ElreVia.DeviceEditor.VisuUtilities;
 using PELTELOR.ElreVia.DeviceEditorSercos3.SCI;
 using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
 

@@ -5,26 +5,15 @@ using System.Windows.Forms;
 
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ApplicationObject;
-using PELTELOR.ElreVia.Core.PropertyStore;
-using PELTELOR.ElreVia.Core.Tasks;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Userlib.ElreViaApi;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceEditorSercos3;
 using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Controls;
-using PELTELOR.ElreVia.FunctionKeys;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.CmdLine;
-using PELTELOR.ElreVia.DeviceEditors;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using PELTELOR.ElreVia.OnlineProviders;
-using PELTELOR.ElreVia.OnlineObject;
-using PELTELOR.ElreVia.CodeGeneration;
-using PELTELOR.ElreVia.LogManager;
 
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3

@@ -13,7 +13,6 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
     using PELTELOR.ElreVia.Core.Object;
     using PELTELOR.ElreVia.DeviceObject;
     using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-    using PELTELOR.ElreVia.DeviceObject.LibMan;
     using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
 
     /// <summary>

@@ -11,7 +11,6 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
     using System.Text;
 
     using PELTELOR.ElreVia.Core.Application;
-    using PELTELOR.ElreVia.Core.IcePlugin;
     using PELTELOR.ElreVia.Core.Components;
   
     

@@ -7,28 +7,16 @@ using System.Resources;
 using System.Xml;
 using System.Security;
 
-using PELTELOR.Components.Device.Builder;
-using PELTELOR.Components.Device.DM;
-using PELTELOR.Components.Device.Discovery;
 using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.Communication;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Config;
-using PELTELOR.ElreVia.Core.Editor;
-using PELTELOR.ElreVia.Core.Navigation;
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.DeviceEditor;
-using PELTELOR.ElreVia.DeviceEditor.Gateway;
-using PELTELOR.ElreVia.DeviceEditor.Modulbus;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-using PELTELOR.ElreVia.DeviceObject.Online;
 using PELTELOR.ElreVia.DeviceEditorSercos3.ExternalConverter;
-using PELTELOR.ElreVia.DeviceObject.Sercos3Master;
 using Attribute = System.Xml.XmlAttribute;
-using PELTELOR.ElreVia.IecTextEditor;
 
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3

@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML.Resources;
 
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
@@ -14,7 +13,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
     #region Sercos3DeviceDescriptionConverter
     public partial class Sercos3DeviceDescriptionConverter : IDeviceDescriptionConverter4
     {
-        public class InOutType
+        public partial class InOutType
         {
             public static IBuilderValueType CreateInOutType(uint uiChannelNumber, uint uiChannelWidth, IBuilder builder, out string svalueType)
             {

@@ -10,14 +10,7 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Language;
-using PELTELOR.ElreVia.Core.Scripting;
-using PELTELOR.ElreVia.DeviceEditorSercos3._DiagDescriptionServiceReference;
 using PELTELOR.ElreVia.DeviceEditorSercos3.ExternalConverter;
-using PELTELOR.ElreVia.DeviceEditorSercos3.ExternalConverter.IECApplicationWithSafety_V11;
-using PELTELOR.ElreVia.DeviceEditorSercos3.ExternalConverter.SercosIIML;
-using PELTELOR.ElreVia.DeviceEditorSercos3.ExternalConverter.SEW;
-using PELTELOR.ElreVia.DeviceEditorSercos3.ExternalConverter.SIStoSDDML.v_1_0_0_0;
-using PELTELOR.ElreVia.DeviceEditorSercos3.MappingEditorLib;
 using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
 using PELTELOR.ElreVia.DeviceObject;
 

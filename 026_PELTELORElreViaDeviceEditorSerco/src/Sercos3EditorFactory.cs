@@ -4,16 +4,12 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Tasks;
-using PELTELOR.ElreVia.Core.Projects;
-using PELTELOR.ElreVia.Core.PropertyStore;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceEditorSercos3;
 using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
 using PELTELOR.ElreVia.Controls;
-using PELTELOR.ElreVia.LogManager;
 using PELTELOR.ElreVia.OnlineUI;
 
 

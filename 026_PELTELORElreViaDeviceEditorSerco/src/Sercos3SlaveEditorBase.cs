@@ -7,24 +7,13 @@ using System.Xml.Serialization;
 
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ApplicationObject;
-using PELTELOR.ElreVia.Core.PropertyStore;
-using PELTELOR.ElreVia.Core.Tasks;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Userlib.ElreViaApi;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceEditorSercos3;
 using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
-using PELTELOR.ElreVia.OnlineProviders;
-using PELTELOR.ElreVia.OnlineObject;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Controls;
-using PELTELOR.ElreVia.CodeGeneration;
-using PELTELOR.ElreVia.DeviceEditors;
-using PELTELOR.ElreVia.FunctionKeys;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.CmdLine;
-using PELTELOR.ElreVia.LogManager;
 
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3

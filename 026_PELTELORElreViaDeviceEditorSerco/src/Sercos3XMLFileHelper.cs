@@ -10,7 +10,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Messages;
 using System.Collections;
 using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
-using PELTELOR.ElreVia.Core.Reflection;
 #endregion
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3

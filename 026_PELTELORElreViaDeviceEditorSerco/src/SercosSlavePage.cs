@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Collections;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.DeviceEditor;
-using PELTELOR.ElreVia.DeviceEditorSercos3.Parameters;
 using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;

@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 using System.Text.RegularExpressions;
 using System.IO;
-using PELTELOR.ElreVia.DeviceEditorSercos3.PicAESRelyApi;
 using System.Xml.Schema;
 using System.Drawing;
 using PELTELOR.ElreVia.Core;

@@ -1,0 +1,6 @@
+namespace PELTELOR.ElreVia.DeviceEditorSercos3
+{
+    public interface IDNCOMMAND
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace PELTELOR.ElreVia.DeviceEditorSercos3
+{
+    public interface IDNNode
+    {
+        bool ReadOnly { get; }
+    }
+}

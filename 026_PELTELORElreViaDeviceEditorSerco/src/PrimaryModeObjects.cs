@@ -1,0 +1,10 @@
+namespace PELTELOR.ElreVia.DeviceEditorSercos3
+{
+    public class PrimaryModeObjects
+    {
+        public PrimaryModeObjects(int ulValue, string primaryMode1)
+        {
+        }
+        public uint Mode { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace PELTELOR.ElreVia.DeviceEditorSercos3.SDDML
+{
+    public enum BitdescriptionDataType
+    {
+        xsint,
+        hexBinary,
+        xshexBinary
+    }
+}

@@ -1,0 +1,6 @@
+namespace PELTELOR.ElreVia.DeviceEditorSercos3.SDDML
+{
+    public interface IOFGTypePDOUT
+    {
+    }
+}

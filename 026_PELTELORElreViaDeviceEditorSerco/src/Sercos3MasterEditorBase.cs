@@ -1,0 +1,9 @@
+namespace PELTELOR.ElreVia.DeviceEditorSercos3
+{
+    public class Sercos3MasterEditorBase
+    {
+        public Sercos3MasterEditorBase()
+        {
+        }
+    }
+}
