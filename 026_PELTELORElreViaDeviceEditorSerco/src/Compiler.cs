@@ -23,6 +23,8 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 		public static readonly Int32 LOGICAL_TYPE = 151;
 
 		public static readonly uint IDN1101 = 1101;
+		public static readonly uint IDN1500 = 1500;
+		public static readonly uint IDN1516 = 1516;
 		public static readonly uint IDN1517 = 1517;
 		public static readonly uint IDN1830 = 1830;
 			
@@ -58,6 +60,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 		public static readonly int SERCOS_SLAVEOPTIONAL = 0x10100;
 		public static readonly int SERCOS_SLAVEACTIVE = 0x10101;
 		public static readonly int SERCOS_SLAVELABELCHECK = 0x10102;
+		// bits of the label check mask
+		public static readonly uint CHECK_VENDOR = 0x01;
+		public static readonly uint CHECK_DEVICE = 0x02;
 		public static readonly int SERCOS_SLAVEVENDORNAME = 0x10103;		
 		public static readonly int SERCOS_SLAVEVENDORCODE = 0x10104;		
 		public static readonly int SERCOS_SLAVEDEVICENAME = 0x10105;		

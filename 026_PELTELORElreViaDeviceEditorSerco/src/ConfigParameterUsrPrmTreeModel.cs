@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Resources;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.Controls;

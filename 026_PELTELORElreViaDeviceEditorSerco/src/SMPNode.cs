@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
     public class SMPNode
     {
-        public IConnection Connection { get; set; }
+        public SMPConnection Connection { get; set; }
     }
 }

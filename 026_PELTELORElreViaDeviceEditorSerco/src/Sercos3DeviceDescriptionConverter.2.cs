@@ -10,7 +10,6 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
     using PELTELOR.ElreVia.Core;
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.LanguageModel;
-    using PELTELOR.ElreVia.Core.Object;
     using PELTELOR.ElreVia.DeviceObject;
     using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
     using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;

@@ -1,3 +1,7 @@
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
 using System;
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3

@@ -22,7 +22,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 
         public string ModuleRefId { get; set; }
 
-        public IModul Modul { get; set; }
+        public SDDML.FSPTypeIOModul Modul { get; set; }
 
         public string strModuleName { get; set; }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Serialization;
+using PhaseType = PELTELOR.ElreVia.DeviceEditorSercos3.SPDML.PhaseType;
 
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3.SDDML

@@ -1,6 +1,0 @@
-namespace PELTELOR.ElreVia.DeviceEditorSercos3.SDDML
-{
-    public interface IDNListType
-    {
-    }
-}
