@@ -2,21 +2,16 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
+    /// <summary>
+    /// A group of channels of a function group: their number, width and names.
+    /// </summary>
     public class MultipleChannel
     {
-        public MultipleChannel()
-        {
-        }
-        public IList<string> liGlobalConditions { get; set; }
-
-        public List<string> liChannelNames { get; set; }
-
-        public string stUniqueName { get; set; }
-
-        public ushort uiChannelWidth { get; set; }
-
-        public ushort uiChannelNbr { get; set; }
-
-        public string stStructureName { get; set; }
+        public ushort uiChannelNbr;
+        public ushort uiChannelWidth;
+        public string stUniqueName;
+        public string stStructureName;
+        public List<string> liChannelNames = new List<string>();
+        public List<string> liGlobalConditions = new List<string>();
     }
 }

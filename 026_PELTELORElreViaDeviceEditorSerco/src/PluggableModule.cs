@@ -2,25 +2,18 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
+    /// <summary>
+    /// A module that can be plugged into slots of a modular device.
+    /// </summary>
     public class PluggableModule
     {
-        public PluggableModule()
-        {
-        }
-        public ulong _uiModuleTypeCode { get; set; }
-
-        public object iVendorCode { get; set; }
-
-        public bool bVendorCodeSpecified { get; set; }
-
-        public IList<int> _listFixedSlots { get; set; }
-
-        public IList<int> _listAllowedSlots { get; set; }
-
-        public IEnumerable<int> _listUsedSlots { get; set; }
-
-        public string stModuleRefId { get; set; }
-
-        public object bIsSubModule { get; set; }
+        public ulong _uiModuleTypeCode;
+        public int iVendorCode;
+        public bool bVendorCodeSpecified;
+        public string stModuleRefId;
+        public bool bIsSubModule;
+        public List<int> _listFixedSlots = new List<int>();
+        public List<int> _listAllowedSlots = new List<int>();
+        public List<int> _listUsedSlots = new List<int>();
     }
 }

@@ -1,35 +1,24 @@
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
+    /// <summary>
+    /// One possible value of a parameter: its number, bytes or text, the IDNs it stands for and
+    /// the conditions it depends on.
+    /// </summary>
     public class PossibleValue
     {
-        public PossibleValue()
-        {
-        }
-        public long lEnumValue { get; set; }
-
-        public List<PossibleValueAsEIDN> liEIDN { get; set; }
-
-        public byte[] abyValue { get; set; }
-
-        public string stEnumString { get; set; }
-
-        public bool bValueEditable { get; set; }
-
-        public object conditionList { get; set; }
-
-        public object liConditions { get; set; }
-
-        public bool bIsEIDN { get; set; }
-
-        public bool bStringUsed { get; set; }
-
-        public bool bIsBigEndian { get; set; }
-
-        public long lMaximum { get; set; }
-
-        public long lMinimum { get; set; }
+        public long lEnumValue;
+        public long lMinimum;
+        public long lMaximum;
+        public byte[] abyValue;
+        public string stEnumString;
+        public bool bValueEditable;
+        public bool bIsEIDN;
+        public bool bStringUsed;
+        public bool bIsBigEndian;
+        public List<PossibleValueAsEIDN> liEIDN = new List<PossibleValueAsEIDN>();
+        public List<Condition> conditionList = new List<Condition>();
+        public List<string> liConditions = new List<string>();
     }
 }

@@ -1,12 +1,11 @@
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
+    /// <summary>
+    /// An IDN of a possible value; its instance may still have to be set.
+    /// </summary>
     public class PossibleValueAsEIDN
     {
-        public PossibleValueAsEIDN()
-        {
-        }
-        public object eidn { get; set; }
-
-        public bool bInstanceNeeded { get; set; }
+        public EIDN eidn = new EIDN();
+        public bool bInstanceNeeded;
     }
 }

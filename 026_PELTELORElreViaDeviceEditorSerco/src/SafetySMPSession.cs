@@ -1,12 +1,11 @@
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
+    /// <summary>
+    /// A session of a safety SMP connection: its container IDN and session id.
+    /// </summary>
     public class SafetySMPSession
     {
-        public SafetySMPSession()
-        {
-        }
-        public uint uiContainerIDN { get; set; }
-
-        public object uiSessionId { get; set; }
+        public uint uiContainerIDN;
+        public ushort uiSessionId;
     }
 }

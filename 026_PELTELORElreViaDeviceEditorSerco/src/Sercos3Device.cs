@@ -3,84 +3,52 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
+    /// <summary>
+    /// A Sercos III device as read from its device description: identification, addresses, its
+    /// modules, sub-devices and logical devices.
+    /// </summary>
     public class Sercos3Device : Sercos3Module
     {
-        public Sercos3Device()
-        {
-        }
-        public bool bIsSlave { get; set; }
+        public SDDML.Device sercosdevice;
+        public string strFilename;
+        public string strDeviceName;
+        public string strDeviceDescription;
+        public string strVendorName;
+        public string strVendorCode;
+        public ushort ulVendorCodeSoll;
+        public string strVendorDeviceIDSoll;
+        public string strProductCode;
+        public string strOrderNumber;
+        public string strProductRevisionNo;
+        public string strModulIndex;
+        public uint uiMajorRevision;
+        public uint uiMinorRevision;
+        public ushort usRevision;
+        public bool bRevisionAvailable;
+        public uint usFspTypeSoll;
+        public int usSercAddrSoll;
+        public int usSercAddrTop;
+        public int usSercAddrLog;
+        public ulong ulLabelCheck;
+        public int iDialogSwitch;
+        public bool bIsSlave;
+        public bool bIsModule;
+        public bool bHide;
+        public bool bHasModuleDiagnosis;
+        public bool bMissingLogical;
 
-        public uint uiMinorRevision { get; set; }
+        public List<uint> liScpTypes = new List<uint>();
+        public List<Sercos3SubDevice> liSubDevices = new List<Sercos3SubDevice>();
+        public List<Sercos3Module> _modules = new List<Sercos3Module>();
+        public List<Sercos3LogicalDevice> LogicalDevices = new List<Sercos3LogicalDevice>();
+        public List<Sercos3Device> liDependentDevices = new List<Sercos3Device>();
 
-        public uint uiMajorRevision { get; set; }
-
-        public int iDialogSwitch { get; set; }
-
-        public string strVendorCode { get; set; }
-
-        public IList<object> liSubDevices { get; set; }
-
-        public string strProductCode { get; set; }
-
-        public string strOrderNumber { get; set; }
-
-        public string strFilename { get; set; }
-
-        public IList<Sercos3Module> _modules { get; set; }
-
-        public IList<Sercos3LogicalDevice> LogicalDevices { get; set; }
-
-        public bool bHasModuleDiagnosis { get; set; }
-
-        public IList<object> liScpTypes { get; set; }
-
-        public ushort usRevision { get; set; }
-
-        public bool bRevisionAvailable { get; set; }
-
-        public uint usFspTypeSoll { get; set; }
-
-        public int usSercAddrTop { get; set; }
-
-        public int usSercAddrLog { get; set; }
-
-        public int usSercAddrSoll { get; set; }
-
-        public string strVendorDeviceIDSoll { get; set; }
-
-        public string strDeviceName { get; set; }
-
-        public ushort ulVendorCodeSoll { get; set; }
-
-        public string strVendorName { get; set; }
-
-        public ulong ulLabelCheck { get; set; }
-
-        public bool bIsModule { get; set; }
-
-        public bool bHide { get; set; }
-
-        public string strProductRevisionNo { get; set; }
-
-        public IList<Sercos3Device> liDependentDevices { get; set; }
-
-        public string strModulIndex { get; set; }
-
-        public object sercosdevice { get; set; }
-
-        public bool bMissingLogical { get; set; }
-
-        public object _ParamsPhase2 { get; set; }
-
-        public object _ParamsPhase4 { get; set; }
-
-        public object _ParamsPhase3 { get; set; }
-
-        public string strDeviceDescription { get; set; }
-
+        /// <summary>
+        /// Identification of the device type: vendor code and vendor device id.
+        /// </summary>
         public string GetDeviceIdString()
         {
-            throw new NotImplementedException();
+            return string.Format("{0}_{1}", strVendorCode, strVendorDeviceIDSoll);
         }
     }
 }

@@ -2,19 +2,16 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
+    /// <summary>
+    /// Where a parameter of a module lies in the exported configuration; sub-elements for the
+    /// sub-indexes.
+    /// </summary>
     public class Sercos3ExportParameterData
     {
-        public Sercos3ExportParameterData()
-        {
-        }
-        public IList<object> subelements { get; set; }
-
-        public uint uiParameterId { get; set; }
-
-        public uint uiConnectionNumber { get; set; }
-
-        public object uiBitSize { get; set; }
-
-        public object uiBitOffset { get; set; }
+        public uint uiParameterId;
+        public uint uiConnectionNumber;
+        public uint uiBitSize;
+        public uint uiBitOffset;
+        public List<Sercos3ExportParameterData> subelements = new List<Sercos3ExportParameterData>();
     }
 }

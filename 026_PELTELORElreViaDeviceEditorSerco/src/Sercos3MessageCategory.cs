@@ -1,12 +1,34 @@
-using PELTELOR.ElreVia.Core;
+using System.Drawing;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
-    public class Sercos3MessageCategory
+    /// <summary>
+    /// Message category of the Sercos III configuration.
+    /// </summary>
+    public class Sercos3MessageCategory : IMessageCategory
     {
-        public static IMessageCategory Instance { get; set; }
+        private static Sercos3MessageCategory s_instance;
+
+        public static Sercos3MessageCategory Instance
+        {
+            get
+            {
+                if (s_instance == null)
+                    s_instance = new Sercos3MessageCategory();
+                return s_instance;
+            }
+        }
+
+        public string Text
+        {
+            get { return "Sercos III"; }
+        }
+
+        public Icon Icon
+        {
+            get { return null; }
+        }
     }
 }

@@ -1,45 +1,51 @@
-using System.Collections.Generic;
+using System.Collections;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
+    /// <summary>
+    /// A module of a Sercos III device as read from its description: its parameters for the
+    /// phases, its function groups and its module type code.
+    /// </summary>
     public class Sercos3Module
     {
-        public Sercos3Module()
+        public string strModuleName;
+        public string ModuleRefId;
+        public IBuilderStringRef strInterface;
+        public SDDML.FSPTypeIOModul Modul;
+        public ulong uiModulTypeCodeSoll;
+        public bool Passive;
+        public bool Removable;
+
+        public ArrayList _ParamsPhase2 = new ArrayList();
+        public ArrayList _ParamsPhase3 = new ArrayList();
+        public ArrayList _ParamsPhase4 = new ArrayList();
+        public ArrayList _AvailableParams = new ArrayList();
+        public ArrayList _FunctionsGroups = new ArrayList();
+
+        public int NumberParamsPhase2
         {
+            get { return _ParamsPhase2.Count; }
         }
-        public IList<object> _ParamsPhase2 { get; set; }
 
-        public object _FunctionsGroups { get; set; }
+        public int NumberParamsPhase3
+        {
+            get { return _ParamsPhase3.Count; }
+        }
 
-        public int NbrOfFunctionGroups { get; set; }
+        public int NumberParamsPhase4
+        {
+            get { return _ParamsPhase4.Count; }
+        }
 
-        public bool Passive { get; set; }
+        public int NumberAvailableParams
+        {
+            get { return _AvailableParams.Count; }
+        }
 
-        public ulong uiModulTypeCodeSoll { get; set; }
-
-        public IBuilderStringRef strInterface { get; set; }
-
-        public string ModuleRefId { get; set; }
-
-        public SDDML.FSPTypeIOModul Modul { get; set; }
-
-        public string strModuleName { get; set; }
-
-        public bool Removable { get; set; }
-
-        public object _ParamsPhase4 { get; set; }
-
-        public object _ParamsPhase3 { get; set; }
-
-        public object _AvailableParams { get; set; }
-
-        public int NumberAvailableParams { get; set; }
-
-        public int NumberParamsPhase4 { get; set; }
-
-        public int NumberParamsPhase3 { get; set; }
-
-        public int NumberParamsPhase2 { get; set; }
+        public int NbrOfFunctionGroups
+        {
+            get { return _FunctionsGroups.Count; }
+        }
     }
 }
