@@ -34,7 +34,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 			vgl_Scanner.GetNext(out m_Token);
 			// If the first token is not a number, the result stays 0.
 			if (m_Token.Type == TokenType.Number)
-				vgl_Scanner.GetInteger(m_Token, ref uulLow, ref bSigned, ref optok, ref bWasB16BCD );
+				vgl_Scanner.GetInteger(m_Token, out uulLow, out bSigned, out optok, out bWasB16BCD );
 			
 			// A signed literal is truncated to 32 bits before widening; a value of 0xFFFFFFFF read
 			// as signed gives -1.
@@ -64,7 +64,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 			}
 				
 			if (m_Token.Type == TokenType.Number)
-				vgl_Scanner.GetInteger(m_Token, ref uulLow, ref bIsSigned, ref optok, ref bWasB16BCD );
+				vgl_Scanner.GetInteger(m_Token, out uulLow, out bIsSigned, out optok, out bWasB16BCD );
 			
 			// The bSigned argument is not used; the sign comes only from the leading minus.
 			if (bSign) return -(long)uulLow;

@@ -158,7 +158,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 {
                                     try
                                     {
-                                        cnv.GetInteger(stValue, ref o, ref tClass);
+                                        cnv.GetInteger(stValue, out o, out tClass);
                                         iData.ulSercosAttribute = Convert.ToUInt32(o);
                                     }
                                     catch
@@ -390,7 +390,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             uint ulIDN = 0;
                             try
                             {
-                                cnv.GetInteger(stValue, ref o, ref tClass);
+                                cnv.GetInteger(stValue, out o, out tClass);
                                 ulIDN = Convert.ToUInt32(o);
                                 iItem.EIDN.Bin = ulIDN;
                                 // Here the whole 32-bit IDN comes from the stored value, so any
@@ -437,7 +437,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             {
                                 try
                                 {
-                                    cnv.GetInteger(stValue, ref o, ref tClass);
+                                    cnv.GetInteger(stValue, out o, out tClass);
                                     iItem.ulSercosAttribute = Convert.ToUInt32(o);
                                 }
                                 catch
@@ -1743,7 +1743,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 uint ulIDN = 0;
                 try
                 {
-                    cnv.GetInteger(stValue, ref o, ref tClass);
+                    cnv.GetInteger(stValue, out o, out tClass);
                     ulIDN = Convert.ToUInt32(o);
                     data.EIDN.Bin = ulIDN;
                 }
@@ -1907,7 +1907,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 uint ulIDN = 0;
                                 try
                                 {
-                                    cnv.GetInteger(stValue, ref o, ref tClass);
+                                    cnv.GetInteger(stValue, out o, out tClass);
                                     ulIDN = Convert.ToUInt32(o);
                                     myItem.EIDN.Bin = ulIDN;
                                 }
@@ -1961,7 +1961,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                     {
                                         try
                                         {
-                                            cnv.GetInteger(stValue, ref o, ref tClass);
+                                            cnv.GetInteger(stValue, out o, out tClass);
                                             myItem.IoMonitoring.EIDN_IN.Bin = Convert.ToUInt32(o);
                                         }
                                         catch
@@ -1976,7 +1976,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                     {
                                         try
                                         {
-                                            cnv.GetInteger(stValue, ref o, ref tClass);
+                                            cnv.GetInteger(stValue, out o, out tClass);
                                             myItem.IoMonitoring.EIDN_OUT.Bin = Convert.ToUInt32(o);
                                         }
                                         catch
@@ -2076,7 +2076,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 uint ulIDN = 0;
                                 try
                                 {
-                                    cnv.GetInteger(stValue, ref o, ref tClass);
+                                    cnv.GetInteger(stValue, out o, out tClass);
                                     ulIDN = Convert.ToUInt32(o);
                                     myItem.EIDN.Bin = ulIDN;
                                 }
@@ -2109,7 +2109,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             {
                                 try
                                 {
-                                    cnv.GetInteger(stValue, ref o, ref tClass);
+                                    cnv.GetInteger(stValue, out o, out tClass);
                                     myItem.PDIn.ulSercosAttribute = Convert.ToUInt32(o);
                                 }
                                 catch
@@ -2141,7 +2141,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             {
                                 try
                                 {
-                                    cnv.GetInteger(stValue, ref o, ref tClass);
+                                    cnv.GetInteger(stValue, out o, out tClass);
                                     myItem.PDOut.ulSercosAttribute = Convert.ToUInt32(o);
                                 }
                                 catch
@@ -2339,7 +2339,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 uint ulIDN = 0;
                                 try
                                 {
-                                    cnv.GetInteger(stIDNValue, ref o, ref tClass);
+                                    cnv.GetInteger(stIDNValue, out o, out tClass);
                                     ulIDN = Convert.ToUInt32(o);
                                     eidn.Bin = ulIDN;
                                 }
@@ -2394,7 +2394,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                     EIDN eidn = new EIDN();
                     try
                     {
-                        cnv.GetInteger(stIDN, ref o, ref tClass);
+                        cnv.GetInteger(stIDN, out o, out tClass);
                         ulIDN = Convert.ToUInt32(o);
                         eidn.Bin = ulIDN;
                         if (eidn.uiIDN != 1500 && eidn.uiIDN != 0)
@@ -2625,7 +2625,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             {
                 try
                 {
-                    cnv.GetInteger(allValues[i], ref o, ref tClass);
+                    cnv.GetInteger(allValues[i], out o, out tClass);
                     dwValues[i] = Convert.ToUInt32(o);
                 }
                 catch

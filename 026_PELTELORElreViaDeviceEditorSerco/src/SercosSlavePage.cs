@@ -545,7 +545,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         // UDINT. A value that does not fit UInt32 throws and is swallowed, and
                         // _ulFsp then keeps its value from the previous Reload.
                         IConverterFromIEC converterFromIEC = SystemInstances.LanguageModelMgr.GetConverterFromIEC();
-                        converterFromIEC.GetInteger(value, ref valueObject, ref kindOfClass);
+                        converterFromIEC.GetInteger(value, out valueObject, out kindOfClass);
                         _ulFsp = Convert.ToUInt32(valueObject);
 
                         IConverterToIEC converterToIEC = SystemInstances.LanguageModelMgr.GetConverterToIEC(true, true, DisplayMode.Hex);
@@ -561,7 +561,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                     try
                     {
                         IConverterFromIEC converterFromIEC1 = SystemInstances.LanguageModelMgr.GetConverterFromIEC();
-                        converterFromIEC1.GetInteger(value, ref valueObject1, ref kindOfClass1);
+                        converterFromIEC1.GetInteger(value, out valueObject1, out kindOfClass1);
                         UInt32 ulLabel = Convert.ToUInt32(valueObject1);
 
                         // Each check box mirrors one bit of the label check mask.

@@ -1,11 +1,12 @@
 // Stand-in for the platform (declared from what its callers use).
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.DeviceEditor
 {
     public interface IUsrPrmContainer
     {
-        IDataImage DataImage { get; }
+        Dictionary<int, byte[]> DataImage { get; }
 
-        IDefDataImage DefDataImage { get; }
+        Dictionary<int, byte[]> DefDataImage { get; }
     }
 }
