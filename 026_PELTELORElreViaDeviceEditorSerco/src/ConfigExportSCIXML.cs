@@ -1181,6 +1181,38 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             return false;
         }
 
+        /// <summary>
+        /// Collects the settings of each slave below the master, in the order of the project.
+        /// </summary>
+        void GetAllSlaveSettings(IDeviceObject master)
+        {
+            foreach (Guid guid in master.MetaObject.SubObjectGuids)
+            {
+                IMetaObject slaveObject = SystemInstances.ObjectMgr.GetObjectToRead(master.MetaObject.ProjectHandle, guid);
+                IDeviceObject slave = slaveObject != null ? slaveObject.Object as IDeviceObject : null;
+                if (slave != null && slave.DeviceIdentification.Type == Sercos3Constants.SERCOSSLAVE_TYPE)
+                {
+                    GetSlaveSettings(slave);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Collects the settings of each module below the slave, in the order of the project.
+        /// </summary>
+        void GetAllModuleSettings(IDeviceObject slave, Sercos3SlaveData slavedata, bool bWithChannels)
+        {
+            foreach (Guid guid in slave.MetaObject.SubObjectGuids)
+            {
+                IMetaObject moduleObject = SystemInstances.ObjectMgr.GetObjectToRead(slave.MetaObject.ProjectHandle, guid);
+                IDeviceObject module = moduleObject != null ? moduleObject.Object as IDeviceObject : null;
+                if (module != null && module.DeviceIdentification.Type == Sercos3Constants.SERCOSMODUL_TYPE)
+                {
+                    GetModuleSettings(module, slavedata, bWithChannels);
+                }
+            }
+        }
+
         void GetSlaveSettings(IDeviceObject slave)
         {
             // exclude and disable check
@@ -1368,12 +1400,12 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         {
                             if (con.HostParameterSet.Contains(Sercos3Constants.MODULTYPECODESOLL))
                             {
-                                IParameter info = con.HostParameterSet.GetParameter(Sercos3Constants.MODULTYPECODESOLL);
+                                IParameter infoTypeCode = con.HostParameterSet.GetParameter(Sercos3Constants.MODULTYPECODESOLL);
 
-                                if (!String.IsNullOrEmpty(info.Value) && info.Download)
+                                if (!String.IsNullOrEmpty(infoTypeCode.Value) && infoTypeCode.Download)
                                 {
                                     ulong value = 0;
-                                    if (ulong.TryParse(info.Value, out value))
+                                    if (ulong.TryParse(infoTypeCode.Value, out value))
                                     {
                                         if (value != 0)
                                         {

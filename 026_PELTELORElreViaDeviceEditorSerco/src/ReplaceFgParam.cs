@@ -1,12 +1,11 @@
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
+    /// <summary>
+    /// A parameter of a replaced function group: its number and IDN.
+    /// </summary>
     public class ReplaceFgParam
     {
-        public ReplaceFgParam()
-        {
-        }
-        public ushort uiParam { get; set; }
-
-        public uint uiEidn { get; set; }
+        public uint uiParam;
+        public uint uiEidn;
     }
 }

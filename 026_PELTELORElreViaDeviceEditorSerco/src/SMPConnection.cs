@@ -2,33 +2,23 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
+    /// <summary>
+    /// A connection of the Sercos messaging protocol as kept in the slave's connection
+    /// parameters: its number, setup, length, the IDNs it carries and its container limits.
+    /// </summary>
     public class SMPConnection
     {
-        public SMPConnection()
-        {
-        }
-        public ushort uiMaxLengthOfContainer { get; set; }
-
-        public ushort uiMinLengthOfContainer { get; set; }
-
-        public IList<uint> liConnections { get; set; }
-
-        public ushort uiLengthOfConnection { get; set; }
-
-        public ushort uiAssignedConnection { get; set; }
-
-        public ushort uiAllowedDataLosses { get; set; }
-
-        public uint uiProducerCycleTime { get; set; }
-
-        public ushort uiConnectionNumber { get; set; }
-
-        public ushort uiConnectionSetup { get; set; }
-
-        public ushort uiConnectionInstance { get; set; }
-
-        public uint uiTelegrampType { get; set; }
-
-        public long lParameterID { get; set; }
+        public long lParameterID;
+        public ushort uiConnectionNumber;
+        public ushort uiConnectionSetup;
+        public ushort uiConnectionInstance;
+        public ushort uiAssignedConnection;
+        public ushort uiAllowedDataLosses;
+        public uint uiTelegrampType;
+        public uint uiProducerCycleTime;
+        public uint uiLengthOfConnection;
+        public ushort uiMinLengthOfContainer;
+        public ushort uiMaxLengthOfContainer;
+        public List<uint> liConnections = new List<uint>();
     }
 }

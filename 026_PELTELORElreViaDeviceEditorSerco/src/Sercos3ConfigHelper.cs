@@ -2199,6 +2199,28 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
         }
 
         /// <summary>
+        /// The structure instance of a module: how many Sercos modules stand before it below its
+        /// parent.
+        /// </summary>
+        void CalculateInstance(Guid objectGuid, int nProjectHandle)
+        {
+            _iModuleInstance = 0;
+            IMetaObject mo = SystemInstances.ObjectMgr.GetObjectToRead(nProjectHandle, objectGuid);
+            if (mo == null || mo.ParentObjectGuid == Guid.Empty || !SystemInstances.ObjectMgr.ExistsObject(nProjectHandle, mo.ParentObjectGuid))
+                return;
+            IMetaObject moParent = SystemInstances.ObjectMgr.GetObjectToRead(nProjectHandle, mo.ParentObjectGuid);
+            foreach (Guid guid in moParent.SubObjectGuids)
+            {
+                if (guid == objectGuid)
+                    break;
+                IMetaObject moSibling = SystemInstances.ObjectMgr.GetObjectToRead(nProjectHandle, guid);
+                IDeviceObject sibling = moSibling != null ? moSibling.Object as IDeviceObject : null;
+                if (sibling != null && (sibling.DeviceIdentification.Type == Sercos3Constants.SERCOSMODUL_TYPE || sibling.DeviceIdentification.Type == Sercos3Constants.SERCOSMODULSAFETY_TYPE))
+                    _iModuleInstance++;
+            }
+        }
+
+        /// <summary>
         /// Decides whether IDNs need a structure instance. Directly under a master, or under a
         /// slave with exactly one fixed adapter and nothing else, no instance is used. Any
         /// non-fixed adapter, or a second fixed one, requires it. Devices without a device parent,

@@ -14,7 +14,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-using PELTELOR.ElreVia.DeviceEditorSercos3.ExternalConverter;
 using Attribute = System.Xml.XmlAttribute;
 
 

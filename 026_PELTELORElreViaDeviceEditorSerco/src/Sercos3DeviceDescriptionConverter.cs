@@ -10,7 +10,6 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Language;
-using PELTELOR.ElreVia.DeviceEditorSercos3.ExternalConverter;
 using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
 using PELTELOR.ElreVia.DeviceObject;
 

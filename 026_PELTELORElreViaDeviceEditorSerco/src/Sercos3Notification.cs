@@ -647,6 +647,15 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             CheckData(e.ProjectHandle, e.ObjectGuid);
         }
 
+        /// <summary>
+        /// Checks the Sercos configuration below the host of the given object again.
+        /// </summary>
+        private void CheckData(int nProjectHandle, Guid objectGuid)
+        {
+            if (SystemInstances.ObjectMgr.ExistsObject(nProjectHandle, objectGuid))
+                CheckData(objectGuid);
+        }
+
         void ObjectMgr_ObjectRemoving(object sender, ObjectCancelEventArgs e)
         {
             if (SystemInstances.Engine.Projects.PrimaryProject == null || e.ProjectHandle != SystemInstances.Engine.Projects.PrimaryProject.Handle)
@@ -1011,7 +1020,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             // this, leftover parameters from an earlier, larger configuration
                             // would stay in the set. Example: stored 5 and new 3 remove indices 3
                             // and 4.
-                            if ((ulong)uiNbrOfConnections > s.connections.Count)
+                            if ((ulong)uiNbrOfConnections > (ulong)s.connections.Count)
                             {
                                 for (uint uiCounter = (uint)s.connections.Count; uiCounter < uiNbrOfConnections; uiCounter++)
                                 {
@@ -1297,7 +1306,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 // This is the same trimming as for normal connections, here for
                                 // safety connections. It removes parameters past the new count
                                 // before the count is overwritten.
-                                if ((ulong)uiNbrOfConnections > s.liSafetyConnection.Count)
+                                if ((ulong)uiNbrOfConnections > (ulong)s.liSafetyConnection.Count)
                                 {
                                     for (uint uiCounter = (uint)s.liSafetyConnection.Count; uiCounter < uiNbrOfConnections; uiCounter++)
                                     {

@@ -25,6 +25,14 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
         public List<SercosParameter> Parameters = new List<SercosParameter>();
 
         /// <summary>
+        /// The default bytes as an array literal.
+        /// </summary>
+        public string GetDefault
+        {
+            get { return byDefData != null ? ConvertArrayToString(byDefData) : string.Empty; }
+        }
+
+        /// <summary>
         /// Reads an array literal such as "[1, 16#2, 2#11]" (brackets optional) into ulSize bytes;
         /// missing elements stay 0, elements beyond ulSize are ignored.
         /// </summary>

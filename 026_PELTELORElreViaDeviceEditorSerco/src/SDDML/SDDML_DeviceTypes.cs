@@ -309,11 +309,27 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3.SDDML
     public class ParameterDataType
     {
         public ParameterDataTypeIDN IDN { get; set; }
+
+        [System.Xml.Serialization.XmlElementAttribute("BitDescription", typeof(BitDescriptionType))]
+        [System.Xml.Serialization.XmlElementAttribute("BitSection", typeof(ParameterDataTypeBitSection))]
+        public object[] Items { get; set; }
+
+        [System.Xml.Serialization.XmlElementAttribute("Condition")]
+        public ConditionType[] Condition { get; set; }
     }
 
     [System.SerializableAttribute()]
     public class ParameterDataTypeIDN
     {
+        [System.Xml.Serialization.XmlTextAttribute()]
+        public string Value { get; set; }
+
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public bool ProcedureCommand { get; set; }
+
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public int phase { get; set; }
+
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public int length { get; set; }
 
@@ -419,13 +435,41 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3.SDDML
     }
 
     [System.SerializableAttribute()]
+    public class FSPTypePluggableModuleTypeCode
+    {
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string PluggableModuleTypeCode { get; set; }
+
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string ModuleRefId { get; set; }
+
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public int VendorCode { get; set; }
+
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool VendorCodeSpecified { get; set; }
+
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public bool IsSubBusSlave { get; set; }
+
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string AllowedInSlots { get; set; }
+
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string FixedInSlots { get; set; }
+
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string UsedInSlots { get; set; }
+    }
+
+    [System.SerializableAttribute()]
     public class FSPTypeConnector
     {
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public string Direction { get; set; }
 
         [System.Xml.Serialization.XmlElementAttribute("Interface")]
-        public string[] Interface { get; set; }
+        public object[] Interface { get; set; }
     }
 
     /// <summary>
@@ -449,11 +493,49 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3.SDDML
         public CSosType CIPSafetyDev { get; set; }
     }
 
+    /// <summary>
+    /// CIP safety device description of a generic device profile.
+    /// </summary>
     [System.SerializableAttribute()]
     public class CSosType
     {
         [System.Xml.Serialization.XmlElementAttribute("SafetyApplication")]
         public CSosTypeSafetyApplication[] SafetyApplication { get; set; }
+
+        [System.Xml.Serialization.XmlElementAttribute("Profile")]
+        public CSosTypeProfile[] Profile { get; set; }
+
+        public CSosTypeConfigurationData ConfigurationData { get; set; }
+    }
+
+    [System.SerializableAttribute()]
+    public class CSosTypeSafetyApplication
+    {
+        [System.Xml.Serialization.XmlElementAttribute("ApplicationType")]
+        public int[] ApplicationType { get; set; }
+
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string Name { get; set; }
+
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public int CIPAssemblyInstanceNumber { get; set; }
+    }
+
+    [System.SerializableAttribute()]
+    public class CSosTypeProfile
+    {
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string Name { get; set; }
+
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string LIstOfCIPAssemblies { get; set; }
+    }
+
+    [System.SerializableAttribute()]
+    public class CSosTypeConfigurationData
+    {
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public int ConfigurationDataSize { get; set; }
     }
 
     [System.SerializableAttribute()]

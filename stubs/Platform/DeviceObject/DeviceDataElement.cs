@@ -168,7 +168,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public IEnumerationValue EnumerationValue { get; set; }
 
-        public IEnumerable<ICustomItem> CustomItems
+        public ICustomItemList CustomItems
         {
             get { return new DeviceCustomItemList(_liCustomItems); }
         }

@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         IEnumerationValue EnumerationValue { get; set; }
 
-        IEnumerable<ICustomItem> CustomItems { get; }
+        ICustomItemList CustomItems { get; }
 
         string GetTypeString();
 

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IBuilderDevice
     {
-        IBuilderModule CreateModuleDevice(string moduleName);
+        IBuilderModuleDevice CreateModuleDevice(string moduleName);
 
         IBuilderModuleList CreateModuleList(IBuilderModule module);
 

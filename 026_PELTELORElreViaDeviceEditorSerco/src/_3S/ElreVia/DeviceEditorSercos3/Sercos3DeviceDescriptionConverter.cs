@@ -13,7 +13,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Security.Cryptography;
 using System.Reflection;
 using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
-using PELTELOR.ElreVia.DeviceEditorSercos3.ExternalConverter;
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
