@@ -45,6 +45,11 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 
 
 		/// <summary>
+		/// IDN of the primary operation mode, S-0-0032
+		/// </summary>
+		public static readonly uint PrimaryModeParameterNumber = 0x20;
+
+		/// <summary>
 		/// Getter for IsCCSupported
 		/// </summary>
 		public static bool IsCCSupported

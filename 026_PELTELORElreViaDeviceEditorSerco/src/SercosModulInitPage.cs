@@ -1,27 +1,37 @@
-using System;
-using PELTELOR.ElreVia.DeviceEditor;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
-    public class SercosModulInitPage
+    /// <summary>
+    /// Init parameter page of a Sercos III module: the proprietary parameters of its description
+    /// in a tree with their values; the editor writes the changed values when it saves.
+    /// </summary>
+    public class SercosModulInitPage : Sercos3EditorPage
     {
+        private TreeTableView _parametersTree = new TreeTableView();
+
         public SercosModulInitPage()
         {
-        }
-        public int ConnectorId { get; set; }
-
-        public IConnectorEditorFrame ConnectorEditorFrame { get; set; }
-
-        public object Editor { get; set; }
-
-        public void Save(bool bCommit)
-        {
-            throw new NotImplementedException();
+            _parametersTree.Dock = DockStyle.Fill;
+            Controls.Add(_parametersTree);
         }
 
-        public void Reload()
+        public override string PageName
         {
-            throw new NotImplementedException();
+            get { return strings.Sercos3ModulInitPageName; }
+        }
+
+        public override string PageIdentifier
+        {
+            get { return Sercos3Constants.SERCOSIIIMODULEINITPAGE; }
+        }
+
+        protected override void OnReload()
+        {
+            if (Editor == null || Editor.Conditions == null)
+                return;
+            _parametersTree.Model = new ConfigParameterUsrPrmTreeModel(Editor, _parametersTree, true);
         }
     }
 }

@@ -1,27 +1,57 @@
-using System;
-using PELTELOR.ElreVia.DeviceEditor;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
-    public class SercosModulPage
+    /// <summary>
+    /// General page of a Sercos III module: its module type code and its function groups with
+    /// their IDNs and channels.
+    /// </summary>
+    public class SercosModulPage : Sercos3EditorPage
     {
+        private Label _lblTypeCode = new Label();
+        private ListView _lvFunctionGroups = new ListView();
+
         public SercosModulPage()
         {
+            _lblTypeCode.Dock = DockStyle.Top;
+            _lvFunctionGroups.Dock = DockStyle.Fill;
+            _lvFunctionGroups.View = View.Details;
+            _lvFunctionGroups.FullRowSelect = true;
+            _lvFunctionGroups.Columns.Add(strings.TreetableColumnName, 200);
+            _lvFunctionGroups.Columns.Add(strings.TreetableColumnIDN, 120);
+            _lvFunctionGroups.Columns.Add(strings.RealtimeInput, 80);
+            _lvFunctionGroups.Columns.Add(strings.RealtimeOutput, 80);
+            Controls.Add(_lvFunctionGroups);
+            Controls.Add(_lblTypeCode);
         }
-        public int ConnectorId { get; set; }
 
-        public IConnectorEditorFrame ConnectorEditorFrame { get; set; }
-
-        public object Editor { get; set; }
-
-        public void Save(bool bCommit)
+        public override string PageName
         {
-            throw new NotImplementedException();
+            get { return strings.Sercos3ModulPageName; }
         }
 
-        public void Reload()
+        public override string PageIdentifier
         {
-            throw new NotImplementedException();
+            get { return Sercos3Constants.SERCOSIIIMODULEPAGE; }
+        }
+
+        protected override void OnReload()
+        {
+            IConnector connector = ConnectorEditorFrame.GetConnector(ConnectorId, false);
+            _lblTypeCode.Text = string.Empty;
+            if (connector != null && connector.HostParameterSet.Contains(Sercos3Constants.MODULTYPECODESOLL))
+                _lblTypeCode.Text = connector.HostParameterSet.GetParameter(Sercos3Constants.MODULTYPECODESOLL).Value;
+            _lvFunctionGroups.Items.Clear();
+            if (Editor == null || Editor.Conditions == null)
+                return;
+            foreach (FunctionGroupItem item in Editor.Conditions.FuncGroups)
+            {
+                _lvFunctionGroups.Items.Add(new ListViewItem(new string[] {
+                    item.stName, item.EIDN.ToString(),
+                    string.Format("{0} x {1}", item.PDIn.uiChannelNbr, item.PDIn.uiChannelWidth),
+                    string.Format("{0} x {1}", item.PDOut.uiChannelNbr, item.PDOut.uiChannelWidth) }));
+            }
         }
     }
 }

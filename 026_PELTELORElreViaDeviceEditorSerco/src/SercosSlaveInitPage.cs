@@ -1,27 +1,18 @@
-using System;
-using PELTELOR.ElreVia.DeviceEditor;
-
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {
-    public class SercosSlaveInitPage
+    /// <summary>
+    /// Init parameter page of a Sercos III slave: the proprietary parameters of its description.
+    /// </summary>
+    public class SercosSlaveInitPage : SercosModulInitPage
     {
-        public SercosSlaveInitPage()
+        public override string PageName
         {
-        }
-        public int ConnectorId { get; set; }
-
-        public IConnectorEditorFrame ConnectorEditorFrame { get; set; }
-
-        public object Editor { get; set; }
-
-        public void Save(bool bCommit)
-        {
-            throw new NotImplementedException();
+            get { return strings.Sercos3SlavePageName + " - " + strings.Sercos3ModulInitPageName; }
         }
 
-        public void Reload()
+        public override string PageIdentifier
         {
-            throw new NotImplementedException();
+            get { return Sercos3Constants.SERCOSIIISLAVEPAGE; }
         }
     }
 }
