@@ -662,7 +662,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         // places must keep this format.
                         string modModId = dev.strVendorCode + "_" + dev.strProductCode + "_" + mod.uiModulTypeCodeSoll + "_" + i ;
                         modModId = modModId.Replace(" ", "_");
-                        IBuilderModuleDevice modelModuleDevice = device.CreateModuleDevice(modModId);
+                        IBuilderModule modelModuleDevice = device.CreateModuleDevice(modModId);
                         IBuilderModuleList modList = device.CreateModuleList(modelModuleDevice);
 
                         // A fixed module gets a fixed adapter holding exactly that one module
@@ -877,7 +877,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                             {
                                                 modDevId = dev.strVendorCode + "_" + dev.strProductCode + "_" + defModCode.ToString() + "_" + moduleRefId;
                                             }
-                                            IBuilderModuleDevice fixedModDevice = device.CreateModuleDevice(modDevId);
+                                            IBuilderModule fixedModDevice = device.CreateModuleDevice(modDevId);
                                             IBuilderModuleList fixedModList = device.CreateModuleList(fixedModDevice);
                                             varSlot.SetModuleList(fixedModList);
                                         }
@@ -916,7 +916,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                         // that the Extra File section creates with the same
                                         // replacement.
                                         modDevId = modDevId.Replace(" ", "_");
-                                        IBuilderModuleDevice fixedModDevice = device.CreateModuleDevice(modDevId);
+                                        IBuilderModule fixedModDevice = device.CreateModuleDevice(modDevId);
                                         IBuilderModuleList fixedModList = device.CreateModuleList(fixedModDevice);
                                         // A fixed slot always holds exactly this module device,
                                         // through a fixed adapter.

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IBuilderDevice
     {
-        IBuilderModuleDevice CreateModuleDevice(string moduleName);
+        IBuilderModule CreateModuleDevice(string moduleName);
 
         IBuilderModuleList CreateModuleList(IBuilderModule module);
 
