@@ -27,6 +27,13 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3.SDDML
     [System.SerializableAttribute()]
     public class SDDML_VersionType
     {
+        public SDDML_VersionType()
+        {
+            MajorRevision = 1;
+            MinorRevision = 2;
+            WorkRevision = 1;
+        }
+
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public int MajorRevision { get; set; }
 

@@ -240,9 +240,93 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 throw new FormatException(op.ToString());
         }
 
+        static readonly Dictionary<string, TypeClass> s_elementaryTypes = new Dictionary<string, TypeClass>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "BOOL", TypeClass.Bool }, { "BIT", TypeClass.Bit }, { "BYTE", TypeClass.Byte }, { "WORD", TypeClass.Word },
+            { "DWORD", TypeClass.DWord }, { "LWORD", TypeClass.LWord }, { "SINT", TypeClass.SInt }, { "INT", TypeClass.Int },
+            { "DINT", TypeClass.DInt }, { "LINT", TypeClass.LInt }, { "USINT", TypeClass.USInt }, { "UINT", TypeClass.UInt },
+            { "UDINT", TypeClass.UDInt }, { "ULINT", TypeClass.ULInt }, { "REAL", TypeClass.Real }, { "LREAL", TypeClass.LReal },
+            { "TIME", TypeClass.Time }, { "LTIME", TypeClass.LTime }, { "DATE", TypeClass.Date }, { "DATE_AND_TIME", TypeClass.DateAndTime },
+            { "DT", TypeClass.DateAndTime }, { "TIME_OF_DAY", TypeClass.TimeOfDay }, { "TOD", TypeClass.TimeOfDay }
+        };
+
+        /// <summary>
+        /// Reads a type: an elementary type, STRING or WSTRING with an optional length,
+        /// ARRAY [l..u, ...] OF type, POINTER TO type, or a type name of the user; null when the
+        /// text is none of these. BIT gives null as well (it is no type of a declaration).
+        /// </summary>
         public ICompiledType ParseTypeDeclaration()
         {
-            throw new NotImplementedException();
+            IToken token;
+            if (_scanner.GetNext(out token) != TokenType.Identifier)
+                return null;
+            string stName = _scanner.GetTokenText(token);
+            if (string.Equals(stName, "ARRAY", StringComparison.OrdinalIgnoreCase))
+            {
+                Expect(Operator.LeftSquareBracket);
+                var dimensions = new List<IArrayDimension>();
+                do
+                {
+                    IExpression lower = ParseBound();
+                    _scanner.GetNext(out token);
+                    if (_scanner.GetTokenText(token) != "..")
+                        return null;
+                    IExpression upper = ParseBound();
+                    if (lower == null || upper == null)
+                        return null;
+                    dimensions.Add(new CompiledArrayDimension(lower, upper));
+                    _scanner.GetNext(out token);
+                } while (token.Type == TokenType.Operator && _scanner.GetOperator(token) == Operator.Comma);
+                if (_scanner.GetOperator(token) != Operator.RightSquareBracket)
+                    return null;
+                if (_scanner.GetNext(out token) != TokenType.Identifier || !string.Equals(_scanner.GetTokenText(token), "OF", StringComparison.OrdinalIgnoreCase))
+                    return null;
+                ICompiledType baseType = ParseTypeDeclaration();
+                return baseType == null ? null : new CompiledArrayType(dimensions.ToArray(), baseType);
+            }
+            if (string.Equals(stName, "POINTER", StringComparison.OrdinalIgnoreCase))
+            {
+                if (_scanner.GetNext(out token) != TokenType.Identifier || !string.Equals(_scanner.GetTokenText(token), "TO", StringComparison.OrdinalIgnoreCase))
+                    return null;
+                ICompiledType baseType = ParseTypeDeclaration();
+                return baseType == null ? null : new CompiledPointerType(baseType);
+            }
+            if (string.Equals(stName, "STRING", StringComparison.OrdinalIgnoreCase) || string.Equals(stName, "WSTRING", StringComparison.OrdinalIgnoreCase))
+            {
+                TypeClass tc = stName.Length == 6 ? TypeClass.String : TypeClass.WString;
+                _scanner.GetNext(out token);
+                if (token.Type == TokenType.Operator && _scanner.GetOperator(token) == Operator.OpenParen)
+                {
+                    IExpression length = ParseBound();
+                    Expect(Operator.CloseParen);
+                    return length == null ? null : new CompiledStringType(tc, length, (int)length.Literal(null).SignedLong);
+                }
+                _scanner.SetPosition(token);
+                return new CompiledStringType(tc, null, 80);
+            }
+            if (string.Equals(stName, "BIT", StringComparison.OrdinalIgnoreCase))
+                return null;
+            TypeClass elementary;
+            if (s_elementaryTypes.TryGetValue(stName, out elementary))
+                return new CompiledType(elementary);
+            return new CompiledUserdefType(stName);
+        }
+
+        /// <summary>An integer literal, with an optional minus, as a bound of an array or string.</summary>
+        IExpression ParseBound()
+        {
+            IToken token;
+            bool bNegative = false;
+            _scanner.GetNext(out token);
+            if (_scanner.GetTokenText(token) == "-")
+            {
+                bNegative = true;
+                _scanner.GetNext(out token);
+            }
+            long lValue;
+            if (token.Type != TokenType.Number || !long.TryParse(_scanner.GetTokenText(token), NumberStyles.Integer, CultureInfo.InvariantCulture, out lValue))
+                return null;
+            return new LiteralExpression(new LiteralValue(bNegative ? -lValue : lValue), new CompiledType(TypeClass.DInt));
         }
 
         public ISequenceStatement ParseStatement()
