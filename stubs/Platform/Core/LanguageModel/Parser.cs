@@ -324,7 +324,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 _scanner.GetNext(out token);
             }
             long lValue;
-            if (token.Type != TokenType.Number || !long.TryParse(_scanner.GetTokenText(token), NumberStyles.Integer, CultureInfo.InvariantCulture, out lValue))
+            if ((token.Type != TokenType.IntegerLiteral && token.Type != TokenType.Number) || !long.TryParse(_scanner.GetTokenText(token), NumberStyles.Integer, CultureInfo.InvariantCulture, out lValue))
                 return null;
             return new LiteralExpression(new LiteralValue(bNegative ? -lValue : lValue), new CompiledType(TypeClass.DInt));
         }
