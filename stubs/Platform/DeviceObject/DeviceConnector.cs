@@ -126,7 +126,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public IIoModuleIterator CreateModuleIterator()
         {
-            return null;
+            return new DeviceModuleIterator(this);
         }
 
         public bool AlwaysMapping

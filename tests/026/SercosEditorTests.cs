@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditorSercos3;
+using PELTELOR.ElreVia.DeviceObject;
+using Xunit;
+
+namespace Tests.P026
+{
+    /// <summary>The Sercos III editors on a slave converted from its SDDML description.</summary>
+    [Collection("Projects of the engine")]
+    public class SercosEditorTests : IDisposable
+    {
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "026-" + Guid.NewGuid().ToString("N"));
+        readonly IProject _project;
+        readonly Frame _frame = new Frame();
+        readonly Guid _master, _slave;
+
+        public SercosEditorTests()
+        {
+            Directory.CreateDirectory(_folder);
+            string stDescription = Path.Combine(_folder, "Slave.devdesc.xml");
+            SercosConverterTests.Convert(Path.Combine(SercosConverterTests.DataFolder, "IOCoupler.xml")).Single().Save(stDescription);
+            _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
+            SystemInstances.Engine.Frame = _frame;
+            _master = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(SercosConverterTests.DataFolder, "Master.devdesc.xml")), "Master", -1);
+            _slave = SystemInstances.ObjectMgr.AddObject(_project.Handle, _master, Guid.NewGuid(), GenericDeviceObject.FromDescription(stDescription), "Slave", -1);
+        }
+
+        public void Dispose()
+        {
+            SystemInstances.Engine.Frame = null;
+            _frame.Dispose();
+            _project.Close();
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void TheSlaveEditorOpensOnTheSlaveInTheFrame()
+        {
+            _frame.Show();
+            IEditorView view = _frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, _slave), Guid.Empty, null);
+            Application.DoEvents();
+            var editor = Assert.IsType<DeviceEditorView>(view);
+            Assert.IsType<Sercos3SlaveEditorBase>(editor.ConnectorEditors.Single());
+            Assert.Equal(new[] { typeof(SercosSlavePage), typeof(SercosSlaveInitPage) }, editor.Pages.Select(p => p.GetType()).ToArray());
+        }
+    }
+}
