@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Host;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
@@ -41,15 +42,41 @@ namespace Tests.P026
             Directory.Delete(_folder, true);
         }
 
+        DeviceEditorView Open(Guid device)
+        {
+            IEditorView view = _frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, device), Guid.Empty, null);
+            Application.DoEvents();
+            return Assert.IsType<DeviceEditorView>(view);
+        }
+
         [Fact]
-        public void TheSlaveEditorOpensOnTheSlaveInTheFrame()
+        public void TheMasterAndSlaveEditorsOpenOnTheirDevicesInTheFrame()
         {
             _frame.Show();
-            IEditorView view = _frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, _slave), Guid.Empty, null);
-            Application.DoEvents();
-            var editor = Assert.IsType<DeviceEditorView>(view);
-            Assert.IsType<Sercos3SlaveEditorBase>(editor.ConnectorEditors.Single());
-            Assert.Equal(new[] { typeof(SercosSlavePage), typeof(SercosSlaveInitPage) }, editor.Pages.Select(p => p.GetType()).ToArray());
+            DeviceEditorView master = Open(_master);
+            Assert.IsType<Sercos3MasterEditorBase>(master.ConnectorEditors.Single());
+            Assert.IsType<SercosMasterPage>(master.Pages.Single());
+            DeviceEditorView slave = Open(_slave);
+            Assert.IsType<Sercos3SlaveEditorBase>(slave.ConnectorEditors.Single());
+            Assert.Equal(new[] { typeof(SercosSlavePage), typeof(SercosSlaveInitPage) }, slave.Pages.Select(p => p.GetType()).ToArray());
+        }
+
+        [Fact]
+        public void ExportXmlWritesTheConfigurationOfTheMasterAndItsSlave()
+        {
+            string stFile = Path.Combine(_folder, "Config.xml");
+            string[] arguments;
+            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(
+                new[] { "export", "xml", stFile, "false", _project.Handle.ToString(), _master.ToString() }, out arguments);
+            Assert.IsType<ExportXML>(command);
+            command.ExecuteBatch(arguments);
+            var doc = new System.Xml.XmlDocument();
+            doc.Load(stFile);
+            // The master's settings come from its parameters, one slave with its communication profile.
+            Assert.Equal("127.0.0.1", doc.SelectSingleNode("/SIIIcfg/master/config/ipConfig/ipAddress").InnerText);
+            Assert.Equal("1000", doc.SelectSingleNode("/SIIIcfg/master/mandatoryRingParameters/commCycleTime").InnerText);
+            Assert.Equal("1", doc.SelectSingleNode("/SIIIcfg/master/slave/cp2/mandatoryParameters/SCPclassification/ProfileID").InnerText);
+            Assert.Equal(1, doc.SelectNodes("/SIIIcfg/master/slave").Count);
         }
     }
 }

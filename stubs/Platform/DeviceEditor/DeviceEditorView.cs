@@ -17,7 +17,7 @@ using PELTELOR.ElreVia.DeviceObject;
 
 namespace PELTELOR.ElreVia.DeviceEditor
 {
-    public class DeviceEditorView : UserControl, IEditorView, IEditor, IConnectorEditorFrame, IDeviceEditorFrame
+    public class DeviceEditorView : UserControl, IEditorView, IEditor, IConnectorEditorFrame, IDeviceEditorFrame, IParameterSetEditorFrame
     {
         private readonly TabControl _tabs = new TabControl();
         private readonly List<IConnectorEditor> _editors = new List<IConnectorEditor>();

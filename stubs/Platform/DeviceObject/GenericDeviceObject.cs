@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     [TypeGuid("{225bfe47-7336-4dbc-9419-4105a7c831fa}")]
     [StorageVersion("3.3.0.0")]
-    public class GenericDeviceObject : GenericObject2, IDeviceObject16, IObject, IOrderedSubObjects
+    public class GenericDeviceObject : GenericObject2, IDeviceObject16, IObject, IOrderedSubObjects, ILogicalDevice
     {
         [DefaultSerialization("Description")]
         public string _stDescription = string.Empty;
@@ -371,6 +371,22 @@ namespace PELTELOR.ElreVia.DeviceObject
         public IDriverInfo DriverInfo
         {
             get { return null; }
+        }
+
+        /// <summary>A plain device maps no other devices: it is physical, not logical.</summary>
+        public IEnumerable<IMappedDevice> MappedDevices
+        {
+            get { return new IMappedDevice[0]; }
+        }
+
+        public bool IsPhysical
+        {
+            get { return true; }
+        }
+
+        public bool IsLogical
+        {
+            get { return false; }
         }
 
         public IIoModuleIterator CreateModuleIterator()

@@ -26,14 +26,16 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public IDataBindings DataBindings { get; set; }
 
+        /// <summary>The four bytes of the address shown.</summary>
         public byte[] GetAddressBytes()
         {
-            throw new NotImplementedException();
+            return AddressBytes == null ? new byte[4] : (byte[])AddressBytes.Clone();
         }
 
         public void SetAddressBytes(byte[] iPArray)
         {
-            throw new NotImplementedException();
+            AddressBytes = (byte[])iPArray.Clone();
+            Text = string.Join(".", Array.ConvertAll(AddressBytes, b => b.ToString()));
         }
     }
 }
