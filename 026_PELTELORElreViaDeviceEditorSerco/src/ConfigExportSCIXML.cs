@@ -896,7 +896,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             foreach (string fragment in fragments)
                             {
                                 convertFromIEC.GetInteger(fragment, out ret, out nClass);
-                                uint value = (uint)(ulong)ret;
+                                uint value = Convert.ToUInt32(ret);
                                 slavedata.scptypes.Add(value);
                             }
                         }

@@ -37,6 +37,7 @@ namespace Tests.P026
         public void Dispose()
         {
             SystemInstances.Engine.Frame = null;
+            SystemInstances.MessageStorage.ClearMessages(Sercos3MessageCategory.Instance);
             _frame.Dispose();
             _project.Close();
             Directory.Delete(_folder, true);
@@ -59,6 +60,22 @@ namespace Tests.P026
             DeviceEditorView slave = Open(_slave);
             Assert.IsType<Sercos3SlaveEditorBase>(slave.ConnectorEditors.Single());
             Assert.Equal(new[] { typeof(SercosSlavePage), typeof(SercosSlaveInitPage) }, slave.Pages.Select(p => p.GetType()).ToArray());
+        }
+
+        string Address(Guid slave, int nParameterId)
+        {
+            var device = (IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, slave).Object;
+            return device.Connectors.Cast<IConnector>().Single(c => c.HostParameterSet.Contains(nParameterId)).HostParameterSet.GetParameter(nParameterId).Value;
+        }
+
+        [Fact]
+        public void TwoSlavesOnOneSercosAddressAreReportedWhenTheyChange()
+        {
+            Assert.IsType<Sercos3Notification>(PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<ISercos3Notification>());
+            Guid second = SystemInstances.ObjectMgr.AddObject(_project.Handle, _master, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(_folder, "Slave.devdesc.xml")), "Slave2", -1);
+            Assert.Equal(Address(_slave, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS), Address(second, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS));
+            Assert.Contains(SystemInstances.MessageStorage.GetMessages(Sercos3MessageCategory.Instance, PELTELOR.ElreVia.Core.Messages.Severity.Warning),
+                m => m.Text.EndsWith("Slave, Slave2"));
         }
 
         [Fact]

@@ -131,7 +131,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         {
             parameters.Types = Types;
             int nIndex = 0;
-            foreach (XElement element in Elements(set, "Parameter"))
+            foreach (XElement element in ParameterElements(set))
             {
                 XElement attributes = Element(element, "Attributes") ?? new XElement("Attributes");
                 var parameter = (DeviceParameter)parameters.AddParameter(
@@ -145,6 +145,26 @@ namespace PELTELOR.ElreVia.DeviceObject
                 parameter._stDescription = Text(element, "Description") ?? string.Empty;
                 parameter._nIndexInDevDesc = nIndex++;
                 ReadDefault(Element(element, "Default"), parameter);
+            }
+        }
+
+        /// <summary>
+        /// The parameters of a parameter set in document order, also those in its (nested)
+        /// ParameterSection elements.
+        /// </summary>
+        private static IEnumerable<XElement> ParameterElements(XElement set)
+        {
+            if (set == null)
+                yield break;
+            foreach (XElement element in set.Elements())
+            {
+                if (element.Name.LocalName == "Parameter")
+                    yield return element;
+                else if (element.Name.LocalName == "ParameterSection")
+                {
+                    foreach (XElement parameter in ParameterElements(element))
+                        yield return parameter;
+                }
             }
         }
 
