@@ -79,6 +79,41 @@ namespace Tests.P026
         }
 
         [Fact]
+        public void AnUpdateOfTheSlaveParametersKeepsItsAddressesAndRecountsItsStartupParameters()
+        {
+            var factory = (IUpdateDeviceParametersFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{D07F4F66-F509-4b10-8BF4-54B100E03865}"));
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _slave);
+            var slave = (IDeviceObject)meta.Object;
+            IConnector connector = slave.Connectors.Cast<IConnector>().Single(c => c.ModuleType == Sercos3Constants.SERCOSSLAVE_TYPE);
+            var master = (IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _master).Object;
+            Assert.True(factory.GetMatch(slave, connector));
+            Assert.False(factory.GetMatch(master, master.Connectors[0]));
+            IParameter address = connector.HostParameterSet.GetParameter(Sercos3Constants.SERCOS_SLAVESERCOSADDRESS);
+            IParameter name = connector.HostParameterSet.GetParameter(Sercos3Constants.SERCOS_SLAVEDEVICENAME);
+            Assert.False(factory.MergeParameter(connector.HostParameterSet, address, address));
+            Assert.True(factory.MergeParameter(connector.HostParameterSet, name, name));
+            // The count of the phase 2 parameters is set again from the parameters that follow it.
+            connector.HostParameterSet.GetParameter(Sercos3Constants.NUMBERPARAMSPHASE2).Value = "7";
+            factory.EndUpdateParameters(slave, connector);
+            Assert.Equal("0", connector.HostParameterSet.GetParameter(Sercos3Constants.NUMBERPARAMSPHASE2).Value);
+            SystemInstances.ObjectMgr.SetObject(meta, false, null);
+        }
+
+        [Fact]
+        public void TheVendorAdaptionAnswersOnlyForItsOwnApplication()
+        {
+            var adaption = (PELTELOR.ElreVia.Core.IOEMCustomizationProvider)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{B8D8B68A-5B96-40e9-9D6E-488E05EC89D7}"));
+            Assert.IsType<PELVITIXAdaption>(adaption);
+            // This application is not the vendor's: the adaption claims no key, the defaults hold.
+            Assert.False(adaption.HasValue("SERCOSIII", "HideSlaveParamPage"));
+            Assert.False(SercosIIIAdaption.HideSlaveParamPage);
+            Assert.Equal(1, adaption.GetValue("SERCOSIII", "ParamDialogSwitch"));
+            Assert.Contains(Sercos3Constants.SERCOSIIIMODULEINITPAGE, (System.Collections.Generic.List<string>)adaption.GetValue("SERCOSIII", "GetEditorPages"));
+            Assert.Null(adaption.GetValue("SERCOSIII", "Unknown"));
+            Assert.Null(adaption.GetValue("OTHER", "ParamDialogSwitch"));
+        }
+
+        [Fact]
         public void ExportXmlWritesTheConfigurationOfTheMasterAndItsSlave()
         {
             string stFile = Path.Combine(_folder, "Config.xml");
