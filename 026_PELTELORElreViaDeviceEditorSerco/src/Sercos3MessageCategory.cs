@@ -7,6 +7,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
     /// <summary>
     /// Message category of the Sercos III configuration.
     /// </summary>
+    [TypeGuid("{F674AAB3-0CB5-4F60-A005-6A0DA9077B11}")]
     public class Sercos3MessageCategory : IMessageCategory
     {
         private static Sercos3MessageCategory s_instance;

@@ -37,10 +37,10 @@ namespace Tests.P026
         public void Dispose()
         {
             SystemInstances.Engine.Frame = null;
-            SystemInstances.MessageStorage.ClearMessages(Sercos3MessageCategory.Instance);
             _frame.Dispose();
             _project.Close();
             Directory.Delete(_folder, true);
+            SystemInstances.MessageStorage.ClearMessages(Sercos3MessageCategory.Instance);
         }
 
         DeviceEditorView Open(Guid device)
