@@ -33,7 +33,7 @@ namespace Tests.P019
     /// <summary>A device of the kind the device plug-ins add.</summary>
     public class TestDevice : TestObject, IDeviceObject
     {
-        public IDeviceIdentification DeviceIdentification { get { return null; } }
+        public IDeviceIdentification DeviceIdentification { get { return new DeviceIdentificationData(4096, "Test", "1.0.0.0"); } }
         public IConnectorCollection Connectors { get { return new DeviceConnectorCollection(new List<DeviceConnector>()); } }
         public bool Disable { get; set; }
         public IDeviceInfo DeviceInfo { get { return null; } }
