@@ -10,10 +10,8 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
     using PELTELOR.ElreVia.Core;
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.LanguageModel;
-    using PELTELOR.ElreVia.Core.Object;
     using PELTELOR.ElreVia.DeviceObject;
     using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-    using PELTELOR.ElreVia.DeviceObject.LibMan;
     using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
 
     /// <summary>

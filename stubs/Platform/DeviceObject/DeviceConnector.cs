@@ -136,7 +136,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public IIoModuleIterator CreateModuleIterator()
         {
-            return new IoModuleIterator(this);
+            return new DeviceModuleIterator(this);
         }
 
         public bool AlwaysMapping

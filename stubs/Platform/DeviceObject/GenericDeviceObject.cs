@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     [TypeGuid("{225bfe47-7336-4dbc-9419-4105a7c831fa}")]
     [StorageVersion("3.3.0.0")]
-    public class GenericDeviceObject : GenericObject2, IDeviceObject16, IObject, IOrderedSubObjects
+    public class GenericDeviceObject : GenericObject2, IDeviceObject16, IObject, IOrderedSubObjects, ILogicalDevice
     {
         [DefaultSerialization("Description")]
         public string _stDescription = string.Empty;
@@ -131,7 +131,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         {
             parameters.Types = Types;
             int nIndex = 0;
-            foreach (XElement element in Elements(set, "Parameter"))
+            foreach (XElement element in ParameterElements(set))
             {
                 XElement attributes = Element(element, "Attributes") ?? new XElement("Attributes");
                 var parameter = (DeviceParameter)parameters.AddParameter(
@@ -145,6 +145,26 @@ namespace PELTELOR.ElreVia.DeviceObject
                 parameter._stDescription = Text(element, "Description") ?? string.Empty;
                 parameter._nIndexInDevDesc = nIndex++;
                 ReadDefault(Element(element, "Default"), parameter);
+            }
+        }
+
+        /// <summary>
+        /// The parameters of a parameter set in document order, also those in its (nested)
+        /// ParameterSection elements.
+        /// </summary>
+        private static IEnumerable<XElement> ParameterElements(XElement set)
+        {
+            if (set == null)
+                yield break;
+            foreach (XElement element in set.Elements())
+            {
+                if (element.Name.LocalName == "Parameter")
+                    yield return element;
+                else if (element.Name.LocalName == "ParameterSection")
+                {
+                    foreach (XElement parameter in ParameterElements(element))
+                        yield return parameter;
+                }
             }
         }
 
@@ -371,6 +391,22 @@ namespace PELTELOR.ElreVia.DeviceObject
         public IDriverInfo DriverInfo
         {
             get { return null; }
+        }
+
+        /// <summary>A plain device maps no other devices: it is physical, not logical.</summary>
+        public IEnumerable<IMappedDevice> MappedDevices
+        {
+            get { return new IMappedDevice[0]; }
+        }
+
+        public bool IsPhysical
+        {
+            get { return true; }
+        }
+
+        public bool IsLogical
+        {
+            get { return false; }
         }
 
         public IIoModuleIterator CreateModuleIterator()

@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 using System.Text.RegularExpressions;
 using System.IO;
-using PELTELOR.ElreVia.DeviceEditorSercos3.PicAESRelyApi;
 using System.Xml.Schema;
 using System.Drawing;
 using PELTELOR.ElreVia.Core;
@@ -14,7 +13,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Security.Cryptography;
 using System.Reflection;
 using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
-using PELTELOR.ElreVia.DeviceEditorSercos3.ExternalConverter;
 
 namespace PELTELOR.ElreVia.DeviceEditorSercos3
 {

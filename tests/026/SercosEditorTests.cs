@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditorSercos3;
+using PELTELOR.ElreVia.DeviceObject;
+using Xunit;
+
+namespace Tests.P026
+{
+    /// <summary>The Sercos III editors on a slave converted from its SDDML description.</summary>
+    [Collection("Projects of the engine")]
+    public class SercosEditorTests : IDisposable
+    {
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "026-" + Guid.NewGuid().ToString("N"));
+        readonly IProject _project;
+        readonly Frame _frame = new Frame();
+        readonly Guid _master, _slave;
+
+        public SercosEditorTests()
+        {
+            Directory.CreateDirectory(_folder);
+            string stDescription = Path.Combine(_folder, "Slave.devdesc.xml");
+            SercosConverterTests.Convert(Path.Combine(SercosConverterTests.DataFolder, "IOCoupler.xml")).Single().Save(stDescription);
+            _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
+            SystemInstances.Engine.Frame = _frame;
+            _master = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(SercosConverterTests.DataFolder, "Master.devdesc.xml")), "Master", -1);
+            _slave = SystemInstances.ObjectMgr.AddObject(_project.Handle, _master, Guid.NewGuid(), GenericDeviceObject.FromDescription(stDescription), "Slave", -1);
+        }
+
+        public void Dispose()
+        {
+            SystemInstances.Engine.Frame = null;
+            _frame.Dispose();
+            _project.Close();
+            Directory.Delete(_folder, true);
+            SystemInstances.MessageStorage.ClearMessages(Sercos3MessageCategory.Instance);
+        }
+
+        DeviceEditorView Open(Guid device)
+        {
+            IEditorView view = _frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, device), Guid.Empty, null);
+            Application.DoEvents();
+            return Assert.IsType<DeviceEditorView>(view);
+        }
+
+        [Fact]
+        public void TheMasterAndSlaveEditorsOpenOnTheirDevicesInTheFrame()
+        {
+            _frame.Show();
+            DeviceEditorView master = Open(_master);
+            Assert.IsType<Sercos3MasterEditorBase>(master.ConnectorEditors.Single());
+            Assert.IsType<SercosMasterPage>(master.Pages.Single());
+            DeviceEditorView slave = Open(_slave);
+            Assert.IsType<Sercos3SlaveEditorBase>(slave.ConnectorEditors.Single());
+            Assert.Equal(new[] { typeof(SercosSlavePage), typeof(SercosSlaveInitPage) }, slave.Pages.Select(p => p.GetType()).ToArray());
+        }
+
+        string Address(Guid slave, int nParameterId)
+        {
+            var device = (IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, slave).Object;
+            return device.Connectors.Cast<IConnector>().Single(c => c.HostParameterSet.Contains(nParameterId)).HostParameterSet.GetParameter(nParameterId).Value;
+        }
+
+        [Fact]
+        public void TwoSlavesOnOneSercosAddressAreReportedWhenTheyChange()
+        {
+            Assert.IsType<Sercos3Notification>(PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<ISercos3Notification>());
+            Guid second = SystemInstances.ObjectMgr.AddObject(_project.Handle, _master, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(_folder, "Slave.devdesc.xml")), "Slave2", -1);
+            Assert.Equal(Address(_slave, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS), Address(second, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS));
+            Assert.Contains(SystemInstances.MessageStorage.GetMessages(Sercos3MessageCategory.Instance, PELTELOR.ElreVia.Core.Messages.Severity.Warning),
+                m => m.Text.EndsWith("Slave, Slave2"));
+        }
+
+        [Fact]
+        public void AnUpdateOfTheSlaveParametersKeepsItsAddressesAndRecountsItsStartupParameters()
+        {
+            var factory = (IUpdateDeviceParametersFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{D07F4F66-F509-4b10-8BF4-54B100E03865}"));
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _slave);
+            var slave = (IDeviceObject)meta.Object;
+            IConnector connector = slave.Connectors.Cast<IConnector>().Single(c => c.ModuleType == Sercos3Constants.SERCOSSLAVE_TYPE);
+            var master = (IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _master).Object;
+            Assert.True(factory.GetMatch(slave, connector));
+            Assert.False(factory.GetMatch(master, master.Connectors[0]));
+            IParameter address = connector.HostParameterSet.GetParameter(Sercos3Constants.SERCOS_SLAVESERCOSADDRESS);
+            IParameter name = connector.HostParameterSet.GetParameter(Sercos3Constants.SERCOS_SLAVEDEVICENAME);
+            Assert.False(factory.MergeParameter(connector.HostParameterSet, address, address));
+            Assert.True(factory.MergeParameter(connector.HostParameterSet, name, name));
+            // The count of the phase 2 parameters is set again from the parameters that follow it.
+            connector.HostParameterSet.GetParameter(Sercos3Constants.NUMBERPARAMSPHASE2).Value = "7";
+            factory.EndUpdateParameters(slave, connector);
+            Assert.Equal("0", connector.HostParameterSet.GetParameter(Sercos3Constants.NUMBERPARAMSPHASE2).Value);
+            SystemInstances.ObjectMgr.SetObject(meta, false, null);
+        }
+
+        [Fact]
+        public void TheVendorAdaptionAnswersOnlyForItsOwnApplication()
+        {
+            var adaption = (PELTELOR.ElreVia.Core.IOEMCustomizationProvider)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{B8D8B68A-5B96-40e9-9D6E-488E05EC89D7}"));
+            Assert.IsType<PELVITIXAdaption>(adaption);
+            // This application is not the vendor's: the adaption claims no key, the defaults hold.
+            Assert.False(adaption.HasValue("SERCOSIII", "HideSlaveParamPage"));
+            Assert.False(SercosIIIAdaption.HideSlaveParamPage);
+            Assert.Equal(1, adaption.GetValue("SERCOSIII", "ParamDialogSwitch"));
+            Assert.Contains(Sercos3Constants.SERCOSIIIMODULEINITPAGE, (System.Collections.Generic.List<string>)adaption.GetValue("SERCOSIII", "GetEditorPages"));
+            Assert.Null(adaption.GetValue("SERCOSIII", "Unknown"));
+            Assert.Null(adaption.GetValue("OTHER", "ParamDialogSwitch"));
+        }
+
+        [Fact]
+        public void ExportXmlWritesTheConfigurationOfTheMasterAndItsSlave()
+        {
+            string stFile = Path.Combine(_folder, "Config.xml");
+            string[] arguments;
+            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(
+                new[] { "export", "xml", stFile, "false", _project.Handle.ToString(), _master.ToString() }, out arguments);
+            Assert.IsType<ExportXML>(command);
+            command.ExecuteBatch(arguments);
+            var doc = new System.Xml.XmlDocument();
+            doc.Load(stFile);
+            // The master's settings come from its parameters, one slave with its communication profile.
+            Assert.Equal("127.0.0.1", doc.SelectSingleNode("/SIIIcfg/master/config/ipConfig/ipAddress").InnerText);
+            Assert.Equal("1000", doc.SelectSingleNode("/SIIIcfg/master/mandatoryRingParameters/commCycleTime").InnerText);
+            Assert.Equal("1", doc.SelectSingleNode("/SIIIcfg/master/slave/cp2/mandatoryParameters/SCPclassification/ProfileID").InnerText);
+            Assert.Equal(1, doc.SelectNodes("/SIIIcfg/master/slave").Count);
+        }
+    }
+}
