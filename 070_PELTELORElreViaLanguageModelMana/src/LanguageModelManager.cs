@@ -1,7 +1,8 @@
 // Stand-in for the rest of the platform's language model manager (the compiler and language model,
 // which this repo holds only AddressInfoBase of): the system instance that the host creates for
-// ILanguageModelManager. It compiles nothing, so it knows no application, context, signature or
-// variable (only the compile contexts the compiler stand-in makes known): queries answer null or empty, and the language models handed in are not built. Its
+// ILanguageModelManager. Compile leaves the application to the compiler stand-in; it knows no
+// other application, context, signature or variable (only the compile contexts the compiler
+// stand-in makes known): queries answer null or empty, and the language models handed in are not built. Its
 // scanners and parsers are the platform stand-in's plain ones.
 using System;
 using System.Collections.Generic;
@@ -308,9 +309,14 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
+        /// <summary>The compiler stand-in compiles the application of the primary project; false without one.</summary>
         public bool Compile(Guid applicationGuid)
         {
-            return false;
+            IProject project = SystemInstances.Engine.Projects.PrimaryProject;
+            if (project == null || !SystemInstances.ObjectMgr.ExistsObject(project.Handle, applicationGuid))
+                return false;
+            PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompileContext.Compile(project.Handle, applicationGuid);
+            return true;
         }
 
         public bool GenerateCode(object applicationGuid, bool arg1, bool arg2)
@@ -453,7 +459,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         ICompileContext ILanguageModelManager25.GetReferenceContextIfAvailable(object applicationGuid) { return null; }
 
-        ICompileContext ILanguageModelManager27.GetCompileContext(object applicationGuid) { return null; }
+        ICompileContext ILanguageModelManager27.GetCompileContext(object applicationGuid) { return applicationGuid is Guid ? GetCompileContext((Guid)applicationGuid) : null; }
 
         void ILanguageModelManager25.PutLanguageModel(PELTELOR.ElreVia.GVLObject.IPersistentGVLObject3 languageModel, bool bNotify) { }
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.Breakpoints;
 using PELTELOR.ElreVia.Core;
@@ -6,8 +7,14 @@ using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Host;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel.Compiler;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online.GwClient;
 using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.Utilities;
 using Tests.P089;
 using Xunit;
 
@@ -64,6 +71,73 @@ namespace Tests.P003
                 Assert.NotNull(command);
                 Assert.False(command.Enabled);
                 Assert.Throws<BatchInteractiveException>(() => command.ExecuteBatch(new string[0]));
+            }
+        }
+    
+        /// <summary>
+        /// A project with a controller, an application and a POU of structured text, compiled and
+        /// logged in to the simulated controller behind the local gateway: a breakpoint set and
+        /// enabled at the second statement is held by the controller, disabled and cleared it is gone.
+        /// </summary>
+        [Fact]
+        public void ABreakpointIsSetOnlineInTheControllerAndRemovedWhenDisabledOrCleared()
+        {
+            IOnlineManager3 onlineMgr = (IOnlineManager3)SystemInstances.OnlineMgr;
+            IGatewayDriver driver = onlineMgr.GetGatewayDrivers().Single(d => d.DriverGuid == LocalGatewayDriver.DRIVER_GUID);
+            IGateway gateway = onlineMgr.AddGateway("Tests003", driver.DriverGuid, driver.CreateParams());
+            SimulatedDevice plc = SimulatedDevice.Find(SimulatedDevice.DEFAULT_ADDRESS);
+            var plcApp = new SimulatedApplication("App", ApplicationState.run);
+            plc.Applications.Add(plcApp);
+            string stDescription = Path.GetTempFileName();
+            File.WriteAllText(stDescription, "<DeviceDescription><Device><DeviceIdentification><Type>4102</Type><Id>0000 1234</Id>"
+                + "<Version>3.5.15.0</Version></DeviceIdentification><DeviceInfo><Name>PLC</Name></DeviceInfo></Device></DeviceDescription>");
+            Guid appGuid = Guid.Empty;
+            IOnlineApplication onlApp = null;
+            try
+            {
+                using (var project = new TestProject())
+                {
+                    IObjectManager om = SystemInstances.ObjectMgr;
+                    var device = GenericDeviceObject.FromDescription(stDescription);
+                    var settings = (DeviceCommunicationSettings)device.CommunicationSettings;
+                    settings.Gateway = gateway.GatewayGuid;
+                    settings.Address = (IAddress)driver.CreateDeviceAddress(SimulatedDevice.DEFAULT_ADDRESS);
+                    Guid deviceGuid = om.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), device, "PLC", -1);
+                    Guid logic = om.AddObject(project.Handle, deviceGuid, Guid.NewGuid(), (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{40b404f9-e5dc-42c6-907f-c89f4a517386}")), "Plc Logic", -1);
+                    appGuid = om.AddObject(project.Handle, logic, Guid.NewGuid(), ((IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{ECADC42E-716E-4ff3-A93C-0CD143F9743F}"))).Create(), "App", -1);
+                    var pou = POUObjectTests.CreatePOU("PROGRAM PLC_PRG\nVAR x, y : INT; END_VAR\n", PELTELOR.ElreVia.POUObject.POULevel.Program);
+                    ((ISTImplementationObject)pou.Implementation).TextDocument.Text = "x := x + 1;\ny := x;\n";
+                    Guid pouGuid = om.AddObject(project.Handle, appGuid, Guid.NewGuid(), pou, "PLC_PRG", -1);
+
+                    Assert.True(((ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(appGuid));
+                    onlApp = SystemInstances.OnlineMgr.GetApplication(appGuid);
+                    Assert.True(onlApp.Login(false));
+
+                    var text = ((ISTImplementationObject)((PELTELOR.ElreVia.POUObject.IPOUObject)om.GetObjectToRead(project.Handle, pouGuid).Object).Implementation).TextDocument;
+                    BPManager manager = APEnvironment.BPMgr;
+                    IBP bp = manager.CreateBreakpoint(appGuid, project.Handle, pouGuid, PositionHelper.CombinePosition(text.GetLineId(1), 0), string.Empty, null, HitCountCondition.Always, -1);
+                    Assert.True(manager.SetBreakpoint(bp));
+                    Assert.True(manager.EnableBreakpoint(bp));
+                    Assert.Equal(new[] { Tuple.Create(CompileContext.CODE_AREA, 4u) }, plcApp.Breakpoints);
+
+                    manager.DisableBreakpoint(bp);
+                    Assert.Empty(plcApp.Breakpoints);
+                    Assert.True(manager.EnableBreakpoint(bp));
+                    manager.ClearBreakpoint(bp);
+                    Assert.Empty(plcApp.Breakpoints);
+                    Assert.Empty(manager.GetBreakpoints(appGuid));
+
+                    IBP nowhere = manager.CreateBreakpoint(appGuid, project.Handle, pouGuid, PositionHelper.CombinePosition(text.GetLineId(2), 0), string.Empty, null, HitCountCondition.Always, -1);
+                    Assert.False(manager.SetBreakpoint(nowhere));
+                    onlApp.Logout();
+                }
+            }
+            finally
+            {
+                CompileContext.Remove(appGuid);
+                plc.Applications.Remove(plcApp);
+                onlineMgr.RemoveGateway(gateway.GatewayGuid);
+                File.Delete(stDescription);
             }
         }
     }

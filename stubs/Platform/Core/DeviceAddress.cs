@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class DeviceAddress : IDeviceAddress2
+    public class DeviceAddress : IDeviceAddress2, IAddress
     {
         private string _stAddress;
 
@@ -32,6 +32,12 @@ namespace PELTELOR.ElreVia.Core
         {
             string stOther = deviceAddress == null ? string.Empty : deviceAddress.ToString();
             return _stAddress.Length > 0 && stOther.StartsWith(_stAddress + ".", StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>A device's communication settings keep an address of their own.</summary>
+        public object Clone()
+        {
+            return new DeviceAddress(_stAddress) { VolatileNodeName = VolatileNodeName };
         }
 
         public override bool Equals(object obj)

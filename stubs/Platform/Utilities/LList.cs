@@ -14,9 +14,11 @@ namespace PELTELOR.ElreVia.Utilities
         {
             return new LList<T>(base.GetRange(index, count));
         }
+
+        /// <summary>The items, read only.</summary>
         public System.Collections.Generic.IEnumerable<T> ToReadonlyList()
         {
-            throw new System.NotImplementedException();
+            return AsReadOnly();
         }
     }
 }

@@ -39,7 +39,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public IPosition Position
         {
-            get { return null; }
+            get { return Expression == null || Expression.Position == null ? null : new TextPosition(Expression.Position); }
         }
     }
 }

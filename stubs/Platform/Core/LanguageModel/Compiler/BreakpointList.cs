@@ -35,9 +35,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             return _breakpoints.FirstOrDefault(bp => bp.Offset == nOffset);
         }
 
+        /// <summary>The breakpoint of the expression at the position, or whose text (on the same line) holds it.</summary>
         public IBreakpoint FindBySourcePosition(object position)
         {
-            return _breakpoints.OfType<Breakpoint>().FirstOrDefault(bp => bp.Expression != null && Equals(bp.Expression.Position, position));
+            return _breakpoints.OfType<Breakpoint>().FirstOrDefault(bp => bp.Expression != null && (Equals(bp.Expression.Position, position) || Holds(bp.Expression.Position, position as ISourcePosition)));
+        }
+
+        static bool Holds(ISourcePosition at, ISourcePosition position)
+        {
+            return at != null && position != null && at.ObjectGuid == position.ObjectGuid && at.Position == position.Position
+                && position.PositionOffset >= at.PositionOffset && position.PositionOffset < at.PositionOffset + at.Length;
         }
 
         public IBreakpoint GetByStepOutPosition(int nCodeOffset, ref IStepInPosition stepInPosition)

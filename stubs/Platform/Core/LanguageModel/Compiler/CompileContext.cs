@@ -1,14 +1,28 @@
 // Stand-in for the platform's compiler: the compile context of an application of the stand-in
-// language model, its global scope; the contexts known are kept by application, as the language
-// model manager hands them out. It finds no signatures, code or addresses.
+// language model, its global scope and the POUs compiled in it (their signatures and compiled code);
+// the contexts known are kept by application, as the language model manager hands them out.
+// Compile makes the context of an application of a project: each POU below it with structured text
+// is compiled to one breakpoint position a statement, 4 bytes of code each. It finds no addresses.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.TextDocument;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 {
     public class CompileContext : ICompileContext
     {
+        /// <summary>The data area that the code of the compiled POUs is placed in.</summary>
+        public const ushort CODE_AREA = 1;
+        const int STATEMENT_SIZE = 4;
+
         static readonly Dictionary<Guid, CompileContext> s_contexts = new Dictionary<Guid, CompileContext>();
+        readonly List<ISignature> _signatures = new List<ISignature>();
+        readonly Dictionary<int, ICompiledPOU> _compiledPOUs = new Dictionary<int, ICompiledPOU>();
 
         public CompileContext(Guid applicationGuid, Scope scope)
         {
@@ -37,6 +51,60 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
                 return s_contexts.TryGetValue(applicationGuid, out context) ? context : null;
         }
 
+        /// <summary>
+        /// Compiles the POUs with structured text below the application of the project and makes
+        /// the context known as the application's.
+        /// </summary>
+        public static CompileContext Compile(int nProjectHandle, Guid applicationGuid)
+        {
+            CompileContext context = new CompileContext(applicationGuid, new Scope(CODE_AREA));
+            int nCodeOffset = 0;
+            foreach (Guid objectGuid in SystemInstances.ObjectMgr.GetMetaObjectStub(nProjectHandle, applicationGuid).SubObjectGuids)
+                context.CompileObject(nProjectHandle, objectGuid, ref nCodeOffset);
+            Add(context);
+            return context;
+        }
+
+        void CompileObject(int nProjectHandle, Guid objectGuid, ref int nCodeOffset)
+        {
+            IMetaObject mo = SystemInstances.ObjectMgr.GetObjectToRead(nProjectHandle, objectGuid);
+            IPOUObject pou = mo.Object as IPOUObject;
+            ISTImplementationObject st = pou == null ? null : pou.Implementation as ISTImplementationObject;
+            if (st != null)
+            {
+                Signature signature = new Signature(_signatures.Count + 1, mo.Name, Operator.Program) { ObjectGuid = objectGuid };
+                ITextDocument text = st.TextDocument;
+                SequenceStatement body = new SequenceStatement();
+                string stText = text.Text;
+                for (int nStart = 0; nStart < stText.Length; )
+                {
+                    while (nStart < stText.Length && char.IsWhiteSpace(stText[nStart]))
+                        nStart++;
+                    if (nStart == stText.Length)
+                        break;
+                    int nEnd = stText.IndexOf(';', nStart);
+                    nEnd = nEnd < 0 ? stText.Length : nEnd + 1;
+                    int nLine = text.FindLineByOffset(nStart);
+                    body.AddStatement(new TextStatement(stText.Substring(nStart, nEnd - nStart))
+                    {
+                        Position = new SourcePosition(nProjectHandle, objectGuid, text.GetLineId(nLine), (short)(nStart - text.GetLineStartOffset(nLine)), (short)(nEnd - nStart))
+                    });
+                    nStart = nEnd;
+                }
+                CompiledPOU compiledPOU = new CompiledPOU(signature, body);
+                int nStatement = 0;
+                foreach (TextStatement statement in body.Statements)
+                    ((BreakpointList)compiledPOU.BreakpointList).Add(statement.SetBreakpoint(STATEMENT_SIZE * nStatement++, 0));
+                compiledPOU.CompiledCode = new CodeBlock(new DataLocation(CODE_AREA, nCodeOffset, false), STATEMENT_SIZE * nStatement);
+                nCodeOffset += STATEMENT_SIZE * nStatement;
+                _signatures.Add(signature);
+                _compiledPOUs[signature.Id] = compiledPOU;
+                Scope.Add(signature);
+            }
+            foreach (Guid subGuid in mo.SubObjectGuids)
+                CompileObject(nProjectHandle, subGuid, ref nCodeOffset);
+        }
+
         public Guid ApplicationGuid { get; private set; }
 
         public Scope Scope { get; private set; }
@@ -53,7 +121,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public ISignature[] AllSignatures
         {
-            get { return new ISignature[0]; }
+            get { return _signatures.ToArray(); }
         }
 
         public ICodegenerator Codegenerator
@@ -63,7 +131,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public ISignature GetSignatureById(int baseSignatureId)
         {
-            return null;
+            return _signatures.FirstOrDefault(s => s.Id == baseSignatureId);
         }
 
         public IBreakpoint GetBreakpointByCodePosition(ushort area, uint uiOffsetBP, ref ICompiledPOU compiledPOU)
@@ -73,7 +141,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public ICompiledPOU GetCompiledPOUById(object id)
         {
-            return null;
+            ICompiledPOU compiledPOU;
+            return _compiledPOUs.TryGetValue(Convert.ToInt32(id), out compiledPOU) ? compiledPOU : null;
         }
 
         public ICompiledPOU GetTaskSuccessor(ICompiledPOU currentPOU, ISignature sign)
@@ -93,7 +162,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public ISignature GetSignature(Guid objectGuid)
         {
-            return null;
+            return _signatures.FirstOrDefault(s => s.ObjectGuid == objectGuid);
         }
 
         public ISignature[] GetSubSignatures(object objectGuid)

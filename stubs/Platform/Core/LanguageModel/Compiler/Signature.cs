@@ -35,7 +35,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public string[] Attributes { get; private set; }
 
-        public Guid ObjectGuid { get; private set; }
+        public Guid ObjectGuid { get; set; }
 
         /// <summary>Adds a local variable in the frame (aligned to its size, at most 4) and returns it.</summary>
         public Variable AddLocal(string stName, TypeClass tc)

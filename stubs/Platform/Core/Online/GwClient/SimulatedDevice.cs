@@ -1,6 +1,7 @@
 // Stand-in for a controller (the device that runs the applications), reached through the local
 // gateway: it answers the services of the online manager from memory. It knows its identity, logs
-// clients in and out, lists its applications and their states, reads, writes and forces the memory
+// clients in and out, lists its applications and their states, logs clients in to an application it
+// holds and keeps the breakpoints they set and clear in its code, reads, writes and forces the memory
 // that the monitoring byte code addresses, runs a few PLC shell commands, and keeps a logger of what
 // happened. A service it does not know is answered as unsupported.
 using System;
@@ -35,6 +36,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
 
         private readonly object _lock = new object();
         private readonly HashSet<uint> _sessions = new HashSet<uint>();
+        private readonly Dictionary<uint, SimulatedApplication> _appSessions = new Dictionary<uint, SimulatedApplication>();
         private readonly Dictionary<ushort, byte[]> _areas = new Dictionary<ushort, byte[]>();
         private readonly Dictionary<string, byte[]> _forces = new Dictionary<string, byte[]>();
         private readonly List<SimulatedLogEntry> _log = new List<SimulatedLogEntry>();
@@ -199,6 +201,14 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
                     return Logout(tags);
                 case (1 << 16) | 5:
                     return new List<ServiceTag>();
+                case (2 << 16) | 1:
+                    return LoginToApplication(tags);
+                case (2 << 16) | 2:
+                    return LogoutFromApplication(tags);
+                case (2 << 16) | 19:
+                    return SetBreakpoint(tags);
+                case (2 << 16) | 41:
+                    return RemoveBreakpoint(tags);
                 case (2 << 16) | 0x18:
                     return ApplicationNames();
                 case (2 << 16) | 0x25:
@@ -255,6 +265,79 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
             if (session != null && _sessions.Remove(BitConverter.ToUInt32(session.Data, 0)))
                 AddLog(LogSeverity.Information, 1, string.Format("Client logged out, session {0}", BitConverter.ToUInt32(session.Data, 0)));
             return new List<ServiceTag>();
+        }
+
+        /// <summary>
+        /// Logs a client in to the application named in tag 1: the result, a new application session,
+        /// and the ids of its code and data; an application the device does not hold is no object.
+        /// </summary>
+        private List<ServiceTag> LoginToApplication(List<ServiceTag> tags)
+        {
+            ServiceTag name = tags.FirstOrDefault(t => t.Id == 1);
+            SimulatedApplication application = name == null ? null : Applications.FirstOrDefault(a => a.Name == name.ReadString(Encoding.ASCII));
+            if (application == null)
+                return new List<ServiceTag> { new ServiceTag(129, new[] { ServiceTag.Of(16, (ushort)ERROR.NoObject) }) };
+            uint uiSession = _uiNextSession++;
+            _appSessions[uiSession] = application;
+            AddLog(LogSeverity.Information, 1, string.Format("Client logged in to application {0}, session {1}", application.Name, uiSession));
+            return new List<ServiceTag>
+            {
+                new ServiceTag(129, new[] { ServiceTag.Of(16, (ushort)ERROR.Ok, uiSession, application.CodeGuid.ToByteArray(), application.DataGuid.ToByteArray()) })
+            };
+        }
+
+        /// <summary>Ends the application session of tag 0; the breakpoints set in it are removed.</summary>
+        private List<ServiceTag> LogoutFromApplication(List<ServiceTag> tags)
+        {
+            SimulatedApplication application = ApplicationOfSession(tags.FirstOrDefault(t => t.Id == 0));
+            if (application != null)
+            {
+                application.Breakpoints.Clear();
+                _appSessions.Remove(BitConverter.ToUInt32(tags.First(t => t.Id == 0).Data, 0));
+            }
+            return new List<ServiceTag>();
+        }
+
+        /// <summary>
+        /// Sets a breakpoint in the code of the application of the session (tag 17): tag 18 holds the
+        /// area, the number of successors, the temporary flag and the address.
+        /// </summary>
+        private List<ServiceTag> SetBreakpoint(List<ServiceTag> tags)
+        {
+            ServiceTag selector = tags.FirstOrDefault(t => t.Id == 129);
+            SimulatedApplication application = selector == null ? null : ApplicationOfSession(selector[17]);
+            ServiceTag address = selector == null ? null : selector[18];
+            if (application == null || address == null)
+                return new List<ServiceTag> { ServiceTag.Of(TAG_UNSUPPORTED, (ushort)ERROR.AppBPBreakpointNotSet) };
+            BinaryReader reader = address.OpenData();
+            ushort usArea = reader.ReadUInt16();
+            reader.ReadUInt16();
+            reader.ReadInt32();
+            application.Breakpoints.Add(Tuple.Create(usArea, reader.ReadUInt32()));
+            return new List<ServiceTag>();
+        }
+
+        /// <summary>Removes the breakpoint at the area and offset of tag 3 from the application of the session (tag 1).</summary>
+        private List<ServiceTag> RemoveBreakpoint(List<ServiceTag> tags)
+        {
+            ServiceTag selector = tags.FirstOrDefault(t => t.Id == 0x81);
+            SimulatedApplication application = selector == null ? null : ApplicationOfSession(selector[1]);
+            ServiceTag address = selector == null ? null : selector[3];
+            bool bRemoved = false;
+            if (application != null && address != null)
+            {
+                BinaryReader reader = address.OpenData();
+                bRemoved = application.Breakpoints.Remove(Tuple.Create(reader.ReadUInt16(), reader.ReadUInt32()));
+            }
+            return new List<ServiceTag> { ServiceTag.Of(4, (ushort)(bRemoved ? ERROR.Ok : ERROR.NoObject)) };
+        }
+
+        private SimulatedApplication ApplicationOfSession(ServiceTag session)
+        {
+            SimulatedApplication application;
+            if (session == null || session.Data.Length < 4 || !_appSessions.TryGetValue(BitConverter.ToUInt32(session.Data, 0), out application))
+                return null;
+            return application;
         }
 
         private List<ServiceTag> ApplicationNames()
