@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.Core.Device;

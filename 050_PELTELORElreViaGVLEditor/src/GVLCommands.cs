@@ -2,7 +2,6 @@ using System;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Components;
 

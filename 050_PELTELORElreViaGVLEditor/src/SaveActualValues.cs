@@ -5,7 +5,6 @@ using System.Security.Permissions;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.GVLObject;
-using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Text;
 using PELTELOR.ElreVia.Core;

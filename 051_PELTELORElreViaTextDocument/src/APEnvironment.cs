@@ -3,7 +3,6 @@
 using System;
 
 using PELTELOR.ElreVia.Core.ComponentModel;
-using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia.Core.Objects;
 
 #endregion

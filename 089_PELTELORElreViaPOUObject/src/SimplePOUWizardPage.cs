@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Core = PELTELOR.ElreVia.Core;
 using ImplementationObject = PELTELOR.ElreVia.ImplementationObject;
 using LanguageModel = PELTELOR.ElreVia.Core.LanguageModel;
-using Engine = PELTELOR.ElreVia.Core.Engine;
 using Objects = PELTELOR.ElreVia.Core.Objects;
 using ApplicationObject = PELTELOR.ElreVia.ApplicationObject;
 using InputAssistant = PELTELOR.ElreVia.InputAssistant;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
-using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.LanguageModel;
 

@@ -11,7 +11,6 @@ using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisuElemUtil;
-using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia.Core.UserConfiguration;
 using PELTELOR.ElreVia.Utilities;
 

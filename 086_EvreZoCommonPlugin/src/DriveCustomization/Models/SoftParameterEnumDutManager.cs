@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core.Online;
 using EvreZo.Common.SoftParameters;

@@ -9,7 +9,6 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
     using PELTELOR.ElreVia.Core.Commands;
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.Device;
-    using PELTELOR.ElreVia.Core.Engine;
     using PELTELOR.ElreVia.Core.Objects;
     using static PELTELOR.ElreVia.Core.SystemInstances;
     using PELTELOR.ElreVia.DeviceObject;

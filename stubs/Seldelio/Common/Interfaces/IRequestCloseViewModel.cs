@@ -1,11 +1,11 @@
 // Stand-in for Seldelio.Common.Interfaces.IRequestCloseViewModel (the drive maker's library): a view
 // model that asks its window to close.
-using System;
+using System.Windows;
 
 namespace Seldelio.Common.Interfaces
 {
     public interface IRequestCloseViewModel
     {
-        event EventHandler RequestClose;
+        event RoutedEventHandler RequestClose;
     }
 }

@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.ProjectInfoObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.DeviceObject;
 

@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia.Utilities;
 
 

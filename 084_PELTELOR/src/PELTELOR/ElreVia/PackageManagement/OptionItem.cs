@@ -15,7 +15,6 @@ using PELTELOR.ElreVia.Core.Document;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Devices;
 using PELTELOR.ElreVia.Core.Dialogs;
-using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 
 using PELTELOR.ElreVia.DeviceObject;

@@ -10,7 +10,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.LibManObject;
-using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia.FdtIntegration;
 using PELTELOR.ElreVia.FdtCommunicationManager;
 using FdtCommunicationManager = PELTELOR.ElreVia.FdtCommunicationManager;

@@ -1,0 +1,77 @@
+// Base of the drive tool's wizard pages: the page of a task, its validity, and the connection
+// state of the wizard manager (its login and logout are passed on as property changes).
+using System;
+using EvreZo.Inverter.BrilaVia.Interfaces;
+
+namespace EvreZo.Inverter.BrilaVia.ViewModel
+{
+    public abstract class ViewModelBaseWizardManagerEvents : CommandMenuVM
+    {
+        private bool lengthyTaskInProgress;
+
+        protected ViewModelBaseWizardManagerEvents(IWizardManager wizardManager, bool isPage)
+            : base(wizardManager)
+        {
+            IsPage = isPage;
+            wizardManager.OnLogin += WizardManager_ConnectionChanged;
+            wizardManager.OnLogout += WizardManager_ConnectionChanged;
+        }
+
+        protected ViewModelBaseWizardManagerEvents(IWizardManager wizardManager, ITask parent, int id)
+            : this(wizardManager, true)
+        {
+            Parent = parent;
+            Id = id;
+        }
+
+        public int Id { get; private set; }
+        public bool IsPage { get; private set; }
+        public ITask Parent { get; private set; }
+        public bool IsPageValid { get; private set; }
+
+        public bool Connected => wizardManager.Connected;
+        public bool NotConnected => !Connected;
+
+        public bool LengthyTaskInProgress
+        {
+            get { return lengthyTaskInProgress; }
+            set
+            {
+                lengthyTaskInProgress = value;
+                OnPropertyChanged("LengthyTaskInProgress");
+            }
+        }
+
+        public void SetPageValidityState(bool valid)
+        {
+            IsPageValid = valid;
+            OnPropertyChanged("IsPageValid");
+        }
+
+        public virtual void EnteringPage()
+        {
+        }
+
+        public virtual void LeavingPage()
+        {
+        }
+
+        public virtual bool OkToLeavePage()
+        {
+            return true;
+        }
+
+        public override void Dispose()
+        {
+            wizardManager.OnLogin -= WizardManager_ConnectionChanged;
+            wizardManager.OnLogout -= WizardManager_ConnectionChanged;
+            base.Dispose();
+        }
+
+        private void WizardManager_ConnectionChanged(object sender, EventArgs e)
+        {
+            OnPropertyChanged("Connected");
+            OnPropertyChanged("NotConnected");
+        }
+    }
+}
