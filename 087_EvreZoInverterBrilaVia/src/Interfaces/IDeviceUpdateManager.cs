@@ -1,6 +1,6 @@
 // Replaces the project's device by another description from the device repository.
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace EvreZo.Inverter.BrilaVia.Interfaces
 {

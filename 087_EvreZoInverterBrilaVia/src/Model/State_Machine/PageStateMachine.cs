@@ -1,6 +1,7 @@
 // The wizard's page state machine: the next page of a task is the target of the first rule from
 // the page that the page's state allows, -1 when none does.
 using System.Collections.Generic;
+using EvreZo.Inverter.BrilaVia.Interfaces;
 
 namespace EvreZo.Inverter.BrilaVia.Model.State_Machine
 {
