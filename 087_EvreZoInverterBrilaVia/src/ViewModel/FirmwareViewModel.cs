@@ -1,4 +1,3 @@
-using EvreZo.Inverter.BrilaVia.Firmware;
 using EvreZo.Inverter.BrilaVia.Interfaces;
 using EvreZo.Inverter.BrilaVia.ViewModel.Firmware;
 using System;

@@ -1,8 +1,5 @@
 using System.Windows.Controls;
 using EvreZo.Common;
-using EvreZo.Common.ModularLib;
-using EvreZo.Inverter.BrilaVia.API.DTO;
-using EvreZo.Inverter.BrilaVia.Common;
 using EvreZo.Inverter.BrilaVia.Model.Managers;
 
 namespace EvreZo.Inverter.BrilaVia.Model.DocumentationView

@@ -1,8 +1,5 @@
 using EvreZo.Common;
-using EvreZo.Common.ModularLib;
-using EvreZo.Inverter.BrilaVia.Common;
 using EvreZo.Inverter.BrilaVia.Interfaces;
-using EvreZo.Inverter.BrilaVia.Model.ExtractParameter;
 using EvreZo.Inverter.BrilaVia.View;
 
 namespace EvreZo.Inverter.BrilaVia.Model.Managers
