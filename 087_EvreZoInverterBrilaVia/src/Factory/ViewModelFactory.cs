@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Linq;
 using System.Diagnostics;
 using EvreZo.Inverter.BrilaVia.Interfaces;
+using PELTELOR.ElreVia.Core;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using EvreZo.Inverter.BrilaVia.ViewModel;
 using EvreZo.Inverter.BrilaVia.Model.Services;

@@ -9,7 +9,6 @@ using System.Windows.Media.Effects;
 using EvreZo.Inverter.BrilaVia.Model.DocumentationView;
 using EvreZo.Inverter.BrilaVia.ViewModel;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.LibManEditor;
 
 namespace EvreZo.Inverter.BrilaVia.View
 {

@@ -20,7 +20,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.ProjectInfoObject;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.LibManEditor;
 #endregion
 
 namespace EvreZo.Inverter.BrilaVia.Model.DocumentationView;

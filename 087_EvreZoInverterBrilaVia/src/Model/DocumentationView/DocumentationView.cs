@@ -22,7 +22,6 @@ namespace EvreZo.Inverter.BrilaVia.Model.DocumentationView
   using PELTELOR.ElreVia.Core.Objects;
   using PELTELOR.ElreVia.LibManObject;
   using PELTELOR.ElreVia.Utilities;
-  using PELTELOR.ElreVia.LibManEditor;
 
   /// <summary>
   /// Shows library block documentation in a browser control, either a cached page by URI or

@@ -13,7 +13,6 @@ namespace EvreZo.Inverter.BrilaVia.Model.DocumentationView
   using PELTELOR.ElreVia.Core.LanguageModel;
   using PELTELOR.ElreVia.Core.Objects;
   using PELTELOR.ElreVia.POUImage;
-  using PELTELOR.ElreVia.LibManEditor;
 
   /// <summary>
   /// Draws a block symbol with the name on top, inputs left, outputs right, and the object's icon

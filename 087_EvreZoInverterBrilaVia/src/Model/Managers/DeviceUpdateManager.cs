@@ -10,6 +10,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.Device;
     using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core;
     using static PELTELOR.ElreVia.Core.SystemInstances;
     using PELTELOR.ElreVia.DeviceObject;
 

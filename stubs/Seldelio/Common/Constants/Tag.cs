@@ -5,6 +5,9 @@ namespace Seldelio.Common.Constants
 {
     public enum Tag : long
     {
-        SelectedMacroID = 1
+        SelectedMacroID = 1,
+        PowerStack = 2,
+        DriveName = 3,
+        CommsRequired = 4
     }
 }
