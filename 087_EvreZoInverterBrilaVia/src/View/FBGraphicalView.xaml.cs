@@ -114,7 +114,7 @@ namespace EvreZo.Inverter.BrilaVia.View
                     IList<VariableInfo> outputs;
                     IList<VariableInfo> inOutput;
                     IList<VariableInfo> all;
-                    Common.GetAllVariables(fBHelpViewModel.PouSignature, out inputs, out outputs, out inOutput, out all);
+                    Model.DocumentationView.Common.GetAllVariables(fBHelpViewModel.PouSignature, out inputs, out outputs, out inOutput, out all);
                     // Hidden entries are removed from every list before measuring, so the sizes
                     // and row counts match only what is drawn.
                     RemoveHiddenVariables(inputs);

@@ -4,6 +4,7 @@ using System.Windows.Input;
 
 using EvreZo.Common;
 using Seldelio.Common;
+using Constants = Seldelio.Common.Constants;
 using EvreZo.Inverter.BrilaVia.Interfaces;
 using EvreZo.Inverter.BrilaVia.ViewModel.Command;
 using EvreZo.Inverter.BrilaVia.Model;

@@ -1,7 +1,10 @@
 // Base of the drive tool's wizard pages: the page of a task, its validity, and the connection
 // state of the wizard manager (its login and logout are passed on as property changes).
 using System;
+using System.Collections.ObjectModel;
+using EvreZo.Common;
 using EvreZo.Inverter.BrilaVia.Interfaces;
+using Seldelio.Common.Constants;
 
 namespace EvreZo.Inverter.BrilaVia.ViewModel
 {
@@ -46,6 +49,19 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
         {
             IsPageValid = valid;
             OnPropertyChanged("IsPageValid");
+        }
+
+        /// <summary>
+        /// Adds the selected drive's parameter of the tag to the list when the drive has it.
+        /// </summary>
+        protected IDataElementNode AddParameterIfPresent(ObservableCollection<IDataElementNode> parameters, Tag tag)
+        {
+            IDataElementNode node = wizardManager.ParameterSetProvider.GetDataElement((long)tag);
+            if (node != null)
+            {
+                parameters.Add(node);
+            }
+            return node;
         }
 
         public virtual void EnteringPage()

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using PELTELOR.ElreVia.Core.OptionPages;
 
 namespace EvreZo.Inverter.BrilaVia.Model.Managers
 {

@@ -22,15 +22,15 @@ namespace EvreZo.Inverter.BrilaVia.View.Windows
         #region methods
         private void LoginManagerDialog_Loaded(object sender, RoutedEventArgs e)
         {
-            if (DataContext is Common.Interfaces.IRequestCloseViewModel)
+            if (DataContext is Seldelio.Common.Interfaces.IRequestCloseViewModel)
             {
-                ((Common.Interfaces.IRequestCloseViewModel)DataContext).RequestClose += LoginManagerDialog_RequestClose;
+                ((Seldelio.Common.Interfaces.IRequestCloseViewModel)DataContext).RequestClose += LoginManagerDialog_RequestClose;
             }
         }
 
         private void LoginManagerDialog_RequestClose(object sender, RoutedEventArgs e)
         {
-            ((Common.Interfaces.IRequestCloseViewModel)DataContext).RequestClose -= LoginManagerDialog_RequestClose;
+            ((Seldelio.Common.Interfaces.IRequestCloseViewModel)DataContext).RequestClose -= LoginManagerDialog_RequestClose;
             // Unsubscribes before Close so the view model holds no reference back to this window
             // after it closes.
             Close();

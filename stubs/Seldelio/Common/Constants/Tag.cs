@@ -8,6 +8,9 @@ namespace Seldelio.Common.Constants
         SelectedMacroID = 1,
         PowerStack = 2,
         DriveName = 3,
-        CommsRequired = 4
+        CommsRequired = 4,
+        IOOptionRequired = 5,
+        SystemOptionRequired = 6,
+        SelectedMacroEnum = 7
     }
 }

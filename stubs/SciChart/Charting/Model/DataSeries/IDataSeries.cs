@@ -9,6 +9,7 @@ namespace SciChart.Charting.Model.DataSeries
         int? FifoCapacity { get; set; }
         IList XValues { get; }
         IList YValues { get; }
+        bool HasValues { get; }
         void Clear();
     }
 }

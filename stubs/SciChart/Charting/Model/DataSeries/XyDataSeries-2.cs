@@ -22,6 +22,7 @@ namespace SciChart.Charting.Model.DataSeries
         public IList<TY> YValues => yValues;
         IList IDataSeries.XValues => xValues;
         IList IDataSeries.YValues => yValues;
+        public bool HasValues => xValues.Count > 0;
 
         public void Append(TX x, TY y)
         {
