@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Language;
 using PELTELOR.ElreVia.DeviceEditorSercos3.SDDML;
 using PELTELOR.ElreVia.DeviceObject;
 

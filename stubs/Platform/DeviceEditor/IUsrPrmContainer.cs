@@ -9,8 +9,6 @@ namespace PELTELOR.ElreVia.DeviceEditor
 
         Dictionary<int, byte[]> DefDataImage { get; }
 
-        void SetToDefault();
-
         bool Symbolic { get; }
     }
 }

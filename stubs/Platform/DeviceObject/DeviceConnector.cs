@@ -136,7 +136,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public IIoModuleIterator CreateModuleIterator()
         {
-            return new DeviceModuleIterator(this);
+            return new IoModuleIterator(this);
         }
 
         public bool AlwaysMapping

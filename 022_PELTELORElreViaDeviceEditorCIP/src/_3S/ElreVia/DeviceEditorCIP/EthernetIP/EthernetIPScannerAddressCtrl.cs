@@ -8,6 +8,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
     using PELTELOR.ElreVia.DeviceEditorCIP.Ctrl;
     using PELTELOR.ElreVia.DeviceObject;
     using IPAddressControlLib;
+    using FieldChangedEventArgs = IPAddressControlLib.FieldChangedEventArgs;
 
     /// <summary>
     /// Implementation of the scanner address control for the Ethernet/IP scanner
