@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.Core
 
         string TimeStamp { get; set; }
 
-        object Severity { get; }
+        PELTELOR.ElreVia.Logging.LogSeverity Severity { get; }
     }
 }

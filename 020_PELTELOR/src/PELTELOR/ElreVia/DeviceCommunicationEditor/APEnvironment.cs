@@ -8,10 +8,8 @@ using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Logging;
-using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Core.ComponentModel;
-using PELTELOR.ElreVia.Core.Workspace;
 using PELTELOR.ElreVia.Core.TargetSettings;
 using PELTELOR.ElreVia.Core.Security;
 using PELTELOR.ElreVia.UserManagement;
@@ -20,7 +18,6 @@ using PELTELOR.ElreVia.LicenseManagement;
 using PELTELOR.ElreVia.CommonIcons;
 using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core.ServiceProviderOption;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor

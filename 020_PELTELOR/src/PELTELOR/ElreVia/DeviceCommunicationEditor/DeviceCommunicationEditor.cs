@@ -9,14 +9,9 @@ using System.Net;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.GenericControls;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Online.GwClient;
-using PELTELOR.ElreVia.Core.Compression;
-using PELTELOR.ElreVia.Core.ObjMgmt;
-using PELTELOR.ElreVia.Core.ObjMgmt.Nodes;
-using PELTELOR.ElreVia.Core.References;
 
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.DeviceObject;

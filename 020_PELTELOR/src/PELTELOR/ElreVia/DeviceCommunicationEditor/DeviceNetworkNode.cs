@@ -1,6 +1,4 @@
 using PELTELOR.ElreVia.OnlineUI.GatewayTree;
-using PELTELOR.ElreVia.UserManagementPI;
-using PELTELOR.ElreVia.LicenseManagementPI;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Storage;
@@ -9,12 +7,9 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Licensing;
 using PELTELOR.ElreVia.Core.Online.GwClient;
-using PELTELOR.ElreVia.Core.Control;
-using PELTELOR.ElreVia.Core.Control.Commands;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.DeviceEditor;
-using PELTELOR.ElreVia.DeviceEditorPI;
 
 using System;
 using System.Collections;

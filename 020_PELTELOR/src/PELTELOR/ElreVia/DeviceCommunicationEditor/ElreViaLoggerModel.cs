@@ -6,6 +6,7 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Logging;
 
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.ControlsContrib.Controls;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.CodeMeter;
-using PELTELOR.ElreVia.Controls.MessageBoxes;
 using PELTELOR.ElreVia.LicenseManagement;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 

@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
     using PELTELOR.ElreVia.Logging;
     using PELTELOR.ElreVia.DeviceObject;
     using PELTELOR.ElreVia.Core.Objects;
-    using PELTELOR.ElreVia.DeviceObject.CommonParameters;
     using System.Windows.Forms;
     using System.Reflection;
     using PELTELOR.ElreVia.Controls;

@@ -15,7 +15,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceEditorUtilities;
 using PELTELOR.ElreVia.DeviceEditor;
-using PELTELOR.ElreVia.DeviceObject.Dialogs;
 using PELTELOR.ElreVia.Core.TargetSettings;
 
 

@@ -1,7 +1,6 @@
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.DeviceEditor;
-using PELTELOR.ElreVia.LicenseManagementPI;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Utilities;

@@ -19,7 +19,6 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Printing;
 using PELTELOR.ElreVia.Core.Platform;
-using PELTELOR.ElreVia.Core.Settings;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Collections;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.Controls.CoolControls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Utilities;

@@ -8,7 +8,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Controls.Collections;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.Core.EditorViewEvents;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;

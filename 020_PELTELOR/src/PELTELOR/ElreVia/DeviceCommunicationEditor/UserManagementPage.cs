@@ -13,7 +13,6 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Core.Breakpoints;
 	using PELTELOR.ElreVia.Core.Online;
-	using PELTELOR.ElreVia.Core.StandardCommands;
 	using PELTELOR.ElreVia.DeviceObject;
 	using PELTELOR.ElreVia.DeviceEditor;
 	using PELTELOR.ElreVia.Controls.Common;

@@ -1,9 +1,7 @@
 using PELTELOR.ElreVia.Controls.Collections;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.Controls.Models;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Devices;
-using PELTELOR.ElreVia.Core.Devices.Parameters;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Views;

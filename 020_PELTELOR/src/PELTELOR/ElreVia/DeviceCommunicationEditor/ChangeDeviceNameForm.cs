@@ -2,7 +2,14 @@
 using System;
 using System.Windows.Forms;
 
-namespace PELTELOR.ElreVia.Core.Device
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
+using PELTELOR.ElreVia.OnlineUI.GatewayTree;
+
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
     public class ChangeDeviceNameForm
     {

@@ -6,7 +6,14 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
 
-namespace PELTELOR.ElreVia.Core
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
+using PELTELOR.ElreVia.OnlineUI.GatewayTree;
+
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
     public class GatewayController
     {

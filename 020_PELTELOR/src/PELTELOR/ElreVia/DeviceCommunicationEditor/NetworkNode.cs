@@ -2,13 +2,20 @@
 using System;
 using PELTELOR.ElreVia.OnlineUI.GatewayTree;
 
-namespace PELTELOR.ElreVia.Core
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
+using PELTELOR.ElreVia.OnlineUI.GatewayTree;
+
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
     public class NetworkNode
     {
         public virtual NetworkNodeData GetNodeData() { throw new NotImplementedException(); }
 
-        public virtual object EndUpdateOnlineState(IAsyncResult asyncResult) { throw new NotImplementedException(); }
+        public virtual OnlineState EndUpdateOnlineState(IAsyncResult asyncResult) { throw new NotImplementedException(); }
 
         public virtual IAsyncResult BeginUpdateOnlineState(AsyncCallback callback, object state) { throw new NotImplementedException(); }
 
@@ -30,7 +37,7 @@ namespace PELTELOR.ElreVia.Core
 
         public PELTELOR.ElreVia.Core.Objects.IParent Parent { get; set; }
 
-        public object OnlineState { get; set; }
+        public OnlineState OnlineState { get; set; }
 
         public IImageIndexes ImageIndexes { get; set; }
 

@@ -4,7 +4,14 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Online;
 
-namespace PELTELOR.ElreVia.Core
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
+using PELTELOR.ElreVia.OnlineUI.GatewayTree;
+
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
     public class GatewayNetworkNode : NetworkNode
     {
