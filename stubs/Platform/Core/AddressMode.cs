@@ -1,8 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform: the texts of address modes, compared with a node's address text.
 namespace PELTELOR.ElreVia.Core
 {
-    public enum AddressMode
+    public static class AddressMode
     {
-        UNRESOLVED_ADDRESS
+        public const string UNRESOLVED_ADDRESS = "<unresolved>";
     }
 }

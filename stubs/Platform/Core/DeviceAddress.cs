@@ -34,6 +34,14 @@ namespace PELTELOR.ElreVia.Core
             return _stAddress.Length > 0 && stOther.StartsWith(_stAddress + ".", StringComparison.OrdinalIgnoreCase);
         }
 
+        /// <summary>A copy of the address with the same node name.</summary>
+        public object Clone()
+        {
+            DeviceAddress copy = new DeviceAddress(_stAddress);
+            copy.VolatileNodeName = VolatileNodeName;
+            return copy;
+        }
+
         public override bool Equals(object obj)
         {
             DeviceAddress other = obj as DeviceAddress;

@@ -5,8 +5,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ICommunicationSettings
     {
-        IAddress Address { get; }
+        PELTELOR.ElreVia.Core.Online.IDeviceAddress Address { get; set; }
 
-        Guid Gateway { get; }
+        Guid Gateway { get; set; }
     }
 }

@@ -8,6 +8,6 @@ namespace PELTELOR.ElreVia.Core
     {
         IScanInformation ScanInformation { get; }
 
-        DeviceTrackingMode TrackingMode { get; }
+        DeviceTrackingMode TrackingMode { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public class DeviceCommunicationSettings : ICommunicationSettings
     {
-        public IAddress Address { get; set; }
+        public PELTELOR.ElreVia.Core.Online.IDeviceAddress Address { get; set; }
 
         public Guid Gateway { get; set; }
     }

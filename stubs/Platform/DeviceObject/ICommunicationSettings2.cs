@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface ICommunicationSettings2 : ICommunicationSettings
     {
-        string Name { get; }
+        string Name { get; set; }
 
         bool SecureOnlineMode { get; set; }
     }

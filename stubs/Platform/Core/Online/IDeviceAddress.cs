@@ -9,5 +9,7 @@ namespace PELTELOR.ElreVia.Core.Online
         void SetAddress(string oldAddress);
 
         bool IsAncestorOf(IDeviceAddress deviceAddress);
+
+        object Clone();
     }
 }

@@ -1,14 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
 using PELTELOR.ElreVia.Core.Online;
-
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
-using PELTELOR.ElreVia.OnlineUI.GatewayTree;
 
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
-    public delegate void DeviceCallbackHandler(ITargetDescription devDesc, GatewayNetworkNode gwNode);
+	/// <summary>Receives each device that a scan or resolve of a gateway node reports.</summary>
+	public delegate void DeviceCallbackHandler(ITargetDescription devDesc, GatewayNetworkNode gwNode);
 }

@@ -1,83 +1,197 @@
-// Stand-in for the platform (declared from what its callers use).
 using System;
-using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.Device;
+using System.Drawing;
 using PELTELOR.ElreVia.Core.Online;
-
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
 using PELTELOR.ElreVia.OnlineUI.GatewayTree;
 
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
-    public class GatewayNetworkNode : NetworkNode
-    {
-        public GatewayNetworkNode(IGateway gateway)
-        {
-        }
-        public IGateway Gateway { get; set; }
+	/// <summary>
+	/// A gateway in the network tree: the devices found behind it are its children. A scan or a
+	/// resolve goes to the gateway; each device it reports is handed to the caller's callback with
+	/// this node, and only one operation runs at a time (NetworkScanInProgress).
+	/// </summary>
+	public class GatewayNetworkNode : NetworkNode
+	{
+		private IGateway _gateway;
+		private volatile bool _bScanInProgress;
 
-        public string Name { get; set; }
+		public GatewayNetworkNode(IGateway gateway)
+		{
+			if (gateway == null)
+				throw new ArgumentNullException("gateway");
+			_gateway = gateway;
+		}
 
-        public PELTELOR.ElreVia.Core.Objects.IParent Parent { get; set; }
+		public IGateway Gateway
+		{
+			get { return _gateway; }
+		}
 
-        public bool NetworkScanInProgress { get; set; }
+		public override string Name
+		{
+			get { return _gateway.Name; }
+			set { _gateway.Name = value; }
+		}
 
-        public NodeResolverInfo ResolverInfo { get; set; }
+		public bool NetworkScanInProgress
+		{
+			get { return _bScanInProgress; }
+		}
 
-        public IEnumerable<NetworkNode> Children { get; set; }
+		public override NetworkNodeData GetNodeData()
+		{
+			return new NetworkNodeData(TreeString, TreeString, FontStyle.Regular, (int)ImageIndexes.Gateway);
+		}
 
-        public NetworkNode FindClosestAncestor(object address)
-        {
-            throw new NotImplementedException();
-        }
+		public override bool CanAddChildNode(NetworkNode node)
+		{
+			return node is DeviceNetworkNode;
+		}
 
-        public NetworkNode FindDevice(IDeviceAddress parentAddress)
-        {
-            throw new NotImplementedException();
-        }
+		/// <summary>The device at the address, searched depth first below this gateway.</summary>
+		public DeviceNetworkNode FindDevice(IDeviceAddress address)
+		{
+			if (address == null)
+				return null;
+			foreach (DeviceNetworkNode child in _children)
+			{
+				DeviceNetworkNode node = child.FindDevice(address);
+				if (node != null)
+					return node;
+			}
+			return null;
+		}
 
-        public IAsyncResult BeginUpdateOnlineState(AsyncCallback arg0, GatewayNetworkNode gwNode)
-        {
-            throw new NotImplementedException();
-        }
+		/// <summary>The deepest device whose address is an ancestor of the address, else this gateway.</summary>
+		public NetworkNode FindClosestAncestor(IDeviceAddress address)
+		{
+			foreach (DeviceNetworkNode child in _children)
+			{
+				DeviceNetworkNode node = child.FindClosestAncestor(address);
+				if (node != null)
+					return node;
+			}
+			return this;
+		}
 
-        public void ClearChildren()
-        {
-            throw new NotImplementedException();
-        }
+		/// <summary>Tries to connect to the gateway; EndUpdateOnlineState tells whether it answered.</summary>
+		public override IAsyncResult BeginUpdateOnlineState(AsyncCallback callback, object state)
+		{
+			return _gateway.BeginConnect(callback, state);
+		}
 
-        public void EndResolveAddr(IAsyncResult asyncRes)
-        {
-            throw new NotImplementedException();
-        }
+		public override OnlineState EndUpdateOnlineState(IAsyncResult asyncResult)
+		{
+			try
+			{
+				_gateway.EndConnect(asyncResult);
+				OnlineState = OnlineState.Online;
+			}
+			catch
+			{
+				OnlineState = OnlineState.Offline;
+			}
+			return OnlineState;
+		}
 
-        public void EndResolveBlkDrvAddr(IAsyncResult asyncRes)
-        {
-            throw new NotImplementedException();
-        }
+		public IAsyncResult BeginNetworkScan(DeviceCallbackHandler deviceCallback, AsyncCallback callback, object state)
+		{
+			StartOperation();
+			try
+			{
+				if (!_gateway.IsConnected)
+					_gateway.Connect();
+				return _gateway.BeginEnumDevices(Forward(deviceCallback), callback, state);
+			}
+			catch
+			{
+				_bScanInProgress = false;
+				throw;
+			}
+		}
 
-        public void EndNetworkScan(IAsyncResult asyncRes)
-        {
-            throw new NotImplementedException();
-        }
+		public void EndNetworkScan(IAsyncResult asyncResult)
+		{
+			try
+			{
+				_gateway.EndEnumDevices(asyncResult);
+			}
+			finally
+			{
+				_bScanInProgress = false;
+			}
+		}
 
-        public IAsyncResult BeginNetworkScan(DeviceCallbackHandler arg0, AsyncCallback arg1, GatewayNetworkNode gwNode)
-        {
-            throw new NotImplementedException();
-        }
+		public IAsyncResult BeginResolveAddress(byte byAddrComponentLength, byte[] byAddress, DeviceCallbackHandler deviceCallback, AsyncCallback callback, object state)
+		{
+			StartOperation();
+			try
+			{
+				if (!_gateway.IsConnected)
+					_gateway.Connect();
+				return _gateway.BeginResolveAddress(byAddrComponentLength, byAddress, Forward(deviceCallback), callback, state);
+			}
+			catch
+			{
+				_bScanInProgress = false;
+				throw;
+			}
+		}
 
-        public void BeginResolveAddress(byte n, byte[] b, DeviceCallbackHandler arg2, AsyncCallback arg3, GatewayNetworkNode gwNode)
-        {
-            throw new NotImplementedException();
-        }
+		public void EndResolveAddr(IAsyncResult asyncResult)
+		{
+			try
+			{
+				_gateway.EndResolveAddress(asyncResult);
+			}
+			finally
+			{
+				_bScanInProgress = false;
+			}
+		}
 
-        public void BeginResolveBlkDrvAddr(BlockDriverType tCP, int arg1, byte tCP_ADDRESS_BIT_LENGTH, byte[] arg3, DeviceCallbackHandler arg4, AsyncCallback arg5, GatewayNetworkNode gwNode)
-        {
-            throw new NotImplementedException();
-        }
-    }
+		public IAsyncResult BeginResolveBlkDrvAddr(BlockDriverType blkDrvType, int nBlkDrvFlags, byte byAddrBitLength, byte[] byAddress, DeviceCallbackHandler deviceCallback, AsyncCallback callback, object state)
+		{
+			StartOperation();
+			try
+			{
+				if (!_gateway.IsConnected)
+					_gateway.Connect();
+				return _gateway.BeginResolveBlockDriverAddress(blkDrvType, (byte)nBlkDrvFlags, byAddrBitLength, byAddress, Forward(deviceCallback), callback, state);
+			}
+			catch
+			{
+				_bScanInProgress = false;
+				throw;
+			}
+		}
+
+		public void EndResolveBlkDrvAddr(IAsyncResult asyncResult)
+		{
+			try
+			{
+				_gateway.EndResolveBlockDriverAddress(asyncResult);
+			}
+			finally
+			{
+				_bScanInProgress = false;
+			}
+		}
+
+		private void StartOperation()
+		{
+			if (_bScanInProgress)
+				throw new InvalidOperationException("A scan of the gateway is in progress.");
+			_bScanInProgress = true;
+		}
+
+		private EnumDevicesCallback Forward(DeviceCallbackHandler deviceCallback)
+		{
+			return delegate(ITargetDescription devDesc, IAsyncResult asyncRes)
+			{
+				if (deviceCallback != null)
+					deviceCallback(devDesc, this);
+			};
+		}
+	}
 }

@@ -1,76 +1,173 @@
-// Stand-in for the platform (declared from what its callers use).
 using System;
-using PELTELOR.ElreVia.OnlineUI.GatewayTree;
-
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Online;
+using System.Collections;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
 using PELTELOR.ElreVia.OnlineUI.GatewayTree;
 
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
-    public class NetworkNode
-    {
-        public virtual NetworkNodeData GetNodeData() { throw new NotImplementedException(); }
+	/// <summary>
+	/// A node of the network tree of the communication page (a gateway or a device behind it):
+	/// its children kept sorted by name, its parent, its online state and the data its renderer
+	/// shows (in column 0).
+	/// </summary>
+	public abstract class NetworkNode : ITreeTableNode
+	{
+		protected NetworkNodeCollection _children = new NetworkNodeCollection();
+		protected NodeResolverInfo _nodeResolverInfo;
+		private ITreeTableNode _parent;
+		private string _stNewName = string.Empty;
+		private OnlineState _onlineState = OnlineState.DontKnow;
 
-        public virtual OnlineState EndUpdateOnlineState(IAsyncResult asyncResult) { throw new NotImplementedException(); }
+		/// <summary>The indexes of the pictures of the network image list.</summary>
+		protected enum ImageIndexes
+		{
+			Online = 0,
+			Error = 1,
+			Gateway = 2,
+			Modbus = 5,
+			TCP_IP = 6,
+			TCP_IP_Error = 7
+		}
 
-        public virtual IAsyncResult BeginUpdateOnlineState(AsyncCallback callback, object state) { throw new NotImplementedException(); }
+		public abstract NetworkNodeData GetNodeData();
 
-        public virtual void FillPropertyTable(System.Collections.IDictionary dictionary) { }
+		public abstract string Name { get; set; }
 
-        public virtual bool CanAddChildNode(NetworkNode node) { throw new NotImplementedException(); }
+		public virtual string NewName
+		{
+			get { return _stNewName; }
+			set { _stNewName = value; }
+		}
 
-        public virtual string TreeString { get; set; }
+		public virtual string TreeString
+		{
+			get { return Name; }
+		}
 
-        public virtual string GetNodeAddress() { throw new NotImplementedException(); }
+		public virtual NodeResolverInfo ResolverInfo
+		{
+			get { return _nodeResolverInfo; }
+			set { _nodeResolverInfo = value; }
+		}
 
-        public virtual string Name { get; set; }
+		public OnlineState OnlineState
+		{
+			get { return _onlineState; }
+			set { _onlineState = value; }
+		}
 
-        public virtual string NewName { get; set; }
+		public virtual IAsyncResult BeginUpdateOnlineState(AsyncCallback callback, object state)
+		{
+			throw new InvalidOperationException();
+		}
 
-        public virtual NodeResolverInfo ResolverInfo { get; set; }
+		public virtual OnlineState EndUpdateOnlineState(IAsyncResult asyncResult)
+		{
+			throw new InvalidOperationException();
+		}
 
-        public int ChildCount { get; set; }
+		public virtual void FillPropertyTable(IDictionary dictionary)
+		{
+		}
 
-        public PELTELOR.ElreVia.Core.Objects.IParent Parent { get; set; }
+		public virtual bool CanAddChildNode(NetworkNode node)
+		{
+			return false;
+		}
 
-        public OnlineState OnlineState { get; set; }
+		public virtual string GetNodeAddress()
+		{
+			return string.Empty;
+		}
 
-        public IImageIndexes ImageIndexes { get; set; }
+		/// <summary>
+		/// The address shown in the tree: the IP address and port of the block driver where the
+		/// node was found through one, else its node address.
+		/// </summary>
+		public string GetBlockDriverAddress()
+		{
+			if (_nodeResolverInfo != null && _nodeResolverInfo.IP != null)
+				return _nodeResolverInfo.IP.ToString() + ":" + _nodeResolverInfo.Port;
+			return GetNodeAddress();
+		}
 
-        public object _nodeResolverInfo { get; set; }
+		public NetworkNodeCollection Children
+		{
+			get { return _children; }
+		}
 
-        public System.Collections.Generic.IEnumerable<NetworkNode> _children { get; set; }
+		/// <summary>Adds a child at its place by name and returns that index.</summary>
+		public int AddChild(NetworkNode child)
+		{
+			child._parent = this;
+			return _children.Add(child);
+		}
 
-        public void RemoveChild(NetworkNode child)
-        {
-            throw new NotImplementedException();
-        }
+		public void RemoveChild(NetworkNode child)
+		{
+			_children.Remove(child);
+			if (child._parent == this)
+				child._parent = null;
+		}
 
-        public object GetChild(int nIx)
-        {
-            throw new NotImplementedException();
-        }
+		public void ClearChildren()
+		{
+			foreach (NetworkNode child in _children)
+				child._parent = null;
+			_children.Clear();
+		}
 
-        public int AddChild(NetworkNode devNode)
-        {
-            throw new NotImplementedException();
-        }
+		#region ITreeTableNode Members
 
-        public int GetIndex(NetworkNode device)
-        {
-            throw new NotImplementedException();
-        }
+		public int ChildCount
+		{
+			get { return _children.Count; }
+		}
 
-        public string GetBlockDriverAddress()
-        {
-            throw new NotImplementedException();
-        }
-        public object Children { get; set; }
+		public bool HasChildren
+		{
+			get { return _children.Count > 0; }
+		}
 
-        public bool HasChildren { get; set; }
-    }
+		public ITreeTableNode Parent
+		{
+			get { return _parent; }
+			set { _parent = value; }
+		}
+
+		public ITreeTableNode GetChild(int nIndex)
+		{
+			return _children[nIndex];
+		}
+
+		public int GetIndex(ITreeTableNode node)
+		{
+			NetworkNode child = node as NetworkNode;
+			return child == null ? -1 : _children.IndexOf(child);
+		}
+
+		public object GetValue(int nColumnIndex)
+		{
+			return GetNodeData();
+		}
+
+		public void SetValue(int nColumnIndex, object value)
+		{
+			NewName = value as string;
+		}
+
+		public bool IsEditable(int nColumnIndex)
+		{
+			return false;
+		}
+
+		public void SwapChildren(int nIndex1, int nIndex2)
+		{
+			NetworkNode node = _children[nIndex1];
+			_children[nIndex1] = _children[nIndex2];
+			_children[nIndex2] = node;
+		}
+
+		#endregion
+	}
 }

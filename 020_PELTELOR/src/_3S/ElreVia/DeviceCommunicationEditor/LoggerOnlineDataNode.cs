@@ -3,6 +3,7 @@ using System.Drawing;
 
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Logging;
 
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {

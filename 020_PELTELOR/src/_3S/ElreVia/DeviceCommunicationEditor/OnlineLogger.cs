@@ -5,6 +5,7 @@ using System.Runtime;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Logging;
 
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {

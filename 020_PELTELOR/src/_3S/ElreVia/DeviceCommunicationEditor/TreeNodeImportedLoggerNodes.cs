@@ -5,6 +5,7 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Online;
 using System.Drawing;
+using PELTELOR.ElreVia.Logging;
 
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
