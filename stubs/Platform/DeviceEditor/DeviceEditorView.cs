@@ -17,7 +17,7 @@ using PELTELOR.ElreVia.DeviceObject;
 
 namespace PELTELOR.ElreVia.DeviceEditor
 {
-    public class DeviceEditorView : UserControl, IEditorView, IEditor, IConnectorEditorFrame, IDeviceEditorFrame
+    public class DeviceEditorView : UserControl, IEditorView, IEditor, IConnectorEditorFrame, IDeviceEditorFrame, PELTELOR.ElreVia.Core.Components.IEditorFrameBase
     {
         private readonly TabControl _tabs = new TabControl();
         private readonly List<IConnectorEditor> _editors = new List<IConnectorEditor>();
@@ -56,6 +56,12 @@ namespace PELTELOR.ElreVia.DeviceEditor
         /// <summary>
         /// The pages shown, in tab order.
         /// </summary>
+        /// <summary>The page of the selected tab (null without pages).</summary>
+        public IEditorPage GetActiveEditorPage()
+        {
+            return _tabs.SelectedTab == null ? null : (IEditorPage)_tabs.SelectedTab.Tag;
+        }
+
         public IList<IEditorPage> Pages
         {
             get { return _tabs.TabPages.Cast<TabPage>().Select(page => (IEditorPage)page.Tag).ToList(); }

@@ -79,7 +79,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             foreach (IGateway gateway in this.GetGatewaysToUse())
             {
                 //Don't add groups to the network tree
-                if ((gateway.Flags & EnumGatewayFlags.IsGroup) == 0)
+                if ((gateway.Flags & GatewayFlags.IsGroup) == 0)
                 {
                     GatewayNetworkNode gatewayNode = this.AddGateway(gateway);
                     this.RebuildFromGateway(gatewayNode);

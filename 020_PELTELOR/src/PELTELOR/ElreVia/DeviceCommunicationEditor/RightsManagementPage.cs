@@ -9,6 +9,7 @@ using System.ComponentModel;
 
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.UserManagement;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;

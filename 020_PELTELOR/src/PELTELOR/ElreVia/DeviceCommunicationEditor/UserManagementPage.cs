@@ -8,6 +8,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 	using System.ComponentModel;
 	using System.Collections.Generic;
 	using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.UserManagement;
 	using PELTELOR.ElreVia.Core.Views;
 	using PELTELOR.ElreVia.Core.Printing;
 	using PELTELOR.ElreVia.Core.Objects;

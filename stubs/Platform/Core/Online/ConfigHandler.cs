@@ -2,11 +2,16 @@
 using System;
 using PELTELOR.ElreVia.Core.Online;
 
-namespace PELTELOR.ElreVia.Compression
+namespace PELTELOR.ElreVia.Core.Online
 {
     public class ConfigHandler
     {
         public static void RemoveConfigString(IOnlineDevice10 online, string arg1, string arg2)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static string ReadConfigString(IOnlineDevice online, string stSection, string stKey)
         {
             throw new NotImplementedException();
         }
