@@ -22,7 +22,7 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
 			}
 
 			public string Name { get; private set; }
-			public object Id { get; private set; }
+			public long Id { get; private set; }
 			internal uint Type { get; private set; }
 			internal object DefaultValue { get; private set; }
 		}

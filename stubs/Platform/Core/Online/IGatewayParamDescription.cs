@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         string Name { get; }
 
-        object Id { get; }
+        long Id { get; }
     }
 }

@@ -233,7 +233,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             {
                while (!asyncResult.AsyncWaitHandle.WaitOne(10, false))
                {
-                  fileDownload.GetProgress(asyncResult, ref downloadProgress, ref nTotal, ref nUnknown);
+                  fileDownload.GetProgress(asyncResult, out downloadProgress, out nTotal, out nUnknown);
                   if (null != callback)
                   {
                      switch (downloadProgress)
@@ -327,7 +327,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                   callback.NextTask(Strings.FileTransfer + ": " + stPathRts, -1, "");
                while (!asyncResult.AsyncWaitHandle.WaitOne(10, false))
                {
-                  fileUpload.GetProgress(asyncResult, ref uploadProgress, ref nTotal, ref nUnknown);
+                  fileUpload.GetProgress(asyncResult, out uploadProgress, out nTotal, out nUnknown);
 
                   if (null != callback)
                   {

@@ -667,7 +667,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 							onlineDevice.Connect();
 							stUser = onlineDevice.LoggedOnUsername;
 							stPassword = onlineDevice.LoggedOnPassword;
-							deviceIdentFound = onlineDevice.GetTargetIdent(ref stVendor, ref stDeviceName, ref stNodeName);
+							deviceIdentFound = onlineDevice.GetTargetIdent(out stVendor, out stDeviceName, out stNodeName);
 
 							onlineDevice.Disconnect();
 							if (deviceIdentFound != null)

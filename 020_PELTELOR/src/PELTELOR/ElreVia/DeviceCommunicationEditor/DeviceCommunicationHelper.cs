@@ -95,7 +95,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                     {
                         Profile objProfile = null;
                         string stProfile = String.Empty;
-                        APEnvironment.ObjectMgr.GetProfile(device.MetaObject.ProjectHandle, ref objProfile, ref stProfile);
+                        APEnvironment.ObjectMgr.GetProfile(device.MetaObject.ProjectHandle, out objProfile, out stProfile);
                         VersionConstraint versionConstraint = objProfile.GetVersionConstraint(PLUGIN_DEVICE_OBJECT);
                         // An upgrade is needed when the device object plugin is pinned below
                         // REQUIRED_VERSION or the project's profile differs from the running one.

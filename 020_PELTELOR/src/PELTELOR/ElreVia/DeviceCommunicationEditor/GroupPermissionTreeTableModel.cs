@@ -166,7 +166,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 							// other granted and denied bits are written back as they were. For
 							// example, if granted was View|Modify and this is Deny on Modify,
 							// granted becomes View and denied gains Modify.
-							objectNode.Object.GetPermissions(groupNode.Name, ref grantedPermissions, ref deniedPermissions);
+							objectNode.Object.GetPermissions(groupNode.Name, out grantedPermissions, out deniedPermissions);
 							dlgt.Invoke(ref grantedPermissions, ref deniedPermissions, aNode.Permission);
 							objectNode.Object.SetPermissions(groupNode.Name, grantedPermissions, deniedPermissions);
 
@@ -366,7 +366,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
 						// If no stored permissions are found for this group, an admin group counts
 						// as granted and any other group as cleared.
-						if (node.Object.GetPermissions(_stName, ref grantedPermissions, ref deniedPermissions))
+						if (node.Object.GetPermissions(_stName, out grantedPermissions, out deniedPermissions))
 						{
 							// Granted is checked first, so if both bits were ever set the object
 							// counts as granted.

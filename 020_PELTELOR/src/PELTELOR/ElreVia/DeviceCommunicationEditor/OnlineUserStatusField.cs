@@ -114,7 +114,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                     // Fills the online device name, vendor and node name directly through ref
                     // parameters.
                     if (_onlApp.OnlineDevice is IOnlineDevice11)
-                        ((_onlApp.OnlineDevice as IOnlineDevice11)).GetTargetIdent(ref _onlineDeviceName, ref _targetVendor, ref _targetNodeName);
+                        ((_onlApp.OnlineDevice as IOnlineDevice11)).GetTargetIdent(out _onlineDeviceName, out _targetVendor, out _targetNodeName);
                 }
                 else
                 {

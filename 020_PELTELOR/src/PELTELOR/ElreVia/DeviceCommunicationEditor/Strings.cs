@@ -6,8 +6,9 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
 	/// <summary>
 	/// The texts of the device communication editor, from the resource set
-	/// "PELTELOR.ElreVia.DeviceCommunicationEditor.Strings", and its icons, embedded as
-	/// "PELTELOR.ElreVia.DeviceCommunicationEditor.Icons.NAME.ico".
+	/// "PELTELOR.ElreVia.DeviceCommunicationEditor.Strings", its icons, embedded as
+	/// "PELTELOR.ElreVia.DeviceCommunicationEditor.Icons.NAME.ico", and its pictures, embedded as
+	/// "PELTELOR.ElreVia.DeviceCommunicationEditor.Images.NAME.png".
 	/// </summary>
 	internal class Strings
 	{
@@ -28,6 +29,12 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 		internal static string GetString(string name)
 		{
 			return ResourceManager.GetString(name, Culture);
+		}
+
+		internal static Bitmap GetImage(string name)
+		{
+			using (var stream = typeof(Strings).Assembly.GetManifestResourceStream("PELTELOR.ElreVia.DeviceCommunicationEditor.Images." + name + ".png"))
+				return new Bitmap(stream);
 		}
 
 		internal static Icon GetIcon(string name)
@@ -616,9 +623,9 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 			get { return GetString("FileDeletingFailed"); }
 		}
 
-		internal static string FileFlat
+		internal static Bitmap FileFlat
 		{
-			get { return GetString("FileFlat"); }
+			get { return GetImage("FileFlat"); }
 		}
 
 		internal static string FileIsReadOnly
@@ -686,9 +693,9 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 			get { return GetString("FirmCodeRequired"); }
 		}
 
-		internal static string FolderFlat
+		internal static Bitmap FolderFlat
 		{
-			get { return GetString("FolderFlat"); }
+			get { return GetImage("FolderFlat"); }
 		}
 
 		internal static string GB_Pattern
@@ -726,34 +733,34 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 			get { return GetString("HardDongleText"); }
 		}
 
-		internal static string ImageGatewayKoscher
+		internal static Bitmap ImageGatewayKoscher
 		{
-			get { return GetString("ImageGatewayKoscher"); }
+			get { return GetImage("ImageGatewayKoscher"); }
 		}
 
-		internal static string ImageLaptop
+		internal static Bitmap ImageLaptop
 		{
-			get { return GetString("ImageLaptop"); }
+			get { return GetImage("ImageLaptop"); }
 		}
 
-		internal static string ImageOverlayBad
+		internal static Bitmap ImageOverlayBad
 		{
-			get { return GetString("ImageOverlayBad"); }
+			get { return GetImage("ImageOverlayBad"); }
 		}
 
-		internal static string ImageOverlayOk
+		internal static Bitmap ImageOverlayOk
 		{
-			get { return GetString("ImageOverlayOk"); }
+			get { return GetImage("ImageOverlayOk"); }
 		}
 
-		internal static string ImageOverlayUnknown
+		internal static Bitmap ImageOverlayUnknown
 		{
-			get { return GetString("ImageOverlayUnknown"); }
+			get { return GetImage("ImageOverlayUnknown"); }
 		}
 
-		internal static string ImagePlc
+		internal static Bitmap ImagePlc
 		{
-			get { return GetString("ImagePlc"); }
+			get { return GetImage("ImagePlc"); }
 		}
 
 		internal static string ImportFailed
@@ -846,9 +853,9 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 			get { return GetString("KB_Pattern"); }
 		}
 
-		internal static string Lic_Invalid
+		internal static Bitmap Lic_Invalid
 		{
-			get { return GetString("Lic_Invalid"); }
+			get { return GetImage("Lic_Invalid"); }
 		}
 
 		internal static string Lic_NoOpenLicenseFound
@@ -856,14 +863,14 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 			get { return GetString("Lic_NoOpenLicenseFound"); }
 		}
 
-		internal static string Lic_NotAvailable
+		internal static Bitmap Lic_NotAvailable
 		{
-			get { return GetString("Lic_NotAvailable"); }
+			get { return GetImage("Lic_NotAvailable"); }
 		}
 
-		internal static string Lic_Ok
+		internal static Bitmap Lic_Ok
 		{
-			get { return GetString("Lic_Ok"); }
+			get { return GetImage("Lic_Ok"); }
 		}
 
 		internal static string LicenseNotInstalled

@@ -1606,7 +1606,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 						// during the formation of file operation
 						
 						// obtain the process
-						fileUpload.GetProgress(result, ref uploadProgress, ref lBytesTransferred, ref lTotalFileSize);
+						fileUpload.GetProgress(result, out uploadProgress, out lBytesTransferred, out lTotalFileSize);
 						switch(uploadProgress)
 						{
 							case UploadProgress.ReadingFileInfo:
@@ -1922,8 +1922,8 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 						while(!result.AsyncWaitHandle.WaitOne(10, false) && !bOverrideAll)
 						{
 							// during the formation of file operation
-							fileDownload.GetProgress(result, ref downloadProgress, ref lBytesTransferred, 
-								ref lTotalFileSize);
+							fileDownload.GetProgress(result, out downloadProgress, out lBytesTransferred, 
+								out lTotalFileSize);
 							switch(downloadProgress)
 							{
 								case DownloadProgress.ReadingFileInfo:

@@ -415,7 +415,7 @@ using PELTELOR.ElreVia.UserManagement;
 				groupNames = orderedGroupNames.ToArray();
 			}
 
-			string userName = APEnvironment.X509UIService3.ServeUserConfigurationDialog(null, groupNames, Strings.AddUser, true, true, ref canChangePassword, ref mustChangePasswordAtNextLogin, ref password, ref context, ref passwordMinimumAge);
+			string userName = APEnvironment.X509UIService3.ServeUserConfigurationDialog(null, groupNames, Strings.AddUser, true, true, ref canChangePassword, ref mustChangePasswordAtNextLogin, out password, out context, out passwordMinimumAge);
 
 			// An empty or null name means the dialog was cancelled.
 			if (string.IsNullOrEmpty(userName))
@@ -492,7 +492,7 @@ using PELTELOR.ElreVia.UserManagement;
 			bool canChangePassword = (userNode.User.Flags & DeviceUserFlags.CantChangePasswordWhenOnline) == DeviceUserFlags.CantChangePasswordWhenOnline;
 			bool mustChangePasswordAtNextLogin = (userNode.User.Flags & DeviceUserFlags.NoChangePasswordWhenOnline) == 0;
             
-			string userName = APEnvironment.X509UIService3.ServeUserConfigurationDialog(userNode.User.Name, null, string.Format(Strings.EditUser, userNode.User.Name), false, true, ref canChangePassword, ref mustChangePasswordAtNextLogin, ref password, ref context, ref passwordMinimumAge);
+			string userName = APEnvironment.X509UIService3.ServeUserConfigurationDialog(userNode.User.Name, null, string.Format(Strings.EditUser, userNode.User.Name), false, true, ref canChangePassword, ref mustChangePasswordAtNextLogin, out password, out context, out passwordMinimumAge);
 
 			if (string.IsNullOrEmpty(userName))
 			{

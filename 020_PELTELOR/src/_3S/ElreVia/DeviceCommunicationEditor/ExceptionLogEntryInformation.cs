@@ -64,7 +64,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             if (_comcon == null)
                 return; // not compiled
             // find breakpoint by code position
-            IBreakpoint bp = _comcon.FindBreakpointByCodePosition(_area, _areaOffset, true, out _crashedPOU);
+            IBreakpoint bp = _comcon.FindBreakpointByCodePosition(_area, _areaOffset, true, ref _crashedPOU);
             if (_crashedPOU == null) 
                 // didn't find any POU, maybe its out of a library?
                 return;

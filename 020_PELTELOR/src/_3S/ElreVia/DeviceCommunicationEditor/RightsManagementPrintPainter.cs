@@ -93,7 +93,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                         string pr;
                         // If GetPermissions returns false, the group has no entry for this object
                         // and is reported as not defined.
-                        if (robj.GetPermissions(group.Name, ref grant, ref deny))
+                        if (robj.GetPermissions(group.Name, out grant, out deny))
                         {
                             // Grant is checked before deny, so a permission present in both masks
                             // prints as granted. All bits of the permission must be set to count

@@ -11,6 +11,6 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
 
         public string Name { get; private set; }
 
-        public object Id { get; private set; }
+        public long Id { get; private set; }
     }
 }
