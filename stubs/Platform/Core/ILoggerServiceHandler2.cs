@@ -8,6 +8,6 @@ namespace PELTELOR.ElreVia.Core
     public interface ILoggerServiceHandler2 : ILoggerServiceHandler
     {
 
-        IAsyncResult BeginGetLoggerEntries(AsyncCallback arg0, ILoggerServiceHandler2 loggerServiceHandler, int handle, int timeStamp, string identifier);
+        IAsyncResult BeginGetLoggerEntries(AsyncCallback callback, object state, uint uiHandle, uint uiTimeStamp, string stLogger);
     }
 }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Logging
 {
     public class MessageSeverity
     {
-        public static LoggerError SEVERITY_INFO { get; set; }
+        public const LoggerError SEVERITY_INFO = LoggerError.Ok;
     }
 }

@@ -7,8 +7,8 @@ namespace PELTELOR.ElreVia.UserManagement
     {
         IAuthentication GetAuthentication(int appHandle);
 
-        object GetUsers(object handle);
+        IUserList GetUsers(int nProjectHandle);
 
-        IEnumerable<IGroup> GetGroups(object handle);
+        IEnumerable<IGroup> GetGroups(int nProjectHandle);
     }
 }

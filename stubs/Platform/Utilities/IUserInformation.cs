@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Utilities
     {
         string UserName { get; }
 
-        object UserId { get; }
+        System.Guid UserId { get; }
     }
 }

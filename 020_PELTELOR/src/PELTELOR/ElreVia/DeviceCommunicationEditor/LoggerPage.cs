@@ -215,7 +215,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 			{
 				LoggerErrorNode node = this._loggerModel.Sentinel.GetChild(0) as LoggerErrorNode;
 				if (node != null
-					&& (node.ErrorType != OnlineLogger.LoggerState.Ok))
+					&& (node.ErrorType != LoggerError.Ok))
 				{
 					this._exportLogEntries.Enabled = false;
 					this._clearLogEntries.Enabled = false;

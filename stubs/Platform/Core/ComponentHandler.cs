@@ -1,7 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-
-namespace PELTELOR.ElreVia.Core
-{
-    public delegate void ComponentHandler(object sender, EventArgs e);
-}
