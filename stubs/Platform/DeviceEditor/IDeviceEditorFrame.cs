@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.DeviceObject;
 
 namespace PELTELOR.ElreVia.DeviceEditor
 {
-    public interface IDeviceEditorFrame
+    public interface IDeviceEditorFrame : PELTELOR.ElreVia.Core.Views.IView
     {
         IEditor Editor { get; }
 

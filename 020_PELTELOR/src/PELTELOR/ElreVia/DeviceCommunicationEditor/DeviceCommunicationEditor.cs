@@ -383,7 +383,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 						// User cancelled resolve task
 						if (_bCancelledByUser)
 						{
-							exception = new SilentOperationCancelledException(null);
+							exception = new SilentOperationCancelledException((Exception)null);
 
 							// Refresh the local list of gateways scanning
 							GatewayScanFinished(gw.GatewayGuid);
@@ -415,7 +415,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 										Strings.ErrorWrongTargetID,
 										"Prompt_WrongTargetID");
 								}
-								exception = new SilentOperationCancelledException(null);
+								exception = new SilentOperationCancelledException((Exception)null);
 								return false;
 							}
 						}
