@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.CodeMeter
     {
         string Name { get; }
 
-        object State { get; }
+        PELTELOR.ElreVia.Controls.LicenseState State { get; }
 
         string ActivationUrl { get; }
 
@@ -19,11 +19,11 @@ namespace PELTELOR.ElreVia.CodeMeter
 
         DateTime ExpirationTime { get; }
 
-        object Description { get; }
+        string Description { get; }
 
         int FeatureMap { get; }
 
-        object ProductCode { get; }
+        uint ProductCode { get; }
 
         uint FirmCode { get; }
 

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core
     {
         string Comment { get; }
 
-        object FirmCode { get; }
+        uint FirmCode { get; }
 
         string ActivationDate { get; }
 

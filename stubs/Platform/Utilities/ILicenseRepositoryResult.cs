@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         string TicketId { get; }
 
-        object FirmCodes { get; }
+        IEnumerable<uint> FirmCodes { get; }
 
         IEnumerable<int> UnselectedLicenseIds { get; }
 

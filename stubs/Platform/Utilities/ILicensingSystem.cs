@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.Utilities
     {
         uint FirmCode { get; }
 
-        IList<object> ActivationSchemes { get; }
+        IList<IActivationScheme> ActivationSchemes { get; }
     }
 }

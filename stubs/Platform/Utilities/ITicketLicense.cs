@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Utilities
     {
         int TicketLicenseId { get; }
 
-        IList<object> Activations { get; }
+        IList<PELTELOR.ElreVia.Core.ILicenseActivation> Activations { get; }
 
         string ActivationType { get; }
 

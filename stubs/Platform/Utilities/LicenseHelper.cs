@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Utilities
         }
         public static uint FIRMCODE_3S_SOFTLICENSE { get; set; }
 
-        public static object PATCHPROTECTION_PRODUCTCODE { get; set; }
+        public static uint PATCHPROTECTION_PRODUCTCODE { get; set; }
 
         public static string LICENSE_SERVER_3S { get; set; }
     }
