@@ -41,6 +41,17 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 		}
 
 		/// <summary>
+		/// Removes all nodes; an empty model is left as it is.
+		/// </summary>
+		internal void Clear()
+		{
+			if (base.Sentinel.ChildCount > 0)
+			{
+				base.UnderlyingModel.ClearRootNodes();
+			}
+		}
+
+		/// <summary>
 		/// Refills this TreeTable from the device's rights management.
 		/// </summary>
 		internal void Refill()

@@ -44,7 +44,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 		/// If this instance is null then the online device does NOT support rights management.
 		/// </summary>
 		private IDeviceRightsManagement _rightsMgmt;
-		private ObjectsTreeTableModel _objectsModel;
+		private ActionsTreeTableModel _objectsModel;
 		private RightsTreeTableModel _rightsModel;
 		
 		/// <summary>
@@ -566,7 +566,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					APEnvironment.MessageService.Error(ex.Message, "Error_ReloadFailed");
 				}
 			}
-			_objectsModel = new ObjectsTreeTableModel(_objectsView, _rightsMgmt);
+			_objectsModel = new ActionsTreeTableModel(_objectsView, _rightsMgmt);
 			_objectsView.Model = _objectsModel;
 			_rightsModel = new RightsTreeTableModel(_objectsView, _rightsView, _userMgmtPage.UserManagement, _rightsMgmt);
 			_rightsModel.PermissionsChangedEvent += _rightsModel_PermissionsChangedEvent;
