@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Not yet written: the skeleton of this class of the part, declared from what its callers use (see README, 020).
 using System.Collections.Generic;
 
 using PELTELOR.ElreVia.Core;
