@@ -3,5 +3,5 @@ using System;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public delegate object ContextMenuFilterCallback(Guid commandGuid);
+    public delegate bool ContextMenuFilterCallback(Guid commandGuid);
 }

@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
     {
         public string ConfigString { get; set; }
 
-        public IList<object> DefaultValues { get; set; }
+        public IList<string> DefaultValues { get; set; }
 
         public GatewayConfigNodeEditorType ConfigNodeEditor { get; set; }
 

@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
         public IGatewayConfigInterface OnlineRouter { get; set; }
 
-        public IList<CmpRouterInstance> OnlineRouterInstances { get; set; }
+        public List<CmpRouterInstance> OnlineRouterInstances { get; set; }
 
         public int OnlineNumShmDrivers { get; set; }
 

@@ -531,7 +531,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig
                                 // The same setting in every other root interface of the same type
                                 // gets the new value, so a global value stays the same across
                                 // them. Subnet settings are not reached by this loop.
-                                if (tmp_node.InterfaceType == node.Parent.InterfaceType && tmp_node != node.Parent)
+                                if (tmp_node.InterfaceType == ((ConfigNode)node.Parent).InterfaceType && tmp_node != node.Parent)
                                 {
                                     for (int j = 0; j < tmp_node.ChildCount; ++j)
                                     {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Text;
 
 using PELTELOR.ElreVia.Controls.Controls;
 
@@ -268,7 +269,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig
 		{
 			_children.Remove(node);
 
-			((ITreeTableNode) node).Parent = (ITreeTableNode)null;
+			((ConfigNode) node).Parent = (ITreeTableNode)null;
 		}
 
 		/// <summary>
@@ -278,7 +279,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig
 		{
 			foreach (ITreeTableNode node in _children)
 			{
-				((ITreeTableNode) node).Parent = (ITreeTableNode) null;
+				((ConfigNode) node).Parent = (ITreeTableNode) null;
 			}
 			_children.Clear();
 		}
