@@ -34,10 +34,12 @@ namespace PELTELOR.ElreVia.Core
             return _stAddress.Length > 0 && stOther.StartsWith(_stAddress + ".", StringComparison.OrdinalIgnoreCase);
         }
 
-        /// <summary>A device's communication settings keep an address of their own.</summary>
+        /// <summary>A copy of the address with the same node name.</summary>
         public object Clone()
         {
-            return new DeviceAddress(_stAddress) { VolatileNodeName = VolatileNodeName };
+            DeviceAddress copy = new DeviceAddress(_stAddress);
+            copy.VolatileNodeName = VolatileNodeName;
+            return copy;
         }
 
         public override bool Equals(object obj)

@@ -9,14 +9,9 @@ using System.Net;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.GenericControls;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Online.GwClient;
-using PELTELOR.ElreVia.Core.Compression;
-using PELTELOR.ElreVia.Core.ObjMgmt;
-using PELTELOR.ElreVia.Core.ObjMgmt.Nodes;
-using PELTELOR.ElreVia.Core.References;
 
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.DeviceObject;
@@ -388,7 +383,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 						// User cancelled resolve task
 						if (_bCancelledByUser)
 						{
-							exception = new SilentOperationCancelledException(null);
+							exception = new SilentOperationCancelledException((Exception)null);
 
 							// Refresh the local list of gateways scanning
 							GatewayScanFinished(gw.GatewayGuid);
@@ -420,7 +415,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 										Strings.ErrorWrongTargetID,
 										"Prompt_WrongTargetID");
 								}
-								exception = new SilentOperationCancelledException(null);
+								exception = new SilentOperationCancelledException((Exception)null);
 								return false;
 							}
 						}
@@ -672,7 +667,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 							onlineDevice.Connect();
 							stUser = onlineDevice.LoggedOnUsername;
 							stPassword = onlineDevice.LoggedOnPassword;
-							deviceIdentFound = onlineDevice.GetTargetIdent(ref stVendor, ref stDeviceName, ref stNodeName);
+							deviceIdentFound = onlineDevice.GetTargetIdent(out stVendor, out stDeviceName, out stNodeName);
 
 							onlineDevice.Disconnect();
 							if (deviceIdentFound != null)

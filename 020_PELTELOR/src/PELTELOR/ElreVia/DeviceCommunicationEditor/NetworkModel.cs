@@ -15,7 +15,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceEditorUtilities;
 using PELTELOR.ElreVia.DeviceEditor;
-using PELTELOR.ElreVia.DeviceObject.Dialogs;
 using PELTELOR.ElreVia.Core.TargetSettings;
 
 
@@ -80,7 +79,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             foreach (IGateway gateway in this.GetGatewaysToUse())
             {
                 //Don't add groups to the network tree
-                if ((gateway.Flags & EnumGatewayFlags.IsGroup) == 0)
+                if ((gateway.Flags & GatewayFlags.IsGroup) == 0)
                 {
                     GatewayNetworkNode gatewayNode = this.AddGateway(gateway);
                     this.RebuildFromGateway(gatewayNode);

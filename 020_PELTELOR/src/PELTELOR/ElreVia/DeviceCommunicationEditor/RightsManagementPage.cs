@@ -9,6 +9,7 @@ using System.ComponentModel;
 
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.UserManagement;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
@@ -19,7 +20,6 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Printing;
 using PELTELOR.ElreVia.Core.Platform;
-using PELTELOR.ElreVia.Core.Settings;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor
@@ -44,7 +44,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 		/// If this instance is null then the online device does NOT support rights management.
 		/// </summary>
 		private IDeviceRightsManagement _rightsMgmt;
-		private ObjectsTreeTableModel _objectsModel;
+		private ActionsTreeTableModel _objectsModel;
 		private RightsTreeTableModel _rightsModel;
 		
 		/// <summary>
@@ -566,7 +566,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					APEnvironment.MessageService.Error(ex.Message, "Error_ReloadFailed");
 				}
 			}
-			_objectsModel = new ObjectsTreeTableModel(_objectsView, _rightsMgmt);
+			_objectsModel = new ActionsTreeTableModel(_objectsView, _rightsMgmt);
 			_objectsView.Model = _objectsModel;
 			_rightsModel = new RightsTreeTableModel(_objectsView, _rightsView, _userMgmtPage.UserManagement, _rightsMgmt);
 			_rightsModel.PermissionsChangedEvent += _rightsModel_PermissionsChangedEvent;

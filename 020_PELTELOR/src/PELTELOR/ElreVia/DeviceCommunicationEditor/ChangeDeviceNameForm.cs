@@ -1,0 +1,33 @@
+// Not yet written: the skeleton of this class of the part, declared from what its callers use (see README, 020).
+using System;
+using System.Windows.Forms;
+
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
+using PELTELOR.ElreVia.OnlineUI.GatewayTree;
+
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
+{
+    public class ChangeDeviceNameForm
+    {
+        public ChangeDeviceNameForm()
+        {
+        }
+        public NetworkNode NetworkNode { get; set; }
+
+        public string NewName { get; set; }
+
+        public DialogResult ShowDialog(object arg0)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Initialize(object stOldDeviceName)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
