@@ -101,7 +101,7 @@ namespace Tests.P003
                     var device = GenericDeviceObject.FromDescription(stDescription);
                     var settings = (DeviceCommunicationSettings)device.CommunicationSettings;
                     settings.Gateway = gateway.GatewayGuid;
-                    settings.Address = (IAddress)driver.CreateDeviceAddress(SimulatedDevice.DEFAULT_ADDRESS);
+                    settings.Address = driver.CreateDeviceAddress(SimulatedDevice.DEFAULT_ADDRESS);
                     Guid deviceGuid = om.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), device, "PLC", -1);
                     Guid logic = om.AddObject(project.Handle, deviceGuid, Guid.NewGuid(), (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{40b404f9-e5dc-42c6-907f-c89f4a517386}")), "Plc Logic", -1);
                     appGuid = om.AddObject(project.Handle, logic, Guid.NewGuid(), ((IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{ECADC42E-716E-4ff3-A93C-0CD143F9743F}"))).Create(), "App", -1);

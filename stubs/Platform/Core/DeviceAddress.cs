@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class DeviceAddress : IDeviceAddress2, IAddress
+    public class DeviceAddress : IDeviceAddress2
     {
         private string _stAddress;
 
