@@ -27,7 +27,7 @@ namespace PELTELOR.ElreVia.ProfinetIO
 				int index = 0;
 				try {
 					foreach (string part in parts) {
-						converter.GetInteger(part, ref value, ref typeClass);
+						converter.GetInteger(part, out value, out typeClass);
 						// A value above 255 makes Convert.ToByte throw. The catch stops filling at
 						// that point, so the remaining bytes stay 0 and the array is still
 						// returned.
@@ -44,7 +44,7 @@ namespace PELTELOR.ElreVia.ProfinetIO
 				int index = 0;
 				try {
 					foreach (string part in parts) {
-						converter.GetInteger(part, ref value, ref typeClass);
+						converter.GetInteger(part, out value, out typeClass);
 						result[index++] = Convert.ToByte(value);
 					}
 				} catch { }

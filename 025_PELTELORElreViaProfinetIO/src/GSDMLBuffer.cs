@@ -3,7 +3,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.ProfinetIO.Profile;
 using PELTELOR.ElreVia.ProfinetIO.GSDML;
 using System;
 using System.Collections.Generic;

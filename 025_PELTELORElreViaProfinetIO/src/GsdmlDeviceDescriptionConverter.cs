@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-using PELTELOR.ElreVia.ProfinetIO.DeviceObject;
+using DeviceDescriptionBuilder = PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 using PELTELOR.ElreVia.ProfinetIO.GSDML;
 using PELTELOR.ElreVia.ProfinetIO.Scan;
 using PELTELOR.ElreVia.ProfinetIO.Import;

@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceEditor.Util;
 using PELTELOR.ElreVia.Utilities;
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.DeviceObject;
 using PELTELOR.ElreVia.ProfinetIO.Util;
 using PELTELOR.ElreVia.ProfinetIO.Config;
 using PELTELOR.ElreVia.ProfinetIO.Data;
@@ -14,7 +13,7 @@ using PELTELOR.ElreVia.Core.OnlineHelp;
 
 namespace PELTELOR.ElreVia.ProfinetIO {
 	[AssociatedOnlineHelpTopic("core.deviceeditorprofinetio.editor.chm::/pnio_master_parameters.htm")]	
-	public class PNIODeviceIdentificationPage : UserControl, IEditorPage,  IEditorPageAppearance,	IVisibleEditor {
+	public partial class PNIODeviceIdentificationPage : UserControl, IEditorPage,  IEditorPageAppearance,	IVisibleEditor {
 
 		private string _PageName = string.Empty;
 

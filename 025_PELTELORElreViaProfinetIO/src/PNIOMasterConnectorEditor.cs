@@ -12,7 +12,6 @@ using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ProfinetIO.ExternalConverter.Config;
 using PELTELOR.ElreVia.ProfinetIO.Config;
-using PELTELOR.ElreVia.DeviceEditorControls;
 using PELTELOR.ElreVia.DeviceEditor.Util;
 
 using System.Xml.Serialization;

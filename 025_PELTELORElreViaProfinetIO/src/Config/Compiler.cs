@@ -2,22 +2,14 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.IoManagement;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.LibraryManager;
-using PELTELOR.ElreVia.DeviceSupervisor;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.ProfinetIO;
-using PELTELOR.ElreVia.CmpIoMgrInterface;
-using PELTELOR.ElreVia.CmpBuildInterface;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.BuildInterface;
-using PELTELOR.ElreVia.Core.Initialization;
-using PELTELOR.ElreVia.Core.VariableConfiguration;
 using PELTELOR.ElreVia.Controls;
 
 namespace PELTELOR.ElreVia.ProfinetIO.Config

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ProfinetIO.CodeGeneration.LogicalDeviceData;
-using PELTELOR.ElreVia.ProfinetIO.Config.DeviceProfiles;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.ProfinetIO.Data;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.ProfinetIO.EditorCommands.ProfinetIOGeneration;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.ProfinetIO.IM;
 
@@ -181,6 +179,18 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
         }
 
         List<CompileError> compileErrors = new List<CompileError>();
+        /// <summary>
+        /// The guid of the device that the connector's device is plugged in below by this
+        /// connector, or Guid.Empty.
+        /// </summary>
+        private static Guid GetParentDeviceGuid(IConnector connector)
+        {
+            IDeviceObject parent = ConfigManager.GetParentDevice(connector);
+            if (parent == null || !ConfigManager.CheckChildConnectorUsed(connector))
+                return Guid.Empty;
+            return parent.MetaObject.ObjectGuid;
+        }
+
         private Guid applicationGuid = Guid.Empty;
 
         /// <summary>

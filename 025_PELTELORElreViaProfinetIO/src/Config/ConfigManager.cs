@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Util;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.ProfinetIO;
@@ -72,7 +71,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 			IList<IConnector> submoduleConnectors = moduleInfo.FindConnectors((int)ProfinetConstants.ConnectorType.PNSlaveModuleConnector, ConnectorRole.Child);
 			foreach(IConnector childConnector in submoduleConnectors)
 			{
-				if(this.CheckChildConnectorUsed(childConnector))
+				if(CheckChildConnectorUsed(childConnector))
 				{
 					ModuleConfig moduleDevice = new ModuleConfig();
 					moduleDevice.guid = moduleInfo.ObjectGuid;
@@ -161,7 +160,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 			IList<IConnector> submoduleConnectors = submoduleInfo.FindConnectors((int)ProfinetConstants.ConnectorType.PNModuleSubConnector, ConnectorRole.Child);
 			foreach(IConnector childConnector in submoduleConnectors)
 			{
-				if(this.CheckChildConnectorUsed(childConnector))
+				if(CheckChildConnectorUsed(childConnector))
 				{
 					SubmoduleConfig submoduleDevice = new SubmoduleConfig();
 					submoduleDevice.guid = submoduleInfo.ObjectGuid;
@@ -267,7 +266,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 			IList<IConnector> slaveConnectors = slaveInfo.FindConnectors((int)ProfinetConstants.ConnectorType.PNSlaveConnector, ConnectorRole.Child);
 			foreach(IConnector childConnector in slaveConnectors)
 			{
-				if(this.CheckChildConnectorUsed(childConnector))
+				if(CheckChildConnectorUsed(childConnector))
 				{
 					SlaveConfig slaveDevice = new SlaveConfig();
 					ReloadSlaveData(slaveInfo, childConnector, slaveDevice);
@@ -680,7 +679,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 				IList<IConnector> slaveConnectors = slaveInfo.FindConnectors((int)ProfinetConstants.ConnectorType.PNSlaveConnector, ConnectorRole.Child);
 				foreach (IConnector childConnector in slaveConnectors)
 				{
-					if (this.CheckChildConnectorUsed(childConnector))
+					if (CheckChildConnectorUsed(childConnector))
 					{
 						SlaveData.UpdateSlaveIdentification(childConnector, idConfig);
 						DeviceInitStatus.MarkInitialized ( metaObj );
@@ -758,7 +757,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 			IList<IConnector> slaveConnectors = slaveInfo.FindConnectors((int)ProfinetConstants.ConnectorType.PNSlaveConnector, ConnectorRole.Child);
 			foreach(IConnector slaveConn in slaveConnectors)
 			{
-				if(this.CheckChildConnectorUsed(slaveConn))
+				if(CheckChildConnectorUsed(slaveConn))
 				{
 					IDeviceManagerInfo masterInfo = DeviceManager.GetParent(slaveConn);
 					return masterInfo;
@@ -819,6 +818,40 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 				|| con.Interface.StartsWith("PNIO2-Submodule"));
 		}
 
+		/// <summary>
+		/// A child connector is used when its device sits below no device or below a device with a
+		/// parent connector of the same interface (the connector the device is plugged in by). Other
+		/// connectors are always used.
+		/// </summary>
+		internal static bool CheckChildConnectorUsed(IConnector connector)
+		{
+			if (connector == null)
+				return false;
+			if (connector.ConnectorRole != ConnectorRole.Child)
+				return true;
+			IDeviceObject parent = GetParentDevice(connector);
+			if (parent == null)
+				return true;
+			foreach (IConnector parentCon in parent.Connectors)
+			{
+				if (parentCon.ConnectorRole == ConnectorRole.Parent && parentCon.Interface == connector.Interface)
+					return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The device that the connector's device sits below, or null.
+		/// </summary>
+		internal static IDeviceObject GetParentDevice(IConnector connector)
+		{
+			IDeviceObject device = connector.GetDeviceObject();
+			if (device == null || device.MetaObject == null || device.MetaObject.ParentObjectGuid == Guid.Empty)
+				return null;
+			IMetaObject parent = SystemInstances.ObjectMgr.GetObjectToRead(device.MetaObject.ProjectHandle, device.MetaObject.ParentObjectGuid);
+			return parent == null ? null : parent.Object as IDeviceObject;
+		}
+
 		internal IConnector GetMasterConnector(IDeviceManagerInfo masterInfo)
 		{
 			IList<IConnector> masterConnectors = masterInfo.FindConnectors((int)ProfinetConstants.ConnectorType.PNMasterConnector, ConnectorRole.Parent);
@@ -842,7 +875,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 			IList<IConnector> slaveConnectors = slaveInfo.FindConnectors((int)ProfinetConstants.ConnectorType.PNSlaveConnector, ConnectorRole.Child);
 			foreach(IConnector childConnector in slaveConnectors)
 			{
-				if(this.CheckChildConnectorUsed(childConnector))
+				if(CheckChildConnectorUsed(childConnector))
 				{
 					return childConnector;
 				}
@@ -855,7 +888,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 			IList<IConnector> slaveConnectors = moduleInfo.FindConnectors((int)ProfinetConstants.ConnectorType.PNSlaveModuleConnector, ConnectorRole.Child);
 			foreach(IConnector childConnector in slaveConnectors)
 			{
-				if(this.CheckChildConnectorUsed(childConnector))
+				if(CheckChildConnectorUsed(childConnector))
 				{
 					return childConnector;
 				}
@@ -868,7 +901,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 			IList<IConnector> slaveConnectors = moduleInfo.FindConnectors((int)ProfinetConstants.ConnectorType.PNModuleSubConnector, ConnectorRole.Child);
 			foreach(IConnector childConnector in slaveConnectors)
 			{
-				if(this.CheckChildConnectorUsed(childConnector))
+				if(CheckChildConnectorUsed(childConnector))
 				{
 					return childConnector;
 				}
@@ -1016,7 +1049,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 				IList<IConnector> childConnectors = devInfo.FindConnectors( moduleType, ConnectorRole.Child );
 				foreach (IConnector childConnector in childConnectors)
 				{
-					if (this.CheckChildConnectorUsed(childConnector))
+					if (CheckChildConnectorUsed(childConnector))
 					{
 						SubModuleData2.UpdateIOXS(childConnector, submodules, enablePS);
 						changed = true;
@@ -1040,7 +1073,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 				IList<IConnector> childConnectors = devInfo.FindConnectors( moduleType, ConnectorRole.Child );
 				foreach (IConnector childConnector in childConnectors)
 				{
-					if (this.CheckChildConnectorUsed(childConnector))
+					if (CheckChildConnectorUsed(childConnector))
 					{
 						SubModuleData2.UpdateIOXS(childConnector, submodule, ioxsType, active);
 						changed = true;

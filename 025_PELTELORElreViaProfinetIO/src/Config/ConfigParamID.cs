@@ -3,19 +3,12 @@ using System.Windows.Forms;
 using System.Data.SqlTypes;
 
 using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.IoManagement;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.LibraryManager;
-using PELTELOR.ElreVia.DeviceSupervisor;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Utilities.CArt;
-using PELTELOR.ElreVia.CmpBuildInterface;
-using PELTELOR.ElreVia.CmpIoMgrInterface;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.DebugSupervisor;
 
 namespace PELTELOR.ElreVia.ProfinetIO.Config
 {

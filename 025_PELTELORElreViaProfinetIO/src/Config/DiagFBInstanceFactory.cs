@@ -2,7 +2,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Projectarchive;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Core.TargetSettings;
 using PELTELOR.ElreVia.DeviceObject;
@@ -224,7 +223,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
                                 if (libPlaceholderResolution != null)
                                 {
                                     string lib2 = string.Format("{0}, {1} ({2})", name, version, vendor);
-                                    libraryVersions = libPlaceholderResolution.ResolvePlaceholder(ts, placeholderLib, lib2, ref error);
+                                    libraryVersions = libPlaceholderResolution.ResolvePlaceholder(ts, placeholderLib, lib2, out error);
                                 }
                                 // The placeholder resolution component is tried first; the target
                                 // setting key

@@ -1,15 +1,11 @@
 using System.Windows.Forms;
 using System.Drawing;
 
-using PELTELOR.ElreVia.BausteinAccess;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.IoManagement;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Dependencies;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceEditorHelper;
 
 namespace PELTELOR.ElreVia.ProfinetIO.Config
 {

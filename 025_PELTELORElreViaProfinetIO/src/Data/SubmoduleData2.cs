@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.DeviceEditor.Util;
 using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Composer;
 using PELTELOR.ElreVia.ProfinetIO.Import;
 using PELTELOR.ElreVia.ProfinetIO.IOxS;
 using PELTELOR.ElreVia.ProfinetIO.Util;
@@ -85,7 +86,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Data
                     if (dataElement == null)
                         break;
 
-                    ChannelInfo channelInfo = CreateChannelInfo(dataElement);
+                    ParamChannelInfo channelInfo = CreateChannelInfo(dataElement);
                     submodule.inputInfos.Add(channelInfo);
                 }
 
@@ -97,7 +98,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Data
                     if (dataElement == null)
                         break;
 
-                    ChannelInfo channelInfo = CreateChannelInfo(dataElement);
+                    ParamChannelInfo channelInfo = CreateChannelInfo(dataElement);
                     submodule.outputInfos.Add(channelInfo);
                 }
 

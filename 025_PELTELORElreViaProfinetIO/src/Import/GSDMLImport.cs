@@ -12,7 +12,6 @@ using PELTELOR.ElreVia.ProfinetIO;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 using PELTELOR.ElreVia.ProfinetIO.RecordDataEditor;
 using PELTELOR.ElreVia.ProfinetIO.GSDML;
-using PELTELOR.ElreVia.ProfinetIO.Resources;
 
 
 

@@ -1,11 +1,7 @@
-using PELTELOR.ElreVia.Controls.AttributeControls;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-using PELTELOR.ElreVia.DeviceObject.VersionManagement;
 using PELTELOR.ElreVia.ProfinetIO;
 using PELTELOR.ElreVia.ProfinetIO.GSDML;
-using PELTELOR.ElreVia.ProfinetIO.GSDML.Parser;
-using PELTELOR.ElreVia.ProfinetIO.Profinet;
 using PELTELOR.ElreVia.ProfinetIO.RecordDataEditor;
 using System;
 using System.Collections.Generic;

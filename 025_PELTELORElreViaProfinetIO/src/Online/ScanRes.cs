@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Online {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class ScanRes {
+    internal partial class ScanRes {
         
         /// <summary>
         /// Created lazily on first access without locking. Concurrent first calls may each build an

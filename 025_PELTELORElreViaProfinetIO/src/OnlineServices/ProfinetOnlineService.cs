@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.ProfinetIO.Scan;
 using PELTELOR.ElreVia.ProfinetIO.PNStructures;
 using PELTELOR.ElreVia.ProfinetIO.OnlineStatus;
 using PELTELOR.ElreVia.ProfinetIO.GSDML;
-using PELTELOR.ElreVia.ProfinetIO.Services;
 using PELTELOR.ElreVia.ProfinetIO.RecordDataEditor;
 using PELTELOR.ElreVia.ProfinetIO.Util;
 

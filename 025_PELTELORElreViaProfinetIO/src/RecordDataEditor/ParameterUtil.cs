@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
 			bool bFloating = false;
 			
 			Core.LanguageModel.IScanner scanner = Core.SystemInstances.LanguageModelMgr.CreateScanner(stvalue, false, false, false, false);
-			scanner.GetNext(ref token);
+			scanner.GetNext(out token);
 			if (token.Type == Core.LanguageModel.TokenType.Literal)
 				scanner.GetInteger(token, out ulValue, out isSigned, out op, out bFloating);
 			if (isSigned)
@@ -36,13 +36,13 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
 			Core.LanguageModel.Operator op = default(Core.LanguageModel.Operator);
 			bool bFloating = false;
 			Core.LanguageModel.IScanner scanner = Core.SystemInstances.LanguageModelMgr.CreateScanner(stvalue, false, false, false, false);
-			scanner.GetNext(ref token);
+			scanner.GetNext(out token);
             // A leading minus is consumed here and applied after parsing. Without this step, "-5"
             // would start with an operator token and yield 0.
             if (token.Type == Core.LanguageModel.TokenType.Operator && scanner.GetOperator(token) == Core.LanguageModel.Operator.OMinus)
             {
                 bNegative = true;
-                scanner.GetNext(ref token);
+                scanner.GetNext(out token);
             }
             if (token.Type == Core.LanguageModel.TokenType.Literal)
                 scanner.GetInteger(token, out ulValue, out isSigned, out op, out bFloating);

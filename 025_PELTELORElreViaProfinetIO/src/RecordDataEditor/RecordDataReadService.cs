@@ -3,7 +3,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.ProfinetIO.OnlineServices;
 using PELTELOR.ElreVia.ProfinetIO.PNStructures;
 using PELTELOR.ElreVia.ProfinetIO.Scan;
@@ -38,7 +37,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
 
             ulong lwTimeResult = 0;
             bool ov = false;
-            scanner.GetLDuration(tok, out lwTimeResult, out ov);
+            scanner.GetLDuration(tok, ref lwTimeResult, ref ov);
 
             // The scanner yields the duration in nanoseconds; one TimeSpan tick is 100 ns, so 1 ms
             // (1,000,000 ns) becomes 10,000 ticks. The overflow flag is not checked.

@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.ProfinetIO.Scan;
 using PELTELOR.ElreVia.ProfinetIO.OnlineServices;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Project;
 
 namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
 {

@@ -15,7 +15,6 @@ using PELTELOR.ElreVia.ProfinetIO.Data;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceEditor.Util;
 using PELTELOR.ElreVia.ProfinetIO.Online;
-using PELTELOR.ElreVia.LibmanObject;
 
 namespace PELTELOR.ElreVia.ProfinetIO.Scan
 {

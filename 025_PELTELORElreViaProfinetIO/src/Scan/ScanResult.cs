@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceScan;
 using PELTELOR.ElreVia.ProfinetIO.Online;
 using PELTELOR.ElreVia.ProfinetIO.GsdmlDB;
-using PELTELOR.ElreVia.ProfinetIO.Parameters;
+using static PELTELOR.ElreVia.ProfinetIO.Parameters;
 using PELTELOR.ElreVia.DeviceEditor.Util;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.ProfinetIO.Util;

@@ -5,8 +5,6 @@ using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceScan;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.Core.DialogService;
-using PELTELOR.ElreVia.Core.SystemManager;
 using PELTELOR.ElreVia.ProfinetIO.Online;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.ProfinetIO.PNStructures;

@@ -58,7 +58,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Util
                     foreach (string part in stArray)
                     {
                         // Each part is read as IEC hex, so "1B" is parsed as "16#1B", which is 27.
-                        converterFronIEC.GetInteger("16#" + part, ref outValue, ref tclass);
+                        converterFronIEC.GetInteger("16#" + part, out outValue, out tclass);
                         IpdataArray[i] = Convert.ToByte(outValue);
                         i++;
                     }

@@ -1,10 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's PROFINET connector module types (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core
 {
-    public enum ConnectorModuleType
+    public static class ConnectorModuleType
     {
-        PNIO_SUBMODULE_IDENT,
-        PNIO_DEVICE,
-        PNIO_MODULE_IDENT
+        public const int PNIO_DEVICE = 81;
+        public const int PNIO_MODULE_IDENT = 82;
+        public const int PNIO_SUBMODULE_IDENT = 84;
     }
 }

@@ -1,10 +1,10 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's PROFINET connector module types (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core
 {
-    public enum PNIOConnectorTypes
+    public static class PNIOConnectorTypes
     {
-        PROFINET,
-        PROFINET_IO,
-        PROFINET_IO2
+        public const int PROFINET = 80;
+        public const int PROFINET_IO = 81;
+        public const int PROFINET_IO2 = 82;
     }
 }

@@ -1,9 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's PROFINET constants: the module types of the PROFINET connectors
+// (declared from what its callers use).
 
 namespace PELTELOR.ElreVia.Core
 {
     public class ProfinetConstants
     {
-        public static IConnectorType ConnectorType { get; set; }
+        public enum ConnectorType
+        {
+            PNMasterConnector = 80,
+            PNSlaveConnector = 81,
+            PNSlaveModuleConnector = 82,
+            PNModuleSubConnector = 84
+        }
     }
 }

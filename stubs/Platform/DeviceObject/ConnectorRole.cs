@@ -18,8 +18,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         apConVar,
         apConPower,
         Client = Child,
-        ClientConnector,
-        MasterConnector,
+        ClientConnector = Child,
+        MasterConnector = Parent,
         HOST = Parent,
         CLIENT = Child
     }

@@ -33,6 +33,14 @@ namespace PELTELOR.ElreVia.DeviceObject
             return new DeviceManagerInfo(device.MetaObject.ProjectHandle, device.MetaObject.ObjectGuid, device);
         }
 
+        /// <summary>
+        /// The information of an object that is a device (else null).
+        /// </summary>
+        public IDeviceManagerInfo CreateInfo(IObject obj)
+        {
+            return CreateInfo(obj as IDeviceObject);
+        }
+
         public IDeviceManagerInfo CreateInfo(int projectHandle, Guid slaveGuid)
         {
             IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToRead(projectHandle, slaveGuid);

@@ -18,6 +18,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         IDeviceManagerInfo CreateInfo(IDeviceObject device);
 
+        IDeviceManagerInfo CreateInfo(IObject obj);
+
         IDeviceManagerInfo GetParent(IConnector slaveConn);
 
         IDeviceManagerInfo CreateInfo(int projectHandle, Guid slaveGuid);

@@ -1,13 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): a port submodule built into an access point or module.
+using System.Xml.Serialization;
 
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
-    public class BuiltInPortSubmoduleItemT
+    [XmlType(Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
+    public class BuiltInPortSubmoduleItemT : PortSubmoduleItemBaseT
     {
-        public ParameterRecordDataT[] RecordDataList { get; set; }
-
-        public ushort SubslotNumber { get; set; }
-
-        public object TextId { get; set; }
     }
 }

@@ -1,10 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): a text of the external text list.
+using System.Xml.Serialization;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
+    [XmlType(Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
     public class ExternalTextT
     {
-        public string Value { get; set; }
-
+        [XmlAttribute("TextId")]
         public string TextId { get; set; }
+
+        [XmlAttribute("Value")]
+        public string Value { get; set; }
     }
 }

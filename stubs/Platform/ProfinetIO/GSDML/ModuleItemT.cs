@@ -1,24 +1,34 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.DeviceObject;
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): a module.
+using System.Xml.Serialization;
 
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
-    public class ModuleItemT
+    [XmlType(Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
+    public class ModuleItemT : ObjectT
     {
-        public string ID { get; set; }
-
-        public System.Collections.Generic.IEnumerable<UseableSubmodulesTSubmoduleItemRef> UseableSubmodules { get; set; }
-
-        public string ModuleIdentNumber { get; set; }
-
+        [XmlElement("ModuleInfo")]
         public ModuleInfoT ModuleInfo { get; set; }
 
-        public System.Collections.Generic.IEnumerable<BuiltInSubmoduleItemT> VirtualSubmoduleList { get; set; }
+        [XmlArray("UseableSubmodules")]
+        [XmlArrayItem("SubmoduleItemRef")]
+        public UseableSubmodulesTSubmoduleItemRef[] UseableSubmodules { get; set; }
 
+        [XmlArray("VirtualSubmoduleList")]
+        [XmlArrayItem("VirtualSubmoduleItem")]
+        public BuiltInSubmoduleItemT[] VirtualSubmoduleList { get; set; }
+
+        [XmlElement("SystemDefinedSubmoduleList")]
+        public SystemDefinedSubmoduleListT SystemDefinedSubmoduleList { get; set; }
+
+        [XmlArray("Graphics")]
+        [XmlArrayItem("GraphicItemRef")]
         public GraphicsReferenceTGraphicItemRef[] Graphics { get; set; }
 
-        public string PhysicalSubslots { get; set; }
+        [XmlAttribute("ModuleIdentNumber")]
+        public string ModuleIdentNumber { get; set; }
 
-        public System.Collections.IEnumerable SystemDefinedSubmoduleList { get; set; }
+        [XmlAttribute("PhysicalSubslots")]
+        public string PhysicalSubslots { get; set; }
     }
 }

@@ -1,8 +1,23 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): a port submodule.
+using System.Xml.Serialization;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
-    public class PortSubmoduleItemBaseT
+    [XmlType(Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
+    public class PortSubmoduleItemBaseT : ObjectT
     {
+        [XmlArray("RecordDataList")]
+        [XmlArrayItem("ParameterRecordDataItem")]
+        public ParameterRecordDataT[] RecordDataList { get; set; }
+
+        [XmlAttribute("SubmoduleIdentNumber")]
         public string SubmoduleIdentNumber { get; set; }
+
+        [XmlAttribute("SubslotNumber")]
+        public ushort SubslotNumber { get; set; }
+
+        [XmlAttribute("TextId")]
+        public string TextId { get; set; }
     }
 }

@@ -1,27 +1,22 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): a parameter of a parameter record with its default and allowed values.
+using System.Xml.Serialization;
 
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
+    [XmlType(Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
     public class RecordDataRefT : ValueItemReferenceT
     {
-        public string AllowedValues { get; set; }
-
-        public RefTypeEnumT DataType { get; set; }
-
-        public object BitOffset { get; set; }
-
-        public object ByteOffset { get; set; }
-
-        public bool Visible { get; set; }
-
+        [XmlAttribute("DefaultValue")]
         public string DefaultValue { get; set; }
 
-        public bool Changeable { get; set; }
+        [XmlAttribute("AllowedValues")]
+        public string AllowedValues { get; set; }
 
-        public object BitLength { get; set; }
+        [XmlAttribute("Changeable")]
+        public bool Changeable { get; set; } = true;
 
-        public string TextId { get; set; }
-
-        public object ValueItemTarget { get; set; }
+        [XmlAttribute("Visible")]
+        public bool Visible { get; set; } = true;
     }
 }

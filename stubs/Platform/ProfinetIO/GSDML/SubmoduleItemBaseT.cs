@@ -1,25 +1,32 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.DeviceObject;
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): a submodule.
+using System.Xml.Serialization;
 
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
-    public class SubmoduleItemBaseT : ModuleItemT
+    [XmlType(Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
+    public class SubmoduleItemBaseT : ObjectT
     {
-        public string ID { get; set; }
-
+        [XmlElement("ModuleInfo")]
         public ModuleInfoT ModuleInfo { get; set; }
 
-        public GraphicsReferenceTGraphicItemRef[] Graphics { get; set; }
-
+        [XmlElement("IOData")]
         public SubmoduleItemBaseTIOData IOData { get; set; }
 
-        public uint API { get; set; }
+        [XmlElement("RecordDataList")]
+        public RecordDataListT RecordDataList { get; set; }
 
-        public bool PROFIsafeSupported { get; set; }
+        [XmlArray("Graphics")]
+        [XmlArrayItem("GraphicItemRef")]
+        public GraphicsReferenceTGraphicItemRef[] Graphics { get; set; }
 
+        [XmlAttribute("SubmoduleIdentNumber")]
         public string SubmoduleIdentNumber { get; set; }
 
-        public IRecordDataList RecordDataList { get; set; }
+        [XmlAttribute("API")]
+        public uint API { get; set; }
+
+        [XmlAttribute("PROFIsafeSupported")]
+        public bool PROFIsafeSupported { get; set; }
     }
 }

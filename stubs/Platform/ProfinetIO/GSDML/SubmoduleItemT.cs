@@ -1,16 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.DeviceObject;
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): a submodule of the submodule list.
+using System.Xml.Serialization;
 
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
+    [XmlType(Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
     public class SubmoduleItemT : SubmoduleItemBaseT
     {
-        public string ID { get; set; }
-
-        public bool PROFIsafeSupported { get; set; }
-
-        public GraphicsReferenceTGraphicItemRef[] Graphics { get; set; }
-
-        public ModuleInfoT ModuleInfo { get; set; }
     }
 }

@@ -1,14 +1,22 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): a submodule that a module may hold, in which subslots.
+using System.Xml.Serialization;
+
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
+    [XmlType(AnonymousType = true, Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
     public class UseableSubmodulesTSubmoduleItemRef
     {
-        public string FixedInSubslots { get; set; }
+        [XmlAttribute("SubmoduleItemTarget")]
+        public string SubmoduleItemTarget { get; set; }
 
-        public string UsedInSubslots { get; set; }
-
+        [XmlAttribute("AllowedInSubslots")]
         public string AllowedInSubslots { get; set; }
 
-        public string SubmoduleItemTarget { get; set; }
+        [XmlAttribute("UsedInSubslots")]
+        public string UsedInSubslots { get; set; }
+
+        [XmlAttribute("FixedInSubslots")]
+        public string FixedInSubslots { get; set; }
     }
 }

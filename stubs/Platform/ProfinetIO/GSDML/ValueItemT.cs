@@ -1,13 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
-using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.LanguageModel;
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): a value list: the texts of the values of a parameter.
+using System.Xml.Serialization;
 
 namespace PELTELOR.ElreVia.ProfinetIO.GSDML
 {
-    public class ValueItemT
+    [XmlType(Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
+    public class ValueItemT : ObjectT
     {
-        public IEnumerable<ValueAssignmentsTAssign> Assignments { get; set; }
+        [XmlElement("Help")]
+        public ExternalTextRefT Help { get; set; }
 
-        public IHelp Help { get; set; }
+        [XmlArray("Assignments")]
+        [XmlArrayItem("Assign")]
+        public ValueAssignmentsTAssign[] Assignments { get; set; }
     }
 }

@@ -1,14 +1,12 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the PROFINET code generation's connector module types (declared from what its
+// callers use).
 namespace PELTELOR.ElreVia.ProfinetIO.CodeGeneration.LogicalDeviceData
 {
-    public class ConnectorTypes
+    public static class ConnectorTypes
     {
-        public static object PN_Master { get; set; }
-
-        public static object PN2_Slave { get; set; }
-
-        public static object PN2_Module { get; set; }
-
-        public static object PNSlave_Provider { get; set; }
+        public const int PN_Master = 80;
+        public const int PNSlave_Provider = 81;
+        public const int PN2_Slave = 81;
+        public const int PN2_Module = 82;
     }
 }

@@ -1,4 +1,5 @@
 #region Using
+using PELTELOR.ElreVia.Core.Objects;
 
 
 #endregion

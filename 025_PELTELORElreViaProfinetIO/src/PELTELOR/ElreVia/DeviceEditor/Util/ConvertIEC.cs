@@ -36,7 +36,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
                 TypeClass typeClass = TypeClass.T_UNKNOWN;
                 // GetInteger fills objValue by ref, and a result that is not IConvertible counts
                 // as a failure.
-                fromIEC.GetInteger(stIEC, ref objValue, ref typeClass);
+                fromIEC.GetInteger(stIEC, out objValue, out typeClass);
                 if (objValue is IConvertible)
                 {
                     IConvertible intValue = objValue as IConvertible;
@@ -76,7 +76,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
             {
                 object objValue = null;
                 TypeClass typeClass = TypeClass.T_UNKNOWN;
-                fromIEC.GetInteger(stIEC, ref objValue, ref typeClass);
+                fromIEC.GetInteger(stIEC, out objValue, out typeClass);
                 if (objValue is IConvertible)
                 {
                     IConvertible intValue = objValue as IConvertible;

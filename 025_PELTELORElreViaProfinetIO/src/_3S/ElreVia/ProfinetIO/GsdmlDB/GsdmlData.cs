@@ -1,7 +1,6 @@
 using System;
 using System.Data.SQLite;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.ProfinetIO.DeviceFrame;
 using System.Collections.Generic;
 using System.Data;
 using PELTELOR.ElreVia.Core.Components;

@@ -1,0 +1,6 @@
+namespace PELTELOR.ElreVia.ProfinetIO.Online
+{
+    internal class DeviceScanner
+    {
+    }
+}

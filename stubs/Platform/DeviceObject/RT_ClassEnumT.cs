@@ -1,9 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.DeviceObject
-{
-    public enum RT_ClassEnumT
-    {
-        Class2,
-        Class3
-    }
-}

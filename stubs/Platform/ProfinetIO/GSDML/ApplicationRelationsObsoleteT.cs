@@ -1,0 +1,13 @@
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): the application relations of an access point (the older place).
+using System.Xml.Serialization;
+
+namespace PELTELOR.ElreVia.ProfinetIO.GSDML
+{
+    [XmlType(Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
+    public class ApplicationRelationsObsoleteT
+    {
+        [XmlElement("TimingProperties")]
+        public ApplicationRelationsObsoleteTTimingProperties TimingProperties { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): a graphic file.
+using System.Xml.Serialization;
+
+namespace PELTELOR.ElreVia.ProfinetIO.GSDML
+{
+    [XmlType(Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
+    public class GraphicItemT : ObjectT
+    {
+        [XmlAttribute("GraphicFile")]
+        public string GraphicFile { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): a reference to a graphic of the graphics list.
+using System.Xml.Serialization;
+
+namespace PELTELOR.ElreVia.ProfinetIO.GSDML
+{
+    [XmlType(AnonymousType = true, Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
+    public class GraphicsReferenceTGraphicItemRef
+    {
+        [XmlAttribute("Type")]
+        public GraphicsTypeEnumT Type { get; set; }
+
+        [XmlAttribute("GraphicItemTarget")]
+        public string GraphicItemTarget { get; set; }
+    }
+}

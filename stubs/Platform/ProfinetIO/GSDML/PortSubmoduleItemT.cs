@@ -1,0 +1,11 @@
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): a port submodule of the submodule list.
+using System.Xml.Serialization;
+
+namespace PELTELOR.ElreVia.ProfinetIO.GSDML
+{
+    [XmlType(Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
+    public class PortSubmoduleItemT : PortSubmoduleItemBaseT
+    {
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): an extended channel diagnosis of a profile.
+using System.Xml.Serialization;
+
+namespace PELTELOR.ElreVia.ProfinetIO.GSDML
+{
+    [XmlType(Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
+    public class ProfileExtChannelDiagItemT : ExtChannelDiagItemT
+    {
+        [XmlAttribute("API")]
+        public uint API { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the platform's GSDML library (the device description model of PROFINET IO
+// devices, read from a GSDML file with the XmlSerializer): a manufacturer diagnosis (user structure identifier).
+using System.Xml.Serialization;
+
+namespace PELTELOR.ElreVia.ProfinetIO.GSDML
+{
+    [XmlType(Namespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile")]
+    public class UnitDiagTypeItemT
+    {
+        [XmlElement("Ref")]
+        public UnitDiagTypeItemTRef[] Ref { get; set; }
+
+        [XmlAttribute("UserStructureIdentifier")]
+        public ushort UserStructureIdentifier { get; set; }
+    }
+}
