@@ -510,7 +510,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
                         pnDevice.reload = true;
                     }
 
-                    IDeviceManagerInfo info = e.DeviceIdentification;
+                    var info = e.DeviceIdentification;
                 }
             }
         }

@@ -318,7 +318,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
         /// </summary>
         public bool GetMatch(IDeviceObject deviceObject, IConnector con)
         {
-            return con.ModuleType == 80 && con.HostParameterSet.Contains((long)PELTELOR.ElreVia.ProfinetIO.Config.ProfinetMasterConstants.PARAMETERVENDORID);
+            return con.ModuleType == 80 && con.HostParameterSet.Contains((long)PELTELOR.ElreVia.ProfinetIO.ProfinetMasterConstants.PARAMETERVENDORID);
         }
 
         /// <summary>

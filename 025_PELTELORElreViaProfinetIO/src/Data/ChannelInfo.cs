@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Data
         internal string desc;
         internal string type;
         internal IIoMapping mapping;
-        internal string posId;
+        internal long posId;
         internal List<ChannelInfo> subChannels = new List<ChannelInfo>();
     }
 

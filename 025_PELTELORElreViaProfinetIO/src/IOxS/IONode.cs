@@ -3,6 +3,7 @@ using System.Drawing;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.ProfinetIO.Data;
 using PELTELOR.ElreVia.ProfinetIO.IOxS;
+using PELTELOR.ElreVia.Composer;
 using ChannelType = PELTELOR.ElreVia.DeviceObject.ChannelType;
 
 namespace PELTELOR.ElreVia.ProfinetIO.IOxS

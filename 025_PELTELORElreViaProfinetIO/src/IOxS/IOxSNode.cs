@@ -3,6 +3,7 @@ using System.Drawing;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.ProfinetIO.IOxS;
+using PELTELOR.ElreVia.Composer;
 using PELTELOR.ElreVia.ProfinetIO.Data;
 
 namespace PELTELOR.ElreVia.ProfinetIO.IOxS

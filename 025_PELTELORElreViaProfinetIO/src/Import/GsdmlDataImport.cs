@@ -65,7 +65,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Import
 					moduleType.AddComponent(name, typeName, null, stringRef);
 					for (int n = 0; n < gsdSubmodule.recordData.Count; n++)
 					{
-						GsdRecordData gsdRecordData = gsdSubmodule.recordData[n];
+						GsdRecordData gsdRecordData = (GsdRecordData)gsdSubmodule.recordData[n];
 						string recordDataTypeName = Types.TParameterRecordData + gsdRecordData.length;
 						// Record data types are keyed by length, so equal lengths share one type.
 						typeFactory.CreateRecordDataType(gsdRecordData.length);
@@ -123,7 +123,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Import
 							moduleType.AddComponent(name, subtypeName, null, stringRef);
 							for (int n = 0; n < submodule.recordData.Count; n++)
 							{
-								GsdRecordData gsdRecordData = submodule.recordData[n];
+								GsdRecordData gsdRecordData = (GsdRecordData)submodule.recordData[n];
 								string recordDataTypeName = Types.TParameterRecordData + gsdRecordData.length;
 								typeFactory.CreateRecordDataType(gsdRecordData.length);
 								string name2 = "RecordDataItem" + n.ToString();
@@ -173,7 +173,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Import
 
 					for (int n = 0; n < gsdSubmodule.recordData.Count; n++)
 					{
-						GsdRecordData gsdRecordData = gsdSubmodule.recordData[n];
+						GsdRecordData gsdRecordData = (GsdRecordData)gsdSubmodule.recordData[n];
 
 						string recordDataTypeName = Types.TParameterRecordData + gsdRecordData.length;
 						string name2 = "RecordDataItem" + n.ToString();

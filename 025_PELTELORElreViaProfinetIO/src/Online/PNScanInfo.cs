@@ -1,22 +1,18 @@
 using System.Collections.Generic;
 using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ProfinetIO.Data;
 using PELTELOR.ElreVia.ProfinetIO.PNStructures;
 
 namespace PELTELOR.ElreVia.ProfinetIO.Online
 {
     /// <summary>
-    /// A station found by a scan: its DCP identification (name of station, type, addresses,
-    /// vendor and device id), its real identification data when the scan read it, and the device
+    /// A station found by a scan: its DCP identification (name of station and addresses as a
+    /// configured slave has them, type, vendor and device id), its real identification data when the scan read it, and the device
     /// descriptions matched to it and to its modules.
     /// </summary>
-    internal class PNScanInfo
+    internal class PNScanInfo : SlaveIdentification
     {
-        internal string StationName;
         internal string StationType;
-        internal byte[] Mac;
-        internal byte[] IPAddress;
-        internal byte[] SubnetMask;
-        internal byte[] DefaultGateway;
         internal int iVendorId;
         internal int iProductID;
         internal int iRevision;

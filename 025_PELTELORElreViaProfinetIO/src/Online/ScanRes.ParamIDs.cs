@@ -9,11 +9,11 @@ namespace PELTELOR.ElreVia.ProfinetIO.Online
     /// </summary>
     internal partial class ScanRes
     {
-        internal const long ParamIDStationName = (long)DeviceScanBuiltInParameters.StationName;
-        internal const long ParamIDMAC = (long)DeviceScanBuiltInParameters.MACAddress;
-        internal const long ParamIDIpAddress = (long)DeviceScanBuiltInParameters.CurrentIP;
-        internal const long ParamIDSubnetMask = (long)DeviceScanBuiltInParameters.CurrentSubnetMask;
-        internal const long ParamIDIdentNr = 0x100;
-        internal const long ParamIDScanItemRef = 0x101;
+        internal const int ParamIDStationName = (int)DeviceScanBuiltInParameters.StationName;
+        internal const int ParamIDMAC = (int)DeviceScanBuiltInParameters.MACAddress;
+        internal const int ParamIDIpAddress = (int)DeviceScanBuiltInParameters.CurrentIP;
+        internal const int ParamIDSubnetMask = (int)DeviceScanBuiltInParameters.CurrentSubnetMask;
+        internal const int ParamIDIdentNr = 0x100;
+        internal const int ParamIDScanItemRef = 0x101;
     }
 }

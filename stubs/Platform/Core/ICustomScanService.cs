@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.DeviceObject;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICustomScanService
+    public interface ICustomScanService : System.IDisposable
     {
         void Disconnect();
 

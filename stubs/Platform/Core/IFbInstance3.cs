@@ -4,8 +4,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IFbInstance3 : IFbInstance2
     {
-        string InitMethodName { get; }
+        string InitMethodName { get; set; }
 
-        string FbNameDiag { get; }
+        string FbNameDiag { get; set; }
     }
 }

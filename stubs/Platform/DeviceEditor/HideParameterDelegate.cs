@@ -1,5 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.DeviceEditor
 {
-    public delegate object HideParameterDelegate(int paramID, string[] componentPath);
+    public delegate bool HideParameterDelegate(int paramID, string[] componentPath);
 }

@@ -221,9 +221,9 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return false; }
         }
 
-        public object EditorPositionId
+        public long EditorPositionId
         {
-            get { return null; }
+            get { return LanguageModelPositionId; }
         }
 
         public IOnlineVarRef CreateWatch()

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         bool CanWatch { get; }
 
-        object EditorPositionId { get; }
+        long EditorPositionId { get; }
 
         IOnlineVarRef CreateWatch();
     }

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDriverInfo
     {
-        IEnumerable<IRequiredLib4> RequiredLibs { get; }
+        IRequiredLibsList RequiredLibs { get; }
 
         bool NeedsBusCycle { get; }
     }

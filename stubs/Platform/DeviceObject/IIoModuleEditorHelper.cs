@@ -3,7 +3,7 @@ using System;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IIoModuleEditorHelper
+    public interface IIoModuleEditorHelper : System.IDisposable
     {
         Guid ObjectGuid { get; }
 

@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IIoModuleIterator
+    public interface IIoModuleIterator : System.IDisposable
     {
         IIoModuleReference Current { get; }
 

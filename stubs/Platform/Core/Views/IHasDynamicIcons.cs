@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core.Views
 {
     public interface IHasDynamicIcons
     {
-        object GetSmallIcon(IMetaObjectStub mos);
+        System.Drawing.Icon GetSmallIcon(IMetaObjectStub mos);
     }
 }

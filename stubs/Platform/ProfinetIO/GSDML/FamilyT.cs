@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.GSDML
     public class FamilyT
     {
         [XmlAttribute("MainFamily")]
-        public string MainFamily { get; set; }
+        public FamilyEnumT MainFamily { get; set; }
 
         [XmlAttribute("ProductFamily")]
         public string ProductFamily { get; set; }

@@ -18,8 +18,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.GSDML
         [XmlArrayItem("VirtualSubmoduleItem")]
         public BuiltInSubmoduleItemT[] VirtualSubmoduleList { get; set; }
 
-        [XmlElement("SystemDefinedSubmoduleList")]
-        public SystemDefinedSubmoduleListT SystemDefinedSubmoduleList { get; set; }
+        [XmlArray("SystemDefinedSubmoduleList")]
+        [XmlArrayItem("PortSubmoduleItem")]
+        public BuiltInPortSubmoduleItemT[] SystemDefinedSubmoduleList { get; set; }
 
         [XmlArray("Graphics")]
         [XmlArrayItem("GraphicItemRef")]

@@ -1,5 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.Core.Online
-{
-    public delegate void RecordDataWriteCallback(object cmd);
-}
