@@ -15,5 +15,11 @@ namespace PELTELOR.ElreVia.ProfinetIO.Online
         internal const int ParamIDSubnetMask = (int)DeviceScanBuiltInParameters.CurrentSubnetMask;
         internal const int ParamIDIdentNr = 0x100;
         internal const int ParamIDScanItemRef = 0x101;
+
+        internal static string ScanDialogTitle { get { return ResourceManager.GetString("ScanDialogTitle", resourceCulture); } }
+        internal static string ButtonScan { get { return ResourceManager.GetString("ButtonScan", resourceCulture); } }
+        internal static string ButtonCopy { get { return ResourceManager.GetString("ButtonCopy", resourceCulture); } }
+        internal static string ButtonClose { get { return ResourceManager.GetString("ButtonClose", resourceCulture); } }
+        internal static string HideUsedSlaves { get { return ResourceManager.GetString("HideUsedSlaves", resourceCulture); } }
     }
 }

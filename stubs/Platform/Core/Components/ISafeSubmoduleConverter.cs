@@ -6,7 +6,6 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public interface ISafeSubmoduleConverter : ISubmoduleConverter
     {
-        IIoData IoData { get; }
 
         IFParamRecordData FParamRecordData { get; }
     }

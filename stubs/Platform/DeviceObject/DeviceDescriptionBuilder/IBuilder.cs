@@ -13,5 +13,7 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
         IBuilderFileRef AddFileRef(string arg0, string arg1, string stFileIdDevImage, string stFile);
 
         IBuilderStructType AddStructType(string tIsochroneMode);
+
+        void BuildDeviceDescription(System.IO.Stream stream);
     }
 }

@@ -5,6 +5,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.Util
 {
     public interface ISubmoduleConverter
     {
+        PELTELOR.ElreVia.Core.Components.IIoData IoData { get; }
+
         void CleanUp();
 
         string GenerateDevice(string projectFile, string submodName, string submodID, out Dictionary<string, string> fileRefs);
