@@ -38,7 +38,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.IM {
                     // The base name must equal the embedded resource name, which is namespace plus
                     // class. If they drift apart, GetString throws
                     // MissingManifestResourceException.
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("PELTELOR.ElreVia.ProfinetIO.Online.IMRes", typeof(IMRes).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("PELTELOR.ElreVia.ProfinetIO.IM.IMRes", typeof(IMRes).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
