@@ -298,7 +298,7 @@ namespace PELTELOR.ElreVia.ProfinetIO
             }
             catch (Exception e)
             {                
-                ShowError(e.Message);
+                ShowError(e.ToString());
             }
             return false;
         }

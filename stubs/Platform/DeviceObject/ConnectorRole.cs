@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         Parent,
         Child,
         Device = Child,
-        AdapterConnector,
+        AdapterConnector = Parent,
 
         Provider = Parent,
         Consumer = Child,

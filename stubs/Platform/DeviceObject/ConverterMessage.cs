@@ -4,8 +4,11 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public class ConverterMessage
     {
-        public ConverterMessage(DeviceDescriptionMessageSeverity error, string errorUnknownFile, string empty)
+        public ConverterMessage(DeviceDescriptionMessageSeverity severity, string stMessage, string stTooltip)
         {
+            Severity = severity;
+            Message = stMessage;
+            Tooltip = stTooltip;
         }
         public DeviceDescriptionMessageSeverity Severity { get; set; }
 

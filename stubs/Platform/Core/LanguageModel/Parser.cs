@@ -1,11 +1,13 @@
 // Stand-in for the platform's language model: parses operands (instance paths such as a.b[1].c)
 // and expressions of structured text (literals, names, components, indices, X_TO_Y conversions
-// and the operators OR, XOR, AND, comparisons, + - * / MOD, unary - and NOT); the compiler's
-// other parses are not stood in for.
+// and the operators OR, XOR, AND, comparisons, + - * / MOD, unary - and NOT) and
+// type declarations of elementary, string and array types; the compiler's other parses are not
+// stood in for.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using System.Text.RegularExpressions;
 using PELTELOR.ElreVia.Core.LanguageModel.Compiler;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
@@ -240,9 +242,52 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 throw new FormatException(op.ToString());
         }
 
+        /// <summary>
+        /// Reads a type declaration of elementary types, STRING/WSTRING with an optional length
+        /// and ARRAY [lower..upper, ...] OF a type with literal borders; null for anything else
+        /// (a user-defined type, a pointer, BIT).
+        /// </summary>
         public ICompiledType ParseTypeDeclaration()
         {
-            throw new NotImplementedException();
+            var text = new StringBuilder();
+            IToken token;
+            while (_scanner.GetNext(out token) != TokenType.Null && token.Type != TokenType.EndOfText)
+                text.Append(_scanner.GetTokenText(token)).Append(' ');
+            return ParseType(text.ToString().Trim());
+        }
+
+        static readonly Dictionary<string, TypeClass> s_elementary = new Dictionary<string, TypeClass>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "BOOL", TypeClass.Bool }, { "BYTE", TypeClass.Byte }, { "WORD", TypeClass.Word }, { "DWORD", TypeClass.DWord },
+            { "LWORD", TypeClass.LWord }, { "SINT", TypeClass.SInt }, { "INT", TypeClass.Int }, { "DINT", TypeClass.DInt },
+            { "LINT", TypeClass.LInt }, { "USINT", TypeClass.USInt }, { "UINT", TypeClass.UInt }, { "UDINT", TypeClass.UDInt },
+            { "ULINT", TypeClass.ULInt }, { "REAL", TypeClass.Real }, { "LREAL", TypeClass.LReal }, { "TIME", TypeClass.Time },
+            { "LTIME", TypeClass.LTime }, { "DATE", TypeClass.Date }, { "DATE_AND_TIME", TypeClass.DateAndTime }, { "DT", TypeClass.DateAndTime },
+            { "TIME_OF_DAY", TypeClass.TimeOfDay }, { "TOD", TypeClass.TimeOfDay }
+        };
+
+        static ICompiledType ParseType(string stType)
+        {
+            Match array = Regex.Match(stType, @"^ARRAY\s*\[(.*)\]\s*OF\s+(.+)$", RegexOptions.IgnoreCase);
+            if (array.Success)
+            {
+                ICompiledType element = ParseType(array.Groups[2].Value.Trim());
+                var dimensions = new List<IArrayDimension>();
+                foreach (string stDimension in array.Groups[1].Value.Split(','))
+                {
+                    Match borders = Regex.Match(stDimension, @"^\s*(-?\s*\d+)\s*\.\s*\.\s*(-?\s*\d+)\s*$");
+                    if (!borders.Success)
+                        return null;
+                    dimensions.Add(new ArrayDimension(int.Parse(borders.Groups[1].Value.Replace(" ", "")), int.Parse(borders.Groups[2].Value.Replace(" ", ""))));
+                }
+                return element == null ? null : new ArrayType(element, dimensions.ToArray());
+            }
+            Match str = Regex.Match(stType, @"^(W?STRING)\s*(?:[\(\[]\s*(\d+)\s*[\)\]])?$", RegexOptions.IgnoreCase);
+            if (str.Success)
+                return new StringType(str.Groups[1].Value.Length == 7 ? TypeClass.WString : TypeClass.String,
+                    str.Groups[2].Success ? int.Parse(str.Groups[2].Value) : (int?)null);
+            TypeClass tc;
+            return s_elementary.TryGetValue(stType, out tc) ? new CompiledType(tc) : null;
         }
 
         public ISequenceStatement ParseStatement()

@@ -1,0 +1,70 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ProfinetIO;
+using PELTELOR.ElreVia.ProfinetIO.GSDML;
+using Xunit;
+
+namespace Tests.P025
+{
+    /// <summary>A GSDML file read into the description model and converted to device descriptions.</summary>
+    public class GsdmlTests
+    {
+        internal static readonly string GsdmlFile = Path.Combine(Path.GetDirectoryName(typeof(GsdmlTests).Assembly.Location), "025", "Data", "GSDML-V2.3-Test-IO-20240101.xml");
+
+        internal static ISO15745Profile Load(string stLanguage)
+        {
+            using (Stream stream = File.OpenRead(GsdmlFile))
+            {
+                ISO15745Profile gsd = ISO15745Profile.Load(stream);
+                gsd.CultureInfo = new CultureInfo(stLanguage);
+                gsd.RebuildBuffers();
+                return gsd;
+            }
+        }
+
+        [Fact]
+        public void AGsdmlFileIsReadWithItsItemsAndTextsInTheCulturesLanguage()
+        {
+            ISO15745Profile gsd = Load("de");
+            Assert.Equal("0x1234", gsd.ProfileBody.DeviceIdentity.VendorID);
+            Assert.Equal(FamilyEnumT.IO, gsd.ProfileBody.DeviceFunction.Family.MainFamily);
+            DeviceAccessPointItemT dap = gsd.GetDeviceAccessPointItem("DAP1");
+            Assert.Equal("M_DI8", dap.UseableModules.Single().ModuleItemTarget);
+            Assert.Equal((ushort)32769, dap.SystemDefinedSubmoduleList.PortSubmoduleItem.Single().SubslotNumber);
+            ModuleItemT module = gsd.GetModuleItem("M_DI8");
+            ParameterRecordDataT record = module.VirtualSubmoduleList.Single().RecordDataList.ParameterRecordDataItem.Single();
+            Assert.Equal(2u, record.Length);
+            Assert.Equal(new[] { "1", "1" }, record.Ref.Select(r => r.BitLength).ToArray());
+            Assert.Equal(RefTypeEnumT.Bit, record.Ref[1].DataType);
+            // The German text where the file has one, else the primary language.
+            Assert.Equal("8 digitale Eingaenge", gsd.GetExternalText(module.ModuleInfo.Name.TextId));
+            Assert.Equal("Eight inputs", gsd.GetExternalText(module.ModuleInfo.InfoText.TextId));
+            Assert.Equal("8 digital inputs", Load("en").GetExternalText("T_DI8"));
+            Assert.Null(gsd.GetExternalText("T_Missing"));
+            Assert.Equal(new[] { "0", "1" }, gsd.GetValueItem("V_OnOff").Assignments.Select(a => a.Content).ToArray());
+            Assert.Equal("T_Short", gsd.GetChannelDiagItem(1).Name.TextId);
+            Assert.Null(gsd.GetChannelDiagItem(2));
+        }
+
+        [Fact]
+        public void TheConverterMakesADeviceDescriptionOfEachAccessPoint()
+        {
+            var factory = (IDeviceDescriptionConverterFactory)ComponentManager.Singleton.CreateInstance(new Guid("{6066AEF4-F19A-41ac-A249-721BDAE32D40}"));
+            var converter = (GsdmlDeviceDescriptionConverter)factory.Create();
+            using (Stream stream = File.OpenRead(GsdmlFile))
+                converter.Import(stream, GsdmlFile);
+            Assert.Equal("", string.Join("\n", converter.Messages.Select(m => m.Message)));
+            Assert.Equal(1, converter.DeviceDescriptionCount);
+            var output = new MemoryStream();
+            converter.GetDeviceDescription(0, output);
+            XDocument devdesc = XDocument.Load(new MemoryStream(output.ToArray()));
+            XElement identification = devdesc.Descendants().First(e => e.Name.LocalName == "DeviceIdentification");
+            Assert.Equal("81", identification.Elements().First(e => e.Name.LocalName == "Type").Value);
+        }
+    }
+}
