@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ProfinetIO;
+using Xunit;
+
+namespace Tests.P025
+{
+    /// <summary>The PROFINET IO plug-in's jobs as the host joins them, on a project with a converted device.</summary>
+    [Collection("Projects of the engine")]
+    public class ProfinetIOTests : IDisposable
+    {
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "025-" + Guid.NewGuid().ToString("N"));
+        readonly IProject _project;
+
+        public ProfinetIOTests()
+        {
+            SystemInstances.Engine.Initialize();
+            Directory.CreateDirectory(_folder);
+            _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
+        }
+
+        public void Dispose()
+        {
+            _project.Close();
+            Directory.Delete(_folder, true);
+        }
+
+        /// <summary>The device description that the GSDML converter makes of the test file's access point.</summary>
+        string ConvertedDescription()
+        {
+            var converter = (GsdmlDeviceDescriptionConverter)((IDeviceDescriptionConverterFactory)ComponentManager.Singleton
+                .CreateInstance(new Guid("{6066AEF4-F19A-41ac-A249-721BDAE32D40}"))).Create();
+            using (Stream stream = File.OpenRead(GsdmlTests.GsdmlFile))
+                converter.Import(stream, GsdmlTests.GsdmlFile);
+            string stPath = Path.Combine(_folder, "device.devdesc.xml");
+            using (Stream output = File.Create(stPath))
+                converter.GetDeviceDescription(0, output);
+            return stPath;
+        }
+
+        [Fact]
+        public void EachClassOfThePlugInIsCreatedByTheComponentManager()
+        {
+            foreach (string stGuid in new[] { "{D5547AAF-8F86-4083-8922-B7CE3538DF7B}", "{F5DD0250-DC02-4906-B025-DBC3BC450B27}", "{D9BD72BA-EC70-436C-B8DE-E41BADA5D7E8}",
+                "{F4EDA8FA-0633-4BD6-B0B0-DCFA60B787D7}", "{D4860961-E044-44FF-B694-A5B0B83771A6}", "{8FB9A56D-F7CA-4bcb-9C91-A9F5BFD1DD05}",
+                "{32AF40AC-EB08-4906-8A88-550476259782}", "{6066AEF4-F19A-41ac-A249-721BDAE32D40}", "{657BB752-68E4-4ef6-A654-6D13F38A3C55}",
+                "{18E1EC9D-B571-4cfb-9E3D-D94DD05B3F7F}", "{1D64F419-0287-4a70-863E-62CE33DC3242}", "{3ABF5ACD-9882-4453-8DB0-DF53866F9F8D}" })
+                Assert.NotNull(ComponentManager.Singleton.CreateInstance(new Guid(stGuid)));
+            Assert.IsType<PELTELOR.ElreVia.ProfinetIO.Config.ConfigController>(ComponentManager.Singleton.InstanceFactory.GetSystemInstance("PELTELOR.ElreVia.ProfinetIO.Config.IConfigController"));
+        }
+
+        [Fact]
+        public void TheSlaveEditorOpensOnAConvertedDeviceInTheFrame()
+        {
+            var frame = new Frame();
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                var device = GenericDeviceObject.FromDescription(ConvertedDescription());
+                Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), device, "TestIO", -1);
+                frame.Show();
+                IEditorView view = frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, guid), Guid.Empty, null);
+                Application.DoEvents();
+                var editorView = Assert.IsType<DeviceEditorView>(view);
+                Assert.Contains(editorView.ConnectorEditors, editor => editor.GetType().Name == "PNIOSlaveConnectorEditor");
+            }
+            finally
+            {
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
+            }
+        }
+    }
+}
