@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Online
     /// <summary>
     /// The ids of the additional parameters of a scanned PROFINET device (the columns of the scan
     /// dialog). The addresses and the station name are the scan's built-in parameters, which the
-    /// configuration reads back by those ids.
+    /// configuration reads back by those ids. And the texts of the slave scan dialog.
     /// </summary>
     internal partial class ScanRes
     {
