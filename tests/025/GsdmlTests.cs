@@ -52,6 +52,14 @@ namespace Tests.P025
         }
 
         [Fact]
+        public void ARecordsDefaultBytesAreItsConstantsWithItsParametersDefaultsWrittenOver()
+        {
+            ParameterRecordDataT record = Load("en").GetModuleItem("M_DI8").VirtualSubmoduleList.Single().RecordDataList.ParameterRecordDataItem.Single();
+            // Const 0x80 0x00, then the Unsigned8 default 5 at byte 1 and the bit default 1 at byte 0, bit 0.
+            Assert.Equal(new byte[] { 0x81, 0x05 }, PELTELOR.ElreVia.ProfinetIO.RecordDataEditor.RecordDataFactory.CreateRecordData(record));
+        }
+
+        [Fact]
         public void TheConverterMakesADeviceDescriptionOfEachAccessPoint()
         {
             var factory = (IDeviceDescriptionConverterFactory)ComponentManager.Singleton.CreateInstance(new Guid("{6066AEF4-F19A-41ac-A249-721BDAE32D40}"));
