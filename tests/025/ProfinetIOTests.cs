@@ -41,6 +41,8 @@ namespace Tests.P025
                 .CreateInstance(new Guid("{6066AEF4-F19A-41ac-A249-721BDAE32D40}"))).Create();
             using (Stream stream = File.OpenRead(GsdmlTests.GsdmlFile))
                 converter.Import(stream, GsdmlTests.GsdmlFile);
+            // The description refers to its GSDML file beside it, as the repository installs them.
+            File.Copy(GsdmlTests.GsdmlFile, Path.Combine(_folder, Path.GetFileName(GsdmlTests.GsdmlFile)));
             string stPath = Path.Combine(_folder, "device.devdesc.xml");
             using (Stream output = File.Create(stPath))
                 converter.GetDeviceDescription(0, output);
@@ -65,13 +67,20 @@ namespace Tests.P025
             SystemInstances.Engine.Frame = frame;
             try
             {
+                var controller = GenericDeviceObject.FromDescriptionText(
+                    "<DeviceDescription><Device><DeviceIdentification><Type>80</Type><Id>Controller</Id><Version>1.0.0.0</Version></DeviceIdentification>" +
+                    "<DeviceInfo><Name>Controller</Name></DeviceInfo><Connector connectorId='1' moduleType='80' role='parent' interface='Common.PNIO2' /></Device></DeviceDescription>", _folder);
+                Guid master = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), controller, "Controller", -1);
                 var device = GenericDeviceObject.FromDescription(ConvertedDescription());
-                Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), device, "TestIO", -1);
+                Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, master, Guid.NewGuid(), device, "TestIO", -1);
                 frame.Show();
                 IEditorView view = frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, guid), Guid.Empty, null);
                 Application.DoEvents();
                 var editorView = Assert.IsType<DeviceEditorView>(view);
                 Assert.Contains(editorView.ConnectorEditors, editor => editor.GetType().Name == "PNIOSlaveConnectorEditor");
+                // The slave's parameters page with its record data editor, registered on the device.
+                var page = Assert.IsType<PNIOSlaveParametersPage>(editorView.Pages.First(p => p is PNIOSlaveParametersPage));
+                Assert.NotNull(page.Controls.Find("_userParameter", true).OfType<PELTELOR.ElreVia.ProfinetIO.RecordDataEditor.UserParameterControl>().Single().Controller);
             }
             finally
             {
