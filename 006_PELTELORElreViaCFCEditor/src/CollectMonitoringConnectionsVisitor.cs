@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using PELTELOR.ElreVia.CFCObject;
+using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.LanguageModel;
@@ -34,7 +35,7 @@ namespace PELTELOR.ElreVia.CFCEditor
             _host = host;
         }
 
-        public IEnumerable<ICFCMonitoringConnection> MonitoredConnections
+        public LList<ICFCMonitoringConnection> MonitoredConnections
         {
             get { return _monitoredConnections; }
         }

@@ -429,6 +429,10 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         void ILanguageModelManager21.RemoveLanguageModelOfObject(object projectHandle, Guid objectGuid) { }
 
+        IVarRef ILanguageModelManager21.GetVarReference(string stExpression, string stInstancePath) { return null; }
+
+        IVarRef ILanguageModelManager21.GetFlowVarReference(string stExpression, string stInstancePath, long lPosition) { return null; }
+
         bool ILanguageModelManager22.CanConvertRaw(object rawValue, object baseType, Guid applicationGuid, ByteOrder byteOrder) { return false; }
 
         ISignature ILanguageModelManager22.FindSignature(object objectGuid, out IPreCompileContext context) { context = null; return null; }
@@ -474,5 +478,13 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         bool ILanguageModelManager28.ExecutionpointLoggingEnabled(Guid applicationGuid) { return false; }
         // No application is compiled here (GetReferenceContextIfAvailable answers none).
         ICompileContext[] ILanguageModelManager28.ReferenceContexts { get { return new ICompileContext[0]; } }
+
+        // It loads no library, so none is removed; and it knows no application, so none has a parent.
+        public event EventHandler<LibraryContextDeletedEventArgs> LibraryContextDeleted { add { } remove { } }
+
+        public Guid GetParentApplicationGuid(Guid applicationGuid)
+        {
+            return Guid.Empty;
+        }
     }
 }

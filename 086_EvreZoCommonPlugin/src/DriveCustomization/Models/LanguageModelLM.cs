@@ -75,7 +75,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 int enumIndex = 0;
                 // Enum_Strings slot follows the position in the delimited list even when a
                 // repeated text is skipped, so enumIndex advances on every entry.
-                foreach (string enumString in en.EnumList.Split(SoftParameter.SoftParameterEnumDelimiter).ToList())
+                foreach (string enumString in en.EnumList.Split(Seldelio.Common.Constants.SoftParameter.SoftParameterEnumDelimiter).ToList())
                 {
                     string pointer = en.VarGlobalName + ".Enum_Strings[" + enumIndex.ToString() + "]";
                     
@@ -142,10 +142,8 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                     if (!sp.IsVariableUnits)
                     {
                         // No variable Units
-                        if (sp.ParameterType != ParameterType.INTENS && sp.ParameterType != ParameterType.LONGINTENS && sp.ParameterType != ParameterType.FLOATENS
-                            && sp.ParameterType != ParameterType.ENUMENS && sp.ParameterType != ParameterType.BOOLENS && sp.ParameterType != ParameterType.HICLASSTYPE
-                            && sp.ParameterType != ParameterType.INTERNAL_IN && sp.ParameterType != ParameterType.USTRINGENS && sp.ParameterType != ParameterType.ASTRINGENS
-                            && sp.ParameterType != ParameterType.LONGREALENS)
+                        // The drive's own types (INTENS, ENUMENS, ...) that were left out here are not
+                        // in 039's ParameterType: every type gets its units string.
                         {
                             string pointer = (ParameterNameGenerator.GetName(sp.Name + "_" + sp.Tag.ToString())) + ".Units";
                             LanguageStringPointer lsp = new LanguageStringPointer() { Index = index, ObjectPointer = pointer, KeyString = sp.Units };

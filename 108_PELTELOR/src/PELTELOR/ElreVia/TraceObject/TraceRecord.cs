@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Utilities;
@@ -13,6 +14,7 @@ namespace PELTELOR.ElreVia.TraceObject
     /// and how it is shown (diagrams, axes). It is the packet that the trace manager of the device
     /// is configured with.
     /// </summary>
+    [TypeGuid("{988743CB-81F4-49a7-8A04-2490E2AB1C5E}")]
     [StorageVersion("3.3.0.0")]
     public class TraceRecord : GenericObject2, ITraceRecord6
     {
@@ -57,7 +59,7 @@ namespace PELTELOR.ElreVia.TraceObject
         [DefaultSerialization("Diagrams")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
         private TraceDiagramCollection _diagrams = new TraceDiagramCollection();
         [DefaultSerialization("TimeAxis")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
-        private IAxisSettings _timeAxis;
+        private IAxisSettings2 _timeAxis;
         [DefaultSerialization("Appearance")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
         private IAppearanceSettings _appearance;
         [DefaultSerialization("PlotLib")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
@@ -101,11 +103,11 @@ namespace PELTELOR.ElreVia.TraceObject
         public Guid guidPOU { get { return _guidPOU; } set { _guidPOU = value; } }
         public Hashtable htPlotLib { get { return _htPlotLib; } set { _htPlotLib = value; } }
         public IAppearanceSettings Appearance { get { return _appearance; } set { _appearance = value; } }
-        public IAxisSettings TimeAxis { get { return _timeAxis; } set { _timeAxis = value; } }
+        public IAxisSettings2 TimeAxis { get { return _timeAxis; } set { _timeAxis = value; } }
         public TraceDiagramCollection Diagrams { get { return _diagrams; } set { _diagrams = value; } }
-        IList<ITraceDiagram> ITraceRecord6.Diagrams { get { return _diagrams.List; } }
+        ITraceDiagramCollection ITraceRecord6.Diagrams { get { return _diagrams; } }
 
-        public IList<ITraceVariable> VariableList { get { return _variables; } }
+        public ITraceVariableList VariableList { get { return new TraceVariableList(_variables); } }
         public IEnumerable<ITraceVariable> Variables { get { return _variables; } }
         public uint VariableCount { get { return (uint)_variables.Count; } }
 
@@ -183,7 +185,7 @@ namespace PELTELOR.ElreVia.TraceObject
         {
             AssureDiagramConfiguration();
             _appearance = new AppearanceSettings(_timeAxis ?? AxisSettings.CreateDefault(true), AxisSettings.CreateDefault(false),
-                (IDiagramSettings)_diagrams[0].Appearance);
+                _diagrams[0].Appearance.DiagramSettings);
         }
 
         /// <summary>
