@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         Parent,
         Child,
         Device = Child,
-        AdapterConnector,
+        AdapterConnector = Parent,
 
         Provider = Parent,
         Consumer = Child,
@@ -18,8 +18,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         apConVar,
         apConPower,
         Client = Child,
-        ClientConnector,
-        MasterConnector,
+        ClientConnector = Child,
+        MasterConnector = Parent,
         HOST = Parent,
         CLIENT = Child
     }

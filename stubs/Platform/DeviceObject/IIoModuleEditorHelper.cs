@@ -3,7 +3,7 @@ using System;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    public interface IIoModuleEditorHelper  : System.IDisposable
+    public interface IIoModuleEditorHelper  : IDisposable
     {
         Guid ObjectGuid { get; }
 
