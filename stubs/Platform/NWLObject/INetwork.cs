@@ -19,6 +19,8 @@ namespace PELTELOR.ElreVia.NWLObject
         void AppendTree(IBoxTree tree);
 
         void SetTree(int networkItemIndex, IBoxTree tree);
+        void InsertTree(int networkItemIndex, IBoxTree tree);
+        void RemoveNetworkItem(int networkItemIndex);
 
         INWLItem GetItemById(long id);
 

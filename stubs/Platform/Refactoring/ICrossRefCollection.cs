@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Refactoring
     {
         IRefactoringOperation GetOperationFor(ICrossReferenceNode crossReference);
 
-        object this[ICrossReferenceNode cr] { get; }
+        IRefactoringOperation this[ICrossReferenceNode cr] { get; }
 
         IDictionary<long, ICrossRefCollection> SplitByPositionId();
 

@@ -12,9 +12,9 @@ namespace PELTELOR.ElreVia.Refactoring
 
         string Name { get; }
 
-        object DefaultParameterValue { get; }
+        string DefaultParameterValue { get; }
 
-        object CallParameterMode { get; }
+        AddCallParameterMode CallParameterMode { get; }
 
         int VariablePosition { get; }
     }

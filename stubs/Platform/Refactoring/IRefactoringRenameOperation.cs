@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Refactoring
 {
-    public interface IRefactoringRenameOperation
+    public interface IRefactoringRenameOperation : IRefactoringOperation
     {
         string OldName { get; }
 

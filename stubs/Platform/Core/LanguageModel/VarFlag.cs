@@ -6,10 +6,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         VarInOut,
         Global,
         Static,
-        Input,
-        InOut,
-        Output,
-        Local,
+        // The scopes of a parameter are bits of their own: callers ask for several at once
+        // (VarFlag.Input | VarFlag.Inout). The members after them keep their numbers.
+        Input = 0x10000,
+        InOut = 0x20000,
+        Output = 0x40000,
+        Local = 6,
         Internal,
         Constant,
         Retain,
@@ -96,7 +98,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         External,
         CompilerDefined,
         Retentive,
-        Inout,
         INPUT,
         OUTPUT,
         LOCAL,
@@ -126,6 +127,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         GLOBAL,
         TEMP,
         InMask,
-        OutMask
+        OutMask,
+        Inout = InOut
     }
 }

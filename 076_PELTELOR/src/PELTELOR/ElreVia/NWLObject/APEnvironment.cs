@@ -55,6 +55,11 @@ namespace PELTELOR.ElreVia.NWLObject
             get { return s_bag.Value.CrossReferenceServiceProvider.Value; }
         }
 
+        public static PELTELOR.ElreVia.LanguageModelUtilities.ILanguageModelUtilities LanguageModelUtilities
+        {
+            get { return s_bag.Value.LanguageModelUtilitiesProvider.Value; }
+        }
+
         /// <summary>Optional; null when localization is not installed.</summary>
         public static PELTELOR.ElreVia.ProjectLocalization.ILocalizationManager LocalizationManagerOrNull
         {
@@ -109,6 +114,9 @@ namespace PELTELOR.ElreVia.NWLObject
 
         [InjectSpecificInstance("{46b78f02-d871-41df-a993-382aff8fc20c}", Shared = true)]
         public ISharedSingleInstanceProvider<PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceService> CrossReferenceServiceProvider { get; private set; }
+
+        [InjectSingleInstance(Shared = true)]
+        public ISharedSingleInstanceProvider<PELTELOR.ElreVia.LanguageModelUtilities.ILanguageModelUtilities> LanguageModelUtilitiesProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true, Optional = true)]
         public ISharedSingleInstanceProvider<PELTELOR.ElreVia.ProjectLocalization.ILocalizationManager> LocalizationManagerProvider { get; private set; }

@@ -13,6 +13,263 @@ using PELTELOR.ElreVia.VarDeclObject;
 
 namespace PELTELOR.ElreVia.NWLObject
 {
+    #region AbstractNWLRefactorer
+
+    /// <summary>
+    /// Base of the refactorings of a network list. It walks the networks (IL lines where IL is
+    /// active, else the box trees) and hands each element to the Process method of its kind; the
+    /// cross references are looked up by the id of the element they point at. A line of an IL
+    /// network whose operator is no identifier heads the parameter lines after it (a call and its
+    /// parameters). ProcessFinal runs after the walk, for changes that must not disturb it.
+    /// Without an override an operand is renamed where a rename operation points at it, and a box
+    /// where its type, its instance or one of its parameters is renamed.
+    /// </summary>
+    internal abstract class AbstractNWLRefactorer : AbstractNWLItemVisitor
+    {
+        /// <summary>The placeholder for a parameter or operand that the refactoring took away or added without a value.</summary>
+        protected const string ST_REFACTOR = "_REFACTOR_";
+
+        /// <summary>The cross references by the id of the element they point at.</summary>
+        protected IDictionary<long, ICrossRefCollection> _dict;
+        protected IUniqueIdGenerator _idGenerator;
+        /// <summary>Set by each Process that changed something.</summary>
+        protected bool _bModified;
+        protected INetwork4 _currentNetwork;
+        /// <summary>The IL line that heads the lines after it, and its index in the network.</summary>
+        protected IILStatement _ilHeadStatement;
+        protected int _nIlHeadStatementIndex = -1;
+        /// <summary>The current network is IL: its operands are text, not parts of a box tree.</summary>
+        protected bool _bTextualLanguageModel;
+        /// <summary>The value of the current assignment is a call: leaving the assignment out would leave out the call.</summary>
+        protected bool _bHasSideEffects;
+
+        RefactoringExecutionPerformerEventArgs _refactoringEvent;
+        int _nILLineIndex;
+
+        protected AbstractNWLRefactorer(IDictionary<long, ICrossRefCollection> dict, IUniqueIdGenerator idGenerator)
+        {
+            _dict = dict;
+            _idGenerator = idGenerator;
+        }
+
+        public bool Modified
+        {
+            get { return _bModified; }
+        }
+
+        /// <summary>Walks the network list, then runs ProcessFinal; true when it changed.</summary>
+        internal bool Perform(INWLImplementationObject2 impl, RefactoringExecutionPerformerEventArgs refactoringEvent)
+        {
+            _refactoringEvent = refactoringEvent;
+            impl.Accept(this);
+            ProcessFinal(impl);
+            return _bModified;
+        }
+
+        protected override void DoAction(INetwork inw)
+        {
+            _currentNetwork = inw as INetwork4;
+            _ilHeadStatement = null;
+            _nIlHeadStatementIndex = -1;
+            _nILLineIndex = 0;
+            INetworkWithIL il = inw as INetworkWithIL;
+            _bTextualLanguageModel = il != null && il.ILActive;
+        }
+
+        protected override void DoAction(IILStatement iILStatement)
+        {
+            if (!Common.IsValidIECIdentifier(iILStatement.Operator))
+            {
+                _ilHeadStatement = iILStatement;
+                _nIlHeadStatementIndex = _nILLineIndex;
+            }
+            _nILLineIndex++;
+            Process(iILStatement);
+            if (iILStatement.Operand != null)
+                Process(iILStatement.Operand);
+        }
+
+        protected override void DoAction(IOperand iop)
+        {
+            Process(iop);
+        }
+
+        protected override void DoAction(IBoxTreeOperand ibto)
+        {
+            Process(ibto);
+        }
+
+        protected override void DoAction(IBoxTreeBox ibtb)
+        {
+            Process(ibtb);
+            if (ibtb.Instance != null)
+                Process(ibtb.Instance);
+        }
+
+        protected override void DoAction(IBoxTreeAssign ibta)
+        {
+            IBoxTreeBox box = ibta.RValue as IBoxTreeBox;
+            _bHasSideEffects = box != null && !Common.OperatorLikeCall2(box);
+        }
+
+        protected override void DoAction(ISTSnippet snippet)
+        {
+            Process(snippet);
+        }
+
+        protected virtual void ProcessFinal(INWLImplementationObject impl)
+        {
+        }
+
+        protected virtual void Process(IILStatement iILStatement)
+        {
+        }
+
+        protected virtual void Process(IOperand iop)
+        {
+            bool bChanged;
+            string stResult = Change(iop.Id, iop.OperandExpr, false, false, false, out bChanged);
+            if (bChanged)
+            {
+                iop.OperandExpr = stResult;
+                _bModified = true;
+            }
+        }
+
+        protected virtual void Process(IBoxTreeOperand ibto)
+        {
+        }
+
+        protected virtual void Process(IBoxTreeBox ibtb)
+        {
+            ICrossRefCollection crossRefs = GetCrossReferencesByBox(ibtb);
+            if (crossRefs == null)
+                return;
+            foreach (ICrossReferenceNode node in crossRefs)
+            {
+                IRefactoringRenameOperation renameOp = crossRefs[node] as IRefactoringRenameOperation;
+                if (renameOp == null)
+                    continue;
+                if (string.Equals(ibtb.BoxType, renameOp.OldName, StringComparison.OrdinalIgnoreCase))
+                {
+                    ibtb.BoxType = renameOp.NewName;
+                    _bModified = true;
+                }
+                _bModified |= RenameParam(ibtb.InputParams, renameOp);
+                _bModified |= RenameParam(ibtb.OutputParams, renameOp);
+            }
+        }
+
+        static bool RenameParam(IParamList paramList, IRefactoringRenameOperation renameOp)
+        {
+            int nIndex = Array.FindIndex(paramList.Names, p => string.Equals(p, renameOp.OldName, StringComparison.OrdinalIgnoreCase));
+            if (nIndex < 0)
+                return false;
+            string stType = paramList.Types[nIndex];
+            paramList.RemoveParam(nIndex);
+            paramList.InsertParam(nIndex, renameOp.NewName, stType);
+            return true;
+        }
+
+        protected virtual void Process(ISTSnippet snippet)
+        {
+        }
+
+        /// <summary>The cross references of a box: those at the box, else those at its instance.</summary>
+        protected ICrossRefCollection GetCrossReferencesByBox(IBoxTreeBox ibtb)
+        {
+            ICrossRefCollection crossRefs;
+            if (_dict.TryGetValue(ibtb.Id, out crossRefs))
+                return crossRefs;
+            if (ibtb.Instance != null && _dict.TryGetValue(ibtb.Instance.Id, out crossRefs))
+                return crossRefs;
+            return null;
+        }
+
+        /// <summary>
+        /// An ST snippet is text: the platform's standard refactoring of a text document changes it
+        /// for the object that owns the network list.
+        /// </summary>
+        protected void ProcessSnippet(ISTSnippet snippet, Guid owningObjectGuid)
+        {
+            IRefactoringHelper3 helper = APEnvironment.RefactoringService.Helper as IRefactoringHelper3;
+            if (helper == null || snippet.Snippet == null)
+                return;
+            ICrossRefCollection crossRefs = null;
+            _dict.TryGetValue(snippet.Id, out crossRefs);
+            for (int i = 0; i < snippet.Snippet.TextDocument.LineCount; i++)
+            {
+                ICrossRefCollection crossRefsLine;
+                if (_dict.TryGetValue(snippet.Snippet.TextDocument.GetLineId(i), out crossRefsLine))
+                    crossRefs = crossRefs != null ? crossRefs.GetUnion(crossRefsLine) : crossRefsLine;
+            }
+            if (crossRefs != null && helper.PerformStandardOperationForTextDocument(_refactoringEvent, crossRefs, owningObjectGuid, snippet.Snippet.TextDocument))
+                _bModified = true;
+        }
+
+        /// <summary>True when the text holds the expected text at the offset (IEC names ignore case).</summary>
+        protected bool ChangeTextPossible(string stSourceText, string stExpectedText, short nPositionOffset, int nLength)
+        {
+            if (stSourceText == null || nPositionOffset < 0 || stSourceText.Length < nPositionOffset + nLength)
+                return false;
+            return string.Equals(stSourceText.Substring(nPositionOffset, nLength), stExpectedText, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// Puts the new text in place of the old one at the offset, where the text holds the old one
+        /// there (in the same case only with bMatchCase); true when it did.
+        /// </summary>
+        protected bool DoTextChangeIfPossible(ref string stText, string stNewText, string stOldText, short nPositionOffset, int nLength, bool bMatchCase)
+        {
+            if (!ChangeTextPossible(stText, stOldText, nPositionOffset, nLength))
+                return false;
+            if (bMatchCase && stText.Substring(nPositionOffset, nLength) != stOldText)
+                return false;
+            stText = stText.Remove(nPositionOffset, nLength).Insert(nPositionOffset, stNewText);
+            return true;
+        }
+
+        /// <summary>
+        /// Applies the rename operations of the cross references at lId to the text and returns the
+        /// new text; bModified tells whether one applied. The text is the name itself with
+        /// bWholeText (a parameter of a call: the offsets of the nodes are those of the call),
+        /// else each node renames at its offset, the last offset first so that the earlier ones
+        /// stay. bDeclarationsOnly takes only the nodes that match a declaration.
+        /// </summary>
+        protected string Change(long lId, string st, bool bMatchCase, bool bWholeText, bool bDeclarationsOnly, out bool bModified)
+        {
+            bModified = false;
+            ICrossRefCollection crossRefs;
+            if (st == null || !_dict.TryGetValue(lId, out crossRefs))
+                return st;
+            foreach (ICrossReferenceNode node in crossRefs.OrderByDescending(n => n.PositionOffset))
+            {
+                IRefactoringRenameOperation renameOp = crossRefs[node] as IRefactoringRenameOperation;
+                if (renameOp == null || (bDeclarationsOnly && !node.MatchType.HasFlag(CrossReferenceMatchType.Declaration)))
+                    continue;
+                ICrossReferenceNode2 node2 = node as ICrossReferenceNode2;
+                string stNewName = node2 != null && node2.Shadowed ? node2.ShadowedNewText : renameOp.NewName;
+                if (string.IsNullOrEmpty(stNewName))
+                    continue;
+                if (bWholeText)
+                {
+                    if (string.Equals(st, renameOp.OldName, bMatchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase))
+                    {
+                        st = stNewName;
+                        bModified = true;
+                    }
+                }
+                else if (DoTextChangeIfPossible(ref st, stNewName, renameOp.OldName, node.PositionOffset, node.Length, bMatchCase))
+                {
+                    bModified = true;
+                }
+            }
+            return st;
+        }
+    }
+
+    #endregion AbstractNWLRefactorer
+
     #region NWLRefactorRemoveVariable
 
     internal class NWLRefactorRemoveVariable:AbstractNWLRefactorer

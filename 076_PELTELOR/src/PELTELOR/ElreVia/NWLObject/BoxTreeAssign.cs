@@ -22,6 +22,7 @@ namespace PELTELOR.ElreVia.NWLObject
         public IBoxTree RValue
         {
             get { return _rValue; }
+            set { _rValue = value; }
         }
 
         /// <summary>An assignment has one input, its right value.</summary>

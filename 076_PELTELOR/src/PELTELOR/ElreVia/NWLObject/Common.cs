@@ -86,9 +86,22 @@ namespace PELTELOR.ElreVia.NWLObject
             return ibtb != null && ibtb.BoxType != null && Array.IndexOf(s_shortCircuitingOperators, ibtb.BoxType.Trim().ToUpperInvariant()) >= 0;
         }
 
+        /// <summary>The precompile helpers of the language model utilities (null where they have none).</summary>
+        internal static PELTELOR.ElreVia.Utilities.IPreCompileUtilities7 PreCompileUtilities7
+        {
+            get { return APEnvironment.LanguageModelUtilities.PreCompileUtils as PELTELOR.ElreVia.Utilities.IPreCompileUtilities7; }
+        }
+
+        /// <summary>The operators of IL lines: keywords, so no identifier (a line with one heads the parameter lines after it).</summary>
+        static readonly HashSet<string> s_ilOperators = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        {
+            "LD", "LDN", "ST", "STN", "S", "R", "AND", "ANDN", "OR", "ORN", "XOR", "XORN", "NOT", "ADD", "SUB", "MUL", "DIV", "MOD",
+            "GT", "GE", "EQ", "NE", "LE", "LT", "JMP", "JMPC", "JMPCN", "CAL", "CALC", "CALCN", "RET", "RETC", "RETCN"
+        };
+
         internal static bool IsValidIECIdentifier(string stName)
         {
-            return stName != null && s_identifier.IsMatch(stName) && !stName.Contains("__");
+            return stName != null && s_identifier.IsMatch(stName) && !stName.Contains("__") && !s_ilOperators.Contains(stName);
         }
 
         /// <summary>The box has EN: shown by its property, or as its first input parameter.</summary>

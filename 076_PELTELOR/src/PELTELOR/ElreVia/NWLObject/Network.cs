@@ -81,6 +81,17 @@ namespace PELTELOR.ElreVia.NWLObject
             _items[networkItemIndex] = tree;
         }
 
+        public void InsertTree(int networkItemIndex, IBoxTree tree)
+        {
+            _items.Insert(networkItemIndex, tree);
+        }
+
+        /// <summary>Takes the item (a tree or a split point) out of the network.</summary>
+        public void RemoveNetworkItem(int networkItemIndex)
+        {
+            _items.RemoveAt(networkItemIndex);
+        }
+
         /// <summary>The item's tree, or null where the item is a split point.</summary>
         public IBoxTree GetTree(int j)
         {

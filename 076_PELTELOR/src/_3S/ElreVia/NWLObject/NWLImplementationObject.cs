@@ -1278,6 +1278,32 @@ namespace PELTELOR.ElreVia.NWLObject
       return false;
     }
 
+    /// <summary>
+    /// Runs the refactoring that the cross references carry (a rename, a variable added, removed,
+    /// or the variables reordered) over the networks; true when it changed them.
+    /// </summary>
+    public bool Perform(RefactoringExecutionPerformerEventArgs refactoringEvent, ICrossRefCollection crossReferences)
+    {
+      IDictionary<long, ICrossRefCollection> dict = crossReferences.SplitByPositionId();
+      Guid guidOwner = _ownerObject != null ? _ownerObject.MetaObject.ObjectGuid : Guid.Empty;
+      foreach (ICrossReferenceNode node in crossReferences)
+      {
+        IRefactoringOperation operation = crossReferences.GetOperationFor(node);
+        AbstractNWLRefactorer refactorer = null;
+        if (operation is IRefactoringRenameOperation)
+          refactorer = new NWLRefactorRenamer(dict, _idGenerator);
+        else if (operation is IRefactoringAddVariableOperation)
+          refactorer = new NWLRefactorAddVariable(dict, guidOwner, _idGenerator);
+        else if (operation is IRefactoringRemoveVariableOperation)
+          refactorer = new NWLRefactorRemoveVariable(dict, guidOwner, _idGenerator);
+        else if (operation is IRefactoringReorderVariablesOperation)
+          refactorer = new NWLRefactorReorderVariables(dict, guidOwner);
+        if (refactorer != null)
+          return refactorer.Perform(this, refactoringEvent);
+      }
+      return false;
+    }
+
     #endregion
 
     #region ISupportLocalization Members
