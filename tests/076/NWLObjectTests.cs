@@ -10,6 +10,7 @@ using PELTELOR.ElreVia.ImplementationObject;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.NWLObject;
 using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.Refactoring;
 using PELTELOR.ElreVia.Utilities;
 using Tests.P089;
 using Xunit;
@@ -253,6 +254,168 @@ namespace Tests.P076
                 // The walk finds the unconnected input; without the compiler there is no signature
                 // that declares it, so no cross reference comes of it.
                 Assert.Empty(support.GetAdditionalCrossReferences("IN1", Guid.Empty, CrossRefSearchType.All, CrossRefOccurence.Declaration, CrossReferenceMatchType.Declaration));
+            }
+        }
+            /// <summary>
+        /// A POU whose first network is FBD (x := fb1(IN1 := a, IN2 := b), the box a call of a
+        /// function block) and whose second is IL (LD a / ST x / CAL fb( IN1 := a, IN2 := b)).
+        /// </summary>
+        static NWLImplementationObject CallsInFBDAndIL(TestProject project, out BoxTreeBox box, out Network il)
+        {
+            POUObject pou = CreatePOU(FBDFactory, "PROGRAM P\n");
+            var call = new BoxTreeBox { BoxType = "FB1", CallType = Operator.FB_Call };
+            call.InputParams.AppendParam("IN1", "BOOL");
+            call.InputParams.AppendParam("IN2", "BOOL");
+            var body = (NWLImplementationObject)pou.Implementation;
+            body.GetNetwork(0).AppendTree(Assign("x", call, "a", "b"));
+            var lines = new Network();
+            lines.ActivateIL(Guid.Empty);
+            foreach (string[] line in new[] { new[] { "LD", "", "a", "" }, new[] { "ST", "", "x", "" }, new[] { "CAL", "", "fb", "(" },
+                new[] { "IN1", ":=", "a", "," }, new[] { "IN2", ":=", "b", ")" } })
+            {
+                var statement = new ILStatement { Operator = line[0], PreFix = line[1], PostFix = line[3] };
+                statement.Operand.OperandExpr = line[2];
+                lines.AppendILLine(statement);
+            }
+            body.AppendNetwork(lines);
+            Guid guid = SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), pou, "P", -1);
+            var nwl = (NWLImplementationObject)((POUObject)SystemInstances.ObjectMgr.GetObjectToModify(project.Handle, guid).Object).Implementation;
+            box = (BoxTreeBox)((IBoxTreeAssign)nwl.GetNetwork(0).GetTree(0)).RValue;
+            il = (Network)nwl.GetNetwork(1);
+            return nwl;
+        }
+
+        static string Input(IBoxTreeBox box, int i)
+        {
+            return ((IBoxTreeOperand)box.InputItemList[i]).Operand.OperandExpr;
+        }
+
+        static string ILLines(INetworkWithIL il)
+        {
+            return string.Join(" / ", Enumerable.Range(0, il.ILLineCount).Select(i => il.GetILLine(i))
+                .Select(l => (l.Operator + " " + l.PreFix + " " + l.Operand.OperandExpr + " " + l.PostFix).Replace("  ", " ").Trim()));
+        }
+
+        /// <summary>The refactoring service hands the cross references to the network list (its Perform).</summary>
+        static bool Refactor(NWLImplementationObject nwl, Refs refs)
+        {
+            var service = ComponentManager.Singleton.GetSystemInstance<IRefactoringService>();
+            return service.Helper.PerformRefactoringForEmbeddedObjects(new RefactoringExecutionPerformerEventArgs(), refs, new IEmbeddedObject[] { nwl });
+        }
+
+        static IVariable Var(string name, VarFlag flag)
+        {
+            return Fake.Of<IVariable>("OrgName", name, "HasFlag", (Func<object[], object>)(a => ((VarFlag)a[0] & flag) != 0));
+        }
+
+        [Fact]
+        public void ARenameReachesOperandsBoxPinsAndTheParameterLinesOfAnILCall()
+        {
+            BoxTreeBox box;
+            Network il;
+            using (var project = new TestProject())
+            {
+                NWLImplementationObject nwl = CallsInFBDAndIL(project, out box, out il);
+                var a = Fake.Of<IRefactoringRenameOperation>("OldName", "a", "NewName", "start");
+                var in1 = Fake.Of<IRefactoringRenameOperation>("OldName", "IN1", "NewName", "IN");
+                var refs = new Refs()
+                    .Add(((IBoxTreeOperand)box.InputItemList[0]).Operand.Id, 0, 1, a)
+                    .Add(((IBoxTreeOperand)box.InputItemList[1]).Operand.Id, 0, 1, a)   // "b" there: no change
+                    .Add(il.GetILLine(0).Operand.Id, 0, 1, a)
+                    .Add(box.Id, 0, 3, in1)
+                    .Add(il.GetILLine(2).Operand.Id, 0, 3, in1);
+
+                Assert.True(Refactor(nwl, refs));
+                Assert.Equal(new[] { "start", "b" }, new[] { Input(box, 0), Input(box, 1) });
+                Assert.Equal(new[] { "IN", "IN2" }, box.InputParams.Names);
+                Assert.Equal("LD start / ST x / CAL fb ( / IN := a , / IN2 := b )", ILLines(il));
+                Assert.False(Refactor(nwl, new Refs().Add(il.GetILLine(1).Operand.Id, 0, 1, a)));
+            }
+        }
+
+        [Fact]
+        public void AReorderOfInputsReordersBoxPinsAndTheParameterLinesOfAnILCall()
+        {
+            BoxTreeBox box;
+            Network il;
+            using (var project = new TestProject())
+            {
+                NWLImplementationObject nwl = CallsInFBDAndIL(project, out box, out il);
+                var reorder = Fake.Of<IRefactoringReorderVariablesOperation>("NewOrder",
+                    new System.Collections.Generic.List<IVariable> { Var("IN2", VarFlag.Input), Var("IN1", VarFlag.Input) });
+
+                Assert.True(Refactor(nwl, new Refs().Add(box.Id, 0, 3, reorder).Add(il.GetILLine(2).Operand.Id, 0, 2, reorder)));
+                Assert.Equal(new[] { "IN2", "IN1" }, box.InputParams.Names);
+                Assert.Equal(new[] { "b", "a" }, new[] { Input(box, 0), Input(box, 1) });
+                Assert.Equal("LD a / ST x / CAL fb ( / IN2 := b , / IN1 := a )", ILLines(il));
+                Assert.Contains("fb(IN2 := b, IN1 := a);", nwl.GetImplementationSnippet());
+            }
+        }
+
+        [Fact]
+        public void RemovingAnInputTakesItsPinAndItsParameterLineOut()
+        {
+            BoxTreeBox box;
+            Network il;
+            using (var project = new TestProject())
+            {
+                NWLImplementationObject nwl = CallsInFBDAndIL(project, out box, out il);
+                var remove = Fake.Of<IRefactoringRemoveVariableOperation>("Name", "IN1", "Variable", Var("IN1", VarFlag.Input));
+
+                Assert.True(Refactor(nwl, new Refs().Add(box.Id, 0, 3, remove).Add(il.GetILLine(2).Operand.Id, 0, 2, remove)));
+                Assert.Equal(new[] { "IN2" }, box.InputParams.Names);
+                Assert.Equal(new[] { "b" }, box.InputItemList.Select(t => ((IBoxTreeOperand)t).Operand.OperandExpr));
+                Assert.Equal("LD a / ST x / CAL fb ( / IN2 := b )", ILLines(il));
+            }
+        }
+
+        /// <summary>The cross references of a refactoring, each with its operation (the platform's collection).</summary>
+        class Refs : ICrossRefCollection
+        {
+            readonly System.Collections.Generic.List<Tuple<ICrossReferenceNode, IRefactoringOperation>> _nodes = new System.Collections.Generic.List<Tuple<ICrossReferenceNode, IRefactoringOperation>>();
+
+            public Refs Add(long nPosition, short nOffset, short nLength, IRefactoringOperation operation)
+            {
+                var position = new SourcePosition(0, Guid.Empty, nPosition, nOffset, nLength);
+                var node = new CrossReferenceNode("", new AccessInfo(position, AccessFlag.Read, Guid.Empty, Guid.Empty), null, null, CrossRefOccurence.Code, CrossReferenceMatchType.Identifier);
+                _nodes.Add(Tuple.Create((ICrossReferenceNode)node, operation));
+                return this;
+            }
+
+            public IRefactoringOperation GetOperationFor(ICrossReferenceNode crossReference)
+            {
+                return _nodes.First(n => n.Item1 == crossReference).Item2;
+            }
+
+            public IRefactoringOperation this[ICrossReferenceNode cr]
+            {
+                get { return GetOperationFor(cr); }
+            }
+
+            public System.Collections.Generic.IDictionary<long, ICrossRefCollection> SplitByPositionId()
+            {
+                return _nodes.GroupBy(n => n.Item1.Position).ToDictionary(g => g.Key, g => (ICrossRefCollection)new Refs().AddAll(g));
+            }
+
+            public ICrossRefCollection GetUnion(ICrossRefCollection other)
+            {
+                return new Refs().AddAll(_nodes).AddAll(other.Select(n => Tuple.Create(n, other.GetOperationFor(n))));
+            }
+
+            Refs AddAll(System.Collections.Generic.IEnumerable<Tuple<ICrossReferenceNode, IRefactoringOperation>> nodes)
+            {
+                _nodes.AddRange(nodes);
+                return this;
+            }
+
+            public System.Collections.Generic.IEnumerator<ICrossReferenceNode> GetEnumerator()
+            {
+                return _nodes.Select(n => n.Item1).GetEnumerator();
+            }
+
+            System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+            {
+                return GetEnumerator();
             }
         }
     }

@@ -329,7 +329,7 @@ namespace PELTELOR.ElreVia.NWLObject
                 // head statement's operand Id and the parameter line is handled.
                 if (_ilHeadStatement != null && Common.IsValidIECIdentifier(iILStatement.Operator) && _dict.TryGetValue(_ilHeadStatement.Operand.Id, out tmpCrCol))
                 {
-                    HandleIlStatement(_ilHeadStatement, tmpCrCol, network);
+                    HandleIlStatement(iILStatement, tmpCrCol, network);
                 }
                 else if (!Common.IsValidIECIdentifier(iILStatement.Operator) && _dict.TryGetValue(iILStatement.Id, out tmpCrCol))
                 {
