@@ -5,7 +5,6 @@ using System.IO;
 using PELTELOR.ElreVia.Compression.Checksums;
 using PELTELOR.ElreVia.Compression.Zip;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.ProjectArchive;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;

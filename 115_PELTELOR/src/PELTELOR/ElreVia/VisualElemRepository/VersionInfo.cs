@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Compression;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.PlcLogicObject;

@@ -7,9 +7,7 @@ using System.Collections.Generic;
 using System.Text;
 
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.ObjectManager.LibMan;
 using PELTELOR.ElreVia.LibManObject;
-using PELTELOR.ElreVia.Imaging.ImagePool;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
 

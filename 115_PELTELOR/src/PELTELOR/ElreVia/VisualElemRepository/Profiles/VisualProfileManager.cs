@@ -16,7 +16,6 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualElemRepository;
 using System.Diagnostics;
 
-using PELTELOR.ElreVia.VisualElemRepository.Utility;
 
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {

@@ -1,4 +1,3 @@
-using PELTELOR.ElreVia.FileHandling;
 
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {

@@ -1,4 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
+// Part 115's own class, missing from the first commit (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Components;
@@ -6,7 +8,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public class VisualizationProfile
     {

@@ -1,8 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
+// Part 115's own class, missing from the first commit (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 using System;
-using PELTELOR.ElreVia.VisualElemRepository;
 
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public class RepositoryElementsCache
     {

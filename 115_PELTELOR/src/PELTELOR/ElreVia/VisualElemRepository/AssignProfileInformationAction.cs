@@ -1,0 +1,15 @@
+// Part 115's own class, missing from the first commit (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+
+namespace PELTELOR.ElreVia.VisualElemRepository
+{
+    public class AssignProfileInformationAction
+    {
+        public AssignProfileInformationAction(VisualizationProfile profile, ProfileInformation profileInfo)
+        {
+        }
+    }
+}

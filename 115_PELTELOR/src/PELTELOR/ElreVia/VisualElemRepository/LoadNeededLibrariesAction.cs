@@ -1,0 +1,15 @@
+// Part 115's own class, missing from the first commit (declared from what its callers use).
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.VisualElemRepository
+{
+    public class LoadNeededLibrariesAction
+    {
+        public LoadNeededLibrariesAction(object content, LibraryPlaceholderDefinitions placeHolders)
+        {
+        }
+    }
+}
