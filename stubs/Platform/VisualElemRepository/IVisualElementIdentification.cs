@@ -20,8 +20,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         ITypeNodeTree GenericElementTree { get; }
 
-        string ConfigId { get; }
-
         string SubElementMember { get; }
 
         IRepositorySource Source { get; }

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
     public interface IVisualizationProfileManager2 : IVisualizationProfileManager
     {
-        IEnumerable<IVisualizationProfile> AvailableProfiles { get; }
+        IVisualizationProfile[] AvailableProfiles { get; }
 
         new IVisualizationProfile ActiveProfile { get; set; }
     }

@@ -1,4 +1,5 @@
 using System;
+using PELTELOR.ElreVia.Core.Objects;
 using System.Diagnostics;
 using System.IO;
 

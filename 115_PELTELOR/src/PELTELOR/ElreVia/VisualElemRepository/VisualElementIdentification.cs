@@ -1,6 +1,7 @@
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
     using System;
+    using PELTELOR.ElreVia.ProjectInfoObject;
     using System.Collections;
     using System.Collections.Generic;
     using System.Diagnostics;

@@ -1,6 +1,7 @@
 namespace PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter.VisualElem
 {
     using System;
+    using PELTELOR.ElreVia.Composer;
     using System.Collections.Generic;
     using System.Text;
     using PELTELOR.ElreVia.Core.LanguageModel;
