@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 	using System.Diagnostics;
 	using System.Text;
 
-	using Utilities;
+	using PELTELOR.ElreVia.Utilities;
 	using WorkspaceObject;
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Core.Options;
