@@ -1,28 +1,35 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core;
-using System;
+// Part 115's own class, missing from the first commit: a profile of a repository source with
+// its loaded content (the elements and inputs installed for it).
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public class RepositoryProfile
+    public class RepositoryProfile : IRepositoryProfile
     {
-        public RepositoryProfile(VisualizationProfile profile, RepositoryContent result)
+        public RepositoryProfile(VisualizationProfile profile, RepositoryContent content)
         {
+            _Profile = profile;
+            _Content = content;
         }
-        public RepositoryContent Content { get; set; }
 
-        public VisualizationProfile Profile { get; set; }
+        internal VisualizationProfile _Profile { get; private set; }
 
-        public VisualizationProfile _Profile { get; set; }
+        internal RepositoryContent _Content { get; set; }
 
-        public object _Content { get; set; }
+        public IVisualizationProfile Profile
+        {
+            get { return _Profile; }
+        }
 
+        public IRepositoryContent2 Content
+        {
+            get { return _Content; }
+        }
+
+        /// <summary>The same profile with a copy of the content, to change without touching this one.</summary>
         public RepositoryProfile Duplicate()
         {
-            throw new NotImplementedException();
+            return new RepositoryProfile(_Profile, _Content.Duplicate());
         }
     }
 }
