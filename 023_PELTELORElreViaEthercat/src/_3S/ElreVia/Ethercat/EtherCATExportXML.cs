@@ -324,4 +324,4 @@ namespace PELTELOR.ElreVia.Ethercat
             return false;
         }
     }//class EtherCATExportXML
-}//namespace _3S.ElreVia.Ethercat
+}//namespace PELTELOR.ElreVia.Ethercat

@@ -151,7 +151,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 try
                 {
                     string icon_file = CreateDeviceIconFile(APEnvironment.Engine.ResourceManager.GetIcon(GetType(),
-                        "_3S.ElreVia.Ethercat.Safety.Safety.ico"), "Safety.ico");
+                        "PELTELOR.ElreVia.Ethercat.Safety.Safety.ico"), "Safety.ico");
                     iconFileRef = BuildDeviceIcon(devDescBuilder, icon_file, false, true);
                 }
                 catch

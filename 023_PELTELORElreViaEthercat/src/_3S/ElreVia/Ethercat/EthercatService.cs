@@ -14,11 +14,11 @@ using System.Windows.Forms;
 namespace PELTELOR.ElreVia.Ethercat
 {
     /// <summary>
-    /// Defines the <see cref="_3S.ElreVia.DeviceEditorEthercat.IEtherCATServices"/>, which should be available during 
+    /// Defines the <see cref="PELTELOR.ElreVia.DeviceEditorEthercat.IEtherCATServices"/>, which should be available during 
     /// debugging.
     /// </summary>
     [TypeGuid("{E46FD68B-89C8-4350-A7E7-383AC32264C5}")]
-    [SystemInterface("_3S.ElreVia.DeviceEditorEthercat.IEtherCATServices")]
+    [SystemInterface("PELTELOR.ElreVia.DeviceEditorEthercat.IEtherCATServices")]
     public class EthercatService : IEtherCATServices, IEtherCATCoEServices
     {
         #region Member Variables
