@@ -4,5 +4,12 @@ namespace PELTELOR.ElreVia.Core
     public interface IItemData
     {
         string sDescription { get; }
+        object usSubIndex { get; }
+
+        object uiIndex { get; }
+
+        string sValue { get; set; }
+
+        object sDataType { get; }
     }
 }

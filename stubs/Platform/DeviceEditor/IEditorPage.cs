@@ -11,5 +11,6 @@ namespace PELTELOR.ElreVia.DeviceEditor
         Icon Icon { get; }
 
         Control Control { get; }
+        void Reload();
     }
 }
