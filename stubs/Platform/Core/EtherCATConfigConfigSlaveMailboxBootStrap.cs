@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.Core
         public EtherCATConfigConfigSlaveMailboxBootStrap()
         {
         }
+        public PELTELOR.ElreVia.Core.MailboxRecvInfoType Recv { get; set; }
+
+        public PELTELOR.ElreVia.Core.MailboxSendInfoType Send { get; set; }
     }
 }

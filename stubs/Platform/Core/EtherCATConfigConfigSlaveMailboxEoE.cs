@@ -6,5 +6,6 @@ namespace PELTELOR.ElreVia.Core
         public EtherCATConfigConfigSlaveMailboxEoE()
         {
         }
+        public PELTELOR.ElreVia.Core.MailboxCmdType[] InitCmds { get; set; }
     }
 }

@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public class EtherCATDict
     {
-        public object Dictionary { get; set; }
+        public PELTELOR.ElreVia.Ethercat.EtherCATInfoClass.DictionaryType Dictionary { get; set; }
     }
 }

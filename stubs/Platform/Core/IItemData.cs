@@ -10,6 +10,6 @@ namespace PELTELOR.ElreVia.Core
 
         string sValue { get; set; }
 
-        object sDataType { get; }
+        string sDataType { get; }
     }
 }

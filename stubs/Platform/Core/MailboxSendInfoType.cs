@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.Core
         public MailboxSendInfoType()
         {
         }
+        public int Start { get; set; }
+
+        public int Length { get; set; }
     }
 }

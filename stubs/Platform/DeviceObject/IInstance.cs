@@ -43,5 +43,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         void Clear();
 
+        bool CheckModularDevice(PELTELOR.ElreVia.DeviceObject.IDeviceObject arg0);
     }
 }

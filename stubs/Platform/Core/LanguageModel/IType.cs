@@ -19,5 +19,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string Value { get; }
         int Size(IScope scp);
+        string RevisionNo { get; }
+
+        string ProductCode { get; }
     }
 }

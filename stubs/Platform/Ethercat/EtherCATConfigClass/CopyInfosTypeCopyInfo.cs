@@ -3,5 +3,10 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class CopyInfosTypeCopyInfo
     {
+        public string SrcBitOffs { get; set; }
+
+        public string DstBitOffs { get; set; }
+
+        public string BitSize { get; set; }
     }
 }

@@ -3,5 +3,12 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class ECatCmdTypeValidate
     {
+        public int Timeout { get; set; }
+
+        public byte[] DataMask { get; set; }
+
+        public byte[] Data { get; set; }
+
+        public object Type { get; set; }
     }
 }

@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class EtherCATConfig
     {
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfig Config { get; set; }
     }
 }

@@ -3,5 +3,12 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class EtherCATConfigConfig
     {
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigMaster Master { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigProcessImage ProcessImage { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlave[] Slave { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigCyclic[] Cyclic { get; set; }
     }
 }

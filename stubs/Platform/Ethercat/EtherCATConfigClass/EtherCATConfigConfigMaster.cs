@@ -3,5 +3,12 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class EtherCATConfigConfigMaster
     {
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.ECatCmdType[] InitCmds { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigMasterEoE EoE { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigMasterMailboxStates MailboxStates { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigMasterInfo Info { get; set; }
     }
 }

@@ -3,5 +3,10 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class EtherCATConfigConfigMasterEoE
     {
+        public int MaxPorts { get; set; }
+
+        public int MaxFrames { get; set; }
+
+        public int MaxMACs { get; set; }
     }
 }

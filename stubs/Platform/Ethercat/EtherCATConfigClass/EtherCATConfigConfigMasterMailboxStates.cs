@@ -3,5 +3,8 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class EtherCATConfigConfigMasterMailboxStates
     {
+        public int Count { get; set; }
+
+        public int StartAddr { get; set; }
     }
 }

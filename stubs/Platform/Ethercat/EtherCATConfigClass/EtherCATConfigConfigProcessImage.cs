@@ -3,5 +3,8 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class EtherCATConfigConfigProcessImage
     {
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigProcessImageOutputs Outputs { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigProcessImageInputs Inputs { get; set; }
     }
 }

@@ -3,5 +3,8 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class EtherCATConfigConfigProcessImageInputs
     {
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.VariableType[] Variable { get; set; }
+
+        public int ByteSize { get; set; }
     }
 }

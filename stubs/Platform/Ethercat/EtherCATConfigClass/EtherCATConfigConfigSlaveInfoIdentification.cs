@@ -3,5 +3,8 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class EtherCATConfigConfigSlaveInfoIdentification
     {
+        public string Ado { get; set; }
+
+        public string Value { get; set; }
     }
 }

@@ -3,5 +3,12 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class EtherCATConfigConfigSlavePreviousPort
     {
+        public bool PhysAddrSpecified { get; set; }
+
+        public int PhysAddr { get; set; }
+
+        public string Selected { get; set; }
+
+        public object Port { get; set; }
     }
 }

@@ -3,5 +3,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class EtherCATConfigConfigSlaveProcessDataRecv
     {
+        public int BitStart { get; set; }
+        public int BitLength { get; set; }
     }
 }

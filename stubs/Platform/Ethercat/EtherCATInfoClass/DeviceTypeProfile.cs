@@ -3,5 +3,8 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class DeviceTypeProfile
     {
+        public object Item { get; set; }
+
+        public System.Collections.Generic.IEnumerable<object> Items1 { get; set; }
     }
 }

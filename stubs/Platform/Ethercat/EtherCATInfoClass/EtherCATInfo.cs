@@ -3,5 +3,8 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class EtherCATInfo
     {
+        public PELTELOR.ElreVia.Ethercat.EtherCATInfoClass.IDescriptions Descriptions { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATInfoClass.EtherCATInfoVendor Vendor { get; set; }
     }
 }

@@ -3,5 +3,8 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class EtherCATInfoDescriptionsGroup
     {
+        public System.Collections.Generic.IEnumerable<object> Name { get; set; }
+
+        public string Type { get; set; }
     }
 }

@@ -5,5 +5,12 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
     public interface ICoE
     {
         ModuleTypeMailboxCoEInitCmd[] InitCmd { get; }
+        bool DiagHistory { get; }
+
+        bool DiagHistorySpecified { get; }
+
+        bool SdoInfo { get; }
+
+        bool SdoInfoSpecified { get; }
     }
 }

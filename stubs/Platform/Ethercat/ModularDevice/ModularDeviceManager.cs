@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.Ethercat.ModularDevice
 {
     public class ModularDeviceManager
     {
+        public static PELTELOR.ElreVia.DeviceObject.IInstance Instance { get; set; }
     }
 }

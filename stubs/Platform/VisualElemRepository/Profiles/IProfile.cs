@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     public interface IProfile
     {
         object Name { get; }
+        object Item { get; }
     }
 }

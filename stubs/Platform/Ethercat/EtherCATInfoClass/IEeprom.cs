@@ -1,0 +1,14 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
+{
+    public interface IEeprom
+    {
+        bool AssignToPdi { get; }
+
+        bool AssignToPdiSpecified { get; }
+
+        object[] Items { get; }
+
+        object ItemsElementName { get; }
+    }
+}
