@@ -4,12 +4,5 @@ namespace PELTELOR.ElreVia.Core
     public interface IItemData
     {
         string sDescription { get; }
-        object usSubIndex { get; }
-
-        object uiIndex { get; }
-
-        string sValue { get; set; }
-
-        string sDataType { get; }
     }
 }

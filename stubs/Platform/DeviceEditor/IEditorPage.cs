@@ -11,6 +11,5 @@ namespace PELTELOR.ElreVia.DeviceEditor
         Icon Icon { get; }
 
         Control Control { get; }
-        void Reload();
     }
 }

@@ -10,12 +10,5 @@ namespace PELTELOR.ElreVia.DeviceObject
         object[] ItemsElementName { get; }
 
         object[] Items { get; }
-        string IdentificationAdo { get; }
-
-        bool IdentificationReg134 { get; }
-
-        bool IdentificationReg134Specified { get; }
-
-        System.Collections.IEnumerable Port { get; }
     }
 }

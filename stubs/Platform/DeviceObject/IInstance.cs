@@ -43,6 +43,5 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         void Clear();
 
-        bool CheckModularDevice(PELTELOR.ElreVia.DeviceObject.IDeviceObject arg0);
     }
 }

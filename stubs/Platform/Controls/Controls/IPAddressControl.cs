@@ -20,7 +20,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public byte[] AddressBytes { get; set; }
 
-        public event EventHandler<object> FieldChangedEvent;
+        public event EventHandler<FieldChangedEventArgs> FieldChangedEvent;
 
         public bool Enabled { get; set; }
 

@@ -21,12 +21,5 @@ namespace PELTELOR.ElreVia.Controls.Controls
         bool IsEditable(int nColumnIndex);
 
         void SwapChildren(int nIndex1, int nIndex2);
-        object ItemData { get; }
-
-        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType CompiledType { get; set; }
-
-        object WriteValue { get; }
-
-        object CurrentValue { get; set; }
     }
 }

@@ -19,8 +19,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string Value { get; }
         int Size(IScope scp);
-        string RevisionNo { get; }
-
-        string ProductCode { get; }
     }
 }

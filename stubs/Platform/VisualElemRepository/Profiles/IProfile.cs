@@ -4,6 +4,5 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     public interface IProfile
     {
         object Name { get; }
-        object Item { get; }
     }
 }
