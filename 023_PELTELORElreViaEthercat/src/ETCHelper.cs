@@ -11,8 +11,6 @@ namespace PELTELOR.ElreVia.Ethercat
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Core.TargetSettings;
 	using PELTELOR.ElreVia.DeviceObject;
-	using PELTELOR.ElreVia.TaskConfigObject;
-	using PELTELOR.ElreVia.TaskConfigObject.TaskConfigInterface;
 	using PELTELOR.ElreVia.Utilities;
 	
 	public static partial class ETCHelper

@@ -15,7 +15,6 @@ using PELTELOR.ElreVia.LibraryManagement;
 using PELTELOR.ElreVia.NavigatorControl;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceScan;
-using PELTELOR.ElreVia.FMMUConfig;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.ApplicationObject;

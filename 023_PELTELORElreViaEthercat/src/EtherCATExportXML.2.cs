@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.UtilitiesContrib;
 using PELTELOR.ElreVia.Core.Objects;
 
 using System.Linq;

@@ -10,11 +10,9 @@ using System.Security.Cryptography;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionSettings;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.CAADeviceEditor;
 
 namespace PELTELOR.ElreVia.Ethercat
 {

@@ -13,22 +13,16 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceScanner;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.NavigatorControl;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.TaskConfigurationObject;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.PlcLogicObject;
 
-using PELTELOR.ElreVia.DeviceEditorEthercat.Controls;
-using PELTELOR.ElreVia.DeviceEditorEthercat.ExternalConverter;
-using PELTELOR.ElreVia.DeviceObject.MultipleDevice;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.Ethercat.EtherCATModuleClass;
 
 using PELTELOR.ElreVia.Ethercat;
-using PELTELOR.ElreVia.DeviceEditorEthercat.Dialogs;
 
 
 namespace PELTELOR.ElreVia.Ethercat

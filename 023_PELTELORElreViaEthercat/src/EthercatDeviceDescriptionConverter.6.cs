@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.CanEdsFile;
 
 namespace PELTELOR.ElreVia.Ethercat {
   public partial class EthercatDeviceDescriptionConverter : IDeviceDescriptionConverter4 {

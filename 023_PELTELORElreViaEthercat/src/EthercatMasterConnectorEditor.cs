@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core.Online;
 using System.ComponentModel;
-using PELTELOR.ElreVia.Core.ConfigInterfaces;
 using PELTELOR.ElreVia.Core;
 
 namespace  PELTELOR.ElreVia.Ethercat

@@ -11,7 +11,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.ControlsContrib.Common;
 using System.Runtime.InteropServices;
-using PELTELOR.ElreVia.DeviceEditorEtherCat;
 
 namespace PELTELOR.ElreVia.Ethercat
 {

@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.UtilitiesContrib;
 using System;
 using System.Drawing;
 

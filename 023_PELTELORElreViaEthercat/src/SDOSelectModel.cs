@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.Core.Options;
 using System.Diagnostics;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Cdf;
 using System.Windows.Forms;
 using System.Collections;
 

@@ -17,7 +17,6 @@ using PELTELOR.ElreVia.Ethercat.EtherCATInfoClass;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.UtilitiesContrib;
 
 
 /// <summary>

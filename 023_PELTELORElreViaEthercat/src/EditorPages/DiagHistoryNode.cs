@@ -1,7 +1,6 @@
 using System;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceObject.Generic;
 
 namespace PELTELOR.ElreVia.Ethercat.EditorPages
 {

@@ -8,12 +8,9 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Controls.Common;
-using PELTELOR.ElreVia.Core.PlatformService;
-using PELTELOR.ElreVia.Core.FiletypeService;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.DeviceObject.Generic;
 
 namespace PELTELOR.ElreVia.Ethercat.EditorPages
 {

@@ -1,21 +1,12 @@
 using System;
 using PELTELOR.ElreVia.EthercatDeviceObject;
-using PELTELOR.ElreVia.ModularDeviceObject;
-using PELTELOR.ElreVia.CoreObject;
 using System.Linq;
 using PELTELOR.ElreVia.DeviceObject;
 using System.Text.RegularExpressions;
-using PELTELOR.ElreVia.CoreUI;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.ModularDeviceObjectUI;
-using PELTELOR.ElreVia.DeviceScanObject;
-using PELTELOR.ElreVia.LogicalTaskConfig;
-using PELTELOR.ElreVia.EthercatDeviceObjectUI;
-using PELTELOR.ElreVia.LibraryManagerObject;
-using PELTELOR.ElreVia.CanDeviceObjectUI;
 
 namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {

@@ -13,7 +13,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Application;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-using PELTELOR.ElreVia.Utilities.XmlSerializerCache;
 
 namespace PELTELOR.ElreVia.Ethercat
 {

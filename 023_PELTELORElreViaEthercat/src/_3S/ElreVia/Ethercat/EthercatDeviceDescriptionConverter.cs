@@ -17,15 +17,12 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Utilities.PlcFileDialogs;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 using PELTELOR.ElreVia.Controls;
-using PELTELOR.ElreVia.CmpXMLTextView;
 using PELTELOR.ElreVia.Ethercat.Safety;
 
 using System.Reflection;
 
-using PELTELOR.ElreVia.ExpertView;
 
 using PELTELOR.ElreVia.Ethercat.EtherCATInfoClass;
 

@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.DeviceEditorEthercat;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.TaskConfiguration;
 using PELTELOR.ElreVia.LibraryManagement;
 using System.Windows.Forms;
 

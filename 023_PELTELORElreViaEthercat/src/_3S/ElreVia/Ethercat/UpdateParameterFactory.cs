@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.GlobalConsts;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Components;
