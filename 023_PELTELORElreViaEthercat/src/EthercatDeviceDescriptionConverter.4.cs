@@ -13,6 +13,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.DeviceObject;
+using DeviceDescriptionBuilder = PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.NavigatorControl;
 using PELTELOR.ElreVia.Utilities;

@@ -1,0 +1,10 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
+{
+    public enum ItemsChoiceType1
+    {
+        DefaultData,
+        DefaultValue,
+        SubItem,
+    }
+}
