@@ -6,6 +6,7 @@ using System.Diagnostics.CodeAnalysis;
 
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
 
