@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public class EtherCATMessageCategory
     {
-        public static object Instance { get; set; }
+        public static PELTELOR.ElreVia.Core.Messages.IMessageCategory Instance { get; set; }
     }
 }

@@ -132,6 +132,6 @@ namespace PELTELOR.ElreVia.DeviceObject
             set { _bAlwaysMapping = value; }
         }
 
-        public object AlwaysMappingMode { get; set; }
+        public PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.AlwaysMappingMode AlwaysMappingMode { get; set; }
     }
 }

@@ -380,7 +380,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         public static int ETC_DC_SYNC1SHIFTFACTOR { get; set; }
 
         public static int ETC_INVISIBLE { get; set; }
-        public static object LANG_DE { get; set; }
+        public static string LANG_DE { get; set; }
 
         public static string LANG_E { get; set; }
 

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface IParameter16 : IParameter15
     {
 
-        object AlwaysMappingMode { get; set; }
+        PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder.AlwaysMappingMode AlwaysMappingMode { get; set; }
     }
 }

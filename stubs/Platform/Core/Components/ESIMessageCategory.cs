@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public class ESIMessageCategory
     {
-        public static object Instance { get; set; }
+        public static PELTELOR.ElreVia.Core.Messages.IMessageCategory Instance { get; set; }
     }
 }

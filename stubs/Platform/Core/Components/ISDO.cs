@@ -3,5 +3,8 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public interface ISDO
     {
+        PELTELOR.ElreVia.Core.Components.EthercatType Type { get; }
+
+        object Data { get; }
     }
 }

@@ -3,5 +3,8 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class NameType
     {
+        public string Value { get; set; }
+
+        public string LcId { get; set; }
     }
 }
