@@ -3,5 +3,5 @@ using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.DeviceEditorEthercat
 {
-    public delegate object EtcReaderCallback(IServiceTagReader reader, DeviceEditorEthercat.IETCOnlineService etcService);
+    public delegate bool EtcReaderCallback(IServiceTagReader reader, DeviceEditorEthercat.IETCOnlineService etcService);
 }

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
     {
         public PELTELOR.ElreVia.Ethercat.EtherCATInfoClass.ISlots Slots { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; set; }
+        public DeviceTypeType Type { get; set; }
 
         public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Ethercat.EtherCATInfoClass.DeviceTypeProfile> Profile { get; set; }
 
@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 
         public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IMailbox Mailbox { get; set; }
 
-        public PELTELOR.ElreVia.DeviceObject.IInfo Info { get; set; }
+        public InfoType Info { get; set; }
 
         public string Physics { get; set; }
 

@@ -3,11 +3,11 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class EtherCATInfoDescriptionsModule
     {
-        public PELTELOR.ElreVia.VisualElemRepository.Profiles.IProfile Profile { get; set; }
+        public ProfileType Profile { get; set; }
 
         public System.Collections.Generic.IEnumerable<object> SafetyParaMapping { get; set; }
 
-        public PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; set; }
+        public ModuleTypeType Type { get; set; }
 
         public object Name { get; set; }
 
