@@ -2023,7 +2023,7 @@ namespace PELTELOR.ElreVia.Ethercat
             // This is where the reload requested by _ehParameterChanged actually runs.
             if (_bReload)
             {
-                ((IEditorPage)this).Reload();
+                Reload();
                 _bReload = false;
             }
         }

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IParameter5 : IParameter4
     {
-        bool AlwaysMapping { get; }
+        bool AlwaysMapping { get; set; }
     }
 }

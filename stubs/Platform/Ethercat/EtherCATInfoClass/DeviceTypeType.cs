@@ -3,5 +3,14 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class DeviceTypeType
     {
+        public string Value { get; set; }
+
+        public string RevisionNo { get; set; }
+
+        public string ProductCode { get; set; }
+
+        public object ModulePdoGroup { get; set; }
+
+        public bool ModulePdoGroupSpecified { get; set; }
     }
 }

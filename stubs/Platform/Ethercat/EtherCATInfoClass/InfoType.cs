@@ -3,5 +3,12 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class InfoType
     {
+        public System.Collections.IEnumerable Port { get; set; }
+
+        public string IdentificationAdo { get; set; }
+
+        public bool IdentificationReg134 { get; set; }
+
+        public bool IdentificationReg134Specified { get; set; }
     }
 }

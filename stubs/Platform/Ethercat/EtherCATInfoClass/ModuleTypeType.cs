@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class ModuleTypeType
     {
+        public string ModuleIdent { get; set; }
     }
 }

@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class ProfileType
     {
+        public object Item { get; set; }
     }
 }

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+
+namespace PELTELOR.ElreVia.Ethercat.ModularDevice
+{
+	/// <summary>The process data and service data that a modular device profile lays out for a device.</summary>
+	public interface IModularDeviceProfile
+	{
+		List<IPDO> PDOList { get; }
+
+		List<ISDO> SDOList { get; }
+	}
+}
