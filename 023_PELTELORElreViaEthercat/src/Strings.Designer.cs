@@ -31,9 +31,9 @@ namespace PELTELOR.ElreVia.Ethercat
             set { resourceCulture = value; }
         }
 
-        internal static string Add
+        internal static global::System.Drawing.Bitmap Add
         {
-            get { return ResourceManager.GetString("Add", resourceCulture); }
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("Add", resourceCulture); }
         }
 
         internal static string ButtonScanAssignAddress
@@ -64,6 +64,11 @@ namespace PELTELOR.ElreVia.Ethercat
         internal static string DefaultSyncUnit
         {
             get { return ResourceManager.GetString("DefaultSyncUnit", resourceCulture); }
+        }
+
+        internal static global::System.Drawing.Bitmap Delete
+        {
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("Delete", resourceCulture); }
         }
 
         internal static string DeleteSDO
@@ -101,9 +106,29 @@ namespace PELTELOR.ElreVia.Ethercat
             get { return ResourceManager.GetString("EL6224SettingsPageName", resourceCulture); }
         }
 
-        internal static string Error1
+        internal static global::System.Drawing.Bitmap Edit
         {
-            get { return ResourceManager.GetString("Error1", resourceCulture); }
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("Edit", resourceCulture); }
+        }
+
+        internal static global::System.Drawing.Bitmap EditCopy
+        {
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("EditCopy", resourceCulture); }
+        }
+
+        internal static global::System.Drawing.Bitmap EditCut
+        {
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("EditCut", resourceCulture); }
+        }
+
+        internal static global::System.Drawing.Bitmap EditPaste
+        {
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("EditPaste", resourceCulture); }
+        }
+
+        internal static global::System.Drawing.Icon Error1
+        {
+            get { return (global::System.Drawing.Icon)ResourceManager.GetObject("Error1", resourceCulture); }
         }
 
         internal static string ErrorAdapterUnkown
@@ -194,6 +219,11 @@ namespace PELTELOR.ElreVia.Ethercat
         internal static string ErrorECATFoE_GeneralError
         {
             get { return ResourceManager.GetString("ErrorECATFoE_GeneralError", resourceCulture); }
+        }
+
+        internal static string ErrorExportNotInstalledDevDesc
+        {
+            get { return ResourceManager.GetString("ErrorExportNotInstalledDevDesc", resourceCulture); }
         }
 
         internal static string ErrorExportingXML
@@ -346,9 +376,9 @@ namespace PELTELOR.ElreVia.Ethercat
             get { return ResourceManager.GetString("FlagNotAcknowledged", resourceCulture); }
         }
 
-        internal static string Info
+        internal static global::System.Drawing.Icon Info
         {
-            get { return ResourceManager.GetString("Info", resourceCulture); }
+            get { return (global::System.Drawing.Icon)ResourceManager.GetObject("Info", resourceCulture); }
         }
 
         internal static string Input_Name
@@ -384,6 +414,16 @@ namespace PELTELOR.ElreVia.Ethercat
         internal static string MessageWriteEEpromWatchdogExpired
         {
             get { return ResourceManager.GetString("MessageWriteEEpromWatchdogExpired", resourceCulture); }
+        }
+
+        internal static global::System.Drawing.Bitmap MoveDown
+        {
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("MoveDown", resourceCulture); }
+        }
+
+        internal static global::System.Drawing.Bitmap MoveUp
+        {
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("MoveUp", resourceCulture); }
         }
 
         internal static string No_Gateway
@@ -561,9 +601,9 @@ namespace PELTELOR.ElreVia.Ethercat
             get { return ResourceManager.GetString("VerifyEepromFailed", resourceCulture); }
         }
 
-        internal static string Warning
+        internal static global::System.Drawing.Icon Warning
         {
-            get { return ResourceManager.GetString("Warning", resourceCulture); }
+            get { return (global::System.Drawing.Icon)ResourceManager.GetObject("Warning", resourceCulture); }
         }
 
         internal static string Wrong_MACAddress
@@ -571,9 +611,9 @@ namespace PELTELOR.ElreVia.Ethercat
             get { return ResourceManager.GetString("Wrong_MACAddress", resourceCulture); }
         }
 
-        internal static string logo
+        internal static global::System.Drawing.Bitmap logo
         {
-            get { return ResourceManager.GetString("logo", resourceCulture); }
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("logo", resourceCulture); }
         }
     }
 }
