@@ -5,9 +5,9 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface ILegacyOnlineManager
     {
-        event EventHandler AfterDeviceLogout;
+        event AfterLogoutEventHandler AfterDeviceLogout;
 
-        event EventHandler AfterDeviceLogin;
+        event AfterLoginEventHandler AfterDeviceLogin;
 
         bool IsOnline(object objectGuid);
     }

@@ -731,7 +731,7 @@ namespace PELTELOR.ElreVia.Ethercat
             }
             // The revision-check values are 0 to 5 in the order EQ, EQ_OR_G, LW_EQ,
             // LW_EQ_HW_EQ_OR_G, HW_EQ, HW_EQ_LW_EQ_OR_G. With NO, no parameter is created at all.
-            if (dev.RevisionCheck != EtherCATInfoClass.DeviceTypeTypeCheckRevisionNo.NO)
+            if (dev.RevisionCheck != EtherCATInfoClass.DeviceTypeTypeCheckRevisionNo.NONE)
             {
             	switch(dev.RevisionCheck)
             	{
@@ -770,7 +770,7 @@ namespace PELTELOR.ElreVia.Ethercat
             IBuilderParameter param_CheckVendorID = parameterSectionBase.AddParameter((int)ETCConstants.ETC_CHECKVENDORID, PREFIX_STD_BOOL, parCheckVendorID, par_CheckVendorID);
             param_CheckVendorID.SetAttributeDownload(true);
             param_CheckVendorID.SetAttributeFunctional(false);
-            if (dev.RevisionCheck != EtherCATInfoClass.DeviceTypeTypeCheckRevisionNo.NO)
+            if (dev.RevisionCheck != EtherCATInfoClass.DeviceTypeTypeCheckRevisionNo.NONE)
             {
 	            IBuilderStringRef parCheckRevision   = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_REVISIONCODECHECK, ETCConstants.ETC_NAME_REVISIONCODECHECK);
 	            IBuilderParameter param_CheckRevision = parameterSectionBase.AddParameter((int)ETCConstants.ETC_CHECKREVISIONNBR, PREFIX_STD_BYTE, parCheckRevision, par_CheckRevisionNbr);

@@ -1,0 +1,5 @@
+// Stand-in for the platform (declared from what its callers use): the login/logout events of the legacy online manager.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public delegate void AfterLogoutEventHandler(object sender, LegacyOnlineEventArgs e);
+}
