@@ -3,5 +3,16 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class ObjectType
     {
+        public ObjectInfoType Info { get; set; }
+
+        public string Type { get; set; }
+
+        public int BitSize { get; set; }
+
+        public ObjectTypeFlags Flags { get; set; }
+
+        public object Name { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IIndex Index { get; set; }
     }
 }

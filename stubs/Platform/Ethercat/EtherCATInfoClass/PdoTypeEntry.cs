@@ -3,5 +3,10 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class PdoTypeEntry
     {
+        public int BitLen { get; set; }
+
+        public string SubIndex { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IIndex Index { get; set; }
     }
 }

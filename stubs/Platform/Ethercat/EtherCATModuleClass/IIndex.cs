@@ -5,11 +5,11 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
     {
         string Value { get; }
 
-        object DependOnSlotGroup { get; }
+        bool DependOnSlotGroup { get; }
 
         bool DependOnSlotGroupSpecified { get; }
 
-        object DependOnSlot { get; }
+        bool DependOnSlot { get; }
 
         bool DependOnSlotSpecified { get; }
     }
