@@ -108,8 +108,8 @@ namespace PELTELOR.ElreVia.Ethercat
         public EthercatProcessDataPage()
         {
             InitializeComponent();
-            _toolStripPDOList.Renderer = new Controls.Common.ProfessionalToolStripRenderer();
-            _toolStripPDOContent.Renderer = new Controls.Common.ProfessionalToolStripRenderer();
+            _toolStripPDOList.Renderer = new ElreVia.Controls.Common.ProfessionalToolStripRenderer();
+            _toolStripPDOContent.Renderer = new ElreVia.Controls.Common.ProfessionalToolStripRenderer();
         }
 
         public System.Windows.Forms.Control Control

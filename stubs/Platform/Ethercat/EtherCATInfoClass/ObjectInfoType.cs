@@ -3,5 +3,8 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class ObjectInfoType
     {
+        public object[] Items { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATInfoClass.ItemsChoiceType1[] ItemsElementName { get; set; }
     }
 }

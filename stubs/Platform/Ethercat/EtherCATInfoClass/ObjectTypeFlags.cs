@@ -3,5 +3,12 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class ObjectTypeFlags
     {
+        public PELTELOR.ElreVia.Core.Objects.ObjectTypeFlagsPdoMapping PdoMapping { get; set; }
+
+        public bool PdoMappingSpecified { get; set; }
+
+        public PELTELOR.ElreVia.Core.Objects.IAccess Access { get; set; }
+
+        public string Attribute { get; set; }
     }
 }
