@@ -408,7 +408,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     if (service.byPacketSize > 0)
                     {
                         byte[] byt = new byte[service.byPacketSize];
-                        Buffer.BlockCopy(service.byData, (int)service.uiPacketOffset, byt, 0, (int)service.byPacketSize);
+                        System.Buffer.BlockCopy(service.byData, (int)service.uiPacketOffset, byt, 0, (int)service.byPacketSize);
                         writer.Write(byt);
                     }
                 }
@@ -445,7 +445,7 @@ namespace PELTELOR.ElreVia.Ethercat
                         if (ucPacketOffset == 0)
                             service.byData = new byte[uiCompleteDataSize];
                         if (service.byData.Length >= ucPacketOffset + byPacketSize)
-                            Buffer.BlockCopy(abyDest, 0, service.byData, ucPacketOffset, byPacketSize);
+                            System.Buffer.BlockCopy(abyDest, 0, service.byData, ucPacketOffset, byPacketSize);
                         // More data is still expected, so the next segment is requested from the
                         // offset just past this one. Returning false tells the service layer the
                         // exchange is not finished, so CoEServiceFinished does not run yet.
@@ -479,7 +479,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     {
                         service.byData = new byte[uiCompleteDataSize];
                         if (service.byData.Length >= ucPacketOffset + byPacketSize)
-                            Buffer.BlockCopy(abyDest, 0, service.byData, ucPacketOffset, byPacketSize);
+                            System.Buffer.BlockCopy(abyDest, 0, service.byData, ucPacketOffset, byPacketSize);
                     }
                     service.uiCompleteDataSize = (ushort)uiCompleteDataSize;
                     service.bySDOCommand = sdoCommand;
@@ -621,7 +621,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                             {
                                                 byte[] abyTemp2 = new byte[nTypeSize];
                                                 nTypeSize = Math.Min(bBuffer.Length, nTypeSize);
-                                                Buffer.BlockCopy(bBuffer, 0, abyTemp2, 0, nTypeSize);
+                                                System.Buffer.BlockCopy(bBuffer, 0, abyTemp2, 0, nTypeSize);
                                                 bBuffer = abyTemp2;
                                             }
                                         }
@@ -836,8 +836,8 @@ namespace PELTELOR.ElreVia.Ethercat
                         try
                         {
                             newCont = new byte[_responseData.Length + service.abyData.Length - 6];										//create buffer with new required size
-                            Buffer.BlockCopy(_responseData, 0, newCont, 0, _responseData.Length);	//copy first part in new buffer
-                            Buffer.BlockCopy(service.abyData, 6, newCont, _responseData.Length, service.abyData.Length - 6);		//copy the second part in new buffer 
+                            System.Buffer.BlockCopy(_responseData, 0, newCont, 0, _responseData.Length);	//copy first part in new buffer
+                            System.Buffer.BlockCopy(service.abyData, 6, newCont, _responseData.Length, service.abyData.Length - 6);		//copy the second part in new buffer 
                             service.abyData = newCont;
                             _responseData = null;
                         }

@@ -223,7 +223,7 @@ namespace PELTELOR.ElreVia.Ethercat
             bool overflow = false;
             if (scanner.Match(TokenType.DIRECT_IO, true, out t) > 0)
             {
-                scanner.GetDirectVariable(t, ref dirLocation, ref dirSize, ref indices, ref overflow);
+                scanner.GetDirectVariable(t, out dirLocation, out dirSize, out indices, out overflow);
                 if (!overflow)
                 {
                     switch (dirSize)
