@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ILogicalDevice
     {
-        IEnumerable<IMappedDevice> MappedDevices { get; }
+        IList<IMappedDevice> MappedDevices { get; }
 
         bool IsPhysical { get; }
 

@@ -1,0 +1,18 @@
+// The part's EtherCAT description/configuration schema class, written from what its callers use.
+namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
+{
+    public class EtherCATConfigConfigSlave
+    {
+        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.ECatCmdType> InitCmds { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveInfo Info { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlavePreviousPort[] PreviousPort { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveDC DC { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailbox Mailbox { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveProcessData ProcessData { get; set; }
+    }
+}

@@ -1,0 +1,34 @@
+// The part's EtherCAT description/configuration schema class, written from what its callers use.
+namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
+{
+    public class EtherCATInfoDescriptionsDevice
+    {
+        public PELTELOR.ElreVia.Ethercat.EtherCATInfoClass.ISlots Slots { get; set; }
+
+        public DeviceTypeType Type { get; set; }
+
+        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Ethercat.EtherCATInfoClass.DeviceTypeProfile> Profile { get; set; }
+
+        public object[] RxPdo { get; set; }
+
+        public object[] TxPdo { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATInfoClass.IDc Dc { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATInfoClass.IEeprom Eeprom { get; set; }
+
+        public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IMailbox Mailbox { get; set; }
+
+        public InfoType Info { get; set; }
+
+        public string Physics { get; set; }
+
+        public object Name { get; set; }
+
+        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.DeviceTypeHideType> HideType { get; set; }
+
+        public System.Collections.IEnumerable SubDevice { get; set; }
+
+        public string GroupType { get; set; }
+    }
+}

@@ -1,8 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
-{
-    public class EtherCATConfigConfigCyclicFrame
-    {
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigCyclicFrameCmd> Cmd { get; set; }
-    }
-}

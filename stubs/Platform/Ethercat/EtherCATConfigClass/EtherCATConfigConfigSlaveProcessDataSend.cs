@@ -1,9 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
-{
-    public class EtherCATConfigConfigSlaveProcessDataSend
-    {
-        public int BitStart { get; set; }
-        public int BitLength { get; set; }
-    }
-}
