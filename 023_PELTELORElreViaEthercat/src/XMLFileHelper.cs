@@ -392,7 +392,7 @@ namespace PELTELOR.ElreVia.Ethercat
         {
             if (device.Slots != null && device.Slots.Slot != null)
             {
-                foreach (SlotType slotType in device.Slots.Slot)
+                foreach (EtherCATInfoClass.SlotType slotType in device.Slots.Slot)
                 {
                     if (slotType.Items != null)
                     {
@@ -549,7 +549,7 @@ namespace PELTELOR.ElreVia.Ethercat
 
                 if (device.Slots.Slot != null)
                 {
-                    foreach (SlotType slot in device.Slots.Slot)
+                    foreach (EtherCATInfoClass.SlotType slot in device.Slots.Slot)
                     {
                         SlotData slotData = new SlotData();
                         slotData.uiSlotPdoIncrement = _slotsData.uiSlotPdoIncrement;

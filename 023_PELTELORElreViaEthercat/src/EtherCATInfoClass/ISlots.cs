@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
     {
         System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.DeviceTypeSlotsModulePdoGroup> ModulePdoGroup { get; }
 
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.DeviceObject.SlotType> Slot { get; }
+        SlotType[] Slot { get; }
 
         string SlotGroupIndexIncrement { get; }
 

@@ -4,14 +4,6 @@ namespace PELTELOR.ElreVia.DeviceObject
     public enum SlotType
     {
         Fixed,
-        Slot,
-        SlotGroup,
-        SlotGroupIndexIncrement,
-        SlotIndexIncrement,
-        SlotGroupPdoIncrement,
-        SlotPdoIncrement,
-        MaxInstances,
-        MinInstances,
-        Items
+        Slot
     }
 }
