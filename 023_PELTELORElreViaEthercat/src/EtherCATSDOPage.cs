@@ -1251,7 +1251,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                     IParser parser = APEnvironment.LanguageModelMgr.CreateParser(idnScanner) as IParser2;
                                     ICompiledType tDataType = parser.ParseTypeDeclaration();
                                     TypeClass astTypeClass = default(TypeClass);
-                                    m_Converter.GetLiteralValue(strDataType + "#" + sdo.sValue, ref value, ref astTypeClass);
+                                    m_Converter.GetLiteralValue(strDataType + "#" + sdo.sValue, out value, out astTypeClass);
                                     // The bytes are produced big-endian. Only the first raw_size
                                     // bytes are kept, and any bytes left over in raw stay zero.
                                     byte[] values = APEnvironment.LanguageModelMgr.ConvertToRaw(value, tDataType, Guid.Empty, ByteOrder.BigEndian);

@@ -135,7 +135,7 @@ namespace PELTELOR.ElreVia.Ethercat
             	{
             		stValue = stValue.Replace(',','.');
             	}
-                converter.GetLiteralValue(stValue, ref value, ref type);
+                converter.GetLiteralValue(stValue, out value, out type);
                 return Convert.ToDouble(value);
             }
             catch

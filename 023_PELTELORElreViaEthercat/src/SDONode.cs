@@ -177,7 +177,7 @@ namespace PELTELOR.ElreVia.Ethercat
             TypeClass type = default(TypeClass);
             try
             {
-                converter.GetInteger(stValue, ref value, ref type);
+                converter.GetInteger(stValue, out value, out type);
                 if (bSigned)
                 {
                     return Convert.ToInt32(value);

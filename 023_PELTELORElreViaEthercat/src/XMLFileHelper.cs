@@ -2148,7 +2148,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     object o = null;
                     TypeClass tc = default(TypeClass);
                     // Any conversion failure leaves the value unchanged.
-                    APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(item.sValue, ref o, ref tc);
+                    APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(item.sValue, out o, out tc);
                     if ((o as long? ?? 0) < 0)
                     {
                         IScanner scan = APEnvironment.LanguageModelMgr.CreateScanner(item.sDataType, false, false, false, false);
@@ -2186,7 +2186,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 {
                     object o = null;
                     TypeClass tc = default(TypeClass);
-                    APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(stValue, ref o, ref tc);
+                    APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(stValue, out o, out tc);
 
                     byte[] rawUInt32;
                     if ((o as long? ?? 0) < 0 )

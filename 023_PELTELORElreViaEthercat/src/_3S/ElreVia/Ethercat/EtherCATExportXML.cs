@@ -62,7 +62,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     }
                     TypeClass literalType = default(TypeClass);
                     Object literalObject = null;
-                    convert.GetLiteralValue(stValue, ref literalObject, ref literalType);
+                    convert.GetLiteralValue(stValue, out literalObject, out literalType);
                     IScanner scanner = APEnvironment.LanguageModelMgr.CreateScanner(stDataType, false, false, false, false);
                     ICompiledType compiledType = (APEnvironment.LanguageModelMgr.CreateParser(scanner) as IParser2).ParseTypeDeclaration();
                     // The raw bytes come from the parsed type, not from iSize, so arrData takes
@@ -303,7 +303,7 @@ namespace PELTELOR.ElreVia.Ethercat
                             }
                             else
                             {
-                                convert.GetInteger(uniTask.Interval, ref literalObject, ref literalType);
+                                convert.GetInteger(uniTask.Interval, out literalObject, out literalType);
                                 lDuration = Convert.ToInt64(literalObject);
                                 // Only the µs and ms units are scaled; any other unit leaves the
                                 // raw integer, so "10" in ms becomes 10000.
