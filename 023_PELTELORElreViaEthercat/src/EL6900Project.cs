@@ -461,8 +461,8 @@ namespace PELTELOR.ElreVia.Ethercat
         /// </summary>
         void FillCRC(byte[] byData)
         {
-            Crc16Ccitt crc = new Crc16Ccitt(_usEL6900FQuameVikAddress);
-            byte[] arCRC = crc.ComputeChecksumBytes(byData, (ushort)(byData.Length - 2));
+            Crc16Ccitt crc = new Crc16Ccitt();
+            byte[] arCRC = crc.ComputeChecksumBytes(byData, Crc16Ccitt.POLYNOM_EL6900, _usEL6900FQuameVikAddress, byData.Length - 2);
             byData[byData.Length - 1] = arCRC[0];
             byData[byData.Length - 2] = arCRC[1];
         }

@@ -111,8 +111,5 @@ namespace PELTELOR.ElreVia.Controls.Controls
             if (ColumnsChanged != null)
                 ColumnsChanged(this, EventArgs.Empty);
         }
-        public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
-
-        public PELTELOR.ElreVia.Controls.Controls.IGlobalOptionsHelper GlobalOptionsHelper { get; set; }
     }
 }

@@ -12,6 +12,5 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
             return string.Compare(ToString(), obj != null ? obj.ToString() : null, StringComparison.CurrentCulture);
         }
-        public PELTELOR.ElreVia.LanguageModelUtilities.IAPEnvironment APEnvironment { get; set; }
     }
 }

@@ -3,6 +3,5 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderSetExtendedDriverInfo
     {
-        object SetExtendedDriverInfo(bool arg0);
     }
 }

@@ -608,7 +608,7 @@ namespace PELTELOR.ElreVia.Ethercat
 
                 foreach (PDOITEM pItem in mergedPdoList)
                 {
-                    if (pItem.Type == PDOITEM.PDOItemType.TX_PDO_ITEM)
+                    if (pItem.Type == PDOTYPE.TX)
                     {
                         pItem.iConfigIndex = iTx++;
                     }
