@@ -1,5 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.Core.Components
+namespace PELTELOR.ElreVia.EthercatModularDevice
 {
     public interface ISDO
     {
