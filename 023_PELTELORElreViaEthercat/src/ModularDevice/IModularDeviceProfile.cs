@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.EthercatModularDevice;
 
 namespace PELTELOR.ElreVia.Ethercat.ModularDevice
 {
