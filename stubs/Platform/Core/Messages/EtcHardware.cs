@@ -1,12 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the EtherCAT slave states as the
+// master reports them (the application layer state codes of the EtherCAT standard).
 namespace PELTELOR.ElreVia.Core.Messages
 {
-    public enum EtcHardware
+    public static class EtcHardware
     {
-        ETC_SLAVESTATE_INIT,
-        ETC_SLAVESTATE_PREOP,
-        ETC_SLAVESTATE_BOOTSTRAP,
-        ETC_SLAVESTATE_SAVEOP,
-        ETC_SLAVESTATE_OP
+        public const int ETC_SLAVESTATE_INIT = 1;
+        public const int ETC_SLAVESTATE_PREOP = 2;
+        public const int ETC_SLAVESTATE_BOOTSTRAP = 3;
+        public const int ETC_SLAVESTATE_SAVEOP = 4;
+        public const int ETC_SLAVESTATE_OP = 8;
     }
 }
