@@ -4,9 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 
-using PELTELOR.ElreVia.Core.Command;
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
 

@@ -17,7 +17,6 @@ using PELTELOR.ElreVia.Ethercat.EtherCATInfoClass;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.UtilitiesContrib;
 
 
 /// <summary>
@@ -393,7 +392,7 @@ namespace PELTELOR.ElreVia.Ethercat
         {
             if (device.Slots != null && device.Slots.Slot != null)
             {
-                foreach (SlotType slotType in device.Slots.Slot)
+                foreach (EtherCATInfoClass.SlotType slotType in device.Slots.Slot)
                 {
                     if (slotType.Items != null)
                     {
@@ -550,7 +549,7 @@ namespace PELTELOR.ElreVia.Ethercat
 
                 if (device.Slots.Slot != null)
                 {
-                    foreach (SlotType slot in device.Slots.Slot)
+                    foreach (EtherCATInfoClass.SlotType slot in device.Slots.Slot)
                     {
                         SlotData slotData = new SlotData();
                         slotData.uiSlotPdoIncrement = _slotsData.uiSlotPdoIncrement;
@@ -2149,7 +2148,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     object o = null;
                     TypeClass tc = default(TypeClass);
                     // Any conversion failure leaves the value unchanged.
-                    APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(item.sValue, ref o, ref tc);
+                    APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(item.sValue, out o, out tc);
                     if ((o as long? ?? 0) < 0)
                     {
                         IScanner scan = APEnvironment.LanguageModelMgr.CreateScanner(item.sDataType, false, false, false, false);
@@ -2187,7 +2186,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 {
                     object o = null;
                     TypeClass tc = default(TypeClass);
-                    APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(stValue, ref o, ref tc);
+                    APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(stValue, out o, out tc);
 
                     byte[] rawUInt32;
                     if ((o as long? ?? 0) < 0 )

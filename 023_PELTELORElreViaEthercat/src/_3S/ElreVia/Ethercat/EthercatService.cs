@@ -7,18 +7,17 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.DeviceEditorEthercat;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.TaskConfiguration;
 using PELTELOR.ElreVia.LibraryManagement;
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Ethercat
 {
     /// <summary>
-    /// Defines the <see cref="_3S.ElreVia.DeviceEditorEthercat.IEtherCATServices"/>, which should be available during 
+    /// Defines the <see cref="PELTELOR.ElreVia.DeviceEditorEthercat.IEtherCATServices"/>, which should be available during 
     /// debugging.
     /// </summary>
     [TypeGuid("{E46FD68B-89C8-4350-A7E7-383AC32264C5}")]
-    [SystemInterface("_3S.ElreVia.DeviceEditorEthercat.IEtherCATServices")]
+    [SystemInterface("PELTELOR.ElreVia.DeviceEditorEthercat.IEtherCATServices")]
     public class EthercatService : IEtherCATServices, IEtherCATCoEServices
     {
         #region Member Variables

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.GlobalConsts;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Components;
@@ -609,7 +608,7 @@ namespace PELTELOR.ElreVia.Ethercat
 
                 foreach (PDOITEM pItem in mergedPdoList)
                 {
-                    if (pItem.Type == PDOITEM.PDOItemType.TX_PDO_ITEM)
+                    if (pItem.Type == PDOTYPE.TX)
                     {
                         pItem.iConfigIndex = iTx++;
                     }
