@@ -394,7 +394,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         }
 
         /// <summary>A plain device maps no other devices: it is physical, not logical.</summary>
-        public IEnumerable<IMappedDevice> MappedDevices
+        public IList<IMappedDevice> MappedDevices
         {
             get { return new IMappedDevice[0]; }
         }

@@ -20,7 +20,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public byte[] AddressBytes { get; set; }
 
-        public event EventHandler<PELTELOR.ElreVia.Core.OnlineHelp.FieldChangedEventArgs> FieldChangedEvent;
+        public event EventHandler<FieldChangedEventArgs> FieldChangedEvent;
 
         public bool Enabled { get; set; }
 
