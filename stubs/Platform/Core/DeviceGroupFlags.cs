@@ -1,10 +1,11 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core
 {
+    [System.Flags]
     public enum DeviceGroupFlags
     {
-        Fixed,
-        Writeable,
-        DeleteAllowed
+        Fixed = 0x1,
+        Writeable = 0x2,
+        DeleteAllowed = 0x4
     }
 }

@@ -7,6 +7,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 	using System.Windows.Forms;
 	using System.ComponentModel;
 	using System.Collections.Generic;
+	using System.Linq;
 	using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.UserManagement;
 	using PELTELOR.ElreVia.Core.Views;
@@ -535,7 +536,7 @@ using PELTELOR.ElreVia.UserManagement;
 			// users need DeleteAllowed, and deleting the user shown as logged on needs
 			// confirmation.
 			IDeviceGroup adminGroup = _userMgmt.GroupList["Owner"];
-			if (adminGroup != null && adminGroup.UserMembers.Contains(userNode.User.Name) && (adminGroup.Flags & DeviceGroupFlags.Fixed) != DeviceGroupFlags.Fixed)
+			if (adminGroup != null && adminGroup.UserMembers.Contains(userNode.User.Name) && (adminGroup.Flags & DeviceUserManagementFlags.AdministratorGroup) != DeviceUserManagementFlags.AdministratorGroup)
 			{
 				if (adminGroup.UserMembers.Count == 1)
 				{
