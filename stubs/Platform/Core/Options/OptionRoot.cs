@@ -36,7 +36,6 @@ namespace PELTELOR.ElreVia.Core.Options
         Configuration,
         Folder,
         Plugin,
-        Common,
         ProjectOption,
         UserOption,
         USER_PROJECT,
@@ -63,6 +62,9 @@ namespace PELTELOR.ElreVia.Core.Options
         Component = Machine,
 
         /// <summary>The user's options of the tools (the symbol configuration editor's view): the same root as User.</summary>
-        Tools = User
+        Tools = User,
+
+        /// <summary>The options common to the user's projects (the device editor's): the same root as User.</summary>
+        Common = User
     }
 }
