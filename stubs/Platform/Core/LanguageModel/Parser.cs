@@ -294,32 +294,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         {
             throw new NotImplementedException();
         }
-
-        static readonly Dictionary<string, TypeClass> s_elementaryTypes = new Dictionary<string, TypeClass>(StringComparer.OrdinalIgnoreCase)
-        {
-            { "BOOL", TypeClass.Bool }, { "BIT", TypeClass.Bit }, { "BYTE", TypeClass.Byte }, { "WORD", TypeClass.Word },
-            { "DWORD", TypeClass.DWord }, { "LWORD", TypeClass.LWord }, { "SINT", TypeClass.SInt }, { "INT", TypeClass.Int },
-            { "DINT", TypeClass.DInt }, { "LINT", TypeClass.LInt }, { "USINT", TypeClass.USInt }, { "UINT", TypeClass.UInt },
-            { "UDINT", TypeClass.UDInt }, { "ULINT", TypeClass.ULInt }, { "REAL", TypeClass.Real }, { "LREAL", TypeClass.LReal },
-            { "TIME", TypeClass.Time }, { "LTIME", TypeClass.LTime }, { "DATE", TypeClass.Date }, { "DATE_AND_TIME", TypeClass.DateAndTime },
-            { "DT", TypeClass.DateAndTime }, { "TIME_OF_DAY", TypeClass.TimeOfDay }, { "TOD", TypeClass.TimeOfDay }
-        };
-
-        /// <summary>An integer literal, with an optional minus, as a bound of an array or string.</summary>
-        IExpression ParseBound()
-        {
-            IToken token;
-            bool bNegative = false;
-            _scanner.GetNext(out token);
-            if (_scanner.GetTokenText(token) == "-")
-            {
-                bNegative = true;
-                _scanner.GetNext(out token);
-            }
-            long lValue;
-            if ((token.Type != TokenType.IntegerLiteral && token.Type != TokenType.Number) || !long.TryParse(_scanner.GetTokenText(token), NumberStyles.Integer, CultureInfo.InvariantCulture, out lValue))
-                return null;
-            return new LiteralExpression(new LiteralValue(bNegative ? -lValue : lValue), new CompiledType(TypeClass.DInt));
-        }
     }
 }
