@@ -1,8 +1,9 @@
 // Stand-in for the rest of the platform's language model manager (the compiler and language model,
 // which this repo holds only AddressInfoBase of): the system instance that the host creates for
-// ILanguageModelManager. Compile leaves the application to the compiler stand-in; it knows no
-// other application, context, signature or variable (only the compile contexts the compiler
-// stand-in makes known): queries answer null or empty, and the language models handed in are not built. Its
+// ILanguageModelManager. Compile leaves the application to the compiler stand-in and hands its
+// context to the listeners that add language models late; it knows no other application, context,
+// signature or variable (only the compile contexts the compiler stand-in makes known): queries
+// answer null or empty, and the language models handed in are not built. Its
 // scanners and parsers are the platform stand-in's plain ones.
 using System;
 using System.Collections.Generic;
@@ -148,9 +149,10 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
+        /// <summary>The context of the application's last compile.</summary>
         public ICompileContext GetReferenceContextIfAvailable(Guid applicationGuid)
         {
-            return null;
+            return PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompileContext.Find(applicationGuid);
         }
 
         public IDownloadInfo GetDownloadInfo(Guid applicationGuid, bool bOnlineChange, bool bForBootProject)
@@ -309,13 +311,18 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
-        /// <summary>The compiler stand-in compiles the application of the primary project; false without one.</summary>
+        /// <summary>
+        /// The compiler stand-in compiles the application of the primary project; false without
+        /// one. The language models that the listeners add late are kept with the compile context.
+        /// </summary>
         public bool Compile(Guid applicationGuid)
         {
             IProject project = SystemInstances.Engine.Projects.PrimaryProject;
             if (project == null || !SystemInstances.ObjectMgr.ExistsObject(project.Handle, applicationGuid))
                 return false;
-            PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompileContext.Compile(project.Handle, applicationGuid);
+            var context = PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompileContext.Compile(project.Handle, applicationGuid);
+            if (AddLateLanguageModel != null)
+                AddLateLanguageModel(this, new AddLanguageModelEventArgs { ApplicationGuid = applicationGuid, LanguageModelList = context });
             return true;
         }
 
@@ -461,7 +468,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         int ILanguageModelManager27.CalculatePointerSize(object applicationGuid) { return 0; }
 
-        ICompileContext ILanguageModelManager25.GetReferenceContextIfAvailable(object applicationGuid) { return null; }
+        ICompileContext ILanguageModelManager25.GetReferenceContextIfAvailable(object applicationGuid) { return applicationGuid is Guid ? GetReferenceContextIfAvailable((Guid)applicationGuid) : null; }
 
         ICompileContext ILanguageModelManager27.GetCompileContext(object applicationGuid) { return applicationGuid is Guid ? GetCompileContext((Guid)applicationGuid) : null; }
 
@@ -482,7 +489,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         EventHandler _compiledPOUChanged;
 
         bool ILanguageModelManager28.ExecutionpointLoggingEnabled(Guid applicationGuid) { return false; }
-        // No application is compiled here (GetReferenceContextIfAvailable answers none).
+        // The compiler stand-in lists no contexts (GetReferenceContextIfAvailable finds one by its application).
         ICompileContext[] ILanguageModelManager28.ReferenceContexts { get { return new ICompileContext[0]; } }
 
         // It loads no library, so none is removed; and it knows no application, so none has a parent.

@@ -108,6 +108,7 @@ namespace Tests.P003
                     var pou = POUObjectTests.CreatePOU("PROGRAM PLC_PRG\nVAR x, y : INT; END_VAR\n", PELTELOR.ElreVia.POUObject.POULevel.Program);
                     ((ISTImplementationObject)pou.Implementation).TextDocument.Text = "x := x + 1;\ny := x;\n";
                     Guid pouGuid = om.AddObject(project.Handle, appGuid, Guid.NewGuid(), pou, "PLC_PRG", -1);
+                    project.Project.ActiveApplication = appGuid;
 
                     Assert.True(((ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(appGuid));
                     onlApp = SystemInstances.OnlineMgr.GetApplication(appGuid);

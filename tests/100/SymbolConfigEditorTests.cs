@@ -33,7 +33,7 @@ namespace Tests.P100
             SystemInstances.Engine.Initialize();
             Directory.CreateDirectory(_folder);
             _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
-            var config = new ConfigObject();
+            var config = (ConfigObject)((IObjectFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid(Tests.P101.SymbolConfigObjectTests.FACTORY))).Create();
             config.SelectedSignatures.Add(Sig("PLC_PRG", null, Var("x", SymbolAccess.ReadWrite), Var("y", SymbolAccess.Read)));
             _config = _om.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), config, "Symbols", -1);
 

@@ -1,11 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel.Compiler;
 using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.SymbolConfigObject;
 using PELTELOR.ElreVia.Utilities;
 using Tests.P034;
+using Tests.P089;
 using Xunit;
 
 namespace Tests.P101
@@ -77,6 +84,61 @@ namespace Tests.P101
 
             new SymbolConfigSignatureTable(config.SelectedSignatures).UpdateCollection(config.SelectedSignatures);
             Assert.Equal(2, config.SelectedSignatures.Count);
+        }
+
+        internal const string FACTORY = "{8C9F1F5D-52B4-4D7E-9F0B-2E6C8A3D1B47}";
+
+        /// <summary>
+        /// A symbol configuration added by its factory to an application with a program: the
+        /// compile of the application adds the symbol code of the configured variables to the
+        /// compile and writes their XML beside the project.
+        /// </summary>
+        [Fact]
+        public void TheCompileOfTheApplicationGeneratesTheSymbolCodeOfTheConfiguredVariables()
+        {
+            SystemInstances.Engine.Initialize();
+            IObjectManager om = SystemInstances.ObjectMgr;
+            Guid app = Guid.Empty;
+            using (var project = new TestProject())
+            {
+                try
+                {
+                    Guid device = om.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new Tests.P019.TestDevice(), "PLC", -1);
+                    Guid logic = om.AddObject(project.Handle, device, Guid.NewGuid(), (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{40b404f9-e5dc-42c6-907f-c89f4a517386}")), "Plc Logic", -1);
+                    app = om.AddObject(project.Handle, logic, Guid.NewGuid(), ((IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{ECADC42E-716E-4ff3-A93C-0CD143F9743F}"))).Create(), "App", -1);
+                    var pou = POUObjectTests.CreatePOU("PROGRAM PLC_PRG\nVAR\n\tcount : INT;\n\tflag : BOOL;\n\tspare : DINT;\nEND_VAR\n", POULevel.Program);
+                    ((PELTELOR.ElreVia.STObject.ISTImplementationObject)pou.Implementation).TextDocument.Text = "count := count + 1;";
+                    om.AddObject(project.Handle, app, Guid.NewGuid(), pou, "PLC_PRG", -1);
+
+                    var factory = (IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid(FACTORY));
+                    Assert.True(factory.AcceptsParentObject(om.GetObjectToRead(project.Handle, app).Object));
+                    var config = (SymbolConfigObject)factory.Create();
+                    config.SelectedSignatures.Add(new SymbolConfigSignature("PLC_PRG", Guid.Empty, null, new ISymbolConfigVariable[] {
+                        new SymbolConfigVariable("count", "INT", SymbolAccess.ReadWrite, SymbolAccess.ReadWrite, default(Operator)),
+                        new SymbolConfigVariable("flag", "BOOL", SymbolAccess.Read, SymbolAccess.ReadWrite, default(Operator)) }));
+                    Guid guid = om.AddObject(project.Handle, app, Guid.NewGuid(), config, "Symbols", -1);
+                    factory.ObjectCreated(project.Handle, guid);
+
+                    project.Project.ActiveApplication = app;
+                    Assert.True(((ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(app));
+                    // The code registers each configured variable with its type and access (3 read and
+                    // write, 1 read only) at its address; the variable left out is not exported.
+                    string code = CompileContext.Find(app).LateLanguageModels.Single();
+                    Assert.Contains("__Symbols.T_INT._typeClass := IecVarAccessLibrary.IBaseLibrary.TypeClass.TYPE_INT;", code);
+                    Assert.Contains("__Symbols.__PLC_PRG_Vars[0]._pstName := ADR('count');\n\t__Symbols.__PLC_PRG_Vars[0]._ITypeDesc := __Symbols.T_INT;\n\t__Symbols.__PLC_PRG_Vars[0]._accessRights := 3;\n\t__Symbols.__PLC_PRG_Vars[0]._pAddress := ADR(PLC_PRG.count);", code.Replace("\r\n", "\n"));
+                    Assert.Contains("__Symbols.__PLC_PRG_Vars[1]._accessRights := 1;\n\t__Symbols.__PLC_PRG_Vars[1]._pAddress := ADR(PLC_PRG.flag);", code.Replace("\r\n", "\n"));
+                    Assert.DoesNotContain("spare", code);
+
+                    string xml = File.ReadAllText(Path.Combine(Path.GetDirectoryName(project.Project.Path), "Test.App.xml"));
+                    Assert.Contains("<Node name=\"count\" type=\"T_INT\" access=\"ReadWrite\" />", xml);
+                    Assert.Contains("<Node name=\"flag\" type=\"T_BOOL\" access=\"ReadOnly\" />", xml);
+                    Assert.DoesNotContain("spare", xml);
+                }
+                finally
+                {
+                    CompileContext.Remove(app);
+                }
+            }
         }
 
         [Fact]

@@ -13,8 +13,6 @@ namespace PELTELOR.ElreVia.Utilities
         Write = 2,
         WriteOnly = Write,
         ReadWrite = Read | Write,
-        VariableInfo = ReadWrite,
-        ReadMode = ReadWrite,
         Execute = 4,
         Executable = Execute
     }

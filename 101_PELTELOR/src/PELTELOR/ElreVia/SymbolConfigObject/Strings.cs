@@ -27,6 +27,16 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 			return ResourceManager.GetString(name, Culture);
 		}
 
+		internal static string SymbolConfigObjectName
+		{
+			get { return GetString("SymbolConfigObjectName"); }
+		}
+
+		internal static string SymbolConfigObjectDescription
+		{
+			get { return GetString("SymbolConfigObjectDescription"); }
+		}
+
 		internal static string AllPathesForX0X1AreShadowed
 		{
 			get { return GetString("AllPathesForX0X1AreShadowed"); }

@@ -564,9 +564,9 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
         }
 
         /// <summary>
-        /// The data model of the symbols over the application's compiled code. The tables are the
-        /// configuration as it was used; bRunStart tells that configured types changed, so the
-        /// tables are to be stored back.
+        /// The data model of the symbols over the application's compiled code; its messages are
+        /// reported. The tables are the configuration as it was used; bRunStart tells that
+        /// configured types changed, so the tables are to be stored back.
         /// </summary>
         private SymbolConfigDataModel CreateDataModel(out bool bRunStart, out SymbolConfigSignatureTable usedSigTable, out SymbolConfigSignatureTable usedTypeTable)
         {
@@ -579,8 +579,10 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
                 Common.AddSymbolConfigurationMessage(string.Format(Strings.SymbolConfig_Error_ApplicationNotCompiled, ApplicationName), Severity.Error);
                 return null;
             }
-            // The data model over a compile context (SymbolConfigDataModel's compiled form) is not in the repo.
-            return null;
+            var model = new CompiledSymbolConfigDataModel(this, context);
+            foreach (IMessage message in model.Messages)
+                Common.AddSymbolConfigurationMessage(message.Text, message.Severity);
+            return model;
         }
 
         /// <summary>Programs, global variable lists and function blocks are the top level signatures.</summary>

@@ -2,19 +2,23 @@
 // language model, its global scope and the POUs compiled in it (their signatures and compiled code);
 // the contexts known are kept by application, as the language model manager hands them out.
 // Compile makes the context of an application of a project: each POU below it with structured text
-// is compiled to one breakpoint position a statement, 4 bytes of code each. It finds no addresses.
+// is compiled to one breakpoint position a statement, 4 bytes of code each; the variables of its VAR
+// blocks that have an elementary type become its locals. It finds no addresses. The language models
+// added late to the compile (ILanguageModelList) are kept as they are handed in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.STObject;
 using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 {
-    public class CompileContext : ICompileContext
+    public class CompileContext : ICompileContext, ILanguageModelList
     {
         /// <summary>The data area that the code of the compiled POUs is placed in.</summary>
         public const ushort CODE_AREA = 1;
@@ -23,6 +27,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         static readonly Dictionary<Guid, CompileContext> s_contexts = new Dictionary<Guid, CompileContext>();
         readonly List<ISignature> _signatures = new List<ISignature>();
         readonly Dictionary<int, ICompiledPOU> _compiledPOUs = new Dictionary<int, ICompiledPOU>();
+        readonly List<string> _lateLanguageModels = new List<string>();
 
         public CompileContext(Guid applicationGuid, Scope scope)
         {
@@ -73,6 +78,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             if (st != null)
             {
                 Signature signature = new Signature(_signatures.Count + 1, mo.Name, Operator.Program) { ObjectGuid = objectGuid };
+                ITextVarDeclObject declaration = pou.Interface as ITextVarDeclObject;
+                if (declaration != null)
+                    DeclareVariables(signature, declaration.TextDocument.Text);
                 ITextDocument text = st.TextDocument;
                 SequenceStatement body = new SequenceStatement();
                 string stText = text.Text;
@@ -103,6 +111,34 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             }
             foreach (Guid subGuid in mo.SubObjectGuids)
                 CompileObject(nProjectHandle, subGuid, ref nCodeOffset);
+        }
+
+        /// <summary>Each "a, b : TYPE;" of the VAR blocks whose type is elementary becomes a local of the signature.</summary>
+        static void DeclareVariables(Signature signature, string stDeclaration)
+        {
+            foreach (Match block in Regex.Matches(stDeclaration, @"\bVAR\w*\b(.*?)\bEND_VAR\b", RegexOptions.Singleline))
+            {
+                foreach (string stDeclarator in block.Groups[1].Value.Split(';'))
+                {
+                    Match m = Regex.Match(stDeclarator, @"^\s*(?:CONSTANT\s+|RETAIN\s+|PERSISTENT\s+)*([\w\s,]+?)\s*:\s*(\w+)\s*(?::=.*)?$", RegexOptions.Singleline);
+                    TypeClass tc;
+                    if (!m.Success || !Enum.TryParse(m.Groups[2].Value, false, out tc) || tc > TypeClass.TimeOfDay || tc == TypeClass.Bit)
+                        continue;
+                    foreach (string stName in m.Groups[1].Value.Split(','))
+                        signature.AddLocal(stName.Trim(), tc);
+                }
+            }
+        }
+
+        /// <summary>The language models that were added late to the compile.</summary>
+        public IList<string> LateLanguageModels
+        {
+            get { return _lateLanguageModels; }
+        }
+
+        public void AddLanguageModel(string lmObject)
+        {
+            _lateLanguageModels.Add(lmObject);
         }
 
         public Guid ApplicationGuid { get; private set; }

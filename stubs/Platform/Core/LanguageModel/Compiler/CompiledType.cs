@@ -1,11 +1,18 @@
 // Stand-in for the platform's compiler: a compiled data type of the stand-in language model, its
-// class and size (a pointer or reference to its base type).
+// class and size (a pointer or reference to its base type). Its name is the name its class is
+// declared with first (TypeClass names a class in several spellings).
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 {
     public class CompiledType : ICompiledType
     {
+        static readonly Dictionary<TypeClass, string> s_names = typeof(TypeClass).GetFields(BindingFlags.Public | BindingFlags.Static)
+            .GroupBy(f => (TypeClass)f.GetValue(null)).ToDictionary(g => g.Key, g => g.First().Name.ToUpperInvariant());
+
         readonly TypeClass _class;
         readonly int _nSize;
         readonly ICompiledType _baseType;
@@ -50,7 +57,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public string Name
         {
-            get { return _class.ToString().ToUpperInvariant(); }
+            get { return s_names[_class]; }
         }
 
         public IType LMMType

@@ -2,7 +2,7 @@
 // language model from their operands (comparisons are BOOL, else the real or the larger operand's type).
 namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 {
-    public class ExpressionTypifier : IExpressionTypifier2
+    public class ExpressionTypifier : IExpressionTypifier5
     {
         public void TypifyExpression(IExpression expr)
         {

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 {
-    public class Signature : ISignature
+    public class Signature : ISignature6
     {
         readonly List<IVariable> _locals = new List<IVariable>();
         readonly List<IVariable> _inputs = new List<IVariable>();
@@ -188,5 +188,79 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         {
             get { return Guid.Empty; }
         }
+
+        #region ISignature2..6: no interface or base expressions, checksums or precompile ids of its own
+
+        IExpression[] ISignature2.InterfaceExpressions
+        {
+            get { return new IExpression[0]; }
+        }
+
+        INameExpression ISignature2.NameExpression
+        {
+            get { return null; }
+        }
+
+        IExpression ISignature2.BaseExpression
+        {
+            get { return null; }
+        }
+
+        IEnumerable<object> ISignature2.Messages
+        {
+            get { return new object[0]; }
+        }
+
+        object ISignature2.IterateNull(object getBaseSignature)
+        {
+            return null;
+        }
+
+        string ISignature4.ChecksumNoInit
+        {
+            get { return null; }
+        }
+
+        string ISignature4.Checksum
+        {
+            get { return null; }
+        }
+
+        int ISignature4.PackMode
+        {
+            get { return 0; }
+        }
+
+        IEnumerable<int> ISignature6.PrecompileInterfaceSignatureIds
+        {
+            get { return InterfaceIds; }
+        }
+
+        int ISignature6.PrecompileBaseSignatureId
+        {
+            get { return BaseSignatureId; }
+        }
+
+        int ISignature6.PrecompileParentId
+        {
+            get { return ParentSignatureId; }
+        }
+
+        int ISignature6.PrecompileId
+        {
+            get { return Id; }
+        }
+
+        bool ISignature6.IsCompiledLibraryObject
+        {
+            get { return false; }
+        }
+
+        object ISignature6.this[int offset]
+        {
+            get { return null; }
+        }
+
+        #endregion
     }
 }

@@ -6,7 +6,7 @@ using PELTELOR.ElreVia.ConvertedIECCode;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 {
-    public class Variable : IVariable
+    public class Variable : IVariable4
     {
         public Variable(string stName, ICompiledType type, IDataLocation location, params string[] attributes)
         {
@@ -87,6 +87,21 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         public void WriteValueAsString(string stVariableValue, IGlobalContext globalContext)
         {
             throw new NotImplementedException();
+        }
+
+        string IVariable2.GetAttributeValue(string stName)
+        {
+            return GetAttributeValue(stName);
+        }
+
+        void IVariable2.AddAttribute(string stName, string stValue)
+        {
+            Attributes = Attributes.Concat(new[] { stName }).ToArray();
+        }
+
+        int IVariable4.PrecompileId
+        {
+            get { return 0; }
         }
     }
 }

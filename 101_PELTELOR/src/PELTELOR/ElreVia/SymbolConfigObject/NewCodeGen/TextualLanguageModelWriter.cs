@@ -197,9 +197,6 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 
         internal static string QualifyTypeClass(ExportedTypesSignature exportSignature)
         {
-            // The lookup relies on TypeClass values running contiguously from 0 in declaration
-            // order. The table is indexed by the enum's integer value but was filled by position
-            // in `Enum.GetValues`.
             return s_QualifiedTypeClassesStrings[(int)exportSignature.TypeClass];
         }
 
@@ -208,17 +205,19 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 
         static TextualLanguageModelWriter()
         {
-            var values = (TypeClass[])Enum.GetValues(typeof(TypeClass));
-            s_QualifiedTypeClassesStrings = new string[values.Length];
+            // The table is indexed by the enum's integer value; a value named twice keeps the name
+            // declared first.
+            var fields = typeof(TypeClass).GetFields(BindingFlags.Public | BindingFlags.Static);
+            s_QualifiedTypeClassesStrings = new string[fields.Max(f => (int)f.GetValue(null)) + 1];
 
-            for (int i = 0; i < values.Length; ++i)
+            foreach (var field in fields)
             {
-                var value = values[i];
                 // For example, a TypeClass value named Bool becomes
                 // "IecVarAccessLibrary.IBaseLibrary.TypeClass.TYPE_BOOL". The upper-casing uses
                 // the invariant culture, so names are stable on every machine culture.
-                string qualifiedString = TYPE_CLASS_QUALIFIED_PREFIX + value.ToString().ToUpperInvariant();
-                s_QualifiedTypeClassesStrings[i] = qualifiedString;
+                int value = (int)field.GetValue(null);
+                if (s_QualifiedTypeClassesStrings[value] == null)
+                    s_QualifiedTypeClassesStrings[value] = TYPE_CLASS_QUALIFIED_PREFIX + field.Name.ToUpperInvariant();
             }
         }
 
