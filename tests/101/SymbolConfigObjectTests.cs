@@ -133,6 +133,12 @@ namespace Tests.P101
                     Assert.Contains("<Node name=\"count\" type=\"T_INT\" access=\"ReadWrite\" />", xml);
                     Assert.Contains("<Node name=\"flag\" type=\"T_BOOL\" access=\"ReadOnly\" />", xml);
                     Assert.DoesNotContain("spare", xml);
+
+                    // The configuration is saved with the project and read back.
+                    project.SaveAndReopen();
+                    var read = (SymbolConfigObject)om.GetObjectToRead(project.Handle, guid).Object;
+                    Assert.Equal(new[] { "count", "flag" }, read.SelectedSignatures.Single().Variables.Select(v => v.Name));
+                    Assert.Equal(SymbolAccess.Read, read.SelectedSignatures.Single().Variables.Last().Access);
                 }
                 finally
                 {

@@ -54,11 +54,9 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
         internal static IMetaObjectStub GetChildSymbolConfigIf(Guid guidApplication)
         {
             var project = APEnvironment.Engine.Projects.PrimaryProject;
-            if (project == null)
+            if (project == null || !APEnvironment.ObjectMgr.ExistsObject(project.Handle, guidApplication))
                 return null;
             IMetaObjectStub application = APEnvironment.ObjectMgr.GetMetaObjectStub(project.Handle, guidApplication);
-            if (application == null)
-                return null;
             return application.SubObjectGuids
                 .Select(guid => APEnvironment.ObjectMgr.GetMetaObjectStub(project.Handle, guid))
                 .FirstOrDefault(stub => stub != null && typeof(SymbolConfigObject).IsAssignableFrom(stub.ObjectType));
