@@ -18,6 +18,14 @@ namespace Tests.P025
     [Collection("Projects of the engine")]
     public class ProfinetIOTests : IDisposable
     {
+        internal const string PlcDescription = "<DeviceDescription><Device><DeviceIdentification><Type>4102</Type><Id>0000 1234</Id>"
+            + "<Version>3.5.15.0</Version></DeviceIdentification><DeviceInfo><Name>PLC</Name></DeviceInfo>"
+            + "<Connector connectorId='1' moduleType='4096' role='parent' interface='Common.Ethernet' /></Device></DeviceDescription>";
+
+        internal const string ControllerDescription = "<DeviceDescription><Device><DeviceIdentification><Type>80</Type><Id>Controller</Id><Version>1.0.0.0</Version></DeviceIdentification>"
+            + "<DeviceInfo><Name>Controller</Name></DeviceInfo><Connector connectorId='1' moduleType='80' role='parent' interface='Common.PNIO2' />"
+            + "<Connector connectorId='2' moduleType='4097' role='child' interface='Common.Ethernet' /></Device></DeviceDescription>";
+
         readonly string _folder = Path.Combine(Path.GetTempPath(), "025-" + Guid.NewGuid().ToString("N"));
         readonly IProject _project;
 
@@ -67,15 +75,27 @@ namespace Tests.P025
             SystemInstances.Engine.Frame = frame;
             try
             {
-                var controller = GenericDeviceObject.FromDescriptionText(
-                    "<DeviceDescription><Device><DeviceIdentification><Type>80</Type><Id>Controller</Id><Version>1.0.0.0</Version></DeviceIdentification>" +
-                    "<DeviceInfo><Name>Controller</Name></DeviceInfo><Connector connectorId='1' moduleType='80' role='parent' interface='Common.PNIO2' /></Device></DeviceDescription>", _folder);
-                Guid master = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), controller, "Controller", -1);
+                // The controller sits in a PLC, as the configuration's reload reads it.
+                Guid plc = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), GenericDeviceObject.FromDescriptionText(PlcDescription, _folder), "PLC", -1);
+                Guid master = SystemInstances.ObjectMgr.AddObject(_project.Handle, plc, Guid.NewGuid(), GenericDeviceObject.FromDescriptionText(ControllerDescription, _folder), "Controller", -1);
                 var device = GenericDeviceObject.FromDescription(ConvertedDescription());
                 Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, master, Guid.NewGuid(), device, "TestIO", -1);
                 frame.Show();
-                IEditorView view = frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, guid), Guid.Empty, null);
-                Application.DoEvents();
+                var output = new StringWriter();
+                TextWriter console = Console.Out;
+                Console.SetOut(output);
+                IEditorView view;
+                try
+                {
+                    view = frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, guid), Guid.Empty, null);
+                    Application.DoEvents();
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                }
+                // The editors and their pages load without an error.
+                Assert.Equal("", string.Join("\n", output.ToString().Split('\n').Where(l => l.StartsWith("Error"))));
                 var editorView = Assert.IsType<DeviceEditorView>(view);
                 Assert.Contains(editorView.ConnectorEditors, editor => editor.GetType().Name == "PNIOSlaveConnectorEditor");
                 // The slave's parameters page with its record data editor, registered on the device.

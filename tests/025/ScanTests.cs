@@ -12,50 +12,9 @@ using Xunit;
 
 namespace Tests.P025
 {
-    /// <summary>The slave scan against the controller's network stand-in, and the rules of its data.</summary>
-    public class ScanTests : IDisposable
+    /// <summary>The rules of the scan's data.</summary>
+    public class ScanTests
     {
-        public void Dispose()
-        {
-            FieldbusScanService.Network.Clear();
-        }
-
-        static IScanConnector Station(string stName, byte[] identData)
-        {
-            var station = new ScanConnector(81);
-            station.Tags[DeviceScanner.TagStationName] = System.Text.Encoding.ASCII.GetBytes(stName);
-            station.Tags[DeviceScanner.TagMac] = new byte[] { 0, 1, 2, 3, 4, 5 };
-            station.Tags[DeviceScanner.TagIPAddress] = new byte[] { 192, 168, 0, 10 };
-            station.Tags[DeviceScanner.TagVendorId] = new byte[] { 0x12, 0x34 };
-            station.Tags[DeviceScanner.TagDeviceId] = new byte[] { 0x00, 0x01 };
-            if (identData != null)
-                station.Tags[DeviceScanner.TagIdentData] = identData;
-            return station;
-        }
-
-        [Fact]
-        public void AScanReadsEachStationOnTheControllersNetworkWithItsModules()
-        {
-            // Real identification data: block header, one API with slot 1 (module 0x10) holding subslot 1 (submodule 0x11).
-            byte[] identData = { 0x00, 0x13, 0x00, 0x18, 1, 1, 0, 1, 0, 0, 0, 0, 0, 1, 0, 1, 0, 0, 0, 0x10, 0, 1, 0, 1, 0, 0, 0, 0x11 };
-            FieldbusScanService.Network.Add(Station("io-1", identData));
-            FieldbusScanService.Network.Add(Station("io-2", null));
-
-            List<PNScanInfo> stations = new DeviceScanner().Scan(GenericDeviceObject.FromDescriptionText(
-                "<DeviceDescription><Device><DeviceIdentification><Type>80</Type><Id>C</Id><Version>1</Version></DeviceIdentification></Device></DeviceDescription>", System.IO.Path.GetTempPath()));
-
-            Assert.Equal(new[] { "io-1", "io-2" }, stations.Select(s => s.StationName).ToArray());
-            PNScanInfo first = stations[0];
-            Assert.Equal(new byte[] { 192, 168, 0, 10 }, first.IPAddress);
-            Assert.Equal(new byte[4], first.SubnetMask);
-            Assert.Equal("0x1234_0x0001", DevicePNIOScanFactory.CreateDeviceID(first.iVendorId, first.iProductID));
-            var slot = first.IdentData.APIs.Single().slots.Single();
-            Assert.Equal(0x10u, slot.moduleIdentNr);
-            Assert.Equal(0x11u, slot.subslots.Single().submoduleIdentNr);
-            Assert.Null(stations[1].IdentData);
-            Assert.Throws<OnlineManagerException>(() => new DeviceScanner().Scan(null));
-        }
-
         [Fact]
         public void TheScansParametersAreReadBackIntoTheSlavesIdentification()
         {

@@ -1,10 +1,12 @@
-// Stand-in for the controller's fieldbus scan service (a device, so a plain in-process stand-in
-// on this machine): the system instance for ICustomScanService. It connects to any controller
-// device and answers a scan with the devices put on its network in memory (each a scanned
-// connector with the tags the device would answer), in the order they were put there.
+// Stand-in for the controller's fieldbus scan service: the system instance for ICustomScanService.
+// It connects to the online device of the controller that the fieldbus master sits in (the topmost
+// device above it, as the online manager reaches it through its gateway), runs the scan service of
+// the fieldbus's service group there and reads each device of the answer (a complex tag a device:
+// its connector type in tag 0, then the tags of its answer) into a scanned connector.
+using System;
 using System.Collections.Generic;
-using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.DeviceObject;
 
@@ -13,47 +15,69 @@ namespace PELTELOR.ElreVia.Core
     [SystemInterface("PELTELOR.ElreVia.Core.ICustomScanService")]
     public class FieldbusScanService : ICustomScanService
     {
-        static readonly List<IScanConnector> s_network = new List<IScanConnector>();
+        /// <summary>The scan command of a fieldbus's service group.</summary>
+        public const int CMD_SCAN = 1;
 
-        IDeviceObject _master;
+        IOnlineDevice _device;
 
-        /// <summary>The devices on the network, in the order a scan finds them.</summary>
-        public static List<IScanConnector> Network
-        {
-            get { return s_network; }
-        }
-
+        /// <summary>Connects to the controller of the master; false when it has none or it cannot be reached.</summary>
         public bool Connect(IDeviceObject master)
         {
-            _master = master;
-            return master != null;
+            Disconnect();
+            if (master == null || master.MetaObject == null)
+                return false;
+            IMetaObjectStub host = SystemInstances.ObjectMgr.GetMetaObjectStub(master.MetaObject.ProjectHandle, master.MetaObject.ObjectGuid);
+            while (host.ParentObjectGuid != Guid.Empty)
+                host = SystemInstances.ObjectMgr.GetMetaObjectStub(host.ProjectHandle, host.ParentObjectGuid);
+            try
+            {
+                IOnlineDevice device = SystemInstances.OnlineMgr.GetOnlineDevice(host.ObjectGuid);
+                _device = device;
+                if (device is IOnlineDevice3)
+                    ((IOnlineDevice3)device).SharedConnect(this);
+                else if (!device.IsConnected)
+                    device.Connect();
+                return device.IsConnected;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
-        /// <summary>The scan answer is read by ParseScanResult; no service reader is needed.</summary>
         public IServiceReader OpenScanService(int nServiceGroup)
         {
-            return null;
+            return _device.ExecuteService(_device.CreateService(nServiceGroup, CMD_SCAN));
         }
 
-        /// <summary>A copy of each device on the network (connected to a controller only).</summary>
         public List<IScanConnector> ParseScanResult(IServiceReader svcReader)
         {
             var result = new List<IScanConnector>();
-            if (_master == null)
-                return result;
-            foreach (IScanConnector device in s_network)
+            foreach (IServiceTagReader device in svcReader)
             {
-                var copy = new ScanConnector(device.ModuleType);
-                foreach (KeyValuePair<ushort, byte[]> tag in device.Tags)
-                    copy.Tags[tag.Key] = tag.Value.ToArray();
-                result.Add(copy);
+                if (device.IsDataTag)
+                    continue;
+                ScanConnector connector = null;
+                foreach (IServiceTagReader tag in device)
+                {
+                    if (tag.TagId == 0)
+                        connector = new ScanConnector(tag.ReadUShort());
+                    else if (connector != null && tag.IsDataTag)
+                        connector.Tags[(ushort)tag.TagId] = tag.ReadBytes();
+                }
+                if (connector != null)
+                    result.Add(connector);
             }
             return result;
         }
 
         public void Disconnect()
         {
-            _master = null;
+            if (_device is IOnlineDevice3)
+                ((IOnlineDevice3)_device).SharedDisconnect(this);
+            else if (_device != null && _device.IsConnected)
+                _device.Disconnect();
+            _device = null;
         }
 
         public void Dispose()

@@ -409,9 +409,10 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return false; }
         }
 
+        /// <summary>The module tree from the device: from its first parent-side connector (else its first connector).</summary>
         public IIoModuleIterator CreateModuleIterator()
         {
-            return null;
+            return new IoModuleIterator(_liConnectors.FirstOrDefault(c => c.ConnectorRole == ConnectorRole.Parent) ?? _liConnectors.FirstOrDefault());
         }
 
         public bool SimulationMode

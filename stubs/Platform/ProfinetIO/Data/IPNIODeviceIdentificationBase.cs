@@ -4,5 +4,11 @@ namespace PELTELOR.ElreVia.ProfinetIO.Data
     public interface IPNIODeviceIdentificationBase
     {
         string StationName { get; }
+
+        byte[] IPAddress { get; }
+
+        byte[] SubnetMask { get; }
+
+        byte[] DefaultGateway { get; }
     }
 }

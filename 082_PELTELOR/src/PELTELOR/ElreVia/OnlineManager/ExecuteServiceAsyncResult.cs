@@ -7,8 +7,8 @@ namespace PELTELOR.ElreVia.OnlineManager
 {
 	/// <summary>
 	/// The pending execution of one service on a device: it holds the request, and after the
-	/// channel answered, the reply stream or the exception. The callback is called once on
-	/// completion.
+	/// channel answered, the reply stream or the exception. The callback is called once on a
+	/// completion that came later; on one that completed synchronously the caller ends it itself.
 	/// </summary>
 	internal class ExecuteServiceAsyncResult : IAsyncResult
 	{
@@ -57,7 +57,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 			_bCompletedSynchronously = bCompletedSynchronously;
 			_bCompleted = true;
 			_waitHandle.Set();
-			if (_callback != null)
+			if (_callback != null && !bCompletedSynchronously)
 				_callback(this);
 		}
 	}

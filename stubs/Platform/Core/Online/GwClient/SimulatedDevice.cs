@@ -3,7 +3,9 @@
 // clients in and out, lists its applications and their states, logs clients in to an application it
 // holds and keeps the breakpoints they set and clear in its code, reads, writes and forces the memory
 // that the monitoring byte code addresses, runs a few PLC shell commands, and keeps a logger of what
-// happened. A service it does not know is answered as unsupported.
+// happened. As a PROFINET IO controller it answers the scan of the stations on its network, their
+// nomination, and the fieldbus services (record data read and write, diagnosis, acknowledge, factory
+// reset) from the stations it is given. A service it does not know is answered as unsupported.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,6 +60,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
             TargetVersion = 0x03050F00;
             Properties = TargetProperties.SUPPORTED_MONITORING_V2;
             Applications = new List<SimulatedApplication>();
+            ProfinetStations = new List<SimulatedProfinetStation>();
         }
 
         public static IList<SimulatedDevice> All
@@ -119,6 +122,9 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
         public TargetProperties Properties { get; set; }
 
         public IList<SimulatedApplication> Applications { get; private set; }
+
+        /// <summary>The PROFINET IO devices on the controller's network.</summary>
+        public IList<SimulatedProfinetStation> ProfinetStations { get; private set; }
 
         /// <summary>The sessions of the clients logged in.</summary>
         public int SessionCount
@@ -226,6 +232,12 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
                 case (27 << 16) | 2:
                 case (27 << 16) | 3:
                     return Write(tags, usCommand == 3);
+                case (80 << 16) | 1:
+                    return ProfinetScan();
+                case (11 << 16) | 3:
+                    return ProfinetNominate(tags);
+                case (25 << 16) | 1:
+                    return ProfinetService(tags);
                 default:
                     return new List<ServiceTag> { ServiceTag.Of(TAG_UNSUPPORTED, (ushort)ERROR.NotSupported) };
             }
@@ -498,6 +510,176 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
             byte[] result = new byte[nSize];
             Array.Copy(memory, nOffset, result, 0, Math.Min(nSize, nLength));
             return result;
+        }
+
+        /// <summary>The scan of the PROFINET network: a complex tag a station, its connector type in tag 0, then the tags of its answer.</summary>
+        private List<ServiceTag> ProfinetScan()
+        {
+            return ProfinetStations.Select(s => new ServiceTag(0x81, new[] { ServiceTag.Of(0, (ushort)s.ModuleType) }
+                .Concat(s.ScanTags().Select(t => new ServiceTag(t.Key, t.Value))))).ToList();
+        }
+
+        /// <summary>
+        /// Names the station of the MAC address block (11) with the name (10), IP address (12) and
+        /// subnet mask (13) blocks of the request; the result (0, or 1 for no such station) in tag 1.
+        /// </summary>
+        private List<ServiceTag> ProfinetNominate(List<ServiceTag> tags)
+        {
+            ServiceTag request = tags.FirstOrDefault(t => t.Id == 129);
+            Dictionary<int, byte[]> blocks = new Dictionary<int, byte[]>();
+            foreach (ServiceTag block in request == null ? new List<ServiceTag>() : request.Children.Where(t => t.Id == 3))
+            {
+                BinaryReader reader = block.OpenData();
+                int nBlock = reader.ReadInt32();
+                reader.ReadUInt16();
+                reader.ReadUInt16();
+                blocks[nBlock] = reader.ReadBytes(block.Data.Length - 8);
+            }
+            byte[] mac;
+            SimulatedProfinetStation station = blocks.TryGetValue(11, out mac) ? ProfinetStations.FirstOrDefault(s => s.Mac.SequenceEqual(mac.Take(6))) : null;
+            if (station == null)
+                return new List<ServiceTag> { ServiceTag.Of(1, (ushort)1) };
+            if (blocks.ContainsKey(10))
+                station.StationName = new ServiceTag(0, blocks[10]).ReadString(Encoding.ASCII);
+            if (blocks.ContainsKey(12))
+                station.IPAddress = blocks[12].Take(4).ToArray();
+            if (blocks.ContainsKey(13))
+                station.SubnetMask = blocks[13].Take(4).ToArray();
+            AddLog(LogSeverity.Information, 80, string.Format("PROFINET station {0} nominated", station.StationName));
+            return new List<ServiceTag> { ServiceTag.Of(1, (ushort)0) };
+        }
+
+        /// <summary>
+        /// A fieldbus service for the station of an IP address: tag 129 holds in tag 1 the module
+        /// instance, the address, the reference number and the service, in tag 3 its data. The
+        /// reply carries the reference number (2) and the answer (4); a station that is not on the
+        /// network is answered with error 770.
+        /// </summary>
+        private List<ServiceTag> ProfinetService(List<ServiceTag> tags)
+        {
+            ServiceTag request = tags.FirstOrDefault(t => t.Id == 129);
+            ServiceTag header = request == null ? null : request[1];
+            if (header == null)
+                return new List<ServiceTag> { ServiceTag.Of(TAG_UNSUPPORTED, (ushort)ERROR.NotSupported) };
+            BinaryReader reader = header.OpenData();
+            reader.ReadUInt32();
+            uint uiAddress = reader.ReadUInt32();
+            byte[] referenceNumber = reader.ReadBytes(16);
+            byte byService = reader.ReadByte();
+            ServiceTag data = request[3];
+            BinaryReader input = new BinaryReader(new MemoryStream(data == null ? new byte[0] : data.Data));
+            SimulatedProfinetStation station;
+            byte[] answer;
+            switch (byService)
+            {
+                case 4:
+                case 5:
+                    answer = ProfinetRecord(ProfinetStations.FirstOrDefault(s => s.Address == uiAddress), input, byService == 5);
+                    break;
+                case 2:
+                case 3:
+                    station = ProfinetStations.FirstOrDefault(s => s.Address == uiAddress);
+                    if (station == null)
+                        return new List<ServiceTag> { ServiceTag.Of(0xFF7F, (ushort)770) };
+                    input.ReadUInt32();
+                    ushort usSlot = input.ReadUInt16(), usSubslot = input.ReadUInt16();
+                    Predicate<SimulatedProfinetStation.Alarm> ofSubmodule = a => a.Slot == usSlot && (usSubslot == 0 || a.Subslot == usSubslot);
+                    if (byService == 3)
+                    {
+                        station.Alarms.RemoveAll(ofSubmodule);
+                        answer = new byte[0];
+                    }
+                    else
+                        answer = ProfinetAlarms(station, station.Alarms.FindAll(ofSubmodule));
+                    break;
+                case 6:
+                    byte[] mac = input.ReadBytes(6);
+                    station = ProfinetStations.FirstOrDefault(s => s.Mac.SequenceEqual(mac));
+                    if (station != null)
+                        station.ResetToFactory();
+                    answer = ServiceTag.Of(0, station == null ? 0xC00C0032 : 0u, 0u).Data;
+                    break;
+                default:
+                    return new List<ServiceTag> { ServiceTag.Of(0xFF7F, (ushort)770) };
+            }
+            return new List<ServiceTag> { new ServiceTag(129, new[] { ServiceTag.Of(2, referenceNumber), new ServiceTag(4, answer) }) };
+        }
+
+        /// <summary>
+        /// Reads or writes a data record of a station (big-endian answer: the stack status, the
+        /// command, the PNIO status, the API, for a read the data length, the slot, subslot and
+        /// index, two additional values, for a read a reserved word and the data). A station
+        /// that is not on the network gets the stack status "not projected" (0xC00C0032); a read of
+        /// a record it does not hold the PNIO status "invalid index" (0xDE80B000).
+        /// </summary>
+        private byte[] ProfinetRecord(SimulatedProfinetStation station, BinaryReader input, bool bWrite)
+        {
+            uint uiApi = input.ReadUInt32();
+            byte[] data = null;
+            int nLength = bWrite ? input.ReadInt32() : 0;
+            ushort usSlot = input.ReadUInt16(), usSubslot = input.ReadUInt16(), usIndex = input.ReadUInt16();
+            string stKey = SimulatedProfinetStation.RecordKey(uiApi, usSlot, usSubslot, usIndex);
+            uint uiStatus = 0, uiPnio = 0;
+            if (station == null)
+                uiStatus = 0xC00C0032;
+            else if (bWrite)
+                station.Records[stKey] = input.ReadBytes(nLength);
+            else if (!station.Records.TryGetValue(stKey, out data))
+                uiPnio = 0xDE80B000;
+            data = data ?? new byte[0];
+            var writer = new SimulatedProfinetStation.BigEndianWriter();
+            writer.Write(uiStatus);
+            writer.Write(bWrite ? 5u : 4u);
+            writer.Write(uiPnio);
+            writer.Write(uiApi);
+            if (!bWrite)
+                writer.Write((uint)data.Length);
+            writer.Write(usSlot);
+            writer.Write(usSubslot);
+            writer.Write(usIndex);
+            writer.Write((ushort)0);
+            writer.Write((ushort)0);
+            if (!bWrite)
+            {
+                writer.Write((ushort)0);
+                writer.Write(data);
+            }
+            return writer.ToArray();
+        }
+
+        /// <summary>
+        /// The alarms: their count, then each with its time (seconds since 1970), its item length,
+        /// version 1.0, type, API 0, slot, subslot, module and submodule ident, specifier, user
+        /// structure identifier and up to 36 bytes of data.
+        /// </summary>
+        private static byte[] ProfinetAlarms(SimulatedProfinetStation station, List<SimulatedProfinetStation.Alarm> alarms)
+        {
+            MemoryStream stream = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(stream);
+            writer.Write((ushort)alarms.Count);
+            foreach (SimulatedProfinetStation.Alarm alarm in alarms)
+            {
+                SimulatedProfinetStation.Submodule submodule = station.Submodules.FirstOrDefault(s => s.Slot == alarm.Slot && s.Subslot == alarm.Subslot);
+                byte[] data = (alarm.Data ?? new byte[0]).Take(36).ToArray();
+                writer.Write((uint)(alarm.Time - new DateTime(1970, 1, 1)).TotalSeconds);
+                writer.Write((byte)0);
+                writer.Write((byte)1);
+                writer.Write((ushort)(0x1C + data.Length));
+                writer.Write((byte)1);
+                writer.Write((byte)0);
+                writer.Write(alarm.AlarmType);
+                writer.Write(0u);
+                writer.Write(alarm.Slot);
+                writer.Write(alarm.Subslot);
+                writer.Write(submodule == null ? 0u : submodule.ModuleIdent);
+                writer.Write(submodule == null ? 0u : submodule.SubmoduleIdent);
+                writer.Write(alarm.Specifier);
+                writer.Write(alarm.UserStructIdentifier);
+                writer.Write(data);
+                writer.Write(new byte[36 - data.Length]);
+            }
+            writer.Flush();
+            return stream.ToArray();
         }
 
         private void AddLog(LogSeverity severity, uint uiComponentId, string stText)
