@@ -25,6 +25,7 @@ namespace Tests.P025
     [Collection("Projects of the engine")]
     public class OnlineTests : IDisposable
     {
+        static readonly Guid SVDEVICES = new Guid("{D9B2B2CC-EA99-4c3b-AA42-1E5C49E65B84}");
         readonly string _folder = Path.Combine(Path.GetTempPath(), "025-" + Guid.NewGuid().ToString("N"));
         readonly IProject _project;
         readonly IGateway _gateway;
@@ -94,6 +95,26 @@ namespace Tests.P025
         }
 
         [Fact]
+        public void TheDeviceScanOfTheControllerListsItsStationsThroughThePROFINETScanner()
+        {
+            var scan = PELTELOR.ElreVia.DeviceScan.ScanDeviceFromTarget.Instance;
+            // The factory's instance for the controller, as the device scan takes it.
+            scan.Factory = ((PELTELOR.ElreVia.DeviceScan.IDeviceScannerFactory3)ComponentManager.Singleton.CreateInstance(new Guid("{3ABF5ACD-9882-4453-8DB0-DF53866F9F8D}"))).GetInstance(_project.Handle, _controller);
+            try
+            {
+                var device = scan.ScanDevices(Controller, 80).Single();
+                Assert.Equal("0x1234_0x0001", device.DeviceType);
+                Assert.Equal(new[] { "io-1", "00:01:02:03:04:05", "192.168.0.10", "255.255.255.0" },
+                    device.AdditionalParams.Select(p => p.stValue).Take(4).ToArray());
+            }
+            finally
+            {
+                scan.Disconnect();
+                scan.Factory = null;
+            }
+        }
+
+        [Fact]
         public void AScanOfAControllerThatCannotBeReachedFails()
         {
             // A PLC that names no gateway.
@@ -101,6 +122,66 @@ namespace Tests.P025
             Guid controller = SystemInstances.ObjectMgr.AddObject(_project.Handle, plc, Guid.NewGuid(), GenericDeviceObject.FromDescriptionText(ProfinetIOTests.ControllerDescription, _folder), "Controller2", -1);
             Assert.Throws<OnlineManagerException>(() => new DeviceScanner().Scan((IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, controller).Object));
             Assert.Throws<OnlineManagerException>(() => new DeviceScanner().Scan(null));
+        }
+
+        /// <summary>Runs the command on the selected object, answering its dialog with the job and closing it.</summary>
+        static void RunDialogCommand(IStandardCommand command, Action<Form> job)
+        {
+            Exception failure = null;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                try
+                {
+                    job(dialog);
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+                dialog.Close();
+            };
+            timer.Start();
+            command.ExecuteBatch(new string[0]);
+            timer.Dispose();
+            if (failure != null)
+                throw failure;
+        }
+
+        [Fact]
+        public void TheSlaveScanCommandShowsTheStationsOfTheSlavesType()
+        {
+            _plc.ProfinetStations.Add(new SimulatedProfinetStation("other", new byte[] { 0, 1, 2, 3, 4, 6 }) { VendorId = 0x1234, DeviceId = 2 });
+            Guid slave = SystemInstances.ObjectMgr.AddObject(_project.Handle, _controller, Guid.NewGuid(),
+                GenericDeviceObject.FromDescription(ProfinetIOTests.ConvertedDescription(_folder)), "TestIO", -1);
+            var command = (IStandardCommand)ComponentManager.Singleton.CreateInstance(new Guid("{18E1EC9D-B571-4cfb-9E3D-D94DD05B3F7F}"));
+            ((PELTELOR.ElreVia.Core.Host.Project)_project).SelectedSVNodes = new[] { SystemInstances.ObjectMgr.GetStructuredView(_project.Handle, SVDEVICES).GetNode(slave) };
+            try
+            {
+                Assert.True(command.IsVisible(true));
+                string[] shown = null;
+                RunDialogCommand(command, dialog =>
+                {
+                    var form = (DeviceScanForm)dialog;
+                    AllControls(form).OfType<Button>().Single(b => b.Text == ScanRes.ButtonScan).PerformClick();
+                    shown = Enumerable.Range(0, form.Model.Sentinel.ChildCount).Select(i => ((ScanTableNode)form.Model.Sentinel.GetChild(i)).ScanInfo.StationName).ToArray();
+                });
+                // Only the station of the slave's vendor and device.
+                Assert.Equal(new[] { "io-1" }, shown);
+            }
+            finally
+            {
+                ((PELTELOR.ElreVia.Core.Host.Project)_project).SelectedSVNodes = new PELTELOR.ElreVia.Core.Objects.ISVNode[0];
+            }
+        }
+
+        static IEnumerable<Control> AllControls(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(AllControls(c)));
         }
 
         [Fact]

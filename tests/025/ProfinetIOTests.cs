@@ -43,15 +43,15 @@ namespace Tests.P025
         }
 
         /// <summary>The device description that the GSDML converter makes of the test file's access point.</summary>
-        string ConvertedDescription()
+        internal static string ConvertedDescription(string stFolder)
         {
             var converter = (GsdmlDeviceDescriptionConverter)((IDeviceDescriptionConverterFactory)ComponentManager.Singleton
                 .CreateInstance(new Guid("{6066AEF4-F19A-41ac-A249-721BDAE32D40}"))).Create();
             using (Stream stream = File.OpenRead(GsdmlTests.GsdmlFile))
                 converter.Import(stream, GsdmlTests.GsdmlFile);
             // The description refers to its GSDML file beside it, as the repository installs them.
-            File.Copy(GsdmlTests.GsdmlFile, Path.Combine(_folder, Path.GetFileName(GsdmlTests.GsdmlFile)));
-            string stPath = Path.Combine(_folder, "device.devdesc.xml");
+            File.Copy(GsdmlTests.GsdmlFile, Path.Combine(stFolder, Path.GetFileName(GsdmlTests.GsdmlFile)));
+            string stPath = Path.Combine(stFolder, "device.devdesc.xml");
             using (Stream output = File.Create(stPath))
                 converter.GetDeviceDescription(0, output);
             return stPath;
@@ -78,7 +78,7 @@ namespace Tests.P025
                 // The controller sits in a PLC, as the configuration's reload reads it.
                 Guid plc = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), GenericDeviceObject.FromDescriptionText(PlcDescription, _folder), "PLC", -1);
                 Guid master = SystemInstances.ObjectMgr.AddObject(_project.Handle, plc, Guid.NewGuid(), GenericDeviceObject.FromDescriptionText(ControllerDescription, _folder), "Controller", -1);
-                var device = GenericDeviceObject.FromDescription(ConvertedDescription());
+                var device = GenericDeviceObject.FromDescription(ConvertedDescription(_folder));
                 Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, master, Guid.NewGuid(), device, "TestIO", -1);
                 frame.Show();
                 var output = new StringWriter();

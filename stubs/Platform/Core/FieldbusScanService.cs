@@ -52,23 +52,8 @@ namespace PELTELOR.ElreVia.Core
 
         public List<IScanConnector> ParseScanResult(IServiceReader svcReader)
         {
-            var result = new List<IScanConnector>();
-            foreach (IServiceTagReader device in svcReader)
-            {
-                if (device.IsDataTag)
-                    continue;
-                ScanConnector connector = null;
-                foreach (IServiceTagReader tag in device)
-                {
-                    if (tag.TagId == 0)
-                        connector = new ScanConnector(tag.ReadUShort());
-                    else if (connector != null && tag.IsDataTag)
-                        connector.Tags[(ushort)tag.TagId] = tag.ReadBytes();
-                }
-                if (connector != null)
-                    result.Add(connector);
-            }
-            return result;
+            ushort usError;
+            return new ScanResultParser(svcReader).ReadData(out usError);
         }
 
         public void Disconnect()

@@ -1,10 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the result codes of a gateway
+// service, Ok being 0 as the device's own error codes have it.
 namespace PELTELOR.ElreVia.Core
 {
     public enum GatewayErrors
     {
-        Warning_More_Data_available,
         Ok,
+        Warning_More_Data_available,
         Error_Login_Not_Given,
         Error_Command_Not_Allowed,
         Error_Command_Not_Supported

@@ -5,7 +5,7 @@
 // that the monitoring byte code addresses, runs a few PLC shell commands, and keeps a logger of what
 // happened. As a PROFINET IO controller it answers the scan of the stations on its network, their
 // nomination, and the fieldbus services (record data read and write, diagnosis, acknowledge, factory
-// reset) from the stations it is given. A service it does not know is answered as unsupported.
+// reset) from the stations it is given, also as the answer of the device scan of the controller. A service it does not know is answered as unsupported.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -234,6 +234,8 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
                     return Write(tags, usCommand == 3);
                 case (80 << 16) | 1:
                     return ProfinetScan();
+                case (11 << 16) | 1:
+                    return ScanModules(tags);
                 case (11 << 16) | 3:
                     return ProfinetNominate(tags);
                 case (25 << 16) | 1:
@@ -517,6 +519,21 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
         {
             return ProfinetStations.Select(s => new ServiceTag(0x81, new[] { ServiceTag.Of(0, (ushort)s.ModuleType) }
                 .Concat(s.ScanTags().Select(t => new ServiceTag(t.Key, t.Value))))).ToList();
+        }
+
+        /// <summary>
+        /// The device scan of a bus below the root device of the request (tag 129, its tag 4 the
+        /// connector type first): the result 0 in tag 1, and for a PROFINET controller (80) the
+        /// stations on its network as the PROFINET scan lists them; other buses have no modules here.
+        /// </summary>
+        private List<ServiceTag> ScanModules(List<ServiceTag> tags)
+        {
+            ServiceTag request = tags.FirstOrDefault(t => t.Id == 129);
+            ServiceTag root = request == null ? null : request[4];
+            List<ServiceTag> reply = new List<ServiceTag> { ServiceTag.Of(1, (ushort)0) };
+            if (root != null && root.Data.Length >= 2 && BitConverter.ToUInt16(root.Data, 0) == 80)
+                reply.AddRange(ProfinetScan());
+            return reply;
         }
 
         /// <summary>
