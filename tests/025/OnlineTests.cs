@@ -179,6 +179,31 @@ namespace Tests.P025
             }
         }
 
+        [Fact]
+        public void TheTopologyCommandShowsTheStationsOnTheControllersNetwork()
+        {
+            var command = (IStandardCommand)ComponentManager.Singleton.CreateInstance(new Guid("{0861B406-77E6-41CC-B686-CEB4B2C6DA61}"));
+            ((PELTELOR.ElreVia.Core.Host.Project)_project).SelectedSVNodes = new[] { SystemInstances.ObjectMgr.GetStructuredView(_project.Handle, SVDEVICES).GetNode(_controller) };
+            try
+            {
+                Assert.True(command.IsVisible(true));
+                string[] shown = null;
+                RunDialogCommand(command, dialog =>
+                {
+                    // The dialog scans when it is shown, then reads each station's port data.
+                    Application.DoEvents();
+                    var model = AllControls(dialog).OfType<PELTELOR.ElreVia.Controls.Controls.TreeTableView>().Single().Model;
+                    shown = Enumerable.Range(0, model.Sentinel.ChildCount)
+                        .Select(i => ((PELTELOR.ElreVia.ProfinetIO.Topology.StationNode)model.Sentinel.GetChild(i)).TopoScanItem.slave.scanInfo.StationName).ToArray();
+                });
+                Assert.Equal(new[] { "io-1" }, shown);
+            }
+            finally
+            {
+                ((PELTELOR.ElreVia.Core.Host.Project)_project).SelectedSVNodes = new PELTELOR.ElreVia.Core.Objects.ISVNode[0];
+            }
+        }
+
         static IEnumerable<Control> AllControls(Control parent)
         {
             return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(AllControls(c)));
