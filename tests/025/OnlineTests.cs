@@ -111,6 +111,9 @@ namespace Tests.P025
             {
                 scan.Disconnect();
                 scan.Factory = null;
+                // The scan keeps the PLC it reached and its online device; other scans must not find them.
+                foreach (string stField in new[] { "_plcidentification", "_dev" })
+                    typeof(PELTELOR.ElreVia.DeviceScan.ScanDeviceFromTarget).GetField(stField, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(scan, null);
             }
         }
 
