@@ -5,6 +5,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ProfinetIO;
+using PELTELOR.ElreVia.ProfinetIO.Config;
 using PELTELOR.ElreVia.ProfinetIO.Data;
 using PELTELOR.ElreVia.ProfinetIO.Online;
 using PELTELOR.ElreVia.ProfinetIO.Scan;
@@ -12,7 +13,7 @@ using Xunit;
 
 namespace Tests.P025
 {
-    /// <summary>The rules of the scan's data.</summary>
+    /// <summary>The rules of the scan's data and of the IP suites of a controller's configuration.</summary>
     public class ScanTests
     {
         [Fact]
@@ -28,6 +29,33 @@ namespace Tests.P025
             Assert.Equal("io-1", ident.StationName);
             Assert.Equal(new byte[] { 192, 168, 0, 10 }, ident.IPAddress);
             Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 5 }, ident.Mac);
+        }
+
+        [Fact]
+        public void EachDeviceOfAConfigurationNeedsAnIPAddressOfItsOwnAGatewayInItsSubnetAndAValidUniqueName()
+        {
+            Func<string, byte[], byte[], SlaveConfig> slave = (stName, ip, gateway) => new SlaveConfig
+            {
+                guid = Guid.NewGuid(),
+                slaveCom = new SlaveIdentification { StationName = stName, IPAddress = ip, SubnetMask = new byte[] { 255, 255, 255, 0 }, DefaultGateway = gateway }
+            };
+            var config = new PNIOConfig
+            {
+                guid = Guid.NewGuid(),
+                masterConfig = new MasterConfig { StationName = "controller", IPAddress = new byte[] { 192, 168, 0, 1 }, SubnetMask = new byte[] { 255, 255, 255, 0 } },
+                slaveDevices = new List<SlaveConfig>
+                {
+                    slave("io-1", new byte[] { 192, 168, 0, 10 }, new byte[] { 192, 168, 0, 1 }),
+                    slave("io-1", new byte[] { 192, 168, 0, 1 }, new byte[] { 10, 0, 0, 1 }),
+                    slave("io_3", new byte[4], new byte[4])
+                }
+            };
+            Func<SlaveConfig, long[]> positions = s => new IPSuiteValidator(s.guid, config).Validate(s.slaveCom).Select(r => r.position).ToArray();
+            // The second takes the controller's address, sets a gateway of another subnet and the first's name.
+            Assert.Equal(new long[] { 0 }, new IPSuiteValidator(config.guid, config).Validate(config.masterConfig).Select(r => r.position).ToArray());
+            Assert.Equal(new long[] { 2 }, positions(config.slaveDevices[0]));
+            Assert.Equal(new long[] { 0, 1, 2 }, positions(config.slaveDevices[1]));
+            Assert.Equal(new long[] { 0, 2 }, positions(config.slaveDevices[2]));
         }
 
         [Theory]
