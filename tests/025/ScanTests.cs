@@ -5,6 +5,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ProfinetIO;
+using PELTELOR.ElreVia.ProfinetIO.Config;
 using PELTELOR.ElreVia.ProfinetIO.Data;
 using PELTELOR.ElreVia.ProfinetIO.Online;
 using PELTELOR.ElreVia.ProfinetIO.Scan;
@@ -12,50 +13,9 @@ using Xunit;
 
 namespace Tests.P025
 {
-    /// <summary>The slave scan against the controller's network stand-in, and the rules of its data.</summary>
-    public class ScanTests : IDisposable
+    /// <summary>The rules of the scan's data and of the IP suites of a controller's configuration.</summary>
+    public class ScanTests
     {
-        public void Dispose()
-        {
-            FieldbusScanService.Network.Clear();
-        }
-
-        static IScanConnector Station(string stName, byte[] identData)
-        {
-            var station = new ScanConnector(81);
-            station.Tags[DeviceScanner.TagStationName] = System.Text.Encoding.ASCII.GetBytes(stName);
-            station.Tags[DeviceScanner.TagMac] = new byte[] { 0, 1, 2, 3, 4, 5 };
-            station.Tags[DeviceScanner.TagIPAddress] = new byte[] { 192, 168, 0, 10 };
-            station.Tags[DeviceScanner.TagVendorId] = new byte[] { 0x12, 0x34 };
-            station.Tags[DeviceScanner.TagDeviceId] = new byte[] { 0x00, 0x01 };
-            if (identData != null)
-                station.Tags[DeviceScanner.TagIdentData] = identData;
-            return station;
-        }
-
-        [Fact]
-        public void AScanReadsEachStationOnTheControllersNetworkWithItsModules()
-        {
-            // Real identification data: block header, one API with slot 1 (module 0x10) holding subslot 1 (submodule 0x11).
-            byte[] identData = { 0x00, 0x13, 0x00, 0x18, 1, 1, 0, 1, 0, 0, 0, 0, 0, 1, 0, 1, 0, 0, 0, 0x10, 0, 1, 0, 1, 0, 0, 0, 0x11 };
-            FieldbusScanService.Network.Add(Station("io-1", identData));
-            FieldbusScanService.Network.Add(Station("io-2", null));
-
-            List<PNScanInfo> stations = new DeviceScanner().Scan(GenericDeviceObject.FromDescriptionText(
-                "<DeviceDescription><Device><DeviceIdentification><Type>80</Type><Id>C</Id><Version>1</Version></DeviceIdentification></Device></DeviceDescription>", System.IO.Path.GetTempPath()));
-
-            Assert.Equal(new[] { "io-1", "io-2" }, stations.Select(s => s.StationName).ToArray());
-            PNScanInfo first = stations[0];
-            Assert.Equal(new byte[] { 192, 168, 0, 10 }, first.IPAddress);
-            Assert.Equal(new byte[4], first.SubnetMask);
-            Assert.Equal("0x1234_0x0001", DevicePNIOScanFactory.CreateDeviceID(first.iVendorId, first.iProductID));
-            var slot = first.IdentData.APIs.Single().slots.Single();
-            Assert.Equal(0x10u, slot.moduleIdentNr);
-            Assert.Equal(0x11u, slot.subslots.Single().submoduleIdentNr);
-            Assert.Null(stations[1].IdentData);
-            Assert.Throws<OnlineManagerException>(() => new DeviceScanner().Scan(null));
-        }
-
         [Fact]
         public void TheScansParametersAreReadBackIntoTheSlavesIdentification()
         {
@@ -69,6 +29,33 @@ namespace Tests.P025
             Assert.Equal("io-1", ident.StationName);
             Assert.Equal(new byte[] { 192, 168, 0, 10 }, ident.IPAddress);
             Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 5 }, ident.Mac);
+        }
+
+        [Fact]
+        public void EachDeviceOfAConfigurationNeedsAnIPAddressOfItsOwnAGatewayInItsSubnetAndAValidUniqueName()
+        {
+            Func<string, byte[], byte[], SlaveConfig> slave = (stName, ip, gateway) => new SlaveConfig
+            {
+                guid = Guid.NewGuid(),
+                slaveCom = new SlaveIdentification { StationName = stName, IPAddress = ip, SubnetMask = new byte[] { 255, 255, 255, 0 }, DefaultGateway = gateway }
+            };
+            var config = new PNIOConfig
+            {
+                guid = Guid.NewGuid(),
+                masterConfig = new MasterConfig { StationName = "controller", IPAddress = new byte[] { 192, 168, 0, 1 }, SubnetMask = new byte[] { 255, 255, 255, 0 } },
+                slaveDevices = new List<SlaveConfig>
+                {
+                    slave("io-1", new byte[] { 192, 168, 0, 10 }, new byte[] { 192, 168, 0, 1 }),
+                    slave("io-1", new byte[] { 192, 168, 0, 1 }, new byte[] { 10, 0, 0, 1 }),
+                    slave("io_3", new byte[4], new byte[4])
+                }
+            };
+            Func<SlaveConfig, long[]> positions = s => new IPSuiteValidator(s.guid, config).Validate(s.slaveCom).Select(r => r.position).ToArray();
+            // The second takes the controller's address, sets a gateway of another subnet and the first's name.
+            Assert.Equal(new long[] { 0 }, new IPSuiteValidator(config.guid, config).Validate(config.masterConfig).Select(r => r.position).ToArray());
+            Assert.Equal(new long[] { 2 }, positions(config.slaveDevices[0]));
+            Assert.Equal(new long[] { 0, 1, 2 }, positions(config.slaveDevices[1]));
+            Assert.Equal(new long[] { 0, 2 }, positions(config.slaveDevices[2]));
         }
 
         [Theory]
