@@ -73,11 +73,20 @@ namespace Tests.P003
                 Assert.Throws<BatchInteractiveException>(() => command.ExecuteBatch(new string[0]));
             }
         }
-    
+
+        static void Run(string stWords)
+        {
+            string[] arguments;
+            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(stWords.Split(' '), out arguments);
+            Assert.True(command.Enabled, stWords);
+            command.ExecuteBatch(arguments);
+        }
+
         /// <summary>
         /// A project with a controller, an application and a POU of structured text, compiled and
         /// logged in to the simulated controller behind the local gateway: a breakpoint set and
-        /// enabled at the second statement is held by the controller, disabled and cleared it is gone.
+        /// enabled at the second statement is held by the controller, disabled and cleared it is gone;
+        /// so it is when the commands toggle, disable and enable it at the cursor of the POU's editor.
         /// </summary>
         [Fact]
         public void ABreakpointIsSetOnlineInTheControllerAndRemovedWhenDisabledOrCleared()
@@ -129,6 +138,32 @@ namespace Tests.P003
 
                     IBP nowhere = manager.CreateBreakpoint(appGuid, project.Handle, pouGuid, PositionHelper.CombinePosition(text.GetLineId(2), 0), string.Empty, null, HitCountCondition.Always, -1);
                     Assert.False(manager.SetBreakpoint(nowhere));
+
+                    // The commands act at the cursor of the POU's editor in front, online on the application.
+                    project.Project.ActiveApplication = appGuid;
+                    var frame = new Frame();
+                    SystemInstances.Engine.Frame = frame;
+                    try
+                    {
+                        frame.Show();
+                        IEditorView editor = frame.OpenEditorView(om.GetMetaObjectStub(project.Handle, pouGuid), Guid.Empty, null);
+                        ((PELTELOR.ElreVia.OnlineUI.IHasOnlineMode)editor).OnlineState = new PELTELOR.ElreVia.OnlineUI.OnlineState { OnlineApplication = appGuid, InstancePath = string.Empty };
+                        editor.Select(PositionHelper.CombinePosition(text.GetLineId(1), 0), 0);
+                        Run("breakpoints toggle");
+                        Assert.Equal(new[] { Tuple.Create(CompileContext.CODE_AREA, 4u) }, plcApp.Breakpoints);
+                        Run("breakpoints disable");
+                        Assert.Empty(plcApp.Breakpoints);
+                        Run("breakpoints enable");
+                        Assert.Single(plcApp.Breakpoints);
+                        Run("breakpoints toggle");
+                        Assert.Empty(plcApp.Breakpoints);
+                        Assert.Empty(manager.GetBreakpoints(appGuid));
+                    }
+                    finally
+                    {
+                        SystemInstances.Engine.Frame = null;
+                        frame.Dispose();
+                    }
                     onlApp.Logout();
                 }
             }

@@ -1,5 +1,6 @@
 // Stand-in for the platform's POU editor plug-in: a view of an object whose implementation part
-// (the editor of its body language) is handed in by the language's editor factory and fills it.
+// (the editor of its body language) is handed in by the language's editor factory and fills it;
+// its online state is the implementation part's.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -7,11 +8,12 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.OnlineUI;
 
 namespace PELTELOR.ElreVia.POUEditor
 {
     [TypeGuid("{2901b2c5-e7fe-4c1d-942a-14b41ed5b3f3}")]
-    public class POUEditor : UserControl, IPOUEditor
+    public class POUEditor : UserControl, IPOUEditor, IHasOnlineMode
     {
         int _nProjectHandle = -1;
         Guid _objectGuid = Guid.Empty;
@@ -32,6 +34,16 @@ namespace PELTELOR.ElreVia.POUEditor
         public object ImplementationEditorView
         {
             get { return _implementation; }
+        }
+
+        public OnlineState OnlineState
+        {
+            get { return _implementation is IHasOnlineMode ? ((IHasOnlineMode)_implementation).OnlineState : default(OnlineState); }
+            set
+            {
+                if (_implementation is IHasOnlineMode)
+                    ((IHasOnlineMode)_implementation).OnlineState = value;
+            }
         }
 
         public int ProjectHandle

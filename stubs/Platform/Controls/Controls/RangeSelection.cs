@@ -4,8 +4,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class RangeSelection : Selection
     {
-        public RangeSelection(int length, int length1)
+        public RangeSelection(int start, int end)
         {
+            Start = start;
+            End = end;
         }
     }
 }

@@ -219,14 +219,26 @@ namespace PELTELOR.ElreVia.Controls.Controls
             throw new NotImplementedException();
         }
 
-        public void MoveCaretPosition(int length)
+        /// <summary>The caret goes to the offset, on the line that holds it.</summary>
+        public void MoveCaretPosition(int offset)
         {
-            throw new NotImplementedException();
+            CaretPosition = offset;
+            CaretLine = Buffer.FindLineByOffset(offset);
+            if (CaretUpdate != null)
+                CaretUpdate(this, EventArgs.Empty);
         }
 
+        /// <summary>The selection is the range given, or none for null.</summary>
         public void SetSelection(object s)
         {
-            throw new NotImplementedException();
+            var selection = s as Selection;
+            if (selection != null)
+            {
+                selection.StartLine = Buffer.FindLineByOffset(selection.Start);
+                selection.EndLine = Buffer.FindLineByOffset(selection.End);
+            }
+            Selection = selection == null ? new Selection[0] : new[] { selection };
+            SelectionCount = Selection.Length;
         }
 
         public Point OffsetToXY(int endOffset)
@@ -239,9 +251,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
             throw new NotImplementedException();
         }
 
+        /// <summary>The text is painted again (this stand-in colours no tokens).</summary>
         public void InvalidateTokens()
         {
-            throw new NotImplementedException();
+            Invalidate();
         }
 
         public void Paste()
