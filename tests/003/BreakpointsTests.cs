@@ -141,7 +141,6 @@ namespace Tests.P003
                     Assert.False(manager.SetBreakpoint(nowhere));
 
                     // The commands act at the cursor of the POU's editor in front, online on the application.
-                    project.Project.ActiveApplication = appGuid;
                     var frame = new Frame();
                     SystemInstances.Engine.Frame = frame;
                     try
