@@ -18,10 +18,12 @@ namespace Tests.P049
         }
 
         [Fact]
-        public void WithoutADefaultProductNoKeyIsRead()
+        public void WithoutAKeyTheLicenceIsTheHostsLiteProduct()
         {
-            Assert.Throws<InvalidOperationException>(() => new LicenseKey());
-            Assert.Throws<InvalidOperationException>(() => SoftwareInformation.Instance.License);
+            PELTELOR.ElreVia.Core.SystemInstances.Engine.Initialize();
+            LicenseKey license = SoftwareInformation.Instance.License;
+            Assert.Equal("Lite", license.ProductCode.OperationMode);
+            Assert.False(license.IsValid);
         }
 
         [Fact]

@@ -101,5 +101,16 @@ namespace Tests.P060
             Assert.True(ComponentManager.Singleton.GetSystemInstance<IIoModulesList>().Contains("074B HX6065"));
             Assert.Equal(RedundancyInfoEnum.Simplex, Evsatro.Devices.Configurations.Helpers.RedundancyHelper.GetRedundancyInfo(_devices.Project.Handle));
         }
+
+        [Fact]
+        public void WithoutALicenceKeyTheLicenceCheckRefusesTheProtocolDevices()
+        {
+            // No key is read: the licence is the host's only product, "Lite", which allows no DNP3 client.
+            _devices.Add(Guid.Empty, "Client", "1026 8002", null, "Pelrito.DNP3_CLIENT", typeof(Dnp3.Client.Bindings.Dnp3ClientBinding));
+            var compile = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.Core.Messages.IMessageCategory>(CodeBase.Guids.ComponentGuids.CompileMessageCategoryGuid);
+            typeof(Hadron.ProjectConstraintsVerifier).GetMethod("VerifyLicense", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { _devices.Project.Handle });
+            Assert.Contains(SystemInstances.MessageStorage.GetMessages(compile), message => message.Text == Hadron.Strings.ProjectConstraintsVerifier_Dnp3ClientNotAllowed);
+            SystemInstances.MessageStorage.ClearMessages(compile);
+        }
     }
 }

@@ -86,6 +86,7 @@ namespace PELTELOR.ElreVia.Core.Host
             _bInitialized = true;
             if (!ComponentManager.Singleton.SystemInstancesCreated)
                 ComponentManager.Singleton.CreateSystemInstances(null);
+            ConfigureProduct();
             LoadOptions();
             if (Initialized != null)
                 Initialized();
@@ -132,6 +133,22 @@ namespace PELTELOR.ElreVia.Core.Host
         }
 
         /// <summary>Reads the options that an earlier start saved; a file that cannot be read is reported and left.</summary>
+        /// <summary>
+        /// The host's product for the licence library (part 049): its one product is the unlicensed
+        /// "Lite" one, the default of a licence read without a valid key. No key is made.
+        /// </summary>
+        static void ConfigureProduct()
+        {
+            Type product = Type.GetType("Key.ProductInformation, 049_Key");
+            if (product == null)
+                return;
+            object lite = Activator.CreateInstance(product, "Lite", "Lite", "Lite", (Func<string>)(() => "Lite"));
+            Array products = Array.CreateInstance(product, 1);
+            products.SetValue(lite, 0);
+            product.GetProperty("Produtos").SetValue(null, products);
+            product.Assembly.GetType("Key.LicenseKey").GetMethod("SetDefaultProduct").Invoke(null, new[] { lite });
+        }
+
         void LoadOptions()
         {
             IOptionStorage storage = SystemInstances.OptionStorage;
