@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Key;
 using License;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
@@ -46,9 +49,30 @@ namespace Tests.P073
             engine.Frame = new Frame();
             try
             {
-                // No product is configured, so no license key can be read and the dialog is not shown.
-                Assert.Throws<InvalidOperationException>(() => command.ExecuteBatch(arguments));
-                Assert.False(LicenseInfo.AlreadyTryConfigLicense);
+                // The dialog shows the licence read without a key, not valid; cancelled, the licence stays.
+                LicenseKey before = SoftwareInformation.Instance.License;
+                LicenseKey shown = null;
+                EventHandler cancel = (s, e) =>
+                {
+                    foreach (LicenseForm form in Application.OpenForms.OfType<LicenseForm>().ToArray())
+                    {
+                        shown = form.LicenseKey;
+                        form.DialogResult = DialogResult.Cancel;
+                    }
+                };
+                Application.Idle += cancel;
+                try
+                {
+                    command.ExecuteBatch(arguments);
+                }
+                finally
+                {
+                    Application.Idle -= cancel;
+                }
+                Assert.False(shown.IsValid);
+                Assert.Same(before, SoftwareInformation.Instance.License);
+                Assert.True(LicenseInfo.AlreadyTryConfigLicense);
+                LicenseInfo.AlreadyTryConfigLicense = false;
 
                 // With a project open the license is not edited at all.
                 _project = SystemInstances.Engine.Projects.CreateProject(_folder, "L.project", new Guid[0]);
