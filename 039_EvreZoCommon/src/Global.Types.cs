@@ -95,6 +95,7 @@ namespace EvreZo.Common
         OutOfDate = 1,
         Unknown = 2,
         ElreviaDataOutOfDate = 3,
+        OK = 4,
     }
 
     /// <summary>

@@ -1028,7 +1028,7 @@ namespace EvreZo.Common
     /// IDataElementNode6
     /// </summary>
     [ReleasedInterfaceAttribute()]
-    public interface IDataElementNode6 : IDataElementNode5
+    public interface IDataElementNode6 : IDataElementNode5, IHasIsReserved
     {
         /// <summary>
         /// BaseType

@@ -11,7 +11,7 @@ namespace EvreZo.Common
     /// using a PGMTool.
     /// </summary>
     [ReleasedInterface]
-    public interface IInverterDrive1 
+    public interface IInverterDrive1 : IInverterDrive
     {
 
         /// <summary>

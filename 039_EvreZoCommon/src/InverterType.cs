@@ -13,6 +13,10 @@ namespace EvreZo.Common
         AC30V = 0,
         AC30PD = 1,
         AC30EIPS = 2,
-        AC30PNIO = 3
+        AC30PNIO = 3,
+        Ax = 4,
+        Gx = 5,
+        Yx = 6,
+        Sx = 7
     }
 }

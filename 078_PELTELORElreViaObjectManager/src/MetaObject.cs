@@ -173,6 +173,11 @@ namespace PELTELOR.ElreVia.ObjectManager
 			get { return _embeddedObjectTypes.Select(ResolveType).Where(t => t != null).ToArray(); }
 		}
 
+		public bool ContainsObjects
+		{
+			get { return SubObjectGuids.Length > 0; }
+		}
+
 		public Guid[] SubObjectGuids
 		{
 			get { return Project.GetSubObjectGuids(_objectGuid); }

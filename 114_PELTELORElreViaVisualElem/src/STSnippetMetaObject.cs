@@ -69,6 +69,11 @@ namespace PELTELOR.ElreVia.VisualElem
             }
         }
 
+        public bool ContainsObjects
+        {
+            get { return false; }
+        }
+
         public bool OrderedSubObjects
         {
             get

@@ -97,10 +97,10 @@ namespace EvreZo.Common.Scope
     /// Type GUIDs identify these enums to the framework; changing them breaks that identification.
     /// </summary>
     [TypeGuid("{83AC2989-D11B-40D7-AD13-7893BD19CFF7}")]
-    public enum TimeTickEnum { WAV = 0, T1 = 1 }
+    public enum TimeTickEnum { WAV = 0, T1 = 1, ms_5 = 2 }
     [TypeGuid("{335B8005-37C6-4F94-8C8A-CACA6BE54C37}")]
-    public enum TriggerDirectionEnum { RISING = 0, FALLING = 1 }
+    public enum TriggerDirectionEnum { RISING = 0, FALLING = 1, Negativ = 2 }
     [TypeGuid("{99258BDB-EFED-4F99-912A-8D89D3C4537B}")]
-    public enum TriggerModeEnum { ON_START = 0, ON_STOP = 1, TRIGGER = 2, AUTO = 3, SCROLLING = 4 }
+    public enum TriggerModeEnum { ON_START = 0, ON_STOP = 1, TRIGGER = 2, AUTO = 3, SCROLLING = 4, Roll = 5, Auto = 6, Manual = 7, Triggered = 8, Single = 9, Normal = 10 }
 
 }

@@ -11,6 +11,8 @@ namespace EvreZo.Common.SoftParameters
         NOT = 0,
         CONFIG = 1,
         STOPPED = 2,
-        ALWAYS = 3
+        ALWAYS = 3,
+        Operational = 4,
+        PreOperational = 5
     }
 }

@@ -82,7 +82,7 @@ namespace EvreZo.Inverter.BrilaVia.Factory
                             case "IO":
                                 break;
                             case "APPLICATION":
-                                viewModel = new ApplicationViewModel(wizardManager, task, id);
+                                viewModel = new ApplicationIdeVM(wizardManager, task, id);
                                 break;
 
                             //Firmware

@@ -9,8 +9,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Threading;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.AccessManager;
-using PELTELOR.ElreVia.Core.Application.AppLanguageModel;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.LogicObject;
 using Hashtable = System.Collections.Hashtable;
@@ -18,13 +16,11 @@ using Hashtable = System.Collections.Hashtable;
 using EvreZo.Common;
 using EvreZo.Common.ProjectTemplates;
 using EvreZo.Common.SoftParameters;
-using EvreZo.Inverter.BrilaVia.Debugging;
 using EvreZo.Inverter.BrilaVia.Interfaces;
 using EvreZo.Inverter.BrilaVia.Model.Managers;
 using EvreZo.Inverter.BrilaVia.View;
 using EvreZo.Inverter.BrilaVia.View.Windows;
 using EvreZo.Inverter.BrilaVia.ViewModel.Command;
-using Seldelio.Common.WpfCustomControls;
 
 namespace EvreZo.Inverter.BrilaVia.ViewModel
 {

@@ -16,7 +16,6 @@ using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Object;
-using PELTELOR.ElreVia.OnlineConnectionViewHelper;
 using PELTELOR.ElreVia.Core.Online;
 using EvreZo.Common.ProjectArchiveSvc;
 using EvreZo.Common.Scope;
@@ -27,18 +26,13 @@ using EvreZo.Inverter.BrilaVia.View.UserControls;
 using EvreZo.Inverter.BrilaVia.View.Windows;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.Visuals.Axes;
-using SciChart.Charting.Visuals.Trendlines;
 using SciChart.Charting.Visuals.Events;
-using SciChart.Charting.Model.ChartData;
-using SciChart.Charting.Visuals.RenderableSeries.DragModifiers;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Model.ChartSeries;
 using EvreZo.Inverter.BrilaVia.Model.Scope;
 using SciChart.Charting;
 using SciChart.Charting.ViewportManagers;
-using SciChart.Charting.Visuals.Annotations;
 using static SciChart.Charting.ViewportManagers.DefaultViewportManager;
-using Seldelio.Common.Utilities;
 
 
 namespace EvreZo.Inverter.BrilaVia.ViewModel

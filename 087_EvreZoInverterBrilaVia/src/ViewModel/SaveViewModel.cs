@@ -7,7 +7,6 @@ using EvreZo.Common;
 using EvreZo.Inverter.BrilaVia.Interfaces;
 using EvreZo.Inverter.BrilaVia.ViewModel.Command;
 using Seldelio.Common.Localisation;
-using Seldelio.IEC61131;
 using Constants = Seldelio.Common.Constants;
 using Path = System.IO.Path;
 

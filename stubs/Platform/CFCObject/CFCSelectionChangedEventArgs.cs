@@ -4,11 +4,13 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.CFCObject
 {
+    /// <summary>The ids of the CFC elements selected in the editor.</summary>
     public class CFCSelectionChangedEventArgs : EventArgs
     {
         public CFCSelectionChangedEventArgs(long[] selectedItems)
         {
+            SelectedItems = selectedItems;
         }
-        public IList<object> SelectedItems { get; set; }
+        public IList<long> SelectedItems { get; private set; }
     }
 }

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.POUEditor
 {
     public interface IPOUEditor : IEditorView
     {
-        object ImplementationEditorView { get; }
+        IEditorView ImplementationEditorView { get; }
 
         void Initialize(object v);
     }

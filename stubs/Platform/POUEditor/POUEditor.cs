@@ -29,9 +29,9 @@ namespace PELTELOR.ElreVia.POUEditor
             }
         }
 
-        public object ImplementationEditorView
+        public IEditorView ImplementationEditorView
         {
-            get { return _implementation; }
+            get { return _implementation as IEditorView; }
         }
 
         public int ProjectHandle

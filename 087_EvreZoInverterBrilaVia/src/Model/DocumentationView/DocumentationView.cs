@@ -12,12 +12,9 @@ namespace EvreZo.Inverter.BrilaVia.Model.DocumentationView
 
   using PELTELOR.ElreVia;
   using PELTELOR.ElreVia.Core;
-  using PELTELOR.ElreVia.Core.AttributeEditor;
-  using PELTELOR.ElreVia.Core.BusinessLogic;
   using PELTELOR.ElreVia.Core.Commands;
   using PELTELOR.ElreVia.Core.Components;
   using PELTELOR.ElreVia.Core.Controls;
-  using PELTELOR.ElreVia.Core.InfrastructureDialogs;
   using PELTELOR.ElreVia.Core.LanguageModel;
   using PELTELOR.ElreVia.Core.Objects;
   using PELTELOR.ElreVia.LibManObject;

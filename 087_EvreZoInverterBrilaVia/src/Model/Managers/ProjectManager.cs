@@ -15,7 +15,6 @@ using PELTELOR.ElreVia.LanguageModelManager;
 using PELTELOR.ElreVia.LanguageModelManager.Extensions;
 using PELTELOR.ElreVia.ProjectArchive;
 using PELTELOR.ElreVia.ProjectInfoObject;
-using POUEditor;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

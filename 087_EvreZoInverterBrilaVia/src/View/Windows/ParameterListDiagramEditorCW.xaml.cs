@@ -1,4 +1,4 @@
-using EvreZo.Common.Plugin.SoftParameters.Models;
+using EvreZo.Common.Plugin.DriveCustomization.Models;
 using EvreZo.Inverter.BrilaVia.ViewModel;
 
 
@@ -37,8 +37,8 @@ namespace EvreZo.Inverter.BrilaVia.View.Windows
         /// </summary>
         private void ParameterListDiagramItemEditorCW_Closing(object sender, CancelEventArgs e)
         {
-            ApplicationViewModel appViewModel = this.DataContext as ApplicationViewModel;
-            // DataContext must be an ApplicationViewModel whose SelectedDiagramItem is an
+            ApplicationIdeVM appViewModel = this.DataContext as ApplicationIdeVM;
+            // DataContext must be an ApplicationIdeVM whose SelectedDiagramItem is an
             // IParameterListDiagramItemProxy; otherwise the cast throws.
             foreach (IDataElementNode deNode in ((IParameterListDiagramItemProxy)appViewModel.SelectedDiagramItem).ParameterChildren)
             {
@@ -68,7 +68,7 @@ namespace EvreZo.Inverter.BrilaVia.View.Windows
 
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
-            ApplicationViewModel appViewModel = this.DataContext as ApplicationViewModel;
+            ApplicationIdeVM appViewModel = this.DataContext as ApplicationIdeVM;
             foreach (IDataElementNode deNode in ((IParameterListDiagramItemProxy)appViewModel.SelectedDiagramItem).ParameterChildren)
             {
                 if (deNode.HasError)
@@ -90,7 +90,7 @@ namespace EvreZo.Inverter.BrilaVia.View.Windows
 
         private void CloseWindow()
         {
-            ApplicationViewModel appViewModel = this.DataContext as ApplicationViewModel;
+            ApplicationIdeVM appViewModel = this.DataContext as ApplicationIdeVM;
             // With any parameter in error the dialog result is left unset, so the window stays
             // open.
             foreach (IDataElementNode deNode in ((IParameterListDiagramItemProxy)appViewModel.SelectedDiagramItem).ParameterChildren)

@@ -18,6 +18,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         Guid[] SubObjectGuids { get; }
 
+        /// <summary>Whether the object has sub-objects.</summary>
+        bool ContainsObjects { get; }
+
         bool OrderedSubObjects { get; }
 
         int Index { get; }

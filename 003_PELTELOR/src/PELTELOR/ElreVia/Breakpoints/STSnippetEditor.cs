@@ -80,6 +80,7 @@ namespace PELTELOR.ElreVia.Breakpoints
             public Guid Namespace { get { return Guid.Empty; } }
 
             public Guid[] SubObjectGuids { get { return new Guid[0]; } }
+            public bool ContainsObjects { get { return false; } }
 
             public bool OrderedSubObjects { get { return false; } }
 
