@@ -533,9 +533,13 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
             }
         }
 
+        /// <summary>Writes the project's parameter values to the connected drive.</summary>
         public bool SaveProjectToDrive()
         {
-            return connected && UploadDownloadManager != null;
+            if (!connected || UploadDownloadManager == null)
+                return false;
+            UploadDownloadManager.WriteAllParameterValues(parameterSetProvider.GetDataElements());
+            return true;
         }
 
         public bool UploadArchiveFromSelectedDrive()
@@ -543,20 +547,22 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
             return UploadArchiveFromDrive(true);
         }
 
+        /// <summary>
+        /// The project archive lies on the drive's storage where the drive library's file
+        /// transfer knows it; that library is not in this repository, so no archive is uploaded.
+        /// </summary>
         public bool UploadArchiveFromDrive(bool uploadFromSelectedDrive = false)
         {
-            if (!connected || ProjectArchiveSvcFactory == null)
-                return false;
-            OnProjectArchiveUploadStart?.Invoke(this, EventArgs.Empty);
-            OnProjectArchiveUploadComplete?.Invoke(this, EventArgs.Empty);
-            return true;
+            return false;
         }
 
+        /// <summary>Reads the parameter values of the connected drive into the project.</summary>
         public bool ExtractParametersFromDrive(bool stayConnected, ParameterExtractMode parameterExtractMode, bool getCurrentValueInDrive = false)
         {
-            if (!connected)
+            if (!connected || UploadDownloadManager == null)
                 return false;
             OnParameterUploadStart?.Invoke(this, EventArgs.Empty);
+            UploadDownloadManager.GetParameterValues(parameterSetProvider.GetDataElements(), false);
             OnParameterUploadComplete?.Invoke(this, EventArgs.Empty);
             if (!stayConnected)
                 Logout();
@@ -620,6 +626,10 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
             DeviceMismatch = false;
         }
 
+        /// <summary>
+        /// The gateways are managed in the platform's communication settings (not in its
+        /// stand-in); the pages read the drive network's gateways anew.
+        /// </summary>
         public void ManageGateways()
         {
             OnGatewayChanged?.Invoke(this, EventArgs.Empty);
@@ -771,28 +781,69 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
 
         public IParameterTreeBrowser ParameterTreeBrowser => common?.GetParameterTreeBrowserFactory(parameterSetProvider)?.CreateParameterTreeBrowser();
 
+        /// <summary>The project's device against the devices of the repository, in a window.</summary>
         public void OpenProjectDeviceManager()
         {
+            if (parameterSetProvider == null)
+                return;
+            var viewModel = new ProjectDeviceManagerVM(new DeviceUpdateManager(parameterSetProvider));
+            var window = new System.Windows.Window { Content = viewModel, DataContext = viewModel, Title = "Project device",
+                SizeToContent = System.Windows.SizeToContent.WidthAndHeight, WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen };
+            viewModel.RequestClose += (sender, e) => window.Close();
+            window.ShowDialog();
+            viewModel.Dispose();
         }
 
         public void OpenLibraryRepository()
         {
+            RunPlatformCommand("installation", "libraryrepository");
         }
 
         public void OpenLibraryManager()
         {
+            OpenEditorOfProjectObject("LibManObject");
         }
 
         public void OpenSoftParameterEditor()
         {
+            OpenEditorOfProjectObject("DriveCustomization");
         }
 
+        /// <summary>The platform's project settings (its compile options) have no dialog in its stand-in.</summary>
         public void OpenProjectOptions()
         {
         }
 
         public void OpenGvlEditor()
         {
+            OpenEditorOfProjectObject("GVLObject");
+        }
+
+        /// <summary>Runs the platform's command of those batch words, if it has one.</summary>
+        private void RunPlatformCommand(params string[] batchWords)
+        {
+            PELTELOR.ElreVia.Core.Commands.ICommand command = engine.CommandManager.GetBatchCommand(batchWords);
+            command?.ExecuteBatch(new string[0]);
+        }
+
+        /// <summary>
+        /// Opens the default editor of the primary project's first object whose type has that name
+        /// (ignoring an "I" and the letter case), as a double click in the navigator does.
+        /// </summary>
+        private void OpenEditorOfProjectObject(string typeName)
+        {
+            IProject project = engine.Projects.PrimaryProject;
+            if (project == null || engine.Frame == null)
+                return;
+            foreach (Guid guid in SystemInstances.ObjectMgr.GetAllObjects(project.Handle))
+            {
+                IMetaObjectStub stub = SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, guid);
+                if (stub != null && stub.ObjectType != null && stub.ObjectType.Name.TrimStart('I').Equals(typeName, StringComparison.OrdinalIgnoreCase))
+                {
+                    engine.Frame.OpenEditorView(stub, Guid.Empty, null);
+                    return;
+                }
+            }
         }
         #endregion
 
