@@ -4,6 +4,9 @@ using EvreZo.Common;
 using EvreZo.Common.Firmware;
 using EvreZo.Inverter.BrilaVia.Model.Managers;
 using EvreZo.Inverter.BrilaVia.Model.State_Machine;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.POUObject;
 using Tests.P089;
 using Xunit;
 
@@ -18,6 +21,25 @@ namespace Tests.P087
     /// </summary>
     public class DriveWizardTests
     {
+        [Fact]
+        public void TheCfcEditorViewFactoryTakesProgramUnitsUnderTheDriveToolsProfilesOnly()
+        {
+            var factory = (IEditorViewFactory)ComponentManager.Singleton.CreateInstance(new Guid("{8048FFC2-69D2-4B62-9077-D216C1504EB5}"));
+            string profile = ComponentManager.Singleton.ActiveProfileName;
+            try
+            {
+                ComponentManager.Singleton.ActiveProfileName = "QuickTool.profile";
+                Assert.True(factory.AcceptsObjectType(typeof(IPOUObject), new Type[0]));
+                Assert.False(factory.AcceptsObjectType(typeof(object), new Type[0]));
+                ComponentManager.Singleton.ActiveProfileName = "ElreVia.profile";
+                Assert.False(factory.AcceptsObjectType(typeof(IPOUObject), new Type[0]));
+            }
+            finally
+            {
+                ComponentManager.Singleton.ActiveProfileName = profile;
+            }
+        }
+
         [Fact]
         public void ThePageStateMachineLeadsOnByTheFirstRuleOfTheTaskAndPageThatAllowsIt()
         {

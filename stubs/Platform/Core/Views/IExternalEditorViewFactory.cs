@@ -3,7 +3,8 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core.Views
 {
-    public interface IExternalEditorViewFactory
+    /// <summary>An editor view factory that handles the object itself (opens no view in the frame).</summary>
+    public interface IExternalEditorViewFactory : IEditorViewFactory
     {
         void Create(IMetaObjectStub mos);
     }
