@@ -658,7 +658,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
 
         public void AddParameterToChannel(IDataElementNode dataElementNode, int channel)
         {
-            OnChannelAddParameter?.Invoke(this, new ChartNodeWrapperArgs());
+            OnChannelAddParameter?.Invoke(this, new ChartNodeWrapperArgs(dataElementNode, channel));
         }
         #endregion
 

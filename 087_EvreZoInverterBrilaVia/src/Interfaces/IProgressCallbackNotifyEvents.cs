@@ -1,0 +1,7 @@
+// A progress callback that tells its listeners when its state changes.
+namespace EvreZo.Inverter.BrilaVia.Interfaces
+{
+    public interface IProgressCallbackNotifyEvents
+    {
+    }
+}
