@@ -1,6 +1,5 @@
 // Stand-in for the platform's POU editor plug-in: a view of an object whose implementation part
-// (the editor of its body language) is handed in by the language's editor factory and fills it;
-// its online state is the implementation part's.
+// (the editor of its body language) is handed in by the language's editor factory and fills it.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -31,19 +30,9 @@ namespace PELTELOR.ElreVia.POUEditor
             }
         }
 
-        public object ImplementationEditorView
+        public IEditorView ImplementationEditorView
         {
-            get { return _implementation; }
-        }
-
-        public OnlineState OnlineState
-        {
-            get { return _implementation is IHasOnlineMode ? ((IHasOnlineMode)_implementation).OnlineState : default(OnlineState); }
-            set
-            {
-                if (_implementation is IHasOnlineMode)
-                    ((IHasOnlineMode)_implementation).OnlineState = value;
-            }
+            get { return _implementation as IEditorView; }
         }
 
         public int ProjectHandle
@@ -165,6 +154,16 @@ namespace PELTELOR.ElreVia.POUEditor
         public int ComparePositions(long nPosition1, long nPosition2)
         {
             return nPosition1.CompareTo(nPosition2);
+        }
+
+        public OnlineState OnlineState
+        {
+            get { return _implementation is IHasOnlineMode ? ((IHasOnlineMode)_implementation).OnlineState : default(OnlineState); }
+            set
+            {
+                if (_implementation is IHasOnlineMode)
+                    ((IHasOnlineMode)_implementation).OnlineState = value;
+            }
         }
     }
 }
