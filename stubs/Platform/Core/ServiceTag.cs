@@ -1,4 +1,5 @@
-// Stand-in for the platform's structured tag ids of the trace services (the tags that hold other tags).
+// Stand-in for the platform's structured tag ids of the trace services (the tags that hold other
+// tags, and the buffer data, whose content is the raw samples).
 namespace PELTELOR.ElreVia.Core
 {
     public enum ServiceTag : ushort
@@ -8,7 +9,7 @@ namespace PELTELOR.ElreVia.Core
         trace_condition_variable = 0x83,
         trace_variable_info = 0x84,
         trace_mini_status = 0x85,
-        trace_buffer_data = 0x86,
+        trace_buffer_data = 0x35,
         trace_packet_name_list = 0x87
     }
 }

@@ -483,13 +483,56 @@ namespace PELTELOR.ElreVia.OnlineManager
 		}
 
 		/// <summary>
-		/// The device stand-in keeps no raw sample buffer per variable: nothing is read, so the
-		/// caller keeps the data it has.
+		/// Reads the samples of one variable of the trace object from the time stamp on: the packet
+		/// is asked by the handle of the variable. The raw samples (a 4 byte time stamp and the value
+		/// each) are returned and read into the buffers of the variable, the offset is the start time
+		/// of the trace. Without a handle, a connection or an answer of the device nothing is read
+		/// (null).
 		/// </summary>
 		public void ReadTrVariableByTimestamp(object variable, ulong ulPacketTimeStamp, out uint dwOffsetTime, out byte[] bufData)
 		{
 			dwOffsetTime = 0;
 			bufData = null;
+			ITraceMgrVariable traceVariable = variable as ITraceMgrVariable;
+			ITraceVariable3 buffers = variable as ITraceVariable3;
+			if (traceVariable == null || buffers == null || traceVariable.nHandle == -1 || !_onlineDevice.IsConnected)
+				return;
+
+			ITaggedServiceWriter sw = CreateService((ushort)TraceCommand.readPacket);
+			((IComplexNodeWriter)sw).AddDataTag((ushort)DataTag.cmdgTraceNHandle, ContentAlignment.Align40).Write(traceVariable.nHandle);
+			((IComplexNodeWriter)sw).AddDataTag((ushort)DataTag.cmdgTraceTicksTmpPacket, ContentAlignment.Align40).Write((uint)ulPacketTimeStamp);
+			foreach (IServiceTagReader tr in this._onlineDevice.ExecuteService(sw))
+			{
+				switch (tr.TagId)
+				{
+					case (ushort)DataTag.cmdgIoCmnResult:
+						if ((ERROR)tr.ReadShort() != ERROR.Ok)
+							return;
+						break;
+					case (ushort)ServiceTag.trace_mini_status:
+						foreach (IServiceTagReader tag in tr)
+							if (tag.TagId == (ushort)DataTag.cmdgTraceTicksTraceStart)
+								dwOffsetTime = tag.ReadUInt();
+						break;
+					case (ushort)ServiceTag.trace_buffer_data:
+						bufData = tr.ReadBytes();
+						IValReader varReader = this.CreateReader(traceVariable.tmiVariableInfo);
+						if (varReader == null)
+							OnlineUtility.ThrowResultException(ERROR.Failed);
+						List<object> values = (List<object>)buffers.ValueBuffer;
+						buffers.TimeStampBuffer.Clear();
+						values.Clear();
+						using (BinaryReader binReader = new BinaryReader(new MemoryStream(bufData)))
+						{
+							while (binReader.BaseStream.Position + 4 < binReader.BaseStream.Length)
+							{
+								buffers.TimeStampBuffer.Add(binReader.ReadUInt32());
+								values.Add(varReader.Read(binReader));
+							}
+						}
+						break;
+				}
+			}
 		}
 
 		public bool ReadPacket2(ITraceMgrPacket tmp)

@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.TraceObject
     /// </summary>
     [TypeGuid("{B6A18D24-A045-4a81-A2AC-7044C6F553C0}")]
     [StorageVersion("3.3.0.0")]
-    public class TraceVariable : GenericObject2, ITraceVariable4
+    public class TraceVariable : GenericObject2, ITraceVariable4, ITrVarInternal
     {
         [DefaultSerialization("Guid")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByValue)]
         private Guid _guid;
@@ -87,8 +87,9 @@ namespace PELTELOR.ElreVia.TraceObject
 
         /// <summary>The trace manager's handle and variable info and the read samples: online only.</summary>
         public int nHandle { get; set; }
-        public ITraceMgrInfo tmiVariableInfo { get; set; }
+        public ITraceMgrInfo tmiVariableInfo { get; set; } = new TraceMgrInfo();
         public byte[] TraceBuffer { get; set; }
+        public uint DwOffsetTime { get; set; }
 
         public bool bVisible { get { return _bVisible; } set { _bVisible = value; } }
         public bool Enabled { get { return _bEnabled; } set { _bEnabled = value; } }

@@ -2,27 +2,37 @@
 // language model, its global scope and the POUs compiled in it (their signatures and compiled code);
 // the contexts known are kept by application, as the language model manager hands them out.
 // Compile makes the context of an application of a project: each POU below it with structured text
-// is compiled to one breakpoint position a statement, 4 bytes of code each. It finds no addresses.
+// is compiled to one breakpoint position a statement, 4 bytes of code each; the variables that a
+// program declares (VAR ... END_VAR, of elementary types) are placed one after the other in its data
+// area and found by their path (PLC_PRG.nCount).
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.STObject;
 using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 {
-    public class CompileContext : ICompileContext
+    public class CompileContext : ICompileContext4
     {
         /// <summary>The data area that the code of the compiled POUs is placed in.</summary>
         public const ushort CODE_AREA = 1;
+        /// <summary>The data area that the variables of the programs are placed in.</summary>
+        public const ushort DATA_AREA = 2;
         const int STATEMENT_SIZE = 4;
+        static readonly Regex s_varBlock = new Regex(@"\bVAR(_INPUT|_OUTPUT|_IN_OUT)?\b(.*?)\bEND_VAR\b", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+        static readonly Regex s_comment = new Regex(@"\(\*.*?\*\)|//[^\n]*", RegexOptions.Singleline);
 
         static readonly Dictionary<Guid, CompileContext> s_contexts = new Dictionary<Guid, CompileContext>();
         readonly List<ISignature> _signatures = new List<ISignature>();
         readonly Dictionary<int, ICompiledPOU> _compiledPOUs = new Dictionary<int, ICompiledPOU>();
+        readonly Dictionary<string, Variable> _programVariables = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
+        int _nDataSize;
 
         public CompileContext(Guid applicationGuid, Scope scope)
         {
@@ -100,9 +110,51 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
                 _signatures.Add(signature);
                 _compiledPOUs[signature.Id] = compiledPOU;
                 Scope.Add(signature);
+                ITextVarDeclObject decl = pou.Interface as ITextVarDeclObject;
+                if (decl != null)
+                    DeclareVariables(mo.Name, decl.TextDocument.Text);
             }
             foreach (Guid subGuid in mo.SubObjectGuids)
                 CompileObject(nProjectHandle, subGuid, ref nCodeOffset);
+        }
+
+        /// <summary>
+        /// Places the variables of the VAR blocks of a declaration in the data area, each aligned to
+        /// its size (at most 4); those of a type that is not elementary are left out.
+        /// </summary>
+        void DeclareVariables(string stPOU, string stDeclaration)
+        {
+            foreach (Match block in s_varBlock.Matches(s_comment.Replace(stDeclaration, " ")))
+            {
+                foreach (string stDecl in block.Groups[2].Value.Split(';'))
+                {
+                    int nColon = stDecl.IndexOf(':');
+                    TypeClass tc;
+                    if (nColon < 0 || !TryParseType(stDecl.Substring(nColon + 1).Split(new[] { ":=" }, StringSplitOptions.None)[0].Trim(), out tc))
+                        continue;
+                    foreach (string stName in stDecl.Substring(0, nColon).Split(',').Select(n => n.Trim()).Where(n => n.Length > 0))
+                    {
+                        int nSize = CodeAdapter.TypeSize(tc);
+                        int nAlign = Math.Min(nSize, 4);
+                        int nOffset = (_nDataSize + nAlign - 1) / nAlign * nAlign;
+                        _nDataSize = nOffset + nSize;
+                        _programVariables[stPOU + "." + stName] = new Variable(stName, new CompiledType(tc), new DataLocation(DATA_AREA, nOffset, false));
+                    }
+                }
+            }
+        }
+
+        static bool TryParseType(string stType, out TypeClass tc)
+        {
+            return Enum.TryParse(stType, true, out tc) && Regex.IsMatch(stType, "^[A-Za-z]+$")
+                && (CodeAdapter.IsIntegerClass(tc) || tc == TypeClass.Bool || tc == TypeClass.Real || tc == TypeClass.LReal);
+        }
+
+        /// <summary>The variable of a program by its path (PLC_PRG.nCount); null when none is declared.</summary>
+        public Variable FindProgramVariable(string stPath)
+        {
+            Variable variable;
+            return _programVariables.TryGetValue(stPath.Trim(), out variable) ? variable : null;
         }
 
         public Guid ApplicationGuid { get; private set; }
@@ -135,6 +187,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         }
 
         public IBreakpoint GetBreakpointByCodePosition(ushort area, uint uiOffsetBP, ref ICompiledPOU compiledPOU)
+        {
+            return null;
+        }
+
+        public IBreakpoint FindBreakpointByCodePosition(ushort area, uint arg1, bool arg2, ref ICompiledPOU compiledPOU)
         {
             return null;
         }
@@ -174,6 +231,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         {
             varStackPath = new IVariable[0];
             declaringSignaturesPath = new ISignature[0];
+            return new string[0];
+        }
+
+        public string[] InstancePaths(ISignature curSignature, ref IVariable[] foundVar, ref ISignature[] foundSignature)
+        {
+            foundVar = new IVariable[0];
+            foundSignature = new ISignature[0];
             return new string[0];
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for the platform's compiler: the use of a variable in the stand-in language model.
 namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 {
-    public class VariableExpression : Expression, IVariableExpression
+    public class VariableExpression : Expression, IVariableExpression, IExpression3
     {
         public VariableExpression(IVariable variable, int nSignatureId)
         {
@@ -31,6 +31,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         public override ICompiledType Type
         {
             get { return Variable.CompiledType; }
+        }
+
+        public ILiteralValue Literal(IPrecompileScope scope)
+        {
+            return null;
         }
 
         public IVariable GetVariable(IScope scope)

@@ -2,8 +2,9 @@
 // gateway: it answers the services of the online manager from memory. It knows its identity, logs
 // clients in and out, lists its applications and their states, logs clients in to an application it
 // holds and keeps the breakpoints they set and clear in its code, reads, writes and forces the memory
-// that the monitoring byte code addresses, runs a few PLC shell commands, and keeps a logger of what
-// happened. A service it does not know is answered as unsupported.
+// that the monitoring byte code addresses, records traces of that memory (its trace manager), runs a
+// few PLC shell commands, and keeps a logger of what happened. A service it does not know is answered
+// as unsupported.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,6 +59,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
             TargetVersion = 0x03050F00;
             Properties = TargetProperties.SUPPORTED_MONITORING_V2;
             Applications = new List<SimulatedApplication>();
+            Trace = new SimulatedTraceManager((byteCode, nSize) => Execute(byteCode, nSize, null), Area);
         }
 
         public static IList<SimulatedDevice> All
@@ -119,6 +121,9 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
         public TargetProperties Properties { get; set; }
 
         public IList<SimulatedApplication> Applications { get; private set; }
+
+        /// <summary>The trace manager that records the traces downloaded to the device.</summary>
+        public SimulatedTraceManager Trace { get; private set; }
 
         /// <summary>The sessions of the clients logged in.</summary>
         public int SessionCount
@@ -191,6 +196,8 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
 
         private List<ServiceTag> Answer(ushort usGroup, ushort usCommand, uint uiSession, List<ServiceTag> tags)
         {
+            if (usGroup == SimulatedTraceManager.SERVICE_GROUP)
+                return Trace.Answer(usCommand, tags);
             switch ((usGroup << 16) | usCommand)
             {
                 case (1 << 16) | 1:
