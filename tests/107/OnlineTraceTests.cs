@@ -106,9 +106,18 @@ namespace Tests.P107
         TraceEditor OpenTrace(string stName, params string[] variables)
         {
             Guid trace = Add(_app, stName, NEW_TRACE_FACTORY);
+            Configure(trace, "MainTask", variables);
+            IEditorView view = _frame.OpenEditorView(_om.GetMetaObjectStub(_project.Handle, trace), new Guid(TRACE_EDITOR_FACTORY), null);
+            Application.DoEvents();
+            return Assert.IsType<TraceEditor>(view);
+        }
+
+        void Configure(Guid trace, string stTask, params string[] variables)
+        {
             IMetaObject mo = _om.GetObjectToModify(_project.Handle, trace);
             ITraceRecord record = ((ITraceObject6)mo.Object).Record;
-            record.stTaskName = "MainTask";
+            record.stTaskName = stTask;
+            record.VariableList.Clear();
             foreach (string name in variables)
             {
                 ITraceVariable tv = ((ITraceObject6)mo.Object).CreateTraceVariable();
@@ -117,9 +126,6 @@ namespace Tests.P107
             }
             ((ITraceRecord6)record).AssureDiagramConfiguration();
             _om.SetObject(mo, true, null);
-            IEditorView view = _frame.OpenEditorView(_om.GetMetaObjectStub(_project.Handle, trace), new Guid(TRACE_EDITOR_FACTORY), null);
-            Application.DoEvents();
-            return Assert.IsType<TraceEditor>(view);
         }
 
         static void Run<T>()
@@ -170,6 +176,14 @@ namespace Tests.P107
             Run<StopTrace>();
             RunUntil(() => !editor.IsRunning());
             Assert.False(_plc.Trace.IsRunning("App.Trace"));
+
+            // The configuration on the controller is uploaded into the trace object.
+            Configure(editor.ObjectGuid, "OtherTask", "PLC_PRG.nCount");
+            Run<UploadTrace>();
+            editor.Save(true);
+            ITraceRecord uploaded = ((ITraceObject6)_om.GetObjectToRead(_project.Handle, editor.ObjectGuid).Object).Record;
+            Assert.Equal("MainTask", uploaded.stTaskName);
+            Assert.Equal(new[] { "PLC_PRG.nCount", "PLC_PRG.rValue" }, uploaded.VariableList.Cast<ITraceVariable>().Select(v => v.stVariableName));
         }
 
         [Fact]

@@ -59,7 +59,7 @@ namespace PELTELOR.ElreVia.TraceObject
         [DefaultSerialization("Diagrams")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
         private TraceDiagramCollection _diagrams = new TraceDiagramCollection();
         [DefaultSerialization("TimeAxis")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
-        private IAxisSettings2 _timeAxis;
+        private IAxisSettings2 _timeAxis = AxisSettings.CreateDefault(true);
         [DefaultSerialization("Appearance")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
         private IAppearanceSettings _appearance;
         [DefaultSerialization("PlotLib")] [StorageVersion("3.3.0.0")] [DefaultDuplication(DuplicationMethod.ByDeepCopy)]
