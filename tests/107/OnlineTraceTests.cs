@@ -48,47 +48,62 @@ namespace Tests.P107
 
         public OnlineTraceTests()
         {
-            SystemInstances.Engine.Initialize();
-            _om = SystemInstances.ObjectMgr;
-            _onlineMgr = (IOnlineManager3)SystemInstances.OnlineMgr;
-            IGatewayDriver driver = _onlineMgr.GetGatewayDrivers().Single(d => d.DriverGuid == LocalGatewayDriver.DRIVER_GUID);
-            _gateway = _onlineMgr.AddGateway("Tests107", driver.DriverGuid, driver.CreateParams());
-            _plc.Applications.Add(_plcApp);
-            File.WriteAllText(_description, "<DeviceDescription><Device><DeviceIdentification><Type>4102</Type><Id>0000 1234</Id>"
-                + "<Version>3.5.16.0</Version></DeviceIdentification><DeviceInfo><Name>PLC</Name></DeviceInfo></Device></DeviceDescription>");
-            _project = new TestProject();
+            try
+            {
+                SystemInstances.Engine.Initialize();
+                _om = SystemInstances.ObjectMgr;
+                _onlineMgr = (IOnlineManager3)SystemInstances.OnlineMgr;
+                IGatewayDriver driver = _onlineMgr.GetGatewayDrivers().Single(d => d.DriverGuid == LocalGatewayDriver.DRIVER_GUID);
+                _gateway = _onlineMgr.AddGateway("Tests107", driver.DriverGuid, driver.CreateParams());
+                _plc.Applications.Add(_plcApp);
+                File.WriteAllText(_description, "<DeviceDescription><Device><DeviceIdentification><Type>4102</Type><Id>0000 1234</Id>"
+                    + "<Version>3.5.16.0</Version></DeviceIdentification><DeviceInfo><Name>PLC</Name></DeviceInfo></Device></DeviceDescription>");
+                _project = new TestProject();
 
-            var device = GenericDeviceObject.FromDescription(_description);
-            var settings = (DeviceCommunicationSettings)device.CommunicationSettings;
-            settings.Gateway = _gateway.GatewayGuid;
-            settings.Address = driver.CreateDeviceAddress(SimulatedDevice.DEFAULT_ADDRESS);
-            _targetSettings = SystemInstances.TargetSettingsMgr.Settings.GetTargetSettingsById(device.DeviceIdentification);
-            ((TargetSettings)_targetSettings).SetValue("trace\\tracemanager", true);
-            Guid deviceGuid = _om.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), device, "PLC", -1);
-            Guid logic = Add(deviceGuid, "Plc Logic", "{40b404f9-e5dc-42c6-907f-c89f4a517386}");
-            _app = Add(logic, "App", "{ECADC42E-716E-4ff3-A93C-0CD143F9743F}");
-            var pou = POUObjectTests.CreatePOU("PROGRAM PLC_PRG\nVAR\n\tnCount : INT;\n\trValue : REAL := 1.5;\nEND_VAR\n", PELTELOR.ElreVia.POUObject.POULevel.Program);
-            ((ISTImplementationObject)pou.Implementation).TextDocument.Text = "nCount := nCount + 1;\n";
-            _om.AddObject(_project.Handle, _app, Guid.NewGuid(), pou, "PLC_PRG", -1);
-            Add(Add(_app, "Task Configuration", TaskProject.TASK_CONFIG_FACTORY), "MainTask", TaskProject.TASK_FACTORY);
+                var device = GenericDeviceObject.FromDescription(_description);
+                var settings = (DeviceCommunicationSettings)device.CommunicationSettings;
+                settings.Gateway = _gateway.GatewayGuid;
+                settings.Address = driver.CreateDeviceAddress(SimulatedDevice.DEFAULT_ADDRESS);
+                _targetSettings = SystemInstances.TargetSettingsMgr.Settings.GetTargetSettingsById(device.DeviceIdentification);
+                ((TargetSettings)_targetSettings).SetValue("trace\\tracemanager", true);
+                Guid deviceGuid = _om.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), device, "PLC", -1);
+                Guid logic = Add(deviceGuid, "Plc Logic", "{40b404f9-e5dc-42c6-907f-c89f4a517386}");
+                _app = Add(logic, "App", "{ECADC42E-716E-4ff3-A93C-0CD143F9743F}");
+                var pou = POUObjectTests.CreatePOU("PROGRAM PLC_PRG\nVAR\n\tnCount : INT;\n\trValue : REAL := 1.5;\nEND_VAR\n", PELTELOR.ElreVia.POUObject.POULevel.Program);
+                ((ISTImplementationObject)pou.Implementation).TextDocument.Text = "nCount := nCount + 1;\n";
+                _om.AddObject(_project.Handle, _app, Guid.NewGuid(), pou, "PLC_PRG", -1);
+                Add(Add(_app, "Task Configuration", TaskProject.TASK_CONFIG_FACTORY), "MainTask", TaskProject.TASK_FACTORY);
 
-            Assert.True(((ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(_app));
-            _onlApp = SystemInstances.OnlineMgr.GetApplication(_app);
-            Assert.True(_onlApp.Login(false));
-            SystemInstances.Engine.Frame = _frame;
-            _frame.Show();
+                Assert.True(((ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(_app));
+                // Views that earlier tests disposed still hear the login until they are collected.
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                _onlApp = SystemInstances.OnlineMgr.GetApplication(_app);
+                Assert.True(_onlApp.Login(false));
+                SystemInstances.Engine.Frame = _frame;
+                _frame.Show();
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
         }
 
         public void Dispose()
         {
             SystemInstances.Engine.Frame = null;
             _frame.Dispose();
-            _onlApp.Logout();
-            _project.Dispose();
-            ((TargetSettings)_targetSettings).SetValue("trace\\tracemanager", false);
+            if (_onlApp != null)
+                _onlApp.Logout();
+            if (_project != null)
+                _project.Dispose();
+            if (_targetSettings != null)
+                ((TargetSettings)_targetSettings).SetValue("trace\\tracemanager", false);
             CompileContext.Remove(_app);
             _plc.Applications.Remove(_plcApp);
-            _onlineMgr.RemoveGateway(_gateway.GatewayGuid);
+            if (_gateway != null)
+                _onlineMgr.RemoveGateway(_gateway.GatewayGuid);
             File.Delete(_description);
         }
 
