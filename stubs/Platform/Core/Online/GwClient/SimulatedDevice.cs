@@ -2,10 +2,9 @@
 // gateway: it answers the services of the online manager from memory. It knows its identity, logs
 // clients in and out, lists its applications and their states, logs clients in to an application it
 // holds and keeps the breakpoints they set and clear in its code, reads, writes and forces the memory
-// that the monitoring byte code addresses, runs a few PLC shell commands, and keeps a logger of what
-// happened. As a PROFINET IO controller it answers the scan of the stations on its network, their
-// nomination, and the fieldbus services (record data read and write, diagnosis, acknowledge, factory
-// reset) from the stations it is given, also as the answer of the device scan of the controller. A service it does not know is answered as unsupported.
+// that the monitoring byte code addresses, records traces of that memory (its trace manager), runs a
+// few PLC shell commands, and keeps a logger of what happened. A service it does not know is answered
+// as unsupported.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,7 +59,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
             TargetVersion = 0x03050F00;
             Properties = TargetProperties.SUPPORTED_MONITORING_V2;
             Applications = new List<SimulatedApplication>();
-            ProfinetStations = new List<SimulatedProfinetStation>();
+            Trace = new SimulatedTraceManager((byteCode, nSize) => Execute(byteCode, nSize, null), Area);
         }
 
         public static IList<SimulatedDevice> All
@@ -123,8 +122,8 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
 
         public IList<SimulatedApplication> Applications { get; private set; }
 
-        /// <summary>The PROFINET IO devices on the controller's network.</summary>
-        public IList<SimulatedProfinetStation> ProfinetStations { get; private set; }
+        /// <summary>The trace manager that records the traces downloaded to the device.</summary>
+        public SimulatedTraceManager Trace { get; private set; }
 
         /// <summary>The sessions of the clients logged in.</summary>
         public int SessionCount
@@ -197,6 +196,8 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
 
         private List<ServiceTag> Answer(ushort usGroup, ushort usCommand, uint uiSession, List<ServiceTag> tags)
         {
+            if (usGroup == SimulatedTraceManager.SERVICE_GROUP)
+                return Trace.Answer(usCommand, tags);
             switch ((usGroup << 16) | usCommand)
             {
                 case (1 << 16) | 1:
@@ -232,14 +233,6 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
                 case (27 << 16) | 2:
                 case (27 << 16) | 3:
                     return Write(tags, usCommand == 3);
-                case (80 << 16) | 1:
-                    return ProfinetScan();
-                case (11 << 16) | 1:
-                    return ScanModules(tags);
-                case (11 << 16) | 3:
-                    return ProfinetNominate(tags);
-                case (25 << 16) | 1:
-                    return ProfinetService(tags);
                 default:
                     return new List<ServiceTag> { ServiceTag.Of(TAG_UNSUPPORTED, (ushort)ERROR.NotSupported) };
             }
@@ -514,6 +507,17 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
             return result;
         }
 
+        private void AddLog(LogSeverity severity, uint uiComponentId, string stText)
+        {
+            DateTime now = DateTime.UtcNow;
+            if (_log.Count > 0 && now <= _log[_log.Count - 1].TimeStamp)
+                now = _log[_log.Count - 1].TimeStamp.AddTicks(1);
+            _log.Add(new SimulatedLogEntry(now, severity, uiComponentId, stText));
+        }
+
+        /// <summary>The PROFINET IO devices on the controller's network.</summary>
+        public IList<SimulatedProfinetStation> ProfinetStations { get; private set; }
+
         /// <summary>The scan of the PROFINET network: a complex tag a station, its connector type in tag 0, then the tags of its answer.</summary>
         private List<ServiceTag> ProfinetScan()
         {
@@ -697,14 +701,6 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
             }
             writer.Flush();
             return stream.ToArray();
-        }
-
-        private void AddLog(LogSeverity severity, uint uiComponentId, string stText)
-        {
-            DateTime now = DateTime.UtcNow;
-            if (_log.Count > 0 && now <= _log[_log.Count - 1].TimeStamp)
-                now = _log[_log.Count - 1].TimeStamp.AddTicks(1);
-            _log.Add(new SimulatedLogEntry(now, severity, uiComponentId, stText));
         }
     }
 }
