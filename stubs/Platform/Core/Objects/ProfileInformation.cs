@@ -1,7 +1,6 @@
 // Stand-in for the platform (declared from what its callers use).
 using System;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
@@ -20,26 +19,11 @@ namespace PELTELOR.ElreVia.Core.Objects
         {
         }
 
-        public static ProfileInformation CreateEmpty()
-        {
-            throw new NotImplementedException();
-        }
-
-        public ProfileInformation(LibrariesInformation retvalLibs, ProfileSwitchUpdateInformation updates, object resultingConstraints)
-        {
-        }
-
         public ProfileInformation(string profileName, Profile profile)
         {
             _stName = profileName;
             _profile = profile;
         }
-        public IVersionInfo InterfaceVersionInfo { get; set; }
-
-        public bool DevicePlaceholdersUsed { get; set; }
-
-        public LibrariesInformation Libraries { get; set; }
-
         public string Name
         {
             get { return _stName; }
@@ -51,9 +35,5 @@ namespace PELTELOR.ElreVia.Core.Objects
             get { return _profile; }
             set { _profile = value; }
         }
-
-        public bool LoadLibrariesIntoProject { get; set; }
-
-        public IVersionInfo LanguageModelVersionInfo { get; set; }
     }
 }

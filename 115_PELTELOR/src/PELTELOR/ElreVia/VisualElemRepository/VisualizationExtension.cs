@@ -1,34 +1,74 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
+// Part 115's own class, missing from the first commit: an extension of visualization profiles
+// (a folder extensions/company/name/version of a repository source), linked to the content of a
+// profile.
 using PELTELOR.ElreVia.Core;
-using System;
-using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public class VisualizationExtension : VisualizationProfile
+    [TypeGuid("{58b92f4e-6292-43ea-b01d-474912cbae3c}")]
+    [StorageVersion("3.3.0.0")]
+    public class VisualizationExtension : VisualizationProfile, IVisualizationExtension
     {
-        public VisualizationExtension(string stCompanyName, string stExtensionName, string stProfileName, GenericObject2 mySrc, ProfileInformation profileInfo)
+        [DefaultSerialization("Company"), DefaultDuplication(DuplicationMethod.Value), StorageVersion("3.3.0.0")]
+        private string _stCompany;
+
+        [DefaultSerialization("Version"), DefaultDuplication(DuplicationMethod.Value), StorageVersion("3.3.0.0")]
+        private string _stVersion;
+
+        [DefaultSerialization("ProfilePathToLink"), DefaultDuplication(DuplicationMethod.Value), StorageVersion("3.3.0.0")]
+        private string _stProfilePathToLink;
+
+        public VisualizationExtension(string stCompanyName, string stExtensionName, string stVersion, GenericObject2 mySrc, ProfileInformation profileInfo)
+            : base(stExtensionName, mySrc, profileInfo)
+        {
+            _stCompany = stCompanyName;
+            _stVersion = stVersion;
+        }
+
+        public VisualizationExtension(string stCompany, string stName, string stVersion, GenericObject2 mySrc)
+            : base(stName, mySrc)
+        {
+            _stCompany = stCompany;
+            _stVersion = stVersion;
+        }
+
+        // Do not remove! (necessary for serialization)
+        protected VisualizationExtension()
         {
         }
 
-        public VisualizationExtension(string stCompany, string stName, string stVersion, GenericObject2 arg3)
+        public string Company
         {
+            get { return _stCompany; }
         }
-        public string DisplayName { get; set; }
 
-        public ProfileInformation ProfileInfo { get; set; }
-
-        public object ProfileInfo2 { get; set; }
-
-        public IRepositoryProfileInternal RepositoryProfileInternal { get; set; }
-
-        public bool IsProfileLoaded { get; set; }
-
-        public RepositoryProfile AssureProfileLoaded(bool arg0)
+        public string Version
         {
-            throw new NotImplementedException();
+            get { return _stVersion; }
+        }
+
+        /// <summary>"Name, Version (Company)".</summary>
+        public string DisplayName
+        {
+            get { return Name + ", " + _stVersion + " (" + _stCompany + ")"; }
+        }
+
+        public string ProfilePathToLink
+        {
+            get { return _stProfilePathToLink; }
+            set { _stProfilePathToLink = value; }
+        }
+
+        protected override string Key
+        {
+            get { return DisplayName; }
+        }
+
+        public override string ToString()
+        {
+            return DisplayName;
         }
     }
 }

@@ -1,8 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Part 115's own class, missing from the first commit (declared from what its callers use).
 using System;
 using PELTELOR.ElreVia.Core.Objects;
 
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public class ProfileSwitchChangeDescriptionBase
     {

@@ -1,8 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Part 115's own interface, missing from the first commit: the profile information that the
+// profile manager and the profile switch read.
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public interface IProfileInfo
     {

@@ -1,7 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Part 115's own class, missing from the first commit (declared from what its callers use).
 using System;
 
-namespace PELTELOR.ElreVia.Core.Objects
+namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public class PluginConstraintHelper
     {

@@ -1,9 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Part 115's own class, missing from the first commit (declared from what its callers use).
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace PELTELOR.ElreVia.Core.Objects
+namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public class VisualElementUpdatesHelper
     {
