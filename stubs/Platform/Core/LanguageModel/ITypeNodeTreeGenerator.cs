@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ITypeNodeTreeGenerator
     {
+        PELTELOR.ElreVia.VisualElem.ITypeNodeTree Generate(ISignature sign);
     }
 }

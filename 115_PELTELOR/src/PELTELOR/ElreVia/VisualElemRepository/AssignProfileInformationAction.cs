@@ -1,14 +1,34 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core;
+// Part 115's own class, missing from the first commit: gives a profile its profile information;
+// Undo gives back the one it had.
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public class AssignProfileInformationAction
+    public class AssignProfileInformationAction : IUndoAction
     {
+        private readonly VisualizationProfile _profile;
+        private readonly ProfileInformation _newInfo;
+        private ProfileInformation _oldInfo;
+
         public AssignProfileInformationAction(VisualizationProfile profile, ProfileInformation profileInfo)
+        {
+            _profile = profile;
+            _newInfo = profileInfo;
+        }
+
+        public object Redo()
+        {
+            _oldInfo = _profile.IsProfileLoaded ? _profile.ProfileInfo : null;
+            _profile.ProfileInfo = _newInfo;
+            return _profile;
+        }
+
+        public object Undo()
+        {
+            _profile.ProfileInfo = _oldInfo;
+            return _profile;
+        }
+
+        public void Finish()
         {
         }
     }

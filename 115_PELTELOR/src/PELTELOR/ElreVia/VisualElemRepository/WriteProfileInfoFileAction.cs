@@ -1,15 +1,27 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.LanguageModel;
+// Part 115's own class, missing from the first commit: writes the profile information into the
+// profile's "profileinfo" file (a binary archive, as ReadProfileInformation reads it).
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public class WriteProfileInfoFileAction
+    public class WriteProfileInfoFileAction : FileUndoAction
     {
-        public WriteProfileInfoFileAction(string arg0, ProfileInformation profileInfo)
+        private readonly string _stFile;
+        private readonly ProfileInformation _profileInfo;
+
+        public WriteProfileInfoFileAction(string stFile, ProfileInformation profileInfo)
         {
+            _stFile = stFile;
+            _profileInfo = profileInfo;
+        }
+
+        public override object Redo()
+        {
+            Backup(_stFile);
+            IArchiveWriter writer = APEnvironment.CreateBinaryArchiveWriter();
+            writer.Initialize(_stFile, FileSystemRepositorySourceWrapper.ENCODING);
+            writer.Save(_profileInfo);
+            return _stFile;
         }
     }
 }
