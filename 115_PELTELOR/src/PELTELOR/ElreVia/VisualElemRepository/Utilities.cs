@@ -1,10 +1,15 @@
-// Part 115's own class, missing from the first commit: helpers of the repository for names and
-// folders. Its look-ups in the language model and the library manager are not written yet (see
-// README, "Parts not yet in the build").
+// Part 115's own class, missing from the first commit: helpers of the repository for names,
+// folders, and look-ups of libraries and signatures in the language model.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
@@ -97,6 +102,147 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         {
             APEnvironment.MessageService.Error(string.Join(Environment.NewLine, messages.Concat(new[] { Strings.ConsistencyCheck_Proposal })),
                 "VisualElemRepository_ConsistencyCheck", new object[0]);
+        }
+
+        /// <summary>The name of the application that the code of a repository source is built in.</summary>
+        internal static string RepositoryApplicationName(string stRepositoryName)
+        {
+            return "VisuElemRepository_" + stRepositoryName;
+        }
+
+        /// <summary>The main element library of a profile's libraries, else null.</summary>
+        internal static SingleLibraryInformation GetMainLibrary(IEnumerable<SingleLibraryInformation> libraries)
+        {
+            return libraries == null ? null : libraries.FirstOrDefault(lib => lib.UsageType == VisuLibraryUsage.MainElementLibrary);
+        }
+
+        internal static string GetMainLibraryDisplayNameFromProfile(IVisualizationProfile profile)
+        {
+            VisualizationProfile vp = profile as VisualizationProfile;
+            SingleLibraryInformation main = vp != null && vp.ProfileInfo != null ? GetMainLibrary(vp.ProfileInfo.Libraries._Libraries) : null;
+            return main != null ? main.DisplayName : null;
+        }
+
+        /// <summary>The namespace of a library given by its display name "Title, Version (Company)": its title.</summary>
+        internal static string GetLibraryDefaultNamespace(string stLibraryDisplayName)
+        {
+            return new SingleLibraryInformation(stLibraryDisplayName, VisuLibraryUsage.MainElementLibrary).Title;
+        }
+
+        /// <summary>The handle of the open (library) project of that id, if there is one.</summary>
+        internal static bool ProjectHandleIfOpened(string stLibraryId, out int nHandle)
+        {
+            nHandle = -1;
+            if (stLibraryId == null)
+                return false;
+            foreach (IProject project in APEnvironment.Engine.Projects.Projects)
+            {
+                if (string.Equals(project.Id, stLibraryId, StringComparison.OrdinalIgnoreCase))
+                {
+                    nHandle = project.Handle;
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        internal static bool IsVisualElementLibrary(int nProjectHandle)
+        {
+            IProject project = APEnvironment.Engine.Projects.GetProjectByHandle(nProjectHandle);
+            return project != null && project.Library && project.Id != null
+                && project.Id.StartsWith("VisuElem", StringComparison.OrdinalIgnoreCase);
+        }
+
+        internal static ISignature FindSignatureInLibrary(string stLibrary, string stTypeName)
+        {
+            IPreCompileContext context;
+            return FindSignatureInLibrary(stLibrary, stTypeName, out context);
+        }
+
+        /// <summary>The signature of that name in the precompiled library of that id, with its context.</summary>
+        internal static ISignature FindSignatureInLibrary(string stLibrary, string stTypeName, out IPreCompileContext context)
+        {
+            foreach (IPreCompileContext ctx in APEnvironment.LanguageModelMgr.AllPreCompileContexts(false, true))
+            {
+                if (ctx != null && string.Equals(ctx.LibraryPath, stLibrary, StringComparison.OrdinalIgnoreCase))
+                {
+                    ISignature[] found = ctx.FindSignature(stTypeName);
+                    if (found != null && found.Length > 0)
+                    {
+                        context = ctx;
+                        return found[0];
+                    }
+                }
+            }
+            context = null;
+            return null;
+        }
+
+        /// <summary>The signature of that name in any precompiled context, libraries included.</summary>
+        internal static ISignature FindSignatureGlobally(string stTypeName)
+        {
+            foreach (IPreCompileContext ctx in APEnvironment.LanguageModelMgr.AllPreCompileContexts(false, true))
+            {
+                ISignature[] found = ctx != null ? ctx.FindSignature(stTypeName) : null;
+                if (found != null && found.Length > 0)
+                    return found[0];
+            }
+            return null;
+        }
+
+        internal static IVariable[] GetAllVariables(ISignature sign)
+        {
+            ISignature2 sign2 = sign as ISignature2;
+            if (sign2 != null)
+                return ((ILanguageModelManager4)APEnvironment.LanguageModelMgr).GetAllVariables(sign2);
+            return sign.All ?? new IVariable[0];
+        }
+
+        /// <summary>Whether the signature or one of its bases says it implements the interface of that name.</summary>
+        internal static bool HasInterface(ISignature sign, string stInterface)
+        {
+            for (ISignature s = sign; s != null; s = s.BaseSignature as ISignature)
+            {
+                if (s.InterfaceIds == null)
+                    continue;
+                foreach (string stName in s.InterfaceIds.Select(id => FindSignatureName(s, id)))
+                {
+                    if (string.Equals(stName, stInterface, StringComparison.OrdinalIgnoreCase))
+                        return true;
+                }
+            }
+            return false;
+        }
+
+        private static string FindSignatureName(ISignature sign, int nId)
+        {
+            foreach (IPreCompileContext ctx in APEnvironment.LanguageModelMgr.AllPreCompileContexts(false, true))
+            {
+                ISignature found = ctx != null && ctx.AllSignatures != null ? ctx.AllSignatures.FirstOrDefault(s => s.Id == nId) : null;
+                if (found != null)
+                    return found.Name;
+            }
+            return null;
+        }
+
+        internal static IManagedLibrary FindLibraryByDisplayName(string stDisplayName)
+        {
+            IManagedLibraryRepository repository;
+            return APEnvironment.ManagedLibraryMgr.FindLibrary(stDisplayName, out repository);
+        }
+
+        /// <summary>The most severe of the messages' severities (Information when there are none).</summary>
+        internal static Severity GetMostFatalSeverity(IEnumerable<IMessage> messages)
+        {
+            Severity[] order = { Severity.Fatal, Severity.FatalError, Severity.Error, Severity.Warning, Severity.Information, Severity.Text };
+            int nBest = Array.IndexOf(order, Severity.Information);
+            foreach (IMessage message in messages)
+            {
+                int n = Array.IndexOf(order, message.Severity);
+                if (n >= 0 && n < nBest)
+                    nBest = n;
+            }
+            return order[nBest];
         }
     }
 }
