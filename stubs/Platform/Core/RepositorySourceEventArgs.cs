@@ -1,14 +1,17 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): a repository source that was
+// added, removed or loaded.
 using System;
-using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElemRepository;
 
 namespace PELTELOR.ElreVia.Core
 {
     public class RepositorySourceEventArgs : EventArgs
     {
-        public RepositorySourceEventArgs(GenericObject2 arg0)
+        public RepositorySourceEventArgs(IRepositorySource src)
         {
+            RepositorySource = src;
         }
-        public object RepositorySource { get; set; }
+
+        public IRepositorySource RepositorySource { get; private set; }
     }
 }

@@ -354,6 +354,48 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 		}
 		#endregion
 
+		#region repository sources
+
+		private const string REPOSITORY_SOURCES_KEY = "RepositorySources";
+
+		/// <summary>
+		/// Reads the repository sources stored in the user options (a count and numbered archived
+		/// sources, as the extensions are stored); null when none are stored.
+		/// </summary>
+		public static RepositorySourceCollection LoadRepositorySources()
+		{
+			IOptionKey key = GetUserOptionKey();
+			if (key == null || !key.HasValue(REPOSITORY_SOURCES_KEY + "Length", typeof(int)))
+			{
+				return null;
+			}
+
+			RepositorySourceCollection coll = new RepositorySourceCollection();
+			int count = (int) key[REPOSITORY_SOURCES_KEY + "Length"];
+			for (int i = 0; i < count; i++)
+			{
+				RepositorySource src = new ArchiveAsStringWrapper((string) key[REPOSITORY_SOURCES_KEY + "_" + i]).LoadedObject as RepositorySource;
+				if (src != null)
+				{
+					coll.AddLoaded(src);
+				}
+			}
+			return coll;
+		}
+
+		public static void StoreRepositorySources(RepositorySourceCollection sources)
+		{
+			Debug.Assert(sources != null);
+
+			IOptionKey key = GetUserOptionKey();
+			key[REPOSITORY_SOURCES_KEY + "Length"] = sources.Count;
+			for (int i = 0; i < sources.Count; i++)
+			{
+				key[REPOSITORY_SOURCES_KEY + "_" + i] = new ArchiveAsStringWrapper((RepositorySource) sources[i]).SerializeString;
+			}
+		}
+		#endregion
+
 		#region option keys
 
 		/// <summary>
