@@ -10,5 +10,10 @@ namespace PELTELOR.ElreVia.Core
         public AmbigousMainLibrariesException(string message) : base(message) { }
 
         public AmbigousMainLibrariesException(string message, Exception innerException) : base(message, innerException) { }
+
+        public AmbigousMainLibrariesException(string stMainLibraries, string stMainLibrary)
+            : base(string.Format("Ambiguous main libraries: {0} ({1})", stMainLibraries, stMainLibrary))
+        {
+        }
     }
 }

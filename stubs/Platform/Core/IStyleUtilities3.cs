@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IStyleUtilities3 : IStyleUtilities2
     {
+        string GetDefaultStyleDisplayName();
+
+        string GetDefaultStyleDisplayNameDeviceDependent(PELTELOR.ElreVia.Core.Objects.IMetaObject mo);
     }
 }

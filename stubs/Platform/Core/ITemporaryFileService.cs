@@ -6,5 +6,7 @@ namespace PELTELOR.ElreVia.Core
         string GetTempFile(string arg0);
 
         string GetTempFile(string arg0, string arg1);
+
+        string GetTempFolder(string stName);
     }
 }

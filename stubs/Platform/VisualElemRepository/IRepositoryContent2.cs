@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         IVisualElementIdentification[] Elements { get; }
 
-        IEnumerable<IVisualElementInputInformation> Inputs { get; }
+        IVisualElementInputInformation[] Inputs { get; }
         RepositoryDrawingMode DrawingMode { get; }
     }
 }

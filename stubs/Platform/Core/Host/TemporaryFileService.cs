@@ -27,5 +27,13 @@ namespace PELTELOR.ElreVia.Core.Host
         {
             return Path.Combine(Folder, stName + (stExtension.StartsWith(".") ? stExtension : "." + stExtension));
         }
+
+        /// <summary>A new temporary folder with the name.</summary>
+        public string GetTempFolder(string stName)
+        {
+            string folder = Path.Combine(Folder, stName);
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
     }
 }

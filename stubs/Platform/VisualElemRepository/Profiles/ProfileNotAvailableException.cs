@@ -10,5 +10,11 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
         public ProfileNotAvailableException(string message) : base(message) { }
 
         public ProfileNotAvailableException(string message, Exception innerException) : base(message, innerException) { }
+
+        /// <summary>The profile of that name is not in the repository source.</summary>
+        public ProfileNotAvailableException(string stProfileName, IRepositorySource src)
+            : base(string.Format("The profile '{0}' is not available in the repository source '{1}'", stProfileName, src != null ? src.Name : string.Empty))
+        {
+        }
     }
 }

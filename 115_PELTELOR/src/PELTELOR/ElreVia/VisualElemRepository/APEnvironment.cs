@@ -42,6 +42,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         public static IOptionStorage OptionStorage { get { return s_bag.Value.OptionStorageProvider.Value; } }
 
+        public static ITargetSettingsProvider TargetSettingsProvider { get { return s_bag.Value.TargetSettingsProviderProvider.Value; } }
+
         public static ITargetSettingsManager TargetSettingsMgr { get { return s_bag.Value.TargetSettingsMgrProvider.Value; } }
 
         public static ICompilerVersionManager6 CompilerVersionMgr { get { return s_bag.Value.CompilerVersionMgrProvider.Value; } }

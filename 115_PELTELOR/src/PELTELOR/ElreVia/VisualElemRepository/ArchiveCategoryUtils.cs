@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using PELTELOR.ElreVia.Compression.Checksums;
 using PELTELOR.ElreVia.Compression.Zip;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.ProjectArchive;
 using PELTELOR.ElreVia.Utilities;

@@ -35,7 +35,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository {
         public DependencyBag() {
             // Injection runs in the constructor, so each new bag resolves its own set. GetType()
             // passes the runtime type whose attributes list what to inject.
-            ComponentModel.ComponentModel.Singleton.InjectDependencies(this,GetType());
+            PELTELOR.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this,GetType());
         }
 
         #region IDependencyInjectable Members

@@ -1,15 +1,23 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.LanguageModel;
+// Part 115's own class, missing from the first commit: defines the placeholders of an
+// installation for the library resolution while it is in use, and lets them go at its end.
+using System;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public class DuringInstallationHelper
+    public class DuringInstallationHelper : IDisposable
     {
         public DuringInstallationHelper(LibraryPlaceholderDefinitions placeholdersToDefine)
         {
+            if (placeholdersToDefine != null)
+                VisuRepositoryInstallationResolver.Singleton.DefinePlaceholders(placeholdersToDefine);
+            VisuLibraryResolver.EnableDuringInstallation();
+        }
+
+        public void Dispose()
+        {
+            VisuLibraryResolver.DisableDuringInstallation();
+            VisuRepositoryInstallationResolver.Singleton.ResetFailedResolutions();
         }
     }
 }

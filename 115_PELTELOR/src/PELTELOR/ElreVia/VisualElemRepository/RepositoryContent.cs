@@ -36,11 +36,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         public IVisualElementInputInformation[] Inputs { get; set; }
 
-        IEnumerable<IVisualElementInputInformation> IRepositoryContent2.Inputs
-        {
-            get { return Inputs; }
-        }
-
         public PersistantTextsTable PersistantTexts { get; set; }
 
         public PredefinedPropertiesCategoriesMap CategoriesMap { get; set; }

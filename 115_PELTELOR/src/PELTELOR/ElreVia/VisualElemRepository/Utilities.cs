@@ -244,5 +244,21 @@ namespace PELTELOR.ElreVia.VisualElemRepository
             }
             return order[nBest];
         }
+
+        /// <summary>Asks the user the question of that key (its text from the part's strings); the help topic is not shown here.</summary>
+        internal static PromptResult Prompt(string stKey, string stHelpTopic, PromptChoice choice, PromptResult defaultResult)
+        {
+            string stText = APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), stKey);
+            return APEnvironment.MessageService.Prompt(stText, choice, defaultResult, stKey, new object[0]);
+        }
+
+        /// <summary>Whether the project keeps its libraries out of the pool objects (a project option), else the default.</summary>
+        internal static bool GetNoPoolObjectsProjectSpecific(int nProjectHandle, bool bDefault)
+        {
+            PELTELOR.ElreVia.Core.Options.IOptionKey key = Profiles.OptionsHelper.GetProjectOptionKey();
+            if (key != null && key.HasValue("NoPoolObjects", typeof(bool)))
+                return (bool)key["NoPoolObjects"];
+            return bDefault;
+        }
     }
 }

@@ -145,14 +145,14 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         public RepositoryProfile AssureProfileLoaded(bool bLoadVisuProfileInformation)
         {
             if (ContainingSource == null)
-                throw new ProfileNotAvailableException(_stName, null);
+                throw new ProfileNotAvailableException(_stName, (IRepositorySource)null);
             return ContainingSource.AssureProfileLoaded(this, bLoadVisuProfileInformation);
         }
 
         public void LoadVisuProfileInformation()
         {
             if (ContainingSource == null)
-                throw new ProfileNotAvailableException(_stName, null);
+                throw new ProfileNotAvailableException(_stName, (IRepositorySource)null);
             ContainingSource.LoadVisuProfileInformation(this);
         }
 

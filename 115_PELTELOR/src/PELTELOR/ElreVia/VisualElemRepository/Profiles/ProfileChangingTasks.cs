@@ -17,6 +17,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     using PELTELOR.ElreVia.VisualElemRepository.Profiles.FixingUpdates;
     using PELTELOR.ElreVia.VisualObject;
     using PELTELOR.ElreVia.VisualStyles;
+    using ProfileInformation = PELTELOR.ElreVia.VisualElemRepository.ProfileInformation;
 
     /// <summary>
     /// This class knows the way to do the job of inserting and deleting libraries and updating visus and libraries.
