@@ -11,6 +11,6 @@ namespace PELTELOR.ElreVia.Core
 
         public bool Valid { get; set; }
 
-        public object Name { get; set; }
+        public string Name { get; set; }
     }
 }

@@ -1,13 +1,16 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): a profile that a repository
+// source gained or lost, or that the profile manager loaded.
 using System;
 
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
     public class VisualizationProfileEventArgs : EventArgs
     {
-        public VisualizationProfileEventArgs(object profile)
+        public VisualizationProfileEventArgs(IVisualizationProfile profile)
         {
+            Profile = profile;
         }
-        public IProfile Profile { get; set; }
+
+        public IVisualizationProfile Profile { get; private set; }
     }
 }

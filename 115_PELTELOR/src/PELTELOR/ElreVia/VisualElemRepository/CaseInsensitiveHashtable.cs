@@ -1,0 +1,15 @@
+// Part 115's own class, missing from the first commit: a hashtable whose string keys are
+// compared ignoring case.
+using System;
+using System.Collections;
+
+namespace PELTELOR.ElreVia.VisualElemRepository
+{
+    internal class CaseInsensitiveHashtable : Hashtable
+    {
+        public CaseInsensitiveHashtable()
+            : base(StringComparer.OrdinalIgnoreCase)
+        {
+        }
+    }
+}
