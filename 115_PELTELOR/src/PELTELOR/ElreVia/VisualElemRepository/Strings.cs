@@ -276,6 +276,11 @@ namespace PELTELOR.ElreVia.VisualElemRepository
             get { return ResourceManager.GetString("SignatureNotFound", Culture); }
         }
 
+        internal static string TextIdNotFound
+        {
+            get { return ResourceManager.GetString("TextIdNotFound", Culture); }
+        }
+
         internal static string TooComplexNamespace_Error
         {
             get { return ResourceManager.GetString("TooComplexNamespace_Error", Culture); }

@@ -260,5 +260,23 @@ namespace PELTELOR.ElreVia.VisualElemRepository
                 return (bool)key["NoPoolObjects"];
             return bDefault;
         }
+
+        /// <summary>The category in the languages of the text lists (the category name is its text id).</summary>
+        internal static LocalizedEntity<string> GetLocalizableCategories(TextLocalizationHelper helper, string stCategory)
+        {
+            string stDefault;
+            Dictionary<string, string> texts = helper.GetAllLanguageTexts(stCategory, out stDefault);
+            return new LocalizedEntity<string>(texts, stDefault);
+        }
+
+        /// <summary>Takes the texts of the text id in the attribute from the profile's table of translated texts.</summary>
+        internal static void UpdateLocalizedTextsByAttribute(string stAttribute, Hashtable htAttributes, string stLibrary, PersistantTextsTable persistantTexts, ref LocalizedEntity<string> localization)
+        {
+            string stTextId = htAttributes != null ? htAttributes[stAttribute] as string : null;
+            Dictionary<string, string> texts;
+            string stDefault;
+            if (stTextId != null && persistantTexts.TryGetAllLanguageTexts(stLibrary, stTextId, out texts, out stDefault))
+                localization = new LocalizedEntity<string>(texts, stDefault ?? (localization != null ? localization.GetDefault() : null));
+        }
     }
 }

@@ -1,0 +1,11 @@
+// Part 115's own interface, missing from the first commit: the result of a check, as messages.
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Messages;
+
+namespace PELTELOR.ElreVia.VisualElemRepository
+{
+    internal interface ICheck
+    {
+        IEnumerable<IMessage> GetResultingMessages();
+    }
+}
