@@ -1,31 +1,34 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core;
-using System;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Objects;
+// Part 115's own class, missing from the first commit: what the repository reads about element
+// libraries from the library manager.
+using PELTELOR.ElreVia.LibManObject;
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public class LibrariesInformationUtil
     {
+        /// <summary>The placeholders of a main element library, when there is one.</summary>
         public static LibraryPlaceholderDefinitions CreateVisuLibraryPlaceholderDefinitionsIf(string stMainLib)
         {
-            throw new NotImplementedException();
+            return string.IsNullOrEmpty(stMainLib) ? null : new LibraryPlaceholderDefinitions(stMainLib);
         }
 
-        public static string[] GetDependantLibrariesFromLoadedLib(object library)
+        /// <summary>The libraries the library depends on (display names), none when the library manager does not know it.</summary>
+        public static string[] GetDependantLibrariesFromLoadedLib(string stLibrary)
         {
-            throw new NotImplementedException();
+            IManagedLibrary library = stLibrary != null ? Utilities.FindLibraryByDisplayName(stLibrary) : null;
+            return library != null && library.Dependencies != null ? library.Dependencies : new string[0];
         }
 
-        public static LibraryPropertiesInformation GetLibraryPropertyInformation(string key)
+        public static LibraryPropertiesInformation GetLibraryPropertyInformation(string stLibrary)
         {
-            throw new NotImplementedException();
+            IManagedLibrary library = stLibrary != null ? Utilities.FindLibraryByDisplayName(stLibrary) : null;
+            return new LibraryPropertiesInformation(library != null ? library.ProjectInfo : null);
         }
-        public static object VisuLibraryPlaceholderName(object installationLibrary)
+
+        /// <summary>The placeholder that stands for an element library in projects: its title.</summary>
+        public static string VisuLibraryPlaceholderName(string stLibrary)
         {
-            throw new NotImplementedException();
+            return Utilities.GetLibraryDefaultNamespace(stLibrary);
         }
     }
 }

@@ -1,6 +1,6 @@
 // Part 115's own class, missing from the first commit: the translated texts that the elements of
 // a profile use, copied from the text lists of their libraries when the profile is written
-// (stored in the profile's "translatedtexts" file), by library and text id.
+// (stored in the profile's "translatedtexts" file), by library.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,20 +13,15 @@ namespace PELTELOR.ElreVia.VisualElemRepository
     [TypeGuid("{c7e94a21-3b58-4d0f-a6e2-18f05b9d4c73}")]
     public class PersistantTextsTable : GenericObject2
     {
-        /// <summary>"library|text id" (lower case) to a table of language to text; the default text under "".</summary>
-        [DefaultSerialization("Texts")]
-        private Hashtable _htTexts = new Hashtable();
+        /// <summary>Library id (as the elements name it) to the texts of its text lists.</summary>
+        [DefaultSerialization("Libraries")]
+        private Hashtable _htLibraries = new Hashtable(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>The text ids that the elements need, "library|text id" (lower case).</summary>
         [DefaultSerialization("Required")]
         private List<string> _required = new List<string>();
 
         private readonly List<KeyValuePair<string, KeyValuePair<int, Guid>>> _references = new List<KeyValuePair<string, KeyValuePair<int, Guid>>>();
-
-        private static string Key(string stLibrary, string stTextId)
-        {
-            return ((stLibrary ?? string.Empty) + "|" + stTextId).ToLowerInvariant();
-        }
 
         /// <summary>A text list of a library, whose texts FillTable copies.</summary>
         public void AddReference(string stLibrary, int nProjectHandle, Guid objectGuid)
@@ -37,14 +32,14 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         /// <summary>Notes a text id that an element of the library needs.</summary>
         public void AddRequired(string stLibrary, string stTextId)
         {
-            string stKey = Key(stLibrary, stTextId);
+            string stKey = (stLibrary + "|" + stTextId).ToLowerInvariant();
             if (!_required.Contains(stKey))
                 _required.Add(stKey);
         }
 
         public bool IsRequired(string stLibrary, string stTextId)
         {
-            return _required.Contains(Key(stLibrary, stTextId));
+            return _required.Contains((stLibrary + "|" + stTextId).ToLowerInvariant());
         }
 
         /// <summary>Copies the texts of the referenced text lists into the table.</summary>
@@ -52,51 +47,44 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         {
             foreach (KeyValuePair<string, KeyValuePair<int, Guid>> reference in _references)
             {
-                ITextListObject list = APEnvironment.ObjectMgr.GetObjectToRead(reference.Value.Key, reference.Value.Value).Object as ITextListObject;
+                IMetaObject mo = APEnvironment.ObjectMgr.GetObjectToRead(reference.Value.Key, reference.Value.Value);
+                ITextListObject list = mo != null ? mo.Object as ITextListObject : null;
                 if (list != null)
-                    AddTexts(reference.Key, list);
+                    AddTexts(reference.Key, mo.Name, list);
             }
         }
 
-        internal void AddTexts(string stLibrary, ITextListObject list)
+        internal void AddTexts(string stLibrary, string stTextList, ITextListObject list)
         {
-            for (int i = 0; i < list.Count; i++)
+            PersistantTextListObjects texts;
+            if (!TryGetValue(stLibrary, out texts))
             {
-                ITextListRow row = list.GetTextListRowAt(i);
-                if (string.IsNullOrEmpty(row.ID))
-                    continue;
-                Hashtable htLanguages = new Hashtable(StringComparer.OrdinalIgnoreCase);
-                htLanguages[string.Empty] = row.Default;
-                if (list.Languages != null && row.LanguageTexts != null)
-                {
-                    for (int n = 0; n < list.Languages.Count && n < row.LanguageTexts.Count; n++)
-                    {
-                        string stText = row.LanguageTexts[n] as string;
-                        if (!string.IsNullOrEmpty(stText))
-                            htLanguages[list.Languages[n].ToString()] = stText;
-                    }
-                }
-                _htTexts[Key(stLibrary, row.ID)] = htLanguages;
+                texts = new PersistantTextListObjects();
+                _htLibraries[stLibrary] = texts;
             }
+            texts.AddTextList(stTextList, list);
+        }
+
+        public ICollection GetLibraryIDs()
+        {
+            return _htLibraries.Keys;
+        }
+
+        public bool TryGetValue(string stLibrary, out PersistantTextListObjects texts)
+        {
+            texts = stLibrary != null ? _htLibraries[stLibrary] as PersistantTextListObjects : null;
+            return texts != null;
         }
 
         /// <summary>The translations (language to text) and the default text of a text id of a library.</summary>
         public bool TryGetAllLanguageTexts(string stLibrary, string stTextId, out Dictionary<string, string> localizedTexts, out string stDefault)
         {
+            PersistantTextListObjects texts;
+            if (TryGetValue(stLibrary, out texts))
+                return texts.TryGetAllLanguageTexts(stTextId, out localizedTexts, out stDefault);
             localizedTexts = null;
             stDefault = null;
-            Hashtable htLanguages = stTextId != null ? _htTexts[Key(stLibrary, stTextId)] as Hashtable : null;
-            if (htLanguages == null)
-                return false;
-            localizedTexts = new Dictionary<string, string>(LocalizationLanguages.LanguageComparer);
-            foreach (DictionaryEntry entry in htLanguages)
-            {
-                if ((string)entry.Key == string.Empty)
-                    stDefault = entry.Value as string;
-                else
-                    localizedTexts[(string)entry.Key] = entry.Value as string;
-            }
-            return true;
+            return false;
         }
     }
 }

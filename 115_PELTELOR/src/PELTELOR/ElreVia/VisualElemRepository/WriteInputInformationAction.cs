@@ -1,20 +1,24 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core;
-using System;
-using PELTELOR.ElreVia.Core.LanguageModel;
+// Part 115's own class, missing from the first commit: writes the inputs of the profile's
+// elements into its "inputs" file; Undo brings back the file as it was.
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public class WriteInputInformationAction
+    public class WriteInputInformationAction : FileUndoAction
     {
-        public WriteInputInformationAction(string inputsFile, RepositoryContent content)
+        private readonly string _stFile;
+        private readonly IRepositoryContent2 _content;
+
+        public WriteInputInformationAction(string stFile, IRepositoryContent2 content)
         {
+            _stFile = stFile;
+            _content = content;
         }
-        public void Redo()
+
+        public override object Redo()
         {
-            throw new NotImplementedException();
+            Backup(_stFile);
+            LoadSaveHelper.SaveObject(new AllInputsPersistentInfo(_content.Inputs), _stFile);
+            return _stFile;
         }
     }
 }

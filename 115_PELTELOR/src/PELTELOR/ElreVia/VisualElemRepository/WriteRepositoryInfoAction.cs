@@ -1,20 +1,27 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core;
-using System;
-using PELTELOR.ElreVia.Core.LanguageModel;
+// Part 115's own class, missing from the first commit: writes the profile's "repositoryinfo" file
+// (its element type names, types and categories maps, drawing mode); Undo brings back the file as
+// it was.
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public class WriteRepositoryInfoAction
+    public class WriteRepositoryInfoAction : FileUndoAction
     {
-        public WriteRepositoryInfoAction(string repositoryInfoFile, RepositoryContent content, bool bConvertedCodeDrawingMode)
+        private readonly string _stFile;
+        private readonly IRepositoryContent2 _content;
+        private readonly bool _bConvertedCodeDrawingMode;
+
+        public WriteRepositoryInfoAction(string stFile, IRepositoryContent2 content, bool bConvertedCodeDrawingMode)
         {
+            _stFile = stFile;
+            _content = content;
+            _bConvertedCodeDrawingMode = bConvertedCodeDrawingMode;
         }
-        public void Redo()
+
+        public override object Redo()
         {
-            throw new NotImplementedException();
+            Backup(_stFile);
+            LoadSaveHelper.SaveObject(new RepositoryPersistentInfo(_content, _bConvertedCodeDrawingMode), _stFile);
+            return _stFile;
         }
     }
 }
