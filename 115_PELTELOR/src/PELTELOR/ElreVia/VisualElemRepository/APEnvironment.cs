@@ -68,6 +68,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         public static IArchiveWriter CreateBinaryArchiveWriter() { return s_bag.Value.BinaryArchiveWriterProvider.Create(); }
 
+        public static IObjectFactory CreateLibManObjectFactory() { return s_bag.Value.LibManObjectFactoryProvider.Create(); }
+
         public static IObjectFactory CreateDeviceObjectFactory() { return s_bag.Value.DeviceObjectFactoryProvider.Create(); }
 
         public static IFlatVisualElementList CreateFlatVisualElementWrapper() { return s_bag.Value.FlatVisualElementWrapperProvider.Create(); }

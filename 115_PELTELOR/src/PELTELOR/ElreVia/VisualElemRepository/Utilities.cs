@@ -278,5 +278,36 @@ namespace PELTELOR.ElreVia.VisualElemRepository
             if (stTextId != null && persistantTexts.TryGetAllLanguageTexts(stLibrary, stTextId, out texts, out stDefault))
                 localization = new LocalizedEntity<string>(texts, stDefault ?? (localization != null ? localization.GetDefault() : null));
         }
+
+        /// <summary>The hotkeys configured for the element.</summary>
+        internal static List<PELTELOR.ElreVia.VisualObject.IHotkeyInput> GetHotkeysForElement(PELTELOR.ElreVia.VisualObject.IHotkeysConfiguration config, int nElementId, bool bCloned)
+        {
+            List<PELTELOR.ElreVia.VisualObject.IHotkeyInput> hotkeys = new List<PELTELOR.ElreVia.VisualObject.IHotkeyInput>();
+            foreach (PELTELOR.ElreVia.VisualObject.IHotkeyInput input in config.ConfiguredHotkeys)
+            {
+                if (input.ElementId == nElementId)
+                    hotkeys.Add(bCloned ? (PELTELOR.ElreVia.VisualObject.IHotkeyInput)input.Clone() : input);
+            }
+            return hotkeys;
+        }
+
+        /// <summary>Whether each static text of the visualization's elements stands in the (global) text list.</summary>
+        internal static bool AllTextIdsOkInVisualization(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub stub, PELTELOR.ElreVia.TextList.ITextListObject list)
+        {
+            PELTELOR.ElreVia.VisualObject.IVisualObject vo = APEnvironment.ObjectMgr.GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid).Object as PELTELOR.ElreVia.VisualObject.IVisualObject;
+            if (vo == null)
+                return true;
+            HashSet<string> texts = new HashSet<string>();
+            for (int i = 0; i < list.Count; i++)
+                texts.Add(list.GetTextListRowAt(i).Default);
+            PELTELOR.ElreVia.VisualObject.IFlatVisualElementList flat = APEnvironment.CreateFlatVisualElementWrapper();
+            flat.Initialize(vo.VisualElemList);
+            foreach (PELTELOR.ElreVia.VisualElem.IVisualElem elem in flat)
+            {
+                if (!string.IsNullOrEmpty(elem.Text) && !texts.Contains(elem.Text))
+                    return false;
+            }
+            return true;
+        }
     }
 }
