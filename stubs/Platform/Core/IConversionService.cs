@@ -10,6 +10,6 @@ namespace PELTELOR.ElreVia.Core
 
         string[] DeterminePublishedFunctions(string[] stInterfaceAssemblies);
 
-        void Execute(Guid newApplication, string pROGRAM_NAME, ConversionConfiguration configuration, string stSourcePath, ref List<object> convertMessages, ref string stGeneratedFileName);
+        void Execute(Guid newApplication, string stProgramName, ConversionConfiguration configuration, string stSourcePath, ref List<PELTELOR.ElreVia.Core.Messages.IConverterMessage> convertMessages, ref string stGeneratedFileName);
     }
 }

@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IConversionService2 : IConversionService
     {
-        void Execute(Guid newApplication, string pROGRAM_NAME, ConversionConfiguration configuration, string stSourcePath, ref List<object> convertMessages, ref string stGeneratedFileName, string empty, string empty7, IVisualElementInterface visualElementInterface);
+        void Execute(Guid newApplication, string stProgramName, ConversionConfiguration configuration, string stSourcePath, ref List<PELTELOR.ElreVia.Core.Messages.IConverterMessage> convertMessages, ref string stGeneratedFileName, string stProfilePathToLink, string stExtension, IVisualElementInterface visualElementInterface);
     }
 }

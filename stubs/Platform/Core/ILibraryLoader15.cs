@@ -7,6 +7,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ILibraryLoader15 : ILibraryLoader14
     {
+        void ResolveAllLibraries(int nProjectHandle, System.Guid applicationGuid);
 
         void ResolveUnboundPlaceholdersRecursively(object projectHandle, object objectGuid, object lmi, List<string> arg3);
 

@@ -293,6 +293,11 @@ namespace PELTELOR.ElreVia.Core
             throw new NotImplementedException();
         }
 
+        /// <summary>Resolving the libraries of an application is telling the compiler about them: not kept here.</summary>
+        public void ResolveAllLibraries(int nProjectHandle, Guid applicationGuid)
+        {
+        }
+
         public void ResolveUnboundPlaceholdersRecursively(object projectHandle, object objectGuid, object lmi, List<string> placeholders)
         {
             throw new NotImplementedException();

@@ -48,7 +48,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         public static ICompilerVersionManager6 CompilerVersionMgr { get { return s_bag.Value.CompilerVersionMgrProvider.Value; } }
 
-        public static ILibraryLoader8 LibraryLoader { get { return s_bag.Value.LibraryLoaderProvider.Value; } }
+        public static ILibraryLoader15 LibraryLoader { get { return (ILibraryLoader15)s_bag.Value.LibraryLoaderProvider.Value; } }
 
         public static IDeviceManager DeviceMgr { get { return s_bag.Value.DeviceMgrProvider.Value; } }
 
