@@ -25,5 +25,8 @@ namespace PELTELOR.ElreVia.Composer
         bool HasAttribute(object stAttr);
 
         bool GetFlag(VarFlag gLOBAL_64BITONLY);
+
+        /// <summary>The language model's variable of the declaration.</summary>
+        IVariable Var { get; }
     }
 }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IVariableDeclaration
     {
-        List<object> Variables { get; }
+        List<PELTELOR.ElreVia.Composer.IVar> Variables { get; }
     }
 }

@@ -5,6 +5,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter.VisualElem
     using System.Collections.Generic;
     using System.Text;
     using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.IECCodeConverter;
     using PELTELOR.ElreVia.VisualElem;
     using PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter.VisualElem.TypeNode;
