@@ -1,15 +1,16 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Objects;
+// Part 115's own class, missing from the first commit: an element installed into or uninstalled
+// from a profile of a repository source.
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public class RepositoryElementEventArgsWithProfile : RepositoryElementEventArgs
+    public class RepositoryElementEventArgsWithProfile : PELTELOR.ElreVia.Core.RepositoryElementEventArgs
     {
-        public RepositoryElementEventArgsWithProfile(GenericObject2 arg0, IVisualElementIdentification element, VisualizationProfile profile)
+        public RepositoryElementEventArgsWithProfile(IRepositorySource repository, IVisualElementIdentification element, VisualizationProfile profile)
+            : base(repository, element)
         {
+            Profile = profile;
         }
+
+        public VisualizationProfile Profile { get; private set; }
     }
 }

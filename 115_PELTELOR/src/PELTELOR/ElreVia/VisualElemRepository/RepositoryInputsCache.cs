@@ -1,26 +1,42 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
-using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core;
+// Part 115's own class, missing from the first commit: the installed inputs of the active profile
+// by type name (case ignored), read once from the repository until invalidated.
 using System;
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public class RepositoryInputsCache
     {
-        public RepositoryInputsCache(IVisualElementRepository6 arg0)
+        private readonly VisualElementRepository _repository;
+        private Dictionary<string, IVisualElementInputInformation> _cache;
+
+        public RepositoryInputsCache(VisualElementRepository repository)
         {
-        }
-        public void Invalidate()
-        {
-            throw new NotImplementedException();
+            _repository = repository;
         }
 
+        public void Invalidate()
+        {
+            _cache = null;
+        }
+
+        /// <summary>The one of that type name, else null.</summary>
         public IVisualElementInputInformation this[string stTypeName]
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get
+            {
+                if (_cache == null)
+                {
+                    _cache = new Dictionary<string, IVisualElementInputInformation>(StringComparer.OrdinalIgnoreCase);
+                    foreach (IVisualElementInputInformation item in _repository.AllInstalledInputs)
+                    {
+                        if (!_cache.ContainsKey(item.TypeName))
+                            _cache[item.TypeName] = item;
+                    }
+                }
+                IVisualElementInputInformation result;
+                return stTypeName != null && _cache.TryGetValue(stTypeName, out result) ? result : null;
+            }
         }
     }
 }
