@@ -1,21 +1,36 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
+// Part 115's own class, missing from the first commit: the plug-in versions that the libraries
+// of a profile need ("{plug-in guid} minimum version; ..." in their properties); the higher
+// minimum version of a plug-in wins.
 using System;
+using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public class PluginConstraintHelper
     {
-        public PluginConstraintHelper()
+        private readonly Dictionary<Guid, PluginVersionConstraint> _constraints = new Dictionary<Guid, PluginVersionConstraint>();
+
+        public IEnumerable<PluginVersionConstraint> ResultingConstraints
         {
+            get { return _constraints.Values; }
         }
-        public System.Collections.Generic.IEnumerable<PluginVersionConstraint> ResultingConstraints { get { return _constraints; } }
 
-        private readonly System.Collections.Generic.List<PluginVersionConstraint> _constraints = new System.Collections.Generic.List<PluginVersionConstraint>();
-
-        public void AddConstraintsFromAttribute(object versionConstraintsAttributeValue)
+        public void AddConstraintsFromAttribute(string stConstraints)
         {
-            throw new NotImplementedException();
+            if (stConstraints == null)
+                return;
+            foreach (string stPart in stConstraints.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] parts = stPart.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                Guid guid;
+                Version version;
+                if (parts.Length != 2 || !Guid.TryParse(parts[0], out guid) || !Version.TryParse(parts[1], out version))
+                    continue;
+                PluginVersionConstraint existing;
+                if (!_constraints.TryGetValue(guid, out existing) || existing.MinimumVersion < version)
+                    _constraints[guid] = new PluginVersionConstraint { PluginGuid = guid, MinimumVersion = version };
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
+// Part 115's own class, missing from the first commit: the global updates that a library's
+// properties name ("NAME, NAME; ..." of visualization and of library updates).
 using System;
 using System.Collections.Generic;
 
@@ -6,14 +7,30 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public class ProfileGlobalUpdatesAttributeHelper
     {
-        public ProfileGlobalUpdatesAttributeHelper()
-        {
-        }
-        public IEnumerable<ProfileSwitchGlobalChangeDescription> ResultingUpdates { get; set; }
+        private readonly List<ProfileSwitchGlobalChangeDescription> _updates = new List<ProfileSwitchGlobalChangeDescription>();
 
-        public void AddUpdatesFromAttribute(string stName, string stLocation, Version theStdVersion, object necessaryVisuUpdates, object necessaryLibUpdates)
+        public IEnumerable<ProfileSwitchGlobalChangeDescription> ResultingUpdates
         {
-            throw new NotImplementedException();
+            get { return _updates; }
+        }
+
+        public void AddUpdatesFromAttribute(string stTitle, string stCompany, Version libraryVersion, string stNecessaryVisuUpdates, string stNecessaryLibUpdates)
+        {
+            foreach (string stUpdate in SplitNames(stNecessaryVisuUpdates))
+                _updates.Add(new ProfileSwitchGlobalChangeDescription(stUpdate, stTitle, stCompany, libraryVersion, false));
+            foreach (string stUpdate in SplitNames(stNecessaryLibUpdates))
+                _updates.Add(new ProfileSwitchGlobalChangeDescription(stUpdate, stTitle, stCompany, libraryVersion, true));
+        }
+
+        internal static IEnumerable<string> SplitNames(string stValue)
+        {
+            if (stValue == null)
+                yield break;
+            foreach (string stPart in stValue.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (stPart.Trim().Length > 0)
+                    yield return stPart.Trim();
+            }
         }
     }
 }

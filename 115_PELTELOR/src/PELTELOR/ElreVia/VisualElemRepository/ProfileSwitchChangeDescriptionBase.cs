@@ -1,22 +1,58 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
+// Part 115's own class, missing from the first commit: an update that a library announces for a
+// switch to a profile holding it in a version at least ChangeVersion (stored with the profile's
+// update information). Executing it is the work of the library's update provider, a platform
+// component that this repository holds none of (see README).
 using System;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public class ProfileSwitchChangeDescriptionBase
+    public class ProfileSwitchChangeDescriptionBase : GenericObject2
     {
-        public bool AffectsLibraries { get; set; }
+        [DefaultSerialization("UpdateName")]
+        private string _stUpdateName;
 
-        public Version ChangeVersion { get; set; }
+        [DefaultSerialization("LibraryTitle")]
+        private string _stLibraryTitle;
 
-        public string LibraryCompany { get; set; }
+        [DefaultSerialization("LibraryCompany")]
+        private string _stLibraryCompany;
 
-        public string LibraryTitle { get; set; }
+        [DefaultSerialization("ChangeVersion")]
+        private Version _changeVersion;
 
+        [DefaultSerialization("AffectsLibraries")]
+        private bool _bAffectsLibraries;
+
+        // Do not remove! (necessary for serialization)
+        public ProfileSwitchChangeDescriptionBase()
+        {
+        }
+
+        public ProfileSwitchChangeDescriptionBase(string stUpdateName, string stLibraryTitle, string stLibraryCompany, Version changeVersion, bool bAffectsLibraries)
+        {
+            _stUpdateName = stUpdateName;
+            _stLibraryTitle = stLibraryTitle;
+            _stLibraryCompany = stLibraryCompany;
+            _changeVersion = changeVersion;
+            _bAffectsLibraries = bAffectsLibraries;
+        }
+
+        public string UpdateName { get { return _stUpdateName; } }
+
+        public bool AffectsLibraries { get { return _bAffectsLibraries; } }
+
+        public Version ChangeVersion { get { return _changeVersion; } }
+
+        public string LibraryCompany { get { return _stLibraryCompany; } }
+
+        public string LibraryTitle { get { return _stLibraryTitle; } }
+
+        /// <summary>Runs the update on the object through the library's update provider.</summary>
         public void Execute(ProfileSwitchUpdateInformation updateInfo, IObject obj, bool bToNewer)
         {
-            throw new NotImplementedException();
+            throw new NotSupportedException(string.Format("The update '{0}' of {1} needs its update provider, which is not available", _stUpdateName, _stLibraryTitle));
         }
     }
 }

@@ -1,7 +1,28 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
+// Part 115's own class, missing from the first commit: an update of a profile switch that an
+// element type of a library announces for the visualizations using it.
+using System;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
+    [TypeGuid("{61f8b2c4-0d37-4a9e-b5c1-2e4a7f9d0c86}")]
     public class ProfileSwitchElementChangeDescription : ProfileSwitchChangeDescriptionBase
     {
+        [DefaultSerialization("ElementType")]
+        private string _stElementType;
+
+        // Do not remove! (necessary for serialization)
+        public ProfileSwitchElementChangeDescription()
+        {
+        }
+
+        public ProfileSwitchElementChangeDescription(string stElementType, string stUpdateName, string stLibraryTitle, string stLibraryCompany, Version changeVersion)
+            : base(stUpdateName, stLibraryTitle, stLibraryCompany, changeVersion, false)
+        {
+            _stElementType = stElementType;
+        }
+
+        public string ElementType { get { return _stElementType; } }
     }
 }

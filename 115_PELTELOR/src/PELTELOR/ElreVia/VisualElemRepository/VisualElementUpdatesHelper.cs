@@ -1,4 +1,5 @@
-// Part 115's own class, missing from the first commit (declared from what its callers use).
+// Part 115's own class, missing from the first commit: the updates that element types of a
+// library name in their "NecessaryVisuUpdates" attribute.
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.LanguageModel;
@@ -7,14 +8,19 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public class VisualElementUpdatesHelper
     {
-        public VisualElementUpdatesHelper()
-        {
-        }
-        public IEnumerable<ProfileSwitchElementChangeDescription> ResultingElementUpdates { get; set; }
+        private readonly List<ProfileSwitchElementChangeDescription> _updates = new List<ProfileSwitchElementChangeDescription>();
 
-        public void AddUpdatesFromSignature(string stName, string stLocation, Version theStdVersion, ISignature sign)
+        public IEnumerable<ProfileSwitchElementChangeDescription> ResultingElementUpdates
         {
-            throw new NotImplementedException();
+            get { return _updates; }
+        }
+
+        public void AddUpdatesFromSignature(string stTitle, string stCompany, Version libraryVersion, ISignature sign)
+        {
+            if (sign == null || !sign.HasAttribute("NecessaryVisuUpdates") || sign.GetAttributeValue == null)
+                return;
+            foreach (string stUpdate in ProfileGlobalUpdatesAttributeHelper.SplitNames(sign.GetAttributeValue("NecessaryVisuUpdates")))
+                _updates.Add(new ProfileSwitchElementChangeDescription(sign.Name, stUpdate, stTitle, stCompany, libraryVersion));
         }
     }
 }
