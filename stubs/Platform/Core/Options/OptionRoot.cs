@@ -5,9 +5,15 @@ namespace PELTELOR.ElreVia.Core.Options
     {
         User,
         Project,
-        SOFTWARE_User,
-        ProjectUser,
-        Implementation,
+
+        /// <summary>The user's options of the software (the visual element repository's sources): the same root as User.</summary>
+        SOFTWARE_User = User,
+
+        /// <summary>The user's options of the primary project: the same root as UserProject.</summary>
+        ProjectUser = UserProject,
+
+        // The members below keep the values they had before the two above became other names.
+        Implementation = 4,
         Global,
         HKCU,
         UserProject,

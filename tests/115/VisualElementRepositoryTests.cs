@@ -1,0 +1,156 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+using Xunit;
+using ProfileInformation = PELTELOR.ElreVia.VisualElemRepository.ProfileInformation;
+using UndoManager = PELTELOR.ElreVia.VisualElemRepository.UndoManager;
+
+namespace Tests.P115
+{
+    /// <summary>
+    /// The visual element repository as the host creates it, with a repository source of its own
+    /// in a temporary folder (removed again at the end).
+    /// </summary>
+    [Collection("Projects of the engine")]
+    public class VisualElementRepositoryTests : IDisposable
+    {
+        const string MainLibrary = "VisuElems, 4.0.0.0 (System)";
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "115-" + Guid.NewGuid().ToString("N"));
+        readonly IVisualElementRepository4 _repository;
+        readonly RepositorySource _source;
+
+        public VisualElementRepositoryTests()
+        {
+            SystemInstances.Engine.Initialize();
+            Directory.CreateDirectory(_folder);
+            _repository = (IVisualElementRepository4)ComponentManager.Singleton.GetSystemInstance<IVisualElementRepository>();
+            _repository.Sources.AddRepositorySource("Tests115", _folder, false);
+            _source = (RepositorySource)_repository.Sources.Single(s => s.Name == "Tests115");
+        }
+
+        public void Dispose()
+        {
+            _repository.Sources.RemoveRepositorySource(_source, false);
+            Directory.Delete(_folder, true);
+        }
+
+        /// <summary>Writes a profile with one element into the source as an installation leaves it.</summary>
+        static void WriteProfile(RepositorySource src, string stProfile, string stElementType)
+        {
+            var profile = new VisualizationProfile(stProfile, src);
+            string root = FileSystemRepositorySourceProfileWrapper.ProfileRelativePath(src, profile, "");
+            var element = new VisualElementIdentification
+            {
+                ForPersistency = new VisualElementPersistentInfo
+                {
+                    Name = "Lamp", TypeName = stElementType, Category = "Lamps/Switches", LibDisplayName = MainLibrary,
+                    Type = VisualElementType.Rectangle, Inputs = new string[0], SubTypes = new string[0],
+                    AdditionalLibraries = new string[0], AvailableEvents = new AvailableInputEvent[0],
+                    Attributes = new Hashtable(), Interfaces = new Hashtable(), Visible = true,
+                }
+            };
+            var content = new RepositoryContent(src, new IVisualElementIdentification[] { element }, new IVisualElementInputInformation[0]);
+            var libraries = new LibrariesInformation();
+            libraries.Add(new SingleLibraryInformation(MainLibrary, VisuLibraryUsage.MainElementLibrary));
+            var undo = new UndoManager();
+            undo.DoAction(new CreateFolderAction(root));
+            undo.DoAction(new WriteElementFolderAction(root, element, undo));
+            undo.DoAction(new WriteRepositoryInfoAction(Path.Combine(root, "repositoryinfo"), content, true));
+            undo.DoAction(new WriteInputInformationAction(Path.Combine(root, "inputs"), content));
+            undo.DoAction(new WriteProfileInfoFileAction(Path.Combine(root, "profileinfo"), new ProfileInformation(libraries, null, null)));
+            undo.DoAction(new WriteFormatInfoFileAction(Path.Combine(root, "formatinfo"), 3, 3));
+            undo.DoAction(new WriteTimeStampFileAction(Path.Combine(root, "timestamp"), DateTime.Now.Ticks));
+            undo.DoAction(new WriteFormatInfoFileAction(Path.Combine(src.RootFolder, "formatinfo"), 1, 0));
+            undo.Finish();
+        }
+
+        [Fact]
+        public void SourceInAFolderListsItsProfilesAndTheirElements()
+        {
+            Assert.Contains(OptionsHelper.LoadRepositorySources(), s => s.Name == "Tests115" && s.RootFolder == _folder);
+            WriteProfile(_source, "Tests", "VisuFbElemLamp");
+
+            IRepositoryProfile profile = _source.AvailableProfiles.Single();
+            Assert.Equal("Tests", profile.Profile.Name);
+            Assert.Equal(MainLibrary, profile.Profile.Libraries.Single().Title + ", " + profile.Profile.Libraries.Single().Version + " (System)");
+            IVisualElementIdentification element = profile.Content.Elements.Single();
+            Assert.Equal("VisuFbElemLamp", element.TypeName);
+            Assert.Equal("Lamp", element.Name);
+            Assert.Equal(MainLibrary, element.InstallationLibrary);
+            Assert.Same(_source, element.Source);
+            Assert.Contains(((VisualElementRepository)_repository).GetAllInstalledElements(true), e => e.TypeName == "VisuFbElemLamp");
+        }
+
+        [Fact]
+        public void ActiveProfileIsStoredWithTheProjectOptionsAndReadBack()
+        {
+            WriteProfile(_source, "Tests", "VisuFbElemLamp");
+            var profile = (VisualizationProfile)_source.AvailableProfiles.Single().Profile;
+            IProject project = SystemInstances.Engine.Projects.CreateProject(_folder, "Tests115.project", new[] { ProjectAttributes.Primary });
+            try
+            {
+                var workspaceGuid = PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject.ObjectGuid;
+                SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, workspaceGuid, new PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject(), "Workspace", -1);
+                var workspace = OptionsHelper.GetOptionsObjectToModify();
+                OptionsHelper.SetActiveProfile(profile, workspace);
+                SystemInstances.ObjectMgr.SetObject(workspace, true, null);
+
+                var read = (VisualizationProfile)OptionsHelper.ActiveProfile;
+                Assert.NotSame(profile, read);
+                Assert.True(read.IsEqual(profile));
+                Assert.Same(_source, read.ContainingSource);
+                Assert.Equal(MainLibrary, PELTELOR.ElreVia.VisualElemRepository.Utilities.GetMainLibraryDisplayNameFromProfile(read));
+                Assert.False(read.IsEqual(read.DuplicateForCompatibility()));
+                Assert.NotNull(((IWorkspaceObject)SystemInstances.ObjectMgr.GetObjectToRead(project.Handle, workspaceGuid).Object).OptionData);
+            }
+            finally
+            {
+                project.Close();
+            }
+        }
+
+        [Fact]
+        public void InstallingFromALibraryThatIsNotThereFailsAndAddsNoProfile()
+        {
+            Assert.Throws<VisualElementRepositoryElementNotFoundException>(() =>
+                _repository.InstallElement(_source, "Tests", "Missing, 1.0.0.0 (Nobody)", MainLibrary, "VisuFbElemLamp"));
+            Assert.Empty(_source.AvailableProfiles);
+            Assert.Throws<ProfileNameContainsBlanksOrDotsException>(() =>
+                _repository.InstallElementInExtension(_source, "Tests", "My Company", "Ext", "1.0", "Missing, 1.0.0.0 (Nobody)", MainLibrary, "VisuFbElemLamp"));
+        }
+
+        [Fact]
+        public void AnUpdateThatCannotLoadTheElementLibrariesLeavesTheProfileAsItWas()
+        {
+            WriteProfile(_source, "Tests", "VisuFbElemLamp");
+            string root = Path.Combine(_folder, "profiles", "Tests");
+            string[] before = Directory.GetFiles(root, "*", SearchOption.AllDirectories).Select(f => f + File.ReadAllText(f)).ToArray();
+
+            Assert.Throws<VisualElementRepositoryElementNotFoundException>(() => ((VisualElementRepository)_repository).Update(_source, "Tests", null));
+            Assert.Equal(before, Directory.GetFiles(root, "*", SearchOption.AllDirectories).Select(f => f + File.ReadAllText(f)).ToArray());
+            Assert.Equal("VisuFbElemLamp", _source.AvailableProfiles.Single().Content.Elements.Single().TypeName);
+        }
+
+        [Fact]
+        public void SourcesKeepTheirOrderNamesAndTheSystemRepository()
+        {
+            IRepositorySourceCollection sources = _repository.Sources;
+            IRepositorySource system = sources[0];
+            Assert.True(system.Internal);
+            Assert.Throws<ArgumentException>(() => sources.AddRepositorySource("TESTS115", _folder, false));
+            Assert.Throws<VisualElementNoEditInternalRepository>(() => sources.RemoveRepositorySource(system, false));
+
+            sources.MoveRepositorySource(_source, 0);
+            Assert.Same(_source, sources[0]);
+            Assert.Equal("Tests115", OptionsHelper.LoadRepositorySources()[0].Name);
+            sources.MoveRepositorySource(_source, sources.Count - 1);
+        }
+    }
+}
