@@ -1,12 +1,16 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TextList;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualElemRepository.Localization;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 using Xunit;
 using ProfileInformation = PELTELOR.ElreVia.VisualElemRepository.ProfileInformation;
@@ -151,6 +155,55 @@ namespace Tests.P115
             Assert.Same(_source, sources[0]);
             Assert.Equal("Tests115", OptionsHelper.LoadRepositorySources()[0].Name);
             sources.MoveRepositorySource(_source, sources.Count - 1);
+        }
+
+        [Fact]
+        public void TheHostCreatesEachClassOfTheRepositoryByItsTypeGuid()
+        {
+            Assert.IsType<ProjectArchiveCategory>(ComponentManager.Singleton.CreateInstance(new Guid("{56038349-74C1-4c08-A43A-78A2533B3E5E}")));
+            Assert.IsType<ExtensionsProjectArchiveCategory>(ComponentManager.Singleton.CreateInstance(new Guid("{A232FB49-D4E0-4e3a-B21B-08A5526A6688}")));
+            Assert.IsType<ObsoleteProjectArchiveCategory>(ComponentManager.Singleton.CreateInstance(new Guid("{676094E5-7793-40e2-B152-23D7405508BB}")));
+            Assert.IsType<RepositorySource>(ComponentManager.Singleton.CreateInstance(new Guid("{4443F731-BA43-4A1B-A108-EC03941FE636}")));
+            Assert.IsType<VersionInfo>(ComponentManager.Singleton.CreateInstance(new Guid("{C611E400-7FB9-4c35-B9AC-4E314B599643}")));
+            Assert.IsType<TextlistExporter>(ComponentManager.Singleton.CreateInstance(new Guid("{60D653EB-4AA4-42C6-9BCC-36D9CB315F0C}")));
+            Assert.IsType<VisualProfileManager>(ComponentManager.Singleton.GetSystemInstance<IVisualizationProfileManager>());
+        }
+
+        [Fact]
+        public void TheTextsOfAProfileAreExportedPerLibraryAndPerLanguage()
+        {
+            WriteProfile(_source, "Tests", "VisuFbElemLamp");
+            var textList = (TextListObject)ComponentManager.Singleton.CreateInstance(new Guid("{2BEF0454-1BD3-412a-AC2C-AF0F31DBC40F}"));
+            textList.AddLanguage("de");
+            textList.RemoveRow(0);
+            textList.AddRow(new TextListRow { ID = "Lamp", Default = "Lamp", LanguageTexts = new ArrayList { "Lampe" } });
+            var texts = new PersistantTextsTable();
+            texts.AddTexts(MainLibrary, "ElementTexts", textList);
+            var content = (RepositoryContent)_source.AvailableProfiles.Single().Content;
+            content.PersistantTexts = texts;
+            string exported = Path.Combine(_folder, "export");
+            Directory.CreateDirectory(exported);
+            var messages = new List<string>();
+
+            Assert.True(new TextlistExporter().Export(new Consumer(messages), _source.AvailableProfiles.Single().Profile, exported, true, "en"));
+            Assert.Contains(">Lamp<", File.ReadAllText(Path.Combine(exported, "VisuElems__4.0.0.0_(System).xml")));
+            Assert.Contains(">Lampe<", File.ReadAllText(Path.Combine(exported, "de.xml")));
+            Assert.Single(messages);
+        }
+
+        class Consumer : IMessageConsumer
+        {
+            readonly List<string> _messages;
+
+            public Consumer(List<string> messages)
+            {
+                _messages = messages;
+            }
+
+            public void ProcessMessage(string stMessage, Severity severity)
+            {
+                _messages.Add(severity + " " + stMessage);
+            }
         }
     }
 }
