@@ -42,11 +42,13 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         public static IOptionStorage OptionStorage { get { return s_bag.Value.OptionStorageProvider.Value; } }
 
+        public static ITargetSettingsProvider TargetSettingsProvider { get { return s_bag.Value.TargetSettingsProviderProvider.Value; } }
+
         public static ITargetSettingsManager TargetSettingsMgr { get { return s_bag.Value.TargetSettingsMgrProvider.Value; } }
 
         public static ICompilerVersionManager6 CompilerVersionMgr { get { return s_bag.Value.CompilerVersionMgrProvider.Value; } }
 
-        public static ILibraryLoader8 LibraryLoader { get { return s_bag.Value.LibraryLoaderProvider.Value; } }
+        public static ILibraryLoader15 LibraryLoader { get { return (ILibraryLoader15)s_bag.Value.LibraryLoaderProvider.Value; } }
 
         public static IDeviceManager DeviceMgr { get { return s_bag.Value.DeviceMgrProvider.Value; } }
 
@@ -65,6 +67,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         public static IArchiveReader CreateBinaryArchiveReader() { return s_bag.Value.BinaryArchiveReaderProvider.Create(); }
 
         public static IArchiveWriter CreateBinaryArchiveWriter() { return s_bag.Value.BinaryArchiveWriterProvider.Create(); }
+
+        public static IObjectFactory CreateLibManObjectFactory() { return s_bag.Value.LibManObjectFactoryProvider.Create(); }
 
         public static IObjectFactory CreateDeviceObjectFactory() { return s_bag.Value.DeviceObjectFactoryProvider.Create(); }
 
