@@ -91,6 +91,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 		public static ICFCRoutingConnection2 CreateCFCRoutingConnection() { return s_bag.Value.CFCRoutingConnectionProvider.Create(); }
 		public static ICFCMonitoringConnection CreateCFCMonitoringConnection() { return s_bag.Value.CFCMonitoringConnectionProvider.Create(); }
 		public static ICFCItemComparer CreateCFCItemComparer() { return s_bag.Value.CFCItemComparerProvider.Create(); }
+		public static POUEditor.IPOUEditor CreatePOUEditor() { return s_bag.Value.POUEditorProvider.Create(); }
 
 		public static ProjectCompare.IDiffEngine3 CreateDiffEngine() { return s_bag.Value.DiffEngineProvider.Create(); }
 		public static AutoDeclare.IAutoDeclareService4 CreateAutoDeclareService() { return s_bag.Value.AutoDeclareServiceProvider.Create(); }

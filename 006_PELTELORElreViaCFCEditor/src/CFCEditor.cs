@@ -7,17 +7,22 @@ using PELTELOR.ElreVia.CFCObject;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Application;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.ImplementationObject;
 using PELTELOR.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.POUObject;
 
 namespace PELTELOR.ElreVia.CFCEditor
 {
 	/// <summary>
 	/// The CFC editor control: the host of the chart's adapter (its canvas) and of the page list.
 	/// It edits one implementation object, performs the actions of the editor commands on it and
-	/// keeps them for undo; the commands ask the adapter's executors whether they can run.
+	/// keeps them for undo; the commands ask the adapter's executors whether they can run. In a POU
+	/// editor it edits a copy of the POU's body and stores each change through the object manager.
 	/// </summary>
-	internal class CFCEditor : UserControl, IHost
+	internal class CFCEditor : UserControl, IHost, IEditor
 	{
+		private IEditorView _hostView;
 		private readonly MessageIndicationController _messageIndicationController = new MessageIndicationController();
 		private readonly Stack<List<IUndoableAction>> _undoStack = new Stack<List<IUndoableAction>>();
 		private List<IUndoableAction> _compound;
@@ -49,11 +54,23 @@ namespace PELTELOR.ElreVia.CFCEditor
 			control.Dock = DockStyle.Fill;
 			ListView pages = new ListView();
 			pages.Dock = DockStyle.Left;
+			// One column of page names, as wide as the list (the page adapter sizes it).
+			pages.View = View.Details;
+			pages.HeaderStyle = ColumnHeaderStyle.None;
+			pages.Columns.Add(string.Empty);
 			Controls.Add(control);
 			Controls.Add(pages);
 			_pageSelectionAdapter = new PageSelectionAdapter(this, pages);
 			_adapter = new GfxEdAdapter(this, control, false, true, bReadOnly);
 			_adapter.Reload();
+		}
+
+		/// <summary>
+		/// Joins the editor to the POU editor that shows it; that editor holds the object.
+		/// </summary>
+		internal void Initialize(IEditorView hostView)
+		{
+			_hostView = hostView;
 		}
 
 		internal GfxEdAdapter Adapter
@@ -127,7 +144,8 @@ namespace PELTELOR.ElreVia.CFCEditor
 			List<IUndoableAction> actions = _undoStack.Pop();
 			for (int i = actions.Count - 1; i >= 0; i--)
 				actions[i].Undo();
-			Reload();
+			RefreshChart();
+			Store();
 		}
 
 		internal void SetOnlineState(OnlineState onlineState)
@@ -137,11 +155,74 @@ namespace PELTELOR.ElreVia.CFCEditor
 				OnlineStateChanged(this, EventArgs.Empty);
 		}
 
-		private void Reload()
+		private void RefreshChart()
 		{
 			if (_adapter != null)
 				_adapter.Reload();
 		}
+
+		/// <summary>
+		/// Stores a copy of the chart as the body of the hosting editor's object (the editor goes on
+		/// working on its own, so that its actions can be undone).
+		/// </summary>
+		private void Store()
+		{
+			if (_hostView == null || !AttemptToModify())
+				return;
+			IMetaObject mo = _hostView.Editor.GetObjectToModify();
+			((IPOUObject)mo.Object).Implementation = (IImplementationObject)_implementationObject.Clone();
+			APEnvironment.ObjectMgr.SetObject(mo, true, this);
+		}
+
+		#region IEditor
+
+		/// <summary>
+		/// Shows the body of the hosting editor's object: opens the editor on a copy of it the first
+		/// time or for another object, else draws the chart again.
+		/// </summary>
+		public void Reload()
+		{
+			IMetaObject mo = _hostView != null && _hostView.Editor.ProjectHandle >= 0 ? _hostView.Editor.GetObjectToRead() : null;
+			IPOUObject pou = mo != null ? mo.Object as IPOUObject : null;
+			ICFCImplementationObject impl = pou != null ? pou.Implementation as ICFCImplementationObject : null;
+			if (impl != null && (_adapter == null || mo.ProjectHandle != ProjectHandle || mo.ObjectGuid != ObjectGuid))
+			{
+				impl = (ICFCImplementationObject)impl.Clone();
+				impl.OwnerObject = pou;
+				if (_adapter == null)
+				{
+					Open(mo.ProjectHandle, mo.ObjectGuid, impl, false);
+					return;
+				}
+				ProjectHandle = mo.ProjectHandle;
+				ObjectGuid = mo.ObjectGuid;
+				_implementationObject = impl;
+				_undoStack.Clear();
+			}
+			RefreshChart();
+		}
+
+		public void Save(bool bCommit)
+		{
+		}
+
+		public IMetaObject GetObjectToRead()
+		{
+			return _hostView != null ? _hostView.Editor.GetObjectToRead() : null;
+		}
+
+		public IMetaObject GetObjectToModify()
+		{
+			return _hostView != null ? _hostView.Editor.GetObjectToModify() : null;
+		}
+
+		public void SetObject(int nProjectHandle, Guid objectGuid)
+		{
+			if (_hostView != null)
+				_hostView.Editor.SetObject(nProjectHandle, objectGuid);
+		}
+
+		#endregion
 
 		#region Commands
 
@@ -292,10 +373,13 @@ namespace PELTELOR.ElreVia.CFCEditor
 		{
 			if (_nCompoundDepth == 0 || --_nCompoundDepth > 0)
 				return;
-			if (_compound.Count > 0)
+			bool bChanged = _compound.Count > 0;
+			if (bChanged)
 				_undoStack.Push(_compound);
 			_compound = null;
-			Reload();
+			RefreshChart();
+			if (bChanged)
+				Store();
 		}
 
 		/// <summary>
@@ -312,7 +396,11 @@ namespace PELTELOR.ElreVia.CFCEditor
 					_undoStack.Push(new List<IUndoableAction> { action });
 			}
 			if (_compound == null)
-				Reload();
+			{
+				RefreshChart();
+				if (recordForUndo)
+					Store();
+			}
 		}
 
 		public void PerformActions(ICommandExecutor executor, bool bRecordForUndo, bool restoreOldSelection = false)

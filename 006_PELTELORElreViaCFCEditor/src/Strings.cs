@@ -92,6 +92,16 @@ namespace PELTELOR.ElreVia.CFCEditor
 			get { return ResourceManager.GetString("Error_SignatureContainsReflectionAttribute", Culture); }
 		}
 
+		internal static string POUEditorFactoryName
+		{
+			get { return ResourceManager.GetString("POUEditorFactoryName", Culture); }
+		}
+
+		internal static string POUEditorFactoryDescription
+		{
+			get { return ResourceManager.GetString("POUEditorFactoryDescription", Culture); }
+		}
+
 		internal static string ExplicitAdvancedRoutingInfoText
 		{
 			get { return ResourceManager.GetString("ExplicitAdvancedRoutingInfoText", Culture); }

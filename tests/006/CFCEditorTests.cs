@@ -6,9 +6,13 @@ using PELTELOR.ElreVia.CFCEditor;
 using PELTELOR.ElreVia.CFCObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Host;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.POUEditor;
+using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.Utilities;
+using Tests.P089;
 using Xunit;
 
 namespace Tests.P006
@@ -21,19 +25,19 @@ namespace Tests.P006
         readonly IProject _project;
         readonly Form _form = new Form();
         readonly CFCEditor _editor = new CFCEditor();
-        readonly FakeImplementation _impl = new FakeImplementation();
-        readonly FakePage _page;
-        readonly FakeBox _first, _second, _third;
+        readonly CFCImplementationObject _impl = new CFCImplementationObject();
+        readonly CFCPage _page;
+        readonly CFCBoxElement _first, _second, _third;
 
         public CFCEditorTests()
         {
             SystemInstances.Engine.Initialize();
             Directory.CreateDirectory(_folder);
             _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Cfc.project", new Guid[0]);
-            _page = _impl.AddPage("Page");
-            _first = _impl.AddBox(_page, "AND", 2, 2);
-            _second = _impl.AddBox(_page, "OR", 2, 8);
-            _third = _impl.AddBox(_page, "XOR", 2, 14);
+            _page = AddPage(_impl);
+            _first = AddBox(_impl, _page, "AND", 2);
+            _second = AddBox(_impl, _page, "OR", 8);
+            _third = AddBox(_impl, _page, "XOR", 14);
             _editor.Dock = DockStyle.Fill;
             _form.Controls.Add(_editor);
             _editor.Open(_project.Handle, Guid.NewGuid(), _impl, false);
@@ -51,20 +55,50 @@ namespace Tests.P006
             Directory.Delete(_folder, true);
         }
 
+        /// <summary>A page of the chart, its texts numbered after the chart's items.</summary>
+        static CFCPage AddPage(CFCImplementationObject impl)
+        {
+            long nId = impl.AllItems.Select(i => i.Id).DefaultIfEmpty().Max();
+            var page = new CFCPage { Id = nId + 1, Bounds = new System.Drawing.Rectangle(0, 0, 40, 50) };
+            page.Name.Id = nId + 2;
+            page.Name.Text = "Page";
+            page.Description.Id = nId + 3;
+            impl.Items.Add(page);
+            return page;
+        }
+
+        /// <summary>A box with an input and an output: their texts, its type and instance texts.</summary>
+        static CFCBoxElement AddBox(CFCImplementationObject impl, CFCPage page, string stType, int y)
+        {
+            long nId = impl.AllItems.Select(i => i.Id).Max();
+            var box = new CFCBoxElement { Id = ++nId, OwningPage = page, Bounds = new System.Drawing.Rectangle(2, y, 4, 3) };
+            box.Inputs.Add(new CFCInputPin { Id = ++nId });
+            box.Outputs.Add(new CFCOutputPin { Id = ++nId });
+            foreach (string stText in new[] { "IN", "OUT", stType, string.Empty })
+                box.Texts.Add(new CFCText { Id = ++nId, Text = stText });
+            impl.Items.Add(box);
+            return box;
+        }
+
+        static void Run(string stWords)
+        {
+            string[] arguments;
+            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(stWords.Split(' '), out arguments);
+            Assert.True(command.Enabled, stWords);
+            command.ExecuteBatch(arguments);
+        }
+
         long[] Order()
         {
-            return _impl.Items.OfType<FakeBox>().Select(b => b.Id).ToArray();
+            return _impl.Items.OfType<CFCBoxElement>().Select(b => b.Id).ToArray();
         }
 
         [Fact]
         public void MoveUpByItsBatchWordsRaisesTheSelectedBoxAndUndoTakesItBack()
         {
             _editor.Adapter.Select(new[] { _third.Id }, false);
-            Assert.Same(_editor, Common.FocusedCFCEditor);
-            string[] arguments;
-            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(new[] { "cfc", "moveup" }, out arguments);
-            Assert.True(command.Enabled);
-            command.ExecuteBatch(arguments);
+            Assert.Same(_editor, PELTELOR.ElreVia.CFCEditor.Common.FocusedCFCEditor);
+            Run("cfc moveup");
             Assert.Equal(new[] { _first.Id, _third.Id, _second.Id }, Order());
             _editor.Undo();
             Assert.Equal(new[] { _first.Id, _second.Id, _third.Id }, Order());
@@ -73,13 +107,10 @@ namespace Tests.P006
         [Fact]
         public void EditParametersShowsTheBoxParametersAndTakesTheEditedValuesWhenTheViewCloses()
         {
-            var parameter = new FakeParameter { Id = 1000, Identifier = "Gain", Value = "1", Origin = ParameterOrigin.Declaration };
+            var parameter = new CFCParameter { Id = 1000, Identifier = "Gain", Value = "1", Origin = ParameterOrigin.Declaration };
             _second.Parameters.Add(parameter);
             _editor.Adapter.Select(new[] { _second.Id }, false);
-            string[] arguments;
-            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(new[] { "cfc", "editparameters" }, out arguments);
-            Assert.True(command.Enabled);
-            command.ExecuteBatch(arguments);
+            Run("cfc editparameters");
             var dialog = Application.OpenForms.OfType<EditParametersDialog>().Single();
             DataGridView grid = dialog.Controls.OfType<DataGridView>().Single();
             Assert.Equal("Gain", grid.Rows[0].Cells["Name"].Value);
@@ -110,7 +141,8 @@ namespace Tests.P006
         [Fact]
         public void RemovingABoxTakesItsConnectionsAlongAndUndoPutsBothBackInPlace()
         {
-            FakeConnection connection = _impl.Connect(_first, _second);
+            var connection = new CFCConnection { Id = 100, SourcePin = (ICFCPin)_first.Outputs[0], DestinationPin = (ICFCPin)_second.Inputs[0] };
+            _impl.Items.Add(connection);
             long[] before = _impl.Items.Select(i => i.Id).ToArray();
             _editor.PerformAction(new RemoveAction(_editor, new[] { _second.Id }, true, false), true);
             Assert.Null(_impl.Find(_second.Id));
@@ -130,10 +162,55 @@ namespace Tests.P006
             _editor.PerformAction(new ChangeTextAction(_editor, _first.Id, true, "inst", true), true);
             _editor.PerformAction(new ChangeTextAction(_editor, _first.Id, false, "NAND", true), true);
             _editor.EndCompoundAction();
-            Assert.Equal(new[] { "IN", "Q", "NAND", "inst" }, _first.Texts.Cast<FakeText>().Select(t => t.Text));
+            Assert.Equal(new[] { "IN", "Q", "NAND", "inst" }, _first.Texts.Cast<ICFCText>().Select(t => t.Text));
             Assert.Equal(1, _editor.UndoCount);
             _editor.Undo();
-            Assert.Equal(new[] { "IN", "OUT", "AND", string.Empty }, _first.Texts.Cast<FakeText>().Select(t => t.Text));
+            Assert.Equal(new[] { "IN", "OUT", "AND", string.Empty }, _first.Texts.Cast<ICFCText>().Select(t => t.Text));
+        }
+
+        /// <summary>
+        /// A CFC POU of a project opens in the frame in its default editor (the POU editor with the
+        /// CFC editor), its commands change the chart by their batch words, and the changes are
+        /// stored with the project and read back.
+        /// </summary>
+        [Fact]
+        public void ACFCPOUOpensInTheFrameAndWhatItsCommandsChangeIsSavedWithTheProject()
+        {
+            var factory = (IObjectFactory2)ComponentManager.Singleton.CreateInstance(POUObjectFactoryTests.POUFactory);
+            var pou = (IPOUObject)factory.Create(new[] { Guid.Empty.ToString(), "{4B9E2D17-6C3A-4F58-A1E0-7D2C9B5F8E63}", "", "PROGRAM P\n", "1" });
+            var chart = (CFCImplementationObject)pou.Implementation;
+            CFCPage page = AddPage(chart);
+            long[] boxes = { AddBox(chart, page, "AND", 2).Id, AddBox(chart, page, "OR", 8).Id };
+            long nPin = ((CFCBoxElement)chart.Find(boxes[0])).Outputs[0].Id;
+            using (var project = new TestProject())
+            {
+                IObjectManager om = SystemInstances.ObjectMgr;
+                Guid guid = om.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), pou, "P", -1);
+                var frame = new Frame();
+                SystemInstances.Engine.Frame = frame;
+                try
+                {
+                    frame.Show();
+                    var view = (IPOUEditor)frame.OpenEditorView(om.GetMetaObjectStub(project.Handle, guid), Guid.Empty, null);
+                    var editor = (CFCEditor)view.ImplementationEditorView;
+                    editor.SelectedPageIds = new[] { page.Id };
+                    editor.Adapter.Control.Focus();
+                    editor.Adapter.Select(new[] { boxes[1] }, false);
+                    Run("cfc moveup");
+                    editor.Adapter.Select(new[] { nPin }, false);
+                    Run("cfc setreset set");
+                }
+                finally
+                {
+                    SystemInstances.Engine.Frame = null;
+                    frame.Dispose();
+                }
+                project.SaveAndReopen();
+                var read = (CFCImplementationObject)((IPOUObject)om.GetObjectToRead(project.Handle, guid).Object).Implementation;
+                Assert.Equal(new[] { boxes[1], boxes[0] }, read.Items.OfType<CFCBoxElement>().Select(b => b.Id));
+                Assert.Equal(SetResetRef.Set, ((CFCOutputPin)read.Find(nPin)).SetResetRef);
+                Assert.Equal("OR", ((CFCBoxElement)read.Find(boxes[1])).GetExpression(2));
+            }
         }
     }
 }

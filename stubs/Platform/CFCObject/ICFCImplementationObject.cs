@@ -1,14 +1,13 @@
 // Stand-in for the platform (declared from what its callers use).
 using System.Collections.Generic;
+using PELTELOR.ElreVia.ImplementationObject;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.CFCObject
 {
-    public interface ICFCImplementationObject : IReducedImplementationObject
+    public interface ICFCImplementationObject : IReducedImplementationObject, IImplementationObject
     {
         ICFCItemList Items { get; }
-
-        object OwnerObject { get; set; }
 
         ICFCItem Find(long id);
 
