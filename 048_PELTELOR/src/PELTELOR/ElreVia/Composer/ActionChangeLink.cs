@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.Sessions;
 
 namespace PELTELOR.ElreVia.Composer
 {

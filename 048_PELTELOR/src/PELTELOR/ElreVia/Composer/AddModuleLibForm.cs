@@ -1,24 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ROCS = PELTELOR.ElreVia.Core.Objects.CATEGORIES;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceParameterNodes;
-using PELTELOR.ElreVia.FieldbusAddIn;
-using PELTELOR.ElreVia.FieldbusCAARTS;
-using PELTELOR.ElreVia.FieldbusCAAMC;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.Utilities;
-using FB = PELTELOR.ElreVia.FieldbusAddIn;
-using LCG = PELTELOR.ElreVia.LanguageModelUtilities.LCG;
-using LCS = PELTELOR.ElreVia.LanguageModelUtilities.LCS;
-using MDev = PELTELOR.ElreVia.DeviceObject.MDevice;
-using LMOCATEGORIES = PELTELOR.ElreVia.LibManObject.CATEGORIES;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -1,13 +1,8 @@
-using PELTELOR.ElreVia.Composer.AnalysisEntities;
-using PELTELOR.ElreVia.Composer.ParserEntities;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Compiling;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.Monitoring;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VarDeclObject;

@@ -10,14 +10,7 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.Projects;
-using PELTELOR.ElreVia.Core.StructuredView;
 using PELTELOR.ElreVia.Core.Reporting;
-using PELTELOR.ElreVia.Core.ComponentInterNotification;
-using PELTELOR.ElreVia.Core.Tasks;
-using PELTELOR.ElreVia.Debugging;
-using PELTELOR.ElreVia.CmpSupport;
-using PELTELOR.ElreVia.Core.ControlDragDrop;
 
 using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.Utilities;
@@ -26,10 +19,8 @@ using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.ImplementationObject;
 using PELTELOR.ElreVia.GVLObject;
-using PELTELOR.ElreVia.Utilities.Geometry;
 using System.Drawing;
 using PELTELOR.ElreVia.Core.Documents;
-using PELTELOR.ElreVia.DeviceObject.Specialized;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.IECTextEditor;
@@ -37,7 +28,6 @@ using PELTELOR.ElreVia.TextDocument;
 
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.LibManObject;
-using PELTELOR.ElreVia.AC;
 
 namespace PELTELOR.ElreVia.Composer
 {

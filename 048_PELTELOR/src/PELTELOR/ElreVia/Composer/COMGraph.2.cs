@@ -11,13 +11,8 @@ namespace PELTELOR.ElreVia.Composer
     using PELTELOR.ElreVia.POUObject;
     using Utilities = PELTELOR.ElreVia.Utilities;
     using PELTELOR.ElreVia.Utilities;
-    using Document = PELTELOR.ElreVia.TextDocument.Document;
 	using PELTELOR.ElreVia.DeviceObject;
 	using PELTELOR.ElreVia.ApplicationObject;
-	using PELTELOR.ElreVia.NaviNodeLibrary;
-	using PELTELOR.ElreVia.ProjectInfo;
-	using PELTELOR.ElreVia.ApplicationComposerAuthoring;
-	using PELTELOR.ElreVia.ComponentFramework;
 	using PELTELOR.ElreVia.LanguageModelUtilities;
 	using PELTELOR.ElreVia.ScriptEngine;
 	using System.Windows.Forms.Design;
@@ -28,10 +23,6 @@ namespace PELTELOR.ElreVia.Composer
 	using System.Drawing.Printing;
 
 
-	using IModuleInstance = PELTELOR.ElreVia.ApplicationObject.IModuleInstance;
-	using IModuleIoDecl = PELTELOR.ElreVia.ApplicationObject.IModuleIoDecl;
-	using IModuleProxyDecl = PELTELOR.ElreVia.ApplicationObject.IModuleProxyDecl;
-	using IModuleProxyDecl2 = PELTELOR.ElreVia.ApplicationObject.IModuleProxyDecl2;
 
 	#region Internal Classes
 

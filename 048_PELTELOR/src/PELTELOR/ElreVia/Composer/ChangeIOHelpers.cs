@@ -1,7 +1,6 @@
 using System;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Helpers;
 using PELTELOR.ElreVia.Core.Application;
 using PELTELOR.ElreVia.Utilities;
 

@@ -12,8 +12,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.GVLObject;
 using PELTELOR.ElreVia.PropertyObject;
 using PELTELOR.ElreVia.TaskConfig;
-using PELTELOR.ElreVia.VisuElems;
-using PELTELOR.ElreVia.XMLSerializerUtil;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -1,16 +1,12 @@
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Projects;
 using System;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.LibraryManagerObject;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.OnlineHelp;
-using PELTELOR.ElreVia.PlcLogic;
 using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.Core.PlaceholderResolution;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.NavigatorControl;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Views;
-using PELTELOR.ElreVia.Utilities.Event;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -1,6 +1,5 @@
 using System;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Actions;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;

@@ -4,17 +4,11 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Singletons;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Views;
-using PELTELOR.ElreVia.ModuleRepository;
 using PELTELOR.ElreVia.NavigatorControl;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Utilities.Event;
-using PELTELOR.ElreVia.IOMapping;
-using PELTELOR.ElreVia.Core.Logger.LogObject;
-using PELTELOR.ElreVia.Core.Logger;
 
 namespace PELTELOR.ElreVia.Composer
 {

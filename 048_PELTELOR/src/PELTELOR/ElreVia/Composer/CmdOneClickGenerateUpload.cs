@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.PlcLogic;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 

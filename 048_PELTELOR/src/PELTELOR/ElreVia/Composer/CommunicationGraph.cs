@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Utilities;
 
-using LMI = PELTELOR.ElreVia.LanguageModelIdentifiers;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using GenDevObj = PELTELOR.ElreVia.Composer.IGenDevDeviceObj;
-using DevDecl = PELTELOR.ElreVia.DeviceObject.GenDevDeviceDecl;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.ComposerAuthoring;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -2,20 +2,11 @@ using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Committables;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Components.DependencyInjection;
-using PELTELOR.ElreVia.Core.IECAccess;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Engine;
-using PELTELOR.ElreVia.Engine.Services;
-using PELTELOR.ElreVia.Licensing;
-using PELTELOR.ElreVia.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.Semantic;
-using PELTELOR.ElreVia.ApplicationComposerAuthoring;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -4,9 +4,7 @@ using PELTELOR.ElreVia.Composer;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.StructuredView;
 using PELTELOR.ElreVia.Core.UndoManagement;
-using PELTELOR.ElreVia.Core.Extensions;
 using PELTELOR.ElreVia.NavigatorControl;
 using PELTELOR.ElreVia.Utilities;
 

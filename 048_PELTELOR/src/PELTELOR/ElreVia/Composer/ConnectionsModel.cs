@@ -12,7 +12,6 @@ using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ImagePool;
-using PELTELOR.ElreVia.DeviceStatusUtils;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 
 namespace PELTELOR.ElreVia.Composer

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.DeviceObject;
 using System.CodeDom;
 using PELTELOR.ElreVia.ApplicationObject;
-using PELTELOR.ElreVia.Core.Dialog;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.Utilities;
 

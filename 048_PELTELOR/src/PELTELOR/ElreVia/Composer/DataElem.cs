@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.ScriptEngine;
 using PELTELOR.ElreVia.Composer;
 
 namespace PELTELOR.ElreVia.Composer

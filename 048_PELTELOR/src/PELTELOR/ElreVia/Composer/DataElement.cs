@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
-using ML = PELTELOR.ElreVia.Core.Resources.MultiLangText;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.InputAssistant;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Plc;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using System.Drawing;
 

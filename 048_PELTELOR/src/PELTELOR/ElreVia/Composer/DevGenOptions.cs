@@ -1,9 +1,6 @@
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.SettingsEditor;
-using PELTELOR.ElreVia.Core.AutoSuite;
-using PELTELOR.ElreVia.Core.SourceCodeGenerator;
 
 namespace PELTELOR.ElreVia.Composer
 {

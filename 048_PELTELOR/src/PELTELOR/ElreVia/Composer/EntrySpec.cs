@@ -417,4 +417,102 @@ namespace PELTELOR.ElreVia.Composer
         }
     }
 
+	// DefSpecDecl, DTText and TextRef as _MDH.cs (out of the build) holds them.
+	class DefSpecDecl : EntrySpec, IDefSpec, IGotoDefinition
+	{
+		public DefSpecDecl(string stName, bool bIsMandatory, IList<string> allowedModifiers, string stUrlOnlineHelp)
+			: base(stName, bIsMandatory, allowedModifiers, stUrlOnlineHelp)
+		{
+		}
+
+		public DefSpecDecl(string stName, bool bIsMandatory, string stUrlOnlineHelp)
+			: this(stName, bIsMandatory, new List<string>(), stUrlOnlineHelp)
+		{
+		}
+
+		public IDefType Type
+		{
+			get { return DTQId.Instance; }
+		}
+
+		public ISourcePos GetDefinitionPos(IMTokenId idTok, IEntry2 ent, IMDecl declMd)
+		{
+			IDef d = ent as IDef;
+			if (d == null)
+			{
+				return null;
+			}
+			DPath dpFB = d.Value as DPath;
+			if (dpFB == null)
+			{
+				return null;
+			}
+			// The qualified name is resolved relative to the object that holds this module
+			// declaration.
+			IDecl declFB = CompileInfo.Singleton.FindDeclaration(declMd.DeclSyn.Pos.ProjectHandle, 
+				declMd.DeclSyn.Pos.ObjectGuid, dpFB.ToString());
+			if(declFB == null)
+			{
+				return null;
+			}
+			return declFB.Pos;
+		}
+	}
+
+	class DTText : IDefTypeText
+	{
+		public static DTText Instance
+		{
+			get { return s_inst; }
+		}
+
+		public string DisplayName
+		{
+			get { return Strings.MSpec_Type_TextId; }
+		}
+
+		public bool Parse(IParserArgs args, out object val)
+		{
+			string stTextlistName;
+			string stId;
+			// Accepts exactly "textlist.id" followed by the end of input. Any other form leaves
+			// val null and returns false.
+			if (!PH.ParseID(args, Strings.MSpec_Prod_TextlistName, out stTextlistName)
+				|| !PH.ParseOP(args, ".") || !PH.ParseID(args, Strings.MSpec_Prod_TextId, out stId) || !PH.ParseEOI(args))
+			{
+				val = null;
+				return false;
+			}
+			val = new TextRef(stTextlistName, stId);
+			return true;
+		}
+		
+		private static DTText s_inst = new DTText();
+	}
+
+    class TextRef : ITextRef
+    {
+		public TextRef(string stTextlistName, string stId)
+		{
+			// An empty text list name or id is allowed; only null is rejected.
+			if (stTextlistName == null || stId == null)
+			{
+				throw new ArgumentNullException("");
+			}
+			m_stTextlistName = stTextlistName;
+			m_stId = stId;
+		}
+
+		public string TextlistName
+		{
+			get { return m_stTextlistName; }
+		}
+		private string m_stTextlistName;
+
+		public string Id
+		{
+			get { return m_stId; }
+		}
+		private string m_stId;
+    }
 }

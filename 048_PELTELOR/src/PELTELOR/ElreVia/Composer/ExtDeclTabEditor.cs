@@ -8,9 +8,6 @@ using PELTELOR.ElreVia.TextDocument;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Utilities;
 
-using ML = PELTELOR.ElreVia.Core.Resources.MultiLangText;
-using PELTELOR.ElreVia.ExternalFileAC;
-using PELTELOR.ElreVia.Core.ProjectInfo;
 using PELTELOR.ElreVia.Core.Components;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;

@@ -16,7 +16,6 @@ using PELTELOR.ElreVia.TextList;
 using PELTELOR.ElreVia.ImagePool;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.VisualElement.Properties;
 using PELTELOR.ElreVia.Composer.ExtensionModule;
 
 namespace PELTELOR.ElreVia.Composer

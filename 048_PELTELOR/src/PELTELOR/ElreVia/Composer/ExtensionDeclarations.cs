@@ -7,15 +7,11 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.ProjectInfo;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Controls;
 
 using XC = System.Xml.XmlConvert;
-using XMLANY = PELTELOR.ElreVia.Core.XmlDocumentWrapper;
 using XM = System.Xml.XmlElement;
-using XMLDOCANY = PELTELOR.ElreVia.Core.XmlDocumentWrapper;
-using ML = PELTELOR.ElreVia.Core.Resources.MultiLangText;
 using PELTELOR.ElreVia.TextDocument;
 
 using PELTELOR.ElreVia.DeviceObject;

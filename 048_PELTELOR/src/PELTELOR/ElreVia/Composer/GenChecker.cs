@@ -5,11 +5,6 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Declarations;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.DeclarationModel;
-using PELTELOR.ElreVia.DeclarationModel.Declarations;
-using PELTELOR.ElreVia.ApplicationComposer.Views.ProjectExplorerExtension;
-using PELTELOR.ElreVia.IECProgramEditor;
-using PELTELOR.ElreVia.Controls.MultipleProjects;
 
 namespace PELTELOR.ElreVia.Composer
 {

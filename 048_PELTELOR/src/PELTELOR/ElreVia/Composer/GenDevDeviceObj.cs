@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DocXmlBackHandling;
 using PELTELOR.ElreVia.PropertyObject;
 using PELTELOR.ElreVia.Utilities;
 

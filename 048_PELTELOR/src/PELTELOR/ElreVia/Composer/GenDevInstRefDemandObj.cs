@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.DocXmlBackHandling;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.DocXmlBackHandling;
 using PELTELOR.ElreVia.PropertyObject;
 using PELTELOR.ElreVia.Utilities;
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Event;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.DocXmlBackHandling;
 using PELTELOR.ElreVia.PropertyObject;
 using PELTELOR.ElreVia.Utilities;
 

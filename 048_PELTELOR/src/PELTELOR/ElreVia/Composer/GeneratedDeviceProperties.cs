@@ -5,13 +5,10 @@ using System.Xml;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.SourceCodeGenerator;
-using PELTELOR.ElreVia.Core.FileEditor;
 using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.DeviceObject;
 using System.Linq;
 using PELTELOR.ElreVia.POUObject;
-using PELTELOR.ElreVia.TextCommon;
 
 namespace PELTELOR.ElreVia.Composer
 {

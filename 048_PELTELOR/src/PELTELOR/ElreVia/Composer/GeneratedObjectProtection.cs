@@ -2,14 +2,11 @@ using System;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Projects;
 using static PELTELOR.ElreVia.Core.SystemInstances;
-using PELTELOR.ElreVia.Core.View;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.Core.Objects.Commands;
 
 
 namespace PELTELOR.ElreVia.Composer

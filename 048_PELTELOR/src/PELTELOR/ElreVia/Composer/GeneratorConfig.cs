@@ -1,6 +1,5 @@
 using PELTELOR.ElreVia.Core.OnlineHelp;
 
-using PELTELOR.ElreVia.ApplicationComposerObject;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Plugins;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
 using static PELTELOR.ElreVia.Core.SystemInstances;

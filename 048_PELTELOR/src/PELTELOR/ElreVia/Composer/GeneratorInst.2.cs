@@ -4,14 +4,9 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Objects;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.FieldbusCAARTS;
 using PELTELOR.ElreVia.Utilities;
 
-using PELTELOR.ElreVia.FieldbusAddIn;
 
-using GDev = PELTELOR.ElreVia.FieldbusCAARTS.GenDev;
-using GDevELP = PELTELOR.ElreVia.FieldbusCAARTS.GenDevELP;
-using MOD = PELTELOR.ElreVia.DeviceObject.MDevice;
 
 namespace PELTELOR.ElreVia.Composer
 {

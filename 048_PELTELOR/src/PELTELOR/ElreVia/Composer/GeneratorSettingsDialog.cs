@@ -1,7 +1,6 @@
 using System;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 
-using PELTELOR.ElreVia.ApplicationComposerObject;
 using PELTELOR.ElreVia.Core.Devices;
 
 namespace PELTELOR.ElreVia.Composer

@@ -4,9 +4,7 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.StandardCommands;
 using PELTELOR.ElreVia.Core.Controls;
-using PELTELOR.ElreVia.StructuredTextEditor;
 using System.ComponentModel;
 using PELTELOR.ElreVia.Controls.Controls;
 

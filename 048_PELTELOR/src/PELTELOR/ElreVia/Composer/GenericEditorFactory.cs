@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Controls;
-using PELTELOR.ElreVia.StructuredTextEditor;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -12,8 +12,6 @@ using PELTELOR.ElreVia.Utilities;
 
 using XC = System.Xml.XmlConvert;
 using X = System.Xml.XmlDocument;
-using LMO = PELTELOR.ElreVia.Core.LanguageModel.LanguageModelObject;
-using ML = PELTELOR.ElreVia.Core.Resources.MultiLangText;
 using System.Windows.Forms.Design;
 using System.Windows.Forms;
 

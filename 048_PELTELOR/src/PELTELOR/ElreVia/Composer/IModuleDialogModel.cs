@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using PELTELOR.ElreVia.Composer.PersistenceData;
 using PELTELOR.ElreVia.Core.LanguageModel; 
 using PELTELOR.ElreVia.DeviceObject;   
 using PELTELOR.ElreVia.ImagePool;
@@ -9,8 +8,6 @@ using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.TextList;
 using PELTELOR.ElreVia.Utilities;
 
-using ML = PELTELOR.ElreVia.Core.Resources.MultiLangText;
-using PELTELOR.ElreVia.Core.Task;
 
 namespace PELTELOR.ElreVia.Composer
 {

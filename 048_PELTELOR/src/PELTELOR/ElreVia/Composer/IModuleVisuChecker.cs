@@ -5,18 +5,8 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualElem;
-using PELTELOR.ElreVia.VisualElem.Symbolic;
 using PELTELOR.ElreVia.VisualObject;
 
-using LME = PELTELOR.ElreVia.Core.LanguageModel.LanguageModelExstensions;
-using LMI = PELTELOR.ElreVia.LanguageModelIdentifiers;
-using LMO = PELTELOR.ElreVia.Core.LanguageModel.LanguageModelObject;
-using LMP = PELTELOR.ElreVia.LanguageModelIdentifiers.MSIdentifiers;
-using LMP2 = PELTELOR.ElreVia.LanguageModelIdentifiers.MSIdentifiers_2;
-using LMP3 = PELTELOR.ElreVia.LanguageModelIdentifiers.MSIdentifiers_3;
-using LMP4 = PELTELOR.ElreVia.LanguageModelIdentifiers.MSIdentifiers_4;
-using LMP5 = PELTELOR.ElreVia.LanguageModelIdentifiers.MSIdentifiers_5;
-using ML = PELTELOR.ElreVia.Core.Resources.MultiLangText;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
 
 using XML = System.Xml.XmlElement;
-using LMOCATEGORIES = PELTELOR.ElreVia.LibManObject.CATEGORIES;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.LanguageModelUtilities;

@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Controls.Collections;
-using PELTELOR.ElreVia.Core.Command;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Composer

@@ -1,6 +1,5 @@
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Helpers;
 using PELTELOR.ElreVia.Core.Objects;
 using System;
 using System.Windows.Forms;

@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Controls.Collections;
-using PELTELOR.ElreVia.Core.Command;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 
 namespace PELTELOR.ElreVia.Composer

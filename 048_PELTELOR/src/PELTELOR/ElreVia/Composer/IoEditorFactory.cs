@@ -1,6 +1,5 @@
 using System;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Helpers;
 using PELTELOR.ElreVia.Core.Application;
 using PELTELOR.ElreVia.Utilities;
 

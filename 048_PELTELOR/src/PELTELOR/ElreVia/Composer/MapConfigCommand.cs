@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.IOMapping;
 
 namespace PELTELOR.ElreVia.Composer
 {

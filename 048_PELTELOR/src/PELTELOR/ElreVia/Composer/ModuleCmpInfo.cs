@@ -9,7 +9,6 @@ namespace PELTELOR.ElreVia.Composer
 	using PELTELOR.ElreVia.DeviceObject;
 	using PELTELOR.ElreVia.Controls;
 	using PELTELOR.ElreVia.LanguageModelUtilities;
-	using PELTELOR.ElreVia.ModuleObject;
 	using PELTELOR.ElreVia.LogicObject;
 	using PELTELOR.ElreVia.PlcLogicObject;
 	using PELTELOR.ElreVia.Utilities;

@@ -6,12 +6,9 @@ using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Printing;
-using PELTELOR.ElreVia.Core.Help;
 using PELTELOR.ElreVia.ImagePool;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.VisualObject.Declarations;
-using PELTELOR.ElreVia.VisualObject.Declarations.Vars;
 using PELTELOR.ElreVia.ProjectCompare;
 using PELTELOR.ElreVia.Core.Objects;
 

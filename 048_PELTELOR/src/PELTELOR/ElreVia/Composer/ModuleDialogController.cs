@@ -1,19 +1,15 @@
 using System.Windows.Forms;
 
-using PELTELOR.ElreVia.Composer.PersistenceData;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel; 
 using PELTELOR.ElreVia.Core.Objects; 
-using PELTELOR.ElreVia.Core.ProjectInfo; 
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;  
 using PELTELOR.ElreVia.ImagePool;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.Utilities;
 
-using ML = PELTELOR.ElreVia.Core.Resources.MultiLangText;
-using PELTELOR.ElreVia.Core.Task;
 using PELTELOR.ElreVia.TargetSettings;
 
 

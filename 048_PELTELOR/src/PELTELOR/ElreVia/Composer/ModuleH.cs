@@ -1,18 +1,12 @@
 using System;
 using System.Linq;
-using PELTELOR.ElreVia.Core.Logger;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.ScriptEngine;
-using PELTELOR.ElreVia.Core.SourceSystem;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DocumentEditor;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.ProjectCompare;
 using PELTELOR.ElreVia.ApplicationComposer;
 using PELTELOR.ElreVia.VarDeclObject;
-using PELTELOR.ElreVia.VisualElement;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -9,7 +9,6 @@ using PELTELOR.ElreVia.Core.Views;
 using System.Drawing;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Application;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.DeviceObject;

@@ -9,9 +9,7 @@ using System.Reflection;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.ExternalTools;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.MessageService;
 
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Printing;

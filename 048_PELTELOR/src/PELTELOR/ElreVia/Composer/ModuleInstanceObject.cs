@@ -4,7 +4,6 @@ using System.Diagnostics;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.StaticData;
 using PELTELOR.ElreVia.Core.Objects;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Utilities;

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.StaticData;
 using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.Composer

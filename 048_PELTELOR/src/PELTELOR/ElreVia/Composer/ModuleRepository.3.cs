@@ -3,16 +3,9 @@ using System.Dynamic;
 
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Utilities;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.Utilities;
 
-using LME = PELTELOR.ElreVia.Core.LanguageModel.LanguageModelExstensions;
-using LMO = PELTELOR.ElreVia.Core.LanguageModel.LanguageModelObject;
-using LMP = PELTELOR.ElreVia.LanguageModelIdentifiers.MSIdentifiers;
-using LMRE = PELTELOR.ElreVia.LanguageModelIdentifiers.MatchResultErrorCode1_5;
-using LMTW = PELTELOR.ElreVia.LanguageModelIdentifiers.MSTypeWalks;
-using VD = PELTELOR.ElreVia.Core.LanguageModel.LanguageModel.VarDecl;
 
 namespace PELTELOR.ElreVia.Composer
 {

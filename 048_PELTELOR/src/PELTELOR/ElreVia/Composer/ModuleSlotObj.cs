@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.ModuleRepository;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Composer

@@ -6,11 +6,9 @@ using PELTELOR.ElreVia.Controls.Collections;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Views;
-using PELTELOR.ElreVia.ApplicationComposerObject;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ProjectInfoObject;
 using PELTELOR.ElreVia.Core.Devices;
-using PELTELOR.ElreVia.Core.Project;
 
 namespace PELTELOR.ElreVia.Composer
 {

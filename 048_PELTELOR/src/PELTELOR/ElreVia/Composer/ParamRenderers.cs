@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Drawing;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.Utilities.File;
 
 namespace PELTELOR.ElreVia.Composer
 {

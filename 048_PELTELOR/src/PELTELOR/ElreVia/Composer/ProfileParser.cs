@@ -5,11 +5,6 @@ using System.Linq;
 using System.Text;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using IMToken = PELTELOR.ElreVia.Core.LanguageModel.IMToken;
-using IMTokenId = PELTELOR.ElreVia.Core.LanguageModel.IMTokenId;
-using IMTokenIntLit = PELTELOR.ElreVia.Core.LanguageModel.IMTokenIntLit;
-using IMTokenLit = PELTELOR.ElreVia.Core.LanguageModel.IMTokenLit;
-using IMTokenOp = PELTELOR.ElreVia.Core.LanguageModel.IMTokenOp;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Composer

@@ -5,19 +5,11 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Composer.Dialogs;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Application;
-using PELTELOR.ElreVia.Core.Categories;
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Devices;
-using PELTELOR.ElreVia.Core.Help;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Plugins;
-using PELTELOR.ElreVia.Core.Projects;
-using PELTELOR.ElreVia.Core.Settings;
-using PELTELOR.ElreVia.Core.Tasks;
-using PELTELOR.ElreVia.Core.Tools;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.LibManObject;
@@ -25,8 +17,6 @@ using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.PropertyObject;
 using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.Utilities;
-using Proj = PELTELOR.ElreVia.Core.Projects;
-using ProjSettings = PELTELOR.ElreVia.Core.Settings;
 
 namespace PELTELOR.ElreVia.Composer
 {

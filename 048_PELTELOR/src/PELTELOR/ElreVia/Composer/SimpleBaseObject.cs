@@ -1,8 +1,6 @@
 using System;
 
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Language4;
-using PELTELOR.ElreVia.LanguagePlugin;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Composer {

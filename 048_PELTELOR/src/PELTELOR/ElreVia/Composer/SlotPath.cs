@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.IECAccess;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Composer {

@@ -8,10 +8,7 @@ using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core.Resources;
-using LMOCATEGORIES = PELTELOR.ElreVia.LibManObject.CATEGORIES;
 using PELTELOR.ElreVia.LibManObject;
-using ML = PELTELOR.ElreVia.Core.Resources.MultiLangText;
-using PELTELOR.ElreVia.Core.Launching;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -2,7 +2,6 @@ using System;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Utilities.Formatter;
 using PELTELOR.ElreVia.Core.Messages;
 
 namespace PELTELOR.ElreVia.Composer

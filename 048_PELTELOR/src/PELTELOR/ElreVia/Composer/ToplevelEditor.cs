@@ -915,4 +915,45 @@ namespace PELTELOR.ElreVia.Composer
         }
 
     }
+
+	// The factory as ToplevelEditor.2.cs (out of the build) holds it.
+	/// <summary>
+	/// This is the factory class for the sub editor
+	/// </summary>
+	internal class ToplevelEditorFactory : IModuleInstanceSubeditorFactory {
+		public static Guid TheGuid { get { return new Guid("{3BFE57EC-4FFD-4618-83CB-CAA14B6C6FED}"); } }
+		public Guid SubeditorGuid { get { return TheGuid; } }
+
+		#region IModuleInstanceSubeditorFactory Members
+		public string GetDisplayName(IModuleInstanceObject mio) {
+			return Strings.SubEd_Top_DisplayName;
+		}
+
+		public bool IsVisible(IModuleInstanceObject mio) {
+			IModule md = mio.MetaData;
+			// The page is shown only for modules with toplevel info that are not flagged as not
+			// toplevel.
+			return md != null && md.ToplevelInfo != null && (md.Flags & EModuleFlags.IsNotTopLevel) != EModuleFlags.IsNotTopLevel;
+		}
+
+		public IModuleInstanceSubeditor Create() {
+			return new ToplevelEditor();
+		}
+
+		public string GetPositionText(IModuleInstanceObject mio, uint uiPosition) {
+			switch (uiPosition) {
+			case 0: return Strings.SubEd_Top_Pos_HomeLoc;
+			case 1: return Strings.SubEd_Top_Pos_StdHigh;
+			case 2: return Strings.SubEd_Top_Pos_StdMed;
+			case 3: return Strings.SubEd_Top_Pos_StdLow;
+			case 4: return Strings.SubEd_Top_Pos_Specific;
+			default: return Strings.SubEd_Top_PositionTextDefault;
+			}
+		}
+
+		public int ComparePositions(uint uiPosition1, uint uiPosition2) {
+			return uiPosition1.CompareTo(uiPosition2);
+		}
+		#endregion
+	}
 }

@@ -4,17 +4,12 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core.Objects;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.FieldbusAddIn;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.NavigatorControl;
 using PELTELOR.ElreVia.TextDocument;
 using PELTELOR.ElreVia.TextList;
 using PELTELOR.ElreVia.Utilities;
-using ML = PELTELOR.ElreVia.Core.Resources.MultiLangText;
-using PELTELOR.ElreVia.DeviceParameterNodes;
-using PELTELOR.ElreVia.FieldbusCAARTS;
 using Control=System.Windows.Forms.Control;
-using PELTELOR.ElreVia.Core.Text;
 
 namespace PELTELOR.ElreVia.Composer
 {

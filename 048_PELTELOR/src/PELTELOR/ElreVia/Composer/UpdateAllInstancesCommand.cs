@@ -8,7 +8,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Utilities.Event;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Utilities;
 using Fun = PELTELOR.ElreVia.Utilities.Fun;
-using Path = PELTELOR.ElreVia.Utilities.Path;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -6,11 +6,8 @@ using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using static PELTELOR.ElreVia.Core.SystemInstances;
-using PELTELOR.ElreVia.CompileInfo;
-using PELTELOR.ElreVia.DeclarationEditor;
 using PELTELOR.ElreVia.Utilities;
 using Fun = PELTELOR.ElreVia.Utilities.Fun;
-using Path = PELTELOR.ElreVia.Utilities.Path;
 
 
 namespace PELTELOR.ElreVia.Composer

@@ -5,14 +5,10 @@ using System.Globalization;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Engine;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.DeclarationEditor;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualElem;
-using PELTELOR.ElreVia.ApplicationComposerAuthoring;
 
 namespace PELTELOR.ElreVia.Composer {
     /// <summary>

@@ -5,8 +5,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core.CommandManager;
-using PELTELOR.ElreVia.Core.SourceCodeProvider;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.ScriptEngine;
 

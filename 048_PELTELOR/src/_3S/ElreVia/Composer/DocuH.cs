@@ -5,9 +5,7 @@ namespace PELTELOR.ElreVia.Composer
   using System.Text;
   using System.Web;
   using PELTELOR.ElreVia.Utilities;
-  using PELTELOR.ElreVia.Core.VL;
   using PELTELOR.ElreVia.Core.Objects;
-  using PELTELOR.ElreVia.Core.TextDocument;
 
   /// <summary>
   /// Builds the HTML reference pages for module declarations. Every method returns either a full

@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Controls.Controls;
-using _3S.VisualContentControl;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.Utilities;
 using System.Windows.Forms;

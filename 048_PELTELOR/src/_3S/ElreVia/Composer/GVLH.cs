@@ -6,12 +6,8 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Compile;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.GVLObject;
-using PELTELOR.ElreVia.Core.References;
 using PELTELOR.ElreVia.Core.Document;
-using PELTELOR.ElreVia.Core.VisualElements;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Languages;
-using PELTELOR.ElreVia.Core.DirectAccess;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.GVLObject;
-using PELTELOR.ElreVia.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Objects;

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.Components;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
@@ -13,16 +12,11 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Printing;
-using PELTELOR.ElreVia.Core.ProjectManagement;
 using PELTELOR.ElreVia.Core.ResourceManager;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Utilities;
-using _3S.VisualContentControl;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.VisualElement;
-using PELTELOR.ElreVia.VisualElementRepository;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.Devices.ExportVisualization;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.TextDocument;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.UtilityDlgs;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Composer;
 

@@ -12,7 +12,6 @@ namespace PELTELOR.ElreVia.Composer
     using PELTELOR.ElreVia.Utilities;
     using PELTELOR.ElreVia.Controls.Controls;
     using PELTELOR.ElreVia.InputAssistant;
-    using PELTELOR.ElreVia.Core.Objects.SpecializedObjects;
     using PELTELOR.ElreVia.Controls;
     using System.Collections.Generic;
     using PELTELOR.ElreVia.ComposerAuthor;

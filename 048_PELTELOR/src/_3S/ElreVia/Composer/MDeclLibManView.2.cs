@@ -11,10 +11,6 @@ namespace PELTELOR.ElreVia.Composer
   using PELTELOR.ElreVia.Core;
   using PELTELOR.ElreVia.Core.Components;
   using PELTELOR.ElreVia.Core.Objects;
-  using PELTELOR.ElreVia.Core.Settings;
-  using PELTELOR.ElreVia.Core.VL;
-  using PELTELOR.ElreVia.Core.TextDocument;
-  using PELTELOR.ElreVia.Core.Compiler;
   using PELTELOR.ElreVia.LibManObject;
   using PELTELOR.ElreVia.LibManEditor;
 

@@ -4,7 +4,6 @@ using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.Drawing;
 using System.Runtime.CompilerServices;
-using PELTELOR.ElreVia.Core.Settings;
 
 
 namespace PELTELOR.ElreVia.Composer.Properties
