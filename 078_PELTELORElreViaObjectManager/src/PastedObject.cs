@@ -63,6 +63,10 @@ namespace PELTELOR.ElreVia.ObjectManager
 			get { return _entry.Index; }
 		}
 
+		/// <summary>The index below the parent where a paste handler wants the object (048's
+		/// module tree sets it); the paste itself does not read it yet.</summary>
+		public int PastePosition { get; set; }
+
 		public void ChangeName(string stName)
 		{
 			Name = stName;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Composer;
+using IIoMapping = PELTELOR.ElreVia.DeviceObject.IIoMapping;
 
 namespace PELTELOR.ElreVia.ProfinetIO.Data
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using PELTELOR.ElreVia.DeviceEditor.Util;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Composer;
+using IIoMapping = PELTELOR.ElreVia.DeviceObject.IIoMapping;
 using PELTELOR.ElreVia.ProfinetIO.Import;
 using PELTELOR.ElreVia.ProfinetIO.IOxS;
 using PELTELOR.ElreVia.ProfinetIO.Util;

@@ -4,6 +4,7 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.ProfinetIO.Data;
 using PELTELOR.ElreVia.ProfinetIO.IOxS;
 using PELTELOR.ElreVia.Composer;
+using IIoMapping = PELTELOR.ElreVia.DeviceObject.IIoMapping;
 using ChannelType = PELTELOR.ElreVia.DeviceObject.ChannelType;
 
 namespace PELTELOR.ElreVia.ProfinetIO.IOxS

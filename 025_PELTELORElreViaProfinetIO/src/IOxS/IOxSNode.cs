@@ -4,6 +4,7 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.ProfinetIO.IOxS;
 using PELTELOR.ElreVia.Composer;
+using IIoMapping = PELTELOR.ElreVia.DeviceObject.IIoMapping;
 using PELTELOR.ElreVia.ProfinetIO.Data;
 
 namespace PELTELOR.ElreVia.ProfinetIO.IOxS

@@ -15,9 +15,9 @@ namespace PELTELOR.ElreVia.Composer
 
         IDecl FindDeclaration(int projectHandle, Guid objectGuid, string clsDecl);
 
-        object FromIECLiteral(object fBDeclaration, string st, string stIECType);
+        object FromIECLiteral(PELTELOR.ElreVia.Composer.IDecl dclCalling, string stValue, string stType);
 
-        bool TypesEqual(int nLBH, string paramTypeVisuFBArray, object projectHandle, object type);
+        bool TypesEqual(int nProj1, string stType1, int nProj2, string stType2);
 
         bool ImplementsInterface(IDecl dclFB, IDecl iifModule);
 

@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.Composer
 {
     public interface ICompileInfo3 : ICompileInfo2
     {
+        System.Collections.Generic.IEnumerable<string> EnumConstants(PELTELOR.ElreVia.Composer.IDecl dclCalling, string stType);
     }
 }

@@ -11,8 +11,8 @@ namespace PELTELOR.ElreVia.Composer
 
         IDeclSpec DeclSpec { get; }
 
-        object SubeditorFactories { get; }
+        PELTELOR.ElreVia.Composer.IModuleInstanceSubeditorFactory[] SubeditorFactories { get; }
 
-        object GeneratorFactories { get; }
+        PELTELOR.ElreVia.Composer.IGeneratorFactory[] GeneratorFactories { get; }
     }
 }

@@ -33,6 +33,5 @@ namespace PELTELOR.ElreVia.Composer
 
         ICollection<IDecl> AllInterfaces { get; }
 
-        Pair<IDecl, IVar> Pair(IVar v);
     }
 }

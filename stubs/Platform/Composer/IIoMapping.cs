@@ -1,6 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.LanguageModel;
-
+// Stand-in for the platform (declared from what its callers use): the composer's mapping of a
+// module's I/O declaration to its connection.
 namespace PELTELOR.ElreVia.Composer
 {
     public interface IIoMapping
@@ -8,10 +7,5 @@ namespace PELTELOR.ElreVia.Composer
         IIoConnection Connection { get; }
 
         string DeclId { get; }
-        IVariableMappingCollection VariableMappings { get; }
-
-        string IecAddress { get; set; }
-
-        bool AutomaticIecAddress { get; set; }
     }
 }

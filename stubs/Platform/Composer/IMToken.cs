@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.Composer
 {
     public interface IMToken
     {
-        object[] Pos { get; }
+        PELTELOR.ElreVia.Composer.ITokPos Pos { get; }
 
         EMTokenType TokenType { get; }
     }

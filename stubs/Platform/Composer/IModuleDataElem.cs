@@ -4,6 +4,5 @@ namespace PELTELOR.ElreVia.Composer
 {
     public interface IModuleDataElem
     {
-        void Insert(int idx, IModuleDataElem elem);
     }
 }

@@ -55,7 +55,6 @@ namespace PELTELOR.ElreVia.Composer
 
         void RemoveParamValue(string stParamId);
 
-        object GetStub();
 
         int GetChildIndex(Guid gdSlot);
     }

@@ -21,11 +21,5 @@ namespace PELTELOR.ElreVia.Composer
         EModuleSlotObjFlags Flags { get; set; }
 
         int GetChildIndex(Guid gdSubObj);
-
-        bool IsMultiSlot();
-
-        object GetParent();
-
-        bool HasReference(object instanceGuid);
     }
 }

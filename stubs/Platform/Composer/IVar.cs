@@ -18,12 +18,5 @@ namespace PELTELOR.ElreVia.Composer
         IEnumerable<IDeclAttrib> Attributes { get; }
 
         string GetInitialValueLit(out string stErrorMsg);
-        object Initial { get; }
-
-        string GetAttributeValue(object stAttr);
-
-        bool HasAttribute(object stAttr);
-
-        bool GetFlag(VarFlag gLOBAL_64BITONLY);
     }
 }

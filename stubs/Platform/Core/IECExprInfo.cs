@@ -1,5 +1,4 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Composer;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Core
@@ -12,7 +11,7 @@ namespace PELTELOR.ElreVia.Core
 
         bool IsProperty { get; }
 
-        IVar Var { get; }
+        IVariable Var { get; }
 
         string PropertyMonitor { get; }
     }

@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.Core
     public interface IVisualManagerViewSettings
     {
         int PaintBufferSize { get; }
+        string StartVisu { get; set; }
     }
 }

@@ -8,5 +8,6 @@ namespace PELTELOR.ElreVia.Core
         IVisualizationClientInstantiationInformation GetInstantiationInformation(object visualizationInstantiationStorage);
 
         void Initialize(object projectHandle, Guid gdVisuManager);
+        PELTELOR.ElreVia.Core.Objects.IVisualizationInstantiationAvailableObjects GetCurrentlyAvailableObjects();
     }
 }

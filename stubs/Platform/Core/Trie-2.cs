@@ -44,5 +44,9 @@ namespace PELTELOR.ElreVia.Core
 
             public object KindOf { get; set; }
         }
+        public PELTELOR.ElreVia.Core.Trie<T1, T2> ExtractSubtrie(System.Collections.Generic.IEnumerable<T1> components)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

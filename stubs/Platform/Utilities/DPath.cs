@@ -65,5 +65,9 @@ namespace PELTELOR.ElreVia.Utilities
         {
             return string.Join(_chSeparator.ToString(), _components);
         }
+        public string ToString(string arg0)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

@@ -1,36 +1,20 @@
-// Stand-in for the platform (declared from what its callers use).
-
+// Stand-in for the platform (declared from what its callers use): the kind of a variable.
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class EVarKind
+    public enum EVarKind
     {
-        public static EVarKind Input { get; set; }
-
-        public static object Structure { get; set; }
-
-        public static EVarKind Output { get; set; }
-
-        public static EVarKind? VAR_INPUT { get; set; }
-
-        public static EVarKind? VAR_OUTPUT { get; set; }
-
-        public static EVarKind InOut { get; set; }
-
-        public static EVarKind Property { get; set; }
-
-        public static EVarKind TransitionRet { get; set; }
-
-        public static EVarKind VAR { get; set; }
-
-        public static EVarKind VAR_TEMP { get; set; }
-
-        public static EVarKind Unknown { get; set; }
-
-        public static EVarKind VK_INPUT { get; set; }
-
-        public static EVarKind VK_OUTPUT { get; set; }
-        public EVarKind(EVarKind vK_INPUT)
-        {
-        }
+        Unknown,
+        VK_INPUT,
+        VK_OUTPUT,
+        Input,
+        Output,
+        InOut,
+        Property,
+        TransitionRet,
+        Structure,
+        VAR,
+        VAR_INPUT,
+        VAR_OUTPUT,
+        VAR_TEMP
     }
 }

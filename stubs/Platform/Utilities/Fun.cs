@@ -117,7 +117,7 @@ namespace PELTELOR.ElreVia.Utilities
             return result;
         }
 
-        public static Pair<T1, T2> Pair<T1, T2>(T1 first, T2 second)
+        public static Pair<T1, T2> Pair<T1, T2>(this T1 first, T2 second)
         {
             return new Pair<T1, T2>(first, second);
         }

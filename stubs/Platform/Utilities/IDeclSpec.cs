@@ -6,10 +6,10 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface IDeclSpec
     {
-        IEnumerable<ISecSpec> SecSpecs { get; }
+        System.Collections.Generic.IList<PELTELOR.ElreVia.Composer.ISecSpec> SecSpecs { get; }
 
-        IEnumerable<IExtensionDeclCreator> DeclCreators { get; }
+        System.Collections.Generic.IList<PELTELOR.ElreVia.Utilities.IExtensionDeclCreator> DeclCreators { get; }
 
-        object Check { get; }
+        bool Check(IAnalyzerArgs args, IMDecl mdcl, IMDecl mdclFull);
     }
 }

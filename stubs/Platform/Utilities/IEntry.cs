@@ -1,10 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Composer;
-using PELTELOR.ElreVia.ProjectCompare;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IEntry : IModuleParamDecl, IModuleIoDecl, IDiffGenericNodePair, IEmbeddedVisuInfo
+    public interface IEntry
     {
         IEntrySyn EntrySyn { get; }
     }

@@ -6,8 +6,8 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface IInsertDeclSpec
     {
-        IEnumerable<IEntrySpec> EntrySpecs { get; }
+        System.Collections.Generic.IList<PELTELOR.ElreVia.Composer.IEntrySpec> EntrySpecs { get; }
 
-        object ParentSecPath { get; }
+        string ParentSecPath { get; }
     }
 }

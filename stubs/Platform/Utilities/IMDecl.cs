@@ -13,11 +13,5 @@ namespace PELTELOR.ElreVia.Utilities
         IDecl ImplementedBy { get; }
 
         IMDecl Imports { get; }
-
-        IList<IEntry> FindByPath(string arg0, string arg1);
-
-        IEnumerable<IEntry> FindByPath(string stSecName);
-
-        ISec FindSec(string arg0, string arg1);
     }
 }

@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface IModuleDefaultAllocation2 : IModuleDefaultAllocation
     {
+        void SetDefaultModuleInstance(PELTELOR.ElreVia.Composer.IModuleInstanceObject mio);
     }
 }

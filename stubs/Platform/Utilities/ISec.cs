@@ -10,7 +10,5 @@ namespace PELTELOR.ElreVia.Utilities
         IEnumerable<IEntry> Entries { get; }
 
         IEntrySyn EntrySyn { get; }
-
-        object GetDefVal<T>(string arg0);
     }
 }

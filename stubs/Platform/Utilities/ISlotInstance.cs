@@ -9,5 +9,8 @@ namespace PELTELOR.ElreVia.Utilities
         IList<IModuleConnection> Modules { get; }
 
         string SlotId { get; }
+        string Id { get; }
+
+        string ArraySizeVarPath { get; }
     }
 }

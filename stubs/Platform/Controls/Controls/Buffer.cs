@@ -146,5 +146,18 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public void ClearUndoHistory()
         {
         }
+        public PELTELOR.ElreVia.Core.Objects.IFoldHandler FoldHandler { get; set; }
+
+        public bool InsideCompoundAction { get; set; }
+
+        public int GetFoldLevel(int line)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public int GetIndentForLine(int line)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

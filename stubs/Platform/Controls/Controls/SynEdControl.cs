@@ -273,5 +273,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
             throw new NotImplementedException();
         }
+        public void SetSelectedText(PELTELOR.ElreVia.Controls.Controls.RangeSelection arg0, string stReplacement)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public void SetCaretPosition(int nStart, bool arg1)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

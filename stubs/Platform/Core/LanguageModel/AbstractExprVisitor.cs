@@ -6,15 +6,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         public void visit(object node)
         {
-            if (node is IOperatorExpression) visit((IOperatorExpression)node);
-            else if (node is IConversionExpression) visit((IConversionExpression)node);
-            else if (node is ILiteralExpression) visit((ILiteralExpression)node);
-            else if (node is IIndexAccessExpression) visit((IIndexAccessExpression)node);
-            else if (node is ICompoAccessExpression) visit((ICompoAccessExpression)node);
-            else if (node is IGlobalScopeExpression) visit((IGlobalScopeExpression)node);
-            else if (node is IVariableExpression) visit((IVariableExpression)node);
-            else if (node is IAddressExpression) visit((IAddressExpression)node);
-            else if (node is IDeRefAccessExpression) visit((IDeRefAccessExpression)node);
+            ExprVisitorDispatch.Visit(this, node);
         }
 
         public virtual void visit(IOperatorExpression op) { }
@@ -34,5 +26,73 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public virtual void visit(IAddressExpression address) { }
 
         public virtual void visit(IDeRefAccessExpression deref) { }
+
+        public virtual void visit(IWhileStatement whileStatement) { }
+
+        public virtual void visit(IRepeatStatement repeatStatement) { }
+
+        public virtual void visit(IForStatement forStatement) { }
+
+        public virtual void visit(IExitStatement exitStatement) { }
+
+        public virtual void visit(IContinueStatement continueStatement) { }
+
+        public virtual void visit(ISequenceStatement sequenceStatement) { }
+
+        public virtual void visit(IAssignmentExpression assignmentExpression) { }
+
+        public virtual void visit(IIfStatement ifStatement) { }
+
+        public virtual void visit(IReturnStatement returnStatement) { }
+
+        public virtual void visit(IJumpStatement jumpStatement) { }
+
+        public virtual void visit(ILabelStatement labelStatement) { }
+
+        public virtual void visit(ICommentStatement commentStatement) { }
+
+        public virtual void visit(IPragmaStatement pragmaStatement) { }
+
+        public virtual void visit(IExpressionStatement expressionStatement) { }
+
+        public virtual void visit(ICallExpression callExpression) { }
+
+        public virtual void visit(IThisExpression thisExpression) { }
+
+        public virtual void visit(IBaseExpression baseExpression) { }
+
+        public virtual void visit(IEmptyStatement emptyStatement) { }
+
+        public virtual void visit(ICaseRangeExpression caseRangeExpression) { }
+
+        public virtual void visit(ICaseLabelStatement caseLabelStatement) { }
+
+        public virtual void visit(ICaseStatement caseStatement) { }
+
+        public virtual void visit(IBreakPointStatement breakPointStatement) { }
+
+        public virtual void visit(IDefineReference defineReference) { }
+
+        public virtual void visit(IVariableReference variableReference) { }
+
+        public virtual void visit(ITypeReference typeReference) { }
+
+        public virtual void visit(IPouReference pouReference) { }
+
+        public virtual void visit(IDefinedExpression definedExpression) { }
+
+        public virtual void visit(IPragmaOperatorExpression pragmaOperatorExpression) { }
+
+        public virtual void visit(IPragmaIfStatement pragmaIfStatement) { }
+
+        public virtual void visit(IDefineStatement defineStatement) { }
+
+        public virtual void visit(IHasTypeExpression hasTypeExpression) { }
+
+        public virtual void visit(IHasAttributeExpression hasAttributeExpression) { }
+
+        public virtual void visit(IHasValueExpression hasValueExpression) { }
+
+        public virtual void visit(IPragmaAssertion pragmaAssertion) { }
     }
 }

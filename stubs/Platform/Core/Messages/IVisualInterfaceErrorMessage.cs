@@ -6,5 +6,6 @@ namespace PELTELOR.ElreVia.Core.Messages
         long SourcePosition { get; }
 
         string Message { get; }
+        PELTELOR.ElreVia.Core.Messages.Severity Severity { get; }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Composer;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Core.Objects
@@ -8,7 +7,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         IType Type { get; }
 
-        IVar Var { get; }
+        IVariable Var { get; }
 
         bool IsProperty { get; }
     }

@@ -6,9 +6,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IModuleDataDict : IModuleDataElem
     {
-        IEnumerable<KeyValuePair<string, IModuleDataElem>> Elems { get; }
+        System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<string, PELTELOR.ElreVia.Composer.IModuleDataElem>> Elems { get; }
 
-        object NumElems { get; }
+        int NumElems { get; }
 
         IModuleDataElem Get(string arg0);
     }

@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Composer;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IModuleDataDictW
+    public interface IModuleDataDictW : PELTELOR.ElreVia.Core.Objects.IModuleDataDict
     {
         void Set(string stName, IModuleDataElem elem);
 

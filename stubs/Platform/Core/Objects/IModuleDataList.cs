@@ -8,6 +8,6 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         IList<IModuleDataElem> Elems { get; }
 
-        object NumElems { get; }
+        int NumElems { get; }
     }
 }

@@ -3,9 +3,15 @@ using PELTELOR.ElreVia.Composer;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IModuleDataListW : IModuleDataElem
+    public interface IModuleDataListW : IModuleDataList
     {
-        int NumElems { get; }
+        IModuleDataElem Get(int idx);
+
+        void Set(int idx, IModuleDataElem elem);
+
+        void Insert(int idx, IModuleDataElem elem);
+
+        void Clear();
 
         void Remove(int idx);
     }

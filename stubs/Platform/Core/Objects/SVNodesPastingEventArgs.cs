@@ -54,6 +54,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 
             internal Guid InitialParentGuid { get; private set; }
 
+            public int PastePosition { get; set; }
+
             public Guid ObjectGuid { get { return _node.ObjectGuid; } }
 
             public string Name { get { return _stName; } }

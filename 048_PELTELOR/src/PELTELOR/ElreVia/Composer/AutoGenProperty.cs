@@ -34,14 +34,14 @@ namespace PELTELOR.ElreVia.Composer
   #region AutoGenProperty
 
   [StorageVersionAttribute("3.5.0.0")]
-  [Components.TypeGuid("{464CA9FA-12AB-4a3d-8A6D-E610F055506B}")]
+  [Core.Components.TypeGuid("{464CA9FA-12AB-4a3d-8A6D-E610F055506B}")]
   public class AutoGenProperty : GenericObject2, IObjectProperty
   {
     /// <summary>
     /// A unique duplication method and the storage version are kept in the stored form of this
     /// property; changing them alters how existing projects load and copy it.
     /// </summary>
-    [DefaultDuplication(Objects.DuplicationMethod.Unique)]
+    [DefaultDuplication(Core.Objects.DuplicationMethod.Unique)]
     [DefaultSerialization("ChildOrder")]
     [StorageVersion("3.5.1.0")]
     bool m_bEditable;
@@ -101,7 +101,7 @@ namespace PELTELOR.ElreVia.Composer
 
   #region ModuleInstanceInputAssistantCategory
 
-  [Components.TypeGuid("{173022B7-66F2-4e29-8324-890353EB85B6}")]
+  [Core.Components.TypeGuid("{173022B7-66F2-4e29-8324-890353EB85B6}")]
   class ModuleInstanceInputAssistantCategory : IInputAssistantCategory2
   {
     string m_stName;
@@ -391,7 +391,7 @@ namespace PELTELOR.ElreVia.Composer
 
   #region ModuleIoInputAssistantCategory
 
-  [Components.TypeGuid("{396BBF3C-D5F3-40c3-8F0D-697E991A0BCA}")]
+  [Core.Components.TypeGuid("{396BBF3C-D5F3-40c3-8F0D-697E991A0BCA}")]
   public class ModuleIoInputAssistantCategory : IInputAssistantCategory2
   {
     string m_stName;

@@ -19,7 +19,6 @@ namespace PELTELOR.ElreVia.Composer
 	using System.Drawing.Drawing2D;
 	using System.Linq;
 	using PELTELOR.ElreVia.ProjectInfoObject;
-	using GenH = Utilities.GenH;
 	using System.Drawing.Printing;
 
 

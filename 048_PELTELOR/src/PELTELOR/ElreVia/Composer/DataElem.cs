@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Composer;
 
 namespace PELTELOR.ElreVia.Composer

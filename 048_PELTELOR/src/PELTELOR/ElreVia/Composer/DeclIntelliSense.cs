@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using System.Drawing;
+using Token = PELTELOR.ElreVia.Controls.Controls.Token;
 
 
 namespace PELTELOR.ElreVia.Composer

@@ -2049,11 +2049,15 @@ namespace PELTELOR.ElreVia.Composer {
 				if (msd!=null) return msd.MaxConnections;
 				return -1;
 			};
+			// Whether the slot is declared as a multi slot in the module declaration.
+			Fun1<string, bool> isMultiSlot = delegate(string stSlotId) {
+				return md.Declaration != null && StandardExtension.IsMultiSlot(md.Declaration, stSlotId);
+			};
 			
 			string stPageVisu = GenH.GetPageVisu(md, mi);
 			if (stPageVisu != "") {
 				List<IMsg> l = new List<IMsg>();
-				if (!visuChecker.CheckPageVisu(md.FBDeclaration, getMaxConn, stPageVisu, new SourcePosC(-1, mi.InstanceGuid, -1), l)) {
+				if (!visuChecker.CheckPageVisu(md.FBDeclaration, getMaxConn, isMultiSlot, stPageVisu, new SourcePosC(-1, mi.InstanceGuid, -1), l)) {
 					foreach(IMsg dm in l) {
 						Log(args.Logger, dm);
 					}

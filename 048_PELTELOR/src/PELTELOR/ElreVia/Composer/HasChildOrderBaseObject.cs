@@ -17,6 +17,22 @@ namespace PELTELOR.ElreVia.Composer
 		{
 		}
 
+		// The naming members of IObject: the module instance and the slot (the classes built on this
+		// one) declare their own with their interfaces.
+		bool IObject.CanRename
+		{
+			get { return false; }
+		}
+
+		bool IObject.CheckName(string stName)
+		{
+			return false;
+		}
+
+		void IObject.HandleRenamed()
+		{
+		}
+
 		public bool AcceptsChildObject(Type childObjectType, int nIndex)
 		{
 			return AcceptsChildObject(childObjectType);

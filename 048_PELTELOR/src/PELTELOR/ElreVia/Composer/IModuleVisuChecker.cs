@@ -13,10 +13,10 @@ namespace PELTELOR.ElreVia.Composer
 	public interface IModuleVisuChecker
 	{
 		/// <summary>
-		/// getSlotMaxConnections maps a slot name to its maximum number of connections. Problems go
-		/// to msgs, and the bool is the check result.
+		/// getSlotMaxConnections maps a slot name to its maximum number of connections, isMultiSlot
+		/// tells whether it is a multi slot. Problems go to msgs, and the bool is the check result.
 		/// </summary>
-		bool CheckPageVisu(IDecl dclFBModule, Fun1<string, int> getSlotMaxConnections, string stVisuName, ISourcePos posVisuRef, IList<IMsg> msgs);
+		bool CheckPageVisu(IDecl dclFBModule, Fun1<string, int> getSlotMaxConnections, Fun1<string, bool> isMultiSlot, string stVisuName, ISourcePos posVisuRef, IList<IMsg> msgs);
 		/// <summary>
 		/// Same pattern as CheckPageVisu, but it also takes compile info instead of the slot
 		/// lookup.

@@ -13,7 +13,6 @@ using PELTELOR.ElreVia.ProjectCompare;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.TextList;
 
-using VarDecl=PELTELOR.ElreVia.Core.LanguageModel.LanguageModel.VarDecl;
 
 using PELTELOR.ElreVia.TextDocument;
 using PELTELOR.ElreVia.STObject;

@@ -225,7 +225,7 @@ namespace PELTELOR.ElreVia.Composer
         /// <summary>
         /// The definition must exist and hold a T.
         /// </summary>
-        public static T GetDefVal<T>(ISec sec, string stName)
+        public static T GetDefVal<T>(this ISec sec, string stName)
         {
             return (T)GetDef(sec, stName).Value;
         }
@@ -255,7 +255,7 @@ namespace PELTELOR.ElreVia.Composer
         /// sections, and the last may match any entry. Every match is returned, so ("Visu", "Page")
         /// collects Page from each Visu section. An empty path gives an empty list.
         /// </summary>
-        public static IEnumerable<IEntry> FindByPath(IMDecl mdcl, params string[] path)
+        public static IEnumerable<IEntry> FindByPath(this IMDecl mdcl, params string[] path)
         {
             return FindByPath(Fun.Cast<IEntry>(mdcl.Sections), path);
         }
@@ -347,7 +347,7 @@ namespace PELTELOR.ElreVia.Composer
                ,entries);
         }
 
-        public static ISec FindSec(IMDecl mdcl, string stName, string stTarget)
+        public static ISec FindSec(this IMDecl mdcl, string stName, string stTarget)
         {
             return FindSec(Fun.Cast<IEntry>(mdcl.Sections), stName, stTarget);
         }

@@ -385,7 +385,7 @@ namespace PELTELOR.ElreVia.Composer
 
 		
 
-		public static T Resolve<T>(IMetaObjectStub mos) {
+		public static T Resolve<T>(this IMetaObjectStub mos) {
 			return Resolve<T>(mos.ProjectHandle, mos.ObjectGuid);
 		}
 
@@ -463,7 +463,7 @@ namespace PELTELOR.ElreVia.Composer
 		}
 
 		
-		public static IMetaObjectStub GetStub(IObject o) {
+		public static IMetaObjectStub GetStub(this IObject o) {
 			return GetStub(o.MetaObject);
 		}
 
@@ -578,7 +578,7 @@ namespace PELTELOR.ElreVia.Composer
 			return null;
 		}
 
-		public static bool IsMultiSlot(IModuleSlotObject mso) {
+		public static bool IsMultiSlot(this IModuleSlotObject mso) {
 			// A missing declaration counts as not multi-slot. Any MaxConnections value other than
 			// 1, including 0, counts as multi-slot.
 			return mso != null && mso.Declaration != null && mso.Declaration.MaxConnections != 1;

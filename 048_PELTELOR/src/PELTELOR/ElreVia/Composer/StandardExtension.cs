@@ -2197,7 +2197,7 @@ namespace PELTELOR.ElreVia.Composer
         /// <summary>
         /// An unknown slot id is treated like a single slot and yields false.
         /// </summary>
-        private static bool IsMultiSlot(IMDecl mdcl, string stSlotId)
+        internal static bool IsMultiSlot(IMDecl mdcl, string stSlotId)
         {
             ISec secSlots = MDH.GetSec(mdcl, "Slots");
             if (secSlots != null)

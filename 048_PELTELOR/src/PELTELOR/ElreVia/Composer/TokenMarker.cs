@@ -8,6 +8,7 @@ using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Diagnostics;
+using Token = PELTELOR.ElreVia.Controls.Controls.Token;
 
 namespace PELTELOR.ElreVia.Composer
 {

@@ -12,7 +12,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Printing;
-using PELTELOR.ElreVia.Core.ResourceManager;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualObject;

@@ -59,7 +59,7 @@ namespace PELTELOR.ElreVia.Composer
       return GenH.StrCmpCI(mio1.InstanceName, mio2.InstanceName);
     }//CmpInstName()
 
-    public static bool HasReference(IModuleSlotObject mso, Guid gd)
+    public static bool HasReference(this IModuleSlotObject mso, Guid gd)
     {
       // True when any reference child of the slot targets the instance with this GUID. References
       // whose target is null are ignored.

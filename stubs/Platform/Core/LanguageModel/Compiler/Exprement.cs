@@ -56,7 +56,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public void AcceptVisitor(IExprVisitor visitor)
         {
-            visitor.visit(this);
+            ExprVisitorDispatch.Visit(visitor, this);
         }
     }
 }

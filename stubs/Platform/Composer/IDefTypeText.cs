@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.Core.Objects
+namespace PELTELOR.ElreVia.Composer
 {
-    public interface IDefTypeText
+    public interface IDefTypeText : IDefType
     {
     }
 }
