@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IIoChannel
+    public interface IIoChannel : IIoConnection
     {
         string DevicePath { get; }
 
@@ -13,6 +13,5 @@ namespace PELTELOR.ElreVia.Composer
 
         int? ConnectorId { get; }
 
-        string Display();
     }
 }

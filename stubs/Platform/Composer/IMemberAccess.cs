@@ -2,7 +2,7 @@
 
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IMemberAccess
+    public interface IMemberAccess : IInstanceAccess
     {
         IInstanceAccess Right { get; }
 

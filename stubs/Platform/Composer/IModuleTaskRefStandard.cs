@@ -2,7 +2,7 @@
 
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IModuleTaskRefStandard
+    public interface IModuleTaskRefStandard : PELTELOR.ElreVia.Utilities.IModuleTaskRef
     {
         EStandardTask Task { get; }
     }

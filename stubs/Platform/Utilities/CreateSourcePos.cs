@@ -1,12 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
+// Stand-in for the platform (declared from what its callers use): makes the source position of a
+// line, column and length that a parser reports.
+using PELTELOR.ElreVia.Composer;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public class CreateSourcePos
-    {
-        public CreateSourcePos(Action<object, object, object> arg0)
-        {
-        }
-    }
+    public delegate ISourcePos CreateSourcePos(int iLine, int iCol, int iLen);
 }

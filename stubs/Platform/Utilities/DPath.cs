@@ -30,6 +30,16 @@ namespace PELTELOR.ElreVia.Utilities
             return new DPath(path._components.Concat(new[] { stComponent }), path._chSeparator);
         }
 
+        public static DPath operator +(DPath path1, DPath path2)
+        {
+            return new DPath(path1._components.Concat(path2._components), path1._chSeparator);
+        }
+
+        public DPath(IEnumerable<string> components)
+            : this(components, '.')
+        {
+        }
+
         public DPath(string stPath, char chSeparator)
             : this(string.IsNullOrEmpty(stPath) ? new string[0] : stPath.Split(chSeparator), chSeparator)
         {
@@ -65,9 +75,10 @@ namespace PELTELOR.ElreVia.Utilities
         {
             return string.Join(_chSeparator.ToString(), _components);
         }
-        public string ToString(string arg0)
+        /// <summary>The components joined by stSeparator.</summary>
+        public string ToString(string stSeparator)
         {
-            throw new System.NotImplementedException();
+            return string.Join(stSeparator, _components);
         }
     }
 }

@@ -11,9 +11,20 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public static class Fun
     {
-        public static bool IsEmpty(System.Collections.IEnumerable sequence)
+        public static bool IsEmpty(this System.Collections.IEnumerable sequence)
         {
             return !sequence.GetEnumerator().MoveNext();
+        }
+
+        public static bool IsEmpty<T>(this IEnumerable<T> sequence)
+        {
+            using (IEnumerator<T> e = sequence.GetEnumerator())
+                return !e.MoveNext();
+        }
+
+        public static int Count<T>(IEnumerable<T> sequence)
+        {
+            return Count((System.Collections.IEnumerable)sequence);
         }
 
         public static int Count(System.Collections.IEnumerable sequence)
@@ -31,7 +42,7 @@ namespace PELTELOR.ElreVia.Utilities
             throw new InvalidOperationException("The sequence is empty.");
         }
 
-        public static bool Exists<T>(IEnumerable<T> sequence, Fun1<T, bool> pred)
+        public static bool Exists<T>(this IEnumerable<T> sequence, Fun1<T, bool> pred)
         {
             foreach (T x in sequence)
                 if (pred(x))
@@ -166,26 +177,6 @@ namespace PELTELOR.ElreVia.Utilities
             public static readonly Func<T1, T2> st = x => (T2)(object)x;
         }
 
-        public static System.Collections.IEnumerable Sorted<T>(object cmpElem, object elems)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static void Diff(object ioMapping, object ios, Action<object> arg2, Action<object> arg3, Func<string, string, int> cmpStr, object missingIos, object invalidIOMappings, object missingIoMapping)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static object Not<T>(object isSpecialOrphanSlotI)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static IEntry Nth(int index, object groups)
-        {
-            throw new NotImplementedException();
-        }
-
         public static IEnumerable<T> Cast<T>(System.Collections.IEnumerable sequence)
         {
             List<T> result = new List<T>();
@@ -201,12 +192,7 @@ namespace PELTELOR.ElreVia.Utilities
             return result;
         }
 
-        public static System.Collections.Generic.IEnumerable<object> Reversed(object result)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static IEnumerable<T2> Map<T1, T2>(Func<T1, T2> f, IEnumerable<T1> sequence)
+        public static IEnumerable<T2> Map<T1, T2>(Fun1<T1, T2> f, IEnumerable<T1> sequence)
         {
             List<T2> result = new List<T2>();
             foreach (T1 x in sequence)
@@ -232,21 +218,6 @@ namespace PELTELOR.ElreVia.Utilities
             return result;
         }
 
-        public static object Rep(object arg0)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static Fun1<IVariable, bool> And(object filter, Fun1<IMetaObjectStub, bool> arg1)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static System.Collections.Generic.IEnumerable<IModuleInstance> IterateNull(object sig, object arg1)
-        {
-            throw new NotImplementedException();
-        }
-
         /// <summary>nCount numbers from nStart on, nStep apart.</summary>
         public static IEnumerable<int> SeqI(int nStart, int nStep, int nCount)
         {
@@ -256,91 +227,272 @@ namespace PELTELOR.ElreVia.Utilities
             return result;
         }
 
-        public static System.Collections.Generic.ICollection<IEmbeddedVisuInfo> CollFromEnum<T>(object numElems, object arg1)
+        /// <summary>The elements for which pred holds, in their order.</summary>
+        public static IEnumerable<T> Filter<T>(Fun1<T, bool> pred, IEnumerable<T> sequence)
         {
-            throw new NotImplementedException();
+            List<T> result = new List<T>();
+            foreach (T x in sequence)
+                if (pred(x))
+                    result.Add(x);
+            return result;
         }
 
-        public static System.Collections.Generic.IEnumerable<IModuleInstance> BFS(object mi, object childrenFun)
+        public static bool ForAll<T>(IEnumerable<T> sequence, Fun1<T, bool> pred)
         {
-            throw new NotImplementedException();
+            foreach (T x in sequence)
+                if (!pred(x))
+                    return false;
+            return true;
         }
 
-        public static System.Collections.Generic.IEnumerable<IModuleInstance> DFS(object mi, object childrenFun, object order)
+        public static Fun1<T, bool> Not<T>(Fun1<T, bool> pred)
         {
-            throw new NotImplementedException();
+            return x => !pred(x);
         }
 
-        public static Dictionary<string, string> DictFromPairs<T1, T2>(System.Collections.Generic.IEnumerable<Pair<IModuleInstance, IDecl>> mustRefs)
+        public static Fun1<T, bool> And<T>(Fun1<T, bool> pred1, Fun1<T, bool> pred2)
         {
-            throw new NotImplementedException();
+            return x => pred1(x) && pred2(x);
         }
 
-        public static bool ForAll(object tts, object isInputOrStructLocal)
+        public static T Id<T>(T x)
         {
-            throw new NotImplementedException();
+            return x;
         }
 
-        public static object Join(object inputs, object arg1, object inOuts)
+        public static Fun1<T2, TResult> Bind1st<T1, T2, TResult>(Fun2<T1, T2, TResult> f, T1 first)
         {
-            throw new NotImplementedException();
+            return x => f(first, x);
         }
 
-        public static object Bind2nd<T1, T2, T3>(Func<IMetaObjectStub, string, bool> nameEq, string stObjName)
+        public static Fun1<T1, TResult> Bind2nd<T1, T2, TResult>(Fun2<T1, T2, TResult> f, T2 second)
         {
-            throw new NotImplementedException();
+            return x => f(x, second);
         }
 
-        public static System.Collections.Generic.IList<int> Sorted<T>(object arg0)
+        /// <summary>The element at index (from 0) in the order of the sequence.</summary>
+        public static T Nth<T>(this IEnumerable<T> sequence, int index)
         {
-            throw new NotImplementedException();
+            IList<T> list = sequence as IList<T>;
+            if (list != null)
+                return list[index];
+            foreach (T x in sequence)
+                if (index-- == 0)
+                    return x;
+            throw new ArgumentOutOfRangeException("index");
         }
 
-        public static object TakeN(object arg0, object arg1)
+        public static T Nth<T>(int index, IEnumerable<T> sequence)
         {
-            throw new NotImplementedException();
+            return Nth(sequence, index);
         }
 
-        public static IMetaObjectStub Last(System.Collections.Generic.IEnumerable<IMetaObjectStub> arg0)
+        public static T Last<T>(IEnumerable<T> sequence)
         {
-            throw new NotImplementedException();
+            T last = default(T);
+            bool bAny = false;
+            foreach (T x in sequence)
+            {
+                last = x;
+                bAny = true;
+            }
+            if (!bAny)
+                throw new InvalidOperationException("The sequence is empty.");
+            return last;
         }
 
-        public static object Bind1st(Fun2<int, Guid, IMetaObjectStub> arg0, int nProj)
+        public static IList<T> Reversed<T>(this IEnumerable<T> sequence)
         {
-            throw new NotImplementedException();
+            List<T> result = new List<T>(sequence);
+            result.Reverse();
+            return result;
         }
 
-        public static System.Collections.Generic.IEnumerable<IMetaObjectStub> DFS(IMetaObjectStub root, Fun1<IMetaObjectStub, System.Collections.Generic.IEnumerable<IMetaObjectStub>> arg1)
+        /// <summary>The elements without repeats, each where it first stands.</summary>
+        public static IList<T> Unique<T>(this IEnumerable<T> sequence)
         {
-            throw new NotImplementedException();
+            List<T> result = new List<T>();
+            HashSet<T> seen = new HashSet<T>();
+            foreach (T x in sequence)
+                if (seen.Add(x))
+                    result.Add(x);
+            return result;
         }
 
-        public static object Partition<T>(Func<IModule, IModule, bool> equiv, System.Collections.Generic.IEnumerable<IModule> modules)
+        /// <summary>The sequences one after the other.</summary>
+        public static IEnumerable<T> Join<T>(this IEnumerable<IEnumerable<T>> sequences)
         {
-            throw new NotImplementedException();
+            foreach (IEnumerable<T> sequence in sequences)
+                foreach (T x in sequence)
+                    yield return x;
         }
 
-        public static System.Collections.Generic.IEnumerable<string> Unique(object arg0)
+        /// <summary>The first n elements (fewer when the sequence is shorter).</summary>
+        public static IEnumerable<T> TakeN<T>(int n, IEnumerable<T> sequence)
         {
-            throw new NotImplementedException();
+            List<T> result = new List<T>();
+            if (n <= 0)
+                return result;
+            foreach (T x in sequence)
+            {
+                result.Add(x);
+                if (result.Count == n)
+                    break;
+            }
+            return result;
         }
-        public static Func<object, object> Id { get; set; }
 
-        public static void StableSort(Action arg0, List<object> gis)
+        /// <summary>The value, endlessly.</summary>
+        public static IEnumerable<T> Rep<T>(T x)
         {
-            throw new NotImplementedException();
+            while (true)
+                yield return x;
         }
 
-        public class DFSOrder
+        /// <summary>x, f(x), f(f(x)), ... up to the first null.</summary>
+        public static IEnumerable<T> IterateNull<T>(T x, Fun1<T, T> f) where T : class
         {
-            public static Fun.DFSOrder Pre { get; set; }
-
-            public static object ParentNodeFirst { get; set; }
-
-            public static Fun.DFSOrder Post { get; set; }
-
-            public static Fun.DFSOrder Postorder { get; set; }
+            List<T> result = new List<T>();
+            for (T cur = x; cur != null; cur = f(cur))
+                result.Add(cur);
+            return result;
         }
+
+        /// <summary>The elements sorted by compare; equal elements keep their order.</summary>
+        public static IList<T> Sorted<T>(Comparison<T> compare, IEnumerable<T> sequence)
+        {
+            List<T> result = new List<T>(sequence);
+            StableSort(compare, result);
+            return result;
+        }
+
+        public static IList<T> Sorted<T>(IEnumerable<T> sequence)
+        {
+            return Sorted(new Comparison<T>(Comparer<T>.Default.Compare), sequence);
+        }
+
+        /// <summary>Sorts the list in place by compare; equal elements keep their order.</summary>
+        public static void StableSort<T>(Comparison<T> compare, IList<T> list)
+        {
+            for (int i = 1; i < list.Count; i++)
+            {
+                T x = list[i];
+                int j = i - 1;
+                while (j >= 0 && compare(list[j], x) > 0)
+                {
+                    list[j + 1] = list[j];
+                    j--;
+                }
+                list[j + 1] = x;
+            }
+        }
+
+        /// <summary>The elements in classes of equivalent ones, in the order each class first appears.</summary>
+        public static IList<IList<T>> Partition<T>(Fun2<T, T, bool> equiv, IEnumerable<T> sequence)
+        {
+            List<IList<T>> result = new List<IList<T>>();
+            foreach (T x in sequence)
+            {
+                IList<T> part = null;
+                foreach (IList<T> p in result)
+                    if (equiv(p[0], x))
+                    {
+                        part = p;
+                        break;
+                    }
+                if (part == null)
+                {
+                    part = new List<T>();
+                    result.Add(part);
+                }
+                part.Add(x);
+            }
+            return result;
+        }
+
+        public static Dictionary<T1, T2> DictFromPairs<T1, T2>(IEnumerable<Pair<T1, T2>> pairs)
+        {
+            Dictionary<T1, T2> result = new Dictionary<T1, T2>();
+            foreach (Pair<T1, T2> p in pairs)
+                result[p.first] = p.second;
+            return result;
+        }
+
+        /// <summary>A collection of count elements read from the sequence.</summary>
+        public static ICollection<T> CollFromEnum<T>(int count, IEnumerable<T> sequence)
+        {
+            List<T> result = new List<T>(count);
+            result.AddRange(sequence);
+            return result;
+        }
+
+        /// <summary>Matches the elements of xs to those of ys by their keys: pairs that match go to
+        /// matched, keys only in ys to onlyY, keys only in xs to onlyX.</summary>
+        public static void Diff<T1, T2, TKey>(IEnumerable<T1> xs, IEnumerable<T2> ys, Fun1<T1, TKey> keyX, Fun1<T2, TKey> keyY,
+            Comparison<TKey> compare, ICollection<T2> onlyY, ICollection<T1> onlyX, ICollection<Pair<T1, T2>> matched)
+        {
+            List<T2> ysLeft = new List<T2>(ys);
+            foreach (T1 x in xs)
+            {
+                int idx = ysLeft.FindIndex(y => compare(keyX(x), keyY(y)) == 0);
+                if (idx < 0)
+                    onlyX.Add(x);
+                else
+                {
+                    matched.Add(new Pair<T1, T2>(x, ysLeft[idx]));
+                    ysLeft.RemoveAt(idx);
+                }
+            }
+            foreach (T2 y in ysLeft)
+                onlyY.Add(y);
+        }
+
+        /// <summary>The nodes reached from root, nearest first.</summary>
+        public static IEnumerable<T> BFS<T>(T root, Fun1<T, IEnumerable<T>> children)
+        {
+            List<T> result = new List<T>();
+            Queue<T> queue = new Queue<T>();
+            queue.Enqueue(root);
+            while (queue.Count > 0)
+            {
+                T x = queue.Dequeue();
+                result.Add(x);
+                foreach (T c in children(x))
+                    queue.Enqueue(c);
+            }
+            return result;
+        }
+
+        public static IEnumerable<T> DFS<T>(T root, Fun1<T, IEnumerable<T>> children)
+        {
+            return DFS(root, children, DFSOrder.Pre);
+        }
+
+        /// <summary>The nodes reached from root, depth first: each before its children (Pre) or after them (Post).</summary>
+        public static IEnumerable<T> DFS<T>(T root, Fun1<T, IEnumerable<T>> children, DFSOrder order)
+        {
+            List<T> result = new List<T>();
+            DFS(root, children, order, result);
+            return result;
+        }
+
+        private static void DFS<T>(T node, Fun1<T, IEnumerable<T>> children, DFSOrder order, List<T> result)
+        {
+            if (order == DFSOrder.Pre)
+                result.Add(node);
+            foreach (T c in children(node))
+                DFS(c, children, order, result);
+            if (order == DFSOrder.Post)
+                result.Add(node);
+        }
+
+        public enum DFSOrder
+        {
+            Pre,
+            Post,
+            ParentNodeFirst = Pre,
+            Postorder = Post
+        }
+
     }
 }

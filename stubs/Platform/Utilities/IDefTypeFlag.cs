@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IDefTypeFlag
+    public interface IDefTypeFlag : PELTELOR.ElreVia.Composer.IDefType
     {
         IEnumerable<string> Flags { get; }
     }

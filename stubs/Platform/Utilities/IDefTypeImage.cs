@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IDefTypeImage
+    public interface IDefTypeImage : PELTELOR.ElreVia.Composer.IDefType
     {
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IDefTypeValue
+    public interface IDefTypeValue : PELTELOR.ElreVia.Composer.IDefType
     {
         IEnumerable<string> Values { get; }
     }

@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface IDefTypeVariable
+    public interface IDefTypeVariable : PELTELOR.ElreVia.Composer.IDefType
     {
     }
 }

@@ -74,14 +74,14 @@ namespace PELTELOR.ElreVia.Composer
 		private void m_buttonLibMan_Click(object sender, EventArgs e)
 		{
 			IMetaObjectStub mos = OH.GetStub(m_nProj, m_gdLibMan);
-			SystemInstances.SystemInstances.Engine.Frame.OpenEditorView(mos, GetDefaultEditorViewFactory(mos), "AddModuleLibForm");
+			SystemInstances.Engine.Frame.OpenEditorView(mos, GetDefaultEditorViewFactory(mos), "AddModuleLibForm");
 		}
 		
 		private static Guid GetDefaultEditorViewFactory(IMetaObjectStub mos)
 		{
 			Type t = mos.ObjectType;
 			Type[] aEmbeddedTypes = mos.EmbeddedObjectTypes;
-			return SystemInstances.SystemInstances.Engine.Frame.ViewFactoryManager.GetDefaultEditorViewFactory(t, aEmbeddedTypes);
+			return SystemInstances.Engine.Frame.ViewFactoryManager.GetDefaultEditorViewFactory(t, aEmbeddedTypes);
 		}
 		
 		#endregion
@@ -151,7 +151,7 @@ namespace PELTELOR.ElreVia.Composer
 		void m_okButton_Click(object sender, EventArgs e)
 		{
 			// Without an undo manager nothing is added and the dialog stays open.
-			IUndoManager um = SystemInstances.SystemInstances.ObjectMgr.GetUndoManager(m_nProj);
+			IUndoManager um = SystemInstances.ObjectMgr.GetUndoManager(m_nProj);
 			if(um == null) {
 				return;
 			}

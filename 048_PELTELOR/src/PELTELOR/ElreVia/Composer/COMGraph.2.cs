@@ -268,7 +268,7 @@ namespace PELTELOR.ElreVia.Composer
 		/// </summary>
 		static int CmpEdge(ComEdge e1, ComEdge e2)
 		{
-			return Utilities.GenH.StrCmpCI(e1.Target.AppPath, e2.Target.AppPath);
+			return GenH.StrCmpCI(e1.Target.AppPath, e2.Target.AppPath);
 		}
 
 		public override string ToString()

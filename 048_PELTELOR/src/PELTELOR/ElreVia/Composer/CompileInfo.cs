@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Text;
 using PELTELOR.ElreVia.Utilities;
@@ -395,7 +396,7 @@ namespace PELTELOR.ElreVia.Composer
 			TypeClass typeitf = default(TypeClass);
 			try
 			{
-				conver.GetLiteralValue(st, ref obj, ref typeitf);
+				conver.GetLiteralValue(st, out obj, out typeitf);
 				type = typeitf;
 				return obj;
 			}
@@ -535,6 +536,33 @@ namespace PELTELOR.ElreVia.Composer
 				return Guid.Empty;
 			}
 			return app.ObjectGuid;
+		}
+
+		// The forms without library information that the part's callers use: each takes new
+		// library information, as the instance members here do.
+		public static IEvaluationContext GetEvaluationContext(int nProjPos, Guid gdPos)
+		{
+			return GetEvaluationContext(nProjPos, gdPos, PCU.CreateLibInfo());
+		}
+
+		public static string FromConstantExpressionToIEC(IDecl dclCalling, string stExpr, string stType, TypeClass type)
+		{
+			return FromConstantExpressionToIEC(dclCalling, stExpr, stType, type, PCU.CreateLibInfo());
+		}
+
+		public static string GetInitialValueLit(IDecl dclContext, string stAccessPath, Pair<IDecl, IVar> pVar, out string stErrorMsg)
+		{
+			return GetInitialValueLit(dclContext, stAccessPath, pVar, out stErrorMsg, PCU.CreateLibInfo());
+		}
+
+		public static IVar FindVar(ICompileInfo ci, IDecl dcl, EVarSection vsec, IInstanceAccess varPath)
+		{
+			return FindVar(ci, dcl, vsec, varPath, PCU.CreateLibInfo());
+		}
+
+		public static IList<Pair<IDecl, IVar>> FindVarP(ICompileInfo ci, IDecl dcl, EVarSection vsec, IInstanceAccess pathVar)
+		{
+			return FindVarP(ci, dcl, vsec, pathVar, PCU.CreateLibInfo());
 		}
 
 		public static IEvaluationContext GetEvaluationContext(int nProjPos, Guid gdPos, IGetLibInformation libInfo)

@@ -151,7 +151,7 @@ namespace PELTELOR.ElreVia.Composer {
         /// <summary>
         /// case insensitive string comparison that returns a Boolean.        
         /// </summary>
-        public static bool StrEqCI(string st1
+        public static bool StrEqCI(this string st1
                                   ,string st2) { return
             StrCmpCI(st1, st2) == 0; }
 

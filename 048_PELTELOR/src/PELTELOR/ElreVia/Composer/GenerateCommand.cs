@@ -112,7 +112,7 @@ namespace PELTELOR.ElreVia.Composer {
               var genArgs = new GenArgs(nProj, compileInfo, ModuleRepository.Singleton, log, lo.ProgressCallback,
                                         um, gid.gi.Settings);
               IGenericObject newData = gid.gi.StoredData;
-              bool b = gid.g.Do(genArgs, GenH.GetToplevel(nProj), ref newData, ref ca);
+              bool b = gid.g.Do(genArgs, GenH.GetToplevel(nProj), ref newData, out ca);
               stopWatch.Stop();
               InfoMsg(log, Strings.Cmd_Generate_TimeForRun_2,
                       gid.gf.DisplayName, GenH.FormatTimespan(stopWatch.Elapsed));

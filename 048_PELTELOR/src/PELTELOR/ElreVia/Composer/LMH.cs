@@ -481,7 +481,7 @@ namespace PELTELOR.ElreVia.Composer
             public static LMH.ArrayRange Create(IScope scope, IArrayDimension dim)
             {
                 bool bOk = false;
-                int iMin = dim.LowerBorderInt(out bOk, scope);
+                int iMin = dim.LowerBorderInt(ref bOk, scope);
                 bool bOkUpper = false;
                 int iMax = dim.UpperBorderInt(out bOkUpper, scope);
                 if (!(bOk && bOkUpper))

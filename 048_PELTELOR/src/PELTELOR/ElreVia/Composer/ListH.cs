@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Composer
 {
 	internal static class ListH
 	{
-		public static List<T> Create<T> (IEnumerable<T> e) { return new List<T> (e);  }
+		public static List<T> Create<T> (this IEnumerable<T> e) { return new List<T> (e);  }
 
 		/// <summary>
 		/// Example: [1, 2] gives "[ 1, 2 ]", and an empty sequence gives "[  ]". A null element

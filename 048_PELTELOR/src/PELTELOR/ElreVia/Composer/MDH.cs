@@ -123,7 +123,7 @@ namespace PELTELOR.ElreVia.Composer
         {
             return HasModifier(syn.Modifiers, mods);
         }
-        public static bool HasModifier(IEnumerable<string> modifiers, params string[] mods)
+        public static bool HasModifier(this IEnumerable<string> modifiers, params string[] mods)
         {
             // True when any modifier equals any of mods, ignoring case.
             return Fun.Exists(modifiers, st => Fun.Exists(mods, stMod => GenH.StrEqCI(stMod, st)));
@@ -325,7 +325,7 @@ namespace PELTELOR.ElreVia.Composer
             string _999;
             var st = IPH.LoadIcon(def.DefSyn.Pos.ProjectHandle, pair.first, pair.second, out _999);
             if(st == null)
-                return new System.Drawing.Icon(PELTELOR.ElreVia.Utilities.MiscHelpers.LoadIcon("Module.ico"), iDefaultWidth, iDefaultHeight);
+                return new System.Drawing.Icon(MiscHelpers.LoadIcon("Module.ico"), iDefaultWidth, iDefaultHeight);
             return st;
         }
 

@@ -19,6 +19,14 @@ namespace PELTELOR.ElreVia.Composer {
 	/// Module declaration lib
 	/// </summary>
 	internal static class MDecls {
+   /// <summary>
+   /// The library information that a buffered compile info holds, else new library information.
+   /// </summary>
+   public static PELTELOR.ElreVia.LanguageModelUtilities.IGetLibInformation GetLibInfoFromCI(ICompileInfo ci) {
+      CompileInfoBuffered cib = ci as CompileInfoBuffered;
+      return cib != null ? cib.LibInfo : CompileInfo.PCU.CreateLibInfo();
+   }
+
    public class MDeclInfo {
       public MDeclInfo( IMDeclSyn mdclSyn_, string stObjName_, EModuleType type_ ) {
          mdclSyn = mdclSyn_;

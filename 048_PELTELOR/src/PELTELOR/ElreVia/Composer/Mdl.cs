@@ -80,19 +80,19 @@ namespace PELTELOR.ElreVia.Composer
 				object objMin = null;
 				if (stMin != null)
 				{
-					frmConv.GetLiteralValue(stMin, ref objMin, ref tyClassMin);
+					frmConv.GetLiteralValue(stMin, out objMin, out tyClassMin);
 				}
 				TypeClass tyClassMax = TypeClass.None;
 				object objMax = null;
 				if (stMax != null)
 				{
-					frmConv.GetLiteralValue(stMax, ref objMax, ref tyClassMax);
+					frmConv.GetLiteralValue(stMax, out objMax, out tyClassMax);
 				}
 				TypeClass tyClassVal = TypeClass.None;
 				object objVal = null;
 				// The value is always parsed. Min and max are optional, and null means no bound on
 				// that side.
-				frmConv.GetLiteralValue(stVal, ref objVal, ref tyClassVal);
+				frmConv.GetLiteralValue(stVal, out objVal, out tyClassVal);
 				if (objVal == null)
 				{
 					stError = string.Format(Strings.TypeH_CouldNotParse_1, stVal); 

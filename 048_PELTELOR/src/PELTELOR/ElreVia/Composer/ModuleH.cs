@@ -31,7 +31,7 @@ namespace PELTELOR.ElreVia.Composer
 			// The unique name is computed against the same parent the reference will be added to,
 			// so two references to the same instance get distinct names.
 			string name = om.GetUniqueName(Common.PrimaryProject().Handle, parent,
-				Common.GUID_VARDECLOBJECT, "Ref_" + mio.InstanceName, ref refObjGuid);
+				Common.GUID_VARDECLOBJECT, "Ref_" + mio.InstanceName, out refObjGuid);
 			// The reference stores the instance path relative to the parent module, not an
 			// absolute path.
 			var dpath = mosParentMIO.GetRelativePath(mio.GetStub());

@@ -949,7 +949,7 @@ namespace PELTELOR.ElreVia.Composer {
       Guid gdOwner = default(Guid);
       String stName = om.GetUniqueName(
                        nProj, svnode.ObjectGuid, Common.GUID_VARDECLOBJECT,
-                       stProposal, ref gdOwner);
+                       stProposal, out gdOwner);
       // An index of -1 appends at the end.
       svnode.AddObject(Guid.NewGuid(), mro, stName, idx);
     }

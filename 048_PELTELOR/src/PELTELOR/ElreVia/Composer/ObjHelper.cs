@@ -21,6 +21,15 @@ namespace PELTELOR.ElreVia.Composer
 	/// </summary>
 	static class ObjHelper 
 	{
+		/// <summary>
+		/// The project's generator data object (created when the project has none), as
+		/// GenerateCommand finds it.
+		/// </summary>
+		public static IGeneratorData GetGeneratorData(this int nProj)
+		{
+			return GenerateCommand.GetGeneratorData(nProj);
+		}
+
 		#region Consts
 
 		public static readonly Guid GUID_STIMPL_OBJ = new Guid("{3B83B776-FB25-43b8-99F2-3C507C9143FC}");

@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.Composer {
         List<IMsg> msgs = new List<IMsg>();
 
         bool ignorePreviouslyUnknownModulesAndGenerators = 
-          GeneratorData.GetGeneratorData(Common.PrimaryProject().Handle).
+          ObjHelper.GetGeneratorData(Common.PrimaryProject().Handle).
             IgnorePreviouslyUnknownModulesGenerators;
 
         // With this option set the scan fills a fresh repository and swaps it in, so modules that

@@ -47,7 +47,7 @@ namespace PELTELOR.ElreVia.Composer
 		public void Dispose()
 		{
 			// Detach first so the engine no longer holds this instance.
-			SystemInstances.SystemInstances.Engine.Exiting -= new EngineStateHandler(Dispose);
+			SystemInstances.Engine.Exiting -= new EngineStateHandler(Dispose);
 			
 			DisposeAndNull<GeneratedObjectProtection>(ref m_gop);
 			DisposeAndNull<PersistenceEventHook>(ref m_peh);
@@ -77,8 +77,8 @@ namespace PELTELOR.ElreVia.Composer
 			// second set of helpers.
 			ComponentManager.Singleton.AllSystemInstancesCreated -= new EventHandler(OnAllSystemInstancesCreated);
 		
-			SystemInstances.SystemInstances.Engine.Initialized += new EngineStateHandler(OnEngineInitialized);
-			SystemInstances.SystemInstances.Engine.Exiting += new EngineStateHandler(Dispose);
+			SystemInstances.Engine.Initialized += new EngineStateHandler(OnEngineInitialized);
+			SystemInstances.Engine.Exiting += new EngineStateHandler(Dispose);
 			
 			m_lmEvents = new LMEvents();
 		
@@ -103,10 +103,10 @@ namespace PELTELOR.ElreVia.Composer
 				List<IDeclSpec> lst = new List<IDeclSpec>(MDecls.DeclSpecs(GeneratorData.Extensions, true));
 			}
 			catch(Exception ex) {
-				SystemInstances.SystemInstances.Engine.MessageService.Error(ex.Message);
+				SystemInstances.Engine.MessageService.Error(ex.Message);
 			}
 
-			SystemInstances.SystemInstances.Engine.UIReady -= new EngineStateHandler(OnUIReady);
+			SystemInstances.Engine.UIReady -= new EngineStateHandler(OnUIReady);
 		}
 		
 		/// <summary>
@@ -115,8 +115,8 @@ namespace PELTELOR.ElreVia.Composer
 		/// </summary>
 		private void OnEngineInitialized()
 		{
-			SystemInstances.SystemInstances.Engine.UIReady += new EngineStateHandler(OnUIReady);
-			SystemInstances.SystemInstances.Engine.Initialized -= new EngineStateHandler(OnEngineInitialized);
+			SystemInstances.Engine.UIReady += new EngineStateHandler(OnUIReady);
+			SystemInstances.Engine.Initialized -= new EngineStateHandler(OnEngineInitialized);
 		}
 		#endregion		
 	}

@@ -85,14 +85,14 @@ namespace PELTELOR.ElreVia.Composer
             if (tt == TokenType.Time)
             {
                 uint ulVal;
-                scanner.GetDuration(tok1, out ulVal, out bOverflow);
+                scanner.GetDuration(tok1, ref ulVal, ref bOverflow);
                 // T# durations are multiplied by one million so they share a unit with LT#
                 // durations before the division by 100 below.
                 ulTickMult = ulVal * 1000UL * 1000UL;
             }
             else
             {
-                scanner.GetLDuration(tok1, out ulTickMult, out bOverflow);
+                scanner.GetLDuration(tok1, ref ulTickMult, ref bOverflow);
             }
 
             // Ticks are 100 ns, so dividing by 100 converts the common unit to ticks.

@@ -38,14 +38,14 @@ namespace PELTELOR.ElreVia.Composer
             {
                 uint val;
                 bool ovr;
-                scanner.GetDuration(t, out val, out ovr);
+                scanner.GetDuration(t, ref val, ref ovr);
                 return LitToken(pc.Cnv(t), TypeClass.Duration, scanner.GetTokenText(t), val, ovr);
             }
             case TokenType.LDuration:
             {
                 ulong val;
                 bool ovr;
-                scanner.GetLDuration(t, out val, out ovr);
+                scanner.GetLDuration(t, ref val, ref ovr);
                 return LitToken(pc.Cnv(t), TypeClass.LDuration, scanner.GetTokenText(t), val, ovr);
             }
             case TokenType.Integer:
@@ -88,7 +88,7 @@ namespace PELTELOR.ElreVia.Composer
             bool isNeg = false;
             Operator radOpr = Operator.None;
             bool ovr = false;
-            scanner.GetInteger(t, ref val, ref isNeg, ref radOpr, ref ovr);
+            scanner.GetInteger(t, out val, out isNeg, out radOpr, out ovr);
             // Overflow is checked before the type class is chosen, so an overflowing literal
             // becomes an error token without a type.
             if(ovr) {

@@ -44,6 +44,17 @@ namespace PELTELOR.ElreVia.Composer
         /// Throws ArgumentException when no loaded project has handle nProjLib, so a null project
         /// never reaches GetNamespaceFromLibProject.
         /// </summary>
+        // The forms without library information that the part's callers use.
+        public static DPath GetNamespaceFromLibHandle(int nProj, Guid gdApp, int nProjLib)
+        {
+            return GetNamespaceFromLibHandle(nProj, gdApp, nProjLib, CompileInfo.PCU.CreateLibInfo());
+        }
+
+        public static DPath GetNamespaceFromLibProject(int nProj, Guid gdApp, Core.IProject pro)
+        {
+            return GetNamespaceFromLibProject(nProj, gdApp, pro, CompileInfo.PCU.CreateLibInfo());
+        }
+
         public static DPath GetNamespaceFromLibHandle(int nProj, Guid gdApp, int nProjLib, IGetLibInformation libInfo)
         {
             Core.IProject proLib = GetProjectFromHandle(nProjLib);
