@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IMTokenIntLit
+    public interface IMTokenIntLit : IMToken
     {
         ulong UnsignedValue { get; }
 

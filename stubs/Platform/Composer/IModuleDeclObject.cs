@@ -4,11 +4,9 @@ using PELTELOR.ElreVia.TextDocument;
 
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IModuleDeclObject
+    public interface IModuleDeclObject : IObject
     {
         ITextDocument DeclText { get; }
-
-        IMetaObject MetaObject { get; }
 
         string Signature { get; }
     }

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IModuleInstanceObject : IModuleInstance, IObject, IModuleConnection
+    public interface IModuleInstanceObject : IModuleInstance, IOrderedSubObjects, IModuleConnection
     {
         IModule MetaData { get; }
 
@@ -57,5 +57,11 @@ namespace PELTELOR.ElreVia.Composer
 
 
         int GetChildIndex(Guid gdSlot);
+
+        void SetModulePath(string stModulePathNew);
+
+        void CreateToplevelInfo();
+
+        void RemoveToplevelInfo();
     }
 }

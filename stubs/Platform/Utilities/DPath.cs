@@ -63,7 +63,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public int NumComponents { get { return _components.Count; } }
 
-        public IEnumerable<string> Components { get { return _components; } }
+        public IList<string> Components { get { return _components.AsReadOnly(); } }
 
         public string this[int i]
         {

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    public interface ISec
+    public interface ISec : IEntry
     {
         ISecSyn SecSyn { get; }
 
         IEnumerable<IEntry> Entries { get; }
-
-        IEntrySyn EntrySyn { get; }
     }
 }

@@ -15,5 +15,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         IObject Object { get; set; }
 
         IObjectProperty[] Properties { get; }
+
+        /// <summary>The index below the parent where the object is pasted.</summary>
+        int PastePosition { get; set; }
     }
 }

@@ -19,8 +19,5 @@ namespace PELTELOR.ElreVia.Core.Objects
         void ChangeName(string stName);
 
         void RemoveProperty(Guid propertyGuid);
-
-        /// <summary>The index below the parent where the object is pasted.</summary>
-        int PastePosition { get; set; }
     }
 }

@@ -104,6 +104,18 @@ namespace PELTELOR.ElreVia.Composer
   static class CmdH
   {
     /// <summary>
+    /// Whether the primary project holds module instances or module declarations (the commands'
+    /// visibility, found without the cache that CommandVisibility keeps).
+    /// </summary>
+    internal static bool CmdsVisibleInMenu()
+    {
+      IProject prj = Common.PrimaryProject();
+      if (prj == null)
+        return false;
+      return HasProjectModuleInstances(prj.Handle) || HasProjectModuleDeclarations(prj.Handle);
+    }
+
+    /// <summary>
     /// Returns default(T) unless exactly one node is selected, so both an empty selection and a
     /// multiple selection count as "nothing selected".
     /// </summary>

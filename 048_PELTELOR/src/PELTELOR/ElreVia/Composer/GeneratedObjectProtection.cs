@@ -2,6 +2,7 @@ using System;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
@@ -114,6 +115,12 @@ namespace PELTELOR.ElreVia.Composer
         static bool m_bForAll = false;
         static bool m_bEditableAll = false;
         static int m_nProj = -1;
+
+        // The undo manager of the project, with the compound action events.
+        static IUndoManager2 UndoManager(int nProj)
+        {
+            return (IUndoManager2)ObjectMgr.GetUndoManager(nProj);
+        }
 
         public static void OnAfterCompoundAction(object sender, EventArgs e)
         {

@@ -72,14 +72,14 @@ namespace PELTELOR.ElreVia.Composer {
 
         public static IEnumerable<IGeneratorFactory> GeneratorFactories {
             get {
-                return Fun.Join(
+                return Fun.Join<IGeneratorFactory>(
                     Fun.Map(delegate(IComposerExtension ext) { return ext.GeneratorFactories; }, Extensions));
             }
         }
         
         public static IEnumerable<IModuleInstanceSubeditorFactory> SubeditorFactories {
             get {
-                return Fun.Join(Fun.Map(delegate(IComposerExtension ext) { return ext.SubeditorFactories; }, Extensions));
+                return Fun.Join<IModuleInstanceSubeditorFactory>(Fun.Map(delegate(IComposerExtension ext) { return ext.SubeditorFactories; }, Extensions));
             }
         }
 

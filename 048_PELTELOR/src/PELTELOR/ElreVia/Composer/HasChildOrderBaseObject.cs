@@ -17,6 +17,12 @@ namespace PELTELOR.ElreVia.Composer
 		{
 		}
 
+		// The child order as earlier versions stored it: RecoverChildOrderCommand reads it into the
+		// child indexes and clears it.
+		[DefaultSerialization("ChildOrder")]
+		[StorageDefaultValue(null)]
+		internal System.Collections.ArrayList _ChildOrder;
+
 		// The naming members of IObject: the module instance and the slot (the classes built on this
 		// one) declare their own with their interfaces.
 		bool IObject.CanRename

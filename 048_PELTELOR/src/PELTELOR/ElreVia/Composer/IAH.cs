@@ -22,14 +22,14 @@ namespace PELTELOR.ElreVia.Composer
         static readonly Guid GUID_PARAMETERCATEGRORY = new Guid("{4E3D7936-AB2B-4cfc-ACFB-45F33F350485}");
         static readonly Guid GUID_SINGLELINEIECTEXTEDITOR = new Guid("{CAA263F7-7301-49c4-8777-36D1300AFBB5}");
         static public readonly Guid GUID_CATEGORY_VARIABLES = new Guid("{F769CD81-01CE-4a23-B68F-9DA743F87FD5}");
-        static readonly Guid GUID_INTELLISENSEBUILDER = new Guid("{DA319510-D724-48b0-8081-EEF7095DF53D}");
+        internal static readonly Guid GUID_INTELLISENSEBUILDER = new Guid("{DA319510-D724-48b0-8081-EEF7095DF53D}");
 
         /// <summary>
         /// These are the type classes offered by the variable input assistant and by the editor's
         /// autocompletion. Struct, array and other composite classes are not listed, so only
         /// variables of these classes are shown.
         /// </summary>
-        static readonly TypeClass[] PrimitiveTypeClasses = new TypeClass[]
+        internal static readonly TypeClass[] PrimitiveTypeClasses = new TypeClass[]
         {
             TypeClass.Bool,
             TypeClass.Bit,

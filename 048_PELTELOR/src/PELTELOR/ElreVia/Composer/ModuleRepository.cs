@@ -48,7 +48,7 @@ namespace PELTELOR.ElreVia.Composer
             // The path is the library namespace of the declaring project followed by the module
             // name; it is derived from the declaration's own project handle, not from nProj's
             // module alone.
-            String stModulePath = LibH.GetNamespaceFromLibHandle(nProj, Guid.Empty, mdclinfo.mdclSyn.Pos.ProjectHandle) + mdclinfo.mdclSyn.ModuleName.Name;
+            String stModulePath = (LibH.GetNamespaceFromLibHandle(nProj, Guid.Empty, mdclinfo.mdclSyn.Pos.ProjectHandle) + mdclinfo.mdclSyn.ModuleName.Name).ToString();
             // List.Contains compares ordinally, unlike the case-insensitive dictionary used for
             // modules, so paths differing only in case are both kept here.
             if (m_modulePathes.Contains(stModulePath))

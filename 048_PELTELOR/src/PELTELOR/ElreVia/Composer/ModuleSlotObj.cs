@@ -67,10 +67,10 @@ namespace PELTELOR.ElreVia.Composer
 				// Requires the slot to have a module instance as its parent. The lookup goes
 				// through the repository on every call, so repeated uses are not cached.
 				IModuleInstanceObject mod        = OH.Resolve<IModuleInstanceObject>(OH.GetParent(this));
-				IModule               moduleDecl = ModuleRepository.ModuleRepository.Singleton.Find(mod.ModulePath);
+				IModule               moduleDecl = ModuleRepository.Singleton.Find(mod.ModulePath);
 
 				if (moduleDecl != null) {
-					return ModuleRepository.ModuleRepository.FindSlot(moduleDecl, m_stSlotId);
+					return ModuleRepository.FindSlot(moduleDecl, m_stSlotId);
 				} else {
 					return null;
 				}

@@ -72,7 +72,7 @@ namespace PELTELOR.ElreVia.Composer
 		}
 
 
-		public static IMetaObjectStub GetParent(IObject o) {
+		public static IMetaObjectStub GetParent(this IObject o) {
 			return GetParent(o.MetaObject);
 		}
 

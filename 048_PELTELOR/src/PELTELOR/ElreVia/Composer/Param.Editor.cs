@@ -94,7 +94,7 @@ namespace PELTELOR.ElreVia.Composer
             // rather than a free-text editor. The type name is compared case-insensitively.
             if (stType.StrEqCI("BOOL"))
             {
-                return new ChoiceEditor(new string[] { "FALSE", "TRUE" }.Tuple());
+                return new ChoiceEditor(Fun.Tuple(new string[] { "FALSE", "TRUE" }));
             }
             else if (ci.IsPrimitiveType(stType))
             {
@@ -294,10 +294,10 @@ namespace PELTELOR.ElreVia.Composer
                                              ContextMenu_ResetToDefault);
                 resetItem.Tag = PairH.Create(n, iRow);
                 var cm = new ContextMenu(
-                    new[]
+                    Fun.Tuple(new[]
                         {
                             resetItem
-                        }.Tuple().ToArr());
+                        }).ToArr());
                 cm.Show(m_ttv, pnt);
             }
         }

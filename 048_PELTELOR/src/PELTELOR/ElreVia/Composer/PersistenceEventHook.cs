@@ -12,14 +12,14 @@ namespace PELTELOR.ElreVia.Composer
     {
         public PersistenceEventHook()
         {
-            SystemInstances.LanguageModelMgr.AddLateLanguageModel += new AddLanguageModelEventHandler(this.AddLateLanguageModel);
+            SystemInstances.LanguageModelMgr.AddLateLanguageModel += new AddLanguageModelEventHandler(AddLateLanguageModel);
         }
 
         public void Dispose()
         {
             // Delegates to the same method and target compare equal, so this removes the handler
             // added in the constructor.
-            SystemInstances.LanguageModelMgr.AddLateLanguageModel -= new AddLanguageModelEventHandler(this.AddLateLanguageModel);
+            SystemInstances.LanguageModelMgr.AddLateLanguageModel -= new AddLanguageModelEventHandler(AddLateLanguageModel);
         }
 
         private static void AddLateLanguageModel(object sender, AddLanguageModelEventArgs e)

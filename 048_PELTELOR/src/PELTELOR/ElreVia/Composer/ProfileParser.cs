@@ -1161,16 +1161,30 @@ namespace PELTELOR.ElreVia.Composer
         #endregion
     }
 
-    class DTVarPath : IDefTypeVariable
+    class DTVarPath : IDefTypeVariable2
     {
         #region Singleton stuff
 
-        public static DTVarPath Instance
+        // The variable path type whose variables have the given kind (any kind for null), as the
+        // definition specifications ask for it.
+        public static DTVarPath Instance(EVarKind? kind)
         {
-            get { return s_inst; }
+            return kind == null ? s_inst : new DTVarPath(kind);
         }
 
-        static DTVarPath s_inst = new DTVarPath();
+        static DTVarPath s_inst = new DTVarPath(null);
+
+        DTVarPath(EVarKind? kind)
+        {
+            m_kind = kind;
+        }
+
+        EVarKind? m_kind;
+
+        public EVarKind? Kind
+        {
+            get { return m_kind; }
+        }
 
         #endregion
 

@@ -80,11 +80,11 @@ namespace PELTELOR.ElreVia.Composer
             // The literal must be the whole string; any trailing token makes the parse fail.
             if (scanner.GetNext(out tok2) != TokenType.Eof)
                 return false;
-            bool bOverflow;
-            ulong ulTickMult;
+            bool bOverflow = false;
+            ulong ulTickMult = 0;
             if (tt == TokenType.Time)
             {
-                uint ulVal;
+                uint ulVal = 0;
                 scanner.GetDuration(tok1, ref ulVal, ref bOverflow);
                 // T# durations are multiplied by one million so they share a unit with LT#
                 // durations before the division by 100 below.

@@ -36,15 +36,15 @@ namespace PELTELOR.ElreVia.Composer
             }
             case TokenType.Duration:
             {
-                uint val;
-                bool ovr;
+                uint val = 0;
+                bool ovr = false;
                 scanner.GetDuration(t, ref val, ref ovr);
                 return LitToken(pc.Cnv(t), TypeClass.Duration, scanner.GetTokenText(t), val, ovr);
             }
             case TokenType.LDuration:
             {
-                ulong val;
-                bool ovr;
+                ulong val = 0;
+                bool ovr = false;
                 scanner.GetLDuration(t, ref val, ref ovr);
                 return LitToken(pc.Cnv(t), TypeClass.LDuration, scanner.GetTokenText(t), val, ovr);
             }

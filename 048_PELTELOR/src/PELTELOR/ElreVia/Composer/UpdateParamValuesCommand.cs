@@ -96,7 +96,7 @@ namespace PELTELOR.ElreVia.Composer
 				// An enum value must be a string naming one of the type's constants, compared
 				// without case.
 				if (ci.IsEnumType(dclCalling, stType) && value is String) {
-					IEnumerable<String> stEnumConstants = CompileInfo.EnumConstants(dclCalling, stType);
+					IEnumerable<String> stEnumConstants = CompileInfo.Singleton.EnumConstants(dclCalling, stType);
 					if (Fun.Exists(stEnumConstants, (String st) => GenH.StrEqCI(st, (String)value))) {
 						// Returns the value as passed in, keeping its own casing rather than the
 						// constant's.

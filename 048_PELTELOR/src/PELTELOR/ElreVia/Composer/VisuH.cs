@@ -490,7 +490,7 @@ namespace PELTELOR.ElreVia.Composer
                     IVisualFrameInfo2 fri2 = fri;
                     // Each contained visualization name gets the namespace prefix. Example: "Sub"
                     // becomes "Ns.Sub".
-                    fri2.UpdateReferenceNames(Fun.ToArr<string>(Fun.Map<string, string>(delegate(string st) { return dpNamespaceDst + "." + st; }, "", fri.ContainedVisualizations)));
+                    fri2.UpdateReferenceNames(Fun.ToArr<string>(Fun.Map<string, string>(delegate(string st) { return dpNamespaceDst.ToString() + "." + st; }, "", fri.ContainedVisualizations)));
                 }
                 // Pushes the renamed references into the element's resources.
                 ve.Update(VisualUpdateFlags.VisualUpdateResource);

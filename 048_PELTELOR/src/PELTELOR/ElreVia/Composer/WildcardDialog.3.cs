@@ -17,6 +17,11 @@ namespace PELTELOR.ElreVia.Composer
 	/// </summary>
 	public class WildcardDialog : Form
 	{
+		// The columns of the device trees, as they are added below: the wildcard type (0) and the
+		// selected device (1).
+		internal const int nColDevice = 0;
+		internal const int nColType = 1;
+
 		/// <summary>
 		/// One TreeTableView per top-level module, each on its own tab; SelectedTreeTableView and
 		/// TreeTableViews expect it to be Controls[0] of its tab page.

@@ -282,6 +282,14 @@ namespace PELTELOR.ElreVia.Composer
         Write(msg, cat);
       }
 
+      /// <summary>
+      /// Writes an information message that names no object to the specific category.
+      /// </summary>
+      public static void Log(string stMsg, IMessageCategory cat)
+      {
+        Write(stMsg, Guid.Empty, -1, -1, 0, ELogSeverity.Info, cat);
+      }
+
       private static Severity TranslateSeverity(ELogSeverity s)
       {
         switch (s)
