@@ -4,13 +4,11 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.ApplicationObject
 {
-    public interface IApplicationObject
+    public interface IApplicationObject : IObject
     {
         Guid ApplicationGuid { get; }
 
         Guid ParentApplicationGuid { get; }
-
-        IMetaObject MetaObject { get; }
 
         Guid DeviceGuid { get; }
     }

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IModuleSlotObject : IObject
+    public interface IModuleSlotObject : IObject, ISlotInstance
     {
 
         IModuleSlotDecl Declaration { get; }

@@ -3,12 +3,8 @@ using System;
 
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface ISourcePos
+    public interface ISourcePos : PELTELOR.ElreVia.Core.Handle
     {
-        Guid ObjectGuid { get; }
-
-        int ProjectHandle { get; }
-
         short Length { get; }
 
         short Offset { get; }

@@ -1,12 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): what names an object of a
+// project (a source position is one).
 using System;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class Handle
+    public interface Handle
     {
-        public Guid ObjectGuid { get; set; }
+        Guid ObjectGuid { get; }
 
-        public int ProjectHandle { get; set; }
+        int ProjectHandle { get; }
     }
 }

@@ -8,14 +8,5 @@ namespace PELTELOR.ElreVia.Core
         string HomeLocation { get; }
 
         string GetTaskName(EStandardTask t);
-        string DefaultHome { get; }
-
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Utilities.IModuleCustomTaskInfo> CustomTasks { get; }
-
-        object GVLName { get; }
-
-        System.Collections.Generic.IEnumerable<object> Pragmas { get; }
-
-        PELTELOR.ElreVia.Utilities.IModuleStandardTaskInfo GetStandardTaskinfo(PELTELOR.ElreVia.Composer.EStandardTask eTask);
     }
 }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualFrameInfo2 : IVisualFrameInfo
     {
-        void UpdateReferenceNames(IInputAssistantCategory[] arg0);
+        void UpdateReferenceNames(string[] stNames);
     }
 }

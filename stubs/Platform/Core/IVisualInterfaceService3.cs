@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualInterfaceService3 : IVisualInterfaceService2
     {
-        object[] GetErrorMessages();
+        PELTELOR.ElreVia.Core.Messages.IVisualInterfaceErrorMessage[] GetErrorMessages();
 
         IVisualInterfaceVariable[] GetVariables(int arg0);
     }

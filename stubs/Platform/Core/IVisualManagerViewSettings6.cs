@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualManagerViewSettings6 : IVisualManagerViewSettings5
     {
-        int MaxNumOfClients { get; }
+        int MaxNumOfClients { get; set; }
     }
 }

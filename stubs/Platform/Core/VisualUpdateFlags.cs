@@ -19,6 +19,7 @@ namespace PELTELOR.ElreVia.Core
         UseEditor,
         UpdateLanguageModelGuids,
         VisuDescChanged,
-        Update
+        Update,
+        cPosition
     }
 }

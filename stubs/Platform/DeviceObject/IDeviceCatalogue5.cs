@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceCatalogue5 : IDeviceCatalogue4
     {
-        object[] SelectedDeviceIds { get; }
+        IDeviceIdentification[] SelectedDeviceIds { get; }
 
         IDeviceIdentification Context { get; set; }
 

@@ -4,11 +4,9 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.ImagePool
 {
-    public interface IImagePoolObject
+    public interface IImagePoolObject : IObject
     {
         int Count { get; }
-
-        IMetaObject MetaObject { get; }
 
         IImagePoolItem this[int i] { get; }
 

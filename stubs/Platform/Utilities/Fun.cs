@@ -228,7 +228,7 @@ namespace PELTELOR.ElreVia.Utilities
         }
 
         /// <summary>The elements for which pred holds, in their order.</summary>
-        public static IEnumerable<T> Filter<T>(Fun1<T, bool> pred, IEnumerable<T> sequence)
+        public static IEnumerable<T> Filter<T>(this Fun1<T, bool> pred, IEnumerable<T> sequence)
         {
             List<T> result = new List<T>();
             foreach (T x in sequence)
@@ -350,7 +350,7 @@ namespace PELTELOR.ElreVia.Utilities
         }
 
         /// <summary>x, f(x), f(f(x)), ... up to the first null.</summary>
-        public static IEnumerable<T> IterateNull<T>(T x, Fun1<T, T> f) where T : class
+        public static IEnumerable<T> IterateNull<T>(this T x, Fun1<T, T> f) where T : class
         {
             List<T> result = new List<T>();
             for (T cur = x; cur != null; cur = f(cur))

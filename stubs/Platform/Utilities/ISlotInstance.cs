@@ -9,8 +9,5 @@ namespace PELTELOR.ElreVia.Utilities
         IList<IModuleConnection> Modules { get; }
 
         string SlotId { get; }
-        string Id { get; }
-
-        string ArraySizeVarPath { get; }
     }
 }

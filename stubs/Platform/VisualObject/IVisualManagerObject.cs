@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IVisualManagerObject
+    public interface IVisualManagerObject : PELTELOR.ElreVia.Core.Objects.IObject
     {
         IVisualManagerViewSettings ViewSettings { get; }
     }

@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Composer;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IModuleInstanceToplevelInfoW
+    public interface IModuleInstanceToplevelInfoW : PELTELOR.ElreVia.Core.IModuleInstanceToplevelInfo
     {
         void SetTaskName(EStandardTask task, string stName);
 

@@ -6,7 +6,5 @@ namespace PELTELOR.ElreVia.Core.Objects
     public interface IVisualManagerObject2 : IVisualManagerObject
     {
         ITargetProperties TargetProperties { get; }
-
-        IMetaObject MetaObject { get; }
     }
 }

@@ -77,7 +77,7 @@ namespace PELTELOR.ElreVia.Composer
 		public string GetQualifiedModulePath(int nProj, IModule md) 
 		{
 			// Library info is created anew from CompileInfo.PCU on every call.
-			return GenH.GetQualifiedModulePath(nProj, md, CompileInfo.PCU.CreateLibInfo());
+			return GenH.GetQualifiedModulePath(nProj, md);
 		}
         
         public string GetQualifiedFBName(int nProj, IDecl dcl) {
@@ -131,8 +131,8 @@ namespace PELTELOR.ElreVia.Composer
 		public Guid AddSubModuleAtIndex(string stInstanceName, IModule md, int nIndex, IModuleSlotObject mso, PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos) {
             // The module path is qualified against the primary project, regardless of which
             // project mso belongs to.
-            string stModulePath = GenH.GetQualifiedModulePath(Common.PrimaryProject().Handle, md, CompileInfo.PCU.CreateLibInfo());
-            return ModuleH.AddSubmoduleAtIndex(stModulePath, stInstanceName, mso, mos, nIndex, false);
+            string stModulePath = GenH.GetQualifiedModulePath(Common.PrimaryProject().Handle, md);
+            return ModuleH.AddSubmoduleAtIndex(stModulePath, stInstanceName, mso, mos, nIndex);
         }
 
 		public Guid AddReferenceToModule(IModuleInstanceObject mioRef, int nIndex, IModuleSlotObject mso, PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos) {
@@ -143,7 +143,7 @@ namespace PELTELOR.ElreVia.Composer
             // A module without ToplevelInfo cannot be added as a top level. Guid.Empty tells the
             // caller that nothing was added.
             if (md.ToplevelInfo != null)
-                return ModuleH.AddToplevel(md, stInstanceName, Common.PrimaryProject().Handle, false);
+                return ModuleH.AddToplevel(md, stInstanceName, Common.PrimaryProject().Handle);
             return Guid.Empty;
         }
 

@@ -1245,7 +1245,7 @@ namespace PELTELOR.ElreVia.Composer
 						ParamLoc loc = new ParamLoc(new DPath(OH.GetObjPath(deviceObj)),
 							genIOObj.ParamLoc.ConnectorId, genIOObj.ParamLoc.ParameterId, genIOObj.ParamLoc.SubElemPath
 							, genIOObj.ParamLoc.VisibleParamName);
-						IIoConnection conn = new IoChannel(loc);
+						IIoChannel conn = new IoChannel(loc);
 
 						IUndoableAction autoMapAct = DGH.AutoMapAction(args.ProjectHandle, gModuleInstance, moduleIO.Id, conn);
 						args.UndoManager.AddAction(autoMapAct);

@@ -130,6 +130,17 @@ namespace PELTELOR.ElreVia.Composer
             parent.Controls.Add(editor.Control);
             return editor;
         }
+        // The form that the toplevel editor uses: the editor gets the given input assistant
+        // categories and IntelliSense callback (none when null) instead of the variables.
+        static public ISingleLineIECTextEditor6 CreateIECEditor(int nProj, Guid gdApp, ScrollableControl parent, EventHandler textChanged, IInputAssistantCategory[] categories, IntelliSenseItemsCallback intelliSense)
+        {
+            ISingleLineIECTextEditor6 editor = CreateIECEditor(nProj, gdApp, parent, textChanged, false);
+            editor.InputAssistantCategories = categories;
+            if (intelliSense != null)
+                editor.SetIntelliSenseItemsCallback(intelliSense);
+            return editor;
+        }
+
         static IVariablesInputAssistantCategory CreateVarInputCategory(IEnumerable<TypeClass> typeClasses)
         {
             IVariablesInputAssistantCategory c = ObjHelper.CreateInstance<IVariablesInputAssistantCategory>(GUID_CATEGORY_VARIABLES);

@@ -397,7 +397,7 @@ namespace PELTELOR.ElreVia.Composer
                     // Redo performs the change the first time; only a successful change is put on
                     // the undo stack.
                     ActionChangeLink aAction = new ActionChangeLink(aTarget, aSource);
-                    if (aAction.Redo())
+                    if ((bool)aAction.Redo())
                     {
                         _undoManager.AddAction(aAction);
                     }
@@ -416,7 +416,7 @@ namespace PELTELOR.ElreVia.Composer
                 try
                 {
                     ActionChangeLink aAction = new ActionChangeLink(aTarget, aSource);
-                    if (aAction.Redo())
+                    if ((bool)aAction.Redo())
                     {
                         _undoManager.AddAction(aAction);
                     }
@@ -582,7 +582,7 @@ namespace PELTELOR.ElreVia.Composer
                     {
                         // A null target removes the links of the selected node.
                         ActionChangeLink aAction = new ActionChangeLink(aNodes[0], null);
-                        if (aAction.Redo())
+                        if ((bool)aAction.Redo())
                         {
                             _undoManager.AddAction(aAction);
                         }
@@ -614,7 +614,7 @@ namespace PELTELOR.ElreVia.Composer
                     try
                     {
                         ActionChangeLink aAction = new ActionChangeLink(aNodes[0], null);
-                        if (aAction.Redo())
+                        if ((bool)aAction.Redo())
                         {
                             _undoManager.AddAction(aAction);
                         }

@@ -271,7 +271,7 @@ namespace PELTELOR.ElreVia.Composer
 
 
 
-		public static IEnumerable<IMetaObjectStub> EnumChildrenOrdered(IMetaObjectStub mos) {
+		public static IEnumerable<IMetaObjectStub> EnumChildrenOrdered(this IMetaObjectStub mos) {
 			// Resolves the object for reading, and the object must implement IOrderedSubObjects,
 			// or the cast in the overload below throws.
 			return EnumChildrenOrdered(Resolve<IObject>(mos));

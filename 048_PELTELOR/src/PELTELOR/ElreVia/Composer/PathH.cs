@@ -101,7 +101,7 @@ namespace PELTELOR.ElreVia.Composer
         /// Returns the relative path necessary to get from <paramref name="mosCur"/>'s module
         /// to <paramref name="mosTarget"/>'s module.
         /// </summary>
-        public static DPath GetRelativePath (IMetaObjectStub mosCur, IMetaObjectStub mosTarget)
+        public static DPath GetRelativePath (this IMetaObjectStub mosCur, IMetaObjectStub mosTarget)
         {
             var miCur = OH.Resolve<IModuleInstanceObject>(mosCur);
             var miTarget = OH.Resolve<IModuleInstanceObject>(mosTarget);

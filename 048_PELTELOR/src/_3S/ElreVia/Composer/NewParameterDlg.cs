@@ -212,7 +212,7 @@ namespace PELTELOR.ElreVia.Composer
       // 
       resources.ApplyResources(this.m_itemTree, "m_itemTree");
       this.m_itemTree.Name = "m_itemTree";
-      this.m_itemTree.SelectionChanged += new PELTELOR.ElreVia.Utilities.EventHandlerTT<PELTELOR.ElreVia.Utilities.ITreeItem>(this.m_itemTree_SelectionChanged);
+      this.m_itemTree.SelectionChanged += new EventHandlerTT<ITreeItem>(this.m_itemTree_SelectionChanged);
       // 
       // m_btOK
       // 
