@@ -13,6 +13,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IExpression BaseExpression { get; }
 
         IEnumerable<object> Messages { get; }
-        object IterateNull(object getBaseSignature);
     }
 }

@@ -692,7 +692,7 @@ namespace PELTELOR.ElreVia.Composer
       {
          bool bRes = true;
 
-         IDictionary<string, Pair<Guid, Guid>> ltd = GenH.ParamValueDict(mi);
+         IDictionary<string, string> ltd = GenH.ParamValueDict(mi);
          foreach (IModuleVarArray2 a in md.VarArrays)
          {
             long? ln = GenStandard.GetVarSizeCount(args.CompileInfo, md, mi, a);

@@ -330,7 +330,7 @@ namespace PELTELOR.ElreVia.Composer
 			}
 			if (DoubleStorage(ci, mrep, miDataStorage))
 			{
-				return Fun.Join(
+				return Fun.Join<string>(
 					Fun.Map(
 						delegate(string st) { return Fun.Tuple(st + "1", st + "2"); }
 						,

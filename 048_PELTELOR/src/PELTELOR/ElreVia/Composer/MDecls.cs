@@ -546,7 +546,7 @@ namespace PELTELOR.ElreVia.Composer {
 			string stName = MDH.LoadText( MDH.GetDef( secParam, "Name" ) );
 			string stDesc = MDH.LoadText( MDH.GetDef( secParam, "Desc" ) );
 			string stPath = secParam.SecSyn.Target;
-		   IModifiers mdfs = secParam.SecSyn.Modifiers;
+		   IList<string> mdfs = secParam.SecSyn.Modifiers;
 
 			IInstanceAccess varPath = GetVarPath( secParam );
 			IEnumerable<Pair<IDecl, IVar>> lVarP = FindInputVarP( ci, dclFB, varPath );
