@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IModuleInstanceObject : IModuleInstance, IObject, IModuleConnection
+    public interface IModuleInstanceObject : IModuleInstance, IOrderedSubObjects, IModuleConnection
     {
         IModule MetaData { get; }
 
@@ -55,8 +55,13 @@ namespace PELTELOR.ElreVia.Composer
 
         void RemoveParamValue(string stParamId);
 
-        object GetStub();
 
         int GetChildIndex(Guid gdSlot);
+
+        void SetModulePath(string stModulePathNew);
+
+        void CreateToplevelInfo();
+
+        void RemoveToplevelInfo();
     }
 }

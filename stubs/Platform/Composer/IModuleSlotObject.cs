@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Composer
 {
-    public interface IModuleSlotObject : IObject
+    public interface IModuleSlotObject : IObject, ISlotInstance
     {
 
         IModuleSlotDecl Declaration { get; }
@@ -21,11 +21,5 @@ namespace PELTELOR.ElreVia.Composer
         EModuleSlotObjFlags Flags { get; set; }
 
         int GetChildIndex(Guid gdSubObj);
-
-        bool IsMultiSlot();
-
-        object GetParent();
-
-        bool HasReference(object instanceGuid);
     }
 }

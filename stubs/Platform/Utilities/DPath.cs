@@ -30,6 +30,16 @@ namespace PELTELOR.ElreVia.Utilities
             return new DPath(path._components.Concat(new[] { stComponent }), path._chSeparator);
         }
 
+        public static DPath operator +(DPath path1, DPath path2)
+        {
+            return new DPath(path1._components.Concat(path2._components), path1._chSeparator);
+        }
+
+        public DPath(IEnumerable<string> components)
+            : this(components, '.')
+        {
+        }
+
         public DPath(string stPath, char chSeparator)
             : this(string.IsNullOrEmpty(stPath) ? new string[0] : stPath.Split(chSeparator), chSeparator)
         {
@@ -53,7 +63,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         public int NumComponents { get { return _components.Count; } }
 
-        public IEnumerable<string> Components { get { return _components; } }
+        public IList<string> Components { get { return _components.AsReadOnly(); } }
 
         public string this[int i]
         {
@@ -64,6 +74,11 @@ namespace PELTELOR.ElreVia.Utilities
         public override string ToString()
         {
             return string.Join(_chSeparator.ToString(), _components);
+        }
+        /// <summary>The components joined by stSeparator.</summary>
+        public string ToString(string stSeparator)
+        {
+            return string.Join(stSeparator, _components);
         }
     }
 }

@@ -1,24 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ROCS = PELTELOR.ElreVia.Core.Objects.CATEGORIES;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceParameterNodes;
-using PELTELOR.ElreVia.FieldbusAddIn;
-using PELTELOR.ElreVia.FieldbusCAARTS;
-using PELTELOR.ElreVia.FieldbusCAAMC;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.Utilities;
-using FB = PELTELOR.ElreVia.FieldbusAddIn;
-using LCG = PELTELOR.ElreVia.LanguageModelUtilities.LCG;
-using LCS = PELTELOR.ElreVia.LanguageModelUtilities.LCS;
-using MDev = PELTELOR.ElreVia.DeviceObject.MDevice;
-using LMOCATEGORIES = PELTELOR.ElreVia.LibManObject.CATEGORIES;
 
 namespace PELTELOR.ElreVia.Composer
 {
@@ -84,14 +74,14 @@ namespace PELTELOR.ElreVia.Composer
 		private void m_buttonLibMan_Click(object sender, EventArgs e)
 		{
 			IMetaObjectStub mos = OH.GetStub(m_nProj, m_gdLibMan);
-			SystemInstances.SystemInstances.Engine.Frame.OpenEditorView(mos, GetDefaultEditorViewFactory(mos), "AddModuleLibForm");
+			SystemInstances.Engine.Frame.OpenEditorView(mos, GetDefaultEditorViewFactory(mos), "AddModuleLibForm");
 		}
 		
 		private static Guid GetDefaultEditorViewFactory(IMetaObjectStub mos)
 		{
 			Type t = mos.ObjectType;
 			Type[] aEmbeddedTypes = mos.EmbeddedObjectTypes;
-			return SystemInstances.SystemInstances.Engine.Frame.ViewFactoryManager.GetDefaultEditorViewFactory(t, aEmbeddedTypes);
+			return SystemInstances.Engine.Frame.ViewFactoryManager.GetDefaultEditorViewFactory(t, aEmbeddedTypes);
 		}
 		
 		#endregion
@@ -161,7 +151,7 @@ namespace PELTELOR.ElreVia.Composer
 		void m_okButton_Click(object sender, EventArgs e)
 		{
 			// Without an undo manager nothing is added and the dialog stays open.
-			IUndoManager um = SystemInstances.SystemInstances.ObjectMgr.GetUndoManager(m_nProj);
+			IUndoManager um = SystemInstances.ObjectMgr.GetUndoManager(m_nProj);
 			if(um == null) {
 				return;
 			}

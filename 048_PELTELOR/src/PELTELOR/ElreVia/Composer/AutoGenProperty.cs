@@ -10,14 +10,7 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.Projects;
-using PELTELOR.ElreVia.Core.StructuredView;
 using PELTELOR.ElreVia.Core.Reporting;
-using PELTELOR.ElreVia.Core.ComponentInterNotification;
-using PELTELOR.ElreVia.Core.Tasks;
-using PELTELOR.ElreVia.Debugging;
-using PELTELOR.ElreVia.CmpSupport;
-using PELTELOR.ElreVia.Core.ControlDragDrop;
 
 using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.Utilities;
@@ -26,10 +19,8 @@ using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.ImplementationObject;
 using PELTELOR.ElreVia.GVLObject;
-using PELTELOR.ElreVia.Utilities.Geometry;
 using System.Drawing;
 using PELTELOR.ElreVia.Core.Documents;
-using PELTELOR.ElreVia.DeviceObject.Specialized;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.IECTextEditor;
@@ -37,21 +28,20 @@ using PELTELOR.ElreVia.TextDocument;
 
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.LibManObject;
-using PELTELOR.ElreVia.AC;
 
 namespace PELTELOR.ElreVia.Composer
 {
   #region AutoGenProperty
 
   [StorageVersionAttribute("3.5.0.0")]
-  [Components.TypeGuid("{464CA9FA-12AB-4a3d-8A6D-E610F055506B}")]
+  [Core.Components.TypeGuid("{464CA9FA-12AB-4a3d-8A6D-E610F055506B}")]
   public class AutoGenProperty : GenericObject2, IObjectProperty
   {
     /// <summary>
     /// A unique duplication method and the storage version are kept in the stored form of this
     /// property; changing them alters how existing projects load and copy it.
     /// </summary>
-    [DefaultDuplication(Objects.DuplicationMethod.Unique)]
+    [DefaultDuplication(Core.Objects.DuplicationMethod.Unique)]
     [DefaultSerialization("ChildOrder")]
     [StorageVersion("3.5.1.0")]
     bool m_bEditable;
@@ -111,7 +101,7 @@ namespace PELTELOR.ElreVia.Composer
 
   #region ModuleInstanceInputAssistantCategory
 
-  [Components.TypeGuid("{173022B7-66F2-4e29-8324-890353EB85B6}")]
+  [Core.Components.TypeGuid("{173022B7-66F2-4e29-8324-890353EB85B6}")]
   class ModuleInstanceInputAssistantCategory : IInputAssistantCategory2
   {
     string m_stName;
@@ -401,7 +391,7 @@ namespace PELTELOR.ElreVia.Composer
 
   #region ModuleIoInputAssistantCategory
 
-  [Components.TypeGuid("{396BBF3C-D5F3-40c3-8F0D-697E991A0BCA}")]
+  [Core.Components.TypeGuid("{396BBF3C-D5F3-40c3-8F0D-697E991A0BCA}")]
   public class ModuleIoInputAssistantCategory : IInputAssistantCategory2
   {
     string m_stName;

@@ -11,27 +11,17 @@ namespace PELTELOR.ElreVia.Composer
     using PELTELOR.ElreVia.POUObject;
     using Utilities = PELTELOR.ElreVia.Utilities;
     using PELTELOR.ElreVia.Utilities;
-    using Document = PELTELOR.ElreVia.TextDocument.Document;
 	using PELTELOR.ElreVia.DeviceObject;
 	using PELTELOR.ElreVia.ApplicationObject;
-	using PELTELOR.ElreVia.NaviNodeLibrary;
-	using PELTELOR.ElreVia.ProjectInfo;
-	using PELTELOR.ElreVia.ApplicationComposerAuthoring;
-	using PELTELOR.ElreVia.ComponentFramework;
 	using PELTELOR.ElreVia.LanguageModelUtilities;
 	using PELTELOR.ElreVia.ScriptEngine;
 	using System.Windows.Forms.Design;
 	using System.Drawing.Drawing2D;
 	using System.Linq;
 	using PELTELOR.ElreVia.ProjectInfoObject;
-	using GenH = Utilities.GenH;
 	using System.Drawing.Printing;
 
 
-	using IModuleInstance = PELTELOR.ElreVia.ApplicationObject.IModuleInstance;
-	using IModuleIoDecl = PELTELOR.ElreVia.ApplicationObject.IModuleIoDecl;
-	using IModuleProxyDecl = PELTELOR.ElreVia.ApplicationObject.IModuleProxyDecl;
-	using IModuleProxyDecl2 = PELTELOR.ElreVia.ApplicationObject.IModuleProxyDecl2;
 
 	#region Internal Classes
 
@@ -278,7 +268,7 @@ namespace PELTELOR.ElreVia.Composer
 		/// </summary>
 		static int CmpEdge(ComEdge e1, ComEdge e2)
 		{
-			return Utilities.GenH.StrCmpCI(e1.Target.AppPath, e2.Target.AppPath);
+			return GenH.StrCmpCI(e1.Target.AppPath, e2.Target.AppPath);
 		}
 
 		public override string ToString()

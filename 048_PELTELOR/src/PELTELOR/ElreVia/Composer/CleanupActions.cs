@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -12,8 +13,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.GVLObject;
 using PELTELOR.ElreVia.PropertyObject;
 using PELTELOR.ElreVia.TaskConfig;
-using PELTELOR.ElreVia.VisuElems;
-using PELTELOR.ElreVia.XMLSerializerUtil;
 
 namespace PELTELOR.ElreVia.Composer
 {

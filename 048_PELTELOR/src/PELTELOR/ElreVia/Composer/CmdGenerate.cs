@@ -4,17 +4,11 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Singletons;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Views;
-using PELTELOR.ElreVia.ModuleRepository;
 using PELTELOR.ElreVia.NavigatorControl;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Utilities.Event;
-using PELTELOR.ElreVia.IOMapping;
-using PELTELOR.ElreVia.Core.Logger.LogObject;
-using PELTELOR.ElreVia.Core.Logger;
 
 namespace PELTELOR.ElreVia.Composer
 {
@@ -109,6 +103,18 @@ namespace PELTELOR.ElreVia.Composer
   /// </summary>
   static class CmdH
   {
+    /// <summary>
+    /// Whether the primary project holds module instances or module declarations (the commands'
+    /// visibility, found without the cache that CommandVisibility keeps).
+    /// </summary>
+    internal static bool CmdsVisibleInMenu()
+    {
+      IProject prj = Common.PrimaryProject();
+      if (prj == null)
+        return false;
+      return HasProjectModuleInstances(prj.Handle) || HasProjectModuleDeclarations(prj.Handle);
+    }
+
     /// <summary>
     /// Returns default(T) unless exactly one node is selected, so both an empty selection and a
     /// multiple selection count as "nothing selected".

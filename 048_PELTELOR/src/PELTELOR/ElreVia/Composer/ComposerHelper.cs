@@ -2,20 +2,11 @@ using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Committables;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Components.DependencyInjection;
-using PELTELOR.ElreVia.Core.IECAccess;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Engine;
-using PELTELOR.ElreVia.Engine.Services;
-using PELTELOR.ElreVia.Licensing;
-using PELTELOR.ElreVia.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.Semantic;
-using PELTELOR.ElreVia.ApplicationComposerAuthoring;
 
 namespace PELTELOR.ElreVia.Composer
 {
@@ -86,7 +77,7 @@ namespace PELTELOR.ElreVia.Composer
 		public string GetQualifiedModulePath(int nProj, IModule md) 
 		{
 			// Library info is created anew from CompileInfo.PCU on every call.
-			return GenH.GetQualifiedModulePath(nProj, md, CompileInfo.PCU.CreateLibInfo());
+			return GenH.GetQualifiedModulePath(nProj, md);
 		}
         
         public string GetQualifiedFBName(int nProj, IDecl dcl) {
@@ -140,8 +131,8 @@ namespace PELTELOR.ElreVia.Composer
 		public Guid AddSubModuleAtIndex(string stInstanceName, IModule md, int nIndex, IModuleSlotObject mso, PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos) {
             // The module path is qualified against the primary project, regardless of which
             // project mso belongs to.
-            string stModulePath = GenH.GetQualifiedModulePath(Common.PrimaryProject().Handle, md, CompileInfo.PCU.CreateLibInfo());
-            return ModuleH.AddSubmoduleAtIndex(stModulePath, stInstanceName, mso, mos, nIndex, false);
+            string stModulePath = GenH.GetQualifiedModulePath(Common.PrimaryProject().Handle, md);
+            return ModuleH.AddSubmoduleAtIndex(stModulePath, stInstanceName, mso, mos, nIndex);
         }
 
 		public Guid AddReferenceToModule(IModuleInstanceObject mioRef, int nIndex, IModuleSlotObject mso, PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos) {
@@ -152,7 +143,7 @@ namespace PELTELOR.ElreVia.Composer
             // A module without ToplevelInfo cannot be added as a top level. Guid.Empty tells the
             // caller that nothing was added.
             if (md.ToplevelInfo != null)
-                return ModuleH.AddToplevel(md, stInstanceName, Common.PrimaryProject().Handle, false);
+                return ModuleH.AddToplevel(md, stInstanceName, Common.PrimaryProject().Handle);
             return Guid.Empty;
         }
 

@@ -6,9 +6,9 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.InputAssistant;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Plc;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using System.Drawing;
+using Token = PELTELOR.ElreVia.Controls.Controls.Token;
 
 
 namespace PELTELOR.ElreVia.Composer

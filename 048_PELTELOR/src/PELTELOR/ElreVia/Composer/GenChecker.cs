@@ -5,11 +5,6 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Declarations;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.DeclarationModel;
-using PELTELOR.ElreVia.DeclarationModel.Declarations;
-using PELTELOR.ElreVia.ApplicationComposer.Views.ProjectExplorerExtension;
-using PELTELOR.ElreVia.IECProgramEditor;
-using PELTELOR.ElreVia.Controls.MultipleProjects;
 
 namespace PELTELOR.ElreVia.Composer
 {
@@ -697,7 +692,7 @@ namespace PELTELOR.ElreVia.Composer
       {
          bool bRes = true;
 
-         IDictionary<string, Pair<Guid, Guid>> ltd = GenH.ParamValueDict(mi);
+         IDictionary<string, string> ltd = GenH.ParamValueDict(mi);
          foreach (IModuleVarArray2 a in md.VarArrays)
          {
             long? ln = GenStandard.GetVarSizeCount(args.CompileInfo, md, mi, a);

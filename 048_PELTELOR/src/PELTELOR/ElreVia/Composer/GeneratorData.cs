@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Plugins;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
 using static PELTELOR.ElreVia.Core.SystemInstances;
@@ -73,14 +72,14 @@ namespace PELTELOR.ElreVia.Composer {
 
         public static IEnumerable<IGeneratorFactory> GeneratorFactories {
             get {
-                return Fun.Join(
+                return Fun.Join<IGeneratorFactory>(
                     Fun.Map(delegate(IComposerExtension ext) { return ext.GeneratorFactories; }, Extensions));
             }
         }
         
         public static IEnumerable<IModuleInstanceSubeditorFactory> SubeditorFactories {
             get {
-                return Fun.Join(Fun.Map(delegate(IComposerExtension ext) { return ext.SubeditorFactories; }, Extensions));
+                return Fun.Join<IModuleInstanceSubeditorFactory>(Fun.Map(delegate(IComposerExtension ext) { return ext.SubeditorFactories; }, Extensions));
             }
         }
 

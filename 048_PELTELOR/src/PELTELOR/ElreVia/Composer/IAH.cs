@@ -22,14 +22,14 @@ namespace PELTELOR.ElreVia.Composer
         static readonly Guid GUID_PARAMETERCATEGRORY = new Guid("{4E3D7936-AB2B-4cfc-ACFB-45F33F350485}");
         static readonly Guid GUID_SINGLELINEIECTEXTEDITOR = new Guid("{CAA263F7-7301-49c4-8777-36D1300AFBB5}");
         static public readonly Guid GUID_CATEGORY_VARIABLES = new Guid("{F769CD81-01CE-4a23-B68F-9DA743F87FD5}");
-        static readonly Guid GUID_INTELLISENSEBUILDER = new Guid("{DA319510-D724-48b0-8081-EEF7095DF53D}");
+        internal static readonly Guid GUID_INTELLISENSEBUILDER = new Guid("{DA319510-D724-48b0-8081-EEF7095DF53D}");
 
         /// <summary>
         /// These are the type classes offered by the variable input assistant and by the editor's
         /// autocompletion. Struct, array and other composite classes are not listed, so only
         /// variables of these classes are shown.
         /// </summary>
-        static readonly TypeClass[] PrimitiveTypeClasses = new TypeClass[]
+        internal static readonly TypeClass[] PrimitiveTypeClasses = new TypeClass[]
         {
             TypeClass.Bool,
             TypeClass.Bit,
@@ -130,6 +130,17 @@ namespace PELTELOR.ElreVia.Composer
             parent.Controls.Add(editor.Control);
             return editor;
         }
+        // The form that the toplevel editor uses: the editor gets the given input assistant
+        // categories and IntelliSense callback (none when null) instead of the variables.
+        static public ISingleLineIECTextEditor6 CreateIECEditor(int nProj, Guid gdApp, ScrollableControl parent, EventHandler textChanged, IInputAssistantCategory[] categories, IntelliSenseItemsCallback intelliSense)
+        {
+            ISingleLineIECTextEditor6 editor = CreateIECEditor(nProj, gdApp, parent, textChanged, false);
+            editor.InputAssistantCategories = categories;
+            if (intelliSense != null)
+                editor.SetIntelliSenseItemsCallback(intelliSense);
+            return editor;
+        }
+
         static IVariablesInputAssistantCategory CreateVarInputCategory(IEnumerable<TypeClass> typeClasses)
         {
             IVariablesInputAssistantCategory c = ObjHelper.CreateInstance<IVariablesInputAssistantCategory>(GUID_CATEGORY_VARIABLES);

@@ -5,28 +5,18 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualElem;
-using PELTELOR.ElreVia.VisualElem.Symbolic;
 using PELTELOR.ElreVia.VisualObject;
 
-using LME = PELTELOR.ElreVia.Core.LanguageModel.LanguageModelExstensions;
-using LMI = PELTELOR.ElreVia.LanguageModelIdentifiers;
-using LMO = PELTELOR.ElreVia.Core.LanguageModel.LanguageModelObject;
-using LMP = PELTELOR.ElreVia.LanguageModelIdentifiers.MSIdentifiers;
-using LMP2 = PELTELOR.ElreVia.LanguageModelIdentifiers.MSIdentifiers_2;
-using LMP3 = PELTELOR.ElreVia.LanguageModelIdentifiers.MSIdentifiers_3;
-using LMP4 = PELTELOR.ElreVia.LanguageModelIdentifiers.MSIdentifiers_4;
-using LMP5 = PELTELOR.ElreVia.LanguageModelIdentifiers.MSIdentifiers_5;
-using ML = PELTELOR.ElreVia.Core.Resources.MultiLangText;
 
 namespace PELTELOR.ElreVia.Composer
 {
 	public interface IModuleVisuChecker
 	{
 		/// <summary>
-		/// getSlotMaxConnections maps a slot name to its maximum number of connections. Problems go
-		/// to msgs, and the bool is the check result.
+		/// getSlotMaxConnections maps a slot name to its maximum number of connections, isMultiSlot
+		/// tells whether it is a multi slot. Problems go to msgs, and the bool is the check result.
 		/// </summary>
-		bool CheckPageVisu(IDecl dclFBModule, Fun1<string, int> getSlotMaxConnections, string stVisuName, ISourcePos posVisuRef, IList<IMsg> msgs);
+		bool CheckPageVisu(IDecl dclFBModule, Fun1<string, int> getSlotMaxConnections, Fun1<string, bool> isMultiSlot, string stVisuName, ISourcePos posVisuRef, IList<IMsg> msgs);
 		/// <summary>
 		/// Same pattern as CheckPageVisu, but it also takes compile info instead of the slot
 		/// lookup.

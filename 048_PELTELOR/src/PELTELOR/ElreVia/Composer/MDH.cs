@@ -123,7 +123,7 @@ namespace PELTELOR.ElreVia.Composer
         {
             return HasModifier(syn.Modifiers, mods);
         }
-        public static bool HasModifier(IEnumerable<string> modifiers, params string[] mods)
+        public static bool HasModifier(this IEnumerable<string> modifiers, params string[] mods)
         {
             // True when any modifier equals any of mods, ignoring case.
             return Fun.Exists(modifiers, st => Fun.Exists(mods, stMod => GenH.StrEqCI(stMod, st)));
@@ -225,7 +225,7 @@ namespace PELTELOR.ElreVia.Composer
         /// <summary>
         /// The definition must exist and hold a T.
         /// </summary>
-        public static T GetDefVal<T>(ISec sec, string stName)
+        public static T GetDefVal<T>(this ISec sec, string stName)
         {
             return (T)GetDef(sec, stName).Value;
         }
@@ -255,7 +255,7 @@ namespace PELTELOR.ElreVia.Composer
         /// sections, and the last may match any entry. Every match is returned, so ("Visu", "Page")
         /// collects Page from each Visu section. An empty path gives an empty list.
         /// </summary>
-        public static IEnumerable<IEntry> FindByPath(IMDecl mdcl, params string[] path)
+        public static IEnumerable<IEntry> FindByPath(this IMDecl mdcl, params string[] path)
         {
             return FindByPath(Fun.Cast<IEntry>(mdcl.Sections), path);
         }
@@ -325,7 +325,7 @@ namespace PELTELOR.ElreVia.Composer
             string _999;
             var st = IPH.LoadIcon(def.DefSyn.Pos.ProjectHandle, pair.first, pair.second, out _999);
             if(st == null)
-                return new System.Drawing.Icon(PELTELOR.ElreVia.Utilities.MiscHelpers.LoadIcon("Module.ico"), iDefaultWidth, iDefaultHeight);
+                return new System.Drawing.Icon(MiscHelpers.LoadIcon("Module.ico"), iDefaultWidth, iDefaultHeight);
             return st;
         }
 
@@ -347,7 +347,7 @@ namespace PELTELOR.ElreVia.Composer
                ,entries);
         }
 
-        public static ISec FindSec(IMDecl mdcl, string stName, string stTarget)
+        public static ISec FindSec(this IMDecl mdcl, string stName, string stTarget)
         {
             return FindSec(Fun.Cast<IEntry>(mdcl.Sections), stName, stTarget);
         }

@@ -19,6 +19,14 @@ namespace PELTELOR.ElreVia.Composer {
 	/// Module declaration lib
 	/// </summary>
 	internal static class MDecls {
+   /// <summary>
+   /// The library information that a buffered compile info holds, else new library information.
+   /// </summary>
+   public static PELTELOR.ElreVia.LanguageModelUtilities.IGetLibInformation GetLibInfoFromCI(ICompileInfo ci) {
+      CompileInfoBuffered cib = ci as CompileInfoBuffered;
+      return cib != null ? cib.LibInfo : CompileInfo.PCU.CreateLibInfo();
+   }
+
    public class MDeclInfo {
       public MDeclInfo( IMDeclSyn mdclSyn_, string stObjName_, EModuleType type_ ) {
          mdclSyn = mdclSyn_;
@@ -538,7 +546,7 @@ namespace PELTELOR.ElreVia.Composer {
 			string stName = MDH.LoadText( MDH.GetDef( secParam, "Name" ) );
 			string stDesc = MDH.LoadText( MDH.GetDef( secParam, "Desc" ) );
 			string stPath = secParam.SecSyn.Target;
-		   IModifiers mdfs = secParam.SecSyn.Modifiers;
+		   IList<string> mdfs = secParam.SecSyn.Modifiers;
 
 			IInstanceAccess varPath = GetVarPath( secParam );
 			IEnumerable<Pair<IDecl, IVar>> lVarP = FindInputVarP( ci, dclFB, varPath );

@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.ModuleRepository;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Composer
@@ -68,10 +67,10 @@ namespace PELTELOR.ElreVia.Composer
 				// Requires the slot to have a module instance as its parent. The lookup goes
 				// through the repository on every call, so repeated uses are not cached.
 				IModuleInstanceObject mod        = OH.Resolve<IModuleInstanceObject>(OH.GetParent(this));
-				IModule               moduleDecl = ModuleRepository.ModuleRepository.Singleton.Find(mod.ModulePath);
+				IModule               moduleDecl = ModuleRepository.Singleton.Find(mod.ModulePath);
 
 				if (moduleDecl != null) {
-					return ModuleRepository.ModuleRepository.FindSlot(moduleDecl, m_stSlotId);
+					return ModuleRepository.FindSlot(moduleDecl, m_stSlotId);
 				} else {
 					return null;
 				}

@@ -72,7 +72,7 @@ namespace PELTELOR.ElreVia.Composer
 		}
 
 
-		public static IMetaObjectStub GetParent(IObject o) {
+		public static IMetaObjectStub GetParent(this IObject o) {
 			return GetParent(o.MetaObject);
 		}
 
@@ -271,7 +271,7 @@ namespace PELTELOR.ElreVia.Composer
 
 
 
-		public static IEnumerable<IMetaObjectStub> EnumChildrenOrdered(IMetaObjectStub mos) {
+		public static IEnumerable<IMetaObjectStub> EnumChildrenOrdered(this IMetaObjectStub mos) {
 			// Resolves the object for reading, and the object must implement IOrderedSubObjects,
 			// or the cast in the overload below throws.
 			return EnumChildrenOrdered(Resolve<IObject>(mos));
@@ -385,7 +385,7 @@ namespace PELTELOR.ElreVia.Composer
 
 		
 
-		public static T Resolve<T>(IMetaObjectStub mos) {
+		public static T Resolve<T>(this IMetaObjectStub mos) {
 			return Resolve<T>(mos.ProjectHandle, mos.ObjectGuid);
 		}
 
@@ -463,7 +463,7 @@ namespace PELTELOR.ElreVia.Composer
 		}
 
 		
-		public static IMetaObjectStub GetStub(IObject o) {
+		public static IMetaObjectStub GetStub(this IObject o) {
 			return GetStub(o.MetaObject);
 		}
 
@@ -578,7 +578,7 @@ namespace PELTELOR.ElreVia.Composer
 			return null;
 		}
 
-		public static bool IsMultiSlot(IModuleSlotObject mso) {
+		public static bool IsMultiSlot(this IModuleSlotObject mso) {
 			// A missing declaration counts as not multi-slot. Any MaxConnections value other than
 			// 1, including 0, counts as multi-slot.
 			return mso != null && mso.Declaration != null && mso.Declaration.MaxConnections != 1;

@@ -6,11 +6,8 @@ using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using static PELTELOR.ElreVia.Core.SystemInstances;
-using PELTELOR.ElreVia.CompileInfo;
-using PELTELOR.ElreVia.DeclarationEditor;
 using PELTELOR.ElreVia.Utilities;
 using Fun = PELTELOR.ElreVia.Utilities.Fun;
-using Path = PELTELOR.ElreVia.Utilities.Path;
 
 
 namespace PELTELOR.ElreVia.Composer
@@ -99,7 +96,7 @@ namespace PELTELOR.ElreVia.Composer
 				// An enum value must be a string naming one of the type's constants, compared
 				// without case.
 				if (ci.IsEnumType(dclCalling, stType) && value is String) {
-					IEnumerable<String> stEnumConstants = CompileInfo.EnumConstants(dclCalling, stType);
+					IEnumerable<String> stEnumConstants = CompileInfo.Singleton.EnumConstants(dclCalling, stType);
 					if (Fun.Exists(stEnumConstants, (String st) => GenH.StrEqCI(st, (String)value))) {
 						// Returns the value as passed in, keeping its own casing rather than the
 						// constant's.

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core
 {
-    public class Proc2<T1, T2>
+    public interface IVisualization
     {
+        System.Guid ObjectGuid { get; }
     }
 }
