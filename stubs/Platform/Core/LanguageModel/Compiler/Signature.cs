@@ -211,11 +211,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             get { return new object[0]; }
         }
 
-        object ISignature2.IterateNull(object getBaseSignature)
-        {
-            return null;
-        }
-
         string ISignature4.ChecksumNoInit
         {
             get { return null; }

@@ -52,9 +52,9 @@ namespace PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter.VisualElem.Typ
             set { _type = value; }
         }
 
+        /// <summary>A variable of the generated code is none of the element's node kinds that a visitor visits.</summary>
         public void Accept(ITypeNodeVisitor visitor)
         {
-            visitor.visit(this);
         }
 
         public ITypeNode GetChild(int i)
