@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.TargetSettings;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 
@@ -78,6 +79,11 @@ namespace PELTELOR.ElreVia.Ethercat
 		public static ITargetSettingsManager2 TargetSettingsMgr
 		{
 			get { return s_bag.Value.TargetSettingsMgrProvider.Value; }
+		}
+
+		public static ITargetSettingsProvider TargetSettingsProvider
+		{
+			get { return s_bag.Value.TargetSettingsProviderProvider.Value; }
 		}
 
 		public static ILibraryLoader15 LibraryLoader
@@ -160,6 +166,8 @@ namespace PELTELOR.ElreVia.Ethercat
 		public ISharedSingleInstanceProvider<IOptionStorage3> OptionStorageProvider { get; private set; }
 		[InjectSingleInstance(Shared = true)]
 		public ISharedSingleInstanceProvider<ITargetSettingsManager2> TargetSettingsMgrProvider { get; private set; }
+		[InjectSingleInstance(Shared = true)]
+		public ISharedSingleInstanceProvider<ITargetSettingsProvider> TargetSettingsProviderProvider { get; private set; }
 		[InjectSingleInstance(Shared = true)]
 		public ISharedSingleInstanceProvider<ILibraryLoader15> LibraryLoaderProvider { get; private set; }
 		[InjectSingleInstance(Shared = true)]

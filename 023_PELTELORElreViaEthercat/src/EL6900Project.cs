@@ -722,6 +722,20 @@ namespace PELTELOR.ElreVia.Ethercat
         }
 
         /// <summary>
+        /// Shows the uploaded (or just downloaded) records, one line each: index, subindex and the data
+        /// bytes in hex.
+        /// </summary>
+        void ShowUploadData(IAsyncResult result)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (TwinCATSafetyData data in _liUpData)
+            {
+                sb.AppendLine(string.Format("16#{0:X4}:{1} {2}", data.usIndex, data.bySubIndex, data.byData == null ? string.Empty : BitConverter.ToString(data.byData)));
+            }
+            APEnvironment.MessageService.Information(sb.ToString(), "UploadData");
+        }
+
+        /// <summary>
         /// The control is re-enabled when the chain ends at the user callback or on error. An
         /// intermediate callback that starts another phase keeps the control disabled. The finished
         /// callback only runs after a successful end (step 100) and receives the uploaded records.

@@ -566,6 +566,20 @@ namespace PELTELOR.ElreVia.Ethercat
 		}
 		
 		/// <summary>
+		/// Shows the uploaded (or just downloaded) records, one line each: index, subindex and the data
+		/// bytes in hex.
+		/// </summary>
+		void ShowUploadData(IAsyncResult result)
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (TwinCATSafetyData data in _liUpData)
+			{
+				sb.AppendLine(string.Format("16#{0:X4}:{1} {2}", data.usIndex, data.bySubIndex, data.byData == null ? string.Empty : BitConverter.ToString(data.byData)));
+			}
+			APEnvironment.MessageService.Information(sb.ToString(), "UploadData");
+		}
+
+		/// <summary>
 		/// Timer tick of the download/login state machine, every 50 ms. Each even step sends one
 		/// request. Step 16 loops back to 14 for each entry in _liDownData, and step 100 closes.
 		/// </summary>

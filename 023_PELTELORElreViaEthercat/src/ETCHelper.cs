@@ -100,6 +100,30 @@ namespace PELTELOR.ElreVia.Ethercat
 
 		#endregion
 
+		/// <summary>
+		/// Returns the EtherCAT master connector of the object: its own master connector, else the
+		/// nearest master above one of its connectors; null when the object is no device or has no
+		/// master.
+		/// </summary>
+		internal static IConnector GetConnectorMaster(Guid guidObject, Int32 nProjectHandle)
+		{
+			IMetaObject metaObject = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, guidObject);
+			IDeviceObject device = metaObject != null ? metaObject.Object as IDeviceObject : null;
+			if (device == null)
+				return null;
+			foreach (IConnector connector in device.Connectors)
+			{
+				if (connector.ModuleType == ETCConstants.MASTER_TYPE)
+					return connector;
+				for (IIoProvider provider = (connector as IIoProvider) != null ? (connector as IIoProvider).Parent : null; provider != null; provider = provider.Parent)
+				{
+					if (provider is IConnector && (provider as IConnector).ModuleType == ETCConstants.MASTER_TYPE)
+						return provider as IConnector;
+				}
+			}
+			return null;
+		}
+
 		#region Check functions
 		/// <summary>
 		/// Returns true as soon as any non-excluded slave in the subtree has DC enabled ("1" or

@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 
         public ItemsChoiceType[] ItemsElementName { get; set; }
 
-        public object Requires { get; set; }
+        public ECatCmdTypeRequires Requires { get; set; }
 
         public bool RequiresSpecified { get; set; }
 

@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class EtherCATConfigConfigCyclicFrame
     {
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigCyclicFrameCmd> Cmd { get; set; }
+        public EtherCATConfigConfigCyclicFrameCmd[] Cmd { get; set; }
     }
 }

@@ -3,7 +3,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 {
     public class EtherCATConfigConfigSlave
     {
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.ECatCmdType> InitCmds { get; set; }
+        public ECatCmdType[] InitCmds { get; set; }
 
         public PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveInfo Info { get; set; }
 

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 
         public EtherCATConfigConfigSlaveMailboxProtocol[] Protocol { get; set; }
 
-        public PELTELOR.ElreVia.Core.EtherCATConfigConfigSlaveMailboxEoE EoE { get; set; }
+        public EtherCATConfigConfigSlaveMailboxEoE EoE { get; set; }
 
         public PELTELOR.ElreVia.Core.EtherCATConfigConfigSlaveMailboxQuameVik QuameVik { get; set; }
 

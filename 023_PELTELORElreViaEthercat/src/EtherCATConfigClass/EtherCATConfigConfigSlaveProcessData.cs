@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
 
         public ItemsChoiceType1[] ItemsElementName { get; set; }
 
-        public object[] Items { get; set; }
+        public PdoType[] Items { get; set; }
 
         public PELTELOR.ElreVia.Core.SyncManagerSettings Sm3 { get; set; }
 

@@ -9,9 +9,9 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 
         public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Ethercat.EtherCATInfoClass.DeviceTypeProfile> Profile { get; set; }
 
-        public object[] RxPdo { get; set; }
+        public PdoType[] RxPdo { get; set; }
 
-        public object[] TxPdo { get; set; }
+        public PdoType[] TxPdo { get; set; }
 
         public PELTELOR.ElreVia.Ethercat.EtherCATInfoClass.IDc Dc { get; set; }
 
@@ -23,11 +23,11 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 
         public string Physics { get; set; }
 
-        public object Name { get; set; }
+        public NameType[] Name { get; set; }
 
         public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.DeviceTypeHideType> HideType { get; set; }
 
-        public System.Collections.IEnumerable SubDevice { get; set; }
+        public DeviceTypeSubDevice[] SubDevice { get; set; }
 
         public string GroupType { get; set; }
     }

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 
         public ModuleTypeType Type { get; set; }
 
-        public object Name { get; set; }
+        public NameType[] Name { get; set; }
 
         public string Crc32 { get; set; }
     }

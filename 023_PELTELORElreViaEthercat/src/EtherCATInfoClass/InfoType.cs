@@ -3,7 +3,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class InfoType
     {
-        public System.Collections.IEnumerable Port { get; set; }
+        public InfoTypePort[] Port { get; set; }
 
         public string IdentificationAdo { get; set; }
 

@@ -1,21 +1,70 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's safety application (declared from what its callers use): the codes
+// of the safety terminal's CoE interface. Values are those the calling code implies (no error is 0;
+// the management command byte is data byte 0; the version control word is status byte 58); the
+// other members count on in the order they are declared here.
 
 namespace PELTELOR.ElreVia.Core
 {
     public class SafetyApplication
     {
-        public static IEL6900Indices EL6900Indices { get; set; }
+        public enum EL6900Indices : ushort
+        {
+            STATUS,
+            MANAGEMENT,
+            PASSWORD
+        }
 
-        public static IEL6900Management EL6900Management { get; set; }
+        public enum EL6900Management : byte
+        {
+            SFU_MAN_ERR,
+            SFU_MAN_USER
+        }
 
-        public static ISFU_ERR_CODE SFU_ERR_CODE { get; set; }
+        public enum EL6900ManagementIndex : byte
+        {
+            SFU_MAN_LOG = 0,
+            SFU_MAN_NAME
+        }
 
-        public static ISFU_ERR_PARAM SFU_ERR_PARAM { get; set; }
+        public enum EL6900StatusIndex : byte
+        {
+            SFU_STAT_LOG,
+            SFU_STAT_REDUCE,
+            SFU_STAT_USERVERSION,
+            SFU_STAT_TIMESTAMP,
+            SFU_STAT_VERSIONCNTL = 58
+        }
 
-        public static IEL6900ManagementIndex EL6900ManagementIndex { get; set; }
+        public enum SFU_CMD : byte
+        {
+            SFU_CMD_DESTROY_PROJECT,
+            SFU_CMD_VERIFY_APP
+        }
 
-        public static IEL6900StatusIndex EL6900StatusIndex { get; set; }
+        public enum SFU_ERR_CODE : byte
+        {
+            SFU_ERR_NONE = 0,
+            SFU_ERR_WRONGPWD,
+            SFU_ERR_WRONGUSER,
+            SFU_ERR_CRC,
+            SFU_ERR_SERIALNUM,
+            SFU_ERR_PWDPROT,
+            SFU_ERR_ACCESS,
+            SFU_ERR_VERSIONCNTL,
+            SFU_ERR_OUTHWMAP,
+            SFU_ERR_INCONGRPDATA,
+            SFU_ERR_TEMPLATE,
+            SFU_ERR_CONNECTION,
+            SFU_ERR_ENABLE,
+            SFU_ERR_INVALIDPARAM,
+            SFU_ERR_PARAMINCONS
+        }
 
-        public static ISFU_CMD SFU_CMD { get; set; }
+        public enum SFU_ERR_PARAM : byte
+        {
+            SFU_ERR_PARAM_INPADDR,
+            SFU_ERR_PARA_OUTPADDR,
+            SFU_ERR_PARAM_LENGTH
+        }
     }
 }

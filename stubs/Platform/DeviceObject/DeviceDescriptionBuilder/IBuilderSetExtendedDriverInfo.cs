@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderSetExtendedDriverInfo
     {
+        IBuilderExtendedDriverInfo SetExtendedDriverInfo(bool bNeedsBusCycle);
     }
 }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
     {
         public string Id { get; set; }
 
-        public object Name { get; set; }
+        public NameType[] Name { get; set; }
     }
 }

@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
 {
     public interface IData
     {
-        object[] Value { get; }
+        byte[] Value { get; }
         INumerics Numerics { get; }
     }
 }

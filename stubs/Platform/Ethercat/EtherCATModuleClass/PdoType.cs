@@ -31,8 +31,8 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
 
         public bool FixedSpecified { get; set; }
 
-        public object[] Name { get; set; }
+        public NameType[] Name { get; set; }
 
-        public object[] Exclude { get; set; }
+        public PdoTypeExclude[] Exclude { get; set; }
     }
 }

@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
 
         public IDataType DataType { get; set; }
 
-        public object[] Name { get; set; }
+        public NameType[] Name { get; set; }
 
         public object BitLen { get; set; }
 

@@ -1,6 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
 
-namespace PELTELOR.ElreVia.DeviceObject
+using PELTELOR.ElreVia.DeviceObject;
+
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderExtendedDriverInfo3 : IBuilderExtendedDriverInfo2
     {

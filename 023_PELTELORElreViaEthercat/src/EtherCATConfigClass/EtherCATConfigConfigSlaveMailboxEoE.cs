@@ -1,0 +1,8 @@
+// The part's EtherCAT description/configuration schema class, written from what its callers use.
+namespace PELTELOR.ElreVia.Ethercat.EtherCATConfigClass
+{
+    public class EtherCATConfigConfigSlaveMailboxEoE
+    {
+        public MailboxCmdType[] InitCmds { get; set; }
+    }
+}
