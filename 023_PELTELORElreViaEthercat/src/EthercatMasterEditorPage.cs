@@ -6,6 +6,7 @@ namespace PELTELOR.ElreVia.Ethercat
     using PELTELOR.ElreVia.Core.Views;
     using PELTELOR.ElreVia.DeviceEditor;
     using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.EthercatModularDevice;
     using System;
     using System.ComponentModel;
     using System.Drawing;

@@ -3,7 +3,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class DictionaryType
     {
-        public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.DataTypeType> DataTypes { get; set; }
+        public DataTypeType[] DataTypes { get; set; }
 
         public System.Collections.Generic.IEnumerable<object> Objects { get; set; }
     }

@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 
         object[] Items { get; }
 
-        object ItemsElementName { get; }
+        ItemsChoiceType2[] ItemsElementName { get; }
     }
 }

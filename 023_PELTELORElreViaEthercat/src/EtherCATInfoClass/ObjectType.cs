@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 
         public ObjectTypeFlags Flags { get; set; }
 
-        public object Name { get; set; }
+        public NameType[] Name { get; set; }
 
         public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IIndex Index { get; set; }
     }

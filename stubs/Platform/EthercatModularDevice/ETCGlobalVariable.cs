@@ -33,5 +33,10 @@ namespace PELTELOR.ElreVia.EthercatModularDevice
         {
             throw new NotImplementedException();
         }
+
+        public void CheckTaskconfig(bool arg0, string stCycleTime, Guid deviceGuid)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

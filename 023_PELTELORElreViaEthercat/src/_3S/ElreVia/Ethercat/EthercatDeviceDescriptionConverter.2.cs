@@ -433,6 +433,8 @@ namespace PELTELOR.ElreVia.Ethercat
 		}
 
 		#region INTERNAL
+		/// <summary>The icon resource of safety (logical) devices.</summary>
+		static readonly string SafeGetSlaveIconFileName = "PELTELOR.ElreVia.Ethercat.Safety.Safety.ico";
 		public static readonly string MODULE_VERSION = "1.0.0.0";
 		public static readonly string INTERFACE_ETHC = "Ethercat";
 		public static readonly string PREFIX_COMMON = "Common";

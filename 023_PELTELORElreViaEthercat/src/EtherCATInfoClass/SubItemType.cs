@@ -1,7 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Objects;
+// The part's EtherCAT description/configuration schema class, written from what its callers use.
 
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class SubItemType
     {
@@ -9,13 +8,13 @@ namespace PELTELOR.ElreVia.Core
 
         public int BitSize { get; set; }
 
-        public object ItemsElementName { get; set; }
+        public ItemsChoiceType[] ItemsElementName { get; set; }
 
         public object[] Items { get; set; }
 
         public string Type { get; set; }
 
-        public IFlags Flags { get; set; }
+        public PELTELOR.ElreVia.Core.Objects.IFlags Flags { get; set; }
 
         public string Name { get; set; }
 

@@ -1,7 +1,6 @@
-// Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Ethercat.EtherCATModuleClass;
+// The part's EtherCAT description/configuration schema class, written from what its callers use.
 
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class DiagnosticsTypeDiagMessage
     {

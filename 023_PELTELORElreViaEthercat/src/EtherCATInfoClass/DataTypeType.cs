@@ -1,5 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.Core
+// The part's EtherCAT description/configuration schema class, written from what its callers use.
+namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class DataTypeType
     {
