@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         Provider = Parent,
         Consumer = Child,
         Host = Child,
-        Initiator,
+        Initiator = Child,
         Master = Child,
         Slave = Child,
         Source = Parent,

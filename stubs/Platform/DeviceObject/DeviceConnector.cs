@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     [TypeGuid("{d2b6f7a0-14c3-4e9d-8a5f-6b3e2c1d0f98}")]
     [StorageVersion("3.3.0.0")]
-    public class DeviceConnector : GenericObject2, IConnector10
+    public class DeviceConnector : GenericObject2, IConnector10, IIoProvider
     {
         [DefaultSerialization("ConnectorId")]
         public int _nConnectorId;
@@ -132,6 +132,66 @@ namespace PELTELOR.ElreVia.DeviceObject
                 return null;
             IMetaObject parent = SystemInstances.ObjectMgr.GetObjectToRead(Device.MetaObject.ProjectHandle, Device.MetaObject.ParentObjectGuid);
             return parent == null ? null : parent.Object as IDeviceObject;
+        }
+
+        /// <summary>
+        /// The IO provider above: for a child connector the host's parent connector it plugs into,
+        /// for a parent connector the child connector of its own device.
+        /// </summary>
+        IIoProvider IIoProvider.Parent
+        {
+            get
+            {
+                if (ConnectorRole == ConnectorRole.Child)
+                    return IoModuleIterator.ParentOf(this);
+                return Device == null ? null : Device.Connectors.Cast<DeviceConnector>().FirstOrDefault(c => c.ConnectorRole == ConnectorRole.Child);
+            }
+        }
+
+        /// <summary>
+        /// The IO providers below: for a parent connector the child connectors plugged into it,
+        /// for a child connector the parent connectors of its own device.
+        /// </summary>
+        IIoProvider[] IIoProvider.Children
+        {
+            get
+            {
+                if (ConnectorRole == ConnectorRole.Parent)
+                    return IoModuleIterator.ChildrenOf(this).ToArray();
+                return Device == null ? new IIoProvider[0] : Device.Connectors.Cast<DeviceConnector>().Where(c => c.ConnectorRole == ConnectorRole.Parent).ToArray();
+            }
+        }
+
+        IParameterSet IIoProvider.ParameterSet
+        {
+            get { return _hostParameterSet; }
+        }
+
+        int IIoProvider.TypeId
+        {
+            get { return _nModuleType; }
+        }
+
+        bool IIoProvider.Disabled
+        {
+            get { return Device != null && Device.Disable; }
+        }
+
+        bool IIoProvider.Excluded
+        {
+            get { return false; }
+        }
+
+        IMetaObject IIoProvider.GetMetaObject()
+        {
+            return Device == null ? null : Device.MetaObject;
+        }
+
+        /// <summary>The stand-in assigns no IO addresses.</summary>
+        void IIoProvider.GetModuleAddress(out uint devAddr, out uint bitNr)
+        {
+            devAddr = 0;
+            bitNr = 0;
         }
 
         public IIoModuleIterator CreateModuleIterator()

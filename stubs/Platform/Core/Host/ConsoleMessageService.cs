@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core.Host
 {
-    public class ConsoleMessageService : IMessageServiceWithKeys
+    public class ConsoleMessageService : IMessageServiceWithKeys2
     {
         static void Write(string stKind, object message)
         {
@@ -149,6 +149,11 @@ namespace PELTELOR.ElreVia.Core.Host
         }
 
         public PromptResult PromptWithDetails(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
+        {
+            return Prompt(stMessage, choice, defaultResult);
+        }
+
+        public PromptResult PromptWithCustomControls(string stMessage, ICustomControlProvider provider, PromptChoice choice, PromptResult defaultResult, object arg4, object arg5, string arg6)
         {
             return Prompt(stMessage, choice, defaultResult);
         }

@@ -1,5 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.Ethercat
+namespace PELTELOR.ElreVia.DeviceEditorEthercat
 {
     public interface IEtherCATCoEServices
     {
