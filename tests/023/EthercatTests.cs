@@ -181,6 +181,18 @@ namespace Tests.P023
         }
 
         [Fact]
+        public void TheNotificationIsASystemInstanceAndTheSafetyCatalogueFilterLeavesOtherObjectsAlone()
+        {
+            Assert.IsType<ETCNotification>(ComponentManager.Singleton.GetSystemInstance<IETCNotification2>());
+
+            var filter = Create<IDeviceCatalogueFactory>("{7FB31D74-8A17-418b-AC95-31C260F03044}");
+            bool bDoNotShow;
+            IMetaObjectStub slave = SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, _slave);
+            Assert.False(filter.Match(slave, null, null, out bDoNotShow));
+            Assert.False(bDoNotShow);
+        }
+
+        [Fact]
         public void DiagnosisTextsFillTheirPlaceholdersInOrder()
         {
             Assert.Equal("Slave 7 at 16#1A: lost (100%)", new PrintFImplementation("Slave %d at 16#%X: %s (%d%%)").Printf(7, 26, "lost", 100));
