@@ -73,6 +73,7 @@ namespace Tests.P107
                 ((ISTImplementationObject)pou.Implementation).TextDocument.Text = "nCount := nCount + 1;\n";
                 _om.AddObject(_project.Handle, _app, Guid.NewGuid(), pou, "PLC_PRG", -1);
                 Add(Add(_app, "Task Configuration", TaskProject.TASK_CONFIG_FACTORY), "MainTask", TaskProject.TASK_FACTORY);
+                _project.Project.ActiveApplication = _app;
 
                 Assert.True(((ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(_app));
                 // Views that earlier tests disposed still hear the login until they are collected.

@@ -41,8 +41,10 @@ namespace PELTELOR.ElreVia.Core.Options
         WorkstationUser,
         Configuration,
         Folder,
-        Plugin,
-        ProjectOption,
+
+        /// <summary>The plug-ins' options (the property view's): the same root as User.</summary>
+        Plugin = User,
+        ProjectOption = Folder + 2,
         UserOption,
         USER_PROJECT,
         Profile,
