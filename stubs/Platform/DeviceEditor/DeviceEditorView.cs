@@ -2,7 +2,9 @@
 // connector of the device it asks the loaded parts' connector editor factories
 // (IConnectorEditorFactory) for the best matching editor, hands it this frame and shows the
 // editor's pages as tabs; before them, the pages of the device editor that the best matching device
-// editor factory (IDeviceEditorFactory) gives for the whole device. The frame gives the editors the device's connectors: to read, the
+// editor factory (IDeviceEditorFactory) gives for the whole device, and before those, for a device that
+// allows direct communication, the pages of the best matching communication editor
+// (IDeviceCommunicationEditorFactory). The frame gives the editors the device's connectors: to read, the
 // device as stored; to modify, a copy taken from the object manager and stored on Save.
 using System;
 using System.Collections.Generic;
@@ -22,6 +24,7 @@ namespace PELTELOR.ElreVia.DeviceEditor
         private readonly TabControl _tabs = new TabControl();
         private readonly List<IConnectorEditor> _editors = new List<IConnectorEditor>();
         private IDeviceEditor _deviceEditor;
+        private ICommunicationEditor _communicationEditor;
         private int _nProjectHandle = -1;
         private Guid _objectGuid = Guid.Empty;
         private IMetaObject _metaToModify;
@@ -54,14 +57,22 @@ namespace PELTELOR.ElreVia.DeviceEditor
         }
 
         /// <summary>
-        /// The pages shown, in tab order.
+        /// The communication editor of a device that allows direct communication, or null.
         /// </summary>
+        public ICommunicationEditor CommunicationEditor
+        {
+            get { return _communicationEditor; }
+        }
+
         /// <summary>The page of the selected tab (null without pages).</summary>
         public IEditorPage GetActiveEditorPage()
         {
             return _tabs.SelectedTab == null ? null : (IEditorPage)_tabs.SelectedTab.Tag;
         }
 
+        /// <summary>
+        /// The pages shown, in tab order.
+        /// </summary>
         public IList<IEditorPage> Pages
         {
             get { return _tabs.TabPages.Cast<TabPage>().Select(page => (IEditorPage)page.Tag).ToList(); }
@@ -106,10 +117,22 @@ namespace PELTELOR.ElreVia.DeviceEditor
         {
             _editors.Clear();
             _deviceEditor = null;
+            _communicationEditor = null;
             _tabs.TabPages.Clear();
             IDeviceObject device = GetDeviceObject(false);
             if (device == null)
                 return;
+            if (device.AllowsDirectCommunication)
+            {
+                PELTELOR.ElreVia.DeviceCommunicationEditor.IDeviceCommunicationEditorFactory bestCommunication = CreateFactories<PELTELOR.ElreVia.DeviceCommunicationEditor.IDeviceCommunicationEditorFactory>()
+                    .Where(f => f.GetMatch(device) >= 0).OrderByDescending(f => f.GetMatch(device)).FirstOrDefault();
+                if (bestCommunication != null)
+                {
+                    _communicationEditor = bestCommunication.Create(device);
+                    if (_communicationEditor != null)
+                        _communicationEditor.DeviceEditorFrame = this;
+                }
+            }
             IDeviceEditorFactory bestDevice = CreateFactories<IDeviceEditorFactory>().Where(f => f.GetMatch(device) >= 0).OrderByDescending(f => f.GetMatch(device)).FirstOrDefault();
             if (bestDevice != null)
             {
@@ -148,9 +171,13 @@ namespace PELTELOR.ElreVia.DeviceEditor
         public void Reload()
         {
             _tabs.TabPages.Clear();
+            if (_communicationEditor != null)
+                _communicationEditor.Reload();
             if (_deviceEditor != null)
                 _deviceEditor.Reload();
             IEnumerable<IEditorPage> devicePages = _deviceEditor == null ? new IEditorPage[0] : _deviceEditor.Pages ?? new IEditorPage[0];
+            if (_communicationEditor != null)
+                devicePages = (_communicationEditor.Pages ?? new IEditorPage[0]).Concat(devicePages);
             foreach (IConnectorEditor editor in _editors)
                 editor.Reload();
             foreach (IEditorPage page in devicePages.Concat(_editors.SelectMany(editor => editor.Pages ?? new IEditorPage[0])))
@@ -179,10 +206,12 @@ namespace PELTELOR.ElreVia.DeviceEditor
         }
 
         /// <summary>
-        /// Saves each connector editor, then stores (bCommit) or gives up the device's copy.
+        /// Saves the communication editor, the device editor and each connector editor, then stores (bCommit) or gives up the device's copy.
         /// </summary>
         public void Save(bool bCommit)
         {
+            if (_communicationEditor != null)
+                _communicationEditor.Save(bCommit);
             if (_deviceEditor != null)
                 _deviceEditor.Save(bCommit);
             foreach (IConnectorEditor editor in _editors)

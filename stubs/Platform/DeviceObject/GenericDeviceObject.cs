@@ -361,9 +361,17 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return _communicationSettings; }
         }
 
+        /// <summary>
+        /// A device is reached through a gateway of its own (a controller) when its description's
+        /// attribute allows-direct-communication says true.
+        /// </summary>
         public bool AllowsDirectCommunication
         {
-            get { return false; }
+            get
+            {
+                bool bAllows;
+                return bool.TryParse(Attributes["allows-direct-communication"], out bAllows) && bAllows;
+            }
         }
 
         public IParameterSet DeviceParameterSet
@@ -532,6 +540,7 @@ namespace PELTELOR.ElreVia.DeviceObject
             _liChildren.Remove(moRemoved.ObjectGuid);
         }
 
-        private readonly DeviceCommunicationSettings _communicationSettings = new DeviceCommunicationSettings();
+        [DefaultSerialization("CommunicationSettings")]
+        public DeviceCommunicationSettings _communicationSettings = new DeviceCommunicationSettings();
     }
 }
