@@ -3,7 +3,10 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online.GwClient;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceCommunicationEditor;
@@ -21,6 +24,7 @@ namespace Tests.Part020
         readonly IProject _project;
         readonly Frame _frame = new Frame();
         readonly Guid _plc;
+        IGateway _gateway;
 
         public CommunicationEditorTests()
         {
@@ -36,6 +40,8 @@ namespace Tests.Part020
 
         public void Dispose()
         {
+            if (_gateway != null)
+                ((IOnlineManager3)SystemInstances.OnlineMgr).RemoveGateway(_gateway.GatewayGuid);
             SystemInstances.Engine.Frame = null;
             _frame.Dispose();
             _project.Close();
@@ -47,6 +53,60 @@ namespace Tests.Part020
             IEditorView view = _frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, _plc), Guid.Empty, null);
             Application.DoEvents();
             return Assert.IsType<DeviceEditorView>(view);
+        }
+
+        /// <summary>A gateway of the online manager to this machine's gateway (with the simulated devices).</summary>
+        void AddLocalGateway()
+        {
+            IOnlineManager3 onlineMgr = (IOnlineManager3)SystemInstances.OnlineMgr;
+            IGatewayDriver driver = onlineMgr.GetGatewayDrivers().Single(d => d.DriverGuid == LocalGatewayDriver.DRIVER_GUID);
+            _gateway = onlineMgr.AddGateway("Tests020Editor", driver.DriverGuid, driver.CreateParams());
+        }
+
+        static void Run(params string[] words)
+        {
+            string[] arguments;
+            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(words, out arguments);
+            Assert.True(command.Enabled, string.Join(" ", words) + " is not enabled");
+            command.ExecuteBatch(arguments);
+        }
+
+        static T Find<T>(Control control) where T : Control
+        {
+            return control as T ?? control.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(found => found != null);
+        }
+
+        static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(25);
+            }
+            Assert.True(condition());
+        }
+
+        [Fact]
+        public void TheScanListsTheSimulatedDeviceAndSettingTheActivePathStoresItsAddress()
+        {
+            AddLocalGateway();
+            _frame.Show();
+            DeviceEditorView view = Open();
+            CommunicationPage page = Assert.IsType<CommunicationPage>(view.Pages[0]);
+            NetworkModel network = (NetworkModel)Find<PELTELOR.ElreVia.Controls.Controls.TreeTableView>(page.Control).Model;
+            GatewayNetworkNode gateway = network.FindGateway(_gateway.GatewayGuid);
+            page.SelectedNetworkNode = gateway;
+            Run("devicecommunication", "scannetwork");
+            WaitFor(() => gateway.ChildCount > 0);
+            DeviceNetworkNode device = Assert.IsType<DeviceNetworkNode>(gateway.GetChild(0));
+            Assert.Equal(SimulatedDevice.DEFAULT_ADDRESS, device.DeviceAddress.ToString());
+
+            page.SelectedNetworkNode = device;
+            Run("devicecommunication", "setactivepath");
+            view.Save(true);
+            IDeviceObject plc = (IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _plc).Object;
+            Assert.Equal(_gateway.GatewayGuid, plc.CommunicationSettings.Gateway);
+            Assert.Equal(SimulatedDevice.DEFAULT_ADDRESS, plc.CommunicationSettings.Address.ToString());
         }
 
         [Fact]

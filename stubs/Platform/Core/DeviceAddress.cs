@@ -1,13 +1,23 @@
 // Stand-in for the platform's address of a device behind a gateway: its node address, components
-// separated by dots (for example "0000.0001").
+// separated by dots (for example "0000.0001"); archived with the descriptions that hold it.
 using System;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class DeviceAddress : IDeviceAddress2
+    [TypeGuid("{7c2e9b14-5d3a-4f6e-8b1c-2a9d0e4f7b63}")]
+    [StorageVersion("3.3.0.0")]
+    public class DeviceAddress : GenericObject2, IDeviceAddress2
     {
+        [DefaultSerialization("Address")]
         private string _stAddress;
+
+        public DeviceAddress()
+            : this(string.Empty)
+        {
+        }
 
         public DeviceAddress(string stAddress)
         {
@@ -35,7 +45,7 @@ namespace PELTELOR.ElreVia.Core
         }
 
         /// <summary>A copy of the address with the same node name.</summary>
-        public object Clone()
+        public override object Clone()
         {
             DeviceAddress copy = new DeviceAddress(_stAddress);
             copy.VolatileNodeName = VolatileNodeName;

@@ -13,7 +13,8 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 	public abstract class NetworkNode : ITreeTableNode
 	{
 		protected NetworkNodeCollection _children = new NetworkNodeCollection();
-		protected NodeResolverInfo _nodeResolverInfo;
+		// A node found by a plain scan is reached directly (no block driver) until a resolver says otherwise.
+		protected NodeResolverInfo _nodeResolverInfo = new NodeResolverInfo(string.Empty, null, false);
 		private ITreeTableNode _parent;
 		private string _stNewName = string.Empty;
 		private OnlineState _onlineState = OnlineState.DontKnow;

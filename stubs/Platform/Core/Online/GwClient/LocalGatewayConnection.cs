@@ -3,6 +3,7 @@
 // devices.
 using System;
 using System.Net;
+using System.Threading;
 using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.Core.Online.GwClient
@@ -62,7 +63,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
         /// <summary>Reports every simulated device to the callback.</summary>
         public IAsyncResult BeginEnumDevices(EnumDevicesCallback deviceCallback, AsyncCallback asyncCallback, object state)
         {
-            return Enumerate(deviceCallback, state, device => true);
+            return Enumerate(deviceCallback, asyncCallback, state, device => true);
         }
 
         public void EndEnumDevices(IAsyncResult asyncResult)
@@ -74,7 +75,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
         public IAsyncResult BeginResolveAddress(byte byAddrComponentLength, byte[] byAddress, EnumDevicesCallback deviceCallback, AsyncCallback asyncCallback, object state)
         {
             string stAddress = SimulatedDevice.AddressFromBytes(byAddress);
-            return Enumerate(deviceCallback, state, device => string.Equals(device.Address, stAddress, StringComparison.OrdinalIgnoreCase));
+            return Enumerate(deviceCallback, asyncCallback, state, device => string.Equals(device.Address, stAddress, StringComparison.OrdinalIgnoreCase));
         }
 
         public void EndResolveAddress(IAsyncResult asyncResult)
@@ -85,7 +86,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
         /// <summary>The simulated devices have no block driver addresses; every device is reported.</summary>
         public IAsyncResult BeginResolveBlockDriverAddress(BlockDriverType blkDrvType, byte byBlkDrvFlags, byte byAddrBitLength, byte[] byAddress, EnumDevicesCallback deviceCallback, AsyncCallback asyncCallback, object state)
         {
-            return Enumerate(deviceCallback, state, device => true);
+            return Enumerate(deviceCallback, asyncCallback, state, device => true);
         }
 
         public void EndResolveBlockDriverAddress(IAsyncResult asyncResult)
@@ -97,20 +98,34 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
         {
         }
 
-        private IAsyncResult Enumerate(EnumDevicesCallback deviceCallback, object state, Func<SimulatedDevice, bool> filter)
+        /// <summary>
+        /// Reports the devices that pass the filter on a thread of its own (as a gateway answers over
+        /// the network), then completes and calls the callback.
+        /// </summary>
+        private IAsyncResult Enumerate(EnumDevicesCallback deviceCallback, AsyncCallback asyncCallback, object state, Func<SimulatedDevice, bool> filter)
         {
-            LocalAsyncResult result = new LocalAsyncResult(state, null, null);
+            LocalAsyncResult result = new LocalAsyncResult(state, asyncCallback);
             IOnlineManager3 onlineMgr = ComponentManager.Singleton.GetSystemInstance<IOnlineManager>() as IOnlineManager3;
-            if (onlineMgr == null || deviceCallback == null)
-                return result;
-            foreach (SimulatedDevice device in SimulatedDevice.All)
+            ThreadPool.QueueUserWorkItem(delegate
             {
-                if (!filter(device))
-                    continue;
-                ITargetDescription description = onlineMgr.CreateTargetDescription2(new DeviceAddress(device.Address), new DeviceAddress(string.Empty),
-                    device.TargetType, device.TargetId, device.TargetVersion, device.NodeName, device.DeviceName, device.VendorName);
-                deviceCallback(description, result);
-            }
+                Exception exception = null;
+                try
+                {
+                    foreach (SimulatedDevice device in SimulatedDevice.All)
+                    {
+                        if (onlineMgr == null || deviceCallback == null || !filter(device))
+                            continue;
+                        ITargetDescription description = onlineMgr.CreateTargetDescription2(new DeviceAddress(device.Address), new DeviceAddress(string.Empty),
+                            device.TargetType, device.TargetId, device.TargetVersion, device.NodeName, device.DeviceName, device.VendorName);
+                        deviceCallback(description, result);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    exception = ex;
+                }
+                result.Complete(exception);
+            });
             return result;
         }
 
