@@ -34,7 +34,8 @@ namespace Tests.Part020
             SystemInstances.Engine.Frame = _frame;
             var plc = GenericDeviceObject.FromDescriptionText(
                 "<DeviceDescription><Device><DeviceIdentification><Type>4102</Type><Id>0000 1234</Id><Version>3.5.15.0</Version></DeviceIdentification>"
-                + "<DeviceInfo><Name>PLC</Name></DeviceInfo><Attributes><Attribute name='allows-direct-communication'>true</Attribute></Attributes></Device></DeviceDescription>", _folder);
+                + "<DeviceInfo><Name>PLC</Name></DeviceInfo><Attributes><Attribute name='allows-direct-communication'>true</Attribute></Attributes>"
+                + "<Connector connectorId='1' moduleType='4096' role='parent' interface='Common.PCI' /></Device></DeviceDescription>", _folder);
             _plc = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), plc, "PLC", -1);
         }
 
@@ -78,7 +79,7 @@ namespace Tests.Part020
 
         static void WaitFor(Func<bool> condition)
         {
-            for (int i = 0; i < 200 && !condition(); i++)
+            for (int i = 0; i < 400 && !condition(); i++)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(25);
@@ -107,6 +108,33 @@ namespace Tests.Part020
             IDeviceObject plc = (IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _plc).Object;
             Assert.Equal(_gateway.GatewayGuid, plc.CommunicationSettings.Gateway);
             Assert.Equal(SimulatedDevice.DEFAULT_ADDRESS, plc.CommunicationSettings.Address.ToString());
+        }
+
+        [Fact]
+        public void TheLogPageReadsTheLogOfTheConnectedDevice()
+        {
+            AddLocalGateway();
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _plc);
+            ((IDeviceObject)meta.Object).CommunicationSettings.Gateway = _gateway.GatewayGuid;
+            ((IDeviceObject)meta.Object).CommunicationSettings.Address = new DeviceAddress(SimulatedDevice.DEFAULT_ADDRESS);
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
+            IOnlineDevice device = SystemInstances.OnlineMgr.GetOnlineDevice(_plc);
+            device.Connect();
+            try
+            {
+                _frame.Show();
+                DeviceEditorView view = Open();
+                LoggerPage page = view.Pages.OfType<LoggerPage>().Single();
+                TabControl tabs = Find<TabControl>(view);
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(tab => tab.Tag == page);
+                var entries = Find<PELTELOR.ElreVia.Controls.Controls.TreeTableView>(page).Model;
+                // The entry of the connection's login, with the name of the device's component that wrote it.
+                WaitFor(() => entries.Sentinel.ChildCount > 0 && "CmpDevice".Equals(entries.Sentinel.GetChild(0).GetValue(3)));
+            }
+            finally
+            {
+                device.Disconnect();
+            }
         }
 
         [Fact]

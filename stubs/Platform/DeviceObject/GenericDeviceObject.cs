@@ -417,9 +417,10 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return false; }
         }
 
+        /// <summary>The module tree from the device's first connector (none without connectors).</summary>
         public IIoModuleIterator CreateModuleIterator()
         {
-            return null;
+            return _liConnectors.Count == 0 ? null : _liConnectors[0].CreateModuleIterator();
         }
 
         public bool SimulationMode

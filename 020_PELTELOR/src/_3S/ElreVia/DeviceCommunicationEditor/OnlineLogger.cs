@@ -283,7 +283,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                     
                     if (_asyncResult.CompletedSynchronously)
                     {
-                        CBGetNewLogEntries(asyncResult);
+                        CBGetNewLogEntries(_asyncResult);
                     }
                 }
                 catch (Exception err)

@@ -57,7 +57,9 @@ namespace PELTELOR.ElreVia.OnlineManager
 			_bCompletedSynchronously = bCompletedSynchronously;
 			_bCompleted = true;
 			_waitHandle.Set();
-			if (_callback != null)
+			// A call that completed synchronously is ended by its caller, which sees
+			// CompletedSynchronously (as the callers of BeginExecuteService do).
+			if (_callback != null && !bCompletedSynchronously)
 				_callback(this);
 		}
 	}
