@@ -98,7 +98,13 @@ namespace Tests.Part020
             GatewayNetworkNode gateway = network.FindGateway(_gateway.GatewayGuid);
             page.SelectedNetworkNode = gateway;
             Run("devicecommunication", "scannetwork");
-            WaitFor(() => gateway.ChildCount > 0);
+            // The scan reports and completes on the gateway's thread (the engine stand-in calls back there): wait until it is done.
+            WaitFor(() => gateway.ChildCount > 0 && !gateway.NetworkScanInProgress);
+            for (int i = 0; i < 20; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(25);
+            }
             DeviceNetworkNode device = Assert.IsType<DeviceNetworkNode>(gateway.GetChild(0));
             Assert.Equal(SimulatedDevice.DEFAULT_ADDRESS, device.DeviceAddress.ToString());
 
