@@ -361,9 +361,17 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return _communicationSettings; }
         }
 
+        /// <summary>
+        /// A device is reached through a gateway of its own (a controller) when its description's
+        /// attribute allows-direct-communication says true.
+        /// </summary>
         public bool AllowsDirectCommunication
         {
-            get { return false; }
+            get
+            {
+                bool bAllows;
+                return bool.TryParse(Attributes["allows-direct-communication"], out bAllows) && bAllows;
+            }
         }
 
         public IParameterSet DeviceParameterSet
@@ -409,10 +417,10 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return false; }
         }
 
-        /// <summary>The module tree from the device: from its first parent-side connector (else its first connector).</summary>
+        /// <summary>The module tree from the device's first connector (none without connectors).</summary>
         public IIoModuleIterator CreateModuleIterator()
         {
-            return new IoModuleIterator(_liConnectors.FirstOrDefault(c => c.ConnectorRole == ConnectorRole.Parent) ?? _liConnectors.FirstOrDefault());
+            return _liConnectors.Count == 0 ? null : _liConnectors[0].CreateModuleIterator();
         }
 
         public bool SimulationMode
@@ -533,6 +541,7 @@ namespace PELTELOR.ElreVia.DeviceObject
             _liChildren.Remove(moRemoved.ObjectGuid);
         }
 
-        private readonly DeviceCommunicationSettings _communicationSettings = new DeviceCommunicationSettings();
+        [DefaultSerialization("CommunicationSettings")]
+        public DeviceCommunicationSettings _communicationSettings = new DeviceCommunicationSettings();
     }
 }

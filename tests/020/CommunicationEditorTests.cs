@@ -1,0 +1,155 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online.GwClient;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceCommunicationEditor;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using Xunit;
+
+namespace Tests.Part020
+{
+    /// <summary>The communication editor of a controller in a project, opened in the frame, against the local gateway and its simulated device.</summary>
+    [Collection("Projects of the engine")]
+    public class CommunicationEditorTests : IDisposable
+    {
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "020-" + Guid.NewGuid().ToString("N"));
+        readonly IProject _project;
+        readonly Frame _frame = new Frame();
+        readonly Guid _plc;
+        IGateway _gateway;
+
+        public CommunicationEditorTests()
+        {
+            SystemInstances.Engine.Initialize();
+            Directory.CreateDirectory(_folder);
+            _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
+            SystemInstances.Engine.Frame = _frame;
+            var plc = GenericDeviceObject.FromDescriptionText(
+                "<DeviceDescription><Device><DeviceIdentification><Type>4102</Type><Id>0000 1234</Id><Version>3.5.15.0</Version></DeviceIdentification>"
+                + "<DeviceInfo><Name>PLC</Name></DeviceInfo><Attributes><Attribute name='allows-direct-communication'>true</Attribute></Attributes>"
+                + "<Connector connectorId='1' moduleType='4096' role='parent' interface='Common.PCI' /></Device></DeviceDescription>", _folder);
+            _plc = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), plc, "PLC", -1);
+        }
+
+        public void Dispose()
+        {
+            if (_gateway != null)
+                ((IOnlineManager3)SystemInstances.OnlineMgr).RemoveGateway(_gateway.GatewayGuid);
+            SystemInstances.Engine.Frame = null;
+            _frame.Dispose();
+            _project.Close();
+            Directory.Delete(_folder, true);
+        }
+
+        DeviceEditorView Open()
+        {
+            IEditorView view = _frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, _plc), Guid.Empty, null);
+            Application.DoEvents();
+            return Assert.IsType<DeviceEditorView>(view);
+        }
+
+        /// <summary>A gateway of the online manager to this machine's gateway (with the simulated devices).</summary>
+        void AddLocalGateway()
+        {
+            IOnlineManager3 onlineMgr = (IOnlineManager3)SystemInstances.OnlineMgr;
+            IGatewayDriver driver = onlineMgr.GetGatewayDrivers().Single(d => d.DriverGuid == LocalGatewayDriver.DRIVER_GUID);
+            _gateway = onlineMgr.AddGateway("Tests020Editor", driver.DriverGuid, driver.CreateParams());
+        }
+
+        static void Run(params string[] words)
+        {
+            string[] arguments;
+            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(words, out arguments);
+            Assert.True(command.Enabled, string.Join(" ", words) + " is not enabled");
+            command.ExecuteBatch(arguments);
+        }
+
+        static T Find<T>(Control control) where T : Control
+        {
+            return control as T ?? control.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(found => found != null);
+        }
+
+        static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 400 && !condition(); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(25);
+            }
+            Assert.True(condition());
+        }
+
+        [Fact]
+        public void TheScanListsTheSimulatedDeviceAndSettingTheActivePathStoresItsAddress()
+        {
+            AddLocalGateway();
+            _frame.Show();
+            DeviceEditorView view = Open();
+            CommunicationPage page = Assert.IsType<CommunicationPage>(view.Pages[0]);
+            NetworkModel network = (NetworkModel)Find<PELTELOR.ElreVia.Controls.Controls.TreeTableView>(page.Control).Model;
+            GatewayNetworkNode gateway = network.FindGateway(_gateway.GatewayGuid);
+            page.SelectedNetworkNode = gateway;
+            Run("devicecommunication", "scannetwork");
+            // The scan reports and completes on the gateway's thread (the engine stand-in calls back there): wait until it is done.
+            WaitFor(() => gateway.ChildCount > 0 && !gateway.NetworkScanInProgress);
+            for (int i = 0; i < 20; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(25);
+            }
+            DeviceNetworkNode device = Assert.IsType<DeviceNetworkNode>(gateway.GetChild(0));
+            Assert.Equal(SimulatedDevice.DEFAULT_ADDRESS, device.DeviceAddress.ToString());
+
+            page.SelectedNetworkNode = device;
+            Run("devicecommunication", "setactivepath");
+            view.Save(true);
+            IDeviceObject plc = (IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _plc).Object;
+            Assert.Equal(_gateway.GatewayGuid, plc.CommunicationSettings.Gateway);
+            Assert.Equal(SimulatedDevice.DEFAULT_ADDRESS, plc.CommunicationSettings.Address.ToString());
+        }
+
+        [Fact]
+        public void TheLogPageReadsTheLogOfTheConnectedDevice()
+        {
+            AddLocalGateway();
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _plc);
+            ((IDeviceObject)meta.Object).CommunicationSettings.Gateway = _gateway.GatewayGuid;
+            ((IDeviceObject)meta.Object).CommunicationSettings.Address = new DeviceAddress(SimulatedDevice.DEFAULT_ADDRESS);
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
+            IOnlineDevice device = SystemInstances.OnlineMgr.GetOnlineDevice(_plc);
+            device.Connect();
+            try
+            {
+                _frame.Show();
+                DeviceEditorView view = Open();
+                LoggerPage page = view.Pages.OfType<LoggerPage>().Single();
+                TabControl tabs = Find<TabControl>(view);
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(tab => tab.Tag == page);
+                var entries = Find<PELTELOR.ElreVia.Controls.Controls.TreeTableView>(page).Model;
+                // The entry of the connection's login, with the name of the device's component that wrote it.
+                WaitFor(() => entries.Sentinel.ChildCount > 0 && "CmpDevice".Equals(entries.Sentinel.GetChild(0).GetValue(3)));
+            }
+            finally
+            {
+                device.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void TheEditorOpensOnTheControllerWithItsPages()
+        {
+            _frame.Show();
+            DeviceEditorView view = Open();
+            Assert.IsType<DeviceCommunicationEditor>(view.CommunicationEditor);
+            Assert.IsType<CommunicationPage>(view.Pages[0]);
+        }
+    }
+}
