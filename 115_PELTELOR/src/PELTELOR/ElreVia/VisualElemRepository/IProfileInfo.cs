@@ -1,0 +1,18 @@
+// Part 115's own interface, missing from the first commit: the profile information that the
+// profile manager and the profile switch read.
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+
+namespace PELTELOR.ElreVia.VisualElemRepository
+{
+    public interface IProfileInfo
+    {
+        IEnumerable<PluginVersionConstraint> Constraints { get; }
+
+        LibrariesInformation Libraries { get; }
+
+        bool DevicePlaceholdersUsed { get; }
+
+        ProfileSwitchUpdateInformation UpdateInformation { get; }
+    }
+}
