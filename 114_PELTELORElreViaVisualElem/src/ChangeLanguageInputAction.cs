@@ -10,8 +10,7 @@ using PELTELOR.ElreVia.VisuGenerated;
 using PELTELOR.ElreVia.Utilities;
 
 using PELTELOR.ElreVia.ConvertedIECCode;
-using PELTELOR.ElreVia.ConvertedIECCode.Passes.NameConversionPass;
-using PELTELOR.ElreVia.ConvertedIECCode.Passes.CommonSupport;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

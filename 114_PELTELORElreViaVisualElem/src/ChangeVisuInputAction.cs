@@ -15,14 +15,10 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ActionObject;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.ObjectManagement;
 using PELTELOR.ElreVia.ConvertedIECCode;
 using PELTELOR.ElreVia.VisuGenerated;
-using PELTELOR.ElreVia.ObjectProxy;
 using PELTELOR.ElreVia.Refactoring;
 using PELTELOR.ElreVia.GVLObject;
-using PELTELOR.ElreVia.OnlineManagement;
-using PELTELOR.ElreVia.VisuGenerated.Utilities;
 using PELTELOR.ElreVia.PInvoke;
 using PELTELOR.ElreVia.LibManObject;
 

@@ -5,8 +5,6 @@ using System.Diagnostics;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.ProjectInfoObject;
-using PELTELOR.ElreVia.Core.Progress.Implementation;
-using PELTELOR.ElreVia.ImagePoolObject;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;

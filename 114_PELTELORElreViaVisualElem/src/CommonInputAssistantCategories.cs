@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core.Objects;
 
 using PELTELOR.ElreVia.VisualObject;
 
-using PELTELOR.ElreVia.VisuElems;
 
 namespace PELTELOR.ElreVia.VisualElem {
 

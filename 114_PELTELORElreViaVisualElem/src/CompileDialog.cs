@@ -11,19 +11,11 @@ using PELTELOR.ElreVia.VisualObject.ElementVisitors;
 using ApplicationObject = PELTELOR.ElreVia.ApplicationObject.ApplicationObject;
 using ApplicationCommands = PELTELOR.ElreVia.ApplicationObject.Commands.ApplicationCommands;
 using PELTELOR.ElreVia.LanguageModelUtilities;
-using PELTELOR.ElreVia.Core.ExternalFilesReplace;
 using Operator = PELTELOR.ElreVia.Core.LanguageModel.Operator;
 using PELTELOR.ElreVia.ProjectInfoObject;
-using PELTELOR.ElreVia.Core.Messaging;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.ActionObject;
 using PELTELOR.ElreVia.Controls;
-using PELTELOR.ElreVia.ConvertedIECCode.CodeGen;
-using PELTELOR.ElreVia.Globalization;
-using PELTELOR.ElreVia.Core.ImplementationObject;
-using PELTELOR.ElreVia.ConvertedIECCode.NonIECSymbols;
-using PELTELOR.ElreVia.ConvertedIECCode.PLCOpenXMLToCodeTree;
-using PELTELOR.ElreVia.TextListObject;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

@@ -1,6 +1,4 @@
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SourceAttachments;
-using PELTELOR.ElreVia.Devices;
 using PELTELOR.ElreVia.ApplicationObject;
 
 namespace PELTELOR.ElreVia.VisualElem

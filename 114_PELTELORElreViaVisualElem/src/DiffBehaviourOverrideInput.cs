@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.ProjectCompare;
-using PELTELOR.ElreVia.ProjectCompare.TreeDiff;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.VisualElem

@@ -14,8 +14,6 @@ using PELTELOR.ElreVia.Refactoring;
 using PELTELOR.ElreVia.UnitConversionObject;
 using TypeGuidAttribute=PELTELOR.ElreVia.Core.Components.TypeGuidAttribute;
 using PELTELOR.ElreVia.InputAssistant;
-using PELTELOR.ElreVia.ObjectManagement;
-using PELTELOR.ElreVia.TrendRecordingObject;
 using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PELTELOR.ElreVia.VisualElem

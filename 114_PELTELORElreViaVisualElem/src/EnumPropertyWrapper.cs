@@ -3,7 +3,6 @@ using System.Collections;
 using System.Diagnostics;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.ProjectCompare;
-using PELTELOR.ElreVia.VisualElem.Localization;
 
 using PELTELOR.ElreVia.VisualElem.Trace.Compare;
 using PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes;

@@ -5,8 +5,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.TextList;
 using System.ComponentModel;
 using System.Drawing;
-using PELTELOR.ElreVia.Core.Symbol;
-using PELTELOR.ElreVia.Symbol;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

@@ -7,8 +7,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.ObjectManagement;
-using PELTELOR.ElreVia.ObjectManagement.ObjDependency;
 using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.VisualElem

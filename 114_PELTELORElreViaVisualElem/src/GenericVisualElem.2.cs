@@ -9,8 +9,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.Log;
-using PELTELOR.ElreVia.ConfigurationInterfaces;
 using PELTELOR.ElreVia.ActionObject;
 using PELTELOR.ElreVia.STObject;
 using PELTELOR.ElreVia.VisualStyles;

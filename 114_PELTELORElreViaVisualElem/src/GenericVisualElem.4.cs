@@ -7,10 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.CommandSystem;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Objects.Compression;
-using PELTELOR.ElreVia.Core.EditorCommandSystem;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Resources;
 using PELTELOR.ElreVia.Core.Storage;

@@ -10,18 +10,17 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.ImagePool;
-using PELTELOR.ElreVia.ObjectManager;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualPaintCommands;
 using PELTELOR.ElreVia.VisualStyles;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.Controls;
-using PELTELOR.ElreVia.Stobject;
 using PELTELOR.ElreVia.VisuGenerated;					// PRQA S 3179
 using PELTELOR.ElreVia.Utilities;
 using GuidId=System.Guid;
 using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.VisualElem.VisualArea;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

@@ -10,13 +10,9 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.VisuElemUtil;
-using PELTELOR.ElreVia.Core.UserConfiguration;
 using PELTELOR.ElreVia.Utilities;
 
-using PELTELOR.ElreVia.VisuElem;
 using System.Collections.Generic;
-using PELTELOR.ElreVia.VisuElemUtil.Targetconstraints;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualElemRepository;
 
@@ -28,11 +24,7 @@ using System.Drawing.Imaging;
 namespace PELTELOR.ElreVia.VisualElem
 {
 	using PELTELOR.ElreVia.Core.Components;
-	using PELTELOR.ElreVia.Core.ComplibDef;
-	using PELTELOR.ElreVia.Core.Component;
 	using PELTELOR.ElreVia.PropertyView;
-	using PELTELOR.ElreVia.Core.StructuringUnit;
-	using PELTELOR.ElreVia.VisualElemCommon;
 
 	public partial class GenericVisualElem : GenericObject2, IVisualElem20, IVisualElemMemberProvider, IVisualElemSpecialPainting, IVisualElemUndoRedo
     {

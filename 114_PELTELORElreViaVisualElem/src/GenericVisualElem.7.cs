@@ -8,6 +8,7 @@ using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisualElem.VisualArea;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
@@ -36,9 +37,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			private static System.Windows.Forms.Cursor s_RotatedCrossCursor = null;
 
-			public abstract System.Drawing.Rectangle GetRect();
 
-			public abstract bool HandleMouse(System.Windows.Forms.Control control, MessageType mtType, int x, int y);
 
 			/// <summary>
 			/// Runs once per element: the first-selection pen is created last, so a non-null value

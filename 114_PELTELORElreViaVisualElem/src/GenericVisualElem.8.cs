@@ -14,7 +14,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceObject.DeviceObject;
 using PELTELOR.ElreVia.Controls;
 using System.Resources;
 

@@ -8,6 +8,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElem.VisualArea;
 namespace PELTELOR.ElreVia.VisualElem {
     using System.ComponentModel;
     using System.Drawing;

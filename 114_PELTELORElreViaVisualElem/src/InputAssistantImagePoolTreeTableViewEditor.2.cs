@@ -1,13 +1,7 @@
 using System;
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Controls.Providers;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.Controls.TreeTableView;
-using PELTELOR.ElreVia.Controls.TreeTable;
-using PELTELOR.ElreVia.Controls.Items;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Controls.Controllers;
 using System.Drawing;
 
 using PELTELOR.ElreVia.PropertyView;
@@ -15,7 +9,6 @@ using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.ImagePool;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.VisualStyles;
-using PELTELOR.ElreVia.Controls.EditModel;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.ProjectCompare;
 using PELTELOR.ElreVia.VisualElem.Trace.Compare;

@@ -7,9 +7,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
 	using PELTELOR.ElreVia.Core;
 	using PELTELOR.ElreVia.Core.Objects;
-	using PELTELOR.ElreVia.Core.Undo;
 	using PELTELOR.ElreVia.Core.Commands;
-	using PELTELOR.ElreVia.Core.MpMessageManager;
 	using PELTELOR.ElreVia.LanguageModelUtilities;
 	using PELTELOR.ElreVia.Utilities;
 	using PELTELOR.ElreVia.VisualObject;

@@ -8,13 +8,9 @@ using VS = PELTELOR.ElreVia.VisualStyles;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Application;
-using PELTELOR.ElreVia.Core.Project;
-using PELTELOR.ElreVia.Core.PrgComponents;
 using PELTELOR.ElreVia.Core.Attributes;
-using PELTELOR.ElreVia.Controls.Graphics;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.PropertyView;
-using PELTELOR.ElreVia.ObjectManagement;
 using PELTELOR.ElreVia.VisualObject;
 
 using PELTELOR.ElreVia.ActionObject;
@@ -23,7 +19,6 @@ using System.Drawing.Drawing2D;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.Core.UI;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.ObjectPropertyControl;
 namespace PELTELOR.ElreVia.VisualElem
 {
 	/// <summary>

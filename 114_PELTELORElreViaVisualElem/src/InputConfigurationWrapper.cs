@@ -3,8 +3,6 @@ using PELTELOR.ElreVia.PropertyView;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Components;
 using System.Drawing;
-using PELTELOR.ElreVia.CoreDesignerControls;
-using PELTELOR.ElreVia.PInvoke.Win32;
 using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using Controls = PELTELOR.ElreVia.Controls;

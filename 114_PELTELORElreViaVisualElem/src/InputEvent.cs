@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

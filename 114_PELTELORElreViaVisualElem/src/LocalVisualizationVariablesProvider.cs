@@ -9,10 +9,8 @@ using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.Core.Objects;
 
 using PELTELOR.ElreVia.ObjectManagerUtilities;
-using PELTELOR.ElreVia.PropViewControls;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 
-using PELTELOR.ElreVia.VisuElems;
 
 namespace PELTELOR.ElreVia.VisualElem {
 	/// <summary>

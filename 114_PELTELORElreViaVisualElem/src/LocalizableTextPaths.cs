@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.TextList;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.CoreDesignerControls;
 
 using PELTELOR.ElreVia.LibManObject;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Documents;
-using PELTELOR.ElreVia.Core.Languages;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.ProjectCompare;
@@ -14,12 +13,9 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Attributes;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 using PELTELOR.ElreVia.ApplicationObject;
-using PELTELOR.ElreVia.Core.Settings;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.LibraryManagerObject;
-using PELTELOR.ElreVia.PointerHelper;
 
 using VisuElem = PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualElem.Obsolete;

@@ -2,7 +2,6 @@ using System;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Documents;
-using PELTELOR.ElreVia.Core.Languages;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.ProjectCompare;
@@ -13,7 +12,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Attributes;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 using PELTELOR.ElreVia.ApplicationObject;
-using PELTELOR.ElreVia.Core.Settings;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;

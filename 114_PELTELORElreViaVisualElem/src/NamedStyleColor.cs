@@ -4,7 +4,6 @@ using System.Diagnostics;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.StructuredStorage;
 using PELTELOR.ElreVia.VisualPaintCommands;
 
 namespace PELTELOR.ElreVia.VisualElem {

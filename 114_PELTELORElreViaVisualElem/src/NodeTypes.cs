@@ -8,10 +8,8 @@ using PELTELOR.ElreVia.Core.Attributes;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using System.Diagnostics;
-using PELTELOR.ElreVia.Core.ObjectStorages;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.VisualObjects;
 
 #endregion
 

@@ -6,7 +6,6 @@ using System.Diagnostics;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.VisualElem;
-using PELTELOR.ElreVia.Core.Compilation;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.ProjectInfoObject;

@@ -7,7 +7,6 @@ using System.Xml;
 using System.Diagnostics;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.VisualElem.Application;
 using PELTELOR.ElreVia.VisualElem.Trace;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.PropertyView;
@@ -24,6 +23,7 @@ using PELTELOR.ElreVia.VisualElem.RendererEditor.AttachedElementInstance;
 using PELTELOR.ElreVia.VisualElem.RendererEditor.Object;
 using PELTELOR.ElreVia.VisualElem.RendererEditor.LinkedVariable;
 using PELTELOR.ElreVia.VisualElem.RendererEditor.PostProcessing;
+using PELTELOR.ElreVia.VisualElem.VisualStyles;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

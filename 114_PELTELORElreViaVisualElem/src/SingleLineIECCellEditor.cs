@@ -5,10 +5,8 @@ using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.VisualObject;
 
 using PELTELOR.ElreVia.ActionObject;
-using PELTELOR.ElreVia.ProjectCompareObject;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.ConvertedIECCode;
-using PELTELOR.ElreVia.ConvertedIECCode.Visitors;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.IECTextEditor;

@@ -5,11 +5,9 @@ using System.Diagnostics;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.DocumentObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.IEC61131_3.ConvertedIEC;
 using PELTELOR.ElreVia.GVLObject;
 
 

@@ -9,8 +9,6 @@ using System.ComponentModel.Design;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Dialogs;
-using PELTELOR.ElreVia.Core.SolutionExplorer;
-using PELTELOR.ElreVia.ObjectManager;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.Core.LanguageModel;

@@ -15,6 +15,7 @@ using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

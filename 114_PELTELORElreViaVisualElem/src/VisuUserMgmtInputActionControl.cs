@@ -5,9 +5,7 @@ using PELTELOR.ElreVia.Controls;
 using System.Drawing;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Controls.Graphics;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.PrgComponents;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.Core.Objects;
 

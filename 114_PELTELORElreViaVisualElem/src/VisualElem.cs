@@ -1,3 +1,4 @@
+using PELTELOR.ElreVia.Core;
 namespace PELTELOR.ElreVia.VisualElem
 {
     #region Using
@@ -15,11 +16,8 @@ namespace PELTELOR.ElreVia.VisualElem
     using Drawing2D = System.Drawing.Drawing2D;
 
     using PELTELOR.ElreVia.Core.Objects;
-    using PELTELOR.ElreVia.Core.Settings;
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.Messages;
-    using PELTELOR.ElreVia.Core.CompilerTools;
-    using PELTELOR.ElreVia.Core.UndoAction;
     using PELTELOR.ElreVia.Core.TargetSettings;
 
     using PELTELOR.ElreVia.Controls;
@@ -29,21 +27,13 @@ namespace PELTELOR.ElreVia.VisualElem
     using PELTELOR.ElreVia.DataSourcesObject;
     using PELTELOR.ElreVia.DeviceObject;
     using PELTELOR.ElreVia.ImplementationObject;
-    using PELTELOR.ElreVia.GvlObject;
     using PELTELOR.ElreVia.ProjectInfoObject;
     using PELTELOR.ElreVia.TextList;
     using PELTELOR.ElreVia.VisuGenerated;
-    using PELTELOR.ElreVia.TraceConfigInterface;
-    using PELTELOR.ElreVia.TraceConfigInterface.Tracer;
 
-    using PELTELOR.ElreVia.VisualElem.VisualCommands;
-    using PELTELOR.ElreVia.VisualElem.GrowStyle;
-    using PELTELOR.ElreVia.VisualElem.Interface;
     using PELTELOR.ElreVia.VisualElem.VisualArea;
     using PELTELOR.ElreVia.VisualElem.VisualEditActions;
-    using PELTELOR.ElreVia.VisualElem.VisualElemMembers;
 
-    using PELTELOR.ElreVia.VisuElemRepository;
 
     using PELTELOR.ElreVia.ObjectCommands;
     using PELTELOR.ElreVia.ObjectManagerUtilities;
@@ -58,7 +48,6 @@ namespace PELTELOR.ElreVia.VisualElem
 
     using PELTELOR.ElreVia.STObject;
 
-    using PELTELOR.ElreVia.STObject.Online;
 
     using PELTELOR.ElreVia.OnlineExpressionInterpreter;
 
@@ -77,12 +66,9 @@ namespace PELTELOR.ElreVia.VisualElem
     using PELTELOR.ElreVia.LibManObject;
     using PELTELOR.ElreVia.AlarmConfigurationObjects;
     using PELTELOR.ElreVia.ProjectCompare;
-    using PELTELOR.ElreVia.ProjectCompare.TreeDiff;
 
-    using PELTELOR.ElreVia.Trace;
 
     using RecipeManObject;
-    using PELTELOR.ElreVia.VisualElem.RecipeUtilities;
 
     #endregion
 

@@ -1,5 +1,6 @@
 using System;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

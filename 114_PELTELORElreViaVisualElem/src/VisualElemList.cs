@@ -10,6 +10,7 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.TextList;
+using PELTELOR.ElreVia.VisualElem.VisualArea;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

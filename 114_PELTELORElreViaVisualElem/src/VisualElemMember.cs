@@ -8,7 +8,6 @@ using System.Text;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Styles;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

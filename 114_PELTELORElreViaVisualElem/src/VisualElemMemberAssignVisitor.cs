@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Collections;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

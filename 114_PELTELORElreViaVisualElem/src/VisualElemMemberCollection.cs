@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

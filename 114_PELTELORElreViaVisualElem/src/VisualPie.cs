@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using VisualElemRepository;
-using VisualObject;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core.Objects;

@@ -2,13 +2,10 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using VisualElemRepository;
-using VisualObject;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.StandardObjects;
 namespace PELTELOR.ElreVia.VisualElem
 {
 	public partial class GenericVisualElem : GenericObject2, IVisualElem20

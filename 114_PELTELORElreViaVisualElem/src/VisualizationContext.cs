@@ -11,7 +11,6 @@ using PELTELOR.ElreVia.LanguageModelUtilities;
 
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 
-using PELTELOR.ElreVia.VisuElems;
 
 namespace PELTELOR.ElreVia.VisualElem {
 	/// <summary>

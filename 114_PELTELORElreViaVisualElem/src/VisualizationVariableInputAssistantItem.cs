@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using PELTELOR.ElreVia.Core.ApplicationPreview;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 using PELTELOR.ElreVia.InputAssistant;

@@ -1,7 +1,6 @@
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Utilities.Compression;
 
 namespace PELTELOR.ElreVia.VisualElem.AccessRight
 {

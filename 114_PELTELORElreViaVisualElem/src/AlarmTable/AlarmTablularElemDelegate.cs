@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualElem.AlarmTable
 {

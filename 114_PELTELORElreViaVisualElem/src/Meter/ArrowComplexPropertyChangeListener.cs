@@ -5,7 +5,6 @@ namespace PELTELOR.ElreVia.VisualElem.Meter
     using Core;
     using Core.Components;
     using PropertyView;
-    using VisualElem.Extensions;
 
     /// <summary>
     /// Listener that is called as soon as Arrow properties change.

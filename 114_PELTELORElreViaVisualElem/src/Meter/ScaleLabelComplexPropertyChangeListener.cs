@@ -7,7 +7,6 @@ namespace PELTELOR.ElreVia.VisualElem.Meter
     using System.Windows.Forms;
     using PELTELOR.ElreVia.Core;
     using Core.Components;
-    using VisualElem.Extensions;
 
     using PropertyView;
 

@@ -3,18 +3,11 @@ using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.StructuredObject;
-using PELTELOR.ElreVia.TextObject;
-using PELTELOR.ElreVia.VisualElemRepository.TypeNodes;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisuGenerated;
-using PELTELOR.ElreVia.VisuObject;
-using PELTELOR.ElreVia.ObjectManager;
-using PELTELOR.ElreVia.VisuConverterInterface;
 
 using PELTELOR.ElreVia.OnlineExpressionInterpreter;
-using PELTELOR.ElreVia.VisualElemRepository.HabitatDataSourceDependentInitializer;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 
 namespace PELTELOR.ElreVia.VisualElem.Table

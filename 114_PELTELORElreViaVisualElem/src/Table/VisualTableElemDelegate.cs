@@ -8,9 +8,7 @@ using PELTELOR.ElreVia.Core.Components;
 
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Objects.XmlPersistence;
-using PELTELOR.ElreVia.Core.VisualStyles;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.VisualElem.Types;
 using PELTELOR.ElreVia.VisualElem.Table;
 
 namespace PELTELOR.ElreVia.VisualElem.Table

@@ -4,21 +4,17 @@ using System.Collections;
 using System.Diagnostics;
 using System.Text;
 
-using PELTELOR.ElreVia.Core.VisualElems;
 using PELTELOR.ElreVia.VisualElemRepository;
-using PELTELOR.ElreVia.VisualElem.Configuration;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.VisualElem.Table.Merge;
-using PELTELOR.ElreVia.VisualElem.Table.InputAssistant;
 using PELTELOR.ElreVia.VisualElem.Table.TableModel;
 using PELTELOR.ElreVia.VisualElem.Table.VisualEditActions;
 
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.VisualElem.Table.ComplexPropertyChangeListener;
-using PELTELOR.ElreVia.Core.PropertyNodes;
 
 namespace PELTELOR.ElreVia.VisualElem.Table
 {

@@ -1,9 +1,9 @@
+using PELTELOR.ElreVia.Core;
 namespace PELTELOR.ElreVia.VisualElem.Texteditor
 {
 	using System;
 	using System.Drawing;
 	using PropertyView;
-	using VisualElem.Extensions;
 
 	using System.Windows.Forms;
 

@@ -1,3 +1,4 @@
+using PELTELOR.ElreVia.AlarmConfigurationObjects;
 namespace PELTELOR.ElreVia.VisualElem.Trace {
 	#region Using Directives
 	using PELTELOR.ElreVia.Core.Components;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using PELTELOR.ElreVia.TraceObject;
-using PELTELOR.ElreVia.VisualElem.Trace.Xml;
+using PELTELOR.ElreVia.VisualElem.Trace.Appearance;
 
 namespace PELTELOR.ElreVia.VisualElem.Trace
 {

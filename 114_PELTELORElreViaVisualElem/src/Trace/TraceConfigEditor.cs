@@ -11,9 +11,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace {
 	using PELTELOR.ElreVia.VisualElem.Trace.TableModel;
 	using PELTELOR.ElreVia.VisualElem.Trace.Record;
 	using PELTELOR.ElreVia.VisualElem.Trace.Variable;
-	using PELTELOR.ElreVia.VisualElem.Trace.Controller;
 	using PELTELOR.ElreVia.Controls;
-	using TD.SandBar;
 	using PELTELOR.ElreVia.DataSourcesObject;
 
 	/// <summary>

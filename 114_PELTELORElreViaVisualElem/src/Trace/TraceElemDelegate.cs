@@ -1,3 +1,4 @@
+using PELTELOR.ElreVia.Core.Objects;
 namespace PELTELOR.ElreVia.VisualElem.Trace {
 	using System;
 	using PELTELOR.ElreVia.Core;

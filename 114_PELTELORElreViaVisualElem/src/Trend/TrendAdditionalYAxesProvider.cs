@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.VisualElem.Trace;
 using PELTELOR.ElreVia.VisualElem.Trace.Variable;
 using PELTELOR.ElreVia.VisualElem.Trend;
-using PELTELOR.ElreVia.VisualElem.Trend.Xml;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TraceObject;
 
 namespace PELTELOR.ElreVia.VisualElem.Trend
 {

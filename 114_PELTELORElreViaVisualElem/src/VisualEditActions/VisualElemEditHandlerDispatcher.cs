@@ -1,6 +1,7 @@
 using PELTELOR.ElreVia.Core.Objects;
 using System.Drawing;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.VisualElem.VisualArea;
 
 namespace PELTELOR.ElreVia.VisualElem.VisualEditActions
 {

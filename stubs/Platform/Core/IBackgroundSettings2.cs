@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IBackgroundSettings2 : IBackgroundSettings
     {
-        object BackgroundGradient { get; set; }
+        PELTELOR.ElreVia.PropertyView.GradientView BackgroundGradient { get; set; }
 
         bool UseBackgroundGradient { get; set; }
 

@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IComplexPropertyChangeListener
     {
-        bool PropertyChanged(IVisualElemMemberProvider visualElemMemberProvider, Guid guidOwningObject, IPropertyViewNode propertyViewNode, ITypeNode typeNode, long lTypeNodeId, ITypeNodeTree typeNodeTree, ref object currentValue);
+        bool PropertyChanged(PELTELOR.ElreVia.Core.IVisualElemMemberProvider visualElemMemberProvider, System.Guid guidOwningObject, PELTELOR.ElreVia.PropertyView.IPropertyViewNode propertyViewNode, PELTELOR.ElreVia.VisualElem.ITypeNode typeNode, long lTypeNodeId, PELTELOR.ElreVia.VisualElem.ITypeNodeTree typeNodeTree, ref object currentValue);
     }
 }

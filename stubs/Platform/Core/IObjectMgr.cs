@@ -6,5 +6,12 @@ namespace PELTELOR.ElreVia.Core
     public interface IObjectMgr
     {
         IUndoManager GetUndoManager(int m_nProj);
+        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub GetMetaObjectStub(int projHandle, System.Guid parentObjectGuid);
+
+        void SetObject(PELTELOR.ElreVia.Core.Objects.IMetaObject metaObject, bool arg1, object arg2);
+
+        PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToRead(int handle, System.Guid gdOwningObject);
+
+        bool ExistsObject(int nProjectHandle, System.Guid gdApp);
     }
 }

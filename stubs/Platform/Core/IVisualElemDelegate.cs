@@ -7,17 +7,17 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualElemDelegate
     {
-        void AfterSerialize(ITypeNodeTree typeNodeTree, IVisualElemMemberProvider visualElemMemberProvider);
+        void AfterSerialize(PELTELOR.ElreVia.VisualElem.ITypeNodeTree typeNodeTree, PELTELOR.ElreVia.Core.IVisualElemMemberProvider visualElemMemberProvider);
 
         bool NeedsAfterSerialize();
 
-        void AfterDeserialize(ITypeNodeTree typeNodeTree, IVisualElemMemberProvider visualElemMemberProvider);
+        void AfterDeserialize(PELTELOR.ElreVia.VisualElem.ITypeNodeTree typeNodeTree, PELTELOR.ElreVia.Core.IVisualElemMemberProvider visualElemMemberProvider);
 
-        void AfterCreate(IVisualElemMemberProvider visualElemMemberProvider);
+        void AfterCreate(PELTELOR.ElreVia.Core.IVisualElemMemberProvider visualElemMemberProvider);
 
-        object[] GetInternalInputEvents(Hashtable subelements, IVisualElem callingElem);
+        object[] GetInternalInputEvents(System.Collections.Hashtable subelements, PELTELOR.ElreVia.VisualElem.IVisualElem callingElem);
 
-        object GetAdditionalData(object whichData, IVisualElemMemberProvider visualElemMemberProvider);
+        object GetAdditionalData(object whichData, PELTELOR.ElreVia.Core.IVisualElemMemberProvider visualElemMemberProvider);
 
         Hashtable AfterCreatePropertyTree(Hashtable subElements, Guid guidOwningObject, Hashtable m_htObject2PropertyViewNode, IVisualElem arg3);
 

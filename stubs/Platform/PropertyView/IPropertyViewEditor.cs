@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.PropertyView
 {
     public interface IPropertyViewEditor
     {
-        object AcceptEdit(IPropertyViewNodeDescription nodeDescription, Control control);
+        object AcceptEdit(PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription nodeDescription, System.Windows.Forms.Control control);
 
         Control BeginEdit(IPropertyViewNodeDescription nodeDesc, int nColumnIndex, char cImmediate, ref bool dummy);
 

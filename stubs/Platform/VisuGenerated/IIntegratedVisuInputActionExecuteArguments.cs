@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.VisuGenerated
 
         Guid OnlineApplication { get; }
 
-        IObjectFactory ObjectFactory { get; }
+        IGeneratedAssemblyObjectFactory ObjectFactory { get; }
 
         object VisualElementIEC { get; }
 

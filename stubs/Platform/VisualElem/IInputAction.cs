@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IInputAction
     {
-        string Clone();
+        object Clone();
 
         void Save(Control control);
 

@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         ITraceMgrPacket SaveChanges();
 
-        void Initialize(int iProjectHandle, Guid gdApplication, Guid gdVisualization, ITraceMgrPacket traceMgrPacket, object eConsumer, ITrendStorageConfigurator trendStorageConfigurator, bool bModal);
+        void Initialize(int iProjectHandle, System.Guid gdApplication, System.Guid gdVisualization, PELTELOR.ElreVia.VisualElem.ITraceMgrPacket traceMgrPacket, PELTELOR.ElreVia.VisualElem.ETraceMgrPacketConsumer eConsumer, PELTELOR.ElreVia.Core.Objects.ITrendStorageConfigurator trendStorageConfigurator, bool bModal);
 
         string GetOnlineHelpUrl();
 

@@ -5,8 +5,8 @@ namespace PELTELOR.ElreVia.VisualElem
 {
     public interface ITraceMgrVariableDiffGenericSnippetContext : IDiffGenericSnippetContext
     {
-        void SetVariables(object[] variables);
+        void SetVariables(PELTELOR.ElreVia.VisualElem.ITraceMgrVariable[] variables);
 
-        object[] GetVariables();
+        PELTELOR.ElreVia.VisualElem.ITraceMgrVariable[] GetVariables();
     }
 }

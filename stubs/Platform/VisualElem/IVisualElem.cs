@@ -56,7 +56,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         void PaintSelection(Graphics g);
 
-        Cursor GetCursor(int x, int y, ref object csState);
+        System.Windows.Forms.Cursor GetCursor(int x, int y, ref object csState);
 
         bool IsClicked(int x, int y);
 
@@ -74,7 +74,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         object GetPropertyRootNode();
 
-        bool HandleMouseOnCreate(Control control, object mtType, int x, int y);
+        bool HandleMouseOnCreate(System.Windows.Forms.Control control, object mtType, int x, int y);
 
         void SetRect(int x, int y, int width, int height);
 

@@ -3,7 +3,6 @@ using System.Drawing;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DataSourcesObject;
-using PELTELOR.ElreVia.Core.ValueTypes;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 using PELTELOR.ElreVia.PropertyView;

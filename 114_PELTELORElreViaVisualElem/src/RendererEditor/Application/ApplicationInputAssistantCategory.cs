@@ -9,7 +9,6 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Application
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.ApplicationObject;
 	using PELTELOR.ElreVia.Core;
-	using PELTELOR.ElreVia.Core.Logging;
 	using PELTELOR.ElreVia.Core.Components;
 	using PELTELOR.ElreVia.ObjectManagerUtilities;
 	

@@ -8,7 +8,6 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Application
 	using PELTELOR.ElreVia.InputAssistant;
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Core.Components;
-	using PELTELOR.ElreVia.Core.Logging;
 	using PELTELOR.ElreVia.ObjectManagerUtilities;
 	
 	#endregion /Using Directives

@@ -16,8 +16,6 @@ using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.IECTextEditor;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.Controls.ParameterServices;
-using PELTELOR.ElreVia.Core.Targets;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.UnitConversionObject;
 using PELTELOR.ElreVia.VisualElemRepository;

@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.Core.ValueTypes;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.VisualElem.RendererEditor.PostProcessing;

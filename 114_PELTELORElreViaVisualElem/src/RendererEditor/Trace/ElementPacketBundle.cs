@@ -2,8 +2,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Reflection;
-using PELTELOR.ElreVia.Trace;
 using PELTELOR.ElreVia.VisualElem.Trace.Objects;
 
 namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Trace

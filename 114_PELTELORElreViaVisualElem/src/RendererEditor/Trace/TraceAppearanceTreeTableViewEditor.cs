@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.PropertyView;
-using PELTELOR.ElreVia.VisualElem.PropertyViewHost;
 using PELTELOR.ElreVia.VisualElem.Trace.Appearance;
 using PELTELOR.ElreVia.VisualElem.Trace.Objects;
 

@@ -6,9 +6,7 @@ using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.VisualElem.Table.TableModel;
-using PELTELOR.ElreVia.VisualElem.Table.GenericTableModel;
 using PELTELOR.ElreVia.Core.Components;
-using ST.VisualGenerator.DataVariables;
 using PELTELOR.ElreVia.VisualElem.Table.Exceptions;
 using PELTELOR.ElreVia.VisualElem.Table.Merge;
 

@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.VisualElem.Table.TableModel;
-using PELTELOR.ElreVia.VisualElem.Table.GenericTableModel;
 using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.VisualElem.Table.ComplexPropertyChangeListener

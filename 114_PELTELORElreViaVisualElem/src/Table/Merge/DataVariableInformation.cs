@@ -5,14 +5,9 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Interface;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.VisualElem.Merge;
 using PELTELOR.ElreVia.VisualElem.Table.Exceptions;
-using PELTELOR.ElreVia.VisualElem.Table.Forms;
 using PELTELOR.ElreVia.VisualElem.Table.Obsolete;
-using PELTELOR.ElreVia.VisualElem.Table.Resources;
 using PELTELOR.ElreVia.VisualElem.Table.TableModel;
-using PELTELOR.ElreVia.VisualElem.Table.TableView;
-using PELTELOR.ElreVia.VisualElem.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualElem.Table.Merge
 {

@@ -1,5 +1,6 @@
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
 {

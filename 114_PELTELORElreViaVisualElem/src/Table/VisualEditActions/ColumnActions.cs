@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElem.Table;
 using PELTELOR.ElreVia.VisualElem.VisualEditActions;
+using PELTELOR.ElreVia.VisualElem.VisualArea;
 
 namespace PELTELOR.ElreVia.VisualElem.Table.VisualEditActions
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Text;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.VisualElem.VisualArea;
 
 
 namespace PELTELOR.ElreVia.VisualElem.Table.VisualEditActions

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 using PELTELOR.ElreVia.VisualElem.VisualEditActions;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem.VisualArea;
 
 namespace PELTELOR.ElreVia.VisualElem.Table.VisualEditActions
 {

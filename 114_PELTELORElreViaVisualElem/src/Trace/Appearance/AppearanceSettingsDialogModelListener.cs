@@ -3,6 +3,7 @@ using PELTELOR.ElreVia.FPlot;
 using PELTELOR.ElreVia.VisualElem.Trace.Appearance.Axis;
 using PELTELOR.ElreVia.VisualStyles;
 using PELTELOR.ElreVia.Core.LanguageModel.TypeNodes;
+using PELTELOR.ElreVia.VisualElem.Trace.Objects;
 
 namespace PELTELOR.ElreVia.VisualElem.Trace.Appearance
 {

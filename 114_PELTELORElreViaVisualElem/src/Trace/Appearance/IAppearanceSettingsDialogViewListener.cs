@@ -1,4 +1,5 @@
 using PELTELOR.ElreVia.VisualElem.Trace.Appearance.Axis;
+using PELTELOR.ElreVia.VisualElem.Trace.Objects;
 
 namespace PELTELOR.ElreVia.VisualElem.Trace.Appearance
 {

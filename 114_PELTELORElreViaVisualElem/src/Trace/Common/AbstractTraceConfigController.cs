@@ -3,7 +3,6 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Common {
   using System.Collections.Generic;
   using System.Drawing;
 
-  using PELTELOR.ElreVia.Core.Extensibility;
   using PELTELOR.ElreVia.Core.LanguageModel;
   using PELTELOR.ElreVia.Core.Objects;
   using PELTELOR.ElreVia.DataSourcesObject;

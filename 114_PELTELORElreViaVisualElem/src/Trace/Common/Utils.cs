@@ -12,6 +12,7 @@ using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.VisualStyles;
 using PELTELOR.ElreVia.DataSourcesObject;
+using PELTELOR.ElreVia.TraceObject;
 
 namespace PELTELOR.ElreVia.VisualElem.Trace.Common
 {

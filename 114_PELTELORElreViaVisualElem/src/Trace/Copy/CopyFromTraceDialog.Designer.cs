@@ -8,22 +8,10 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Compilation;
 using PELTELOR.ElreVia.Core.OnlineHelp;
-using PELTELOR.ElreVia.ObjectManagement;
-using PELTELOR.ElreVia.ObjectManager;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Actions;
-using PELTELOR.ElreVia.Core.Projects;
-using PELTELOR.ElreVia.Core.Localization;
-using PELTELOR.ElreVia.Core.Optioning;
-using PELTELOR.ElreVia.Core.Parameters;
 using PELTELOR.ElreVia.LanguageModelUtilities;
-using PELTELOR.ElreVia.VisualElemEditor;
-using PELTELOR.ElreVia.VisualElemObject;
-using PELTELOR.ElreVia.VisuGeneratedObject;
-using PELTELOR.ElreVia.Utilities.VisuElemBase;
 using PELTELOR.ElreVia.TraceObject;
 
 namespace PELTELOR.ElreVia.VisualElem.Trace.Copy {

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.Communication;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.TraceObject;
 using PELTELOR.ElreVia.VisualElem.Trace.Objects;

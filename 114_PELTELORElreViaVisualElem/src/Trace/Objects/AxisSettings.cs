@@ -2,6 +2,9 @@ using System;
 using System.Drawing;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.VisualElem.Trace.Common;
 
 namespace PELTELOR.ElreVia.VisualElem.Trace.Objects
 {

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.VisualElem.Trace.Appearance;
 
 namespace PELTELOR.ElreVia.VisualElem.Trace.Objects
 {

@@ -2,6 +2,9 @@ using System;
 using System.Collections;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.TraceObject;
 
 namespace PELTELOR.ElreVia.VisualElem.Trace.Objects
 {

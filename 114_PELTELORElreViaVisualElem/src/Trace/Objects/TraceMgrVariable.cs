@@ -6,6 +6,7 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Components;
 using System.Diagnostics;
+using PELTELOR.ElreVia.VisualElem.Trace.Common;
 #endregion
 
 namespace PELTELOR.ElreVia.VisualElem.Trace.Objects

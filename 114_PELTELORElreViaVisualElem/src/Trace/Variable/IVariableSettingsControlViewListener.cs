@@ -1,3 +1,4 @@
+using PELTELOR.ElreVia.TraceObject;
 namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
 {
     using PELTELOR.ElreVia.VisualElem.Trace.Common;

@@ -7,9 +7,7 @@ using System.Windows.Forms.Layout;
 using System.ComponentModel;
 using PELTELOR.ElreVia.IECTextEditor;
 using System.Diagnostics.CodeAnalysis;
-using PELTELOR.ElreVia.Alarmservice;
 using PELTELOR.ElreVia.VisualStyles;
-using PELTELOR.ElreVia.VisualStyles.Editor;
 using PELTELOR.ElreVia.VisualElem.Trace.Common;
 using PELTELOR.ElreVia.Controls.Controls;
 

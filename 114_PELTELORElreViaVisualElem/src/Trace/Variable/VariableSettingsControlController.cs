@@ -11,6 +11,7 @@ using PELTELOR.ElreVia.VisualElem.Trace.TableModel;
 using PELTELOR.ElreVia.VisualElem.Trace.Common;
 using PELTELOR.ElreVia.VisualStyles;
 using PELTELOR.ElreVia.VisualElem.Trend;
+using PELTELOR.ElreVia.TraceObject;
 
 namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
 {

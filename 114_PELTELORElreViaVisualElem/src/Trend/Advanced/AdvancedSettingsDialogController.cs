@@ -1,10 +1,8 @@
 using System;
 using System.Diagnostics;
-using PELTELOR.ElreVia.Trace.Objects;
 using PELTELOR.ElreVia.VisualElem.Trace;
 using PELTELOR.ElreVia.VisualElem.Trace.Advanced;
 using PELTELOR.ElreVia.VisualElem.Trace.Objects;
-using PELTELOR.ElreVia.VisualElem.Trend.Xml;
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.VisualElem.Trend.Advanced

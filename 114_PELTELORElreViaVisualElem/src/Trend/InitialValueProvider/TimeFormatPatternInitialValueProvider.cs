@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
-using PELTELOR.ElreVia.Composites;
 using PELTELOR.ElreVia.Controls;
-using PELTELOR.ElreVia.Controls.PropertyView;
 using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.VisualElem.Trend.InitialValueProvider

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core.Components
 {
     public interface IInitialValueProvider
     {
-        string GetInitialValue(IBasicTypeNode basicTypeNode);
+        object GetInitialValue(PELTELOR.ElreVia.VisualElem.IBasicTypeNode basicTypeNode);
     }
 }

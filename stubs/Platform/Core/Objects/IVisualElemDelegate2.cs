@@ -5,8 +5,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IVisualElemDelegate2 : IVisualElemDelegate
     {
-        void DynamicArrayChildInserted(object visualElemMemberProvider, IDynamicArrayNode dynamicArrayNode, ITypeNode child);
+        void DynamicArrayChildInserted(object visualElemMemberProvider, PELTELOR.ElreVia.Core.Objects.IDynamicArrayNode dynamicArrayNode, PELTELOR.ElreVia.VisualElem.ITypeNode child);
 
-        void DynamicArrayChildDeleted(object visualElemMemberProvider, IDynamicArrayNode dynamicArrayNode, int iDeleteIndex);
+        void DynamicArrayChildDeleted(object visualElemMemberProvider, PELTELOR.ElreVia.Core.Objects.IDynamicArrayNode dynamicArrayNode, int iDeleteIndex);
     }
 }

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using PELTELOR.ElreVia.VisualStyles;
-using PELTELOR.ElreVia.VisualElem.Trace.StyleColor;
 using PELTELOR.ElreVia.VisualStyles;
 using PELTELOR.ElreVia.VisualElem.VisualStyles;
+using PELTELOR.ElreVia.TraceObject;
 
 namespace PELTELOR.ElreVia.VisualElem.Trace.Appearance.Axis
 {

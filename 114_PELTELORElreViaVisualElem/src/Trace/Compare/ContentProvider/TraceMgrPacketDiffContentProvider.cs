@@ -4,12 +4,12 @@ using System.Drawing;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.ObjectManager;
 using PELTELOR.ElreVia.ProjectCompare;
 
 using PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes;
 using PELTELOR.ElreVia.VisualElem.Trace.Compare.AssignmentDescription;
 using PELTELOR.ElreVia.VisualElem.Trace.Common;
+using PELTELOR.ElreVia.TraceObject;
 
 namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.ContentProvider
 {

@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.ProjectCompare;
-using PELTELOR.ElreVia.VisualElem.TraceObject;
 using PELTELOR.ElreVia.Utilities;
 using System.Drawing;
 

@@ -1,3 +1,4 @@
+using PELTELOR.ElreVia.Core.Online;
 namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
 {
     #region Using Directives
@@ -7,11 +8,9 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
     using System.Drawing;
 
     using PELTELOR.ElreVia.ProjectCompare;
-    using PELTELOR.ElreVia.VisualElem.CommonHelper;
     using PELTELOR.ElreVia.VisualElem.Trace.Variable;
     using PELTELOR.ElreVia.VisualElem.Trace.Compare.AssignmentDescription;
     using PELTELOR.ElreVia.VisualElem.Trace.Appearance;
-    using PELTELOR.ElreVia.VisualElem.Trace.Config;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.VisualElem.Common;
 

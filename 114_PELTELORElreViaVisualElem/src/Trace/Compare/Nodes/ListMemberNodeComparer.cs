@@ -3,7 +3,6 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
     using System.Collections.Generic;
 
     using PELTELOR.ElreVia.ProjectCompare;
-    using PELTELOR.ElreVia.VisualElem.Trace.Config;
 
     /// <summary>
     /// Orders list member nodes by VirtualIndex, ascending or descending.

@@ -7,7 +7,6 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.ProjectCompare;
     using PELTELOR.ElreVia.VisualElem.Trace.Compare.AssignmentDescription;
-    using PELTELOR.ElreVia.VisualElem.Trace.Config;
     using PELTELOR.ElreVia.VisualElem.Trace.Variable;
 
     /// <summary>

@@ -15,11 +15,9 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Compression;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.IECTextEditor;
-using PELTELOR.ElreVia.OnlineExpressionInterpreter.LibInterface;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.LanguageModelUtilities;
-using PELTELOR.ElreVia.VisualElem._3SVisuXPOptions;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

@@ -11,6 +11,7 @@ using PELTELOR.ElreVia.VisualElem.Trace.Common;
 
 using PELTELOR.ElreVia.VisualStyles;
 using System.Drawing;
+using PELTELOR.ElreVia.TraceObject;
 
 #endregion // Used Namespaces
 

@@ -1,0 +1,7 @@
+// Stand-in for the platform (declared from what its callers use).
+namespace PELTELOR.ElreVia.VisualElem
+{
+    public interface IAppearance
+    {
+    }
+}
