@@ -1,3 +1,4 @@
+using TD.SandBar;
 namespace PELTELOR.ElreVia.VisualElem.Trace {
 	using System;
 	using System.Drawing;

@@ -1,3 +1,4 @@
+using PELTELOR.ElreVia.Core.Online;
 namespace PELTELOR.ElreVia.VisualElem.Trace.Record
 {
     using PELTELOR.ElreVia.InputAssistant;

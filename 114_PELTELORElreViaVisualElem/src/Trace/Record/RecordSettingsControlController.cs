@@ -12,6 +12,7 @@ using PELTELOR.ElreVia.IECTextEditor;
 using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualElem.Trace.Record;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.VisualElem.Trace.Record
 {

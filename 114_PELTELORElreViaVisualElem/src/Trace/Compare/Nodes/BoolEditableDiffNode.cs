@@ -4,7 +4,6 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.ProjectCompare;
     using PELTELOR.ElreVia.VisualElem.Trace.Compare.AssignmentDescription;
-    using PELTELOR.ElreVia.VisualElem.Common;
 
     /// <summary>
     /// Diff node for a yes/no setting shown with localized text.

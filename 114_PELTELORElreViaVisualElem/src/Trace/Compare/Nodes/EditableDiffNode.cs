@@ -12,7 +12,6 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
     using PELTELOR.ElreVia.VisualElem.Trace.Compare.AssignmentDescription;
     using PELTELOR.ElreVia.VisualElem.Trace.Appearance;
     using PELTELOR.ElreVia.Core.Objects;
-    using PELTELOR.ElreVia.VisualElem.Common;
 
     #endregion
 

@@ -1,6 +1,5 @@
 using System;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.VisualElem.TypeNode;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
