@@ -3,8 +3,9 @@
 // the contexts known are kept by application, as the language model manager hands them out.
 // Compile makes the context of an application of a project: each POU below it with structured text
 // is compiled to one breakpoint position a statement, 4 bytes of code each; the variables that a
-// program declares (VAR ... END_VAR, of elementary types) are placed one after the other in its data
-// area and found by their path (PLC_PRG.nCount).
+// program declares (VAR ... END_VAR, of elementary types) become its locals and are placed one after
+// the other in its data area, found by their path (PLC_PRG.nCount). The language models added late
+// to the compile (ILanguageModelList) are kept as they are handed in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -83,6 +84,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             if (st != null)
             {
                 Signature signature = new Signature(_signatures.Count + 1, mo.Name, Operator.Program) { ObjectGuid = objectGuid };
+                ITextVarDeclObject declaration = pou.Interface as ITextVarDeclObject;
+                if (declaration != null)
+                    DeclareLocals(signature, declaration.TextDocument.Text);
                 ITextDocument text = st.TextDocument;
                 SequenceStatement body = new SequenceStatement();
                 string stText = text.Text;
@@ -116,6 +120,23 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             }
             foreach (Guid subGuid in mo.SubObjectGuids)
                 CompileObject(nProjectHandle, subGuid, ref nCodeOffset);
+        }
+
+        /// <summary>Each "a, b : TYPE;" of the VAR blocks whose type is elementary becomes a local of the signature.</summary>
+        static void DeclareLocals(Signature signature, string stDeclaration)
+        {
+            foreach (Match block in Regex.Matches(stDeclaration, @"\bVAR\w*\b(.*?)\bEND_VAR\b", RegexOptions.Singleline))
+            {
+                foreach (string stDeclarator in block.Groups[1].Value.Split(';'))
+                {
+                    Match m = Regex.Match(stDeclarator, @"^\s*(?:CONSTANT\s+|RETAIN\s+|PERSISTENT\s+)*([\w\s,]+?)\s*:\s*(\w+)\s*(?::=.*)?$", RegexOptions.Singleline);
+                    TypeClass tc;
+                    if (!m.Success || !Enum.TryParse(m.Groups[2].Value, false, out tc) || tc > TypeClass.TimeOfDay || tc == TypeClass.Bit)
+                        continue;
+                    foreach (string stName in m.Groups[1].Value.Split(','))
+                        signature.AddLocal(stName.Trim(), tc);
+                }
+            }
         }
 
         /// <summary>

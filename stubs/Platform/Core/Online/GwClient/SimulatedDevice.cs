@@ -3,8 +3,10 @@
 // clients in and out, lists its applications and their states, logs clients in to an application it
 // holds and keeps the breakpoints they set and clear in its code, reads, writes and forces the memory
 // that the monitoring byte code addresses, records traces of that memory (its trace manager), runs a
-// few PLC shell commands, and keeps a logger of what happened. A service it does not know is answered
-// as unsupported.
+// few PLC shell commands, and keeps a logger of what happened. As a PROFINET IO controller it answers
+// the scan of the stations on its network, their nomination, and the fieldbus services (record data
+// read and write, diagnosis, acknowledge, factory reset) from the stations it is given, also as the
+// answer of the device scan of the controller. A service it does not know is answered as unsupported.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,6 +61,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
             TargetVersion = 0x03050F00;
             Properties = TargetProperties.SUPPORTED_MONITORING_V2;
             Applications = new List<SimulatedApplication>();
+            ProfinetStations = new List<SimulatedProfinetStation>();
             Trace = new SimulatedTraceManager((byteCode, nSize) => Execute(byteCode, nSize, null), Area);
         }
 
@@ -233,6 +236,14 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
                 case (27 << 16) | 2:
                 case (27 << 16) | 3:
                     return Write(tags, usCommand == 3);
+                case (80 << 16) | 1:
+                    return ProfinetScan();
+                case (11 << 16) | 1:
+                    return ScanModules(tags);
+                case (11 << 16) | 3:
+                    return ProfinetNominate(tags);
+                case (25 << 16) | 1:
+                    return ProfinetService(tags);
                 default:
                     return new List<ServiceTag> { ServiceTag.Of(TAG_UNSUPPORTED, (ushort)ERROR.NotSupported) };
             }
