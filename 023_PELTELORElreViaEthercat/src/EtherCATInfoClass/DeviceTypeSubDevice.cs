@@ -1,10 +1,14 @@
 // The part's EtherCAT description/configuration schema class, written from what its callers use.
+using System.Xml.Serialization;
+
 namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class DeviceTypeSubDevice
     {
+        [XmlAttribute]
         public string ProductCode { get; set; }
 
+        [XmlAttribute]
         public string RevisionNo { get; set; }
     }
 }

@@ -13,6 +13,6 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 
         public NameType[] Name { get; set; }
 
-        public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IIndex Index { get; set; }
+        public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IndexType Index { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 // The part's EtherCAT description/configuration schema class, written from what its callers use.
+using System.Xml.Serialization;
+
 namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 {
     public class PdoTypeEntry
@@ -7,6 +9,6 @@ namespace PELTELOR.ElreVia.Ethercat.EtherCATInfoClass
 
         public string SubIndex { get; set; }
 
-        public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IIndex Index { get; set; }
+        public PELTELOR.ElreVia.Ethercat.EtherCATModuleClass.IndexType Index { get; set; }
     }
 }

@@ -5,7 +5,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public class DeviceTypeDCOpMode
     {
-        public IEnumerable<DeviceTypeDCOpModeSM> Sm { get; set; }
+        [System.Xml.Serialization.XmlElement("Sm")]
+        public DeviceTypeDCOpModeSM[] Sm { get; set; }
 
         public string AssignActivate { get; set; }
 

@@ -5,8 +5,10 @@ namespace PELTELOR.ElreVia.Core
 {
     public class DeviceTypeDCOpModeSM
     {
-        public IEnumerable<DeviceTypeDCOpModeSMPdo> Pdo { get; set; }
+        [System.Xml.Serialization.XmlElement("Pdo")]
+        public DeviceTypeDCOpModeSMPdo[] Pdo { get; set; }
 
+        [System.Xml.Serialization.XmlAttribute]
         public int No { get; set; }
     }
 }

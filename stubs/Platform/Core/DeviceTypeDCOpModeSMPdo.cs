@@ -3,10 +3,12 @@ namespace PELTELOR.ElreVia.Core
 {
     public class DeviceTypeDCOpModeSMPdo
     {
+        [System.Xml.Serialization.XmlAttribute]
         public int OSFac { get; set; }
 
         public bool OSFacSpecified { get; set; }
 
+        [System.Xml.Serialization.XmlText]
         public string Value { get; set; }
     }
 }

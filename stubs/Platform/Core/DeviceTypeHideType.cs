@@ -3,6 +3,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public class DeviceTypeHideType
     {
+        [System.Xml.Serialization.XmlAttribute]
         public string RevisionNo { get; set; }
     }
 }

@@ -3,11 +3,14 @@ namespace PELTELOR.ElreVia.Core
 {
     public class DeviceTypeSlotsModulePdoGroup
     {
+        [System.Xml.Serialization.XmlAttribute]
         public string TxPdo { get; set; }
 
+        [System.Xml.Serialization.XmlAttribute]
         public string RxPdo { get; set; }
 
-        public object Alignment { get; set; }
+        [System.Xml.Serialization.XmlAttribute]
+        public int Alignment { get; set; }
 
         public bool AlignmentSpecified { get; set; }
     }

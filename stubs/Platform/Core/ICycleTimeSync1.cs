@@ -1,12 +1,18 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): a distributed clock time of an
+// ESI operation mode, read by the XmlSerializer (the time as text, its factor as attribute).
+using System.Xml.Serialization;
+
 namespace PELTELOR.ElreVia.Core
 {
-    public interface ICycleTimeSync1
+    public class ICycleTimeSync1
     {
-        int Value { get; }
+        [XmlText]
+        public int Value { get; set; }
 
-        int Factor { get; }
+        [XmlAttribute]
+        public int Factor { get; set; }
 
-        bool FactorSpecified { get; }
+        [XmlIgnore]
+        public bool FactorSpecified { get; set; }
     }
 }

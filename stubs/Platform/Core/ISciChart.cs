@@ -1,10 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Ethercat.EtherCATModuleClass;
 
 namespace PELTELOR.ElreVia.Core
 {
     public interface ISciChart
     {
-        IData Data { get; }
+        object Data { get; }
     }
 }

@@ -1,10 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
+// The part's EtherCAT module description schema class (read by the XmlSerializer), written from what its callers use.
+using System.Xml.Serialization;
+
 namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
 {
     public class EtherCATModuleVendor
     {
         public string Id { get; set; }
 
+        [XmlElement("Name")]
         public NameType[] Name { get; set; }
     }
 }

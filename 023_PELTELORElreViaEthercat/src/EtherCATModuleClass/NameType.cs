@@ -1,0 +1,14 @@
+// The part's EtherCAT module description schema class (read by the XmlSerializer), written from what its callers use.
+using System.Xml.Serialization;
+
+namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
+{
+    public class NameType
+    {
+        [XmlText]
+        public string Value { get; set; }
+
+        [XmlAttribute]
+        public string LcId { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+// The part's EtherCAT module description schema class (read by the XmlSerializer), written from what its callers use.
+using System.Xml.Serialization;
+
+namespace PELTELOR.ElreVia.Ethercat.EtherCATModuleClass
+{
+    public class PdoTypeEntryDataType
+    {
+        [XmlText]
+        public string Value { get; set; }
+    }
+}
