@@ -308,7 +308,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         public IParser CreateParser(object scanner)
         {
-            return null;
+            return scanner is IScanner ? CreateParser((IScanner)scanner) : null;
         }
 
         /// <summary>

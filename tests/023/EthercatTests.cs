@@ -181,6 +181,25 @@ namespace Tests.P023
         }
 
         [Fact]
+        public void AnESIFileIsConvertedAndASlaveOfItIsAddedBelowTheMaster()
+        {
+            var converter = Create<IDeviceDescriptionConverterFactory>("{" + TypeGuidAttribute.FromType(typeof(EthercatDeviceDescriptionConverterFactory)).Guid + "}").Create();
+            string stFile = Path.Combine(DataFolder, "IOTerminal.xml"), stDescription = Path.Combine(_folder, "DI2.devdesc.xml");
+            using (Stream stream = File.OpenRead(stFile))
+                Assert.True(converter.Import(stream, stFile));
+            Assert.Equal(1, converter.DeviceDescriptionCount);
+            using (Stream output = File.Create(stDescription))
+                converter.GetDeviceDescription(0, output);
+
+            // The typed ESI model (read by the serializer) gives the group of the device its subcategory.
+            Assert.Contains("Digital inputs", File.ReadAllText(stDescription));
+            var device = GenericDeviceObject.FromDescription(stDescription);
+            Guid slave = SystemInstances.ObjectMgr.AddObject(_project.Handle, _master, Guid.NewGuid(), device, "DI2", -1);
+            Assert.Equal("DI2 two digital inputs", Read(slave).DeviceInfo.Name);
+            Assert.True(Create<IUpdateDeviceParametersFactory2>("{EBA7F20C-EDE3-464e-A642-346E73B1E79E}").GetMatch(Read(slave), Connector(Read(slave))));
+        }
+
+        [Fact]
         public void TheNotificationIsASystemInstanceAndTheSafetyCatalogueFilterLeavesOtherObjectsAlone()
         {
             Assert.IsType<ETCNotification>(ComponentManager.Singleton.GetSystemInstance<IETCNotification2>());

@@ -245,7 +245,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>
         /// Reads a type declaration of elementary types, STRING/WSTRING with an optional length
         /// and ARRAY [lower..upper, ...] OF a type with literal borders; null for anything else
-        /// (a user-defined type, a pointer, BIT).
+        /// (a user-defined type, a pointer).
         /// </summary>
         public ICompiledType ParseTypeDeclaration()
         {
@@ -258,7 +258,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         static readonly Dictionary<string, TypeClass> s_elementary = new Dictionary<string, TypeClass>(StringComparer.OrdinalIgnoreCase)
         {
-            { "BOOL", TypeClass.Bool }, { "BYTE", TypeClass.Byte }, { "WORD", TypeClass.Word }, { "DWORD", TypeClass.DWord },
+            { "BOOL", TypeClass.Bool }, { "BIT", TypeClass.Bit }, { "BYTE", TypeClass.Byte }, { "WORD", TypeClass.Word }, { "DWORD", TypeClass.DWord },
             { "LWORD", TypeClass.LWord }, { "SINT", TypeClass.SInt }, { "INT", TypeClass.Int }, { "DINT", TypeClass.DInt },
             { "LINT", TypeClass.LInt }, { "USINT", TypeClass.USInt }, { "UINT", TypeClass.UInt }, { "UDINT", TypeClass.UDInt },
             { "ULINT", TypeClass.ULInt }, { "REAL", TypeClass.Real }, { "LREAL", TypeClass.LReal }, { "TIME", TypeClass.Time },
