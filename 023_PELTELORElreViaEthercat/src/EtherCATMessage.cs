@@ -1,4 +1,5 @@
 using System;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 
 namespace PELTELOR.ElreVia.Ethercat
@@ -68,6 +69,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	}
 
 	/// <summary>The message category of the EtherCAT part's online and configuration messages.</summary>
+	[TypeGuid("{9CC8B140-8EAA-476D-872D-68D1C65F8212}")]
 	public class EtherCATMessageCategory : IMessageCategory
 	{
 		static EtherCATMessageCategory s_instance = new EtherCATMessageCategory();
@@ -84,6 +86,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	}
 
 	/// <summary>The message category of the device description (ESI) import.</summary>
+	[TypeGuid("{BD4EB4C6-6D8E-4471-B501-F5C4EBC9D049}")]
 	public class ESIMessageCategory : IMessageCategory
 	{
 		static ESIMessageCategory s_instance = new ESIMessageCategory();

@@ -42,6 +42,7 @@ namespace Tests.P023
 
         public void Dispose()
         {
+            SystemInstances.MessageStorage.ClearMessages(EtherCATMessageCategory.Instance);
             _project.Close();
             Directory.Delete(_folder, true);
         }
