@@ -1,33 +1,68 @@
-// Not yet written: the skeleton of this class of the part, declared from what its callers use (see README, 020).
-using System;
 using System.Windows.Forms;
-
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
-using PELTELOR.ElreVia.OnlineUI.GatewayTree;
 
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
-    public class ChangeDeviceNameForm
+    /// <summary>
+    /// The dialog that asks a device's new name. Initialized with the device's node, OK sets the
+    /// node's NewName (the page writes it to the device); initialized with the old name, the caller
+    /// reads NewName.
+    /// </summary>
+    public class ChangeDeviceNameForm : Form
     {
+        readonly TextBox _tbName = new TextBox { Dock = DockStyle.Top };
+
         public ChangeDeviceNameForm()
         {
+            Text = "Change Device Name";
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterParent;
+            ShowInTaskbar = false;
+            MinimizeBox = MaximizeBox = false;
+            ClientSize = new System.Drawing.Size(320, 80);
+            Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+            Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
+            Controls.Add(_tbName);
+            Controls.Add(ok);
+            Controls.Add(cancel);
+            AcceptButton = ok;
+            CancelButton = cancel;
         }
+
+        /// <summary>The device's node (when initialized with one).</summary>
         public NetworkNode NetworkNode { get; set; }
 
-        public string NewName { get; set; }
-
-        public DialogResult ShowDialog(object arg0)
+        /// <summary>The name given.</summary>
+        public string NewName
         {
-            throw new NotImplementedException();
+            get { return _tbName.Text; }
+            set { _tbName.Text = value; }
         }
 
-        public void Initialize(object stOldDeviceName)
+        public DialogResult ShowDialog(object owner)
         {
-            throw new NotImplementedException();
+            IWin32Window window = owner as IWin32Window;
+            return window != null ? base.ShowDialog(window) : base.ShowDialog();
+        }
+
+        /// <summary>The device's node or its old name.</summary>
+        public void Initialize(object nodeOrOldName)
+        {
+            NetworkNode = nodeOrOldName as NetworkNode;
+            NewName = NetworkNode != null ? NetworkNode.Name : nodeOrOldName as string ?? string.Empty;
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            base.OnFormClosing(e);
+            if (e.Cancel || DialogResult != DialogResult.OK)
+                return;
+            if (NewName.Trim().Length == 0)
+            {
+                e.Cancel = true;
+                return;
+            }
+            if (NetworkNode != null)
+                NetworkNode.NewName = NewName;
         }
     }
 }

@@ -1,23 +1,15 @@
-// Not yet written: the skeleton of this class of the part, declared from what its callers use (see README, 020).
-using System;
-
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig;
-using PELTELOR.ElreVia.OnlineUI.GatewayTree;
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 {
+    /// <summary>The gateways of the communication page whose update (scan) is pending; a removed gateway leaves it.</summary>
     public class GatewayUpdateItemList
     {
-        public GatewayUpdateItemList()
+        readonly List<GatewayNetworkNode> _items = new List<GatewayNetworkNode>();
+
+        public void Remove(GatewayNetworkNode node)
         {
-        }
-        public void Remove(GatewayNetworkNode arg0)
-        {
-            throw new NotImplementedException();
+            _items.Remove(node);
         }
     }
 }
