@@ -143,6 +143,117 @@ namespace Tests.Part020
             }
         }
 
+        /// <summary>Answers the next dialog of type T that opens: its fields set by <paramref name="fill"/>, then OK.</summary>
+        static void Answer<T>(Action<T> fill) where T : Form
+        {
+            EventHandler idle = null;
+            idle = (sender, e) =>
+            {
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(form => form.Visible);
+                if (dialog == null)
+                    return;
+                Application.Idle -= idle;
+                fill(dialog);
+                dialog.DialogResult = DialogResult.OK;
+            };
+            Application.Idle += idle;
+        }
+
+        /// <summary>
+        /// Runs <paramref name="action"/> (which shows a dialog) with Mono's GDI+ errors of painting text
+        /// (InvalidParameter in the page's rich text box) handled: without a handler Mono opens its exception
+        /// dialog, which ends the modal loop of the dialog shown as if cancelled. Other exceptions of the
+        /// message loop fail the test.
+        /// </summary>
+        static T WithoutPaintErrors<T>(Func<T> action)
+        {
+            var errors = new System.Collections.Generic.List<Exception>();
+            System.Threading.ThreadExceptionEventHandler handler = (sender, e) =>
+            {
+                if (!(e.Exception is ArgumentException && e.Exception.StackTrace != null && e.Exception.StackTrace.Contains("System.Drawing.GDIPlus.CheckStatus")))
+                    errors.Add(e.Exception);
+            };
+            Application.ThreadException += handler;
+            try
+            {
+                T result = action();
+                Assert.Empty(errors);
+                return result;
+            }
+            finally
+            {
+                Application.ThreadException -= handler;
+            }
+        }
+
+        CommunicationPage OpenCommunicationPage(out NetworkModel network)
+        {
+            _frame.Show();
+            CommunicationPage page = Assert.IsType<CommunicationPage>(Open().Pages[0]);
+            network = (NetworkModel)Find<PELTELOR.ElreVia.Controls.Controls.TreeTableView>(page.Control).Model;
+            return page;
+        }
+
+        [Fact]
+        public void TheAddGatewayDialogAddsAGatewayThatThePageLists()
+        {
+            NetworkModel network;
+            CommunicationPage page = OpenCommunicationPage(out network);
+            string name = "Tests020Added" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Answer<GatewayForm>(dialog =>
+            {
+                dialog.GatewayName = name;
+                dialog.DriverGuid = LocalGatewayDriver.DRIVER_GUID;
+            });
+            WithoutPaintErrors(() => { page.AddGateway(); return 0; });
+            GatewayNetworkNode node = network.FindGatewayByName(name);
+            Assert.NotNull(node);
+            _gateway = node.Gateway;
+            Assert.Same(node, page.SelectedNetworkNode);
+            Assert.Equal(LocalGatewayDriver.DRIVER_GUID, _gateway.DriverGuid);
+            Assert.Contains(((IOnlineManager3)SystemInstances.OnlineMgr).GetGateways(), gateway => gateway.GatewayGuid == _gateway.GatewayGuid);
+        }
+
+        [Fact]
+        public void TheAddDeviceDialogAddsTheSimulatedDeviceByItsAddress()
+        {
+            AddLocalGateway();
+            NetworkModel network;
+            CommunicationPage page = OpenCommunicationPage(out network);
+            GatewayNetworkNode gateway = network.FindGateway(_gateway.GatewayGuid);
+            page.SelectedNetworkNode = gateway;
+            Answer<AddDeviceForm>(dialog => dialog.SystemAddress = SimulatedDevice.DEFAULT_ADDRESS);
+            WithoutPaintErrors(() => { page.AddDevice(); return 0; });
+            DeviceNetworkNode device = network.FindDevice(_gateway.GatewayGuid, SimulatedDevice.DEFAULT_ADDRESS);
+            Assert.NotNull(device);
+            Assert.Same(gateway, device.Parent);
+            Assert.Same(device, page.SelectedNetworkNode);
+        }
+
+        [Fact]
+        public void TheRenameDialogGivesTheScannedDeviceItsNewName()
+        {
+            AddLocalGateway();
+            NetworkModel network;
+            CommunicationPage page = OpenCommunicationPage(out network);
+            GatewayNetworkNode gateway = network.FindGateway(_gateway.GatewayGuid);
+            page.SelectedNetworkNode = gateway;
+            Run("devicecommunication", "scannetwork");
+            WaitFor(() => gateway.ChildCount > 0 && !gateway.NetworkScanInProgress);
+            for (int i = 0; i < 20; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(25);
+            }
+            DeviceNetworkNode device = Assert.IsType<DeviceNetworkNode>(gateway.GetChild(0));
+            page.SelectedNetworkNode = device;
+            // The simulated device keeps its node name (it offers no renaming service): the new name goes to the page's node,
+            // and the page returns it for the command to write to the device.
+            Answer<ChangeDeviceNameForm>(dialog => dialog.NewName = "Renamed020");
+            Assert.Equal("Renamed020", WithoutPaintErrors(page.ChangeDeviceName));
+            Assert.Equal("Renamed020", device.NewName);
+        }
+
         [Fact]
         public void TheEditorOpensOnTheControllerWithItsPages()
         {

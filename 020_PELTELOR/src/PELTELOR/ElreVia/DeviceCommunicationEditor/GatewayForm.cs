@@ -82,7 +82,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
         public NetworkNode GatewayNetworkNode { get; set; }
 
         /// <summary>The driver of the given guid is selected (when the online manager has it).</summary>
-        public Guid DriverGuid
+        internal Guid DriverGuid
         {
             get { IGatewayDriver driver = _cbDriver.SelectedItem as IGatewayDriver; return driver == null ? Guid.Empty : driver.DriverGuid; }
             set
