@@ -228,6 +228,8 @@ namespace Tests.Part020
             Assert.NotNull(device);
             Assert.Same(gateway, device.Parent);
             Assert.Same(device, page.SelectedNetworkNode);
+            // Its name is the node name the device gives.
+            Assert.Equal(SimulatedDevice.Find(SimulatedDevice.DEFAULT_ADDRESS).NodeName, device.Name);
         }
 
         [Fact]

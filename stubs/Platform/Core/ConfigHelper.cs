@@ -11,9 +11,18 @@ namespace PELTELOR.ElreVia.Core
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// A setting of the device's configuration: the node name (SysTarget/NodeName) from the device's
+        /// target identification; the device stand-ins hold no other settings (null).
+        /// </summary>
         public static string ReadConfigString(IOnlineDevice5 onlDev, string arg1, string arg2)
         {
-            throw new NotImplementedException();
+            IOnlineDevice8 device = onlDev as IOnlineDevice8;
+            if (device == null || arg1 != "SysTarget" || arg2 != "NodeName")
+                return null;
+            string stDeviceName, stVendorName, stNodeName;
+            device.GetTargetIdent(out stDeviceName, out stVendorName, out stNodeName);
+            return string.IsNullOrEmpty(stNodeName) ? null : stNodeName;
         }
     }
 }
