@@ -192,7 +192,7 @@ namespace Tests.P006
                 {
                     frame.Show();
                     var view = (IPOUEditor)frame.OpenEditorView(om.GetMetaObjectStub(project.Handle, guid), Guid.Empty, null);
-                    var editor = (CFCEditor)view.ImplementationEditorView;
+                    var editor = ((Control)view).Controls.OfType<CFCEditor>().Single();
                     editor.SelectedPageIds = new[] { page.Id };
                     editor.Adapter.Control.Focus();
                     editor.Adapter.Select(new[] { boxes[1] }, false);
