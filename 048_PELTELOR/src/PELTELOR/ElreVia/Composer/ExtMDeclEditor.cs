@@ -381,6 +381,15 @@ namespace PELTELOR.ElreVia.Composer
 		{
 			return mos1.ProjectHandle == mos2.ProjectHandle && FolderGuid(mos1) == FolderGuid(mos2);
 		}
+
+		/// <summary>
+		/// The folder of the POUs view that holds the object, Guid.Empty when it lies in none.
+		/// </summary>
+		private static Guid FolderGuid(IMetaObjectStub mos)
+		{
+			ISVFoldersProperty folders = CleanupAddFolder.GetFolderProperty(mos);
+			return folders == null ? Guid.Empty : folders.GetParentObject(ObjHelper.GUID_SVPOUS);
+		}
 		#endregion
 		
 		private void Refresh(string stDeclText)

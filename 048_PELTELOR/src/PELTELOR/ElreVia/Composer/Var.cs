@@ -129,6 +129,11 @@ namespace PELTELOR.ElreVia.Composer
 			get { return this.m_v; }
 		}
 
+		IVariable IVar.Var
+		{
+			get { return this.m_v; }
+		}
+
 		/// <summary>
 		/// Get the kind of this variable.
 		/// </summary>
@@ -270,6 +275,12 @@ namespace PELTELOR.ElreVia.Composer
 		{
 			get { return this.m_vBase.Kind; }
 		}
+		// An array element has no variable of its own.
+		IVariable IVar.Var
+		{
+			get { return null; }
+		}
+
 		#endregion
 	}
 }
