@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Declarations;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Composer
@@ -309,7 +308,7 @@ namespace PELTELOR.ElreVia.Composer
             // Because of the bRes gate, once one task has failed, the existence lookup is skipped
             // for the remaining standard tasks; tasks that are not set are still reported. Fixed
             // tasks are never looked up.
-            if (bRes && mti != null && 0 == (mti.Flags & ST_StandardTaskInfoFlags.FixedTask))
+            if (bRes && mti != null && 0 == (mti.Flags & EModuleStandardTaskFlags.TaskFixed))
             {
                string stDestApp = GenH.GetHomeLocationTL(md, mi);
                // A pool module can run in any application, so its task must exist in every known

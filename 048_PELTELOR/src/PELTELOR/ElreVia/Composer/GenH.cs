@@ -1242,13 +1242,13 @@ namespace PELTELOR.ElreVia.Composer {
                     continue;
                 }
 
-                if ((imti.Flags & EModuleTaskFlags.HAS_IOINPUT) != 0) {
+                if ((imti.Flags & EModuleStandardTaskFlags.IoTask) != 0) {
                     return GetRefForStandardTask(task);
                 }
             }
 
             foreach (IModuleCustomTaskInfo cti in tli.CustomTasks) {
-                if ((cti.Flags & EModuleTaskFlags.HAS_IOINPUT) != 0) {
+                if ((cti.Flags & EModuleCustomTaskFlags.IoTask) != 0) {
                     return GetRefForCustomTask(cti);
                 }
             }

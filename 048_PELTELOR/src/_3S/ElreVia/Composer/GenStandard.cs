@@ -1713,7 +1713,7 @@ namespace PELTELOR.ElreVia.Composer
                     // Only custom tasks flagged as embedded may reuse an existing user task with
                     // matching interval and priority. Otherwise a TASK_<instance>_<method> task is
                     // found or created.
-                    if((mcti.Flags & EModuleCustomTaskInfoFlags.HasEmbeddedTask) != 0)
+                    if((mcti.Flags & EModuleCustomTaskFlags.HasEmbeddedTask) != 0)
                     {
                         gdTask = FindMatchingTask(args.ProjectHandle, gdApp, mcti);
                     }
