@@ -6,5 +6,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     public interface IConstantEvaluator
     {
         ILiteralValue Evaluate(string stExpression);
+
+        ILiteralValue Evaluate(IExpression expression);
     }
 }

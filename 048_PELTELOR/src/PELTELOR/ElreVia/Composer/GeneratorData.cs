@@ -26,6 +26,15 @@ namespace PELTELOR.ElreVia.Composer {
         [StorageVersion("3.5.2.0"), DefaultSerialization("StoredDevTree")]
         [DefaultDuplication(DuplicationMethod.Deep), StorageIgnorable]
         private GenDevStoredDevices m_StoredDevTree = new GenDevStoredDevices();
+
+        [StorageVersion("3.5.3.0"), DefaultSerialization("IgnorePreviouslyUnknownModulesGenerators")]
+        [DefaultDuplication(DuplicationMethod.Deep), StorageIgnorable]
+        private bool m_bIgnorePreviouslyUnknownModulesGenerators;
+
+        public bool IgnorePreviouslyUnknownModulesGenerators {
+            get { return m_bIgnorePreviouslyUnknownModulesGenerators; }
+            set { m_bIgnorePreviouslyUnknownModulesGenerators = value; }
+        }
         
         public GeneratorData()
             : base(null, new Type[0]) {

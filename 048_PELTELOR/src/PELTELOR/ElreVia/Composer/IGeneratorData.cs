@@ -43,5 +43,11 @@ namespace PELTELOR.ElreVia.Composer
 		/// Saves the serialized object devices stored by the generator
 		/// </summary>
 		GenDevStoredDevices StoredDevices { get; set;}
+
+		/// <summary>
+		/// Reading the module declarations fills a fresh module repository, so modules and
+		/// generators no longer declared drop out.
+		/// </summary>
+		bool IgnorePreviouslyUnknownModulesGenerators { get; set; }
 	}
 }

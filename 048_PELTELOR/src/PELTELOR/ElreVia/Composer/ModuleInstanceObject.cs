@@ -338,6 +338,29 @@ namespace PELTELOR.ElreVia.Composer
             dict.Insert(pvNew.DeclId, new DataItem(pvNew.Value));
         }
 
+        /// <summary>
+        /// Brings the stored parameter values to the string format: a value stored as a value of
+        /// its type (a number, a bool) is written as the IEC literal of the parameter's declared
+        /// type. Values without a declaration in md, or that no literal represents, stay.
+        /// </summary>
+        public void UpdateParamValues(IModule md)
+        {
+            AssertIsToModify();
+            IModuleDataDictW dict = ParamDict;
+            foreach (KeyValuePair<string, IModuleDataElem> kvp in new List<KeyValuePair<string, IModuleDataElem>>(dict.Elems))
+            {
+                object value = DataH.ItemVal(kvp.Value);
+                if (value == null || value is string)
+                    continue;
+                IModuleParamDecl pd = Fun.Find(delegate(IModuleParamDecl d) { return GenH.StrEqCI(d.Id, kvp.Key); }, md.Params);
+                if (pd == null)
+                    continue;
+                string stLiteral = UpdateParamValuesCommand.ToIECLiteral(CompileInfo.Singleton, md.FBDeclaration, value, pd.Type);
+                if (stLiteral != null)
+                    dict.Set(kvp.Key, new DataItem(stLiteral));
+            }
+        }
+
         #endregion
 
         #region IModuleConnection implementation
