@@ -25,7 +25,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 		private readonly LList<IPSChange> _transaction = new LList<IPSChange>();
 
 		/// <summary>A change of one node.</summary>
-		private class PSChange : IPSChange, IPSAdd
+		private class PSChange : IPSChange, IPSAdd, IPSMove, IPSRename
 		{
 			public PSChange(PSChangeAction action, IPSNode affectedNode)
 			{
@@ -39,6 +39,12 @@ namespace PELTELOR.ElreVia.ObjectManager
 
 			/// <summary>For an add, the original that was pasted; null for a plain add.</summary>
 			public object PastedObject { get; set; }
+
+			/// <summary>For a move, the node of the parent before it.</summary>
+			public IPSNode OldParentNode { get; set; }
+
+			/// <summary>For a rename, the name before it.</summary>
+			public string OldName { get; set; }
 		}
 
 		public ProjectStructure(Project project)
@@ -261,7 +267,12 @@ namespace PELTELOR.ElreVia.ObjectManager
 		{
 			if (null == node)
 				return;
-			IPSChange[] changes = new IPSChange[] { new PSChange(action, node) { PastedObject = pastedObject } };
+			RaiseChanged(new PSChange(action, node) { PastedObject = pastedObject });
+		}
+
+		private void RaiseChanged(PSChange change)
+		{
+			IPSChange[] changes = new IPSChange[] { change };
 			if (null != Changed)
 				Changed(this, new PSChangedEventArgs(changes));
 			_transaction.AddRange(changes);
@@ -298,12 +309,16 @@ namespace PELTELOR.ElreVia.ObjectManager
 
 		internal void HandleObjectMoved(ObjectMovedEventArgs e)
 		{
-			RaiseChanged(PSChangeAction.Move, FindNode(e.ObjectGuid, false));
+			IPSNode node = FindNode(e.ObjectGuid, false);
+			if (null != node)
+				RaiseChanged(new PSChange(PSChangeAction.Move, node) { OldParentNode = Guid.Empty == e.OldParentObjectGuid ? null : FindNode(e.OldParentObjectGuid, false) });
 		}
 
 		internal void HandleObjectRenamed(ObjectRenamedEventArgs e)
 		{
-			RaiseChanged(PSChangeAction.Rename, FindNode(e.ObjectGuid, false));
+			IPSNode node = FindNode(e.ObjectGuid, false);
+			if (null != node)
+				RaiseChanged(new PSChange(PSChangeAction.Rename, node) { OldName = e.OldName });
 		}
 
 		internal void HandleUndoMgrActionUndone(UndoEventArgs e)
