@@ -402,7 +402,21 @@ namespace PELTELOR.ElreVia.Core.Components
                 }
             }
             if (AllSystemInstancesCreated != null)
-                AllSystemInstancesCreated(this, EventArgs.Empty);
+            {
+                // Each listener on its own, as the initializations above: one that fails (a
+                // Windows Forms event without a display) keeps the others from none.
+                foreach (EventHandler handler in AllSystemInstancesCreated.GetInvocationList())
+                {
+                    try
+                    {
+                        handler(this, EventArgs.Empty);
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.Error.WriteLine("Initialization of {0} failed: {1}", handler.Target == null ? handler.Method.DeclaringType.FullName : handler.Target.GetType().FullName, ex.Message);
+                    }
+                }
+            }
         }
 
         /// <summary>
