@@ -189,12 +189,6 @@ namespace Tests.P053
             Assert.Equal(new[] { target, dropped }, Shown());
         }
 
-        [PELTELOR.ElreVia.Core.Components.TypeGuid("{97F48D64-A2A3-4856-B640-75C046E37EA9}")]
-        class CompileCategory : IMessageCategory
-        {
-            public string Text { get { return "Compile"; } }
-        }
-
         class Message : IMessage
         {
             public string Text { get; set; }
@@ -212,7 +206,7 @@ namespace Tests.P053
             Guid parent = Add(Guid.Empty, "Parent");
             Guid child = Add(parent, "Child");
             Show();
-            var category = new CompileCategory();
+            var category = new PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompilerMessageCategory();
             SystemInstances.MessageStorage.AddMessage(category, new Message { Text = "info", Severity = Severity.Information, ObjectGuid = child, ProjectHandle = H });
             Assert.Null(_control.Model.GetAssociatedMessages(child));
 
