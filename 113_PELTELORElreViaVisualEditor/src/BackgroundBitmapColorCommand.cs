@@ -5,7 +5,6 @@ using System.Resources;
 using System.Drawing;
 using PELTELOR.ElreVia.VisualData;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Undo;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualElem;

@@ -1,11 +1,9 @@
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Attributes;           //AttributeHandler
-using PELTELOR.ElreVia.Core.Appearance;           //Canvas
 using PELTELOR.ElreVia.Core.Commands;             //MethodCommand
 using PELTELOR.ElreVia.Core.Components;           //TypeGuid
 using PELTELOR.ElreVia.Core.Documents;            // IDocument
 using PELTELOR.ElreVia.Core.Objects;              //Tree<IObject>
-using PELTELOR.ElreVia.Core.PropertyView;         //PropertyCategoryAttribute
 using System.Drawing;
 using System.Drawing.Drawing2D;                     // GraphicsPath
 using System.Drawing.Text;                          // TextLayout

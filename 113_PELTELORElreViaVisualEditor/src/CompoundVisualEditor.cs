@@ -11,7 +11,6 @@ using System.ComponentModel;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.VisualEditor.Hotkeys;
-using PELTELOR.ElreVia.Controls.SuTreeView;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Core.Components;

@@ -3,6 +3,7 @@ using System.Drawing;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {

@@ -1,7 +1,6 @@
 using System;
 
 using PELTELOR.ElreVia.VisualElem;
-using PELTELOR.ElreVia.Core.UndoRedo;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualObject;
 using System.Collections.Generic;

@@ -2,18 +2,11 @@ using System;
 using System.Collections.Generic;
 
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Behaviors;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Content;
-using PELTELOR.ElreVia.Core.Drawing;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Project;
-using PELTELOR.ElreVia.Core.ProjectStorage;
-using PELTELOR.ElreVia.Core.PropertyView;
 using PELTELOR.ElreVia.Core.Storage;
-using PELTELOR.ElreVia.Core.UserMessages;
 using PELTELOR.ElreVia.Core.Validation;
 
 using PELTELOR.ElreVia.VisualEditor;

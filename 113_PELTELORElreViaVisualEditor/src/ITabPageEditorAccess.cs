@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.ImagePool;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualObject;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.ImagePool;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;

@@ -12,11 +12,10 @@ using PELTELOR.ElreVia.VisuGenerated;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.VisualObject;
 
-using PELTELOR.ElreVia.VisualEditor.GeneratedVisu;
 using PELTELOR.ElreVia.VisualEditor.Styles;
 using System.Diagnostics;
 using PELTELOR.ElreVia.ConvertedIECCode;
-using PELTELOR.ElreVia.VisualEditor.GeneratedVisu.Common;
+using Messages = PELTELOR.ElreVia.Core.Messages;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {

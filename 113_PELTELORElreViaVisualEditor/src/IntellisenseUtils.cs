@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.ReferenceResolution;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 using PELTELOR.ElreVia.InputAssistant;

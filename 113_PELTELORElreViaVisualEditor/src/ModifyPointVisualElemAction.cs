@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 
-using PELTELOR.ElreVia.Core.UndoRedo;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualElem;
 

@@ -1,6 +1,5 @@
 using System;
 
-using PELTELOR.ElreVia.Core.UndoRedo;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.Utilities;
 

@@ -5,6 +5,7 @@ using PELTELOR.ElreVia.Core.Components;
 using System.Diagnostics;
 using System.Collections;
 using System.Drawing;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {

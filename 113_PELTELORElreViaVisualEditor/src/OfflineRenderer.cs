@@ -12,7 +12,6 @@ using PELTELOR.ElreVia.Core.Devices;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.UndoService;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.ApplicationObject;
@@ -21,6 +20,7 @@ using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualEditor;
 using PELTELOR.ElreVia.VisualPaintCommands;
 using PELTELOR.ElreVia.VisualStyles;
+using PELTELOR.ElreVia.VisualElem.VisualStyles;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {

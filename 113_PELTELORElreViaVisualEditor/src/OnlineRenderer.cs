@@ -203,13 +203,13 @@ namespace PELTELOR.ElreVia.VisualEditor
 
 		public void HandleKey(EventDescription ed)
 		{
-			if (ed.dwTag == (uint)EventTag.VISU_KEYCHAR)
+			if (ed.dwTag == (uint)EventTags.Char)
 			{
 				HandleKeyChar(ed);
 				return;
 			}
 			// Any tag other than VISU_KEYCHAR and VISU_KEYDOWN is handled as a key up.
-			HandleKey(ed.dwTag == (uint)EventTag.VISU_KEYDOWN, (Keys)ed.dwParam1, (Keys)ed.dwParam2);
+			HandleKey(ed.dwTag == (uint)EventTags.KeyDown, (Keys)ed.dwParam1, (Keys)ed.dwParam2);
 		}
 
 		private void HandleKey(bool bDown, Keys key, Keys modifiers)
@@ -234,7 +234,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 				}
 
 				EventDescription ed = new EventDescription();
-				ed.dwTag = bDown ? (uint)EventTag.VISU_KEYDOWN : (uint)EventTag.VISU_KEYUP;
+				ed.dwTag = bDown ? (uint)EventTags.KeyDown : (uint)EventTags.KeyUp;
 				ed.dwParam1 = dwPhysKey;
 				ed.dwParam2 = OnlineKeyMapping.MapModifieres(modifiers);
 				ExecuteEvent(ed);
@@ -266,15 +266,15 @@ namespace PELTELOR.ElreVia.VisualEditor
 				switch (mtType)
 				{
 					case MessageType.MouseDown:
-						ed.dwTag = (uint)EventTag.VISU_MOUSEDOWN;
+						ed.dwTag = (uint)EventTags.MouseDown;
 						break;
 					case MessageType.MouseUp:
 						// Any open text entry is sent before the mouse-up event itself.
 						PostEnterEditControl();
-						ed.dwTag = (uint)EventTag.VISU_MOUSEUP;
+						ed.dwTag = (uint)EventTags.MouseUp;
 						break;
 					case MessageType.MouseMove:
-						ed.dwTag = (uint)EventTag.VISU_MOUSEMOVE;
+						ed.dwTag = (uint)EventTags.MouseMove;
 						break;
 				}
 				ExecuteEvent(ed);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using PELTELOR.ElreVia.Core.UndoRedo;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.PropertyView;
 

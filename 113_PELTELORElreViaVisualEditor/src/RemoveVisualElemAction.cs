@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 
-using PELTELOR.ElreVia.Core.UndoRedo;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
 

@@ -11,7 +11,6 @@ using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Dependencies;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.ObjectManagerUtilities;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.TraceConfigInterface;
 using PELTELOR.ElreVia.VisualObject;
 
 

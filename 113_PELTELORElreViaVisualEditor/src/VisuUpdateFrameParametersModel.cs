@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.VisualElem.VisualizationStyles;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
 

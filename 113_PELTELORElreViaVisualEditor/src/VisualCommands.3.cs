@@ -13,7 +13,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.Core.ObjectEvents;
 using PELTELOR.ElreVia.Controls.Common;
 using PELTELOR.ElreVia.Controls;
 

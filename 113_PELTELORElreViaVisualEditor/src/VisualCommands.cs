@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.Core;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Documents;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Undo;
 using IEC = System.Xml;
 using PELTELOR.ElreVia.VisualData;
 using PELTELOR.ElreVia.VisualObject;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Reference;
 using PELTELOR.ElreVia.ProjectCompare;
 using PELTELOR.ElreVia.TextDocument;
 using PELTELOR.ElreVia.Utilities;

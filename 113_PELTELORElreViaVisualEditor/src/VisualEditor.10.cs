@@ -19,9 +19,6 @@ using PELTELOR.ElreVia.ToolBox;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.XmlUtilities;
-using PELTELOR.Components.Device.OnlineExplorer;
-using PELTELOR.Components.Device.OnlineExplorerView;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 
 namespace PELTELOR.ElreVia.VisualEditor
@@ -427,6 +424,8 @@ namespace PELTELOR.ElreVia.VisualEditor
 			}
 		}
 		
+		private System.EventHandler cv;
+
 		/// <seealso cref="IVisualElemListProvider" />
 		public event System.EventHandler VisualElemListUpdate
 		{

@@ -21,6 +21,7 @@ using System.Diagnostics;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.ImagePool;
 using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.VisualElem.VisualArea;
 
 
 namespace PELTELOR.ElreVia.VisualEditor

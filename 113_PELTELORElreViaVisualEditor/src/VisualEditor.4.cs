@@ -11,25 +11,18 @@ namespace PELTELOR.ElreVia.VisualEditor
 	using PELTELOR.ElreVia.Core;
 	using PELTELOR.ElreVia.Core.Views;
 	using PELTELOR.ElreVia.Core.Validation;
-	using PELTELOR.ElreVia.Core.CommandConfiguration;
 	using PELTELOR.ElreVia.VisualObject;
 
 	using PELTELOR.ElreVia.PropertyView;
-	using PELTELOR.ElreVia.PropertyView.DataObjects;
-	using PELTELOR.ElreVia.PropertyView.EditorViews;
 
 	using PELTELOR.ElreVia.OnlineUI;
 	using PELTELOR.ElreVia.ToolBox;
-	using PELTELOR.ElreVia.VisualObject.ToolBoxHandling;
 
 	using PELTELOR.ElreVia.Utilities;
 	using PELTELOR.ElreVia.Core.Components;
-	using PELTELOR.ElreVia.Core.Notifications;
 
-	using PELTELOR.ElreVia.Core.ErrorNavigation;
 	using System.Diagnostics;
 	using PELTELOR.ElreVia.VisualElem;
-	using PELTELOR.ElreVia.VisualObject.CommandHandling;
 
 	using System.Runtime.CompilerServices;
 	using PELTELOR.ElreVia.Controls;
@@ -37,8 +30,6 @@ namespace PELTELOR.ElreVia.VisualEditor
 	using PELTELOR.ElreVia.Core.OnlineHelp;
 	using PELTELOR.ElreVia.VisuGenerated;
 	using PELTELOR.ElreVia.Core.LanguageModel;
-	using PELTELOR.ElreVia.Core.LanguageModel.StGen;
-	using PELTELOR.ElreVia.Core.LanguageModel.StGen.Metasyntax;
 	using System.Diagnostics.CodeAnalysis;
 
 	/// <summary>

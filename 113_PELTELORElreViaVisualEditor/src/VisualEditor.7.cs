@@ -18,11 +18,9 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Editor;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Options;
-using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.LibManObject;
@@ -51,6 +49,8 @@ namespace PELTELOR.ElreVia.VisualEditor
         IHasToolBoxItems2
     {
         #region Hotkeys
+
+        private EventHandler ct;
 
         internal event EventHandler HotkeysReload
         {
@@ -828,6 +828,8 @@ namespace PELTELOR.ElreVia.VisualEditor
         #endregion
 
         #region IPropertyViewModelProvider2 Members
+
+        private PropertyViewModelEventHandler cu;
 
         /// <summary>
         /// Occurs when one or more properties of the property view were changed.

@@ -14,19 +14,14 @@ namespace PELTELOR.ElreVia.VisualEditor
     
     using PELTELOR.ElreVia.Core;
     using PELTELOR.ElreVia.Core.Components;
-    using PELTELOR.ElreVia.Core.CheckReferences;
     using PELTELOR.ElreVia.Core.Messages;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.Core.OnlineHelp;
     using PELTELOR.ElreVia.Core.Options;
-    using PELTELOR.ElreVia.Core.Reference;
     using PELTELOR.ElreVia.Core.Views;
     using PELTELOR.ElreVia.Core.Online;
     using PELTELOR.ElreVia.VisualElem;
-    using PELTELOR.ElreVia.VisualElem.Connections;
-    using PELTELOR.ElreVia.VisualElem.ObjectPath;
     using PELTELOR.ElreVia.VisualElemRepository;
-    using PELTELOR.ElreVia.VisualGenerated;
     using PELTELOR.ElreVia.VisualObject;
     using PELTELOR.ElreVia.VisualPaintCommands;
 

@@ -12,22 +12,21 @@ using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualStyles;
 
 using PELTELOR.ElreVia.VisualEditor;
-using PELTELOR.ElreVia.VisualEditor.VisualPaintCommands;
+using PELTELOR.ElreVia.VisualPaintCommands;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.VisualElemCat;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.ToolBox;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.Controls.CommandBar;
 using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.LibraryManagerUtilities;
+using PELTELOR.ElreVia.VisualElem.VisualStyles;
+using PELTELOR.ElreVia.ControlsContrib.CommandBar;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {

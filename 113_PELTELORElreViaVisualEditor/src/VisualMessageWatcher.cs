@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.OnlineUI;
 using System;
 
 
-using PELTELOR.ElreVia.Core.Xml;
 
 using PELTELOR.ElreVia.VisualObject;
 

@@ -3,18 +3,12 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.Object2Text;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.PropertyViewUtilities;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.SubObject;
 using PELTELOR.ElreVia.Core.TargetSettings;
-using PELTELOR.ElreVia.Core.Text;
 using PELTELOR.ElreVia.Refactoring;
 using PELTELOR.ElreVia.RuntimeStorage;
 using PELTELOR.ElreVia.TaskConfigUtilities;
-using PELTELOR.ElreVia.TextListObject;
 using System.Collections;
 using System.Diagnostics;
 using System.Drawing;
@@ -26,12 +20,9 @@ using PELTELOR.ElreVia.ConvertedIECCode;
 using PELTELOR.ElreVia.Controls;
 
 using System;
-using PELTELOR.ElreVia.Core.Gateway;
-using PELTELOR.ElreVia.Core.SymbolCoding;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualElemRepository;
-using PELTELOR.ElreVia.VisualElemRepository.Language;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 
 namespace PELTELOR.ElreVia.VisualEditor

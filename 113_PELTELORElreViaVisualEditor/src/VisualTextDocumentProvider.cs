@@ -3,8 +3,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Plugins;
-using PELTELOR.ElreVia.Core.StatusBar;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.IECTextEditor;

@@ -3,8 +3,6 @@ using System;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Projects;
-using PELTELOR.ElreVia.Core.Extensions;
 using PELTELOR.ElreVia.ToolBox;
 using PELTELOR.ElreVia.VisualElemRepository;
 using System.Drawing;

@@ -15,6 +15,7 @@ using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 
 using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualStyles;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {

@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.TargetSettings;
-using PELTELOR.ElreVia.Core.ObjectProperty;
 using System.Diagnostics;
 
 namespace PELTELOR.ElreVia.VisualEditor

@@ -1,6 +1,5 @@
 using System;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.DataAccess;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.VisualObject;
 

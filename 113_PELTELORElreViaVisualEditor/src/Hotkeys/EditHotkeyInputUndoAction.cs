@@ -1,9 +1,7 @@
 using System;
 using System.Diagnostics;
 
-using PELTELOR.ElreVia.Core.BitStreamSerialization;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.UndoRedo;
 using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.VisualEditor.Hotkeys

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.ProjectCompare;

@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.VisualElem;
-using PELTELOR.ElreVia.Core.DataAccess;
 
 namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
 {

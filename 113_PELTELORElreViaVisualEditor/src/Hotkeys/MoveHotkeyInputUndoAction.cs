@@ -1,8 +1,6 @@
 using System.Diagnostics;
 
-using PELTELOR.ElreVia.Core.BitStreamSerialization;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.UndoRedo;
 
 namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
 {

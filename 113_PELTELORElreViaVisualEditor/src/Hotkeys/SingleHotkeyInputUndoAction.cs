@@ -1,6 +1,5 @@
 using System;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.DataAccess;
 using PELTELOR.ElreVia.VisualObject;
 using System.Collections.Generic;
 using System.CodeDom.Compiler;

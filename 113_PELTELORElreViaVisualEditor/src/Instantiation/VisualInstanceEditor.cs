@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.UndoRedo;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.VisualObject;

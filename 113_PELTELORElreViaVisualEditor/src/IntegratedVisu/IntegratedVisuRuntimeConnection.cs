@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.VisualPaintCommands;
 using System.Diagnostics;
 using System.Drawing;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.VisualEditor.ConnectionFiles;
 
 namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
 {

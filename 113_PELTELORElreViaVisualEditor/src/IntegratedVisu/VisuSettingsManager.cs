@@ -3,7 +3,6 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
 	using System;
 	using PELTELOR.ElreVia.ConvertedIECCode;
 	using PELTELOR.ElreVia.ObjectManagerUtilities;
-	using PELTELOR.ElreVia.TraceConfigInterface;
 	using PELTELOR.ElreVia.Core;
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.VisuGenerated;

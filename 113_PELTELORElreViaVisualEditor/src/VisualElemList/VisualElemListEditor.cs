@@ -15,7 +15,6 @@ using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Controls.Collections;
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.VisualEditor.Properties;
 using PELTELOR.ElreVia.VisualEditor.VisualElemList;
 
 namespace PELTELOR.ElreVia.VisualEditor.VisualElemList

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualEditor.VisualElemList
 {

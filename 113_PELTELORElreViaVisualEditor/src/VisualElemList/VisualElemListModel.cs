@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualEditor.VisualElemList
 {

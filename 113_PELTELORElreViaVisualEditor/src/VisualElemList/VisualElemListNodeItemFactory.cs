@@ -2,7 +2,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.PlugIns;
-using PELTELOR.ElreVia.VisualEditor.Properties;
 using PELTELOR.ElreVia.VisualEditor.VisualElemList;
 
 namespace PELTELOR.ElreVia.VisualEditor.VisualElemList

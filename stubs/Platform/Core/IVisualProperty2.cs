@@ -8,6 +8,6 @@ namespace PELTELOR.ElreVia.Core
     {
         Size Size { get; }
 
-        object VisuSizeMode { get; }
+        VisualVisuSizeMode VisuSizeMode { get; }
     }
 }

@@ -1,6 +1,5 @@
 using System.Drawing;
 
-using PELTELOR.ElreVia.Utilities.Conversion;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Controls;
 using static PELTELOR.ElreVia.Core.SystemInstances;

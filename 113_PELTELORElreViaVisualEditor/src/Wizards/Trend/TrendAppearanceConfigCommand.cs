@@ -6,10 +6,8 @@ using PELTELOR.ElreVia.Core;
 using System.Diagnostics.CodeAnalysis;
 using PELTELOR.ElreVia.Core.Attributes;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Logging;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
-using PELTELOR.ElreVia.Core.ProjectTree;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 
 using PELTELOR.ElreVia.VisualEditor.Wizards.Trace;

@@ -9,14 +9,11 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Attributes;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Logging;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using static PELTELOR.ElreVia.Core.SystemInstances;
-using PELTELOR.ElreVia.Core.Utilities;
 
 using PELTELOR.ElreVia.VisualEditor.Wizards.AlarmTable;
 using PELTELOR.ElreVia.VisualEditor.Wizards.Trace;
-using PELTELOR.ElreVia.Utilities.Conversion;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 using PELTELOR.ElreVia.VisualElem;
 

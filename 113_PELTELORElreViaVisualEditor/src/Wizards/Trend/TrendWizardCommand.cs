@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Objects;
 using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.ExtensibilityPoints;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualEditor.Wizards.Common;
 using PELTELOR.ElreVia.Core.OnlineHelp;

@@ -12,7 +12,6 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.TraceConfigInterface;
 
 namespace PELTELOR.ElreVia.VisualEditor.Wizards.Trend
 {

@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.ProjectCompare;
 
-using PELTELOR.ElreVia.Core.Global.ObjectWrapperServices;
 
 
 namespace PELTELOR.ElreVia.VisualEditor {

@@ -14,7 +14,7 @@ using PELTELOR.ElreVia.ObjectManager;
 using PELTELOR.ElreVia.VisualEditor;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.ProjectCompare;
-using PELTELOR.ElreVia.Core.Global.ObjectWrapperServices;
+using PELTELOR.ElreVia.Core.Objects;
 
 
 namespace PELTELOR.ElreVia.VisualEditor {

@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.ConvertedIECCode;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisuGenerated;
-using PELTELOR.ElreVia.VisuGenerated.VisualElement;
 
 namespace PELTELOR.ElreVia.VisualEditor.OfflinePainting
 {

@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 using System.Drawing;
 
-namespace PELTELOR.ElreVia.VisualEditor.VisualPaintCommands
+namespace PELTELOR.ElreVia.VisualPaintCommands
 {
     public interface IVisualPaintCommandFactoryEx2 : IVisualPaintCommandFactoryEx
     {

@@ -1,5 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.VisualEditor.VisualPaintCommands
+namespace PELTELOR.ElreVia.VisualPaintCommands
 {
     public interface IVisualPaintCommand
     {
