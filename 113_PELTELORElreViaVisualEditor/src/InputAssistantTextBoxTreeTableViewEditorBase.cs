@@ -8,6 +8,7 @@ using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
+using Components = PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {

@@ -6,6 +6,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualElem;
+using Components = PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {

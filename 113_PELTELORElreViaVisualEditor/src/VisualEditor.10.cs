@@ -845,7 +845,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 					}
 
 					// The property view is refreshed once per batch rather than once per event.
-					if (editor._dragInfo.ObjectDrag != DragInfo.DragType.None)
+					if (editor._dragInfo.ObjectDrag != DragType.IDLE)
 					{
 						editor.UpdatePropertyView();
 					}

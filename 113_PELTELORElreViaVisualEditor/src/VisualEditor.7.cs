@@ -980,7 +980,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                 {
                     // Property values are applied only when no drag is running or one is just
                     // starting; during a drag only the render cache is invalidated.
-                    if (_dragInfo.ObjectDrag == DragType.None || _dragInfo.ObjectDrag == DragType.START)
+                    if (_dragInfo.ObjectDrag == DragType.IDLE || _dragInfo.ObjectDrag == DragType.START)
                     {
                         Debug.Assert(nodeIndex < e.Nodes.Length && nodeIndex < e.Values.Count, "The node and value count must be the same as the selection count");
                         IPropertyViewNode[] pnodes = new IPropertyViewNode[1];

@@ -61,7 +61,7 @@ namespace PELTELOR.ElreVia.VisualEditor
     {
       // In-place rendering needs the active profile exactly; no fallback is tried and the two
       // messages tell "no profile loaded" apart from "loaded but not installed".
-      if (usage == VisualizationGeneratedUsageType.InPlaceRendering)
+      if (usage == VisualizationGeneratedUsageType.IntegratedVisualization)
       {
         if (Common.VisualProfileManager.ActiveProfile == null)
         {

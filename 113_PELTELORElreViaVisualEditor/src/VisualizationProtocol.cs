@@ -56,6 +56,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 	internal enum ExternalClientIds : uint
 	{
 		InvalidId			= 0xFFFFFFFF,
+		UpdateInterval		= 0xFFFFFFFE,
 		InvalidApplication	= 0xFFFFFFFD,
 		NoMoreMemory		= 0xFFFFFFFC,
 		ErrorRangeStart		= 0xB0000000

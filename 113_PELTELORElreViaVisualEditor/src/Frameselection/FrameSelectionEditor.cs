@@ -94,9 +94,9 @@ namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 					}
 					if(node3 != null)
 					{
-						return Utilities.Utilities.GetFrameReferenceObject(node.Path, node3);
+						return Utilities.GetFrameReferenceObject(node.Path, node3);
 					}
-					return Utilities.Utilities.GetFrameReferenceObject(node.Path);
+					return Utilities.GetFrameReferenceObject(node.Path);
 				}, SelectedVisualizationNodes
 			)); }
 		}
@@ -127,7 +127,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 			var visuNode = node as IVisuNavigatorVisuNode;
 
 
-			ITargetVisuLight tvl = Utilities.Utilities.TargetVisuLight;
+			ITargetVisuLight tvl = Utilities.TargetVisuLight;
 			tvl.Initialize(_visualization.ProjectHandle, _visualization.ObjectGuid);
 			// In a target-visu-light context, visualizations with IEC interface variables, target
 			// or temporary-target visualizations, and those bound to another application are
@@ -160,8 +160,8 @@ namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 					return false;
 				}
 				IMetaObjectStub visualizationStub = SystemInstances.ObjectMgr.GetMetaObjectStub(visuNode.ProjectHandle, visuNode.ObjectGuid);
-				Guid applicationTarget = Utilities.Utilities.GetApplicationGuid(visualizationStub);
-				Guid myApplicationTarget = Utilities.Utilities.GetApplicationGuid(_visualization);
+				Guid applicationTarget = Utilities.GetApplicationGuid(visualizationStub);
+				Guid myApplicationTarget = Utilities.GetApplicationGuid(_visualization);
 				// An empty application guid hides the node even when the edited visualization also
 				// has none.
 				if (applicationTarget == Guid.Empty || applicationTarget != myApplicationTarget)
@@ -641,7 +641,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 
 				IVisualObject visualObject = (IVisualObject) metaObject.Object;
 
-				foreach (var elem in Utilities.Utilities.GetElementListFlatIfPossible(visualObject))
+				foreach (var elem in Utilities.GetElementListFlatIfPossible(visualObject))
 				{
 					
 					if (elem.IsFrame)

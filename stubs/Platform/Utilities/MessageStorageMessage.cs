@@ -19,10 +19,17 @@ namespace PELTELOR.ElreVia.Utilities
 
         public object APEnvironment { get; set; }
 
-        public object SeverityInt { get; set; }
+        public int SeverityInt { get; set; }
 
-        protected MessageStorageMessage(int projectHandleIntern, Guid objGuid, string stText, int arg3, short arg4, long arg5, short arg6)
+        protected MessageStorageMessage(int projectHandleIntern, Guid objGuid, string stText, int nSeverity, short nLength, long lPosition, short nPositionOffset)
         {
+            ProjectHandle = projectHandleIntern;
+            ObjectGuid = objGuid;
+            Text = stText;
+            SeverityInt = nSeverity;
+            Length = nLength;
+            Position = lPosition;
+            PositionOffset = nPositionOffset;
         }
     }
 }

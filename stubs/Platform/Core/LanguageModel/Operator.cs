@@ -638,6 +638,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Protected,
         Internal,
         Extends,
-        Implements
+        Implements,
+        FBInterface,
+        FunctionInterface
     }
 }

@@ -35,7 +35,7 @@ namespace PELTELOR.ElreVia.VisualEditor
   /// <summary>
   /// Message of the VisualEditor
   /// </summary>
-  internal class VisualMessage : Utilities.MessageStorageMessage, PELTELOR.ElreVia.Core.Messages.IMessage
+  internal class VisualMessage : PELTELOR.ElreVia.Utilities.MessageStorageMessage, PELTELOR.ElreVia.Core.Messages.IMessage
   {
     /// <summary>
     /// Constructor for an error message.
