@@ -8,6 +8,6 @@ namespace PELTELOR.ElreVia.ToolBox
 
         string Name { get; }
 
-        object SmallIcon { get; }
+        System.Drawing.Icon SmallIcon { get; }
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace PELTELOR.ElreVia.ToolBox
 {
-    public interface IToolBoxView
+    public interface IToolBoxView : PELTELOR.ElreVia.Core.Views.IView
     {
         IToolBoxItem SelectedItem { get; set; }
 

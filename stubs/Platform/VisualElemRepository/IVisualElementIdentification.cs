@@ -31,5 +31,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         string Description { get; }
 
         string Category { get; }
+        string ConfigId { get; }
     }
 }

@@ -13,6 +13,7 @@ namespace PELTELOR.ElreVia.VisualPaintCommands
         StrikeOut = 8,
         Light = 16,
         Medium = 32,
-        Black = 64
+        Black = 64,
+        Strikeout = StrikeOut
     }
 }

@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.VisualPaintCommands
 {
     public interface IVisualPaintCommand
     {
+        void Execute(System.Drawing.Graphics g, object rend);
     }
 }

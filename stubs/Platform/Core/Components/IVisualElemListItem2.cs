@@ -11,8 +11,8 @@ namespace PELTELOR.ElreVia.Core.Components
 
         string Type { get; set; }
 
-        string Index { get; set; }
+        int Index { get; set; }
 
-        Bitmap Image { get; set; }
+        System.Drawing.Image Image { get; set; }
     }
 }

@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.Core.PlugIns
 
         string Name { get; }
 
-        IPosition Position { get; }
+        System.Drawing.Rectangle Position { get; set; }
     }
 }
