@@ -96,7 +96,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 				return RefactoringContextType.none;
 
 			IPreCompileContext context = null;
-			ISignature signature = SystemInstances.LanguageModelMgr.FindSignature(ObjectGuid, ref context);
+			ISignature signature = SystemInstances.LanguageModelMgr.FindSignature(ObjectGuid, out context);
 			if(signature != null)
 			{
 				// The identifier under the caret is matched against the screen's declared

@@ -171,10 +171,10 @@ namespace PELTELOR.ElreVia.VisualEditor {
 
                 // add normal names only 
                 foreach (string visuName in visuNames) {
-                    Guid g;
-                    int i;
+                    Guid g = Guid.Empty;
+                    int i = 0;
                     // Names that cannot be resolved in the search context are skipped silently.
-                    if (_algorithms.FindVisualization(visuName, _iProjHandle, _gdOptSearchContext, out i, out g)) {
+                    if (_algorithms.FindVisualization(visuName, _iProjHandle, _gdOptSearchContext, ref i, ref g)) {
                         IMetaObjectStub mos = SystemInstances.ObjectMgr.GetMetaObjectStub(i, g);
                         string displayName = mos.Name;
 

@@ -551,7 +551,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 						
 						if (visObjsa2 != null)
 							bFound = visObjsa2.FindVisualization(value, PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle, 
-								_onlineRenderer.ApplicationGuid, out projHandle, out objGuid);
+								_onlineRenderer.ApplicationGuid, ref projHandle, ref objGuid);
 						
 						// If the name is not found, or search algorithm version 2 is unavailable,
 						// nothing changes.

@@ -46,7 +46,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			{
 				if (iVisuElem is IVisualElem8)
 				{
-					vep.DrawElement(iVisuElem, true, null, ByteOrder.LittleEndian, ref bStaticElemChange);
+					vep.DrawElement(iVisuElem, true, null, ByteOrder.LittleEndian, out bStaticElemChange);
 				
 					//test inputs and events
 					if (bStaticElemChange)
@@ -180,11 +180,11 @@ namespace PELTELOR.ElreVia.VisualEditor
 					Size max = Size.Empty;
 					IVisualObjectSearchAlgorithms3 alg = (IVisualObjectSearchAlgorithms3)ComponentManager.Singleton.CreateInstance(Guids.CachingVisualObjectSearchAlgorithms);
 					foreach (IVisualFrameReference reference in fse.SelectedVisualizations) {
-						int iProject;
-						Guid gdObject;
+						int iProject = 0;
+						Guid gdObject = Guid.Empty;
 						// References that cannot be resolved are skipped. When none resolve, max
 						// stays empty and no resize happens.
-						if (alg.FindVisualization(reference.ReferencedVisualization, _metaObject.ProjectHandle, _metaObject.ObjectGuid, out iProject, out gdObject)) {
+						if (alg.FindVisualization(reference.ReferencedVisualization, _metaObject.ProjectHandle, _metaObject.ObjectGuid, ref iProject, ref gdObject)) {
 							IMetaObject vMetaObject = ObjectMgr.GetObjectToRead(iProject, gdObject);
 							Debug.Assert(vMetaObject.Object is IVisualObject);
 							IVisualObject iVis = (vMetaObject.Object as IVisualObject);

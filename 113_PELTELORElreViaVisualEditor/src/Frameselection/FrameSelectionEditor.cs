@@ -677,10 +677,10 @@ namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 				// so the same name can resolve to different objects in different contexts.
 				Guid container = mosContextVisu.ParentObjectGuid;
 
-				int projectHandle;
-				Guid objectGuid;
-				if (_searchAlgos.FindVisualization(visuName, mosContextVisu.ProjectHandle, container, out projectHandle,
-					out objectGuid))
+				int projectHandle = 0;
+				Guid objectGuid = Guid.Empty;
+				if (_searchAlgos.FindVisualization(visuName, mosContextVisu.ProjectHandle, container, ref projectHandle,
+					ref objectGuid))
 				{
 					return SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, objectGuid);
 				}

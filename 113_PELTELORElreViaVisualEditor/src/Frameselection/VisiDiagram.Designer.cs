@@ -50,12 +50,12 @@ namespace PELTELOR.ElreVia.VisualEditor.Frameselection
         {
             Debug.Assert(referencedVisus != null, "referencedVisus != null");
 
-            int moID; Guid objectGuidRT;
+            int moID = 0; Guid objectGuidRT = Guid.Empty;
             foreach (var vfr in referencedVisus)
             {
                 string visuDisplayName, visuNameSpace;
                 SplitPath(vfr.ReferencedVisualization, out visuDisplayName, out visuNameSpace);
-                if (_searchAlgos.FindVisualization(vfr.ReferencedVisualization, projectHandle, objectGuidContext, out moID, out objectGuidRT))
+                if (_searchAlgos.FindVisualization(vfr.ReferencedVisualization, projectHandle, objectGuidContext, ref moID, ref objectGuidRT))
                 {
                     UnderlyingModel.AddRootNode(new FrameSelVisuNodeMetaObjectStubWithParamterInfo(moID, objectGuidRT, visuNameSpace, vfr, this));
                 }

@@ -304,11 +304,11 @@ namespace PELTELOR.ElreVia.VisualEditor.Instantiation
 			IVisualInstanceObject instanceObject = GetVisualInstanceObject(true);
 			if (instanceObject == null) return;
 			IVisualObjectSearchAlgorithms2 searchAlgos = ComponentManager.Singleton.CreateInstance(Guids.VisualObjectSearchAlgorithms) as IVisualObjectSearchAlgorithms2;
-			int nLibraryHandle;
-			System.Guid objectGuid;
+			int nLibraryHandle = 0;
+			System.Guid objectGuid = System.Guid.Empty;
 			// The name is looked up relative to the object's project and parent, with surrounding
 			// spaces removed.
-			bool bResult = searchAlgos.FindVisualization(_tbVisu.Text.Trim(), _metaObject.ProjectHandle, _metaObject.ParentObjectGuid, out nLibraryHandle, out objectGuid);
+			bool bResult = searchAlgos.FindVisualization(_tbVisu.Text.Trim(), _metaObject.ProjectHandle, _metaObject.ParentObjectGuid, ref nLibraryHandle, ref objectGuid);
 			if (bResult)
 			{
 				IVisualObjectIdentification vioIdent = instanceObject.VisualizationIdentification;

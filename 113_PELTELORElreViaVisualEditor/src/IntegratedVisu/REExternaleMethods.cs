@@ -529,7 +529,7 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
                     {
                         if (TypeClass.Date == expectedType)
                         {
-                            scanner.GetDate(token, ref dt, ref bTokenHasOverflow);
+                            scanner.GetDate(token, out dt, out bTokenHasOverflow);
                             value = dt;
                         }
                         break;
@@ -570,7 +570,7 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
                 case TokenType.Integer:
                     ulong unsigned = 0;
                     bool negate = false;
-                    scanner.GetInteger(token, ref unsigned, ref negate, ref op, ref bTokenHasOverflow);
+                    scanner.GetInteger(token, out unsigned, out negate, out op, out bTokenHasOverflow);
                     if (typeInfo.IsInteger(expectedType))
                         value = unsigned;
                     else if(typeInfo.IsReal(expectedType))
@@ -591,7 +591,7 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
                     {
                         if (TypeClass.TimeOfDay == expectedType)
                         {
-                            scanner.GetTimeOfDay(token, ref dt, ref bTokenHasOverflow);
+                            scanner.GetTimeOfDay(token, out dt, out bTokenHasOverflow);
                             value = dt;
                         }
                         break;

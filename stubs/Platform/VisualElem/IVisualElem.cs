@@ -56,7 +56,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         void PaintSelection(Graphics g);
 
-        System.Windows.Forms.Cursor GetCursor(int x, int y, ref object csState);
+        System.Windows.Forms.Cursor GetCursor(int x, int y, ref PELTELOR.ElreVia.VisualElem.VisualArea.CursorState csState);
 
         bool IsClicked(int x, int y);
 

@@ -30,7 +30,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         void Update(VisualUpdateFlags reloadDisplayFormat);
 
-        System.Windows.Forms.Cursor GetCursor(int x, int y, ref object csState);
+        System.Windows.Forms.Cursor GetCursor(int x, int y, ref PELTELOR.ElreVia.VisualElem.VisualArea.CursorState csState);
 
         int GetSelectionRect(ref Rectangle rect);
 

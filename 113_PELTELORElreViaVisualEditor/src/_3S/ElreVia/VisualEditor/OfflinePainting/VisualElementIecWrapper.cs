@@ -41,7 +41,7 @@ namespace PELTELOR.ElreVia.VisualEditor.OfflinePainting
 		/// <param name="clientData">Object for "client special properties".</param>
 		/// <param name="globalContext">The global context.</param>
 		/// <param name="bStaticElement">Returns true if static element.</param>
-		public void Initialize(IVisualisationIEC parentVisu, IVisuStructClientData clientData, IGlobalContext globalContext, ref bool bStaticElement)
+		public void Initialize(IVisualisationIEC parentVisu, IVisuStructClientData clientData, IGlobalContext globalContext, out bool bStaticElement)
 		{
 			Debug.Assert(parentVisu != null, "parentVisu != null");
 			Debug.Assert(clientData != null, "clientData != null");
