@@ -194,7 +194,7 @@ namespace PELTELOR.ElreVia.VisualEditor
             // Try new method first 
             if (SearchHelper != null)
             {
-                fFound = SearchHelper.FindVisualization(stPath, nSearchingProjectHandle, gdSearchingApp, out nProjectHandle, out gdObject);
+                fFound = SearchHelper.FindVisualization(stPath, nSearchingProjectHandle, gdSearchingApp, ref nProjectHandle, ref gdObject);
             }
 
             // Fallback to old behaviour on error

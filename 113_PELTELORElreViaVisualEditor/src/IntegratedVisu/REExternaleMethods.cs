@@ -539,7 +539,7 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
                     {
                         if (TypeClass.DateAndTime == expectedType)
                         {
-                            scanner.GetDateAndTime(token, ref dt, ref bTokenHasOverflow);
+                            scanner.GetDateAndTime(token, out dt, out bTokenHasOverflow);
                             value = dt;
                         }
                         break;

@@ -74,4 +74,12 @@ namespace PELTELOR.ElreVia.VisualEditor.VisuNavigator
 		string Namespace { get; }
 	}
 
+	public interface IVisuNavigatorVisuNode : IVisuNavigatorObjectNode
+	{
+	}
+
+	public interface IVisuNavigatorFolderNode : IVisuNavigatorObjectNode
+	{
+	}
+
 }

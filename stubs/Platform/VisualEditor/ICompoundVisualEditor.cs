@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {
-    public interface ICompoundVisualEditor
+    public interface ICompoundVisualEditor : PELTELOR.ElreVia.Core.Views.IEditorView
     {
         IVisualEditor VisualEditor { get; }
     }

@@ -2,7 +2,7 @@
 // visualization hotkeys, numbered as the virtual key codes of the keys they name.
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public enum HotkeysKeyCode : uint
+    public enum HotkeysKeyCode
     {
         HEK_BACK = 0x08,
         HEK_TAB = 0x09,

@@ -1,7 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.Controls
-{
-    public interface IVisuNavigatorFolderNode
-    {
-    }
-}
