@@ -9,6 +9,8 @@ namespace PELTELOR.ElreVia.VisualEditor
 	/// </summary>
 	public interface IDiffVisualNodeWithSimpleValue : IDiffGenericNodeWithSimpleValue
 	{
+		object Value { get; }
+
 		void AssignValue(IObject modifiableObject, object value, bool bUseGivenValue);
 	}
 }

@@ -851,7 +851,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			{
 				// Matches company "System" and title "VisuElems" ignoring case. The first matching
 				// library in the active profile wins.
-				if (lib.Company.Equals("System", StringComparison.OrdinalIgnoreCase) && 
+				if (((string)lib.Company).Equals("System", StringComparison.OrdinalIgnoreCase) && 
 					lib.Title.Equals("VisuElems", StringComparison.OrdinalIgnoreCase))
 				{
 					return lib.Version;

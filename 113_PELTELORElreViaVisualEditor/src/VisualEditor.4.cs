@@ -981,7 +981,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 		private void DevelopmentVersionAssertion(bool bCondition)
 		{
 			// Just do the assertion check during the ELREVIA V3 development process
-			if (SystemInstances.FrameForm.Text.EndsWith("(PRERELEASE VERSION - NOT FOR RESALE!)"))
+			if (((System.Windows.Forms.Form)SystemInstances.FrameForm).Text.EndsWith("(PRERELEASE VERSION - NOT FOR RESALE!)"))
 			{
 				Debug.Assert(bCondition);
 			}

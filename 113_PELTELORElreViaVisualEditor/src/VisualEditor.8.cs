@@ -355,7 +355,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                     return _editorCtx;
 
                 string sPropertiesFileName;
-                IStyle style = Common.StyleUtilities.DeriveStyle( ProjectHandle, ObjectGuid, out sPropertiesFileName );
+                IVisualizationStyle style = Common.StyleUtilities.DeriveStyle( ProjectHandle, ObjectGuid, out sPropertiesFileName );
 
                 _editorCtx = new VisualElemEditorContext(
                     ProjectHandle,

@@ -15,7 +15,6 @@ using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 
 using PELTELOR.ElreVia.VisualElemRepository;
-using PELTELOR.ElreVia.VisualStyles;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {

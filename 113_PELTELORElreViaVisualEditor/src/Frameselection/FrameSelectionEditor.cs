@@ -641,7 +641,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 
 				IVisualObject visualObject = (IVisualObject) metaObject.Object;
 
-				foreach (var elem in Utilities.GetElementListFlatIfPossible(visualObject))
+				foreach (IVisualElem elem in Utilities.GetElementListFlatIfPossible(visualObject))
 				{
 					
 					if (elem.IsFrame)

@@ -10,5 +10,7 @@ namespace PELTELOR.ElreVia.ConvertedIECCode
         public GeneratedAssemblyLoadingFailedException(string message) : base(message) { }
 
         public GeneratedAssemblyLoadingFailedException(string message, Exception innerException) : base(message, innerException) { }
+
+        public GeneratedAssemblyLoadingFailedException(string stAssembly, string stReason) : base(stReason + " (" + stAssembly + ")") { }
     }
 }

@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.Core
 
         void Initialize(IPaintCommandBuffer commandBuffer);
 
-        object[] ReadOnlineCommands();
+        PELTELOR.ElreVia.VisualPaintCommands.IVisualPaintCommand[] ReadOnlineCommands();
     }
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IElementReplacementAction : IUndoableAction
     {
-        object CountReplacements { get; }
+        int CountReplacements { get; }
 
         void Initialize(IMetaObject moVisu, List<IVisualElem> lstElemToDelete, List<IVisualElem> lstElemToInsert);
     }

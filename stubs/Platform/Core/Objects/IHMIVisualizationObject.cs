@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IHMIVisualizationObject
     {
-        object HMIDeviceIdentification { get; }
+        PELTELOR.ElreVia.Core.Device.IDeviceIdentification HMIDeviceIdentification { get; }
     }
 }

@@ -5,9 +5,9 @@ namespace PELTELOR.ElreVia.Core.PlugIns
 {
     public interface IVisualElemListItem
     {
-        int Id { get; }
+        int Id { get; set; }
 
-        string Name { get; }
+        string Name { get; set; }
 
         System.Drawing.Rectangle Position { get; set; }
     }

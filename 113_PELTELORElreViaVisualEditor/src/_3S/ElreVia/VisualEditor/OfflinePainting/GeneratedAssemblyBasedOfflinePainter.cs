@@ -73,7 +73,7 @@ namespace PELTELOR.ElreVia.VisualEditor.OfflinePainting
 
       // The style is set on the data only when it supports IVisualizationData4; older versions
       // paint without it.
-      _visualizationInstance.VisualizationData = (IVisualizationData)ComponentManager.Singleton.CreateInstance(Guids.VisuGeneratedVisualizationData);
+      _visualizationInstance.VisualizationData = (IVisualizationData3)ComponentManager.Singleton.CreateInstance(Guids.VisuGeneratedVisualizationData);
       IVisualizationData4 visuData = _visualizationInstance.VisualizationData as IVisualizationData4;
       if (visuData != null){
         visuData.VisualizationStyle = stylesWrapper;
