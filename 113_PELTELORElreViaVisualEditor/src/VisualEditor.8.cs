@@ -355,7 +355,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                     return _editorCtx;
 
                 string sPropertiesFileName;
-                IVisualizationStyle style = Common.StyleUtilities.DeriveStyle( ProjectHandle, ObjectGuid, out sPropertiesFileName );
+                PELTELOR.ElreVia.VisualStyles.IVisualizationStyle style = Common.StyleUtilities.DeriveStyle( ProjectHandle, ObjectGuid, out sPropertiesFileName );
 
                 _editorCtx = new VisualElemEditorContext(
                     ProjectHandle,

@@ -8,6 +8,29 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         public VisualElementHotkeyConfigurationChangedEventArgs(VisualElementHotkeyConfigurationChangedValue valueType, object value, int iElementId)
         {
+            ChangedValue = valueType;
+            ElementId = iElementId;
+            switch (valueType)
+            {
+                case VisualElementHotkeyConfigurationChangedValue.KeyName:
+                case VisualElementHotkeyConfigurationChangedValue.Key:
+                    KeyName = value as string;
+                    break;
+                case VisualElementHotkeyConfigurationChangedValue.Alt:
+                    Alt = value is bool && (bool)value;
+                    break;
+                case VisualElementHotkeyConfigurationChangedValue.Shift:
+                    Shift = value is bool && (bool)value;
+                    break;
+                case VisualElementHotkeyConfigurationChangedValue.Control:
+                    Control = value is bool && (bool)value;
+                    break;
+                case VisualElementHotkeyConfigurationChangedValue.HotkeyRaiseEvents:
+                case VisualElementHotkeyConfigurationChangedValue.Events:
+                    if (value is HotkeyRaiseEvents)
+                        HotkeyEvents = (HotkeyRaiseEvents)value;
+                    break;
+            }
         }
         public HotkeyRaiseEvents HotkeyEvents { get; set; }
 

@@ -5,13 +5,15 @@ using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public class VisualElementHotkeyConfigurationChangedEventArgsWithAccessRights
+    public class VisualElementHotkeyConfigurationChangedEventArgsWithAccessRights : VisualElementHotkeyConfigurationChangedEventArgs
     {
         public VisualElementHotkeyConfigurationChangedEventArgsWithAccessRights(VisualElementHotkeyConfigurationChangedValue valueType, object value, int iElementId, ArrayList ElemAccessRights)
+            : base(valueType, value, iElementId)
         {
+            if (ElemAccessRights != null)
+                HotkeyAccessRightsFromElement = new System.Collections.Generic.List<IVisuAccessRightInHotkey>(System.Linq.Enumerable.OfType<IVisuAccessRightInHotkey>(ElemAccessRights));
         }
         public System.Collections.Generic.ICollection<IVisuAccessRightInHotkey> HotkeyAccessRightsFromElement { get; set; }
 
-        public int ElementId { get; set; }
     }
 }

@@ -4,9 +4,9 @@ namespace PELTELOR.ElreVia.VisualObject.ElementVisitors
 {
     public interface IHotkey
     {
-        HotkeyModifiers Modifiers { get; }
+        HotkeyModifiers Modifiers { get; set; }
 
-        string CanonicalKeyName { get; }
+        string CanonicalKeyName { get; set; }
         bool ReactToKeyDown { get; set; }
     }
 }
