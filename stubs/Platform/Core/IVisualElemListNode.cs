@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.PlugIns;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IVisualElemListNode
+    public interface IVisualElemListNode : PELTELOR.ElreVia.Controls.Controls.ITreeTableNode
     {
         IVisualElemListNode ParentNode { get; set; }
 

@@ -35,7 +35,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             {
                 for (int i = 0; i < Items.Length && index < 0; i++)
                 {
-                    if (Items[i].Text == label.Label)
+                    if (Items[i].Text == label.Label as string)
                         index = i;
                 }
             }

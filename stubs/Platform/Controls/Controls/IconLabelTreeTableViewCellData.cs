@@ -4,10 +4,10 @@ using System.Drawing;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    /// <summary>The value of a cell that shows a small image and a label.</summary>
+    /// <summary>The value of a cell that shows a small image and a label (a text, or an object shown by its text).</summary>
     public class IconLabelTreeTableViewCellData : IComparable
     {
-        public IconLabelTreeTableViewCellData(Image image, string stLabel)
+        public IconLabelTreeTableViewCellData(Image image, object stLabel)
         {
             Image = image;
             Label = stLabel;
@@ -15,17 +15,17 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public Image Image { get; set; }
 
-        public string Label { get; set; }
+        public object Label { get; set; }
 
         public int CompareTo(object obj)
         {
             IconLabelTreeTableViewCellData other = obj as IconLabelTreeTableViewCellData;
-            return string.Compare(Label, other != null ? other.Label : obj != null ? obj.ToString() : null, StringComparison.CurrentCulture);
+            return string.Compare(Label != null ? Label.ToString() : null, other != null ? (other.Label != null ? other.Label.ToString() : null) : obj != null ? obj.ToString() : null, StringComparison.CurrentCulture);
         }
 
         public override string ToString()
         {
-            return Label ?? string.Empty;
+            return Label != null ? Label.ToString() : string.Empty;
         }
     }
 }

@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public string ConvertToString(IconLabelTreeTableViewCellData label)
         {
-            return label != null && label.Label != null ? label.Label : string.Empty;
+            return label != null && label.Label != null ? label.Label.ToString() : string.Empty;
         }
     }
 }

@@ -32,7 +32,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         protected override string ConvertToString(object value)
         {
             IconLabelTreeTableViewCellData data = value as IconLabelTreeTableViewCellData;
-            return data != null ? data.Label ?? string.Empty : base.ConvertToString(value);
+            return data != null ? (data.Label ?? string.Empty).ToString() : base.ConvertToString(value);
         }
     }
 }
