@@ -180,7 +180,7 @@ namespace PELTELOR.ElreVia.InputAssistant
 			{
 				IconLabelTreeTableViewCellData data = value as IconLabelTreeTableViewCellData;
 				if (data != null)
-					return data.Label;
+					return (string)data.Label;
 				return value != null ? value.ToString() : string.Empty;
 			}
 		}

@@ -31,6 +31,5 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         string Description { get; }
 
         string Category { get; }
-        string ConfigId { get; }
     }
 }

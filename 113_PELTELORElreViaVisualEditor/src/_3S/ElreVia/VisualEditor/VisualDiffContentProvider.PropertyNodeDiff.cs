@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.PropertyView;
-using PELTELOR.ElreVia.ObjectManager;
 using PELTELOR.ElreVia.VisualEditor;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.ProjectCompare;
