@@ -452,7 +452,7 @@ namespace PELTELOR.ElreVia.TextList
 		{
 			if (packet != null && packet.Variables != null)
 			{
-				foreach (PELTELOR.ElreVia.Core.Online.ITraceMgrVariable variable in packet.Variables)
+				foreach (ITraceMgrVariable variable in packet.Variables)
 				{
 					ITraceMgrVariable4 variable4 = variable as ITraceMgrVariable4;
 					if (variable4 != null && ! string.IsNullOrEmpty (variable4.DescriptionTextID))

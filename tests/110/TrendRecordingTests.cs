@@ -23,21 +23,21 @@ namespace Tests.P110
     public class TestPacket : ITraceMgrPacket
     {
         public string TaskName { get; set; }
-        public object TriggerEdge { get; set; }
+        public PELTELOR.ElreVia.Core.Online.TriggerEdge TriggerEdge { get; set; }
         public uint PostTriggerSamples { get; set; }
         public string Comment { get; set; }
-        public object PacketFlags { get; set; }
+        public PELTELOR.ElreVia.Core.Online.PacketFlags PacketFlags { get; set; }
         public string TriggerLevel { get; set; }
         public string TriggerVariable { get; set; }
         public uint EveryNCycles { get; set; }
-        public object Appearance { get; set; }
+        public PELTELOR.ElreVia.TraceObject.IAppearanceSettings Appearance { get; set; }
         public uint BufferEntries { get; set; }
         public string PacketName { get; set; }
         public uint BufferPerVariable { get; set; }
         public string Condition { get; set; }
         public ITraceMgrVariable[] Variables { get; set; }
-        public void RemoveVariable(object variable) { }
-        public void AddVariable(object variable) { }
+        public void RemoveVariable(ITraceMgrVariable variable) { }
+        public void AddVariable(ITraceMgrVariable variable) { }
     }
 
     [Collection("Projects of the engine")]

@@ -1,5 +1,8 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the visualization's trace packet
+// (trigger, task, buffer, appearance and its variables).
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.TraceObject;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
@@ -7,13 +10,13 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         string TaskName { get; set; }
 
-        object TriggerEdge { get; set; }
+        TriggerEdge TriggerEdge { get; set; }
 
         uint PostTriggerSamples { get; set; }
 
         string Comment { get; set; }
 
-        object PacketFlags { get; set; }
+        PacketFlags PacketFlags { get; set; }
 
         string TriggerLevel { get; set; }
 
@@ -21,7 +24,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         uint EveryNCycles { get; set; }
 
-        object Appearance { get; set; }
+        IAppearanceSettings Appearance { get; set; }
 
         uint BufferEntries { get; set; }
 
@@ -29,8 +32,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
         uint BufferPerVariable { get; set; }
 
-        void RemoveVariable(object variable);
+        void RemoveVariable(ITraceMgrVariable variable);
 
-        void AddVariable(object variable);
+        void AddVariable(ITraceMgrVariable variable);
     }
 }

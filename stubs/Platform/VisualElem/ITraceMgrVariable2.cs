@@ -1,10 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.VisualElem;
-
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface ITraceMgrVariable2 : PELTELOR.ElreVia.Core.Online.ITraceMgrVariable
+    public interface ITraceMgrVariable2 : ITraceMgrVariable
     {
         INamedStyleColor MaxStyleColor { get; set; }
 

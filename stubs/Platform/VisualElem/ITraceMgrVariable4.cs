@@ -1,6 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
-
-namespace PELTELOR.ElreVia.Core.LanguageModel
+namespace PELTELOR.ElreVia.VisualElem
 {
     public interface ITraceMgrVariable4 : ITraceMgrVariable3
     {
@@ -9,7 +8,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         string AttachedYAxis { get; set; }
 
         bool DisplayVariableName { get; set; }
-
-        bool Enabled { get; }
     }
 }
