@@ -7,6 +7,7 @@ using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.TraceObject;
 
+using PELTELOR.ElreVia.VisualElem.Trace.Appearance;
 namespace PELTELOR.ElreVia.VisualElem.Trend
 {
 	/// <summary>

@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.ProjectCompare
 {
-    public interface IDiffGenericSnippetProvider
+    public interface IDiffGenericSnippetProvider : IDiffGenericContentProviderBase
     {
         IDiffGenericContentProviderBase Parent { get; set; }
 

@@ -56,11 +56,11 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Advanced
 
             // With the logical time flag set, the axis range is formatted as logical time;
             // otherwise it is read as microseconds and shown in milliseconds.
-            bool bLogicalTime = ( _traceMgrPacketWorkingCopy.PacketFlags & PACKET_FLAG_LOGICAL_TIME ) != 0;
+            bool bLogicalTime = ( (uint)_traceMgrPacketWorkingCopy.PacketFlags & PACKET_FLAG_LOGICAL_TIME ) != 0;
             m_ulTimeAxisDurationMicros = Common.Utils.GetTimeAxisRange( timeAxisSettings, bLogicalTime );
 
             string stTimeAxisDuration = string.Empty;
-            if( ( _traceMgrPacketWorkingCopy.PacketFlags & PACKET_FLAG_LOGICAL_TIME ) != 0 )
+            if( ( (uint)_traceMgrPacketWorkingCopy.PacketFlags & PACKET_FLAG_LOGICAL_TIME ) != 0 )
             {
                 stTimeAxisDuration = APEnvironment.TraceConfigurationUtilities.LTimeToStr( (double) m_ulTimeAxisDurationMicros, 1 );
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.VisualElem.Trace.Variable;
@@ -20,16 +21,16 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Common
     {
         static Utils()
         {
-            s_htTriggerEdgeNames = new Dictionary<PELTELOR.ElreVia.DataSourcesObject.Provider.TriggerEdge, string>();
-            s_htTriggerEdgeIconNames = new Dictionary<PELTELOR.ElreVia.DataSourcesObject.Provider.TriggerEdge, string>();
+            s_htTriggerEdgeNames = new Dictionary<PELTELOR.ElreVia.Core.Online.TriggerEdge, string>();
+            s_htTriggerEdgeIconNames = new Dictionary<PELTELOR.ElreVia.Core.Online.TriggerEdge, string>();
 
-            s_htTriggerEdgeNames.Add(PELTELOR.ElreVia.DataSourcesObject.Provider.TriggerEdge.Raising, Strings.TriggerEdgePositive);
-            s_htTriggerEdgeNames.Add(PELTELOR.ElreVia.DataSourcesObject.Provider.TriggerEdge.Falling, Strings.TriggerEdgeNegative);
-            s_htTriggerEdgeNames.Add(PELTELOR.ElreVia.DataSourcesObject.Provider.TriggerEdge.Both, Strings.TriggerEdgeBoth);
+            s_htTriggerEdgeNames.Add(PELTELOR.ElreVia.Core.Online.TriggerEdge.Raising, Strings.TriggerEdgePositive);
+            s_htTriggerEdgeNames.Add(PELTELOR.ElreVia.Core.Online.TriggerEdge.Falling, Strings.TriggerEdgeNegative);
+            s_htTriggerEdgeNames.Add(PELTELOR.ElreVia.Core.Online.TriggerEdge.Both, Strings.TriggerEdgeBoth);
 
-            s_htTriggerEdgeIconNames.Add(PELTELOR.ElreVia.DataSourcesObject.Provider.TriggerEdge.Raising, "PELTELOR.ElreVia.VisualElem.Resources.EdgeRaising.ico");
-            s_htTriggerEdgeIconNames.Add(PELTELOR.ElreVia.DataSourcesObject.Provider.TriggerEdge.Falling, "PELTELOR.ElreVia.VisualElem.Resources.EdgeFalling.ico");
-            s_htTriggerEdgeIconNames.Add(PELTELOR.ElreVia.DataSourcesObject.Provider.TriggerEdge.Both, "PELTELOR.ElreVia.VisualElem.Resources.EdgeBoth.ico");
+            s_htTriggerEdgeIconNames.Add(PELTELOR.ElreVia.Core.Online.TriggerEdge.Raising, "PELTELOR.ElreVia.VisualElem.Resources.EdgeRaising.ico");
+            s_htTriggerEdgeIconNames.Add(PELTELOR.ElreVia.Core.Online.TriggerEdge.Falling, "PELTELOR.ElreVia.VisualElem.Resources.EdgeFalling.ico");
+            s_htTriggerEdgeIconNames.Add(PELTELOR.ElreVia.Core.Online.TriggerEdge.Both, "PELTELOR.ElreVia.VisualElem.Resources.EdgeBoth.ico");
 
             s_htLineTypeNames = new Dictionary<ELineType, string>();
             s_htLineTypeIconNames = new Dictionary<ELineType, string>();
@@ -83,7 +84,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Common
         /// The lookup methods below return null for values that have no table entry rather than
         /// throwing.
         /// </summary>
-        internal static string GetLocalizedName(PELTELOR.ElreVia.DataSourcesObject.Provider.TriggerEdge eTriggerEdge)
+        internal static string GetLocalizedName(PELTELOR.ElreVia.Core.Online.TriggerEdge eTriggerEdge)
         {
             string stLocalizedName = null;
             s_htTriggerEdgeNames.TryGetValue(eTriggerEdge, out stLocalizedName);
@@ -111,7 +112,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Common
             return stLocalizedName;
         }
 
-        internal static Icon GetIcon(PELTELOR.ElreVia.DataSourcesObject.Provider.TriggerEdge eTriggerEdge)
+        internal static Icon GetIcon(PELTELOR.ElreVia.Core.Online.TriggerEdge eTriggerEdge)
         {
             Icon icon = null;
             string stIconName = null;

@@ -7,6 +7,7 @@ namespace PELTELOR.ElreVia.Core.Online
     public enum PacketFlags
     {
         NONE = 0,
+        None = NONE,
         USEMICROSECONDS = 0x1,
         AUTOSTART = 0x2,
         UseCondition = 0x4,

@@ -14,6 +14,7 @@ namespace PELTELOR.ElreVia.Core.Online
         Fall = Falling,
         Positive = Rising,
         Rise = Rising,
+        Raising = Rising,
         UsePositiveEdge = Rising
     }
 }

@@ -4,6 +4,7 @@ using System.Drawing;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.ProjectCompare;
 
 using PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes;
@@ -11,6 +12,7 @@ using PELTELOR.ElreVia.VisualElem.Trace.Compare.AssignmentDescription;
 using PELTELOR.ElreVia.VisualElem.Trace.Common;
 using PELTELOR.ElreVia.TraceObject;
 
+using PELTELOR.ElreVia.VisualElem.Trace.Appearance;
 namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.ContentProvider
 {
 	/// <summary>
@@ -198,8 +200,8 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.ContentProvider
 					tmpNode = new TitledDiffNode(this, Strings.CompareTraceTriggerEnabled_Text, null);
 					triggerNode.AddChild(tmpNode);	
 					// Enabled is derived rather than stored: the trigger counts as enabled
-					// whenever its edge is anything other than ETraceEdge.None.
-					BoolEditableDiffNode	boolEditNode	= new BoolEditableDiffNode(this, packet.TriggerEdge != ETraceEdge.None, ConfigurationEntry.TriggerEnabled);
+					// whenever its edge is anything other than TriggerEdge.None.
+					BoolEditableDiffNode	boolEditNode	= new BoolEditableDiffNode(this, packet.TriggerEdge != TriggerEdge.None, ConfigurationEntry.TriggerEnabled);
 					// The attribute marks this node so that CanAcceptSingle refuses it; it can
 					// only change together with the edge it is derived from.
 					boolEditNode.AddAttribute(EditableDiffNode.ATTRIBUTE_TRIGGER_ENABLED);
@@ -234,13 +236,13 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.ContentProvider
 				packetNode.AddChild(tmpNode);
 				// The microseconds entry shows a single flag bit; for example, flags holding only
 				// Autostart give false here.
-				tmpNode.AddChild(new BoolEditableDiffNode(this, (packet.PacketFlags & EPacketFlags.BufferStringsPerSamplingIntervall) != 0, ConfigurationEntry.Microseconds));
+				tmpNode.AddChild(new BoolEditableDiffNode(this, (packet.PacketFlags & PacketFlags.MicroSeconds) != 0, ConfigurationEntry.Microseconds));
 
 				if(snippetCtx.ShowAutostart )
 				{
 					tmpNode	= new TitledDiffNode(this, Strings.CompareTraceAutostart_Text, null);
 					packetNode.AddChild(tmpNode);
-					tmpNode.AddChild(new BoolEditableDiffNode(this, (packet.PacketFlags & EPacketFlags.Autostart) != 0, ConfigurationEntry.Autostart));		
+					tmpNode.AddChild(new BoolEditableDiffNode(this, (packet.PacketFlags & PacketFlags.Autostart) != 0, ConfigurationEntry.Autostart));		
 				}
 			
 				tmpNode	= new TitledDiffNode(this, Strings.CompareTraceEveryNCycles_Text, null);

@@ -1,4 +1,7 @@
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.VisualElem.Trace.Common;
+using PELTELOR.ElreVia.VisualElem.Trace.Objects;
 namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
 {
     #region Using Directives

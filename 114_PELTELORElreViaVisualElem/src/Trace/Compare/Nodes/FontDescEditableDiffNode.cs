@@ -1,4 +1,5 @@
 using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.VisualElem.Trace.Common;
 namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
 {
     #region Using Directives
