@@ -8,8 +8,6 @@ using PELTELOR.ElreVia.IECTextEditor;
 using PELTELOR.ElreVia.ConvertedIECCode;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualObject.ElementVisitors;
-using ApplicationObject = PELTELOR.ElreVia.ApplicationObject.ApplicationObject;
-using ApplicationCommands = PELTELOR.ElreVia.ApplicationObject.Commands.ApplicationCommands;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using Operator = PELTELOR.ElreVia.Core.LanguageModel.Operator;
 using PELTELOR.ElreVia.ProjectInfoObject;

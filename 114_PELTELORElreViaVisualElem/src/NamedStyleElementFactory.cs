@@ -1,7 +1,6 @@
 using Cnt=PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core.Components;
 using Visu=PELTELOR.ElreVia.VisualElem;
-using Resources=PELTELOR.ElreVia.VisualObject.Resources;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using System.Drawing;

@@ -44,7 +44,6 @@ namespace PELTELOR.ElreVia.VisualElem
 
     using PELTELOR.ElreVia.InputAssistant;
 
-    using IoPortIF = PELTELOR.ElreVia.DeviceObject.IPortPseudo;
 
     using PELTELOR.ElreVia.STObject;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Objects;
 using System.Diagnostics;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using Utilities = PELTELOR.ElreVia.VisualElem.InternalUtilities;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.Core;
 using System.Text;

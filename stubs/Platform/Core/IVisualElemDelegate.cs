@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.Core
 
         void AfterCreate(PELTELOR.ElreVia.Core.IVisualElemMemberProvider visualElemMemberProvider);
 
-        object[] GetInternalInputEvents(System.Collections.Hashtable subelements, PELTELOR.ElreVia.VisualElem.IVisualElem callingElem);
+        PELTELOR.ElreVia.Core.Objects.IInputEvent[] GetInternalInputEvents(System.Collections.Hashtable subelements, PELTELOR.ElreVia.VisualElem.IVisualElem callingElem);
 
         object GetAdditionalData(object whichData, PELTELOR.ElreVia.Core.IVisualElemMemberProvider visualElemMemberProvider);
 

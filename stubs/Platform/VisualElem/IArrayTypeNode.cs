@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IArrayTypeNode : IEnumerable<ITypeNode>, ITypeNode
+    public interface IArrayTypeNode : ITypeNode
     {
         string Name { get; }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IPointerTypeNode : IEnumerable<ITypeNode>, ITypeNode
+    public interface IPointerTypeNode : ITypeNode
     {
         string Name { get; }
     }

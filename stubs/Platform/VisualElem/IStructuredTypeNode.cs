@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IStructuredTypeNode : System.Collections.Generic.IEnumerable<ITypeNode>, ITypeNode
+    public interface IStructuredTypeNode : ITypeNode
     {
         string Name { get; }
 

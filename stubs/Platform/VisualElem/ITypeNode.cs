@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface ITypeNode : IEnumerable<ITypeNode>
+    public interface ITypeNode : System.Collections.IEnumerable
     {
         ITypeNodeAttributes Attributes { get; }
 

@@ -56,7 +56,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         void PaintSelection(Graphics g);
 
-        System.Windows.Forms.Cursor GetCursor(int x, int y, ref object csState);
+        System.Windows.Forms.Cursor GetCursor(int x, int y, ref VisualArea.CursorState csState);
 
         bool IsClicked(int x, int y);
 
@@ -74,13 +74,13 @@ namespace PELTELOR.ElreVia.VisualElem
 
         object GetPropertyRootNode();
 
-        bool HandleMouseOnCreate(System.Windows.Forms.Control control, object mtType, int x, int y);
+        bool HandleMouseOnCreate(System.Windows.Forms.Control control, MessageType mtType, int x, int y);
 
         void SetRect(int x, int y, int width, int height);
 
         void GetModifyPoint(out int nModifyPoint, out Point pElemPoint);
 
-        bool HandleMouse(IVisualEditor3 arg0, object mtType, int x, int y);
+        bool HandleMouse(System.Windows.Forms.Control control, MessageType mtType, int x, int y);
 
         object GetPropertyNodeAsObject(object cRCIdNumber);
     }

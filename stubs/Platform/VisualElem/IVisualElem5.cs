@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         IVisualElemMemberList MemberList { get; }
 
-        IVisualElemMember GetVisualElemMember(object completePath);
+        IVisualElemMember GetVisualElemMember(long id);
 
         void DoAdditionalPainting(Graphics graphics);
 

@@ -18,6 +18,6 @@ namespace PELTELOR.ElreVia.VisualElem
 
         void HandleKeyboardEvent(bool bDown, Keys key, Keys modifiers, int iLastMouseX, int iLastMouseY);
 
-        PELTELOR.ElreVia.Core.Objects.IUndoableAction[] HandleMouse(System.Windows.Forms.Control control, object mtType, int x, int y, ref bool bProcessed);
+        PELTELOR.ElreVia.Core.Objects.IUndoableAction[] HandleMouse(System.Windows.Forms.Control control, MessageType mtType, int x, int y, ref bool bProcessed);
     }
 }

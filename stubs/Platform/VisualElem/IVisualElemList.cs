@@ -6,7 +6,7 @@ using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElemList : IEnumerable<IVisualElem>
+    public interface IVisualElemList : System.Collections.IEnumerable
     {
         int Count { get; }
 
@@ -30,7 +30,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         void Update(VisualUpdateFlags reloadDisplayFormat);
 
-        System.Windows.Forms.Cursor GetCursor(int x, int y, ref object csState);
+        System.Windows.Forms.Cursor GetCursor(int x, int y, ref VisualArea.CursorState csState);
 
         int GetSelectionRect(ref Rectangle rect);
 

@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Core;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElemList2 : IVisualElemList, IEnumerable<IVisualElem>
+    public interface IVisualElemList2 : IVisualElemList
     {
         void Update(VisualUpdateFlags useEditor);
 

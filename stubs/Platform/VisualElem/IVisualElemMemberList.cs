@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualElemMemberList : IEnumerable<IVisualElemMember>
+    public interface IVisualElemMemberList : System.Collections.IEnumerable
     {
         int Count { get; }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualizationNode : IEnumerable<ITypeNode>, ITypeNode
+    public interface IVisualizationNode : ITypeNode
     {
         string Name { get; }
 

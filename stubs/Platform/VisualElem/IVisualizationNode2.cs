@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IVisualizationNode2 : IVisualizationNode, IEnumerable<ITypeNode>, ITypeNode
+    public interface IVisualizationNode2 : IVisualizationNode, ITypeNode
     {
         string ReferencedVisualization { get; }
 

@@ -41,7 +41,7 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.LinkedVariable
         }
         #endregion Constructor/Destructor
 
-        public override Object AcceptEdit(IPropertyViewNodeDescription nodeDescription, Control control)
+        public override object AcceptEdit(IPropertyViewNodeDescription nodeDescription, Control control)
         {
             String stText = null;
             // The Tag holds the wrapper only for panels built by BeginEdit; any other control
@@ -176,7 +176,7 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.LinkedVariable
         /// <summary>
         /// Passes focus from the panel on to the text editor so typing goes straight into it.
         /// </summary>
-        private void OnEditorPanelGotFocus(Object sender, EventArgs e)
+        private void OnEditorPanelGotFocus(object sender, EventArgs e)
         {
             Panel editorPanel = sender as Control as Panel;
             if (null != editorPanel)
@@ -192,7 +192,7 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.LinkedVariable
         /// Marks the edit as using the placeholder and moves focus to the panel's parent, which
         /// presumably ends the edit so AcceptEdit runs.
         /// </summary>
-        private void LinkButton_Click(Object sender, EventArgs e)
+        private void LinkButton_Click(object sender, EventArgs e)
         {
             Control linkButton = sender as Control;
             if (null != linkButton)

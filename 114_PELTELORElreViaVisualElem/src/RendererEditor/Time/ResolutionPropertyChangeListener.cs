@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Time
 	{
 		public bool PropertyChanged(IVisualElemMemberProvider visualElemMemberProvider, Guid guidOwningObject,
 			IPropertyViewNode propertyViewNode, ITypeNode typeNode, long lTypeNodeId, ITypeNodeTree typeNodeTree,
-			ref Object currentValue)
+			ref object currentValue)
 		{
 			bool bResolutionIsMicroseconds = false;
 			if(currentValue != null && currentValue is Int32)

@@ -562,7 +562,7 @@ namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
                 if (!varName.Contains("."))
                 {
                     string owningVariableName = this.GetVariableName();
-                    LanguageModelUtilities.IEvaluationContext context = this.DetermineLanguageModelContext();
+                    PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext context = this.DetermineLanguageModelContext();
                     Guid guidNeededDeclaration = APEnvironment.LanguageModelUtilities.PreCompileUtils.GetDeclaringSignature(context, owningVariableName);
                     string strVariableTitle = null;
 
@@ -644,7 +644,7 @@ namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
                 if (null == expr)
                     throw new ArrayBoundsException(new Exception("Missing border expression"));
 
-                LanguageModelUtilities.IEvaluationContext context = this.DetermineLanguageModelContext();
+                PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext context = this.DetermineLanguageModelContext();
                 Debug.Assert(context != null);
 
                 // When the evaluator supports IConstantEvaluator2, it also reports the signature
@@ -695,11 +695,11 @@ namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
             }
 		}
 
-        private LanguageModelUtilities.IEvaluationContext DetermineLanguageModelContext()
+        private PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext DetermineLanguageModelContext()
         {
             // Starts from the application context and narrows it to the signature that declares
             // the variable when one is found. This lets constants local to that POU resolve.
-            LanguageModelUtilities.IEvaluationContext context =
+            PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext context =
                 APEnvironment.LanguageModelUtilities.PreCompileUtils.
                 CreateContext(this.VisualizationContext.ApplicationGuid, this.VisualizationContext.LanguageModelContextGuid);
 

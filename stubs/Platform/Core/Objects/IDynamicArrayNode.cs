@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IDynamicArrayNode : IEnumerable<ITypeNode>, ITypeNode
+    public interface IDynamicArrayNode : ITypeNode
     {
         string Name { get; }
 

@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         string MethodName { get; }
 
-        object EventName { get; }
+        string EventName { get; }
     }
 }

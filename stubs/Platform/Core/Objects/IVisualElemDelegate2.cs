@@ -5,8 +5,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IVisualElemDelegate2 : IVisualElemDelegate
     {
-        void DynamicArrayChildInserted(object visualElemMemberProvider, PELTELOR.ElreVia.Core.Objects.IDynamicArrayNode dynamicArrayNode, PELTELOR.ElreVia.VisualElem.ITypeNode child);
+        void DynamicArrayChildInserted(PELTELOR.ElreVia.Core.IVisualElemMemberProvider visualElemMemberProvider, PELTELOR.ElreVia.Core.Objects.IDynamicArrayNode dynamicArrayNode, PELTELOR.ElreVia.VisualElem.ITypeNode child);
 
-        void DynamicArrayChildDeleted(object visualElemMemberProvider, PELTELOR.ElreVia.Core.Objects.IDynamicArrayNode dynamicArrayNode, int iDeleteIndex);
+        void DynamicArrayChildDeleted(PELTELOR.ElreVia.Core.IVisualElemMemberProvider visualElemMemberProvider, PELTELOR.ElreVia.Core.Objects.IDynamicArrayNode dynamicArrayNode, int iDeleteIndex);
     }
 }

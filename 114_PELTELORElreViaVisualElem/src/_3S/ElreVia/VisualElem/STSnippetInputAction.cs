@@ -783,7 +783,7 @@ namespace PELTELOR.ElreVia.VisualElem
     /// <param name="renameOperation">Rename parameters</param>
     /// <param name="node">Cross reference node</param>
     /// <returns>true, if the snippet contains the renamed variable</returns>
-    public bool Rename(Refactoring.IRefactoringRenameOperation renameOperation, LanguageModelUtilities.ICrossReferenceNode node)
+    public bool Rename(Refactoring.IRefactoringRenameOperation renameOperation, PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceNode node)
     {
       bool replaced;
       // The replaced flag reports whether the snippet contained the renamed item; the snippet is
@@ -805,7 +805,7 @@ namespace PELTELOR.ElreVia.VisualElem
     public bool Refactor(Refactoring.IRefactoringHelper3 refactoringHelper3
                     , Refactoring.RefactoringExecutionPerformerEventArgs refactoringEvent
                     , Refactoring.ICrossRefCollection crossReferences
-                    , Guid objectGuid, LanguageModelUtilities.ICrossReferenceNode node)
+                    , Guid objectGuid, PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceNode node)
     {
       // An empty snippet has nothing to refactor, so no change is reported.
       if (!string.IsNullOrEmpty(_stSnippet))
