@@ -68,7 +68,7 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			_stAssign = stAssign;
 			_stAssignExpr = stAssignExpression;
-			_type = type;
+			_type = (ChangeVisuType)type;
 		}
 		#endregion
 

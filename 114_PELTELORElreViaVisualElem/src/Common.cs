@@ -60,7 +60,7 @@ namespace PELTELOR.ElreVia.VisualElem
         {
             get
             {
-                bool bIsProjectLoaded;
+                int bIsProjectLoaded;
                 IProjects projects = APEnvironment.Engine.Projects;
                 foreach (IProject project in projects.Projects)
                 {

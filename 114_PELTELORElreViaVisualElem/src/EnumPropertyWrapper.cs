@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
+using PELTELOR.ElreVia.AlarmConfigurationObjects;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.ProjectCompare;
 

@@ -340,6 +340,26 @@ namespace PELTELOR.ElreVia.VisualElem
       }
     }
 
+    /// <summary>
+    /// Runs the recipe manager's command for <paramref name="stCommand"/> (one of the recipe names
+    /// that Available accepts) on the recipe with its parameter.
+    /// </summary>
+    private static void ExecuteOnlineRecipeCommand(string stCommand, string stRecipe, string stParam)
+    {
+      Guid gdCmd;
+      switch (stCommand)
+      {
+        case "CreateRecipe": gdCmd = AddRecipeCommand; break;
+        case "DeleteRecipe": gdCmd = RemoveRecipesCommand; break;
+        case "ReadRecipe": gdCmd = ReadRecipeCommand; break;
+        case "WriteRecipe": gdCmd = WriteRecipeCommand; break;
+        case "LoadRecipeFrom": gdCmd = LoadWriteRecipeFileCommand; break;
+        case "SaveRecipeAs": gdCmd = ReadSaveRecipeFileCommand; break;
+        default: return;
+      }
+      APEnvironment.Engine.CommandManager.ExecuteCommand(gdCmd, new string[] { stRecipe, stParam });
+    }
+
     public void Execute(VisuGenerated.IIntegratedVisuInputActionExecuteArguments arguments,
       PELTELOR.ElreVia.VisuGenerated.IInputVariable[] variables,
       PELTELOR.ElreVia.VisuGenerated.IVariablePreprocessor variablePreprocessor,

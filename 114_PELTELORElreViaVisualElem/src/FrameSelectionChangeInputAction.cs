@@ -73,7 +73,7 @@ namespace PELTELOR.ElreVia.VisualElem
             _globalSelection = new GlobalFrameSelection();
             _type = FrameSelectionConfigurationType.Locally;
             // The assignment above is overwritten at once; type decides the configuration.
-            _type = type;
+            _type = (FrameSelectionConfigurationType)type;
 
             // local configuration
             if (localConfiguration != null)

@@ -348,8 +348,8 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// </summary>
 		public GlobalAssignType Type
 		{
-			get{return assignType;}
-			set{assignType=value;}
+			get{return (GlobalAssignType)assignType;}
+			set{assignType=(AssignType)value;}
 		}
 
 		/// <summary>

@@ -394,9 +394,9 @@ namespace PELTELOR.ElreVia.VisualElem {
 		/// <summary>
 		/// Without an explicit color the font is black.
 		/// </summary>
-		public NamedStyleFont(PELTELOR.ElreVia.VisualStyles.IVisualizationStyleEntry fontEntry) : this(fontEntry, System.Drawing.Color.Black) { }
+		public NamedStyleFont(VisualStyles.IVisualizationStyleEntry fontEntry) : this(fontEntry, System.Drawing.Color.Black) { }
 
-		public NamedStyleFont(PELTELOR.ElreVia.VisualStyles.IVisualizationStyleEntry fontEntry, object color) {
+		public NamedStyleFont(VisualStyles.IVisualizationStyleEntry fontEntry, object color) {
 			if (fontEntry == null)
 				throw new ArgumentNullException("fontEntry");
 			// Only font entries are accepted, so the cast of Value below relies on this check.

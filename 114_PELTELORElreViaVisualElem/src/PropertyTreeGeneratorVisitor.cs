@@ -23,7 +23,6 @@ using PELTELOR.ElreVia.VisualElem.RendererEditor.AttachedElementInstance;
 using PELTELOR.ElreVia.VisualElem.RendererEditor.Object;
 using PELTELOR.ElreVia.VisualElem.RendererEditor.LinkedVariable;
 using PELTELOR.ElreVia.VisualElem.RendererEditor.PostProcessing;
-using PELTELOR.ElreVia.VisualElem.VisualStyles;
 
 namespace PELTELOR.ElreVia.VisualElem
 {

@@ -6,5 +6,7 @@ namespace PELTELOR.ElreVia.VisualElem
     public interface IApplicationConfigurationEvaluator
     {
         IMetaObjectStub GetDataContainingApplication(IMetaObject moVisu, IVisualElem visuElem);
+
+        string GetDataContainingApplication(IVisualElem visuElem);
     }
 }

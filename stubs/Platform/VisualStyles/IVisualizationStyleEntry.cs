@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.VisualStyles
     {
         object Value { get; }
 
-        object Type { get; }
+        VisualizationStyleEntryType Type { get; }
 
         object LocalizedKey { get; }
 

@@ -157,6 +157,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
         public static IPropertyViewEditor TryCreatePropertyViewEditor(Guid typeGuid) { return s_bag.Value.AnyPropertyViewEditorProvider.TryCreate(typeGuid); }
 
+        public static IPropertyViewEditor CreatePropertyViewEditor(Guid typeGuid) { return s_bag.Value.AnyPropertyViewEditorProvider.Create(typeGuid); }
+
         public static IVisualInformationService2 CreateVisualizationInformationService() { return s_bag.Value.VisualizationInformationServiceProvider.Create(); }
 
         public static IInputAssistantCategory CreateApplicationInputAssistantCategory() { return s_bag.Value.ApplicationInputAssistantCategoryProvider.Create(); }

@@ -12,7 +12,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.VisualPaintCommands;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.VisualElem.VisualStyles;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 using PELTELOR.ElreVia.VisualEditor;
 using PELTELOR.ElreVia.VisuElementToolkit;

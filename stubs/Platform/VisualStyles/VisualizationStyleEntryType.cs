@@ -1,5 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.VisualElem.VisualStyles
+namespace PELTELOR.ElreVia.VisualStyles
 {
     public enum VisualizationStyleEntryType
     {

@@ -1,7 +1,7 @@
 // Stand-in for the platform (declared from what its callers use).
 using System.Drawing;
 
-namespace PELTELOR.ElreVia.VisualElem.VisualStyles
+namespace PELTELOR.ElreVia.VisualStyles
 {
     public interface IVisualizationStyleFont
     {
