@@ -260,7 +260,7 @@ namespace PELTELOR.ElreVia.VisualElem
             // Textänderung
             if (!string.IsNullOrEmpty(stTemp))
             {
-                stI18nId = Utilities.AddTextToGlobalTextList(_guidOwningObject, stTemp);
+                stI18nId = Utilities.AddTextToGlobalTextList(_guidOwningObject, stTemp, null);
                 Utilities.AddSystemTextlistIfNecessary(_guidOwningObject, stTemp);
             }
 
@@ -310,7 +310,7 @@ namespace PELTELOR.ElreVia.VisualElem
             // Textänderung
             if (!string.IsNullOrEmpty(stTemp))
             {
-                stI18nId = Utilities.AddTextToGlobalTextList(_guidOwningObject, stTemp);
+                stI18nId = Utilities.AddTextToGlobalTextList(_guidOwningObject, stTemp, null);
             }
 
             ITypeNode parent = typeNode.Parent;

@@ -400,15 +400,6 @@ namespace PELTELOR.ElreVia.VisualElem
         }//HandleObjectWrapperChangeForColorsWithTransparencyValue(object oldValuesObj, object currentValue)
 
         /// <summary>
-        /// This lists the input shapes that can be written back; each result keeps the shape of the
-        /// value that came in.
-        /// </summary>
-        private enum ColorValueTypes
-        {
-            IntAsColor, ColorAsColor, NamedStyleColorAsColor, NamedStyleFontColorAsColorFontView
-        }
-
-        /// <summary>
         /// Only the direct children of the node's parent are searched, and the node itself may
         /// match. The result is null if there is no IPropertyViewNode2 parent or no matching child.
         /// </summary>

@@ -280,7 +280,7 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			if (tnCounter != null)
 			{
-				IVisualElemMember member = GetVisualElemMember(tnCounter.CRCIdNumber, tnCounter.CompletePath, false);
+				IVisualElemMember member = GetVisualElemMember(tnCounter.CRCIdNumber, tnCounter.CompletePath, false, null);
 				if (member != null)
 					_memberList.Remove(member);
 			}

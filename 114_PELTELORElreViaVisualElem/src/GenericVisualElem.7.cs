@@ -826,7 +826,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			protected void OnElementDescriptionChanged()
 			{
-				EventHandler<VisualElementDescriptionChangedEventArgs> elementDescriptionChanged = this.ElementDescriptionChanged;
+				VisualElementDescriptionChangedHandler elementDescriptionChanged = this.ElementDescriptionChanged;
 				if (elementDescriptionChanged != null)
 				{
 					elementDescriptionChanged(this, new VisualElementDescriptionChangedEventArgs());

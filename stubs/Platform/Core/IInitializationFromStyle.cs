@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Core
 
         string MemberPath { get; }
 
-        object Type { get; }
+        PELTELOR.ElreVia.VisualStyles.VisualizationStyleEntryType Type { get; }
 
         string StyleEntryName { get; }
     }

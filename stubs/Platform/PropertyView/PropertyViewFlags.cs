@@ -1,8 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): bits of a property view node's
+// AdditionalFlag (the node shows an edit button).
 namespace PELTELOR.ElreVia.PropertyView
 {
-    public enum PropertyViewFlags
+    public static class PropertyViewFlags
     {
-        WithEditbutton
+        public const int WithEditbutton = 4;
     }
 }
