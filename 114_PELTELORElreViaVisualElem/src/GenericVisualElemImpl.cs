@@ -831,7 +831,7 @@ namespace PELTELOR.ElreVia.VisualElem
             // location.
             GetOffsetAndStretch(e.OldRectangle, ref newRect,
                 out offsetX, out offsetY, out factorX, out factorY, out bStretch_x, out bStretch_y,
-                _veVisualElem.TheModifyPoint);
+                (GenericVisualElem.VisualElem.RectEditPoint)_veVisualElem.TheModifyPoint);
 
             // The offset is applied before stretching, so the stretch starts from the moved
             // position.

@@ -24,9 +24,9 @@ namespace PELTELOR.ElreVia.VisualElem
             if (iii == null)
                 throw new ArgumentNullException("iii");
 
-            if ((iii.Flags & IdFlag.Var) != 0)
+            if (((IdFlag)iii.Flags & IdFlag.Var) != 0)
                 return GetIcon(iii.Variable);
-            else if ((iii.Flags & IdFlag.Signature) != 0)
+            else if (((IdFlag)iii.Flags & IdFlag.Signature) != 0)
                 return GetIcon(iii.Signature);
             else
                 return null;

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.VisualStyles
 {
     public interface IImageInfoVectorBased
     {
-        object IntrinsicSize { get; }
+        System.Drawing.Size IntrinsicSize { get; }
 
         Image RenderIntriniscSize();
     }

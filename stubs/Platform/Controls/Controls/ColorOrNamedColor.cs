@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
             Color = black;
         }
-        public Color Color { get; set; }
+        public Color? Color { get; set; }
 
         public object[] NamedColor { get; set; }
     }

@@ -19,10 +19,11 @@ namespace PELTELOR.ElreVia.VisualElem
 			_provider = provider;
 		}
 
-		internal void AddChild(IDiffGenericNode node)
+		internal InputActionsDiffNodeBase AddChild(IDiffGenericNode node)
 		{
 			Debug.Assert(node != null, "node != null");
 			_children.Add(node);
+			return this;
 		}
 
 
