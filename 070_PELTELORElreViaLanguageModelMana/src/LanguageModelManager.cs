@@ -100,6 +100,12 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return null;
         }
 
+        Guid ILanguageModelManager9.GetCompileContextGuidByName(string stName, string stVersion) { return Guid.Empty; }
+
+        IScope ILanguageModelManager9.GlobalSignatures(bool bWithLibraries) { return null; }
+
+        IPreCompileContext[] ILanguageModelManager9.PrecompileContexts { get { return AllPreCompileContexts(false, false); } }
+
         public ISignature FindSignature(Guid objectGuid, out IPreCompileContext context)
         {
             context = null;

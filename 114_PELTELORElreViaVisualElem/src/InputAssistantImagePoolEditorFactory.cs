@@ -241,7 +241,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         public IDiffGenericNode GetTree(IDiffGenericContentProviderBase provider, IDiffGenericNode parent)
         {
-            return new FontDescEditableDiffNode(provider, null, _explicitFont, _namedFont);
+            return new FontDescEditableDiffNode(provider, null, _explicitFont, _namedFont, null);
         }
 
         #endregion
@@ -430,7 +430,7 @@ namespace PELTELOR.ElreVia.VisualElem
                 if (localizedFont.Color is INamedStyleColor)
                     return new ColorEditableDiffNode(
                         provider, System.Drawing.Color.Black, m_entry,
-                        localizedFont.Color as INamedStyleColor, m_entry
+                        localizedFont.Color as INamedStyleColor, m_entry, null
                     );
                 else
                     return new ColorEditableDiffNode(provider, ((System.Drawing.Color)localizedFont.Color), m_entry, null, m_entry);
@@ -442,13 +442,13 @@ namespace PELTELOR.ElreVia.VisualElem
                 if (namedFont.Color is INamedStyleColor)
                     return new ColorEditableDiffNode(
                         provider, System.Drawing.Color.Black, m_entry,
-                        namedFont.Color as INamedStyleColor, m_entry
+                        namedFont.Color as INamedStyleColor, m_entry, null
                     );
                 else
                     return new ColorEditableDiffNode(provider, ((System.Drawing.Color)namedFont.Color), m_entry, null, m_entry);
             }
 
-            return new TitledDiffNode(provider, "Should not happen");
+            return new TitledDiffNode(provider, "Should not happen", null);
         }
         #endregion
     }
@@ -619,7 +619,7 @@ namespace PELTELOR.ElreVia.VisualElem
         {
             ConfigurationEntry m_entry = ConfigurationEntry.Undefined;
             Color m_default = _color != null ? (Color)_color : Color.Black; //no default
-            return new ColorEditableDiffNode(provider, m_default, m_entry, GetNamedStyleColor(_namedColor), m_entry);
+            return new ColorEditableDiffNode(provider, m_default, m_entry, GetNamedStyleColor(_namedColor), m_entry, null);
         }
 
 

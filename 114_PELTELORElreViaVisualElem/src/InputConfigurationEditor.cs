@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Controls.Collections;
 using PELTELOR.ElreVia.Controls.Controls;

@@ -1461,9 +1461,9 @@ namespace PELTELOR.ElreVia.VisualElem
             get { return ResourceManager.GetString("TypeEvaluationError", Culture); }
         }
 
-        internal static string UnitConversion_Editor
+        internal static System.Drawing.Bitmap UnitConversion_Editor
         {
-            get { return ResourceManager.GetString("UnitConversion_Editor", Culture); }
+            get { return new System.Drawing.Icon(typeof(Strings).Assembly.GetManifestResourceStream("PELTELOR.ElreVia.VisualElem.Resources.UnitConversion_Editor.ico")).ToBitmap(); }
         }
 
         internal static string UnknownFontName_Error

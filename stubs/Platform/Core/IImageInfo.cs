@@ -4,8 +4,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IImageInfo
     {
-        IImage Image { get; }
+        System.Drawing.Image Image { get; }
 
-        object ImageAccessException { get; }
+        System.Exception ImageAccessException { get; }
     }
 }

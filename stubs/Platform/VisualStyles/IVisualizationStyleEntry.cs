@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.VisualStyles
 
         VisualizationStyleEntryType Type { get; }
 
-        object LocalizedKey { get; }
+        string LocalizedKey { get; }
 
         string Key { get; }
 

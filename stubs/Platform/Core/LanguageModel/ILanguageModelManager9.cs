@@ -23,5 +23,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IParser CreateParser(object arg0);
 
         Guid GetCompileContextGuidByName(string stName, string stVersion);
+
+        IScope GlobalSignatures(bool bWithLibraries);
+
+        IPreCompileContext[] PrecompileContexts { get; }
     }
 }

@@ -55,7 +55,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         public static IEngine3 Engine { get { return s_bag.Value.EngineProvider.Value; } }
 
-        public static ILanguageModelManager9 LanguageModelMgr { get { return s_bag.Value.LanguageModelMgrProvider.Value; } }
+        public static ILanguageModelManager21 LanguageModelMgr { get { return s_bag.Value.LanguageModelMgrProvider.Value; } }
 
         public static IOptionStorage OptionStorage { get { return s_bag.Value.OptionStorageProvider.Value; } }
 

@@ -83,7 +83,7 @@ namespace PELTELOR.ElreVia.VisualElem
         public ISharedSingleInstanceProvider<IEngine3> EngineProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<ILanguageModelManager9> LanguageModelMgrProvider { get; private set; }
+        public ISharedSingleInstanceProvider<ILanguageModelManager21> LanguageModelMgrProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
         public ISharedSingleInstanceProvider<IOptionStorage> OptionStorageProvider { get; private set; }

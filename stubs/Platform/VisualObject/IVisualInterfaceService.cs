@@ -1,11 +1,9 @@
 // Stand-in for the platform (declared from what its callers use).
-using PELTELOR.ElreVia.VisualObject;
-
-namespace PELTELOR.ElreVia.Core.Objects
+namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IVisualInterfaceService
     {
-        IVisualInterfaceVariable[] GetVariables(object localVariables);
+        IVisualInterfaceVariable[] GetVariables(GetVariablesRequest request);
 
         void Initialize(IVisualObject visualObject);
     }
