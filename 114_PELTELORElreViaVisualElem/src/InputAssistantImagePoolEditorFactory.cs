@@ -433,7 +433,7 @@ namespace PELTELOR.ElreVia.VisualElem
                         localizedFont.Color as INamedStyleColor, m_entry, null
                     );
                 else
-                    return new ColorEditableDiffNode(provider, ((System.Drawing.Color)localizedFont.Color), m_entry, null, m_entry);
+                    return new ColorEditableDiffNode(provider, ((System.Drawing.Color)localizedFont.Color), m_entry, null, m_entry, null);
             }
             else if (_objectList.Count == 1 && _objectList[0] is IFontDescription)
             {
@@ -445,7 +445,7 @@ namespace PELTELOR.ElreVia.VisualElem
                         namedFont.Color as INamedStyleColor, m_entry, null
                     );
                 else
-                    return new ColorEditableDiffNode(provider, ((System.Drawing.Color)namedFont.Color), m_entry, null, m_entry);
+                    return new ColorEditableDiffNode(provider, ((System.Drawing.Color)namedFont.Color), m_entry, null, m_entry, null);
             }
 
             return new TitledDiffNode(provider, "Should not happen", null);
