@@ -114,5 +114,12 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
 			IMetaObjectStub stub = AllStubs(nProjectHandle).FirstOrDefault(s => IsOfType(s, objectType) && string.Equals(s.Name, stName, StringComparison.OrdinalIgnoreCase));
 			return null != stub ? ObjectMgr.GetObjectToRead(nProjectHandle, stub.ObjectGuid) : null;
 		}
+
+		public IMetaObjectStub FindObject(int nProjectHandle, Type objectType, string stName, List<Type> pathTypes)
+		{
+			return AllStubs(nProjectHandle).FirstOrDefault(s => IsOfType(s, objectType)
+				&& string.Equals(s.Name, stName, StringComparison.OrdinalIgnoreCase)
+				&& SelfAndAncestors(nProjectHandle, s.ParentObjectGuid).All(owner => pathTypes.Any(t => IsOfType(owner, t))));
+		}
 	}
 }

@@ -8,5 +8,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         IEvaluationContext CreateContext(Guid applicationGuid, Guid objectGuid);
 
         IConstantEvaluator CreateConstantEvaluator(IEvaluationContext context);
+
+        Guid GetDeclaringSignature(IEvaluationContext context, string stVariableName);
     }
 }

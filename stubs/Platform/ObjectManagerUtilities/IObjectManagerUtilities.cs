@@ -13,5 +13,8 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
 
         /// <summary>The objects of the type below the parent object.</summary>
         List<IObject> GetAllObjects(int nProjectHandle, Type objectType, Guid parentObjectGuid);
+
+        /// <summary>The objects of the type in the project.</summary>
+        List<IMetaObjectStub> GetAllMetaObjectStubs(int nProjectHandle, Type objectType);
     }
 }

@@ -10,8 +10,6 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
         /// <summary>The object and its ancestors whose objects are of the type, the nearest first.</summary>
         List<IMetaObjectStub> FindOwningObjects(int nProjectHandle, Guid objectGuid, Type ownerType);
 
-        List<IMetaObjectStub> GetAllMetaObjectStubs(int nProjectHandle, Type objectType);
-
         /// <summary>The objects of the type below the parent object.</summary>
         List<IMetaObjectStub> GetAllMetaObjectStubs(int nProjectHandle, Type objectType, Guid parentObjectGuid);
 

@@ -20,5 +20,9 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
 
         /// <summary>The first object of the type with that name, or null.</summary>
         IMetaObject FindObject(int nProjectHandle, Type objectType, string stName);
+
+        /// <summary>The first object of the type with that name whose owners up to the top are all
+        /// of one of the path types, or null.</summary>
+        IMetaObjectStub FindObject(int nProjectHandle, Type objectType, string stName, List<Type> pathTypes);
     }
 }

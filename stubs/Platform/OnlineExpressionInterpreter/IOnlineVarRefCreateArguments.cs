@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter
 {
     public interface IOnlineVarRefCreateArguments
     {
-        object GetVariableName();
+        string GetVariableName();
     }
 }

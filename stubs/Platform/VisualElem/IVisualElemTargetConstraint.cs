@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElemTargetConstraint
     {
-        string Tag { get; }
+        object Tag { get; }
 
         string Name { get; }
 

@@ -1,8 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): names of visual elements as the
+// element repository lists them.
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public enum VisuElemNames
+    public static class VisuElemNames
     {
-        ElementName_ComboBoxTable
+        public const string ElementName_ComboBoxTable = "ComboBoxTable";
     }
 }

@@ -162,7 +162,7 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Object
                 }
             }
             Icon icon = ((IEngine)APEnvironment.Engine).ResourceManager.GetIcon(this.GetType(), "PELTELOR.ElreVia.VisualElem.Resources.VisualEditorSmall.ico");
-            ICollection<IMetaObjectStub> owningObjects = null;
+            List<IMetaObjectStub> owningObjects = null;
             IMetaObjectStub metaObjectStub = null;
             // A resolved application guid narrows the candidates to that one object. Without it,
             // the candidates are every application that owns the visual element.

@@ -650,9 +650,9 @@ namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
                 // When the evaluator supports IConstantEvaluator2, it also reports the signature
                 // that declares the constant, which AddArrayBoundIfNeeded uses to qualify labels.
                 // Otherwise the owner stays null.
-                LanguageModelUtilities.IConstantEvaluator evaluator = APEnvironment.LanguageModelUtilities.PreCompileUtils.CreateConstantEvaluator(context);
+                PELTELOR.ElreVia.LanguageModelUtilities.IConstantEvaluator evaluator = APEnvironment.LanguageModelUtilities.PreCompileUtils.CreateConstantEvaluator(context);
                 // Pass owning signature in array bounds
-                LanguageModelUtilities.IConstantEvaluator2 evaluator2 = evaluator as LanguageModelUtilities.IConstantEvaluator2;
+                PELTELOR.ElreVia.LanguageModelUtilities.IConstantEvaluator2 evaluator2 = evaluator as PELTELOR.ElreVia.LanguageModelUtilities.IConstantEvaluator2;
 
                 ILiteralValue literal = null;
                 if (null == evaluator2)
@@ -689,7 +689,7 @@ namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
             {
                 throw new ArrayBoundsException(ex);
             }
-            catch(LanguageModelUtilities.LanguageModelUtilitiesException ex)
+            catch(PELTELOR.ElreVia.LanguageModelUtilities.LanguageModelUtilitiesException ex)
             {
                 throw new ArrayBoundsException(ex);
             }

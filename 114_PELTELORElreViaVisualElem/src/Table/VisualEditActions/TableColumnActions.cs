@@ -870,16 +870,16 @@ namespace PELTELOR.ElreVia.VisualElem.Table.VisualEditActions
 				// The column count is read from the second child of the Columns node. Any other
 				// shape yields 0.
 				IVisualElemMember typeNodeColumnCount = GetOwner().GetVisualElemMember("Columns");
-		 		if ((null != typeNodeColumnCount) && (typeNodeColumnCount.Value is PELTELOR.ElreVia.Core.Objects.ITypeNode))
+		 		if ((null != typeNodeColumnCount) && (typeNodeColumnCount.Value is ITypeNode))
 				{
-					PELTELOR.ElreVia.Core.Objects.ITypeNode col = (PELTELOR.ElreVia.Core.Objects.ITypeNode)typeNodeColumnCount.Value;
+					ITypeNode col = (ITypeNode)typeNodeColumnCount.Value;
 
 					if (2 == col.ChildCount)
 					{
 						col = col.GetChild(1);
-						if (col is PELTELOR.ElreVia.Core.Objects.IBasicTypeNode)
+						if (col is IBasicTypeNode)
 						{
-							PELTELOR.ElreVia.Core.Objects.IBasicTypeNode basicColumCount = (PELTELOR.ElreVia.Core.Objects.IBasicTypeNode)col;
+							IBasicTypeNode basicColumCount = (IBasicTypeNode)col;
 
 							iCnt = Convert.ToInt32(basicColumCount.Value);
 						}

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core.Options
     public interface ITokenBasedReplacer
     {
         bool ContainsTokenInString(string arg0, string arg1);
+
+        string ReplaceTokenInString(string stOrg, string stToReplace, string stReplacement);
     }
 }
