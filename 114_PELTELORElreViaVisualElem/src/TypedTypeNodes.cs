@@ -442,7 +442,7 @@ namespace PELTELOR.ElreVia.VisualElem
         private void CheckForEnumValue()
         {
             //Get signature of basic tpye node
-            ISignature sig = LanguageModelUtilities.LanguageModelUtilities.FindSignatureGlobally(Type.Name);
+            ISignature sig = PELTELOR.ElreVia.VisualElem.LanguageModelUtilities.FindSignatureGlobally(Type.Name);
             
             
             //Signature is found? signature is enum?

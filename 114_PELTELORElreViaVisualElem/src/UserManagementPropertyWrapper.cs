@@ -3,6 +3,7 @@ using System.Collections;
 using System.Diagnostics;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.VisualElem.AccessRight;
 
 using PELTELOR.ElreVia.VisualElem.Trace.Compare;
 using PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes;

@@ -189,7 +189,7 @@ namespace PELTELOR.ElreVia.VisualElem
             if (APEnvironment.Engine.Projects.PrimaryProject.Handle != nProjectHandle && CompilerVersions.GE_V35_2)
                 found = s_SearchAlgosCache.Algorithms.FindVisualization(stQualifiedVisuName, nProjectHandle, out nFoundProjectHandle, out gdFoundObject);
             else // [CDS-38738]
-                found = s_SearchAlgosCache.Algorithms.FindVisualization(stQualifiedVisuName, nProjectHandle, gdSearchApplication, out nFoundProjectHandle, out gdFoundObject);
+                found = s_SearchAlgosCache.Algorithms.FindVisualization(stQualifiedVisuName, nProjectHandle, gdSearchApplication, ref nFoundProjectHandle, ref gdFoundObject);
 
             // If nothing is found, stLibId stays null and the name is built as if the
             // visualization belonged to the primary project.

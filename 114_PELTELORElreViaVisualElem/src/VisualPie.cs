@@ -589,7 +589,7 @@ namespace PELTELOR.ElreVia.VisualElem
 		
 				switch( mtType )
 				{
-				case GenericVisualElem.MessageType.MT_DOWN:
+				case MessageType.MT_DOWN:
 					// Only the first button down initializes the element.
 					if( m_nPoints <= 0 )
 					{
@@ -601,7 +601,7 @@ namespace PELTELOR.ElreVia.VisualElem
 					}
 					break;
 		
-				case GenericVisualElem.MessageType.MT_MOVE:
+				case MessageType.MT_MOVE:
 					bResult = false;
 					if( VisualElem.s_pLast.X == x && VisualElem.s_pLast.Y == y )
 						break;//nothing changed->no redraw
@@ -625,21 +625,21 @@ namespace PELTELOR.ElreVia.VisualElem
 					bResult = false;
 					break;
 		
-				case GenericVisualElem.MessageType.MT_UP:
+				case MessageType.MT_UP:
                     UpdateCenterNodes();
                     OnElementDescriptionChanged();
 					control.Invalidate();
 					bResult = true;
 					break;
 
-				case GenericVisualElem.MessageType.MT_DOUBLEPOINT:
+				case MessageType.MT_DOUBLEPOINT:
 					// DeletePoint always returns true and changes nothing.
 					DeletePoint( m_nPoints - 1 );
 					control.Invalidate();
 					bResult = true;
 					break;
 		
-				case GenericVisualElem.MessageType.MT_ABORTPOINT:
+				case MessageType.MT_ABORTPOINT:
 					bResult = true;
 					break;
 				}

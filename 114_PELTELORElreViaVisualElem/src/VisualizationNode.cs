@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <param name="stVar">Name of the Var</param>
 		/// <param name="ids">manages the TypeNodes IDs</param>
 		public VisualizationNode(TypeNode parent, ITypeNodeType type, string stVar, 
-			TypeNodeIDManager ids) : base(parent, type, stVar, ids)
+			TypeNodeIDManager ids) : base(parent, type, stVar, ids, null)
 		{
 			_ids=ids;
 		}
@@ -268,7 +268,7 @@ namespace PELTELOR.ElreVia.VisualElem
 					else
 					{
 						
-						BasicTypeNode node = new BasicTypeNode(this, insign.OrgName, tnType, true, _ids);
+						BasicTypeNode node = new BasicTypeNode(this, insign.OrgName, tnType, true, _ids, null);
 						// Reference-typed inputs are flagged as expressions, and all other inputs
 						// as declarations.
 						if (insign.Type is IReferenceType)

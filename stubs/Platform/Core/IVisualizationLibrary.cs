@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.Core
 
         string Title { get; }
 
-        object Company { get; }
+        string Company { get; }
     }
 }

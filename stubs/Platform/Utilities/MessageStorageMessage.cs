@@ -1,4 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the base of a message kept in the
+// message storage; it holds what its constructor is given.
 using System;
 
 namespace PELTELOR.ElreVia.Utilities
@@ -17,12 +18,17 @@ namespace PELTELOR.ElreVia.Utilities
 
         public int ProjectHandle { get; set; }
 
-        public object APEnvironment { get; set; }
+        public int SeverityInt { get; set; }
 
-        public object SeverityInt { get; set; }
-
-        protected MessageStorageMessage(int projectHandleIntern, Guid objGuid, string stText, int arg3, short arg4, long arg5, short arg6)
+        protected MessageStorageMessage(int nProjectHandle, Guid objectGuid, string stText, int nSeverity, short nPositionOffset, long lPosition, short nLength)
         {
+            ProjectHandle = nProjectHandle;
+            ObjectGuid = objectGuid;
+            Text = stText;
+            SeverityInt = nSeverity;
+            PositionOffset = nPositionOffset;
+            Position = lPosition;
+            Length = nLength;
         }
     }
 }

@@ -675,7 +675,7 @@ namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
                 else
                 {
                     bool isOK = false;
-                    value = literal.GetInt(out isOK);
+                    value = literal.GetInt(ref isOK);
                     if (!isOK)
                         msg = "ConstantValueOverflow_Error";
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using PELTELOR.ElreVia.VisualElem.VisualEditActions;
 
 namespace PELTELOR.ElreVia.VisualElem.Table.VisualEditActions
 {

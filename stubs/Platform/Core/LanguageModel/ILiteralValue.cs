@@ -24,7 +24,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         long GetSignedLong(ref bool bOk);
 
-        int GetInt(ref bool unsigned);
+        int GetInt(ref bool bOk);
 
         object GetString(ref bool ok);
 

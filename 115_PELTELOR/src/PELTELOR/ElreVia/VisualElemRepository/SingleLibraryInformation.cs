@@ -56,11 +56,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository
             get { return Part(2); }
         }
 
-        object IVisualizationLibrary.Company
-        {
-            get { return Company; }
-        }
-
         /// <summary>A library is referenced in projects by a placeholder named after its title.</summary>
         public string PlaceholderName
         {

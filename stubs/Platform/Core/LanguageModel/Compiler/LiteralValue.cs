@@ -87,9 +87,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             return bOk ? SignedLong : 0;
         }
 
-        public int GetInt(ref bool bUnsigned)
+        public int GetInt(ref bool bOk)
         {
-            bUnsigned = KindOf == KindOfLiteral.Unsigned;
+            bOk = (KindOf == KindOfLiteral.Unsigned || KindOf == KindOfLiteral.Signed)
+                && SignedLong >= int.MinValue && SignedLong <= int.MaxValue;
             return (int)SignedLong;
         }
 
