@@ -10,5 +10,7 @@ namespace PELTELOR.ElreVia.Core
         IVisualElementIdentification[] AllInstalledElements { get; }
 
         IVisualElementIdentification FindInstalledElement(string typeName);
+
+        IVisualElementInputInformation FindInstalledInput(string stTypeName);
     }
 }
