@@ -21,5 +21,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         void GetDownloadIds(Guid applicationGuid, out Guid gdLast1, out Guid gdLast2);
 
         IParser CreateParser(object arg0);
+
+        Guid GetCompileContextGuidByName(string stName, string stVersion);
+
+        IScope GlobalSignatures(bool bWithLibraries);
+
+        IPreCompileContext[] PrecompileContexts { get; }
     }
 }
