@@ -8,7 +8,7 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.TraceObject;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Online;
+using PacketFlags = PELTELOR.ElreVia.Core.Online.PacketFlags;
 
 /// <summary>
 /// Writes a trace packet as "key; value" lines, one setting per line, each ending in CRLF.

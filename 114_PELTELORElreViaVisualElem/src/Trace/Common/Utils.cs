@@ -749,8 +749,8 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Common
             return null != visualElem && "VisuFbElemTrend".Equals(visualElem.TypeName, System.StringComparison.InvariantCultureIgnoreCase);
         }
 
-        private static Dictionary<DataSourcesObject.Provider.TriggerEdge, string> s_htTriggerEdgeNames;
-        private static Dictionary<DataSourcesObject.Provider.TriggerEdge, string> s_htTriggerEdgeIconNames;
+        private static Dictionary<PELTELOR.ElreVia.Core.Online.TriggerEdge, string> s_htTriggerEdgeNames;
+        private static Dictionary<PELTELOR.ElreVia.Core.Online.TriggerEdge, string> s_htTriggerEdgeIconNames;
 
         private static Dictionary<PELTELOR.ElreVia.VisualElem.Trace.Variable.ELineType, string> s_htLineTypeNames;
         private static Dictionary<PELTELOR.ElreVia.VisualElem.Trace.Variable.ELineType, string> s_htLineTypeIconNames;

@@ -297,7 +297,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
             _variableNode.Invalidate();
         }
 
-        public void LineTypeChanged(PELTELOR.ElreVia.VisualElem.Trace.Common.ELineType eLineType)
+        public void LineTypeChanged(PELTELOR.ElreVia.VisualElem.Trace.Variable.ELineType eLineType)
         {
             RetrieveModifiableObjectOfOwningEditor();
 
@@ -368,7 +368,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
             }
         }
 
-        public void PointTypeChanged(PELTELOR.ElreVia.VisualElem.Trace.Common.EPointType ePointType)
+        public void PointTypeChanged(PELTELOR.ElreVia.VisualElem.Trace.Variable.EPointType ePointType)
         {
             RetrieveModifiableObjectOfOwningEditor();
 
@@ -406,7 +406,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
             _variableSettingsControlModelListener.ShowError(EditorPosition.MinWarningArea, stError);
         }
 
-        public void MinWarningColorChanged(PELTELOR.ElreVia.VisualStyles.INamedStyleColor color)
+        public void MinWarningColorChanged(PELTELOR.ElreVia.VisualElem.INamedStyleColor color)
         {
             RetrieveModifiableObjectOfOwningEditor();
 
@@ -446,7 +446,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
             _variableSettingsControlModelListener.ShowError(EditorPosition.MaxWarningArea, stError);
         }
 
-        public void MaxWarningColorChanged(PELTELOR.ElreVia.VisualStyles.INamedStyleColor color)
+        public void MaxWarningColorChanged(PELTELOR.ElreVia.VisualElem.INamedStyleColor color)
         {
             RetrieveModifiableObjectOfOwningEditor();
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using PELTELOR.ElreVia.VisualStyles;
-using PELTELOR.ElreVia.VisualStyles;
-using PELTELOR.ElreVia.VisualElem.VisualStyles;
 using PELTELOR.ElreVia.TraceObject;
 
 namespace PELTELOR.ElreVia.VisualElem.Trace.Appearance.Axis

@@ -195,7 +195,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.ContentProvider
 					tmpNode = new TitledDiffNode(this, Strings.CompareTraceVariable_Text, GetIcon("VarSmall"));	
 					triggerNode.AddChild(tmpNode);
 
-					tmpNode.AddChild(new EditableDiffNode(this, packet.TriggerVariable, ConfigurationEntry.TriggerVariable, null));
+					tmpNode.AddChild(new EditableDiffNode(this, packet.TriggerVariable, ConfigurationEntry.TriggerVariable, (Icon)null));
 
 					tmpNode = new TitledDiffNode(this, Strings.CompareTraceTriggerEnabled_Text, null);
 					triggerNode.AddChild(tmpNode);	
@@ -213,24 +213,24 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.ContentProvider
 				
 					tmpNode = new TitledDiffNode(this, Strings.CompareTracePostTriggerSamples_Text, null);
 					triggerNode.AddChild(tmpNode);
-					tmpNode.AddChild(new EditableDiffNode(this, packet.PostTriggerSamples, ConfigurationEntry.PostTriggerSamples, null));
+					tmpNode.AddChild(new EditableDiffNode(this, packet.PostTriggerSamples, ConfigurationEntry.PostTriggerSamples, (Icon)null));
 
 					tmpNode	= new TitledDiffNode(this, Strings.CompareTraceTriggerLevel_Text, null);
 					triggerNode.AddChild(tmpNode);
-					tmpNode.AddChild(new EditableDiffNode(this, packet.TriggerLevel, ConfigurationEntry.TriggerLevel, null));
+					tmpNode.AddChild(new EditableDiffNode(this, packet.TriggerLevel, ConfigurationEntry.TriggerLevel, (Icon)null));
 				}
 
 				tmpNode	= new TitledDiffNode(this, Strings.CompareTraceTask_Text, GetIcon("TaskSmall"));
 				packetNode.AddChild(tmpNode);
-				tmpNode.AddChild(new EditableDiffNode(this, packet.TaskName, ConfigurationEntry.TaskName, null));
+				tmpNode.AddChild(new EditableDiffNode(this, packet.TaskName, ConfigurationEntry.TaskName, (Icon)null));
 
 				tmpNode	= new TitledDiffNode(this, Strings.CompareTraceRecordCondition_Text, GetIcon("VarSmall"));
 				packetNode.AddChild(tmpNode);
-				tmpNode.AddChild(new EditableDiffNode(this, packet.Condition, ConfigurationEntry.Condition, null));
+				tmpNode.AddChild(new EditableDiffNode(this, packet.Condition, ConfigurationEntry.Condition, (Icon)null));
 
 				tmpNode	= new TitledDiffNode(this, Strings.CompareTraceComment_Text, null);
 				packetNode.AddChild(tmpNode);
-				tmpNode.AddChild(new EditableDiffNode(this, packet.Comment, ConfigurationEntry.Comment, null));
+				tmpNode.AddChild(new EditableDiffNode(this, packet.Comment, ConfigurationEntry.Comment, (Icon)null));
 
 				tmpNode	= new TitledDiffNode(this, Strings.CompareTraceMicroseconds_Text, null);
 				packetNode.AddChild(tmpNode);
@@ -247,7 +247,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.ContentProvider
 			
 				tmpNode	= new TitledDiffNode(this, Strings.CompareTraceEveryNCycles_Text, null);
 				packetNode.AddChild(tmpNode);
-				tmpNode.AddChild(new EditableDiffNode(this, packet.EveryNCycles, ConfigurationEntry.EveryNCycles, null));
+				tmpNode.AddChild(new EditableDiffNode(this, packet.EveryNCycles, ConfigurationEntry.EveryNCycles, (Icon)null));
 
 				ITraceMgrPacket2	packet2	= packet as ITraceMgrPacket2;
 				// Shown only when the packet implements ITraceMgrPacket2 and the context asks for
@@ -256,7 +256,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.ContentProvider
 				{
 					tmpNode	= new TitledDiffNode(this, Strings.CompareTraceAdditionalBuffer_Text, null);
 					packetNode.AddChild(tmpNode);
-					tmpNode.AddChild(new EditableDiffNode(this, packet2.AdditionalRuntimeBufferForNMilliseconds, ConfigurationEntry.AdditionalRuntimeBufferForNMilliseconds, null));
+					tmpNode.AddChild(new EditableDiffNode(this, packet2.AdditionalRuntimeBufferForNMilliseconds, ConfigurationEntry.AdditionalRuntimeBufferForNMilliseconds, (Icon)null));
 				}
 			}
 

@@ -1,11 +1,9 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): a data source that lists the tasks
+// of its remote application.
 using System.Collections.Generic;
-using PELTELOR.ElreVia.DataSourcesObject;
 using PELTELOR.ElreVia.DataSourcesObject.Provider;
 
-using PELTELOR.ElreVia.Core.Objects;
-
-namespace PELTELOR.ElreVia.DataSourceObject
+namespace PELTELOR.ElreVia.DataSourcesObject
 {
     public interface IDataSourceObject2 : IDataSourceObject
     {
