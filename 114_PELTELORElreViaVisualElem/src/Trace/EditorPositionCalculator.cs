@@ -1,4 +1,3 @@
-using PELTELOR.ElreVia.AlarmConfigurationObjects;
 namespace PELTELOR.ElreVia.VisualElem.Trace {
 	#region Using Directives
 	using PELTELOR.ElreVia.Core.Components;

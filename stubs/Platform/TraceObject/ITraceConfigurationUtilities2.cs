@@ -20,5 +20,11 @@ namespace PELTELOR.ElreVia.TraceObject
         ulong? TaskCycleTimeMicros2(int iProjectHandle, Guid gdApplication, string name, ITaskObject taskObject);
 
         string ConvertToIEC(object fMaxWarningArea, TypeClass lReal);
+
+        float ConvertFromIEC(string stValue, out bool bError);
+
+        string ValueToStr(double dT, double dTickDist);
+
+        System.Drawing.Color ChangeLuminance(System.Drawing.Color col, double dFactor);
     }
 }

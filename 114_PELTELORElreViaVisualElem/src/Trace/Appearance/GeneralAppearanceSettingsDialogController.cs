@@ -114,7 +114,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Appearance
                     if (bMicroSeconds)
                     {
                         // Microsecond resolution
-                        return Fun.Join(t005, t005, t01, t02, new uint[] { 5, 2 }.CyclicEnum());
+                        return Fun.Join(t005, t005, t01, t02, Util.CyclicEnum(5, 2));
                     }
                     else
                     {
@@ -124,14 +124,14 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Appearance
                             (   t005,
                                 t01,
                                 t02,
-                                new uint[] { 5, 2 }.CyclicEnum());
+                                Util.CyclicEnum(5, 2));
                     }
                 }
             
                 case PlotAxisConfig.EType.Y:
                 {
                     // Y axes grow through the cycle 2,5 without end.
-                    return new uint[] { 2, 5 }.CyclicEnum();
+                    return Util.CyclicEnum(2, 5);
                 }
 
             }
@@ -150,7 +150,28 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Appearance
         /// </returns>
         private static IEnumerable<uint> GetDefaultTickShrinkDivisors()
         {
-            return new uint[] { 2, 5 }.CyclicEnum();
+            return Util.CyclicEnum(2, 5);
+        }
+
+
+        /// <summary>
+        /// The label formatter of an axis: the time axis shows (logical) time, the value axis plain
+        /// values.
+        /// </summary>
+        private static TValueToStr GetValueToStr(PlotAxisConfig.EType type, bool bMicroSeconds)
+        {
+            ITraceConfigurationUtilities2 utilities = APEnvironment.TraceConfigurationUtilities;
+            switch (type)
+            {
+                case PlotAxisConfig.EType.TIME:
+                    if (bMicroSeconds)
+                        return new TValueToStr(utilities.LTimeToStr);
+                    return new TValueToStr(utilities.TimeToStr);
+                case PlotAxisConfig.EType.Y:
+                    return new TValueToStr(utilities.ValueToStr);
+                default:
+                    return null;
+            }
         }
 
 

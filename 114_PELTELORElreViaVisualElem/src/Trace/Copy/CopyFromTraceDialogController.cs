@@ -137,7 +137,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Copy
 
             // A null variable list yields an empty array rather than null, so target.Variables is
             // always replaced.
-            PELTELOR.ElreVia.Core.Online.ITraceMgrVariable[] onlineVars = record.Variables;
+            PELTELOR.ElreVia.Core.Online.ITraceMgrVariable[] onlineVars = ((PELTELOR.ElreVia.Core.Online.ITraceMgrPacket)record).Variables;
             int varCount = 0;
             if (onlineVars != null)
             {

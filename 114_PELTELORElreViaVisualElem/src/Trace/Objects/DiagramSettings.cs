@@ -98,6 +98,12 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Objects
         }
 
         /// <summary>
+        /// background of a selected diagram: the trace element shows one diagram and selects none,
+        /// so it is kept for the interface only and not stored
+        /// </summary>
+        public Color BgColorSel { get; set; }
+
+        /// <summary>
         /// property UseBgColor
         /// </summary>
         public bool UseBgColor
