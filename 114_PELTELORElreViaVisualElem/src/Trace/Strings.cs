@@ -21,9 +21,44 @@ namespace PELTELOR.ElreVia.VisualElem.Trace
 
         internal static CultureInfo Culture { get; set; }
 
+        internal static string AddYAxis_Text
+        {
+            get { return ResourceManager.GetString("AddYAxis_Text", Culture); }
+        }
+
+        internal static string AdvancedSettings_Title
+        {
+            get { return ResourceManager.GetString("AdvancedSettings_Title", Culture); }
+        }
+
         internal static string AppearanceSavedAsDefault
         {
             get { return ResourceManager.GetString("AppearanceSavedAsDefault", Culture); }
+        }
+
+        internal static string AppearanceSettings_Title
+        {
+            get { return ResourceManager.GetString("AppearanceSettings_Title", Culture); }
+        }
+
+        internal static string BackColor_Text
+        {
+            get { return ResourceManager.GetString("BackColor_Text", Culture); }
+        }
+
+        internal static string BufferDuration_Text
+        {
+            get { return ResourceManager.GetString("BufferDuration_Text", Culture); }
+        }
+
+        internal static string BufferSize_Text
+        {
+            get { return ResourceManager.GetString("BufferSize_Text", Culture); }
+        }
+
+        internal static string Cancel_Text
+        {
+            get { return ResourceManager.GetString("Cancel_Text", Culture); }
         }
 
         internal static string CompareColor_Text
@@ -271,6 +306,11 @@ namespace PELTELOR.ElreVia.VisualElem.Trace
             get { return ResourceManager.GetString("CompareYes_Text", Culture); }
         }
 
+        internal static string DeleteYAxis_Text
+        {
+            get { return ResourceManager.GetString("DeleteYAxis_Text", Culture); }
+        }
+
         internal static string DeviceNoTraceComponent
         {
             get { return ResourceManager.GetString("DeviceNoTraceComponent", Culture); }
@@ -421,6 +461,16 @@ namespace PELTELOR.ElreVia.VisualElem.Trace
             get { return ResourceManager.GetString("RecordConditionInvalidType_1", Culture); }
         }
 
+        internal static string RecordEveryNthCycle_Text
+        {
+            get { return ResourceManager.GetString("RecordEveryNthCycle_Text", Culture); }
+        }
+
+        internal static string Reset_Text
+        {
+            get { return ResourceManager.GetString("Reset_Text", Culture); }
+        }
+
         internal static string TaskNotDefined
         {
             get { return ResourceManager.GetString("TaskNotDefined", Culture); }
@@ -429,6 +479,16 @@ namespace PELTELOR.ElreVia.VisualElem.Trace
         internal static string TaskNotFound_1
         {
             get { return ResourceManager.GetString("TaskNotFound_1", Culture); }
+        }
+
+        internal static string TimeAxis_Text
+        {
+            get { return ResourceManager.GetString("TimeAxis_Text", Culture); }
+        }
+
+        internal static string TimeBetweenSamples_Text
+        {
+            get { return ResourceManager.GetString("TimeBetweenSamples_Text", Culture); }
         }
 
         internal static string TraceAdditionalYAxisWithoutDescription_Error
@@ -589,6 +649,21 @@ namespace PELTELOR.ElreVia.VisualElem.Trace
         internal static string UnknownTriggerParameter
         {
             get { return ResourceManager.GetString("UnknownTriggerParameter", Culture); }
+        }
+
+        internal static string UseAsDefault_Text
+        {
+            get { return ResourceManager.GetString("UseAsDefault_Text", Culture); }
+        }
+
+        internal static string YAxis_Text
+        {
+            get { return ResourceManager.GetString("YAxis_Text", Culture); }
+        }
+
+        internal static string resx
+        {
+            get { return ResourceManager.GetString("resx", Culture); }
         }
     }
 }

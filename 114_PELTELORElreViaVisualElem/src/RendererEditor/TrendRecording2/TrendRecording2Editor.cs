@@ -91,7 +91,7 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.TrendRecording2
                         IconComboBox iconComboBox = new IconComboBox();
                         iconComboBox.Bounds       = nodeDescription.Bounds;
                         iconComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-                        Object currentValue = nodeDescription.Value;
+                        object currentValue = nodeDescription.Value;
                         int    idx = 0;
                         int    selectedIndex = -1;
                         foreach (IMetaObjectStub metaObjectStub in trendRecordingList)
@@ -174,7 +174,7 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.TrendRecording2
                         IconComboBox iconComboBox = new IconComboBox();
                         iconComboBox.Bounds = nodeDescription.Bounds;
                         iconComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-                        Object currentValue = nodeDescription.Value;
+                        object currentValue = nodeDescription.Value;
                         int selectedIndex = -1;
 
                         // When the application is not in the browse result, a single empty entry
@@ -241,7 +241,7 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.TrendRecording2
         /// The result depends on what the selected item carries: a stub or browse info gives its
         /// name, and a string is returned as it is.
         /// </summary>
-        public Object AcceptEdit(IPropertyViewNodeDescription nodeDescription, Control control)
+        public object AcceptEdit(IPropertyViewNodeDescription nodeDescription, Control control)
         {                                                                                               // will be called when getting value back from editor control
             String stText = control.Tag as String;                                                      // we had saved the original value here            
             IconComboBox iconComboBox = control as  IconComboBox;

@@ -37,10 +37,17 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Record
         }
 
         /// <summary>
-        /// Parameterless default constructor.
+        /// Listens to the object manager from the start (the finalizer detaches it again).
         /// </summary>
-        public RecordSettingsControlController()
+        public RecordSettingsControlController(IRecordSettingsControlModelListener recordSettingsControlModelListener,
+            int iProjectHandle, Guid gdApplication, Guid gdVisualization, ETraceMgrPacketConsumer eConsumer,
+            ITrendStorageConfigurator trendStorageConfigurator, PELTELOR.ElreVia.DataSourcesObject.IDataSourceObject dataSource)
+            : base(iProjectHandle, gdApplication, gdVisualization, dataSource)
         {
+            _recordSettingsControlModelListener = recordSettingsControlModelListener;
+            _eConsumer = eConsumer;
+            _trendStorageConfigurator = trendStorageConfigurator;
+            AttachToSystemInstances();
         }
 
         #endregion
@@ -239,7 +246,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Record
         {
             bool result = false;
             string typename = null;
-            result = APEnvironment.TraceTypeHelper.IsPointerDeref(stExp, ref typename);
+            result = APEnvironment.TraceTypeHelper.IsPointerDeref(stExp, out typename);
             return result;
         }
 

@@ -53,7 +53,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                         int iLCID = 0;
                         int iDummy = -1;
                         // Validate if text is defined
-                        bTextFound = globalList.ContainsText(stTextID, iLCID, ref iDummy);
+                        bTextFound = globalList.ContainsText(stTextID, iLCID, out iDummy);
                     }
                 }
             }

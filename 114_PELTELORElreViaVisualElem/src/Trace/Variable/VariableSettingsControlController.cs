@@ -27,6 +27,23 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
         private string _stDescriptionOriginal;
         private GlobalTextListAdapter _globalTextListAdapter;
 
+        internal VariableSettingsControlController(IVariableSettingsControlModelListener variableSettingsControlModelListener,
+            int iProjectHandle, Guid gdApplication, Guid gdVisualization, ETraceMgrPacketConsumer eConsumer,
+            ITraceMgrPacket traceMgrPacket, PELTELOR.ElreVia.DataSourcesObject.IDataSourceObject dataSource)
+            : base(iProjectHandle, gdApplication, gdVisualization, dataSource)
+        {
+            _variableSettingsControlModelListener = variableSettingsControlModelListener;
+            _eConsumer = eConsumer;
+            _packet = traceMgrPacket;
+            _globalTextListAdapter = new GlobalTextListAdapter(gdApplication, iProjectHandle);
+            string stStyleNotInstalled;
+            ICollection<IVisualizationStyleEntry> styleColors = Utils.GetStyleColors(iProjectHandle, gdVisualization, out stStyleNotInstalled);
+            _styleColors = styleColors != null ? new List<IVisualizationStyleEntry>(styleColors) : new List<IVisualizationStyleEntry>();
+            _bShowTrendVariableDescriptionWarning = true;
+            _bShowTrendLineStyleWarning = true;
+            _bShowTrendLineWidthWarning = true;
+        }
+
         #region Initialization and Cleanup
 
         internal void BeforeClose()
