@@ -135,7 +135,7 @@ namespace Tests.P081
                 _stName = stName;
             }
 
-            public object GetVariableName()
+            public string GetVariableName()
             {
                 return _stName;
             }

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Utilities
 
         PELTELOR.ElreVia.Core.LanguageModel.ISignature2 FindTypeSignature2(PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext arg0, string stTypeName);
 
-        PELTELOR.ElreVia.Core.Objects.ICompiledType2 GetCompiledType(string stType);
+        PELTELOR.ElreVia.Core.LanguageModel.ICompiledType2 GetCompiledType(string stType);
 
         PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext CreateContext3(int nProjPos, int arg1, System.Guid gdPos, PELTELOR.ElreVia.LanguageModelUtilities.IGetLibInformation libInfo);
 
