@@ -46,7 +46,7 @@ namespace Tests.P115
         }
 
         /// <summary>Writes a profile with one element into the source as an installation leaves it.</summary>
-        static void WriteProfile(RepositorySource src, string stProfile, string stElementType)
+        internal static void WriteProfile(RepositorySource src, string stProfile, string stElementType)
         {
             var profile = new VisualizationProfile(stProfile, src);
             string root = FileSystemRepositorySourceProfileWrapper.ProfileRelativePath(src, profile, "");

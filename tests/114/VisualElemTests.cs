@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElem.Input;
+using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+using PELTELOR.ElreVia.WorkspaceObject;
+using Tests.P115;
+using Xunit;
+
+namespace Tests.P114
+{
+    /// <summary>Visual elements, their input actions and frame information, as the host creates them.</summary>
+    [Collection("Projects of the engine")]
+    public class VisualElemTests
+    {
+        static object Create(Type type)
+        {
+            SystemInstances.Engine.Initialize();
+            return ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(type).Guid);
+        }
+
+        /// <summary>Writes the object with the XML archive and reads it back, as a project save does.</summary>
+        static T SaveAndReadBack<T>(T obj) where T : class
+        {
+            var stream = new MemoryStream();
+            var writer = (IArchiveWriter)ComponentManager.Singleton.CreateInstance(new Guid("{09f6e846-4a4c-42b7-a18a-fc6b591081d8}"));
+            writer.Initialize(stream, Encoding.Unicode);
+            writer.Save((IArchivable)obj);
+            var reader = (IArchiveReader)ComponentManager.Singleton.CreateInstance(new Guid("{fc219efa-ad09-425e-9f61-dd7d291245d0}"));
+            reader.Initialize(new MemoryStream(stream.GetBuffer()));
+            return Assert.IsAssignableFrom<T>(reader.Load());
+        }
+
+        [Fact]
+        public void AVisualElementCreatedByItsTypeGuidIsInitializedFromTheElementInstalledInTheActiveProfile()
+        {
+            var elem = (GenericVisualElem)Create(typeof(GenericVisualElem));
+
+            string folder = Path.Combine(Path.GetTempPath(), "114-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var repository = (IVisualElementRepository4)ComponentManager.Singleton.GetSystemInstance<IVisualElementRepository>();
+            repository.Sources.AddRepositorySource("Tests114", folder, false);
+            var source = (RepositorySource)repository.Sources.Single(s => s.Name == "Tests114");
+            IProject project = SystemInstances.Engine.Projects.CreateProject(folder, "Tests114.project", new[] { ProjectAttributes.Primary });
+            try
+            {
+                VisualElementRepositoryTests.WriteProfile(source, "Tests", "VisuFbElemLamp");
+                SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, WorkspaceObject.ObjectGuid, new WorkspaceObject(), "Workspace", -1);
+                Assert.NotSame(source.AvailableProfiles.Single().Profile, VisualProfileManager.Singleton.ActiveProfile);
+                VisualProfileManager.Singleton.ActiveProfile = source.AvailableProfiles.Single().Profile;
+
+                Assert.Throws<InvalidOperationException>(() => elem.Init(new VisualElemInitDataWithRepository("VisuFbElemNone", "None", Guid.Empty, true, null)));
+
+                // The repository's element has no description tree here (no compiled element
+                // library), so the element gets its name and an empty member list.
+                elem.Init(new VisualElemInitDataWithRepository("VisuFbElemLamp", "Lamp1", Guid.Empty, true, null));
+                Assert.Equal("Lamp", elem.ElementName);
+                Assert.Equal("VisuFbElemLamp", elem.TypeName);
+                Assert.Equal("Lamp1", elem.InstanceName);
+                Assert.Equal(0, elem.MemberList.Count);
+            }
+            finally
+            {
+                project.Close();
+                repository.Sources.RemoveRepositorySource(source, false);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Theory]
+        [InlineData(typeof(ChangeLanguageInputActionFactory))]
+        [InlineData(typeof(ChangeVisuInputActionFactory))]
+        [InlineData(typeof(ExecuteCommandInputActionFactory))]
+        [InlineData(typeof(FrameSelectionChangeInputActionFactory))]
+        [InlineData(typeof(InputBoxInputActionFactory))]
+        [InlineData(typeof(InputCloseDialogActionFactory))]
+        [InlineData(typeof(InputOpenDialogActionFactory))]
+        [InlineData(typeof(FileTransferInputActionFactory))]
+        [InlineData(typeof(VisuUserMgmtInputActionFactory))]
+        public void AnInputActionFactoryCreatesItsActionWhichIsSavedAndReadBack(Type factoryType)
+        {
+            var factory = (IInputActionFactory2)Create(factoryType);
+            IInputAction action = factory.CreateInputAction();
+            Assert.IsType(factory.GetActionType(), action);
+            Assert.IsType(factory.GetActionType(), SaveAndReadBack<object>(action));
+        }
+
+        [Fact]
+        public void ConfiguredInputActionsKeepTheirSettingsThroughSaving()
+        {
+            var language = (ChangeLanguageInputAction)((IInputActionFactory)Create(typeof(ChangeLanguageInputActionFactory))).CreateInputAction();
+            language.Language = "de";
+            Assert.Equal("de", SaveAndReadBack(language).Language);
+
+            var box = new InputBoxInputAction(false, "PLC_PRG.rValue", "Numpad", "0", "100", "Value", true);
+            InputBoxInputAction readBox = SaveAndReadBack(box);
+            Assert.Equal("PLC_PRG.rValue", readBox.ExplicitVariable);
+            Assert.Equal("100", readBox.Max);
+            Assert.True(readBox.PasswordField);
+            Assert.False(readBox.UseTextOutputVariable);
+        }
+
+        [Fact]
+        public void OnlyOneFileTransferFitsAnInputEvent()
+        {
+            var factory = (IInputActionFactory3)Create(typeof(FileTransferInputActionFactory));
+            Assert.True(factory.IsCompatibleWith(new IInputAction[] { new InputBoxInputAction() }));
+            Assert.False(factory.IsCompatibleWith(new IInputAction[] { factory.CreateInputAction() }));
+        }
+
+        [Fact]
+        public void AFrameListsTheVisualizationsItWasGiven()
+        {
+            var frame = new VisualFrameInfo();
+            string changed = null;
+            frame.FrameReferenceChanged += tn => changed = "raised";
+            frame.SetContainedVisualizations(new[] { "Visu1", "Visu2" }, -1, Guid.Empty);
+            Assert.Equal("raised", changed);
+            Assert.Equal(new[] { "Visu1", "Visu2" }, frame.ContainedVisualizations);
+            Assert.Equal("Visu2", frame.ReferencedVisualizations.Last().ReferencedVisualization);
+            Assert.Equal(new[] { "Visu1", "Visu2" }, SaveAndReadBack(frame).ContainedVisualizations);
+        }
+    }
+}
