@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Objects;
 using System.Diagnostics;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using Utilities = PELTELOR.ElreVia.VisualElem.InternalUtilities;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.Core;
 using System.Text;
@@ -43,7 +42,7 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <param name="stVar">Name of the Var</param>
 		/// <param name="ids">manages the TypeNodes IDs</param>
 		public VisualizationNode(TypeNode parent, ITypeNodeType type, string stVar, 
-			TypeNodeIDManager ids) : base(parent, type, stVar, ids)
+			TypeNodeIDManager ids) : base(parent, type, stVar, ids, null)
 		{
 			_ids=ids;
 		}
@@ -269,7 +268,7 @@ namespace PELTELOR.ElreVia.VisualElem
 					else
 					{
 						
-						BasicTypeNode node = new BasicTypeNode(this, insign.OrgName, tnType, true, _ids);
+						BasicTypeNode node = new BasicTypeNode(this, insign.OrgName, tnType, true, _ids, null);
 						// Reference-typed inputs are flagged as expressions, and all other inputs
 						// as declarations.
 						if (insign.Type is IReferenceType)

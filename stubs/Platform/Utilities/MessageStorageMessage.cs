@@ -1,4 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the base of a message kept in the
+// message storage; it holds what its constructor is given.
 using System;
 
 namespace PELTELOR.ElreVia.Utilities
@@ -17,19 +18,17 @@ namespace PELTELOR.ElreVia.Utilities
 
         public int ProjectHandle { get; set; }
 
-        public object APEnvironment { get; set; }
-
         public int SeverityInt { get; set; }
 
-        protected MessageStorageMessage(int projectHandleIntern, Guid objGuid, string stText, int nSeverity, short nLength, long lPosition, short nPositionOffset)
+        protected MessageStorageMessage(int nProjectHandle, Guid objectGuid, string stText, int nSeverity, short nPositionOffset, long lPosition, short nLength)
         {
-            ProjectHandle = projectHandleIntern;
-            ObjectGuid = objGuid;
+            ProjectHandle = nProjectHandle;
+            ObjectGuid = objectGuid;
             Text = stText;
             SeverityInt = nSeverity;
-            Length = nLength;
-            Position = lPosition;
             PositionOffset = nPositionOffset;
+            Position = lPosition;
+            Length = nLength;
         }
     }
 }

@@ -5,9 +5,9 @@ namespace PELTELOR.ElreVia.VisualStyles
     {
         object Value { get; }
 
-        PELTELOR.ElreVia.VisualElem.VisualStyles.VisualizationStyleEntryType Type { get; }
+        VisualizationStyleEntryType Type { get; }
 
-        object LocalizedKey { get; }
+        string LocalizedKey { get; }
 
         string Key { get; }
 
