@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.TrendRecordingObjects;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElem.Trace.Common;
+using Xunit;
+using ITraceMgrPacket = PELTELOR.ElreVia.VisualElem.ITraceMgrPacket;
+using ITraceMgrVariable = PELTELOR.ElreVia.VisualElem.ITraceMgrVariable;
+
+namespace Tests.P114
+{
+    /// <summary>The trace objects of the visual elements: the packet of a trend recording or trace element and its variables.</summary>
+    [Collection("Projects of the engine")]
+    public class TraceTests : Tests.P104.TaskProject
+    {
+        const string TRACE_MGR_PACKET = "{FEE3662D-4A4F-4476-A66F-BBAB4723D827}";
+        const string TRACE_MGR_VARIABLE = "{0EB41098-5220-4127-8787-FE04D49C366B}";
+
+        static T Create<T>(string guid)
+        {
+            return (T)ComponentManager.Singleton.CreateInstance(new Guid(guid));
+        }
+
+        /// <summary>A packet as the visual editor makes one: created by its type guid, then its default instance.</summary>
+        static ITraceMgrPacket NewPacket()
+        {
+            ITraceMgrPacket packet = Create<PELTELOR.ElreVia.VisualElem.ITraceMgrPacket3>(TRACE_MGR_PACKET).CreateDefaultInstance();
+            packet.TaskName = "MainTask";
+            packet.TriggerVariable = "PLC_PRG.bStart";
+            packet.TriggerEdge = TriggerEdge.Rising;
+            var variable = Create<ITraceMgrVariable5>(TRACE_MGR_VARIABLE);
+            variable.VariableName = "PLC_PRG.rPressure";
+            variable.LineWidth = 3;
+            packet.AddVariable(variable);
+            return packet;
+        }
+
+        static IEnumerable<string> Texts(IDiffGenericNode node)
+        {
+            return new[] { node.GetString() }.Concat(node.ChildNodes.SelectMany(Texts));
+        }
+
+        [Fact]
+        public void APacketOfATrendRecordingIsSavedAndReadBackWithItsVariableAndAppearance()
+        {
+            Guid manager = _om.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new Tests.P110.TestTrendRecordingManager(), "Trend Recording Manager", -1);
+            var factory = (IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{C0276A0A-2E1D-4017-8519-63C88BE435FB}"));
+            var trend = (ITrendRecordingObject2)factory.Create(new string[0]);
+            trend.Packet = NewPacket();
+            Guid guid = _om.AddObject(_project.Handle, manager, Guid.NewGuid(), (IObject)trend, "Trend", -1);
+            string path = _project.Path;
+            Assert.True(_project.Save());
+            _project.Close();
+
+            _project = SystemInstances.Engine.Projects.OpenProject(path);
+            ITraceMgrPacket read = Read<ITrendRecordingObject2>(guid).Packet;
+            Assert.IsType<PELTELOR.ElreVia.VisualElem.Trace.Objects.TraceMgrPacket>(read);
+            Assert.Equal("MainTask", read.TaskName);
+            Assert.Equal(TriggerEdge.Rising, read.TriggerEdge);
+            var variable = (ITraceMgrVariable5)read.Variables.Single();
+            Assert.Equal("PLC_PRG.rPressure", variable.VariableName);
+            Assert.Equal(3, variable.LineWidth);
+            Assert.True(variable.DisplayVariableName);
+            Assert.NotNull(read.Appearance.TimeAxis);
+        }
+
+        [Fact]
+        public void ThePacketsCompareTreeShowsItsTriggerAndTaskAndTheVariablesTreeItsVariables()
+        {
+            ITraceMgrPacket packet = NewPacket();
+            var packetContext = Create<ITraceMgrPacketDiffGenericSnippetContext>("{42E59DF8-936E-44D7-A9CA-675E7303D004}");
+            packetContext.Packet = packet;
+            var packetTree = Create<IDiffGenericSnippetProvider>("{60B857A3-520F-442C-8FDF-572FCD1EC806}").GetTree(null, packetContext);
+            Assert.Contains("MainTask", Texts(packetTree));
+            Assert.Contains("PLC_PRG.bStart", Texts(packetTree));
+
+            var variableContext = Create<ITraceMgrVariableDiffGenericSnippetContext>("{B50AC343-8FFC-416D-8042-F9E7FC60D032}");
+            variableContext.SetVariables(packet.Variables);
+            var variableTree = Create<IDiffGenericSnippetProvider>("{6460ACC1-7A18-43FB-A5EC-F6444B61C664}").GetTree(null, variableContext);
+            Assert.Contains("PLC_PRG.rPressure", Texts(variableTree));
+        }
+
+        [Fact]
+        public void ARecordedTraceIsConvertedIntoAPacketWithUnchangedGraphTypes()
+        {
+            Guid trace = Add(_app, "Trace", "{F7AA3620-8073-4c91-B6EC-86ED9EB60303}");
+            Modify<ITraceObject6>(trace, to =>
+            {
+                ITraceRecord record = to.Record;
+                record.stTaskName = "FastTask";
+                record.teTriggerEdge = TriggerEdge.Falling;
+                record.bMicroSeconds = true;
+                ITraceVariable recorded = to.CreateTraceVariable();
+                recorded.stVariableName = "PLC_PRG.nCount";
+                recorded.nGraphType = 3;
+                record.VariableList.Add(recorded);
+                ((TraceRecord)record).AssureDiagramConfiguration();
+            });
+
+            ITraceMgrPacket packet = Create<ITraceObjectConverter>("{7C8294A7-ADFB-47C3-A567-E5D2D1CDE595}").Convert(Read<ITraceObject6>(trace));
+            Assert.Equal("FastTask", packet.TaskName);
+            Assert.Equal(TriggerEdge.Falling, packet.TriggerEdge);
+            Assert.Equal(PacketFlags.TIMEBASE_CYCLE_US, packet.PacketFlags);
+            ITraceMgrVariable variable = packet.Variables.Single();
+            Assert.Equal("PLC_PRG.nCount", variable.VariableName);
+            Assert.Equal(EGraphType.Unchanged, variable.GraphType);
+        }
+
+        [Fact]
+        public void TheEditorPositionOfAVariableCarriesItsIndexAndOtherPositionsNone()
+        {
+            var calculator = Create<PELTELOR.ElreVia.VisualElem.Trace.IEditorPositionCalculator>("{DF6123DF-B1B6-4A36-A150-C6E6EFF886A8}");
+            int index;
+            EEditorPosition position = calculator.CalculateEditorPosition(EEditorPosition.EP_REPLACE_SELECTED_VARIABLE, 3);
+            Assert.Equal(EEditorPosition.EP_REPLACE_SELECTED_VARIABLE, calculator.DetermineEditorPosition(position, out index));
+            Assert.Equal(3, index);
+            position = calculator.CalculateEditorPosition(EEditorPosition.epRecordCondition, 3);
+            Assert.Equal(EEditorPosition.epRecordCondition, calculator.DetermineEditorPosition(position, out index));
+            Assert.Equal(-1, index);
+        }
+    }
+}
