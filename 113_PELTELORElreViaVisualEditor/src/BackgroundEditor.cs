@@ -12,7 +12,6 @@ using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualStyles;
-using PELTELOR.ElreVia.VisualElem.VisualStyles;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {

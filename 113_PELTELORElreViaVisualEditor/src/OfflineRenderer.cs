@@ -20,7 +20,6 @@ using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualEditor;
 using PELTELOR.ElreVia.VisualPaintCommands;
 using PELTELOR.ElreVia.VisualStyles;
-using PELTELOR.ElreVia.VisualElem.VisualStyles;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {

@@ -8,7 +8,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.VisualPaintCommands;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualStyles;
-using PELTELOR.ElreVia.VisualElem.VisualStyles;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {

@@ -25,7 +25,6 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.VisualElem.VisualStyles;
 using PELTELOR.ElreVia.ControlsContrib.CommandBar;
 
 namespace PELTELOR.ElreVia.VisualEditor

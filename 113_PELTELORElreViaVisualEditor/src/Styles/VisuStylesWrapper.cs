@@ -12,7 +12,6 @@ namespace PELTELOR.ElreVia.VisualEditor.Styles
     using PELTELOR.ElreVia.VisualPaintCommands;
     using PELTELOR.ElreVia.VisualStyles;
     using PELTELOR.ElreVia.VisuGenerated;
-    using PELTELOR.ElreVia.VisualElem.VisualStyles;
 
 	#region Wrapper class 'IVisualizationStyle' for Generated code compatibility
 	#pragma warning disable 0618

@@ -1,5 +1,5 @@
-// Stand-in for the platform: the style access that generated visualization code calls (the
-// visualization editor hands its style wrapper to the generated visualization instance).
+// Stand-in for the style access that generated visualization code calls (the visualization
+// editor hands its style wrapper to the generated visualization instance).
 using PELTELOR.ElreVia.ConvertedIECCode;
 
 namespace PELTELOR.ElreVia.VisuGenerated
