@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualEditor;
+using PELTELOR.ElreVia.VisualEditor.Wizards.Trace;
+using PELTELOR.ElreVia.VisualObject;
+using Xunit;
+
+namespace Tests.P113
+{
+    /// <summary>The visualization editor's commands and object kinds, as the host creates them.</summary>
+    [Collection("Projects of the engine")]
+    public class VisualEditorTests
+    {
+        [Theory]
+        [InlineData("visual selectall", typeof(VisualSelectAll))]
+        [InlineData("visual groupelements", typeof(GroupVisualElementsCommand))]
+        [InlineData("visual tracewizard", typeof(TraceWizardCommand))]
+        public void ACommandIsFoundByItsBatchWordsAndRunsWithoutAnOpenEditor(string stWords, Type commandType)
+        {
+            SystemInstances.Engine.Initialize();
+            string[] arguments;
+            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(stWords.Split(' '), out arguments);
+            Assert.IsType(commandType, command);
+            command.ExecuteBatch(arguments);
+        }
+
+        [Fact]
+        public void AnOfflinePaintCommandStreamIsSavedAndReadBack()
+        {
+            SystemInstances.Engine.Initialize();
+            object stream = ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(OfflinePaintCommandStream)).Guid);
+            var memory = new MemoryStream();
+            var writer = (IArchiveWriter)ComponentManager.Singleton.CreateInstance(new Guid("{09f6e846-4a4c-42b7-a18a-fc6b591081d8}"));
+            writer.Initialize(memory, Encoding.Unicode);
+            writer.Save((IArchivable)stream);
+            var reader = (IArchiveReader)ComponentManager.Singleton.CreateInstance(new Guid("{fc219efa-ad09-425e-9f61-dd7d291245d0}"));
+            reader.Initialize(new MemoryStream(memory.GetBuffer()));
+            var read = Assert.IsType<OfflinePaintCommandStream>(reader.Load());
+            Assert.Empty(read.AllCommands);
+        }
+
+        [Fact]
+        public void KeysAndModifiersAreMappedToTheHotkeyCodesTheRuntimeReads()
+        {
+            Assert.Equal((uint)HotkeysKeyCode.HEK_A + 2, OnlineKeyMapping.MapKey(Keys.C));
+            Assert.Equal((uint)HotkeysKeyCode.HEK_0 + 7, OnlineKeyMapping.MapKey(Keys.D7));
+            Assert.Equal((uint)HotkeysKeyCode.HEK_F1 + 23, OnlineKeyMapping.MapKey(Keys.F24));
+            Assert.Equal(0u, OnlineKeyMapping.MapKey(Keys.LWin));
+            Assert.Equal((uint)(HotkeyModifiers.HOT_C | HotkeyModifiers.HOT_S), OnlineKeyMapping.MapModifieres(Keys.Control | Keys.Shift));
+            Assert.Equal(0u, OnlineKeyMapping.MapModifieres(Keys.None));
+        }
+    }
+}
