@@ -114,6 +114,25 @@ namespace Tests.P114
         }
 
         [Fact]
+        public void TheTraceConfigurationEditorEditsACopyOfThePacket()
+        {
+            ITraceMgrPacket packet = NewPacket();
+            var editor = Create<PELTELOR.ElreVia.Controls.ITraceConfigEditor2>("{3C7CC765-B8CE-4576-B785-BE34F3BAAF87}");
+            try
+            {
+                editor.Initialize(_project.Handle, _app, Guid.Empty, packet, ETraceMgrPacketConsumer.eVisuAndConfigDialog, null, false);
+                ITraceMgrPacket saved = editor.SaveChanges();
+                Assert.NotSame(packet, saved);
+                Assert.Equal("MainTask", saved.TaskName);
+                Assert.Equal("PLC_PRG.rPressure", saved.Variables.Single().VariableName);
+            }
+            finally
+            {
+                ((IDisposable)editor).Dispose();
+            }
+        }
+
+        [Fact]
         public void TheEditorPositionOfAVariableCarriesItsIndexAndOtherPositionsNone()
         {
             var calculator = Create<PELTELOR.ElreVia.VisualElem.Trace.IEditorPositionCalculator>("{DF6123DF-B1B6-4A36-A150-C6E6EFF886A8}");
@@ -124,6 +143,50 @@ namespace Tests.P114
             position = calculator.CalculateEditorPosition(EEditorPosition.epRecordCondition, 3);
             Assert.Equal(EEditorPosition.epRecordCondition, calculator.DetermineEditorPosition(position, out index));
             Assert.Equal(-1, index);
+        }
+    }
+    /// <summary>The trace element's delegate and the trend element's format pattern defaults.</summary>
+    public class TraceElementTests
+    {
+        class Member : IVisualElemMember
+        {
+            public object Value { get; set; }
+            public long Id { get { return 0; } }
+        }
+
+        /// <summary>The members of an element that is no generic visual element, created on first read.</summary>
+        class Members : IVisualElemMemberProvider
+        {
+            public readonly Dictionary<string, Member> ByPath = new Dictionary<string, Member>();
+
+            public IVisualElemMember GetVisualElemMember(string stPath, bool bCreate, object initValue)
+            {
+                Member member;
+                if (!ByPath.TryGetValue(stPath, out member) && bCreate)
+                    ByPath[stPath] = member = new Member { Value = initValue };
+                return member;
+            }
+
+            public IVisualElemMember GetVisualElemMember(long id, string stCompletePath, bool bCreate, object value) { return null; }
+            public string GetCompletePath(PELTELOR.ElreVia.PropertyView.IPropertyViewNode node) { return null; }
+        }
+
+        [Fact]
+        public void ANewTraceElementGetsTheDefaultSizeOfATrace()
+        {
+            var members = new Members();
+            ((IVisualElemDelegate)ComponentManager.Singleton.CreateInstance(new Guid("{CDDEB3E8-A32F-4999-8EED-29B0187EA19D}"))).AfterCreate(members);
+            Assert.Equal(300, members.ByPath["m_StaticPosition.iHeight"].Value);
+            Assert.Equal(500, members.ByPath["m_StaticPosition.iWidth"].Value);
+        }
+
+        [Fact]
+        public void TheTrendsTimeAndDatePatternsStartFromTheCulture()
+        {
+            var time = (IInitialValueProvider)ComponentManager.Singleton.CreateInstance(new Guid("{75F08C9B-2E89-447D-A28A-826A9BCA2C05}"));
+            var date = (IInitialValueProvider)ComponentManager.Singleton.CreateInstance(new Guid("{DEB51002-F65A-44BF-A607-77172AFA1887}"));
+            Assert.Equal(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern + ":ms", time.GetInitialValue(null));
+            Assert.Equal(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern, date.GetInitialValue(null));
         }
     }
 }
