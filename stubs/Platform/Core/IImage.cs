@@ -1,8 +1,0 @@
-// Stand-in for the platform (declared from what its callers use).
-namespace PELTELOR.ElreVia.Core
-{
-    public interface IImage
-    {
-        object Size { get; }
-    }
-}
