@@ -22,7 +22,7 @@ namespace Tests.P023
     [Collection("Projects of the engine")]
     public class EthercatTests : IDisposable
     {
-        static readonly string DataFolder = Path.Combine(Path.GetDirectoryName(typeof(EthercatTests).Assembly.Location), "023", "Data");
+        internal static readonly string DataFolder = Path.Combine(Path.GetDirectoryName(typeof(EthercatTests).Assembly.Location), "023", "Data");
         readonly string _folder = Path.Combine(Path.GetTempPath(), "023-" + Guid.NewGuid().ToString("N"));
         readonly IProject _project;
         readonly Guid _master, _slave;

@@ -119,7 +119,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public IDriverInfo DriverInfo
         {
-            get { return null; }
+            get { return new DriverInfo(_bNeedsBusCycle); }
         }
 
         /// <summary>

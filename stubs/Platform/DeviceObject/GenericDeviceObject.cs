@@ -3,7 +3,8 @@
 // holding DeviceIdentification, DeviceInfo with AdditionalFiles, Attributes, DeviceParameterSet and
 // Connector elements with their HostParameterSet and Custom items) gives the identification, the information, the
 // types and the connectors with their parameters; the device keeps its description and its
-// parameters (values as edited, parameters added) when archived and read back.
+// parameters (values as edited, parameters added) when archived and read back. As an IO provider it
+// stands above its parent connectors and below what its child connector plugs into.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +19,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     [TypeGuid("{225bfe47-7336-4dbc-9419-4105a7c831fa}")]
     [StorageVersion("3.3.0.0")]
-    public class GenericDeviceObject : GenericObject2, IDeviceObject16, IObject, IOrderedSubObjects, ILogicalDevice
+    public class GenericDeviceObject : GenericObject2, IDeviceObject16, IObject, IOrderedSubObjects, ILogicalDevice, IIoProvider
     {
         [DefaultSerialization("Description")]
         public string _stDescription = string.Empty;
@@ -398,7 +399,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public IDriverInfo DriverInfo
         {
-            get { return null; }
+            get { return new DriverInfo(false); }
         }
 
         /// <summary>A plain device maps no other devices: it is physical, not logical.</summary>
@@ -539,6 +540,52 @@ namespace PELTELOR.ElreVia.DeviceObject
         public void RemoveChild(IMetaObject moRemoved)
         {
             _liChildren.Remove(moRemoved.ObjectGuid);
+        }
+
+        IIoProvider IIoProvider.Parent
+        {
+            get
+            {
+                IIoProvider child = _liConnectors.FirstOrDefault(c => c.ConnectorRole == ConnectorRole.Child);
+                return child == null ? null : child.Parent;
+            }
+        }
+
+        IIoProvider[] IIoProvider.Children
+        {
+            get { return _liConnectors.Where(c => c.ConnectorRole == ConnectorRole.Parent).ToArray<IIoProvider>(); }
+        }
+
+        IParameterSet IIoProvider.ParameterSet
+        {
+            get { return DeviceParameterSet; }
+        }
+
+        int IIoProvider.TypeId
+        {
+            get { return DeviceIdentification.Type; }
+        }
+
+        bool IIoProvider.Disabled
+        {
+            get { return Disable; }
+        }
+
+        bool IIoProvider.Excluded
+        {
+            get { return Exclude; }
+        }
+
+        IMetaObject IIoProvider.GetMetaObject()
+        {
+            return MetaObject;
+        }
+
+        /// <summary>The stand-in assigns no IO addresses.</summary>
+        void IIoProvider.GetModuleAddress(out uint devAddr, out uint bitNr)
+        {
+            devAddr = 0;
+            bitNr = 0;
         }
 
         [DefaultSerialization("CommunicationSettings")]

@@ -6,13 +6,16 @@
 // few PLC shell commands, and keeps a logger of what happened. As a PROFINET IO controller it answers
 // the scan of the stations on its network, their nomination, and the fieldbus services (record data
 // read and write, diagnosis, acknowledge, factory reset) from the stations it is given, also as the
-// answer of the device scan of the controller. A service it does not know is answered as unsupported.
+// answer of the device scan of the controller. As the controller of EtherCAT masters it answers the
+// services of their slaves (CoE SDO read and write, FoE and EEPROM up- and download, operation mode,
+// alias address) from the slaves it is given. A service it does not know is answered as unsupported.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceEditorEthercat;
 using PELTELOR.ElreVia.Logging;
 using PELTELOR.ElreVia.Utilities;
 
@@ -33,6 +36,14 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
         private const byte OP_WRITE_BIT = 0x12;
         private const byte OP_FORCE = 0x21;
         private const byte OP_FORCE_BIT = 0x22;
+
+        private const byte SDO_WRITE = 1;
+        private const byte SDO_READ_RESPONSE = 2;
+        private const byte SDO_WRITE_RESPONSE = 3;
+        private const byte SDO_ERROR = 4;
+        private const byte FILE_READ_RESPONSE = 1;
+        private const byte FILE_WRITE_RESPONSE = 2;
+        private const byte FILE_ERROR_RESPONSE = 3;
 
         private static readonly object s_lock = new object();
         private static readonly List<SimulatedDevice> s_devices = new List<SimulatedDevice>();
@@ -62,6 +73,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
             Properties = TargetProperties.SUPPORTED_MONITORING_V2;
             Applications = new List<SimulatedApplication>();
             ProfinetStations = new List<SimulatedProfinetStation>();
+            EthercatSlaves = new List<SimulatedEthercatSlave>();
             Trace = new SimulatedTraceManager((byteCode, nSize) => Execute(byteCode, nSize, null), Area);
         }
 
@@ -230,7 +242,10 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
                 case (5 << 16) | 3:
                     return LogEntries(tags);
                 case (0x11 << 16) | 1:
-                    return Shell(tags);
+                    // Older EtherCAT driver libraries send their services in the shell's group.
+                    return tags.Any(t => t.Id == 0x81) ? EthercatService(tags) : Shell(tags);
+                case (23 << 16) | 1:
+                    return EthercatService(tags);
                 case (27 << 16) | 1:
                     return Read(tags);
                 case (27 << 16) | 2:
@@ -710,6 +725,176 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
                 writer.Write(data);
                 writer.Write(new byte[36 - data.Length]);
             }
+            writer.Flush();
+            return stream.ToArray();
+        }
+
+        /// <summary>The slaves on the buses of the controller's EtherCAT masters.</summary>
+        public IList<SimulatedEthercatSlave> EthercatSlaves { get; private set; }
+
+        /// <summary>
+        /// A service of an EtherCAT master for one of its slaves: tag 129 holds in tag 1 the master's
+        /// instance, the slave's address, the reference number and the service, in tag 3 its data.
+        /// The reply carries the reference number (2) and the answer (4); a service the controller
+        /// does not know gets the state 0x0301.
+        /// </summary>
+        private List<ServiceTag> EthercatService(List<ServiceTag> tags)
+        {
+            ServiceTag request = tags.FirstOrDefault(t => t.Id == 0x81);
+            ServiceTag header = request == null ? null : request[1];
+            if (header == null)
+                return new List<ServiceTag> { ServiceTag.Of(TAG_UNSUPPORTED, (ushort)ERROR.NotSupported) };
+            BinaryReader reader = header.OpenData();
+            uint uiInstance = reader.ReadUInt32();
+            ushort usAddress = reader.ReadUInt16();
+            byte[] referenceNumber = reader.ReadBytes(16);
+            ETCOnlineServiceType service = (ETCOnlineServiceType)reader.ReadByte();
+            ServiceTag data = request[3];
+            BinaryReader input = new BinaryReader(new MemoryStream(data == null ? new byte[0] : data.Data));
+            SimulatedEthercatSlave slave = EthercatSlaves.FirstOrDefault(s => s.MasterInstance == uiInstance && s.Address == usAddress);
+            byte[] answer = new byte[0];
+            switch (service)
+            {
+                case ETCOnlineServiceType.CoE:
+                    answer = EthercatSdo(slave, input);
+                    break;
+                case ETCOnlineServiceType.FoEDownload:
+                case ETCOnlineServiceType.FoEUpload:
+                case ETCOnlineServiceType.EEPROMDownload:
+                case ETCOnlineServiceType.EEPROMUpload:
+                    answer = EthercatFile(slave, usAddress, service, input);
+                    break;
+                case ETCOnlineServiceType.opModeSDO:
+                    if (slave != null)
+                        slave.OpMode = (EtcOpModes)input.ReadByte();
+                    break;
+                case ETCOnlineServiceType.SetAliasAddress:
+                    if (slave != null)
+                        slave.AliasAddress = input.ReadUInt16();
+                    break;
+                case ETCOnlineServiceType.ETC_SERVICE_MAILBOX_WRITE:
+                    // The slaves have no mailbox protocols beyond SDO access: the mailbox type 0xFF of a failed mailbox.
+                    answer = new byte[] { 0xFF, 0, 0, 0 };
+                    break;
+                default:
+                    return new List<ServiceTag> { ServiceTag.Of(0xFF7F, (ushort)0x0301) };
+            }
+            return new List<ServiceTag> { new ServiceTag(0x81, new[] { ServiceTag.Of(2, referenceNumber), new ServiceTag(4, answer) }) };
+        }
+
+        /// <summary>
+        /// Reads or writes an entry of the slave's object dictionary (the command, a spare byte, the
+        /// index, the subindex, a spare byte, the total size, the offset and size of the packet and
+        /// its bytes), up to 255 bytes a packet; the answer has the same layout. An entry that does
+        /// not exist is answered with the abort code of a missing object (0x06020000) or subindex
+        /// (0x06090011), a slave that is not on the bus with a timeout (0x05040000).
+        /// </summary>
+        private static byte[] EthercatSdo(SimulatedEthercatSlave slave, BinaryReader input)
+        {
+            byte byCommand = input.ReadByte();
+            input.ReadByte();
+            ushort usIndex = input.ReadUInt16();
+            byte bySubIndex = input.ReadByte();
+            input.ReadByte();
+            ushort usTotal = input.ReadUInt16();
+            ushort usOffset = input.ReadUInt16();
+            byte[] packet = input.ReadBytes(input.ReadByte());
+            uint uiKey = SimulatedEthercatSlave.ObjectKey(usIndex, bySubIndex);
+            byte[] value = null;
+            uint uiAbort = 0;
+            if (slave == null)
+                uiAbort = 0x05040000;
+            else if (!slave.Objects.TryGetValue(uiKey, out value))
+                uiAbort = slave.Objects.Keys.Any(k => k >> 8 == usIndex) ? 0x06090011u : 0x06020000u;
+            if (uiAbort != 0)
+                return SdoAnswer(SDO_ERROR, usIndex, bySubIndex, 4, 0, BitConverter.GetBytes(uiAbort));
+            if (byCommand == SDO_WRITE)
+            {
+                if (usOffset == 0)
+                    value = new byte[usTotal];
+                Array.Copy(packet, 0, value, usOffset, Math.Max(0, Math.Min(packet.Length, value.Length - usOffset)));
+                slave.Objects[uiKey] = value;
+                return SdoAnswer(SDO_WRITE_RESPONSE, usIndex, bySubIndex, usTotal, usOffset, new byte[0]);
+            }
+            return SdoAnswer(SDO_READ_RESPONSE, usIndex, bySubIndex, (ushort)value.Length, usOffset, value.Skip(usOffset).Take(255).ToArray());
+        }
+
+        private static byte[] SdoAnswer(byte byCommand, ushort usIndex, byte bySubIndex, ushort usTotal, ushort usOffset, byte[] packet)
+        {
+            MemoryStream stream = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(stream);
+            writer.Write(byCommand);
+            writer.Write((byte)0);
+            writer.Write(usIndex);
+            writer.Write(bySubIndex);
+            writer.Write((byte)0);
+            writer.Write(usTotal);
+            writer.Write(usOffset);
+            writer.Write((byte)packet.Length);
+            writer.Write(packet);
+            writer.Flush();
+            return stream.ToArray();
+        }
+
+        /// <summary>
+        /// Writes or reads a file of the slave (FoE) or its EEPROM: the request holds the file name
+        /// (81 bytes and fill), the password, the response byte and fill, the total size and the
+        /// packet's offset, for a download the packet's size and bytes. The answer repeats the name
+        /// block, then the packet's length, the response and fill, the total size, the offset, the
+        /// packet's size and bytes (up to 1000 a packet). A file the slave does not hold is FoE
+        /// error 1 (not found), a slave that is not on the bus error 0 with a text.
+        /// </summary>
+        private static byte[] EthercatFile(SimulatedEthercatSlave slave, ushort usAddress, ETCOnlineServiceType service, BinaryReader input)
+        {
+            byte[] nameBlock = input.ReadBytes(84);
+            string stName = new ServiceTag(0, nameBlock).ReadString(Encoding.ASCII);
+            input.ReadUInt32();
+            input.ReadBytes(4);
+            uint uiTotal = input.ReadUInt32();
+            uint uiOffset = input.ReadUInt32();
+            bool bEeprom = service == ETCOnlineServiceType.EEPROMDownload || service == ETCOnlineServiceType.EEPROMUpload;
+            byte[] content;
+            if (slave == null)
+                return FileError(nameBlock, 0, "No slave at address " + usAddress);
+            if (service == ETCOnlineServiceType.FoEDownload || service == ETCOnlineServiceType.EEPROMDownload)
+            {
+                byte[] packet = input.ReadBytes(input.ReadUInt16());
+                content = bEeprom ? slave.Eeprom : slave.Files.ContainsKey(stName) ? slave.Files[stName] : null;
+                if (uiOffset == 0 || content == null)
+                    content = new byte[uiTotal];
+                Array.Copy(packet, 0, content, uiOffset, Math.Max(0, Math.Min(packet.Length, content.Length - (int)uiOffset)));
+                if (bEeprom)
+                    slave.Eeprom = content;
+                else
+                    slave.Files[stName] = content;
+                return FileAnswer(nameBlock, FILE_WRITE_RESPONSE, uiTotal, uiOffset, new byte[0]);
+            }
+            if (bEeprom)
+                content = slave.Eeprom.Take((int)uiTotal).ToArray();
+            else if (!slave.Files.TryGetValue(stName, out content))
+                return FileError(nameBlock, 1, string.Empty);
+            return FileAnswer(nameBlock, FILE_READ_RESPONSE, (uint)content.Length, uiOffset, content.Skip((int)uiOffset).Take(1000).ToArray());
+        }
+
+        private static byte[] FileError(byte[] nameBlock, uint uiError, string stText)
+        {
+            byte[] error = BitConverter.GetBytes(uiError).Concat(Encoding.ASCII.GetBytes(stText)).ToArray();
+            return FileAnswer(nameBlock, FILE_ERROR_RESPONSE, (uint)error.Length, 0, error);
+        }
+
+        private static byte[] FileAnswer(byte[] nameBlock, byte byResponse, uint uiTotal, uint uiOffset, byte[] packet)
+        {
+            MemoryStream stream = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(stream);
+            writer.Write(nameBlock);
+            writer.Write(new byte[84 - nameBlock.Length]);
+            writer.Write((uint)packet.Length);
+            writer.Write(byResponse);
+            writer.Write(new byte[3]);
+            writer.Write(uiTotal);
+            writer.Write(uiOffset);
+            writer.Write((ushort)packet.Length);
+            writer.Write(packet);
             writer.Flush();
             return stream.ToArray();
         }
