@@ -562,7 +562,7 @@ namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
                 if (!varName.Contains("."))
                 {
                     string owningVariableName = this.GetVariableName();
-                    LanguageModelUtilities.IEvaluationContext context = this.DetermineLanguageModelContext();
+                    PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext context = this.DetermineLanguageModelContext();
                     Guid guidNeededDeclaration = APEnvironment.LanguageModelUtilities.PreCompileUtils.GetDeclaringSignature(context, owningVariableName);
                     string strVariableTitle = null;
 
@@ -644,15 +644,15 @@ namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
                 if (null == expr)
                     throw new ArrayBoundsException(new Exception("Missing border expression"));
 
-                LanguageModelUtilities.IEvaluationContext context = this.DetermineLanguageModelContext();
+                PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext context = this.DetermineLanguageModelContext();
                 Debug.Assert(context != null);
 
                 // When the evaluator supports IConstantEvaluator2, it also reports the signature
                 // that declares the constant, which AddArrayBoundIfNeeded uses to qualify labels.
                 // Otherwise the owner stays null.
-                LanguageModelUtilities.IConstantEvaluator evaluator = APEnvironment.LanguageModelUtilities.PreCompileUtils.CreateConstantEvaluator(context);
+                PELTELOR.ElreVia.LanguageModelUtilities.IConstantEvaluator evaluator = APEnvironment.LanguageModelUtilities.PreCompileUtils.CreateConstantEvaluator(context);
                 // Pass owning signature in array bounds
-                LanguageModelUtilities.IConstantEvaluator2 evaluator2 = evaluator as LanguageModelUtilities.IConstantEvaluator2;
+                PELTELOR.ElreVia.LanguageModelUtilities.IConstantEvaluator2 evaluator2 = evaluator as PELTELOR.ElreVia.LanguageModelUtilities.IConstantEvaluator2;
 
                 ILiteralValue literal = null;
                 if (null == evaluator2)
@@ -675,7 +675,7 @@ namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
                 else
                 {
                     bool isOK = false;
-                    value = literal.GetInt(out isOK);
+                    value = literal.GetInt(ref isOK);
                     if (!isOK)
                         msg = "ConstantValueOverflow_Error";
                 }
@@ -689,17 +689,17 @@ namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
             {
                 throw new ArrayBoundsException(ex);
             }
-            catch(LanguageModelUtilities.LanguageModelUtilitiesException ex)
+            catch(PELTELOR.ElreVia.LanguageModelUtilities.LanguageModelUtilitiesException ex)
             {
                 throw new ArrayBoundsException(ex);
             }
 		}
 
-        private LanguageModelUtilities.IEvaluationContext DetermineLanguageModelContext()
+        private PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext DetermineLanguageModelContext()
         {
             // Starts from the application context and narrows it to the signature that declares
             // the variable when one is found. This lets constants local to that POU resolve.
-            LanguageModelUtilities.IEvaluationContext context =
+            PELTELOR.ElreVia.LanguageModelUtilities.IEvaluationContext context =
                 APEnvironment.LanguageModelUtilities.PreCompileUtils.
                 CreateContext(this.VisualizationContext.ApplicationGuid, this.VisualizationContext.LanguageModelContextGuid);
 

@@ -27,6 +27,23 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
         private string _stDescriptionOriginal;
         private GlobalTextListAdapter _globalTextListAdapter;
 
+        internal VariableSettingsControlController(IVariableSettingsControlModelListener variableSettingsControlModelListener,
+            int iProjectHandle, Guid gdApplication, Guid gdVisualization, ETraceMgrPacketConsumer eConsumer,
+            ITraceMgrPacket traceMgrPacket, PELTELOR.ElreVia.DataSourcesObject.IDataSourceObject dataSource)
+            : base(iProjectHandle, gdApplication, gdVisualization, dataSource)
+        {
+            _variableSettingsControlModelListener = variableSettingsControlModelListener;
+            _eConsumer = eConsumer;
+            _packet = traceMgrPacket;
+            _globalTextListAdapter = new GlobalTextListAdapter(gdApplication, iProjectHandle);
+            string stStyleNotInstalled;
+            ICollection<IVisualizationStyleEntry> styleColors = Utils.GetStyleColors(iProjectHandle, gdVisualization, out stStyleNotInstalled);
+            _styleColors = styleColors != null ? new List<IVisualizationStyleEntry>(styleColors) : new List<IVisualizationStyleEntry>();
+            _bShowTrendVariableDescriptionWarning = true;
+            _bShowTrendLineStyleWarning = true;
+            _bShowTrendLineWidthWarning = true;
+        }
+
         #region Initialization and Cleanup
 
         internal void BeforeClose()
@@ -297,7 +314,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
             _variableNode.Invalidate();
         }
 
-        public void LineTypeChanged(PELTELOR.ElreVia.VisualElem.Trace.Common.ELineType eLineType)
+        public void LineTypeChanged(PELTELOR.ElreVia.VisualElem.Trace.Variable.ELineType eLineType)
         {
             RetrieveModifiableObjectOfOwningEditor();
 
@@ -368,7 +385,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
             }
         }
 
-        public void PointTypeChanged(PELTELOR.ElreVia.VisualElem.Trace.Common.EPointType ePointType)
+        public void PointTypeChanged(PELTELOR.ElreVia.VisualElem.Trace.Variable.EPointType ePointType)
         {
             RetrieveModifiableObjectOfOwningEditor();
 
@@ -406,7 +423,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
             _variableSettingsControlModelListener.ShowError(EditorPosition.MinWarningArea, stError);
         }
 
-        public void MinWarningColorChanged(PELTELOR.ElreVia.VisualStyles.INamedStyleColor color)
+        public void MinWarningColorChanged(PELTELOR.ElreVia.VisualElem.INamedStyleColor color)
         {
             RetrieveModifiableObjectOfOwningEditor();
 
@@ -446,7 +463,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
             _variableSettingsControlModelListener.ShowError(EditorPosition.MaxWarningArea, stError);
         }
 
-        public void MaxWarningColorChanged(PELTELOR.ElreVia.VisualStyles.INamedStyleColor color)
+        public void MaxWarningColorChanged(PELTELOR.ElreVia.VisualElem.INamedStyleColor color)
         {
             RetrieveModifiableObjectOfOwningEditor();
 

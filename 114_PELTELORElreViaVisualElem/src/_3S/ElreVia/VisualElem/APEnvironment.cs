@@ -55,7 +55,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         public static IEngine3 Engine { get { return s_bag.Value.EngineProvider.Value; } }
 
-        public static ILanguageModelManager9 LanguageModelMgr { get { return s_bag.Value.LanguageModelMgrProvider.Value; } }
+        public static ILanguageModelManager21 LanguageModelMgr { get { return s_bag.Value.LanguageModelMgrProvider.Value; } }
 
         public static IOptionStorage OptionStorage { get { return s_bag.Value.OptionStorageProvider.Value; } }
 
@@ -156,6 +156,8 @@ namespace PELTELOR.ElreVia.VisualElem
         public static IPropertyViewRendererFactory TryCreatePropertyViewRendererFactory(Guid typeGuid) { return s_bag.Value.AnyPropertyViewRendererFactoryProvider.TryCreate(typeGuid); }
 
         public static IPropertyViewEditor TryCreatePropertyViewEditor(Guid typeGuid) { return s_bag.Value.AnyPropertyViewEditorProvider.TryCreate(typeGuid); }
+
+        public static IPropertyViewEditor CreatePropertyViewEditor(Guid typeGuid) { return s_bag.Value.AnyPropertyViewEditorProvider.Create(typeGuid); }
 
         public static IVisualInformationService2 CreateVisualizationInformationService() { return s_bag.Value.VisualizationInformationServiceProvider.Create(); }
 
