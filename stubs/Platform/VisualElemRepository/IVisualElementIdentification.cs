@@ -12,6 +12,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         string TypeName { get; }
 
+        string ConfigId { get; }
+
         string[] SubElementTypes { get; set; }
 
         Icon[] SmallIcons { get; set; }

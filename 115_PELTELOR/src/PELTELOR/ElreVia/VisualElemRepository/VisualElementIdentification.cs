@@ -536,6 +536,14 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         }
 
         /// <summary>
+        /// Gets the id of the element's configuration: its type name, by which the repository keys it.
+        /// </summary>
+        public string ConfigId
+        {
+            get { return _stTypeName; }
+        }
+
+        /// <summary>
         /// Gets the category by which this element is classified.
         /// </summary>
         /// <returns>Name of the category.</returns>
