@@ -46,6 +46,17 @@ namespace Tests.P113
             Assert.Empty(read.AllCommands);
         }
 
+        [Theory]
+        [InlineData("{5E1693DA-81D9-4633-A0F4-0561923CD6C5}")] // the visualization navigator
+        [InlineData("{7119385E-61FE-4456-873B-8746B55A0048}")] // the element list
+        [InlineData("{6A4AB60C-A1D1-4a3d-91C3-C41798FF1D40}")] // the hotkeys editor
+        [InlineData("{ABD4E352-4BD3-4CC6-8F92-39CAACF0BD6F}")] // the instance editor
+        public void AFormIsCreatedFromItsResourceSet(string stTypeGuid)
+        {
+            using (var control = (Control)ComponentManager.Singleton.CreateInstance(new Guid(stTypeGuid)))
+                Assert.NotEmpty(control.Controls);
+        }
+
         [Fact]
         public void KeysAndModifiersAreMappedToTheHotkeyCodesTheRuntimeReads()
         {

@@ -1,55 +1,53 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's split container whose panels can be minimized and restored.
 using System;
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class SplitContainerEx : Control
+    public class SplitContainerEx : SplitContainer
     {
-        public SplitContainerEx()
+        private double _restoredSplitterRatio = 0.5;
+
+        public bool Panel1Minimized
         {
+            get { return Panel1Collapsed; }
         }
-        public bool Panel1Minimized { get; set; }
 
-        public double Height { get; set; }
+        public bool Panel2Minimized
+        {
+            get { return Panel2Collapsed; }
+        }
 
-        public int SplitterDistance { get; set; }
-
-        public string RestoredSplitterRatio { get; set; }
-
-        public bool Panel2Minimized { get; set; }
-
-        public event SplitterEventHandler SplitterMoved;
-
-        public IPanel1 Panel1 { get; set; }
-
-        public string Name { get; set; }
-
-        public IPanel2 Panel2 { get; set; }
+        /// <summary>The splitter distance of the restored panels as a part of the container's extent.</summary>
+        public double RestoredSplitterRatio
+        {
+            get
+            {
+                int extent = Orientation == Orientation.Horizontal ? Height : Width;
+                if (!Panel1Collapsed && !Panel2Collapsed && extent > 0)
+                    _restoredSplitterRatio = (double)SplitterDistance / extent;
+                return _restoredSplitterRatio;
+            }
+        }
 
         public void MinimizePanel1()
         {
-            throw new NotImplementedException();
+            _restoredSplitterRatio = RestoredSplitterRatio;
+            Panel2Collapsed = false;
+            Panel1Collapsed = true;
         }
 
         public void MinimizePanel2()
         {
-            throw new NotImplementedException();
+            _restoredSplitterRatio = RestoredSplitterRatio;
+            Panel1Collapsed = false;
+            Panel2Collapsed = true;
         }
 
         public void RestorePanels()
         {
-            throw new NotImplementedException();
-        }
-
-        public void ResumeLayout(bool arg0)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void SuspendLayout()
-        {
-            throw new NotImplementedException();
+            Panel1Collapsed = false;
+            Panel2Collapsed = false;
         }
     }
 }
