@@ -1,4 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's licence container access: it holds no licence, so it validates no
+// signature.
 using System;
 
 namespace PELTELOR.ElreVia.CodeMeter
@@ -7,7 +8,7 @@ namespace PELTELOR.ElreVia.CodeMeter
     {
         public static bool ValidateSignature(byte[] arg0, byte[] abSignature, byte[] pUBLIC_KEY)
         {
-            throw new NotImplementedException();
+            return false;
         }
     }
 }

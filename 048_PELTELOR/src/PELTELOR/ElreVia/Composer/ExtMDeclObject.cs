@@ -8,7 +8,8 @@ namespace PELTELOR.ElreVia.Composer
 {
 	/// <summary>
 	/// The declaration of an extension module: its text (MODULE ... with its sections), edited by
-	/// the extension module declaration editor. It lies below a folder and has no children.
+	/// the extension module declaration editor. It lies at the top or below a folder and has no
+	/// children.
 	/// </summary>
 	[TypeGuid("{6B0E3F6C-5D3A-4E58-9C1B-2F7A4D8E1C53}"), StorageVersion("3.5.0.0")]
 	class ExtMDeclObject : SimpleBaseObject, IExtensionModuleDeclObject, IDeclText
@@ -19,6 +20,11 @@ namespace PELTELOR.ElreVia.Composer
 		public ExtMDeclObject()
 			: base(typeof(IObject), new Type[0], OH.TypeGuid<ExtMDeclObject>())
 		{
+		}
+
+		public override bool AcceptsParentObject(IObject parentObj)
+		{
+			return true;
 		}
 
 		public IDeclText DeclText

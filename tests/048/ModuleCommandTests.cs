@@ -1,0 +1,61 @@
+using System;
+using System.Linq;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using Tests.P089;
+using Xunit;
+
+namespace Tests.P048
+{
+    [Collection("Projects of the engine")]
+    public class ModuleCommandTests
+    {
+        static void Run(params string[] words)
+        {
+            string[] arguments;
+            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(words, out arguments);
+            command.ExecuteBatch(arguments);
+        }
+
+        static Guid Add(TestProject project, Guid parent, IObject obj, string stName)
+        {
+            return SystemInstances.ObjectMgr.AddObject(project.Handle, parent, Guid.NewGuid(), obj, stName, -1);
+        }
+
+        [Fact]
+        public void ReadModulesReadsTheExtensionModulesAndRefusesUnsignedDeclarations()
+        {
+            SystemInstances.Engine.Initialize();
+            var frame = new Frame();
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                using (var project = new TestProject())
+                {
+                    IExtensionModuleDeclObject ext = new ExtMDeclObject();
+                    ext.DeclText.Text = "MODULE Conveyor\nSEC MetaData\n    Category   := 'Extension' ;\nEND_SEC\n";
+                    Add(project, Guid.Empty, ext, "Conveyor");
+                    var std = new MDeclObject();
+                    std.DeclText.Text = "MODULE Press\nSEC std.MetaData\n    Category   := 'Misc' ;\nEND_SEC\n";
+                    Guid stdGuid = Add(project, Guid.Empty, std, "Press");
+                    project.SaveAndReopen();
+
+                    Run("Composer", "ReadModules");
+
+                    Assert.Equal(new[] { "Conveyor" }, ModuleRepository.Singleton.AllModulePathes.ToArray());
+                    Assert.Contains(SystemInstances.MessageStorage.GetMessages(MessageCatModuleTree.Inst, Severity.Error), m => m.ObjectGuid == stdGuid);
+                }
+            }
+            finally
+            {
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
+                ModuleRepository.Singleton.Clear();
+            }
+        }
+    }
+}
