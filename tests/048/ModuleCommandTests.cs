@@ -39,14 +39,15 @@ namespace Tests.P048
                     IExtensionModuleDeclObject ext = new ExtMDeclObject();
                     ext.DeclText.Text = "MODULE Conveyor\nSEC MetaData\n    Category   := 'Extension' ;\nEND_SEC\n";
                     Add(project, Guid.Empty, ext, "Conveyor");
-                    var std = new MDeclObject();
-                    std.DeclText.Text = "MODULE Press\nSEC std.MetaData\n    Category   := 'Misc' ;\nEND_SEC\n";
-                    Guid stdGuid = Add(project, Guid.Empty, std, "Press");
                     project.SaveAndReopen();
 
                     Run("Composer", "ReadModules");
-
                     Assert.Equal(new[] { "Conveyor" }, ModuleRepository.Singleton.AllModulePathes.ToArray());
+
+                    var std = new MDeclObject();
+                    std.DeclText.Text = "MODULE Press\nSEC std.MetaData\n    Category   := 'Misc' ;\nEND_SEC\n";
+                    Guid stdGuid = Add(project, Guid.Empty, std, "Press");
+                    Run("Composer", "ReadModules");
                     Assert.Contains(SystemInstances.MessageStorage.GetMessages(MessageCatModuleTree.Inst, Severity.Error), m => m.ObjectGuid == stdGuid);
                 }
             }

@@ -6,20 +6,22 @@ namespace PELTELOR.ElreVia.Composer
         Error,
         Warning,
         Info,
-        ERROR,
-        INFO,
-        LOG_ERROR,
-        LOG_INFO,
-        LOG_WARNING,
-        Information,
         Exception,
-        _Error,
-        kError,
-        _Info,
-        All,
-        error,
-        info,
-        warning,
-        eLS_ERROR
+        // The files name one severity under several names (they come from different versions);
+        // each further name stands for the same severity (the analyzer's errors are named All).
+        ERROR = Error,
+        LOG_ERROR = Error,
+        _Error = Error,
+        kError = Error,
+        error = Error,
+        eLS_ERROR = Error,
+        All = Error,
+        LOG_WARNING = Warning,
+        warning = Warning,
+        INFO = Info,
+        LOG_INFO = Info,
+        Information = Info,
+        _Info = Info,
+        info = Info
     }
 }
