@@ -58,5 +58,62 @@ namespace Tests.P048
                 ModuleRepository.Singleton.Clear();
             }
         }
+    
+        [Fact]
+        public void AFailedGenerationLeavesTheProjectAsItWasAndSoDoesUpdateAllWithoutInstances()
+        {
+            SystemInstances.Engine.Initialize();
+            var frame = new Frame();
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                using (var project = new TestProject())
+                {
+                    Run("Composer", "Generate");
+                    // The standard generator fails without the module base library: the
+                    // generation's transaction is undone, and the project is left as it was.
+                    Run("Composer", "Generate");
+                    Assert.Contains(SystemInstances.MessageStorage.GetMessages(MessageCatModuleTree.Inst, Severity.Error), m => m.Text == Strings.Err_Check_ACModuleBaseNotFoundInPool);
+                    Assert.Empty(SystemInstances.ObjectMgr.GetAllObjects(project.Handle));
+
+                    Run("Composer", "UpdateAll");
+                    Assert.Empty(SystemInstances.ObjectMgr.GetAllObjects(project.Handle));
+                }
+            }
+            finally
+            {
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
+            }
+        }
+
+        [Fact]
+        public void TheModuleDeclarationEditorOpensInTheFrameWithTheDeclaration()
+        {
+            SystemInstances.Engine.Initialize();
+            var frame = new Frame();
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                using (var project = new TestProject())
+                {
+                    var std = new MDeclObject();
+                    std.DeclText.Text = "MODULE Press\nSEC std.MetaData\nEND_SEC\n";
+                    Guid stdGuid = Add(project, Guid.Empty, std, "Press");
+                    project.SaveAndReopen();
+
+                    frame.Show();
+                    var editor = Assert.IsType<MDeclEditor>(frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, stdGuid), Guid.Empty, null));
+                    Assert.Equal(stdGuid, editor.ObjectGuid);
+                    editor.Reload();
+                    Assert.Equal(std.DeclText.Text, editor.GetDeclText());
+                }
+            }
+            finally
+            {
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
+            }
+        }
     }
 }

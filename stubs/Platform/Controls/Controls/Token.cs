@@ -1,4 +1,5 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): a token of the syntax editor;
+// the token kinds that index the syntax styles have distinct ids.
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
@@ -8,55 +9,55 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public static byte WHITESPACE { get; set; }
 
-        public static object INTEGER { get; set; }
+        public static byte INTEGER { get; set; } = 1;
 
-        public static object REALNUMBER { get; set; }
+        public static byte REALNUMBER { get; set; } = 2;
 
-        public static object SINGLELINECOMMENT { get; set; }
+        public static byte SINGLELINECOMMENT { get; set; } = 3;
 
-        public static object IDENT { get; set; }
+        public static byte IDENT { get; set; } = 4;
 
-        public static object OPERATOR { get; set; }
+        public static byte OPERATOR { get; set; } = 5;
 
-        public static object KEYWORD { get; set; }
+        public static byte KEYWORD { get; set; } = 6;
 
-        public static object BOOLEAN { get; set; }
+        public static byte BOOLEAN { get; set; } = 7;
 
-        public static object DATE { get; set; }
+        public static byte DATE { get; set; } = 8;
 
-        public static object DATE_TIME_OF_DAY { get; set; }
+        public static byte DATE_TIME_OF_DAY { get; set; } = 9;
 
-        public static object TIME { get; set; }
+        public static byte TIME { get; set; } = 10;
 
-        public static object TIME_OF_DAY { get; set; }
+        public static byte TIME_OF_DAY { get; set; } = 11;
 
-        public static object DOUBLEBYTESTRING { get; set; }
+        public static byte DOUBLEBYTESTRING { get; set; } = 12;
 
-        public static object SINGLEBYTESTRING { get; set; }
+        public static byte SINGLEBYTESTRING { get; set; } = 13;
 
         public static byte END { get; set; }
 
         public static byte NULL { get; set; }
 
-        public static object BOOL { get; set; }
+        public static byte BOOL { get; set; } = 14;
 
-        public static object DATEANDTIME { get; set; }
+        public static byte DATEANDTIME { get; set; } = 15;
 
-        public static object DURATION { get; set; }
+        public static byte DURATION { get; set; } = 16;
 
-        public static object TIMEOFDAY { get; set; }
+        public static byte TIMEOFDAY { get; set; } = 17;
 
-        public static object WSTRING { get; set; }
+        public static byte WSTRING { get; set; } = 18;
 
-        public static object STRING { get; set; }
+        public static byte STRING { get; set; } = 19;
 
-        public static object INT { get; set; }
+        public static byte INT { get; set; } = 20;
 
-        public static object REAL { get; set; }
+        public static byte REAL { get; set; } = 21;
 
-        public static object COMMENT { get; set; }
+        public static byte COMMENT { get; set; } = 22;
 
-        public static object ERROR { get; set; }
+        public static byte ERROR { get; set; } = 23;
         public int Length { get; set; }
 
         public int Offset { get; set; }
