@@ -67,7 +67,12 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
             throw new NotImplementedException();
         }
 
-        public Core.Objects.ICompiledType2 GetCompiledType(string stType)
+        public ICompiledType2 GetCompiledType(string stType)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Guid GetDeclaringSignature(IEvaluationContext context, string stVariableName)
         {
             throw new NotImplementedException();
         }
