@@ -18,24 +18,10 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
         public AddDeviceForm(UserControl page)
         {
-            Text = "Add Device";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            ShowInTaskbar = false;
-            MinimizeBox = MaximizeBox = false;
-            ClientSize = new System.Drawing.Size(320, 130);
             foreach (DeviceTrackingMode mode in new[] { DeviceTrackingMode.Name, DeviceTrackingMode.SystemPath, DeviceTrackingMode.TcpIP })
                 _cbMode.Items.Add(mode);
             _cbMode.SelectedIndex = 0;
-            Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-            Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
-            Controls.Add(_tbPort);
-            Controls.Add(_tbValue);
-            Controls.Add(_cbMode);
-            Controls.Add(ok);
-            Controls.Add(cancel);
-            AcceptButton = ok;
-            CancelButton = cancel;
+            OkCancelDialog.Layout(this, "Add Device", 130, _tbPort, _tbValue, _cbMode);
         }
 
         /// <summary>How the device is found: by name, by address or by IP address.</summary>

@@ -13,19 +13,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
         public ChangeDeviceNameForm()
         {
-            Text = "Change Device Name";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            ShowInTaskbar = false;
-            MinimizeBox = MaximizeBox = false;
-            ClientSize = new System.Drawing.Size(320, 80);
-            Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-            Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
-            Controls.Add(_tbName);
-            Controls.Add(ok);
-            Controls.Add(cancel);
-            AcceptButton = ok;
-            CancelButton = cancel;
+            OkCancelDialog.Layout(this, "Change Device Name", 80, _tbName);
         }
 
         /// <summary>The device's node (when initialized with one).</summary>

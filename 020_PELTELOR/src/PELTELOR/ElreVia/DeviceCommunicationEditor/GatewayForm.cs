@@ -23,20 +23,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
         public GatewayForm()
         {
-            Text = "Gateway";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            ShowInTaskbar = false;
-            MinimizeBox = MaximizeBox = false;
-            ClientSize = new System.Drawing.Size(320, 110);
-            Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-            Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
-            Controls.Add(_cbDriver);
-            Controls.Add(_tbName);
-            Controls.Add(ok);
-            Controls.Add(cancel);
-            AcceptButton = ok;
-            CancelButton = cancel;
+            OkCancelDialog.Layout(this, "Gateway", 110, _cbDriver, _tbName);
             _cbDriver.DisplayMember = "Name";
             try
             {
