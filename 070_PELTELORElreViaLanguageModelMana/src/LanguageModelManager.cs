@@ -1,12 +1,14 @@
 // Stand-in for the rest of the platform's language model manager (the compiler and language model,
 // which this repo holds only AddressInfoBase of): the system instance that the host creates for
 // ILanguageModelManager. Compile leaves the application to the compiler stand-in and hands its
-// context to the listeners that add language models late; it knows no other application, context,
-// signature or variable (only the compile contexts the compiler stand-in makes known): queries
-// answer null or empty, and the language models handed in are not built. Its
-// scanners and parsers are the platform stand-in's plain ones.
+// context to the listeners that add language models late; the precompile contexts are the compiler
+// stand-in's of the open projects (the libraries' and the projects' own POUs, read from their
+// declarations), with their signatures, variables and bases. It knows no other application,
+// context, signature or variable: queries answer null or empty, and the language models handed in
+// are not built. Its scanners and parsers are the platform stand-in's plain ones.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Controls;
 using PELTELOR.ElreVia.TraceObject;
@@ -35,7 +37,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         public IPreCompileContext[] LibraryContexts
         {
-            get { return new IPreCompileContext[0]; }
+            get { return AllPreCompileContexts(false, true).Where(c => c.LibraryPath != null).ToArray(); }
         }
 
         public void PutLanguageModel(ILanguageModelProvider modProvider, bool bNotify)
@@ -85,9 +87,11 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return new ISignature[0];
         }
 
+        /// <summary>The precompile contexts of the open projects: the libraries' only when asked for.</summary>
         public IPreCompileContext[] AllPreCompileContexts(bool bSearchInResources, bool bSearchInLibraries)
         {
-            return new IPreCompileContext[0];
+            return SystemInstances.Engine.Projects.Projects.Where(p => bSearchInLibraries || !p.Library)
+                .Select(p => (IPreCompileContext)new PELTELOR.ElreVia.Core.LanguageModel.Compiler.PreCompileContext(p)).ToArray();
         }
 
         public ICompileContext GetCompileContext(Guid applicationGuid)
@@ -257,7 +261,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         public ISignature2 GetBaseSignature(ISignature2 signature)
         {
-            return null;
+            return signature == null ? null : signature.BaseSignature as ISignature2;
         }
 
         public Guid GetApplicationGuidByName(object stName)
@@ -280,9 +284,13 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return new ISignature2[0];
         }
 
+        /// <summary>The variables of the signature and of its bases.</summary>
         public IVariable2[] GetAllVariables(ISignature2 signature)
         {
-            return new IVariable2[0];
+            List<IVariable2> variables = new List<IVariable2>();
+            for (ISignature s = signature; s != null; s = s.BaseSignature as ISignature)
+                variables.AddRange(s.All.OfType<IVariable2>());
+            return variables.ToArray();
         }
 
         public IEnumerable<ISignature2> GetAllInterfaces(ISignature2 signature)

@@ -7,6 +7,8 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
+
+using IManagedLibraryRepository = PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository;
 using PELTELOR.ElreVia.TextList;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
@@ -117,6 +119,29 @@ namespace Tests.P115
             finally
             {
                 project.Close();
+            }
+        }
+
+        [Fact]
+        public void AnElementOfALibraryIsInstalledIntoAProfileWithItsDescriptionAndListed()
+        {
+            var libraries = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager11>();
+            IManagedLibraryRepository repository = libraries.InsertRepository(0, _folder, "Tests115");
+            try
+            {
+                string stLibrary = ElementLibrary.Install(repository, _folder, "VisuTestElems",
+                    "INTERFACE IVisualElement\n", ElementLibrary.Lamp);
+                _repository.InstallElement(_source, "Tests", stLibrary, MainLibrary, "VisuFbElemLamp");
+
+                IVisualElementIdentification element = _source.AvailableProfiles.Single().Content.Elements.Single();
+                Assert.Equal("Lamp", element.Name);
+                Assert.Equal(stLibrary, element.InstallationLibrary);
+                Assert.Equal(new[] { "xState", "nColor" }, element.GenericElementTree.TypeNodes.Select(n => n.Name));
+                Assert.Same(element, _repository.FindInstalledElement("VisuFbElemLamp"));
+            }
+            finally
+            {
+                libraries.RemoveRepository(repository, false);
             }
         }
 

@@ -96,11 +96,14 @@ namespace PELTELOR.ElreVia.Core
             return error;
         }
 
-        /// <summary>Opens the library read-only for a while; its id is the project's.</summary>
+        /// <summary>Opens the library read-only for a while; its id is the library's display name (else the project's).</summary>
         public string LoadTemporaryLibrary(IManagedLibrary library, string stPath, out IFileReference fileReference)
         {
             fileReference = null;
-            return SystemInstances.Engine.Projects.OpenProject(stPath, LibraryAttributes(stPath)).Id;
+            IProject project = SystemInstances.Engine.Projects.OpenProject(stPath, LibraryAttributes(stPath));
+            if (library != null)
+                project.Id = library.DisplayName;
+            return project.Id;
         }
 
         public void UnloadTemporaryLibrary(string stLibraryId)

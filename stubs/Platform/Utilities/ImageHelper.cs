@@ -9,10 +9,19 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public class ImageHelper
     {
-        /// <summary>Icons of an element from an image pool of a project: not served by this stand-in.</summary>
+        /// <summary>
+        /// Icons of an element from the image pools of its project: the stand-in's projects hold no
+        /// image pool, so the image is not found ({ null }); the element's name is its object's.
+        /// </summary>
         public static Icon[] ReadSquareElementIconsFromRectangle(int proj, object objectGuid, string imageId, out bool large, out Color transparent, out string elementName, out Icon[] smallIcons)
         {
-            throw new NotImplementedException();
+            large = false;
+            transparent = Color.Transparent;
+            smallIcons = null;
+            PELTELOR.ElreVia.Core.Objects.IMetaObjectStub stub = objectGuid is Guid && PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.ExistsObject(proj, (Guid)objectGuid)
+                ? PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(proj, (Guid)objectGuid) : null;
+            elementName = stub != null ? stub.Name : imageId;
+            return new Icon[] { null };
         }
 
         /// <summary>The icon drawn at size x size pixels.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the platform's compiler: the signature of a POU of the stand-in language model, its
-// kind, variables and attributes. Its local variables lie in the frame of a call, below the frame
-// pointer, in the order they are added.
+// kind, variables and attributes (with their values), its library, base and interfaces (by name,
+// found through the context it belongs to). Its local variables lie in the frame of a call, below
+// the frame pointer, in the order they are added.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
     {
         readonly List<IVariable> _locals = new List<IVariable>();
         readonly List<IVariable> _inputs = new List<IVariable>();
+        readonly List<IVariable> _outputs = new List<IVariable>();
+        readonly List<IVariable> _inOuts = new List<IVariable>();
+        readonly Dictionary<string, string> _attributeValues = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         int _nCalleeSize;
 
         public Signature(int nId, string stName, Operator pouType, params string[] attributes)
@@ -34,6 +38,42 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         public Operator POUType { get; private set; }
 
         public string[] Attributes { get; private set; }
+
+        /// <summary>Adds the attribute (once) with its value ("" for an attribute without one).</summary>
+        public void SetAttribute(string stName, string stValue)
+        {
+            if (!HasAttribute(stName))
+                Attributes = Attributes.Concat(new[] { stName }).ToArray();
+            _attributeValues[stName] = stValue ?? string.Empty;
+        }
+
+        /// <summary>Adds a declared variable to the inputs, outputs, in-outs or (else) the other variables.</summary>
+        public void AddVariable(Operator block, IVariable variable)
+        {
+            switch (block)
+            {
+                case Operator.VarInput:
+                    _inputs.Add(variable);
+                    break;
+                case Operator.VarOutput:
+                    _outputs.Add(variable);
+                    break;
+                case Operator.VarInOut:
+                    _inOuts.Add(variable);
+                    break;
+                default:
+                    _locals.Add(variable);
+                    break;
+            }
+        }
+
+        /// <summary>The name of the base (EXTENDS) and of the interfaces (IMPLEMENTS), as declared.</summary>
+        public string BaseName { get; set; }
+
+        public string[] InterfaceNames { get; set; }
+
+        /// <summary>Finds a signature by its name as the context of this one sees it.</summary>
+        public Func<string, ISignature> Resolve { get; set; }
 
         public Guid ObjectGuid { get; set; }
 
@@ -76,12 +116,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public IVariable[] Outputs
         {
-            get { return new IVariable[0]; }
+            get { return _outputs.ToArray(); }
         }
 
         public IVariable[] InOuts
         {
-            get { return new IVariable[0]; }
+            get { return _inOuts.ToArray(); }
         }
 
         public IVariable[] Constant
@@ -91,7 +131,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public IVariable[] All
         {
-            get { return _inputs.Concat(_locals).ToArray(); }
+            get { return _inputs.Concat(_outputs).Concat(_inOuts).Concat(_locals).ToArray(); }
         }
 
         public IVariable this[object stVarName]
@@ -106,12 +146,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public Func<string, string> GetAttributeValue
         {
-            get { return stName => null; }
+            get { return stName => { string stValue; return stName != null && _attributeValues.TryGetValue(stName, out stValue) ? stValue : null; }; }
         }
 
+        /// <summary>An interface is told by its kind; the stand-in knows no other flag.</summary>
         public bool GetFlag(SignatureFlag flag)
         {
-            return false;
+            return flag == SignatureFlag.Interface && POUType == Operator.Interface;
         }
 
         public ISignature[] SubSignatures
@@ -126,12 +167,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public int BaseSignatureId
         {
-            get { return -1; }
+            get { ISignature baseSignature = BaseSignature as ISignature; return baseSignature != null ? baseSignature.Id : -1; }
         }
 
         public object BaseSignature
         {
-            get { return null; }
+            get { return BaseName != null && Resolve != null ? Resolve(BaseName) : null; }
         }
 
         public int ParentSignatureId
@@ -146,17 +187,20 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public IEnumerable<int> InterfaceIds
         {
-            get { return new int[0]; }
+            get
+            {
+                if (InterfaceNames == null || Resolve == null)
+                    return new int[0];
+                return InterfaceNames.Select(Resolve).Where(s => s != null).Select(s => s.Id).ToArray();
+            }
         }
 
-        public string LibraryPath
-        {
-            get { return null; }
-        }
+        /// <summary>The display name of the library the signature is declared in; null in an application.</summary>
+        public string LibraryPath { get; set; }
 
         public object LibraryId
         {
-            get { return null; }
+            get { return LibraryPath; }
         }
 
         public byte[] TaskReferenceList

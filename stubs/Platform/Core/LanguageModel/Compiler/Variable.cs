@@ -1,5 +1,5 @@
 // Stand-in for the platform's compiler: a declared variable of the stand-in language model, its
-// type, location and attributes.
+// type, location and attributes (with their values).
 using System;
 using System.Linq;
 using PELTELOR.ElreVia.ConvertedIECCode;
@@ -8,6 +8,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 {
     public class Variable : IVariable4
     {
+        readonly System.Collections.Generic.Dictionary<string, string> _attributeValues = new System.Collections.Generic.Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
         public Variable(string stName, ICompiledType type, IDataLocation location, params string[] attributes)
         {
             Name = stName;
@@ -61,7 +63,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public Func<string, string> GetAttributeValue
         {
-            get { return stName => null; }
+            get { return stName => { string stValue; return stName != null && _attributeValues.TryGetValue(stName, out stValue) ? stValue : null; }; }
         }
 
         public bool HasAttribute(object stAttribute)
@@ -96,7 +98,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         void IVariable2.AddAttribute(string stName, string stValue)
         {
-            Attributes = Attributes.Concat(new[] { stName }).ToArray();
+            if (!HasAttribute(stName))
+                Attributes = Attributes.Concat(new[] { stName }).ToArray();
+            _attributeValues[stName] = stValue ?? string.Empty;
         }
 
         int IVariable4.PrecompileId
