@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         public IPreCompileContext[] LibraryContexts
         {
-            get { return AllPreCompileContexts(false, true).Where(c => c.LibraryPath != null).ToArray(); }
+            get { return AllPreCompileContexts(false, true).Where(c => !string.IsNullOrEmpty(c.LibraryPath)).ToArray(); }
         }
 
         public void PutLanguageModel(ILanguageModelProvider modProvider, bool bNotify)

@@ -7,7 +7,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
-
 using IManagedLibraryRepository = PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository;
 using PELTELOR.ElreVia.TextList;
 using PELTELOR.ElreVia.VisualElem;
@@ -50,9 +49,7 @@ namespace Tests.P115
         /// <summary>Writes a profile with one element into the source as an installation leaves it.</summary>
         internal static void WriteProfile(RepositorySource src, string stProfile, string stElementType)
         {
-            var profile = new VisualizationProfile(stProfile, src);
-            string root = FileSystemRepositorySourceProfileWrapper.ProfileRelativePath(src, profile, "");
-            var element = new VisualElementIdentification
+            WriteProfile(src, stProfile, new VisualElementIdentification
             {
                 ForPersistency = new VisualElementPersistentInfo
                 {
@@ -61,7 +58,14 @@ namespace Tests.P115
                     AdditionalLibraries = new string[0], AvailableEvents = new AvailableInputEvent[0],
                     Attributes = new Hashtable(), Interfaces = new Hashtable(), Visible = true,
                 }
-            };
+            });
+        }
+
+        /// <summary>Writes a profile with the element (e.g. one that ElementLibrary.Identify made) into the source.</summary>
+        internal static void WriteProfile(RepositorySource src, string stProfile, VisualElementIdentification element)
+        {
+            var profile = new VisualizationProfile(stProfile, src);
+            string root = FileSystemRepositorySourceProfileWrapper.ProfileRelativePath(src, profile, "");
             var content = new RepositoryContent(src, new IVisualElementIdentification[] { element }, new IVisualElementInputInformation[0]);
             var libraries = new LibrariesInformation();
             libraries.Add(new SingleLibraryInformation(MainLibrary, VisuLibraryUsage.MainElementLibrary));
@@ -123,26 +127,45 @@ namespace Tests.P115
         }
 
         [Fact]
-        public void AnElementOfALibraryIsInstalledIntoAProfileWithItsDescriptionAndListed()
+        public void AnElementOfALibraryIsIdentifiedWithItsDescriptionThenItsCodeConversionNeedsTheConverter()
         {
             var libraries = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager11>();
             IManagedLibraryRepository repository = libraries.InsertRepository(0, _folder, "Tests115");
+            var installed = new List<IVisualElementIdentification>();
+            RepositoryElementEventHandler handler = (sender, e) => installed.Add(e.Element);
+            _source.ElementInstalled += handler;
             try
             {
-                string stLibrary = ElementLibrary.Install(repository, _folder, "VisuTestElems",
-                    "INTERFACE IVisualElement\n", ElementLibrary.Lamp);
-                _repository.InstallElement(_source, "Tests", stLibrary, MainLibrary, "VisuFbElemLamp");
+                ElementLibrary.Install(repository, _folder, MainLibrary, ElementLibrary.Interface, ElementLibrary.Lamp, "FUNCTION_BLOCK VisuFbPlain\nVAR_INPUT\n\tx : BOOL;\nEND_VAR\n");
 
-                IVisualElementIdentification element = _source.AvailableProfiles.Single().Content.Elements.Single();
+                Assert.Throws<ConversionException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbElemLamp"));
+                IVisualElementIdentification element = installed.Single();
                 Assert.Equal("Lamp", element.Name);
-                Assert.Equal(stLibrary, element.InstallationLibrary);
+                Assert.Equal("Lamps/Switches", element.Category);
                 Assert.Equal(new[] { "xState", "nColor" }, element.GenericElementTree.TypeNodes.Select(n => n.Name));
-                Assert.Same(element, _repository.FindInstalledElement("VisuFbElemLamp"));
+                Assert.False(Directory.Exists(Path.Combine(_folder, "profiles", "Tests")));
+
+                Assert.Throws<VisualElementRepositoryNoVisuElementException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbPlain"));
+                Assert.Throws<VisualElementRepositoryElementNotFoundException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbElemNone"));
+                Assert.Single(installed);
+                Assert.DoesNotContain(SystemInstances.Engine.Projects.Projects, p => p.Id == MainLibrary);
             }
             finally
             {
+                _source.ElementInstalled -= handler;
                 libraries.RemoveRepository(repository, false);
             }
+        }
+
+        [Fact]
+        public void AnElementIdentifiedFromItsSignatureIsListedWithItsDescriptionFromTheProfile()
+        {
+            WriteProfile(_source, "Tests", ElementLibrary.Identify(_folder, MainLibrary, "VisuFbElemLamp", ElementLibrary.Interface, ElementLibrary.Lamp));
+
+            IVisualElementIdentification element = _source.AvailableProfiles.Single().Content.Elements.Single();
+            Assert.Equal("VisuFbElemLamp", element.GenericElementTree.Name);
+            Assert.Equal(new[] { "xState", "nColor" }, element.GenericElementTree.TypeNodes.Select(n => n.Name));
+            Assert.True(element.GenericElementTree.TypeNodes[0].Attributes.HasAttribute("ExpressionAllowed"));
         }
 
         [Fact]

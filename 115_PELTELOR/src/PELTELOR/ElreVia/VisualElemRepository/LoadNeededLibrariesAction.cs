@@ -31,7 +31,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository
                     IManagedLibrary library = Utilities.FindLibraryByDisplayName(element.InstallationLibrary);
                     if (library == null)
                         throw new VisualElementRepositoryElementNotFoundException(element.InstallationLibrary);
-                    Exception exc = APEnvironment.LibraryLoader.TryLoadLibrary(APEnvironment.ManagedLibraryMgr.GetFilePath(library));
+                    Exception exc = APEnvironment.LibraryLoader.TryLoadLibrary(library, APEnvironment.ManagedLibraryMgr.GetFilePath(library), null, false);
                     if (exc != null)
                         throw exc;
                 }

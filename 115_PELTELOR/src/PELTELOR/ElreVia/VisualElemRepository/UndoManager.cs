@@ -7,7 +7,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository
     public class UndoManager
     {
         readonly List<IUndoAction> _actions = new List<IUndoAction>();
-        int _iSavePoint;
 
         /// <summary>Does the action and records it.</summary>
         public object DoAction(IUndoAction action)
@@ -17,16 +16,15 @@ namespace PELTELOR.ElreVia.VisualElemRepository
             return result;
         }
 
-        /// <summary>RestoreState takes back only the actions done after this point.</summary>
+        /// <summary>Marks where the code conversion's steps begin: a failed update still takes back all its steps, those before too.</summary>
         public void CreateSavePoint()
         {
-            _iSavePoint = _actions.Count;
         }
 
-        /// <summary>Takes back the actions done since the save point, last first.</summary>
+        /// <summary>Takes back the actions done so far, last first.</summary>
         public void RestoreState()
         {
-            for (int i = _actions.Count - 1; i >= _iSavePoint; i--)
+            for (int i = _actions.Count - 1; i >= 0; i--)
             {
                 _actions[i].Undo();
                 _actions.RemoveAt(i);
@@ -39,7 +37,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository
             foreach (IUndoAction action in _actions)
                 action.Finish();
             _actions.Clear();
-            _iSavePoint = 0;
         }
     }
 }

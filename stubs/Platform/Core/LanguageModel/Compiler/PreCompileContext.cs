@@ -28,9 +28,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         /// <summary>The context of the project: its library's display name (its id) when it is a library.</summary>
         public PreCompileContext(IProject project)
         {
-            LibraryPath = project.Library ? project.Id : null;
+            LibraryPath = project.Library ? project.Id : string.Empty;
             // The namespace of a library is its title, the display name up to the comma.
-            Namespace = LibraryPath != null && LibraryPath.Contains(",") ? LibraryPath.Substring(0, LibraryPath.IndexOf(',')).Trim() : string.Empty;
+            Namespace = LibraryPath.Contains(",") ? LibraryPath.Substring(0, LibraryPath.IndexOf(',')).Trim() : string.Empty;
             IObjectManager objectMgr = SystemInstances.ObjectMgr;
             foreach (Guid objectGuid in objectMgr.GetAllObjects(project.Handle))
             {

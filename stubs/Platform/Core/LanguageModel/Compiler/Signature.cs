@@ -195,7 +195,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             }
         }
 
-        /// <summary>The display name of the library the signature is declared in; null in an application.</summary>
+        /// <summary>The display name of the library the signature is declared in; empty in an application.</summary>
         public string LibraryPath { get; set; }
 
         public object LibraryId
