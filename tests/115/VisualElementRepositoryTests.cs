@@ -46,7 +46,7 @@ namespace Tests.P115
         }
 
         /// <summary>Writes a profile with one element into the source as an installation leaves it.</summary>
-        internal static void WriteProfile(RepositorySource src, string stProfile, string stElementType)
+        internal static void WriteProfile(RepositorySource src, string stProfile, string stElementType, string stInterface = null)
         {
             var profile = new VisualizationProfile(stProfile, src);
             string root = FileSystemRepositorySourceProfileWrapper.ProfileRelativePath(src, profile, "");
@@ -57,7 +57,7 @@ namespace Tests.P115
                     Name = "Lamp", TypeName = stElementType, Category = "Lamps/Switches", LibDisplayName = MainLibrary,
                     Type = VisualElementType.Rectangle, Inputs = new string[0], SubTypes = new string[0],
                     AdditionalLibraries = new string[0], AvailableEvents = new AvailableInputEvent[0],
-                    Attributes = new Hashtable(), Interfaces = new Hashtable(), Visible = true,
+                    Attributes = new Hashtable(), Interfaces = stInterface == null ? new Hashtable() : new Hashtable { { stInterface.ToLowerInvariant(), null } }, Visible = true,
                 }
             };
             var content = new RepositoryContent(src, new IVisualElementIdentification[] { element }, new IVisualElementInputInformation[0]);
