@@ -155,9 +155,10 @@ namespace PELTELOR.ElreVia.Core.Components
 
         /// <summary>
         /// Stand-ins in stubs/ that serve plug-in classes of other makers which the parts create by
-        /// type guid (Seldelio: the drive maker's AC30 common library).
+        /// type guid (Seldelio: the drive maker's AC30 common library; VisualObject: the platform's
+        /// visual object plug-in, apart from Platform because its element list is 114's).
         /// </summary>
-        static readonly string[] StandInPlugIns = { "Seldelio" };
+        static readonly string[] StandInPlugIns = { "Seldelio", "VisualObject" };
 
         static TypeGuidAttribute SafeTypeGuid(Type type)
         {

@@ -1,0 +1,170 @@
+// Stand-in for the platform's visual object plug-in: a visualization of a project, the ordered
+// list of its visual elements (114's VisualElemList) and the text of its interface declaration,
+// stored with the object. Element ids and instance names are handed out from counters kept with
+// the object. Its hotkey configuration and language model guids are not in the stand-in (the
+// editor tolerates a visualization without them).
+using System;
+using System.Drawing;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.VisualElem;
+
+namespace PELTELOR.ElreVia.VisualObject
+{
+    [TypeGuid("{6A9C5D3E-2B71-4F08-9E4A-C1D7B3F52A86}")]
+    [StorageVersion("3.3.0.0")]
+    public class VisualObject : GenericObject2, IVisualObject5
+    {
+        /// <summary>The text document of the platform's text document plug-in (051).</summary>
+        static readonly Guid TEXT_DOCUMENT = new Guid("{F3878285-8E4F-490b-BB1B-9ACBB7EB04DB}");
+
+        [DefaultSerialization("VisualElemList")]
+        [StorageVersion("3.3.0.0")]
+        [DefaultDuplication(DuplicationMethod.Deep)]
+        private VisualElemList _visualElemList = new VisualElemList();
+
+        [DefaultSerialization("Interface")]
+        [StorageVersion("3.3.0.0")]
+        [DefaultDuplication(DuplicationMethod.Deep)]
+        private ITextDocument _interface = (ITextDocument)ComponentManager.Singleton.CreateInstance(TEXT_DOCUMENT);
+
+        [DefaultSerialization("ProfileCompatibilityId")]
+        [StorageVersion("3.3.0.0")]
+        private long _nProfileCompatibilityId;
+
+        [DefaultSerialization("NextElementId")]
+        [StorageVersion("3.3.0.0")]
+        private int _nNextElementId;
+
+        [DefaultSerialization("NextInstance")]
+        [StorageVersion("3.3.0.0")]
+        private int _nNextInstance;
+
+        public IMetaObject MetaObject { get; set; }
+
+        public IVisualElemList VisualElemList
+        {
+            get { return _visualElemList; }
+        }
+
+        /// <summary>The extent of the elements, from the origin.</summary>
+        public Size Size
+        {
+            get
+            {
+                var size = Size.Empty;
+                var rect = new Rectangle();
+                for (int i = 0; i < _visualElemList.Count; i++)
+                {
+                    _visualElemList.GetVisualElem(i).GetRect(ref rect, true, true);
+                    size = new Size(Math.Max(size.Width, rect.Right), Math.Max(size.Height, rect.Bottom));
+                }
+                return size;
+            }
+        }
+
+        /// <summary>The application the visualization sits below; empty in a library or a POU pool.</summary>
+        public Guid ApplicationGuid
+        {
+            get
+            {
+                if (MetaObject == null)
+                    return Guid.Empty;
+                IMetaObjectStub mos = SystemInstances.ObjectMgr.GetMetaObjectStub(MetaObject.ProjectHandle, MetaObject.ParentObjectGuid);
+                while (mos != null && !typeof(IApplicationObject).IsAssignableFrom(mos.ObjectType))
+                    mos = mos.ParentObjectGuid == Guid.Empty ? null : SystemInstances.ObjectMgr.GetMetaObjectStub(mos.ProjectHandle, mos.ParentObjectGuid);
+                return mos == null ? Guid.Empty : mos.ObjectGuid;
+            }
+        }
+
+        public ITextDocument Interface
+        {
+            get { return _interface; }
+        }
+
+        /// <summary>A new instance name for an element of this visualization at each read.</summary>
+        public string UniqueIdentifier
+        {
+            get { return "GenElemInst_" + ++_nNextInstance; }
+        }
+
+        public long ProfileCompatibilityId
+        {
+            get { return _nProfileCompatibilityId; }
+            set { _nProfileCompatibilityId = value; }
+        }
+
+        /// <summary>A new element id of this visualization at each read.</summary>
+        public int UniqueId
+        {
+            get { return _nNextElementId++; }
+        }
+
+        public IHotkeysConfiguration Hotkeys
+        {
+            get { return null; }
+        }
+
+        public ILanguageModelGuidInfo LanguageModelGuidInfo
+        {
+            get { return null; }
+        }
+
+        public Guid Namespace
+        {
+            get { return Guid.Empty; }
+        }
+
+        public IEmbeddedObject[] EmbeddedObjects
+        {
+            get { return null; }
+        }
+
+        public IUniqueIdGenerator UniqueIdGenerator
+        {
+            get { return null; }
+        }
+
+        public bool CanRename
+        {
+            get { return true; }
+        }
+
+        public bool CheckName(string stName)
+        {
+            return !string.IsNullOrEmpty(stName);
+        }
+
+        public void HandleRenamed()
+        {
+        }
+
+        public bool AcceptsParentObject(IObject parentObject)
+        {
+            return true;
+        }
+
+        public bool AcceptsChildObject(Type childObjectType)
+        {
+            return false;
+        }
+
+        public int CheckRelationships(IObject parentObject, IObject[] childObjects)
+        {
+            return childObjects == null || childObjects.Length == 0 ? 0 : -1;
+        }
+
+        public string GetContentString(ref long nPosition, ref int nLength, bool bWord)
+        {
+            return null;
+        }
+
+        public string GetPositionText(long nPosition)
+        {
+            return null;
+        }
+    }
+}
