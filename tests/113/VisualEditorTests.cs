@@ -22,6 +22,8 @@ namespace Tests.P113
         [InlineData("visual selectall", typeof(VisualSelectAll))]
         [InlineData("visual groupelements", typeof(GroupVisualElementsCommand))]
         [InlineData("visual tracewizard", typeof(TraceWizardCommand))]
+        [InlineData("visual trendwizard", typeof(PELTELOR.ElreVia.VisualEditor.Wizards.Trend.TrendWizardCommand))]
+        [InlineData("visual alarmtablewizard", typeof(PELTELOR.ElreVia.VisualEditor.Wizards.AlarmTable.AlarmTableWizardCommand))]
         public void ACommandIsFoundByItsBatchWordsAndRunsWithoutAnOpenEditor(string stWords, Type commandType)
         {
             SystemInstances.Engine.Initialize();

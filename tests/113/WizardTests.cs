@@ -12,6 +12,7 @@ using PELTELOR.ElreVia.VisualEditor.Wizards.AlarmTable;
 using PELTELOR.ElreVia.VisualEditor.Wizards.Common;
 using PELTELOR.ElreVia.VisualEditor.Wizards.Trace;
 using PELTELOR.ElreVia.VisualEditor.Wizards.Trend;
+using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 using PELTELOR.ElreVia.WorkspaceObject;
@@ -162,6 +163,35 @@ namespace Tests.P113
                     Assert.Equal(Strings.NoDateRangeSelector_Warning, message.Text);
                     Assert.True(OkEnabled(view));
                 }
+            });
+        }
+
+        /// <summary>The wizard commands' reading and writing of the selected element's members.</summary>
+        class AlarmTableWizard : AlarmTableWizardCommand
+        {
+            internal string Read(IVisualElem8 elem, string stPath) => GetVisualElemMemberStringValue(elem, stPath);
+            internal void Write(IVisualElem8 elem, string stPath, string stValue) => SetVisualElemMemberValue(elem, stPath, stValue);
+        }
+
+        [Fact]
+        public void AWizardCommandPresetsItsViewFromTheSelectedElementAndWritesTheChosenVariablesBack()
+        {
+            WithProfileElement("VisuFbElemAlarmTable", null, () =>
+            {
+                var table = (GenericVisualElem)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(GenericVisualElem)).Guid);
+                table.Init(new PELTELOR.ElreVia.VisualElem.VisualElemInitDataWithRepository("VisuFbElemAlarmTable", "Table1", Guid.Empty, true, null));
+                var command = new AlarmTableWizard();
+                const string SELECTED = "m_AcknowledgementConfiguration.pAcknowledgeSelectedVariable", HISTORY = "m_AcknowledgementConfiguration.pHistoryVariable";
+                command.Write(table, HISTORY, "bHistoryOld");
+                using (var view = new AlarmTableWizardView(command.Read(table, SELECTED), null, command.Read(table, HISTORY), null))
+                {
+                    Rows(view)[2].SetValue(0, false);
+                    ClickOk(view);
+                    command.Write(table, SELECTED, view.AcknowledgeSelectedVariable);
+                    command.Write(table, HISTORY, view.HistoryVariable);
+                }
+                Assert.Equal("bAckSel", command.Read(table, SELECTED));
+                Assert.Equal("bHistoryOld", command.Read(table, HISTORY));
             });
         }
 
