@@ -71,12 +71,15 @@ namespace PELTELOR.ElreVia.VisualObject
         {
             get
             {
-                if (MetaObject == null)
-                    return Guid.Empty;
-                IMetaObjectStub mos = SystemInstances.ObjectMgr.GetMetaObjectStub(MetaObject.ProjectHandle, MetaObject.ParentObjectGuid);
-                while (mos != null && !typeof(IApplicationObject).IsAssignableFrom(mos.ObjectType))
-                    mos = mos.ParentObjectGuid == Guid.Empty ? null : SystemInstances.ObjectMgr.GetMetaObjectStub(mos.ProjectHandle, mos.ParentObjectGuid);
-                return mos == null ? Guid.Empty : mos.ObjectGuid;
+                Guid parent = MetaObject == null ? Guid.Empty : MetaObject.ParentObjectGuid;
+                while (parent != Guid.Empty)
+                {
+                    IMetaObjectStub mos = SystemInstances.ObjectMgr.GetMetaObjectStub(MetaObject.ProjectHandle, parent);
+                    if (typeof(IApplicationObject).IsAssignableFrom(mos.ObjectType))
+                        return parent;
+                    parent = mos.ParentObjectGuid;
+                }
+                return Guid.Empty;
             }
         }
 

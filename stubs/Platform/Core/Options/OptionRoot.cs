@@ -38,8 +38,12 @@ namespace PELTELOR.ElreVia.Core.Options
         ProjectDefaults,
         Machine,
         MachineProject,
-        WorkstationUser,
-        Configuration,
+
+        /// <summary>The user's options on this workstation (the visualization editor's): the same root as User.</summary>
+        WorkstationUser = User,
+
+        /// <summary>The user's options of the project (the visualization editor's): the same root as UserProject.</summary>
+        Configuration = UserProject,
         Folder,
 
         /// <summary>The plug-ins' options (the property view's): the same root as User.</summary>
