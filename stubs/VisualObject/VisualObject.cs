@@ -1,7 +1,7 @@
 // Stand-in for the platform's visual object plug-in: a visualization of a project, the ordered
 // list of its visual elements (114's VisualElemList) and the text of its interface declaration,
-// stored with the object. Element ids and instance names are handed out from counters kept with
-// the object. Its hotkey configuration and language model guids are not in the stand-in (the
+// stored with the object (the lines of the interface numbered by the object's id generator).
+// Element ids and instance names are handed out from counters kept with the object. Its hotkey configuration and language model guids are not in the stand-in (the
 // editor tolerates a visualization without them).
 using System;
 using System.Drawing;
@@ -10,6 +10,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.VisualObject
@@ -31,6 +32,8 @@ namespace PELTELOR.ElreVia.VisualObject
         [DefaultDuplication(DuplicationMethod.Deep)]
         private ITextDocument _interface = (ITextDocument)ComponentManager.Singleton.CreateInstance(TEXT_DOCUMENT);
 
+        private IdGenerator _idGen = new IdGenerator();
+
         [DefaultSerialization("ProfileCompatibilityId")]
         [StorageVersion("3.3.0.0")]
         private long _nProfileCompatibilityId;
@@ -42,6 +45,33 @@ namespace PELTELOR.ElreVia.VisualObject
         [DefaultSerialization("NextInstance")]
         [StorageVersion("3.3.0.0")]
         private int _nNextInstance;
+
+        public VisualObject()
+        {
+            _interface.SetUniqueIdGenerator(_idGen);
+        }
+
+        [DefaultSerialization("UniqueIdGenerator")]
+        [StorageVersion("3.3.0.0")]
+        private string UniqueIdGeneratorString
+        {
+            get { return _idGen.StoreToString(); }
+            set { _idGen.RestoreFromString(value); }
+        }
+
+        public override void AfterDeserialize()
+        {
+            base.AfterDeserialize();
+            _interface.SetUniqueIdGenerator(_idGen);
+        }
+
+        public override void AfterClone()
+        {
+            base.AfterClone();
+            _idGen = new IdGenerator();
+            _idGen.RestoreFromString(UniqueIdGeneratorString);
+            _interface.SetUniqueIdGenerator(_idGen);
+        }
 
         public IMetaObject MetaObject { get; set; }
 
@@ -128,7 +158,7 @@ namespace PELTELOR.ElreVia.VisualObject
 
         public IUniqueIdGenerator UniqueIdGenerator
         {
-            get { return null; }
+            get { return _idGen; }
         }
 
         public bool CanRename
@@ -168,6 +198,11 @@ namespace PELTELOR.ElreVia.VisualObject
         public string GetPositionText(long nPosition)
         {
             return null;
+        }
+
+        /// <summary>The ids of the interface's lines.</summary>
+        private class IdGenerator : DefaultUniqueIdGenerator, IUniqueIdGenerator
+        {
         }
     }
 }
