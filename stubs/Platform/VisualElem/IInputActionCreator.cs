@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IInputActionCreator
     {
+        IInputAction CreateInputAction();
     }
 }

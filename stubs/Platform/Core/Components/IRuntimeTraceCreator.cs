@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface IRuntimeTraceCreator
+    public interface IRuntimeTraceCreator : IVisualElemCreator
     {
         INameGuidObject Application { get; set; }
 
@@ -14,7 +14,5 @@ namespace PELTELOR.ElreVia.Core.Components
         ITraceMgrPacketContainer Packet { get; set; }
 
         Rectangle Position { get; set; }
-
-        IVisualElem CreateVisualElement(object instanceName);
     }
 }

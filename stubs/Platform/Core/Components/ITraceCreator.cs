@@ -5,14 +5,12 @@ using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
-    public interface ITraceCreator
+    public interface ITraceCreator : IVisualElemCreator
     {
         bool ShowCursor { get; set; }
 
         INameGuidObject Trace { get; set; }
 
         Rectangle Position { get; set; }
-
-        IVisualElem CreateVisualElement(object instanceName);
     }
 }
