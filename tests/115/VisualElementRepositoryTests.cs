@@ -47,12 +47,10 @@ namespace Tests.P115
             Directory.Delete(_folder, true);
         }
 
-        /// <summary>Writes a profile with one element into the source as an installation leaves it.</summary>
+        /// <summary>Writes a profile with one element (no description tree) into the source as an installation leaves it.</summary>
         internal static void WriteProfile(RepositorySource src, string stProfile, string stElementType)
         {
-            var profile = new VisualizationProfile(stProfile, src);
-            string root = FileSystemRepositorySourceProfileWrapper.ProfileRelativePath(src, profile, "");
-            var element = new VisualElementIdentification
+            WriteProfile(src, stProfile, new VisualElementIdentification
             {
                 ForPersistency = new VisualElementPersistentInfo
                 {
@@ -61,13 +59,21 @@ namespace Tests.P115
                     AdditionalLibraries = new string[0], AvailableEvents = new AvailableInputEvent[0],
                     Attributes = new Hashtable(), Interfaces = new Hashtable(), Visible = true,
                 }
-            };
-            var content = new RepositoryContent(src, new IVisualElementIdentification[] { element }, new IVisualElementInputInformation[0]);
+            });
+        }
+
+        /// <summary>Writes a profile with these elements into the source as an installation leaves it.</summary>
+        internal static void WriteProfile(RepositorySource src, string stProfile, params VisualElementIdentification[] elements)
+        {
+            var profile = new VisualizationProfile(stProfile, src);
+            string root = FileSystemRepositorySourceProfileWrapper.ProfileRelativePath(src, profile, "");
+            var content = new RepositoryContent(src, elements, new IVisualElementInputInformation[0]);
             var libraries = new LibrariesInformation();
             libraries.Add(new SingleLibraryInformation(MainLibrary, VisuLibraryUsage.MainElementLibrary));
             var undo = new UndoManager();
             undo.DoAction(new CreateFolderAction(root));
-            undo.DoAction(new WriteElementFolderAction(root, element, undo));
+            foreach (var element in elements)
+                undo.DoAction(new WriteElementFolderAction(root, element, undo));
             undo.DoAction(new WriteRepositoryInfoAction(Path.Combine(root, "repositoryinfo"), content, true));
             undo.DoAction(new WriteInputInformationAction(Path.Combine(root, "inputs"), content));
             undo.DoAction(new WriteProfileInfoFileAction(Path.Combine(root, "profileinfo"), new ProfileInformation(libraries, null, null)));

@@ -1,4 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's recursive property tree generation info: the rules by which an
+// element's identification or the target constraints hide members of nested structures, or give
+// them other descriptions, while the property tree is built. The stand-in knows no such rules: it
+// is empty, hides nothing and overrides no description.
 using System;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
@@ -9,27 +12,28 @@ namespace PELTELOR.ElreVia.Core
     {
         public RecursivePropertyTreeGenerationInfo(IVisualElemTargetConstraint[] targetConstraints, IVisualElementIdentification5 veIdent)
         {
+            Empty = true;
         }
+
         public bool Empty { get; set; }
 
         public bool IsHidden(object name, out bool bHideCompleteSubTree)
         {
-            throw new NotImplementedException();
+            bHideCompleteSubTree = false;
+            return false;
         }
 
         public void PopIfNeeded(object node)
         {
-            throw new NotImplementedException();
         }
 
         public void PushIfNeeded(object node)
         {
-            throw new NotImplementedException();
         }
 
         public string GetOverrideDescriptionIf(ITypeNode node)
         {
-            throw new NotImplementedException();
+            return null;
         }
     }
 }

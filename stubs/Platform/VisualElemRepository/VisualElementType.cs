@@ -7,8 +7,10 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         Polygonal,
         Pie,
         Nested,
-        Rectangle,
-        Frame,
-        Polygon
+
+        /// <summary>The repository's names (from an element's 'ElementType' attribute) of the kinds above.</summary>
+        Rectangle = Rectangular,
+        Frame = Nested,
+        Polygon = Polygonal
     }
 }

@@ -44,9 +44,13 @@ namespace PELTELOR.ElreVia.Core.Options
 
         /// <summary>The plug-ins' options (the property view's): the same root as User.</summary>
         Plugin = User,
-        ProjectOption = Folder + 2,
-        UserOption,
-        USER_PROJECT,
+
+        /// <summary>The options of the primary project (the visual elements' designer options): the same root as Project.</summary>
+        ProjectOption = Project,
+
+        /// <summary>The user's options of the visual elements: the same root as User.</summary>
+        UserOption = User,
+        USER_PROJECT = Folder + 4,
         Profile,
         COMMON,
         User_Local,
