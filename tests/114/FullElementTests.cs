@@ -27,7 +27,7 @@ namespace Tests.P114
         [Fact]
         public void Explore()
         {
-            Install(Tests.P115.ElementLibrary.Lamp);
+            Install(new[] { "VisuFbElemLamp" }, Tests.P115.ElementLibrary.Lamp);
             var elem = (GenericVisualElem)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(GenericVisualElem)).Guid);
             elem.Init(new VisualElemInitDataWithRepository("VisuFbElemLamp", "Lamp1", Guid.Empty, true, null));
             Console.WriteLine("members: " + elem.MemberList.Count + " tree: " + string.Join(",", elem.DescriptionTree.TypeNodes.Select(n => n.Name + "/" + n.CRCIdNumber)));
