@@ -4,8 +4,10 @@ using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.WorkspaceObject;
 using Tests.P115;
 
@@ -19,7 +21,7 @@ namespace Tests.P114
     {
         protected readonly string _folder = Path.Combine(Path.GetTempPath(), "114-" + Guid.NewGuid().ToString("N"));
         protected readonly IVisualElementRepository4 _repository;
-        protected readonly RepositorySource _source;
+        protected RepositorySource _source;
         protected IProject _project;
 
         protected ElementProject()
@@ -45,9 +47,27 @@ namespace Tests.P114
             var elements = typeNames.Select(t => ElementLibrary.Identify(_folder, "VisuTestElems, 1.0.0.0 (Acme)", t,
                 new[] { ElementLibrary.Interface }.Concat(declarations).ToArray())).ToArray();
             VisualElementRepositoryTests.WriteProfile(_source, "Tests", elements);
+            // The source is added again, as when the program starts, so that the profile manager lists its new profile.
+            _repository.Sources.RemoveRepositorySource(_source, false);
+            _repository.Sources.AddRepositorySource("Tests114", _folder, false);
+            _source = (RepositorySource)_repository.Sources.Single(s => s.Name == "Tests114");
             _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Tests114.project", new[] { ProjectAttributes.Primary });
             SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, WorkspaceObject.ObjectGuid, new WorkspaceObject(), "Workspace", -1);
             VisualProfileManager.Singleton.ActiveProfile = _source.AvailableProfiles.Single().Profile;
+        }
+
+        /// <summary>Adds a visualization with these elements to the project.</summary>
+        protected Guid AddVisu(params IVisualElem[] elements)
+        {
+            var visu = (VisualObject)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(VisualObject)).Guid);
+            foreach (IVisualElem elem in elements)
+                visu.VisualElemList.Add(elem);
+            return SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), visu, "Visu", -1);
+        }
+
+        protected IVisualObject ReadVisu(Guid guid)
+        {
+            return (IVisualObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object;
         }
     }
 }

@@ -7,10 +7,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElem.Input;
-using PELTELOR.ElreVia.VisualElemRepository;
-using PELTELOR.ElreVia.VisualElemRepository.Profiles;
-using PELTELOR.ElreVia.WorkspaceObject;
-using Tests.P115;
 using Xunit;
 
 namespace Tests.P114
@@ -35,42 +31,6 @@ namespace Tests.P114
             var reader = (IArchiveReader)ComponentManager.Singleton.CreateInstance(new Guid("{fc219efa-ad09-425e-9f61-dd7d291245d0}"));
             reader.Initialize(new MemoryStream(stream.GetBuffer()));
             return Assert.IsAssignableFrom<T>(reader.Load());
-        }
-
-        [Fact]
-        public void AVisualElementCreatedByItsTypeGuidIsInitializedFromTheElementInstalledInTheActiveProfile()
-        {
-            var elem = (GenericVisualElem)Create(typeof(GenericVisualElem));
-
-            string folder = Path.Combine(Path.GetTempPath(), "114-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            var repository = (IVisualElementRepository4)ComponentManager.Singleton.GetSystemInstance<IVisualElementRepository>();
-            repository.Sources.AddRepositorySource("Tests114", folder, false);
-            var source = (RepositorySource)repository.Sources.Single(s => s.Name == "Tests114");
-            IProject project = SystemInstances.Engine.Projects.CreateProject(folder, "Tests114.project", new[] { ProjectAttributes.Primary });
-            try
-            {
-                VisualElementRepositoryTests.WriteProfile(source, "Tests", "VisuFbElemLamp");
-                SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, WorkspaceObject.ObjectGuid, new WorkspaceObject(), "Workspace", -1);
-                Assert.NotSame(source.AvailableProfiles.Single().Profile, VisualProfileManager.Singleton.ActiveProfile);
-                VisualProfileManager.Singleton.ActiveProfile = source.AvailableProfiles.Single().Profile;
-
-                Assert.Throws<InvalidOperationException>(() => elem.Init(new VisualElemInitDataWithRepository("VisuFbElemNone", "None", Guid.Empty, true, null)));
-
-                // The repository's element has no description tree here (no compiled element
-                // library), so the element gets its name and an empty member list.
-                elem.Init(new VisualElemInitDataWithRepository("VisuFbElemLamp", "Lamp1", Guid.Empty, true, null));
-                Assert.Equal("Lamp", elem.ElementName);
-                Assert.Equal("VisuFbElemLamp", elem.TypeName);
-                Assert.Equal("Lamp1", elem.InstanceName);
-                Assert.Equal(0, elem.MemberList.Count);
-            }
-            finally
-            {
-                project.Close();
-                repository.Sources.RemoveRepositorySource(source, false);
-                Directory.Delete(folder, true);
-            }
         }
 
         [Theory]

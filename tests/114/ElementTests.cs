@@ -1,0 +1,105 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualObject;
+using Xunit;
+using ElementLibrary = Tests.P115.ElementLibrary;
+
+namespace Tests.P114
+{
+    /// <summary>Elements of an element library installed in the active profile, with their description trees.</summary>
+    [Collection("Projects of the engine")]
+    public class ElementTests : ElementProject
+    {
+        const string Trace = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Trace'}\nFUNCTION_BLOCK VisuFbElemTrace IMPLEMENTS IVisualElement\nVAR_INPUT\n\tShowCursor : BOOL;\nEND_VAR\n";
+        const string RuntimeTrace = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Trace'}\nFUNCTION_BLOCK VisuFbElemRuntimeTrace IMPLEMENTS IVisualElement\nVAR_INPUT\n\tShowCursor : BOOL;\nEND_VAR\n";
+
+        static readonly Guid VISUAL_ELEM_CREATOR_FACTORY = new Guid("{C089B9CC-F170-4570-8EC0-F6ACF1116D4C}");
+
+        [Fact]
+        public void AnElementIsInitializedFromTheInstalledElementSavedInAProjectAndReadBackWithItsMembers()
+        {
+            Install(new[] { "VisuFbElemLamp" }, ElementLibrary.Lamp);
+            var elem = (GenericVisualElem)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(GenericVisualElem)).Guid);
+            Assert.Throws<InvalidOperationException>(() => elem.Init(new VisualElemInitDataWithRepository("VisuFbElemNone", "None", Guid.Empty, true, null)));
+
+            elem.Init(new VisualElemInitDataWithRepository("VisuFbElemLamp", "Lamp1", Guid.Empty, true, null));
+            Assert.Equal(new[] { "xState", "nColor" }, elem.DescriptionTree.TypeNodes.Select(n => n.Name));
+            Assert.Equal(150, elem.GetVisualElemMember("m_StaticPosition.iWidth").Value);
+            elem.GetVisualElemMember("xState", true, "PLC_PRG.bLamp");
+            Guid visu = AddVisu(elem);
+            string path = _project.Path;
+            Assert.True(_project.Save());
+            _project.Close();
+
+            _project = SystemInstances.Engine.Projects.OpenProject(path, new[] { ProjectAttributes.Primary });
+            var read = (GenericVisualElem)ReadVisu(visu).VisualElemList[0];
+            Assert.Equal("Lamp", read.ElementName);
+            Assert.Equal("Lamp1", read.InstanceName);
+            Assert.Equal(elem.MemberList.Count, read.MemberList.Count);
+            Assert.Equal("PLC_PRG.bLamp", read.GetVisualElemMember("xState").Value);
+            Assert.Equal(new[] { "xState", "nColor" }, read.DescriptionTree.TypeNodes.Select(n => n.Name));
+        }
+
+        [Fact]
+        public void TheCreatorOfAnElementSetsItsPositionAndInputActions()
+        {
+            Install(new[] { "VisuFbElemLamp" }, ElementLibrary.Lamp);
+            var creator = (IVisualElemCreator2)((IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(VISUAL_ELEM_CREATOR_FACTORY)).CreateInstance("VisuFbElemLamp");
+            ((IRectangularElementCreator)creator).Position = new Rectangle(10, 20, 90, 30);
+            creator.GetInputActions("OnMouseClick").Add(new WriteVariableInputActionCreator { Variable = "PLC_PRG.rValue" });
+
+            var elem = (IVisualElem8)creator.CreateVisualElement("Lamp2");
+            Assert.Equal("Lamp2", elem.InstanceName);
+            Assert.Equal(new object[] { 10, 20, 90, 30 }, new[] { "iX", "iY", "iWidth", "iHeight" }.Select(m => elem.GetVisualElemMember("m_StaticPosition." + m).Value));
+            var action = (InputBoxInputAction)elem.InputEvents.Single(e => e.EventName == "OnMouseClick").Actions.Single();
+            Assert.Equal("PLC_PRG.rValue", action.ExplicitVariable);
+        }
+
+        [Fact]
+        public void TheTraceConvertersSwapATraceElementForARuntimeTraceAndBack()
+        {
+            Install(new[] { "VisuFbElemTrace", "VisuFbElemRuntimeTrace" }, Trace, RuntimeTrace);
+            var creator = (ITraceCreator)((IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(VISUAL_ELEM_CREATOR_FACTORY)).CreateInstance("VisuFbElemTrace");
+            creator.Position = new Rectangle(10, 20, 300, 200);
+            creator.ShowCursor = true;
+            Guid traceGuid = Guid.NewGuid();
+            creator.Trace = new NameGuidObject { Name = "App.Trace.Packet", Guid = traceGuid };
+            IVisualElem trace = creator.CreateVisualElement("Trace1");
+            Guid visu = AddVisu(trace);
+            Assert.Null(Convert("{2C6246A6-4069-4B24-9B40-14DDE46D989A}", visu));
+
+            IUndoableAction toRuntime = Convert("{F656CC1F-97F5-4B3C-909A-93315CADE675}", visu);
+            Assert.Equal(1, ((IElementReplacementAction)toRuntime).CountReplacements);
+            toRuntime.Redo();
+            var runtime = (IVisualElem8)ReadVisu(visu).VisualElemList[0];
+            Assert.Equal("VisuFbElemRuntimeTrace", runtime.TypeName);
+            Assert.Equal(trace.Identification, runtime.Identification);
+            Assert.Equal(300, runtime.GetVisualElemMember("m_StaticPosition.iWidth").Value);
+            Assert.Equal(true, runtime.GetVisualElemMember("ShowCursor").Value);
+            Assert.Same(runtime, ((ITraceMgrPacketContainer)runtime.GetVisualElemMember("Trace").Value).Element);
+            Assert.Equal("App.Trace", ((INameGuidObject)runtime.GetVisualElemMember("Trace_up_to_3.5SP1").Value).Name);
+
+            IUndoableAction toTrace = Convert("{2C6246A6-4069-4B24-9B40-14DDE46D989A}", visu);
+            toTrace.Redo();
+            IVisualElem back = ReadVisu(visu).VisualElemList[0];
+            Assert.Equal("VisuFbElemTrace", back.TypeName);
+            Assert.Equal(20, back.GetVisualElemMember("m_StaticPosition.iY").Value);
+            Assert.Equal(traceGuid, ((INameGuidObject)back.GetVisualElemMember("Trace").Value).Guid);
+            toTrace.Undo();
+            Assert.Equal("VisuFbElemRuntimeTrace", ReadVisu(visu).VisualElemList[0].TypeName);
+        }
+
+        /// <summary>Runs the element converter of that type guid on the visualization, as 113's replace command does.</summary>
+        IUndoableAction Convert(string stConverter, Guid visu)
+        {
+            var converter = (IElementConverter)ComponentManager.Singleton.CreateInstance(new Guid(stConverter));
+            IMetaObject mo = SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, visu);
+            return converter.ReplaceElements(mo, ((IVisualObject)mo.Object).VisualElemList);
+        }
+    }
+}
