@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 using IManagedLibraryRepository = PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository;
@@ -127,23 +128,28 @@ namespace Tests.P115
         }
 
         [Fact]
-        public void AnElementOfALibraryIsIdentifiedWithItsDescriptionThenItsCodeConversionNeedsTheConverter()
+        public void AnElementOfALibraryIsInstalledIntoAProfileOfTheSourceWithItsDescription()
         {
             var libraries = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager11>();
             IManagedLibraryRepository repository = libraries.InsertRepository(0, _folder, "Tests115");
             var installed = new List<IVisualElementIdentification>();
             RepositoryElementEventHandler handler = (sender, e) => installed.Add(e.Element);
             _source.ElementInstalled += handler;
+            IProject primary = SystemInstances.Engine.Projects.CreateProject(_folder, "Tests115.project", new[] { ProjectAttributes.Primary });
+            // The description of the converter device that the conversion application is built on.
+            string stConverterDevice = Tests.P028.Repository.Describe(_folder, "converter.devdesc.xml", "0000 0004", "3.3.2.0", "Converter");
+            File.WriteAllText(stConverterDevice, File.ReadAllText(stConverterDevice).Replace("<Type>4096<", "<Type>4097<"));
+            IDeviceIdentification converterDevice = Tests.P028.Repository.Instance.ImportDevice(stConverterDevice, null);
             try
             {
                 ElementLibrary.Install(repository, _folder, MainLibrary, ElementLibrary.Interface, ElementLibrary.Lamp, "FUNCTION_BLOCK VisuFbPlain\nVAR_INPUT\n\tx : BOOL;\nEND_VAR\n");
 
-                Assert.Throws<ConversionException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbElemLamp"));
+                _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbElemLamp");
                 IVisualElementIdentification element = installed.Single();
                 Assert.Equal("Lamp", element.Name);
                 Assert.Equal("Lamps/Switches", element.Category);
                 Assert.Equal(new[] { "xState", "nColor" }, element.GenericElementTree.TypeNodes.Select(n => n.Name));
-                Assert.False(Directory.Exists(Path.Combine(_folder, "profiles", "Tests")));
+                Assert.Equal("VisuFbElemLamp", _source.AvailableProfiles.Single(p => p.Profile.Name == "Tests").Content.Elements.Single().TypeName);
 
                 Assert.Throws<VisualElementRepositoryNoVisuElementException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbPlain"));
                 Assert.Throws<VisualElementRepositoryElementNotFoundException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbElemNone"));
@@ -153,6 +159,8 @@ namespace Tests.P115
             finally
             {
                 _source.ElementInstalled -= handler;
+                primary.Close();
+                Tests.P028.Repository.Instance.RemoveDevice(converterDevice, null);
                 libraries.RemoveRepository(repository, false);
             }
         }

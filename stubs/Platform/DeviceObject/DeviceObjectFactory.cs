@@ -1,14 +1,17 @@
 // Stand-in for the platform's device object factory: it makes the device of a project from the
 // description that the device repository holds for the identification in the batch arguments
 // (type, id, version), as a GenericDeviceObject with that description's identification,
-// information and connectors.
+// information and connectors; a device added at the top of a project (a controller) gets its PLC
+// logic node when the factory is told of it.
 using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.PlcLogicObject;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
@@ -86,8 +89,14 @@ namespace PELTELOR.ElreVia.DeviceObject
             return GenericDeviceObject.FromDescriptionText(Describe(description), null);
         }
 
+        /// <summary>A device at the top of the project is a controller: it gets its PLC logic node.</summary>
         public void ObjectCreated(int nProjectHandle, Guid guidNewObj)
         {
+            IMetaObjectStub device = SystemInstances.ObjectMgr.GetMetaObjectStub(nProjectHandle, guidNewObj);
+            if (device.ParentObjectGuid != Guid.Empty || device.SubObjectGuids.Any(g => typeof(IPlcLogicObject).IsAssignableFrom(SystemInstances.ObjectMgr.GetMetaObjectStub(nProjectHandle, g).ObjectType)))
+                return;
+            var plcLogic = (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{40b404f9-e5dc-42c6-907f-c89f4a517386}"));
+            SystemInstances.ObjectMgr.AddObject(nProjectHandle, guidNewObj, Guid.NewGuid(), plcLogic, "Plc Logic", -1);
         }
 
         public bool AcceptsParentObject(IObject objPar)
