@@ -150,11 +150,11 @@ namespace Tests.P115
                 Assert.Equal("Lamps/Switches", element.Category);
                 Assert.Equal(new[] { "xState", "nColor" }, element.GenericElementTree.TypeNodes.Select(n => n.Name));
                 Assert.Equal("VisuFbElemLamp", _source.AvailableProfiles.Single(p => p.Profile.Name == "Tests").Content.Elements.Single().TypeName);
+                Assert.True(File.Exists(Path.Combine(_folder, "profiles", "Tests", "VisuFbElemLamp", "ElementDescription")) || Directory.GetFiles(Path.Combine(_folder, "profiles", "Tests", "VisuFbElemLamp")).Length > 0);
 
                 Assert.Throws<VisualElementRepositoryNoVisuElementException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbPlain"));
                 Assert.Throws<VisualElementRepositoryElementNotFoundException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbElemNone"));
                 Assert.Single(installed);
-                Assert.DoesNotContain(SystemInstances.Engine.Projects.Projects, p => p.Id == MainLibrary);
             }
             finally
             {
@@ -163,6 +163,8 @@ namespace Tests.P115
                 Tests.P028.Repository.Instance.RemoveDevice(converterDevice, null);
                 libraries.RemoveRepository(repository, false);
             }
+            // The library loaded into the conversion application is closed with the primary project.
+            Assert.DoesNotContain(SystemInstances.Engine.Projects.Projects, p => p.Id == MainLibrary);
         }
 
         [Fact]

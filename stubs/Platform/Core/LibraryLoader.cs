@@ -236,9 +236,17 @@ namespace PELTELOR.ElreVia.Core
             return new string[0];
         }
 
+        /// <summary>Loads the library of the library manager by its display name (which libraries the application references is not kept).</summary>
         void ILibraryLoader14.LoadLibrary(string stLibrary, int nProjectHandle, Guid applicationGuid, bool bAdaptVersion)
         {
-            throw new NotImplementedException();
+            IManagedLibraryManager manager = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager>();
+            IManagedLibraryRepository repository;
+            IManagedLibrary library = manager.FindLibrary(stLibrary, out repository);
+            if (library == null)
+                throw new ArgumentException("The library " + stLibrary + " is not installed.");
+            Exception error = TryLoadLibrary(library, manager.GetFilePath(library), null, false);
+            if (error != null)
+                throw error;
         }
 
         public IEnumerable<string> GetReferencedLibraries(object handle, Guid applicationGuid, object arg2, object arg3)
