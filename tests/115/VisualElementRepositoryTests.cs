@@ -150,7 +150,7 @@ namespace Tests.P115
                 Assert.Equal("Lamps/Switches", element.Category);
                 Assert.Equal(new[] { "xState", "nColor" }, element.GenericElementTree.TypeNodes.Select(n => n.Name));
                 Assert.Equal("VisuFbElemLamp", _source.AvailableProfiles.Single(p => p.Profile.Name == "Tests").Content.Elements.Single().TypeName);
-                Assert.True(File.Exists(Path.Combine(_folder, "profiles", "Tests", "VisuFbElemLamp", "ElementDescription")) || Directory.GetFiles(Path.Combine(_folder, "profiles", "Tests", "VisuFbElemLamp")).Length > 0);
+                Assert.True(File.Exists(Path.Combine(_folder, "profiles", "Tests", "profileinfo")));
 
                 Assert.Throws<VisualElementRepositoryNoVisuElementException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbPlain"));
                 Assert.Throws<VisualElementRepositoryElementNotFoundException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbElemNone"));
