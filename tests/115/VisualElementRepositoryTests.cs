@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 using IManagedLibraryRepository = PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository;
@@ -46,7 +47,7 @@ namespace Tests.P115
             Directory.Delete(_folder, true);
         }
 
-        /// <summary>Writes a profile with one element into the source as an installation leaves it.</summary>
+        /// <summary>Writes a profile with one element (no description tree) into the source as an installation leaves it.</summary>
         internal static void WriteProfile(RepositorySource src, string stProfile, string stElementType, string stInterface = null)
         {
             WriteProfile(src, stProfile, new VisualElementIdentification
@@ -61,17 +62,18 @@ namespace Tests.P115
             });
         }
 
-        /// <summary>Writes a profile with the element (e.g. one that ElementLibrary.Identify made) into the source.</summary>
-        internal static void WriteProfile(RepositorySource src, string stProfile, VisualElementIdentification element)
+        /// <summary>Writes a profile with these elements (e.g. ones that ElementLibrary.Identify made) into the source as an installation leaves it.</summary>
+        internal static void WriteProfile(RepositorySource src, string stProfile, params VisualElementIdentification[] elements)
         {
             var profile = new VisualizationProfile(stProfile, src);
             string root = FileSystemRepositorySourceProfileWrapper.ProfileRelativePath(src, profile, "");
-            var content = new RepositoryContent(src, new IVisualElementIdentification[] { element }, new IVisualElementInputInformation[0]);
+            var content = new RepositoryContent(src, elements, new IVisualElementInputInformation[0]);
             var libraries = new LibrariesInformation();
             libraries.Add(new SingleLibraryInformation(MainLibrary, VisuLibraryUsage.MainElementLibrary));
             var undo = new UndoManager();
             undo.DoAction(new CreateFolderAction(root));
-            undo.DoAction(new WriteElementFolderAction(root, element, undo));
+            foreach (var element in elements)
+                undo.DoAction(new WriteElementFolderAction(root, element, undo));
             undo.DoAction(new WriteRepositoryInfoAction(Path.Combine(root, "repositoryinfo"), content, true));
             undo.DoAction(new WriteInputInformationAction(Path.Combine(root, "inputs"), content));
             undo.DoAction(new WriteProfileInfoFileAction(Path.Combine(root, "profileinfo"), new ProfileInformation(libraries, null, null)));
@@ -127,34 +129,43 @@ namespace Tests.P115
         }
 
         [Fact]
-        public void AnElementOfALibraryIsIdentifiedWithItsDescriptionThenItsCodeConversionNeedsTheConverter()
+        public void AnElementOfALibraryIsInstalledIntoAProfileOfTheSourceWithItsDescription()
         {
             var libraries = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager11>();
             IManagedLibraryRepository repository = libraries.InsertRepository(0, _folder, "Tests115");
             var installed = new List<IVisualElementIdentification>();
             RepositoryElementEventHandler handler = (sender, e) => installed.Add(e.Element);
             _source.ElementInstalled += handler;
+            IProject primary = SystemInstances.Engine.Projects.CreateProject(_folder, "Tests115.project", new[] { ProjectAttributes.Primary });
+            // The description of the converter device that the conversion application is built on.
+            string stConverterDevice = Tests.P028.Repository.Describe(_folder, "converter.devdesc.xml", "0000 0004", "3.3.2.0", "Converter");
+            File.WriteAllText(stConverterDevice, File.ReadAllText(stConverterDevice).Replace("<Type>4096<", "<Type>4097<"));
+            IDeviceIdentification converterDevice = Tests.P028.Repository.Instance.ImportDevice(stConverterDevice, null);
             try
             {
                 ElementLibrary.Install(repository, _folder, MainLibrary, ElementLibrary.Interface, ElementLibrary.Lamp, "FUNCTION_BLOCK VisuFbPlain\nVAR_INPUT\n\tx : BOOL;\nEND_VAR\n");
 
-                Assert.Throws<ConversionException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbElemLamp"));
+                _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbElemLamp");
                 IVisualElementIdentification element = installed.Single();
                 Assert.Equal("Lamp", element.Name);
                 Assert.Equal("Lamps/Switches", element.Category);
                 Assert.Equal(new[] { "xState", "nColor" }, element.GenericElementTree.TypeNodes.Select(n => n.Name));
-                Assert.False(Directory.Exists(Path.Combine(_folder, "profiles", "Tests")));
+                Assert.Equal("VisuFbElemLamp", _source.AvailableProfiles.Single(p => p.Profile.Name == "Tests").Content.Elements.Single().TypeName);
+                Assert.True(File.Exists(Path.Combine(_folder, "profiles", "Tests", "profileinfo")));
 
                 Assert.Throws<VisualElementRepositoryNoVisuElementException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbPlain"));
                 Assert.Throws<VisualElementRepositoryElementNotFoundException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbElemNone"));
                 Assert.Single(installed);
-                Assert.DoesNotContain(SystemInstances.Engine.Projects.Projects, p => p.Id == MainLibrary);
             }
             finally
             {
                 _source.ElementInstalled -= handler;
+                primary.Close();
+                Tests.P028.Repository.Instance.RemoveDevice(converterDevice, null);
                 libraries.RemoveRepository(repository, false);
             }
+            // The library loaded into the conversion application is closed with the primary project.
+            Assert.DoesNotContain(SystemInstances.Engine.Projects.Projects, p => p.Id == MainLibrary);
         }
 
         [Fact]
