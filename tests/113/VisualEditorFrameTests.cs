@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
@@ -41,13 +42,8 @@ namespace Tests.P113
         [Fact]
         public void TheFrameOpensAVisualizationInTheEditorAndTheVisualCommandsRunOnIt()
         {
-            var frame = new Frame();
-            SystemInstances.Engine.Frame = frame;
-            try
+            InEditor(_project, _visu, editor =>
             {
-                frame.Show();
-                IEditorView view = frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, _visu), Guid.Empty, null);
-                var editor = Assert.IsType<CompoundVisualEditor>(view);
                 var visualEditor = (VisualEditor)editor.VisualEditor;
                 Assert.Same(SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _visu).Object, visualEditor.CurrentVisualObject);
                 using (var bitmap = new Bitmap(100, 100))
@@ -55,18 +51,38 @@ namespace Tests.P113
                 Application.DoEvents();
 
                 Assert.False(editor.IsTabPageShown(CompoundEditorTabPages.VisualElemList));
-                foreach (string stWords in new[] { "visual selectall", "visual showelementlist" })
-                {
-                    string[] arguments;
-                    IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(stWords.Split(' '), out arguments);
-                    command.ExecuteBatch(arguments);
-                }
+                Run("visual selectall", "visual showelementlist");
                 Assert.True(editor.IsTabPageShown(CompoundEditorTabPages.VisualElemList));
+            });
+        }
+
+        /// <summary>Opens the visualization of the project in the editor in a frame and hands the editor to the test.</summary>
+        internal static void InEditor(IProject project, Guid visu, Action<CompoundVisualEditor> test, bool bShow = true)
+        {
+            var frame = new Frame();
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                if (bShow)
+                    frame.Show();
+                IEditorView view = frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, visu), Guid.Empty, null);
+                test(Assert.IsType<CompoundVisualEditor>(view));
             }
             finally
             {
                 frame.Dispose();
                 SystemInstances.Engine.Frame = null;
+            }
+        }
+
+        /// <summary>Runs the commands by their batch words.</summary>
+        internal static void Run(params string[] commands)
+        {
+            foreach (string stWords in commands)
+            {
+                string[] arguments;
+                IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(stWords.Split(' '), out arguments);
+                command.ExecuteBatch(arguments);
             }
         }
 
@@ -91,6 +107,30 @@ namespace Tests.P113
             Assert.IsType<VisualElemList>(read.VisualElemList);
             Assert.Equal("\tpValue : POINTER TO INT;", read.Interface.GetLineText(1));
             Assert.Equal(Guid.Empty, read.ApplicationGuid);
+        }
+    }
+
+    /// <summary>Two elements of the active profile in a visualization open in the editor.</summary>
+    [Collection("Projects of the engine")]
+    public class VisualEditorElementTests : Tests.P114.ElementProject
+    {
+        [Fact]
+        public void TheAlignmentCommandsAlignTheSelectedElementsOfTheOpenVisualization()
+        {
+            Install(new[] { "VisuFbElemLamp" }, Tests.P115.ElementLibrary.Lamp);
+            var factory = (IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{C089B9CC-F170-4570-8EC0-F6ACF1116D4C}"));
+            var elems = new[] { new Rectangle(10, 20, 90, 30), new Rectangle(60, 80, 50, 40) }.Select((r, i) =>
+            {
+                var creator = factory.CreateInstance("VisuFbElemLamp");
+                ((IRectangularElementCreator)creator).Position = r;
+                return creator.CreateVisualElement("Lamp" + i);
+            }).ToArray();
+            Guid visu = AddVisu(elems);
+
+            // The frame is not shown: painting an element needs its generated code, and the placeholder for it the
+            // platform's paint commands, neither here. The commands reach the editor through its element list tab.
+            VisualEditorFrameTests.InEditor(_project, visu, editor => VisualEditorFrameTests.Run("visual showelementlist", "visual selectall", "visual alignleft"), false);
+            Assert.Equal(new object[] { 10, 10 }, ReadVisu(visu).VisualElemList.Cast<IVisualElem>().Select(e => e.GetVisualElemMember("m_StaticPosition.iX").Value));
         }
     }
 }

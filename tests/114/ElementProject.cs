@@ -61,7 +61,10 @@ namespace Tests.P114
         {
             var visu = (VisualObject)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(VisualObject)).Guid);
             foreach (IVisualElem elem in elements)
+            {
+                ((IVisualElem6)elem).Id = visu.UniqueId;
                 visu.VisualElemList.Add(elem);
+            }
             return SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), visu, "Visu", -1);
         }
 
