@@ -16,6 +16,7 @@ namespace PELTELOR.ElreVia.Core.Components
 
         readonly object _lock = new object();
         List<Type> _types;
+        Dictionary<string, Type> _typesBySystemInterface;
         Dictionary<Guid, Type> _typesByGuid;
         readonly Dictionary<Type, object> _systemInstances = new Dictionary<Type, object>();
         readonly Dictionary<Type, object> _sharedInstances = new Dictionary<Type, object>();
@@ -129,7 +130,19 @@ namespace PELTELOR.ElreVia.Core.Components
                     if (attribute != null && !_typesByGuid.ContainsKey(attribute.Guid))
                         _typesByGuid[attribute.Guid] = type;
                 }
+                _typesBySystemInterface = new Dictionary<string, Type>();
+                foreach (Type type in types)
+                    foreach (string name in SystemInterfaceNames(type))
+                        if (!_typesBySystemInterface.ContainsKey(name))
+                            _typesBySystemInterface[name] = type;
             }
+        }
+
+        /// <summary>The first class that names the interface in its SystemInterface attribute, or null.</summary>
+        Type SystemInterfaceType(string name)
+        {
+            Type type;
+            return _typesBySystemInterface.TryGetValue(name, out type) ? type : null;
         }
 
         /// <summary>False for a class that the runtime cannot lay out (one that needs WPF under Mono).</summary>
@@ -258,7 +271,7 @@ namespace PELTELOR.ElreVia.Core.Components
         {
             EnsureLoaded();
             string name = Normalize(wanted.FullName);
-            Type system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Contains(name));
+            Type system = SystemInterfaceType(name);
             if (system != null)
                 return system;
             system = _types.FirstOrDefault(t => SystemInterfaceNames(t).Length > 0 && IsAssignable(wanted, t));
@@ -343,7 +356,7 @@ namespace PELTELOR.ElreVia.Core.Components
         {
             EnsureLoaded();
             string name = Normalize(stInterface);
-            Type type = _types.FirstOrDefault(t => SystemInterfaceNames(t).Contains(name));
+            Type type = SystemInterfaceType(name);
             if (type == null)
             {
                 Type wanted = _types.Select(t => t.Assembly).Distinct().Select(a => a.GetType(name, false)).FirstOrDefault(t => t != null)
