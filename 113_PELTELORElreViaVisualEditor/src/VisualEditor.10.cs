@@ -641,7 +641,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 					// The set is rebuilt for each selected element, so duplicates are suppressed
 					// only within one element and its direct nested elements.
 					System.Collections.Generic.HashSet<string> botIds = new System.Collections.Generic.HashSet<string>();
-					PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification visualElemIdent = Common.VisualElementRepository.FindInstalledElement(visualElem.TypeName);
+					PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification visualElemIdent = visualElem as PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification;
 					if (visualElemIdent != null)
 					{
 						// The outer element's ConfigId is registered first, so a nested element
@@ -662,7 +662,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 							break;
 						for (int index = 0; index < nestedElements.Length; index++)
 						{
-							PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification nestedVisualElementIdent = Common.VisualElementRepository.FindInstalledElement(nestedElements[index].TypeName);
+							PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification nestedVisualElementIdent = nestedElements[index] as PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification;
 							if (nestedVisualElementIdent != null && botIds.Add(nestedVisualElementIdent.ConfigId))
 								yield return nestedVisualElementIdent;
 						}
