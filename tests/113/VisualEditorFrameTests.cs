@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
@@ -131,6 +132,48 @@ namespace Tests.P113
             // platform's paint commands, neither here. The commands reach the editor through its element list tab.
             VisualEditorFrameTests.InEditor(_project, visu, editor => VisualEditorFrameTests.Run("visual showelementlist", "visual selectall", "visual alignleft"), false);
             Assert.Equal(new object[] { 10, 10 }, ReadVisu(visu).VisualElemList.Cast<IVisualElem>().Select(e => e.GetVisualElemMember("m_StaticPosition.iX").Value));
+        }
+
+        static string Declaration(string stType) => "{attribute 'VisualElement'}\n{attribute 'Name' := '" + stType + "'}\n{attribute 'Category' := 'Special'}\n" +
+            "FUNCTION_BLOCK " + stType + " IMPLEMENTS IVisualElement\nVAR_INPUT\n\tnValue : INT;\nEND_VAR\n";
+
+        [Fact]
+        public void TheTraceWizardDeclaresTheChosenVariableBindsItToTheSelectedTraceAndAddsItsTextField()
+        {
+            Install(new[] { "VisuFbElemRuntimeTrace", "VisuFbElemSimple" }, Declaration("VisuFbElemRuntimeTrace"), Declaration("VisuFbElemSimple"));
+            var creator = ((IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{C089B9CC-F170-4570-8EC0-F6ACF1116D4C}"))).CreateInstance("VisuFbElemRuntimeTrace");
+            ((IRectangularElementCreator)creator).Position = new Rectangle(10, 20, 300, 100);
+            Guid visu = AddVisu(creator.CreateVisualElement("Trace"));
+            IMetaObject mo = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, visu);
+            ((IVisualObject)mo.Object).Interface.Text = "VAR_INPUT\n\tnMode : INT := 2;\nEND_VAR\nVAR\n\tsLast : STRING(80);\nEND_VAR\n";
+            SystemInstances.ObjectMgr.SetObject(mo, true, null);
+
+            // The wizard's view is modal: a timer answers it with only the store file name checked (the buttons need
+            // the platform's complex input creators, not here).
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                Form view = Application.OpenForms.OfType<PELTELOR.ElreVia.VisualEditor.Wizards.Trace.TraceWizardView>().FirstOrDefault();
+                if (view == null)
+                    return;
+                timer.Stop();
+                ITreeTableModel model = view.Controls.OfType<TreeTableView>().Single().Model;
+                foreach (ITreeTableNode row in Enumerable.Range(0, model.Sentinel.ChildCount).Select(model.Sentinel.GetChild))
+                    foreach (ITreeTableNode leaf in row.ChildCount == 0 ? new[] { row } : Enumerable.Range(0, row.ChildCount).Select(row.GetChild))
+                        leaf.SetValue(0, false);
+                model.Sentinel.GetChild(3).GetChild(1).SetValue(0, true);
+                view.Controls.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
+            };
+            timer.Start();
+            VisualEditorFrameTests.InEditor(_project, visu, editor => VisualEditorFrameTests.Run("visual showelementlist", "visual selectall", "visual tracewizard"), false);
+            timer.Dispose();
+
+            IVisualObject read = ReadVisu(visu);
+            Assert.Equal("VAR_INPUT\n\tnMode : INT := 2;\nEND_VAR\nVAR\n\tsLast : STRING(80);\n\tsStoreFilename : STRING;\nEND_VAR\n", read.Interface.Text.Replace("\r", ""));
+            IVisualElem[] elems = read.VisualElemList.Cast<IVisualElem>().ToArray();
+            Assert.Equal("sStoreFilename", elems[0].GetVisualElemMember("ControlVariables.saveConfiguration.pVarSaveTraceFilename").Value);
+            Assert.Equal(new[] { "VisuFbElemRuntimeTrace", "VisuFbElemSimple" }, elems.Select(e => e.TypeName));
+            Assert.Equal(new object[] { 10, 20 + 100 + 10 }, new[] { "m_StaticPosition.iX", "m_StaticPosition.iY" }.Select(m => elems[1].GetVisualElemMember(m).Value));
         }
     }
 }

@@ -1,8 +1,8 @@
 // Stand-in for the platform's language model: parses operands (instance paths such as a.b[1].c)
 // and expressions of structured text (literals, names, components, indices, X_TO_Y conversions
 // and the operators OR, XOR, AND, comparisons, + - * / MOD, unary - and NOT) and
-// type declarations of elementary, string and array types; the compiler's other parses are not
-// stood in for.
+// type declarations of elementary, string and array types, and lists of variable declarations
+// (VAR ... END_VAR sections); the compiler's other parses are not stood in for.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,7 +12,7 @@ using PELTELOR.ElreVia.Core.LanguageModel.Compiler;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class Parser : IParser2
+    public class Parser : IParser3
     {
         readonly IScanner _scanner;
 
@@ -293,6 +293,82 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public ISequenceStatement ParseStatement()
         {
             throw new NotImplementedException();
+        }
+
+        public ISignature ParseInterface()
+        {
+            throw new NotImplementedException();
+        }
+
+        public object ParseGlobalVarlist(string stName)
+        {
+            throw new NotImplementedException();
+        }
+
+        static readonly Dictionary<string, VarFlag> s_sections = new Dictionary<string, VarFlag>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "VAR", VarFlag.Local }, { "VAR_INPUT", VarFlag.Input }, { "VAR_OUTPUT", VarFlag.Output }, { "VAR_IN_OUT", VarFlag.InOut },
+            { "VAR_GLOBAL", VarFlag.Global }, { "VAR_STAT", VarFlag.Static }, { "VAR_TEMP", VarFlag.Temp }
+        };
+
+        /// <summary>
+        /// Reads the VAR ... END_VAR sections of a declaration (keywords are operator tokens of the
+        /// scanner; a header before the sections is passed over)
+        /// into a sequence of one declaration list statement per section; each declaration
+        /// "a, b : TYPE := init;" keeps its names, its type and its initialization as written.
+        /// </summary>
+        public IStatement ParseVariableDeclarationList()
+        {
+            var sequence = new SequenceStatement();
+            VariableDeclarationListStatement section = null;
+            var names = new List<IExpression>();
+            StringBuilder type = null, init = null;
+            int nEnd = 0;
+            IToken token;
+            while (_scanner.GetNext(out token) != TokenType.Null && token.Type != TokenType.EndOfText)
+            {
+                if (token.Type == TokenType.Comment || token.Type == TokenType.Pragma)
+                    continue;
+                string stText = _scanner.GetTokenText(token);
+                Operator op = token.Type == TokenType.Operator ? _scanner.GetOperator(token) : Operator.None;
+                VarFlag flag;
+                if (section == null)
+                {
+                    if (s_sections.TryGetValue(stText, out flag))
+                        section = new VariableDeclarationListStatement(flag);
+                }
+                else if (type == null && string.Equals(stText, "END_VAR", StringComparison.OrdinalIgnoreCase))
+                {
+                    sequence.AddStatement(section);
+                    section = null;
+                }
+                else if (type == null && names.Count == 0 &&
+                    (string.Equals(stText, "CONSTANT", StringComparison.OrdinalIgnoreCase) || string.Equals(stText, "RETAIN", StringComparison.OrdinalIgnoreCase) ||
+                     string.Equals(stText, "PERSISTENT", StringComparison.OrdinalIgnoreCase)))
+                {
+                }
+                else if (type == null && token.Type == TokenType.Identifier)
+                    names.Add(new VariableExpression(new Variable(stText, null, null), -1));
+                else if (type == null && op == Operator.Colon)
+                    type = new StringBuilder();
+                else if (type != null && op == Operator.Semicolon)
+                {
+                    string stType = type.ToString().Trim();
+                    ICompiledType parsed = ParseType(stType);
+                    section.Add(new VariableDeclarationStatement(names.ToArray(), new DeclaredType(parsed == null ? TypeClass.Userdef : parsed.Class, stType),
+                        init == null ? null : init.ToString().Trim()));
+                    names.Clear();
+                    type = init = null;
+                }
+                else if (type != null && init == null && op == Operator.Assign)
+                    init = new StringBuilder();
+                else if (init != null)
+                    init.Append(init.Length > 0 && token.SourceOffset > nEnd ? " " : "").Append(stText);
+                else if (type != null)
+                    type.Append(type.Length > 0 && token.SourceOffset > nEnd ? " " : "").Append(stText);
+                nEnd = token.SourceOffset + stText.Length;
+            }
+            return sequence;
         }
     }
 }
