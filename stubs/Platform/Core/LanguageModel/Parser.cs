@@ -2,7 +2,8 @@
 // and expressions of structured text (literals, names, components, indices, X_TO_Y conversions
 // and the operators OR, XOR, AND, comparisons, + - * / MOD, unary - and NOT) and
 // type declarations of elementary, string and array types, and lists of variable declarations
-// (VAR ... END_VAR sections); the compiler's other parses are not stood in for.
+// (VAR ... END_VAR sections), and POU interfaces and global variable lists as the precompile
+// contexts read them; the compiler's other parses are not stood in for.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -295,14 +296,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             throw new NotImplementedException();
         }
 
+        /// <summary>The signature of a POU's declaration, read as the precompile contexts read them.</summary>
         public ISignature ParseInterface()
         {
-            throw new NotImplementedException();
+            return PreCompileContext.Parse(Guid.Empty, ((Scanner)_scanner).Text, string.Empty, null, null);
         }
 
+        /// <summary>The signature of a global variable list's declaration, under the name given.</summary>
         public object ParseGlobalVarlist(string stName)
         {
-            throw new NotImplementedException();
+            return PreCompileContext.Parse(Guid.Empty, ((Scanner)_scanner).Text, string.Empty, null, stName);
         }
 
         static readonly Dictionary<string, VarFlag> s_sections = new Dictionary<string, VarFlag>(StringComparer.OrdinalIgnoreCase)

@@ -38,6 +38,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         };
 
         string _stText;
+
+        /// <summary>The text scanned (the parser stand-in reads declarations from it whole).</summary>
+        internal string Text
+        {
+            get { return _stText; }
+        }
         int _nPos;
         int _nCountedTo;
         int _nCountedLines;

@@ -77,26 +77,40 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             return group.Success ? group.Value.Split(',').Select(n => n.Trim()).Where(n => n.Length > 0).ToArray() : new string[0];
         }
 
-        /// <summary>The signature of a declaration; null when it has no header the stand-in reads.</summary>
         Signature Parse(Guid objectGuid, string stDeclaration)
+        {
+            return Parse(objectGuid, stDeclaration, LibraryPath, Resolve, null);
+        }
+
+        /// <summary>
+        /// The signature of a declaration; a declaration without a header the stand-in reads is a
+        /// global variable list of the name given, or, without a name, none (null).
+        /// </summary>
+        internal static Signature Parse(Guid objectGuid, string stDeclaration, string stLibraryPath, Func<string, ISignature> resolve, string stGlobalListName)
         {
             string stText = s_comment.Replace(stDeclaration ?? string.Empty, " ");
             Match header = s_header.Match(stText);
-            if (!header.Success)
-                return null;
-            Operator kind = KindOf(header.Groups[2].Value);
-            Signature signature = new Signature(IdOf(objectGuid), header.Groups[3].Value, kind) { ObjectGuid = objectGuid, LibraryPath = LibraryPath, Resolve = Resolve };
-            SetAttributes(header.Groups[1].Value, signature.SetAttribute);
-            // An interface extends interfaces; a function block extends one base and implements interfaces.
-            string[] extends = Names(header.Groups[4]);
-            if (kind == Operator.Interface)
-                signature.InterfaceNames = extends;
-            else
+            Signature signature;
+            if (header.Success)
             {
-                signature.BaseName = extends.FirstOrDefault();
-                signature.InterfaceNames = Names(header.Groups[5]);
+                Operator kind = KindOf(header.Groups[2].Value);
+                signature = new Signature(IdOf(objectGuid), header.Groups[3].Value, kind) { ObjectGuid = objectGuid, LibraryPath = stLibraryPath, Resolve = resolve };
+                SetAttributes(header.Groups[1].Value, signature.SetAttribute);
+                // An interface extends interfaces; a function block extends one base and implements interfaces.
+                string[] extends = Names(header.Groups[4]);
+                if (kind == Operator.Interface)
+                    signature.InterfaceNames = extends;
+                else
+                {
+                    signature.BaseName = extends.FirstOrDefault();
+                    signature.InterfaceNames = Names(header.Groups[5]);
+                }
             }
-            foreach (Match block in s_varBlock.Matches(stText.Substring(header.Length)))
+            else if (stGlobalListName != null)
+                signature = new Signature(IdOf(objectGuid), stGlobalListName, Operator.GVL) { ObjectGuid = objectGuid, LibraryPath = stLibraryPath, Resolve = resolve };
+            else
+                return null;
+            foreach (Match block in s_varBlock.Matches(stText.Substring(header.Success ? header.Length : 0)))
             {
                 Operator blockKind;
                 switch (block.Groups[1].Value.ToUpperInvariant())
