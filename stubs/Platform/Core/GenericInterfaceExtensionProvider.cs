@@ -16,8 +16,6 @@ namespace PELTELOR.ElreVia.Core
 
         public void AttachToEvent(string stEvent, GenericEventDelegate callback)
         {
-            if (stEvent == null)
-                throw new ArgumentNullException("stEvent");
             GenericEventDelegate handlers;
             _handlers.TryGetValue(stEvent, out handlers);
             _handlers[stEvent] = handlers + callback;
@@ -25,8 +23,6 @@ namespace PELTELOR.ElreVia.Core
 
         public void DetachFromEvent(string stEvent, GenericEventDelegate callback)
         {
-            if (stEvent == null)
-                throw new ArgumentNullException("stEvent");
             GenericEventDelegate handlers;
             if (_handlers.TryGetValue(stEvent, out handlers))
                 _handlers[stEvent] = handlers - callback;
@@ -34,8 +30,6 @@ namespace PELTELOR.ElreVia.Core
 
         public void RaiseEvent(string stEvent, XmlDocument eventData)
         {
-            if (stEvent == null)
-                throw new ArgumentNullException("stEvent");
             GenericEventDelegate handlers;
             if (_handlers.TryGetValue(stEvent, out handlers) && handlers != null)
                 handlers(stEvent, eventData);
@@ -43,8 +37,6 @@ namespace PELTELOR.ElreVia.Core
 
         public bool IsFunctionAvailable(string stFunction)
         {
-            if (stFunction == null)
-                throw new ArgumentNullException("stFunction");
             return false;
         }
 
