@@ -13,9 +13,8 @@ if [ ${#need[@]} -gt 0 ]; then
 fi
 dotnet build ElreVia.sln -nologo -v q -clp:ErrorsOnly
 runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
-export MONO_IOMAP=all
 set +e
-xvfb-run -a mono "$runner" tests/bin/Debug/Tests.dll -noshadow -noappdomain | tee tests/bin/results.txt
+xvfb-run -a ./run "$runner" tests/bin/Debug/Tests.dll -noshadow -noappdomain | tee tests/bin/results.txt
 set -e
 line=$(grep -E "Total: [0-9]+" tests/bin/results.txt | tail -1)
 num() { echo "$line" | sed -E "s/.*$1: ([0-9]+).*/\1/"; }

@@ -61,7 +61,15 @@ namespace PELTELOR.ElreVia.ObjectManager
 			_nProjectHandle = nProjectHandle;
 			_stWorkingFolder = stWorkingFolder;
 			_undoMgr = new UndoManager(this);
-			System.Windows.Forms.Application.Idle += new EventHandler(OnIdle);
+			// Mono's Windows Forms opens the display for the idle event; a program without one (a
+			// command-line program) has no message loop either, so its projects get no idle time.
+			try
+			{
+				System.Windows.Forms.Application.Idle += new EventHandler(OnIdle);
+			}
+			catch (TypeInitializationException)
+			{
+			}
 			_profileInformation = profileInformation;
 			if (bNewProject)
 				_sharedDataStorage = Common.CreateSharedDataStorage();
@@ -1173,7 +1181,13 @@ namespace PELTELOR.ElreVia.ObjectManager
 			if (null != _zipFile)
 				_zipFile.Close();
 			_structuredViews.Clear();
-			System.Windows.Forms.Application.Idle -= new EventHandler(OnIdle);
+			try
+			{
+				System.Windows.Forms.Application.Idle -= new EventHandler(OnIdle);
+			}
+			catch (TypeInitializationException)
+			{
+			}
 			_lazyLoadingObjects.Clear();
 			_undoMgr.Clear();
 			DeleteWorkingFolder();

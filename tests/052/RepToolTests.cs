@@ -35,6 +35,7 @@ namespace Tests.P052
             };
             info.EnvironmentVariables["ELREVIA_ROOT"] = _root;
             info.EnvironmentVariables["XDG_DATA_HOME"] = _root; // the user's options of this run only
+            info.EnvironmentVariables.Remove("DISPLAY"); // a command-line program, run without a display
             using (Process process = Process.Start(info))
             {
                 var error = process.StandardError.ReadToEndAsync();

@@ -32,6 +32,9 @@ namespace Tests.P069
             get { return Path.Combine(Root, stRelative); }
         }
 
+        /// <summary>Runs the program without a display, as its commands that create no frame run.</summary>
+        public bool WithoutDisplay;
+
         public int Run(out string stOutput, params string[] args)
         {
             var info = new ProcessStartInfo("mono", "\"" + typeof(BriviDor.Program).Assembly.Location + "\" " + string.Join(" ", args.Select(a => a.Contains(" ") ? "\"" + a + "\"" : a)))
@@ -42,6 +45,8 @@ namespace Tests.P069
                 RedirectStandardError = true,
             };
             info.EnvironmentVariables["ELREVIA_ROOT"] = Root;
+            if (WithoutDisplay)
+                info.EnvironmentVariables.Remove("DISPLAY");
             using (Process process = Process.Start(info))
             {
                 var error = process.StandardError.ReadToEndAsync();
@@ -237,6 +242,7 @@ namespace Tests.P069
             {
                 Directory.CreateDirectory(installation["Managed Libraries"]);
                 Tests.P072.Libraries.Make(installation.Root, "Util.library", "Util", "1.0.0.0", "Acme");
+                installation.WithoutDisplay = true;
                 string stOutput = installation.Run("installlibraries", "-p:Test", "-libraries:../Util.library");
                 Assert.Contains("Installing ../Util.library", stOutput);
                 Assert.True(File.Exists(installation[Path.Combine("Managed Libraries", "Acme", "Util", "1.0.0.0", "Util.library")]));

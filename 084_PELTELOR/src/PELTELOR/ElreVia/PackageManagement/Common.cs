@@ -534,8 +534,8 @@ namespace PELTELOR.ElreVia.PackageManagement
 			{
 				List<string> userList = new List<string>();
 
-				string stApplicationData = Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData ).ToUpperInvariant();
-                string stUserProfile = Environment.GetFolderPath( Environment.SpecialFolder.UserProfile ).ToUpperInvariant();
+				string stApplicationData = Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData );
+                string stUserProfile = Environment.GetFolderPath( Environment.SpecialFolder.UserProfile );
 				string stUserName = Environment.UserName.ToUpperInvariant();
 				DirectoryInfo diUserProfile = new DirectoryInfo(stUserProfile);
 				DirectoryInfo diParent = diUserProfile.Parent;
@@ -550,7 +550,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 				try
 				{
                     // Cuts the profile prefix off the application data folder, e.g.
-                    // "C:\USERS\A\APPDATA\ROAMING" minus "C:\USERS\A" gives "APPDATA\ROAMING".
+                    // "C:\Users\A\AppData\Roaming" minus "C:\Users\A" gives "AppData\Roaming".
                     // Remove throws when the application data path is shorter, which the catch
                     // turns into the single-user result.
                     stRelativePath = stApplicationData.Remove(0, stUserProfile.Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
