@@ -100,6 +100,8 @@ namespace Tests.P099
             var transition = (SFCElement)factory.CreateTransition();
             Assert.Null(transition.GetAttribute(SFCAttributeFactory.GUID_ATTRIBUTE_MINTIME));
             Assert.Equal("0", transition.GetAttribute(SFCAttributeFactory.GUID_ATTRIBUTE_MONITORING).Value.Value);
+            // The enumeration's entries come from the template that 035's template manager keeps.
+            Assert.Equal("Unspecified", ((PELTELOR.ElreVia.Core.Components.IEnumValue)transition.GetAttribute(SFCAttributeFactory.GUID_ATTRIBUTE_SYMBOL).Value).ValueName);
             Assert.Throws<InvalidOperationException>(() => ((SFCElement)factory.CreateJump()).GetMandatoryAttribute(SFCAttributeFactory.GUID_ATTRIBUTE_QUALIFIER));
             Assert.Null(factory.Create(typeof(string)));
             Assert.Equal("ActionAssociation", factory.GetElementClassKey(factory.CreateActionAssociation()));

@@ -1,17 +1,14 @@
-// Stand-in for the CommonUtility plug-in's generic values: string, BOOL and enumeration values that
-// keep their IEC text and are saved with the objects that hold them. An enumeration template is
-// registered under its guid when a value is created from it.
+// The generic value factory of this plug-in (missing from the part; written from its callers):
+// string, BOOL and enumeration values that keep their IEC text and are saved with the objects that
+// hold them. An enumeration template is registered under its guid in the part's EnumTemplateManager
+// when a value is created from it.
 using System;
-using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.CommonUtility.GenericValue
 {
     public class GenericValueFactory : IGenericValueFactory
     {
-        static readonly Dictionary<Guid, IEnumValueTemplate> s_templates = new Dictionary<Guid, IEnumValueTemplate>();
-
         public IGenericValue CreateString()
         {
             return new StringValue();
@@ -24,8 +21,7 @@ namespace PELTELOR.ElreVia.CommonUtility.GenericValue
 
         public IEnumValue Create(IEnumValueTemplate template)
         {
-            lock (s_templates)
-                s_templates[template.TemplateGuid] = template;
+            EnumTemplateManager.Singleton.Add(template);
             return new EnumValue(template.TemplateGuid);
         }
 
@@ -36,10 +32,7 @@ namespace PELTELOR.ElreVia.CommonUtility.GenericValue
 
         public object GetEnumValueTemplate(Guid templateGuid)
         {
-            IEnumValueTemplate template;
-            lock (s_templates)
-                s_templates.TryGetValue(templateGuid, out template);
-            return template;
+            return EnumTemplateManager.Singleton.Get(templateGuid);
         }
     }
 }

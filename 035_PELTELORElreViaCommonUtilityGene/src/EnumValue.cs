@@ -1,4 +1,4 @@
-// Stand-in for the CommonUtility plug-in's generic values: an enumeration value, saved with the object that holds it.
+// The enumeration value of this plug-in (missing from the part; written from its callers), saved with the object that holds it.
 using System;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
