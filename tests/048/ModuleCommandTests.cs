@@ -36,18 +36,19 @@ namespace Tests.P048
             {
                 using (var project = new TestProject())
                 {
-                    IExtensionModuleDeclObject ext = new ExtMDeclObject();
-                    ext.DeclText.Text = "MODULE Conveyor\nSEC MetaData\n    Category   := 'Extension' ;\nEND_SEC\n";
-                    Add(project, Guid.Empty, ext, "Conveyor");
-                    project.SaveAndReopen();
-
-                    Run("Composer", "ReadModules");
-                    Assert.Equal(new[] { "Conveyor" }, ModuleRepository.Singleton.AllModulePathes.ToArray());
-
+                    foreach (string name in new[] { "Conveyor", "Feeder" })
+                    {
+                        IExtensionModuleDeclObject ext = new ExtMDeclObject();
+                        ext.DeclText.Text = "MODULE " + name + "\nSEC MetaData\n    Category   := 'Extension' ;\nEND_SEC\n";
+                        Add(project, Guid.Empty, ext, name);
+                    }
                     var std = new MDeclObject();
                     std.DeclText.Text = "MODULE Press\nSEC std.MetaData\n    Category   := 'Misc' ;\nEND_SEC\n";
                     Guid stdGuid = Add(project, Guid.Empty, std, "Press");
+                    project.SaveAndReopen();
+
                     Run("Composer", "ReadModules");
+                    Assert.Equal(new[] { "Conveyor", "Feeder" }, ModuleRepository.Singleton.AllModulePathes.OrderBy(n => n).ToArray());
                     Assert.Contains(SystemInstances.MessageStorage.GetMessages(MessageCatModuleTree.Inst, Severity.Error), m => m.ObjectGuid == stdGuid);
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.Composer
@@ -15,6 +16,8 @@ namespace PELTELOR.ElreVia.Composer
 			// be read for the module, its sections and its definitions.
 			TokenFilter tokenComment = new TokenFilter(args.Tokens);
 			ParserArgs preParseArgs = new ParserArgs(tokenComment, args.CreateSourcePos, args.Messages);
+			// The list may hold the messages of earlier declarations: only this parse's errors count.
+			int nMessagesBefore = args.Messages.Count;
 
 			IMToken mLast = null;
 
@@ -84,7 +87,7 @@ namespace PELTELOR.ElreVia.Composer
 			}
 
 			// check for errors
-			if (ContainsError(preParseArgs.Messages))
+			if (ContainsError(preParseArgs.Messages.Skip(nMessagesBefore)))
 			{
 				return null;
 			}
