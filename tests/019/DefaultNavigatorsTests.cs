@@ -137,24 +137,32 @@ namespace Tests.P019
         }
 
         [Fact]
-        public void TheHmiPerspectiveIsStoredWithTheProjectAndSwapsTheNavigatorsForTheHmiPanes()
+        public void TheHmiPerspectiveIsStoredInTheWorkspaceOfANewProjectAndSwapsTheNavigatorsForTheHmiPanes()
         {
-            _om.AddObject(H, Guid.Empty, PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject.ObjectGuid, new PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject(), "Workspace", -1);
-            OpenPous();
+            string path = Path.Combine(_folder, "New.project");
+            Run("file", "new", path);
             try
             {
+                int h = SystemInstances.Engine.Projects.PrimaryProject.Handle;
+                _om.AddObject(h, Guid.Empty, Guid.NewGuid(), new TestObject(), "Pou", -1);
+                _om.AddObject(h, Guid.Empty, Guid.NewGuid(), new TestObject(), "Pou2", -1);
+                OpenPous();
                 Run("view", "sethmiperspective");
-                Assert.True(OptionHelper.IsProjectUsingHMIPerspective(H));
                 Assert.Equal(new[] { Filter.HMIDatasources, Filter.HMIFeatures, Filter.HMIVisualizations }, Navigators());
+                Run("file", "save");
+                Run("file", "close");
+                Run("file", "open", path);
+                Assert.True(OptionHelper.IsProjectUsingHMIPerspective(SystemInstances.Engine.Projects.PrimaryProject.Handle));
 
                 Run("view", "setstandardperspective");
-                Assert.False(OptionHelper.IsProjectUsingHMIPerspective(H));
+                Assert.False(OptionHelper.IsProjectUsingHMIPerspective(SystemInstances.Engine.Projects.PrimaryProject.Handle));
                 Assert.Equal(new[] { Filter.POUs }, Navigators());
                 Assert.Null(_frame.PerspectiveMgr.GetPerspective("HMI_Backup"));
             }
             finally
             {
                 OptionHelper.UseHmiPerspective = false;
+                SystemInstances.Engine.Projects.PrimaryProject.Close();
             }
         }
 

@@ -71,7 +71,7 @@ namespace Tests.P057
             Assert.Equal(stCopy, Primary.Path);
             Run("file", "close");
             Run("file", "open", stCopy);
-            Assert.Equal(new[] { obj }, SystemInstances.ObjectMgr.GetAllObjects(Primary.Handle));
+            Assert.Equal(new[] { PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject.ObjectGuid, obj }, SystemInstances.ObjectMgr.GetAllObjects(Primary.Handle));
 
             // The recent projects list has the project opened last first.
             Assert.Equal(new[] { stCopy, stPath }, Enumerable.Range(0, OptionsHelper.PickList.Count).Select(OptionsHelper.PickList.GetPath).Take(2).ToArray());

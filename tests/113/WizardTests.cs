@@ -15,7 +15,6 @@ using PELTELOR.ElreVia.VisualEditor.Wizards.Trend;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
-using PELTELOR.ElreVia.WorkspaceObject;
 using Tests.P115;
 using Xunit;
 using Strings = PELTELOR.ElreVia.VisualEditor.Strings;
@@ -106,7 +105,6 @@ namespace Tests.P113
             try
             {
                 VisualElementRepositoryTests.WriteProfile(source, "Tests", stType, stInterface);
-                SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, WorkspaceObject.ObjectGuid, new WorkspaceObject(), "Workspace", -1);
                 VisualProfileManager.Singleton.ActiveProfile = source.AvailableProfiles.Single().Profile;
                 action();
             }

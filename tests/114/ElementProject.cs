@@ -8,7 +8,6 @@ using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.WorkspaceObject;
 using Tests.P115;
 
 namespace Tests.P114
@@ -52,7 +51,6 @@ namespace Tests.P114
             _repository.Sources.AddRepositorySource("Tests114", _folder, false);
             _source = (RepositorySource)_repository.Sources.Single(s => s.Name == "Tests114");
             _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Tests114.project", new[] { ProjectAttributes.Primary });
-            SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, WorkspaceObject.ObjectGuid, new WorkspaceObject(), "Workspace", -1);
             VisualProfileManager.Singleton.ActiveProfile = _source.AvailableProfiles.Single().Profile;
         }
 

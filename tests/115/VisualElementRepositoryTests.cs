@@ -109,7 +109,6 @@ namespace Tests.P115
             try
             {
                 var workspaceGuid = PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject.ObjectGuid;
-                SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, workspaceGuid, new PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject(), "Workspace", -1);
                 var workspace = OptionsHelper.GetOptionsObjectToModify();
                 OptionsHelper.SetActiveProfile(profile, workspace);
                 SystemInstances.ObjectMgr.SetObject(workspace, true, null);

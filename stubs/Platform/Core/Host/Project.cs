@@ -116,9 +116,15 @@ namespace PELTELOR.ElreVia.Core.Host
             ProjectFile.Load(this);
         }
 
+        /// <summary>A new primary project gets its hidden workspace object, which keeps the project's options.</summary>
         internal void Create()
         {
             ProjectFile.Create(this);
+            if (!HasAttribute(ProjectAttributes.Primary) || Library)
+                return;
+            IObjectManager manager = SystemInstances.ObjectMgr;
+            manager.AddObject(Handle, Guid.Empty, WorkspaceObject.WorkspaceObject.ObjectGuid, new WorkspaceObject.WorkspaceObject(), "Workspace", -1);
+            manager.GetUndoManager(Handle).Clear();
         }
 
         public bool Close()

@@ -27,10 +27,9 @@ namespace PELTELOR.ElreVia.FileCommands
 		private static readonly Lazy<DependencyBag> s_bag = new Lazy<DependencyBag>(() => new DependencyBag());
 
 		/// <summary>
-		/// The type guid of the platform's "clean all" build command. That command and its guid
-		/// are not part of this repository, so no command answers to it.
+		/// The type guid of the "clean all" build command (004's, as 009 names it).
 		/// </summary>
-		internal static readonly Guid CleanAllCommandTypeGuid = Guid.Empty;
+		internal static readonly Guid CleanAllCommandTypeGuid = new Guid("{63fe7196-36e9-4482-9e29-c154c90154a6}");
 
 		public static IEngine10 Engine { get { return (IEngine10)s_bag.Value.EngineProvider.Value; } }
 		public static IMessageServiceWithKeys MessageService { get { return Engine.MessageService as IMessageServiceWithKeys; } }
