@@ -21,16 +21,17 @@ namespace Tests.P031
         }
 
         [Fact]
-        public void TheGeneralPageShowsTheServersPortAndOnlyTheIPModeListensOnIt()
+        public void TheServerEditorOpensOnAServerDeviceWithItsGeneralPageAndOnlyTheIPModeListensOnThePort()
         {
             Guid server = _devices.Add(Guid.Empty, "Server", "1026 8001", null, "Pelrito.DNP3_SERVER", typeof(Dnp3ServerBinding));
+            _devices.Add(Guid.Empty, "Server2", "1026 8001", null, "Pelrito.DNP3_SERVER", typeof(Dnp3ServerBinding));
             DeviceEditorView view = _devices.Open(server);
-            var page = new DnpServerGeneralParametersPage(view);
-            page.Reload();
+            Assert.IsType<DnpServerDeviceEditor>(view.DeviceEditor);
+            var page = Assert.IsType<DnpServerGeneralParametersPage>(view.Pages.Single());
             Assert.IsType<DnpServerGeneralParametersControl>(page.Control);
 
             var adapter = new DeviceAdapter(typeof(Dnp3ServerBinding));
-            var binding = (Dnp3ServerBinding)adapter.LoadDevices(_devices.Project.Handle).Single();
+            var binding = (Dnp3ServerBinding)adapter.LoadDevices(_devices.Project.Handle, server).Single();
             binding.TcpPort = 20000;
             binding.ConnectionMode = Dnp3ConnectionMode.IP;
             Assert.Equal(new[] { 20000 }, binding.GetListenPorts().Select(listen => listen.Port));
