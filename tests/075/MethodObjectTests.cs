@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -41,18 +42,36 @@ namespace Tests.P075
             }
         }
 
+        internal static readonly Guid InterfaceFactory = new Guid("{ba500454-239a-4e1c-91e7-b63c8126b31b}");
+
         [Fact]
-        public void AnInterfaceMethodHasADeclarationOnlyAndLivesUnderAnInterface()
+        public void MethodsOfAnInterfaceHaveADeclarationOnlyAndAreSavedAndReadBackWithIt()
         {
+            var interfaces = (IObjectFactory)ComponentManager.Singleton.CreateInstance(InterfaceFactory);
             var factory = (IObjectFactory)ComponentManager.Singleton.CreateInstance(MethodObjectFactoryTests.InterfaceMethodFactory);
-            var method = (InterfaceMethodObject)factory.Create(new[] { "METHOD M\n" });
-            Assert.Equal("METHOD M\n", ((ITextVarDeclObject)method.Interface).TextDocument.Text);
-            Assert.Single(method.EmbeddedObjects);
-            IObject anInterface = (IObject)Fake.Of<IInterfaceObject>(typeof(IObject));
-            Assert.True(factory.AcceptsParentObject(anInterface) && method.AcceptsParentObject(anInterface));
-            Assert.False(factory.AcceptsParentObject(Fake.Of<IPOUObject>()) || method.AcceptsParentObject(Fake.Of<IPOUObject>()));
-            Assert.Equal(-1, method.CheckRelationships(anInterface, new IObject[] { method }));
+            IObject itf = interfaces.Create("INTERFACE I_Drive\n");
+            Assert.True(factory.AcceptsParentObject(itf));
+            Assert.False(factory.AcceptsParentObject(POUObjectTests.CreatePOU("FUNCTION_BLOCK FB\n", POULevel.Program)));
+            var method = (InterfaceMethodObject)factory.Create(new[] { "METHOD Start : BOOL\n" });
+            Assert.Equal(-1, method.CheckRelationships(itf, new IObject[] { method }));
             Assert.True(method.CheckName("M_1") && !method.CheckName("1M"));
+
+            using (var project = new TestProject())
+            {
+                IObjectManager objects = SystemInstances.ObjectMgr;
+                Guid itfGuid = objects.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), itf, "I_Drive", -1);
+                objects.AddObject(project.Handle, itfGuid, Guid.NewGuid(), method, "Start", -1);
+                objects.AddObject(project.Handle, itfGuid, Guid.NewGuid(), factory.Create(new[] { "METHOD Stop\n" }), "Stop", -1);
+                project.SaveAndReopen();
+
+                var read = (InterfaceObject)objects.GetObjectToRead(project.Handle, itfGuid).Object;
+                Assert.Equal("INTERFACE I_Drive\n", ((ITextVarDeclObject)read.Interface).TextDocument.Text);
+                var methods = objects.GetMetaObjectStub(project.Handle, itfGuid).SubObjectGuids
+                    .Select(g => objects.GetObjectToRead(project.Handle, g)).ToDictionary(m => m.Name, m => (InterfaceMethodObject)m.Object);
+                Assert.Equal(new[] { "Start", "Stop" }, methods.Keys.OrderBy(n => n));
+                Assert.Equal("METHOD Start : BOOL\n", ((ITextVarDeclObject)methods["Start"].Interface).TextDocument.Text);
+                Assert.Single(methods["Stop"].EmbeddedObjects);
+            }
         }
     }
 }

@@ -57,13 +57,33 @@ namespace Tests.P091
         }
 
         [Fact]
-        public void AnInterfacePropertyGetsAccessorsWithoutBodies()
+        public void APropertyOfAnInterfaceGetsAccessorsWithoutBodiesAndIsSavedAndReadBackWithThem()
         {
-            var factory = (IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{33c4d24f-f480-4adf-b2a3-2b15caac27ad}"));
-            var accessor = (InterfacePropertyAccessorObject)factory.Create(new[] { Guid.Empty.ToString(), "VAR\nEND_VAR\n" });
-            Assert.True(accessor.IsGetAccessor);
-            Assert.Null(accessor.Implementation);
-            Assert.Single(accessor.EmbeddedObjects);
+            var interfaces = (IObjectFactory)ComponentManager.Singleton.CreateInstance(Tests.P075.MethodObjectTests.InterfaceFactory);
+            var factory = (IObjectFactory2)ComponentManager.Singleton.CreateInstance(new Guid("{6f3f0bf8-38de-4ed8-81f4-7129e604770d}"));
+            IObject itf = interfaces.Create("INTERFACE I_Axis\n");
+            Assert.True(factory.AcceptsParentObject(itf));
+            Assert.False(factory.AcceptsParentObject(POUObjectTests.CreatePOU("FUNCTION_BLOCK FB\n", POULevel.Program)));
+            string[] arguments = { Guid.Empty.ToString(), "PROPERTY Position : LREAL\n" };
+
+            using (var project = new TestProject())
+            {
+                IObjectManager objects = SystemInstances.ObjectMgr;
+                Guid itfGuid = objects.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), itf, "I_Axis", -1);
+                Guid guid = objects.AddObject(project.Handle, itfGuid, Guid.NewGuid(), factory.Create(arguments), "Position", -1);
+                factory.ObjectCreated(project.Handle, guid, arguments);
+                project.SaveAndReopen();
+
+                Assert.Equal(itfGuid, objects.GetObjectToRead(project.Handle, guid).ParentObjectGuid);
+                var property = (PropertyObject)objects.GetObjectToRead(project.Handle, guid).Object;
+                Assert.Equal("PROPERTY Position : LREAL\n", ((ITextVarDeclObject)property.Interface).TextDocument.Text);
+                var accessors = objects.GetMetaObjectStub(project.Handle, guid).SubObjectGuids
+                    .Select(g => objects.GetObjectToRead(project.Handle, g)).ToDictionary(m => m.Name, m => (InterfacePropertyAccessorObject)m.Object);
+                Assert.Equal(new[] { "Get", "Set" }, accessors.Keys.OrderBy(n => n));
+                Assert.True(accessors["Get"].IsGetAccessor && !accessors["Set"].IsGetAccessor);
+                Assert.Null(accessors["Get"].Implementation);
+                Assert.Single(accessors["Set"].EmbeddedObjects);
+            }
         }
     }
 }
