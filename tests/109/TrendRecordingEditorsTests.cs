@@ -30,7 +30,7 @@ namespace Tests.P109
             SystemInstances.Engine.Initialize();
             Directory.CreateDirectory(_folder);
             _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
-            Guid manager = _om.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new Tests.P110.TestTrendRecordingManager(), "Trend Recording Manager", -1);
+            Guid manager = Tests.P110.TrendRecordingTests.AddManager(_project.Handle);
             var factory = (IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid(OBJECT_FACTORY));
             _trend = _om.AddObject(_project.Handle, manager, Guid.NewGuid(), factory.Create(new string[0]), "Trend", -1);
         }

@@ -14,32 +14,6 @@ using Xunit;
 
 namespace Tests.P110
 {
-    /// <summary>The trend recording manager of an application (its plug-in is not in the repo).</summary>
-    public class TestTrendRecordingManager : Tests.P078.TestObject, ITrendRecordingManagerObject
-    {
-    }
-
-    /// <summary>The visualization's trace packet (part 114, not in the build).</summary>
-    public class TestPacket : ITraceMgrPacket
-    {
-        public string TaskName { get; set; }
-        public PELTELOR.ElreVia.Core.Online.TriggerEdge TriggerEdge { get; set; }
-        public uint PostTriggerSamples { get; set; }
-        public string Comment { get; set; }
-        public PELTELOR.ElreVia.Core.Online.PacketFlags PacketFlags { get; set; }
-        public string TriggerLevel { get; set; }
-        public string TriggerVariable { get; set; }
-        public uint EveryNCycles { get; set; }
-        public PELTELOR.ElreVia.TraceObject.IAppearanceSettings Appearance { get; set; }
-        public uint BufferEntries { get; set; }
-        public string PacketName { get; set; }
-        public uint BufferPerVariable { get; set; }
-        public string Condition { get; set; }
-        public ITraceMgrVariable[] Variables { get; set; }
-        public void RemoveVariable(ITraceMgrVariable variable) { }
-        public void AddVariable(ITraceMgrVariable variable) { }
-    }
-
     [Collection("Projects of the engine")]
     public class TrendRecordingTests : IDisposable
     {
@@ -54,7 +28,20 @@ namespace Tests.P110
             SystemInstances.Engine.Initialize();
             Directory.CreateDirectory(_folder);
             _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
-            _manager = _om.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new TestTrendRecordingManager(), "Trend Recording Manager", -1);
+            _manager = AddManager(_project.Handle);
+        }
+
+        /// <summary>A trend recording manager, from its factory, below an application "App" of a PLC logic.</summary>
+        internal static Guid AddManager(int nProjectHandle)
+        {
+            IObjectManager om = SystemInstances.ObjectMgr;
+            Func<Guid, string, string, Guid> add = (parent, name, typeGuid) =>
+            {
+                object created = ComponentManager.Singleton.CreateInstance(new Guid(typeGuid));
+                return om.AddObject(nProjectHandle, parent, Guid.NewGuid(), created is IObjectFactory ? ((IObjectFactory)created).Create() : (IObject)created, name, -1);
+            };
+            Guid app = add(add(Guid.Empty, "Plc Logic", "{40b404f9-e5dc-42c6-907f-c89f4a517386}"), "App", "{ECADC42E-716E-4ff3-A93C-0CD143F9743F}");
+            return add(app, "Trend Recording Manager", "{0ddbf49b-6329-4192-b8fc-232524b695f7}");
         }
 
         public void Dispose()
@@ -98,12 +85,14 @@ namespace Tests.P110
         [Fact]
         public void TheInitialDownloadWritesTheStorageFileWithAColumnForEachVariable()
         {
-            var trend = (TrendRecordingObject)_om.GetObjectToRead(_project.Handle, AddTrendRecording()).Object;
-            trend.Packet = new TestPacket { PacketName = "Pressure" };
+            Guid guid = AddTrendRecording();
+            _om.RenameObject(_project.Handle, guid, "Pressure");
+            var trend = (TrendRecordingObject)_om.GetObjectToRead(_project.Handle, guid).Object;
             trend.MaxNumberOfVariables = 3;
             new InitialDownload(trend, null).CreateLocalTrendStorageFile(_folder);
 
-            using (var con = new SQLiteConnection("Data Source=" + Path.Combine(_folder, "Pressure.sqlite")))
+            // Named after the application and the packet, which follows the object's name.
+            using (var con = new SQLiteConnection("Data Source=" + Path.Combine(_folder, "App.Pressure.sqlite")))
             {
                 con.Open();
                 using (var cmd = new SQLiteCommand("SELECT Version FROM TblVersion", con))

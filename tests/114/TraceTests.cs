@@ -50,7 +50,7 @@ namespace Tests.P114
         [Fact]
         public void APacketOfATrendRecordingIsSavedAndReadBackWithItsVariableAndAppearance()
         {
-            Guid manager = _om.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new Tests.P110.TestTrendRecordingManager(), "Trend Recording Manager", -1);
+            Guid manager = Tests.P110.TrendRecordingTests.AddManager(_project.Handle);
             var factory = (IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{C0276A0A-2E1D-4017-8519-63C88BE435FB}"));
             var trend = (ITrendRecordingObject2)factory.Create(new string[0]);
             trend.Packet = NewPacket();
