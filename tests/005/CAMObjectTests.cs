@@ -6,6 +6,7 @@ using PELTELOR.ElreVia.CAMObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Refactoring;
 using Tests.P089;
 using Xunit;
@@ -177,18 +178,45 @@ namespace Tests.P005
             compileType.SelectedItem = CAMCompileType.V4;
             page.Save(true);
             Assert.Equal(CAMCompileType.V4, ((CAMObject)mo.Object).Properties.CompileType);
+        }
 
-            // Showing the generated code needs the cam's editor to be the active view.
+        [Fact]
+        public void TheCamEditorShowsThePointsAndEnablesShowingTheGeneratedCode()
+        {
+            CAMObject cam = AddCam();
+            var command = (PELTELOR.ElreVia.Core.Commands.IStandardCommand)ComponentManager.Singleton.CreateInstance(new Guid("{6A1E5D38-2D0D-4ed1-832E-E5CF622E38EB}"));
             var engine = (PELTELOR.ElreVia.Core.Host.Engine)SystemInstances.Engine;
-            engine.Frame = new PELTELOR.ElreVia.Core.Host.Frame();
+            var frame = new PELTELOR.ElreVia.Core.Host.Frame();
+            engine.Frame = frame;
             try
             {
-                Assert.False(((PELTELOR.ElreVia.Core.Commands.IStandardCommand)ComponentManager.Singleton.CreateInstance(new Guid("{6A1E5D38-2D0D-4ed1-832E-E5CF622E38EB}"))).IsVisible(false));
+                frame.Show();
+                Assert.False(command.Enabled);
+                IEditorView view = frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, _cam), Guid.Empty, null);
+                var list = view.Control.Controls.OfType<System.Windows.Forms.ListView>().Single();
+                Assert.Equal(cam.NumberOfPoints, list.Items.Count);
+                Assert.True(cam.NumberOfPoints >= 2);
+                Assert.True(command.Enabled && command.IsVisible(false));
+
+                string shown = null;
+                var timer = new System.Windows.Forms.Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    var dialog = System.Windows.Forms.Application.OpenForms.OfType<System.Windows.Forms.Form>().FirstOrDefault(f => f.GetType().Name == "GeneratedCode");
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    shown = dialog.Controls.OfType<System.Windows.Forms.TextBox>().Single().Text;
+                    dialog.Close();
+                };
+                timer.Start();
+                command.ExecuteBatch(new string[0]);
+                Assert.Equal(cam.GetDeclarationSnippet().Replace("\r\n", "\n").Replace("\n", "\r\n"), shown);
             }
             finally
             {
-                ((IDisposable)engine.Frame).Dispose();
                 engine.Frame = null;
+                frame.Dispose();
             }
         }
     }
