@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
@@ -6,6 +7,7 @@ using PELTELOR.ElreVia.Core.Host;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.STObject;
 using OptionsHelper = PELTELOR.ElreVia.IECTextEditor.OptionsHelper;
@@ -63,6 +65,64 @@ namespace Tests.P064
                 editor.SynEdControl.Buffer.Remove(editor.SynEdControl.Buffer.GetLineStartOffset(1), 5);
                 Assert.Equal("x := 1; (* one *)\nx + 1;", editor.GetTextDocument(false).Text);
                 Assert.Equal(editor.GetTextDocument(false).Text, editor.SynEdControl.Text);
+            }
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+        }
+
+        [Fact]
+        public void TheInputAssistantOfTheSTEditorOffersThePOUsOfTheProjectAndTheKeywords()
+        {
+            var frame = new Frame();
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                using (var project = new TestProject())
+                {
+                    Func<string, string, Guid> add = (name, declaration) => SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(),
+                        POUObjectTests.CreatePOU(declaration, POULevel.Program), name, -1);
+                    Guid prg = add("PLC_PRG", "PROGRAM PLC_PRG\nVAR\n\tx : INT;\nEND_VAR\n");
+                    add("FB_Motor", "FUNCTION_BLOCK FB_Motor\n");
+                    add("F_Scale", "FUNCTION F_Scale : INT\n");
+                    frame.Show();
+                    Control view = frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, prg), Guid.Empty, null).Control;
+                    var editor = (IECTextEditor)view.Controls[0];
+                    editor.SynEdControl.Focus();
+                    Application.DoEvents();
+
+                    IInputAssistantCategory[] categories = null;
+                    string[] found = null;
+                    var timer = new Timer { Interval = 50 };
+                    timer.Tick += (s, e) =>
+                    {
+                        var dialog = Application.OpenForms.OfType<InputAssistantDialog>().FirstOrDefault();
+                        if (dialog == null)
+                            return;
+                        timer.Stop();
+                        categories = Field<InputAssistantCategoryModel>(dialog, "_categoryModel").Categories.ToArray();
+                        Field<TextBox>(dialog, "_findWhatTextBox").Text = "F_Scale";
+                        var hits = Field<TextSearchItemModel>(dialog, "_textSearchModel").Sentinel;
+                        found = Enumerable.Range(0, hits.ChildCount).Select(i => ((TextSearchItemNode)hits.GetChild(i)).Category.Name).ToArray();
+                        dialog.Close();
+                    };
+                    timer.Start();
+                    string[] arguments;
+                    ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(new[] { "inputassistant" }, out arguments).ExecuteBatch(arguments);
+
+                    IInputAssistantCategory pous = categories.OfType<IPOUsInputAssistantCategory>().Single();
+                    Assert.Equal(new[] { "FB_Motor", "F_Scale", "PLC_PRG" }, pous.GetItems(false, project.Handle, prg).Select(i => i.Name).OrderBy(n => n, StringComparer.Ordinal));
+                    Assert.Contains(pous.Name, found);
+                    Assert.Contains("IF", categories.OfType<ISTImplementationKeywordsInputAssistantCategory>().Single().GetItems(false, project.Handle, prg).Select(i => i.Name));
+                    Assert.Contains("INT_TO_REAL", categories.OfType<IConversionOperatorsInputAssistantCategory>().Single().GetItems(false, project.Handle, prg).Select(i => i.Name));
+                }
+            }
+            finally
+            {
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
             }
         }
 

@@ -391,9 +391,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return st.EndsWith("TRUE", StringComparison.OrdinalIgnoreCase) || st.EndsWith("1");
         }
 
+        /// <summary>The keyword of an operator, as the one-argument form gives it.</summary>
         public string GetOperatorText(object pOUType, bool arg1)
         {
-            throw new NotImplementedException();
+            return GetOperatorText((Operator)pOUType);
         }
 
         public void GetDirectVariable(object idtoken, out DirectVariableLocation location, out DirectVariableSize size, out int[] indices, out bool isIncomplete)
