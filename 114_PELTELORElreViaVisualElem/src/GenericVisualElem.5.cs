@@ -1056,7 +1056,7 @@ namespace PELTELOR.ElreVia.VisualElem
             set { _htConfiguredComplexInputs = value; }
         }
         
-        private void CreateComplexInputsIfNeeded ()
+        internal void CreateComplexInputsIfNeeded ()
         {
             IVisualElementIdentification id = APEnvironment.VisualElementRepository.FindInstalledElement (_stTypeName);
             if (id == null)

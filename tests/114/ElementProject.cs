@@ -43,7 +43,13 @@ namespace Tests.P114
         /// <summary>Installs the elements of these types, declared in a library with the POUs, in the active profile, then opens the primary project.</summary>
         protected void Install(string[] typeNames, params string[] declarations)
         {
-            var elements = typeNames.Select(t => ElementLibrary.Identify(_folder, "VisuTestElems, 1.0.0.0 (Acme)", t,
+            Install(typeNames, new string[0], declarations);
+        }
+
+        /// <summary>As Install, each element taking these inputs of the library.</summary>
+        protected void Install(string[] typeNames, string[] inputs, params string[] declarations)
+        {
+            var elements = typeNames.Select(t => ElementLibrary.Identify(_folder, "VisuTestElems, 1.0.0.0 (Acme)", t, inputs,
                 new[] { ElementLibrary.Interface }.Concat(declarations).ToArray())).ToArray();
             VisualElementRepositoryTests.WriteProfile(_source, "Tests", elements);
             // The source is added again, as when the program starts, so that the profile manager lists its new profile.

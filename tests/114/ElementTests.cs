@@ -60,6 +60,38 @@ namespace Tests.P114
             Assert.Equal("PLC_PRG.rValue", action.ExplicitVariable);
         }
 
+        const string Button = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Button'}\nFUNCTION_BLOCK VisuFbElemButton IMPLEMENTS IVisualElement\nVAR_INPUT\n\tnColor : DINT;\nEND_VAR\n";
+        const string ToggleInput = "{attribute 'ComplexInput'}\nFUNCTION_BLOCK Visu_ToggleInput\nVAR_INPUT\n\t{attribute 'ExpressionAllowed'}\n\tVariable : BOOL;\nEND_VAR\n";
+
+        [Fact]
+        public void TheCreatorOfAButtonConfiguresItsToggleInputWhichIsSavedWithTheVisualization()
+        {
+            Install(new[] { "VisuFbElemButton" }, new[] { "Visu_ToggleInput" }, Button, ToggleInput);
+            var elements = (IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(VISUAL_ELEM_CREATOR_FACTORY);
+            var inputs = (PELTELOR.ElreVia.VisualElem.ElementCreation.Inputs.IComplexInputCreatorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{A5EABA99-3712-4780-9C10-937FC16A5BDF}"));
+            Assert.Throws<ArgumentException>(() => inputs.CreateInstance("Visu_NoInput"));
+            var created = new[] { "PLC_PRG.xStart", "PLC_PRG.xStop" }.Select((variable, i) =>
+            {
+                IVisualElemCreator creator = elements.CreateInstance("VisuFbElemButton");
+                ((IRectangularElementCreator)creator).Position = new Rectangle(10 + 110 * i, 20, 90, 30);
+                var toggle = (IToggleCreator)inputs.CreateInstance("Visu_ToggleInput");
+                toggle.Variable = variable;
+                creator.AddComplexInput(toggle);
+                return creator.CreateVisualElement("Button" + i);
+            }).ToArray();
+            Guid visu = AddVisu(created);
+            string path = _project.Path;
+            Assert.True(_project.Save());
+            _project.Close();
+
+            _project = SystemInstances.Engine.Projects.OpenProject(path, new[] { ProjectAttributes.Primary });
+            Assert.Equal(new object[] { "PLC_PRG.xStart", "PLC_PRG.xStop" }, ReadVisu(visu).VisualElemList.Cast<IVisualElem>().Select(e =>
+            {
+                IComplexInput toggle = e.InputConfiguration.ComplexInputs.Single(c => c.ImplementationName == "Visu_ToggleInput");
+                return ((IBasicTypeNode)toggle.DescriptionTree.TypeNodes.Single(n => n.Name == "Variable")).Value;
+            }));
+        }
+
         [Fact]
         public void TheTraceConvertersSwapATraceElementForARuntimeTraceAndBack()
         {

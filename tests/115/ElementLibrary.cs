@@ -62,10 +62,18 @@ namespace Tests.P115
         /// <summary>The element of that type in the library with the POUs, as the repository identifies it from its signature.</summary>
         public static VisualElementIdentification Identify(string stFolder, string stDisplayName, string stTypeName, params string[] declarations)
         {
+            return Identify(stFolder, stDisplayName, stTypeName, new string[0], declarations);
+        }
+
+        /// <summary>The element, taking these inputs (function blocks of the library) as an installation hands them to it.</summary>
+        public static VisualElementIdentification Identify(string stFolder, string stDisplayName, string stTypeName, string[] inputs, params string[] declarations)
+        {
             IProject project = Create(stFolder, stDisplayName, declarations);
             try
             {
-                return new VisualElementIdentification(Utilities.FindSignatureInLibrary(stDisplayName, stTypeName), stDisplayName, new string[0]);
+                var element = new VisualElementIdentification(Utilities.FindSignatureInLibrary(stDisplayName, stTypeName), stDisplayName, new string[0]);
+                element.AvailableInputs = Array.ConvertAll(inputs, i => (IVisualElementInputInformation)new VisualElementInputInformation(Utilities.FindSignatureInLibrary(stDisplayName, i), stDisplayName, new string[0]));
+                return element;
             }
             finally
             {

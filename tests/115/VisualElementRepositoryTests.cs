@@ -67,7 +67,7 @@ namespace Tests.P115
         {
             var profile = new VisualizationProfile(stProfile, src);
             string root = FileSystemRepositorySourceProfileWrapper.ProfileRelativePath(src, profile, "");
-            var content = new RepositoryContent(src, elements, new IVisualElementInputInformation[0]);
+            var content = new RepositoryContent(src, elements, elements.SelectMany(e => e.AvailableInputs).ToArray());
             var libraries = new LibrariesInformation();
             libraries.Add(new SingleLibraryInformation(MainLibrary, VisuLibraryUsage.MainElementLibrary));
             var undo = new UndoManager();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.VisualElem.ElementCreation.Inputs;
 
 namespace PELTELOR.ElreVia.VisualElem.ElementCreation.Elements.Common
 {
@@ -11,13 +12,14 @@ namespace PELTELOR.ElreVia.VisualElem.ElementCreation.Elements.Common
     /// is initialized from the repository, then the collected members and input actions are set
     /// on it, in the order they were given.
     /// </summary>
-    internal class ElementCreator : IVisualElemCreator2, IRectangularElementCreator
+    internal class ElementCreator : IVisualElemCreator2, IRectangularElementCreator, ISimpleRectangularElementCreator, ICreatorFillingFromElement
     {
         private string _stTypeName;
         private Rectangle _position = Rectangle.Empty;
         private Point _center = Point.Empty;
         private List<KeyValuePair<string, object>> _members = new List<KeyValuePair<string, object>>();
         private Dictionary<string, List<IInputActionCreator>> _inputActions = new Dictionary<string, List<IInputActionCreator>>();
+        private List<ComplexInputCreator> _complexInputs = new List<ComplexInputCreator>();
 
         internal ElementCreator(string stTypeName)
         {
@@ -63,10 +65,10 @@ namespace PELTELOR.ElreVia.VisualElem.ElementCreation.Elements.Common
             GetInputActions(stEvent).Add(iac);
         }
 
+        /// <summary>The complex input is configured on the element when it is created.</summary>
         public void AddComplexInput(IToggleCreator creatorToggle)
         {
-            // The creators of the complex inputs are not here.
-            throw new NotImplementedException();
+            _complexInputs.Add((ComplexInputCreator)creatorToggle);
         }
 
         public IVisualElem CreateVisualElement(string stInstanceName)
@@ -88,6 +90,8 @@ namespace PELTELOR.ElreVia.VisualElem.ElementCreation.Elements.Common
             }
             foreach (KeyValuePair<string, object> member in _members)
                 SetValue(elem, member.Key, member.Value);
+            foreach (ComplexInputCreator input in _complexInputs)
+                input.Apply(elem);
 
             foreach (KeyValuePair<string, List<IInputActionCreator>> entry in _inputActions)
             {
@@ -97,6 +101,13 @@ namespace PELTELOR.ElreVia.VisualElem.ElementCreation.Elements.Common
                 elem.SetInputActions(new InputEvent(actions.ToArray(), null, entry.Key), actions);
             }
             return elem;
+        }
+
+        /// <summary>The creator of a replacement of the element starts at the element's place.</summary>
+        public void Fill(GenericVisualElem elem)
+        {
+            _position = new Rectangle(Convert.ToInt32(elem.GetVisualElemMember(VisualElemMember.POSITION_X).Value), Convert.ToInt32(elem.GetVisualElemMember(VisualElemMember.POSITION_Y).Value),
+                Convert.ToInt32(elem.GetVisualElemMember(VisualElemMember.WIDTH).Value), Convert.ToInt32(elem.GetVisualElemMember(VisualElemMember.HEIGHT).Value));
         }
 
         private static void SetValue(GenericVisualElem elem, string stPath, object value)

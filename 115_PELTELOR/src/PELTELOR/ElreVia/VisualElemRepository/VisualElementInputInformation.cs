@@ -29,6 +29,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         [DefaultSerialization("Attributes"), DefaultDuplication(DuplicationMethod.Deep)]
         private Hashtable _htAttributes = new Hashtable();
 
+        /// <summary>Stored with the profile's inputs, as an element's tree is, for the inputs' configuration.</summary>
+        [DefaultSerialization("GenericInputTree")]
         private ITypeNodeTree _tntInput;
 
         // Do not remove! (necessary for serialization)
