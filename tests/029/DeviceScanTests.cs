@@ -64,9 +64,12 @@ namespace Tests.P029
         [Fact]
         public void ScanCommandAddsTheDevicesOnTheBusThatTheRepositoryDescribesBelowTheSelectedDevice()
         {
-            Repository.Instance.ImportDevice(Repository.Describe(_folder, "io.devdesc.xml", "IOModule", "1.0.0.0", "IOModule"), null);
+            // The descriptions' names are not their ids: each is matched to the scanned device of its name, as the dialog does.
+            Repository.Instance.ImportDevice(Repository.Describe(_folder, "io.devdesc.xml", "1001", "1.0.0.0", "IOModule"), null);
+            Repository.Instance.ImportDevice(Repository.Describe(_folder, "ai.devdesc.xml", "1002", "1.0.0.0", "AIModule"), null);
             ScannerGateway.Bus.Add(new ScannerDeviceItem { DeviceType = "IOModule", iDeviceType = 4096, iVendorId = 1, iProductID = 2, iSlotnumber = -1 });
             ScannerGateway.Bus.Add(new ScannerDeviceItem { DeviceType = "Unknown", iDeviceType = 4096, iVendorId = 1, iProductID = 3, iSlotnumber = -1 });
+            ScannerGateway.Bus.Add(new ScannerDeviceItem { DeviceType = "AIModule", iDeviceType = 4096, iVendorId = 1, iProductID = 4, iSlotnumber = -1 });
             Select(_root);
 
             string[] arguments;
@@ -74,9 +77,10 @@ namespace Tests.P029
             Assert.IsType<DeviceScanner>(command);
             command.ExecuteBatch(new string[0]);
 
-            Assert.Equal(new[] { "IOModule" }, Children(_root));
-            IMetaObject added = SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _root).SubObjectGuids[0]);
-            Assert.Equal("IOModule", ((IDeviceObject)added.Object).DeviceIdentification.Id);
+            Assert.Equal(new[] { "AIModule", "IOModule" }, Children(_root).OrderBy(n => n));
+            IMetaObject added = SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _root).SubObjectGuids
+                .Single(g => SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, g).Name == "AIModule"));
+            Assert.Equal("1002", ((IDeviceObject)added.Object).DeviceIdentification.Id);
         }
 
         [Fact]

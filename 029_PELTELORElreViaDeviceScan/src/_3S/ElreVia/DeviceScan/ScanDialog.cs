@@ -169,6 +169,8 @@ namespace PELTELOR.ElreVia.DeviceScan
 
 				ScanDeviceFromTarget.Instance.Factory = this._factory;
 				scanControl1.ScannedDevices = ScanDeviceFromTarget.Instance.ScanDevices(this._rootdevice, this._iType);
+				scanControl1.GetActualDeviceConfig();
+				scanControl1.CheckForMultipleDevices();
 			}
 			catch
 			{
