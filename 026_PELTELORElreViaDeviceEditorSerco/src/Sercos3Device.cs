@@ -26,9 +26,12 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
         public ushort usRevision;
         public bool bRevisionAvailable;
         public uint usFspTypeSoll;
-        public int usSercAddrSoll;
-        public int usSercAddrTop;
-        public int usSercAddrLog;
+        // With numerical addressing a description's device starts at the first Sercos address (the
+        // converter sets all three to zero with symbolic addressing); a device added next to
+        // another on that address gets the first free one.
+        public int usSercAddrSoll = 1;
+        public int usSercAddrTop = 1;
+        public int usSercAddrLog = 1;
         public ulong ulLabelCheck;
         public int iDialogSwitch;
         public bool bIsSlave;

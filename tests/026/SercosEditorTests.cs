@@ -69,13 +69,21 @@ namespace Tests.P026
         }
 
         [Fact]
-        public void TwoSlavesOnOneSercosAddressAreReportedWhenTheyChange()
+        public void EachAddedSlaveGetsAFreeAddressAndADoubleAddressIsReported()
         {
             Assert.IsType<Sercos3Notification>(PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<ISercos3Notification>());
             Guid second = SystemInstances.ObjectMgr.AddObject(_project.Handle, _master, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(_folder, "Slave.devdesc.xml")), "Slave2", -1);
-            Assert.Equal(Address(_slave, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS), Address(second, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS));
+            Guid third = SystemInstances.ObjectMgr.AddObject(_project.Handle, _master, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(_folder, "Slave.devdesc.xml")), "Slave3", -1);
+            Assert.Equal(new[] { "1", "2", "3" }, new[] { _slave, second, third }.Select(g => Address(g, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS)));
+            Assert.Empty(SystemInstances.MessageStorage.GetMessages(Sercos3MessageCategory.Instance, PELTELOR.ElreVia.Core.Messages.Severity.Warning));
+
+            // The user sets the third slave on the second one's address: both are reported.
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, third);
+            ((IDeviceObject)meta.Object).Connectors.Cast<IConnector>().Single(c => c.HostParameterSet.Contains(Sercos3Constants.SERCOS_SLAVESERCOSADDRESS))
+                .HostParameterSet.GetParameter(Sercos3Constants.SERCOS_SLAVESERCOSADDRESS).Value = "2";
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
             Assert.Contains(SystemInstances.MessageStorage.GetMessages(Sercos3MessageCategory.Instance, PELTELOR.ElreVia.Core.Messages.Severity.Warning),
-                m => m.Text.EndsWith("Slave, Slave2"));
+                m => m.Text.EndsWith("Slave2, Slave3"));
         }
 
         [Fact]
