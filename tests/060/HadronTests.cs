@@ -21,20 +21,15 @@ namespace Tests.P060
     public class HadronTests : IDisposable
     {
         readonly Devices _devices = new Devices();
-        readonly string _oem = Path.GetTempFileName();
 
         public HadronTests()
         {
-            // The OEM customization beside the assemblies gives the comments of the programs the controller's bindings generate.
-            File.WriteAllText(_oem, "<OEMCustomization><Profiles/><Strings><String Name='AlarmPrgComment' Language='en'>(* alarms *)</String>" +
-                "<String Name='EngineeringPrgComment' Language='en'>(* engineering *)</String></Strings></OEMCustomization>");
-            ResetOem(_oem);
+            // The OEM customization that 009 ships beside the assemblies gives the comments of the programs the controller's bindings generate.
+            ResetOem("OEM.xml");
         }
 
         public void Dispose()
         {
-            ResetOem("OEM.xml");
-            File.Delete(_oem);
             _devices.Dispose();
         }
 
@@ -60,7 +55,7 @@ namespace Tests.P060
             // The controller sits on its bus.
             Guid bus = _devices.Add(Guid.Empty, "Bus", "074B HX9000", null, "Pelrito.MII", new Type[0]);
             return _devices.Add(bus, "Cpu", "074B HX3040", null, "Pelrito.HX3040", typeof(CpuBinding), typeof(CpuAlarmsBinding),
-                typeof(CpuEngineeringBinding), typeof(CpuEventsGroupingBinding), typeof(CpuEventsRoutingBinding));
+                typeof(CpuEngineeringBinding), typeof(CpuEventsGroupingBinding), typeof(CpuEventsRoutingBinding), typeof(InternalPoints.Bindings.CpuInternalPointsBinding));
         }
 
         [Fact]
@@ -70,6 +65,24 @@ namespace Tests.P060
             Assert.IsType<CpuDeviceEditor>(view.DeviceEditor);
             Assert.Equal(new[] { typeof(CpuParametersPage), typeof(CpuSynchronismPage), typeof(CpuAlarmsPage), typeof(CpuEngineeringPage), typeof(CpuEventsGroupingPage) },
                 view.Pages.Take(5).Select(page => page.GetType()));
+        }
+
+        [Fact]
+        public void TheCpuEditorShowsTheInternalPointsPageOf067BesideItsOwn()
+        {
+            // This part's and 067's editor factories both give the controller their top score: the view shows the pages of both.
+            DeviceEditorView view = _devices.Open(AddCpu());
+            Assert.Equal(new[] { typeof(CpuDeviceEditor), typeof(InternalPoints.ModulePages.CpuDeviceEditor) }, view.DeviceEditors.Select(editor => editor.GetType()));
+            Assert.IsType<InternalPoints.ModulePages.CpuInternalPointsPage>(view.Pages.Last());
+        }
+
+        [Fact]
+        public void AnAddedCpuWritesTheAlarmProgramHeadedByTheOemComment()
+        {
+            AddCpu();
+            Guid alarmPrg = SystemInstances.ObjectMgr.GetAllObjects(_devices.Project.Handle, "AlarmPrg").Single();
+            var pou = (PELTELOR.ElreVia.POUObject.IPOUObject)SystemInstances.ObjectMgr.GetObjectToRead(_devices.Project.Handle, alarmPrg).Object;
+            Assert.StartsWith("(* Alarms of the CPU, generated from its alarm settings *)\nPROGRAM AlarmPrg", ((PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject)pou.Interface).TextDocument.Text);
         }
 
         [Fact]

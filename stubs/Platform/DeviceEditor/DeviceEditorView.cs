@@ -1,8 +1,9 @@
 // Stand-in for the platform's device editor: the editor view of a device object. For each
 // connector of the device it asks the loaded parts' connector editor factories
 // (IConnectorEditorFactory) for the best matching editor, hands it this frame and shows the
-// editor's pages as tabs; before them, the pages of the device editor that the best matching device
-// editor factory (IDeviceEditorFactory) gives for the whole device, and before those, for a device that
+// editor's pages as tabs; before them, the pages of the device editors that the device editor
+// factories (IDeviceEditorFactory) with the best match give for the whole device (each factory at the
+// top score, in the order the parts load), and before those, for a device that
 // allows direct communication, the pages of the best matching communication editor
 // (IDeviceCommunicationEditorFactory). The frame gives the editors the device's connectors: to read, the
 // device as stored; to modify, a copy taken from the object manager and stored on Save.
@@ -23,7 +24,7 @@ namespace PELTELOR.ElreVia.DeviceEditor
     {
         private readonly TabControl _tabs = new TabControl();
         private readonly List<IConnectorEditor> _editors = new List<IConnectorEditor>();
-        private IDeviceEditor _deviceEditor;
+        private readonly List<IDeviceEditor> _deviceEditors = new List<IDeviceEditor>();
         private ICommunicationEditor _communicationEditor;
         private int _nProjectHandle = -1;
         private Guid _objectGuid = Guid.Empty;
@@ -49,11 +50,19 @@ namespace PELTELOR.ElreVia.DeviceEditor
         }
 
         /// <summary>
-        /// The device editor the best matching device editor factory gave, or null.
+        /// The device editor the first best matching device editor factory gave, or null.
         /// </summary>
         public IDeviceEditor DeviceEditor
         {
-            get { return _deviceEditor; }
+            get { return _deviceEditors.FirstOrDefault(); }
+        }
+
+        /// <summary>
+        /// The device editors of every device editor factory with the best match.
+        /// </summary>
+        public IList<IDeviceEditor> DeviceEditors
+        {
+            get { return _deviceEditors; }
         }
 
         /// <summary>
@@ -116,7 +125,7 @@ namespace PELTELOR.ElreVia.DeviceEditor
         private void CreateEditors()
         {
             _editors.Clear();
-            _deviceEditor = null;
+            _deviceEditors.Clear();
             _communicationEditor = null;
             _tabs.TabPages.Clear();
             IDeviceObject device = GetDeviceObject(false);
@@ -133,12 +142,14 @@ namespace PELTELOR.ElreVia.DeviceEditor
                         _communicationEditor.DeviceEditorFrame = this;
                 }
             }
-            IDeviceEditorFactory bestDevice = CreateFactories<IDeviceEditorFactory>().Where(f => f.GetMatch(device) >= 0).OrderByDescending(f => f.GetMatch(device)).FirstOrDefault();
-            if (bestDevice != null)
+            var deviceFactories = CreateFactories<IDeviceEditorFactory>().Select(f => new { Factory = f, Match = f.GetMatch(device) }).Where(f => f.Match >= 0).ToList();
+            foreach (var best in deviceFactories.Where(f => f.Match == deviceFactories.Max(g => g.Match)))
             {
-                _deviceEditor = bestDevice.Create(device, null);
-                if (_deviceEditor != null)
-                    _deviceEditor.DeviceEditorFrame = this;
+                IDeviceEditor deviceEditor = best.Factory.Create(device, null);
+                if (deviceEditor == null)
+                    continue;
+                deviceEditor.DeviceEditorFrame = this;
+                _deviceEditors.Add(deviceEditor);
             }
             List<IConnectorEditorFactory> factories = CreateFactories<IConnectorEditorFactory>();
             foreach (IConnector connector in device.Connectors)
@@ -173,9 +184,9 @@ namespace PELTELOR.ElreVia.DeviceEditor
             _tabs.TabPages.Clear();
             if (_communicationEditor != null)
                 _communicationEditor.Reload();
-            if (_deviceEditor != null)
-                _deviceEditor.Reload();
-            IEnumerable<IEditorPage> devicePages = _deviceEditor == null ? new IEditorPage[0] : _deviceEditor.Pages ?? new IEditorPage[0];
+            foreach (IDeviceEditor deviceEditor in _deviceEditors)
+                deviceEditor.Reload();
+            IEnumerable<IEditorPage> devicePages = _deviceEditors.SelectMany(deviceEditor => deviceEditor.Pages ?? new IEditorPage[0]);
             if (_communicationEditor != null)
                 devicePages = (_communicationEditor.Pages ?? new IEditorPage[0]).Concat(devicePages);
             foreach (IConnectorEditor editor in _editors)
@@ -206,14 +217,14 @@ namespace PELTELOR.ElreVia.DeviceEditor
         }
 
         /// <summary>
-        /// Saves the communication editor, the device editor and each connector editor, then stores (bCommit) or gives up the device's copy.
+        /// Saves the communication editor, the device editors and each connector editor, then stores (bCommit) or gives up the device's copy.
         /// </summary>
         public void Save(bool bCommit)
         {
             if (_communicationEditor != null)
                 _communicationEditor.Save(bCommit);
-            if (_deviceEditor != null)
-                _deviceEditor.Save(bCommit);
+            foreach (IDeviceEditor deviceEditor in _deviceEditors)
+                deviceEditor.Save(bCommit);
             foreach (IConnectorEditor editor in _editors)
                 editor.Save(bCommit);
             if (_metaToModify != null)
