@@ -87,24 +87,31 @@ namespace Tests.P026
         }
 
         [Fact]
-        public void AnUpdateOfTheSlaveParametersKeepsItsAddressesAndRecountsItsStartupParameters()
+        public void AnUpdateOfTheSlaveKeepsItsAddressesAndRecountsItsStartupParameters()
         {
-            var factory = (IUpdateDeviceParametersFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{D07F4F66-F509-4b10-8BF4-54B100E03865}"));
-            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _slave);
-            var slave = (IDeviceObject)meta.Object;
-            IConnector connector = slave.Connectors.Cast<IConnector>().Single(c => c.ModuleType == Sercos3Constants.SERCOSSLAVE_TYPE);
-            var master = (IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _master).Object;
-            Assert.True(factory.GetMatch(slave, connector));
-            Assert.False(factory.GetMatch(master, master.Connectors[0]));
-            IParameter address = connector.HostParameterSet.GetParameter(Sercos3Constants.SERCOS_SLAVESERCOSADDRESS);
-            IParameter name = connector.HostParameterSet.GetParameter(Sercos3Constants.SERCOS_SLAVEDEVICENAME);
-            Assert.False(factory.MergeParameter(connector.HostParameterSet, address, address));
-            Assert.True(factory.MergeParameter(connector.HostParameterSet, name, name));
-            // The count of the phase 2 parameters is set again from the parameters that follow it.
-            connector.HostParameterSet.GetParameter(Sercos3Constants.NUMBERPARAMSPHASE2).Value = "7";
-            factory.EndUpdateParameters(slave, connector);
-            Assert.Equal("0", connector.HostParameterSet.GetParameter(Sercos3Constants.NUMBERPARAMSPHASE2).Value);
-            SystemInstances.ObjectMgr.SetObject(meta, false, null);
+            // The slave's description in the device repository, which the update reads.
+            PELTELOR.ElreVia.Core.Device.IDeviceIdentification id = Tests.P028.Repository.Instance.ImportDevice(Path.Combine(_folder, "Slave.devdesc.xml"), null);
+            try
+            {
+                IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _slave);
+                IConnector connector = ((IDeviceObject)meta.Object).Connectors.Cast<IConnector>().Single(c => c.ModuleType == Sercos3Constants.SERCOSSLAVE_TYPE);
+                connector.HostParameterSet.GetParameter(Sercos3Constants.SERCOS_SLAVESERCOSADDRESS).Value = "5";
+                connector.HostParameterSet.GetParameter(Sercos3Constants.NUMBERPARAMSPHASE2).Value = "7";
+                SystemInstances.ObjectMgr.SetObject(meta, true, null);
+
+                string[] arguments;
+                IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(
+                    new[] { "device", "replace", _project.Handle.ToString(), id.Type.ToString(), id.Id, id.Version, _slave.ToString() }, out arguments);
+                command.ExecuteBatch(arguments);
+
+                // The read-only address is kept, not taken from the description; the count of the phase 2 parameters is set again from those that follow it.
+                Assert.Equal("5", Address(_slave, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS));
+                Assert.Equal("0", Address(_slave, Sercos3Constants.NUMBERPARAMSPHASE2));
+            }
+            finally
+            {
+                Tests.P028.Repository.Instance.RemoveDevice(id, null);
+            }
         }
 
         [Fact]

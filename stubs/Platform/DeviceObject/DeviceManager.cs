@@ -1,8 +1,9 @@
 // Stand-in for the platform's device manager (of the device object plug-in, which this repo holds
 // only a sliver of): the system instance for IDeviceManager. It answers from the device objects of
 // the open projects (the stand-in's GenericDeviceObject and any other IDeviceObject): their
-// information, parents and children, and buffers of the devices a predicate picks. Devices are
-// not plugged, updated or readdressed here, so those events are never raised.
+// information, parents and children, and buffers of the devices a predicate picks. It tells its
+// listeners of a device update (the device replace command); devices are not plugged or readdressed
+// here, so those events are never raised.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +26,25 @@ namespace PELTELOR.ElreVia.DeviceObject
         public event DeviceEventHandler DevicePlugged;
 
         public event DeviceAddressChangingEventHandler DeviceAddressChanging;
+
+        /// <summary>Tells the listeners that the device is about to be updated to the target; the reason of the first that refuses, else null.</summary>
+        internal Exception RaiseDeviceUpdating(int nProjectHandle, Guid objectGuid, IDeviceManagerInfo target)
+        {
+            var e = new DeviceCancelEventArgs { ProjectHandle = nProjectHandle, ObjectGuid = objectGuid, DeviceIdentification = target };
+            foreach (DeviceCancelEventHandler handler in DeviceUpdating == null ? new Delegate[0] : DeviceUpdating.GetInvocationList())
+            {
+                handler(this, e);
+                if (e.CancelReason != null)
+                    return e.CancelReason;
+            }
+            return null;
+        }
+
+        internal void RaiseDeviceUpdated(int nProjectHandle, Guid objectGuid, IDeviceIdentification target)
+        {
+            if (DeviceUpdated != null)
+                DeviceUpdated(this, new DeviceEventArgs { ProjectHandle = nProjectHandle, ObjectGuid = objectGuid, DeviceIdentification = target });
+        }
 
         public IDeviceManagerInfo CreateInfo(IDeviceObject device)
         {

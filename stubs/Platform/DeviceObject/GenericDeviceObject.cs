@@ -3,7 +3,8 @@
 // holding DeviceIdentification, DeviceInfo with AdditionalFiles, Attributes, DeviceParameterSet and
 // Connector elements with their HostParameterSet and Custom items) gives the identification, the information, the
 // types and the connectors with their parameters; the device keeps its description and its
-// parameters (values as edited, parameters added) when archived and read back. As an IO provider it
+// parameters (values as edited, parameters added) when archived and read back, and is updated to
+// another description with the update factories of the parts (Update). As an IO provider it
 // stands above its parent connectors and below what its child connector plugs into.
 using System;
 using System.Collections.Generic;
@@ -438,9 +439,89 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return _stringTable; }
         }
 
+        private bool _bInUpdate;
+
+        /// <summary>True while the device is updated to another description.</summary>
         public bool IsInUpdate
         {
-            get { return false; }
+            get { return _bInUpdate; }
+        }
+
+        /// <summary>
+        /// Updates the device to another description (the text of its file): the device takes its
+        /// identification, information, connectors and parameters. The parameters of a connector
+        /// that both have are merged as the update factories that match the old connector decide:
+        /// each starts on the old connector; a parameter that both have keeps the value, comment
+        /// and mapping that the user could write (one that is read-only offline takes the new
+        /// description's), unless a factory merges it itself (then the old one stays as the factory
+        /// left it); a new parameter is added unless a factory refuses it; one that the new
+        /// description lacks stays; each factory ends on the new connector.
+        /// </summary>
+        public void Update(string stDescription, string stBaseFolder, IList<IUpdateDeviceParametersFactory> factories)
+        {
+            GenericDeviceObject updated = FromDescriptionText(stDescription, stBaseFolder);
+            var ends = new List<KeyValuePair<IUpdateDeviceParametersFactory, DeviceConnector>>();
+            _bInUpdate = true;
+            try
+            {
+                foreach (DeviceConnector connector in updated._liConnectors)
+                {
+                    DeviceConnector old = _liConnectors.FirstOrDefault(c => c.ConnectorId == connector.ConnectorId);
+                    if (old == null)
+                        continue;
+                    List<IUpdateDeviceParametersFactory> matching = factories.Where(f => f.GetMatch(this, old)).ToList();
+                    matching.ForEach(f => f.StartUpdateParameters(this, old));
+                    Merge(old._hostParameterSet, connector._hostParameterSet, matching);
+                    ends.AddRange(matching.Select(f => new KeyValuePair<IUpdateDeviceParametersFactory, DeviceConnector>(f, connector)));
+                }
+                Merge(_deviceParameterSet, updated._deviceParameterSet, new List<IUpdateDeviceParametersFactory>());
+                _stDescription = updated._stDescription;
+                _stBaseFolder = updated._stBaseFolder;
+                _device = null;
+                _liConnectors = updated._liConnectors;
+                _deviceParameterSet = updated._deviceParameterSet;
+                Link();
+                foreach (KeyValuePair<IUpdateDeviceParametersFactory, DeviceConnector> end in ends)
+                    end.Key.EndUpdateParameters(this, end.Value);
+            }
+            finally
+            {
+                _bInUpdate = false;
+            }
+        }
+
+        private static void Merge(DeviceParameterSet old, DeviceParameterSet updated, List<IUpdateDeviceParametersFactory> factories)
+        {
+            foreach (DeviceParameter parameter in updated._liParameters.ToList())
+            {
+                DeviceParameter previous = old._liParameters.FirstOrDefault(p => p.Id == parameter.Id);
+                if (previous == null)
+                {
+                    if (!factories.All(f => f.AddParameter(updated, parameter)))
+                        updated._liParameters.Remove(parameter);
+                }
+                else if (factories.All(f => f.MergeParameter(updated, previous, parameter)))
+                    KeepValue(previous, parameter);
+                else
+                    updated._liParameters[updated._liParameters.IndexOf(parameter)] = previous;
+            }
+            updated._liParameters.AddRange(old._liParameters.Where(p => updated._liParameters.All(q => q.Id != p.Id)));
+        }
+
+        /// <summary>The value, comment and mapping of a writable element of the same type, and of its sub-elements by name.</summary>
+        private static void KeepValue(DeviceDataElement previous, DeviceDataElement element)
+        {
+            if (previous._stType != element._stType || ((AccessRight)previous._nOfflineAccess & AccessRight.Write) != AccessRight.Write)
+                return;
+            element._stValue = previous._stValue;
+            element._stUserComment = previous._stUserComment;
+            element._ioMapping = previous._ioMapping;
+            foreach (DeviceDataElement sub in element._liSubElements)
+            {
+                DeviceDataElement before = previous._liSubElements.FirstOrDefault(p => p._stIdentifier == sub._stIdentifier);
+                if (before != null)
+                    KeepValue(before, sub);
+            }
         }
 
         public void UnplugDeviceFromSlot(Guid objectGuid)

@@ -1,4 +1,4 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): a device change that a listener may refuse.
 using System;
 using PELTELOR.ElreVia.DeviceObject;
 
@@ -12,9 +12,12 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public IDeviceManagerInfo DeviceIdentification { get; set; }
 
+        /// <summary>Why a listener refused the change; null while none did.</summary>
+        public Exception CancelReason { get; private set; }
+
         public void Cancel(Exception arg0)
         {
-            throw new NotImplementedException();
+            CancelReason = arg0;
         }
     }
 }

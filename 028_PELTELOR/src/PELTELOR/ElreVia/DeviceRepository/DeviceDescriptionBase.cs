@@ -625,7 +625,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 		
 		#region Helper Methods
 
-		internal string ReadRawXml()
+		public string ReadRawXml()
 		{
 			string returnval = string.Empty;
 			if (this._location != null && this._identification != null)
