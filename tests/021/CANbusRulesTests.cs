@@ -70,6 +70,28 @@ namespace Tests.P021
             Create<IFdtCreateDevDescFactory3>("{01326E21-54DF-454e-B68C-98F7AD1D5F1F}");
         }
 
+        void Select(Guid device)
+        {
+            ((PELTELOR.ElreVia.Core.Host.Project)_project).SelectedSVNodes = new[] { SystemInstances.ObjectMgr.GetStructuredView(_project.Handle, new Guid("{D9B2B2CC-EA99-4c3b-AA42-1E5C49E65B84}")).GetNode(device) };
+        }
+
+        [Fact]
+        public void AModuleOfARemoteDeviceCannotBeDisabledWhileTheRemoteDeviceCan()
+        {
+            Guid remote = _remote.MetaObject.ObjectGuid;
+            Guid module = SystemInstances.ObjectMgr.AddObject(_project.Handle, remote, Guid.NewGuid(),
+                GenericDeviceObject.FromDescription(Path.Combine(CANopenEditorTests.DataFolder, "Remote.devdesc.xml")), "Module", -1);
+            string[] arguments;
+            var command = ((PELTELOR.ElreVia.Core.Host.CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(new[] { "device", "disable" }, out arguments);
+            Select(module);
+            Assert.False(command.Enabled);
+            Assert.Throws<InvalidOperationException>(() => command.ExecuteBatch(arguments));
+            Select(remote);
+            command.ExecuteBatch(arguments);
+            Assert.True(((IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, remote).Object).Disable);
+            Assert.False(((IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, module).Object).Disable);
+        }
+
         [Fact]
         public void SettingTheNodeIdMovesTheCOBIDsThatFollowIt()
         {
