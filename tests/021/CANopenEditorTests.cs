@@ -70,6 +70,28 @@ namespace Tests.P021
         }
 
         [Fact]
+        public void TheFdtViewOfADtmDeviceShowsItsNodeIdAndTheDtmParametersAndSavesThem()
+        {
+            // A remote device that a DTM describes, below the CANopen manager.
+            var description = System.Xml.Linq.XDocument.Load(Path.Combine(DataFolder, "Remote.devdesc.xml"));
+            description.Root.Element("Device").Add(new System.Xml.Linq.XElement("Attributes",
+                new System.Xml.Linq.XElement("Attribute", new System.Xml.Linq.XAttribute("name", "dtmType"), "device"),
+                new System.Xml.Linq.XElement("Attribute", new System.Xml.Linq.XAttribute("name", "dtmProgID"), "Vendor.IODtm")));
+            Guid dtm = SystemInstances.ObjectMgr.AddObject(_project.Handle, _manager, Guid.NewGuid(), GenericDeviceObject.FromDescriptionText(description.ToString(), DataFolder), "Dtm", -1);
+            _frame.Show();
+            DeviceEditorView view = Open(dtm);
+            var fdt = Assert.IsType<PELTELOR.ElreVia.FdtIntegration.FdtView>(view.Pages.Single());
+            Assert.Equal("CANopen", fdt.Controls.Find("Protocol", true).Single().Text);
+            Assert.IsType<PELTELOR.ElreVia.DeviceEditorCANbus.Controls.AdditionalDtmParameter>(fdt.AdditionalControls.Single().Value);
+            fdt.BusAddress.Text = "200";
+            view.Save(true);
+            Assert.NotEqual(200u, CANConfigurationManager.GetNodeID(Read(dtm)));
+            fdt.BusAddress.Text = "9";
+            view.Save(true);
+            Assert.Equal(9u, CANConfigurationManager.GetNodeID(Read(dtm)));
+        }
+
+        [Fact]
         public void TheCANbusAndCANopenEditorsOpenOnTheirDevicesInTheFrame()
         {
             _frame.Show();

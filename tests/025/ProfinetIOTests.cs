@@ -101,6 +101,9 @@ namespace Tests.P025
                 // The slave's parameters page with its record data editor, registered on the device.
                 var page = Assert.IsType<PNIOSlaveParametersPage>(editorView.Pages.First(p => p is PNIOSlaveParametersPage));
                 Assert.NotNull(page.Controls.Find("_userParameter", true).OfType<PELTELOR.ElreVia.ProfinetIO.RecordDataEditor.UserParameterControl>().Single().Controller);
+                // The status page shows this part's online status control of the slave's connector.
+                var status = Assert.IsType<StatusPage>(editorView.Pages.Last());
+                Assert.Same(editorView, Assert.IsType<PELTELOR.ElreVia.ProfinetIO.OnlineStatus.StatusPageControl>(status.AdditionalControls.Single()).ConnectorEditorFrame);
             }
             finally
             {

@@ -5,8 +5,10 @@
 // factories (IDeviceEditorFactory) with the best match give for the whole device (each factory at the
 // top score, in the order the parts load), and before those, for a device that
 // allows direct communication, the pages of the best matching communication editor
-// (IDeviceCommunicationEditorFactory). The frame gives the editors the device's connectors: to read, the
-// device as stored; to modify, a copy taken from the object manager and stored on Save.
+// (IDeviceCommunicationEditorFactory). After the connector editors' pages come the FDT view of a device
+// that a DTM describes and the status page with the parts' additional controls, when there are some.
+// The frame gives the editors the device's connectors: to read, the device as stored; to modify, a
+// copy taken from the object manager and stored on Save.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -26,6 +28,8 @@ namespace PELTELOR.ElreVia.DeviceEditor
         private readonly List<IConnectorEditor> _editors = new List<IConnectorEditor>();
         private readonly List<IDeviceEditor> _deviceEditors = new List<IDeviceEditor>();
         private ICommunicationEditor _communicationEditor;
+        private PELTELOR.ElreVia.FdtIntegration.FdtView _fdtView;
+        private StatusPage _statusPage;
         private int _nProjectHandle = -1;
         private Guid _objectGuid = Guid.Empty;
         private IMetaObject _metaToModify;
@@ -127,6 +131,8 @@ namespace PELTELOR.ElreVia.DeviceEditor
             _editors.Clear();
             _deviceEditors.Clear();
             _communicationEditor = null;
+            _fdtView = null;
+            _statusPage = null;
             _tabs.TabPages.Clear();
             IDeviceObject device = GetDeviceObject(false);
             if (device == null)
@@ -174,6 +180,11 @@ namespace PELTELOR.ElreVia.DeviceEditor
                 editor.ConnectorEditorFrame = this;
                 _editors.Add(editor);
             }
+            if (PELTELOR.ElreVia.FdtIntegration.FdtView.IsDtmDevice(device))
+                _fdtView = new PELTELOR.ElreVia.FdtIntegration.FdtView(this, device);
+            var statusPage = new StatusPage(this, device, CreateFactories<IStatusPageAdditionalControlFactory>());
+            if (statusPage.AdditionalControls.Count > 0)
+                _statusPage = statusPage;
         }
 
         /// <summary>
@@ -191,7 +202,10 @@ namespace PELTELOR.ElreVia.DeviceEditor
                 devicePages = (_communicationEditor.Pages ?? new IEditorPage[0]).Concat(devicePages);
             foreach (IConnectorEditor editor in _editors)
                 editor.Reload();
-            foreach (IEditorPage page in devicePages.Concat(_editors.SelectMany(editor => editor.Pages ?? new IEditorPage[0])))
+            IEnumerable<IEditorPage> morePages = new IEditorPage[] { _fdtView, _statusPage };
+            if (_fdtView != null)
+                _fdtView.AdditionalControls.ToList().ForEach(control => control.Value.ReloadCustomParameter());
+            foreach (IEditorPage page in devicePages.Concat(_editors.SelectMany(editor => editor.Pages ?? new IEditorPage[0])).Concat(morePages))
             {
                 if (page == null || page.Control == null)
                     continue;
@@ -217,7 +231,7 @@ namespace PELTELOR.ElreVia.DeviceEditor
         }
 
         /// <summary>
-        /// Saves the communication editor, the device editors and each connector editor, then stores (bCommit) or gives up the device's copy.
+        /// Saves the communication editor, the device editors, each connector editor and the FDT view, then stores (bCommit) or gives up the device's copy.
         /// </summary>
         public void Save(bool bCommit)
         {
@@ -227,6 +241,8 @@ namespace PELTELOR.ElreVia.DeviceEditor
                 deviceEditor.Save(bCommit);
             foreach (IConnectorEditor editor in _editors)
                 editor.Save(bCommit);
+            if (_fdtView != null && bCommit)
+                _fdtView.Save();
             if (_metaToModify != null)
             {
                 IMetaObject meta = _metaToModify;

@@ -1,4 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's watchpoint monitor of a device editor page: it tells the page when to
+// start and stop monitoring the device's online values (while its application is logged in). The
+// stand-in's device editor edits offline: a started monitor waits, and Stop ends a monitoring that
+// was started.
 using System;
 
 namespace PELTELOR.ElreVia.DeviceEditor
@@ -16,12 +19,13 @@ namespace PELTELOR.ElreVia.DeviceEditor
 
         public void Stop()
         {
-            throw new NotImplementedException();
+            if (IsMonitoring && StopMonitoring != null)
+                StopMonitoring(this, EventArgs.Empty);
+            IsMonitoring = false;
         }
 
         public void Start()
         {
-            throw new NotImplementedException();
         }
     }
 }
