@@ -1,7 +1,8 @@
 // Stand-in for the platform's command that disables a device of a project, or enables a disabled
 // one again (batch words "device disable", on the device selected in the primary project's Devices
 // view). The part's factory (IHideDeviceDisableFactory) that matches the device best may hide the
-// switch: then the command is not offered for that device and refuses to run on it.
+// switch: then the command is disabled (and left out of a context menu) for that device and refuses
+// to run on it.
 using System;
 using System.Drawing;
 using System.Linq;
@@ -64,9 +65,10 @@ namespace PELTELOR.ElreVia.DeviceObject
             return new string[0];
         }
 
+        /// <summary>In the main menu always; in a context menu only where it may run.</summary>
         public bool IsVisible(bool bContextMenu)
         {
-            return Enabled;
+            return !bContextMenu || Enabled;
         }
 
         public void AddedToUI()
