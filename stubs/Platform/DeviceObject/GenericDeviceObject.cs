@@ -449,7 +449,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         /// <summary>
         /// Updates the device to another description (the text of its file): the device takes its
-        /// identification, information, connectors and parameters. The parameters of a connector
+        /// identification, information, connectors and parameters (a connector keeps its bus cycle and
+        /// mapping settings). The parameters of a connector
         /// that both have are merged as the update factories that match the old connector decide:
         /// each starts on the old connector; a parameter that both have keeps the value, comment
         /// and mapping that the user could write (one that is read-only offline takes the new
@@ -472,6 +473,8 @@ namespace PELTELOR.ElreVia.DeviceObject
                     List<IUpdateDeviceParametersFactory> matching = factories.Where(f => f.GetMatch(this, old)).ToList();
                     matching.ForEach(f => f.StartUpdateParameters(this, old));
                     Merge(old._hostParameterSet, connector._hostParameterSet, matching);
+                    connector._bNeedsBusCycle = old._bNeedsBusCycle;
+                    connector._bAlwaysMapping = old._bAlwaysMapping;
                     ends.AddRange(matching.Select(f => new KeyValuePair<IUpdateDeviceParametersFactory, DeviceConnector>(f, connector)));
                 }
                 Merge(_deviceParameterSet, updated._deviceParameterSet, new List<IUpdateDeviceParametersFactory>());
