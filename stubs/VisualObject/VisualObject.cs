@@ -1,13 +1,19 @@
 // Stand-in for the platform's visual object plug-in: a visualization of a project, the ordered
 // list of its visual elements (114's VisualElemList) and the text of its interface declaration,
 // stored with the object (the lines of the interface numbered by the object's id generator).
-// Element ids and instance names are handed out from counters kept with the object. Its hotkey configuration and language model guids are not in the stand-in (the
-// editor tolerates a visualization without them).
+// Element ids and instance names are handed out from counters kept with the object. Its hotkey
+// configuration is not in the stand-in (the editor tolerates a visualization without it). Its
+// language model is one function block by the visualization's name, under the guid of its inputs
+// function block (kept with the object): the interface's declarations and an instance of each
+// element of the list (its instance name and type).
 using System;
 using System.Drawing;
+using System.IO;
+using System.Xml;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.TextDocument;
 using PELTELOR.ElreVia.Utilities;
@@ -17,7 +23,7 @@ namespace PELTELOR.ElreVia.VisualObject
 {
     [TypeGuid("{6A9C5D3E-2B71-4F08-9E4A-C1D7B3F52A86}")]
     [StorageVersion("3.3.0.0")]
-    public class VisualObject : GenericObject2, IVisualObject5
+    public class VisualObject : GenericObject2, IVisualObject5, ILanguageModelProvider
     {
         /// <summary>The text document of the platform's text document plug-in (051).</summary>
         static readonly Guid TEXT_DOCUMENT = new Guid("{F3878285-8E4F-490b-BB1B-9ACBB7EB04DB}");
@@ -33,6 +39,10 @@ namespace PELTELOR.ElreVia.VisualObject
         private ITextDocument _interface = (ITextDocument)ComponentManager.Singleton.CreateInstance(TEXT_DOCUMENT);
 
         private IdGenerator _idGen = new IdGenerator();
+
+        [DefaultSerialization("InputsFBGuid")]
+        [StorageVersion("3.3.0.0")]
+        private Guid _gdInputsFB = Guid.NewGuid();
 
         [DefaultSerialization("ProfileCompatibilityId")]
         [StorageVersion("3.3.0.0")]
@@ -143,7 +153,32 @@ namespace PELTELOR.ElreVia.VisualObject
 
         public ILanguageModelGuidInfo LanguageModelGuidInfo
         {
-            get { return null; }
+            get { return new GuidInfo(this); }
+        }
+
+        /// <summary>The function block of the visualization: its interface and its elements' instances.</summary>
+        public string GetLanguageModel()
+        {
+            string stName = MetaObject == null ? "Visualization" : MetaObject.Name;
+            var stInterface = new System.Text.StringBuilder("FUNCTION_BLOCK " + stName + "\n" + _interface.Text + "\nVAR\n");
+            foreach (IVisualElem elem in _visualElemList)
+                stInterface.Append("\t" + elem.InstanceName + " : " + elem.TypeName + ";\n");
+            stInterface.Append("END_VAR\n");
+            var writer = new StringWriter();
+            using (var xml = new XmlTextWriter(writer))
+            {
+                xml.WriteStartElement("language-model");
+                xml.WriteAttributeString("application-id", ApplicationGuid.ToString());
+                xml.WriteAttributeString("object-id", MetaObject == null ? Guid.Empty.ToString() : MetaObject.ObjectGuid.ToString());
+                xml.WriteStartElement("pou");
+                xml.WriteAttributeString("id", XmlConvert.ToString(_gdInputsFB));
+                xml.WriteAttributeString("name", stName);
+                xml.WriteElementString("interface", stInterface.ToString());
+                xml.WriteElementString("body", string.Empty);
+                xml.WriteEndElement();
+                xml.WriteEndElement();
+            }
+            return writer.ToString();
         }
 
         public Guid Namespace
@@ -198,6 +233,34 @@ namespace PELTELOR.ElreVia.VisualObject
         public string GetPositionText(long nPosition)
         {
             return null;
+        }
+
+        /// <summary>The language model guids of the visualization: that of its inputs function block.</summary>
+        private class GuidInfo : ILanguageModelGuidInfo, IVisualizationLanguageModelGuidInfo2
+        {
+            readonly VisualObject _owner;
+
+            public GuidInfo(VisualObject owner)
+            {
+                _owner = owner;
+            }
+
+            public Guid VisuInputsFBGuid
+            {
+                get { return _owner._gdInputsFB; }
+            }
+
+            /// <summary>A new guid (the visualization's copy had kept that of its original).</summary>
+            public void Update()
+            {
+                _owner._gdInputsFB = Guid.NewGuid();
+            }
+
+            public void AssureAllNecessaryGuidsAvailable()
+            {
+                if (_owner._gdInputsFB == Guid.Empty)
+                    Update();
+            }
         }
 
         /// <summary>The ids of the interface's lines.</summary>

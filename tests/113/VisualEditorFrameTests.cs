@@ -10,6 +10,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Host;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.VisualEditor;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
@@ -115,23 +116,109 @@ namespace Tests.P113
     [Collection("Projects of the engine")]
     public class VisualEditorElementTests : Tests.P114.ElementProject
     {
-        [Fact]
-        public void TheAlignmentCommandsAlignTheSelectedElementsOfTheOpenVisualization()
+        /// <summary>A visualization of lamps (installed in the active profile) at these places.</summary>
+        Guid Lamps(params Rectangle[] places)
         {
             Install(new[] { "VisuFbElemLamp" }, Tests.P115.ElementLibrary.Lamp);
             var factory = (IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{C089B9CC-F170-4570-8EC0-F6ACF1116D4C}"));
-            var elems = new[] { new Rectangle(10, 20, 90, 30), new Rectangle(60, 80, 50, 40) }.Select((r, i) =>
+            return AddVisu(places.Select((r, i) =>
             {
                 var creator = factory.CreateInstance("VisuFbElemLamp");
                 ((IRectangularElementCreator)creator).Position = r;
                 return creator.CreateVisualElement("Lamp" + i);
-            }).ToArray();
-            Guid visu = AddVisu(elems);
+            }).ToArray());
+        }
+
+        static Rectangle[] Places(IVisualElemList elements)
+        {
+            return elements.Cast<IVisualElem>().Select(e => { var r = Rectangle.Empty; e.GetRect(ref r, false, false); return r; }).ToArray();
+        }
+
+        [Fact]
+        public void TheAlignmentCommandsAlignTheSelectedElementsOfTheOpenVisualization()
+        {
+            Guid visu = Lamps(new Rectangle(10, 20, 90, 30), new Rectangle(60, 80, 50, 40), new Rectangle(30, 150, 20, 20));
+            var edges = new (string, Func<Rectangle, int>)[] { ("alignright", r => r.Right), ("alignbottom", r => r.Bottom), ("alignhorizontalcenter", r => r.X + r.Width / 2),
+                ("alignverticalcenter", r => r.Y + r.Height / 2), ("alignleft", r => r.X), ("aligntop", r => r.Y) };
 
             // The frame is not shown: painting an element needs its generated code, and the placeholder for it the
             // platform's paint commands, neither here. The commands reach the editor through its element list tab.
-            VisualEditorFrameTests.InEditor(_project, visu, editor => VisualEditorFrameTests.Run("visual showelementlist", "visual selectall", "visual alignleft"), false);
-            Assert.Equal(new object[] { 10, 10 }, ReadVisu(visu).VisualElemList.Cast<IVisualElem>().Select(e => e.GetVisualElemMember("m_StaticPosition.iX").Value));
+            VisualEditorFrameTests.InEditor(_project, visu, editor =>
+            {
+                VisualEditorFrameTests.Run("visual showelementlist", "visual selectall");
+                foreach (var (stCommand, edge) in edges)
+                {
+                    VisualEditorFrameTests.Run("visual " + stCommand);
+                    Assert.Single(Places(((VisualEditor)editor.VisualEditor).CurrentVisualElemList).Select(edge).Distinct());
+                }
+            }, false);
+            Assert.Equal(new[] { new Rectangle(20, 130, 90, 30), new Rectangle(20, 130, 50, 40), new Rectangle(20, 130, 20, 20) }, Places(ReadVisu(visu).VisualElemList));
+        }
+
+        [Fact]
+        public void TheSizeCommandsGiveTheSelectedElementsTheSizeOfTheFirst()
+        {
+            Guid visu = Lamps(new Rectangle(10, 20, 90, 30), new Rectangle(60, 80, 50, 40));
+            VisualEditorFrameTests.InEditor(_project, visu, editor => VisualEditorFrameTests.Run("visual showelementlist", "visual selectall", "visual makesamewidth", "visual makesameheigth"), false);
+            Assert.Equal(new[] { new Rectangle(10, 20, 90, 30), new Rectangle(60, 80, 90, 30) }, Places(ReadVisu(visu).VisualElemList));
+        }
+
+        [Fact]
+        public void TheInputAssistantListsTheVisualizationsOfTheProject()
+        {
+            Guid visu = Lamps(new Rectangle(10, 20, 90, 30), new Rectangle(60, 80, 50, 40));
+            SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new VisualObjectFactory().Create(), "Main", -1);
+            var category = (IInputAssistantCategory)ComponentManager.Singleton.CreateInstance(new Guid("{B981DCD0-21EC-4768-9C1A-317F4AD7CD6C}"));
+            Assert.Equal(new[] { "Main", "Visu" }, category.GetItems(false, _project.Handle, visu).Select(i => i.Name));
+        }
+
+        [Fact]
+        public void TheLanguageModelOfTheVisualizationsIsUpdatedWithoutError()
+        {
+            Guid visu = Lamps(new Rectangle(10, 20, 90, 30), new Rectangle(60, 80, 50, 40));
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                VisualEditorFrameTests.InEditor(_project, visu, editor => VisualEditorFrameTests.Run("visual showelementlist", "visual updatelanguagemodel"), false);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.DoesNotContain("Error", output.ToString());
+        }
+
+        [Fact]
+        public void OnATargetVisuLightTheMembersOfElementsItDoesNotSupportAreRemoved()
+        {
+            Install(new[] { "VisuFbElemLamp", "VisuFbElemSimple" }, Tests.P115.ElementLibrary.Lamp, Declaration("VisuFbElemSimple"));
+            string stDescription = Path.Combine(_folder, "light.devdesc.xml");
+            File.WriteAllText(stDescription, "<DeviceDescription><Device><DeviceIdentification><Type>4102</Type><Id>0000 4711</Id><Version>3.5.16.0</Version>" +
+                "</DeviceIdentification><DeviceInfo><Name>Light</Name></DeviceInfo></Device></DeviceDescription>");
+            var device = PELTELOR.ElreVia.DeviceObject.GenericDeviceObject.FromDescription(stDescription);
+            var settings = (PELTELOR.ElreVia.Core.TargetSettings.TargetSettings)SystemInstances.TargetSettingsMgr.Settings.GetTargetSettingsById(device.DeviceIdentification);
+            settings.SetValue("visualization\\TargetConstraints\\TargetVisuLight", true);
+            settings.SetValue("visualization\\TargetConstraints\\TargetVisualElements\\AvailableElements", "Lamp");
+            Guid gdDevice = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), device, "Light", -1);
+            var factory = (IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{C089B9CC-F170-4570-8EC0-F6ACF1116D4C}"));
+            var visuObject = new VisualObjectFactory().Create() as VisualObject;
+            foreach (string stType in new[] { "VisuFbElemLamp", "VisuFbElemSimple" })
+            {
+                var creator = factory.CreateInstance(stType);
+                ((IRectangularElementCreator)creator).Position = new Rectangle(10, 20, 90, 30);
+                IVisualElem elem = creator.CreateVisualElement(stType);
+                ((IVisualElem6)elem).Id = visuObject.UniqueId;
+                visuObject.VisualElemList.Add(elem);
+            }
+            int[] before = visuObject.VisualElemList.Cast<IVisualElem5>().Select(e => e.MemberList.Count).ToArray();
+            Guid visu = SystemInstances.ObjectMgr.AddObject(_project.Handle, gdDevice, Guid.NewGuid(), visuObject, "Visu", -1);
+
+            VisualEditorFrameTests.InEditor(_project, visu, editor => VisualEditorFrameTests.Run("visual showelementlist", "visual removenotsupportedtargetvisulightproperties"), false);
+            int[] after = ReadVisu(visu).VisualElemList.Cast<IVisualElem5>().Select(e => e.MemberList.Count).ToArray();
+            Assert.Equal(before[0], after[0]);
+            Assert.InRange(after[1], 1, before[1] - 1);
         }
 
         static string Declaration(string stType) => "{attribute 'VisualElement'}\n{attribute 'Name' := '" + stType + "'}\n{attribute 'Category' := 'Special'}\n" +

@@ -1,18 +1,19 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the directions that
+// VisualEditor.AlignSelection's switch reads.
 namespace PELTELOR.ElreVia.VisualData
 {
     public class AlignmentType
     {
-        public static int VerticalCenter { get; set; }
+        public const int Left = 0;
 
-        public static int Left { get; set; }
+        public const int Right = 1;
 
-        public static int Right { get; set; }
+        public const int Top = 2;
 
-        public static int HorizontalCenter { get; set; }
+        public const int Bottom = 3;
 
-        public static int Bottom { get; set; }
+        public const int VerticalCenter = 4;
 
-        public static int Top { get; set; }
+        public const int HorizontalCenter = 5;
     }
 }
