@@ -15,8 +15,8 @@ namespace Tests.P114
     [Collection("Projects of the engine")]
     public class ElementTests : ElementProject
     {
-        const string Trace = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Trace'}\nFUNCTION_BLOCK VisuFbElemTrace IMPLEMENTS IVisualElement\nVAR_INPUT\n\tShowCursor : BOOL;\nEND_VAR\n";
-        const string RuntimeTrace = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Trace'}\nFUNCTION_BLOCK VisuFbElemRuntimeTrace IMPLEMENTS IVisualElement\nVAR_INPUT\n\tShowCursor : BOOL;\nEND_VAR\n";
+        internal const string Trace = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Trace'}\nFUNCTION_BLOCK VisuFbElemTrace IMPLEMENTS IVisualElement\nVAR_INPUT\n\tShowCursor : BOOL;\nEND_VAR\n";
+        internal const string RuntimeTrace = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Trace'}\nFUNCTION_BLOCK VisuFbElemRuntimeTrace IMPLEMENTS IVisualElement\nVAR_INPUT\n\tShowCursor : BOOL;\nEND_VAR\n";
 
         static readonly Guid VISUAL_ELEM_CREATOR_FACTORY = new Guid("{C089B9CC-F170-4570-8EC0-F6ACF1116D4C}");
 

@@ -65,18 +65,24 @@ namespace Tests.P115
         /// <summary>Writes a profile with these elements (e.g. ones that ElementLibrary.Identify made) into the source as an installation leaves it.</summary>
         internal static void WriteProfile(RepositorySource src, string stProfile, params VisualElementIdentification[] elements)
         {
+            var libraries = new LibrariesInformation();
+            libraries.Add(new SingleLibraryInformation(MainLibrary, VisuLibraryUsage.MainElementLibrary));
+            WriteProfile(src, stProfile, new ProfileInformation(libraries, null, null), elements);
+        }
+
+        /// <summary>Writes a profile with this information (its libraries and updates) and these elements.</summary>
+        internal static void WriteProfile(RepositorySource src, string stProfile, ProfileInformation info, params VisualElementIdentification[] elements)
+        {
             var profile = new VisualizationProfile(stProfile, src);
             string root = FileSystemRepositorySourceProfileWrapper.ProfileRelativePath(src, profile, "");
             var content = new RepositoryContent(src, elements, new IVisualElementInputInformation[0]);
-            var libraries = new LibrariesInformation();
-            libraries.Add(new SingleLibraryInformation(MainLibrary, VisuLibraryUsage.MainElementLibrary));
             var undo = new UndoManager();
             undo.DoAction(new CreateFolderAction(root));
             foreach (var element in elements)
                 undo.DoAction(new WriteElementFolderAction(root, element, undo));
             undo.DoAction(new WriteRepositoryInfoAction(Path.Combine(root, "repositoryinfo"), content, true));
             undo.DoAction(new WriteInputInformationAction(Path.Combine(root, "inputs"), content));
-            undo.DoAction(new WriteProfileInfoFileAction(Path.Combine(root, "profileinfo"), new ProfileInformation(libraries, null, null)));
+            undo.DoAction(new WriteProfileInfoFileAction(Path.Combine(root, "profileinfo"), info));
             undo.DoAction(new WriteFormatInfoFileAction(Path.Combine(root, "formatinfo"), 3, 3));
             undo.DoAction(new WriteTimeStampFileAction(Path.Combine(root, "timestamp"), DateTime.Now.Ticks));
             undo.DoAction(new WriteFormatInfoFileAction(Path.Combine(src.RootFolder, "formatinfo"), 1, 0));

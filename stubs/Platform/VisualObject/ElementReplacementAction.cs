@@ -1,6 +1,8 @@
 // Stand-in for the visual object plug-in's element replacement action (not in this repo): swaps
 // elements of a visualization for their replacements, found by their identification, at the top
-// of the element list or nested in a group, and swaps them back on undo.
+// of the element list or nested in a group, and swaps them back on undo. It works on the
+// visualization it was given where that is held for modification (as in a profile switch), else
+// it takes the object for modification itself.
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
@@ -13,15 +15,13 @@ namespace PELTELOR.ElreVia.VisualObject
     [TypeGuid("{84889670-b24e-47e5-abf6-76af2afeda47}")]
     public class ElementReplacementAction : IElementReplacementAction
     {
-        int _nProjectHandle;
-        Guid _objectGuid;
+        IMetaObject _moVisu;
         List<IVisualElem> _toDelete;
         List<IVisualElem> _toInsert;
 
         public void Initialize(IMetaObject moVisu, List<IVisualElem> lstElemToDelete, List<IVisualElem> lstElemToInsert)
         {
-            _nProjectHandle = moVisu.ProjectHandle;
-            _objectGuid = moVisu.ObjectGuid;
+            _moVisu = moVisu;
             _toDelete = lstElemToDelete;
             _toInsert = lstElemToInsert;
         }
@@ -56,7 +56,8 @@ namespace PELTELOR.ElreVia.VisualObject
         /// <summary>Puts each of these elements in the place of the element with its identification.</summary>
         void Replace(List<IVisualElem> replacements)
         {
-            IMetaObject mo = SystemInstances.ObjectMgr.GetObjectToModify(_nProjectHandle, _objectGuid);
+            bool bTake = !SystemInstances.ObjectMgr.IsObjectToModify(_moVisu);
+            IMetaObject mo = bTake ? SystemInstances.ObjectMgr.GetObjectToModify(_moVisu.ProjectHandle, _moVisu.ObjectGuid) : _moVisu;
             try
             {
                 IVisualElemList list = ((IVisualObject)mo.Object).VisualElemList;
@@ -73,7 +74,8 @@ namespace PELTELOR.ElreVia.VisualObject
             }
             finally
             {
-                SystemInstances.ObjectMgr.SetObject(mo, true, null);
+                if (bTake)
+                    SystemInstances.ObjectMgr.SetObject(mo, true, null);
             }
         }
 

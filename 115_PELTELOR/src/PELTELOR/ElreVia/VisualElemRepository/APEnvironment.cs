@@ -82,6 +82,10 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         public static IVisualSourcePosition2 CreateVisualSourcePosition() { return s_bag.Value.VisualSourcePositionProvider.Create(); }
 
+        public static IElementConverter CreateElementConverterRuntimeTraceToTrace() { return s_bag.Value.ElementConverterRuntimeTraceToTraceProvider.Create(); }
+
+        public static IElementConverter CreateElementConverterTraceToRuntimeTrace() { return s_bag.Value.ElementConverterTraceToRuntimeTraceProvider.Create(); }
+
         public static IArrayInfoUpdater TryCreateArrayInfoUpdater() { return TryCreate(s_bag.Value.ArrayInfoUpdaterProvider); }
 
         public static IConversionService TryCreateConversionService() { return TryCreate(s_bag.Value.ConversionServiceProvider); }

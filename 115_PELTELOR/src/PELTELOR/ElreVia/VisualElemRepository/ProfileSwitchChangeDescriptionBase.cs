@@ -1,10 +1,11 @@
 // Part 115's own class, missing from the first commit: an update that a library announces for a
 // switch to a profile holding it in a version at least ChangeVersion (stored with the profile's
-// update information). Executing it is the work of the library's update provider, a platform
-// component that this repository holds none of (see README).
+// update information). Executing it is the work of the library's update provider, the plug-in
+// that the update information names for the library (none is in this repository; see README).
 using System;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
@@ -50,9 +51,10 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         public string LibraryTitle { get { return _stLibraryTitle; } }
 
         /// <summary>Runs the update on the object through the library's update provider.</summary>
-        public void Execute(ProfileSwitchUpdateInformation updateInfo, IObject obj, bool bToNewer)
+        public virtual void Execute(ProfileSwitchUpdateInformation updateInfo, IObject obj, bool bToNewer)
         {
-            throw new NotSupportedException(string.Format("The update '{0}' of {1} needs its update provider, which is not available", _stUpdateName, _stLibraryTitle));
+            var provider = (IProfileSwitchUpdateProvider)ComponentManager.Singleton.CreateInstance(updateInfo.FindProvider(_stLibraryTitle, _stLibraryCompany));
+            provider.Execute(_bAffectsLibraries ? ProfileSwitchUpdaterType.UpdateLibraries : ProfileSwitchUpdaterType.UpdateVisualization, _stUpdateName, obj, bToNewer);
         }
     }
 }

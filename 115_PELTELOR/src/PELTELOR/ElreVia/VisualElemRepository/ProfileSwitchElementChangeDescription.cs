@@ -1,8 +1,11 @@
 // Part 115's own class, missing from the first commit: an update of a profile switch that an
 // element type of a library announces for the visualizations using it.
 using System;
+using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
@@ -24,5 +27,19 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         }
 
         public string ElementType { get { return _stElementType; } }
+
+        /// <summary>Runs the update on a visualization that uses the element type (nested elements too).</summary>
+        public override void Execute(ProfileSwitchUpdateInformation updateInfo, IObject obj, bool bToNewer)
+        {
+            var visu = obj as IVisualObject;
+            if (visu != null)
+            {
+                IFlatVisualElementList elements = APEnvironment.CreateFlatVisualElementWrapper();
+                elements.Initialize(visu.VisualElemList);
+                if (!elements.Cast<IVisualElem>().Any(e => string.Equals(e.TypeName, _stElementType, StringComparison.OrdinalIgnoreCase)))
+                    return;
+            }
+            base.Execute(updateInfo, obj, bToNewer);
+        }
     }
 }

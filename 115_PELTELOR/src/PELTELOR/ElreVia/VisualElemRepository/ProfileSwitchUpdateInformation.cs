@@ -41,6 +41,18 @@ namespace PELTELOR.ElreVia.VisualElemRepository
             _providers.Add(stName + "|" + stLocation + "|" + updateProviderGuid.ToString("B"));
         }
 
+        /// <summary>The type guid of the update provider of the library with this title and company (empty when none).</summary>
+        public Guid FindProvider(string stTitle, string stCompany)
+        {
+            foreach (string stProvider in _providers)
+            {
+                string[] parts = stProvider.Split('|');
+                if (string.Equals(parts[0], stTitle, StringComparison.OrdinalIgnoreCase) && string.Equals(parts[1], stCompany, StringComparison.OrdinalIgnoreCase))
+                    return new Guid(parts[2]);
+            }
+            return Guid.Empty;
+        }
+
         /// <summary>An id of the providers and updates: equal for the same update information.</summary>
         public long CalculateId()
         {

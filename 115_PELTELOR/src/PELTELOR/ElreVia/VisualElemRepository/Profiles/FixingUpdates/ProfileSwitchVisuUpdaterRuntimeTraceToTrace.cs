@@ -1,5 +1,7 @@
-// Part 115's own class, missing from the first commit: a one-time updater of the profile switch
-// (its element fix is not written; see ProfileSwitchUpdaterBase).
+// Part 115's own class, missing from the first commit: a one-time updater of the profile switch that
+// replaces the runtime trace elements of a visualization by trace elements (114's converter, which
+// the part's dependency bag holds for it) when the new profile has traces and no runtime traces.
+using PELTELOR.ElreVia.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles.FixingUpdates
 {
@@ -8,6 +10,16 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles.FixingUpdates
         public override int Ordinal
         {
             get { return 1030; }
+        }
+
+        public override bool IsToUpdate(IVisualObject vo)
+        {
+            return IsToReplace(vo, "VisuFbElemRuntimeTrace", "VisuFbElemTrace");
+        }
+
+        public override void Update(IVisualObject vo)
+        {
+            Replace(APEnvironment.CreateElementConverterRuntimeTraceToTrace(), vo);
         }
     }
 }
