@@ -221,6 +221,77 @@ namespace Tests.P113
             Assert.InRange(after[1], 1, before[1] - 1);
         }
 
+        /// <summary>
+        /// Installs the lamp from a library as the repository does it (its code converted into the profile's content
+        /// assembly), in a primary project that it activates the profile in, and runs the test on a visualization of two lamps.
+        /// </summary>
+        void WithLampsFromALibrary(Action<Guid> test)
+        {
+            const string stLibrary = "VisuElems, 4.0.0.0 (System)";
+            var libraries = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager11>();
+            PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repository = libraries.InsertRepository(0, _folder, "Tests113");
+            _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Tests113.project", new[] { ProjectAttributes.Primary });
+            SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject.ObjectGuid, new PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject(), "Workspace", -1);
+            string stConverterDevice = Tests.P028.Repository.Describe(_folder, "converter.devdesc.xml", "0000 0004", "3.3.2.0", "Converter");
+            File.WriteAllText(stConverterDevice, File.ReadAllText(stConverterDevice).Replace("<Type>4096<", "<Type>4097<"));
+            var converterDevice = Tests.P028.Repository.Instance.ImportDevice(stConverterDevice, null);
+            try
+            {
+                Tests.P115.ElementLibrary.Install(repository, _folder, stLibrary, Tests.P115.ElementLibrary.Interface, Tests.P115.ElementLibrary.Lamp);
+                _repository.InstallElement(_source, "Tests", stLibrary, stLibrary, "VisuFbElemLamp");
+                PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualProfileManager.Singleton.ActiveProfile = _source.AvailableProfiles.Single().Profile;
+                var factory = (IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{C089B9CC-F170-4570-8EC0-F6ACF1116D4C}"));
+                test(AddVisu(new[] { new Rectangle(10, 20, 90, 30), new Rectangle(60, 80, 50, 40) }.Select((r, i) =>
+                {
+                    var creator = factory.CreateInstance("VisuFbElemLamp");
+                    ((IRectangularElementCreator)creator).Position = r;
+                    return creator.CreateVisualElement("Lamp" + i);
+                }).ToArray()));
+            }
+            finally
+            {
+                Tests.P028.Repository.Instance.RemoveDevice(converterDevice, null);
+                libraries.RemoveRepository(repository, false);
+            }
+        }
+
+        [Fact]
+        public void TheEditorsSaveAfterAnEditStoresTheVisualizationOfElementsInstalledFromALibrary()
+        {
+            WithLampsFromALibrary(visu =>
+            {
+                VisualEditorFrameTests.InEditor(_project, visu, editor =>
+                {
+                    VisualEditorFrameTests.Run("visual showelementlist", "visual selectall", "visual alignright");
+                    editor.Save(true);
+                }, false);
+                Assert.True(_project.Save());
+                string stPath = _project.Path;
+                _project.Close();
+                _project = SystemInstances.Engine.Projects.OpenProject(stPath);
+                Assert.Equal(new[] { new Rectangle(20, 20, 90, 30), new Rectangle(60, 80, 50, 40) }, Places(ReadVisu(visu).VisualElemList));
+                // The converted elements know no static state: the editor marks them dynamic.
+                Assert.All(ReadVisu(visu).VisualElemList.Cast<IVisualElem8>(), e => Assert.Equal(false, e.GetVisualElemMember("__StaticElementMember").Value));
+            });
+        }
+
+        [Fact]
+        public void AVisualizationOfElementsInstalledFromALibraryIsPaintedInTheShownFrame()
+        {
+            WithLampsFromALibrary(visu => VisualEditorFrameTests.InEditor(_project, visu, editor =>
+            {
+                Application.DoEvents();
+                var visualEditor = (VisualEditor)editor.VisualEditor;
+                using (var bitmap = new Bitmap(visualEditor.Width, visualEditor.Height))
+                {
+                    visualEditor.DrawToBitmap(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
+                    // Each element paints its bounds (at 100 %): the left edges of both, the inside of the first.
+                    Assert.Equal(new[] { Color.Black.ToArgb(), Color.Black.ToArgb() }, new[] { bitmap.GetPixel(10, 35), bitmap.GetPixel(60, 100) }.Select(c => c.ToArgb()));
+                    Assert.NotEqual(Color.Black.ToArgb(), bitmap.GetPixel(50, 35).ToArgb());
+                }
+            }));
+        }
+
         static string Declaration(string stType) => "{attribute 'VisualElement'}\n{attribute 'Name' := '" + stType + "'}\n{attribute 'Category' := 'Special'}\n" +
             "FUNCTION_BLOCK " + stType + " IMPLEMENTS IVisualElement\nVAR_INPUT\n\tnValue : INT;\nEND_VAR\n";
 

@@ -158,6 +158,8 @@ namespace Tests.P115
                 Assert.Equal(new[] { "xState", "nColor" }, element.GenericElementTree.TypeNodes.Select(n => n.Name));
                 Assert.Equal("VisuFbElemLamp", _source.AvailableProfiles.Single(p => p.Profile.Name == "Tests").Content.Elements.Single().TypeName);
                 Assert.True(File.Exists(Path.Combine(_folder, "profiles", "Tests", "profileinfo")));
+                // The converted code of the profile's elements is its content assembly.
+                Assert.Equal(Path.Combine(_folder, "profiles", "Tests", "VisualElements.dll"), _source.AvailableProfiles.Single(p => p.Profile.Name == "Tests").Content.ContentAssembly);
 
                 Assert.Throws<VisualElementRepositoryNoVisuElementException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbPlain"));
                 Assert.Throws<VisualElementRepositoryElementNotFoundException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbElemNone"));

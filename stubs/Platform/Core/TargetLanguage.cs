@@ -1,10 +1,11 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): the languages that the code
+// converter converts to (distinct values, which the converter tells apart).
 namespace PELTELOR.ElreVia.Core
 {
     public class TargetLanguage
     {
-        public static object Java { get; set; }
+        public static readonly object Java = new TargetLanguage();
 
-        public static object CSharp { get; set; }
+        public static readonly object CSharp = new TargetLanguage();
     }
 }

@@ -79,6 +79,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository {
 					retval.TypesMap= new CodegenerationTypesMap(repositoryPersistentInfo.TypesMap);
 					typeNames = repositoryPersistentInfo.ElementsIndex.RegisteredTypeNames;
 					retval.ConvertedCodeDrawingMode= repositoryPersistentInfo.ConvertedCodeDrawingMode;
+					retval.ContentAssembly= ContentAssemblyPath;
 					retval.CategoriesMap= new PredefinedPropertiesCategoriesMap(repositoryPersistentInfo.CategoriesMap, repositoryPersistentInfo.CategoryDefaultValues);
 					if (repositoryPersistentInfo.CategoriesLibraryPaths != null)
 					{
@@ -334,6 +335,17 @@ namespace PELTELOR.ElreVia.VisualElemRepository {
 				false,	// fUseDesignerDll
 				out projectId,
 				out stInterfaceVersion);
+
+			// The converted code is the profile's content assembly.
+			undoMan.DoAction(new AssignGenericAction<string>(_reposProfile._Content, _reposProfile._Content.ContentAssembly, ContentAssemblyPath, (c, st) => c.ContentAssembly = st));
+		}
+
+		/// <summary>The content assembly in the profile folder, or null when there is none.</summary>
+		string ContentAssemblyPath {
+			get {
+				string stAssembly= Path.Combine(ProfileRootPath, "VisualElements.dll");
+				return AuthFile.Exists(stAssembly) ? stAssembly : null;
+			}
 		}
 
 		void UpdateAndWriteProfileInformation(IRepositoryContent2 content, UndoManager undoMan, LibraryPlaceholderDefinitions placeholdersToDefine, out bool bDoCodeConversion) 

@@ -281,16 +281,14 @@ namespace PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter
         }
 
         /// <summary>
-        /// Copies the generated file into the profile folder through the undo manager. The file
-        /// name is taken after the last backslash; if there is none, LastIndexOf returns -1 and the
-        /// whole path is used as the name.
+        /// Copies the generated file into the profile folder through the undo manager, under its
+        /// file name.
         /// </summary>
         private void CopyFileUndoable(string stSourceFilePath, string stProfileRootPath)
         {
             if(stSourceFilePath != null)
             {
-                int iPos = stSourceFilePath.LastIndexOf("\\");
-                string stFileName = stSourceFilePath.Substring(iPos + 1);
+                string stFileName = Path.GetFileName(stSourceFilePath);
                 string stTargetFileName = System.IO.Path.Combine(stProfileRootPath,stFileName);
                 // An existing target is first removed as its own undoable action, so undoing
                 // brings the previous file back before the copy is undone.
