@@ -231,7 +231,6 @@ namespace Tests.P113
             var libraries = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager11>();
             PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repository = libraries.InsertRepository(0, _folder, "Tests113");
             _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Tests113.project", new[] { ProjectAttributes.Primary });
-            SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject.ObjectGuid, new PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject(), "Workspace", -1);
             string stConverterDevice = Tests.P028.Repository.Describe(_folder, "converter.devdesc.xml", "0000 0004", "3.3.2.0", "Converter");
             File.WriteAllText(stConverterDevice, File.ReadAllText(stConverterDevice).Replace("<Type>4096<", "<Type>4097<"));
             var converterDevice = Tests.P028.Repository.Instance.ImportDevice(stConverterDevice, null);
