@@ -12,8 +12,8 @@ namespace PELTELOR.ElreVia.GVLEditor
 	{
 		/// <summary>
 		/// Declares in the edited persistent variable list the instance path of each variable that
-		/// a function block instance declares PERSISTENT and that the list does not hold yet. Needs
-		/// a compiled application.
+		/// a program or a function block instance declares PERSISTENT and that the list does not
+		/// hold yet. Needs a compiled application.
 		/// </summary>
 		public void ExecuteBatch(string[] arguments)
 		{
@@ -60,8 +60,6 @@ namespace PELTELOR.ElreVia.GVLEditor
 			var declarations = new List<MyVarDeclaration>();
 			foreach (ISignature signature in compileContext.AllSignatures)
 			{
-				if (!signature.GetFlag(SignatureFlag.KeepOnline))
-					continue;
 				IVariable[] foundVar;
 				ISignature[] foundSignature;
 				string[] instancePaths = compileContext.InstancePaths(signature, out foundVar, out foundSignature);

@@ -172,7 +172,7 @@ namespace PELTELOR.ElreVia.InputAssistant
 		{
 			if (signature == null)
 				return false;
-			if (signature.POUType != Operator.Method && signature.POUType != Operator.METHOD)
+			if (signature.POUType != Operator.Method)
 				return false;
 			return signCurrent == null || signCurrent.ObjectGuid != signature.ObjectGuid;
 		}
@@ -269,7 +269,6 @@ namespace PELTELOR.ElreVia.InputAssistant
 				case Operator.Property:
 					return "PROPERTY";
 				case Operator.Method:
-				case Operator.METHOD:
 					return "METHOD";
 				default:
 					return op.ToString().ToUpperInvariant();
@@ -283,24 +282,17 @@ namespace PELTELOR.ElreVia.InputAssistant
 				return string.Empty;
 			switch (signature.POUType)
 			{
-				case Operator.prg:
 				case Operator.Program:
-				case Operator.PROGRAM:
 					return "PROGRAM";
-				case Operator.fb:
 				case Operator.FB:
-				case Operator.FUNCTION_BLOCK:
 					return "FUNCTION_BLOCK";
-				case Operator.fun:
 				case Operator.Function:
-				case Operator.FUNCTION:
 					return "FUNCTION";
 				case Operator.act:
 				case Operator.Action:
 				case Operator.ACTION:
 					return "ACTION";
 				case Operator.Method:
-				case Operator.METHOD:
 					return "METHOD";
 				case Operator.Property:
 					return "PROPERTY";

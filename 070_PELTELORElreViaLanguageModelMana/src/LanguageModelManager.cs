@@ -1,11 +1,14 @@
 // Stand-in for the rest of the platform's language model manager (the compiler and language model,
 // which this repo holds only AddressInfoBase of): the system instance that the host creates for
-// ILanguageModelManager. Compile leaves the application to the compiler stand-in and hands its
-// context to the listeners that add language models late; the precompile contexts are the compiler
-// stand-in's of the open projects (the libraries' and the projects' own POUs, read from their
-// declarations), with their signatures, variables and bases. It knows no other application,
-// context, signature or variable: queries answer null or empty, and the language models handed in
-// are not built. Its scanners and parsers are the platform stand-in's plain ones.
+// ILanguageModelManager. Compile raises BeforeCompile (whose listeners check the project and put
+// their errors into the compiler's message category), leaves the application to the compiler
+// stand-in unless an error was reported, hands its context to the listeners that add language
+// models late and raises AfterCompile. The precompile contexts are the compiler stand-in's of the
+// open projects (the libraries', the projects' applications' and the objects below no application,
+// read from their declarations), with their signatures, variables, methods and bases; signatures,
+// methods, variables and contexts are found in them. It knows no download, online or compiled code
+// queries: those answer null or empty, and the language models handed in are not built. Its
+// scanners and parsers are the platform stand-in's plain ones.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +17,8 @@ using PELTELOR.ElreVia.Core.Controls;
 using PELTELOR.ElreVia.TraceObject;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel.Compiler;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Utilities;
 
@@ -87,11 +92,42 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return new ISignature[0];
         }
 
-        /// <summary>The precompile contexts of the open projects: the libraries' only when asked for.</summary>
+        /// <summary>
+        /// The precompile contexts of the open projects: of each library (only when asked for), and
+        /// of each project's objects below no application and of each of its applications.
+        /// </summary>
         public IPreCompileContext[] AllPreCompileContexts(bool bSearchInResources, bool bSearchInLibraries)
         {
-            return SystemInstances.Engine.Projects.Projects.Where(p => bSearchInLibraries || !p.Library)
-                .Select(p => (IPreCompileContext)new PELTELOR.ElreVia.Core.LanguageModel.Compiler.PreCompileContext(p)).ToArray();
+            var contexts = new List<IPreCompileContext>();
+            foreach (IProject project in SystemInstances.Engine.Projects.Projects.Where(p => bSearchInLibraries || !p.Library))
+            {
+                contexts.Add(new PreCompileContext(project, Guid.Empty));
+                if (!project.Library)
+                    contexts.AddRange(ApplicationsOf(project).Select(app => new PreCompileContext(project, app)));
+            }
+            return contexts.ToArray();
+        }
+
+        static IEnumerable<Guid> ApplicationsOf(IProject project)
+        {
+            IObjectManager objectMgr = SystemInstances.ObjectMgr;
+            return objectMgr.GetAllObjects(project.Handle)
+                .Where(g => typeof(PELTELOR.ElreVia.ApplicationObject.IApplicationObject).IsAssignableFrom(objectMgr.GetMetaObjectStub(project.Handle, g).ObjectType));
+        }
+
+        /// <summary>The open project that holds the object; the primary project for Guid.Empty; null for none.</summary>
+        static IProject ProjectOf(Guid objectGuid)
+        {
+            if (objectGuid == Guid.Empty)
+                return SystemInstances.Engine.Projects.PrimaryProject;
+            return SystemInstances.Engine.Projects.Projects.FirstOrDefault(p => SystemInstances.ObjectMgr.ExistsObject(p.Handle, objectGuid));
+        }
+
+        /// <summary>The context of an object: of the application it stands below, else of its project's objects below no application.</summary>
+        static PreCompileContext ContextOf(Guid objectGuid)
+        {
+            IProject project = ProjectOf(objectGuid);
+            return project == null ? null : new PreCompileContext(project, objectGuid == Guid.Empty ? Guid.Empty : PreCompileContext.ApplicationOf(project.Handle, objectGuid));
         }
 
         public ICompileContext GetCompileContext(Guid applicationGuid)
@@ -99,9 +135,18 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompileContext.Find(applicationGuid);
         }
 
+        /// <summary>
+        /// The context of the application; for another object (a PLC logic) or Guid.Empty the one of
+        /// the objects below no application; null when no open project holds the object.
+        /// </summary>
         public IPreCompileContext GetPrecompileContext(Guid applicationGuid)
         {
-            return null;
+            IProject project = ProjectOf(applicationGuid);
+            if (project == null)
+                return null;
+            bool bApplication = applicationGuid != Guid.Empty &&
+                typeof(PELTELOR.ElreVia.ApplicationObject.IApplicationObject).IsAssignableFrom(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, applicationGuid).ObjectType);
+            return new PreCompileContext(project, bApplication ? applicationGuid : Guid.Empty);
         }
 
         Guid ILanguageModelManager9.GetCompileContextGuidByName(string stName, string stVersion) { return Guid.Empty; }
@@ -110,8 +155,27 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         IPreCompileContext[] ILanguageModelManager9.PrecompileContexts { get { return AllPreCompileContexts(false, false); } }
 
+        /// <summary>The signature of the object with the context that holds it; null for an object without one.</summary>
         public ISignature FindSignature(Guid objectGuid, out IPreCompileContext context)
         {
+            PreCompileContext found = objectGuid == Guid.Empty ? null : ContextOf(objectGuid);
+            ISignature signature = found == null ? null : found.GetSignature(objectGuid);
+            context = signature == null ? null : found;
+            return signature;
+        }
+
+        /// <summary>The signature with the precompile id in any context, with that context.</summary>
+        static ISignature FindSignature(int nId, out IPreCompileContext context)
+        {
+            foreach (PreCompileContext candidate in SystemInstances.LanguageModelMgr.AllPreCompileContexts(true, true).OfType<PreCompileContext>())
+            {
+                ISignature signature = candidate.GetSignatureById(nId);
+                if (signature != null)
+                {
+                    context = candidate;
+                    return signature;
+                }
+            }
             context = null;
             return null;
         }
@@ -269,9 +333,11 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return Guid.Empty;
         }
 
+        /// <summary>The name of the application object; null for an object no open project holds.</summary>
         public string GetApplicationNameByGuid(object applicationGuid)
         {
-            return null;
+            IProject project = applicationGuid is Guid && (Guid)applicationGuid != Guid.Empty ? ProjectOf((Guid)applicationGuid) : null;
+            return project == null ? null : SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, (Guid)applicationGuid).Name;
         }
 
         string ILanguageModelManager16.GetApplicationNameByGuid(Guid applicationGuid, bool bWithDevice)
@@ -279,9 +345,14 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return GetApplicationNameByGuid(applicationGuid);
         }
 
+        /// <summary>The methods of the signature and of its bases (a method of a base that the signature overrides once).</summary>
         public ISignature2[] GetAllMethods(ISignature2 signature)
         {
-            return new ISignature2[0];
+            var methods = new List<ISignature2>();
+            var seen = new HashSet<ISignature>();
+            for (ISignature s = signature; s != null && seen.Add(s); s = s.BaseSignature as ISignature)
+                methods.AddRange(s.SubSignatures.OfType<ISignature2>().Where(m => !methods.Any(known => string.Equals(known.Name, m.Name, StringComparison.OrdinalIgnoreCase))));
+            return methods.ToArray();
         }
 
         /// <summary>The variables of the signature and of its bases.</summary>
@@ -326,18 +397,35 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         }
 
         /// <summary>
-        /// The compiler stand-in compiles the application of the primary project; false without
-        /// one. The language models that the listeners add late are kept with the compile context.
+        /// The compiler stand-in compiles the application of the primary project (Guid.Empty: its
+        /// objects below no application); false without one, or when a listener of BeforeCompile
+        /// reported an error (into the compiler's message category or the event's messages). The
+        /// language models that the listeners add late are kept with the compile context.
         /// </summary>
         public bool Compile(Guid applicationGuid)
         {
             IProject project = SystemInstances.Engine.Projects.PrimaryProject;
-            if (project == null || !SystemInstances.ObjectMgr.ExistsObject(project.Handle, applicationGuid))
+            if (project == null || (applicationGuid != Guid.Empty && !SystemInstances.ObjectMgr.ExistsObject(project.Handle, applicationGuid)))
                 return false;
-            var context = PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompileContext.Compile(project.Handle, applicationGuid);
-            if (AddLateLanguageModel != null)
-                AddLateLanguageModel(this, new AddLanguageModelEventArgs { ApplicationGuid = applicationGuid, LanguageModelList = context });
-            return true;
+            var messages = new PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompilerMessageCategory();
+            SystemInstances.MessageStorage.ClearMessages(messages);
+            var args = new BeforeCompileEventArgs { ApplicationGuid = applicationGuid };
+            if (BeforeCompile != null)
+                BeforeCompile(this, args);
+            foreach (PELTELOR.ElreVia.Core.Messages.IMessage message in args.Messages.OfType<PELTELOR.ElreVia.Core.Messages.IMessage>())
+                SystemInstances.MessageStorage.AddMessage(messages, message);
+            bool bErrors = (SystemInstances.MessageStorage.GetMessages(messages) ?? new PELTELOR.ElreVia.Core.Messages.IMessage[0])
+                .Any(m => m.Severity == PELTELOR.ElreVia.Core.Messages.Severity.Error || m.Severity == PELTELOR.ElreVia.Core.Messages.Severity.FatalError || m.Severity == PELTELOR.ElreVia.Core.Messages.Severity.Fatal);
+            if (!bErrors)
+            {
+                var context = PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompileContext.Compile(project.Handle, applicationGuid);
+                // Late language models belong to an application; the objects below none get none.
+                if (AddLateLanguageModel != null && applicationGuid != Guid.Empty)
+                    AddLateLanguageModel(this, new AddLanguageModelEventArgs { ApplicationGuid = applicationGuid, LanguageModelList = context });
+            }
+            if (AfterCompile != null)
+                AfterCompile(this, args);
+            return !bErrors;
         }
 
         public bool GenerateCode(object applicationGuid, bool arg1, bool arg2)
@@ -370,10 +458,10 @@ namespace PELTELOR.ElreVia.LanguageModelManager
         {
         }
 
-        /// <summary>Nothing is compiled, so no compile left messages.</summary>
+        /// <summary>The messages of the last compile (the compiler's message category).</summary>
         public PELTELOR.ElreVia.Core.Messages.IMessage[] GetCompilerMessages(Guid applicationGuid)
         {
-            return new PELTELOR.ElreVia.Core.Messages.IMessage[0];
+            return (SystemInstances.MessageStorage.GetMessages(new PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompilerMessageCategory()) ?? new PELTELOR.ElreVia.Core.Messages.IMessage[0]).ToArray();
         }
 
         public IExprement FindExpressionAtSourcePosition(ISourcePosition position, object expression, out IPreCompileContext context)
@@ -422,9 +510,9 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return new ISignature[0];
         }
 
-        // What the library manager's editor (071) and the input assistant ask through
-        // ILanguageModelManager21 and 22: without a compiler there are no signatures, variables or
-        // contexts, and nothing is hidden.
+        // What the library manager's editor (071), the input assistant and the cross references ask
+        // through ILanguageModelManager21 and 22: signatures, variables, methods and contexts are
+        // found in the precompile contexts; nothing is hidden.
 
         event EventHandler ILanguageModelManager22.AfterClearAll { add { } remove { } }
 
@@ -436,19 +524,36 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         IExprement ILanguageModelManager21.FindExpressionAtSourcePosition(object position, object expression, out IPreCompileContext context) { context = null; return null; }
 
-        ISignature[] ILanguageModelManager21.FindSignaturesByName(int nProjectHandle, Guid applicationGuid, Guid callingObjectGuid, string stName) { return new ISignature[0]; }
+        /// <summary>The signatures of that name as the calling object sees them: its own context's first, then any other's.</summary>
+        ISignature[] ILanguageModelManager21.FindSignaturesByName(int nProjectHandle, Guid applicationGuid, Guid callingObjectGuid, string stName)
+        {
+            PreCompileContext own = ContextOf(callingObjectGuid);
+            ISignature[] found = own == null ? new ISignature[0] : own.FindSignature(stName);
+            return found.Length > 0 ? found : AllPreCompileContexts(true, true).SelectMany(c => c.FindSignature(stName)).ToArray();
+        }
 
-        ISignature[] ILanguageModelManager21.FindSignaturesByName(int nProjectHandle, Guid objectGuid, string stName) { return new ISignature[0]; }
+        ISignature[] ILanguageModelManager21.FindSignaturesByName(int nProjectHandle, Guid objectGuid, string stName)
+        {
+            return ((ILanguageModelManager21)this).FindSignaturesByName(nProjectHandle, Guid.Empty, objectGuid, stName);
+        }
 
-        ISignature2[] ILanguageModelManager21.GetAllMethods(ISignature6 signature, object applicationGuid) { return new ISignature2[0]; }
+        ISignature2[] ILanguageModelManager21.GetAllMethods(ISignature6 signature, object applicationGuid) { return GetAllMethods(signature); }
 
-        IVariable2[] ILanguageModelManager21.GetAllVariables(ISignature2 signature, Guid applicationGuid) { return new IVariable2[0]; }
+        IVariable2[] ILanguageModelManager21.GetAllVariables(ISignature2 signature, Guid applicationGuid) { return GetAllVariables(signature); }
 
-        ISignature2 ILanguageModelManager21.GetBaseSignature(ISignature2 signature, object applicationGuid) { return null; }
+        ISignature2 ILanguageModelManager21.GetBaseSignature(ISignature2 signature, object applicationGuid) { return GetBaseSignature(signature); }
 
-        IPreCompileContext ILanguageModelManager21.GetPrecompileContextOfSignature(object signature) { return null; }
+        IPreCompileContext ILanguageModelManager21.GetPrecompileContextOfSignature(object signature)
+        {
+            IPreCompileContext context;
+            return signature is ISignature ? (FindSignature(((ISignature)signature).ObjectGuid, out context) != null ? context : FindSignature(((ISignature)signature).Id, out context) != null ? context : null) : null;
+        }
 
-        ISignature6 ILanguageModelManager21.GetSignatureForPrecompileID(int nPrecompileId) { return null; }
+        ISignature6 ILanguageModelManager21.GetSignatureForPrecompileID(int nPrecompileId)
+        {
+            IPreCompileContext context;
+            return FindSignature(nPrecompileId, out context) as ISignature6;
+        }
 
         bool ILanguageModelManager21.IsHiddenVariable(ISignature signature, IVariable variable, GUIHidingFlags flags) { return false; }
 
@@ -462,9 +567,16 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         bool ILanguageModelManager22.CanConvertRaw(object rawValue, object baseType, Guid applicationGuid, ByteOrder byteOrder) { return false; }
 
-        ISignature ILanguageModelManager22.FindSignature(object objectGuid, out IPreCompileContext context) { context = null; return null; }
+        ISignature ILanguageModelManager22.FindSignature(object objectGuid, out IPreCompileContext context)
+        {
+            context = null;
+            return objectGuid is Guid ? FindSignature((Guid)objectGuid, out context) : null;
+        }
 
-        IPreCompileContext ILanguageModelManager22.GetPrecompileContextOfSignature(ISignature6 signature) { return null; }
+        IPreCompileContext ILanguageModelManager22.GetPrecompileContextOfSignature(ISignature6 signature)
+        {
+            return ((ILanguageModelManager21)this).GetPrecompileContextOfSignature(signature);
+        }
 
         IVarRef ILanguageModelManager22.GetVarReference(Guid applicationGuid, object variableName) { return null; }
 

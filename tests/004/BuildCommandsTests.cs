@@ -38,21 +38,55 @@ namespace Tests.P004
             ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(words, out arguments).ExecuteBatch(arguments);
         }
 
-        [Fact]
-        public void GenerateExtLibM4StopsWithAnErrorWhenTheProjectDoesNotCompile()
+        static string RunAndPrint(params string[] words)
         {
             TextWriter console = Console.Out;
             var output = new StringWriter();
             Console.SetOut(output);
             try
             {
-                Run("project", "generateextlibm4", "Path=" + _folder, "Name=Lib", "C=True");
+                Run(words);
             }
             finally
             {
                 Console.SetOut(console);
             }
-            Assert.Contains("Error: Err M4 Compile Errors", output.ToString());
+            return output.ToString();
+        }
+
+        void AddPOU(string stName, string stDeclaration)
+        {
+            SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), POUObjectTests.CreatePOU(stDeclaration, PELTELOR.ElreVia.POUObject.POULevel.Program), stName, -1);
+        }
+
+        [Fact]
+        public void GenerateExtLibM4WritesTheInterfaceOfTheLibrarysFunctionBlocksAndFunctions()
+        {
+            AddPOU("Counter", "FUNCTION_BLOCK Counter\nVAR_INPUT\n\tbEnable : BOOL;\nEND_VAR\nVAR_OUTPUT\n\tnValue : INT;\nEND_VAR\nVAR\n\tarrHistory : ARRAY [0..9] OF INT;\nEND_VAR\n");
+            AddPOU("Scale", "FUNCTION Scale : REAL\nVAR_INPUT\n\tx : INT;\nEND_VAR\n");
+            AddPOU("Main", "PROGRAM Main\nVAR\n\tc : Counter;\nEND_VAR\n");
+            AddPOU("Hidden", "{attribute 'm4export_hide'}\nFUNCTION_BLOCK Hidden\n");
+            RunAndPrint("project", "generateextlibm4", "Path=" + _folder, "Name=Lib", "C=True");
+            string m4 = File.ReadAllText(Path.Combine(_folder, "LibItf.m4"));
+            Assert.Contains("define(`Counter_PARAMETERS', `VAR_INPUT bEnable BOOL, VAR_OUTPUT nValue INT, VAR arrHistory ARRAY [0..9] OF INT')dnl", m4);
+            Assert.Contains("define(`Scale_RESULT', `REAL')dnl", m4);
+            Assert.DoesNotContain("Main", m4);
+            Assert.DoesNotContain("Hidden", m4);
+            string c = File.ReadAllText(Path.Combine(_folder, "LibItf.h"));
+            Assert.Contains("\tint16_t arrHistory[10];\n} Counter_t;\nvoid Counter(Counter_t *p);", c);
+            Assert.Contains("\tint16_t x;\n\tfloat Scale;\n} Scale_t;", c);
+        }
+
+        [Fact]
+        public void GenerateExtLibM4StopsWithAnErrorWhenTheLicenceRefusesTheProject()
+        {
+            // The licence (Lite, no key) allows no DNP3 client: the compile is refused, nothing is written.
+            AddPOU("Counter", "FUNCTION_BLOCK Counter\n");
+            string stDescription = Path.Combine(_folder, "Client.devdesc.xml");
+            File.WriteAllText(stDescription, "<DeviceDescription><Device><DeviceIdentification><Type>4102</Type><Id>1026 8002</Id><Version>1.0.0.0</Version>"
+                + "</DeviceIdentification><DeviceInfo><Name>DNP3 Client</Name></DeviceInfo></Device></DeviceDescription>");
+            SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), PELTELOR.ElreVia.DeviceObject.GenericDeviceObject.FromDescription(stDescription), "Client", -1);
+            Assert.Contains("Error: Err M4 Compile Errors", RunAndPrint("project", "generateextlibm4", "Path=" + _folder, "Name=Lib", "C=True"));
             Assert.Empty(Directory.GetFiles(_folder, "*.m4"));
         }
 

@@ -103,12 +103,19 @@ namespace Tests.P060
         }
 
         [Fact]
-        public void WithoutALicenceKeyTheLicenceCheckRefusesTheProtocolDevices()
+        public void WithoutALicenceKeyTheLicenceCheckRefusesTheCompileOfAProjectWithAProtocolDevice()
         {
             // No key is read: the licence is the host's only product, "Lite", which allows no DNP3 client.
-            _devices.Add(Guid.Empty, "Client", "1026 8002", null, "Pelrito.DNP3_CLIENT", typeof(Dnp3.Client.Bindings.Dnp3ClientBinding));
+            Guid plcLogic = SystemInstances.ObjectMgr.AddObject(_devices.Project.Handle, Guid.Empty, Guid.NewGuid(), Create("{40b404f9-e5dc-42c6-907f-c89f4a517386}"), "Plc Logic", -1);
+            _devices.Project.ActiveApplication = SystemInstances.ObjectMgr.AddObject(_devices.Project.Handle, plcLogic, Guid.NewGuid(), Create("{ECADC42E-716E-4ff3-A93C-0CD143F9743F}"), "Application", -1);
             var compile = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.Core.Messages.IMessageCategory>(CodeBase.Guids.ComponentGuids.CompileMessageCategoryGuid);
-            typeof(Hadron.ProjectConstraintsVerifier).GetMethod("VerifyLicense", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { _devices.Project.Handle });
+            Guid application = _devices.Project.ActiveApplication;
+            Assert.True(((PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(application));
+            // The compile rewrote the controller's programs in the application.
+            Assert.NotNull(CodeBase.Extensions.ObjectManagerExtension.GetFirstObject<PELTELOR.ElreVia.POUObject.IPOUObject>(SystemInstances.ObjectMgr, _devices.Project.Handle, "AlarmPrg"));
+
+            _devices.Add(Guid.Empty, "Client", "1026 8002", null, "Pelrito.DNP3_CLIENT", typeof(Dnp3.Client.Bindings.Dnp3ClientBinding));
+            Assert.False(((PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(application));
             Assert.Contains(SystemInstances.MessageStorage.GetMessages(compile), message => message.Text == Hadron.Strings.ProjectConstraintsVerifier_Dnp3ClientNotAllowed);
             SystemInstances.MessageStorage.ClearMessages(compile);
         }

@@ -103,8 +103,7 @@ namespace Tests.P101
             {
                 try
                 {
-                    Guid device = om.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new Tests.P019.TestDevice(), "PLC", -1);
-                    Guid logic = om.AddObject(project.Handle, device, Guid.NewGuid(), (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{40b404f9-e5dc-42c6-907f-c89f4a517386}")), "Plc Logic", -1);
+                    Guid logic = om.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{40b404f9-e5dc-42c6-907f-c89f4a517386}")), "Plc Logic", -1);
                     app = om.AddObject(project.Handle, logic, Guid.NewGuid(), ((IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{ECADC42E-716E-4ff3-A93C-0CD143F9743F}"))).Create(), "App", -1);
                     var pou = POUObjectTests.CreatePOU("PROGRAM PLC_PRG\nVAR\n\tcount : INT;\n\tflag : BOOL;\n\tspare : DINT;\nEND_VAR\n", POULevel.Program);
                     ((PELTELOR.ElreVia.STObject.ISTImplementationObject)pou.Implementation).TextDocument.Text = "count := count + 1;";

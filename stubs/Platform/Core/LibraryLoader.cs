@@ -2,7 +2,8 @@
 // reference are opened in the engine as library projects (once per file) and stay open until no
 // project is primary any more; a temporary library is opened read-only and closed again. Libraries are not compiled (there is
 // no compiler), so what the loader tells the compiler about libraries per application is not
-// kept.
+// kept. The libraries an application (or, for Guid.Empty, the project) references are the items
+// of its library manager; a system library is added to it as an item marked so, and loaded.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -199,9 +200,86 @@ namespace PELTELOR.ElreVia.Core
             return new FileReference(this, stFileName);
         }
 
-        public void LoadSystemLibrary(string strLibrary, int iProjectHandle, Guid empty)
+        /// <summary>The library manager object below the application (below no object for Guid.Empty); Guid.Empty when none stands there.</summary>
+        static Guid LibraryManagerOf(int nProjectHandle, Guid applicationGuid)
         {
-            throw new NotImplementedException();
+            IObjectManager objectMgr = SystemInstances.ObjectMgr;
+            IEnumerable<Guid> children = applicationGuid == Guid.Empty
+                ? objectMgr.GetAllObjects(nProjectHandle).Where(g => objectMgr.GetMetaObjectStub(nProjectHandle, g).ParentObjectGuid == Guid.Empty)
+                : objectMgr.GetMetaObjectStub(nProjectHandle, applicationGuid).SubObjectGuids;
+            return children.FirstOrDefault(g => typeof(ILibManObject).IsAssignableFrom(objectMgr.GetMetaObjectStub(nProjectHandle, g).ObjectType));
+        }
+
+        /// <summary>
+        /// Adds the installed library of that display name to the library manager of the
+        /// application as a system library and loads it; refused when the library is not installed
+        /// or no library manager stands below the application.
+        /// </summary>
+        public void LoadSystemLibrary(string strLibrary, int iProjectHandle, Guid applicationGuid)
+        {
+            IManagedLibraryManager manager = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager>();
+            IManagedLibraryRepository repository;
+            IManagedLibrary library = manager.FindLibrary(strLibrary, out repository);
+            if (library == null)
+                throw new ArgumentException("The library " + strLibrary + " is not installed.");
+            Guid libraryManager = LibraryManagerOf(iProjectHandle, applicationGuid);
+            if (libraryManager == Guid.Empty)
+                throw new InvalidOperationException("No library manager stands below the application to take the library " + strLibrary + ".");
+            IMetaObject mo = SystemInstances.ObjectMgr.GetObjectToModify(iProjectHandle, libraryManager);
+            try
+            {
+                ILibManObject libMan = (ILibManObject)mo.Object;
+                ILibManItem item = libMan.CreateManagedLibManItem(library);
+                if (item is IExtendedLibManItemAttributes2)
+                    ((IExtendedLibManItemAttributes2)item).SystemLibrary = true;
+                libMan.Add(item);
+            }
+            finally
+            {
+                SystemInstances.ObjectMgr.SetObject(mo, true, null);
+            }
+            Exception error = TryLoadLibrary(library, manager.GetFilePath(library), null, true);
+            if (error != null)
+                throw error;
+        }
+
+        /// <summary>Removes the library of that display name from the library manager of the application.</summary>
+        public void UnloadSystemLibrary(object name, object projectHandle, object parentObjectGuid)
+        {
+            int nProjectHandle = Convert.ToInt32(projectHandle);
+            Guid libraryManager = LibraryManagerOf(nProjectHandle, (Guid)parentObjectGuid);
+            if (libraryManager == Guid.Empty)
+                return;
+            IMetaObject mo = SystemInstances.ObjectMgr.GetObjectToModify(nProjectHandle, libraryManager);
+            try
+            {
+                ILibManObject libMan = (ILibManObject)mo.Object;
+                foreach (ILibManItem item in libMan.GetAllLibraries(false).Where(i => string.Equals(i.Name, Convert.ToString(name), StringComparison.OrdinalIgnoreCase)).ToArray())
+                    libMan.Remove(item);
+            }
+            finally
+            {
+                SystemInstances.ObjectMgr.SetObject(mo, true, null);
+            }
+        }
+
+        /// <summary>
+        /// The display names of the libraries in the library manager of the application (of the
+        /// project for Guid.Empty); with a title (and a company) only those of that title (and company).
+        /// </summary>
+        string[] ReferencedLibraries(int nProjectHandle, Guid applicationGuid, string stTitle, string stCompany)
+        {
+            Guid libraryManager = LibraryManagerOf(nProjectHandle, applicationGuid);
+            if (libraryManager == Guid.Empty)
+                return new string[0];
+            var libMan = (ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(nProjectHandle, libraryManager).Object;
+            return libMan.GetAllLibraries(false).Select(i => i.Name).Where(stName =>
+            {
+                string stItemTitle, stVersion, stItemCompany;
+                ParseDisplayName(stName, out stItemTitle, out stVersion, out stItemCompany);
+                return (string.IsNullOrEmpty(stTitle) || string.Equals(stItemTitle, stTitle, StringComparison.OrdinalIgnoreCase))
+                    && (string.IsNullOrEmpty(stCompany) || string.Equals(stItemCompany, stCompany, StringComparison.OrdinalIgnoreCase));
+            }).ToArray();
         }
 
         /// <summary>The resolution context of one pass (the library manager keeps its own where it needs one).</summary>
@@ -230,10 +308,9 @@ namespace PELTELOR.ElreVia.Core
 
         public event EventHandler<LibrarySetChangedEventArgs> LibrarySetChanged;
 
-        /// <summary>Which libraries a project references is not recorded here: none.</summary>
-        string[] ILibraryLoader14.GetReferencedLibraries(int nProjectHandle, Guid applicationGuid, string stName, string stVersion)
+        string[] ILibraryLoader14.GetReferencedLibraries(int nProjectHandle, Guid applicationGuid, string stName, string stCompany)
         {
-            return new string[0];
+            return ReferencedLibraries(nProjectHandle, applicationGuid, stName, stCompany);
         }
 
         /// <summary>Loads the library of the library manager by its display name (which libraries the application references is not kept).</summary>
@@ -251,22 +328,22 @@ namespace PELTELOR.ElreVia.Core
 
         public IEnumerable<string> GetReferencedLibraries(object handle, Guid applicationGuid, object arg2, object arg3)
         {
-            throw new NotImplementedException();
+            return ReferencedLibraries(Convert.ToInt32(handle), applicationGuid, arg2 as string, arg3 as string);
         }
 
         public IEnumerable<string> GetReferencedLibraries(int nProjectHandle, Guid applicationGuid, object arg2, object arg3)
         {
-            throw new NotImplementedException();
+            return ReferencedLibraries(nProjectHandle, applicationGuid, arg2 as string, arg3 as string);
         }
 
         public string[] GetReferencedLibraries(int nProjectHandle, Guid applicationGuid, object arg2, object arg3, bool arg4, bool arg5)
         {
-            throw new NotImplementedException();
+            return ReferencedLibraries(nProjectHandle, applicationGuid, arg2 as string, arg3 as string);
         }
 
         public IEnumerable<string> GetReferencedLibraries(int nProjectHandle, Guid applicationGuid, string arg2, string arg3, bool arg4, bool arg5)
         {
-            throw new NotImplementedException();
+            return ReferencedLibraries(nProjectHandle, applicationGuid, arg2, arg3);
         }
 
         public bool ParseDisplayName(object displayName, out string stTitle, out string stVersion, out string stCompany)
@@ -280,11 +357,6 @@ namespace PELTELOR.ElreVia.Core
         }
 
         public string LoadPlaceholderLibrary(string stPlaceholder, string stName, int nProjectHandle, Guid parentAppObject, Guid empty, bool arg5)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void UnloadSystemLibrary(object name, object projectHandle, object parentObjectGuid)
         {
             throw new NotImplementedException();
         }

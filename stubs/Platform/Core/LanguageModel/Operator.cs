@@ -1,5 +1,6 @@
 // Stand-in for the platform (declared from what its callers use): the operators of the language model.
-// The parts name some operators in several spellings (Add, ucAdd, ...); those are one value.
+// The parts name some operators in several spellings (Add, ucAdd, ...; prg, Program, PROGRAM);
+// those are one value.
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public enum Operator
@@ -99,7 +100,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         FB_Call,
         Call,
         FetOp_Call,
-        PROGRAM,
         AFetCall,
         MethodCall,
         Unknown,
@@ -132,12 +132,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Lreal,
         Enumeration,
         First,
-        FUNCTION_BLOCK,
-        METHOD,
         None,
         TypeNameSignature,
         LibInitSubSignature,
-        FUNCTION,
         Plus,
         Fun,
         Fb,
@@ -198,11 +195,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Enum,
         Alias,
         act,
-        fb,
-        fun,
         interfaceget,
         interfaceset,
-        prg,
         pou,
         Calc,
         And2,
@@ -357,7 +351,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         NONE,
         RETRO,
         SUPER,
-        INTERFACE,
         MINUS,
         CALL,
         CALLINST,
@@ -640,6 +633,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Extends,
         Implements,
         FBInterface,
-        FunctionInterface
+        FunctionInterface,
+        // The kinds of POU in the spellings other parts use: one value each.
+        prg = Program,
+        fb = FB,
+        fun = Function,
+        PROGRAM = Program,
+        FUNCTION_BLOCK = FB,
+        FUNCTION = Function,
+        METHOD = Method,
+        INTERFACE = Interface
     }
 }

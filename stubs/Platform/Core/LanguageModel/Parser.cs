@@ -1,6 +1,7 @@
 // Stand-in for the platform's language model: parses operands (instance paths such as a.b[1].c)
 // and expressions of structured text (literals, names, components, indices, X_TO_Y conversions
-// and the operators OR, XOR, AND, comparisons, + - * / MOD, unary - and NOT) and
+// and the operators OR, XOR, AND, comparisons, + - * / MOD, unary - and NOT), statements of
+// expressions and assignments, and
 // type declarations of elementary, string and array types, and lists of variable declarations
 // (VAR ... END_VAR sections), and POU interfaces and global variable lists as the precompile
 // contexts read them; the compiler's other parses are not stood in for.
@@ -267,7 +268,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             { "TIME_OF_DAY", TypeClass.TimeOfDay }, { "TOD", TypeClass.TimeOfDay }
         };
 
-        static ICompiledType ParseType(string stType)
+        internal static ICompiledType ParseType(string stType)
         {
             Match array = Regex.Match(stType, @"^ARRAY\s*\[(.*)\]\s*OF\s+(.+)$", RegexOptions.IgnoreCase);
             if (array.Success)
@@ -291,9 +292,34 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return s_elementary.TryGetValue(stType, out tc) ? new CompiledType(tc) : null;
         }
 
+        /// <summary>
+        /// Reads statements of expressions and assignments (a := b), each ended by ";" or the end of
+        /// the text, into a sequence; null when one is no expression.
+        /// </summary>
         public ISequenceStatement ParseStatement()
         {
-            throw new NotImplementedException();
+            var sequence = new SequenceStatement();
+            IToken token;
+            while (_scanner.GetNext(out token) != TokenType.Null && token.Type != TokenType.EndOfText)
+            {
+                _scanner.SetPosition(token);
+                IExpression expression = ParseExpression();
+                if (expression == null)
+                    return null;
+                _scanner.GetNext(out token);
+                if (token.Type == TokenType.Operator && _scanner.GetOperator(token) == Operator.Assign)
+                {
+                    IExpression value = ParseExpression();
+                    if (value == null)
+                        return null;
+                    expression = new AssignmentExpression(expression, value);
+                    _scanner.GetNext(out token);
+                }
+                sequence.AddStatement(new ExpressionStatement(expression));
+                if (token.Type != TokenType.Null && !(token.Type == TokenType.Operator && _scanner.GetOperator(token) == Operator.Semicolon))
+                    return null;
+            }
+            return sequence;
         }
 
         /// <summary>The signature of a POU's declaration, read as the precompile contexts read them.</summary>

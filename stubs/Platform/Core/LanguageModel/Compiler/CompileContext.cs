@@ -1,11 +1,15 @@
 // Stand-in for the platform's compiler: the compile context of an application of the stand-in
 // language model, its global scope and the POUs compiled in it (their signatures and compiled code);
 // the contexts known are kept by application, as the language model manager hands them out.
-// Compile makes the context of an application of a project: each POU below it with structured text
-// is compiled to one breakpoint position a statement, 4 bytes of code each; the variables that a
-// program declares (VAR ... END_VAR, of elementary types) become its locals and are placed one after
-// the other in its data area, found by their path (PLC_PRG.nCount). The language models added late
-// to the compile (ILanguageModelList) are kept as they are handed in.
+// Compile makes the context of an application of a project (with Guid.Empty of the objects below no
+// application): each POU and global variable list below it gets its signature from its declaration
+// as the precompile contexts read it; each POU with structured text is compiled to one breakpoint
+// position a statement, 4 bytes of code each, its variables lie in the frame of a call; the variables
+// that a program declares (VAR ... END_VAR, of elementary types) are placed one after the other in
+// its data area, found by their path (PLC_PRG.nCount). The instance paths of a signature are the
+// program itself and the paths of the function block instances that the programs and global
+// variable lists declare. The language models added late to the compile (ILanguageModelList) are
+// kept as they are handed in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,23 +74,44 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         {
             CompileContext context = new CompileContext(applicationGuid, new Scope(CODE_AREA));
             int nCodeOffset = 0;
-            foreach (Guid objectGuid in SystemInstances.ObjectMgr.GetMetaObjectStub(nProjectHandle, applicationGuid).SubObjectGuids)
+            IObjectManager objectMgr = SystemInstances.ObjectMgr;
+            IEnumerable<Guid> objects = applicationGuid != Guid.Empty ? objectMgr.GetMetaObjectStub(nProjectHandle, applicationGuid).SubObjectGuids
+                : objectMgr.GetAllObjects(nProjectHandle).Where(g => objectMgr.GetMetaObjectStub(nProjectHandle, g).ParentObjectGuid == Guid.Empty);
+            foreach (Guid objectGuid in objects)
                 context.CompileObject(nProjectHandle, objectGuid, ref nCodeOffset);
             Add(context);
             return context;
         }
 
+        /// <summary>A signature of this context by its name, else of the precompile contexts.</summary>
+        ISignature Resolve(string stName)
+        {
+            ISignature signature = _signatures.FirstOrDefault(s => string.Equals(s.Name, stName, StringComparison.OrdinalIgnoreCase));
+            if (signature != null)
+                return signature;
+            foreach (IPreCompileContext context in SystemInstances.LanguageModelMgr.AllPreCompileContexts(false, true))
+                if ((signature = context.FindSignature(stName).FirstOrDefault()) != null)
+                    return signature;
+            return null;
+        }
+
         void CompileObject(int nProjectHandle, Guid objectGuid, ref int nCodeOffset)
         {
             IMetaObject mo = SystemInstances.ObjectMgr.GetObjectToRead(nProjectHandle, objectGuid);
+            // Another application below this one is compiled on its own.
+            if (mo.Object is PELTELOR.ElreVia.ApplicationObject.IApplicationObject)
+                return;
             IPOUObject pou = mo.Object as IPOUObject;
+            IVarDeclObject varDecl = pou != null ? pou.Interface : mo.Object is PELTELOR.ElreVia.GVLObject.IGVLObject ? ((PELTELOR.ElreVia.GVLObject.IGVLObject)mo.Object).Interface : null;
+            ITextVarDeclObject declaration = varDecl as ITextVarDeclObject;
+            Signature signature = declaration == null ? null
+                : PreCompileContext.Parse(objectGuid, declaration.TextDocument.Text, string.Empty, Resolve, pou == null ? mo.Name : null);
             ISTImplementationObject st = pou == null ? null : pou.Implementation as ISTImplementationObject;
             if (st != null)
             {
-                Signature signature = new Signature(_signatures.Count + 1, mo.Name, Operator.Program) { ObjectGuid = objectGuid };
-                ITextVarDeclObject declaration = pou.Interface as ITextVarDeclObject;
-                if (declaration != null)
-                    DeclareLocals(signature, declaration.TextDocument.Text);
+                if (signature == null)
+                    signature = new Signature(PreCompileContext.IdOf(objectGuid), mo.Name, Operator.Program) { ObjectGuid = objectGuid };
+                signature.PlaceInFrame();
                 ITextDocument text = st.TextDocument;
                 SequenceStatement body = new SequenceStatement();
                 string stText = text.Text;
@@ -111,32 +136,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
                     ((BreakpointList)compiledPOU.BreakpointList).Add(statement.SetBreakpoint(STATEMENT_SIZE * nStatement++, 0));
                 compiledPOU.CompiledCode = new CodeBlock(new DataLocation(CODE_AREA, nCodeOffset, false), STATEMENT_SIZE * nStatement);
                 nCodeOffset += STATEMENT_SIZE * nStatement;
-                _signatures.Add(signature);
                 _compiledPOUs[signature.Id] = compiledPOU;
+                if (declaration != null)
+                    DeclareVariables(mo.Name, declaration.TextDocument.Text);
+            }
+            if (signature != null)
+            {
+                _signatures.Add(signature);
                 Scope.Add(signature);
-                ITextVarDeclObject decl = pou.Interface as ITextVarDeclObject;
-                if (decl != null)
-                    DeclareVariables(mo.Name, decl.TextDocument.Text);
             }
             foreach (Guid subGuid in mo.SubObjectGuids)
                 CompileObject(nProjectHandle, subGuid, ref nCodeOffset);
-        }
-
-        /// <summary>Each "a, b : TYPE;" of the VAR blocks whose type is elementary becomes a local of the signature.</summary>
-        static void DeclareLocals(Signature signature, string stDeclaration)
-        {
-            foreach (Match block in Regex.Matches(stDeclaration, @"\bVAR\w*\b(.*?)\bEND_VAR\b", RegexOptions.Singleline))
-            {
-                foreach (string stDeclarator in block.Groups[1].Value.Split(';'))
-                {
-                    Match m = Regex.Match(stDeclarator, @"^\s*(?:CONSTANT\s+|RETAIN\s+|PERSISTENT\s+)*([\w\s,]+?)\s*:\s*(\w+)\s*(?::=.*)?$", RegexOptions.Singleline);
-                    TypeClass tc;
-                    if (!m.Success || !Enum.TryParse(m.Groups[2].Value, false, out tc) || tc > TypeClass.TimeOfDay || tc == TypeClass.Bit)
-                        continue;
-                    foreach (string stName in m.Groups[1].Value.Split(','))
-                        signature.AddLocal(stName.Trim(), tc);
-                }
-            }
         }
 
         /// <summary>
@@ -248,18 +258,58 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             return new ISignature[0];
         }
 
+        /// <summary>
+        /// The instance paths of the signature: a program's name, or the paths (PLC_PRG.fb1.fb2)
+        /// of the instances of a function block in the programs and global variable lists; each
+        /// with the variable that ends it and the signature that declares that variable.
+        /// </summary>
         public string[] InstancePaths(object sign, out IVariable[] varStackPath, out ISignature[] declaringSignaturesPath)
         {
-            varStackPath = new IVariable[0];
-            declaringSignaturesPath = new ISignature[0];
-            return new string[0];
+            var paths = new List<string>();
+            var variables = new List<IVariable>();
+            var declaring = new List<ISignature>();
+            ISignature signature = sign as ISignature;
+            if (signature != null && signature.POUType == Operator.Program)
+            {
+                paths.Add(signature.Name);
+                variables.Add(null);
+                declaring.Add(null);
+            }
+            else if (signature != null)
+            {
+                foreach (ISignature root in _signatures.Where(s => s.POUType == Operator.Program || s.POUType == Operator.GVL))
+                    FindInstances(root, root.Name, signature, paths, variables, declaring, 0);
+            }
+            varStackPath = variables.ToArray();
+            declaringSignaturesPath = declaring.ToArray();
+            return paths.ToArray();
+        }
+
+        /// <summary>Adds the paths below the container's instance that are instances of the signature, down to 8 levels.</summary>
+        static void FindInstances(ISignature container, string stPath, ISignature signature, List<string> paths, List<IVariable> variables, List<ISignature> declaring, int nDepth)
+        {
+            if (nDepth > 8)
+                return;
+            foreach (IVariable variable in container.All)
+            {
+                UserdefType type = variable.Type as UserdefType;
+                ISignature instance = type == null ? null : type.Signature;
+                if (instance == null)
+                    continue;
+                string stInstancePath = stPath + "." + variable.Name;
+                if (instance.ObjectGuid == signature.ObjectGuid)
+                {
+                    paths.Add(stInstancePath);
+                    variables.Add(variable);
+                    declaring.Add(container);
+                }
+                FindInstances(instance, stInstancePath, signature, paths, variables, declaring, nDepth + 1);
+            }
         }
 
         public string[] InstancePaths(ISignature curSignature, ref IVariable[] foundVar, ref ISignature[] foundSignature)
         {
-            foundVar = new IVariable[0];
-            foundSignature = new ISignature[0];
-            return new string[0];
+            return InstancePaths((object)curSignature, out foundVar, out foundSignature);
         }
 
         public IDataLocation LocateAddress(ref bool isExternBit, object directAddress)

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 {
-    public class Scope : IScope
+    public class Scope : IScope2
     {
         readonly Dictionary<int, ISignature> _signatures = new Dictionary<int, ISignature>();
         readonly List<IVariable> _globals = new List<IVariable>();
@@ -55,6 +55,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         public ISignature[] FindSignature(string stName)
         {
             return _signatures.Values.Where(s => string.Equals(s.Name, stName, StringComparison.OrdinalIgnoreCase)).ToArray();
+        }
+
+        public ISignature[] FindSignature(IExpression baseExpression)
+        {
+            return FindSignature(Convert.ToString(baseExpression));
         }
 
         public IVariable[] FindVariable(string stName)

@@ -1,19 +1,20 @@
 // Stand-in for the platform's compiler: the signature of a POU of the stand-in language model, its
 // kind, variables and attributes (with their values), its library, base and interfaces (by name,
-// found through the context it belongs to). Its local variables lie in the frame of a call, below
-// the frame pointer, in the order they are added.
+// found through the context it belongs to), its methods (sub-signatures). Its local variables lie
+// in the frame of a call, below the frame pointer, in the order they are added.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 {
-    public class Signature : ISignature6
+    public class Signature : ISignature6, IContainingSignature
     {
         readonly List<IVariable> _locals = new List<IVariable>();
         readonly List<IVariable> _inputs = new List<IVariable>();
         readonly List<IVariable> _outputs = new List<IVariable>();
         readonly List<IVariable> _inOuts = new List<IVariable>();
+        readonly List<ISignature> _subSignatures = new List<ISignature>();
         readonly Dictionary<string, string> _attributeValues = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         int _nCalleeSize;
 
@@ -50,6 +51,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         /// <summary>Adds a declared variable to the inputs, outputs, in-outs or (else) the other variables.</summary>
         public void AddVariable(Operator block, IVariable variable)
         {
+            if (variable is Variable)
+                ((Variable)variable).PrecompileId = All.Length + 1;
             switch (block)
             {
                 case Operator.VarInput:
@@ -72,6 +75,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         public string[] InterfaceNames { get; set; }
 
+        /// <summary>The type of the result of a function or method; null for a POU without one.</summary>
+        public ICompiledType ReturnType { get; set; }
+
         /// <summary>Finds a signature by its name as the context of this one sees it.</summary>
         public Func<string, ISignature> Resolve { get; set; }
 
@@ -80,12 +86,25 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         /// <summary>Adds a local variable in the frame (aligned to its size, at most 4) and returns it.</summary>
         public Variable AddLocal(string stName, TypeClass tc)
         {
-            int nSize = CodeAdapter.TypeSize(tc);
-            int nAlign = Math.Min(Math.Max(nSize, 1), 4);
-            _nCalleeSize = (_nCalleeSize + nSize + nAlign - 1) / nAlign * nAlign;
-            var variable = new Variable(stName, new CompiledType(tc), new DataLocation(0, -_nCalleeSize, true));
+            var variable = new Variable(stName, new CompiledType(tc), null);
+            Place(variable);
             _locals.Add(variable);
             return variable;
+        }
+
+        void Place(Variable variable)
+        {
+            int nSize = CodeAdapter.TypeSize(variable.CompiledType.Class);
+            int nAlign = Math.Min(Math.Max(nSize, 1), 4);
+            _nCalleeSize = (_nCalleeSize + nSize + nAlign - 1) / nAlign * nAlign;
+            variable.DataLocation = new DataLocation(0, -_nCalleeSize, true);
+        }
+
+        /// <summary>Places the declared variables of elementary types in the frame, in the order of All.</summary>
+        public void PlaceInFrame()
+        {
+            foreach (Variable variable in All.OfType<Variable>().Where(v => v.CompiledType.Class <= TypeClass.TimeOfDay && v.CompiledType.Class != TypeClass.Bit))
+                Place(variable);
         }
 
         /// <summary>The frame size of the local variables, rounded up to 4 bytes.</summary>
@@ -149,20 +168,48 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             get { return stName => { string stValue; return stName != null && _attributeValues.TryGetValue(stName, out stValue) ? stValue : null; }; }
         }
 
-        /// <summary>An interface is told by its kind; the stand-in knows no other flag.</summary>
+        /// <summary>The kind of the POU is told by its flags; the stand-in knows no other flag.</summary>
         public bool GetFlag(SignatureFlag flag)
         {
-            return flag == SignatureFlag.Interface && POUType == Operator.Interface;
+            switch (flag)
+            {
+                case SignatureFlag.Interface:
+                case SignatureFlag.FB_Interface:
+                    return POUType == Operator.Interface;
+                case SignatureFlag.FunctionBlock:
+                    return POUType == Operator.FB;
+                case SignatureFlag.Function:
+                case SignatureFlag.IsFunction:
+                    return POUType == Operator.Function;
+                case SignatureFlag.Method:
+                case SignatureFlag.IsMethod:
+                    return POUType == Operator.Method;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>Makes the signature a sub-signature (a method) of this one.</summary>
+        public void AddSubSignature(Signature signature)
+        {
+            signature.ParentObjectGuid = ObjectGuid;
+            signature.ParentSignatureId = Id;
+            _subSignatures.Add(signature);
         }
 
         public ISignature[] SubSignatures
         {
-            get { return new ISignature[0]; }
+            get { return _subSignatures.ToArray(); }
         }
 
         public ISignature GetSubSignature(string stName)
         {
-            return null;
+            return _subSignatures.FirstOrDefault(s => string.Equals(s.Name, stName, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public string InstanceBaseName
+        {
+            get { return Name; }
         }
 
         public int BaseSignatureId
@@ -175,15 +222,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             get { return BaseName != null && Resolve != null ? Resolve(BaseName) : null; }
         }
 
-        public int ParentSignatureId
-        {
-            get { return -1; }
-        }
+        public int ParentSignatureId { get; private set; } = -1;
 
-        public Guid ParentObjectGuid
-        {
-            get { return Guid.Empty; }
-        }
+        public Guid ParentObjectGuid { get; private set; }
 
         public IEnumerable<int> InterfaceIds
         {
@@ -233,11 +274,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             get { return Guid.Empty; }
         }
 
-        #region ISignature2..6: no interface or base expressions, checksums or precompile ids of its own
+        #region ISignature2..6: the interfaces and the base by their names; no checksums or precompile ids of its own
+
+        static IExpression NameOf(string stName)
+        {
+            return new VariableExpression(new Variable(stName, null, null), -1);
+        }
 
         IExpression[] ISignature2.InterfaceExpressions
         {
-            get { return new IExpression[0]; }
+            get { return (InterfaceNames ?? new string[0]).Select(NameOf).ToArray(); }
         }
 
         INameExpression ISignature2.NameExpression
@@ -247,7 +293,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 
         IExpression ISignature2.BaseExpression
         {
-            get { return null; }
+            get { return BaseName == null ? null : NameOf(BaseName); }
         }
 
         IEnumerable<object> ISignature2.Messages
