@@ -37,17 +37,6 @@ namespace Tests.P002
             return ((ITextVarDeclObject)read.Interface).TextDocument.Text;
         }
 
-        /// <summary>A language model whose context reports each name of the text that the POU does not declare.</summary>
-        static Bag LanguageModel(Guid pou)
-        {
-            var context = Fake.Of<IPreCompileContext>("ParseForUnknownIdentifiers", F(x => ((string)x[0]).Split(' ')
-                .Where(name => !Regex.IsMatch(Declaration(pou), "\\b" + name + "\\s*:"))
-                .Select(name => Fake.Of<IDeclarationInfo>("Name", name, "ObjectGuid", pou)).ToArray()));
-            var languageModel = Fake.Of<ILanguageModelManager28>("GetPrecompileContext", context);
-            return Bag.Set(typeof(PELTELOR.ElreVia.AutoDeclare.APEnvironment), "LanguageModelMgrProvider",
-                Fake.Of<ISharedSingleInstanceProvider<ILanguageModelManager28>>("Value", languageModel));
-        }
-
         /// <summary>Runs the call while a timer answers each dialog of type T it opens (and closes any other form).</summary>
         internal static void Answer<T>(Action call, Action<T> answer) where T : Form
         {
@@ -79,22 +68,23 @@ namespace Tests.P002
             using (var project = new TestProject())
             using (var frame = new Frame())
             {
-                Guid pou = SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(),
-                    POUObjectTests.CreatePOU("PROGRAM P\nVAR\n\tx : INT;\nEND_VAR\n", POULevel.Program), "P", -1);
+                // The language model knows x from the POU, gCount from the application's list, P itself.
+                Guid application = project.AddApplication();
+                Guid pou = project.AddPOU(application, "P", "PROGRAM P\nVAR\n\tx : INT;\nEND_VAR\n", "");
+                var gvl = (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{ffbfa93a-b94d-45fc-a329-229860183b1d}"));
+                ((ITextVarDeclObject)((PELTELOR.ElreVia.GVLObject.IGVLObject)gvl).Interface).TextDocument.Text = "VAR_GLOBAL\n\tgCount : INT;\nEND_VAR\n";
+                SystemInstances.ObjectMgr.AddObject(project.Handle, application, Guid.NewGuid(), gvl, "GVL", -1);
                 var service = (IAutoDeclareService4)ComponentManager.Singleton.CreateInstance(new Guid("{6E2568C1-9E75-4f9e-891B-A13CEE274F51}"));
                 SystemInstances.Engine.Frame = frame;
                 try
                 {
-                    using (LanguageModel(pou))
-                    {
-                        IAutoDeclare[] declared = null;
-                        Answer<AutoDeclareDialog>(() => declared = service.Invoke2(project.Handle, pou, "x y", false, "BOOL", null),
-                            dialog => dialog.AcceptButton.PerformClick());
-                        Assert.Equal(new[] { "y" }, declared.Select(d => d.Name));
-                        Assert.Contains("y: BOOL;", Declaration(pou));
-                        Assert.Contains("x : INT;", Declaration(pou));
-                        Assert.Null(service.Invoke2(project.Handle, pou, "x y", false, "BOOL", null));
-                    }
+                    IAutoDeclare[] declared = null;
+                    Answer<AutoDeclareDialog>(() => declared = service.Invoke2(project.Handle, pou, "x := y + gCount; // z", false, "BOOL", null),
+                        dialog => dialog.AcceptButton.PerformClick());
+                    Assert.Equal(new[] { "y" }, declared.Select(d => d.Name));
+                    Assert.Contains("y: BOOL;", Declaration(pou));
+                    Assert.Contains("x : INT;", Declaration(pou));
+                    Assert.Null(service.Invoke2(project.Handle, pou, "x := y + gCount;", false, "BOOL", null));
                 }
                 finally
                 {
@@ -123,21 +113,14 @@ namespace Tests.P002
         [Fact]
         public void TheNameProposalOfABoxIsTheFirstSuffixNotDeclared()
         {
-            Guid pou = Guid.NewGuid();
-            var variables = new[] { "TON_0", "TON_1", "TON_3", "TONx", "x" }.Select(n => Fake.Of<IVariable>("Name", n, "Type", Fake.Of<IType>())).ToArray();
-            var caller = Fake.Of<ISignature>("All", variables);
-            var box = Fake.Of<ISignature>("Name", "TON", "OrgName", "TON", "POUType", Operator.FunctionBlock);
-            var languageModel = Fake.Of<ILanguageModelManager28>(
-                "GetPrecompileContext", Fake.Of<IPreCompileContext>("GetSignature", caller),
-                "FindSignaturesByName", F(x => (string)x[3] == "TON" ? new[] { box } : new ISignature[0]));
             var provider = (IAutoNameServiceProvider)ComponentManager.Singleton.CreateInstance(new Guid("{7D4E44DB-A645-453F-B444-6B8B29A12843}"));
             using (var project = new TestProject())
-            using (Bag.Set(typeof(PELTELOR.ElreVia.AutoDeclare.APEnvironment), "LanguageModelMgrProvider",
-                Fake.Of<ISharedSingleInstanceProvider<ILanguageModelManager28>>("Value", languageModel)))
             {
-                pou = SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, pou,
-                    POUObjectTests.CreatePOU("PROGRAM P\n", POULevel.Program), "P", -1);
-                Assert.Equal("TON_2", provider.AutoNameSerice.GetNameProposal(project.Handle, pou, "TON"));
+                Guid application = project.AddApplication();
+                project.AddPOU(application, "Motor", "FUNCTION_BLOCK Motor\n", "");
+                Guid pou = project.AddPOU(application, "P", "PROGRAM P\nVAR\n\tMotor_0, Motor_1 : Motor;\n\tMotor_3 : Motor;\n\tMotorx : INT;\nEND_VAR\n", "");
+                Assert.Equal("Motor_2", provider.AutoNameSerice.GetNameProposal(project.Handle, pou, "Motor"));
+                // No POU of that name: the first suffix.
                 Assert.Equal("CTU_0", provider.AutoNameSerice.GetNameProposal(project.Handle, pou, "CTU"));
             }
         }

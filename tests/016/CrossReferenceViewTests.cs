@@ -15,6 +15,7 @@ using Xunit;
 namespace Tests.P016
 {
     /// <summary>The browse commands open the cross reference and call tree views; the views search through the language model.</summary>
+    [Collection("Projects of the engine")]
     public class CrossReferenceViewTests : IDisposable
     {
         readonly Frame _frame = new Frame();
@@ -67,21 +68,40 @@ namespace Tests.P016
             Assert.IsType<CrossReferenceView>(factory.Create());
         }
 
-        [Fact]
-        public void ASearchTheLanguageModelKnowsNothingOfFindsNothing()
+        /// <summary>Searches the symbol in the view opened in the frame, as other parts (103) hand it one, and waits for the end.</summary>
+        CrossReferenceView Search(string stSymbol)
         {
-            // As other parts (103) ask it: the view opened in the frame searches a symbol.
+            _frame.Show();
             var view = (CrossReferenceView)_frame.OpenView(Common.GUID_CROSSREFERENCEVIEW, null);
-            ((ICrossReferenceView)view).PerformSearchForSymbol("  Motor ");
+            ((ICrossReferenceView)view).PerformSearchForSymbol(stSymbol);
             var watch = Stopwatch.StartNew();
-            while (!(view.StatusText ?? "").Contains("Nothing found") && watch.ElapsedMilliseconds < 10000)
+            while ((view.Model.Progress.IsRunning || !(view.Model.ItemsFound() || (view.StatusText ?? "").Contains("Nothing found"))) && watch.ElapsedMilliseconds < 10000)
             {
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
-            Assert.Equal("Nothing found for \"Motor\".", view.StatusText);
-            Assert.Equal("Cross references of \"Motor\"", view.Model.Caption);
-            Assert.False(view.Model.ItemsFound());
+            Thread.Sleep(50);
+            Application.DoEvents();
+            return view;
+        }
+
+        [Fact]
+        public void ASearchListsTheAccessesToTheSymbolInThePOUsOfTheProject()
+        {
+            using (var project = new Tests.P089.TestProject())
+            {
+                Guid application = project.AddApplication();
+                project.AddPOU(application, "Motor", "FUNCTION_BLOCK Motor\nVAR_INPUT\n\tbStart : BOOL;\nEND_VAR\n", "IF bStart THEN\n\tbStart := FALSE;\nEND_IF");
+                project.AddPOU(application, "PLC_PRG", "PROGRAM PLC_PRG\nVAR\n\tMotor_0 : Motor;\nEND_VAR\n", "Motor_0(bStart := TRUE);");
+                CrossReferenceView view = Search("  bStart ");
+                Assert.True(view.Model.ItemsFound(), view.StatusText);
+                Assert.Equal(new[] { "Motor Declaration", "Motor Read", "Motor Write", "PLC_PRG Write" },
+                    view.Model.GetNodes(false).Select(n => n.GetStringValue((int)Common.COLUMN_INDEXES.POU, false) + " " + n.GetStringValue((int)Common.COLUMN_INDEXES.ACCESS, false)).OrderBy(t => t));
+                // A name that nothing declares.
+                view = Search("bStop");
+                Assert.Equal("Nothing found for \"bStop\".", view.StatusText);
+                Assert.False(view.Model.ItemsFound());
+            }
         }
 
         [Fact]

@@ -8,6 +8,9 @@ using PELTELOR.ElreVia.Core.Host;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.GVLEditor;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VarDeclObject;
+using Tests.P089;
 using Xunit;
 
 namespace Tests.P050
@@ -61,6 +64,45 @@ namespace Tests.P050
             string[] arguments;
             var command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(new[] { "var_config", "addallinstpaths" }, out arguments);
             Assert.True(command.Enabled);
+        }
+
+        [Fact]
+        public void AddAllInstancePathsDeclaresThePersistentVariablesOfTheInstancesOnceCompiled()
+        {
+            Guid plc = Add(Guid.Empty, "Plc Logic", "{40b404f9-e5dc-42c6-907f-c89f4a517386}");
+            Guid app = Add(plc, "App", "{639B491F-5557-464c-AF91-1471BAC9F549}");
+            foreach (var pou in new[] { Tuple.Create("Motor", "FUNCTION_BLOCK Motor\nVAR PERSISTENT\n\tnRuns : DINT;\nEND_VAR\nVAR\n\tbOn : BOOL;\nEND_VAR\n"),
+                Tuple.Create("PLC_PRG", "PROGRAM PLC_PRG\nVAR\n\tMotor_0, Motor_1 : Motor;\nEND_VAR\nVAR PERSISTENT\n\tnCycles : INT;\nEND_VAR\n") })
+                SystemInstances.ObjectMgr.AddObject(_project.Handle, app, Guid.NewGuid(), POUObjectTests.CreatePOU(pou.Item2, PELTELOR.ElreVia.POUObject.POULevel.Program), pou.Item1, -1);
+            Guid list = Add(app, "PersistentVars", "{261bd6e6-249c-4232-bb6f-84c2fbeef430}");
+            _project.ActiveApplication = app;
+            _frame.Show();
+            var editor = (GVLEditor)_frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, list), Guid.Empty, null);
+            _frame.Activate();
+            editor.Focus();
+            Application.DoEvents();
+            TextWriter console = Console.Out;
+            var output = new StringWriter();
+            string[] arguments;
+            var command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(new[] { "var_persistent", "addallinstpaths" }, out arguments);
+            try
+            {
+                Console.SetOut(output);
+                // Not compiled yet: the command asks for a compile and declares nothing.
+                command.ExecuteBatch(arguments);
+                Assert.Contains("Query project needs to be compiled", output.ToString());
+                Assert.True(((ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(app));
+                command.ExecuteBatch(arguments);
+            }
+            finally
+            {
+                Console.SetOut(console);
+                PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompileContext.Remove(app);
+            }
+            string stDeclaration = ((ITextVarDeclObject)((PELTELOR.ElreVia.GVLObject.IGVLObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, list).Object).Interface).TextDocument.Text;
+            foreach (string stPath in new[] { "PLC_PRG.Motor_0.nRuns", "PLC_PRG.Motor_1.nRuns", "PLC_PRG.nCycles" })
+                Assert.Contains(stPath, stDeclaration);
+            Assert.DoesNotContain("bOn", stDeclaration);
         }
     }
 }

@@ -12,6 +12,7 @@ using Xunit;
 
 namespace Tests.P066
 {
+    [Collection("Projects of the engine")]
     public class InputAssistantTests
     {
         static readonly Guid PRG = Guid.NewGuid();
@@ -101,11 +102,31 @@ namespace Tests.P066
         [Fact]
         public void TheFormattersListTheInputsAndOutputsOfAProgramOrBlock()
         {
-            var signature = Fake.Of<ISignature>("All", new[] { Variable("a", VarFlag.Input), Variable("t", VarFlag.Temp), Variable("q", VarFlag.Output) });
-            Assert.Equal("(a:= , q=> );", Create<IInputAssistantArgumentsFormatter>("{4FA824C2-D566-44d1-B911-3AC22AC17A97}").FormatString(signature));
-            var formatter = Create<IInputAssistantArgumentsFormatter2>("{026107CA-1E83-452b-988A-A66F14620C84}");
-            formatter.SetFlag(FormatterFlags.PlaceholderForAssignmentTarget, true);
-            Assert.Equal(" := (a:= );", formatter.FormatString(signature));
+            using (var project = new TestProject())
+            {
+                Guid pou = project.AddPOU(project.AddApplication(), "P", "PROGRAM P\nVAR_INPUT\n\ta : INT;\nEND_VAR\nVAR_TEMP\n\tt : INT;\nEND_VAR\nVAR_OUTPUT\n\tq : BOOL;\nEND_VAR\n", "");
+                IPreCompileContext context;
+                ISignature signature = SystemInstances.LanguageModelMgr.FindSignature(pou, out context);
+                Assert.Equal("(a:= , q=> );", Create<IInputAssistantArgumentsFormatter>("{4FA824C2-D566-44d1-B911-3AC22AC17A97}").FormatString(signature));
+                var formatter = Create<IInputAssistantArgumentsFormatter2>("{026107CA-1E83-452b-988A-A66F14620C84}");
+                formatter.SetFlag(FormatterFlags.PlaceholderForAssignmentTarget, true);
+                Assert.Equal(" := (a:= );", formatter.FormatString(signature));
+            }
+        }
+
+        [Fact]
+        public void TheVariablesCategoryOffersWhatTheProjectsPOUsDeclare()
+        {
+            var category = Create<IVariablesInputAssistantCategory2>("{F769CD81-01CE-4a23-B68F-9DA743F87FD5}");
+            using (var project = new TestProject())
+            {
+                Guid application = project.AddApplication();
+                project.AddPOU(application, "Motor", "FUNCTION_BLOCK Motor\nVAR_INPUT\n\tbStart : BOOL;\nEND_VAR\n", "");
+                Guid pou = project.AddPOU(application, "PLC_PRG", "PROGRAM PLC_PRG\nVAR_INPUT\n\tin1 : INT;\nEND_VAR\nVAR\n\tMotor_0 : Motor;\n\tx : INT;\nEND_VAR\n", "");
+                Assert.Equal(new[] { "in1", "Motor_0", "x" }, Names(category.GetItems(false, project.Handle, pou)));
+                category.SetFilter(Filter.InPut);
+                Assert.Equal(new[] { "in1" }, Names(category.GetItems(false, project.Handle, pou)));
+            }
         }
 
         static T Field<T>(object o, string name)

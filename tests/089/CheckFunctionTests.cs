@@ -40,26 +40,32 @@ namespace Tests.P089
         [Fact]
         public void TheFactoryCreatesTheMissingCheckFunctionsOfTheTickedKindInST()
         {
-            Guid application = Guid.NewGuid();
             var factory = (IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{D4955C6E-C670-4d2e-8BDB-DD1CC034A9E4}"));
-            using (LanguageModel(application, CompileAttributes.ATTRIBUTE_CHECK_DIV_INT32, CompileAttributes.ATTRIBUTE_CHECK_BOUNDS))
+            using (var project = new TestProject())
             {
-                Assert.True(factory.AcceptsParentObject(Application(application)));
-                Assert.False(factory.AcceptsParentObject(Fake.Of<IObject>()));
+                // The application holds the 32-bit integer division check and the bounds check already.
+                Guid application = project.AddApplication();
+                project.AddPOU(application, "CheckDivDInt", "{attribute 'check_div_int32'}\nFUNCTION CheckDivDInt : DINT\nVAR_INPUT\n\tdivisor : DINT;\nEND_VAR\n", "");
+                Guid bounds = project.AddPOU(application, "CheckBounds", "{attribute 'check_bounds'}\nFUNCTION CheckBounds : DINT\n", "");
+                IObject parent = SystemInstances.ObjectMgr.GetObjectToRead(project.Handle, application).Object;
+                Assert.True(factory.AcceptsParentObject(parent));
+                Assert.False(factory.AcceptsParentObject(SystemInstances.ObjectMgr.GetObjectToRead(project.Handle, bounds).Object));
 
                 object page = factory.GetType().GetField("_wizardPage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(factory);
-                var bounds = (CheckBox)page.GetType().GetField("_cbBoundChecks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+                var boundsBox = (CheckBox)page.GetType().GetField("_cbBoundChecks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
                 var division = (CheckBox)page.GetType().GetField("_cbDivisionChecks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
-                Assert.False(bounds.Enabled);
+                Assert.False(boundsBox.Enabled);
                 division.Checked = true;
 
-                // The 32-bit integer division check exists already, so the 64-bit one comes first.
+                // The 32-bit integer division check exists already, so the 64-bit one comes first; the others follow it.
                 var function = (POUObjectCheckFunction)factory.Create();
                 Assert.Equal(CheckFunctionSelection.CheckDivLInt, function.KindOfCheckFunction);
                 Assert.Contains("FUNCTION CheckDivLInt : LINT", ((ITextVarDeclObject)function.Interface).TextDocument.Text);
                 Assert.Contains("CheckDivLInt:=divisor", ((ISTImplementationObject)function.Implementation).TextDocument.Text);
-                Assert.True(function.AcceptsParentObject(Application(application)));
-                Assert.False(function.AcceptsParentObject(Fake.Of<IObject>()));
+                Guid created = SystemInstances.ObjectMgr.AddObject(project.Handle, application, Guid.NewGuid(), function, "CheckDivLInt", -1);
+                factory.ObjectCreated(project.Handle, created);
+                Assert.Equal(new[] { "CheckDivDInt", "CheckBounds", "CheckDivLInt", "CheckDivReal", "CheckDivLReal" },
+                    SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, application).SubObjectGuids.Select(g => SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, g).Name));
             }
         }
 

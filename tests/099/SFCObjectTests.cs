@@ -141,5 +141,20 @@ namespace Tests.P099
             GC.KeepAlive(added);
             GC.KeepAlive(removed);
         }
+
+        [Fact]
+        public void TheQualifiersAreTheBooleanInputsOfTheActionControlBlock()
+        {
+            var category = (QualifierInputAssistantCategory)ComponentManager.Singleton.CreateInstance(new Guid("{34EC8F59-E7F5-49ca-9CB3-12A62137035F}"));
+            using (var project = new TestProject())
+            {
+                Guid application = project.AddApplication();
+                Guid seq = SystemInstances.ObjectMgr.AddObject(project.Handle, application, Guid.NewGuid(), CreateSFCPOU(), "Seq", -1);
+                // Without the action control block there are no qualifiers.
+                Assert.True(category.IsEmpty(project.Handle, seq));
+                project.AddPOU(application, "SFCActionControl", "FUNCTION_BLOCK SFCActionControl\nVAR_INPUT\n\tN, R0, S0, L : BOOL;\n\tT : TIME;\nEND_VAR\n", "");
+                Assert.Equal(new[] { "N", "R", "S", "L" }, category.GetItems(false, project.Handle, seq).Select(i => i.Name));
+            }
+        }
     }
 }

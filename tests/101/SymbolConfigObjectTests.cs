@@ -147,6 +147,49 @@ namespace Tests.P101
         }
 
         [Fact]
+        public void TheCompileInsertsTheVariableAccessLibraryIntoTheApplicationsLibraryManager()
+        {
+            SystemInstances.Engine.Initialize();
+            IObjectManager om = SystemInstances.ObjectMgr;
+            var manager = ComponentManager.Singleton.GetSystemInstance<PELTELOR.ElreVia.Core.IManagedLibraryManager11>();
+            string stFolder = Path.Combine(Path.GetTempPath(), "101-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(stFolder, "Repository"));
+            var repository = manager.InsertRepository(0, Path.Combine(stFolder, "Repository"), "Tests101");
+            Guid app = Guid.Empty;
+            TextWriter console = Console.Out;
+            var output = new StringWriter();
+            try
+            {
+                using (var project = new TestProject())
+                {
+                    app = project.AddApplication();
+                    Guid libMan = om.AddObject(project.Handle, app, Guid.NewGuid(), new PELTELOR.ElreVia.LibManObject.LibManObject(), "Library Manager", -1);
+                    project.AddPOU(app, "PLC_PRG", "PROGRAM PLC_PRG\nVAR\n\tcount : INT;\nEND_VAR\n", "count := count + 1;");
+                    var factory = (IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid(FACTORY));
+                    factory.ObjectCreated(project.Handle, om.AddObject(project.Handle, app, Guid.NewGuid(), factory.Create(), "Symbols", -1));
+                    Console.SetOut(output);
+                    // Not installed: the configuration warns and the library manager stays as it is.
+                    Assert.True(((ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(app));
+                    Assert.Contains("The library IecVarAccess, 3.3.1.20 (System) is not installed.", output.ToString());
+                    Assert.Empty(((PELTELOR.ElreVia.LibManObject.ILibManObject)om.GetObjectToRead(project.Handle, libMan).Object).GetAllLibraries(false));
+
+                    manager.InstallLibrary(repository, Tests.P072.Libraries.Make(stFolder, "IecVarAccess.library", "IecVarAccess", "3.3.1.20", "System"), false);
+                    Assert.True(((ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(app));
+                    var item = ((PELTELOR.ElreVia.LibManObject.ILibManObject)om.GetObjectToRead(project.Handle, libMan).Object).GetAllLibraries(false).Single();
+                    Assert.Equal(SymbolConfigObject.IECVARACCESS_LIB, item.Name);
+                    Assert.True(item.SystemLibrary);
+                }
+            }
+            finally
+            {
+                Console.SetOut(console);
+                CompileContext.Remove(app);
+                manager.RemoveRepository(repository, false);
+                Directory.Delete(stFolder, true);
+            }
+        }
+
+        [Fact]
         public void WithoutACompiledApplicationNoSymbolCodeIsGenerated()
         {
             SystemInstances.Engine.Initialize();
