@@ -69,34 +69,49 @@ namespace Tests.P026
         }
 
         [Fact]
-        public void TwoSlavesOnOneSercosAddressAreReportedWhenTheyChange()
+        public void EachAddedSlaveGetsAFreeAddressAndADoubleAddressIsReported()
         {
             Assert.IsType<Sercos3Notification>(PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<ISercos3Notification>());
             Guid second = SystemInstances.ObjectMgr.AddObject(_project.Handle, _master, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(_folder, "Slave.devdesc.xml")), "Slave2", -1);
-            Assert.Equal(Address(_slave, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS), Address(second, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS));
+            Guid third = SystemInstances.ObjectMgr.AddObject(_project.Handle, _master, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(_folder, "Slave.devdesc.xml")), "Slave3", -1);
+            Assert.Equal(new[] { "1", "2", "3" }, new[] { _slave, second, third }.Select(g => Address(g, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS)));
+            Assert.Empty(SystemInstances.MessageStorage.GetMessages(Sercos3MessageCategory.Instance, PELTELOR.ElreVia.Core.Messages.Severity.Warning));
+
+            // The user sets the third slave on the second one's address: both are reported.
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, third);
+            ((IDeviceObject)meta.Object).Connectors.Cast<IConnector>().Single(c => c.HostParameterSet.Contains(Sercos3Constants.SERCOS_SLAVESERCOSADDRESS))
+                .HostParameterSet.GetParameter(Sercos3Constants.SERCOS_SLAVESERCOSADDRESS).Value = "2";
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
             Assert.Contains(SystemInstances.MessageStorage.GetMessages(Sercos3MessageCategory.Instance, PELTELOR.ElreVia.Core.Messages.Severity.Warning),
-                m => m.Text.EndsWith("Slave, Slave2"));
+                m => m.Text.EndsWith("Slave2, Slave3"));
         }
 
         [Fact]
-        public void AnUpdateOfTheSlaveParametersKeepsItsAddressesAndRecountsItsStartupParameters()
+        public void AnUpdateOfTheSlaveKeepsItsAddressesAndRecountsItsStartupParameters()
         {
-            var factory = (IUpdateDeviceParametersFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{D07F4F66-F509-4b10-8BF4-54B100E03865}"));
-            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _slave);
-            var slave = (IDeviceObject)meta.Object;
-            IConnector connector = slave.Connectors.Cast<IConnector>().Single(c => c.ModuleType == Sercos3Constants.SERCOSSLAVE_TYPE);
-            var master = (IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _master).Object;
-            Assert.True(factory.GetMatch(slave, connector));
-            Assert.False(factory.GetMatch(master, master.Connectors[0]));
-            IParameter address = connector.HostParameterSet.GetParameter(Sercos3Constants.SERCOS_SLAVESERCOSADDRESS);
-            IParameter name = connector.HostParameterSet.GetParameter(Sercos3Constants.SERCOS_SLAVEDEVICENAME);
-            Assert.False(factory.MergeParameter(connector.HostParameterSet, address, address));
-            Assert.True(factory.MergeParameter(connector.HostParameterSet, name, name));
-            // The count of the phase 2 parameters is set again from the parameters that follow it.
-            connector.HostParameterSet.GetParameter(Sercos3Constants.NUMBERPARAMSPHASE2).Value = "7";
-            factory.EndUpdateParameters(slave, connector);
-            Assert.Equal("0", connector.HostParameterSet.GetParameter(Sercos3Constants.NUMBERPARAMSPHASE2).Value);
-            SystemInstances.ObjectMgr.SetObject(meta, false, null);
+            // The slave's description in the device repository, which the update reads.
+            PELTELOR.ElreVia.Core.Device.IDeviceIdentification id = Tests.P028.Repository.Instance.ImportDevice(Path.Combine(_folder, "Slave.devdesc.xml"), null);
+            try
+            {
+                IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _slave);
+                IConnector connector = ((IDeviceObject)meta.Object).Connectors.Cast<IConnector>().Single(c => c.ModuleType == Sercos3Constants.SERCOSSLAVE_TYPE);
+                connector.HostParameterSet.GetParameter(Sercos3Constants.SERCOS_SLAVESERCOSADDRESS).Value = "5";
+                connector.HostParameterSet.GetParameter(Sercos3Constants.NUMBERPARAMSPHASE2).Value = "7";
+                SystemInstances.ObjectMgr.SetObject(meta, true, null);
+
+                string[] arguments;
+                IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(
+                    new[] { "device", "replace", _project.Handle.ToString(), id.Type.ToString(), id.Id, id.Version, _slave.ToString() }, out arguments);
+                command.ExecuteBatch(arguments);
+
+                // The read-only address is kept, not taken from the description; the count of the phase 2 parameters is set again from those that follow it.
+                Assert.Equal("5", Address(_slave, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS));
+                Assert.Equal("0", Address(_slave, Sercos3Constants.NUMBERPARAMSPHASE2));
+            }
+            finally
+            {
+                Tests.P028.Repository.Instance.RemoveDevice(id, null);
+            }
         }
 
         [Fact]

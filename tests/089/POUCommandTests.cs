@@ -38,10 +38,11 @@ namespace Tests.P089
             using (var frame = new Frame())
             {
                 Guid application = project.AddApplication();
-                Guid itf = project.AddPOU(application, "ITF", "INTERFACE ITF\n", "");
-                var methods = (IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{6D2D77C4-2B7E-4A58-9D1C-3F2E0B5C7A11}"));
+                var interfaces = (IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{ba500454-239a-4e1c-91e7-b63c8126b31b}"));
+                Guid itf = om.AddObject(project.Handle, application, Guid.NewGuid(), interfaces.Create(new[] { "INTERFACE ITF\n" }), "ITF", -1);
+                var methods = (IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{0C5E8F3A-7B41-4E29-A6D8-52F1C9B3E760}"));
                 foreach (string stMethod in new[] { "Start", "Stop" })
-                    om.AddObject(project.Handle, itf, Guid.NewGuid(), methods.Create(new[] { "METHOD " + stMethod + "\nVAR_INPUT\n\tnSpeed : INT;\nEND_VAR\n", POUObjectFactoryTests.STFactory.ToString() }), stMethod, -1);
+                    om.AddObject(project.Handle, itf, Guid.NewGuid(), methods.Create(new[] { "METHOD " + stMethod + "\nVAR_INPUT\n\tnSpeed : INT;\nEND_VAR\n" }), stMethod, -1);
                 Guid motor = project.AddPOU(application, "Motor", "FUNCTION_BLOCK Motor IMPLEMENTS ITF\n", "");
                 Guid lone = project.AddPOU(application, "Lone", "FUNCTION_BLOCK Lone\n", "");
                 SystemInstances.Engine.Frame = frame;

@@ -8,7 +8,6 @@ using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.WorkspaceObject;
 using Tests.P115;
 
 namespace Tests.P114
@@ -44,7 +43,13 @@ namespace Tests.P114
         /// <summary>Installs the elements of these types, declared in a library with the POUs, in the active profile, then opens the primary project.</summary>
         protected void Install(string[] typeNames, params string[] declarations)
         {
-            var elements = typeNames.Select(t => ElementLibrary.Identify(_folder, "VisuTestElems, 1.0.0.0 (Acme)", t,
+            Install(typeNames, new string[0], declarations);
+        }
+
+        /// <summary>As Install, each element taking these inputs of the library.</summary>
+        protected void Install(string[] typeNames, string[] inputs, params string[] declarations)
+        {
+            var elements = typeNames.Select(t => ElementLibrary.Identify(_folder, "VisuTestElems, 1.0.0.0 (Acme)", t, inputs,
                 new[] { ElementLibrary.Interface }.Concat(declarations).ToArray())).ToArray();
             VisualElementRepositoryTests.WriteProfile(_source, "Tests", elements);
             // The source is added again, as when the program starts, so that the profile manager lists its new profile.
@@ -52,7 +57,6 @@ namespace Tests.P114
             _repository.Sources.AddRepositorySource("Tests114", _folder, false);
             _source = (RepositorySource)_repository.Sources.Single(s => s.Name == "Tests114");
             _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Tests114.project", new[] { ProjectAttributes.Primary });
-            SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, WorkspaceObject.ObjectGuid, new WorkspaceObject(), "Workspace", -1);
             VisualProfileManager.Singleton.ActiveProfile = _source.AvailableProfiles.Single().Profile;
         }
 

@@ -15,8 +15,8 @@ namespace Tests.P114
     [Collection("Projects of the engine")]
     public class ElementTests : ElementProject
     {
-        const string Trace = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Trace'}\nFUNCTION_BLOCK VisuFbElemTrace IMPLEMENTS IVisualElement\nVAR_INPUT\n\tShowCursor : BOOL;\nEND_VAR\n";
-        const string RuntimeTrace = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Trace'}\nFUNCTION_BLOCK VisuFbElemRuntimeTrace IMPLEMENTS IVisualElement\nVAR_INPUT\n\tShowCursor : BOOL;\nEND_VAR\n";
+        internal const string Trace = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Trace'}\nFUNCTION_BLOCK VisuFbElemTrace IMPLEMENTS IVisualElement\nVAR_INPUT\n\tShowCursor : BOOL;\nEND_VAR\n";
+        internal const string RuntimeTrace = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Trace'}\nFUNCTION_BLOCK VisuFbElemRuntimeTrace IMPLEMENTS IVisualElement\nVAR_INPUT\n\tShowCursor : BOOL;\nEND_VAR\n";
 
         static readonly Guid VISUAL_ELEM_CREATOR_FACTORY = new Guid("{C089B9CC-F170-4570-8EC0-F6ACF1116D4C}");
 
@@ -58,6 +58,38 @@ namespace Tests.P114
             Assert.Equal(new object[] { 10, 20, 90, 30 }, new[] { "iX", "iY", "iWidth", "iHeight" }.Select(m => elem.GetVisualElemMember("m_StaticPosition." + m).Value));
             var action = (InputBoxInputAction)elem.InputEvents.Single(e => e.EventName == "OnMouseClick").Actions.Single();
             Assert.Equal("PLC_PRG.rValue", action.ExplicitVariable);
+        }
+
+        const string Button = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Button'}\nFUNCTION_BLOCK VisuFbElemButton IMPLEMENTS IVisualElement\nVAR_INPUT\n\tnColor : DINT;\nEND_VAR\n";
+        const string ToggleInput = "{attribute 'ComplexInput'}\nFUNCTION_BLOCK Visu_ToggleInput\nVAR_INPUT\n\t{attribute 'ExpressionAllowed'}\n\tVariable : BOOL;\nEND_VAR\n";
+
+        [Fact]
+        public void TheCreatorOfAButtonConfiguresItsToggleInputWhichIsSavedWithTheVisualization()
+        {
+            Install(new[] { "VisuFbElemButton" }, new[] { "Visu_ToggleInput" }, Button, ToggleInput);
+            var elements = (IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(VISUAL_ELEM_CREATOR_FACTORY);
+            var inputs = (PELTELOR.ElreVia.VisualElem.ElementCreation.Inputs.IComplexInputCreatorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{A5EABA99-3712-4780-9C10-937FC16A5BDF}"));
+            Assert.Throws<ArgumentException>(() => inputs.CreateInstance("Visu_NoInput"));
+            var created = new[] { "PLC_PRG.xStart", "PLC_PRG.xStop" }.Select((variable, i) =>
+            {
+                IVisualElemCreator creator = elements.CreateInstance("VisuFbElemButton");
+                ((IRectangularElementCreator)creator).Position = new Rectangle(10 + 110 * i, 20, 90, 30);
+                var toggle = (IToggleCreator)inputs.CreateInstance("Visu_ToggleInput");
+                toggle.Variable = variable;
+                creator.AddComplexInput(toggle);
+                return creator.CreateVisualElement("Button" + i);
+            }).ToArray();
+            Guid visu = AddVisu(created);
+            string path = _project.Path;
+            Assert.True(_project.Save());
+            _project.Close();
+
+            _project = SystemInstances.Engine.Projects.OpenProject(path, new[] { ProjectAttributes.Primary });
+            Assert.Equal(new object[] { "PLC_PRG.xStart", "PLC_PRG.xStop" }, ReadVisu(visu).VisualElemList.Cast<IVisualElem>().Select(e =>
+            {
+                IComplexInput toggle = e.InputConfiguration.ComplexInputs.Single(c => c.ImplementationName == "Visu_ToggleInput");
+                return ((IBasicTypeNode)toggle.DescriptionTree.TypeNodes.Single(n => n.Name == "Variable")).Value;
+            }));
         }
 
         [Fact]

@@ -65,18 +65,24 @@ namespace Tests.P115
         /// <summary>Writes a profile with these elements (e.g. ones that ElementLibrary.Identify made) into the source as an installation leaves it.</summary>
         internal static void WriteProfile(RepositorySource src, string stProfile, params VisualElementIdentification[] elements)
         {
-            var profile = new VisualizationProfile(stProfile, src);
-            string root = FileSystemRepositorySourceProfileWrapper.ProfileRelativePath(src, profile, "");
-            var content = new RepositoryContent(src, elements, new IVisualElementInputInformation[0]);
             var libraries = new LibrariesInformation();
             libraries.Add(new SingleLibraryInformation(MainLibrary, VisuLibraryUsage.MainElementLibrary));
+            WriteProfile(src, stProfile, new ProfileInformation(libraries, null, null), elements);
+        }
+
+        /// <summary>Writes a profile with this information (its libraries and updates) and these elements.</summary>
+        internal static void WriteProfile(RepositorySource src, string stProfile, ProfileInformation info, params VisualElementIdentification[] elements)
+        {
+            var profile = new VisualizationProfile(stProfile, src);
+            string root = FileSystemRepositorySourceProfileWrapper.ProfileRelativePath(src, profile, "");
+            var content = new RepositoryContent(src, elements, elements.SelectMany(e => e.AvailableInputs).ToArray());
             var undo = new UndoManager();
             undo.DoAction(new CreateFolderAction(root));
             foreach (var element in elements)
                 undo.DoAction(new WriteElementFolderAction(root, element, undo));
             undo.DoAction(new WriteRepositoryInfoAction(Path.Combine(root, "repositoryinfo"), content, true));
             undo.DoAction(new WriteInputInformationAction(Path.Combine(root, "inputs"), content));
-            undo.DoAction(new WriteProfileInfoFileAction(Path.Combine(root, "profileinfo"), new ProfileInformation(libraries, null, null)));
+            undo.DoAction(new WriteProfileInfoFileAction(Path.Combine(root, "profileinfo"), info));
             undo.DoAction(new WriteFormatInfoFileAction(Path.Combine(root, "formatinfo"), 3, 3));
             undo.DoAction(new WriteTimeStampFileAction(Path.Combine(root, "timestamp"), DateTime.Now.Ticks));
             undo.DoAction(new WriteFormatInfoFileAction(Path.Combine(src.RootFolder, "formatinfo"), 1, 0));
@@ -109,7 +115,6 @@ namespace Tests.P115
             try
             {
                 var workspaceGuid = PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject.ObjectGuid;
-                SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, workspaceGuid, new PELTELOR.ElreVia.WorkspaceObject.WorkspaceObject(), "Workspace", -1);
                 var workspace = OptionsHelper.GetOptionsObjectToModify();
                 OptionsHelper.SetActiveProfile(profile, workspace);
                 SystemInstances.ObjectMgr.SetObject(workspace, true, null);
@@ -152,6 +157,8 @@ namespace Tests.P115
                 Assert.Equal(new[] { "xState", "nColor" }, element.GenericElementTree.TypeNodes.Select(n => n.Name));
                 Assert.Equal("VisuFbElemLamp", _source.AvailableProfiles.Single(p => p.Profile.Name == "Tests").Content.Elements.Single().TypeName);
                 Assert.True(File.Exists(Path.Combine(_folder, "profiles", "Tests", "profileinfo")));
+                // The converted code of the profile's elements is its content assembly.
+                Assert.Equal(Path.Combine(_folder, "profiles", "Tests", "VisualElements.dll"), _source.AvailableProfiles.Single(p => p.Profile.Name == "Tests").Content.ContentAssembly);
 
                 Assert.Throws<VisualElementRepositoryNoVisuElementException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbPlain"));
                 Assert.Throws<VisualElementRepositoryElementNotFoundException>(() => _repository.InstallElement(_source, "Tests", MainLibrary, MainLibrary, "VisuFbElemNone"));

@@ -1,7 +1,7 @@
 // Stand-in for the platform's compiler: the precompile context of an open project: of a library
 // (all its objects; its signatures carry its display name), of an application (the objects below
 // it) or of the project's pool (the objects below no application). Its signatures are read from the
-// declarations of the POUs, their methods and the global variable lists: the header
+// declarations of the POUs, interfaces, their methods and the global variable lists: the header
 // (FUNCTION_BLOCK, PROGRAM, FUNCTION, INTERFACE, METHOD with EXTENDS and IMPLEMENTS), the
 // {attribute 'name' := 'value'} pragmas before the header and before each variable, and the VAR
 // blocks with their qualifiers; a variable of elementary, string or array type or of a named type
@@ -91,12 +91,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             return Guid.Empty;
         }
 
-        /// <summary>The declaration text of a POU, a method or a global variable list; null for another object.</summary>
+        /// <summary>The declaration text of a POU, an interface, a method or a global variable list; null for another object.</summary>
         static string DeclarationOf(IObject obj)
         {
             IVarDeclObject declaration = obj is IPOUObject ? ((IPOUObject)obj).Interface
                 : obj is IPOUMethodObject ? ((IPOUMethodObject)obj).Interface
                 : obj is IInterfaceMethodObject ? ((IInterfaceMethodObject)obj).Interface
+                : obj is PELTELOR.ElreVia.InterfaceObject.InterfaceObject ? ((PELTELOR.ElreVia.InterfaceObject.InterfaceObject)obj).Interface
                 : obj is IGVLObject ? ((IGVLObject)obj).Interface : null;
             ITextVarDeclObject text = declaration as ITextVarDeclObject;
             return text == null ? null : text.TextDocument.Text;
