@@ -1174,7 +1174,8 @@ namespace PELTELOR.ElreVia.NavigatorControl
 			// clipboard has the byte[] format but yields no data.
 			_projectModel.CopyToStream(ObjectNodesToPMNodes(nodes), chunkedMemoryStream, bCut: false, bForceTextual: true);
 			byte[] array = chunkedMemoryStream.ToArray();
-			Clipboard.SetDataObject(array);
+			// Wrapped as .NET wraps it: Mono's SetDataObject keeps no data that is not an IDataObject.
+			Clipboard.SetDataObject(new DataObject(array));
 			AuthFile.WriteAllBytes(GetClipboardFileName(), array);
 		}
 

@@ -2,7 +2,8 @@
 // description that the device repository holds for the identification in the batch arguments
 // (type, id, version), as a GenericDeviceObject with that description's identification,
 // information and connectors; a device added at the top of a project (a controller) gets its PLC
-// logic node when the factory is told of it.
+// logic node when the factory is told of it. Its wizard page lists the repository's devices: the one
+// chosen there gives the batch arguments.
 using System;
 using System.Drawing;
 using System.Linq;
@@ -10,14 +11,17 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.PlcLogicObject;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
     [TypeGuid("{84d12aa5-3225-473b-9df6-18af40889bdf}")]
-    public class DeviceObjectFactory : IObjectFactory
+    public class DeviceObjectFactory : IObjectFactory2
     {
+        ListBox _page;
+
         public Type ObjectType
         {
             get { return typeof(GenericDeviceObject); }
@@ -58,9 +62,67 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return null; }
         }
 
+        /// <summary>The devices of the repository, listed again whenever the page is shown.</summary>
         public Control WizardPage
         {
-            get { return null; }
+            get
+            {
+                if (_page == null || _page.IsDisposed)
+                {
+                    _page = new ListBox { Size = new Size(520, 300), Sorted = true };
+                    _page.VisibleChanged += delegate
+                    {
+                        if (!_page.Visible)
+                            return;
+                        _page.Items.Clear();
+                        IDeviceRepository repository = ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>();
+                        foreach (IDeviceDescription description in repository.GetAllDevices().Cast<IDeviceDescription>())
+                            _page.Items.Add(new DeviceItem(description));
+                    };
+                }
+                return _page;
+            }
+        }
+
+        /// <summary>A device of the page: its name, vendor and identification.</summary>
+        class DeviceItem
+        {
+            public readonly IDeviceIdentification Identification;
+            readonly string _stText;
+
+            public DeviceItem(IDeviceDescription description)
+            {
+                Identification = description.DeviceIdentification;
+                _stText = string.Format("{0} ({1})  {2} {3} {4}", description.DeviceInfo.Name, description.DeviceInfo.Vendor, Identification.Type, Identification.Id, Identification.Version);
+            }
+
+            public string[] Arguments
+            {
+                get { return new[] { Identification.Type.ToString(), Identification.Id, Identification.Version }; }
+            }
+
+            public override string ToString()
+            {
+                return _stText;
+            }
+        }
+
+        /// <summary>Type, id and version of the device chosen on the page; none when none is chosen.</summary>
+        public string[] CreateBatchArgumentsFromWizardPage(Control wizardPage)
+        {
+            var item = ((ListBox)wizardPage).SelectedItem as DeviceItem;
+            return item == null ? new string[0] : item.Arguments;
+        }
+
+        public void AssignBatchArgumentsToWizardPage(Control wizardPage, string[] arguments)
+        {
+            var page = (ListBox)wizardPage;
+            page.SelectedItem = page.Items.OfType<DeviceItem>().FirstOrDefault(i => i.Arguments.Take(3).SequenceEqual(arguments.Take(3)));
+        }
+
+        public void ObjectCreated(int nProjectHandle, Guid guidObject, string[] arguments)
+        {
+            ObjectCreated(nProjectHandle, guidObject);
         }
 
         public Control ObjectNameControl

@@ -259,12 +259,19 @@ namespace PELTELOR.ElreVia.Core.Host
             return null;
         }
 
-        /// <summary>Shows the commands with the type guids as a context menu at the point of the control.</summary>
+        /// <summary>
+        /// Shows the commands with the type guids as a context menu at the point of the control;
+        /// without guids, the commands of the categories that show in a context menu and that the
+        /// callback (a ContextMenuFilterCallback) lets pass.
+        /// </summary>
         public void DisplayContextMenu(Guid category, Guid[] commandGuids, object callback, object control, Point point)
         {
             var menu = new ContextMenuStrip();
-            foreach (Guid guid in commandGuids ?? new Guid[0])
-                AddCommandItem(menu.Items, guid, true);
+            var manager = (CommandManager)SystemInstances.Engine.CommandManager;
+            var filter = callback as PELTELOR.ElreVia.Controls.Controls.ContextMenuFilterCallback;
+            foreach (Guid guid in commandGuids ?? manager.Categories.SelectMany(c => manager.GetCommands(TypeGuidAttribute.FromObject(c).Guid)).Select(c => TypeGuidAttribute.FromObject(c).Guid).ToArray())
+                if (filter == null || filter(guid))
+                    AddCommandItem(menu.Items, guid, true);
             menu.Show(control as Control ?? this, point);
         }
 
@@ -305,8 +312,16 @@ namespace PELTELOR.ElreVia.Core.Host
             if (command == null || !command.IsVisible(bContextMenu))
                 return;
             var item = new ToolStripMenuItem(command.Name) { ToolTipText = command.ToolTipText, Tag = command };
+            var adder = command as AddObjectCommand;
+            if (adder != null)
+            {
+                item.DropDownItems.Add(string.Empty);
+                item.DropDownOpening += delegate { adder.FillMenu(item.DropDownItems); };
+            }
             item.Click += delegate
             {
+                if (adder != null)
+                    return;
                 try
                 {
                     manager.ExecuteStandardCommand(commandGuid, bContextMenu);
