@@ -79,15 +79,21 @@ namespace Tests.P019
         [Fact]
         public void ADeviceOfTheRepositoryIsAddedBelowAnotherAndOpensInTheDeviceEditor()
         {
-            foreach (string stId in new[] { "Ctrl019", "Module019" })
-                Repository.Instance.ImportDevice(Repository.Describe(_folder, stId + ".devdesc.xml", stId, "1.0.0.0", stId), null);
-            INavigatorControl navigator = Open("devices");
-            Run("object", "add", "Device", "", "Ctrl", "4096", "Ctrl019", "1.0.0.0");
-            Run("object", "add", "Device", "Ctrl", "Module", "4096", "Module019", "1.0.0.0");
+            var devices = new[] { "Ctrl019", "Module019" }.Select(stId => Repository.Instance.ImportDevice(Repository.Describe(_folder, stId + ".devdesc.xml", stId, "1.0.0.0", stId), null)).ToList();
+            try
+            {
+                INavigatorControl navigator = Open("devices");
+                Run("object", "add", "Device", "", "Ctrl", "4096", "Ctrl019", "1.0.0.0");
+                Run("object", "add", "Device", "Ctrl", "Module", "4096", "Module019", "1.0.0.0");
 
-            Assert.Equal(new[] { "Ctrl", "Module", "Plc Logic" }, Names(navigator));
-            Run("object", "edit", "Ctrl/Module");
-            Assert.Equal("Module", SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, _frame.EditorViewInFront.Editor.ObjectGuid).Name);
+                Assert.Equal(new[] { "Ctrl", "Module", "Plc Logic" }, Names(navigator));
+                Run("object", "edit", "Ctrl/Module");
+                Assert.Equal("Module", SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, _frame.EditorViewInFront.Editor.ObjectGuid).Name);
+            }
+            finally
+            {
+                devices.ForEach(device => Repository.Instance.RemoveDevice(device, null));
+            }
         }
 
         [Fact]

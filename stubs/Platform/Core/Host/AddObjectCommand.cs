@@ -174,9 +174,7 @@ namespace PELTELOR.ElreVia.Core.Host
                 if (dialog.ShowDialog(SystemInstances.Engine.Frame == null ? null : SystemInstances.Engine.Frame.Form) != DialogResult.OK)
                     return null;
                 var arguments = new List<string> { FactoryGuid(dialog.Factory).ToString(), parent == Guid.Empty ? string.Empty : SystemInstances.ObjectMgr.GetFullName(Project.Handle, parent), dialog.ObjectName };
-                var factory2 = dialog.Factory as IObjectFactory2;
-                if (factory2 != null && factory2.WizardPage != null)
-                    arguments.AddRange(factory2.CreateBatchArgumentsFromWizardPage(factory2.WizardPage));
+                arguments.AddRange(dialog.FactoryArguments);
                 return arguments.ToArray();
             }
         }
@@ -302,6 +300,9 @@ namespace PELTELOR.ElreVia.Core.Host
             get { return NameControl.Text.Trim(); }
         }
 
+        /// <summary>The batch arguments that the factory's wizard page gave when the dialog was closed with Add.</summary>
+        public string[] FactoryArguments { get; private set; }
+
         void UpdateOk()
         {
             _ok.Enabled = Factory != null && ObjectName.Length > 0;
@@ -349,6 +350,9 @@ namespace PELTELOR.ElreVia.Core.Host
 
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
+            var factory2 = Factory as IObjectFactory2;
+            FactoryArguments = DialogResult == DialogResult.OK && factory2 != null && factory2.WizardPage != null
+                ? factory2.CreateBatchArgumentsFromWizardPage(factory2.WizardPage) : new string[0];
             if (Factory != null && Factory.ObjectNameControl != null)
                 Factory.ObjectNameControl.TextChanged -= OnNameChanged;
             TakeOutFactoryControls();
