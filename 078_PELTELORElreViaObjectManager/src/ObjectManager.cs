@@ -326,7 +326,9 @@ namespace PELTELOR.ElreVia.ObjectManager
 				ObjectModificationRequested(this, e);
 			if (null != e.Exception)
 				throw e.Exception;
-			return project.GetObjectToModify(objectGuid);
+			// An editor takes its object again while it holds it (050's GVL editor on each call, its
+			// commands without handing it back): it gets the copy it holds.
+			return project.GetObjectInModification(objectGuid) ?? project.GetObjectToModify(objectGuid);
 		}
 
 		public IMetaObject GetObjectToModify(IMetaObject metaObject)
@@ -519,7 +521,22 @@ namespace PELTELOR.ElreVia.ObjectManager
 			Project project = GetProject(nProjectHandle);
 			string stOldName = project.GetMetaObjectStub(objectGuid).Name;
 			project.RenameObject(objectGuid, stNewName);
-			project.GetObjectToRead(objectGuid).Object.HandleRenamed();
+			// The object follows its new name (a declaration's header) in the copy an editor holds,
+			// which the editor stores, or else in a copy stored at once, so that a save keeps it.
+			MetaObject held = project.GetObjectInModification(objectGuid);
+			if (null != held)
+			{
+				held.Name = stNewName;
+				held.Object.HandleRenamed();
+				project.GetObjectToRead(objectGuid).Object.HandleRenamed();
+			}
+			else
+			{
+				IMetaObject metaObject = project.GetObjectToModify(objectGuid);
+				metaObject.Object.HandleRenamed();
+				bool bUndone;
+				project.SetObject(metaObject, true, -1L, out bUndone);
+			}
 			ObjectRenamedEventArgs e = new ObjectRenamedEventArgs(nProjectHandle, objectGuid, stOldName, stNewName);
 			if (null != ObjectRenamed)
 				ObjectRenamed(this, e);

@@ -1303,6 +1303,14 @@ namespace PELTELOR.ElreVia.ObjectManager
 			return moToModify;
 		}
 
+		/// <summary>The copy of the object handed out to modify and not yet given back, or null.</summary>
+		internal MetaObject GetObjectInModification(Guid objectGuid)
+		{
+			MetaObject moToModify;
+			_modifiableMetaObjects.TryGetValue(objectGuid, out moToModify);
+			return moToModify;
+		}
+
 		public IMetaObject GetObjectToModify(IMetaObject metaObject)
 		{
 			if (null == metaObject)
@@ -2286,6 +2294,8 @@ namespace PELTELOR.ElreVia.ObjectManager
 		
 		#region LoadObject
 
+		private readonly LDictionary<Guid, object> _loadingObjects = new LDictionary<Guid, object>();
+
 		internal void LoadObject(MetaObject metaObject, out bool bRemember)
 		{
 			if (metaObject == null) 
@@ -2297,6 +2307,11 @@ namespace PELTELOR.ElreVia.ObjectManager
 
 			if (!APEnvironment.ObjectMgr.ExistsProject(metaObject.ProjectHandle))
 				return;
+			// An object that asks for itself while it is read (a library manager's placeholder
+			// resolves when its default resolution is set) is not read a second time.
+			if (_loadingObjects.ContainsKey(metaObject.ObjectGuid))
+				return;
+			_loadingObjects[metaObject.ObjectGuid] = null;
 			bool bOldSuppressIdle = _bSuppressIdle;
 			_bSuppressIdle = true;
 			try
@@ -2391,6 +2406,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 			}
 			finally
 			{
+				_loadingObjects.Remove(metaObject.ObjectGuid);
 				_bSuppressIdle = bOldSuppressIdle;
 			}
 		}

@@ -57,6 +57,35 @@ namespace Tests.P001
             return (T)_om.GetObjectToRead(_project.Handle, guid).Object;
         }
 
+        [Fact]
+        public void TheEventListenerFollowsTheProjectsClosedAfterAProjectCompare()
+        {
+            Assert.True(_project.Save());
+            string stBase = Path.Combine(_folder, "Base.project");
+            File.Copy(_project.Path, stBase);
+            var frame = new PELTELOR.ElreVia.Core.Host.Frame();
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                string[] arguments;
+                ((PELTELOR.ElreVia.Core.Host.CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(
+                    new[] { "project", "compare", "FILE", stBase, "False", "False", "False" }, out arguments).ExecuteBatch(arguments);
+            }
+            finally
+            {
+                foreach (var view in frame.GetViews())
+                    frame.CloseView(view);
+                PELTELOR.ElreVia.ProjectCompare.DiffViewManager.Instance.Clear();
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
+            }
+            // The projects close in their order, as at the host's end: the compared one stays no primary project.
+            foreach (IProject project in SystemInstances.Engine.Projects.Projects.ToList())
+                project.Close();
+            _project = null;
+            Assert.Null(SystemInstances.Engine.Projects.PrimaryProject);
+        }
+
         const string CONFIGURATION = "{7D1E6A93-2B45-4C8F-9E07-5A3C1F8D2B64}";
         const string GROUP = "{F2B7D6C4-5A93-4E1D-8C27-96B0D3E4A512}";
 

@@ -312,7 +312,6 @@ namespace Tests.P032
             Guid guid = AddTextList("GlobalTexts", new string[0], new[] { "1", "One" });
             Run("textlist", "checktextids", guid.ToString());
             Run("textlist", "updatetextids");
-            ((Project)_project).SelectedSVNodes = new ISVNode[0];
             Run("enum", "convert_to_text_list_enum");
             Run("text_list_enum", "convert_to_enum");
             Assert.Throws<BatchTooManyArgumentsException>(() => Run("textlist", "checktextids", "a", "b"));

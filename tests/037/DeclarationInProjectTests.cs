@@ -58,6 +58,20 @@ namespace Tests.P037
         }
 
         [Fact]
+        public void ARenamedPOUsHeaderKeepsTheNewNameThroughSaveAndReopen()
+        {
+            Guid pou = Add(Guid.Empty, "Old", Tests.P089.POUObjectTests.CreatePOU("PROGRAM Old\nVAR\nEND_VAR\n", PELTELOR.ElreVia.POUObject.POULevel.Program));
+            _om.RenameObject(Project.Handle, pou, "New");
+            string path = Project.Path;
+            Assert.True(Project.Save());
+            Project.Close();
+            Project = SystemInstances.Engine.Projects.OpenProject(path);
+            IMetaObject read = _om.GetObjectToRead(Project.Handle, pou);
+            Assert.Equal("New", read.Name);
+            Assert.Equal("PROGRAM New\nVAR\nEND_VAR\n", ((ITextVarDeclObject)((PELTELOR.ElreVia.POUObject.IPOUObject)read.Object).Interface).TextDocument.Text);
+        }
+
+        [Fact]
         public void ADeclarationMadeInAListOfTheProjectIsSavedWithItAndReadBack()
         {
             Guid list = AddList("GVL", "VAR_GLOBAL\nEND_VAR\n");

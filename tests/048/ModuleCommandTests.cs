@@ -88,6 +88,32 @@ namespace Tests.P048
         }
 
         [Fact]
+        public void TheExtensionModuleDeclarationEditorOpensInTheFrameWithItsUndoStack()
+        {
+            SystemInstances.Engine.Initialize();
+            var frame = new Frame();
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                using (var project = new TestProject())
+                {
+                    IExtensionModuleDeclObject ext = new ExtMDeclObject();
+                    ext.DeclText.Text = "MODULE Conveyor\nSEC MetaData\n    Category   := 'Extension' ;\nEND_SEC\n";
+                    Guid guid = Add(project, Guid.Empty, ext, "Conveyor");
+                    frame.Show();
+                    var editor = Assert.IsType<ExtMDeclEditor>(frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, guid), Guid.Empty, null));
+                    Assert.Equal(guid, editor.ObjectGuid);
+                    Assert.False(editor.CanExecuteStandardCommand(CmdGuids.EditUndo));
+                }
+            }
+            finally
+            {
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
+            }
+        }
+
+        [Fact]
         public void TheModuleDeclarationEditorOpensInTheFrameWithTheDeclaration()
         {
             SystemInstances.Engine.Initialize();

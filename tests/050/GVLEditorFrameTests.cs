@@ -17,7 +17,7 @@ namespace Tests.P050
     public class GVLEditorFrameTests : IDisposable
     {
         readonly string _folder = Path.Combine(Path.GetTempPath(), "050-" + Guid.NewGuid().ToString("N"));
-        readonly IProject _project;
+        IProject _project;
         readonly Frame _frame = new Frame();
 
         public GVLEditorFrameTests()
@@ -40,6 +40,37 @@ namespace Tests.P050
         {
             var obj = (IObject)ComponentManager.Singleton.CreateInstance(new Guid(stTypeGuid));
             return SystemInstances.ObjectMgr.AddObject(_project.Handle, parent, Guid.NewGuid(), obj, stName, -1);
+        }
+
+        [Fact]
+        public void TheListCommandsOnTheFocusedEditorAndTheUsersEditAreKeptThroughSaveAndReopen()
+        {
+            Guid plc = Add(Guid.Empty, "Plc Logic", "{40b404f9-e5dc-42c6-907f-c89f4a517386}");
+            Guid app = Add(plc, "App", "{639B491F-5557-464c-AF91-1471BAC9F549}");
+            Guid list = Add(app, "PersistentVars", "{261bd6e6-249c-4232-bb6f-84c2fbeef430}");
+            _frame.Show();
+            var editor = (GVLEditor)_frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, list), Guid.Empty, null);
+            _frame.Activate();
+            editor.Focus();
+            Application.DoEvents();
+            editor.Controls.OfType<PELTELOR.ElreVia.TabularDeclarationEditor.DeclarationTextEditor>().Single().Text = "VAR_GLOBAL PERSISTENT\n\tnCount : INT;\nEND_VAR\n";
+            // Restore values reports that it failed (no controller is logged in); both take the list to modify.
+            Run("Restore", "values");
+            Run("Clear");
+
+            string stPath = _project.Path;
+            Assert.True(_project.Save());
+            _frame.CloseView(editor);
+            _project.Close();
+            _project = SystemInstances.Engine.Projects.OpenProject(stPath);
+            var read = (PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject)((PELTELOR.ElreVia.GVLObject.IGVLObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, list).Object).Interface;
+            Assert.Equal("VAR_GLOBAL PERSISTENT\n\tnCount : INT;\nEND_VAR\n", read.TextDocument.Text);
+        }
+
+        static void Run(params string[] words)
+        {
+            string[] arguments;
+            ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(words, out arguments).ExecuteBatch(arguments);
         }
 
         [Fact]

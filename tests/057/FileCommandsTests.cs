@@ -93,6 +93,64 @@ namespace Tests.P057
         }
 
         [Fact]
+        public void AProjectOpenedReadOnlyIsNotWrittenButSavedAsElsewhere()
+        {
+            string stPath = Path.Combine(_folder, "Test.project");
+            Run("file", "new", stPath);
+            Run("file", "close");
+            byte[] before = File.ReadAllBytes(stPath);
+            Run("file", "open", stPath, "true");
+            SystemInstances.ObjectMgr.AddObject(Primary.Handle, Guid.Empty, Guid.NewGuid(), new TestObject(), "POU", -1);
+            Run("file", "save");
+            Assert.Equal(before, File.ReadAllBytes(stPath));
+            string stCopy = Path.Combine(_folder, "Copy.project");
+            Run("file", "saveas", stCopy);
+            Run("file", "close");
+            Run("file", "open", stCopy);
+            Assert.Single(SystemInstances.ObjectMgr.GetAllObjects(Primary.Handle));
+        }
+
+        [Fact]
+        public void SaveAndInstallWritesTheLibraryAndInstallsItIntoTheSystemRepository()
+        {
+            Run("file", "new", Path.Combine(_folder, "Lib.library"));
+            var info = new PELTELOR.ElreVia.ProjectInfoObject.ProjectInfoObject();
+            info.PutValue("Title", "Lib057");
+            info.PutValue("Version", new PELTELOR.ElreVia.ProjectInfoObject.VersionImpl(new Version(1, 0, 0, 0)));
+            info.PutValue("Company", "Acme");
+            SystemInstances.ObjectMgr.AddObject(Primary.Handle, Guid.Empty, PELTELOR.ElreVia.ProjectInfoObject.ProjectInfoObject.ObjectGuid, info, "Project Information", -1);
+            var manager = PELTELOR.ElreVia.LibManObject.APEnvironment.ManagedLibraryMgr;
+            Directory.CreateDirectory(manager.GetRepository(0).RootFolder);
+            Run("file", "saveandinstall");
+            PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository found;
+            PELTELOR.ElreVia.LibManObject.IManagedLibrary library = manager.FindLibrary("Lib057, 1.0.0.0 (Acme)", out found);
+            manager.UninstallLibrary(found, library);
+            Assert.Same(manager.GetRepository(0), found);
+        }
+
+        [Fact]
+        public void ANewProjectFromATemplateStartsWithTheTemplatesObjects()
+        {
+            string stTemplate = Path.Combine(_folder, "Template.project");
+            Run("file", "new", stTemplate);
+            Guid obj = SystemInstances.ObjectMgr.AddObject(Primary.Handle, Guid.Empty, Guid.NewGuid(), new TestObject { Value = 3 }, "POU", -1);
+            Run("file", "save");
+            string stPath = Path.Combine(_folder, "New.project");
+            Run("file", "new", stPath, stTemplate);
+            Assert.Equal(stPath, Primary.Path);
+            Assert.Equal(3, ((TestObject)SystemInstances.ObjectMgr.GetObjectToRead(Primary.Handle, obj).Object).Value);
+        }
+
+        [Fact]
+        public void TheHostRunsWithTheInstallationsProfile()
+        {
+            Assert.NotNull(PELTELOR.ElreVia.FileCommands.APEnvironment.Profile);
+            Run("file", "new", Path.Combine(_folder, "Lib.library"));
+            // Saving a compiled library needs the compiler, which the host does not have.
+            Assert.Throws<NotSupportedException>(() => Run("file", "saveascompiledlibrary", Path.Combine(_folder, "Lib.compiled-library")));
+        }
+
+        [Fact]
         public void CommandsRefuseWrongArgumentsAndMissingProjects()
         {
             foreach (Type type in typeof(FileNewCommand).Assembly.GetTypes().Where(t => t.IsDefined(typeof(PELTELOR.ElreVia.Core.Components.TypeGuidAttribute), false)))

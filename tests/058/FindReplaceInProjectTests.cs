@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.FindReplace;
 using Tests.P037;
@@ -53,6 +54,32 @@ namespace Tests.P058
             Assert.Equal("VAR\n\ttotal : INT; (* count_2 *)\nEND_VAR", _project.Declaration(second).TextDocument.Text);
             search.FindWhat = "missing";
             Assert.False(search.FindNext());
+        }
+
+        [Fact]
+        public void TheFindPanelInFrontSearchesTheEditorThatWasInFrontBeforeIt()
+        {
+            Guid list = _project.AddList("A", "VAR\n\tcounter : INT;\nEND_VAR");
+            var frame = new PELTELOR.ElreVia.Core.Host.Frame();
+            SystemInstances.Engine.Frame = frame;
+            PELTELOR.ElreVia.FindReplace.FindReplace search = PELTELOR.ElreVia.FindReplace.FindReplace.Singleton;
+            try
+            {
+                frame.Show();
+                frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Project.Handle, list), Guid.Empty, null);
+                FindReplaceCommandTests.Run("edit", "find", "ActiveEditor");
+                var find = Assert.IsType<FindView>(frame.ActiveView);
+                find.FindWhat = "counter";
+                find.Controls[0].Controls.OfType<System.Windows.Forms.Button>().Single().PerformClick();
+                Assert.Equal(list, search.LastMatch.ObjectGuid);
+                Assert.Equal(5, search.LastMatch.Offset);
+            }
+            finally
+            {
+                search.FindWhat = null;
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
+            }
         }
 
         [Fact]

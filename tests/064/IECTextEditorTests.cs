@@ -85,6 +85,34 @@ namespace Tests.P064
         }
 
         [Fact]
+        public void EditsInTheSTEditorOfAPOUInTheFrameAreKeptThroughSaveAndReopen()
+        {
+            using (var project = new TestProject())
+            using (var frame = new Frame())
+            {
+                POUObject created = POUObjectTests.CreatePOU("PROGRAM P\n", POULevel.Program);
+                ((ISTImplementationObject)created.Implementation).TextDocument.Text = "x := 1;";
+                Guid pou = SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), created, "P", -1);
+                SystemInstances.Engine.Frame = frame;
+                try
+                {
+                    frame.Show();
+                    var view = (PELTELOR.ElreVia.POUEditor.POUEditor)frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, pou), Guid.Empty, null);
+                    var editor = (IECTextEditor)view.ImplementationEditorView;
+                    editor.SynEdControl.Buffer.Insert(0, "y := 2;\n");
+                    editor.SynEdControl.Buffer.Insert(editor.SynEdControl.Buffer.Length, "\nz := 3;");
+                    project.SaveAndReopen();
+                }
+                finally
+                {
+                    SystemInstances.Engine.Frame = null;
+                }
+                var read = (POUObject)SystemInstances.ObjectMgr.GetObjectToRead(project.Handle, pou).Object;
+                Assert.Equal("y := 2;\nx := 1;\nz := 3;", ((ISTImplementationObject)read.Implementation).TextDocument.Text);
+            }
+        }
+
+        [Fact]
         public void TheOptionPageShowsTheStoredOptionsAndSavesWhatWasChanged()
         {
             var optionEditor = (IOptionEditor)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromObject(new OptionEditor()).Guid);

@@ -226,6 +226,25 @@ namespace Tests.P072
         }
 
         [Fact]
+        public void ALibraryManagerWithPlaceholdersIsSavedAndOpenedAgain()
+        {
+            Manager.InstallLibrary(Repository, Library("Ph072", "1.0.0.0"), false);
+            _project = SystemInstances.Engine.Projects.CreateProject(Folder, "Placeholders.project", new Guid[0]);
+            var libMan = new LibManObject();
+            libMan.Add(libMan.CreatePlaceholderLibManItem("Ph072", "Ph072, 1.0.0.0 (Acme)", -1));
+            libMan.Add(libMan.CreatePlaceholderLibManItem("Other072", "Ph072, * (Acme)", -1));
+            Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), libMan, "Library Manager", -1);
+            Assert.True(_project.Save());
+            string stPath = _project.Path;
+            _project.Close();
+            _project = SystemInstances.Engine.Projects.OpenProject(stPath);
+
+            var read = (ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object;
+            Assert.Equal(new[] { "Ph072", "Other072" }, read.Cast<IPlaceholderLibManItem>().Select(i => i.PlaceholderName));
+            Assert.Equal(new Version(1, 0, 0, 0), ((IPlaceholderLibManItem)read[1]).EffectiveResolution.Version);
+        }
+
+        [Fact]
         public void AProfileResolvesPlaceholdersAndKeepsBlacklistedLibrariesOut()
         {
             Manager.InstallLibrary(Repository, Library("Util072", "1.0.0.0"), false);

@@ -1,5 +1,6 @@
 // Stand-in for the platform's POU editor plug-in: a view of an object whose implementation part
 // (the editor of its body language) is handed in by the language's editor factory and fills it.
+// It holds the object to modify that its parts change until Save hands it back.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -17,6 +18,7 @@ namespace PELTELOR.ElreVia.POUEditor
         int _nProjectHandle = -1;
         Guid _objectGuid = Guid.Empty;
         object _implementation;
+        IMetaObject _objectToModify;
 
         /// <summary>The implementation part; a control fills the editor, an IEditor is reloaded with it.</summary>
         public void Initialize(object v)
@@ -59,8 +61,13 @@ namespace PELTELOR.ElreVia.POUEditor
                 editor.Reload();
         }
 
+        /// <summary>Stores the held object's changes (bCommit) or drops them; a part may have stored it itself.</summary>
         public void Save(bool bCommit)
         {
+            IMetaObject mo = _objectToModify;
+            _objectToModify = null;
+            if (mo != null && SystemInstances.ObjectMgr.IsObjectToModify(mo))
+                SystemInstances.ObjectMgr.SetObject(mo, bCommit, this);
         }
 
         public IMetaObject GetObjectToRead()
@@ -70,7 +77,9 @@ namespace PELTELOR.ElreVia.POUEditor
 
         public IMetaObject GetObjectToModify()
         {
-            return SystemInstances.ObjectMgr.GetObjectToModify(_nProjectHandle, _objectGuid);
+            if (_objectToModify == null || !SystemInstances.ObjectMgr.IsObjectToModify(_objectToModify))
+                _objectToModify = SystemInstances.ObjectMgr.GetObjectToModify(_nProjectHandle, _objectGuid);
+            return _objectToModify;
         }
 
         public IEditor Editor

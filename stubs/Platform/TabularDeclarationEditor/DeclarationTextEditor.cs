@@ -61,10 +61,10 @@ namespace PELTELOR.ElreVia.TabularDeclarationEditor
             if (mo == null)
                 return;
             ITextVarDeclObject declaration = Declaration(mo);
-            bool bChanged = bCommit && declaration != null && declaration.TextDocument.Text != _text.Text;
-            if (bChanged)
+            if (bCommit && declaration != null && declaration.TextDocument.Text != _text.Text)
                 declaration.TextDocument.Text = _text.Text;
-            SystemInstances.ObjectMgr.SetObject(mo, bChanged, _host);
+            // The copy may hold the changes of the host's commands too (050's clear list).
+            SystemInstances.ObjectMgr.SetObject(mo, bCommit, _host);
         }
     }
 }

@@ -118,6 +118,24 @@ namespace PELTELOR.ElreVia.Core.Components
                 extensions.Remove(plugInGuid);
         }
 
+        /// <summary>Profiles are equal when they take the same plug-ins in the same versions, with the same extensions.</summary>
+        public override bool Equals(object obj)
+        {
+            Profile other = obj as Profile;
+            return other != null && ToText() == other.ToText();
+        }
+
+        public override int GetHashCode()
+        {
+            return ToText().GetHashCode();
+        }
+
+        string ToText()
+        {
+            return string.Join(";", _constraints.OrderBy(c => c.Key).Select(c => c.Key + "=" + c.Value.ToText() + (_extensions.Contains(c.Key) ? "+" : "")))
+                + "|" + string.Join(";", _controlledExtensions.OrderBy(o => o.Key).SelectMany(o => o.Value.OrderBy(e => e.Key).Select(e => o.Key + ":" + e.Key + "=" + e.Value)));
+        }
+
         /// <summary>Null when the originator controls no extension of the plug-in.</summary>
         public Version GetControlledExtension(string stOriginator, Guid plugInGuid)
         {

@@ -84,12 +84,25 @@ namespace PELTELOR.ElreVia.Core.Host
             if (_bInitialized)
                 return;
             _bInitialized = true;
+            ActivateProfile();
             if (!ComponentManager.Singleton.SystemInstancesCreated)
                 ComponentManager.Singleton.CreateSystemInstances(null);
             ConfigureProduct();
             LoadOptions();
             if (Initialized != null)
                 Initialized();
+        }
+
+        /// <summary>
+        /// The platform runs with a profile: the one its start has made active, else the one of the
+        /// installation's profiles folder (the last by name where there are several).
+        /// </summary>
+        static void ActivateProfile()
+        {
+            ComponentManager manager = ComponentManager.Singleton;
+            string[] profiles = manager.ProfileList.GetProfiles();
+            if (manager.ActiveProfileName == null && profiles.Length > 0)
+                manager.SetActiveProfile(profiles[profiles.Length - 1], manager.ProfileList.GetProfile(profiles[profiles.Length - 1]));
         }
 
         public void Initialize(string productPathComponent)

@@ -40,7 +40,12 @@ namespace PELTELOR.ElreVia.Core.Host
             Controls.Add(_status);
             Controls.Add(_menu);
             MainMenuStrip = _menu;
-            _tabs.SelectedIndexChanged += delegate { RaiseActiveViewChanged(); };
+            _tabs.SelectedIndexChanged += delegate
+            {
+                if (ActiveView is IEditorView)
+                    _editorInFront = (IEditorView)ActiveView;
+                RaiseActiveViewChanged();
+            };
         }
 
         /// <summary>The menus and status fields are built once the window shows and is the engine's frame.</summary>
@@ -103,9 +108,12 @@ namespace PELTELOR.ElreVia.Core.Host
             }
         }
 
+        IEditorView _editorInFront;
+
+        /// <summary>The editor of the active tab, else the editor last in front (a panel such as the find panel may be active).</summary>
         public IEditorView EditorViewInFront
         {
-            get { return ActiveView as IEditorView; }
+            get { return ActiveView as IEditorView ?? (_views.Any(v => v.View == _editorInFront) ? _editorInFront : null); }
             set { ActiveView = value; }
         }
 
@@ -164,6 +172,11 @@ namespace PELTELOR.ElreVia.Core.Host
                 ViewClosing(this, args);
             if (args.Cancel)
                 return;
+            if (view is IEditorView)
+                ((IEditorView)view).Save(true);
+            // Mono's tab control fails to take the focus of a removed last page: the tabs keep it.
+            if (opened.Page.ContainsFocus)
+                _tabs.Focus();
             _views.Remove(opened);
             _tabs.TabPages.Remove(opened.Page);
             opened.Page.Dispose();
@@ -201,12 +214,14 @@ namespace PELTELOR.ElreVia.Core.Host
                 if (view == null)
                     return null;
                 view.Editor.SetObject(mos.ProjectHandle, mos.ObjectGuid);
+                view.Editor.Reload();
                 if (!RaiseOpening(view))
                     return null;
                 opened = Show(view, factoryGuid, mos.ObjectGuid);
             }
             _tabs.SelectedTab = opened.Page;
-            return (IEditorView)opened.View;
+            _editorInFront = (IEditorView)opened.View;
+            return _editorInFront;
         }
 
         public IViewInfo GetViewInfo(IView view)

@@ -1,5 +1,6 @@
 // Stand-in for the platform's project: a handle, a file path, its attributes and state. Its objects
-// live in the object manager, which also saves and loads them (ProjectFile).
+// live in the object manager, which also saves and loads them (ProjectFile). A project opened
+// read-only is never written to the file it was read from.
 using System;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
@@ -7,11 +8,12 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core.Host
 {
-    public class Project : IProject4
+    public class Project : IProject6
     {
         readonly ProjectList _owner;
-        readonly Guid[] _attributes;
+        Guid[] _attributes;
         string _path;
+        string _readOnlyPath;
         bool _bDirty;
         Guid _activeApplication;
 
@@ -22,6 +24,8 @@ namespace PELTELOR.ElreVia.Core.Host
             _path = path;
             _attributes = attributes;
             Id = Guid.NewGuid().ToString();
+            if (HasAttribute(ProjectAttributes.ReadOnly))
+                _readOnlyPath = path;
         }
 
         public int Handle { get; private set; }
@@ -66,7 +70,9 @@ namespace PELTELOR.ElreVia.Core.Host
             }
         }
 
-        public ISVNode[] SelectedSVNodes { get; set; }
+        public ISVNode[] SelectedSVNodes { get; set; } = new ISVNode[0];
+
+        public bool ExplicitlySaved { get; set; }
 
         public bool ContainsObjects
         {
@@ -83,6 +89,8 @@ namespace PELTELOR.ElreVia.Core.Host
 
         public event ProjectChangedEventHandler DirtyChanged;
 
+        public event Action<IProject> WriteProtectionModeChanged;
+
         public bool HasAttribute(Guid attribute)
         {
             return _attributes.Contains(attribute);
@@ -97,9 +105,18 @@ namespace PELTELOR.ElreVia.Core.Host
                 DirtyChanged(this);
         }
 
+        /// <summary>Stores the edits of the project's open editors, then writes the project; a read-only project refuses its own file.</summary>
         public bool Save()
         {
+            if (_readOnlyPath != null && string.Equals(System.IO.Path.GetFullPath(_path), _readOnlyPath, StringComparison.Ordinal))
+                throw new ProjectSaveException(string.Format("The project {0} is opened read-only.", _path));
+            Views.IFrame frame = SystemInstances.Engine.Frame;
+            if (frame != null)
+                foreach (Views.IEditorView view in frame.GetEditorViews().Where(v => v.ProjectHandle == Handle))
+                    view.Save(true);
             ProjectFile.Save(this);
+            if (_readOnlyPath != null)
+                MakeWriteable(ProjectWriteProtectionMode.ReadOnly);
             _bDirty = false;
             if (DirtyChanged != null)
                 DirtyChanged(this);
@@ -145,6 +162,31 @@ namespace PELTELOR.ElreVia.Core.Host
         public void SelectSVNode(ISVNode2 node, bool bAdd)
         {
             SelectedSVNodes = bAdd && SelectedSVNodes != null ? SelectedSVNodes.Concat(new ISVNode[] { node }).ToArray() : new ISVNode[] { node };
+        }
+
+        public ProjectWriteProtectionMode GetWriteProtectionMode()
+        {
+            return _readOnlyPath != null ? ProjectWriteProtectionMode.ReadOnly : ProjectWriteProtectionMode.Generally;
+        }
+
+        public void MakeWriteable(ProjectWriteProtectionMode mode)
+        {
+            if (_readOnlyPath == null || (mode & ProjectWriteProtectionMode.ReadOnly) == 0)
+                return;
+            _readOnlyPath = null;
+            _attributes = _attributes.Where(a => a != ProjectAttributes.ReadOnly).ToArray();
+            if (WriteProtectionModeChanged != null)
+                WriteProtectionModeChanged(this);
+        }
+
+        public void SetReadOnlyAttribute()
+        {
+            if (_readOnlyPath != null)
+                return;
+            _readOnlyPath = System.IO.Path.GetFullPath(_path);
+            _attributes = _attributes.Concat(new[] { ProjectAttributes.ReadOnly }).ToArray();
+            if (WriteProtectionModeChanged != null)
+                WriteProtectionModeChanged(this);
         }
 
         public void GetProfile(out Profile profile, out string stProfileName)

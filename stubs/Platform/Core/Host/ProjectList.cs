@@ -132,11 +132,12 @@ namespace PELTELOR.ElreVia.Core.Host
                 AfterPrimaryProjectSwitched(old, project);
         }
 
+        /// <summary>A closed primary project leaves none: the others (libraries, a compared project) stay as they were opened.</summary>
         internal void Remove(Project project)
         {
             _projects.Remove(project);
             if (_primary == project)
-                SetPrimary(_projects.FirstOrDefault(p => !p.Library));
+                SetPrimary(null);
         }
     }
 }

@@ -4,12 +4,13 @@
 // other members are not needed they are declared from what their callers use.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
     [TypeGuid("{80b00ace-b8b1-454a-83f8-f96f29308ec6}")]
-    public class UndoManager : IUndoManager
+    public class UndoManager : IUndoManager4
     {
         readonly Stack<List<IUndoableAction>> _undoStack = new Stack<List<IUndoableAction>>();
         readonly Stack<List<IUndoableAction>> _redoStack = new Stack<List<IUndoableAction>>();
@@ -46,6 +47,34 @@ namespace PELTELOR.ElreVia.Core.Objects
             get { return _redoStack.Count > 0; }
         }
 
+        public event UndoEventHandler ActionUndone;
+
+        public event UndoEventHandler ActionRedone;
+
+        public event EventHandler BeforeBeginCompoundAction;
+
+        public event EventHandler AfterEndCompoundAction;
+
+        public event EventHandler<UndoEventArgs> ActionPerformed;
+
+        public string NextUndoAction
+        {
+            get { return _undoStack.Count > 0 ? _undoStack.Peek().Last().Description : null; }
+        }
+
+        /// <summary>The actions that can be undone, the next one first.</summary>
+        public IUndoableAction[] UndoActions
+        {
+            get { return _undoStack.SelectMany(actions => Enumerable.Reverse(actions)).ToArray(); }
+        }
+
+        /// <summary>Drops the last recorded action (a compound one as a whole) without undoing it.</summary>
+        public void RemoveLastAction()
+        {
+            if (_undoStack.Count > 0)
+                _undoStack.Pop();
+        }
+
         /// <summary>Records an action its caller has done.</summary>
         public void AddAction(IUndoableAction action)
         {
@@ -57,10 +86,14 @@ namespace PELTELOR.ElreVia.Core.Objects
             else
                 _undoStack.Push(new List<IUndoableAction> { action });
             Dirty = true;
+            if (ActionPerformed != null)
+                ActionPerformed(this, new UndoEventArgs(action));
         }
 
         public void BeginCompoundAction(string stDescription)
         {
+            if (_nCompoundDepth == 0 && BeforeBeginCompoundAction != null)
+                BeforeBeginCompoundAction(this, EventArgs.Empty);
             if (_nCompoundDepth++ == 0)
                 _compound = new List<IUndoableAction>();
         }
@@ -72,6 +105,8 @@ namespace PELTELOR.ElreVia.Core.Objects
             if (_compound.Count > 0)
                 _undoStack.Push(_compound);
             _compound = null;
+            if (AfterEndCompoundAction != null)
+                AfterEndCompoundAction(this, EventArgs.Empty);
         }
 
         /// <summary>Undoes the last action (a compound one as a whole, last part first); the result of its last undo.</summary>
@@ -83,7 +118,11 @@ namespace PELTELOR.ElreVia.Core.Objects
             try
             {
                 for (int i = actions.Count - 1; i >= 0; i--)
+                {
                     result = actions[i].Undo();
+                    if (ActionUndone != null)
+                        ActionUndone(this, new UndoEventArgs(actions[i]));
+                }
             }
             finally
             {
@@ -101,7 +140,11 @@ namespace PELTELOR.ElreVia.Core.Objects
             try
             {
                 foreach (IUndoableAction action in actions)
+                {
                     result = action.Redo();
+                    if (ActionRedone != null)
+                        ActionRedone(this, new UndoEventArgs(action));
+                }
             }
             finally
             {
