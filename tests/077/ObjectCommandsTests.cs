@@ -73,6 +73,27 @@ namespace Tests.P077
         }
 
         [Fact]
+        public void EditObjectOpensTheSelectedObjectInItsEditorInTheFrame()
+        {
+            Guid gvl = Add(_app, "GVL", "{ffbfa93a-b94d-45fc-a329-229860183b1d}");
+            ((Project)_project).SelectedSVNodes = new[] { Node(gvl) };
+            Assert.Throws<BatchInteractiveException>(() => Command("object", "edit").ExecuteBatch(new string[0]));
+            using (var frame = new Frame())
+            {
+                SystemInstances.Engine.Frame = frame;
+                try
+                {
+                    Command("object", "edit").ExecuteBatch(new string[0]);
+                    Assert.Equal(gvl, frame.EditorViewInFront.Editor.ObjectGuid);
+                }
+                finally
+                {
+                    SystemInstances.Engine.Frame = null;
+                }
+            }
+        }
+
+        [Fact]
         public void AnExportedApplicationIsImportedIntoAnotherProject()
         {
             Assert.NotNull(Command("project", "export"));
