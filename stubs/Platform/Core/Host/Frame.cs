@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.Core.Host
         }
 
         readonly TabControl _tabs = new TabControl { Dock = DockStyle.Fill };
-        readonly MenuStrip _menu = new MenuStrip();
+        readonly MenuStrip _menu = new MenuStrip { LayoutStyle = ToolStripLayoutStyle.Flow };
         readonly StatusStrip _status = new StatusStrip();
         readonly List<OpenedView> _views = new List<OpenedView>();
         readonly ViewFactoryManager _factories = new ViewFactoryManager();
