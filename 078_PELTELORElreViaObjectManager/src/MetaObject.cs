@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 	/// </summary>
 	[TypeGuid("{4C4E0B7C-5E39-4B79-9A3B-7B8E2A4D3F11}")]
 	[StorageVersion("3.3.0.0")]
-	class MetaObject : GenericObject, IMetaObject3, IMetaObjectStub3, IDisposable
+	class MetaObject : GenericObject2, IMetaObject3, IMetaObjectStub3, IDisposable
 	{
 		#region Fields
 

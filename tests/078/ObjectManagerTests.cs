@@ -114,6 +114,34 @@ namespace Tests.P078
         }
 
         [Fact]
+        public void AProjectStoredWithAnotherProfileThanTheRunningOneTakesChanges()
+        {
+            var manager = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton;
+            string stName = manager.ActiveProfileName;
+            var profile = manager.ActiveProfile as PELTELOR.ElreVia.Core.Components.Profile;
+            try
+            {
+                manager.SetActiveProfile("Stored", new PELTELOR.ElreVia.Core.Components.Profile());
+                _project.Close();
+                _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Stored.project", new Guid[0]);
+                Guid obj = Add(Guid.Empty, "Obj", new TestObject { Value = 1 });
+                Assert.True(_project.Save());
+                string stPath = _project.Path;
+                _project.Close();
+                _project = SystemInstances.Engine.Projects.OpenProject(stPath);
+                manager.SetActiveProfile(null, null);
+                IMetaObject toModify = _om.GetObjectToModify(H, obj);
+                ((TestObject)toModify.Object).Value = 2;
+                _om.SetObject(toModify, true);
+                Assert.Equal(2, ((TestObject)_om.GetObjectToRead(H, obj).Object).Value);
+            }
+            finally
+            {
+                manager.SetActiveProfile(stName, profile);
+            }
+        }
+
+        [Fact]
         public void ChangesTheTreeRefusesThrowAndLeaveItAsItWas()
         {
             Guid parent = Add(Guid.Empty, "Parent", new TestObject());
