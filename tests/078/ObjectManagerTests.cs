@@ -114,6 +114,34 @@ namespace Tests.P078
         }
 
         [Fact]
+        public void AProjectStoredWithAnotherProfileThanTheRunningOneTakesChanges()
+        {
+            var manager = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton;
+            string stName = manager.ActiveProfileName;
+            var profile = manager.ActiveProfile as PELTELOR.ElreVia.Core.Components.Profile;
+            try
+            {
+                manager.SetActiveProfile("Stored", new PELTELOR.ElreVia.Core.Components.Profile());
+                _project.Close();
+                _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Stored.project", new Guid[0]);
+                Guid obj = Add(Guid.Empty, "Obj", new TestObject { Value = 1 });
+                Assert.True(_project.Save());
+                string stPath = _project.Path;
+                _project.Close();
+                _project = SystemInstances.Engine.Projects.OpenProject(stPath);
+                manager.SetActiveProfile(null, null);
+                IMetaObject toModify = _om.GetObjectToModify(H, obj);
+                ((TestObject)toModify.Object).Value = 2;
+                _om.SetObject(toModify, true);
+                Assert.Equal(2, ((TestObject)_om.GetObjectToRead(H, obj).Object).Value);
+            }
+            finally
+            {
+                manager.SetActiveProfile(stName, profile);
+            }
+        }
+
+        [Fact]
         public void ChangesTheTreeRefusesThrowAndLeaveItAsItWas()
         {
             Guid parent = Add(Guid.Empty, "Parent", new TestObject());
@@ -124,8 +152,9 @@ namespace Tests.P078
             Assert.Equal(2, _om.GetAllObjects(H).Length);
             Assert.Equal("Parent/Child", _om.GetFullName(H, child));
 
+            // An object taken again while it is held is the copy held (editors take it on each call).
             IMetaObject copy = _om.GetObjectToModify(H, child);
-            Assert.Throws<ObjectAlreadyInUseException>(() => _om.GetObjectToModify(H, child));
+            Assert.Same(copy, _om.GetObjectToModify(H, child));
             Assert.Throws<ObjectReadOnlyException>(() => _om.SetObject(_om.GetObjectToRead(H, child), true));
             _om.SetObject(copy, false);
             _om.GetObjectToModify(H, child);
