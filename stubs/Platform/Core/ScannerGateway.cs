@@ -2,10 +2,14 @@
 // stand-in on this machine): it reports the devices put on its bus in memory, takes the parameters
 // that a nomination writes into a device on that bus, and keeps which devices signal for
 // identification. A device names it by the attribute "scan-factory-guid" or the target setting
-// "deviceconfiguration\scan-factory-guid".
+// "deviceconfiguration\scan-factory-guid". The setting ELREVIA_SCAN_BUS names a file that puts devices
+// on the bus when it is empty: <Bus><Device DeviceType="NAME" iDeviceType="4096" iVendorId="1" .../></Bus>.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceObject;
 
@@ -34,7 +38,22 @@ namespace PELTELOR.ElreVia.Core
         /// <summary>A copy of each device on the bus, so that editing the result leaves the bus as it is.</summary>
         public List<ScannerDeviceItem> ScanForDevices(IDeviceObject rootDevice)
         {
+            string stFile = Environment.GetEnvironmentVariable("ELREVIA_SCAN_BUS");
+            if (s_bus.Count == 0 && !string.IsNullOrEmpty(stFile))
+                s_bus.AddRange(XDocument.Load(stFile).Root.Elements().Select(Read));
             return s_bus.Select(Copy).ToList();
+        }
+
+        /// <summary>A device of the bus file: its attributes name the item's properties.</summary>
+        static ScannerDeviceItem Read(XElement device)
+        {
+            var item = new ScannerDeviceItem { iSlotnumber = -1, AdditionalParams = new List<DeviceScanAdditionalParameters>() };
+            foreach (XAttribute attribute in device.Attributes())
+            {
+                PropertyInfo property = typeof(ScannerDeviceItem).GetProperty(attribute.Name.LocalName);
+                property.SetValue(item, Convert.ChangeType(attribute.Value, property.PropertyType, CultureInfo.InvariantCulture), null);
+            }
+            return item;
         }
 
         /// <summary>Writes the parameter values of the item into the device on the bus.</summary>

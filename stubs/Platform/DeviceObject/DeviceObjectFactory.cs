@@ -1,7 +1,6 @@
 // Stand-in for the platform's device object factory: it makes the device of a project from the
 // description that the device repository holds for the identification in the batch arguments
-// (type, id, version), as a GenericDeviceObject with that description's identification,
-// information and connectors; a device added at the top of a project (a controller) gets its PLC
+// (type, id, version), as a GenericDeviceObject made from the text of that description's file; a device added at the top of a project (a controller) gets its PLC
 // logic node when the factory is told of it. Its wizard page lists the repository's devices: the one
 // chosen there gives the batch arguments.
 using System;
@@ -148,7 +147,17 @@ namespace PELTELOR.ElreVia.DeviceObject
             IDeviceDescription description = repository == null ? null : repository.GetDevice(identification);
             if (description == null)
                 throw new ArgumentException(string.Format("No device description {0} {1} {2} is installed.", identification.Type, identification.Id, identification.Version));
-            return GenericDeviceObject.FromDescriptionText(Describe(description), null);
+            var full = description as IDeviceDescription6;
+            string stText = full == null ? null : full.ReadRawXml();
+            return string.IsNullOrEmpty(stText) ? GenericDeviceObject.FromDescriptionText(Describe(description), null) : GenericDeviceObject.FromDescriptionText(stText, FolderOf(description));
+        }
+
+        /// <summary>The folder of the description's file in the repository, where its additional files lie (null without any).</summary>
+        internal static string FolderOf(IDeviceDescription description)
+        {
+            IRepositoryFileReferenceCollection files = description.DeviceInfo.AdditionalFiles;
+            return files == null ? null : files.FileRefKeys.Select(k => files[k] as IRepositoryFileReference2)
+                .Where(f => f != null && f.GetFilePath != null).Select(f => System.IO.Path.GetDirectoryName(f.GetFilePath)).FirstOrDefault();
         }
 
         /// <summary>A device at the top of the project is a controller: it gets its PLC logic node.</summary>

@@ -95,14 +95,14 @@ namespace PELTELOR.ElreVia.DeviceObject
                 throw new ArgumentException(string.Format("No device description {0} {1} {2} is installed.", target.Type, target.Id, target.Version));
 
             var manager = (DeviceManager)ComponentManager.Singleton.GetSystemInstance<IDeviceManager>();
-            Exception refusal = manager.RaiseDeviceUpdating(nProjectHandle, objectGuid, new DeviceManagerInfo(nProjectHandle, objectGuid, GenericDeviceObject.FromDescriptionText(stDescription, null)));
+            Exception refusal = manager.RaiseDeviceUpdating(nProjectHandle, objectGuid, new DeviceManagerInfo(nProjectHandle, objectGuid, GenericDeviceObject.FromDescriptionText(stDescription, DeviceObjectFactory.FolderOf(description))));
             if (refusal != null)
                 throw refusal;
             IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(nProjectHandle, objectGuid);
             bool bDone = false;
             try
             {
-                ((GenericDeviceObject)meta.Object).Update(stDescription, null, Create<IUpdateDeviceParametersFactory>());
+                ((GenericDeviceObject)meta.Object).Update(stDescription, DeviceObjectFactory.FolderOf(description), Create<IUpdateDeviceParametersFactory>());
                 bDone = true;
             }
             finally

@@ -163,8 +163,8 @@ namespace PELTELOR.ElreVia.DeviceRepository
 
 		/// <summary>
 		/// Stores the description (the stream) as device.xml in the device's folder, with the files
-		/// that its file tables name, copied from the folder stDirectory (an update overwrites
-		/// them).
+		/// that its file tables name, copied from the folder stDirectory (empty: the current one; an
+		/// update overwrites them).
 		/// </summary>
 		internal static DeviceDescription ImportDevice(Stream stream, IRepositorySource source, DeviceDescription loadedDescr, string stDirectory, bool bReImport, Guid converterFactoryGuid)
 		{
@@ -183,9 +183,9 @@ namespace PELTELOR.ElreVia.DeviceRepository
 			foreach (XmlElement localFile in doc.GetElementsByTagName("LocalFile"))
 			{
 				string stFileName = localFile.InnerText.Trim();
-				if (stFileName.Length == 0 || string.IsNullOrEmpty(stDirectory))
+				if (stFileName.Length == 0)
 					continue;
-				string stSource = Path.Combine(stDirectory, stFileName);
+				string stSource = Path.Combine(stDirectory ?? string.Empty, stFileName);
 				string stTarget = Path.Combine(stDeviceDirectory, stFileName);
 				if (File.Exists(stSource) && !string.Equals(Path.GetFullPath(stSource), Path.GetFullPath(stTarget), StringComparison.Ordinal))
 				{
