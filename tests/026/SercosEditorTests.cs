@@ -62,6 +62,12 @@ namespace Tests.P026
             Assert.Equal(new[] { typeof(SercosSlavePage), typeof(SercosSlaveInitPage) }, slave.Pages.Select(p => p.GetType()).ToArray());
         }
 
+        static void Run(params string[] words)
+        {
+            string[] arguments;
+            ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(words, out arguments).ExecuteBatch(arguments);
+        }
+
         string Address(Guid slave, int nParameterId)
         {
             var device = (IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, slave).Object;
@@ -72,8 +78,18 @@ namespace Tests.P026
         public void EachAddedSlaveGetsAFreeAddressAndADoubleAddressIsReported()
         {
             Assert.IsType<Sercos3Notification>(PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<ISercos3Notification>());
-            Guid second = SystemInstances.ObjectMgr.AddObject(_project.Handle, _master, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(_folder, "Slave.devdesc.xml")), "Slave2", -1);
-            Guid third = SystemInstances.ObjectMgr.AddObject(_project.Handle, _master, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(_folder, "Slave.devdesc.xml")), "Slave3", -1);
+            // The next slaves are added as a user adds them, from the slave's description in the device repository.
+            PELTELOR.ElreVia.Core.Device.IDeviceIdentification id = Tests.P028.Repository.Instance.ImportDevice(Path.Combine(_folder, "Slave.devdesc.xml"), null);
+            try
+            {
+                foreach (string stName in new[] { "Slave2", "Slave3" })
+                    Run("object", "add", "Device", "Master", stName, id.Type.ToString(), id.Id, id.Version);
+            }
+            finally
+            {
+                Tests.P028.Repository.Instance.RemoveDevice(id, null);
+            }
+            Guid second = SystemInstances.ObjectMgr.GetAllObjects(_project.Handle, "Slave2").Single(), third = SystemInstances.ObjectMgr.GetAllObjects(_project.Handle, "Slave3").Single();
             Assert.Equal(new[] { "1", "2", "3" }, new[] { _slave, second, third }.Select(g => Address(g, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS)));
             Assert.Empty(SystemInstances.MessageStorage.GetMessages(Sercos3MessageCategory.Instance, PELTELOR.ElreVia.Core.Messages.Severity.Warning));
 
@@ -99,10 +115,7 @@ namespace Tests.P026
                 connector.HostParameterSet.GetParameter(Sercos3Constants.NUMBERPARAMSPHASE2).Value = "7";
                 SystemInstances.ObjectMgr.SetObject(meta, true, null);
 
-                string[] arguments;
-                IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(
-                    new[] { "device", "replace", _project.Handle.ToString(), id.Type.ToString(), id.Id, id.Version, _slave.ToString() }, out arguments);
-                command.ExecuteBatch(arguments);
+                Run("device", "replace", _project.Handle.ToString(), id.Type.ToString(), id.Id, id.Version, "Master/Slave");
 
                 // The read-only address is kept, not taken from the description; the count of the phase 2 parameters is set again from those that follow it.
                 Assert.Equal("5", Address(_slave, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS));

@@ -127,14 +127,27 @@ namespace Tests.P030
 
         Guid Add(Guid parent, string stName, string stId, string stModuleId, string stInterface, XElement types, XElement[] parameters)
         {
+            string stPath = Describe(stName, stId, stModuleId, stInterface, types, parameters);
+            return SystemInstances.ObjectMgr.AddObject(Project.Handle, parent, Guid.NewGuid(), GenericDeviceObject.FromDescription(stPath), stName, -1);
+        }
+
+        /// <summary>The description file of such a device, as the device repository installs it.</summary>
+        public string Describe(string stName, string stId, string stInterface, params Type[] bindings)
+        {
+            var types = new XElement("Types", new XAttribute("namespace", "localTypes"));
+            return Describe(stName, stId, null, stInterface, types, ParametersOf(types, bindings));
+        }
+
+        string Describe(string stName, string stId, string stModuleId, string stInterface, XElement types, XElement[] parameters)
+        {
             string stPath = Path.Combine(_folder, Guid.NewGuid().ToString("N") + ".devdesc.xml");
             new XElement("DeviceDescription", types, new XElement("Device",
                 new XElement("DeviceIdentification", new XElement("Type", 4096), new XElement("Id", stId), new XElement("Version", "1.0.0.0"),
                     stModuleId == null ? null : new XElement("ModuleId", stModuleId)),
-                new XElement("DeviceInfo", new XElement("Name", stName)),
-                new XElement("Connector", new XAttribute("connectorId", 1), new XAttribute("interface", stInterface), new XAttribute("role", "Child"),
+                new XElement("DeviceInfo", new XElement("Name", new XAttribute("name", "local:Name"), stName)),
+                new XElement("Connector", new XAttribute("connectorId", 1), new XAttribute("moduleType", 0), new XAttribute("interface", stInterface), new XAttribute("role", "child"),
                     new XElement("HostParameterSet", parameters)))).Save(stPath);
-            return SystemInstances.ObjectMgr.AddObject(Project.Handle, parent, Guid.NewGuid(), GenericDeviceObject.FromDescription(stPath), stName, -1);
+            return stPath;
         }
 
         /// <summary>

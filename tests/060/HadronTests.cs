@@ -21,6 +21,7 @@ namespace Tests.P060
     public class HadronTests : IDisposable
     {
         readonly Devices _devices = new Devices();
+        PELTELOR.ElreVia.Core.Device.IDeviceIdentification _cpu;
 
         public HadronTests()
         {
@@ -30,6 +31,8 @@ namespace Tests.P060
 
         public void Dispose()
         {
+            if (_cpu != null)
+                Tests.P028.Repository.Instance.RemoveDevice(_cpu, null);
             _devices.Dispose();
         }
 
@@ -52,10 +55,15 @@ namespace Tests.P060
             Guid plcLogic = SystemInstances.ObjectMgr.AddObject(_devices.Project.Handle, Guid.Empty, Guid.NewGuid(), Create("{40b404f9-e5dc-42c6-907f-c89f4a517386}"), "Plc Logic", -1);
             Guid application = SystemInstances.ObjectMgr.AddObject(_devices.Project.Handle, plcLogic, Guid.NewGuid(), Create("{ECADC42E-716E-4ff3-A93C-0CD143F9743F}"), "Application", -1);
             _devices.Project.ActiveApplication = application;
-            // The controller sits on its bus.
-            Guid bus = _devices.Add(Guid.Empty, "Bus", "074B HX9000", null, "Pelrito.MII", new Type[0]);
-            return _devices.Add(bus, "Cpu", "074B HX3040", null, "Pelrito.HX3040", typeof(CpuBinding), typeof(CpuAlarmsBinding),
-                typeof(CpuEngineeringBinding), typeof(CpuEventsGroupingBinding), typeof(CpuEventsRoutingBinding), typeof(InternalPoints.Bindings.CpuInternalPointsBinding));
+            // The controller sits on its bus; it is added as a user adds it, from its description in the device repository.
+            _devices.Add(Guid.Empty, "Bus", "074B HX9000", null, "Pelrito.MII", new Type[0]);
+            _cpu = Tests.P028.Repository.Instance.ImportDevice(_devices.Describe("Cpu", "074B HX3040", "Pelrito.HX3040", typeof(CpuBinding), typeof(CpuAlarmsBinding),
+                typeof(CpuEngineeringBinding), typeof(CpuEventsGroupingBinding), typeof(CpuEventsGroupingAlarmBinding), typeof(CpuEventsRoutingBinding),
+                typeof(Hadron.Bindings.Modules.Cpus.HX3040DataBinding), typeof(InternalPoints.Bindings.CpuInternalPointsBinding)), null);
+            string[] arguments;
+            ((PELTELOR.ElreVia.Core.Host.CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(
+                new[] { "object", "add", "Device", "Bus", "Cpu", "4096", "074B HX3040", "1.0.0.0" }, out arguments).ExecuteBatch(arguments);
+            return SystemInstances.ObjectMgr.GetAllObjects(_devices.Project.Handle, "Cpu").Single();
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for the platform's command that updates a device of a project to another description of
 // the device repository (batch words "device replace"; arguments: project handle, type, id, version
-// and the device's object guid, in the order the drive tool's device update passes them). The
+// and the device's object guid (or its full name), in the order the drive tool's device update passes them). The
 // device update id providers (IUpdateDeviceIDProvider) may name another identification to update
 // to; the device manager tells its listeners before (one may refuse) and after; the parameter update
 // factories (IUpdateDeviceParametersFactory) take part in the merge of each connector's parameters.
@@ -81,9 +81,11 @@ namespace PELTELOR.ElreVia.DeviceObject
         public void ExecuteBatch(string[] arguments)
         {
             if (arguments == null || arguments.Length != 5)
-                throw new ArgumentException("Usage: device replace PROJECTHANDLE TYPE ID VERSION OBJECTGUID");
+                throw new ArgumentException("Usage: device replace PROJECTHANDLE TYPE ID VERSION OBJECTGUID|PATH");
             int nProjectHandle = int.Parse(arguments[0]);
-            Guid objectGuid = new Guid(arguments[4]);
+            Guid objectGuid;
+            if (!Guid.TryParse(arguments[4], out objectGuid))
+                objectGuid = SystemInstances.ObjectMgr.GetAllObjects(nProjectHandle, arguments[4].Split('/')).FirstOrDefault();
             IDeviceIdentification target = new DeviceIdentificationData(int.Parse(arguments[1]), arguments[2], arguments[3]);
             foreach (IUpdateDeviceIDProvider provider in Create<IUpdateDeviceIDProvider>())
                 target = provider.GetTargetDeviceID(nProjectHandle, objectGuid, target) ?? target;
