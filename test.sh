@@ -1,11 +1,13 @@
 #!/usr/bin/env bash
-# Installs what is missing (Mono, Xvfb), builds the solution and runs the tests under xvfb-run.
+# Installs what is missing (Mono, Xvfb, Capstone for the disassembler stand-in), builds the solution
+# and runs the tests under xvfb-run.
 # Ends on a line "N passed, N failed".
 set -euo pipefail
 cd "$(dirname "$0")"
 need=()
 command -v mono >/dev/null || need+=(mono-devel)
 command -v xvfb-run >/dev/null || need+=(xvfb xauth)
+[ -e /usr/include/capstone/capstone.h ] || need+=(libcapstone-dev)
 if [ ${#need[@]} -gt 0 ]; then
   sudo=""; [ "$(id -u)" = 0 ] || sudo=sudo
   $sudo apt-get update -q

@@ -117,7 +117,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 					throw new InvalidObjectGuidException(ProjectHandle, objectGuid);
 				return null;
 			}
-			return new SVNode(GetOwnStructuredView(objectGuid), objectGuid);
+			return GetOwnStructuredView(objectGuid).Node(objectGuid);
 		}
 
 		public IPSNode[] GetNodes()
@@ -127,7 +127,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 			{
 				StructuredView view = GetOwnStructuredView(objectGuid);
 				if (Guid.Empty == view.GetParentGuid(objectGuid))
-					nodes.Add(new SVNode(view, objectGuid));
+					nodes.Add(view.Node(objectGuid));
 			}
 			return nodes.ToArray();
 		}

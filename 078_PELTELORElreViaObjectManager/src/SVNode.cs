@@ -117,7 +117,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 					return null;
 				if (_bDetached)
 					return ObjectMgr.GetProject(_nProjectHandle).ProjectStructure.FindNode(parentGuid, false) as ISVNode;
-				return new SVNode(View, parentGuid);
+				return View.Node(parentGuid);
 			}
 		}
 

@@ -26,6 +26,17 @@ namespace PELTELOR.ElreVia.ObjectManager
 			_nProjectHandle = nProjectHandle;
 		}
 
+		private readonly Dictionary<Guid, SVNode> _nodes = new Dictionary<Guid, SVNode>();
+
+		/// <summary>The one node of the object in this view (its users compare nodes by reference).</summary>
+		internal SVNode Node(Guid objectGuid)
+		{
+			SVNode node;
+			if (!_nodes.TryGetValue(objectGuid, out node))
+				_nodes[objectGuid] = node = new SVNode(this, objectGuid);
+			return node;
+		}
+
 		public Guid StructuredViewGuid
 		{
 			get { return _structuredViewGuid; }
@@ -79,7 +90,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 			foreach (Guid objectGuid in Project.GetAllObjects())
 			{
 				if (objectGuid != parentGuid && GetParentGuid(objectGuid) == parentGuid && Contains(objectGuid))
-					children.Add(new SVNode(this, objectGuid));
+					children.Add(Node(objectGuid));
 			}
 			return children.ToArray();
 		}
@@ -91,7 +102,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 
 		public ISVNode GetNode(Guid objectGuid)
 		{
-			return Contains(objectGuid) ? new SVNode(this, objectGuid) : null;
+			return Contains(objectGuid) ? Node(objectGuid) : null;
 		}
 
 		/// <summary>Where an object added below the node goes: a folder's parent object, and the folder.</summary>
@@ -194,8 +205,10 @@ namespace PELTELOR.ElreVia.ObjectManager
 			if (null == stream)
 				throw new ArgumentNullException("stream");
 			ObjectStream objectStream = new ObjectStream();
+			HashSet<Guid> copied = new HashSet<Guid>(nodes.Select(n => n.ObjectGuid));
+			// A node below another copied node is no root: it goes with its parent.
 			foreach (ISVNode node in nodes)
-				objectStream.AddNode(node, true, bRecursive, copyHandler, this);
+				objectStream.AddNode(node, null == node.Parent || !copied.Contains(node.Parent.ObjectGuid), bRecursive, copyHandler, this);
 			IArchiveWriter writer = APEnvironment.CreateArchiveWriter(archiveWriterGuid);
 			writer.Initialize(stream, System.Text.Encoding.UTF8);
 			IArchiveWriter2 writer2 = writer as IArchiveWriter2;

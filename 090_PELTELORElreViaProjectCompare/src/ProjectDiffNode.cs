@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
 	/// An object of the compared projects: the left one, the right one or a pair of both, with its
 	/// difference, what the user accepted of it and the objects below it.
 	/// </summary>
-	internal class ProjectDiffNode
+	internal class ProjectDiffNode : IProjectDiffTreeElement
 	{
 		internal ProjectDiffNode(ProjectDiffNode parent, Guid leftGuid, string stLeftName, Guid rightGuid, string stRightName, DiffState diffState)
 		{
@@ -51,6 +51,26 @@ namespace PELTELOR.ElreVia.ProjectCompare
 		internal bool HasModifiedChildren
 		{
 			get { return Children.Any(c => !Common.IsEqual(c.DiffState) || c.HasModifiedChildren); }
+		}
+
+		IEnumerable<IProjectDiffTreeElement> IProjectDiffTreeElement.ChildNodes
+		{
+			get { return Children; }
+		}
+
+		DiffState IProjectDiffTreeElement.DiffState
+		{
+			get { return DiffState; }
+		}
+
+		Guid IProjectDiffTreeElement.LeftObjectGuid
+		{
+			get { return LeftGuid; }
+		}
+
+		Guid IProjectDiffTreeElement.RightObjectGuid
+		{
+			get { return RightGuid; }
 		}
 
 		/// <summary>The node and the nodes below it, each before its children.</summary>

@@ -62,7 +62,7 @@ namespace PELTELOR.ElreVia.Host
             foreach (string[] words in commands.Where(c => c.Length > 0))
             {
                 string[] arguments;
-                IStandardCommand command = manager.FindBatchCommand(words, out arguments);
+                ICommand command = manager.FindCommand(words, out arguments);
                 if (command == null)
                 {
                     Console.Error.WriteLine("Unknown command: {0}", string.Join(" ", words));
@@ -79,7 +79,7 @@ namespace PELTELOR.ElreVia.Host
                         Console.Error.WriteLine(ex);
                     return 1;
                 }
-                Console.WriteLine("Done: {0}", string.Join(" ", command.BatchCommand));
+                Console.WriteLine("Done: {0}", string.Join(" ", CommandManager.BatchWords(command)));
             }
             return 0;
         }

@@ -1,6 +1,7 @@
 /* Stand-in for the Win32 calls of the parts where there is no Windows (Mono on Linux): the kind
-   of the drive of a folder, no console window to show or hide, and a Windows library loaded as
-   the Linux build of it that stands beside it (as a part's dllmap names it).
+   of the drive of a folder, no console window to show or hide, the wait for a window message, and
+   a Windows library loaded as the Linux build of it that stands beside it (as a part's dllmap
+   names it).
    Each part that calls them maps "kernel32.dll" and "user32.dll" to this library in its
    assembly's .config file. */
 #include <dlfcn.h>
@@ -10,6 +11,7 @@
 #include <strings.h>
 #include <stdint.h>
 #include <sys/vfs.h>
+#include <unistd.h>
 #include <linux/magic.h>
 
 #define DRIVE_NO_ROOT_DIR 1
@@ -52,6 +54,14 @@ void *GetConsoleWindow(void)
 int32_t ShowWindow(void *hWnd, int32_t nCmdShow)
 {
     return 0;
+}
+
+/* The window messages are not this library's to see: a caller that pumps them itself (waiting
+   for a modeless dialog) is let go on after a short wait, so that it does not spin. */
+int32_t WaitMessage(void)
+{
+    usleep(20000);
+    return 1;
 }
 
 /* "DIR/NAME.dll" is loaded as "DIR/libNAME.so", the Linux build beside it; NULL where there is

@@ -160,6 +160,23 @@ namespace Tests.P005
         }
 
         [Fact]
+        public void RenamingACamInTheNavigatorRenamesItsListAndVariableWhereTheyAreUsed()
+        {
+            AddCam();
+            // A program of the library that uses the cam's variable.
+            const string stDeclaration = "PROGRAM Uses\nVAR\n\tpCam : POINTER TO MC_CAM_REF := ADR(GVL_for_Cam1.Cam1);\n\tCam10 : INT;\nEND_VAR\n";
+            var factory = (IObjectFactory2)ComponentManager.Singleton.CreateInstance(POUObjectFactoryTests.POUFactory);
+            IObject pou = factory.Create(new[] { Guid.Empty.ToString(), POUObjectFactoryTests.STFactory.ToString(), "", stDeclaration, "1" });
+            Guid user = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), pou, "Uses", -1);
+
+            var node = (ISVNode)SystemInstances.ObjectMgr.GetProjectStructure(_project.Handle).FindNode(_cam, true);
+            new PELTELOR.ElreVia.NavigatorControl.DefaultProjectModelNode(node).Rename("Cam2");
+            Assert.Equal("Cam2", SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, _cam).Name);
+            var declaration = (PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject)((PELTELOR.ElreVia.POUObject.IPOUObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, user).Object).Interface;
+            Assert.Equal(stDeclaration.Replace("GVL_for_Cam1.Cam1", "GVL_for_Cam2.Cam2"), declaration.TextDocument.Text);
+        }
+
+        [Fact]
         public void ThePropertiesPageSetsHowTheCamIsCompiled()
         {
             AddCam();

@@ -105,6 +105,17 @@ namespace Tests.P006
         }
 
         [Fact]
+        public void SendToBackActsOnlyOnTheBoxSelectedLast()
+        {
+            // As a click on another box: the selection is dropped, then the box selected.
+            _editor.Adapter.Select(new[] { _first.Id }, false);
+            _editor.Adapter.DeselectAll();
+            _editor.Adapter.Select(new[] { _second.Id }, false);
+            Run("cfc sendtoback");
+            Assert.Equal(new[] { _first.Id, _third.Id, _second.Id }, Order());
+        }
+
+        [Fact]
         public void EditParametersShowsTheBoxParametersAndTakesTheEditedValuesWhenTheViewCloses()
         {
             var parameter = new CFCParameter { Id = 1000, Identifier = "Gain", Value = "1", Origin = ParameterOrigin.Declaration };

@@ -38,6 +38,30 @@ namespace Tests.P007
         }
 
         [Fact]
+        public void TheListingsShowTheInstructionsOfTheCompiledCode()
+        {
+            var app = new App();
+            App.Result r = app.Compile(app.Loop());
+            Assert.Contains("push ebp", r.Listing);
+            Assert.Contains("mov eax, dword ptr [ebp - 4]", r.Listing);
+
+            // The code buffer's disassembler finds its library in the working folder, as beside the program.
+            string stFolder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Path.GetDirectoryName(typeof(Code386).Assembly.Location);
+            try
+            {
+                string stLine;
+                byte[] bytes;
+                Assert.Equal(2, Codex86_32Disassembler.DisassembleInstruction(new MemoryStream(r.Bytes), 1, 0x2000, false, out stLine, out bytes));
+                Assert.Equal("00002001    8BEC                : mov ebp, esp", stLine);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = stFolder;
+            }
+        }
+
+        [Fact]
         public void ADeviceWithTheSse2UnitGetsRealArithmeticAsSseInstructions()
         {
             var app = new App();

@@ -163,24 +163,32 @@ namespace Tests.P019
         {
             Guid device = Add(Guid.Empty, "Device", new TestDevice());
             Guid app = Add(device, "App", new TestApplication());
-            var list = (ITextCommand3)ComponentManager.Singleton.CreateInstance(new Guid("{CB65A30D-212C-4492-9881-4EDBD0CC60BB}"));
             Run("view", "hmivisualizationsview");
             var pane = (INavigatorControl)_frame.ActiveView;
+            OptionHelper.UseHmiPerspective = true;
             try
             {
-                Assert.Equal(new[] { "Device.App", "POUs" }, list.ListItems);
-                list.ExecuteBatch(list.CreateBatchArguments("Device.App", false));
+                // In the frame's menu the text command is a list of the applications; picking one runs it.
+                ToolStripComboBox box = _frame.MainMenuStrip.Items.OfType<ToolStripMenuItem>()
+                    .SelectMany(m => m.DropDownItems.OfType<ToolStripComboBox>()).Single(b => b.Tag is ApplicationListCommand);
+                ((ToolStripMenuItem)box.OwnerItem).ShowDropDown();
+                Assert.True(box.Available);
+                Assert.Equal(new object[] { "Device.App", "POUs" }, box.Items.Cast<object>());
+                box.SelectedItem = "Device.App";
                 Assert.Equal(app, _project.ActiveApplication);
-                Assert.Equal("Device.App", list.CurrentText);
                 Assert.Equal(new Guid("{D9B2B2CC-EA99-4c3b-AA42-1E5C49E65B84}"), pane.StructuredViewGuid);
 
-                list.ExecuteBatch(list.CreateBatchArguments("POUs"));
+                // By its batch words, as the host runs them.
+                string[] arguments;
+                var list = (ITextCommand)((CommandManager)SystemInstances.Engine.CommandManager).FindCommand(new[] { "view", "applicationlistcommand", "POUs" }, out arguments);
+                list.ExecuteBatch(arguments);
                 Assert.Equal("POUs", list.CurrentText);
                 Assert.Equal(SVPOUS, pane.StructuredViewGuid);
             }
             finally
             {
                 OptionHelper.PousActive = false;
+                OptionHelper.UseHmiPerspective = false;
             }
         }
 

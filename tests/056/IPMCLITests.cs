@@ -90,6 +90,21 @@ namespace Tests.P056
         }
 
         [Fact]
+        public void ListsThePreliminaryTypesOfWhatTheProfilesPlugInsReference()
+        {
+            using (var run = new ProgramRun(EXE))
+            {
+                string guid = InstallPlugIn(run);
+                CreateProfile(run, "Std");
+                Assert.Equal(0, run.Run("--addplugin=Std;" + guid + ";1.2.0.0"));
+                string file = Path.Combine(run.Folder, "prelim.txt");
+                Assert.Equal(0, run.Run("--dumpprelim=" + file));
+                Assert.DoesNotContain(" 0 interfaces total", run.Output);
+                Assert.Contains("PELTELOR.ElreVia.Core.IEngine", File.ReadAllText(file));
+            }
+        }
+
+        [Fact]
         public void ResolvesTheReferencesOfAPlugIn()
         {
             using (var run = new ProgramRun(EXE))

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
@@ -92,6 +93,85 @@ namespace Tests.P077
             Guid imported = _om.GetMetaObjectStub(_project.Handle, plcLogic).SubObjectGuids.Single();
             Assert.Equal("App", _om.GetMetaObjectStub(_project.Handle, imported).Name);
             Assert.IsType<ApplicationObject>(_om.GetObjectToRead(_project.Handle, imported).Object);
+        }
+
+        /// <summary>Runs the command as the frame does, answering its dialogs: the file dialogs with the file, the others with answer.</summary>
+        static void RunAnswering(string[] words, string[] arguments, string stFile, Action<Form> answer)
+        {
+            var timer = new Timer { Interval = 50 };
+            var answered = new System.Collections.Generic.HashSet<Form>();
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && !(f is Frame) && answered.Add(f)).ToList())
+                {
+                    if (form.GetType().Name != "DialogForm")
+                    {
+                        answer(form);
+                        continue;
+                    }
+                    Control[] controls = All(form).ToArray();
+                    controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = stFile;
+                    controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+                }
+            };
+            timer.Start();
+            try
+            {
+                Command(words).ExecuteBatch(arguments);
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> All(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
+        static void Click(Form form, string stButton)
+        {
+            All(form).OfType<Button>().Single(b => b.Text == stButton).PerformClick();
+        }
+
+        [Fact]
+        public void TwoObjectsExportedInTheFrameAreImportedIntoAnotherProject()
+        {
+            Add(Guid.Empty, "Second Logic", "{40b404f9-e5dc-42c6-907f-c89f4a517386}");
+            string file = Path.Combine(_folder, "Two.export");
+            var frame = new Frame();
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                frame.Show();
+                // The export dialog: both objects at the top checked, into one file.
+                RunAnswering(new[] { "project", "export" }, new[] { "false" }, file, dialog =>
+                {
+                    foreach (TreeNode node in All(dialog).OfType<TreeView>().Single().Nodes)
+                        node.Checked = true;
+                    Click(dialog, "OK");
+                });
+                _project.Close();
+                _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Other.project", new Guid[0]);
+
+                // The import dialog (modeless) lists what the file holds, all checked; it goes to the top.
+                string[] listed = null;
+                RunAnswering(new[] { "project", "import2" }, new string[0], file, dialog =>
+                {
+                    listed = ((TreeView)dialog.Controls.Find("_entries", true).Single()).Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                    Click(dialog, "OK");
+                });
+                Assert.Equal(new[] { "Plc Logic", "Second Logic" }, listed);
+                IMetaObjectStub[] top = _om.GetAllObjects(_project.Handle).Select(g => _om.GetMetaObjectStub(_project.Handle, g)).Where(m => m.ParentObjectGuid == Guid.Empty).ToArray();
+                Assert.Equal(new[] { "Plc Logic", "Second Logic" }, top.Select(m => m.Name).OrderBy(n => n));
+                Assert.Equal(new[] { "App" }, top.Single(m => m.Name == "Plc Logic").SubObjectGuids.Select(g => _om.GetMetaObjectStub(_project.Handle, g).Name));
+            }
+            finally
+            {
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
+            }
         }
 
         [Fact]

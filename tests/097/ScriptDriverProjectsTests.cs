@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.ProjectArchive;
 using PELTELOR.ElreVia.ScriptDriverProjects;
 using Xunit;
@@ -52,20 +53,62 @@ namespace Tests.P097
         }
 
         [Fact]
-        public void AComparisonNeedsTheProjectCompareService()
+        public void TwoProjectsAreComparedObjectByObject()
         {
-            var project = new Project();
-            var e = Assert.Throws<NotImplementedException>(() => new ScriptComparisonResult(project, project, new ComparisonFlags()));
-            Assert.Equal("Project Diff Service Not Present", e.Message);
+            IProject right = SystemInstances.Engine.Projects.CreateProject(_folder, "Right.project", new Guid[0]);
+            try
+            {
+                Guid same = Guid.NewGuid(), changed = Guid.NewGuid(), onlyLeft = Guid.NewGuid(), onlyRight = Guid.NewGuid();
+                Add(_project, same, "Same", "a");
+                Add(right, same, "Same", "a");
+                Add(_project, changed, "Changed", "b");
+                Add(right, changed, "Changed", "c");
+                Add(_project, onlyLeft, "OnlyLeft", "d");
+                Add(right, onlyRight, "OnlyRight", "e");
+                Project left = new Project(_project), other = new Project(right);
+
+                var result = new ScriptComparisonResult(left, other, ComparisonFlags.IgnoreWhitespace);
+                Assert.Equal(4, result.Count);
+                Assert.Equal(ObjectDifferences.Zero, result[new ScriptObject(left, same).Extender].differences);
+                Assert.Equal(ObjectDifferences.DifferentContent, result[new ScriptObject(other, changed).Extender].differences);
+                Assert.Equal(ObjectDifferences.Added, result[new ScriptObject(left, onlyLeft).Extender].differences);
+                Assert.Equal(new[] { onlyRight }, result.get_changed_objects(ObjectDifferences.Deleted).Select(c => c.right_object.BaseObject.guid));
+                Assert.Equal(3, result.get_changed_objects().Count());
+            }
+            finally
+            {
+                right.Close();
+            }
         }
-    
+
+        static void Add(IProject project, Guid guid, string stName, string stText)
+        {
+            SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, guid, new Tests.P090.TextObject { Text = stText }, stName, -1);
+        }
 
         /// <summary>A project as scripts are handed it.</summary>
-        class Project : PELTELOR.ElreVia.ScriptEngine.IExtendedObject<PELTELOR.ElreVia.ScriptEngine.BasicFunctionality.IScriptProject>
+        class Project : PELTELOR.ElreVia.ScriptEngine.IExtendedObject<PELTELOR.ElreVia.ScriptEngine.BasicFunctionality.IScriptProject>, PELTELOR.ElreVia.ScriptEngine.BasicFunctionality.IScriptProject
         {
+            readonly IProject _project;
+
+            public Project(IProject project)
+            {
+                _project = project;
+            }
+
             public PELTELOR.ElreVia.ScriptEngine.BasicFunctionality.IScriptProject BaseObject
             {
-                get { return null; }
+                get { return this; }
+            }
+
+            public string path
+            {
+                get { return _project.Path; }
+            }
+
+            public int handle
+            {
+                get { return _project.Handle; }
             }
         }
     }

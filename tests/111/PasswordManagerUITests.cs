@@ -124,6 +124,37 @@ namespace Tests.P111
         }
 
         [Fact]
+        public void ADevicesCredentialsAreAskedForInTheLoginDialogWhichThePasswordManagerFillsIn()
+        {
+            _mgr.ChangeMasterPassword("", "m1");
+            _mgr.SetPassword("0000.0001", "admin", "secret", "m1");
+            typeof(PasswordManagerUIHelper).GetProperty("MasterPassword", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "m1");
+            var args = new PELTELOR.ElreVia.OnlineManager.OnlineDevice.ProvideDeviceCredentialsArgs(new DeviceAddress("0000.0001"), Guid.Empty, -1);
+            var frame = new PELTELOR.ElreVia.Core.Host.Frame();
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                string[] shown = null;
+                Answer(dialog =>
+                {
+                    shown = new[] { "_user", "_password" }.Select(n => dialog.Controls.Find(n, true).Single().Text).ToArray();
+                    Assert.True(dialog.Controls.Find("_passwordManager", true).Single().Visible);
+                    Click(dialog, "_ok");
+                });
+                // As when a device asks the online manager for credentials.
+                Assert.True(((PELTELOR.ElreVia.OnlineManager.OnlineManager)SystemInstances.OnlineMgr).RaiseProvideCredentials(null, args));
+                Assert.Equal(new[] { "admin", "secret" }, shown);
+                var credentials = (UserPasswordCredentials)args.Credentials;
+                Assert.Equal(new[] { "admin", "secret" }, new[] { credentials.Username, credentials.Password });
+            }
+            finally
+            {
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
+            }
+        }
+
+        [Fact]
         public void TheLoginAcceptsOnlyTheMasterPasswordAndAnEmptyUserIsNotSaved()
         {
             _mgr.ChangeMasterPassword("", "m1");

@@ -134,6 +134,30 @@ namespace Tests.P113
             Assert.Equal(new object[] { 10, 10 }, ReadVisu(visu).VisualElemList.Cast<IVisualElem>().Select(e => e.GetVisualElemMember("m_StaticPosition.iX").Value));
         }
 
+        [Fact]
+        public void TheListOfElementsAddsTheNamedElementToTheOpenVisualization()
+        {
+            Install(new[] { "VisuFbElemLamp", "VisuFbElemSimple" }, Tests.P115.ElementLibrary.Lamp, Declaration("VisuFbElemSimple"));
+            Guid visu = AddVisu();
+            VisualEditorFrameTests.InEditor(_project, visu, editor =>
+            {
+                // A list command on the visual editor that has the focus: its subcommands are the elements, its batch
+                // words take one of them.
+                // The editor in the shown frame paints nothing with a profile active (see the README): its errors are let go.
+                System.Threading.ThreadExceptionEventHandler paintError = (sender, e) => { };
+                Application.ThreadException += paintError;
+                ((Control)editor.VisualEditor).Focus();
+                Application.DoEvents();
+                string[] arguments;
+                var command = (IListCommand)((CommandManager)SystemInstances.Engine.CommandManager).FindCommand(new[] { "visual", "addelement", "Lamp" }, out arguments);
+                Assert.Equal(new[] { "Lamp", "VisuFbElemSimple" }, command.Subcommands.OrderBy(n => n));
+                command.ExecuteBatch(arguments);
+                Application.ThreadException -= paintError;
+                IVisualObject edited = ((VisualEditor)editor.VisualEditor).CurrentVisualObject;
+                Assert.Equal(new[] { "VisuFbElemLamp" }, edited.VisualElemList.Cast<IVisualElem>().Select(e => e.TypeName));
+            });
+        }
+
         static string Declaration(string stType) => "{attribute 'VisualElement'}\n{attribute 'Name' := '" + stType + "'}\n{attribute 'Category' := 'Special'}\n" +
             "FUNCTION_BLOCK " + stType + " IMPLEMENTS IVisualElement\nVAR_INPUT\n\tnValue : INT;\nEND_VAR\n";
 

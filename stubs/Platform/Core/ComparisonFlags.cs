@@ -1,24 +1,18 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): what a script's project compare
+// leaves out or takes in.
 using System;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class ComparisonFlags
+    [Flags]
+    public enum ComparisonFlags
     {
-        public static object IgnoreWhitespace { get; set; }
-
-        public static object IgnoreComments { get; set; }
-
-        public static object IgnoreProperties { get; set; }
-
-        public static object DoNotIgnoreRenames { get; set; }
-
-        public static object ObjectTypesHiddenInStandardMode { get; set; }
-
-        public static object ObjectTypesFromNonPersistentLibraries { get; set; }
-        public bool HasFlag(object objectTypesFromNonPersistentLibraries)
-        {
-            throw new NotImplementedException();
-        }
+        None = 0,
+        IgnoreWhitespace = 0x1,
+        IgnoreComments = 0x2,
+        IgnoreProperties = 0x4,
+        DoNotIgnoreRenames = 0x8,
+        ObjectTypesHiddenInStandardMode = 0x10,
+        ObjectTypesFromNonPersistentLibraries = 0x20
     }
 }

@@ -1,18 +1,29 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's file dialog helper: a file dialog opens in the folder where the
+// dialog with the same key was last confirmed, while the program runs.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Controls.Common
 {
     public class FileDialogHelper
     {
+        static readonly Dictionary<Guid, string> s_folders = new Dictionary<Guid, string>();
+
         public static void RestoreState(object dlg, Guid rEGISTRY_ID)
         {
-            throw new NotImplementedException();
+            string stFolder;
+            FileDialog dialog = dlg as FileDialog;
+            if (dialog != null && s_folders.TryGetValue(rEGISTRY_ID, out stFolder))
+                dialog.InitialDirectory = stFolder;
         }
 
         public static void StoreState(object dlg, Guid rEGISTRY_ID)
         {
-            throw new NotImplementedException();
+            FileDialog dialog = dlg as FileDialog;
+            if (dialog != null && !string.IsNullOrEmpty(dialog.FileName))
+                s_folders[rEGISTRY_ID] = Path.GetDirectoryName(Path.GetFullPath(dialog.FileName));
         }
     }
 }

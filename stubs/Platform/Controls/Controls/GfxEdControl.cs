@@ -11,7 +11,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
     public class GfxEdControl : ScrollableControl
     {
         private readonly GfxCellCollection _cells;
-        private readonly List<GfxCell> _selectedCells = new List<GfxCell>();
         private float _zoomFactor = 1f;
         private Size _canvasSize;
         private int _updateCount;
@@ -27,9 +26,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
             get { return _cells; }
         }
 
+        /// <summary>The cells marked selected, at any depth, in the order of the canvas.</summary>
         public IList<GfxCell> SelectedCells
         {
-            get { return _selectedCells; }
+            get { return AllCells(_cells).Where(c => c.Selected).ToList(); }
+        }
+
+        static IEnumerable<GfxCell> AllCells(IEnumerable<GfxCell> cells)
+        {
+            return cells.SelectMany(c => new[] { c }.Concat(AllCells(c.Cells)));
         }
 
         public GfxCell FocusedCell { get; set; }
@@ -97,9 +102,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public void Select(GfxCell cell)
         {
-            if (cell != null && !_selectedCells.Contains(cell))
+            if (cell != null && !cell.Selected)
             {
-                _selectedCells.Add(cell);
                 cell.Selected = true;
                 OnSelectionChanged();
             }
@@ -107,9 +111,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public void DeselectAll()
         {
-            foreach (GfxCell cell in _selectedCells)
+            foreach (GfxCell cell in SelectedCells)
                 cell.Selected = false;
-            _selectedCells.Clear();
             OnSelectionChanged();
         }
 

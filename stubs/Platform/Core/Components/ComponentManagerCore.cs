@@ -206,11 +206,18 @@ namespace PELTELOR.ElreVia.Core.Components
             return name;
         }
 
+        /// <summary>
+        /// The class of the loaded parts with the type guid, else, once the plug-in cache is read,
+        /// the class of an installed plug-in (in the version the active profile names).
+        /// </summary>
         public Type GetPlugInType(Guid typeGuid, bool bThrow)
         {
             EnsureLoaded();
             Type type;
             if (_typesByGuid.TryGetValue(typeGuid, out type))
+                return type;
+            type = _plugInCache == null ? null : GetInstalledPlugInType(typeGuid, null);
+            if (type != null)
                 return type;
             if (bThrow)
                 throw new ArgumentException("No component with the type guid " + typeGuid);

@@ -76,11 +76,22 @@ namespace PELTELOR.ElreVia.Core.Components
         /// </summary>
         public Guid[] GetTypesFast(string itfName, VersionConstraint constraint)
         {
-            IEnumerable<Guid> loaded = ComponentManager.Singleton.Types
-                .Where(t => t.GetInterfaces().Any(i => i.FullName == itfName))
-                .Select(t => TypeGuidAttribute.FromType(t)).Where(a => a != null).Select(a => a.Guid);
+            Guid[] loaded;
+            lock (_loadedTypes)
+            {
+                if (!_loadedTypes.TryGetValue(itfName, out loaded))
+                {
+                    loaded = ComponentManager.Singleton.Types
+                        .Where(t => t.GetInterfaces().Any(i => i.FullName == itfName))
+                        .Select(t => TypeGuidAttribute.FromType(t)).Where(a => a != null).Select(a => a.Guid).ToArray();
+                    _loadedTypes[itfName] = loaded;
+                }
+            }
             return GetTypes(itfName, constraint).Concat(loaded).Distinct().ToArray();
         }
+
+        /// <summary>The [TypeGuid] classes of the loaded parts by the interface they implement, each found once.</summary>
+        readonly Dictionary<string, Guid[]> _loadedTypes = new Dictionary<string, Guid[]>();
 
         public Guid[] GetTypesFast(string itfName)
         {

@@ -63,24 +63,45 @@ namespace PELTELOR.ElreVia.Core.Host
             return CommandGuids.Select(GetCommand).Where(c => c != null && c.Category == commandCategoryGuid).Cast<object>().ToList();
         }
 
-        /// <summary>The standard command whose batch words are exactly these, or null.</summary>
+        /// <summary>The batch words of a standard, text or list command; null for other commands.</summary>
+        public static string[] BatchWords(ICommand command)
+        {
+            if (command is IStandardCommand)
+                return ((IStandardCommand)command).BatchCommand;
+            if (command is ITextCommand)
+                return ((ITextCommand)command).BatchCommand;
+            return command is IListCommand ? ((IListCommand)command).BatchCommand : null;
+        }
+
+        /// <summary>The command whose batch words are exactly these, or null.</summary>
         public ICommand GetBatchCommand(string[] batchCommand)
         {
-            return CommandGuids.Select(GetCommand).OfType<IStandardCommand>()
-                .FirstOrDefault(c => c.BatchCommand != null && c.BatchCommand.SequenceEqual(batchCommand, StringComparer.OrdinalIgnoreCase));
+            return CommandGuids.Select(GetCommand)
+                .FirstOrDefault(c => c != null && BatchWords(c) != null && BatchWords(c).SequenceEqual(batchCommand, StringComparer.OrdinalIgnoreCase));
         }
 
         /// <summary>
-        /// Splits words into the batch words of the longest matching command and its arguments;
-        /// null when no command matches.
+        /// Splits words into the batch words of the longest matching standard command and its
+        /// arguments; null when no command matches.
         /// </summary>
         public IStandardCommand FindBatchCommand(string[] words, out string[] arguments)
         {
-            IStandardCommand best = CommandGuids.Select(GetCommand).OfType<IStandardCommand>()
-                .Where(c => c.BatchCommand != null && c.BatchCommand.Length > 0 && c.BatchCommand.Length <= words.Length
-                    && c.BatchCommand.SequenceEqual(words.Take(c.BatchCommand.Length), StringComparer.OrdinalIgnoreCase))
-                .OrderByDescending(c => c.BatchCommand.Length).FirstOrDefault();
-            arguments = best == null ? null : words.Skip(best.BatchCommand.Length).ToArray();
+            return (IStandardCommand)FindCommand(words, out arguments, c => c is IStandardCommand);
+        }
+
+        /// <summary>As FindBatchCommand, among the standard, text and list commands.</summary>
+        public ICommand FindCommand(string[] words, out string[] arguments)
+        {
+            return FindCommand(words, out arguments, c => true);
+        }
+
+        ICommand FindCommand(string[] words, out string[] arguments, Func<ICommand, bool> kind)
+        {
+            ICommand best = CommandGuids.Select(GetCommand).Where(c => c != null && kind(c) && BatchWords(c) != null)
+                .Where(c => BatchWords(c).Length > 0 && BatchWords(c).Length <= words.Length
+                    && BatchWords(c).SequenceEqual(words.Take(BatchWords(c).Length), StringComparer.OrdinalIgnoreCase))
+                .OrderByDescending(c => BatchWords(c).Length).FirstOrDefault();
+            arguments = best == null ? null : words.Skip(BatchWords(best).Length).ToArray();
             return best;
         }
 

@@ -86,6 +86,10 @@ namespace PELTELOR.ElreVia.Core.Host
             _bInitialized = true;
             if (!ComponentManager.Singleton.SystemInstancesCreated)
                 ComponentManager.Singleton.CreateSystemInstances(null);
+            // A device's credentials are asked for in the platform's login dialog.
+            var onlineMgr = SystemInstances.OnlineMgr as Online.IOnlineManager6;
+            if (onlineMgr != null)
+                onlineMgr.SetProvideCredentialsHandler(UserManagementUI.LoginDialog.ProvideCredentials, true);
             ConfigureProduct();
             LoadOptions();
             if (Initialized != null)

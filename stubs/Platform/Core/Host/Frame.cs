@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.Core.Host
         }
 
         readonly TabControl _tabs = new TabControl { Dock = DockStyle.Fill };
-        readonly MenuStrip _menu = new MenuStrip();
+        readonly MenuStrip _menu = new MenuStrip { LayoutStyle = ToolStripLayoutStyle.Flow };
         readonly StatusStrip _status = new StatusStrip();
         readonly List<OpenedView> _views = new List<OpenedView>();
         readonly ViewFactoryManager _factories = new ViewFactoryManager();
@@ -156,6 +156,7 @@ namespace PELTELOR.ElreVia.Core.Host
 
         public void CloseView(IView view)
         {
+
             OpenedView opened = _views.FirstOrDefault(v => v.View == view);
             if (opened == null)
                 return;
@@ -280,13 +281,7 @@ namespace PELTELOR.ElreVia.Core.Host
             {
                 var item = new ToolStripMenuItem(category.Text);
                 Guid categoryGuid = TypeGuidAttribute.FromObject(category).Guid;
-                foreach (ICommand command in manager.GetCommands(categoryGuid).Cast<ICommand>())
-                    AddCommandItem(item.DropDownItems, TypeGuidAttribute.FromObject(command).Guid, false);
-                item.DropDownOpening += delegate
-                {
-                    foreach (ToolStripItem sub in item.DropDownItems)
-                        sub.Enabled = ((ICommand)sub.Tag).Enabled;
-                };
+                AddCommandItems(item, manager, categoryGuid);
                 _menu.Items.Add(item);
             }
             var views = new ToolStripMenuItem("View");
@@ -295,29 +290,128 @@ namespace PELTELOR.ElreVia.Core.Host
                 Guid guid = factory.Key;
                 views.DropDownItems.Add(factory.Value.Name, null, delegate { OpenView(guid, null); });
             }
+            AddCommandItems(views, manager, ViewCommandCategory);
             _menu.Items.Add(views);
         }
 
+        /// <summary>The platform's category of the view commands, whose menu is the frame's View menu.</summary>
+        static readonly Guid ViewCommandCategory = new Guid("{7550CC92-8A35-4635-A6A8-7B1882215928}");
+
+        /// <summary>Adds the commands of the category to the menu; each shows as it is when the menu opens.</summary>
+        void AddCommandItems(ToolStripMenuItem menu, CommandManager manager, Guid categoryGuid)
+        {
+            foreach (ICommand command in manager.GetCommands(categoryGuid).Cast<ICommand>())
+                AddCommandItem(menu.DropDownItems, TypeGuidAttribute.FromObject(command).Guid, false);
+            menu.DropDownOpening += delegate
+            {
+                foreach (ToolStripItem sub in menu.DropDownItems)
+                {
+                    if (sub.Tag is ICommand)
+                        UpdateCommandItem(sub, false);
+                }
+            };
+        }
+
+        /// <summary>
+        /// A menu item of the command: a standard command runs on a click, a list command shows its
+        /// subcommands and a text command a box of its text (a list to pick from for ITextCommand2).
+        /// </summary>
         void AddCommandItem(ToolStripItemCollection items, Guid commandGuid, bool bContextMenu)
         {
             ICommandManager3 manager = (ICommandManager3)SystemInstances.Engine.CommandManager;
             ICommand command = manager.GetCommand(commandGuid);
-            if (command == null || !command.IsVisible(bContextMenu))
+            if (command == null || bContextMenu && !command.IsVisible(true))
                 return;
-            var item = new ToolStripMenuItem(command.Name) { ToolTipText = command.ToolTipText, Tag = command };
-            item.Click += delegate
+            ToolStripItem item;
+            var text = command as ITextCommand;
+            if (text != null)
             {
-                try
+                var box = new ToolStripComboBox { ToolTipText = command.ToolTipText, Tag = command };
+                box.ComboBox.Width = 200;
+                var list = text as ITextCommand2;
+                if (list != null && list.DropDownListStyle == DropDownListStyle.Static)
+                    box.DropDownStyle = ComboBoxStyle.DropDownList;
+                box.SelectedIndexChanged += delegate
                 {
-                    manager.ExecuteStandardCommand(commandGuid, bContextMenu);
-                }
-                catch (Exception ex)
+                    if (!_bUpdatingItems)
+                        RunCommand(commandGuid, () => CreateTextArguments(text, (string)box.SelectedItem, bContextMenu));
+                };
+                box.KeyDown += (sender, e) =>
                 {
-                    MessageService.Error(ex.Message);
-                }
-            };
+                    if (e.KeyCode == Keys.Enter)
+                        RunCommand(commandGuid, () => CreateTextArguments(text, box.Text, bContextMenu));
+                };
+                item = box;
+            }
+            else
+            {
+                item = new ToolStripMenuItem(command.Name) { ToolTipText = command.ToolTipText, Tag = command };
+                if (!(command is IListCommand))
+                    item.Click += delegate { RunCommand(commandGuid, () => manager.CreateStandardCommandBatchArguments(commandGuid, bContextMenu)); };
+            }
             items.Add(item);
+            UpdateCommandItem(item, bContextMenu);
             command.AddedToUI();
+        }
+
+        bool _bUpdatingItems;
+
+        /// <summary>Shows the command's item as the command is now: visible, enabled, its subcommands or text.</summary>
+        void UpdateCommandItem(ToolStripItem item, bool bContextMenu)
+        {
+            var command = (ICommand)item.Tag;
+            item.Available = command.IsVisible(bContextMenu);
+            if (!item.Available)
+                return;
+            item.Enabled = command.Enabled;
+            var list = command as IListCommand;
+            var menu = item as ToolStripMenuItem;
+            if (list != null && menu != null)
+            {
+                Guid commandGuid = TypeGuidAttribute.FromObject(command).Guid;
+                menu.DropDownItems.Clear();
+                string[] subcommands = list.Subcommands ?? new string[0];
+                for (int i = 0; i < subcommands.Length; i++)
+                {
+                    int nIndex = i;
+                    menu.DropDownItems.Add(subcommands[i], null, delegate { RunCommand(commandGuid, () => list.CreateBatchArguments(nIndex)); });
+                }
+            }
+            var box = item as ToolStripComboBox;
+            if (box != null)
+            {
+                _bUpdatingItems = true;
+                var text = (ITextCommand)command;
+                box.Items.Clear();
+                if (text is ITextCommand2)
+                    box.Items.AddRange(((ITextCommand2)text).ListItems ?? new string[0]);
+                if (box.DropDownStyle == ComboBoxStyle.DropDownList)
+                    box.SelectedItem = text.CurrentText;
+                else
+                    box.Text = text.CurrentText;
+                _bUpdatingItems = false;
+            }
+        }
+
+        static string[] CreateTextArguments(ITextCommand command, string stText, bool bContextMenu)
+        {
+            var text3 = command as ITextCommand3;
+            return text3 != null ? text3.CreateBatchArguments(stText, bContextMenu) : command.CreateBatchArguments(stText);
+        }
+
+        /// <summary>Runs the command with the arguments it creates (none: it was cancelled); an error is shown.</summary>
+        void RunCommand(Guid commandGuid, Func<string[]> createArguments)
+        {
+            try
+            {
+                string[] arguments = createArguments();
+                if (arguments != null)
+                    ((ICommandManager3)SystemInstances.Engine.CommandManager).ExecuteCommand(commandGuid, arguments);
+            }
+            catch (Exception ex)
+            {
+                MessageService.Error(ex.Message);
+            }
         }
 
         void BuildStatusFields()

@@ -1,7 +1,8 @@
 // Stand-in for the platform (declared from what its callers use).
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelProviderBuildPropertiesControl
+    /// <summary>A language model provider whose build properties the properties page offers.</summary>
+    public interface ILanguageModelProviderBuildPropertiesControl : ILanguageModelProvider
     {
         bool ExcludeFromBuildEnabled { get; }
 

@@ -1,4 +1,5 @@
 // Stand-in for the platform (declared from what its callers use).
+using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
@@ -7,5 +8,12 @@ namespace PELTELOR.ElreVia.Core.Objects
         IObject Object { get; }
 
         bool IsRoot { get; }
+
+        Guid ObjectGuid { get; }
+
+        /// <summary>The object the entry's object was below (Guid.Empty: at the top).</summary>
+        Guid ParentSVNodeGuid { get; }
+
+        string Name { get; }
     }
 }

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Ethercat;
+using Xunit;
+
+namespace Tests.P023
+{
+    /// <summary>The password change of a user of the safety terminal.</summary>
+    [Collection("Projects of the engine")]
+    public class SafetyPasswordTests
+    {
+        [Fact]
+        public void TheNewPasswordTypedTwiceIsWrittenAsTheUsersRecord()
+        {
+            SystemInstances.Engine.Initialize();
+            var host = Tests.P089.Fake.Of<PELTELOR.ElreVia.DeviceObject.IDeviceObject>("DeviceIdentification", new PELTELOR.ElreVia.DeviceObject.DeviceIdentificationData(4096, "Test", "1.0.0.0"));
+            var project = new EL6900Project(new Control(), Guid.NewGuid(), host);
+            typeof(EL6900Project).GetField("_stUser", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(project, "Operator");
+            typeof(EL6900Project).GetField("_byIndexPasswordToChange", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(project, (byte)2);
+            bool bOkWhileDiffering = true;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                Control[] boxes = new[] { "_user", "_password", "_confirm" }.Select(n => dialog.Controls.Find(n, true).Single()).ToArray();
+                Assert.Equal("Operator", boxes[0].Text);
+                boxes[1].Text = "Secret";
+                boxes[2].Text = "Secre";
+                Button ok = (Button)dialog.Controls.Find("_ok", true).Single();
+                bOkWhileDiffering = ok.Enabled;
+                boxes[2].Text = "Secret";
+                ok.PerformClick();
+            };
+            timer.Start();
+            typeof(EL6900Project).GetMethod("ChangePasswordLoginFinished", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(project, new object[] { null });
+            timer.Dispose();
+            ((Timer)typeof(EL6900Project).GetField("_DownloadTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(project)).Stop();
+
+            Assert.False(bOkWhileDiffering);
+            var record = ((IEnumerable<object>)typeof(EL6900Project).GetField("_liDownData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(project)).Cast<TwinCATSafetyData>().Single();
+            Assert.Equal(3, record.bySubIndex);
+            Assert.Equal("Operator", Encoding.ASCII.GetString(record.byData, 0, 8));
+            Assert.Equal(MD5.Create().ComputeHash(Encoding.Default.GetBytes("Secret")), record.byData.Skip(16).Take(16));
+        }
+    }
+}
