@@ -111,6 +111,8 @@ namespace Tests.P006
             _editor.Adapter.Select(new[] { _first.Id }, false);
             _editor.Adapter.DeselectAll();
             _editor.Adapter.Select(new[] { _second.Id }, false);
+            _editor.Adapter.Control.Focus();
+            Application.DoEvents();
             Run("cfc sendtoback");
             Assert.Equal(new[] { _first.Id, _third.Id, _second.Id }, Order());
         }

@@ -21,7 +21,8 @@ namespace PELTELOR.ElreVia.Core
             Text = "Import";
             Size = new Size(640, 480);
             StartPosition = FormStartPosition.CenterParent;
-            var split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 310 };
+            var split = new SplitContainer { Dock = DockStyle.Fill };
+            Load += delegate { split.SplitterDistance = split.Width / 2; };
             split.Panel1.Controls.AddRange(new Control[] { _entries, new Label { Text = "Objects to import:", Dock = DockStyle.Top } });
             split.Panel2.Controls.AddRange(new Control[] { _target, new Label { Text = "Import below:", Dock = DockStyle.Top } });
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36 };

@@ -6,8 +6,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
     /// <summary>
     /// The state of a compared item: the row states of a list diff (Equal, LeftOnly, RightOnly,
     /// Different, Skipped) and the flags of a compared project object (added, deleted, replaced,
-    /// differing in content, name, access rights or properties; the masks combine them). Scripts see
-    /// it as ObjectDifferences, which has the same names and values; All selects every difference.
+    /// differing in content, name, access rights or properties; the masks combine them).
     /// </summary>
     [Flags]
     public enum DiffState
@@ -36,13 +35,9 @@ namespace PELTELOR.ElreVia.ProjectCompare
         Location = 0x100000,
         Identical = 0x200000,
         Right = 0x400000,
-        UnchangedDependencies = 0,
+        UnchangedDependencies = 0x800000,
         Data = 0x1000000,
         OnlyRight = 0x2000000,
-        OnlyLeft = 0x4000000,
-        Zero = 0,
-        Unchanged = UnchangedDependencies,
-        ChangedDependencies = Changed,
-        All = 0x7FFFFFFF
+        OnlyLeft = 0x4000000
     }
 }
