@@ -175,6 +175,7 @@ namespace Tests.P019
                 Assert.True(box.Available);
                 Assert.Equal(new object[] { "Device.App", "POUs" }, box.Items.Cast<object>());
                 box.SelectedItem = "Device.App";
+                ((ToolStripMenuItem)box.OwnerItem).HideDropDown();
                 Assert.Equal(app, _project.ActiveApplication);
                 Assert.Equal(new Guid("{D9B2B2CC-EA99-4c3b-AA42-1E5C49E65B84}"), pane.StructuredViewGuid);
 
