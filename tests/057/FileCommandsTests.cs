@@ -100,14 +100,15 @@ namespace Tests.P057
             Run("file", "close");
             byte[] before = File.ReadAllBytes(stPath);
             Run("file", "open", stPath, "true");
-            SystemInstances.ObjectMgr.AddObject(Primary.Handle, Guid.Empty, Guid.NewGuid(), new TestObject(), "POU", -1);
+            Guid pou = Guid.NewGuid();
+            SystemInstances.ObjectMgr.AddObject(Primary.Handle, Guid.Empty, pou, new TestObject(), "POU", -1);
             Run("file", "save");
             Assert.Equal(before, File.ReadAllBytes(stPath));
             string stCopy = Path.Combine(_folder, "Copy.project");
             Run("file", "saveas", stCopy);
             Run("file", "close");
             Run("file", "open", stCopy);
-            Assert.Single(SystemInstances.ObjectMgr.GetAllObjects(Primary.Handle));
+            Assert.Contains(pou, SystemInstances.ObjectMgr.GetAllObjects(Primary.Handle));
         }
 
         [Fact]
