@@ -1,5 +1,7 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform (declared from what its callers use): a value with the decimal places
+// that its absolute digit position asks for (position -2: two places), or in its shortest form.
 using System;
+using System.Globalization;
 
 namespace PELTELOR.ElreVia.Utilities
 {
@@ -7,12 +9,12 @@ namespace PELTELOR.ElreVia.Utilities
     {
         public static string FixedAbs<T>(object inst, IFormatTraits instance, double dT, int iAbsDigitPos)
         {
-            throw new NotImplementedException();
+            return dT.ToString("F" + Math.Min(Math.Max(0, -iAbsDigitPos), 15), CultureInfo.InvariantCulture);
         }
 
         public static string Free<T>(IFPTraits<T> traits, IFormatTraits instance, T dT)
         {
-            throw new NotImplementedException();
+            return Convert.ToString(dT, CultureInfo.InvariantCulture);
         }
     }
 }
