@@ -289,19 +289,71 @@ namespace Tests.P028
             Assert.Throws<BatchTooManyArgumentsException>(() => command.ExecuteBatch(new[] { "x" }));
             Assert.Throws<BatchTooFewArgumentsException>(() => new DownloadMissingDevices().ExecuteBatch(new[] { "1" }));
 
+            string stShown = null;
+            ShowDialog(command, arguments, dialog =>
+            {
+                var view = dialog.Controls.Find("_treeTableView", true).OfType<PELTELOR.ElreVia.Controls.Controls.TreeTableView>().Single();
+                stShown = string.Join(",", view.Nodes.Cast<PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode>().SelectMany(Rows).ToArray());
+            });
+            Assert.Contains("Device F", stShown);
+        }
+
+        [Fact]
+        public void RepositoryDialogShowsEveryControlApartInsideItsParent()
+        {
+            string[] arguments;
+            IStandardCommand command = ((CommandManager)SystemInstances.Engine.CommandManager).FindBatchCommand(new[] { "installation", "devicerepository" }, out arguments);
+            var faults = new System.Collections.Generic.List<string>();
+            int nChecked = 0;
+            ShowDialog(command, arguments, dialog => nChecked = CheckApart(dialog, faults));
+            Assert.Empty(faults);
+            Assert.True(nChecked >= 10, "controls checked: " + nChecked);
+        }
+
+        /// <summary>
+        /// Each visible control of the parent lies inside its client area with a size, and no two
+        /// visible siblings overlap (the panels of a split container are its own); answers the
+        /// count of controls checked.
+        /// </summary>
+        static int CheckApart(System.Windows.Forms.Control parent, System.Collections.Generic.List<string> faults)
+        {
+            var visible = parent.Controls.Cast<System.Windows.Forms.Control>().Where(c => c.Visible).ToList();
+            int nChecked = visible.Count;
+            for (int i = 0; i < visible.Count; i++)
+            {
+                System.Drawing.Rectangle bounds = visible[i].Bounds;
+                if (bounds.Width <= 0 || bounds.Height <= 0 || !parent.ClientRectangle.Contains(bounds))
+                    faults.Add(visible[i].Name + " " + bounds + " outside " + parent.Name + " " + parent.ClientRectangle);
+                if (!(parent is System.Windows.Forms.SplitContainer))
+                    for (int j = i + 1; j < visible.Count; j++)
+                        if (bounds.IntersectsWith(visible[j].Bounds))
+                            faults.Add(visible[i].Name + " " + bounds + " over " + visible[j].Name + " " + visible[j].Bounds);
+                if (!(visible[i] is PELTELOR.ElreVia.Controls.Controls.TreeTableView))
+                    nChecked += CheckApart(visible[i], faults);
+            }
+            return nChecked;
+        }
+
+        /// <summary>Runs the command in a frame and hands its dialog, once shown, to look at; then closes it.</summary>
+        static void ShowDialog(IStandardCommand command, string[] arguments, Action<DeviceRepositoryDialog> look)
+        {
             var frame = new Frame();
             SystemInstances.Engine.Frame = frame;
-            string stShown = null;
             var timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += delegate
             {
                 DeviceRepositoryDialog dialog = System.Windows.Forms.Application.OpenForms.OfType<DeviceRepositoryDialog>().FirstOrDefault();
-                if (dialog == null)
+                if (dialog == null || !dialog.Visible)
                     return;
-                var view = dialog.Controls.Find("_treeTableView", true).OfType<PELTELOR.ElreVia.Controls.Controls.TreeTableView>().Single();
-                stShown = string.Join(",", view.Nodes.Cast<PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode>().SelectMany(Rows).ToArray());
                 timer.Stop();
-                dialog.Close();
+                try
+                {
+                    look(dialog);
+                }
+                finally
+                {
+                    dialog.Close();
+                }
             };
             try
             {
@@ -314,7 +366,6 @@ namespace Tests.P028
                 SystemInstances.Engine.Frame = null;
                 frame.Dispose();
             }
-            Assert.Contains("Device F", stShown);
         }
 
         static System.Collections.Generic.IEnumerable<string> Rows(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node)
