@@ -180,5 +180,45 @@ namespace Tests.P021
             Assert.Contains((byte)3, free);
             Assert.Equal(1, check.GetUnusedNodeId(Read(second)));
         }
+
+        [Fact]
+        public void ACompileGivesAModuleTheDiagnosisInstanceOfTheStackLibraryThatItsManagersDriverRequires()
+        {
+            // The stack library, installed in a repository; the manager's driver requires it by its placeholder.
+            var libraries = ComponentManager.Singleton.GetSystemInstance<PELTELOR.ElreVia.Core.IManagedLibraryManager11>();
+            Directory.CreateDirectory(Path.Combine(_folder, "Repository"));
+            PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repository = libraries.InsertRepository(0, Path.Combine(_folder, "Repository"), "Test021");
+            try
+            {
+                libraries.InstallLibrary(repository, Tests.P072.Libraries.Make(_folder, "Stack.library", "CANopenStack", "1.0.0.0", "Tests"), false);
+                var manager = System.Xml.Linq.XDocument.Load(Path.Combine(DataFolder, "Manager.devdesc.xml"));
+                manager.Descendants("Connector").Last().Add(System.Xml.Linq.XElement.Parse(
+                    "<DriverInfo><RequiredLib libname='CANopenStack' vendor='Tests' version='1.0.0.0' placeholderlib='PELTELOR CANopenStack' /></DriverInfo>"));
+                // The remote device names its modules' diagnosis block and takes modules.
+                var remote = System.Xml.Linq.XDocument.Load(Path.Combine(DataFolder, "Remote.devdesc.xml"));
+                remote.Descendants("HostParameterSet").Single().Add(System.Xml.Linq.XElement.Parse("<Parameter ParameterId='33' type='std:STRING'><Default>DiagModule</Default><Name>Diagnosis</Name></Parameter>"));
+                remote.Root.Element("Device").Add(System.Xml.Linq.XElement.Parse("<Connector connectorId='2' moduleType='20' role='Provider' interface='Test.CANopenModule' />"));
+                string stModule = "<DeviceDescription><Device><DeviceIdentification><Type>19</Type><Id>Module021</Id><Version>1.0.0.0</Version></DeviceIdentification>" +
+                    "<DeviceInfo><Name>Module</Name></DeviceInfo><Connector connectorId='1' moduleType='19' role='Consumer' interface='Test.CANopenModule' /></Device></DeviceDescription>";
+
+                Guid plc = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), GenericDeviceObject.FromDescriptionText(Tests.P025.ProfinetIOTests.PlcDescription, _folder), "PLC", -1);
+                Guid logic = SystemInstances.ObjectMgr.AddObject(_project.Handle, plc, Guid.NewGuid(), (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{40b404f9-e5dc-42c6-907f-c89f4a517386}")), "Plc Logic", -1);
+                Guid application = SystemInstances.ObjectMgr.AddObject(_project.Handle, logic, Guid.NewGuid(), ((IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{ECADC42E-716E-4ff3-A93C-0CD143F9743F}"))).Create(), "App", -1);
+                _project.ActiveApplication = application;
+                SystemInstances.ObjectMgr.AddObject(_project.Handle, application, Guid.NewGuid(), new PELTELOR.ElreVia.LibManObject.LibManObject(), "Library Manager", -1);
+                Guid bus = SystemInstances.ObjectMgr.AddObject(_project.Handle, plc, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(DataFolder, "Bus.devdesc.xml")), "Bus", -1);
+                Guid stack = SystemInstances.ObjectMgr.AddObject(_project.Handle, bus, Guid.NewGuid(), GenericDeviceObject.FromDescriptionText(manager.ToString(), DataFolder), "Stack", -1);
+                Guid io = SystemInstances.ObjectMgr.AddObject(_project.Handle, stack, Guid.NewGuid(), GenericDeviceObject.FromDescriptionText(remote.ToString(), DataFolder), "IO2", -1);
+                SystemInstances.ObjectMgr.AddObject(_project.Handle, io, Guid.NewGuid(), GenericDeviceObject.FromDescriptionText(stModule, _folder), "Module", -1);
+
+                Assert.True(((ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(application));
+                var context = (PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompileContext)SystemInstances.LanguageModelMgr.GetCompileContext(application);
+                Assert.Contains(context.LateLanguageModels, lm => lm.Contains("Module : CANopenStack.DiagModule;"));
+            }
+            finally
+            {
+                libraries.RemoveRepository(repository, false);
+            }
+        }
     }
 }

@@ -119,7 +119,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public IDriverInfo DriverInfo
         {
-            get { return new DriverInfo(_bNeedsBusCycle); }
+            get { return new DriverInfo(_bNeedsBusCycle, Device == null ? null : Device.DriverInfoElement(_nConnectorId)); }
         }
 
         /// <summary>

@@ -199,6 +199,12 @@ namespace PELTELOR.ElreVia.DeviceObject
             }
         }
 
+        /// <summary>The DriverInfo element of the description's connector (null: none).</summary>
+        internal XElement DriverInfoElement(int nConnectorId)
+        {
+            return Element(Elements(DeviceElement, "Connector").FirstOrDefault(c => Attribute(c, "connectorId", "0") == nConnectorId.ToString()), "DriverInfo");
+        }
+
         /// <summary>
         /// Ties the connectors and parameter sets to the device and its types.
         /// </summary>
