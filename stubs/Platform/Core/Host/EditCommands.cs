@@ -131,7 +131,7 @@ namespace PELTELOR.ElreVia.Core.Host
                 else
                     manager.Redo();
             }
-            else
+            else if (arguments.Length == 0 || _batchCommand[1] != "selectall")  // select all PATH ...: the paths are the selection
                 throw new BatchExecutionException(BatchCommand, "Nothing to " + _stName.ToLowerInvariant() + " in the active view.");
         }
 
