@@ -115,11 +115,7 @@ namespace Tests.P057
         public void SaveAndInstallWritesTheLibraryAndInstallsItIntoTheSystemRepository()
         {
             Run("file", "new", Path.Combine(_folder, "Lib.library"));
-            var info = new PELTELOR.ElreVia.ProjectInfoObject.ProjectInfoObject();
-            info.PutValue("Title", "Lib057");
-            info.PutValue("Version", new PELTELOR.ElreVia.ProjectInfoObject.VersionImpl(new Version(1, 0, 0, 0)));
-            info.PutValue("Company", "Acme");
-            SystemInstances.ObjectMgr.AddObject(Primary.Handle, Guid.Empty, PELTELOR.ElreVia.ProjectInfoObject.ProjectInfoObject.ObjectGuid, info, "Project Information", -1);
+            Run("project", "information", "Lib057", "1.0.0.0", "Acme");
             var manager = PELTELOR.ElreVia.LibManObject.APEnvironment.ManagedLibraryMgr;
             Directory.CreateDirectory(manager.GetRepository(0).RootFolder);
             Run("file", "saveandinstall");

@@ -138,7 +138,10 @@ namespace Tests.P077
         [Fact]
         public void TwoObjectsExportedInTheFrameAreImportedIntoAnotherProject()
         {
-            Add(Guid.Empty, "Second Logic", "{40b404f9-e5dc-42c6-907f-c89f4a517386}");
+            // A program in CFC, as the POU wizard adds it: its chart holds its canvas size.
+            var pou = ((IObjectFactory2)ComponentManager.Singleton.CreateInstance(new Guid("{39C4ED2B-903C-464c-9041-7DF4ECEE9609}")))
+                .Create(new[] { Guid.Empty.ToString(), "{4B9E2D17-6C3A-4F58-A1E0-7D2C9B5F8E63}", "", "PROGRAM PLC_PRG\n", "0" });
+            _om.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), pou, "PLC_PRG", -1);
             string file = Path.Combine(_folder, "Two.export");
             var frame = new Frame();
             SystemInstances.Engine.Frame = frame;
@@ -162,9 +165,9 @@ namespace Tests.P077
                     listed = ((TreeView)dialog.Controls.Find("_entries", true).Single()).Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
                     Click(dialog, "OK");
                 });
-                Assert.Equal(new[] { "Plc Logic", "Second Logic" }, listed);
+                Assert.Equal(new[] { "Plc Logic", "PLC_PRG" }, listed);
                 IMetaObjectStub[] top = _om.GetAllObjects(_project.Handle).Select(g => _om.GetMetaObjectStub(_project.Handle, g)).Where(m => m.ParentObjectGuid == Guid.Empty).ToArray();
-                Assert.Equal(new[] { "Plc Logic", "Second Logic" }, top.Select(m => m.Name).OrderBy(n => n));
+                Assert.Equal(new[] { "PLC_PRG", "Plc Logic" }, top.Select(m => m.Name).OrderBy(n => n, StringComparer.Ordinal));
                 Assert.Equal(new[] { "App" }, top.Single(m => m.Name == "Plc Logic").SubObjectGuids.Select(g => _om.GetMetaObjectStub(_project.Handle, g).Name));
             }
             finally

@@ -1,6 +1,7 @@
 // Stand-in for the platform's XML archive plug-in: the element names, type names and value texts that
 // its writer and reader share.
 using System;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -20,11 +21,20 @@ namespace PELTELOR.ElreVia.XmlArchive
         public const string Type = "Type";
         public const string TypeGuid = "TypeGuid";
 
-        /// <summary>Values written as one text: primitives, strings, enums and a few plain structs.</summary>
+        /// <summary>Values written as one text: primitives, strings, enums, a few plain structs and the structs
+        /// that their type converter writes as text and reads back (sizes, points).</summary>
         public static bool IsSimple(Type type)
         {
             return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
-                || type == typeof(Guid) || type == typeof(DateTime) || type == typeof(TimeSpan);
+                || type == typeof(Guid) || type == typeof(DateTime) || type == typeof(TimeSpan) || TextConverter(type) != null;
+        }
+
+        static TypeConverter TextConverter(Type type)
+        {
+            if (!type.IsValueType || type.IsPrimitive || type.IsEnum)
+                return null;
+            TypeConverter converter = TypeDescriptor.GetConverter(type);
+            return converter.CanConvertFrom(typeof(string)) ? converter : null;
         }
 
         public static string TypeName(Type type)
@@ -54,6 +64,9 @@ namespace PELTELOR.ElreVia.XmlArchive
                 return ((TimeSpan)value).ToString("c", CultureInfo.InvariantCulture);
             if (value is double || value is float)
                 return ((IFormattable)value).ToString("R", CultureInfo.InvariantCulture);
+            TypeConverter converter = TextConverter(value.GetType());
+            if (converter != null)
+                return converter.ConvertToInvariantString(value);
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
@@ -67,6 +80,9 @@ namespace PELTELOR.ElreVia.XmlArchive
                 return DateTime.Parse(stText, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
             if (type == typeof(TimeSpan))
                 return TimeSpan.ParseExact(stText, "c", CultureInfo.InvariantCulture);
+            TypeConverter converter = TextConverter(type);
+            if (converter != null)
+                return converter.ConvertFromInvariantString(stText);
             return Convert.ChangeType(stText, type, CultureInfo.InvariantCulture);
         }
     }
