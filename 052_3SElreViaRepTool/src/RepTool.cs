@@ -2249,12 +2249,26 @@ namespace PELTELOR.ElreVia.RepTool
                 VisualElemRepository.IRepositorySource result = FindVisualRepositorySource(stReposName);
                 if (result != null)
                 {
-                    VisualElementRepository.BeginUpdate();
-                    foreach (String elem in stElems)
+                    // The code conversion of the profile's elements builds its application in the
+                    // primary project: a temporary one, as for the placeholder resolution.
+                    string stTempFolder = Path.GetTempFileName();
+                    File.Delete(stTempFolder);
+                    Directory.CreateDirectory(stTempFolder);
+                    IProject pro = Engine.Projects.CreateProject(stTempFolder, "Temp.project", ProjectAttributes.Primary, ProjectAttributes.ProvidesLanguageModel);
+                    try
                     {
-                        VisualElementRepository.InstallElement(result, stProfile, stLibrary, stMainLibrary, elem);
+                        VisualElementRepository.BeginUpdate();
+                        foreach (String elem in stElems)
+                        {
+                            VisualElementRepository.InstallElement(result, stProfile, stLibrary, stMainLibrary, elem);
+                        }
+                        VisualElementRepository.EndUpdate();
                     }
-                    VisualElementRepository.EndUpdate();
+                    finally
+                    {
+                        pro.Close();
+                        Directory.Delete(stTempFolder, true);
+                    }
 
                     return 0;
                 }

@@ -124,5 +124,33 @@ namespace Tests.P052
             }
             Assert.Equal(1, Run(out stOutput, "--profile=Test", "--installLib", "--repos=Mine052", "Util.library"));
         }
+
+        [Fact]
+        public void ElementsOfAnInstalledLibraryAreInstalledIntoAProfileOfACreatedVisualRepository()
+        {
+            // The element library, the converter device (115's code conversion builds its application on it) and the repositories.
+            string stOutput, stLibrary = "Visu052, 3.5.0.0 (Acme)", stVisu = Path.Combine(_root, "Visu");
+            PELTELOR.ElreVia.Core.IProject project = Tests.P115.ElementLibrary.Create(_root, stLibrary, new[] { Tests.P115.ElementLibrary.Interface, Tests.P115.ElementLibrary.Lamp });
+            project.Save();
+            project.Close();
+            string stDevice = Tests.P028.Repository.Describe(_root, "converter.devdesc.xml", "0000 0004", "3.3.2.0", "Converter");
+            File.WriteAllText(stDevice, File.ReadAllText(stDevice).Replace("<Type>4096<", "<Type>4097<"));
+            Directory.CreateDirectory(stVisu);
+            Assert.Equal(0, Run(out stOutput, "--profile=Test", "--installDevice", stDevice));
+            Assert.Equal(0, Run(out stOutput, "--profile=Test", "--createLibRepos", Path.Combine(_root, "Repo"), "Mine052"));
+            Assert.Equal(0, Run(out stOutput, "--profile=Test", "--createVisuElemRepos", "Visu052", stVisu));
+            try
+            {
+                Assert.Equal(0, Run(out stOutput, "--profile=Test", "--installLib", "--repos=Mine052", project.Path));
+                Assert.Equal(0, Run(out stOutput, "--profile=Test", "--installVisuElements", "Visu052", stLibrary, stLibrary, "Lamps", "VisuFbElemLamp"));
+                Assert.True(File.Exists(Path.Combine(stVisu, "profiles", "Lamps", "VisuFbElemLamp", "description")), stOutput);
+                Assert.True(File.Exists(Path.Combine(stVisu, "profiles", "Lamps", "VisualElements.dll")));
+            }
+            finally
+            {
+                Run(out stOutput, "--profile=Test", "--removeVisuElemRepos", "Visu052");
+                Run(out stOutput, "--profile=Test", "--removeLibRepos", "Mine052");
+            }
+        }
     }
 }

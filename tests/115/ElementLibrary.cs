@@ -22,7 +22,7 @@ namespace Tests.P115
             "FUNCTION_BLOCK VisuFbElemLamp IMPLEMENTS IVisualElement\nVAR_INPUT\n\t{attribute 'ExpressionAllowed'}\n\txState : BOOL;\n\tnColor : DINT;\nEND_VAR\nVAR\n\tnCount : INT;\nEND_VAR\n";
 
         /// <summary>The library project "TITLE, VERSION (COMPANY)" with the POUs (their declarations), open.</summary>
-        static IProject Create(string stFolder, string stDisplayName, string[] declarations)
+        internal static IProject Create(string stFolder, string stDisplayName, string[] declarations)
         {
             string stTitle = stDisplayName.Substring(0, stDisplayName.IndexOf(','));
             string[] versionAndCompany = stDisplayName.Substring(stTitle.Length + 1).Split(new[] { ' ', '(', ')' }, StringSplitOptions.RemoveEmptyEntries);

@@ -1,9 +1,12 @@
 // Stand-in for the platform's project information command: the title, version and company of the
-// primary project, kept in its project information object (added where the project has none), which a
-// library needs to be saved and installed. From the frame (no arguments) a dialog asks for them; in a
-// batch: "project information TITLE VERSION COMPANY".
+// primary project and its further properties (such as a visual element library's VisuDoCodeConversion),
+// kept in its project information object (added where the project has none), which a library needs to
+// be saved and installed. From the frame (no arguments) a dialog asks for them; in a batch:
+// "project information TITLE VERSION COMPANY [KEY=VALUE ...]".
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
@@ -68,24 +71,25 @@ namespace PELTELOR.ElreVia.ProjectInfoObject
             return !bContextMenu;
         }
 
-        /// <summary>The project's values, or empty texts.</summary>
+        /// <summary>The project's values (empty texts where it has none), then its other properties as KEY=VALUE.</summary>
         static string[] Values()
         {
-            string[] values = { string.Empty, string.Empty, string.Empty };
+            var values = new List<string> { string.Empty, string.Empty, string.Empty };
             if (SystemInstances.ObjectMgr.ExistsObject(Project.Handle, ProjectInfoObject.ObjectGuid))
             {
                 var info = (IProjectInfoObject)SystemInstances.ObjectMgr.GetObjectToRead(Project.Handle, ProjectInfoObject.ObjectGuid).Object;
                 for (int i = 0; i < KEYS.Length; i++)
                     values[i] = Convert.ToString(info.GetValue(KEYS[i]) is IVersion ? ((IVersion)info.GetValue(KEYS[i])).ToVersion() : info.GetValue(KEYS[i]));
+                values.AddRange(info.Keys.Where(k => !KEYS.Contains(k) && (info.GetValue(k) is string || info.GetValue(k) is bool)).Select(k => k + "=" + info.GetValue(k)));
             }
-            return values;
+            return values.ToArray();
         }
 
         /// <summary>The values as the dialog gives them; null when cancelled.</summary>
         public string[] CreateBatchArguments()
         {
             string[] values = Values();
-            using (var dialog = new Form { Text = Name, Size = new Size(420, 190), StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false })
+            using (var dialog = new Form { Text = Name, Size = new Size(460, 280), StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false })
             {
                 var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, RowCount = KEYS.Length + 1, Padding = new Padding(8) };
                 table.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 90));
@@ -98,6 +102,9 @@ namespace PELTELOR.ElreVia.ProjectInfoObject
                     table.Controls.Add(boxes[i], 1, i);
                     table.RowStyles.Add(new RowStyle(SizeType.Absolute, 26));
                 }
+                var properties = new TextBox { Name = "_properties", Multiline = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill, Lines = values.Skip(KEYS.Length).ToArray() };
+                table.Controls.Add(new Label { Text = "Properties\n(KEY=VALUE)", AutoSize = true }, 0, KEYS.Length);
+                table.Controls.Add(properties, 1, KEYS.Length);
                 table.RowStyles.Add(new RowStyle(SizeType.Percent, 100));
                 var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36 };
                 var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
@@ -108,7 +115,7 @@ namespace PELTELOR.ElreVia.ProjectInfoObject
                 dialog.CancelButton = cancel;
                 if (dialog.ShowDialog(SystemInstances.Engine.Frame == null ? null : SystemInstances.Engine.Frame.Form) != DialogResult.OK)
                     return null;
-                return Array.ConvertAll(boxes, b => b.Text.Trim());
+                return boxes.Select(b => b.Text.Trim()).Concat(properties.Lines.Where(l => l.Contains("=")).Select(l => l.Trim())).ToArray();
             }
         }
 
@@ -117,8 +124,6 @@ namespace PELTELOR.ElreVia.ProjectInfoObject
         {
             if (arguments == null)
                 throw new ArgumentNullException("arguments");
-            if (arguments.Length > KEYS.Length)
-                throw new BatchTooManyArgumentsException(BATCH_COMMAND, arguments.Length, KEYS.Length);
             if (Project == null)
                 throw new BatchExecutionException(BATCH_COMMAND, "No project is open.");
             if (arguments.Length == 0)
@@ -134,6 +139,11 @@ namespace PELTELOR.ElreVia.ProjectInfoObject
             Version version;
             if (!Version.TryParse(arguments[1], out version))
                 throw new BatchWrongArgumentTypeException(BATCH_COMMAND, 1, "version");
+            for (int i = KEYS.Length; i < arguments.Length; i++)
+            {
+                if (arguments[i].IndexOf('=') <= 0)
+                    throw new BatchWrongArgumentTypeException(BATCH_COMMAND, i, "KEY=VALUE");
+            }
 
             int nHandle = Project.Handle;
             if (!SystemInstances.ObjectMgr.ExistsObject(nHandle, ProjectInfoObject.ObjectGuid))
@@ -143,6 +153,8 @@ namespace PELTELOR.ElreVia.ProjectInfoObject
             info.PutValue(KEYS[0], arguments[0]);
             info.PutValue(KEYS[1], new VersionImpl(version));
             info.PutValue(KEYS[2], arguments[2]);
+            foreach (string stProperty in arguments.Skip(KEYS.Length))
+                info.PutValue(stProperty.Substring(0, stProperty.IndexOf('=')), stProperty.Substring(stProperty.IndexOf('=') + 1));
             SystemInstances.ObjectMgr.SetObject(mo, true, null);
         }
 
