@@ -63,5 +63,53 @@ namespace Tests.P085
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void TheInstallationWizardInstallsAPackageByItsNextButtons()
+        {
+            ComponentManager manager = ComponentManager.Singleton;
+            string folder = Path.Combine(Path.GetTempPath(), "pkgwiz-" + Guid.NewGuid().ToString("N"));
+            string old = manager.RootFolder;
+            manager.RootFolder = folder;
+            try
+            {
+                Directory.CreateDirectory(Path.Combine(folder, "package", "data"));
+                File.WriteAllText(Path.Combine(folder, "package", "data", "readme.txt"), "hello");
+                File.WriteAllText(Path.Combine(folder, "package", "package.manifest"),
+                    "<Package><General><Id>{7E0C3A55-3B0A-4C4E-9E37-0D1C8B7E2A10}</Id><Version>1.0.0.0</Version><Name>Wizard package</Name></General>" +
+                    "<Components><Component><General><Id>1</Id><Name>Files</Name></General><Items><File><TargetFolder>" +
+                    Path.Combine(folder, "target") + "</TargetFolder><Path>data/readme.txt</Path></File></Items></Component></Components></Package>");
+                IPackageEngine engine = manager.GetSystemInstance<IPackageEngine>();
+                IPackage package;
+                using (Stream s = File.OpenRead(Path.Combine(folder, "package", "package.manifest")))
+                    package = engine.LoadExtractedPackage(s, Path.Combine(folder, "package"));
+                using (var dialog = new InstallationWizardDialog())
+                {
+                    dialog.Initialize(engine.CreateContext(package), null);
+                    dialog.Show();
+                    var buttons = Descendants(dialog).OfType<System.Windows.Forms.Button>().ToList();
+                    System.Windows.Forms.Button next = buttons.Single(b => b.Text == "Next >"), finish = buttons.Single(b => b.Text == "Finish");
+                    for (int i = 0; i < 50 && !finish.Enabled; i++)
+                    {
+                        if (next.Enabled)
+                            next.PerformClick();
+                        System.Windows.Forms.Application.DoEvents();
+                        System.Threading.Thread.Sleep(50);
+                    }
+                    Assert.True(finish.Enabled);
+                }
+                Assert.Equal("hello", File.ReadAllText(Path.Combine(folder, "target", "data", "readme.txt")));
+            }
+            finally
+            {
+                manager.RootFolder = old;
+                Directory.Delete(folder, true);
+            }
+        }
+
+        static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> Descendants(System.Windows.Forms.Control control)
+        {
+            return control.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
     }
 }
