@@ -100,7 +100,7 @@ namespace PELTELOR.ElreVia.Core
             TargetSettingsProviderProvider = createTypeOfLazyDefaultBag<ITargetSettingsProvider>(true);
             FeatureSettingsMgrProvider = createTypeOfLazyDefaultBag<IFeatureSettingsManager>(true);
             FdtIntegrationProvider = createTypeOfLazyDefaultBag<IFdtIntegration>(true);
-            DeviceObjectFactoryProvider = createTypeOfLazyDefaultBag<IObjectFactory>(true);
+            DeviceObjectFactoryProvider = Provider(() => ComponentManager.Singleton.TryCreateInstance<IObjectFactory>(new Guid("{84d12aa5-3225-473b-9df6-18af40889bdf}")));
             GenericInterfaceExtensionProviderImplProvider = createTypeOfLazyDefaultBag<IGenericInterfaceExtensionProvider>(true);
             FrameFormProxy = new FrameFormProxyImpl();
             ProfileInformation = new ProfileInformationImpl();
@@ -124,7 +124,7 @@ namespace PELTELOR.ElreVia.Core
 
         public Lazy<IFdtIntegration> FdtIntegrationProvider { get; private set; }
 
-        /// <summary>The device object factory: the platform's device object plug-in, null without it.</summary>
+        /// <summary>The device object factory (its type guid, as the parts name it): the platform's device object plug-in, null without it.</summary>
         public Lazy<IObjectFactory> DeviceObjectFactoryProvider { get; private set; }
 
         public Lazy<IGenericInterfaceExtensionProvider> GenericInterfaceExtensionProviderImplProvider { get; private set; }

@@ -1,7 +1,7 @@
 // Stand-in for the platform's device object factory: it makes the device of a project from the
 // description that the device repository holds for the identification in the batch arguments
 // (type, id, version), as a GenericDeviceObject with that description's identification,
-// information and connectors; a device added at the top of a project (a controller) gets its PLC
+// information, connectors and parameters; a device added at the top of a project (a controller) gets its PLC
 // logic node when the factory is told of it. Its wizard page lists the repository's devices: the one
 // chosen there gives the batch arguments.
 using System;
@@ -166,9 +166,30 @@ namespace PELTELOR.ElreVia.DeviceObject
             return objPar == null || objPar is IDeviceObject;
         }
 
+        /// <summary>
+        /// The description's file as the repository holds it (its types and parameters), with the
+        /// texts of its information as the repository resolves them; else its identification,
+        /// information and connectors.
+        /// </summary>
         static string Describe(IDeviceDescription description)
         {
             IDeviceInfo info = description.DeviceInfo;
+            var raw = description as IDeviceDescription6;
+            string stRaw = raw == null ? null : raw.ReadRawXml();
+            if (!string.IsNullOrEmpty(stRaw))
+            {
+                XElement root = XElement.Parse(stRaw);
+                XElement infoElement = root.Descendants().FirstOrDefault(e => e.Name.LocalName == "DeviceInfo");
+                if (infoElement != null)
+                {
+                    foreach (var text in new[] { Tuple.Create("Name", info.Name), Tuple.Create("Vendor", info.Vendor), Tuple.Create("Description", info.Description), Tuple.Create("OrderNumber", info.OrderNumber) })
+                    {
+                        infoElement.Elements().Where(e => e.Name.LocalName == text.Item1).Remove();
+                        infoElement.Add(new XElement(text.Item1, text.Item2));
+                    }
+                }
+                return root.ToString();
+            }
             var device = new XElement("Device",
                 new XElement("DeviceIdentification",
                     new XElement("Type", description.DeviceIdentification.Type),

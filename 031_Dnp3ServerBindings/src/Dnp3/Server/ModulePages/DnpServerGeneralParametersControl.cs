@@ -16,7 +16,7 @@ namespace Dnp3.Server.ModulePages
     {
         private readonly FormParameterLoader _loader;
 
-        private readonly TableLayoutPanel _layout = new TableLayoutPanel { ColumnCount = 2, Dock = DockStyle.Fill, AutoScroll = true };
+        private readonly TableLayoutPanel _layout = new TableLayoutPanel { ColumnCount = 2, Dock = DockStyle.Top, AutoSize = true };
 
         private readonly ComboBox connectionModeCombo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
 
