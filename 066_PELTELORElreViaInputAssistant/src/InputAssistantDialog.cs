@@ -326,6 +326,7 @@ namespace PELTELOR.ElreVia.InputAssistant
       _itemsView.ColumnClick -= new ColumnClickEventHandler(OnItemsViewColumnClick);
       _itemsView.ColumnRClick -= new MouseEventHandler(OnItemsViewColumnRClick);
       _categoryView.SelectionChanged -= new EventHandler(OnCategoryViewSelectionChanged);
+      _tabControl.SelectedIndexChanged -= new EventHandler(OnSelectedTabIndexChanged);
 
       // save size
       OptionsHelper.DialogSize = this.Size;

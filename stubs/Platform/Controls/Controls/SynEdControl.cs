@@ -23,7 +23,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             };
             Buffer.Inserted = (offset, length) => OnContentChanged(ContentInserted, offset, length);
             Buffer.Removed = (offset, length) => OnContentChanged(ContentRemoved, offset, length);
-            TextArea = new TextArea { Dock = DockStyle.Fill };
+            TextArea = new TextArea { Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericMonospace, 9f) };
             var margin = new MarginArea { Dock = DockStyle.Left, Width = 20 };
             MarginArea = margin;
             Controls.Add(TextArea);
@@ -63,7 +63,25 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public Selection[] Selection { get; set; }
 
-        public string SelectedText { get; set; }
+        /// <summary>The text of the selection; set, it replaces the selection, or goes in at the caret.</summary>
+        public string SelectedText
+        {
+            get { return Selection != null && Selection.Length > 0 ? Buffer.GetText(Selection[0].Start, Selection[0].End - Selection[0].Start) : string.Empty; }
+            set
+            {
+                if (string.IsNullOrEmpty(value) && (Selection == null || Selection.Length == 0))
+                    return;
+                int offset = Math.Min(CaretPosition, Buffer.Length);
+                if (Selection != null && Selection.Length > 0)
+                {
+                    offset = Selection[0].Start;
+                    Buffer.Remove(offset, Selection[0].End - offset);
+                    SetSelection(null);
+                }
+                Buffer.Insert(offset, value);
+                MoveCaretPosition(offset + (value ?? string.Empty).Replace("\r\n", "\n").Length);
+            }
+        }
 
         public bool PaintReadOnlyState { get; set; }
 
@@ -141,12 +159,17 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public event EventHandler VisiblePartChanged;
 
+        /// <summary>The width of a column of the text area (its characters stand in fixed-width columns).</summary>
+        internal int CharWidth
+        {
+            get { return Math.Max(1, TextRenderer.MeasureText("MM", TextArea.Font).Width - TextRenderer.MeasureText("M", TextArea.Font).Width); }
+        }
+
         /// <summary>Where the text area shows the given offset of a line (fixed-width columns).</summary>
         public Point OffsetToXY(int nPhysicalLine, int offset)
         {
             int column = offset - Buffer.GetLineStartOffset(nPhysicalLine);
-            int charWidth = Math.Max(1, TextRenderer.MeasureText("M", TextArea.Font).Width / 2);
-            return new Point(column * charWidth - HorizontalOffset, (nPhysicalLine - FirstLine) * TextArea.LineHeight);
+            return new Point(column * CharWidth - HorizontalOffset, (nPhysicalLine - FirstLine) * TextArea.LineHeight);
         }
 
         public Token GetToken(int caretPosition)
@@ -189,9 +212,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
             throw new NotImplementedException();
         }
 
+        /// <summary>The tokens of the line from the offset on: this stand-in scans none, so one token holds the rest of the line.</summary>
         public Token GetToken(int lineNumber, int lineOffset)
         {
-            throw new NotImplementedException();
+            return new Token { Offset = lineOffset, Length = Math.Max(0, Buffer.GetLineLength(lineNumber) - lineOffset) };
         }
 
         public int GetScreenLineStartOffset(int screenLineIndex)
@@ -224,6 +248,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
             CaretPosition = offset;
             CaretLine = Buffer.FindLineByOffset(offset);
+            TextArea.Invalidate();
             if (CaretUpdate != null)
                 CaretUpdate(this, EventArgs.Empty);
         }
@@ -246,9 +271,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
             return OffsetToXY(Buffer.FindLineByOffset(endOffset), endOffset);
         }
 
+        /// <summary>The offset at the point, with the left and width of its column (no inline boxes here).</summary>
         public int XYToOffset(int x, int y, bool arg2, out IInlineTextBox inlineTextBox, out int left, out int width)
         {
-            throw new NotImplementedException();
+            int offset = XYToOffset(x, y);
+            inlineTextBox = null;
+            left = OffsetToXY(offset).X;
+            width = CharWidth;
+            return offset;
         }
 
         /// <summary>The text is painted again (this stand-in colours no tokens).</summary>
@@ -282,9 +312,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
             throw new NotImplementedException();
         }
 
+        /// <summary>The offset of the text area's point: its line, and the nearest column within it.</summary>
         public int XYToOffset(int x, int y)
         {
-            throw new NotImplementedException();
+            int line = Math.Max(0, Math.Min(Buffer.LineCount - 1, FirstLine + y / Math.Max(1, TextArea.LineHeight)));
+            int column = Math.Max(0, (x + HorizontalOffset + CharWidth / 2) / CharWidth);
+            return Buffer.GetLineStartOffset(line) + Math.Min(column, Buffer.GetLineLength(line));
         }
         public void SetSelectedText(PELTELOR.ElreVia.Controls.Controls.RangeSelection arg0, string stReplacement)
         {
