@@ -57,6 +57,14 @@ namespace Tests.P091
         }
 
         [Fact]
+        public void TheWizardPageOfAnInterfacePropertyGivesTheArgumentsOfItsDeclaration()
+        {
+            var factory = (IObjectFactory2)ComponentManager.Singleton.CreateInstance(new Guid("{6f3f0bf8-38de-4ed8-81f4-7129e604770d}"));
+            factory.WizardPage.CreateControl();
+            Assert.Contains("PROPERTY", factory.CreateBatchArgumentsFromWizardPage(factory.WizardPage)[1]);
+        }
+
+        [Fact]
         public void APropertyOfAnInterfaceGetsAccessorsWithoutBodiesAndIsSavedAndReadBackWithThem()
         {
             var interfaces = (IObjectFactory)ComponentManager.Singleton.CreateInstance(Tests.P075.MethodObjectTests.InterfaceFactory);

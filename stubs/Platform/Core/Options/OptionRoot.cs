@@ -58,11 +58,13 @@ namespace PELTELOR.ElreVia.Core.Options
         Profile,
         COMMON,
         User_Local,
-        Environment,
+
+        /// <summary>The user's options of the environment (the method and property wizards' languages): the same root as User.</summary>
+        Environment = User,
+        Default = User_Local + 2,
 
         /// <summary>The user's workbench options (the drive tool's recent projects): the same root as User.</summary>
         WORKBENCH = User,
-        Default,
         ElreVia,
         SystemOptions,
         CFC,
