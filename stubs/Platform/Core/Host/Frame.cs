@@ -215,6 +215,7 @@ namespace PELTELOR.ElreVia.Core.Host
                 if (view == null)
                     return null;
                 view.Editor.SetObject(mos.ProjectHandle, mos.ObjectGuid);
+                view.Editor.Reload();
                 if (!RaiseOpening(view))
                     return null;
                 opened = Show(view, factoryGuid, mos.ObjectGuid);
@@ -472,6 +473,13 @@ namespace PELTELOR.ElreVia.Core.Host
                 _status.Items.Add(label);
             }
             _statusTimer.Start();
+        }
+
+        /// <summary>The status fields are no longer updated once the frame is closed (its pages go).</summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            _statusTimer.Stop();
+            base.OnFormClosed(e);
         }
 
         /// <summary>Opens the views that the perspective initializers name, then one view of every view factory.</summary>
