@@ -215,7 +215,6 @@ namespace PELTELOR.ElreVia.Core.Host
                 if (view == null)
                     return null;
                 view.Editor.SetObject(mos.ProjectHandle, mos.ObjectGuid);
-                view.Editor.Reload();
                 if (!RaiseOpening(view))
                     return null;
                 opened = Show(view, factoryGuid, mos.ObjectGuid);
