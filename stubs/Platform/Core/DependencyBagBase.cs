@@ -124,7 +124,7 @@ namespace PELTELOR.ElreVia.Core
 
         public Lazy<IFdtIntegration> FdtIntegrationProvider { get; private set; }
 
-        /// <summary>The device object factory: the platform's device object plug-in, null without it.</summary>
+        /// <summary>The device object factory (its type guid, as the parts name it): the platform's device object plug-in, null without it.</summary>
         public Lazy<IObjectFactory> DeviceObjectFactoryProvider { get; private set; }
 
         public Lazy<IGenericInterfaceExtensionProvider> GenericInterfaceExtensionProviderImplProvider { get; private set; }

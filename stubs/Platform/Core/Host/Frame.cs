@@ -474,6 +474,13 @@ namespace PELTELOR.ElreVia.Core.Host
             _statusTimer.Start();
         }
 
+        /// <summary>The status fields are no longer updated once the frame is closed (its pages go).</summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            _statusTimer.Stop();
+            base.OnFormClosed(e);
+        }
+
         /// <summary>Opens the views that the perspective initializers name, then one view of every view factory.</summary>
         public void OpenInitialViews()
         {
