@@ -1,11 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Host;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.IECTextEditor;
 using PELTELOR.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.POUEditor;
 using Tests.P028;
 using Common = PELTELOR.ElreVia.DefaultNavigators.Common;
 using Xunit;
@@ -110,6 +113,38 @@ namespace Tests.P019
             Run("edit", "undo");
             Assert.Equal(2, navigator.AllSVNodes.Length);
             Assert.Contains("PLC_PRG", Names(navigator));
+        }
+
+        [Fact]
+        public void CutAndPasteMoveAnObjectAndRedoRepeatsTheUndonePaste()
+        {
+            AddProgram("PLC_PRG");
+            AddProgram("FB_A");
+            INavigatorControl navigator = Open("pous");
+            Run("edit", "cut", "PLC_PRG");
+            Assert.Equal(new[] { "FB_A" }, Names(navigator));
+            Run("edit", "paste", "");
+            Run("edit", "undo");
+            Assert.Equal(new[] { "FB_A" }, Names(navigator));
+            Run("edit", "redo");
+            Assert.Equal(new[] { "FB_A", "PLC_PRG" }, Names(navigator));
+        }
+
+        [Fact]
+        public void TheEditCommandsGoToTheTextEditorInFront()
+        {
+            AddProgram("PLC_PRG");
+            Run("object", "edit", "PLC_PRG");
+            var editor = (IECTextEditor)((IPOUEditor)_frame.EditorViewInFront).ImplementationEditorView;
+            Clipboard.SetText("x := 1;");
+            Run("edit", "paste");
+            Run("edit", "selectall");
+            Run("edit", "cut");
+            Assert.Equal(string.Empty, editor.GetTextDocument(true).Text);
+            Assert.Equal("x := 1;", Clipboard.GetText());
+
+            Run("edit", "undo");
+            Assert.Equal("x := 1;", editor.GetTextDocument(true).Text);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the platform's text buffer of the syntax editor control: the text, its lines,
-// marks, and edits grouped into compound actions.
+// marks, and edits grouped into compound actions, which undo and redo take back and do again.
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
@@ -14,6 +14,20 @@ namespace PELTELOR.ElreVia.Controls.Controls
         private readonly List<MarkRange> _marks = new List<MarkRange>();
 
         private int _compoundDepth;
+
+        /// <summary>An insertion or removal of text at an offset.</summary>
+        private sealed class Edit
+        {
+            public bool Inserted;
+            public int Offset;
+            public string Text;
+        }
+
+        private readonly List<List<Edit>> _undo = new List<List<Edit>>(), _redo = new List<List<Edit>>();
+
+        private List<Edit> _compound;
+
+        private bool _bReplaying;
 
         /// <summary>Called before each change; setting the flag cancels the change.</summary>
         internal Func<bool> Modifying;
@@ -99,6 +113,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             if (string.IsNullOrEmpty(text) || (Modifying != null && Modifying()))
                 return;
             _text = _text.Insert(offset, text.Replace("\r\n", "\n"));
+            Record(true, offset, text.Replace("\r\n", "\n"));
             Dirty = true;
             if (Inserted != null)
                 Inserted(offset, text.Replace("\r\n", "\n").Length);
@@ -108,16 +123,91 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
             if (length <= 0 || (Modifying != null && Modifying()))
                 return;
+            Record(false, offset, _text.Substring(offset, length));
             _text = _text.Remove(offset, length);
             Dirty = true;
             if (Removed != null)
                 Removed(offset, length);
         }
 
-        /// <summary>Replaces the whole text without asking, as loading does.</summary>
+        /// <summary>Replaces the whole text without asking, as loading does; another text starts without history.</summary>
         internal void SetText(string text)
         {
-            _text = (text ?? string.Empty).Replace("\r\n", "\n");
+            string newText = (text ?? string.Empty).Replace("\r\n", "\n");
+            if (newText != _text)
+                ClearUndoHistory();
+            _text = newText;
+        }
+
+        /// <summary>An edit goes into the history, into the open compound action where there is one.</summary>
+        private void Record(bool bInserted, int offset, string text)
+        {
+            if (_bReplaying)
+                return;
+            _redo.Clear();
+            var edit = new Edit { Inserted = bInserted, Offset = offset, Text = text };
+            if (_compound != null)
+            {
+                _compound.Add(edit);
+                return;
+            }
+            var edits = new List<Edit> { edit };
+            _undo.Add(edits);
+            if (_compoundDepth > 0)
+                _compound = edits;
+        }
+
+        internal bool CanUndo
+        {
+            get { return !ReadOnly && _undo.Count > 0; }
+        }
+
+        internal bool CanRedo
+        {
+            get { return !ReadOnly && _redo.Count > 0; }
+        }
+
+        /// <summary>Takes back the last edit or compound action; gives the offset where it was.</summary>
+        internal int Undo()
+        {
+            return Replay(_undo, _redo, true);
+        }
+
+        /// <summary>Does the last edit taken back again; gives the offset after it.</summary>
+        internal int Redo()
+        {
+            return Replay(_redo, _undo, false);
+        }
+
+        private int Replay(List<List<Edit>> from, List<List<Edit>> to, bool bBack)
+        {
+            List<Edit> edits = from[from.Count - 1];
+            from.RemoveAt(from.Count - 1);
+            int offset = 0;
+            _bReplaying = true;
+            try
+            {
+                for (int i = 0; i < edits.Count; i++)
+                {
+                    Edit edit = edits[bBack ? edits.Count - 1 - i : i];
+                    if (edit.Inserted != bBack)
+                    {
+                        Insert(edit.Offset, edit.Text);
+                        offset = edit.Offset + edit.Text.Length;
+                    }
+                    else
+                    {
+                        Remove(edit.Offset, edit.Text.Length);
+                        offset = edit.Offset;
+                    }
+                }
+            }
+            finally
+            {
+                _bReplaying = false;
+            }
+            to.Add(edits);
+            return offset;
         }
 
         public MarkRange AddMark(int offset, int length)
@@ -139,12 +229,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public void EndCompoundAction()
         {
-            if (_compoundDepth > 0)
-                _compoundDepth--;
+            if (_compoundDepth > 0 && --_compoundDepth == 0)
+                _compound = null;
         }
 
         public void ClearUndoHistory()
         {
+            _undo.Clear();
+            _redo.Clear();
+            _compound = null;
         }
         public PELTELOR.ElreVia.Core.Objects.IFoldHandler FoldHandler { get; set; }
 

@@ -1,4 +1,7 @@
 // Stand-in for the platform's syntax editor control: a text area and a margin over a text buffer.
+// The text area shows the lines, the selection and the caret; typing, the caret keys and the mouse
+// edit and select, and the standard edit operations (select all, copy, cut, paste, delete, undo,
+// redo; also as Ctrl+A, C, X, V, Z, Y) work on the selection through the clipboard and the buffer.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -50,6 +53,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public int CaretLine { get; set; }
 
         public int CaretPosition { get; set; }
+
+        /// <summary>Where the selection that the caret keys and the mouse extend begins.</summary>
+        private int _anchor;
 
         public IIntelliSense IntelliSense { get; set; }
 
@@ -117,19 +123,159 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public event CancelEventHandler ContentModifying;
 
-        public bool CanSelectAll { get; set; }
 
-        public bool CanDelete { get; set; }
 
-        public bool CanPaste { get; set; }
 
-        public bool CanCopy { get; set; }
 
-        public bool CanCut { get; set; }
 
-        public bool CanRedo { get; set; }
 
-        public bool CanUndo { get; set; }
+
+        public bool CanSelectAll
+        {
+            get { return Buffer.Length > 0; }
+        }
+
+        public bool CanDelete
+        {
+            get { return !Buffer.ReadOnly && (HasSelection || CaretPosition < Buffer.Length); }
+        }
+
+        public bool CanPaste
+        {
+            get { return !Buffer.ReadOnly && Clipboard.ContainsText(); }
+        }
+
+        public bool CanCopy
+        {
+            get { return HasSelection; }
+        }
+
+        public bool CanCut
+        {
+            get { return !Buffer.ReadOnly && HasSelection; }
+        }
+
+        public bool CanRedo
+        {
+            get { return Buffer.CanRedo; }
+        }
+
+        public bool CanUndo
+        {
+            get { return Buffer.CanUndo; }
+        }
+
+        private bool HasSelection
+        {
+            get
+            {
+                int start, end;
+                GetSelectionRange(out start, out end);
+                return end > start;
+            }
+        }
+
+        /// <summary>The selected range of offsets, or the caret's empty range.</summary>
+        internal void GetSelectionRange(out int start, out int end)
+        {
+            Selection selection = Selection != null && Selection.Length > 0 ? Selection[0] : null;
+            start = Math.Min(Buffer.Length, selection == null ? CaretPosition : Math.Min(selection.Start, selection.End));
+            end = Math.Min(Buffer.Length, selection == null ? CaretPosition : Math.Max(selection.Start, selection.End));
+        }
+
+        /// <summary>Selects from the anchor to the caret (none when they meet) and shows the caret.</summary>
+        private void Select(int anchor, int caret)
+        {
+            anchor = Math.Max(0, Math.Min(anchor, Buffer.Length));
+            caret = Math.Max(0, Math.Min(caret, Buffer.Length));
+            SetSelection(anchor == caret ? null : new RangeSelection(Math.Min(anchor, caret), Math.Max(anchor, caret)));
+            _anchor = anchor;
+            MoveCaretPosition(caret);
+            int visible = Math.Max(1, TextArea.Height / TextArea.LineHeight);
+            if (CaretLine < FirstLine || CaretLine >= FirstLine + visible)
+                FirstLine = Math.Max(0, CaretLine < FirstLine ? CaretLine : CaretLine - visible + 1);
+            TextArea.Invalidate();
+        }
+
+        /// <summary>The text typed or pasted takes the place of the selection.</summary>
+        private void ReplaceSelection(string text)
+        {
+            int start, end;
+            GetSelectionRange(out start, out end);
+            int length = Buffer.Length;
+            Buffer.BeginCompoundAction();
+            try
+            {
+                Buffer.Remove(start, end - start);
+                Buffer.Insert(start, text);
+            }
+            finally
+            {
+                Buffer.EndCompoundAction();
+            }
+            int caret = start + Math.Max(0, Buffer.Length - length + end - start);
+            Select(caret, caret);
+        }
+
+        /// <summary>The caret keys move the caret (with Shift they select), the others edit; true when the key was taken.</summary>
+        internal bool HandleKey(Keys keyData)
+        {
+            bool bShift = (keyData & Keys.Shift) != 0;
+            int position = Math.Min(CaretPosition, Buffer.Length);
+            int line = Buffer.FindLineByOffset(position), column = position - Buffer.GetLineStartOffset(line);
+            int caret;
+            switch (keyData & ~Keys.Shift)
+            {
+                case Keys.Left: caret = position - 1; break;
+                case Keys.Right: caret = position + 1; break;
+                case Keys.Home: caret = Buffer.GetLineStartOffset(line); break;
+                case Keys.End: caret = Buffer.GetLineEndOffset(line); break;
+                case Keys.Up:
+                case Keys.Down:
+                    line = (keyData & ~Keys.Shift) == Keys.Up ? line - 1 : line + 1;
+                    if (line < 0 || line >= Buffer.LineCount)
+                        return true;
+                    caret = Buffer.GetLineStartOffset(line) + Math.Min(column, Buffer.GetLineLength(line));
+                    break;
+                case Keys.Control | Keys.Home: caret = 0; break;
+                case Keys.Control | Keys.End: caret = Buffer.Length; break;
+                case Keys.Back:
+                    if (!HasSelection && position > 0)
+                        Select(position, position - 1);
+                    ReplaceSelection(string.Empty);
+                    return true;
+                case Keys.Delete: if (CanDelete) Delete(); return true;
+                case Keys.Enter:
+                case Keys.Tab:
+                    if (SingleLine)
+                        return false;
+                    ReplaceSelection((keyData & ~Keys.Shift) == Keys.Enter ? "\n" : "\t");
+                    return true;
+                case Keys.Control | Keys.A: if (CanSelectAll) SelectAll(); return true;
+                case Keys.Control | Keys.C: if (CanCopy) Copy(); return true;
+                case Keys.Control | Keys.X: if (CanCut) Cut(); return true;
+                case Keys.Control | Keys.V: if (CanPaste) Paste(); return true;
+                case Keys.Control | Keys.Z: if (CanUndo) Undo(); return true;
+                case Keys.Control | Keys.Y: if (CanRedo) Redo(); return true;
+                default: return false;
+            }
+            Select(bShift ? _anchor : caret, caret);
+            return true;
+        }
+
+        /// <summary>A character typed goes in at the caret.</summary>
+        internal void Type(char c)
+        {
+            if (!Buffer.ReadOnly)
+                ReplaceSelection(c.ToString());
+        }
+
+        /// <summary>A click puts the caret at the point (with Shift or while dragging it selects).</summary>
+        internal void PlaceCaret(int x, int y, bool bExtend)
+        {
+            int offset = XYToOffset(x, y);
+            Select(bExtend ? _anchor : offset, offset);
+        }
 
         public event EventHandler MarginContextMenu;
 
@@ -145,8 +291,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public Point OffsetToXY(int nPhysicalLine, int offset)
         {
             int column = offset - Buffer.GetLineStartOffset(nPhysicalLine);
-            int charWidth = Math.Max(1, TextRenderer.MeasureText("M", TextArea.Font).Width / 2);
-            return new Point(column * charWidth - HorizontalOffset, (nPhysicalLine - FirstLine) * TextArea.LineHeight);
+            return new Point(column * TextArea.ColumnWidth - HorizontalOffset, (nPhysicalLine - FirstLine) * TextArea.LineHeight);
         }
 
         public Token GetToken(int caretPosition)
@@ -209,14 +354,17 @@ namespace PELTELOR.ElreVia.Controls.Controls
             throw new NotImplementedException();
         }
 
+        /// <summary>Removes the selection, else the character after the caret.</summary>
         public void Delete()
         {
-            throw new NotImplementedException();
+            if (!HasSelection)
+                Select(CaretPosition, Math.Min(CaretPosition, Buffer.Length) + 1);
+            ReplaceSelection(string.Empty);
         }
 
         public void SelectAll()
         {
-            throw new NotImplementedException();
+            Select(0, Buffer.Length);
         }
 
         /// <summary>The caret goes to the offset, on the line that holds it.</summary>
@@ -259,32 +407,40 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public void Paste()
         {
-            throw new NotImplementedException();
+            ReplaceSelection(Clipboard.GetText());
         }
 
         public void Copy()
         {
-            throw new NotImplementedException();
+            int start, end;
+            GetSelectionRange(out start, out end);
+            Clipboard.SetText(Buffer.GetText(start, end - start));
         }
 
         public void Cut()
         {
-            throw new NotImplementedException();
+            Copy();
+            ReplaceSelection(string.Empty);
         }
 
         public void Redo()
         {
-            throw new NotImplementedException();
+            int caret = Buffer.Redo();
+            Select(caret, caret);
         }
 
         public void Undo()
         {
-            throw new NotImplementedException();
+            int caret = Buffer.Undo();
+            Select(caret, caret);
         }
 
+        /// <summary>The offset of the character nearest to the point of the text area.</summary>
         public int XYToOffset(int x, int y)
         {
-            throw new NotImplementedException();
+            int line = Math.Max(0, Math.Min(Buffer.LineCount - 1, FirstLine + Math.Max(0, y) / TextArea.LineHeight));
+            int column = (x + HorizontalOffset + TextArea.ColumnWidth / 2) / TextArea.ColumnWidth;
+            return Buffer.GetLineStartOffset(line) + Math.Max(0, Math.Min(column, Buffer.GetLineLength(line)));
         }
         public void SetSelectedText(PELTELOR.ElreVia.Controls.Controls.RangeSelection arg0, string stReplacement)
         {

@@ -306,7 +306,7 @@ namespace PELTELOR.ElreVia.Core.Host
                 item.DropDownOpening += delegate
                 {
                     foreach (ToolStripItem sub in item.DropDownItems)
-                        sub.Enabled = ((ICommand)sub.Tag).Enabled;
+                        sub.Enabled = IsEnabled((ICommand)sub.Tag);
                 };
                 _menu.Items.Add(item);
             }
@@ -325,7 +325,7 @@ namespace PELTELOR.ElreVia.Core.Host
             ICommand command = manager.GetCommand(commandGuid);
             if (command == null || !command.IsVisible(bContextMenu))
                 return;
-            var item = new ToolStripMenuItem(command.Name) { ToolTipText = command.ToolTipText, Tag = command };
+            var item = new ToolStripMenuItem(command.Name) { ToolTipText = command.ToolTipText, Tag = command, Enabled = !bContextMenu || IsEnabled(command) };
             var adder = command as AddObjectCommand;
             if (adder != null)
             {
@@ -347,6 +347,19 @@ namespace PELTELOR.ElreVia.Core.Host
             };
             items.Add(item);
             command.AddedToUI();
+        }
+
+        /// <summary>A command's Enabled; one that throws counts as disabled, so that the others still show theirs.</summary>
+        static bool IsEnabled(ICommand command)
+        {
+            try
+            {
+                return command.Enabled;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         void BuildStatusFields()
