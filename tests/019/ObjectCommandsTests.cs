@@ -136,6 +136,7 @@ namespace Tests.P019
             AddProgram("PLC_PRG");
             Run("object", "edit", "PLC_PRG");
             var editor = (IECTextEditor)((IPOUEditor)_frame.EditorViewInFront).ImplementationEditorView;
+            Assert.Equal(DockStyle.Fill, editor.SynEdControl.Dock);
             Clipboard.SetText("x := 1;");
             Run("edit", "paste");
             Run("edit", "selectall");
