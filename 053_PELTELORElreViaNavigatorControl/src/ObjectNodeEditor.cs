@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Controls.Controls;
 namespace PELTELOR.ElreVia.NavigatorControl
 {
 	/// <summary>
-	/// Renames an object in place: a text box with the object's name; accepting it hands a node
+	/// Renames an object in place: a text box with the object's name, over its cell; accepting it hands a node
 	/// data with the new name to ObjectNode.SetValue, which renames the object.
 	/// </summary>
 	internal class ObjectNodeEditor : ITreeTableViewEditor
@@ -32,6 +32,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
 				return null;
 			TextBox textBox = new TextBox();
 			textBox.BorderStyle = BorderStyle.FixedSingle;
+			textBox.Bounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Content);
 			textBox.Tag = data;
 			if (cImmediate != '\0')
 			{

@@ -134,6 +134,7 @@ namespace Tests.P053
             bool bComplete = false;
             Control box = ObjectNodeEditor.Singleton.BeginEdit(row, 0, '\0', ref bComplete);
             Assert.Equal("Old", box.Text);
+            Assert.Equal(row.GetBounds(0, CellBoundsPortion.Content).Location, box.Location);
             box.Text = " New ";
             _control.Model.GetObjectNode(obj).SetValue(0, ObjectNodeEditor.Singleton.AcceptEdit(row, box));
 
