@@ -384,6 +384,19 @@ namespace PELTELOR.ElreVia.Core.Host
 
         bool _bUpdatingItems;
 
+        /// <summary>A command's Enabled; one that throws counts as disabled, so that the others still show theirs.</summary>
+        static bool IsEnabled(ICommand command)
+        {
+            try
+            {
+                return command.Enabled;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         /// <summary>Shows the command's item as the command is now: visible, enabled, its subcommands or text.</summary>
         void UpdateCommandItem(ToolStripItem item, bool bContextMenu)
         {
@@ -391,7 +404,7 @@ namespace PELTELOR.ElreVia.Core.Host
             item.Available = command.IsVisible(bContextMenu);
             if (!item.Available)
                 return;
-            item.Enabled = command.Enabled;
+            item.Enabled = IsEnabled(command);
             var list = command as IListCommand;
             var menu = item as ToolStripMenuItem;
             if (list != null && menu != null)
