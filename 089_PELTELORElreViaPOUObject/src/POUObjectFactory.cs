@@ -569,8 +569,9 @@ namespace PELTELOR.ElreVia.POUObject
             pou.Implementation = implObjFactory.Create();
 
             Debug.Assert(pou.Interface is PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject);
+            // The check attributes stand before the declaration: they mark the function's kind.
             ((PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject)pou.Interface).TextDocument.Text =
-                CheckPOUWizardPage.GetInterfaceText(cfs);
+                CheckPOUWizardPage.GetInterfaceAttributes(cfs) + CheckPOUWizardPage.GetInterfaceText(cfs);
 
             Debug.Assert(pou.Implementation is PELTELOR.ElreVia.STObject.ISTImplementationObject);
             ((PELTELOR.ElreVia.STObject.ISTImplementationObject)pou.Implementation).TextDocument.Text =

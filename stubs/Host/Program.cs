@@ -33,7 +33,11 @@ namespace PELTELOR.ElreVia.Host
                 return 0;
             }
             if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
-                engine.Frame = new Core.Host.Frame();
+            {
+                var frame = new Core.Host.Frame();
+                engine.Frame = frame;
+                frame.Show();
+            }
             int result = RunCommands(args);
             engine.Shutdown();
             return result;

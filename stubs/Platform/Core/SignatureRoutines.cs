@@ -5,9 +5,15 @@ namespace PELTELOR.ElreVia.Core
 {
     public class SignatureRoutines
     {
+        /// <summary>Whether the object (a meta object stub) has a signature in the precompile context of its application: a POU or a global variable list.</summary>
         public static bool IsValidSignature(object handle, object arg1)
         {
-            throw new NotImplementedException();
+            var mos = arg1 as PELTELOR.ElreVia.Core.Objects.IMetaObjectStub;
+            if (mos == null)
+                return false;
+            Guid application = LanguageModel.Compiler.PreCompileContext.ApplicationOf((int)handle, mos.ObjectGuid);
+            LanguageModel.IPreCompileContext context = SystemInstances.LanguageModelMgr.GetPrecompileContext(application);
+            return context != null && context.GetSignature(mos.ObjectGuid) != null;
         }
 
         public static string Export(object handle, Guid guid, string empty, bool arg3)

@@ -1,5 +1,5 @@
 // Stand-in for the platform's precompile cross reference service: the accesses of each signature
-// and variable, found in the structured text of the open projects' POUs and methods as their
+// and variable, found in the structured text of the open projects' POUs, methods and global variable lists as their
 // precompile contexts read them. In a declaration, each variable's name declares it and each type
 // or base named there reads that signature; in an implementation, each name and component (a.b.c)
 // is resolved in the scope of its POU (a variable, then a signature) and read, or written where an
@@ -43,7 +43,8 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
                 foreach (ISignature signature in context.GetAllSignaturesFlat())
                 {
                     IObject obj = SystemInstances.ObjectMgr.GetObjectToRead(context.ProjectHandle, signature.ObjectGuid).Object;
-                    IVarDeclObject declaration = obj is IPOUObject ? ((IPOUObject)obj).Interface : obj is IPOUMethodObject ? ((IPOUMethodObject)obj).Interface : null;
+                    IVarDeclObject declaration = obj is IPOUObject ? ((IPOUObject)obj).Interface : obj is IPOUMethodObject ? ((IPOUMethodObject)obj).Interface
+                        : obj is PELTELOR.ElreVia.GVLObject.IGVLObject ? ((PELTELOR.ElreVia.GVLObject.IGVLObject)obj).Interface : null;
                     object implementation = obj is IPOUObject ? ((IPOUObject)obj).Implementation : obj is IPOUMethodObject ? ((IPOUMethodObject)obj).Implementation : null;
                     var scan = new Scan(context, signature);
                     if (declaration is ITextVarDeclObject)

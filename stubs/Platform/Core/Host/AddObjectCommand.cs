@@ -166,6 +166,9 @@ namespace PELTELOR.ElreVia.Core.Host
         }
 
         /// <summary>Asks for the object in the dialog (the factory chosen there when null); null when cancelled.</summary>
+        /// <summary>The factory chosen in the dialog: it accepted the parent when offered (asking again resets a check function page).</summary>
+        IObjectFactory _dialogFactory;
+
         public string[] CreateBatchArguments(IObjectFactory factory)
         {
             Guid parent = SelectedParent;
@@ -173,6 +176,7 @@ namespace PELTELOR.ElreVia.Core.Host
             {
                 if (dialog.ShowDialog(SystemInstances.Engine.Frame == null ? null : SystemInstances.Engine.Frame.Form) != DialogResult.OK)
                     return null;
+                _dialogFactory = dialog.Factory;
                 var arguments = new List<string> { FactoryGuid(dialog.Factory).ToString(), parent == Guid.Empty ? string.Empty : SystemInstances.ObjectMgr.GetFullName(Project.Handle, parent), dialog.ObjectName };
                 arguments.AddRange(dialog.FactoryArguments);
                 return arguments.ToArray();
@@ -210,11 +214,14 @@ namespace PELTELOR.ElreVia.Core.Host
             if (factory == null)
                 throw new BatchWrongArgumentTypeException(string.Format("No object factory {0}; below {1}: {2}.", arguments[0],
                     arguments[1].Length > 0 ? arguments[1] : "the top", string.Join(", ", GetFactories(parentGuid).Select(f => f.Name))));
-            if (!factory.AcceptsParentObject(parent))
+            bool bOffered = factory == _dialogFactory;
+            _dialogFactory = null;
+            if (!bOffered && !factory.AcceptsParentObject(parent))
                 throw new BatchExecutionException(BATCH_COMMAND, string.Format("A {0} cannot be added below {1}.", factory.Name, arguments[1].Length > 0 ? arguments[1] : "the top of the project"));
             string[] factoryArguments = arguments.Skip(3).ToArray();
             var factory2 = factory as IObjectFactory2;
-            if (factoryArguments.Length == 0 && factory.WizardPage != null)
+            bool bFromPage = factoryArguments.Length == 0 && factory.WizardPage != null;
+            if (bFromPage)
             {
                 factory.WizardPage.CreateControl();
                 if (factory.ObjectNameControl != null)
@@ -223,7 +230,11 @@ namespace PELTELOR.ElreVia.Core.Host
                     factoryArguments = factory2.CreateBatchArgumentsFromWizardPage(factory.WizardPage);
             }
             IObject obj = factoryArguments.Length > 0 ? factory.Create(factoryArguments) : factory.Create();
-            Guid objectGuid = SystemInstances.ObjectMgr.AddObject(nHandle, parentGuid, Guid.NewGuid(), obj, arguments[2], -1);
+            if (obj == null)
+                throw new BatchExecutionException(BATCH_COMMAND, string.Format("{0} created no object (nothing chosen on its page).", factory.Name));
+            // A factory may name its object in its name control while it creates it (check functions).
+            string stName = bFromPage && factory.ObjectNameControl != null && factory.ObjectNameControl.Text.Length > 0 ? factory.ObjectNameControl.Text : arguments[2];
+            Guid objectGuid = SystemInstances.ObjectMgr.AddObject(nHandle, parentGuid, Guid.NewGuid(), obj, stName, -1);
             if (factory2 != null && factoryArguments.Length > 0)
                 factory2.ObjectCreated(nHandle, objectGuid, factoryArguments);
             else

@@ -221,6 +221,8 @@ namespace PELTELOR.ElreVia.Core.Host
             }
             _tabs.SelectedTab = opened.Page;
             _editorInFront = (IEditorView)opened.View;
+            // The editor brought to front takes the focus, as a click into it gives it.
+            _editorInFront.Control.Focus();
             return _editorInFront;
         }
 

@@ -736,7 +736,7 @@ namespace PELTELOR.ElreVia.VarDeclObject
 							break;
 
 						case Operator.VarGlobal:
-							bScope = declaration.Scope == VarDeclarationScope.Global;
+							bScope = declaration.Scope == VarDeclarationScope.Global || declaration.Scope == VarDeclarationScope.Persistent;
 							break;
 
 						case Operator.VarExternal:
@@ -1038,7 +1038,7 @@ namespace PELTELOR.ElreVia.VarDeclObject
 		{
 			{ VarDeclarationScope.Local, "VAR" }, { VarDeclarationScope.InOut, "VAR_IN_OUT" },
 			{ VarDeclarationScope.Input, "VAR_INPUT" }, { VarDeclarationScope.Output, "VAR_OUTPUT" },
-			{ VarDeclarationScope.Global, "VAR_GLOBAL" }, { VarDeclarationScope.External, "VAR_EXTERNAL" },
+			{ VarDeclarationScope.Global, "VAR_GLOBAL" }, { VarDeclarationScope.Persistent, "VAR_GLOBAL" }, { VarDeclarationScope.External, "VAR_EXTERNAL" },
 			{ VarDeclarationScope.Access, "VAR_ACCESS" }, { VarDeclarationScope.Auto, "VAR_AUTO" },
 			{ VarDeclarationScope.ScopeTemp, "VAR_TEMP" }, { VarDeclarationScope.ScopeStatic, "VAR_STAT" },
 		};

@@ -4,7 +4,7 @@
 // declarations of the POUs, interfaces, their methods and the global variable lists: the header
 // (FUNCTION_BLOCK, PROGRAM, FUNCTION, INTERFACE, METHOD with EXTENDS and IMPLEMENTS), the
 // {attribute 'name' := 'value'} pragmas before the header and before each variable, and the VAR
-// blocks with their qualifiers; a variable of elementary, string or array type or of a named type
+// blocks with their qualifiers (a persistent list declares instance paths, dotted names); a variable of elementary, string or array type or of a named type
 // (an instance of a function block) is read, others are left out. A method is a sub-signature of
 // the POU it stands below. A signature keeps its id as long as its object exists, so ids found once
 // find it again. The names of a text that no declaration of its scope knows are its unknown
@@ -28,7 +28,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         static readonly Regex s_pragma = new Regex(@"\{[^}]*\}");
         static readonly Regex s_header = new Regex(@"^((?:\s*\{[^}]*\})*)\s*(FUNCTION_BLOCK|PROGRAM|FUNCTION|INTERFACE|METHOD)\s+(?:(?:PUBLIC|PRIVATE|PROTECTED|INTERNAL|ABSTRACT|FINAL)\s+)*(\w+)(?:\s*:\s*([\w.]+))?(?:\s+EXTENDS\s+([\w.]+(?:\s*,\s*[\w.]+)*))?(?:\s+IMPLEMENTS\s+([\w.]+(?:\s*,\s*[\w.]+)*))?", RegexOptions.Singleline | RegexOptions.IgnoreCase);
         static readonly Regex s_varBlock = new Regex(@"\b(VAR_INPUT|VAR_OUTPUT|VAR_IN_OUT|VAR_GLOBAL|VAR_TEMP|VAR_STAT|VAR_EXTERNAL|VAR_\w+|VAR)\b((?:\s+(?:CONSTANT|RETAIN|PERSISTENT)\b)*)(.*?)\bEND_VAR\b", RegexOptions.Singleline | RegexOptions.IgnoreCase);
-        static readonly Regex s_declaration = new Regex(@"^\s*([\w\s,]+?)(?:\s+AT\s+%\S+)?\s*:(?!=)\s*(.+?)\s*(?::=.*)?$", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+        static readonly Regex s_declaration = new Regex(@"^\s*([\w\s,.]+?)(?:\s+AT\s+%\S+)?\s*:(?!=)\s*(.+?)\s*(?::=.*)?$", RegexOptions.Singleline | RegexOptions.IgnoreCase);
         static readonly Dictionary<Guid, int> s_ids = new Dictionary<Guid, int>();
 
         /// <summary>The words of structured text and the standard operators that are no names to declare.</summary>
