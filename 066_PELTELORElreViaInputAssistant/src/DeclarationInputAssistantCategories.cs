@@ -82,6 +82,8 @@ namespace PELTELOR.ElreVia.InputAssistant
         public POUsInputAssistantCategory()
             : base("POUsCategory", Operator.Program, Operator.Function, Operator.FB)
         {
+            // Its programs and functions are called: the dialog offers to insert their arguments.
+            SetFlag(CategoryFlags.ArgsCheckBoxAlwaysEnabled, true);
         }
     }
 

@@ -2098,12 +2098,36 @@ namespace PELTELOR.ElreVia.InputAssistant
 
     private void OnOkButtonClick(object sender, EventArgs e)
     {
+      if (_bInserted)
+        return;
       if (!InsertIntoTarget())
       {
         // DialogResult None cancels the automatic close that the OK button's DialogResult would
         // trigger.
         this.DialogResult = DialogResult.None;
       }
+      else
+        _bInserted = true;
+    }
+
+    private bool _bInserted;
+
+    /// <summary>
+    /// Mono closes a modal dialog as soon as the OK button sets its result, before the button's
+    /// Click handler runs: the item is inserted here then, and a failed insert keeps it open.
+    /// </summary>
+    protected override void OnFormClosing(FormClosingEventArgs e)
+    {
+      if (DialogResult == DialogResult.OK && !_bInserted)
+      {
+        _bInserted = InsertIntoTarget();
+        if (!_bInserted)
+        {
+          e.Cancel = true;
+          this.DialogResult = DialogResult.None;
+        }
+      }
+      base.OnFormClosing(e);
     }
 
     private bool InDeclaration { get { return (_target != null) && (_target is IInputAssistantTarget3) && ((_target as IInputAssistantTarget3).IsDeclarationEditor()); } }

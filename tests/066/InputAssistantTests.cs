@@ -164,6 +164,33 @@ namespace Tests.P066
         }
 
         [Fact]
+        public void TheDialogInsertsAProgramOfTheProjectWithItsArguments()
+        {
+            using (var project = new TestProject())
+            {
+                Guid pou = project.AddPOU(project.AddApplication(), "PLC_PRG", "PROGRAM PLC_PRG\nVAR_INPUT\n\tin1 : INT;\nEND_VAR\n", "");
+                string inserted = null;
+                var target = Fake.Of<IInputAssistantTarget4>("IsEnabled", true, "GetInputAssistantCategories", new[] { Create<IInputAssistantCategory>("{D21A3FC9-711A-4446-BC4F-AFDB13D4D084}") },
+                    "ProgramArgumentsFormatter", Create<IInputAssistantArgumentsFormatter>("{4FA824C2-D566-44d1-B911-3AC22AC17A97}"), "InputAssistantCompleted", F(x => inserted = (string)x[0] + x[1]));
+                var dialog = new InputAssistantDialog();
+                try
+                {
+                    dialog.Initialize(target, project.Handle, pou, null);
+                    dialog.Show();
+                    Field<System.Windows.Forms.TabControl>(dialog, "_tabControl").SelectedIndex = 0;   // text search
+                    Field<System.Windows.Forms.TextBox>(dialog, "_findWhatTextBox").Text = "PLC_PRG";
+                    Field<PELTELOR.ElreVia.Controls.Controls.TreeTableView>(dialog, "_textSearchView").Nodes[0].Selected = true;
+                    Field<System.Windows.Forms.Button>(dialog, "_okButton").PerformClick();
+                    Assert.Equal("PLC_PRG(in1:= );", inserted);
+                }
+                finally
+                {
+                    dialog.Close();
+                }
+            }
+        }
+
+        [Fact]
         public void TheCommandRunsByItsBatchWordAndTakesNoArguments()
         {
             SystemInstances.Engine.Frame = new Frame();

@@ -63,7 +63,28 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public Selection[] Selection { get; set; }
 
-        public string SelectedText { get; set; }
+        /// <summary>The text of the first selection; set, it takes that selection's place (else goes in at the caret), the caret behind it.</summary>
+        public string SelectedText
+        {
+            get { return SelectedRange == null ? string.Empty : Buffer.GetText(SelectedRange.Start, SelectedRange.End - SelectedRange.Start); }
+            set
+            {
+                if (value == null)
+                    return;
+                Selection range = SelectedRange;
+                int offset = range == null ? Math.Min(CaretPosition, Buffer.Length) : range.Start;
+                if (range != null)
+                    Buffer.Remove(range.Start, range.End - range.Start);
+                Buffer.Insert(offset, value);
+                Selection = new Selection[0];
+                CaretPosition = offset + value.Length;
+            }
+        }
+
+        private Selection SelectedRange
+        {
+            get { return Selection != null && Selection.Length > 0 && Selection[0].End > Selection[0].Start ? Selection[0] : null; }
+        }
 
         public bool PaintReadOnlyState { get; set; }
 

@@ -61,16 +61,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Minus,
         Adr,
         TYPEDECL,
-        FBDECL,
-        PROGDECL,
-        FUNDECL,
         GVLDECL,
         VARACCDECL,
         VARCFGDECL,
-        METHODDECL,
-        ACTIONDECL,
         PROPERTYDECL,
-        INTERFACEDECL,
         SizeOf,
         Dereference,
         And,
@@ -642,6 +636,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         FUNCTION_BLOCK = FB,
         FUNCTION = Function,
         METHOD = Method,
-        INTERFACE = Interface
+        INTERFACE = Interface,
+        FBDECL = FB, PROGDECL = Program, FUNDECL = Function, METHODDECL = Method, ACTIONDECL = Action, INTERFACEDECL = Interface
     }
 }
