@@ -520,23 +520,18 @@ namespace PELTELOR.ElreVia.ObjectManager
 		{
 			Project project = GetProject(nProjectHandle);
 			string stOldName = project.GetMetaObjectStub(objectGuid).Name;
-			project.RenameObject(objectGuid, stNewName);
-			// The object follows its new name (a declaration's header) in the copy an editor holds,
-			// which the editor stores, or else in a copy stored at once, so that a save keeps it.
+			bool bUndone;
+			// The rename stores the meta data, which ends the copy an editor holds to modify: the
+			// editor's changes are stored first, so that they stay.
 			MetaObject held = project.GetObjectInModification(objectGuid);
 			if (null != held)
-			{
-				held.Name = stNewName;
-				held.Object.HandleRenamed();
-				project.GetObjectToRead(objectGuid).Object.HandleRenamed();
-			}
-			else
-			{
-				IMetaObject metaObject = project.GetObjectToModify(objectGuid);
-				metaObject.Object.HandleRenamed();
-				bool bUndone;
-				project.SetObject(metaObject, true, -1L, out bUndone);
-			}
+				project.SetObject(held, true, -1L, out bUndone);
+			project.RenameObject(objectGuid, stNewName);
+			// The object follows its new name (a declaration's header), stored at once, so that a
+			// save keeps it.
+			IMetaObject metaObject = project.GetObjectToModify(objectGuid);
+			metaObject.Object.HandleRenamed();
+			project.SetObject(metaObject, true, -1L, out bUndone);
 			ObjectRenamedEventArgs e = new ObjectRenamedEventArgs(nProjectHandle, objectGuid, stOldName, stNewName);
 			if (null != ObjectRenamed)
 				ObjectRenamed(this, e);

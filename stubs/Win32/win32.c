@@ -1,9 +1,9 @@
 /* Stand-in for the Win32 calls of the parts where there is no Windows (Mono on Linux): the kind
    of the drive of a folder, no console window to show or hide, the wait for a window message, and
    a Windows library loaded as the Linux build of it that stands beside it (as a part's dllmap
-   names it).
-   Each part that calls them maps "kernel32.dll" and "user32.dll" to this library in its
-   assembly's .config file. */
+   names it), the open dialog.
+   Each part that calls them maps "kernel32.dll", "user32.dll" or "comdlg32.dll" to this library in
+   its assembly's .config file. */
 #include <dlfcn.h>
 #include <stddef.h>
 #include <stdio.h>
@@ -86,4 +86,19 @@ void *GetProcAddress(void *hModule, const char *lpProcName)
 int32_t FreeLibrary(void *hModule)
 {
     return hModule != NULL && dlclose(hModule) == 0;
+}
+
+/* GetOpenFileName (comdlg32): the open dialog is the host's; its frame hands in the function that
+   shows one (SetOpenFileNameHandler). Without a frame no file is chosen. */
+typedef int32_t (*OpenFileNameHandler)(void *lpofn);
+static OpenFileNameHandler openFileNameHandler;
+
+void SetOpenFileNameHandler(OpenFileNameHandler handler)
+{
+    openFileNameHandler = handler;
+}
+
+int32_t GetOpenFileName(void *lpofn)
+{
+    return openFileNameHandler != NULL && openFileNameHandler(lpofn);
 }

@@ -89,7 +89,7 @@ namespace Tests.P064
                     add("F_Scale", "FUNCTION F_Scale : INT\n");
                     frame.Show();
                     Control view = frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, prg), Guid.Empty, null).Control;
-                    var editor = (IECTextEditor)view.Controls[0];
+                    var editor = ((SplitContainer)view.Controls[0]).Panel2.Controls.OfType<IECTextEditor>().Single();
                     editor.SynEdControl.Focus();
                     Application.DoEvents();
 

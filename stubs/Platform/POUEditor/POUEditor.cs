@@ -1,6 +1,7 @@
-// Stand-in for the platform's POU editor plug-in: a view of an object whose implementation part
-// (the editor of its body language) is handed in by the language's editor factory and fills it.
-// It holds the object to modify that its parts change until Save hands it back.
+// Stand-in for the platform's POU editor plug-in: a view of an object with its declaration (the
+// declaration editor) above its implementation part (the editor of its body language, handed in by
+// the language's editor factory). It holds the object to modify that its parts change until Save
+// hands it back.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -19,8 +20,17 @@ namespace PELTELOR.ElreVia.POUEditor
         Guid _objectGuid = Guid.Empty;
         object _implementation;
         IMetaObject _objectToModify;
+        readonly SplitContainer _split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
+        readonly TabularDeclarationEditor.DeclarationTextEditor _declaration = new TabularDeclarationEditor.DeclarationTextEditor { Dock = DockStyle.Fill };
 
-        /// <summary>The implementation part; a control fills the editor, an IEditor is reloaded with it.</summary>
+        public POUEditor()
+        {
+            _declaration.Initialize(this);
+            _split.Panel1.Controls.Add(_declaration);
+            Controls.Add(_split);
+        }
+
+        /// <summary>The implementation part; a control fills the lower part, an IEditor is reloaded with it.</summary>
         public void Initialize(object v)
         {
             _implementation = v;
@@ -28,7 +38,7 @@ namespace PELTELOR.ElreVia.POUEditor
             if (control != null)
             {
                 control.Dock = DockStyle.Fill;
-                Controls.Add(control);
+                _split.Panel2.Controls.Add(control);
             }
         }
 
@@ -56,6 +66,7 @@ namespace PELTELOR.ElreVia.POUEditor
 
         public void Reload()
         {
+            _declaration.Reload();
             var editor = _implementation as IEditor;
             if (editor != null)
                 editor.Reload();
@@ -64,6 +75,7 @@ namespace PELTELOR.ElreVia.POUEditor
         /// <summary>Stores the held object's changes (bCommit) or drops them; a part may have stored it itself.</summary>
         public void Save(bool bCommit)
         {
+            _declaration.Save(bCommit);
             IMetaObject mo = _objectToModify;
             _objectToModify = null;
             if (mo != null && SystemInstances.ObjectMgr.IsObjectToModify(mo))

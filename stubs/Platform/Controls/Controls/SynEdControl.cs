@@ -23,7 +23,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             };
             Buffer.Inserted = (offset, length) => OnContentChanged(ContentInserted, offset, length);
             Buffer.Removed = (offset, length) => OnContentChanged(ContentRemoved, offset, length);
-            TextArea = new TextArea { Dock = DockStyle.Fill };
+            TextArea = new TextArea { Dock = DockStyle.Fill, Buffer = Buffer };
             var margin = new MarginArea { Dock = DockStyle.Left, Width = 20 };
             MarginArea = margin;
             Controls.Add(TextArea);
@@ -36,6 +36,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 handler(this, new ContentChangedEventArgs { Offset = offset, Length = length });
             if (LineChangeCommitted != null)
                 LineChangeCommitted(this, new LineChangeCommittedEventArgs { Line = Buffer.FindLineByOffset(offset) });
+            TextArea.ShowText();
             TextArea.Invalidate();
         }
 
@@ -107,6 +108,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             set
             {
                 Buffer.SetText(value);
+                TextArea.ShowText();
                 TextArea.Invalidate();
             }
         }
@@ -145,8 +147,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public Point OffsetToXY(int nPhysicalLine, int offset)
         {
             int column = offset - Buffer.GetLineStartOffset(nPhysicalLine);
-            int charWidth = Math.Max(1, TextRenderer.MeasureText("M", TextArea.Font).Width / 2);
-            return new Point(column * charWidth - HorizontalOffset, (nPhysicalLine - FirstLine) * TextArea.LineHeight);
+            return new Point(column * CharWidth - HorizontalOffset, (nPhysicalLine - FirstLine) * TextArea.LineHeight);
+        }
+
+        private int CharWidth
+        {
+            get { return Math.Max(1, TextRenderer.MeasureText("M", TextArea.Font).Width / 2); }
         }
 
         public Token GetToken(int caretPosition)
@@ -189,9 +195,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
             throw new NotImplementedException();
         }
 
+        /// <summary>No token: this stand-in keeps no tokens of the lines (it colours none).</summary>
         public Token GetToken(int lineNumber, int lineOffset)
         {
-            throw new NotImplementedException();
+            return null;
         }
 
         public int GetScreenLineStartOffset(int screenLineIndex)
@@ -282,9 +289,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
             throw new NotImplementedException();
         }
 
+        /// <summary>The offset of the text shown at the point (fixed-width columns), as OffsetToXY places it.</summary>
         public int XYToOffset(int x, int y)
         {
-            throw new NotImplementedException();
+            int line = Math.Max(0, Math.Min(Buffer.LineCount - 1, FirstLine + y / Math.Max(1, TextArea.LineHeight)));
+            return Buffer.GetLineStartOffset(line) + Math.Max(0, Math.Min(Buffer.GetLineLength(line), (x + HorizontalOffset) / CharWidth));
         }
         public void SetSelectedText(PELTELOR.ElreVia.Controls.Controls.RangeSelection arg0, string stReplacement)
         {

@@ -40,6 +40,12 @@ namespace PELTELOR.ElreVia.Core.Host
             Controls.Add(_status);
             Controls.Add(_menu);
             MainMenuStrip = _menu;
+            OpenFileNameDialog.Register();
+            if (SystemInstances.ObjectMgr != null)
+            {
+                SystemInstances.ObjectMgr.ProjectClosing += OnProjectClosing;
+                SystemInstances.ObjectMgr.ObjectRenamed += OnObjectRenamed;
+            }
             _tabs.SelectedIndexChanged += delegate
             {
                 if (ActiveView is IEditorView)
@@ -176,13 +182,37 @@ namespace PELTELOR.ElreVia.Core.Host
             if (view is IEditorView)
                 ((IEditorView)view).Save(true);
             // Mono's tab control fails to take the focus of a removed last page: the tabs keep it.
-            if (opened.Page.ContainsFocus)
-                _tabs.Focus();
+            if (opened.Page.ContainsFocus || opened.Page.Contains(ActiveControl))
+                ActiveControl = _tabs;
             _views.Remove(opened);
             _tabs.TabPages.Remove(opened.Page);
             opened.Page.Dispose();
             if (ViewClosed != null)
                 ViewClosed(this, new ViewEventArgs(view));
+        }
+
+        /// <summary>The editors of a project close with it.</summary>
+        void OnProjectClosing(object sender, ProjectClosingEventArgs e)
+        {
+            foreach (IEditorView view in GetEditorViews().Where(v => v.Editor.ProjectHandle == e.ProjectHandle).ToList())
+                CloseView(view);
+        }
+
+        /// <summary>The editors of a renamed object show its new name.</summary>
+        void OnObjectRenamed(object sender, ObjectRenamedEventArgs e)
+        {
+            foreach (IEditorView view in GetEditorViews().Where(v => v.Editor.ProjectHandle == e.ProjectHandle && v.Editor.ObjectGuid == e.ObjectGuid))
+                UpdateCaption(view);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && SystemInstances.ObjectMgr != null)
+            {
+                SystemInstances.ObjectMgr.ProjectClosing -= OnProjectClosing;
+                SystemInstances.ObjectMgr.ObjectRenamed -= OnObjectRenamed;
+            }
+            base.Dispose(disposing);
         }
 
         public IView[] GetViews(Guid factoryGuid)
