@@ -255,16 +255,16 @@ namespace Tests.P113
         }
 
         [Fact]
-        public void TheEditorsSaveAfterAnEditStoresTheVisualizationOfElementsInstalledFromALibrary()
+        public void TheProjectSavedWithTheEditorOpenStoresItsEditOfElementsInstalledFromALibrary()
         {
             WithLampsFromALibrary(visu =>
             {
+                // The project's save stores what the open editor changed (the editor is not saved itself).
                 VisualEditorFrameTests.InEditor(_project, visu, editor =>
                 {
                     VisualEditorFrameTests.Run("visual showelementlist", "visual selectall", "visual alignright");
-                    editor.Save(true);
+                    Assert.True(_project.Save());
                 }, false);
-                Assert.True(_project.Save());
                 string stPath = _project.Path;
                 _project.Close();
                 _project = SystemInstances.Engine.Projects.OpenProject(stPath);
