@@ -205,7 +205,7 @@ namespace Tests.P006
                 {
                     frame.Show();
                     var view = (IPOUEditor)frame.OpenEditorView(om.GetMetaObjectStub(project.Handle, guid), Guid.Empty, null);
-                    var editor = ((Control)view).Controls.OfType<CFCEditor>().Single();
+                    var editor = ((SplitContainer)((Control)view).Controls[0]).Panel2.Controls.OfType<CFCEditor>().Single();
                     editor.SelectedPageIds = new[] { page.Id };
                     editor.Adapter.Control.Focus();
                     editor.Adapter.Select(new[] { boxes[1] }, false);

@@ -132,7 +132,6 @@ namespace Tests.P048
                     frame.Show();
                     var editor = Assert.IsType<MDeclEditor>(frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, stdGuid), Guid.Empty, null));
                     Assert.Equal(stdGuid, editor.ObjectGuid);
-                    editor.Reload();
                     Assert.Equal(std.DeclText.Text, editor.GetDeclText());
                 }
             }

@@ -245,6 +245,7 @@ namespace PELTELOR.ElreVia.Core.Host
                 if (view == null)
                     return null;
                 view.Editor.SetObject(mos.ProjectHandle, mos.ObjectGuid);
+                view.Editor.Reload();
                 if (!RaiseOpening(view))
                     return null;
                 opened = Show(view, factoryGuid, mos.ObjectGuid);
