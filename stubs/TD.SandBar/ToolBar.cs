@@ -1,4 +1,5 @@
-// Stand-in for TD.SandBar's ToolBar: a tool strip holding the bar's items.
+// Stand-in for TD.SandBar's ToolBar: a tool strip holding the bar's items, wrapping them into rows
+// where they do not fit.
 using System;
 using System.Windows.Forms;
 
@@ -9,6 +10,7 @@ namespace TD.SandBar
         public ToolBar()
         {
             Items = new ToolbarItemCollection(this);
+            LayoutStyle = ToolStripLayoutStyle.Flow;
         }
 
         public new ToolbarItemCollection Items { get; private set; }

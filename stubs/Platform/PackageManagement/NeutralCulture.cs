@@ -1,4 +1,5 @@
-// Stand-in for the platform's package interfaces: the culture of the neutral (not localized) texts and files.
+// Stand-in for the platform's package interfaces: the culture of the neutral (not localized) texts and files,
+// which its callers know by its display name "neutral".
 using System.Globalization;
 
 namespace PELTELOR.ElreVia.PackageManagement
@@ -7,6 +8,11 @@ namespace PELTELOR.ElreVia.PackageManagement
     {
         public NeutralCulture() : base("")
         {
+        }
+
+        public override string DisplayName
+        {
+            get { return "neutral"; }
         }
     }
 }

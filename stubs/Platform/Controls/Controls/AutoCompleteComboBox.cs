@@ -1,24 +1,22 @@
-// Stand-in for the platform (declared from what its callers use).
+// Stand-in for the platform's auto-completing combo box: an editable combo box; Enter accepts the
+// text typed (AcceptEdit), Escape cancels it (CancelEdit).
 using System;
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class AutoCompleteComboBox : Control
+    public class AutoCompleteComboBox : ComboBox
     {
-        public AutoCompleteComboBox()
-        {
-        }
-        public bool Focused { get; set; }
-
-        public string Text { get; set; }
-
-        public event EventHandler SelectionChangeCommitted;
-
         public event EventHandler CancelEdit;
 
         public event EventHandler AcceptEdit;
 
-        public string Name { get; set; }
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            EventHandler handler = e.KeyCode == Keys.Enter ? AcceptEdit : e.KeyCode == Keys.Escape ? CancelEdit : null;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
     }
 }

@@ -1,31 +1,31 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using System.Drawing;
+// Stand-in for the platform's text box with a cue: a text box that shows its cue text as its tool
+// tip (the platform draws it inside the empty box).
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class TextBoxCue : Control
+    public class TextBoxCue : TextBox
     {
-        public TextBoxCue()
-        {
-        }
+        readonly ToolTip _toolTip = new ToolTip();
+        string _stCueText;
+
         public bool ShowEvenIfFocused { get; set; }
 
-        public string Name { get; set; }
+        public string CueText
+        {
+            get { return _stCueText; }
+            set
+            {
+                _stCueText = value;
+                _toolTip.SetToolTip(this, value);
+            }
+        }
 
-        public string CueText { get; set; }
-
-        public Rectangle Bounds { get; set; }
-
-        public string Text { get; set; }
-
-        public bool Visible { get; set; }
-
-        public event EventHandler LostFocus;
-
-        public event EventHandler TextChanged;
-
-        public bool Enabled { get; set; }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                _toolTip.Dispose();
+            base.Dispose(disposing);
+        }
     }
 }

@@ -1,25 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
-using System.Drawing;
+// Stand-in for the platform's UNID control library: the UNID control is a text box that edits the
+// identifier as text.
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     public class UNIDControlLib
     {
-        public class UNIDControl : Control
+        public class UNIDControl : TextBox
         {
-            public UNIDControl()
-            {
-            }
-            public string Text { get; set; }
-
-            public Rectangle Bounds { get; set; }
-
-            public Color ForeColor { get; set; }
-
-            public BorderStyle BorderStyle { get; set; }
-
-            public Color BackColor { get; set; }
         }
     }
 }

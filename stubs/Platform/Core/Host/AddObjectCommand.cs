@@ -329,7 +329,8 @@ namespace PELTELOR.ElreVia.Core.Host
             nameControl.TextChanged -= OnNameChanged;
             nameControl.TextChanged += OnNameChanged;
             Guid conflicting;
-            nameControl.Text = SystemInstances.ObjectMgr.GetUniqueName(_nProjectHandle, _parentGuid, Factory.Namespace, Factory.ObjectBaseName, out conflicting);
+            nameControl.Text = Factory.ObjectBaseName == null ? string.Empty
+                : SystemInstances.ObjectMgr.GetUniqueName(_nProjectHandle, _parentGuid, Factory.Namespace, Factory.ObjectBaseName, out conflicting);
             UpdateOk();
         }
 

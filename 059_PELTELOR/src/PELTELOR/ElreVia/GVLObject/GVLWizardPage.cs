@@ -16,6 +16,7 @@ namespace PELTELOR.ElreVia.GVLObject
 			_nameLabel.Text = "Name:";
 			_nameLabel.SetBounds(8, 8, 80, 20);
 			_nameTextBox.SetBounds(96, 6, 240, 20);
+			Size = new System.Drawing.Size(344, 34);
 			Controls.Add(_nameLabel);
 			Controls.Add(_nameTextBox);
 		}
