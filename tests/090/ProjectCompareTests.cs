@@ -13,12 +13,15 @@ using Xunit;
 
 namespace Tests.P090
 {
-    /// <summary>An object kind whose archived values are its text.</summary>
+    /// <summary>An object kind whose archived values are its text and an extent (a drawing struct, as the graphical bodies hold).</summary>
     [TypeGuid("{C1F0A3B2-5D64-4E7F-8A9B-0C1D2E3F4A5B}")]
     public class TextObject : GenericObject2, IObject
     {
         [DefaultSerialization("Text")]
         public string Text;
+
+        [DefaultSerialization("Extent")]
+        public System.Drawing.Size Extent = new System.Drawing.Size(40, 20);
 
         public Guid Namespace { get { return Guid.Empty; } }
         public IMetaObject MetaObject { get; set; }

@@ -20,11 +20,16 @@ namespace PELTELOR.ElreVia.XmlArchive
         public const string Type = "Type";
         public const string TypeGuid = "TypeGuid";
 
-        /// <summary>Values written as one text: primitives, strings, enums and a few plain structs.</summary>
+        /// <summary>Values written as one text: primitives, strings, enums and a few plain structs (the drawing ones too).</summary>
         public static bool IsSimple(Type type)
         {
             return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
-                || type == typeof(Guid) || type == typeof(DateTime) || type == typeof(TimeSpan);
+                || type == typeof(Guid) || type == typeof(DateTime) || type == typeof(TimeSpan) || IsDrawing(type);
+        }
+
+        static bool IsDrawing(Type type)
+        {
+            return type.IsValueType && type.Assembly == typeof(System.Drawing.Point).Assembly;
         }
 
         public static string TypeName(Type type)
@@ -54,6 +59,8 @@ namespace PELTELOR.ElreVia.XmlArchive
                 return ((TimeSpan)value).ToString("c", CultureInfo.InvariantCulture);
             if (value is double || value is float)
                 return ((IFormattable)value).ToString("R", CultureInfo.InvariantCulture);
+            if (IsDrawing(value.GetType()))
+                return System.ComponentModel.TypeDescriptor.GetConverter(value).ConvertToInvariantString(value);
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
@@ -67,6 +74,8 @@ namespace PELTELOR.ElreVia.XmlArchive
                 return DateTime.Parse(stText, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
             if (type == typeof(TimeSpan))
                 return TimeSpan.ParseExact(stText, "c", CultureInfo.InvariantCulture);
+            if (IsDrawing(type))
+                return System.ComponentModel.TypeDescriptor.GetConverter(type).ConvertFromInvariantString(stText);
             return Convert.ChangeType(stText, type, CultureInfo.InvariantCulture);
         }
     }
