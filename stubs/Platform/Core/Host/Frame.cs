@@ -447,10 +447,15 @@ namespace PELTELOR.ElreVia.Core.Host
             foreach (Type type in ComponentManager.Singleton.Types.Where(t => typeof(IStatusField).IsAssignableFrom(t) && TypeGuidAttribute.FromType(t) != null))
             {
                 var field = (IStatusField)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(type).Guid);
-                var label = new ToolStripStatusLabel { AutoSize = false, Width = Math.Max(field.Width, 20), ForeColor = field.ForeColor, BackColor = field.BackColor, Visible = field.Visible };
+                var label = new ToolStripStatusLabel { AutoSize = false, Width = Math.Max(field.Width, 20), Visible = field.Visible };
                 var drawn = field as IOwnerDrawnStatusField;
-                if (drawn != null)
+                if (drawn != null) // it draws itself on the bar's background, and is as wide as its first drawing measured
                     label.Paint += (sender, e) => drawn.Draw(e.Graphics, new Rectangle(Point.Empty, label.Size));
+                else
+                {
+                    label.ForeColor = field.ForeColor;
+                    label.BackColor = field.BackColor;
+                }
                 var tip = field as IHasToolTip;
                 if (tip != null)
                     label.MouseHover += delegate { label.ToolTipText = tip.ToolTipText; };
@@ -464,6 +469,11 @@ namespace PELTELOR.ElreVia.Core.Host
                 _statusTimer.Tick += delegate
                 {
                     label.Visible = field.Visible;
+                    if (label.Width != Math.Max(field.Width, 20))
+                    {
+                        label.Width = Math.Max(field.Width, 20);
+                        _status.Invalidate();
+                    }
                     if (text != null)
                         label.Text = text.Text;
                     if (drawn != null && drawn.NeedsRedraw)
