@@ -33,7 +33,12 @@ namespace PELTELOR.ElreVia.Host
                 return 0;
             }
             if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
-                engine.Frame = new Core.Host.Frame();
+            {
+                // The frame shows, as for a user: the editors that the commands open have the focus there.
+                var frame = new Core.Host.Frame();
+                engine.Frame = frame;
+                frame.Show();
+            }
             int result = RunCommands(args);
             engine.Shutdown();
             return result;

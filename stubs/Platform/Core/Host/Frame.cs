@@ -26,6 +26,8 @@ namespace PELTELOR.ElreVia.Core.Host
         }
 
         readonly TabControl _tabs = new TabControl { Dock = DockStyle.Fill };
+        // The views that the platform docks below the editors (the property view, the breakpoints) show beneath the others.
+        readonly TabControl _bottomTabs = new TabControl { Dock = DockStyle.Bottom, Height = 220, Visible = false };
         readonly MenuStrip _menu = new MenuStrip { LayoutStyle = ToolStripLayoutStyle.Flow };
         readonly StatusStrip _status = new StatusStrip();
         readonly List<OpenedView> _views = new List<OpenedView>();
@@ -37,6 +39,7 @@ namespace PELTELOR.ElreVia.Core.Host
             Text = "ElreVia";
             Size = new Size(1024, 768);
             Controls.Add(_tabs);
+            Controls.Add(_bottomTabs);
             Controls.Add(_status);
             Controls.Add(_menu);
             MainMenuStrip = _menu;
@@ -104,7 +107,7 @@ namespace PELTELOR.ElreVia.Core.Host
             {
                 OpenedView opened = _views.FirstOrDefault(v => v.View == value);
                 if (opened != null)
-                    _tabs.SelectedTab = opened.Page;
+                    ((TabControl)opened.Page.Parent).SelectedTab = opened.Page;
             }
         }
 
@@ -137,7 +140,7 @@ namespace PELTELOR.ElreVia.Core.Host
                 opened = Show(view, factoryGuid, instanceData);
             }
             if (bActivate)
-                _tabs.SelectedTab = opened.Page;
+                ((TabControl)opened.Page.Parent).SelectedTab = opened.Page;
             return opened.View;
         }
 
@@ -154,7 +157,9 @@ namespace PELTELOR.ElreVia.Core.Host
             var page = new TabPage(view.Caption ?? string.Empty);
             view.Control.Dock = DockStyle.Fill;
             page.Controls.Add(view.Control);
-            _tabs.TabPages.Add(page);
+            TabControl tabs = !(view is IEditorView) && view.DefaultDockingPosition == DockingPosition.Bottom ? _bottomTabs : _tabs;
+            tabs.TabPages.Add(page);
+            _bottomTabs.Visible = _bottomTabs.TabCount > 0;
             var opened = new OpenedView { View = view, FactoryGuid = factoryGuid, InstanceData = instanceData, Page = page };
             _views.Add(opened);
             if (ViewOpened != null)
@@ -175,10 +180,12 @@ namespace PELTELOR.ElreVia.Core.Host
             if (view is IEditorView)
                 ((IEditorView)view).Save(true);
             // Mono's tab control fails to take the focus of a removed last page: the tabs keep it.
+            var tabs = (TabControl)opened.Page.Parent;
             if (opened.Page.ContainsFocus)
-                _tabs.Focus();
+                tabs.Focus();
             _views.Remove(opened);
-            _tabs.TabPages.Remove(opened.Page);
+            tabs.TabPages.Remove(opened.Page);
+            _bottomTabs.Visible = _bottomTabs.TabCount > 0;
             opened.Page.Dispose();
             if (ViewClosed != null)
                 ViewClosed(this, new ViewEventArgs(view));
@@ -219,6 +226,8 @@ namespace PELTELOR.ElreVia.Core.Host
                 opened = Show(view, factoryGuid, mos.ObjectGuid);
             }
             _tabs.SelectedTab = opened.Page;
+            // An editor opened is in front and has the focus, as in the platform.
+            opened.View.Control.Focus();
             _editorInFront = (IEditorView)opened.View;
             return _editorInFront;
         }

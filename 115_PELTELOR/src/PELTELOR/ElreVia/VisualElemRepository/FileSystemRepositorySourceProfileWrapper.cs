@@ -909,6 +909,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository {
 			// first really read the files
 			VisualElementIdentification theElement= new VisualElementIdentification();
 			theElement.Source= _mySrc;
+			theElement.InstallationProfile= _reposProfile;
 
 			theElement.TypeName= Path.GetFileName(stElementFolder);
 

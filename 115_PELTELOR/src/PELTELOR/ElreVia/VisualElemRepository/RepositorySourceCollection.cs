@@ -35,7 +35,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         {
             get
             {
-                string stFolder = Path.Combine(Path.GetDirectoryName(typeof(RepositorySourceCollection).Assembly.Location), "VisualElementRepository");
+                // The code base, not the location: under shadow copying (052) the location is the copy.
+                string stFolder = Path.Combine(Path.GetDirectoryName(new Uri(typeof(RepositorySourceCollection).Assembly.CodeBase).LocalPath), "VisualElementRepository");
                 Directory.CreateDirectory(stFolder);
                 return stFolder;
             }

@@ -319,6 +319,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository
                 // versions.
                 using (DuringInstallationHelper helper = new DuringInstallationHelper(placeholdersToDefine))
                 {
+                    // The code conversion builds its application in the primary project.
+                    loadHelper.AssurePrimaryProject();
                     loadHelper.AssureLibraryLoadedWithDependencies(stLibrary, true, placeholdersToDefine);
 
                     // must be called, otherwise interface parse for lib project not updated ( AST ), knows nothing about library
