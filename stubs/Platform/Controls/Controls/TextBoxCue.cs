@@ -1,31 +1,13 @@
-// Stand-in for the platform (declared from what its callers use).
-using System;
-using System.Drawing;
+// Stand-in for the platform's text box with a cue (a hint shown while it is empty): a text box that
+// keeps its cue text (the hint itself is not drawn).
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    public class TextBoxCue : Control
+    public class TextBoxCue : TextBox
     {
-        public TextBoxCue()
-        {
-        }
         public bool ShowEvenIfFocused { get; set; }
 
-        public string Name { get; set; }
-
         public string CueText { get; set; }
-
-        public Rectangle Bounds { get; set; }
-
-        public string Text { get; set; }
-
-        public bool Visible { get; set; }
-
-        public event EventHandler LostFocus;
-
-        public event EventHandler TextChanged;
-
-        public bool Enabled { get; set; }
     }
 }

@@ -272,9 +272,10 @@ namespace PELTELOR.ElreVia.Core.Host
             return null;
         }
 
+        /// <summary>A blank placeholder of the icon's size (the objects' composed icons are the platform's).</summary>
         public Image GetComplexIconForObject(IMetaObjectStub mos, bool bSmall)
         {
-            return null;
+            return new Bitmap(bSmall ? 16 : 32, bSmall ? 16 : 32);
         }
 
         public System.Drawing.Icon GetCommonIcon(string stName)

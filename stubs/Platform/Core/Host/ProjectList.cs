@@ -126,10 +126,21 @@ namespace PELTELOR.ElreVia.Core.Host
             if (BeforePrimaryProjectSwitched != null)
                 BeforePrimaryProjectSwitched(old, project);
             _primary = project;
+            LoadProjectOptions(project);
             if (PrimaryProjectSwitched != null)
                 PrimaryProjectSwitched(old, project);
             if (AfterPrimaryProjectSwitched != null)
                 AfterPrimaryProjectSwitched(old, project);
+        }
+
+        /// <summary>The options that the project keeps in its workspace object are the project's options while it is primary.</summary>
+        static void LoadProjectOptions(Project project)
+        {
+            if (project == null || SystemInstances.OptionStorage == null || !SystemInstances.ObjectMgr.ExistsObject(project.Handle, WorkspaceObject.WorkspaceObject.ObjectGuid))
+                return;
+            var workspace = SystemInstances.ObjectMgr.GetObjectToRead(project.Handle, WorkspaceObject.WorkspaceObject.ObjectGuid).Object as IWorkspaceObject;
+            if (workspace != null && workspace.OptionData != null)
+                SystemInstances.OptionStorage.Load(Options.OptionRoot.Project, new MemoryStream(workspace.OptionData));
         }
 
         /// <summary>A closed primary project leaves none: the others (libraries, a compared project) stay as they were opened.</summary>

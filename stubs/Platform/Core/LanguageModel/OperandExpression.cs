@@ -10,5 +10,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         }
 
         public string Text { get; private set; }
+
+        /// <summary>The operand as it was written (114 finds a signature by it).</summary>
+        public override string ToString()
+        {
+            return Text;
+        }
     }
 }

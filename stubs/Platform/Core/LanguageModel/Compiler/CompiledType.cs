@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             _baseType = baseType;
         }
 
-        public TypeClass Class
+        public virtual TypeClass Class
         {
             get { return _class; }
         }

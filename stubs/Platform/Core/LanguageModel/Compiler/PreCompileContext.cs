@@ -27,6 +27,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         static readonly Regex s_attribute = new Regex(@"\{\s*attribute\s+'([^']*)'(?:\s*:=\s*'([^']*)')?\s*\}", RegexOptions.IgnoreCase);
         static readonly Regex s_pragma = new Regex(@"\{[^}]*\}");
         static readonly Regex s_header = new Regex(@"^((?:\s*\{[^}]*\})*)\s*(FUNCTION_BLOCK|PROGRAM|FUNCTION|INTERFACE|METHOD)\s+(?:(?:PUBLIC|PRIVATE|PROTECTED|INTERNAL|ABSTRACT|FINAL)\s+)*(\w+)(?:\s*:\s*([\w.]+))?(?:\s+EXTENDS\s+([\w.]+(?:\s*,\s*[\w.]+)*))?(?:\s+IMPLEMENTS\s+([\w.]+(?:\s*,\s*[\w.]+)*))?", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+        static readonly Regex s_struct = new Regex(@"^((?:\s*\{[^}]*\})*)\s*TYPE\s+(\w+)\s*:\s*STRUCT\b(.*?)\bEND_STRUCT\b", RegexOptions.Singleline | RegexOptions.IgnoreCase);
         static readonly Regex s_varBlock = new Regex(@"\b(VAR_INPUT|VAR_OUTPUT|VAR_IN_OUT|VAR_GLOBAL|VAR_TEMP|VAR_STAT|VAR_EXTERNAL|VAR_\w+|VAR)\b((?:\s+(?:CONSTANT|RETAIN|PERSISTENT)\b)*)(.*?)\bEND_VAR\b", RegexOptions.Singleline | RegexOptions.IgnoreCase);
         static readonly Regex s_declaration = new Regex(@"^\s*([\w\s,]+?)(?:\s+AT\s+%\S+)?\s*:(?!=)\s*(.+?)\s*(?::=.*)?$", RegexOptions.Singleline | RegexOptions.IgnoreCase);
         static readonly Dictionary<Guid, int> s_ids = new Dictionary<Guid, int>();
@@ -162,9 +163,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             }
         }
 
-        /// <summary>The type of a declaration: elementary, string, array or named; null for one the stand-in does not read.</summary>
+        /// <summary>The type of a declaration: elementary, string, array, pointer or named; null for one the stand-in does not read.</summary>
         static ICompiledType TypeOf(string stType, Func<string, ISignature> resolve)
         {
+            Match pointer = Regex.Match(stType, @"^POINTER\s+TO\s+(.+)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (pointer.Success)
+            {
+                ICompiledType baseType = TypeOf(pointer.Groups[1].Value.Trim(), resolve);
+                return baseType == null ? null : new PointerType(baseType);
+            }
             ICompiledType type = Parser.ParseType(stType);
             if (type != null)
                 return type.Class == TypeClass.Bit ? null : type;
@@ -179,8 +186,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         {
             string stText = s_comment.Replace(stDeclaration ?? string.Empty, " ");
             Match header = s_header.Match(stText);
+            Match structure = s_struct.Match(stText);
             Signature signature;
-            if (header.Success)
+            if (structure.Success)
+            {
+                // A data type declared as a structure: its members are read as the variables of one VAR block.
+                signature = new Signature(IdOf(objectGuid), structure.Groups[2].Value, Operator.Struct) { ObjectGuid = objectGuid, LibraryPath = stLibraryPath, Resolve = resolve };
+                SetAttributes(structure.Groups[1].Value, signature.SetAttribute);
+                stText = "VAR" + structure.Groups[3].Value + "END_VAR";
+            }
+            else if (header.Success)
             {
                 Operator kind = KindOf(header.Groups[2].Value);
                 signature = new Signature(IdOf(objectGuid), header.Groups[3].Value, kind) { ObjectGuid = objectGuid, LibraryPath = stLibraryPath, Resolve = resolve };

@@ -15,6 +15,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             _resolve = resolve;
         }
 
+        /// <summary>A structure (a data type declared TYPE ... STRUCT) is of the class STRUCT.</summary>
+        public override TypeClass Class
+        {
+            get { ISignature signature = Signature; return signature != null && signature.POUType == Operator.Struct ? TypeClass.STRUCT : base.Class; }
+        }
+
         /// <summary>The signature of the type; null when no context declares it.</summary>
         public ISignature Signature
         {
