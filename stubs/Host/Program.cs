@@ -34,6 +34,7 @@ namespace PELTELOR.ElreVia.Host
             }
             if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
             {
+                // The frame shows, as for a user: the editors that the commands open have the focus there.
                 var frame = new Core.Host.Frame();
                 engine.Frame = frame;
                 frame.Show();
