@@ -332,6 +332,9 @@ namespace PELTELOR.ElreVia.InputAssistant
 
       // Tab pages are removed from the collection before disposal. Index 0 is always taken,
       // because each RemoveAt shifts the rest down.
+      // No page holds the focus then (Mono moves a removed page's focus into the tab control,
+      // whose selected page is gone).
+      ActiveControl = null;
       while (_tabControl.Controls.Count > 0)
       {
         Control control = _tabControl.Controls[0];

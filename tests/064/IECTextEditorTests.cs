@@ -115,6 +115,8 @@ namespace Tests.P064
                     IInputAssistantCategory pous = categories.OfType<IPOUsInputAssistantCategory>().Single();
                     Assert.Equal(new[] { "FB_Motor", "F_Scale", "PLC_PRG" }, pous.GetItems(false, project.Handle, prg).Select(i => i.Name).OrderBy(n => n, StringComparer.Ordinal));
                     Assert.Contains(pous.Name, found);
+                    IInputAssistantCategory blocks = categories.OfType<IStructuredTypesInputAssistantCategory>().Single();   // the editor's kinds: FBDECL, ...
+                    Assert.Equal(new[] { "FB_Motor" }, blocks.GetItems(false, project.Handle, prg).Select(i => i.Name));
                     Assert.Contains("IF", categories.OfType<ISTImplementationKeywordsInputAssistantCategory>().Single().GetItems(false, project.Handle, prg).Select(i => i.Name));
                     Assert.Contains("INT_TO_REAL", categories.OfType<IConversionOperatorsInputAssistantCategory>().Single().GetItems(false, project.Handle, prg).Select(i => i.Name));
                 }
