@@ -1,6 +1,7 @@
 // Stand-in for the platform's XML archive plug-in: the element names, type names and value texts that
 // its writer and reader share.
 using System;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -20,11 +21,16 @@ namespace PELTELOR.ElreVia.XmlArchive
         public const string Type = "Type";
         public const string TypeGuid = "TypeGuid";
 
-        /// <summary>Values written as one text: primitives, strings, enums and a few plain structs.</summary>
+        /// <summary>Values written as one text: primitives, strings, enums and a few plain structs, other structs by their type converter (a size, a point, a colour).</summary>
         public static bool IsSimple(Type type)
         {
             return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
-                || type == typeof(Guid) || type == typeof(DateTime) || type == typeof(TimeSpan);
+                || type == typeof(Guid) || type == typeof(DateTime) || type == typeof(TimeSpan) || ByConverter(type);
+        }
+
+        static bool ByConverter(Type type)
+        {
+            return type.IsValueType && TypeDescriptor.GetConverter(type).CanConvertFrom(typeof(string)) && TypeDescriptor.GetConverter(type).CanConvertTo(typeof(string));
         }
 
         public static string TypeName(Type type)
@@ -54,6 +60,8 @@ namespace PELTELOR.ElreVia.XmlArchive
                 return ((TimeSpan)value).ToString("c", CultureInfo.InvariantCulture);
             if (value is double || value is float)
                 return ((IFormattable)value).ToString("R", CultureInfo.InvariantCulture);
+            if (ByConverter(value.GetType()) && !value.GetType().IsPrimitive && !(value is decimal))
+                return TypeDescriptor.GetConverter(value).ConvertToInvariantString(value);
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
@@ -67,6 +75,8 @@ namespace PELTELOR.ElreVia.XmlArchive
                 return DateTime.Parse(stText, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
             if (type == typeof(TimeSpan))
                 return TimeSpan.ParseExact(stText, "c", CultureInfo.InvariantCulture);
+            if (ByConverter(type) && !type.IsPrimitive && type != typeof(decimal))
+                return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(stText);
             return Convert.ChangeType(stText, type, CultureInfo.InvariantCulture);
         }
     }
