@@ -28,11 +28,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
             _box.KeyUp += (sender, e) => OnKeyUp(e);
         }
 
-        /// <summary>Mono's text box takes the height last asked of it when its window is made (docking asks none): the area's.</summary>
+        /// <summary>Mono's text box takes the size last asked of it when its window is made (docking asks none): the area's.</summary>
         protected override void OnSizeChanged(EventArgs e)
         {
             base.OnSizeChanged(e);
-            _box.Height = ClientSize.Height;
+            _box.Size = ClientSize;
         }
 
         /// <summary>Shows the buffer's text where the box shows another (not while the box's change goes into it).</summary>
