@@ -43,14 +43,27 @@ namespace Tests.P114
         /// <summary>Installs the elements of these types, declared in a library with the POUs, in the active profile, then opens the primary project.</summary>
         protected void Install(string[] typeNames, params string[] declarations)
         {
-            Install(typeNames, new string[0], declarations);
+            Install(typeNames.Select(t => ElementLibrary.Identify(_folder, "VisuTestElems, 1.0.0.0 (Acme)", t, new[] { ElementLibrary.Interface }.Concat(declarations).ToArray())).ToArray());
         }
 
-        /// <summary>As Install, each element taking these inputs of the library.</summary>
-        protected void Install(string[] typeNames, string[] inputs, params string[] declarations)
+        /// <summary>As Install, the library referencing a base library with these POUs (the elements' inputs), both installed in a library repository.</summary>
+        protected void Install(string[] typeNames, string[] baseDeclarations, params string[] declarations)
         {
-            var elements = typeNames.Select(t => ElementLibrary.Identify(_folder, "VisuTestElems, 1.0.0.0 (Acme)", t, inputs,
-                new[] { ElementLibrary.Interface }.Concat(declarations).ToArray())).ToArray();
+            var libraries = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager11>();
+            var repository = libraries.InsertRepository(0, Directory.CreateDirectory(Path.Combine(_folder, "libraries")).FullName, "Tests114");
+            try
+            {
+                Install(typeNames.Select(t => ElementLibrary.Identify(repository, _folder, "VisuTestElems, 1.0.0.0 (Acme)", t, baseDeclarations,
+                    new[] { ElementLibrary.Interface }.Concat(declarations).ToArray())).ToArray());
+            }
+            finally
+            {
+                libraries.RemoveRepository(repository, false);
+            }
+        }
+
+        void Install(VisualElementIdentification[] elements)
+        {
             VisualElementRepositoryTests.WriteProfile(_source, "Tests", elements);
             // The source is added again, as when the program starts, so that the profile manager lists its new profile.
             _repository.Sources.RemoveRepositorySource(_source, false);

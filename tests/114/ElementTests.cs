@@ -60,13 +60,13 @@ namespace Tests.P114
             Assert.Equal("PLC_PRG.rValue", action.ExplicitVariable);
         }
 
-        const string Button = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Button'}\nFUNCTION_BLOCK VisuFbElemButton IMPLEMENTS IVisualElement\nVAR_INPUT\n\tnColor : DINT;\nEND_VAR\n";
+        const string Button = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Button'}\nFUNCTION_BLOCK VisuFbElemButton IMPLEMENTS IVisualElement\nVAR_INPUT\n\tnColor : DINT;\n\t{attribute 'Input'}\n\t{attribute 'ComplexInputs' := 'Visu_ToggleInput, Visu_NoInput'}\n\tInput : DINT;\nEND_VAR\n";
         const string ToggleInput = "{attribute 'ComplexInput'}\nFUNCTION_BLOCK Visu_ToggleInput\nVAR_INPUT\n\t{attribute 'ExpressionAllowed'}\n\tVariable : BOOL;\nEND_VAR\n";
 
         [Fact]
         public void TheCreatorOfAButtonConfiguresItsToggleInputWhichIsSavedWithTheVisualization()
         {
-            Install(new[] { "VisuFbElemButton" }, new[] { "Visu_ToggleInput" }, Button, ToggleInput);
+            Install(new[] { "VisuFbElemButton" }, new[] { ToggleInput }, Button);
             var elements = (IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(VISUAL_ELEM_CREATOR_FACTORY);
             var inputs = (PELTELOR.ElreVia.VisualElem.ElementCreation.Inputs.IComplexInputCreatorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{A5EABA99-3712-4780-9C10-937FC16A5BDF}"));
             Assert.Throws<ArgumentException>(() => inputs.CreateInstance("Visu_NoInput"));

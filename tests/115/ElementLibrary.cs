@@ -22,7 +22,7 @@ namespace Tests.P115
             "FUNCTION_BLOCK VisuFbElemLamp IMPLEMENTS IVisualElement\nVAR_INPUT\n\t{attribute 'ExpressionAllowed'}\n\txState : BOOL;\n\tnColor : DINT;\nEND_VAR\nVAR\n\tnCount : INT;\nEND_VAR\n";
 
         /// <summary>The library project "TITLE, VERSION (COMPANY)" with the POUs (their declarations), open.</summary>
-        internal static IProject Create(string stFolder, string stDisplayName, string[] declarations)
+        internal static IProject Create(string stFolder, string stDisplayName, string[] declarations, params string[] references)
         {
             string stTitle = stDisplayName.Substring(0, stDisplayName.IndexOf(','));
             string[] versionAndCompany = stDisplayName.Substring(stTitle.Length + 1).Split(new[] { ' ', '(', ')' }, StringSplitOptions.RemoveEmptyEntries);
@@ -35,6 +35,13 @@ namespace Tests.P115
             info.PutValue("Company", versionAndCompany[1]);
             info.PutValue("VisuDoCodeConversion", true);
             SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, ProjectInfoObject.ObjectGuid, info, "Project Information", -1);
+            if (references.Length > 0)
+            {
+                var libMan = new LibManObject();
+                foreach (string reference in references)
+                    libMan.Add(libMan.CreateManagedLibManItem(reference, -1));
+                SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), libMan, "Library Manager", -1);
+            }
             var factory = (IObjectFactory2)ComponentManager.Singleton.CreateInstance(new Guid("{39C4ED2B-903C-464c-9041-7DF4ECEE9609}"));
             for (int i = 0; i < declarations.Length; i++)
             {
@@ -62,22 +69,38 @@ namespace Tests.P115
         /// <summary>The element of that type in the library with the POUs, as the repository identifies it from its signature.</summary>
         public static VisualElementIdentification Identify(string stFolder, string stDisplayName, string stTypeName, params string[] declarations)
         {
-            return Identify(stFolder, stDisplayName, stTypeName, new string[0], declarations);
-        }
-
-        /// <summary>The element, taking these inputs (function blocks of the library) as an installation hands them to it.</summary>
-        public static VisualElementIdentification Identify(string stFolder, string stDisplayName, string stTypeName, string[] inputs, params string[] declarations)
-        {
             IProject project = Create(stFolder, stDisplayName, declarations);
             try
             {
-                var element = new VisualElementIdentification(Utilities.FindSignatureInLibrary(stDisplayName, stTypeName), stDisplayName, new string[0]);
-                element.AvailableInputs = Array.ConvertAll(inputs, i => (IVisualElementInputInformation)new VisualElementInputInformation(Utilities.FindSignatureInLibrary(stDisplayName, i), stDisplayName, new string[0]));
-                return element;
+                return new VisualElementIdentification(Utilities.FindSignatureInLibrary(stDisplayName, stTypeName), stDisplayName, new string[0]);
             }
             finally
             {
                 project.Close();
+            }
+        }
+
+        /// <summary>
+        /// The element of a library that references a base library with these POUs (its inputs), both
+        /// installed in the repository and open, as the repository identifies it with the inputs it takes.
+        /// </summary>
+        public static VisualElementIdentification Identify(IManagedLibraryRepository repository, string stFolder, string stDisplayName, string stTypeName, string[] baseDeclarations, params string[] declarations)
+        {
+            const string stBase = "VisuElemBase, 1.0.0.0 (Acme)";
+            string stInstall = Directory.CreateDirectory(Path.Combine(stFolder, "install")).FullName;
+            Install(repository, stInstall, stBase, baseDeclarations);
+            IProject project = Create(stInstall, stDisplayName, declarations, stBase);
+            project.Save();
+            project.Close();
+            ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager>().InstallLibrary(repository, project.Path, false);
+            IProject baseProject = Create(stFolder, stBase, baseDeclarations);
+            try
+            {
+                return Identify(stFolder, stDisplayName, stTypeName, declarations);
+            }
+            finally
+            {
+                baseProject.Close();
             }
         }
     }
