@@ -227,6 +227,17 @@ namespace Tests.P113
         /// </summary>
         void WithLampsFromALibrary(Action<Guid> test)
         {
+            WithElementsFromALibrary(new[] { "VisuFbElemLamp" }, new[] { Tests.P115.ElementLibrary.Lamp }, factory => new[] { new Rectangle(10, 20, 90, 30), new Rectangle(60, 80, 50, 40) }.Select((r, i) =>
+            {
+                var creator = factory.CreateInstance("VisuFbElemLamp");
+                ((IRectangularElementCreator)creator).Position = r;
+                return creator.CreateVisualElement("Lamp" + i);
+            }).ToArray(), test);
+        }
+
+        /// <summary>As WithLampsFromALibrary, the elements of these types installed from the library with these POUs.</summary>
+        void WithElementsFromALibrary(string[] types, string[] declarations, Func<IVisualElemCreatorFactory, IVisualElem[]> elements, Action<Guid> test, string stProfile = "Tests")
+        {
             const string stLibrary = "VisuElems, 4.0.0.0 (System)";
             var libraries = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager11>();
             PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repository = libraries.InsertRepository(0, _folder, "Tests113");
@@ -236,16 +247,11 @@ namespace Tests.P113
             var converterDevice = Tests.P028.Repository.Instance.ImportDevice(stConverterDevice, null);
             try
             {
-                Tests.P115.ElementLibrary.Install(repository, _folder, stLibrary, Tests.P115.ElementLibrary.Interface, Tests.P115.ElementLibrary.Lamp);
-                _repository.InstallElement(_source, "Tests", stLibrary, stLibrary, "VisuFbElemLamp");
+                Tests.P115.ElementLibrary.Install(repository, _folder, stLibrary, new[] { Tests.P115.ElementLibrary.Interface }.Concat(declarations).ToArray());
+                foreach (string stType in types)
+                    _repository.InstallElement(_source, stProfile, stLibrary, stLibrary, stType);
                 PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualProfileManager.Singleton.ActiveProfile = _source.AvailableProfiles.Single().Profile;
-                var factory = (IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{C089B9CC-F170-4570-8EC0-F6ACF1116D4C}"));
-                test(AddVisu(new[] { new Rectangle(10, 20, 90, 30), new Rectangle(60, 80, 50, 40) }.Select((r, i) =>
-                {
-                    var creator = factory.CreateInstance("VisuFbElemLamp");
-                    ((IRectangularElementCreator)creator).Position = r;
-                    return creator.CreateVisualElement("Lamp" + i);
-                }).ToArray()));
+                test(AddVisu(elements((IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{C089B9CC-F170-4570-8EC0-F6ACF1116D4C}")))));
             }
             finally
             {
@@ -355,6 +361,46 @@ namespace Tests.P113
             Assert.Equal("sStoreFilename", elems[0].GetVisualElemMember("ControlVariables.saveConfiguration.pVarSaveTraceFilename").Value);
             Assert.Equal(new[] { "VisuFbElemRuntimeTrace", "VisuFbElemSimple" }, elems.Select(e => e.TypeName));
             Assert.Equal(new object[] { 10, 20 + 100 + 10 }, new[] { "m_StaticPosition.iX", "m_StaticPosition.iY" }.Select(m => elems[1].GetVisualElemMember(m).Value));
+        }
+
+        [Fact]
+        public void TheTrendWizardAddsTheChosenDateRangeSelectorBelowTheSelectedTrend()
+        {
+            const string Selector = "{attribute 'VisualElement'}\n{attribute 'Name' := 'DateRange'}\nFUNCTION_BLOCK VisuFbElemDateRangeSelector IMPLEMENTS IVisualElement, IDateRangeSelector\n" +
+                "VAR_INPUT\n\tAttachedElementInstanceName : STRING;\nEND_VAR\n";
+            Guid visu = Guid.Empty;
+            WithElementsFromALibrary(new[] { "VisuFbElemTrend", "VisuFbElemDateRangeSelector" }, new[] { Declaration("VisuFbElemTrend"), "INTERFACE IDateRangeSelector\n", Selector }, factory =>
+            {
+                var creator = factory.CreateInstance("VisuFbElemTrend");
+                ((IRectangularElementCreator)creator).Position = new Rectangle(10, 20, 300, 100);
+                return new[] { creator.CreateVisualElement("Trend") };
+            }, trend =>
+            {
+                visu = trend;
+
+            // The modal view is answered by a timer: the date range selector alone (the profile holds no time selector or legend).
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                Form view = Application.OpenForms.OfType<PELTELOR.ElreVia.VisualEditor.Wizards.Trend.TrendWizardView>().FirstOrDefault();
+                if (view == null)
+                    return;
+                timer.Stop();
+                ITreeTableModel model = view.Controls.OfType<TreeTableView>().Single().Model;
+                model.Sentinel.GetChild(1).SetValue(0, false);
+                model.Sentinel.GetChild(2).SetValue(0, false);
+                view.Controls.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
+            };
+            timer.Start();
+            VisualEditorFrameTests.InEditor(_project, visu, editor => VisualEditorFrameTests.Run("visual showelementlist", "visual selectall", "visual trendwizard"), false);
+            timer.Dispose();
+            }, "Trend"); // a profile of its own: the editor keeps a profile's converted elements loaded for the process
+
+            IVisualElem[] elems = ReadVisu(visu).VisualElemList.Cast<IVisualElem>().ToArray();
+            Assert.Equal(new[] { "VisuFbElemTrend", "VisuFbElemDateRangeSelector" }, elems.Select(e => e.TypeName));
+            Assert.Equal("Trend1DateRangeSelector", elems[0].GetVisualElemMember("m_AttachedElementInstances.m_sDateRangeSelectorInstanceName").Value);
+            Assert.Equal("Trend", elems[1].GetVisualElemMember("AttachedElementInstanceName").Value);
+            Assert.Equal(new object[] { 10, 20 + 100 + 1, 300, 45 }, new[] { "iX", "iY", "iWidth", "iHeight" }.Select(m => elems[1].GetVisualElemMember("m_StaticPosition." + m).Value));
         }
     }
 }

@@ -358,6 +358,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository
             RepositoryProfile repositoryProfile = profile.RepositoryProfileInternal;
             Debug.Assert(repositoryProfile.Profile == profile);
             VisualElementIdentification ident = new VisualElementIdentification(signElement, stLibDisplayName, stsLibsToLoad);
+            ident.InstallationProfile = repositoryProfile;
             // Checked before the element is queued, so a rejected element leaves the pending
             // schedule unchanged.
             if (ContainsElementType(repositoryProfile, ident.TypeName, stLibDisplayName))
