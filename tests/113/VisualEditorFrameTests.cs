@@ -236,7 +236,7 @@ namespace Tests.P113
         }
 
         /// <summary>As WithLampsFromALibrary, the elements of these types installed from the library with these POUs.</summary>
-        void WithElementsFromALibrary(string[] types, string[] declarations, Func<IVisualElemCreatorFactory, IVisualElem[]> elements, Action<Guid> test, string stProfile = "Tests")
+        void WithElementsFromALibrary(string[] types, string[] declarations, Func<IVisualElemCreatorFactory, IVisualElem[]> elements, Action<Guid> test, string stProfile = "Tests", string[] baseDeclarations = null)
         {
             const string stLibrary = "VisuElems, 4.0.0.0 (System)";
             var libraries = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager11>();
@@ -247,7 +247,10 @@ namespace Tests.P113
             var converterDevice = Tests.P028.Repository.Instance.ImportDevice(stConverterDevice, null);
             try
             {
-                Tests.P115.ElementLibrary.Install(repository, _folder, stLibrary, new[] { Tests.P115.ElementLibrary.Interface }.Concat(declarations).ToArray());
+                if (baseDeclarations != null)
+                    Tests.P115.ElementLibrary.Install(repository, Directory.CreateDirectory(Path.Combine(_folder, "base")).FullName, Tests.P115.ElementLibrary.stBase, baseDeclarations);
+                Tests.P115.ElementLibrary.Install(repository, _folder, stLibrary, new[] { Tests.P115.ElementLibrary.Interface }.Concat(declarations).ToArray(),
+                    baseDeclarations != null ? new[] { Tests.P115.ElementLibrary.stBase } : new string[0]);
                 foreach (string stType in types)
                     _repository.InstallElement(_source, stProfile, stLibrary, stLibrary, stType);
                 PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualProfileManager.Singleton.ActiveProfile = _source.AvailableProfiles.Single().Profile;
@@ -401,6 +404,41 @@ namespace Tests.P113
             Assert.Equal("Trend1DateRangeSelector", elems[0].GetVisualElemMember("m_AttachedElementInstances.m_sDateRangeSelectorInstanceName").Value);
             Assert.Equal("Trend", elems[1].GetVisualElemMember("AttachedElementInstanceName").Value);
             Assert.Equal(new object[] { 10, 20 + 100 + 1, 300, 45 }, new[] { "iX", "iY", "iWidth", "iHeight" }.Select(m => elems[1].GetVisualElemMember("m_StaticPosition." + m).Value));
+        }
+
+        [Fact]
+        public void TheAlarmTableWizardOnItsDefaultsAddsARowOfButtonsEachTogglingItsVariableThroughTheInputOfTheBaseLibrary()
+        {
+            const string Button = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Button'}\nFUNCTION_BLOCK VisuFbElemButton IMPLEMENTS IVisualElement\nVAR_INPUT\n" +
+                "\t{attribute 'Input'}\n\t{attribute 'ComplexInputs' := 'Visu_ToggleInput'}\n\tInput : DINT;\nEND_VAR\n";
+            const string ToggleInput = "{attribute 'ComplexInput'}\nFUNCTION_BLOCK Visu_ToggleInput\nVAR_INPUT\n\t{attribute 'ExpressionAllowed'}\n\tVariable : BOOL;\nEND_VAR\n";
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                Form view = Application.OpenForms.OfType<PELTELOR.ElreVia.VisualEditor.Wizards.AlarmTable.AlarmTableWizardView>().FirstOrDefault();
+                if (view == null)
+                    return;
+                timer.Stop();
+                view.Controls.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
+            };
+            Guid visu = Guid.Empty;
+            WithElementsFromALibrary(new[] { "VisuFbElemAlarmTable", "VisuFbElemButton" }, new[] { Declaration("VisuFbElemAlarmTable"), Button }, factory =>
+            {
+                var creator = factory.CreateInstance("VisuFbElemAlarmTable");
+                ((IRectangularElementCreator)creator).Position = new Rectangle(10, 20, 300, 100);
+                return new[] { creator.CreateVisualElement("Table") };
+            }, table =>
+            {
+                visu = table;
+                timer.Start();
+                VisualEditorFrameTests.InEditor(_project, visu, editor => VisualEditorFrameTests.Run("visual showelementlist", "visual selectall", "visual alarmtablewizard"), false);
+                timer.Dispose();
+            }, "AlarmTable", new[] { ToggleInput });
+
+            IVisualElem[] buttons = ReadVisu(visu).VisualElemList.Cast<IVisualElem>().Skip(1).ToArray();
+            Assert.Equal(4, buttons.Length);
+            Assert.Equal(new[] { "bAckSel", "bAckVisible", "bHistory", "bFreezeScrlPos" }, buttons.Select(b =>
+                ((IBasicTypeNode)b.InputConfiguration.ComplexInputs.Single(c => c.ImplementationName == "Visu_ToggleInput").DescriptionTree.TypeNodes.Single(n => n.Name == "Variable")).Value));
         }
     }
 }

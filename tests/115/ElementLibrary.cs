@@ -54,7 +54,13 @@ namespace Tests.P115
         /// <summary>Installs the library with the POUs into the repository of the library manager.</summary>
         public static void Install(IManagedLibraryRepository repository, string stFolder, string stDisplayName, params string[] declarations)
         {
-            IProject project = Create(stFolder, stDisplayName, declarations);
+            Install(repository, stFolder, stDisplayName, declarations, new string[0]);
+        }
+
+        /// <summary>As Install, the library referencing these libraries.</summary>
+        public static void Install(IManagedLibraryRepository repository, string stFolder, string stDisplayName, string[] declarations, string[] references)
+        {
+            IProject project = Create(stFolder, stDisplayName, declarations, references);
             try
             {
                 project.Save();
@@ -80,19 +86,18 @@ namespace Tests.P115
             }
         }
 
+        /// <summary>The library of inputs that element libraries reference.</summary>
+        public const string stBase = "VisuElemBase, 1.0.0.0 (Acme)";
+
         /// <summary>
         /// The element of a library that references a base library with these POUs (its inputs), both
         /// installed in the repository and open, as the repository identifies it with the inputs it takes.
         /// </summary>
         public static VisualElementIdentification Identify(IManagedLibraryRepository repository, string stFolder, string stDisplayName, string stTypeName, string[] baseDeclarations, params string[] declarations)
         {
-            const string stBase = "VisuElemBase, 1.0.0.0 (Acme)";
             string stInstall = Directory.CreateDirectory(Path.Combine(stFolder, "install")).FullName;
             Install(repository, stInstall, stBase, baseDeclarations);
-            IProject project = Create(stInstall, stDisplayName, declarations, stBase);
-            project.Save();
-            project.Close();
-            ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager>().InstallLibrary(repository, project.Path, false);
+            Install(repository, stInstall, stDisplayName, declarations, new[] { stBase });
             IProject baseProject = Create(stFolder, stBase, baseDeclarations);
             try
             {
