@@ -88,9 +88,7 @@ namespace Tests.P064
                     add("FB_Motor", "FUNCTION_BLOCK FB_Motor\n");
                     add("F_Scale", "FUNCTION F_Scale : INT\n");
                     frame.Show();
-                    Control view = frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, prg), Guid.Empty, null).Control;
-                    var editor = ((SplitContainer)view.Controls[0]).Panel2.Controls.OfType<IECTextEditor>().Single();
-                    editor.SynEdControl.Focus();
+                    frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, prg), Guid.Empty, null);   // the focus in its ST text
                     Application.DoEvents();
 
                     IInputAssistantCategory[] categories = null;

@@ -39,6 +39,7 @@ namespace PELTELOR.ElreVia.POUEditor
             {
                 control.Dock = DockStyle.Fill;
                 _split.Panel2.Controls.Add(control);
+                ActiveControl = control;   // the focus goes into the implementation part, where a user types
             }
         }
 
