@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -227,6 +228,20 @@ namespace Tests.P113
         /// </summary>
         void WithLampsFromALibrary(Action<Guid> test)
         {
+            FromALibrary(new[] { "VisuFbElemLamp" }, new[] { Tests.P115.ElementLibrary.Lamp }, factory => test(AddVisu(new[] { new Rectangle(10, 20, 90, 30), new Rectangle(60, 80, 50, 40) }.Select((r, i) =>
+            {
+                var creator = factory.CreateInstance("VisuFbElemLamp");
+                ((IRectangularElementCreator)creator).Position = r;
+                return creator.CreateVisualElement("Lamp" + i);
+            }).ToArray())));
+        }
+
+        /// <summary>
+        /// Installs the elements of these types from a library with the POUs into the profile, as WithLampsFromALibrary, and runs
+        /// the test with the creator factory (the editor keeps the generated assembly of a profile name for the process).
+        /// </summary>
+        void FromALibrary(string[] types, string[] declarations, Action<IVisualElemCreatorFactory> test, string stProfile = "Tests")
+        {
             const string stLibrary = "VisuElems, 4.0.0.0 (System)";
             var libraries = ComponentManager.Singleton.GetSystemInstance<IManagedLibraryManager11>();
             PELTELOR.ElreVia.LibManObject.IManagedLibraryRepository repository = libraries.InsertRepository(0, _folder, "Tests113");
@@ -236,16 +251,11 @@ namespace Tests.P113
             var converterDevice = Tests.P028.Repository.Instance.ImportDevice(stConverterDevice, null);
             try
             {
-                Tests.P115.ElementLibrary.Install(repository, _folder, stLibrary, Tests.P115.ElementLibrary.Interface, Tests.P115.ElementLibrary.Lamp);
-                _repository.InstallElement(_source, "Tests", stLibrary, stLibrary, "VisuFbElemLamp");
+                Tests.P115.ElementLibrary.Install(repository, _folder, stLibrary, new[] { Tests.P115.ElementLibrary.Interface }.Concat(declarations).ToArray());
+                foreach (string stType in types)
+                    _repository.InstallElement(_source, stProfile, stLibrary, stLibrary, stType);
                 PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualProfileManager.Singleton.ActiveProfile = _source.AvailableProfiles.Single().Profile;
-                var factory = (IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{C089B9CC-F170-4570-8EC0-F6ACF1116D4C}"));
-                test(AddVisu(new[] { new Rectangle(10, 20, 90, 30), new Rectangle(60, 80, 50, 40) }.Select((r, i) =>
-                {
-                    var creator = factory.CreateInstance("VisuFbElemLamp");
-                    ((IRectangularElementCreator)creator).Position = r;
-                    return creator.CreateVisualElement("Lamp" + i);
-                }).ToArray()));
+                test((IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{C089B9CC-F170-4570-8EC0-F6ACF1116D4C}")));
             }
             finally
             {
@@ -314,6 +324,64 @@ namespace Tests.P113
                 Assert.Equal(new[] { "VisuFbElemLamp" }, edited.VisualElemList.Cast<IVisualElem>().Select(e => e.TypeName));
             });
         }
+
+        /// <summary>A frame element: its references, a structure holding a dynamic array of visualization references.</summary>
+        const string Frame = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Frame'}\n{attribute 'ElementType' := 'FrameType'}\n" +
+            "FUNCTION_BLOCK VisuFbElemFrame IMPLEMENTS IVisualElement\nVAR_INPUT\n\tm_References : VisuStructFrameReferences;\nEND_VAR\n";
+        const string References = "{attribute 'DynamicArray'}\nTYPE VisuStructFrameReferences :\nSTRUCT\n\tpReferences : POINTER TO ARRAY [0..0] OF STRING;\n\tnCount : INT;\nEND_STRUCT\nEND_TYPE\n";
+
+        [Fact]
+        public void TheFrameSelectionReferencesTheChosenVisualizationAndGivesTheFrameItsSize()
+        {
+            FromALibrary(new[] { "VisuFbElemFrame", "VisuFbElemLamp" }, new[] { Frame, References, Tests.P115.ElementLibrary.Lamp }, factory =>
+            {
+                var creator = factory.CreateInstance("VisuFbElemFrame");
+                ((IRectangularElementCreator)creator).Position = new Rectangle(10, 20, 90, 30);
+                IVisualElem frameElem = creator.CreateVisualElement("Frame");
+                // A frame of the fixed scale takes the size of what it shows.
+                ((IVisualElem6)frameElem).GetVisualElemMember("m_nIsotropicType").Value = "FIXED";
+                Guid visu = AddVisu(frameElem);
+                var main = (VisualObject)new VisualObjectFactory().Create();
+                var lamp = factory.CreateInstance("VisuFbElemLamp");
+                ((IRectangularElementCreator)lamp).Position = new Rectangle(50, 40, 150, 80);
+                IVisualElem lampElem = lamp.CreateVisualElement("Lamp");
+                ((IVisualElem6)lampElem).Id = main.UniqueId;
+                main.VisualElemList.Add(lampElem);
+                Guid gdMain = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), main, "Main", -1);
+
+                // The dialog is modal: a timer chooses "Main" among the available visualizations, inserts it and clicks OK.
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += delegate
+                {
+                    Form dialog = Application.OpenForms.OfType<PELTELOR.ElreVia.VisualEditor.Frameselection.FrameSelectionEditor>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    TreeTableView view = Descendants(dialog).OfType<PELTELOR.ElreVia.VisualEditor.VisuNavigator.VisuNavigatorControl>().First(c => c.Visible).Controls.OfType<TreeTableView>().Single();
+                    view.Nodes.Cast<TreeTableViewNode>().SelectMany(All).Single(n => (view.GetModelNode(n) as PELTELOR.ElreVia.VisualEditor.VisuNavigator.IVisuNavigatorVisuNode)?.ObjectGuid == gdMain).Selected = true;
+                    Descendants(dialog).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>()).Single(b => b.Name == "_insertSelection").PerformClick();
+                    Descendants(dialog).OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
+                };
+                timer.Start();
+                VisualEditorFrameTests.InEditor(_project, visu, editor =>
+                {
+                    // As a user works in the editor: it has the focus, and the property view (its timer) shows its properties.
+                    ((Control)editor.VisualEditor).Focus();
+                    for (int i = 0; i < 20; i++, System.Threading.Thread.Sleep(50))
+                        Application.DoEvents();
+                    VisualEditorFrameTests.Run("visual showelementlist", "visual selectall", "visual frameselection");
+                });
+                timer.Dispose();
+
+                IVisualElem6 frame = (IVisualElem6)ReadVisu(visu).VisualElemList.Cast<IVisualElem>().Single();
+                Assert.Equal(new[] { "Main" }, frame.FrameInformation.ContainedVisualizations);
+                Assert.Equal(new Rectangle(10, 20, 200, 120), Places(ReadVisu(visu).VisualElemList).Single());
+            }, "Frames");
+        }
+
+        static IEnumerable<Control> Descendants(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+
+        static IEnumerable<TreeTableViewNode> All(TreeTableViewNode node) => new[] { node }.Concat(node.Nodes.Cast<TreeTableViewNode>().SelectMany(All));
 
         static string Declaration(string stType) => "{attribute 'VisualElement'}\n{attribute 'Name' := '" + stType + "'}\n{attribute 'Category' := 'Special'}\n" +
             "FUNCTION_BLOCK " + stType + " IMPLEMENTS IVisualElement\nVAR_INPUT\n\tnValue : INT;\nEND_VAR\n";
