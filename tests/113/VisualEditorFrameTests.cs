@@ -59,6 +59,21 @@ namespace Tests.P113
             });
         }
 
+        [Fact]
+        public void AClosedProjectTakesItsEditorsAlongAndTheCommandsRunOnTheReopenedOne()
+        {
+            InEditor(_project, _visu, editor =>
+            {
+                Assert.True(_project.Save());
+                string stPath = _project.Path;
+                _project.Close();
+                Assert.Empty(SystemInstances.Engine.Frame.GetEditorViews());
+                _project = SystemInstances.Engine.Projects.OpenProject(stPath);
+                SystemInstances.Engine.Frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, _visu), Guid.Empty, null);
+                Run("visual selectall");
+            });
+        }
+
         /// <summary>Opens the visualization of the project in the editor in a frame and hands the editor to the test.</summary>
         internal static void InEditor(IProject project, Guid visu, Action<CompoundVisualEditor> test, bool bShow = true)
         {

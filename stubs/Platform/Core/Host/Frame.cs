@@ -180,9 +180,10 @@ namespace PELTELOR.ElreVia.Core.Host
                 return;
             if (view is IEditorView)
                 ((IEditorView)view).Save(true);
-            // Mono's tab control fails to take the focus of a removed last page: the tabs keep it.
+            // Mono's tab control fails to take the focus of a removed last page (also where the page holds the focus of a
+            // window that is not active): the tabs keep it.
             var tabs = (TabControl)opened.Page.Parent;
-            if (opened.Page.ContainsFocus)
+            if (opened.Page.ContainsFocus || tabs.TabCount == 1)
                 tabs.Focus();
             _views.Remove(opened);
             tabs.TabPages.Remove(opened.Page);
