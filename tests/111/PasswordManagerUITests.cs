@@ -124,16 +124,30 @@ namespace Tests.P111
         }
 
         [Fact]
-        public void ADevicesCredentialsAreAskedForInTheLoginDialogWhichThePasswordManagerFillsIn()
+        public void ADeviceWithUsersAsksForCredentialsInTheLoginDialogWhichThePasswordManagerFillsIn()
         {
             _mgr.ChangeMasterPassword("", "m1");
-            _mgr.SetPassword("0000.0001", "admin", "secret", "m1");
+            _mgr.SetPassword("0000.0111", "admin", "secret", "m1");
             typeof(PasswordManagerUIHelper).GetProperty("MasterPassword", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "m1");
-            var args = new PELTELOR.ElreVia.OnlineManager.OnlineDevice.ProvideDeviceCredentialsArgs(new DeviceAddress("0000.0001"), Guid.Empty, -1);
+            var onlineMgr = (PELTELOR.ElreVia.Core.Online.IOnlineManager3)SystemInstances.OnlineMgr;
+            var driver = onlineMgr.GetGatewayDrivers().Single(d => d.DriverGuid == PELTELOR.ElreVia.Core.Online.GwClient.LocalGatewayDriver.DRIVER_GUID);
+            var gateway = onlineMgr.AddGateway("Tests111", driver.DriverGuid, driver.CreateParams());
+            var plc = PELTELOR.ElreVia.Core.Online.GwClient.SimulatedDevice.Add("0000.0111", "Plc111");
             var frame = new PELTELOR.ElreVia.Core.Host.Frame();
             SystemInstances.Engine.Frame = frame;
             try
             {
+                var device = onlineMgr.CreateOnlineDevice("Tests111", driver.CreateDeviceAddress("0000.0111"));
+                device.Connect();
+                // The device's user management, as 020's page downloads it.
+                var users = new PELTELOR.ElreVia.OnlineManager.DeviceUserManagement(device);
+                var doc = new System.Xml.XmlDocument();
+                doc.LoadXml("<DeviceUserManagement><UserList Flags='4'><User Name='admin' Flags='1'/></UserList><GroupList Flags='4'/></DeviceUserManagement>");
+                users.Load(doc.DocumentElement);
+                users.Download();
+                device.Disconnect();
+                Assert.Equal(new[] { "admin" }, plc.Users);
+
                 string[] shown = null;
                 Answer(dialog =>
                 {
@@ -141,16 +155,17 @@ namespace Tests.P111
                     Assert.True(dialog.Controls.Find("_passwordManager", true).Single().Visible);
                     Click(dialog, "_ok");
                 });
-                // As when a device asks the online manager for credentials.
-                Assert.True(((PELTELOR.ElreVia.OnlineManager.OnlineManager)SystemInstances.OnlineMgr).RaiseProvideCredentials(null, args));
+                device.Connect();
                 Assert.Equal(new[] { "admin", "secret" }, shown);
-                var credentials = (UserPasswordCredentials)args.Credentials;
-                Assert.Equal(new[] { "admin", "secret" }, new[] { credentials.Username, credentials.Password });
+                Assert.True(device.IsConnected);
+                device.Disconnect();
             }
             finally
             {
                 SystemInstances.Engine.Frame = null;
                 frame.Dispose();
+                PELTELOR.ElreVia.Core.Online.GwClient.SimulatedDevice.Remove(plc);
+                onlineMgr.RemoveGateway(gateway.GatewayGuid);
             }
         }
 

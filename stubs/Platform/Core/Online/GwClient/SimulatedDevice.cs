@@ -8,7 +8,9 @@
 // read and write, diagnosis, acknowledge, factory reset) from the stations it is given, also as the
 // answer of the device scan of the controller. As the controller of EtherCAT masters it answers the
 // services of their slaves (CoE SDO read and write, FoE and EEPROM up- and download, operation mode,
-// alias address) from the slaves it is given. A service it does not know is answered as unsupported.
+// alias address) from the slaves it is given. It keeps the user management downloaded to it; while
+// that holds users, a login that names none of them is answered with a request for credentials.
+// A service it does not know is answered as unsupported.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,6 +57,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
         private readonly Dictionary<string, byte[]> _forces = new Dictionary<string, byte[]>();
         private readonly List<SimulatedLogEntry> _log = new List<SimulatedLogEntry>();
         private uint _uiNextSession = FIRST_SESSION_ID;
+        private List<ServiceTag> _userManagement = new List<ServiceTag> { ServiceTag.Of(1, 0u), ServiceTag.Of(2, 0u) };
 
         static SimulatedDevice()
         {
@@ -218,7 +221,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
                 case (1 << 16) | 1:
                     return Identify();
                 case (1 << 16) | 2:
-                    return Login();
+                    return Login(tags);
                 case (1 << 16) | 3:
                     return Logout(tags);
                 case (1 << 16) | 5:
@@ -235,6 +238,11 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
                     return ApplicationNames();
                 case (2 << 16) | 0x25:
                     return ApplicationStates();
+                case (12 << 16) | 1:
+                    return _userManagement;
+                case (12 << 16) | 2:
+                    _userManagement = tags;
+                    return new List<ServiceTag> { ServiceTag.Of(TAG_UNSUPPORTED, (ushort)ERROR.Ok) };
                 case (5 << 16) | 1:
                     return new List<ServiceTag> { ServiceTag.Of(0x10, "StdLogger") };
                 case (5 << 16) | 2:
@@ -275,9 +283,22 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
             };
         }
 
-        /// <summary>The device has no user management, so every client is logged in with a new session.</summary>
-        private List<ServiceTag> Login()
+        /// <summary>The names of the users in the user management downloaded to the device.</summary>
+        public IEnumerable<string> Users
         {
+            get { return _userManagement.Where(t => t.Id == 129 && t[3] != null).Select(t => t[3].ReadString(Encoding.ASCII)); }
+        }
+
+        /// <summary>
+        /// Logs a client in with a new session. While the device has users, a login that names none of
+        /// them gets the crypt type, a challenge and a denial instead: the client asks for credentials.
+        /// </summary>
+        private List<ServiceTag> Login(List<ServiceTag> tags)
+        {
+            ServiceTag login = tags.FirstOrDefault(t => t.Id == 0x81);
+            string stUser = login == null || login[0x10] == null ? "" : login[0x10].ReadString(Encoding.ASCII);
+            if (Users.Any() && !Users.Contains(stUser))
+                return new List<ServiceTag> { ServiceTag.Of(34, 0u), ServiceTag.Of(35, 0u), new ServiceTag(130, new[] { ServiceTag.Of(32, (ushort)ERROR.OperationDenied) }) };
             uint uiSession = _uiNextSession++;
             _sessions.Add(uiSession);
             AddLog(LogSeverity.Information, 1, string.Format("Client logged in, session {0}", uiSession));
