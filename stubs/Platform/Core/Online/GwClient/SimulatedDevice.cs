@@ -8,8 +8,9 @@
 // read and write, diagnosis, acknowledge, factory reset) from the stations it is given, also as the
 // answer of the device scan of the controller. As the controller of EtherCAT masters it answers the
 // services of their slaves (CoE SDO read and write, FoE and EEPROM up- and download, operation mode,
-// alias address) from the slaves it is given. It keeps the user management downloaded to it; while
-// that holds users, a login that names none of them is answered with a request for credentials.
+// alias address) from the slaves it is given. It keeps the user management downloaded to it (before
+// that, it reports its administrator alone); while that holds users, a login that names none of them
+// is answered with a request for credentials.
 // A service it does not know is answered as unsupported.
 using System;
 using System.Collections.Generic;
@@ -57,7 +58,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
         private readonly Dictionary<string, byte[]> _forces = new Dictionary<string, byte[]>();
         private readonly List<SimulatedLogEntry> _log = new List<SimulatedLogEntry>();
         private uint _uiNextSession = FIRST_SESSION_ID;
-        private List<ServiceTag> _userManagement = new List<ServiceTag> { ServiceTag.Of(1, 0u), ServiceTag.Of(2, 0u) };
+        private List<ServiceTag> _userManagement;
 
         static SimulatedDevice()
         {
@@ -239,7 +240,8 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
                 case (2 << 16) | 0x25:
                     return ApplicationStates();
                 case (12 << 16) | 1:
-                    return _userManagement;
+                    // Until a user management is downloaded, the device reports its administrator alone.
+                    return _userManagement ?? new List<ServiceTag> { ServiceTag.Of(1, 0u), ServiceTag.Of(2, 0u), new ServiceTag(129, new[] { ServiceTag.Of(3, "Administrator"), ServiceTag.Of(5, "") }) };
                 case (12 << 16) | 2:
                     _userManagement = tags;
                     return new List<ServiceTag> { ServiceTag.Of(TAG_UNSUPPORTED, (ushort)ERROR.Ok) };
@@ -286,7 +288,7 @@ namespace PELTELOR.ElreVia.Core.Online.GwClient
         /// <summary>The names of the users in the user management downloaded to the device.</summary>
         public IEnumerable<string> Users
         {
-            get { return _userManagement.Where(t => t.Id == 129 && t[3] != null).Select(t => t[3].ReadString(Encoding.ASCII)); }
+            get { return (_userManagement ?? new List<ServiceTag>()).Where(t => t.Id == 129 && t[3] != null).Select(t => t[3].ReadString(Encoding.ASCII)); }
         }
 
         /// <summary>
