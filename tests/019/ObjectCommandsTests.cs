@@ -79,7 +79,10 @@ namespace Tests.P019
         [Fact]
         public void ADeviceOfTheRepositoryIsAddedBelowAnotherAndOpensInTheDeviceEditor()
         {
-            var devices = new[] { "Ctrl019", "Module019" }.Select(stId => Repository.Instance.ImportDevice(Repository.Describe(_folder, stId + ".devdesc.xml", stId, "1.0.0.0", stId), null)).ToList();
+            string[] files = new[] { "Ctrl019", "Module019" }.Select(stId => Repository.Describe(_folder, stId + ".devdesc.xml", stId, "1.0.0.0", stId)).ToArray();
+            // The controller allows direct communication: its editor shows the communication pages.
+            System.IO.File.WriteAllText(files[0], System.IO.File.ReadAllText(files[0]).Replace("<Connector", "<Attributes><Attribute name='allows-direct-communication'>true</Attribute></Attributes><Connector"));
+            var devices = files.Select(stPath => Repository.Instance.ImportDevice(stPath, null)).ToList();
             try
             {
                 INavigatorControl navigator = Open("devices");
@@ -89,6 +92,8 @@ namespace Tests.P019
                 Assert.Equal(new[] { "Ctrl", "Module", "Plc Logic" }, Names(navigator));
                 Run("object", "edit", "Ctrl/Module");
                 Assert.Equal("Module", SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, _frame.EditorViewInFront.Editor.ObjectGuid).Name);
+                Run("object", "edit", "Ctrl");
+                Assert.NotNull(((PELTELOR.ElreVia.DeviceEditor.DeviceEditorView)_frame.EditorViewInFront).CommunicationEditor);
             }
             finally
             {

@@ -148,7 +148,13 @@ namespace PELTELOR.ElreVia.DeviceObject
             IDeviceDescription description = repository == null ? null : repository.GetDevice(identification);
             if (description == null)
                 throw new ArgumentException(string.Format("No device description {0} {1} {2} is installed.", identification.Type, identification.Id, identification.Version));
-            return GenericDeviceObject.FromDescriptionText(Describe(description), null);
+            XElement device = XElement.Parse(Describe(description));
+            // The stored description's attributes (e.g. allows-direct-communication) go with the device.
+            var stored = repository as PELTELOR.ElreVia.Core.Device.IDeviceRepository2;
+            using (System.Xml.XmlReader reader = stored == null ? null : stored.GetXmlDeviceDescription(identification))
+                if (reader != null)
+                    device.Element("Device").Add(XElement.Load(reader).Descendants().Where(e => e.Name.LocalName == "Attributes" && e.Parent.Name.LocalName == "Device").Take(1));
+            return GenericDeviceObject.FromDescriptionText(device.ToString(), null);
         }
 
         /// <summary>A device at the top of the project is a controller: it gets its PLC logic node.</summary>
