@@ -693,7 +693,8 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
 			if(networkNode!=null)
 			{
-				using(Font boldFont = new Font(this.Font, FontStyle.Bold))
+				// Not disposed: Mono's rich text box paints its text with the font it was given.
+				Font boldFont = new Font(this.Font, FontStyle.Bold);
 				{
 					string propValue = "N/A";
 					
