@@ -26,6 +26,8 @@ namespace PELTELOR.ElreVia.Core.Host
         }
 
         readonly TabControl _tabs = new TabControl { Dock = DockStyle.Fill };
+        // The views that the platform docks below the editors (the property view, the breakpoints) show beneath the others.
+        readonly TabControl _bottomTabs = new TabControl { Dock = DockStyle.Bottom, Height = 220, Visible = false };
         readonly MenuStrip _menu = new MenuStrip { LayoutStyle = ToolStripLayoutStyle.Flow };
         readonly StatusStrip _status = new StatusStrip();
         readonly List<OpenedView> _views = new List<OpenedView>();
@@ -37,9 +39,16 @@ namespace PELTELOR.ElreVia.Core.Host
             Text = "ElreVia";
             Size = new Size(1024, 768);
             Controls.Add(_tabs);
+            Controls.Add(_bottomTabs);
             Controls.Add(_status);
             Controls.Add(_menu);
             MainMenuStrip = _menu;
+            OpenFileNameDialog.Register();
+            if (SystemInstances.ObjectMgr != null)
+            {
+                SystemInstances.ObjectMgr.ProjectClosing += OnProjectClosing;
+                SystemInstances.ObjectMgr.ObjectRenamed += OnObjectRenamed;
+            }
             _tabs.SelectedIndexChanged += delegate
             {
                 if (ActiveView is IEditorView)
@@ -104,7 +113,7 @@ namespace PELTELOR.ElreVia.Core.Host
             {
                 OpenedView opened = _views.FirstOrDefault(v => v.View == value);
                 if (opened != null)
-                    _tabs.SelectedTab = opened.Page;
+                    ((TabControl)opened.Page.Parent).SelectedTab = opened.Page;
             }
         }
 
@@ -137,7 +146,7 @@ namespace PELTELOR.ElreVia.Core.Host
                 opened = Show(view, factoryGuid, instanceData);
             }
             if (bActivate)
-                _tabs.SelectedTab = opened.Page;
+                ((TabControl)opened.Page.Parent).SelectedTab = opened.Page;
             return opened.View;
         }
 
@@ -154,7 +163,9 @@ namespace PELTELOR.ElreVia.Core.Host
             var page = new TabPage(view.Caption ?? string.Empty);
             view.Control.Dock = DockStyle.Fill;
             page.Controls.Add(view.Control);
-            _tabs.TabPages.Add(page);
+            TabControl tabs = !(view is IEditorView) && view.DefaultDockingPosition == DockingPosition.Bottom ? _bottomTabs : _tabs;
+            tabs.TabPages.Add(page);
+            _bottomTabs.Visible = _bottomTabs.TabCount > 0;
             var opened = new OpenedView { View = view, FactoryGuid = factoryGuid, InstanceData = instanceData, Page = page };
             _views.Add(opened);
             if (ViewOpened != null)
@@ -176,13 +187,39 @@ namespace PELTELOR.ElreVia.Core.Host
             if (view is IEditorView)
                 ((IEditorView)view).Save(true);
             // Mono's tab control fails to take the focus of a removed last page: the tabs keep it.
-            if (opened.Page.ContainsFocus)
-                _tabs.Focus();
+            var tabs = (TabControl)opened.Page.Parent;
+            if (opened.Page.ContainsFocus || opened.Page.Contains(ActiveControl))
+                ActiveControl = tabs;
             _views.Remove(opened);
-            _tabs.TabPages.Remove(opened.Page);
+            tabs.TabPages.Remove(opened.Page);
+            _bottomTabs.Visible = _bottomTabs.TabCount > 0;
             opened.Page.Dispose();
             if (ViewClosed != null)
                 ViewClosed(this, new ViewEventArgs(view));
+        }
+
+        /// <summary>The editors of a project close with it.</summary>
+        void OnProjectClosing(object sender, ProjectClosingEventArgs e)
+        {
+            foreach (IEditorView view in GetEditorViews().Where(v => v.Editor.ProjectHandle == e.ProjectHandle).ToList())
+                CloseView(view);
+        }
+
+        /// <summary>The editors of a renamed object show its new name.</summary>
+        void OnObjectRenamed(object sender, ObjectRenamedEventArgs e)
+        {
+            foreach (IEditorView view in GetEditorViews().Where(v => v.Editor.ProjectHandle == e.ProjectHandle && v.Editor.ObjectGuid == e.ObjectGuid))
+                UpdateCaption(view);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && SystemInstances.ObjectMgr != null)
+            {
+                SystemInstances.ObjectMgr.ProjectClosing -= OnProjectClosing;
+                SystemInstances.ObjectMgr.ObjectRenamed -= OnObjectRenamed;
+            }
+            base.Dispose(disposing);
         }
 
         public IView[] GetViews(Guid factoryGuid)
@@ -215,11 +252,14 @@ namespace PELTELOR.ElreVia.Core.Host
                 if (view == null)
                     return null;
                 view.Editor.SetObject(mos.ProjectHandle, mos.ObjectGuid);
+                view.Editor.Reload();
                 if (!RaiseOpening(view))
                     return null;
                 opened = Show(view, factoryGuid, mos.ObjectGuid);
             }
             _tabs.SelectedTab = opened.Page;
+            // An editor opened is in front and has the focus, as in the platform.
+            opened.View.Control.Focus();
             _editorInFront = (IEditorView)opened.View;
             return _editorInFront;
         }
@@ -264,9 +304,10 @@ namespace PELTELOR.ElreVia.Core.Host
             return null;
         }
 
+        /// <summary>A blank placeholder of the icon's size (the objects' composed icons are the platform's).</summary>
         public Image GetComplexIconForObject(IMetaObjectStub mos, bool bSmall)
         {
-            return null;
+            return new Bitmap(bSmall ? 16 : 32, bSmall ? 16 : 32);
         }
 
         public System.Drawing.Icon GetCommonIcon(string stName)
@@ -384,6 +425,19 @@ namespace PELTELOR.ElreVia.Core.Host
 
         bool _bUpdatingItems;
 
+        /// <summary>A command's Enabled; one that throws counts as disabled, so that the others still show theirs.</summary>
+        static bool IsEnabled(ICommand command)
+        {
+            try
+            {
+                return command.Enabled;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         /// <summary>Shows the command's item as the command is now: visible, enabled, its subcommands or text.</summary>
         void UpdateCommandItem(ToolStripItem item, bool bContextMenu)
         {
@@ -391,7 +445,7 @@ namespace PELTELOR.ElreVia.Core.Host
             item.Available = command.IsVisible(bContextMenu);
             if (!item.Available)
                 return;
-            item.Enabled = command.Enabled;
+            item.Enabled = IsEnabled(command);
             var list = command as IListCommand;
             var menu = item as ToolStripMenuItem;
             if (list != null && menu != null)
@@ -447,10 +501,15 @@ namespace PELTELOR.ElreVia.Core.Host
             foreach (Type type in ComponentManager.Singleton.Types.Where(t => typeof(IStatusField).IsAssignableFrom(t) && TypeGuidAttribute.FromType(t) != null))
             {
                 var field = (IStatusField)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(type).Guid);
-                var label = new ToolStripStatusLabel { AutoSize = false, Width = Math.Max(field.Width, 20), ForeColor = field.ForeColor, BackColor = field.BackColor, Visible = field.Visible };
+                var label = new ToolStripStatusLabel { AutoSize = false, Width = Math.Max(field.Width, 20), Visible = field.Visible };
                 var drawn = field as IOwnerDrawnStatusField;
-                if (drawn != null)
+                if (drawn != null) // it draws itself on the bar's background, and is as wide as its first drawing measured
                     label.Paint += (sender, e) => drawn.Draw(e.Graphics, new Rectangle(Point.Empty, label.Size));
+                else
+                {
+                    label.ForeColor = field.ForeColor;
+                    label.BackColor = field.BackColor;
+                }
                 var tip = field as IHasToolTip;
                 if (tip != null)
                     label.MouseHover += delegate { label.ToolTipText = tip.ToolTipText; };
@@ -464,6 +523,11 @@ namespace PELTELOR.ElreVia.Core.Host
                 _statusTimer.Tick += delegate
                 {
                     label.Visible = field.Visible;
+                    if (label.Width != Math.Max(field.Width, 20))
+                    {
+                        label.Width = Math.Max(field.Width, 20);
+                        _status.Invalidate();
+                    }
                     if (text != null)
                         label.Text = text.Text;
                     if (drawn != null && drawn.NeedsRedraw)
@@ -472,6 +536,13 @@ namespace PELTELOR.ElreVia.Core.Host
                 _status.Items.Add(label);
             }
             _statusTimer.Start();
+        }
+
+        /// <summary>The status fields are no longer updated once the frame is closed (its pages go).</summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            _statusTimer.Stop();
+            base.OnFormClosed(e);
         }
 
         /// <summary>Opens the views that the perspective initializers name, then one view of every view factory.</summary>
