@@ -78,6 +78,25 @@ namespace Tests.P071
         }
 
         [Fact]
+        public void ThePlaceholderThatTheAddCommandAddsIsKeptThroughSaveAndOpen()
+        {
+            Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);
+            _project = SystemInstances.Engine.Projects.CreateProject(Folder, "Test.project", new Guid[0]);
+            Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new LibManObject(), "Library Manager", -1);
+            _frame = new Frame();
+            SystemInstances.Engine.Frame = _frame;
+            _frame.Show();
+            _frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, guid), Guid.Empty, null);
+            Run("libman", "add", "AddPlaceholderInfo", "Ph", "Util, 1.0.0.0 (Acme)", "", "Ph");
+            _project.Save();
+            _project.Close();
+
+            _project = SystemInstances.Engine.Projects.OpenProject(Path.Combine(Folder, "Test.project"));
+            var libMan = (ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object;
+            Assert.Equal("Ph", ((IPlaceholderLibManItem)libMan[0]).PlaceholderName);
+        }
+
+        [Fact]
         public void TheEditorTakesBackTheLibraryItAdded()
         {
             Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);

@@ -9,6 +9,7 @@ namespace PELTELOR.ElreVia.Core
     {
         public LibManItemEventArgs(ILibManItem item)
         {
+            Item = item;
         }
         public ILibManItem Item { get; set; }
     }
