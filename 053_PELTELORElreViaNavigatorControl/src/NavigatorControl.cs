@@ -76,7 +76,9 @@ namespace PELTELOR.ElreVia.NavigatorControl
 			_sortByTypeButton.CheckedChanged += delegate { SortByType = _sortByTypeButton.Checked; };
 			_sortAscendingButton = new ToolStripButton(Strings.SortAscending) { CheckOnClick = true };
 			_sortAscendingButton.CheckedChanged += delegate { SortAscending = _sortAscendingButton.Checked; };
-			_tools = new ToolStrip(_sortByTypeButton, _sortAscendingButton);
+			// Items added to the strip, not handed to its constructor: Mono's constructor shows none.
+			_tools = new ToolStrip();
+			_tools.Items.AddRange(new ToolStripItem[] { _sortByTypeButton, _sortAscendingButton });
 			_tools.Dock = DockStyle.Top;
 			_tools.GripStyle = ToolStripGripStyle.Hidden;
 			_tools.Visible = false;
