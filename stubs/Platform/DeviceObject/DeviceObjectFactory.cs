@@ -151,9 +151,10 @@ namespace PELTELOR.ElreVia.DeviceObject
             XElement device = XElement.Parse(Describe(description));
             // The stored description's attributes (e.g. allows-direct-communication) go with the device.
             var stored = repository as PELTELOR.ElreVia.Core.Device.IDeviceRepository2;
+            XElement target = device.DescendantsAndSelf().First(e => e.Name.LocalName == "Device");
             using (System.Xml.XmlReader reader = stored == null ? null : stored.GetXmlDeviceDescription(identification))
-                if (reader != null)
-                    device.Element("Device").Add(XElement.Load(reader).Descendants().Where(e => e.Name.LocalName == "Attributes" && e.Parent.Name.LocalName == "Device").Take(1));
+                if (reader != null && !target.Elements().Any(e => e.Name.LocalName == "Attributes"))
+                    target.Add(XElement.Load(reader).Descendants().Where(e => e.Name.LocalName == "Attributes" && e.Parent.Name.LocalName == "Device").Take(1));
             return GenericDeviceObject.FromDescriptionText(device.ToString(), FolderOf(description));
         }
 
