@@ -148,7 +148,14 @@ namespace PELTELOR.ElreVia.DeviceObject
             IDeviceDescription description = repository == null ? null : repository.GetDevice(identification);
             if (description == null)
                 throw new ArgumentException(string.Format("No device description {0} {1} {2} is installed.", identification.Type, identification.Id, identification.Version));
-            return GenericDeviceObject.FromDescriptionText(Describe(description), FolderOf(description));
+            XElement device = XElement.Parse(Describe(description));
+            // The stored description's attributes (e.g. allows-direct-communication) go with the device.
+            var stored = repository as PELTELOR.ElreVia.Core.Device.IDeviceRepository2;
+            XElement target = device.DescendantsAndSelf().First(e => e.Name.LocalName == "Device");
+            using (System.Xml.XmlReader reader = stored == null ? null : stored.GetXmlDeviceDescription(identification))
+                if (reader != null && !target.Elements().Any(e => e.Name.LocalName == "Attributes"))
+                    target.Add(XElement.Load(reader).Descendants().Where(e => e.Name.LocalName == "Attributes" && e.Parent.Name.LocalName == "Device").Take(1));
+            return GenericDeviceObject.FromDescriptionText(device.ToString(), FolderOf(description));
         }
 
         /// <summary>The folder of the description's file in the repository, where its additional files lie (null without any).</summary>
