@@ -464,10 +464,25 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return (SystemInstances.MessageStorage.GetMessages(new PELTELOR.ElreVia.Core.LanguageModel.Compiler.CompilerMessageCategory()) ?? new PELTELOR.ElreVia.Core.Messages.IMessage[0]).ToArray();
         }
 
+        /// <summary>
+        /// The statement on the line of the object's structured text that the position (line id and
+        /// column) names, with the context that holds the object; null where the line holds none.
+        /// </summary>
         public IExprement FindExpressionAtSourcePosition(ISourcePosition position, object expression, out IPreCompileContext context)
         {
             context = null;
-            return null;
+            IMetaObject mo = ProjectOf(position.ObjectGuid) == null ? null : SystemInstances.ObjectMgr.GetObjectToRead(position.ProjectHandle, position.ObjectGuid);
+            var st = mo == null ? null : (mo.Object.EmbeddedObjects ?? new IEmbeddedObject[0]).OfType<PELTELOR.ElreVia.STObject.ISTImplementationObject>().FirstOrDefault();
+            long lineId;
+            short column;
+            PELTELOR.ElreVia.Utilities.PositionHelper.SplitPosition(position.PositionCombination, out lineId, out column);
+            int line = st == null ? -1 : st.TextDocument.FindLineById(lineId);
+            ISequenceStatement statements = line < 0 ? null : new Parser(new Scanner(st.TextDocument.GetLineText(line), false, false)).ParseStatement();
+            IStatement statement = statements == null ? null : ((SequenceStatement)statements).Statements.FirstOrDefault();
+            if (statement == null)
+                return null;
+            context = ContextOf(position.ObjectGuid);
+            return statement;
         }
 
         public bool IsExcludedFromBuild(object projectHandle, object objectGuid)
@@ -522,7 +537,11 @@ namespace PELTELOR.ElreVia.LanguageModelManager
 
         object ILanguageModelManager21.CreateTypifier(Guid applicationGuid, int nScope, bool arg2, bool arg3) { return new PELTELOR.ElreVia.Core.LanguageModel.Compiler.ExpressionTypifier(); }
 
-        IExprement ILanguageModelManager21.FindExpressionAtSourcePosition(object position, object expression, out IPreCompileContext context) { context = null; return null; }
+        IExprement ILanguageModelManager21.FindExpressionAtSourcePosition(object position, object expression, out IPreCompileContext context)
+        {
+            context = null;
+            return position is ISourcePosition ? FindExpressionAtSourcePosition((ISourcePosition)position, expression, out context) : null;
+        }
 
         /// <summary>The signatures of that name as the calling object sees them: its own context's first, then any other's.</summary>
         ISignature[] ILanguageModelManager21.FindSignaturesByName(int nProjectHandle, Guid applicationGuid, Guid callingObjectGuid, string stName)

@@ -82,8 +82,11 @@ namespace PELTELOR.ElreVia.POUEditor
                 SystemInstances.ObjectMgr.SetObject(mo, bCommit, this);
         }
 
+        /// <summary>The object as the editor holds it: the one its parts change, while held, else the stored one.</summary>
         public IMetaObject GetObjectToRead()
         {
+            if (_objectToModify != null && SystemInstances.ObjectMgr.IsObjectToModify(_objectToModify))
+                return _objectToModify;
             return SystemInstances.ObjectMgr.GetObjectToRead(_nProjectHandle, _objectGuid);
         }
 

@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.STObject
         {
             var editor = new POUEditor.POUEditor();
             var text = (IIECTextEditor)ComponentManager.Singleton.CreateInstance(IECTextEditorGuid);
-            text.Initialize(editor, null, null, new BodyText(), MonitoringMode.InlineMonitoring, false);
+            text.Initialize(editor, null, null, new BodyText(), MonitoringMode.InlineMonitoring, true);
             editor.Initialize(text);
             return editor;
         }

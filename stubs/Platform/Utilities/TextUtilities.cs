@@ -5,14 +5,16 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public class TextUtilities
     {
+        /// <summary>The number of white space characters that begin the line.</summary>
         public static int GetLeadingWhitespace(string line)
         {
-            throw new NotImplementedException();
+            return line.Length - line.TrimStart().Length;
         }
 
+        /// <summary>The number of white space characters that end the line behind its leading ones.</summary>
         public static int GetTrailingWhitespace(string line)
         {
-            throw new NotImplementedException();
+            return line.TrimStart().Length - line.Trim().Length;
         }
 
         /// <summary>As FindWordStart, with the characters of stWordChars counted as word characters too.</summary>

@@ -2,6 +2,7 @@
 // The text area shows the lines, the selection and the caret; typing, the caret keys and the mouse
 // edit and select, and the standard edit operations (select all, copy, cut, paste, delete, undo,
 // redo; also as Ctrl+A, C, X, V, Z, Y) work on the selection through the clipboard and the buffer.
+// A line the user edits is committed (LineChangeCommitted) when the caret leaves it.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -37,8 +38,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
             if (handler != null)
                 handler(this, new ContentChangedEventArgs { Offset = offset, Length = length });
-            if (LineChangeCommitted != null)
-                LineChangeCommitted(this, new LineChangeCommittedEventArgs { Line = Buffer.FindLineByOffset(offset) });
             TextArea.Invalidate();
         }
 
@@ -56,6 +55,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         /// <summary>Where the selection that the caret keys and the mouse extend begins.</summary>
         private int _anchor;
+
+        /// <summary>The line the user edits: its change is committed when the caret leaves it (-1: none).</summary>
+        private int _changedLine = -1;
 
         public IIntelliSense IntelliSense { get; set; }
 
@@ -232,6 +234,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 Buffer.EndCompoundAction();
             }
             int caret = start + Math.Max(0, Buffer.Length - length + end - start);
+            if (_changedLine < 0)
+                _changedLine = Buffer.FindLineByOffset(start);
             Select(caret, caret);
         }
 
@@ -391,6 +395,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
             CaretPosition = offset;
             CaretLine = Buffer.FindLineByOffset(offset);
+            int changed = _changedLine;
+            if (changed >= 0 && changed != CaretLine)
+            {
+                _changedLine = -1;
+                if (LineChangeCommitted != null)
+                    LineChangeCommitted(this, new LineChangeCommittedEventArgs { Line = changed });
+            }
             TextArea.Invalidate();
             if (CaretUpdate != null)
                 CaretUpdate(this, EventArgs.Empty);

@@ -1,5 +1,5 @@
-// Stand-in for the platform's editor manager: the open editors of objects. The frame stand-in opens
-// none, so the list holds what the parts add; saving asks each editor to store its object.
+// Stand-in for the platform's editor manager: the open editors of objects, those the parts add and
+// those open in the frame; saving asks each editor to store its object.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,9 +11,11 @@ namespace PELTELOR.ElreVia.Core.Host
     {
         readonly List<IEditor> _editors = new List<IEditor>();
 
+        /// <summary>The editors the parts added and those of the views open in the frame.</summary>
         public IEditor[] GetEditors()
         {
-            return _editors.ToArray();
+            Views.IFrame frame = SystemInstances.Engine.Frame;
+            return _editors.Concat(frame == null ? new IEditor[0] : frame.GetEditorViews().Select(v => v.Editor)).Distinct().ToArray();
         }
 
         public IEditor[] GetEditors(int projectHandle, Guid objectId)

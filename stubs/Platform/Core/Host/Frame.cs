@@ -48,6 +48,7 @@ namespace PELTELOR.ElreVia.Core.Host
             {
                 SystemInstances.ObjectMgr.ProjectClosing += OnProjectClosing;
                 SystemInstances.ObjectMgr.ObjectRenamed += OnObjectRenamed;
+                SystemInstances.ObjectMgr.ObjectModified += OnObjectModified;
             }
             _tabs.SelectedIndexChanged += delegate
             {
@@ -212,12 +213,20 @@ namespace PELTELOR.ElreVia.Core.Host
                 UpdateCaption(view);
         }
 
+        /// <summary>The other editors of an object changed elsewhere (a declaration added by 002) show the change.</summary>
+        void OnObjectModified(object sender, ObjectModifiedEventArgs e)
+        {
+            foreach (IEditorView view in GetEditorViews().Where(v => v.Editor.ProjectHandle == e.ProjectHandle && v.Editor.ObjectGuid == e.ObjectGuid && v.Editor != e.Editor).ToList())
+                view.Editor.Reload();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && SystemInstances.ObjectMgr != null)
             {
                 SystemInstances.ObjectMgr.ProjectClosing -= OnProjectClosing;
                 SystemInstances.ObjectMgr.ObjectRenamed -= OnObjectRenamed;
+                SystemInstances.ObjectMgr.ObjectModified -= OnObjectModified;
             }
             base.Dispose(disposing);
         }
