@@ -27,7 +27,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             };
             Buffer.Inserted = (offset, length) => OnContentChanged(ContentInserted, offset, length);
             Buffer.Removed = (offset, length) => OnContentChanged(ContentRemoved, offset, length);
-            TextArea = new TextArea { Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericMonospace, 9f) };
+            TextArea = new TextArea { Dock = DockStyle.Fill };
             var margin = new MarginArea { Dock = DockStyle.Left, Width = 20 };
             MarginArea = margin;
             Controls.Add(TextArea);
@@ -74,21 +74,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
         /// <summary>The text of the selection; set, it replaces the selection, or goes in at the caret.</summary>
         public string SelectedText
         {
-            get { return Selection != null && Selection.Length > 0 ? Buffer.GetText(Selection[0].Start, Selection[0].End - Selection[0].Start) : string.Empty; }
-            set
+            get
             {
-                if (string.IsNullOrEmpty(value) && (Selection == null || Selection.Length == 0))
-                    return;
-                int offset = Math.Min(CaretPosition, Buffer.Length);
-                if (Selection != null && Selection.Length > 0)
-                {
-                    offset = Selection[0].Start;
-                    Buffer.Remove(offset, Selection[0].End - offset);
-                    SetSelection(null);
-                }
-                Buffer.Insert(offset, value);
-                MoveCaretPosition(offset + (value ?? string.Empty).Replace("\r\n", "\n").Length);
+                int start, end;
+                GetSelectionRange(out start, out end);
+                return Buffer.GetText(start, end - start);
             }
+            set { ReplaceSelection(value ?? string.Empty); }
         }
 
         public bool PaintReadOnlyState { get; set; }
@@ -142,13 +134,6 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public event EventHandler<LineChangeCommittedEventArgs> LineChangeCommitted;
 
         public event CancelEventHandler ContentModifying;
-
-
-
-
-
-
-
 
         public bool CanSelectAll
         {
@@ -448,9 +433,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public void Copy()
         {
-            int start, end;
-            GetSelectionRange(out start, out end);
-            Clipboard.SetText(Buffer.GetText(start, end - start));
+            Clipboard.SetText(SelectedText);
         }
 
         public void Cut()

@@ -144,13 +144,8 @@ namespace PELTELOR.ElreVia.Core.Host
             manager.GetUndoManager(Handle).Clear();
         }
 
-        /// <summary>Closes the editors of the project's objects in the frame, then the project.</summary>
         public bool Close()
         {
-            Views.IFrame frame = SystemInstances.Engine == null ? null : SystemInstances.Engine.Frame;
-            if (frame != null)
-                foreach (Views.IEditorView view in frame.GetEditorViews().Where(v => v.Editor != null && v.Editor.ProjectHandle == Handle))
-                    frame.CloseView(view);
             ProjectFile.Close(this);
             _owner.Remove(this);
             return true;
