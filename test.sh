@@ -21,5 +21,6 @@ set -e
 line=$(grep -E "Total: [0-9]+" tests/bin/results.txt | tail -1)
 num() { echo "$line" | sed -E "s/.*$1: ([0-9]+).*/\1/"; }
 total=$(num Total); failed=$(num Failed); errors=$(num Errors); skipped=$(num Skipped)
+grep -F "[FAIL]" tests/bin/results.txt || true
 echo "$((total - failed - errors - skipped)) passed, $((failed + errors)) failed"
 [ "$((failed + errors))" = 0 ] && [ "$total" -gt 0 ]

@@ -32,11 +32,16 @@ namespace Tests.P028
                 {
                     SystemInstances.Engine.Initialize();
                     s_repository = (DeviceRepository)ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>();
-                    // Another test may have asked it first (each device adapter of the protocol
-                    // parts does): its sources are read again, under Root.
-                    typeof(DeviceRepository).GetField("_bIsInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(s_repository, false);
-                    WithRoot(() => s_repository.Sources.GetType());
                     AppDomain.CurrentDomain.ProcessExit += delegate { Directory.Delete(Root, true); };
+                }
+                // Another test may have asked it first (each device adapter of the protocol parts
+                // does), or it read its sources again outside Root: they are read again, under
+                // Root. Its cache file is written at once: a source with device folders and no
+                // cache file makes it read its sources again, under whatever root is set then.
+                if (!new Uri(s_repository.Sources[0].LocationUrl).LocalPath.StartsWith(Root, StringComparison.Ordinal))
+                {
+                    typeof(DeviceRepository).GetField("_bIsInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(s_repository, false);
+                    WithRoot(() => { s_repository.Sources.GetType(); s_repository.SaveDeviceCache(); });
                 }
                 return s_repository;
             }
