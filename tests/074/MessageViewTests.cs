@@ -20,6 +20,12 @@ namespace Tests.P074
             public string Text { get { return "Test"; } }
         }
 
+        [PELTELOR.ElreVia.Core.Components.TypeGuid("{5B7D9FA1-3E4F-4C6B-9D1E-4A6C8E0B2D3F}")]
+        class CountedCategory : IMessageCategory
+        {
+            public string Text { get { return "Counted"; } }
+        }
+
         class Message : IMessage
         {
             public string Text { get; set; }
@@ -94,6 +100,29 @@ namespace Tests.P074
             Run("messages", "prev");
             Assert.Same(list.Nodes[2], list.FocusedNode);
             Assert.Equal(1, list.SelectedNodes.Count);
+        }
+
+        [Fact]
+        public void TheViewCountsTheSeveritiesThatTheHostWrites()
+        {
+            Directory.CreateDirectory(_folder);
+            _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
+            _frame = new Frame();
+            SystemInstances.Engine.Frame = _frame;
+            _frame.Show();
+
+            Run("view", "messages");
+            TreeTableView list = ((MessageView)_frame.GetViews().Single(v => v is MessageView)).Controls.OfType<TreeTableView>().Single();
+            var category = new CountedCategory();
+            foreach (Severity severity in new[] { Severity.FatalError, Severity.Error, Severity.Warning, Severity.Information })
+                SystemInstances.MessageStorage.AddMessage(category, new Message { Text = severity.ToString(), Severity = severity, ProjectHandle = _project.Handle });
+            for (int i = 0; i < 40 && list.Nodes.Count < 4; i++)
+            {
+                System.Threading.Thread.Sleep(50);
+                System.Windows.Forms.Application.DoEvents();
+            }
+            var model = (MessageListModel)list.Model;
+            Assert.Equal(new[] { 2, 1, 1 }, new[] { model.ErrorCount, model.WarningCount, model.MessageCount });
         }
 
         [Fact]
