@@ -5,6 +5,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public class ConsistencyCheckResultSeverity
     {
-        public static Severity Feedback { get; set; }
+        /// <summary>The least severe finding that refuses an input action (114's factories).</summary>
+        public const Severity Feedback = Severity.Error;
     }
 }
