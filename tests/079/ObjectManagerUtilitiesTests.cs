@@ -97,6 +97,19 @@ namespace Tests.P079
             Assert.Single(lines);
         }
 
+        /// <summary>057's save as asks for the types that the chosen profile lacks before it opens the profile extension dialog.</summary>
+        [Fact]
+        public void TheTypesOfAPlugInThatAProfileLacksAreUnserializable()
+        {
+            Guid textList = TypeGuidAttribute.FromType(typeof(PELTELOR.ElreVia.TextList.TextListObject)).Guid;
+            _om.AddObject(H, Guid.Empty, Guid.NewGuid(), (IObject)ComponentManager.Singleton.CreateInstance(textList), "Texts", -1);
+            var profile = new Profile();
+            profile.SetVersionConstraint(new Guid("{56184F7C-712C-49ca-B23C-CB85F35E8C54}"), new NewestVersionConstraint());
+            Assert.Equal(new[] { textList }, _om.GetUnserializableTypes(H, profile));
+            profile.SetVersionConstraint(PlugInGuidAttribute.FromAssembly(typeof(PELTELOR.ElreVia.TextList.TextListObject).Assembly).Guid, new NewestVersionConstraint());
+            Assert.Empty(_om.GetUnserializableTypes(H, profile));
+        }
+
         [Fact]
         public void TheProfileExtensionDialogChecksItsArgumentsAndTellsTheChoice()
         {

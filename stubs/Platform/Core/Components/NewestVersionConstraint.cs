@@ -5,6 +5,7 @@ using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
+    [Serializable]
     public class NewestVersionConstraint : VersionConstraint
     {
         internal const string Text = "newest";

@@ -5,6 +5,7 @@ using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
+    [Serializable]
     public class OldestAfterVersionConstraint : VersionConstraint
     {
         internal const string Prefix = ">=";

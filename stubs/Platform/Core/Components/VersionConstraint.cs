@@ -6,6 +6,7 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
+    [Serializable]
     public abstract class VersionConstraint : IVersionConstraint
     {
         /// <summary>The version among these that the constraint takes, or null.</summary>

@@ -25,6 +25,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         readonly BinaryWriter _writer;
         readonly SharedDataStorage _storage;
 
+        /// <summary>The profile the archive is written for: a profile that names plug-ins takes those only (one that names none takes all).</summary>
+        internal Profile Profile { get; set; }
+
         internal ArchiveValueWriter(Stream stream, ISharedDataStorage storage)
         {
             _writer = new BinaryWriter(stream, Encoding.UTF8);
@@ -178,6 +181,10 @@ namespace PELTELOR.ElreVia.Core.Objects
                 obj2.BeforeSerialize((IArchiveVersionInfo)null);
             else
                 obj.BeforeSerialize();
+            PlugInGuidAttribute plugIn = PlugInGuidAttribute.FromAssembly(obj.GetType().Assembly);
+            TypeGuidAttribute typeGuid = TypeGuidAttribute.FromType(obj.GetType());
+            if (Profile != null && plugIn != null && typeGuid != null && Profile.GetEntries().Length > 0 && Profile.GetVersionConstraint(plugIn.Guid) == null)
+                throw new TypeNotSerializableException("The profile does not take the plug-in of " + obj.GetType().FullName + ".") { TypeGuid = typeGuid.Guid };
             Tag(ArchiveTag.Archivable);
             WriteType(obj.GetType());
             string[] names = obj.SerializableValueNames ?? new string[0];

@@ -41,9 +41,14 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public void Save(IArchivable obj, ISharedDataStorage sharedDataStorage)
         {
+            Save(obj, sharedDataStorage, (Profile)null);
+        }
+
+        void Save(IArchivable obj, ISharedDataStorage sharedDataStorage, Profile profile)
+        {
             if (_stream == null)
                 throw new InvalidOperationException("The archive writer has not been initialized.");
-            new ArchiveValueWriter(_stream, sharedDataStorage).WriteRoot(obj);
+            new ArchiveValueWriter(_stream, sharedDataStorage) { Profile = profile }.WriteRoot(obj);
             if (_bOwnsStream)
             {
                 _stream.Close();
@@ -51,15 +56,15 @@ namespace PELTELOR.ElreVia.Core.Objects
             }
         }
 
-        /// <summary>Every object is written in the running version's format, whatever the profile.</summary>
+        /// <summary>Every object is written in the running version's format; an object of a plug-in that the profile does not take is refused.</summary>
         public void Save(IArchivable2 obj, Profile profile, IArchiveReporter reporter)
         {
-            Save(obj, (ISharedDataStorage)null);
+            Save(obj, null, profile);
         }
 
         public void Save(IArchivable2 obj, ISharedDataStorage sharedDataStorage, Profile profile, IArchiveReporter reporter)
         {
-            Save(obj, sharedDataStorage);
+            Save(obj, sharedDataStorage, profile);
         }
     }
 }
