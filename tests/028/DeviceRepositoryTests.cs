@@ -15,9 +15,8 @@ using Xunit;
 namespace Tests.P028
 {
     /// <summary>
-    /// The device repository of the test process: the host's system instance, initialized once
-    /// with the component manager's root folder pointed at a temporary folder (put back after), so
-    /// that its system source is ROOT/Devices there.
+    /// The device repository of the test process: the host's system instance, whose system source
+    /// is ROOT/Devices in a temporary folder (the OEM customization's location of it).
     /// </summary>
     static class Repository
     {
@@ -31,41 +30,42 @@ namespace Tests.P028
                 if (s_repository == null)
                 {
                     SystemInstances.Engine.Initialize();
+                    // The system source is ROOT/Devices whatever root is set when the repository
+                    // reads its sources again (it does when its cache file changes or is missing).
+                    var engine = (PELTELOR.ElreVia.Core.Host.Engine)SystemInstances.Engine;
+                    engine.OEMCustomization = new RootLocation(engine.OEMCustomization);
                     s_repository = (DeviceRepository)ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>();
-                    AppDomain.CurrentDomain.ProcessExit += delegate { Directory.Delete(Root, true); };
-                }
-                // Another test may have asked it first (each device adapter of the protocol parts
-                // does), or it read its sources again outside Root: they are read again, under
-                // Root. Its cache file is written at once: a source with device folders and no
-                // cache file makes it read its sources again, under whatever root is set then.
-                if (!new Uri(s_repository.Sources[0].LocationUrl).LocalPath.StartsWith(Root, StringComparison.Ordinal))
-                {
+                    // Another test may have asked it first (each device adapter of the protocol
+                    // parts does): its sources are read again, under Root.
                     typeof(DeviceRepository).GetField("_bIsInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(s_repository, false);
-                    WithRoot(() => { s_repository.Sources.GetType(); s_repository.SaveDeviceCache(); });
+                    s_repository.Sources.GetType();
+                    AppDomain.CurrentDomain.ProcessExit += delegate { Directory.Delete(Root, true); };
                 }
                 return s_repository;
             }
+        }
+
+        /// <summary>The engine's OEM customization with the system repository's location at ROOT/Devices.</summary>
+        public class RootLocation : PELTELOR.ElreVia.Core.IOEMCustomization
+        {
+            public readonly PELTELOR.ElreVia.Core.IOEMCustomization Inner;
+
+            public RootLocation(PELTELOR.ElreVia.Core.IOEMCustomization inner) { Inner = inner; }
+
+            static bool IsLocation(string stSection, string stKey) { return stSection == "DeviceRepository" && stKey == "SystemRepositoryLocation"; }
+
+            public bool HasValue(string stSection, string stKey) { return IsLocation(stSection, stKey) || Inner.HasValue(stSection, stKey); }
+            public object GetValue(string stSection, string stKey) { return IsLocation(stSection, stKey) ? Path.Combine(Root, "Devices") : Inner.GetValue(stSection, stKey); }
+            public string GetStringValue(string stSection, string stKey) { return IsLocation(stSection, stKey) ? Path.Combine(Root, "Devices") : Inner.GetStringValue(stSection, stKey); }
+            public bool GetBoolValue(string stSection, string stKey) { return Inner.GetBoolValue(stSection, stKey); }
+            public int? GetIntValue(string stSection, string stKey) { return Inner.GetIntValue(stSection, stKey); }
+            public string ProductPathComponent { get { return Inner.ProductPathComponent; } }
         }
 
         /// <summary>The folder of the system source.</summary>
         public static string Devices
         {
             get { return new Uri(Instance.Sources[0].LocationUrl).LocalPath; }
-        }
-
-        /// <summary>Runs the action with the component manager's root folder at Root.</summary>
-        public static void WithRoot(Action action)
-        {
-            string stOld = ComponentManager.Singleton.RootFolder;
-            ComponentManager.Singleton.RootFolder = Root;
-            try
-            {
-                action();
-            }
-            finally
-            {
-                ComponentManager.Singleton.RootFolder = stOld;
-            }
         }
 
         /// <summary>A device description file (type 4096) in the folder, naming an icon beside it.</summary>
@@ -131,7 +131,7 @@ namespace Tests.P028
 
             // Another repository reads the devices from the cache file of the source.
             var other = new DeviceRepository();
-            Repository.WithRoot(() => other.Sources.GetType());
+            other.Sources.GetType();
             IDeviceDescription cached = other.GetDevice(_repository.CreateDeviceIdentification(4096, "A 1/x", "1.2.0.0"));
             Assert.Equal("Device A", cached.DeviceInfo.Name);
             Assert.Equal("Vendor", cached.DeviceInfo.Vendor);
@@ -207,6 +207,8 @@ namespace Tests.P028
             Directory.CreateDirectory(Path.Combine(stRoot, "Settings"));
             string stOld = ComponentManager.Singleton.RootFolder;
             ComponentManager.Singleton.RootFolder = stRoot;
+            var engine = (PELTELOR.ElreVia.Core.Host.Engine)SystemInstances.Engine;
+            engine.OEMCustomization = ((Repository.RootLocation)engine.OEMCustomization).Inner;
             try
             {
                 var plain = new DeviceRepository();
@@ -217,6 +219,7 @@ namespace Tests.P028
             finally
             {
                 ComponentManager.Singleton.RootFolder = stOld;
+                engine.OEMCustomization = new Repository.RootLocation(engine.OEMCustomization);
             }
         }
 
