@@ -86,9 +86,10 @@ namespace PELTELOR.ElreVia.DeviceObject
             }
         }
 
+        /// <summary>The InterfaceName of the connector's description, else its interface.</summary>
         public string VisibleInterfaceName
         {
-            get { return _stInterface; }
+            get { return (Device == null ? null : Device.InterfaceName(_nConnectorId)) ?? _stInterface; }
         }
 
         public string Interface
@@ -131,7 +132,7 @@ namespace PELTELOR.ElreVia.DeviceObject
             if (Device == null || Device.MetaObject == null || Device.MetaObject.ParentObjectGuid == Guid.Empty)
                 return null;
             IMetaObject parent = SystemInstances.ObjectMgr.GetObjectToRead(Device.MetaObject.ProjectHandle, Device.MetaObject.ParentObjectGuid);
-            return parent == null ? null : parent.Object as IDeviceObject;
+            return parent == null ? null : parent.Object as IDeviceObject ?? (parent.Object is IExplicitConnector ? ((IExplicitConnector)parent.Object).GetDeviceObject() : null);
         }
 
         /// <summary>

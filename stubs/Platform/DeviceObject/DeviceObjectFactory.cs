@@ -166,10 +166,16 @@ namespace PELTELOR.ElreVia.DeviceObject
                 .Where(f => f != null && f.GetFilePath != null).Select(f => System.IO.Path.GetDirectoryName(f.GetFilePath)).FirstOrDefault();
         }
 
-        /// <summary>A device at the top of the project is a controller: it gets its PLC logic node.</summary>
+        /// <summary>
+        /// The device's explicit connectors stand below it as objects of their own; a device at the
+        /// top of the project is a controller: it gets its PLC logic node.
+        /// </summary>
         public void ObjectCreated(int nProjectHandle, Guid guidNewObj)
         {
             IMetaObjectStub device = SystemInstances.ObjectMgr.GetMetaObjectStub(nProjectHandle, guidNewObj);
+            if (!device.SubObjectGuids.Any(g => typeof(IExplicitConnector).IsAssignableFrom(SystemInstances.ObjectMgr.GetMetaObjectStub(nProjectHandle, g).ObjectType)))
+                foreach (IConnector connector in ((IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(nProjectHandle, guidNewObj).Object).Connectors.Cast<IConnector>().Where(c => c.IsExplicit))
+                    SystemInstances.ObjectMgr.AddObject(nProjectHandle, guidNewObj, Guid.NewGuid(), new ExplicitConnector(connector.ConnectorId), connector.VisibleInterfaceName, -1);
             if (device.ParentObjectGuid != Guid.Empty || device.SubObjectGuids.Any(g => typeof(IPlcLogicObject).IsAssignableFrom(SystemInstances.ObjectMgr.GetMetaObjectStub(nProjectHandle, g).ObjectType)))
                 return;
             var plcLogic = (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{40b404f9-e5dc-42c6-907f-c89f4a517386}"));
@@ -178,7 +184,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public bool AcceptsParentObject(IObject objPar)
         {
-            return objPar == null || objPar is IDeviceObject;
+            return objPar == null || objPar is IDeviceObject || objPar is IExplicitConnector;
         }
 
         /// <summary>

@@ -202,7 +202,18 @@ namespace PELTELOR.ElreVia.DeviceObject
         /// <summary>The DriverInfo element of the description's connector (null: none).</summary>
         internal XElement DriverInfoElement(int nConnectorId)
         {
-            return Element(Elements(DeviceElement, "Connector").FirstOrDefault(c => Attribute(c, "connectorId", "0") == nConnectorId.ToString()), "DriverInfo");
+            return Element(ConnectorElement(nConnectorId), "DriverInfo");
+        }
+
+        /// <summary>The InterfaceName of the description's connector (null: none).</summary>
+        internal string InterfaceName(int nConnectorId)
+        {
+            return Text(ConnectorElement(nConnectorId), "InterfaceName");
+        }
+
+        private XElement ConnectorElement(int nConnectorId)
+        {
+            return Elements(DeviceElement, "Connector").FirstOrDefault(c => Attribute(c, "connectorId", "0") == nConnectorId.ToString());
         }
 
         /// <summary>
