@@ -20,9 +20,10 @@ namespace Tests.P023
         {
             SystemInstances.Engine.Initialize();
             var host = Tests.P089.Fake.Of<PELTELOR.ElreVia.DeviceObject.IDeviceObject>("DeviceIdentification", new PELTELOR.ElreVia.DeviceObject.DeviceIdentificationData(4096, "Test", "1.0.0.0"));
-            var project = new EL6900Project(new Control(), Guid.NewGuid(), host);
-            typeof(EL6900Project).GetField("_stUser", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(project, "Operator");
-            typeof(EL6900Project).GetField("_byIndexPasswordToChange", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(project, (byte)2);
+            // The safety page's project helper, as its Reload creates it for an EL6900.
+            var project = new EL69xxProject(new Control(), Guid.NewGuid(), host, EL69xx.EL6900);
+            typeof(EL69xxProject).GetField("_stUser", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(project, "Operator");
+            typeof(EL69xxProject).GetField("_byIndexPasswordToChange", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(project, (byte)2);
             bool bOkWhileDiffering = true;
             var timer = new Timer { Interval = 50 };
             timer.Tick += delegate
@@ -41,12 +42,12 @@ namespace Tests.P023
                 ok.PerformClick();
             };
             timer.Start();
-            typeof(EL6900Project).GetMethod("ChangePasswordLoginFinished", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(project, new object[] { null });
+            typeof(EL69xxProject).GetMethod("ChangePasswordLoginFinished", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(project, new object[] { null });
             timer.Dispose();
-            ((Timer)typeof(EL6900Project).GetField("_DownloadTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(project)).Stop();
+            ((Timer)typeof(EL69xxProject).GetField("_DownloadTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(project)).Stop();
 
             Assert.False(bOkWhileDiffering);
-            var record = ((IEnumerable<object>)typeof(EL6900Project).GetField("_liDownData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(project)).Cast<TwinCATSafetyData>().Single();
+            var record = ((IEnumerable<object>)typeof(EL69xxProject).GetField("_liDownData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(project)).Cast<TwinCATSafetyData>().Single();
             Assert.Equal(3, record.bySubIndex);
             Assert.Equal("Operator", Encoding.ASCII.GetString(record.byData, 0, 8));
             Assert.Equal(MD5.Create().ComputeHash(Encoding.Default.GetBytes("Secret")), record.byData.Skip(16).Take(16));
