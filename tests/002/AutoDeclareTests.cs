@@ -3,6 +3,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.AutoDeclare;
+using PELTELOR.ElreVia.CFCEditor;
+using PELTELOR.ElreVia.CFCObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.ComponentModel;
 using PELTELOR.ElreVia.Core.Components;
@@ -94,6 +96,32 @@ namespace Tests.P002
         }
 
         [Fact]
+        public void ALineLeftInTheSTEditorOfAPOUInTheFrameDeclaresItsUnknownName()
+        {
+            using (var project = new TestProject())
+            using (var frame = new Frame())
+            {
+                Guid pou = project.AddPOU(project.AddApplication(), "P", "PROGRAM P\nVAR\n\tx : INT;\nEND_VAR\n", "");
+                SystemInstances.Engine.Frame = frame;
+                try
+                {
+                    frame.Show();
+                    var view = (PELTELOR.ElreVia.POUEditor.POUEditor)frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, pou), Guid.Empty, null);
+                    var text = ((PELTELOR.ElreVia.IECTextEditor.IECTextEditor)view.ImplementationEditorView).SynEdControl;
+                    text.SelectedText = "x := y;";
+                    // Enter takes the caret to the next line: the line is committed.
+                    Answer<AutoDeclareDialog>(() => text.SelectedText = "\n", dialog => dialog.AcceptButton.PerformClick());
+                    Assert.Matches(@"\by\s*:", Declaration(pou));
+                    Assert.Contains("x : INT;", Declaration(pou));
+                }
+                finally
+                {
+                    SystemInstances.Engine.Frame = null;
+                }
+            }
+        }
+
+        [Fact]
         public void ANameThatIsNoIdentifierIsRefusedAndNothingIsDeclared()
         {
             using (var project = new TestProject())
@@ -122,6 +150,45 @@ namespace Tests.P002
                 Assert.Equal("Motor_2", provider.AutoNameSerice.GetNameProposal(project.Handle, pou, "Motor"));
                 // No POU of that name: the first suffix.
                 Assert.Equal("CTU_0", provider.AutoNameSerice.GetNameProposal(project.Handle, pou, "CTU"));
+            }
+        }
+
+        [Fact]
+        public void ABoxTypedInTheCFCEditorOfAPOUInTheFrameGetsTheFirstInstanceNameNotDeclared()
+        {
+            using (var project = new TestProject())
+            using (var frame = new Frame())
+            {
+                Guid application = project.AddApplication();
+                project.AddPOU(application, "TON", "FUNCTION_BLOCK TON\nVAR_INPUT\n\tIN : BOOL;\nEND_VAR\n", "");
+                var factory = (IObjectFactory2)ComponentManager.Singleton.CreateInstance(POUObjectFactoryTests.POUFactory);
+                var created = (IPOUObject)factory.Create(new[] { Guid.Empty.ToString(), "{4B9E2D17-6C3A-4F58-A1E0-7D2C9B5F8E63}", "",
+                    "PROGRAM P\nVAR\n\tTON_0, TON_1 : TON;\nEND_VAR\n", "1" });
+                var chart = (CFCImplementationObject)created.Implementation;
+                var page = new CFCPage { Id = 1, Bounds = new System.Drawing.Rectangle(0, 0, 40, 50) };
+                page.Name.Id = 2;
+                page.Description.Id = 3;
+                chart.Items.Add(page);
+                var box = new CFCBoxElement { Id = 4, OwningPage = page, Bounds = new System.Drawing.Rectangle(2, 2, 4, 3) };
+                box.Texts.Add(new CFCText { Id = 5, Text = string.Empty });
+                box.Texts.Add(new CFCText { Id = 6, Text = string.Empty });
+                chart.Items.Add(box);
+                Guid pou = SystemInstances.ObjectMgr.AddObject(project.Handle, application, Guid.NewGuid(), (IObject)created, "P", -1);
+                SystemInstances.Engine.Frame = frame;
+                try
+                {
+                    frame.Show();
+                    var view = (Control)frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, pou), Guid.Empty, null);
+                    var editor = ((SplitContainer)view.Controls[0]).Panel2.Controls.OfType<CFCEditor>().Single();
+                    editor.SelectedPageIds = new[] { page.Id };
+                    // The box's type typed into its type text and taken.
+                    ((CFCTextCell)editor.Adapter.GetCellForItem(5)).DoEdit("TON");
+                    Assert.Equal("TON_2", ((ICFCElement)editor.ImplementationObject.Find(4)).Texts.Cast<ICFCText>().Last().Text);
+                }
+                finally
+                {
+                    SystemInstances.Engine.Frame = null;
+                }
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
@@ -97,6 +98,39 @@ namespace Tests.P098
 
             editor.ChangeObjectDuplicationMode(true);
             Assert.Equal("TRUE", ((SFCElement)Stored(guid).GetElement(0)).GetAttribute(SFCAttributeFactory.GUID_ATTRIBUTE_DUPLICATION).Value.Value);
+        }
+
+        [Fact]
+        public void TheInputAssistantOnAnActionAssociationOffersTheQualifiersAndSetsTheOneChosen()
+        {
+            using (var project = new Tests.P089.TestProject())
+            {
+                Guid application = project.AddApplication();
+                project.AddPOU(application, "SFCActionControl", "FUNCTION_BLOCK SFCActionControl\nVAR_INPUT\n\tN, R0, S0 : BOOL;\n\tT : TIME;\nEND_VAR\n", "");
+                var factory = (IObjectFactory2)ComponentManager.Singleton.CreateInstance(Tests.P089.POUObjectFactoryTests.POUFactory);
+                var pou = (POUObject)factory.Create(new[] { Guid.Empty.ToString(), "{BA020298-5C00-4558-8DA5-551CFF5B4AA9}", "", "PROGRAM Seq\n", ((int)POULevel.Program).ToString() });
+                var elements = (ISFCElementFactory2)ComponentManager.Singleton.CreateInstance(new Guid("{BAB5042C-F193-4f33-8783-01175F3B3267}"));
+                ISFCActionAssociation association = elements.CreateActionAssociation();
+                association.Name.Value.Value = "A1";
+                ((ISFCStep)((ISFCImplementationObject)pou.Implementation).Root.GetElement(0)).AppendActionAssociation(association);
+                Guid guid = SystemInstances.ObjectMgr.AddObject(project.Handle, application, Guid.NewGuid(), pou, "Seq", -1);
+
+                _frame.Show();
+                var view = (PELTELOR.ElreVia.POUEditor.IPOUEditor)_frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, guid), Guid.Empty, null);
+                var editor = (SFCEditor)view.ImplementationEditorView;
+                Func<ISFCActionAssociation> stored = () => ((ISFCStep)((ISFCImplementationObject)((POUObject)SystemInstances.ObjectMgr.GetObjectToRead(project.Handle, guid).Object).Implementation).Root.GetElement(0)).GetActionAssociation(0);
+                editor.Select(stored().Id, 0);
+                string[] offered = null;
+                Tests.P002.AutoDeclareTests.Answer<PELTELOR.ElreVia.InputAssistant.InputAssistantDialog>(() => Command("inputassistant").ExecuteBatch(new string[0]), dialog =>
+                {
+                    var shown = (PELTELOR.ElreVia.InputAssistant.InputAssistantCategoryModel)typeof(PELTELOR.ElreVia.InputAssistant.InputAssistantDialog)
+                        .GetField("_categoryModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
+                    offered = shown.Categories.OfType<QualifierInputAssistantCategory>().Single().GetItems(false, project.Handle, guid).Select(i => i.Name).ToArray();
+                    dialog.AcceptButton.PerformClick();   // the first item taken
+                });
+                Assert.Equal(new[] { "N", "R", "S" }, offered);
+                Assert.Equal("N", stored().Qualifier.Value.Value);
+            }
         }
 
         [Fact]

@@ -342,7 +342,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Ixless_equal,
         FBMethod,
         CONV,
-        NONE,
         RETRO,
         SUPER,
         MINUS,
@@ -459,7 +458,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Config,
         EndVar,
         JMP,
-        none,
         ProgramInstance,
         FUN,
         OpReturn,
@@ -637,6 +635,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         FUNCTION = Function,
         METHOD = Method,
         INTERFACE = Interface,
-        FBDECL = FB, PROGDECL = Program, FUNDECL = Function, METHODDECL = Method, ACTIONDECL = Action, INTERFACEDECL = Interface
+        FBDECL = FB, PROGDECL = Program, FUNDECL = Function, METHODDECL = Method, ACTIONDECL = Action, INTERFACEDECL = Interface,
+        NONE = None, none = None
     }
 }

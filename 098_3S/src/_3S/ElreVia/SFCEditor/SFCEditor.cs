@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.SFCObject;
 
@@ -13,8 +14,9 @@ namespace PELTELOR.ElreVia.SFCEditor
 	/// The editor of an SFC implementation inside the POU or action editor: the chart as a tree of
 	/// its segments, elements and action associations, one element selected, and the edits the SFC
 	/// commands ask for, each stored through the object manager. A position is an element's id.
+	/// The input assistant offers the qualifiers of the selected action association and sets the one chosen.
 	/// </summary>
-	public class SFCEditor : UserControl, IEditor, IEditorView
+	public class SFCEditor : UserControl, IEditor, IEditorView, IInputAssistantTarget
 	{
 		private static ISFCElement s_clipboard;
 
@@ -109,6 +111,9 @@ namespace PELTELOR.ElreVia.SFCEditor
 			ISFCBranch branch = element as ISFCBranch;
 			if (branch != null)
 				stKind = branch.Parallel ? "Parallel" : "Alternative";
+			ISFCActionAssociation association = element as ISFCActionAssociation;
+			if (association != null)
+				stKind += " " + association.Qualifier.Value.Value;
 			return stKind + ": " + element.Name.Value.Value;
 		}
 
@@ -269,6 +274,41 @@ namespace PELTELOR.ElreVia.SFCEditor
 					if (duplication != null)
 						duplication.Value.Value = bDeep ? "TRUE" : "FALSE";
 				}
+			});
+		}
+
+		#endregion
+
+		#region IInputAssistantTarget (the qualifier of the selected action association)
+
+		public IInputAssistantArgumentsFormatter FunctionArgumentsFormatter { get { return null; } }
+
+		public IInputAssistantArgumentsFormatter MethodArgumentsFormatter { get { return null; } }
+
+		public IInputAssistantArgumentsFormatter ProgramArgumentsFormatter { get { return null; } }
+
+		public IInputAssistantArgumentsFormatter ActionArgumentsFormatter { get { return null; } }
+
+		public IInputAssistantArgumentsFormatter FunctionBlockArgumentsFormatter { get { return null; } }
+
+		public bool IsEnabled
+		{
+			get { return SelectedElement is SFCActionAssociation && _onlineState.InstancePath == null; }
+		}
+
+		public IInputAssistantCategory[] GetInputAssistantCategories()
+		{
+			SFCActionAssociation association = SelectedElement as SFCActionAssociation;
+			return association == null ? new IInputAssistantCategory[0] : association.GetInputAssistantCategories(SFCAttributeFactory.GUID_ATTRIBUTE_QUALIFIER);
+		}
+
+		public void InputAssistantCompleted(string stText)
+		{
+			Modify((impl, selected) =>
+			{
+				SFCActionAssociation association = selected as SFCActionAssociation;
+				if (association != null)
+					association.Qualifier.Value.Value = stText;
 			});
 		}
 
