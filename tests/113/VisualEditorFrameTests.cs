@@ -514,7 +514,11 @@ namespace Tests.P113
             {
                 visu = table;
                 timer.Start();
-                VisualEditorFrameTests.InEditor(_project, visu, editor => VisualEditorFrameTests.Run("visual showelementlist", "visual selectall", "visual alarmtablewizard"), false);
+                VisualEditorFrameTests.InEditor(_project, visu, editor =>
+                {
+                    VisualEditorFrameTests.Run("visual showelementlist", "visual selectall", "visual alarmtablewizard", "visual selectall");
+                    Assert.Equal(5, ((VisualEditor)editor.VisualEditor).PropertyRootNodes.Length); // what the property view shows of a click
+                }, false);
                 timer.Dispose();
             }, "AlarmTable", new[] { ToggleInput });
 

@@ -1,6 +1,7 @@
 // Part 115's own class, missing from the first commit: the categories of the element properties,
 // read from the comments of the element libraries' category tables (lines "PROPERTY = CATEGORY");
-// "Columns" and "Default" name the categories of table columns and of properties not listed.
+// "Columns" and "Default" name the categories of table columns and of properties not listed (without
+// them, "Columns" and "Standard", as 113 names them without a repository).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,12 +50,12 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         public string ColumnsCategory
         {
-            get { return CategoryDefaultValues[COLUMNS] as string; }
+            get { return CategoryDefaultValues[COLUMNS] as string ?? COLUMNS; }
         }
 
         public string DefaultCategory
         {
-            get { return CategoryDefaultValues[DEFAULT] as string; }
+            get { return CategoryDefaultValues[DEFAULT] as string ?? "Standard"; }
         }
 
         public void LoadFromComments(List<KeyValuePair<ISignature, string>> categoriesEntries)
