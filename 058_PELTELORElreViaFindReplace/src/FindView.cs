@@ -56,6 +56,7 @@ namespace PELTELOR.ElreVia.FindReplace
 			var button = new Button { Text = ResourceText(stText), AutoSize = true };
 			button.Click += click;
 			AddRow(null, button);
+			button.Dock = DockStyle.None; // its own size: the last row takes the room left
 		}
 
 		/// <summary>Hands the panel's settings on to the shared search.</summary>

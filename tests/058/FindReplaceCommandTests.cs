@@ -1,4 +1,7 @@
 using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Host;
@@ -28,6 +31,9 @@ namespace Tests.P058
                 var find = Assert.IsType<FindView>(frame.ActiveView);
                 Assert.Same(Common.Filter_Project, find.Filter);
                 find.FindWhat = "count";
+                find.Size = new Size(600, 500);
+                find.Controls[0].PerformLayout(); // the find button keeps its height: it took the room left
+                Assert.InRange(find.Controls[0].Controls.OfType<Button>().Single().Height, 1, 50);
 
                 Run("edit", "replace", "FindToReplace");
                 var replace = Assert.IsType<ReplaceView>(frame.ActiveView);
