@@ -50,8 +50,8 @@ namespace Tests.P092
                 Assert.Same(parent, view.PropertyRootNodes.Single());
                 Assert.Equal("Size", parent.Item.Name);
                 Assert.Same(width, parent.GetChild("Width"));
-                view.ChangeSelection(new[] { parent });
-                Assert.Same(parent, view.GetSelectedNodes().Single());
+                view.ChangeSelection(new[] { width }); // the root is the provider's sentinel: its children are the rows
+                Assert.Same(width, view.GetSelectedNodes().Single());
 
                 PropertyViewModelEventArgs args = null;
                 view.ChangedViewProperties += (sender, e) => args = e;

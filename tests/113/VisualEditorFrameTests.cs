@@ -309,6 +309,13 @@ namespace Tests.P113
         }
 
         [Fact]
+        public void TheElementListOfTheOpenEditorListsTheElementsOfItsVisualization()
+        {
+            WithLampsFromALibrary(visu => VisualEditorFrameTests.InEditor(_project, visu, editor =>
+                Assert.Equal(new[] { "Lamp0", "Lamp1" }, ((VisualEditor)editor.VisualEditor).VisualElemListNodes.Select(n => n.Item.Name)), false));
+        }
+
+        [Fact]
         public void AVisualizationOfElementsInstalledFromALibraryIsPaintedInTheShownFrame()
         {
             WithLampsFromALibrary(visu => VisualEditorFrameTests.InEditor(_project, visu, editor =>

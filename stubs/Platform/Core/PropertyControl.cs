@@ -53,10 +53,12 @@ namespace PELTELOR.ElreVia.Core
                 _view.Model = null;
                 return;
             }
+            _view.Model = null; // the rows' model parents are the roots, not the model's sentinel: the view reads them anew
             model.SetRootNodes(provider.PropertyRootNodes ?? new IPropertyNode[0]);
             _view.Model = model;
             for (int i = 0; i < _view.Columns.Count && i < _columnWidths.Length; i++)
                 _view.Columns[i].Width = _columnWidths[i];
+            _view.FitToControl(false, false); // the value column takes the rest of the width
         }
 
         public IPropertyNode[] GetSelectedNodes()

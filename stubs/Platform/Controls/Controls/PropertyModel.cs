@@ -27,7 +27,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public event EventHandler<PropertyModelEventArgs> DialogClosed;
 
-        /// <summary>Puts the given root nodes (and this model) in place of the current ones.</summary>
+        /// <summary>Puts the children of the given root nodes (and this model) in place of the current rows.</summary>
         public void SetRootNodes(IPropertyNode[] rootNodes)
         {
             UnderlyingModel.ClearRootNodes();
@@ -36,7 +36,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 PropertyNode propertyNode = node as PropertyNode;
                 if (propertyNode != null)
                     SetModel(propertyNode);
-                UnderlyingModel.AddRootNode((ITreeTableNode)node);
+                ITreeTableNode sentinel = (ITreeTableNode)node; // a provider's root is a sentinel: its children are the rows
+                for (int i = 0; i < sentinel.ChildCount; i++)
+                    UnderlyingModel.AddRootNode(sentinel.GetChild(i));
             }
         }
 

@@ -678,7 +678,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
             List<ITreeTableNode> path = new List<ITreeTableNode>();
             ITreeTableNode sentinel = _model.Sentinel;
             for (ITreeTableNode p = node.Parent; p != null && p != sentinel && path.Count < 10000; p = p.Parent)
+            {
                 path.Add(p);
+                if (_map.ContainsKey(p))
+                    break; // a row whose model parent is not in the model (a property provider's sentinel)
+            }
             for (int i = path.Count - 1; i >= 0; i--)
             {
                 TreeTableViewNode ancestor;

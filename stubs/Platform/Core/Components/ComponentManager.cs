@@ -41,9 +41,12 @@ namespace PELTELOR.ElreVia.Core.Components
             throw new NotImplementedException();
         }
 
+        /// <summary>The one instance of T: its system instance, else the one the class holds as its static Singleton.</summary>
         public T Get<T>()
         {
-            throw new NotImplementedException();
+            object instance = FindSystemInstance(typeof(T).FullName, true);
+            System.Reflection.PropertyInfo singleton = typeof(T).GetProperty("Singleton", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+            return (T)(instance ?? (singleton != null ? singleton.GetValue(null, null) : null));
         }
 
     }

@@ -38,8 +38,17 @@ namespace PELTELOR.ElreVia.VisualElemRepository
             {
                 if (icons[i] == null)
                     continue;
-                using (Bitmap bmp = icons[i].ToBitmap())
+                // A bitmap file keeps no transparency: the icon is drawn on white (its
+                // transparent pixels read back black otherwise).
+                using (Bitmap bmp = new Bitmap(icons[i].Width, icons[i].Height, PixelFormat.Format24bppRgb))
+                {
+                    using (Graphics g = Graphics.FromImage(bmp))
+                    {
+                        g.Clear(Color.White);
+                        g.DrawIcon(icons[i], new Rectangle(0, 0, bmp.Width, bmp.Height));
+                    }
                     bmp.Save(Path.Combine(_stFolder, stBase + i + "." + FileSystemRepositorySourceProfileWrapper.IconExtension), ImageFormat.Bmp);
+                }
             }
         }
     }
