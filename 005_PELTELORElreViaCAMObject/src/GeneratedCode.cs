@@ -18,6 +18,9 @@ namespace PELTELOR.ElreVia.CAMObject
             StartPosition = FormStartPosition.CenterParent;
             _textBox.Text = (stCode ?? string.Empty).Replace("\r\n", "\n").Replace("\n", "\r\n");
             Controls.Add(_textBox);
+            var close = new Button { Text = "Close", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
+            Controls.Add(close);
+            CancelButton = close;
         }
 
         internal string Code

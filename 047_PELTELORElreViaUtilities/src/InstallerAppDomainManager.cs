@@ -1004,6 +1004,8 @@ namespace PELTELOR.ElreVia.Utilities
                 foreach (Type i in interfaces)
                 {
                     string fullName = i.FullName ?? string.Format("{0}.{1}", i.Namespace, i.Name);
+                    if (ifs.ContainsKey(fullName))
+                        continue;
                     ifs[fullName] = null;
                     todo.Push(i);
                 }

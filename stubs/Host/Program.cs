@@ -32,15 +32,18 @@ namespace PELTELOR.ElreVia.Host
                 engine.Shutdown();
                 return 0;
             }
+            Core.Host.Frame shown = null;
             if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
             {
                 // The frame shows, as for a user: the editors that the commands open have the focus there.
-                var frame = new Core.Host.Frame();
-                engine.Frame = frame;
-                frame.Show();
+                shown = new Core.Host.Frame();
+                engine.Frame = shown;
+                shown.Show();
             }
             int result = RunCommands(args);
             engine.Shutdown();
+            if (shown != null)
+                shown.Dispose(); // its views' controls end here, not in the finalizer at exit
             return result;
         }
 
