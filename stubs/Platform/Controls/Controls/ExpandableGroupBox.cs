@@ -14,11 +14,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool Collapsible { get; set; }
 
-        public Font HeaderFont
-        {
-            get { return Font; }
-            set { Font = value; }
-        }
+        /// <summary>The header's font; the box and its controls keep their own (a plain group box draws its header with it).</summary>
+        public Font HeaderFont { get; set; }
 
         public int ExpandedHeight
         {
