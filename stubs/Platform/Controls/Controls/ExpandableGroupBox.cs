@@ -40,5 +40,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 Height = value ? Font.Height + 8 : _nExpandedHeight;
             }
         }
+
+        /// <summary>A click on the header of a collapsible box collapses or expands it.</summary>
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            if (Collapsible && e.Y < Font.Height + 8)
+                Collapsed = !Collapsed;
+        }
     }
 }
