@@ -14,11 +14,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public bool Collapsible { get; set; }
 
-        public Font HeaderFont
-        {
-            get { return Font; }
-            set { Font = value; }
-        }
+        /// <summary>The header's font; the box and its controls keep their own (a plain group box draws its header with it).</summary>
+        public Font HeaderFont { get; set; }
 
         public int ExpandedHeight
         {
@@ -42,6 +39,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 _bCollapsed = value;
                 Height = value ? Font.Height + 8 : _nExpandedHeight;
             }
+        }
+
+        /// <summary>A click on the header of a collapsible box collapses or expands it.</summary>
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            if (Collapsible && e.Y < Font.Height + 8)
+                Collapsed = !Collapsed;
         }
     }
 }
