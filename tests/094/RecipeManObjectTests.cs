@@ -18,6 +18,7 @@ namespace Tests.P094
     public class RecipeManObjectTests : IDisposable
     {
         const string RECIPEMANAGER = "{09ECC42E-586D-4A08-932F-5BDCAC20BB55}";
+        const string RECIPEMANAGERFACTORY = "{E0FF89FC-3462-44FD-9A21-620B3680F5E6}";
         const string RECIPEDEFINITIONFACTORY = "{9A012DC5-D96A-468E-B79B-735DAE2DBD47}";
         readonly string _folder = Path.Combine(Path.GetTempPath(), "094-" + Guid.NewGuid().ToString("N"));
         readonly IObjectManager _om = SystemInstances.ObjectMgr;
@@ -51,7 +52,7 @@ namespace Tests.P094
 
         Guid AddDefinition(out Guid recipeManager)
         {
-            recipeManager = Add(_app, "Recipe Manager", RECIPEMANAGER);
+            recipeManager = Add(_app, "Recipe Manager", RECIPEMANAGERFACTORY);
             Guid definition = Add(recipeManager, "Recipes", RECIPEDEFINITIONFACTORY);
             IMetaObject mo = _om.GetObjectToModify(_project.Handle, definition);
             var rdo = (RecipeDefinitionObject)mo.Object;
