@@ -212,8 +212,14 @@ namespace PELTELOR.ElreVia.InterfaceObject
             return itf;
         }
 
+        /// <summary>An interface created without a declaration is declared under the name it was added by.</summary>
         public void ObjectCreated(int nProjectHandle, Guid guidNewObj)
         {
+            IMetaObject mo = SystemInstances.ObjectMgr.GetObjectToModify(nProjectHandle, guidNewObj);
+            var document = ((ITextVarDeclObject)((InterfaceObject)mo.Object).Interface).TextDocument;
+            if (document.Text == "INTERFACE " + ObjectBaseName + "\n")
+                document.Text = "INTERFACE " + mo.Name + "\n";
+            SystemInstances.ObjectMgr.SetObject(mo, true, null);
         }
 
         public bool AcceptsParentObject(IObject objPar)
