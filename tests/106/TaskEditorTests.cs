@@ -42,6 +42,8 @@ namespace Tests.P106
             Application.DoEvents();
             Assert.Equal("MainTask", editor.Caption);
             Assert.Equal(15, editor.TargetTaskInfo.MaxTaskPriority);
+            Control type = editor.Controls.Find("cbType", true).Single(); // the kind of task lies within the editor
+            Assert.InRange(editor.RectangleToClient(type.RectangleToScreen(type.ClientRectangle)).Bottom, 1, editor.ClientSize.Height);
 
             editor.GetTaskToModify().POUs.Add(editor.GetTaskToModify().CreatePOU("PLC_PRG"));
             editor.Save(true);
