@@ -126,6 +126,25 @@ namespace Tests.P052
         }
 
         [Fact]
+        public void ALibraryCompiledIsInstalledAsACompiledLibrary()
+        {
+            // An installed .compiled-library must hold the language model entry (else it is refused).
+            string stOutput;
+            Tests.P072.Libraries.Make(_root, "Util.library", "Util", "1.0.0.0", "Acme");
+            Assert.Equal(0, Run(out stOutput, "--profile=Test", "--compileLib", "Util.library"));
+            Assert.Equal(0, Run(out stOutput, "--profile=Test", "--createLibRepos", Path.Combine(_root, "Repo"), "Mine052"));
+            try
+            {
+                Assert.Equal(0, Run(out stOutput, "--profile=Test", "--installLib", "--repos=Mine052", "Util.compiled-library"));
+                Assert.Single(Directory.GetFiles(Path.Combine(_root, "Repo", "Acme", "Util", "1.0.0.0"), "Util.compiled-library*"));
+            }
+            finally
+            {
+                Run(out stOutput, "--profile=Test", "--removeLibRepos", "Mine052");
+            }
+        }
+
+        [Fact]
         public void ElementsOfAnInstalledLibraryAreInstalledIntoAProfileOfACreatedVisualRepository()
         {
             // The element library, the converter device (115's code conversion builds its application on it) and the repositories.

@@ -144,8 +144,9 @@ namespace Tests.P057
         {
             Assert.NotNull(PELTELOR.ElreVia.FileCommands.APEnvironment.Profile);
             Run("file", "new", Path.Combine(_folder, "Lib.library"));
-            // Saving a compiled library needs the compiler, which the host does not have.
-            Assert.Throws<NotSupportedException>(() => Run("file", "saveascompiledlibrary", Path.Combine(_folder, "Lib.compiled-library")));
+            // A library without its project information is refused (the message says so): nothing is written.
+            Run("file", "saveascompiledlibrary", Path.Combine(_folder, "Lib.compiled-library"));
+            Assert.False(File.Exists(Path.Combine(_folder, "Lib.compiled-library")));
         }
 
         [Fact]

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Text;
+using PELTELOR.ElreVia.Compression.Zip;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -337,15 +339,65 @@ namespace PELTELOR.ElreVia.LibManObject
 			return repository != null ? repository.GetLibraryBrowser(callback, bNewestVersionsOnly, true) : null;
 		}
 
-		/// <summary>A compiled library holds the compiler's code of the project, and no compiler is in this build.</summary>
 		public void SavePrimaryProjectAsCompiledLibrary(string stPath)
 		{
-			throw new NotSupportedException("Saving a compiled library needs the compiler, which is not available.");
+			SavePrimaryProjectAsCompiledLibrary(stPath, null, null, null);
 		}
 
+		/// <summary>
+		/// Writes the primary project as it is saved, with the profile given (else its own), and its
+		/// language model as the auxiliary entry __languagemodel: the compiler's signatures of its
+		/// objects, each with its variables, as text; signed with the strong name when one is given.
+		/// </summary>
 		public void SavePrimaryProjectAsCompiledLibrary(string stPath, Profile profile, object options, RSA strongName)
 		{
-			SavePrimaryProjectAsCompiledLibrary(stPath);
+			IProject project = APEnvironment.Engine.Projects.PrimaryProject;
+			if (project == null || !APEnvironment.ObjectMgr.ExistsObject(project.Handle, Common.GUID_PROJECTINFOOBJECT))
+				throw new ManagedLibraryNoProjectInfoException();
+			StringBuilder languageModel = new StringBuilder();
+			foreach (ISignature signature in APEnvironment.LanguageModelMgr.GetPrecompileContext(Guid.Empty).AllSignatures)
+			{
+				languageModel.AppendLine(signature.POUType + " " + signature.Name);
+				foreach (IVariable variable in signature.All)
+					languageModel.AppendLine("\t" + variable.Name + " : " + variable.CompiledType);
+			}
+			using (ChunkedMemoryStream saved = new ChunkedMemoryStream())
+			using (MemoryStream lmStream = new MemoryStream(Encoding.UTF8.GetBytes(languageModel.ToString())))
+			using (ChunkedMemoryStream profileStream = new ChunkedMemoryStream())
+			using (FileStream file = File.Create(stPath))
+			{
+				APEnvironment.ObjectMgr.SaveProject(project.Handle, saved, stPath);
+				saved.Position = 0;
+				ZipFile zipFile = new ZipFile(saved);
+				ZipOutputStream zipStream = new ZipOutputStream(file);
+				foreach (ZipEntry entry in zipFile)
+				{
+					if ((profile != null && string.Equals(entry.Name, "PROFILE7.auxiliary", StringComparison.OrdinalIgnoreCase))
+						|| string.Equals(entry.Name, "__languagemodel.auxiliary", StringComparison.OrdinalIgnoreCase))
+						continue;
+					zipStream.PutNextEntry(new ZipEntry(entry));
+					using (Stream input = zipFile.GetInputStream(entry))
+						input.CopyTo(zipStream);
+				}
+				zipFile.Close();
+				ImplementedCompiledLibrarySavingEventArgs e = new ImplementedCompiledLibrarySavingEventArgs(zipStream, project.Handle, stPath, false, profile, null, strongName);
+				if (profile != null)
+				{
+					IArchiveWriter writer = APEnvironment.CreateBinaryArchiveWriter();
+					writer.Initialize(profileStream, Encoding.Unicode);
+					writer.Save(new ProfileInformation(APEnvironment.ProfileName, profile));
+					profileStream.Position = 0;
+					e.PutAuxiliaryFileEntry("PROFILE7", profileStream);
+				}
+				e.PutAuxiliaryFileEntry("__languagemodel", lmStream);
+				e.FinishCallbackIfNeeded();
+				if (strongName != null)
+				{
+					lmStream.Position = 0;
+					StrongName.Sign(zipStream, lmStream, strongName);
+				}
+				zipStream.Finish();
+			}
 		}
 
 		/// <summary>The key pair of a strong name key file (a key blob), to sign compiled libraries with.</summary>
