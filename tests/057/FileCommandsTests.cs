@@ -116,7 +116,7 @@ namespace Tests.P057
         {
             Run("file", "new", Path.Combine(_folder, "Lib.library"));
             Run("project", "information", "Lib057", "1.0.0.0", "Acme", "VisuDoCodeConversion=True");
-            Assert.Equal("True", ((PELTELOR.ElreVia.ProjectInfoObject.IProjectInfoObject)SystemInstances.ObjectMgr.GetObjectToRead(Primary.Handle, PELTELOR.ElreVia.ProjectInfoObject.ProjectInfoObject.ObjectGuid).Object).GetValue("VisuDoCodeConversion"));
+            Assert.Equal(true, ((PELTELOR.ElreVia.ProjectInfoObject.IProjectInfoObject)SystemInstances.ObjectMgr.GetObjectToRead(Primary.Handle, PELTELOR.ElreVia.ProjectInfoObject.ProjectInfoObject.ObjectGuid).Object).GetValue("VisuDoCodeConversion"));
             var manager = PELTELOR.ElreVia.LibManObject.APEnvironment.ManagedLibraryMgr;
             Directory.CreateDirectory(manager.GetRepository(0).RootFolder);
             Run("file", "saveandinstall");

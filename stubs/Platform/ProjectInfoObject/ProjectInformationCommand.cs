@@ -1,7 +1,7 @@
 // Stand-in for the platform's project information command: the title, version and company of the
 // primary project and its further properties (such as a visual element library's VisuDoCodeConversion),
-// kept in its project information object (added where the project has none), which a library needs to
-// be saved and installed. From the frame (no arguments) a dialog asks for them; in a batch:
+// kept in its project information object (added where the project has none; True and False as flags),
+// which a library needs to be saved and installed. From the frame (no arguments) a dialog asks for them; in a batch:
 // "project information TITLE VERSION COMPANY [KEY=VALUE ...]".
 using System;
 using System.Collections.Generic;
@@ -154,7 +154,11 @@ namespace PELTELOR.ElreVia.ProjectInfoObject
             info.PutValue(KEYS[1], new VersionImpl(version));
             info.PutValue(KEYS[2], arguments[2]);
             foreach (string stProperty in arguments.Skip(KEYS.Length))
-                info.PutValue(stProperty.Substring(0, stProperty.IndexOf('=')), stProperty.Substring(stProperty.IndexOf('=') + 1));
+            {
+                string stValue = stProperty.Substring(stProperty.IndexOf('=') + 1);
+                bool bValue;
+                info.PutValue(stProperty.Substring(0, stProperty.IndexOf('=')), bool.TryParse(stValue, out bValue) ? (object)bValue : stValue);
+            }
             SystemInstances.ObjectMgr.SetObject(mo, true, null);
         }
 
