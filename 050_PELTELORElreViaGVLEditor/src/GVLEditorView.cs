@@ -18,6 +18,7 @@ namespace PELTELOR.ElreVia.GVLEditor
         private ISwitchableDeclarationEditor _declarationEditor;
         private int _nProjectHandle = -1;
         private Guid _objectGuid = Guid.Empty;
+        private IMetaObject _mo;
         private OnlineState _onlineState = new OnlineState();
 
         #region IEditor
@@ -65,9 +66,12 @@ namespace PELTELOR.ElreVia.GVLEditor
             return APEnvironment.ObjectMgr.GetObjectToRead(_nProjectHandle, _objectGuid);
         }
 
+        /// <summary>The copy taken to modify, held while it is writable (its commands and Save take it again).</summary>
         public IMetaObject GetObjectToModify()
         {
-            return APEnvironment.ObjectMgr.GetObjectToModify(_nProjectHandle, _objectGuid);
+            if (_mo == null || !_mo.IsToModify)
+                _mo = APEnvironment.ObjectMgr.GetObjectToModify(_nProjectHandle, _objectGuid);
+            return _mo;
         }
 
         #endregion

@@ -326,9 +326,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 				ObjectModificationRequested(this, e);
 			if (null != e.Exception)
 				throw e.Exception;
-			// An editor takes its object again while it holds it (050's GVL editor on each call, its
-			// commands without handing it back): it gets the copy it holds.
-			return project.GetObjectInModification(objectGuid) ?? project.GetObjectToModify(objectGuid);
+			return project.GetObjectToModify(objectGuid);
 		}
 
 		public IMetaObject GetObjectToModify(IMetaObject metaObject)

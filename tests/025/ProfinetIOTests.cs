@@ -27,7 +27,7 @@ namespace Tests.P025
             + "<Connector connectorId='2' moduleType='4097' role='child' interface='Common.Ethernet' /></Device></DeviceDescription>";
 
         readonly string _folder = Path.Combine(Path.GetTempPath(), "025-" + Guid.NewGuid().ToString("N"));
-        readonly IProject _project;
+        IProject _project;
 
         public ProfinetIOTests()
         {
@@ -66,6 +66,36 @@ namespace Tests.P025
                 "{18E1EC9D-B571-4cfb-9E3D-D94DD05B3F7F}", "{1D64F419-0287-4a70-863E-62CE33DC3242}", "{3ABF5ACD-9882-4453-8DB0-DF53866F9F8D}" })
                 Assert.NotNull(ComponentManager.Singleton.CreateInstance(new Guid(stGuid)));
             Assert.IsType<PELTELOR.ElreVia.ProfinetIO.Config.ConfigController>(ComponentManager.Singleton.InstanceFactory.GetSystemInstance("PELTELOR.ElreVia.ProfinetIO.Config.IConfigController"));
+        }
+
+        [Fact]
+        public void AProjectWithTwoSlaveEditorsOpenIsSavedAndReadBack()
+        {
+            var frame = new Frame();
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                Guid plc = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), GenericDeviceObject.FromDescriptionText(PlcDescription, _folder), "PLC", -1);
+                Guid master = SystemInstances.ObjectMgr.AddObject(_project.Handle, plc, Guid.NewGuid(), GenericDeviceObject.FromDescriptionText(ControllerDescription, _folder), "Controller", -1);
+                string stDescription = ConvertedDescription(_folder);
+                frame.Show();
+                // Storing one slave's editor makes the configuration controller adjust the other slave, which its editor holds.
+                foreach (string stName in new[] { "TestIO", "TestIO2" })
+                    frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, SystemInstances.ObjectMgr.AddObject(_project.Handle, master,
+                        Guid.NewGuid(), GenericDeviceObject.FromDescription(stDescription), stName, -1)), Guid.Empty, null);
+                Application.DoEvents();
+                Assert.True(_project.Save());
+                string stPath = _project.Path;
+                _project.Close();
+                _project = SystemInstances.Engine.Projects.OpenProject(stPath);
+                Assert.Equal(new[] { "Controller", "PLC", "TestIO", "TestIO2" }, SystemInstances.ObjectMgr.GetAllObjects(_project.Handle)
+                    .Select(g => SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, g)).Where(mo => mo.Object is IDeviceObject).Select(mo => mo.Name).OrderBy(n => n));
+            }
+            finally
+            {
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
+            }
         }
 
         [Fact]

@@ -152,9 +152,8 @@ namespace Tests.P078
             Assert.Equal(2, _om.GetAllObjects(H).Length);
             Assert.Equal("Parent/Child", _om.GetFullName(H, child));
 
-            // An object taken again while it is held is the copy held (editors take it on each call).
             IMetaObject copy = _om.GetObjectToModify(H, child);
-            Assert.Same(copy, _om.GetObjectToModify(H, child));
+            Assert.Throws<ObjectAlreadyInUseException>(() => _om.GetObjectToModify(H, child));
             Assert.Throws<ObjectReadOnlyException>(() => _om.SetObject(_om.GetObjectToRead(H, child), true));
             _om.SetObject(copy, false);
             _om.GetObjectToModify(H, child);
