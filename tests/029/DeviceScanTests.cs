@@ -84,6 +84,31 @@ namespace Tests.P029
         }
 
         [Fact]
+        public void ASecondScanOfAnUnchangedBusAddsNothingAndOfAChangedBusAddsTheNewDevice()
+        {
+            // The modules plug into the master's parent connector.
+            foreach (string stName in new[] { "IOModule", "AIModule" })
+            {
+                string stPath = Repository.Describe(_folder, stName + ".devdesc.xml", stName, "1.0.0.0", stName);
+                File.WriteAllText(stPath, File.ReadAllText(stPath).Replace("role='parent'", "role='child'"));
+                Repository.Instance.ImportDevice(stPath, null);
+            }
+            ScannerGateway.Bus.Add(new ScannerDeviceItem { DeviceType = "IOModule", iDeviceType = 4096, iVendorId = 1, iProductID = 2, iSlotnumber = -1 });
+            ScannerGateway.Bus.Add(new ScannerDeviceItem { DeviceType = "Unknown", iDeviceType = 4096, iVendorId = 1, iProductID = 3, iSlotnumber = -1 });
+            Select(_root);
+            var scanner = (DeviceScanner)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(DeviceScanner)).Guid);
+
+            scanner.ExecuteBatch(new string[0]);
+            scanner.ExecuteBatch(new string[0]);
+            Assert.Equal(new[] { "IOModule" }, Children(_root));
+
+            // The module on the bus is replaced: the new one is added in place of the old.
+            ScannerGateway.Bus[0] = new ScannerDeviceItem { DeviceType = "AIModule", iDeviceType = 4096, iVendorId = 1, iProductID = 4, iSlotnumber = -1 };
+            scanner.ExecuteBatch(new string[0]);
+            Assert.Equal(new[] { "AIModule" }, Children(_root));
+        }
+
+        [Fact]
         public void ScanWithoutASelectedDeviceOrWithoutAGatewayAddsNothing()
         {
             var scanner = (DeviceScanner)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(DeviceScanner)).Guid);
