@@ -7,6 +7,7 @@ using PELTELOR.ElreVia.Core.Host;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.SymbolConfigEditor;
 using PELTELOR.ElreVia.SymbolConfigObject;
 using PELTELOR.ElreVia.Utilities;
@@ -108,6 +109,35 @@ namespace Tests.P100
             Assert.Equal("PLC_PRG", restored.Name);
             Assert.Equal(new[] { (int)SymbolAccess.ReadWrite, (int)SymbolAccess.Read }, restored.Variables.Select(v => (int)v.Access));
             Assert.True(_editor.CanExecuteStandardCommand(new Guid("{871B29A1-9E9F-47f9-A5CE-D56C40976743}")));
+        }
+
+        /// <summary>
+        /// A configuration below an application, the application compiled: the editor lists each
+        /// variable of its program, the unselected one too, and a click on the program checks all.
+        /// </summary>
+        [Fact]
+        public void TheCompiledApplicationsVariablesAreListedAndAClickChecksThemAll()
+        {
+            Guid logic = _om.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), (IObject)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{40b404f9-e5dc-42c6-907f-c89f4a517386}")), "Plc Logic", -1);
+            Guid app = _om.AddObject(_project.Handle, logic, Guid.NewGuid(), ((IObjectFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{ECADC42E-716E-4ff3-A93C-0CD143F9743F}"))).Create(), "App", -1);
+            _om.AddObject(_project.Handle, app, Guid.NewGuid(), Tests.P089.POUObjectTests.CreatePOU("PROGRAM PLC_PRG\nVAR\n\tcount : INT;\n\tflag : BOOL;\n\tspare : DINT;\nEND_VAR\n", POULevel.Program), "PLC_PRG", -1);
+            var config = (ConfigObject)((IObjectFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid(Tests.P101.SymbolConfigObjectTests.FACTORY))).Create();
+            config.SelectedSignatures.Add(Sig("PLC_PRG", null, Var("count", SymbolAccess.ReadWrite), Var("flag", SymbolAccess.Read)));
+            Guid guid = _om.AddObject(_project.Handle, app, Guid.NewGuid(), config, "Symbols", -1);
+            _project.ActiveApplication = app;
+            Assert.True(((ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(app));
+
+            var editor = Assert.IsType<Editor>(_frame.OpenEditorView(_om.GetMetaObjectStub(_project.Handle, guid), Guid.Empty, null));
+            Application.DoEvents();
+            var pou = editor.PouModel.GetPouNode("PLC_PRG", null);
+            Assert.Equal(new[] { "count", "flag", "spare" }, Enumerable.Range(0, pou.ChildCount).Select(i => ((AbstractSymbolConfigTreeTableNode)pou.GetChild(i)).Name));
+            Assert.Equal(CheckState.Indeterminate, pou.CheckState);
+
+            Assert.NotNull(editor.GetObjectToModify());
+            editor.PouModel.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { pou }, pou.HandleCheckBoxClick());
+            editor.Save(true);
+            var stored = (ConfigObject)_om.GetObjectToRead(_project.Handle, guid).Object;
+            Assert.Equal(new[] { "count", "flag", "spare" }, stored.SelectedSignatures.Single().Variables.Select(v => v.Name));
         }
 
         [Fact]

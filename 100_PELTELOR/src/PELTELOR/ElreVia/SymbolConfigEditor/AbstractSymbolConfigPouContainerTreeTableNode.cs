@@ -78,6 +78,8 @@ namespace PELTELOR.ElreVia.SymbolConfigEditor
 			foreach (var child in Children)
 				child.UpdateVisibility();
 			_shownChildren = Children.Where(c => c.Shown).ToList();
+			// The check state counts the shown children, known only now.
+			UpdateCheckStateFromChildren();
 			base.UpdateVisibility();
 		}
 

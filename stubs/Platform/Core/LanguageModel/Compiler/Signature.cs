@@ -239,9 +239,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         /// <summary>The display name of the library the signature is declared in; empty in an application.</summary>
         public string LibraryPath { get; set; }
 
+        /// <summary>The library's display name; null for a signature of an application.</summary>
         public object LibraryId
         {
-            get { return LibraryPath; }
+            get { return string.IsNullOrEmpty(LibraryPath) ? null : LibraryPath; }
         }
 
         public byte[] TaskReferenceList
