@@ -2,10 +2,10 @@
 // list of its visual elements (114's VisualElemList) and the text of its interface declaration,
 // stored with the object (the lines of the interface numbered by the object's id generator).
 // Element ids and instance names are handed out from counters kept with the object. Its hotkey
-// configuration is not in the stand-in (the editor tolerates a visualization without it). Its
-// language model is one function block by the visualization's name, under the guid of its inputs
-// function block (kept with the object): the interface's declarations and an instance of each
-// element of the list (its instance name and type).
+// configuration (HotkeysConfiguration: its hotkeys, each a key, modifiers and an action) is stored
+// with it. Its language model is one function block by the visualization's name, under the guid of
+// its inputs function block (kept with the object): the interface's declarations and an instance
+// of each element of the list (its instance name and type).
 using System;
 using System.Drawing;
 using System.IO;
@@ -37,6 +37,11 @@ namespace PELTELOR.ElreVia.VisualObject
         [StorageVersion("3.3.0.0")]
         [DefaultDuplication(DuplicationMethod.Deep)]
         private ITextDocument _interface = (ITextDocument)ComponentManager.Singleton.CreateInstance(TEXT_DOCUMENT);
+
+        [DefaultSerialization("Hotkeys")]
+        [StorageVersion("3.3.0.0")]
+        [DefaultDuplication(DuplicationMethod.Deep)]
+        private HotkeysConfiguration _hotkeys = new HotkeysConfiguration();
 
         private IdGenerator _idGen = new IdGenerator();
 
@@ -148,7 +153,7 @@ namespace PELTELOR.ElreVia.VisualObject
 
         public IHotkeysConfiguration Hotkeys
         {
-            get { return null; }
+            get { return _hotkeys; }
         }
 
         public ILanguageModelGuidInfo LanguageModelGuidInfo

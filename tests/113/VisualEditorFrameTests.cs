@@ -13,6 +13,7 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.VisualEditor;
+using PELTELOR.ElreVia.VisualEditor.Hotkeys;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
 using Xunit;
@@ -305,6 +306,38 @@ namespace Tests.P113
                 Assert.Equal(new[] { new Rectangle(20, 20, 90, 30), new Rectangle(60, 80, 50, 40) }, Places(ReadVisu(visu).VisualElemList));
                 // The converted elements know no static state: the editor marks them dynamic.
                 Assert.All(ReadVisu(visu).VisualElemList.Cast<IVisualElem8>(), e => Assert.Equal(false, e.GetVisualElemMember("__StaticElementMember").Value));
+            });
+        }
+
+        [Fact]
+        public void AHotkeyAddedInTheHotkeysEditorIsSavedWithTheProjectAndReadBack()
+        {
+            WithLampsFromALibrary(visu =>
+            {
+                VisualEditorFrameTests.InEditor(_project, visu, editor =>
+                {
+                    VisualEditorFrameTests.Run("visual showhotkeys");
+                    Func<Control, IEnumerable<Control>> all = null;
+                    all = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
+                    HotkeysModel model = all(editor).OfType<TreeTableView>().Select(v => v.Model).OfType<HotkeysModel>().Single();
+                    Func<HotkeysModelLogicalColumn, int> column = model.ColumnCalculator.GetColumnIndex;
+                    // The blank row, as the user fills it: a key, a modifier, a kind of standard action and a new action of it.
+                    HotkeysNode row = model.GetEmptyNode();
+                    row.SetValue(column(HotkeysModelLogicalColumn.Key), "HEK_F2");
+                    row.SetValue(column(HotkeysModelLogicalColumn.Ctrl), true);
+                    row.SetValue(column(HotkeysModelLogicalColumn.ActionType), model.FactoriesInfoMap.AllInputActionFactoryInfos.Cast<InputActionFactoryInfo>()
+                        .TakeWhile(f => !(f.FactoryWrapper is StandardInputActionFactoryWrapper)).Count());
+                    var data = (PELTELOR.ElreVia.VisualEditor.Hotkeys.InputActionData)((IconLabelTreeTableViewCellData)row.GetValue(column(HotkeysModelLogicalColumn.Action))).Label;
+                    data.ActionWrapper = data.FactoryInfo.FactoryWrapper.CreateNewActionWrapper();
+                    row.SetValue(column(HotkeysModelLogicalColumn.Action), data);
+                    Assert.True(_project.Save());
+                });
+                string stPath = _project.Path;
+                _project.Close();
+                _project = SystemInstances.Engine.Projects.OpenProject(stPath);
+                IHotkeyInput hotkey = Assert.Single(((IVisualObject4)ReadVisu(visu)).Hotkeys.ConfiguredHotkeys);
+                Assert.Equal(("HEK_F2", HotkeyModifiers.Control), (hotkey.Hotkey.CanonicalKeyName, hotkey.Hotkey.Modifiers));
+                Assert.NotNull(Assert.IsAssignableFrom<IExecuteStandardAction>(hotkey.InputAction).InputAction);
             });
         }
 

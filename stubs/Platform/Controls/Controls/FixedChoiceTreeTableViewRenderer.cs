@@ -5,8 +5,8 @@ using System.Drawing;
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     /// <summary>
-    /// Draws a value out of a fixed list of items: an int value is the index of the item shown,
-    /// any other value is shown itself.
+    /// Draws a value out of a fixed list of items: an int value is the index of the item shown
+    /// (none for an index of no item, -1), any other value is shown itself.
     /// </summary>
     public class FixedChoiceTreeTableViewRenderer : LabelTreeTableViewRenderer
     {
@@ -20,8 +20,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         protected override string ConvertToString(object value)
         {
-            if (value is int && (int)value >= 0 && (int)value < _items.Count)
-                return base.ConvertToString(_items[(int)value]);
+            if (value is int)
+                return (int)value >= 0 && (int)value < _items.Count ? base.ConvertToString(_items[(int)value]) : string.Empty;
             return base.ConvertToString(value);
         }
 

@@ -40,9 +40,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
             return comboBox;
         }
 
+        /// <summary>The key of the entry whose text is chosen, else the text typed.</summary>
         public virtual object AcceptEdit(TreeTableViewNode node, Control control)
         {
-            return control.Text;
+            InputHelpComboBoxTreeTableViewEditorData entry = _entries.Find(e => e.Text == control.Text);
+            return entry != null ? entry.Key : control.Text;
         }
 
         public bool OneClickEdit(TreeTableViewNode node, int nColumnIndex)
