@@ -117,8 +117,9 @@ namespace PELTELOR.ElreVia.DeviceScan
 		}
 
 		/// <summary>
-		/// The devices of the last scan; setting them names each unnamed device after its type and
-		/// hands them on to the view model.
+		/// The devices of the last scan; setting them gives each its position, its place in the scan's
+		/// order (the scan leaves it 0), names each unnamed device after its type and hands them on to
+		/// the view model.
 		/// </summary>
 		public LList<ScannedDevice> ScannedDevices
 		{
@@ -126,6 +127,9 @@ namespace PELTELOR.ElreVia.DeviceScan
 			set
 			{
 				_scannedDevices = value ?? new LList<ScannedDevice>();
+				int nIndex = 0;
+				foreach (ScannedDevice device in _scannedDevices)
+					device.iIndex = nIndex++;
 				NameAfterType(_scannedDevices);
 				if (_viewModel != null)
 					_viewModel.ScannedDevicesInternal = ScanDialogModel.CreateScannerItemList(_scannedDevices);

@@ -484,14 +484,30 @@ namespace PELTELOR.ElreVia.ObjectManager
 			IMetaObjectStub stub = project.GetMetaObjectStub(newObjectGuid);
 			if (Guid.Empty != stub.ParentObjectGuid)
 			{
-				IOrderedSubObjects parent = project.GetObjectToRead(stub.ParentObjectGuid).Object as IOrderedSubObjects;
+				IOrderedSubObjects parent = ChangeChildren(project, stub.ParentObjectGuid, p => p.AddChild(newObjectGuid, nIndex));
 				if (null != parent)
-				{
-					parent.AddChild(newObjectGuid, nIndex);
 					nEventIndex = parent.GetChildIndex(newObjectGuid);
-				}
 			}
 			return new ObjectAddedEventArgs(nProjectHandle, newObjectGuid, pastedObject);
+		}
+
+		/// <summary>
+		/// Changes the children of a parent that orders them and stores it, so that a save keeps the
+		/// order (a change of the object read is not stored); a copy an editor holds is stored first,
+		/// so that its changes stay, as at a rename. Null when the parent does not order its children.
+		/// </summary>
+		private static IOrderedSubObjects ChangeChildren(Project project, Guid parentObjectGuid, Action<IOrderedSubObjects> change)
+		{
+			if (!(project.GetObjectToRead(parentObjectGuid).Object is IOrderedSubObjects))
+				return null;
+			bool bUndone;
+			MetaObject held = project.GetObjectInModification(parentObjectGuid);
+			if (null != held)
+				project.SetObject(held, true, -1L, out bUndone);
+			IMetaObject parent = project.GetObjectToModify(parentObjectGuid);
+			change((IOrderedSubObjects)parent.Object);
+			project.SetObject(parent, true, -1L, out bUndone);
+			return (IOrderedSubObjects)parent.Object;
 		}
 
 		internal void DoAddObjectCallOnObjectAdded(ObjectAddedEventArgs e, int nEventIndex)
@@ -557,16 +573,11 @@ namespace PELTELOR.ElreVia.ObjectManager
 				return;
 			if (oldParentObjectGuid != newParentObjectGuid && Guid.Empty != oldParentObjectGuid)
 			{
-				IOrderedSubObjects oldParent = project.GetObjectToRead(oldParentObjectGuid).Object as IOrderedSubObjects;
-				if (null != oldParent)
-					oldParent.RemoveChild(project.GetObjectToRead(objectGuid));
+				IMetaObject moved = project.GetObjectToRead(objectGuid);
+				ChangeChildren(project, oldParentObjectGuid, p => p.RemoveChild(moved));
 			}
 			if (Guid.Empty != newParentObjectGuid)
-			{
-				IOrderedSubObjects newParent = project.GetObjectToRead(newParentObjectGuid).Object as IOrderedSubObjects;
-				if (null != newParent)
-					newParent.AddChild(objectGuid, nNewIndex);
-			}
+				ChangeChildren(project, newParentObjectGuid, p => p.AddChild(objectGuid, nNewIndex));
 			ObjectMovedEventArgs e = new ObjectMovedEventArgs(nProjectHandle, objectGuid, oldParentObjectGuid, newParentObjectGuid);
 			if (null != ObjectMoved)
 				ObjectMoved(this, e);
@@ -612,11 +623,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 			IMetaObject removed = (IMetaObject)metaObject.Clone();
 			project.RemoveObject(objectGuid, bCheckParentRelationships, false);
 			if (Guid.Empty != removed.ParentObjectGuid && project.ExistsObject(removed.ParentObjectGuid))
-			{
-				IOrderedSubObjects parent = project.GetObjectToRead(removed.ParentObjectGuid).Object as IOrderedSubObjects;
-				if (null != parent)
-					parent.RemoveChild(removed);
-			}
+				ChangeChildren(project, removed.ParentObjectGuid, p => p.RemoveChild(removed));
 			ObjectRemovedEventArgs e = new ObjectRemovedEventArgs(nProjectHandle, objectGuid, removed);
 			if (null != ObjectRemoved)
 				ObjectRemoved(this, e);

@@ -24,7 +24,7 @@ namespace Tests.P029
         static readonly Guid SVDEVICES = new Guid("{D9B2B2CC-EA99-4c3b-AA42-1E5C49E65B84}");
         readonly string _folder = Path.Combine(Path.GetTempPath(), "029-" + Guid.NewGuid().ToString("N"));
         readonly System.Globalization.CultureInfo _culture = System.Threading.Thread.CurrentThread.CurrentUICulture;
-        readonly IProject _project;
+        IProject _project;
         readonly Guid _root;
 
         public DeviceScanTests()
@@ -58,7 +58,7 @@ namespace Tests.P029
         string[] Children(Guid parent)
         {
             IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, parent);
-            return meta.SubObjectGuids.Select(g => SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, g).Name).ToArray();
+            return meta.SubObjectGuids.Select(g => SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, g)).OrderBy(m => m.Index).Select(m => m.Name).ToArray();
         }
 
         [Fact]
@@ -102,10 +102,24 @@ namespace Tests.P029
             scanner.ExecuteBatch(new string[0]);
             Assert.Equal(new[] { "IOModule" }, Children(_root));
 
+            // Saved and reopened, the master still knows its module at its position.
+            string stProject = _project.Path;
+            Assert.True(_project.Save());
+            _project.Close();
+            _project = SystemInstances.Engine.Projects.OpenProject(stProject);
+            Select(_root);
+            scanner.ExecuteBatch(new string[0]);
+            Assert.Equal(new[] { "IOModule" }, Children(_root));
+
             // The module on the bus is replaced: the new one is added in place of the old.
             ScannerGateway.Bus[0] = new ScannerDeviceItem { DeviceType = "AIModule", iDeviceType = 4096, iVendorId = 1, iProductID = 4, iSlotnumber = -1 };
             scanner.ExecuteBatch(new string[0]);
             Assert.Equal(new[] { "AIModule" }, Children(_root));
+
+            // A device appended at the end of the bus is added after the existing one.
+            ScannerGateway.Bus.Add(new ScannerDeviceItem { DeviceType = "IOModule", iDeviceType = 4096, iVendorId = 1, iProductID = 2, iSlotnumber = -1 });
+            scanner.ExecuteBatch(new string[0]);
+            Assert.Equal(new[] { "AIModule", "IOModule" }, Children(_root));
         }
 
         [Fact]
