@@ -493,8 +493,9 @@ namespace PELTELOR.ElreVia.ObjectManager
 
 		/// <summary>
 		/// Changes the children of a parent that orders them and stores it, so that a save keeps the
-		/// order (a change of the object read is not stored); a copy an editor holds is stored first,
-		/// so that its changes stay, as at a rename. Null when the parent does not order its children.
+		/// order (a change of the object read is not stored). A copy an editor holds gets the change
+		/// too and stays handed out, so that the editor stores it with its own changes. Null when the
+		/// parent does not order its children.
 		/// </summary>
 		private static IOrderedSubObjects ChangeChildren(Project project, Guid parentObjectGuid, Action<IOrderedSubObjects> change)
 		{
@@ -502,11 +503,15 @@ namespace PELTELOR.ElreVia.ObjectManager
 				return null;
 			bool bUndone;
 			MetaObject held = project.GetObjectInModification(parentObjectGuid);
-			if (null != held)
-				project.SetObject(held, true, -1L, out bUndone);
+			project.SetObjectInModification(parentObjectGuid, null);
 			IMetaObject parent = project.GetObjectToModify(parentObjectGuid);
 			change((IOrderedSubObjects)parent.Object);
 			project.SetObject(parent, true, -1L, out bUndone);
+			if (null != held)
+			{
+				change((IOrderedSubObjects)held.Object);
+				project.SetObjectInModification(parentObjectGuid, held);
+			}
 			return (IOrderedSubObjects)parent.Object;
 		}
 

@@ -1325,6 +1325,15 @@ namespace PELTELOR.ElreVia.ObjectManager
 			return moToModify;
 		}
 
+		/// <summary>Hands the copy out to modify again, or ends the hand-out (null).</summary>
+		internal void SetObjectInModification(Guid objectGuid, MetaObject moToModify)
+		{
+			if (null == moToModify)
+				_modifiableMetaObjects.Remove(objectGuid);
+			else
+				_modifiableMetaObjects[objectGuid] = moToModify;
+		}
+
 		public IMetaObject GetObjectToModify(IMetaObject metaObject)
 		{
 			if (null == metaObject)

@@ -98,8 +98,11 @@ namespace Tests.P029
             Select(_root);
             var scanner = (DeviceScanner)ComponentManager.Singleton.CreateInstance(TypeGuidAttribute.FromType(typeof(DeviceScanner)).Guid);
 
+            // The master's editor holds its copy meanwhile and stores it after the scans.
+            IMetaObject held = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _root);
             scanner.ExecuteBatch(new string[0]);
             scanner.ExecuteBatch(new string[0]);
+            SystemInstances.ObjectMgr.SetObject(held, true, null);
             Assert.Equal(new[] { "IOModule" }, Children(_root));
 
             // Saved and reopened, the master still knows its module at its position.
