@@ -113,7 +113,7 @@ namespace Tests.P100
 
         /// <summary>
         /// A configuration below an application, the application compiled: the editor lists each
-        /// variable of its program, the unselected one too, and a click on the program checks all.
+        /// variable of its program, the unselected one too, and a click on the program's check box checks all.
         /// </summary>
         [Fact]
         public void TheCompiledApplicationsVariablesAreListedAndAClickChecksThemAll()
@@ -133,9 +133,10 @@ namespace Tests.P100
             Assert.Equal(new[] { "count", "flag", "spare" }, Enumerable.Range(0, pou.ChildCount).Select(i => ((AbstractSymbolConfigTreeTableNode)pou.GetChild(i)).Name));
             Assert.Equal(CheckState.Indeterminate, pou.CheckState);
 
-            Assert.NotNull(editor.GetObjectToModify());
-            editor.PouModel.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { pou }, pou.HandleCheckBoxClick());
-            editor.Save(true);
+            // A left click on the row's check box, as the frame hands it to the editor's tree.
+            var bounds = editor.TreeTableView.GetViewNode(pou).GetBounds(0, CellBoundsPortion.ContentBounds);
+            typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(editor.TreeTableView, new object[] { new MouseEventArgs(MouseButtons.Left, 1, bounds.X + 5, bounds.Y + bounds.Height / 2, 0) });
             var stored = (ConfigObject)_om.GetObjectToRead(_project.Handle, guid).Object;
             Assert.Equal(new[] { "count", "flag", "spare" }, stored.SelectedSignatures.Single().Variables.Select(v => v.Name));
         }

@@ -1,6 +1,6 @@
 // Stand-in for the platform's project: a handle, a file path, its attributes and state. Its objects
 // live in the object manager, which also saves and loads them (ProjectFile). A project opened
-// read-only is never written to the file it was read from.
+// read-only is never written to the file it was read from; one opened with one application has it active.
 using System;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
@@ -128,9 +128,15 @@ namespace PELTELOR.ElreVia.Core.Host
             return Save();
         }
 
+        /// <summary>Reads the project's objects; an application that is the project's only one (a device application aside) is the active one.</summary>
         internal void Load()
         {
             ProjectFile.Load(this);
+            IObjectManager manager = SystemInstances.ObjectMgr;
+            Guid[] applications = manager.GetAllObjects(Handle).Where(g => typeof(ApplicationObject.IApplicationObject).IsAssignableFrom(manager.GetMetaObjectStub(Handle, g).ObjectType)
+                && !typeof(ApplicationObject.IDeviceApplication).IsAssignableFrom(manager.GetMetaObjectStub(Handle, g).ObjectType)).ToArray();
+            if (applications.Length == 1)
+                ActiveApplication = applications[0];
         }
 
         /// <summary>A new primary project gets its hidden workspace object, which keeps the project's options.</summary>

@@ -9,7 +9,8 @@
 // its data area, found by their path (PLC_PRG.nCount). The instance paths of a signature are the
 // program itself and the paths of the function block instances that the programs and global
 // variable lists declare. The language models added late to the compile (ILanguageModelList) are
-// kept as they are handed in.
+// kept as they are handed in. The context is up to date while no object it read a signature from
+// was stored again or deleted and no POU or global variable list was added below the application.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,11 +20,12 @@ using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.STObject;
 using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VarDeclObject;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
 {
-    public class CompileContext  : ICompileContext4, ILanguageModelList
+    public class CompileContext  : ICompileContext17, ILanguageModelList
     {
         /// <summary>The data area that the code of the compiled POUs is placed in.</summary>
         public const ushort CODE_AREA = 1;
@@ -38,6 +40,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         readonly Dictionary<int, ICompiledPOU> _compiledPOUs = new Dictionary<int, ICompiledPOU>();
         readonly Dictionary<string, Variable> _programVariables = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
         int _nDataSize;
+        int _nCodeSize;
+        int _nProjectHandle;
+        /// <summary>The objects the compile went through; those it read a signature from with their names and time stamps then.</summary>
+        readonly HashSet<Guid> _visited = new HashSet<Guid>();
+        readonly Dictionary<Guid, KeyValuePair<string, long>> _inputs = new Dictionary<Guid, KeyValuePair<string, long>>();
+        readonly List<ITaskInfo> _tasks = new List<ITaskInfo>();
+        readonly CRCSum32 _codeSum = new CRCSum32();
+        readonly CRCSum32 _dataSum = new CRCSum32();
+        readonly Dictionary<string, IVariable> _watchVariables = new Dictionary<string, IVariable>(StringComparer.OrdinalIgnoreCase);
 
         public CompileContext(Guid applicationGuid, Scope scope)
         {
@@ -72,15 +83,35 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
         /// </summary>
         public static CompileContext Compile(int nProjectHandle, Guid applicationGuid)
         {
-            CompileContext context = new CompileContext(applicationGuid, new Scope(CODE_AREA));
+            CompileContext context = new CompileContext(applicationGuid, new Scope(CODE_AREA)) { _nProjectHandle = nProjectHandle };
             int nCodeOffset = 0;
-            IObjectManager objectMgr = SystemInstances.ObjectMgr;
-            IEnumerable<Guid> objects = applicationGuid != Guid.Empty ? objectMgr.GetMetaObjectStub(nProjectHandle, applicationGuid).SubObjectGuids
-                : objectMgr.GetAllObjects(nProjectHandle).Where(g => objectMgr.GetMetaObjectStub(nProjectHandle, g).ParentObjectGuid == Guid.Empty);
-            foreach (Guid objectGuid in objects)
+            foreach (Guid objectGuid in TopObjects(nProjectHandle, applicationGuid))
                 context.CompileObject(nProjectHandle, objectGuid, ref nCodeOffset);
+            context._nCodeSize = nCodeOffset;
             Add(context);
             return context;
+        }
+
+        /// <summary>The objects right below the application (Guid.Empty: the objects below none).</summary>
+        static IEnumerable<Guid> TopObjects(int nProjectHandle, Guid applicationGuid)
+        {
+            IObjectManager objectMgr = SystemInstances.ObjectMgr;
+            return applicationGuid != Guid.Empty ? objectMgr.GetMetaObjectStub(nProjectHandle, applicationGuid).SubObjectGuids
+                : objectMgr.GetAllObjects(nProjectHandle).Where(g => objectMgr.GetMetaObjectStub(nProjectHandle, g).ParentObjectGuid == Guid.Empty);
+        }
+
+        /// <summary>The objects and all below them, down to another application, as the compile goes through them.</summary>
+        static IEnumerable<IMetaObjectStub> Below(int nProjectHandle, IEnumerable<Guid> objects)
+        {
+            foreach (Guid objectGuid in objects)
+            {
+                IMetaObjectStub mos = SystemInstances.ObjectMgr.GetMetaObjectStub(nProjectHandle, objectGuid);
+                if (typeof(PELTELOR.ElreVia.ApplicationObject.IApplicationObject).IsAssignableFrom(mos.ObjectType))
+                    continue;
+                yield return mos;
+                foreach (IMetaObjectStub sub in Below(nProjectHandle, mos.SubObjectGuids))
+                    yield return sub;
+            }
         }
 
         /// <summary>A signature of this context by its name, else of the precompile contexts.</summary>
@@ -101,6 +132,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             // Another application below this one is compiled on its own.
             if (mo.Object is PELTELOR.ElreVia.ApplicationObject.IApplicationObject)
                 return;
+            _visited.Add(objectGuid);
+            if (mo.Object is PELTELOR.ElreVia.TaskConfig.ITaskObject)
+                _tasks.Add(new TaskInfo { TaskName = mo.Name, TaskGuid = objectGuid });
             IPOUObject pou = mo.Object as IPOUObject;
             IVarDeclObject varDecl = pou != null ? pou.Interface : mo.Object is PELTELOR.ElreVia.GVLObject.IGVLObject ? ((PELTELOR.ElreVia.GVLObject.IGVLObject)mo.Object).Interface : null;
             ITextVarDeclObject declaration = varDecl as ITextVarDeclObject;
@@ -136,12 +170,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
                     ((BreakpointList)compiledPOU.BreakpointList).Add(statement.SetBreakpoint(STATEMENT_SIZE * nStatement++, 0));
                 compiledPOU.CompiledCode = new CodeBlock(new DataLocation(CODE_AREA, nCodeOffset, false), STATEMENT_SIZE * nStatement);
                 nCodeOffset += STATEMENT_SIZE * nStatement;
+                _codeSum.CRC32Update(mo.Name + ":" + stText);
                 _compiledPOUs[signature.Id] = compiledPOU;
                 if (declaration != null)
                     DeclareVariables(mo.Name, declaration.TextDocument.Text);
             }
             if (signature != null)
             {
+                _inputs[objectGuid] = new KeyValuePair<string, long>(mo.Name, ((IMetaObject3)mo).TimeStamp);
                 _signatures.Add(signature);
                 Scope.Add(signature);
             }
@@ -170,6 +206,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
                         int nOffset = (_nDataSize + nAlign - 1) / nAlign * nAlign;
                         _nDataSize = nOffset + nSize;
                         _programVariables[stPOU + "." + stName] = new Variable(stName, new CompiledType(tc), new DataLocation(DATA_AREA, nOffset, false));
+                        _dataSum.CRC32Update(stPOU + "." + stName + ":" + tc + "@" + nOffset);
                     }
                 }
             }
@@ -322,6 +359,157 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             bRetain = false;
             return new string[0];
         }
+
+        /// <summary>
+        /// Whether no object changed since the compile (FindChangedObjects); bLastCompileSuccessful is
+        /// true: only a compile without errors makes a context.
+        /// </summary>
+        public bool IsUpToDate(out bool bLastCompileSuccessful)
+        {
+            bLastCompileSuccessful = true;
+            return FindChangedObjects().Count == 0;
+        }
+
+        /// <summary>
+        /// The names of the objects changed since the compile: those it read a signature from that
+        /// were stored again or deleted, and the POUs and global variable lists added below since.
+        /// </summary>
+        public IList<string> FindChangedObjects()
+        {
+            IObjectManager objectMgr = SystemInstances.ObjectMgr;
+            List<string> changed = _inputs.Where(i => !objectMgr.ExistsObject(_nProjectHandle, i.Key)
+                || ((IMetaObject3)objectMgr.GetObjectToRead(_nProjectHandle, i.Key)).TimeStamp != i.Value.Value).Select(i => i.Value.Key).ToList();
+            if (ApplicationGuid == Guid.Empty || objectMgr.ExistsObject(_nProjectHandle, ApplicationGuid))
+                changed.AddRange(Below(_nProjectHandle, TopObjects(_nProjectHandle, ApplicationGuid)).Where(mos => !_visited.Contains(mos.ObjectGuid)
+                    && (typeof(IPOUObject).IsAssignableFrom(mos.ObjectType) || typeof(PELTELOR.ElreVia.GVLObject.IGVLObject).IsAssignableFrom(mos.ObjectType))).Select(mos => mos.Name));
+            return changed;
+        }
+
+        /// <summary>The tasks below the application when it was compiled.</summary>
+        public ITaskInfo[] AllTasks
+        {
+            get { return _tasks.ToArray(); }
+        }
+
+        /// <summary>The CRC-32 of the compiled POUs' names and code.</summary>
+        public uint CheckSumCode
+        {
+            get { return _codeSum.CurrentSum; }
+        }
+
+        /// <summary>The CRC-32 of the programs' variables: path, type and offset.</summary>
+        public uint CheckSumData
+        {
+            get { return _dataSum.CurrentSum; }
+        }
+
+        public int PointerSize
+        {
+            get { return CodeAdapter.TypeSize(TypeClass.Pointer); }
+        }
+
+        public IScope CreateIScope(object id)
+        {
+            return Scope;
+        }
+
+        public ISignature GetSignatureById(object signatureId)
+        {
+            return GetSignatureById(Convert.ToInt32(signatureId));
+        }
+
+        public IEnumerable<ISignature> GetAllSignaturesFlatEx()
+        {
+            return _signatures.ToArray();
+        }
+
+        public IList<ICompiledPOU4> GetAllCompiledPOUsEx()
+        {
+            return _compiledPOUs.Values.OfType<ICompiledPOU4>().ToList();
+        }
+
+        public IDataManager GetDataManager()
+        {
+            return new DataManager(Scope.GlobalArea);
+        }
+
+        /// <summary>The bytes placed in the code or the data area.</summary>
+        public IMemoryManager GetMemoryManager(ushort area)
+        {
+            int nSize = area == CODE_AREA ? _nCodeSize : area == DATA_AREA ? _nDataSize : 0;
+            return new MemoryArea { Size = nSize, SizeAllocated = nSize };
+        }
+
+        /// <summary>The instance paths as the three-argument overload gives them (no network variables, exec-as instances or sync paths here).</summary>
+        public string[] InstancePaths(ISignature sig, out IVariable[] ssVars, out ISignature[] ssPous, bool useForNetVarInfo, bool syncPathAllowed, bool includeExecAs)
+        {
+            return InstancePaths((object)sig, out ssVars, out ssPous);
+        }
+
+        /// <summary>A library's namespace is its title, the part of its display name before the first comma.</summary>
+        public string GetLibraryNamespace(object libraryPath)
+        {
+            return Convert.ToString(libraryPath).Split(',')[0].Trim();
+        }
+
+        /// <summary>None: the stand-in builds no boot application whose content it could tell.</summary>
+        public IApplicationContent GetApplicationContent()
+        {
+            return null;
+        }
+
+        /// <summary>None: the stand-in compiles no direct variables (AT %I...).</summary>
+        public IDirectVariable FindDirectVariable(IAbsoluteAddressInfo address)
+        {
+            return null;
+        }
+
+        /// <summary>The statements of the compiled POU, each at its code offset.</summary>
+        public string GetDisassembly(ICompiledPOU cpou)
+        {
+            IStatement[] statements = cpou.ParseTree is SequenceStatement ? ((SequenceStatement)cpou.ParseTree).Statements : new IStatement[0];
+            return string.Join(Environment.NewLine, statements.Select((s, i) => string.Format("{0:X4}  {1}", i * STATEMENT_SIZE, s.ToString().Trim())));
+        }
+
+        public void AddWatchVariable(string stName, object type, IDataLocation location)
+        {
+            _watchVariables[stName] = new Variable(stName, type as ICompiledType, location);
+        }
+
+        public IVariable GetWatchVariable(string stName)
+        {
+            IVariable variable;
+            return _watchVariables.TryGetValue(stName, out variable) ? variable : null;
+        }
+
+        /// <summary>A watch variable placed after the data of the programs.</summary>
+        public IVariable AddWatchVariable(string stName, object type)
+        {
+            int nOffset = _nDataSize;
+            _nDataSize += type is IType ? CodeAdapter.TypeSize(((IType)type).Class) : 4;
+            AddWatchVariable(stName, type, new DataLocation(DATA_AREA, nOffset, false));
+            return _watchVariables[stName];
+        }
+
+        public void RemoveWatchVariables()
+        {
+            _watchVariables.Clear();
+        }
+
+        class TaskInfo : ITaskInfo
+        {
+            public string TaskName { get; set; }
+
+            public Guid TaskGuid { get; set; }
+        }
+
+        class MemoryArea : IMemoryManager
+        {
+            public int SizeAllocated { get; set; }
+
+            public int Size { get; set; }
+        }
+
         readonly List<string> _lateLanguageModels = new List<string>();
 
         /// <summary>The language models that were added late to the compile.</summary>
