@@ -106,6 +106,31 @@ namespace Tests.P113
         }
 
         [Fact]
+        public void TheActionOfEachKindOpensInItsPanelOverTheHotkeysTableWithScrollBarsWhereItIsLarger()
+        {
+            InEditor(_project, _visu, editor =>
+            {
+                Run("visual showhotkeys");
+                Func<Control, IEnumerable<Control>> all = null;
+                all = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
+                TreeTableView view = all(editor).OfType<TreeTableView>().Single(v => v.Model is HotkeysModel);
+                var model = (HotkeysModel)view.Model;
+                Func<HotkeysModelLogicalColumn, int> column = model.ColumnCalculator.GetColumnIndex;
+                InputActionFactoryInfo[] kinds = model.FactoriesInfoMap.AllInputActionFactoryInfos.Cast<InputActionFactoryInfo>().ToArray();
+                // The ST snippet's editor needs the platform's action object, which has no stand-in (README).
+                foreach (int i in Enumerable.Range(0, kinds.Length).Where(i => kinds[i].ToString() != "STSnippet Input Name"))
+                {
+                    HotkeysNode row = model.GetEmptyNode();
+                    row.SetValue(column(HotkeysModelLogicalColumn.ActionType), i);
+                    view.BeginEditCell(view.GetViewNode(row), column(HotkeysModelLogicalColumn.Action), '\0');
+                    Panel panel = view.Controls.OfType<Panel>().Single();
+                    Assert.True(!panel.AutoScroll || panel.DisplayRectangle.Height <= panel.ClientSize.Height || panel.VerticalScroll.Visible, kinds[i].ToString());
+                    view.EndEditCell(true);
+                }
+            });
+        }
+
+        [Fact]
         public void AVisualizationIsSavedWithTheProjectAndReadBack()
         {
             IMetaObject mo = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _visu);

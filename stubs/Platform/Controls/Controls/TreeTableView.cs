@@ -1544,6 +1544,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
             control.KeyDown += OnEditControlKeyDown;
             control.Leave += OnEditControlLeave;
             Controls.Add(control);
+            // Mono shows the scroll bars of an autoscrolling editor (113's hotkey action panel) only on a layout after its handle exists.
+            control.PerformLayout();
             control.BringToFront();
             control.Focus();
         }
