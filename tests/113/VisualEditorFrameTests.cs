@@ -117,8 +117,7 @@ namespace Tests.P113
                 var model = (HotkeysModel)view.Model;
                 Func<HotkeysModelLogicalColumn, int> column = model.ColumnCalculator.GetColumnIndex;
                 InputActionFactoryInfo[] kinds = model.FactoriesInfoMap.AllInputActionFactoryInfos.Cast<InputActionFactoryInfo>().ToArray();
-                // The ST snippet's editor needs the platform's action object, which has no stand-in (README).
-                foreach (int i in Enumerable.Range(0, kinds.Length).Where(i => kinds[i].ToString() != "STSnippet Input Name"))
+                for (int i = 0; i < kinds.Length; i++)
                 {
                     HotkeysNode row = model.GetEmptyNode();
                     row.SetValue(column(HotkeysModelLogicalColumn.ActionType), i);
