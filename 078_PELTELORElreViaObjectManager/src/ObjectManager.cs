@@ -540,17 +540,21 @@ namespace PELTELOR.ElreVia.ObjectManager
 			Project project = GetProject(nProjectHandle);
 			string stOldName = project.GetMetaObjectStub(objectGuid).Name;
 			bool bUndone;
-			// The rename stores the meta data, which ends the copy an editor holds to modify: the
-			// editor's changes are stored first, so that they stay.
 			MetaObject held = project.GetObjectInModification(objectGuid);
-			if (null != held)
-				project.SetObject(held, true, -1L, out bUndone);
+			project.SetObjectInModification(objectGuid, null);
 			project.RenameObject(objectGuid, stNewName);
 			// The object follows its new name (a declaration's header), stored at once, so that a
 			// save keeps it.
 			IMetaObject metaObject = project.GetObjectToModify(objectGuid);
 			metaObject.Object.HandleRenamed();
 			project.SetObject(metaObject, true, -1L, out bUndone);
+			// A copy an editor holds follows the new name too and stays that editor's copy.
+			if (null != held)
+			{
+				held.Name = stNewName;
+				held.Object.HandleRenamed();
+				project.SetObjectInModification(objectGuid, held);
+			}
 			ObjectRenamedEventArgs e = new ObjectRenamedEventArgs(nProjectHandle, objectGuid, stOldName, stNewName);
 			if (null != ObjectRenamed)
 				ObjectRenamed(this, e);

@@ -155,7 +155,12 @@ namespace Tests.P078
             IMetaObject copy = _om.GetObjectToModify(H, child);
             Assert.Throws<ObjectAlreadyInUseException>(() => _om.GetObjectToModify(H, child));
             Assert.Throws<ObjectReadOnlyException>(() => _om.SetObject(_om.GetObjectToRead(H, child), true));
-            _om.SetObject(copy, false);
+            // A rename keeps the copy an editor holds: stored later, it keeps the new name.
+            _om.RenameObject(H, child, "Held");
+            ((TestObject)copy.Object).Value = 9;
+            _om.SetObject(copy, true);
+            Assert.Equal("Parent/Held", _om.GetFullName(H, child));
+            Assert.Equal(9, ((TestObject)_om.GetObjectToRead(H, child).Object).Value);
             _om.GetObjectToModify(H, child);
 
             ObjectAddingEventHandler veto = (sender, e) => e.Cancel(new InvalidOperationException("no"));
