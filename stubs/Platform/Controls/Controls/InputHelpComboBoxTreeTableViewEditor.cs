@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         /// <summary>The same edit for a cell given by its value, bounds, colours and font.</summary>
         public Control BeginEdit(object value, Rectangle bounds, Color backColor, Color foreColor, Font font, int nColumnIndex, char cImmediate, ref bool bEditComplete)
         {
-            ComboBox comboBox = new ComboBox();
+            ComboBox comboBox = new InputHelpComboBox();
             comboBox.DropDownStyle = ComboBoxStyle.DropDown;
             comboBox.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
             comboBox.AutoCompleteSource = AutoCompleteSource.ListItems;
@@ -50,6 +50,34 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public bool OneClickEdit(TreeTableViewNode node, int nColumnIndex)
         {
             return false;
+        }
+
+        /// <summary>
+        /// The edit's combo box. While its completion has matches, Mono's combo box hands Enter and
+        /// Escape to its text box alone and raises no KeyDown: it is raised here after the text box
+        /// closed its suggestions, so the view ends the edit as with its other editors.
+        /// </summary>
+        private class InputHelpComboBox : ComboBox
+        {
+            private const int WM_KEYDOWN = 0x0100;
+
+            private bool _bKeyDownRaised;
+
+            protected override void OnKeyDown(KeyEventArgs e)
+            {
+                _bKeyDownRaised = true;
+                base.OnKeyDown(e);
+            }
+
+            protected override void WndProc(ref Message m)
+            {
+                if (m.Msg == WM_KEYDOWN)
+                    _bKeyDownRaised = false;
+                base.WndProc(ref m);
+                Keys key = (Keys)m.WParam.ToInt32() & Keys.KeyCode;
+                if (m.Msg == WM_KEYDOWN && !_bKeyDownRaised && (key == Keys.Enter || key == Keys.Escape))
+                    OnKeyDown(new KeyEventArgs(key | ModifierKeys));
+            }
         }
     }
 }
