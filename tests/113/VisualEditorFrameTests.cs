@@ -105,15 +105,21 @@ namespace Tests.P113
             }
         }
 
+        /// <summary>The hotkeys table the editor shows after `visual showhotkeys`.</summary>
+        internal static TreeTableView HotkeysView(Control editor)
+        {
+            Run("visual showhotkeys");
+            Func<Control, IEnumerable<Control>> all = null;
+            all = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
+            return all(editor).OfType<TreeTableView>().Single(v => v.Model is HotkeysModel);
+        }
+
         [Fact]
         public void TheActionOfEachKindOpensInItsPanelOverTheHotkeysTableWithScrollBarsWhereItIsLarger()
         {
             InEditor(_project, _visu, editor =>
             {
-                Run("visual showhotkeys");
-                Func<Control, IEnumerable<Control>> all = null;
-                all = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
-                TreeTableView view = all(editor).OfType<TreeTableView>().Single(v => v.Model is HotkeysModel);
+                TreeTableView view = HotkeysView(editor);
                 var model = (HotkeysModel)view.Model;
                 Func<HotkeysModelLogicalColumn, int> column = model.ColumnCalculator.GetColumnIndex;
                 InputActionFactoryInfo[] kinds = model.FactoriesInfoMap.AllInputActionFactoryInfos.Cast<InputActionFactoryInfo>().ToArray();
@@ -340,10 +346,7 @@ namespace Tests.P113
             {
                 VisualEditorFrameTests.InEditor(_project, visu, editor =>
                 {
-                    VisualEditorFrameTests.Run("visual showhotkeys");
-                    Func<Control, IEnumerable<Control>> all = null;
-                    all = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
-                    HotkeysModel model = all(editor).OfType<TreeTableView>().Select(v => v.Model).OfType<HotkeysModel>().Single();
+                    var model = (HotkeysModel)VisualEditorFrameTests.HotkeysView(editor).Model;
                     Func<HotkeysModelLogicalColumn, int> column = model.ColumnCalculator.GetColumnIndex;
                     // The blank row, as the user fills it: a key, a modifier, a kind of standard action and a new action of it.
                     HotkeysNode row = model.GetEmptyNode();

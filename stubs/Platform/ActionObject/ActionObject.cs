@@ -14,9 +14,6 @@ namespace PELTELOR.ElreVia.ActionObject
     [StorageVersion("3.3.0.0")]
     public class ActionObject : GenericObject2, IActionObject2
     {
-        /// <summary>Actions share the POU namespace of the language model.</summary>
-        static readonly Guid GUID_POUNAMESPACE = new Guid("{E5B60C93-5445-4e40-ADA9-CD9C005549B4}");
-
         [DefaultSerialization("Implementation")]
         [StorageVersion("3.3.0.0")]
         [DefaultDuplication(DuplicationMethod.Deep)]
@@ -52,9 +49,10 @@ namespace PELTELOR.ElreVia.ActionObject
 
         public IMetaObject MetaObject { get; set; }
 
+        /// <summary>Actions share the POU namespace of the language model.</summary>
         public Guid Namespace
         {
-            get { return GUID_POUNAMESPACE; }
+            get { return InterfaceObject.InterfaceObject.GUID_POUNAMESPACE; }
         }
 
         public IEmbeddedObject[] EmbeddedObjects
