@@ -89,9 +89,9 @@ TYPE {1}:
                         {
                             dicKnownIDs.Add(alarmClass.InternalID, null);
 
-                            // The comma depends on the index, so a class skipped at index 0 does
-                            // not stop a comma from being written before the first member.
-                            if (0 < nIndex)
+                            // The comma depends on whether a member was already written, so skipped
+                            // classes do not cause a comma before the first member.
+                            if (bHasMembers)
                             {
                                 sbDeclarations.Append(",");
                             }
