@@ -160,6 +160,23 @@ namespace Tests.P001
         }
 
         [Fact]
+        public void OnlyAnAlarmWithAnObservationGetsItsLatchVariablesWiredAtInitialisation()
+        {
+            Guid configuration = AddConfiguration();
+            var group = (AlarmGroupObject)ComponentManager.Singleton.CreateInstance(new Guid(GROUP));
+            var watched = new Alarm { ID = "1", ObservationType = new OutOfAreaObservation { Expression = "PLC_PRG.rTemp", LowerBound = "10", UpperBound = "80" }, InternalID = 1 };
+            var unwatched = new Alarm { ID = "2", InternalID = 2 };
+            foreach (Alarm alarm in new[] { watched, unwatched })
+            {
+                alarm.SetLatchVariables("PLC_PRG.rTemp");
+                group.AddAlarm(alarm);
+            }
+            string stModel = Read<AlarmGroupObject>(Add(configuration, "Motor", group)).GetLanguageModel();
+            Assert.Contains("gen_ArrAllAlarmsAndEvents[0]^.m_paLatchVariables", stModel);
+            Assert.DoesNotContain("gen_ArrAllAlarmsAndEvents[1]^", stModel);
+        }
+
+        [Fact]
         public void TheConfigurationAndAClassGenerateTheirEnumerationsInstancesAndNotificationBlocks()
         {
             Guid configuration = AddConfiguration();

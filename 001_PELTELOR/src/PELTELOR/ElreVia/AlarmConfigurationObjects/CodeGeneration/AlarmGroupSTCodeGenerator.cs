@@ -433,7 +433,7 @@ END_VAR
             get
             {
                 // FB_Reinit reruns the copy-code reset of FB_Init without retain initialisation.
-                return "FB_Init(FALSE, FALSE);";
+                return "FB_Init(FALSE, TRUE);";
             }
         }
 
@@ -684,10 +684,10 @@ END_VAR
                             }
                         }
 
-                        // This block sits outside the null check, so latch and message pointers
-                        // are wired even for entries whose observation type is null. It uses i,
-                        // matching the declarations produced in FbDeclaration.
-                        if (CompilerVersions.GE_V35_8)
+                        // This block sits outside the null check, but latch and message pointers
+                        // are wired only for entries whose slot in gen_ArrAllAlarmsAndEvents was
+                        // assigned above. It uses i, matching the declarations produced in FbDeclaration.
+                        if (CompilerVersions.GE_V35_8 && null != obstype)
                         {
                             ProcessLatchVariables(alarms[i], i, sbErrorInfo, SingleLatchVarImplementation, LatchVarArrayImplementation);
                             ProcessMessages(alarms[i], i, sbErrorInfo, SingleMessageImplementation, MessageArrayImplementation);
@@ -1107,9 +1107,8 @@ END_VAR
 END_IF",
 							"AlarmManager.");
 
-                        // itfAlarm is assigned before any raise logic, and outside the NULL check
-                        // that guards the raise.
-                        codeBuilder.AppendLine(@"itfAlarm := pAlarm^;");
+                        // itfAlarm is assigned before any raise logic, only when pAlarm is set.
+                        codeBuilder.AppendLine(@"IF pAlarm <> AlarmManager.AlarmConstants.NULL THEN itfAlarm := pAlarm^; END_IF");
 
 						if (CompilerVersions.GE_V35_5)
 						{
