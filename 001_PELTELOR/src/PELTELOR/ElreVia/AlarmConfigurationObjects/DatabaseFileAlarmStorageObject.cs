@@ -45,11 +45,6 @@ namespace PELTELOR.ElreVia.AlarmConfigurationObjects
             set { _stSubDirectory = value ?? string.Empty; }
         }
 
-        public string Subdirectory
-        {
-            get { return SubDirectory; }
-        }
-
         public IFileLimit FileLimit
         {
             get { return _fileLimit; }

@@ -112,7 +112,7 @@ namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
 
         if ( !string.IsNullOrEmpty( _databaseFileAlarmStorageObject.SubDirectory ) )
         {
-          stResult = string.Format( "{0} := '{1}';", METHOD_GET_SUBDIRECTORY, _databaseFileAlarmStorageObject.Subdirectory );
+          stResult = string.Format( "{0} := '{1}';", METHOD_GET_SUBDIRECTORY, _databaseFileAlarmStorageObject.SubDirectory );
         }
 
         return stResult;
