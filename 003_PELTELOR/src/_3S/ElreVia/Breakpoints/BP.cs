@@ -277,14 +277,15 @@ namespace PELTELOR.ElreVia.Breakpoints
 
 		public void RemoveWatchVariable(string stExpression)
 		{
-			if( _watchvars == null )
+			if( _watchvars == null && !_watchVarExpressions.ContainsKey(stExpression) )
 				return;
 
 			IVarRef watchExprVarRef = APEnvironment.LanguageModelMgr.GetVarReference(stExpression);
 
 			// The lookup is rebuilt from the expression text, so removal depends on IVarRef
 			// equality matching the instance that was added.
-			_watchvars.Remove(watchExprVarRef);
+			if( _watchvars != null )
+				_watchvars.Remove(watchExprVarRef);
 			if (_watchVarExpressions.ContainsKey(stExpression))
 			{
 				string stName = _watchVarExpressions[stExpression];
