@@ -71,9 +71,8 @@ namespace PELTELOR.ElreVia.Breakpoints
 
                         // Each branch strips the outermost component, member access, dereference
                         // or index, so indices only survive if the program itself is reached
-                        // through them. A term of another kind that is not a plain variable never
-                        // advances, so the loop relies on the parser producing only these four
-                        // shapes.
+                        // through them. A term of another kind ends the loop, just like a plain
+                        // variable.
                         if (b0 is ICompoAccessExpression)
                         {
                             b0 = (b0 as ICompoAccessExpression).Left as IExpression5;
@@ -89,7 +88,7 @@ namespace PELTELOR.ElreVia.Breakpoints
                             b0 = (b0 as IIndexAccessExpression).Var as IExpression5;
                             System.Diagnostics.Trace.Assert(b0 != null);
                         }
-                        else if (b0 is IVariableExpression)
+                        else
                         {
                             break;
                         }
