@@ -219,9 +219,12 @@ namespace PELTELOR.ElreVia.BuildCommands
 			if (arguments.Length != 0)
 			{
 				// Parsing replaces the path and name taken from the primary project. If no Path or
-				// Name argument is given, these become null, and StartsWith below then throws.
-				ParseBatchArguments(arguments, out stProjectDir, out stProjectName,
+				// Name argument is given, the values from the primary project are kept.
+				string stParsedDir, stParsedName;
+				ParseBatchArguments(arguments, out stParsedDir, out stParsedName,
 					out bGenerateM4, out bGenerateC, out bUseCAAGuidelines, out _bExportLibTypes);
+				stProjectDir = stParsedDir ?? stProjectDir;
+				stProjectName = stParsedName ?? stProjectName;
 			}
 
 			// is there a better way?

@@ -78,6 +78,15 @@ namespace Tests.P004
         }
 
         [Fact]
+        public void GenerateExtLibM4WithoutPathAndNameWritesBesideTheProjectUnderItsName()
+        {
+            AddPOU("Counter", "FUNCTION_BLOCK Counter\nVAR_INPUT\n\tbEnable : BOOL;\nEND_VAR\n");
+            RunAndPrint("project", "generateextlibm4", "C=True");
+            Assert.True(File.Exists(Path.Combine(_folder, "LibItf.m4")));
+            Assert.True(File.Exists(Path.Combine(_folder, "LibItf.h")));
+        }
+
+        [Fact]
         public void GenerateExtLibM4StopsWithAnErrorWhenTheLicenceRefusesTheProject()
         {
             // The licence (Lite, no key) allows no DNP3 client: the compile is refused, nothing is written.
