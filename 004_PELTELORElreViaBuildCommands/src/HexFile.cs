@@ -229,6 +229,7 @@ namespace PELTELOR.ElreVia.BuildCommands
 			uint uslength = (uint) (nAllocatedSize + 1);
 			while (uslength % 4 != 0) //make it dividable by 4
 				uslength++;
+			uint uiBootOffset = uslength;
 
 			//consider Byte Order
 			if (bSwap)
@@ -247,13 +248,12 @@ namespace PELTELOR.ElreVia.BuildCommands
 			byte[] byAttributes = ms.ToArray ();
 			DumpHiAddress (BitHelper.HiWord ((uint) area.StartAddress)); // Ensure that the beginning of the area is written!
 
-			// The attribute record is written with low address 0. This is the start of the area
-			// only when the area starts on a 64K boundary.
-			if (!DumpDataRecord (0, ref byAttributes, 0, byAttributes.Length))
+			// The attribute record is written at the start of the area.
+			if (!DumpDataRecord (BitHelper.LoWord ((uint) area.StartAddress), ref byAttributes, 0, byAttributes.Length))
 				return false;
 
 			//Dump boot project
-			int iAddress = (int) (area.StartAddress + uslength);
+			int iAddress = (int) (area.StartAddress + uiBootOffset);
 
 			//reinit stream
 			ms.SetLength (0);
@@ -282,10 +282,10 @@ namespace PELTELOR.ElreVia.BuildCommands
 			bw.Flush (); bw.BaseStream.Flush (); ms.Close ();//flush and close the stream
 			DumpHiAddress (usHiAddress);
 
-			// This header record also uses low address 0, but the code below starts at iAddress.
-			// The two places coincide only if iAddress is at a 64K boundary.
-			if (!DumpDataRecord (0, ref byAttributes, 0, byAttributes.Length))
+			// This header record is written at iAddress, and the code below follows directly after it.
+			if (!DumpDataRecord (BitHelper.LoWord ((uint) iAddress), ref byAttributes, 0, byAttributes.Length))
 				return false;
+			iAddress += byAttributes.Length;
 
 			//Write the boot project code
 			for (int i = 0; i < byBootProject.Length; i += 16)
