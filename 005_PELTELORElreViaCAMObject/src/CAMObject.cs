@@ -305,13 +305,13 @@ namespace PELTELOR.ElreVia.CAMObject
                     sb.Append(Properties.Points);
                     sb.Append("_1 := (\r\n\t\t");
                     sb.AppendFormat("fEditorMasterMin := {0}, fEditorMasterMax := {1},",
-                        Dimension.dMasterStart, Dimension.dMasterEnd);
+                        conv.GetReal(Dimension.dMasterStart, TypeClass.LReal), conv.GetReal(Dimension.dMasterEnd, TypeClass.LReal));
                     sb.AppendFormat("fTableMasterMin := {0}, fTableMasterMax := {1},\r\n\t\t",
-                        Dimension.dMasterStart, Dimension.dMasterEnd);
+                        conv.GetReal(Dimension.dMasterStart, TypeClass.LReal), conv.GetReal(Dimension.dMasterEnd, TypeClass.LReal));
                     sb.AppendFormat("fEditorSlaveMin := {0}, fEditorSlaveMax := {1},",
-                        Dimension.dSlaveStart, Dimension.dSlaveEnd);
+                        conv.GetReal(Dimension.dSlaveStart, TypeClass.LReal), conv.GetReal(Dimension.dSlaveEnd, TypeClass.LReal));
                     sb.AppendFormat("fTableSlaveMin := {0}, fTableSlaveMax := {1},\r\n\t\tTable :=[\r\n",
-                        Dimension.dSlaveStart, Dimension.dSlaveEnd);
+                        conv.GetReal(Dimension.dSlaveStart, TypeClass.LReal), conv.GetReal(Dimension.dSlaveEnd, TypeClass.LReal));
 
                     // For example, a master range of 0..360 with 361 points gives a step of 1. If
                     // Properties.Points is 1, this divides by zero and the step becomes infinite
@@ -344,13 +344,13 @@ namespace PELTELOR.ElreVia.CAMObject
                     sb.Append(Properties.Points);
                     sb.Append("_2 := (\r\n\t\t");
                     sb.AppendFormat("fEditorMasterMin := {0}, fEditorMasterMax := {1},",
-                        Dimension.dMasterStart, Dimension.dMasterEnd);
+                        conv.GetReal(Dimension.dMasterStart, TypeClass.LReal), conv.GetReal(Dimension.dMasterEnd, TypeClass.LReal));
                     sb.AppendFormat("fTableMasterMin := {0}, fTableMasterMax := {1},\r\n\t\t",
-                        Dimension.dMasterStart, Dimension.dMasterEnd);
+                        conv.GetReal(Dimension.dMasterStart, TypeClass.LReal), conv.GetReal(Dimension.dMasterEnd, TypeClass.LReal));
                     sb.AppendFormat("fEditorSlaveMin := {0}, fEditorSlaveMax := {1},",
-                        Dimension.dSlaveStart, Dimension.dSlaveEnd);
+                        conv.GetReal(Dimension.dSlaveStart, TypeClass.LReal), conv.GetReal(Dimension.dSlaveEnd, TypeClass.LReal));
                     sb.AppendFormat("fTableSlaveMin := {0}, fTableSlaveMax := {1},\r\n\t\tTable :=[\r\n",
-                        Dimension.dSlaveStart, Dimension.dSlaveEnd);
+                        conv.GetReal(Dimension.dSlaveStart, TypeClass.LReal), conv.GetReal(Dimension.dSlaveEnd, TypeClass.LReal));
 
                     dPointDistance = (Dimension.dMasterEnd - Dimension.dMasterStart) / (Properties.Points - 1);
                     for (int iIndex = 0; iIndex < Properties.Points; iIndex++)
@@ -1036,12 +1036,12 @@ g_CAMManager.Register(ADR({0}));
             bool isChanged = false;
             if (GetPoint(0).X != Dimension.dMasterStart)
             {
-                while (GetPoint(1).X < Dimension.dMasterStart)
+                while (NumberOfPoints > 1 && GetPoint(1).X < Dimension.dMasterStart)
                 {
                     // Removing point 1 together with segment 1 keeps the one-segment-per-point
                     // pairing; segment 0 is then rebuilt from the new point 0 and point 1.
                     _Points.RemoveAt(1);
-                    _Segments.RemoveAt(1);
+                    if (NumberOfSegments > 1) _Segments.RemoveAt(1);
                     isChanged = true;
                 }
                 if (NumberOfPoints > 1)
@@ -1052,7 +1052,7 @@ g_CAMManager.Register(ADR({0}));
             }
             if ((this.GetPoint(this.NumberOfPoints - 1)).X != this.Dimension.dMasterEnd)
             {
-                while (GetPoint(NumberOfPoints - 2).X > Dimension.dMasterEnd)
+                while (NumberOfPoints > 1 && GetPoint(NumberOfPoints - 2).X > Dimension.dMasterEnd)
                 {
                     _Points.RemoveAt(NumberOfPoints - 2);
                     _Segments.RemoveAt(NumberOfPoints - 2);

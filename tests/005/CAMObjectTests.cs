@@ -129,6 +129,19 @@ namespace Tests.P005
         }
 
         [Fact]
+        public void AnAreaMovedPastAllPointsResetsTheCurveFromCornerToCorner()
+        {
+            CAMObject cam = AddCam();
+            cam.Dimension.dMasterStart = 400;
+            cam.Dimension.dMasterEnd = 800;
+            Assert.True(cam.CheckDimension());
+            Assert.Equal(2, cam.NumberOfPoints);
+            Assert.Equal(1, cam.NumberOfSegments);
+            Assert.Equal(400, cam.GetPoint(0).X);
+            Assert.Equal(800, cam.GetPoint(1).X);
+        }
+
+        [Fact]
         public void ACamIsCreatedOnlyAtTheTopOfALibrary()
         {
             var factory = (IObjectFactory)ComponentManager.Singleton.CreateInstance(FactoryGuid);
