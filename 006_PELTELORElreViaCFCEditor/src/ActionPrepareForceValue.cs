@@ -121,6 +121,7 @@ namespace PELTELOR.ElreVia.CFCEditor
         IHost _host;
         long _nItemId;
         bool _bPrepare;
+        bool _bWasForced;
         ISignature2 _sign;
 
         public SinglePrepareForceValueAction(IHost host,ICFCElement6 element, ISignature2 sign, bool bPrepare)
@@ -132,6 +133,7 @@ namespace PELTELOR.ElreVia.CFCEditor
             _host = host;
             _nItemId = element.Id;
             _bPrepare = bPrepare;
+            _bWasForced = element.Forced;
             _sign = sign;
         }
 
@@ -141,12 +143,15 @@ namespace PELTELOR.ElreVia.CFCEditor
         }
 
         /// <summary>
-        /// Undo and redo apply the same state: toggling is not reversed, and pins converted to
+        /// Undo restores the previous forced state; pins converted to
         /// InOut are not changed back.
         /// </summary>
         public void Undo(ICFCImplementationObject implObj)
         {
-            SetCanBeForcedValue(implObj);
+            Debug.Assert(implObj != null);
+            ICFCElement6 elem = implObj.Find(_nItemId) as ICFCElement6;
+            Debug.Assert(elem != null);
+            elem.Forced = _bWasForced;
         }
 
         #region Helper functions
