@@ -130,10 +130,13 @@ namespace PELTELOR.ElreVia.CFCEditor
                         ICFCItem itemLeft = GetVirtualLeftItem(nIndex);
                         // The left item's id is looked up in the new implementation. Its
                         // modification flags are cleared and it is marked Accepted.
-                        ICFCItem itemRight = newImpl.Find(itemLeft.Id);
-                        ModificationsClearerVisitor.ClearModification(itemRight as ICFCModification);
+                        if (itemLeft != null)
+                        {
+                            ICFCItem itemRight = newImpl.Find(itemLeft.Id);
+                            ModificationsClearerVisitor.ClearModification(itemRight as ICFCModification);
 
-                        (itemRight as ICFCModification).Accepted = true;
+                            (itemRight as ICFCModification).Accepted = true;
+                        }
                     }
                 }
             }
@@ -389,7 +392,6 @@ namespace PELTELOR.ElreVia.CFCEditor
                         _diffItems.AddRange(pageIdDictionary.Select(p => p.Key));
                         foreach (var pageItem in pageIdDictionary)
                         {
-                            _diffItems.Add(pageItem.Key);
                             _dictIndexToPage[_diffItems.IndexOf(pageItem.Key)] = pageItem.Value;
                         }
                     }
@@ -438,6 +440,9 @@ namespace PELTELOR.ElreVia.CFCEditor
 
                         for (int nPageIndex = 0; nPageIndex < nMaxPageCount; nPageIndex++)
                         {
+                            leftItems = new LList<ICFCElement>();
+                            rightItems = new LList<ICFCElement>();
+
                             foreach (ICFCElement leftOrderElement in
                                      Common.GetPageElements(_implObjLeft, pagesLeft[nPageIndex]).Where(bValidForDiff))
                             {
