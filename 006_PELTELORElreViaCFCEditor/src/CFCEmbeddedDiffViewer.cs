@@ -576,6 +576,7 @@ namespace PELTELOR.ElreVia.CFCEditor
                 (_leftCFCViewer.Editor as CFCEditor).SelectedPageIds = new long[0];
 			}
 		    
+		    indexImplementationObject = impl.Items.IndexOf(leftItem);
             // leftItem is not in impl when it was replaced earlier; its copy is then found and
             // removed under the converted id.
             if (indexImplementationObject == -1 && _convertedIds.TryGetValue(leftItem.Id, out corrId))
@@ -693,6 +694,8 @@ namespace PELTELOR.ElreVia.CFCEditor
 
 			if (itemOther is ICFCElement)
 			{
+				// Connections go in at the front, so they move the old index on.
+				int nInsertedAtFront = 0;
 				// get new id to check page of the input
 				for (int ii = 0; ii < (itemOther as ICFCElement).Outputs.Count; ii++)
 				{
@@ -756,6 +759,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 
 									// Connections go to the front of the list.
 									impl.Items.Insert(0, con);
+									nInsertedAtFront++;
 									this._convertedIds[conOtherSide.Id] = con.Id;
 								}
 							}
@@ -799,6 +803,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 									con.Accept(assignVisitor);
 
 									impl.Items.Insert(0, con);
+									nInsertedAtFront++;
 
 									// When the counterpart is an output element, this pin is the
 									// source and the output element's input the destination.
@@ -828,7 +833,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 				}
 				if (oldIndex >= 0)
 				{
-				    impl.Items.Insert(oldIndex, clone);
+				    impl.Items.Insert(oldIndex + nInsertedAtFront, clone);
 				}
 				else
 				{
@@ -881,7 +886,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 							int indexOfSourcePin = (item as ICFCElement).Outputs.IndexOf(cons.SourcePin);
 
 							int indexOfSourceElement = childrenEnum.ToList().IndexOf(item as ICFCElement);
-							if (item != null)
+							if (item != null && indexOfSourceElement >= 0)
 							{
 								ICFCConnection con = APEnvironment.CreateCFCConnection();
 							    con.Accept(assignVisitor);
