@@ -328,6 +328,8 @@ namespace PELTELOR.ElreVia.CFCEditor
             _bounds = new Rectangle(topLeft.X, topLeft.Y, (bottomRight.X - topLeft.X), (bottomRight.Y - topLeft.Y));
             // Bounds are scaled here so that the page walk in PrintPage compares scaled diagram
             // extents against unscaled page rectangles.
+            _bounds.X = (int)(_bounds.X * scale);
+            _bounds.Y = (int)(_bounds.Y * scale);
             _bounds.Width = (int)(_bounds.Width * scale);
             _bounds.Height = (int)(_bounds.Height * scale);
             _nColumnPages = _bounds.Width / nPageWidth + 1;
