@@ -215,6 +215,17 @@ namespace PELTELOR.ElreVia.CFCEditor
 
             // The map is rebuilt from scratch on every call, so parameters removed from the
             // element do not linger in the view.
+            if (!_bViewClosed)
+            {
+                foreach (ICFCWatchBox oldWatchBox in _parameterToWatchBox.Values)
+                {
+                    if (oldWatchBox != null && oldWatchBox.OnlineVarRef != null)
+                    {
+                        oldWatchBox.OnlineVarRef.SuspendMonitoring();
+                        oldWatchBox.OnlineVarRef.Changed -= new OnlineVarRefEventHandler(OnOnlineVarRefChanged);
+                    }
+                }
+            }
             _parameterToWatchBox.Clear();
 
             // Detaching before the later attach keeps repeated InitializeView calls from stacking
