@@ -53,7 +53,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 		/// <param name="e">The <see cref="PaintEventArgs"/> instance containing the event data.</param>
 		protected override void OnPaintAboveCellLayer(Forms.PaintEventArgs e)
 		{
-			base.OnPaintCellLayer(e);
+			base.OnPaintAboveCellLayer(e);
 
 			// The white fill goes down before the border and text, so the label box hides whatever
 			// lies under it on the printed diagram.
