@@ -1524,10 +1524,9 @@ namespace PELTELOR.ElreVia.CFCEditor
 		}
 
         /// <summary>
-        /// Removes a leading "PARAMS(...)" wrapper from a type text. Everything up to 5 characters
-        /// past the last ')' is dropped. For example, "PARAMS(x)POINTER TO BYTE" becomes "ER TO
-        /// BYTE", because the 5-character skip removes text after the ')'. When fewer than 5
-        /// characters follow, the input is returned unchanged.
+        /// Removes a leading "PARAMS(...)" wrapper from a type text. Everything up to and including
+        /// the last ')' is dropped. For example, "PARAMS(x)POINTER TO BYTE" becomes "POINTER TO
+        /// BYTE".
         /// </summary>
         internal static string GetParamsBaseType(string stTypeCandidate)
         {
@@ -1539,9 +1538,9 @@ namespace PELTELOR.ElreVia.CFCEditor
                 if (newTypeCandidate.StartsWith("PARAMS", StringComparison.InvariantCultureIgnoreCase) &&
                     newTypeCandidate.LastIndexOf(")") > 0)
                 {
-                    if ((newTypeCandidate.LastIndexOf(")") + 5) <= newTypeCandidate.Length)
+                    if ((newTypeCandidate.LastIndexOf(")") + 1) <= newTypeCandidate.Length)
                     {
-                        newTypeCandidate = newTypeCandidate.Substring(newTypeCandidate.LastIndexOf(")") + 5);
+                        newTypeCandidate = newTypeCandidate.Substring(newTypeCandidate.LastIndexOf(")") + 1);
                     }
                     else
                     {
