@@ -33,8 +33,8 @@ namespace PELTELOR.ElreVia.CFCEditor
 
         /// <summary>
         /// UpdateAttributes runs again for each instance, replacing the shared static attribute
-        /// sets. Any colour set on them by SetModificationToAttribute during an earlier pass is
-        /// therefore dropped.
+        /// sets. Modification colours are applied to per-cell copies, so the shared sets keep
+        /// their defaults.
         /// </summary>
         public ElementPaintVisitor(GfxEdAdapter adapter)
         {
@@ -398,11 +398,9 @@ namespace PELTELOR.ElreVia.CFCEditor
                 break;
             case KindOfTextCell.PageDescription:
                 cell = new CFCPlainTextCell(_adapter, text.Id, false, false, StringAlignment.Near, Strings.EnterThePageDescriptionHere);
-                SetModificationToAttribute(text, s_pageDescriptionAttributes);
                 break;
             case KindOfTextCell.PageName:
                 cell = new CFCPlainTextCell(_adapter, text.Id, false, false, StringAlignment.Near, Strings.EnterThePageNameHere);
-                SetModificationToAttribute(text, s_pageNameAttributes);
                 break;
             case KindOfTextCell.ConnectionMark:
                 cell = new CFCSynEdTextCell(_adapter, text.Id);
@@ -413,13 +411,19 @@ namespace PELTELOR.ElreVia.CFCEditor
                 break;
             }
             AddCell(cell);
+            if (_currentKindOfTextCell == KindOfTextCell.PageName || _currentKindOfTextCell == KindOfTextCell.PageDescription)
+            {
+                GfxCellAttributes attrs = new GfxCellAttributes(cell.Attributes);
+                SetModificationToAttribute(text, attrs);
+                cell.Attributes = attrs;
+            }
             return cell;
         }
 
         /// <summary>
         /// Colours the page attribute set by compare state, checked in the order added (green),
         /// changed (red), deleted (blue), accepted (gold); only the first true flag applies. The
-        /// set is static and shared, so the colour affects every cell using it.
+        /// caller passes a per-cell copy, so the colour affects only that cell.
         /// </summary>
         private static void SetModificationToAttribute(ICFCText text, GfxCellAttributes attrs)
         {
