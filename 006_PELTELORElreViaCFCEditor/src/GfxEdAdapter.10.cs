@@ -322,7 +322,7 @@ namespace PELTELOR.ElreVia.CFCEditor
                 }
 
                 // add colorpen (Connection Id as key)
-                _connectionColorTable.Add(connection.Id, colorPen);
+                _connectionColorTable[connection.Id] = colorPen;
             }
             Control.Repaint();
             _bRefreshColors = false;
