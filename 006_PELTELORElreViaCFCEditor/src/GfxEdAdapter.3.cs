@@ -117,6 +117,10 @@ namespace PELTELOR.ElreVia.CFCEditor
                         Pen bottomPen = GetPenForConnection(_routingTable.GetBottomConnectionIds(i, j), monitoredConnections);
 
                         DrawConnection(e.Graphics, new Point(i, j), leftPen, topPen, rightPen, bottomPen, joint, controlpoint, untroutHilite);
+                        DisposeTemporaryPen(leftPen);
+                        DisposeTemporaryPen(topPen);
+                        DisposeTemporaryPen(rightPen);
+                        DisposeTemporaryPen(bottomPen);
                     }
                 }
             }
@@ -153,6 +157,7 @@ namespace PELTELOR.ElreVia.CFCEditor
                         e.Graphics.DrawLine(pen, end, MakeCenterPoint(GridToPixel(_lineSegment.EndPoint.ToPoint()), GridSize));
                         break;
                 }
+                pen.Dispose();
             }
 
             //live monitor
@@ -218,7 +223,8 @@ namespace PELTELOR.ElreVia.CFCEditor
                     {
                         // A selected unroutable link is painted first as a 4-pixel dark red line.
                         // The thin gray line on top of it stays visible with a red border.
-                        e.Graphics.DrawLine(new Pen(Color.DarkRed, 4), start, end);
+                        using (Pen hilitePen = new Pen(Color.DarkRed, 4))
+                            e.Graphics.DrawLine(hilitePen, start, end);
                         e.Graphics.DrawLine(Pens.DarkGray, start, end);
                     }
                     else
@@ -490,6 +496,16 @@ namespace PELTELOR.ElreVia.CFCEditor
                 }
             }
             return shadowColor;
+        }
+
+        private void DisposeTemporaryPen(Pen pen)
+        {
+            // The colour table's pens and the shared monitoring pens stay; only pens made for this paint go.
+            if (pen != null && pen != Common.PEN_MONITORING_BOOL_TRUE && pen != Common.PEN_MONITORING_BOOL_FALSE
+                && (_connectionColorTable == null || !_connectionColorTable.ContainsValue(pen)))
+            {
+                pen.Dispose();
+            }
         }
 
         /// <summary>
