@@ -206,6 +206,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 				// text line.
 				newBox = new Rectangle(cell.Right + 1, cell.Top - (GridSize / 2) + 1, e.WatchBox.Size.Width, e.WatchBox.Size.Height);
 			}
+			e.WatchBox.Location = newBox.Location;
 			newBox = Control.RectangleToControl(newBox);
 
 			Control.Invalidate();
