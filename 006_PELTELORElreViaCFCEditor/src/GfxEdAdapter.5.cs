@@ -345,8 +345,10 @@ namespace PELTELOR.ElreVia.CFCEditor
 									else if (newArea.Value
 										!= originalArea)
 									{
-										if (newArea.Value == PageArea.None
-											&& (originalArea == PageArea.Left || originalArea == PageArea.Right)
+										if ((newArea.Value == PageArea.None
+											&& (originalArea == PageArea.Left || originalArea == PageArea.Right))
+											|| (originalArea == PageArea.None
+											&& (newArea.Value == PageArea.Left || newArea.Value == PageArea.Right))
 											)
 										{
 											return;
