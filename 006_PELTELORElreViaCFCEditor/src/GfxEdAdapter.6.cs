@@ -573,7 +573,7 @@ namespace PELTELOR.ElreVia.CFCEditor
                                         ICFCPin targetPin = Host.ImplementationObject.Find(targetPinCell.ItemId) as ICFCPin;
                                         if (targetPin != null)
                                         {
-                                            ConnectOnType(targetPin, null, retText);
+                                            ConnectOnType(targetPin, null, variable);
                                         }
                                     }
                                     else if (targetCell is CFCSynEdTextCell)
