@@ -90,9 +90,9 @@ namespace PELTELOR.ElreVia.CFCEditor
         }
 
         /// <summary>
-        /// A connection is yielded once per end whose cell is not fully inside visibleCanvas. A
-        /// partly visible end counts as out of view, and a connection with both ends out is yielded
-        /// twice. Ends without a cell are ignored.
+        /// The pin id of each connection end whose cell is not fully inside visibleCanvas is yielded. A
+        /// partly visible end counts as out of view, and a connection with both ends out yields
+        /// both pin ids. Ends without a cell are ignored.
         /// </summary>
         IEnumerable<long> GetOutOfViewEndPinsOfConnections(IEnumerable<long> collisionConnections, ICFCImplementationObject implementationObject, Rectangle visibleCanvas)
         {
@@ -108,12 +108,12 @@ namespace PELTELOR.ElreVia.CFCEditor
                 GfxCell cell = GetCellForItem(connection.SourcePinId);
                 if (cell != null && !visibleCanvas.Contains(cell.RectangleToCanvas(cell.DisplayRectangle)))
                 {
-                    yield return connId;
+                    yield return connection.SourcePinId;
                 }
                 cell = GetCellForItem(connection.DestinationPinId);
                 if (cell != null && !visibleCanvas.Contains(cell.RectangleToCanvas(cell.DisplayRectangle)))
                 {
-                    yield return connId;
+                    yield return connection.DestinationPinId;
                 }
             }
         }
