@@ -49,7 +49,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 
         /// <summary>
         /// This is the output counterpart of the input executor. It picks the element the same way
-        /// but leaves AddPinToComplexElementId unchanged.
+        /// and also clears AddPinToComplexElementId once it has been read.
         /// </summary>
         private class AddOutputPinToComplexElementExecutorImpl : ICommandExecutor
         {
@@ -101,6 +101,7 @@ namespace PELTELOR.ElreVia.CFCEditor
                 if (_adapter.AddPinToComplexElementId.HasValue)
                 {
                     elementId = _adapter.AddPinToComplexElementId.Value;
+                    _adapter.AddPinToComplexElementId = null;
                 }
                 else
                 {
