@@ -88,6 +88,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 		{
 			_numericScale.KeyDown -= OnNumericScaleKeyDown;
 			_displayGridPointsCheckBox.CheckedChanged -= new EventHandler(_displayGridPointsCheckBox_CheckedChanged);
+			base.DestroyHandle();
 		}
 
 		private void OnNumericScaleKeyDown(object sender, KeyEventArgs e)
