@@ -132,7 +132,7 @@ namespace PELTELOR.ElreVia.CFCEditor
                     {
                         if (cfcPoints != null && cfcPoints.Count() == 2)
                         {
-                            UnroutableConnection unroutableConn = new UnroutableConnection(cfcPoints.First().ToPoint(), cfcPoints.Last().ToPoint(), GetIndex(cfcPoints.Last().X, cfcPoints.Last().Y));
+                            UnroutableConnection unroutableConn = new UnroutableConnection(cfcPoints.First().ToPoint(), cfcPoints.Last().ToPoint(), conn.ConnectionId);
                             _unroutableConnections.Add(unroutableConn);
                         }
                         continue;
@@ -753,12 +753,12 @@ namespace PELTELOR.ElreVia.CFCEditor
                     }
                     else
                     {
-                        ccn = Common.CreateCFCRoutingConnection(_connectionIds[_endPoints.IndexOf(conn.EndPoint)], _nPageId);
+                        ccn = Common.CreateCFCRoutingConnection(conn.ConnectionId, _nPageId);
                     }
                 }
                 else
                 {
-                    ccn = Common.CreateCFCRoutingConnection(_connectionIds[_endPoints.IndexOf(conn.EndPoint)], _nPageId);
+                    ccn = Common.CreateCFCRoutingConnection(conn.ConnectionId, _nPageId);
                 }
 
                 implObject.RoutingPaths.RemoveConnection(ccn);
