@@ -152,6 +152,17 @@ namespace Tests.P006
         }
 
         [Fact]
+        public void ABoxInsertedAboveARowGoesBeforeTheLeftmostBoxOfThatRow()
+        {
+            CFCBoxElement right = AddBox(_impl, _page, "AND", 20), left = AddBox(_impl, _page, "OR", 20);
+            right.Bounds = new System.Drawing.Rectangle(12, 20, 4, 3);
+            CFCBoxElement box = AddBox(_impl, _page, "XOR", 17);
+            _impl.Items.Remove(box);
+            _editor.PerformAction(new TopologicalInsertAction(_editor, box), true);
+            Assert.Equal(new[] { _first.Id, _second.Id, _third.Id, right.Id, box.Id, left.Id }, Order());
+        }
+
+        [Fact]
         public void RemovingABoxTakesItsConnectionsAlongAndUndoPutsBothBackInPlace()
         {
             var connection = new CFCConnection { Id = 100, SourcePin = (ICFCPin)_first.Outputs[0], DestinationPin = (ICFCPin)_second.Inputs[0] };
