@@ -76,6 +76,21 @@ namespace PELTELOR.ElreVia.CFCEditor
         /// </summary>
         private static void UpdateGdiObjects()
         {
+            DisposeGdiObject(s_font);
+            DisposeGdiObject(s_foregroundBrush);
+            DisposeGdiObject(s_backgroundBrush);
+            DisposeGdiObject(s_borderBrush);
+            DisposeGdiObject(s_borderPen);
+            DisposeGdiObject(s_brushFlowControlReachedForeground);
+            DisposeGdiObject(s_brushFlowControlReachedForegroundForced);
+            DisposeGdiObject(s_brushFlowControlReachedBackground);
+            DisposeGdiObject(s_brushFlowControlReachedBorder);
+            DisposeGdiObject(s_penFlowControlReachedBorder);
+            DisposeGdiObject(s_brushFlowControlNotReachedForeground);
+            DisposeGdiObject(s_brushFlowControlNotReachedForegroundForced);
+            DisposeGdiObject(s_brushFlowControlNotReachedBackground);
+            DisposeGdiObject(s_stringFormat);
+
             // The value font is 85% of the editor font size, so the boxes stay smaller than the
             // chart text.
             s_font = new Font(OptionsHelper.Font, OptionsHelper.FontSize * 0.85f);
@@ -107,6 +122,12 @@ namespace PELTELOR.ElreVia.CFCEditor
             // Clearing the cached character size makes the next GetSize(gfx) measure it again with
             // the new font.
             s_avgCharSize = Size.Empty;
+        }
+
+        private static void DisposeGdiObject(IDisposable obj)
+        {
+            if (obj != null)
+                obj.Dispose();
         }
 
         public ICFCItem Item { get { return _item; } }
