@@ -110,6 +110,7 @@ namespace PELTELOR.ElreVia.CFCEditor
                 try
                 {
                     LList<ICFCConnection> affectedConns = new LList<ICFCConnection>();
+                    LList<ICFCConnection> affectedOrigConns = new LList<ICFCConnection>();
                     for (int i = 0; i < e.ItemIds.Length; ++i)
                     {
                         ICFCItem item = sourceImpl.Find(e.ItemIds[i]);
@@ -168,8 +169,9 @@ namespace PELTELOR.ElreVia.CFCEditor
                                     if (found)
                                     {
                                         ICloneable cloneable1 = conn;
-                                        if (!affectedConns.Contains(cloneable1 as ICFCConnection))
+                                        if (!affectedOrigConns.Contains(conn))
                                         {
+                                            affectedOrigConns.Add(conn);
                                             affectedConns.Add(cloneable1.Clone() as ICFCConnection);
                                         }
                                     }
@@ -184,8 +186,9 @@ namespace PELTELOR.ElreVia.CFCEditor
                                 ICFCConnection conn = objConn as ICFCConnection;
                                 if (conn != null)
                                 {
-                                    if (conn.SourcePin == pin || conn.DestinationPin == pin)
+                                    if ((conn.SourcePin == pin || conn.DestinationPin == pin) && !affectedOrigConns.Contains(conn))
                                     {
+                                        affectedOrigConns.Add(conn);
                                         ICloneable cloneable2 = conn;
                                         affectedConns.Add(cloneable2.Clone() as ICFCConnection);
                                     }
