@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.AutoDeclare;
@@ -32,20 +33,18 @@ namespace PELTELOR.ElreVia.CFCEditor
         {
             // The finally block always ends the compound action, so it stays balanced on every
             // early return and on an exception.
+            // Fill the associated text field of this cell
+            if (!this.Host.AttemptToModify())
+            {
+                // This return happens before BeginCompoundAction, so no compound action is open.
+                return;
+            }
+
+            // In case an action is performed by calling OnTextCellTextChanged, AddParameter etc. through this method,
+            // we want these actions to be treated as one single action and, therefore, to go together into the undo queue.
+            this.Host.BeginCompoundAction();
             try
             {
-                // Fill the associated text field of this cell
-                if (!this.Host.AttemptToModify())
-                {
-                    // This return happens before BeginCompoundAction, but the finally still calls
-                    // EndCompoundAction for it.
-                    return;
-                }
-
-                // In case an action is performed by calling OnTextCellTextChanged, AddParameter etc. through this method,
-                // we want these actions to be treated as one single action and, therefore, to go together into the undo queue.
-                this.Host.BeginCompoundAction();
-
                 var cell = sender as CFCTextCell;
                 Debug.Assert(cell != null);
 
@@ -472,9 +471,9 @@ namespace PELTELOR.ElreVia.CFCEditor
                 {
                     if (item is IAutoDeclare5 && !string.IsNullOrEmpty(((IAutoDeclare5)item).OriginalName))
                     {
-                        // string.Replace changes every occurrence, including substrings of longer
-                        // identifiers that contain the original name.
-                        newText = newText.Replace(((IAutoDeclare5)item).OriginalName, item.Name);
+                        // Only whole identifiers equal to the original name are replaced.
+                        var declaredName = item.Name;
+                        newText = Regex.Replace(newText, @"\b" + Regex.Escape(((IAutoDeclare5)item).OriginalName) + @"\b", m => declaredName);
                     }
                 }
 
