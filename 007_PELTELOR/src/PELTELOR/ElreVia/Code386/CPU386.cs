@@ -701,10 +701,10 @@ namespace PELTELOR.ElreVia.Code386 {
 			DebugAssert(byBitNr>=0 && byBitNr<64, "Invalid bit access");
 			
 			// bt [adr], nr
-			m_ms.SetLength(0);
 			// The clc is emitted as its own instruction before the bt; the bt then sets CF to the
 			// tested bit.
 			CodeClearCaryFlag();
+			m_ms.SetLength(0);
 			m_bw.Write((byte) 0x0f);
 			m_bw.Write((byte) 0xba);
 
@@ -1946,7 +1946,7 @@ namespace PELTELOR.ElreVia.Code386 {
 							nIndex=Code(0x83, (byte) (0xd0+(byte) byReg), (byte) nImmediate);
 						} else {
 							if(bEax) {
-								nIndex=Code(0x14, nImmediate);
+								nIndex=Code(0x15, nImmediate);
 							} else {
 								nIndex=Code(0x81, (byte) (0xd0+(byte) byReg), nImmediate);
 							}
