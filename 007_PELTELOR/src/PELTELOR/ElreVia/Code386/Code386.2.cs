@@ -646,7 +646,7 @@ namespace PELTELOR.ElreVia.Code386
 				{
 					TypeClass target = TypeClass.DInt;
 					if (Adapter.IsSigned(tc))
-						target = TypeClass.SInt;
+						target = TypeClass.DInt;
 					m_cpu.CodeConvert(tc, target, false);
 				}
 
