@@ -268,10 +268,13 @@ namespace PELTELOR.ElreVia.Code386 {
 			case Operator.Ixsrl:
 			case Operator.Ixsra:
 			case Operator.TL_ADD:
+				if ((op.Code == Operator.Ixsll || op.Code == Operator.Ixsrl || op.Code == Operator.Ixsra)
+						&& (bSwap || bLongOp))
+					return false;
 				AdapterGenerate((IExprement)expr);
 
 				// For 64-bit add, the carry from the low half is added into the high half. Bitwise
-				// operators and shifts work on each half independently.
+				// operators work on each half independently.
 				if (bLongOp)
 				{
 					typeOp = TypeClass.T_DINT;
