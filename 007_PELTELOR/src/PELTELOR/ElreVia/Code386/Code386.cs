@@ -159,8 +159,7 @@ namespace PELTELOR.ElreVia.Code386
 
             if (bVersionGreaterEqualV35100)
             {
-                if (LocalTargetSettings.CCallingConvention.GetStringValue(targetSettings).ToUpperInvariant() == "CDECL")
-                    m_bCDECL = true;
+                m_bCDECL = (LocalTargetSettings.CCallingConvention.GetStringValue(targetSettings).ToUpperInvariant() == "CDECL");
             }
 
             if (bVersionGreaterEqualV35200)
