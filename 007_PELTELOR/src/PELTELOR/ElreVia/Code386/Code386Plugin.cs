@@ -475,7 +475,7 @@ namespace PELTELOR.ElreVia.Code386
 			// Displacement position depends on the form: byte 1 for 2-byte forms, bytes 1..4 for
 			// E9/E8, and bytes 2..5 for the 6-byte 0F form.
 			if (byCode.Length == 2)
-				nOffset = byCode[1];
+				nOffset = (sbyte)byCode[1];
 			else if (byCode[0] == 0xe9 || byCode[0] == 0xe8)
 				nOffset = BitConverter.ToInt32(byCode, 1);
 			else
