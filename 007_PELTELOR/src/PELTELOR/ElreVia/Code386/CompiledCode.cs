@@ -789,6 +789,7 @@ namespace PELTELOR.ElreVia.Code386
 			public void ResolveLabel(int nDistance, string stLabel)
 			{
 				int nLength = Length;
+				bool bFound = false;
 				for(int i = 0; i < m_arLabels.Length; i++)
 				{
 					if (m_arLabels[i] == stLabel)
@@ -797,10 +798,10 @@ namespace PELTELOR.ElreVia.Code386
 						// measured from the end of the table, so the table length is added back.
 						// Example: a 3-entry table (12 bytes) with distance 20 stores 32.
 						m_arOffsets[i] = nLength + nDistance;
-						return;
+						bFound = true;
 					}
 				}
-				System.Diagnostics.Debug.Assert(false, "Label in jumptable not found");
+				System.Diagnostics.Debug.Assert(bFound, "Label in jumptable not found");
 			}
 		}
 
