@@ -570,9 +570,9 @@ namespace PELTELOR.ElreVia.CodeARM
                     switch (access)
                     {
                         case Access.Reset:
-                            // E3 81 00 38      ORR R0, R1, #0x38
+                            // E3 C1 00 38      BIC R0, R1, #0x38
                             uint instruction7 = MakeEmptyInstruction(SA_COP_AL);
-                            instruction7 = InsertBits(instruction7, (uint)0x38, 20, 8);         // Operation
+                            instruction7 = InsertBits(instruction7, (uint)0x3c, 20, 8);         // Operation
                             instruction7 = InsertBits(instruction7, RegDest.Num, 16, 4);        // Source
                             instruction7 = InsertBits(instruction7, RegDest.Num, 12, 4);        // Destination
                             instruction7 = InsertBits(instruction7, Operand, 0, 12);            // Mask
@@ -580,9 +580,9 @@ namespace PELTELOR.ElreVia.CodeARM
                             DefineLabel(sLabel);
                             break;
                         case Access.ConditionalSet:
-                            // E3 C1 00 38      BIC R0, R1, #0x38
+                            // E3 81 00 38      ORR R0, R1, #0x38
                             uint instruction8 = MakeEmptyInstruction(SA_COP_AL);
-                            instruction8 = InsertBits(instruction8, (uint)0x3c, 20, 8);         // Operation
+                            instruction8 = InsertBits(instruction8, (uint)0x38, 20, 8);         // Operation
                             instruction8 = InsertBits(instruction8, RegDest.Num, 16, 4);        // Source
                             instruction8 = InsertBits(instruction8, RegDest.Num, 12, 4);        // Destination
                             instruction8 = InsertBits(instruction8, Operand, 0, 12);            // Mask
