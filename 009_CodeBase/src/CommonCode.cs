@@ -300,7 +300,7 @@ namespace CodeBase
                 // This split keeps the text after the number and is used as the unit. Only "h",
                 // "m", "s" and "ms" are recognized; any other unit, or a prefix other than "T"/"t"
                 // before '#', gives 0.
-                var regex = Regex.Split(intervalArray[1], "[0-9]+.+[0-9]");
+                var regex = Regex.Split(intervalArray[1], "[0-9.]+");
                 // Each factor converts the unit to microseconds, for example 2 s gives 2 * 1000000
                 // = 2000000 µs.
                 switch (regex[regex.Length - 1])
@@ -561,18 +561,17 @@ namespace CodeBase
             if (expres == null)
             {
                 IArrayDimension[] dimensions = (arrayVar.Type as IArrayType).Dimensions;
+                variableSize = 1;
                 for (int i = 0; i < dimensions.Length; i++)
                 {
-                    // The upper border is evaluated in the given scope, so a constant used as a
+                    // The borders are evaluated in the given scope, so a constant used as a
                     // bound is resolved to its number.
-                    variableSize = Convert.ToInt32(dimensions[i].UpperBorder.Literal(scope).SignedLong);
-
-                    // The result uses the upper border of the first dimension only, because the
-                    // loop returns on its first pass. An array with no dimensions gives 0.
-                    return (arrayVar.CompiledType.BaseType.Size(scope) * variableSize) + 1;
+                    variableSize *= Convert.ToInt32(dimensions[i].UpperBorder.Literal(scope).SignedLong) - Convert.ToInt32(dimensions[i].LowerBorder.Literal(scope).SignedLong) + 1;
                 }
 
-                return 0;
+                // The result is the element count of all dimensions times the element size. An
+                // array with no dimensions gives 0.
+                return dimensions.Length == 0 ? 0 : arrayVar.CompiledType.BaseType.Size(scope) * variableSize;
             }
             else
             {
