@@ -13,7 +13,7 @@ namespace CodeBase.Customization.Serializable
         /// If true, the diagnostic variables are removed from PDO Editor and instead the old Variables editor is used
         /// </summary>
         [DefaultValue(true)]
-        public bool OldProjectsSeparatedDiagnosticVariables { get; set; }
+        public bool OldProjectsSeparatedDiagnosticVariables { get; set; } = true;
 
         /// <summary>
         /// Has no DefaultValue attribute, so an absent element leaves it false.
