@@ -138,6 +138,9 @@ namespace CodeBase.DeviceBinding.DefaultAccessProviders
             System.Text.RegularExpressions.Match match = rex.Match(value);
 
             // There is one match if the value is an array, otherwise it's a simple string and array is empty
+            if (match.Length == 0)
+                return new string[0];
+
             string valueTrim = (match.Length > 0) ? match.Groups["Items"].ToString() : string.Empty;
 
             // Splitting an empty string returns an array holding one empty string, not an empty
