@@ -62,7 +62,7 @@ namespace CodeBase.DeviceBinding.DefaultDeviceVerifiers
 
                     // This value will not be the same that the text displayed in the Parameter Manager UI.
                     string msg = string.Format(
-                        CultureInfo.InvariantCulture, Strings.DeviceDataGrid_OutOfRange, MinValue.ToString(CultureInfo.InvariantCulture), MaxValue.ToString(CultureInfo.InvariantCulture));
+                        CultureInfo.InvariantCulture, Strings.DeviceDataGrid_OutOfRange, floatingValue, MinValue.ToString(CultureInfo.InvariantCulture), MaxValue.ToString(CultureInfo.InvariantCulture));
                     FullMessage = msg;
                     ShortMessage = msg;
                     Severity = Severity.Error;
