@@ -1819,9 +1819,14 @@ namespace CodeBase.DeviceBinding
                     LoadIOMappingValues(subindexOffset, dataElement, deviceBinding);
                     yield return deviceBinding;
                 }
+                else
+                {
+                    var delimiterSource = deviceBindingType.Assembly.CreateInstance(deviceBindingType.FullName) as IIOMappingData;
+                    subindexOffset = string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}", indexOffset, delimiterSource.IndexOffsetDelimiter, i);
+                }
 
                 // The recursion goes into deeper levels even when this element has no mapping. In
-                // that case it passes an empty offset prefix.
+                // that case it still passes this element's offset as the prefix.
                 foreach (var deviceBinding in LoadSubelementsIoMappingValuesToDeviceBindings(deviceBindingType, metaObject, subElements[i].SubElements, subindexOffset))
                 {
                     yield return deviceBinding;
