@@ -132,10 +132,10 @@ namespace CodeBase.DeviceBinding
             /// <param name="objectGuid">The object id.</param>
             public void SetObject(int projectHandle, Guid objectGuid)
             {
-                // The cached meta object is not cleared, so call Reload afterwards or reads still
-                // return the previous object.
+                // The cached meta object is cleared, so the next access loads the new object.
                 this.ProjectHandle = projectHandle;
                 this.ObjectGuid = objectGuid;
+                this._metaObject = null;
             }
         }
 
