@@ -28,6 +28,7 @@ namespace CodeBase.Grid
     private bool _isRunnning;
     private List<Task> _tasks;
     private ComponentManager _componentManager;
+    private SynchronizationContext _uiContext;
 
     /// <summary>
     /// Creates a new instance of the class <see cref="UpdateErrorText"/>
@@ -94,6 +95,7 @@ namespace CodeBase.Grid
         // cannot start a second worker.
         this._hasDeviceBinding = false;
         this._isRunnning = true;
+        this._uiContext = SynchronizationContext.Current;
         new Thread(Update).Start();
       }
     }
@@ -138,23 +140,31 @@ namespace CodeBase.Grid
             DeviceAdapter.ReloadMappingVariables(deviceBinding);
             for (int columnIndex = 0; columnIndex < columnsCount; columnIndex++)
             {
-              DeviceDataColumn column = deviceDataTable.Columns[columnIndex] as DeviceDataColumn;
+              DeviceDataColumn column = null;
               DataRow row = null;
-              // The table may have lost rows since the row was queued. An index past the end
-              // leaves every column of that row unchecked.
-              if (deviceDataTable.Rows.Count > rowIndex)
+              object value = null;
+              this._uiContext.Send(state =>
               {
-                row = deviceDataTable.Rows[rowIndex];
-              }
+                column = deviceDataTable.Columns[columnIndex] as DeviceDataColumn;
+                // The table may have lost rows since the row was queued. An index past the end
+                // leaves every column of that row unchecked.
+                if (deviceDataTable.Rows.Count > rowIndex)
+                {
+                  row = deviceDataTable.Rows[rowIndex];
+                  // Clears any earlier message, so a cell that is now valid loses its old error.
+                  row.SetColumnError(column, string.Empty);
+                  if (!column.ReadOnly)
+                  {
+                    value = row[columnIndex];
+                  }
+                }
+              }, null);
               if (row != null)
               {
                 string errorText = string.Empty;
-                // Clears any earlier message, so a cell that is now valid loses its old error.
-                row.SetColumnError(column, string.Empty);
                 // Read-only columns skip the type check but still go through the verifier.
                 if (!column.ReadOnly)
                 {
-                  object value = row[columnIndex];
                   object result = null;
                   if (!DeviceDataGrid.TryParse(column.PropertyType, value, out result))
                   {
@@ -176,7 +186,7 @@ namespace CodeBase.Grid
                 }
 
                 string helper = string.IsNullOrEmpty(errorText) ? string.Empty : errorText;
-                row.SetColumnError(column, helper);
+                this._uiContext.Send(state => row.SetColumnError(column, helper), null);
               }
             }
           }
