@@ -140,8 +140,9 @@ namespace CodeBase.Helper
 
             this._projectHandle = projectHandle;
             this._gvlId = gvlId;
-            // The _clearGvl flag is not reset here, so a ClearGvl from an earlier transaction
-            // still applies to this one.
+            // The _clearGvl flag is reset here, so a ClearGvl from an earlier transaction
+            // does not apply to this one.
+            this._clearGvl = false;
             this._gvlName = gvl.MetaObject.Name;
             this._variables = new Dictionary<string, string>();
             this.InTransaction = true;
