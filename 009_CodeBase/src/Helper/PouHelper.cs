@@ -120,7 +120,7 @@ namespace CodeBase.Helper
             var folderNode = FolderHelper.FindFolder( projectHandle, folderName );
             if( folderNode != null )
             {
-                var pouId = GetPOUObject( pouName ).MetaObject.ObjectGuid;
+                var pouId = GetPOUObject( projectHandle, pouName ).MetaObject.ObjectGuid;
                 FolderHelper.MoveObjectToFolder( projectHandle, pouId, folderNode );
                 return true;
             }
