@@ -146,7 +146,7 @@ namespace CodeBase.Helper
                     foreach (IConnector connector in deviceObject.Connectors)
                     {
                         // Only the presence of the parameter is checked, not its value.
-                        if (connector.HostParameterSet.Contains(EnableCpuRedundancyParameterId))
+                        if (connector.HostParameterSet != null && connector.HostParameterSet.Contains(EnableCpuRedundancyParameterId))
                         {
                             return true;
                         }
