@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using CodeBase.Customization;
 using CodeBase.DeviceBinding;
 using CodeBase.Grid;
@@ -10,6 +11,7 @@ using CodeBase.Objects;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.GVLObject;
 using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.VarDeclObject;
@@ -236,6 +238,56 @@ namespace Tests.P009
             string text = ((ITextVarDeclObject)GvlHelper.GetGvl(_project.Handle, _gvl).Interface).TextDocument.Text;
             Assert.Contains("xFirst", text);
             Assert.Contains("iSecond", text);
+        }
+    }
+
+    /// <summary>The range a bound parameter's type gives its property, on a device of a project.</summary>
+    [Collection("Projects of the engine")]
+    public class TypeRangeTests : IDisposable
+    {
+        [DeviceBind("1026 9009", "")]
+        [ConnectorBind("Test.LREAL")]
+        public class SetpointBinding : IDeviceBinding
+        {
+            public IMetaObject MetaObject { get; private set; }
+
+            [ParameterBind(1)]
+            [PositionId(1)]
+            public string Setpoint { get; set; }
+
+            public void SetDeviceBinding(IMetaObject metaObject) { MetaObject = metaObject; }
+        }
+
+        readonly Tests.P030.Devices _devices = new Tests.P030.Devices();
+        readonly IDeviceIdentification _installed;
+
+        public TypeRangeTests()
+        {
+            // The adapter reads the parameter's type from the description in the device repository.
+            string stFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".devdesc.xml");
+            new XElement("DeviceDescription", new XElement("Device",
+                new XElement("DeviceIdentification", new XElement("Type", 4096), new XElement("Id", "1026 9009"), new XElement("Version", "1.0.0.0")),
+                new XElement("DeviceInfo", new XElement("Name", new XAttribute("name", "local:Name"), "Drive")),
+                new XElement("Connector", new XAttribute("connectorId", 1), new XAttribute("moduleType", 0), new XAttribute("interface", "Test.LREAL"), new XAttribute("role", "child"),
+                    new XElement("HostParameterSet", Tests.P030.Devices.Parameter(1, "std:LREAL", "1.5"))))).Save(stFile);
+            _installed = Tests.P028.Repository.Instance.ImportDevice(stFile, null);
+            File.Delete(stFile);
+        }
+
+        public void Dispose()
+        {
+            Tests.P028.Repository.Instance.RemoveDevice(_installed, null);
+            _devices.Dispose();
+        }
+
+        [Fact]
+        public void AnLREALParameterWithoutARangeOfItsOwnTakesAnyDouble()
+        {
+            Guid device = _devices.Add(Guid.Empty, "Drive", "1026 9009", null, "Test.LREAL", Tests.P030.Devices.Parameter(1, "std:LREAL", "1.5"));
+            var adapter = new DeviceAdapter(typeof(SetpointBinding));
+            var binding = (SetpointBinding)adapter.LoadDevices(_devices.Project.Handle, device).Single();
+            Assert.Equal("1.5", binding.Setpoint);
+            Assert.Null(adapter.Verifier(binding, "Setpoint"));
         }
     }
 }

@@ -79,15 +79,16 @@ namespace CodeBase.Helper
 					minValue = ulong.MinValue.ToString(CultureInfo.InvariantCulture);
 					maxValue = ulong.MaxValue.ToString(CultureInfo.InvariantCulture);
 					break;
-				// Float limits are written with the invariant culture's round-trip format, e.g.
-				// float.MaxValue gives "3.402823E+38", so they need Float style to parse back.
+				// Float limits need Float style to parse back, e.g. float.MaxValue gives
+				// "3.402823E+38". LREAL limits use the round-trip format: the default one gives
+				// "1.79769313486232E+308", which is beyond the double range and does not parse.
 				case "REAL":
 					minValue = float.MinValue.ToString(CultureInfo.InvariantCulture);
 					maxValue = float.MaxValue.ToString(CultureInfo.InvariantCulture);
 					break;
 				case "LREAL":
-					minValue = double.MinValue.ToString(CultureInfo.InvariantCulture);
-					maxValue = double.MaxValue.ToString(CultureInfo.InvariantCulture);
+					minValue = double.MinValue.ToString("R", CultureInfo.InvariantCulture);
+					maxValue = double.MaxValue.ToString("R", CultureInfo.InvariantCulture);
 					break;
 				case "BYTE":
 					minValue = byte.MinValue.ToString(CultureInfo.InvariantCulture);
@@ -356,11 +357,14 @@ namespace CodeBase.Helper
 			}
 
 			// Each part is parsed to an int and written back, dropping leading zeros such as "010"
-			// to "10"; a non-numeric part throws FormatException rather than returning false.
-			int n1 = int.Parse(s[0], CultureInfo.InvariantCulture);
-			int n2 = int.Parse(s[1], CultureInfo.InvariantCulture);
-			int n3 = int.Parse(s[2], CultureInfo.InvariantCulture);
-			int n4 = int.Parse(s[3], CultureInfo.InvariantCulture);
+			// to "10"; a non-numeric or empty part gives an empty string, reported as invalid.
+			if (!int.TryParse(s[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out int n1) ||
+				!int.TryParse(s[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out int n2) ||
+				!int.TryParse(s[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out int n3) ||
+				!int.TryParse(s[3], NumberStyles.Integer, CultureInfo.InvariantCulture, out int n4))
+			{
+				return string.Empty;
+			}
 
 			return string.Format(CultureInfo.InvariantCulture, "{0}.{1}.{2}.{3}", n1, n2, n3, n4);
 		}
@@ -368,11 +372,11 @@ namespace CodeBase.Helper
 
 		private static bool VerifyLengthOfStringExceededLimit(string type, string value)
 		{
-			// A null or empty value never exceeds the limit.
-			if (!string.IsNullOrEmpty(value))
+			// A null or empty value, or a type without a length in parentheses, never exceeds the limit.
+			if (!string.IsNullOrEmpty(value) && type.IndexOf('(') >= 0 && type.IndexOf(')') > type.IndexOf('('))
 			{
-				// Takes the text between the first '(' and the next ')'; a type without
-				// parentheses or with a non-numeric length throws here.
+				// Takes the text between the first '(' and the next ')'; a non-numeric length
+				// throws here.
 				string length = type.Substring(type.IndexOf('(') + 1);
 				length = length.Substring(0, length.IndexOf(')'));
 
@@ -466,10 +470,15 @@ namespace CodeBase.Helper
 		{
 			NumberStyles positionStyle = VerifyNumberStyle(propertyDescription.BaseType);
 
-			// Limits are parsed as float but the value as double, so a value just beyond
-			// float.MaxValue parses and is reported as OutOfRange.
-			ConvertStringToFloat(positionStyle, propertyDescription.MinValue, out var minValue);
-			ConvertStringToFloat(positionStyle, propertyDescription.MaxValue, out var maxValue);
+			// For REAL the limits are rounded to float but the value is parsed as double, so a
+			// value just beyond float.MaxValue parses and is reported as OutOfRange.
+			ConvertStringToDouble(positionStyle, propertyDescription.MinValue, out var minValue);
+			ConvertStringToDouble(positionStyle, propertyDescription.MaxValue, out var maxValue);
+			if (!propertyDescription.BaseType.ToUpperInvariant().Contains("LREAL"))
+			{
+				minValue = (float)minValue;
+				maxValue = (float)maxValue;
+			}
 
 			if (ConvertStringToDouble(positionStyle, value, out var valueAsDouble))
 			{
