@@ -56,9 +56,12 @@ namespace CodeBase.Mappings
                 {
                     foreach (FieldInfo fieldInfo in fieldInfos)
                     {
-                        // A field whose value is not a MappingVariable, or is null, gives null
-                        // here and the next line throws.
+                        // A field whose value is null gives null here and is skipped.
                         MappingVariable mappingVariable = fieldInfo.GetValue(deviceBinding) as MappingVariable;
+                        if (mappingVariable == null)
+                        {
+                            continue;
+                        }
 
                         MappingVariable temp = mappingVariable;
                         // This self-assignment runs the property setter so the object records its
@@ -72,14 +75,18 @@ namespace CodeBase.Mappings
                     saveDeviceObjects.Add(deviceBinding);
                 }
 
-                // Unlike the single-variable scan, this looks only at fields declared on the
-                // concrete type and not on its base classes.
+                // Like the single-variable scan, this also looks at fields declared on the base
+                // classes.
                 fieldInfos = GetMultiMappingVariables(currentClass);
                 if (fieldInfos.Count > 0)
                 {
                     foreach (FieldInfo fieldInfo in fieldInfos)
                     {
                         var multiMappingVariable = fieldInfo.GetValue(deviceBinding) as MultiMappingVariable;
+                        if (multiMappingVariable == null || multiMappingVariable.Variables == null)
+                        {
+                            continue;
+                        }
 
                         // Assigning a fresh copy of the same variables runs the setter so the
                         // values are stored again.
@@ -128,6 +135,11 @@ namespace CodeBase.Mappings
                  BindingFlags.NonPublic |
                  BindingFlags.Instance |
                  BindingFlags.Static).Where(f => f.FieldType == typeof(MultiMappingVariable)));
+
+            if (deviceBindingType.BaseType != null)
+            {
+                fieldInfos.AddRange(GetMultiMappingVariables(deviceBindingType.BaseType));
+            }
 
             return fieldInfos;
         }
