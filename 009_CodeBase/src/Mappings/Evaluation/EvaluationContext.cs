@@ -167,9 +167,9 @@ namespace CodeBase.Mappings.Evaluation
         public IIdentifierInfo GetIdentifierInfo(string accessPath)
         {
             string accessPathWithoutApplication;            
-            // A path such as "App.GVL.x" with application "App" becomes "GVL.x". Only the prefix
-            // is tested, so "AppExtra.x" becomes "Extra.x" too.
-            if (accessPath.StartsWith(ApplicationName, StringComparison.OrdinalIgnoreCase))
+            // A path such as "App.GVL.x" with application "App" becomes "GVL.x". The name must be
+            // followed by a dot or end the path, so "AppExtra.x" stays as it is.
+            if (accessPath.Equals(ApplicationName, StringComparison.OrdinalIgnoreCase) || accessPath.StartsWith(ApplicationName + ".", StringComparison.OrdinalIgnoreCase))
             {
                 accessPathWithoutApplication = accessPath.Substring(ApplicationName.Length).TrimStart('.');
             }
@@ -399,10 +399,10 @@ namespace CodeBase.Mappings.Evaluation
                             }
                         }
                     }
-                    else if (iApp.IsAssignableFrom(currentObject.ObjectType))
+                    else if (iApp.IsAssignableFrom(currentObject.ObjectType) && (currentObject.ObjectGuid == ActiveApplication || string.IsNullOrEmpty(_applicationName)))
                     {
-                        // With several applications, the last one enumerated sets the name, which
-                        // may differ from the active application used for precompile lookups.
+                        // With several applications, the active application sets the name; an
+                        // application enumerated earlier only fills it while no name is known.
                         _applicationName = currentObject.Name;
                     }
                 }
