@@ -517,7 +517,7 @@ namespace CodeBase.Mappings.Evaluation
 
         /// <summary>
         /// The literal after a variable is a bit index and must be an integer within the bit width
-        /// of the literal's own type. Example: an 8-bit type allows 0 to 7.
+        /// of the variable's type. Example: an 8-bit type allows 0 to 7.
         /// </summary>
         private void AnalyseBitIndex(ILiteralExpression literalExp)
         {
@@ -530,7 +530,7 @@ namespace CodeBase.Mappings.Evaluation
                 var integer = indexInfo.Type as ICompiledType;
                 bool isIndexInteger = integer.IsInteger;
 
-                int totalBits = TypeHelper.GetSize(integer.Class) * 8;
+                int totalBits = TypeHelper.GetSize(_identifierInfo.Type.Class) * 8;
 
                 if (isIndexInteger && bitIndex >= 0 && bitIndex < totalBits)
                 {
