@@ -215,8 +215,9 @@ namespace CodeBase.Mappings
             }
             catch
             {
-                // Any failure discards every GVL change made so far in this run, yet the flag
-                // still holds true, so bindings gathered before the failure are still saved.
+                // Any failure discards every GVL change made so far in this run, and the flag
+                // is cleared, so bindings gathered before the failure are not saved.
+                legacyErrorFlag = false;
                 this._helper.RollbackTransaction();
             }
             finally
@@ -287,6 +288,8 @@ namespace CodeBase.Mappings
             }
             catch
             {
+                legacyErrorFlag = false;
+
                 // Rollback is guarded here because the transaction may already have been rolled
                 // back inside the loop before an exception.
                 if (this._helper.InTransaction)
