@@ -52,7 +52,7 @@ namespace CodeBase.Mappings.Verifiers
                 IMappingVariable mappingVariable = deviceBinding as IMappingVariable;
 
                 // An empty quality variable name means no quality is mapped, which is accepted.
-                if (qualityMappingVariable != null && string.IsNullOrEmpty(qualityMappingVariable.VariableName))
+                if (qualityMappingVariable == null || string.IsNullOrEmpty(qualityMappingVariable.VariableName))
                 {
                     return true;
                 }
