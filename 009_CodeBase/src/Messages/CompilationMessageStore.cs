@@ -29,9 +29,9 @@ namespace CodeBase.Messages
                 // The storage may hand back null when the category holds nothing, so null is
                 // treated as an empty list.
                 IEnumerable<IMessage> messages = SystemInstances.MessageStorage.GetMessages(CompilationMessages);
-                // Any message at all counts, whatever its severity, so a warning or info message
-                // also makes this true.
-                return (messages ?? Enumerable.Empty<IMessage>()).Any();
+                // Only messages whose severity is error or fatal error count; warning and info
+                // messages do not.
+                return (messages ?? Enumerable.Empty<IMessage>()).Any(m => m.Severity == Severity.Error || m.Severity == Severity.FatalError);
             }
         }
 
