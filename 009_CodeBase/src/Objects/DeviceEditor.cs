@@ -84,8 +84,8 @@ namespace CodeBase.Objects
         [SuppressMessage("Microsoft.Design", "CA1023:IndexersShouldNotBeMultidimensional", Justification = "The MasterTool code will be only C# compatible.")]
         public string this[int connectorId, long paramId, string subElementName = null, bool isIgnoreNull = false]
         {
-            // Reading with isIgnoreNull false and a missing element throws a
-            // NullReferenceException from GetValue, not an ArgumentException.
+            // Reading with isIgnoreNull false and a missing element throws an
+            // ArgumentException from GetValue.
             get
             {
                 var sci = new SelectConnectorById(connectorId);
@@ -348,6 +348,11 @@ namespace CodeBase.Objects
             if (element == null && isIgnoreNull)
             {
                 return null;
+            }
+
+            if (element == null)
+            {
+                throw new ArgumentException("The DataElement doesn't exist and 'isIgnoreNull' is not enabled.", "isIgnoreNull");
             }
 
             return element.Value;
