@@ -109,12 +109,12 @@ namespace CodeBase.Verifiers
                 return true;
             }
 
-            // A null value throws on ToString below.
+            // A null value is reported as a malformed format.
             object value = propertyInfo.GetValue(deviceBinding, null);
 
             // A malformed format blocks saving, like an out-of-range field; a well-formed but
             // rejected address only reports the error.
-            if (!_IPAddressRegex.IsMatch(value.ToString()))
+            if (value == null || !_IPAddressRegex.IsMatch(value.ToString()))
             {         
                 SetErrorConfig(Strings.IPAddressVerifier_InvalidIPAddressFormat, true);
                 return false;
