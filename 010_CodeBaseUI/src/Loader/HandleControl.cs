@@ -24,8 +24,7 @@ namespace CodeBaseUI.Loader
         {
             get
             {
-                // Found once and cached. With no TabPage ancestor, the recursion reaches a null
-                // parent and throws.
+                // Found once and cached. With no TabPage ancestor, the search returns null.
                 if (_tabPage == null)
                 {
                     _tabPage = FindParentTabControl(this.Control);
@@ -37,7 +36,7 @@ namespace CodeBaseUI.Loader
 
         public TabControl ParentTabControl
         {
-            get { return this.ParentTabPage.Parent as TabControl; }
+            get { return this.ParentTabPage == null ? null : this.ParentTabPage.Parent as TabControl; }
         }
 
         /// <summary>
@@ -216,7 +215,7 @@ namespace CodeBaseUI.Loader
         {
             // A control that cannot take focus, such as one on an unselected tab page, is selected
             // when its tab control next changes selection.
-            if (this.Control.CanFocus)
+            if (this.Control.CanFocus || this.ParentTabControl == null)
             {
                 this.Control.Select();
             }
@@ -247,7 +246,11 @@ namespace CodeBaseUI.Loader
 
         static TabPage FindParentTabControl(Control control)
         {
-            if (control.Parent is TabPage)
+            if (control.Parent == null)
+            {
+                return null;
+            }
+            else if (control.Parent is TabPage)
             {
                 return control.Parent as TabPage;
             }
