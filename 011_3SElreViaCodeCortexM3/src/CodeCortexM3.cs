@@ -100,8 +100,9 @@ namespace PELTELOR.ElreVia.CodeCortexM3
           {
             string lbl = Adapter.MakeUniqueLabel("__ABS_END__");
 
-            // When Reg1 equals 0 the negation is skipped, and RegDest is not written on that path.
-            CodeJump(Operator.EQ, tc, Reg1, (long)0, lbl, false);
+            // RegDest takes Reg1 first, and the negation is skipped when Reg1 is not negative.
+            CodeMove(Reg1, RegDest);
+            CodeJump(Operator.GE, tc, Reg1, (long)0, lbl, false);
             CodeOperatorConst(PELTELOR.ElreVia.Core.LanguageModel.Operator.SUB, tc, Reg1, (long)0, ref RegDest, true); //RegDest := 0 - Reg1
             DefineLabel(lbl, false);
           }
@@ -225,8 +226,8 @@ namespace PELTELOR.ElreVia.CodeCortexM3
             // above the width of the type. BOOL and BIT instead XOR with 1, so only bit 0 flips.
             uint inst = 0xEA6F0000;
 
-            SetRegD(ref inst, Reg1);
-            SetRegM(ref inst, RegDest);
+            SetRegD(ref inst, RegDest);
+            SetRegM(ref inst, Reg1);
             AppendInstruction(inst, false);
 
             CodeZeroExtend(RegDest, RegDest, tc);
@@ -638,8 +639,10 @@ namespace PELTELOR.ElreVia.CodeCortexM3
             //Logische Schiebeoperation hat nur ein Operand
             bool bSigned = Adapter.IsSigned(tc);
 
-            // Counts of 32 or more wrap modulo 32, so l = 33 shifts by 1 and does not clear the
+            // Counts of 32 or more return false, so the caller shifts with the count in a
             // register.
+            if (l >= 32)
+              return false;
             shift_width = (uint)(l % 32);
 
             uint uiInstruction = 0;
