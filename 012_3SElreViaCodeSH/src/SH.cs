@@ -197,9 +197,10 @@ namespace PELTELOR.ElreVia.CodeSH
 					}
 
 					// The NEG is skipped by the branch when the value is already positive.
-					CodeCmpGt0(Reg1);
+					CodeMove(Reg1, RegDest);
+					CodeCmpGt0(RegDest);
 					AppendInstruction(MakeInstruction(8, 9, 0, 0), 4);	// BT
-					AppendInstruction(MakeInstruction(6, Reg1.Num, RegDest.Num, 11));	// NEG
+					AppendInstruction(MakeInstruction(6, RegDest.Num, RegDest.Num, 11));	// NEG
 					break;
 				}
 
@@ -278,9 +279,9 @@ namespace PELTELOR.ElreVia.CodeSH
 								if (op == Operator.And || op == Operator.BitAnd)
 									sInstr = 0x2009;
 								else if (op == Operator.Xor || op == Operator.BitXor)
-									sInstr = 0x200B;
-								else if (op == Operator.Or || op == Operator.BitOr)
 									sInstr = 0x200A;
+								else if (op == Operator.Or || op == Operator.BitOr)
+									sInstr = 0x200B;
 
 								ushort sAuxInstr = (ushort)(AuxReg.Num << 8);
 								ushort sOpInstr = (ushort)(OpReg.Num << 4);
@@ -415,6 +416,7 @@ namespace PELTELOR.ElreVia.CodeSH
 									CodeMove(Dest, RegDest);
 									FreeRegister(Dest);
 								}
+								return;
 							}
 							break;
 
@@ -526,9 +528,9 @@ namespace PELTELOR.ElreVia.CodeSH
 					AppendInstruction(MakeInstruction(3, Reg1.Num, R_0.Num, 6)); // CMP/HI
 
 					if (Reg2.PartnerReg != null)
-						AppendInstruction(MakeInstruction(8, 9, 0, 1), 2);
+						AppendInstruction(MakeInstruction(8, 11, 0, 1), 2);
 					else
-						AppendInstruction(MakeInstruction(8, 9, 0, 0), 2);
+						AppendInstruction(MakeInstruction(8, 11, 0, 0), 2);
 					CodeMove(Reg2, RegDest);
 					break;
 				}
