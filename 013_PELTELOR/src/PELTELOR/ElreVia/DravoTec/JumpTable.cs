@@ -88,18 +88,19 @@ namespace PELTELOR.ElreVia.DravoTec
 		
 		public bool ResolveLabel(int nDistance, string stLabel, IRiscBackEnd BackEnd)
 		{
-			// The stored value is the table's own size plus the distance passed in. Only the first
-			// slot with this label is set; other slots with the same label keep 0.
+			// The stored value is the table's own size plus the distance passed in. Every
+			// slot with this label is set.
 			uint uiCurrentOffset = this.CodeSize;
+			bool bFound = false;
 			for (int i = 0; i < m_arLabels.Length; i++)
 			{
 				if (m_arLabels[i] == stLabel)
 				{
 					m_arOffsets[i] = (int)(uiCurrentOffset + nDistance);
-					return true;
+					bFound = true;
 				}
 			}
-			return false;
+			return bFound;
 		}
 		#endregion
 
