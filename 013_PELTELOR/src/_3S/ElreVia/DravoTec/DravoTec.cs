@@ -1274,7 +1274,7 @@ namespace PELTELOR.ElreVia.DravoTec
 				//Register wegsichern
 				foreach( IRegister Reg in Regs )
 				{
-					if( Reg != R_PARAM && Reg != RegParamBack && Reg.Usage > 0 && !IsCalleeSavedRegister( Reg ) )
+					if( Reg != R_PARAM && Reg.Usage > 0 && !IsCalleeSavedRegister( Reg ) )
 					{
 						m_alRegsTemp.Add( Reg );
 					}
@@ -2141,6 +2141,10 @@ namespace PELTELOR.ElreVia.DravoTec
 
             case Operator.ucAbs:
             {
+                if (RegDest != Reg1)
+                {
+                    CodeMove(Reg1, RegDest);
+                }
                 CheckConstantTable(24);
                 AppendInstruction(MakeCompare(Reg1, 0), 16, null);
                 // The jump skips the negation when the value is already at least zero. 8 bytes is
@@ -2471,6 +2475,11 @@ namespace PELTELOR.ElreVia.DravoTec
                         return false;
                     }
 
+                    if (bLarge && ((ulong)l >> 32) != 0)
+                    {
+                        return false;
+                    }
+
                     if (!FitsIn15BitsSigned(uiConstant))
                     {
                         return false;
@@ -2522,6 +2531,11 @@ namespace PELTELOR.ElreVia.DravoTec
             case Operator.ucLTAssign:
             case Operator.ucLEAssign:
             {
+                if (bLarge)
+                {
+                    return false;
+                }
+
                 bool bSymmetric = op == Operator.ucEQ || op == Operator.ucNE ||
                     op == Operator.ucEQAssign || op == Operator.ucNEAssign;
 
