@@ -72,9 +72,17 @@ namespace PELTELOR.ElreVia.CoreDump
                 foreach (FileInfo fileInfo in dirInfo.GetFiles(fileName, SearchOption.TopDirectoryOnly))
                 {
                     string[] parts = fileInfo.Name.Split('.');
-                    // The second-to-last dot part must parse as a Guid; otherwise the constructor
-                    // throws and the listing aborts.
-                    Guid appGuidInFilename = new Guid(parts[parts.Length - 2]);
+                    // The second-to-last dot part must parse as a Guid; otherwise the file is
+                    // skipped.
+                    Guid appGuidInFilename;
+                    try
+                    {
+                        appGuidInFilename = new Guid(parts[parts.Length - 2]);
+                    }
+                    catch (FormatException)
+                    {
+                        continue;
+                    }
                     if (IsValidDumpFile(Path.Combine(path, fileInfo.Name), appGuidInFilename))
                     {
                         availableDumps.Add(fileInfo.Name);

@@ -58,6 +58,18 @@ namespace Tests.P014
         }
 
         [Fact]
+        public void ADumpWhoseNameHoldsNoApplicationGuidIsLeftOut()
+        {
+            _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Plant.project", new Guid[0]);
+            var category = (IProjectArchiveCategory)ComponentManager.Singleton.CreateInstance(new Guid("{91C10AF9-EB33-4D7D-8AA1-3803FAA43E75}"));
+            string stDump = "Plant.Dev.App." + Guid.NewGuid() + ".core";
+            File.WriteAllBytes(Path.Combine(_folder, stDump), Header(Guid.Empty));
+            File.WriteAllBytes(Path.Combine(_folder, "Plant.Dev.App.copy.core"), Header(Guid.Empty));
+
+            Assert.Equal(new[] { stDump }, category.GetArchiveItemIds(_project.Handle).ToArray());
+        }
+
+        [Fact]
         public void AnAreaIsReadBackAsWrittenWithItsCodeAsZeros()
         {
             byte[] data = Enumerable.Range(0, 300).Select(i => (byte)(i < 100 ? i : i < 200 ? 7 : i)).ToArray();
@@ -86,5 +98,6 @@ namespace Tests.P014
             Assert.Empty(area.GetRawData(300, 41));
             Assert.Null(toc.GetSectionForArea(4));
         }
+
     }
 }
