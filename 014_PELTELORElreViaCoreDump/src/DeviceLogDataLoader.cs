@@ -108,6 +108,7 @@ namespace PELTELOR.ElreVia.CoreDump
 				}
 				catch (System.Exception)
 				{
+					throw;
 				}
 				
 			}
