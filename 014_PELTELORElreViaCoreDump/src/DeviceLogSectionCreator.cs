@@ -61,7 +61,7 @@ namespace PELTELOR.ElreVia.CoreDump
 
           byte[] cmpName = new byte[0];
           // Ids without a known name are written with a name length of zero.
-          if (idComponentNames.ContainsKey(entry.CmpID))
+          if (idComponentNames != null && idComponentNames.ContainsKey(entry.CmpID))
           {
             string nameString = ((string)idComponentNames[entry.CmpID]);
             // Names and info text are stored as ASCII, so characters outside ASCII do not survive.
