@@ -280,6 +280,10 @@ namespace PELTELOR.ElreVia.CoreDump
 					_onlineVarRefs.RemoveAt( i );
 				}
 			}
+			if ( _onlineVarRefs.Count == 0 )
+			{
+				RaiseNoMoreOnlineVarRefs();
+			}
 		}
 
 		public OnlineVarRef[] GetOnlineVarRefs()
