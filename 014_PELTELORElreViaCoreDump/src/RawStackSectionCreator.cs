@@ -25,12 +25,15 @@ namespace PELTELOR.ElreVia.CoreDump
 
       _comcon = (SystemInstances.LanguageModelMgr as ILanguageModelManager2).GetReferenceContextIfAvailable(_appGuid) as Core.LanguageModel.ICompileContext10;
 
-			_dataLoader = new StackDataLoader(_appGuid, _comcon.PointerSize);
+      if (_comcon != null)
+      {
+        _dataLoader = new StackDataLoader(_appGuid, _comcon.PointerSize);
+      }
     }
     protected override bool CreateSection(System.IO.BinaryWriter binWriter)
     {
 		  IOnlineApplication onlApp = SystemInstances.OnlineMgr.GetApplication(_appGuid);
-      if (onlApp == null)
+      if (onlApp == null || _comcon == null)
       {
         return false;
       }
