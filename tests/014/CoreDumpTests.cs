@@ -99,5 +99,36 @@ namespace Tests.P014
             Assert.Null(toc.GetSectionForArea(4));
         }
 
+        [Fact]
+        public void TheAreasAfterOneCutShortAreReadAndAPointerPastAnAreaFallsInTheNext()
+        {
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            writer.Write(3);                                    // three entries in the table of contents
+            foreach (uint offset in new uint[] { 109, 43, 76 })  // area 5 at the end, areas 3 and 4 after the table
+            {
+                writer.Write((byte)TocEntryFlags.None);
+                writer.Write((uint)TOC_TAGS.AREA_DATA);
+                writer.Write(offset);
+                writer.Write(0u);
+            }
+            var rle = new RLECompression();
+            foreach (int index in new[] { 3, 4, 5 })            // 16 bytes each, areas 3 and 4 one after the other
+            {
+                writer.Write(index);
+                writer.Write(16u);
+                writer.Write(0x1000u + (uint)(index - 3) * 16);
+                rle.Encode(writer, Enumerable.Range(index * 16, 16).Select(i => (byte)i).ToArray(), 16);
+            }
+            writer.Flush();
+            stream.SetLength(stream.Length - 8);                // the dump ends within area 5
+            stream.Position = 0;
+
+            var toc = new TableOfContents(Guid.Empty, new SwappingBinaryReader(new BinaryReader(stream), false, false), 4);
+            toc.Load();
+            Assert.Null(toc.GetSectionForArea(5));
+            Assert.Equal(new byte[] { 48, 49 }, ((GlobalDataSection)toc.GetSectionForArea(3)).GetRawData(0, 2));
+            Assert.Equal(new byte[] { 64, 65 }, toc.GetSectionFromIECPointer(0x1010u).DeRefPointer(0x1010u, 0, 2));
+        }
     }
 }

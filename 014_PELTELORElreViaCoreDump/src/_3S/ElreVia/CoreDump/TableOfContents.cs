@@ -124,6 +124,7 @@ namespace PELTELOR.ElreVia.CoreDump
         {
             uint size = 0;
             uint offset = 0;
+            long oldpos = -1;
             try
             {
                 // The entry header is read in sequence, and a failure at any point marks the whole
@@ -139,7 +140,7 @@ namespace PELTELOR.ElreVia.CoreDump
                 
                 // Section loads seek to their own offsets; the position is restored so the next
                 // table entry is read in sequence.
-                long oldpos = binReader.Position;
+                oldpos = binReader.Position;
                 switch (_tag)
                 {
                     case TOC_TAGS.AREA_DATA:
@@ -164,10 +165,12 @@ namespace PELTELOR.ElreVia.CoreDump
             }
             catch (Exception)
             {
-                // After an exception the position may not be restored, so later entries can be
-                // misread.
+                // After an exception in a section load the position is restored, so later entries
+                // are read in sequence.
                 _flags = TocEntryFlags.Invalid;
                 _section = null;
+                if (oldpos >= 0)
+                    binReader.Position = oldpos;
             }
         }
 
@@ -352,15 +355,15 @@ namespace PELTELOR.ElreVia.CoreDump
             {
                 uint ptrVal = Convert.ToUInt32(pointerValue);
                 uint areaStartAddress = Convert.ToUInt32(_areaStartAddress);
-                // The upper bound is inclusive, so a pointer one past the end also matches;
-                // GetRawData still rejects reads beyond the data.
-                return ((ptrVal >= areaStartAddress) && (ptrVal <= (areaStartAddress+_areaSize)));
+                // The upper bound is exclusive, so a pointer one past the end belongs to the
+                // following area; GetRawData still rejects reads beyond the data.
+                return ((ptrVal >= areaStartAddress) && (ptrVal < (areaStartAddress+_areaSize)));
             }
             else
             {
                 ulong ptrVal =Convert.ToUInt64(pointerValue);
                 ulong areaStartAddress = Convert.ToUInt64(_areaStartAddress);
-                return ((ptrVal >= areaStartAddress) && (ptrVal <= (areaStartAddress + _areaSize)));
+                return ((ptrVal >= areaStartAddress) && (ptrVal < (areaStartAddress + _areaSize)));
             }
         }
         
