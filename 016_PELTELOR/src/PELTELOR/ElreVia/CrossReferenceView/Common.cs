@@ -194,9 +194,10 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 			byte[] keyStates = new byte[KEY_STATE_BUFFER_SIZE];
 			try
 			{
-				// The native call sits inside Debug.Assert, so it is compiled out of Release
-				// builds. There the buffer stays all zero and the result is always false.
-				System.Diagnostics.Debug.Assert(NativeGetKeyboardState(keyStates));
+				// The native call runs in every build; only the check of its result is
+				// compiled out of Release builds.
+				bool gotKeyStates = NativeGetKeyboardState(keyStates);
+				System.Diagnostics.Debug.Assert(gotKeyStates);
 			}
 			catch
 			{
