@@ -325,12 +325,11 @@ namespace PELTELOR.ElreVia.CrossReferenceView
       }
       if (rootNodes == null || rootNodes.Count() < 1)
       {
-        return;
+        rootNodes = new ITreeTableNode[0];
       }
       // Marshals onto the UI thread with Invoke, since the agent's Done event can be raised from
       // another thread. The handle check above matters because Invoke throws when the control has
-      // no window handle. Empty or null results are ignored, so the previous rows stay in the
-      // table.
+      // no window handle. Empty or null results clear the previous rows from the table.
       _crossRefView.Control.Invoke((Action)(() =>
       {
         this.SetRootNodes(rootNodes);
@@ -633,18 +632,22 @@ namespace PELTELOR.ElreVia.CrossReferenceView
         yield break;
       }
       // Checks the selection row by row and also descends into the children of each row. A
-      // selected child that has its own row can therefore be yielded more than once.
+      // selected child that has its own row is yielded only once.
+      HashSet<CrossRefNode> yielded = new HashSet<CrossRefNode>();
       for (int i = 0; i < _treeTableView.GetNodeCount(false); i++)
       {
         TreeTableViewNode ttvNode = _treeTableView.GetNodeAtRow(i);
-        if (ttvNode.Selected)
+        if (ttvNode.Selected && yielded.Add(_treeTableView.GetModelNode(ttvNode) as CrossRefNode))
         {
           yield return _treeTableView.GetModelNode(ttvNode) as CrossRefNode;
         }
         CrossRefNode node = _treeTableView.GetModelNode(ttvNode) as CrossRefNode;
         foreach (CrossRefNode el in this.GetSelectedSubNodes(node))
         {
-          yield return el;
+          if (yielded.Add(el))
+          {
+            yield return el;
+          }
         }
       }
     }
