@@ -27,6 +27,8 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 
         private Task _task;
 
+        private Task _finishTask;
+
         private WeakMulticastDelegate _searchStarted;
 
         private WeakMulticastDelegate _searchDone;
@@ -143,7 +145,7 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 
             // The continuation is tied to the same token, so a cancelled search never reaches
             // FinishSearch and never raises Done. CancelSearch raises Cancelled in its place.
-            _task.ContinueWith((tt) =>
+            _finishTask = _task.ContinueWith((tt) =>
             {
                 Thread.CurrentThread.CurrentUICulture = Thread.CurrentThread.CurrentCulture = ComponentManager.Singleton.EffectiveCulture;
                 Thread.CurrentThread.Priority = ThreadPriority.AboveNormal;
@@ -200,6 +202,10 @@ namespace PELTELOR.ElreVia.CrossReferenceView
                             ae.Handle((inner) => inner is OperationCanceledException);
                         }
                     }
+                }
+                if (null != _finishTask && _finishTask.Id != Task.CurrentId)
+                {
+                    Task.WaitAny(new Task[] { _finishTask }, 5 * 1000 /*milliseconds*/);
                 }
             }
             // This runs even when no search was active, so Cancelled is raised and the state is
@@ -408,8 +414,8 @@ namespace PELTELOR.ElreVia.CrossReferenceView
             }
 
             // The first part, for example a GVL or POU, has already been resolved to sign. If the
-            // next part names one of its sub-signatures, that sub-signature replaces it; note that
-            // First() here is the same part that was just resolved.
+            // next part names one of its sub-signatures, that sub-signature replaces it.
+            remainingParts = remainingParts.Skip(1);
             if (remainingParts.Any())
             {
                 string searchPart = remainingParts.First();
