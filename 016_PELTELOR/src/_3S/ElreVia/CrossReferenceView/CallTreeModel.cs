@@ -488,6 +488,7 @@ namespace PELTELOR.ElreVia.CrossReferenceView
             else
             {
                 TreeTableViewNode ttvNode;
+                HashSet<CallTreeNode> yielded = new HashSet<CallTreeNode>();
                 //Start with visible nodes
                 for (int i = 0; i < _treeTableView.GetNodeCount(false); i++)
                 {
@@ -496,13 +497,15 @@ namespace PELTELOR.ElreVia.CrossReferenceView
                     {
                         node = _treeTableView.GetModelNode(ttvNode) as CallTreeNode;
                         //Visible, selected node. Return it.
-                        yield return node;
+                        if (yielded.Add(node))
+                            yield return node;
                     }
 
                     // Selected descendants under a visible row are gathered as well, so selected
                     // nodes inside collapsed branches still print.
                     foreach (CallTreeNode subNode in GetSelectedSubNodes(_treeTableView.GetModelNode(ttvNode) as CallTreeNode))
-                        yield return subNode;
+                        if (yielded.Add(subNode))
+                            yield return subNode;
                 }
             }
         }
