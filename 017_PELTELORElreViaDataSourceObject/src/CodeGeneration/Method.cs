@@ -41,12 +41,12 @@ namespace PELTELOR.ElreVia.DataSourceObject.CodeGeneration
         }
 
         /// <summary>
-        /// Appends two retain BOOL parameters after any variables already declared.
+        /// Appends two input BOOL parameters after any variables already declared.
         /// </summary>
         internal void AddFBInitVariables()
         {
-            _variables.Add(new Variable("bInitRetains", "BOOL", VarFlag.Retain));
-            _variables.Add(new Variable("bInCopyCode", "BOOL", VarFlag.Retain));
+            _variables.Add(new Variable("bInitRetains", "BOOL", VarFlag.Input));
+            _variables.Add(new Variable("bInCopyCode", "BOOL", VarFlag.Input));
         }
     }
 }
