@@ -110,7 +110,7 @@ namespace PELTELOR.ElreVia.DataSourceObject.CodeGeneration
 				// declared when there is at least one item, since an empty range could not be
 				// written.
 				string arrayDecl = String.Format ("ARRAY[0..{0}] OF POINTER TO STRING", updateItems.Count - 1);
-				declarations.Add (new Variable ("DATASOURCE_UPDATEBYDEFAULT_ARRAY", arrayDecl, VarFlag.Constant));
+				declarations.Add (new Variable ("DATASOURCE_UPDATEBYDEFAULT_ARRAY", arrayDecl, VarFlag.Local));
 			}
 			return updateItems;
 		}
