@@ -616,7 +616,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 		{
 			// replace variables that still exists
 			DataSourceItemBase itemDup = (DataSourceItemBase)itemOrg.Parent.Duplicate();
-			int childs = itemOrg.ChildCount;
+			int childs = bDataSource ? itemOrg.ChildCount : itemDup.ChildCount;
 			itemDup.Parent = itemOrg.Parent.Parent;
 			
 			// For a data source the original item itself is walked into, so new items land
