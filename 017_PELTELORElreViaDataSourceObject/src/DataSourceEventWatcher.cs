@@ -49,10 +49,10 @@ namespace PELTELOR.ElreVia.DataSourceObject
 			if (CompilerVersions.GE_V34_1)
 			{
 				var mosModified = APEnvironment.ObjectMgr.GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid);
-				// Only device objects whose IsInUpdate is true are handled; other modifications of
-				// the same device are ignored.
+				// Only device objects whose IsInUpdate is false are handled; while a device is in
+				// update no data sources remain below it.
 				if (typeof(IDeviceObject7).IsAssignableFrom(mosModified.ObjectType) &&
-					((IDeviceObject7)APEnvironment.ObjectMgr.GetObjectToRead(mosModified.ProjectHandle, mosModified.ObjectGuid).Object).IsInUpdate)
+					!((IDeviceObject7)APEnvironment.ObjectMgr.GetObjectToRead(mosModified.ProjectHandle, mosModified.ObjectGuid).Object).IsInUpdate)
 				{
 					// device object switched to 'in update' (where all subobjects were removed) or
 					// device object switched from 'in update' (now all current subobjects have to be re-created)
