@@ -21,9 +21,12 @@ namespace PELTELOR.ElreVia.DataSourceObject
         private void FillProviderDatabase(IDataSourceItem item, List<string> lstErrors)
         {
             string stPathTypeKey = GetPathTypeKey(item.Path, item.Type);
-            if (_dictPathType2Item.ContainsKey(stPathTypeKey) && lstErrors != null)
+            if (_dictPathType2Item.ContainsKey(stPathTypeKey))
             {
-                lstErrors.Add(String.Format(Strings.DuplicateItemsErrorPattern, item.Name));
+                if (lstErrors != null)
+                {
+                    lstErrors.Add(String.Format(Strings.DuplicateItemsErrorPattern, item.Name));
+                }
             }
             else
             {
