@@ -111,9 +111,9 @@ namespace PELTELOR.ElreVia.DataSourceObject.Obsolete
                                 item.CountFrameData(ref _nFrameData, ref nFrameEdges);
                             }
 
-                            // With no counted frames or edges, the upper bound becomes -1.
-                            _sbTemp.AppendFormat("__arrFrameData : ARRAY[0..{0}] OF {1};\r\n", _nFrameData - 1, "DataServer_StructFrameRegistrationData");
-                            _sbTemp.AppendFormat("__arrReplacementInfo : ARRAY[0..{0}] OF {1};\r\n", nFrameEdges - 1, "Data_Server.Dataserver_Interfaces.DataServer_StructReplacementInfo");
+                            // With no counted frames or edges, the upper bound stays at 0.
+                            _sbTemp.AppendFormat("__arrFrameData : ARRAY[0..{0}] OF {1};\r\n", Math.Max(_nFrameData - 1, 0), "DataServer_StructFrameRegistrationData");
+                            _sbTemp.AppendFormat("__arrReplacementInfo : ARRAY[0..{0}] OF {1};\r\n", Math.Max(nFrameEdges - 1, 0), "Data_Server.Dataserver_Interfaces.DataServer_StructReplacementInfo");
 
                             // Embed the entire call tree as a list of variable declarations
                             foreach (IVisualCallTreeNode item in _callTreeNodes)
