@@ -47,7 +47,7 @@ namespace PELTELOR.ElreVia.DataSourceObject.Obsolete
 		{
 			// Key is the guid text followed directly by the project id, compared
 			// case-insensitively by the dictionary.
-			return string.Format(gdApp.ToString() + stProjectId);
+			return gdApp.ToString() + stProjectId;
 		}
 	}
 }
