@@ -98,18 +98,20 @@ namespace PELTELOR.ElreVia.DataSourceObject.Obsolete
 			try {
 				// With a target limited to one task, the existing task gets the call and
 				// stTaskIfAdded is ignored; if there is no task yet, one is still created below.
-				if (IsSingleTasking(mosTc)) {
+				bool bSingle = IsSingleTasking(mosTc);
+				{
 					foreach (Guid g in mosTc.SubObjectGuids) {
 						IMetaObjectStub m = APEnvironment.ObjectMgr.GetMetaObjectStub(_nProjectHandle, g);
-						if (typeof(ITaskObject).IsAssignableFrom(m.ObjectType)) {
+						if (typeof(ITaskObject).IsAssignableFrom(m.ObjectType)
+							&& (bSingle || String.Compare(m.Name, stTaskIfAdded, StringComparison.OrdinalIgnoreCase) == 0)) {
 							metaTo = APEnvironment.ObjectMgr.GetObjectToModify(m.ProjectHandle, m.ObjectGuid);
 							taskTo = (ITaskObject) metaTo.Object;
 							break;
 						}
 					}
 				}
-				// Reached in multi-tasking mode or when single-tasking finds no task, so a new
-				// task is added on every such call rather than looked up by name.
+				// Reached when no task of the requested name (or, in single-tasking mode, no task
+				// at all) exists, so a new task is added.
 				if (taskTo == null) {
 					taskTo = APEnvironment.CreateTaskObject();
 					Guid gTo = APEnvironment.ObjectMgr.AddObject(
