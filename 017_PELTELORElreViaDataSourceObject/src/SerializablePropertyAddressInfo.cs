@@ -15,18 +15,17 @@ namespace PELTELOR.ElreVia.DataSourceObject
 	{
 
 		/// <summary>
-		/// Duplication skips these fields, so duplicates keep the default zero values unless set
-		/// another way.
+		/// Duplication copies these fields, so duplicates keep the same area and offset values.
 		/// </summary>
-		[DefaultSerialization("AreaProp"), StorageVersion("3.4.1.0"), DefaultDuplication(DuplicationMethod.Skip)]
+		[DefaultSerialization("AreaProp"), StorageVersion("3.4.1.0"), DefaultDuplication(DuplicationMethod.Deep)]
 		private int _areaProperty;
-		[DefaultSerialization("OffsetGet"), StorageVersion("3.4.1.0"), DefaultDuplication(DuplicationMethod.Skip)]
+		[DefaultSerialization("OffsetGet"), StorageVersion("3.4.1.0"), DefaultDuplication(DuplicationMethod.Deep)]
 		private int _offsetGet;
-		[DefaultSerialization("OffsetSet"), StorageVersion("3.4.1.0"), DefaultDuplication(DuplicationMethod.Skip)]
+		[DefaultSerialization("OffsetSet"), StorageVersion("3.4.1.0"), DefaultDuplication(DuplicationMethod.Deep)]
 		private int _offsetSet;
-		[DefaultSerialization("AreaInst"), StorageVersion("3.4.1.0"), DefaultDuplication(DuplicationMethod.Skip)]
+		[DefaultSerialization("AreaInst"), StorageVersion("3.4.1.0"), DefaultDuplication(DuplicationMethod.Deep)]
 		private int _areaInst;
-		[DefaultSerialization("OffsetInst"), StorageVersion("3.4.1.0"), DefaultDuplication(DuplicationMethod.Skip)]
+		[DefaultSerialization("OffsetInst"), StorageVersion("3.4.1.0"), DefaultDuplication(DuplicationMethod.Deep)]
 		private int _offsetInst;
 
 		public SerializablePropertyAddressInfo()

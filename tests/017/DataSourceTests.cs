@@ -158,6 +158,33 @@ namespace Tests.P017
             Assert.Contains("name=\"__GVL_DataServer\"", stModel);
         }
 
+        /// <summary>The address the compiler gives a property monitored by call.</summary>
+        class PropertyAddress : IPropertyAddressInfo
+        {
+            public int Size { get { return 2; } }
+            public int AreaInstance { get { return 1; } }
+            public int OffsetInstance { get { return 8; } }
+            public int AreaProperty { get { return 3; } }
+            public int OffsetGet { get { return 24; } }
+            public int OffsetSet { get { return 40; } }
+        }
+
+        [Fact]
+        public void AChosenPropertyKeepsItsAddressInTheSelection()
+        {
+            _versions.Version = new Version(3, 4, 1, 0);
+            var selection = new DataSourceSelection { MetaObject = _om.GetObjectToRead(_project.Handle, _app) };
+            var app = new NamespacePathItem("RemoteApp", "Remote.RemoteApp", _remoteApp);
+            var prg = new NamespacePathItem("PLC_PRG", "Remote.RemoteApp.PLC_PRG", Guid.Empty);
+            app.AddItem(prg);
+            var p = new VolatileVariablePathItem("p", "Remote.RemoteApp.PLC_PRG.p", null) { AddressInfo = new PropertyAddress() };
+            prg.AddItem(p);
+
+            selection.AddItem(p);
+            var selected = (IPropertyAddressInfo)((VariablePathItemBase)selection.FindItemByPath(p.Path)).AddressInfo;
+            Assert.Equal(new[] { 1, 8, 3, 24, 40 }, new[] { selected.AreaInstance, selected.OffsetInstance, selected.AreaProperty, selected.OffsetGet, selected.OffsetSet });
+        }
+
         [Fact]
         public void TheSelectionKeepsTheTreeOfTheChosenVariablesAndDropsEmptiedBranches()
         {
