@@ -471,7 +471,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 					return;
 				}
 
-				readObject.MonitoringModeIndex = _cbMonitoringType.SelectedIndex;
+				((StandardSymbolicDataSourceProvider)modifyObject).MonitoringModeIndex = _cbMonitoringType.SelectedIndex;
 			}
 		
 		}
