@@ -1075,8 +1075,8 @@ namespace PELTELOR.ElreVia.DataSourceObject
 				case TypeClass.WString:
 					result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(eType), "_typeClass", lmHelp.Builder.ParseExpression(this.TypeId, true)));
 					result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(eType), "_dwSize", lmHelp.LIT(_size)));
-					// WString uses swap size 1 here, while the textual AddInitcode writes 2.
-					result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(eType), "_dwSwapSize", lmHelp.LIT(1)));
+					// WString uses swap size 2 here, as the textual AddInitcode writes.
+					result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(eType), "_dwSwapSize", lmHelp.LIT(2)));
 					break;
 				default:
 					result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(eType), "_typeClass", lmHelp.Builder.ParseExpression(this.TypeId, true)));
@@ -1104,7 +1104,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 			IExpression eNode = lmHelp.CreateVarExpr(this.VariableName);
 
 			result.AddStatement(lmHelp.CreateAssignToCompo(eNode, "_dwSize", lmHelp.LIT(0)));
-			result.AddStatement(lmHelp.CreateAssignToCompo(eNode, "_dwNativeSize", lmHelp.LIT(_size)));
+			result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(eNode), "_dwNativeSize", lmHelp.LIT(_size)));
 
 			if (!this.HasAttribute("OriginalDataSourceType")) {
 				result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(eNode), "_dwLocalNativeSize", lmHelp.Builder.CreateOperatorExpression(null, Operator.SIZEOF, eTypenameFB)));
@@ -1134,7 +1134,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 
 					SymbolAccess access = vitem.MapToSymbolAccess(vitem.AccessRight);
 
-					IExpression eSSVComp = lmHelp.CreateLiteralArrayAccess(eComponents, j);
+					IExpression eSSVComp = lmHelp.CreateLiteralArrayAccess(lmHelp.DUP(eComponents), j);
 					result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(eSSVComp), "_Father", lmHelp.LIT(0)));
 					result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(eSSVComp), "_pstName", lmHelp.CreateAdrExpression(lmHelp.LIT(vitem.Name)))); ;
 					result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(eSSVComp), "_ITypeDesc", lmHelp.CreateVarExpr(vitem.BaseType)));
@@ -1184,7 +1184,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 
 					result.AddStatement((IStatement)lmHelp.Builder.CreateAssignmentStatement(null, lmHelp.DUP(eDestination), eTimes));
 
-					IExpression eCompoPtr = lmHelp.CreateLiteralArrayAccess(eComponentsPtr, j);
+					IExpression eCompoPtr = lmHelp.CreateLiteralArrayAccess(lmHelp.DUP(eComponentsPtr), j);
 					result.AddStatement((IStatement)lmHelp.Builder.CreateAssignmentStatement(null, eCompoPtr, lmHelp.CreateAdrExpression(lmHelp.DUP(eSSVComp))));
 
 					j++;
