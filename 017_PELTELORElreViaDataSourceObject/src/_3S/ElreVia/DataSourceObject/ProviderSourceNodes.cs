@@ -245,7 +245,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
         private ITreeTableNode FindNodeFromProviderRecursive(ITreeTableNode node, IDataSourceProvider provider)
         {
             var theStandardProvider = provider as StandardPLCDataSourceProviderBase;
-            var applicationNode = node as ApplicationProviderSourceNode;
+            var applicationNode = (node as ProviderSourcesNode)?.ProviderNode as ApplicationProviderSourceNode;
             // A match requires the provider to be a StandardPLCDataSourceProviderBase and the node
             // an ApplicationProviderSourceNode with the same application GUID. Other providers
             // never match and yield null.
