@@ -33,9 +33,9 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
 						new PrimaryProjectSwitchedEventHandler(Projects_AfterPrimaryProjectSwitched);
 				}
 
-				// Callbacks are keyed by hash code, so two delegates with equal hash codes keep
-				// only the first one registered.
-				int nHashCode = callback.GetHashCode();
+				// Callbacks are keyed by their object identity hash code, so each delegate
+				// instance gets its own entry.
+				int nHashCode = System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(callback);
 
 				// Registering a callback again is a no-op.
 				if (!_dictCallbacks.ContainsKey(nHashCode))
@@ -92,7 +92,7 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
 				// Objects that are not PFASYNCCALLBACK are ignored without error.
 				if (callback is PFASYNCCALLBACK)
 				{
-					int nHashCode = ((PFASYNCCALLBACK)callback).GetHashCode();
+					int nHashCode = System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(callback);
 					if (_dictCallbacks.ContainsKey(nHashCode))
 					{
 						// keep pointer to let the gc know that the delegate is needed
