@@ -174,9 +174,11 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient {
             if (!(result is CloseChannelAsyncResult)) {
                 throw new ArgumentException("Invalid IAsyncResult");
             }
-            // A result that completed synchronously leaves the channel state alone, including a
-            // close that failed to start.
-            if (closeResult.CompletedSynchronously) return;
+            // A result that completed synchronously without being stored leaves the channel state
+            // alone; a stored one, including a close that failed to start, is cleared below.
+            lock (this) {
+                if (closeResult.CompletedSynchronously && !object.Equals(result, _closeChannelAsyncResult)) return;
+            }
 
             lock (this) {
                 if (!object.Equals(result, _closeChannelAsyncResult)) {
@@ -609,10 +611,11 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient {
                     }
                     catch (Exception exc)
                     {
-                        // Any failure closes both streams. _sslStream is not reset, though, so a
-                        // later call does not repeat the handshake.
-                        _sslStream.Close();
-                        _internalSecureStream.Close();
+                        // Any failure closes both streams and resets _sslStream, so a later call
+                        // repeats the handshake.
+                        if (_sslStream != null) _sslStream.Close();
+                        if (_internalSecureStream != null) _internalSecureStream.Close();
+                        _sslStream = null;
 
                         // Failed handshakes and dropped device connections turn into the same init
                         // error; an IOException is reported as TLS not being supported. Other
@@ -756,8 +759,8 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient {
                 }
                 finally
                 {
-                    // Requests started with a null state get no callback, even if one was passed.
-                    if (secureAsyncResult.AsyncState != null)
+                    // The callback is raised whenever one was passed.
+                    if (secureAsyncResult != null)
                     {
                         if (secureAsyncResult.Callback != null)
                         {
@@ -799,13 +802,6 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient {
             {
                 SecureRequestAsyncResult iSecResult = (SecureRequestAsyncResult)result;
 
-                if (ERROR.Ok != iSecResult.Result)
-                {
-                    // On error this throws before the entry is removed and before the next pending
-                    // request starts.
-                    ThrowResultException(iSecResult.Result);
-                }
-
                 // The reply wraps the decrypted buffer without copying it, limited to the
                 // decrypted length and read-only.
                 replyStream = new MemoryStream(iSecResult.Buffer,                       // buffer
@@ -821,6 +817,7 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient {
                 {
                     requestPending = (SecureRequestAsyncResult)_htSecureSendRequestAsyncResults[_pendingRequestIDs[0]];
                     _pendingRequestIDs.RemoveAt(0);
+                    _bBusy = true;
                 }
                 else
                 {
@@ -830,6 +827,13 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient {
                 if (requestPending != null)
                 {
                     BeginWriteSslStream(requestPending);
+                }
+
+                if (ERROR.Ok != iSecResult.Result)
+                {
+                    // On error this throws after the entry is removed and the next pending
+                    // request has started.
+                    ThrowResultException(iSecResult.Result);
                 }
 
             }
