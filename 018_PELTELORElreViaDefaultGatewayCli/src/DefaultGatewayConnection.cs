@@ -81,6 +81,7 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
                 }
             }
 
+            bool bTimedOut = false;
             if (! result.IsCompleted)
             {
                 // Slow channels need a long connect wait. The value chosen here is replaced either
@@ -104,7 +105,10 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
                 }
                 // This wait pumps window messages, so the UI stays responsive while the connect is
                 // still pending.
-                DefaultGatewayConnection.ActiveWaitWithTimeout(result, nTimeoutSeconds);
+                if (!DefaultGatewayConnection.ActiveWaitWithTimeout(result, nTimeoutSeconds))
+                {
+                    bTimedOut = true;
+                }
             }
 
             lock (this)
@@ -126,6 +130,8 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
 
                 try
                 {
+                    if (bTimedOut)
+                        throw new GWException("Timeout while connecting to gateway");
                     ERROR error = _connectAsyncResult.Result;
                     if (error != 0)
                         Utils.ThrowResultException(error);
@@ -196,9 +202,8 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
                 if (_enumDevicesAsyncResult == null)
                     return;
                 res = _enumDevicesAsyncResult;
-                // The slot is freed before waiting, so a new request can be started while this one
-                // finishes. Node callbacks that arrive after this point are ignored.
-                _enumDevicesAsyncResult = null;
+                // The slot is freed only after waiting, so the completion callback can still find
+                // and signal this request.
             }
 
             if (! res.IsCompleted)
@@ -208,6 +213,7 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
 
             lock (this)
             {
+                _enumDevicesAsyncResult = null;
                 if (res.HasWaitHandle)
                 {
                     res.AsyncWaitHandle.Close();
@@ -354,7 +360,7 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
                 // The callback is accepted only when it carries the same unmanaged request-id
                 // pointer that BeginConnect stored. A zero pointer means the block was already
                 // freed by EndConnect or by an earlier callback.
-                if (!_connectAsyncResult._nativeAsyncRes.pUser.Equals(pAsyncRes.pUser) || pAsyncRes.pUser == IntPtr.Zero)
+                if (_connectAsyncResult == null || !_connectAsyncResult._nativeAsyncRes.pUser.Equals(pAsyncRes.pUser) || pAsyncRes.pUser == IntPtr.Zero)
                 {
                     Debug.Fail("Unexpected connect callback");
                 }
@@ -385,7 +391,7 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
 
             if (connectAsyncResult != null && connectAsyncResult.Callback != null)
             {
-                connectAsyncResult.Callback(_connectAsyncResult);
+                connectAsyncResult.Callback(connectAsyncResult);
             }
         }
 
@@ -505,7 +511,6 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
                 if (_enumDevicesAsyncResult == null)
                     return;
                 res = _enumDevicesAsyncResult;
-                _enumDevicesAsyncResult = null;
             }
 
             if (!res.IsCompleted)
@@ -515,6 +520,7 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
 
             lock (this)
             {
+                _enumDevicesAsyncResult = null;
                 if (res.HasWaitHandle)
                 {
                     res.AsyncWaitHandle.Close();
@@ -536,7 +542,6 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
                 if (_enumDevicesAsyncResult == null)
                     return;
                 res = _enumDevicesAsyncResult;
-                _enumDevicesAsyncResult = null;
             }
 
             if (!res.IsCompleted)
@@ -546,6 +551,7 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
 
             lock (this)
             {
+                _enumDevicesAsyncResult = null;
                 if (res.HasWaitHandle)
                 {
                     res.AsyncWaitHandle.Close();
@@ -958,7 +964,6 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
                 if (_enumDevicesAsyncResult == null)
                     return;
                 res = _enumDevicesAsyncResult;
-                _enumDevicesAsyncResult = null;
             }
 
             if (!res.IsCompleted)
@@ -968,6 +973,7 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
 
             lock (this)
             {
+                _enumDevicesAsyncResult = null;
                 if (res.HasWaitHandle)
                 {
                     res.AsyncWaitHandle.Close();

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Online;
@@ -99,6 +101,27 @@ namespace Tests.P018
             {
                 connection.EndDisconnect(connection.BeginDisconnect(null, null));
                 SimulatedDevice.Remove(other);
+            }
+        }
+
+        /// <summary>The end of a listing, taken at once, waits until the gateway has answered.</summary>
+        [Fact]
+        public void TheEndOfAListingTakenAtOnceWaitsForTheAnswer()
+        {
+            DefaultGatewayConnection connection = Connect(GatewayPort());
+            try
+            {
+                List<ITargetDescription> found = new List<ITargetDescription>();
+                ManualResetEvent ending = new ManualResetEvent(false);
+                // the gateway's answer comes once the end has been called
+                IAsyncResult result = connection.BeginEnumDevices((target, res) => { ending.WaitOne(); Thread.Sleep(100); lock (found) found.Add(target); }, null, 0, null);
+                Task end = Task.Run(() => { ending.Set(); connection.EndEnumDevices(result); });
+                Assert.True(end.Wait(10000));
+                Assert.Contains(found, t => t.Address.ToString() == SimulatedDevice.DEFAULT_ADDRESS);
+            }
+            finally
+            {
+                connection.EndDisconnect(connection.BeginDisconnect(null, null));
             }
         }
 
