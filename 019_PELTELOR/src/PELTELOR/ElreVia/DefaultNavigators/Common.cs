@@ -435,8 +435,8 @@ namespace PELTELOR.ElreVia.DefaultNavigators
             }
             else
             {
-                bEnabled = cmd.Enabled;
-                bVisible = cmd.IsVisible(true);
+                bEnabled = null != cmd && cmd.Enabled;
+                bVisible = null != cmd && cmd.IsVisible(true);
             }
             if (null != cmd && bEnabled && bVisible)
             {
