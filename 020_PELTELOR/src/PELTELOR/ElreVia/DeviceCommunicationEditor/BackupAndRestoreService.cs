@@ -895,7 +895,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 			{
 			}
 
-			if (ret == BackupAndRestoreMode.ForcedDirectDownload)
+			if (ret != BackupAndRestoreMode.ForcedDirectDownload)
 			{
 				//prepare a CGM request to query the availability of backup and restore
 				ITaggedServiceWriter serviceWriter;
