@@ -111,8 +111,9 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
 		
 		/// <summary>
-		/// Reacts to address changes from elsewhere. The active path is cleared, except when the
-		/// new address equals the current one or the page itself is writing it.
+		/// Reacts to address changes from elsewhere. The active path is cleared only for this
+		/// editor's own object, except when the new address equals the current one or the page
+		/// itself is writing it.
 		/// </summary>
 		void OnDeviceAddressChanging(object sender, DeviceAddressChangingEventArgs e)
 		{
@@ -127,6 +128,9 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 			{
 				return;
 			}
+
+			if (_comEditor.DeviceEditorFrame == null || e.ObjectGuid != _comEditor.DeviceEditorFrame.Editor.ObjectGuid)
+				return;
 
             // ActivePathChanged is raised only for this editor's own object.
             if (_comEditor.DeviceEditorFrame != null && e.ObjectGuid == _comEditor.DeviceEditorFrame.Editor.ObjectGuid
@@ -480,11 +484,9 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
 		protected override void OnHandleDestroyed(EventArgs e)
 		{
-			// The timer is stopped and released here and restarted only through OnVisibleChanged,
+			// The timer is stopped here and restarted only through OnVisibleChanged,
 			// so no tick runs after the handle is gone.
 			_updateTimer.Stop();
-			_updateTimer.Tick -= new System.EventHandler(this._updateTimer_Tick);
-			_updateTimer = null;
 
 			_networkModel.BeforeActivePathChanged -= new BeforeActivePathChangedHandler(OnBeforeActivePathChanged);
 			_networkModel.ActivePathChanged -= new ActivePathChangedHandler(OnActivePathChanged);
@@ -894,6 +896,8 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					// The flag is set while the settings are written, so that handlers raised from
 					// these writes do not run their own update.
 					s_bInUpdate = true;
+					try
+					{
 
 					DeviceNetworkNode	devNode = _networkModel.ActiveDeviceNode;
 					if (devNode != null)
@@ -948,7 +952,11 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					{
 						_comEditor.UpDownloadPage.Reset();
 					}
-					s_bInUpdate = false;
+					}
+					finally
+					{
+						s_bInUpdate = false;
+					}
 				}
 			}
 
@@ -1217,6 +1225,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 				}
 				catch (Exception exc)
 				{
+					_nodeResolverInfo = null;
 					APEnvironment.MessageService.Error(exc.Message, "Error_AddDeviceByTcpAddress");
 				}
 			}
@@ -2324,6 +2333,10 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					if (this.CommSettingsFilterPassed(devDesc))
 					{
 						DeviceNetworkNode	devNode = _networkModel.AddDevice(gwNode, devDesc);
+						if (devNode == null)
+						{
+							devNode = _networkModel.FindDevice(gwNode.Gateway.GatewayGuid, devDesc.Address);
+						}
 						
 						// The gateway is expanded when its first child arrives, so results become
 						// visible without clicking.
