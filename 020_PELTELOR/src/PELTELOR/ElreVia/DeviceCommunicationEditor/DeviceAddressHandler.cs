@@ -48,6 +48,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
                     if (gateway.IsConnected)
                     {
+                        _address = null;
                         _nodeInfo = new NodeResolverInfo(ip, usPort, type, flags, string.Empty, null, false);
                         _gw = gateway;
                         _bScanInProgress = true;
@@ -101,8 +102,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                         gateway.Disconnect();
                 }
             }
-            // _address is not cleared in this method, so after a timeout it still holds whatever a
-            // previous resolve stored.
+            // After a timeout _address is null unless a callback stored the resolved address.
             return _address;
         }
 
@@ -117,6 +117,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                         gateway.Connect();
                     if (gateway.IsConnected)
                     {
+                        _address = null;
                         _nodeInfo = new NodeResolverInfo(stDeviceName, null, false);
                         _gw = gateway;
                         _bScanInProgress = true;
@@ -213,12 +214,13 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                     if (gateway.IsConnected)
                     {
                         _gw = gateway;
-                        _nodeInfo = new NodeResolverInfo(string.Empty, address, false);
+                        var nodeInfo = new NodeResolverInfo(string.Empty, address, false);
+                        _nodeInfo = nodeInfo;
                         _bScanInProgress = true;
                         var tsSTime = DateTime.Now;
                         // The caller's timeout sets how long the message loop waits.
                         var tsETime = new TimeSpan(0, 0, 0, nTimeoutSeconds);
-                        _asyncResForEnumDevices = gateway.BeginResolveAddress(a, bytBuffer, DeviceCallbackResolveName,
+                        _asyncResForEnumDevices = gateway.BeginResolveAddress(a, bytBuffer, DeviceCallbackResolveAddress,
                                                                               ScanComplete, gateway);
                         if (!_asyncResForEnumDevices.CompletedSynchronously)
                         {
@@ -229,9 +231,9 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                                     break;
                                 // Returns as soon as a callback has stored a description for the
                                 // pinged address.
-                                if (_nodeInfo.TargetDescription != null)
+                                if (nodeInfo.TargetDescription != null)
                                 {
-                                    ret = _nodeInfo.TargetDescription;
+                                    ret = nodeInfo.TargetDescription;
                                     break;
                                 }
                             }
