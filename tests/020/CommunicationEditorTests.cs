@@ -264,5 +264,21 @@ namespace Tests.Part020
             Assert.IsType<DeviceCommunicationEditor>(view.CommunicationEditor);
             Assert.IsType<CommunicationPage>(view.Pages[0]);
         }
+
+        [Fact]
+        public void TheEditorShowsTheClassicPageWhenTheSimplePageIsChosenForADeviceWithoutItsSettings()
+        {
+            PELTELOR.ElreVia.Controls.AvailableComPageModez mode = OptionsHelper.ComPageMode;
+            OptionsHelper.ComPageMode = PELTELOR.ElreVia.Controls.AvailableComPageModez.SimpleComPage;
+            try
+            {
+                _frame.Show();
+                Assert.IsType<CommunicationPage>(Open().Pages[0]);
+            }
+            finally
+            {
+                OptionsHelper.ComPageMode = mode;
+            }
+        }
     }
 }

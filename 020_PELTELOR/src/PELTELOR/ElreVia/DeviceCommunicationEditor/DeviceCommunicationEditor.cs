@@ -204,7 +204,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					}
 					else if (eMode == AvailableComPageModez.SimpleComPage)
 					{
-                        pages.Add(_simpleComPage);
+                        pages.Add((IEditorPage)_simpleComPage ?? _classicComPage);
 					}
 
 					pages.Add(_applicationsPage);
@@ -238,7 +238,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					}
 					else if (eMode == AvailableComPageModez.SimpleComPage)
 					{
-						return new IEditorPage[] { _simpleComPage };
+						return new IEditorPage[] { (IEditorPage)_simpleComPage ?? _classicComPage };
 					}
 					else
 						return new IEditorPage[] { };
