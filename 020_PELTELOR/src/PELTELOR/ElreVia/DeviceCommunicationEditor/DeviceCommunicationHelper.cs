@@ -254,11 +254,10 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                                 
                                 try
                                 {
-                                    myPLC.CommunicationSettings.Gateway = deviceObject.CommunicationSettings.Gateway;
-
-                                    // The address is written on the modifiable copy, which
-                                    // SetObject then stores.
+                                    // Gateway and address are written on the modifiable copy,
+                                    // which SetObject then stores.
                                     myPLC = APEnvironment.ObjectMgr.GetObjectToModify(deviceObject.MetaObject.ProjectHandle, myPLC.MetaObject.ObjectGuid).Object as IDeviceObject;
+                                    myPLC.CommunicationSettings.Gateway = deviceObject.CommunicationSettings.Gateway;
                                     myPLC.CommunicationSettings.Address = devAddressOfChildPLC;
                                     Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
                                     APEnvironment.ObjectMgr.SetObject(myPLC.MetaObject, true, editor);
@@ -1350,26 +1349,26 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
                 // without payload
                 double dAverage = 0;
-                int iTries = 1;
+                int iTries = 0;
                 string stPayloadTimes = Environment.NewLine + Environment.NewLine;
                 int iPayload = 0;
                 while (onldev.SendEchoService(false, out utRespTime, out iPayload))
                 {
                     bEchoSucceeded = true;
+                    iTries++;
                     dAverage += utRespTime.TotalMilliseconds;
                     stPayloadTimes += "#" + iTries + ": " + utRespTime.TotalMilliseconds.ToString("F0", System.Globalization.CultureInfo.InvariantCulture) + " ms";
-                    // iTries starts at 1, so a series breaks after five replies.
+                    // iTries counts the replies, so a series breaks after five replies.
                     if (iTries > 4)
                     {
-                        dAverage = dAverage / iTries;
                         break;
                     }
                     stPayloadTimes += Environment.NewLine;
-                    iTries++;
                 }
 
                 if (bEchoSucceeded == true)
                 {
+                    dAverage = dAverage / iTries;
                     stMbs = string.Format(Strings.EchoTime, iTries.ToString(), dAverage.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)) + Environment.NewLine;
                     stMbs += string.Format(Strings.EchoTimePayload, "0");
                     stMbs += stPayloadTimes;
@@ -1377,25 +1376,25 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
                 // via comparison with minimum size package
                 dAverage = 0;
-                iTries = 1;
+                iTries = 0;
                 stPayloadTimes = Environment.NewLine + Environment.NewLine;
                 bEchoSucceeded = false;
                 while (onldev.SendEchoService(true, out utRespTime, out iPayload))
                 {
                     bEchoSucceeded = true;
+                    iTries++;
                     dAverage += utRespTime.TotalMilliseconds;
                     stPayloadTimes += "#" + iTries + ": " + utRespTime.TotalMilliseconds.ToString("F0", System.Globalization.CultureInfo.InvariantCulture) + " ms";
                     if (iTries > 4)
                     {
-                        dAverage = dAverage / iTries;
                         break;
                     }
                     stPayloadTimes += Environment.NewLine;
-                    iTries++;
                 }
 
                 if (bEchoSucceeded == true)
                 {
+                    dAverage = dAverage / iTries;
                     stMbs = stMbs + Environment.NewLine + Environment.NewLine + string.Format(Strings.EchoTime, iTries.ToString(), dAverage.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
                     stMbs = stMbs + Environment.NewLine + string.Format(Strings.EchoTimePayload, iPayload.ToString());
                     stMbs += stPayloadTimes;
