@@ -275,9 +275,9 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
         #region construction & destruction
         public DeviceNetworkNode(ITargetDescription deviceDescription, long lTargetID, long lTargetType, NodeResolverInfo nodeResolverInfo)
         {
-            // The cast keeps the field only when the description implements ITargetDescription3;
+            // The cast keeps the field only when the description implements ITargetDescription2;
             // any other implementation leaves it null and the TypeName read below throws.
-            _deviceDescription = deviceDescription as ITargetDescription3;
+            _deviceDescription = deviceDescription as ITargetDescription2;
             _lTargetID = lTargetID;
             _lTargetType = lTargetType;
             // A null name keeps the empty default, so TreeString and the sorted insert in
