@@ -682,8 +682,8 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             Hashtable otherEntries = new Hashtable();
             Guid myDeviceId = _comEditor.DeviceEditorFrame.GetDeviceObject(false).MetaObject.ObjectGuid;
 
-            // The running offset advances by each category's entry count, so every GetEntries call
-            // after the first starts at the sum of the counts of the categories read before it.
+            // Each category is read from its own first entry; the running offset only counts the
+            // entries read so far.
             int nIndex = 0;
             // Receivers drop their current items before the category list is raised again in full
             // by the loop below.
@@ -696,7 +696,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                 PELTELOR.ElreVia.Logging.ILogEntry[] entires;
                 PELTELOR.ElreVia.Logging.ILogCategory logCategory;
 
-                logging.GetEntries(category, nIndex, numOfEntries, out entires, out logCategory);
+                logging.GetEntries(category, 0, numOfEntries, out entires, out logCategory);
 
                 foreach (PELTELOR.ElreVia.Logging.ILogEntry logEntry in entires)
                 {
@@ -1050,6 +1050,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             }
             // Subscribing before the initial load means an entry logged during the load can be
             // added twice, once by the event handler and once by the load.
+            _alElreViaEntries.Clear();
             SetCurrentLogEntries();
             // Each start resets the category filter to all categories.
             _stSelectedComponent = ALLCOMPONENTS;
