@@ -335,12 +335,12 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
         public void GetDirectoryEntriesCallbackSync(IAsyncResult asyncResult) 
         {
             DirServiceStateInformation diState = asyncResult.AsyncState as DirServiceStateInformation;
-            // Infos is set to an empty array before the end call, so a failing call still ends the
-            // caller's wait loop rather than leaving it until the timeout.
-            diState.Infos = new IDirInfo[0];
+            // Infos is set only once the end call has finished; a failing call gives an empty
+            // array, so the caller's wait loop still ends rather than leaving it until the timeout.
+            IDirInfo[] infos = new IDirInfo[0];
             try 
             {
-                diState.Infos = diState.DirService.EndGetDirectoryInfo(asyncResult);
+                infos = diState.DirService.EndGetDirectoryInfo(asyncResult);
             } 
             catch(Exception ex) 
             {
@@ -348,6 +348,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             }
             finally
             {
+                diState.Infos = infos;
                 // Each SharedConnect is paired with a SharedDisconnect on the same state object,
                 // which is done here once the request has finished.
                 _online.SharedDisconnect(diState);
