@@ -1069,6 +1069,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig
             {
                 if (GatewayController.GetOnlineGateway(_gateway, _ipaddress, _usConfigPort) != null)
                 {
+                    int nRouterRows = 0;
                     for (int i = 0; i < _model.Sentinel.ChildCount; ++i)
                     {
                         var vmNode = _model.Sentinel.GetChild(i) as ConfigNode;
@@ -1082,9 +1083,10 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig
                                 foreach (CmpRouterInstance inst in _controller.OnlineRouterInstances)
                                 {
                                     // Router instances are matched to root rows by InstanceNr
-                                    // equal to the row position. An instance whose number matches
-                                    // no row is not written from the tree.
-                                    if (inst.InstanceNr == i)
+                                    // equal to the row position less the router setting rows
+                                    // before it. An instance whose number matches no row is not
+                                    // written from the tree.
+                                    if (inst.InstanceNr == i - nRouterRows)
                                     {
                                         IGatewayConfigInterface driver = _controller.FindConfigInterface(vmNode.InterfaceType, vmNode.AssociatedDriverGuid);
                                         // A read-only UDP root row may have no driver found. It is
@@ -1123,6 +1125,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig
                             else
                             {
                                 // store the router settings
+                                nRouterRows++;
                                 IGatewayConfigInterface router = _controller.OnlineRouter;
                                 if (router != null)
                                 {
@@ -1242,15 +1245,21 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig
                     IGatewayConfigInterface iface = inst.MainNet.Driver as IGatewayConfigInterface;
                     if (iface != null)
                     {
+                        int nRouterRows = 0;
                         for (int i = 0; i < _model.Sentinel.ChildCount; ++i)
                         {
                             ConfigNode child = _model.Sentinel.GetChild(i) as ConfigNode;
-                            if (child != null && child.AssociatedDriverGuid == iface.AssociatedDriverGuid)
+                            if (child != null && child.InterfaceType == GatewayConfigInterfaceType.ROUTER)
                             {
-                                // InstanceNr becomes the root row position of the node whose
-                                // driver Guid matches the main net. Instances with no matching row
-                                // keep their old number.
-                                inst.InstanceNr = i;
+                                nRouterRows++;
+                            }
+                            else if (child != null && child.AssociatedDriverGuid == iface.AssociatedDriverGuid)
+                            {
+                                // InstanceNr becomes the root row position, less the router
+                                // setting rows before it, of the node whose driver Guid matches
+                                // the main net. Instances with no matching row keep their old
+                                // number.
+                                inst.InstanceNr = i - nRouterRows;
                                 break;
                             }
                         }
@@ -1436,8 +1445,8 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig
         public void DeleteNode()
         {
             bool bProceed = true;
-            // Read before the selection check, so this throws when there is no online router.
-            bool bUsesOneInterfaceFixed = !_controller.OnlineRouter.UseDefaultMaxRouters;
+            // Read before the selection check; false when there is no online router.
+            bool bUsesOneInterfaceFixed = _controller.OnlineRouter != null && !_controller.OnlineRouter.UseDefaultMaxRouters;
             if (_treeTableView.SelectedNodes.Count == 1)
             {
                 try
@@ -1494,12 +1503,15 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig
                                 {
                                     _controller.DeleteRouterInstance(inst);
                                 }
-                                // The deleted instance is moved to the end of the list, not
-                                // dropped, so the list keeps its count. The renumbering below then
-                                // gives it the last number. The other instances keep their order
-                                // and close up the gap.
+                                // With NumRouters -1 the emptied instance is moved to the end of
+                                // the list, not dropped, so the list keeps its count. The
+                                // renumbering below then gives it the last number. The other
+                                // instances keep their order and close up the gap.
                                 _controller.OnlineRouterInstances.Remove(inst);
-                                _controller.OnlineRouterInstances.Add(inst);
+                                if (_controller.OnlineRouter.NumRouters == -1)
+                                {
+                                    _controller.OnlineRouterInstances.Add(inst);
+                                }
                             }
                         }
 
