@@ -146,8 +146,9 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 		/// </returns>
 		public object GetValue(int nColumnIndex)
 		{
-			// Unknown means no value has been combined yet. Any later value that differs turns the
+			// The first selected object sets each column's value. Any later value that differs turns the
 			// column into Indeterminate. With no selection, every column stays Unknown.
+			bool bFirstNode = true;
 			State groupState = State.Unknown;
 			State modifyState = State.Unknown;
 			State viewState = State.Unknown;
@@ -297,7 +298,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 				// Example: selected objects give Granted and then Denied, so the column becomes
 				// Indeterminate. Unknown from an unavailable permission also counts as a differing
 				// value.
-				if (groupState == State.Unknown)
+				if (bFirstNode)
 				{
 					groupState = state;
 				}
@@ -306,7 +307,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					groupState = State.Indeterminate;
 				}
 
-				if (executeState == State.Unknown)
+				if (bFirstNode)
 				{
 					executeState = nodeExecuteState;
 				}
@@ -315,7 +316,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					executeState = State.Indeterminate;
 				}
 
-				if (modifyState == State.Unknown)
+				if (bFirstNode)
 				{
 					modifyState = nodeModifyState;
 				}
@@ -324,7 +325,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					modifyState = State.Indeterminate;
 				}
 
-				if (viewState == State.Unknown)
+				if (bFirstNode)
 				{
 					viewState = nodeViewState;
 				}
@@ -332,6 +333,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 				{
 					viewState = State.Indeterminate;
 				}
+				bFirstNode = false;
 			}
 
 			switch (nColumnIndex)
