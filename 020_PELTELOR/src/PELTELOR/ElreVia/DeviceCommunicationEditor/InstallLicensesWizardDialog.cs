@@ -631,7 +631,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                                     {
                                         foreach (string reactContextFile in updateContextFilePaths)
                                         {
-                                            _rtsCm.ActivateUpdatedContextFile(reactContextFile, _dongle, out _bDeviceAvailable);
+                                            _rtsCm.ActivateUpdatedContextFile(reactContextFile, fittingDongle, out _bDeviceAvailable);
                                         }
                                     }
                                 }
