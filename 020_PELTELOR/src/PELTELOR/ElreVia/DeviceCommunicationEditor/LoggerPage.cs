@@ -769,7 +769,10 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
 					return true;
 				}
-				catch { }
+				catch (Exception ex)
+				{
+					APEnvironment.MessageService.Error(Strings.ErrorExportXml + " " + Strings.Error + ": " + ex.Message, @"Error_ExportXml");
+				}
 				finally
 				{
 					this.Cursor = Cursors.Default;
@@ -887,6 +890,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					if (_loggerModel is OnlineLoggerModel)
 					{
 						//Stop PLC logger on GUI
+						RemoveEventCallbacks();
 						_loggerModel.StopLogger();
 					}
 
@@ -897,6 +901,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					_LoggerUpdateButton.Checked = false;
 					_LoggerUpdateButton.Enabled = false;
 
+					this._cmpIdComboBox.ComboBox.Items.Clear();
 					SetEventCallbacks();
 
 					_loggerModel.StartLogger();
@@ -905,6 +910,11 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 				}
 				else
 				{
+					if (_loggerModel != null)
+					{
+						RemoveEventCallbacks();
+						_loggerModel.StopLogger();
+					}
 					OnlineLoggerModel onlineLoggerModel = new OnlineLoggerModel(_comEditor, _loggerTreeTableView);
 					onlineLoggerModel.UTCTimeFormat = _bUTCTime;
 					_loggerModel = onlineLoggerModel;
