@@ -136,6 +136,10 @@ namespace Tests.Part020
                 var entries = Find<PELTELOR.ElreVia.Controls.Controls.TreeTableView>(page).Model;
                 // The entry of the connection's login, with the name of the device's component that wrote it.
                 WaitFor(() => entries.Sentinel.ChildCount > 0 && "CmpDevice".Equals(entries.Sentinel.GetChild(0).GetValue(3)));
+                // The logger choice: the standard logger, the device's logger, then the development environment's.
+                LoggerInfo[] loggers = Find<ToolStrip>(page).Items.OfType<ToolStripComboBox>().SelectMany(box => box.Items.OfType<LoggerInfo>()).ToArray();
+                Assert.Equal(new[] { "", "StdLogger", "" }, loggers.Select(info => info.Identifier));
+                Assert.True(loggers[2].IsElreViaLogging);
             }
             finally
             {

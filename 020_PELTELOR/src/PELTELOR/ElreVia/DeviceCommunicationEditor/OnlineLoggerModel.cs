@@ -398,8 +398,8 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 				string[] loggerNames = ((ILoggerServiceHandler)asRes.AsyncState).EndGetLoggerNames(asRes);
 
 
-				// Set up the array for the loggers (+1 for the default logger)
-				loggerInfos = new LoggerInfo[loggerNames.Length + 1];
+				// Set up the array for the loggers (+2 for the default loggers)
+				loggerInfos = new LoggerInfo[loggerNames.Length + 2];
 
 				// The default logger
 				loggerInfos[0] = new LoggerInfo("", Strings.Logger_StandardLogger, false);
@@ -407,7 +407,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 				IDeviceAddress iDevAd = ((IDeviceObject3)(this._comEditor.GetDeviceObject(false) as IDeviceObject3)).CommunicationSettings.Address;
 
 				//Add Default ElreVia-Logger
-				loggerInfos[loggerNames.Length] = new LoggerInfo("", "ElreVia-Logger", true);
+				loggerInfos[loggerNames.Length + 1] = new LoggerInfo("", "ElreVia-Logger", true);
 
 
 				// Return the names of all loggers
