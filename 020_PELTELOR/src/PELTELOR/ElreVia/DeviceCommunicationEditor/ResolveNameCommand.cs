@@ -135,6 +135,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
           if (_compage.SelectedNetworkNode is DeviceNetworkNode && 
             !_compage.IsScanInProgress(null) &&
             _compage.CheckUniqueName(_compage.SelectedNetworkNode as DeviceNetworkNode) &&
+            ((DeviceNetworkNode)_compage.SelectedNetworkNode).ResolverInfo != null &&
             ((DeviceNetworkNode)_compage.SelectedNetworkNode).ResolverInfo.BlockDriver == 0)
             return true;
         }
