@@ -170,6 +170,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 				return;
 			}
 			// Subscribed once per device here and removed in OnHandleDestroyed.
+			_onlineDevice.AfterDeviceLogout -= _onlineDevice_AfterDeviceLogout;
 			_onlineDevice.AfterDeviceLogout += _onlineDevice_AfterDeviceLogout;
 			_rightsMgmt = _onlineDevice.CreateRightsManagement();
 			if (_rightsMgmt == null)
