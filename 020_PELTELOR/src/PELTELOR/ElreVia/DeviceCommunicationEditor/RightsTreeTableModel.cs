@@ -330,13 +330,15 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 							}
 							else
 							{
-								// This fallback prompt defaults to No and stores no choice, so it
-								// asks again for every object that has children.
+								// This fallback prompt defaults to No and offers no don't-ask-again
+								// option, so it asks again for every top-level object that has children.
 								promptResult = APEnvironment.MessageService.Prompt(
 									stPromptModifyAllChilds,
 									PromptChoice.YesNo,
 									PromptResult.No,
 									"PromptModifyAllChilds");
+								// Stored so that nested calls for the subtree reuse the same answer.
+								_bAlwaysUpdateChildren = (promptResult == PromptResult.Yes);
 							}
 							#endregion
 						}
