@@ -125,6 +125,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 				// Cancels a request that may still be running; the callback then sees a result
 				// that differs from _asyncResult and only ends it.
 				_plcShellServiceHandler.CancelCommand(_asyncResult);
+				_asyncResult = null;
 			}
 
 			if (_onlineDevice != null && _onlineDevice.IsConnected)
