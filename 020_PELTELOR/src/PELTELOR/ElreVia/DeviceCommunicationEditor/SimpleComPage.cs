@@ -2298,6 +2298,10 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             // Check if the button can be enabled:
             // The button can only be enabled if the runtime version is high enough
             IDeviceObject dev = _comEditor.DeviceEditorFrame.GetDeviceObject(false);
+            if (dev == null)
+            {
+                return;
+            }
 
             // Get the target settings
             ITargetSettings targetSettings = APEnvironment.TargetSettingsMgr.Settings.GetTargetSettingsById(dev.DeviceIdentification);
