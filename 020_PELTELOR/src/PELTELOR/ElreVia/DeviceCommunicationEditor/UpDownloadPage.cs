@@ -3005,7 +3005,17 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 		{
 			if(e.KeyCode == Keys.Return)
 			{
-				BrowseToRTSelection();
+				try
+				{
+					BrowseToRTSelection();
+				}
+				catch(Exception ex)
+				{
+					if(!(ex is OperationCanceledByUserNotificationFromPlc))
+					{
+						APEnvironment.MessageService.Error(ex.Message, "Error_BrowseToRtSelectionFailed", new object[0]);
+					}
+				}
 				e.Handled = true;
 			}
 		}
