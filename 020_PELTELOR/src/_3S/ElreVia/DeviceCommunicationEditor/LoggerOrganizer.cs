@@ -45,7 +45,10 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             //OnlineLogger is necessary during runtime to save message list until we connect the
             //LoggerDevice appropiately after a CPU warmstart. Thus clear the list after switching
             //active project.
-            _logger.Clear();
+            if (_logger != null)
+            {
+                _logger.Clear();
+            }
         }
 
         /// <summary>
