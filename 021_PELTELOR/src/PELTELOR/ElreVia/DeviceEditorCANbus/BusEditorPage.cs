@@ -347,7 +347,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
         {
             // Setting the frame to null here detaches the ParameterChanged handler when the handle
             // goes away.
-            this.ConnectorEditorFrame = null;
+            if (!base.RecreatingHandle)
+            {
+                this.ConnectorEditorFrame = null;
+            }
             base.OnHandleDestroyed(e);
         }
 
