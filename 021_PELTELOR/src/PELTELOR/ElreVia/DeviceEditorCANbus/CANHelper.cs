@@ -1434,7 +1434,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
           return "00000001"; // add undefined vendor.undefined type device
 
         if (manfacturerPartFound)
-          return iMaker.ToString() + iDevice.ToString();
+          return iMaker.ToString("X4") + iDevice.ToString("X4");
       }
 
       return sOld;//convert failed too
