@@ -1227,10 +1227,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                             {
                                                 PDOHelper PDOHelperRead = new PDOHelper(true, deviceTemp, EDSHelper);
                                                 PDOHelperRead.LoadPDOFromConfig();
-                                                PDOHelperRead.CreateIOMapping(connector);
+                                                PDOHelperRead.CreateIOMapping(deviceTemp.GetRemoteDeviceConnector());
                                                 PDOHelper PDOHelperWrite = new PDOHelper(false, deviceTemp, EDSHelper);
                                                 PDOHelperWrite.LoadPDOFromConfig();
-                                                PDOHelperWrite.CreateIOMapping(connector);
+                                                PDOHelperWrite.CreateIOMapping(deviceTemp.GetRemoteDeviceConnector());
                                             }
                                         }
                                         catch
