@@ -52,7 +52,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             int nModuleType = connector.ModuleType;
             if (nModuleType == CANConstants.CAN_TYPE && connector.ConnectorRole == ConnectorRole.Source) // CAN bus
                 return new CANbusConnectorEditor(deviceObject, connector, paramFilter);
-            if (nModuleType == CANConstants.CAN_TYPE && connector.ConnectorRole == ConnectorRole.Master) // CAN Master
+            if ((nModuleType == CANConstants.CAN_TYPE || nModuleType == CANConstants.CANOPEN_MANAGER) && connector.ConnectorRole == ConnectorRole.Master) // CAN Master
                 return new CANopenMasterConnectorEditor(deviceObject, connector, paramFilter);
             if (nModuleType == CANConstants.CAN_MODULE)
                 return new CANopenModuleConnectorEditor(deviceObject, connector, paramFilter);
