@@ -426,9 +426,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 				int sendAfterCFG = 0;
 				
 				string dateType2 = string.Empty;;
+				bool sdoTimeoutAdded = false;
 				
-				// The SDO lists and the before/after counts are declared outside this loop, so
-				// they carry over from one tool section to the next.
+				// The SDO lists are declared outside this loop, so they collect the entries of
+				// all tool sections and are emitted once after it.
 				foreach (IniSection sec in sections) {
 
 					string name = "sendbefore";
@@ -465,15 +466,16 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 						UInt32 sdotimeout = 0;
 						UInt32.TryParse(entry.GetValue(), out sdotimeout);
 						
-						// The timeout parameter, id 0x11 in the SDO section, is added only for a
-						// positive value.
-						if (slot1SDOSection != null && sdotimeout > 0) {
+						// The timeout parameter, id 0x11 in the SDO section, is added once, for the
+						// first positive value.
+						if (slot1SDOSection != null && sdotimeout > 0 && !sdoTimeoutAdded) {
 							
 							dateType2 = "std:UDINT";
 							paraTypeRef = e.CreateValueType(dateType2);
 							paraTypeRef.SetDefaultValue(sdotimeout.ToString());
 							paraNameRef = e.AddStringRef(null, "SDO_Timeout", "ODObject Timeout");
 							IBuilderParameter2 parameter1 = (IBuilderParameter2)slot1SDOSection.AddParameter(0x11, dateType2, paraNameRef,paraTypeRef);
+							sdoTimeoutAdded = true;
 							
 							IBuilderStringRef paraUnit = e.AddStringRef(null, "unit_us", "us");
 							parameter1.SetUnit(paraUnit);
@@ -482,7 +484,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 						}
 					}
 					
-					if (slot1SDOSection != null) {
+				}
+
+				if (slot1SDOSection != null && sections.Count > 0) {
 						int number = 0;
 
 						for (int i = 0; i < 2; i++) {
@@ -602,7 +606,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 						}
 						
 						// The count parameter at 0x20000000 holds how many SDO parameters were
-						// emitted for this section.
+						// emitted for all tool sections.
 						dateType2 = "std:UINT";
 						paraTypeRef = e.CreateValueType(dateType2);
 						paraTypeRef.SetDefaultValue(number.ToString());
@@ -610,7 +614,6 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 						int structId = 0x20000000;
 						IBuilderParameter2 parameter1 = (IBuilderParameter2)slot1SDOSection.AddParameter(structId, dateType2, paraNameRef,paraTypeRef);
 						parameter1.SetAttributeOnlineAccess(AccessRight.Read);//Read
-					}
 				}
 
 				// association of (visu) editors
