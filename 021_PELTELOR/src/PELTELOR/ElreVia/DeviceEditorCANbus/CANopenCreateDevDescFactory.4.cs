@@ -221,7 +221,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     }
 
                     //read the physical Adress of the Channel
-                    foreach ( XmlNode physAdressNode in Module.GetElementsByTagName( "PDOAddress" ) )
+                    foreach ( XmlNode physAdressNode in ( (XmlElement)channelNode ).GetElementsByTagName( "PDOAddress" ) )
                     {
                         attribute = physAdressNode.Attributes["cobId"];
                         if ( attribute != null )
@@ -241,17 +241,17 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                             }
                             else
                             {
-                                // The same text is parsed again as a 16-bit value. A COB-ID above
-                                // 65535 without bit 31 set fails to parse, and uiCobId becomes 0.
-                                UInt16.TryParse(attribute.Value, out channel.uiCobId);
+                                // Only the low 16 bits of the parsed value are kept, so flag bits
+                                // above them, such as bit 30, do not reach uiCobId.
+                                channel.uiCobId = (UInt16)( uiTempCobId & 0xFFFF );
                             }
                         }
                         attribute = physAdressNode.Attributes["bitOffset"];
                         if ( attribute != null ) UInt32.TryParse( attribute.Value, out channel.uiBitOffset );
                     }
-                    // The SDO lookup is also module-wide. With several SDOAddress nodes, the last
-                    // index and subIndex overwrite the earlier ones for every channel.
-                    foreach ( XmlNode physAdressNode in Module.GetElementsByTagName( "SDOAddress" ) )
+                    // The SDO lookup is also limited to the channel. With several SDOAddress nodes
+                    // in one channel, the last index and subIndex overwrite the earlier ones.
+                    foreach ( XmlNode physAdressNode in ( (XmlElement)channelNode ).GetElementsByTagName( "SDOAddress" ) )
                     {
                         attribute = physAdressNode.Attributes["index"];
                         if ( attribute != null ) UInt16.TryParse( attribute.Value, out channel.uiIndex );
