@@ -1124,8 +1124,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                             if (param.SubElements.Contains(CANConstants.CAN_SUPPORTED_MULTIPLESDOCHANNELS))
                             {
                                 // A device that had multiple SDO channels switched off gets them
-                                // switched on. A device that already had them on gets them
-                                // switched off. So each import toggles this flag.
+                                // switched on. A device that already had them on keeps them
+                                // switched on.
                                 if (param.SubElements[CANConstants.CAN_SUPPORTED_MULTIPLESDOCHANNELS].Value == "FALSE")
                                 {
                                     param.SubElements[CANConstants.CAN_SUPPORTED_MULTIPLESDOCHANNELS].Value = "TRUE";
@@ -1175,7 +1175,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                 }
                                 else
                                 {
-                                    param.SubElements[CANConstants.CAN_SUPPORTED_MULTIPLESDOCHANNELS].Value = bool.FalseString;
+                                    param.SubElements[CANConstants.CAN_SUPPORTED_MULTIPLESDOCHANNELS].Value = bool.TrueString;
                                 }
                             }
                         }
