@@ -162,8 +162,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 										string prefix = childNode.GetPrefixOfNamespace( childNode.NamespaceURI );
 										// The prefix is read from the DeviceList node because it
 										// can differ between documents, and the NetworkManagement
-										// element is looked up by its prefixed name.
-										foreach( XmlNode nwMgmtNode in dtmParameterXml.GetElementsByTagName(prefix+":NetworkManagement") )
+										// element is looked up by its prefixed name, or by its
+										// plain name when the prefix is empty.
+										foreach( XmlNode nwMgmtNode in dtmParameterXml.GetElementsByTagName((prefix.Length > 0 ? prefix+":" : "")+"NetworkManagement") )
 										{
 											foreach( XmlAttribute attr in nwMgmtNode.Attributes )
 											{
@@ -213,7 +214,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 									{
 										// prefix throughout can change
 										string prefix = childNode.GetPrefixOfNamespace( childNode.NamespaceURI );
-										foreach( XmlNode nwMgmtNode in dtmParameterXml.GetElementsByTagName(prefix+":NetworkManagement") )
+										foreach( XmlNode nwMgmtNode in dtmParameterXml.GetElementsByTagName((prefix.Length > 0 ? prefix+":" : "")+"NetworkManagement") )
 										{
 											foreach( XmlAttribute attr in nwMgmtNode.Attributes )
 											{
