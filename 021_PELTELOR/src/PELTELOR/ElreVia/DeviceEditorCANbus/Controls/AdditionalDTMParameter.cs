@@ -182,7 +182,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
 							// The COB-ID parameter is written only while the text box shows no
 							// validation error. An invalid entry leaves the stored value as it
 							// was.
-							if (errorProvider1.GetError(_tbEmergency) == "")
+							if (errorProvider1.GetError(_tbEmergency) == ""
+								&& _conn.HostParameterSet.Contains(CANConstants.CAN_DEVICE_GENERICEMCYCOBID))
 							{
 								// Stored as a quoted string; LoadParameter strips the quotes
 								// again.
