@@ -42,6 +42,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
 
 					if (_htWarnings.ContainsKey(control))
 					{
+						base.SetError(control, "");
 						_WarningProvider.SetError(control, _htWarnings[control]);
 					}
 					else
