@@ -177,10 +177,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls{
         if(szNumber!=null&&szNumber!=""){
           try{
             converter.GetInteger(szNumber,out value,out tc);
-            // Convert.ToByte throws for values outside 0..255, and that is swallowed. A missing,
-            // empty, unparsable or out-of-range node ID therefore yields 0.
+            // Convert.ToByte throws for values outside 0..255, and that error is passed on to the
+            // caller. A missing or empty node ID yields 0.
             nodeId = Convert.ToByte(value);
           }catch{
+            throw;
           }
         }
       }
@@ -266,9 +267,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls{
     #region buttons events and sdo methods
     private void SendNMTservice(CANopenNMTTypes nmtservice){
       byte nodeid;
-      nodeid = GetNodeId();
       if (_master != null){
         try{
+          nodeid = GetNodeId();
           // The service is created once and keeps the network ID worked out in the constructor.
           if (_onlineService == null) {
             _onlineService = new CANopenOnlineService(_master, _uiNetworkID, _onlineDevice);
