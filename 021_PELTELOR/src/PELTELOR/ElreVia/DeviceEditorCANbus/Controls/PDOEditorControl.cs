@@ -497,9 +497,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
 				}
 				if (e.KeyData == Keys.Apps)
 				{
-					// Opens the context menu just below the focused row.
-					Point screenPoint = _PDOView.FocusedItem.Position;
-					screenPoint.Y += _PDOView.FocusedItem.Bounds.Height;
+					// Opens the context menu just below the focused row, or at the top left if no row is focused.
+					Point screenPoint = Point.Empty;
+					if (_PDOView.FocusedItem != null)
+					{
+						screenPoint = _PDOView.FocusedItem.Position;
+						screenPoint.Y += _PDOView.FocusedItem.Bounds.Height;
+					}
 					_contextMenuStrip.Show(_PDOView,screenPoint);
 				}
 			}
