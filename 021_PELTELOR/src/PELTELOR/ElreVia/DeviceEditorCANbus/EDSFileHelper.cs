@@ -130,6 +130,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 							}
 							catch
 							{
+								_EdsFile = null;
 								APEnvironment.MessageService.Error(Strings.EDSFileNotFound, MessageKeys.EDSFileNotFound, null);
 							}
 						}
