@@ -324,6 +324,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         }
                     }
                     _cmbNMTErrorBehaviour.Enabled = _cmbNMTErrorBehaviour.Items.Count > 0;
+                    if (_cmbNMTErrorBehaviour.Enabled)
+                    {
+                        SetAccessRight(con.HostParameterSet.GetParameter((long)CANConstants.CAN_NMT_ERROR_BEHAVIOUR), _cmbNMTErrorBehaviour);
+                    }
 
                     if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCPERIOD))
                     {
