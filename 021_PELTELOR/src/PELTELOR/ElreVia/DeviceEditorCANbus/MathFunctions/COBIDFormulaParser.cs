@@ -82,6 +82,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.MathFunctions
                     // Token will be deleted if it is 0 and surrounding by +,- or blank
                     {
                         bWriteToken = false;
+                        if (cNextChar == ' ' && stNormalized.Length > 0 && stNormalized[stNormalized.Length - 1] == cPreChar)
+                            stNormalized = stNormalized.Substring(0, stNormalized.Length - 1);
                     }
                     else
                     {
