@@ -697,7 +697,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
                 // Stops once as many PDOs are loaded as the device allows. This comparison relies
                 // on MaxNumberOfPDO having been resolved.
-                if (_pdoParameter.Count >= this.MaxNumberOfPDO)
+                if (this.MaxNumberOfPDO > 0 && _pdoParameter.Count >= this.MaxNumberOfPDO)
                 {
                     break;
                 }
@@ -2927,7 +2927,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             }
 
             // If profile mapping threw, lCreatedPDOs is still null here.
-            return lCreatedPDOs.Values.ToList();
+            return lCreatedPDOs != null ? lCreatedPDOs.Values.ToList() : new List<PDO>();
         }
 
         /// <summary>
@@ -3806,9 +3806,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
         /// <param name="conToModify"></param>
         public void CreateIOMapping(IConnector conToModify, List<IDeviceObject> lModulesToModify, bool bForceRecreation, bool bNoDelete, Version ConfigVersion)
         {
-            // The connector is used before the null check. A null connector therefore fails inside
-            // IsGenerateIoMappingEnabled.
-            if (PDOHelper.IsGenerateIoMappingEnabled(conToModify) == false || conToModify == null)
+            // The null check comes first, so IsGenerateIoMappingEnabled always gets a connector.
+            if (conToModify == null || PDOHelper.IsGenerateIoMappingEnabled(conToModify) == false)
             {
                 return;
             }
