@@ -2003,11 +2003,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 {
                     var devobject = this.ConnectorEditorFrame.GetAssociatedDeviceObject(false);
                     // This is the start value when the control has no default. 10 is used unless
-                    // the CAN manager supplies a nonzero producer time.
+                    // the control's default or the CAN manager supplies a nonzero producer time.
                     uint producerTime = 10;
                     if (_numHeartbeatProducerTime.Value == 0)
                     {
                         this._numHeartbeatProducerTime.SetDefaultValue();
+                        if (this._numHeartbeatProducerTime.Value != 0)
+                            producerTime = (uint)this._numHeartbeatProducerTime.Value;
                         if (this._numHeartbeatProducerTime.Value == 0)
                         {
                             //try to get default value from can manager
