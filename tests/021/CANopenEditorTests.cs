@@ -140,6 +140,31 @@ namespace Tests.P021
         }
 
         [Fact]
+        public void ThePDOPageSavesEachPDOBackToItsOwnSide()
+        {
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _remote);
+            IPDOManager pdos = ConfigurationManager.CreatePDOManager(meta);
+            IPDO rpdo = pdos.CreatePDO(PDOType.RPDO, 0);
+            rpdo.Mapping.Add(pdos.CreateMapping(0x6200, 1, 8));
+            pdos.SavePDOs(PDOType.RPDO, new List<IPDO> { rpdo });
+            IPDO tpdo = pdos.CreatePDO(PDOType.TPDO, 0);
+            tpdo.Mapping.Add(pdos.CreateMapping(0x6000, 1, 8));
+            pdos.SavePDOs(PDOType.TPDO, new List<IPDO> { tpdo });
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
+
+            _frame.Show();
+            DeviceEditorView view = Open(_remote);
+            var page = view.Pages.OfType<RemoteDevicePDOPage>().Single();
+            page.IsHidden = false;
+            page.Controls.OfType<PELTELOR.ElreVia.DeviceEditorCANbus.Controls.PDOSplitView>().Single().RPDOEditor.ConfigChanged = true;
+            view.Save(true);
+
+            IPDOManager saved = ConfigurationManager.CreatePDOManager(SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _remote));
+            Assert.Equal(0x6200u, saved.LoadPDOs(PDOType.RPDO).Single().Mapping.Single().Index);
+            Assert.Equal(0x6000u, saved.LoadPDOs(PDOType.TPDO).Single().Mapping.Single().Index);
+        }
+
+        [Fact]
         public void SDOsAreSavedToTheDeviceAndLoadedBack()
         {
             IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _remote);

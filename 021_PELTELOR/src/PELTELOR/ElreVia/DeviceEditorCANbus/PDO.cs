@@ -13,7 +13,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
         public uint uiPDOIndex;
         public string stName = string.Empty;
         public string stDeviceName = string.Empty;
-        public PDOType Type = PDOType.TPDO;
+        /// <summary>
+        /// RPDO for a communication index 16#1400..16#15FF, else TPDO.
+        /// </summary>
+        public PDOType Type
+        {
+            get { return (uiPDOIndex & 0xFE00) == 0x1400 ? PDOType.RPDO : PDOType.TPDO; }
+        }
         public PDOData pdodata = new PDOData();
         public List<PDOMapping> pdomapping = new List<PDOMapping>();
         public bool bProcessByCANopenManager;

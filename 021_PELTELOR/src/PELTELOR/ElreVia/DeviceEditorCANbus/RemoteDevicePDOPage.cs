@@ -306,10 +306,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         receivePDOs.Add(pdo);
                     }
                 }
-                PDOHelper helper = new PDOHelper(true, deviceObject, transmitPDOs, _editor.EDSHelper);
+                PDOHelper helper = new PDOHelper(true, deviceObject, receivePDOs, _editor.EDSHelper);
                 helper.SaveToConfig(connector);
                 helper.CreateIOMapping(connector);
-                helper = new PDOHelper(false, deviceObject, receivePDOs, _editor.EDSHelper);
+                helper = new PDOHelper(false, deviceObject, transmitPDOs, _editor.EDSHelper);
                 helper.SaveToConfig(connector);
                 helper.CreateIOMapping(connector);
             }
