@@ -33,9 +33,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             get { return _ParentFrame; }
             set
             {
-                if (value == null && _ParentFrame != null)
+                if (value == null)
                 {
-                    _ParentFrame.ParameterChanged -= _ehParameterChanged;
+                    if (_ParentFrame != null)
+                        _ParentFrame.ParameterChanged -= _ehParameterChanged;
+                    _ParentFrame = null;
                 }
                 else
                 {
