@@ -1184,9 +1184,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
                 //check if mapping fits
                 uint iBitMappingLength = 0;
-                // With nothing selected the loop adds nothing, so the sum is 0 and the fit check
-                // passes.
-                if (iNumSelectedNodes == 1)
+                // With zero or one selected node the length field gives the size; otherwise the
+                // selected entries' sizes are summed.
+                if (iNumSelectedNodes <= 1)
                 {
                     iBitMappingLength = (uint)_numLength.Value;
                 }
