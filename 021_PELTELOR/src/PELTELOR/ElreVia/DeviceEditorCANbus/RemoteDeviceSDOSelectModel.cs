@@ -189,7 +189,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
         public ITreeTableNode Parent
         {
-            get { return null; }
+            get { return _parent; }
         }
     }
 }
