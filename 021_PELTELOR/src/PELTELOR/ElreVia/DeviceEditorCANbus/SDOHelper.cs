@@ -390,6 +390,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         if (_helper == null)
                         {
                             _helper = new EDSFileHelper(_device.MetaObject);
+                            OD = _helper.CreateObjectDirectory();
                         }
 
                         if (_helper != null)
