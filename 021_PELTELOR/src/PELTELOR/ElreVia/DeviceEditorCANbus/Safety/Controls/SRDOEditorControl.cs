@@ -541,9 +541,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety.Controls
                 else if (e.KeyData == Keys.Apps)
                 {
                     // Position is the item's top-left corner. Adding its height opens the menu
-                    // just below the focused row.
-                    Point p = _SRDOView.FocusedItem.Position;
-                    p.Y += _SRDOView.FocusedItem.Bounds.Height;
+                    // just below the focused row, or at the top left if no row is focused.
+                    Point p = Point.Empty;
+                    if (_SRDOView.FocusedItem != null)
+                    {
+                        p = _SRDOView.FocusedItem.Position;
+                        p.Y += _SRDOView.FocusedItem.Bounds.Height;
+                    }
                     _contextMenuStrip.Show(_SRDOView, p);
                 }
             }
