@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
@@ -7,6 +9,7 @@ using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceEditorCANbus;
 using PELTELOR.ElreVia.DeviceEditorCANbus.MathFunctions;
+using PELTELOR.ElreVia.DeviceEditorCANbus.Safety;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceScan;
 using PELTELOR.ElreVia.FdtCommunicationManager;
@@ -152,6 +155,27 @@ namespace Tests.P021
         public void AnSDOValueMustBeALiteralOfItsType(string stType, string stValue, bool bValid)
         {
             Assert.Equal(bValid, CANHelper.CheckValues(8, stType, stValue));
+        }
+
+        [Fact]
+        public void TheSRDODialogChangesTheSRDOOnlyWhenItsOKIsAccepted()
+        {
+            var srdo = new SRDO { COBID1 = 0x101, RefreshTime = 25, SCT = 50, SRVT = 20 };
+            using (var form = new SRDOPropertiesForm(new SortedList<uint, List<SRDO>>(), srdo, 0))
+            {
+                form.Show();
+                var srvt = (NumericUpDown)form.Controls.Find("_numSRVT", true)[0];
+                var ok = (Button)form.Controls.Find("_btOK", true)[0];
+                ((NumericUpDown)form.Controls.Find("_numRefreshTime", true)[0]).Value = 30;
+                srvt.Value = 60; // not below the SCT: refused, the dialog stays open
+                ok.PerformClick();
+                Assert.Equal(25, srdo.RefreshTime);
+                Assert.Equal(20, srdo.SRVT);
+                srvt.Value = 40;
+                ok.PerformClick();
+                Assert.Equal(30, srdo.RefreshTime);
+                Assert.Equal(40, srdo.SRVT);
+            }
         }
     }
 }

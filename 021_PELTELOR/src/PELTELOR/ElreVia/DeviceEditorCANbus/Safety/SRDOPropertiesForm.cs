@@ -110,23 +110,25 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
 
         private void _btOK_Click(object sender, System.EventArgs e)
         {
-            if (_srdo.COBID1 != (uint)_numCOBID1.Value)
-            {
-                _srdo.COBID1 = (uint)_numCOBID1.Value;
-            }
-
-            // All values reach _srdo before the error check, so they are stored even when the
-            // dialog stays open.
-            _srdo.RefreshTime = (ushort)_numRefreshTime.Value;
-
-            _srdo.SCT = (ushort)_numSCT.Value;
-
-            _srdo.SRVT = (byte)_numSRVT.Value;
-
             //going forward only with correct inputs
             string error = _errorProvider.GetError(_numCOBID1);
-            if (error == "")
+            bool otherErrors = _errorProvider.GetError(_numRefreshTime) != ""
+                || _errorProvider.GetError(_numSCT) != ""
+                || _errorProvider.GetError(_numSRVT) != "";
+            if (error == "" && !otherErrors)
             {
+                if (_srdo.COBID1 != (uint)_numCOBID1.Value)
+                {
+                    _srdo.COBID1 = (uint)_numCOBID1.Value;
+                }
+
+                // Values reach _srdo only after the error check has passed.
+                _srdo.RefreshTime = (ushort)_numRefreshTime.Value;
+
+                _srdo.SCT = (ushort)_numSCT.Value;
+
+                _srdo.SRVT = (byte)_numSRVT.Value;
+
                 Close();
                 DialogResult = DialogResult.OK;
             }
