@@ -35,6 +35,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 if (targetMos == null || targetMos != mos)
                 {
                     targetMos = mos;
+                    bIsCANopenSlave = false;
+                    deviceID = null;
                     IDeviceManagerBuffer nbfrMaster = CANNotification.MasterBuffer;
                     if (nbfrMaster != null && nbfrMaster.DeviceGuids.Count > 0)
                     {
