@@ -137,9 +137,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
          // entries are added to them.
          lTxPDOs.Sort(PDO.CompareByPDOIndex);
          lRxPDOs.Sort(PDO.CompareByPDOIndex);
-         // The dictionary holds the channel ids referenced by the current mapping entry. It is not
-         // cleared between entries, so ids left unmatched carry over into the next entry and would
-         // make Add throw on a duplicate.
+         // The dictionary holds the channel ids referenced by the current mapping entry. It is
+         // cleared at the start of each entry, so ids left unmatched do not carry over.
          Dictionary<string, object> updatedChannelDict = new Dictionary<string, object>();
          XmlNode pdoMappingList = CANopenCreateDevDescFactory.FindXmlNodeRecursive(xmluserdefined, stNamespace + "PDOMappingList");
          if (pdoMappingList != null)
@@ -193,6 +192,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         {
                            if (mappingEntry.Name == stNamespace + "MappingEntry")
                            {
+                              updatedChannelDict.Clear();
                               // read attributes from MappingEntry
                               UInt32 uiApplicationObject = 0;
                               string stName = string.Empty;
