@@ -150,9 +150,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 switch (param.lParameterID)
                 {
                     // Parameter 100 is the node id for devices; modules reuse the same id for
-                    // their identity number, so for them the value is only parsed and never
+                    // their identity number, so for them the value is neither parsed nor
                     // written.
                     case 100L:
+                        if (device.DeviceIdentification is IModuleIdentification)
+                            continue;
                         byte inodeid = 1;
                         // A value that is not a byte (empty, negative or above 255) makes the
                         // whole save fail.
@@ -666,13 +668,15 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IScannedDevice device = scannedDevices[i];
                 if (device.DeviceType == CANConstants.CAN_MODULE)
                 {
-                    // A module before any header station is not attached, and the next line then
-                    // dereferences a null headerStation.
+                    // A module before any header station is not attached and keeps its own scan
+                    // key.
                     if (headerStation != null)
+                    {
                         headerStation.AddSubDevice(device);
-                    // Modules take their header's scan key so that device ids stay consistent
-                    // inside one station.
-                    device.DeviceID = headerStation.DeviceID;
+                        // Modules take their header's scan key so that device ids stay consistent
+                        // inside one station.
+                        device.DeviceID = headerStation.DeviceID;
+                    }
                     device.DeviceName = Strings.DeviceNotFound;
                     device.DeviceTypeName = string.Empty;
                     DeviceScanAdditionalParameters moduleIDParam = GetAdditionalParameter(device.AdditionalParams, 100L);
