@@ -125,8 +125,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
         {
           IOChannelDescription Channel = lSubChannels[ i ];
           IOChannelDescription SubChannel = NewDesc.lSubChannels[ i ];
-          // The short-circuit skips merging the remaining subchannels once one has merged.
-          bMerged = bMerged || Channel.MergeRecursive( SubChannel, channelType );
+          // Every subchannel is merged; bMerged records whether any of them holds mappings.
+          bMerged = Channel.MergeRecursive( SubChannel, channelType ) || bMerged;
         }
       }
 
