@@ -165,7 +165,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                 {
                     ((IParameterSetEditorFrame) _ParentFrame).ParameterChanged -= _ehParameterChanged;
                 }
-                else
+                else if ( value != null )
                 {
                     _ParentFrame = value;
                     ((IParameterSetEditorFrame) _ParentFrame).ParameterChanged += _ehParameterChanged;
