@@ -137,7 +137,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                                     cipTmpparameter.uiBitSize = uiParamSize - uiParamStart;
                                     this.AssemblyParameters.Add(cipTmpparameter);
                                 }
-                                else
+                                else if (cipasm == null)
                                 {
                                     // A name that is neither assembly nor parameter is padded with
                                     // read-only unused channels: whole bytes first, then single
@@ -195,7 +195,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
             {
                 // The size from the member list replaces the parsed size field, truncated to whole
                 // bytes; 20 bits give 2.
-                uiSize = uiParamSize / 8;
+                if (uiParamSize != 0)
+                {
+                    uiSize = uiParamSize / 8;
+                }
                 return true;
             }
             else

@@ -94,6 +94,16 @@ namespace Tests.P022
             Assert.Equal(DeviceNetConnection.ConnectionType.POLLED, slave.IOInfo.SupportedConnectionTypes);
             Assert.Equal("Inputs", slave.IOInfo.GetConnectionByType(DeviceNetConnection.ConnectionType.POLLED).InputObject.stName);
         }
+
+        [Fact]
+        public void AnAssemblyOfAssembliesTakesTheirMembersOnceAndASizeWithoutMembersStays()
+        {
+            CIPEDSFile eds = new CIPEDSFile(Connector(_adapter));
+            CIPAssembly both = eds.GetAssembly("Assem102");
+            Assert.Equal(eds.GetAssembly("Assem100").AssemblyParameters.Concat(eds.GetAssembly("Assem101").AssemblyParameters), both.AssemblyParameters);
+            Assert.Equal(12u, both.Size);
+            Assert.Equal(2u, eds.GetAssembly("Assem103").Size);
+        }
     
         [Fact]
         public void AConnectionOfTheEDSIsSavedToTheAdaptersParametersAndReadBack()
