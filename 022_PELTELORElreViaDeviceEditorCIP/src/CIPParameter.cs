@@ -263,13 +263,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                     case 9:
                         // Hex limits are kept as text in the "16#" notation; "0xff" becomes
                         // "16#ff".
-                        stMinimum = current.Replace("0x", "16#");
+                        stMinimum = sttmp.Trim().ToLowerInvariant().Replace("0x", "16#");
                         break;
                     case 10:
-                        stMaximum = current.Replace("0x", "16#");
+                        stMaximum = sttmp.Trim().ToLowerInvariant().Replace("0x", "16#");
                         break;
                     case 11:
-                        stDefault = current.Replace("0x", "16#");
+                        stDefault = sttmp.Trim().ToLowerInvariant().Replace("0x", "16#");
                         break;
                     case 12:
                         UInt32.TryParse(current, style, null, out uiScalingMultiplier);
