@@ -179,7 +179,6 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
             if (_bChange)
             {
                 EndEdit(true);
-                _bChange = false;
             }
 
             _userParameterTree.BeginUpdate();
