@@ -222,7 +222,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                                     CIPParameter param = new CIPParameter();
                                     param.stDatatype = "BYTE";
                                     param.stDefault = "0";
-                                    param.uiOffset = (uint)(k*8 +ethCon.uiConfigSize1);
+                                    param.uiOffset = (uint)(k*8);
                                     param.uiBitSize = 8;
                                     param.byDataSize = 1;
                                     param.stParameterName = string.Format("Parameter {0}", j++);
