@@ -148,7 +148,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Controls
                 if (_ttVParamNEntries.SelectedNodes.Count > 0)
                 {
                     btnDelEnabled = true;
-                    if (_ttVParamNEntries.SelectedNodes.Contains(_ttVParamNEntries.TopNode) == true)  //marked
+                    if (_ttVParamNEntries.SelectedNodes.Contains(_ttVParamNEntries.Nodes[0]) == true)  //marked
                         btnMoveUpEnabled = false;
                     else
                         btnMoveUpEnabled = true;
@@ -249,7 +249,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Controls
                     foreach (ITreeTableNode selNode in selectedNodes)
                     {
                         int index = this._ttVParamNEntries.Model.Sentinel.GetIndex(selNode);
-                        ITreeTableNode prevNode = this._ttVParamNEntries.Model.Sentinel.GetChild(index - 1);
+                        ITreeTableNode prevNode = index > 0 ? this._ttVParamNEntries.Model.Sentinel.GetChild(index - 1) : null;
                         if (index > 0 && !selectedNodes.Contains(prevNode))
                         {
                             SwapParameter(index, index - 1);
@@ -284,7 +284,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Controls
                     foreach (ITreeTableNode selNode in selectedNodes)
                     {
                         int index = this._ttVParamNEntries.Model.Sentinel.GetIndex(selNode);
-                        ITreeTableNode nextNode = this._ttVParamNEntries.Model.Sentinel.GetChild(index + 1);
+                        ITreeTableNode nextNode = index < (_ttVParamNEntries.Nodes.Count - 1) ? this._ttVParamNEntries.Model.Sentinel.GetChild(index + 1) : null;
                         if (index < (_ttVParamNEntries.Nodes.Count - 1) && !selectedNodes.Contains(nextNode))
                         {
                             SwapParameter(index, index + 1);
