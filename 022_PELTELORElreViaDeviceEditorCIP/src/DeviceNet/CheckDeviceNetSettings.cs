@@ -33,6 +33,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
         private SortedList _htAllDoubleId = new SortedList();
         private List<DeviceNetErrors> _liTimingErrors = new List<DeviceNetErrors>();
         private List<DeviceNetErrors> _liGenericErrors = new List<DeviceNetErrors>();
+        /// <summary>
+        /// Messages of the scanners already checked by CheckErrors, ahead of the current results.
+        /// </summary>
+        private string _stCheckedModel = string.Empty;
 
         #region Constructor & Dispose
         public CheckDeviceNetSettings()
@@ -61,6 +65,18 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
 
         #region Private Methods
         /// <summary>
+        /// Clears the results of the current scanner.
+        /// </summary>
+        private void ClearResults()
+        {
+            _htDoubledID.Clear();
+            _htAllDoubleId.Clear();
+            _htNodes.Clear();
+            _liTimingErrors.Clear();
+            _liGenericErrors.Clear();
+        }
+
+        /// <summary>
         /// Method CheckAllSlaves
         /// Check All Slaves for DeviceNet Settings
         /// </summary>
@@ -74,8 +90,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
             if (projectHandle >= 0)
             {
                 APEnvironment.LanguageModelMgr.GetConverterFromIEC();
-                // Results are reset for every scanner checked. After CheckErrors runs over several
-                // masters, only the last checked scanner's results remain for GetLanguageModel.
+                // Results are reset for every scanner checked. CheckErrors keeps the earlier
+                // scanners' messages for GetLanguageModel.
                 _htDoubledID.Clear();
                 _htAllDoubleId.Clear();
                 _htNodes.Clear();
@@ -360,6 +376,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
             // Cleared once before the loop. Messages from every master checked below then
             // accumulate in the category.
             APEnvironment.MessageStorage.ClearMessages(DeviceNetMessageCategory.Instance);
+            _stCheckedModel = string.Empty;
 
             int hPrimaryProject;
             hPrimaryProject = APEnvironment.Engine.Projects.PrimaryProject.Handle;
@@ -403,8 +420,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
         /// <param name="masterGuids">List of Master Device</param>
         public void CheckErrors(ICollection<Guid> masterGuids)
         {
-            // Unlike CheckAndShowErrors, this adds nothing to the message view. Results stay in
-            // the fields for GetLanguageModel.
+            // Unlike CheckAndShowErrors, this adds nothing to the message view. Results are kept
+            // for GetLanguageModel.
+            _stCheckedModel = string.Empty;
+            ClearResults();
             int hPrimaryProject;
             hPrimaryProject = APEnvironment.Engine.Projects.PrimaryProject.Handle;
 
@@ -426,6 +445,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                             IDeviceObject ScannerDevice = mo.Object as IDeviceObject;
                             if (ScannerDevice.DeviceIdentification.Type == 48)
                             {
+                                _stCheckedModel = GetLanguageModel();
+                                ClearResults();
                                 CheckAllSlaves(ScannerDevice);
                             }
                         }
@@ -444,7 +465,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
             // For each entry, emits a messageguid line and then an error or warning line ending in
             // "\n\r". Node clashes are errors, while timing and generic entries are warnings. An
             // empty string means nothing was found.
-            string xs = string.Empty;
+            string xs = _stCheckedModel;
             string msg;
 
             if (_htDoubledID.Count > 0)
