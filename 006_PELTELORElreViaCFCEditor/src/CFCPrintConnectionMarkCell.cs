@@ -58,7 +58,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 			// The white fill goes down before the border and text, so the label box hides whatever
 			// lies under it on the printed diagram.
 			e.Graphics.FillRectangle(Brushes.White, AbsoluteBounds);
-			e.Graphics.DrawRectangle(new Pen(Brushes.Black), AbsoluteBounds);
+			e.Graphics.DrawRectangle(Pens.Black, AbsoluteBounds);
 			using (Brush stringBrush = new SolidBrush(Color.Black))
 			{
 				e.Graphics.DrawString(Text, Font, stringBrush, AbsoluteBounds, s_stringFormat);
