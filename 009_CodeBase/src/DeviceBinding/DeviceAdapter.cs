@@ -134,8 +134,13 @@ namespace CodeBase.DeviceBinding
             {
                 if (prop.PropertyType == typeof(MappingVariable))
                 {
-                    // A null MappingVariable member throws here.
+                    // A null MappingVariable member is skipped.
                     var mappingVariable = prop.GetValue(deviceBinding, null);
+                    if (mappingVariable == null)
+                    {
+                        continue;
+                    }
+
                     var variableName = mappingVariable.GetType().GetProperty("VariableName");
                     var variableNameValue = variableName.GetValue(mappingVariable, null);
                     if (variableNameValue == null)
@@ -152,6 +157,11 @@ namespace CodeBase.DeviceBinding
                 if (field.FieldType == typeof(MappingVariable))
                 {
                     var mappingVariable = field.GetValue(deviceBinding);
+                    if (mappingVariable == null)
+                    {
+                        continue;
+                    }
+
                     var variableName = mappingVariable.GetType().GetProperty("VariableName");
                     var variableNameValue = variableName.GetValue(mappingVariable, null);
                     if (variableNameValue == null)
