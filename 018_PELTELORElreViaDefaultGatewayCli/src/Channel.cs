@@ -671,9 +671,10 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient {
             Marshal.Copy(secureAsyncResult.RequestStream.Buffer, tmpBuffer, 0, (int)secureAsyncResult.RequestStream.Position);
             // The write goes into InternalSecureStream, which only buffers the encrypted bytes.
             // BeginWrite must therefore complete synchronously, and TlsDataWrittenCallback then
-            // sends the buffered data as a normal request. With DEBUG defined the call runs inside
-            // Debug.Assert.
-            Debug.Assert(_sslStream.BeginWrite(tmpBuffer, 0, tmpBuffer.Length, new AsyncCallback(TlsDataWrittenCallback), secureAsyncResult).CompletedSynchronously, "LazyDotNetResult should have completed syncronously!");
+            // sends the buffered data as a normal request. The write runs in every build; only the
+            // check of its result is compiled out of Release builds.
+            IAsyncResult writeResult = _sslStream.BeginWrite(tmpBuffer, 0, tmpBuffer.Length, new AsyncCallback(TlsDataWrittenCallback), secureAsyncResult);
+            Debug.Assert(writeResult.CompletedSynchronously, "LazyDotNetResult should have completed syncronously!");
         }
 
         internal void TlsDataWrittenCallback(IAsyncResult lazyAsyncResult)
