@@ -53,13 +53,20 @@ namespace PELTELOR.ElreVia.CoreDump
 
       _comcon = (SystemInstances.LanguageModelMgr as ILanguageModelManager2).GetReferenceContextIfAvailable(_appGuid) as Core.LanguageModel.ICompileContext12;
 
-      _dataLoader = new AreaDataLoader(_appGuid, _area, _comcon.PointerSize);
+      if (_comcon != null)
+      {
+        _dataLoader = new AreaDataLoader(_appGuid, _area, _comcon.PointerSize);
+      }
       _compression = new RLECompression();
     }
 
     protected override bool CreateSection(System.IO.BinaryWriter binWriter)
     {
       bool bRetVal = false;
+      if (_comcon == null)
+      {
+        return false;
+      }
 
       //check sourcefilter and setup if configured
       SetupCodeFiltering();
