@@ -104,8 +104,8 @@ namespace PELTELOR.ElreVia.DataSourceObject.CodeGeneration
                 }
 
                 // __arrFrameData zum Program-Interface hinzufügen (für den Initialisierungsaufruf in FillFrameManagerImplementation
-                prg.DeclareVariable(new Variable("__arrFrameData", String.Format("ARRAY[0..{0}] OF {1}", _frameData - 1, "DataServer_StructFrameRegistrationData"), VarFlag.Static));
-                prg.DeclareVariable(new Variable("__arrReplacementInfo", String.Format("ARRAY[0..{0}] OF {1}", frameDataBasket - 1, "Data_Server.Dataserver_Interfaces.DataServer_StructReplacementInfo"), VarFlag.Static));
+                prg.DeclareVariable(new Variable("__arrFrameData", String.Format("ARRAY[0..{0}] OF {1}", Math.Max(_frameData - 1, 0), "DataServer_StructFrameRegistrationData"), VarFlag.Static));
+                prg.DeclareVariable(new Variable("__arrReplacementInfo", String.Format("ARRAY[0..{0}] OF {1}", Math.Max(frameDataBasket - 1, 0), "Data_Server.Dataserver_Interfaces.DataServer_StructReplacementInfo"), VarFlag.Static));
 
                 List<Variable> callTable = new List<Variable>();
                 
