@@ -104,7 +104,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                 {
                     _ParentFrame.ParameterChanged -= new ParameterChangedEventHandler(_ehParameterChanged);
                 }
-                else
+                else if (value != null)
                 {
                     _ParentFrame = value;
                     _ParentFrame.ParameterChanged += new ParameterChangedEventHandler(_ehParameterChanged);
