@@ -66,6 +66,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 					_ParentFrame.ParameterChanged -= new ParameterChangedEventHandler(_ehParameterChanged);
 					return;
 				}
+				if (value == null)
+					return;
 				_ParentFrame = value;
 				_ParentFrame.ParameterChanged += new ParameterChangedEventHandler(_ehParameterChanged);
 			}
