@@ -57,6 +57,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 					((IParameterSetEditorFrame)_ParentFrame).ParameterChanged -= new ParameterChangedEventHandler(_ehParameterChanged);
 					return;
 				}
+				if (value == null)
+					return;
 				// The frame must also implement IParameterSetEditorFrame, or the cast below
 				// throws.
 				_ParentFrame = value;
