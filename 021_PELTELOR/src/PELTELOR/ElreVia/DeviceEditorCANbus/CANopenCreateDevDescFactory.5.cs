@@ -63,7 +63,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                             {
                                 // Every later element lookup is qualified with the namespace
                                 // prefix of the DeviceList node.
-                                strPrefix = node.GetPrefixOfNamespace(node.NamespaceURI) + ":";
+                                strPrefix = node.GetPrefixOfNamespace(node.NamespaceURI);
+                                if (strPrefix != string.Empty) strPrefix += ":";
                                 deviceListNode = node;
                                 XmlDocument docTemp = new XmlDocument();
                                 // The bus element is copied into its own document so that
