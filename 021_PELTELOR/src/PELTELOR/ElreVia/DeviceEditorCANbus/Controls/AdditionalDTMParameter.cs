@@ -220,7 +220,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
 									{
 										if (xmlNode.Name.Contains("DeviceList"))
 										{
-											prefix = xmlNode.GetPrefixOfNamespace(xmlNode.NamespaceURI) + ":";
+											prefix = xmlNode.GetPrefixOfNamespace(xmlNode.NamespaceURI);
+											if (prefix != String.Empty) prefix += ":";
 											deviceListNode = xmlNode;
 											break;
 										}
