@@ -118,7 +118,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                   {
                      if (children.Name.Contains(@"DeviceList"))
                      {
-                        stNamespace = children.GetPrefixOfNamespace(children.NamespaceURI) + @":";
+                        stNamespace = children.GetPrefixOfNamespace(children.NamespaceURI);
+                        if (stNamespace != string.Empty) stNamespace += @":";
                         XmlNode pdoXmlParam = CANopenCreateDevDescFactory.FindXmlNodeRecursive(children, stNamespace + @"PDOParameterList");
                         foreach (XmlNode pdoparam in pdoXmlParam.ChildNodes)
                         {
