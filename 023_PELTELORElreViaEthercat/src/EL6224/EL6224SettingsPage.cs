@@ -83,13 +83,15 @@ namespace PELTELOR.ElreVia.Ethercat.EL6224
 			get { return _ParentFrame; }
 			set 
 			{ 
-					// Passing null while a frame is set only unsubscribes and keeps the old
+					// Passing null unsubscribes from the frame and clears the
 					// reference; any other value replaces the frame and subscribes to its
 					// ParameterChanged.
-					if (value == null && _ParentFrame != null)
+					if (value == null)
 					{
 						// Remove event handler
-						_ParentFrame.ParameterChanged -= this._ehParameterChanged;
+						if (_ParentFrame != null)
+							_ParentFrame.ParameterChanged -= this._ehParameterChanged;
+						_ParentFrame = null;
 					}
 					else
 					{
