@@ -255,10 +255,12 @@ namespace PELTELOR.ElreVia.Ethercat
             get { return _ParentFrame; }
             set
             {
-                // Setting null unsubscribes from the frame but keeps _ParentFrame.
-                if (value == null && _ParentFrame != null)
+                // Setting null unsubscribes from the frame and clears _ParentFrame.
+                if (value == null)
                 {
-                    _ParentFrame.ParameterChanged -= new ParameterChangedEventHandler(_ehParameterChanged);
+                    if (_ParentFrame != null)
+                        _ParentFrame.ParameterChanged -= new ParameterChangedEventHandler(_ehParameterChanged);
+                    _ParentFrame = null;
                 }
                 else
                 {
