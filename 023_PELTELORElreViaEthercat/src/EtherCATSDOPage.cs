@@ -42,15 +42,17 @@ namespace PELTELOR.ElreVia.Ethercat
 		public IConnectorEditorFrame ConnectorEditorFrame
 		{
 			get { return _ParentFrame; }
-			// Setting null only unhooks the handlers and keeps the old frame reference. Any
+			// Setting null unhooks the handlers and clears the frame reference. Any
 			// non-null value subscribes again, so assigning the same frame twice doubles the
 			// handlers.
 			set
 			{
-				if (value == null && _ParentFrame != null)
+				if (value == null)
 				{
-					_ParentFrame.ParameterChanged -= new ParameterChangedEventHandler(_ehParameterChanged);
+					if (_ParentFrame != null)
+						_ParentFrame.ParameterChanged -= new ParameterChangedEventHandler(_ehParameterChanged);
 					System.Windows.Forms.Application.Idle -= new EventHandler(OnIdle);
+					_ParentFrame = null;
 					return;
 				}
 				_ParentFrame = value;
