@@ -49,12 +49,14 @@ namespace PELTELOR.ElreVia.Ethercat
             }
             set
             {
-                // Passing null only detaches the handler from the current frame and keeps the old
+                // Passing null detaches the handler from the current frame and clears the
                 // reference. Passing a new frame without null first leaves the handler attached to
                 // the previous frame too.
-                if (value == null && this._ParentFrame != null)
+                if (value == null)
                 {
-                    this._ParentFrame.ParameterChanged -= new ParameterChangedEventHandler(this._ehParameterChanged);
+                    if (this._ParentFrame != null)
+                        this._ParentFrame.ParameterChanged -= new ParameterChangedEventHandler(this._ehParameterChanged);
+                    this._ParentFrame = null;
                     return;
                 }
                 this._ParentFrame = value;
