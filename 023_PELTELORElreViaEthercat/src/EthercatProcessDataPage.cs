@@ -135,13 +135,15 @@ namespace PELTELOR.ElreVia.Ethercat
             }
             set
             {
-                // Setting null unsubscribes but does not clear _ParentFrame. Setting a non-null
+                // Setting null unsubscribes and clears _ParentFrame. Setting a non-null
                 // value subscribes again without unsubscribing, so each assignment adds another
                 // handler.
-                if (value == null && _ParentFrame != null)
+                if (value == null)
                 {
-                    _ParentFrame.ParameterChanged -= new ParameterChangedEventHandler(_ehParameterChanged);
+                    if (_ParentFrame != null)
+                        _ParentFrame.ParameterChanged -= new ParameterChangedEventHandler(_ehParameterChanged);
                     Application.Idle -= new EventHandler(OnIdle);
+                    _ParentFrame = null;
                 }
                 else
                 {
