@@ -76,13 +76,15 @@ namespace PELTELOR.ElreVia.Ethercat
 			}
 			set
 			{
-				// Setting null detaches the handlers but leaves _ParentFrame set; any non-null
+				// Setting null detaches the handlers and clears _ParentFrame; any non-null
 				// value attaches them again, so assigning a frame twice without a null in between
 				// subscribes twice.
-				if (value == null && _ParentFrame != null)
+				if (value == null)
 				{
-					_ParentFrame.ParameterChanged -= new ParameterChangedEventHandler(_ehParameterChanged);
+					if (_ParentFrame != null)
+						_ParentFrame.ParameterChanged -= new ParameterChangedEventHandler(_ehParameterChanged);
 					Application.Idle -= new EventHandler(OnIdle);
+					_ParentFrame = null;
 				}
 				else
 				{
