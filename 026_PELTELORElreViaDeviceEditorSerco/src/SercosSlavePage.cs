@@ -77,13 +77,15 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
         /// <value>The ConnectorEditorFrame.</value>
         public IConnectorEditorFrame ConnectorEditorFrame
         {
-            // Passing null unsubscribes from the current frame but keeps the reference. A non-null
+            // Passing null unsubscribes from the current frame and clears the reference. A non-null
             // frame is stored and subscribed.
             set
             {
-                if (value == null && _ParentFrame != null)
+                if (value == null)
                 {
-                    _ParentFrame.ParameterChanged -= _ehParameterChanged;
+                    if (_ParentFrame != null)
+                        _ParentFrame.ParameterChanged -= _ehParameterChanged;
+                    _ParentFrame = null;
                 }
                 else
                 { 
