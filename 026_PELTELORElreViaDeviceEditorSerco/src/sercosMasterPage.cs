@@ -26,10 +26,14 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 			{	return _ParentFrame;		}
 			set
 			{
-				// A null value only detaches the handler. Any other value subscribes, so parameter
-				// changes made elsewhere reload this page.
-				if (value == null && _ParentFrame != null)
-					(_ParentFrame as IParameterSetEditorFrame).ParameterChanged -= new ParameterChangedEventHandler(_ehParameterChanged);
+				// A null value detaches the handler and clears the frame. Any other value subscribes,
+				// so parameter changes made elsewhere reload this page.
+				if (value == null)
+				{
+					if (_ParentFrame != null)
+						(_ParentFrame as IParameterSetEditorFrame).ParameterChanged -= new ParameterChangedEventHandler(_ehParameterChanged);
+					_ParentFrame = null;
+				}
 				else
 				{
 					_ParentFrame = value;
