@@ -188,38 +188,14 @@ namespace Tests.P009
 
     /// <summary>The helper that declares generated variables in a global variable list of a project.</summary>
     [Collection("Projects of the engine")]
-    public class GvlHelperTests : IDisposable
+    public class GvlHelperTests : Tests.P104.TaskProject
     {
-        readonly string _folder = Path.Combine(Path.GetTempPath(), "009-" + Guid.NewGuid().ToString("N"));
-        readonly IProject _project;
-        readonly Guid _gvl;
+        readonly Guid _gvl = Guid.NewGuid();
 
         public GvlHelperTests()
         {
-            SystemInstances.Engine.Initialize();
-            Directory.CreateDirectory(_folder);
-            _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
-            Guid plcLogic = Add(Guid.Empty, "Plc Logic", "{40b404f9-e5dc-42c6-907f-c89f4a517386}");
-            var gvl = (IGVLObject)Create("{B4E7A1D2-5C93-4F68-8A0B-6D2E91C47F35}");
-            ((ITextVarDeclObject)gvl.Interface).TextDocument.Text = "VAR_GLOBAL\nEND_VAR";
-            _gvl = SystemInstances.ObjectMgr.AddObject(_project.Handle, Add(plcLogic, "App", "{ECADC42E-716E-4ff3-A93C-0CD143F9743F}"), Guid.NewGuid(), gvl, "GVL", -1);
-        }
-
-        static IObject Create(string stTypeGuid)
-        {
-            object created = ComponentManager.Singleton.CreateInstance(new Guid(stTypeGuid));
-            return created as IObject ?? ((IObjectFactory)created).Create();
-        }
-
-        Guid Add(Guid parent, string stName, string stTypeGuid)
-        {
-            return SystemInstances.ObjectMgr.AddObject(_project.Handle, parent, Guid.NewGuid(), Create(stTypeGuid), stName, -1);
-        }
-
-        public void Dispose()
-        {
-            _project.Close();
-            Directory.Delete(_folder, true);
+            GvlHelper.CreateGvl(_project.Handle, _app, _gvl, "GVL");
+            Modify<IGVLObject>(_gvl, gvl => ((ITextVarDeclObject)gvl.Interface).TextDocument.Text = "VAR_GLOBAL\nEND_VAR");
         }
 
         [Fact]
