@@ -1103,9 +1103,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
               }
               if (param == null)
               {
-                // The strobe bit is added as an input-type channel under the output ID range.
+                // The strobe bit is added as an output channel under the output ID range.
                 con.HostParameterSet.AddParameter(lCheckID, gbuff, AccessRight.AR_READWRITE, AccessRight.AR_READWRITE,
-                          ChannelType.CT_INPUT, "std:" + basetype);
+                          ChannelType.CT_OUTPUT, "std:" + basetype);
               }
               else if (param.VisibleName != gbuff)
               {
