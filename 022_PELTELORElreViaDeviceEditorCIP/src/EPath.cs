@@ -115,7 +115,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                                 byte bytetecked = 0;
                                 // Entries without the "16#" prefix are read as decimal and
                                 // rewritten as lower-case hex.
-                                byte.TryParse(astRow[j], out bytetecked);
+                                if (!byte.TryParse(astRow[j], out bytetecked))
+                                {
+                                    return false;
+                                }
                                 astRow[j] = bytetecked.ToString("x");
                             }
                         }
@@ -321,7 +324,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                             // In padded paths the zero pad byte comes between the header and a
                             // 16-bit or 32-bit value. An 8-bit value gets no pad, because 1 + 1 is
                             // already even.
-                            if (bIsPadded && (byLength + 1) % 2 != 0)
+                            if (!bPacked && (byLength + 1) % 2 != 0)
                             {
                                 //need pad byte?
                                 if (byte.Parse(astRow[++i]) == 0x00)
@@ -386,7 +389,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                             // single-byte characters.
                             if (stSegment.byFormat == 0)
                             {
-                                byLength = byte.Parse(astRow[i + 1]);
+                                byLength = byte.Parse(astRow[i + 1], System.Globalization.NumberStyles.AllowHexSpecifier);
                                 // Of that byte, the top 3 bits are the encoding and the low 5 bits
                                 // are the count. Encodings 1 and 2 use 2 and 3 bytes per
                                 // character. Encoding 6 names a numeric type of 1, 2 or 4 bytes.
@@ -519,7 +522,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
             }
 
             Segments = astSegment;
-            ePathType = bIsPadded == true ? EPathType.PADDED : EPathType.PACKED;
+            ePathType = bPacked == true ? EPathType.PACKED : EPathType.PADDED;
             return true;
         }
 
@@ -809,7 +812,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                         // value.
                         if (j == 0 && bIsPadded)
                         {
-                            if (byte.Parse(stSegment.astSegment[0]) == 0x00)
+                            if (byte.Parse(stSegment.astSegment[0], System.Globalization.NumberStyles.AllowHexSpecifier) == 0x00)
                             {
                                 continue;
                             }
@@ -820,7 +823,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                                 break;
                             }
                         }
-                        usClass |= (ushort)(byte.Parse(stSegment.astSegment[stSegment.astSegment.Length - j - 1], System.Globalization.NumberStyles.AllowHexSpecifier) << (j * 2));
+                        usClass |= (ushort)(byte.Parse(stSegment.astSegment[j], System.Globalization.NumberStyles.AllowHexSpecifier) << ((bIsPadded ? j - 1 : j) * 8));
                     }
                     bClassFound = true;
                 }
@@ -836,7 +839,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                     {
                         if (j == 0 && bIsPadded)
                         {
-                            if (byte.Parse(stSegment.astSegment[0]) == 0x00)
+                            if (byte.Parse(stSegment.astSegment[0], System.Globalization.NumberStyles.AllowHexSpecifier) == 0x00)
                             {
                                 continue;
                             }
@@ -847,7 +850,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                                 break;
                             }
                         }
-                        uiInstance |= ((uint)byte.Parse(stSegment.astSegment[stSegment.astSegment.Length - j - 1], System.Globalization.NumberStyles.AllowHexSpecifier)) << (j * 2);
+                        uiInstance |= ((uint)byte.Parse(stSegment.astSegment[j], System.Globalization.NumberStyles.AllowHexSpecifier)) << ((bIsPadded ? j - 1 : j) * 8);
                     }
 
 
@@ -860,20 +863,20 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                             {
                                 if (j == 0 && bIsPadded)
                                 {
-                                    if (byte.Parse(Segments[i + 1].astSegment[0]) == 0x00)
+                                    if (byte.Parse(Segments[i + 1].astSegment[0], System.Globalization.NumberStyles.AllowHexSpecifier) == 0x00)
                                     {
                                         continue;
                                     }
                                     else
                                     {
                                         //value has first non-zero bit the the c
-                                        usAttribute |= (ushort)(byte.Parse(Segments[i + 1].astSegment[stSegment.astSegment.Length - j - 1], System.Globalization.NumberStyles.AllowHexSpecifier) << (j * 2));
+                                        usAttribute |= (ushort)(byte.Parse(Segments[i + 1].astSegment[j], System.Globalization.NumberStyles.AllowHexSpecifier) << (j * 8));
                                         break;
                                     }
                                 }
-                                if (Segments[i + 1].astSegment.Length > stSegment.astSegment.Length - j - 1)
+                                if (Segments[i + 1].astSegment.Length > j)
                                 {
-                                    usAttribute |= (ushort)(byte.Parse(Segments[i + 1].astSegment[stSegment.astSegment.Length - j - 1], System.Globalization.NumberStyles.AllowHexSpecifier) << (j * 2));
+                                    usAttribute |= (ushort)(byte.Parse(Segments[i + 1].astSegment[j], System.Globalization.NumberStyles.AllowHexSpecifier) << ((bIsPadded ? j - 1 : j) * 8));
                                 }
                             }
                             bAttr = true;
