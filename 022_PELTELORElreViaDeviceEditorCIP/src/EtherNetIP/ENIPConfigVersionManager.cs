@@ -405,9 +405,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
             {
                 foreach (IConnector connector in device.Connectors)
                 {
-                    // If several type-100 connectors exist, the last one wins. Its read can still
-                    // fall back to 3.5.4.0.
-                    if (connector.HostParameterSet != null && connector.ModuleType == 100)
+                    // If several type-100 or type-101 connectors exist, the last one wins. Its read
+                    // can still fall back to 3.5.4.0.
+                    if (connector.HostParameterSet != null && (connector.ModuleType == 100 || connector.ModuleType == 101))
                     {
                         version = ReadConfigVersionParam(connector, lParamId);
                     }
