@@ -187,6 +187,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
     {
         List<ENIPErrors> _liGenericErrors = new List<ENIPErrors>();
 
+        private int _iShowFrom = 0;
+
         public CheckENIPSettings()
         {
         }
@@ -299,8 +301,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
         public void CheckAndShowErrors(ICollection<Guid> masterGuids)
         {
             // Clears the whole ENIP message category before adding new messages. The error list
-            // itself is not cleared, so earlier errors are shown again.
+            // itself is not cleared, but only errors found by this call are shown.
             APEnvironment.MessageStorage.ClearMessages(ENIPMessageCategory.Instance);
+            _iShowFrom = _liGenericErrors.Count;
             int projectHandle = APEnvironment.Engine.Projects.PrimaryProject.Handle;
             if (projectHandle >= 0)
             {
@@ -323,9 +326,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                                     if (deviceObject.DeviceIdentification.Type == 100)
                                     {
                                         CheckAllSlaves(deviceObject);
-                                        // ShowErrors runs once per scanner and posts the whole
-                                        // accumulated list each time. With two scanners, the first
-                                        // scanner's errors are added twice.
+                                        // ShowErrors runs once per scanner and posts only the
+                                        // errors not yet shown.
                                         ShowErrors();
                                     }
                                 }
@@ -397,13 +399,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
         }
 
         /// <summary>
-        /// Zeigt alle vorhandenen Errors im Messages-Fenster an
+        /// Zeigt alle noch nicht angezeigten Errors im Messages-Fenster an
         /// </summary>
         private void ShowErrors()
         {
-            if (_liGenericErrors.Count > 0)
+            if (_liGenericErrors.Count > _iShowFrom)
             {
-                foreach (ENIPErrors enipError in _liGenericErrors)
+                foreach (ENIPErrors enipError in _liGenericErrors.Skip(_iShowFrom))
                 {
                     try
                     {
@@ -414,6 +416,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                     {
                     }
                 }
+                _iShowFrom = _liGenericErrors.Count;
             }
         }
     }
