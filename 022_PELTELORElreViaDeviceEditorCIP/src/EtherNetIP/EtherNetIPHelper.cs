@@ -36,15 +36,14 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 
         public static bool IsELREVIAScanner(IConnector scanner)
         {
-            // Throws if the connector, its device object or its identification is null; the
-            // comparison is exact and case sensitive.
-            return scanner.GetDeviceObject().DeviceIdentification.Id.Equals("0000 100B");
+            // A null connector gives false; throws if its device object or its identification is
+            // null. The comparison is exact and case sensitive.
+            return scanner != null && scanner.GetDeviceObject().DeviceIdentification.Id.Equals("0000 100B");
         }
 
         public static bool IsELREVIAScanner(IDeviceObject scanner)
         {
-            // Throws when the device has no scanner connector, because the null connector is
-            // passed straight on.
+            // Returns false when the device has no scanner connector.
             IConnector scannerCon = GetScannerConnector(scanner);
             return IsELREVIAScanner(scannerCon);
         }
