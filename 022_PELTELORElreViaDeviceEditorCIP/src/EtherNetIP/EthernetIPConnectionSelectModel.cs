@@ -330,7 +330,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                 _node.uiRPI = uiRPI;
 
                 // Notifies the view so the edited cell is redrawn with the clamped value.
-                _model.RaiseChanged(new TreeTableModelEventArgs(this, nColumnIndex, this));
+                _model.RaiseChanged(this);
             }
         }
 
