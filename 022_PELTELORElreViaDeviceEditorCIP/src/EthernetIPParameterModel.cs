@@ -49,7 +49,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
             int nIndex = (node.Parent != null)
                 ? node.Parent.GetIndex(node)
                 : base.UnderlyingModel.Sentinel.GetIndex(node);
-            base.RaiseChanged(new TreeTableModelEventArgs(node, nIndex, node));
+            base.RaiseChanged(new TreeTableModelEventArgs(node.Parent, nIndex, node));
         }
         /// <summary>
         /// Removes the specified node from the model.
