@@ -96,10 +96,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 			if(adapter != null && scanner != null) {
 				string curIP = EtherNetIP.EtherNetIPHelper.GetIP(adapter);
 				using(IIoModuleIterator devIt = scanner.CreateModuleIterator()) {
-					// Siblings are walked from the first child, and the loop advances before each
-					// test. The first child is therefore never compared.
-					devIt.MoveToFirstChild();
-					while(devIt.MoveToNextSibling()) {
+					// Siblings are walked from the first child, and the loop tests each child
+					// before advancing. The first child is therefore compared too.
+					if(devIt.MoveToFirstChild()) do {
 						if(devIt.Current.IsConnector) {//Subdevice
 							using(IIoModuleEditorHelper DeviceHelper = devIt.Current.CreateEditorHelper()) {
 								IConnector9 Con = (IConnector9)DeviceHelper.GetConnector(false);
@@ -113,7 +112,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 								}
 							}
 						}
-					}
+					} while(devIt.MoveToNextSibling());
 				}
 			}
 			return true;
