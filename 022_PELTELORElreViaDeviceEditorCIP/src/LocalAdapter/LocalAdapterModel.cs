@@ -34,9 +34,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.VendorName != value) {
                     _deviceInformation.VendorName = value;
 
-                    // The name passed is the backing field path, not "VendorName", so a binding
-                    // listening for the property name does not hear this change.
-                    NotifyPropertyChanged("_deviceInformation.VendorName");
+                    // The name passed is the property name "VendorName", so a binding
+                    // listening for the property name hears this change.
+                    NotifyPropertyChanged("VendorName");
                 }
             }
         }
@@ -46,7 +46,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.VendorID != value) {
                     _deviceInformation.VendorID = value;
 
-                    NotifyPropertyChanged("_deviceInformation.VendorID");
+                    NotifyPropertyChanged("VendorID");
                 }
             }
         }
@@ -56,7 +56,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.DeviceType != value) {
                     _deviceInformation.DeviceType = value;
 
-                    NotifyPropertyChanged("_deviceInformation.DeviceType");
+                    NotifyPropertyChanged("DeviceType");
                 }
             }
         }
@@ -66,7 +66,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.ProductCode != value) {
                     _deviceInformation.ProductCode = value;
 
-                    NotifyPropertyChanged("_deviceInformation.ProductCode");
+                    NotifyPropertyChanged("ProductCode");
                 }
             }
         }
@@ -76,7 +76,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.ProductName != value) {
                     _deviceInformation.ProductName = value;
 
-                    NotifyPropertyChanged("_deviceInformation.ProductName");
+                    NotifyPropertyChanged("ProductName");
                 }
             }
         }
@@ -86,7 +86,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.MajorRevision != value) {
                     _deviceInformation.MajorRevision = value;
 
-                    NotifyPropertyChanged("_deviceInformation.MajorRevision");
+                    NotifyPropertyChanged("MajorRevision");
                 }
             }
         }
@@ -96,7 +96,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.MinorRevision != value) {
                     _deviceInformation.MinorRevision = value;
 
-                    NotifyPropertyChanged("_deviceInformation.MinorRevision");
+                    NotifyPropertyChanged("MinorRevision");
                 }
             }
         }
