@@ -40,7 +40,14 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                     CIPEDSFile moduleEDSFile = _moduleEDSFileList.Find(item => item.Key.Equals(_selectedModule.Key)).Value;
                     this.LoadDeviceInformation(moduleEDSFile);
 
-                    NotifyPropertyChanged("_selectedModule");
+                    NotifyPropertyChanged("SelectedModule");
+                    NotifyPropertyChanged("VendorName");
+                    NotifyPropertyChanged("VendorID");
+                    NotifyPropertyChanged("DeviceType");
+                    NotifyPropertyChanged("ProductCode");
+                    NotifyPropertyChanged("ProductName");
+                    NotifyPropertyChanged("MajorRevision");
+                    NotifyPropertyChanged("MinorRevision");
                 }
             }
         }
@@ -52,7 +59,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.VendorName != value) {
                     _deviceInformation.VendorName = value;
 
-                    NotifyPropertyChanged("_deviceInformation.VendorName");
+                    NotifyPropertyChanged("VendorName");
                 }
             }
         }
@@ -62,7 +69,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.VendorID != value) {
                     _deviceInformation.VendorID = value;
 
-                    NotifyPropertyChanged("_deviceInformation.VendorID");
+                    NotifyPropertyChanged("VendorID");
                 }
             }
         }
@@ -72,7 +79,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.DeviceType != value) {
                     _deviceInformation.DeviceType = value;
 
-                    NotifyPropertyChanged("_deviceInformation.DeviceType");
+                    NotifyPropertyChanged("DeviceType");
                 }
             }
         }
@@ -82,7 +89,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.ProductCode != value) {
                     _deviceInformation.ProductCode = value;
 
-                    NotifyPropertyChanged("_deviceInformation.ProductCode");
+                    NotifyPropertyChanged("ProductCode");
                 }
             }
         }
@@ -92,7 +99,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.ProductName != value) {
                     _deviceInformation.ProductName = value;
 
-                    NotifyPropertyChanged("_deviceInformation.ProductName");
+                    NotifyPropertyChanged("ProductName");
                 }
             }
         }
@@ -102,7 +109,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.MajorRevision != value) {
                     _deviceInformation.MajorRevision = value;
 
-                    NotifyPropertyChanged("_deviceInformation.MajorRevision");
+                    NotifyPropertyChanged("MajorRevision");
                 }
             }
         }
@@ -112,7 +119,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter {
                 if(_deviceInformation.MinorRevision != value) {
                     _deviceInformation.MinorRevision = value;
 
-                    NotifyPropertyChanged("_deviceInformation.MinorRevision");
+                    NotifyPropertyChanged("MinorRevision");
                 }
             }
         }
