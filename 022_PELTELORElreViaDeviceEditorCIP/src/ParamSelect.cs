@@ -700,16 +700,16 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                         string stringvalue = stringvalues[i];
                         string min;
                         string max;
-                        // This matches both REAL and LREAL. double.TryParse reads the current
-                        // culture, so the decimal separator follows the user's locale.
+                        // This matches both REAL and LREAL. double.TryParse reads the invariant
+                        // culture, so the decimal separator is always a point.
                         if (sDatatype.Contains("real"))
                         {
                             double dMin;
-                            double.TryParse(_itemholder.stMinimum, out dMin);
+                            double.TryParse(_itemholder.stMinimum, NumberStyles.Float, CultureInfo.InvariantCulture, out dMin);
                             double dMax;
-                            double.TryParse(_itemholder.stMaximum, out dMax);
+                            double.TryParse(_itemholder.stMaximum, NumberStyles.Float, CultureInfo.InvariantCulture, out dMax);
                             double dValue;
-                            double.TryParse(stringvalue, out dValue);
+                            double.TryParse(stringvalue, NumberStyles.Float, CultureInfo.InvariantCulture, out dValue);
 
                             if (dValue < dMin || dValue > dMax)
                             {
@@ -988,8 +988,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
             switch (e.KeyCode)
             {
                 case Keys.Return:
-                    this.DialogResult = DialogResult.OK;
-                    this.Close();
+                    _btOK.PerformClick();
                     break;
                 case Keys.Escape:
                     this.DialogResult = DialogResult.Cancel;
