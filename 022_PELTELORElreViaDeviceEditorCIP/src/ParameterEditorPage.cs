@@ -251,6 +251,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 								}
 								dataArray[i].uiLine = line;
 								_model.InsertParameterNode((int)dataArray[i].uiLine - 1, dataArray[i]);
+								// The next item goes directly after this one.
+								ChangeLineNumbers();
+								node = (dataArray[i].uiLine < GetNodeCount()) ? GetNode((int)dataArray[i].uiLine) : null;
 							}
 						}
 						// Renumbers every row to index plus one, which the SelectNode call below
