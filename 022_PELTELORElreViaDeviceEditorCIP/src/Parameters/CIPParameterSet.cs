@@ -81,8 +81,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Parameters
                 TypeClass tc = ConvertIEC.GetTypeClass(param.BaseType);
                 if (tc == TypeClass.StringSingleByte)
                 {
-                    // Quotes inside txt are not escaped.
-                    param.Value = "'" + txt + "'";
+                    // Dollar signs and quotes inside txt are escaped with the IEC '$' prefix.
+                    param.Value = "'" + (txt ?? string.Empty).Replace("$", "$$").Replace("'", "$'") + "'";
                 }
                 else
                 {
