@@ -89,13 +89,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Parameters
         internal static string CreateIECArray<T>(T[] data)
             where T : IConvertible
         {
-            // Elements are separated by "," with no space and formatted with the current culture,
+            // Elements are separated by "," with no space and formatted with the invariant culture,
             // so {1,2} gives "[1,2]".
             StringBuilder sb = new StringBuilder();
             sb.Append("[");
             for (int i = 0; i < data.Length; i++)
             {
-                sb.AppendFormat("{0}", data[i]);
+                sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0}", data[i]);
                 if (i < data.Length - 1)
                 {
                     sb.Append(",");
