@@ -26,8 +26,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Parameters
             _editor = editor;
             _model = model;
 
-            // Only the model event is hooked up here. Dispose also unhooks OnParameterChanged from
-            // the frame, and removing a handler that was never added has no effect.
+            // The frame and model events are hooked up here; Dispose unhooks both.
+            if (_editor != null)
+                _editor.ConnectorEditorFrame.ParameterChanged += OnParameterChanged;
             _model.PropertyChanged += OnModelChanged;
         }
 
