@@ -88,6 +88,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 			_bReloadActive = true;
 			// --- Get Connector for Device
 			IConnector conn = ConnectorEditorFrame.GetConnector(ConnectorId, false);
+			if (conn == null) {
+				_bReloadActive = false;
+				return;
+			}
 
 			// --- Create Reload Target UIParameter
 			if (_bootpctrl == null) {
