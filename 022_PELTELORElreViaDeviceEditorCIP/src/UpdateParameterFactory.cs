@@ -65,8 +65,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
         {
 			// Keeps the existing value for every parameter the user may write, plus the remote
 			// adapter instance even when it is read-only. Other read-only parameters return false
-			// so the default behavior applies to them. oldparam is dereferenced without a null
-			// check, so a newly appeared parameter with a null oldparam throws here.
+			// so the default behavior applies to them. A newly appeared parameter with a null
+			// oldparam also returns false.
+			if (oldparam == null)
+				return false;
 			if (oldparam.Id != CIPConstants.ETHERNETIPSCANNER_REMOTEADAPTERINSTANCE //Remote Adapter Instance can be changed
 				&& (oldparam.GetAccessRight(false) & AccessRight.Write) != AccessRight.Write)
 				return false;
