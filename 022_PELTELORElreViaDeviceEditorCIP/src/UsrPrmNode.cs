@@ -197,7 +197,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                 DataType dataType = _param.DataType;          //Aktuellen Datentypen bestimmen
 
                 // Text is parsed as an IEC integer. If parsing or the Int32 conversion throws,
-                // lValue stays 0 and 0 is written.
+                // nothing is written and the image keeps its current value.
                 if (typeof(Range32CellTreeTableViewCellData).IsAssignableFrom(value.GetType()) == true)
                 {
                     Range32CellTreeTableViewCellData cellData = (Range32CellTreeTableViewCellData)value;
@@ -213,7 +213,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                     }
                     catch
                     {
-
+                        return;
                     }
                 }
                 else
