@@ -160,6 +160,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
 
             long lChannelParameterIDCurr = 0;
             long lTmpInputParamN = 0;
+            bool bChannelParked = false;
 
             String stType = String.Empty;
             String stBaseType = String.Empty;
@@ -213,6 +214,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
                     connector.HostParameterSet.RemoveParameter(SAVE_CIPPARAMN);
                 basechannelparamNTmp.SetParameterId(SAVE_CIPPARAMN);
                 connector.HostParameterSet.RemoveParameter(lTmpInputParamN);
+                bChannelParked = true;
             }
 
             AddChannelMappingParameter(connector, ParameterID, stBaseType, stType, cipParam.stParameterName, chType, AccessRight.ONLINE, connection.usConnectionNumber);
@@ -222,18 +224,20 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
             AddCIPParamN(connector, lTmpInputParamN, cipParam.stParameterName, ChannelType.NONE, AccessRight.NONE, connection.usConnectionNumber, cipParam);
 
             long lCurrentOffset = 1;
-            if (connector.HostParameterSet.Contains(ParameterID + lCurrentOffset))
+            if (bChannelParked)
             {
                 // Each pass exchanges the parked triple with the one at the next offset, so the
                 // parked slot always holds the record that still needs a home.
                 while (connector.HostParameterSet.Contains(SAVE_CHANNEL))
                 {
-                    SwapParameter(connector, SAVE_CHANNEL, ParameterID + lCurrentOffset);
-                    SwapParameter(connector, SAVE_BASEPARAMN, lChannelParameterIDCurr + lCurrentOffset);
-                    SwapParameter(connector, SAVE_CIPPARAMN, lTmpInputParamN + lCurrentOffset);
-                    lCurrentOffset++;
-
-                    if (!connector.HostParameterSet.Contains(ParameterID + lCurrentOffset))
+                    if (connector.HostParameterSet.Contains(ParameterID + lCurrentOffset))
+                    {
+                        SwapParameter(connector, SAVE_CHANNEL, ParameterID + lCurrentOffset);
+                        SwapParameter(connector, SAVE_BASEPARAMN, lChannelParameterIDCurr + lCurrentOffset);
+                        SwapParameter(connector, SAVE_CIPPARAMN, lTmpInputParamN + lCurrentOffset);
+                        lCurrentOffset++;
+                    }
+                    else
                     {
                         IParameter15 basechannel = connector.HostParameterSet.GetParameter(SAVE_CHANNEL) as IParameter15;
                         basechannel.SetParameterId(ParameterID + lCurrentOffset); // move back temporary address to current address
@@ -384,9 +388,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
                 {
                     // basechannelparamN is not checked for null here. It is used directly when the
                     // CIP ParamN record is missing.
-                    if (basechannelparamN.SubElements.Contains("Name") && !basechannelparamN.SubElements["Name"].Value.Equals(cipParam.stParameterName))
+                    if (basechannelparamN.SubElements.Contains("Name") && !basechannelparamN.SubElements["Name"].Value.Equals(string.Format("'{0}'", cipParam.stParameterName)))
                     {
-                        basechannelparamN.SubElements["Name"].Value = cipParam.stParameterName;
+                        basechannelparamN.SubElements["Name"].Value = string.Format("'{0}'", cipParam.stParameterName);
                         table = ((IParameterSet2)connector.HostParameterSet).StringTable;
                         if (table != null)
                         {
@@ -395,9 +399,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
                         }
                     }
 
-                    if (basechannelparamN.SubElements.Contains("HelpString") && !basechannelparamN.SubElements["HelpString"].Value.Equals(cipParam.stHelpString) && basechannel.Description.Equals(String.Empty))
+                    if (basechannelparamN.SubElements.Contains("HelpString") && !basechannelparamN.SubElements["HelpString"].Value.Equals(string.Format("'{0}'", cipParam.stHelpString)) && basechannel.Description.Equals(String.Empty))
                     {
-                        basechannelparamN.SubElements["HelpString"].Value = cipParam.stHelpString;
+                        basechannelparamN.SubElements["HelpString"].Value = string.Format("'{0}'", cipParam.stHelpString);
                         table = ((IParameterSet2)connector.HostParameterSet).StringTable;
                         if (table != null)
                         {
