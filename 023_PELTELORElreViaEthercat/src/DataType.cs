@@ -70,8 +70,11 @@ namespace PELTELOR.ElreVia.Ethercat {
       }
 
       public DataType Duplicate() {
-         // A null name skips the parser and keeps this a bit field, so copies of bit fields work
-         // too.
+         // A null name goes through the bit-field constructor, which skips the parser, so copies
+         // of bit fields work too.
+         if (_stIecDataType == null) {
+            return new DataType(_nFirstBit, _nLastBit);
+         }
          return new DataType(_stIecDataType, _nSize) { _nFirstBit = _nFirstBit, _nLastBit = _nLastBit };
       }
 
