@@ -152,12 +152,9 @@ namespace PELTELOR.ElreVia.Ethercat.EL6224
                         {
                             int vvv;
                             // A failed parse leaves 0, so an unparsable ID counts the same as an
-                            // unchecked one; this block only ever checks the box, never clears it.
+                            // unchecked one; the box is checked for a nonzero ID and cleared otherwise.
                             int.TryParse(sss, out vvv);
-                            if (vvv != 0)
-                            {
-                                _ckbCheckVendor.Checked = true;
-                            }
+                            _ckbCheckVendor.Checked = (vvv != 0);
                         }
                     }
 
@@ -169,10 +166,7 @@ namespace PELTELOR.ElreVia.Ethercat.EL6224
                         {
                             int vvv;
                             int.TryParse(sss, out vvv);
-                            if (vvv != 0)
-                            {
-                                _ckbDeviceID.Checked = true;
-                            }
+                            _ckbDeviceID.Checked = (vvv != 0);
                         }
                     }
 
