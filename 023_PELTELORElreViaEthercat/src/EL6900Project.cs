@@ -488,6 +488,7 @@ namespace PELTELOR.ElreVia.Ethercat
                             coeCommand.bySDOCommand = ETCCoERequestResponse.ETCCoESDOCommands.SDOREAD;
                             coeCommand.uiIndex = 0x100A;
                             coeCommand.bySubIndex = 0;
+                            coeCommand.uiPacketOffset = 0;
                             // A failed send sets the error flag, and the same tick then ends the
                             // sequence below.
                             if (_services.SendETCService(ETCOnlineServiceType.ETCOnlineServiceCoE, coeCommand, CoeWriter, CoeReader, CoEServiceFinished) == false)
@@ -841,6 +842,7 @@ namespace PELTELOR.ElreVia.Ethercat
                         coeCommand.bySDOCommand = ETCCoERequestResponse.ETCCoESDOCommands.SDOREAD;
                         coeCommand.uiIndex = (ushort)_liIndexToRead[_byReadIndex];
                         coeCommand.bySubIndex = 0;
+                        coeCommand.uiPacketOffset = 0;
                         if (_services.SendETCService(ETCOnlineServiceType.ETCOnlineServiceCoE, coeCommand, CoeWriter, CoeReader, CoEServiceFinished) == false)
                             _bError = true;
                     }
@@ -873,6 +875,7 @@ namespace PELTELOR.ElreVia.Ethercat
                         coeCommand.uiIndex = (ushort)_liIndexToRead[_byReadIndex];
                         coeCommand.bySubIndex = _bySubIndex;
                         coeCommand.uiCompleteDataSize = 0;
+                        coeCommand.uiPacketOffset = 0;
                         if (_services.SendETCService(ETCOnlineServiceType.ETCOnlineServiceCoE, coeCommand, CoeWriter, CoeReader, CoEServiceFinished) == false)
                             _bError = true;
                     } break;
@@ -915,9 +918,13 @@ namespace PELTELOR.ElreVia.Ethercat
                 case 12:
                     {
                         _uiTimeout = 0;
-                        if (_bySubIndex <= _byMaxSubIndex)
+                        if (_bySubIndex < _byMaxSubIndex)
                         {
                             _uiStep = 3;
+                        }
+                        else
+                        {
+                            _uiStep = 6;
                         }
                     } break;
                 default:
@@ -1041,7 +1048,7 @@ namespace PELTELOR.ElreVia.Ethercat
                         reader.Close();
                     }
                 }
-                catch { }
+                catch { _liDownData.Clear(); }
                 finally
                 {
                     if (fs != null)
