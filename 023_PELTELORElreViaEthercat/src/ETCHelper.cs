@@ -1140,7 +1140,7 @@ namespace PELTELOR.ElreVia.Ethercat
 						{
 							if (iSplitFactor != 0)
 							{
-								strCalcSync1CycleTime = (iMasterCycleTime / iSplitFactor).ToString();
+								strCalcSync1CycleTime = (iCalcCycleTime / iSplitFactor).ToString();
 							}
 						}
 					}
