@@ -455,9 +455,12 @@ namespace PELTELOR.ElreVia.Ethercat
 					_bUndoActive = false;
 				}
 
-				_undoMgr.AfterEndCompoundAction -= new EventHandler(_undoMgr_AfterEndCompoundAction);
-				_undoMgr.ActionUndone -= new UndoEventHandler(_undoMgr_ActionUndone);
-				_undoMgr.ActionRedone -= new UndoEventHandler(_undoMgr_ActionRedone);
+				if (_undoMgr != null)
+				{
+					_undoMgr.AfterEndCompoundAction -= new EventHandler(_undoMgr_AfterEndCompoundAction);
+					_undoMgr.ActionUndone -= new UndoEventHandler(_undoMgr_ActionUndone);
+					_undoMgr.ActionRedone -= new UndoEventHandler(_undoMgr_ActionRedone);
+				}
 			}
 		}
 
@@ -1220,7 +1223,7 @@ namespace PELTELOR.ElreVia.Ethercat
 										{
 											foreach (KeyValuePair<string, string> pair in entryCompare._dictIecAddress)
 											{
-												entry._dictIecAddress.Add(pair.Key, pair.Value);
+												entry._dictIecAddress[pair.Key] = pair.Value;
 											}
 											foreach (KeyValuePair<string, string> pair in entryCompare._dictMappingVariable)
 											{
@@ -1261,7 +1264,7 @@ namespace PELTELOR.ElreVia.Ethercat
 											{
 												foreach (KeyValuePair<string, string> pair in entryCompare._dictIecAddress)
 												{
-													entry._dictIecAddress.Add(pair.Key, pair.Value);
+													entry._dictIecAddress[pair.Key] = pair.Value;
 												}
 												foreach (KeyValuePair<string, string> pair in entryCompare._dictMappingVariable)
 												{
@@ -2506,7 +2509,8 @@ namespace PELTELOR.ElreVia.Ethercat
 																values.Add(val);
 														}
 
-														dictValues.Add(values[0], new KeyValuePair<Guid,List<uint>>(mapped.GetMappedDevice, values));
+														if (values.Count > 0 && !dictValues.ContainsKey(values[0]))
+															dictValues.Add(values[0], new KeyValuePair<Guid,List<uint>>(mapped.GetMappedDevice, values));
 													}
 												}
 											}
