@@ -330,7 +330,7 @@ namespace PELTELOR.ElreVia.Ethercat.EditorPages
                         Byte byMessageCount = 0;
                         Byte byMax = 0;
                         Byte byMin = 0;
-                        for (Byte i = 1; i <= byMaxEntries; i++)
+                        for (Byte i = 1; i <= byMaxEntries && i != 0; i++)
                         {
                             if
                                 (APEnvironment.EthercatService.
@@ -355,10 +355,10 @@ namespace PELTELOR.ElreVia.Ethercat.EditorPages
                                     }
                                     continue;
                                 }
-                                // An entry needs more than 16 bytes: the code in bytes 0 to 3,
+                                // An entry needs at least 16 bytes: the code in bytes 0 to 3,
                                 // flags in 4 and 5, and the time stamp in 8 to 15. Shorter replies
                                 // and entries with code 0 are skipped.
-                                if (byRead.Length > 16)
+                                if (byRead.Length >= 16)
                                 {
                                     UInt32 value = BitConverter.ToUInt32(byRead, 0);
                                     UInt16 flags = BitConverter.ToUInt16(byRead, 4);
