@@ -1026,13 +1026,13 @@ namespace PELTELOR.ElreVia.Ethercat
                                         if (!_liEnumsRead.Contains(ulTrans))
                                             _liEnumsRead.Add(ulTrans);
                                     }
-                                    if (sde.BitLength < 8)
+                                    if (sde.BitLength <= 8)
                                         strType = "USINT";
                                     else
-                                        if (sde.BitLength < 16)
+                                        if (sde.BitLength <= 16)
                                             strType = "UINT";
                                         else
-                                            if (sde.BitLength < 32)
+                                            if (sde.BitLength <= 32)
                                                 strType = "UDINT";
                                             else
                                                 strType = "ULINT";
@@ -1280,11 +1280,14 @@ namespace PELTELOR.ElreVia.Ethercat
                             {
                                 // The edited value is converted with the type taken from the last
                                 // read. A node that was never read has no CompiledType. Conversion
-                                // errors are ignored, which leaves _currentNode set.
+                                // errors are ignored and _currentNode is released.
                                 byte[] bData = APEnvironment.LanguageModelMgr.ConvertToRaw(ssdo.Node.WriteValue, ssdo.Node.CompiledType, Guid.Empty, ByteOrder.IntelOrder);
                                 WriteOnlineValue((ushort)ssdo.Node.ItemData.uiIndex, (byte)ssdo.Node.ItemData.usSubIndex, bData);
                             }
-                            catch { }
+                            catch
+                            {
+                                _currentNode = null;
+                            }
                         }
                     }
                 }
