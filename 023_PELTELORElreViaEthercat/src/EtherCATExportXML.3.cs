@@ -1182,9 +1182,9 @@ namespace PELTELOR.ElreVia.Ethercat
                     //EoE
                     if (helper.HasEoE())
                     {
-        				// The EoE init command is only built when IP settings are enabled. The EoE
-        				// protocol entry is added either way.
-        				if (bEoEports)
+        				// The EoE init command is only built when IP settings are enabled and a mailbox
+        				// exists. The EoE protocol entry is added either way.
+        				if (bEoEports && data.mailbox != null)
         				{
         					MailboxCmdType[] EoEInitCmds = new MailboxCmdType[1];
 
@@ -1247,10 +1247,10 @@ namespace PELTELOR.ElreVia.Ethercat
         					if (!string.IsNullOrEmpty(stDNSName))
         					{
                                 char[] ac = stDNSName.Trim().ToCharArray();
-                                // The DNS name starts at byte 30 of a 62-byte frame, so a trimmed
-                                // name longer than 32 characters runs past the array end.
+                                // The DNS name starts at byte 30 of a 62-byte frame, so only the
+                                // first 32 characters of the trimmed name are written.
                                 int iDnsPos = 30;
-                                foreach (char nDNChar in ac)
+                                foreach (char nDNChar in ac.Take(EoEInitCmds[0].Data.Length - iDnsPos))
         						{
         							EoEInitCmds[0].Data[iDnsPos] = (byte)nDNChar;
         							iDnsPos++;
@@ -1270,7 +1270,7 @@ namespace PELTELOR.ElreVia.Ethercat
 
                     // Protocols are only exported when a mailbox exists. CoE and QuameVik are added
                     // only with a mailbox, but FoE, VoE and EoE do not check for one.
-                    if (data.liProtocols.Count > 0)
+                    if (data.liProtocols.Count > 0 && data.mailbox != null)
                     {
                         data.mailbox.Protocol = new EtherCATConfigConfigSlaveMailboxProtocol[data.liProtocols.Count];
                         data.liProtocols.CopyTo(data.mailbox.Protocol);
