@@ -494,8 +494,8 @@ namespace PELTELOR.ElreVia.Ethercat
                         }
                     }
                     // iCycleOffset started at CYC_FRM_OFFSET, and iTemp already includes that, so
-                    // adding iTemp counts the start offset twice.
-                    iCycleOffset += iTemp;
+                    // the fixed commands start at iTemp when any data command was placed.
+                    iCycleOffset = Math.Max(iCycleOffset, iTemp);
                 }
 
                 //Additional Cyclic commands
