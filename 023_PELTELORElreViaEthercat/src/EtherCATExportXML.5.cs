@@ -461,10 +461,10 @@ namespace PELTELOR.ElreVia.Ethercat
                                         if (Guid.Empty != guidChildReal)
                                         {
                                             // FindSlave returns null for a guid not in
-                                            // _arrSlaveData, so a null entry can be added to
-                                            // hostSlaves here.
+                                            // _arrSlaveData, so such a device is skipped
+                                            // here.
                                             EthercatSlaveData slave = FindSlave(guidChildReal);
-                                            if (hostSlaves.Contains(slave) != true)
+                                            if (slave != null && hostSlaves.Contains(slave) != true)
                                             {
                                                 hostSlaves.Add(slave);
                                             }
