@@ -56,7 +56,10 @@ namespace PELTELOR.ElreVia.Ethercat
         {
             string stFBName = string.Empty;
             _numVars = _varname.Length;
-            _ovr = new IOnlineVarRef[_numVars];
+            if (_ovr == null || _ovr.Length != _numVars)
+            {
+                _ovr = new IOnlineVarRef[_numVars];
+            }
 
             IDeviceObject deviceObject = this.ConnectorEditorFrame.GetAssociatedDeviceObject(false);
             if (deviceObject != null)
@@ -496,9 +499,11 @@ namespace PELTELOR.ElreVia.Ethercat
                                 }
                                 this.OnOffButtons(true);
                             }
-                            catch
+                            catch (Exception ex)
                             {
-                                ;
+                                this.OnOffButtons(true);
+                                EtherCATMessage message = new EtherCATMessage(ex.Message, PELTELOR.ElreVia.Core.Messages.Severity.Error, Guid.Empty, 0);
+                                APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, message);
                             }
                         }
                     }
@@ -598,7 +603,8 @@ namespace PELTELOR.ElreVia.Ethercat
                         }
                         catch
                         {
-                            ;
+                            this._bIsEEpromUpDownload = false;
+                            this.OnOffButtons(true);
                         }
                     }
                 }
