@@ -909,7 +909,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     _bEditAccepted = false;
                     return;
                 }
-                if (e.KeyCode == Keys.Delete)
+                if (e.KeyCode == Keys.Delete && _btDelete.Enabled)
                 {
                     _btDelete_Click(sender, new EventArgs());
                 }
@@ -1061,8 +1061,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                             IParser parser = APEnvironment.LanguageModelMgr.CreateParser(idnScanner) as IParser2;
                                             ICompiledType tDataType = parser.ParseTypeDeclaration();
 
-                                            // Only the signed classes SInt, Int, DInt and LInt are
-                                            // decoded big-endian. Every other type, and an untyped
+                                            // Every type, signed or unsigned, and an untyped
                                             // value of 32 bits or less, is decoded little-endian.
                                             switch (tDataType.Class)
                                             {
@@ -1070,7 +1069,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                                 case TypeClass.Int:
                                                 case TypeClass.DInt:
                                                 case TypeClass.LInt:
-                                                    bigEndian = true;
+                                                    bigEndian = false;
                                                     break;
                                                 default:
                                                     bigEndian = false;
@@ -1254,9 +1253,9 @@ namespace PELTELOR.ElreVia.Ethercat
                                     ICompiledType tDataType = parser.ParseTypeDeclaration();
                                     TypeClass astTypeClass = default(TypeClass);
                                     m_Converter.GetLiteralValue(strDataType + "#" + sdo.sValue, out value, out astTypeClass);
-                                    // The bytes are produced big-endian. Only the first raw_size
+                                    // The bytes are produced little-endian. Only the first raw_size
                                     // bytes are kept, and any bytes left over in raw stay zero.
-                                    byte[] values = APEnvironment.LanguageModelMgr.ConvertToRaw(value, tDataType, Guid.Empty, ByteOrder.BigEndian);
+                                    byte[] values = APEnvironment.LanguageModelMgr.ConvertToRaw(value, tDataType, Guid.Empty, ByteOrder.LittleEndian);
 
                                     for (int i = 0; i < raw_size && i < values.Length; i++)
                                     {
