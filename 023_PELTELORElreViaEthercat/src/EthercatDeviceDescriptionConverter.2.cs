@@ -1576,7 +1576,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                     // dictionary and replaced by its base type. This is one step
                                     // only, so a base type that is itself a DT name is kept as
                                     // written.
-                                    if (stDataType.ToUpperInvariant().StartsWith("DT"))
+                                    if (stDataType.ToUpperInvariant().StartsWith("DT") && dataTypeNodeList != null)
                                     {
                                         foreach (XmlNode xmlNode in dataTypeNodeList)
                                         {
@@ -1808,6 +1808,14 @@ namespace PELTELOR.ElreVia.Ethercat
                                 ushort uintOut32;
                                 ConvertHelper.ConvertToUInt16(converterIEC, result, out uintOut32);
                                 _RXTXPDOs.uiIndex = uintOut32;
+                                if (Node["Index"].Attributes["DependOnSlot"] != null)
+                                {
+                                    bool.TryParse(Node["Index"].Attributes["DependOnSlot"].Value, out _RXTXPDOs.bDependOnSlot);
+                                }
+                                if (Node["Index"].Attributes["DependOnSlotGroup"] != null)
+                                {
+                                    bool.TryParse(Node["Index"].Attributes["DependOnSlotGroup"].Value, out _RXTXPDOs.bDependOnSlotGroup);
+                                }
                             }
                         }
 
@@ -1864,6 +1872,14 @@ namespace PELTELOR.ElreVia.Ethercat
                                 if ((xmlItem["Index"].InnerText != null) && (xmlItem["Index"].InnerText != null))
                                 {
                                     _RXTXPDOs.Entry[j].sIndex = XmlStrToIecStrConv.HexParseString(xmlItem["Index"].InnerText);
+                                    if (xmlItem["Index"].Attributes["DependOnSlot"] != null)
+                                    {
+                                        bool.TryParse(xmlItem["Index"].Attributes["DependOnSlot"].Value, out _RXTXPDOs.Entry[j].bDependOnSlot);
+                                    }
+                                    if (xmlItem["Index"].Attributes["DependOnSlotGroup"] != null)
+                                    {
+                                        bool.TryParse(xmlItem["Index"].Attributes["DependOnSlotGroup"].Value, out _RXTXPDOs.Entry[j].bDependOnSlotGroup);
+                                    }
                                 }
                                 if ((xmlItem["BitLen"] != null) && (xmlItem["BitLen"].InnerText != null))
                                 {
@@ -1885,7 +1901,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                     string stDataType = xmlItem["DataType"].InnerText;
                                     // DT types are resolved one step through the profile
                                     // dictionary, the same way as for RxPdos.
-                                    if (stDataType.ToUpperInvariant().StartsWith("DT"))
+                                    if (stDataType.ToUpperInvariant().StartsWith("DT") && dataTypeNodeList != null)
                                     {
                                         foreach (XmlNode xmlNode in dataTypeNodeList)
                                         {
