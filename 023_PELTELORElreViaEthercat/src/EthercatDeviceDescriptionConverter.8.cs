@@ -373,6 +373,19 @@ namespace PELTELOR.ElreVia.Ethercat
 			this.descriptionDevice = original.descriptionDevice;
 			this.bSupportsSafeCRC = original.bSupportsSafeCRC;
 			this.bDownloadModuleIdentList = original.bDownloadModuleIdentList;
+			this.stIdSuffix = original.stIdSuffix;
+			this.uiPreOpTimeout = original.uiPreOpTimeout;
+			this.uiSafeOpTimeout = original.uiSafeOpTimeout;
+			this.uiMailboxTimeout = original.uiMailboxTimeout;
+			this.uiBackToInitTimeout = original.uiBackToInitTimeout;
+			this.uiBackToSafeopTimeout = original.uiBackToSafeopTimeout;
+			this.bIsSafety = original.bIsSafety;
+			this.bHasCoE = original.bHasCoE;
+			this.bHasQuameVik = original.bHasQuameVik;
+			this.bHasFoE = original.bHasFoE;
+			this.bHasEoE = original.bHasEoE;
+			this.bHasAoE = original.bHasAoE;
+			this.bHasVoE = original.bHasVoE;
 		}
 
 		public ETCDevice Clone()
@@ -407,7 +420,8 @@ namespace PELTELOR.ElreVia.Ethercat
          StringBuilder sb = new StringBuilder();
 
          sb.Append(sProductRevisionNo);
-         sb.Remove(2,2);
+         if (sb.Length >= 4)
+            sb.Remove(2,2);
 
          return (sb.ToString());
 
