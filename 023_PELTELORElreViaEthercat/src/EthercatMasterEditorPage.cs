@@ -1251,7 +1251,8 @@ namespace PELTELOR.ElreVia.Ethercat
             // Slot 0 of _varname is an empty name and is never watched. Loops over the watches
             // start at index 1.
             _numVars = _varname.Length;
-            _ovr = new Core.Online.IOnlineVarRef[_numVars];
+            if (_ovr == null || _ovr.Length != _numVars)
+                _ovr = new Core.Online.IOnlineVarRef[_numVars];
             PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject = _ParentFrame.GetAssociatedDeviceObject(false);
             if (deviceObject != null)
             {
@@ -1932,7 +1933,9 @@ namespace PELTELOR.ElreVia.Ethercat
                 if (mo.Object is PELTELOR.ElreVia.DeviceObject.IExplicitConnector)
                 {
                     // Explicit connectors are looked into so slaves below them are reached.
-                    UpdateSlavesRecursive(nProjectHandle, mo.SubObjectGuids);
+                    bUpdated = UpdateSlavesRecursive(nProjectHandle, mo.SubObjectGuids);
+                    if (!bUpdated)
+                        break;
                 }
                 if (mo.Object is PELTELOR.ElreVia.DeviceObject.IDeviceObject &&
                     (mo.Object as PELTELOR.ElreVia.DeviceObject.IDeviceObject).DeviceIdentification.Type == ETCConstants.SLAVE_TYPE)
@@ -1942,7 +1945,9 @@ namespace PELTELOR.ElreVia.Ethercat
                     // done so far.
                     if (!bUpdated)
                         break;
-                    UpdateSlavesRecursive(nProjectHandle, mo.SubObjectGuids);
+                    bUpdated = UpdateSlavesRecursive(nProjectHandle, mo.SubObjectGuids);
+                    if (!bUpdated)
+                        break;
                 }
             }
 
