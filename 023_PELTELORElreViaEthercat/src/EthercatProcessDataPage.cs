@@ -1468,20 +1468,23 @@ namespace PELTELOR.ElreVia.Ethercat
                     try
                     {
                         IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
-                        int iPos = 0;
+                        List<PDOITEM> liDelete = new List<PDOITEM>();
                         foreach (ListViewItem listviewitem in _lvPDOList.SelectedItems)
                         {
                             int i;
-                            // Each removal shifts the later rows up by one, so iPos compensates
-                            // when the next selected row is read.
-                            int.TryParse(_lvPDOList.Items[listviewitem.Index - iPos].SubItems[5].Text, out i);
+                            // The selected PDOs are collected first, because each removal shifts
+                            // the indexes held in column 5.
+                            int.TryParse(listviewitem.SubItems[5].Text, out i);
+                            liDelete.Add((PDOITEM)_PDOItems[i]);
+                        }
+                        foreach (PDOITEM pdoDelete in liDelete)
+                        {
                             if (con != null)
                             {
-                                _loadsave.DeletePDOItem(_PDOItems, (PDOITEM)_PDOItems[i], con);
+                                _loadsave.DeletePDOItem(_PDOItems, pdoDelete, con);
                             }
                             _bReload = false;
-                            _PDOItems.RemoveAt(i);
-                            iPos++;
+                            _PDOItems.Remove(pdoDelete);
                         }
                     }
                     catch { }
@@ -1866,6 +1869,10 @@ namespace PELTELOR.ElreVia.Ethercat
                             if (con != null)
                             {
                                 _loadsave.EditPDOItem(_PDOItems, ob, con);
+                                if (ob.bIsMDPModule)
+                                {
+                                    _bMDPChange = true;
+                                }
                             }
                         }
                         else
@@ -2407,15 +2414,13 @@ namespace PELTELOR.ElreVia.Ethercat
                                 {
                                     foreach(KeyValuePair<string, string> address in OldEntry._dictIecAddress)
                                     {
-                                        // Dictionary.Add throws if the key already exists. That
-                                        // happens when two old entries share the same index and
-                                        // sub-index. Comments are assigned by key instead, so they
-                                        // cannot throw.
-                                        NewEntry._dictIecAddress.Add(address.Key, address.Value);
+                                        // Values are assigned by key, so two old entries sharing
+                                        // the same index and sub-index cannot throw.
+                                        NewEntry._dictIecAddress[address.Key] = address.Value;
                                     }
                                     foreach (KeyValuePair<string, string> variable in OldEntry._dictMappingVariable)
                                     {
-                                        NewEntry._dictMappingVariable.Add(variable.Key, variable.Value);
+                                        NewEntry._dictMappingVariable[variable.Key] = variable.Value;
                                     }
                                     foreach (KeyValuePair<string, string> comment in OldEntry._dictComments)
                                     {
