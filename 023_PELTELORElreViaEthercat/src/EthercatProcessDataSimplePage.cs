@@ -270,7 +270,10 @@ namespace PELTELOR.ElreVia.Ethercat
 					_bReload = false;
 					Reload();
 				}
-				catch {}
+				catch
+				{
+					_bReloadActive = false;
+				}
 			}
 		}
 
