@@ -737,6 +737,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     // "2_044C2C52". Ids are compared after ToUpperInvariant, so a lower-case hex
                     // id still matches.
                     string deviceident = etcdevice.device.VendorId.ToString("X") + "_" + etcdevice.device.ProductID.ToString("X").PadLeft(8, '0');
+                    bool bAnyMatch = false;
 
                     foreach (IDeviceDescription devdesc in alldevices)
                     {
@@ -744,10 +745,10 @@ namespace PELTELOR.ElreVia.Ethercat
                             devdesc.DeviceIdentification.Type == etcdevice.device.DeviceType)
                         {
                             // 0xff matches no case below. A description without both revision
-                            // parameters keeps the bMatch value from before. bMatch is not reset
-                            // between descriptions, so a match on one description carries over to
-                            // the next.
+                            // parameters is not matched. bMatch is reset for each description, and
+                            // bAnyMatch keeps whether any description matched.
                             byte reviFlags = 0xff;
+                            bMatch = false;
                             foreach (IConnector connector in devdesc.Connectors)
                             {
                                 if (connector.HostParameterSet.Contains(ETCConstants.ETC_CHECKREVISIONNBR) &&
@@ -800,6 +801,7 @@ namespace PELTELOR.ElreVia.Ethercat
                             {
                                 matchdevdesc = devdesc;
                                 descriptionlist.Add(devdesc);
+                                bAnyMatch = true;
                             }
                             else
                             {
@@ -807,6 +809,7 @@ namespace PELTELOR.ElreVia.Ethercat
                             }
                         }
                     }
+                    bMatch = bAnyMatch;
                 }
 
                 if (!bMatch && etcdevice.device.DeviceType == ETCConstants.MODULE_TYPE)
