@@ -48,6 +48,11 @@ namespace PELTELOR.ElreVia.Ethercat
 			}
 		}
 
+		/// <summary>
+		/// All PDOs read in the first load pass; AddData counts channels from this list.
+		/// </summary>
+		private ArrayList _channelOrderItems;
+
 		#region get value from parameter set
 		/// <summary>
 		/// Get subparameter from the given parameter
@@ -285,13 +290,14 @@ namespace PELTELOR.ElreVia.Ethercat
                             if (item.iSm >= 0 && !item.bNoChannels)
                             {
                                 // Finds this entry's first channel id. It counts the channels of
-                                // all PDOs of the same type already loaded, plus this PDO's
-                                // earlier entries; the current entry is not in item.Entry yet. The
-                                // load order of PDOItems therefore decides the channel numbering.
+                                // all PDOs of the same type that come before this one in sync
+                                // manager order (as on save), plus this PDO's earlier entries;
+                                // the current entry is not in item.Entry yet.
                                 int iInAndOutCount = 0;
-                                foreach (PDOITEM compareItem in PDOItems)
+                                foreach (PDOITEM compareItem in (_channelOrderItems ?? PDOItems))
                                 {
-                                    if (compareItem.iSm >= 0 && compareItem.Type == item.Type && !compareItem.bNoChannels)
+                                    if (compareItem.iSm >= 0 && compareItem.Type == item.Type && !compareItem.bNoChannels
+                                        && (compareItem.iSm < item.iSm || (compareItem.iSm == item.iSm && compareItem.iConfigIndex < item.iConfigIndex)))
                                     {
                                         CalcInOutParamCount(compareItem, ref iInAndOutCount);
                                     }
@@ -374,9 +380,10 @@ namespace PELTELOR.ElreVia.Ethercat
 						else if (item.iSm >= 0 && !item.bNoChannels) // TxPdos
 						{
 							int iInAndOutCount = 0;
-							foreach (PDOITEM compareItem in PDOItems)
+							foreach (PDOITEM compareItem in (_channelOrderItems ?? PDOItems))
 							{
-								if(compareItem.iSm >=0 && compareItem.Type == item.Type && !compareItem.bNoChannels)
+								if(compareItem.iSm >=0 && compareItem.Type == item.Type && !compareItem.bNoChannels
+									&& (compareItem.iSm < item.iSm || (compareItem.iSm == item.iSm && compareItem.iConfigIndex < item.iConfigIndex)))
 								{
 									CalcInOutParamCount(compareItem,ref iInAndOutCount);
 								}
@@ -596,10 +603,25 @@ namespace PELTELOR.ElreVia.Ethercat
 		/// <param name="con">the Connector object to load from</param>
 		public void LoadDataFromConfig(ArrayList PDOItems, IConnector con)
 		{			
-			// Reads all Rx PDOs first, then all Tx PDOs. The list order set here is what the
-			// channel numbering in AddData relies on.
+			// Reads all Rx PDOs first, then all Tx PDOs. A first pass collects all PDOs so the
+			// channel numbering in AddData can follow the sync manager order used on save.
 			if(con == null)
 				return;
+			if(_channelOrderItems == null)
+			{
+				ArrayList allItems = new ArrayList();
+				_channelOrderItems = allItems;
+				try
+				{
+					LoadDataFromConfig(allItems, con);
+					LoadDataFromConfig(PDOItems, con);
+				}
+				finally
+				{
+					_channelOrderItems = null;
+				}
+				return;
+			}
 			// first check all possible RX PDO's
 			int iIndex = 0;
 			int i = 0;
