@@ -77,6 +77,7 @@ namespace PELTELOR.ElreVia.Ethercat
             else //_bError == true
             {
                 _control.liUpdData.Clear();
+                _liUpData.Clear();
             }
 
             ResetData();
