@@ -213,14 +213,14 @@ namespace PELTELOR.ElreVia.Ethercat {
             data[lOffset] = (byte)_nValue;
          }
          else {
-            // The check covers data only; a string shorter than Size throws while writing, after
-            // the earlier bytes are already changed.
+            // The check covers data only; a string shorter than Size fills the remaining bytes
+            // with 0.
             if (lOffset + type.Size > data.Length) throw new System.ArgumentOutOfRangeException("lOffset", lOffset, "Offset + size has to be smaller than size of data");
 
             char[] chBuffer = stValue.ToCharArray();
             for (int i = 0; i < type.Size; i++) {
                // Characters are cut to their low byte, so non-Latin-1 text is changed.
-               data[lOffset + i] = (byte)chBuffer[i];
+               data[lOffset + i] = i < chBuffer.Length ? (byte)chBuffer[i] : (byte)0;
             }
          }
          return data;
@@ -256,7 +256,9 @@ namespace PELTELOR.ElreVia.Ethercat {
                   byValue[i] = System.Convert.ToByte(objValue);
                   i++;
                }
-            } catch { }
+            } catch {
+               byValue = null;
+            }
          }
          return byValue;
       }
