@@ -124,7 +124,7 @@ namespace PELTELOR.ElreVia.Ethercat
             int nIndex = node.Parent != null ? node.Parent.GetIndex(node) : UnderlyingModel.Sentinel.GetIndex(node);
 				
 			// raise change event
-			base.RaiseChanged(new TreeTableModelEventArgs(node, nIndex, node));
+			base.RaiseChanged(new TreeTableModelEventArgs(node.Parent, nIndex, node));
 		}
         #region OptionChange
         private void OnOptionChanged(object sender, OptionEventArgs e)
