@@ -68,7 +68,7 @@ namespace PELTELOR.ElreVia.Ethercat
 
         private Stream _stream;
         private CanEdsFile _edsFile;
-        static bool _bEDSFileMissing;
+        private bool _bEDSFileMissing;
         private string _stIdentificationAdo = string.Empty;
 
 
@@ -1338,10 +1338,8 @@ namespace PELTELOR.ElreVia.Ethercat
                                     // below counts every position, including empty ones, so it
                                     // stays in step with _liSlotData.
                                     uiModuleNumber++;
-                                    // The counter is increased for the group chosen by the
-                                    // previous module. The group of the current module is looked
-                                    // up only after that.
-                                    SlotModuleCount[SlotNumber]++;
+                                    // The group of the current module is looked up first, and
+                                    // then the counter of that group is increased.
                                     if (_liSlotData.Count > ModuleNumber)
                                     {
                                         if (_liSlotData[(int)ModuleNumber].uiSlotGroup != 0xffffffff)
@@ -1350,6 +1348,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                             bHasSlotGroup = true;
                                         }
                                     }
+                                    SlotModuleCount[SlotNumber]++;
 
                                     IMetaObject mo = APEnvironment.ObjectMgr.GetObjectToRead(_device.MetaObject.ProjectHandle, guid);
                                     if (mo != null && mo.Object is IDeviceObject)
@@ -1456,9 +1455,9 @@ namespace PELTELOR.ElreVia.Ethercat
                                         }
                                     }
                                 }
+                                ModuleNumber++;
                             }
                         }
-                        ModuleNumber++;
                     }
                 }
             }
@@ -3168,15 +3167,15 @@ namespace PELTELOR.ElreVia.Ethercat
                         case 0x1000:
                             // For example, type word 0x2005 reads 5 ASCII bytes as a string.
                             obj = BitConverter.ToString(byCoeData, offset, param & 0x0FFF);
-                            offset += param & 0xFFFF;
+                            offset += param & 0x0FFF;
                             break;
                         case 0x2000:
                             obj = System.Text.Encoding.ASCII.GetString(byCoeData, offset, param & 0x0FFF);
-                            offset += param & 0xFFFF;
+                            offset += param & 0x0FFF;
                             break;
                         case 0x3000:
                             obj = System.Text.Encoding.Unicode.GetString(byCoeData, offset, param & 0x0FFF);
-                            offset += param & 0xFFFF;
+                            offset += param & 0x0FFF;
                             break;
                         case 0x4000:
                             // A nested text id is resolved through the same message table, so its
