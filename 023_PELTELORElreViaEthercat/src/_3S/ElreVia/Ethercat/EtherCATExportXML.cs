@@ -66,11 +66,14 @@ namespace PELTELOR.ElreVia.Ethercat
                     IScanner scanner = APEnvironment.LanguageModelMgr.CreateScanner(stDataType, false, false, false, false);
                     ICompiledType compiledType = (APEnvironment.LanguageModelMgr.CreateParser(scanner) as IParser2).ParseTypeDeclaration();
                     // The raw bytes come from the parsed type, not from iSize, so arrData takes
-                    // the length of that type; if any step throws, the zero filled buffer of
-                    // iSize/8 bytes is kept.
+                    // the length of that type; if any step throws, the command is not built and
+                    // the exception is passed on.
                     arrData = APEnvironment.LanguageModelMgr.ConvertToRaw(literalObject, (IType)compiledType, System.Guid.Empty, ByteOrder.LittleEndian);
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    throw new InvalidOperationException(string.Format("SDO 0x{0:X4}:{1} value '{2}' of type '{3}' could not be converted", iIndex, iSubIndex, stValue, stDataType), ex);
+                }
             }
             else
             {
