@@ -27,6 +27,11 @@ namespace PELTELOR.ElreVia.Ethercat
         /// </summary>
         private List<IETCServices> _liPendingServices = new List<IETCServices>();
 
+        /// <summary>
+        /// The services whose EEPROM read-back comparison found differing data.
+        /// </summary>
+        private List<IETCServices> _liVerifyFailedServices = new List<IETCServices>();
+
         #endregion
 
         #region Callback methods
@@ -165,6 +170,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 // Any read failure is reported as an SDO error with size 0, so callers take their
                 // abort-code branch instead of the success branch.
                 coeService.uiCompleteDataSize = 0;
+                coeService.byData = new byte[4];
                 coeService.bySDOCommand = ETCCoERequestResponse.ETCCoESDOCommands.SDOERROR;
             }
             return true;
@@ -593,7 +599,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 if (etcService.EtcService is ETCServices)
                 {
                     EtherCATProgressCallback callback = (etcService.EtcService as ETCServices).ProgressCallback;
-                    if (callback != null)
+                    if (callback != null && fileservice.uiCompleteDataSize != 0)
                     {
                         // Progress is the percentage of the total covered by the current packet,
                         // clamped to 100. Example: offset 2000, packet 1000, total 5000 gives 60.
@@ -717,6 +723,7 @@ namespace PELTELOR.ElreVia.Ethercat
                         if (bCompareSuccess)
                         {
                             fileservice.stErrorText = Strings.VerifyEepromFailed;
+                            _liVerifyFailedServices.Add(etcService.EtcService);
                         }
                     }
                     // A completed EEPROM download starts an upload of the same length, on the same
@@ -1158,6 +1165,11 @@ namespace PELTELOR.ElreVia.Ethercat
             if (onlineDevice == null)
             {
                 serv.CloseService(); //OnlineDevice has been created within ETCService ==> close
+            }
+            if (_liVerifyFailedServices.Remove(serv))
+            {
+                download.stErrorText = Strings.VerifyEepromFailed;
+                bReturn = false;
             }
             stErrorText = download.stErrorText;
             return bReturn;
