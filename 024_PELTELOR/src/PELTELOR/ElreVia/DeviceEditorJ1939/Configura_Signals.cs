@@ -370,7 +370,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
             {
                 if (this._PropertyList != null)
                 {
-                    _PropertyList[DATATYPE_ID].Value = value;
+                    _PropertyList[DATATYPE_ID].Value = value == J1939Datatype.UNSIGNED ? Strings.Unsigned : value == J1939Datatype.SIGNED ? Strings.Signed : value == J1939Datatype.FLOAT ? Strings.Float : value == J1939Datatype.DOUBLE ? Strings.Double : string.Empty;
                 }
                 base.eDatatype = value;
             }
@@ -386,7 +386,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
             {
                 if (this._PropertyList != null)
                 {
-                    _PropertyList[BYTEORDER_ID].Value = value;
+                    _PropertyList[BYTEORDER_ID].Value = value ? Strings.ByteOrderBigEnd : Strings.ByteOrderLittleEnd;
                 }
                 base.bBigEndian = value;
             }
@@ -691,7 +691,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                                     // culture's decimal separator. More than 7 fractional digits
                                     // go beyond what REAL is treated as holding.
                                     str = dScaling.ToString();
-                                    if (str.Split(',', '.')[1].Length > 7)
+                                    if (str.IndexOf('E') >= 0 || str.Split(',', '.')[1].Length > 7)
                                     {
                                         return "std:LREAL";
                                     }
@@ -700,7 +700,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                                 if (!noOffDec)
                                 {
                                     str = dOffset.ToString();
-                                    if (str.Split(',', '.')[1].Length > 7)
+                                    if (str.IndexOf('E') >= 0 || str.Split(',', '.')[1].Length > 7)
                                     {
                                         return "std:LREAL";
                                     }
