@@ -92,6 +92,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                 {
                     _bECUSupervisionEnabled = value;
                     NotifyPropertyChanged("bECUSupervisionEnabled");
+                    NotifyPropertyChanged("bECULifeTimeEnabled");
                 }
             }
         }
@@ -104,6 +105,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                 {
                     _bECUSupervisionSupported = value;
                     NotifyPropertyChanged("bECUSupervisionCheckboxEnabled");
+                    NotifyPropertyChanged("bECULifeTimeEnabled");
                 }
             }
         }
@@ -424,9 +426,9 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                     #endregion
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                APEnvironment.MessageService.Error(ex.Message);
             }
         }
         /// <summary>
@@ -470,9 +472,9 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                     #endregion
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                APEnvironment.MessageService.Error(ex.Message);
             }
 
         }
