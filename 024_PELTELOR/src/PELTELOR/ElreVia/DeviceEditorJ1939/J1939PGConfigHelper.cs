@@ -3,6 +3,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 using PELTELOR.ElreVia.Utilities;
@@ -128,9 +129,9 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                             cs.sDescription = converter.GetDoubleByteString(p.SubElements[J1939Constants.SIGNAL_OFFLINE_DESC].Value);
                             cs.sUnit = converter.GetDoubleByteString(p.SubElements[J1939Constants.SIGNAL_OFFLINE_UNIT].Value);
                             double dvalue;
-                            Double.TryParse(p.SubElements[J1939Constants.SIGNAL_OFFLINE_MIN].Value, out dvalue);
+                            Double.TryParse(p.SubElements[J1939Constants.SIGNAL_OFFLINE_MIN].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dvalue);
                             cs.dMin = dvalue;
-                            Double.TryParse(p.SubElements[J1939Constants.SIGNAL_OFFLINE_MAX].Value, out dvalue);
+                            Double.TryParse(p.SubElements[J1939Constants.SIGNAL_OFFLINE_MAX].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dvalue);
                             cs.dMax = dvalue;
 
                             p = ps.GetParameter(lSignalOffset + 1);
@@ -534,9 +535,8 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                             p.SubElements[J1939Constants.SIGNAL_OFFLINE_DESC].Value = converter.GetDoubleByteString(cs.sDescription, true);
                             p.SubElements[J1939Constants.SIGNAL_OFFLINE_UNIT].Value = converter.GetDoubleByteString(cs.sUnit, true);
                             // Commas are replaced with dots so a culture that uses a decimal comma
-                            // still writes a dot. Load parses with Double.TryParse under the
-                            // current culture, so the value may not read back the same way under
-                            // such a culture.
+                            // still writes a dot. Load parses with the invariant culture, so the
+                            // value reads back the same way under any culture.
                             p.SubElements[J1939Constants.SIGNAL_OFFLINE_MIN].Value = cs.dMin.ToString().Replace(',', '.');
                             p.SubElements[J1939Constants.SIGNAL_OFFLINE_MAX].Value = cs.dMax.ToString().Replace(',', '.');
 
