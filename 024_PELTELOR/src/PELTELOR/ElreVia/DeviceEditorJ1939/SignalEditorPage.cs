@@ -244,11 +244,20 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
 
                     _PGList.ReadOnly = _bIsOnline;
                     // Every top-level node raises Changed so the rows are redrawn with the new
-                    // read-only state. This also reaches _model_Changed and SetProjectChange.
-                    for (int i = 0; i < _PGList.Model.Sentinel.ChildCount; i++)
+                    // read-only state. SetProjectChange ignores these while _bReloadActive is set.
+                    bool bReloadActive = _bReloadActive;
+                    _bReloadActive = true;
+                    try
                     {
-                        ITreeTableNode node = _PGList.Model.Sentinel.GetChild(i);
-                        _PGList.Model.RaiseChanged(new TreeTableModelEventArgs(node.Parent, -1, node));
+                        for (int i = 0; i < _PGList.Model.Sentinel.ChildCount; i++)
+                        {
+                            ITreeTableNode node = _PGList.Model.Sentinel.GetChild(i);
+                            _PGList.Model.RaiseChanged(new TreeTableModelEventArgs(node.Parent, -1, node));
+                        }
+                    }
+                    finally
+                    {
+                        _bReloadActive = bReloadActive;
                     }
                 }
             }
