@@ -151,13 +151,17 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer
                     _getAllPGsStm = new System.Data.SQLite.SQLiteCommand(this.DBConnection);
                     _getAllPGsStm.CommandText = "SELECT * FROM PG";
                 }
+                if (_getAllPGsStm.Connection == null)
+                    _getAllPGsStm.Connection = this.DBConnection;
                 // The reader is closed in finally; the cached command cannot run again while it is
                 // open.
                 reader = _getAllPGsStm.ExecuteReader();
 
                 while (reader.Read())
                 {
-                    list.Add(CreatePG(reader));
+                    ParameterGroup pg = CreatePG(reader);
+                    if (pg != null)
+                        list.Add(pg);
                 }
             }
             catch { }
@@ -189,11 +193,15 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer
 
                 _getAllPGsConditionStm.Parameters[0].Value = uiPGNMin.ToString();
                 _getAllPGsConditionStm.Parameters[1].Value = uiPGNMax.ToString();
+                if (_getAllPGsConditionStm.Connection == null)
+                    _getAllPGsConditionStm.Connection = this.DBConnection;
                 reader = _getAllPGsConditionStm.ExecuteReader();
 
                 while (reader.Read())
                 {
-                    list.Add(CreatePG(reader));
+                    ParameterGroup pg = CreatePG(reader);
+                    if (pg != null)
+                        list.Add(pg);
                 }
             }
             catch { }
@@ -221,6 +229,8 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer
                     _getPGByIDStm.Parameters.Add(new System.Data.SQLite.SQLiteParameter());
                 }
                 _getPGByIDStm.Parameters[0].Value = PGN.ToString();
+                if (_getPGByIDStm.Connection == null)
+                    _getPGByIDStm.Connection = this.DBConnection;
                 reader = _getPGByIDStm.ExecuteReader();
 
                 if (reader.Read())
@@ -281,11 +291,15 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer
                 // The same text fills all five placeholders.
                 for (int i = 0; i < 5; i++)
                     _FindByTextStm.Parameters[i].Value = stSearchText;
+                if (_FindByTextStm.Connection == null)
+                    _FindByTextStm.Connection = this.DBConnection;
                 reader = _FindByTextStm.ExecuteReader();
 
                 while (reader.Read())
                 {
-                    list.Add(CreatePG(reader));
+                    ParameterGroup pg = CreatePG(reader);
+                    if (pg != null)
+                        list.Add(pg);
                 }
             }
             catch { }
@@ -422,6 +436,8 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer
                     _getAllSignalsStm = new System.Data.SQLite.SQLiteCommand(this.DBConnection);
                     _getAllSignalsStm.CommandText = "SELECT * FROM Signal";
                 }
+                if (_getAllSignalsStm.Connection == null)
+                    _getAllSignalsStm.Connection = this.DBConnection;
                 reader = _getAllSignalsStm.ExecuteReader();
 
                 while (reader.Read())
@@ -450,6 +466,8 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer
                     _getSignalByIDStm.Parameters.Add(new System.Data.SQLite.SQLiteParameter());
                 }
                 _getSignalByIDStm.Parameters[0].Value = SPN.ToString();
+                if (_getSignalByIDStm.Connection == null)
+                    _getSignalByIDStm.Connection = this.DBConnection;
                 reader = _getSignalByIDStm.ExecuteReader();
 
                 if (reader.Read())
@@ -487,6 +505,8 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer
                     _getSignalsByPGStm.Parameters.Add(new System.Data.SQLite.SQLiteParameter());
                 }
                 _getSignalsByPGStm.Parameters[0].Value = PGN.ToString();
+                if (_getSignalsByPGStm.Connection == null)
+                    _getSignalsByPGStm.Connection = this.DBConnection;
                 reader = _getSignalsByPGStm.ExecuteReader();
 
                 while (reader.Read())
@@ -532,6 +552,8 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer
                 // The same text fills both placeholders.
                 for (int i = 0; i < 2; i++)
                     _FindByTextStm.Parameters[i].Value = stSearchText;
+                if (_FindByTextStm.Connection == null)
+                    _FindByTextStm.Connection = this.DBConnection;
                 reader = _FindByTextStm.ExecuteReader();
 
                 while (reader.Read())
