@@ -363,9 +363,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
             {
                 if (preparingUpdate && !inSubDeviceUpdate)
                 {
-                    // inUpdate is cleared both before the restore and in the finally block. This
-                    // file never sets it to true.
-                    inUpdate = false;
+                    // inUpdate is set during the restore and cleared again in the finally block.
+                    inUpdate = true;
                     try
                     {
                         if (_config != null)
