@@ -21,17 +21,17 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 			if (byFirstIPAddress!= null && byLastIPAddress!=null)
 			{
 				newAdress[0] = byFirstIPAddress[0];
-				// A bound of 255 makes the byte wrap to 0 after 255, so the loop never ends.
+				// A bound of 255 ends the loop before the byte can wrap to 0.
 				while (newAdress[0] <= byLastIPAddress[0])
 				{
-					newAdress[1] = byFirstIPAddress[1];
-					while (newAdress[1] <= byLastIPAddress[1])
+					newAdress[1] = SamePrefix(newAdress, byFirstIPAddress, 1) ? byFirstIPAddress[1] : (byte)0;
+					while (newAdress[1] <= (SamePrefix(newAdress, byLastIPAddress, 1) ? byLastIPAddress[1] : 255))
 					{
-						newAdress[2] = byFirstIPAddress[2];
-						while (newAdress[2] <= byLastIPAddress[2])
+						newAdress[2] = SamePrefix(newAdress, byFirstIPAddress, 2) ? byFirstIPAddress[2] : (byte)0;
+						while (newAdress[2] <= (SamePrefix(newAdress, byLastIPAddress, 2) ? byLastIPAddress[2] : 255))
 						{
-							newAdress[3] = byFirstIPAddress[3];
-							while (newAdress[3] <= byLastIPAddress[3])
+							newAdress[3] = SamePrefix(newAdress, byFirstIPAddress, 3) ? byFirstIPAddress[3] : (byte)0;
+							while (newAdress[3] <= (SamePrefix(newAdress, byLastIPAddress, 3) ? byLastIPAddress[3] : 255))
 							{
 								bool match = true;
 								foreach (byte[] byIPAddress in listAddresses)
@@ -55,12 +55,16 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 									byNewIPAddress = newAdress;
 									return true;
 								}
+								if (newAdress[3] == 255) break;
 								newAdress[3]++;
 							}
+							if (newAdress[2] == 255) break;
 							newAdress[2]++;
 						}
+						if (newAdress[1] == 255) break;
 						newAdress[1]++;
 					}
+					if (newAdress[0] == 255) break;
 					newAdress[0]++;
 				}
 			}
@@ -68,6 +72,15 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 			// tried or all zeros.
 			byNewIPAddress = newAdress;
 			return false;
+		}
+		
+		private static bool SamePrefix(byte[] a, byte[] b, int count)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				if (a[i] != b[i]) return false;
+			}
+			return true;
 		}
 		
 		/// <summary>
