@@ -196,8 +196,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.Data
           ps.Write(ProfinetMasterConstants.PARAMETERWATCHDOG, String.Empty);
         }
       }
-      // The watchdog fields are refreshed from the values read before the write above, so they
-      // show the stored state as it was on entry, not what was just written.
+      // The watchdog fields are refreshed from the parameter read again after the write above, so
+      // they show the state just stored.
+      watchdogValues = ps.ReadNumber<ushort>(ProfinetMasterConstants.PARAMETERWATCHDOG);
       config.WatchdogInterval = watchdogValues.NumericValue;
       config.WatchdogEnabled = watchdogValues.Exists;
       config.WatchdogActive = watchdogValues.Valid;
