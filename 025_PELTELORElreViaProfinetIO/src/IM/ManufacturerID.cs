@@ -113,7 +113,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.IM
         {
             // Lookup order: first an exact language and tag match, then an entry tagged "en" or
             // with no language. Within each pass, the first match in array order wins.
-            if (manInfo != null)
+            if (manInfo != null && manInfo.Info != null)
             {
                 // find string matching the current language
                 foreach (var item in manInfo.Info)
