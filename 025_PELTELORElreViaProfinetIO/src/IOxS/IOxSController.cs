@@ -89,7 +89,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.IOxS
 						&& (typeof(IDeviceObject).IsAssignableFrom(match.AffectedNode.ObjectType) || typeof(IExplicitConnector).IsAssignableFrom(match.AffectedNode.ObjectType));
 				});
 
-			changed = relevant.Length > 0;
+			changed = changed || relevant.Length > 0;
 
 			//check if child has changed
 			if (visible && changed)
