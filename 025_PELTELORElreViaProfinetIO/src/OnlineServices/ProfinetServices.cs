@@ -192,6 +192,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineServices
 				etcservice.ServiceEndCallback = ServiceEndCallback;
 
 				GetOnlineService();
+				if (_onlineDevice == null)
+					return false;
 				return SendAsyncService(etcservice);
 			}
 
