@@ -114,7 +114,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
             {
                 // Flags are cleared before the refresh so CheckDiagStatesUpdated only passes once
                 // fresh values have come in.
+                bool hadModuleState = this.hasModuleState;
                 ResetModuleStateFlags();
+                this.hasModuleState = hadModuleState;
                 wm.UpdateWatchpoints();
             }
             catch (Exception)
@@ -211,7 +213,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
             if (internalSubmodules != null && internalSubmodules.Count > 0)
             {
                 ushort state = 0;
-                if (this.submoduleStates.TryGetValue(internalSubmodules[0].subslotNumber, out state))
+                if (this.submoduleStates.TryGetValue(internalSubmodules[0].submoduleNr, out state))
                 {
                     PNStructures.SubmoduleState submoduleState = new PNStructures.SubmoduleState(state);
 
@@ -299,17 +301,31 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
                                 // A request that could not be sent releases the service at once,
                                 // since no completion callback will close it.
                                 _service.CloseService();
+                                ReleasePendingAlarms(alarmModel);
                             }
                         }
                     }
                     catch (Exception)
                     {
                         _service.CloseService();
+                        ReleasePendingAlarms(alarmModel);
                         // The service is closed before the caller sees the error, which
                         // DiagIndicatorUpdated shows in the view.
                         throw;
                     }
                 }
+            }
+        }
+
+        private void ReleasePendingAlarms(AlarmModel alarmModel)
+        {
+            if (allModuleAlarms)
+            {
+                processedAlarms.Clear();
+            }
+            else
+            {
+                processedAlarms.Remove(alarmModel);
             }
         }
 
@@ -712,8 +728,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
                     this.wm.CreateWatchpoint(submoduleParam, delegate(IOnlineVarRef varRef)
                         {
                             ushort state = wm.GetValue<ushort>(varRef);
-                            // The submodule number is the dictionary key here, while
-                            // CheckStateNoModule looks up by subslot number.
+                            // The submodule number is the dictionary key here, as in
+                            // CheckStateNoModule.
                             UpdateSubmoduleState(submodule.submoduleNr, state);
                         });
                 }
