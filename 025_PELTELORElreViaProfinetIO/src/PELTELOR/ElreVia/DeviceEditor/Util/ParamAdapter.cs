@@ -95,7 +95,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
             NumberParameter<T> numPar = new NumberParameter<T>();
             // A missing component leaves a null data element. The adapter then reports Exists as
             // false and keeps default values.
-            numPar.Parameter = this.Parameter[component];
+            numPar.Parameter = Exists ? this.Parameter[component] : null;
             return numPar;
         }
 
@@ -107,7 +107,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
         public BooleanParameter ReadBool(string component)
         {
             BooleanParameter boolPar = new BooleanParameter();
-            boolPar.Parameter = this.Parameter[component];
+            boolPar.Parameter = Exists ? this.Parameter[component] : null;
             return boolPar;
         }
 
@@ -119,7 +119,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
         public StringParameter ReadString(string component)
         {
             StringParameter strPar = new StringParameter();
-            strPar.Parameter = this.Parameter[component];
+            strPar.Parameter = Exists ? this.Parameter[component] : null;
             return strPar;
         }
         
@@ -132,7 +132,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
         public ArrayParameter<T> ReadArray<T>(string component) where T : IConvertible
         {
             ArrayParameter<T> arrPar = new ArrayParameter<T>();
-            arrPar.Parameter = this.Parameter[component];
+            arrPar.Parameter = Exists ? this.Parameter[component] : null;
             return arrPar;
         }
 
@@ -146,7 +146,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
         public ArrayParameter<T> ReadArray<T>(string component, int size) where T : IConvertible
         {
             ArrayParameter<T> arrPar = new ArrayParameter<T>();
-            arrPar.Parameter = this.Parameter[component];
+            arrPar.Parameter = Exists ? this.Parameter[component] : null;
             // The array is cut or padded with default(T) to exactly size elements. A missing
             // component gives size default elements, not null.
             arrPar.AdjustSize(size);
@@ -161,7 +161,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
         public StructParameter ReadStruct(string component)
         {
             StructParameter strPar = new StructParameter();
-            strPar.Parameter = this.Parameter[component];
+            strPar.Parameter = Exists ? this.Parameter[component] : null;
             return strPar;
         }
 
@@ -195,9 +195,9 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
             IDataElement param = this.Parameter[component];
             if (param != null)
             {
-                // Convert.ToString uses the current culture, so for example a double may be
-                // written with a decimal comma.
-                string stValue = Convert.ToString(conv);
+                // The invariant culture is used, so for example a double is always written with
+                // a decimal point.
+                string stValue = Convert.ToString(conv, System.Globalization.CultureInfo.InvariantCulture);
                 param.Value = stValue;
 
             }
