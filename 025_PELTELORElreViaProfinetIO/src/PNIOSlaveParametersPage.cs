@@ -266,6 +266,7 @@ namespace PELTELOR.ElreVia.ProfinetIO {
             watchdogUpDown.Enabled = slaveModel.WatchdogEnabled ? enable : false;
             _comboRTClass.Enabled = enable;
             _numVLANID.Enabled = enable;
+            _numVLANPriority.Enabled = enable;
         }
 
         /// <summary>
