@@ -58,12 +58,16 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
                         // context before SelectedValue can take effect.
                         comboBox.BindingContext = new BindingContext();
                         // Selection depends on IConvertible equality, so a value read with a
-                        // different numeric type than the enumeration keys may leave nothing
-                        // selected.
+                        // different numeric type than the enumeration keys is selected by the
+                        // workaround below.
                         comboBox.SelectedValue = value;
 
                         // workaround: sometihing wikll not be equal if we work with ReadNumber() anbd CreateEnumValues()
-                        values.Find(match => match.Key.ToUInt32(null) == value.ToUInt32(null));
+                        KeyValuePair<IConvertible, string> found = values.Find(match => match.Key.ToUInt32(null) == value.ToUInt32(null));
+                        if (found.Key != null)
+                        {
+                            comboBox.SelectedValue = found.Key;
+                        }
 
                         return comboBox;
                     }
