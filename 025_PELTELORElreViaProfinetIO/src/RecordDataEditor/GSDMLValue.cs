@@ -79,9 +79,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
             TypeCode tc = ValueRef.GetTypeCode(this.dataType);
             try
             {
-                // The conversion uses the current culture, and Object type codes return the string
+                // The conversion uses the invariant culture, and Object type codes return the string
                 // itself unchanged.
-                conv = (IConvertible)Convert.ChangeType(stValue, tc);
+                conv = (IConvertible)Convert.ChangeType(stValue, tc, CultureInfo.InvariantCulture);
                 return true;
             }
             catch (Exception)
