@@ -164,7 +164,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
 							if (!recordData.isMappedLogical)
 							{
                                 UsrPrmGroupNode recordDataNode = CreateRecordDataNode(gsd, submodule, recordData, gsdRecordData);
-								userPrmGroupNodes.Add(recordDataNode);
+								if (recordDataNode != null)
+									userPrmGroupNodes.Add(recordDataNode);
 							}
 						}
 					}
@@ -192,7 +193,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
 				if (!recordData.isMappedLogical)
 				{
                     UsrPrmGroupNode recordDataNode = CreateRecordDataNode(gsd, submodule, recordData, gsdRecordData);
-					userPrmGroupNodes.Add(recordDataNode);
+					if (recordDataNode != null)
+						userPrmGroupNodes.Add(recordDataNode);
 				}
 			}
             DataLength = dataLength;
@@ -350,9 +352,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
             this.identNr = Primitives.ReadIdentNr(virtualSubmodule.SubmoduleIdentNumber);
             // Input and output flags are OR-ed together, so a submodule with both kinds of data
             // carries both bits.
-            if (virtualSubmodule.IOData.Input != null && virtualSubmodule.IOData.Input.DataItem != null)
+            if (virtualSubmodule.IOData != null && virtualSubmodule.IOData.Input != null && virtualSubmodule.IOData.Input.DataItem != null)
                 submoduleprop = submoduleprop | (uint)SubModuleProp.INPUT;
-            if (virtualSubmodule.IOData.Output != null && virtualSubmodule.IOData.Output.DataItem != null)
+            if (virtualSubmodule.IOData != null && virtualSubmodule.IOData.Output != null && virtualSubmodule.IOData.Output.DataItem != null)
                 submoduleprop = submoduleprop | (uint)SubModuleProp.OUTPUT;
             if (virtualSubmodule.IOData != null)
             {
