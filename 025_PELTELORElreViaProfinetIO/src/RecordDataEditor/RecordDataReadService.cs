@@ -105,7 +105,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
         /// <summary>
         /// Stores the callback before sending, because the completion handler reads it. Returns
         /// false when there is no primary project or the send is refused; in both refused cases the
-        /// service is closed.
+        /// service is closed, and a refused send is reported to the callback as failed.
         /// </summary>
         internal bool ReadRecordData(RecordDataReadCommand cmd, RecordDataReadCallback callback) 
         {
@@ -118,7 +118,10 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
                     if (_service.SendRecordDataReadService(cmd, RecordDataReadServiceFinished))
                         return true;
                     else
+                    {
                         _service.CloseService();
+                        callback(RecordDataReadResult.CreateFailed(Strings.ErrorFailedSendingRequest));
+                    }
                 }
             }
             catch(Exception ex)
@@ -141,14 +144,15 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
 
                 if ( service != null)
                 {
-                    // A service exception is reported to the callback here, yet processing
-                    // continues, so the callback can be called a second time with the command
-                    // result below.
+                    // A service exception is reported to the callback here, and processing ends.
                     if (service.ServiceException != null)
                     {
                         RecordDataReadResult ret = new RecordDataReadResult();
                         ret.ServiceException = service.ServiceException as Exception;
+                        if (_service != null)
+                            _service.CloseService();
                         callback(ret);
+                        return;
                     }
 
                     cmd = service.service as RecordDataReadCommand;
@@ -185,13 +189,13 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
                             cmd.InstanceID = 0;
                         
                         // The same handler is passed again, so the retried read completes through
-                        // this method and cannot retry a second time.
-                        _service.SendRecordDataReadService(cmd, RecordDataReadServiceFinished);
-                        return;
+                        // this method and cannot retry a second time. A refused retry reports the
+                        // first result.
+                        if (_service.SendRecordDataReadService(cmd, RecordDataReadServiceFinished))
+                            return;
                     }
                 }
-                else 
-                    callback(result1);
+                callback(result1);
             }
         }
     }
@@ -234,7 +238,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
             this.cmd = cmd;
 
             // Responses shorter than 32 bytes or with a transport error leave header and
-            // recordData null and error false.
+            // recordData null and set error.
             if (cmd.error == 0 && cmd.bytes.Length >= 32)
             {
                 ByteData data = new ByteData(cmd.bytes, TargetByteOrder.BigEndian);
@@ -280,6 +284,11 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
                     // little endian.
                     recordData = new ByteData(values, TargetByteOrder.LittleEndian);
                 }
+            }
+            else
+            {
+                error = true;
+                errorMessage = String.Format("Record data read failed (error {0}, {1} bytes received).", cmd.error, cmd.bytes == null ? 0 : cmd.bytes.Length);
             }
         }
 
