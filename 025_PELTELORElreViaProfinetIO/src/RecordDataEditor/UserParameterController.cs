@@ -580,7 +580,11 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
 				{
 					if (!recordDataWriteService.WriteRecordData(writeCommandQueue[writeQueueIndex++], new RecordDataWriteCallback(GetWriteResult)))
 					{
+						LockControl(false);
 						SystemInstances.MessageService.Error(Strings.ErrorFailedSendingRequest, "UserParameters.ErrorSendWrite", new object[0]);
+						writeQueueIndex = 0;
+						writeCommandQueue.Clear();
+						writeResponses.Clear();
 					}
 				}
 				catch (Exception e)
