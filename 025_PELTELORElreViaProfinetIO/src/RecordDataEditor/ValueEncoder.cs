@@ -566,7 +566,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
 			}
 			else
 			{
-				dayOfWeek = (byte)(dayOfWeek + 1);
+				dayOfWeek = (byte)date.DayOfWeek;
 			}
 			dayOfMonth = (byte)date.Day;
 			month = (byte)date.Month;
