@@ -59,10 +59,11 @@ namespace PELTELOR.ElreVia.ProfinetIO.Scan {
         }
 
         public ulong ReadUInt64() {
-            // Each 32-bit half passes through _swapper on its own before the combined value goes
-            // through _swapper again.
-            ulong ret = ReadUInt32();
-            ret |= ((ulong)ReadUInt32() << 32);
+            // The bytes are assembled low byte first before _swapper adjusts the whole value for the
+            // target byte order given to the constructor.
+            ulong ret = 0;
+            for (uint i = 0; i < 8; i++) ret |= (ulong)bytes[pos + i] << (int)(8 * i);
+            pos += 8;
             return _swapper.Swap(ret);
         }
 
