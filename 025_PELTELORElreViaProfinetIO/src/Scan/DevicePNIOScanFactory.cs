@@ -659,7 +659,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Scan
 		/// Stations, meaning items with an editable station name, match a configured slave by
 		/// station name and device id. Anything else matches a configured module whose guid is
 		/// among MatchingDeviceGuids, whose position in its slave is iSlotnumber - 1, and whose
-		/// ident number is equal. Returns Guid.Empty when nothing matches.
+		/// ident number, if one was scanned, is equal. Returns Guid.Empty when nothing matches.
 		/// </summary>
 		public Guid FindMatchingDevice(ScannerDeviceItem scannerDeviceItem, int nProjectHandle, Guid[] MatchingDeviceGuids)
 		{
@@ -692,8 +692,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.Scan
 						{
 							DeviceScanAdditionalParameters identParam = FindAdditionalParam(scannerDeviceItem.AdditionalParams, ScanRes.ParamIDIdentNr);
 							uint identNr = 0;
-							ConvertIEC.TryParseNumeric<uint>(identParam.stValue, out identNr);
-							if (identNr == module.module.identNr)
+							if (identParam != null)
+								ConvertIEC.TryParseNumeric<uint>(identParam.stValue, out identNr);
+							if (identParam == null || identNr == module.module.identNr)
 							{
 								// The module loop returns at the first hit, so if several slaves
 								// pass the check, the first one in configuration order wins.
