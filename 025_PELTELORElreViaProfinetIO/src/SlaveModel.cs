@@ -35,6 +35,9 @@ namespace PELTELOR.ElreVia.ProfinetIO {
 
         public override void LoadData(IConnector con) {
             SlaveIdentification identification = SlaveData.LoadSlaveIdentification(con);
+            if (identification == null) {
+                return;
+            }
 
             // Each assignment notifies on its own, so listeners are called five times per load.
             IPAddress = identification.IPAddress;
