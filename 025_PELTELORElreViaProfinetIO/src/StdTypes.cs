@@ -37,8 +37,8 @@ namespace PELTELOR.ElreVia.ProfinetIO
         {
             if (nLength < 0)
                 throw new ArgumentOutOfRangeException("nLength", nLength, "Length has to be >= 0");
-            // The declared size is length minus one, e.g. 10 gives "std:STRING(9)".
-            return string.Format("{0}({1})", String, nLength-1);
+            // The declared size is the length, e.g. 10 gives "std:STRING(10)".
+            return string.Format("{0}({1})", String, nLength);
         }
 
     }
