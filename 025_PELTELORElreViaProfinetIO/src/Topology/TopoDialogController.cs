@@ -241,7 +241,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Topology
             }
             finally
             {
-                dialog.LockControl(false);
+                LockControl(false);
             }
         }
 
@@ -375,6 +375,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Topology
             if (!IdentificationModel.CheckStationName(scanSlave.scanInfo.StationName))
             {
                 MessageService.Error(Strings.ScanValidStationnameRequired, "Topo.SetIP.ErrorScanValidStationnameRequired");
+                LockControl(false);
                 return;
             }
 
@@ -409,6 +410,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Topology
             {
                 nominateAddress = null;
                 MessageService.Error(string.Format(Strings.ScanNoFreeIPAddresse, scanSlave.scanInfo.StationName), "Topo.SetIP.ErrorNoFreeIPAddress");
+                LockControl(false);
                 return;
             }
 
