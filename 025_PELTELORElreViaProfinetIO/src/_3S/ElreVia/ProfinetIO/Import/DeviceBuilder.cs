@@ -868,9 +868,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.Import
       }
       {
         Dictionary<String, IBuilderFileRef> dicFileRefs = new Dictionary<string, IBuilderFileRef>();
-        // Requires the converters to have returned file references; a null dictionary throws here.
+        // No file references are added when the converters returned none.
         // Files with the same path share one file reference but are registered under each key.
-        foreach (var fileRef in fileRefs)
+        foreach (var fileRef in fileRefs ?? new Dictionary<string, string>())
         {
           IBuilderFileRef dicFileRef = null;
           if (!dicFileRefs.TryGetValue(fileRef.Value, out dicFileRef))
@@ -1263,8 +1263,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.Import
           else if ((!consec) && (lastHasConsec != false))
           {
             // last is  "[23.."
-            // current is "[23..24"
-            groups += slots[i];
+            // current is "[23..24 26"
+            groups += slots[i - 1] + " " + slots[i];
           }
           else if ((consec) && (lastHasConsec != false))
           {
