@@ -359,7 +359,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Scan
         /// <summary>
         /// Reads I&amp;M0 (record index 0xAFF0) from the first selected device only; each branch
         /// breaks after one attempt. Controls stay locked until GetIMDataFinished unlocks them. If
-        /// no device is found, or if the read throws, nothing unlocks them here.
+        /// no device is found, or if the read throws, they are unlocked here.
         /// </summary>
         internal void GetIMData()
         {
@@ -373,6 +373,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Scan
                         IPNScanDevice scanDevice = ScanFactory.ScanResult.FindDevice(item);
                         if (scanDevice == null)
                         {
+                            UnlockControls();
                             break;
                         }
                         try
@@ -383,6 +384,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Scan
                         catch (Exception ex)
                         {
                             SystemInstances.MessageService.Error(Strings.ErrorFailedSendingRequest + " \n" + ex.Message, "IMData.ErrorRequestFailed");
+                            UnlockControls();
                             break;
                         }
                     }
