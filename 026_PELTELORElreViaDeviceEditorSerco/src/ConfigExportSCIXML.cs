@@ -1506,7 +1506,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             idn.Bin = item.EIDN.Bin;
                             idn.uiSE = 2; //SafeMode 
 
-                            for (int i = 0; i < arPhase2.Count; i++)
+                            for (int i = 0; arPhase2 != null && i < arPhase2.Count; i++)
                             {
                                 IDNITEM idnItem = arPhase2[i] as IDNITEM;
                                 if (idnItem.EIDN.CompareWithoutSI(idn))
@@ -2589,7 +2589,10 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             {
                                 scanner.GetInteger(_idtoken, out ulValue, out bSigned, out addOperator, out bError);
                                 if (bError)
+                                {
+                                    scanner.GetNext(out _idtoken);
                                     continue;
+                                }
                                 if (bSigned)
                                 {
                                     // Multiplying by ulong.MaxValue negates the value modulo 2^64.
@@ -2602,7 +2605,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 offset += baseSize;
                             }
                             scanner.GetNext(out _idtoken);
-                        } while (_idtoken.Type != TokenType.Comma); // ParsingError or LiteralEqual or Colon and so on
+                        } while (_idtoken.Type == TokenType.Comma || _idtoken.Type == TokenType.Integer); // ParsingError or LiteralEqual or Colon and so on
                     }
                     if (!String.IsNullOrEmpty(item.stDataMask))
                     {
@@ -2617,7 +2620,10 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             {
                                 scanner.GetInteger(_idtoken, out ulValue, out bSigned, out addOperator, out bError);
                                 if (bError)
+                                {
+                                    scanner.GetNext(out _idtoken);
                                     continue;
+                                }
                                 if (bSigned)
                                 {
                                     ulValue = ulong.MaxValue * ulValue;
@@ -2627,7 +2633,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 offset += baseSize;
                             }
                             scanner.GetNext(out _idtoken);
-                        } while (_idtoken.Type != TokenType.Comma); // ParsingError or LiteralEqual or Colon and so on
+                        } while (_idtoken.Type == TokenType.Comma || _idtoken.Type == TokenType.Integer); // ParsingError or LiteralEqual or Colon and so on
                     }
                 }
                 else
