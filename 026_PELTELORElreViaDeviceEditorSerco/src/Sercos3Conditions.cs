@@ -86,7 +86,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 SercosPropritaryParameterSet _parameterSet = _proparameters[nIndex];
                 // Sets that had no config or default data got no image, so their conditions are
                 // never evaluated.
-                if (_usrPrm.DataImage.Count>nIndex && _usrPrm.DataImage.ContainsKey(nIndex))
+                if (_usrPrm.DataImage.ContainsKey(nIndex))
                 {
                     byte[] byDataImage = (byte[])_usrPrm.DataImage[nIndex];
 
@@ -169,13 +169,14 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                     SercosPropritaryParameter _valueParameter = SearchParameter(_proparameters, _condition.stBitDescription);
                                     if (_valueParameter != null)
                                     {
+                                        byte[] byTargetImage = FindDataImage(_valueParameter, _condition.stBitDescription);
                                         // String parameters are never written by a value
                                         // condition; only numeric values go through PrmDataUtil.
-                                        if (byDataImage != null
+                                        if (byTargetImage != null
                                             && _valueParameter.stDatatype != "String")
                                         {
-                                            long value_ = PrmDataUtil.GetValue(byDataImage, ((long)_valueParameter.uiOffset) / 8,
-                                                    _valueParameter.DataType, _spPara.IsBigEndian);
+                                            long value_ = PrmDataUtil.GetValue(byTargetImage, ((long)_valueParameter.uiOffset) / 8,
+                                                    _valueParameter.DataType, _valueParameter.IsBigEndian);
                                             long lversalValue = value_;
                                             // Without a bit description the target equals the
                                             // current value, so nothing is written.
@@ -217,8 +218,8 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                             if(lversalValue != value_)
                                             {
                                                 _bParameterChange = true;
-                                                PrmDataUtil.SetValue(byDataImage, ((long)_valueParameter.uiOffset) / 8,
-                                                         _valueParameter.DataType, lversalValue, _spPara.IsBigEndian);
+                                                PrmDataUtil.SetValue(byTargetImage, ((long)_valueParameter.uiOffset) / 8,
+                                                         _valueParameter.DataType, lversalValue, _valueParameter.IsBigEndian);
                                             }
                                         }
                                     }
@@ -306,7 +307,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 		for (i = 0; i < _proparameters.Count; i++)
                                         {
                                 			SercosPropritaryParameterSet set = _proparameters[i];
-                                			if(set.Parameters.Contains(_valueParameter))
+                                			if(SearchParameter(new List<SercosPropritaryParameterSet> { set }, _condition.stBitDescription) == _valueParameter)
                                 			{
                                 				break;
                                 			}
@@ -315,7 +316,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 		// holds the target parameter; if no set holds it, the
                                 		// index equals the set count and this check skips the
                                 		// write.
-                                		if(i < _usrPrm.DataImage.Count && _usrPrm.DataImage.ContainsKey(i))
+                                		if(_usrPrm.DataImage.ContainsKey(i))
                                 		{
 	                                        byte[] byDataImage = _usrPrm.DataImage[i] as byte[];
 	                                        if (byDataImage != null
@@ -399,6 +400,18 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             {
                 _bFunctionGroupChange = false;
             }
+        }
+
+        private byte[] FindDataImage(SercosPropritaryParameter parameter, string stName)
+        {
+            for (int i = 0; i < _proparameters.Count; i++)
+            {
+                if (SearchParameter(new List<SercosPropritaryParameterSet> { _proparameters[i] }, stName) == parameter)
+                {
+                    return _usrPrm.DataImage.ContainsKey(i) ? _usrPrm.DataImage[i] as byte[] : null;
+                }
+            }
+            return null;
         }
 
         /// <summary>
