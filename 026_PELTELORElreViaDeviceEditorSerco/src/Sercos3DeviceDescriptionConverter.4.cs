@@ -233,7 +233,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 					pvtPhase3.SetDefaultValue(bExecIDNOperationData.ToString());
 
 					// create the parameter
-					pPhase2 = (IBuilderParameter2)bpsPhase2.AddParameter(Sercos3Constants.NUMBERPARAMSPHASE3 + (i * 2) + 1 + Sercos3Constants.NUMBERPARAMSDATAMASKOFFSET,
+					pPhase2 = (IBuilderParameter2)bpsPhase3.AddParameter(Sercos3Constants.NUMBERPARAMSPHASE3 + (i * 2) + 1 + Sercos3Constants.NUMBERPARAMSDATAMASKOFFSET,
 												Sercos3DeviceDescriptionConverter.PREFIX_STD_USINT,
 												bsrParameterName,
 												pvtPhase3);
@@ -324,7 +324,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 					pvtPhase4.SetDefaultValue(bExecIDNOperationData.ToString());
 
 					// create the parameter
-					pPhase2 = (IBuilderParameter2)bpsPhase2.AddParameter(Sercos3Constants.NUMBERPARAMSPHASE4 + (i * 2) + 1 + Sercos3Constants.NUMBERPARAMSDATAMASKOFFSET,
+					pPhase2 = (IBuilderParameter2)bpsPhase4.AddParameter(Sercos3Constants.NUMBERPARAMSPHASE4 + (i * 2) + 1 + Sercos3Constants.NUMBERPARAMSDATAMASKOFFSET,
 												Sercos3DeviceDescriptionConverter.PREFIX_STD_USINT,
 												bsrParameterName,
 												pvtPhase4);
