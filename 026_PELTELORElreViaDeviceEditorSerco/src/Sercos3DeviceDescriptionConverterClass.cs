@@ -470,6 +470,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 
                     // Phase identifiers other than 2, 3 and 4 are ignored. An identifier that does
                     // not parse becomes 0 and is ignored too.
+                    if (param.Properties.writeable != null && param.Properties.writeable.Phase != null)
                     foreach (PhaseType phase in param.Properties.writeable.Phase)
                     {
                         try
