@@ -489,10 +489,11 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                     GetSlaveData(master);
             }
             catch { }
-            // A search for a free address is done only when a duplicate already exists. Otherwise
-            // 1 is returned. The scan covers 1 to 65535, and if every address is taken it also
-            // falls back to 1.
-            if (_htDoubleSercosAddress.Count > 0)
+            // The added slave's own address is among those gathered, so a search for a free
+            // address is done whenever a duplicate exists or another slave holds an address.
+            // Otherwise 1 is returned. The scan covers 1 to 65535, and if every address is taken
+            // it also falls back to 1.
+            if (_htDoubleSercosAddress.Count > 0 || _htSercosAddress.Count > 1)
             {
                 for (uint uiCounter = 1; uiCounter <= 65535; uiCounter++)
                 {
@@ -517,7 +518,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                     GetSlaveData(master);
             }
             catch { }
-            if (_htDoubleTopologicalAddress.Count > 0)
+            if (_htDoubleTopologicalAddress.Count > 0 || _htTopologicalAddress.Count > 1)
             {
                 for (uint uiCounter = 1; uiCounter <= 65535; uiCounter++)
                 {
