@@ -605,9 +605,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             break;
                         case SERCOSDataFormat.Float:
                             float valueFloat = 0;
-                            // The float text is parsed with the current culture, so the decimal
-                            // separator depends on the machine settings.
-                            bReturn &= float.TryParse(stValues[i], out valueFloat);
+                            // The float text is parsed with the invariant culture, so the decimal
+                            // separator does not depend on the machine settings.
+                            bReturn &= float.TryParse(stValues[i], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out valueFloat);
                             byte[] floatbytes = BitConverter.GetBytes(valueFloat);
                             // The raw IEEE bits of the float are kept, not a converted integer
                             // value.
@@ -647,7 +647,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             break;
                         case SERCOSDataFormat.Float:
                             double valueDouble = 0;
-                            bReturn &= double.TryParse(stValues[i], out valueDouble);
+                            bReturn &= double.TryParse(stValues[i], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out valueDouble);
                             byte[] bytesDouble = BitConverter.GetBytes(valueDouble);
                             value = BitConverter.ToUInt64(bytesDouble, 0);
                             break;
@@ -1150,8 +1150,10 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 										foreach (SDDML.DeviceInfoTypeUserName name in _sercosdevice.DeviceInfo.UserName)
 											if (name.Value == _device.DeviceInfo.Name)
 												bDevicefound = true;
+									bool bInterfaceFound = bDevicefound;
 									foreach (SubDeviceType subdevice in device.SERCOSIII_Interface.SubDevice)
 									{
+										bDevicefound = bInterfaceFound;
 										// SCP types are gathered from every subdevice, whether or
 										// not the name matches.
 										if (subdevice.SCPCompatibilty != null)
@@ -1225,6 +1227,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 											// delete sub element from propritary IDN
 											_parameters.Clear();
 											// need to getting the new events and propritaries
+											if (subdevice.FSP != null)
 											foreach (SubDeviceTypeFSP fsp in subdevice.FSP)
 											{
 												if (fsp.Items != null)
