@@ -327,9 +327,8 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 if (SercosIIIAdaption.SupportCycletimeFactor)
                 {
                     // Index 0 is always the Async entry. One watchdog entry is appended per
-                    // matching SCP type, and then one clock-sync entry per sync type. With one of
-                    // each, the items are Async, watchdog, clock sync, which the switch below
-                    // expects at indices 0, 1 and 2.
+                    // matching SCP type, and then one clock-sync entry per sync type. Either may
+                    // be missing, so the switch below selects the stored entry by its label.
                     _cbxConnectionSetting.Items.Clear();
                     _cbxConnectionSetting.Items.Add(strings.ConnectionSettingType2);
                     foreach (UInt32 scpType in helper.ScpTypes)
@@ -364,13 +363,13 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         switch (emCheck)
                         {
                             case ConnectionCheck.Async_WD:
-                                _cbxConnectionSetting.SelectedIndex = 1;
+                                _cbxConnectionSetting.SelectedIndex = Math.Max(0, _cbxConnectionSetting.Items.IndexOf(strings.ConnectionSettingType1));
                                 break;
                             case ConnectionCheck.Async:
                                 _cbxConnectionSetting.SelectedIndex = 0;
                                 break;
                             case ConnectionCheck.Sync:
-                                _cbxConnectionSetting.SelectedIndex = 2;
+                                _cbxConnectionSetting.SelectedIndex = Math.Max(0, _cbxConnectionSetting.Items.IndexOf(strings.ConnectionSettingClockSync));
                                 break;
                             default:
                                 break;
@@ -418,13 +417,13 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         switch (emCheck)
                         {
                             case ConnectionCheck.Async_WD:
-                                _cbxConnectionSetting1.SelectedIndex = 1;
+                                _cbxConnectionSetting1.SelectedIndex = Math.Max(0, _cbxConnectionSetting1.Items.IndexOf(strings.ConnectionSettingType1));
                                 break;
                             case ConnectionCheck.Async:
                                 _cbxConnectionSetting1.SelectedIndex = 0;
                                 break;
                             case ConnectionCheck.Sync:
-                                _cbxConnectionSetting1.SelectedIndex = 2;
+                                _cbxConnectionSetting1.SelectedIndex = Math.Max(0, _cbxConnectionSetting1.Items.IndexOf(strings.ConnectionSettingClockSync));
                                 break;
                             default:
                                 break;
@@ -918,9 +917,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             }
                             if (connectionCheck != null)
                             {
-                                // Index 0 is stored as Async and index 1 as Async_WD. Any other
-                                // index, or no selection, stores 0.
-                                int index = _cbxConnectionSetting.SelectedIndex;
+                                // The entry is stored by its label: Async, Async_WD or Sync. No
+                                // selection stores 0.
+                                int index = Array.IndexOf(new object[] { strings.ConnectionSettingType2, strings.ConnectionSettingType1, strings.ConnectionSettingClockSync }, _cbxConnectionSetting.SelectedItem);
                                 byte b = 0;
                                 switch (index)
                                 {
@@ -929,6 +928,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                         break;
                                     case 1:
                                         b = (byte)ConnectionCheck.Async_WD;
+                                        break;
+                                    case 2:
+                                        b = (byte)ConnectionCheck.Sync;
                                         break;
                                     default:
                                         b = 0;
@@ -1046,7 +1048,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         }
                         if (_connectionConfigDefault != null)
                         {
-                            int index = _cbxConnectionSetting1.SelectedIndex;
+                            int index = Array.IndexOf(new object[] { strings.ConnectionSettingType2, strings.ConnectionSettingType1, strings.ConnectionSettingClockSync }, _cbxConnectionSetting1.SelectedItem);
                             byte b = 0;
                             switch (index)
                             {
@@ -1055,6 +1057,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                     break;
                                 case 1:
                                     b = (byte)ConnectionCheck.Async_WD;
+                                    break;
+                                case 2:
+                                    b = (byte)ConnectionCheck.Sync;
                                     break;
                                 default:
                                     b = 0;
