@@ -126,8 +126,7 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 			if(!valueBuilder.Context.IsIdentifierSyntaxOk(stName, false, false, false))
 				throw new System.ApplicationException("stName is not a correct IEC Identifier");
 
-			// An empty value appends nothing, and _xmlElement stays null, so the access setters on
-			// such an element would fail.
+			// An empty value appends nothing, and no element is returned.
 			if(stName != null && stName != "" && stValue != null && stValue != "")
 			{
 				// Insert Value
@@ -136,7 +135,7 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 				valueBuilder.Value.AppendChild(element._xmlElement);
 			}
 
-			return element;
+			return element._xmlElement != null ? element : null;
 		}
 		#region IBuilderElementValue Members
 
