@@ -584,6 +584,18 @@ namespace PELTELOR.ElreVia.DeviceRepository
 						{
 							string stFileContent = AuthFile.ReadAllText(fileName);
 							FileSystemRepository.VerifyX509SignedXml(null, stFileContent);
+							XmlDocument xdSignedDescription = new XmlDocument();
+							xdSignedDescription.XmlResolver = null;
+							xdSignedDescription.LoadXml(stFileContent);
+							XmlNodeList signedDevdesc = xdSignedDescription.GetElementsByTagName("DeviceDescription");
+							if (signedDevdesc.Count > 0)
+							{
+								ReadDeviceDescription(signedDevdesc[0], _location);
+							}
+							else
+							{
+								throw new XmlException("Invalid device description: Node 'DeviceDescription' not found.");
+							}
 						}
 						else
 						{
