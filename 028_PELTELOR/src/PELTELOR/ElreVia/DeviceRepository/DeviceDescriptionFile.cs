@@ -258,7 +258,7 @@ namespace PELTELOR.ElreVia.DeviceRepository {
 									}
 								}
 							}
-							if (reader.NodeType == XmlNodeType.EndElement) {
+							if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement) {
 								reader.Skip();
 							}
 							break;
