@@ -13,7 +13,8 @@ namespace PELTELOR.ElreVia.DeviceRepository
 		/// </summary>
 		static public int GetHashCodeStatic(IDeviceIdentification deviceId)
 		{
-			int iHashCode = deviceId.Type.GetHashCode() ^ deviceId.Id.GetHashCode() ^ deviceId.Version.GetHashCode();
+			Version v = DeviceIdentification.ParseVersion(deviceId.Version);
+			int iHashCode = deviceId.Type.GetHashCode() ^ deviceId.Id.GetHashCode() ^ (v != null ? v.GetHashCode() : deviceId.Version.GetHashCode());
 			if (deviceId is IModuleIdentification)
 			{
 				iHashCode = iHashCode ^ ((IModuleIdentification)deviceId).ModuleId.GetHashCode();
