@@ -880,6 +880,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 				IDeviceDescriptionConverter2 converter2 = converter as IDeviceDescriptionConverter2;
                 splitContainer1.Panel2Collapsed = false;
                 DeviceInstallModel.Instance.Clear();
+				bool bImported = false;
 				if (converter != null)
 				{
 					LList<IDeviceIdentification> deviceIdList = new LList<IDeviceIdentification>();
@@ -964,6 +965,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 								_progressBar2.Value = 0;
 								_progressBar2.Minimum = 0;
 								_progressBar2.Maximum = converter.DeviceDescriptionCount;
+								IDeviceDescriptionConverterFactory nextFactory = null;
 								for (int i = 0; i < converter.DeviceDescriptionCount; ++i)
 								{
 									ChunkedMemoryStream deviceDescriptionStream = new ChunkedMemoryStream();
@@ -1012,13 +1014,11 @@ namespace PELTELOR.ElreVia.DeviceRepository
 											Guid searchFactory = ((TypeGuidAttribute)listNextFactory.GetType().GetCustomAttributes(typeof(TypeGuidAttribute), false)[0]).Guid;
 											// Only a factory other than the one just used is
 											// switched to, so the converter is replaced for the
-											// dependency's format while the current loop keeps
-											// reading DeviceDescriptionCount from it.
+											// dependency's format once the current loop has read
+											// all its descriptions.
 											if (searchFactory != APEnvironment.DeviceRepository.ConverterFactoryGuid && lastfactory == searchFactory)
 											{//use the factory that works for this additional file
-												factory = listNextFactory;
-												converter = factory.Create();
-												converter2 = converter as IDeviceDescriptionConverter2;
+												nextFactory = listNextFactory;
 											}
 										}
 									}
@@ -1056,6 +1056,15 @@ namespace PELTELOR.ElreVia.DeviceRepository
 								// switch of converter calls CleanUp on it first.
 								needToResetConverter = true;
 								_progressBar.Value++;
+								if (nextFactory != null)
+								{
+									if (converter2 != null)
+										converter2.CleanUp();
+									needToResetConverter = false;
+									factory = nextFactory;
+									converter = factory.Create();
+									converter2 = converter as IDeviceDescriptionConverter2;
+								}
 							}
 							catch (Exception ex)
 							{
@@ -1085,9 +1094,10 @@ namespace PELTELOR.ElreVia.DeviceRepository
 					_treetableFiles.ExpandAll();
 					_treetableFiles.FitToControl();
 					_treetableFiles.Update();
-					// This and the save below test only the converter left from the last file, so
-					// the result of earlier files does not decide them.
-					if (converter.DeviceDescriptionCount > 0)
+					// This and the save below test whether any of the files imported a
+					// description.
+					bImported = deviceIdList.Count > 0;
+					if (bImported)
 					{
 						
 						try
@@ -1130,7 +1140,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 				// when it switches converter.
 				if(converter2 != null)
 					converter2.CleanUp();
-				if (converter.DeviceDescriptionCount > 0)
+				if (bImported)
 				{
 					APEnvironment.DeviceRepository.SaveDeviceCache();
 					CheckMissingDescriptions();
