@@ -115,8 +115,10 @@ namespace PELTELOR.ElreVia.DeviceRepository
                 }
             }
 
-            // The family dictionary and the miscellaneous node are not reset here.
+            // The family dictionary and the miscellaneous node are reset together with the roots.
             UnderlyingModel.ClearRootNodes();
+            _deviceFamilyNodes.Clear();
+            _miscellaneousDeviceCategoryNode = null;
             _deviceTypeNodes.Clear();
             _deviceNodez.Clear();
             _deviceSubCategoryNodes.Clear();
@@ -400,6 +402,15 @@ namespace PELTELOR.ElreVia.DeviceRepository
 			}
 		}
 
+		private static int CompareVersionStrings(string a, string b)
+		{
+			Version va = DeviceIdentification.ParseVersion(a);
+			Version vb = DeviceIdentification.ParseVersion(b);
+			if (va != null && vb != null)
+				return va.CompareTo(vb);
+			return a.CompareTo(b);
+		}
+
 		/// <summary>
 		/// Sorts the nodes with <see cref="DeviceRepositoryNodeComparer"/>.
 		/// </summary>
@@ -557,9 +568,9 @@ namespace PELTELOR.ElreVia.DeviceRepository
 			{
 				try
 				{
-					// A version of "*" selects the identification with the greatest version string
-					// among the same Type and Id. The versions are compared as strings with
-					// CompareTo.
+					// A version of "*" selects the identification with the greatest version
+					// among the same Type and Id. Versions are compared numerically when both
+					// parse, otherwise as strings with CompareTo.
 					if (device.Version == "*")
 					{
 						IDeviceIdentification newest = null;
@@ -571,7 +582,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 	                            // ModuleId excludes a candidate only when both identifications are
 	                            // modules and their ModuleIds differ.
 	                            if(!(device is IModuleIdentification && id is IModuleIdentification && ((device as IModuleIdentification).ModuleId != (id as IModuleIdentification).ModuleId)))
-	                                if (newest == null || newest.Version.CompareTo(id.Version) < 0)
+	                                if (newest == null || CompareVersionStrings(newest.Version, id.Version) < 0)
 								    {
 									    newest = id;
 									    _deviceNodez.TryGetValue(id, out list);
