@@ -128,7 +128,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
                                                 if (DownloadFile(client, item.DownloadUrl, stDownloadPath, ref items[nItem], nItem.ToString(), cb, true))
                                                 {
                                                     items[nItem].DownloadState = DevicesDownloadState.Installing;
-                                                    string stUnzipPath = Path.GetTempPath();
+                                                    string stUnzipPath = null;
                                                     try
                                                     {
                                                         using (AuthFileStream authFileStream = AuthFile.OpenRead(stDownloadPath))
@@ -137,7 +137,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 
                                                             // Each archive gets its own GUID folder, so files
                                                             // from different packages never mix.
-                                                            stUnzipPath = Path.Combine(stUnzipPath, Guid.NewGuid().ToString());
+                                                            stUnzipPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
                                                             FileSystemHelper.CreateDirectoryIfNotExisting(stUnzipPath);
                                                             string stDeviceFile = string.Empty;
                                                             // The trailing backslash keeps the prefix check from
