@@ -274,8 +274,12 @@ namespace PELTELOR.ElreVia.DeviceRepository
 			_stIdentifier = XmlConvert.DecodeName(reader.GetAttribute("identifier"));
 			string stFileRef = reader.GetAttribute("fileref");
 			if (stFileRef == null)
+			{
+				reader.Skip();
 				throw new ArgumentException("Not a file reference node.", "node");
+			}
 
+			int nDepth = reader.Depth;
 			if (stFileRef == "local")
 			{
 				_file = new LocalFile(reader, fileTable);
@@ -283,14 +287,16 @@ namespace PELTELOR.ElreVia.DeviceRepository
 			else
 			{
 				_file = null;
+				reader.Skip();
 			}
 
 			// skip the rest of the file node
-			while (reader.NodeType != XmlNodeType.EndElement && reader.NodeType != XmlNodeType.None)
+			while (reader.Depth > nDepth && reader.NodeType != XmlNodeType.None)
 			{
 				reader.Skip();
 			}
-			reader.Read();
+			if (reader.Depth == nDepth && reader.NodeType == XmlNodeType.EndElement)
+				reader.Read();
 		}
 
 		public Stream OpenFileStream()
