@@ -605,9 +605,13 @@ namespace PELTELOR.ElreVia.DeviceRepository
 		public RepositoryStringHandler(XmlReader reader, LocalizedFileTable fileTable)
 		{
 			_stIdentifier = String.Intern(reader.GetAttribute("identifier"));
-			while (reader.NodeType != XmlNodeType.EndElement && reader.NodeType != XmlNodeType.None)
+			if (!reader.IsEmptyElement)
 			{
-				reader.Skip();
+				reader.Read();
+				while (reader.NodeType != XmlNodeType.EndElement && reader.NodeType != XmlNodeType.None)
+				{
+					reader.Skip();
+				}
 			}
 			reader.Read();
 		}
