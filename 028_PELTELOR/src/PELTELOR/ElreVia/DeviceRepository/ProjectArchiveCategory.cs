@@ -305,7 +305,16 @@ namespace PELTELOR.ElreVia.DeviceRepository
                 {
                     AuthFile.PackIntoZip(stTempFile, pFiles, pEntryNames);
                 }
-                catch {}
+                catch
+                {
+                    try
+                    {
+                        if (LongPathFile.Exists(stTempFile))
+                            LongPathFile.Delete(stTempFile, false, false);
+                    }
+                    catch {}
+                    throw;
+                }
 
                 FileStream inStream = null;
                 try
