@@ -36,6 +36,7 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 
         private string[] _childNames;
         private NodeBuilder[] _childNodes;
+        private NodeBuilder[] _lastChildNodes;
 
         #endregion
 
@@ -164,18 +165,23 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
                 if (this._childNodes == null)
                 {
                     this._childNodes = new NodeBuilder[nLength];
+                    this._lastChildNodes = new NodeBuilder[nLength];
                 }
 
                 for (int i = 0; i < nLength; i++)
                 {
                     if (this._childNames[i] == xmlChild.Name)
                     {
-                        // Only the first node of each slot is recorded. Later nodes with that name
-                        // are inserted directly after it.
+                        // The first node of each slot is recorded, and the slot's last node once a
+                        // second exists. Later nodes with that name are inserted directly after the first.
                         NodeBuilder xmlSibling = this._childNodes[i];
                         if (xmlSibling != null)
                         {
                             this._xmlElement.InsertAfter(xmlChild, xmlSibling);
+                            if (this._lastChildNodes[i] == null)
+                            {
+                                this._lastChildNodes[i] = xmlChild;
+                            }
                         }
                         else
                         {
@@ -217,7 +223,7 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
                 NodeBuilder xmlSibling = this._childNodes[i];
                 if (xmlSibling != null)
                 {
-                    return xmlSibling;
+                    return this._lastChildNodes[i] ?? xmlSibling;
                 }
             }
             return null;
