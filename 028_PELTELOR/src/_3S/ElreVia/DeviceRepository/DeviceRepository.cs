@@ -561,9 +561,12 @@ namespace PELTELOR.ElreVia.DeviceRepository
 			if (bSaveDeviceCache)
 				SaveDeviceCache();
 
+			// descr is null when the file system import returned null.
+			if (descr == null)
+				return null;
+
 			CheckRuntimeIdentification(descr);
 
-			// descr is null when the file system import returned null.
 			return descr.DeviceIdentification;
 		}
 
