@@ -1094,9 +1094,9 @@ namespace PELTELOR.ElreVia.DeviceScan
                 	if (explicitMetaObj != null)
                 	{
                 	    IExplicitConnector explicitCon = (IExplicitConnector) explicitMetaObj.Object;
-                	    // The driver info is cast directly, so a connector driver that is not
-                	    // IDriverInfo3 throws here instead of returning false.
-                	    if (((IDriverInfo3)((IConnector2)explicitCon).DriverInfo).DeviceScanSupported)
+                	    // A connector driver that is not IDriverInfo3 does not report device scan
+                	    // support here.
+                	    if (((IConnector2)explicitCon).DriverInfo is IDriverInfo3 && ((IDriverInfo3)((IConnector2)explicitCon).DriverInfo).DeviceScanSupported)
                 	    {
                 	        //immediatly return true if driver supports device scan
                 	        //main point: if external devices via IDeviceScannerFactory are supported,
