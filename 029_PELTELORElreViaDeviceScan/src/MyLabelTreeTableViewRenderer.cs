@@ -71,7 +71,7 @@ namespace PELTELOR.ElreVia.DeviceScan
             // Only columns from index 2 on reach this point. A parameter is orange only if it has
             // an AdditionalInfo entry marked as differing from the configuration. A parameter
             // without an entry keeps the default colour.
-            if (node2.ItemData.AdditionalParams != null)
+            if (node2 != null && node2.ItemData.AdditionalParams != null)
             {
                 foreach (DeviceScanAdditionalParameters addParam in node2.ItemData.AdditionalParams)
                 {
@@ -126,7 +126,7 @@ namespace PELTELOR.ElreVia.DeviceScan
 
             // Here italic marks a parameter the user has edited; DeviceScanNode.SetValue sets
             // bEdited.
-            if (node2.ItemData.AdditionalParams != null)
+            if (node2 != null && node2.ItemData.AdditionalParams != null)
             {
                 foreach (DeviceScanAdditionalParameters addParam in node2.ItemData.AdditionalParams)
                 {
