@@ -389,8 +389,18 @@ namespace Dnp3.Server.Bindings
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // The hash comes from the object identity, not the compared fields.
-            return base.GetHashCode();
+            // The hash comes from compared value fields, so equal bindings give equal hashes.
+            unchecked
+            {
+                int hash = 17;
+                hash = (hash * 31) + this.Index.GetHashCode();
+                hash = (hash * 31) + this.StaticGroupDefaultVariation.GetHashCode();
+                hash = (hash * 31) + this.EventGroupDefaultVariation.GetHashCode();
+                hash = (hash * 31) + this.DnpIndex.GetHashCode();
+                hash = (hash * 31) + this.EventClass.GetHashCode();
+                hash = (hash * 31) + this.DeadBandType.GetHashCode();
+                return hash;
+            }
         }
 
         /// <summary>
