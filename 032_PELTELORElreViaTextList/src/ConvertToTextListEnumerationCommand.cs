@@ -443,7 +443,7 @@ namespace PELTELOR.ElreVia.TextList
                     // lists as one file each.
                     if (typeof(ITextListObject).IsAssignableFrom(mo.ObjectType) || typeof(ITextListObjectContainer).IsAssignableFrom(mo.ObjectType))
                     {
-                        Export(APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, guidObject), nProjectHandle, bXml);
+                        Export(APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, guidObject), nProjectHandle, bXml, encoding);
                     }
                 }
             }
@@ -477,7 +477,7 @@ namespace PELTELOR.ElreVia.TextList
         /// <summary>
         /// Exports the given meta object to the file infrastructure
         /// </summary>
-        private static void Export(IMetaObject metaObject, int nProjectHandle, bool bXml)
+        private static void Export(IMetaObject metaObject, int nProjectHandle, bool bXml, Encoding encoding)
         {
             try
             {
@@ -492,11 +492,11 @@ namespace PELTELOR.ElreVia.TextList
 
                         if (impl.TextListObject is TextListEnumerationTextListObject)
                         {
-                            DoExport(stTextListPath, ((TextListEnumerationTextListObject)impl.TextListObject).GenerateCompatibleCopy(), bXml, Encoding.Default);
+                            DoExport(stTextListPath, ((TextListEnumerationTextListObject)impl.TextListObject).GenerateCompatibleCopy(), bXml, encoding);
                         }
                         else
                         {
-                            DoExport(stTextListPath, impl.TextListObject, bXml, Encoding.Default);
+                            DoExport(stTextListPath, impl.TextListObject, bXml, encoding);
                         }
                     }
                     return;
@@ -504,7 +504,7 @@ namespace PELTELOR.ElreVia.TextList
                 else
                 {
                     stTextListPath = GetTextListPath(metaObject, metaObject.Name, nProjectHandle, bXml);
-                    DoExport(stTextListPath, metaObject.Object as ITextListObject, bXml, Encoding.Default);
+                    DoExport(stTextListPath, metaObject.Object as ITextListObject, bXml, encoding);
                 }               
              }
             catch (Exception e)
