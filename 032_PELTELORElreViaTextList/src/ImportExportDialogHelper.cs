@@ -346,8 +346,8 @@ namespace PELTELOR.ElreVia.TextList
 						if (!objects.ContainsKey(stTextListName))
 						{
 							// A list name that does not exist yet can only be created next to the
-							// source object. With no source object the row is skipped.
-							if (metaObjectStubSource == null)
+							// source object. With no source object, or on export, the row is skipped.
+							if (metaObjectStubSource == null || bOnlyDifferences)
 							{
 								stText = srImportFile.ReadLine();
 								continue;
@@ -651,8 +651,8 @@ namespace PELTELOR.ElreVia.TextList
 				if (srImportFile == null)
 					return;
 					
-				stText = srImportFile.ReadLine();
-				// An empty file makes ReadLine return null, so Split throws here.
+				// An empty file makes ReadLine return null, which is treated as an empty header.
+				stText = srImportFile.ReadLine() ?? String.Empty;
 				stTextComponents = stText.Split(sep);
 				if (stTextComponents.Length < 2 && (stText.ToLowerInvariant().StartsWith("defaultalt") || stText.ToLowerInvariant().StartsWith("defaultold")))
 				{
