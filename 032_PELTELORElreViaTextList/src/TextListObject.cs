@@ -1357,9 +1357,9 @@ namespace PELTELOR.ElreVia.TextList
 				ITextListRow m_trow = GetTextListRowAt(x);
 				sb.Append(m_trow.ID);
 				sb.Append(m_trow.Default);
-				// Appending an ArrayList adds its type name, not its items, so the language texts
-				// do not affect the CRC.
-				sb.Append(m_trow.LanguageTexts);
+				// Each language text is appended on its own, so the language texts affect the CRC.
+				foreach (object oText in m_trow.LanguageTexts)
+					sb.Append(oText);
 			}
 			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(sb.ToString());
 			crc.Update(bytes);
