@@ -431,7 +431,9 @@ namespace PELTELOR.ElreVia.TextList
 
 		private static bool ContainsOldText (IVisualObject visualObject, string stOldText)
 		{
-			foreach (IVisualElem visualElem in (IVisualElemList2) visualObject.VisualElemList)
+			IFlatVisualElementList flatVisualElemList = APEnvironment.CreateFlatVisualElementWrapper ();
+			flatVisualElemList.Initialize ((IVisualElemList) visualObject.VisualElemList);
+			foreach (IVisualElem visualElem in flatVisualElemList)
 			{
 				IVisualElemMember visualElemMemberText = visualElem.GetVisualElemMember (TEXT);
 				if ((visualElemMemberText.Value != null) && 
