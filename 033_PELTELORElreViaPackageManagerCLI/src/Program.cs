@@ -807,7 +807,17 @@ namespace PELTELOR.ElreVia.PackageManagerCLI
                 // with no time limit.
                 while (cancel == null)
                 {
-                    string content = File.ReadAllText(s_cancelFile);
+                    string content;
+                    try
+                    {
+                        content = File.ReadAllText(s_cancelFile);
+                    }
+                    catch (IOException)
+                    {
+                        Thread.Sleep(100);
+                        continue;
+                    }
+
                     if (content.EndsWith("CANCEL"))
                     {
                         cancel = true;
