@@ -190,15 +190,25 @@ namespace PELTELOR.ElreVia.ApplicationObject
                             {
                                 try
                                 {
-                                    // int.Parse throws on empty, non-numeric or overflowing text.
-                                    // The catch then stores -1, leaving dynamic memory off while
-                                    // the box stays checked.
-                                    applicationObject.SizeForDynamicMemory = int.Parse(this._tbSize.Text);
+                                    // int.Parse throws on empty, non-numeric or overflowing text,
+                                    // and a size below 1000 throws as well. The catch then stores
+                                    // -1, leaving dynamic memory off while the box stays checked,
+                                    // and shows the error so the value can be corrected.
                                     _tbSize.Enabled = true;
+                                    int newValue = int.Parse(this._tbSize.Text);
+                                    if (newValue < 1000)
+                                    {
+                                        throw new ArgumentOutOfRangeException("newValue");
+                                    }
+                                    applicationObject.SizeForDynamicMemory = newValue;
+                                    _errorProvider.SetError(_tbSize, null);
                                 }
                                 catch
                                 {
                                     applicationObject.SizeForDynamicMemory = -1;
+                                    _errorProvider.SetError(_tbSize,
+                                        String.Format(APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "ErrorInvalidMemorySize"),
+                                        "1000", int.MaxValue.ToString()));
                                 }
                             }
                             else
