@@ -209,10 +209,9 @@ namespace PELTELOR.ElreVia.ApplicationObject
                                         {
                                             recGuard = sigType2.PrecompileId;
                                             // The set holds the ids of struct types on the current
-                                            // path. The containing type is checked here, but the
-                                            // member's type is what gets added, and it is removed
-                                            // again after its subtree is done.
-                                            if (hsRecursionCheck.Contains(sigType.PrecompileId))
+                                            // path. The member's type is checked and added here,
+                                            // and it is removed again after its subtree is done.
+                                            if (hsRecursionCheck.Contains(recGuard))
                                             {
                                                 stError = Helper.I18N("RecursiveDataTypesNotAllowed", stVarName);
                                                 return -1;
