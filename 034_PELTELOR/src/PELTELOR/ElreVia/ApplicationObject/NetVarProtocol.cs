@@ -686,7 +686,7 @@ namespace PELTELOR.ElreVia.ApplicationObject
                         {
                             sbInits.Append("\r\n\t\t");
                         }
-						sbInits.Append(nwPDO.GetRxInit(nwPDOList.NetVarProperties, _netVarLib, this._signTxFB, stVarDataItems, stVarDiag, nCtr));
+						sbInits.Append(nwPDO.GetRxInit(nwPDOList.NetVarProperties, _netVarLib, this._signRxFB, stVarDataItems, stVarDiag, nCtr));
 						nCtr++;
 					}
 				}
