@@ -72,12 +72,13 @@ namespace PELTELOR.ElreVia.ApplicationObject
         void _cbSettingsEnabled_CheckedChanged(object sender, EventArgs e)
         {
             // UpdateApplication stores the new override flag and asks for confirmation first.
-            // RestoreDefaults then replaces the sizes, so toggling either way resets them to the
-            // device defaults.
+            // Once confirmed, RestoreDefaults then replaces the sizes, so toggling either way resets
+            // them to the device defaults.
             if (_reloading)
                 return;
             UpdateApplication();
-            RestoreDefaults();
+            if (_changesConfirmed)
+                RestoreDefaults();
         }
 
         private void HandleKeyDown(KeyPressEventArgs e)
