@@ -30,12 +30,18 @@ namespace PELTELOR.ElreVia.ApplicationObject
 	[StorageVersion("3.3.0.0")]
 	class DeviceApplication : ApplicationObject, IDeviceApplication
 	{
+		private static bool s_bHandlersAttached;
+
 		public DeviceApplication()			
 		{
-			// The handlers are attached in every instance's constructor and never detached here,
-			// so each instance adds another subscription to the shared object manager.
-			APEnvironment.ObjectMgr.ObjectRemoving += new ObjectCancelEventHandler(ObjectMgr_ObjectRemoving);
-			APEnvironment.ObjectMgr.ObjectAdded += new ObjectEventHandler(ObjectMgr_ObjectAdded);
+			// The handlers are attached only by the first instance and never detached here,
+			// so the shared object manager holds a single subscription for all instances.
+			if (!s_bHandlersAttached)
+			{
+				s_bHandlersAttached = true;
+				APEnvironment.ObjectMgr.ObjectRemoving += new ObjectCancelEventHandler(ObjectMgr_ObjectRemoving);
+				APEnvironment.ObjectMgr.ObjectAdded += new ObjectEventHandler(ObjectMgr_ObjectAdded);
+			}
 		}
 
 		void ObjectMgr_ObjectAdded(object sender, ObjectEventArgs e)
