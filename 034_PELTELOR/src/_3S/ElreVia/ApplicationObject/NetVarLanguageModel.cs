@@ -39,12 +39,13 @@ namespace PELTELOR.ElreVia.ApplicationObject
                 {
                     // Port collisions only count across applications. Lists inside one application
                     // may share a port because the set removes duplicates.
-                    HashSet<int> usedPorts = GetUsedPortNumbers(aa1st);
+                    HashSet<int> usedPorts1st = GetUsedPortNumbers(aa1st);
                     foreach (IApplicationObject aa2nd in alApplications)
                     {
                         if (aa1st != aa2nd)
                         {
                             HashSet<int> usedPorts2 = GetUsedPortNumbers(aa2nd);
+                            HashSet<int> usedPorts = new HashSet<int>(usedPorts1st);
                             usedPorts.IntersectWith(usedPorts2);
                             if (0 < usedPorts.Count)
                             {
