@@ -58,10 +58,10 @@ namespace PELTELOR.ElreVia.VarDeclObject
         /// <returns>生成された <see cref="IGenericInterfaceExtensionProvider"/> オブジェクト．</returns>
         public static IGenericInterfaceExtensionProvider TryCreateGenericInterfaceExtensionProviderImpl()
         {
-            // If the optional provider was not injected, dereferencing it here throws instead of
-            // returning null, so this only yields null when the provider exists and Create returns
-            // null.
-            return s_bag.Value.GenericInterfaceExtensionProviderImplProvider.Create();
+            // If the optional provider was not injected, this returns null; otherwise it returns
+            // whatever Create returns.
+            var provider = s_bag.Value.GenericInterfaceExtensionProviderImplProvider;
+            return provider != null ? provider.Create() : null;
         }
 
 		/// <summary>
@@ -90,9 +90,8 @@ namespace PELTELOR.ElreVia.VarDeclObject
 		/// <see cref="ILocalizationManager"/> サービスへのアクセスを取得します。
 		/// </summary>
 		public static ILocalizationManager LocalizationManagerOrNull {
-			// Dereferences the provider before reading Value, so a provider left uninjected by the
-			// Optional flag throws here rather than returning null.
-			get { return s_bag.Value.LocalizationManagerProvider.Value; }
+			// A provider left uninjected by the Optional flag yields null here.
+			get { return s_bag.Value.LocalizationManagerProvider != null ? s_bag.Value.LocalizationManagerProvider.Value : null; }
 		}
 	}
 
