@@ -688,7 +688,7 @@ namespace PELTELOR.ElreVia.SecurityManager
                     EnvelopedCms envelopedCms = new EnvelopedCms();
                     envelopedCms.Decode(bytesSignedAndEncrypted);
                     envelopedCms.Decrypt(envelopedCms.RecipientInfos[0]);
-                    signedCms.Decode(envelopedCms.Encode());
+                    signedCms.Decode(envelopedCms.ContentInfo.Content);
                 }
                 catch
                 {
