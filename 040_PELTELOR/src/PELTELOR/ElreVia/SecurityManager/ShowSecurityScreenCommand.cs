@@ -283,7 +283,7 @@ namespace PELTELOR.ElreVia.SecurityManager
 
     public DateTime GetUtcTimeStamp(X509UseCase useCase) => DateTime.UtcNow;
 
-    public Oid DigestAlgorithm => Constants.OID_DIGEST_ALGORITHM_SHA1;
+    public Oid DigestAlgorithm => Constants.OID_DIGEST_ALGORITHM_SHA256;
 
     public Oid EncryptionAlgorithm => Constants.OID_ENCRYPTION_ALGORITHM_AES256;
 
