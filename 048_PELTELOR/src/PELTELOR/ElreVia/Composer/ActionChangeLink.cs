@@ -380,13 +380,13 @@ namespace PELTELOR.ElreVia.Composer
                         {
                             IIoConnection connection = null;
                             // Targets beginning with "param" are parameter channels; others are
-                            // expressions or '/'-separated direct paths, chosen by the connection
-                            // type recorded at capture time.
+                            // expressions or '/'-separated direct paths, chosen on undo by the
+                            // connection type recorded at capture time.
                             if (actionData.stChannel.StartsWith("param"))
                             {
                                 connection = IoChannel.Parse(actionData.stChannel);
                             }
-                            else if (actionData.ConnectionType == EIoConnectionType.Expression)
+                            else if (bUndo && actionData.ConnectionType == EIoConnectionType.Expression)
                             {
                                 connection = new IoExpression(actionData.stChannel);
                             }
