@@ -178,7 +178,7 @@ namespace PELTELOR.ElreVia.Composer
 				foreach(LibIdentification l in LibSelector.SelectedLibs) {
 					// Libraries already present by title and company are skipped. Choosing another
 					// version of one of them changes nothing.
-					if(!LibH.ContainsLibByTitleAndCompany(m_nProj, m_gdLibMan, l.Title, l.Company))
+					if(libMan is ILibManObject3 && !LibH.ContainsLibByTitleAndCompany(m_nProj, m_gdLibMan, l.Title, l.Company))
 					{
 						ILibManItem nLm = (libMan as ILibManObject3).CreatePlaceholderLibManItem(l.Title, LibH.GetResolutionString(l.Title, l.Version.ToString(), l.Company), -1L);
 				
