@@ -96,12 +96,12 @@ namespace PELTELOR.ElreVia.Composer
 		}
 
 		/// <summary>
-		/// The hash is taken from the name as written, so two names differing only in case can hash
-		/// differently while Equals treats them as equal.
+		/// The hash is taken from the name ignoring case, so two names differing only in case hash
+		/// alike, matching Equals.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return TaskName.GetHashCode();
+			return StringComparer.InvariantCultureIgnoreCase.GetHashCode(TaskName);
 		}
 
 		#endregion
