@@ -350,7 +350,7 @@ namespace PELTELOR.ElreVia.Composer
 					max = (long)System.UInt32.MaxValue;
 					break;
 				default:
-					return false;
+					return true;
 			}
 			long lnvalue;
 			// Works on the value's text form, so any boxed numeric type that prints as a whole
