@@ -304,7 +304,7 @@ namespace PELTELOR.ElreVia.Composer
             // try another tree
             ndt2 = _treeComposer.GetViewNode(pair.Value);
           }
-          if (ndt2 == null)
+          if (ndt1 == null || ndt2 == null)
             continue;
         }
         // A node hidden inside a collapsed parent is drawn at its parent's row. If the parent is
