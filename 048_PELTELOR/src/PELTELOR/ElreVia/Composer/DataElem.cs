@@ -151,8 +151,8 @@ namespace PELTELOR.ElreVia.Composer
 #pragma warning disable
 		
 		/// <summary>
-		/// Storage sees a Hashtable copy; setting it wraps the loaded table in an adaptor rather
-		/// than the case insensitive dictionary the constructor creates.
+		/// Storage sees a Hashtable copy; setting it copies the loaded table into the same case
+		/// insensitive dictionary the constructor creates.
 		/// </summary>
 		[DefaultSerializationAttribute("Dict")]
 		[Core.StorageVersion("3.5.0.0")]
@@ -162,7 +162,11 @@ namespace PELTELOR.ElreVia.Composer
 				return HashtableFromDict(m_dict);
 			}
 			set {
-				m_dict = new DictAdaptor<string, IModuleDataElem>(value);
+				var dict = new Dictionary<string, IModuleDataElem>(System.StringComparer.InvariantCultureIgnoreCase);
+				foreach (DictionaryEntry de in value) {
+					dict[(string)de.Key] = (IModuleDataElem)de.Value;
+				}
+				m_dict = dict;
 			}
 		}
 #pragma warning restore
