@@ -744,13 +744,15 @@ namespace PELTELOR.ElreVia.Composer
                 else
                     y += MTokenToString(tok);
 
-                // The assignment is captured only when a ";" or a comment follows the ":=". An
-                // unterminated line leaves stDefAss empty.
+                // The assignment is captured when a ";" or a comment follows the ":=". On an
+                // unterminated line it takes all text after the ":=".
                 if (stDef != string.Empty) //if we found our definition with :=
                     if (MTokenToString(tok).StrEqCI(";") || tok.TokenType == EMTokenType.COMMENT || tok.TokenType == EMTokenType.COMMENTBLOCK) //if a definition is completed, or if some "obscuring samples" (comment) show up, "reset" all other stuff.
                         stDefAss = y;
                 scanner.Consume();
             }
+            if (stDef != string.Empty && stDefAss == string.Empty)
+                stDefAss = y;
             // An empty name becomes null, so a ":=" with no word before it counts as no
             // definition.
             stDef = stDef != string.Empty ? stDef : null;
