@@ -159,7 +159,8 @@ namespace PELTELOR.ElreVia.Composer.Dialogs
         #region Drawing connections
         private void OnTick(object sender, EventArgs e)
         {
-            _connection.DrawConnections();            
+            if (_connection != null)
+                _connection.DrawConnections();            
         }
         /// <summary>
         /// Clears highlighting on every node of both trees, then highlights around the current
@@ -438,12 +439,12 @@ namespace PELTELOR.ElreVia.Composer.Dialogs
             // either tree.
             if (e.Control && e.KeyCode == Keys.Z)
             {
-                if(_undoManager.CanUndo)
+                if(_undoManager != null && _undoManager.CanUndo)
                     _undoManager.Undo();
             }
             if (e.Control && e.KeyCode == Keys.Y)
             {
-                if (_undoManager.CanRedo)
+                if (_undoManager != null && _undoManager.CanRedo)
                     _undoManager.Redo();
             }
         }
@@ -465,12 +466,12 @@ namespace PELTELOR.ElreVia.Composer.Dialogs
             }
             if (e.Control && e.KeyCode == Keys.Z)
             {
-                if (_undoManager.CanUndo)
+                if (_undoManager != null && _undoManager.CanUndo)
                     _undoManager.Undo();
             }
             if (e.Control && e.KeyCode == Keys.Y)
             {
-                if (_undoManager.CanRedo)
+                if (_undoManager != null && _undoManager.CanRedo)
                     _undoManager.Redo();
             }
         }
