@@ -102,12 +102,14 @@ namespace PELTELOR.ElreVia.Composer
 		/// </summary>
 		protected override void OnHandleCreated(EventArgs e)
 		{
+			base.OnHandleCreated(e);
 			RegisterEvents();
 		}
 
 		protected override void OnHandleDestroyed(EventArgs e)
 		{
 			UnregisterEvents();
+			base.OnHandleDestroyed(e);
 		}
 
 		#region IEditorView Member
