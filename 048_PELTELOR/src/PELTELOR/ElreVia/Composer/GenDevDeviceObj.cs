@@ -202,7 +202,7 @@ namespace PELTELOR.ElreVia.Composer
 			}
 			while(modObjPar != null)
 			{
-				foreach(IGenDevDeviceObj genDevObjParPro in modObjPar.Devices.Values)
+				foreach(IGenDevDeviceObj genDevObjParPro in new List<IGenDevDeviceObj>(modObjPar.Devices.Values))
 				{
 					// check whether expected parent DeviceID is present
 					if( genDevObj != genDevObjParPro &&
