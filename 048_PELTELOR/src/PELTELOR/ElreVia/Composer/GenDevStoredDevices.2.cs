@@ -301,9 +301,8 @@ namespace PELTELOR.ElreVia.Composer
 
 
         /// <summary>
-        /// Equality compares string hash codes only. Two different paths whose strings produce the
-        /// same hash therefore compare equal, and a dictionary keyed on this type treats them as
-        /// one key.
+        /// Equality compares the string forms, so two paths are equal only when their strings
+        /// match exactly.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -311,7 +310,7 @@ namespace PELTELOR.ElreVia.Composer
             {
                 return false;
             }
-            return this.GetHashCode() == (obj as GenDevStoredDevicePath).GetHashCode();
+            return this.ToString() == (obj as GenDevStoredDevicePath).ToString();
         }
 
 
