@@ -110,14 +110,24 @@ namespace PELTELOR.ElreVia.Composer
 		
 		/// <summary>
 		/// Clearing the identification first makes SetDevice take the wildcard branch, which
-		/// deletes the stored hidden device. The entry is then removed by Decl.DeviceID, which can
-		/// differ from the key AddDevice used.
+		/// deletes the stored hidden device. The entry is then removed under the key that holds
+		/// this instance, which can differ from Decl.DeviceID.
 		/// </summary>
 		public void RemoveDevice(IGenDevFlexiWildcardObj devObj, out string stError)
 		{
 			devObj.DeviceIdentification = null;
 			devObj.SetDevice(true, true, out stError);
-			ModuleDeviceObj.Devices.Remove(devObj.Decl.DeviceID);
+			string stKey = null;
+			foreach (string key in ModuleDeviceObj.Devices.Keys)
+			{
+				if (object.ReferenceEquals(ModuleDeviceObj.Devices[key], devObj))
+				{
+					stKey = key;
+					break;
+				}
+			}
+			if (stKey != null)
+				ModuleDeviceObj.Devices.Remove(stKey);
 			m_Devices.Remove(devObj);
 		}
     }
