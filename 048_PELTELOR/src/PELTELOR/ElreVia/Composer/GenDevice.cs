@@ -246,6 +246,7 @@ namespace PELTELOR.ElreVia.Composer
 			{
 				mioErrors.Add(new Pair<Guid, string>(gToplevelDevice, string.Format(Strings.DevGen_Err_NoCloneableToplevelDev_2, toplevelDeviceObj.MetaObject.Name, mio.InstanceName)));
 				DGH.LogErrors(args, mioErrors.ToArray());
+				RemoveHiddenDevice(args.ProjectHandle, gHiddenDevice);
 				return null;
 			}
 
@@ -272,10 +273,25 @@ namespace PELTELOR.ElreVia.Composer
 			if (!BuildSubTreeAndBasicCheckDevices(args.ProjectHandle, args.ProgressCB, mio, devObj, newStoredDevTree, mioErrors))
 			{
 				DGH.LogErrors(args, mioErrors.ToArray());
+				RemoveHiddenDevice(args.ProjectHandle, gHiddenDevice);
 				return null;
 			}
 
 			return devObj;
+		}
+
+		/// <summary>
+		/// removes a hidden toplevel device that did not become part of the tree
+		/// </summary>
+		/// <param name="nProj"></param>
+		/// <param name="gHiddenDevice"></param>
+		private static void RemoveHiddenDevice(int nProj, Guid gHiddenDevice)
+		{
+			using (new NoObjectProtection())
+			{
+				if (OH.Exists(nProj, gHiddenDevice))
+					((IObjectManager2)OH.OM).RemoveObjectWithoutParentCheck(nProj, gHiddenDevice);
+			}
 		}
 
 		/// <summary>
@@ -416,8 +432,8 @@ namespace PELTELOR.ElreVia.Composer
 		{
 			using (WildcardDialog dlg = new WildcardDialog(devTree))
 			{
-				// Returning true after an accepted wildcard dialog makes the caller leave the
-				// retry loop without showing the properties dialog.
+				// Returning false after an accepted wildcard dialog makes the caller run another
+				// pass for the chosen devices without showing the properties dialog now.
 				if (dlg.NeedsShow())
 				{
 					if (dlg.ShowDialog(SystemInstances.FrameForm) != DialogResult.OK)
@@ -425,7 +441,7 @@ namespace PELTELOR.ElreVia.Composer
 						mioErrors.Add(new Pair<Guid, string>(Guid.Empty, Strings.DevGen_Err_WildcardStop));
 						return false;
 					}
-					return true;
+					return false;
 				}
 			}
 
@@ -509,7 +525,7 @@ namespace PELTELOR.ElreVia.Composer
 							mioErrors.Add(new Pair<Guid, string>(devB.ModuleDeviceObj.Instance.MetaObject.ObjectGuid, string.Format(Strings.DevGen_Err_CouldNotAddToHidden_1, devB.Decl.DeviceID)));
 
 						//Ensure matching versions of toplevel and dependent module
-						else if (devRef != null && devHidden.MetaObject != null && devRef.MetaObject != null 
+						else if (devRef != null && devHidden != null && devHidden.MetaObject != null && devRef.MetaObject != null 
 							&& DGH.DevIdEq(devHidden.DeviceIdentification, devRef.DeviceIdentification))
 							if (!CloneInHiddenDevice(devRef, ref devHidden))
 								mioErrors.Add(new Pair<Guid, string>(devRef.MetaObject.ObjectGuid,
@@ -1168,6 +1184,8 @@ namespace PELTELOR.ElreVia.Composer
 			{
 				foreach (IGenDevDeviceObj genDevObj in scanMod.Devices.Values)
 				{
+					if (genDevObj.GetDevice(true) == null)
+						continue;
 					for (int connNr = -1; connNr < genDevObj.GetDevice(true).Connectors.Count; ++connNr)
 					{
 						IRequiredLibsList libs = null;
