@@ -622,6 +622,11 @@ namespace PELTELOR.ElreVia.Composer {
                 return false;
             }
 
+            // a location that is not a 'device.application' path matches no application
+            if (stLoc.Trim() == "" || new DPath(stLoc.Trim()).NumComponents != 2) {
+                return false;
+            }
+
             // If the location does not resolve, FindAppByPath returns Guid.Empty, which matches
             // only a gdApp of Guid.Empty.
             return (FindAppByPath(proj.Handle, stLoc) == gdApp);
