@@ -71,6 +71,7 @@ namespace PELTELOR.ElreVia.Composer
             // node.
             m_ttv.MultiSelect = false;
             // A double-click opens the settings, just like the config button does.
+            m_ttv.DoubleClick -= new EventHandler(m_btConfig_Click);
             m_ttv.DoubleClick += new EventHandler(m_btConfig_Click);
         }
 
