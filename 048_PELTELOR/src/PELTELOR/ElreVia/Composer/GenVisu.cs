@@ -1227,7 +1227,7 @@ namespace PELTELOR.ElreVia.Composer {
 					Rectangle reMin = VisuH.Rectangle(veMin);
 					// Picks the existing tab lying furthest down and right, so new tabs continue
 					// after the last one instead of overlapping the row.
-					if (reRun.Top>=reMin.Top && reRun.Left>=reMin.Left) {
+					if (reRun.Top>reMin.Top || (reRun.Top==reMin.Top && reRun.Left>=reMin.Left)) {
 						veMin = ve;
 					}
 				}
@@ -1788,7 +1788,6 @@ namespace PELTELOR.ElreVia.Composer {
 					// Geometriedaten ermitteln
 					IVisualObject voEmbedded = VisuH.FindVisu(vrEmbeddedVisu);
 					Size sz = voEmbedded.Size;
-					iMaxY = Math.Max(iMaxY, sz.Height);
 					
 					VisuEnumIsotropicType ty = VisuEnumIsotropicType.Fixed;
 					Rectangle re;
@@ -1818,6 +1817,7 @@ namespace PELTELOR.ElreVia.Composer {
 							iNextY += iMaxY + DIST;
 							iMaxY = 0;
 						}
+						iMaxY = Math.Max(iMaxY, sz.Height);
 						re = new Rectangle(iNextX, iNextY, sz.Width, sz.Height);
 						iNextX += 20 + sz.Width;
 					}
