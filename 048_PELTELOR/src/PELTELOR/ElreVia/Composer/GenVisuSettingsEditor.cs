@@ -619,8 +619,8 @@ namespace PELTELOR.ElreVia.Composer
             {
                 m_nProjMio = m_mio.MetaObject.ProjectHandle;
                 m_gdMio = m_mio.MetaObject.ObjectGuid;
+                m_um = SystemInstances.ObjectMgr.GetUndoManager(m_mio.MetaObject.ProjectHandle);
             }
-            m_um = SystemInstances.ObjectMgr.GetUndoManager(m_mio.MetaObject.ProjectHandle);
             if (mio.MetaData != null)
             {
                 m_DeclData = (ModuleVisuDecl)mio.MetaData.GetExtensionDecl(ModuleVisuDeclCreator.ID);
@@ -689,7 +689,7 @@ namespace PELTELOR.ElreVia.Composer
         {
             // An explicit per-instance value wins; otherwise the module declaration's default
             // applies, and false when there is no declaration.
-            return InstanceData.ToplevelTab ?? (m_DeclData != null ? m_DeclData.ToplevelTab : false);
+            return (InstanceData != null ? InstanceData.ToplevelTab : null) ?? (m_DeclData != null ? m_DeclData.ToplevelTab : false);
         }
 
         public void set_toplevel_tab(bool bToplevel)
