@@ -247,24 +247,20 @@ namespace PELTELOR.ElreVia.Composer {
 
         // tags: 0 - not visited, 1 - gray (visited), -1 - black (cycle), 2 - black (finished)
         private static void MarkCycles(Node ndRoot) {
-            Stack<Node> stack = new Stack<Node>();
             ndRoot.iTag = 1;
-            stack.Push(ndRoot);
-            while (stack.Count != 0) {
-                Node nd = stack.Pop();
-                nd.iTag = 2;
-                // for each edge (u,v)
-                foreach (Node ndV in nd.edges) {
-                    if (ndV.iTag == 1) {
-                        // (u,v) is a back edge: (u,v) is in a cycle
-                        // already visited: mark it as part of a cycle!
-                        ndV.iTag = -1;
-                    }
-                    else if (ndV.iTag == 0) {
-                        ndV.iTag = 1;
-                        stack.Push(ndV);
-                    }
+            // for each edge (u,v)
+            foreach (Node ndV in ndRoot.edges) {
+                if (ndV.iTag == 1) {
+                    // (u,v) is a back edge: (u,v) is in a cycle
+                    // already visited: mark it as part of a cycle!
+                    ndV.iTag = -1;
                 }
+                else if (ndV.iTag == 0) {
+                    MarkCycles(ndV);
+                }
+            }
+            if (ndRoot.iTag == 1) {
+                ndRoot.iTag = 2;
             }
         }
 
