@@ -166,14 +166,16 @@ namespace PELTELOR.ElreVia.Composer
 
 			foreach (IArrayDimension dim in m_ta.Dimensions)
 			{
-				// Bounds are printed from their expressions, e.g. "[0..9][1..3]" for a
+				// Bounds are printed from their expressions, e.g. "[0..9, 1..3]" for a
 				// two-dimensional array.
-				sb.AppendFormat( "[{0}..{1}]", dim.LowerBorder.ToString(), dim.UpperBorder.ToString() );
+				if (sb.Length > 0)
+					sb.Append( ", " );
+				sb.AppendFormat( "{0}..{1}", dim.LowerBorder.ToString(), dim.UpperBorder.ToString() );
 			}
 
 			// Example: "ARRAY[0..9] OF INT". The element type is qualified with the same project
 			// and application.
-			return string.Format( "ARRAY{0} OF {1}", sb.ToString(), Base.GetQualifiedName( nProj, gdApp ) );
+			return string.Format( "ARRAY[{0}] OF {1}", sb.ToString(), Base.GetQualifiedName( nProj, gdApp ) );
 		}
 
 		#endregion
