@@ -260,7 +260,7 @@ public static class MDeclAnalyzer {
         // This branch also catches a targeted section whose name was first used untargeted; the
         // stored targets list is null there, and returning here keeps the lines below from using
         // it.
-        if (dsyn != null || (ssyn != null && ssyn.Target == "")) {
+        if (dsyn != null || (ssyn != null && ssyn.Target == "") || dictSecTargets[e.Name] == null) {
           string st = string.Format(Strings.Err_Analyze_DuplicateEntry_1, e.Name);
           msgs.Add(new Msg(ELogSeverity.All, st, pos));
           return null;
