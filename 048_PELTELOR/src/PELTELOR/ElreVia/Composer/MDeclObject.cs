@@ -227,7 +227,7 @@ namespace PELTELOR.ElreVia.Composer
 				int offset = DeclText.GetLineStartOffset((int)iRow);
 				// The row is kept and only the column moves to the word start; lPos and iLen are
 				// updated so the caller receives the span it matched.
-				lPos = PositionHelper.CombinePosition(lPos, (short)iWordStart);
+				lPos = PositionHelper.CombinePosition(iRow, (short)iWordStart);
 				iLen = iWordEnd - iWordStart;
 				return stDef.Substring(iWordStart, iLen);
 			}
