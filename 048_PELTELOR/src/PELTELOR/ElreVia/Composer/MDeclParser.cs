@@ -7,6 +7,9 @@ namespace PELTELOR.ElreVia.Composer
 {
 	public class MDeclParser
 	{
+		// Comment that stood before the "[" of the modifiers parsed last; used when none follows them.
+		[ThreadStatic]
+		private static IMTokenComment s_commentBeforeModifiers;
 
 		#region - Interface -
 
@@ -120,6 +123,7 @@ namespace PELTELOR.ElreVia.Composer
 			if (PH.PeekTokenByType(args, EMTokenType.eTT_SEC) || PH.PeekOP(args, "["))
 			{
 				IMToken tFirstModifier;
+				s_commentBeforeModifiers = tokenComment.CommentBeforeCurrentToken;
 				IList<string> modifierNames = ParseModifiers(args, out tFirstModifier);
 				ISecSyn secN = ParseSecN(tokenComment, args, modifierNames, tFirstModifier, out tLast);
 
@@ -216,9 +220,9 @@ namespace PELTELOR.ElreVia.Composer
 
             string stSecName;
 			IMToken tSec;
-			// The comment has to be read before SEC is consumed; afterwards it would belong to the
-			// next token.
-			IMTokenComment commentBefore = tokenComment.CommentBeforeCurrentToken;
+			// The comment has to be read before SEC or its modifiers are consumed; afterwards it
+			// would belong to the next token.
+			IMTokenComment commentBefore = tokenComment.CommentBeforeCurrentToken ?? s_commentBeforeModifiers;
 			if (!PH.ParseKeyword(args, EMTokenType.eTT_SEC, out tSec)
 				|| !PH.ParseQId(args, Strings.Prs_Prod_SecName, out stSecName)
 				|| !ParseSecTarget(args, out string stSecTarget))
@@ -258,6 +262,7 @@ namespace PELTELOR.ElreVia.Composer
 				|| PH.PeekOP(args, "["))
 			{
 				IMToken tFirstModifier;
+				s_commentBeforeModifiers = tokenComment.CommentBeforeCurrentToken;
 				IList<string> modifierNames = ParseModifiers(args, out tFirstModifier);
 				
                 IEntrySyn entryN = ParseEntryN(tokenComment, args, modifierNames, tFirstModifier);
@@ -320,7 +325,7 @@ namespace PELTELOR.ElreVia.Composer
 		{
 			string stDefName;
 			IMTokenId tNameFirst, tNameLast;
-			IMTokenComment commentBefore = tokenComment.CommentBeforeCurrentToken;
+			IMTokenComment commentBefore = tokenComment.CommentBeforeCurrentToken ?? s_commentBeforeModifiers;
 			if (!PH.ParseQId(args, Strings.Prs_Prod_DefName, out stDefName, out tNameFirst, out tNameLast))
 			{
 				return null;
