@@ -276,13 +276,13 @@ namespace PELTELOR.ElreVia.Composer {
 				if ( secspec != null ) {
 					DPath pathEntry = new DPath( secspec.Name );
 					int i;
-					for ( i = 0 ; i < pathEntry.NumComponents ; i++ ) {
+					for ( i = 0 ; i < pathEntry.NumComponents && cur + i < path.NumComponents ; i++ ) {
 						if ( !GenH.StrEqCI( path[cur + i], pathEntry[i] ) ) break;
 					}
 					if ( i == pathEntry.NumComponents ) {
 						// The whole path is used up at this section, so it is the target.
 						// Otherwise the search goes on into its entries.
-						if ( cur == path.NumComponents - 1 ) { return secspec; }
+						if ( cur + i == path.NumComponents ) { return secspec; }
 						return FindSecByPath( path, cur + i, secspec.EntrySpecs );
 					}
 				}
