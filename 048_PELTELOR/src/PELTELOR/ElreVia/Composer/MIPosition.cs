@@ -20,8 +20,8 @@ namespace PELTELOR.ElreVia.Composer
 
 		public MIPosition(Guid gdSubeditor, uint uiEditorSpecific)
 		{
-			// Values of 2^28 or more are rejected.
-			if (uiEditorSpecific >= (1 << 28))
+			// Values of 2^24 or more are rejected.
+			if (uiEditorSpecific >= (1 << 24))
 				throw new ArgumentOutOfRangeException("uiEditorSpecific");
 			this.m_usEditorCRC = Get16BitChecksum(gdSubeditor);
 			this.m_uiEditorSpecific = uiEditorSpecific;
@@ -88,6 +88,8 @@ namespace PELTELOR.ElreVia.Composer
 
 		public bool Equals(MIPosition other)
 		{
+			if (ReferenceEquals(other, null))
+				return false;
 			return EditorCRC == other.EditorCRC && EditorSpecific == other.EditorSpecific;
 		}
 
@@ -117,12 +119,14 @@ namespace PELTELOR.ElreVia.Composer
 
 		public static bool operator ==(MIPosition pos1, MIPosition pos2)
 		{
+			if (ReferenceEquals(pos1, null))
+				return ReferenceEquals(pos2, null);
 			return pos1.Equals(pos2);
 		}
 
 		public static bool operator !=(MIPosition pos1, MIPosition pos2)
 		{
-			return !pos1.Equals(pos2);
+			return !(pos1 == pos2);
 		}
 
 		static ushort Get16BitChecksum(Guid gd)
