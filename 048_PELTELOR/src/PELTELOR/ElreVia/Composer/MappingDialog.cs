@@ -79,7 +79,8 @@ namespace PELTELOR.ElreVia.Composer
             s_bOneInstanceVisible = false;
             // s_timer is assigned only in OnLoad when a primary project exists, so it is null here
             // if OnLoad took the other path.
-            s_timer.Tick -= new EventHandler(OnTick);
+            if (s_timer != null)
+                s_timer.Tick -= new EventHandler(OnTick);
 
             SystemInstances.Engine.Projects.PrimaryProjectSwitched -= new PrimaryProjectSwitchedEventHandler(OnPrimaryProjectSwitched);
             IProject aPrj = Common.PrimaryProject();
@@ -194,7 +195,7 @@ namespace PELTELOR.ElreVia.Composer
 
             // RestoreBounds gives the normal-state size when maximized or minimized, so a
             // maximized window is not stored as the normal size.
-            UserOptions.ConfigWindowPosition = this.Location;
+            UserOptions.ConfigWindowPosition = this.WindowState == FormWindowState.Normal ? this.Location : this.RestoreBounds.Location;
             if (this.WindowState == FormWindowState.Normal)
             {
                 UserOptions.ConfigWindowSize = this.Size;
@@ -215,7 +216,8 @@ namespace PELTELOR.ElreVia.Composer
 
         private void OnTick(object sender, EventArgs e)
         {
-            _connection.DrawConnections();
+            if (_connection != null)
+                _connection.DrawConnections();
         }
 
         private void UpdateSelections()
