@@ -136,9 +136,9 @@ namespace PELTELOR.ElreVia.Composer
         return;
 
       m_bRightSel = true;
-      // The row is taken from the left tree even though e.Node belongs to the right tree. Since
-      // both trees are aligned row for row, the partner found is the node at that same row.
-      TreeTableViewNode partnerNode = m_ttvLeft.GetNodeAtRow(m_ttvLeft.GetRowOfNode(e.Node));
+      // The row is taken from the right tree, where e.Node belongs. Since both trees are
+      // aligned row for row, the partner found is the node at that same row.
+      TreeTableViewNode partnerNode = m_ttvLeft.GetNodeAtRow(m_ttvRight.GetRowOfNode(e.Node));
 
       // The Expanded test avoids expanding a partner that is already open. The left-side handler
       // does not make this test.
@@ -157,7 +157,7 @@ namespace PELTELOR.ElreVia.Composer
         return;
 
       m_bRightSel = true;
-      TreeTableViewNode partnerNode = m_ttvLeft.GetNodeAtRow(m_ttvLeft.GetRowOfNode(e.Node));
+      TreeTableViewNode partnerNode = m_ttvLeft.GetNodeAtRow(m_ttvRight.GetRowOfNode(e.Node));
 
       if (e.Action == TreeTableViewAction.Collapse && partnerNode.Expanded)
       {
@@ -179,7 +179,7 @@ namespace PELTELOR.ElreVia.Composer
 
       foreach (TreeTableViewNode node in m_ttvRight.SelectedNodes)
       {
-        TreeTableViewNode partnerNode = m_ttvLeft.GetNodeAtRow(m_ttvLeft.GetRowOfNode(node));
+        TreeTableViewNode partnerNode = m_ttvLeft.GetNodeAtRow(m_ttvRight.GetRowOfNode(node));
         partnerNode.Selected = true;
       }
 
@@ -472,10 +472,11 @@ namespace PELTELOR.ElreVia.Composer
 
     public void FillDataDict(IModuleDataElem data, ITreeTableNode node)
     {
+      int nListIndex = 0;
       for (int n = 0; n < node.ChildCount; n++)
       {
         // Children of dictionaries are keyed by the text in column 0. Children of lists are
-        // inserted at the child's row index n.
+        // appended in order after the entries already written.
         IDataElemNode childNode = node.GetChild(n) as IDataElemNode;
 
         if (data is IModuleDataDictW)
@@ -494,7 +495,7 @@ namespace PELTELOR.ElreVia.Composer
           IModuleDataElem child = CreateDataElemFromNode(childNode);
           if (child != null)
           {
-            (data as IModuleDataListW).Insert(n, child);
+            (data as IModuleDataListW).Insert(nListIndex++, child);
             FillDataDict(child, childNode);
           }
         }
@@ -750,11 +751,11 @@ namespace PELTELOR.ElreVia.Composer
         IDataElemNode currNode = child as IDataElemNode;
         if (currNode != null)
         {
-          // When an Addition's ancestor is already accepted, this return ends the whole loop. Any
-          // remaining nodes in the list are left untouched.
+          // When an Addition's ancestor is already accepted, this node is skipped. The
+          // remaining nodes in the list are still handled.
           if (!bNeedsState && currNode.DiffToCounter == DiffType.Addition && IsAdditionParentAccepted(currNode))
           {
-            return;
+            continue;
           }
           if (!bNeedsState && currNode.DiffToCounter == DiffType.Deletion)
           {
