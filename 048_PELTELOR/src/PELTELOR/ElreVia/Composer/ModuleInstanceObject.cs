@@ -625,13 +625,18 @@ namespace PELTELOR.ElreVia.Composer
             for (int extIdx = 0; extIdx < exts.Length; ++extIdx)
             {
                 IComposerExtension ext = exts[extIdx];
+                IModuleDataDict prefixDict = m_dataElems.Get(ext.ExtensionPrefix) as IModuleDataDict;
+                if (prefixDict == null)
+                {
+                    continue;
+                }
                 IModuleInstanceDataFactory[] facs = ext.InstanceDataFactories;
                 for (int facIdx = 0; facIdx < facs.Length; ++facIdx)
                 {
                     IModuleInstanceDataFactory fac = facs[facIdx];
-                    // Looks up by DataId at the root, while GetInstanceData stores the data under
-                    // the extension prefix dictionary.
-                    IModuleDataElem de = m_dataElems.Get(fac.DataId);
+                    // Looks up by DataId in the extension prefix dictionary, where GetInstanceData
+                    // stores the data.
+                    IModuleDataElem de = prefixDict.Get(fac.DataId);
                     if (de != null)
                     {
                         yield return fac.Create(Composer.DataElemFactory.Instance, de, OH.IsToModify(this));
