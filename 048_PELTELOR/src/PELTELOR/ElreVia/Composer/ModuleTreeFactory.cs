@@ -97,6 +97,7 @@ namespace PELTELOR.ElreVia.Composer {
       navi.FocusEnter += OnFocusEnter;
       s_createdViews.Add(new WeakReference(navi));
       ModuleDialog.Singleton.SetModel(ModuleDialogModel.Singleton);
+      ModuleDialogModel.Singleton.Accepted -= OnAddUpdateReference;
       ModuleDialogModel.Singleton.Accepted += OnAddUpdateReference;
       return navi;
     }
@@ -411,9 +412,10 @@ namespace PELTELOR.ElreVia.Composer {
           GetSelectedObj(navi, out mro, out mosParent, out nIndex);//reference
         }
         IUndoManager um = OH.GetUndoManager(navi.ProjectHandle);
-        // Removing the old reference and adding the new one form one undo step. An exception skips
-        // EndCompoundAction.
+        // Removing the old reference and adding the new one form one undo step. EndCompoundAction
+        // runs even when an exception is thrown.
         um.BeginCompoundAction("Reference Slot Update");
+        try {
         // When a reference is selected instead of a slot, it is removed first and its slot is
         // resolved again. For a multi-slot, the new reference takes the old one's index under the
         // instance.
@@ -435,7 +437,9 @@ namespace PELTELOR.ElreVia.Composer {
             Fun.Filter(nd => { Guid gd = nd.ObjectGuid; return gd.Equals(gdmro); },
                    navi.AllSVNodes));
         }
-        um.EndCompoundAction();
+        } finally {
+          um.EndCompoundAction();
+        }
       } catch(Exception e) {
         SystemInstances.Engine.MessageService.Error(e.Message);
       }
