@@ -110,9 +110,10 @@ namespace PELTELOR.ElreVia.Composer
         // gibt einen Icon zu Objekt zurück bzw. von Temaplate
         private static System.Drawing.Icon GetIcon(IMetaObjectStub mos)
         {
-            System.Drawing.Icon icon = SystemInstances.Engine.Frame.GetIconForObject(mos, false);
-            if (icon == null)
-                icon = SystemInstances.Engine.Frame.GetIconForObject(mos, true);
+            IFrame f = SystemInstances.Engine.Frame;
+            System.Drawing.Icon icon = f != null ? f.GetIconForObject(mos, false) : null;
+            if (icon == null && f != null)
+                icon = f.GetIconForObject(mos, true);
             if (icon == null)
                 icon = MiscHelpers.LoadIcon("Empty.ico");
             return icon;
