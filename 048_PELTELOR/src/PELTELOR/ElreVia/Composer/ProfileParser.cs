@@ -1358,11 +1358,9 @@ namespace PELTELOR.ElreVia.Composer
 
         public override String ToString()
         {
-            // Foldl1 needs at least one index, so an IndexAccess built from an empty "[]" group
-            // cannot be printed with this method.
+            // An IndexAccess built from an empty "[]" group prints as "[]".
             return Base + "["
-                   + Fun.Foldl1(Fun.Map<long, string>(l => l.ToString(), m_indices),
-                                (st1, st2) => st1 + ", " + st2)
+                   + string.Join(", ", m_indices.Select(l => l.ToString()).ToArray())
                    + "]";
         }
     }
