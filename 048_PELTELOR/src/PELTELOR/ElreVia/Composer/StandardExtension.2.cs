@@ -1823,7 +1823,7 @@ namespace PELTELOR.ElreVia.Composer
 
 
 			// if min or max is present it must be a numeric- or time-type
-			if((defMin != null || defMax != null)
+			if((defMin != null || defMax != null) && var != null
 				&& (!TypeH.IsNumeric(var.Type.LMMType.Class) && !TypeH.IsTime(var.Type.LMMType.Class)))
 			{
 				string stError = string.Format(Strings.StdExt_VarMinMaxOnlyNumeric);
@@ -1832,7 +1832,7 @@ namespace PELTELOR.ElreVia.Composer
 			}
 
 			// check defaults in limits
-			if(!bRes) return bRes;
+			if(!bRes || var == null) return bRes;
 			string stMsg = "";
 
 			// 1. make sure all values are given as IEC literals
