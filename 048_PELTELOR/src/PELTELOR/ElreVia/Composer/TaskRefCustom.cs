@@ -32,7 +32,7 @@ namespace PELTELOR.ElreVia.Composer
 
         public override int GetHashCode()
         {
-            return TaskName.GetHashCode();
+            return StringComparer.InvariantCultureIgnoreCase.GetHashCode(TaskName);
         }
         #endregion
 
