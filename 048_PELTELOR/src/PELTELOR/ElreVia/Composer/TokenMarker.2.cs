@@ -270,7 +270,7 @@ namespace PELTELOR.ElreVia.Composer
 						else if (spec is ISecSpec)
 						{
 							// Nested sections are inserted as an empty SEC...END_SEC block.
-							stDefs += stSpaces + '\t' + ST_SEC + spec.Name + "\n" + "\n" + ST_ENDSEC +
+							stDefs += stSpaces + '\t' + ST_SEC + " " + spec.Name + "\n" + "\n" + stSpaces + '\t' + ST_ENDSEC +
 								"\n";
 						}
 					}
