@@ -237,7 +237,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 
             if (bDirty)
             {
-                _model.RaiseChanged(new TreeTableModelEventArgs(this, nColumnIndex, this));
+                _model.RaiseChanged(this);
                 return;
             }
             // Columns other than value, comment, abort, jump and next line are read-only.
