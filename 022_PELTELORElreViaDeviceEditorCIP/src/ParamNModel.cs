@@ -59,7 +59,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                 this.UnderlyingModel.Sentinel.GetIndex(node));
             
             base.RaiseChanged(
-                new TreeTableModelEventArgs(node, nIndex, node));
+                new TreeTableModelEventArgs(node.Parent, nIndex, node));
         }
         public void RemoveNode(ParamNNode node)
         {
