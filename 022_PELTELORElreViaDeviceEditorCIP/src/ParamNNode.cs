@@ -173,8 +173,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
             if (bChanged == true)
             {
                 // Raised after every accepted write so the view redraws the row.
-                _model.RaiseChanged(
-                    new TreeTableModelEventArgs(this, nColumnIndex, this));
+                _model.RaiseChanged(this);
             }
             else
             {
