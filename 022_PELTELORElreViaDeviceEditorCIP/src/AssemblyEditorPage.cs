@@ -211,6 +211,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                 // Reload asks for the connector with false, while the editing paths and Save pass
                 // true.
                 IConnector connector = ConnectorEditorFrame.GetConnector( ConnectorId, false );
+                if ( connector == null )
+                    return;
 				IDeviceObject14 deviceObject = (IDeviceObject14) connector.GetDeviceObject();
 				ITypeList types = deviceObject.TypeDefinitions;
 
