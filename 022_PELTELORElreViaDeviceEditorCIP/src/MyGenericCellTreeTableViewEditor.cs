@@ -183,11 +183,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                                     double uiMin;
                                     // A bound or value that fails to parse becomes 0 and is
                                     // compared as 0.
-                                    double.TryParse(paramNode.ItemData.stMinimum, out uiMin);
+                                    double.TryParse(paramNode.ItemData.stMinimum, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out uiMin);
                                     double uiMax;
-                                    double.TryParse(paramNode.ItemData.stMaximum, out uiMax);
+                                    double.TryParse(paramNode.ItemData.stMaximum, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out uiMax);
                                     double iPara;
-                                    double.TryParse(v, out iPara);
+                                    double.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out iPara);
 
                                     if (iPara < uiMin || iPara > uiMax)
                                     {
