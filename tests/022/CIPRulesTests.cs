@@ -108,6 +108,34 @@ namespace Tests.P022
         }
 
         [Fact]
+        public void ANewParameterOfTheUpdatedDeviceTakesTheDefault()
+        {
+            var update = Create<IUpdateDeviceParametersFactory>("{9F5DB46E-3E49-467c-9895-4FA2E0FA6B1C}");
+            IParameterSet set = Read(_adapter).Connectors.Cast<IConnector>().Single().HostParameterSet;
+            Assert.False(update.MergeParameter(set, null, set.AddParameter(1, "New", AccessRight.ReadWrite, AccessRight.ReadWrite, ChannelType.None, "std:INT")));
+        }
+
+        [Fact]
+        public void EachAdapterWithTheSameIPAddressIsReportedOnceByEveryCheck()
+        {
+            AddDevice(_scanner, "Adapter2", "Adapter.devdesc.xml");
+            var check = new CheckENIPSettings();
+            check.CheckAndShowErrors(new[] { _scanner });
+            check.CheckAndShowErrors(new[] { _scanner });
+            Assert.Equal(2, SystemInstances.MessageStorage.GetMessages(ENIPMessageCategory.Instance).Length);
+            SystemInstances.MessageStorage.ClearMessages(ENIPMessageCategory.Instance);
+        }
+
+        [Fact]
+        public void AnEDSConnectionPathWithAPaddedSixteenBitInstanceIsRead()
+        {
+            // Instance 0x0096 in its padded form: 25 00 96 00.
+            var connection = new EthernetIPConnection();
+            Assert.True(connection.ParseConfigurationEPath("20 04 25 00 96 00 2C 64"));
+            Assert.Equal(new uint[] { 150, 100 }, connection.ConnectionPath.GetCIPObjects().Select(o => o.uiInstance));
+        }
+
+        [Fact]
         public void TheConnectionParametersCarryPriorityTypeAndSizeInTheirBits()
         {
             var connection = new EthernetIPConnection();
