@@ -412,6 +412,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 		/// </summary>
 		protected override void OnHandleCreated(EventArgs e)
 		{
+			base.OnHandleCreated(e);
 			if (_onldev != null)
 			{
 				_onldev.AfterDeviceLogin += new AfterDeviceLoginEventHandler(AfterDeviceLogin);	
