@@ -298,8 +298,8 @@ namespace PELTELOR.ElreVia.Composer
 		{
 			if (!(obj is GenDevStoredDevicePath))
 				return false;
-			// Two paths are equal when the hash codes of their text forms match.
-			return (GetHashCode() == (obj as GenDevStoredDevicePath).GetHashCode());
+			// Two paths are equal when their text forms match.
+			return (ToString() == (obj as GenDevStoredDevicePath).ToString());
 		}
 
 		/// <summary>
