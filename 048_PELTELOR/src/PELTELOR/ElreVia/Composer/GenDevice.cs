@@ -302,7 +302,7 @@ namespace PELTELOR.ElreVia.Composer
 		/// <param name="stored"></param>
 		public static void SetAllAutoInsertedDevices(IGenDevModuleObj modObj, GenDevStoredDevices stored, bool bHiddenAndTransient)
 		{
-			foreach (IGenDevDeviceObj device in modObj.Devices.Values)
+			foreach (IGenDevDeviceObj device in new List<IGenDevDeviceObj>(modObj.Devices.Values))
 			{
 				IDeviceObject deviceObj = device.GetDevice(bHiddenAndTransient);
 				if (device.AutoInserted && deviceObj != null && deviceObj.MetaObject != null)
@@ -705,7 +705,7 @@ namespace PELTELOR.ElreVia.Composer
 				// stops when none is added.
 				while (bWildcardDefined)
 				{
-					foreach (IGenDevDeviceObj genDevObj in scanMod.Devices.Values)
+					foreach (IGenDevDeviceObj genDevObj in new List<IGenDevDeviceObj>(scanMod.Devices.Values))
 					{
 						++deviceCount;
 						if (genIODem.DemandDecl.ParentID == null || GenH.StrEqCI(genDevObj.Decl.DeviceID, genIODem.DemandDecl.ParentID))
@@ -891,7 +891,7 @@ namespace PELTELOR.ElreVia.Composer
 			//scan modules to find parameter or fail-exit
 			while (scanMod != null)
 			{
-				foreach (IGenDevDeviceObj genDevObj in scanMod.Devices.Values)
+				foreach (IGenDevDeviceObj genDevObj in new List<IGenDevDeviceObj>(scanMod.Devices.Values))
 				{
 					// Wildcards do not offer IOs.
 					if (genDevObj is IGenDevWildcardObj) // Wildcards do not offer IOs
@@ -1182,7 +1182,7 @@ namespace PELTELOR.ElreVia.Composer
 		{
 			for (IGenDevModuleObj scanMod = currentDevObj; scanMod != null; scanMod = scanMod.Parent)
 			{
-				foreach (IGenDevDeviceObj genDevObj in scanMod.Devices.Values)
+				foreach (IGenDevDeviceObj genDevObj in new List<IGenDevDeviceObj>(scanMod.Devices.Values))
 				{
 					if (genDevObj.GetDevice(true) == null)
 						continue;
