@@ -275,7 +275,7 @@ namespace PELTELOR.ElreVia.Composer
 			// direct parent.
 			while(curMod != null)
 			{
-				foreach(IGenDevDeviceObj curChild in curMod.Devices.Values)
+				foreach(IGenDevDeviceObj curChild in new List<IGenDevDeviceObj>(curMod.Devices.Values))
 				{
 					// Skips genDev itself and devices that have no resolved device yet.
 					if(curChild.GetDevice(true) != null && genDev != curChild)
