@@ -729,7 +729,7 @@ namespace PELTELOR.ElreVia.Composer
 
       while (null != tplMdo)
       {
-        foreach (IGenDevDeviceObj gdoTry in tplMdo.Devices.Values)
+        foreach (IGenDevDeviceObj gdoTry in new System.Collections.Generic.List<IGenDevDeviceObj>(tplMdo.Devices.Values))
         {
           if (gdo != gdoTry)
           {
