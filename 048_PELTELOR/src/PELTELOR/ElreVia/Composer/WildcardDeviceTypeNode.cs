@@ -141,7 +141,7 @@ namespace PELTELOR.ElreVia.Composer
 
       while (gdmo_parent != null)
       {
-        foreach (IGenDevDeviceObj gdo_device in gdmo_parent.Devices.Values)
+        foreach (IGenDevDeviceObj gdo_device in new List<IGenDevDeviceObj>(gdmo_parent.Devices.Values))
         {
           if (gdo != gdo_device)
           {
