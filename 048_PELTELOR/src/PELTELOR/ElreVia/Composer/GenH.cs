@@ -645,6 +645,7 @@ namespace PELTELOR.ElreVia.Composer {
             // we need a project, and 'location' has to be meaningful
             return (proj != null)
                    && stLoc.Trim() != ""
+                   && new DPath(stLoc.Trim()).NumComponents == 2
                    && (GenH.FindAppByPath(proj.Handle, stLoc) != Guid.Empty);
         }
 
