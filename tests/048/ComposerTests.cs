@@ -38,6 +38,16 @@ namespace Tests.P048
         }
 
         [Fact]
+        public void AModuleDataDictionaryReadBackFindsItsKeysInAnyCase()
+        {
+            var dict = (DataDict)DataElemFactory.Instance.CreateDict();
+            dict.Set("Target", DataElemFactory.Instance.CreateItem(5));
+
+            var read = Tests.P034.ApplicationObjectTests.SaveAndReadBack(dict);
+            Assert.Equal(5, ((IModuleDataItem)read.Get("target")).Value);
+        }
+
+        [Fact]
         public void AModuleCommandIsFoundByItsBatchWordsAndNeedsTheFrame()
         {
             SystemInstances.Engine.Initialize();
