@@ -70,6 +70,33 @@ namespace Tests.P034
         }
 
         [Fact]
+        public void AnApplicationSharingPortsWithTwoOthersIsToldOfEachPort()
+        {
+            Guid a = Add(_plcLogic, "A", "{ECADC42E-716E-4ff3-A93C-0CD143F9743F}");
+            Guid b = Add(_plcLogic, "B", "{ECADC42E-716E-4ff3-A93C-0CD143F9743F}");
+            Guid c = Add(_plcLogic, "C", "{ECADC42E-716E-4ff3-A93C-0CD143F9743F}");
+            AddNetVarList(a, "1300");
+            AddNetVarList(a, "1400");
+            AddNetVarList(b, "1300");
+            AddNetVarList(c, "1400");
+
+            string model = Read<ApplicationObject>(a).GetLanguageModel();
+            Assert.Contains(NetVarLanguageModel.GetMessageGuidPragma(a) + "\r\n{error 'Id already used in another task: Port, 1300'}", model);
+            Assert.Contains(NetVarLanguageModel.GetMessageGuidPragma(a) + "\r\n{error 'Id already used in another task: Port, 1400'}", model);
+        }
+
+        void AddNetVarList(Guid app, string stPort)
+        {
+            IMetaObject mo = _om.GetObjectToModify(_project.Handle, Add(app, "GVL" + stPort, "{ffbfa93a-b94d-45fc-a329-229860183b1d}"));
+            var gvl = (IGVLObject2)mo.Object;
+            var properties = (NetVarProperties)gvl.CreateNetVarProperties();
+            properties.ProtocolName = "UDP";
+            properties.SetParameterValue("Port", stPort);
+            gvl.NetVarProperties = properties;
+            _om.SetObject(mo, true);
+        }
+
+        [Fact]
         public void ANestedApplicationIsNamedAfterItsParent()
         {
             Guid app = Add(_plcLogic, "App", "{ECADC42E-716E-4ff3-A93C-0CD143F9743F}");
