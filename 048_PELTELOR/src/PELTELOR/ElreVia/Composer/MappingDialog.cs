@@ -595,11 +595,11 @@ namespace PELTELOR.ElreVia.Composer
 
             // Ctrl+Z and Ctrl+Y are handled here in the tree, not by a menu; the CanUndo and
             // CanRedo checks keep an empty stack from being touched.
-            if (e.Control && e.KeyCode == Keys.Z && _undoManager.CanUndo)
+            if (e.Control && e.KeyCode == Keys.Z && _undoManager != null && _undoManager.CanUndo)
             {
                 _undoManager.Undo();
             }
-            if (e.Control && e.KeyCode == Keys.Y && _undoManager.CanRedo)
+            if (e.Control && e.KeyCode == Keys.Y && _undoManager != null && _undoManager.CanRedo)
             {
                 _undoManager.Redo();
             }
@@ -625,11 +625,11 @@ namespace PELTELOR.ElreVia.Composer
                 }
             }
 
-            if (e.Control && e.KeyCode == Keys.Z && _undoManager.CanUndo)
+            if (e.Control && e.KeyCode == Keys.Z && _undoManager != null && _undoManager.CanUndo)
             {
                 _undoManager.Undo();
             }
-            if (e.Control && e.KeyCode == Keys.Y && _undoManager.CanRedo)
+            if (e.Control && e.KeyCode == Keys.Y && _undoManager != null && _undoManager.CanRedo)
             {
                 _undoManager.Redo();
             }
