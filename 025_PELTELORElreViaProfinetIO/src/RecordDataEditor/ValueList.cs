@@ -55,7 +55,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor {
 
         //-----------------------------------------------------------------------------------
         internal static ValueList<T> Create(string stValueList, TypeCode typeCode) {
-            return Create(stValueList, delegate(string txt) { return (T)Convert.ChangeType(txt, typeCode); });
+            return Create(stValueList, delegate(string txt) { return (T)Convert.ChangeType(txt, typeCode, System.Globalization.CultureInfo.InvariantCulture); });
         }
         //-----------------------------------------------------------------------------------
         internal static ValueList<T> Create(string stValueList, Converter<string, T> converter) {
