@@ -60,6 +60,13 @@ namespace Tests.P025
         }
 
         [Fact]
+        public void ADateIsEncodedWithItsDayOfTheWeekFromMondayOneToSundaySeven()
+        {
+            // Wednesday, 3 January 2024: day 3 of the week in the top three bits, the 3rd in the low five.
+            Assert.Equal((3 << 5) + 3, PELTELOR.ElreVia.ProfinetIO.RecordDataEditor.ValueEncoder.EncodeDate(new DateTime(2024, 1, 3))[4]);
+        }
+
+        [Fact]
         public void TheConverterMakesADeviceDescriptionOfEachAccessPoint()
         {
             var factory = (IDeviceDescriptionConverterFactory)ComponentManager.Singleton.CreateInstance(new Guid("{6066AEF4-F19A-41ac-A249-721BDAE32D40}"));

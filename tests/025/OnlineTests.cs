@@ -238,6 +238,15 @@ namespace Tests.P025
         }
 
         [Fact]
+        public void ARecordReadThatCannotBeSentReportsItsFailure()
+        {
+            // A service that names no controller sends nothing.
+            var results = new List<RecordDataReadResult>();
+            Assert.False(new RecordDataReadService(new ProfinetServices()).ReadRecordData(new RecordDataReadCommand { Slot = 1, Subslot = 1, Index = 0x10 }, results.Add));
+            Assert.True(results.Single().error);
+        }
+
+        [Fact]
         public void TheStationsAlarmsAreReadAndAcknowledged()
         {
             _station.Alarms.Add(new SimulatedProfinetStation.Alarm { Time = new DateTime(2024, 1, 1), Slot = 1, Subslot = 1, AlarmType = 1, Specifier = 0x0801, UserStructIdentifier = 0x8000, Data = new byte[] { 1, 2 } });

@@ -58,6 +58,16 @@ namespace Tests.P025
             Assert.Equal(new long[] { 0, 2 }, positions(config.slaveDevices[2]));
         }
 
+        [Fact]
+        public void AnAddedSlaveGetsAFreeAddressOfAControllersRangeThatCrossesAnOctet()
+        {
+            var master = new MasterConfig { FirstIPAddress = new byte[] { 10, 0, 0, 200 }, LastIPAddress = new byte[] { 10, 0, 1, 100 } };
+            var slaves = new List<SlaveConfig> { new SlaveConfig { guid = Guid.NewGuid(), slaveCom = new SlaveIdentification { IPAddress = new byte[] { 10, 0, 0, 200 } } } };
+            byte[] ip;
+            Assert.True(new ConfigManager(null).TryGetUnusedIP(master, slaves, Guid.NewGuid(), out ip));
+            Assert.Equal(new byte[] { 10, 0, 0, 201 }, ip);
+        }
+
         [Theory]
         [InlineData("io-device 1", "io_device_1")]
         [InlineData("12 Axis-A", "_12_Axis_A")]
