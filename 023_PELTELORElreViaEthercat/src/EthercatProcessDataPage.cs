@@ -829,6 +829,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 }
                 catch
                 {
+                    _bReloadActive = false;
                 }
             }
         }
