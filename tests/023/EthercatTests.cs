@@ -219,5 +219,25 @@ namespace Tests.P023
             Assert.Equal("[  5|005|x ]", new PrintFImplementation("[%3d|%03d|%-2s]").Printf(5, 5, "x"));
             Assert.Equal("missing %d", new PrintFImplementation("missing %d").Printf());
         }
+
+        [Fact]
+        public void ADiagnosisMessageReadsTheParameterAfterAnAsciiText()
+        {
+            // No text id, two parameters from offset 16: ASCII of 3 bytes "abc", then USINT 7.
+            byte[] byCoeData = new byte[16].Concat(new byte[] { 0x03, 0x20, (byte)'a', (byte)'b', (byte)'c', 0x05, 0x00, 7 }).ToArray();
+            byCoeData[5] = 2;
+            Assert.Equal("abc 7 ", new XMLFileHelper(Read(_slave)).CreateDiagMessage(byCoeData, null));
+        }
+
+        [Fact]
+        public void AnESIWhosePdoEntryHasADTTypeButNoDictionaryIsConverted()
+        {
+            var converter = Create<IDeviceDescriptionConverterFactory>("{" + TypeGuidAttribute.FromType(typeof(EthercatDeviceDescriptionConverterFactory)).Guid + "}").Create();
+            string stFile = Path.Combine(_folder, "DT.xml");
+            File.WriteAllText(stFile, File.ReadAllText(Path.Combine(DataFolder, "IOTerminal.xml")).Replace("<DataType>BOOL</DataType>", "<DataType>DT0001</DataType>"));
+            using (Stream stream = File.OpenRead(stFile))
+                Assert.True(converter.Import(stream, stFile));
+            Assert.Equal(1, converter.DeviceDescriptionCount);
+        }
     }
 }
