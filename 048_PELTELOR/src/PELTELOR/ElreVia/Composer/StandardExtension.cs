@@ -1689,7 +1689,7 @@ namespace PELTELOR.ElreVia.Composer
             }
             // Min and Max are only allowed for numeric or time types. The error points at Min when
             // both are given.
-            if (defMax != null || defMin != null)
+            if ((defMax != null || defMin != null) && vInputBase != null)
             {
                 if (!TypeH.IsNumeric(vInputBase.Type.LMMType.Class) && !TypeH.IsTime(vInputBase.Type.LMMType.Class))
                 {
@@ -1700,7 +1700,7 @@ namespace PELTELOR.ElreVia.Composer
             }
             // Returning here keeps the IEC conversions below from running on values already found
             // invalid.
-            if (!bOk)
+            if (!bOk || vInputBase == null)
             {
                 return bOk;
             }
