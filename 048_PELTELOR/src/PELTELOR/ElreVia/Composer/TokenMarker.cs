@@ -307,7 +307,7 @@ namespace PELTELOR.ElreVia.Composer
 						if (entry is IDefSpec)
 							stCommit += stIndent + "\t" + entry.Name + " := \n";
 						else if (entry is ISecSpec)
-							stCommit += stIndent + "\t" + ST_SEC + entry.Name + "\n\n" + ST_ENDSEC + "\n";
+							stCommit += stIndent + "\t" + ST_SEC + " " + entry.Name + "\n\n" + stIndent + "\t" + ST_ENDSEC + "\n";
 					}
 				}
 	
