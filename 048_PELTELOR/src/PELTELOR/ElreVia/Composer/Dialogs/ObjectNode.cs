@@ -129,10 +129,11 @@ namespace PELTELOR.ElreVia.Composer.Dialogs
 		/// </summary>
 		private static Icon GetIcon(IMetaObjectStub mos)
 		{
-			Icon icon = SystemInstances.Engine.Frame.GetIconForObject(mos, false);
-			if (icon == null)
+			IFrame frame = SystemInstances.Engine.Frame;
+			Icon icon = frame != null ? frame.GetIconForObject(mos, false) : null;
+			if (icon == null && frame != null)
 			{
-				icon = SystemInstances.Engine.Frame.GetIconForObject(mos, true);
+				icon = frame.GetIconForObject(mos, true);
 			}
 			if (icon == null)
 			{
