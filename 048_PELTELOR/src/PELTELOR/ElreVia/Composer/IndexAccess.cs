@@ -58,7 +58,7 @@ namespace PELTELOR.ElreVia.Composer
         {
             // Indices are joined with ", " inside brackets, e.g. base "b" with indices {1, 2}
             // gives "b[1, 2]".
-            return Base + @"[" + Fun.Foldl1(Fun.Map((long l) => l.ToString(), m_indices), (st1, st2) => st1 + ", " + st2) + "]";
+            return Base + @"[" + string.Join(", ", m_indices.ConvertAll(l => l.ToString()).ToArray()) + "]";
         }
 
         #endregion
