@@ -140,7 +140,7 @@ namespace PELTELOR.ElreVia.Composer.Dialogs
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             base.OnFormClosed(e);
-            Composer.Properties.Settings.Default.ConfigWindowPosition = this.Location;
+            Composer.Properties.Settings.Default.ConfigWindowPosition = this.WindowState == FormWindowState.Normal ? this.Location : this.RestoreBounds.Location;
             // When maximized, RestoreBounds supplies the normal size, so the next OnLoad does not
             // open at maximized dimensions.
             if (this.WindowState == FormWindowState.Normal)
