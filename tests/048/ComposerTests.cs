@@ -48,6 +48,15 @@ namespace Tests.P048
         }
 
         [Fact]
+        public void TheInstanceDataOfAModuleInstanceIsEnumeratedForTheModuleUpdate()
+        {
+            SystemInstances.Engine.Initialize();
+            var instance = new ModuleInstanceObject();
+            instance.GetInstanceData(StandardExtension.SPrefix, PersistenceInstanceDataFactory.SDataId);
+            Assert.IsType<PersistenceInstanceData>(Assert.Single(instance.EnumInstanceData()));
+        }
+
+        [Fact]
         public void AModuleCommandIsFoundByItsBatchWordsAndNeedsTheFrame()
         {
             SystemInstances.Engine.Initialize();
