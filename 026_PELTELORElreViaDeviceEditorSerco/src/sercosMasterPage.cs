@@ -141,8 +141,8 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 				if (parameter.GetAccessRight(false) == AccessRight.readWrite && !string.IsNullOrEmpty(parameter.Value))
 				{
 					_numIPMaxTransmission.Enabled = true;
-					UInt64.TryParse(parameter.Value, out iValue);
-					_numIPMaxTransmission.Value = (Decimal)iValue;
+					if (UInt64.TryParse(parameter.Value, out iValue))
+						_numIPMaxTransmission.Value = (Decimal)iValue;
 				}
 				else
 				{
