@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
@@ -251,6 +253,78 @@ namespace Tests.P024
             helper.SavePGsToConfig(Connector((IDeviceObject)meta.Object, J1939Constants.DEVICE_TYPE), new UniqueVariableCreator(null));
             SystemInstances.ObjectMgr.SetObject(meta, true, null);
             Assert.Single(new J1939Notification().CheckDoublePGs(_project.Handle));
+        }
+
+        /// <summary>
+        /// The group of this PGN from the database, with its signals; changed by the caller,
+        /// saved to the ECU's parameters and loaded back.
+        /// </summary>
+        ConfigParameterGroup SaveAndLoad(uint uiPGN, Action<ConfigParameterGroup> change)
+        {
+            IPGDAO pgs = DAOFactory.getDAOFactory(DAOFactory.SQLITE, Path.Combine(_folder, "J1939", "Engines.db")).GetPgDAO();
+            ParameterGroup pg = pgs.FindPGByPGN(uiPGN);
+            pgs.LoadSignalRelations(pg);
+            pgs.Close();
+            var helper = new J1939PGConfigHelper(true);
+            helper.PgList.Add(new ConfigParameterGroup(true, pg));
+            change(helper.PgList[0]);
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _ecu);
+            helper.SavePGsToConfig(Connector((IDeviceObject)meta.Object, J1939Constants.DEVICE_TYPE), new UniqueVariableCreator(null));
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
+            var loaded = new J1939PGConfigHelper(true);
+            loaded.LoadPGsFromConfig(Connector(Read(_ecu), J1939Constants.DEVICE_TYPE));
+            return loaded.PgList.Single();
+        }
+
+        [Fact]
+        public void MinAndMaxOfASignalReadBackTheSameUnderACultureWithADecimalComma()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                ConfigSignal speed = SaveAndLoad(65265, group => { }).SignalList.Single();
+                Assert.Equal(250.996, speed.dMax);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void ASignalConvertedWithAVerySmallScalingIsSavedAsLREAL()
+        {
+            ConfigSignal speed = SaveAndLoad(61444, group =>
+            {
+                group.SignalList[1].bEnableConversion = true;
+                group.SignalList[1].dScaling = 0.00001;
+            }).SignalList[1];
+            Assert.Equal(0.00001, speed.dScaling);
+            Assert.Equal("std:LREAL", speed.IOChannelDataType);
+        }
+
+        [Fact]
+        public void AGroupWithoutDescriptionInTheDatabaseIsLeftOutOfTheSearch()
+        {
+            string stPath = Path.Combine(_folder, "J1939", "Engines.db");
+            using (var connection = new SQLiteConnection("Data Source=" + stPath))
+            {
+                connection.Open();
+                Execute(connection, "INSERT INTO PG VALUES (@0, @1, NULL, @2, @3)", 65262, "ET1", 8, 6);
+            }
+            IPGDAO pgs = DAOFactory.getDAOFactory(DAOFactory.SQLITE, stPath).GetPgDAO();
+            try
+            {
+                // What the Add Group dialog's search does.
+                List<ParameterGroup> found = pgs.GetAllPGs();
+                pgs.LoadSignalRelations(found);
+                Assert.Equal(new uint[] { 61444, 65265 }, found.Select(pg => pg.uiPGN).OrderBy(n => n));
+            }
+            finally
+            {
+                pgs.Close();
+            }
         }
 
         [Fact]
