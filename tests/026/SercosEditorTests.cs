@@ -103,6 +103,18 @@ namespace Tests.P026
         }
 
         [Fact]
+        public void ASlaveAddedWithAnotherStartAddressGetsAFreeOneNotTheFirstSlaves()
+        {
+            // A description whose slave starts at address 3, while the first slave holds 1.
+            var doc = new System.Xml.XmlDocument();
+            doc.Load(Path.Combine(_folder, "Slave.devdesc.xml"));
+            doc.SelectSingleNode("//*[local-name()='Parameter'][@ParameterId='" + Sercos3Constants.SERCOS_SLAVESERCOSADDRESS + "']/*[local-name()='Default']").InnerText = "3";
+            doc.Save(Path.Combine(_folder, "Slave3.devdesc.xml"));
+            Guid second = SystemInstances.ObjectMgr.AddObject(_project.Handle, _master, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(_folder, "Slave3.devdesc.xml")), "Slave2", -1);
+            Assert.Equal(new[] { "1", "2" }, new[] { _slave, second }.Select(g => Address(g, Sercos3Constants.SERCOS_SLAVESERCOSADDRESS)));
+        }
+
+        [Fact]
         public void AnUpdateOfTheSlaveKeepsItsAddressesAndRecountsItsStartupParameters()
         {
             // The slave's description in the device repository, which the update reads.
