@@ -597,6 +597,7 @@ namespace PELTELOR.ElreVia.Ethercat
 							coeCommand.bySDOCommand = ETCCoERequestResponse.ETCCoESDOCommands.SDOREAD;
 							coeCommand.uiIndex = (ushort)0x100A;
 							coeCommand.bySubIndex = 0;
+							coeCommand.uiPacketOffset = 0;
 							if( !_services.SendETCService( ETCOnlineServiceType.SDO, coeCommand, new EtcWriterCallback(CoeWriter), new EtcReaderCallback(CoeReader), CoEServiceFinished ) )
 							{
 								_bError = true;
@@ -1347,6 +1348,7 @@ namespace PELTELOR.ElreVia.Ethercat
 				}
 				catch
 				{
+					_liDownData.Clear();
 				}
 				finally
 				{
