@@ -1,13 +1,18 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Online.GwClient;
+using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceEditorEthercat;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Ethercat;
+using PELTELOR.ElreVia.Ethercat.EditorPages;
 using Xunit;
 
 namespace Tests.P023
@@ -129,6 +134,36 @@ namespace Tests.P023
         {
             _services.SetOpMode(null, Slave, EtcOpModes.SAVEOP);
             Assert.Equal(EtcOpModes.SAVEOP, _device.OpMode);
+        }
+
+        [Fact]
+        public void ADiagnosisMessageWithoutParametersIsShownInTheHistory()
+        {
+            // Subindex 0: the highest subindex; 1: one message; 2: the newest at 6, a code and a
+            // zero time stamp in 16 bytes, no parameters.
+            byte[][] header = { new byte[] { 6 }, new byte[] { 1 }, new byte[] { 6 }, new byte[] { 0 } };
+            for (byte i = 0; i < header.Length; i++)
+                _device.Objects[SimulatedEthercatSlave.ObjectKey(0x10F3, i)] = header[i];
+            _device.Objects[SimulatedEthercatSlave.ObjectKey(0x10F3, 6)] = BitConverter.GetBytes(0x8001u).Concat(new byte[12]).ToArray();
+            var frame = new Frame();
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                frame.Show();
+                var view = (DeviceEditorView)frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, _slave), Guid.Empty, null);
+                Application.DoEvents();
+                var editor = (EthercatSlaveConnectorEditor)view.ConnectorEditors.Single();
+                var page = new EtherCATDiagHistoryPage { Editor = editor, ConnectorEditorFrame = view, ConnectorId = editor.ConnectorId };
+                page.Reload();
+                typeof(EtherCATDiagHistoryPage).GetMethod("UpdateHistory", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, null);
+                var nodes = (System.Collections.ICollection)typeof(EtherCATDiagHistoryPage).GetField("_liNodes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+                Assert.Equal(1, nodes.Count);
+            }
+            finally
+            {
+                SystemInstances.Engine.Frame = null;
+                frame.Dispose();
+            }
         }
     }
 }
