@@ -239,5 +239,24 @@ namespace Tests.P023
                 Assert.True(converter.Import(stream, stFile));
             Assert.Equal(1, converter.DeviceDescriptionCount);
         }
+
+        [Fact]
+        public void ADividingSync1FactorDividesTheSync0Cycle()
+        {
+            // Sync0 runs at twice the master cycle of 1000 and sync1 at half of sync0, as the
+            // description converter writes the factors.
+            Func<int, string, string, string> parameter = (nId, stType, stDefault) =>
+                "<Parameter ParameterId=\"" + nId + "\" type=\"" + stType + "\"><Default>" + stDefault + "</Default><Name>P" + nId + "</Name></Parameter>";
+            var slave = GenericDeviceObject.FromDescriptionText(
+                "<DeviceDescription><Device><DeviceIdentification><Type>65</Type><Id>DC</Id><Version>1.0.0.0</Version></DeviceIdentification>" +
+                "<DeviceInfo><Name>DC</Name></DeviceInfo><Connector connectorId=\"1\" moduleType=\"65\" role=\"Child\" interface=\"Common.Ethercat\"><HostParameterSet>" +
+                parameter(ETCConstants.ETC_DC_SYNC0CYCLETIME, "std:DWORD", "0") + parameter(ETCConstants.ETC_DC_SYNC0CYCLEFACTOR, "std:STRING", "'x 2'") +
+                parameter(ETCConstants.ETC_DC_SYNC1CYCLETIME, "std:DWORD", "0") + parameter(ETCConstants.ETC_DC_SYNC1CYCLEFACTOR, "std:STRING", "'/ 2'") +
+                "</HostParameterSet></Connector></Device></DeviceDescription>", _folder);
+            IConnector connector = Connector(slave);
+            ETCHelper.UpdateSlaveData(connector, 1000);
+            Assert.Equal("2000", connector.HostParameterSet.GetParameter(ETCConstants.ETC_DC_SYNC0CYCLETIME).Value);
+            Assert.Equal("1000", connector.HostParameterSet.GetParameter(ETCConstants.ETC_DC_SYNC1CYCLETIME).Value);
+        }
     }
 }
