@@ -1795,9 +1795,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 				_iProjectHandle = -1;
 				_bUndoActive = false;
 			}
-			_undoMgr.AfterEndCompoundAction -= new EventHandler(_undoMgr_AfterEndCompoundAction);
-			_undoMgr.ActionUndone -= new UndoEventHandler(_undoMgr_ActionUndone);
-			_undoMgr.ActionRedone -= new UndoEventHandler(_undoMgr_ActionRedone);
+			if (_undoMgr != null)
+			{
+				_undoMgr.AfterEndCompoundAction -= new EventHandler(_undoMgr_AfterEndCompoundAction);
+				_undoMgr.ActionUndone -= new UndoEventHandler(_undoMgr_ActionUndone);
+				_undoMgr.ActionRedone -= new UndoEventHandler(_undoMgr_ActionRedone);
+			}
 			_bChangeActive = false;
 		}
 		#endregion
