@@ -868,7 +868,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 // The compound action is closed on every path, including exceptions, whenever it
                 // was opened above. Note that it is also closed when _guidList was empty and none
                 // was opened.
-                if (!bInUndoRedoLocal)
+                if (!bInUndoRedoLocal && _undoMgr != null)
                     _undoMgr.EndCompoundAction();
             }
             // The pending list is cleared only when the run was marked active. A direct call from
@@ -879,8 +879,11 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 _bUndoActive = false;
             }
 
-            _undoMgr.ActionUndone -= new UndoEventHandler(_undoMgr_ActionUndone);
-            _undoMgr.ActionRedone -= new UndoEventHandler(_undoMgr_ActionRedone);
+            if (_undoMgr != null)
+            {
+                _undoMgr.ActionUndone -= new UndoEventHandler(_undoMgr_ActionUndone);
+                _undoMgr.ActionRedone -= new UndoEventHandler(_undoMgr_ActionRedone);
+            }
         }
 
         // this function checks if the slave is just a clone to see if connections needs to be set
