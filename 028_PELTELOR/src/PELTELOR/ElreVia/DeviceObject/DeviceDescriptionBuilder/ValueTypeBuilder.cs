@@ -117,7 +117,7 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 				valueBuilder.Value.AppendChild(element._xmlElement);
 			}
 			
-			return element;
+			return element._xmlElement != null ? element : null;
 		}
 
 		public static ElementValue CreateElementValue(ValueTypeBuilder valueBuilder, string stName, string stValue)
