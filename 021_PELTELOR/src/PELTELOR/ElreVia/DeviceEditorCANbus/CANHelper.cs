@@ -1088,9 +1088,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             {
               foreach (IConnector2 conn in managerdevice.Connectors)
               {
-                // Each connector's driver info is cast to IDriverInfo3 directly; a connector
-                // without it throws.
-                if (((IDriverInfo3)conn.DriverInfo).DeviceScanSupported && !conn.IsExplicit)
+                // A connector whose driver info is not IDriverInfo3 does not report device scan
+                // support here.
+                if (conn.DriverInfo is IDriverInfo3 && ((IDriverInfo3)conn.DriverInfo).DeviceScanSupported && !conn.IsExplicit)
                   return true;
               }
             }
