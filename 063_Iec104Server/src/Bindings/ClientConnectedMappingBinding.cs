@@ -157,7 +157,8 @@ namespace Iec104.Server.Bindings
         /// <returns>A hash code for this instance.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // The hash comes from compared value fields, so equal bindings give equal hashes.
+            return Index.GetHashCode() ^ ObjectType.GetHashCode() ^ ObjectAddress.GetHashCode();
         }
 
         /// <summary>
