@@ -257,9 +257,8 @@ namespace Iec104.Client.Bindings
 
         public override int GetHashCode()
         {
-            // The hash stays based on identity, so two equal entries may still give different
-            // hashes in hashed collections.
-            return base.GetHashCode();
+            // The hash comes from compared value fields, so equal entries give equal hashes.
+            return this.Index.GetHashCode() ^ this.ObjectType.GetHashCode() ^ this.ObjectAddress.GetHashCode();
         }
     }
 }
