@@ -856,9 +856,15 @@ namespace PELTELOR.ElreVia.PackageManagerCLI
                 // file, or content ending in "CONTINUE", lets the operation go on.
                 if (File.Exists(s_cancelFile))
                 {
-                    if (File.ReadAllText(s_cancelFile) == "CANCEL")
+                    try
                     {
-                        return true;
+                        if (File.ReadAllText(s_cancelFile) == "CANCEL")
+                        {
+                            return true;
+                        }
+                    }
+                    catch (IOException)
+                    {
                     }
                 }
 
