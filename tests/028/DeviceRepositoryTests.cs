@@ -286,6 +286,24 @@ namespace Tests.P028
         }
 
         [Fact]
+        public void TheCatalogueFilledAgainShowsItsDevicesAndAStarFindsTheNewestVersion()
+        {
+            _repository.ImportDevice(Repository.Describe(_folder, "h9.devdesc.xml", "H", "1.9.0.0", "Device H"), null);
+            _repository.ImportDevice(Repository.Describe(_folder, "h10.devdesc.xml", "H", "1.10.0.0", "Device H"), null);
+            var model = new DeviceRepositoryModel(null, false, null, null, false, null, false, null, null, true, true, true, true, AddDeviceContext.None, null);
+            model.Refill(false, true, true);
+            Assert.Equal(2, Nodes(model.Sentinel).OfType<DeviceDescriptionNode>().Count());
+            Assert.Equal("1.10.0.0", model.GetDeviceNodes(_repository.CreateDeviceIdentification(4096, "H", "*"))[0].DeviceDescription.DeviceIdentification.Version);
+        }
+
+        static System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Controls.Controls.ITreeTableNode> Nodes(PELTELOR.ElreVia.Controls.Controls.ITreeTableNode node)
+        {
+            for (int i = 0; i < node.ChildCount; i++)
+                foreach (var child in new[] { node.GetChild(i) }.Concat(Nodes(node.GetChild(i))))
+                    yield return child;
+        }
+
+        [Fact]
         public void RepositoryCommandShowsTheInstalledDevicesInItsDialog()
         {
             _repository.ImportDevice(Repository.Describe(_folder, "f.devdesc.xml", "F", "1.0.0.0", "Device F"), null);
