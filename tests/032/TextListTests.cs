@@ -203,6 +203,12 @@ namespace Tests.P032
         }
 
         [Fact]
+        public void AnEmptyReplacementFileIsReportedAsNoReplacementFile()
+        {
+            Run("textlist", "import_export", File("empty.txt", ""), "", "1", _project.Handle.ToString(), Guid.Empty.ToString());
+        }
+
+        [Fact]
         public void SeparatedTextAndXmlDumpsMaskTheTextsAndTheSeparatedOneReadsBack()
         {
             Guid guid = AddTextList("Texts", new[] { "de" }, new[] { "a", "x;y $5", "Zeile\r\nzwei\t'\"" });
@@ -273,6 +279,17 @@ namespace Tests.P032
                 versions.Version = before;
                 options.DeleteValue("GlobalTextListFilePath");
             }
+        }
+
+        [Fact]
+        public void ATranslatedTextChangesTheChecksumOfTheLanguageModel()
+        {
+            Guid guid = AddTextList("Texts", new[] { "de" }, new[] { "1", "One", "Eins" });
+            string stModel = Read(guid).GetLanguageModel();
+            IMetaObject mo = _om.GetObjectToModify(_project.Handle, guid);
+            ((TextListObject)mo.Object).GetTextListRowAt(0).LanguageTexts[0] = "Uno";
+            _om.SetObject(mo, true, null);
+            Assert.NotEqual(stModel, Read(guid).GetLanguageModel());
         }
 
         [Fact]
