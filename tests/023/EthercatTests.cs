@@ -245,8 +245,7 @@ namespace Tests.P023
         {
             // Sync0 runs at twice the master cycle of 1000 and sync1 at half of sync0, as the
             // description converter writes the factors.
-            Func<int, string, string, string> parameter = (nId, stType, stDefault) =>
-                "<Parameter ParameterId=\"" + nId + "\" type=\"" + stType + "\"><Default>" + stDefault + "</Default><Name>P" + nId + "</Name></Parameter>";
+            Func<long, string, string, System.Xml.Linq.XElement> parameter = Tests.P030.Devices.Parameter;
             var slave = GenericDeviceObject.FromDescriptionText(
                 "<DeviceDescription><Device><DeviceIdentification><Type>65</Type><Id>DC</Id><Version>1.0.0.0</Version></DeviceIdentification>" +
                 "<DeviceInfo><Name>DC</Name></DeviceInfo><Connector connectorId=\"1\" moduleType=\"65\" role=\"Child\" interface=\"Common.Ethercat\"><HostParameterSet>" +
