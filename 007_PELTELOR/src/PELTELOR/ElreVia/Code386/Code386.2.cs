@@ -645,8 +645,6 @@ namespace PELTELOR.ElreVia.Code386
 				if (bVersionGreaterEqualV35800 && sizeOfValue < 4)
 				{
 					TypeClass target = TypeClass.DInt;
-					if (Adapter.IsSigned(tc))
-						target = TypeClass.DInt;
 					m_cpu.CodeConvert(tc, target, false);
 				}
 
