@@ -104,22 +104,17 @@ namespace PELTELOR.ElreVia.CFCEditor
 									nTopSelected = nTop;
 									nTopSelectedPosLeft = n;
 								}
-								if (nTop <= nTopDistance || nTopDistance < 0)
+								if (nTop < nTopDistance || nTopDistance < 0 || (nTop == nTopDistance && nLeft < nLeftSelected))
 								{
 									if (nTop == nTopDistance)
 									{
 										if (nLeft < nLeftSelected)
-										{
 											nTopSelectedIndex = n;
-											nLeftSelected = nLeft;
-										}
 									}
 									else
-									{
 										nTopSelectedIndex = n;
-										nLeftSelected = nLeft;
-									}
 									nTopDistance = nTop;
+									nLeftSelected = nLeft;
 								}
 							}
 							// Same row: the nearest element to the right wins, e.g. items at X 40
