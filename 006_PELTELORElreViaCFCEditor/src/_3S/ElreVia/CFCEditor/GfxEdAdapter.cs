@@ -472,8 +472,7 @@ namespace PELTELOR.ElreVia.CFCEditor
                     if (item is IAutoDeclare5 && !string.IsNullOrEmpty(((IAutoDeclare5)item).OriginalName))
                     {
                         // Only whole identifiers equal to the original name are replaced.
-                        var declaredName = item.Name;
-                        newText = Regex.Replace(newText, @"\b" + Regex.Escape(((IAutoDeclare5)item).OriginalName) + @"\b", m => declaredName);
+                        newText = Regex.Replace(newText, @"\b" + Regex.Escape(((IAutoDeclare5)item).OriginalName) + @"\b", m => item.Name);
                     }
                 }
 
