@@ -36,7 +36,7 @@ namespace CodeBaseUI.Loader
 
         public TabControl ParentTabControl
         {
-            get { return this.ParentTabPage == null ? null : this.ParentTabPage.Parent as TabControl; }
+            get { return this.ParentTabPage?.Parent as TabControl; }
         }
 
         /// <summary>
