@@ -1905,11 +1905,11 @@ namespace PELTELOR.ElreVia.RISCFrontEnd
 
       if (m_bDisassemble)
       {
-        string t = string.Format(forloop.By != null ? "{0} {1} TO {2} BY {3} DO" : "{0} {1} TO {2} DO",
+        string t = string.Format("{0} {1} TO {2}{3} DO",
           sFor,
           forloop.CounterStart.ToString(),
           forloop.UpperBound.ToString(),
-          forloop.By != null ? forloop.By.ToString() : string.Empty);
+          forloop.By != null ? " BY " + forloop.By.ToString() : string.Empty);
         AppendComment(t);
       }
 

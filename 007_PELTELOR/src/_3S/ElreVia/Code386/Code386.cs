@@ -221,10 +221,10 @@ namespace PELTELOR.ElreVia.Code386
       string END_FOR = Adapter.GetOperatorText(Operator.END_FOR);
       if (m_bDisassemble)
       {
-        string strFor = string.Format(forloop.By != null ? "{0} {1} TO {2} BY {3} DO" : "{0} {1} TO {2} DO", FOR,
+        string strFor = string.Format("{0} {1} TO {2}{3} DO", FOR,
                                        forloop.CounterStart.ToString(),
                                        forloop.UpperBound.ToString(),
-                                       forloop.By != null ? forloop.By.ToString() : string.Empty);
+                                       forloop.By != null ? " BY " + forloop.By.ToString() : string.Empty);
       	AppendComment(strFor);
       }
 
