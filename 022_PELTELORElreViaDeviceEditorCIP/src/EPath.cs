@@ -874,10 +874,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                                         break;
                                     }
                                 }
-                                if (Segments[i + 1].astSegment.Length > j)
-                                {
-                                    usAttribute |= (ushort)(byte.Parse(Segments[i + 1].astSegment[j], System.Globalization.NumberStyles.AllowHexSpecifier) << ((bIsPadded ? j - 1 : j) * 8));
-                                }
+                                usAttribute |= (ushort)(byte.Parse(Segments[i + 1].astSegment[j], System.Globalization.NumberStyles.AllowHexSpecifier) << ((bIsPadded ? j - 1 : j) * 8));
                             }
                             bAttr = true;
                         }
