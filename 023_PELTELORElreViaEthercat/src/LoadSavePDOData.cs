@@ -294,7 +294,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                 // manager order (as on save), plus this PDO's earlier entries;
                                 // the current entry is not in item.Entry yet.
                                 int iInAndOutCount = 0;
-                                foreach (PDOITEM compareItem in (_channelOrderItems ?? PDOItems))
+                                foreach (PDOITEM compareItem in _channelOrderItems)
                                 {
                                     if (compareItem.iSm >= 0 && compareItem.Type == item.Type && !compareItem.bNoChannels
                                         && (compareItem.iSm < item.iSm || (compareItem.iSm == item.iSm && compareItem.iConfigIndex < item.iConfigIndex)))
@@ -380,7 +380,7 @@ namespace PELTELOR.ElreVia.Ethercat
 						else if (item.iSm >= 0 && !item.bNoChannels) // TxPdos
 						{
 							int iInAndOutCount = 0;
-							foreach (PDOITEM compareItem in (_channelOrderItems ?? PDOItems))
+							foreach (PDOITEM compareItem in _channelOrderItems)
 							{
 								if(compareItem.iSm >=0 && compareItem.Type == item.Type && !compareItem.bNoChannels
 									&& (compareItem.iSm < item.iSm || (compareItem.iSm == item.iSm && compareItem.iConfigIndex < item.iConfigIndex)))
