@@ -81,8 +81,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Parameters
                 TypeClass tc = ConvertIEC.GetTypeClass(param.BaseType);
                 if (tc == TypeClass.StringSingleByte)
                 {
-                    // Dollar signs and quotes inside txt are escaped with the IEC '$' prefix.
-                    param.Value = "'" + (txt ?? string.Empty).Replace("$", "$$").Replace("'", "$'") + "'";
+                    // The IEC converter escapes dollar signs and quotes inside txt with '$'.
+                    param.Value = ConvertIEC.Format(txt ?? string.Empty, param);
                 }
                 else
                 {
