@@ -54,7 +54,6 @@ namespace PELTELOR.ElreVia.DataSourceObject
 				if (typeof(IDeviceObject7).IsAssignableFrom(mosModified.ObjectType) &&
 					!((IDeviceObject7)APEnvironment.ObjectMgr.GetObjectToRead(mosModified.ProjectHandle, mosModified.ObjectGuid).Object).IsInUpdate)
 				{
-					// device object switched to 'in update' (where all subobjects were removed) or
 					// device object switched from 'in update' (now all current subobjects have to be re-created)
 					// We're interested in all data sources below, since we have to update their language model.
 					List<IMetaObjectStub> lstDataSources = new List<IMetaObjectStub>();
