@@ -105,10 +105,7 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
                 }
                 // This wait pumps window messages, so the UI stays responsive while the connect is
                 // still pending.
-                if (!DefaultGatewayConnection.ActiveWaitWithTimeout(result, nTimeoutSeconds))
-                {
-                    bTimedOut = true;
-                }
+                bTimedOut = !DefaultGatewayConnection.ActiveWaitWithTimeout(result, nTimeoutSeconds);
             }
 
             lock (this)
