@@ -177,11 +177,8 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient {
             // A result that completed synchronously without being stored leaves the channel state
             // alone; a stored one, including a close that failed to start, is cleared below.
             lock (this) {
-                if (closeResult.CompletedSynchronously && !object.Equals(result, _closeChannelAsyncResult)) return;
-            }
-
-            lock (this) {
                 if (!object.Equals(result, _closeChannelAsyncResult)) {
+                    if (closeResult.CompletedSynchronously) return;
                     throw new ArgumentException("Invalid IAsyncResult");
                 }
             }
