@@ -682,9 +682,6 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             Hashtable otherEntries = new Hashtable();
             Guid myDeviceId = _comEditor.DeviceEditorFrame.GetDeviceObject(false).MetaObject.ObjectGuid;
 
-            // Each category is read from its own first entry; the running offset only counts the
-            // entries read so far.
-            int nIndex = 0;
             // Receivers drop their current items before the category list is raised again in full
             // by the loop below.
             OnRemoveItems();
@@ -713,8 +710,6 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                         _alElreViaEntries.Insert(0, new ElreViaLoggerNode(logEntry, category, this));
                     }
                 }
-
-                nIndex += numOfEntries;
             }
         }
 
