@@ -623,7 +623,7 @@ namespace PELTELOR.ElreVia.Composer {
             }
 
             // a location that is not a 'device.application' path matches no application
-            if (stLoc.Trim() == "" || new DPath(stLoc.Trim()).NumComponents != 2) {
+            if (new DPath(stLoc.Trim()).NumComponents != 2) {
                 return false;
             }
 
