@@ -189,16 +189,9 @@ namespace PELTELOR.ElreVia.Composer
             PersistenceInstanceData data = LMH.GetPersistenceInstanceData(mio);
             if (data.Groups == null)
             {
-                // With no stored list yet, the list is created and the remaining items are
-                // inserted in order, which writes the removal to storage.
-                List<string> items = ListH.Create(m_pgs.Groups);
-                DoAndRecord(ActionAddGroupList(m_getObj, Refill));
-                int i = 0;
-                foreach (string stItem in items)
-                {
-                    DoAndRecord(ActionInsertGroup(m_getObj, i, stItem, Refill));
-                    i ++;
-                }
+                // With no stored list yet, the complete list is recorded as on an add, which
+                // writes the removal to storage.
+                OnGroupAdded(sender, e);
             }
             else
             {
