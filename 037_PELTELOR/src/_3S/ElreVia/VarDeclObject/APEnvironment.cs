@@ -60,8 +60,7 @@ namespace PELTELOR.ElreVia.VarDeclObject
         {
             // If the optional provider was not injected, this returns null; otherwise it returns
             // whatever Create returns.
-            var provider = s_bag.Value.GenericInterfaceExtensionProviderImplProvider;
-            return provider != null ? provider.Create() : null;
+            return s_bag.Value.GenericInterfaceExtensionProviderImplProvider != null ? s_bag.Value.GenericInterfaceExtensionProviderImplProvider.Create() : null;
         }
 
 		/// <summary>
