@@ -1096,7 +1096,7 @@ namespace PELTELOR.ElreVia.DeviceScan
                 	    IExplicitConnector explicitCon = (IExplicitConnector) explicitMetaObj.Object;
                 	    // A connector driver that is not IDriverInfo3 does not report device scan
                 	    // support here.
-                	    if (((IConnector2)explicitCon).DriverInfo is IDriverInfo3 && ((IDriverInfo3)((IConnector2)explicitCon).DriverInfo).DeviceScanSupported)
+                	    if (((IConnector2)explicitCon).DriverInfo is IDriverInfo3 driverInfo3 && driverInfo3.DeviceScanSupported)
                 	    {
                 	        //immediatly return true if driver supports device scan
                 	        //main point: if external devices via IDeviceScannerFactory are supported,
