@@ -6,9 +6,10 @@ namespace PELTELOR.ElreVia.ControlsContrib.Common
 {
     public class ColorHelper
     {
+        /// <summary>The highlight colour laid over the window colour, as a selected row is drawn.</summary>
         public static Color GetVSNetSelectionColor()
         {
-            throw new NotImplementedException();
+            return CalculateColor(SystemColors.Highlight, SystemColors.Window, 70);
         }
 
         /// <summary>The first colour laid over the second with the given opacity (0..255).</summary>
