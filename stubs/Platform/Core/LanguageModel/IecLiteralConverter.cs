@@ -74,7 +74,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             }
             else if (ulValue <= long.MaxValue)
             {
-                literalObject = (long)ulValue;
+                literalObject = ulValue;
                 if (!bTyped)
                     literalType = ulValue <= int.MaxValue ? TypeClass.DInt : TypeClass.LInt;
             }
