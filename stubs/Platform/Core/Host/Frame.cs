@@ -107,7 +107,9 @@ namespace PELTELOR.ElreVia.Core.Host
         {
             get
             {
-                OpenedView opened = _views.FirstOrDefault(v => v.Page == _tabs.SelectedTab);
+                // Mono's tab control can keep a selected index past its pages while an exception dialog is up
+                TabPage selected = _tabs.SelectedIndex < _tabs.TabCount ? _tabs.SelectedTab : null;
+                OpenedView opened = _views.FirstOrDefault(v => v.Page == selected);
                 return opened == null ? null : opened.View;
             }
             set
