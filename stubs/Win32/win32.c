@@ -1,7 +1,7 @@
 /* Stand-in for the Win32 calls of the parts where there is no Windows (Mono on Linux): the kind
-   of the drive of a folder, no console window to show or hide, the wait for a window message, and
-   a Windows library loaded as the Linux build of it that stands beside it (as a part's dllmap
-   names it), the open dialog.
+   of the drive of a folder, no console window to show or hide, the wait for a window message, no
+   scroll bar position to read, and a Windows library loaded as the Linux build of it that stands
+   beside it (as a part's dllmap names it), the open dialog.
    Each part that calls them maps "kernel32.dll", "user32.dll" or "comdlg32.dll" to this library in
    its assembly's .config file. */
 #include <dlfcn.h>
@@ -48,6 +48,13 @@ uint32_t GetDriveType(const char *rootPathName)
 void *GetConsoleWindow(void)
 {
     return NULL;
+}
+
+/* A list view under Mono has no native scroll bar whose position could be read: fails, so the
+   caller falls back as when the scroll info cannot be read. */
+int32_t GetScrollInfo(void *hWnd, int32_t fnBar, void *lpsi)
+{
+    return 0;
 }
 
 /* No window is shown or hidden: it was not visible before. */
