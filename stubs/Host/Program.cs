@@ -21,6 +21,9 @@ namespace PELTELOR.ElreVia.Host
             IEngine engine = SystemInstances.Engine;
             engine.Initialize();
             ReportLoadedParts();
+            // An exception that a window's handler lets through is shown, and the frame goes on (Mono
+            // closed every window: 025's slave scan that cannot connect rethrows its error).
+            Application.ThreadException += (sender, e) => engine.MessageService.Error(e.Exception.Message);
             if (args.Length == 0)
             {
                 Application.EnableVisualStyles();
