@@ -356,6 +356,7 @@ namespace PELTELOR.ElreVia.Composer {
 			// imitate behavior of SetHomeLocation(), i.e. condition is *not* strict
 			// otherwise ToplevelEditor and PropertyView compete for writing into module and do reverse job all the time!
 			var stHomeLoc = GenH.GetHomeLocationTL(mio);
+			IModuleInstanceObject mioRead = mio;
 			string stToplevelInfo = m_cbApps.Text.Trim();
 			// Writing only when the text differs by case-insensitive name keeps this editor from
 			// writing back a value the module already holds, which would trigger a reload and
@@ -377,7 +378,7 @@ namespace PELTELOR.ElreVia.Composer {
 			string stMsg;
 			// Validation uses the typed text even when nothing was written, so the error icon
 			// always matches what the user sees.
-			if (!IsValidAppPath(mio.MetaObject.ProjectHandle, stToplevelInfo, out stMsg))
+			if (!IsValidAppPath(mioRead.MetaObject.ProjectHandle, stToplevelInfo, out stMsg))
 				m_errorProvider.SetError(m_cbApps, stMsg);
 			else
 				m_errorProvider.SetError(m_cbApps, "");
