@@ -529,6 +529,11 @@ namespace PELTELOR.ElreVia.Composer
                     }
                     mio.ToplevelInfoW.SetHomeLocation(stPath);
                 }
+                else
+                {
+                    m_edApp.Text = stOldAppPath;
+                    return;
+                }
             }
 
             string stMsg;
