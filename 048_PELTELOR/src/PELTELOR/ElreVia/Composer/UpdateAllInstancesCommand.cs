@@ -30,7 +30,9 @@ namespace PELTELOR.ElreVia.Composer
 
 
       IProject project = Common.PrimaryProject();
-      // Enabled is always true, so this dereference assumes a primary project exists.
+      // Enabled is always true, so there may be no primary project here.
+      if (project == null)
+        return;
       int nProj = project.Handle;
 
 			var ci = CompileInfo.Singleton;
