@@ -181,7 +181,7 @@ namespace PELTELOR.ElreVia.Composer
                         msgs.Add(CreateRelated(vo, "", VisuH.PosFromVElem(vo, ve)));
                         bOk = false;
                     }
-                    else if (idx.HasValue)
+                    else if (idx.HasValue && (idx.Value < 0 || (n != 0 && idx.Value >= n)))
                     {
                         // With n = 4, valid indices are 0 to 3. With n = 0 there is no upper
                         // bound, and the message shows "inf".
