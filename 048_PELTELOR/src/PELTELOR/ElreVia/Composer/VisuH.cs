@@ -237,6 +237,9 @@ namespace PELTELOR.ElreVia.Composer
             // The new element keeps the old instance name, so name lookups still find it after
             // replacement.
             IVisualElem10 veNew = (IVisualElem10)cr.CreateVisualElement(veOld.InstanceName);
+            veNew.OwningObjectGuid = vo.MetaObject.ObjectGuid;
+            veNew.Identification = ((IVisualElem10)veOld).Identification;
+            veNew.Id = iElemId;
             // Resources are refreshed once here, before the action first runs; redo reuses the
             // same veNew object.
             veNew.Update(VisualUpdateFlags.VisualUpdateResource);
