@@ -71,7 +71,7 @@ namespace PELTELOR.ElreVia.Composer
           }
         }
         if (parent_node == null)
-          return;
+          continue;
         // An expanded type row draws nothing, because its child rows then draw their own arrows.
         if (node.Expanded)
           return;
