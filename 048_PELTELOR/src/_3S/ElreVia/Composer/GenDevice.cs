@@ -521,7 +521,7 @@ namespace PELTELOR.ElreVia.Composer
             // Any null argument makes the result false, so two nulls are not equal.
             if (di1 == null || di2 == null
                 || ((!(di1 is IModuleIdentification) || !(di2 is IModuleIdentification))
-                    && (di1 == null || di2 == null)))
+                    && (di1 is IModuleIdentification)))
                 return false;
             if (di1.Id.Equals(di2.Id) && di1.Type.Equals(di2.Type) && di1.Version.Equals(di2.Version))
             {
