@@ -407,7 +407,7 @@ namespace PELTELOR.ElreVia.Composer
                                             IModule md1 = args.Repository.Find(mc.Target.ModulePath);
                                             // Only the first proxy declaration of the target
                                             // module is considered. Without a version-2
-                                            // declaration, the edges carry null mirror infos.
+                                            // declaration, the edges carry no mirror infos.
                                             IModuleProxyDecl2 mpd2 = Fun.First(md1.ProxyDecls) as IModuleProxyDecl2;
                                             DirectProxyMirrorInfo dpmi = null;
                                             DirectProxyMirrorInfo dpmiRevInfo = null;
@@ -426,12 +426,12 @@ namespace PELTELOR.ElreVia.Composer
                                             }
                                             // create inedge at parent location
                                             ComEdge ceInPar = new ComEdge(ComEdge.EFlags.RMP, cn1, Fun.Tuple<DirectIoInfo>(),
-                                                Fun.Tuple(dpmiRevInfo));
+                                                dpmiRevInfo != null ? Fun.Tuple(dpmiRevInfo) : Fun.Tuple<DirectProxyMirrorInfo>());
                                             ComEdge ceOutPar = new ComEdge(ComEdge.EFlags.RMP, cn1);
                                             // create outedge at own location
                                             ComEdge ceInChd = new ComEdge(ComEdge.EFlags.RMP, cn);
                                             ComEdge ceOutChd = new ComEdge(ComEdge.EFlags.RMP, cn, Fun.Tuple<DirectIoInfo>(),
-                                                Fun.Tuple(dpmi));
+                                                dpmi != null ? Fun.Tuple(dpmi) : Fun.Tuple<DirectProxyMirrorInfo>());
                                             // incoming edge at parent
                                             cn.AddInEdge(ceInPar);
                                             cn.AddOutEdge(ceOutPar);
