@@ -85,11 +85,12 @@ namespace PELTELOR.ElreVia.Composer
          }
          set
          {
-            // Only a value that is an ItemTreeNode can be located in the view. Any other value,
+            // Only a value held by a node of this tree can be located in the view. Any other value,
             // including null, clears the selection.
-            if (value!=null && value is ItemTreeNode)
+            ItemTreeNode ndValue                            = value!=null ? FindNodeByItem(value) : null;
+            if (ndValue!=null)
             {
-               TreeTableViewNode view                       = m_ttv.GetViewNode((ItemTreeNode)value);
+               TreeTableViewNode view                       = m_ttv.GetViewNode(ndValue);
                ParamEditor.SelectTTVNodeCol(view, 0);
             }
             else
@@ -151,6 +152,20 @@ namespace PELTELOR.ElreVia.Composer
              Fun.DFS(m_ttv.Model.Sentinel, GetChildren, Fun.DFSOrder.Pre));
           return res as ItemTreeNode;
       }
+      /// <summary>
+      /// Find the node holding the given item, or null if no node holds it.
+      /// </summary>
+      private ItemTreeNode FindNodeByItem(ITreeItem itm)
+      {
+          foreach (ITreeTableNode nd in Fun.DFS(m_model.Sentinel, GetChildren, Fun.DFSOrder.Pre))
+          {
+             ItemTreeNode itemNode                          = nd as ItemTreeNode;
+             if (itemNode!=null && itemNode.Item==itm)
+                return itemNode;
+          }
+          return null;
+      }
+
       /// <summary>
       /// Predicate that accepts every node, used to take the first element of a walk.
       /// </summary>
