@@ -517,11 +517,14 @@ namespace PELTELOR.ElreVia.Composer
 				if (!projectFromHandle.Primary)
 				{
 					Stack<ILibManItem> stack = new Stack<ILibManItem>();
-					GetItemPathFromProjectRec(stack, f, Guid.Empty, projectFromHandle);
+					bool flag = GetItemPathFromProjectRec(stack, f, Guid.Empty, projectFromHandle);
 					// The bottom of the stack is the item referenced directly from the project, so
 					// only top-level pool entries are collected, even for modules from nested
 					// libraries.
-					dictionary2[stack.Peek()] = true;
+					if (flag && stack.Count != 0)
+					{
+						dictionary2[stack.ToArray()[stack.Count - 1]] = true;
+					}
 				}
 			}
 			return dictionary2.Keys;
