@@ -31,6 +31,7 @@ namespace PELTELOR.ElreVia.Composer
       // The OK button stays disabled until the ID field has been changed and checked at least
       // once.
       m_bIdUnique = false;
+      m_btOK.Enabled = false;
     }
 
     /// <summary>
