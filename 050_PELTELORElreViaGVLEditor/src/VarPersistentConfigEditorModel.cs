@@ -208,7 +208,7 @@ namespace PELTELOR.ElreVia.GVLEditor
             catch
             {
                 _mo = null;
-                return null;
+                throw;
             }
         }
 
