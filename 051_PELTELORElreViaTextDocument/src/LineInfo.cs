@@ -35,8 +35,8 @@ namespace PELTELOR.ElreVia.TextDocument
         }
 
         /// <summary>
-        /// The first pass gives ID-less lines new IDs and reserves existing ones with the
-        /// generator. The second pass gives later duplicates fresh IDs, so the first line holding
+        /// The first pass reserves existing IDs with the generator and then gives ID-less lines
+        /// new IDs. The second pass gives later duplicates fresh IDs, so the first line holding
         /// an ID keeps it.
         /// </summary>
         private void AssureIdConsistency()
@@ -46,12 +46,17 @@ namespace PELTELOR.ElreVia.TextDocument
             for (int i = 0; i < LineCount; i++)
             {
                 long nId = GetLineId(i);
-                if (nId == ID_INVALID)
+                if (nId != ID_INVALID)
+                {
+                    _idGen.Use(nId);
+                }
+            }
+            for (int i = 0; i < LineCount; i++)
+            {
+                if (GetLineId(i) == ID_INVALID)
                 {
                     SetLineId(i, _idGen.GetNext(true));
-                    continue;
                 }
-                _idGen.Use(nId);
             }
             // fix duplicate IDs
             LHashSet<long> ids = new LHashSet<long>();
