@@ -1792,8 +1792,14 @@ namespace PELTELOR.ElreVia.RepTool
                 {
                     TextWriter console = Console.Out;
                     Console.SetOut(new StreamWriter(Stream.Null));
-                    ManagedLibraryMgr.InstallLibrary(repos, lib, true);
-                    Console.SetOut(console);
+                    try
+                    {
+                        ManagedLibraryMgr.InstallLibrary(repos, lib, true);
+                    }
+                    finally
+                    {
+                        Console.SetOut(console);
+                    }
                     Console.WriteLine("Library installed: {0}", lib);
 
                 }
@@ -1828,16 +1834,18 @@ namespace PELTELOR.ElreVia.RepTool
                 // Get files and folders
                 string[] files = Directory.GetFiles(stFolder, "*.library");
                 string[] dirs = Directory.GetDirectories(stFolder);
+                int nRet = 0;
 
                 foreach (string lib in files)
                 {
                     try
                     {
-                        // CompileLib catches its own exceptions and returns 255. The next line
-                        // therefore reports a file as compiled even when compiling it failed, and
-                        // the recursion always returns 0.
-                        CompileLib(lib);
-                        Console.WriteLine("{0} compiled.", lib);
+                        // CompileLib catches its own exceptions and returns 255. A failure is
+                        // remembered and returned after the remaining files have been handled.
+                        if (CompileLib(lib) != 0)
+                            nRet = 255;
+                        else
+                            Console.WriteLine("{0} compiled.", lib);
                     }
                     catch (Exception ex)
                     {
@@ -1846,9 +1854,10 @@ namespace PELTELOR.ElreVia.RepTool
                 }
                 //Recursion
                 foreach (string dir in dirs)
-                    CompileLibsRecurs(dir);
+                    if (CompileLibsRecurs(dir) != 0)
+                        nRet = 255;
 
-                return 0;
+                return nRet;
             }
             catch (Exception ex)
             {
