@@ -238,11 +238,13 @@ namespace PELTELOR.ElreVia.NavigatorControl
 		private void OnObjectLoaded (object sender, ObjectEventArgs e)
 		{
 			if (NodeLoaded != null && _projectStructure != null) {
-				// The object may belong to another project, so psNode can be null here, and the
-				// node constructor then throws ArgumentNullException.
-				var psNode = _projectStructure.FindNode (e.ObjectGuid, true);
-				var nodeEventArgs = CreateProjectModelNodeEventArgs (psNode);
-				NodeLoaded (this, nodeEventArgs);
+				// The object may belong to another project, so psNode can be null here; such
+				// objects are not reported.
+				var psNode = _projectStructure.FindNode (e.ObjectGuid, false);
+				if (psNode != null) {
+					var nodeEventArgs = CreateProjectModelNodeEventArgs (psNode);
+					NodeLoaded (this, nodeEventArgs);
+				}
 			}
 		}
 
