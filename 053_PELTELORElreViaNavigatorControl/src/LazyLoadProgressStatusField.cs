@@ -88,8 +88,8 @@ namespace PELTELOR.ElreVia.NavigatorControl
 		/// </summary>
 		public bool Visible
 		{
-			// The field always reports hidden, regardless of the text.
-			get { return false; }
+			// The field is visible only while there is text to show.
+			get { return !string.IsNullOrEmpty (Text); }
 		}
 
 
