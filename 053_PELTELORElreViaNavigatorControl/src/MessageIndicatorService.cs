@@ -369,16 +369,17 @@ namespace PELTELOR.ElreVia.NavigatorControl
 		{
 			// Collapses duplicates, so an object with several removed messages is updated and
 			// notified once.
-			Dictionary<Guid, Guid> guidsToUpdate = new Dictionary<Guid, Guid>();
+			Dictionary<ObjectId, Guid> guidsToUpdate = new Dictionary<ObjectId, Guid>();
 			foreach (IMessage msg in args.Messages)
 			{
-				guidsToUpdate[msg.ObjectGuid] = msg.ObjectGuid;
+				guidsToUpdate[new ObjectId(msg.ProjectHandle, msg.ObjectGuid)] = msg.ObjectGuid;
 			}
-			foreach (Guid guid in guidsToUpdate.Keys.ToArray<Guid>())
+			foreach (ObjectId key in guidsToUpdate.Keys.ToArray<ObjectId>())
 			{
-				// Removed messages are looked up under the primary project handle, or under -1
-				// when no primary project is open.
-				Int32 projectHandle = -1;
+				Guid guid = key.ObjectGuid;
+				// Removed messages are looked up under their own project handle; a negative handle
+				// is resolved to the primary project as when the message was added.
+				Int32 projectHandle = key.ProjectHandle;
 				//for non-added messages, ProjectHandle is unknown. Set explicitly
 				if (projectHandle < 0 && (APEnvironment.Engine.Projects.PrimaryProject != null))
 					projectHandle = APEnvironment.Engine.Projects.PrimaryProject.Handle;
