@@ -131,9 +131,9 @@ namespace Utility
 
         public void CreateProjectFile()
         {
-            // SystemInstances.Engine is not checked for null here, unlike the parent-form lookup
+            // SystemInstances.Engine is checked for null here, as in the parent-form lookup
             // in VeltebexMessageBox.
-            if (SystemInstances.Engine.Projects.PrimaryProject != null)
+            if (SystemInstances.Engine != null && SystemInstances.Engine.Projects.PrimaryProject != null)
             {
                 _files.Add(new CrashExtraFile(System.IO.Path.GetFileName(SystemInstances.Engine.Projects.PrimaryProject.Path),
                                           SystemInstances.Engine.Projects.PrimaryProject.Path));
