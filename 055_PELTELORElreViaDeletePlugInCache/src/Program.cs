@@ -155,9 +155,15 @@ namespace PELTELOR.ElreVia.DeletePlugInCache
                     // The resolved path carries the extended-length prefix, which is stripped so
                     // that Directory.Exists and Path.Combine see an ordinary path, e.g.
                     // \\?\C:\Root becomes C:\Root.
-                    if (stResult.StartsWith(@"\\?\"))
+                    if (stResult.StartsWith(@"\\?\UNC\"))
+                        stResult = @"\\" + stResult.Substring(@"\\?\UNC\".Length);
+                    else if (stResult.StartsWith(@"\\?\"))
                         stResult = stResult.Substring(@"\\?\".Length);
                     return stResult;
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    return stFolder;
                 }
                 finally
                 {
