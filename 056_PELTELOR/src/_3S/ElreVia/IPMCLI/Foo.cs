@@ -442,9 +442,8 @@ namespace PELTELOR.ElreVia.IPMCLI
                 PrintReferences("Interfaces: {0}", references, ComponentManager.ReferencedAssembly.AssemblyResolutionType.ValidInterfaceAssembly);
                 PrintReferences("GAC Binaries: {0}", references, ComponentManager.ReferencedAssembly.AssemblyResolutionType.ValidGacBinary);
                 PrintFailedReferences("Failed (but exist in GAC): {0}", references, ComponentManager.ReferencedAssembly.AssemblyResolutionType.MissingInterfaceInstalledInGac);
-                // The failed-group mask is compared with == in PrintFailedReferences. Only a
-                // reference whose ResolutionType equals the whole combined mask is listed here,
-                // not one carrying any single one of those flags.
+                // The failed-group mask is tested bitwise in PrintFailedReferences. A reference
+                // carrying any one of those flags is listed here.
                 PrintFailedReferences("Failed: {0}", references, ComponentManager.ReferencedAssembly.AssemblyResolutionType.MissingAssemblyComponent | ComponentManager.ReferencedAssembly.AssemblyResolutionType.MissingInterfaceNotInComponents | ComponentManager.ReferencedAssembly.AssemblyResolutionType.MissingInterfaceInstalledLocally);
 
                 // Only ScanFailure turns the result into 1. Missing or failed references are
@@ -465,10 +464,10 @@ namespace PELTELOR.ElreVia.IPMCLI
 
         private static void PrintFailedReferences(string stTitle, ICollection<ComponentManager.ReferencedAssembly> references, ComponentManager.ReferencedAssembly.AssemblyResolutionType type)
         {
-            PrintCount(stTitle, references, type);
+            Console.WriteLine(stTitle, references.Count(r => (r.ResolutionType & type) != 0));
             foreach (ComponentManager.ReferencedAssembly reference in references)
             {
-                if (reference.ResolutionType == type)
+                if ((reference.ResolutionType & type) != 0)
                 {
                     Console.WriteLine(String.Format("{0}: {1}", reference.FullName, reference.Explanation));
                 }
