@@ -89,10 +89,14 @@ namespace PELTELOR.ElreVia.FileCommands
 			if (project.GetWriteProtectionMode() == 0)
 			{
 				// ExplicitlySaved is set only when the save reports success; a failed or cancelled
-				// save still goes on to the install.
+				// save stops before the install.
 				if (FileCommandHelper.SaveProject(null, null))
 				{
 					project.ExplicitlySaved = true;
+				}
+				else
+				{
+					return;
 				}
 			}
 
