@@ -108,10 +108,11 @@ namespace PELTELOR.ElreVia.FileCommands
 			}
 
 			// These overrides come after the copy so that they replace any constraint copied for
-			// the same GUID. ARMASSEMBLYGUID is declared but not set here.
+			// the same GUID.
 			profile.SetVersionConstraint(LMMASSEMBLYGUID, new ExactVersionConstraint(stCompilerVersion));
 			profile.SetVersionConstraint(C16XASSEMBLYGUID, new ExactVersionConstraint(stCompilerVersion));
 			profile.SetVersionConstraint(X86ASSEMBLYGUID, new ExactVersionConstraint(stCompilerVersion));
+			profile.SetVersionConstraint(ARMASSEMBLYGUID, new ExactVersionConstraint(stCompilerVersion));
 			profile.SetVersionConstraint(BLACKFINASSEMBLYGUID, new ExactVersionConstraint(stCompilerVersion));
 			profile.SetVersionConstraint(MIPSASSEMBLYGUID, new ExactVersionConstraint(stCompilerVersion));
 			profile.SetVersionConstraint(NIOSASSEMBLYGUID, new ExactVersionConstraint(stCompilerVersion));
