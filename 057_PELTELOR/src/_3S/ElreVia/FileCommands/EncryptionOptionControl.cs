@@ -147,7 +147,7 @@ namespace PELTELOR.ElreVia.FileCommands
             // last one set true wins. This also overrides the designer default of password.
             _passwordRadioButton.Checked = (stPassword != null);
             _dongleRadioButton.Checked = (dongleEncryption != null);
-            _x509RadioButton.Checked = (certificates != null);
+            _x509RadioButton.Checked = (certificates != null && _x509Control != null);
 
             // Set visibility
             this.UpdateControlStates();
