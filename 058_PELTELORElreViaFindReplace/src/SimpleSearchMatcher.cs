@@ -30,6 +30,7 @@ namespace PELTELOR.ElreVia.FindReplace
 
 			StringComparison mode = _bMatchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
 
+		retry:
 			// An offset outside the block, including any offset on an empty block, means no match.
 			if(nOffset < 0 || nOffset >= stBlock.Length)
 			{
@@ -68,13 +69,13 @@ namespace PELTELOR.ElreVia.FindReplace
 					if(!IsWordDelimiter(cBefore) || !IsWordDelimiter(cAfter))
 					{
 						// A hit that is not a whole word moves the start one character in the
-						// search direction and searches again. Each retry recurses, so many
-						// near-misses deepen the stack.
+						// search direction and searches again. Each retry jumps back to the
+						// search, so near-misses do not deepen the stack.
 						if(_bSearchUp)
 							nOffset--;
 						else
 							nOffset++;
-						return NextMatch(stBlock, ref nOffset, out nLength, out stReplacement);
+						goto retry;
 					}
 				}
 
