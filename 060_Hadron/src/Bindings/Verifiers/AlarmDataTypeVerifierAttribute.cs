@@ -56,8 +56,8 @@ namespace Hadron.Bindings.Verifiers
                 && alarmBinding.IsValidVariable && !string.IsNullOrWhiteSpace(alarmBinding.VariableDataType);
 
             string messageVerify = null;
-            // If routing exists, an alarm variable must be set. If routing does not exist and an
-            // alarm variable is set, it must be a single BIT or BOOL. If neither is set, the check
+            // If routing exists, an alarm variable must be set. If an alarm variable is set, it
+            // must be a single BIT or BOOL. If neither is set, the check
             // passes.
             if (isEventsRoutingConfigured && !isAlarmConfigured)
             {
@@ -65,7 +65,7 @@ namespace Hadron.Bindings.Verifiers
                     CultureInfo.InvariantCulture,
                     Strings.CpuEventsGroupAlarmNeedVariable_Message);
             }
-            else if (!isEventsRoutingConfigured & isAlarmConfigured)
+            else if (isAlarmConfigured)
             {
                 bool singleDimension = alarmBinding.VariableSize == 1;
                 string dataType = alarmBinding.VariableDataType;
