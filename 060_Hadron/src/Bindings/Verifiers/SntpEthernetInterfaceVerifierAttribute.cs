@@ -93,9 +93,8 @@ namespace Hadron.Bindings.Verifiers
                     where enableInterface
                     select int.Parse(mos.Name.Last().ToString());
 
-                // This is checked even when only PTP is enabled, so the SNTP interface must also
-                // be valid in that case.
-                if (!availableInterfaceIds.Contains(cpuBinding.SntpEthernetInterface))
+                // This is checked only when SNTP is enabled.
+                if (cpuBinding.EnableSntp && !availableInterfaceIds.Contains(cpuBinding.SntpEthernetInterface))
                 {
                     string selectedEthernetInterface = string.Format(CultureInfo.InvariantCulture, "NET {0}", cpuBinding.SntpEthernetInterface);
                     var rated = string.Format(CultureInfo.InvariantCulture, Strings.SntpEthernetInterfaceVerifier_Message, selectedEthernetInterface);
@@ -110,9 +109,9 @@ namespace Hadron.Bindings.Verifiers
                     return false;
                 }
 
-                // The PTP interface is also checked when only SNTP is enabled, and only when the
-                // SNTP interface has passed.
-                if (!availableInterfaceIds.Contains(cpuBinding.PtpEthernetInterface))
+                // The PTP interface is checked only when PTP is enabled, and only when the
+                // SNTP check has passed.
+                if (cpuBinding.EnablePtp && !availableInterfaceIds.Contains(cpuBinding.PtpEthernetInterface))
                 {
                     string selectedEthernetInterface = string.Format(CultureInfo.InvariantCulture, "NET {0}", cpuBinding.PtpEthernetInterface);
                     var rated = string.Format(CultureInfo.InvariantCulture, Strings.SntpEthernetInterfaceVerifier_Message, selectedEthernetInterface);
