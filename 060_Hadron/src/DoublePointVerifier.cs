@@ -218,17 +218,17 @@ namespace Hadron
 							parameterIndex++;
 							parameterCount += 2;
 						}
-						if (doublePointParameters.ContainsKey(metaObjectCopy))
+						if (doublePointParameters.ContainsKey(metaObject))
 						{
-							for (int index = 0; index < doublePointParameters[metaObjectCopy].Count; index++)
+							for (int index = 0; index < doublePointParameters[metaObject].Count; index++)
 							{
 								// The low seven bits hold the ON position; since ON is odd,
 								// dividing by 2 gives the pair index, e.g. 11 / 2 + 1 = slot 6.
-								int ix = (doublePointParameters[metaObjectCopy][index] & 0x00007F) / 2 + 1;
+								int ix = (doublePointParameters[metaObject][index] & 0x00007F) / 2 + 1;
 								IParameter12 doublePointConnectionParameter = GetParameter(1627394047L + ix, deviceObject);
 								if (doublePointConnectionParameter != null)
 								{
-									doublePointConnectionParameter.SubElements["Value"].Value = doublePointParameters[metaObjectCopy][index].ToString(CultureInfo.InvariantCulture);
+									doublePointConnectionParameter.SubElements["Value"].Value = doublePointParameters[metaObject][index].ToString(CultureInfo.InvariantCulture);
 									changed = true;
 								}
 							}
