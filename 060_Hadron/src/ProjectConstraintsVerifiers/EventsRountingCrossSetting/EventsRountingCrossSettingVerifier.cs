@@ -15,13 +15,6 @@ namespace Hadron.ProjectConstraintsVerifiers.EventsRountingCrossSetting
     /// </summary>
     public class EventsRountingCrossSettingVerifier
     {
-        /// <summary>
-        /// On a miss, BinarySearch returns -(insertionPoint + 1). Abs(result) - 2 gives
-        /// insertionPoint - 1, the output just before the input. For example, -4 means insertion
-        /// point 3, which gives index 2.
-        /// </summary>
-        private const int UpperBoundSearchOffset = 2;
-
         private readonly IDeviceAdapter adapter;
         private readonly int projectHandle;
 
@@ -85,14 +78,16 @@ namespace Hadron.ProjectConstraintsVerifiers.EventsRountingCrossSetting
                     EventsRoutingVariable originalOutput = outputEventsRoutingVariables[originalOutputIndex];
                     NotifyError(eventsRoutingBinding, originalOutput);
                 }
-                else if (originalOutputIndex < -1) // may overlap the preceding output
+                else // may overlap any output
                 {
-                    // A result of -1 (insertion at 0) has no preceding output and is skipped. Only
-                    // the immediately preceding output is tested for overlap.
-                    int index = Math.Abs(originalOutputIndex) - UpperBoundSearchOffset;
-                    EventsRoutingVariable originalOutput = outputEventsRoutingVariables[index];
-                    Range originalOutputRange = GetRange(index);
-                    VerifyAndNotifyError(eventsRoutingBinding, input, originalOutput, originalOutputRange);
+                    // Every output is tested for overlap, since an output before or after the
+                    // insertion point may share bytes with the input.
+                    for (int index = 0; index < outputEventsRoutingVariables.Count; index++)
+                    {
+                        EventsRoutingVariable originalOutput = outputEventsRoutingVariables[index];
+                        Range originalOutputRange = GetRange(index);
+                        VerifyAndNotifyError(eventsRoutingBinding, input, originalOutput, originalOutputRange);
+                    }
                 }
             }
 
