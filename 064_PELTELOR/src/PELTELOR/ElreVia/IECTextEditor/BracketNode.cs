@@ -126,7 +126,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
             FINALLY = new BracketNode(AbstractTokenMarker.KEYWORD, "__FINALLY", true, false);
             ENDTRY = new BracketNode(AbstractTokenMarker.KEYWORD, "__ENDTRY", true, false);
             REGION = new BracketNode(AbstractTokenMarker.REGION_PRAGMA, "}", false, false);
-            END_REGION = new BracketNode(AbstractTokenMarker.REGION_PRAGMA, "{endregion}", false, false);
+            END_REGION = new BracketNode(AbstractTokenMarker.REGION_PRAGMA, "{ENDREGION}", false, false);
 
             Dictionary<BracketNode, List<BracketNode>> forwardNodes = new Dictionary<BracketNode, List<BracketNode>>();
             Dictionary<BracketNode, List<BracketNode>> backwardNodes = new Dictionary<BracketNode, List<BracketNode>>();
