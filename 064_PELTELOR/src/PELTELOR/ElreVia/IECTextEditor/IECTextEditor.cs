@@ -2387,9 +2387,9 @@ public partial class IECTextEditor
 			else
 			{
 				string fullText = string.Empty;
-				// The upper bound is inclusive, so numOfLines + 1 lines are joined, each preceded
+				// The upper bound is exclusive, so numOfLines lines are joined, each preceded
 				// by a newline.
-				for (int i = e.Line; i <= e.Line + numOfLines; i++)
+				for (int i = e.Line; i < e.Line + numOfLines; i++)
 				{
 					fullText += Environment.NewLine + document.GetLineText(i);
 				}
