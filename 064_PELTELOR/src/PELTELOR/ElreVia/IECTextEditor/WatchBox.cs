@@ -377,7 +377,9 @@ namespace PELTELOR.ElreVia.IECTextEditor
 			}
 
 			// The font is rebuilt on every paint so that the text follows the current zoom.
+			Font oldFont = s_font;
 			s_font = new Font(s_font.FontFamily, 0.75f * OptionsHelper.FontSize * this.ZoomFactor);
+			oldFont.Dispose();
 
 			Size size = GetSize(gfx);
 
