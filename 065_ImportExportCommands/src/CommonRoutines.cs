@@ -203,7 +203,7 @@ namespace ImportExport.Commands
 				IPSNode parentNode = structure.FindNode(folder.ParentNode.ObjectGuid, true);
 
 				string parentFolders = GetFolderOfPOUandGvl(parentNode, projectHandle, folderList);
-				if (!string.IsNullOrEmpty(parentFolders))
+				if (parentFolders != null)
 				{
 					folderList = folderList + parentFolders + "\\" + folder.ParentNode;
 				}
@@ -775,7 +775,7 @@ namespace ImportExport.Commands
 				if (!string.IsNullOrEmpty(csvSignatureRoutines))
 				{
 					showUserMessages = false;
-					throw new InvalidDataException(messageDialog);
+					throw new InvalidDataException(csvSignatureRoutines);
 				}
 
 				// When no binding was imported, the message names the selected device or connector
@@ -1389,6 +1389,7 @@ namespace ImportExport.Commands
 					string namePouOrGvlTest = count[count.Length - 1];
 
 					pousAndGvlSorted += pouOrGvl + "\r\n";
+					isEnableEm = false;
 
 					for (int i = 0; i < listOfVariables.Count; i++)
 					{
@@ -1838,6 +1839,7 @@ namespace ImportExport.Commands
 				// expected path is left in place and not created again.
 				while (listFolderParents.Length > countTemp)
 				{
+					objectExist = false;
 					foreach (Guid guid3 in SystemInstances.ObjectMgr.GetAllObjects(projectHandle))
 					{
 						IMetaObjectStub metaObjectStub = SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, guid3);
@@ -1848,6 +1850,8 @@ namespace ImportExport.Commands
 							if (getNodeFolders.ToUpper(CultureInfo.InvariantCulture) == folderProject.ToUpper(CultureInfo.InvariantCulture))
 							{
 								objectExist = true;
+								applicationGuid = metaObjectStub.ObjectGuid;
+								folderProject += "\\" + listFolderParents[countTemp];
 								break;
 							}
 						}
