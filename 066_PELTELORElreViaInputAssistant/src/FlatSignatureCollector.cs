@@ -194,10 +194,9 @@ namespace PELTELOR.ElreVia.InputAssistant
             foreach (IVariable varTypedItem in aVars)
             {
                 IType typeVar = varTypedItem.Type;
-                // A variable without a type ends the whole loop, not just this entry, so later
-                // variables are not listed.
+                // A variable without a type is skipped; later variables are still listed.
                 if (typeVar == null)
-                    return;
+                    continue;
 
                 bool bIsUserDefined = false, bIsStruct = false, bIsAllowed = false;
 
@@ -245,12 +244,12 @@ namespace PELTELOR.ElreVia.InputAssistant
                     }
                 }
 
-                // A constant-value variable stops the loop after its type's components are added
-                // under the plain qualifier, not the variable name.
+                // For a constant-value variable only its type's components are added, under the
+                // plain qualifier, not the variable name.
                 if (varTypedItem.GetFlag(VarFlag.ConstantValue))
                 {
                     AddComponents(pcc, varTypedItem.Type, stQualifier, signature, null, hsRecursionCheck);
-                    return;
+                    continue;
                 }
 
                 bIsStruct = Common.IsStructured(typeVar);
@@ -307,7 +306,7 @@ namespace PELTELOR.ElreVia.InputAssistant
 
         /// <summary>
         /// Recursively adds members of a type under stQualifier: user types by their sub-signatures
-        /// and variables, arrays as "[]", pointers and references as "^".
+        /// and variables, arrays as "[]", pointers as "^", references with no suffix.
         /// </summary>
         private void AddComponents(IPreCompileContext pcc, IType type, string stQualifier, ISignature signTopLevel, 
             Icon icon, HashSet<ISignature> hsRecursionCheck)
@@ -595,8 +594,8 @@ namespace PELTELOR.ElreVia.InputAssistant
                         }
                     }
 
-                    // References use the same "^" suffix as pointers.
-                    string stNameRef = stQualifier + "^";
+                    // References are accessed without a dereference suffix.
+                    string stNameRef = stQualifier;
                     if (bIsAllowedRef)
                     {
                         AccessInputAssistantItem iasiAccess = new AccessInputAssistantItem(_iapccTopLevel, referenceType.Base, stNameRef, stNameRef, true, false, signTopLevel, icon, Selector, _iasScope);
