@@ -121,7 +121,7 @@ namespace PELTELOR.ElreVia.InputAssistant
 			IInputAssistantTarget target = Target;
 			// Read once so that the handle and the target used below come from the same focus
 			// state.
-			int hIntProj = ProjectHandle;
+			int hIntProj = frame != null ? ProjectHandle : -1;
 			// A handle of -1 means neither a watch list with a primary project nor a front editor
 			// was found, so no dialog opens.
 			if (frame != null && target != null && target.IsEnabled && hIntProj > -1)
