@@ -675,7 +675,7 @@ namespace PELTELOR.ElreVia.InputAssistant
 			string stInnerPath = stAccessPath;
 			// Folders are transparent: the access path goes to the children unchanged. Non-folder
 			// nodes list themselves on an empty path, or strip a matching first segment.
-			if(!_svNode.IsFolder)
+			if(_svNode == null || !_svNode.IsFolder)
 			{
 				if(stAccessPath == string.Empty || stAccessPath == ".")
 				{
