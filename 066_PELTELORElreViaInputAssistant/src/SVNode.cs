@@ -92,9 +92,9 @@ namespace PELTELOR.ElreVia.InputAssistant
 
         public override bool Equals(object obj)
         {
-            // Equals is false even for the same instance, so hashed collections cannot find a node
-            // again even though the hash code is GUID-based.
-            return false;
+            // Nodes are equal when they refer to the same object GUID, matching the GUID-based hash code.
+            SVNode other = obj as SVNode;
+            return other != null && other._objectGuid == _objectGuid;
         }
 
 
