@@ -29,8 +29,10 @@ namespace BriviDor.Commands
             var menuConfig  = LoadMenuCommand.GetMenuConfiguration();
 
             // Path.GetDirectoryName returns an empty string for a bare file name, which would make
-            // this call throw; a relative name needs a folder part.
-            Directory.CreateDirectory(Path.GetDirectoryName(options.File));
+            // this call throw; the folder is only created when the name has a folder part.
+            var directory = Path.GetDirectoryName(options.File);
+            if (!string.IsNullOrEmpty(directory))
+                Directory.CreateDirectory(directory);
 
             var writer      = ComponentManager.Singleton.CreateInstance<IArchiveWriter>(Guids.Objects.XmlArchiveWriter);
             writer.Initialize(options.File, Encoding.UTF8);
