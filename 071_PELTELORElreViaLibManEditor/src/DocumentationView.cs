@@ -390,12 +390,12 @@ namespace PELTELOR.ElreVia.LibManEditor
 			{
 				// DomDocument is null or of another type while no HTML document is loaded. The
 				// command then reports as disabled instead of failing.
-				mshtml.IHTMLDocument2 doc = this._webBrowser.Document.DomDocument as mshtml.IHTMLDocument2;
+				mshtml.IHTMLDocument2 doc = this._webBrowser.Document != null ? this._webBrowser.Document.DomDocument as mshtml.IHTMLDocument2 : null;
 				return (doc != null && doc.queryCommandEnabled("Copy"));
 			}
 			else if (commandGuid == DocumentationView.GUID_EDITSELECTALL)
 			{
-				mshtml.IHTMLDocument2 doc = this._webBrowser.Document.DomDocument as mshtml.IHTMLDocument2;
+				mshtml.IHTMLDocument2 doc = this._webBrowser.Document != null ? this._webBrowser.Document.DomDocument as mshtml.IHTMLDocument2 : null;
 				return (doc != null && doc.queryCommandEnabled("SelectAll"));
 			}
 			// Only the copy and select-all command ids are handled. Every other command is
