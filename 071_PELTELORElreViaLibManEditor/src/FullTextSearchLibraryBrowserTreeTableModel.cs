@@ -306,8 +306,13 @@ namespace PELTELOR.ElreVia.LibManEditor
 				switch (previous.CompareQuality(item))
 				{
 					case FullTextSearchQualityComparison.Different:
-						// keep both
+						// only one entry per key can be held, so replace previous and keep the count in step
+						this._inner.Remove(previous);
 						this._inner[item] = item;
+						if (previous.Match == FullTextSearchMatchType.Exact)
+						{
+							this.ExactMatchCount--;
+						}
 						if (item.Match == FullTextSearchMatchType.Exact)
 						{
 							this.ExactMatchCount++;
