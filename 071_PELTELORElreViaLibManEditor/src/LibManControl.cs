@@ -2025,6 +2025,7 @@ namespace PELTELOR.ElreVia.LibManEditor
 			finally
 			{
 				_undoMgr.EndCompoundAction();
+				Save(true);
 			}
 		}
 		#endregion
