@@ -284,6 +284,8 @@ namespace PELTELOR.ElreVia.LibManEditor
 						if (exprLeft.ToString() != exprRight.ToString())
 							return false;
 					}
+					else if (exprRight != null)
+						return false;
 				}
 
 				// This catches keys present only on the right.
