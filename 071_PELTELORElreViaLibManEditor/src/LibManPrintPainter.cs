@@ -80,15 +80,16 @@ namespace PELTELOR.ElreVia.LibManEditor
 
 				int nLineTop = pageRect.Top;
 				string line;
-				while ((line = _reader.ReadLine()) != null)
+				while (_reader.Peek() != -1)
 				{
-					// A line that does not fit is already consumed from the reader here; it is not
-					// printed on this page and will not appear on the next one.
+					// A line that does not fit is left in the reader here; it is not printed on
+					// this page and will appear on the next one.
 					if (nLineTop + lineheight > pageRect.Bottom)
 					{
 						nConsumedHeight = nLineTop - pageRect.Top;
 						return true;
 					}
+					line = _reader.ReadLine();
 					g.DrawString(line, font, Brushes.Black, pageRect.Left, nLineTop);
 					nLineTop += lineheight;
 				}
