@@ -524,6 +524,8 @@ namespace PELTELOR.ElreVia.LibManEditor
             // installs in a row.
             if (_nSuspendUpdate == 0)
             {
+                if (_repositoryFilter != null && _repositoryFilter != e.Repository)
+                    return;
                 if (_bGroupByCategory) AddNodesForLibrary_GroupByCategory(e.Library, e.Repository, false);
                 else AddNodesForLibrary_Flat(e.Library, e.Repository, false);
 
