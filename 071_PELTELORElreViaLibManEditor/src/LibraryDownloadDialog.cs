@@ -347,10 +347,12 @@ namespace PELTELOR.ElreVia.LibManEditor
         {
             _nCurrentItemsTask += nItemsCompletedIncrement;
             // Each task owns a band of 100 bar units, so the task index times 100 plus the items
-            // done places the bar; with 3 libraries the maximum is 300 and the second task at 40
-            // items shows 140. The sum exceeds the band if a task reports more than 100 items, and
-            // the bar then throws.
-            _progressBar.Value = (_nCurrentTasks * 100) + _nCurrentItemsTask;
+            // done, scaled to the task's item total, places the bar; with 3 libraries the maximum
+            // is 300 and the second task at 40 of 100 items shows 140. The result is kept within
+            // the task's band and the bar's range.
+            int nTaskPercent = _nTotalItemsTask > 0 ? (int)(((long)_nCurrentItemsTask * 100) / _nTotalItemsTask) : _nCurrentItemsTask;
+            nTaskPercent = Math.Max(0, Math.Min(100, nTaskPercent));
+            _progressBar.Value = Math.Max(_progressBar.Minimum, Math.Min(_progressBar.Maximum, (_nCurrentTasks * 100) + nTaskPercent));
             Application.DoEvents();
         }
 
@@ -872,7 +874,7 @@ namespace PELTELOR.ElreVia.LibManEditor
                 String urls = String.Empty;
                 // URLs are joined with CRLF for the multi-line column. A null URL still gets its
                 // separator, so the lines stay aligned with the download info entries.
-                for(int i = 0; i < _library.DownloadInfo.Length; i++)
+                for(int i = 0; _library.DownloadInfo != null && i < _library.DownloadInfo.Length; i++)
                 {
                     if (_library.DownloadInfo[i].DownloadUrl != null)
                     {
