@@ -179,8 +179,8 @@ namespace PELTELOR.ElreVia.LibManEditor
                 return false;
             }
 
-            // Comparison ignores case, but GetHashCode uses the case-sensitive ToString. So two
-            // items that differ only in case are equal yet can hash differently.
+            // Comparison ignores case, and GetHashCode hashes ToString ignoring case as well. So two
+            // items that differ only in case are equal and hash alike.
             return String.Equals(Title, other.Title, StringComparison.OrdinalIgnoreCase) &&
                 String.Equals(Version, other.Version, StringComparison.OrdinalIgnoreCase) &&
                 String.Equals(Company, other.Company, StringComparison.OrdinalIgnoreCase);
@@ -192,7 +192,7 @@ namespace PELTELOR.ElreVia.LibManEditor
         /// <returns>The hash code.</returns>
         public override int GetHashCode()
         {
-            return ToString().GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(ToString());
         }
 
         /// <summary>
