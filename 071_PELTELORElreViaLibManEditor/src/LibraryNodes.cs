@@ -101,6 +101,7 @@ namespace PELTELOR.ElreVia.LibManEditor
             // The empty or null category is shown as the localized "Miscellaneous" label. The
             // lookup keys still use the raw string.
             _stCategory = string.IsNullOrEmpty(stCategory) ? MISCELLANEOUS : stCategory;
+            _stKey = stCategory;
         }
 
         public string Category
@@ -152,7 +153,7 @@ namespace PELTELOR.ElreVia.LibManEditor
         {
             string key = string.Format("{0}, {1} ({2})", stTitle, stVersion, stCompany);
             LibraryTitleVersionCompanyNode ltvcn;
-            if (!_childTitleVersionCompanyNodes.TryGetValue(key, out ltvcn))
+            if (!_childTitleVersionCompanyNodes.TryGetValue(key, out ltvcn) || _childNodes.IndexOf(ltvcn) < 0)
             {
                 ltvcn = new LibraryTitleVersionCompanyNode(_model, this, stTitle, stVersion, stCompany, library, repos, false);
                 _childTitleVersionCompanyNodes[key] = ltvcn;
@@ -175,14 +176,14 @@ namespace PELTELOR.ElreVia.LibManEditor
                     _childNodes.RemoveAt(i);
 
                     // Title/version/company children are not removed from their lookup table here.
-                    // A later add with the same key returns the detached node.
+                    // A later add with the same key replaces the detached node.
                     if (ttn is LibraryTitleCompanyNode)
                     {
                         string key = string.Format("{0} ({1})", ((LibraryTitleCompanyNode)ttn).Title, ((LibraryTitleCompanyNode)ttn).Company);
                         _childTitleCompanyNodes.Remove(key);
                     }
                     else if (ttn is LibraryCategoryNode)
-                        _childCategoryNodes.Remove(((LibraryCategoryNode)ttn).Category);
+                        _childCategoryNodes.Remove(((LibraryCategoryNode)ttn)._stKey);
 
                     _model.RaiseRemoved(new TreeTableModelEventArgs(this, i, ttn));
                     break;
@@ -211,6 +212,7 @@ namespace PELTELOR.ElreVia.LibManEditor
         }
 
         string _stCategory;
+        string _stKey;
 
         LDictionary<string, LibraryCategoryNode> _childCategoryNodes = new LDictionary<string, LibraryCategoryNode>();
         LDictionary<string, LibraryTitleCompanyNode> _childTitleCompanyNodes = new LDictionary<string, LibraryTitleCompanyNode>();
