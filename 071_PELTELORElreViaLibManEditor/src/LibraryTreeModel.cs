@@ -155,15 +155,15 @@ namespace PELTELOR.ElreVia.LibManEditor
 			{
 				LibraryTreeNode childNode = parentNode.GetChild(i) as LibraryTreeNode;
 				// The visited set is shared across the whole search, so meeting an item id a
-				// second time stops the search at this level, which ends cycles between
-				// dependencies.
+				// second time skips that child and goes on with its siblings, which ends cycles
+				// between dependencies.
 				if (!visitedItemIds.Contains(childNode.ItemId))
 				{
 					visitedItemIds.Add(childNode.ItemId);
 				}
 				else
 				{
-					return null;
+					continue;
 				}
 
 
