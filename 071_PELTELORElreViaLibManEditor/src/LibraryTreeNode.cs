@@ -144,8 +144,8 @@ namespace PELTELOR.ElreVia.LibManEditor
 				case COLIDX_NAME:
 					return GetNodeData();
 				case COLIDX_NAMESPACE:
-					// Throws if the item no longer exists, because Item is then null.
-					return item.Namespace;
+					// Returns an empty value if the item no longer exists, because Item is then null.
+					return item != null ? item.Namespace : string.Empty;
 				case COLIDX_EFFECTIVEVERSION:
 					LibraryTreeNodeData libraryTreeNodeData = GetNodeData();
 					// The resolved display names are reduced to their versions; "multiple values"
@@ -251,7 +251,7 @@ namespace PELTELOR.ElreVia.LibManEditor
 			// check infinite loop
 			for (LibraryTreeNode p = _parentNode; p != null; p = p._parentNode)
 			{
-				if (p.Item.Name == Item.Name)
+				if (Item == null || p.Item == null || p.Item.Name == Item.Name)
 				{
 					_childNodes = new LibraryTreeNode[0];
 					return;
