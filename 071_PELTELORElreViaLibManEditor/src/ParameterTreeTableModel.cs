@@ -96,9 +96,9 @@ namespace PELTELOR.ElreVia.LibManEditor
 				// update library manager item
 				Dictionary<String, IExpression> values = libmanitem.GetParameterValues();
 				ParameterTreeTableNode node = e.Child as ParameterTreeTableNode;
-				// Only names already present in the saved values are updated. base.RaiseChanged
+				// Names without a saved value yet are added to the saved values. base.RaiseChanged
 				// still runs when the item is not found, so the view refreshes either way.
-				if (node != null && values.ContainsKey(node.VariableInfo.Variable.Name))
+				if (node != null && values != null)
 				{
 					values[node.VariableInfo.Variable.Name] = node.VariableInfo.ExpInitialValue;
 				}
