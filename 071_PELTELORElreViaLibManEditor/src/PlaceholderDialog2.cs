@@ -251,13 +251,14 @@ namespace PELTELOR.ElreVia.LibManEditor
       // Show the context menu.
       try
       {
-        using (Font fontBoldUnderline = new Font(Font, FontStyle.Bold | FontStyle.Underline))
+        Font fontBoldUnderline = new Font(Font, FontStyle.Bold | FontStyle.Underline);
         {
           _inContextMenu = true;
 
           // Items are added in order: reset, other versions of the same library, candidates, and
           // the other-library entry always last.
           ContextMenuStrip cms = new ContextMenuStrip();
+          cms.Closed += delegate(object s, ToolStripDropDownClosedEventArgs ea) { fontBoldUnderline.Dispose(); };
 
           if (actions.Reset != null)
           {
