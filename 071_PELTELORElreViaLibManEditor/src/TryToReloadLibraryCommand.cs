@@ -94,10 +94,11 @@ namespace PELTELOR.ElreVia.LibManEditor
 				throw new BatchInteractiveException(BatchCommand);
 
 			LibManControl libraryManager = APEnvironment.Engine.Frame.EditorViewInFront as LibManControl;
-			// Only a debug assertion checks that a library manager is in front; release builds go
-			// straight to the call below.
+			// A debug assertion checks that a library manager is in front; without one the call
+			// below is skipped.
 			System.Diagnostics.Debug.Assert(libraryManager != null);
-            libraryManager.TryToReloadLibrary();
+            if (libraryManager != null)
+                libraryManager.TryToReloadLibrary();
 		}
 
 		/// <summary>
