@@ -96,7 +96,7 @@ namespace PELTELOR.ElreVia.LibManObject
 
 		public override int GetHashCode()
 		{
-			return _stPath.GetHashCode();
+			return StringComparer.OrdinalIgnoreCase.GetHashCode(_stPath);
 		}
 
 		public override string ToString()
