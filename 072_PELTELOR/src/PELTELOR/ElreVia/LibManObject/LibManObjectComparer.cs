@@ -191,6 +191,10 @@ namespace PELTELOR.ElreVia.LibManObject
                             return false;
                         }
                     }
+                    else if (expRight != null)
+                    {
+                        return false;
+                    }
                 }
 
                 foreach (KeyValuePair<string, IExpression> element in mapRightParameterValues)
