@@ -153,8 +153,10 @@ namespace PELTELOR.ElreVia.LibManObject
 			LibraryBrowserLibrary library = new LibraryBrowserLibrary(manlib, stPath);
 
 			// The per-library cache file sits next to the library file. OpenWrite does not
-			// truncate, so a shorter new file can leave old trailing bytes behind.
-			XmlTextWriter writer = new XmlTextWriter(AuthFile.OpenWrite(stCacheFile), System.Text.Encoding.UTF8);
+			// truncate, so the stream is cut to zero length before writing.
+			Stream cacheStream = AuthFile.OpenWrite(stCacheFile);
+			cacheStream.SetLength(0);
+			XmlTextWriter writer = new XmlTextWriter(cacheStream, System.Text.Encoding.UTF8);
 			writer.Formatting = Formatting.Indented;
 			writer.WriteStartDocument();
 			library.Save(writer);
@@ -255,7 +257,9 @@ namespace PELTELOR.ElreVia.LibManObject
 			Debug.Assert(stFile != null);
 			Debug.Assert(libraries != null);
 
-			XmlTextWriter writer = new XmlTextWriter(AuthFile.OpenWrite(stFile), Encoding.UTF8);
+			Stream cacheStream = AuthFile.OpenWrite(stFile);
+			cacheStream.SetLength(0);
+			XmlTextWriter writer = new XmlTextWriter(cacheStream, Encoding.UTF8);
 			writer.Formatting = Formatting.Indented;
 			writer.WriteStartElement("LibraryBrowser");
 			foreach(ILibraryBrowserLibrary library in libraries)
