@@ -211,7 +211,7 @@ namespace PELTELOR.ElreVia.LibManObject
 
 		public override int GetHashCode()
 		{
-			return _stName.GetHashCode ();
+			return StringComparer.OrdinalIgnoreCase.GetHashCode(_stName);
 		}
 
 		public override string ToString()
