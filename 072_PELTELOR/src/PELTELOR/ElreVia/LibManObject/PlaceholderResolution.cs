@@ -191,9 +191,9 @@ namespace PELTELOR.ElreVia.LibManObject
       {
         string stKey = string.Format(@"library-management\placeholder-libraries\{0}", stPlaceholderName);
 
-        // Only null is tested, so an empty string from the device object skips this lookup. The
+        // An empty string from the device object also falls through to this lookup. The
         // info is set before the value is known; later steps overwrite it or clear it.
-        if (resolved == null && tarset != null)
+        if (tarset != null)
         {
           resolved = tarset.GetStringValue(stKey, null);
           stResolutionInfo = Strings.ResolutionInfoDevice;
@@ -381,7 +381,7 @@ namespace PELTELOR.ElreVia.LibManObject
       }
 
       //then library profiles
-      IEnumerable<ILibraryProfileEntry> profileEntries = APEnvironment.ManagedLibraryMgr.LibraryProfileMgr.GetEntries();
+      IEnumerable<ILibraryProfileEntry> profileEntries = APEnvironment.ManagedLibraryMgr.LibraryProfileMgr != null ? APEnvironment.ManagedLibraryMgr.LibraryProfileMgr.GetEntries() : Enumerable.Empty<ILibraryProfileEntry>();
       foreach (ILibraryProfileEntry profileEntry in profileEntries)
       {
         set.Add(profileEntry.PlaceholderName);
