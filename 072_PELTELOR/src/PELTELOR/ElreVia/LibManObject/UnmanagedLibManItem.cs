@@ -72,14 +72,14 @@ namespace PELTELOR.ElreVia.LibManObject
 			UnmanagedLibManItem item = obj as UnmanagedLibManItem;
 			if(null == item)
 				return false;
-			// Case-insensitive path comparison, while GetHashCode uses the case-sensitive string
+			// Case-insensitive path comparison; GetHashCode uses the case-insensitive string
 			// hash of the same path.
 			return string.Compare(GetPath(null), item.GetPath(null), StringComparison.OrdinalIgnoreCase) == 0;
 		}
 
 		public override int GetHashCode()
 		{
-			return _stPath.GetHashCode ();
+			return StringComparer.OrdinalIgnoreCase.GetHashCode (_stPath);
 		}
 
 		public override string ToString()
