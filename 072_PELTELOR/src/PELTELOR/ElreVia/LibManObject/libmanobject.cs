@@ -1099,7 +1099,7 @@ namespace PELTELOR.ElreVia.LibManObject
                             xmlwriter.WriteAttributeString("link-all-content", ((AbstractLibManItem)item).LinkAllContent ? "true" : "false");
                         }
 
-                        if (item is IExtendedLibManItemAttributes && (item as IExtendedLibManItemAttributes2).SystemLibrary)
+                        if (item is IExtendedLibManItemAttributes2 && (item as IExtendedLibManItemAttributes2).SystemLibrary)
                         {
                             xmlwriter.WriteAttributeString("system-library", "true");
                         }
