@@ -81,10 +81,16 @@ namespace PELTELOR.ElreVia.MessageView
                         }
                     }
 
-                    // Counters restart at zero; rows still shown are not recounted here.
+                    // Counters restart at zero; the remaining stored messages are recounted here,
+                    // also those a severity filter hides, but not the queued ones.
                     _nErrorCount = 0;
                     _nWarningCount = 0;
                     _nMessageCount = 0;
+                    foreach (IMessage message in APEnvironment.MessageStorage.GetMessages(_category))
+                    {
+                        if (!args.Match(message) && !queuedMessages.Contains(message))
+                            this.UpdateCounters(message);
+                    }
 
                     // Restore the queued messages
                     foreach(var message in queuedMessages)
@@ -94,12 +100,6 @@ namespace PELTELOR.ElreVia.MessageView
                         if (!args.Match(message))
                         {
                             _messageQueue.Enqueue(message);
-                        }
-                        else
-                        {
-                            // Matching queued messages are counted here, even though they are
-                            // being removed.
-                            this.UpdateCounters(message);
                         }
                     }
 
