@@ -598,7 +598,7 @@ namespace PELTELOR.ElreVia.MethodObject
 
                 if (_accessComboBox.Enabled)
                 {
-                    if (signature.GetFlag(SignatureFlag.Abstract))
+                    if (signature.GetFlag(SignatureFlag.Private))
                     {
                         // Indices follow the order the items are added in OnLoad: 0 empty, 1
                         // PUBLIC, 2 PRIVATE, 3 PROTECTED, 4 INTERNAL. Reordering them there means
