@@ -274,7 +274,7 @@ namespace PELTELOR.ElreVia.NWLObject {
                         Negation();
                     // For boxes with no AND/OR operator, a "," is added to inputs between the
                     // first and the last so they read as an argument list.
-                    if (no > 0 && no < ibtInputs.Length - 1 && stOperator == "" && _inwil.ILLineCount > 0 && _inwilLocal.ILLineCount >= _inwil.ILLineCount - 1) {
+                    if (no > 0 && no < ibtInputs.Length - 1 && stOperator == "" && _inwil.ILLineCount > 0 && _inwilLocal.ILLineCount > _inwil.ILLineCount - 1) {
                         _inwilLocal.GetILLine(_inwil.ILLineCount - 1).PostFix = ",";
                     }
                 }
