@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.NWLObject
         None = 0,
         TransferFromRValueToAssignment = 1,
         TransferFromInputToBoxInput = 2,
-        ClearTopLevelAssignmentModifier = 3,
+        ClearTopLevelAssignmentModifier = 8,
         AddTransitionAssignment = 4
     }
 }
