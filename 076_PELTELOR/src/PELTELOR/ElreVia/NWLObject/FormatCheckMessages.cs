@@ -284,8 +284,9 @@ namespace PELTELOR.ElreVia.NWLObject
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        APEnvironment.Engine.MessageService.Error(ex.Message);
                     }
                 }
 
