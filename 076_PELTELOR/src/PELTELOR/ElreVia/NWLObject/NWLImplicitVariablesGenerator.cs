@@ -77,7 +77,7 @@ namespace PELTELOR.ElreVia.NWLObject
 
 		        // Lines with no operator, no operand text and no prefix are skipped and leave the
 		        // parse state untouched.
-		        if (((stOperator != "")) || (ilStat.Operand.OperandExpr != null && ilStat.Operand.OperandExpr.TrimEnd(new char[] { }) != "") || ilStat.PreFix != null && ilStat.PreFix.TrimEnd(new char[] { }) != "")
+		        if (((stOperator != "")) || (ilStat.Operand != null && ilStat.Operand.OperandExpr != null && ilStat.Operand.OperandExpr.TrimEnd(new char[] { }) != "") || ilStat.PreFix != null && ilStat.PreFix.TrimEnd(new char[] { }) != "")
 		        {
 		            if (stOperator == "LD" || stOperator == "LDN")
 		            {
@@ -364,7 +364,7 @@ namespace PELTELOR.ElreVia.NWLObject
                         if ((ibtb.CallType == Operator.Less_Or_Equal) || (ibtb.CallType == Operator.Equal))
                         {
                             IOperand oOut = ibtb.Outputs.List[1];
-                            if (oOut.OperandExpr.Trim().StartsWith("?"))
+                            if (oOut != null && oOut.OperandExpr.Trim().StartsWith("?"))
                             {
                                 _implVars.Add(_stActionName, oOut.Id, 0);
                             }
