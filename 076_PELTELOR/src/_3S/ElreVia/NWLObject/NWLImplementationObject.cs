@@ -372,9 +372,9 @@ namespace PELTELOR.ElreVia.NWLObject
         return st;
       }
 
-      // The length is capped by the string length plus the offset, not minus it, so an offset near
-      // the end with a large length can still reach past the string and make Substring throw.
-      nLength = Math.Min(nLength, st.Length + nOffset);
+      // The length is capped by the string length minus the offset, so a large length is clipped
+      // to the end of the string.
+      nLength = Math.Min(nLength, st.Length - nOffset);
       return st.Substring(nOffset, nLength);
     }
 
