@@ -114,11 +114,11 @@ namespace PELTELOR.ElreVia.NWLObject
 
         /// <summary>
         /// Appends the named parameter with its original type to the new list and records old index
-        /// to new index; an absent name is ignored, and matching here is case-sensitive.
+        /// to new index; an absent name is ignored, and matching here is case-insensitive.
         /// </summary>
         private void CalculateIndices(string stCurrentVariable, IParamList paramListOriginal, IParamList newParamsList, LList<Tuple<int, int>> indexList, int nIndex)
         {
-            int nIndexOriginalName = Array.IndexOf(paramListOriginal.Names, stCurrentVariable);
+            int nIndexOriginalName = Array.FindIndex(paramListOriginal.Names, p => string.Equals(p, stCurrentVariable, StringComparison.InvariantCultureIgnoreCase));
 
             if (nIndexOriginalName >= 0)
             {
