@@ -1422,7 +1422,7 @@ namespace PELTELOR.ElreVia.NWLObject
                     /* output which has been negated */
                     primaryoutvaraccess = Builder.CreateNegatedExpression(primaryoutvaraccess);
                     // also negate retain case, i.e. when creating an assignment statement, we must negate assignment
-                    if (bIsTopLevel)
+                    if (bIsTopLevel && enexpr != null)
                     {
                         enexpr = Builder.CreateNegatedExpression(enexpr);
                     }
