@@ -574,7 +574,6 @@ namespace PELTELOR.ElreVia.ObjectCommands
 					}
 					case PromptResult.No:
 					{
-						AuthFile.Copy(stFileName, stFileName, false);
 						return;
 					}
 					case PromptResult.Cancel:
