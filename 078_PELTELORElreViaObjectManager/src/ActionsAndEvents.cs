@@ -460,6 +460,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 
 			foreach ( MultiAddUndoData data in _dataList ) {
 				// set back to null to reduce memory usage
+				IPastedObject pastedObject = data.PastedObject;
 				data.PastedObject = null;
 
 				// Records whose addition failed or was merged keep NewGuid empty and get no child
@@ -467,10 +468,10 @@ namespace PELTELOR.ElreVia.ObjectManager
 				if ( data.NewGuid == Guid.Empty )
 					continue;
 				try {
-					// PastedObject was set to null a few lines above, so this call always receives
-					// null here.
+					// The pasted object was taken into a local before PastedObject was cleared
+					// above, so this call receives it.
 					data.EventArgs = _objectMgr.DoAddObjectHandleChildAttition(_nProjectHandle, data.Index,
-						data.PastedObject, data.MergeTarget, data.NewGuid, true, out data.EventIndex);
+						pastedObject, data.MergeTarget, data.NewGuid, true, out data.EventIndex);
 				} catch ( Exception x ) {
 					data.Info.ExceptionDuringEvent(x);
 				}
