@@ -1561,6 +1561,8 @@ namespace PELTELOR.ElreVia.ObjectManager
 				// the object must not become a child of its own descendant
 				if (Guid.Empty != newParentObjectGuid)
 				{
+					if ((newParentObjectGuid == objectGuid) && !bNoChecks)
+						throw new ChildObjectIsAncestorException(Handle, objectGuid);
 					MetaObject ancestor = GetByGuid(newParentObjectGuid);
 					System.Diagnostics.Debug.Assert(null != ancestor);
 					while (Guid.Empty != ancestor.ParentObjectGuid)
