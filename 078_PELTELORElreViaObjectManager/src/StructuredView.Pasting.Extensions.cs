@@ -51,14 +51,14 @@ namespace PELTELOR.ElreVia.ObjectManager
 			return pastedObject.GetImmediateNonFolderChildren(allPastedObjects, new HashSet<Guid>());
 		}
 		/// <summary>
-		/// The shared guid set stops cycles, but it also marks every visited object, so each object
-		/// is considered only once per top-level call.
+		/// The shared guid set stops cycles; only direct children are marked, so each child is
+		/// considered only once per top-level call.
 		/// </summary>
 		private static IEnumerable<PastedObject> GetImmediateNonFolderChildren(this PastedObject pastedObject, IEnumerable<PastedObject> allPastedObjects, HashSet<Guid> circularDependencyCheck)
 		{
 			foreach (PastedObject po in allPastedObjects)
 			{
-				if (circularDependencyCheck.Contains(po.ObjectGuid))
+				if (po.ParentSVNodeGuid != pastedObject.ObjectGuid || circularDependencyCheck.Contains(po.ObjectGuid))
 					continue;
 				
 				circularDependencyCheck.Add(po.ObjectGuid);
