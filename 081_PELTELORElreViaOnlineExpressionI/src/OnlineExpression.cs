@@ -118,10 +118,9 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter
                 {
                     oldVal = _prevValues[key];
                     newVal = _onlineVarRefs[key].Value;
-                    // A null on either side is never treated as a change, and the stored value is
-                    // not updated, so a value returning from null to its earlier value is not
-                    // noticed.
-                    if (oldVal != null && newVal != null && !oldVal.Equals(newVal))
+                    // A new null is never treated as a change and is not stored, so a value
+                    // returning from null to its earlier value is not noticed.
+                    if (newVal != null && (oldVal == null || !oldVal.Equals(newVal)))
                     {
                         bChanged = true;
                         _prevValues.Remove(key);
@@ -376,7 +375,7 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter
             {
                 // OBJECT means no result type was forced in the constructor, so the expression's
                 // own type class is used.
-                if (_resultingType != TypeClass.OBJECT)
+                if (_resultingType != TypeClass.OBJECT || _expression.Type == null)
                 {
                     return _resultingType;
                 }
@@ -456,10 +455,14 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter
             {
                 // Compares against the upper-cased name, so it only matches keys built from
                 // upper-cased text; the cast throws for keys that are not strings. Unknown names
-                // are ignored, and the replaced reading keeps no Changed handler.
+                // are ignored, and the new reading gets the Changed handler.
                 if((string)key == stVariable.ToUpper())
                 {
                     _onlineVarRefs[key] = onlineVar;
+                    if (onlineVar != null)
+                    {
+                        onlineVar.Changed += _ehOnline;
+                    }
                     return;
                 }
             }
