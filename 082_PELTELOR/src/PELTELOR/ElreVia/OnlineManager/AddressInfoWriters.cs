@@ -534,7 +534,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 						IComplexNodeWriter tmpComplexTagList = complexTagList.AddComplexTag((int)AddrTags.AddrFunctionWriteParaList);	// @CR3007
 						// Constants are sent as their offset only; their value travels in the
 						// signature buffer.
-						IDataNodeWriter tmpWriter = tmpComplexTagList.AddDataTag((int)AddrTags.AddrConstInteger, ContentAlignment.Align40);
+						IDataNodeWriter tmpWriter = tmpComplexTagList.AddDataTag((int)AddrTags.AddrFunctionWriteParaListOffset, ContentAlignment.Align40);
 						tmpWriter.Write(faddrInfo.InputParameterOffsets[i]);
 					}
 					else
