@@ -57,14 +57,14 @@ namespace PELTELOR.ElreVia.OnlineManager
 
                         CallStackEntry loc2 = (CallStackEntry)obj;
 
-                        // DataLocation does not override GetHashCode. Entries that are equal here
-                        // can still hash differently and will not match in hash-based collections.
+                        // DataLocation does not override GetHashCode, so GetHashCode below hashes
+                        // the areas and offsets that IsEqual compares.
                         return _dlPOU.IsEqual(loc2._dlPOU) && _dlInstance.IsEqual(loc2._dlInstance);
                 }
 
                 public override int GetHashCode()
                 {
-                        return _dlPOU.GetHashCode() ^ _dlInstance.GetHashCode();
+                        return _dlPOU.Area ^ _dlPOU.Offset ^ (_dlInstance.Area << 16) ^ _dlInstance.Offset;
                 }
         }
 }
