@@ -1205,9 +1205,9 @@ namespace PELTELOR.ElreVia.OnlineManager
 			{
 				// Stops once fewer than five bytes remain unread, so a trailing block shorter than
 				// one 4-byte timestamp plus a 1-byte value is never read. For example, with Length
-				// 20 and byte samples, reading goes on while Position < 15: entries start at 0, 5
-				// and 10, and the loop ends at Position 15.
-				while (tr.Position < (tr.Length - 5)) // 5: byte flag + dint timestamp=5
+				// 20 and byte samples, reading goes on while Position <= 15: entries start at 0, 5,
+				// 10 and 15, and the loop ends at Position 20.
+				while (tr.Position <= (tr.Length - 5)) // 5: byte flag + dint timestamp=5
 				{
 					// Each sample on the wire is a 32-bit timestamp followed by one value whose
 					// width is set by the reader from CreateReader, so the reader choice must
@@ -1550,10 +1550,9 @@ namespace PELTELOR.ElreVia.OnlineManager
 						}
 						else
 						{
-							// An Ok result returns at once, so tags after it are ignored. The
-							// trigger level and variables gathered up to that point are then not
-							// applied.
-							return tracePacket; // All done
+							// An Ok result does not end the reading; the trigger level and
+							// variables gathered are applied after the loop.
+							break; // All done
 						}
 						break;
 					default:
