@@ -59,16 +59,18 @@ namespace PELTELOR.ElreVia.OnlineManager
 				node.AlignWithFillByte(0x00);
 				asyncRes = _onlineDevice.BeginExecuteService(writer, new AsyncCallback(ReadDirInfoCallback), fsah);
 				
-				// On synchronous completion the wait handle is signalled first and the callback
-				// then runs on this thread, before the handler is returned to the caller.
+				// On synchronous completion the callback runs on this thread, before the handler
+				// is returned to the caller.
 				if (asyncRes.CompletedSynchronously)
 				{
 					fsah.SetCompletedSynchronously = true;
 					ReadDirInfoCallback(asyncRes);
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
+				fsah.Exception = ex;
+				fsah.Complete();
 			}
 			return fsah;
 		}
@@ -156,12 +158,11 @@ namespace PELTELOR.ElreVia.OnlineManager
 			}
 
 			/// <summary>
-			/// Signals the wait handle as a side effect, so IsCompleted becomes true even though
-			/// Complete has not run.
+			/// Only records the flag. The wait handle is signalled by Complete.
 			/// </summary>
 			public bool SetCompletedSynchronously
 			{
-				set { _waitHandle.Set(); _bCompletedSynchronously = value; }
+				set { _bCompletedSynchronously = value; }
 			}
 
 			/// <summary>
@@ -309,6 +310,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 					}
 					else if (tr.TagId == 65407)
                         fsah.Error = tr.ReadShort();
+				}
 				
 					// add the currently read directories
 					if (fsah._dir == null || fsah._dir.Length == 0)
@@ -343,10 +345,12 @@ namespace PELTELOR.ElreVia.OnlineManager
 								ReadDirInfoCallback(asRes);
 							}
 						}
-						catch
+						catch (Exception ex)
 						{
+							fsah.Exception = ex;
+							fsah.Complete();
 						}
-						continue;
+						return;
 					}
 				
 					// Error 21 is treated like success. The entries collected so far are returned
@@ -387,13 +391,12 @@ namespace PELTELOR.ElreVia.OnlineManager
 						fsah.Exception = new Exception(theErrorString);
 					}
 					fsah.Complete();
-				}
 			}
-			catch
+			catch (Exception ex)
 			{
-				// A parse failure signals completion without setting Exception, so the End method
-				// returns whatever entries were collected before the failure.
+				// A parse failure records the exception, so the End method rethrows it.
 				fsah.SetErrorDir = true;
+				fsah.Exception = ex;
 				fsah.Complete();
 			}
 		}
