@@ -240,6 +240,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 						// A top-level tag other than 129 fails the transfer. The status is also
 						// set to a non-zero value so later checks do not treat the reply as valid.
 						FileStatus = (int)FileTransferStatus.ERR_INVALID_RESULT_PACKAGE;
+						return;
 					}
 				}
 
@@ -249,6 +250,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 				{
 					bdResult.Exception = new Exception(((IEngine)APEnvironment.Engine).ResourceManager.GetString(typeof(Strings),"DownloadCancel"));
 					bdResult.Complete();
+					return;
 				}
 
 				// An empty name in the reply means the device reported no file details. Status 0,
@@ -259,6 +261,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 					{
 						bdResult.Exception = new Exception(((IEngine)APEnvironment.Engine).ResourceManager.GetString(typeof(Strings),"FileNotValid"));
 						bdResult.Complete();
+						return;
 					}
 				}
 				else
@@ -641,6 +644,10 @@ namespace PELTELOR.ElreVia.OnlineManager
 			// Dispose closes the wait handle and drops the callback and state. After it,
 			// IsCompleted reports true.
 			ar.Dispose();	
+			if (ar.Exception != null)
+			{
+				throw ar.Exception;
+			}
 		}
 
 		#endregion
