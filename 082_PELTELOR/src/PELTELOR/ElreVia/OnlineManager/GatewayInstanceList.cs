@@ -44,9 +44,15 @@ namespace PELTELOR.ElreVia.OnlineManager
 			{
 				// Add throws on an existing key, so an entry already stored under this id is
 				// removed first and then replaced.
-				if (_ldictGatewaysByGuid.ContainsKey(guid))
+				GatewayInstance gwiOld = null;
+				if (_ldictGatewaysByGuid.TryGetValue(guid, out gwiOld))
 				{
 					_ldictGatewaysByGuid.Remove(guid);
+					GatewayInstance gwiByName = null;
+					if (gwiOld != null && _ldictGateways.TryGetValue(gwiOld.Name, out gwiByName) && gwiByName == gwiOld)
+					{
+						_ldictGateways.Remove(gwiOld.Name);
+					}
 				}
 				_ldictGatewaysByGuid.Add(guid, value);
 
@@ -63,7 +69,8 @@ namespace PELTELOR.ElreVia.OnlineManager
 
 				// Listeners are called only after both maps hold the new instance.
 				RaiseGatewaysChanged();
-                value.GatewayChanged += new EventHandler(OnGatewayChanged);
+                if (value != null)
+                    value.GatewayChanged += new EventHandler(OnGatewayChanged);
 			}
 		}
 
@@ -94,7 +101,8 @@ namespace PELTELOR.ElreVia.OnlineManager
 				}
 
 				RaiseGatewaysChanged();
-                value.GatewayChanged += new EventHandler(OnGatewayChanged);
+                if (value != null)
+                    value.GatewayChanged += new EventHandler(OnGatewayChanged);
 			}
 		}
 
