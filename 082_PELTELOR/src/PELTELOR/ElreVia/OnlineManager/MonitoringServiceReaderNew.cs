@@ -106,9 +106,9 @@ namespace PELTELOR.ElreVia.OnlineManager
                 //read data from stream
                 int nResLen = bUseReadExpListV2 ? tag.ReadInt() : MonitoringServiceWriterNew.GetAddressInfoByteSize(ai, m_bByteSupport);
                 byte[] arrbData = tag.ReadBytes(nResLen);
-                // More bytes than requested count as a malformed result, but the data is still
+                // A byte count other than requested counts as a malformed result, but the data is still
                 // passed on.
-                if (arrbData.Length > nResLen)
+                if (arrbData.Length != nResLen)
                 {
                     return new MonitoringReadResult(MonitoringErrorCode.Unknown, usId, arrbData);
                 }
