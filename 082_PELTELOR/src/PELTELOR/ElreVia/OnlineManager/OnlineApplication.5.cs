@@ -330,7 +330,8 @@ namespace PELTELOR.ElreVia.OnlineManager {
 				// notifies listeners.
 				if(_bDoUpdateCurrentPositionAtRunState && value == false && _dlCurrentPosition != null) {
 					_dlCurrentPosition = null;
-					CurrentPositionChanged(this, new OnlineEventArgs(ApplicationGuid));
+					if(CurrentPositionChanged != null)
+						CurrentPositionChanged(this, new OnlineEventArgs(ApplicationGuid));
 				}
 				_bDoUpdateCurrentPositionAtRunState = value;
 			}
@@ -522,8 +523,9 @@ namespace PELTELOR.ElreVia.OnlineManager {
 				UInt16 uibpArea = 0xffff;
 				int uibpOffset = 0x7fffffff;
 				UInt16 uibpType = 0xffff;
+				IServiceReader sr = null;
 				try {
-					IServiceReader sr = _device.EndExecuteService(asyncResult);
+					sr = _device.EndExecuteService(asyncResult);
 					UInt16 uiArea = 0xffff;
 					int iOffset = 0x7fffffff;
 					ushort uinstanceArea = 0xffff;
@@ -677,6 +679,12 @@ namespace PELTELOR.ElreVia.OnlineManager {
 					// block. Otherwise ReadStatus would refuse to send any further requests, even
 					// after a failure.
 					_readStatusAsyncResult = null;
+					if(sr != null) {
+						try {
+							sr.Close();
+						}
+						catch {; }
+					}
 					if(formerAppState != _appState) {
 						if(ApplicationStateChanged != null) {
 							ApplicationStateChanged(this, new OnlineEventArgs(this.ApplicationGuid));
