@@ -583,7 +583,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 							IScope scope = context.CreateIScope(sig.Id);
 							foreach (IVariable var in sig.All)
 							{
-								if (!var.OrgName.Contains("__") && var.GetFlag(VarFlag.Hidden))
+								if (!var.OrgName.Contains("__") && !var.GetFlag(VarFlag.Hidden))
 								{
 									string stFoundVariable = FindVariable(forceItem, context, scope, var, sig.OrgName + "." + var.OrgName);
 									if (stFoundVariable != null)
