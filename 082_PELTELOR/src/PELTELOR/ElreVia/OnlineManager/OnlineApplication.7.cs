@@ -146,8 +146,8 @@ namespace PELTELOR.ElreVia.OnlineManager
 				get { return _cpou; }
 			}
 			/// <summary>
-			/// Instance paths are compared without regard to case, yet GetHashCode uses the
-			/// case-sensitive string hash. Paths that differ only in case can therefore hash apart.
+			/// Instance paths are compared without regard to case, and GetHashCode uses the
+			/// matching case-insensitive string hash, so paths that differ only in case hash alike.
 			/// </summary>
 			public override bool Equals(object obj)
 			{
@@ -160,7 +160,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 			}
 			public override int GetHashCode()
 			{
-				return _stInstancePath.GetHashCode() ^ _cpou.SignatureId.GetHashCode();
+				return StringComparer.InvariantCultureIgnoreCase.GetHashCode(_stInstancePath) ^ _cpou.SignatureId.GetHashCode();
 			}
 		}
 
