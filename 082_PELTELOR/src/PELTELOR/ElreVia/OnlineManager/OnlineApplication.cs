@@ -992,6 +992,7 @@ namespace PELTELOR.ElreVia.OnlineManager
                 // The hash key is filled with cryptographic random bytes and then passed through
                 // the dongle's encryption below.
                 rnd.GetBytes(arrRandomHashKey);
+                rnd.GetBytes(arrRandomCodeKey);
                 byte[] arrOldestKey = new byte[4];
                 rnd.GetBytes(arrOldestKey);
                 // The top bit is cleared, so the random value always lies in 0..0x7FFFFFFF. For
