@@ -1769,10 +1769,15 @@ namespace PELTELOR.ElreVia.OnlineManager {
 				ThreadPool.QueueUserWorkItem(new WaitCallback(this.SendServiceFromWorkerThread), state);
 
 				// OnExecuteService signals completion of the asynchronous call...
-				WaitHandle.WaitAll(new WaitHandle[] { state.Signal }, timeout);
+				bool bSignaled = WaitHandle.WaitAll(new WaitHandle[] { state.Signal }, timeout);
 				lock (_lockSyncState)
 				{
 					state.Signal = null;
+				}
+
+				if (!bSignaled)
+				{
+					throw new TimeoutException();
 				}
 
 				if (state.ServiceException != null)
@@ -4034,11 +4039,11 @@ namespace PELTELOR.ElreVia.OnlineManager {
 									break;
 
 								case 26:
-									scenario.State &= OnlineX509CertStates.EnrollmentPending;
+									scenario.State |= OnlineX509CertStates.EnrollmentPending;
 									break;
 
 								case 25:
-									scenario.State &= OnlineX509CertStates.KeyCreationPending;
+									scenario.State |= OnlineX509CertStates.KeyCreationPending;
 									break;
 
 								case 21:
@@ -4067,7 +4072,7 @@ namespace PELTELOR.ElreVia.OnlineManager {
 										{
 											scenario.PlcThumbprint += byPlcThumbprint[i].ToString("X2");    
 										}
-										scenario.State &= OnlineX509CertStates.Enrollment;
+										scenario.State |= OnlineX509CertStates.Enrollment;
 									}
 									break;
 
