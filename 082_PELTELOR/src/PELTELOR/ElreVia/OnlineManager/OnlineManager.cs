@@ -2173,8 +2173,8 @@ namespace PELTELOR.ElreVia.OnlineManager
         /// <param name="tag">An ammendment to identify the correct event.</param>
         public void DownloadSyncFiles(IOnlineDevice10 onlineDevice, Guid guidApplication, ISyncOnlineFileProvider specificProvider, object tag)
         {
-            // This overload ignores the supplied tag and always uses BEFORE_START.
-            DownloadSyncFiles(onlineDevice, guidApplication, specificProvider, SyncOnlineFileTiming.BEFORE_START, false);
+            // This overload passes the supplied tag on as the timing.
+            DownloadSyncFiles(onlineDevice, guidApplication, specificProvider, tag, false);
         }
 
 
@@ -2373,7 +2373,7 @@ namespace PELTELOR.ElreVia.OnlineManager
                     }
                 } else
                 {
-                    fileStream = new PELTELOR.ElreVia.Utilities.AuthFileStream(System.IO.Path.Combine(syncFile.HostFilePath, syncFile.Name), System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite);
+                    fileStream = new PELTELOR.ElreVia.Utilities.AuthFileStream(System.IO.Path.Combine(syncFile.HostFilePath, syncFile.Name), System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 }
 
                 if (fileStream == null || fileStream.Length == 0 || syncFile.RtsFilePath == null)
@@ -2382,9 +2382,9 @@ namespace PELTELOR.ElreVia.OnlineManager
                 }
                 
                 // Normalises the controller path to forward slashes; an empty path becomes the PLC
-                // logic placeholder, and any other path gets a leading "/" and then the
-                // "$PlcLogic$" prefix. Example: "img\a" becomes "/img/a", then "$PlcLogic$/img/a",
-                // and after the trailing-slash step "$PlcLogic$/img/a/".
+                // logic placeholder, and a path that starts with no "$" placeholder gets a leading
+                // "/" and then the "$PlcLogic$" prefix. Example: "img\a" becomes "/img/a", then
+                // "$PlcLogic$/img/a", and after the trailing-slash step "$PlcLogic$/img/a/".
                 string stRtsPath = syncFile.RtsFilePath.Replace(@"\", @"/");
                 #region CR32765 Legacy Support
                 // Legacy files bypass the placeholder prefixing; a missing legacy path skips the
@@ -2403,11 +2403,11 @@ namespace PELTELOR.ElreVia.OnlineManager
                         stRtsPath = PLC_LOGIC_PLACEHOLDER_DOLLAR;
                     } else
                     {
-                        if (!stRtsPath.StartsWith("/"))
+                        if (!stRtsPath.StartsWith("/") && !stRtsPath.StartsWith("$"))
                         {
                             stRtsPath = "/" + stRtsPath;
                         }
-                        if (!stRtsPath.StartsWith(PLC_LOGIC_PLACEHOLDER_DOLLAR))
+                        if (!stRtsPath.StartsWith("$"))
                         {
                             stRtsPath = PLC_LOGIC_PLACEHOLDER_DOLLAR + stRtsPath;
                         }
