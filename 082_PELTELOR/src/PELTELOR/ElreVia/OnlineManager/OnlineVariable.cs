@@ -508,7 +508,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 			
 				// must override given state since variable is suspended
 				if (MonitoringSuspended)
-					_state = VarRefState.MonitoringSuspended;
+					value = VarRefState.MonitoringSuspended;
 
 				// The comparison is made after the suspension override, so a suspended variable
 				// only notifies views when its stored state actually changes.
