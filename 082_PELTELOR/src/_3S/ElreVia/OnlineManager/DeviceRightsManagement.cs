@@ -65,6 +65,9 @@ namespace PELTELOR.ElreVia.OnlineManager
 			{
 				if (ser.TagId == ServiceTagsEncryption.ENCRYPTION_ERROR)
 				{
+					// The encryption error reply carries a mask before the error code; the mask is
+					// read only to move on to the code.
+					ser.ReadUShort();
 					// The return after this call only runs if the call does not throw.
 					OnlineUtility.ThrowResultException((ERROR)ser.ReadUShort());
 					return;
