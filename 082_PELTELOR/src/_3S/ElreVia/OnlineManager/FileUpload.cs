@@ -341,6 +341,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 				// Marks the handle completed and sets its wait handle, so EndUpload does not block
 				// after a synchronous failure.
 				aSRes.SetCompletedSynchronously = true;
+				aSRes.Complete();
 			}
 			return aSRes;
 		}
@@ -356,12 +357,12 @@ namespace PELTELOR.ElreVia.OnlineManager
 				if (result == null) throw new ArgumentNullException(string.Format("AsyncResult == null"));
 				UploadAsyncHandler asUpload = result as UploadAsyncHandler;
 				if (asUpload == null) throw new ArgumentException(string.Format("IAsyncResult == null)"));
+				asUpload.Validate();
+				asUpload.AsyncWaitHandle.WaitOne();
 				if (asUpload.Exception != null)									
 				{
 					throw asUpload.Exception;
 				}
-				asUpload.Validate();
-				asUpload.AsyncWaitHandle.WaitOne();
 				asUpload.Dispose();
 			}
 			catch (Exception ex)
