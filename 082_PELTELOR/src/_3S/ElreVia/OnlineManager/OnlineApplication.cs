@@ -389,11 +389,8 @@ namespace PELTELOR.ElreVia.OnlineManager
 				return new byte[0];
 			// _flowvarid is advanced only after a container is built successfully, so a failed
 			// build leaves the same id to be reused by the next expression.
-			if (!_dicflows.ContainsKey(_flowvarid))
-			{
-				_dicflows.Add(_flowvarid, monexp);
-				_dicdoreached.Add(_flowvarid, bDoReached);
-			}
+			_dicflows[_flowvarid] = monexp;
+			_dicdoreached[_flowvarid] = bDoReached;
 			bool bNoReadAccess = bDoReached && !flowvr.ReadAccess;
 
 			// prepend CDAT_CONTAINER
