@@ -492,6 +492,8 @@ namespace PELTELOR.ElreVia.OnlineManager
 				// specific exception from the connection surfaces instead of the generic one.
 				if (enumResult.AsyncResult.CompletedSynchronously)
 				{
+					_enumAsyncResult = null;
+
 					// call EndEnumDevices to be aware of eventual exceptions
 					_connection.EndEnumDevices(enumResult.AsyncResult);
 
@@ -1309,13 +1311,13 @@ namespace PELTELOR.ElreVia.OnlineManager
 		// IGatewayConnection.BeginConnect() complete callback
 		internal void ConnectCallback(IAsyncResult asyncResult)
 		{
-			// This check runs outside the lock. A null value means no connect is in progress, so
-			// the completion is ignored.
-			if (_connectAsyncResult == null) // already disconnected
-				return;
-
 			lock (_mutexConnection)
 			{
+				// This check runs inside the lock. A null value means no connect is in progress, so
+				// the completion is ignored.
+				if (_connectAsyncResult == null) // already disconnected
+					return;
+
 				Exception ex = null;
 
 				try
