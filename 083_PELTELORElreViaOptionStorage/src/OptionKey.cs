@@ -472,7 +472,7 @@ namespace PELTELOR.ElreVia.OptionStorage
 				onMerging(mergingArgs);
 				if (!mergingArgs.Cancel)
 				{
-					this[stName] = value;
+					this[stName] = mergingArgs.Data;
 					onMerged(new OptionEventArgs(this, stName));
 				}
 			}
