@@ -311,10 +311,10 @@ namespace PELTELOR.ElreVia.PackageManagement
                ILocalizedString vendor = GetString(reader.GetValue(4).ToString());
                ILocalizedString copyright = GetString(reader.GetValue(5).ToString());
                ILocalizedString description = GetString(reader.GetValue(6).ToString());
-               Icon icon = GetIcon(reader.GetString(7));
-               Version verReqInstaller = ToVersion(reader.GetString(8));
-               string stUrl = reader.GetString(9);
-               string stSkuNumber = reader.GetString(10);
+               Icon icon = GetIcon(reader.GetValue(7).ToString());
+               Version verReqInstaller = ToVersion(reader.GetValue(8).ToString());
+               string stUrl = reader.IsDBNull(9) ? null : reader.GetString(9);
+               string stSkuNumber = reader.IsDBNull(10) ? null : reader.GetString(10);
 
                IStoreInfo storeInfo = null;
                bool bIsFromStore = false;
