@@ -84,6 +84,10 @@ namespace PELTELOR.ElreVia.PackageManagement
 			}
 			Debug.Assert(s_cache != null);
 			IToolbarConfiguration toolbarConfiguration = s_cache.LoadToolbarConfiguration(context.CurrentTargetProfile, context.CurrentCallDataValue);
+			if(toolbarConfiguration == null) {
+				bNeedRestart = false;
+				return;
+			}
 
 			// An existing toolbar matched under any of its localized names is reused, so a second
 			// install does not create a duplicate toolbar.
@@ -165,7 +169,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			Debug.Assert(s_cache != null);
 			IToolbarConfiguration toolbarConfiguration = s_cache.LoadToolbarConfiguration(context.CurrentTargetProfile, context.CurrentCallDataValue);
 
-			IToolbar toolbar = FindToolbar(toolbarConfiguration);
+			IToolbar toolbar = toolbarConfiguration != null ? FindToolbar(toolbarConfiguration) : null;
 			// Nothing to remove means nothing to save, so no restart is requested.
 			if(toolbar == null) {
 				bNeedRestart = false;
