@@ -52,19 +52,21 @@ namespace PELTELOR.ElreVia.PackageManagement
             }
 
             PromptResult pr;
+            string stMessage=string.Format("'{0}' already exists. Do you want to overwrite it?{1}{2}",
+                stItemOrFile, Environment.NewLine, stAdditionalText);
 
             // Only IMessageService2 supports the stored "Apply to all" answer under this
             // instance's key. Each handler instance has its own key, so a stored answer never
             // carries over between handlers.
             if(APEnvironment.Engine.MessageService is IMessageService2)
             {
-                pr=APEnvironment.MessageService.Prompt("Test",
+                pr=APEnvironment.MessageService.Prompt(stMessage,
                     PromptChoice.YesNoCancel, PromptResult.No,
                     "Apply to all", _stStoredResultKey);
             }
             else
             {
-                pr=APEnvironment.MessageService.Prompt("Test",
+                pr=APEnvironment.MessageService.Prompt(stMessage,
                     PromptChoice.YesNoCancel, PromptResult.No, 
                     "ProjectArchivePromptError");
             }
@@ -87,7 +89,7 @@ namespace PELTELOR.ElreVia.PackageManagement
         {
             // Any answer other than OK aborts the extraction; only OK ignores the error and
             // continues.
-            if(APEnvironment.MessageService.Prompt("Test",
+            if(APEnvironment.MessageService.Prompt(string.Format("'{0}': {1}", stItemOrFile, stReason),
                 PromptChoice.OKCancel, PromptResult.Cancel,
 				"ProjectArchivePromptError")!=
                 PromptResult.OK)
