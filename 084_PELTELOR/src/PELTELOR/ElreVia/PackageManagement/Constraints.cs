@@ -239,6 +239,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 					if (!string.IsNullOrEmpty(specialErrorMessage))
 					{
 						Messages.AddMessage(Severity.Error, CreateMessage(specialErrorMessage, item, null));
+						specialErrorMessage = null;
 					}
 				}
 			}
@@ -294,6 +295,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 					if (!string.IsNullOrEmpty(specialErrorMessage))
 					{
 						Messages.AddMessage(Severity.Error, CreateMessage(specialErrorMessage, action, null));
+						specialErrorMessage = null;
 					}
 				}
 			}
