@@ -126,6 +126,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 		{
 			// default
 			this._overwrite = new Overwrite();
+			this._nTargetDirectoryId = -1;
 		}
 
 		/// <summary>
@@ -270,7 +271,13 @@ namespace PELTELOR.ElreVia.PackageManagement
 			}
 			set
 			{
+				int nTargetDirectoryId = -1;
+				if(value != null && value.StartsWith("$"))
+				{
+					nTargetDirectoryId = int.Parse(value.Substring(1));
+				}
 				this._stTargetDirectory = value;
+				this._nTargetDirectoryId = nTargetDirectoryId;
 			}
 		}
 
