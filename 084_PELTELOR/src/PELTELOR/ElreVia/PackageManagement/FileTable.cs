@@ -200,14 +200,11 @@ namespace PELTELOR.ElreVia.PackageManagement
             Dictionary<CultureInfo, string> localizedPaths;
             if (!_localizedPaths.TryGetValue(stId, out localizedPaths))
             {
-                throw new XmlSchemaException(
-                    string.Format(
-                        PackageManagement.Properties.Resources.UnresolvedStringTableReference,
-                        stId));
+                return GetNeutralString(stId);
             }
 
             // Walks the culture's parents up to the invariant culture, then falls back to the
-            // neutral path. An unknown id has already thrown above.
+            // neutral path. An unknown id throws in GetNeutralString.
             while (culture != null && culture != CultureInfo.InvariantCulture)
             {
                 string localizedString;
