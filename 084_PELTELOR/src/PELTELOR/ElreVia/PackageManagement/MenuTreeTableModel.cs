@@ -158,8 +158,8 @@ namespace PELTELOR.ElreVia.PackageManagement
 		}
 
 		/// <summary>
-		/// Inserts the new menu directly before the anchor, first in the tree and then at the same
-		/// index in the menu configuration, so both lists stay in step.
+		/// Inserts the new menu directly before the anchor, first in the tree and then before the
+		/// anchor's item in the menu configuration, so both lists stay in step.
 		/// </summary>
 		private ITreeTableNode AddItem(IPopupMenuItem item, ITreeTableNode anchorNode)
 		{
@@ -209,7 +209,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			{
 				if (parent is PopupMenuTreeTableNode)
 				{
-					((PopupMenuTreeTableNode)parent).Item.Items.Insert(nIndex, item);
+					((PopupMenuTreeTableNode)parent).Item.Items.Insert(GetItemIndex(((PopupMenuTreeTableNode)parent).Item.Items, nIndex), item);
 				}
 				else
 				{
@@ -218,7 +218,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			}
 			else
 			{
-				_menuStructure.Items.Insert(nIndex, item);
+				_menuStructure.Items.Insert(GetItemIndex(_menuStructure.Items, nIndex), item);
 			}
 
 			return tableNode;
@@ -284,7 +284,29 @@ namespace PELTELOR.ElreVia.PackageManagement
 		}
 
 		/// <summary>
-		/// Each node's tree row and its configuration item are removed at the same index, and
+		/// Maps a tree node index to the index of its menu item; items without a tree node are
+		/// skipped. An index past the last node maps to the end of the items.
+		/// </summary>
+		private static int GetItemIndex(IEnumerable items, int nNodeIndex)
+		{
+			int nItemIndex = 0;
+			foreach (IMenuItemBase item in items)
+			{
+				if (item is IPopupMenuItem || item is ICommandMenuItem || item is ISeparatorMenuItem)
+				{
+					if (nNodeIndex == 0)
+					{
+						return nItemIndex;
+					}
+					nNodeIndex--;
+				}
+				nItemIndex++;
+			}
+			return nItemIndex;
+		}
+
+		/// <summary>
+		/// Each node's tree row and its matching configuration item are removed, and
 		/// placeholders are skipped because they have no item behind them.
 		/// </summary>
 		internal void Delete(ITreeTableNode[] nodes)
@@ -333,12 +355,12 @@ namespace PELTELOR.ElreVia.PackageManagement
 				{
 					if (parentTableNode is PopupMenuTreeTableNode)
 					{
-						((PopupMenuTreeTableNode)parentTableNode).Item.Items.RemoveAt(nIndex);
+						((PopupMenuTreeTableNode)parentTableNode).Item.Items.RemoveAt(GetItemIndex(((PopupMenuTreeTableNode)parentTableNode).Item.Items, nIndex));
 					}
 				}
 				else
 				{
-					_menuStructure.Items.RemoveAt(nIndex);
+					_menuStructure.Items.RemoveAt(GetItemIndex(_menuStructure.Items, nIndex));
 				}
 			}
 		}
@@ -422,19 +444,20 @@ namespace PELTELOR.ElreVia.PackageManagement
 			{
 				if (parentTableNode is PopupMenuTreeTableNode)
 				{
-					// Tree node and menu item indices agree only because the trailing append
-					// placeholder has no menu item, so nIndex addresses the same entry in both
-					// lists.
-					IMenuItemBase item = ((PopupMenuTreeTableNode)parentTableNode).Item.Items[nIndex];
-					((PopupMenuTreeTableNode)parentTableNode).Item.Items.RemoveAt(nIndex);
-					((PopupMenuTreeTableNode)parentTableNode).Item.Items.Insert(nNewIndex, item);
+					// Tree node indices are mapped to menu item indices, since some menu items
+					// have no tree node.
+					int nItemIndex = GetItemIndex(((PopupMenuTreeTableNode)parentTableNode).Item.Items, nIndex);
+					IMenuItemBase item = ((PopupMenuTreeTableNode)parentTableNode).Item.Items[nItemIndex];
+					((PopupMenuTreeTableNode)parentTableNode).Item.Items.RemoveAt(nItemIndex);
+					((PopupMenuTreeTableNode)parentTableNode).Item.Items.Insert(GetItemIndex(((PopupMenuTreeTableNode)parentTableNode).Item.Items, nNewIndex), item);
 				}
 			}
 			else
 			{
-				IMenuItemBase item = _menuStructure.Items[nIndex];
-				_menuStructure.Items.RemoveAt(nIndex);
-				_menuStructure.Items.Insert(nNewIndex, item);
+				int nItemIndex = GetItemIndex(_menuStructure.Items, nIndex);
+				IMenuItemBase item = _menuStructure.Items[nItemIndex];
+				_menuStructure.Items.RemoveAt(nItemIndex);
+				_menuStructure.Items.Insert(GetItemIndex(_menuStructure.Items, nNewIndex), item);
 			}
 		}
 		
