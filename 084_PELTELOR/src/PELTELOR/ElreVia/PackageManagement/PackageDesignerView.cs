@@ -364,6 +364,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 
             // Clearing the name makes the next Save ask for a file.
             _stSaveFilename = string.Empty;
+            _savingMode = PackageSavingMode.Package;
 
             if (NewPackage != null)
             {
@@ -842,6 +843,8 @@ namespace PELTELOR.ElreVia.PackageManagement
                 }
                 catch (Exception ex)
                 {
+                    _stSaveFilename = string.Empty;
+                    _savingMode = PackageSavingMode.Package;
                     ShowError(ex.Message);
                 }
             }
