@@ -873,9 +873,10 @@ namespace PELTELOR.ElreVia.PackageManagement
                     try
                     {
                         // The target may be the folder itself or a file path inside it, such as a
-                        // manifest. Either way, the whole folder is cleared before the copy.
+                        // manifest. Only a folder given directly is cleared before the copy.
                         string stTargetDir = DirectoryOperation.IsDirectory(filename) ? filename : System.IO.Path.GetDirectoryName(filename);
-                        new DirectoryInfo(stTargetDir).ClearSync();
+                        if (DirectoryOperation.IsDirectory(filename))
+                            new DirectoryInfo(stTargetDir).ClearSync();
                         DirectoryOperation.CopyFolder(Manager.Package.BaseDirectory, stTargetDir);
                     }
                     catch (Exception ex)
