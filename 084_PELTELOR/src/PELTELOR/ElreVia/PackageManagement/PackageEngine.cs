@@ -989,6 +989,7 @@ namespace PELTELOR.ElreVia.PackageManagement
           if (targetDirectories.Count > 0) {
             arguments.Append(" --targetDirectories=\"");
             bool bFirst = true;
+            int index = 0;
 
             foreach (KeyValuePair<int, string> pair in targetDirectories) {
               if (!bFirst) {
@@ -999,7 +1000,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 
               // Each entry is written as id=path, with entries joined by semicolons. Example: two
               // directories 1 and 3 give --targetDirectories="1=C:\a;3=D:\b".
-              arguments.AppendFormat("{0}={1}", pair.Key, EscapeArgument(pair.Value, false));
+              arguments.AppendFormat("{0}={1}", pair.Key, EscapeArgument(pair.Value, ++index == targetDirectories.Count));
             }
 
             arguments.Append("\"");
