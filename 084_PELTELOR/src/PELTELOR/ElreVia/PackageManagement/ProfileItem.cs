@@ -123,7 +123,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                     // last cached version that has information.
                     string stSuggestedVersion = plugInGuid.ToString("B");
                     IEnumerable<Version> plugInVersions = ComponentManager.Singleton.PlugInCache.GetPlugInVersionsFast(plugInGuid);
-                    foreach (Version version in plugInVersions)
+                    foreach (Version version in plugInVersions ?? new Version[0])
                     {
                         try
                         {
