@@ -342,10 +342,10 @@ namespace PELTELOR.ElreVia.PackageManagement
                 if (dict.Keys.Contains(culture))
                 {
                     dict.Remove(culture);
-                    // An entry left with no translations has its key removed from
-                    // _localizedStrings, while its neutral text stays. No ItemChanged is raised
+                    // An entry left with no translations and no neutral text has its key removed
+                    // from _localizedStrings. No ItemChanged is raised
                     // here.
-                    if (dict.Count == 0)
+                    if (dict.Count == 0 && !_neutralStrings.ContainsKey(kvp.Key))
                     {
                         if (removeKeys == null)
                             removeKeys = new List<string>();
