@@ -38,7 +38,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			{
 				return;
 			}
-			if (!Focused)
+			if (!ContainsFocus)
 			{
 				return;
 			}
