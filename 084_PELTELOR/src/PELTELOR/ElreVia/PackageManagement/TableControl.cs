@@ -237,13 +237,16 @@ namespace PELTELOR.ElreVia.PackageManagement
                 _btnDeleteLanguage.Enabled = IsPlaceholderReadOnly;
                 try
                 {
-                    // If clearing fails, a new list is made; note that _bs still points at the old
-                    // list, so rows added here are not shown through _bs.
+                    // If clearing fails, a new list is made and bound to _bs in place of the old
+                    // list.
                     _bList.Clear ();
                 }
                 catch (Exception)
                 {
+                    _bList.AddingNew -= OnBindingListAddingNew;
                     _bList = new BindingList<TableEntry> ();
+                    _bList.AddingNew += OnBindingListAddingNew;
+                    _bs.DataSource = _bList;
                 }
 
                 foreach (var pair in dictionaryLocalized.OrderBy (p => p.Key))
@@ -441,8 +444,10 @@ namespace PELTELOR.ElreVia.PackageManagement
                     string stNewIdDirectory = Path.Combine (DirectoryOperation.LocalizedFilesPath, ((TableEntry)sender).Id);
                     string stOldIdDirectory = Path.Combine (DirectoryOperation.LocalizedFilesPath, ((TableEntry)sender).OldId);
                     // The move is skipped when a folder with the new id already exists, so an
-                    // existing folder is never overwritten; the values then keep their old paths.
-                    if (!Directory.Exists (stNewIdDirectory))
+                    // existing folder is never overwritten, or when another row already uses the
+                    // new id; the values then keep their old paths.
+                    string stDuplicateError;
+                    if (!Directory.Exists (stNewIdDirectory) && !Manager.CheckDuplicateStringId (_bList.Select (p => p.Id).ToList (), out stDuplicateError))
                     {
                         DirectoryOperation.MoveDirectory (stOldIdDirectory, stNewIdDirectory);
                         // Paths are rewritten by replacing the id as a whole segment between
@@ -581,7 +586,7 @@ namespace PELTELOR.ElreVia.PackageManagement
             {
                 // Rows that still carry the default new-placeholder id are never written, so an
                 // added row is kept only after the user renames it.
-                if (!entry.Id.Equals (Resources.StringTableNewPlaceholder))
+                if (entry.Id != null && !entry.Id.Equals (Resources.StringTableNewPlaceholder))
                 {
                     if (!string.IsNullOrEmpty (entry.Value))
                     {
