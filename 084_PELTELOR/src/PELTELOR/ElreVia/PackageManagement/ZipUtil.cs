@@ -34,7 +34,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 				// A trailing backslash is added so that file names can simply be appended to the
 				// source path.
 				SourcePath = SourcePath.EndsWith(@"\") ? SourcePath : SourcePath + @"\"; 
-				bResult = true;
+				bResult = Directory.Exists(SourcePath);
 				if (Directory.Exists(SourcePath))
 				{
                     if (overwriteexisting && AuthFile.Exists(targetFile))
@@ -67,7 +67,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                     foreach (string dir in directories)
                     {
                         DirectoryInfo dirInfo = new DirectoryInfo(dir);
-                        string name = dir.Replace(basePath, "");
+                        string name = dir.Substring(basePath.Length);
                         
                         // A failed subdirectory marks the whole result false, but the remaining
                         // directories are still zipped.
@@ -114,7 +114,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                         FileInfo fileInfo = new FileInfo(file);
                         // Names keep the leading backslash left after removing basePath, for
                         // example "\sub\a.txt".
-                        string name = file.Replace(basePath, "");
+                        string name = file.Substring(basePath.Length);
                         ZipFile(stream, file, name);
                     }
 
@@ -123,7 +123,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                     {
                         count++;
                         DirectoryInfo dirInfo = new DirectoryInfo(dir);
-                        string name = dir.Replace(basePath, "");
+                        string name = dir.Substring(basePath.Length);
                         
                         if(!ZipDirectory(stream, dir, name))
                             bResult = false;
