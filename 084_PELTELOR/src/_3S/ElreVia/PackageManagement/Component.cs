@@ -414,7 +414,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                 return _requiredComponents;
             }
             // This sets the resolved array directly. It is not checked against
-            // RequiredComponentIds, and changing the ids later does not clear this cache.
+            // RequiredComponentIds, and changing the ids later clears this cache.
             set
             {
                 _requiredComponents = value;
@@ -460,7 +460,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 
         /// <summary>
         /// The designer edits this list through a custom editor and converter. It is separate from
-        /// the resolved RequiredComponents cache, which is not refreshed when the ids change.
+        /// the resolved RequiredComponents cache, which is cleared when the ids change.
         /// </summary>
         [Browsable(true), Editor(typeof(RequiredComponentIdEditor), typeof(UITypeEditor)), System.ComponentModel.TypeConverter(typeof(RequiredComponentIdConverter)), SerializationInformation(SerializationType.Explicit)]
         [LocalizedDisplayName("PropertyGridComponentDisplayNameAttributeequiredComponentIds")]
@@ -468,7 +468,11 @@ namespace PELTELOR.ElreVia.PackageManagement
         public Int32[] RequiredComponentIds
         {
             get { return _requiredComponentIds; }
-            set { _requiredComponentIds = value; }
+            set
+            {
+                _requiredComponentIds = value;
+                _requiredComponents = null;
+            }
         }
 
         #endregion
