@@ -51,7 +51,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                 if (_stDefaultValue.Trim().Length == 0)		// If the DefaultValue element is empty, it is the same as if the element was missing.
                     _stDefaultValue = null;
             }
-            else if (_bPromptUser == false)
+            if (_stDefaultValue == null && _bPromptUser == false)
             {
                 throw new XmlSchemaException(Properties.Resources.MissingDefaultValue);
             }
