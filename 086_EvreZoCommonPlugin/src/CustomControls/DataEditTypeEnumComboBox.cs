@@ -166,7 +166,13 @@ namespace EvreZo.Common.Plugin.CustomControls
 
             // Property change listener for SelectedItem
             var dpd = DependencyPropertyDescriptor.FromProperty(Selector.SelectedItemProperty, typeof(CustomComboBox));
-            dpd.AddValueChanged(this, OnSelectedItemChanged);
+            Loaded += (s, e) =>
+            {
+                dpd.RemoveValueChanged(this, OnSelectedItemChanged);
+                dpd.AddValueChanged(this, OnSelectedItemChanged);
+                OnSelectedItemChanged(this, EventArgs.Empty);
+            };
+            Unloaded += (s, e) => dpd.RemoveValueChanged(this, OnSelectedItemChanged);
         }
 
         /// <summary>
