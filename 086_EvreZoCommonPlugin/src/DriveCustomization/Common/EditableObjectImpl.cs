@@ -258,7 +258,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common {
 						}
 
 						// se o valor é diferente ...
-						if (valueOriginal != null && !valueOriginal.Equals(valueAtual)) {
+						if (valueOriginal == null || !valueOriginal.Equals(valueAtual)) {
 							return true;
 						}
 					}
