@@ -103,12 +103,12 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
 						}
 
 						// No fitting section exists, so a new block is put at the top; the block
-						// is always labelled RETAIN, whatever isRetain and isConstant say.
+						// is labelled according to isRetain and isConstant.
 						if (lineNumber == 0)
 						{
 							lines.Insert(0, "END_VAR");
 							lines.Insert(0, declaration.ToString());
-							lines.Insert(0, "VAR_GLOBAL RETAIN");
+							lines.Insert(0, isRetain ? "VAR_GLOBAL RETAIN" : (isConstant ? "VAR_GLOBAL CONSTANT" : "VAR_GLOBAL"));
 						}
 						else
 						{
@@ -319,10 +319,10 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
 
 				IStructuredView strucView = ObjectMgr.GetStructuredView(projectHandle, GUID_DEVICES_STRUCTUREDVIEW);
 				ISVNode2 parentNode = (ISVNode2)strucView.GetNode(parentObjectGuid);
-				// The Guid is assigned before AddObject, so a failure inside AddObject still
-				// returns this non-empty Guid.
-				gvlGuid = Guid.NewGuid();
-				parentNode.AddObject(gvlGuid, gvlObject, gvlName, -1);
+				// The Guid is returned only after AddObject succeeds.
+				Guid newGuid = Guid.NewGuid();
+				parentNode.AddObject(newGuid, gvlObject, gvlName, -1);
+				gvlGuid = newGuid;
 			}
 			catch
 			{
@@ -758,12 +758,12 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
 		{
 			IStructuredView structuredView = ObjectMgr.GetStructuredView(Engine.Projects.PrimaryProject.Handle, GUID_DEVICES_STRUCTUREDVIEW);
 			ISVNode2 applicationNode = (ISVNode2)structuredView.GetNode(applicationGuid);
-			// Throws when the application has no DSE folder, because the result is enumerated
-			// without a null check.
+			// When the application has no DSE folder, no names are excluded.
 			ISVNode2 driveCustomizationNode = GetFolder(applicationGuid, "DSE", Engine.Projects.PrimaryProject.Handle);
 
 			//Find List of already defined parameter FBs
 			List<string> dseFolders = new List<string>();
+			if (driveCustomizationNode != null)
 			foreach (ISVNode2 dseFolder in driveCustomizationNode.Children)
 			{
 				foreach (ISVNode2 childNode in dseFolder.Children)
