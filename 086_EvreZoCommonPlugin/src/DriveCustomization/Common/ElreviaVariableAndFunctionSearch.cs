@@ -528,12 +528,12 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
             {
                 // Both spellings of the type name are accepted, so variables match whichever form
                 // their class name uses.
-                filterText.Add("timeofday");
+                filterText.Add(TypeClass.TIME_OF_DAY.ToString().ToLowerInvariant());
                 filterText.Add(parameterType.ToString().ToLowerInvariant());
             }
             else if (parameterType == ParameterType.DATE_AND_TIME)
             {
-                filterText.Add("dateandtime");
+                filterText.Add(TypeClass.DATE_AND_TIME.ToString().ToLowerInvariant());
                 filterText.Add(parameterType.ToString().ToLowerInvariant());
             }
             else
