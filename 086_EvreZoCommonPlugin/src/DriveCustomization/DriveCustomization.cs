@@ -500,7 +500,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
             }
 
             // Enforce new string lengths
-            foreach (ISoftParameter softParam in softParameters)
+            foreach (ISoftParameter softParam in SoftParameters)
             {
                 softParam.Name = TrimString(softParam.Name, 21);
             }
@@ -508,7 +508,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
             {
                 softMenu.Name = TrimString(softMenu.Name, 20);
             }
-            foreach (ISoftParameterEnum softEnum in softParameterEnums)
+            foreach (ISoftParameterEnum softEnum in SoftParameterEnums)
             {
                 List<string> enumValues = new List<string>();
                 // The enum list is split and joined with the same delimiter, so the number and
