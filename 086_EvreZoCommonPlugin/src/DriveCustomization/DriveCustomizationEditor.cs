@@ -631,7 +631,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
                     OnEditorSave(this, new EventArgs());
                 }
 
-                ((IManageSoftParameters1)deviceParameterSetProvider).UpdateApplicationMenus();
+                ((IManageSoftParameters1)deviceParameterSetProvider)?.UpdateApplicationMenus();
             }
         }
 
@@ -1854,7 +1854,7 @@ public List<long> AvailableTags(long existingtagToInsert = 0)
             catch
             { }
 
-            return null;
+            return result;
         }
         /// <summary>
         /// Create a new SoftParameterEnum Instance.
