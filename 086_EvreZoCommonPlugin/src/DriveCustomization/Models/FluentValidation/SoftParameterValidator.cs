@@ -435,7 +435,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
                     // "16#FF" splits into "16" and "FF"; the part before '#' is parsed as the
                     // radix, so Convert.ToInt32("FF", 16) gives 255, which is then handed to the
                     // type converter as decimal text.
-                    minValue = Convert.ToInt32(minValue.Split('#')[1], int.Parse(minValue.Split('#')[0].Trim())).ToString();
+                    minValue = (typeof(T) == typeof(uint) ? Convert.ToInt64(minValue.Split('#')[1], int.Parse(minValue.Split('#')[0].Trim())) : Convert.ToInt32(minValue.Split('#')[1], int.Parse(minValue.Split('#')[0].Trim()))).ToString();
                 }
                 // Min and Max are held as text, so each bound is parsed into T before comparing; a
                 // value that does not fit T throws and the rule fails through the catch.
@@ -448,7 +448,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
                 }
                 var defaultValue = input.Default ?? string.Empty;
                 if (defaultValue.StartsWith("16#")){
-                        defaultValue = Convert.ToInt32(defaultValue.Split('#')[1], int.Parse(defaultValue.Split('#')[0].Trim())).ToString();
+                        defaultValue = (typeof(T) == typeof(uint) ? Convert.ToInt64(defaultValue.Split('#')[1], int.Parse(defaultValue.Split('#')[0].Trim())) : Convert.ToInt32(defaultValue.Split('#')[1], int.Parse(defaultValue.Split('#')[0].Trim()))).ToString();
                 }
                 var targetValue = (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(defaultValue);
                 // The default must be at or above the minimum; an equal value passes because
@@ -489,7 +489,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
             {
                 var maxValue = input.Max ?? string.Empty;
                 if (maxValue.StartsWith("16#")){
-                        maxValue = Convert.ToInt32(maxValue.Split('#')[1], int.Parse(maxValue.Split('#')[0].Trim())).ToString();
+                        maxValue = (typeof(T) == typeof(uint) ? Convert.ToInt64(maxValue.Split('#')[1], int.Parse(maxValue.Split('#')[0].Trim())) : Convert.ToInt32(maxValue.Split('#')[1], int.Parse(maxValue.Split('#')[0].Trim()))).ToString();
                 }
                 var maxTarget = (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(maxValue);
                 if (maxTarget.CompareTo(MaxValue<T>(maxTarget.GetType())) > 0)
@@ -502,7 +502,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
                     // The default is parsed as hex with NumberStyles.HexNumber, which takes no
                     // radix from the text; "16#FF" still gives 255 because only the part after '#'
                     // is read.
-                    defaultValue = int.Parse(defaultValue.Split('#')[1], NumberStyles.HexNumber).ToString();
+                    defaultValue = (typeof(T) == typeof(uint) ? long.Parse(defaultValue.Split('#')[1], NumberStyles.HexNumber) : int.Parse(defaultValue.Split('#')[1], NumberStyles.HexNumber)).ToString();
                 }
                 var targetValue = (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(defaultValue);
                 // The default must be at or below the maximum; an equal value passes.
@@ -539,7 +539,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
                 if (input.StartsWith("16#")){
                     // Hex text is turned into decimal text first so the converter for T can
                     // range-check it; "16#FFFF" becomes "65535", which fits ushort but not short.
-                    input = Convert.ToInt32(input.Split('#')[1], int.Parse(input.Split('#')[0].Trim())).ToString();
+                    input = (typeof(T) == typeof(uint) ? Convert.ToInt64(input.Split('#')[1], int.Parse(input.Split('#')[0].Trim())) : Convert.ToInt32(input.Split('#')[1], int.Parse(input.Split('#')[0].Trim()))).ToString();
                 }
                 // Only whether conversion throws matters; the converted value is discarded, and a
                 // null input throws on StartsWith and returns false.
@@ -631,7 +631,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
                     // "ms" is shielded as "x" so that widening the minute unit "m" to "min" does
                     // not turn "ms" into "mins"; "T#1m30s" becomes "t#1min30s" and "T#500ms" stays
                     // "t#500ms".
-                    var test = iecTime.ToLowerInvariant().Replace("ms", "x");
+                    var test = iecTime.ToLowerInvariant().Replace("time#", "t#").Replace("ms", "x");
                     test = test.Replace("m", "min");
                     test = test.Replace("x", "ms");
                     // Every unit group is optional, so "T#" alone matches and gives zero; the
