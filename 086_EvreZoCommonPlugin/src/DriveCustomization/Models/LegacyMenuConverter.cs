@@ -27,8 +27,8 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             if (softMenusLinkedListOLD != null)
             {
                 // New ids start above the highest old id so that converted menus never reuse an
-                // old id. An empty old list makes Max throw.
-                newId = softMenusLinkedListOLD.Max(m => m.Id) + 1;
+                // old id. An empty old list starts the ids at 0.
+                newId = softMenusLinkedListOLD.Select(m => m.Id).DefaultIfEmpty(-1).Max() + 1;
 
                 foreach (ISoftMenu sm in softMenusLinkedListOLD)
                 {
