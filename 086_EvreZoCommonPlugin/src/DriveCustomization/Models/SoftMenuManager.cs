@@ -240,6 +240,8 @@ public void AddMenu(int? parentMenuId, ISoftMenuNew softMenuToAdd)
                 DeleteMenu(menuToDelete);
             }
             // The flat list is rebuilt from the tree so that the deleted entries drop out of it.
+            if (HierarchicalMenuAllApplications.Count == 0)
+                softMenusLinkedList.Clear();
             UpdateLinkedListFromSoftMenu();
         }
 
