@@ -184,10 +184,10 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                     {
                         if (menu.Children[0].IsParameter)
                         {
-                            // A first child with tag 1352 or 1188 is treated as a menu of menus,
+                            // A first child with tag 1352, 1188, 1311 or 1270 is treated as a menu of menus,
                             // so the pointer field matches the type CreateSoftMenu picks for that
                             // menu.
-                            if (menu.Children[0].ParameterTag == 1352 || menu.Children[0].ParameterTag == 1188)
+                            if (menu.Children[0].ParameterTag == 1352 || menu.Children[0].ParameterTag == 1188 || menu.Children[0].ParameterTag == 1311 || menu.Children[0].ParameterTag == 1270)
                             {
                                 sb.Append(tab4 + "(pt_Menu_of_Menus\t\t:= ADR(" + namehash + " ))," + "\r\n");
                             }
@@ -283,7 +283,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                         {
                             if (menus.Children[0].IsParameter)
                             {
-                                if (menus.Children[0].ParameterTag == 1352 || menus.Children[0].ParameterTag == 1188)
+                                if (menus.Children[0].ParameterTag == 1352 || menus.Children[0].ParameterTag == 1188 || menus.Children[0].ParameterTag == 1311 || menus.Children[0].ParameterTag == 1270)
                                 {
                                     sb.Append(tab4 + "(pt_Menu_of_Menus\t\t:= ADR(" + namehash + " ))," + "\r\n");
                                 }
