@@ -1090,7 +1090,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 // property, which reruns the full validator and refreshes the error icon. Each
                 // column lookup therefore costs two full validation passes.
                 OnPropertyChanged("Error"); // used to update error icon
-                return string.Empty;
+                return results;
             }
         }
 
