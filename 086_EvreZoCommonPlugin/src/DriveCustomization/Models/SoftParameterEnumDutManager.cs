@@ -57,14 +57,11 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
 
 						// An empty entry still advances the counter, so a blank slot skips one
 						// number instead of shifting later names.
-						if (string.IsNullOrEmpty(enumListName))
-							enumList += ",";
-						else
+						if (!string.IsNullOrEmpty(enumListName))
 							enumList += "\r\n\t" + ParameterNameGenerator.GetName(enumListName) + " := " + currentValue.ToString() + ",";
 						currentValue++;
 					}
-					// Only the trailing comma is dropped; the commas added for empty entries
-					// before it stay in the text.
+					// The trailing comma is dropped.
 					enumList = enumList.TrimEnd(',');
 
 					string parameterName = ParameterNameGenerator.GetName(enumParameter.Name);
@@ -132,9 +129,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
 						catch { }
 					}
 
-					if (string.IsNullOrEmpty(enumListName))
-						enumList += ",";
-					else
+					if (!string.IsNullOrEmpty(enumListName))
 						enumList += "\r\n\t" + ParameterNameGenerator.GetName(enumListName) + " := " + currentValue.ToString() + ",";
 					currentValue++;
 				}
