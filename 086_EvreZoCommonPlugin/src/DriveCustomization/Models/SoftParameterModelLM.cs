@@ -84,12 +84,16 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 else if (parameter.ParameterType == ParameterType.ENUM)
                 {
                     var parameterenum = driveCustomization.SoftParameterEnums.Where(e => e.Id == parameter.EnumId).FirstOrDefault();
-                    // An enum parameter whose enum id matches nothing gets no global and keeps
-                    // whatever VarGlobalName it had, which the pt_Value line later still uses.
+                    // An enum parameter whose enum id matches nothing gets no global and no
+                    // VarGlobalName, so no pt_Value is written for it.
                     if (parameterenum != null)
                     {
                         parameter.VarGlobalName = String.Format("GlobalFor{0}", parameter.Tag.ToString());
                         sb.AppendLine(tab2 + parameter.VarGlobalName + " : " + ParameterNameGenerator.GetName(parameterenum.Name) + ";");
+                    }
+                    else
+                    {
+                        parameter.VarGlobalName = null;
                     }
                 }
                 else
@@ -163,7 +167,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                     {
                         sb.AppendLine(tab3 + "pt_Value := ADR(" + parameter.ValuePointerOverride + "),");
                     }
-                    else
+                    else if (String.IsNullOrEmpty(parameter.VarGlobalName) == false)
                     {
                         sb.AppendLine(tab3 + "pt_Value := ADR(" + parameter.VarGlobalName + "),");
                     }
