@@ -100,7 +100,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
         private ushort GetValidityNumberForFunction(string functionName)
         {
             // Function names are matched ignoring case.
-            var validityrule = elreviaFunctionValidityRules.Where(v => v.ElreviaFunctionName.ToLowerInvariant() == functionName.ToLowerInvariant()).FirstOrDefault();
+            var validityrule = elreviaFunctionValidityRules.Where(v => functionName != null && v.ElreviaFunctionName.ToLowerInvariant() == functionName.ToLowerInvariant()).FirstOrDefault();
             if (validityrule != null)
                 return validityrule.ValidityNumber;
             else
