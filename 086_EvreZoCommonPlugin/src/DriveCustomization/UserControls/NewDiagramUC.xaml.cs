@@ -235,13 +235,16 @@ namespace EvreZo.Common.Plugin.DriveCustomization.UserControls
                 if (listBoxTmp1.Name == "terminalToolBoxList")
                 {
                     // The item's ToString text becomes the terminal name.
-                    var selectedItemString = terminalToolBoxList.SelectedItem.ToString();
+                    var selectedItemString = terminalToolBoxList.SelectedItem?.ToString();
                     var dragData1 = new TerminalDiagramItemProxy()
                     {
                         Guid = Guid.NewGuid(),
                         Name = selectedItemString
                     };
-                    e.Data = dragData1;
+                    if (selectedItemString != null)
+                    {
+                        e.Data = dragData1;
+                    }
                 }
                 else
                 {
@@ -267,7 +270,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.UserControls
             {
                 var selectedItemMenu = tvMain.SelectedItem as SoftMenuNew;
 
-                if (selectedItemMenu.Children != null && selectedItemMenu.Children.Count > 0 && selectedItemMenu.Children[0].IsParameter)
+                if (selectedItemMenu != null && selectedItemMenu.Children != null && selectedItemMenu.Children.Count > 0 && selectedItemMenu.Children[0].IsParameter)
                 {
                     var dragData = new ParameterListDiagramItemProxy()
                     {
@@ -285,7 +288,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.UserControls
 
                 // Same precedence as in the panel bar: a menu that is itself a parameter replaces
                 // the list payload.
-                if (selectedItemMenu.IsParameter)
+                if (selectedItemMenu != null && selectedItemMenu.IsParameter)
                 {
                     var dragData = new ParameterDiagramItemProxy()
                     {
