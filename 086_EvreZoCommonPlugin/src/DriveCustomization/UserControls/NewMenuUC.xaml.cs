@@ -78,6 +78,11 @@ namespace EvreZo.Common.Plugin.DriveCustomization.UserControls
                             return;  
                         }
 
+                       if (source == null)
+                        {
+                            return;
+                        }
+
                        if ((dragDropOptions.DropPosition == DropPosition.Before || dragDropOptions.DropPosition == DropPosition.After))
                         {
                             
@@ -208,7 +213,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.UserControls
                 ISoftMenuNew source = dragDropOptions.DraggedItems.FirstOrDefault() as ISoftMenuNew;
                 // Presets cannot be dragged at all; cancelling here stops the drag before any drop
                 // target sees it.
-                if (source.Id >= 10000)
+                if (source != null && source.Id >= 10000)
                 {
                     dragDropOptions.DropAction = DropAction.None;
                     dragDropOptions.UpdateDragVisual();
@@ -253,7 +258,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.UserControls
         {
             TreeViewDragDropOptions dragDropOptions = DragDropPayloadManager.GetDataFromObject(e.Data, TreeViewDragDropOptions.Key) as TreeViewDragDropOptions;
             // Only the first dragged item is deleted.
-            var softMenuDragged = dragDropOptions.DraggedItems.FirstOrDefault() as ISoftMenuNew;
+            var softMenuDragged = dragDropOptions != null ? dragDropOptions.DraggedItems.FirstOrDefault() as ISoftMenuNew : null;
             if (softMenuDragged != null)
             {
                 ApplicationVM appVM = this.DataContext as ApplicationVM;  
