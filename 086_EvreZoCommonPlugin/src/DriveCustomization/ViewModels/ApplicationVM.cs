@@ -34,6 +34,8 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
 
         private readonly CommandBindingCollection commandBindings = new CommandBindingCollection();
 
+        private static bool classCommandBindingsRegistered = false;
+
         private ISoftValidity selectedSoftValidity = null;
 
         public static System.Windows.Input.RoutedCommand BringForwardCommand = new System.Windows.Input.RoutedCommand();
@@ -1025,8 +1027,8 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
         }
 
         /// <summary>
-        /// Each binding is registered twice: once as a class binding for the ApplicationVM type,
-        /// and once in the instance collection that the view attaches.
+        /// Each command is bound twice: once as a class binding for the ApplicationVM type,
+        /// registered once per process, and once in the instance collection that the view attaches.
         /// </summary>
         private void SetupCommandBindings()
         {
@@ -1039,16 +1041,20 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
             CommandBinding binding_Generic_SendBackward = new CommandBinding(SendBackwardCommand, this.SendBackward, this.CanSendBackward);
             CommandBinding binding_Generic_SendToBack = new CommandBinding(SendToBackCommand, this.SendToBack, this.CanSendToBack);
 
-            // Class bindings are static per type. Each new ApplicationVM registers another set, so
-            // the registrations add up over the lifetime of the process.
-            System.Windows.Input.CommandManager.RegisterClassCommandBinding(typeof(ApplicationVM), binding_Generic_Delete);
-            System.Windows.Input.CommandManager.RegisterClassCommandBinding(typeof(ApplicationVM), binding_Generic_Cut);
-            System.Windows.Input.CommandManager.RegisterClassCommandBinding(typeof(ApplicationVM), binding_Generic_Copy);
-            System.Windows.Input.CommandManager.RegisterClassCommandBinding(typeof(ApplicationVM), binding_Generic_Paste);
-            System.Windows.Input.CommandManager.RegisterClassCommandBinding(typeof(ApplicationVM), binding_Generic_BringForward);
-            System.Windows.Input.CommandManager.RegisterClassCommandBinding(typeof(ApplicationVM), binding_Generic_BringToFront);
-            System.Windows.Input.CommandManager.RegisterClassCommandBinding(typeof(ApplicationVM), binding_Generic_SendBackward);
-            System.Windows.Input.CommandManager.RegisterClassCommandBinding(typeof(ApplicationVM), binding_Generic_SendToBack);
+            // Class bindings are static per type, so they are registered once and forward to the
+            // instance that raised the command.
+            if (!classCommandBindingsRegistered)
+            {
+                classCommandBindingsRegistered = true;
+                RegisterClassBinding(ApplicationCommands.Delete, (vm, s, e) => vm.Delete(s, e), (vm, s, e) => vm.CanDelete(s, e));
+                RegisterClassBinding(ApplicationCommands.Cut, (vm, s, e) => vm.Cut(s, e), (vm, s, e) => vm.CanCut(s, e));
+                RegisterClassBinding(ApplicationCommands.Copy, (vm, s, e) => vm.Copy(s, e), (vm, s, e) => vm.CanCopy(s, e));
+                RegisterClassBinding(ApplicationCommands.Paste, (vm, s, e) => vm.Paste(s, e), (vm, s, e) => vm.CanPaste(s, e));
+                RegisterClassBinding(BringForwardCommand, (vm, s, e) => vm.BringForward(s, e), (vm, s, e) => vm.CanBringForward(s, e));
+                RegisterClassBinding(BringToFrontCommand, (vm, s, e) => vm.BringToFront(s, e), (vm, s, e) => vm.CanBringToFront(s, e));
+                RegisterClassBinding(SendBackwardCommand, (vm, s, e) => vm.SendBackward(s, e), (vm, s, e) => vm.CanSendBackward(s, e));
+                RegisterClassBinding(SendToBackCommand, (vm, s, e) => vm.SendToBack(s, e), (vm, s, e) => vm.CanSendToBack(s, e));
+            }
 
             // The view has to add these bindings to an element for the routed commands to reach
             // this instance. A view model is not a UIElement, so routed events never route to it.
@@ -1065,6 +1071,13 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
         public CommandBindingCollection CommandBindings
         {
             get { return this.commandBindings; }
+        }
+
+        private static void RegisterClassBinding(ICommand command, System.Action<ApplicationVM, object, ExecutedRoutedEventArgs> executed, System.Action<ApplicationVM, object, CanExecuteRoutedEventArgs> canExecute)
+        {
+            System.Windows.Input.CommandManager.RegisterClassCommandBinding(typeof(ApplicationVM), new CommandBinding(command,
+                (s, e) => { ApplicationVM vm = s as ApplicationVM; if (vm != null) executed(vm, s, e); },
+                (s, e) => { ApplicationVM vm = s as ApplicationVM; if (vm != null) canExecute(vm, s, e); }));
         }
 
         #endregion
