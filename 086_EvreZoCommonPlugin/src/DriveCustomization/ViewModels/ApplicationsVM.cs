@@ -98,6 +98,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
 		private void DriveCustomizationEditor_OnImportRepository(object sender, EventArgs e)
 		{
 			ClearApplicationVMCollection();
+			selectedApplicationVM = null;
 			OnPropertyChanged("ApplicationCollectionVM");
 			OnPropertyChanged("ShowFilterByApplication");
 			OnPropertyChanged("SelectedApplicationVM");
@@ -245,9 +246,10 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
 					{
 						SelectedApplicationVM.Dispose();
 						// The selected item is disposed before removal and the backing field is
-						// used directly; the selection field still points at the disposed item
-						// afterwards.
+						// used directly; the selection field is then cleared so it falls back to
+						// the first remaining entry.
 						applicationCollectionVM.Remove(SelectedApplicationVM);
+						selectedApplicationVM = null;
 						OnPropertyChanged("ApplicationCollectionVM");
 						OnPropertyChanged("ShowFilterByApplication");
 						OnPropertyChanged("SelectedApplicationVM");
