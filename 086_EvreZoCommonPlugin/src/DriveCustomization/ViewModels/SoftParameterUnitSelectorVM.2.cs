@@ -119,6 +119,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
 				// before the new selector is taken.
 				if (selectedSoftParameterUnitSelector != null)
 				{
+                    SelectedSoftParameterUnitFunction = null;
                     (selectedSoftParameterUnitSelector as IEditableObjectCustom).EndEdit();
                     IsEditing = false;
 				}
@@ -473,6 +474,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
 
 			variableBrowser = new ProjectVariableBrowserVM(searchInstance, null);
 			variableBrowser.FilterCollection(new List<TypeClass> { TypeClass.FB_STRUCT });
+			OnPropertyChanged("VariableBrowser");
 		}
 
 		private void SetUnitSelectorVariable(string fullName)
