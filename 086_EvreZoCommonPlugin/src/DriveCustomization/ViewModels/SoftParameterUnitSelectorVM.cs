@@ -473,6 +473,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
 
 			variableBrowser = new ProjectVariableBrowserVM(searchInstance, null);
 			variableBrowser.FilterCollection(new List<TypeClass> { TypeClass.FB_STRUCT });
+			OnPropertyChanged("VariableBrowser");
 		}
 
 		private void SetUnitSelectorVariable(string fullName)
