@@ -424,6 +424,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
                 if (SelectedParameter.SoftParameterUnitSelectorId == null && SoftParameterUnitSelectors.Count > 0)
                 {
                     SelectedParameter.SoftParameterUnitSelectorId = SoftParameterUnitSelectors[0].Id;
+                    SetUnitsFromUnitSelector();
                 }
             }
             catch
