@@ -186,6 +186,7 @@ namespace EvreZo.Common.Plugin
                 {
                     sb.Append("\t");
                     sb.AppendLine(section.InstanceName + " : " + section.TypeName + ";");
+                    usedParameterNames.Add(section.InstanceName.ToLowerInvariant());
                 }
             }
 
@@ -200,8 +201,16 @@ namespace EvreZo.Common.Plugin
                         GetComment(sb, param as IDataElement2);
                         GetDeviceParameterAttribute(sb, param.Id);
                         GetReadOnlyAttribute(sb, param.GetAccessRight(true));
+                        string fieldName = ParameterNameGenerator.GetName(param.VisibleName);
+                        string baseFieldName = fieldName;
+                        int uniqueCounter = 1;
+                        while (usedParameterNames.Contains(fieldName.ToLowerInvariant()))
+                        {
+                            fieldName = baseFieldName + "_" + uniqueCounter++;
+                        }
+                        usedParameterNames.Add(fieldName.ToLowerInvariant());
                         sb.Append("\t");
-                        sb.Append(ParameterNameGenerator.GetName(param.VisibleName));
+                        sb.Append(fieldName);
                         sb.Append(": ");
                         sb.Append(this.ParseBaseType(param as IDataElement2));
                         sb.AppendLine(";");
@@ -258,6 +267,13 @@ namespace EvreZo.Common.Plugin
                                 // The element structure type and its member share the name built
                                 // from the visible name plus "_Elements".
                                 string structName = ParameterNameGenerator.GetName(param.VisibleName + "_Elements");
+                                string baseStructName = structName;
+                                int structCounter = 1;
+                                while (usedStructNames.Contains(structName.ToLowerInvariant()) || uniqueSectionNames.Contains(structName.ToLowerInvariant()))
+                                {
+                                    structName = baseStructName + "_" + structCounter++;
+                                }
+                                usedStructNames.Add(structName.ToLowerInvariant());
                                 CreateStructForChildElement(nProjectHandle, node, param, structName);
                                 sb.Append("\t");
                                 sb.AppendLine(structName + " : " + structName + ";");
