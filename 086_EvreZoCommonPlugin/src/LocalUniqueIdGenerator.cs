@@ -15,8 +15,8 @@ namespace EvreZo.Common.Plugin
         public long GetNext(bool bMarkAsUsed)
         {
             if (bMarkAsUsed)
-                return _nCurrentID++;
-            // Peeks at the next value without reserving it. This is one more than the value the
+                return ++_nCurrentID;
+            // Peeks at the next value without reserving it. This is the value the
             // next marking call returns.
             return _nCurrentID + 1;
         }
