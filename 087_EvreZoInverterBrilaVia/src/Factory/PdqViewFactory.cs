@@ -79,12 +79,11 @@ namespace EvreZo.Inverter.BrilaVia.Factory
         {
             get
             {
-                // Each read builds a new WPF image from the GDI+ bitmap handle; the handle is
+                // Each read builds a new WPF image from the GDI+ icon handle; the handle is
                 // taken from the resource on every call.
                 ImageSource imageSource =
-                      Imaging.CreateBitmapSourceFromHBitmap(
+                      Imaging.CreateBitmapSourceFromHIcon(
                       Seldelio.Common.Properties.Resources.PC_Black16.Handle,
-                      IntPtr.Zero,
                       Int32Rect.Empty,
                       System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
 
@@ -97,9 +96,8 @@ namespace EvreZo.Inverter.BrilaVia.Factory
             get
             {
                 ImageSource imageSource =
-                      Imaging.CreateBitmapSourceFromHBitmap(
+                      Imaging.CreateBitmapSourceFromHIcon(
                       Seldelio.Common.Properties.Resources.PC_Black.Handle,
-                      IntPtr.Zero,
                       Int32Rect.Empty,
                       System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
 
