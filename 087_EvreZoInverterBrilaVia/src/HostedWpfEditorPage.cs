@@ -45,10 +45,6 @@ namespace  EvreZo.Inverter.BrilaVia
                     {
                         this.control.Parent = null;
                     }
-                    if (this.Events != null)
-                    {
-                        this.Events.Dispose();
-                    }
                     if (this.wpfUserControlWrapper != null)
                     {
                         // Unsubscribes before disposing the wrapper so it no longer references
@@ -72,6 +68,10 @@ namespace  EvreZo.Inverter.BrilaVia
                     }
                 }
                 base.Dispose(disposing);
+                if (disposing && this.Events != null)
+                {
+                    this.Events.Dispose();
+                }
                 // Forces blocking full collections after every first disposal, including the path
                 // where disposing is false.
                 GC.Collect(2);
