@@ -187,10 +187,10 @@ namespace EvreZo.Inverter.BrilaVia.Model.DocumentationView
 
       // Example: side width 100 and arrows 36 give 236, unless the header is wider.
       nPOUWidth = Math.Max(nHeaderWidth, 2 * Math.Max(nMaxLeftWidth, nMaxRightWidth) + nMinArrowWidth);
-      // Body height is at least 36, or the longer of inputs plus outputs and inOuts times line
-      // height, plus one header line. With 3 inputs, 2 outputs and 14-pixel lines: max(36, 70) +
+      // Body height is at least 36, or the longer of inputs plus inOuts and outputs times line
+      // height, plus one header line. With 3 inputs, 2 inOuts and 14-pixel lines: max(36, 70) +
       // 14 = 84.
-      nPOUHeight = Math.Max(nMinTextWidth, Math.Max(inputs.Count + outputs.Count, inOuts.Count) * nTextHeight) + nTextHeight;
+      nPOUHeight = Math.Max(nMinTextWidth, Math.Max(inputs.Count + inOuts.Count, outputs.Count) * nTextHeight) + nTextHeight;
       Rectangle rectPOU = new Rectangle((this.Size.Width - nPOUWidth) / 2, (this.Size.Height - nPOUHeight) / 2, nPOUWidth, nPOUHeight);
 
       Color clrDark = ControlPaint.Dark(GraphicalView.COOL_COLOR);
