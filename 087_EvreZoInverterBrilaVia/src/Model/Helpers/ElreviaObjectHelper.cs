@@ -218,13 +218,17 @@ namespace EvreZo.Inverter.BrilaVia.Model.Helpers
         }
 
         /// <summary>
-        /// Same walk as the IMetaObject overload, starting from a stub. There is no stop at the
-        /// root: a parent lookup for an empty guid must yield a matching stub, or this recurses
-        /// until it fails.
+        /// Same walk as the IMetaObject overload, starting from a stub. The walk stops at the
+        /// root and returns Guid.Empty when no parent matches.
         /// </summary>
         public static Guid GetParentObjectGuid(IMetaObjectStub childMo, Type objectType, string objectName)
         {
             Guid parentGuid = Guid.Empty;
+
+            if (childMo.ParentObjectGuid == Guid.Empty)
+            {
+                return parentGuid;
+            }
 
             IMetaObjectStub parentMoStub = SystemInstances.ObjectMgr.GetMetaObjectStub(childMo.ProjectHandle, childMo.ParentObjectGuid);
             if (objectType.IsAssignableFrom(parentMoStub.ObjectType))
