@@ -191,6 +191,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                     TextRange textRange = new TextRange(rtbPrint.Document.ContentStart, rtbPrint.Document.ContentEnd);
                     MemoryStream memory = new MemoryStream();
                     textRange.Save(memory, System.Windows.DataFormats.Xaml);
+                    memory.Seek(0, SeekOrigin.Begin);
 
                     FlowDocument documentCopy = new FlowDocument();
                     TextRange textRange2 = new TextRange(documentCopy.ContentStart, documentCopy.ContentEnd);
