@@ -36,9 +36,9 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
         {
             get
             {
-                // Replace removes the extension text from the name, so "Plant.project" becomes
+                // The trailing extension text is cut from the name, so "Plant.project" becomes
                 // "Plant".
-                return fileInfo.Name.Replace(fileInfo.Extension, String.Empty);
+                return fileInfo.Name.Substring(0, fileInfo.Name.Length - fileInfo.Extension.Length);
             }
         }
     }
