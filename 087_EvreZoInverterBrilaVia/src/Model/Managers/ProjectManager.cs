@@ -190,8 +190,12 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                     originalProject = CurrentElreViaProject;
                     FileInfo fi = new FileInfo( originalProject.Id );
 
+                    DirtyState dirtyState = GetCurrentProjectDirtyState();
+                    if ( dirtyState == DirtyState.Cancelled )
+                        return false;
+
                     // Default temp projects are closed without asking to save.
-                    if ( GetCurrentProjectDirtyState() == DirtyState.Dirty &&
+                    if ( dirtyState == DirtyState.Dirty &&
                             !fi.Name.ToLowerInvariant().StartsWith( "defaultprojectpdq" ) )
                     {
                         string msg = string.Format(
@@ -205,9 +209,10 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                         switch ( result )
                         {
                             case PromptResult.Yes:
-                                // Yes runs the interactive Save As command and closes whatever its
-                                // outcome.
-                                SaveProjectAs();
+                                // Yes runs the interactive Save As command; the close is aborted
+                                // if the save fails or the project is still unsaved.
+                                if ( !SaveProjectAs() || CurrentElreViaProject.Dirty )
+                                    return false;
                                 break;
                             case PromptResult.No:
                                 break;
@@ -268,9 +273,10 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                             }
                         }
 
-                        // If Close returns false, control falls through to the final return true.
+                        // A successful close reports true.
                         return true;
                     }
+                    return false;
                 }
                 catch
                 {
@@ -545,7 +551,12 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
 
             if ( projectInfoObject != null )
             {
-                // Values already set are kept; only empty fields are filled from the project info.
+                // Values from the previous project are cleared, then filled from the project info.
+                this.application = "";
+                this.applicationAuthor = "";
+                this.applicationCompany = "";
+                this.applicationVersion = "";
+                this.applicationDescription = "";
                 if ( string.IsNullOrEmpty( application ) )
                     application = this.GetProjectInfoValue( projectInfoObject, "PDQApplication" );
                 if ( string.IsNullOrEmpty( applicationAuthor ) )
@@ -782,7 +793,8 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                 project = drive.Application + ".project";
 
                 // The drive's project is already open, so nothing is reloaded.
-                if ( Path.GetFileName( CurrentElreViaProject.Id ).ToLowerInvariant() == project.ToLowerInvariant() )
+                if ( CurrentElreViaProject != null &&
+                        Path.GetFileName( CurrentElreViaProject.Id ).ToLowerInvariant() == project.ToLowerInvariant() )
                 {
                     success = true;
                     return;
