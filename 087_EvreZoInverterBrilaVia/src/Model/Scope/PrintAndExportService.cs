@@ -94,7 +94,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Scope
                         // separator is written and the cell stays blank.
                         if (kvp.Value.Values.ContainsKey(k))
                         {
-                            sb.Append(kvp.Value.Values[k]);
+                            sb.Append(kvp.Value.Values[k]?.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         }
                         if (k < totalSeries)
                             sb.Append(",");
@@ -202,9 +202,9 @@ namespace EvreZo.Inverter.BrilaVia.Model.Scope
                 // Landscape is set before the capabilities are read, so the imageable area
                 // reported matches that orientation.
                 printDialog.PrintTicket.PageOrientation = PageOrientation.Landscape;
-                PrintCapabilities capabilities = printDialog.PrintQueue.GetPrintCapabilities(printDialog.PrintTicket);
                 if (printDialog.ShowDialog().Value)
                 {
+                    PrintCapabilities capabilities = printDialog.PrintQueue.GetPrintCapabilities(printDialog.PrintTicket);
                     var dv2 = new DrawingVisual();
 
                     using (DrawingContext ctx2 = dv2.RenderOpen())
