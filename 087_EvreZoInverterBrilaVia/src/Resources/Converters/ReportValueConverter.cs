@@ -100,10 +100,10 @@ namespace EvreZo.Inverter.BrilaVia.Resources.Converters
 						// Read most significant byte first, so 3232235777 shows as 192.168.1.1.
 						ret = UInt32ToIPAddress(valueString).ToString();
 					}
-					if (dataNode.Type.ToLowerInvariant().StartsWith("array") && dataNode.Type.ToLowerInvariant().EndsWith("uint") && ret.Contains(",0"))
+					if (dataNode.Type.ToLowerInvariant().StartsWith("array") && dataNode.Type.ToLowerInvariant().EndsWith("uint") && Regex.IsMatch(ret, @"(,0)+\}"))
 					{
 						// "{5,7,0,0}" becomes "{5,7,...}".
-						ret = ret.Replace(",0", String.Empty).Replace("}", ",...}");
+						ret = Regex.Replace(ret, @"(,0)+\}", ",...}");
 					}
 					if (dataNode.Type.ToLowerInvariant().StartsWith("real") && dataNode.Precision != null)
 					{
