@@ -179,11 +179,11 @@ namespace EvreZo.Inverter.BrilaVia.View
                     rowHeight = Math.Max(rowHeight, (int)fbName.Height);
                     //calculate total height and width of function block
                     width = Math.Max(middleWidth, 2 * Math.Max(leftWidth, rightWidth) + headerHigt);
-                    // Inputs and outputs are counted together, and the larger of that sum and the
-                    // in-out count sets the number of rows. The body is at least 36 high, and one
+                    // Inputs and in-outs are counted together, and the larger of that sum and the
+                    // output count sets the number of rows. The body is at least 36 high, and one
                     // row is added for the header. Example: 3 inputs, 2 outputs, 1 in-out and
-                    // rowHeight 15 give max(36, 5*15)+15 = 90.
-                    height = Math.Max(footerHigt, Math.Max((inputs.Count + outputs.Count), inOutput.Count) * rowHeight) + rowHeight;
+                    // rowHeight 15 give max(36, 4*15)+15 = 75.
+                    height = Math.Max(footerHigt, Math.Max((inputs.Count + inOutput.Count), outputs.Count) * rowHeight) + rowHeight;
 
                     // ActualWidth is used, so the box follows the control's current layout width.
                     // If the block is wider than the control, X goes negative.
