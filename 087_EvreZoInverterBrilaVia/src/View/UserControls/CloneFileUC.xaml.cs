@@ -45,12 +45,13 @@ namespace EvreZo.Inverter.BrilaVia.View.UserControls
             if (vm == null)
             {
                 vm = this.DataContext as CloneFileVM;
-                // Subscribed only on the first Loaded, but removed on every Unloaded, so a control
-                // that is loaded again stops getting updates.
-                vm.PropertyChanged += vm_PropertyChanged;
-                headerRtb.Document = vm.Header;
-                richTextReport.Document = vm.DocumentBody;
             }
+            // Subscribed on every Loaded, matching the removal on every Unloaded, so a control
+            // that is loaded again keeps getting updates.
+            vm.PropertyChanged -= vm_PropertyChanged;
+            vm.PropertyChanged += vm_PropertyChanged;
+            headerRtb.Document = vm.Header;
+            richTextReport.Document = vm.DocumentBody;
         }
 
         private void vm_PropertyChanged(object sender, PropertyChangedEventArgs e)
