@@ -119,6 +119,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.ViewModels
 				// before the new selector is taken.
 				if (selectedSoftParameterUnitSelector != null)
 				{
+                    SelectedSoftParameterUnitFunction = null;
                     (selectedSoftParameterUnitSelector as IEditableObjectCustom).EndEdit();
                     IsEditing = false;
 				}
