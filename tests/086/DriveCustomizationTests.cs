@@ -107,6 +107,30 @@ namespace Tests.P086
             Assert.Equal(90, commentCopy.RotationAngle);
         }
 
+        // Unsigned hex values above the signed 32-bit range and TIME bounds with the long prefix
+        // are valid literals of their types.
+        [Fact]
+        public void TheValidatorTakesUnsignedHexAndLongTimeLiterals()
+        {
+            var parameter = Create<SoftParameter>("{A866E5C8-8C3F-4C15-9CEC-DF8E2A9E7695}");
+            parameter.ParameterType = ParameterType.UDINT;
+            parameter.UpdatePropertiesAfterTypeChange();
+            parameter.Min = "0";
+            parameter.Max = "16#FFFFFFFF";
+            parameter.Default = "16#80000000";
+            Assert.DoesNotContain("Default Value is Not a UDINT", parameter.Error);
+            Assert.DoesNotContain("Max Value Error", parameter.Error);
+
+            parameter.ParameterType = ParameterType.TIME;
+            parameter.UpdatePropertiesAfterTypeChange();
+            parameter.Min = "TIME#1m";
+            parameter.Max = "TIME#2m";
+            parameter.Default = "T#90s";
+            Assert.DoesNotContain("Min/Max Value Error", parameter.Error);
+            parameter.Default = "T#3m";
+            Assert.Contains("Min/Max Value Error", parameter.Error);
+        }
+
         [Fact]
         public void AValidityRuleReadsItsKindFromTheRangeOfItsNumber()
         {
