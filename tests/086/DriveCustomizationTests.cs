@@ -131,6 +131,17 @@ namespace Tests.P086
             Assert.Contains("Min/Max Value Error", parameter.Error);
         }
 
+        // A repository stored with an old menu collection that holds no menus still gets the
+        // standard menus when it is converted.
+        [Fact]
+        public void AnOldMenuCollectionWithNoMenusIsConvertedToTheStandardMenus()
+        {
+            var menus = new System.Collections.ObjectModel.ObservableCollection<ISoftMenuNew>();
+            new LegacyMenuConverter(new System.Collections.ObjectModel.ObservableCollection<ISoftMenu>(), 1).PopulateNewMenus(menus);
+            Assert.Equal(Enumerable.Range(10000, 11), menus.Select(m => m.Id));
+            Assert.Equal("Parameters", menus.Single(m => m.Id == 10009).Name);
+        }
+
         [Fact]
         public void AValidityRuleReadsItsKindFromTheRangeOfItsNumber()
         {
