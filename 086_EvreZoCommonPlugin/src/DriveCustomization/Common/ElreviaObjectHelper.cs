@@ -1044,6 +1044,11 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
 		private static Guid GetParentObjectGuid(IMetaObjectStub childMo, Type objectType, string objectName)
 		{
 			Guid returnObject = Guid.Empty;
+			if (childMo.ParentObjectGuid == Guid.Empty)
+			{
+				return returnObject;
+			}
+
 			int projectHandle = Engine.Projects.PrimaryProject.Handle;
 			IMetaObjectStub parentMo = ObjectMgr.GetMetaObjectStub(projectHandle, childMo.ParentObjectGuid);
 
