@@ -117,6 +117,18 @@ namespace Tests.P056
         }
 
         [Fact]
+        public void AReferenceThatIsMissingIsCountedAndListedAsFailed()
+        {
+            using (var run = new ProgramRun(EXE))
+            {
+                // 062 needs 009_CodeBase, which is neither beside it nor in the root folder.
+                Assert.Equal(0, run.Run("--resolvegacreferences=" + run.CopyOf("062_Iec104Common.dll")));
+                Assert.Contains("Failed: 1", run.Output);
+                Assert.Contains("009_CodeBase, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null: not found", run.Output);
+            }
+        }
+
+        [Fact]
         public void SetsTheStartupCulture()
         {
             using (var run = new ProgramRun(EXE))
