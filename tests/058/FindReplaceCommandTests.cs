@@ -74,5 +74,15 @@ namespace Tests.P058
             Assert.Equal(2, nLength);
             Assert.Equal("2b", stReplacement);
         }
+
+        [Fact]
+        public void AWholeWordIsFoundPastManyHitsInsideLongerWords()
+        {
+            int nOffset = 0, nLength;
+            string stReplacement;
+            string stBlock = string.Concat(Enumerable.Repeat("ia ", 100000)) + "i";
+            Assert.True(new SimpleSearchMatcher("i", "x", false, true, false).NextMatch(stBlock, ref nOffset, out nLength, out stReplacement));
+            Assert.Equal(300000, nOffset);
+        }
     }
 }
