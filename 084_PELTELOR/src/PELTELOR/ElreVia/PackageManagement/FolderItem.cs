@@ -76,6 +76,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 		{
 			this._path = new PackagePath(string.Empty, false /*IsDirectory*/);
 			this._stTargetDirectory = string.Empty;
+			this._nTargetDirectoryId = -1;
 			// A new folder item lands directly under the target directory by its own name.
 			this._bIgnoreArchiveFolder = true;
 		}
@@ -216,7 +217,13 @@ namespace PELTELOR.ElreVia.PackageManagement
 			}
 			set
 			{
+				int nTargetDirectoryId = -1;
+				if(value != null && value.StartsWith("$"))
+				{
+					nTargetDirectoryId = int.Parse(value.Substring(1));
+				}
 				this._stTargetDirectory = value;
+				this._nTargetDirectoryId = nTargetDirectoryId;
 			}
 		}
 
