@@ -153,7 +153,11 @@ namespace PELTELOR.ElreVia.PackageManagement
 
 		public override void OverwriteTarget(IPackageInstallationContext context, out bool bNeedRestart)
 		{
-			// same as create
+			// An existing entry of the command is kept as it is, so it is not inserted a second time.
+			if(GetTargetChecksum(context) != null) {
+				bNeedRestart = false;
+				return;
+			}
 			CreateTarget(context,out bNeedRestart);
 		}
 
