@@ -71,6 +71,17 @@ namespace Tests.P084
             Assert.False(File.Exists(Path.Combine(target, "data", "readme.txt")));
             Assert.Empty(engine.GetInstalledPackages());
         }
+
+        [Fact]
+        public void FileAndFolderItemsOfTheDesignerGoToTheFolderTypedIn()
+        {
+            string target = Path.Combine(_folder, "target");
+            var file = new FileItem { TargetFolder = target };
+            var folder = new FolderItem { TargetFolder = target };
+
+            Assert.Equal(target, file.GetTargetDirectory(null, true));
+            Assert.Equal(target, folder.GetTargetDirectory(null, true));
+        }
     }
 }
 
