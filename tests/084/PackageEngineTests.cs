@@ -142,5 +142,31 @@ namespace Tests.P084
                 Manager.PackageDesignContext = null;
             }
         }
+
+        [Fact]
+        public void TheCheckReportsAMissingInsertionAnchorOnlyForItsItem()
+        {
+            var engine = (PackageEngine)ComponentManager.Singleton.GetSystemInstance<IPackageEngine>();
+            var context = (PackageDesignContext)engine.CreatePackageDesignContext();
+            Manager.PackageDesignContext = context;
+            Manager.Package = (Package)context.CreateNewPackage();
+            try
+            {
+                var component = (Component)new ComponentFactory().Create(Manager.Package);
+                var first = (AddToolbarCommandItem)new AddToolBarCommandItemFactory().Create(component);
+                new AddToolBarCommandItemFactory().Create(component);
+
+                int nErrors = CheckErrors(context);
+                first.InsertionPosition = new CommandInsertionPosition(Where.After, Guid.Empty);
+
+                Assert.Equal(nErrors + 1, CheckErrors(context));
+            }
+            finally
+            {
+                Directory.Delete(Manager.Package.BaseDirectory, true);
+                Manager.Package = null;
+                Manager.PackageDesignContext = null;
+            }
+        }
     }
 }
