@@ -206,7 +206,7 @@ namespace PELTELOR.ElreVia.Composer {
                     msgs.Add(CreateError(error, posVisuRef));
                     msgs.Add(CreateRelated(vo, "", VisuH.PosFromVElem(vo, ve)));
                     bSuccess = false;
-                } else if (idx != null) {
+                } else if (idx != null && (idx.Value < 0 || (nRemoteMaxConnections != 0 && idx.Value >= nRemoteMaxConnections))) {
                     // Valid indices run from 0 to max-1; e.g. max 3 allows 0, 1 and 2 but rejects
                     // 3. With max 0 only negative indices fail. Parse lets a leading sign through,
                     // so negative values can reach this check.
