@@ -185,10 +185,8 @@ namespace PELTELOR.ElreVia.Composer
             if (parentnode.Expanded)
               parentnode = node.View.GetViewNode(devNode.PossibleDeviceParentNode);
           }
-          // This returns instead of continuing, so the first device without a parent or possible
-          // parent stops the arrows for the remaining devices in this cell.
           if (null == parentnode)
-            return;
+            continue;
 
           // When a type row is expanded, its children draw their own arrows, so drawing them here
           // as well would duplicate them.
