@@ -589,12 +589,10 @@ namespace PELTELOR.ElreVia.Composer
                 {
                     // now find the LibManItem denoting the library
                     Stack<ILibManItem> itemPath = new Stack<ILibManItem>();
-                    // Precondition: every non-primary module project is reachable from pro's
-                    // library manager tree. Peek throws InvalidOperationException on an empty
-                    // path.
-                    GetItemPathFromProjectRec(itemPath, pro, Guid.Empty, proModule, CompileInfo.PCU.CreateLibInfo());
-
-                    indirectDeps[itemPath.Peek()] = true;
+                    // The bottom of the path is the item in pro's own library manager; a module
+                    // project that is not reachable from there gives no item.
+                    if (GetItemPathFromProjectRec(itemPath, pro, Guid.Empty, proModule, CompileInfo.PCU.CreateLibInfo()) && itemPath.Count != 0)
+                        indirectDeps[itemPath.ToArray()[itemPath.Count - 1]] = true;
                 }
             }
 
