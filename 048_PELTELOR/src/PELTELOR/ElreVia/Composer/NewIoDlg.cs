@@ -36,6 +36,7 @@ namespace PELTELOR.ElreVia.Composer
 			m_isIdUnique = isIdUnique;
 			// Starts false so OK stays disabled until the id text has been checked.
 			m_bIdUnique = false;
+			m_btOK.Enabled = false;
 		}
 		
 		public void Initialize(IDecl fbDecl)
