@@ -1743,12 +1743,17 @@ namespace PELTELOR.ElreVia.RepTool
                 }
 
                 TextWriter console = Console.Out;
-                // Console output of the install call is discarded. If InstallLibrary throws, the
-                // console stays redirected and the exception message is written to the null
-                // stream.
+                // Console output of the install call is discarded; the console is restored even
+                // when InstallLibrary throws, so its message is shown.
                 Console.SetOut(new StreamWriter(Stream.Null));
-                ManagedLibraryMgr.InstallLibrary(repos, stLibPath, true);
-                Console.SetOut(console);
+                try
+                {
+                    ManagedLibraryMgr.InstallLibrary(repos, stLibPath, true);
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                }
 
                 return 0;
             }
