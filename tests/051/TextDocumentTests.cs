@@ -133,6 +133,20 @@ namespace Tests.P051
         }
 
         [Fact]
+        public void ALineWithoutAnIdBeforeALineWithAStoredIdLeavesItItsId()
+        {
+            var document = new TextDocument();
+            document.TextLines = new[]
+            {
+                new TextLine { _nId = -1, _stText = "a" },
+                new TextLine { _nId = 1, _stText = "b" },
+            };
+            document.SetUniqueIdGenerator(new IdGenerator());
+            Assert.Equal(1, document.GetLineId(1));
+            Assert.NotEqual(1, document.GetLineId(0));
+        }
+
+        [Fact]
         public void OffsetsAndLinesOutsideTheDocumentAreRefused()
         {
             ITextDocument document = Create("ab\ncd");
