@@ -145,6 +145,31 @@ namespace Tests.P052
         }
 
         [Fact]
+        public void LibrariesThatCannotBeReadAreReportedAndTheRecursiveCompileFails()
+        {
+            string stOutput;
+            Directory.CreateDirectory(Path.Combine(_root, "Profiles"));
+            File.WriteAllText(Path.Combine(_root, "Profiles", "Test.profile"), "<Profile />");
+            Directory.CreateDirectory(Path.Combine(_root, "libs", "sub"));
+            File.WriteAllText(Path.Combine(_root, "libs", "Bad.library"), "no library");
+            File.WriteAllText(Path.Combine(_root, "libs", "sub", "Bad.library"), "no library");
+            Assert.Equal(255, Run(out stOutput, "--profile=Test", "--compileLibsRecurs", "libs"));
+            Assert.DoesNotContain("compiled.", stOutput);
+            Assert.Equal(0, Run(out stOutput, "--profile=Test", "--createLibRepos", Path.Combine(_root, "Repo"), "Mine052"));
+            try
+            {
+                Assert.Equal(255, Run(out stOutput, "--profile=Test", "--installLib", "--repos=Mine052", Path.Combine("libs", "Bad.library")));
+                Assert.Contains("Managed Library Load Exception", stOutput);
+                Assert.Equal(0, Run(out stOutput, "--profile=Test", "--installLibsRecurs", "--repos=Mine052", "libs"));
+                Assert.Equal(2, stOutput.Split('\n').Count(l => l.Trim() == "Managed Library Load Exception"));
+            }
+            finally
+            {
+                Run(out stOutput, "--profile=Test", "--removeLibRepos", "Mine052");
+            }
+        }
+
+        [Fact]
         public void ElementsOfAnInstalledLibraryAreInstalledIntoAProfileOfACreatedVisualRepository()
         {
             // The element library, the converter device (115's code conversion builds its application on it) and the repositories.
