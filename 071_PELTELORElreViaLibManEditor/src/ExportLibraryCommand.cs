@@ -90,11 +90,11 @@ namespace PELTELOR.ElreVia.LibManEditor
 				throw new BatchInteractiveException(BatchCommand);
 
 			LibManControl libraryManager = APEnvironment.Engine.Frame.EditorViewInFront as LibManControl;
-			// Only checked in debug builds; with another editor in front a release build fails on
-			// Export.
+			// Only checked in debug builds; with another editor in front Export is skipped.
 			System.Diagnostics.Debug.Assert(libraryManager != null);
 
-			libraryManager.Export();
+			if (libraryManager != null)
+				libraryManager.Export();
 		}
 
 		/// <summary>
