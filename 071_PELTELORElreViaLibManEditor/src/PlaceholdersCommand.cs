@@ -105,10 +105,12 @@ namespace PELTELOR.ElreVia.LibManEditor
 				throw new BatchInteractiveException(BatchCommand);
 
 			LibManControl libraryManager = APEnvironment.Engine.Frame.EditorViewInFront as LibManControl;
-			// Only a debug assertion ensures the editor in front is a library manager.
+			// A debug assertion checks that the editor in front is a library manager; without one
+			// the call below is skipped.
 			System.Diagnostics.Debug.Assert(libraryManager != null);
 
-			libraryManager.Placeholders();
+			if (libraryManager != null)
+				libraryManager.Placeholders();
 		}
 
 		/// <summary>
