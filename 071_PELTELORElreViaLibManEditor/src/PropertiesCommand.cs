@@ -119,11 +119,12 @@ namespace PELTELOR.ElreVia.LibManEditor
 				throw new BatchInteractiveException(BatchCommand);
 
 			LibManControl libraryManager = APEnvironment.Engine.Frame.EditorViewInFront as LibManControl;
-			// Nothing but this debug check guards against another editor being in front, so in a
-			// release build a null here fails on the next call.
+			// A debug check and the test below guard against another editor being in front; the
+			// call is then skipped.
 			System.Diagnostics.Debug.Assert(libraryManager != null);
 
-			libraryManager.Properties();
+			if (libraryManager != null)
+				libraryManager.Properties();
 		}
 
 		/// <summary>
