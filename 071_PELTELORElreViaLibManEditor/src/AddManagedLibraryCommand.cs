@@ -143,13 +143,15 @@ namespace PELTELOR.ElreVia.LibManEditor
 				throw new BatchInteractiveException(BatchCommand);
 
             // Assumes a library manager editor is in front; IsVisible only offers the command
-            // then, but a batch call without one fails below.
+            // then, and a batch call without one adds nothing after its arguments are read.
             LibManControl libmanControlInFront = APEnvironment.Engine.Frame.EditorViewInFront as LibManControl;
             Debug.Assert(libmanControlInFront != null);
 
 
             // try to parse command line arguments with predefined (hardcoded) list of supported modes
             AbstractAddInfo modeInfo =  AbstractAddInfo.ParseBatchArguments(BatchCommand, arguments);
+            if (libmanControlInFront == null)
+                return;
             IEnumerable<long> addedUnplacedLibNodes = null;
             if (modeInfo != null)
             {
