@@ -97,6 +97,17 @@ namespace Tests.P071
         }
 
         [Fact]
+        public void WithNoLibraryManagerInFrontTheEditorsCommandsDoNothing()
+        {
+            _frame = new Frame();
+            SystemInstances.Engine.Frame = _frame;
+            _frame.Show();
+
+            foreach (string[] words in new[] { new[] { "libman", "reload" }, new[] { "libman", "placeholders" }, new[] { "libman", "properties" }, new[] { "libman", "export" }, new[] { "libman", "add", "AddLibraryInfo", "Util, 1.0.0.0 (Acme)", "Utilities" } })
+                Run(words);
+        }
+
+        [Fact]
         public void TheEditorTakesBackTheLibraryItAdded()
         {
             Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);
