@@ -108,6 +108,28 @@ namespace Tests.P071
         }
 
         [Fact]
+        public void TheLibrariesPastedIntoTheEditorAreKeptThroughSaveAndOpen()
+        {
+            Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);
+            _project = SystemInstances.Engine.Projects.CreateProject(Folder, "Test.project", new Guid[0]);
+            Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new LibManObject(), "Library Manager", -1);
+            var factory = (IModelessEditorViewFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(LibManEditorFactory.TypeGuid);
+            using (var editor = (LibManControl)factory.Create())
+            {
+                editor.SetObject(_project.Handle, guid);
+                System.Windows.Forms.Clipboard.SetDataObject(new System.Windows.Forms.DataObject("{2BC0D0C9-9E9A-478d-8E0C-D8BD5002E134}",
+                    PELTELOR.ElreVia.LibManEditor.Common.LibManItemsToByteArray(new[] { new LibManObject().CreateManagedLibManItem("Util, 1.0.0.0 (Acme)", -1) })));
+
+                editor.ExecuteStandardCommand(new Guid("{73A7678B-2707-44f6-963B-8A4B3C05A331}"));
+            }
+            _project.Save();
+            _project.Close();
+
+            _project = SystemInstances.Engine.Projects.OpenProject(Path.Combine(Folder, "Test.project"));
+            Assert.Equal(new[] { "Util, 1.0.0.0 (Acme)" }, ((ILibManObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, guid).Object).GetAllLibraries(false).Select(l => l.Name));
+        }
+
+        [Fact]
         public void TheEditorTakesBackTheLibraryItAdded()
         {
             Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), false);
