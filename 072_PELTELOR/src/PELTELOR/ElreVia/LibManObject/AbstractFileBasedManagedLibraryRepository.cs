@@ -369,7 +369,7 @@ namespace PELTELOR.ElreVia.LibManObject {
 
             string stRoot = Path.GetDirectoryName(stFile);
 
-            XmlTextWriter writer = new XmlTextWriter(AuthFile.OpenWrite(stFile), Encoding.Unicode);
+            XmlTextWriter writer = new XmlTextWriter(AuthFile.Create(stFile), Encoding.Unicode);
             writer.Formatting = Formatting.Indented;
             writer.WriteStartElement("LibraryRepository");
             foreach (ManagedLibrary ml in cachedLibraries.Values) {
