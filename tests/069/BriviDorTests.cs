@@ -288,6 +288,16 @@ namespace Tests.P069
         }
 
         [Fact]
+        public void SaveMenuWritesAFileNamedWithoutAFolderIntoTheWorkingFolder()
+        {
+            using (var installation = new Installation())
+            {
+                installation.Run("savemenu", "-f:frame.xml");
+                Assert.True(File.Exists(installation[Path.Combine("Common", "frame.xml")]));
+            }
+        }
+
+        [Fact]
         public void MenuCommandsInABatchEditTheLoadedMenuAndSaveIt()
         {
             using (var installation = new Installation())
