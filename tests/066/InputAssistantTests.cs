@@ -80,6 +80,15 @@ namespace Tests.P066
         }
 
         [Fact]
+        public void TheVariablesCategoryOffersTheVariablesThatFollowOneWhoseTypeIsNotResolved()
+        {
+            var category = Create<IVariablesInputAssistantCategory2>("{F769CD81-01CE-4a23-B68F-9DA743F87FD5}");
+            var unresolved = Fake.Of<IVariable2>("Name", "u", "OrgName", "u", "GetFlag", F(x => (VarFlag)x[0] == VarFlag.Local));
+            using (LanguageModel(Signature("PLC_PRG", PRG, Operator.prg, unresolved, Variable("in1", VarFlag.InPut), Variable("loc", VarFlag.Local))))
+                Assert.Equal(new[] { "PLC_PRG.in1", "PLC_PRG.loc" }, Names(category.GetItems(false, -1, Guid.Empty)));
+        }
+
+        [Fact]
         public void TheWatchCategoryOffersTheVariablesOfProgramsButNotOfFunctions()
         {
             var category = Create<IWatchVariablesInputAssistantCategory2>("{5E0439CE-2CCA-4606-ABDD-05A9527695A2}");
