@@ -145,6 +145,22 @@ namespace Tests.P072
                 Manager.InstallLibrary(Repository, Libraries.Make(Folder, "Util.project", "Util", "1.0.0.0", "Acme"), false));
             Assert.Empty(Manager.GetAllLibraries(Repository));
         }
+
+        [Fact]
+        public void TheRepositorysCachesReadBackWhenAnInstallOrRemovalMakesThemShorter()
+        {
+            Manager.InstallLibrary(Repository, Library("Base", "1.0.0.0"), false);
+            Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0", "Base, 1.0.0.0 (Acme)"), false);
+            // Installed again without its library manager, Util's browser cache gets shorter; the
+            // removal of Base shortens the repository's index.
+            Manager.InstallLibrary(Repository, Library("Util", "1.0.0.0"), true);
+            Manager.UninstallLibrary(Repository, Manager.FindLibrary("Base, 1.0.0.0 (Acme)", out _));
+
+            var other = new UserDefinedManagedLibraryRepository(Path.Combine(Folder, "Repository"), "Other");
+            Assert.Equal(new[] { "Util, 1.0.0.0 (Acme)" }, other.GetLibraryBrowser(null, false, false).Libraries.Select(l => l.Name));
+            Assert.Equal(new[] { "Acme/Util/1.0.0.0/Util-1.0.0.0.library" },
+                System.Xml.Linq.XDocument.Load(Path.Combine(Folder, "Repository", "cache")).Root.Elements("Library").Select(e => (string)e.Attribute("Path")));
+        }
     }
 }
 
