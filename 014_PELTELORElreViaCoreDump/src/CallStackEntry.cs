@@ -51,7 +51,7 @@ namespace PELTELOR.ElreVia.CoreDump
 
 		public override int GetHashCode()
 		{
-			return _dlPOU.GetHashCode() ^ _dlInstance.GetHashCode();
+			return _dlPOU.Area ^ _dlPOU.Offset ^ (_dlInstance.Area << 16) ^ _dlInstance.Offset;
 		}
 	}
 }
