@@ -179,6 +179,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 				// not thrown. The handle is signalled, so EndDownload throws the error.
 				_bdAsyncHandler.Exception = new Exception(Strings.GetFileInfoFailed + e.Message);
 				_bdAsyncHandler.SetCompletedSynchronously = true;
+				_bdAsyncHandler.Complete();
 			}
 
 			return _bdAsyncHandler;
