@@ -601,6 +601,8 @@ namespace PELTELOR.ElreVia.OnlineManager
 
                 if (enumResult.AsyncResult.CompletedSynchronously)
                 {
+                    _enumAsyncResult = null;
+
                     // call EndEnumDevices to be aware of eventual exceptions
                     (_connection as IGatewayConnection2).EndResolveBlockDriverAddress(enumResult.AsyncResult);
 
@@ -678,6 +680,8 @@ namespace PELTELOR.ElreVia.OnlineManager
 
                 if (enumResult.AsyncResult.CompletedSynchronously)
                 {
+                    _enumAsyncResult = null;
+
                     // call EndEnumDevices to be aware of eventual exceptions
                     (_connection as IGatewayConnection2).EndResolveAddress(enumResult.AsyncResult);
 
