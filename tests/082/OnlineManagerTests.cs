@@ -145,6 +145,17 @@ namespace Tests.P082
             });
         }
 
+        /// <summary>The directory of a device that is not connected is asked for: the end of the request reports the error.</summary>
+        [Fact]
+        public void DirectoryInfosOfADeviceNotConnectedEndWithTheError()
+        {
+            IOnlineDevice device = Connect(d => { });
+            IDirectoryFunctionService service = ((IOnlineDevice2)device).CreateDirFunctionService();
+            IAsyncResult result = service.BeginGetDirectoryInfos(null, null, "$PlcLogic$", false);
+            Assert.True(result.AsyncWaitHandle.WaitOne(5000));
+            Assert.Throws<DeviceNotConnectedException>(() => service.EndGetDirectoryInfo(result));
+        }
+
         private static void Execute(IOnlineDevice device, EMonitoringServiceCmd cmd, IMonitoringExpression expression)
         {
             IMonitoringServiceWriter writer = MonH.CreateMonitoringServiceWriter(device);
