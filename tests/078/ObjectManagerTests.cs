@@ -178,6 +178,16 @@ namespace Tests.P078
         }
 
         [Fact]
+        public void AnObjectMovedBelowItselfIsRefused()
+        {
+            Guid parent = Add(Guid.Empty, "Parent", new TestObject());
+            Guid child = Add(parent, "Child", new TestObject());
+            Assert.Throws<ChildObjectIsAncestorException>(() => _om.MoveObject(H, child, child, -1));
+            Assert.Equal(parent, _om.GetMetaObjectStub(H, child).ParentObjectGuid);
+            Assert.Equal("Parent/Child", _om.GetFullName(H, child));
+        }
+
+        [Fact]
         public void SavingSetsTheDirtyStateThatUndoReturnsTo()
         {
             Guid obj = Add(Guid.Empty, "Obj", new TestObject());
