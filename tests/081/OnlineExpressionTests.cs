@@ -71,6 +71,17 @@ namespace Tests.P081
             Assert.Equal(VarRefState.NotLoggedIn, exp.State);
         }
 
+        /// <summary>A reading without a value at the first evaluation (still queued) is followed once it has one.</summary>
+        [Fact]
+        public void AReadingThatGetsItsValueLaterIsFollowed()
+        {
+            _readings["A"] = null;
+            IOnlineExpression3 exp = Interpreter.CreateOnlineExpression(_app, "a + 1", TypeClass.Any, _readings);
+            Assert.Equal(VarRefState.Invalid, exp.State);
+            _readings["A"] = 4L;
+            Assert.Equal(5L, exp.Value);
+        }
+
         /// <summary>
         /// A part that neither the provider nor the language model can watch is an error of the
         /// expression; an index access that can't be watched whole is an error of the index where a
