@@ -533,8 +533,6 @@ namespace PELTELOR.ElreVia.CFCEditor
                 return;
             }
 
-		    indexImplementationObject = impl.Items.IndexOf(leftItem);
-
 			long corrId;
 			if (leftItem is ICFCElement) 
 			{
