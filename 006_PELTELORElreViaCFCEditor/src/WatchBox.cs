@@ -76,20 +76,20 @@ namespace PELTELOR.ElreVia.CFCEditor
         /// </summary>
         private static void UpdateGdiObjects()
         {
-            DisposeGdiObject(s_font);
-            DisposeGdiObject(s_foregroundBrush);
-            DisposeGdiObject(s_backgroundBrush);
-            DisposeGdiObject(s_borderBrush);
-            DisposeGdiObject(s_borderPen);
-            DisposeGdiObject(s_brushFlowControlReachedForeground);
-            DisposeGdiObject(s_brushFlowControlReachedForegroundForced);
-            DisposeGdiObject(s_brushFlowControlReachedBackground);
-            DisposeGdiObject(s_brushFlowControlReachedBorder);
-            DisposeGdiObject(s_penFlowControlReachedBorder);
-            DisposeGdiObject(s_brushFlowControlNotReachedForeground);
-            DisposeGdiObject(s_brushFlowControlNotReachedForegroundForced);
-            DisposeGdiObject(s_brushFlowControlNotReachedBackground);
-            DisposeGdiObject(s_stringFormat);
+            s_font?.Dispose();
+            s_foregroundBrush?.Dispose();
+            s_backgroundBrush?.Dispose();
+            s_borderBrush?.Dispose();
+            s_borderPen?.Dispose();
+            s_brushFlowControlReachedForeground?.Dispose();
+            s_brushFlowControlReachedForegroundForced?.Dispose();
+            s_brushFlowControlReachedBackground?.Dispose();
+            s_brushFlowControlReachedBorder?.Dispose();
+            s_penFlowControlReachedBorder?.Dispose();
+            s_brushFlowControlNotReachedForeground?.Dispose();
+            s_brushFlowControlNotReachedForegroundForced?.Dispose();
+            s_brushFlowControlNotReachedBackground?.Dispose();
+            s_stringFormat?.Dispose();
 
             // The value font is 85% of the editor font size, so the boxes stay smaller than the
             // chart text.
@@ -122,12 +122,6 @@ namespace PELTELOR.ElreVia.CFCEditor
             // Clearing the cached character size makes the next GetSize(gfx) measure it again with
             // the new font.
             s_avgCharSize = Size.Empty;
-        }
-
-        private static void DisposeGdiObject(IDisposable obj)
-        {
-            if (obj != null)
-                obj.Dispose();
         }
 
         public ICFCItem Item { get { return _item; } }
