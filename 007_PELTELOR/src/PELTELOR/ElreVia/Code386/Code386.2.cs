@@ -644,8 +644,7 @@ namespace PELTELOR.ElreVia.Code386
 				int sizeOfValue = Adapter.GetTypeSize(tc);
 				if (bVersionGreaterEqualV35800 && sizeOfValue < 4)
 				{
-					TypeClass target = TypeClass.DInt;
-					m_cpu.CodeConvert(tc, target, false);
+					m_cpu.CodeConvert(tc, TypeClass.DInt, false);
 				}
 
 				if (Adapter.IsReal(tc))
