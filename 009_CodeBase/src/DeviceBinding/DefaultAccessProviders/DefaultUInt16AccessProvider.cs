@@ -141,7 +141,7 @@ namespace CodeBase.DeviceBinding.DefaultAccessProviders
             if (match.Length == 0)
                 return new string[0];
 
-            string valueTrim = (match.Length > 0) ? match.Groups["Items"].ToString() : string.Empty;
+            string valueTrim = match.Groups["Items"].ToString();
 
             // Splitting an empty string returns an array holding one empty string, not an empty
             // array. Example: "['a', 'b']" gives {"a", "b"}.
