@@ -425,23 +425,6 @@ namespace CodeBase.Helper
 			return false;
 		}
 
-		/// <summary>Convert the value to float given a <see cref="NumberStyles"/></summary>
-		/// <param name="numberStyle">The number style</param>
-		/// <param name="value">The value that needs to be converted/parsed</param>
-		/// <param name="result">The converted value</param>
-		/// <returns>True if converted else false</returns>
-		[SuppressMessage("Microsoft.Design", "CA1021:AvoidOutParameters", Justification = "Out parameter needed to return a value and a bool to informing if was converted successfully")]
-		private static bool ConvertStringToFloat(NumberStyles numberStyle, string value, out float result)
-		{
-			if (float.TryParse(value, numberStyle, CultureInfo.InvariantCulture, out result))
-			{
-				return true;
-			}
-
-			result = 0;
-			return false;
-		}
-
 		private static VerificationsResult VerifyIsDecimalAndBetweenRange(PropertyDescription propertyDescription, string value)
 		{
 			NumberStyles positionStyle = VerifyNumberStyle(propertyDescription.BaseType);
