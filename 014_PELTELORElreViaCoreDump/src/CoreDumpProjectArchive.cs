@@ -75,14 +75,8 @@ namespace PELTELOR.ElreVia.CoreDump
                     // The second-to-last dot part must parse as a Guid; otherwise the file is
                     // skipped.
                     Guid appGuidInFilename;
-                    try
-                    {
-                        appGuidInFilename = new Guid(parts[parts.Length - 2]);
-                    }
-                    catch (FormatException)
-                    {
+                    if (!Guid.TryParse(parts[parts.Length - 2], out appGuidInFilename))
                         continue;
-                    }
                     if (IsValidDumpFile(Path.Combine(path, fileInfo.Name), appGuidInFilename))
                     {
                         availableDumps.Add(fileInfo.Name);
