@@ -637,11 +637,11 @@ namespace PELTELOR.ElreVia.CrossReferenceView
       for (int i = 0; i < _treeTableView.GetNodeCount(false); i++)
       {
         TreeTableViewNode ttvNode = _treeTableView.GetNodeAtRow(i);
-        if (ttvNode.Selected && yielded.Add(_treeTableView.GetModelNode(ttvNode) as CrossRefNode))
-        {
-          yield return _treeTableView.GetModelNode(ttvNode) as CrossRefNode;
-        }
         CrossRefNode node = _treeTableView.GetModelNode(ttvNode) as CrossRefNode;
+        if (ttvNode.Selected && yielded.Add(node))
+        {
+          yield return node;
+        }
         foreach (CrossRefNode el in this.GetSelectedSubNodes(node))
         {
           if (yielded.Add(el))
