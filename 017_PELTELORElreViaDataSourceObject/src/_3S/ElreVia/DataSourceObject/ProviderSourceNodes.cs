@@ -247,8 +247,8 @@ namespace PELTELOR.ElreVia.DataSourceObject
             var theStandardProvider = provider as StandardPLCDataSourceProviderBase;
             var applicationNode = (node as ProviderSourcesNode)?.ProviderNode as ApplicationProviderSourceNode;
             // A match requires the provider to be a StandardPLCDataSourceProviderBase and the node
-            // an ApplicationProviderSourceNode with the same application GUID. Other providers
-            // never match and yield null.
+            // a ProviderSourcesNode around an ApplicationProviderSourceNode with the same application
+            // GUID. Other providers never match and yield null.
             if (theStandardProvider != null && applicationNode != null && theStandardProvider.ApplicationGuid == applicationNode.ApplicationGuid)
             {
                 return node;
