@@ -99,15 +99,13 @@ namespace PELTELOR.ElreVia.DataSourceObject.Obsolete
 				// With a target limited to one task, the existing task gets the call and
 				// stTaskIfAdded is ignored; if there is no task yet, one is still created below.
 				bool bSingle = IsSingleTasking(mosTc);
-				{
-					foreach (Guid g in mosTc.SubObjectGuids) {
-						IMetaObjectStub m = APEnvironment.ObjectMgr.GetMetaObjectStub(_nProjectHandle, g);
-						if (typeof(ITaskObject).IsAssignableFrom(m.ObjectType)
-							&& (bSingle || String.Compare(m.Name, stTaskIfAdded, StringComparison.OrdinalIgnoreCase) == 0)) {
-							metaTo = APEnvironment.ObjectMgr.GetObjectToModify(m.ProjectHandle, m.ObjectGuid);
-							taskTo = (ITaskObject) metaTo.Object;
-							break;
-						}
+				foreach (Guid g in mosTc.SubObjectGuids) {
+					IMetaObjectStub m = APEnvironment.ObjectMgr.GetMetaObjectStub(_nProjectHandle, g);
+					if (typeof(ITaskObject).IsAssignableFrom(m.ObjectType)
+						&& (bSingle || String.Compare(m.Name, stTaskIfAdded, StringComparison.OrdinalIgnoreCase) == 0)) {
+						metaTo = APEnvironment.ObjectMgr.GetObjectToModify(m.ProjectHandle, m.ObjectGuid);
+						taskTo = (ITaskObject) metaTo.Object;
+						break;
 					}
 				}
 				// Reached when no task of the requested name (or, in single-tasking mode, no task
