@@ -91,25 +91,18 @@ namespace PELTELOR.ElreVia.CoreDump
 				// CopyTo into a uint array requires every list element to be a uint, or it throws
 				// before the request starts.
 				alComponentIds.CopyTo(arCompIDs);
-				try
+				ILoggerServiceHandler loggerServiceHandler = onlineDevice.CreateLoggerServiceHandler();
+				IAsyncResult ar = loggerServiceHandler.BeginGetComponentName(null, loggerServiceHandler, arCompIDs);
+				
+                // See comment above
+                while (!ar.AsyncWaitHandle.WaitOne(100, false))
 				{
-					ILoggerServiceHandler loggerServiceHandler = onlineDevice.CreateLoggerServiceHandler();
-					IAsyncResult ar = loggerServiceHandler.BeginGetComponentName(null, loggerServiceHandler, arCompIDs);
-					
-                    // See comment above
-                    while (!ar.AsyncWaitHandle.WaitOne(100, false))
-					{
-						Application.DoEvents(); // This empties the message queue, it allows the caller
-						// to make other calls while we are downloading.
-						if (ar.IsCompleted)
-							break;
-					}
-					componentNames = loggerServiceHandler.EndGetComponentName(ar);
+					Application.DoEvents(); // This empties the message queue, it allows the caller
+					// to make other calls while we are downloading.
+					if (ar.IsCompleted)
+						break;
 				}
-				catch (System.Exception)
-				{
-					throw;
-				}
+				componentNames = loggerServiceHandler.EndGetComponentName(ar);
 				
 			}
 			return componentNames;
