@@ -1538,14 +1538,7 @@ namespace PELTELOR.ElreVia.CFCEditor
                 if (newTypeCandidate.StartsWith("PARAMS", StringComparison.InvariantCultureIgnoreCase) &&
                     newTypeCandidate.LastIndexOf(")") > 0)
                 {
-                    if ((newTypeCandidate.LastIndexOf(")") + 1) <= newTypeCandidate.Length)
-                    {
-                        newTypeCandidate = newTypeCandidate.Substring(newTypeCandidate.LastIndexOf(")") + 1);
-                    }
-                    else
-                    {
-                        newTypeCandidate = stTypeCandidate;
-                    }
+                    newTypeCandidate = newTypeCandidate.Substring(newTypeCandidate.LastIndexOf(")") + 1);
                 }
             }
             catch(Exception)
