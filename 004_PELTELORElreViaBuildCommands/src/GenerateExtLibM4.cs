@@ -109,13 +109,11 @@ namespace PELTELOR.ElreVia.BuildCommands
 		}
 
 		private void ParseBatchArguments(string[] arguments, 
-				out string stProjectDir, out string stProjectName, 
+				ref string stProjectDir, ref string stProjectName, 
 				out bool bGenerateM4, out bool bGenerateC, 
 				out bool bUseCAAGuidelines, 
 				out bool bExportLibTypes)
 		{
-			stProjectDir = null;
-			stProjectName = null;
 			// M4 defaults to true. A "False" value is still accepted and passed on to the
 			// exporter.
 			bGenerateM4 = true; // nobody is using this param ever. m4 is always generated. 
@@ -220,11 +218,8 @@ namespace PELTELOR.ElreVia.BuildCommands
 			{
 				// Parsing replaces the path and name taken from the primary project. If no Path or
 				// Name argument is given, the values from the primary project are kept.
-				string stParsedDir, stParsedName;
-				ParseBatchArguments(arguments, out stParsedDir, out stParsedName,
+				ParseBatchArguments(arguments, ref stProjectDir, ref stProjectName,
 					out bGenerateM4, out bGenerateC, out bUseCAAGuidelines, out _bExportLibTypes);
-				stProjectDir = stParsedDir ?? stProjectDir;
-				stProjectName = stParsedName ?? stProjectName;
 			}
 
 			// is there a better way?
