@@ -133,8 +133,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 				return;
 
             // ActivePathChanged is raised only for this editor's own object.
-            if (_comEditor.DeviceEditorFrame != null && e.ObjectGuid == _comEditor.DeviceEditorFrame.Editor.ObjectGuid
-				&& ActivePathChanged != null)
+            if (ActivePathChanged != null)
 			{
 				ActivePathChanged(this, new EventArgs());
 			}
