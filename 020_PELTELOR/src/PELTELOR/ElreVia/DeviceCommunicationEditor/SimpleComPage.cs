@@ -2336,7 +2336,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             
             else if (bReadEncryptionSettingFromDeviceObject)
             {
-                if (dev != null && dev.CommunicationSettings as ICommunicationSettings6 != null)
+                if (dev.CommunicationSettings as ICommunicationSettings6 != null)
                 {
                     _btnEncryptedCommunication.Enabled = true;
 
