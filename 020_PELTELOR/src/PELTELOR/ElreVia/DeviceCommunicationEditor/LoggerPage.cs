@@ -885,15 +885,15 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 			{
 				this.Cursor = Cursors.WaitCursor;
 
+				if (_loggerModel != null)
+				{
+					//Stop the old logger on GUI
+					RemoveEventCallbacks();
+					_loggerModel.StopLogger();
+				}
+
 				if (this._cbElreviaLogging.Checked)
 				{
-					if (_loggerModel is OnlineLoggerModel)
-					{
-						//Stop PLC logger on GUI
-						RemoveEventCallbacks();
-						_loggerModel.StopLogger();
-					}
-
 					_loggerModel = new ElreViaLoggerModel(_comEditor);
 					_loggerComboBox.Enabled = false;
 					// The development environment log is read by its own model, so the device
@@ -910,11 +910,6 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 				}
 				else
 				{
-					if (_loggerModel != null)
-					{
-						RemoveEventCallbacks();
-						_loggerModel.StopLogger();
-					}
 					OnlineLoggerModel onlineLoggerModel = new OnlineLoggerModel(_comEditor, _loggerTreeTableView);
 					onlineLoggerModel.UTCTimeFormat = _bUTCTime;
 					_loggerModel = onlineLoggerModel;
