@@ -323,9 +323,6 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 								// which is expected to be a CheckBox.
 								Debug.Assert(provider.ControlToSelect is CheckBox, "Unexpected new control in DontAskAgainProvider!");
 								_bDontAskAgain = ((CheckBox)provider.ControlToSelect).Checked;
-								// Stored so that later nodes in this session reuse the same answer
-								// once don't-ask-again is checked.
-								_bAlwaysUpdateChildren = (promptResult == PromptResult.Yes);
 								#endregion
 							}
 							else
@@ -337,9 +334,10 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 									PromptChoice.YesNo,
 									PromptResult.No,
 									"PromptModifyAllChilds");
-								// Stored so that nested calls for the subtree reuse the same answer.
-								_bAlwaysUpdateChildren = (promptResult == PromptResult.Yes);
 							}
+							// Stored so that nested calls for the subtree, and later nodes in this
+							// session once don't-ask-again is checked, reuse the same answer.
+							_bAlwaysUpdateChildren = (promptResult == PromptResult.Yes);
 							#endregion
 						}
 
