@@ -175,14 +175,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls{
       if(con!=null&&con.HostParameterSet.Contains(CANConstants.CAN_DEVICE_NODEID)){
         string szNumber = con.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_NODEID).Value;
         if(szNumber!=null&&szNumber!=""){
-          try{
-            converter.GetInteger(szNumber,out value,out tc);
-            // Convert.ToByte throws for values outside 0..255, and that error is passed on to the
-            // caller. A missing or empty node ID yields 0.
-            nodeId = Convert.ToByte(value);
-          }catch{
-            throw;
-          }
+          converter.GetInteger(szNumber,out value,out tc);
+          // Convert.ToByte throws for values outside 0..255, and that error is passed on to the
+          // caller. A missing or empty node ID yields 0.
+          nodeId = Convert.ToByte(value);
         }
       }
       return nodeId;
