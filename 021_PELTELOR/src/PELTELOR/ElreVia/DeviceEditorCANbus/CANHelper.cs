@@ -1090,7 +1090,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
               {
                 // A connector whose driver info is not IDriverInfo3 does not report device scan
                 // support here.
-                if (conn.DriverInfo is IDriverInfo3 && ((IDriverInfo3)conn.DriverInfo).DeviceScanSupported && !conn.IsExplicit)
+                if (conn.DriverInfo is IDriverInfo3 driverInfo3 && driverInfo3.DeviceScanSupported && !conn.IsExplicit)
                   return true;
               }
             }
