@@ -160,7 +160,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         // whole save fail.
                         if (byte.TryParse(param.stValue, out inodeid))
                         {
-                            if (device.DeviceIdentification is IModuleIdentification || _configmanager.SetNodeID(device, inodeid))
+                            if (_configmanager.SetNodeID(device, inodeid))
                                 continue;
                             return false;
                         }
