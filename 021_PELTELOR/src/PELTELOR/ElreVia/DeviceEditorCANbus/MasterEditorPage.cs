@@ -313,7 +313,6 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         IEnumerationDataElement enumParam = param as IEnumerationDataElement;
                         if (enumParam != null)
                         {
-                            SetAccessRight(param, _cmbNMTErrorBehaviour);
                             foreach (IEnumerationValue enumValue in enumParam.EnumerationValues)
                             {
                                 _cmbNMTErrorBehaviour.Items.Add(enumValue);
