@@ -2010,7 +2010,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         this._numHeartbeatProducerTime.SetDefaultValue();
                         if (this._numHeartbeatProducerTime.Value != 0)
                             producerTime = (uint)this._numHeartbeatProducerTime.Value;
-                        if (this._numHeartbeatProducerTime.Value == 0)
+                        else
                         {
                             //try to get default value from can manager
                             var managerdev = CANHelper.GetCanOpenManagerDevice(devobject);
