@@ -92,11 +92,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                 APEnvironment.LanguageModelMgr.GetConverterFromIEC();
                 // Results are reset for every scanner checked. CheckErrors keeps the earlier
                 // scanners' messages for GetLanguageModel.
-                _htDoubledID.Clear();
-                _htAllDoubleId.Clear();
-                _htNodes.Clear();
-                _liTimingErrors.Clear();
-                _liGenericErrors.Clear();
+                ClearResults();
 
                 Guid[] SubObjectGuids = null;
                 // Connection manager
