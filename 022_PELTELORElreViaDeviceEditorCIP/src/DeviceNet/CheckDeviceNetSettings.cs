@@ -442,7 +442,6 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                             if (ScannerDevice.DeviceIdentification.Type == 48)
                             {
                                 _stCheckedModel = GetLanguageModel();
-                                ClearResults();
                                 CheckAllSlaves(ScannerDevice);
                             }
                         }
