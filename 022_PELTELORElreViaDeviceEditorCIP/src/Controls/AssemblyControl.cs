@@ -249,8 +249,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Controls
                     foreach (ITreeTableNode selNode in selectedNodes)
                     {
                         int index = this._ttVParamNEntries.Model.Sentinel.GetIndex(selNode);
-                        ITreeTableNode prevNode = index > 0 ? this._ttVParamNEntries.Model.Sentinel.GetChild(index - 1) : null;
-                        if (index > 0 && !selectedNodes.Contains(prevNode))
+                        if (index > 0 && !selectedNodes.Contains(this._ttVParamNEntries.Model.Sentinel.GetChild(index - 1)))
                         {
                             SwapParameter(index, index - 1);
                         }
@@ -284,8 +283,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Controls
                     foreach (ITreeTableNode selNode in selectedNodes)
                     {
                         int index = this._ttVParamNEntries.Model.Sentinel.GetIndex(selNode);
-                        ITreeTableNode nextNode = index < (_ttVParamNEntries.Nodes.Count - 1) ? this._ttVParamNEntries.Model.Sentinel.GetChild(index + 1) : null;
-                        if (index < (_ttVParamNEntries.Nodes.Count - 1) && !selectedNodes.Contains(nextNode))
+                        if (index < (_ttVParamNEntries.Nodes.Count - 1) && !selectedNodes.Contains(this._ttVParamNEntries.Model.Sentinel.GetChild(index + 1)))
                         {
                             SwapParameter(index, index + 1);
                         }
