@@ -193,8 +193,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
             }
             if (stList.Length != 0)
             {
-                // The size from the member list replaces the parsed size field, truncated to whole
-                // bytes; 20 bits give 2.
+                // The size from the member list, when it gives one, replaces the parsed size field,
+                // truncated to whole bytes; 20 bits give 2.
                 if (uiParamSize != 0)
                 {
                     uiSize = uiParamSize / 8;
