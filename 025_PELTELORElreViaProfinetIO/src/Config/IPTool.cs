@@ -20,67 +20,44 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 			byte[] newAdress = new byte[4];
 			if (byFirstIPAddress!= null && byLastIPAddress!=null)
 			{
-				newAdress[0] = byFirstIPAddress[0];
-				// A bound of 255 ends the loop before the byte can wrap to 0.
-				while (newAdress[0] <= byLastIPAddress[0])
+				// The addresses are counted as numbers, so a range carries across its octets; the
+				// count ends at 255.255.255.255 before it can wrap to 0.
+				uint uiLast = ConvertIPBytes(byLastIPAddress);
+				for (uint uiAddress = ConvertIPBytes(byFirstIPAddress); uiAddress <= uiLast; uiAddress++)
 				{
-					newAdress[1] = SamePrefix(newAdress, byFirstIPAddress, 1) ? byFirstIPAddress[1] : (byte)0;
-					while (newAdress[1] <= (SamePrefix(newAdress, byLastIPAddress, 1) ? byLastIPAddress[1] : 255))
+					newAdress[0] = (byte)(uiAddress >> 24);
+					newAdress[1] = (byte)(uiAddress >> 16);
+					newAdress[2] = (byte)(uiAddress >> 8);
+					newAdress[3] = (byte)uiAddress;
+					bool match = true;
+					foreach (byte[] byIPAddress in listAddresses)
 					{
-						newAdress[2] = SamePrefix(newAdress, byFirstIPAddress, 2) ? byFirstIPAddress[2] : (byte)0;
-						while (newAdress[2] <= (SamePrefix(newAdress, byLastIPAddress, 2) ? byLastIPAddress[2] : 255))
+						// List entries shorter than four bytes are ignored.
+						if (byIPAddress.Length >= 4)
 						{
-							newAdress[3] = SamePrefix(newAdress, byFirstIPAddress, 3) ? byFirstIPAddress[3] : (byte)0;
-							while (newAdress[3] <= (SamePrefix(newAdress, byLastIPAddress, 3) ? byLastIPAddress[3] : 255))
+							if (byIPAddress[0] == newAdress[0]
+							&& byIPAddress[1] == newAdress[1]
+							&& byIPAddress[2] == newAdress[2]
+							&& byIPAddress[3] == newAdress[3])
 							{
-								bool match = true;
-								foreach (byte[] byIPAddress in listAddresses)
-								{
-									// List entries shorter than four bytes are ignored.
-									if (byIPAddress.Length >= 4)
-									{
-										if (byIPAddress[0] == newAdress[0]
-										&& byIPAddress[1] == newAdress[1]
-										&& byIPAddress[2] == newAdress[2]
-										&& byIPAddress[3] == newAdress[3])
-										{
-											match = false;
-											break;
-										}
-									}
-								}
-								if (match)
-								{
-									// Returns the same array the loop works on.
-									byNewIPAddress = newAdress;
-									return true;
-								}
-								if (newAdress[3] == 255) break;
-								newAdress[3]++;
+								match = false;
+								break;
 							}
-							if (newAdress[2] == 255) break;
-							newAdress[2]++;
 						}
-						if (newAdress[1] == 255) break;
-						newAdress[1]++;
 					}
-					if (newAdress[0] == 255) break;
-					newAdress[0]++;
+					if (match)
+					{
+						// Returns the same array the loop works on.
+						byNewIPAddress = newAdress;
+						return true;
+					}
+					if (uiAddress == uint.MaxValue) break;
 				}
 			}
 			// On failure or null bounds, the out array is still non-null, holding the last value
 			// tried or all zeros.
 			byNewIPAddress = newAdress;
 			return false;
-		}
-		
-		private static bool SamePrefix(byte[] a, byte[] b, int count)
-		{
-			for (int i = 0; i < count; i++)
-			{
-				if (a[i] != b[i]) return false;
-			}
-			return true;
 		}
 		
 		/// <summary>
