@@ -350,14 +350,14 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
         {
             submoduleItem = virtualSubmodule;
             this.identNr = Primitives.ReadIdentNr(virtualSubmodule.SubmoduleIdentNumber);
-            // Input and output flags are OR-ed together, so a submodule with both kinds of data
-            // carries both bits.
-            if (virtualSubmodule.IOData != null && virtualSubmodule.IOData.Input != null && virtualSubmodule.IOData.Input.DataItem != null)
-                submoduleprop = submoduleprop | (uint)SubModuleProp.INPUT;
-            if (virtualSubmodule.IOData != null && virtualSubmodule.IOData.Output != null && virtualSubmodule.IOData.Output.DataItem != null)
-                submoduleprop = submoduleprop | (uint)SubModuleProp.OUTPUT;
             if (virtualSubmodule.IOData != null)
             {
+                // Input and output flags are OR-ed together, so a submodule with both kinds of data
+                // carries both bits.
+                if (virtualSubmodule.IOData.Input != null && virtualSubmodule.IOData.Input.DataItem != null)
+                    submoduleprop = submoduleprop | (uint)SubModuleProp.INPUT;
+                if (virtualSubmodule.IOData.Output != null && virtualSubmodule.IOData.Output.DataItem != null)
+                    submoduleprop = submoduleprop | (uint)SubModuleProp.OUTPUT;
                 uiIOPS = virtualSubmodule.IOData.IOPS_Length;
                 uiIOCS = virtualSubmodule.IOData.IOCS_Length;
             }
