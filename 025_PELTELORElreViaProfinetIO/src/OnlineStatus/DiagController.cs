@@ -114,9 +114,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
             {
                 // Flags are cleared before the refresh so CheckDiagStatesUpdated only passes once
                 // fresh values have come in.
-                bool hadModuleState = this.hasModuleState;
                 ResetModuleStateFlags();
-                this.hasModuleState = hadModuleState;
                 wm.UpdateWatchpoints();
             }
             catch (Exception)
@@ -695,7 +693,6 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
         private void ResetModuleStateFlags()
         {
             this.moduleState = 0xFFFF;
-            this.hasModuleState = false;
             this.moduleStateUpdated = false;
             this.submoduleStates.Clear();
         }
@@ -707,9 +704,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
             IConnector connector = view.ConnectorEditorFrame.GetConnector(this.connectorID, false);
 
             IParameter moduleStateParam = connector.HostParameterSet.GetParameter((long)ConfigParamID.moduleStateID);
+            hasModuleState = moduleStateParam != null;
             if (moduleStateParam != null)
             {
-                hasModuleState = true;
                 this.wm.CreateWatchpoint(moduleStateParam, delegate(IOnlineVarRef varRef)
                     {
                         ushort state = wm.GetValue<ushort>(varRef);
@@ -749,6 +746,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
             // The count is rebuilt on the next start; without clearing it would grow on each start
             // and never match again.
             this.submoduleStateCount = 0;
+            this.hasModuleState = false;
             ResetModuleStateFlags();
             ChangeDeviceState(DeviceStates.Off);
 
