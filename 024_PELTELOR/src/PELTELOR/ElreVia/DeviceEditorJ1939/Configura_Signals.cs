@@ -149,25 +149,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
             this.PropertyList.Add(propertyString);
 
             //Data Type
-            string dataType = string.Empty;
-            // A datatype outside these four cases leaves the cell empty.
-            switch (this.eDatatype)
-            {
-                case J1939Datatype.UNSIGNED:
-                    dataType = Strings.Unsigned;
-                    break;
-                case J1939Datatype.SIGNED:
-                    dataType = Strings.Signed;
-                    break;
-                case J1939Datatype.FLOAT:
-                    dataType = Strings.Float;
-                    break;
-                case J1939Datatype.DOUBLE:
-                    dataType = Strings.Double;
-                    break;
-            }
-
-            propertyString = new StringCustomProperty(DATATYPE_ID, Strings.DataType, Strings.DataTypeDecription, Strings.ConversionCategory, dataType);
+            propertyString = new StringCustomProperty(DATATYPE_ID, Strings.DataType, Strings.DataTypeDecription, Strings.ConversionCategory, DatatypeText(this.eDatatype));
             propertyString.SetDropDownStyle(new string[] { Strings.Unsigned, Strings.Signed, Strings.Float, Strings.Double }, false);
             // All conversion fields follow bEnableConversion. The ENABLECONV_ID case of the
             // handler toggles the same set.
@@ -361,6 +343,26 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
         }
 
         /// <summary>
+        /// The label of the datatype in the property list. A datatype outside these four cases
+        /// leaves the cell empty.
+        /// </summary>
+        private static string DatatypeText(J1939Datatype eDatatype)
+        {
+            switch (eDatatype)
+            {
+                case J1939Datatype.UNSIGNED:
+                    return Strings.Unsigned;
+                case J1939Datatype.SIGNED:
+                    return Strings.Signed;
+                case J1939Datatype.FLOAT:
+                    return Strings.Float;
+                case J1939Datatype.DOUBLE:
+                    return Strings.Double;
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
         /// Updates one of the base members and the corresponding property in the list
         /// </summary>
         public override J1939Datatype eDatatype
@@ -370,7 +372,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
             {
                 if (this._PropertyList != null)
                 {
-                    _PropertyList[DATATYPE_ID].Value = value == J1939Datatype.UNSIGNED ? Strings.Unsigned : value == J1939Datatype.SIGNED ? Strings.Signed : value == J1939Datatype.FLOAT ? Strings.Float : value == J1939Datatype.DOUBLE ? Strings.Double : string.Empty;
+                    _PropertyList[DATATYPE_ID].Value = DatatypeText(value);
                 }
                 base.eDatatype = value;
             }
