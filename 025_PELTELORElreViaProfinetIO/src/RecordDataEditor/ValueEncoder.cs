@@ -564,10 +564,6 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
 			{
 				dayOfWeek = 7;
 			}
-			else
-			{
-				dayOfWeek = (byte)date.DayOfWeek;
-			}
 			dayOfMonth = (byte)date.Day;
 			month = (byte)date.Month;
 			// Two-digit years map to 1951-1999 and 2000-2050; ToDateTime reads 0-50 as 20xx and
