@@ -303,24 +303,10 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                         // Global conditions give no data image, so the set that
                                         // owns the target parameter is looked up here to find the
                                         // image to write into.
-                                        int i = 0;
-                                		for (i = 0; i < _proparameters.Count; i++)
-                                        {
-                                			SercosPropritaryParameterSet set = _proparameters[i];
-                                			if(SearchParameter(new List<SercosPropritaryParameterSet> { set }, _condition.stBitDescription) == _valueParameter)
-                                			{
-                                				break;
-                                			}
-                                        }
-                                		// The index found above is the position of the set that
-                                		// holds the target parameter; if no set holds it, the
-                                		// index equals the set count and this check skips the
-                                		// write.
-                                		if(_usrPrm.DataImage.ContainsKey(i))
+                                		byte[] byDataImage = FindDataImage(_valueParameter, _condition.stBitDescription);
+                                		if(byDataImage != null)
                                 		{
-	                                        byte[] byDataImage = _usrPrm.DataImage[i] as byte[];
-	                                        if (byDataImage != null
-	                                            && _valueParameter.stDatatype != "String")
+	                                        if (_valueParameter.stDatatype != "String")
 	                                        {
 	                                            long value = PrmDataUtil.GetValue(byDataImage, ((long)_valueParameter.uiOffset) / 8,
 	                                                    _valueParameter.DataType, _valueParameter.IsBigEndian);
