@@ -580,26 +580,18 @@ namespace PELTELOR.ElreVia.DeviceRepository
 
 					if (LongPathFile.Exists(fileName))
 					{
+						XmlDocument xdDeviceDescription;
 						if (APEnvironment.SecurityMgr != null && ((ISecurityManager2)APEnvironment.SecurityMgr).X509CertificateProvider.IsUseCaseEnforced(X509UseCase.DeviceDescription))
 						{
 							string stFileContent = AuthFile.ReadAllText(fileName);
 							FileSystemRepository.VerifyX509SignedXml(null, stFileContent);
-							XmlDocument xdSignedDescription = new XmlDocument();
-							xdSignedDescription.XmlResolver = null;
-							xdSignedDescription.LoadXml(stFileContent);
-							XmlNodeList signedDevdesc = xdSignedDescription.GetElementsByTagName("DeviceDescription");
-							if (signedDevdesc.Count > 0)
-							{
-								ReadDeviceDescription(signedDevdesc[0], _location);
-							}
-							else
-							{
-								throw new XmlException("Invalid device description: Node 'DeviceDescription' not found.");
-							}
+							xdDeviceDescription = new XmlDocument();
+							xdDeviceDescription.XmlResolver = null;
+							xdDeviceDescription.LoadXml(stFileContent);
 						}
 						else
 						{
-							XmlDocument xdDeviceDescription = DeviceDescriptionFile.GetXmlDeviceDescriptionDoc(fileName);
+							xdDeviceDescription = DeviceDescriptionFile.GetXmlDeviceDescriptionDoc(fileName);
 						
 							// check device description signature
 							XmlNodeList digitalSignature = xdDeviceDescription.GetElementsByTagName("Signature");
@@ -613,16 +605,16 @@ namespace PELTELOR.ElreVia.DeviceRepository
 									throw new CryptographicException("Verification failed: Document is not valid");
 								}
 							}
+						}
 
-							XmlNodeList devdesc = xdDeviceDescription.GetElementsByTagName("DeviceDescription");
-							if (devdesc.Count > 0)
-							{
-								ReadDeviceDescription(devdesc[0], _location);
-							}
-							else
-							{
-								throw new XmlException("Invalid device description: Node 'DeviceDescription' not found.");
-							}
+						XmlNodeList devdesc = xdDeviceDescription.GetElementsByTagName("DeviceDescription");
+						if (devdesc.Count > 0)
+						{
+							ReadDeviceDescription(devdesc[0], _location);
+						}
+						else
+						{
+							throw new XmlException("Invalid device description: Node 'DeviceDescription' not found.");
 						}
 					}
 					
