@@ -188,28 +188,11 @@ namespace PELTELOR.ElreVia.ApplicationObject
                         {
                             if (_cbSupport.Checked)
                             {
-                                try
-                                {
-                                    // int.Parse throws on empty, non-numeric or overflowing text,
-                                    // and a size below 1000 throws as well. The catch then stores
-                                    // -1, leaving dynamic memory off while the box stays checked,
-                                    // and shows the error so the value can be corrected.
-                                    _tbSize.Enabled = true;
-                                    int newValue = int.Parse(this._tbSize.Text);
-                                    if (newValue < 1000)
-                                    {
-                                        throw new ArgumentOutOfRangeException("newValue");
-                                    }
-                                    applicationObject.SizeForDynamicMemory = newValue;
-                                    _errorProvider.SetError(_tbSize, null);
-                                }
-                                catch
-                                {
-                                    applicationObject.SizeForDynamicMemory = -1;
-                                    _errorProvider.SetError(_tbSize,
-                                        String.Format(APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "ErrorInvalidMemorySize"),
-                                        "1000", int.MaxValue.ToString()));
-                                }
+                                // A size that fails the check stores -1, leaving dynamic memory
+                                // off while the box stays checked, and shows the error so the
+                                // value can be corrected.
+                                _tbSize.Enabled = true;
+                                StoreSize(applicationObject);
                             }
                             else
                             {
@@ -254,24 +237,7 @@ namespace PELTELOR.ElreVia.ApplicationObject
                             // 4096.
                             applicationObject.SizeForDynamicMemory = -1;
                             if (_cbSupport.Checked)
-                            {
-                                int newValue;
-                                // The lower bound of 1000 here must match the default text set in
-                                // Reload.
-                                if (int.TryParse(_tbSize.Text, out newValue) && newValue >= 1000)
-                                {
-                                    applicationObject.SizeForDynamicMemory = newValue;
-                                    _errorProvider.SetError(_tbSize, null);
-                                }
-                                else
-                                {
-                                    // The message gets the allowed range, from 1000 to
-                                    // int.MaxValue.
-                                    _errorProvider.SetError(_tbSize,
-                                        String.Format(APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "ErrorInvalidMemorySize"),
-                                        "1000", int.MaxValue.ToString()));
-                                }
-                            }
+                                StoreSize(applicationObject);
                         }
                         else
                         {
@@ -287,6 +253,29 @@ namespace PELTELOR.ElreVia.ApplicationObject
                 {
                     APEnvironment.Engine.MessageService.Error(ex.Message);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Stores the typed size, or -1 with an error when the text is not a number of at least
+        /// 1000.
+        /// </summary>
+        private void StoreSize(ApplicationObject applicationObject)
+        {
+            int newValue;
+            // The lower bound of 1000 here must match the default text set in Reload.
+            if (int.TryParse(_tbSize.Text, out newValue) && newValue >= 1000)
+            {
+                applicationObject.SizeForDynamicMemory = newValue;
+                _errorProvider.SetError(_tbSize, null);
+            }
+            else
+            {
+                applicationObject.SizeForDynamicMemory = -1;
+                // The message gets the allowed range, from 1000 to int.MaxValue.
+                _errorProvider.SetError(_tbSize,
+                    String.Format(APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "ErrorInvalidMemorySize"),
+                    "1000", int.MaxValue.ToString()));
             }
         }
 
