@@ -117,15 +117,7 @@ namespace PELTELOR.ElreVia.Composer
 		{
 			devObj.DeviceIdentification = null;
 			devObj.SetDevice(true, true, out stError);
-			string stKey = null;
-			foreach (string key in ModuleDeviceObj.Devices.Keys)
-			{
-				if (object.ReferenceEquals(ModuleDeviceObj.Devices[key], devObj))
-				{
-					stKey = key;
-					break;
-				}
-			}
+			string stKey = Fun.Find(key => object.ReferenceEquals(ModuleDeviceObj.Devices[key], devObj), ModuleDeviceObj.Devices.Keys);
 			if (stKey != null)
 				ModuleDeviceObj.Devices.Remove(stKey);
 			m_Devices.Remove(devObj);
