@@ -157,13 +157,9 @@ namespace PELTELOR.ElreVia.Composer
       /// </summary>
       private ItemTreeNode FindNodeByItem(ITreeItem itm)
       {
-          foreach (ITreeTableNode nd in Fun.DFS(m_model.Sentinel, GetChildren, Fun.DFSOrder.Pre))
-          {
-             ItemTreeNode itemNode                          = nd as ItemTreeNode;
-             if (itemNode!=null && itemNode.Item==itm)
-                return itemNode;
-          }
-          return null;
+          ITreeTableNode res = Fun.Find(nd => nd is ItemTreeNode && ((ItemTreeNode)nd).Item==itm,
+             Fun.DFS(m_model.Sentinel, GetChildren, Fun.DFSOrder.Pre));
+          return res as ItemTreeNode;
       }
 
       /// <summary>
