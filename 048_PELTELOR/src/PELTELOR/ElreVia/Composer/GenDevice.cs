@@ -437,10 +437,7 @@ namespace PELTELOR.ElreVia.Composer
 				if (dlg.NeedsShow())
 				{
 					if (dlg.ShowDialog(SystemInstances.FrameForm) != DialogResult.OK)
-					{
 						mioErrors.Add(new Pair<Guid, string>(Guid.Empty, Strings.DevGen_Err_WildcardStop));
-						return false;
-					}
 					return false;
 				}
 			}
