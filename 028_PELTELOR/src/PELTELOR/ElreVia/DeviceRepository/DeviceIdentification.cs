@@ -23,6 +23,19 @@ namespace PELTELOR.ElreVia.DeviceRepository
 		}
 
 		/// <summary>
+		/// Versions compare numerically when both parse, e.g. "1.10" comes after "1.9"; otherwise
+		/// they compare as strings.
+		/// </summary>
+		static internal int CompareVersions(string stVersion1, string stVersion2)
+		{
+			Version v1 = DeviceIdentification.ParseVersion(stVersion1);
+			Version v2 = DeviceIdentification.ParseVersion(stVersion2);
+			if (v1 != null && v2 != null)
+				return v1.CompareTo(v2);
+			return stVersion1.CompareTo(stVersion2);
+		}
+
+		/// <summary>
 		/// Orders by Id, Type and Version; a plain device sorts before a module with the same
 		/// identity.
 		/// </summary>
@@ -34,29 +47,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 				r = x.Type.CompareTo(y.Type);
 				if (r == 0)
 				{
-					Version vx = DeviceIdentification.ParseVersion(x.Version);
-					Version vy = DeviceIdentification.ParseVersion(y.Version);
-					// Versions compare numerically when both parse, e.g. "1.10" comes after "1.9";
-					// otherwise they compare as strings.
-					if (vx != null && vy != null)
-					{
-						if (vx < vy)
-						{
-							r = -1;
-						}
-						else if (vx == vy)
-						{
-							r = 0;
-						}
-						else
-						{
-							r = 1;
-						}
-					}
-					else
-					{
-						r = x.Version.CompareTo(y.Version);
-					}
+					r = CompareVersions(x.Version, y.Version);
 					if (r == 0)
 					{
 						IModuleIdentification modx = x as IModuleIdentification;

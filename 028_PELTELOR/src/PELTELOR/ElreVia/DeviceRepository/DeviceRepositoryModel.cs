@@ -402,15 +402,6 @@ namespace PELTELOR.ElreVia.DeviceRepository
 			}
 		}
 
-		private static int CompareVersionStrings(string a, string b)
-		{
-			Version va = DeviceIdentification.ParseVersion(a);
-			Version vb = DeviceIdentification.ParseVersion(b);
-			if (va != null && vb != null)
-				return va.CompareTo(vb);
-			return a.CompareTo(b);
-		}
-
 		/// <summary>
 		/// Sorts the nodes with <see cref="DeviceRepositoryNodeComparer"/>.
 		/// </summary>
@@ -582,7 +573,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 	                            // ModuleId excludes a candidate only when both identifications are
 	                            // modules and their ModuleIds differ.
 	                            if(!(device is IModuleIdentification && id is IModuleIdentification && ((device as IModuleIdentification).ModuleId != (id as IModuleIdentification).ModuleId)))
-	                                if (newest == null || CompareVersionStrings(newest.Version, id.Version) < 0)
+	                                if (newest == null || DeviceIdentificationComparer.CompareVersions(newest.Version, id.Version) < 0)
 								    {
 									    newest = id;
 									    _deviceNodez.TryGetValue(id, out list);
