@@ -152,11 +152,9 @@ namespace PELTELOR.ElreVia.LibManObject
 
 			LibraryBrowserLibrary library = new LibraryBrowserLibrary(manlib, stPath);
 
-			// The per-library cache file sits next to the library file. OpenWrite does not
-			// truncate, so the stream is cut to zero length before writing.
-			Stream cacheStream = AuthFile.OpenWrite(stCacheFile);
-			cacheStream.SetLength(0);
-			XmlTextWriter writer = new XmlTextWriter(cacheStream, System.Text.Encoding.UTF8);
+			// The per-library cache file sits next to the library file. Create truncates it, so a
+			// shorter new file leaves no old trailing bytes behind.
+			XmlTextWriter writer = new XmlTextWriter(AuthFile.Create(stCacheFile), System.Text.Encoding.UTF8);
 			writer.Formatting = Formatting.Indented;
 			writer.WriteStartDocument();
 			library.Save(writer);
@@ -257,9 +255,7 @@ namespace PELTELOR.ElreVia.LibManObject
 			Debug.Assert(stFile != null);
 			Debug.Assert(libraries != null);
 
-			Stream cacheStream = AuthFile.OpenWrite(stFile);
-			cacheStream.SetLength(0);
-			XmlTextWriter writer = new XmlTextWriter(cacheStream, Encoding.UTF8);
+			XmlTextWriter writer = new XmlTextWriter(AuthFile.Create(stFile), Encoding.UTF8);
 			writer.Formatting = Formatting.Indented;
 			writer.WriteStartElement("LibraryBrowser");
 			foreach(ILibraryBrowserLibrary library in libraries)
