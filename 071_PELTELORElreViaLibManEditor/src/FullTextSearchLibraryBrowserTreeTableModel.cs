@@ -305,26 +305,13 @@ namespace PELTELOR.ElreVia.LibManEditor
 				// item already present
 				switch (previous.CompareQuality(item))
 				{
-					case FullTextSearchQualityComparison.Different:
-						// only one entry per key can be held, so replace previous and keep the count in step
-						this._inner.Remove(previous);
-						this._inner[item] = item;
-						if (previous.Match == FullTextSearchMatchType.Exact)
-						{
-							this.ExactMatchCount--;
-						}
-						if (item.Match == FullTextSearchMatchType.Exact)
-						{
-							this.ExactMatchCount++;
-						}
-						return true;
-
 					case FullTextSearchQualityComparison.Equal:
 						// keep original
 						return false;
 
+					case FullTextSearchQualityComparison.Different:
 					case FullTextSearchQualityComparison.Worse:
-						// replace previous, keep original count
+						// only one entry per key can be held, so replace previous and keep the count in step
 						this._inner.Remove(previous);
 						this._inner[item] = item;
 
