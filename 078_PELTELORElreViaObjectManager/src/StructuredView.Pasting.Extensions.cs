@@ -58,14 +58,13 @@ namespace PELTELOR.ElreVia.ObjectManager
 		{
 			foreach (PastedObject po in allPastedObjects)
 			{
-				if (po.ParentSVNodeGuid != pastedObject.ObjectGuid || circularDependencyCheck.Contains(po.ObjectGuid))
+				if (circularDependencyCheck.Contains(po.ObjectGuid))
 					continue;
 				
-				circularDependencyCheck.Add(po.ObjectGuid);
-
 				// only direct children
 				if (po.ParentSVNodeGuid == pastedObject.ObjectGuid)
 				{
+					circularDependencyCheck.Add(po.ObjectGuid);
 					if (po.IsFolder())
 					{
 						// Nested folders are flattened, yielding their non-folder descendants as
