@@ -153,7 +153,7 @@ namespace PELTELOR.ElreVia.LibManEditor
         {
             string key = string.Format("{0}, {1} ({2})", stTitle, stVersion, stCompany);
             LibraryTitleVersionCompanyNode ltvcn;
-            if (!_childTitleVersionCompanyNodes.TryGetValue(key, out ltvcn) || _childNodes.IndexOf(ltvcn) < 0)
+            if (!_childTitleVersionCompanyNodes.TryGetValue(key, out ltvcn))
             {
                 ltvcn = new LibraryTitleVersionCompanyNode(_model, this, stTitle, stVersion, stCompany, library, repos, false);
                 _childTitleVersionCompanyNodes[key] = ltvcn;
@@ -175,12 +175,17 @@ namespace PELTELOR.ElreVia.LibManEditor
                 {
                     _childNodes.RemoveAt(i);
 
-                    // Title/version/company children are not removed from their lookup table here.
-                    // A later add with the same key replaces the detached node.
+                    // Each child also leaves its lookup table, so a later add with the same key
+                    // creates a new node.
                     if (ttn is LibraryTitleCompanyNode)
                     {
                         string key = string.Format("{0} ({1})", ((LibraryTitleCompanyNode)ttn).Title, ((LibraryTitleCompanyNode)ttn).Company);
                         _childTitleCompanyNodes.Remove(key);
+                    }
+                    else if (ttn is LibraryTitleVersionCompanyNode)
+                    {
+                        string key = string.Format("{0}, {1} ({2})", ((LibraryTitleVersionCompanyNode)ttn).Title, ((LibraryTitleVersionCompanyNode)ttn).Version, ((LibraryTitleVersionCompanyNode)ttn).Company);
+                        _childTitleVersionCompanyNodes.Remove(key);
                     }
                     else if (ttn is LibraryCategoryNode)
                         _childCategoryNodes.Remove(((LibraryCategoryNode)ttn)._stKey);
