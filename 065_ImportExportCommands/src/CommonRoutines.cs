@@ -1833,13 +1833,12 @@ namespace ImportExport.Commands
 				}
 
 				int countTemp = 0;
-				bool objectExist = false;
 
 				// Each segment is created under the previous one; one that already exists at the
 				// expected path is left in place and not created again.
 				while (listFolderParents.Length > countTemp)
 				{
-					objectExist = false;
+					bool objectExist = false;
 					foreach (Guid guid3 in SystemInstances.ObjectMgr.GetAllObjects(projectHandle))
 					{
 						IMetaObjectStub metaObjectStub = SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, guid3);
