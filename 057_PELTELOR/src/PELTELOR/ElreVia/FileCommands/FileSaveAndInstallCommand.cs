@@ -90,14 +90,9 @@ namespace PELTELOR.ElreVia.FileCommands
 			{
 				// ExplicitlySaved is set only when the save reports success; a failed or cancelled
 				// save stops before the install.
-				if (FileCommandHelper.SaveProject(null, null))
-				{
-					project.ExplicitlySaved = true;
-				}
-				else
-				{
+				if (!FileCommandHelper.SaveProject(null, null))
 					return;
-				}
+				project.ExplicitlySaved = true;
 			}
 
 			// Repository index 0 is the target of the install.
