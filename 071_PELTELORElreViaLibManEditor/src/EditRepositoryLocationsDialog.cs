@@ -440,13 +440,13 @@ namespace PELTELOR.ElreVia.LibManEditor
                     string stNewRootFolder = Common.NormalizePath(dialog.ReposLocation).ToLowerInvariant();
                     // The consistency check and copy prompt apply only when the folder really
                     // changes; a failed check leaves without modifying.
-                    if((stOldRootFolder != stNewRootFolder) && !AssertConsistency(stNewRootFolder))
-                    {
-                        UpdateControlStates(true);
-                        return;
-                    }
                     if(stOldRootFolder != stNewRootFolder)
                     {
+                        if(!AssertConsistency(stNewRootFolder))
+                        {
+                            UpdateControlStates(true);
+                            return;
+                        }
                         string message = APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "ModifyRepositoryPrompt");
                         switch(APEnvironment.MessageService.Prompt(message, PromptChoice.YesNoCancel, PromptResult.Yes, "ModifyRepositoryPrompt", new object[0]))
                         {
