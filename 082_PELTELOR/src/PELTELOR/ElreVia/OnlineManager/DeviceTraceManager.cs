@@ -1548,12 +1548,8 @@ namespace PELTELOR.ElreVia.OnlineManager
 							// Throw the error
 							OnlineUtility.ThrowResultException(error);
 						}
-						else
-						{
-							// An Ok result does not end the reading; the trigger level and
-							// variables gathered are applied after the loop.
-							break; // All done
-						}
+						// An Ok result does not end the reading; the trigger level and
+						// variables gathered are applied after the loop.
 						break;
 					default:
 						break;
