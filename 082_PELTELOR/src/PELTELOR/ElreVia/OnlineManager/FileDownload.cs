@@ -238,9 +238,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 					{
 						bdResult.Exception = new Exception(((IEngine)APEnvironment.Engine).ResourceManager.GetString(typeof(Strings),"CommunicationError"));
 						bdResult.Complete();
-						// A top-level tag other than 129 fails the transfer. The status is also
-						// set to a non-zero value so later checks do not treat the reply as valid.
-						FileStatus = (int)FileTransferStatus.ERR_INVALID_RESULT_PACKAGE;
+						// A top-level tag other than 129 fails the transfer.
 						return;
 					}
 				}
