@@ -347,7 +347,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 		}
 
 		/// <summary>
-		/// Rethrows any stored failure, then waits for completion. On every failure the file at the
+		/// Waits for completion, then rethrows any stored failure. On every failure the file at the
 		/// host path is deleted before the exception is rethrown.
 		/// </summary>
 		public void EndUpload(IAsyncResult result)
