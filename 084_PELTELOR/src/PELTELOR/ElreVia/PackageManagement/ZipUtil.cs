@@ -35,7 +35,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 				// source path.
 				SourcePath = SourcePath.EndsWith(@"\") ? SourcePath : SourcePath + @"\"; 
 				bResult = Directory.Exists(SourcePath);
-				if (Directory.Exists(SourcePath))
+				if (bResult)
 				{
                     if (overwriteexisting && AuthFile.Exists(targetFile))
                     {
