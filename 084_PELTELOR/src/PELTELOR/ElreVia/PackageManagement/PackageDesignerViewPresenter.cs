@@ -145,7 +145,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 
                     // The origin file's extension is replaced by the index suffix. For example,
                     // "Foo.xml" with i = 1 becomes "Foo-1.devdesc.xml".
-                    string stFullPath = System.IO.Path.Combine(stPath, fileinfo.Name.Substring(0, fileinfo.Name.Length - fileinfo.Extension.Length) + "-" + i.ToString() + ".devdesc.xml");
+                    string stFullPath = System.IO.Path.Combine(stPath, System.IO.Path.GetFileNameWithoutExtension(fileinfo.Name) + "-" + i.ToString() + ".devdesc.xml");
                     Manager.SaveStreamToFile(stream, stFullPath);
 
                     string stNewPath = Common.HandleDeviceDescription(stFullPath, item);
@@ -163,7 +163,7 @@ namespace PELTELOR.ElreVia.PackageManagement
                     stPath = System.IO.Path.GetDirectoryName(Manager.PackageDesignerViewPresenter.CreateFilePath(item2, stOriginFilename, null, PackageDesignerFileOptions.Copy));
                     DirectoryOperation.FileCopy(stOriginFilename, System.IO.Path.Combine(stPath, System.IO.Path.GetFileName(stOriginFilename)));
 
-                    string stFullPath = System.IO.Path.Combine(stPath, fileinfo.Name.Substring(0, fileinfo.Name.Length - fileinfo.Extension.Length) + "-" + i.ToString() + ".devdesc.xml");
+                    string stFullPath = System.IO.Path.Combine(stPath, System.IO.Path.GetFileNameWithoutExtension(fileinfo.Name) + "-" + i.ToString() + ".devdesc.xml");
                     Manager.SaveStreamToFile(stream, stFullPath);
 
                     string stNewPath = Common.HandleDeviceDescription(stFullPath, item2);
