@@ -38,7 +38,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
             {
                 // The trailing extension text is cut from the name, so "Plant.project" becomes
                 // "Plant".
-                return fileInfo.Name.Substring(0, fileInfo.Name.Length - fileInfo.Extension.Length);
+                return Path.GetFileNameWithoutExtension(fileInfo.Name);
             }
         }
     }
