@@ -435,7 +435,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
                     // "16#FF" splits into "16" and "FF"; the part before '#' is parsed as the
                     // radix, so Convert.ToInt32("FF", 16) gives 255, which is then handed to the
                     // type converter as decimal text.
-                    minValue = (typeof(T) == typeof(uint) ? Convert.ToInt64(minValue.Split('#')[1], int.Parse(minValue.Split('#')[0].Trim())) : Convert.ToInt32(minValue.Split('#')[1], int.Parse(minValue.Split('#')[0].Trim()))).ToString();
+                    minValue = HexToDecimal<T>(minValue);
                 }
                 // Min and Max are held as text, so each bound is parsed into T before comparing; a
                 // value that does not fit T throws and the rule fails through the catch.
@@ -448,7 +448,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
                 }
                 var defaultValue = input.Default ?? string.Empty;
                 if (defaultValue.StartsWith("16#")){
-                        defaultValue = (typeof(T) == typeof(uint) ? Convert.ToInt64(defaultValue.Split('#')[1], int.Parse(defaultValue.Split('#')[0].Trim())) : Convert.ToInt32(defaultValue.Split('#')[1], int.Parse(defaultValue.Split('#')[0].Trim()))).ToString();
+                        defaultValue = HexToDecimal<T>(defaultValue);
                 }
                 var targetValue = (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(defaultValue);
                 // The default must be at or above the minimum; an equal value passes because
@@ -489,7 +489,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
             {
                 var maxValue = input.Max ?? string.Empty;
                 if (maxValue.StartsWith("16#")){
-                        maxValue = (typeof(T) == typeof(uint) ? Convert.ToInt64(maxValue.Split('#')[1], int.Parse(maxValue.Split('#')[0].Trim())) : Convert.ToInt32(maxValue.Split('#')[1], int.Parse(maxValue.Split('#')[0].Trim()))).ToString();
+                        maxValue = HexToDecimal<T>(maxValue);
                 }
                 var maxTarget = (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(maxValue);
                 if (maxTarget.CompareTo(MaxValue<T>(maxTarget.GetType())) > 0)
@@ -539,7 +539,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
                 if (input.StartsWith("16#")){
                     // Hex text is turned into decimal text first so the converter for T can
                     // range-check it; "16#FFFF" becomes "65535", which fits ushort but not short.
-                    input = (typeof(T) == typeof(uint) ? Convert.ToInt64(input.Split('#')[1], int.Parse(input.Split('#')[0].Trim())) : Convert.ToInt32(input.Split('#')[1], int.Parse(input.Split('#')[0].Trim()))).ToString();
+                    input = HexToDecimal<T>(input);
                 }
                 // Only whether conversion throws matters; the converted value is discarded, and a
                 // null input throws on StartsWith and returns false.
@@ -563,6 +563,15 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models.FluentValidation
                 return false;
             }
             return true;
+        }
+
+        /// <summary>
+        /// IEC hex text as decimal text: "16#FF" gives "255", the part before '#' being the radix.
+        /// A uint value is read as a long, so values above 16#7FFFFFFF stay positive.
+        /// </summary>
+        private string HexToDecimal<T>(string value)
+        {
+            return (typeof(T) == typeof(uint) ? Convert.ToInt64(value.Split('#')[1], int.Parse(value.Split('#')[0].Trim())) : Convert.ToInt32(value.Split('#')[1], int.Parse(value.Split('#')[0].Trim()))).ToString();
         }
 
         private T MaxValue<T>(Type type) where T:IComparable
