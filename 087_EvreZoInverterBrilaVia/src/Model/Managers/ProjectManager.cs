@@ -551,22 +551,12 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
 
             if ( projectInfoObject != null )
             {
-                // Values from the previous project are cleared, then filled from the project info.
-                this.application = "";
-                this.applicationAuthor = "";
-                this.applicationCompany = "";
-                this.applicationVersion = "";
-                this.applicationDescription = "";
-                if ( string.IsNullOrEmpty( application ) )
-                    application = this.GetProjectInfoValue( projectInfoObject, "PDQApplication" );
-                if ( string.IsNullOrEmpty( applicationAuthor ) )
-                    applicationAuthor = this.GetProjectInfoValue( projectInfoObject, "PDQAuthor" );
-                if ( string.IsNullOrEmpty( applicationCompany ) )
-                    applicationCompany = this.GetProjectInfoValue( projectInfoObject, "PDQCompany" );
-                if ( string.IsNullOrEmpty( applicationVersion ) )
-                    applicationVersion = this.GetProjectInfoValue( projectInfoObject, "PDQVersion" );
-                if ( string.IsNullOrEmpty( applicationDescription ) )
-                    applicationDescription = this.GetProjectInfoValue( projectInfoObject, "PDQDescription" );
+                // Values from the previous project are replaced by those of the project info.
+                application = this.GetProjectInfoValue( projectInfoObject, "PDQApplication" );
+                applicationAuthor = this.GetProjectInfoValue( projectInfoObject, "PDQAuthor" );
+                applicationCompany = this.GetProjectInfoValue( projectInfoObject, "PDQCompany" );
+                applicationVersion = this.GetProjectInfoValue( projectInfoObject, "PDQVersion" );
+                applicationDescription = this.GetProjectInfoValue( projectInfoObject, "PDQDescription" );
                 var def = this.GetProjectInfoValue( projectInfoObject, "PDQDefaultApplication" );
                 // isDefaultApplication changes only when the value is present, and is true only
                 // for "YES" in any case.
