@@ -100,7 +100,7 @@ namespace EvreZo.Inverter.BrilaVia.Resources.Converters
 						// Read most significant byte first, so 3232235777 shows as 192.168.1.1.
 						ret = UInt32ToIPAddress(valueString).ToString();
 					}
-					if (dataNode.Type.ToLowerInvariant().StartsWith("array") && dataNode.Type.ToLowerInvariant().EndsWith("uint") && Regex.IsMatch(ret, @"(,0)+\}"))
+					if (dataNode.Type.ToLowerInvariant().StartsWith("array") && dataNode.Type.ToLowerInvariant().EndsWith("uint"))
 					{
 						// "{5,7,0,0}" becomes "{5,7,...}".
 						ret = Regex.Replace(ret, @"(,0)+\}", ",...}");
