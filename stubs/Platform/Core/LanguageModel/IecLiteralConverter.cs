@@ -72,17 +72,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 if (!bTyped)
                     literalType = (long)literalObject >= int.MinValue ? TypeClass.DInt : TypeClass.LInt;
             }
-            else if (ulValue <= long.MaxValue)
-            {
-                literalObject = ulValue;
-                if (!bTyped)
-                    literalType = ulValue <= int.MaxValue ? TypeClass.DInt : TypeClass.LInt;
-            }
             else
             {
                 literalObject = ulValue;
                 if (!bTyped)
-                    literalType = TypeClass.ULInt;
+                    literalType = ulValue <= int.MaxValue ? TypeClass.DInt : ulValue <= long.MaxValue ? TypeClass.LInt : TypeClass.ULInt;
             }
             return true;
         }
