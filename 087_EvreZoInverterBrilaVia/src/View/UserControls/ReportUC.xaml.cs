@@ -43,6 +43,14 @@ namespace EvreZo.Inverter.BrilaVia.View.UserControls
                     ((GridView)listViewParameters.View).Columns.RemoveAt(3);
                 }
             }
+            else
+            {
+                vm.PropertyChanged -= vm_PropertyChanged;
+                vm.PropertyChanged += vm_PropertyChanged;
+
+                headerRtb.Document = vm.Header;
+                richTextReport.Document = vm.DocumentBody;
+            }
         }
 
         void vm_PropertyChanged(object sender, PropertyChangedEventArgs e)
