@@ -1183,10 +1183,13 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
             int enumInt = -1;
             if (SelectedMacroParameter != null)
             {
-                // GetEnumIndex can return null, and then Int32.Parse throws. Any item without a
-                // macro id is always shown. With no macro parameter selected, every item passes
-                // the filter.
-                enumInt = Int32.Parse(GetEnumIndex(SelectedMacroParameter));
+                // GetEnumIndex can return null, and then every item passes the filter. Any item
+                // without a macro id is always shown. With no macro parameter selected, every item
+                // passes the filter.
+                if (!Int32.TryParse(GetEnumIndex(SelectedMacroParameter), out enumInt))
+                {
+                    return true;
+                }
                 IHasMacroId idm = item as IHasMacroId;
                 if (idm != null)
                 {
