@@ -307,9 +307,9 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
             YAxis = new NumericAxis();
             SetAxis();
             this.PropertyChanged += this.ChannelDataVM_PropertyChanged;
-            // ClosedLines draws across NaN values instead of leaving gaps, so the NaN points from
-            // AddNullData do not break the line.
-            this.DrawNaNAs = LineDrawMode.ClosedLines;
+            // Gaps leaves a break at NaN values, so the NaN points from AddNullData break the
+            // line.
+            this.DrawNaNAs = LineDrawMode.Gaps;
         }
 
         public void DecreaseLineWidth()
