@@ -565,8 +565,8 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
             else
             {
                 // Nested conditionals yield null when SelectedDrive is null or IsDownloadRequired
-                // is null, otherwise the flag's value.
-                ProgramOK = wizardManager.SelectedDrive != null ? wizardManager.SelectedDrive.IsDownloadRequired != null ? (bool?)wizardManager.SelectedDrive.IsDownloadRequired : null : null;
+                // is null, otherwise the flag's negation.
+                ProgramOK = wizardManager.SelectedDrive != null ? wizardManager.SelectedDrive.IsDownloadRequired != null ? (bool?)!wizardManager.SelectedDrive.IsDownloadRequired : null : null;
             }
 
             OnPropertyChanged("ProjectArchivePresent");
