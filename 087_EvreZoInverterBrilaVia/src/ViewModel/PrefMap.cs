@@ -150,7 +150,7 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
             // Numbers registers from 1 and gives unmapped slots no range. Example: slots of 2 and
             // 3 registers get 0001-0002 and 0003-0005.
             int startReg = 1;
-            foreach (var child in this.Children)
+            foreach (var child in this.children)
             {
                 if (child.Tag > 0)
                 {
