@@ -27,11 +27,13 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
         {
             get
             {
-                // Each read adds another grouping on DeviceInfo.Name to the shared default view,
-                // so repeated reads nest duplicate groups.
+                // The grouping on DeviceInfo.Name is added to the shared default view only once.
                 var cView = CollectionViewSource.GetDefaultView(deviceUpdateManager.AllDevicesInRepository);
-                PropertyGroupDescription groupDescriptionTopic = new PropertyGroupDescription("DeviceInfo.Name");
-                cView.GroupDescriptions.Add(groupDescriptionTopic);
+                if (cView.GroupDescriptions.Count == 0)
+                {
+                    PropertyGroupDescription groupDescriptionTopic = new PropertyGroupDescription("DeviceInfo.Name");
+                    cView.GroupDescriptions.Add(groupDescriptionTopic);
+                }
                 return cView;
             }
         }
@@ -40,10 +42,13 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
         {
             get
             {
-                // The same repeated grouping happens here, on the AC30 collection.
+                // The same single grouping, here on the AC30 collection.
                 var cView = CollectionViewSource.GetDefaultView(deviceUpdateManager.AC30DevicesInRepository);
-                PropertyGroupDescription groupDescriptionTopic = new PropertyGroupDescription("DeviceInfo.Name");
-                cView.GroupDescriptions.Add(groupDescriptionTopic);
+                if (cView.GroupDescriptions.Count == 0)
+                {
+                    PropertyGroupDescription groupDescriptionTopic = new PropertyGroupDescription("DeviceInfo.Name");
+                    cView.GroupDescriptions.Add(groupDescriptionTopic);
+                }
                 return cView;
             }
         }
