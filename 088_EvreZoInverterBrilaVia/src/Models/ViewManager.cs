@@ -132,8 +132,11 @@ namespace EvreZo.Inverter.BrilaVia.Models
                 PELTELOR.ElreVia.Core.SystemInstances.Engine.EditorManager.SaveEditor(((IEditorView)view).Editor, true);
                 PELTELOR.ElreVia.Core.SystemInstances.Engine.EditorManager.CloseEditor(((IEditorView)view).Editor);
                 editorViews.RemoveAt(nIndex);
-                // Clears the active view even when the closed view was not the one in front.
-                EditorViewInFront = null;
+                // Clears the active view only when the closed view was the one in front.
+                if (EditorViewInFront == view)
+                {
+                    EditorViewInFront = null;
+                }
             }
         }
 
