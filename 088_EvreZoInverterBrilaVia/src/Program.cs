@@ -168,11 +168,21 @@ namespace EvreZo.Inverter.BrilaVia
             //more than one instance of our app is running...
             if (localByName.Length > 1)
             {
+                int currentId = Process.GetCurrentProcess().Id;
                 foreach (Process p in localByName)
                 {
-                    if (p.StartInfo.FileName == System.Reflection.Assembly.GetExecutingAssembly().Location)
+                    if (p.Id == currentId)
+                        continue;
+
+                    try
                     {
-                        isOpen = true;
+                        if (string.Equals(p.MainModule.FileName, System.Reflection.Assembly.GetExecutingAssembly().Location, StringComparison.OrdinalIgnoreCase))
+                        {
+                            isOpen = true;
+                        }
+                    }
+                    catch (Exception)
+                    {
                     }
                 }
             }
