@@ -325,6 +325,8 @@ namespace PELTELOR.ElreVia.POUObject
 
                 // use original name here? if it is capital, we will not get any change to be problematic
                 //. Methods will use OrgName itself. Also must be used in GetProperty below
+                if (implfactory == null)
+                    return true;
                 CreatePropertyObject(precomMy, signMy, variable.OrgName, stPropertyText, signGet != null, signSet != null, implfactory, mosPOUToComplete);
                 // A property counts as a change even if it already existed on the block.
                 changed = true;
@@ -481,8 +483,6 @@ namespace PELTELOR.ElreVia.POUObject
             {
                 get = APEnvironment.CreatePropertyAccessorObject();
                 get.IsGetAccessor = true;
-                // implfactory is used without a null check here, so a null factory throws when a
-                // property has a get accessor.
                 IImplementationObject ido = implfactory.Create();
                 if (ido != null)
                 {
@@ -524,7 +524,13 @@ namespace PELTELOR.ElreVia.POUObject
                 }
                 if (get != null)
                 {
-                    APEnvironment.ObjectMgr.AddObject(mosPOUToComplete.ProjectHandle, guProp, Guid.NewGuid(), get, "Get", -1);
+                    try
+                    {
+                        APEnvironment.ObjectMgr.AddObject(mosPOUToComplete.ProjectHandle, guProp, Guid.NewGuid(), get, "Get", -1);
+                    }
+                    catch (ObjectNameNotUniqueException)
+                    {
+                    }
                 }
                 if (set != null)
                 {
