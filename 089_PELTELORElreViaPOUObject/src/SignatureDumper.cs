@@ -155,7 +155,7 @@ namespace PELTELOR.ElreVia.POUObject
 			}
 
             // check interface method implementation
-            bool bIntMethImplErrorSeverity = BaseImplementationExists(signType, sign, comconLib);
+            bool bIntMethImplErrorSeverity = comconLib != null && BaseImplementationExists(signType, sign, comconLib);
             string sIntMethImplSeverityPragma = string.Empty;
             if (bIntMethImplErrorSeverity)
             {
