@@ -411,7 +411,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
 				e.Cancel = !MaybeCommitChanges(true);
 				// Closing the project comparison also closes every object comparison opened from
 				// it and clears the manager's registrations.
-				if (IsProjectDiffView)
+				if (!e.Cancel && IsProjectDiffView)
 				{
 					// ToList takes a copy because closing views may change the manager's
 					// collection while it is enumerated.
@@ -681,8 +681,6 @@ namespace PELTELOR.ElreVia.ProjectCompare
 				return;
 			}
 
-			_stLeftObject = mosLeft.Name;
-
 			//Get suitable factories from the engine
 			var lstFactories = APEnvironment.CreateEmbeddedDiffViewerFactories()
 				.Where(f => f is GenericDiffViewFactory == false)
@@ -711,12 +709,22 @@ namespace PELTELOR.ElreVia.ProjectCompare
 				_bIgnoreWhitespace, _bIgnoreComments, _bIgnoreProperties, stLeftLabel, stRightLabel);
 
 			// Set before SetEmbeddedDiffViewer, which passes the button state into UpdateContents.
+			bool bOldOpposeChanges = _opposeChangesButton.Checked;
 			_opposeChangesButton.Checked = bOpposeChanges;
-			SetEmbeddedDiffViewer(embeddedDiffViewer);
-			// Assigned only after the viewer is in place, and even if the switch was cancelled, so
-			// the object-change guard uses these guids.
+			if (!SetEmbeddedDiffViewer(embeddedDiffViewer))
+			{
+				_opposeChangesButton.Checked = bOldOpposeChanges;
+				if (embeddedDiffViewer.EmbeddedControl != null)
+				{
+					embeddedDiffViewer.EmbeddedControl.Dispose();
+				}
+				return;
+			}
+			// Assigned only after the viewer is in place, so the object-change guard uses these
+			// guids.
 			_leftObjectGuid = leftObjectGuid;
 			_rightObjectGuid = rightObjectGuid;
+			_stLeftObject = mosLeft.Name;
 
 			this.ReadOnly = APEnvironment.Engine.Projects.PrimaryProject == null ||
 				APEnvironment.Engine.Projects.PrimaryProject.Handle != nLeftProjectHandle ||
