@@ -155,8 +155,8 @@ namespace PELTELOR.ElreVia.PropertyObject {
             setAccessor.IsGetAccessor = false;
 
             try {
-                APEnvironment.ObjectMgr.AddObject(APEnvironment.Engine.Projects.PrimaryProject.Handle, guidObject, Guid.NewGuid(), setAccessor, "Set", -1);
-                APEnvironment.ObjectMgr.AddObject(APEnvironment.Engine.Projects.PrimaryProject.Handle, guidObject, Guid.NewGuid(), getAccessor, "Get", -1);
+                APEnvironment.ObjectMgr.AddObject(nProjectHandle, guidObject, Guid.NewGuid(), setAccessor, "Set", -1);
+                APEnvironment.ObjectMgr.AddObject(nProjectHandle, guidObject, Guid.NewGuid(), getAccessor, "Get", -1);
             } catch (Exception ex) {
                 Debug.Assert(false, ex.ToString());
             }
@@ -231,8 +231,8 @@ namespace PELTELOR.ElreVia.PropertyObject {
             try {
                 // Set is added before Get. Errors are reported to the user, and any accessor
                 // already added stays in place.
-                APEnvironment.ObjectMgr.AddObject(APEnvironment.Engine.Projects.PrimaryProject.Handle, guidObject, Guid.NewGuid(), setAccessor, "Set", -1);
-                APEnvironment.ObjectMgr.AddObject(APEnvironment.Engine.Projects.PrimaryProject.Handle, guidObject, Guid.NewGuid(), getAccessor, "Get", -1);
+                APEnvironment.ObjectMgr.AddObject(nProjectHandle, guidObject, Guid.NewGuid(), setAccessor, "Set", -1);
+                APEnvironment.ObjectMgr.AddObject(nProjectHandle, guidObject, Guid.NewGuid(), getAccessor, "Get", -1);
             } catch (Exception ex) {
                 APEnvironment.MessageService.Error(ex.Message, "CreatePropertyObjectError", ex);
             }
