@@ -499,7 +499,7 @@ namespace PELTELOR.ElreVia.PropertyObject
 					scanner.SetPosition(tok);
 				}
 				
-				if ((scanner.GetNext(out tok) == TokenType.Identifier) && (scanner.GetNext(out tok) == TokenType.Operator) && (scanner.GetOperator(tok) == Operator.Assign)) {
+				if ((scanner.GetNext(out tok) == TokenType.Identifier) && (scanner.GetNext(out tok) == TokenType.Operator) && (scanner.GetOperator(tok) == Operator.Colon)) {
 					scanner.GetNext(out tok);
 					// The offset is taken before the parser consumes the type tokens.
 					int iReturnTypeOffset = tok.SourceOffset;
