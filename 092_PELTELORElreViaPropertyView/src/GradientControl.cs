@@ -213,9 +213,11 @@ namespace PELTELOR.ElreVia.PropertyView
 			// Draws on a Graphics of its own rather than the Paint event's, so it can also be
 			// called directly after the data or size changes. The background image goes first so
 			// transparent gradient colours let it show through.
-			Graphics g = this.CreateGraphics();
-            g.DrawImage(this.BackgroundImage, rect);
-			g.FillRectangle(gradientBrush, rect);
+			using (Graphics g = this.CreateGraphics())
+			{
+				g.DrawImage(this.BackgroundImage, rect);
+				g.FillRectangle(gradientBrush, rect);
+			}
 		}
 		/// <summary>
 		/// Calculate the longest distance from center to a corner of the rectangle
