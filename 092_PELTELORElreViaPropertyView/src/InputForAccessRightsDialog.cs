@@ -165,7 +165,7 @@ namespace PELTELOR.ElreVia.PropertyView
                 {
                     if (_bForPropView)
                     {
-                        if ((allUserGroups.Count != _nodeDataProperty.Count) || (found != allUserGroups.Count))
+                        if (_nodeDataProperty != null && ((allUserGroups.Count != _nodeDataProperty.Count) || (found != allUserGroups.Count)))
                         {
                             if (_nodeDataProperty.Count > 0)
                             {
@@ -194,7 +194,7 @@ namespace PELTELOR.ElreVia.PropertyView
                 {
                     if (_bForPropView)
                     {
-                        if (allUserGroups.Count != _nodeDataProperty.Count)
+                        if (_nodeDataProperty != null && allUserGroups.Count != _nodeDataProperty.Count)
                         {
                             if (_nodeDataProperty.Count > 0)
                             {
@@ -425,7 +425,14 @@ namespace PELTELOR.ElreVia.PropertyView
                             
                             ManagerObject50 = (IVisualManagerObject5)APEnvironment.ObjectMgr.GetObjectToRead(handle, userMgmtManagerObjectGuid).Object;
                             _userMgmt = ManagerObject50.VisuUserMgmt;
-                            bMgmtExists = true;
+                            if (_userMgmt != null)
+                                bMgmtExists = true;
+                            else
+                            {
+                                bNoUserMgmtConfigured = true;
+                                if (bShowWarningDialog)
+                                    APEnvironment.MessageService.Information(Strings.UserMgmt_NoConfig, "PropertyView_InputForAccessRightsDialog");
+                            }
                         }
                         else
                         {
