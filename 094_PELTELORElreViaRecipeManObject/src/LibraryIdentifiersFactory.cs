@@ -342,7 +342,7 @@ namespace PELTELOR.ElreVia.RecipeManObject
             }
 
             // Drops the final dot, which the step above guarantees for a non-empty prefix.
-            stNamespace = stPrefix.Substring(0, stPrefix.Length - 1);
+            stNamespace = stPrefix.Length != 0 ? stPrefix.Substring(0, stPrefix.Length - 1) : stPrefix;
 
             return stPrefix;
         }
