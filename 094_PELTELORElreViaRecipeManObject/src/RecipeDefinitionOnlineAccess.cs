@@ -264,6 +264,11 @@ using PELTELOR.ElreVia.Utilities;
             }
             catch (ElreVia.Core.Online.EndOfBufferException)
             {
+                if (vars.Count <= 1)
+                {
+                    throw;
+                }
+
                 // Overwrite the current content for both halfs
                 // since it is not clear how much was actually written and may be partially wrong
                 List<IOnlineVarRef> half1, half2;
