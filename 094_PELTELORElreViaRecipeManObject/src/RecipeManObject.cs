@@ -953,9 +953,10 @@ cur : {2};
 						// kept.
 						if (CompilerVersions.GE_35_5)
 						{
-						  _sbTemp.Append(@"IF bOnlyCodeChanged THEN
+						  _sbTemp.AppendFormat(@"IF bOnlyCodeChanged THEN
+{0}^.s_bRecipeManagerLocked := FALSE;
 RETURN;
-END_IF");
+END_IF", _identifiers.G_RecipeManCommandsHelp);
 						}
 
 						_sbTemp2.Append("{implicit on}\r\n");
@@ -967,7 +968,7 @@ END_IF");
 						// the extension is added internally so it should be clear who is right
 						if (!stExtension.StartsWith ("."))
 						{
-							stExtension += ".";
+							stExtension = "." + stExtension;
 						}
 
                         // replace backslashs with forward slashes if RecipeManager is newer than 3.4.0.0
