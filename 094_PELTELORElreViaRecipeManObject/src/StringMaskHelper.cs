@@ -80,10 +80,35 @@ namespace PELTELOR.ElreVia.RecipeManObject
     {
       if (string.IsNullOrEmpty(st))
         return st;
-      foreach (KeyValuePair<string, string> kvp in s_dictMaskedStrings)
-        st = st.Replace(MaskingChar + kvp.Value, kvp.Key);
-      st = st.Replace(MaskingChar + MaskingChar, MaskingChar);
-      return st;
+      StringBuilder sb = new StringBuilder(st.Length);
+      for (int i = 0; i < st.Length; i++)
+      {
+        if (st[i] == MaskingChar[0] && i + 1 < st.Length)
+        {
+          string stNext = st.Substring(i + 1, 1);
+          if (stNext == MaskingChar)
+          {
+            sb.Append(MaskingChar);
+            i++;
+            continue;
+          }
+          bool bFound = false;
+          foreach (KeyValuePair<string, string> kvp in s_dictMaskedStrings)
+          {
+            if (kvp.Value == stNext)
+            {
+              sb.Append(kvp.Key);
+              i++;
+              bFound = true;
+              break;
+            }
+          }
+          if (bFound)
+            continue;
+        }
+        sb.Append(st[i]);
+      }
+      return sb.ToString();
     }
 
   } // class StringMaskHelper
