@@ -5435,7 +5435,7 @@ namespace PELTELOR.ElreVia.RISCFrontEnd
         || sign.POUType == Operator.Function
         )
       {
-        if (sign.HasAttribute(CompileAttributes.ATTRIBUTE_CPPCOMPATIBLE)
+        if (sign.HasAttribute(CompileAttributes.ATTRIBUTE_CPPEXTERNAL)
           && APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3, 5, 3, 40))
         {
           return true;
