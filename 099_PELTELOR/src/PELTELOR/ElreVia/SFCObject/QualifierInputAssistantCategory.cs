@@ -99,11 +99,10 @@ namespace PELTELOR.ElreVia.SFCObject
 			//
 			IPreCompileContext ctx = null;
 
-            // The signature lookup is expected to fill ctx; a null context would throw on the next
-            // line.
+            // An object without a signature leaves ctx null, and then there is no scope.
             APEnvironment.LanguageModelMgr.FindSignature(objectGuid, out ctx);
            
-            IPrecompileScope2 scope = ctx.CreatePrecompileScope(objectGuid) as IPrecompileScope2;
+            IPrecompileScope2 scope = ctx == null ? null : ctx.CreatePrecompileScope(objectGuid) as IPrecompileScope2;
 						
 			//
 			// Create a syntax tree for the expression
@@ -138,7 +137,7 @@ namespace PELTELOR.ElreVia.SFCObject
 			
 			exprParameters = (exprParser as IParser2).ParseExpression();
 						
-			if (exprParameters != null)
+			if (exprParameters != null && scope != null)
 			{
 				//
 				// Find according signature
