@@ -136,6 +136,7 @@ namespace PELTELOR.ElreVia.SFCObject
 				// GeneratePendingElements appends to the flag builders and replaces
 				// _sbStepTransition. _bClosed makes it run only on the first read, so reading
 				// Implementations again does not duplicate the init, pause and error blocks.
+				bool bFirstRead = !_bClosed;
 				if (!_bClosed) 
 				{
 					this.GeneratePendingElements();
@@ -178,7 +179,7 @@ namespace PELTELOR.ElreVia.SFCObject
 				stb.Append( _sbIecActions );
 				
 				// use linear dependent action generation
-				if (APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3, 2, 1, 20))
+				if (bFirstRead && APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3, 2, 1, 20))
 				{
 					// Evaluated actions are sorted with ActionComparer so the activation and
 					// deactivation blocks are emitted in a fixed order, not in dictionary order.
