@@ -79,10 +79,9 @@ namespace PELTELOR.ElreVia.SFCObject
                                 if (!string.IsNullOrEmpty(stNewName))
                                 {
                                     string stNewString = node2.ShadowedOldText;
-                                    // The check compares against the new name itself, not the old
-                                    // one: the shadowed text must already hold the new name at
-                                    // this range.
-                                    if (ChangeTextPossible(stNewString, stNewName, node.PositionOffset, node.Length))
+                                    // The check compares against the old name: the shadowed text
+                                    // must still hold the old identifier at this range.
+                                    if (ChangeTextPossible(stNewString, stOldText, node.PositionOffset, node.Length))
                                     {
                                         stNewString = stNewString.Remove(node.PositionOffset, node.Length);
                                         result = stNewString.Insert(node.PositionOffset, stNewName);
