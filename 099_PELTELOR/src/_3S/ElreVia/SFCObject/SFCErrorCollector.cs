@@ -258,8 +258,7 @@ namespace PELTELOR.ElreVia.SFCObject
 			
 			this._bFirst = false;
 			
-			// Saved before visiting segments, because VisitSegment overwrites the current segment.
-			// The case-1 check below needs the segment that contains this branch.
+			// The segment that contains this branch, which the case-1 check below needs.
 			ISFCSegment backupSegment = this._currentSegment;
 			this.ProcessLabelElement(sfcbranch);
 			this.ProcessStepTransitionElement(sfcbranch);
@@ -403,6 +402,7 @@ namespace PELTELOR.ElreVia.SFCObject
 		public void VisitSegment(ISFCSegment sfcsegment)
 		{
 			int iElement = this._iElement;
+			ISFCSegment previousSegment = this._currentSegment;
 			// Only the outermost segment is checked for a closing jump, because nested segments
 			// are visited after the first flag has been cleared.
 			if (this._bFirst)
@@ -438,6 +438,7 @@ namespace PELTELOR.ElreVia.SFCObject
 				sfcsegment.GetElement(i).Accept(this);
 			}
 			this._iElement = iElement;
+			this._currentSegment = previousSegment;
 		}
 
 		public void VisitStep(ISFCStep sfcstep)
