@@ -19,8 +19,6 @@ namespace PELTELOR.ElreVia.SFCObject
 			// empty segment = virtual jump to beginning of sfc
 			if (sfcsegment.Count > 0)
 					sfcsegment.Get(sfcsegment.Count - 1).Accept(this);
-			else 
-				this._bJump = false;
 		}
 
 		public void VisitTransition(ISFCTransition sfctrans)
