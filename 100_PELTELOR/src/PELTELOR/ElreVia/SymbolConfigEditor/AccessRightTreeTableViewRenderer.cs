@@ -55,10 +55,10 @@ namespace PELTELOR.ElreVia.SymbolConfigEditor
 
 		public string GetStringRepresentation(TreeTableViewNode node, int nColumnIndex)
 		{
-			SymbolAccess? access = node.CellValues[nColumnIndex] as SymbolAccess?;
-			if (access.HasValue)
+			SymbolAccessRightsData access = node.CellValues[nColumnIndex] as SymbolAccessRightsData;
+			if (access != null)
 			{
-				return access.ToString();
+				return access.Access.ToString();
 			}
 
 			return string.Empty;
