@@ -124,12 +124,14 @@ namespace PELTELOR.ElreVia.SymbolConfigEditor
 
         /// <summary>
         /// This is the nested-editor setup. It marks the editor initialized first, so
-        /// InitializeIfNecessary in OnLoad does not create models of its own. It attaches no
-        /// Disposed handler here, so passed-in models are not disposed by this editor.
+        /// InitializeIfNecessary in OnLoad does not create models of its own. Its Disposed
+        /// handler only unhooks the compiler version event, so passed-in models are not disposed
+        /// by this editor.
         /// </summary>
         internal void Initialize(SymbolConfigTypeEditorModel model, SymbolConfigTypeTreeModel typeTreeModel, SymbolConfigEditor parentEditor)
         {
             _bInitialized = true;
+            Disposed += (s, e) => APEnvironment.CompilerVersionMgr.CompilerVersionChanged -= CompilerVersionMgrCompilerVersionChanged;
             _parentEditor = parentEditor;
             _pouModel = model;
             _treeTableView.Model = _pouModel;
@@ -1481,7 +1483,7 @@ namespace PELTELOR.ElreVia.SymbolConfigEditor
                     // The device changes go to the project's undo manager, not to
                     // _pouModel.UndoManager. The compound action makes all forced mappings one
                     // undo step, and EndCompoundAction runs even if a device update throws.
-                    var undoManager = APEnvironment.ObjectMgr.GetUndoManager(_metaObject.ProjectHandle);
+                    var undoManager = APEnvironment.ObjectMgr.GetUndoManager(_nProjectHandle);
                     try
                     {
                         undoManager.BeginCompoundAction(question);
@@ -1532,7 +1534,7 @@ namespace PELTELOR.ElreVia.SymbolConfigEditor
             if (!pos.HasAttribute("message_guid") || !Guid.TryParse(pos.GetAttributeValue("message_guid"), out guid))
                 guid = pos.SourcePosition.ObjectGuid;
 
-            var projectHandle = this._metaObject.ProjectHandle;
+            var projectHandle = this._nProjectHandle;
             var meta = APEnvironment.ObjectMgr.GetObjectToRead(projectHandle, guid);
             var device = (IDeviceObject)meta.Object;
 
