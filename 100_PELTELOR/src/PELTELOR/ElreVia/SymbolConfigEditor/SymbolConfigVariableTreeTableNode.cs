@@ -266,8 +266,8 @@ namespace PELTELOR.ElreVia.SymbolConfigEditor
 				if (!this.FromObjectOld.HasValue || this.FromObjectOld.Value != variable.Access)
 				{
 					bChanged = true;
-					this.FromObject = variable.Access;
 				}
+				this.FromObject = variable.Access;
 				
 				if (this.CurrentValue != variable.Access)
 				{
@@ -321,10 +321,6 @@ namespace PELTELOR.ElreVia.SymbolConfigEditor
 
 			bool bMappingStateChanged = CheckMappingState();
 
-			if (object.ReferenceEquals(CallableCompilerSignature, CallableCompilerSignatureOld))
-			{
-				CallableCompilerSignature = null;
-			}
 			bool callableSignatureChanged = (CallableCompilerSignature == null) != (CallableCompilerSignatureOld == null);
 
 			if (prevCheckState != CheckState
