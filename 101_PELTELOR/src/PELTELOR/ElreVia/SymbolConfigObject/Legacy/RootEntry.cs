@@ -75,10 +75,10 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
             {
                 ent1.AddDeclarations ( sbBranches, sbLeafs, stPrefix, addLatencyOptimizationAttributes);
                 // SortedContent of a child may be null for types whose override returns it, and
-                // the inner loop does not guard against that.
+                // the inner loop then has nothing to visit.
                 IList<SymbolPathEntry> content2 = ent1.SortedContent;
 
-                foreach ( SymbolPathEntry ent2 in content2 )
+                foreach ( SymbolPathEntry ent2 in content2 ?? new List<SymbolPathEntry>() )
                 {
                     ent2.AddDeclarations(sbBranches, sbLeafs, stPrefix, addLatencyOptimizationAttributes);
                 }
@@ -132,7 +132,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
                 var1.AddGvlEntries(stPrefix, symbolConfigGvlEntries);
                 IList<SymbolPathEntry> content2 = var1.SortedContent;
 
-                foreach (SymbolPathEntry var2 in content2)
+                foreach (SymbolPathEntry var2 in content2 ?? new List<SymbolPathEntry>())
                 {
                     var2.AddGvlEntries(stPrefix, symbolConfigGvlEntries);
                 }
