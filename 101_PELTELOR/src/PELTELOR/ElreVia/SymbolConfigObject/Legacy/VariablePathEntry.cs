@@ -243,7 +243,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
 				{
 					if ((!String.IsNullOrWhiteSpace(attribute)) && attribute.All(char.IsLetterOrDigit))
 					{
-						sbInit.AppendFormat("\t{0}.{1}._pAttributes := ADR({2});\n",
+						sbInit.AppendFormat("\t{0}.{1}._pAttributes := ADR({0}.{2});\n",
 							"__Symbols", this.VariableName, variable.Name + "__ATTRIBUTES");
 						break;
 					}
