@@ -44,7 +44,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 
             foreach (var exportedTypesVar in exportSignature.ExportedVars)
             {
-                if (!exportedTypesVar.Variable.HasFlag(VarFlag.Static))
+                if (exportedTypesVar.Variable != null && !exportedTypesVar.Variable.HasFlag(VarFlag.Static))
                 {
                     {
                         var memberAlignment = exportedTypesVar.ExportedTypesSignature.OutputAlignment;
