@@ -147,7 +147,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
             // library version. A newer compiler alone leaves them off.
             PropertyFixForSp10 = CompilerVersions.GE_V35_10_0 && LibVersion >= new System.Version(3, 5, 10, 00);
             ReferenceFixForSp11 = CompilerVersions.GE_V35_11_0 && LibVersion >= new System.Version(3, 5, 11, 00);
-            TypeMemberAttributeFixForSp11Patch1 = SupportOpcua && CompilerVersions.GE_V35_11_10 && LibVersion >= new System.Version(3, 5, 10, 00);
+            TypeMemberAttributeFixForSp11Patch1 = SupportOpcua && CompilerVersions.GE_V35_11_10 && LibVersion >= new System.Version(3, 5, 11, 10);
             GenerateSubrangeType = CompilerVersions.GE_V35_11_0 && LibVersion >= new System.Version(3, 5, 11, 00);
 
             IncludeContentFeatureFlagsInRuntime = CompilerVersions.GE_V35_11_0 && LibVersion >= new System.Version(3, 5, 11, 00);
