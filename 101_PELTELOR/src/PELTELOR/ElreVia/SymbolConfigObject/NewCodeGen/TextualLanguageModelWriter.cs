@@ -1415,10 +1415,10 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
                     {
                         long lowerBorder = ((ILiteralExpression)arrayType.Dimensions[0].LowerBorder).LongValue;
                         long upperBorder = ((ILiteralExpression)arrayType.Dimensions[0].UpperBorder).LongValue;
-                        // The borders must satisfy lower < upper. An ARRAY[3..3] therefore
-                        // produces no loop. An ARRAY[0..9] produces `FOR i := 0 to 9`, which calls
+                        // The borders must satisfy lower <= upper. An ARRAY[3..3] therefore
+                        // produces a one-element loop. An ARRAY[0..9] produces `FOR i := 0 to 9`, which calls
                         // FB_Exit on all ten elements.
-                        if (lowerBorder < upperBorder)
+                        if (lowerBorder <= upperBorder)
                         {
                             var elementType = compiledType.BaseType;
                             var subSignatures = compileContext.GetSignatureById(((IUserdefType)elementType).SignatureId).SubSignatures;
