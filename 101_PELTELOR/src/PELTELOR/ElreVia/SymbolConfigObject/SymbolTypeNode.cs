@@ -320,8 +320,8 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 					_bitoffset = directVar.Components[directVar.Components.Length - 1] % 8;
 				}
 				
-				// Requires _type to be set; a node without a type reads only the direct address.
-				if (_type.Class == TypeClass.Bit)
+				// A node without a type reads only the direct address.
+				if (_type != null && _type.Class == TypeClass.Bit)
 				{
 					_bitoffset = _variable.DataLocation.BitNr;
 				}
