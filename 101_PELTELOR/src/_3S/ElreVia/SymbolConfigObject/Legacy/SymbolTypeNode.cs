@@ -586,11 +586,9 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
                                         Content = new LDictionary<string, SymbolPathEntry>(StringComparer.OrdinalIgnoreCase)
                                     };
                                     toplevelVars2Entry[signaturePathEntry.Name] = signaturePathEntry;
-                                    // When an entry of another kind was found, topLevelPathEntry
-                                    // still points to it, so the variable is added beneath that
-                                    // older entry rather than the new signature entry.
-                                    if (topLevelPathEntry == null)
-                                        topLevelPathEntry = signaturePathEntry;
+                                    // The variable is always added beneath the new signature
+                                    // entry, never beneath an older entry of another kind.
+                                    topLevelPathEntry = signaturePathEntry;
                                 }
                                 var variablePathEntry = new VariablePathEntry(_libVersion, _bSupportOPCUA)
                                 {
@@ -614,7 +612,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
                     break;
                 default:
                     _size = _type.Size(scope);
-                    if (_size > maxGlobalElementSize)
+                    if (_size <= 8 && _size > maxGlobalElementSize)
                         maxGlobalElementSize = _size;
                     break;
             }
