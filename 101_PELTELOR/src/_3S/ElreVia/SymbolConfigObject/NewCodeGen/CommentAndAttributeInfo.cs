@@ -74,8 +74,9 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
     /// <returns></returns>
     internal static CommentAndAttributeInfo CreateForNamespaceTreeIf(SymbolConfigDataModel model, IVariable variable, bool inTypeTree = false)
     {
-      // Unlike the type tree overloads, the model must not be null here, because
+      // As in the type tree overloads, a null model gives null, because
       // CreateFromListOfNames reads from it.
+      if (model == null) return null;
       return CreateFromListOfNames(model, variable.Attributes, variable.GetAttributeValue, inTypeTree);
     }
 
@@ -87,6 +88,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
     /// <returns></returns>
     internal static CommentAndAttributeInfo CreateForNamespaceTreeIf(SymbolConfigDataModel model, ISignature signature)
     {
+      if (model == null) return null;
       return CreateFromListOfNames(model, signature.Attributes, signature.GetAttributeValue, false);
     }
 
