@@ -719,7 +719,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
 		{
 			// Dereferenced parameters report the client-side layout offset, not the compiler's,
 			// since their data location belongs to the pointer and not to the target.
-			get { return this.ClientOffset; }
+			get { return this.DeReferenced ? this.ClientOffset : base.CompilerOffset; }
 		}
 	}
 
