@@ -193,7 +193,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 
                     // The pointer to the attribute array is set once, and only when at least one
                     // attribute passes the filter.
-                    sbInit.AppendFormat("\t{0}.{1}._pAttributes := ADR({2});\n", stRootName, VariableName, variable.Name + "__ATTRIBUTES");
+                    sbInit.AppendFormat("\t{0}.{1}._pAttributes := ADR({0}.{2});\n", stRootName, VariableName, variable.Name + "__ATTRIBUTES");
                     break;
                 }
 
