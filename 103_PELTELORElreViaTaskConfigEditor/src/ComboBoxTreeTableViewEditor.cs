@@ -36,8 +36,8 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
 
 			ComboBox comboBox = new ComboBox();
 
-			// With an empty list the combo box is returned without bounds or items, so AcceptEdit
-			// would fail on SelectedIndex -1.
+			// With an empty list the combo box is returned without bounds or items, and AcceptEdit
+			// then gives null.
 			if (eboxValue.Items != null && eboxValue.Items.Count > 0)
 			{
 				comboBox.BackColor = view.BackColor;
@@ -70,9 +70,9 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
 		public object AcceptEdit(TreeTableViewNode node, Control control)
 		{
 			ComboBox eb = (ComboBox)control;
-			// This returns the CoreItem object, which SetValue casts directly; nothing is selected
-			// only if the list was empty.
-			return eb.Items[eb.SelectedIndex];
+			// This returns the CoreItem object, which SetValue casts directly, or null when
+			// nothing is selected.
+			return eb.SelectedItem;
 		}
 
 		/// <summary>

@@ -166,7 +166,7 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
 					CoreItem core = (CoreItem)value;
 					// Reselecting the same core does nothing, which avoids spurious change
 					// notifications.
-					if (_taskGroup.Core != core.Core)
+					if (core != null && _taskGroup.Core != core.Core)
 					{
 						_taskGroup.Core = core.Core;
 						// GroupsChanged runs before CoreChanged, so the window sees the group
