@@ -470,7 +470,7 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
 	{
 		// Removes every handler attached in OnLoad. Removing a new delegate for the same method
 		// and instance detaches the one added earlier.
-		_monitorWindow.StopMonitoring ();
+		StopMonitoring ();
 
 		APEnvironment.LanguageModelMgr.AfterCompile -= new PELTELOR.ElreVia.Core.LanguageModel.CompileEventHandler(OnAfterCompile);
 
