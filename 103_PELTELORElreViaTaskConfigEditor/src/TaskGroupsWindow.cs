@@ -71,6 +71,7 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
 			}
 			catch
 			{
+				throw;
 			}
 
 			_model = new TaskGroupModel(_ttv, this, _taskGroups, _alCores);
@@ -180,6 +181,7 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
 			}
 
 			ITaskConfigObject7 config = TaskConfigToModify;			
+			if (config == null) return;
 			ITaskGroup group = config.CreateTaskGroup();
 			group.Groupname = newName;
 			group.Core = iCore;
@@ -224,7 +226,7 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
 		{
 			// Don't do the removal in the TextBox overridden ProcessCmdKey method
 			// because the TreeTableView may prevent the action
-			if (e.KeyCode == Keys.Delete && !_editor.Monitoring)
+			if (e.KeyCode == Keys.Delete && !_editor.Monitoring && _buttonRemoveGroup.Enabled)
 			{
 				OnButtonRemoveGroupClick(sender, e);
 			}
