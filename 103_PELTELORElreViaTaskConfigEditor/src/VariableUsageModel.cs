@@ -262,7 +262,7 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
 
         public void SetCompileContext(ICompileContext comconIn, Label incompleteLabel)
         {
-            if (comconIn != null)
+            if (comconIn is ICompileContext10)
             {
                 incompleteLabel.Hide();
 
@@ -334,7 +334,7 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
                                 if (sigUsed != null)
                                 {
                                     IVariable variableUsed = sigUsed[errUnion.m_int1];
-                                    if (variableUsed != null && variableUsed.GetFlag(VarFlag.CompilerDefined))
+                                    if (variableUsed != null && !variableUsed.GetFlag(VarFlag.CompilerDefined))
                                     {
                                         // Constant and retentive variables never get a row.
                                         if (variableUsed.GetFlag(VarFlag.Constant) == false && variableUsed.GetFlag(VarFlag.Retentive) == false)
@@ -402,7 +402,7 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
             }
             else
             {
-                // Without a compile context everything is emptied. The checksums go back to
+                // Without a usable compile context everything is emptied. The checksums go back to
                 // uint.MaxValue so the next context rebuilds.
                 this._tasks = new ITaskInfo[0];
                 this._hsVisibleTasks.Clear();
