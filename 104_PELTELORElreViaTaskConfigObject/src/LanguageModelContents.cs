@@ -705,10 +705,9 @@ namespace PELTELOR.ElreVia.TaskConfigObject
                 // ScanDuration yields milliseconds, so the value is multiplied by 1000 to compare
                 // it against bounds given in µs. For T#10ms, ulInterval_ms is 10000.
                 ulInterval_ms = ((ulong)(uiInterval)) * 1000;
-                // The out value on this branch stays in milliseconds (10 for T#10ms), while the
-                // integer branch below returns µs; callers see different units depending on how
-                // the interval was written.
-                ulInterval = uiInterval;
+                // The out value on this branch is returned in µs (10000 for T#10ms), as on the
+                // integer branch below.
+                ulInterval = ulInterval_ms;
                 // The modulo is applied in µs as well: uiModuloInterval * 1000 is a uint product,
                 // so a modulo above 4294967 wraps before the compare.
                 if (ulInterval_ms > uiMaxInterval || ulInterval_ms < uiMinInterval
@@ -1413,7 +1412,7 @@ namespace PELTELOR.ElreVia.TaskConfigObject
                 if (task.KindOf == KindOfTask.SoftMotionFastInterpolation)
                 {
                     if(APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3,5,12,0))
-                       sb.AppendFormat("__dummy__{0}: STRING({1}) := '{2}';", task.Name, task.Name.Length, (task as ITaskObject4).ParentSynchronTask);
+                       sb.AppendFormat("__dummy__{0}: STRING({1}) := '{2}';", task.Name, (task as ITaskObject4).ParentSynchronTask.Length, (task as ITaskObject4).ParentSynchronTask);
                     else
                         sb.AppendFormat("__dummy__{0}: STRING(10) := '{1}';", task.Name, (task as ITaskObject4).ParentSynchronTask);
                     sb.AppendLine();
@@ -1467,9 +1466,9 @@ namespace PELTELOR.ElreVia.TaskConfigObject
                     else if (s_token.Type == TokenType.Operator)
                     {
                         // Only a dot continues the chain; the loop's GetNext then reads the next
-                        // segment, which must again be an identifier. Any other operator falls
-                        // through to the outer GetNext and is not rejected here.
-                        if (s_scanner.GetOperator(s_token) != Operator.Dot) continue;
+                        // segment, which must again be an identifier. Any other operator is
+                        // rejected.
+                        if (s_scanner.GetOperator(s_token) != Operator.Dot) return false;
                     }
                     else return false;
                 }

@@ -123,8 +123,8 @@ namespace Tests.P104
         }
 
         [Theory]
-        [InlineData("T#10ms", "ms", 0u, 20000u, 0u, true, 10ul)]
-        [InlineData("T#30ms", "ms", 0u, 20000u, 0u, false, 30ul)]
+        [InlineData("T#10ms", "ms", 0u, 20000u, 0u, true, 10000ul)]
+        [InlineData("T#30ms", "ms", 0u, 20000u, 0u, false, 30000ul)]
         [InlineData("500", "µs", 0u, 20000u, 250u, false, 500ul)]
         [InlineData("10", "ms", 0u, 20000u, 5u, true, 10000ul)]
         [InlineData("10", "s", 0u, 20000u, 0u, false, 0ul)]
