@@ -83,8 +83,8 @@ namespace PELTELOR.ElreVia.TaskEditor
 		}
 
 		/// <summary>
-		/// A hidden control keeps its Enabled value and a disabled one stays visible, so switching
-		/// modes reapplies state through HideDisabled.
+		/// Disabling shows the control and showing enables it, so HideDisabled can switch modes by
+		/// reapplying each control's state; a hidden control keeps its Enabled value.
 		/// </summary>
 		protected void DisableControl(Control control)
 		{
@@ -95,6 +95,7 @@ namespace PELTELOR.ElreVia.TaskEditor
 			else
 			{
 				control.Enabled = false;
+				control.Show();
 			}
 		}
 
@@ -103,6 +104,7 @@ namespace PELTELOR.ElreVia.TaskEditor
 			if (_hideDisabled)
 			{
 				control.Show();
+				control.Enabled = true;
 		}
 			else
 			{
