@@ -555,7 +555,6 @@ namespace PELTELOR.ElreVia.TaskEditor
 		public void Initialize(Boolean firstCall)
 		{
 
-			_parameterList = new PELTELOR.ElreVia.Controls.Controls.TableView();
 			this._parameterList.Name = "Parameter List";
 		}
 
