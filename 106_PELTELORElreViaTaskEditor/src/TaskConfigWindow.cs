@@ -764,6 +764,8 @@ namespace PELTELOR.ElreVia.TaskEditor {
             _parentTaskPanel.Visible = false;
 			_typePropPanel.Controls.Clear();
 			_parentTaskInfo.SetError(_cbParentApplicationTask, null);
+			panelWatchdog.Enabled = true;
+			panelPriority.Enabled = true;
 
 			switch(task.KindOf)
 			{
