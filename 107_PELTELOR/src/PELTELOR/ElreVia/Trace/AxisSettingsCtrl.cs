@@ -104,12 +104,17 @@ namespace PELTELOR.ElreVia.Trace
 				m_tbMin.Enabled = false;
 				m_tbMax.Enabled = false;
 				m_tbLength.Enabled = false;
+				ClearError(m_tbMin);
+				ClearError(m_tbMax);
+				ClearError(m_tbLength);
 			}
 			else if (as1.Mode == EAxisScaleMode.Length)
 			{
 				m_tbMin.Enabled = false;
 				m_tbMax.Enabled = false;
 				m_tbLength.Enabled = true;
+				ClearError(m_tbMin);
+				ClearError(m_tbMax);
 				double d;
 				CheckLength(out d);
 			}
@@ -118,6 +123,7 @@ namespace PELTELOR.ElreVia.Trace
 				m_tbMin.Enabled = true;
 				m_tbMax.Enabled = true;
 				m_tbLength.Enabled = false;
+				ClearError(m_tbLength);
 				double dMin, dMax;
 				CheckMinMax(true, out dMin, out dMax);
 			}
