@@ -70,8 +70,8 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Advanced
 				m_tbRTSBufferRecommended.ReadOnly = true;
 				m_cbOverride.Enabled = false;
 				m_tbRTSBufferOverride.ReadOnly = true;
-				// Shows durations without recomputing the recommended size.
-				UpdateBufferDurations();
+				// Computes the recommended size and shows durations.
+				MeasurementIntervalChanged();
 			}
 			else
 			{
@@ -271,14 +271,16 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Advanced
 
 		private void EveryNthChanged(object sender, EventArgs e)
 		{
+			CheckContentValid();
 			MeasurementIntervalChanged();
 		}
 
 		private void OverrideChanged(object sender, EventArgs e)
 		{
-			// Setting the override text raises TextChanged, which revalidates through
-			// RTSBufferOverrideChanged.
+			// Setting the override text raises TextChanged only when the text differs, so the
+			// content is also revalidated here.
 			FillOverrideRTSBufferSize();
+			CheckContentValid();
 			UpdateBufferDurations();
 		}
 
