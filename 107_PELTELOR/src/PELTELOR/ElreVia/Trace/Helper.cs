@@ -104,7 +104,7 @@ namespace PELTELOR.ElreVia.Trace
 			switch( t.Class )
 			{
 				case TypeClass.DATE_AND_TIME:
-					s = "DATA_AND_TIME";
+					s = "DATE_AND_TIME";
 					break;
 				case TypeClass.TIME_OF_DAY:
 					s = "TIME_OF_DAY";
@@ -124,7 +124,7 @@ namespace PELTELOR.ElreVia.Trace
 			switch( tc )
 			{
 				case TypeClass.DATE_AND_TIME:
-					s = "DATA_AND_TIME";
+					s = "DATE_AND_TIME";
 					break;
 				case TypeClass.TIME_OF_DAY:
 					s = "TIME_OF_DAY";
@@ -345,7 +345,7 @@ namespace PELTELOR.ElreVia.Trace
                 IIECExprInfo exprInfo = GetExprInfoPre(moTrace, v.stVariableName);
                 if (exprInfo == null)
                     return 0;
-                return (uint)(CompiledType(exprInfo.Type).Size(null));
+                return GetTypeSize(exprInfo.Type);
             }
         }
         public static bool IsBool(TypeClass tc)
