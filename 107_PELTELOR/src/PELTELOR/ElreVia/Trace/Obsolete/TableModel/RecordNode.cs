@@ -58,6 +58,7 @@ namespace PELTELOR.ElreVia.Trace.Obsolete.TableModel
 				iIndex = AddChild(nodeVariable);
 			else
 			{
+				nodeVariable.Parent = this;
 				_alVariableNodes.Insert(iIndex, nodeVariable);
 			}
 			// The event fires after the list has changed, so listeners see the new child at
@@ -157,7 +158,7 @@ namespace PELTELOR.ElreVia.Trace.Obsolete.TableModel
 		///</summary>
 		public bool IsEditable(int nColumnIndex)
 		{
-			return true;
+			return false;
 		}
 
 		///<summary>
