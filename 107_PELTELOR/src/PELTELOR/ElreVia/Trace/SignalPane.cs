@@ -366,13 +366,13 @@ namespace PELTELOR.ElreVia.Trace
                 }
                 else
                 {
-                    int idxDst = GetNodeIndexAt(e.X, e.Y, false);
+                    int idxDst = GetSignalIndexAt(e.X, e.Y);
                     OnAddSignalNodeRequested(id.ts, idxDst);
                 }
             }
             else
             {
-                int idxDst = GetNodeIndexAt(e.X, e.Y, false);
+                int idxDst = GetSignalIndexAt(e.X, e.Y);
                 string stExp = DropAppPrefix(ExpressionFromDragData(e));
                 if (stExp != null && IsTraceVariable(stExp))
                 {
@@ -469,13 +469,22 @@ namespace PELTELOR.ElreVia.Trace
         }
 
         /// <summary>
-        /// Returns a view row index. Below the last row it returns the row count, or one less when
-        /// bMove is set. With 4 rows this gives 4, or 3 for a move.
+        /// Returns the signal index of the row at the point. Below the last row it returns the
+        /// index after the last shown signal.
         /// </summary>
-        private int GetNodeIndexAt(int X, int Y, bool bMove)
+        private int GetSignalIndexAt(int X, int Y)
         {
-            TreeTableViewNode viewNode = GetNodeAt(X, Y);
-            return viewNode == null ? m_ttv.Model.Sentinel.ChildCount - (bMove ? 1 : 0) : viewNode.Index;
+            ISignalNode sn = m_ttv.GetModelNode(GetNodeAt(X, Y)) as ISignalNode;
+            if (sn != null)
+                return sn.SignalIndex;
+            int idx = 0;
+            for (int i = 0, n = m_model.Sentinel.ChildCount; i != n; ++i)
+            {
+                ISignalNode child = m_model.Sentinel.GetChild(i) as ISignalNode;
+                if (child != null)
+                    idx = Math.Max(idx, child.SignalIndex + 1);
+            }
+            return idx;
         }
 
         private TreeTableViewNode GetNodeAt(int X, int Y)
