@@ -213,8 +213,8 @@ namespace PELTELOR.ElreVia.Trace
                 else
                 {
                     double ad, bd;
-                    bool aValid = double.TryParse(astr, out ad);
-                    bool bValid = double.TryParse(bstr, out bd);
+                    bool aValid = double.TryParse(astr, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.NumberFormatInfo.InvariantInfo, out ad);
+                    bool bValid = double.TryParse(bstr, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.NumberFormatInfo.InvariantInfo, out bd);
                     if (aValid && bValid)
                     {
                         // NaN compares equal to every value here, because both < and > are false.
