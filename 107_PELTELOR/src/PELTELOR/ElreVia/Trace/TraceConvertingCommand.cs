@@ -109,9 +109,9 @@ namespace PELTELOR.ElreVia.Trace
 		{
 			Debug.Assert (traceRecord != null, "traceRecord != null");
 
-			// When the diagrams have no compatibility option set, the record is left as it is and
-			// only the per-object user option is switched to multichannel.
-			if (traceRecord.Diagrams.CompatibilityOption == DiagramCompatibilityOption.CompatibilityNone)
+			// In SCT compatibility mode the record is left as it is and only the per-object user
+			// option is switched to multichannel.
+			if (traceRecord.Diagrams.CompatibilityOption == DiagramCompatibilityOption.CompatibilitySCT)
 			{
 				UserProjectOptions.SetMultiChannel (objectGuid, true);
 				return;
