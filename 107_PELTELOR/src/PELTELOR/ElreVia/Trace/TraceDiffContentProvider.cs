@@ -203,11 +203,11 @@ namespace PELTELOR.ElreVia.Trace
       root.AddChild(SettingNodeR(SA.rgs(Strings.Set_RuntimeBufferSize, tr.uiBufferEntries, UintToStr), 
         (tr_, o) => tr_.uiBufferEntries = (uint) o));
 
-      root.AddChild(AppearanceNode(to));
-      // Time axis and diagrams exist only on ITraceRecord6. Older records show none of these
+      // Appearance, time axis and diagrams exist only on ITraceRecord6. Older records show none of these
       // settings.
       if (tr is ITraceRecord6)
       {
+        root.AddChild(AppearanceNode(to));
         root.AddChild(AxisSettingsNode(Strings.Set_TimeAxis, to, to_ => ((ITraceRecord6)to_.Record).TimeAxis));
         root.AddChild(DiagramsNode(to));
       }
@@ -234,8 +234,8 @@ namespace PELTELOR.ElreVia.Trace
     static IDiffGenericNode AppearanceNode(ITraceObject6 to)
     {
       var root = new DiffNodeTitle(Strings.Set_Appearance);
-      // This also reads the record as ITraceRecord6 without a type check. A record that is only
-      // ITraceRecord5 would throw InvalidCastException here.
+      // This also reads the record as ITraceRecord6 without a type check, so it is called only
+      // for an ITraceRecord6.
       root.AddChild(AxisSettingsNode(Strings.Set_XAxis, to, to_ => ((ITraceRecord6)to_.Record).TimeAxis));
       return root;
     }
@@ -313,13 +313,13 @@ namespace PELTELOR.ElreVia.Trace
             }
 
             if (bFound)
-            {// move the variable to position i
-              // Inserting the new entry at i pushes the old one to i + 1, so the RemoveAt drops
-              // the old one; the count stays the same and only slot i changes.
+            {// replace the diagram entry at position iWhichVariable
+              // Inserting the new entry at iWhichVariable pushes the old one to iWhichVariable + 1, so the RemoveAt drops
+              // the old one; the count stays the same and only slot iWhichVariable changes.
               var dvc = tr.Diagrams[iWhichDiagram].Variables;
               var dv = dvc.CreateVar(v);
-              dvc.Insert(i, dv);
-              dvc.RemoveAt(i + 1);
+              dvc.Insert(iWhichVariable, dv);
+              dvc.RemoveAt(iWhichVariable + 1);
             }
           }
         });
