@@ -3113,7 +3113,7 @@ namespace PELTELOR.ElreVia.Trace
         /// </summary>
         private void OnSplitterMoved(Object sender, SplitterEventArgs e)
         {
-            UserProjectOptions.SetSplitterPosition(m_metaObject.ObjectGuid, _splitter.SplitPosition);
+            UserProjectOptions.SetSplitterPosition(ObjectGuid, _splitter.SplitPosition);
 
             // Re-enable cursor timer in case the user moves the splitter 
             // into FPlot area (see bug #29874).
