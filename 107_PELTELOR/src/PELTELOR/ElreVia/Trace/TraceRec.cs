@@ -459,15 +459,24 @@ namespace PELTELOR.ElreVia.Trace
         }
 
         /// <summary>
-        /// Removes from the middle of a chunk, which breaks the full-chunk rule that indexing and
-        /// Count rely on.
+        /// Removes from the middle of a chunk and shifts later items down one place, keeping the
+        /// full-chunk rule that indexing and Count rely on.
         /// </summary>
         public bool Remove(T item)
         {
-            foreach (List<T> ct in m_chunks)
+            for (int i = 0; i < m_chunks.Count; ++i)
             {
-                if (ct.Remove(item))
+                if (m_chunks[i].Remove(item))
+                {
+                    for (int j = i + 1; j < m_chunks.Count && m_chunks[j].Count > 0; ++j)
+                    {
+                        m_chunks[j - 1].Add(m_chunks[j][0]);
+                        m_chunks[j].RemoveAt(0);
+                    }
+                    if (m_chunks.Count > 1 && m_chunks[m_chunks.Count - 1].Count == 0)
+                        m_chunks.RemoveAt(m_chunks.Count - 1);
                     return true;
+                }
             }
             return false;
         }
