@@ -236,6 +236,11 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Appearance.Axis
 		{
 			_axisSettingsWorkingCopy.TickMarkFixedSpacing = bFixedSpacing;
 			AdjustAccessibility(_axisSettingsWorkingCopy.Mode);
+
+			double d;
+			CheckTickMarkDistance(out d); // show error if any, but don't tell the model of the renderer that the configuration has changed
+
+			CheckTickMarkSubdivisions(_axisSettingsWorkingCopy.TickMarkFixedSubdivisions);  // show error if any, but don't tell the model of the renderer that the configuration has changed
 		}
 
 		/// <summary>
@@ -249,8 +254,8 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Appearance.Axis
 			double dDistance;
 			CheckTickMarkDistance(out dDistance);
 
-			// A failed check leaves the distance at 0, so this guard keeps invalid input out of
-			// the working copy.
+			// A parsed nonzero distance is stored, also one out of the range: its error, registered
+			// by the check, keeps the dialog from accepting it until a later recheck clears it.
 			if (Math.Abs(dDistance) > 1e-10)
 				_axisSettingsWorkingCopy.TickMarkFixedDistance = dDistance;
 		}
@@ -509,6 +514,10 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Appearance.Axis
 			}
 
 			this._axisSettingsControlModelListener.ShowError(EditorPosition.TickMarkDistance, stMessage);
+			if (bResult)
+				this.RemoveError(EditorPosition.TickMarkDistance);
+			else
+				this.AddError(EditorPosition.TickMarkDistance);
 
 			return bResult;
 		}
@@ -562,6 +571,10 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Appearance.Axis
 			}
 
 			this._axisSettingsControlModelListener.ShowError(EditorPosition.TickMarkSubdivisions, stMessage);
+			if (bResult)
+				this.RemoveError(EditorPosition.TickMarkSubdivisions);
+			else
+				this.AddError(EditorPosition.TickMarkSubdivisions);
 
 			return bResult;
 		}
