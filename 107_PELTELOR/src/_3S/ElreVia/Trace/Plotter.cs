@@ -295,6 +295,8 @@ namespace PELTELOR.ElreVia.Trace
             // milliseconds and are scaled by 1000 to microseconds; Max keeps the window from being
             // inverted when MaxVal is below MinVal.
             timeSpan = new Interval(axis.MinVal*1000, Math.Max(axis.MinVal, axis.MaxVal)*1000);
+            vs.dTMin = timeSpan.Min;
+            vs.dTMax = timeSpan.Max;
           }
           else
           {
