@@ -240,7 +240,19 @@ namespace PELTELOR.ElreVia.Trace
 				Rectangle rect = new Rectangle(ctx.ThisPageRect.X, nTop, ctx.ThisPageRect.Width, ctx.ThisPageRect.Height - nConsumedHeight);
 				int nHeight = line.Print(_g, rect, _font, _brush);
 				if (nHeight < 0) // page completed
+				{
+					// A line taller than an empty page is drawn clipped to the page, so the
+					// following lines continue on the next page.
+					if (nConsumedHeight == 0)
+					{
+						GraphicsState state = _g.Save();
+						_g.SetClip(ctx.ThisPageRect, CombineMode.Intersect);
+						line.Print(_g, new Rectangle(rect.X, nTop, rect.Width, int.MaxValue - nTop), _font, _brush);
+						_g.Restore(state);
+						_nCurrentLine++;
+					}
 					return true;
+				}
 				_nCurrentLine++;
 
 				nTop += nHeight;
