@@ -180,12 +180,12 @@ namespace PELTELOR.ElreVia.TraceObject.Refactoring
 			// get operand
 			string stOp = get();
 			
-			// see if name removed is suffix
-			if (nOffset + nLength == stOp.Length)
+			// see if name removed is the operand, qualified or not
+			if (nOffset + nLength == stOp.Length && System.Text.RegularExpressions.Regex.IsMatch(Prefix(stOp, nOffset), @"^[\w.]*$"))
 			{
-				// When the removed name runs to the end of the operand, the whole operand is
-				// dropped. For example, "a+b" with offset 2 and length 1 reaches length 3, so the
-				// operand goes.
+				// When the removed name ends the operand and only its qualifiers stand before it,
+				// the whole operand is dropped. For example, "PLC_PRG.b" with offset 8 and length 1
+				// goes, while "a+b" becomes "a+_REFACTOR_".
 				remove();
 				return;
 			}
@@ -246,7 +246,7 @@ namespace PELTELOR.ElreVia.TraceObject.Refactoring
 				throw new ArgumentException("Rename not suported for this position");
 				
 			// apply rename operation
-			RenameXRef(get, set, nOffset, sourcePos.Length, stOldName, stNewName);
+			RenameXRef(get, set, (short)(nOffset + sourcePos.PositionOffset), sourcePos.Length, stOldName, stNewName);
 		}
 
 		/// <summary>
