@@ -294,6 +294,10 @@ namespace PELTELOR.ElreVia.TrendRecordingEditors
 			// Checks out the object for modification before the dialog opens, so changes made in
 			// the dialog land in the object that Save later writes.
 			var metaObject = GetObjectToModify();
+			if (null == metaObject)
+			{
+				return;
+			}
 
 			if (null == _trendStorageConfigurator)
 			{
