@@ -222,7 +222,8 @@ namespace PELTELOR.ElreVia.TrendRecordingEditors
 					false);
 			}
 
-			_traceConfigEditor.SetOwningEditor(_trendRecordingObjectEditorViewListener as IEditor);
+			if (null != _traceConfigEditor)
+				_traceConfigEditor.SetOwningEditor(_trendRecordingObjectEditorViewListener as IEditor);
 		}
 
 		#region MasterConfigEditorView
