@@ -47,7 +47,14 @@ namespace PELTELOR.ElreVia.TrendRecordingObjects.Refactoring
 					// Adjust packet
 					IPersistableTrendRecordingPacket packet = trendRecording.Packet;
 
-					foreach (ICrossReferenceNode node in positionCollection)
+					// Nodes at higher offsets go first, so the offsets of the others stay valid.
+					List<ICrossReferenceNode> nodes = new List<ICrossReferenceNode>();
+					foreach (ICrossReferenceNode n in positionCollection)
+					{
+						nodes.Add(n);
+					}
+					nodes.Sort((a, b) => b.PositionOffset.CompareTo(a.PositionOffset));
+					foreach (ICrossReferenceNode node in nodes)
 					{
 						// Reset for every node. DetermineEditorPosition fills it with the variable
 						// list row.
