@@ -117,7 +117,10 @@ namespace PELTELOR.ElreVia.TrendRecordingObjects.SyncDownload
 
 		public void CleanUpTransfer(Guid guidDeviceObject, Guid guidApplication)
 		{
-			_downloads.Clear();
+			if( null != _downloads )
+			{
+				_downloads.Clear();
+			}
 			// With _downloads null, UpdateFileInformation returns null until PrepareTransfer runs
 			// again.
 			_downloads = null;
