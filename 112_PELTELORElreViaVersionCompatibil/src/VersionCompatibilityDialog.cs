@@ -96,6 +96,7 @@ namespace PELTELOR.ElreVia.VersionCompatibilityManager
 
             LoadVersionSelectionProviders();
             List<IVersionSelectionControlProvider> selctedProviders = new List<IVersionSelectionControlProvider>();
+            IVersionSelectionControlProvider libraryProvider = null;
 
             #region Choose which providers should be added to the dialog
             // Handle VersionUpdateFlags.Force***.
@@ -111,10 +112,6 @@ namespace PELTELOR.ElreVia.VersionCompatibilityManager
                     // forced providers.
                     selctedProviders.Add(APEnvironment.CreateLMMVersionSelectionControlProvider());
                     _cbCheckForUpdatesOnLoad.Checked = true;
-                    // Starts at -1, so if both LMM and library providers are added it ends at 1,
-                    // the library's position in selctedProviders. If creating the LMM provider
-                    // throws, it is not counted.
-                    _nIndexOfLibraryProvider++;
                 }
             }
             catch (Exception e)
@@ -131,7 +128,7 @@ namespace PELTELOR.ElreVia.VersionCompatibilityManager
                 {
                     selctedProviders.Add(provider);
                     _cbCheckForUpdatesOnLoad.Checked = true;
-                    _nIndexOfLibraryProvider++;
+                    libraryProvider = provider;
                 }
             }
 
@@ -191,6 +188,8 @@ namespace PELTELOR.ElreVia.VersionCompatibilityManager
                         TabPage page = new TabPage(provider.ProviderName);
                         page.Controls.Add((Control)versionSelectionControl);
                         _tabs.TabPages.Add(page);
+                        if (provider == libraryProvider)
+                            _nIndexOfLibraryProvider = _tabs.TabPages.Count - 1;
 
                         bNewVersionAvailable = true;
                     }
@@ -233,6 +232,7 @@ namespace PELTELOR.ElreVia.VersionCompatibilityManager
             _cbCheckForUpdatesOnLoad.Checked = OptionsHelper.CheckForAllUpdatesOnLoad;
 
             List<TabPage> tabPages = new List<TabPage>();
+            TabPage libraryPage = null;
 
             LoadVersionSelectionProviders();
 
@@ -250,9 +250,8 @@ namespace PELTELOR.ElreVia.VersionCompatibilityManager
                         // save the index of the library provider
                         if (_standardProviderGuids[i] == APEnvironment.LibManVersionSelectionControlProviderTypeGuid)
                         {
-                            // i is the position in _standardProviderGuids. LibMan is added first
-                            // there, so this is 0 whenever that provider is created.
-                            _nIndexOfLibraryProvider = i;
+                            // The page is remembered; its tab index is taken once the tabs are filled.
+                            libraryPage = page;
                         }
                     }
                 }
@@ -284,11 +283,18 @@ namespace PELTELOR.ElreVia.VersionCompatibilityManager
                 foreach (TabPage page in tabPages)
                 {
                     // Each page built above holds exactly the provider's control, so Controls[0]
-                    // is it. This cast is outside any try, so a control without
-                    // IVersionSelectionControl would throw here.
-                    if (((IVersionSelectionControl)page.Controls[0]).NewVersionAvailable(true))
+                    // is it. A control without IVersionSelectionControl gets no tab.
+                    try
                     {
-                        _tabs.TabPages.Add(page);
+                        IVersionSelectionControl versionSelectionControl = page.Controls[0] as IVersionSelectionControl;
+                        if (versionSelectionControl != null && versionSelectionControl.NewVersionAvailable(true))
+                        {
+                            _tabs.TabPages.Add(page);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.WriteLine("Failed to check version provider " + page.Text + ": " + e.Message);
                     }
                 }
             }
@@ -299,6 +305,8 @@ namespace PELTELOR.ElreVia.VersionCompatibilityManager
                     _tabs.TabPages.Add(page);
                 }
             }
+
+            _nIndexOfLibraryProvider = libraryPage != null ? _tabs.TabPages.IndexOf(libraryPage) : -1;
 
             if (_tabs.TabPages.Count > 0)
             {
