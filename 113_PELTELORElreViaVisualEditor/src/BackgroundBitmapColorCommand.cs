@@ -127,9 +127,9 @@ namespace PELTELOR.ElreVia.VisualEditor
                     backgroundSettings.BackgroundBitmapId = backgroundEditor.BackgroundBitmapId;
                     backgroundSettings.BackgroundColor = backgroundEditor.BackgroundColor;
                     // A named colour is only kept when the dialog chose one and the settings
-                    // support it; otherwise the plain colour set just above stands alone.
-                    if (backgroundEditor.BackgroundNamedColor != null &&
-                        backgroundSettings is IBackgroundSettings2)
+                    // support it; otherwise it is cleared and the plain colour set just above
+                    // stands alone.
+                    if (backgroundSettings is IBackgroundSettings2)
                     {
                         ((IBackgroundSettings2)backgroundSettings).NamedBackgroundColor =
                             backgroundEditor.BackgroundNamedColor;
