@@ -153,6 +153,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			// editor starts with the current id and takes over the text box's place.
 			IPropertyViewNodeDescription nodeDesc = new PropertyViewNodeDescription(bgSettings.BackgroundBitmapId,
 				textBoxBitmap.Font, textBoxBitmap.Bounds, textBoxBitmap.ForeColor, textBoxBitmap.BackColor, textBoxBitmap.TextAlign);
+			_nodeDesc = nodeDesc;
 			if (ComponentManager.Singleton.CreateInstance(InputAssistantImagePoolEditorFactory) is IPropertyViewEditorFactory editorFactory)
 			{
 				_editorBitmapId = editorFactory.CreatePropertyViewEditor(objectGuid);
