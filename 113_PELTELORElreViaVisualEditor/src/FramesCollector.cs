@@ -28,6 +28,7 @@ namespace PELTELOR.ElreVia.VisualEditor {
         bool _bLookInLibs = true;
 
         MosVisuDictionary _dict = new MosVisuDictionary();
+        List<string> _visuPath = new List<string>();
 
 
         /// <summary>
@@ -157,11 +158,12 @@ namespace PELTELOR.ElreVia.VisualEditor {
 
         /// <summary>
         /// Builds the tree below parent: frame nodes, under each the visualizations it can show,
-        /// and below those their own frames, recursively. This recursion has no guard against a
-        /// visualization that reaches itself through its frames.
+        /// and below those their own frames, recursively. A visualization already being expanded on
+        /// the current path is not expanded again below itself.
         /// </summary>
         private void AddCalledVisualizationItems(FrameInputAssistantItem parent, IMetaObjectStub mosVis) {            
             List< FrameInputAssistantItem > items = new List< FrameInputAssistantItem >();
+            _visuPath.Add(VisuKey(mosVis));
             foreach (IVisualElem frame in this.GetFramesFromVisualization(mosVis)) {
                 FrameInputAssistantItem fraItem = new FrameInputAssistantItem(frame.InstanceName, parent, true);
                 string[] visuNames = frame.FrameInformation.ContainedVisualizations;
@@ -190,7 +192,9 @@ namespace PELTELOR.ElreVia.VisualEditor {
                         }
                         FrameInputAssistantItem visuItem = new FrameInputAssistantItem(displayName, fraItem, false);
                         childList.Add(visuItem);
-                        AddCalledVisualizationItems(visuItem, mos);
+                        if (!_visuPath.Contains(VisuKey(mos))) {
+                            AddCalledVisualizationItems(visuItem, mos);
+                        }
                     }
                 }
                 fraItem.SetChildItems(childList);
@@ -206,6 +210,11 @@ namespace PELTELOR.ElreVia.VisualEditor {
             // This replaces the parent's children with the qualifying frames only, so a parent
             // with no qualifying frame ends up with a child count of zero.
             parent.SetChildItems(items);
+            _visuPath.Remove(VisuKey(mosVis));
+        }
+
+        private static string VisuKey(IMetaObjectStub mos) {
+            return mos.ProjectHandle.ToString() + ":" + mos.ObjectGuid.ToString();
         }
 
 
