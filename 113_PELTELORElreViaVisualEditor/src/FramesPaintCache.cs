@@ -28,7 +28,7 @@ namespace PELTELOR.ElreVia.VisualEditor
             private Dictionary<string, ObjectEntry> _dictPath2Object = new Dictionary<string, ObjectEntry>(StringComparer.OrdinalIgnoreCase);
             private Dictionary<ObjectEntry, Dictionary<string, object>> _dictObject2Paths = new Dictionary<ObjectEntry, Dictionary<string, object>>();
             private Dictionary<int, Dictionary<string, object>> _dictProjectHandles2Paths = new Dictionary<int, Dictionary<string, object>>();
-            public void Add(string stPath, ObjectEntry oe)
+            public void Add(string stPath, ObjectEntry oe, int nSearchingProjectHandle)
             {
                 if (stPath == null)
                 {
@@ -58,10 +58,11 @@ namespace PELTELOR.ElreVia.VisualEditor
                         pathsDict.Add(stPath, null);
                     }
                 }
-                if (!_dictProjectHandles2Paths.TryGetValue(oe.ProjectHandle, out pathsDict))
+                int nProjectHandle = oe.Invalid ? nSearchingProjectHandle : oe.ProjectHandle;
+                if (!_dictProjectHandles2Paths.TryGetValue(nProjectHandle, out pathsDict))
                 {
                     pathsDict = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-                    _dictProjectHandles2Paths.Add(oe.ProjectHandle, pathsDict);
+                    _dictProjectHandles2Paths.Add(nProjectHandle, pathsDict);
                 }
                 if (!pathsDict.ContainsKey(stPath))
                 {
@@ -166,7 +167,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                 if (!_cache.TryGetByPath(stSearchPath, out oe))
                 {
                     oe = FindEntryByPath(stPath, nSearchingProjectHandle, gdSearchingApp);
-                    _cache.Add(stSearchPath, oe);
+                    _cache.Add(stSearchPath, oe, nSearchingProjectHandle);
                 }
                 return oe;
             }
