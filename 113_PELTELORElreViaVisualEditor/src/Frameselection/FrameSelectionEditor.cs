@@ -132,7 +132,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 			// In a target-visu-light context, visualizations with IEC interface variables, target
 			// or temporary-target visualizations, and those bound to another application are
 			// hidden.
-			if (tvl != null && tvl.IsTargetVisuLight())
+			if (visuNode != null && tvl != null && tvl.IsTargetVisuLight())
 			{
 				IVisualInterfaceService visService = Common.CreateInstance<IVisualInterfaceService>(Guids.VisualInterfaceVariablesService);
 				IMetaObject metaObject = SystemInstances.ObjectMgr.GetObjectToRead(visuNode.ProjectHandle, visuNode.ObjectGuid);
@@ -261,6 +261,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 			Debug.Assert(node != null, "node != null");
 			try
 			{
+				_ttvSelection.BeginUpdate();
 				// Appends after the last row.
 				_selectionModel.InsertNode(node, _ttvSelection.Nodes.Count);
 				HighlightFirstSelectedVisu();
