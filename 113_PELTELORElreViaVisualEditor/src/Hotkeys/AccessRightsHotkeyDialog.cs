@@ -519,7 +519,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
                         // In hierarchy mode the "None" group stays operable only while the last
                         // group is. If it is operable and the last group is not, it is turned off
                         // here. When "None" is itself last, there is nothing to compare it with.
-                        if (iNoneIndex != iNodeCount - 1)
+                        if (iNoneIndex != -1 && iNoneIndex != iNodeCount - 1)
                             if (nodes[iNoneIndex].GetNodeAccessRight() != nodes[iNodeCount - 1].GetNodeAccessRight())
                                 if (nodes[iNoneIndex].GetNodeAccessRight() == true)
                                     nodes[iNoneIndex].SetNodeAccessRight(false);
@@ -555,7 +555,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
                         // Without the hierarchy, "None" stays operable only while every other
                         // group is operable. If any other group is not, "None" is turned off and
                         // the whole view is refreshed.
-                        if (bChangedValue == false)
+                        if (bChangedValue == false && iNoneIndex != -1)
                         {
                             nodes[iNoneIndex].SetNodeAccessRight(bChangedValue);
                             _model.RaiseColumnsChanged();
