@@ -48,10 +48,9 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
             input.Hotkey.ReactToKeyDown = _storedOldInput.Hotkey.ReactToKeyDown;
             input.InputAction = _storedOldInput.InputAction;
             input.ElementId = _storedOldInput.ElementId;
-            // A non-null AccessRights means the clone came from an IHotkeyInput2. The live input
-            // is then cast to the same interface. This relies on the live input still being that
-            // type.
-            if (_storedOldInput.AccessRights != null)
+            // Access rights are restored, even when they were null, whenever the live input
+            // supports IHotkeyInput2.
+            if (input is IHotkeyInput2)
             {
                 IHotkeyInput2 input2 = (IHotkeyInput2)input;
                 input2.AccessRights = _storedOldInput.AccessRights;
