@@ -71,6 +71,8 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+                DetachFromVisuManager();
             if (disposing && components != null)
             {
                 components.Dispose();
@@ -279,7 +281,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
                 return (int)(nPosition1 - nPosition2);
 
 
-            return node1.GetIndex(node2) - node2.GetIndex(node2);
+            return node1.GetIndex(node1) - node2.GetIndex(node2);
         }
 
         public void GetSelection(out long nPosition, out int nLength)
