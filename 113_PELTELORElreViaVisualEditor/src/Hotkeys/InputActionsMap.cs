@@ -120,7 +120,8 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
 				throw new ArgumentNullException("action");
 
 			InputActionEntry entry;
-			if(_dictActionType2Entry.TryGetValue(GetEffectiveActionType(action), out entry))
+			Type effectiveType = GetEffectiveActionType(action);
+			if(effectiveType != null && _dictActionType2Entry.TryGetValue(effectiveType, out entry))
 				return entry;
 			return null;
 		}
