@@ -59,16 +59,15 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
             IHotkeysConfiguration hotkeys = GetModifiableHotkeys();
             Debug.Assert(hotkeys != null);
 
-            // A move is done as remove, then insert of a newly created input. The removed input's
+            // A move is done as remove, then insert of the removed input. The removed input's
             // id is kept and reapplied below, so references by id survive the move.
             IHotkeyInput oldInput = hotkeys.RemoveHotkeyAt(iOldIndex);
             Debug.Assert(oldInput != null);
 
             HotkeyInputId = oldInput.Id;
 
-            // The reinserted input is built from the New* values of this action, not from the
-            // removed input's own data.
-            IHotkeyInput newInput = hotkeys.InsertHotkeyAt(iNewIndex, hotkeys.CreateHotkey(NewCanonicalKeyName, NewKewModifiers, NewReactToKeyDown, NewInputAction, NewVisualizationElementId));
+            // The removed input itself is reinserted, so all of its own data is kept.
+            IHotkeyInput newInput = hotkeys.InsertHotkeyAt(iNewIndex, oldInput);
 
             // Restore id
             hotkeys.SetHotkeyInputId(newInput, HotkeyInputId);
