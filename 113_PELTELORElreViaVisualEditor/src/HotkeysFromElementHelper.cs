@@ -185,7 +185,12 @@ namespace PELTELOR.ElreVia.VisualEditor
                 {                    
                     // The action is cloned so the two inputs never share one action instance.
                     IHotkeyAction action = ih.InputAction != null ? (IHotkeyAction)((ICloneable)ih.InputAction).Clone() : null;
-                    _config.AddHotkeyInput(_config.CreateHotkey(ih.Hotkey.CanonicalKeyName, ih.Hotkey.Modifiers, !ih.Hotkey.ReactToKeyDown, action, ih.ElementId));
+                    IHotkeyInput newInput = _config.CreateHotkey(ih.Hotkey.CanonicalKeyName, ih.Hotkey.Modifiers, !ih.Hotkey.ReactToKeyDown, action, ih.ElementId);
+                    IHotkeyInput2 ih2 = ih as IHotkeyInput2;
+                    IHotkeyInput2 newIh2 = newInput as IHotkeyInput2;
+                    if (ih2 != null && newIh2 != null)
+                        newIh2.AccessRights = ih2.AccessRights;
+                    _config.AddHotkeyInput(newInput);
                     bValueSet = true;
                 }
             }
