@@ -399,8 +399,6 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
         public long VisuFctConvertDateToHighRes(ISysTimeDate3 pDate)
         {
             DateTime dt = new DateTime(pDate.Get_wyear(), pDate.Get_wmonth(), pDate.Get_wday(), pDate.Get_whour(), pDate.Get_wminute(), pDate.Get_wsecond(), pDate.Get_wmilliseconds(), DateTimeKind.Local);
-            if (!System.TimeZoneInfo.Local.IsDaylightSavingTime(dt))
-                dt = new DateTime(pDate.Get_wyear(), pDate.Get_wmonth(), pDate.Get_wday(), 1 + pDate.Get_whour(), pDate.Get_wminute(), pDate.Get_wsecond(), pDate.Get_wmilliseconds(), DateTimeKind.Local);
             dt = TimeZoneInfo.ConvertTimeToUtc(dt);
 
             // This undoes VisuFctConvertHighResToDate: ticks minus the 1970 epoch, then divided by
@@ -423,6 +421,7 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
                 // whose ID parses as Int32 are kept, and they are kept in ascending order. Rows
                 // with text IDs are neither counted nor listed.
                 _idList = new List<int>();
+                _idListName = stTextlistName;
                 for (int i = 0; i < textListObject.Count; i++)
                 {
                     ITextListRow row = textListObject.GetTextListRowAt(i);
@@ -441,12 +440,13 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
 
         public int[] GetUsedTextids(string stTextlistName)
         {
-            // Once _idList exists, it is returned as it stands and stTextlistName is ignored. Only
-            // GetNumberOfEntriesOfTextlist rebuilds it, so calling that method first decides which
-            // list this one reports.
-            if (_idList == null)
+            // Once _idList exists for stTextlistName, it is returned as it stands. It is rebuilt
+            // when another list is requested, and GetNumberOfEntriesOfTextlist rebuilds it as
+            // well.
+            if (_idList == null || _idListName != stTextlistName)
             {
                 _idList = new List<int>();
+                _idListName = stTextlistName;
                 ITextListObject2 textListObject = GetTextlistObject(stTextlistName);
                 if (textListObject != null)
                 {
@@ -844,6 +844,7 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
         }
         
         List<int> _idList;
+        string _idListName;
 
         private void Dispose(bool bDisposing)
         {
