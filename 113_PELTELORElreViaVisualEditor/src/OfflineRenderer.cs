@@ -510,7 +510,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                             else
                                 hmiChildIsInCallTreeOfStartVisu = true;
 
-                            hmiChTgtDispSize = new VisualizationTargetsettings(hvo.HMIDeviceIdentification).TargetDisplaySize;
+                            hmiChTgtDispSize = hvo != null ? new VisualizationTargetsettings(hvo.HMIDeviceIdentification).TargetDisplaySize : Size.Empty;
                             // If the device gives no display size, the fixed default of 2000 by
                             // 2000 is used.
                             if (hmiChTgtDispSize == Size.Empty)
