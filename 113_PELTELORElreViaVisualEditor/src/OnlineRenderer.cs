@@ -188,6 +188,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			if (m_OpenInputControl != null)
 			{
 				TextBox inputControl = (TextBox)m_OpenInputControl;
+				m_OpenInputControl = null;
 				// The text is sent as a zero-terminated string in the default ANSI code page. For
 				// example, "12" becomes 0x31 0x32 0x00. The input control must be a TextBox, or
 				// the cast throws.
