@@ -46,14 +46,14 @@ namespace PELTELOR.ElreVia.VisualEditor
             }
             else
             {   //this is a repeated down message
-                // Measured from the previous key-down message, not the last accepted one, so
-                // steady repeats faster than 300 ms are all dropped.
+                // Measured from the last accepted key-down message.
                 if (Environment.TickCount - _TicksKeyDown > 300)
                     bValid = true;
             }
 
-            // Updated on every call, valid or not.
-            _TicksKeyDown = Environment.TickCount;
+            // Updated only when a key down is accepted.
+            if (bValid)
+                _TicksKeyDown = Environment.TickCount;
 
             return bValid;
         }
