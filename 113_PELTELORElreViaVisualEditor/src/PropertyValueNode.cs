@@ -164,8 +164,8 @@ namespace PELTELOR.ElreVia.VisualEditor
 
 		/// <summary>
 		/// Compares child lists pairwise and assumes the second list is at least as long as the
-		/// first. Only the first child that has children of its own is descended into, and the
-		/// result is returned from there.
+		/// first. Every child that has children of its own is descended into, and any mismatch
+		/// found there makes the lists unequal.
 		/// </summary>
 		private Boolean HasEqualsFlatChilds(IList<IDiffGenericNode> childNodes1, IList<IDiffGenericNode> childNodes2)
 		{
@@ -183,7 +183,10 @@ namespace PELTELOR.ElreVia.VisualEditor
 
 				if (childNodes1[i].ChildNodes.Count > 0)
 				{
-					return HasEqualsFlatChilds(childNodes1[i].ChildNodes, childNodes2[i].ChildNodes);
+					if (!HasEqualsFlatChilds(childNodes1[i].ChildNodes, childNodes2[i].ChildNodes))
+					{
+						return false;
+					}
 				}
 			}
 
