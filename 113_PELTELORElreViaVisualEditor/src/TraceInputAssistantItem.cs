@@ -110,8 +110,8 @@ namespace PELTELOR.ElreVia.VisualEditor
 		/// </summary>
 		public string Name
 		{
-			// The node shows the qualified name, so the empty-name constructor leaves it blank.
-			get {return this._stQualifiedName;}
+			// The node shows the item name given to the constructor.
+			get {return this._stName;}
 		}
 		/// <summary>
 		/// see <see cref="IInputAssistantItem.Type"/>
