@@ -265,10 +265,11 @@ namespace PELTELOR.ElreVia.VisualEditor
             System.Diagnostics.Debug.Assert(visToUpdate.ProjectHandle == SystemInstances.Engine.Projects.PrimaryProject.Handle);
 
             Core.Objects.IMetaObject mo = null;
+            bool bCommit = false;
             try
             {
                 // The object taken for modification is handed back through SetObject in the
-                // finally block, also after a failure part way through its frames.
+                // finally block; after a failure part way through its frames it is not committed.
                 mo = SystemInstances.ObjectMgr.GetObjectToModify(visToUpdate.ProjectHandle, visToUpdate.ObjectGuid);
                 IVisualObject vo = (IVisualObject)mo.Object;
 
@@ -276,15 +277,17 @@ namespace PELTELOR.ElreVia.VisualEditor
                 {
                     UpdateFrame(frameToChange, vo);
                 }
+                bCommit = true;
             }
-            catch
+            catch (Exception ex)
             {
+                SystemInstances.MessageService.Error(ex.Message, "VisualEditor_UpdateFrameParameters_Error");
             }
             finally
             {
                 if (mo != null)
                 {
-                    SystemInstances.ObjectMgr.SetObject(mo, true, null);
+                    SystemInstances.ObjectMgr.SetObject(mo, bCommit, null);
                 }
             }
         }
