@@ -162,10 +162,10 @@ namespace PELTELOR.ElreVia.VisualEditor
             foreach (UpdateFrameParametersVariableNode nOldNode in oldNodes)
             {
                 nodeWithSameName = FindAccordingNode(nOldNode, newNodes);
-                if (nodeWithSameName != null)
+                if (nodeWithSameName != null && nodeWithSameName.NodeEditable)
                 {
-                    // The setter throws on a new node that is not a basic type, so a match on a
-                    // structured node aborts the mapping.
+                    // The setter throws on a new node that is not a basic type, so only editable
+                    // leaves get values; structured nodes are skipped and their fields get them.
                     nodeWithSameName.VariableValue = nOldNode.VariableValue;
                     //Hinweis für Ausgabe in Gui setzen
                     nodeWithSameName.SetCopiedValueAssigned();
