@@ -1173,12 +1173,9 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         public void ExecuteBatch(string[] arguments)
         {
-            // Batch execution uses the front compound editor, while IsVisible and Enabled check
-            // the editor within the compound element list, so the two lookups can point to
-            // different editors.
-            VisualEditor ve = VisualCommandHelper.CurrentlyOpenCompoundVisualEditorInFront != null
-                ? VisualCommandHelper.CurrentlyOpenCompoundVisualEditorInFront.VisualEditor as VisualEditor
-                : null;
+            // Batch execution uses the editor within the compound element list, the same one
+            // that IsVisible and Enabled check.
+            VisualEditor ve = VisualCommandHelper.CurrentOpenVisualEditorWithinCompoundElementList;
             if (ve != null)
             {
                 // Passes false to ExecuteFrameSelection.
