@@ -461,9 +461,9 @@ namespace PELTELOR.ElreVia.VisualEditor
                     {
                         Rectangle rc = new Rectangle();
                         veCur.GetRect(ref rc, true, false);
-                        // The rectangle is read after OffsetSelectionInElementList has run, and
-                        // the action is built from it to that same rectangle plus the offset.
-                        moveAction = new MoveVisualElemAction(this, this.FindElementId(veCur), new Point(rc.X, rc.Y), new Point(rc.X + offX, rc.Y + offY));
+                        // The rectangle is read after OffsetSelectionInElementList has run, so
+                        // the action is built from that rectangle minus the offset to the rectangle.
+                        moveAction = new MoveVisualElemAction(this, this.FindElementId(veCur), new Point(rc.X - offX, rc.Y - offY), new Point(rc.X, rc.Y));
                         ar[n++] = moveAction;
                     }
 
