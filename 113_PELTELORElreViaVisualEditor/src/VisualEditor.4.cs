@@ -313,9 +313,9 @@ namespace PELTELOR.ElreVia.VisualEditor
 						int eventNr = pos2.ConfiguredInputEventNr;
 						int actionNr = pos2.ConfiguredInputActionNr;
 						IInputConfiguration inputConfig = elemToSelect.InputConfiguration; 
-						// Only the event index is range-checked. actionNr is used unchecked and
-						// can throw if it is out of range.
-						if (eventNr >= 0 && eventNr < inputConfig.InputEvents.Length)
+						// Both the event index and the action index are range-checked.
+						if (eventNr >= 0 && eventNr < inputConfig.InputEvents.Length &&
+							actionNr >= 0 && actionNr < inputConfig.InputEvents[eventNr].Actions.Length)
 						{
 							IInputEvent inputEvent = inputConfig.InputEvents[eventNr];
 							IInputAction inputEle = inputEvent.Actions[actionNr];
@@ -889,11 +889,12 @@ namespace PELTELOR.ElreVia.VisualEditor
 							for (int i = 0; i < members.Count; i++)
 							{
 								IVisualElemMember member = members[i];
-								// This loop removes members while indexing forward, so the member
-								// that follows a removed one is not checked.
+								// The index steps back after a removal, so the member that
+								// follows a removed one is still checked.
 								if (!mgr.IsSupportedElementMember(elem, member.Id, false))
 								{
 									members.Remove(member);
+									i--;
 								}
 							}
 						}
