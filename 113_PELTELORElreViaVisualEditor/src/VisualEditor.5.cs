@@ -1050,16 +1050,18 @@ namespace PELTELOR.ElreVia.VisualEditor
         internal bool AddVisualElement(IVisualElementCreator optCreator, IVisualElem visElem, bool bUpdate, string stInstanceName)
         {
             string stErrorTypeName = "<unknown>";
+            bool bOwnsAddFlag = false;
             try
             {
                 // A nested call made while an add is in progress (for example from element setup)
-                // is refused and returns false. The finally block clears the flag.
+                // is refused and returns false. The finally block clears the flag only in the call that set it.
                 if (_bInAddVisualElement)
                 {
                     return false; // already in an AddVisualElement -> prevent reentrancy
                 }
 
                 _bInAddVisualElement = true;
+                bOwnsAddFlag = true;
                 IMetaObject metaObject = GetObjectToModify();
                 if (metaObject == null)
                 {
@@ -1158,7 +1160,10 @@ namespace PELTELOR.ElreVia.VisualEditor
             }
             finally
             {
-                _bInAddVisualElement = false;
+                if (bOwnsAddFlag)
+                {
+                    _bInAddVisualElement = false;
+                }
             }
         }
 
