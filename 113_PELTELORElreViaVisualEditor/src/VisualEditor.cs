@@ -119,9 +119,9 @@ namespace PELTELOR.ElreVia.VisualEditor
                 if (ve is IVisualElem5)
                 {
                     IVisualElemMemberList memberList = ((IVisualElem5)ve).MemberList;
-                    // Removing while counting upward skips the member after each removed one, so
-                    // those members are not checked in this pass.
-                    for (int j = 0; j < memberList.Count; j++)
+                    // Members are checked from the end, so removing one does not skip the next
+                    // member in this pass.
+                    for (int j = memberList.Count - 1; j >= 0; j--)
                     {
                         IVisualElemMember member = memberList[j];
                         if (!visuLight.IsSupportedElementMember(ve, member.Id, false))

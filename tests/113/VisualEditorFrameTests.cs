@@ -265,7 +265,7 @@ namespace Tests.P113
             VisualEditorFrameTests.InEditor(_project, visu, editor => VisualEditorFrameTests.Run("visual showelementlist", "visual removenotsupportedtargetvisulightproperties"), false);
             int[] after = ReadVisu(visu).VisualElemList.Cast<IVisualElem5>().Select(e => e.MemberList.Count).ToArray();
             Assert.Equal(before[0], after[0]);
-            Assert.InRange(after[1], 1, before[1] - 1);
+            Assert.Equal(0, after[1]);
         }
 
         /// <summary>
