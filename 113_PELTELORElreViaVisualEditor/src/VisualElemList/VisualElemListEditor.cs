@@ -167,13 +167,14 @@ namespace PELTELOR.ElreVia.VisualEditor.VisualElemList
             if (VisualElemListOptionsHelper.ColumnWidths != null)
             {
                 _nColumnWidths = VisualElemListOptionsHelper.ColumnWidths;
+                int[] nSavedWidths = _nColumnWidths;
                 try
                 {
                     _treeTableView.BeginUpdate();
                     ListView.ColumnHeaderCollection colls = _treeTableView.Columns;
-                    for (int i = 0; i < Math.Min(colls.Count, _nColumnWidths.Length); i++)
+                    for (int i = 0; i < Math.Min(colls.Count, nSavedWidths.Length); i++)
                     {
-                        colls[i].Width = _nColumnWidths[i];
+                        colls[i].Width = nSavedWidths[i];
                     }
                 }
                 finally
@@ -241,7 +242,7 @@ namespace PELTELOR.ElreVia.VisualEditor.VisualElemList
             {
                 for (int nInd = 0; nInd < selNodes.Length; nInd++)
                 {
-                    if (!selNodes[nInd].Equals(selNodesPrev[nInd]))
+                    if (!object.Equals(selNodes[nInd], selNodesPrev[nInd]))
                     {
                         bAreSelNodesEqual = false;
                     }
