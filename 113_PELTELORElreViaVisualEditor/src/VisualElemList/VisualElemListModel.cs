@@ -89,7 +89,7 @@ namespace PELTELOR.ElreVia.VisualEditor.VisualElemList
 			int nIndex = -1;
 			if (node.Parent != null) nIndex = node.Parent.GetIndex(node);
 			else nIndex = base.UnderlyingModel.Sentinel.GetIndex(node);
-			TreeTableModelEventArgs e = new TreeTableModelEventArgs(node, nIndex, node);
+			TreeTableModelEventArgs e = new TreeTableModelEventArgs(node.Parent, nIndex, node);
 			base.RaiseChanged(e);
 		}
 
