@@ -242,9 +242,12 @@ namespace PELTELOR.ElreVia.VisualEditor
             // Check whether this is a target visualization.
             bool bTargetVisuLight = false;
             ITargetVisuLight iTargetVisuLight = Utilities.TargetVisuLight;
-            iTargetVisuLight.Initialize(metaObjVisu.ProjectHandle, metaObjVisu.ObjectGuid);
-            if (iTargetVisuLight != null && iTargetVisuLight.IsTargetVisuLight())
-                bTargetVisuLight = true;
+            if (iTargetVisuLight != null)
+            {
+                iTargetVisuLight.Initialize(metaObjVisu.ProjectHandle, metaObjVisu.ObjectGuid);
+                if (iTargetVisuLight.IsTargetVisuLight())
+                    bTargetVisuLight = true;
+            }
             
             ToolboxItems items = new ToolboxItems();
 
