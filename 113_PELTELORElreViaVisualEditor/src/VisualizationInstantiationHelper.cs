@@ -130,9 +130,13 @@ namespace PELTELOR.ElreVia.VisualEditor
                 visuMgr3.VisualizationInstantiationStorage);
 
             // Only the first client that requires a downloaded visualization is checked. Null is
-            // possible and only asserted.
+            // possible and counts as not instantiated.
             IMetaObjectStub mos = FindFirstTargetClient(gdVisuManager);
             System.Diagnostics.Debug.Assert(null != mos);
+            if (null == mos)
+            {
+                return false;
+            }
 
             ICollection<IVisualObjectId> coll = vcii.GetActiveVisualizationsForClient(mos.ProjectHandle, mos.ObjectGuid);
             foreach (IVisualObjectId voId in coll)
