@@ -84,6 +84,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Wizards.Common
                     ISequenceStatement seqStatement = (ISequenceStatement)this._varDeclaration;
                     Dictionary<string, object> alreadyDeclaredVariables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
                     bool bVar = false;
+                    bool bAppended = false;
                     foreach (IStatement statement in seqStatement.Statements)
                     {
                         if (statement is IVariableDeclarationListStatement)
@@ -133,10 +134,11 @@ namespace PELTELOR.ElreVia.VisualEditor.Wizards.Common
                             }
 
                             // With several local sections, the missing variables are appended to
-                            // each one.
-                            if (VarFlag.Local == varDecListStatement.Flags && this._bVariableToDeclareAlreadyDetermined)
+                            // the first one only.
+                            if (VarFlag.Local == varDecListStatement.Flags && this._bVariableToDeclareAlreadyDetermined && !bAppended)
                             {                                
                                 AppendVariablesToDeclare(sb);
+                                bAppended = true;
                             }
                             
                             sb.AppendLine("END_VAR");                                                
