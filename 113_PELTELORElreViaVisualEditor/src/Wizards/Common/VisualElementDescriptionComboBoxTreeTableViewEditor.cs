@@ -43,9 +43,8 @@ namespace PELTELOR.ElreVia.VisualEditor.Wizards.Common {
 						i++;
 					}
 				}
-				// When nothing matches, this returns the item count, which is one past the last
-				// valid index.
-				return i;
+				// When nothing matches, this returns -1, meaning no selection.
+				return bFound ? i : -1;
 			}
 			return base.GetIndexToSelect(value);
 		}
