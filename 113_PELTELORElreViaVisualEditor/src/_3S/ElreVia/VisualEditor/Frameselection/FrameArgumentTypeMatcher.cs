@@ -95,13 +95,11 @@ namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 			Debug.Assert (st != null, "st != null");
 
 			//Type may be an instancePath
-			IScanner scanner = SystemInstances.LanguageModelMgr.CreateScanner (st, false, false, false, false);
-			IToken token;
-			// When an instance path is allowed, the string is still tried as a type first, but
-			// only if its first token is BOOL.
-			if ( (!canBeInstancePath) || (scanner.GetNext (out token) == TokenType.BOOL)) {
+			// When an instance path is allowed, the string is still tried as a type first, unless
+			// it names a variable.
+			if ( (!canBeInstancePath) || (!NamesVariable (st))) {
 				//its a type declaration
-				scanner = SystemInstances.LanguageModelMgr.CreateScanner (st, false, false, false, false);
+				IScanner scanner = SystemInstances.LanguageModelMgr.CreateScanner (st, false, false, false, false);
 				IParser parser = SystemInstances.LanguageModelMgr.CreateParser (scanner);
 				IType t = parser.ParseTypeDeclaration ();
 				if (t != null) {
@@ -129,6 +127,18 @@ namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 			isVariable = false;
 			return null;
 
+		}
+
+		private bool NamesVariable (string st)
+		{
+			IIdentifierInfo[] info = _comcon.GetIdentifierInfo (Guid.Empty, st);
+			if (info != null) {
+				foreach (IIdentifierInfo i in info) {
+					if (i.Type != null)
+						return (i.Flags & IdentifierInfoFlags.Variable) == IdentifierInfoFlags.Variable;
+				}
+			}
+			return false;
 		}
 
 		#endregion
