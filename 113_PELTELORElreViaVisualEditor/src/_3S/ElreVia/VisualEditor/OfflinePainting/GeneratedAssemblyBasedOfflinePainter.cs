@@ -148,8 +148,7 @@ namespace PELTELOR.ElreVia.VisualEditor.OfflinePainting
         if (bForStaticElements)
         {
           // Static drawing keeps the drawing context and switches to single-byte strings; this
-          // setting persists for later calls until a normal draw resets state, except the
-          // wide-string flag, which nothing resets.
+          // setting persists for later calls until a normal draw resets state.
           _generatedAssemblyAccess.SetUseWString(false);
           _generatedAssemblyAccess.SetVisualizationOnline(false);
           _generatedAssemblyAccess.ResetCommandBuffer();
@@ -160,6 +159,8 @@ namespace PELTELOR.ElreVia.VisualEditor.OfflinePainting
           // Clears buffer, text properties and drawing context so one element's output does not
           // leak into the next.
           ResetGlobalState();
+          _generatedAssemblyAccess.SetUseWString(true);
+          _generatedAssemblyAccess.SetStaticElementDrawing(false);
         }
 
         //instantiate visu element
