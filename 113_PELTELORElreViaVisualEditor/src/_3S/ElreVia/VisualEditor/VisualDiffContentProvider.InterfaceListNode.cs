@@ -66,10 +66,10 @@ namespace PELTELOR.ElreVia.VisualEditor {
         if(insertions != null) {
           foreach(InterfaceValueNode insertion in insertions)
             if(index < insertion.VirtualIndex && insertion.VirtualIndex < member.VirtualIndex)
-              sb.Append(insertion.Value.ToString() + '\n');
+              sb.Append(Convert.ToString(insertion.Value) + '\n');
         }
         if(!deleted)
-          sb.Append(member.Value.ToString() + '\n');
+          sb.Append(Convert.ToString(member.Value) + '\n');
         index = member.VirtualIndex;
       }
       // Insertions past the last member are appended at the end. With no members, index stays -1,
@@ -77,7 +77,7 @@ namespace PELTELOR.ElreVia.VisualEditor {
       if(insertions != null) {
         foreach(InterfaceValueNode insertion in insertions)
           if(index < insertion.VirtualIndex)
-            sb.Append(insertion.Value.ToString() + '\n');
+            sb.Append(Convert.ToString(insertion.Value) + '\n');
       }
       string text = sb.ToString();
       // Each line is followed by '\n', so the trailing newline is trimmed; an empty list gives an
