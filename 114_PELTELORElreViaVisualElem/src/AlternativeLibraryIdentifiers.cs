@@ -206,7 +206,7 @@ namespace PELTELOR.ElreVia.VisualElem
             _stPrefix = stPrefix;
             // The namespace is the prefix without its final character: "VisuElems." gives
             // "VisuElems".
-            _stNamespace = stPrefix.Substring(0, stPrefix.Length - 1);
+            _stNamespace = stPrefix.Length == 0 ? string.Empty : stPrefix.Substring(0, stPrefix.Length - 1);
             // The sub-interfaces get the final prefix with its dot, so their names are qualified
             // the same way, e.g. "VisuElems.VISU_ITC_TAG_PRINTCOMMAND".
             _inputTagIdents = new InputTagIdentifiersImpl(stPrefix, _base.InputTagIdentifiers);
