@@ -39,8 +39,7 @@ namespace PELTELOR.ElreVia.VisualElem
             // parts. Example: attributes 1, 2 and 4 give only 1 and 2.
             while (true)
             {
-                // An exception does not advance i, so an attribute that always throws repeats the
-                // same index without end.
+                // An exception while reading an attribute also stops the collection.
                 try
                 {
                     string attrName = AttributeName + i.ToString();
@@ -56,7 +55,7 @@ namespace PELTELOR.ElreVia.VisualElem
                     _AnimationInitList.Add(new PathAndValue(path, initValue));
                     i++;
                 }
-                catch { }
+                catch { return; }
             }
         }
 
