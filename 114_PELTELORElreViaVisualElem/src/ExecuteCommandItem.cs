@@ -762,10 +762,11 @@ namespace PELTELOR.ElreVia.VisualElem
         public override void AfterDeserialize ()
         {
             // Items stored with the "ExecuteProgram" command get their program wrapped in single
-            // quotes as an ST string literal. An empty value becomes ''. The command itself is not
-            // renamed, and the quotes are added on every deserialization.
+            // quotes as an ST string literal. An empty value becomes ''. The command is renamed to
+            // "ExecuteClientProgram", so the quotes are added only once.
             if (this._stCommand == "ExecuteProgram") {
                 this._stParameter1 = string.Format ("'{0}'", this._stParameter1);
+                this._stCommand = "ExecuteClientProgram";
             }
         }
 
