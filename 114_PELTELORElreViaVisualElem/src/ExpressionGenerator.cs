@@ -110,11 +110,11 @@ namespace PELTELOR.ElreVia.VisualElem
 			}
 			set
 			{
-				// A null prefix is ignored. Any other prefix is made to end in exactly one
+				// A null prefix is ignored. Any other non-empty prefix is made to end in exactly one
 				// trailing dot, so "a" becomes "a.".
 				if (value != null)
 				{
-					if (!value.EndsWith("."))
+					if (value.Length > 0 && !value.EndsWith("."))
 						m_stPrefix = value + ".";
 					else
 						m_stPrefix = value;
