@@ -94,7 +94,8 @@ namespace PELTELOR.ElreVia.VisualElem
                 // Text
                 Rectangle rectangle = nodeDescription.Bounds;
                 // A value with no string form draws as empty text.
-                g.DrawString(str ?? string.Empty, nodeDescription.Font, new SolidBrush(nodeDescription.ForeColor), rectangle);
+                using (SolidBrush brush = new SolidBrush(nodeDescription.ForeColor))
+                    g.DrawString(str ?? string.Empty, nodeDescription.Font, brush, rectangle);
 			}
 		}
 
