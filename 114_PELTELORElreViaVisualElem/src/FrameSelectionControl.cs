@@ -24,7 +24,7 @@ namespace PELTELOR.ElreVia.VisualElem
 		public FrameSelectionControl()
 		{
 			InitializeComponent();
-			_pnConfiguration.Controls.Add(_globalSelection);
+			UpdateShownControl();
 		}
 
         public void InitializeIntellisense(int nProjectHandle, Guid gdOwningObj)
