@@ -118,12 +118,14 @@ namespace PELTELOR.ElreVia.VisualElem
 				Icon smallIcon =  GenericInputActionTreeTableViewEditor.GetActionSmallIcon(data.InputAction);
 				if (smallIcon != null) 
 				{
-					Image image = smallIcon.ToBitmap();
-					if (image != null)
+					using (Image image = smallIcon.ToBitmap())
 					{
-						// Centers the icon vertically. For example, a 20 pixel row with a 16 pixel
-						// icon gives a top offset of 2.
-						g.DrawImageUnscaled(image, rcCellBounds.Left + 2, rcCellBounds.Top + (rcCellBounds.Height - SystemInformation.SmallIconSize.Height)/2, SystemInformation.SmallIconSize.Width, SystemInformation.SmallIconSize.Height);
+						if (image != null)
+						{
+							// Centers the icon vertically. For example, a 20 pixel row with a 16 pixel
+							// icon gives a top offset of 2.
+							g.DrawImageUnscaled(image, rcCellBounds.Left + 2, rcCellBounds.Top + (rcCellBounds.Height - SystemInformation.SmallIconSize.Height)/2, SystemInformation.SmallIconSize.Width, SystemInformation.SmallIconSize.Height);
+						}
 					}
 				}
 
