@@ -500,16 +500,16 @@ namespace PELTELOR.ElreVia.VisualElem
               linFromTopLeftIVEM.Value = false;
 
             // The rectangle form needs a positive width and height. A negative width is flipped
-            // and X is moved by that amount. Example: X=100, width=-30 gives X=130, width=30.
+            // and X is moved by that amount. Example: X=100, width=-30 gives X=70, width=30.
             if (tsiWidth.AsInt < 0)
             {
               iWidth.Value = -tsiWidth.AsInt;
-              iX.Value = tsiX.AsInt - tsiWidth.AsInt;
+              iX.Value = tsiX.AsInt + tsiWidth.AsInt;
             }
             if (tsiHeight.AsInt < 0)
             {
               iHeight.Value = -tsiHeight.AsInt;
-              iY.Value = tsiY.AsInt - tsiHeight.AsInt;
+              iY.Value = tsiY.AsInt + tsiHeight.AsInt;
             }
 
             // Only after the position has been normalised is the element switched back to a
