@@ -92,8 +92,8 @@ namespace PELTELOR.ElreVia.VisualElem
                 }
 
                 // On a TargetVisu Light target, index 1 of VisuFbElemSimple is shifted to the next
-                // sub-element type. The (int) cast assumes that currentValue is not a string here.
-                if (isTargetVisuLite && idenValue.TypeName == "VisuFbElemSimple" && (int)currentValue == 1)//Movable
+                // sub-element type; a string value, mapped by its name above, is not shifted.
+                if (isTargetVisuLite && idenValue.TypeName == "VisuFbElemSimple" && !(currentValue is string) && (int)currentValue == 1)//Movable
                     iCurrentStaticTypeIndex++;
 
                 // The null check comes only after idenValue has already been dereferenced above,
@@ -663,7 +663,7 @@ namespace PELTELOR.ElreVia.VisualElem
             {
                 string strValue = "ANISOTROPIC";
                 // (bool) assumes that the stored value is a boolean; any other type throws.
-                if (vemIsotropicType != null && (bool)vemIsotropicType.Value )
+                if (vemIsotropicType == null || (bool)vemIsotropicType.Value )
                 {
                     strValue = "ISOTROPIC";
                 }
