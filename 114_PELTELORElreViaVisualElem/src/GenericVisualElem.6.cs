@@ -257,7 +257,7 @@ namespace PELTELOR.ElreVia.VisualElem
 				yOff = rNew.Y - rOld.Y;
 				// The stretch is recomputed from the rounded size so the element is scaled to
 				// exactly the rectangle that was stored.
-				yStretch = (Double) rNew.Height / (Double) rOld.Height;
+				yStretch = 0 == rOld.Height ? 1 : (Double) rNew.Height / (Double) rOld.Height;
 
 				Double dNewWidth = rOld.Width * (xStretch * 2 - 1);
 				double dXOffset = dNewWidth - rOld.Width;
@@ -268,7 +268,7 @@ namespace PELTELOR.ElreVia.VisualElem
 				rNew.Width = (Int32)Math.Round(rOld.Width + dXOffset);
 				rNew.X = rOld.X - (Int32) Math.Round((rNew.Width - rOld.Width) / 2.0);
 				xOff = rNew.X - rOld.X;
-				xStretch = (Double)rNew.Width / (Double) rOld.Width;
+				xStretch = 0 == rOld.Width ? 1 : (Double)rNew.Width / (Double) rOld.Width;
 			}
 		}
 
@@ -390,6 +390,7 @@ namespace PELTELOR.ElreVia.VisualElem
 			if (stPrefix == null)
 				throw new ArgumentNullException("stPrefix");
 
+			InvalidateDescriptionTree();
 			ITypeNodeTree result = GetDescriptionTreeWithPrefixHelp(targetType, stPrefix);
 			InvalidateDescriptionTree();
 
