@@ -315,10 +315,20 @@ namespace PELTELOR.ElreVia.VisualElem
 			
 			#region brightness color
 			// NamedStyleColor or Color
-			if (gradientView.Color_Brightness.Color != null)
+			if (gradientView.Color_Brightness.Color != null && gradientView.Color_Brightness.NamedColor == null)
 			{
 				int uColor = Utilities.GetColorOrNamedColor(gradientView.Color_Brightness).ToArgb();			
 				alValue.Add((uint)uColor);
+			}
+			else if (gradientView.Color_Brightness.NamedColor != null)
+			{
+				object[] namedColor = gradientView.Color_Brightness.NamedColor;
+				object objColor= new NamedStyleColor(NamedColorHelper.GetColor(namedColor), NamedColorHelper.GetCanonicalName(namedColor));
+				alValue.Add(objColor);
+			}
+			else
+			{
+				alValue.Add(null);
 			}
 			#endregion brightness color
 	 
