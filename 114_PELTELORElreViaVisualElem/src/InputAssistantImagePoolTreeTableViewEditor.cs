@@ -571,9 +571,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
                 // restrict intellisense width to view port width
                 Control vp = APEnvironment.Engine.Frame.ActiveView.Control;
-                Point p2 = vp.PointToScreen(new Point(0, 0));
-                // The width is the smaller of nMaxWidth and the active view's left screen edge.
-                int nWidth = Math.Min(p2.X, nMaxWidth);
+                // The width is the smaller of nMaxWidth and the active view's width.
+                int nWidth = Math.Min(vp.Width, nMaxWidth);
 
                 _intellisense.Show(p1, nWidth);
                 _intellisense.Done +=new IntelliSenseEventHandler(OnIntelliSenseDone);
