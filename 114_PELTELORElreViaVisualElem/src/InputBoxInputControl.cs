@@ -1226,9 +1226,8 @@ namespace PELTELOR.ElreVia.VisualElem
             }
             else
             {
-                // This branch dereferences _iecTextConversion. It is only reached after
-                // InitializeIntellisense has created that editor, because _bShowConversionControl
-                // is true and the editor was built in the same step.
+                // This branch can run before InitializeIntellisense has created
+                // _iecTextConversion, so that editor is only touched once it exists.
                 _panelConversion.Show();
 
                 bool enable = true;
@@ -1255,7 +1254,8 @@ namespace PELTELOR.ElreVia.VisualElem
                     _lbConversion.Enabled = false;
                     _tbConversion.Enabled = false;
                     _btConversion.Enabled = false;
-                    _iecTextConversion.Control.Visible = false;
+                    if (_iecTextConversion != null)
+                        _iecTextConversion.Control.Visible = false;
                     _tbConversion.Hide();
                 }
                 else
@@ -1263,7 +1263,8 @@ namespace PELTELOR.ElreVia.VisualElem
                     _lbConversion.Enabled = true;
                     _tbConversion.Enabled = true;
                     _btConversion.Enabled = true;
-                    _iecTextConversion.Control.Visible = true;
+                    if (_iecTextConversion != null)
+                        _iecTextConversion.Control.Visible = true;
                     _tbConversion.Show();
                 }
 
