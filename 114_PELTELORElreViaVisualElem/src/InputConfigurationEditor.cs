@@ -555,6 +555,7 @@ namespace PELTELOR.ElreVia.VisualElem
 						}
 						// The failing action is loaded back into its control so the user can
 						// correct it.
+						_pnConfiguration.Controls.Clear();
 						ShowControlByAction(iAction);
 						if (controlWithInvalidInput != null) controlWithInvalidInput.Focus();
 						// Setting None cancels the close that the OK button's DialogResult would
@@ -571,6 +572,7 @@ namespace PELTELOR.ElreVia.VisualElem
 			catch(Exception ex)
 			{
 				APEnvironment.MessageService.Error(ex.Message, "VisualElem_InputConfigOk_Error");
+				DialogResult = DialogResult.None;
 			}
 			finally
 			{
