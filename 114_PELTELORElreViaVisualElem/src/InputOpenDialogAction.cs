@@ -212,9 +212,11 @@ namespace PELTELOR.ElreVia.VisualElem {
                 ILibraryIdentifiers idents = LibraryIdentifiersFactory.CreateLibraryIdentifiers();
                 System.Diagnostics.Debug.Assert(idents != null);
 
-                // _declaredVariables is created only by GetVariablesToDeclareRecent with
-                // bFbVariables false. That call must therefore happen before this one, or this
-                // line fails.
+                // _declaredVariables is normally created by GetVariablesToDeclareRecent with
+                // bFbVariables false. The older declaration path does not create it, so a fresh
+                // instance is used in that case.
+                if(_declaredVariables == null)
+                    _declaredVariables = new DeclaredVariables();
                 _declaredVariables.InputCodeGenerationData = data;
 
                 // Die generierten Variablen
