@@ -127,11 +127,11 @@ namespace PELTELOR.ElreVia.VisualElem
 			else if (((IExprement)callExpression.Callee).ToString().Equals("VisuDlg_ProcessBack") ||
 				((IExprement)callExpression.Callee).ToString().Equals("VisuDlg_ProcessBackW"))
 			{
-				if (CheckParameters(variables, 5, ref iPos))
+				if (CheckParameters(variables, 6, ref iPos))
 				{
 					bRet = true;
 				}
-				iPos = iPos + 5;
+				iPos = iPos + 6;
 			}
 			else if (((IExprement)callExpression.Callee).ToString().Equals("VisuDlg_ProcessChangeSign"))
 			{
@@ -430,32 +430,32 @@ namespace PELTELOR.ElreVia.VisualElem
 						if (stFunctionCall.Equals("VisuDlg_CheckedChangeNumberFormat"))
 						{
 							// CheckedChangeNumberFormat and CloseNumpadExtended take min, max and
-							// mode from fixed slots 2 to 6, not relative to iPos.
-							o_o_MinVar = variables[2].OnlineVarRef;
+							// mode from slots 2 to 6 counted from iPos.
+							o_o_MinVar = variables[iPos + 2].OnlineVarRef;
 							stMin = (string)o_o_MinVar.Value;
-							o_o_MaxVar = variables[3].OnlineVarRef;
+							o_o_MaxVar = variables[iPos + 3].OnlineVarRef;
 							stMax = (string)o_o_MaxVar.Value;
-							o_o_Mode = variables[4].OnlineVarRef;
+							o_o_Mode = variables[iPos + 4].OnlineVarRef;
 							iIFormatValue = Convert.ToInt32(o_o_Mode.Value);    // NUMFORMAT_DEZ/NUMFORMAT_HEX
 																				// check if 'password'
-							short iModeVal = Convert.ToInt16(variables[5].OnlineVarRef.Value);
+							short iModeVal = Convert.ToInt16(variables[iPos + 5].OnlineVarRef.Value);
 							if ((iModeVal & 1) == 1)
 								bFormatValue = true;       // is the password, must be transfered in stOutputValue, display
 														   // sets bInitFormatValue to true / 1
-							bHexClicked = variables[6].OnlineVarRef.Value.ToString().Equals("1"); //NUMFORMAT_HEX
+							bHexClicked = variables[iPos + 6].OnlineVarRef.Value.ToString().Equals("1"); //NUMFORMAT_HEX
 						}
 						else if (stFunctionCall.Equals("VisuDlgUtil_CloseNumpadExtended"))
 						{
-							o_o_MinVar = variables[2].OnlineVarRef;
+							o_o_MinVar = variables[iPos + 2].OnlineVarRef;
 							stMin = (string)o_o_MinVar.Value;
-							o_o_MaxVar = variables[3].OnlineVarRef;
+							o_o_MaxVar = variables[iPos + 3].OnlineVarRef;
 							stMax = (string)o_o_MaxVar.Value;
-							o_o_Mode = variables[4].OnlineVarRef;
+							o_o_Mode = variables[iPos + 4].OnlineVarRef;
 							iIFormatValue = Convert.ToInt32(o_o_Mode.Value);    // NUMFORMAT_DEZ/NUMFORMAT_HEX
-							o_o_bInitFormatValue = variables[5].OnlineVarRef;
-							bInitFormatValue = variables[5].OnlineVarRef.Value.ToString().Equals("true");
+							o_o_bInitFormatValue = variables[iPos + 5].OnlineVarRef;
+							bInitFormatValue = variables[iPos + 5].OnlineVarRef.Value.ToString().Equals("true");
 							// check if 'password'
-							short iModeVal = Convert.ToInt16(variables[6].OnlineVarRef.Value);
+							short iModeVal = Convert.ToInt16(variables[iPos + 6].OnlineVarRef.Value);
 							if ((iModeVal & 1) == 1)
 								bFormatValue = true;       // is the password, must be transfered in stOutputValue, display
 						}
@@ -598,11 +598,11 @@ namespace PELTELOR.ElreVia.VisualElem
 			else if (stCallee.Equals("VisuDlg_ProcessBack") ||
 					 stCallee.Equals("VisuDlg_ProcessBackW"))
 			{
-				if (CheckParameters(variables, 5, ref iPos))
+				if (CheckParameters(variables, 6, ref iPos))
 				{
-					DoFunctionCall(arguments, ((IExprement)callExpression.Callee).ToString(), variables, iPos, 5);
+					DoFunctionCall(arguments, ((IExprement)callExpression.Callee).ToString(), variables, iPos, 6);
 				}
-				iPos = iPos + 5;
+				iPos = iPos + 6;
 			}
 			else if (((IExprement)callExpression.Callee).ToString().Equals("VisuDlg_ProcessCharWithInit") ||
 					 ((IExprement)callExpression.Callee).ToString().Equals("VisuDlg_ProcessCharW_WithInit") ||
@@ -653,7 +653,6 @@ namespace PELTELOR.ElreVia.VisualElem
 			}
 			else if (stCallee.Equals("VisuDlg_CheckedAppend") ||
 				stCallee.Equals("VisuDlg_CheckedAppendW") ||
-				stCallee.Equals("VisuDlg_CheckedChangeNumberFormat") ||
 				stCallee.Equals("VisuDlg_CheckedChangeSignExtended"))
 			{
 				if (CheckParameters(variables, 5, ref iPos))
@@ -881,13 +880,13 @@ namespace PELTELOR.ElreVia.VisualElem
 			// A separator at index 0 is not swapped, since only positions above zero are handled.
 			if (iComma > 0)
 			{
-				// German separator must be used for the "float.Parse()" procedure
+				// The culture separator must be used for the "float.Parse()" procedure
 				stVariableValue = stVariableValue.Remove(iComma, 1);
-				stVariableValue = stVariableValue.Insert(iComma, ",");
+				stVariableValue = stVariableValue.Insert(iComma, CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
 			}
 			// to allow float and exponential format (real) is a float used
 			// see also Task Extended Information
-			fTemp = float.Parse(stVariableValue);
+			fTemp = (stVariableValue == string.Empty) ? 0 : float.Parse(stVariableValue);
 			if (!_XExp)
 			{
 				_XExp = true;
@@ -1261,8 +1260,8 @@ namespace PELTELOR.ElreVia.VisualElem
 				else
 				{
 					// exponential mode
-					int iExpIndex = stVariableValue.IndexOf('e');
-					if (iExpIndex > 0)
+					int iExpIndex = stVariableValue.IndexOfAny(new char[] { 'e', 'E' });
+					if (iExpIndex > 0 && iExpIndex + 1 < stVariableValue.Length)
 					{
 						// The exponent sign is flipped, not the mantissa: "1.5e+0" becomes
 						// "1.5e-0"; a character must follow the 'e'.
