@@ -136,9 +136,10 @@ namespace PELTELOR.ElreVia.VisualElem.Meter
 
             if (SCALE_PATHS.ContainsKey(completePath))
             {
-                // This runs after the label size pass, so the labels are measured with the scale
-                // end from before any rounding done here.
+                // This runs after the label size pass, so the labels are measured again with the
+                // scale end after any rounding done here.
                 this.AdjustMainScale(visualElemMemberProvider, typeNode, ref currentValue);
+                this.GetLongestStringSize(visualElemMemberProvider, typeNode, currentValue);
                 retVal = true;
             }
 
@@ -165,8 +166,8 @@ namespace PELTELOR.ElreVia.VisualElem.Meter
 
             if (visualElemMember != null)
             {
-                // Assigning is optional because the font is only read; every other getter also
-                // writes the pending value into the member it reads.
+                // Assigning is optional; the getters write the pending value into the member
+                // they read.
                 if (bAssignToMember && currentValue != null && stPath == typeNode.CompletePath)
                     visualElemMember.Value = currentValue;
 
@@ -239,7 +240,7 @@ namespace PELTELOR.ElreVia.VisualElem.Meter
             float fontHeight = 11;
             System.Drawing.FontStyle fontStyle = System.Drawing.FontStyle.Regular;
 
-            object objFont = this.GetVisualElemMemberValue(visualElemMemberProvider, PATH_FONT, typeNode, currentValue, false);
+            object objFont = this.GetVisualElemMemberValue(visualElemMemberProvider, PATH_FONT, typeNode, currentValue, true);
 
             // The font may come either as a three-element name/height/flags list or as a single
             // IFontDescription. Anything else falls back to 11 pixel Arial.
