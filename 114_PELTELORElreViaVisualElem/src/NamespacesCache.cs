@@ -67,6 +67,7 @@ namespace PELTELOR.ElreVia.VisualElem
             // Done with downside, now we recurse through all references
             foreach (ILibManNode libManNode in libs)
             {
+                if (libManNode.RecursionNode != null) { continue; } // Cyclic reference
                 AddLibrariesRecursive(lmo, libManNode.ChildNodes, result);
             }
 		}
