@@ -192,7 +192,7 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			List<INamedFontDescription> resultFonts = new List<INamedFontDescription>();
 			// Only a constraint whose Tag is IVisualTargetFonts filters; otherwise cFonts is null
-			// and ContainsTargetFont asserts.
+			// and the constraint is ignored.
 			IVisualTargetFonts cFonts = (optFontConstraint != null) ? (optFontConstraint.Tag as IVisualTargetFonts) : null;
 			
 			foreach (IVisualizationStyleEntry styleFontEntry in fonts)
@@ -202,7 +202,7 @@ namespace PELTELOR.ElreVia.VisualElem
 				if (styleFontEntry.HasAttribute("hide"))
 					continue;
 				IVisualizationStyleFont styleFontData = (IVisualizationStyleFont) styleFontEntry.Value;
-				if (optFontConstraint == null || ContainsTargetFont(cFonts, styleFontData))
+				if (cFonts == null || ContainsTargetFont(cFonts, styleFontData))
 					resultFonts.Add(new NamedStyleFont(styleFontEntry));
 			}
 			// An empty list becomes null, so that callers treat it as "no style fonts" and fall
