@@ -420,8 +420,7 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Application
 		
 		public string ConvertToString(Control control)
 		{
-		          // Reached via the control's Tag, so this expects the button, whose Tag is the
-		          // panel, not the panel itself.
+		          // Accepts the panel itself or the button, whose Tag is the panel.
 		          ISingleLineIECTextEditor editor = GetEditor(control);
 		          if (editor == null)
 		          {
@@ -458,11 +457,11 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Application
 		        // last change 13.05.2005 <br/>
 		        // </remarks>
 		ISingleLineIECTextEditor _editor = null;
-		   // Returns null when the control has no panel Tag or the panel has no children.
+		   // Returns null when the control is neither a panel nor has a panel Tag, or the panel has no children.
 		   Panel panel = null;
 		   if (control != null)
 		   {
-		      panel = control.Tag as Panel;
+		      panel = (control as Panel) ?? (control.Tag as Panel);
 		   }
 		   if (panel != null && panel.Controls.Count > 0)
 		   {
