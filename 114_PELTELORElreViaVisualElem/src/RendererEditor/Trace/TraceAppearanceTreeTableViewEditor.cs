@@ -34,6 +34,7 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Trace
 					using (AppearanceSettingsDialog dlg = new AppearanceSettingsDialog(elementPacketBundle.Packet, null, _nProjectHandle, _gdObject, ETraceMgrPacketConsumer.VisualizationManager))
 					{
 						dlg.ShowDialogAndStorePosition(null);
+						dialogResult = dlg.DialogResult;
 						packet = dlg.ModifiedPacket;
 					}
 				}
