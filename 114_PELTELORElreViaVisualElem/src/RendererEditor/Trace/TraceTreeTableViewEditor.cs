@@ -84,9 +84,9 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Trace
             {
                 nHandle = APEnvironment.Engine.Projects.PrimaryProject.Handle;
                 IMetaObject mo = APEnvironment.ObjectMgr.GetObjectToRead(nHandle, _gdObject);
-                // data is dereferenced here before the null check further down, so a node value
-                // that is not an ElementPacketBundle fails at this point.
-                IMetaObjectStub mos = APEnvironment.ApplicationConfigurationEvaluator.GetDataContainingApplication(mo, data.Element);
+                // data is null here when the node value is not an ElementPacketBundle, and then no
+                // application is looked up.
+                IMetaObjectStub mos = (data != null) ? APEnvironment.ApplicationConfigurationEvaluator.GetDataContainingApplication(mo, data.Element) : null;
                 if (mos != null)
                 {
                     gdApplicationObject = mos.ObjectGuid;
