@@ -181,7 +181,7 @@ namespace PELTELOR.ElreVia.VisualElem.Table
 				sVariable=sVariable.Substring(0,iSeperatorPos);
 				IType visuParamType = DetermineVisuParameter(sVariable, context);
 				
-				IPreCompileContext preCompileContext = APEnvironment.LanguageModelMgr.GetPrecompileContext(Guid.Empty);
+				IPreCompileContext preCompileContext = APEnvironment.LanguageModelMgr.GetPrecompileContext(context.ApplicationGuid);
 				ISignature[] functionBlockSignatures = null;
 				if (visuParamType != null)
 				{
