@@ -99,7 +99,7 @@ namespace PELTELOR.ElreVia.VisualElem.Table.Obsolete
 
 		/// <summary>
 		/// Each operand is evaluated by a fresh evaluator with the same context and owner; a unary
-		/// operator takes 0 as second operand, so unary minus gives 0 - x.
+		/// operator takes 0 as first operand, so unary minus gives 0 - x.
 		/// </summary>
 		public void visit(IOperatorExpression op)
 		{
@@ -109,6 +109,11 @@ namespace PELTELOR.ElreVia.VisualElem.Table.Obsolete
 			int iSecondOperand = 0;
 			if(ops.Length > 1)
 				iSecondOperand = constEx.GetValue(ops[1], _guidLanguageModelContext, _stOwner);
+			else
+			{
+				iSecondOperand = iFirstOperand;
+				iFirstOperand = 0;
+			}
 
 			switch(op.Code) 
 			{
@@ -400,6 +405,7 @@ namespace PELTELOR.ElreVia.VisualElem.Table.Obsolete
 		internal int GetValue(IExpression expr, Guid guidLanguageModelContext, string stOwner)
 		{
 			_bFound = false;
+			_ownerSignature = null;
 			_guidLanguageModelContext = guidLanguageModelContext;
 			_stOwner = stOwner;
 
