@@ -83,7 +83,7 @@ namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
             }
             else if (tableDataProvider.ContainsKey(type))
             {
-                provider = tableDataProvider[type] as ITableDataProvider;
+                provider = Activator.CreateInstance(tableDataProvider[type].GetType()) as ITableDataProvider;
             }
             else
             {
@@ -102,8 +102,8 @@ namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
                 provider = Activator.CreateInstance(innerClassType) as ITableDataProvider;
                 tableDataProvider.Add(type, provider);
             }
-            // The cached provider is shared by every request for the same resolved type, so this
-            // reconfigures that one instance and changes what earlier callers holding it see.
+            // Each request gets its own provider instance of the cached provider class, so this
+            // configures only the instance returned to this caller.
             if (provider != null)
             {
                 provider.SetType(type);
