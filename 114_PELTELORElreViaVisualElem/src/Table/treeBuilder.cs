@@ -134,6 +134,10 @@ namespace PELTELOR.ElreVia.VisualElem.Table
 			DataVariableInformation dataVariableInformation = new DataVariableInformation(tableModel);
 			dataVariableInformation.DataArrayType = DataVariableEvaluator.Instance.GetVariableDeclarationInfo(newVariable, context);
 			IVisualElemMember member = visualElemMemberProvider.GetVisualElemMember(DataArrayComplexPropertyChangeListener.ARRAY_TYPE_MEMBER, true, dataVariableInformation);
+			if (member != null)
+			{
+				member.Value = dataVariableInformation;
+			}
 		}
 		//-------------------------------------------------------------------------------------------------------------------------
 		/// <summary>
