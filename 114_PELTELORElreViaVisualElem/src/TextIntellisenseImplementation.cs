@@ -45,12 +45,14 @@ namespace PELTELOR.ElreVia.VisualElem {
         private void UpdateTextDatabase(bool bRegisterFileSystemWatcher) {
             m_bInUpdate = true;
             if (bRegisterFileSystemWatcher) {
-                s_fsw = new FileSystemWatcher(
-                                System.IO.Path.GetDirectoryName(s_stStandardTextFile), 
-                                System.IO.Path.GetFileName(s_stStandardTextFile));
-                s_fsw.NotifyFilter = System.IO.NotifyFilters.LastWrite;
-                s_fsw.Changed += new FileSystemEventHandler(_fsw_Changed);
-                s_fsw.EnableRaisingEvents = true;
+                try {
+                    s_fsw = new FileSystemWatcher(
+                                    System.IO.Path.GetDirectoryName(s_stStandardTextFile), 
+                                    System.IO.Path.GetFileName(s_stStandardTextFile));
+                    s_fsw.NotifyFilter = System.IO.NotifyFilters.LastWrite;
+                    s_fsw.Changed += new FileSystemEventHandler(_fsw_Changed);
+                    s_fsw.EnableRaisingEvents = true;
+                } catch (Exception) { }
             }
             // A fresh table replaces the old one, so stale entries vanish; if the file cannot be
             // read the table simply stays empty.
@@ -338,10 +340,9 @@ namespace PELTELOR.ElreVia.VisualElem {
 
                 // make sure our intellisense window doesn't become too wide
                  Control control = ((IEngine)APEnvironment.Engine).Frame.ActiveView.Control;
-                Point topLeftInScrArea = control.PointToScreen(new Point(0, 0));
-                // The list width is capped by the screen X of the active view's left edge and by
-                // nMaxWidth, e.g. a view at X=600 with max 800 gives 600.
-                int nWidth = Math.Min(topLeftInScrArea.X, nMaxWidth);
+                // The list width is capped by the width of the active view and by
+                // nMaxWidth, e.g. a view 600 wide with max 800 gives 600.
+                int nWidth = Math.Min(control.Width, nMaxWidth);
             
                 _intellisense.Show(pt, nWidth);
                 _intellisense.Done += new IntelliSenseEventHandler(OnIntelliSenseDone);
