@@ -290,15 +290,22 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Appearance
             {
                 // Labels are recorded as they stand on opening, so SaveChanges can find the
                 // variables bound to an axis that was renamed later. An empty label is used as a
-                // key too, so two unlabelled axes would make Add throw on the duplicate key.
-                _htPreviousAxisLabels = new Dictionary<string, IAxisSettings>();
+                // key too; a repeated label keeps the last axis that carries it.
+                bool bRecordLabels = null == _htPreviousAxisLabels;
+                if (bRecordLabels)
+                {
+                    _htPreviousAxisLabels = new Dictionary<string, IAxisSettings>();
+                }
                 int i = 0;
                 IAxisSettings[] settingsAdditionalYaxes = diagramSettings4.AdditionalYAxes;
                 foreach (IAxisSettings axisSettings in settingsAdditionalYaxes)
                 {
                     AddAdditionalYAxis(axisSettings, false);
                     string stDescription = GetAdditionalYAxisDescrption(i);
-                    _htPreviousAxisLabels.Add(stDescription, axisSettings); 
+                    if (bRecordLabels)
+                    {
+                        _htPreviousAxisLabels[stDescription] = axisSettings;
+                    }
                     ++i;
                     ShowYAxisDescription(i);
                 }
@@ -418,9 +425,15 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Appearance
             {
                 appearanceSettingsSavedForUser = AppearanceSettings.CreateDefault();
             }
+            // Initialize appends additional Y axis controls again, so the ones already shown are
+            // removed first.
+            for (int i = _yAxisControllers.Count - 1; i > 0; --i)
+            {
+                _appearanceSettingsDialogModelListener.DeleteAdditionalYAxis(i - 1);
+                _yAxisControllers[i].ConfigChanged -= OnAxisConfigChangedEventHandler;
+                _yAxisControllers.RemoveAt(i);
+            }
             CopyTo(appearanceSettingsSavedForUser, _appearanceSettingsWorkingCopy);
-            // Initialize appends additional Y axis controls again; it does not remove the ones
-            // already shown.
             Initialize();
         }
 
