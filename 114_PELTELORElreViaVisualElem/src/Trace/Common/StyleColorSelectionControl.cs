@@ -147,7 +147,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Common
                 }
                 else
                 {
-                    selectedNamedColor[2] = dialog.Color.Name;
+                    selectedNamedColor[2] = knownColor.Name;
                 }
                 _colorPicker.SelectedNamedColor = selectedNamedColor;
             }
