@@ -59,6 +59,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Common
                     }
                     _fontPicker.Initialize(namedStyleFonts);
                 }
+                _fontPicker.SelectedFontChanged -= new global::System.EventHandler(OnSelectedFontChanged);
                 _fontPicker.SelectedFontChanged += new global::System.EventHandler(OnSelectedFontChanged);
             }
         }
