@@ -136,7 +136,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
             }
 
             // set diagram settings
-            IDiagramSettings diagramSettings = packet.Appearance.Diagram;
+            IDiagramSettings diagramSettings = packet != null ? packet.Appearance.Diagram : null;
             IDiagramSettings3 diagramSettings3 = diagramSettings as IDiagramSettings3;
             
             // modify trace variable
@@ -207,20 +207,23 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
                 }
             }
             // modify diagram settings
-            switch (_eConfigurationEntry)
+            if (diagramSettings != null)
             {
-                case ConfigurationEntry.BgColor:
-                case ConfigurationEntry.BgStyleColor:
-                    if (value is Color)
-                    {
-                        diagramSettings.BgColor = (Color)value;
-                    }
-                    else if (value is INamedStyleColor)
-                    {
-                        diagramSettings3.BgStyleColor = (INamedStyleColor)value;
-                    }
-                    break;
+                switch (_eConfigurationEntry)
+                {
+                    case ConfigurationEntry.BgColor:
+                    case ConfigurationEntry.BgStyleColor:
+                        if (value is Color)
+                        {
+                            diagramSettings.BgColor = (Color)value;
+                        }
+                        else if (value is INamedStyleColor)
+                        {
+                            diagramSettings3.BgStyleColor = (INamedStyleColor)value;
+                        }
+                        break;
 
+                }
             }
         }
     }
