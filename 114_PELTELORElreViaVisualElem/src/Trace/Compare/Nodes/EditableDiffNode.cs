@@ -166,8 +166,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
             IAxisSettings axisSettings = null;
             IAxisSettings2 axisSettings2 = null;
             IAxisSettings3 axisSettings3 = null;
-            // Axis lookup dereferences packet without a null check; a null packet throws for these
-            // entries.
+            // Axis lookup is done only when a packet is available for these entries.
             switch (_eConfigurationEntry)
             {
                 case ConfigurationEntry.Mode:
@@ -187,7 +186,8 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
                 case ConfigurationEntry.StyleFont:
                     // TimeAxis picks the time axis, otherwise the common Y axis.
                     IAxisSettingsAssignmentDescription axisSettingsAssignment = _assignmentDescription as IAxisSettingsAssignmentDescription;
-                    if (axisSettingsAssignment != null)
+                    if (axisSettingsAssignment != null
+                        && packet != null)
                     {
                         if (axisSettingsAssignment.TimeAxis)
                             axisSettings = packet.Appearance.TimeAxis;
