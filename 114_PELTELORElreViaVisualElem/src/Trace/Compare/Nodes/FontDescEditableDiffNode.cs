@@ -99,8 +99,8 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
         #region IDiffGenericNode Member
 
         /// <summary>
-        /// Only IFontDesc values are compared by their text; any two nodes without an IFontDesc
-        /// count as equal, even if their IFontDescription or named fonts differ.
+        /// Two IFontDesc values, or two values without an IFontDesc, are compared by their text;
+        /// an IFontDesc never equals a value of another kind.
         /// </summary>
         public override bool EqualsFlat(IDiffGenericNode other)
         {
@@ -117,7 +117,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
 
                 if (fontdesc == null && otherfont == null)
                 {
-                    return true;
+                    return GetString().Equals(node.GetString());
                 }
                 else if (fontdesc != null && otherfont != null)
                 {
