@@ -30,29 +30,35 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
                 List<ITraceMgrVariable> modifiedVariables = new List<ITraceMgrVariable>();
                 modifiedVariables.AddRange(packet.Variables);
                 List<TraceMgrVariableDiffNode> lstNodes = new List<TraceMgrVariableDiffNode>();
+                List<TraceMgrVariableDiffNode> lstDeletionNodes = new List<TraceMgrVariableDiffNode>();
                 bool bInsertions = false;
                 bool bDeletions = false;
-                // Ascending only when there are insertions, so inserts go lowest index first and
-                // each lands at its target position; otherwise removals go highest index first so
-                // earlier removals do not shift later indices.
-                bool bSortAscending = false;
                 foreach (TraceMgrVariableDiffNode node in insertions)
                 {
                     bInsertions = true;
-                    bSortAscending = true;
                     lstNodes.Add(node);
                 }
                 foreach (TraceMgrVariableDiffNode node in deletions)
                 {
                     bDeletions = true;
-                    lstNodes.Add(node);
+                    lstDeletionNodes.Add(node);
                 }
-                // Insertions and deletions share one list, so with both present the deletion nodes
-                // are also inserted and the insertion nodes also removed at their indices.
+                // Insertions and deletions are kept in separate lists; removals are applied first at
+                // their original indices, then insertions at their target positions.
                 if (bInsertions
                     || bDeletions)
                 {
-                    lstNodes.Sort(new ListMemberNodeComparer(bSortAscending));
+                    // Inserts go lowest index first, so each lands at its target position; removals
+                    // go highest index first, so earlier removals do not shift later indices.
+                    lstNodes.Sort(new ListMemberNodeComparer(true));
+                    lstDeletionNodes.Sort(new ListMemberNodeComparer(false));
+                    if (bDeletions)
+                    {
+                        foreach (TraceMgrVariableDiffNode node in lstDeletionNodes)
+                        {
+                            modifiedVariables.RemoveAt(node.VirtualIndex);
+                        }
+                    }
                     if (bInsertions)
                     {
                         foreach (TraceMgrVariableDiffNode node in lstNodes)
@@ -67,13 +73,6 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
                             {
                                 modifiedVariables.Add(node.Variable);
                             }
-                        }
-                    }
-                    if (bDeletions)
-                    {
-                        foreach (TraceMgrVariableDiffNode node in lstNodes)
-                        {
-                            modifiedVariables.RemoveAt(node.VirtualIndex);
                         }
                     }
                     // The packet receives a new array only when something changed.
