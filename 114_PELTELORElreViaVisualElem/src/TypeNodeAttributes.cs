@@ -197,8 +197,9 @@ namespace PELTELOR.ElreVia.VisualElem
 					{
 						if (!m_htAttributes.ContainsKey((string)implEntry.Key))
 						{
-							if (imp == null) imp = new Hashtable();
-							imp.Add((string)implEntry.Key, (string)implEntry.Value);
+							if (imp == null) imp = new CaseInsensitiveHashtable();
+							if (!imp.ContainsKey((string)implEntry.Key))
+								imp.Add((string)implEntry.Key, (string)implEntry.Value);
 						}
 					}
 				}
