@@ -39,7 +39,7 @@ namespace PELTELOR.ElreVia.VisualElem
 			AddAttribute(stAttr, false);
 		}
 
-		public void RemoveAttribute(string stAttr)
+		public virtual void RemoveAttribute(string stAttr)
 		{
 			m_htAttributes.Remove(stAttr);
 		}

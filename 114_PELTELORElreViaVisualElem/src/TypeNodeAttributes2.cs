@@ -169,15 +169,23 @@ namespace PELTELOR.ElreVia.VisualElem
 		}
 		protected override void DoAttributeUpdatesWork()
 		{
-			// Converts first so the flag bits reflect converted names; bits are only ever set
-			// here, so removing an attribute leaves its flag set.
+			// Converts first so the flag bits reflect converted names; bits are rebuilt here
+			// from the current attributes, so removing an attribute clears its flag.
 			base.DoAttributeUpdatesWork();
+			_ulAttributes = 0;
 			foreach (DictionaryEntry entry in m_htAttributes)
 			{
 				System.Collections.Generic.KeyValuePair<CommonAttributes, uint> ca;
 				if (s_dictCommonAttributes.TryGetValue((string)entry.Key, out ca))
 					_ulAttributes |= (ulong)ca.Key;
 			}
+		}
+		public override void RemoveAttribute(string stAttr)
+		{
+			base.RemoveAttribute(stAttr);
+			System.Collections.Generic.KeyValuePair<CommonAttributes, uint> ca;
+			if (s_dictCommonAttributes.TryGetValue(stAttr, out ca))
+				_ulAttributes &= ~(ulong)ca.Key;
 		}
 
 		public override object Clone()
