@@ -463,10 +463,10 @@ namespace PELTELOR.ElreVia.VisualElem
 			{
 				if (operand2.GetType() == typeof(System.Byte))
 				{
-					// An int source narrowed to byte keeps its low 8 bits. For example, -1 takes
-					// part as 255, and 255 + 1 wraps to 0.
-					Byte byteRes = (byte)((byte)((int)objSrc) + (byte)operand2);
-					return (int)byteRes;
+					// The byte operand is added to the full int value, which keeps its sign and
+					// width.
+					Int32 intRes = ((int)objSrc + (byte)operand2);
+					return intRes;
 				}
 				if (operand2.GetType() == typeof(System.SByte))
 				{
@@ -1942,8 +1942,8 @@ namespace PELTELOR.ElreVia.VisualElem
 			{
 				if (operand2.GetType() == typeof(System.Byte))
 				{
-					Byte byteRes = (byte)((byte)((int)objSrc) / (byte)operand2);
-					return (int)byteRes;
+					Int32 intRes = ((int)objSrc / (byte)operand2);
+					return intRes;
 				}
 				if (operand2.GetType() == typeof(System.SByte))
 				{
