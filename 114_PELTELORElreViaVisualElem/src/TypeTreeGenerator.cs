@@ -349,6 +349,7 @@ namespace PELTELOR.ElreVia.VisualElem
                 // literals or parsing throws.
                 string stArrayType = type.ToString();
                 string stDim = stArrayType.Substring(stArrayType.IndexOf("[") + 1);
+                stDim = stDim.Substring(0, stDim.IndexOf("]") + 1);
                 string stLowerBound = stDim.Substring(0, stDim.IndexOf("."));
                 string stUpperBound = stDim.Substring(stDim.LastIndexOf(".") + 1);
                 stUpperBound = stUpperBound.Substring(0, stUpperBound.IndexOf("]"));
