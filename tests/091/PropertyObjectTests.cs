@@ -57,6 +57,26 @@ namespace Tests.P091
         }
 
         [Fact]
+        public void APropertyOfAPOUInAProjectThatIsNotThePrimaryOneGetsItsAccessorsThere()
+        {
+            var factory = (IObjectFactory2)ComponentManager.Singleton.CreateInstance(new Guid("{60a0a79c-2599-4f02-8d16-43fb48c0a702}"));
+            string[] arguments = { Guid.Empty.ToString(), "PROPERTY Speed : INT\n", POUObjectFactoryTests.STFactory.ToString() };
+
+            using (var primary = new TestProject())
+            using (var project = new TestProject())
+            {
+                Assert.Same(primary.Project, SystemInstances.Engine.Projects.PrimaryProject);
+                IObjectManager objects = SystemInstances.ObjectMgr;
+                Guid pou = objects.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), POUObjectTests.CreatePOU("FUNCTION_BLOCK FB\n", POULevel.Program), "FB", -1);
+                Guid guid = objects.AddObject(project.Handle, pou, Guid.NewGuid(), factory.Create(arguments), "Speed", -1);
+                factory.ObjectCreated(project.Handle, guid, arguments);
+
+                Assert.Equal(new[] { "Get", "Set" }, objects.GetMetaObjectStub(project.Handle, guid).SubObjectGuids
+                    .Select(g => objects.GetMetaObjectStub(project.Handle, g).Name).OrderBy(n => n));
+            }
+        }
+
+        [Fact]
         public void TheWizardPageOfAnInterfacePropertyGivesTheArgumentsOfItsDeclaration()
         {
             var factory = (IObjectFactory2)ComponentManager.Singleton.CreateInstance(new Guid("{6f3f0bf8-38de-4ed8-81f4-7129e604770d}"));
