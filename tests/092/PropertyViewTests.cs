@@ -62,6 +62,15 @@ namespace Tests.P092
         }
 
         [Fact]
+        public void TheAccessRightsOfAPropertyWithoutStoredRightsAndWithoutUserManagementAreEmpty()
+        {
+            SystemInstances.Engine.Initialize();
+            var rights = new InputForAccessRightsDialog(null, Guid.NewGuid(), true);
+            Assert.Empty(rights.GetEntriesForPropertyDialog());
+            Assert.True(rights.NoUserMgmtConfigured);
+        }
+
+        [Fact]
         public void TheGradientControlPaintsEachLookResolvingANamedColour()
         {
             var control = (GradientControl)ComponentManager.Singleton.CreateInstance(new Guid("{2760E4CB-FB2D-4487-924C-A24B641EE412}"));
