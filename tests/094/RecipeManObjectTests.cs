@@ -117,6 +117,15 @@ namespace Tests.P094
         }
 
         [Fact]
+        public void AfterAnOnlineChangeOfCodeOnlyTheManagerUnlocksItsCommandsBeforeItReturns()
+        {
+            Guid recipeManager;
+            AddDefinition(out recipeManager);
+            string managerModel = ((ILanguageModelProvider)_om.GetObjectToRead(_project.Handle, recipeManager).Object).GetLanguageModel();
+            Assert.Matches(@"IF bOnlyCodeChanged THEN\s+\S+\^\.s_bRecipeManagerLocked := FALSE;\s+RETURN;", managerModel);
+        }
+
+        [Fact]
         public void UpdateGuidsRunsByItsBatchWordsOnTheRecipeObjects()
         {
             Guid recipeManager;
