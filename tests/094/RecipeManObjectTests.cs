@@ -126,6 +126,14 @@ namespace Tests.P094
         }
 
         [Fact]
+        public void ARecipeFileValueWithADollarSignIsReadBackAsWritten()
+        {
+            var reader = new TextualRecipeStreamReader(new RecipeManagerStorageSettings());
+            reader.Initialize(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("GVL.sName:='US$$Total'\r\n")));
+            Assert.Equal("'US$Total'", reader.ReadEntries().Single().Value);
+        }
+
+        [Fact]
         public void UpdateGuidsRunsByItsBatchWordsOnTheRecipeObjects()
         {
             Guid recipeManager;
