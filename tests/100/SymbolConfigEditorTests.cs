@@ -196,6 +196,18 @@ namespace Tests.P100
         }
 
         [Fact]
+        public void CheckingAgainGivesBackTheStoredAccess()
+        {
+            var model = _editor.PouModel;
+            Compiled(model, Sig("PLC_PRG", null, Var("x", 0), Var("y", 0)));
+            var y = model.GetPouNode("PLC_PRG", null).GetVariable("y");
+            Assert.NotNull(_editor.GetObjectToModify());
+            model.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { y }, CheckState.Unchecked);
+            model.SetCheckStateAction(new LList<AbstractSymbolConfigTreeTableNode> { y }, CheckState.Checked);
+            Assert.Equal(SymbolAccess.Read, y.CurrentAccessValue);
+        }
+
+        [Fact]
         public void AnOutdatedLibraryVersionIsUpdatedToTheCompilersAndUndone()
         {
             var mo = _om.GetObjectToModify(_project.Handle, _config);
