@@ -81,6 +81,8 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
                 newInput = hotkeys.AddHotkeyInput(hotkeys.CreateHotkey(NewCanonicalKeyName, NewKewModifiers, NewReactToKeyDown, NewInputAction, NewVisualizationElementId));
             else
                 newInput = hotkeys.InsertHotkeyAt(_iInsertIndex, hotkeys.CreateHotkey(NewCanonicalKeyName, NewKewModifiers, NewReactToKeyDown, NewInputAction, NewVisualizationElementId));
+            if (NewAccessRights != null && newInput is IHotkeyInput2)
+                ((IHotkeyInput2)newInput).AccessRights = NewAccessRights;
 
             // CreateHotkey produces an input with a fresh id. After the first redo the original id
             // is written back so that the id stays the same across undo and redo cycles.
