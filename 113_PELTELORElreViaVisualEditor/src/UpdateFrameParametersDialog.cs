@@ -183,6 +183,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                 // The finally block restores the cursor even when building the model throws the
                 // nothing-to-do exception.
                 this.Cursor = Cursors.WaitCursor;
+                _ttv.BeginUpdate();
                 if (_bUpdatingSingleVisu)
                 {
                     _ttv.Model = new UpdateFrameParametersModel(_mosUpdateVisu, _bThrowNothingToDoException);
