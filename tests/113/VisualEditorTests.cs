@@ -69,5 +69,36 @@ namespace Tests.P113
             Assert.Equal((uint)(HotkeyModifiers.HOT_C | HotkeyModifiers.HOT_S), OnlineKeyMapping.MapModifieres(Keys.Control | Keys.Shift));
             Assert.Equal(0u, OnlineKeyMapping.MapModifieres(Keys.None));
         }
+
+        /// <summary>A date as the generated code of a visualization hands it.</summary>
+        class SysTimeDate : ISysTimeDate3
+        {
+            public int Year, Month, Day, Hour, Minute, Second, Millisecond;
+            public void Set_wyear(int n) { Year = n; }
+            public void Set_wmonth(int n) { Month = n; }
+            public void Set_wday(int n) { Day = n; }
+            public void Set_whour(int n) { Hour = n; }
+            public void Set_wminute(int n) { Minute = n; }
+            public void Set_wsecond(int n) { Second = n; }
+            public void Set_wmilliseconds(int n) { Millisecond = n; }
+            public int Get_wyear() { return Year; }
+            public int Get_wmonth() { return Month; }
+            public int Get_wday() { return Day; }
+            public int Get_whour() { return Hour; }
+            public int Get_wminute() { return Minute; }
+            public int Get_wsecond() { return Second; }
+            public int Get_wmilliseconds() { return Millisecond; }
+        }
+
+        [Fact]
+        public void ADateInTheLastHourOfTheDayIsConvertedToATimestampAndBack()
+        {
+            SystemInstances.Engine.Initialize();
+            var externals = new PELTELOR.ElreVia.VisualEditor.IntegratedVisu.RequiredExternalMethods();
+            var back = new SysTimeDate();
+            externals.VisuFctConvertHighResToDate(externals.VisuFctConvertDateToHighRes(new SysTimeDate { Year = 2021, Month = 1, Day = 15, Hour = 23, Minute = 30 }), back);
+            externals.Dispose();
+            Assert.Equal(new[] { 2021, 1, 15, 23, 30, 0, 0 }, new[] { back.Year, back.Month, back.Day, back.Hour, back.Minute, back.Second, back.Millisecond });
+        }
     }
 }
