@@ -470,6 +470,27 @@ namespace Tests.P113
             }, "Frames");
         }
 
+        [Fact]
+        public void TheFramesInputAssistantListsAFrameThatShowsItsOwnVisualization()
+        {
+            FromALibrary(new[] { "VisuFbElemFrame" }, new[] { Frame, References }, factory =>
+            {
+                var application = ((IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{ECADC42E-716E-4ff3-A93C-0CD143F9743F}"))).Create();
+                Guid logic = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{40b404f9-e5dc-42c6-907f-c89f4a517386}")), "Plc Logic", -1);
+                Guid app = SystemInstances.ObjectMgr.AddObject(_project.Handle, logic, Guid.NewGuid(), application, "App", -1);
+                var main = (VisualObject)new VisualObjectFactory().Create();
+                IVisualElem frame = factory.CreateInstance("VisuFbElemFrame").CreateVisualElement("Frame");
+                ((IVisualElem6)frame).Id = main.UniqueId;
+                frame.FrameInformation.ContainedVisualizations = new[] { "Main", "Other" };
+                main.VisualElemList.Add(frame);
+                Guid gdMain = SystemInstances.ObjectMgr.AddObject(_project.Handle, app, Guid.NewGuid(), main, "Main", -1);
+                SystemInstances.ObjectMgr.AddObject(_project.Handle, app, Guid.NewGuid(), new VisualObjectFactory().Create(), "Other", -1);
+
+                var category = (IInputAssistantCategory)ComponentManager.Singleton.CreateInstance(new Guid("{B47A43DA-45E5-4321-ACF0-54F787AAAC83}"));
+                Assert.NotEmpty(category.GetItems(false, _project.Handle, gdMain));
+            }, "FrameCycle");
+        }
+
         static IEnumerable<Control> Descendants(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
 
         static IEnumerable<TreeTableViewNode> All(TreeTableViewNode node) => new[] { node }.Concat(node.Nodes.Cast<TreeTableViewNode>().SelectMany(All));
