@@ -493,7 +493,8 @@ namespace PELTELOR.ElreVia.VisualEditor
           ITargetVisuLight tvl = Utilities.TargetVisuLight;
           // The light-target check must be initialized for the screen in the current editor before
           // it is queried.
-          tvl.Initialize(visedit.CurrentVisualMetaObject.ProjectHandle, visedit.CurrentVisualMetaObject.ObjectGuid);
+          if (tvl != null)
+            tvl.Initialize(visedit.CurrentVisualMetaObject.ProjectHandle, visedit.CurrentVisualMetaObject.ObjectGuid);
           if (tvl != null && tvl.IsTargetVisuLight())
           {
             return true;
@@ -528,7 +529,8 @@ namespace PELTELOR.ElreVia.VisualEditor
       if(visedit != null)
       {
         ITargetVisuLight tvl = Utilities.TargetVisuLight;
-        tvl.Initialize(visedit.ProjectHandle, visedit.ObjectGuid);
+        if (tvl != null)
+          tvl.Initialize(visedit.ProjectHandle, visedit.ObjectGuid);
         if (tvl != null && tvl.IsTargetVisuLight())
         {
           return true;
