@@ -579,10 +579,9 @@ namespace PELTELOR.ElreVia.VisualEditor
 				bool isTargetVisuLight = false;
 				ITargetVisuLight targetvisu = Utilities.TargetVisuLight;
 				// init TargetVisu object
-				targetvisu.Initialize(this._visualEditor.ProjectHandle, this._visualEditor.ObjectGuid);
-
 				if (targetvisu != null)
 				{
+					targetvisu.Initialize(this._visualEditor.ProjectHandle, this._visualEditor.ObjectGuid);
 					if (targetvisu.IsTargetVisuLight())
 					{
 						isTargetVisuLight = true;
