@@ -128,7 +128,8 @@ namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 
 
 			ITargetVisuLight tvl = Utilities.TargetVisuLight;
-			tvl.Initialize(_visualization.ProjectHandle, _visualization.ObjectGuid);
+			if (tvl != null)
+				tvl.Initialize(_visualization.ProjectHandle, _visualization.ObjectGuid);
 			// In a target-visu-light context, visualizations with IEC interface variables, target
 			// or temporary-target visualizations, and those bound to another application are
 			// hidden.
