@@ -164,6 +164,16 @@ namespace Tests.P113
             });
         }
 
+        [Fact]
+        public void AWizardDeclaresAMissingVariableOnceInAnInterfaceWithTwoVarSections()
+        {
+            SystemInstances.Engine.Initialize();
+            var visu = (PELTELOR.ElreVia.VisualObject.IVisualObject)new PELTELOR.ElreVia.VisualObject.VisualObjectFactory().Create();
+            visu.Interface.Text = "VAR\n\tnA : INT;\nEND_VAR\nVAR\n\tnB : INT;\nEND_VAR\n";
+            var modifier = new PELTELOR.ElreVia.VisualEditor.Wizards.AlarmTable.VisualInterfaceModifier(visu, "bAck", null, null, null);
+            Assert.Equal("VAR\n\tnA : INT;\n\tbAck : BOOL;\nEND_VAR\nVAR\n\tnB : INT;\nEND_VAR\n", modifier.Interface.Replace("\r", ""));
+        }
+
         /// <summary>The wizard commands' reading and writing of the selected element's members.</summary>
         class AlarmTableWizard : AlarmTableWizardCommand
         {
