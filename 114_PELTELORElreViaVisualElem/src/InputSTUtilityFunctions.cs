@@ -927,9 +927,9 @@ namespace PELTELOR.ElreVia.VisualElem
 				int iComma = stValue.IndexOf('.');
 				if (iComma > 0)
 				{
-					// German separator must be used for the "float.Parse()" procedure
+					// The culture separator must be used for the "float.Parse()" procedure
 					stValue = stValue.Remove(iComma, 1);
-					stValue = stValue.Insert(iComma, ",");
+					stValue = stValue.Insert(iComma, CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
 				}
 				// to allow float and exponential format (real) is a float used
 				// see also Task Extended Information
@@ -1049,25 +1049,25 @@ namespace PELTELOR.ElreVia.VisualElem
 						ChangeExpToFloatIfNeeded(ref stMin);
 						ChangeExpToFloatIfNeeded(ref stMax);
 					}
-					// Separators become ',' for float.Parse with the current culture; in hex to
+					// Separators become the culture's for float.Parse; in hex to
 					// decimal direction no '.' is expected.
 					int iComma = stVariableValue.IndexOf('.');
 					if (iComma > 0)
 					{
 						stVariableValue = stVariableValue.Remove(iComma, 1);
-						stVariableValue = stVariableValue.Insert(iComma, ",");
+						stVariableValue = stVariableValue.Insert(iComma, CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
 					}
 					iComma = stMin.IndexOf('.');
 					if (iComma > 0)
 					{
 						stMin = stMin.Remove(iComma, 1);
-						stMin = stMin.Insert(iComma, ",");
+						stMin = stMin.Insert(iComma, CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
 					}
 					iComma = stMax.IndexOf('.');
 					if (iComma > 0)
 					{
 						stMax = stMax.Remove(iComma, 1);
-						stMax = stMax.Insert(iComma, ",");
+						stMax = stMax.Insert(iComma, CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
 					}
 					if (iFormatValue == 1) // from dez to hex
 					{
