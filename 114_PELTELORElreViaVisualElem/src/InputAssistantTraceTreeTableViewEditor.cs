@@ -322,7 +322,7 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <returns>textvalue of control item</returns>
 		public string ConvertToString(Control control)
 		{
-			Panel panel = control != null ? control.Tag as Panel : null;
+			Panel panel = control != null ? ((control as Panel) ?? (control.Tag as Panel)) : null;
 			ISingleLineIECTextEditor editor = panel != null && panel.Controls.Count > 0 ? panel.Controls[0] as ISingleLineIECTextEditor : null;
 
 			return editor != null ? editor.Text : string.Empty;
@@ -335,7 +335,7 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <param name="control">control</param>
 		public void ConvertFromString(string stText, Control control)
 		{
-			Panel panel = control != null ? control.Tag as Panel : null;
+			Panel panel = control != null ? ((control as Panel) ?? (control.Tag as Panel)) : null;
 			ISingleLineIECTextEditor editor = panel != null && panel.Controls.Count > 0 ? panel.Controls[0] as ISingleLineIECTextEditor : null;
 
 			if (editor != null)
