@@ -703,7 +703,7 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.AttachedElementInstance
         }
 
         /// <summary>
-        /// Expects the "..." button, whose Tag is the panel; other controls yield null.
+        /// Takes the panel or the "..." button, whose Tag is the panel; other controls yield null.
         /// </summary>
         private ISingleLineIECTextEditor GetEditor(Control control)
         {
@@ -711,7 +711,7 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.AttachedElementInstance
             Panel panelRoot = null;
             if (control != null)
             {
-                panelRoot = control.Tag as Panel;
+                panelRoot = (control as Panel) ?? (control.Tag as Panel);
             }
             if (panelRoot != null && panelRoot.Controls.Count > 0)
             {
