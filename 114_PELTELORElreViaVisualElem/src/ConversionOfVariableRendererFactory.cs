@@ -69,7 +69,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
                 // Text
                 Rectangle rectangle = nodeDescription.Bounds;
-                g.DrawString(conversion, nodeDescription.Font, new SolidBrush(nodeDescription.ForeColor), rectangle);
+                using (SolidBrush brush = new SolidBrush(nodeDescription.ForeColor))
+                    g.DrawString(conversion, nodeDescription.Font, brush, rectangle);
 			}
 		}
 
