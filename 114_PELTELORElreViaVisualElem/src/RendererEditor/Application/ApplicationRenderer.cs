@@ -117,7 +117,8 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Application
                         textRectangle.Width -= iconToDraw.Width + 2;
                     }
                     stApplication = GetTruncatedText(stApplication, textRectangle.Width, nodeDescription.Font);
-                    g.DrawString(stApplication, nodeDescription.Font, new SolidBrush(nodeDescription.ForeColor), textRectangle);
+                    using (SolidBrush brush = new SolidBrush(nodeDescription.ForeColor))
+                        g.DrawString(stApplication, nodeDescription.Font, brush, textRectangle);
                 }
             }
         }
