@@ -283,7 +283,8 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.AttachedElementInstance
                     }
 
                     stText = GetTruncatedText(stText, rect.Width, nodeDescription.Font);
-                    g.DrawString(stText, nodeDescription.Font, new SolidBrush(nodeDescription.ForeColor), rect);
+                    using (SolidBrush brush = new SolidBrush(nodeDescription.ForeColor))
+                        g.DrawString(stText, nodeDescription.Font, brush, rect);
                 }
             }
         }
