@@ -286,7 +286,8 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.DataSource
 				rect.Y += 2;
             	rect.Width -= iconToDraw.Width + 2;
             	stCellText = GetTruncatedText(stCellText, rect.Width, nodeDescription.Font);
-            	g.DrawString(stCellText, nodeDescription.Font, new SolidBrush(nodeDescription.ForeColor), rect);
+            	using (SolidBrush brush = new SolidBrush(nodeDescription.ForeColor))
+            		g.DrawString(stCellText, nodeDescription.Font, brush, rect);
 			}
         }
 
