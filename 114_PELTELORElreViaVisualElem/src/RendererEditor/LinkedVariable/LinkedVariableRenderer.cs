@@ -76,7 +76,8 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.LinkedVariable
                         g.DrawIcon(_icon, rectIcon);
                     }
                 }
-                g.DrawString(stText, nodeDescription.Font, new SolidBrush(nodeDescription.ForeColor), rect);
+                using (SolidBrush brush = new SolidBrush(nodeDescription.ForeColor))
+                    g.DrawString(stText, nodeDescription.Font, brush, rect);
             }
         }
 
