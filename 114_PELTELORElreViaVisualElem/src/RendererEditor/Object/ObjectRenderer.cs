@@ -74,7 +74,8 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Object
 						stCellText = Strings.All_Text;
 					}
 					stCellText = GetTruncatedText(stCellText, rect.Width, nodeDescription.Font);
-					g.DrawString(stCellText, nodeDescription.Font, new SolidBrush(nodeDescription.ForeColor), rect);
+					using (SolidBrush brush = new SolidBrush(nodeDescription.ForeColor))
+						g.DrawString(stCellText, nodeDescription.Font, brush, rect);
 				}
 			}
 		}
