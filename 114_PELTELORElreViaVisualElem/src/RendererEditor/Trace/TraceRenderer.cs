@@ -39,7 +39,8 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Trace
 						cell.Width -= _icon.Width + 2;
 					}
 					stText = GetTruncatedText(stText, cell.Width, nodeDescription.Font);
-					g.DrawString(stText, nodeDescription.Font, new SolidBrush(nodeDescription.ForeColor), cell);
+					using (SolidBrush brush = new SolidBrush(nodeDescription.ForeColor))
+						g.DrawString(stText, nodeDescription.Font, brush, cell);
 				}
 			}
 		}
