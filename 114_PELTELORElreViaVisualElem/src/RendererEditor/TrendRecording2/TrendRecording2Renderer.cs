@@ -60,7 +60,8 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.TrendRecording2
                     // the space actually left for text.
                     stText = GetTruncatedText(stText, rectValue.Width, nodeDescription.Font);
 
-                    g.DrawString(stText, nodeDescription.Font, new SolidBrush(nodeDescription.ForeColor), rectValue);
+                    using (SolidBrush brush = new SolidBrush(nodeDescription.ForeColor))
+                        g.DrawString(stText, nodeDescription.Font, brush, rectValue);
                 }
             }
         }
