@@ -73,7 +73,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			Rectangle cell = nodeDescription.Bounds;
 			// Text is clipped to the cell bounds without padding or alignment.
-			g.DrawString(text, nodeDescription.Font, new SolidBrush(nodeDescription.ForeColor), cell);
+			using (SolidBrush brush = new SolidBrush(nodeDescription.ForeColor))
+				g.DrawString(text, nodeDescription.Font, brush, cell);
 		}
 
 		
