@@ -667,13 +667,14 @@ namespace PELTELOR.ElreVia.VisualElem {
             }
 	        private void PaintElementDraggingSymbol(Graphics g,Rectangle elemRect) {
 	            Pen pen;
-	            pen = new Pen(new SolidBrush(Color.DarkGray),1);
+	            pen = Pens.DarkGray;
 	            // The symbol is drawn 8 pixels above the element's top edge. The icon is inset by
 	            // 1 pixel inside the frame.
 	            g.DrawRectangle(pen,elemRect.X + DRAGGING_SYMBOL_OFFSET_X,elemRect.Y -8,DRAGGING_SYMBOL_WIDTH_AND_HIGHT,DRAGGING_SYMBOL_WIDTH_AND_HIGHT);
 	            Icon icon  = APEnvironment.Engine.ResourceManager.GetIcon(GetType(),"PELTELOR.ElreVia.VisualElem.Resources.ArrowsOut.ico");
+	            using (Bitmap bitmap = icon.ToBitmap())
 	            g.DrawImage(
-	                icon.ToBitmap(),
+	                bitmap,
 	                elemRect.X + DRAGGING_SYMBOL_OFFSET_X + 1 ,
 	                elemRect.Y - 8 +1
 	            );
