@@ -86,5 +86,13 @@ namespace Tests.P114
             Assert.Equal("Visu2", frame.ReferencedVisualizations.Last().ReferencedVisualization);
             Assert.Equal(new[] { "Visu1", "Visu2" }, SaveAndReadBack(frame).ContainedVisualizations);
         }
+
+        [Fact]
+        public void AnOldExecuteProgramCommandIsQuotedOnceThroughTwoLoads()
+        {
+            var item = new ExecuteCommandItem { Command = "ExecuteProgram", Parameter1 = "notepad.exe" };
+            ExecuteCommandItem read = SaveAndReadBack(SaveAndReadBack(item));
+            Assert.Equal("'notepad.exe'", read.Parameter1);
+        }
     }
 }
