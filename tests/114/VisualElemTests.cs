@@ -94,5 +94,15 @@ namespace Tests.P114
             ExecuteCommandItem read = SaveAndReadBack(SaveAndReadBack(item));
             Assert.Equal("'notepad.exe'", read.Parameter1);
         }
+
+        [Fact]
+        public void TheNumpadExponentSwitchKeepsADecimalValue()
+        {
+            string output = string.Empty, value = "1.5";
+            short caret = 0, start = 0, end = 0;
+            bool init = false;
+            InputSTUtilityFunctions.VisuDlg_ProcessExpFloatFormatSwitch(ref output, ref value, ref caret, ref start, ref end, ref init, false);
+            Assert.Equal(1.5f, float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 }
