@@ -968,8 +968,8 @@ namespace PELTELOR.ElreVia.VisualElem
 			{
 				if (operand2.GetType() == typeof(System.Byte))
 				{
-					Byte byteRes = (byte)((byte)((int)objSrc) - (byte)operand2);
-					return (int)byteRes;
+					Int32 intRes = ((int)objSrc - (byte)operand2);
+					return intRes;
 				}
 				if (operand2.GetType() == typeof(System.SByte))
 				{
@@ -1449,8 +1449,8 @@ namespace PELTELOR.ElreVia.VisualElem
 			{
 				if (operand2.GetType() == typeof(System.Byte))
 				{
-					Byte byteRes = (byte)((byte)((int)objSrc) * (byte)operand2);
-					return (int)byteRes;
+					Int32 intRes = ((int)objSrc * (byte)operand2);
+					return intRes;
 				}
 				if (operand2.GetType() == typeof(System.SByte))
 				{
