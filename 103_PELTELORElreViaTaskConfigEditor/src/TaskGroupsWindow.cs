@@ -202,6 +202,9 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
 			// The default group can never be removed.
 			if (node != null && !node.DefaultGroup)
 			{
+				ITaskConfigObject7 config = TaskConfigToModify;
+				if (config == null) return;
+
 				// The index is taken before removal so that selection moves to whichever node then
 				// sits at the same position. If none does, the selection is left as it is.
 				int index = _model.IndexOf(node);
@@ -212,7 +215,7 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
 				_taskGroups.Remove(node.TaskGroup);
 
 				// Apply changes
-				TaskConfigToModify.SetTaskGroups(_taskGroups.ToArray());
+				config.SetTaskGroups(_taskGroups.ToArray());
 
 				TaskGroupNode newNode = _model.GetNode(index);
 				if (newNode != null)
