@@ -862,8 +862,8 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 									SymbolPathEntry entrySignature;
 									// Static members are collected under an entry for the
 									// signature's original name; an existing entry that is not a
-									// SignaturePathEntry is replaced in the dictionary, but the
-									// member is still attached to the entry that was found.
+									// SignaturePathEntry is replaced in the dictionary, and the
+									// member is attached to the new entry.
 									if( !toplevelVars2Entry.TryGetValue( fbsig.OrgName, out entrySignature ) || !( entrySignature is SignaturePathEntry ) )
 									{
 										SignaturePathEntry entrySignature2 = new SignaturePathEntry(_libVersion, _bSupportOPCUA);
@@ -871,10 +871,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 										entrySignature2.Content = new LDictionary< string,SymbolPathEntry >( StringComparer.OrdinalIgnoreCase );
 										toplevelVars2Entry[ entrySignature2.Name ] = entrySignature2;
 										
-										if( entrySignature == null )
-										{
-											entrySignature = entrySignature2;
-										}
+										entrySignature = entrySignature2;
 									}
 									
 									VariablePathEntry entryVariable = new VariablePathEntry(_libVersion, _bSupportOPCUA);
@@ -909,7 +906,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 					
 				default:
 					_size = _type.Size( scope );
-					if( _size > maxGlobalElementSize )
+					if( (_size <= 8) && (_size > maxGlobalElementSize) )
 						maxGlobalElementSize = _size;
 					break;
 			}
