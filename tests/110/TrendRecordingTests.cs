@@ -5,11 +5,14 @@ using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Refactoring;
 using PELTELOR.ElreVia.RuntimeStorage;
 using PELTELOR.ElreVia.TrendRecordingObjects;
 using PELTELOR.ElreVia.TrendRecordingObjects.Download;
 using PELTELOR.ElreVia.TrendRecordingObjects.Limits;
 using PELTELOR.ElreVia.VisualElem;
+using Tests.P089;
 using Xunit;
 
 namespace Tests.P110
@@ -80,6 +83,23 @@ namespace Tests.P110
             var limit = Assert.IsType<StorageSizeLimit>(read.Limit);
             Assert.Equal(StorageSizeUnit.MByte, limit.Unit);
             Assert.Equal(16UL, limit.Size);
+        }
+
+        [Fact]
+        public void ARenameReplacesEachUseOfTheNameInTheRecordingCondition()
+        {
+            Guid guid = AddTrendRecording();
+            IMetaObject mo = _om.GetObjectToModify(_project.Handle, guid);
+            ((TrendRecordingObject)mo.Object).Packet.Condition = "a AND a";
+            var rename = Fake.Of<IRefactoringRenameVariableOperation>(typeof(IRefactoringRenameOperation), typeof(IRefactoringOperation), "OldName", "a", "NewName", "bb");
+            var nodes = new[] { (short)0, (short)6 }.Select(nOffset => Fake.Of<ICrossReferenceNode>("PositionOffset", nOffset,
+                "Position", (long)EEditorPosition.PositionRecordingCondition, "MatchType", CrossReferenceMatchType.WordMatch)).ToArray();
+            ICrossRefCollection refs = null;
+            refs = Fake.Of<ICrossRefCollection>("GetEnumerator", (Func<object[], object>)(a => ((System.Collections.Generic.IEnumerable<ICrossReferenceNode>)nodes).GetEnumerator()),
+                "Item", rename, "SplitByPositionId", (Func<object[], object>)(a => new System.Collections.Generic.Dictionary<long, ICrossRefCollection> { { 2, refs } }));
+
+            Assert.True(new PELTELOR.ElreVia.TrendRecordingObjects.Refactoring.TrendRecordingObjectRefactoringSupport().Perform(null, mo, refs));
+            Assert.Equal("bb AND bb", ((TrendRecordingObject)mo.Object).Packet.Condition);
         }
 
         [Fact]
