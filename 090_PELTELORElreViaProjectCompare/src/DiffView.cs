@@ -532,7 +532,10 @@ namespace PELTELOR.ElreVia.ProjectCompare
 			// False means the user cancelled committing pending changes of the previous viewer;
 			// the old viewer stays and nothing else is updated.
 			if (!SetEmbeddedDiffViewer(pdf))
+			{
+				pdf.Dispose();
 				return;
+			}
 
 			// Edits are allowed only when the left project is the primary open project and the
 			// manager has not given modification rights to another diff view.
