@@ -168,7 +168,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
                 if (directVariable != null)
                     _bitoffset = directVariable.Components[directVariable.Components.Length - 1] % 8;
 
-                if (_type.Class == TypeClass.Bit)
+                if (_type != null && _type.Class == TypeClass.Bit)
                     _bitoffset = _variable.DataLocation.BitNr;
 
                 return _bitoffset;
