@@ -203,7 +203,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 									IVisualFrameInfo frameInfo = elem.FrameInformation;
 									IVisualCallTreeNode frameNode = CreateFrameCalltreeNode(visuNode, elem);
 									string[] contained = frameInfo.ContainedVisualizations;
-									CreateFrameVisus(frameNode, contained, mosVisus, visu.MetaObject.ProjectHandle, appGuid, visualObjectSearchAlgorithms2);
+									CreateFrameVisus(frameNode, contained, mosVisus, visu.MetaObject.ProjectHandle, appGuid, visualObjectSearchAlgorithms2, new List<string> { mosVisualization.ProjectHandle + ":" + mosVisualization.ObjectGuid });
 								}
 							}									
 						}
@@ -330,7 +330,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 		
 		#region CreateFrameVisus
 		
-		public static void CreateFrameVisus(IVisualCallTreeNode parent, string[] frameVisus, IMetaObjectStub[] mosVisus, int nSearchingProjectHandle, Guid gdVisuSearchApplication, IVisualObjectSearchAlgorithms2 visualObjectSearchAlgorithms2)
+		public static void CreateFrameVisus(IVisualCallTreeNode parent, string[] frameVisus, IMetaObjectStub[] mosVisus, int nSearchingProjectHandle, Guid gdVisuSearchApplication, IVisualObjectSearchAlgorithms2 visualObjectSearchAlgorithms2, List<string> visuPath)
 		{
 			CaseInsensitiveHashtable tableVisuNames = new CaseInsensitiveHashtable();
 			foreach (string visu in frameVisus)
@@ -355,6 +355,12 @@ namespace PELTELOR.ElreVia.DataSourceObject
 						tableVisuNames.Add(stName, null);		
 						IVisualCallTreeNode visuNode = new VisuVisualCallTreeNode(stName);
 						parent.AddNode(visuNode);
+						// A visualization already expanded on the current path is not expanded again
+						// below itself.
+						string stVisuKey = mos.ProjectHandle + ":" + mos.ObjectGuid;
+						if (visuPath.Contains(stVisuKey))
+							continue;
+						visuPath.Add(stVisuKey);
 
 						foreach (IVisualElem elem in GetVisuElems(visu2))
 						{
@@ -363,9 +369,10 @@ namespace PELTELOR.ElreVia.DataSourceObject
 								IVisualFrameInfo frameInfo = elem.FrameInformation;
 								IVisualCallTreeNode frameNode = CreateFrameCalltreeNode(visuNode, elem);
 								string[] contained = frameInfo.ContainedVisualizations;
-								CreateFrameVisus(frameNode, contained, mosVisus, iProjHandle, gdVisuSearchApplication, visualObjectSearchAlgorithms2);
+								CreateFrameVisus(frameNode, contained, mosVisus, iProjHandle, gdVisuSearchApplication, visualObjectSearchAlgorithms2, visuPath);
 							}
 						}		
+						visuPath.Remove(stVisuKey);
 					}
 				}
 			}
