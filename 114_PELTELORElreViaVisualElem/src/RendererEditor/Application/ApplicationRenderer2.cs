@@ -58,9 +58,8 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Application
                     textRectangle.Width -= _icon.Width + 2;
                     // Cuts the text to fit the width that remains after the icon.
                     stValue = GetTruncatedText(stValue, textRectangle.Width, nodeDescription.Font);
-                    // A new brush is created on each draw and is never disposed.
-                    g.DrawString(stValue, nodeDescription.Font,
-                        new SolidBrush(nodeDescription.ForeColor), textRectangle);
+                    using (SolidBrush brush = new SolidBrush(nodeDescription.ForeColor))
+                        g.DrawString(stValue, nodeDescription.Font, brush, textRectangle);
                 }
             }
         }
