@@ -461,7 +461,7 @@ namespace PELTELOR.ElreVia.VisualElem
 						}
 						else
 						{
-							short iModeVal = Convert.ToInt16(variables[2].OnlineVarRef.Value);
+							short iModeVal = Convert.ToInt16(variables[iPos + 2].OnlineVarRef.Value);
 							if ((iModeVal & 1) == 1)
 								bFormatValue = true;       // is the password, must be transfered in stOutputValue, display
 						}
