@@ -737,7 +737,6 @@ namespace PELTELOR.ElreVia.Ethercat
                     // "2_044C2C52". Ids are compared after ToUpperInvariant, so a lower-case hex
                     // id still matches.
                     string deviceident = etcdevice.device.VendorId.ToString("X") + "_" + etcdevice.device.ProductID.ToString("X").PadLeft(8, '0');
-                    bool bAnyMatch = false;
 
                     foreach (IDeviceDescription devdesc in alldevices)
                     {
@@ -745,8 +744,8 @@ namespace PELTELOR.ElreVia.Ethercat
                             devdesc.DeviceIdentification.Type == etcdevice.device.DeviceType)
                         {
                             // 0xff matches no case below. A description without both revision
-                            // parameters is not matched. bMatch is reset for each description, and
-                            // bAnyMatch keeps whether any description matched.
+                            // parameters is not matched. bMatch is reset for each description;
+                            // matchdevdesc keeps whether any description matched.
                             byte reviFlags = 0xff;
                             bMatch = false;
                             foreach (IConnector connector in devdesc.Connectors)
@@ -801,7 +800,6 @@ namespace PELTELOR.ElreVia.Ethercat
                             {
                                 matchdevdesc = devdesc;
                                 descriptionlist.Add(devdesc);
-                                bAnyMatch = true;
                             }
                             else
                             {
@@ -809,7 +807,7 @@ namespace PELTELOR.ElreVia.Ethercat
                             }
                         }
                     }
-                    bMatch = bAnyMatch;
+                    bMatch = matchdevdesc != null;
                 }
 
                 if (!bMatch && etcdevice.device.DeviceType == ETCConstants.MODULE_TYPE)
