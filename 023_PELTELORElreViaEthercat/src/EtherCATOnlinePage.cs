@@ -56,7 +56,7 @@ namespace PELTELOR.ElreVia.Ethercat
         {
             string stFBName = string.Empty;
             _numVars = _varname.Length;
-            if (_ovr == null || _ovr.Length != _numVars)
+            if (_ovr == null)
             {
                 _ovr = new IOnlineVarRef[_numVars];
             }
