@@ -1251,7 +1251,7 @@ namespace PELTELOR.ElreVia.Ethercat
             // Slot 0 of _varname is an empty name and is never watched. Loops over the watches
             // start at index 1.
             _numVars = _varname.Length;
-            if (_ovr == null || _ovr.Length != _numVars)
+            if (_ovr == null)
                 _ovr = new Core.Online.IOnlineVarRef[_numVars];
             PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject = _ParentFrame.GetAssociatedDeviceObject(false);
             if (deviceObject != null)
