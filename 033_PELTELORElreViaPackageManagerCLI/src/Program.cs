@@ -807,15 +807,13 @@ namespace PELTELOR.ElreVia.PackageManagerCLI
                 // with no time limit.
                 while (cancel == null)
                 {
-                    string content;
+                    string content = string.Empty;
                     try
                     {
                         content = File.ReadAllText(s_cancelFile);
                     }
                     catch (IOException)
                     {
-                        Thread.Sleep(100);
-                        continue;
                     }
 
                     if (content.EndsWith("CANCEL"))
