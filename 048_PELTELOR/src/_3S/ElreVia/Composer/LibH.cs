@@ -592,7 +592,7 @@ namespace PELTELOR.ElreVia.Composer
                     // The bottom of the path is the item in pro's own library manager; a module
                     // project that is not reachable from there gives no item.
                     if (GetItemPathFromProjectRec(itemPath, pro, Guid.Empty, proModule, CompileInfo.PCU.CreateLibInfo()) && itemPath.Count != 0)
-                        indirectDeps[itemPath.ToArray()[itemPath.Count - 1]] = true;
+                        indirectDeps[Fun.Last(itemPath)] = true;
                 }
             }
 
