@@ -523,7 +523,7 @@ namespace PELTELOR.ElreVia.Composer
 					// libraries.
 					if (flag && stack.Count != 0)
 					{
-						dictionary2[stack.ToArray()[stack.Count - 1]] = true;
+						dictionary2[Fun.Last(stack)] = true;
 					}
 				}
 			}
