@@ -7,9 +7,6 @@ namespace PELTELOR.ElreVia.Composer
 {
 	public class MDeclParser
 	{
-		// Comment that stood before the "[" of the modifiers parsed last; used when none follows them.
-		[ThreadStatic]
-		private static IMTokenComment s_commentBeforeModifiers;
 
 		#region - Interface -
 
@@ -123,9 +120,9 @@ namespace PELTELOR.ElreVia.Composer
 			if (PH.PeekTokenByType(args, EMTokenType.eTT_SEC) || PH.PeekOP(args, "["))
 			{
 				IMToken tFirstModifier;
-				s_commentBeforeModifiers = tokenComment.CommentBeforeCurrentToken;
+				IMTokenComment commentBeforeModifiers = tokenComment.CommentBeforeCurrentToken;
 				IList<string> modifierNames = ParseModifiers(args, out tFirstModifier);
-				ISecSyn secN = ParseSecN(tokenComment, args, modifierNames, tFirstModifier, out tLast);
+				ISecSyn secN = ParseSecN(tokenComment, args, modifierNames, tFirstModifier, commentBeforeModifiers, out tLast);
 
 				IMToken tLastInList;
 				IList<ISecSyn> secNs = ParseSecList(tokenComment, args, out tLastInList);
@@ -214,7 +211,7 @@ namespace PELTELOR.ElreVia.Composer
 			return result;
 		}
 
-		static ISecSyn ParseSecN(TokenFilter tokenComment, ParserArgs args, IList<string> modifiers, IMToken tFirst, out IMToken tLast)
+		static ISecSyn ParseSecN(TokenFilter tokenComment, ParserArgs args, IList<string> modifiers, IMToken tFirst, IMTokenComment commentBeforeModifiers, out IMToken tLast)
 		{
 			tLast = null;
 
@@ -222,7 +219,7 @@ namespace PELTELOR.ElreVia.Composer
 			IMToken tSec;
 			// The comment has to be read before SEC or its modifiers are consumed; afterwards it
 			// would belong to the next token.
-			IMTokenComment commentBefore = tokenComment.CommentBeforeCurrentToken ?? s_commentBeforeModifiers;
+			IMTokenComment commentBefore = tokenComment.CommentBeforeCurrentToken ?? commentBeforeModifiers;
 			if (!PH.ParseKeyword(args, EMTokenType.eTT_SEC, out tSec)
 				|| !PH.ParseQId(args, Strings.Prs_Prod_SecName, out stSecName)
 				|| !ParseSecTarget(args, out string stSecTarget))
@@ -262,10 +259,10 @@ namespace PELTELOR.ElreVia.Composer
 				|| PH.PeekOP(args, "["))
 			{
 				IMToken tFirstModifier;
-				s_commentBeforeModifiers = tokenComment.CommentBeforeCurrentToken;
+				IMTokenComment commentBeforeModifiers = tokenComment.CommentBeforeCurrentToken;
 				IList<string> modifierNames = ParseModifiers(args, out tFirstModifier);
 				
-                IEntrySyn entryN = ParseEntryN(tokenComment, args, modifierNames, tFirstModifier);
+                IEntrySyn entryN = ParseEntryN(tokenComment, args, modifierNames, tFirstModifier, commentBeforeModifiers);
 				IList<IEntrySyn> entryNs = ParseEntryList(tokenComment, args);
 				
 				// An entry that failed is skipped, and its error stays in the messages for the
@@ -288,18 +285,18 @@ namespace PELTELOR.ElreVia.Composer
 			}
 		}
 
-		static IEntrySyn ParseEntryN(TokenFilter tokenComment, ParserArgs args, IList<string> modifiers, IMToken tFirst)
+		static IEntrySyn ParseEntryN(TokenFilter tokenComment, ParserArgs args, IList<string> modifiers, IMToken tFirst, IMTokenComment commentBeforeModifiers)
 		{
 			IEntrySyn result;
 
 			if (PH.PeekTokenByType(args, EMTokenType.eTT_ID))
 			{
-                result = ParseDefN(tokenComment, args, modifiers, tFirst);
+                result = ParseDefN(tokenComment, args, modifiers, tFirst, commentBeforeModifiers);
 			}
 			else if (PH.PeekTokenByType(args, EMTokenType.eTT_SEC))
 			{
 				IMToken tLast;
-                result = ParseSecN(tokenComment, args, modifiers, tFirst, out tLast);
+                result = ParseSecN(tokenComment, args, modifiers, tFirst, commentBeforeModifiers, out tLast);
             }
 			else
 			{
@@ -321,11 +318,11 @@ namespace PELTELOR.ElreVia.Composer
 			return result;
 		}
 
-		static IEntrySyn ParseDefN(TokenFilter tokenComment, ParserArgs args, IList<string> modifiers, IMToken tFirst)
+		static IEntrySyn ParseDefN(TokenFilter tokenComment, ParserArgs args, IList<string> modifiers, IMToken tFirst, IMTokenComment commentBeforeModifiers)
 		{
 			string stDefName;
 			IMTokenId tNameFirst, tNameLast;
-			IMTokenComment commentBefore = tokenComment.CommentBeforeCurrentToken ?? s_commentBeforeModifiers;
+			IMTokenComment commentBefore = tokenComment.CommentBeforeCurrentToken ?? commentBeforeModifiers;
 			if (!PH.ParseQId(args, Strings.Prs_Prod_DefName, out stDefName, out tNameFirst, out tNameLast))
 			{
 				return null;
