@@ -33,24 +33,17 @@ namespace EvreZo.Inverter.BrilaVia.View.UserControls
             if (vm == null)
             {
                 vm = this.DataContext as ReportViewModel;
-                vm.PropertyChanged +=vm_PropertyChanged;
-
-                headerRtb.Document = vm.Header;
-                richTextReport.Document = vm.DocumentBody;
 
                 if (!vm.DriveValuesUploadedOk)
                 {
                     ((GridView)listViewParameters.View).Columns.RemoveAt(3);
                 }
             }
-            else
-            {
-                vm.PropertyChanged -= vm_PropertyChanged;
-                vm.PropertyChanged += vm_PropertyChanged;
+            vm.PropertyChanged -= vm_PropertyChanged;
+            vm.PropertyChanged += vm_PropertyChanged;
 
-                headerRtb.Document = vm.Header;
-                richTextReport.Document = vm.DocumentBody;
-            }
+            headerRtb.Document = vm.Header;
+            richTextReport.Document = vm.DocumentBody;
         }
 
         void vm_PropertyChanged(object sender, PropertyChangedEventArgs e)
