@@ -1186,12 +1186,8 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
                 // GetEnumIndex can return null, and then every item passes the filter. Any item
                 // without a macro id is always shown. With no macro parameter selected, every item
                 // passes the filter.
-                if (!Int32.TryParse(GetEnumIndex(SelectedMacroParameter), out enumInt))
-                {
-                    return true;
-                }
                 IHasMacroId idm = item as IHasMacroId;
-                if (idm != null)
+                if (idm != null && Int32.TryParse(GetEnumIndex(SelectedMacroParameter), out enumInt))
                 {
                     return idm.IsValid(enumInt);
                 }
