@@ -86,25 +86,16 @@ namespace PELTELOR.ElreVia.RecipeManObject
         if (st[i] == MaskingChar[0] && i + 1 < st.Length)
         {
           string stNext = st.Substring(i + 1, 1);
-          if (stNext == MaskingChar)
+          string stUnmasked = stNext == MaskingChar ? MaskingChar : null;
+          foreach (KeyValuePair<string, string> kvp in s_dictMaskedStrings)
+            if (kvp.Value == stNext)
+              stUnmasked = kvp.Key;
+          if (stUnmasked != null)
           {
-            sb.Append(MaskingChar);
+            sb.Append(stUnmasked);
             i++;
             continue;
           }
-          bool bFound = false;
-          foreach (KeyValuePair<string, string> kvp in s_dictMaskedStrings)
-          {
-            if (kvp.Value == stNext)
-            {
-              sb.Append(kvp.Key);
-              i++;
-              bFound = true;
-              break;
-            }
-          }
-          if (bFound)
-            continue;
         }
         sb.Append(st[i]);
       }
