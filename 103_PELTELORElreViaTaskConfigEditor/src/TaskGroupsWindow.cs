@@ -45,33 +45,26 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
 		{
 			_editor = editor;
 
-			try
+			ITaskConfigObject7 cfg = editor.GetTaskConfigObject(false) as ITaskConfigObject7;
+
+			ITargetTaskInfo10 info = cfg.GetITargetTaskInfo() as ITargetTaskInfo10;
+			// Targets without this info interface leave the flag at its default of false, so
+			// groups stay read-only.
+			if (info != null)
 			{
-				ITaskConfigObject7 cfg = editor.GetTaskConfigObject(false) as ITaskConfigObject7;
-
-				ITargetTaskInfo10 info = cfg.GetITargetTaskInfo() as ITargetTaskInfo10;
-				// Targets without this info interface leave the flag at its default of false, so
-				// groups stay read-only.
-				if (info != null)
-				{
-					_bTaskGroupsEditable = info.TaskGroupsEditable;
-				}
-				
-				_taskGroups = new List<ITaskGroup>();
-				_taskGroups.AddRange(cfg.GetTaskGroups());
-				_alCores = ((ITargetTaskInfo8)editor.TargetTaskInfo).MultiCoreCores;
-
-				// With fewer than two cores no model is built and _model stays null; later
-				// InitButtons calls then keep both buttons disabled.
-				if (_alCores.Count < 2)
-				{
-					// Single Core
-					return;
-				}
+				_bTaskGroupsEditable = info.TaskGroupsEditable;
 			}
-			catch
+			
+			_taskGroups = new List<ITaskGroup>();
+			_taskGroups.AddRange(cfg.GetTaskGroups());
+			_alCores = ((ITargetTaskInfo8)editor.TargetTaskInfo).MultiCoreCores;
+
+			// With fewer than two cores no model is built and _model stays null; later
+			// InitButtons calls then keep both buttons disabled.
+			if (_alCores.Count < 2)
 			{
-				throw;
+				// Single Core
+				return;
 			}
 
 			_model = new TaskGroupModel(_ttv, this, _taskGroups, _alCores);
