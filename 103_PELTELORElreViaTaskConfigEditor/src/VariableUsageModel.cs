@@ -271,8 +271,7 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
                 ICompileContext10 comcon = comconIn as ICompileContext10;
                 // Zero checksums never count as unchanged, so such a context always triggers a
                 // rebuild. The initial uint.MaxValue values make the first context rebuild too.
-                if (comcon != null &&
-                    comcon.CheckSumCode != 0 &&
+                if (comcon.CheckSumCode != 0 &&
                     comcon.CheckSumData != 0 &&
                     comcon.CheckSumCode == _uiCheckSumCode &&
                     comcon.CheckSumData == _uiCheckSumData)
