@@ -104,12 +104,8 @@ namespace PELTELOR.ElreVia.TaskEditor
 			if (_hideDisabled)
 			{
 				control.Show();
-				control.Enabled = true;
-		}
-			else
-			{
-				control.Enabled = true;
 			}
+			control.Enabled = true;
 		}
 
 	}
