@@ -70,16 +70,14 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Advanced
 				m_tbRTSBufferRecommended.ReadOnly = true;
 				m_cbOverride.Enabled = false;
 				m_tbRTSBufferOverride.ReadOnly = true;
-				// Computes the recommended size and shows durations.
-				MeasurementIntervalChanged();
 			}
 			else
 			{
 				m_cbEveryNth.SelectedIndexChanged += new EventHandler(EveryNthChanged);
 				m_cbOverride.CheckedChanged += new EventHandler(OverrideChanged);
 				m_tbRTSBufferOverride.TextChanged += new EventHandler(RTSBufferOverrideChanged);
-				MeasurementIntervalChanged();
 			}
+			MeasurementIntervalChanged();
 			// Validates once at open, so an out-of-range stored override is flagged immediately.
 			CheckContentValid();
 		}
