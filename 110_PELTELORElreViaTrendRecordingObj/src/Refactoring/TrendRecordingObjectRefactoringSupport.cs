@@ -48,11 +48,7 @@ namespace PELTELOR.ElreVia.TrendRecordingObjects.Refactoring
 					IPersistableTrendRecordingPacket packet = trendRecording.Packet;
 
 					// Nodes at higher offsets go first, so the offsets of the others stay valid.
-					List<ICrossReferenceNode> nodes = new List<ICrossReferenceNode>();
-					foreach (ICrossReferenceNode n in positionCollection)
-					{
-						nodes.Add(n);
-					}
+					List<ICrossReferenceNode> nodes = new List<ICrossReferenceNode>(positionCollection);
 					nodes.Sort((a, b) => b.PositionOffset.CompareTo(a.PositionOffset));
 					foreach (ICrossReferenceNode node in nodes)
 					{
