@@ -120,12 +120,9 @@ namespace PELTELOR.ElreVia.VisualElem
 				{
 					using (Image image = smallIcon.ToBitmap())
 					{
-						if (image != null)
-						{
-							// Centers the icon vertically. For example, a 20 pixel row with a 16 pixel
-							// icon gives a top offset of 2.
-							g.DrawImageUnscaled(image, rcCellBounds.Left + 2, rcCellBounds.Top + (rcCellBounds.Height - SystemInformation.SmallIconSize.Height)/2, SystemInformation.SmallIconSize.Width, SystemInformation.SmallIconSize.Height);
-						}
+						// Centers the icon vertically. For example, a 20 pixel row with a 16 pixel
+						// icon gives a top offset of 2.
+						g.DrawImageUnscaled(image, rcCellBounds.Left + 2, rcCellBounds.Top + (rcCellBounds.Height - SystemInformation.SmallIconSize.Height)/2, SystemInformation.SmallIconSize.Width, SystemInformation.SmallIconSize.Height);
 					}
 				}
 
