@@ -52,12 +52,9 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
                     // go highest index first, so earlier removals do not shift later indices.
                     lstNodes.Sort(new ListMemberNodeComparer(true));
                     lstDeletionNodes.Sort(new ListMemberNodeComparer(false));
-                    if (bDeletions)
+                    foreach (TraceMgrVariableDiffNode node in lstDeletionNodes)
                     {
-                        foreach (TraceMgrVariableDiffNode node in lstDeletionNodes)
-                        {
-                            modifiedVariables.RemoveAt(node.VirtualIndex);
-                        }
+                        modifiedVariables.RemoveAt(node.VirtualIndex);
                     }
                     if (bInsertions)
                     {
