@@ -1254,8 +1254,6 @@ namespace PELTELOR.ElreVia.VisualElem
                     _lbConversion.Enabled = false;
                     _tbConversion.Enabled = false;
                     _btConversion.Enabled = false;
-                    if (_iecTextConversion != null)
-                        _iecTextConversion.Control.Visible = false;
                     _tbConversion.Hide();
                 }
                 else
@@ -1263,10 +1261,10 @@ namespace PELTELOR.ElreVia.VisualElem
                     _lbConversion.Enabled = true;
                     _tbConversion.Enabled = true;
                     _btConversion.Enabled = true;
-                    if (_iecTextConversion != null)
-                        _iecTextConversion.Control.Visible = true;
                     _tbConversion.Show();
                 }
+                if (_iecTextConversion != null)
+                    _iecTextConversion.Control.Visible = enable;
 
                 // This moves the format panel back down if it was shifted earlier. The group box
                 // height and splitter distance are not restored here.
