@@ -1050,18 +1050,15 @@ namespace PELTELOR.ElreVia.VisualEditor
         internal bool AddVisualElement(IVisualElementCreator optCreator, IVisualElem visElem, bool bUpdate, string stInstanceName)
         {
             string stErrorTypeName = "<unknown>";
-            bool bOwnsAddFlag = false;
+            // A nested call made while an add is in progress (for example from element setup)
+            // is refused and returns false, before the try, so the flag stays set for the outer call.
+            if (_bInAddVisualElement)
+            {
+                return false; // already in an AddVisualElement -> prevent reentrancy
+            }
             try
             {
-                // A nested call made while an add is in progress (for example from element setup)
-                // is refused and returns false. The finally block clears the flag only in the call that set it.
-                if (_bInAddVisualElement)
-                {
-                    return false; // already in an AddVisualElement -> prevent reentrancy
-                }
-
                 _bInAddVisualElement = true;
-                bOwnsAddFlag = true;
                 IMetaObject metaObject = GetObjectToModify();
                 if (metaObject == null)
                 {
@@ -1160,10 +1157,7 @@ namespace PELTELOR.ElreVia.VisualEditor
             }
             finally
             {
-                if (bOwnsAddFlag)
-                {
-                    _bInAddVisualElement = false;
-                }
+                _bInAddVisualElement = false;
             }
         }
 
