@@ -570,7 +570,7 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
 			/// <returns>Der vorzeichenlose ganzzahlige Wert des <paramref name="Value"/>-Werts; Float- und Double-Werte werden gerundet; ist der <paramref name="Value"/>-Wert kein numerischer Datentyp, dann wird <code>null</code> zurückgegeben.</returns>
 			static object ToUnsigned(object Value)
 			{
-				switch (System.Type.GetTypeCode(Value == null ? null : Value.GetType()))
+				switch (Convert.GetTypeCode(Value))
 				{
 					case TypeCode.SByte:
 						return (byte)(sbyte)Value;
