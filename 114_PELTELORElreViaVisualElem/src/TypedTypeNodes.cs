@@ -150,7 +150,9 @@ namespace PELTELOR.ElreVia.VisualElem
         private void AssignValue(object value, bool bAssignToMemberIfPossible)
         {
             //For Enums, if a Enum member was set we transform it to an expression (bzw. string)
-            if (_enumInfo != null && value != null && value.GetType() == typeof(string))
+            // On a node that takes expressions any string is an expression and goes to the branches
+            // below. On any other node a string that names no member is not assigned.
+            if (_enumInfo != null && !m_bAcceptsExpression && value != null && value.GetType() == typeof(string))
             {
                 string s = (string)value;
                 foreach (IEnumValue o in _enumInfo.EnumValues)
