@@ -1142,7 +1142,7 @@ namespace PELTELOR.ElreVia.VisualElem
 		}
 
 		/// <summary>
-		/// Only the first node with a ScaleType attribute is looked at; "ANISOTROPIC" and "FIXED"
+		/// Only the first node with a ScaleType attribute is looked at; "ISOTROPIC" and "FIXED"
 		/// are compared ignoring case, any other value is Unknown.
 		/// </summary>
 		public static ScaleType DetermineFrameType(ITypeNodeTree tnt)
@@ -1155,7 +1155,7 @@ namespace PELTELOR.ElreVia.VisualElem
 				{
 					IBasicTypeNode tn	= (IBasicTypeNode)scaleAttr[0];
 					string st			= (string)tn.Value;
-					if(String.Compare(st, "ANISOTROPIC", StringComparison.OrdinalIgnoreCase) == 0)
+					if(String.Compare(st, "ISOTROPIC", StringComparison.OrdinalIgnoreCase) == 0)
 						return ScaleType.FixedAspectRatio;
 					else if(String.Compare(st, "FIXED", StringComparison.OrdinalIgnoreCase) == 0)
 						return ScaleType.FixedSize;
