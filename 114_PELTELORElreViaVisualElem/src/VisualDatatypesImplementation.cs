@@ -29,6 +29,7 @@ namespace PELTELOR.ElreVia.VisualElem {
 
         protected override IEnumerable<Control> CreateAdditionalControls(IPropertyViewNodeDescription nodeDescription, ref Size bounds) {
             IFontSizeObject fontSizeObject = nodeDescription.Value as IFontSizeObject;
+            _comboBox = null;
             if (fontSizeObject == null)
                 return base.CreateAdditionalControls(nodeDescription, ref bounds);
 
