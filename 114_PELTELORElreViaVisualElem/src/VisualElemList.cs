@@ -439,6 +439,9 @@ namespace PELTELOR.ElreVia.VisualElem
 					}
 				}
 
+				if (Math.Min(j, MAX_RING_ELEMENTS) != s_nRingElementsCount)
+					bSameSelection = false;
+
 				// Ring slots beyond the current hit count are cleared, so stale entries from a
 				// click with more hits are never returned.
 				for (i=j; i < MAX_RING_ELEMENTS; i++)
