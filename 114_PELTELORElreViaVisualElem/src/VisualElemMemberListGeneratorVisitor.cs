@@ -43,8 +43,8 @@ namespace PELTELOR.ElreVia.VisualElem
         /// <param name="node"></param>
         public void CreateVisualElemMember(ITypeNode node)
         {
-            // At most one member is added per node. A later branch overwrites an earlier one, so
-            // the polygon, table and frame clone wins over a color, font or basic value.
+            // At most one member is added per node. The polygon, table and frame branch overwrites
+            // an earlier one, so its clone wins over a color, font or basic value.
             VisualElemMember elemMember = null;
             #region Attribute <EditorType>
 
@@ -114,10 +114,10 @@ namespace PELTELOR.ElreVia.VisualElem
             if (node is BasicTypeNode)
             {
                 // A basic node with a null value produces no member here. A member built by the
-                // color branch above is replaced by the raw value when the value is not null.
+                // color branch above is kept and not replaced by the raw value.
                 IBasicTypeNode ibTypeNodeBasic = node as IBasicTypeNode;
 
-                if (ibTypeNodeBasic.Value != null)
+                if (elemMember == null && ibTypeNodeBasic.Value != null)
                     elemMember = new VisualElemMember(node.CRCIdNumber, node.CompletePath, ibTypeNodeBasic.Value);
             }
             
