@@ -461,9 +461,9 @@ namespace PELTELOR.ElreVia.VisualElem
 			// so this should NEVER call SetReferencedVisualization and thus AddInputChildren on this instance!
 
 			VisualizationNode dupl = (VisualizationNode)Clone();
-			// The tab order node is looked up on this instance, not on the clone, so the node is
-			// taken from the source tree and not from the copy.
-			StructuredTypeNode tabOrder = FindTabNodeInVisNode(this);
+			// The tab order node is looked up on the clone, not on this instance, so the node is
+			// taken from the copy and not from the source tree.
+			StructuredTypeNode tabOrder = FindTabNodeInVisNode(dupl);
 			// This must run before the tab order node is added back. Otherwise the re-added node
 			// would be removed again, or old input children would sit next to the new ones.
 			dupl.RemoveAllChilds(); // duplicate most likely has no children, but if so THROW THEM AWAY! (again)
