@@ -64,9 +64,9 @@ namespace PELTELOR.ElreVia.VisualElem
 							IVisualElemList subElements = firstVisu8.GetSubElements();
 							foreach (IVisualElem elem2 in subElements)
 							{
-								elem1 = elem2 as IVisualElem6;
-								if (elem1 != null && elem1.Id == iId)
-									return elem1;
+								IVisualElem6 subElem = elem2 as IVisualElem6;
+								if (subElem != null && subElem.Id == iId)
+									return subElem;
 							}
 						}
 					}
