@@ -104,13 +104,13 @@ namespace PELTELOR.ElreVia.VisualElem
             s_htToAdd = new Hashtable();
             //"AnimAttrs" Animation node
             Hashtable htAnimAttrs = new Hashtable();
-            // One table instance is shared by Animation, TextIdNode and TooltipIdNode. Because
-            // IgnoreOffline is added to it afterwards, Animation also gets IgnoreOffline, and the
-            // text and tooltip nodes also get ExpressionAllowed.
+            // Animation has its own table. TextIdNode and TooltipIdNode share a second table that
+            // holds only IgnoreOffline.
             htAnimAttrs[Attributes.ExpressionAllowed] = AttributeValues.Boolean.True;
             s_htToAdd[Attributes.Animation] = htAnimAttrs;
 
             // Convert from "OffLineTextID" and "OffLineTooltipID" 
+            htAnimAttrs = new Hashtable();
             htAnimAttrs[Attributes.IgnoreOffline] = string.Empty;
             s_htToAdd[Attributes.TextIdNode] = htAnimAttrs;
             s_htToAdd[Attributes.TooltipIdNode] = htAnimAttrs;
