@@ -876,9 +876,9 @@ namespace PELTELOR.ElreVia.VisualElemRepository {
 
 		internal void SaveTextsTable(PersistantTextsTable persistantTextsTable)
 		{
-			// FileMode.Open requires the texts file to exist already. Writing starts at the
-			// beginning without truncating the file first.
-			using (AuthFileStream source = new AuthFileStream(PersistentTextsFile, FileMode.Open, FileAccess.Write))
+			// FileMode.Create makes the texts file if it is missing and truncates an existing
+			// one before writing.
+			using (AuthFileStream source = new AuthFileStream(PersistentTextsFile, FileMode.Create, FileAccess.Write))
 			{
 				LoadSaveHelper.SaveObject(persistantTextsTable, source);
 			}
