@@ -463,6 +463,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
                     this._dictElemsToInstallByProfile.Clear();
                     this._dictElemsToUninstallByProfile.Clear();
+                    this._dictProfilesToMainLib.Clear();
                 }
 
                 return changedProfiles;
