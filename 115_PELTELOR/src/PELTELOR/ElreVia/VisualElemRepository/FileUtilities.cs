@@ -44,7 +44,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 		{
 			string[] files = Directory.GetFiles(stPath);
 			foreach(string file in files)
-				undoMan.DoAction(new DeleteFileAction(Path.Combine(stPath, file)));
+				undoMan.DoAction(new DeleteFileAction(file));
 		}
 		/// <summary>Deletes all folders in a given directory.</summary>
 		/// <param name="stPath">The folder, for the folders in this given folder.</param>
@@ -52,7 +52,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 		{
 			string[] folders = Directory.GetDirectories(stPath);
 			foreach(string folder in folders)
-				undoMan.DoAction(new DeleteFolderAction(Path.Combine(stPath, folder)));
+				undoMan.DoAction(new DeleteFolderAction(folder));
 		}
 	}
 }
