@@ -50,9 +50,11 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles.FixingUpdates
             // Regenerates the object's GUIDs before the elements' own GUIDs are refreshed.
             vo5.LanguageModelGuidInfo.Update();
 
-            // Only top-level elements are visited here, although IsToUpdate also checks nested and
-            // sub elements.
-            foreach (IVisualElem elem in vo.VisualElemList)
+            // Nested and sub elements are visited too, matching what IsToUpdate checks.
+            var flatList = APEnvironment.CreateFlatVisualElementWrapper();
+            flatList.Initialize(vo.VisualElemList);
+            foreach (IVisualElem flatElem in flatList)
+            foreach (IVisualElem elem in AllVisuElements(flatElem))
             {
                 elem.OwningObjectGuid = vo.MetaObject.ObjectGuid;
 
