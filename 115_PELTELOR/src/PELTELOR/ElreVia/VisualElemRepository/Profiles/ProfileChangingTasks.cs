@@ -178,20 +178,20 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
                     ObjectsToChangeCollector collector = new ObjectsToChangeCollector(nPrimaryProjectHandle, bPoolLibsAffected, bAppLibsAffected, bAllVisusAffected
                         , visusToUpdateSpecifically.Keys, objectsToUpdateSpecifically.Keys);
                     collector.Collect();
-
-                    // These checks read objects only and must run before editors close and objects
-                    // are opened for modification; they only add messages.
-                    CheckAndMentionInvalidTextIds(collector.AllVisualObjects);
-                    CheckVisuElements(collector.AllVisualObjects, _oldProfile, _newProfile, nPrimaryProjectHandle);
-
-                    progress.NextTask(VisualElemRepository.Strings.ClosingOpenVisuEditors
-                        , 1, string.Empty);
-
-                    // Visualization editors are closed before their objects are taken for
-                    // modification so no open view keeps working on the old state.
-                    CloseOpenVisuEditors();
                     try
                     {
+                        // These checks read objects only and must run before editors close and objects
+                        // are opened for modification; they only add messages.
+                        CheckAndMentionInvalidTextIds(collector.AllVisualObjects);
+                        CheckVisuElements(collector.AllVisualObjects, _oldProfile, _newProfile, nPrimaryProjectHandle);
+
+                        progress.NextTask(VisualElemRepository.Strings.ClosingOpenVisuEditors
+                            , 1, string.Empty);
+
+                        // Visualization editors are closed before their objects are taken for
+                        // modification so no open view keeps working on the old state.
+                        CloseOpenVisuEditors();
+
                         progress.NextTask(VisualElemRepository.Strings.UpdatingLibraryManagers
                             , 1, string.Empty);
 
@@ -915,6 +915,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
                     IMetaObject mo = null;
 
                     bool bMoreImposedAtSameLevel = false;
+                    bool bSaveVisu = false;
                     if (typeof(IVisualObject).IsAssignableFrom(mos.ObjectType))
                     {
                         IProject proj = APEnvironment.Engine.Projects.GetProjectByHandle(mos.ProjectHandle);
@@ -936,9 +937,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
                         {
                             if (ve.ElementName.Equals("Bar Display") || ve.ElementName.Equals("BarDisplayImage"))
                             {
-                                // The flag is reset per bar display, but SetObject below uses the
-                                // value left by the last bar display of the visualization to
-                                // decide whether to save.
+                                // The flag is reset per bar display; bSaveVisu keeps whether any
+                                // bar display of the visualization was changed.
                                 bMoreImposedAtSameLevel = false;
                                 int ig = -1;
 
@@ -975,6 +975,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
                                         // in the case colorareas was defined, bool for behaviour must set true
                                         if (bMoreImposedAtSameLevel)
                                         {
+                                            bSaveVisu = true;
                                             // If bUseColorAreas comes after ColorAreas the first
                                             // loop stopped early, so the children are searched
                                             // again.
@@ -1053,9 +1054,9 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
                         }
                     }
                     // Every visualization stub reaches here, also those never opened, where mo is
-                    // null; a visualization opened here is saved only if bMoreImposedAtSameLevel
+                    // null; a visualization opened here is saved only if bSaveVisu
                     // is true, otherwise it is returned unsaved.
-                    APEnvironment.ObjectMgr.SetObject(mo, bMoreImposedAtSameLevel, null);
+                    APEnvironment.ObjectMgr.SetObject(mo, bSaveVisu, null);
                 }
             }
         }
