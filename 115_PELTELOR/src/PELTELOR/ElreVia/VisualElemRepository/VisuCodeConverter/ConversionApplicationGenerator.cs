@@ -174,32 +174,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter
                     string stGeneratedFileName = null;
                     if( this.GenerateExtension && converter is IConversionService2)
                     {
-                        // Keeps only letters and digits from the extension, and puts an underscore
-                        // in front if it starts with a digit. For example, "v1.2-a" becomes
-                        // "v12a", and "3.5" becomes "_35".
-                        StringBuilder extensionBuilder = new StringBuilder(32);
-                        char[] extensionTemp = stExtension.ToCharArray();
-                        if (extensionTemp != null && extensionTemp.Length > 0)
-                        {
-                            for (int i = 0; i < extensionTemp.Length; i++)
-                            {
-                                if ( char.IsLetter(extensionTemp[i]) ||
-                                     char.IsDigit(extensionTemp[i])
-                                    )
-                                {
-                                    extensionBuilder.Append(extensionTemp[i]);
-                                }
-                            }
-                            stExtension = extensionBuilder.ToString();
-                            if (0 < stExtension.Length)
-                            {
-                                if (Char.IsDigit(stExtension[0]))
-                                {
-                                    stExtension = "_" + stExtension;
-                                }
-                            }
-                        }
-
+                        stExtension = SanitizeExtension(stExtension);
                         ((IConversionService2)converter).Execute(newApplication, PROGRAM_NAME, configuration, stSourcePath, ref convertMessages, ref stGeneratedFileName, stProfilePathToLink + ".jar", stExtension, visualElementInterface);
                     }
                     else if ( converter is IConversionService2)
@@ -225,6 +200,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter
                     string stGeneratedFileName = null;
                     if ( this.GenerateExtension && converter is IConversionService2)
                     {
+                        stExtension = SanitizeExtension(stExtension);
                         ((IConversionService2)converter).Execute(newApplication, PROGRAM_NAME, configuration, stSourcePath, ref convertMessages, ref stGeneratedFileName, stProfilePathToLink + ".dll", stExtension, visualElementInterface);
                     }
                     else if ( converter is IConversionService2)
@@ -278,6 +254,28 @@ namespace PELTELOR.ElreVia.VisualElemRepository.VisuCodeConverter
                 throw new ConversionException(Strings.ConverterNotAvailable_Error);
             }
             return converter;
+        }
+
+        /// <summary>
+        /// Keeps only letters and digits from the extension, and puts an underscore in front if it
+        /// starts with a digit. For example, "v1.2-a" becomes "v12a", and "3.5" becomes "_35".
+        /// </summary>
+        private static string SanitizeExtension(string stExtension)
+        {
+            StringBuilder extensionBuilder = new StringBuilder(32);
+            foreach (char c in stExtension)
+            {
+                if (char.IsLetter(c) || char.IsDigit(c))
+                {
+                    extensionBuilder.Append(c);
+                }
+            }
+            string stResult = extensionBuilder.ToString();
+            if (0 < stResult.Length && Char.IsDigit(stResult[0]))
+            {
+                stResult = "_" + stResult;
+            }
+            return stResult;
         }
 
         /// <summary>
