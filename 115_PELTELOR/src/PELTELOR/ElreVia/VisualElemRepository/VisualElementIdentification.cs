@@ -323,10 +323,9 @@ namespace PELTELOR.ElreVia.VisualElemRepository
                                 Debug.Assert(localeArray[determineNullForAllPrevIndex] == null);
                                 var subTypeLocalization = subElementInfo.TypeNames2Localization[determineNullForAllPrevIndex];                                
 
-                                // This calls Value.GetDefault() without a null check. It relies on
-                                // every earlier subtype having a non-null localization whenever a
-                                // later one introduces a language.
-                                localeArray[determineNullForAllPrevIndex] = subTypeLocalization.Value.GetDefault();                                
+                                // An earlier subtype without localization falls back to its best
+                                // possible default text.
+                                localeArray[determineNullForAllPrevIndex] = GetBestPossibleDefaultLocalization(subTypeLocalization);                                
                             }
                         }
 
@@ -935,7 +934,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository
             // This yields null when there are no explicit URLs, because GetOnlineHelpUrls then
             // returns null, not an empty sequence.
             return GetOnlineHelpUrls()
-                .FirstOrDefault(url => url != null);
+                ?.FirstOrDefault(url => url != null);
         }
 
         /// <summary>
@@ -981,9 +980,9 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         {
             Image image = null;
 
-            // Any request of 100 or more becomes 200, and anything below becomes 100. For example,
+            // Any request above 100 becomes 200, and anything up to 100 becomes 100. For example,
             // 150 maps to 200 and 99 maps to 100.
-            if (iPreferedImageSize < 100)
+            if (iPreferedImageSize <= 100)
                 iPreferedImageSize = 100; // small images; max 100 x 100 pixels
             else
                 iPreferedImageSize = 200; // middle images; max 200 x 200 pixels
