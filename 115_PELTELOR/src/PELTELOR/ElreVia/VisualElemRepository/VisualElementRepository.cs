@@ -716,13 +716,13 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
             // The uninstall runs inside BeginUpdate and EndUpdate, so every source touched is
             // updated once, in the finally block, instead of once per element.
+            BeginUpdate();
             try
             {
                 // copy data to temp directory
                 copyInAction.Redo();
 
                 //uninstall
-                BeginUpdate();
                 foreach (IVisualElementIdentification elem in elements)
                 {
                     this.UninstallElement(repository, profile.Profile, elem);
@@ -2062,23 +2062,30 @@ namespace PELTELOR.ElreVia.VisualElemRepository
             LoadingStuffHelper loadHelper = new LoadingStuffHelper();
             LibraryPlaceholderDefinitions placeholdersToDefine = new LibraryPlaceholderDefinitions(stMainLibrary, profile._Profile);
             LibraryPlaceholderDefinitions placeholdersToDefineForPrev = new LibraryPlaceholderDefinitions(stPrevMainLibrary, prevProfile._Profile);
-            // The two profiles are loaded in separate scopes. Each library must resolve against
-            // its own profile's placeholders, not the other's.
-            using (DuringInstallationHelper helper = new DuringInstallationHelper(placeholdersToDefine))
+            try
             {
-                loadHelper.AssureLibraryLoadedWithDependencies(stVisuElemBaseLibrary, true, placeholdersToDefine);
-                loadHelper.FinishLoadAllProjects(null);
-            }
+                // The two profiles are loaded in separate scopes. Each library must resolve against
+                // its own profile's placeholders, not the other's.
+                using (DuringInstallationHelper helper = new DuringInstallationHelper(placeholdersToDefine))
+                {
+                    loadHelper.AssureLibraryLoadedWithDependencies(stVisuElemBaseLibrary, true, placeholdersToDefine);
+                    loadHelper.FinishLoadAllProjects(null);
+                }
 
-            using (DuringInstallationHelper helper = new DuringInstallationHelper(placeholdersToDefineForPrev))
+                using (DuringInstallationHelper helper = new DuringInstallationHelper(placeholdersToDefineForPrev))
+                {
+                    loadHelper.AssureLibraryLoadedWithDependencies(stPrevVisuElemBaseLibrary, true, placeholdersToDefineForPrev);
+                    loadHelper.FinishLoadAllProjects(null);
+                }
+
+                ConversionApplicationGenerator generator = new ConversionApplicationGenerator(null);
+
+                return generator.CreatePublicElementInterface(stVisuElemBaseLibrary, stPrevVisuElemBaseLibrary, bOnlyComment);
+            }
+            finally
             {
-                loadHelper.AssureLibraryLoadedWithDependencies(stPrevVisuElemBaseLibrary, true, placeholdersToDefineForPrev);
-                loadHelper.FinishLoadAllProjects(null);
+                loadHelper.UndoAll();
             }
-
-            ConversionApplicationGenerator generator = new ConversionApplicationGenerator(null);
-
-            return generator.CreatePublicElementInterface(stVisuElemBaseLibrary, stPrevVisuElemBaseLibrary, bOnlyComment);
         }
 
         #endregion
