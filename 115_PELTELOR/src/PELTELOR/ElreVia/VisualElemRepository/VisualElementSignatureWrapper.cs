@@ -683,15 +683,15 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 			if (large)
 			{
 				_largeIcons = elementIcons;
-				// Small icons are always stretched to 16 pixels from the large set, before any
-				// separately read set replaces the large array.
+				// Small icons are first stretched to 16 pixels from the large set, before any
+				// separately read set replaces them.
 				_smallIcons = new Icon[_largeIcons.Length];
 				for (int i = 0; i < _largeIcons.Length; i++)
 					_smallIcons[i] = ImageHelper.StretchIcon(_largeIcons[i], 16, transparent);
-				// When a second set came back, it replaces the large array after the small icons
-				// were derived from the original large ones.
+				// When a second set came back, it replaces the small icons that were derived
+				// from the large ones.
 				if (smallIcons != null)
-					_largeIcons = smallIcons;
+					_smallIcons = smallIcons;
 			}
 			else
 			{
