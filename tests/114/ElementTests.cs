@@ -60,6 +60,23 @@ namespace Tests.P114
             Assert.Equal("PLC_PRG.rValue", action.ExplicitVariable);
         }
 
+        [Fact]
+        public void CtrlShiftClicksCycleThroughTheElementsAtAPointAgainAfterOneIsRemoved()
+        {
+            Install(new[] { "VisuFbElemLamp" }, ElementLibrary.Lamp);
+            var creator = (IVisualElemCreator)((IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(VISUAL_ELEM_CREATOR_FACTORY)).CreateInstance("VisuFbElemLamp");
+            ((IRectangularElementCreator)creator).Position = new Rectangle(10, 20, 90, 30);
+            IVisualElem[] lamps = Enumerable.Range(0, 3).Select(i => creator.CreateVisualElement("Lamp" + i)).ToArray();
+            var list = new VisualElemList();
+            foreach (IVisualElem lamp in lamps)
+                list.Add(lamp);
+            var control = new System.Windows.Forms.Control();
+            Func<int> click = () => { list.Select(control, 50, 30, true, true); return Array.IndexOf(lamps, lamps.Single(l => l.Selected)); };
+            Assert.Equal(new[] { 0, 1 }, new[] { click(), click() });
+            list.Remove(lamps[2]);
+            Assert.Equal(new[] { 0, 1, 0 }, new[] { click(), click(), click() });
+        }
+
         const string Button = "{attribute 'VisualElement'}\n{attribute 'Name' := 'Button'}\nFUNCTION_BLOCK VisuFbElemButton IMPLEMENTS IVisualElement\nVAR_INPUT\n\tnColor : DINT;\n\t{attribute 'Input'}\n\t{attribute 'ComplexInputs' := 'Visu_ToggleInput, Visu_NoInput'}\n\tInput : DINT;\nEND_VAR\n";
         const string ToggleInput = "{attribute 'ComplexInput'}\nFUNCTION_BLOCK Visu_ToggleInput\nVAR_INPUT\n\t{attribute 'ExpressionAllowed'}\n\tVariable : BOOL;\nEND_VAR\n";
 
