@@ -88,6 +88,19 @@ namespace Tests.P114
         }
 
         [Fact]
+        public void ADuplicateWithRecentChildrenLeavesTheTabOrderNodeInTheSource()
+        {
+            SystemInstances.Engine.Initialize();
+            var visu = new VisualizationNode();
+            var tab = new StructuredTypeNode(null, "Tab", false, null, null, null);
+            tab.AddChild(new BasicTypeNode(tab, "Index", null, true, null, null) { Flags = BasicTypeNodeFlags.IsTabOrderNode });
+            visu.AddChild(tab);
+            var dupl = (TypeNode)visu.GetDuplicateWithRecentChildren(-1, Guid.Empty);
+            Assert.Same(visu, tab.Parent);
+            Assert.NotSame(tab, dupl.GetChild(0));
+        }
+
+        [Fact]
         public void AnOldExecuteProgramCommandIsQuotedOnceThroughTwoLoads()
         {
             var item = new ExecuteCommandItem { Command = "ExecuteProgram", Parameter1 = "notepad.exe" };
