@@ -787,7 +787,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository {
 			foreach(string s in tobeDeleted) {
 				// if is no element dir
 				if(!subDirs.Contains(Path.GetFileName(s))) {
-					undoMan.DoAction(new DeleteFolderAction(ProfileRelativePath(s)));
+					undoMan.DoAction(new DeleteFolderAction(s));
 				}
 			}
 		}
