@@ -209,6 +209,26 @@ namespace Tests.P115
         }
 
         [Fact]
+        public void DestroyingASourceGivenByARelativeFolderEmptiesTheFolder()
+        {
+            string stRelative = "115-" + Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(stRelative);
+            try
+            {
+                _repository.Sources.AddRepositorySource("Tests115Relative", stRelative, false);
+                var source = (RepositorySource)_repository.Sources.Single(s => s.Name == "Tests115Relative");
+                WriteProfile(source, "Tests", "VisuFbElemLamp");
+
+                _repository.Sources.RemoveRepositorySource(source, true);
+                Assert.Empty(Directory.GetFileSystemEntries(stRelative));
+            }
+            finally
+            {
+                Directory.Delete(stRelative, true);
+            }
+        }
+
+        [Fact]
         public void SourcesKeepTheirOrderNamesAndTheSystemRepository()
         {
             IRepositorySourceCollection sources = _repository.Sources;
