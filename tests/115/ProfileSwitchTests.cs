@@ -87,5 +87,30 @@ namespace Tests.P115
             Assert.Equal("Unused", VisualProfileManager.Singleton.ActiveProfile.Name);
             Assert.Equal(lId, ((IVisualObject2)ReadVisu(visu)).ProfileCompatibilityId);
         }
+
+        static ProfileInformation WithMeter(ProfileInformation info, string stVersion)
+        {
+            info.Libraries.Add(new SingleLibraryInformation("VisuElemMeter, " + stVersion + " (System)", VisuLibraryUsage.AdditionalLibrary));
+            return info;
+        }
+
+        [Fact]
+        public void ASwitchToTheOlderMeterLibraryThatFailsGivesTheVisualizationsBack()
+        {
+            Install(new[] { "VisuFbElemLamp" }, ElementLibrary.Lamp);
+            // A primary project as the program opens it: it provides a language model.
+            _project.Close();
+            _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Tests115.project", new[] { ProjectAttributes.Primary, ProjectAttributes.ProvidesLanguageModel });
+            VisualProfileManager.Singleton.ActiveProfile = AddProfile("Old", WithMeter(Information("4.1.0.0"), "3.5.3.0"), "VisuFbElemLamp");
+            IVisualElemCreator lamp = ((IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(new Guid("{C089B9CC-F170-4570-8EC0-F6ACF1116D4C}"))).CreateInstance("VisuFbElemLamp");
+            ((IRectangularElementCreator)lamp).Position = new Rectangle(10, 20, 40, 40);
+            Guid visu = AddVisu(lamp.CreateVisualElement("Lamp1"));
+
+            // The switch fails after the visualizations were taken for modification; they are given back unsaved.
+            IVisualizationProfile profile = AddProfile("New", WithMeter(Information("4.2.0.0",
+                new ProfileSwitchGlobalChangeDescription("Fix", "VisuElems", "System", new Version(4, 2), false)), "3.5.2.0"), "VisuFbElemLamp");
+            Assert.ThrowsAny<Exception>(() => VisualProfileManager.Singleton.ActiveProfile = profile);
+            SystemInstances.ObjectMgr.SetObject(SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, visu), false, null);
+        }
     }
 }
