@@ -187,6 +187,29 @@ namespace Tests.P115
         }
 
         [Fact]
+        public void AnElementIsIdentifiedWhenOnlyALaterSubTypeHasATranslatedText()
+        {
+            IProject project = ElementLibrary.Create(_folder, MainLibrary, new[] { ElementLibrary.Interface,
+                "TYPE LampKinds :\nSTRUCT\n\tPlain : BOOL;\n\t{attribute 'DisplayTextId' := 'Round'}\n\tRound : BOOL;\nEND_STRUCT\nEND_TYPE\n",
+                "{attribute 'VisualElement'}\n{attribute 'SubElementMember' := 'eKind'}\nFUNCTION_BLOCK VisuFbElemLamp IMPLEMENTS IVisualElement\nVAR_INPUT\n\teKind : LampKinds;\nEND_VAR\n" });
+            try
+            {
+                var textList = (TextListObject)ComponentManager.Singleton.CreateInstance(new Guid("{2BEF0454-1BD3-412a-AC2C-AF0F31DBC40F}"));
+                textList.AddLanguage("de");
+                textList.RemoveRow(0);
+                textList.AddRow(new TextListRow { ID = "Round", Default = "Round", LanguageTexts = new ArrayList { "Rund" } });
+                SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), textList, "Texts", -1);
+
+                var element = new VisualElementIdentification(PELTELOR.ElreVia.VisualElemRepository.Utilities.FindSignatureInLibrary(MainLibrary, "VisuFbElemLamp"), MainLibrary, new string[0]);
+                Assert.Equal(new[] { "Plain", "Round" }, element.SubElementTypes);
+            }
+            finally
+            {
+                project.Close();
+            }
+        }
+
+        [Fact]
         public void InstallingFromALibraryThatIsNotThereFailsAndAddsNoProfile()
         {
             Assert.Throws<VisualElementRepositoryElementNotFoundException>(() =>
