@@ -180,8 +180,9 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
                     collector.Collect();
                     try
                     {
-                        // These checks read objects only and must run before editors close and objects
-                        // are opened for modification; they only add messages.
+                        // The collector already holds its objects for modification, so these checks
+                        // run inside the try, where a failure gives them back; they run before the
+                        // editors close.
                         CheckAndMentionInvalidTextIds(collector.AllVisualObjects);
                         CheckVisuElements(collector.AllVisualObjects, _oldProfile, _newProfile, nPrimaryProjectHandle);
 
