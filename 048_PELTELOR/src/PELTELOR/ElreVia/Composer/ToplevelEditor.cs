@@ -921,7 +921,7 @@ namespace PELTELOR.ElreVia.Composer
 
     }
 
-	// The factory as ToplevelEditor.2.cs (out of the build) holds it.
+	// The factory as ToplevelEditor.OtherVersion.cs (out of the build) holds it.
 	/// <summary>
 	/// This is the factory class for the sub editor
 	/// </summary>
