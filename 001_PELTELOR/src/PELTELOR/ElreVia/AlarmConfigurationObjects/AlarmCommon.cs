@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.AlarmConfigurationObjects
         public static void Replace(ref string stText, short nPositionOffset, int nLength, string stReplacement)
         {
             string st = stText ?? string.Empty;
-            int nStart = System.Math.Max(0, System.Math.Min((int)nPositionOffset, st.Length));
+            int nStart = System.Math.Max(0, System.Math.Min(nPositionOffset, st.Length));
             int nCount = System.Math.Max(0, System.Math.Min(nLength, st.Length - nStart));
             stText = st.Remove(nStart, nCount).Insert(nStart, stReplacement ?? string.Empty);
         }
