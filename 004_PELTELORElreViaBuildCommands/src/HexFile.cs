@@ -134,7 +134,7 @@ namespace PELTELOR.ElreVia.BuildCommands
 			string stBytePair = string.Empty;
 			for (int i = iFirstIndex; i < iEndIndex; i++)
 			{
-				stBytePair = string.Format ("{0:X2}", (byte) byBuffer[i]);
+				stBytePair = string.Format ("{0:X2}", byBuffer[i]);
 				stLine += stBytePair;
 				nAddress -= byBuffer[i];
 			}
