@@ -1675,7 +1675,7 @@ g_CAMManager.Register(ADR({0}));
         {
             // Track IDs must be unique, because tappet output and the delete methods look tracks
             // up by ID.
-            ICAMTappetTrack tt = GetTappetTrackByID((int)iID);
+            ICAMTappetTrack tt = GetTappetTrackByID(iID);
             if (tt != null) return false;
             _TappetTracks.Add(new CAMTappetTrack(iID));
             return true;
