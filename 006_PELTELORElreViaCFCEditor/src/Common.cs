@@ -2349,7 +2349,7 @@ namespace PELTELOR.ElreVia.CFCEditor
         /// <param name="connectionIds">List of ConnectionId</param>
         internal static IEnumerable<ICFCRoutingConnection> GetRoutingConnectionsByConnectionIds(IEnumerable<long> connectionIds, IHost host)
         {
-            var connections = host.RoutingImplementationObject.RoutingPaths.GetConnections(host.SelectedPageIds != null && host.SelectedPageIds.Length == 1 ? (long?)host.SelectedPageIds[0] : null);
+            var connections = host.RoutingImplementationObject.RoutingPaths.GetConnections(host.SelectedPageIds != null && host.SelectedPageIds.Length == 1 ? host.SelectedPageIds[0] : null);
             foreach (long connectionId in connectionIds)
             {
                 var connection = connections.FirstOrDefault(p => p.ConnectionId == connectionId);

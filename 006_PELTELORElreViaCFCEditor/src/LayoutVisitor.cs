@@ -413,7 +413,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 				Debug.Assert(!(cellPin is null));
 				// The output pin is placed at the cell's pixel width, so widths that are not whole
 				// grid units are still respected.
-				cellPin.Bounds = new Rectangle(new Point(cell.Width, 0), (Size)_adapter.GridToPixel(new Size(1, 1)));
+				cellPin.Bounds = new Rectangle(new Point(cell.Width, 0), _adapter.GridToPixel(new Size(1, 1)));
 			}
 		}
 

@@ -796,7 +796,7 @@ namespace PELTELOR.ElreVia.CFCEditor
         {
             if (selection == null)
             {
-                this.Select((long[])null, true);
+                this.Select(null, true);
                 return;
             }
 
