@@ -793,7 +793,7 @@ namespace PELTELOR.ElreVia.Code386 {
 				// AL, AX and EAX with no index have short moffs encodings (A2/A3) in which the
 				// address follows the opcode directly. The relocation offset is 1, or 2 after the
 				// word prefix.
-				bool bAx=((byte) byRegSource == 0 && byRegIndex == Register.NONE);
+				bool bAx=(byRegSource == 0 && byRegIndex == Register.NONE);
 
 				byBits=(byte) byRegSource;
 				switch(m_Adapter.GetTypeSize(tc)) {
@@ -1186,12 +1186,12 @@ namespace PELTELOR.ElreVia.Code386 {
 				bByteOffset=true;
 			}
 
-			byte byMod=(byte) 0;
+			byte byMod= 0;
 			if(bWriteOffset) {
 				if(bByteOffset) {
-					byMod=(byte) 0x01;
+					byMod= 0x01;
 				} else {
-					byMod=(byte) 0x02;
+					byMod= 0x02;
 				}
 			}
 
@@ -1211,7 +1211,7 @@ namespace PELTELOR.ElreVia.Code386 {
 				if(byRegBase == Register.NONE) {
 					// No base register: mod 0 plus SIB base 5 selects an index*scale+disp32
 					// address.
-					byMod=(byte) 0x00;
+					byMod= 0x00;
 					byOp=ModRegRm(byMod, byRegBits, 0x04);
 				} else if(!bWriteOffset) {
 					// rm 4 selects a SIB byte. The extra high bits in 0x44 and 0x84 duplicate the

@@ -309,7 +309,7 @@ namespace PELTELOR.ElreVia.Code386
 									(cceNext.Code != null && (codegen.IsJumpInstruction (cceNext.Code) || codegen.IsCallInstruction (cceNext.Code))))
 								{
 									instr.BreakpointNOPs = (sbyte)(m_nBPLength - nBPsize);
-									nBPsize += (int)instr.BreakpointNOPs;
+									nBPsize += instr.BreakpointNOPs;
 									break;
 								}
 								nBPsize += cceNext.Length;

@@ -551,8 +551,8 @@ namespace PELTELOR.ElreVia.Code386
 			{
                 case KindOfLiteral.BoolType:
                     {
-                        byte bFlag = (byte)0;
-                        if (literal.Bool == true) bFlag = (byte)1;
+                        byte bFlag = 0;
+                        if (literal.Bool == true) bFlag = 1;
                         m_cpu.CodeLoadConstant(bFlag, reg);
                         break;
                     }
