@@ -1508,9 +1508,9 @@ namespace CodeBase.DeviceBinding
                         ParameterBind = CreateParameterBinding(
                             deviceBindType,
                             metaObject => GetDeviceConnector(deviceBindType, metaObject),
-                            attribute.HasParameterId ? attribute.ParameterId : (long?)null,
+                            attribute.HasParameterId ? attribute.ParameterId : null,
                             attribute.ParameterSubElementName,
-                            attribute.HasGroupId ? attribute.GroupId : (int?)null,
+                            attribute.HasGroupId ? attribute.GroupId : null,
                             false,
                             false),
                         ValueAccessProvider = propertyBinding.ValueAccessProvider,
