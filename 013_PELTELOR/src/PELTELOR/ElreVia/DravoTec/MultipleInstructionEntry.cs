@@ -64,7 +64,7 @@ namespace PELTELOR.ElreVia.DravoTec
 			}
 			set
 			{
-				((InstructionEntry)m_alInstructions[0]).Breakpoint = value;
+				m_alInstructions[0].Breakpoint = value;
 				m_Breakpoint = value;
 			}
 		}
