@@ -94,7 +94,7 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 		{
 			if (IsHandleCreated && InvokeRequired)
 			{
-				BeginInvoke((Action)OnSearchDone);
+				BeginInvoke(OnSearchDone);
 				return;
 			}
 			_model.UpdateTableView(true);
