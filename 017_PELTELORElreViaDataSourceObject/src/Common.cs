@@ -759,7 +759,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 			{
 				try
 				{
-					WalkVariable(walkInfo, signature, var, (DataSourceItemBase)symbolPathItem, itemsToFill, bAbsoluteAddrInfoFromRefContext, canwrite, alAddedItems, bDataSource);
+					WalkVariable(walkInfo, signature, var, symbolPathItem, itemsToFill, bAbsoluteAddrInfoFromRefContext, canwrite, alAddedItems, bDataSource);
 				}
 				catch
 				{
