@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient
 
 		public object DefaultValue
 		{
-			get { return dwType == TYPE_STRING ? (object)Marshal.PtrToStringUni(pDefault) : (uint)Marshal.ReadInt32(pDefault); }
+			get { return dwType == TYPE_STRING ? Marshal.PtrToStringUni(pDefault) : (uint)Marshal.ReadInt32(pDefault); }
 		}
 	}
 }
