@@ -108,7 +108,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
          try
          {
             // Any exception from the constructor is swallowed and reported as null.
-            return new DeviceIdentification((long)uiType, (long)uiID, (long)uiVersion);
+            return new DeviceIdentification(uiType, uiID, uiVersion);
          }
          catch
          {

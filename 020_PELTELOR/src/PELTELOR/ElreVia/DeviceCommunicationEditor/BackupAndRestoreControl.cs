@@ -651,7 +651,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                         }
                         // Rows whose first column shows the empty bitmap are left out of the
                         // selection even though they are not an unchecked bool.
-                        if (oCheck == (object)s_bmpEmpty)
+                        if (oCheck == s_bmpEmpty)
                         {
                             continue;
                         }

@@ -114,7 +114,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 			switch (nColumnIndex)
 			{
 				case 0:
-					return _model.UserCanSelect ? (object)_bChecked : null;
+					return _model.UserCanSelect ? _bChecked : null;
 				case 1:
 					return _parent == null ? Data.Component : Data.Path;
 				case 2:

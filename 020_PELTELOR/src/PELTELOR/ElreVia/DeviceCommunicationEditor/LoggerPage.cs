@@ -544,11 +544,11 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             debugCount = this._loggerModel.GetMessageCount(LogSeverity.User);
 
 			// Each count pattern takes the number as argument 0.
-			this._showErrorsButton.Text = string.Format(ERROR_COUNT_PATTERN, (object)errorCount);
-			this._showWarningsButton.Text = string.Format(WARNING_COUNT_PATTERN, (object)warningCount);
-			this._showMessagesButton.Text = string.Format(INFORMATION_COUNT_PATTERN, (object)informationCount);
-			this._showExceptionButton.Text = string.Format(EXCEPTION_COUNT_PATTERN, (object)exceptionCount);
-			this._showDebugButton.Text = string.Format(DEBUG_COUNT_PATTERN, (object)debugCount);
+			this._showErrorsButton.Text = string.Format(ERROR_COUNT_PATTERN, errorCount);
+			this._showWarningsButton.Text = string.Format(WARNING_COUNT_PATTERN, warningCount);
+			this._showMessagesButton.Text = string.Format(INFORMATION_COUNT_PATTERN, informationCount);
+			this._showExceptionButton.Text = string.Format(EXCEPTION_COUNT_PATTERN, exceptionCount);
+			this._showDebugButton.Text = string.Format(DEBUG_COUNT_PATTERN, debugCount);
 		}
 
 		private void OnExportLoggerButtonActivate(object sender, System.EventArgs e)
