@@ -1299,7 +1299,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
                                                     if (!bDCF)
                                                     {
-                                                        CobIDHelper.CheckAndChangeCobIds((uint)nodeId, false, bEmergencyEnabled, connectorTemp);
+                                                        CobIDHelper.CheckAndChangeCobIds(nodeId, false, bEmergencyEnabled, connectorTemp);
                                                     }
                                                 }
 

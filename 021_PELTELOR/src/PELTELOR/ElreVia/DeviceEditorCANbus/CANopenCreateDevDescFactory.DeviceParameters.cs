@@ -1045,11 +1045,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         Int32 j2 = 0;
                         for (Int32 i = 0; i < tempInt; i++)
                         {
-                            long address = (long)CANConstants.CAN_PDORECEIVE_START_ADDRESS + ((long)j2) * CANConstants.CAN_PDORECEIVE_MAPPING_INCREMENT_PER_PDO;
+                            long address = CANConstants.CAN_PDORECEIVE_START_ADDRESS + j2 * CANConstants.CAN_PDORECEIVE_MAPPING_INCREMENT_PER_PDO;
                             while (!hostset.Contains(address + 1) && j2 < 512)
                             {
                                 j2++;
-                                address = (long)CANConstants.CAN_PDORECEIVE_START_ADDRESS + ((long)j2) * CANConstants.CAN_PDORECEIVE_MAPPING_INCREMENT_PER_PDO;
+                                address = CANConstants.CAN_PDORECEIVE_START_ADDRESS + j2 * CANConstants.CAN_PDORECEIVE_MAPPING_INCREMENT_PER_PDO;
                             }
                             if (hostset.Contains(address + 1))
                             {
@@ -1088,11 +1088,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         {
                             // The transmit scan uses the same per-PDO increment as the receive
                             // scan, but starts at the transmit start address.
-                            long address = (long)CANConstants.CAN_PDOTRANSMIT_START_ADDRESS + ((long)j2) * CANConstants.CAN_PDORECEIVE_MAPPING_INCREMENT_PER_PDO;
+                            long address = CANConstants.CAN_PDOTRANSMIT_START_ADDRESS + j2 * CANConstants.CAN_PDORECEIVE_MAPPING_INCREMENT_PER_PDO;
                             while (!hostset.Contains(address + 1) && j2 < 512)
                             {
                                 j2++;
-                                address = (long)CANConstants.CAN_PDOTRANSMIT_START_ADDRESS + ((long)j2) * CANConstants.CAN_PDORECEIVE_MAPPING_INCREMENT_PER_PDO;
+                                address = CANConstants.CAN_PDOTRANSMIT_START_ADDRESS + j2 * CANConstants.CAN_PDORECEIVE_MAPPING_INCREMENT_PER_PDO;
                             }
                             if (hostset.Contains(address + 1))
                             {

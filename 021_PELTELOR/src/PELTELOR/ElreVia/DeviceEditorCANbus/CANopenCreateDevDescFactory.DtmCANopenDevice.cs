@@ -169,8 +169,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 								revNumber += " HardwareVersion=" + infoex.HardwareRevision;
 						}
 						
-						idendification = e.CreateDeviceIdentification((int)CANConstants.REMOTE_DEVICE ,
-							((int)CANConstants.REMOTE_DEVICE) + "-" + val, revNumber);
+						idendification = e.CreateDeviceIdentification(CANConstants.REMOTE_DEVICE,
+							CANConstants.REMOTE_DEVICE + "-" + val, revNumber);
 					} 
 					catch {}
 				}
@@ -188,11 +188,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 						// "Drive X". A bracket at position 0 or 1 is kept.
 						int ind1 = temp.IndexOf(" (");
 						if (ind1 > 1) temp = temp.Substring(0 , ind1);
-						temp = ((int)CANConstants.REMOTE_DEVICE) + "-" + temp;
-						idendification = e.CreateDeviceIdentification((int)CANConstants.REMOTE_DEVICE, temp, revNumber);
+						temp = CANConstants.REMOTE_DEVICE + "-" + temp;
+						idendification = e.CreateDeviceIdentification(CANConstants.REMOTE_DEVICE, temp, revNumber);
 					}
 					else
-						idendification = e.CreateDeviceIdentification((int)CANConstants.REMOTE_DEVICE, ((int)CANConstants.REMOTE_DEVICE) + "-" + infoex.DeviceTypeId, revNumber);
+						idendification = e.CreateDeviceIdentification(CANConstants.REMOTE_DEVICE, CANConstants.REMOTE_DEVICE + "-" + infoex.DeviceTypeId, revNumber);
 				}
 				IBuilderStringRef deviceNameRef = e.AddStringRef(LANG_EN, "devicename", s);
 
@@ -304,7 +304,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 				IBuilderStringRef paraNameRef = e.AddStringRef(LANG_EN, "DeviceAddress", "DeviceAddress");
 				IBuilderValueType paraTypeRef = e.CreateValueType(CANConstants.CAN_RANGETYPE_NODEID);
 				paraTypeRef.SetDefaultValue("1");
-				IBuilderParameter2 parameter = (IBuilderParameter2)c1SlotElements.AddParameter((int)1, CANConstants.CAN_RANGETYPE_NODEID,paraNameRef,
+				IBuilderParameter2 parameter = (IBuilderParameter2)c1SlotElements.AddParameter(1, CANConstants.CAN_RANGETYPE_NODEID,paraNameRef,
 				                                                                               paraTypeRef);
 
 				parameter.SetAttributeOfflineAccess(AccessRight.ReadWrite); //Read/Write
@@ -330,7 +330,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 					paraNameRef = e.AddStringRef(LANG_EN, "SupportedFunctions", "Supported Functions");
 					paraTypeRef1 = e.CreateValueType(CANConstants.CAN_BITFIELD_SUPPORTED_FUNCTIONS);
 					paraTypeRef1.AddElementValue(CANConstants.CAN_SUPPORTED_MULTIPLESDOCHANNELS, "FALSE");
-					parameter = (IBuilderParameter2)c1SlotSupFunc.AddParameter((int)0, CANConstants.CAN_BITFIELD_SUPPORTED_FUNCTIONS,
+					parameter = (IBuilderParameter2)c1SlotSupFunc.AddParameter(0, CANConstants.CAN_BITFIELD_SUPPORTED_FUNCTIONS,
 					                                                           paraNameRef, paraTypeRef1);
 					parameter.SetAttributeOfflineAccess(AccessRight.Read); //Read
 					parameter.SetAttributeOnlineAccess(AccessRight.Read); //Read

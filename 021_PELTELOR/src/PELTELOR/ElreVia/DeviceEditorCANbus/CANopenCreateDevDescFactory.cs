@@ -53,7 +53,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 ushort nNodeID = Convert.ToUInt16(stBusAddress);
                 // Only node IDs 1 to 127 pass; 0 and anything from 128 up are rejected, so "127"
                 // is valid and "128" is not.
-                if (nNodeID < (ushort)128 && nNodeID > (ushort)0)
+                if (nNodeID < 128 && nNodeID > 0)
                 {
                     return true;
                 }

@@ -194,9 +194,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 {
                     // AutoStart
                     string value;
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_AUTOSTART))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_AUTOSTART))
                     {
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_AUTOSTART);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_AUTOSTART);
                         
                         // Writable parameters show their stored value. Read-only ones are reset to
                         // their default on every reload and the default is shown. An empty value
@@ -228,9 +228,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         _chkAutoStart.Checked = true;
                         _chkAutoStart.Enabled = false;
                     }
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_START_SLAVES))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_START_SLAVES))
                     {
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_START_SLAVES);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_START_SLAVES);
                         if ((SetAccessRight(param, _chkStartSlaves) & AccessRight.Write) != 0)
                         {
                             value = param.Value;
@@ -253,9 +253,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         _chkStartSlaves.Checked = true;
                         _chkStartSlaves.Enabled = false;
                     }
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_NMT_START_ALL))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_NMT_START_ALL))
                     {
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_NMT_START_ALL);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_NMT_START_ALL);
                         if ((SetAccessRight(param, _chkStartAll) & AccessRight.Write) != 0)
                         {
                             value = param.Value;
@@ -278,9 +278,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         _chkStartAll.Checked = false;
                         _chkStartAll.Enabled = false;
                     }
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_OPTIONAL_SLAVE_POLLING))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_OPTIONAL_SLAVE_POLLING))
                     {
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_OPTIONAL_SLAVE_POLLING);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_OPTIONAL_SLAVE_POLLING);
                         if ((SetAccessRight(param, _chkPolling) & AccessRight.Write) != 0)
                         {
                             value = param.Value;
@@ -307,9 +307,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     // Items are rebuilt on every reload. The combo box stays disabled when the
                     // parameter is missing or has no enumeration values.
                     _cmbNMTErrorBehaviour.Items.Clear();
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_NMT_ERROR_BEHAVIOUR))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_NMT_ERROR_BEHAVIOUR))
                     {
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_NMT_ERROR_BEHAVIOUR);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_NMT_ERROR_BEHAVIOUR);
                         IEnumerationDataElement enumParam = param as IEnumerationDataElement;
                         if (enumParam != null)
                         {
@@ -325,12 +325,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     _cmbNMTErrorBehaviour.Enabled = _cmbNMTErrorBehaviour.Items.Count > 0;
                     if (_cmbNMTErrorBehaviour.Enabled)
                     {
-                        SetAccessRight(con.HostParameterSet.GetParameter((long)CANConstants.CAN_NMT_ERROR_BEHAVIOUR), _cmbNMTErrorBehaviour);
+                        SetAccessRight(con.HostParameterSet.GetParameter(CANConstants.CAN_NMT_ERROR_BEHAVIOUR), _cmbNMTErrorBehaviour);
                     }
 
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCPERIOD))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCPERIOD))
                     {
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_SYNCPERIOD);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_SYNCPERIOD);
                         SetAccessRight(param, _numSyncPeriod);
                         // An unparsable value gives 0, which is below the minimum of 100 and
                         // throws into the outer catch.
@@ -345,9 +345,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     {
                         _numSyncPeriod.Enabled = false;
                     }
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCENABLE))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCENABLE))
                     {
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_SYNCENABLE);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_SYNCENABLE);
                         if ((SetAccessRight(param, _ckbSyncEnable) & AccessRight.Write) != 0)
                         {
                             value = param.Value;
@@ -366,10 +366,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                             }
                         }
                     }
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCCOBID))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCCOBID))
                     {
 
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_SYNCCOBID);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_SYNCCOBID);
                         value = param.Value;
                         SetAccessRight(param, _numSyncCobID);
                         if(!String.IsNullOrEmpty(value))
@@ -379,9 +379,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                             _numSyncCobID.Value = nCobId;
                         }
                     }
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCWINDOWLENGTH))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCWINDOWLENGTH))
                     {
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_SYNCWINDOWLENGTH);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_SYNCWINDOWLENGTH);
                         SetAccessRight(param, _numWindowLength);
                         if (!String.IsNullOrEmpty(param.Value))
                         {
@@ -401,9 +401,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     {
                         _numWindowLength.Enabled = false;
                     }
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCENABLECONSUMER))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCENABLECONSUMER))
                     {
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_SYNCENABLECONSUMER);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_SYNCENABLECONSUMER);
                         try 
                         {
                             bool sync = false;
@@ -446,9 +446,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
                     // Heartbeat
                     _numHeartbeatNodeId.Tag = Editor.SupportedStackFeatures.SupportsMasterHeartbeatNodeID;
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_HEARTBEATENABLE))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_HEARTBEATENABLE))
                     {
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_HEARTBEATENABLE);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_HEARTBEATENABLE);
                         SetAccessRight(param, _ckbHeartbeatEnable);
                    
                         value = param.Value;
@@ -468,9 +468,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         _numHeartbeatNodeId.Enabled = false;
                     }
 
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_HEARRTBEATNODEID))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_HEARRTBEATNODEID))
                     {
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_HEARRTBEATNODEID);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_HEARRTBEATNODEID);
                         // Access is only applied while heartbeat is enabled. Once the control is
                         // disabled, SetAccessRight would never enable it again.
                         if (_ckbHeartbeatEnable.Checked)
@@ -486,9 +486,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         }
                     }
 
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_HEARRTBEATTIME))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_HEARRTBEATTIME))
                     {
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_HEARRTBEATTIME);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_HEARRTBEATTIME);
                         if (_numHeartbeatTime.Enabled)
                         {
                             SetAccessRight(param, _numHeartbeatTime);
@@ -503,9 +503,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     }
 
                     // CAN Manager Nodeid
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_CANMANAGERNODEID))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_CANMANAGERNODEID))
                     {
-                        param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_CANMANAGERNODEID);
+                        param = con.HostParameterSet.GetParameter(CANConstants.CAN_CANMANAGERNODEID);
                         SetAccessRight(param, _numCANNodeId);
                         value = param.Value;
                         if (!String.IsNullOrEmpty(value))
@@ -631,7 +631,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                     {
                                         IConnector remoteConnecter = CANHelper.GetRemoteDeviceConnector(potentialRemoteDevice);
                                         if (remoteConnecter != null && remoteConnecter.HostParameterSet.Count > 0 &&
-                                            remoteConnecter.HostParameterSet.Contains((long)CANConstants.CAN_DEVICE_NODEID))
+                                            remoteConnecter.HostParameterSet.Contains(CANConstants.CAN_DEVICE_NODEID))
                                         {
                                             // Update sdo without editor open
                                             SDOHelper helper = new SDOHelper(potentialRemoteDevice, false,
@@ -733,9 +733,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
 
             // Consumer
-            if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCENABLECONSUMER))
+            if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCENABLECONSUMER))
             {
-                param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_SYNCENABLECONSUMER);
+                param = con.HostParameterSet.GetParameter(CANConstants.CAN_SYNCENABLECONSUMER);
                 // The rules below apply only while the consumer parameter is writable. A read-only
                 // parameter leaves the checkbox disabled by SetAccessRight.
                 if ((SetAccessRight(param, _ckbSyncConsumer) & AccessRight.Write) != 0)
@@ -760,9 +760,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 _ckbSyncConsumer.Enabled = false;
             }
             //Producer
-            if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCENABLE))
+            if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCENABLE))
             {
-                param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_SYNCENABLE);
+                param = con.HostParameterSet.GetParameter(CANConstants.CAN_SYNCENABLE);
                 if ((SetAccessRight(param, _ckbSyncEnable) & AccessRight.Write) != 0)
                 {
                     // A node that is already producing stays editable so the user can switch
@@ -786,9 +786,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             // allgemeine controls
             bool enable = _ckbSyncEnable.Checked || _ckbSyncConsumer.Checked;
             // Period
-            if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCPERIOD))
+            if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCPERIOD))
             {
-                param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_SYNCPERIOD);
+                param = con.HostParameterSet.GetParameter(CANConstants.CAN_SYNCPERIOD);
                 if ((SetAccessRight(param, _numSyncPeriod) & AccessRight.Write) != 0)
                 {
                     _numSyncPeriod.Enabled = enable;
@@ -799,9 +799,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 _numSyncPeriod.Enabled = false;
             }
             //CobID
-            if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCCOBID))
+            if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCCOBID))
             {
-                param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_SYNCCOBID);
+                param = con.HostParameterSet.GetParameter(CANConstants.CAN_SYNCCOBID);
                 if ((SetAccessRight(param, _numSyncCobID) & AccessRight.Write) != 0)
                 {
                     _numSyncCobID.Enabled = enable;
@@ -812,9 +812,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 _numSyncCobID.Enabled = false;
             }
             //WindowLength
-            if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCWINDOWLENGTH))
+            if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCWINDOWLENGTH))
             {
-                param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_SYNCWINDOWLENGTH);
+                param = con.HostParameterSet.GetParameter(CANConstants.CAN_SYNCWINDOWLENGTH);
                 if ((SetAccessRight(param, _numWindowLength) & AccessRight.Write) != 0)
                 {
                     _numWindowLength.Enabled = enable;
@@ -833,18 +833,18 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
             // Only re-applies access rights. The one dependency kept here is that StartAll is
             // editable only while StartSlaves is checked.
-            if (con.HostParameterSet.Contains((long)CANConstants.CAN_START_SLAVES))
+            if (con.HostParameterSet.Contains(CANConstants.CAN_START_SLAVES))
             {
-                param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_START_SLAVES);
+                param = con.HostParameterSet.GetParameter(CANConstants.CAN_START_SLAVES);
                 SetAccessRight(param, _chkStartSlaves);
 
             } else
             {
                 _chkStartSlaves.Enabled = false;
             }
-            if (con.HostParameterSet.Contains((long)CANConstants.CAN_NMT_START_ALL))
+            if (con.HostParameterSet.Contains(CANConstants.CAN_NMT_START_ALL))
             {
-                param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_NMT_START_ALL);
+                param = con.HostParameterSet.GetParameter(CANConstants.CAN_NMT_START_ALL);
                 if ((SetAccessRight(param, _chkStartAll) & AccessRight.Write) != 0)
                 {
                     // Enabled only while StartSlaves is checked, because starting all nodes is
@@ -857,9 +857,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             {
                 _chkStartAll.Enabled = false;
             }
-            if (con.HostParameterSet.Contains((long)CANConstants.CAN_AUTOSTART))
+            if (con.HostParameterSet.Contains(CANConstants.CAN_AUTOSTART))
             {
-                param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_AUTOSTART);
+                param = con.HostParameterSet.GetParameter(CANConstants.CAN_AUTOSTART);
                 SetAccessRight(param, _chkAutoStart);
 
             }
@@ -867,9 +867,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             {
                 _chkAutoStart.Enabled = false;
             }
-            if (con.HostParameterSet.Contains((long)CANConstants.CAN_OPTIONAL_SLAVE_POLLING))
+            if (con.HostParameterSet.Contains(CANConstants.CAN_OPTIONAL_SLAVE_POLLING))
             {
-                param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_OPTIONAL_SLAVE_POLLING);
+                param = con.HostParameterSet.GetParameter(CANConstants.CAN_OPTIONAL_SLAVE_POLLING);
                 SetAccessRight(param, _chkPolling);
 
             }
@@ -891,9 +891,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCENABLE))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCENABLE))
                     {
-                        IParameter param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_SYNCENABLE);
+                        IParameter param = con.HostParameterSet.GetParameter(CANConstants.CAN_SYNCENABLE);
                         if ((SetAccessRight(param, _ckbSyncEnable) & AccessRight.Write) != 0)
                         {
                             // Stored as "TRUE" or "FALSE", the form Reload compares against.
@@ -919,7 +919,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCPERIOD))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCPERIOD))
                     {
                         // The sync period is stored as the decimal text of the control value, for
                         // example "1000".
@@ -944,7 +944,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     // ResumeLayout runs in finally so layout resumes after an exception.
                     SuspendLayout();
                     IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
-                    if (con != null && con.HostParameterSet.Contains((long)CANConstants.CAN_HEARTBEATENABLE))
+                    if (con != null && con.HostParameterSet.Contains(CANConstants.CAN_HEARTBEATENABLE))
                     {
                         con.HostParameterSet.GetParameter((long)CANConstants.CAN_HEARTBEATENABLE).Value = _ckbHeartbeatEnable.Checked.ToString().ToUpperInvariant();
                     }
@@ -955,17 +955,17 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     if (con != null)
                     {
                         IParameter param;
-                        if (con.HostParameterSet.Contains((long)CANConstants.CAN_HEARRTBEATTIME))
+                        if (con.HostParameterSet.Contains(CANConstants.CAN_HEARRTBEATTIME))
                         {
-                            param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_HEARRTBEATTIME);
+                            param = con.HostParameterSet.GetParameter(CANConstants.CAN_HEARRTBEATTIME);
                             if (_numHeartbeatTime.Enabled)
                             {
                                 SetAccessRight(param, _numHeartbeatTime);
                             }
                         }
-                        if (con.HostParameterSet.Contains((long)CANConstants.CAN_HEARRTBEATNODEID))
+                        if (con.HostParameterSet.Contains(CANConstants.CAN_HEARRTBEATNODEID))
                         {
-                            param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_HEARRTBEATNODEID);
+                            param = con.HostParameterSet.GetParameter(CANConstants.CAN_HEARRTBEATNODEID);
                             if (_numHeartbeatNodeId.Enabled)
                             {
                                 SetAccessRight(param, _numHeartbeatNodeId);
@@ -991,7 +991,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_HEARRTBEATNODEID))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_HEARRTBEATNODEID))
                     {
                         con.HostParameterSet.GetParameter((long)CANConstants.CAN_HEARRTBEATNODEID).Value = _numHeartbeatNodeId.Value.ToString();
                     }
@@ -1010,7 +1010,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_HEARRTBEATTIME))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_HEARRTBEATTIME))
                     {
                         con.HostParameterSet.GetParameter((long)CANConstants.CAN_HEARRTBEATTIME).Value = _numHeartbeatTime.Value.ToString();
                     }
@@ -1030,7 +1030,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCCOBID))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCCOBID))
                     {
                         // The control displays hexadecimal but the value is stored as a decimal
                         // string. For example 0x80 is stored as "128", which Reload's
@@ -1048,7 +1048,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_CANMANAGERNODEID))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_CANMANAGERNODEID))
                     {
                         con.HostParameterSet.GetParameter((long)CANConstants.CAN_CANMANAGERNODEID).Value = _numCANNodeId.Value.ToString();
                     }
@@ -1089,7 +1089,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCWINDOWLENGTH))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCWINDOWLENGTH))
                     {
                         con.HostParameterSet.GetParameter((long)CANConstants.CAN_SYNCWINDOWLENGTH).Value = _numWindowLength.Value.ToString();
                     }
@@ -1109,9 +1109,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_SYNCENABLECONSUMER))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_SYNCENABLECONSUMER))
                     {
-                        IParameter param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_SYNCENABLECONSUMER);
+                        IParameter param = con.HostParameterSet.GetParameter(CANConstants.CAN_SYNCENABLECONSUMER);
                         if ((SetAccessRight(param, _ckbSyncConsumer) & AccessRight.Write) != 0)
                         {
                             param.Value = _ckbSyncConsumer.Checked.ToString().ToUpperInvariant();
@@ -1129,9 +1129,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_START_SLAVES))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_START_SLAVES))
                     {
-                        IParameter param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_START_SLAVES);
+                        IParameter param = con.HostParameterSet.GetParameter(CANConstants.CAN_START_SLAVES);
                         if ((SetAccessRight(param, _chkStartSlaves) & AccessRight.Write) != 0)
                         {
                             param.Value = _chkStartSlaves.Checked.ToString().ToUpperInvariant();
@@ -1155,9 +1155,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_NMT_START_ALL))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_NMT_START_ALL))
                     {
-                        IParameter param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_NMT_START_ALL);
+                        IParameter param = con.HostParameterSet.GetParameter(CANConstants.CAN_NMT_START_ALL);
                         if ((SetAccessRight(param, _chkStartAll) & AccessRight.Write) != 0)
                         {
                             param.Value = _chkStartAll.Checked.ToString().ToUpperInvariant();
@@ -1175,9 +1175,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_AUTOSTART))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_AUTOSTART))
                     {
-                        IParameter param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_AUTOSTART);
+                        IParameter param = con.HostParameterSet.GetParameter(CANConstants.CAN_AUTOSTART);
                         if ((SetAccessRight(param, _chkAutoStart) & AccessRight.Write) != 0)
                         {
                             param.Value = _chkAutoStart.Checked.ToString().ToUpperInvariant();
@@ -1195,9 +1195,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)CANConstants.CAN_OPTIONAL_SLAVE_POLLING))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_OPTIONAL_SLAVE_POLLING))
                     {
-                        IParameter param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_OPTIONAL_SLAVE_POLLING);
+                        IParameter param = con.HostParameterSet.GetParameter(CANConstants.CAN_OPTIONAL_SLAVE_POLLING);
                         if ((SetAccessRight(param, _chkPolling) & AccessRight.Write) != 0)
                         {
                             param.Value = _chkPolling.Checked.ToString().ToUpperInvariant();
@@ -1350,7 +1350,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 if (con != null)
                 {
                     // NMT Error behaviour
-                    IParameter param = con.HostParameterSet.GetParameter((long)CANConstants.CAN_NMT_ERROR_BEHAVIOUR);
+                    IParameter param = con.HostParameterSet.GetParameter(CANConstants.CAN_NMT_ERROR_BEHAVIOUR);
                     IEnumerationDataElement enumParam = param as IEnumerationDataElement;
                     if (param != null && enumParam != null &&
                         _cmbNMTErrorBehaviour.SelectedItem != null)

@@ -129,9 +129,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     }
                 }
                 _num.Bounds = node.GetBounds(nColumnIndex, CellBoundsPortion.EditTextbox);
-                _num.Minimum = (decimal)_minValue;
-                _num.Maximum = (decimal)_maxValue;
-                _num.Increment = (decimal)_Increment;
+                _num.Minimum = _minValue;
+                _num.Maximum = _maxValue;
+                _num.Increment = _Increment;
                 _num.DecimalPlaces = 0;
                 _num.Hexadecimal = false;
 
@@ -149,7 +149,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 }
                 else
                 {
-                    _num.Value = (decimal)_minValue;
+                    _num.Value = _minValue;
                 }
                 return _num;
             }

@@ -878,11 +878,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
                     if (this._bReceivePDO)
                     {
-                        uiPDOIndex = (uint)pdo.uiPDOIndex - 0x1400;
+                        uiPDOIndex = pdo.uiPDOIndex - 0x1400;
                     }
                     else
                     {
-                        uiPDOIndex = (uint)pdo.uiPDOIndex - 0x1800;
+                        uiPDOIndex = pdo.uiPDOIndex - 0x1800;
                     }
                     string stDriverSpecific = (IoChannelParam as IParameter13).DriverSpecific;
                     if (string.IsNullOrEmpty(stDriverSpecific))
@@ -2677,7 +2677,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
                     if (uiDefaultId != 0)
                     {
-                        sDefault = convert.GetInteger((object)uiDefaultId, TypeClass.UInt);
+                        sDefault = convert.GetInteger(uiDefaultId, TypeClass.UInt);
 
                         pdo.stGenericCobID = "$NODEID+";
                         pdo.stGenericCobID += sDefault;
@@ -2716,7 +2716,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 }
 
                 // NAME
-                tmp = OD.GetObject(index, (int)0);
+                tmp = OD.GetObject(index, 0);
                 pdo.stName = String.Empty;
                 if (tmp != null)
                 {
@@ -2746,7 +2746,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     pdo.pdodata.bPDOInhibitTimeAvailable = true;
 
                     //Read inhibit time
-                    tmp = OD.GetObject(index, (int)3);
+                    tmp = OD.GetObject(index, 3);
                     if (tmp != null)
                         pdo.pdodata.uiInhibitTime = tmp.GetUintValue();
                 }
@@ -2756,13 +2756,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     pdo.pdodata.bPDOEventTimerAvailable = true;
 
                     // Read event timer
-                    tmp = OD.GetObject(index, (int)5);
+                    tmp = OD.GetObject(index, 5);
                     if (tmp != null)
                         pdo.pdodata.uiEventTimer = tmp.GetUintValue();
                 }
 
                 // fix Mantis [14298]: don't add any data when this subobj. is not implemented.
-                tmp = OD.GetObject(index, (int)2);
+                tmp = OD.GetObject(index, 2);
                 if (tmp != null)
                 {
                     // Without a default, the transmission type becomes 255.

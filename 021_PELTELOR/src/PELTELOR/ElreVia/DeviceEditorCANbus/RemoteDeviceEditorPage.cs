@@ -1953,8 +1953,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
         private void _ckbEnableNodeguard_CheckedChanged(object sender, EventArgs e)
         {
-            var defaultLifeTime = (int)CANConstants.CAN_NODEGUARDING_LIFETIME_DEFAULT;
-            var defaultGuardTime = (int)CANConstants.CAN_NODEGUARDING_GUARDTIME_DEFAULT;
+            var defaultLifeTime = CANConstants.CAN_NODEGUARDING_LIFETIME_DEFAULT;
+            var defaultGuardTime = CANConstants.CAN_NODEGUARDING_GUARDTIME_DEFAULT;
 
             //set default life time/guard time if still 0
             if (_ckbEnableNodeguard.Checked)

@@ -87,18 +87,18 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             {
                 // A parameter change only marks the page dirty. The actual rebuild waits until
                 // Reload runs, for example when the page is shown.
-                if (e.Parameter.Id == (long)CANConstants.CAN_DEVICE_NODEID || e.Parameter.Id == (long)CANConstants.CAN_PDO_AUTOCONFIG)
+                if (e.Parameter.Id == CANConstants.CAN_DEVICE_NODEID || e.Parameter.Id == CANConstants.CAN_PDO_AUTOCONFIG)
                 {
                     _bNeedsReload = true;
                 }
-                else if (e.Parameter.Id >= (long)CANConstants.CAN_PDORECEIVE_START_ADDRESS && e.Parameter.Id <= (long)CANConstants.CAN_PDORECEIVE_END_ADDRESS ||
-                    e.Parameter.Id >= (long)CANConstants.CAN_PDORECEIVE_MAPPING_START_ADDRESS && e.Parameter.Id <= (long)CANConstants.CAN_PDORECEIVE_MAPPING_END_ADDRESS)
+                else if (e.Parameter.Id >= CANConstants.CAN_PDORECEIVE_START_ADDRESS && e.Parameter.Id <= CANConstants.CAN_PDORECEIVE_END_ADDRESS ||
+                    e.Parameter.Id >= CANConstants.CAN_PDORECEIVE_MAPPING_START_ADDRESS && e.Parameter.Id <= CANConstants.CAN_PDORECEIVE_MAPPING_END_ADDRESS)
                 {
                     _bNeedsReload = true;
                 }
-                else if (e.Parameter.Id >= (long)CANConstants.CAN_PDOTRANSMIT_START_ADDRESS && e.Parameter.Id <= (long)CANConstants.CAN_PDOTRANSMIT_END_ADDRESS
+                else if (e.Parameter.Id >= CANConstants.CAN_PDOTRANSMIT_START_ADDRESS && e.Parameter.Id <= CANConstants.CAN_PDOTRANSMIT_END_ADDRESS
                     ||
-                    e.Parameter.Id >= (long)CANConstants.CAN_PDOTRANSMIT_START_ADDRESS && e.Parameter.Id <= (long)CANConstants.CAN_PDOTRANSMIT_MAPPING_END_ADDRESS)
+                    e.Parameter.Id >= CANConstants.CAN_PDOTRANSMIT_START_ADDRESS && e.Parameter.Id <= CANConstants.CAN_PDOTRANSMIT_MAPPING_END_ADDRESS)
                 {
                     _bNeedsReload = true;
                 }
@@ -166,7 +166,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 if (_editor.EDSHelper != null && _editor.EDSHelper.HasModules())
                 {
                     IConverterFromIEC conv = APEnvironment.LanguageModelMgr.GetConverterFromIEC();
-                    if (connector.HostParameterSet.Contains((long)CANConstants.CAN_PDO_AUTOCONFIG))
+                    if (connector.HostParameterSet.Contains(CANConstants.CAN_PDO_AUTOCONFIG))
                     {
                         string value = connector.HostParameterSet.GetParameter((long)CANConstants.CAN_PDO_AUTOCONFIG).Value;
 

@@ -88,7 +88,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             object result; TypeClass tc;
             if (conn != null)
             {
-                if (conn.HostParameterSet.Contains((long)CANConstants.CAN_DEVICE_NODEID))
+                if (conn.HostParameterSet.Contains(CANConstants.CAN_DEVICE_NODEID))
                 {
                     string _nodeid = conn.HostParameterSet.GetParameter((long)CANConstants.CAN_DEVICE_NODEID).Value;
                     if (_nodeid != null && _nodeid != "")
@@ -108,7 +108,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 // counts as on; otherwise _bAutoconfig keeps its last value.
                 if (_editor.EDSHelper != null && _editor.EDSHelper.HasModules())
                 {
-                    if (conn.HostParameterSet.Contains((long)CANConstants.CAN_PDO_AUTOCONFIG))
+                    if (conn.HostParameterSet.Contains(CANConstants.CAN_PDO_AUTOCONFIG))
                     {
                         string _sAutocfg = conn.HostParameterSet.GetParameter((long)CANConstants.CAN_PDO_AUTOCONFIG).Value;
                         if (_sAutocfg != null && _sAutocfg != "")
@@ -122,7 +122,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     }
                 }
 
-                if (conn.HostParameterSet.Contains((long)CANConstants.CAN_DEVICE_EXPLICITDEACTIVATEPDO))
+                if (conn.HostParameterSet.Contains(CANConstants.CAN_DEVICE_EXPLICITDEACTIVATEPDO))
                 {
                     try
                     {
@@ -154,7 +154,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IParameter param = null;
                 // Older configurations may lack the explicit-deactivate parameter. It is created
                 // on demand in the "CAN-Parameter" section as a BOOL with download disabled.
-                if (!conn.HostParameterSet.Contains((long)CANConstants.CAN_DEVICE_EXPLICITDEACTIVATEPDO))
+                if (!conn.HostParameterSet.Contains(CANConstants.CAN_DEVICE_EXPLICITDEACTIVATEPDO))
                 {
                     //Create new Parameter
                     IParameterSet2 parameterSet2 = null;
@@ -178,7 +178,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                             IStringRef ref1 = stringTable.CreateStringRef("", "", "");
                             IStringRef ref3 = stringTable.CreateStringRef("", CANConstants.CAN_PARAMETER_EXPLICITDEACTIVATEPDO, "Explicit Deactivate PDOs");
                             param = parameterSet2.AddParameter(
-                                (long)CANConstants.CAN_DEVICE_EXPLICITDEACTIVATEPDO,
+                                CANConstants.CAN_DEVICE_EXPLICITDEACTIVATEPDO,
                                 ref3, ref1,
                                 AccessRight.masterRW,
                                 AccessRight.configurationRW,
@@ -194,7 +194,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 }
                 else
                 {
-                    param = conn.HostParameterSet.GetParameter((long)CANConstants.CAN_DEVICE_EXPLICITDEACTIVATEPDO);
+                    param = conn.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_EXPLICITDEACTIVATEPDO);
                 }
                 if (param != null)
                 {
@@ -292,7 +292,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     sName = String.Format("Receive PDO 16#{0}", p.uiPDOIndex.ToString("X"));
                 items = new string[] { sName, sidx };
                 _lvReceivePDO.Items.Add(new ListViewItem(items));
-                for (int j = 0; j < (long)p.uiNumberOfPdoMapping; j++)
+                for (int j = 0; j < p.uiNumberOfPdoMapping; j++)
                 {
                     PDOMapping ppm = p.pdomapping[j];
                     sidx = convtoiec.GetInteger((object)(ppm.uiIndex & 0xFFFF), TypeClass.ANY_INT);
@@ -340,7 +340,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     sName = String.Format("Transmit PDO 16#{0}", p.uiPDOIndex.ToString("X"));
                 items = new string[] { sName, sidx };
                 _lvSendPDO.Items.Add(new ListViewItem(items));
-                for (int j = 0; j < (long)p.uiNumberOfPdoMapping; j++)
+                for (int j = 0; j < p.uiNumberOfPdoMapping; j++)
                 {
                     PDOMapping ppm = p.pdomapping[j];
                     sidx = convtoiec.GetInteger((object)(ppm.uiIndex & 0xFFFF), TypeClass.ANY_INT);

@@ -852,7 +852,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     {
                         pdomapping[i] = new PDOMapping();
                         pdomapping[i].uiIndex = selectednode.ItemData.uiIndex;
-                        pdomapping[i].usSubIndex = (ushort)selectednode.ItemData.usSubIndex;
+                        pdomapping[i].usSubIndex = selectednode.ItemData.usSubIndex;
                         pdomapping[i].uiLength = selectednode.ItemData.uiBitSize;
                         pdomapping[i].stName = selectednode.ItemData.sName;
                     }
@@ -922,7 +922,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         {
                             sdoitem[i] = new ODObject();
                             sdoitem[i].uiIndex = selectednode.ItemData.uiIndex;
-                            sdoitem[i].usSubIndex = (ushort)selectednode.ItemData.usSubIndex;
+                            sdoitem[i].usSubIndex = selectednode.ItemData.usSubIndex;
                             sdoitem[i].uiBitSize = selectednode.ItemData.uiBitSize;
                             sdoitem[i].sName = selectednode.ItemData.sName;
                             sdoitem[i].sDataType = selectednode.ItemData.sDataType;

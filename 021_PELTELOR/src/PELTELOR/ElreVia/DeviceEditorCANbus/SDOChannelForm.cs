@@ -160,7 +160,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             _bInEdit = true;
 
             // dependend on the current column number, some user trackings are to process
-            if (e.ColumnIndex == (Int32)SDOChannelNode.COLUMN_ENABLE)
+            if (e.ColumnIndex == SDOChannelNode.COLUMN_ENABLE)
             {
                 // handling SDO enable: propose a free node ID
                 SDOChannelNode node = _ChannelTreeView.GetModelNode(e.Node) as SDOChannelNode;
@@ -214,7 +214,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     node.ItemData.usNodeID = (UInt16)((byTmpNodeID == 0) ? 1 : byTmpNodeID);
                 }
             }
-            else if (e.ColumnIndex == (Int32)SDOChannelNode.COLUMN_NODEID)
+            else if (e.ColumnIndex == SDOChannelNode.COLUMN_NODEID)
             {
                 // handling nodeID
                 SDOChannelNode node = _ChannelTreeView.GetModelNode(e.Node) as SDOChannelNode;
@@ -238,7 +238,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     SDOChannelNode node = (SDOChannelNode)tedt.View.GetModelNode(tedt);
                     NumericUpDown edt = sender as NumericUpDown;
                     node.ItemData.usNodeID = (UInt16)edt.Value;
-                    _model.RaiseChanged(new TreeTableModelEventArgs(node, (Int32)SDOChannelNode.COLUMN_NODEID, node));
+                    _model.RaiseChanged(new TreeTableModelEventArgs(node, SDOChannelNode.COLUMN_NODEID, node));
                 }
                 CheckErrors();
             }
@@ -318,7 +318,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             if (node != null && node.ItemData != null)
             {
                 node.ItemData.usNodeID = node.PreviousNodeID;
-                _model.RaiseChanged(new TreeTableModelEventArgs(node, (Int32)SDOChannelNode.COLUMN_NODEID, node));
+                _model.RaiseChanged(new TreeTableModelEventArgs(node, SDOChannelNode.COLUMN_NODEID, node));
                 CheckErrors();
             }
         }

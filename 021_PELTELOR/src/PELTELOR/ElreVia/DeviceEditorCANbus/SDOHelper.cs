@@ -2576,7 +2576,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         // Keys are "index_subindex" in decimal. For example, index 8192 with
                         // subindex 1 gives "8192_1".
                         sdoList.Add(sdo.uiIndex.ToString() + "_" + sdo.usSubIndex.ToString());
-                        sdoIndexTable.Add((uint)sdo.uiIndex);
+                        sdoIndexTable.Add(sdo.uiIndex);
                     }
                 }
 

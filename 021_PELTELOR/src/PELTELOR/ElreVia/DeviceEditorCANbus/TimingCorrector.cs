@@ -175,7 +175,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             CANConfigurationManager canConfigManager = new CANConfigurationManager();
             SyncParameter syncParam;
             canConfigManager.ReadSyncParameter(deviceToModify, out syncParam);
-            syncParam.uiSyncCycleTime = (uint)GetMatchingTime((long)syncParam.uiSyncCycleTime, lCycleTime);
+            syncParam.uiSyncCycleTime = (uint)GetMatchingTime(syncParam.uiSyncCycleTime, lCycleTime);
             canConfigManager.SetSyncParameter(deviceToModify, syncParam);
         }
 
@@ -188,7 +188,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             // example, 100 ms and a 3000 µs cycle give 100000 µs, which matches to 99000 µs and is
             // stored as 99 ms.
             heartbeat.uiProducerTime *= 1000; // Convert ms -> us
-            heartbeat.uiProducerTime = (uint)GetMatchingTime((long)heartbeat.uiProducerTime, lCycleTime);
+            heartbeat.uiProducerTime = (uint)GetMatchingTime(heartbeat.uiProducerTime, lCycleTime);
             heartbeat.uiProducerTime /= 1000; // Convert us -> ms
             canConfigManager.SetHeartbeatProducerTime(deviceToModify, heartbeat.uiProducerTime);
         }

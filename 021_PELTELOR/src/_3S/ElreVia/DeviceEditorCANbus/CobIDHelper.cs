@@ -199,7 +199,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
           uiFunctionResult &= 0x7FFFFFFFu;
            
 
-        string stHexNumber = inFunc.GetInteger( ( object )uiFunctionResult, TypeClass.UDInt );
+        string stHexNumber = inFunc.GetInteger(uiFunctionResult, TypeClass.UDInt );
         uiCobId = uiFunctionResult;
 
         if( param.HasSubElements )

@@ -317,17 +317,17 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             _bCobIdChange = false;
 
             //set data range of inhibit time, event timer and mapped dataq byte range.
-            _numNumberOfSyncs.Minimum = (decimal)1;
-            _numNumberOfSyncs.Maximum = (decimal)240;
-            _numNumberOfSyncs.Increment = (decimal)1;
+            _numNumberOfSyncs.Minimum = 1;
+            _numNumberOfSyncs.Maximum = 240;
+            _numNumberOfSyncs.Increment = 1;
 
-            _numEventTime.Minimum = (decimal)0;
-            _numEventTime.Maximum = (decimal)65535;
-            _numEventTime.Increment = (decimal)10;
+            _numEventTime.Minimum = 0;
+            _numEventTime.Maximum = 65535;
+            _numEventTime.Increment = 10;
 
-            _numInhibitTime.Minimum = (decimal)0;
-            _numInhibitTime.Maximum = (decimal)65535;
-            _numInhibitTime.Increment = (decimal)10;
+            _numInhibitTime.Minimum = 0;
+            _numInhibitTime.Maximum = 65535;
+            _numInhibitTime.Increment = 10;
 
             // Set read only/Enabled property
             // First add all TransmissionTypes that are supported
@@ -411,17 +411,17 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             if ((pdo.pdodata.usTransmissionType > 0) &&
                  (pdo.pdodata.usTransmissionType <= 240))
             {
-                _numNumberOfSyncs.Value = (decimal)pdo.pdodata.usTransmissionType;
+                _numNumberOfSyncs.Value = pdo.pdodata.usTransmissionType;
             }
 
             if (_bPDOEventTimerAvailable)
             {
-                _numEventTime.Value = (decimal)pdo.pdodata.uiEventTimer;
+                _numEventTime.Value = pdo.pdodata.uiEventTimer;
             }
 
             if (_bPDOInhibitTimerAvailable == true)
             {
-                _numInhibitTime.Value = (decimal)pdo.pdodata.uiInhibitTime;
+                _numInhibitTime.Value = pdo.pdodata.uiInhibitTime;
             }
 
             _chkProcessByCANopenManager.Checked = pdo.bProcessByCANopenManager;

@@ -48,7 +48,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
                         if (dict.ContainsKey("GC_TXSRDOBUFFER_HIGH_LIMIT"))
                         {
                             ILiteralExpression exp = dict["GC_TXSRDOBUFFER_HIGH_LIMIT"] as ILiteralExpression;
-                            if (exp.LongValue != (long)uiMaxTxIndex)
+                            if (exp.LongValue != uiMaxTxIndex)
                             {
                                 bChanged = true;
                                 break;
@@ -57,7 +57,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
                         if (dict.ContainsKey("GC_RXSRDOBUFFER_HIGH_LIMIT"))
                         {
                             ILiteralExpression exp = dict["GC_RXSRDOBUFFER_HIGH_LIMIT"] as ILiteralExpression;
-                            if (exp.LongValue != (long)uiMaxRxIndex)
+                            if (exp.LongValue != uiMaxRxIndex)
                             {
                                 bChanged = true;
                                 break;

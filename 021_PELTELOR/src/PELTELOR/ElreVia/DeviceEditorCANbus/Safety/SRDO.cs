@@ -261,7 +261,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
                 {
                     // SRVT defaults to 40 % of SCT and is capped at 255. Example: SCT 50 gives 20,
                     // while SCT 1000 gives 255. The double is truncated toward zero by the cast.
-                    this.SRVT = (byte) Math.Min(0.4 * this.SCT, (double) 0xff);
+                    this.SRVT = (byte) Math.Min(0.4 * this.SCT, 0xff);
                 }
             }
             catch
