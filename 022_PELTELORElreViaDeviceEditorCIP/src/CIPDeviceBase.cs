@@ -474,7 +474,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 
 			if (bWithAssemblyClass)
 			{
-				path.AppendLogicalSegment(EPath.LogicalSegmentType.CLASS, (ushort)usClass);
+				path.AppendLogicalSegment(EPath.LogicalSegmentType.CLASS, usClass);
 			}
 			if (eObjectType == CIPObjectType.GENERIC_OBJECT)
 			{
@@ -487,7 +487,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 			// Attribute 3 is left out of the path unless bForceAttributeID is set.
 			if (usAttribute != 3 || bForceAttributeID==true)
 			{
-				path.AppendLogicalSegment(EPath.LogicalSegmentType.ATTRIBUTE, (ushort)usAttribute);
+				path.AppendLogicalSegment(EPath.LogicalSegmentType.ATTRIBUTE, usAttribute);
 			}
 
 			return path;

@@ -328,8 +328,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 					if (cipArray != null && cipArray.Length > 0)
 					{
 						_numInstance.Value = (decimal)cipArray[0].uiInstance;
-						_numClass.Value = (decimal)cipArray[0].usClass;
-						_numAttribute.Value = (decimal)cipArray[0].usAttribute;
+						_numClass.Value = cipArray[0].usClass;
+						_numAttribute.Value = cipArray[0].usAttribute;
 					}
 				}
 				catch
@@ -952,8 +952,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                         if (cipArray != null && cipArray.Length > 0)
                         {
                             _numInstance.Value = (decimal)cipArray[0].uiInstance;
-                            _numClass.Value = (decimal)cipArray[0].usClass;
-                            _numAttribute.Value = (decimal)cipArray[0].usAttribute;
+                            _numClass.Value = cipArray[0].usClass;
+                            _numAttribute.Value = cipArray[0].usAttribute;
                         }
                     }
                     catch

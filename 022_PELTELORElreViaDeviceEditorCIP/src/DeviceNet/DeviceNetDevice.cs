@@ -129,7 +129,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                 conobj.bUseOutputBit =  (param.SubElements["UseOutputBit"].Value.ToLowerInvariant().Equals("true") ? true : false);
               }
 
-              lInputID = lBaseID + (long)0x00010000;
+              lInputID = lBaseID + 0x00010000;
               if (con.HostParameterSet.Contains(lInputID))
               {
                 param = con.HostParameterSet.GetParameter(lInputID);
@@ -139,7 +139,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                   inputobj.stName = param.VisibleName;
                   inputobj.stHelp = param.Description;
 
-                  long lSubID = lInputID + (long)0x00010000;
+                  long lSubID = lInputID + 0x00010000;
                   if (con.HostParameterSet.Contains(lSubID))
                   {
                     IParameter temp = con.HostParameterSet.GetParameter(lSubID);
@@ -179,7 +179,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                 }
               }
 
-              lOutputID = lBaseID + (long)0x00030000;
+              lOutputID = lBaseID + 0x00030000;
               if (con.HostParameterSet.Contains(lOutputID))
               {
                 param = con.HostParameterSet.GetParameter(lOutputID);
@@ -189,7 +189,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                   outputobj.stName = param.VisibleName;
                   outputobj.stHelp = param.Description;
 
-                  long lSubID = lOutputID + (long)0x00010000;
+                  long lSubID = lOutputID + 0x00010000;
                   if (con.HostParameterSet.Contains(lSubID))
                   {
                     IParameter temp = con.HostParameterSet.GetParameter(lSubID);
@@ -486,7 +486,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
             if (null != outputobj.InputObject.ConnectionPath)
             {
 
-              long lInputID = lParameterID + (long)0x00010000;
+              long lInputID = lParameterID + 0x00010000;
 
               IParameterSection2 subsection = SectionHelper.GetOrCreateSection(paramset, activesection,
                                                                                "Input", string.Empty);
@@ -523,7 +523,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                 param.SubElements["Size"].Value = outputobj.InputObject.uiSize.ToString();
               }
 
-              long lInputPath = lParameterID + (long)0x00020000;
+              long lInputPath = lParameterID + 0x00020000;
               // The path parameter is an ARRAY[0..n-1] OF BYTE; it is recreated when the stored
               // base type no longer matches the path length, e.g. a 6-byte path needs ARRAY[0..5]
               // OF BYTE.
@@ -570,7 +570,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                 uint uiCount = 0;
                 string line = outputobj.OutputObject.ConnectionPath.GetIECArray(out uiCount);
 
-                long lOutputID = lParameterID + (long)0x00030000;
+                long lOutputID = lParameterID + 0x00030000;
                 IParameterSection2 subsection = SectionHelper.GetOrCreateSection(paramset, activesection,
                                                                                "Output", string.Empty);
                 if (paramset.Contains(lOutputID))
@@ -598,7 +598,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                   param.SubElements["Size"].Value = outputobj.OutputObject.uiSize.ToString();
                 }
 
-                long lOutputPath = lParameterID + (long)0x00040000;
+                long lOutputPath = lParameterID + 0x00040000;
                 if (uiCount > 0)
                 {
                   param = null;
@@ -651,15 +651,15 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
         section = param.Section as IParameterSection2;
         con.HostParameterSet.RemoveParameter(lParameterID);
       }
-      param = con.HostParameterSet.GetParameter(lParameterID + (long)0x00010000);
+      param = con.HostParameterSet.GetParameter(lParameterID + 0x00010000);
       if (null != param)
       {
         suipath = param.Section as IParameterSection2;
-        con.HostParameterSet.RemoveParameter(lParameterID + (long)0x00010000);
-        param = con.HostParameterSet.GetParameter(lParameterID + (long)0x00020000);
+        con.HostParameterSet.RemoveParameter(lParameterID + 0x00010000);
+        param = con.HostParameterSet.GetParameter(lParameterID + 0x00020000);
         if (null != param)
         {
-          con.HostParameterSet.RemoveParameter(lParameterID + (long)0x00020000);
+          con.HostParameterSet.RemoveParameter(lParameterID + 0x00020000);
         }
         if (null != suipath)
         {
@@ -668,15 +668,15 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
           section.RemoveSubSection(suipath);
         }
       }
-      param = con.HostParameterSet.GetParameter(lParameterID + (long)0x00030000);
+      param = con.HostParameterSet.GetParameter(lParameterID + 0x00030000);
       if (null != param)
       {
         suipath = param.Section as IParameterSection2;
-        con.HostParameterSet.RemoveParameter(lParameterID + (long)0x00030000);
-        param = con.HostParameterSet.GetParameter(lParameterID + (long)0x00040000);
+        con.HostParameterSet.RemoveParameter(lParameterID + 0x00030000);
+        param = con.HostParameterSet.GetParameter(lParameterID + 0x00040000);
         if (null != param)
         {
-          con.HostParameterSet.RemoveParameter(lParameterID + (long)0x00040000);
+          con.HostParameterSet.RemoveParameter(lParameterID + 0x00040000);
         }
         if (null != suipath)
         {
@@ -1152,8 +1152,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
         }
         // Moves to the next connection block and clears the low 16 bits, e.g. 0x12070003 becomes
         // 0x13070000; stops at the first block whose first channel is missing.
-        lActiveID += (long)0x01000000;
-        lActiveID = lActiveID & (long)0xFFFF0000;
+        lActiveID += 0x01000000;
+        lActiveID = lActiveID & 0xFFFF0000;
       }
 
       lCheckID = 0x10080000 + (long)(0x1000000 * i);
@@ -1163,8 +1163,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
         {
           con.HostParameterSet.RemoveParameter(lCheckID++);
         }
-        lCheckID += (long)0x01000000;
-        lCheckID = lCheckID & (long)0xFFFF0000;
+        lCheckID += 0x01000000;
+        lCheckID = lCheckID & 0xFFFF0000;
       }
     }
 

@@ -180,7 +180,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EthernetIP
             for( int i = 0; i <= 5;i++)
             {
               // Fields are set by index 0 to 5, matching the control's FieldCount of 6.
-              _macAddressCtrl.SetValue( i, ( int ) abMAC[ i ] );
+              _macAddressCtrl.SetValue( i, abMAC[i]);
             }
           }
           else
@@ -190,7 +190,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EthernetIP
 
             for( int i = 0; i <= 5; i++ )
             {
-              _macAddressCtrl.SetValue( i, ( int ) abMAC[ i ] );
+              _macAddressCtrl.SetValue( i, abMAC[i]);
             }
 
           }

@@ -298,15 +298,15 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
             {
                 parameter = connector.HostParameterSet.GetParameter(ParameterID + lPos) as IParameter15;
                 if (parameter != null)
-                    parameter.SetParameterId(ParameterID + (long)lPos - 1);
+                    parameter.SetParameterId(ParameterID + lPos - 1);
 
                 parameter = connector.HostParameterSet.GetParameter(lParameterCIPBaseParamN + lPos) as IParameter15;
                 if (parameter != null)
-                    parameter.SetParameterId(lParameterCIPBaseParamN + (long)lPos - 1);
+                    parameter.SetParameterId(lParameterCIPBaseParamN + lPos - 1);
 
                 parameter = connector.HostParameterSet.GetParameter(lParameterCIPParamN + lPos) as IParameter15;
                 if (parameter != null)
-                    parameter.SetParameterId(lParameterCIPParamN + (long)lPos - 1);
+                    parameter.SetParameterId(lParameterCIPParamN + lPos - 1);
             }
         }
 
