@@ -167,20 +167,20 @@ namespace PELTELOR.ElreVia.Ethercat
 			{
 				writer.Write((byte)coeReqRes.bySDOCommand);
 				writer.Write((byte)0);
-				writer.Write((UInt16)coeReqRes.uiIndex);
+				writer.Write(coeReqRes.uiIndex);
 				writer.Write((byte)coeReqRes.bySubIndex);
 				writer.Write((byte)0); // 1Byte Reserved
-				writer.Write((UInt16)coeReqRes.uiCompleteDataSize);
-				writer.Write((UInt16)coeReqRes.uiPacketOffset); 
+				writer.Write(coeReqRes.uiCompleteDataSize);
+				writer.Write(coeReqRes.uiPacketOffset); 
 				if (coeReqRes.bySDOCommand == ETCCoERequestResponse.ETCCoESDOCommands.SDOWRITE)
 				{
-					writer.Write((byte)coeReqRes.byPacketSize);
+					writer.Write(coeReqRes.byPacketSize);
 					if (coeReqRes.byPacketSize > 0)
 					{
-						byte[] tmpData = new byte[(int)coeReqRes.byPacketSize];
+						byte[] tmpData = new byte[coeReqRes.byPacketSize];
 						// Sends only the slice [uiPacketOffset, uiPacketOffset + byPacketSize) of
 						// the full buffer. CoeReader moves this window forward for each segment.
-						System.Buffer.BlockCopy(coeReqRes.byData, (int)coeReqRes.uiPacketOffset, tmpData, 0, (int)coeReqRes.byPacketSize);
+						System.Buffer.BlockCopy(coeReqRes.byData, coeReqRes.uiPacketOffset, tmpData, 0, coeReqRes.byPacketSize);
 						writer.Write(tmpData);
 					}
 				}
@@ -226,7 +226,7 @@ namespace PELTELOR.ElreVia.Ethercat
 						// A segment that would run past the buffer is dropped rather than copied.
 						if(coeReqRes.byData.Length >= usO + bySize)
 						{
-							System.Buffer.BlockCopy(byData, 0, coeReqRes.byData, (int)usO, (int)bySize);
+							System.Buffer.BlockCopy(byData, 0, coeReqRes.byData, usO, bySize);
 						}
 						// More data remains. The next read request asks from the new offset.
 						if(usCompleteSize > usO + bySize)
@@ -261,7 +261,7 @@ namespace PELTELOR.ElreVia.Ethercat
 						coeReqRes.byData = new byte[usCompleteSize];
 						if(coeReqRes.byData.Length >= usO + bySize)
 						{
-							System.Buffer.BlockCopy(byData, 0, coeReqRes.byData, (int)usO, (int)bySize);
+							System.Buffer.BlockCopy(byData, 0, coeReqRes.byData, usO, bySize);
 						}
 					}
 					// Written for every command type, so after a read, uiCompleteDataSize holds
@@ -530,7 +530,7 @@ namespace PELTELOR.ElreVia.Ethercat
 			{
 				case EL69xx.EL6900:
 				{
-					chCRC = crc.ComputeChecksumBytes(byData, Crc16Ccitt.POLYNOM_EL6900, (ushort)_usEL69xxFQuameVikAddress, (byData.Length - 2));
+					chCRC = crc.ComputeChecksumBytes(byData, Crc16Ccitt.POLYNOM_EL6900, _usEL69xxFQuameVikAddress, (byData.Length - 2));
 					// Byte 0 of the result goes into the last position and byte 1 into the one
 					// before it.
 					byData[byData.Length - 1] = chCRC[0];
@@ -595,7 +595,7 @@ namespace PELTELOR.ElreVia.Ethercat
 							_uiTimeout = 0;
 							_uiStep++;
 							coeCommand.bySDOCommand = ETCCoERequestResponse.ETCCoESDOCommands.SDOREAD;
-							coeCommand.uiIndex = (ushort)0x100A;
+							coeCommand.uiIndex = 0x100A;
 							coeCommand.bySubIndex = 0;
 							coeCommand.uiPacketOffset = 0;
 							if( !_services.SendETCService( ETCOnlineServiceType.SDO, coeCommand, new EtcWriterCallback(CoeWriter), new EtcReaderCallback(CoeReader), CoEServiceFinished ) )
@@ -615,7 +615,7 @@ namespace PELTELOR.ElreVia.Ethercat
 										_uiTimeout = 0;
 										_uiStep++;
 										coeCommand.bySDOCommand = ETCCoERequestResponse.ETCCoESDOCommands.SDOREAD;
-										coeCommand.uiIndex = (ushort)0x2000;
+										coeCommand.uiIndex = 0x2000;
 										coeCommand.bySubIndex = 0;
 										if (!_services.SendETCService(ETCOnlineServiceType.SDO, coeCommand, new EtcWriterCallback(CoeWriter), new EtcReaderCallback(CoeReader), CoEServiceFinished))
 										{
@@ -641,7 +641,7 @@ namespace PELTELOR.ElreVia.Ethercat
 							{
 								case EL69xx.EL6900:
 									{
-										coeCommand.uiIndex = (ushort)0xFA00;
+										coeCommand.uiIndex = 0xFA00;
 										coeCommand.bySubIndex = 1;
 										coeCommand.uiCompleteDataSize = 64;
 										coeCommand.byPacketSize = (byte)coeCommand.uiCompleteDataSize;
@@ -658,7 +658,7 @@ namespace PELTELOR.ElreVia.Ethercat
 								case EL69xx.EL6910:
 								case EL69xx.EK1960:
 									{
-										coeCommand.uiIndex = (ushort)0xFE00;
+										coeCommand.uiIndex = 0xFE00;
 										coeCommand.bySubIndex = 1;
 										coeCommand.uiCompleteDataSize = 44;
 										coeCommand.byPacketSize = (byte)coeCommand.uiCompleteDataSize;
@@ -689,7 +689,7 @@ namespace PELTELOR.ElreVia.Ethercat
 								case EL69xx.EL6900:
 									{
 										coeCommand.bySDOCommand = ETCCoERequestResponse.ETCCoESDOCommands.SDOREAD;
-										coeCommand.uiIndex = (ushort)0xFA00;
+										coeCommand.uiIndex = 0xFA00;
 										coeCommand.bySubIndex = 3;
 
 										if (!_services.SendETCService(ETCOnlineServiceType.SDO, coeCommand, new EtcWriterCallback(CoeWriter), new EtcReaderCallback(CoeReader), CoEServiceFinished))
@@ -725,10 +725,10 @@ namespace PELTELOR.ElreVia.Ethercat
 								case EL69xx.EL6900:
 									{
 										coeCommand.bySDOCommand = ETCCoERequestResponse.ETCCoESDOCommands.SDOWRITE;
-										coeCommand.uiIndex = (ushort)0x2000;
+										coeCommand.uiIndex = 0x2000;
 										coeCommand.bySubIndex = 0;
-										coeCommand.uiCompleteDataSize = (ushort)0x40;
-										coeCommand.byPacketSize = (byte)0x40;
+										coeCommand.uiCompleteDataSize = 0x40;
+										coeCommand.byPacketSize = 0x40;
 										coeCommand.uiPacketOffset = 0;
 
 										byte[] byData = new byte[0x40];
@@ -755,10 +755,10 @@ namespace PELTELOR.ElreVia.Ethercat
 										else
 										{
 											coeCommand.bySDOCommand = ETCCoERequestResponse.ETCCoESDOCommands.SDOWRITE;
-											coeCommand.uiIndex = (ushort)0xFE02;
+											coeCommand.uiIndex = 0xFE02;
 											coeCommand.bySubIndex = 0;
-											coeCommand.uiCompleteDataSize = (ushort)0x800;
-											coeCommand.byPacketSize = (byte)0xFF;
+											coeCommand.uiCompleteDataSize = 0x800;
+											coeCommand.byPacketSize = 0xFF;
 											coeCommand.uiPacketOffset = 0;
 
 											byte[] byData = new byte[coeCommand.uiCompleteDataSize];
@@ -788,10 +788,10 @@ namespace PELTELOR.ElreVia.Ethercat
 								case EL69xx.EL6900:
 									{
 										coeCommand.bySDOCommand = ETCCoERequestResponse.ETCCoESDOCommands.SDOWRITE;
-										coeCommand.uiIndex = (ushort)0xFA00;
-										coeCommand.bySubIndex = (byte)0x01;
-										coeCommand.uiCompleteDataSize = (ushort)0x40;
-										coeCommand.byPacketSize = (byte)0x40;
+										coeCommand.uiIndex = 0xFA00;
+										coeCommand.bySubIndex = 0x01;
+										coeCommand.uiCompleteDataSize = 0x40;
+										coeCommand.byPacketSize = 0x40;
 										coeCommand.uiPacketOffset = 0;
 
 										byte[] byData = new byte[coeCommand.uiCompleteDataSize];
@@ -834,14 +834,14 @@ namespace PELTELOR.ElreVia.Ethercat
 							{
 								case EL69xx.EL6900:
 									{
-										coeCommand.uiIndex = (ushort)0xFA00;
+										coeCommand.uiIndex = 0xFA00;
 										coeCommand.bySubIndex = 3;
 										break;
 									}
 								case EL69xx.EL6910:
 								case EL69xx.EK1960:
 									{
-										coeCommand.uiIndex = (ushort)0x10F3;
+										coeCommand.uiIndex = 0x10F3;
 										coeCommand.bySubIndex = 0;
 										break;
 									}
@@ -948,7 +948,7 @@ namespace PELTELOR.ElreVia.Ethercat
 							_uiTimeout = 0;
 							_uiStep++;
 							coeCommand.bySDOCommand = ETCCoERequestResponse.ETCCoESDOCommands.SDOREAD;
-							coeCommand.uiIndex = (ushort)0x10F3;
+							coeCommand.uiIndex = 0x10F3;
 							// Uses the entry number returned by the 0x10F3:00 read (byData[0]) as
 							// the subindex.
 							coeCommand.bySubIndex = coeCommand.byData[0];
@@ -1815,7 +1815,7 @@ namespace PELTELOR.ElreVia.Ethercat
 						{
 							if (data.usIndex == 0xFE09)
 							{
-								int nNumberOfUser	= (int)data.byData[0];
+								int nNumberOfUser	= data.byData[0];
 								int nDeleteUser = _byIndexToDelete + 1;
 								if (nNumberOfUser > 0)
 								{

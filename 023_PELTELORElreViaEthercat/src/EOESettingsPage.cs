@@ -99,7 +99,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 #region Set 'Default Address' used in the IP Address according to the slave's fixed address.
                 // The slave's fixed address seeds the default MAC address built in OnOffControls.
                 // A missing, empty or unparsable parameter leaves _iSlaveAddress at 0.
-                if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_PHYSADRPARAADR))
+                if (connector.HostParameterSet.Contains(ETCConstants.ETC_PHYSADRPARAADR))
                 {
                     string value = ((DeviceObject.IDataElement)connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_PHYSADRPARAADR)).Value;
                     if (!String.IsNullOrEmpty(value))
@@ -112,9 +112,9 @@ namespace PELTELOR.ElreVia.Ethercat
                 #endregion
 
                 DeviceObject.IParameter iParameter = null;
-                if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_ENABLED))
+                if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_ENABLED))
                 {
-                    iParameter = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_ENABLED);
+                    iParameter = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_ENABLED);
                     if (!String.IsNullOrEmpty(((DeviceObject.IDataElement)iParameter).Value))
                     {
                         bool bEnabled;
@@ -129,9 +129,9 @@ namespace PELTELOR.ElreVia.Ethercat
                 if(_ckbVirtualPort.Checked)
                 {
                     MacAddress address = new MacAddress();
-                    if( connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_VIRTUALMACID) )
+                    if( connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_VIRTUALMACID) )
                     {
-                        iParameter = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_VIRTUALMACID);
+                        iParameter = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_VIRTUALMACID);
                         if (!String.IsNullOrEmpty(((DeviceObject.IDataElement)iParameter).Value))
                         {
                             // The stored value is expected to hold 6 bytes for the MAC address;
@@ -144,9 +144,9 @@ namespace PELTELOR.ElreVia.Ethercat
                     // then replaces it with the slave-derived default.
                     _tbVirtualMACId.Text = address.GetDashedMacAddress();
 
-                    if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_IPPORTENABLED))
+                    if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_IPPORTENABLED))
                     {
-                        iParameter = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_IPPORTENABLED);
+                        iParameter = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_IPPORTENABLED);
                         if (!String.IsNullOrEmpty(((DeviceObject.IDataElement)iParameter).Value))
                         {
                             bool _bIPPort;
@@ -155,9 +155,9 @@ namespace PELTELOR.ElreVia.Ethercat
                         }
                     }
 
-                    if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_IPADDRESS))
+                    if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_IPADDRESS))
                     {
-                        iParameter = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_IPADDRESS);
+                        iParameter = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_IPADDRESS);
                         if (!String.IsNullOrEmpty(((DeviceObject.IDataElement)iParameter).Value))
                         {
                             byte[] abAddress = PrmDataUtil.ConvertStringToArray(((DeviceObject.IDataElement)iParameter).Value, 4);
@@ -165,9 +165,9 @@ namespace PELTELOR.ElreVia.Ethercat
                         }
                     }
 
-                    if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_SUBNETMASK))
+                    if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_SUBNETMASK))
                     {
-                        iParameter = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_SUBNETMASK);
+                        iParameter = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_SUBNETMASK);
                         if (!String.IsNullOrEmpty(((DeviceObject.IDataElement)iParameter).Value))
                         {
                             byte[] abAddress = PrmDataUtil.ConvertStringToArray(((DeviceObject.IDataElement)iParameter).Value, 4);
@@ -175,9 +175,9 @@ namespace PELTELOR.ElreVia.Ethercat
                         }
                     }
 
-                    if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_DEFAULTGATEWAY))
+                    if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_DEFAULTGATEWAY))
                     {
-                        iParameter = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_DEFAULTGATEWAY);
+                        iParameter = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_DEFAULTGATEWAY);
                         if (!String.IsNullOrEmpty(((DeviceObject.IDataElement)iParameter).Value))
                         {
                             byte[] abAddress = PrmDataUtil.ConvertStringToArray(((DeviceObject.IDataElement)iParameter).Value, 4);
@@ -185,9 +185,9 @@ namespace PELTELOR.ElreVia.Ethercat
                         }
                     }
 
-                    if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_DNSSERVER))
+                    if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_DNSSERVER))
                     {
-                        iParameter = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_DNSSERVER);
+                        iParameter = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_DNSSERVER);
                         if (!String.IsNullOrEmpty(((DeviceObject.IDataElement)iParameter).Value))
                         {
                             byte[] abAddress = PrmDataUtil.ConvertStringToArray(((DeviceObject.IDataElement)iParameter).Value, 4);
@@ -198,9 +198,9 @@ namespace PELTELOR.ElreVia.Ethercat
 
                 // The DNS name is loaded even when the virtual port is off, because Save always
                 // writes it.
-                if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_DNSNAME))
+                if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_DNSNAME))
                 {
-                    iParameter = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_DNSNAME);
+                    iParameter = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_DNSNAME);
                     if (!String.IsNullOrEmpty(((DeviceObject.IDataElement)iParameter).Value))
                         _tbDNSName.Text = ((DeviceObject.IDataElement)iParameter).Value.Replace("'", String.Empty);
                 }
@@ -267,22 +267,22 @@ namespace PELTELOR.ElreVia.Ethercat
                         // Each parameter follows the same pattern: reuse it if present, otherwise
                         // create it with a name, help text, read/write access and a type string.
                         // The value is then written as text in the form Reload parses.
-                        DeviceObject.IParameter param = paramSet.GetParameter((long)ETCConstants.ETC_EOE_ENABLED);
+                        DeviceObject.IParameter param = paramSet.GetParameter(ETCConstants.ETC_EOE_ENABLED);
                         if (param == null)
                         {
                             IStringRef strHelp = ctrlStringTable.CreateStringRef("", "", "EOE is enabled ");
                             IStringRef strName = ctrlStringTable.CreateStringRef("", "", "EoEEnabled");
-                            param = paramSet.AddParameter((long)ETCConstants.ETC_EOE_ENABLED, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:BOOL", _seceoe);
+                            param = paramSet.AddParameter(ETCConstants.ETC_EOE_ENABLED, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:BOOL", _seceoe);
                         }
                         if (param != null)
                             ((DeviceObject.IDataElement)param).Value = _ckbVirtualPort.Checked.ToString();
 
-                        param = paramSet.GetParameter((long)ETCConstants.ETC_EOE_VIRTUALMACID);
+                        param = paramSet.GetParameter(ETCConstants.ETC_EOE_VIRTUALMACID);
                         if (param == null)
                         {
                             IStringRef strHelp = ctrlStringTable.CreateStringRef("", "", "EOE virtual Mac ID ");
                             IStringRef strName = ctrlStringTable.CreateStringRef("", "", "EoEVirtualMACID");
-                            param = paramSet.AddParameter((long)ETCConstants.ETC_EOE_VIRTUALMACID, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:ARRAY[0..5] OF BYTE", _seceoe);
+                            param = paramSet.AddParameter(ETCConstants.ETC_EOE_VIRTUALMACID, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:ARRAY[0..5] OF BYTE", _seceoe);
                         }
                         if (param != null)
                         {
@@ -293,63 +293,63 @@ namespace PELTELOR.ElreVia.Ethercat
                                 ((DeviceObject.IDataElement)param).Value = PrmDataUtil.ConvertArrayToString(address.GetMacAddressArray);
                         }
 
-                        param = paramSet.GetParameter((long)ETCConstants.ETC_EOE_IPPORTENABLED);
+                        param = paramSet.GetParameter(ETCConstants.ETC_EOE_IPPORTENABLED);
                         if (param == null)
                         {
                             IStringRef strHelp = ctrlStringTable.CreateStringRef("", "", "EOE IP Port is enabled ");
                             IStringRef strName = ctrlStringTable.CreateStringRef("", "", "EoEIPPortEnabled");
-                            param = paramSet.AddParameter((long)ETCConstants.ETC_EOE_IPPORTENABLED, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:BOOL", _seceoe);
+                            param = paramSet.AddParameter(ETCConstants.ETC_EOE_IPPORTENABLED, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:BOOL", _seceoe);
                         }
                         if (param != null)
                             ((DeviceObject.IDataElement)param).Value = _rbIPPort.Checked.ToString();
 
-                        param = paramSet.GetParameter((long)ETCConstants.ETC_EOE_IPADDRESS);
+                        param = paramSet.GetParameter(ETCConstants.ETC_EOE_IPADDRESS);
                         if (param == null)
                         {
                             IStringRef strHelp = ctrlStringTable.CreateStringRef("", "", "EOE IP address ");
                             IStringRef strName = ctrlStringTable.CreateStringRef("", "", "EoEIPAddress");
-                            param = paramSet.AddParameter((long)ETCConstants.ETC_EOE_IPADDRESS, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:ARRAY[0..3] OF BYTE", _seceoe);
+                            param = paramSet.AddParameter(ETCConstants.ETC_EOE_IPADDRESS, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:ARRAY[0..3] OF BYTE", _seceoe);
                         }
                         if (param != null)
                             ((DeviceObject.IDataElement)param).Value = PrmDataUtil.ConvertArrayToString(_IpAddress.GetAddressBytes());
 
-                        param = paramSet.GetParameter((long)ETCConstants.ETC_EOE_SUBNETMASK);
+                        param = paramSet.GetParameter(ETCConstants.ETC_EOE_SUBNETMASK);
                         if (param == null)
                         {
                             IStringRef strHelp = ctrlStringTable.CreateStringRef("", "", "EOE Subnet mask ");
                             IStringRef strName = ctrlStringTable.CreateStringRef("", "", "EoESubnetMask");
-                            param = paramSet.AddParameter((long)ETCConstants.ETC_EOE_SUBNETMASK, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:ARRAY[0..3] OF BYTE", _seceoe);
+                            param = paramSet.AddParameter(ETCConstants.ETC_EOE_SUBNETMASK, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:ARRAY[0..3] OF BYTE", _seceoe);
                         }
                         if (param != null)
                             ((DeviceObject.IDataElement)param).Value = PrmDataUtil.ConvertArrayToString(_SubnetMask.GetAddressBytes());
 
-                        param = paramSet.GetParameter((long)ETCConstants.ETC_EOE_DEFAULTGATEWAY);
+                        param = paramSet.GetParameter(ETCConstants.ETC_EOE_DEFAULTGATEWAY);
                         if (param == null)
                         {
                             IStringRef strHelp = ctrlStringTable.CreateStringRef("", "", "EOE default gateway ");
                             IStringRef strName = ctrlStringTable.CreateStringRef("", "", "EoEDefaultGateway");
-                            param = paramSet.AddParameter((long)ETCConstants.ETC_EOE_DEFAULTGATEWAY, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:ARRAY[0..3] OF BYTE", _seceoe);
+                            param = paramSet.AddParameter(ETCConstants.ETC_EOE_DEFAULTGATEWAY, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:ARRAY[0..3] OF BYTE", _seceoe);
                         }
                         if (param != null)
                             ((DeviceObject.IDataElement)param).Value = PrmDataUtil.ConvertArrayToString(_DefaultGateway.GetAddressBytes());
 
-                        param = paramSet.GetParameter((long)ETCConstants.ETC_EOE_DNSSERVER);
+                        param = paramSet.GetParameter(ETCConstants.ETC_EOE_DNSSERVER);
                         if (param == null)
                         {
                             IStringRef strHelp = ctrlStringTable.CreateStringRef("", "", "EOE DNS server ");
                             IStringRef strName = ctrlStringTable.CreateStringRef("", "", "EoEDNSServer");
-                            param = paramSet.AddParameter((long)ETCConstants.ETC_EOE_DNSSERVER, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:ARRAY[0..3] OF BYTE", _seceoe);
+                            param = paramSet.AddParameter(ETCConstants.ETC_EOE_DNSSERVER, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:ARRAY[0..3] OF BYTE", _seceoe);
                         }
                         if (param != null)
                             ((DeviceObject.IDataElement)param).Value = PrmDataUtil.ConvertArrayToString(_DNSServer.GetAddressBytes());
 
-                        param = paramSet.GetParameter((long)ETCConstants.ETC_EOE_DNSNAME);
+                        param = paramSet.GetParameter(ETCConstants.ETC_EOE_DNSNAME);
                         if (param == null)
                         {
                             IStringRef strHelp = ctrlStringTable.CreateStringRef("", "", "EOE DNS name ");
                             IStringRef strName = ctrlStringTable.CreateStringRef("", "", "EoEDNSName");
                             // The 31-character limit matches the truncation applied in Reload.
-                            param = paramSet.AddParameter((long)ETCConstants.ETC_EOE_DNSNAME, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:STRING(31)", _seceoe);
+                            param = paramSet.AddParameter(ETCConstants.ETC_EOE_DNSNAME, strName, strHelp, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.AccessRight.Read | DeviceObject.AccessRight.Write, DeviceObject.ChannelType.Parameter, "std:STRING(31)", _seceoe);
                         }
                         if (param != null)
                             ((DeviceObject.IDataElement)param).Value = "'" + _tbDNSName.Text + "'";

@@ -407,7 +407,7 @@ namespace PELTELOR.ElreVia.Ethercat
 					// half zero, so such slaves sort into group 0 ahead of every numbered unit.
 					if (iSyncUnit > 0)
 					{
-						iKey |= (iSyncUnit & (Int64)0xFFFFFFFF) << 32;
+						iKey |= (iSyncUnit & 0xFFFFFFFF) << 32;
 					}
 
 					SlaveInfo slaveinfo = new SlaveInfo(deviceObject, ioprovider);

@@ -800,7 +800,7 @@ namespace PELTELOR.ElreVia.Ethercat
 										}
 										else
 										{
-											sdo.uiIndex += (uiNumberOfModules - 1) * (uint)uiSlotIndexIncrement;
+											sdo.uiIndex += (uiNumberOfModules - 1) * uiSlotIndexIncrement;
 										}
 									}
 									sdo.bReadOnly = true;
@@ -909,7 +909,7 @@ namespace PELTELOR.ElreVia.Ethercat
 												}
 												else
 												{
-													pdoItem.uiIndex += (uiNumberOfModules - 1) * (uint)uiSlotPdoIncrement;
+													pdoItem.uiIndex += (uiNumberOfModules - 1) * uiSlotPdoIncrement;
 												}
 											}
 
@@ -954,7 +954,7 @@ namespace PELTELOR.ElreVia.Ethercat
 														}
 														else
 														{
-															pdoEntry.uiIndex += (uiNumberOfModules - 1) * (uint)uiSlotIndexIncrement;
+															pdoEntry.uiIndex += (uiNumberOfModules - 1) * uiSlotIndexIncrement;
 														}
 													}
 												}
@@ -1448,7 +1448,7 @@ namespace PELTELOR.ElreVia.Ethercat
 							{
 								IStringRef emptyRef = stringTable.CreateStringRef("", "", "");
 								IStringRef parameterRef = stringTable.CreateStringRef("", "", "ModularDevice");
-								IParameter param = parameterSet.AddParameter((int)ETCConstants.ETC_MODULARDEVICE, parameterRef, emptyRef,
+								IParameter param = parameterSet.AddParameter(ETCConstants.ETC_MODULARDEVICE, parameterRef, emptyRef,
 									AccessRight.Read, AccessRight.Read, ChannelType.Invalid, "std:BOOL", section);
 								param.Value = bool.TrueString;
 							}
@@ -2165,9 +2165,9 @@ namespace PELTELOR.ElreVia.Ethercat
 													entry.uiIndex = (entry.uiIndex & 0x0FFF) | 0x6000;
 
 												if (pdoItem.Type == PDOTYPE.RX)
-													entry.uiIndex += uiRxConnection * (uint)0x10;
+													entry.uiIndex += uiRxConnection * 0x10;
 												else
-													entry.uiIndex += uiTxConnection * (uint)0x10;
+													entry.uiIndex += uiTxConnection * 0x10;
 											}
 											uiPdoBitSize += entry.uiSize;
 										}

@@ -404,11 +404,11 @@ namespace PELTELOR.ElreVia.Ethercat
                 writer.Write(service.uiPacketOffset);
                 if (service.bySDOCommand == ETCCoERequestResponse.ETCCoESDOCommands.SDOWRITE)
                 {
-                    writer.Write((byte)service.byPacketSize);
+                    writer.Write(service.byPacketSize);
                     if (service.byPacketSize > 0)
                     {
                         byte[] byt = new byte[service.byPacketSize];
-                        System.Buffer.BlockCopy(service.byData, (int)service.uiPacketOffset, byt, 0, (int)service.byPacketSize);
+                        System.Buffer.BlockCopy(service.byData, service.uiPacketOffset, byt, 0, service.byPacketSize);
                         writer.Write(byt);
                     }
                 }
@@ -698,7 +698,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 writer.Write((byte)(service.xReadOnlyMailbox ? 1 : 0));
                 writer.Write(service.uiPacketSize);
                 byte[] byt = new byte[service.uiPacketSize];
-                System.Buffer.BlockCopy(service.abyData, 0, byt, 0, (int)service.uiPacketSize);
+                System.Buffer.BlockCopy(service.abyData, 0, byt, 0, service.uiPacketSize);
                 writer.Write(byt);
             }
         }
@@ -718,7 +718,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     service.byMailboxType = mailboxType;
                     service.uiPacketSize = packetSize;
                     service.abyData = new byte[packetSize];
-                    System.Buffer.BlockCopy(src, 0, service.abyData, 0, (int)packetSize);
+                    System.Buffer.BlockCopy(src, 0, service.abyData, 0, packetSize);
                 }
             }
             catch
@@ -785,7 +785,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                 if (_dictDescriptions.Count < _AllObjects.IndexList.Count - 1)
                                 {
                                     _AllObjects.IndexList.RemoveAt(_dictDescriptions.Count);
-                                    GetOnlineDescription((ushort)_AllObjects.IndexList[_dictDescriptions.Count]);
+                                    GetOnlineDescription(_AllObjects.IndexList[_dictDescriptions.Count]);
                                 }
                                 else
                                     bFinished = true;
@@ -858,7 +858,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                 if (_dictDescriptions.Count < _AllObjects.IndexList.Count - 1)
                                 {
                                     _AllObjects.IndexList.RemoveAt(_dictDescriptions.Count);
-                                    GetOnlineDescription((ushort)_AllObjects.IndexList[_dictDescriptions.Count]);
+                                    GetOnlineDescription(_AllObjects.IndexList[_dictDescriptions.Count]);
                                 }
                                 else
                                     bFinished = true;
@@ -885,7 +885,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                     if (_cb != null)
                                         _cb.NextTask(Strings.ReadDictionary, _AllObjects.IndexList.Count, string.Empty);
                                     if (_AllObjects.IndexList.Count > 0)
-                                        GetOnlineDescription((ushort)_AllObjects.IndexList[0]);
+                                        GetOnlineDescription(_AllObjects.IndexList[0]);
                                     break;
                             }
                             break;
@@ -919,7 +919,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                     // added for each object handled so far.
                                     if (_dictDescriptions.Count < _AllObjects.IndexList.Count)
                                     {
-                                        GetOnlineDescription((ushort)_AllObjects.IndexList[_dictDescriptions.Count]);
+                                        GetOnlineDescription(_AllObjects.IndexList[_dictDescriptions.Count]);
                                     }
                                     else
                                         bFinished = true;
@@ -941,7 +941,7 @@ namespace PELTELOR.ElreVia.Ethercat
                             // Only bits 0x2F of the access field count. Bits 0 to 2 mean readable;
                             // bits 0x08 or 0x20 mean writable. Entries that are neither readable
                             // nor writable, or that have no type or zero length, are dropped.
-                            int nAccess = (int)sde.ObjectAccess & 0x2f;
+                            int nAccess = sde.ObjectAccess & 0x2f;
                             bool bRead = false;
                             bool bWrite = false;
                             if ((nAccess & 7) != 0)

@@ -91,9 +91,9 @@ namespace PELTELOR.ElreVia.Ethercat
                 PELTELOR.ElreVia.Core.LanguageModel.IConverterFromIEC converterFromIEC = APEnvironment.LanguageModelMgr.GetConverterFromIEC();
                 foreach (IConnector connector in slave.Connectors)
                 {
-                    if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_PORTNUMBER))
+                    if (connector.HostParameterSet.Contains(ETCConstants.ETC_PORTNUMBER))
                     {
-                        IParameter portParameter = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_PORTNUMBER);
+                        IParameter portParameter = connector.HostParameterSet.GetParameter(ETCConstants.ETC_PORTNUMBER);
                         if (portParameter != null && string.IsNullOrEmpty(portParameter.Value) == false)
                         {
                             // iPort is a parameter here and is overwritten by each port number
@@ -109,23 +109,23 @@ namespace PELTELOR.ElreVia.Ethercat
                         // entirely, including PDO loading.
                         if (connector.HostParameterSet.Count == 0)
                             continue;
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_VENDORIDSLAVE))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_VENDORIDSLAVE))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_VENDORIDSLAVE).Value;
                             ConvertHelper.ConvertToUInt32(converterFromIEC, value, out data.uiVendorID);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_CHECKVENDORID))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_CHECKVENDORID))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_CHECKVENDORID).Value;
                             bool.TryParse(value, out bCheckVendor);
                         }
 
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_PRODUCTCODESLAVE))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_PRODUCTCODESLAVE))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_PRODUCTCODESLAVE).Value;
                             ConvertHelper.ConvertToUInt32(converterFromIEC, value, out data.uiProductCode);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_CHECKPRODUCTID))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_CHECKPRODUCTID))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_CHECKPRODUCTID).Value;
                             bool.TryParse(value, out bCheckProduct);
@@ -133,99 +133,99 @@ namespace PELTELOR.ElreVia.Ethercat
                         // The revision check is switched on merely by the parameter being present.
                         // Its value selects the comparison mode, and an unparsable value gives
                         // mode 0.
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_CHECKREVISIONNBR))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_CHECKREVISIONNBR))
                         {
                             bCheckRev = true;
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_CHECKREVISIONNBR).Value;
                             byte.TryParse(value, out byRev);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_SERIALOFSLAVE))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_SERIALOFSLAVE))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_SERIALOFSLAVE).Value;
                             ConvertHelper.ConvertToUInt32(converterFromIEC, value, out data.uiSerialNo);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_REVNUMBEROFSLAVE))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_REVNUMBEROFSLAVE))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_REVNUMBEROFSLAVE).Value;
                             ConvertHelper.ConvertToUInt32(converterFromIEC, value, out data.uiRevisionNo);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_AUTOINCPARAADR))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_AUTOINCPARAADR))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_AUTOINCPARAADR).Value;
                             uint iValue;
                             uint.TryParse(value, out iValue);
                             data.iAutoIncAddr = (int)iValue;
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_PHYSADRPARAADR))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_PHYSADRPARAADR))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_PHYSADRPARAADR).Value;
                             Int32.TryParse(value, out data.iPhysAddr);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_USELRDLWR))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_USELRDLWR))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_USELRDLWR).Value;
                             bool.TryParse(value, out bIgnoreVirtual);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_SDOTIMEOUT))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_SDOTIMEOUT))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_SDOTIMEOUT).Value;
                             Int32.TryParse(value, out iSDOtimeout);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_PDOASSIGN))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_PDOASSIGN))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_PDOASSIGN).Value;
                             bool.TryParse(value, out bPDOassign);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_PDOCONFIG))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_PDOCONFIG))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_PDOCONFIG).Value;
                             bool.TryParse(value, out bPDOconfig);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_COMPLETEACCESS))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_COMPLETEACCESS))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_COMPLETEACCESS).Value;
                             bool.TryParse(value, out bComplete);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_INITPREOPTIMEOUT))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_INITPREOPTIMEOUT))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_INITPREOPTIMEOUT).Value;
                             Int32.TryParse(value, out iINIT2PREOP);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_PREOPOPTIMEOUT))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_PREOPOPTIMEOUT))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_PREOPOPTIMEOUT).Value;
                             Int32.TryParse(value, out iPREOP2SAFEOP);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_BACKTOINITTIMEOUT))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_BACKTOINITTIMEOUT))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_BACKTOINITTIMEOUT).Value;
                             Int32.TryParse(value, out iSAFEOP2OP);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_BACKTOSAFEOPTIMEOUT))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_BACKTOSAFEOPTIMEOUT))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_BACKTOSAFEOPTIMEOUT).Value;
                             Int32.TryParse(value, out iOP2SAFEOP);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_WATCHDOG_REG0400))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_WATCHDOG_REG0400))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_WATCHDOG_REG0400).Value;
                             ConvertHelper.ConvertToInt32(converterFromIEC, value, out iRegReadErrors);
                             bRegReadErrors = true;
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_WATCHDOG_REG0410))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_WATCHDOG_REG0410))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_WATCHDOG_REG0410).Value;
                             ConvertHelper.ConvertToInt32(converterFromIEC, value, out iRegInvalidFrames);
                             bRegInvalidFrames = true;
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_WATCHDOG_REG0420))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_WATCHDOG_REG0420))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_WATCHDOG_REG0420).Value;
                             ConvertHelper.ConvertToInt32(converterFromIEC, value, out iRegFwdError);
                             bRegFwdError = true;
                         }
 
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_DC_ENABLE))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_DC_ENABLE))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_DC_ENABLE).Value;
                             // DC and sync enables accept either "true"/"false" or "1". Anything
@@ -241,7 +241,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                 _bDCEnable = true;
                             }
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_ENABLE_SYNC0))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_ENABLE_SYNC0))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_ENABLE_SYNC0).Value;
                             if (!bool.TryParse(value, out data.bSync0Enable))
@@ -249,7 +249,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                 data.bSync0Enable = (value == "1") ? true : false;
                             }
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_ENABLE_SYNC1))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_ENABLE_SYNC1))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_ENABLE_SYNC1).Value;
                             if (!bool.TryParse(value, out data.bSync1Enable))
@@ -257,12 +257,12 @@ namespace PELTELOR.ElreVia.Ethercat
                                 data.bSync1Enable = (value == "1") ? true : false;
                             }
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_DC_SYNC0CYCLETIME))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_DC_SYNC0CYCLETIME))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_DC_SYNC0CYCLETIME).Value;
                             Int32.TryParse(value, out data.iSync0CycleTime);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_DC_SYNC0SHIFTTIME))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_DC_SYNC0SHIFTTIME))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_DC_SYNC0SHIFTTIME).Value;
                             uint iValue;
@@ -272,7 +272,7 @@ namespace PELTELOR.ElreVia.Ethercat
                         // This condition only works because ETC_ENABLE_SYNC1 is parsed earlier in
                         // the same pass. Moving it below this block would read a stale
                         // bSync1Enable.
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_DC_SYNC1CYCLETIME) && data.bSync1Enable == true)
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_DC_SYNC1CYCLETIME) && data.bSync1Enable == true)
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_DC_SYNC1CYCLETIME).Value;
                             Int32.TryParse(value, out data.iSync1CycleTime);
@@ -284,19 +284,19 @@ namespace PELTELOR.ElreVia.Ethercat
                             // of 1, so the Sync1 period term is 0 and only the shift remains.
                             data.iSync1CycleTime = data.iSync0CycleTime;
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_DC_SYNC1SHIFTTIME))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_DC_SYNC1SHIFTTIME))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_DC_SYNC1SHIFTTIME).Value;
                             uint iValue;
                             UInt32.TryParse(value, out iValue);
                             data.iSync1ShiftTime = (int)iValue;
                         }
-                        if(connector.HostParameterSet.Contains((long)ETCConstants.ETC_DC_CYCLICUNITCONTROL))
+                        if(connector.HostParameterSet.Contains(ETCConstants.ETC_DC_CYCLICUNITCONTROL))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_DC_CYCLICUNITCONTROL).Value;
                             byte.TryParse(value, out data.byCyclicUnitControl);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EEPROMBOOTSTRAP))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_EEPROMBOOTSTRAP))
                         {
                             string value = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EEPROMBOOTSTRAP).Value;
                             data.byEEprom = PrmDataUtil.ConvertStringToArray(value, 0);
@@ -311,11 +311,11 @@ namespace PELTELOR.ElreVia.Ethercat
                                 data.bIsModularSlave = (value == "1") ? true : false;
                             }
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_MDPINPUTSOFFSET))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_MDPINPUTSOFFSET))
                         {
                             llInputOffsets = ConvertHelper.ConvertStringArray(connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_MDPINPUTSOFFSET).Value);
                         }
-                        if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_MDPOUTPUTSOFFSET))
+                        if (connector.HostParameterSet.Contains(ETCConstants.ETC_MDPOUTPUTSOFFSET))
                         {
                             llOutputOffsets = ConvertHelper.ConvertStringArray(connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_MDPOUTPUTSOFFSET).Value);
                         }
@@ -437,54 +437,54 @@ namespace PELTELOR.ElreVia.Ethercat
                             }
 
                             IParameter par = null;
-                            if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_ENABLED))
+                            if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_ENABLED))
                             {
-                                par = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_ENABLED);
+                                par = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_ENABLED);
                                 if (string.IsNullOrEmpty(par.Value) == false)
                                     bool.TryParse(par.Value, out bUseEoE);
                             }
 
                             if (bUseEoE)
                             {
-                                if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_VIRTUALMACID))
+                                if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_VIRTUALMACID))
                                 {
-                                    par = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_VIRTUALMACID);
+                                    par = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_VIRTUALMACID);
                                     if (string.IsNullOrEmpty(par.Value) == false)
                                         stMacAddress.SetMacAddress(PrmDataUtil.ConvertStringToArray(par.Value, 6));
                                 }
-                                if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_IPPORTENABLED))
+                                if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_IPPORTENABLED))
                                 {
-                                    par = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_IPPORTENABLED);
+                                    par = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_IPPORTENABLED);
                                     if (string.IsNullOrEmpty(par.Value) == false)
                                         bool.TryParse(par.Value, out bEoEports);
                                 }
-                                if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_IPADDRESS))
+                                if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_IPADDRESS))
                                 {
-                                    par = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_IPADDRESS);
+                                    par = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_IPADDRESS);
                                     if (string.IsNullOrEmpty(par.Value) == false)
                                         aIPAddress = PrmDataUtil.ConvertStringToArray(par.Value, 4);
                                 }
-                                if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_SUBNETMASK))
+                                if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_SUBNETMASK))
                                 {
-                                    par = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_SUBNETMASK);
+                                    par = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_SUBNETMASK);
                                     if (string.IsNullOrEmpty(par.Value) == false)
                                         aSubnetMask = PrmDataUtil.ConvertStringToArray(par.Value, 4);
                                 }
-                                if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_DEFAULTGATEWAY))
+                                if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_DEFAULTGATEWAY))
                                 {
-                                    par = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_DEFAULTGATEWAY);
+                                    par = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_DEFAULTGATEWAY);
                                     if (string.IsNullOrEmpty(par.Value) == false)
                                         aDefaultGateway = PrmDataUtil.ConvertStringToArray(par.Value, 4);
                                 }
-                                if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_DNSSERVER))
+                                if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_DNSSERVER))
                                 {
-                                    par = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_DNSSERVER);
+                                    par = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_DNSSERVER);
                                     if (string.IsNullOrEmpty(par.Value) == false)
                                         aDNSServer = PrmDataUtil.ConvertStringToArray(par.Value, 4);
                                 }
-                                if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_EOE_DNSNAME))
+                                if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_DNSNAME))
                                 {
-                                    par = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_EOE_DNSNAME);
+                                    par = connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_DNSNAME);
                                     // Single quotes are removed from the DNS name. The name is
                                     // later copied byte by byte, one byte per character.
                                     if (string.IsNullOrEmpty(par.Value) == false)
@@ -492,21 +492,21 @@ namespace PELTELOR.ElreVia.Ethercat
                                 }
                             }
 
-                            if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_OPTIONAL))
+                            if (connector.HostParameterSet.Contains(ETCConstants.ETC_OPTIONAL))
                             {
-                                par = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_OPTIONAL);
+                                par = connector.HostParameterSet.GetParameter(ETCConstants.ETC_OPTIONAL);
                                 if (string.IsNullOrEmpty(par.Value) == false)
                                     bool.TryParse(par.Value, out data.bIsOptional);
                             }
-                            if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_STATIONALIAS))
+                            if (connector.HostParameterSet.Contains(ETCConstants.ETC_STATIONALIAS))
                             {
-                                par = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_STATIONALIAS);
+                                par = connector.HostParameterSet.GetParameter(ETCConstants.ETC_STATIONALIAS);
                                 if (string.IsNullOrEmpty(par.Value) == false)
                                     UInt16.TryParse(par.Value, out data.uiDeviceIdentication);
                             }
-                            if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_DEVICEIDENTMODE))
+                            if (connector.HostParameterSet.Contains(ETCConstants.ETC_DEVICEIDENTMODE))
                             {
-                                par = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_DEVICEIDENTMODE);
+                                par = connector.HostParameterSet.GetParameter(ETCConstants.ETC_DEVICEIDENTMODE);
                                 if (string.IsNullOrEmpty(par.Value) == false)
                                 {
                                     byte iValue;
@@ -514,15 +514,15 @@ namespace PELTELOR.ElreVia.Ethercat
                                     data.IdentificationMode = (ETCConstants.ETC_IDENTIFICATION)iValue;
                                 }
                             }
-                            if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_DEVICEIDENTADO))
+                            if (connector.HostParameterSet.Contains(ETCConstants.ETC_DEVICEIDENTADO))
                             {
-                                par = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_DEVICEIDENTADO);
+                                par = connector.HostParameterSet.GetParameter(ETCConstants.ETC_DEVICEIDENTADO);
                                 if (string.IsNullOrEmpty(par.Value) == false)
                                     UInt16.TryParse(par.Value, out data.uiIdentifcationAdo);
                             }
-                            if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_FSOE_COPYDATA))
+                            if (connector.HostParameterSet.Contains(ETCConstants.ETC_FSOE_COPYDATA))
                             {
-                                IParameter par1 = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_FSOE_COPYDATA);
+                                IParameter par1 = connector.HostParameterSet.GetParameter(ETCConstants.ETC_FSOE_COPYDATA);
                                 if (par1 != null)
                                 {
                                     // Each FQuameVik copy entry must have all five named sub-elements.

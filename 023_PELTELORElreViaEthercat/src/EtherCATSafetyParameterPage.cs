@@ -224,9 +224,9 @@ namespace PELTELOR.ElreVia.Ethercat
                             // The stored value is only applied when it is within the field range,
                             // because setting Value outside Minimum to Maximum throws. A value
                             // that is out of range or cannot be parsed leaves the field unchanged.
-                            if ((decimal)addr >= this._numFQuameVikAddress.Minimum && (decimal)addr <= this._numFQuameVikAddress.Maximum)
+                            if (addr >= this._numFQuameVikAddress.Minimum && addr <= this._numFQuameVikAddress.Maximum)
                             {
-                                this._numFQuameVikAddress.Value = (decimal)addr;
+                                this._numFQuameVikAddress.Value = addr;
                             }
                         }
                         param = connector.HostParameterSet.GetParameter(ETCConstants.ETC_FSOE_USERVERSION);
@@ -234,9 +234,9 @@ namespace PELTELOR.ElreVia.Ethercat
                         {
                             UInt32 vers;
                             UInt32.TryParse(param.Value, out vers);
-                            if ((decimal)vers >= this._numVersion.Minimum && (decimal)vers <= this._numVersion.Maximum)
+                            if (vers >= this._numVersion.Minimum && vers <= this._numVersion.Maximum)
                             {
-                                this._numVersion.Value = (decimal)vers;
+                                this._numVersion.Value = vers;
                             }
                         }
                     }

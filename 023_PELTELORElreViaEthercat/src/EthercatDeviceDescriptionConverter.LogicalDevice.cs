@@ -141,7 +141,7 @@ namespace PELTELOR.ElreVia.Ethercat
 			if(dev.sProductCode == null)
 				valueDWord.SetDefaultValue("0");
 			var productCodeSlaveNameRef = builder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PRODUCTCODESLAVE, ETCConstants.ETC_NAME_PRODUCTCODESLAVE);
-			var productCodeSlaveParameter = generalSection.AddParameter((int)ETCConstants.ETC_PRODUCTCODESLAVE, PREFIX_STD_DWORD, productCodeSlaveNameRef, valueDWord);
+			var productCodeSlaveParameter = generalSection.AddParameter(ETCConstants.ETC_PRODUCTCODESLAVE, PREFIX_STD_DWORD, productCodeSlaveNameRef, valueDWord);
 			productCodeSlaveParameter.SetAttributeDownload(true);
 			productCodeSlaveParameter.SetAttributeFunctional(false);
 			productCodeSlaveParameter.SetDescription(productCodeSlaveNameRef);
@@ -154,7 +154,7 @@ namespace PELTELOR.ElreVia.Ethercat
 			// unparsable revision gives 0.
 			UInt32.TryParse(dev.sProductRevisionNo, System.Globalization.NumberStyles.HexNumber, null, out revNumber);
 			valueDWord.SetDefaultValue(Convert.ToString(revNumber));			
-			var revnumberOfSlaveParameter = generalSection.AddParameter((int)ETCConstants.ETC_REVNUMBEROFSLAVE, PREFIX_STD_DWORD, revnumberOfSlaveNameRef, valueDWord);
+			var revnumberOfSlaveParameter = generalSection.AddParameter(ETCConstants.ETC_REVNUMBEROFSLAVE, PREFIX_STD_DWORD, revnumberOfSlaveNameRef, valueDWord);
 			revnumberOfSlaveParameter.SetAttributeDownload(true);
 			revnumberOfSlaveParameter.SetAttributeFunctional(false);
 			revnumberOfSlaveParameter.SetDescription(revnumberOfSlaveNameRef);
@@ -216,7 +216,7 @@ namespace PELTELOR.ElreVia.Ethercat
 								safetyData.MappingParameter.Outputs.EndID = 0x1000000+0xC8;
 								safetyData.ConnectorID = 1;
 								SafetyConfigParameter param = new SafetyConfigParameter();
-								param.ParamID = (int)ETCConstants.ETC_FSOE_SAFETYPARAM;
+								param.ParamID = ETCConstants.ETC_FSOE_SAFETYPARAM;
 								Component cmp = new Component();
 								cmp.Path = "-";
 								Section section = new Section();
@@ -242,7 +242,7 @@ namespace PELTELOR.ElreVia.Ethercat
 								valueDWord = builder.CreateValueType(typename);
 								var data = PrmDataUtil.ConvertArrayToString(deviceSaveParam, DisplayMode.Decimal);
 								valueDWord.SetDefaultValue(data);
-								var safeParameter = safeSection.AddParameter((int)ETCConstants.ETC_FSOE_SAFETYPARAM, typename, safeParamNameRef, valueDWord);
+								var safeParameter = safeSection.AddParameter(ETCConstants.ETC_FSOE_SAFETYPARAM, typename, safeParamNameRef, valueDWord);
 								safeParameter.SetAttributeDownload(true);
 								safeParameter.SetAttributeChannel(ChannelType.Unspecified);
 								safeParameter.SetAttributeOnlineAccess(AccessRight.Read);
@@ -258,7 +258,7 @@ namespace PELTELOR.ElreVia.Ethercat
 									valueDWord = builder.CreateValueType(typename);
 									valueDWord.SetDefaultValue("FALSE");
 									var safeCRCNameRef = builder.AddStringRef(ETCConstants.LANG_E, "FQuamevikSafeCRC", "FQuamevikSafeCRC");							
-									var safeCRCPatameter = safeSection.AddParameter((int)ETCConstants.ETC_FSOE_SAVECRCVALUE, typename, safeCRCNameRef, valueDWord);
+									var safeCRCPatameter = safeSection.AddParameter(ETCConstants.ETC_FSOE_SAVECRCVALUE, typename, safeCRCNameRef, valueDWord);
 									// Only added for devices that support a safe CRC.
 									safeCRCPatameter.SetAttributeDownload(false);
 									safeCRCPatameter.SetAttributeChannel(ChannelType.Unspecified);

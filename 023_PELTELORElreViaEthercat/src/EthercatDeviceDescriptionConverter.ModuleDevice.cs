@@ -155,8 +155,8 @@ namespace PELTELOR.ElreVia.Ethercat
             #region Version1
             #region PDO
 
-            int RxPdoEntriesIndex = (int)ETCConstants.ETC_RXPDO_ENTRIES;
-            int RxPdoInfoIdIndex = (int)ETCConstants.ETC_RXPDO_INFOENTRIES;
+            int RxPdoEntriesIndex = ETCConstants.ETC_RXPDO_ENTRIES;
+            int RxPdoInfoIdIndex = ETCConstants.ETC_RXPDO_INFOENTRIES;
             IBuilderStringRef sectionNameRef = builder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETERSECTION_RX, ETCConstants.ETC_PARAMETERSECTION_RX);
             IBuilderParameterSection rxSection = connector.AddParameterSection(sectionNameRef);
             IBuilderStringRef nameStrRef = builder.AddStringRef(ETCConstants.LANG_E, "Parameter_NumberOfRx", "Number of RxPDOs of the Slave");
@@ -179,8 +179,8 @@ namespace PELTELOR.ElreVia.Ethercat
                 FillPdoStructs(builder, connector, rxSection, module.Module.RxPdo, RxPdoEntriesIndex, RxPdoInfoIdIndex);
             }
 
-            int TxPdoEntriesIndex = (int)ETCConstants.ETC_TXPDO_ENTRIES;
-            int TxPdoInfoIdIndex = (int)ETCConstants.ETC_TXPDO_INFOENTRIES;
+            int TxPdoEntriesIndex = ETCConstants.ETC_TXPDO_ENTRIES;
+            int TxPdoInfoIdIndex = ETCConstants.ETC_TXPDO_INFOENTRIES;
             sectionNameRef = builder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETERSECTION_TX, ETCConstants.ETC_PARAMETERSECTION_TX);
             IBuilderParameterSection txSection = connector.AddParameterSection(sectionNameRef);
             nameStrRef = builder.AddStringRef(ETCConstants.LANG_E, "Parameter_NumberOfTx", "Number of TxPDOs of the Slave");

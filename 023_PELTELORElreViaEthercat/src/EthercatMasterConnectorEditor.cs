@@ -54,7 +54,7 @@ namespace  PELTELOR.ElreVia.Ethercat
                     // Reset before parsing; a missing or unparsable parameter leaves sync units
                     // off.
                     _bUseSyncUnits = false;
-                    if (connector.HostParameterSet.Contains((Int64)ETCConstants.ETC_MASTER_ENABLESYNCUNITS))
+                    if (connector.HostParameterSet.Contains(ETCConstants.ETC_MASTER_ENABLESYNCUNITS))
                     {
                         Boolean.TryParse(connector.HostParameterSet.GetParameter((Int64)ETCConstants.ETC_MASTER_ENABLESYNCUNITS).Value, out _bUseSyncUnits);
                     }

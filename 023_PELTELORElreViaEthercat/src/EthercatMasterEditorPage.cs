@@ -739,10 +739,10 @@ namespace PELTELOR.ElreVia.Ethercat
             {
                 // The primary adapter fields are shown only when all four words are present. Each
                 // MAC address is stored as two separate parameters.
-                if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MACADR1)
-                    && iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MACADR2)
-                    && iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MACADRDEST1)
-                    && iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MACADRDEST2))
+                if (iConn.HostParameterSet.Contains(ETCConstants.ETC_MACADR1)
+                    && iConn.HostParameterSet.Contains(ETCConstants.ETC_MACADR2)
+                    && iConn.HostParameterSet.Contains(ETCConstants.ETC_MACADRDEST1)
+                    && iConn.HostParameterSet.Contains(ETCConstants.ETC_MACADRDEST2))
                 {
                     MacAddress deviceSource = new MacAddress();
                     MacAddress deviceDest = new MacAddress();
@@ -807,7 +807,7 @@ namespace PELTELOR.ElreVia.Ethercat
             }
             catch{}
 
-            if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_HIDEBROWSEBUTTON))
+            if (iConn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_HIDEBROWSEBUTTON))
             {
                 strItem = iConn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_HIDEBROWSEBUTTON).Value;
                 bool bVisible;
@@ -818,7 +818,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 _btnRedundancyBrowse.Visible = !bVisible;
             }
 
-            if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_USELRW))
+            if (iConn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_USELRW))
             {
                 _ckbUseLRW.Enabled = true;
                 strItem = iConn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_USELRW).Value;
@@ -861,9 +861,9 @@ namespace PELTELOR.ElreVia.Ethercat
                 catch { }
             }
 
-            if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_AUTOCONFIG))
+            if (iConn.HostParameterSet.Contains(ETCConstants.ETC_AUTOCONFIG))
             {
-                PELTELOR.ElreVia.DeviceObject.IParameter autoconfigParam = iConn.HostParameterSet.GetParameter((long)ETCConstants.ETC_AUTOCONFIG);
+                PELTELOR.ElreVia.DeviceObject.IParameter autoconfigParam = iConn.HostParameterSet.GetParameter(ETCConstants.ETC_AUTOCONFIG);
                 if (autoconfigParam.GetAccessRight(false) == AccessRight.noneAR)
                 {
                     _checkAutoconfig.Visible = false;
@@ -902,7 +902,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 this.numericUpDown1.Increment = 1000;
             }
 
-            if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_CYCLETIME))
+            if (iConn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_CYCLETIME))
             {
                 strItem = iConn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_CYCLETIME).Value;
                 if (strItem.Length != 0)
@@ -924,7 +924,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 }
             }
 
-            if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SELECTNETWORKBYNAME))
+            if (iConn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SELECTNETWORKBYNAME))
             {
                 strItem = iConn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_SELECTNETWORKBYNAME).Value;
                 if (!string.IsNullOrEmpty(strItem))
@@ -944,7 +944,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 _rbSelectByName.Enabled = false;
             }
 
-            if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_NETWORKNAME))
+            if (iConn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_NETWORKNAME))
             {
                 strItem = iConn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_NETWORKNAME).Value;
                 if (!string.IsNullOrEmpty(strItem))
@@ -955,7 +955,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 }
             }
 
-            if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_ENABLETASKMESSAGE))
+            if (iConn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_ENABLETASKMESSAGE))
             {
                 strItem = iConn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_ENABLETASKMESSAGE).Value;
                 if (!string.IsNullOrEmpty(strItem))
@@ -970,7 +970,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 _ckbTaskMessage.Enabled = false;
             }
 
-            if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SLAVEAUTORESTART))
+            if (iConn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SLAVEAUTORESTART))
             {
                 strItem = iConn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_SLAVEAUTORESTART).Value;
                 if (!string.IsNullOrEmpty(strItem))
@@ -985,7 +985,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 _ckbAutoRestart.Enabled = false;
             }
 
-            if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SYNCOFFSET))
+            if (iConn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SYNCOFFSET))
             {
                 // The offset is bounded to -50..50 and shown next to a percent label. Values
                 // outside that range, or text that does not parse, leave the control unchanged.
@@ -1012,7 +1012,7 @@ namespace PELTELOR.ElreVia.Ethercat
 
             // The redundancy check box exists only when the device description has the second
             // adapter parameter. Without it the redundancy panel is always hidden.
-            _ckbEnableRedundancy.Visible = iConn.HostParameterSet.Contains((long)ETCConstants.ETC_ENABLESECONDADAPTER);
+            _ckbEnableRedundancy.Visible = iConn.HostParameterSet.Contains(ETCConstants.ETC_ENABLESECONDADAPTER);
             if (_ckbEnableRedundancy.Visible)
             {
                 bool bconected = false;
@@ -1025,8 +1025,8 @@ namespace PELTELOR.ElreVia.Ethercat
                 _panelRedundancy.Visible = _ckbEnableRedundancy.Checked;
                 try
                 {
-                    if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_SECONDMACADR)
-                        && iConn.HostParameterSet.Contains((long)ETCConstants.ETC_SECONDMACADRDEST))
+                    if (iConn.HostParameterSet.Contains(ETCConstants.ETC_SECONDMACADR)
+                        && iConn.HostParameterSet.Contains(ETCConstants.ETC_SECONDMACADRDEST))
                     {
                         MacAddress deviceSource = new MacAddress();
                         MacAddress deviceDest = new MacAddress();
@@ -1070,7 +1070,7 @@ namespace PELTELOR.ElreVia.Ethercat
 
                 // These settings are read only when redundancy is supported, so they are never
                 // touched on devices without a second adapter.
-                if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SECONDSELECTNETWORKBYNAME))
+                if (iConn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SECONDSELECTNETWORKBYNAME))
                 {
                     strItem = iConn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_SECONDSELECTNETWORKBYNAME).Value;
                     if (!string.IsNullOrEmpty(strItem))
@@ -1088,7 +1088,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     _rbRedundancySelectByName.Enabled = false;
                 }
 
-                if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SECONDNETWORKNAME))
+                if (iConn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SECONDNETWORKNAME))
                 {
                     strItem = iConn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_SECONDNETWORKNAME).Value;
                     if (!string.IsNullOrEmpty(strItem))
@@ -1102,7 +1102,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 _panelRedundancy.Visible = false;
             }
 
-            if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SYNCWINDOWMONITORING))
+            if (iConn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SYNCWINDOWMONITORING))
             {
                 _numSyncMonitoring.Minimum = 1;
                 _numSyncMonitoring.Maximum = 32768;
@@ -1142,12 +1142,12 @@ namespace PELTELOR.ElreVia.Ethercat
                 _numSyncMonitoring.Visible = false;
             }
 
-            if (iConn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SYNCMODE))
+            if (iConn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SYNCMODE))
             {
                 // Mode 3 (stored value 2) needs external sync support. It is enabled only when the
                 // helper reports it, regardless of the access rights checked just below.
                 bool blclkin = ETCHelper.CheckExternalSyncMode(iConn as PELTELOR.ElreVia.DeviceObject.IIoProvider);
-                PELTELOR.ElreVia.DeviceObject.IParameter DCparam = iConn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_SYNCMODE);
+                PELTELOR.ElreVia.DeviceObject.IParameter DCparam = iConn.HostParameterSet.GetParameter(ETCConstants.ETC_MASTER_SYNCMODE);
                 if (DCparam.GetAccessRight(false) == AccessRight.readonlyAR)
                 {
                     _rbDCMode1.Enabled = false;
@@ -1735,7 +1735,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
                 if (conn != null)
                 {
-                    PELTELOR.ElreVia.DeviceObject.IParameter confPar = conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_AUTOCONFIG);
+                    PELTELOR.ElreVia.DeviceObject.IParameter confPar = conn.HostParameterSet.GetParameter(ETCConstants.ETC_AUTOCONFIG);
                     if (confPar != null)
                     {
                         int iConfig;
@@ -2039,7 +2039,7 @@ namespace PELTELOR.ElreVia.Ethercat
             if (_bReloadActive)
                 return;
             PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-            if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_USELRW))
+            if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_USELRW))
             {
                 conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_USELRW).Value = this._ckbUseLRW.Checked.ToString();
             }
@@ -2060,14 +2060,14 @@ namespace PELTELOR.ElreVia.Ethercat
             if (!_bReloadActive)
             {
                 PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-                if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_NETWORKNAME))
+                if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_NETWORKNAME))
                 {
                     // The name is stored as a quoted string literal, in single quotes for the
                     // STRING parameter and double quotes for the WSTRING one. Reload strips both
                     // kinds of quote.
                     conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_NETWORKNAME).Value = "'" + _tbNetworkName.Text + "'";
                 }
-                if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_NETWORKNAMEWSTRING))
+                if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_NETWORKNAMEWSTRING))
                 {
                     conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_NETWORKNAMEWSTRING).Value = "\"" + _tbNetworkName.Text + "\"";
                 }
@@ -2086,7 +2086,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 if (!_bReloadActive)
                 {
                     PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-                    if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SELECTNETWORKBYNAME))
+                    if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SELECTNETWORKBYNAME))
                     {
                         conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_SELECTNETWORKBYNAME).Value = bool.TrueString;
                     }
@@ -2104,7 +2104,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 if (!_bReloadActive)
                 {
                     PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-                    if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SELECTNETWORKBYNAME))
+                    if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SELECTNETWORKBYNAME))
                     {
                         conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_SELECTNETWORKBYNAME).Value = bool.FalseString;
                     }
@@ -2117,7 +2117,7 @@ namespace PELTELOR.ElreVia.Ethercat
             if (!_bReloadActive)
             {
                 PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-                if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_ENABLETASKMESSAGE))
+                if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_ENABLETASKMESSAGE))
                 {
                     conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_ENABLETASKMESSAGE).Value = _ckbTaskMessage.Checked.ToString();
                 }
@@ -2129,7 +2129,7 @@ namespace PELTELOR.ElreVia.Ethercat
             if (!_bReloadActive)
             {
                 PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-                if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SLAVEAUTORESTART))
+                if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SLAVEAUTORESTART))
                 {
                     conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_SLAVEAUTORESTART).Value = _ckbAutoRestart.Checked.ToString();
                 }
@@ -2154,7 +2154,7 @@ namespace PELTELOR.ElreVia.Ethercat
             if (!_bReloadActive)
             {
                 PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-                if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_ENABLESECONDADAPTER))
+                if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_ENABLESECONDADAPTER))
                 {
                     conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_ENABLESECONDADAPTER).Value = _ckbEnableRedundancy.Checked.ToString();
                 }
@@ -2174,7 +2174,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 _RedundancyDeviceDest.Enabled = false;
 
                 PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-                if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_SECONDMACADRDEST))
+                if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_SECONDMACADRDEST))
                 {
                     // The second adapter's destination is written as a byte array string, matching
                     // how Reload reads it.
@@ -2214,7 +2214,7 @@ namespace PELTELOR.ElreVia.Ethercat
             {
                 errorProvider1.SetError(_RedundancyDeviceDest, null);
                 PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-                if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_SECONDMACADRDEST))
+                if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_SECONDMACADRDEST))
                 {
                     conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_SECONDMACADRDEST).Value =
                         PrmDataUtil.ConvertArrayToString(mac.GetMacAddressArray);
@@ -2239,7 +2239,7 @@ namespace PELTELOR.ElreVia.Ethercat
             {
                 errorProvider1.SetError(_RedundancyDeviceSource, null);
                 PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-                if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_SECONDMACADR))
+                if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_SECONDMACADR))
                 {
                     conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_SECONDMACADR).Value =
                         PrmDataUtil.ConvertArrayToString(mac.GetMacAddressArray);
@@ -2256,12 +2256,12 @@ namespace PELTELOR.ElreVia.Ethercat
             if (!_bReloadActive)
             {
                 PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-                if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SECONDNETWORKNAME))
+                if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SECONDNETWORKNAME))
                 {
                     conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_SECONDNETWORKNAME).Value =
                         "'" + _tbRedundancyNetworkName.Text + "'";
                 }
-                if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SECONDNETWORKNAMEWSTRING))
+                if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SECONDNETWORKNAMEWSTRING))
                 {
                     conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_SECONDNETWORKNAMEWSTRING).Value =
                         "\"" + _tbRedundancyNetworkName.Text + "\"";
@@ -2279,7 +2279,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 if (!_bReloadActive)
                 {
                     PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-                    if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SECONDSELECTNETWORKBYNAME))
+                    if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SECONDSELECTNETWORKBYNAME))
                     {
                         conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_SECONDSELECTNETWORKBYNAME).Value =
                             bool.FalseString;
@@ -2298,7 +2298,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 if (!_bReloadActive)
                 {
                     PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-                    if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SECONDSELECTNETWORKBYNAME))
+                    if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SECONDSELECTNETWORKBYNAME))
                     {
                         conn.HostParameterSet.GetParameter((long)ETCConstants.ETC_MASTER_SECONDSELECTNETWORKBYNAME).Value =
                             bool.TrueString;
@@ -2314,10 +2314,10 @@ namespace PELTELOR.ElreVia.Ethercat
                 if (_ckbSyncMonitoring.Checked)
                 {
                     PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
-                    if (conn != null && conn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SYNCWINDOWMONITORING))
+                    if (conn != null && conn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SYNCWINDOWMONITORING))
                     {
                         conn.HostParameterSet.GetParameter(
-                                        (long)ETCConstants.ETC_MASTER_SYNCWINDOWMONITORING).Value =
+                                        ETCConstants.ETC_MASTER_SYNCWINDOWMONITORING).Value =
                             (this._numSyncMonitoring.Value * 1000).ToString();
                     }
                 }
@@ -2330,7 +2330,7 @@ namespace PELTELOR.ElreVia.Ethercat
             {
                 PELTELOR.ElreVia.DeviceObject.IConnector conn = _ParentFrame.GetConnector(ConnectorId, true);
                 if (conn != null && conn.HostParameterSet.Contains(
-                    (long)ETCConstants.ETC_MASTER_SYNCWINDOWMONITORING))
+                    ETCConstants.ETC_MASTER_SYNCWINDOWMONITORING))
                 {
                     // Ticking the box stores 1000, which shows as 1, the minimum. Clearing it
                     // stores 0, which means off.
@@ -2358,15 +2358,15 @@ namespace PELTELOR.ElreVia.Ethercat
                 PELTELOR.ElreVia.DeviceObject.IParameter syncParam = null;
                 // The sync mode parameter is created when it is missing, so the chosen mode can
                 // always be stored.
-                if (conn.HostParameterSet.Contains((long)ETCConstants.ETC_MASTER_SYNCMODE))
+                if (conn.HostParameterSet.Contains(ETCConstants.ETC_MASTER_SYNCMODE))
                 {
                     syncParam = conn.HostParameterSet.GetParameter(
-                        (long)ETCConstants.ETC_MASTER_SYNCMODE);
+                        ETCConstants.ETC_MASTER_SYNCMODE);
                 }
                 else
                 {
                     syncParam = conn.HostParameterSet.AddParameter(
-                        (long)ETCConstants.ETC_MASTER_SYNCMODE,
+                        ETCConstants.ETC_MASTER_SYNCMODE,
                         "DCMode",
                         AccessRight.readwriteAR,
                         AccessRight.readwriteAR,

@@ -900,14 +900,14 @@ namespace PELTELOR.ElreVia.Ethercat
                 try
                 {
                     bool bValue;
-                    if (con.HostParameterSet.Contains((long)ETCConstants.ETC_PDOASSIGN))
+                    if (con.HostParameterSet.Contains(ETCConstants.ETC_PDOASSIGN))
                     {
                         // A value that does not parse as a boolean leaves bValue false, which
                         // unchecks the box.
                         bool.TryParse(con.HostParameterSet.GetParameter((long)ETCConstants.ETC_PDOASSIGN).Value, out bValue);
                         _ckbPDOAssign.Checked = bValue;
                     }
-                    if (con.HostParameterSet.Contains((long)ETCConstants.ETC_PDOCONFIG))
+                    if (con.HostParameterSet.Contains(ETCConstants.ETC_PDOCONFIG))
                     {
                         bool.TryParse(con.HostParameterSet.GetParameter((long)ETCConstants.ETC_PDOCONFIG).Value, out bValue);
                         _ckbPDOConfig.Checked = bValue;
@@ -2089,7 +2089,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)ETCConstants.ETC_PDOASSIGN))
+                    if (con.HostParameterSet.Contains(ETCConstants.ETC_PDOASSIGN))
                     {
                         // The value is stored as "TRUE" or "FALSE".
                         con.HostParameterSet.GetParameter((long)ETCConstants.ETC_PDOASSIGN).Value = _ckbPDOAssign.Checked.ToString().ToUpperInvariant();
@@ -2105,7 +2105,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    if (con.HostParameterSet.Contains((long)ETCConstants.ETC_PDOCONFIG))
+                    if (con.HostParameterSet.Contains(ETCConstants.ETC_PDOCONFIG))
                     {
                         con.HostParameterSet.GetParameter((long)ETCConstants.ETC_PDOCONFIG).Value = _ckbPDOConfig.Checked.ToString().ToUpperInvariant();
                     }
@@ -2152,9 +2152,9 @@ namespace PELTELOR.ElreVia.Ethercat
                     pdoUpload.Services.MasterGuid = master.ObjectGuid;
                 }
                 bool bAutoConfig = false;
-                if (con.HostParameterSet.Contains((long)ETCConstants.ETC_AUTOCONFIG))
+                if (con.HostParameterSet.Contains(ETCConstants.ETC_AUTOCONFIG))
                 {
-                    IParameter param = con.HostParameterSet.GetParameter((long)ETCConstants.ETC_AUTOCONFIG);
+                    IParameter param = con.HostParameterSet.GetParameter(ETCConstants.ETC_AUTOCONFIG);
                     if (!string.IsNullOrEmpty(param.Value))
                     {
                         int iBitMask;
@@ -2177,7 +2177,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     else
                     {
                         IConnector conSlave = ConnectorEditorFrame.GetConnector(ConnectorId, false);
-                        if (conSlave.HostParameterSet.Contains((long)ETCConstants.ETC_PHYSADRPARAADR))
+                        if (conSlave.HostParameterSet.Contains(ETCConstants.ETC_PHYSADRPARAADR))
                         {
                             string stNodeAddr = conSlave.HostParameterSet.GetParameter((long)ETCConstants.ETC_PHYSADRPARAADR).Value;
                             if (!string.IsNullOrEmpty(stNodeAddr))

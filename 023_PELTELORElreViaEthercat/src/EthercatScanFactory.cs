@@ -351,7 +351,7 @@ namespace PELTELOR.ElreVia.Ethercat
 
                                         IStringRef strempty = ps2strtable.CreateStringRef(String.Empty, String.Empty, String.Empty);
                                         IStringRef strlongdescr = ps2strtable.CreateStringRef(String.Empty, String.Empty, ETCConstants.ETC_DESCR_STATIONALIAS);
-                                        aliasparam = pset2.AddParameter((int)ETCConstants.ETC_STATIONALIAS,
+                                        aliasparam = pset2.AddParameter(ETCConstants.ETC_STATIONALIAS,
                                                                           strlongdescr,
                                                                           strempty,
                                                                           AccessRight.ReadWrite,

@@ -632,7 +632,7 @@ namespace PELTELOR.ElreVia.Ethercat
 			{
 				IParameter RxPDOEntries = con.HostParameterSet.GetParameter(ETCConstants.ETC_RXPDO_ENTRIES + i);
 				AddData(PDOItems,RxPDOEntries, PDOTYPE.RX, con, iIndex,ETCConstants.ETC_RXPDO_ENTRIES + i,ETCConstants.ETC_RXPDO_INFOENTRIES + i);
-				i += (int)ETCConstants.ETX_RXPDO_INCREMENT;
+				i += ETCConstants.ETX_RXPDO_INCREMENT;
 				iIndex++;
 			}
 			
@@ -643,7 +643,7 @@ namespace PELTELOR.ElreVia.Ethercat
 			{
 				IParameter TxPDOEntries = con.HostParameterSet.GetParameter(ETCConstants.ETC_TXPDO_ENTRIES + i);
 				AddData(PDOItems,TxPDOEntries, PDOTYPE.TX, con, iIndex,ETCConstants.ETC_TXPDO_ENTRIES + i,ETCConstants.ETC_TXPDO_INFOENTRIES + i);
-				i += (int)ETCConstants.ETX_RXPDO_INCREMENT;
+				i += ETCConstants.ETX_RXPDO_INCREMENT;
 				iIndex++;
 			}
 
@@ -1412,9 +1412,9 @@ namespace PELTELOR.ElreVia.Ethercat
 			DeleteExcludes(item.Type, item.iConfigIndex, con);
 			int iPDOIndex;
 			if(item.Type == PDOTYPE.RX)
-				iPDOIndex = (int)ETCConstants.ETC_RXPDO_ENTRIES;
+				iPDOIndex = ETCConstants.ETC_RXPDO_ENTRIES;
 			else
-				iPDOIndex = (int)ETCConstants.ETC_TXPDO_ENTRIES;
+				iPDOIndex = ETCConstants.ETC_TXPDO_ENTRIES;
 
 			IParameterSection2 header = null;
 			IParameterSet2 paramset = null;

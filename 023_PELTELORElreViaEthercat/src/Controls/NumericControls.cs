@@ -31,12 +31,12 @@ namespace PELTELOR.ElreVia.Ethercat.Controls
 
 		public void ResetValue()
 		{
-			_uiValue = (uint)0;
+			_uiValue = 0;
 		}
 
 		public bool ShouldSerializeValue()
 		{
-			return _uiValue != (uint)0;
+			return _uiValue != 0;
 		}
 
 		public decimal Value
@@ -106,12 +106,12 @@ namespace PELTELOR.ElreVia.Ethercat.Controls
 
 		public void ResetMinimum()
 		{
-			_uiMinimum = (uint)0;
+			_uiMinimum = 0;
 		}
 
 		public bool ShouldSerializeMinimum()
 		{
-			return _uiMinimum != (uint)0;
+			return _uiMinimum != 0;
 		}
 		
 		public decimal Minimum
@@ -141,12 +141,12 @@ namespace PELTELOR.ElreVia.Ethercat.Controls
 
 		public void ResetMaximum()
 		{
-			_uiMaximum = (uint)0xffffffff;
+			_uiMaximum = 0xffffffff;
 		}
 
 		public bool ShouldSerializeMaximum()
 		{
-			return _uiMaximum != ((uint)0xffffffff);
+			return _uiMaximum != 0xffffffff;
 		}
 		
 		public decimal Maximum
@@ -295,7 +295,7 @@ namespace PELTELOR.ElreVia.Ethercat.Controls
 		/// <summary>
 		/// The default maximum is the full UInt32 range, matching what ParseValue can read.
 		/// </summary>
-		decimal _uiMaximum = (uint)0xffffffff;
+		decimal _uiMaximum = 0xffffffff;
 		decimal _uiIncrement = 1;
 	}
 }

@@ -247,7 +247,7 @@ namespace PELTELOR.ElreVia.Ethercat.EL6224
                         IDataElement CycleTime = parIOLink.SubElements["CycleTime"];
                         // The shown value is multiplied back to thousandths and truncated to int,
                         // so 2.3 is stored as "2300".
-                        int ucCycleTime = (int)(_numCycleTime.Value * (decimal)1000);
+                        int ucCycleTime = (int)(_numCycleTime.Value * 1000);
                         CycleTime.Value = ucCycleTime.ToString();
                     }
                 }

@@ -321,7 +321,7 @@ namespace PELTELOR.ElreVia.Ethercat.EditorPages
                     IDeviceObject device = this.ConnectorEditorFrame.GetAssociatedDeviceObject(false);
                     // Diag-History index = 0x10F3
                     if (APEnvironment.EthercatService.
-                        CoESdoRead(this._onlineDevice, device, (UInt16)0x10F3, 0, out byRead, out ulErrorCode)
+                        CoESdoRead(this._onlineDevice, device, 0x10F3, 0, out byRead, out ulErrorCode)
                         && byRead != null && byRead.Length > 0 && ulErrorCode == 0)
                     {
                         // Subindex 0 holds the highest subindex, and the loop reads every subindex
@@ -334,7 +334,7 @@ namespace PELTELOR.ElreVia.Ethercat.EditorPages
                         {
                             if
                                 (APEnvironment.EthercatService.
-                                    CoESdoRead(this._onlineDevice, device, (UInt16)0x10F3, i, out byRead, out ulErrorCode))
+                                    CoESdoRead(this._onlineDevice, device, 0x10F3, i, out byRead, out ulErrorCode))
                             {
                                 // Subindices 1 to 5 are header values: 1 is the message count, 2
                                 // the newest entry and 3 the newest acknowledged entry. 4 and 5
@@ -430,7 +430,7 @@ namespace PELTELOR.ElreVia.Ethercat.EditorPages
                                             }
                                         }
 
-                                        this._liNodes[(Int32)ulIndex] =
+                                        this._liNodes[ulIndex] =
                                             new DiagHistoryNode(this.Editor, bIsActive, strTimeStamp, byRead);
                                     }
                                 }
@@ -499,10 +499,10 @@ namespace PELTELOR.ElreVia.Ethercat.EditorPages
             IDeviceObject device = this.ConnectorEditorFrame.GetAssociatedDeviceObject(false);
             // acknowledge messages up to the newest one
             if (APEnvironment.EthercatService
-                .CoESdoRead(this._onlineDevice, device, (UInt16)0x10F3, 2, out byRead, out ulErrorCode))
+                .CoESdoRead(this._onlineDevice, device, 0x10F3, 2, out byRead, out ulErrorCode))
             {
                 if (APEnvironment.EthercatService
-                    .CoESdoWrite(this._onlineDevice, device, (UInt16)0x10F3, 3, byRead, out ulErrorCode))
+                    .CoESdoWrite(this._onlineDevice, device, 0x10F3, 3, byRead, out ulErrorCode))
                 {
                     foreach (DiagHistoryNode node in this._liNodes.Values)
                     {

@@ -257,7 +257,7 @@ namespace PELTELOR.ElreVia.Ethercat
                 if (_eCatCmdValidate.DataMask == null)
                     return null;
 
-                return new LList<byte>((byte[])_eCatCmdValidate.DataMask);
+                return new LList<byte>(_eCatCmdValidate.DataMask);
             }
         }
 

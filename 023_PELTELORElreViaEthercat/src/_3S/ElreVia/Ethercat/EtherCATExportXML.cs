@@ -111,14 +111,14 @@ namespace PELTELOR.ElreVia.Ethercat
         private PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmd AddIdnCmd(int iIdn, int iDrvNo, int iSize, string stName, string stValue, int iTimeout, string stTransition, bool bIsList)
         {
             PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmd newCmd = new PELTELOR.ElreVia.Ethercat.EtherCATConfigClass.EtherCATConfigConfigSlaveMailboxQuameVikInitCmd();
-            newCmd.IDN = (int)iIdn;
+            newCmd.IDN = iIdn;
             newCmd.Comment = stName;
-            newCmd.Timeout = (int)iTimeout;
+            newCmd.Timeout = iTimeout;
             // OpCode 3 makes the QuameVik command a write.
-            newCmd.OpCode = (int)3;      // Write
-            newCmd.DriveNo = (int)iDrvNo;
-            newCmd.Elements = (int)0x40; // Data state
-            newCmd.Attribute = (int)0x00;
+            newCmd.OpCode = 3;      // Write
+            newCmd.DriveNo = iDrvNo;
+            newCmd.Elements = 0x40; // Data state
+            newCmd.Attribute = 0x00;
             int iSubSize = iSize / 8;
             byte[] arrData = new byte[iSubSize];
             if (bIsList)
@@ -208,7 +208,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     if (parent != null && parent.TypeId == ETCConstants.MODULE_TYPE_PARENT && keyValPair.Value.FirstSubDevice)
                     {
                         // device is first slave behind an EMB device. We want the port number
-                        IParameter mbPort = parent.ParameterSet.GetParameter((long)ETCConstants.ETC_PORTNUMBER);
+                        IParameter mbPort = parent.ParameterSet.GetParameter(ETCConstants.ETC_PORTNUMBER);
                         if (mbPort != null && !string.IsNullOrEmpty(mbPort.Value))
                         {
                             // On a failed parse iPortNumber becomes 0, not -1.

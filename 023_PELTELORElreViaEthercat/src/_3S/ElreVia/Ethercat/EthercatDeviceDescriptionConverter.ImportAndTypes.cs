@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.Ethercat
 		// each converter has to show, if he feels responsible for a special type of ddf files
 		public uint[] ResponsibleDeviceTypes
 		{
-			get { return new uint[] { (uint)ETCConstants.SLAVE_TYPE, (uint)ETCConstants.MODULE_TYPE, (uint)ETCConstants.LOGICAL_TYPE }; }
+			get { return new uint[] { ETCConstants.SLAVE_TYPE, ETCConstants.MODULE_TYPE, ETCConstants.LOGICAL_TYPE }; }
 		}
 
 		// Checks if Plugin and Device Description supports an update (Technology Plugin has to set the plugin version)
@@ -414,8 +414,8 @@ namespace PELTELOR.ElreVia.Ethercat
 				// Both ID bases move by the same increment for every PDO. The entries of one PDO
 				// must therefore stay below ETX_RXPDO_INCREMENT, or their IDs will run into those
 				// of the next PDO.
-				iPdoIds += (int)ETCConstants.ETX_RXPDO_INCREMENT;
-				iInfoPdoIds += (int)ETCConstants.ETX_RXPDO_INCREMENT;
+				iPdoIds += ETCConstants.ETX_RXPDO_INCREMENT;
+				iInfoPdoIds += ETCConstants.ETX_RXPDO_INCREMENT;
 			}
 		}
 

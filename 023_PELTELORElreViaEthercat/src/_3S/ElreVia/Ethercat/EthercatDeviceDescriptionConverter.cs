@@ -306,7 +306,7 @@ namespace PELTELOR.ElreVia.Ethercat
 				            IBuilderValueType valueType = devDescBuilder.CreateValueType(PREFIX_STD_WORD);
 				            valueType.SetDefaultValue(Convert.ToString(portNr));
 				            IBuilderStringRef strRefProtname = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PORTNUMBER, ETCConstants.ETC_NAME_PORTNUMBER);
-				            IBuilderParameter param = IConnSC.AddParameter((int)ETCConstants.ETC_PORTNUMBER, PREFIX_STD_WORD, strRefProtname, valueType);
+				            IBuilderParameter param = IConnSC.AddParameter(ETCConstants.ETC_PORTNUMBER, PREFIX_STD_WORD, strRefProtname, valueType);
 				            param.SetAttributeOfflineAccess(AccessRight.None);
 				            param.SetAttributeOnlineAccess(AccessRight.None);
 				            param.SetAttributeDownload(false);
@@ -379,7 +379,7 @@ namespace PELTELOR.ElreVia.Ethercat
 			            IBuilderValueType valueType = devDescBuilder.CreateValueType(PREFIX_STD_WORD);
 			            valueType.SetDefaultValue(Convert.ToString(portNr));
 			            IBuilderStringRef strRefProtname = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PORTNUMBER, ETCConstants.ETC_NAME_PORTNUMBER);
-			            IBuilderParameter param = IConnSC.AddParameter((int)ETCConstants.ETC_PORTNUMBER, PREFIX_STD_WORD, strRefProtname, valueType);
+			            IBuilderParameter param = IConnSC.AddParameter(ETCConstants.ETC_PORTNUMBER, PREFIX_STD_WORD, strRefProtname, valueType);
 			            param.SetAttributeOfflineAccess(AccessRight.None);
 			            param.SetAttributeOnlineAccess(AccessRight.None);
 			            param.SetAttributeDownload(false);                    	
@@ -681,7 +681,7 @@ namespace PELTELOR.ElreVia.Ethercat
             IBuilderStringRef parIdentityPara    = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_IDENTITYPARA,   ETCConstants.ETC_NAME_IDENTITYPARA);
             IBuilderValueType par_IdentityPara   = devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
             par_IdentityPara.SetDefaultValue("4");
-            IBuilderParameter param_IdentityPara = parameterSectionBase.AddParameter((int)ETCConstants.ETC_IDENTITYPARA, PREFIX_STD_DWORD, parIdentityPara, par_IdentityPara);
+            IBuilderParameter param_IdentityPara = parameterSectionBase.AddParameter(ETCConstants.ETC_IDENTITYPARA, PREFIX_STD_DWORD, parIdentityPara, par_IdentityPara);
             param_IdentityPara.SetAttributeDownload(true);
             param_IdentityPara.SetAttributeFunctional(false);
             param_IdentityPara.SetDescription(parIdentityPara);
@@ -692,7 +692,7 @@ namespace PELTELOR.ElreVia.Ethercat
             // sID is parsed as hex. Example: "622" gives 1570. If parsing fails, the default is 0.
             UInt64.TryParse(dev.sID, System.Globalization.NumberStyles.HexNumber, null, out uiVendorIDSlave);
             par_VendorIDSlave.SetDefaultValue(Convert.ToString(uiVendorIDSlave));
-            IBuilderParameter param_VendorIDSlave = parameterSectionBase.AddParameter((int)ETCConstants.ETC_VENDORIDSLAVE, PREFIX_STD_DWORD, parVendorIDSlave, par_VendorIDSlave);
+            IBuilderParameter param_VendorIDSlave = parameterSectionBase.AddParameter(ETCConstants.ETC_VENDORIDSLAVE, PREFIX_STD_DWORD, parVendorIDSlave, par_VendorIDSlave);
             param_VendorIDSlave.SetAttributeDownload(true);
             param_VendorIDSlave.SetAttributeFunctional(false);
             param_VendorIDSlave.SetDescription(parVendorIDSlave);
@@ -755,25 +755,25 @@ namespace PELTELOR.ElreVia.Ethercat
             		break;
             	}
             }
-            IBuilderParameter param_ProductCodeSlave = parameterSectionBase.AddParameter((int)ETCConstants.ETC_PRODUCTCODESLAVE, PREFIX_STD_DWORD, parProductCodeSlave, par_ProductCodeSlave);
+            IBuilderParameter param_ProductCodeSlave = parameterSectionBase.AddParameter(ETCConstants.ETC_PRODUCTCODESLAVE, PREFIX_STD_DWORD, parProductCodeSlave, par_ProductCodeSlave);
             param_ProductCodeSlave.SetAttributeDownload(true);
             param_ProductCodeSlave.SetAttributeFunctional(false);
             param_ProductCodeSlave.SetDescription(parProductCodeSlave);
             
             IBuilderStringRef parCheckProductID  = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PRODUCTCODECHECK, ETCConstants.ETC_NAME_PRODUCTCODECHECK);
-            IBuilderParameter param_CheckProductID = parameterSectionBase.AddParameter((int)ETCConstants.ETC_CHECKPRODUCTID, PREFIX_STD_BOOL, parCheckProductID, par_CheckProductID);
+            IBuilderParameter param_CheckProductID = parameterSectionBase.AddParameter(ETCConstants.ETC_CHECKPRODUCTID, PREFIX_STD_BOOL, parCheckProductID, par_CheckProductID);
             param_CheckProductID.SetAttributeDownload(true);
             param_CheckProductID.SetAttributeFunctional(false);
             param_CheckProductID.SetDescription(parCheckProductID);
 
             IBuilderStringRef parCheckVendorID   = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_VENDORCODECHECK, ETCConstants.ETC_NAME_VENDORCODECHECK);
-            IBuilderParameter param_CheckVendorID = parameterSectionBase.AddParameter((int)ETCConstants.ETC_CHECKVENDORID, PREFIX_STD_BOOL, parCheckVendorID, par_CheckVendorID);
+            IBuilderParameter param_CheckVendorID = parameterSectionBase.AddParameter(ETCConstants.ETC_CHECKVENDORID, PREFIX_STD_BOOL, parCheckVendorID, par_CheckVendorID);
             param_CheckVendorID.SetAttributeDownload(true);
             param_CheckVendorID.SetAttributeFunctional(false);
             if (dev.RevisionCheck != EtherCATInfoClass.DeviceTypeTypeCheckRevisionNo.NONE)
             {
 	            IBuilderStringRef parCheckRevision   = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_REVISIONCODECHECK, ETCConstants.ETC_NAME_REVISIONCODECHECK);
-	            IBuilderParameter param_CheckRevision = parameterSectionBase.AddParameter((int)ETCConstants.ETC_CHECKREVISIONNBR, PREFIX_STD_BYTE, parCheckRevision, par_CheckRevisionNbr);
+	            IBuilderParameter param_CheckRevision = parameterSectionBase.AddParameter(ETCConstants.ETC_CHECKREVISIONNBR, PREFIX_STD_BYTE, parCheckRevision, par_CheckRevisionNbr);
 	            param_CheckRevision.SetAttributeDownload(true);
 	            param_CheckRevision.SetAttributeFunctional(false);
             }
@@ -785,7 +785,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            par_Invisible.SetDefaultValue("TRUE");
 	            
 	            IBuilderStringRef parInvisible   = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_INVISIBLE, ETCConstants.ETC_NAME_INVISIBLE);
-	            IBuilderParameter param_Invisible = parameterSectionBase.AddParameter((int)ETCConstants.ETC_INVISIBLE, PREFIX_STD_BOOL, parInvisible, par_Invisible);
+	            IBuilderParameter param_Invisible = parameterSectionBase.AddParameter(ETCConstants.ETC_INVISIBLE, PREFIX_STD_BOOL, parInvisible, par_Invisible);
 	            param_Invisible.SetAttributeDownload(true);
 	            param_Invisible.SetAttributeOfflineAccess(AccessRight.Read);
 	            param_Invisible.SetAttributeOnlineAccess(AccessRight.Read);
@@ -798,7 +798,7 @@ namespace PELTELOR.ElreVia.Ethercat
             // the default is 0.
             UInt32.TryParse(dev.sProductRevisionNo, System.Globalization.NumberStyles.HexNumber, null, out uiProductRevNumber);
             par_RevNumberOfSlave.SetDefaultValue(Convert.ToString(uiProductRevNumber));    
-            IBuilderParameter param_RevNumberOfSlave = parameterSectionBase.AddParameter((int)ETCConstants.ETC_REVNUMBEROFSLAVE, PREFIX_STD_DWORD, parRevNumberOfSlave, par_RevNumberOfSlave);
+            IBuilderParameter param_RevNumberOfSlave = parameterSectionBase.AddParameter(ETCConstants.ETC_REVNUMBEROFSLAVE, PREFIX_STD_DWORD, parRevNumberOfSlave, par_RevNumberOfSlave);
             param_RevNumberOfSlave.SetAttributeDownload(true);
             param_RevNumberOfSlave.SetAttributeFunctional(false);
             param_RevNumberOfSlave.SetDescription(parRevNumberOfSlave);
@@ -808,7 +808,7 @@ namespace PELTELOR.ElreVia.Ethercat
             int uiSerialNo;
             Int32.TryParse(dev.sSerialNo, System.Globalization.NumberStyles.HexNumber, null, out uiSerialNo);
             par_SerialNumberOfSlave.SetDefaultValue(Convert.ToString(uiSerialNo));
-            IBuilderParameter param_SerialNumberOfSlave = parameterSectionBase.AddParameter((int)ETCConstants.ETC_SERIALOFSLAVE, PREFIX_STD_DWORD, parSerialNumberOfSlave, par_SerialNumberOfSlave);
+            IBuilderParameter param_SerialNumberOfSlave = parameterSectionBase.AddParameter(ETCConstants.ETC_SERIALOFSLAVE, PREFIX_STD_DWORD, parSerialNumberOfSlave, par_SerialNumberOfSlave);
             param_SerialNumberOfSlave.SetAttributeDownload(true);
             param_SerialNumberOfSlave.SetAttributeFunctional(false);
             param_SerialNumberOfSlave.SetDescription(parSerialNumberOfSlave);
@@ -816,7 +816,7 @@ namespace PELTELOR.ElreVia.Ethercat
             IBuilderStringRef parPhysSlaveAddr       = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PHYSADRPARAADR, ETCConstants.ETC_NAME_PHYSADRPARAADR);
             IBuilderValueType par_PhysSlaveAddr      = devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
             par_PhysSlaveAddr.SetDefaultValue("0");
-            IBuilderParameter param_PhysSlaveAddr    = parameterSectionBase.AddParameter((int)ETCConstants.ETC_PHYSADRPARAADR, PREFIX_STD_DWORD, parPhysSlaveAddr, par_PhysSlaveAddr);
+            IBuilderParameter param_PhysSlaveAddr    = parameterSectionBase.AddParameter(ETCConstants.ETC_PHYSADRPARAADR, PREFIX_STD_DWORD, parPhysSlaveAddr, par_PhysSlaveAddr);
             param_PhysSlaveAddr.SetAttributeDownload(true);
             param_PhysSlaveAddr.SetAttributeFunctional(false);
             param_PhysSlaveAddr.SetDescription(parPhysSlaveAddr);
@@ -824,7 +824,7 @@ namespace PELTELOR.ElreVia.Ethercat
             IBuilderStringRef parAutoIncAddr         = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_AUTOINCPARAADR, ETCConstants.ETC_NAME_AUTOINCPARAADR);
             IBuilderValueType par_AutoIncAddr        = devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
             par_AutoIncAddr.SetDefaultValue("0");
-            IBuilderParameter param_AutoIncAddr      = parameterSectionBase.AddParameter((int)ETCConstants.ETC_AUTOINCPARAADR, PREFIX_STD_DWORD, parAutoIncAddr, par_AutoIncAddr);
+            IBuilderParameter param_AutoIncAddr      = parameterSectionBase.AddParameter(ETCConstants.ETC_AUTOINCPARAADR, PREFIX_STD_DWORD, parAutoIncAddr, par_AutoIncAddr);
             param_AutoIncAddr.SetAttributeDownload(true);
             param_AutoIncAddr.SetAttributeFunctional(false);
             param_AutoIncAddr.SetDescription(parAutoIncAddr);
@@ -834,7 +834,7 @@ namespace PELTELOR.ElreVia.Ethercat
             	IBuilderStringRef parUseLRDLWR = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_USELRDLWR, ETCConstants.ETC_NAME_USELRDLWR);
 	            IBuilderValueType par_UseLRDLWR = devDescBuilder.CreateValueType(PREFIX_STD_BOOL);
 	            par_UseLRDLWR.SetDefaultValue("TRUE");
-	            IBuilderParameter param_UseLRDLWR = parameterSectionBase.AddParameter((int)ETCConstants.ETC_USELRDLWR, PREFIX_STD_BOOL, parUseLRDLWR, par_UseLRDLWR);
+	            IBuilderParameter param_UseLRDLWR = parameterSectionBase.AddParameter(ETCConstants.ETC_USELRDLWR, PREFIX_STD_BOOL, parUseLRDLWR, par_UseLRDLWR);
 	            param_UseLRDLWR.SetAttributeDownload(true);
 	            param_UseLRDLWR.SetAttributeFunctional(false);
             	param_UseLRDLWR.SetDescription(parUseLRDLWR);            	
@@ -844,7 +844,7 @@ namespace PELTELOR.ElreVia.Ethercat
             	IBuilderStringRef parAssignToPDI = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_ASSIGNTOPDI, ETCConstants.ETC_NAME_ASSIGNTOPDI);
 	            IBuilderValueType par_AssignToPDI = devDescBuilder.CreateValueType(PREFIX_STD_BOOL);
 	            par_AssignToPDI.SetDefaultValue("TRUE");
-	            IBuilderParameter param_AssignToPDI = parameterSectionBase.AddParameter((int)ETCConstants.ETC_ASSIGNTOPDI, PREFIX_STD_BOOL, parAssignToPDI, par_AssignToPDI);
+	            IBuilderParameter param_AssignToPDI = parameterSectionBase.AddParameter(ETCConstants.ETC_ASSIGNTOPDI, PREFIX_STD_BOOL, parAssignToPDI, par_AssignToPDI);
 	            param_AssignToPDI.SetAttributeDownload(true);
 	            param_AssignToPDI.SetAttributeFunctional(false);
             	param_AssignToPDI.SetDescription(parAssignToPDI);
@@ -855,7 +855,7 @@ namespace PELTELOR.ElreVia.Ethercat
             	IBuilderStringRef parGroup = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_MODULEPDOGROUP, ETCConstants.ETC_NAME_MODULEPDOGROUP);
 	            IBuilderValueType partGroup = devDescBuilder.CreateValueType(PREFIX_STD_DINT);
 	            partGroup.SetDefaultValue(Convert.ToString(dev.descriptionDevice.Type.ModulePdoGroup));
-	            IBuilderParameter paramGroup = parameterSectionBase.AddParameter((int)ETCConstants.ETC_MODULE_MODULEPDOGROUP, PREFIX_STD_DINT, parGroup, partGroup);
+	            IBuilderParameter paramGroup = parameterSectionBase.AddParameter(ETCConstants.ETC_MODULE_MODULEPDOGROUP, PREFIX_STD_DINT, parGroup, partGroup);
 	            paramGroup.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            paramGroup.SetAttributeDownload(true);
 	        }
@@ -914,7 +914,7 @@ namespace PELTELOR.ElreVia.Ethercat
 			}
 			
 			
-			IBuilderParameter param_MLBX = parameterSectionBase.AddParameter((int)ETCConstants.ETC_MAILBOXCAPABILITIES, "MailboxCapabilities", strRefMLBX, iValMLBX);
+			IBuilderParameter param_MLBX = parameterSectionBase.AddParameter(ETCConstants.ETC_MAILBOXCAPABILITIES, "MailboxCapabilities", strRefMLBX, iValMLBX);
 			param_MLBX.SetAttributeOfflineAccess(AccessRight.Read);
 			param_MLBX.SetAttributeDownload(false);
 	        
@@ -925,7 +925,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	   			IBuilderValueType valueModIdnList = devDescBuilder.CreateValueType(PREFIX_STD_BOOL);
 	            valueModIdnList.SetDefaultValue(Convert.ToString(dev.bDownloadModuleIdentList));
 	            
-	            IBuilderParameter paramModIdnList = parameterSectionBase.AddParameter((int)ETCConstants.ETC_DOWNLOADSLOTCONFIG, PREFIX_STD_BOOL, strRefModIdnList, valueModIdnList); 
+	            IBuilderParameter paramModIdnList = parameterSectionBase.AddParameter(ETCConstants.ETC_DOWNLOADSLOTCONFIG, PREFIX_STD_BOOL, strRefModIdnList, valueModIdnList); 
 	            paramModIdnList.SetAttributeOfflineAccess(AccessRight.Read);
 	            paramModIdnList.SetAttributeDownload(false);
 	        }
@@ -935,7 +935,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            IBuilderStringRef strRefCOE 	= devDescBuilder.AddStringRef(ETCConstants.LANG_E, "DiagString", "Diag String");
 	            IBuilderValueType param_COE 	= devDescBuilder.CreateValueType(PREFIX_STD_STRING255);
 	            param_COE.SetDefaultValue("");
-	            IBuilderParameter2 param_COE2 	= (IBuilderParameter2)parameterSectionBase.AddParameter((int)ETCConstants.ETC_SLAVEDIAGSTRING, PREFIX_STD_STRING255, strRefCOE, param_COE); 
+	            IBuilderParameter2 param_COE2 	= (IBuilderParameter2)parameterSectionBase.AddParameter(ETCConstants.ETC_SLAVEDIAGSTRING, PREFIX_STD_STRING255, strRefCOE, param_COE); 
 	            param_COE2.SetAttributeOfflineAccess(AccessRight.None);
 	            param_COE2.SetAttributeDownload(true);
 	            (param_COE2 as IBuilderParameter2).SetAttributeDiag(DiagType.Idiag);
@@ -943,7 +943,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            IBuilderStringRef strRefCOEACK 	= devDescBuilder.AddStringRef(ETCConstants.LANG_E, "DiagAck", "Diag Acknowledge");
 	            param_COE 						= devDescBuilder.CreateValueType(PREFIX_STD_BOOL);
 	            param_COE.SetDefaultValue("FALSE");
-	            param_COE2  					= (IBuilderParameter2)parameterSectionBase.AddParameter((int)ETCConstants.ETC_SLAVEDIAGSTRINGACK, PREFIX_STD_BOOL, strRefCOEACK, param_COE); 
+	            param_COE2  					= (IBuilderParameter2)parameterSectionBase.AddParameter(ETCConstants.ETC_SLAVEDIAGSTRINGACK, PREFIX_STD_BOOL, strRefCOEACK, param_COE); 
 	            param_COE2.SetAttributeOfflineAccess(AccessRight.None);
 	            param_COE2.SetAttributeDownload(true);
 	            (param_COE2 as IBuilderParameter2).SetAttributeDiag(DiagType.IdiagStatus);
@@ -955,35 +955,35 @@ namespace PELTELOR.ElreVia.Ethercat
             IBuilderStringRef SectionTimeStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PREOPTIMEOUT, ETCConstants.ETC_NAME_PREOPTIMEOUT);
             IBuilderValueType valuePreOpTimeout = devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
             valuePreOpTimeout.SetDefaultValue(Convert.ToString(dev.uiPreOpTimeout));
-            IBuilderParameter paramPreOpTimeout = parameterSectionBase.AddParameter((int)ETCConstants.ETC_INITPREOPTIMEOUT, PREFIX_STD_DWORD, SectionTimeStringRef, valuePreOpTimeout); 
+            IBuilderParameter paramPreOpTimeout = parameterSectionBase.AddParameter(ETCConstants.ETC_INITPREOPTIMEOUT, PREFIX_STD_DWORD, SectionTimeStringRef, valuePreOpTimeout); 
             paramPreOpTimeout.SetAttributeDownload(true);
             paramPreOpTimeout.SetDescription(SectionTimeStringRef);
 
             SectionTimeStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_SAFEOPTIMEOUT, ETCConstants.ETC_NAME_SAFEOPTIMEOUT);
             IBuilderValueType valueSafeOpTimeout = devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
             valueSafeOpTimeout.SetDefaultValue(Convert.ToString(dev.uiSafeOpTimeout));
-            IBuilderParameter paramSafeOpTimeout = parameterSectionBase.AddParameter((int)ETCConstants.ETC_PREOPOPTIMEOUT, PREFIX_STD_DWORD, SectionTimeStringRef, valueSafeOpTimeout); 
+            IBuilderParameter paramSafeOpTimeout = parameterSectionBase.AddParameter(ETCConstants.ETC_PREOPOPTIMEOUT, PREFIX_STD_DWORD, SectionTimeStringRef, valueSafeOpTimeout); 
             paramSafeOpTimeout.SetAttributeDownload(true);
             paramSafeOpTimeout.SetDescription(SectionTimeStringRef);
 
             SectionTimeStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_MAILBOXTIMEOUT, ETCConstants.ETC_NAME_MAILBOXTIMEOUT);
             IBuilderValueType valueMailboxTimeout = devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
             valueMailboxTimeout.SetDefaultValue(Convert.ToString(dev.uiMailboxTimeout));
-            IBuilderParameter paramSDOTimeout = parameterSectionBase.AddParameter((int)ETCConstants.ETC_SDOTIMEOUT, PREFIX_STD_DWORD, SectionTimeStringRef, valueMailboxTimeout); 
+            IBuilderParameter paramSDOTimeout = parameterSectionBase.AddParameter(ETCConstants.ETC_SDOTIMEOUT, PREFIX_STD_DWORD, SectionTimeStringRef, valueMailboxTimeout); 
             paramSDOTimeout.SetAttributeDownload(true);            
             paramSDOTimeout.SetDescription(SectionTimeStringRef);
  
         	SectionTimeStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_BACKTOINITTIMEOUT, ETCConstants.ETC_NAME_BACKTOINITTIMEOUT);
             IBuilderValueType valueBackToInitTimeout = devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
             valueBackToInitTimeout.SetDefaultValue(Convert.ToString(dev.uiBackToInitTimeout));
-            IBuilderParameter paramBackToInitTimeout = parameterSectionBase.AddParameter((int)ETCConstants.ETC_BACKTOINITTIMEOUT, PREFIX_STD_DWORD, SectionTimeStringRef, valueBackToInitTimeout); 
+            IBuilderParameter paramBackToInitTimeout = parameterSectionBase.AddParameter(ETCConstants.ETC_BACKTOINITTIMEOUT, PREFIX_STD_DWORD, SectionTimeStringRef, valueBackToInitTimeout); 
             paramBackToInitTimeout.SetAttributeDownload(true);            
             paramBackToInitTimeout.SetDescription(SectionTimeStringRef);
 
         	SectionTimeStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_BACKTOSAFEOPTIMEOUT, ETCConstants.ETC_NAME_BACKTOSAFEOPTIMEOUT);
             IBuilderValueType valueBackToSafeopTimeout = devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
             valueBackToSafeopTimeout.SetDefaultValue(Convert.ToString(dev.uiBackToSafeopTimeout));
-            IBuilderParameter paramBackToSafeopTimeout = parameterSectionBase.AddParameter((int)ETCConstants.ETC_BACKTOSAFEOPTIMEOUT, PREFIX_STD_DWORD, SectionTimeStringRef, valueBackToSafeopTimeout); 
+            IBuilderParameter paramBackToSafeopTimeout = parameterSectionBase.AddParameter(ETCConstants.ETC_BACKTOSAFEOPTIMEOUT, PREFIX_STD_DWORD, SectionTimeStringRef, valueBackToSafeopTimeout); 
             paramBackToSafeopTimeout.SetAttributeDownload(true);            
             paramBackToSafeopTimeout.SetDescription(SectionTimeStringRef);
 
@@ -1007,7 +1007,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            strBoost = "[" + strBoost + "]";
 	            
 	            valueBootStrap.SetDefaultValue(strBoost);
-	            IBuilderParameter paramBootStrap = parameterSectionBase.AddParameter((int)ETCConstants.ETC_EEPROMBOOTSTRAP, btpType, SectionTimeStringRef, valueBootStrap); 
+	            IBuilderParameter paramBootStrap = parameterSectionBase.AddParameter(ETCConstants.ETC_EEPROMBOOTSTRAP, btpType, SectionTimeStringRef, valueBootStrap); 
 	            paramBootStrap.SetAttributeDownload(true);            
 	            paramBootStrap.SetDescription(SectionTimeStringRef);
             }
@@ -1028,7 +1028,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            {
 	            	valuePDOAssign.SetDefaultValue("FALSE");
 	            }
-	            IBuilderParameter paramPDOAssign = parameterSectionBase.AddParameter((int)ETCConstants.ETC_PDOASSIGN, PREFIX_STD_BOOL, iPDOAssign, valuePDOAssign); 
+	            IBuilderParameter paramPDOAssign = parameterSectionBase.AddParameter(ETCConstants.ETC_PDOASSIGN, PREFIX_STD_BOOL, iPDOAssign, valuePDOAssign); 
 	            paramPDOAssign.SetAttributeDownload(true);
 	            paramPDOAssign.SetAttributeFunctional(false);
 	            paramPDOAssign.SetDescription(iPDOAssign);
@@ -1042,7 +1042,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            {
 	            	valuePDOConfig.SetDefaultValue("FALSE");
 	            }
-	            IBuilderParameter paramPDOConfig = parameterSectionBase.AddParameter((int)ETCConstants.ETC_PDOCONFIG, PREFIX_STD_BOOL, iPDOConfig, valuePDOConfig); 
+	            IBuilderParameter paramPDOConfig = parameterSectionBase.AddParameter(ETCConstants.ETC_PDOCONFIG, PREFIX_STD_BOOL, iPDOConfig, valuePDOConfig); 
 	            paramPDOConfig.SetAttributeDownload(true);
 	            paramPDOConfig.SetAttributeFunctional(false);
 	            paramPDOConfig.SetDescription(iPDOConfig);            	
@@ -1056,7 +1056,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            {
 	            	valueCompleteAccess.SetDefaultValue("FALSE");
 	            }
-	            IBuilderParameter paramCompleteAccess = parameterSectionBase.AddParameter((int)ETCConstants.ETC_COMPLETEACCESS, PREFIX_STD_BOOL, iCompleteAccess, valueCompleteAccess); 
+	            IBuilderParameter paramCompleteAccess = parameterSectionBase.AddParameter(ETCConstants.ETC_COMPLETEACCESS, PREFIX_STD_BOOL, iCompleteAccess, valueCompleteAccess); 
 	            paramCompleteAccess.SetAttributeDownload(true);
 	            paramCompleteAccess.SetAttributeFunctional(false);
 	            paramCompleteAccess.SetDescription(iCompleteAccess);
@@ -1072,7 +1072,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            	IBuilderStringRef iWDReg0400 = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_WATCHDOG_REG0400, ETCConstants.ETC_NAME_WATCHDOG_REG0400);
 		            IBuilderValueType valueWDReg0400 = devDescBuilder.CreateValueType(PREFIX_STD_WORD);
 	            	valueWDReg0400.SetDefaultValue(iWD.stReg0400);
-			        IBuilderParameter paramWDReg0400 = parameterSectionBase.AddParameter((int)ETCConstants.ETC_WATCHDOG_REG0400, PREFIX_STD_WORD, iWDReg0400, valueWDReg0400); 
+			        IBuilderParameter paramWDReg0400 = parameterSectionBase.AddParameter(ETCConstants.ETC_WATCHDOG_REG0400, PREFIX_STD_WORD, iWDReg0400, valueWDReg0400); 
 			        paramWDReg0400.SetAttributeDownload(true);
 			        paramWDReg0400.SetAttributeFunctional(false);  
 			        paramWDReg0400.SetDescription(iWDReg0400);
@@ -1083,7 +1083,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            	IBuilderStringRef iWDReg0410 = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_WATCHDOG_REG0410, ETCConstants.ETC_NAME_WATCHDOG_REG0410);
 		            IBuilderValueType valueWDReg0410 = devDescBuilder.CreateValueType(PREFIX_STD_WORD);
 	            	valueWDReg0410.SetDefaultValue(iWD.stReg0410);
-			        IBuilderParameter paramWDReg0410 = parameterSectionBase.AddParameter((int)ETCConstants.ETC_WATCHDOG_REG0410, PREFIX_STD_WORD, iWDReg0410, valueWDReg0410); 
+			        IBuilderParameter paramWDReg0410 = parameterSectionBase.AddParameter(ETCConstants.ETC_WATCHDOG_REG0410, PREFIX_STD_WORD, iWDReg0410, valueWDReg0410); 
 			        paramWDReg0410.SetAttributeDownload(true);
 			        paramWDReg0410.SetAttributeFunctional(false);      
 			        paramWDReg0410.SetDescription(iWDReg0410);
@@ -1094,7 +1094,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            	IBuilderStringRef iWDReg0420 = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_WATCHDOG_REG0420, ETCConstants.ETC_NAME_WATCHDOG_REG0420);
 		            IBuilderValueType valueWDReg0420 = devDescBuilder.CreateValueType(PREFIX_STD_WORD);
 	            	valueWDReg0420.SetDefaultValue(iWD.stReg0420);
-			        IBuilderParameter paramWDReg0420 = parameterSectionBase.AddParameter((int)ETCConstants.ETC_WATCHDOG_REG0420, PREFIX_STD_WORD, iWDReg0420, valueWDReg0420); 
+			        IBuilderParameter paramWDReg0420 = parameterSectionBase.AddParameter(ETCConstants.ETC_WATCHDOG_REG0420, PREFIX_STD_WORD, iWDReg0420, valueWDReg0420); 
 			        paramWDReg0420.SetAttributeDownload(true);
 			        paramWDReg0420.SetAttributeFunctional(false);        
 			        paramWDReg0420.SetDescription(iWDReg0420);
@@ -1249,7 +1249,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            	IBuilderStringRef DCGlobalStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, "DCSetting", "DCSetting");
 		            IBuilderValueType valueDCGlobality = devDescBuilder.CreateValueType(PREFIX_STD_WORD);
 		            valueDCGlobality.SetDefaultValue("0");
-		            IBuilderParameter paramDCGlobal = parameterSectionDC.AddParameter((int)ETCConstants.ETC_DC_SETTING, PREFIX_STD_WORD, DCGlobalStringRef, valueDCGlobality); 
+		            IBuilderParameter paramDCGlobal = parameterSectionDC.AddParameter(ETCConstants.ETC_DC_SETTING, PREFIX_STD_WORD, DCGlobalStringRef, valueDCGlobality); 
 		            
 		            paramDCGlobal.SetAttributeOfflineAccess(AccessRight.None);
 		            paramDCGlobal.SetAttributeOnlineAccess(AccessRight.None);
@@ -1262,7 +1262,7 @@ namespace PELTELOR.ElreVia.Ethercat
 		            	// \x27 is an apostrophe, so the default is a quoted string literal such as
 		            	// 'x 3'.
 		            	valueDCGlobality.SetDefaultValue("\x27" + dcSync0CycleFactor + "\x27");
-				        IBuilderParameter param_DCSync0CycleFactor = parameterSectionDC.AddParameter((int)ETCConstants.ETC_DC_SYNC0CYCLEFACTOR, PREFIX_STD_STRING, DCSync0CycleFactor, valueDCGlobality); 
+				        IBuilderParameter param_DCSync0CycleFactor = parameterSectionDC.AddParameter(ETCConstants.ETC_DC_SYNC0CYCLEFACTOR, PREFIX_STD_STRING, DCSync0CycleFactor, valueDCGlobality); 
 				        param_DCSync0CycleFactor.SetAttributeDownload(false);
             		}
             		
@@ -1271,7 +1271,7 @@ namespace PELTELOR.ElreVia.Ethercat
 		            	IBuilderStringRef DCSync1CycleFactor 		= devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_DC_SYNC1CYCLEFACTOR, ETCConstants.ETC_NAME_DC_SYNC1_FACTOR);
 		            	valueDCGlobality 	 	= devDescBuilder.CreateValueType(PREFIX_STD_STRING);
 		            	valueDCGlobality.SetDefaultValue("\x27" + dcSync1CycleFactor + "\x27");
-				        IBuilderParameter param_DCSync1CycleFactor = parameterSectionDC.AddParameter((int)ETCConstants.ETC_DC_SYNC1CYCLEFACTOR, PREFIX_STD_STRING, DCSync1CycleFactor, valueDCGlobality); 
+				        IBuilderParameter param_DCSync1CycleFactor = parameterSectionDC.AddParameter(ETCConstants.ETC_DC_SYNC1CYCLEFACTOR, PREFIX_STD_STRING, DCSync1CycleFactor, valueDCGlobality); 
 				        param_DCSync1CycleFactor.SetAttributeDownload(false);
             		}
 
@@ -1280,7 +1280,7 @@ namespace PELTELOR.ElreVia.Ethercat
 		            	IBuilderStringRef DCSync0ShiftFactor = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_DC_SYNC0SHIFTFACTOR, ETCConstants.ETC_NAME_DC_SHIFT0_FACTOR);
 		            	valueDCGlobality 		  	= devDescBuilder.CreateValueType(PREFIX_STD_STRING);
 		            	valueDCGlobality.SetDefaultValue("\x27" + dcSync0ShiftFactor + "\x27");
-				        IBuilderParameter param_DCSync0ShiftFactor = parameterSectionDC.AddParameter((int)ETCConstants.ETC_DC_SYNC0SHIFTFACTOR, PREFIX_STD_STRING, DCSync0ShiftFactor, valueDCGlobality); 
+				        IBuilderParameter param_DCSync0ShiftFactor = parameterSectionDC.AddParameter(ETCConstants.ETC_DC_SYNC0SHIFTFACTOR, PREFIX_STD_STRING, DCSync0ShiftFactor, valueDCGlobality); 
 				        param_DCSync0ShiftFactor.SetAttributeDownload(false);
             		}
             		
@@ -1289,7 +1289,7 @@ namespace PELTELOR.ElreVia.Ethercat
 		            	IBuilderStringRef DCSync1ShiftFactor = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_DC_SYNC1SHIFTFACTOR, ETCConstants.ETC_NAME_DC_SHIFT1_FACTOR);
 		            	valueDCGlobality 		  	= devDescBuilder.CreateValueType(PREFIX_STD_STRING);
 		            	valueDCGlobality.SetDefaultValue("\x27" + dcSync1ShiftFactor + "\x27");
-				        IBuilderParameter param_DCSync1ShiftFactor = parameterSectionDC.AddParameter((int)ETCConstants.ETC_DC_SYNC1SHIFTFACTOR, PREFIX_STD_STRING, DCSync1ShiftFactor, valueDCGlobality); 
+				        IBuilderParameter param_DCSync1ShiftFactor = parameterSectionDC.AddParameter(ETCConstants.ETC_DC_SYNC1SHIFTFACTOR, PREFIX_STD_STRING, DCSync1ShiftFactor, valueDCGlobality); 
 				        param_DCSync1ShiftFactor.SetAttributeDownload(false);
             		}
 
@@ -1298,7 +1298,7 @@ namespace PELTELOR.ElreVia.Ethercat
 		            	IBuilderStringRef DCSync0ShiftTime 			= devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_DC_SYNC0SHIFTTIME, ETCConstants.ETC_NAME_DC_SYNC0SHIFTTIME);
 		            	valueDCGlobality 	 		= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 		            	valueDCGlobality.SetDefaultValue(Convert.ToString(dcSync0ShiftTime));
-				        IBuilderParameter param_DCSync0ShiftTime = parameterSectionDC.AddParameter((int)ETCConstants.ETC_DC_SYNC0SHIFTTIME, PREFIX_STD_DWORD, DCSync0ShiftTime, valueDCGlobality); 
+				        IBuilderParameter param_DCSync0ShiftTime = parameterSectionDC.AddParameter(ETCConstants.ETC_DC_SYNC0SHIFTTIME, PREFIX_STD_DWORD, DCSync0ShiftTime, valueDCGlobality); 
             		}
             		
             		if (!string.IsNullOrEmpty(dcSync1ShiftFactor) || dcSync1ShiftTime != 0)
@@ -1306,7 +1306,7 @@ namespace PELTELOR.ElreVia.Ethercat
 		            	IBuilderStringRef DCSync1ShiftTime 			= devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_DC_SYNC1SHIFTTIME, ETCConstants.ETC_NAME_DC_SYNC1SHIFTTIME);
 		            	valueDCGlobality 	 		= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 		            	valueDCGlobality.SetDefaultValue(Convert.ToString(dcSync1ShiftTime));
-				        IBuilderParameter param_DCSync1ShiftTime = parameterSectionDC.AddParameter((int)ETCConstants.ETC_DC_SYNC1SHIFTTIME, PREFIX_STD_DWORD, DCSync1ShiftTime, valueDCGlobality); 
+				        IBuilderParameter param_DCSync1ShiftTime = parameterSectionDC.AddParameter(ETCConstants.ETC_DC_SYNC1SHIFTTIME, PREFIX_STD_DWORD, DCSync1ShiftTime, valueDCGlobality); 
             		}
              
                     if (byCyclicUnitControl != 0)
@@ -1314,7 +1314,7 @@ namespace PELTELOR.ElreVia.Ethercat
                         IBuilderStringRef DCCyclicUnitControl = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_DC_CYCLICUNITCONTROL, ETCConstants.ETC_NAME_DC_CYCLICUNITCONTROL);
                         valueDCGlobality = devDescBuilder.CreateValueType(PREFIX_STD_BYTE);
                         valueDCGlobality.SetDefaultValue(Convert.ToString(byCyclicUnitControl));
-                        IBuilderParameter param_DCSCyclicUnitControl = parameterSectionDC.AddParameter((int)ETCConstants.ETC_DC_CYCLICUNITCONTROL, PREFIX_STD_BYTE, DCCyclicUnitControl, valueDCGlobality);
+                        IBuilderParameter param_DCSCyclicUnitControl = parameterSectionDC.AddParameter(ETCConstants.ETC_DC_CYCLICUNITCONTROL, PREFIX_STD_BYTE, DCCyclicUnitControl, valueDCGlobality);
                         param_DCSCyclicUnitControl.SetAttributeDownload(false);
                     }
 				}            	
@@ -1324,7 +1324,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	        	IBuilderStringRef DCCycleStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_DC_SYNC0CYCLETIME, ETCConstants.ETC_NAME_DC_SYNC0CYCLETIME);
 	            IBuilderValueType valueDCCycle     = devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueDCCycle.SetDefaultValue(Convert.ToString(dcSync0CycleTime));
-	            IBuilderParameter paramDCCycle     = parameterSectionDC.AddParameter((int)ETCConstants.ETC_DC_SYNC0CYCLETIME, PREFIX_STD_DWORD, DCCycleStringRef, valueDCCycle); 
+	            IBuilderParameter paramDCCycle     = parameterSectionDC.AddParameter(ETCConstants.ETC_DC_SYNC0CYCLETIME, PREFIX_STD_DWORD, DCCycleStringRef, valueDCCycle); 
 	            paramDCCycle.SetAttributeDownload(true);
 	            paramDCCycle.SetAttributeFunctional(false);    
 	            paramDCCycle.SetDescription(DCCycleStringRef);
@@ -1334,7 +1334,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            // bool.ToString gives "True" or "False". Upper-casing makes this the literal TRUE
 	            // or FALSE.
 	            valueDCEnable.SetDefaultValue(bDCEnabled.ToString().ToUpperInvariant());
-	            IBuilderParameter paramDCEnable     = parameterSectionDC.AddParameter((int)ETCConstants.ETC_DC_ENABLE, PREFIX_STD_BOOL, DCEnableStringRef, valueDCEnable); 
+	            IBuilderParameter paramDCEnable     = parameterSectionDC.AddParameter(ETCConstants.ETC_DC_ENABLE, PREFIX_STD_BOOL, DCEnableStringRef, valueDCEnable); 
 	            paramDCEnable.SetAttributeDownload(true);
 	            paramDCEnable.SetAttributeFunctional(false);    
 	            paramDCEnable.SetDescription(DCEnableStringRef);
@@ -1343,7 +1343,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            IBuilderStringRef DCEnableSync0StringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_DC_ENABLE_SYNC0, ETCConstants.ETC_NAME_DC_SYNC0_ENABLE);
 	            IBuilderValueType valueDCEnableSync0 = devDescBuilder.CreateValueType(PREFIX_STD_BOOL);
 	            valueDCEnableSync0.SetDefaultValue(bHasDCSync0.ToString().ToUpperInvariant());
-	            IBuilderParameter paramDCEnableSync0 = parameterSectionDC.AddParameter((int)ETCConstants.ETC_ENABLE_SYNC0, PREFIX_STD_BOOL, DCEnableSync0StringRef, valueDCEnableSync0); 
+	            IBuilderParameter paramDCEnableSync0 = parameterSectionDC.AddParameter(ETCConstants.ETC_ENABLE_SYNC0, PREFIX_STD_BOOL, DCEnableSync0StringRef, valueDCEnableSync0); 
 	            paramDCEnableSync0.SetAttributeDownload(true);
 	            paramDCEnableSync0.SetAttributeFunctional(false);    
 	            paramDCEnableSync0.SetDescription(DCEnableSync0StringRef);
@@ -1352,7 +1352,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	        	IBuilderStringRef DCEnableSync1StringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_DC_ENABLE_SYNC1, ETCConstants.ETC_NAME_DC_SYNC1_ENABLE);
 	            IBuilderValueType valueDCEnableSync1 = devDescBuilder.CreateValueType(PREFIX_STD_BOOL);
 	            valueDCEnableSync1.SetDefaultValue(bHasDCSync1.ToString().ToUpperInvariant());
-	            IBuilderParameter paramDCEnableSync1 = parameterSectionDC.AddParameter((int)ETCConstants.ETC_ENABLE_SYNC1, PREFIX_STD_BOOL, DCEnableSync1StringRef, valueDCEnableSync1); 
+	            IBuilderParameter paramDCEnableSync1 = parameterSectionDC.AddParameter(ETCConstants.ETC_ENABLE_SYNC1, PREFIX_STD_BOOL, DCEnableSync1StringRef, valueDCEnableSync1); 
 	            paramDCEnableSync1.SetAttributeDownload(true);
 	            paramDCEnableSync1.SetAttributeFunctional(false);    
 	            paramDCEnableSync1.SetDescription(DCEnableSync1StringRef);
@@ -1360,7 +1360,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	        	IBuilderStringRef DCSync1CycleStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_DC_SYNC1CYCLETIME, ETCConstants.ETC_NAME_DC_SYNC1CYCLETIME);
 	            IBuilderValueType valueDCSync1Cycle     = devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueDCSync1Cycle.SetDefaultValue(Convert.ToString(dcSync1CycleTime));
-	            IBuilderParameter paramDCSync1Cycle     = parameterSectionDC.AddParameter((int)ETCConstants.ETC_DC_SYNC1CYCLETIME, PREFIX_STD_DWORD, DCSync1CycleStringRef, valueDCSync1Cycle); 
+	            IBuilderParameter paramDCSync1Cycle     = parameterSectionDC.AddParameter(ETCConstants.ETC_DC_SYNC1CYCLETIME, PREFIX_STD_DWORD, DCSync1CycleStringRef, valueDCSync1Cycle); 
 	            paramDCSync1Cycle.SetAttributeDownload(true);
 	            paramDCSync1Cycle.SetAttributeFunctional(false);    
 	            paramDCSync1Cycle.SetDescription(DCSync1CycleStringRef);
@@ -1377,8 +1377,8 @@ namespace PELTELOR.ElreVia.Ethercat
 
             // Rx ids start from the Rx entry and info bases, and each PDO moves both bases on by
             // the same stride.
-            int iIdModBase = (int)ETCConstants.ETC_RXPDO_ENTRIES;
-            int iIdConnBase = (int)ETCConstants.ETC_RXPDO_INFOENTRIES;
+            int iIdModBase = ETCConstants.ETC_RXPDO_ENTRIES;
+            int iIdConnBase = ETCConstants.ETC_RXPDO_INFOENTRIES;
             
             IBuilderStringRef RXPDORecStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETERSECTION_RX, ETCConstants.ETC_PARAMETERSECTION_RX);
             IBuilderParameterSection parameterSectionRX = IConn.AddParameterSection(RXPDORecStringRef);
@@ -1386,7 +1386,7 @@ namespace PELTELOR.ElreVia.Ethercat
             IBuilderStringRef RXCountStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, "Parameter_NumberOfRx", "Number of RxPDOs of the Slave");
             IBuilderValueType valueRXCount 	   = devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
             valueRXCount.SetDefaultValue(Convert.ToString(dev.nNumberofRxPDOs));
-            IBuilderParameter paramRXCount     = parameterSectionRX.AddParameter((int)ETCConstants.ETC_NORXPDO, PREFIX_STD_DWORD, RXCountStringRef, valueRXCount); 
+            IBuilderParameter paramRXCount     = parameterSectionRX.AddParameter(ETCConstants.ETC_NORXPDO, PREFIX_STD_DWORD, RXCountStringRef, valueRXCount); 
             paramRXCount.SetAttributeDownload(true);
             paramRXCount.SetAttributeFunctional(false);
             paramRXCount.SetDescription(RXCountStringRef);
@@ -1516,13 +1516,13 @@ namespace PELTELOR.ElreVia.Ethercat
 				param_RXPDO_TYPE.SetAttributeDownload(true);
             	// Each PDO gets its own id window of size ETX_RXPDO_INCREMENT, so the entries of
             	// one PDO must not reach the next window.
-            	iIdModBase = iIdModBase + (int)ETCConstants.ETX_RXPDO_INCREMENT;
-            	iIdConnBase = iIdConnBase + (int)ETCConstants.ETX_RXPDO_INCREMENT;
+            	iIdModBase = iIdModBase + ETCConstants.ETX_RXPDO_INCREMENT;
+            	iIdConnBase = iIdConnBase + ETCConstants.ETX_RXPDO_INCREMENT;
             }
 			
             // for each TxPDO
-            int iIdModBase2 = (int)ETCConstants.ETC_TXPDO_ENTRIES;
-            int iIdConnBase2 = (int)ETCConstants.ETC_TXPDO_INFOENTRIES;
+            int iIdModBase2 = ETCConstants.ETC_TXPDO_ENTRIES;
+            int iIdConnBase2 = ETCConstants.ETC_TXPDO_INFOENTRIES;
             
             IBuilderStringRef TXEntryStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETERSECTION_TX, ETCConstants.ETC_PARAMETERSECTION_TX);
             IBuilderParameterSection parameterSectionTX = IConn.AddParameterSection(TXEntryStringRef);
@@ -1530,7 +1530,7 @@ namespace PELTELOR.ElreVia.Ethercat
             IBuilderStringRef TXCountStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, "Parameter_NumberOfTx", "Number of TxPDOs of the Slave");
             IBuilderValueType valueTXCount 	   = devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
             valueTXCount.SetDefaultValue(Convert.ToString(dev.nNumberofTxPDOs));
-            IBuilderParameter paramTXCount     = parameterSectionTX.AddParameter((int)ETCConstants.ETC_NOTXPDO, PREFIX_STD_DWORD, TXCountStringRef, valueTXCount); 
+            IBuilderParameter paramTXCount     = parameterSectionTX.AddParameter(ETCConstants.ETC_NOTXPDO, PREFIX_STD_DWORD, TXCountStringRef, valueTXCount); 
             paramTXCount.SetAttributeDownload(true);
             paramTXCount.SetAttributeFunctional(false);
             paramTXCount.SetDescription(TXCountStringRef);
@@ -1654,8 +1654,8 @@ namespace PELTELOR.ElreVia.Ethercat
 					param_TXPDO_TYPE.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 					param_TXPDO_TYPE.SetAttributeDownload(true);
 	            	// TxPDOs use the same stride constant as RxPDOs, starting from the Tx bases.
-	            	iIdModBase2 = iIdModBase2 + (int)ETCConstants.ETX_RXPDO_INCREMENT;
-	            	iIdConnBase2 = iIdConnBase2 + (int)ETCConstants.ETX_RXPDO_INCREMENT;
+	            	iIdModBase2 = iIdModBase2 + ETCConstants.ETX_RXPDO_INCREMENT;
+	            	iIdConnBase2 = iIdConnBase2 + ETCConstants.ETX_RXPDO_INCREMENT;
 				}
             }            
             //
@@ -2572,7 +2572,7 @@ namespace PELTELOR.ElreVia.Ethercat
 				IBuilderStringRef strMapNumberOfInputs = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_MAPNUMBEROFOUTPUTS, ETCConstants.ETC_NAME_MAPNUMBEROFOUTPUTS);
 	            IBuilderValueType valueMapNumbers 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueMapNumbers.SetDefaultValue(Convert.ToString(iOutCnt));
-	            IBuilderParameter paramSimpleOut 	= parameterSectionBase.AddParameter((int)ETCConstants.ETC_MAPNUMBEROFOUTPUTS, PREFIX_STD_DWORD, strMapNumberOfInputs, valueMapNumbers); 
+	            IBuilderParameter paramSimpleOut 	= parameterSectionBase.AddParameter(ETCConstants.ETC_MAPNUMBEROFOUTPUTS, PREFIX_STD_DWORD, strMapNumberOfInputs, valueMapNumbers); 
 	            paramSimpleOut.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            paramSimpleOut.SetAttributeDownload(true);
 	            paramSimpleOut.SetAttributeFunctional(false);
@@ -2581,7 +2581,7 @@ namespace PELTELOR.ElreVia.Ethercat
 				IBuilderStringRef strMapNumberOfInputsInfos = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_OUTPUTINFO, ETCConstants.ETC_NAME_NUMBEROFOUTPUTINFO);
 	            IBuilderValueType valueMapNumbersInfos 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueMapNumbersInfos.SetDefaultValue(Convert.ToString(iOutCnt));
-	            IBuilderParameter paramSimpleOut2 		= parameterSectionBase.AddParameter((int)ETCConstants.ETC_MAPNUMBEROFOUTPUTINFOS, PREFIX_STD_DWORD, strMapNumberOfInputsInfos, valueMapNumbersInfos); 
+	            IBuilderParameter paramSimpleOut2 		= parameterSectionBase.AddParameter(ETCConstants.ETC_MAPNUMBEROFOUTPUTINFOS, PREFIX_STD_DWORD, strMapNumberOfInputsInfos, valueMapNumbersInfos); 
 	            paramSimpleOut2.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            paramSimpleOut2.SetAttributeDownload(true);
 	            paramSimpleOut2.SetDescription(strMapNumberOfInputsInfos);
@@ -2590,7 +2590,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	            IBuilderValueType valuePhysAdrOfFirstInput 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            // Both summary blocks use the fixed default 3840 (0x0F00).
 	            valuePhysAdrOfFirstInput.SetDefaultValue("3840");
-	            IBuilderParameter paramPhysAdrOfFirstInput 	= parameterSectionBase.AddParameter((int)ETCConstants.ETC_PHYSICALADDRESSOF1_OUTPUT, PREFIX_STD_DWORD, strPhysicalAddrOfFirstInput, valuePhysAdrOfFirstInput); 
+	            IBuilderParameter paramPhysAdrOfFirstInput 	= parameterSectionBase.AddParameter(ETCConstants.ETC_PHYSICALADDRESSOF1_OUTPUT, PREFIX_STD_DWORD, strPhysicalAddrOfFirstInput, valuePhysAdrOfFirstInput); 
 	            paramPhysAdrOfFirstInput.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            paramPhysAdrOfFirstInput.SetAttributeDownload(true);
 	            paramPhysAdrOfFirstInput.SetDescription(strPhysicalAddrOfFirstInput);
@@ -2599,7 +2599,7 @@ namespace PELTELOR.ElreVia.Ethercat
             	IBuilderStringRef strLengthOfInOutputItem = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_LENGTHOF1OUTPUT, ETCConstants.ETC_NAME_LENGTHOF1OUTPUT);
 	            IBuilderValueType valueLengthOfInOutItem 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueLengthOfInOutItem.SetDefaultValue("1");
-	            IBuilderParameter paramLengthOfInOutItem 	= parameterSectionBase.AddParameter((int)ETCConstants.ETC_LENGTHFIRSTOUTPUT, PREFIX_STD_DWORD, strLengthOfInOutputItem, valueLengthOfInOutItem); 
+	            IBuilderParameter paramLengthOfInOutItem 	= parameterSectionBase.AddParameter(ETCConstants.ETC_LENGTHFIRSTOUTPUT, PREFIX_STD_DWORD, strLengthOfInOutputItem, valueLengthOfInOutItem); 
 	            paramLengthOfInOutItem.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            paramLengthOfInOutItem.SetAttributeDownload(true);
 	            paramLengthOfInOutItem.SetDescription(strLengthOfInOutputItem);
@@ -2607,7 +2607,7 @@ namespace PELTELOR.ElreVia.Ethercat
             	IBuilderStringRef strStartBitOfFirstIO = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_STARTBITOF1OUTPUT, ETCConstants.ETC_NAME_STARTBITOFFIRSTOUTPUT);
 	            IBuilderValueType valueStartBitOfFirstIO 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueStartBitOfFirstIO.SetDefaultValue("0");
-	            IBuilderParameter paramStartBitOfFirstIO 	= parameterSectionBase.AddParameter((int)ETCConstants.ETC_STARTBITFIRSTOUTPUT, PREFIX_STD_DWORD, strStartBitOfFirstIO, valueStartBitOfFirstIO); 
+	            IBuilderParameter paramStartBitOfFirstIO 	= parameterSectionBase.AddParameter(ETCConstants.ETC_STARTBITFIRSTOUTPUT, PREFIX_STD_DWORD, strStartBitOfFirstIO, valueStartBitOfFirstIO); 
 	            paramStartBitOfFirstIO.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            paramStartBitOfFirstIO.SetAttributeDownload(true);
 	            paramStartBitOfFirstIO.SetDescription(strStartBitOfFirstIO);
@@ -2615,7 +2615,7 @@ namespace PELTELOR.ElreVia.Ethercat
             	IBuilderStringRef strEndBitOfFirstIO = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_ENDBITOF1OUTPUT, ETCConstants.ETC_NAME_ENDBITOFFIRSTOUTPUT);
 	            IBuilderValueType valueEndBitOfFirstIO 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueEndBitOfFirstIO.SetDefaultValue("7");
-	            IBuilderParameter paramEndBitOfFirstIO 	= parameterSectionBase.AddParameter((int)ETCConstants.ETC_ENDBITFIRSTOUTPUT, PREFIX_STD_DWORD, strEndBitOfFirstIO, valueEndBitOfFirstIO); 
+	            IBuilderParameter paramEndBitOfFirstIO 	= parameterSectionBase.AddParameter(ETCConstants.ETC_ENDBITFIRSTOUTPUT, PREFIX_STD_DWORD, strEndBitOfFirstIO, valueEndBitOfFirstIO); 
 	            paramEndBitOfFirstIO.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            paramEndBitOfFirstIO.SetAttributeDownload(true);
 	            paramEndBitOfFirstIO.SetDescription(strEndBitOfFirstIO);
@@ -2628,7 +2628,7 @@ namespace PELTELOR.ElreVia.Ethercat
 				IBuilderStringRef strMapNumberOfOutputs = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_MAPNUMBEROFINPUTS, ETCConstants.ETC_NAME_MAPNUMBEROFINPUTS);
 	            IBuilderValueType valueMapNumbers 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueMapNumbers.SetDefaultValue(Convert.ToString(iInCnt));
-	            IBuilderParameter paramSimpleOut 	= parameterSectionBase.AddParameter((int)ETCConstants.ETC_MAPNUMBEROFINPUTS, PREFIX_STD_DWORD, strMapNumberOfOutputs, valueMapNumbers); 
+	            IBuilderParameter paramSimpleOut 	= parameterSectionBase.AddParameter(ETCConstants.ETC_MAPNUMBEROFINPUTS, PREFIX_STD_DWORD, strMapNumberOfOutputs, valueMapNumbers); 
 	            paramSimpleOut.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            paramSimpleOut.SetAttributeDownload(true);
 	            paramSimpleOut.SetDescription(strMapNumberOfOutputs);
@@ -2636,7 +2636,7 @@ namespace PELTELOR.ElreVia.Ethercat
 				IBuilderStringRef strMapNumberOfOutputsInfos = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_INPUTINFO, ETCConstants.ETC_NAME_NUMBEROFINPUTINFO);
 	            IBuilderValueType valueMapNumbersInfos 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueMapNumbersInfos.SetDefaultValue(Convert.ToString(iInCnt));
-	            IBuilderParameter paramSimpleOut2 		= parameterSectionBase.AddParameter((int)ETCConstants.ETC_MAPNUMBEROFINPUTSINFOS, PREFIX_STD_DWORD, strMapNumberOfOutputsInfos, valueMapNumbersInfos); 
+	            IBuilderParameter paramSimpleOut2 		= parameterSectionBase.AddParameter(ETCConstants.ETC_MAPNUMBEROFINPUTSINFOS, PREFIX_STD_DWORD, strMapNumberOfOutputsInfos, valueMapNumbersInfos); 
 	            paramSimpleOut2.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            paramSimpleOut2.SetAttributeDownload(true);
 	            paramSimpleOut2.SetDescription(strMapNumberOfOutputsInfos);
@@ -2644,7 +2644,7 @@ namespace PELTELOR.ElreVia.Ethercat
             	IBuilderStringRef strPhysicalAddrOfFirstOutput = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PHYSADDROF1INPUT, ETCConstants.ETC_NAME_PHYADDOF1INPUT);
 	            IBuilderValueType valuePhysAdrOfFirstOutput 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valuePhysAdrOfFirstOutput.SetDefaultValue("3840");
-	            IBuilderParameter paramPhysAdrOfFirstOutput 	= parameterSectionBase.AddParameter((int)ETCConstants.ETC_PHYSICALADDRESSOF1_INPUT, PREFIX_STD_DWORD, strPhysicalAddrOfFirstOutput, valuePhysAdrOfFirstOutput); 
+	            IBuilderParameter paramPhysAdrOfFirstOutput 	= parameterSectionBase.AddParameter(ETCConstants.ETC_PHYSICALADDRESSOF1_INPUT, PREFIX_STD_DWORD, strPhysicalAddrOfFirstOutput, valuePhysAdrOfFirstOutput); 
 	            paramPhysAdrOfFirstOutput.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            paramPhysAdrOfFirstOutput.SetAttributeDownload(true);
 	            paramPhysAdrOfFirstOutput.SetDescription(strPhysicalAddrOfFirstOutput);
@@ -2653,7 +2653,7 @@ namespace PELTELOR.ElreVia.Ethercat
             	IBuilderStringRef strLengthOfInOutputItem = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_LENGTHOF1INPUT, ETCConstants.ETC_NAME_LENGTHOF1INPUT);
 	            IBuilderValueType valueLengthOfInOutItem 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueLengthOfInOutItem.SetDefaultValue("1");
-	            IBuilderParameter paramLengthOfInOutItem 	= parameterSectionBase.AddParameter((int)ETCConstants.ETC_LENGTHFIRSTINPUT, PREFIX_STD_DWORD, strLengthOfInOutputItem, valueLengthOfInOutItem); 
+	            IBuilderParameter paramLengthOfInOutItem 	= parameterSectionBase.AddParameter(ETCConstants.ETC_LENGTHFIRSTINPUT, PREFIX_STD_DWORD, strLengthOfInOutputItem, valueLengthOfInOutItem); 
 	            paramLengthOfInOutItem.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            paramLengthOfInOutItem.SetAttributeDownload(true);
 	            paramLengthOfInOutItem.SetDescription(strLengthOfInOutputItem);
@@ -2661,7 +2661,7 @@ namespace PELTELOR.ElreVia.Ethercat
             	IBuilderStringRef strStartBitOfFirstIO = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_STARTBITOF1INPUT, ETCConstants.ETC_NAME_STARTBITOFFIRSTINPUT);
 	            IBuilderValueType valueStartBitOfFirstIO 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueStartBitOfFirstIO.SetDefaultValue("0");
-	            IBuilderParameter paramStartBitOfFirstIO 	= parameterSectionBase.AddParameter((int)ETCConstants.ETC_STARTBITFIRSTINPUT, PREFIX_STD_DWORD, strStartBitOfFirstIO, valueStartBitOfFirstIO); 
+	            IBuilderParameter paramStartBitOfFirstIO 	= parameterSectionBase.AddParameter(ETCConstants.ETC_STARTBITFIRSTINPUT, PREFIX_STD_DWORD, strStartBitOfFirstIO, valueStartBitOfFirstIO); 
 	            paramStartBitOfFirstIO.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            paramStartBitOfFirstIO.SetAttributeDownload(true);
 	            paramStartBitOfFirstIO.SetDescription(strStartBitOfFirstIO);
@@ -2669,7 +2669,7 @@ namespace PELTELOR.ElreVia.Ethercat
             	IBuilderStringRef strEndBitOfFirstIO = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_ENDBITOF1INPUT, ETCConstants.ETC_NAME_ENDBITOFFIRSTINPUT);
 	            IBuilderValueType valueEndBitOfFirstIO 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueEndBitOfFirstIO.SetDefaultValue("7");
-	            IBuilderParameter paramEndBitOfFirstIO 	= parameterSectionBase.AddParameter((int)ETCConstants.ETC_ENDBITFIRSTINPUT, PREFIX_STD_DWORD, strEndBitOfFirstIO, valueEndBitOfFirstIO); 
+	            IBuilderParameter paramEndBitOfFirstIO 	= parameterSectionBase.AddParameter(ETCConstants.ETC_ENDBITFIRSTINPUT, PREFIX_STD_DWORD, strEndBitOfFirstIO, valueEndBitOfFirstIO); 
 	            paramEndBitOfFirstIO.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            paramEndBitOfFirstIO.SetAttributeDownload(true);
 	            paramEndBitOfFirstIO.SetDescription(strEndBitOfFirstIO);
@@ -2701,7 +2701,7 @@ namespace PELTELOR.ElreVia.Ethercat
 				        IBuilderStringRef SDOStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_SDO_CONFIG, ETCConstants.ETC_NAME_NUMBER_OF_SDO_CONFIGS);
 			            IBuilderValueType valueSDO     = devDescBuilder.CreateValueType(PREFIX_STD_UINT); // Do not change to PREFIX_STD_DWORD
 			            valueSDO.SetDefaultValue("0");
-			            IBuilderParameter paramSDO     = parameterSectionSDO.AddParameter((int)ETCConstants.ETC_NUMBER_OF_SDO_ADDRESS, PREFIX_STD_UINT, SDOStringRef, valueSDO); 
+			            IBuilderParameter paramSDO     = parameterSectionSDO.AddParameter(ETCConstants.ETC_NUMBER_OF_SDO_ADDRESS, PREFIX_STD_UINT, SDOStringRef, valueSDO); 
 			            paramSDO.SetAttributeDownload(true);
 			            paramSDO.SetAttributeFunctional(false);
 			            paramSDO.SetDescription(SDOStringRef);
@@ -2723,7 +2723,7 @@ namespace PELTELOR.ElreVia.Ethercat
 
 			        IBuilderValueType valueSDO     = devDescBuilder.CreateValueType(PREFIX_STD_UINT); // Do not change to PREFIX_STD_DWORD
 			        valueSDO.SetDefaultValue(SDOCount);
-			        IBuilderParameter paramSDO     = parameterSectionSDO.AddParameter((int)ETCConstants.ETC_NUMBER_OF_SDO_ADDRESS, PREFIX_STD_UINT, SDOStringRef, valueSDO); 
+			        IBuilderParameter paramSDO     = parameterSectionSDO.AddParameter(ETCConstants.ETC_NUMBER_OF_SDO_ADDRESS, PREFIX_STD_UINT, SDOStringRef, valueSDO); 
 			        paramSDO.SetAttributeDownload(true);
 			        paramSDO.SetAttributeFunctional(false);
 			        paramSDO.SetDescription(SDOStringRef);
@@ -2824,7 +2824,7 @@ namespace PELTELOR.ElreVia.Ethercat
 			            IBuilderStringRef SDOParStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, "Name" + idx.ToString(), sdoComment);
 			            // The parameter id is the start address plus the command position, so
 			            // command order fixes the ids.
-			            IBuilderParameter paramSDOt = parameterSectionSDO.AddParameter((int)ETCConstants.ETC_SDO_START_ADDRESS + idx, ETCConstants.CAN_STRUCT_SDO, SDOParStringRef, iValueStructItem);
+			            IBuilderParameter paramSDOt = parameterSectionSDO.AddParameter(ETCConstants.ETC_SDO_START_ADDRESS + idx, ETCConstants.CAN_STRUCT_SDO, SDOParStringRef, iValueStructItem);
 			            
 			            if (mlbx.CoeInitcomand[idx].sComment != null && mlbx.CoeInitcomand[idx].sComment != "")
 			            {
@@ -2860,7 +2860,7 @@ namespace PELTELOR.ElreVia.Ethercat
 							strDatType = string.Format("std:ARRAY[0..{0}] OF BYTE", strVal.Length/2 - 1);
 				            IBuilderValueType valueSDOValue     = devDescBuilder.CreateValueType(strDatType);
 				            valueSDOValue.SetDefaultValue(strValues);
-				            IBuilderParameter paramSDOValue     = parameterSectionSDO.AddParameter((int)ETCConstants.ETC_SDO_START_ADDRESS_EXTENDED + idx, strDatType, SDOParStringRef, valueSDOValue); 
+				            IBuilderParameter paramSDOValue     = parameterSectionSDO.AddParameter(ETCConstants.ETC_SDO_START_ADDRESS_EXTENDED + idx, strDatType, SDOParStringRef, valueSDOValue); 
 				            paramSDOValue.SetAttributeDownload(true);
 				            paramSDOValue.SetAttributeFunctional(false);
 						}
@@ -2887,7 +2887,7 @@ namespace PELTELOR.ElreVia.Ethercat
 				String SDOCount = Convert.ToString(mlbx.QuamevikInitcomand.Length);
 				IBuilderValueType valueSDO = devDescBuilder.CreateValueType(PREFIX_STD_UINT); // Do not change to PREFIX_STD_DWORD
 				valueSDO.SetDefaultValue(SDOCount);
-				IBuilderParameter paramSDO = parameterSectionSDO.AddParameter((int)ETCConstants.ETC_NUMBER_OF_IDN_ADDRESS, PREFIX_STD_UINT, SDOStringRef, valueSDO); 
+				IBuilderParameter paramSDO = parameterSectionSDO.AddParameter(ETCConstants.ETC_NUMBER_OF_IDN_ADDRESS, PREFIX_STD_UINT, SDOStringRef, valueSDO); 
 				paramSDO.SetAttributeDownload(true);
 				paramSDO.SetAttributeFunctional(false);
 				paramSDO.SetDescription(SDOStringRef);
@@ -2964,7 +2964,7 @@ namespace PELTELOR.ElreVia.Ethercat
 						sdoComment = string.Format("Command_{0}", idx);
 					}
 		            IBuilderStringRef SDOParStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, "Name" + idx.ToString(), sdoComment);
-		            IBuilderParameter paramSDOt = parameterSectionSDO.AddParameter((int)ETCConstants.ETC_IDN_START_ADDRESS + idx, ETCConstants.SERCOS_STRUCT_IDN, SDOParStringRef, iValueStructItem);
+		            IBuilderParameter paramSDOt = parameterSectionSDO.AddParameter(ETCConstants.ETC_IDN_START_ADDRESS + idx, ETCConstants.SERCOS_STRUCT_IDN, SDOParStringRef, iValueStructItem);
 
 		            if (mlbx.QuamevikInitcomand[idx].sComment != null && mlbx.QuamevikInitcomand[idx].sComment != "")
 		            {
@@ -3056,14 +3056,14 @@ namespace PELTELOR.ElreVia.Ethercat
 	            IBuilderValueType valueType = devDescBuilder.CreateValueType(PREFIX_STD_WORD);
 	            valueType.SetDefaultValue((Convert.ToString(portEntry.PortNumber)));
 	            IBuilderStringRef strRefProtname = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PORTNUMBER, ETCConstants.ETC_NAME_PORTNUMBER);
-	            IBuilderParameter param = IConn.AddParameter((int)ETCConstants.ETC_PORTNUMBER, PREFIX_STD_WORD, strRefProtname, valueType);
+	            IBuilderParameter param = IConn.AddParameter(ETCConstants.ETC_PORTNUMBER, PREFIX_STD_WORD, strRefProtname, valueType);
 	            param.SetAttributeOfflineAccess(AccessRight.None);
 	            param.SetAttributeOnlineAccess(AccessRight.None);
 
 	            valueType = devDescBuilder.CreateValueType(PREFIX_STD_STRING);
 	            valueType.SetDefaultValue(("'" + portEntry.PortLabel + "'"));
 	            IBuilderStringRef strRefProtnameExp = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PORTNAME, ETCConstants.ETC_NAME_PORTNAME);
-	            IBuilderParameter param2 = IConn.AddParameter((int)ETCConstants.ETC_PORTNAME, PREFIX_STD_STRING, strRefProtnameExp, valueType);
+	            IBuilderParameter param2 = IConn.AddParameter(ETCConstants.ETC_PORTNAME, PREFIX_STD_STRING, strRefProtnameExp, valueType);
 	            param2.SetAttributeOfflineAccess(AccessRight.None);
 	            param2.SetAttributeOnlineAccess(AccessRight.None);
 	            param2.SetAttributeDownload(false);

@@ -66,7 +66,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     {
                         byte[] data;
                         data = new byte[coeService.byPacketSize];
-                        System.Buffer.BlockCopy(coeService.byData, (int)coeService.uiPacketOffset, data, 0, coeService.byPacketSize);
+                        System.Buffer.BlockCopy(coeService.byData, coeService.uiPacketOffset, data, 0, coeService.byPacketSize);
                         writer.Write(data);
                     }
                 }

@@ -178,9 +178,9 @@ namespace PELTELOR.ElreVia.Ethercat
 
                             // The stored revision-number parameter is removed on every same-device
                             // update, so the value from the new description is used.
-                            if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_REVNUMBEROFSLAVE))
+                            if (connector.HostParameterSet.Contains(ETCConstants.ETC_REVNUMBEROFSLAVE))
                             {
-                                connector.HostParameterSet.RemoveParameter((long)ETCConstants.ETC_REVNUMBEROFSLAVE);
+                                connector.HostParameterSet.RemoveParameter(ETCConstants.ETC_REVNUMBEROFSLAVE);
                             }
 
                             XMLFileHelper configFile = new XMLFileHelper(deviceObject);
@@ -675,10 +675,10 @@ namespace PELTELOR.ElreVia.Ethercat
             if (param.Id >= (long)ETCConstants.ETC_RXPDO_ENTRIES && param.Id < (long)(ETCConstants.ETC_RXPDO_ENTRIES + 0x200000))
                 return true;
 
-            if (param.Id == (long)ETCConstants.ETC_NOTXPDO || param.Id == (long)ETCConstants.ETC_NORXPDO)
+            if (param.Id == ETCConstants.ETC_NOTXPDO || param.Id == ETCConstants.ETC_NORXPDO)
                 return true;
 
-            if (param.Id == (long)ETCConstants.ETC_MAPNUMBEROFOUTPUTINFOS || param.Id == (long)ETCConstants.ETC_MAPNUMBEROFINPUTSINFOS)
+            if (param.Id == ETCConstants.ETC_MAPNUMBEROFOUTPUTINFOS || param.Id == ETCConstants.ETC_MAPNUMBEROFINPUTSINFOS)
                 return true;
 
             if (param.Id >= (long)ETCConstants.ETC_SYNCMANPARAADR && param.Id <= (long)(ETCConstants.ETC_SYNCMANPARAADR + 80))
