@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
             ctrl.Bounds = System.Drawing.Rectangle.Empty;
             ctrl.Tag = node.CellValues[nColumnIndex];
             bEditComplete = true;
-            return (Control)ctrl;        
+            return ctrl;        
         }
 
         public bool OneClickEdit(TreeTableViewNode node, int nColumnIndex)
