@@ -509,7 +509,7 @@ namespace PELTELOR.ElreVia.ProfinetIO {
             // pictureBox1
             // 
             resources.ApplyResources(pictureBox1, "pictureBox1");
-            pictureBox1.Image = (Image)Images.Logo;
+            pictureBox1.Image = Images.Logo;
             pictureBox1.Name = "pictureBox1";
             pictureBox1.TabStop = false;
             // 

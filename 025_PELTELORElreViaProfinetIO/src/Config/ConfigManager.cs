@@ -1350,7 +1350,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 					for(int i=0; i < count; i++)
 					{
 						ioBuffer.Add((byte)ioStruct.type);
-						ioBuffer.Add((byte)255);
+						ioBuffer.Add(255);
 					}
 					if(rest > 0)
 					{

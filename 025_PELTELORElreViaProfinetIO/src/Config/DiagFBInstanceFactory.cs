@@ -327,7 +327,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
         /// </summary>
         public void StartUpdateParameters(IDeviceObject deviceObject, IConnector con)
         {
-            con.HostParameterSet.RemoveParameter((long)ProfinetMasterConstants.SLAVE_FB);
+            con.HostParameterSet.RemoveParameter(ProfinetMasterConstants.SLAVE_FB);
             con.HostParameterSet.RemoveParameter(262144);
         }
 

@@ -48,8 +48,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.IOxS
 			{
 				int hash = nodeID.guid.GetHashCode();
 
-				hash += (int)nodeID.slot * 25731;
-				hash += (int)nodeID.subslot * 131;
+				hash += nodeID.slot * 25731;
+				hash += nodeID.subslot * 131;
 				hash += (int)(nodeID.posId & 0xFFFFFFFF) * 17;
 
 				return hash;

@@ -263,7 +263,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineServices
 				}
 
 				ushort serviceId = 25;
-				ITaggedServiceWriter mastservice = _onlineDevice.CreateService((uint)serviceId, 1); 
+				ITaggedServiceWriter mastservice = _onlineDevice.CreateService(serviceId, 1); 
 				IComplexNodeWriter complexnode = mastservice.AddComplexTag(129);
 
 				IDataNodeWriter dnode = complexnode.AddDataTag(1, ContentAlignment.Align40);

@@ -448,7 +448,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
                             {
                                 // Subslot 0 acknowledges for the whole module, so with several
                                 // models the same request can be sent more than once.
-                                ackCommand.Subslot = (ushort)0x0000;
+                                ackCommand.Subslot = 0x0000;
                             }
                             else
                             {
@@ -703,7 +703,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
 
             IConnector connector = view.ConnectorEditorFrame.GetConnector(this.connectorID, false);
 
-            IParameter moduleStateParam = connector.HostParameterSet.GetParameter((long)ConfigParamID.moduleStateID);
+            IParameter moduleStateParam = connector.HostParameterSet.GetParameter(ConfigParamID.moduleStateID);
             hasModuleState = moduleStateParam != null;
             if (moduleStateParam != null)
             {
@@ -716,7 +716,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
 
             foreach (Submodule submodule in this.internalSubmodules)
             {
-                IParameter submoduleParam = connector.HostParameterSet.GetParameter((long)ParamIDFactory.CreateSubmoduleDiagID(submodule.submoduleNr));
+                IParameter submoduleParam = connector.HostParameterSet.GetParameter(ParamIDFactory.CreateSubmoduleDiagID(submodule.submoduleNr));
                 if (submoduleParam != null)
                 {
                     // Counts only parameters that exist, so CheckDiagStatesUpdated waits just for

@@ -131,7 +131,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.PNStructures
 			get
 			{
 				// Bit 15 is the format indicator.
-				return (((submoduleState >> (int)0xF) & 0x1) > 0);
+				return (((submoduleState >> 0xF) & 0x1) > 0);
 			}
 		}
 
@@ -156,7 +156,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.PNStructures
 			get
 			{
 				// Low three bits equal to 1 mean a wrong submodule is plugged.
-				return ((submoduleState & (ushort)0x7) == 0x1);
+				return ((submoduleState & 0x7) == 0x1);
 			}
 		}
 

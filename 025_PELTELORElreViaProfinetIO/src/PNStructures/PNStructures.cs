@@ -103,7 +103,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.PNStructures
 
 
                 //2 byte reserved padding 4
-                uint blockLength = (uint)pdRealDataItem.mHeader.blockHeader.BlockLength;
+                uint blockLength = pdRealDataItem.mHeader.blockHeader.BlockLength;
                 // The header counts 12 bytes (2 + 24 - 14) beyond the inner data; for example, a
                 // BlockLength of 112 leaves 100 data bytes.
                 if (blockLength < (2 + 24 - 14))

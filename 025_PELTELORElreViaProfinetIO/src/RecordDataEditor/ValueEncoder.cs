@@ -596,7 +596,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
 			result[3] = hours;
 			if (isDaylightSavingTime)
 			{
-				result[3] += (byte)128;
+				result[3] += 128;
 			}
 			// Day of week goes in the top 3 bits and day of month in the low 5, e.g. Wednesday 15
 			// gives (3<<5)+15 = 111.
