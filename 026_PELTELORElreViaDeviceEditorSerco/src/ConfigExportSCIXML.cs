@@ -1089,7 +1089,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                     }
                     // The status word is placed at bit 0 of the AT connection, and AddIoControl
                     // raises uiATBitSize by 16. Module data therefore starts at bit 16.
-                    AddIoControl(false, slavedata, slavedata.inputvariables, (uint)0, slavedata.uiConnectionNumber + 1, 0, 0);
+                    AddIoControl(false, slavedata, slavedata.inputvariables, 0, slavedata.uiConnectionNumber + 1, 0, 0);
                     _iInputBitCounter += 16;
 
                     // control bits
@@ -1097,7 +1097,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                     {
                         _iOutputBitCounter = ((_iOutputBitCounter + 7) / 8) * 8;
                     }
-                    AddIoControl(true, slavedata, slavedata.outputvariables, (uint)0, slavedata.uiConnectionNumber + 2, 0, 0);
+                    AddIoControl(true, slavedata, slavedata.outputvariables, 0, slavedata.uiConnectionNumber + 2, 0, 0);
                     _iOutputBitCounter += 16;
 
                 }
@@ -1511,7 +1511,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 IDNITEM idnItem = arPhase2[i] as IDNITEM;
                                 if (idnItem.EIDN.CompareWithoutSI(idn))
                                 {
-                                    byte[] bytes = SercosPropritaryParameterSet.ConvertStringToArray(idnItem.stValue, (uint)idnItem.ulSize);
+                                    byte[] bytes = SercosPropritaryParameterSet.ConvertStringToArray(idnItem.stValue, idnItem.ulSize);
                                     if (bytes != null && bytes.Length > 0)
                                     {
                                         if ((bytes[0] & 4) > 0)

@@ -109,9 +109,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             IParameter param;
             int nrIDNs = 0;
             string stValue;
-            if (_con.HostParameterSet.Contains((long)Sercos3Constants.NUMBEROFAVAILABLEPARAMS))
+            if (_con.HostParameterSet.Contains(Sercos3Constants.NUMBEROFAVAILABLEPARAMS))
             {
-                stValue = (_con.HostParameterSet.GetParameter((long)Sercos3Constants.NUMBEROFAVAILABLEPARAMS)).Value;
+                stValue = (_con.HostParameterSet.GetParameter(Sercos3Constants.NUMBEROFAVAILABLEPARAMS)).Value;
 				if (stValue != null && stValue.Length > 0)
 				{
 					try
@@ -321,9 +321,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             int nrParams = 0;
             string stValue;
             IConverterFromIEC cnv = (IConverterFromIEC)SystemInstances.LanguageModelMgr.GetConverterFromIEC();
-            if (_con.HostParameterSet.Contains((long)iStartID))
+            if (_con.HostParameterSet.Contains(iStartID))
             {
-                stValue = (_con.HostParameterSet.GetParameter((long)iStartID)).Value;
+                stValue = (_con.HostParameterSet.GetParameter(iStartID)).Value;
                 if (!string.IsNullOrEmpty(stValue))
                 {
                     int.TryParse(stValue, out nrParams);
@@ -338,9 +338,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 // NUMBERPARAMSDATAMASKOFFSET above the value and the descriptor. For example, with
                 // the start at S, entry 0 uses S+1 and S+2, and entry 1 uses S+3 and S+4.
                 int pid = iStartID + 1 + i * 2;
-                if (_con.HostParameterSet.Contains((long)pid))
+                if (_con.HostParameterSet.Contains(pid))
                 {
-                    IParameter param = _con.HostParameterSet.GetParameter((long)pid);
+                    IParameter param = _con.HostParameterSet.GetParameter(pid);
                     IParameter paramValue = _con.HostParameterSet.GetParameter((long)(pid + 1));
                     IParameter paramDataMask = _con.HostParameterSet.GetParameter((long)(pid + 1 + Sercos3Constants.NUMBERPARAMSDATAMASKOFFSET));
                     IParameter paramCommand = _con.HostParameterSet.GetParameter((long)(pid + Sercos3Constants.NUMBERPARAMSDATAMASKOFFSET));
@@ -531,9 +531,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             }
             int i;
             int pid;
-            if (con.HostParameterSet.Contains((long)iStartID))
+            if (con.HostParameterSet.Contains(iStartID))
             {
-                param = con.HostParameterSet.GetParameter((long)iStartID);
+                param = con.HostParameterSet.GetParameter(iStartID);
                 stValue = param.Value;
 				if (stValue != null && stValue.Length > 0)
 				{
@@ -559,7 +559,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 {
                     strDesc = st.CreateStringRef("", "", strings.ParameterNumber + " " + stSection);
                     strRef = st.CreateStringRef("", "", "");
-                    param = ps.AddParameter((long)iStartID, strDesc, strRef, AccessRight.Read, AccessRight.Read, ChannelType.None, "std:DWORD", sec);
+                    param = ps.AddParameter(iStartID, strDesc, strRef, AccessRight.Read, AccessRight.Read, ChannelType.None, "std:DWORD", sec);
                 }
                 catch
                 {
@@ -942,7 +942,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 				}
                 // Channel parameters left over from a larger earlier layout are removed, so the
                 // count written next matches what exists.
-                for (j = (int)u32Channels; j < i32TotalInstances; j++)
+                for (j = u32Channels; j < i32TotalInstances; j++)
                 {
                     child = iStartID + 1 + j;
                     if (con.HostParameterSet.Contains(child))
@@ -957,7 +957,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 {
                     strDesc = st.CreateStringRef("", "", strings.ParameterNumber + " " + strings.SectionInputOutput);
                     strRef = st.CreateStringRef("", "", "");
-                    param = ps.AddParameter((long)iStartID, strDesc, strRef, AccessRight.Read, AccessRight.Read, ChannelType.None, "std:DWORD", secIO);
+                    param = ps.AddParameter(iStartID, strDesc, strRef, AccessRight.Read, AccessRight.Read, ChannelType.None, "std:DWORD", secIO);
                 }
                 catch
                 {
@@ -1184,7 +1184,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 				{
 					int.TryParse(stValue, out i32TotalInstances);
 				}
-                for (j = (int)u32Channels; j < i32TotalInstances; j++)
+                for (j = u32Channels; j < i32TotalInstances; j++)
                 {
                     child = iStartID + 1 + j;
                     if (con.HostParameterSet.Contains(child))
@@ -1199,7 +1199,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 {
                     strDesc = st.CreateStringRef("", "", strings.ParameterNumber + " " + strings.SectionInputOutput);
                     strRef = st.CreateStringRef("", "", "");
-                    param = ps.AddParameter((long)iStartID, strDesc, strRef, AccessRight.Read, AccessRight.Read, ChannelType.None, "std:DWORD", secIO);
+                    param = ps.AddParameter(iStartID, strDesc, strRef, AccessRight.Read, AccessRight.Read, ChannelType.None, "std:DWORD", secIO);
                 }
                 catch
                 {
@@ -1531,9 +1531,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             }
             int iStartID = Sercos3Constants.FUNCTIONGROUPSTARTID;
             int nrFG = 0;
-            if (con.HostParameterSet.Contains((long)iStartID))
+            if (con.HostParameterSet.Contains(iStartID))
             {
-                param = con.HostParameterSet.GetParameter((long)iStartID);
+                param = con.HostParameterSet.GetParameter(iStartID);
                 if (!string.IsNullOrEmpty(param.Value))
                 {
                     int.TryParse(param.Value, out nrFG);
@@ -1559,7 +1559,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 {
                     strDesc = st.CreateStringRef("", "", strings.ParameterNumber + " " + strings.SectionFunctionGroups);
                     strRef = st.CreateStringRef("", "", "");
-                    param = ps.AddParameter((long)iStartID, strDesc, strRef, AccessRight.Read, AccessRight.Read, ChannelType.None, "std:DWORD", secFG);
+                    param = ps.AddParameter(iStartID, strDesc, strRef, AccessRight.Read, AccessRight.Read, ChannelType.None, "std:DWORD", secFG);
                 }
                 catch
                 {
@@ -1587,7 +1587,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         try
                         {
                             con.HostParameterSet.RemoveParameter(pid);
-                            if (con.HostParameterSet.Contains((long)pidnew))
+                            if (con.HostParameterSet.Contains(pidnew))
                             {
                                 con.HostParameterSet.RemoveParameter(pidnew);
                             }
@@ -1613,7 +1613,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 }
                 else
                 {
-                    param = con.HostParameterSet.GetParameter((long)pid);
+                    param = con.HostParameterSet.GetParameter(pid);
                 }
                 if (param != null)
                 {
@@ -1853,9 +1853,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             TypeClass tClass = default(TypeClass);
             object o = null;
             int iStartID = Sercos3Constants.FUNCTIONGROUPSTARTID;
-            if (_con.HostParameterSet.Contains((long)iStartID))
+            if (_con.HostParameterSet.Contains(iStartID))
             {
-                stValue = (_con.HostParameterSet.GetParameter((long)iStartID)).Value;
+                stValue = (_con.HostParameterSet.GetParameter(iStartID)).Value;
                 if (stValue != null && stValue.Length > 0)
                 {
                     try
@@ -2038,9 +2038,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         continue;
                     }
                 }
-                if (_con.HostParameterSet.Contains((long)iStartID))
+                if (_con.HostParameterSet.Contains(iStartID))
                 {
-                    IParameter param = _con.HostParameterSet.GetParameter((long)iStartID);
+                    IParameter param = _con.HostParameterSet.GetParameter(iStartID);
                     if (param != null)
                     {
                         FunctionGroupItem myItem = new FunctionGroupItem();
@@ -2348,9 +2348,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             do
             {
                 pid = iStartID + 1 + i;
-                if (_con.HostParameterSet.Contains((long)pid))
+                if (_con.HostParameterSet.Contains(pid))
                 {
-                    param = _con.HostParameterSet.GetParameter((long)pid);
+                    param = _con.HostParameterSet.GetParameter(pid);
                     if (param != null)
                     {
                         try
@@ -2377,7 +2377,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                     _bInstanceChange = true;
                                 }
                             }
-                            else if ((long)eidn.uiSI != _iModuleInstance && eidn.uiIDN != 0)
+                            else if (eidn.uiSI != _iModuleInstance && eidn.uiIDN != 0)
                             {
                                 _bInstanceChange = true;
                             }
@@ -2388,7 +2388,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                     }
                 }
                 i++;
-            } while (_con.HostParameterSet.Contains((long)pid));
+            } while (_con.HostParameterSet.Contains(pid));
 
             if (_bInstanceChange)
             {
@@ -2666,7 +2666,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             bool bIndexMode = false;
             foreach (IConnector con in masterdevice.Connectors)
             {
-                if (con.HostParameterSet.Contains((long)Sercos3Constants.SERCOS_MASTERTOPOLOGYBYINDEX))
+                if (con.HostParameterSet.Contains(Sercos3Constants.SERCOS_MASTERTOPOLOGYBYINDEX))
                 {
                     bool.TryParse(con.HostParameterSet.GetParameter((long)Sercos3Constants.SERCOS_MASTERTOPOLOGYBYINDEX).Value, out bIndexMode);
                 }

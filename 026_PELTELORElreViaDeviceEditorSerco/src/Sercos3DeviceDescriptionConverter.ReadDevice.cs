@@ -841,7 +841,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                         // the module device id suffix.
                                         for (int i = 0; i < dev._modules.Count; i++)
                                         {
-                                            Sercos3Module mod = (Sercos3Module)dev._modules[i];
+                                            Sercos3Module mod = dev._modules[i];
                                             if (mod.uiModulTypeCodeSoll == defModCode)
                                             {
                                                 nmodId = i;
@@ -1128,7 +1128,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 {
                     // The type code is written in lower-case hex, matching the slot interface
                     // names the slave side produces.
-                    dummyInterFace += "." + ((Sercos3Module)dev._modules[0]).uiModulTypeCodeSoll.ToString("x");
+                    dummyInterFace += "." + dev._modules[0].uiModulTypeCodeSoll.ToString("x");
 
                     baseConn = (IBuilderConnector2)device.AddConnector(Sercos3Constants.SERCOSMODUL_TYPE, dummyInterFace, slotA);
                     baseConn.SetConnectorRole(ConnectorRole.Master);
@@ -1368,7 +1368,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                     sb.Append("[");
                     for (int i = 0; i < dev.liScpTypes.Count; i++)
                     {
-                        sb.Append("16#" + (Convert.ToString((long)dev.liScpTypes[i], 16)));
+                        sb.Append("16#" + (Convert.ToString(dev.liScpTypes[i], 16)));
                         // Commas go only between elements, so the last one has none.
                         if (dev.liScpTypes.Count > i + 1)
                         {
@@ -1549,7 +1549,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                     // _modules index used for module device ids and string ids.
                     for (int l = 0; l < dev._modules.Count; l++)
                     {
-                        Sercos3Module subDev = (Sercos3Module)dev._modules[l];
+                        Sercos3Module subDev = dev._modules[l];
 
                         IBuilderConnector2 conn2Mod = null;
                         IBuilderDeviceInfo subDevInfo = null;

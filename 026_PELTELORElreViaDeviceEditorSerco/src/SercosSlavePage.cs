@@ -836,11 +836,11 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         UInt32 label = 0;
                         if (_ckbVendorID.Checked)
                         {
-                            label |= (UInt32)Sercos3Constants.CHECK_VENDOR;
+                            label |= Sercos3Constants.CHECK_VENDOR;
                         }
                         if (_ckbDeviceID.Checked)
                         {
-                            label |= (UInt32)Sercos3Constants.CHECK_DEVICE;
+                            label |= Sercos3Constants.CHECK_DEVICE;
                         }
 
                         _connector.HostParameterSet.GetParameter((long)Sercos3Constants.SERCOS_SLAVELABELCHECK).Value = label.ToString();
@@ -874,7 +874,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 PELTELOR.ElreVia.DeviceObject.IParameterSection2 section = SectionHelper.GetOrCreateSection(set, null, "General Parameters");
                                 if (section != null)
                                 {
-                                    cycleFactor = set.AddParameter((long)Sercos3Constants.SERCOS_SLAVECYCLEFACTOR, strName, strDesc,
+                                    cycleFactor = set.AddParameter(Sercos3Constants.SERCOS_SLAVECYCLEFACTOR, strName, strDesc,
                                         AccessRight.Read, AccessRight.Read, ChannelType.None, "std:UINT", section);
                                 }
                             }
@@ -910,7 +910,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                     PELTELOR.ElreVia.DeviceObject.IParameterSection2 section = SectionHelper.GetOrCreateSection(set, null, "General Parameters");
                                     if (section != null)
                                     {
-                                        connectionCheck = set.AddParameter((long)Sercos3Constants.SERCOS_SLAVECONNECTIONCHECK, strName, strDesc,
+                                        connectionCheck = set.AddParameter(Sercos3Constants.SERCOS_SLAVECONNECTIONCHECK, strName, strDesc,
                                             AccessRight.Read, AccessRight.Read, ChannelType.None, "std:USINT", section);
                                     }
                                 }
@@ -971,7 +971,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 PELTELOR.ElreVia.DeviceObject.IParameterSection2 section = SectionHelper.GetOrCreateSection(set, null, "General Parameters");
                                 if (section != null)
                                 {
-                                    _connectionConfigDefault = set.AddParameter((long)Sercos3Constants.SERCOS_CONNECTIONCONFIGDEFAULT, strName, strDesc,
+                                    _connectionConfigDefault = set.AddParameter(Sercos3Constants.SERCOS_CONNECTIONCONFIGDEFAULT, strName, strDesc,
                                         AccessRight.Read, AccessRight.Read, ChannelType.None, 
                                         "std:BOOL", section);
                                 }
@@ -1005,7 +1005,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 PELTELOR.ElreVia.DeviceObject.IParameterSection2 section = SectionHelper.GetOrCreateSection(set, null, "General Parameters");
                                 if (section != null)
                                 {
-                                    _connectionConfigDefault = set.AddParameter((long)Sercos3Constants.SERCOS_CONNECTIONCONFIG, strName, strDesc,
+                                    _connectionConfigDefault = set.AddParameter(Sercos3Constants.SERCOS_CONNECTIONCONFIG, strName, strDesc,
                                         AccessRight.Read, AccessRight.Read, ChannelType.None,
                                         "std:INT", section);
                                 }
@@ -1040,7 +1040,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 PELTELOR.ElreVia.DeviceObject.IParameterSection2 section = SectionHelper.GetOrCreateSection(set, null, "General Parameters");
                                 if (section != null)
                                 {
-                                    _connectionConfigDefault = set.AddParameter((long)Sercos3Constants.SERCOS_SLAVECONNECTIONCHECK, strName, strDesc,
+                                    _connectionConfigDefault = set.AddParameter(Sercos3Constants.SERCOS_SLAVECONNECTIONCHECK, strName, strDesc,
                                         AccessRight.Read, AccessRight.Read, ChannelType.None,
                                         "std:USINT", section);
                                 }

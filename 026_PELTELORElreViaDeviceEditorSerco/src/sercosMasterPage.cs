@@ -110,7 +110,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 				try
 				{
 					iValue = UInt64.Parse(strValue);
-					_numCycleTime.Value = (Decimal)iValue;
+					_numCycleTime.Value = iValue;
 				}
 				catch
 				{
@@ -126,7 +126,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 					_numNRTchanneltime.Enabled = true;
 					// If parsing fails, iValue is left at 0.
 					UInt64.TryParse(parameter.Value, out iValue);
-					_numNRTchanneltime.Value = (Decimal)iValue;
+					_numNRTchanneltime.Value = iValue;
 				}
 				else
 				{
@@ -142,7 +142,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 				{
 					_numIPMaxTransmission.Enabled = true;
 					if (UInt64.TryParse(parameter.Value, out iValue))
-						_numIPMaxTransmission.Value = (Decimal)iValue;
+						_numIPMaxTransmission.Value = iValue;
 				}
 				else
 				{

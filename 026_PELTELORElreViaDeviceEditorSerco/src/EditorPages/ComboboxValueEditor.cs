@@ -125,8 +125,8 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3.EditorPages
 
 				if(pSel != null && pSel.bValueEditable)
 				{
-					_numValue.Minimum = (decimal)pSel.lMinimum;
-					_numValue.Maximum = (decimal)pSel.lMaximum;
+					_numValue.Minimum = pSel.lMinimum;
+					_numValue.Maximum = pSel.lMaximum;
 					// Value is copied only within the limits, since NumericUpDown rejects values
 					// outside Minimum and Maximum.
 					if(((_data.Value >= pSel.lMinimum) && (_data.Value <= pSel.lMaximum)))
@@ -165,9 +165,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3.EditorPages
 				if(pSel.bValueEditable)
 				{
 					_numValue.Enabled = true;
-					_numValue.Minimum = (decimal)pSel.lMinimum;
-					_numValue.Maximum = (decimal)pSel.lMaximum;
-					_numValue.Value = (decimal)pSel.lEnumValue;
+					_numValue.Minimum = pSel.lMinimum;
+					_numValue.Maximum = pSel.lMaximum;
+					_numValue.Value = pSel.lEnumValue;
 				}
 				else
 				{
