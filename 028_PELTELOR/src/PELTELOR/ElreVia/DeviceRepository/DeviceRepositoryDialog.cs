@@ -1464,7 +1464,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 				//create unique list of available vendors
 				System.Collections.IEnumerable deviceDescriptions = APEnvironment.DeviceRepository.GetAllDevices();
 				Debug.Assert(deviceDescriptions != null);
-				foreach (IDeviceDescription deviceDescription in (System.Collections.IEnumerable)deviceDescriptions)
+				foreach (IDeviceDescription deviceDescription in deviceDescriptions)
 				{
 					if (deviceDescription.DeviceInfo.Vendor != null)
 						liVendors[deviceDescription.DeviceInfo.Vendor] = null;

@@ -1980,7 +1980,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 							{
 								foreach (uint uiType in arrayDevTypesDevDesc)
 								{
-									if ((((long)uiType)) == descr.DeviceIdentification.Type)
+									if (uiType == descr.DeviceIdentification.Type)
 									{
 										if (converter.CheckUpdateImportFile(descr.ImportPluginVersion, descr))
 										{
