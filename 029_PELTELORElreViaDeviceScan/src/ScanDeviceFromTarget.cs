@@ -639,7 +639,7 @@ namespace PELTELOR.ElreVia.DeviceScan
 				// root-device record.
 				rootdevice.Write((ushort)iType);
 				rootdevice.Write((uint)instance);
-				rootdevice.Write((uint)TAG_SERVICE_RESULT);
+				rootdevice.Write(TAG_SERVICE_RESULT);
 				rootdevice.Write((ushort)TAG_SERVICE_RESULT);
 				rootdevice.AlignWithFillByte(0x00);
 				_bFinished = false;
