@@ -37,13 +37,13 @@ namespace Dnp3.Client
                         if (!string.IsNullOrEmpty(mappingBinding.AccessName))
                         {
                             yield return CreateOriginVariable(mappingBinding, mappingBinding.AccessName,
-                                10002, (short)0);
+                                10002, 0);
                         }
 
                         if (!string.IsNullOrEmpty(mappingBinding.QualityAccessName))
                         {
                             yield return CreateOriginVariable(mappingBinding, mappingBinding.QualityAccessName,
-                                10002, (short)1);
+                                10002, 1);
                         }
                     }
                 }

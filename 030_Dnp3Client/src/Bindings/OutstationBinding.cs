@@ -215,7 +215,7 @@ namespace Dnp3.Client.Bindings
 				else
 					if (_parametersDependentsOfConfirmationMode.Contains((long)propertyDescription.ParameterId))
 				{
-					returnValue = (Dnp3ConfirmationMode)SendsConfirmedUserDataFrames != Dnp3ConfirmationMode.Never;
+					returnValue = SendsConfirmedUserDataFrames != Dnp3ConfirmationMode.Never;
 				}
 			}
 			return returnValue;
