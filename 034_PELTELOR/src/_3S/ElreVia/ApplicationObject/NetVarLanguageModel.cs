@@ -637,7 +637,7 @@ namespace PELTELOR.ElreVia.ApplicationObject
                 // Without a length expression the size is 81 bytes. STRING(10) gives 11 bytes, one
                 // byte for each character plus one.
                 if (null == t.LengthExpression)
-                    return (int)81;
+                    return 81;
                 int nLength = 0;
                 ResolveLiteralExpression(t.LengthExpression as IExpression2, scope, out nLength);
                 // A length that cannot be resolved gives size 0, not the default size.
@@ -651,7 +651,7 @@ namespace PELTELOR.ElreVia.ApplicationObject
                 // Without a length expression the size is 162 bytes. WSTRING(10) gives 22 bytes,
                 // two bytes for each character plus two.
                 if (null == t.LengthExpression)
-                    return (int)162;
+                    return 162;
                 int nLength = 0;
                 ResolveLiteralExpression(t.LengthExpression as IExpression2, scope, out nLength);
                 if (0 == nLength)
