@@ -489,7 +489,7 @@ namespace PELTELOR.ElreVia.Composer
                 IModuleDataElem elem = m_dict.Get(PropToplevelTab);
                 // Null means the flag was never set on this instance, so callers can fall back to
                 // a declared default.
-                return elem != null ? (bool?)DataH.ItemValT<bool>(elem) : null;
+                return elem != null ? DataH.ItemValT<bool>(elem) : null;
             }
         }
 

@@ -394,7 +394,7 @@ namespace PELTELOR.ElreVia.Composer
           {
                string sDefText = Strings.SubEd_InstRef_DisplayName;
                IModule md = mio.MetaData;
-               if (md == null || md.InstanceRefs.Count <= (long)uiPosition)
+               if (md == null || md.InstanceRefs.Count <= uiPosition)
                     return sDefText;
                IModuleInstRefDecl ri = md.InstanceRefs.Nth((int)uiPosition);
                return String.Format(Strings.SubEd_InstRef_PositionText_1, ri.Id);

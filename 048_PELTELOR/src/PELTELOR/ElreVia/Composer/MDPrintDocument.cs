@@ -363,7 +363,7 @@ namespace PELTELOR.ElreVia.Composer
             string fileName = string.Empty;
             Metafile mf = null;
 
-            using (Font font = new Font(FontFamily.GenericSansSerif, (float)STD_FONT_SIZE))
+            using (Font font = new Font(FontFamily.GenericSansSerif, STD_FONT_SIZE))
             {
                 //Größen bestimmen
                 float width = m_content.Width / 5;

@@ -1541,7 +1541,7 @@ namespace PELTELOR.ElreVia.Composer
                             // tb.Size only gives the base type size:
                             //
                             int iNumElems = ((ICompiledType)var.Type).Size(scope) / ((ICompiledType)tb).Size(scope);
-                            iSizeOfMembers = (int)iSizeT * iNumElems;
+                            iSizeOfMembers = iSizeT * iNumElems;
                         }
                         else
                         {

@@ -252,7 +252,7 @@ namespace PELTELOR.ElreVia.Composer
             }
 
             bool bOk = true;
-            bool bEmpty = (bool)MDH.GetDefOptVal<bool>(secFull, "Empty", false);
+            bool bEmpty = MDH.GetDefOptVal<bool>(secFull, "Empty", false);
             foreach (ISec secEmb in MDH.GetSecs(secFull.Entries, "Embedding"))
             {
                 if (bEmpty)
@@ -625,7 +625,7 @@ namespace PELTELOR.ElreVia.Composer
                         // is listed as a related position.
                         FBVarInfo vi2 = vis[0];
                         string stFBAccPath = vi2.Def.Value.ToString();
-                        string stMsg = string.Format(Strings.StdExt_VarUsedMoreThanOnce_1, (object)stFBAccPath);
+                        string stMsg = string.Format(Strings.StdExt_VarUsedMoreThanOnce_1, stFBAccPath);
                         Error(args, stMsg, vis[0].Def.DefSyn.Pos);
                         for (int i = 1; i != vis.Count; ++i)
                         {

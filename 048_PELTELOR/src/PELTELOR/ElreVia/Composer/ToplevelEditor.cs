@@ -226,32 +226,32 @@ namespace PELTELOR.ElreVia.Composer
 
             if (m_pnApp.Focused)
             {
-                uiPosition = (uint) 0;
+                uiPosition = 0;
                 return;
             }
             if (m_edTaskHigh.Control.Focused)
             {
-                uiPosition = (uint) 1;
+                uiPosition = 1;
                 return;
             }
             if (m_edTaskMedium.Control.Focused)
             {
-                uiPosition = (uint) 2;
+                uiPosition = 2;
                 return;
             }
             if (m_edTaskLow.Control.Focused)
             {
-                uiPosition = (uint) 3;
+                uiPosition = 3;
                 return;
             }
             if (m_tbModuleSpecificTask.Focused)
             {
-                uiPosition = (uint) 4;
+                uiPosition = 4;
                 return;
             }
 
             // 5 means no field of this editor has focus. nLength is always 0.
-            uiPosition = (uint) 5;
+            uiPosition = 5;
         }
 
         //----------------------------------------------------------------------

@@ -332,7 +332,7 @@ namespace PELTELOR.ElreVia.Composer
             IVisualInterfaceVariable[] vars = viss.GetVariables(0);
             errors = viss.GetErrorMessages();
             // The cast assumes every returned variable also implements IVisualInterfaceVariable2.
-            return (IList<IVisualInterfaceVariable2>)Fun.Cast<IVisualInterfaceVariable2>((IEnumerable)vars);
+            return (IList<IVisualInterfaceVariable2>)Fun.Cast<IVisualInterfaceVariable2>(vars);
         }
 
         // stParamName: test name for membership: output map, parameter name in declaration might be renamed upon instantiation!

@@ -187,7 +187,7 @@ namespace PELTELOR.ElreVia.Composer
 			{
 				// Source positions pack the line and the column into one long value; the column
 				// and the length are cut to short.
-				long nPos = PositionHelper.CombinePosition((long)iLine, (short)iCol);
+				long nPos = PositionHelper.CombinePosition(iLine, (short)iCol);
 				return new SourcePosC(pco.MetaObject.ProjectHandle, pco.MetaObject.ObjectGuid, nPos, (short)iLen);
 			}; 
 

@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.Composer
          int nProj;
          Guid gdObj;
          long lPos                                          = PosFromIPos(pos, out nProj, out gdObj);
-         Logging.Write(stMsg, gdObj, nProj, lPos, (short)0, severity, MessageCatModuleTree.Inst);
+         Logging.Write(stMsg, gdObj, nProj, lPos, 0, severity, MessageCatModuleTree.Inst);
       }
       #endregion
 
