@@ -95,7 +95,7 @@ namespace PELTELOR.ElreVia.FindReplace
 			if (string.IsNullOrEmpty(FindWhat) || Filter == null)
 				return matches;
 			ISearchMatcher matcher = UseRegularExpressions
-				? (ISearchMatcher)new RegexSearchMatcher(FindWhat, ReplaceWith ?? string.Empty, MatchCase, MatchWholeWord)
+				? new RegexSearchMatcher(FindWhat, ReplaceWith ?? string.Empty, MatchCase, MatchWholeWord)
 				: new SimpleSearchMatcher(FindWhat, ReplaceWith ?? string.Empty, MatchCase, MatchWholeWord, false);
 			int nProjectHandle = Filter.ProjectHandle;
 			Guid[] objectGuids = Filter.GetObjectGuids();
