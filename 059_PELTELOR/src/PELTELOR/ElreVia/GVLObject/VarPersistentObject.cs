@@ -1047,7 +1047,7 @@ namespace PELTELOR.ElreVia.GVLObject
 					}
 
 					sbDecl.Append("{p " + pvar.SourcePosition + "}");
-					sbDecl.Append(' ', (int)pvar.SourcePositionOffset);
+					sbDecl.Append(' ', pvar.SourcePositionOffset);
 					sbDecl.Append(stInit);
 
 					if (bVariableCalculation1 && !string.IsNullOrEmpty(pvar.Comment))
