@@ -20,7 +20,7 @@ namespace Hadron.Bindings
 	[DeviceBind("074B HX3040", "")]
 	[ConnectorBind("Pelrito.HX3040")]
 	[ParametersListHeader(2147545040L)]
-	[Point(2147545042L, (short)0, (short)4)]
+	[Point(2147545042L, 0, 4)]
 	[DeviceExportable("Alarms")]
 	public class CpuAlarmsBinding : IDeviceBinding, IDeviceIndexed, IPropertyReload
 	{
@@ -48,7 +48,7 @@ namespace Hadron.Bindings
 
 		public int Index { get; set; }
 
-		[ParameterBind("Input"), PositionId(2147545042L, (short)0)]
+		[ParameterBind("Input"), PositionId(2147545042L, 0)]
 		[VariableNameVerifier("_mappingInput"), AlarmsInputTypeVerifier]
 		[VariableNameAccessProvider]
 		[VisibleInGrid]
@@ -78,7 +78,7 @@ namespace Hadron.Bindings
 		/// Offset 4 closes the range declared by the Point attribute; it is read only and not bound
 		/// to a parameter.
 		/// </summary>
-		[PositionId(2147545042L, (short)4)]
+		[PositionId(2147545042L, 4)]
 		public int InputSize
 		{
 			get
@@ -105,12 +105,12 @@ namespace Hadron.Bindings
 			}
 		}
 
-		[ParameterBind("AlarmType"), PositionId(2147545042L, (short)1)]
+		[ParameterBind("AlarmType"), PositionId(2147545042L, 1)]
 		[VisibleInGrid]
 		[Exportable]
 		public AlarmTypeEnum AlarmType { get; set; }
 
-		[ParameterBind("Setpoint"), PositionId(2147545042L, (short)2)]
+		[ParameterBind("Setpoint"), PositionId(2147545042L, 2)]
 		[VariableNameVerifier("_mappingSetPoint"), AlarmsSetpointVerifier]
 		[VariableNameAccessProvider]
 		[VisibleInGrid]
@@ -173,7 +173,7 @@ namespace Hadron.Bindings
 		/// </summary>
 		public bool IsSetpointNumericConstant { get; set; }
 
-		[ParameterBind("Alarm"), PositionId(2147545042L, (short)3)]
+		[ParameterBind("Alarm"), PositionId(2147545042L, 3)]
 		[VariableNameVerifier("_mappingAlarm"), AlarmsAlarmVerifier]
 		[VariableNameAccessProvider]
 		[VisibleInGrid]

@@ -9,7 +9,7 @@ namespace Hadron.Bindings
 {
     [DeviceBind("074B HX3040", "")]
     [ConnectorBind("Pelrito.HX3040")]
-    [RepeatedInputVariableVerifier(2147575042L, (short)4, typeof(CpuEventsGroupingBinding))]
+    [RepeatedInputVariableVerifier(2147575042L, 4, typeof(CpuEventsGroupingBinding))]
     [SntpEthernetInterfaceVerifier]
     public class CpuBinding : IDeviceBinding, IAllowVerifier
     {
@@ -26,7 +26,7 @@ namespace Hadron.Bindings
         /// make the two differ.
         /// </summary>
         [ParameterBind(2147605042L, 1)]
-        [PositionId(2147605042L, (short)0)]
+        [PositionId(2147605042L, 0)]
         public float TimeZone
         {
             get
@@ -41,63 +41,63 @@ namespace Hadron.Bindings
         }
 
         [ParameterBind(2147484933L, "IRIGB_SERVICE_ENABLE_DISABLE", 1)]
-        [PositionId(2147484933L, (short)0)]
+        [PositionId(2147484933L, 0)]
         public bool EnableIrigB { get; set; }
 
         [ParameterBind(2147484933L, "PRIORITY", 1)]
-        [PositionId(2147484933L, (short)1)]
+        [PositionId(2147484933L, 1)]
         public int IrigBPriority { get; set; }
 
         [ParameterBind(2147484933L, "IRIGB_SYNC_TIMEOUT", 1)]
-        [PositionId(2147484933L, (short)2)]
+        [PositionId(2147484933L, 2)]
         public long IrigBTimeOut { get; set; }
 
         [ParameterBind(2147484934L, "SERVICE_ENABLE_DISABLE", 1)]
-        [PositionId(2147484934L, (short)0)]
+        [PositionId(2147484934L, 0)]
         public bool EnableControlCenter { get; set; }
 
         [ParameterBind(2147484934L, "PRIORITY", 1)]
-        [PositionId(2147484934L, (short)1)]
+        [PositionId(2147484934L, 1)]
         [PriorityVerifier]
         public int ControlCenterPriority { get; set; }
 
         [ParameterBind(2147484929L, "SNTP_SERVICE_ENABLE_DISABLE", 1)]
-        [PositionId(2147484929L, (short)1)]
+        [PositionId(2147484929L, 1)]
         public bool EnableSntp { get; set; }
 
         [ParameterBind(2147484929L, "TIMEZONE", 1)]
-        [PositionId(2147484929L, (short)0)]
+        [PositionId(2147484929L, 0)]
         public float SntpTimeZone { get; set; }
 
         [ParameterBind(2147484929L, "PRIORITY", 1)]
-        [PositionId(2147484929L, (short)2)]
+        [PositionId(2147484929L, 2)]
         [PriorityVerifier]
         public int SntpPriority { get; set; }
 
         [ParameterBind(2147484929L, "ETHERNET_INTERFACE", 1)]
-        [PositionId(2147484929L, (short)3)]
+        [PositionId(2147484929L, 3)]
         public int SntpEthernetInterface { get; set; }
 
         [ParameterBind(2147484929L, "PERIOD_FOR_SNTP_SYNCHRONIZATION", 1)]
-        [PositionId(2147484929L, (short)4)]
+        [PositionId(2147484929L, 4)]
         public int SntpPeriodSynchonization { get; set; }
 
         [ParameterBind(2147484929L, "MIN_ERROR_BEFORE_CLOCK_UPDATE", 1)]
-        [PositionId(2147484929L, (short)5)]
+        [PositionId(2147484929L, 5)]
         public int SntpMinimumErrorBeforeClockUpdate { get; set; }
 
         [ParameterBind(2147484929L, "MAX_NUMBER_OF_RETRIES", 1)]
-        [PositionId(2147484929L, (short)6)]
+        [PositionId(2147484929L, 6)]
         public int SntpMaximumNumberRetries { get; set; }
 
         [ParameterBind(2147484929L, "IP_ADD_OF_FIRST_SNTP_SERVER", 1)]
-        [PositionId(2147484929L, (short)7)]
-        [IPAddressVerifier(2147484929L, (short)7)]
+        [PositionId(2147484929L, 7)]
+        [IPAddressVerifier(2147484929L, 7)]
         public string SntpIPAddressFirstServer { get; set; }
 
         [ParameterBind(2147484929L, "IP_ADD_OF_SECOND_SNTP_SERVER", 1)]
-        [PositionId(2147484929L, (short)8)]
-        [IPAddressVerifier(2147484929L, (short)8)]
+        [PositionId(2147484929L, 8)]
+        [IPAddressVerifier(2147484929L, 8)]
         [IPAddressSntpServerVerifier]
         public string SntpIPAddressSecondServer { get; set; }
 
@@ -106,16 +106,16 @@ namespace Hadron.Bindings
         /// parameter list.
         /// </summary>
         [ParameterBind(2147484935L, "PTP_SERVICE_ENABLE_DISABLE", 1, IgnoreWhenNonExistent = true)]
-        [PositionId(2147484935L, (short)0)]
+        [PositionId(2147484935L, 0)]
         public bool EnablePtp { get; set; }
 
         [ParameterBind(2147484935L, "PRIORITY", 1, IgnoreWhenNonExistent = true)]
-        [PositionId(2147484935L, (short)1)]
+        [PositionId(2147484935L, 1)]
         [PriorityVerifier]
         public int PtpPriority { get; set; }
 
         [ParameterBind(2147484935L, "ETHERNET_INTERFACE", 1, IgnoreWhenNonExistent = true)]
-        [PositionId(2147484935L, (short)2)]
+        [PositionId(2147484935L, 2)]
         public int PtpEthernetInterface { get; set; }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace Hadron.Bindings
     [DeviceBind("074B HX3040", "")]
     [ConnectorBind("Pelrito.HX3040")]
     [ParametersListHeader(2147515040L)]
-    [Point(2147515042L, (short)1, (short)7)]
+    [Point(2147515042L, 1, 7)]
     [DeviceExportable("EngineeringConversion")]
     public class CpuEngineeringBinding : IDeviceBinding, IDeviceIndexed, IPropertyReload
     {
@@ -40,7 +40,7 @@ namespace Hadron.Bindings
 
         public int Index { get; set; }
 
-        [ParameterBind("Input"), PositionId(2147515042L, (short)1)]
+        [ParameterBind("Input"), PositionId(2147515042L, 1)]
         [VisibleInGrid]
         [VariableNameVerifier("_inputVariable")]
         [VariableNameAccessProvider]
@@ -59,7 +59,7 @@ namespace Hadron.Bindings
             }
         }
 
-        [ParameterBind("Engineering"), PositionId(2147515042L, (short)2)]
+        [ParameterBind("Engineering"), PositionId(2147515042L, 2)]
         [VisibleInGrid]
         [VariableNameVerifier("_engineeringVariable")]
         [VariableNameAccessProvider]
@@ -82,24 +82,24 @@ namespace Hadron.Bindings
         /// Min is checked by its own verifier; Max has none here, so any range rule sits in the Min
         /// verifiers.
         /// </summary>
-        [ParameterBind("InputMin"), PositionId(2147515042L, (short)3)]
+        [ParameterBind("InputMin"), PositionId(2147515042L, 3)]
         [InputMinVerifier]
         [VisibleInGrid]
         [Exportable]
         public long InputMin { get; set; }
 
-        [ParameterBind("InputMax"), PositionId(2147515042L, (short)4)]
+        [ParameterBind("InputMax"), PositionId(2147515042L, 4)]
         [VisibleInGrid]
         [Exportable]
         public long InputMax { get; set; }
 
-        [ParameterBind("EngMin"), PositionId(2147515042L, (short)5)]
+        [ParameterBind("EngMin"), PositionId(2147515042L, 5)]
         [EngMinVerifier]
         [VisibleInGrid]
         [Exportable]
         public float EngMin { get; set; }
 
-        [ParameterBind("EngMax"), PositionId(2147515042L, (short)6)]
+        [ParameterBind("EngMax"), PositionId(2147515042L, 6)]
         [VisibleInGrid]
         [Exportable]
         public float EngMax { get; set; }
@@ -116,7 +116,7 @@ namespace Hadron.Bindings
         /// Offset 7 closes the Point range; InputSize is derived from the mapped variable and is
         /// never bound.
         /// </summary>
-        [PositionId(2147515042L, (short)7)]
+        [PositionId(2147515042L, 7)]
         public int InputSize
         {
             get

@@ -32,7 +32,7 @@ namespace Hadron.Bindings
         /// <summary>
         /// Passing true to the name verifier marks this as the input side; the output passes false.
         /// </summary>
-        [PositionId(2147585044L, (short)1)]
+        [PositionId(2147585044L, 1)]
         [PropertyDescription(ParameterSubElementName = "InputVariableName")]
         [MappingVariableNameVerifier("InputMappingVariable")]
         [EventRoutingVariableNameVerifier(true)]
@@ -76,7 +76,7 @@ namespace Hadron.Bindings
         /// <summary>
         /// Only the output checks the same-type rule, comparing it against the input variable.
         /// </summary>
-        [PositionId(2147585044L, (short)2)]
+        [PositionId(2147585044L, 2)]
         [PropertyDescription(ParameterSubElementName = "OutputVariableName")]
         [MappingVariableNameVerifier("OutputMappingVariable")]
         [EventRoutingSameTypeVerifier]
