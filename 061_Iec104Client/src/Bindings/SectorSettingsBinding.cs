@@ -10,7 +10,7 @@ namespace Iec104.Client.Bindings
     /// <summary>   Parameter binding, holding information an IEC 104 Server controlled sector. </summary>
     [DeviceBind("160E 1042", "1")]
     [ConnectorBind("Pelrito.IEC104_CONTROLLED_STATION")]
-    [OverlapIndexVerifier(10002, (short)2, typeof(SectorMappingBinding))]
+    [OverlapIndexVerifier(10002, 2, typeof(SectorMappingBinding))]
     [DeviceExportable("SectorSettings")]
 
     public class SectorSettingsBinding : IDeviceBinding
