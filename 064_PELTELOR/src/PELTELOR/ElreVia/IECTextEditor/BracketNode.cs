@@ -231,7 +231,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
         /// constructor.
         /// </summary>
         public override bool Equals(object obj) => 
-            ((object) this == obj);
+            (this == obj);
 
         public override int GetHashCode() => 
             this.Text.GetHashCode();

@@ -3009,7 +3009,7 @@ public partial class IECTextEditor
 			if (!_bHovered && _bWindowInFront)
 			{
 				// hover behaviour: wait 250ms before popup
-				if (DateTime.Now.Ticks - _hoverStartTicks >= (long)2500000)
+				if (DateTime.Now.Ticks - _hoverStartTicks >= 2500000)
 				{
 					HandleMouseHover();
 					_bHovered = true;

@@ -295,7 +295,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
 					BracketNode bracketEndNode = BracketNode.Get( token.Id, stToken );
 					if( bracketEndNode != null )
 					{
-						if( openCounter == 0 && Array.IndexOf( (object[])bracketNode.ForwardNodes, (object)bracketEndNode ) >= 0 )
+						if( openCounter == 0 && Array.IndexOf(bracketNode.ForwardNodes, (object)bracketEndNode ) >= 0 )
 						{
 							nBracketOffset = nOffset;
 							nBracketLength = token.Length;
@@ -334,7 +334,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
 					{
 						// Only a partner that has no backward nodes of its own is accepted, so the
 						// search walks past middle keywords to the real block start.
-						if( closeCounter == 0 && Array.IndexOf( (object[])bracketNode.BackwardNodes, (object)bracketStartNode ) >= 0 
+						if( closeCounter == 0 && Array.IndexOf(bracketNode.BackwardNodes, (object)bracketStartNode ) >= 0 
                             && (bracketStartNode.BackwardNodes==null || bracketStartNode.BackwardNodes.Length==0))
 						{
 							nBracketOffset = nOffset;
