@@ -112,7 +112,7 @@ namespace PELTELOR.ElreVia.InputAssistant
       // before any item is selected.
       UpdateDocumentation(null);
 
-      _incompletePictureBox.Image = (Image)Bitmap.FromHicon(SystemIcons.Information.Handle);
+      _incompletePictureBox.Image = Bitmap.FromHicon(SystemIcons.Information.Handle);
       // If libraries are still loading, the lists may be incomplete. The notice is shown, and the
       // timer polls until the queue is empty.
       if (APEnvironment.LanguageModelMgr.PendingLibrariesInLoadQueue > 0)
@@ -689,8 +689,8 @@ namespace PELTELOR.ElreVia.InputAssistant
           // so the lists only need one entry.
           if (_imageList1.Images.Count == 0)
           {
-            _imageList1.Images.Add((Image)Bitmap.FromHicon(SystemIcons.Information.Handle));
-            _imageList2.Images.Add((Image)Bitmap.FromHicon(SystemIcons.Information.Handle));
+            _imageList1.Images.Add(Bitmap.FromHicon(SystemIcons.Information.Handle));
+            _imageList2.Images.Add(Bitmap.FromHicon(SystemIcons.Information.Handle));
           }
 
           foreach (IInputAssistantItem6 item in category.GetItems(false, 0, Guid.Empty))
