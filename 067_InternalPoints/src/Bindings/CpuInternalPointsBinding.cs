@@ -132,7 +132,7 @@ namespace InternalPoints.Bindings
         #endregion
 
         [PropertyDescription(ParameterSubElementName = "QualityVariableName")]
-        [PositionId(2147485042L, (short)2)]
+        [PositionId(2147485042L, 2)]
         [MappingVariableNameVerifier("QualityMappingVariable")]
         [VisibleInGrid]
         [QualityVerifier]
