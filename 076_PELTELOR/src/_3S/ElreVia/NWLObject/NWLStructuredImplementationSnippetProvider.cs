@@ -215,7 +215,7 @@ namespace PELTELOR.ElreVia.NWLObject
                 // graphical code.
                 if (networkWithIL.ILActive == true)
                 {
-                    string snippetFromIL = ((IAdapterILCode)new AdapterILCode()).GetImplementationSnippetFromIL(networkWithIL, true, true);
+                    string snippetFromIL = new AdapterILCode().GetImplementationSnippetFromIL(networkWithIL, true, true);
                     ISequenceStatement ilCodeSnippet = Builder.ParseSTSnippet(snippetFromIL);
                     AddStatement(ilCodeSnippet);
                 }
