@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 			_progressHandler = progressHandler;
 			_skipHandler = skipHandler;
 			_folderHandling = folderHandling;
-			_conflictTracker = null != conflictHandler ? (IConflictTracker)new ConflictTracker(structuredView, conflictHandler) : new NoConflictTracker();
+			_conflictTracker = null != conflictHandler ? new ConflictTracker(structuredView, conflictHandler) : new NoConflictTracker();
 		}
 
 		/// <summary>The parent a copied object is pasted below.</summary>
