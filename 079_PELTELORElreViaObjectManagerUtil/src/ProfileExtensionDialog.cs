@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
             if (APEnvironment.Engine.OEMCustomization.HasValue(null, @"Icon"))
                 Icon = (System.Drawing.Icon)APEnvironment.Engine.OEMCustomization.GetValue(null, @"Icon");
             else
-                Icon = (System.Drawing.Icon)Resources.ELREVIA;
+                Icon = Resources.ELREVIA;
             
             _addonView.Model = _model;
             // Any change to the add-on selection unchecks "use stored profile", because the stored
