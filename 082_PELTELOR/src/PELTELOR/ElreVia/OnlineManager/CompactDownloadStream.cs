@@ -203,7 +203,7 @@ namespace PELTELOR.ElreVia.OnlineManager
                         // Writing one zero byte at the last position makes the MemoryStream length
                         // equal MaximalAreaSize; the skipped bytes read back as zeros.
                         _liCDCAreas[nCodeAreaListIndex].StreamPosition = _liCDCAreas[nCodeAreaListIndex].area.MaximalAreaSize - 1;
-                        _liCDCAreas[nCodeAreaListIndex].Write((byte)0);
+                        _liCDCAreas[nCodeAreaListIndex].Write(0);
                         _liCDCAreas[nCodeAreaListIndex].CDHeader.TotalSize = (uint)(_liCDCAreas[nCodeAreaListIndex].StreamLength);
                         _liCDCAreas[nCodeAreaListIndex].CDHeader.SizeInArea = (uint)(_liCDCAreas[nCodeAreaListIndex].StreamLength);
                         _liCDCAreas[nCodeAreaListIndex].UpdateHeader();
@@ -302,7 +302,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 
             // Application Name
             CodeArea.Write(Encoding.ASCII.GetBytes(appName));
-            CodeArea.Write((byte)0);
+            CodeArea.Write(0);
             CodeArea.AlignContent();
 
             string stProjectName, stVersion, stAuthor, stDescription, stProfile;
@@ -322,31 +322,31 @@ namespace PELTELOR.ElreVia.OnlineManager
                 // Each string is cut to 254 bytes so that with its terminator it takes at most 255
                 // bytes before alignment.
                 CodeArea.Write(ByteArray, 0, Math.Min(ByteArray.Length, 254));
-                CodeArea.Write((byte)0);
+                CodeArea.Write(0);
                 CodeArea.AlignContent();
 
                 // Author
                 ByteArray = Encoding.ASCII.GetBytes(stAuthor);
                 CodeArea.Write(ByteArray, 0, Math.Min(ByteArray.Length, 254));
-                CodeArea.Write((byte)0);
+                CodeArea.Write(0);
                 CodeArea.AlignContent();
 
                 // Version
                 ByteArray = Encoding.ASCII.GetBytes(stVersion);
                 CodeArea.Write(ByteArray, 0, Math.Min(ByteArray.Length, 254));
-                CodeArea.Write((byte)0);
+                CodeArea.Write(0);
                 CodeArea.AlignContent();
 
                 // Description
                 ByteArray = Encoding.ASCII.GetBytes(stDescription);
                 CodeArea.Write(ByteArray, 0, Math.Min(ByteArray.Length, 254));
-                CodeArea.Write((byte)0);
+                CodeArea.Write(0);
                 CodeArea.AlignContent();
 
                 // Profile
                 ByteArray = Encoding.ASCII.GetBytes(stProfile);
                 CodeArea.Write(ByteArray, 0, Math.Min(ByteArray.Length, 254));
-                CodeArea.Write((byte)0);
+                CodeArea.Write(0);
                 CodeArea.AlignContent();
 
                 // Last Modification
@@ -515,7 +515,7 @@ namespace PELTELOR.ElreVia.OnlineManager
                 // BinaryWriter encodes the chars with its own encoding (UTF-8 by default), unlike
                 // the ASCII used for the info strings.
                 CodeArea.Write(extRefs[nRefCount].Name.ToCharArray());
-                CodeArea.Write((byte)0);
+                CodeArea.Write(0);
                 CodeArea.AlignContent();
             }
 
@@ -577,7 +577,7 @@ namespace PELTELOR.ElreVia.OnlineManager
                             string funcName = sig.LibraryPath + "." + sig.OrgName;
                             CodeArea.Write(funcName.ToCharArray());
                         }
-                        CodeArea.Write((byte)0);
+                        CodeArea.Write(0);
                         CodeArea.AlignContent();
                     }
                 }

@@ -59,7 +59,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 				// %MB10.3
 				dnw = writer.AddDataTag((ushort)DataTag.cmdgTraceUsArea, ContentAlignment.Align40);
 				dnw.Write(tmi.usArea);
-				dnw.AlignWithFillByte((byte)0);
+				dnw.AlignWithFillByte(0);
         writer.AddDataTag((ushort)DataTag.cmdgTraceUiOffset, ContentAlignment.Align40).Write(tmi.uiOffset);
 			}
       else if (tmi.afAddressFlags == AddressFlags.DirectAddress)
@@ -81,13 +81,13 @@ namespace PELTELOR.ElreVia.OnlineManager
 				{
           dnw = writer.AddDataTag((ushort)DataTag.cmdgTraceUiAP_IOArea, ContentAlignment.Align40);
 					dnw.Write(tmi.usArea);
-					dnw.AlignWithFillByte((byte)0);
+					dnw.AlignWithFillByte(0);
           writer.AddDataTag((ushort)DataTag.cmdgTraceUiAP_Instance, ContentAlignment.Align40).Write(tmi.uiInstance);
           dnw = writer.AddDataTag((ushort)DataTag.cmdgTraceUiAP_ByteOffset, ContentAlignment.Align40);
 					// The byte offset is truncated to 16 bits for the access-path form, and
 					// ReadVariable reads it back as a ushort.
 					dnw.Write((ushort)tmi.uiAddress);
-					dnw.AlignWithFillByte((byte)0);
+					dnw.AlignWithFillByte(0);
           writer.AddDataTag((ushort)DataTag.cmdgTraceUiAP_BitOffset, ContentAlignment.Align40).Write(tmi.uiOffset);
 				}
 				// monitoring service
@@ -113,7 +113,7 @@ namespace PELTELOR.ElreVia.OnlineManager
         IDataNodeWriter dnwName;
         dnwName = writer.AddDataTag((ushort)DataTag.cmdgTraceStVariableName, ContentAlignment.Align40);
         dnwName.Write(stName, Encoding.ASCII);
-        dnwName.AlignWithFillByte((byte)0);
+        dnwName.AlignWithFillByte(0);
         writer.AddDataTag((ushort)DataTag.cmdgTraceTClass, ContentAlignment.Align40).Write((uint)tmi.tcTypeClass);
         writer.AddDataTag((ushort)DataTag.cmdgTraceUiSize, ContentAlignment.Align40).Write(tmi.uiSize);
 		}
@@ -155,7 +155,7 @@ namespace PELTELOR.ElreVia.OnlineManager
       
       IDataNodeWriter dnw = trigger.AddDataTag((ushort)DataTag.cmdgTraceTeTriggerEdge, ContentAlignment.Align40);
 			dnw.Write((byte)tracePacket.teTriggerEdge);
-			dnw.AlignWithFillByte((byte)0);
+			dnw.AlignWithFillByte(0);
 
       // Unsigned-flag packets send a trigger position byte. Signed ones send a post-trigger sample
       // count instead, and only for ITraceMgrPacket3.
@@ -163,7 +163,7 @@ namespace PELTELOR.ElreVia.OnlineManager
       {
         IDataNodeWriter triggerPosition = trigger.AddDataTag((ushort)DataTag.cmdgTraceByTriggerPosition, ContentAlignment.Align40);
         triggerPosition.Write(tracePacket.byTriggerPosition);
-        triggerPosition.AlignWithFillByte((byte)0);
+        triggerPosition.AlignWithFillByte(0);
       }
       else if (tracePacket3 != null)
       {
@@ -186,19 +186,19 @@ namespace PELTELOR.ElreVia.OnlineManager
 			IDataNodeWriter dnw;
 			dnw = ((IComplexNodeWriter)sw).AddDataTag((ushort)DataTag.cmdgTraceStPacketName, ContentAlignment.Align40);
 			dnw.Write(tracePacket.stPacketName, Encoding.ASCII);
-			dnw.AlignWithFillByte((byte)0);
+			dnw.AlignWithFillByte(0);
 
       dnw = ((IComplexNodeWriter)sw).AddDataTag((ushort)DataTag.cmdgTraceStComment, ContentAlignment.Align40);
 			dnw.Write(tracePacket.stComment, Encoding.ASCII);
-			dnw.AlignWithFillByte((byte)0);
+			dnw.AlignWithFillByte(0);
 
       dnw = ((IComplexNodeWriter)sw).AddDataTag((ushort)DataTag.cmdgTraceStApplicationName, ContentAlignment.Align40);
 			dnw.Write(tracePacket.stApplicationName, Encoding.ASCII);
-			dnw.AlignWithFillByte((byte)0);
+			dnw.AlignWithFillByte(0);
 
       dnw = ((IComplexNodeWriter)sw).AddDataTag((ushort)DataTag.cmdgTraceStTaskName, ContentAlignment.Align40);
 			dnw.Write(tracePacket.stTaskName, Encoding.ASCII);
-			dnw.AlignWithFillByte((byte)0);
+			dnw.AlignWithFillByte(0);
 
       ((IComplexNodeWriter)sw).AddDataTag((ushort)DataTag.cmdgTraceUiEveryNCycles, ContentAlignment.Align40).Write(tracePacket.uiEveryNCycles);
       ((IComplexNodeWriter)sw).AddDataTag((ushort)DataTag.cmdgTraceUiBufferEntries, ContentAlignment.Align40).Write(tracePacket.uiBufferEntries);
@@ -282,7 +282,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 
       dnw = varInfo.AddDataTag((ushort)DataTag.cmdgTraceBActivateMinWarning, ContentAlignment.Align40);
 			dnw.Write(byTraceByteVal);
-			dnw.AlignWithFillByte((byte)0);
+			dnw.AlignWithFillByte(0);
 
 			byTraceByteVal = 0;
 			if ( traceVariable.bActivateMaxWarning)
@@ -290,11 +290,11 @@ namespace PELTELOR.ElreVia.OnlineManager
 
       dnw = varInfo.AddDataTag((ushort)DataTag.cmdgTraceBActivateMaxWarning, ContentAlignment.Align40);
 			dnw.Write(byTraceByteVal);
-			dnw.AlignWithFillByte((byte)0);
+			dnw.AlignWithFillByte(0);
 
       dnw = varInfo.AddDataTag((ushort)DataTag.cmdgTraceUiYAxis, ContentAlignment.Align40);
 			dnw.Write((byte)traceVariable.nYAxis);
-			dnw.AlignWithFillByte((byte)0);
+			dnw.AlignWithFillByte(0);
 
 			// The float is sent as its raw 32-bit pattern through the union, and ReadVariable
 			// reverses this.
@@ -471,7 +471,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 
 		private ITaggedServiceWriter CreateService(ushort usCmd)
 		{
-			return this._onlineDevice.CreateService((uint)ServiceId.TraceManagement, (ushort)usCmd);
+			return this._onlineDevice.CreateService((uint)ServiceId.TraceManagement, usCmd);
 		}
 
 		public void ReadPacket(ITraceMgrPacket tmp)
@@ -566,7 +566,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 
 			dnw = ((IComplexNodeWriter)sw).AddDataTag((ushort)DataTag.cmdgTraceStFilename, ContentAlignment.Align40);
 			dnw.Write(stFilename, Encoding.ASCII);
-			dnw.AlignWithFillByte((byte)0);
+			dnw.AlignWithFillByte(0);
 
 			IServiceReader sr = this._onlineDevice.ExecuteService(sw);
 			foreach (IServiceTagReader tr in sr)
@@ -599,7 +599,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 
 			IDataNodeWriter dnw = ((IComplexNodeWriter)sw).AddDataTag((ushort)DataTag.cmdgTraceStFilename, ContentAlignment.Align40);
 			dnw.Write(stFilename, Encoding.ASCII);
-			dnw.AlignWithFillByte((byte)0);
+			dnw.AlignWithFillByte(0);
 
 			IServiceReader sr = this._onlineDevice.ExecuteService(sw);
 			foreach (IServiceTagReader tr in sr)
@@ -631,7 +631,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 
 			IDataNodeWriter dnw = ((IComplexNodeWriter)sw).AddDataTag((ushort)DataTag.cmdgTraceStFilename, ContentAlignment.Align40);
 			dnw.Write(stFilename, Encoding.ASCII);
-			dnw.AlignWithFillByte((byte)0);
+			dnw.AlignWithFillByte(0);
 
 			IServiceReader sr = this._onlineDevice.ExecuteService(sw);
 			return this.RetrievePacketConfig(sr);
@@ -1320,7 +1320,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 
 			IDataNodeWriter dn = ((IComplexNodeWriter)sw).AddDataTag((ushort)DataTag.cmdgTraceStPacketName, ContentAlignment.Align40);
 			dn.Write(stPacketName, Encoding.ASCII);
-			dn.AlignWithFillByte((byte)0);
+			dn.AlignWithFillByte(0);
 
 			int nPacketHandle = -1;
 

@@ -62,7 +62,7 @@ namespace PELTELOR.ElreVia.OnlineManager
             }
             // The frame always starts with force flags, zero when none are given, so field offsets
             // stay fixed.
-            ExtPropertyFrameW.Write(usForceFlags ?? (ushort)0);
+            ExtPropertyFrameW.Write(usForceFlags ?? 0);
             //interface call
             if (prop.InterfaceCall)
                 ExtPropertyFrameW.Write((short)1);//1

@@ -457,7 +457,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 				_file.Read(bufbin, 0, (int)bdAsyncResult.Bytes);
 				data.Write(bufbin);
 				data.AlignWithFillByte(0);
-				sizeItem.Write((uint)bdAsyncResult.Bytes);
+				sizeItem.Write(bdAsyncResult.Bytes);
 
 				bdAsyncResult.Progress = DownloadProgress.loading;
 

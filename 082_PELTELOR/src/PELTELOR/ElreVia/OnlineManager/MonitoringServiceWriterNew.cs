@@ -144,7 +144,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 				IDataNodeWriter wrAddrInfoData = nodeWriter.AddDataTag((ushort)ReadExpInfoTags.AddrInfoData, ContentAlignment.Align40);
 				wrAddrInfoData.Write(byteCode.ToArr());
 				// Pads the byte code so the next tag starts aligned.
-				wrAddrInfoData.AlignWithFillByte((byte)0);				
+				wrAddrInfoData.AlignWithFillByte(0);				
 			}
 			catch (EndOfBufferException)
 			{
@@ -290,7 +290,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 			// Pads the list to its alignment and clears it so a later add throws until
 			// BeginExpressions runs again.
 			if (m_taglist != null)
-			   m_taglist.AlignWithFillByte((byte)0);
+			   m_taglist.AlignWithFillByte(0);
 			m_taglist = null;
 		}
 
@@ -312,7 +312,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 			IDataNodeWriter wr_flow = cnode.AddDataTag((ushort)FlowContextTags.BytecodeData, new ContentAlignment(4, 0));
 			wr_flow.Write((ushort)byteCode.Count);
 			wr_flow.Write(byteCode.ToArr());
-			wr_flow.AlignWithFillByte((byte)0);
+			wr_flow.AlignWithFillByte(0);
 
 			return true;
 		}

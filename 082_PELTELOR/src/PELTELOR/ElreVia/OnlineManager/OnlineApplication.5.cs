@@ -273,10 +273,10 @@ namespace PELTELOR.ElreVia.OnlineManager {
 				IComplexNodeWriter cwService = service.AddComplexTag(129);
 				if(_nStatusTaskIndex != -1) {
 					IDataNodeWriter d1w = cwService.AddDataTag(26, ContentAlignment.Align40);
-					d1w.Write((Int32)_nStatusTaskIndex);
+					d1w.Write(_nStatusTaskIndex);
 				}
 				IDataNodeWriter d2w = cwService.AddDataTag(17, ContentAlignment.Align40);
-				d2w.Write((UInt32)_dwSessionId);
+				d2w.Write(_dwSessionId);
 				foreach(IServiceTagReader tr in _device.ExecuteService(service)) {
 					if(tr.TagId == 130) {
 						DataLocation dlvarPOU = null;
@@ -480,10 +480,10 @@ namespace PELTELOR.ElreVia.OnlineManager {
 				IComplexNodeWriter cwService = service.AddComplexTag(129);
 				if(_nStatusTaskIndex != -1) {
 					IDataNodeWriter d1w = cwService.AddDataTag(26, ContentAlignment.Align40);
-					d1w.Write((Int32)_nStatusTaskIndex);
+					d1w.Write(_nStatusTaskIndex);
 				}
 				IDataNodeWriter d2w = cwService.AddDataTag(17, ContentAlignment.Align40);
-				d2w.Write((UInt32)_dwSessionId);
+				d2w.Write(_dwSessionId);
 				IDataNodeWriter d3w = cwService.AddDataTag(24, ContentAlignment.Align40);
 				d3w.Write((UInt32)0x10001);
 				IDataNodeWriter d4w = cwService.AddDataTag(25, ContentAlignment.Align42);

@@ -31,7 +31,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 			var complexTag = ((IComplexNodeWriter)service).AddComplexTag(129);
 			var cwApp = complexTag.AddDataTag(16, ContentAlignment.Align42);
 			cwApp.Write(ApplicationName, System.Text.Encoding.ASCII);
-			cwApp.AlignWithFillByte((byte)0);
+			cwApp.AlignWithFillByte(0);
 
 			// The parent tag is written only for a non-empty parent name, so null and "" both
 			// create a top-level application.
@@ -39,7 +39,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 			{
 				var tw = complexTag.AddDataTag(18, ContentAlignment.Align42);
 				tw.Write(stParentApplication, System.Text.Encoding.ASCII);
-				tw.AlignWithFillByte((byte)0);
+				tw.AlignWithFillByte(0);
 			}
 			return service;
 		}
@@ -193,7 +193,7 @@ namespace PELTELOR.ElreVia.OnlineManager
             var w = ((IComplexNodeWriter)service).AddComplexTag(129)
                                                  .AddDataTag(16, ContentAlignment.Align42);
             w.Write(ApplicationName, System.Text.Encoding.ASCII);
-            w.AlignWithFillByte((byte)0);
+            w.AlignWithFillByte(0);
 
             rawbytes = null;
 
@@ -227,7 +227,7 @@ namespace PELTELOR.ElreVia.OnlineManager
             var w = ((IComplexNodeWriter)service).AddComplexTag(129)
                                                  .AddDataTag(16, ContentAlignment.Align42);
             w.Write(ApplicationName, System.Text.Encoding.ASCII);
-            w.AlignWithFillByte((byte)0);
+            w.AlignWithFillByte(0);
 
             applicationInfo = null;
 

@@ -299,7 +299,7 @@ namespace PELTELOR.ElreVia.OnlineManager {
 				if (!(nThreadID == -1) && APEnvironment.FrameForm != null && APEnvironment.FrameForm.InvokeRequired)
 				{
 					IChannel3 channel3Interface = (IChannel3)_channel;
-					ar = channel3Interface.BeginThreadedSendRequest(new AsyncCallback(this.OnExecuteServiceWithoutActiveWait), result, (Stream)reqstream);
+					ar = channel3Interface.BeginThreadedSendRequest(new AsyncCallback(this.OnExecuteServiceWithoutActiveWait), result, reqstream);
 					result.ChannelAsyncResult = ar;
 					if (ar.CompletedSynchronously)
 						this.OnExecuteServiceWithoutActiveWait(ar, true);
@@ -666,7 +666,7 @@ namespace PELTELOR.ElreVia.OnlineManager {
 
 			LList<string> colNames = new LList<string>();
 
-			ITaggedServiceWriter write = CreateService(0x2, (int)0x18);
+			ITaggedServiceWriter write = CreateService(0x2, 0x18);
 			IDataNodeWriter writeTag = ((IComplexNodeWriter)write).AddDataTag(1, ContentAlignment.Align40);
 			writeTag.Write((uint)nStartIndex);
 			writeTag.Write((uint)nMaxCount);
@@ -709,7 +709,7 @@ namespace PELTELOR.ElreVia.OnlineManager {
 			if (_bDisposed)
 				throw new ObjectDisposedException(GetType().Name);
 
-			ITaggedServiceWriter write = CreateService(0x2, (int)0x04);
+			ITaggedServiceWriter write = CreateService(0x2, 0x04);
 			IDataNodeWriter writeAppName = ((IComplexNodeWriter)write).AddComplexTag(0x81).
 																	AddDataTag(0x10, ContentAlignment.Align40);
 			writeAppName.Write(stApplication, Encoding.ASCII);
@@ -996,7 +996,7 @@ namespace PELTELOR.ElreVia.OnlineManager {
 					ch1 = (char)trans_table[iBit];
 
 					if (i < password.Length)
-						ch2 = (char)password[i];
+						ch2 = password[i];
 					else
 						ch2 = (char)0;
 
@@ -2787,7 +2787,7 @@ namespace PELTELOR.ElreVia.OnlineManager {
 			LList<string> colNames = new LList<string>();
 			LList<ApplicationState> colStates = new LList<ApplicationState>();
 
-			ITaggedServiceWriter write = CreateService(0x2, (int)0x25);
+			ITaggedServiceWriter write = CreateService(0x2, 0x25);
 			IDataNodeWriter writeTag = ((IComplexNodeWriter)write).AddDataTag(1, ContentAlignment.Align40);
 			writeTag.Write((uint)(0));						// All apps
 			writeTag.Write((uint)(int.MaxValue));			// Even up to 256
@@ -2847,7 +2847,7 @@ namespace PELTELOR.ElreVia.OnlineManager {
 			if (_bDisposed)
 				throw new ObjectDisposedException(GetType().Name);
 
-			ITaggedServiceWriter write = CreateService(0x2, (int)0x26);
+			ITaggedServiceWriter write = CreateService(0x2, 0x26);
 			IComplexNodeWriter writeAppTag = ((IComplexNodeWriter)write).AddComplexTag(0x81);
 			IDataNodeWriter writeAppName = writeAppTag.AddDataTag(0x10, ContentAlignment.Align40);
 			writeAppName.Write(stAppName, Encoding.ASCII);
@@ -2872,7 +2872,7 @@ namespace PELTELOR.ElreVia.OnlineManager {
 			if (_bDisposed)
 				throw new ObjectDisposedException(GetType().Name);
 
-			ITaggedServiceWriter write = CreateService(0x2, (int)0x27);
+			ITaggedServiceWriter write = CreateService(0x2, 0x27);
 			IComplexNodeWriter writeAppTag = ((IComplexNodeWriter)write).AddComplexTag(0x81);
 			IDataNodeWriter writeAppName = writeAppTag.AddDataTag(0x10, ContentAlignment.Align40);
 			writeAppName.Write(stAppName, Encoding.ASCII);
@@ -2900,7 +2900,7 @@ namespace PELTELOR.ElreVia.OnlineManager {
 			LList<string> colNames = new LList<string>();
 			LList<IOnlineApplicationInfo> colInfos = new LList<IOnlineApplicationInfo>();
 
-			ITaggedServiceWriter write = CreateService(0x2, (int)0x18);
+			ITaggedServiceWriter write = CreateService(0x2, 0x18);
 			IDataNodeWriter writeTag = ((IComplexNodeWriter)write).AddDataTag(1, ContentAlignment.Align40);
 			writeTag.Write((uint)nStartIndex);
 			writeTag.Write((uint)nMaxCount);

@@ -52,7 +52,7 @@ namespace PELTELOR.ElreVia.OnlineManager
                ValuesW = tagList.AddDataTag((int)MonitoringTags.PropertyAddress, ContentAlignment.Align40);
             }
             // Force flags come first, zero when none are given, keeping the layout fixed.
-            ValuesW.Write(usForceFlags ?? (ushort)0);
+            ValuesW.Write(usForceFlags ?? 0);
             ValuesW.Write((short)prop.AreaInstance);
             ValuesW.Write((short)prop.AreaProperty);
             // Two zero bytes align the following offsets to four bytes.

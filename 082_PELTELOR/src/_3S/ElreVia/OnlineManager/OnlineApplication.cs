@@ -169,9 +169,9 @@ namespace PELTELOR.ElreVia.OnlineManager
 					UInt16 iInstance_Area;
 					uint iInstance_Offset;
 					GetInstancePathAreaOffset(bpflows._stInstancePath, out iInstance_Area, out iInstance_Offset);
-					dw2.Write((UInt16)iInstance_Area);
+					dw2.Write(iInstance_Area);
 					dw2.Write((uint)(bpflows._cpou.CompiledCode.Location.Offset + bpflows._bp.Offset));
-					dw2.Write((uint)iInstance_Offset);
+					dw2.Write(iInstance_Offset);
 				}
 				// _flowAsyncResult must be set before a synchronous completion runs FlowCallback,
 				// because the callback compares against it.
@@ -253,13 +253,13 @@ namespace PELTELOR.ElreVia.OnlineManager
 						IDataNodeWriter dw_Container
 							= cw_Container.AddDataTag((long)OnlineTag.otDataPrepend, ContentAlignment.Align40);
 						dw_Container.Write(bpFlows._cpou.CompiledCode.Location.Area);
-						dw_Container.Write((UInt16)usSuccessorsCnt);
+						dw_Container.Write(usSuccessorsCnt);
 						dw_Container.Write(3);
 						dw_Container.Write((uint)(bpFlows._cpou.CompiledCode.Location.Offset + bpFlows._bp.Offset));
 						foreach (int iSuccessor in bpFlows._bp.AssemblySuccessors)
 						{
 							uint iSuccOffset = (uint)(bpFlows._cpou.CompiledCode.Location.Offset + iSuccessor);
-							dw_Container.Write((uint)iSuccOffset);
+							dw_Container.Write(iSuccOffset);
 						}
 
                         if (!string.IsNullOrEmpty(bpFlows._stInstancePath))
@@ -301,9 +301,9 @@ namespace PELTELOR.ElreVia.OnlineManager
                                         = cw_Container.AddDataTag((long)OnlineTag.otDataF1, ContentAlignment.Align40);
                                 dw_ContainerF1.Write((uint)(0));
                                 dw_ContainerF1.Write((UInt16)0);
-                                dw_ContainerF1.Write((UInt16)iInstance_Area);
-                                dw_ContainerF1.Write((int)iInstance_Offset);
-                                dw_ContainerF1.Write((int)iInstance_PointerOffset);
+                                dw_ContainerF1.Write(iInstance_Area);
+                                dw_ContainerF1.Write(iInstance_Offset);
+                                dw_ContainerF1.Write(iInstance_PointerOffset);
                                 dw_ContainerF1.Write((uint)0);
 
                                 IDataNodeWriter dw_ContainerF2
@@ -335,7 +335,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 									dw_ContainerF3.Write(CreateReadMonitoringService(mserv, monexp, kvpflo.Value));
 								}
 							}
-						    dw_ContainerF3.AlignWithFillByte((byte)0x00);
+						    dw_ContainerF3.AlignWithFillByte(0x00);
 						}
 
 					}
@@ -430,7 +430,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 			dw_Container.Write((UInt16)size);
             
 			// moni id
-			dw_Container.Write((UInt16)_flowvarid);
+			dw_Container.Write(_flowvarid);
 
 			// With bStepCallIn false this branch is always taken, so the value area is filled with
 			// zeros.
@@ -448,7 +448,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 				monexp.PreparedValue = null;
 			}
 
-			dw_Container.AlignWithFillByte((byte)0x00);
+			dw_Container.AlignWithFillByte(0x00);
 
 			if (!ms.EmbedFlowExpression(cw_Container, flowvr, _flowvarid, bStepCallIn))
 					return new byte[0];

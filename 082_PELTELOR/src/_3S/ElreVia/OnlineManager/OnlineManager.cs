@@ -1342,7 +1342,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 					// Each result moves to the finished list before SetCompleted, so an EndConnect
 					// woken by the event always finds it there. Every waiter gets the same
 					// exception, or null.
-					AsyncConnectResult pendingResult = (AsyncConnectResult) _pendingConnectResults[0];
+					AsyncConnectResult pendingResult = _pendingConnectResults[0];
 					_pendingConnectResults.RemoveAt(0);
 					_finishedConnectResults.AddResult(pendingResult);
 					try
