@@ -1501,7 +1501,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
         {
             IsDirty = true;
             // Null overlay tag is passed as -1 so the browser opens with nothing preselected.
-            long currentTag = parentSoftParameter.OverlayParameterTag ?? (long)-1;
+            long currentTag = parentSoftParameter.OverlayParameterTag ?? -1;
             IParameterTreeNode selectedParameter = this.ParameterTreeBrowser.BrowseForParameter(Strings.AliasedParameterTag, currentTag);
 
             if (selectedParameter != null)

@@ -96,7 +96,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common {
 
 							cfcVariableCollection.KindOfCall = cfcElement.KindOfCall.ToString();
 
-							tempTreeItem.Add((EvreZo.Common.PouTreeBrowser.IPouTreeItem)cfcVariableCollection);
+							tempTreeItem.Add(cfcVariableCollection);
 						}
 					}
 				}
@@ -127,7 +127,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common {
 
 											cfcVariableCollection.KindOfCall = cfcElement.KindOfCall.ToString();
 
-											tempTreeItem.Add((EvreZo.Common.PouTreeBrowser.IPouTreeItem)cfcVariableCollection);
+											tempTreeItem.Add(cfcVariableCollection);
 										}
 									}
 								}
@@ -176,7 +176,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common {
 						varViewModel.TreeParentItem = this;
 						varViewModel.PouParentItem = this;
 						varViewModel.KindOfCall = "Variable";
-						items.Add((EvreZo.Common.PouTreeBrowser.IPouTreeItem)varViewModel);
+						items.Add(varViewModel);
 					}
 				}
 

@@ -56,7 +56,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common {
 							varViewModel.KindOfCall = "Variable";
 							varViewModel.TreeParentItem = localVars;
 							varViewModel.PouParentItem = this;
-							localVars.Items.Add((EvreZo.Common.PouTreeBrowser.IPouTreeItem)varViewModel);
+							localVars.Items.Add(varViewModel);
 						}
 					}
 
@@ -69,7 +69,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common {
 						catch {
 
 						}
-						this.items.Add((IPouTreeItem)localVars);
+						this.items.Add(localVars);
 					}
 				}
 				#endregion
@@ -90,7 +90,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common {
 							varViewModel.KindOfCall = "Variable";
 							varViewModel.TreeParentItem = this;
 							varViewModel.PouParentItem = this;
-							this.items.Add((IPouTreeItem)varViewModel);
+							this.items.Add(varViewModel);
 						}
 					}
 				}

@@ -25,7 +25,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
 
         public void Initialize()
         {
-            softMenusLinkedList = ((IDriveCustomization)driveCustomization).SoftMenusLinkedList;
+            softMenusLinkedList = driveCustomization.SoftMenusLinkedList;
             hierarchicalMenuAllApplications = new ObservableCollection<ISoftMenuNew>();
 
             CreateTopLevelMenuAllApplicationsFromLinkedList();
@@ -126,7 +126,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 }
             }
 
-            newMenu = new SoftMenuNew(newId, newIndex, parentId, ((IDriveCustomization)driveCustomization).ApplicationMacros, validityMask, viewLevel);
+            newMenu = new SoftMenuNew(newId, newIndex, parentId, driveCustomization.ApplicationMacros, validityMask, viewLevel);
             SetNodeType(parentId, newMenu);
             return newMenu;
         }

@@ -333,7 +333,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
             OldId = oldMenu.Id;
 
             // Throws InvalidCastException if oldMenu does not implement IHasMacroId.
-            Index = ((IHasMacroId)oldMenu).Index;
+            Index = oldMenu.Index;
             IsExpanded = oldMenu.IsExpanded;
             IsParameter = oldMenu.IsParameter;
             Name = oldMenu.Name;

@@ -560,7 +560,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
                 {
                     // The owner's number is the single source of the bitwise value. It is 0 while
                     // no owner is set.
-                    return (UInt16)softValidity.ValidityNumber;
+                    return softValidity.ValidityNumber;
                 }
                return 0;
             }
