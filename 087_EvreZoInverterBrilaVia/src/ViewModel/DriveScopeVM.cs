@@ -455,7 +455,7 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
       string name = "";
       // A null or empty name means nothing was loaded, and in that case the current chart data is
       // left alone.
-      IEnumerable<IEnumerable<IChartDataObject>> chartDataCollection = ((IDriveScope2)DriveScope).ReadScopeDataFromFile(out name);
+      IEnumerable<IEnumerable<IChartDataObject>> chartDataCollection = DriveScope.ReadScopeDataFromFile(out name);
       if (!string.IsNullOrEmpty(name))
       {
         foreach (var channelDataVM in channelDataVMCollection)
@@ -517,7 +517,7 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
         yValuesList.Add(channelDataVM.DataSeries.YValues);
       }
       
-      ((IDriveScope3)DriveScope).SaveScopeDataToFile(xValuesList,yValuesList);
+      DriveScope.SaveScopeDataToFile(xValuesList,yValuesList);
     }
 
     private bool CanSaveScopeData
@@ -572,7 +572,7 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
 
     public void ReadChannelSetup()
     {
-      SavedChannelSetupVM channelSetupVM = new SavedChannelSetupVM(((IDriveScope2)DriveScope).SaveScopeDataManager);
+      SavedChannelSetupVM channelSetupVM = new SavedChannelSetupVM(DriveScope.SaveScopeDataManager);
       SavedChannelSetupCW savedChannelSetupCW = new SavedChannelSetupCW();
       savedChannelSetupCW.DataContext = channelSetupVM;
 
@@ -581,7 +581,7 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
       // ShowDialog returns a nullable bool, so only an explicit true loads the setup.
       if (result.HasValue && result.Value)
       {
-        ((IDriveScope2)DriveScope).ReadChannelSetupFromFile();
+        DriveScope.ReadChannelSetupFromFile();
       }
       OnPropertyChanged("ChannelDataVMCollection");
     }
@@ -617,7 +617,7 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
       if (result.HasValue && result.Value)
       {
         var setupName = savedChannelSetupNameCW.ChannelSetupName;
-        ((IDriveScope2)DriveScope).SaveChannelSetupToFile(setupName);
+        DriveScope.SaveChannelSetupToFile(setupName);
       }
     }
 
@@ -994,7 +994,7 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
     {
       // This compares references, not address values, so two separately parsed equal addresses do
       // not match.
-      return (object)x.DriveScope.ParentDriveIpAddress == (object)y.DriveScope.ParentDriveIpAddress;
+      return x.DriveScope.ParentDriveIpAddress == y.DriveScope.ParentDriveIpAddress;
     }
 
     public int GetHashCode(DriveScopeVM obj)

@@ -180,7 +180,7 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
                 wizardManager.ParameterDefaultsManager.ReInitialise();
                 // ReInitialise comes before SetSelectedDrive so the defaults are rebuilt for the
                 // new drive and not merged with the old ones.
-                wizardManager.ParameterDefaultsManager.SetSelectedDrive((IInverterDrive)wizardManager.SelectedDrive);
+                wizardManager.ParameterDefaultsManager.SetSelectedDrive(wizardManager.SelectedDrive);
 
 
             }
