@@ -169,18 +169,18 @@ namespace PELTELOR.ElreVia.PropertyObject {
 
             PropertyAccessorObject propObj = new PropertyAccessorObject();
             if (IsGet)
-                ((PropertyAccessorObject)propObj).IsGetAccessor = true;
+                propObj.IsGetAccessor = true;
             else
-                ((PropertyAccessorObject)propObj).IsGetAccessor = false;
+                propObj.IsGetAccessor = false;
 
             // If the factory is null or creates nothing, the accessor is returned without an
             // implementation and the declaration text is not set either.
             if (impFactory != null) {
                 IImplementationObject implObject = impFactory.Create();
                 if (implObject != null) {
-                    ((PropertyAccessorObject)propObj).Implementation = implObject;
+                    propObj.Implementation = implObject;
 
-                    ((ITextVarDeclObject)((PropertyAccessorObject)propObj).Interface).TextDocument.Text = stInterfaceText;
+                    ((ITextVarDeclObject)propObj.Interface).TextDocument.Text = stInterfaceText;
                 }
             }
 
@@ -284,11 +284,11 @@ namespace PELTELOR.ElreVia.PropertyObject {
            
             InterfacePropertyAccessorObject propObj = new InterfacePropertyAccessorObject();
             if (IsGet)
-                ((InterfacePropertyAccessorObject)propObj).IsGetAccessor = true;
+                propObj.IsGetAccessor = true;
             else
-                ((InterfacePropertyAccessorObject)propObj).IsGetAccessor = false;
+                propObj.IsGetAccessor = false;
             
-            ((ITextVarDeclObject)((InterfacePropertyAccessorObject)propObj).Interface).TextDocument.Text = stInterfaceText;
+            ((ITextVarDeclObject)propObj.Interface).TextDocument.Text = stInterfaceText;
            
             return propObj;
         }
