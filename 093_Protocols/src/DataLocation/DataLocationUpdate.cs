@@ -158,7 +158,7 @@ namespace Protocols.DataLocation
 
             public IMetaObjectStub Mos { get; private set; }
 
-            public IMetaObject MetaObject => ((GenericEditor)_deviceEditor).GetObjectToRead();
+            public IMetaObject MetaObject => _deviceEditor.GetObjectToRead();
 
             public string VariableName { get; private set; }
 
