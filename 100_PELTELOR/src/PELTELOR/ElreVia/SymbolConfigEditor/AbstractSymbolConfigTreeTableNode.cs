@@ -114,7 +114,7 @@ namespace PELTELOR.ElreVia.SymbolConfigEditor
 
 		public virtual object GetValue(int nColumnIndex)
 		{
-			return nColumnIndex == 0 ? (object)new SymbolConfigSymbolData(this) : "";
+			return nColumnIndex == 0 ? new SymbolConfigSymbolData(this) : "";
 		}
 
 		public virtual void SetValue(int nColumnIndex, object value)
