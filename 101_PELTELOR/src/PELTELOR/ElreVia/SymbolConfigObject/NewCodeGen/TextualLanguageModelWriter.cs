@@ -1082,7 +1082,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
         {
             // 0x40000000 is written as the decimal integer 1073741824. The trailing comment names
             // it SignatureFlag.TopLevel.
-            WriteAttributeLine(CompileAttributes.ATTRIBUTE_SIGNATURE_FLAG, ((int)0x40000000).ToString(CultureInfo.InvariantCulture), "SignatureFlag.TopLevel");
+            WriteAttributeLine(CompileAttributes.ATTRIBUTE_SIGNATURE_FLAG, 0x40000000.ToString(CultureInfo.InvariantCulture), "SignatureFlag.TopLevel");
         }
 
         private void WriteImplicitOn()
