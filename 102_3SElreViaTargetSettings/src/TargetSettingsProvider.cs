@@ -990,7 +990,7 @@ access=""visible"">
 			// The (int) cast keeps the default typed as an integer. -1 means no static area. On an
 			// SRAM or NVRAM of, say, 0x10000 bytes, the description asks for 0x10000 - 24 = 0xFFE8
 			// to be entered.
-			AddSetting(_tsm.RegisterSetting("memory-layout\\static-area\\size", (int)-1, @"
+			AddSetting(_tsm.RegisterSetting("memory-layout\\static-area\\size", -1, @"
 The static area is a new possibility to define an area for both: retain and persistent 
 data. (for runtime systems > 3.5.2.0) If the memory- management contains a static- area, this area 
 will replace any area containing Retain or Persistent data. The only 
@@ -1035,7 +1035,7 @@ retain data with respect to the IEC application can be ensured.
 				null, null)); 
 			// 0 is the default, which means no fixed start address. Leaving the address unset
 			// causes relocation information to be generated instead.
-			AddSetting(_tsm.RegisterSetting("memory-layout\\static-area\\start-address", (int)0, @"The start - address of the static memory, if applicable. Do not define 
+			AddSetting(_tsm.RegisterSetting("memory-layout\\static-area\\start-address", 0, @"The start - address of the static memory, if applicable. Do not define 
 this setting, if the address is not the same on each device at any 
 time. Without a start - address, relocation information will be 
 generated along with the code, to relocate address accesses on 
@@ -1759,10 +1759,10 @@ implement interface IFontDownloadDataCreator of plugin +VisualObject",
 				String.Empty, null, null));
 
 			// 0 means no restriction, for both this count and the next.
-			AddSetting(_tsm.RegisterSetting("visualization\\TargetConstraints\\MaxNumOfVisualizations", (int)0, "Optional setting to restrict the maximal number of visualizations that may be downloaded to the plc. A value of 0 means no restriction at all.",
+			AddSetting(_tsm.RegisterSetting("visualization\\TargetConstraints\\MaxNumOfVisualizations", 0, "Optional setting to restrict the maximal number of visualizations that may be downloaded to the plc. A value of 0 means no restriction at all.",
 				String.Empty, null, null));
 
-			AddSetting(_tsm.RegisterSetting("visualization\\TargetConstraints\\MaxNumOfElementsPerVisualization", (int)0, "Optional setting to restrict the maximal number of elements within a single visualization that may be \r\ndownloaded to the plc. A value of 0 means no restriction at all.",
+			AddSetting(_tsm.RegisterSetting("visualization\\TargetConstraints\\MaxNumOfElementsPerVisualization", 0, "Optional setting to restrict the maximal number of elements within a single visualization that may be \r\ndownloaded to the plc. A value of 0 means no restriction at all.",
 				String.Empty, null, null));
 
 			AddSetting(_tsm.RegisterSetting("visualization\\TargetConstraints\\SupportedBMPBitCounts", String.Empty, "Optional setting that allows to specify the color depths of images of the format '*.bmp'. If the format of an image is not \r\ncontained with the given list, it will be converted to a 24-Bit BMP during download. The value is a string containing\r\nof color depths separated by the pipe character '|' like '8|16",
