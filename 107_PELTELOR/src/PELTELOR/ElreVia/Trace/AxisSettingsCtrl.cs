@@ -346,7 +346,7 @@ namespace PELTELOR.ElreVia.Trace
 			dMax = 0;
 			// Format errors mark whichever box failed to parse, and min is checked first. Only the
 			// ordering error goes to the box named by bMin.
-			Control cTextBox = bMin ? (Control)m_tbMin : (Control)m_tbMax;
+			Control cTextBox = bMin ? m_tbMin : m_tbMax;
 			if (!ParseAxisVal(m_tbMin.Text, out dMin))
 			{
 				SetError(m_tbMin, Strings.ErrInvalidFormat);

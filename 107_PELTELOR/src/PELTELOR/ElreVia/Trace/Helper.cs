@@ -248,11 +248,11 @@ namespace PELTELOR.ElreVia.Trace
 		}
 		static public long Pos( InputPosition ip, int iVar )
 		{
-			return Helper.Pos( ip, iVar, (short)0 );
+			return Helper.Pos( ip, iVar, 0);
 		}
 		static public long Pos( InputPosition ip )
 		{
-			return Helper.Pos( ip, (int)-1, (short)0 );
+			return Helper.Pos( ip, -1, 0);
 		}
 		static public string GetApplicationName(IMetaObject moTrace)
 		{

@@ -769,7 +769,7 @@ namespace PELTELOR.ElreVia.Trace
 
         // A bit offset of 255 means the absolute address has no bit part; then any bit offset
         // found on a wrapping bit access is used instead.
-        if (aai.BitOffset != (byte)255)
+        if (aai.BitOffset != 255)
         {
           tmi.nBitOffset = aai.BitOffset;
           // For a bit access the size is taken from the base type rather than from the address

@@ -936,7 +936,7 @@ namespace PELTELOR.ElreVia.Trace
           // Trigger timestamps follow the same unit rule as samples: millisecond values are
           // multiplied by 1000 so that the vertical lines land on the microsecond time axis.
           ulong hmics = tr.MicroSeconds ? hwms : hwms * 1000;
-          m_fplot.DrawVLine(e.Graphics, m_penTriggerLine, (double)hmics);
+          m_fplot.DrawVLine(e.Graphics, m_penTriggerLine, hmics);
         }
       }
 

@@ -64,7 +64,7 @@ namespace PELTELOR.ElreVia.Trace.Configuration.Common
 			// True only when POINTER is among the allowed type classes. Callers pass this to
 			// AllowPointers so that OnInputAssistantVariable filters in the same way as the
 			// category.
-			bAllowPointers = (-1 != Fun.FindFirstEqIdx(TypeClass.POINTER, (IEnumerable<TypeClass>)allowedTypeClasses));
+			bAllowPointers = (-1 != Fun.FindFirstEqIdx(TypeClass.POINTER, allowedTypeClasses));
 
 			IVariablesInputAssistantCategory inputCat = APEnvironment.CreateVariablesInputAssistantCategory();
 			inputCat.Name = stCategoryName;

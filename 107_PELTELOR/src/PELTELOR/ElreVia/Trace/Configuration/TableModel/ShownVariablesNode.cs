@@ -107,7 +107,7 @@ namespace PELTELOR.ElreVia.Trace.Configuration.TableModel
 
 		public PELTELOR.ElreVia.Controls.Controls.ITreeTableNode GetChild(int nIndex)
 		{
-			return (VariableNode)_alVariableNodes[nIndex];
+			return _alVariableNodes[nIndex];
 		}
 
 		public int GetIndex(PELTELOR.ElreVia.Controls.Controls.ITreeTableNode node)
