@@ -147,7 +147,7 @@ namespace PELTELOR.ElreVia.VisualEditor
             // gets 2 zero bytes, and 8 bytes gets none.
             int padding = cmd.Count % alignBase != 0 ? alignBase - (cmd.Count % alignBase) : 0; //0, 1, 2, 3
             for(int i = 0; i < padding; i++)
-                cmd.Add((byte)0);
+                cmd.Add(0);
         }
 
         /// <summary>

@@ -108,7 +108,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 		{
 			if (_optRect.Valid && m_Conn.RunningConnection)
 			{
-                string strStartVisu = (string)null;
+                string strStartVisu = null;
 
                 // Sent once per instance: the resize packet, then the client version, then the
                 // start visualization path. On later calls strStartVisu stays null.

@@ -93,7 +93,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                 regular = visualizationStyleFont.Style;
                 // Size is in pixels, so a style font of size 12 gives a 12-pixel font. Casting
                 // through short drops any fractional part.
-                font = new System.Drawing.Font(name, (float)num, regular, GraphicsUnit.Pixel);
+                font = new System.Drawing.Font(name, num, regular, GraphicsUnit.Pixel);
               }
               paintOffsetDirection = PELTELOR.ElreVia.VisualElem.PaintOffsetDirection.Down;
             }
@@ -400,7 +400,7 @@ namespace PELTELOR.ElreVia.VisualEditor
           }
         }
       }
-      return new System.Drawing.Font(text, (float)num, fontStyle, GraphicsUnit.Pixel);
+      return new System.Drawing.Font(text, num, fontStyle, GraphicsUnit.Pixel);
     }
     /// <summary>
     /// True only when the node holds a non-empty ArrayList whose first item is a font description;

@@ -257,7 +257,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			if (_scalingInfo.DrawFrame)
 			{
 				// The frame is drawn after the content so the content cannot paint over it.
-				Pen penFrame = new Pen(_scalingInfo.FrameColor, (float) _scalingInfo.FrameLineWidth);
+				Pen penFrame = new Pen(_scalingInfo.FrameColor, _scalingInfo.FrameLineWidth);
 				penFrame.DashStyle = _scalingInfo.DashStyle;
 				gfx.DrawRectangle(penFrame, rElemTransformed);
 			}

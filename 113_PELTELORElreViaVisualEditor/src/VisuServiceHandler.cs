@@ -52,7 +52,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			ITaggedServiceWriter paintRequest = m_onlDevice.CreateService(4/*visuService*/, 1);
 			IDataNodeWriter tagVisuInfo = paintRequest.AddDataTag(1, ContentAlignment.Align40);
 			tagVisuInfo.Write(stApplication, System.Text.Encoding.ASCII);
-			tagVisuInfo.AlignWithFillByte((byte)0);
+			tagVisuInfo.AlignWithFillByte(0);
 
 			tagVisuInfo.Write(0x200000u);
 
@@ -133,7 +133,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			ITaggedServiceWriter paintRequest = m_onlDevice.CreateService(4/*visuService*/, 2);
 			IDataNodeWriter tagClientId = paintRequest.AddDataTag(2, ContentAlignment.Align40);
 			tagClientId.Write(uiClientId);
-			tagClientId.AlignWithFillByte((byte)0);
+			tagClientId.AlignWithFillByte(0);
 			iSendBytes += paintRequest.Size;
 			iRecvBytes += m_onlDevice.ExecuteService(paintRequest).GetContent().Length;
 			iCallCount++;
@@ -443,7 +443,7 @@ namespace PELTELOR.ElreVia.VisualEditor
             byte[] paintVersionNumber = System.BitConverter.GetBytes((UInt32)ClientPaintVersionUtilities.VersionNumber);
 
             // Bit mask with feature bits
-            UInt32 extensibleClientFeatureBits = (UInt32)24;
+            UInt32 extensibleClientFeatureBits = 24;
 
             byte[] featureMask = System.BitConverter.GetBytes(extensibleClientFeatureBits);
 

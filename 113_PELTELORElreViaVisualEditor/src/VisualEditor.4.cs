@@ -163,7 +163,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			short nSubOffset = 0;
 			PositionHelper.SplitPosition(nPosition, out basePosition, out nSubOffset);
 
-			int nProperty = (int)nSubOffset;
+			int nProperty = nSubOffset;
 			desiredVisualSourcePosition.Position = basePosition;
 
 			// for visu objects and VCD: select element

@@ -410,7 +410,7 @@ namespace PELTELOR.ElreVia.VisualEditor
             }
             for (int i = 0; i < comparePositionElements.Count; i++)
             {
-                PositionAndElement entry = (PositionAndElement)comparePositionElements[i];
+                PositionAndElement entry = comparePositionElements[i];
 
                 if (entry.Element is IVisualElem13)
                 {
@@ -497,7 +497,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                                 // well and pushes the element apart.
                                 for (int j = nIndex; j >= i; j--)
                                 {
-                                    PositionAndElement entry2 = (PositionAndElement)comparePositionElements[j];
+                                    PositionAndElement entry2 = comparePositionElements[j];
                                     if (entry2.Element is IVisualElem13)
                                     {
                                         ((IVisualElem13) entry2.Element).GetRect(ref ele, false, false, true);
@@ -535,7 +535,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                                 // before it are summed.
                                 for (int j = nIndex; j <= i; j++)
                                 {
-                                    PositionAndElement entry2 = (PositionAndElement)comparePositionElements[j];
+                                    PositionAndElement entry2 = comparePositionElements[j];
                                     if (entry2.Element is IVisualElem13)
                                     {
                                         ((IVisualElem13) entry2.Element).GetRect(ref ele, false, false, true);

@@ -927,7 +927,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
         {
             public static long CalculatePositionForSelect(long lLocalPositionId, short sOffset, int nLength)
             {
-                int x = (int)sOffset;
+                int x = sOffset;
                 // Packs the selection for the table control: bits 0-15 carry the offset and bits
                 // 16-21 carry the low six bits of the position id. With sOffset 5 and an id ending
                 // in 0x43, 0x43 & 0x3F is 3, so x is 0x30005. Only non-negative offsets

@@ -410,7 +410,7 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
 					{
 						// The value is converted to Int32 first, so values outside its range throw
 						// and the result falls back to "0".
-						Int32 i32Value = (Int32)Convert.ToInt32(arg);
+						Int32 i32Value = Convert.ToInt32(arg);
 
 						arg = i32Value;
 						stFormattedString = string.Format(CultureInfo.InvariantCulture.NumberFormat, fPrecision, arg);

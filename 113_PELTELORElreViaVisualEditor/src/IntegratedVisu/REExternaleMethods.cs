@@ -359,13 +359,13 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
                 // is the same before and after the shift, so month and day stay valid. If the
                 // timestamp is outside the DateTime range, pDate is left untouched and 0 is still
                 // returned.
-                pDate.Set_wyear((int)dt.Year + (int)1600);
-                pDate.Set_wmonth((int)dt.Month);
-                pDate.Set_wday((int)dt.Day);
-                pDate.Set_whour((int)dt.Hour);
-                pDate.Set_wminute((int)dt.Minute);
-                pDate.Set_wsecond((int)dt.Second);
-                pDate.Set_wmilliseconds((int)dt.Millisecond);
+                pDate.Set_wyear(dt.Year + 1600);
+                pDate.Set_wmonth(dt.Month);
+                pDate.Set_wday(dt.Day);
+                pDate.Set_whour(dt.Hour);
+                pDate.Set_wminute(dt.Minute);
+                pDate.Set_wsecond(dt.Second);
+                pDate.Set_wmilliseconds(dt.Millisecond);
             }
 
             return 0;
@@ -384,13 +384,13 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
             {
                 dt = new DateTime(liTimestamp, DateTimeKind.Utc);
                 dt = TimeZoneInfo.ConvertTimeFromUtc(dt, TimeZoneInfo.Local);
-                pDate.Set_wyear((int)dt.Year);
-                pDate.Set_wmonth((int)dt.Month);
-                pDate.Set_wday((int)dt.Day);
-                pDate.Set_whour((int)dt.Hour);
-                pDate.Set_wminute((int)dt.Minute);
-                pDate.Set_wsecond((int)dt.Second);
-                pDate.Set_wmilliseconds((int)dt.Millisecond);
+                pDate.Set_wyear(dt.Year);
+                pDate.Set_wmonth(dt.Month);
+                pDate.Set_wday(dt.Day);
+                pDate.Set_whour(dt.Hour);
+                pDate.Set_wminute(dt.Minute);
+                pDate.Set_wsecond(dt.Second);
+                pDate.Set_wmilliseconds(dt.Millisecond);
             }
 
             return 0;

@@ -196,7 +196,7 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
 				{
 					ISingleLanguageFont languageFont = curManager.LanguageFontsConfig.GetLanguageSetting(stLang);
 					// A factor of exactly 1 means no scaling, so the caller's default is kept.
-					if ((float)1 == languageFont.SizeFactor )
+					if (1 == languageFont.SizeFactor )
 					{
 						return diDefault;
 					}
