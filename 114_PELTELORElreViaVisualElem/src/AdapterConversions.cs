@@ -244,7 +244,7 @@ namespace PELTELOR.ElreVia.VisualElem
 				    // copies as well.
 				    for (int i = 0; i < listValueOrig.Count; i++)
 					    listValueClone[i] = CloneBasicTypeNodeValue(listValueOrig[i]);
-                    return (object)listValueClone;
+                    return listValueClone;
 			    }
 			    //deal with C# Arrays - clone all the elements too
 			    else if (obj.GetType().IsArray){
@@ -262,7 +262,7 @@ namespace PELTELOR.ElreVia.VisualElem
 					    object objClone2 = CloneBasicTypeNodeValue(objOrig);
                         arrValueClone.SetValue(objClone2, i);
 				    }
-				    return (object)arrValueClone;
+				    return arrValueClone;
 			    }
 			    //deal with Dictionaries- clone all the elements too
 			    else if (obj is IDictionary){
@@ -278,7 +278,7 @@ namespace PELTELOR.ElreVia.VisualElem
 					    object objValueClone = CloneBasicTypeNodeValue(objValueOrig);
 					    dictValueClone[objKeyClone] = objValueClone;
 				    }
-				    return (object)dictValueClone;
+				    return dictValueClone;
 			    }
 			    //otherwise - default clone has been done.
 			    else

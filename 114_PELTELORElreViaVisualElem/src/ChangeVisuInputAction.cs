@@ -278,15 +278,15 @@ namespace PELTELOR.ElreVia.VisualElem
 			if (_type == ChangeVisuType.AssignExpression)
 			{
 				string stText = _stAssignExpr;
-				stText = stText.Remove((int)nColumn, nLength);
-				stText = stText.Insert((int)nColumn, stReplacement);
+				stText = stText.Remove(nColumn, nLength);
+				stText = stText.Insert(nColumn, stReplacement);
 				_stAssignExpr = stText;
 			}
 			else if (_type == ChangeVisuType.Assignment)
 			{
 				string stText = _stAssign;
-				stText = stText.Remove((int)nColumn, nLength);
-				stText = stText.Insert((int)nColumn, stReplacement);
+				stText = stText.Remove(nColumn, nLength);
+				stText = stText.Insert(nColumn, stReplacement);
 				_stAssign = stText;
 			}
 		}

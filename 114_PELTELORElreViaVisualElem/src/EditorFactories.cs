@@ -663,7 +663,7 @@ namespace PELTELOR.ElreVia.VisualElem
     public long GetPositionOffset(Control control)
     {
       if (control == null)
-        return (long)0;
+        return 0;
 
       VariableWithConversion vwAttribute = control.Tag as VariableWithConversion;
 

@@ -366,10 +366,10 @@ namespace PELTELOR.ElreVia.VisualElem
                     IVariableToDeclare parametersToDecl = FindParametersVariable (data.DeclaredVariables, item);
 
                     Debug.Assert (stringsToDecl != null);
-                    Debug.Assert (stringsToDecl.Count == (int) 2);
+                    Debug.Assert (stringsToDecl.Count == 2);
 
                     Debug.Assert (parametersToDecl != null);
-                    Debug.Assert (parametersToDecl.Count == (int) 1);
+                    Debug.Assert (parametersToDecl.Count == 1);
 
                     // Index 0 holds the program and index 1 holds the arguments, matching the
                     // order in which values are assigned below.
@@ -468,10 +468,10 @@ namespace PELTELOR.ElreVia.VisualElem
                     IVariableToDeclare parametersToDecl = FindParametersVariable (data.DeclaredVariables, item);
 
                     Debug.Assert (stringsToDecl != null);
-                    Debug.Assert (stringsToDecl.Count == (int) 2);
+                    Debug.Assert (stringsToDecl.Count == 2);
 
                     Debug.Assert (parametersToDecl != null);
-                    Debug.Assert (parametersToDecl.Count == (int) 1);
+                    Debug.Assert (parametersToDecl.Count == 1);
 
                     stRecipeDefinition = stringsToDecl.VariableNames [0];
                     stRecipe = stringsToDecl.VariableNames [1];

@@ -172,7 +172,7 @@ namespace PELTELOR.ElreVia.VisualElem
                                 AddDefaultMemberIfNeeded("m_bShowFrame", true, true);
                             
                             if ("Button".Equals(_stName))
-                                AddDefaultMemberIfNeeded("m_StaticColors.dwNormalColor", true, (uint)0xFFD4D0C8);
+                                AddDefaultMemberIfNeeded("m_StaticColors.dwNormalColor", true, 0xFFD4D0C8);
                             else
                                 AddDefaultMemberIfNeeded("m_StaticColors.dwNormalColor", true, (uint)System.Drawing.Color.Black.ToArgb());
                             
@@ -233,7 +233,7 @@ namespace PELTELOR.ElreVia.VisualElem
                         // Inside the Frame/Reference branch _stName cannot be "Button", so the
                         // black default applies here.
                         if( _stName == "Button")
-                            AddDefaultMemberIfNeeded("m_StaticColors.dwNormalColor", true, (uint)0xFFD4D0C8);
+                            AddDefaultMemberIfNeeded("m_StaticColors.dwNormalColor", true, 0xFFD4D0C8);
                         else
                             AddDefaultMemberIfNeeded("m_StaticColors.dwNormalColor", true, (uint)System.Drawing.Color.Black.ToArgb());
 
@@ -270,7 +270,7 @@ namespace PELTELOR.ElreVia.VisualElem
             }
             else if ("Scrollbar".Equals( _stName ))
             {
-                SetDefaultValue("m_StaticColors.dwNormalColor", (uint)0xFFD4D0C8);
+                SetDefaultValue("m_StaticColors.dwNormalColor", 0xFFD4D0C8);
                 // Calling GetVisualElemMember with create=true adds the member with this value
                 // only when it is absent. An existing value is left as it is.
                 GetVisualElemMember("m_Bar.BarOrientation", true, "HORIZONTAL");
@@ -702,7 +702,7 @@ namespace PELTELOR.ElreVia.VisualElem
                         }
                         if (names[0] != "empty")
                         {
-                            object colorToUse = (namedColor != null)?(object) namedColor : (object) inplaceColor;
+                            object colorToUse = (namedColor != null)? namedColor : inplaceColor;
                             NamedStyleFont namedFont = new NamedStyleFont(names[0], defaultFont.Name, defaultFont.Size, defaultFont.Style, colorToUse);
                             parameters.Add(namedFont);
                         }

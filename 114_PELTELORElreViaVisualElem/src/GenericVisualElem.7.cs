@@ -73,7 +73,7 @@ namespace PELTELOR.ElreVia.VisualElem
 				{
 					_brushSelection = new System.Drawing.SolidBrush(empty);
 					// Same hue at alpha 128, used for semi-transparent fills.
-					_brushSelectionTransparent = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(128, (int)empty.R, (int)empty.G, (int)empty.B));
+					_brushSelectionTransparent = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(128, empty.R, empty.G, empty.B));
 					// The inverse colour flips every ARGB bit, and the OR then forces alpha back
 					// to 255 so the outline stays opaque. Example: opaque red 0xFFFF0000 becomes
 					// 0x0000FFFF, which is forced to 0xFF00FFFF (opaque cyan).
@@ -84,7 +84,7 @@ namespace PELTELOR.ElreVia.VisualElem
 				if (empty2 != System.Drawing.Color.Empty)
 				{
 					_brushFirstSelection = new System.Drawing.SolidBrush(empty2);
-					_brushFirstSelectionTransparent = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(128, (int)empty2.R, (int)empty2.G, (int)empty2.B));
+					_brushFirstSelectionTransparent = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(128, empty2.R, empty2.G, empty2.B));
 					int num = ~empty2.ToArgb();
 					num |= -16777216;
 					color2 = System.Drawing.Color.FromArgb(num);

@@ -756,7 +756,7 @@ namespace PELTELOR.ElreVia.VisualElem {
                 IVisualElemMember pParent        = _owner.GetVisualElemMember(
                     "m_StaticElementLook.dwFrameFlags",
                     false,
-                    (int)0
+                    0
                 );
                 if (pParent != null) {
                     if ( pParent.Value is string 

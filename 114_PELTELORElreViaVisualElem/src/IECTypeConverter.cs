@@ -56,7 +56,7 @@ namespace PELTELOR.ElreVia.VisualElem
 			switch (tc)
 			{
 				case TypeClass.TcBool:
-					returnValue = (bool)false;
+					returnValue = false;
 					break;
 				// BIT, BYTE and USINT all box to byte; WORD and UINT share ushort, so the boxed
 				// type alone cannot tell these IEC types apart.
@@ -82,7 +82,7 @@ namespace PELTELOR.ElreVia.VisualElem
 					returnValue = (short)0;
 					break;
 				case TypeClass.TcDint:
-					returnValue = (int)0;
+					returnValue = 0;
 					break;
 				case TypeClass.TcLint:
 					returnValue = (long)0;

@@ -1085,7 +1085,7 @@ namespace PELTELOR.ElreVia.VisualElem {
                 // Coordinates are truncated to short, matching the INT type used for the position
                 // variables.
                 IVisuStructPoint pointTopLeft = ((IVisuGeneratedAssemblyObjectFactory) arguments.ObjectFactory).CreateIVisuStructPoint((short)(x.AsInt), (short)(y.AsInt), context);
-                IVisuStructPoint pointBottomRight = ((IVisuGeneratedAssemblyObjectFactory) arguments.ObjectFactory).CreateIVisuStructPoint((short)10, (short)10, context);
+                IVisuStructPoint pointBottomRight = ((IVisuGeneratedAssemblyObjectFactory) arguments.ObjectFactory).CreateIVisuStructPoint(10, 10, context);
                 rectangle = ((IVisuGeneratedAssemblyObjectFactory)arguments.ObjectFactory).CreateIVisuStructSimpleRectangle(pointTopLeft, pointBottomRight, context);
             }
 

@@ -247,7 +247,7 @@ namespace PELTELOR.ElreVia.VisualElem {
       [DefaultDuplication(DuplicationMethod.Deep)]
       [DefaultSerialization("DoubleFontSize")]
       [StorageVersion("3.5.11.10")]
-      [StorageDefaultValue((double) 0.0)]
+      [StorageDefaultValue(0.0)]
       protected double _dFontSize = 0.0;
 		protected FontStyleFlags _additionalFontStyle = FontStyleFlags.None;
 

@@ -110,7 +110,7 @@ namespace PELTELOR.ElreVia.VisualElem
             // Reverse of SetPositionOffset: removes the offset and masks the line to 16 bits
             // before shifting it into the upper half.
             int iLine = (int)((lPosition - _iIdOffset) & 0xFFFF) << 16;
-            iPosition |= (int)iLine;
+            iPosition |= iLine;
 
             return ControlPositionHelper.CombinePosition(iPosition, iLength);
         }

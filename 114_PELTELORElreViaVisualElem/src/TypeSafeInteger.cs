@@ -140,7 +140,7 @@ namespace PELTELOR.ElreVia.VisualElem
 					// Both bytes are promoted to int before adding. The cast back to byte keeps
 					// the low 8 bits, so 200 + 100 = 300 becomes 44.
 					Byte byteRes = (byte)((byte)objSrc + (byte)operand2);
-					return (byte)byteRes;
+					return byteRes;
 				}
 				if (operand2.GetType() == typeof(System.SByte))
 				{
@@ -680,7 +680,7 @@ namespace PELTELOR.ElreVia.VisualElem
 				{
 					// In byte arithmetic, 5 - 10 = -5 as an int, which wraps to 251.
 					Byte byteRes = (byte)((byte)objSrc - (byte)operand2);
-					return (byte)byteRes;
+					return byteRes;
 				}
 				if (operand2.GetType() == typeof(System.SByte))
 				{
@@ -1166,7 +1166,7 @@ namespace PELTELOR.ElreVia.VisualElem
 				{
 					// For example, 16 * 16 = 256 as an int, which becomes 0 as a byte.
 					Byte byteRes = (byte)((byte)objSrc * (byte)operand2);
-					return (byte)byteRes;
+					return byteRes;
 				}
 				if (operand2.GetType() == typeof(System.SByte))
 				{
@@ -1646,7 +1646,7 @@ namespace PELTELOR.ElreVia.VisualElem
 					// Integer quotients truncate. For example, 7 / 2 = 3, unlike the
 					// floating-point branches, which round.
 					Byte byteRes = (byte)((byte)objSrc / (byte)operand2);
-					return (byte)byteRes;
+					return byteRes;
 				}
 				if (operand2.GetType() == typeof(System.SByte))
 				{

@@ -472,7 +472,7 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			// Passing -1 and Guid.Empty makes the three-argument overload skip the object lookup
 			// and declare nothing.
-			return this.GetVariablesToDeclare((int) -1, Guid.Empty, elem);
+			return this.GetVariablesToDeclare(-1, Guid.Empty, elem);
 		}
 		#endregion
 

@@ -143,13 +143,13 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// Id for new tooltip. It is a copy of <see cref="VisuElems.IdTooltip"/> 
 		/// but realized as IObjectType.
 		/// </summary>
-		public const long IdTooltipId = (long)3438453433;
+		public const long IdTooltipId = 3438453433;
 
 		/// <summary>
 		/// Id for new text property. It is a copy of <see cref="VisuElems.IdIext"/> 
 		/// but realized as IObjectType.
 		/// </summary>
-		public const long IdIextId = (long)823443203;
+		public const long IdIextId = 823443203;
 		#endregion
 
 
@@ -180,7 +180,7 @@ namespace PELTELOR.ElreVia.VisualElem
         [DefaultDuplication(DuplicationMethod.Copy)]
         protected long IdForSave
         {
-            get { return (long) _Id; }
+            get { return _Id; }
             set 
             {
                 // Maps some stored ids to other ids while loading, so the in-memory id can differ

@@ -13,13 +13,13 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// The literal 16 is passed as the raw severity integer; the other constructors take it
 		/// from the Severity value instead.
 		/// </summary>
-		public VisualMessage(string stText) : base(ProjectHandleIntern, Guid.Empty, stText, 16,(short) 0, (long)0, (short) 0)
+		public VisualMessage(string stText) : base(ProjectHandleIntern, Guid.Empty, stText, 16, 0, 0, 0)
 		{
 		}
-		public VisualMessage(Severity sev, string stText) : base(ProjectHandleIntern, Guid.Empty, stText, (int)sev, (short)0, (long)0, (short)0)
+		public VisualMessage(Severity sev, string stText) : base(ProjectHandleIntern, Guid.Empty, stText, (int)sev, 0, 0, 0)
 		{
 		}
-		public VisualMessage(Severity sev, string stText, Guid objGuid) : base(ProjectHandleIntern, objGuid, stText, (int)sev, (short)0, (long)0, (short)0)
+		public VisualMessage(Severity sev, string stText, Guid objGuid) : base(ProjectHandleIntern, objGuid, stText, (int)sev, 0, 0, 0)
 		{
 		}
 

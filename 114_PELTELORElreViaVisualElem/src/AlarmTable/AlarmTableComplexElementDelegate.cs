@@ -169,9 +169,9 @@ namespace PELTELOR.ElreVia.VisualElem.AlarmTable
             // zero.
             if (0 < asRowHeight)
             {
-                float fAsRowHeight = (float)asRowHeight;
+                float fAsRowHeight = asRowHeight;
 
-                float fHeightElement = (float)this.GetVisualElemMemberIntValue("m_StaticPosition.iHeight", 0);
+                float fHeightElement = this.GetVisualElemMemberIntValue("m_StaticPosition.iHeight", 0);
 
                 // Partial rows count as full. For example, height 105 with row height 20 gives
                 // 5.25, rounded up to 6, and 5 if the header is shown. A height of 0 gives 0, or

@@ -186,7 +186,7 @@ namespace PELTELOR.ElreVia.VisualElem.ComplexPropertyChangeListener
                         // with a leading space fails and reports an error.
                         EValidArrayType eValidArrayType = (EValidArrayType)Enum.Parse(typeof(EValidArrayType), stValidArrayEnum);
 
-                        eResult |= (EValidArrayType) eValidArrayType;
+                        eResult |= eValidArrayType;
 
                     }
                     catch(ArgumentException)

@@ -143,7 +143,7 @@ namespace PELTELOR.ElreVia.VisualElem.ComplexPropertyChangeListener
                                 if (arOrientationTypeNodes[j] is IBasicTypeNode)
                                 {
                                     // Set the member value.
-                                    ((IBasicTypeNode)arOrientationTypeNodes[j]).Value = (string)stElemOrientation;
+                                    ((IBasicTypeNode)arOrientationTypeNodes[j]).Value = stElemOrientation;
                                     // Gets the type node value for setting member value too.
                                     visuElemMember = genericVisualElem.GetVisualElemMember(arOrientationTypeNodes[j].CompletePath, true, stElemOrientation);
                                     if (null != visuElemMember)

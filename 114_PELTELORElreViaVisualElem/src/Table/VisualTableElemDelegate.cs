@@ -110,7 +110,7 @@ namespace PELTELOR.ElreVia.VisualElem.Table
             SetDefaultValue(visualElemMemberProvider, "FirstRowIndex", 0);
             // The fill colour is stored as a uint in ARGB layout, with the alpha byte fully
             // opaque.
-            SetDefaultValue(visualElemMemberProvider, "m_StaticColors.NormalColors.dwFillColor", (uint)0xFFD4D0C8);
+            SetDefaultValue(visualElemMemberProvider, "m_StaticColors.NormalColors.dwFillColor", 0xFFD4D0C8);
         }
 
         /// <summary>

@@ -67,7 +67,7 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Time
 				if(nodeDescription.Value is Int64)
 				{
 					Int64 liValue = (Int64)nodeDescription.Value;
-					return _timeFormatter.GetTimeString((Int64)liValue);
+					return _timeFormatter.GetTimeString(liValue);
 				}
 				else
 				{

@@ -62,7 +62,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Advanced
             string stTimeAxisDuration = string.Empty;
             if( ( (uint)_traceMgrPacketWorkingCopy.PacketFlags & PACKET_FLAG_LOGICAL_TIME ) != 0 )
             {
-                stTimeAxisDuration = APEnvironment.TraceConfigurationUtilities.LTimeToStr( (double) m_ulTimeAxisDurationMicros, 1 );
+                stTimeAxisDuration = APEnvironment.TraceConfigurationUtilities.LTimeToStr(m_ulTimeAxisDurationMicros, 1 );
             }
             else
             {

@@ -164,7 +164,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Appearance
 
         public void ShowError(EditorPosition editorPosition, string stErrorMsg)
         {
-            Control control = EditorPosition.BackColor == editorPosition ? (Control)_btBackColor : _btOK;
+            Control control = EditorPosition.BackColor == editorPosition ? _btBackColor : _btOK;
             _errorProvider.SetError(control, stErrorMsg ?? string.Empty);
         }
 

@@ -356,7 +356,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Appearance.Axis
             if (null != axisFont)
             {
                 // Style flags are written only when the font supports IFontDesc2.
-                axisFont.Flags = (uint)Utils.GetFontFlags(font.Style);
+                axisFont.Flags = Utils.GetFontFlags(font.Style);
             }
 
             ValueChanged();
