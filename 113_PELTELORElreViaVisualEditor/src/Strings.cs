@@ -1,4 +1,4 @@
-// Part 113's own class, missing from the first commit: the texts of the visualization editor,
+// The texts of the visualization editor,
 // from the resource set "PELTELOR.ElreVia.VisualEditor.Strings".
 using System.Globalization;
 using System.Resources;

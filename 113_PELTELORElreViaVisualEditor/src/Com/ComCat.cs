@@ -1,4 +1,4 @@
-// Part 113's own COM declarations, missing from the first commit: the component categories
+// COM declarations: the component categories
 // manager's interfaces and structure (comcat.h) as CatInformation and CatRegister call them.
 using System;
 using System.Runtime.InteropServices;

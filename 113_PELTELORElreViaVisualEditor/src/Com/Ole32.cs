@@ -1,4 +1,4 @@
-// Part 113's own COM declarations, missing from the first commit: ole32's instance creation and
+// COM declarations: ole32's instance creation and
 // the ids of the component categories manager and the control category, as CatInformation and CatRegister use them.
 using System;
 using System.Runtime.InteropServices;
