@@ -1,4 +1,4 @@
-// Part 114's own class, missing from the first commit: the texts of the visual elements,
+// The texts of the visual elements,
 // from the resource set "PELTELOR.ElreVia.VisualElem.Strings".
 using System.Globalization;
 using System.Resources;

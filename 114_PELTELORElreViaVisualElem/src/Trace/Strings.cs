@@ -1,4 +1,4 @@
-// Part 114's own class, missing from the first commit: the texts of the trace and trend
+// The texts of the trace and trend
 // configuration, from the resource set "PELTELOR.ElreVia.VisualElem.Trace.Strings" (Strings.resx beside it).
 using System.Globalization;
 using System.Resources;

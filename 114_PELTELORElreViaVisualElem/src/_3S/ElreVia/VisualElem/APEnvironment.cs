@@ -1,4 +1,4 @@
-// Part 114's own class, missing from the first commit: direct access to the components the
+// Direct access to the components the
 // visual elements use, through its DependencyBag (injected once on first use).
 using System;
 using System.Collections.Generic;
