@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: direct access to the components the
+// Direct access to the components the
 // repository uses, through its DependencyBag (injected once on first use).
 using System;
 using PELTELOR.ElreVia.Core;

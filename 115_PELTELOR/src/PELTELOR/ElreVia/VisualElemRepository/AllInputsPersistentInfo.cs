@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: what the "inputs" file of a profile holds
+// What the "inputs" file of a profile holds
 // (the inputs of all its elements).
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: gives a repository content (a copy of a
+// Gives a repository content (a copy of a
 // profile's content) its new elements; Undo gives it the elements of the content it copies.
 
 namespace PELTELOR.ElreVia.VisualElemRepository

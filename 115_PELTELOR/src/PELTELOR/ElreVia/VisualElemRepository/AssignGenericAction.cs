@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: sets a value of a repository content
+// Sets a value of a repository content
 // through an assignment; Undo sets the value it had before.
 using System;
 

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: sets the interface version (as written to
+// Sets the interface version (as written to
 // the profile's "interfaceversioninfo" file) in the profile's information; Undo sets the old one.
 
 namespace PELTELOR.ElreVia.VisualElemRepository

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: gives a profile its profile information;
+// Gives a profile its profile information;
 // Undo gives back the one it had.
 
 namespace PELTELOR.ElreVia.VisualElemRepository

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: sets whether a repository content draws
+// Sets whether a repository content draws
 // with converted code.
 
 namespace PELTELOR.ElreVia.VisualElemRepository

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: an input event that an element offers (a
+// An input event that an element offers (a
 // method of its input function block marked "InputEvent"), with its category and description
 // in the languages of its library's text lists.
 using System.Collections.Generic;

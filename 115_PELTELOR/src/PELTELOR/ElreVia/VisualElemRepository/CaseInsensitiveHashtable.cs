@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: a hashtable whose string keys are
+// A hashtable whose string keys are
 // compared ignoring case.
 using System;
 using System.Collections;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the types that the code generation of
+// The types that the code generation of
 // the elements maps to others, read from the comments of the element libraries' types tables
 // (lines "TYPE = MAPPED_TYPE"); the later entry of a type wins.
 using System;

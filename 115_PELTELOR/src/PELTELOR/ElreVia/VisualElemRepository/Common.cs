@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the icons an element shows when its folder
+// The icons an element shows when its folder
 // holds none (blank placeholders embedded as "PELTELOR.ElreVia.VisualElemRepository.Resources.*.ico").
 using System.Drawing;
 

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: copies a folder with all its files and
+// Copies a folder with all its files and
 // subfolders over the target folder; Undo brings back the target as it was.
 using System.IO;
 

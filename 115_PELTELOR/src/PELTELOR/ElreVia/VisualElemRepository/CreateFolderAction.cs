@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: creates a folder; Undo removes it again
+// Creates a folder; Undo removes it again
 // when this action created it.
 using System.IO;
 

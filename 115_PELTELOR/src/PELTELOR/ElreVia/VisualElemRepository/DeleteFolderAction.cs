@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: Deletes a folder with its contents; Undo brings it back.
+// Deletes a folder with its contents; Undo brings it back.
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public class DeleteFolderAction : FileUndoAction

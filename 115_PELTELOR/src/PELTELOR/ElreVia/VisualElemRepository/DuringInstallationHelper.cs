@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: defines the placeholders of an
+// Defines the placeholders of an
 // installation for the library resolution while it is in use, and lets them go at its end.
 using System;
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the type names of the elements of a
+// The type names of the elements of a
 // profile, in its repository info.
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: copies a file over the target; Undo
+// Copies a file over the target; Undo
 // brings back the target as it was.
 using System.IO;
 

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the backup of a file or folder that an
+// The backup of a file or folder that an
 // undoable file system action replaces or removes, kept beside it until the action finishes.
 using System;
 using System.IO;

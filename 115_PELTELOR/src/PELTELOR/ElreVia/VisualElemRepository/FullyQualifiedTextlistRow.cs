@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: a text of a text list with the list's name.
+// A text of a text list with the list's name.
 
 namespace PELTELOR.ElreVia.VisualElemRepository
 {

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the guids of other parts' objects and
+// The guids of other parts' objects and
 // commands that the repository looks for (the workspace object as 009 names it, the "file new"
 // command of 057).
 using System;

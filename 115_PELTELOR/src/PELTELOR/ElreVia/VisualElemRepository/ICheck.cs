@@ -1,4 +1,4 @@
-// Part 115's own interface, missing from the first commit: the result of a check, as messages.
+// The result of a check, as messages.
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Messages;
 

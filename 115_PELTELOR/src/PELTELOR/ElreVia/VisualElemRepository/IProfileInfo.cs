@@ -1,4 +1,4 @@
-// Part 115's own interface, missing from the first commit: the profile information that the
+// The profile information that the
 // profile manager and the profile switch read.
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the one read-only profile of a
+// The one read-only profile of a
 // repository source in the old layout (elements straight under the root, no "profiles" folder).
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the libraries of a visualization profile.
+// The libraries of a visualization profile.
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Components;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: what the repository reads about element
+// What the repository reads about element
 // libraries from the library manager.
 using PELTELOR.ElreVia.LibManObject;
 

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: a library placeholder and the library
+// A library placeholder and the library
 // (display name) it resolves to while elements are installed.
 
 namespace PELTELOR.ElreVia.VisualElemRepository

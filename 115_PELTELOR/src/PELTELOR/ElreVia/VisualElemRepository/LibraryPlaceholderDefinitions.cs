@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the placeholders to define while elements
+// The placeholders to define while elements
 // of a main element library are installed: the main library's own placeholder and those of the
 // libraries of the profile.
 using System;

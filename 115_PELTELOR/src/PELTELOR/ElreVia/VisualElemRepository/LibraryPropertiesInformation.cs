@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: what the project information of an element
+// What the project information of an element
 // library says about its use in a visualization profile (read by its property keys).
 using System;
 using PELTELOR.ElreVia.ProjectInfoObject;

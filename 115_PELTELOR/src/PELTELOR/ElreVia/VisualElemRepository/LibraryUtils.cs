@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: how the libraries of a visualization
+// How the libraries of a visualization
 // profile go into the library managers of a project (as placeholders, or as managed libraries).
 using System;
 using System.Text;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: loads the libraries of a content's
+// Loads the libraries of a content's
 // elements (with the placeholders of the installation defined) that no open project holds yet,
 // so that their signatures can be read; Undo leaves them loaded, as the loader keeps them.
 using System;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: reads and writes the repository's files
+// Reads and writes the repository's files
 // (repository info, inputs, element descriptions, texts) as binary archives.
 using System.IO;
 using PELTELOR.ElreVia.Core.Objects;

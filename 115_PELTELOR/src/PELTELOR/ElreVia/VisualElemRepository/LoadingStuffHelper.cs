@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: opens what an installation or a check
+// Opens what an installation or a check
 // needs (the element libraries with their dependencies, a primary project to hang them on) and
 // closes again what it opened.
 using System;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the target settings that the profile
+// The target settings that the profile
 // manager reads, addressed by their paths in the settings tree.
 using PELTELOR.ElreVia.Core.TargetSettings;
 

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: checks that the text ids an element or
+// Checks that the text ids an element or
 // input names in its attributes (those ending in "TextId") stand in its library's text lists, and
 // notes them as texts the profile needs.
 using System;

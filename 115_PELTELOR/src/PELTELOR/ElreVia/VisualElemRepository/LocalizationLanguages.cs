@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: how the languages of the element texts
+// How the languages of the element texts
 // are compared ("de" and "DE" are one language).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: a text (or texts) of an element with its
+// A text (or texts) of an element with its
 // translations by language; the default stands where no translation fits the current culture.
 using System.Collections.Generic;
 using System.Globalization;

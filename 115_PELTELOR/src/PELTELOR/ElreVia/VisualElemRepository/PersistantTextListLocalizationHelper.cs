@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the texts of one library in a profile's
+// The texts of one library in a profile's
 // table of translated texts.
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the texts of the text lists of one
+// The texts of the text lists of one
 // library: by text id, its text list, its default text and its translations.
 using System;
 using System.Collections;

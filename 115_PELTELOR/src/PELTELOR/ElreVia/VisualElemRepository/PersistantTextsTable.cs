@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the translated texts that the elements of
+// The translated texts that the elements of
 // a profile use, copied from the text lists of their libraries when the profile is written
 // (stored in the profile's "translatedtexts" file), by library.
 using System;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the plug-in versions that the libraries
+// The plug-in versions that the libraries
 // of a profile need ("{plug-in guid} minimum version; ..." in their properties); the higher
 // minimum version of a plug-in wins.
 using System;

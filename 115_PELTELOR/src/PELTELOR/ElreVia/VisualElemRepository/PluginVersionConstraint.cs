@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: a plug-in version that a profile needs
+// A plug-in version that a profile needs
 // (stored with its profile information).
 using System;
 using PELTELOR.ElreVia.Core.Components;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the categories of the element properties,
+// The categories of the element properties,
 // read from the comments of the element libraries' category tables (lines "PROPERTY = CATEGORY");
 // "Columns" and "Default" name the categories of table columns and of properties not listed (without
 // them, "Columns" and "Standard", as 113 names them without a repository).

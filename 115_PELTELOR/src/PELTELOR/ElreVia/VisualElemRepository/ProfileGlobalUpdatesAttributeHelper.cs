@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the global updates that a library's
+// The global updates that a library's
 // properties name ("NAME, NAME; ..." of visualization and of library updates).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: what a visualization profile holds beside
+// What a visualization profile holds beside
 // its elements (its libraries, the updates a switch to it needs, the plug-in versions it needs),
 // stored in the profile's "profileinfo" file.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: a profile or extension name part that
+// A profile or extension name part that
 // holds blanks or dots.
 using System;
 

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: an update that a library announces for a
+// An update that a library announces for a
 // switch to a profile holding it in a version at least ChangeVersion (stored with the profile's
 // update information). Executing it is the work of the library's update provider, the plug-in
 // that the update information names for the library (none is in this repository; see README).

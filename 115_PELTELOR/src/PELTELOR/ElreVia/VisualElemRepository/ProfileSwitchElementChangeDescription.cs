@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: an update of a profile switch that an
+// An update of a profile switch that an
 // element type of a library announces for the visualizations using it.
 using System;
 using System.Linq;

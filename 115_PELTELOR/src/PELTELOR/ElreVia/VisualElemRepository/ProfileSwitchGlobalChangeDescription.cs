@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: an update of a profile switch that a
+// An update of a profile switch that a
 // library announces for all visualizations (or for the libraries of projects).
 using System;
 using PELTELOR.ElreVia.Core.Components;

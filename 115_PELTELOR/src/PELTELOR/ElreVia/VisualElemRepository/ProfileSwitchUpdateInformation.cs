@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the updates a switch to a visualization
+// The updates a switch to a visualization
 // profile needs, and the libraries (update providers) they come from.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: what a repository profile holds: its
+// What a repository profile holds: its
 // elements, their inputs, texts, property categories and code generation types.
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: an element installed into or uninstalled
+// An element installed into or uninstalled
 // from a profile of a repository source.
 
 namespace PELTELOR.ElreVia.VisualElemRepository

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the installed elements of the active profile
+// The installed elements of the active profile
 // by type name (case ignored), read once from the repository until invalidated.
 using System;
 using System.Collections.Generic;

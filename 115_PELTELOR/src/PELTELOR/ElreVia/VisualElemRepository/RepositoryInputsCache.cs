@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the installed inputs of the active profile
+// The installed inputs of the active profile
 // by type name (case ignored), read once from the repository until invalidated.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: what the "repositoryinfo" file of a
+// What the "repositoryinfo" file of a
 // profile holds: the type names of its elements, its code generation types and property
 // categories, and whether it draws with converted code.
 using System.Collections;

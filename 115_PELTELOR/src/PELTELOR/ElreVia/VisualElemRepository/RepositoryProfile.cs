@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: a profile of a repository source with
+// A profile of a repository source with
 // its loaded content (the elements and inputs installed for it).
 using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the repository sources of the visual
+// The repository sources of the visual
 // element repository, in the order of their priority; the first is the system repository (an
 // internal source in the folder "VisualElementRepository" beside the program's assemblies).
 using System;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: one library of a visualization profile,
+// One library of a visualization profile,
 // by its display name "Title, Version (Company)" and its use in the profile.
 using System;
 using PELTELOR.ElreVia.Core;

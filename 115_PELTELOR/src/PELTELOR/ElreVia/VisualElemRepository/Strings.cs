@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the texts of the visual element
+// The texts of the visual element
 // repository, from the resource set "PELTELOR.ElreVia.VisualElemRepository.Strings".
 using System.Globalization;
 using System.Resources;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the texts of a text id in the text lists
+// The texts of a text id in the text lists
 // of an open library (the library an element comes from).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: does file system actions in order and,
+// Does file system actions in order and,
 // when a step fails, takes back those done so far (last first); Finish closes each action.
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: helpers of the repository for names,
+// Helpers of the repository for names,
 // folders, and look-ups of libraries and signatures in the language model.
 using System;
 using System.Collections;

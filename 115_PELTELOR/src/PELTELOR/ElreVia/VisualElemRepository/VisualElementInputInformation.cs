@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: an input (a function block of a library
+// An input (a function block of a library
 // that a visual element accepts as input), taken from its signature when the element is installed
 // and stored with the profile's inputs.
 using System.Collections;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: what the "description" file of an element
+// What the "description" file of an element
 // folder holds (an element's identification as stored in the repository).
 using System.Collections;
 using System.Collections.Generic;

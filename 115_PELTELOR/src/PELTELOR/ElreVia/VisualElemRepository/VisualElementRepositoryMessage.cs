@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: a message of the visual element
+// A message of the visual element
 // repository, optionally tied to a position in an object of a project.
 using System;
 using PELTELOR.ElreVia.Core.Messages;

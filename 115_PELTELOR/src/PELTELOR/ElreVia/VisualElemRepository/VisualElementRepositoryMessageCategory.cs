@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the message category of the visual
+// The message category of the visual
 // element repository's messages.
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;

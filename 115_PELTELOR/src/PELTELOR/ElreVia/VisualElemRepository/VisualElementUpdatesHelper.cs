@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the updates that element types of a
+// The updates that element types of a
 // library name in their "NecessaryVisuUpdates" attribute.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: an extension of visualization profiles
+// An extension of visualization profiles
 // (a folder extensions/company/name/version of a repository source), linked to the content of a
 // profile.
 using PELTELOR.ElreVia.Core;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: a visualization profile of a repository
+// A visualization profile of a repository
 // source (a folder under "profiles" of the source). Stored in the options by its name and the
 // name of its source; the source is found again among the repository's sources when read back.
 using System;

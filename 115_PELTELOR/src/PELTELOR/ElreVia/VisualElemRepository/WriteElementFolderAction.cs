@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: writes the folder of an element in a
+// Writes the folder of an element in a
 // profile: its description (the element's identification as stored) and its icons as bitmaps;
 // Undo brings back the folder as it was.
 using System.Drawing;

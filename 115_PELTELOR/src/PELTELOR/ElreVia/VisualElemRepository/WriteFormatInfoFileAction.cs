@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: writes the format version of a
+// Writes the format version of a
 // repository as "major.minor", read back by VersionInfo.
 namespace PELTELOR.ElreVia.VisualElemRepository
 {

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: writes the inputs of the profile's
+// Writes the inputs of the profile's
 // elements into its "inputs" file; Undo brings back the file as it was.
 
 namespace PELTELOR.ElreVia.VisualElemRepository

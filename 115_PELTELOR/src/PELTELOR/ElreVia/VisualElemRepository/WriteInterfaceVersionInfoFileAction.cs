@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: writes the interface version of a profile.
+// Writes the interface version of a profile.
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public class WriteInterfaceVersionInfoFileAction : WriteTextFileAction

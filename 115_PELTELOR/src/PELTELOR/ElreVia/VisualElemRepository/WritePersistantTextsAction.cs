@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: writes the profile's table of translated
+// Writes the profile's table of translated
 // texts into its "translatedtexts" file; Undo brings back the file as it was.
 
 namespace PELTELOR.ElreVia.VisualElemRepository

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: writes the profile information into the
+// Writes the profile information into the
 // profile's "profileinfo" file (a binary archive, as ReadProfileInformation reads it).
 using PELTELOR.ElreVia.Core.Objects;
 

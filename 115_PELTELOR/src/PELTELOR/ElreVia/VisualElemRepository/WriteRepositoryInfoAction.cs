@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: writes the profile's "repositoryinfo" file
+// Writes the profile's "repositoryinfo" file
 // (its element type names, types and categories maps, drawing mode); Undo brings back the file as
 // it was.
 

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: writes a small text file of the
+// Writes a small text file of the
 // repository (UTF-8, as FileSystemRepositorySourceWrapper.ENCODING reads it); Undo brings back
 // the file as it was.
 using System.IO;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: writes the time stamp (ticks) of a profile, read back with long.Parse.
+// Writes the time stamp (ticks) of a profile, read back with long.Parse.
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public class WriteTimeStampFileAction : WriteTextFileAction

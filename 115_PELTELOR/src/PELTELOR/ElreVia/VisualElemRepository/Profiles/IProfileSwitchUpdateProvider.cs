@@ -1,4 +1,4 @@
-// Part 115's own interface, missing from the first commit: the update provider of an element library
+// The update provider of an element library
 // (the plug-in whose type guid the library's properties name), which carries out by name the updates
 // that the library announces for a profile switch, upward or downward. The providers are the
 // libraries' plug-ins; this repository holds none (see README).

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: which of the visualization library
+// Which of the visualization library
 // resolvers answers: the installation resolver while elements are installed, the default library
 // resolver while asked to, else the active profile's resolver.
 

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the public interface of the visual
+// The public interface of the visual
 // elements, as the code converter of the platform provides it.
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;

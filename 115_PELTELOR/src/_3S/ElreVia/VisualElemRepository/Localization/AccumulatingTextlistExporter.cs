@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: gathers the exporters of all libraries in
+// Gathers the exporters of all libraries in
 // one language and writes them into one file "<language>.xml".
 using System.Collections.Generic;
 using System.IO;

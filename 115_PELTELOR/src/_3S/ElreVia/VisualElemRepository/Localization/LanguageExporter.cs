@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: writes the texts of one library in one
+// Writes the texts of one library in one
 // language (or its default texts) into an XML file "<library>[.<language>].xml".
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: creates the exporter of the texts of a
+// Creates the exporter of the texts of a
 // library in a language (null: its default texts).
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: a one-time updater of the profile switch
+// A one-time updater of the profile switch
 // (its element fix is not written; see ProfileSwitchUpdaterBase).
 
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles.FixingUpdates

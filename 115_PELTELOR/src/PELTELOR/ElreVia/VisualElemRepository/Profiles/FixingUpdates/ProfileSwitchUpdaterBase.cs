@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the common part of the one-time updaters
+// The common part of the one-time updaters
 // that a profile switch runs over the visualizations of a project. The element-specific fixes of
 // most updaters derived from it are described nowhere in the repository and are not written: they
 // find nothing to update (see README).

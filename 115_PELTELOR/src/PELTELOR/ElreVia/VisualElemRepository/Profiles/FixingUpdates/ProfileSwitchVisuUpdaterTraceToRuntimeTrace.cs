@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: a one-time updater of the profile switch that
+// A one-time updater of the profile switch that
 // replaces the trace elements of a visualization by runtime trace elements (114's converter, which
 // the part's dependency bag holds for it) when the new profile has runtime traces and no traces.
 using PELTELOR.ElreVia.VisualObject;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: a type node for a variable of the code
+// A type node for a variable of the code
 // that the converter generates for an element (not one of the element's own type nodes): it has
 // no children, and its type and attributes are the variable's.
 using System;

@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the type node of the element's input
+// The type node of the element's input
 // function block variable, which the generated code reaches through a pointer.
 using PELTELOR.ElreVia.Composer;
 using PELTELOR.ElreVia.Core.LanguageModel;

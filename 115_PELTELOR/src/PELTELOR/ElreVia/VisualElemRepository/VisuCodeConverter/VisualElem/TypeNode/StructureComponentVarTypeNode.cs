@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: the type node of a component of the
+// The type node of a component of the
 // element's child elements list structure ("list.component").
 using PELTELOR.ElreVia.Core.LanguageModel;
 

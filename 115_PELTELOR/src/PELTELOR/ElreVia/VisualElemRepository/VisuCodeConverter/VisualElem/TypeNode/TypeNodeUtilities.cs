@@ -1,4 +1,4 @@
-// Part 115's own class, missing from the first commit: where a type node of an element stands in
+// Where a type node of an element stands in
 // the code generated for it: the instance of its root node (an instance used by several nodes),
 // the animation node it belongs to, its access path.
 using System.Collections.Generic;
