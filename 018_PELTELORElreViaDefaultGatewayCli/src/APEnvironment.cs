@@ -1,4 +1,4 @@
-// The platform's instances that the gateway client uses (the part's environment was missing),
+// The platform's instances that the gateway client uses,
 // injected on first access.
 using System;
 using PELTELOR.ElreVia.Core;

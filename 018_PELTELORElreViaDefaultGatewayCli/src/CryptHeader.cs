@@ -1,4 +1,4 @@
-// The header of an encrypted request or reply of a channel (the part's class was missing): the id
+// The header of an encrypted request or reply of a channel: the id
 // of the secure request, the number of TLS records and the length of the service they carry,
 // followed by the TLS bytes; Utils.CRYPT_HEADER_SIZE bytes, little endian.
 using System;

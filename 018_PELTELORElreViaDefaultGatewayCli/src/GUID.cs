@@ -1,5 +1,4 @@
-// The layout of a GUID as the gateway's native client library hands it over (the part's interop
-// type was missing).
+// The layout of a GUID as the gateway's native client library hands it over.
 using System;
 using System.Runtime.InteropServices;
 

@@ -1,4 +1,4 @@
-// A driver of the gateway's native client library (the part's class was missing): its handle, guid,
+// A driver of the gateway's native client library: its handle, guid,
 // name and parameters as the library enumerates them; it builds the native parameter list of a
 // connection from the gateway's parameters.
 using System;

@@ -1,4 +1,4 @@
-// The stream below the TLS layer of a channel (the part's class was missing): what the TLS layer
+// The stream below the TLS layer of a channel: what the TLS layer
 // writes is gathered and sent through the channel behind a crypt header, and what it reads comes
 // from the channel's reply. During the handshake a read sends the gathered bytes at once and waits
 // for the reply; a service's request is sent with CreateEncryptedSendStream and its reply taken in

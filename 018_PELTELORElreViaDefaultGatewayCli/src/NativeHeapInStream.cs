@@ -1,4 +1,4 @@
-// The reply of a channel in native memory (the part's stream was missing): read from the memory
+// The reply of a channel in native memory: read from the memory
 // the native client library filled, which the stream owns and frees when closed.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// The request of a channel in native memory (the part's stream was missing): written up to the
+// The request of a channel in native memory: written up to the
 // channel's communication buffer size, handed to the native client library by its address and
 // length (Position), freed when closed.
 using System;

@@ -1,5 +1,5 @@
-// The parameter definitions of a driver of the gateway's native client library (the part's interop
-// types were missing): each parameter's id, type, name and default value.
+// The parameter definitions of a driver of the gateway's native client library: each
+// parameter's id, type, name and default value.
 using System;
 using System.Runtime.InteropServices;
 

@@ -1,4 +1,4 @@
-// A request sent through the encrypted (TLS) layer of a channel (the part's class was missing):
+// A request sent through the encrypted (TLS) layer of a channel:
 // the plain request, the channel request that carries it, and the decrypted reply.
 using System;
 using PELTELOR.ElreVia.Core.Online;

@@ -1,4 +1,4 @@
-// The part's strings (its Strings resource was missing): the texts of the gateway client's errors.
+// The part's strings: the texts of the gateway client's errors.
 namespace PELTELOR.ElreVia.DefaultGatewayClient {
     using System.Globalization;
     using System.Resources;
