@@ -1,4 +1,4 @@
-// The platform's instances that the online expressions use (the part's environment was missing),
+// The platform's instances that the online expressions use,
 // injected on first access.
 using System;
 using PELTELOR.ElreVia.Core;

@@ -1,4 +1,4 @@
-// The part's strings (its Strings resource was missing): the texts of the errors of online expressions.
+// The part's strings: the texts of the errors of online expressions.
 namespace PELTELOR.ElreVia.OnlineExpressionInterpreter {
     using System.Globalization;
     using System.Resources;

@@ -1,4 +1,4 @@
-// The conversions of evaluated values of date and time types (the part's helper was missing):
+// The conversions of evaluated values of date and time types:
 // DATE and DT count seconds, TOD milliseconds since 1970-01-01.
 using System;
 using PELTELOR.ElreVia.Core.LanguageModel;
