@@ -5,7 +5,7 @@ namespace Hadron
     using PELTELOR.ElreVia.Redundancy;
 
     /// <summary>
-    /// The piece of <see cref="RedundantMemoryUtils"/> that the first build lacked: the size of the
+    /// The piece of <see cref="RedundantMemoryUtils"/> with the size of the
     /// redundant symbolic variables.
     /// </summary>
     public static partial class RedundantMemoryUtils
