@@ -1,4 +1,4 @@
-// The part's Strings resource class (its designer file was missing): each text the part reads.
+// The part's Strings resource class: each text the part reads.
 namespace PELTELOR.ElreVia.Composer
 {
     using System;
