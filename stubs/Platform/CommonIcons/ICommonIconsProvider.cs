@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.CommonIcons
 {
     public interface ICommonIconsProvider
     {
-        Icon GetIcon(string fOLDER_SMALL);
+        Icon GetIcon(string iconName);
     }
 }

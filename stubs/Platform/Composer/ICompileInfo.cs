@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.Composer
 
         bool ImplementsInterface(IDecl dclFB, IDecl iifModule);
 
-        int FindPoolLibByTitleAndCompany(string aC_MODULEBASE, string cOMPANY_3S);
+        int FindPoolLibByTitleAndCompany(string title, string company);
         bool IsValidLiteral(IDecl fBDeclaration, string stVal, string type);
 
         bool IsIECIdentifier(string arg0);

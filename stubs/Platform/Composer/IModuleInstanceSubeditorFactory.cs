@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Composer
 
         bool IsVisible(IModuleInstanceObject mio);
 
-        int ComparePositions(uint editorSpecific, uint editorSpecific1);
+        int ComparePositions(uint position1, uint position2);
 
         string GetPositionText(IModuleInstanceObject arg0, uint editorSpecific);
     }

@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.Core
 
         protected virtual void Execute(IButtonActionExecuterBase executer) { }
 
-        public Control BeginEdit(IPropertyViewNodeDescription nodeDesc, int nColumnIndex, char cImmediate, ref bool dummy)
+        public Control BeginEdit(IPropertyViewNodeDescription nodeDesc, int nColumnIndex, char cImmediate, ref bool bEditComplete)
         {
             Button button = new Button();
             button.Text = _stTitle;

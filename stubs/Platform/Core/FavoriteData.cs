@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.Core
         {
         }
 
-        public FavoriteData(string name, List<Tuple<string, string>> tlDict, DeviceTrackingMode systemPath, Guid gatewayGuid, string empty)
+        public FavoriteData(string name, List<Tuple<string, string>> descriptions, DeviceTrackingMode addDeviceMode, Guid gatewayGuid, string elreviaAddress)
         {
         }
         public IList<Tuple<string, string>> Descriptions { get; set; }

@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ICommandLineManager
     {
-        object GetOption(string cMDLINE_OPTION_PROJECT);
+        object GetOption(string optionName);
     }
 }

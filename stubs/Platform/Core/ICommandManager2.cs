@@ -7,8 +7,8 @@ namespace PELTELOR.ElreVia.Core
     public interface ICommandManager2 : ICommandManager
     {
         void ExecuteStandardCommand(Guid gdCmd, bool bContextMenu);
-        void ExecuteCommand(Guid gUID_FILEOPENCOMMAND, object stPath);
+        void ExecuteCommand(Guid commandGuid, object stPath);
 
-        void ExecuteCommand(Guid gUID_PROJECTINFOCOMMAND);
+        void ExecuteCommand(Guid commandGuid);
     }
 }

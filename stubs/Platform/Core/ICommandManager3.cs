@@ -12,9 +12,9 @@ namespace PELTELOR.ElreVia.Core
 
         bool GetCommandEnabled(Guid gdCmd);
 
-        void ExecuteCommand(Guid gUID_FILESAVEASCOMMAND, string[] commandArgs);
+        void ExecuteCommand(Guid commandGuid, string[] commandArgs);
 
-        string[] CreateStandardCommandBatchArguments(Guid gUID_FILESAVEASCOMMAND, bool arg1);
+        string[] CreateStandardCommandBatchArguments(Guid commandGuid, bool arg1);
         event EventHandler<CommandExecutedEventArgs> CommandExecuted;
 
         event EventHandler<CommandExecutingEventArgs> CommandExecuting;

@@ -12,6 +12,6 @@ namespace PELTELOR.ElreVia.Core
 
         IAccessInfo2 CreateAccessInfo(ISourcePosition sourcePosition, AccessFlag access, Guid appGuid, Guid messageGuid);
 
-        ISourcePosition CreateSourcePosition(object handle, Guid messageGuid, long rESERVED_POSITION_FOR_NETVAR_EVENT, object positionOffset = null, int length = 0);
+        ISourcePosition CreateSourcePosition(object handle, Guid messageGuid, long position, object positionOffset = null, int length = 0);
     }
 }

@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ICrossReferenceService5 : ICrossReferenceService4
     {
-        ICrossReferenceNode CreateNode(string stName, IAccessInfo2 ai2, IVariable variable, ISignature signature, IExprement expr, CrossRefSearchType searchType, CrossRefOccurence sELFDESCR, CrossReferenceMatchType matchType);
+        ICrossReferenceNode CreateNode(string stName, IAccessInfo2 ai2, IVariable variable, ISignature signature, IExprement expr, CrossRefSearchType searchType, CrossRefOccurence occurence, CrossReferenceMatchType matchType);
     }
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IDialogManagerBase
     {
-        void RegisterDialog(IVisualisationDialogIEC vis2, IGlobalContext globalContext);
+        void RegisterDialog(IVisualisationDialogIEC dialog, IGlobalContext globalContext);
 
         void OpenDialog2(IVisualisationDialogIEC vis, object clientData, bool bOpenModal, IVisuStructSimpleRectangle rectangle, IVisuStructDialogOutputInfoList outputList, IGlobalContext context);
 

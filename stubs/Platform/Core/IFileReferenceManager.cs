@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IFileReferenceManager
     {
-        IDirectoryList GetDirectoryList(Guid vISUAL_BITMAP_SYSTEM_FOLDER_GUID);
+        IDirectoryList GetDirectoryList(Guid folderGuid);
 
         IFileReference CreateExternalFile(string stFileId, int nProjectHandle, Guid objectGuid, bool bEmbedded, Guid fileGuid, string stPath);
     }

@@ -17,7 +17,7 @@ namespace PELTELOR.ElreVia.Core
 
         void SetGlobalInitSlot(string arg0);
 
-        void AddVariableDeclaration(object arg0, VarFlag global, string arg2, object bOOL);
+        void AddVariableDeclaration(object arg0, VarFlag flags, string arg2, object type);
 
         void AddVariableDeclaration(object arg0, VarFlag arg1, string arg2, object iNT, object arg4);
 

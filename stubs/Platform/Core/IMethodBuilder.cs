@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.Core
 
         void AddStatement(object arg0, object ifStatement);
 
-        void SetReturnType(TypeClass uDINT);
+        void SetReturnType(TypeClass returnType);
 
         void Initialize(ILanguageModelBuilder lmbuilder, Guid fbGetInitializeVersionInstanceGuid, object objectGuid);
 

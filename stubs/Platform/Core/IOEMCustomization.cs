@@ -3,13 +3,13 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IOEMCustomization
     {
-        bool GetBoolValue(string arg0, string gENERAL_PROPERTY_SUPPORT);
+        bool GetBoolValue(string section, string key);
 
-        bool HasValue(string sERCOSIIISECTION, string gENERAL_PROPERTY_SUPPORT);
+        bool HasValue(string section, string key);
 
         string GetStringValue(string arg0, string arg1);
 
-        object GetValue(string sERCOSIIISECTION, string stKey);
+        object GetValue(string section, string stKey);
         string ProductPathComponent { get; }
 
         int? GetIntValue(string arg0, string arg1);

@@ -9,10 +9,10 @@ namespace PELTELOR.ElreVia.Core
 
         void TaskProgress(string backupAndRestore_UnzippingFile, int bytesRead);
 
-        void NextTask(string sTaskImporting, int count, string empty);
+        void NextTask(string taskName, int count, string unit);
 
         void Finish();
 
-        void TaskProgress(string empty);
+        void TaskProgress(string text);
     }
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualElemMemberProvider
     {
-        IVisualElemMember GetVisualElemMember(string aRRAY_TYPE_MEMBER, bool arg1, object initValue);
+        IVisualElemMember GetVisualElemMember(string memberPath, bool arg1, object initValue);
 
         IVisualElemMember GetVisualElemMember(long cRCIdNumber, string stCompletePath, bool arg2, object value);
 

@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.Core
 
         Oid EncryptionAlgorithm { get; }
 
-        X509Certificate2 GetCertForThumbprint(X509UseCase tLSClientUserCert, string userAuthenticationThumbprint);
+        X509Certificate2 GetCertForThumbprint(X509UseCase useCase, string userAuthenticationThumbprint);
 
         bool IsUseCaseEnforced(X509UseCase verify);
 

@@ -11,12 +11,12 @@ namespace PELTELOR.ElreVia.Core
             throw new NotImplementedException();
         }
 
-        public static IRegister AllocateRegisterPair(object fGPR, bool arg1)
+        public static IRegister AllocateRegisterPair(object type, bool arg1)
         {
             throw new NotImplementedException();
         }
 
-        public static IRegister AllocateRegister(object fGPR)
+        public static IRegister AllocateRegister(object type)
         {
             throw new NotImplementedException();
         }

@@ -32,13 +32,13 @@ namespace PELTELOR.ElreVia.DataSourceObject
 
         string GetAttributeValue(string arg0);
 
-        bool HasAttribute(string invalid);
+        bool HasAttribute(string name);
 
         IDataSourceItem GetChild(int i);
 
-        void AddAttribute(string invalid, string empty);
+        void AddAttribute(string name, string value);
 
-        void RemoveAttribute(string invalid);
+        void RemoveAttribute(string name);
 
         void RemoveAllItems();
     }

@@ -8,6 +8,6 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         string ParamType { get; }
 
-        void SetDescription(IStringRef sr2);
+        void SetDescription(IStringRef description);
     }
 }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.ImagePool
 {
     public interface IImagePoolObject3 : IImagePoolObject2, IObject
     {
-        void AddNewItem(object first, string stFile, bool arg2, bool arg3, object aUTO_UPDATE_MODE_SOURCE);
+        void AddNewItem(object first, string stFile, bool arg2, bool arg3, object autoUpdateMode);
     }
 }

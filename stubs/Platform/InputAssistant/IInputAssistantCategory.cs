@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.InputAssistant
 
         bool EnableStructuredView { get; }
 
-        IInputAssistantItem[] GetItems(bool cacheOnly, int projectHandle, Guid empty);
+        IInputAssistantItem[] GetItems(bool cacheOnly, int projectHandle, Guid objectGuid);
     }
 }

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ICrossReferenceService
     {
-        IEnumerable<IRelatedSignature> GetRelatedSignatures(ISignature accessor, SignatureRelationFlags fLAGS);
+        IEnumerable<IRelatedSignature> GetRelatedSignatures(ISignature accessor, SignatureRelationFlags flags);
 
         /// <summary>The accesses within the application to the symbol (or address) of that name.</summary>
         ISourcePosition CreateSourcePosition(int nProjectHandle, Guid objectGuid, long nPositionId, short? nPositionOffset, short nLength);

@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 
         IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid parentObjectGuid);
 
-        object GetUniqueName(int projectHandle, Guid parentObjectGuid, Guid gUID_TEXTLISTENUMERATIONNAMESPACE, string name, out Guid guidConflictingObject);
+        object GetUniqueName(int projectHandle, Guid parentObjectGuid, Guid namespaceGuid, string name, out Guid guidConflictingObject);
 
         Guid[] GetAllObjects(int projectHandle);
 

@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.LibManObject
     {
         bool ParseDisplayName(string stIf, out string pubId, out string csVer, out string stIfName);
 
-        IEnumerable<string> GetReferencedLibraries(object handle, Guid empty, object arg2, object arg3);
+        IEnumerable<string> GetReferencedLibraries(object handle, Guid applicationGuid, object arg2, object arg3);
     }
 }

@@ -3,6 +3,6 @@ namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IDiffGenericNodeWithAttribute
     {
-        bool HasAttribute(string aTTRIBUTE_TRIGGER_ENABLED);
+        bool HasAttribute(string attributeName);
     }
 }

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.PropertyView
     {
         object AcceptEdit(PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription nodeDescription, System.Windows.Forms.Control control);
 
-        Control BeginEdit(IPropertyViewNodeDescription nodeDesc, int nColumnIndex, char cImmediate, ref bool dummy);
+        Control BeginEdit(IPropertyViewNodeDescription nodeDesc, int nColumnIndex, char cImmediate, ref bool bEditComplete);
 
         bool OneClickEdit(IPropertyViewNodeDescription desc, int nColumnIndex);
     }

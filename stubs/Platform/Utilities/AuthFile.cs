@@ -79,9 +79,9 @@ namespace PELTELOR.ElreVia.Utilities
             }
         }
 
-        public static string ReadAllText(string contextFile, Encoding aSCII)
+        public static string ReadAllText(string contextFile, Encoding encoding)
         {
-            return File.ReadAllText(Resolve(contextFile), aSCII);
+            return File.ReadAllText(Resolve(contextFile), encoding);
         }
 
         public static void Move(string filename, string filenameTarget)
@@ -89,9 +89,9 @@ namespace PELTELOR.ElreVia.Utilities
             File.Move(Resolve(filename), filenameTarget);
         }
 
-        public static string[] ReadAllLines(string stPath, Encoding uTF8)
+        public static string[] ReadAllLines(string stPath, Encoding encoding)
         {
-            return File.ReadAllLines(Resolve(stPath), uTF8);
+            return File.ReadAllLines(Resolve(stPath), encoding);
         }
 
         public static string ReadAllText(string stTempFile)
@@ -173,9 +173,9 @@ namespace PELTELOR.ElreVia.Utilities
             File.SetCreationTime(Resolve(file), dateTime);
         }
 
-        public static void WriteAllLines(string stMetaInfoFilePath, IList<string> lines, Encoding uTF8)
+        public static void WriteAllLines(string stMetaInfoFilePath, IList<string> lines, Encoding encoding)
         {
-            File.WriteAllLines(Resolve(stMetaInfoFilePath), lines, uTF8);
+            File.WriteAllLines(Resolve(stMetaInfoFilePath), lines, encoding);
         }
 
         public static AuthFileStream Open(string stFile, FileMode mode, FileAccess access)

@@ -8,6 +8,6 @@ namespace PELTELOR.ElreVia.Utilities
     public interface IPreCompileUtilities5 : IPreCompileUtilities4
     {
 
-        IEvaluationContext CreateContext(Guid appGuid, Guid empty);
+        IEvaluationContext CreateContext(Guid appGuid, Guid objectGuid);
     }
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.VisualElem
 {
     public interface IVisualElemCreator
     {
-        IVisualElem CreateVisualElement(string empty);
+        IVisualElem CreateVisualElement(string instanceName);
 
         List<IInputActionCreator> GetInputActions(string stEvent);
 

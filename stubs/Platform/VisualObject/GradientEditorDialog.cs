@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.VisualObject
 {
     public class GradientEditorDialog
     {
-        public GradientEditorDialog(GradientView gradient1, bool bUseTransparency)
+        public GradientEditorDialog(GradientView gradient, bool bUseTransparency)
         {
         }
         public object Gradient { get; set; }

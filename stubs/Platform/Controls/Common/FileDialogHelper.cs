@@ -11,19 +11,19 @@ namespace PELTELOR.ElreVia.Controls.Common
     {
         static readonly Dictionary<Guid, string> s_folders = new Dictionary<Guid, string>();
 
-        public static void RestoreState(object dlg, Guid rEGISTRY_ID)
+        public static void RestoreState(object dlg, Guid stateGuid)
         {
             string stFolder;
             FileDialog dialog = dlg as FileDialog;
-            if (dialog != null && s_folders.TryGetValue(rEGISTRY_ID, out stFolder))
+            if (dialog != null && s_folders.TryGetValue(stateGuid, out stFolder))
                 dialog.InitialDirectory = stFolder;
         }
 
-        public static void StoreState(object dlg, Guid rEGISTRY_ID)
+        public static void StoreState(object dlg, Guid stateGuid)
         {
             FileDialog dialog = dlg as FileDialog;
             if (dialog != null && !string.IsNullOrEmpty(dialog.FileName))
-                s_folders[rEGISTRY_ID] = Path.GetDirectoryName(Path.GetFullPath(dialog.FileName));
+                s_folders[stateGuid] = Path.GetDirectoryName(Path.GetFullPath(dialog.FileName));
         }
     }
 }

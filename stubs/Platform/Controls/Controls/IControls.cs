@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 {
     public interface IControls
     {
-        void Add(object label3);
+        void Add(object control);
 
         Control[] Find(string arg0, bool arg1);
     }

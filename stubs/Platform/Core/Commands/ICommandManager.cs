@@ -11,6 +11,6 @@ namespace PELTELOR.ElreVia.Core.Commands
         IEnumerable<ICommandCategory> Categories { get; }
 
         IEnumerable<object> GetCommands(Guid commandCategoryGuid);
-        void ExecuteCommand(System.Guid gUIDGENERATEEL6900, string[] arGenerateParameter);
+        void ExecuteCommand(System.Guid commandGuid, string[] arguments);
     }
 }

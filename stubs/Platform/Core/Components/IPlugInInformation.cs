@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.Core.Components
     {
         PlugInName Name { get; }
 
-        string CalculateChecksum(CalculateChecksumFlags cALCULATE_CHECKSUM_FLAGS);
+        string CalculateChecksum(CalculateChecksumFlags flags);
     }
 }

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string GetLiteralText(object value, TypeClass type);
 
-        string GetBoolean(bool bECUSupervisionEnabled);
+        string GetBoolean(bool bValue);
 
         string GetReal(double a, TypeClass lReal);
 

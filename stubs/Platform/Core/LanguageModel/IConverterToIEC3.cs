@@ -8,6 +8,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string GetInteger(int oDMappingEntry, TypeClass t_BYTE);
 
-        string GetSingleByteString(string cOBID1Formula, bool arg1);
+        string GetSingleByteString(string stValue, bool arg1);
     }
 }

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IDataTypeFactory
     {
-        IDataType GetDataType(object dINT);
+        IDataType GetDataType(object type);
     }
 }

@@ -16,13 +16,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ILanguageModel CreateLanguageModel(Guid applicationGuid, Guid pouGuid, object objectGuid, string sLibraryID);
 
-        IExpression CreateLiteralExpression(object arg0, object yAxis, TypeClass wSTRING);
+        IExpression CreateLiteralExpression(object arg0, object value, TypeClass typeClass);
 
         IPragmaIfStatement CreatePragmaIfStatement(object arg0, IDefinedExpression existDefineExpression, ISequenceStatement2 sequenceThen, ISequenceStatement2 sequenceElse);
 
         IExpression CreateConversionExpression(object arg0, TypeClass dWORD, TypeClass dINT, object rightId);
 
-        IExpression CreateLiteralExpression(object arg0, object graphColor, TypeClass dWORD, int arg3);
+        IExpression CreateLiteralExpression(object arg0, object value, TypeClass typeClass, int arg3);
 
         ISequenceStatement2 CreateSequenceStatement(object arg0);
 
@@ -52,7 +52,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IIndexAccessExpression CreateIndexAccessExpression(object arg0, object arg1, object arg2);
 
-        IStatement CreateForStatement(object arg0, object arg1, object arg2, object arg3, ISequenceStatement sequenceStatement0);
+        IStatement CreateForStatement(object arg0, object arg1, object arg2, object arg3, ISequenceStatement body);
 
         IAssignmentExpression CreateAssignmentExpression(object arg0, object arg1, object arg2);
 

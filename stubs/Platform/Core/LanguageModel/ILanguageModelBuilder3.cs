@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ILMGlobVarlist CreateGlobVarlist(string name, Guid languageModelGuid);
 
-        object CreatePragmaAttributeStatement(object arg0, object aTTRIBUTE_SIGNATURE_FLAG, string arg2);
+        object CreatePragmaAttributeStatement(object arg0, object attributeName, string arg2);
 
         void CreateCompilerMessage(object arg0, IStatement stmt, string text, object severity, object global);
 

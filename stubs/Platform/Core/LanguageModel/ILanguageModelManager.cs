@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IParser CreateParser(IScanner s_scanner);
 
-        IScanner CreateScanner(string empty, bool arg1, bool arg2, bool arg3, bool arg4);
+        IScanner CreateScanner(string text, bool arg1, bool arg2, bool arg3, bool arg4);
 
         void PutLanguageModel(ILanguageModelProvider modProvider, bool arg1);
 

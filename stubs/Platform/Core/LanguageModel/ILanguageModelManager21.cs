@@ -39,6 +39,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The reference of an expression at a position, where flow control monitors it.</summary>
         IVarRef GetFlowVarReference(string stExpression, string stInstancePath, long lPosition);
 
-        object ConvertRaw(byte[] arg0, PELTELOR.ElreVia.Core.LanguageModel.ICompiledType tgt, System.Guid empty, PELTELOR.ElreVia.Core.LanguageModel.ByteOrder value);
+        object ConvertRaw(byte[] arg0, PELTELOR.ElreVia.Core.LanguageModel.ICompiledType tgt, System.Guid applicationGuid, PELTELOR.ElreVia.Core.LanguageModel.ByteOrder byteOrder);
     }
 }

@@ -17,7 +17,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IExpression CreateExpression(string empty, string empty1);
 
-        IStatement CreateErrorStatement(string nWLErrorTriggerInFunction);
+        IStatement CreateErrorStatement(string message);
 
         IStatement CreateAssignmentStatement(IExpression advancingExpr, IExpression orexpr, object flgs);
 
@@ -47,7 +47,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IExpression CreateConversionExpression(string csSourceType, string csDestinationType, IExpression arg2);
 
-        IStatement CreateErrorStatement(string nWLWarnBrokenElementDetected, string brokenElementHint);
+        IStatement CreateErrorStatement(string message, string brokenElementHint);
 
         IExprementPosition CreateExprementPosition(long arg0);
 

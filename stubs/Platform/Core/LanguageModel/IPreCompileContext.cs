@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ISignature GetSignature(object objectGuid);
 
-        IIdentifierInfo[] GetIdentifierInfo(Guid empty, string stVariable);
+        IIdentifierInfo[] GetIdentifierInfo(Guid objectGuid, string stVariable);
 
         ISignature[] FindSignature(string typeName);
 

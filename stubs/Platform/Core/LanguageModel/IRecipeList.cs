@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         int Count { get; }
 
         IRecipe this[int i] { get; }
-        void Add(IRecipe recipe1);
+        void Add(IRecipe recipe);
     }
 }

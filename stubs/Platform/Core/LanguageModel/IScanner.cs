@@ -29,13 +29,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         void Initialize(string stToken);
 
-        string GetOperatorText(Operator pOUType);
+        string GetOperatorText(Operator op);
 
         string GetTokenText(IToken token);
 
-        void GetLDuration(IToken tok1, ref ulong ulTickMult, ref bool bOverflow);
+        void GetLDuration(IToken token, ref ulong ulTickMult, ref bool bOverflow);
 
-        void GetDuration(IToken tok1, ref uint ulVal, ref bool bOverflow);
+        void GetDuration(IToken token, ref uint ulVal, ref bool bOverflow);
 
         string[] GetConversionOperators();
 

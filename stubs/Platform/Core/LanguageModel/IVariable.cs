@@ -30,7 +30,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         Func<string, string> GetAttributeValue { get; }
 
-        bool HasAttribute(object aTTRIBUTE_MESSAGE_GUID);
+        bool HasAttribute(object attributeName);
 
         bool HasFlag(VarFlag layoutFlags);
 

@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string Name { get; }
 
-        string GetAttributeValue(string sT_DEFAULT_NUMBER);
+        string GetAttributeValue(string attributeName);
         void AddAttribute(string arg0, string arg1);
     }
 }

@@ -48,7 +48,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             throw new NotImplementedException();
         }
 
-        public IStatement CreateErrorStatement(string nWLErrorTriggerInFunction)
+        public IStatement CreateErrorStatement(string message)
         {
             throw new NotImplementedException();
         }
@@ -123,7 +123,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             throw new NotImplementedException();
         }
 
-        public IStatement CreateErrorStatement(string nWLWarnBrokenElementDetected, string brokenElementHint)
+        public IStatement CreateErrorStatement(string message, string brokenElementHint)
         {
             throw new NotImplementedException();
         }

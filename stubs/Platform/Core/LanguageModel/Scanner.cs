@@ -299,13 +299,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         }
 
         /// <summary>The text of a keyword or punctuation operator; a data type by its upper-case name.</summary>
-        public string GetOperatorText(Operator pOUType)
+        public string GetOperatorText(Operator op)
         {
             foreach (var table in new[] { s_keywords, s_punctuation })
                 foreach (var pair in table)
-                    if (pair.Value == pOUType)
+                    if (pair.Value == op)
                         return pair.Key;
-            return pOUType.ToString().ToUpperInvariant();
+            return op.ToString().ToUpperInvariant();
         }
 
         /// <summary>The nanoseconds of an LTIME literal.</summary>

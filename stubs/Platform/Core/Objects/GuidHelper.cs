@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         public static IUUIDVersion UUIDVersion { get; set; }
 
-        public static Guid CreateNameBasedGuid(object pLUGIN_GUID, object objectGuid, string structName, object nameBasedSha1)
+        public static Guid CreateNameBasedGuid(object namespaceGuid, object objectGuid, string structName, object nameBasedSha1)
         {
             throw new NotImplementedException();
         }

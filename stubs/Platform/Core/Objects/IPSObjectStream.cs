@@ -12,6 +12,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         IPSObjectStreamEntry GetEntry(int i);
 
-        void Read(AuthFileStream memStream, Guid gUID_XMLARCHIVEREADER);
+        void Read(AuthFileStream memStream, Guid archiveReaderGuid);
     }
 }

@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IPrecompileContext
     {
-        IPrecompileScope CreatePrecompileScope(Guid empty);
+        IPrecompileScope CreatePrecompileScope(Guid objectGuid);
     }
 }

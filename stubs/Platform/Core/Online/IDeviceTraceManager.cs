@@ -11,11 +11,11 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void StopPacket(int nPacketHandle);
 
-        void ReadPacket(PELTELOR.ElreVia.Core.Online.ITraceMgrPacket tmp);
+        void ReadPacket(PELTELOR.ElreVia.Core.Online.ITraceMgrPacket packet);
 
-        bool ReadPacket2(PELTELOR.ElreVia.Core.Online.ITraceMgrPacket tmp);
+        bool ReadPacket2(PELTELOR.ElreVia.Core.Online.ITraceMgrPacket packet);
 
-        bool ReadPacket3(PELTELOR.ElreVia.Core.Online.ITraceMgrPacket tmp, ulong ulPacketTimeStamp);
+        bool ReadPacket3(PELTELOR.ElreVia.Core.Online.ITraceMgrPacket packet, ulong ulPacketTimeStamp);
 
         void StorePacket(int nPacketHandle, string stFilename);
 
@@ -23,7 +23,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         PELTELOR.ElreVia.Core.Online.ITraceMgrPacket GetConfigFromFile(string stFilename);
 
-        System.IAsyncResult BeginReadPacket(PELTELOR.ElreVia.Core.Online.ITraceMgrPacket tmp, ulong ulPacketTimeStamp, System.AsyncCallback callback, object state);
+        System.IAsyncResult BeginReadPacket(PELTELOR.ElreVia.Core.Online.ITraceMgrPacket packet, ulong ulPacketTimeStamp, System.AsyncCallback callback, object state);
 
         bool EndReadPacket(System.IAsyncResult asyncResult);
 

@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.Core.Options
 
         object this[string stValue] { get; set; }
 
-        bool HasValue(string vIEW_INFO_TABLE, Type arg1);
+        bool HasValue(string valueName, Type type);
 
         IOptionKey CreateSubKey(string stProfile);
 
@@ -23,7 +23,7 @@ namespace PELTELOR.ElreVia.Core.Options
 
         bool HasSubKey(string stProfile);
 
-        void DeleteValue(string mENU_STRUCTURE);
+        void DeleteValue(string valueName);
 
         void DeleteSubKey(string subsubKey);
     }

@@ -7,9 +7,9 @@ namespace PELTELOR.ElreVia.Core.Security
 {
     public interface IX509CertificateProvider2 : IX509CertificateProvider
     {
-        X509Certificate2 GetCertForThumbprint(X509UseCase tLSClientPlcCert, string thumbprint, out string certStoreName);
+        X509Certificate2 GetCertForThumbprint(X509UseCase useCase, string thumbprint, out string certStoreName);
 
-        bool VerifyCertificate(X509UseCase tLSClientPlcCert, X509Certificate2 foundCertificate, DateTime now, out bool bCertExpired, out bool bWrongKeyUsage);
+        bool VerifyCertificate(X509UseCase useCase, X509Certificate2 foundCertificate, DateTime now, out bool bCertExpired, out bool bWrongKeyUsage);
         X509Certificate2Collection CollectCertificates(X509UseCase useCase, IList<string> thumbprints);
     }
 }

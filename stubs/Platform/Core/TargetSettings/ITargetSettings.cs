@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
     {
         ITargetSectionList Sections { get; }
 
-        string GetStringValue(string key, string empty);
+        string GetStringValue(string key, string defaultValue);
 
         int GetIntValue(string stKeyMaxGVLSize, int maxValue);
 

@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 {
     public interface ITargetSettingsProvider
     {
-        IRegisteredTargetSetting GetSetting(string tRG_ATOMIC_READ_WRITE_64BIT);
+        IRegisteredTargetSetting GetSetting(string path);
 
         IRegisteredTargetSetting GetSetting(string path, object ovrDefaultValue);
     }

@@ -4,9 +4,9 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilder
     {
-        IBuilderValueType CreateValueType(string sTRUCTAVAILABLEPARAMS);
+        IBuilderValueType CreateValueType(string typeName);
 
-        IBuilderStringRef AddStringRef(string lANG_EN, string stId, string stName);
+        IBuilderStringRef AddStringRef(string language, string stId, string stName);
 
         IBuilderEnumType AddEnumType(string enumName, string baseType);
 

@@ -12,25 +12,25 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 
         IBuilderDeviceInfo CreateDeviceInfo(IBuilderStringRef deviceNameRef, IBuilderStringRef deviceDescrRef, IBuilderStringRef vendorRef, string empty, IBuilderFileRef deviceImage, IBuilderFileRef iconRef);
 
-        IBuilderDeviceIdentification CreateDeviceIdentification(int lOGICAL_TYPE, string temp, string revNumber);
+        IBuilderDeviceIdentification CreateDeviceIdentification(int type, string id, string revNumber);
 
-        void SetFilesNamespace(string pREFIX_LOCAL);
+        void SetFilesNamespace(string prefix);
 
-        void SetTypesNamespace(string pREFIX_LOCAL_TYPES);
+        void SetTypesNamespace(string prefix);
 
-        void SetStringsNamespace(string pREFIX_LOCAL);
+        void SetStringsNamespace(string prefix);
 
         IBuilderDevice2 CreateDevice2(IBuilderDeviceIdentification deviceIdentification, IBuilderDeviceInfo deviceInfo);
 
         IBuilderModuleDevice AddModuleDevice(string nameModDev, IBuilderDeviceInfo subDevInfo);
 
-        IBuilderBitfieldType AddBitfieldType(string bITFIELDDWORD, string baseType);
+        IBuilderBitfieldType AddBitfieldType(string name, string baseType);
 
         IBuilderDevice CreateDevice(IBuilderDeviceIdentification deviceIdentification, IBuilderDeviceInfo deviceInfo);
 
         IBuilderModuleDevice2 AddModuleDevice2(string stModuleId, IBuilderDeviceInfo deviceInfo);
 
-        void AddRangeType(string cAN_RANGETYPE_GRANULARITY, string arg1, string arg2, string arg3, string arg4);
+        void AddRangeType(string name, string arg1, string arg2, string arg3, string arg4);
 
         bool ContainsTypeName(string tSlaveParameter);
 

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilder5 : IBuilder4
     {
-        void SetImportPluginVersion(Version import3510);
+        void SetImportPluginVersion(Version version);
     }
 }

@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
     {
         void SetExternalConverterMissing();
 
-        void SetExternalConverterPluginVersion(Version sDDMLExternalImportVersion);
+        void SetExternalConverterPluginVersion(Version version);
     }
 }

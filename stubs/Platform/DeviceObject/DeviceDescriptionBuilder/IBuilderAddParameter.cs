@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
     {
         IBuilderParameterSection AddParameterSection(IBuilderStringRef csosStructSR);
 
-        IBuilderParameter AddParameter(int sERCOS_CSOS_CONFIGPARAM, string cAN_RANGETYPE_NODEID, IBuilderStringRef paraNameRef3, IBuilderValueType paraTypeRef);
+        IBuilderParameter AddParameter(int id, string typeName, IBuilderStringRef nameRef, IBuilderValueType paraTypeRef);
     }
 }

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderBitfieldType
     {
-        IBuilderComponent AddComponent(string strItem, string pREFIX_STD_BOOL, IBuilderValueType bitType, IBuilderStringRef strRef);
+        IBuilderComponent AddComponent(string strItem, string typeName, IBuilderValueType bitType, IBuilderStringRef strRef);
     }
 }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
     public interface IBuilderComponent
     {
         void SetUnit(IBuilderStringRef arg0);
-        void SetDescription(IBuilderStringRef fmmu8);
+        void SetDescription(IBuilderStringRef description);
     }
 }

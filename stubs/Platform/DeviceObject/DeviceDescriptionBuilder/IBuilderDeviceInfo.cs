@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderDeviceInfo : IBuilderAddCustomType
     {
-        void AddFileRef(string fILEKEY_COMMON_SAFETY_CRC, IBuilderFileRef sddSD_CRCRef);
+        void AddFileRef(string fileKey, IBuilderFileRef fileRef);
 
         void AddCategory(int arg0);
 

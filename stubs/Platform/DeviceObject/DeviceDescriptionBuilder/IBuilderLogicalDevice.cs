@@ -3,7 +3,7 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderLogicalDevice
     {
-        void AddMatchingLogicalDevice(int lOGICAL_TYPE, string deviceIdentification, string deviceVersion);
+        void AddMatchingLogicalDevice(int type, string deviceIdentification, string deviceVersion);
 
         void SetInsertAutoIndex(uint uiInsertAutoIndex);
     }

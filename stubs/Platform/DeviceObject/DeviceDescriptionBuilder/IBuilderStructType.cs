@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderStructType
     {
-        IBuilderComponent AddComponent(string name2, string recordDataTypeName, IBuilderValueType defaultValue, IBuilderStringRef stringRef2);
+        IBuilderComponent AddComponent(string name, string recordDataTypeName, IBuilderValueType defaultValue, IBuilderStringRef stringRef);
     }
 }

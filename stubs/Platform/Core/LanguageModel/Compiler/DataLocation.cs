@@ -43,9 +43,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             get { return false; }
         }
 
-        public bool IsEqual(IDataLocation loc2)
+        public bool IsEqual(IDataLocation other)
         {
-            return loc2 != null && loc2.Area == Area && loc2.Offset == Offset && loc2.IsRelativ == IsRelativ;
+            return other != null && other.Area == Area && other.Offset == Offset && other.IsRelativ == IsRelativ;
         }
     }
 }
