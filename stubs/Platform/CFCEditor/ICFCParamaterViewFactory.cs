@@ -8,6 +8,6 @@ namespace PELTELOR.ElreVia.CFCEditor
     {
         ICFCParameterView Create();
 
-        bool AccecptsObject(Type arg0);
+        bool AccecptsObject(Type type);
     }
 }

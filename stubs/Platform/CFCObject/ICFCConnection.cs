@@ -15,6 +15,6 @@ namespace PELTELOR.ElreVia.CFCObject
         long DestinationPinId { get; }
 
 
-        string GetExpression(int arg0);
+        string GetExpression(int index);
     }
 }

@@ -25,7 +25,7 @@ namespace PELTELOR.ElreVia.CFCObject
 
         ICFCLineSegment GetLineSegment(Point gridPoint);
 
-        void RemovePoint(LList<ICFCRoutingConnection> arg0, ICFCPoint end);
+        void RemovePoint(LList<ICFCRoutingConnection> connections, ICFCPoint end);
 
         ICFCRoutingPath this[long nEntry] { get; }
     }

@@ -18,6 +18,6 @@ namespace PELTELOR.ElreVia.CFCObject
 
         bool IsModified { get; }
 
-        void CopyFrom(ICFCModification arg0);
+        void CopyFrom(ICFCModification source);
     }
 }

@@ -24,7 +24,7 @@ namespace PELTELOR.ElreVia.Composer
         int FindPoolLibByTitleAndCompany(string title, string company);
         bool IsValidLiteral(IDecl fBDeclaration, string stVal, string type);
 
-        bool IsIECIdentifier(string arg0);
+        bool IsIECIdentifier(string name);
 
         bool IsIntegralType(IIECType type);
     }

@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.Composer
     {
         bool Do(IGeneratorArgs args, IEnumerable<IModuleInstance> toplevel, ref IGenericObject storedData, out ICleanupAction cleanup);
 
-        bool Check(IGeneratorArgs genArgs, IEnumerable<IModuleInstance> arg1, IGenericObject storedData);
+        bool Check(IGeneratorArgs genArgs, IEnumerable<IModuleInstance> toplevel, IGenericObject storedData);
     }
 }

@@ -43,7 +43,7 @@ namespace PELTELOR.ElreVia.Composer
 
         IEnumerable<IInstanceData> EnumInstanceData();
 
-        void SetReferencedInstances(IModuleInstRef arg0);
+        void SetReferencedInstances(IModuleInstRef instRef);
 
         void RemoveReferencedInstances(string stId);
 

@@ -8,6 +8,6 @@ namespace PELTELOR.ElreVia.Controls
     {
         bool IsDeclarationEditor();
 
-        void InputAssistantCompleted(string itemID, string formatterstring, IInputAssistantCategory2 arg2);
+        void InputAssistantCompleted(string itemID, string formatterstring, IInputAssistantCategory2 category);
     }
 }

@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.Core
 
         void ExecuteCommand(Guid commandGuid, string[] commandArgs);
 
-        string[] CreateStandardCommandBatchArguments(Guid commandGuid, bool arg1);
+        string[] CreateStandardCommandBatchArguments(Guid commandGuid, bool bContextMenu);
         event EventHandler<CommandExecutedEventArgs> CommandExecuted;
 
         event EventHandler<CommandExecutingEventArgs> CommandExecuting;

@@ -9,6 +9,6 @@ namespace PELTELOR.ElreVia.Core
 
         IEnumerable<ISignature> GetAllSignaturesFlatEx();
 
-        IDirectVariable FindDirectVariable(IAbsoluteAddressInfo arg0);
+        IDirectVariable FindDirectVariable(IAbsoluteAddressInfo addressInfo);
     }
 }

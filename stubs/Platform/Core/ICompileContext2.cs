@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ICompileContext2 : ICompileContext
     {
-        IBreakpoint FindBreakpointByCodePosition(ushort area, uint arg1, bool arg2, ref ICompiledPOU compiledPOU);
+        IBreakpoint FindBreakpointByCodePosition(ushort area, uint offset, bool arg2, ref ICompiledPOU compiledPOU);
     }
 }

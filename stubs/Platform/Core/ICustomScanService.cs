@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.Core
 
         List<IScanConnector> ParseScanResult(IServiceReader svcReader);
 
-        IServiceReader OpenScanService(int arg0);
+        IServiceReader OpenScanService(int serviceGroup);
 
         bool Connect(IDeviceObject master);
     }

@@ -12,6 +12,6 @@ namespace PELTELOR.ElreVia.Core
 
         IDeviceManagerInfo CreateInfo(object projectHandle, object objectGuid);
 
-        IDeviceManagerBuffer CreateDeviceBuffer(Predicate<IDeviceManagerInfo> arg0);
+        IDeviceManagerBuffer CreateDeviceBuffer(Predicate<IDeviceManagerInfo> filter);
     }
 }

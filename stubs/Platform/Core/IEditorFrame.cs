@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IEditorFrame
     {
-        void DisplayContextMenu(Guid empty, object arg1, object arg2, IVisualEditor3 arg3, Point arg4);
+        void DisplayContextMenu(Guid category, object commandGuids, object contextMenuCallback, IVisualEditor3 editor, Point point);
     }
 }

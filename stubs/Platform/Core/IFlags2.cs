@@ -11,6 +11,6 @@ namespace PELTELOR.ElreVia.Core
 
         bool Set2 { get; }
 
-        void CopyFrom(IFlags2 arg0);
+        void CopyFrom(IFlags2 source);
     }
 }

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Core
     {
         string Name { get; set; }
 
-        void AddToLanguageModel(object arg0, ILanguageModel languageModel);
+        void AddToLanguageModel(object builder, ILanguageModel languageModel);
 
         void AddAttribute(string arg0, string stReferenceToObjectGuid);
 

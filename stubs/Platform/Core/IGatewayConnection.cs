@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.Core
 
         void EndConnect(IAsyncResult asyncResult);
 
-        IAsyncResult BeginEnumDevices(EnumDevicesCallback arg0, AsyncCallback arg1, object arg2);
+        IAsyncResult BeginEnumDevices(EnumDevicesCallback deviceCallback, AsyncCallback callback, object state);
 
         void EndDisconnect(IAsyncResult asyncResult);
 

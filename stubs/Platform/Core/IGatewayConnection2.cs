@@ -8,10 +8,10 @@ namespace PELTELOR.ElreVia.Core
     {
         void EndResolveAddress(IAsyncResult asyncResult);
 
-        IAsyncResult BeginResolveAddress(byte byAddrComponentLength, byte[] byAddress, EnumDevicesCallback arg2, AsyncCallback arg3, object arg4);
+        IAsyncResult BeginResolveAddress(byte byAddrComponentLength, byte[] byAddress, EnumDevicesCallback deviceCallback, AsyncCallback callback, object state);
 
         void EndResolveBlockDriverAddress(IAsyncResult asyncResult);
 
-        IAsyncResult BeginResolveBlockDriverAddress(BlockDriverType blkDrvType, byte byBlkDrvFlags, byte byAddrBitLength, byte[] byAddress, EnumDevicesCallback arg4, AsyncCallback arg5, object arg6);
+        IAsyncResult BeginResolveBlockDriverAddress(BlockDriverType blkDrvType, byte byBlkDrvFlags, byte byAddrBitLength, byte[] byAddress, EnumDevicesCallback deviceCallback, AsyncCallback callback, object state);
     }
 }

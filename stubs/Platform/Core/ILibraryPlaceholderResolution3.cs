@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ILibraryPlaceholderResolution3 : ILibraryPlaceholderResolution2
     {
-        string ResolvePlaceholder(ITargetSettings targetsettings, Guid applicationGuid, string placeHolder, string specificInfo, bool arg4, out string languageModelInfo, out string librarySource, out bool isPlaceholderWithoutResolution);
+        string ResolvePlaceholder(ITargetSettings targetsettings, Guid applicationGuid, string placeHolder, string specificInfo, bool bConsiderRedirection, out string languageModelInfo, out string librarySource, out bool isPlaceholderWithoutResolution);
     }
 }

@@ -7,11 +7,11 @@ namespace PELTELOR.ElreVia.Core
 
         bool HasValue(string section, string key);
 
-        string GetStringValue(string arg0, string arg1);
+        string GetStringValue(string section, string key);
 
         object GetValue(string section, string stKey);
         string ProductPathComponent { get; }
 
-        int? GetIntValue(string arg0, string arg1);
+        int? GetIntValue(string section, string key);
     }
 }

@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.Core
         IUndoManager GetUndoManager(int m_nProj);
         PELTELOR.ElreVia.Core.Objects.IMetaObjectStub GetMetaObjectStub(int projHandle, System.Guid parentObjectGuid);
 
-        void SetObject(PELTELOR.ElreVia.Core.Objects.IMetaObject metaObject, bool arg1, object arg2);
+        void SetObject(PELTELOR.ElreVia.Core.Objects.IMetaObject metaObject, bool bCommit, object editor);
 
         PELTELOR.ElreVia.Core.Objects.IMetaObject GetObjectToRead(int handle, System.Guid gdOwningObject);
 

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ITypeInfo2 : ITypeInfo
     {
-        int GetSize(TypeClass typeClass, object arg1);
+        int GetSize(TypeClass typeClass, object contextSignature);
     }
 }

@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface IVisualElementRepository6 : IVisualElementRepository5
     {
-        void UninstallElementFromExtension(IRepositorySource arg0, IVisualizationProfile3 baseProfileOfVisuExtension, IVisualizationExtension extension, IVisualElementIdentification idElem);
+        void UninstallElementFromExtension(IRepositorySource source, IVisualizationProfile3 baseProfileOfVisuExtension, IVisualizationExtension extension, IVisualElementIdentification idElem);
     }
 }

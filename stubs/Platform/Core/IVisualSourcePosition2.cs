@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.Core
 
         int ConfiguredInputActionData { get; set; }
 
-        void SetElementNumber(short arg0);
+        void SetElementNumber(short elementNumber);
 
         void SetElementName(bool arg0);
 

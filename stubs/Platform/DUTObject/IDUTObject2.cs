@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.DUTObject
 {
     public interface IDUTObject2 : IDUTObject
     {
-        void SetInterface(object arg0);
+        void SetInterface(object interfaceObject);
     }
 }

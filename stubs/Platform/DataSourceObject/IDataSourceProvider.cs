@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 
         IDataSourceProviderSourceNode[] GetPossibleProviderSources(int nProjectHandle, Guid guidObject);
 
-        IDataSourceItem[] GetItems(bool arg0);
+        IDataSourceItem[] GetItems(bool bStructuredView);
 
         bool AddLanguageModelSnippet(XmlWriter xmlwriter);
     }

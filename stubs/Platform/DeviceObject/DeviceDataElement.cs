@@ -246,14 +246,14 @@ namespace PELTELOR.ElreVia.DeviceObject
             _stVisibleName = DeviceStringRef.TextOf(stringRefName);
         }
 
-        public void SetName(object arg0)
+        public void SetName(object name)
         {
-            _stVisibleName = arg0 is IStringRef ? DeviceStringRef.TextOf((IStringRef)arg0) : Convert.ToString(arg0);
+            _stVisibleName = name is IStringRef ? DeviceStringRef.TextOf((IStringRef)name) : Convert.ToString(name);
         }
 
-        public void SetDescription(object arg0)
+        public void SetDescription(object description)
         {
-            _stDescription = arg0 is IStringRef ? DeviceStringRef.TextOf((IStringRef)arg0) : Convert.ToString(arg0);
+            _stDescription = description is IStringRef ? DeviceStringRef.TextOf((IStringRef)description) : Convert.ToString(description);
         }
 
         /// <summary>

@@ -7,11 +7,11 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface IDataElement8 : IDataElement7
     {
 
-        void SetName(object arg0);
+        void SetName(object name);
 
         void SetAccessRight(bool arg0, AccessRight read);
 
-        void SetDescription(object arg0);
+        void SetDescription(object description);
 
         void SetDefaultValue(string stDefaultValue);
     }

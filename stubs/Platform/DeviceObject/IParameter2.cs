@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IParameter2 : IParameter
     {
-        void SetParameterId(long arg0);
+        void SetParameterId(long parameterId);
     }
 }

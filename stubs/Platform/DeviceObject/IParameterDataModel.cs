@@ -7,9 +7,9 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         event PropertyChangedEventHandler PropertyChanged;
 
-        void SaveData(IConnector arg0);
+        void SaveData(IConnector connector);
 
-        void LoadData(IConnector arg0);
+        void LoadData(IConnector connector);
 
         bool CheckReload(object sender, ParameterChangedEventArgs e);
     }

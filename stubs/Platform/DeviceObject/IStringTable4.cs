@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IStringTable4 : IStringTable3
     {
-        bool ResolveString(string arg0, string stLanguage, string arg2, string empty, out string stValue);
+        bool ResolveString(string stNamespace, string stLanguage, string stIdentifier, string stDefault, out string stValue);
     }
 }

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.DeviceScan
 
         IDeviceDescriptionConverterFactory GetConverter();
 
-        string GetDeviceType(int iDeviceType, int arg1, int arg2, int arg3, List<DeviceScanAdditionalParameters> additionalParams);
+        string GetDeviceType(int iDeviceType, int vendorId, int productId, int revision, List<DeviceScanAdditionalParameters> additionalParams);
 
         byte[] ConvertParameterToData(int iDeviceType, DeviceScanAdditionalParameters param, ref bool bUseDefaultConverter);
 

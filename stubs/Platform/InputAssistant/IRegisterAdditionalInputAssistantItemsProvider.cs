@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.InputAssistant
 {
     public interface IRegisterAdditionalInputAssistantItemsProvider
     {
-        void SetProvider(IAdditionalInputAssistantItemsProvider arg0);
+        void SetProvider(IAdditionalInputAssistantItemsProvider provider);
     }
 }

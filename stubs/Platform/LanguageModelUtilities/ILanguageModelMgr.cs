@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 
         IVarRef GetVarReference(string sWatchExpr);
 
-        IScanner CreateScanner(string operandExpr, bool arg1, bool arg2, bool arg3, bool arg4);
+        IScanner CreateScanner(string text, bool bComments, bool bPragmas, bool arg3, bool arg4);
 
         IParser CreateParser(IScanner scanner);
 

@@ -27,15 +27,15 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 
         bool ExistsObject(int projectHandle, Guid objectGuid);
 
-        void SetObject(IMetaObject moRecipe, bool arg1, IEditor editor);
+        void SetObject(IMetaObject moRecipe, bool bCommit, IEditor editor);
 
         IMetaObject GetObjectToModify(int nProjectHandle, Guid guidRD);
 
-        Guid AddObject(int nProjectHandle, Guid guidRM, Guid arg2, IObject recipeDefinitionObject, string arg4, int arg5);
+        Guid AddObject(int nProjectHandle, Guid guidRM, Guid objectGuid, IObject recipeDefinitionObject, string stName, int nIndex);
 
         IUndoManager GetUndoManager(int nProjectHandle);
 
-        DateTime GetLastChange(int arg0);
+        DateTime GetLastChange(int projectHandle);
 
         IStructuredView GetStructuredView(int effectiveProjectHandle, Guid structuredViewGuid);
 

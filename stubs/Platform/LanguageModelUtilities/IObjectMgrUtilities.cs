@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface IObjectMgrUtilities
     {
-        List<IMetaObjectStub> GetAllMetaObjectStubs(int handle, Type arg1, Guid oid);
+        List<IMetaObjectStub> GetAllMetaObjectStubs(int handle, Type objectType, Guid oid);
     }
 }

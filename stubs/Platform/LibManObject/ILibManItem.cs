@@ -28,8 +28,8 @@ namespace PELTELOR.ElreVia.LibManObject
 
         object Clone();
 
-        void SetSerializableValue(string arg0, object oParams);
+        void SetSerializableValue(string stName, object oParams);
 
-        object GetSerializableValue(string arg0);
+        object GetSerializableValue(string stName);
     }
 }

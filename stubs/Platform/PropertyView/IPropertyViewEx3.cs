@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.PropertyView
     {
         long GetEditPositionOffset(IPropertyViewNode nodeSel, int arg1);
 
-        void SetEditPositionOffset(IPropertyViewNode nodeSel, int arg1, long arg2, bool bCancelEdit);
+        void SetEditPositionOffset(IPropertyViewNode nodeSel, int arg1, long offset, bool bCancelEdit);
 
         void ChangeSelection(IPropertyViewNode[] arg0);
 

@@ -10,6 +10,6 @@ namespace PELTELOR.ElreVia.Refactoring
     {
         IRefactoringRenamePropertyOperation CreateRenamePropertyOperation(Guid parentGuid, string orgPropName, object reason, string newName);
 
-        IRefactoringRenameSignatureOperation CreateRenameSignatureOperation(Guid objectGuid, object refactoringGeneratedSignature, object arg2);
+        IRefactoringRenameSignatureOperation CreateRenameSignatureOperation(Guid objectGuid, object refactoringGeneratedSignature, object newName);
     }
 }

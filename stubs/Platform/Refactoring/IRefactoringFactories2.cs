@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.Refactoring
     {
         IRefactoringRenameVariableOperation CreateRenameVariableOperation(object objectGuid, object oldName, object reason, object newName);
 
-        IRefactoringRenameSignatureOperation CreateRenameSignatureOperation(object objectGuid, object reason, string arg2);
+        IRefactoringRenameSignatureOperation CreateRenameSignatureOperation(object objectGuid, object reason, string newName);
     }
 }

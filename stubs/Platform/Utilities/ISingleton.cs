@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public interface ISingleton
     {
-        void InjectDependencies(IDependencyInjectable arg0, Type arg1);
+        void InjectDependencies(IDependencyInjectable instance, Type type);
 
         IEnumerable<object> GetDependencies(Guid plugInGuid, Version version);
 

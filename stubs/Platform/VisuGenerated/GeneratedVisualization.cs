@@ -74,7 +74,7 @@ namespace PELTELOR.ElreVia.VisuGenerated
 
         public IVisuStructSimpleRectangle CreateIVisuStructSimpleRectangle(IVisuStructPoint pointTl, IVisuStructPoint pointBr, IGlobalContext gc) { throw NotConverted("VisuStructSimpleRectangle"); }
 
-        public IVisuStructPoint CreateIVisuStructPoint(short arg0, short arg1, IGlobalContext gc) { throw NotConverted("VisuStructPoint"); }
+        public IVisuStructPoint CreateIVisuStructPoint(short x, short y, IGlobalContext gc) { throw NotConverted("VisuStructPoint"); }
 
         public IVisuStructFont CreateIVisuStructFont(short arg0, long arg1, long lStyleColor, IGlobalContext globalContext) { throw NotConverted("VisuStructFont"); }
 

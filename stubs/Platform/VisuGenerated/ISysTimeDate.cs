@@ -3,18 +3,18 @@ namespace PELTELOR.ElreVia.VisuGenerated
 {
     public interface ISysTimeDate
     {
-        void Set_wmilliseconds(int arg0);
+        void Set_wmilliseconds(int millisecond);
 
-        void Set_wsecond(int arg0);
+        void Set_wsecond(int second);
 
-        void Set_wminute(int arg0);
+        void Set_wminute(int minute);
 
-        void Set_whour(int arg0);
+        void Set_whour(int hour);
 
-        void Set_wday(int arg0);
+        void Set_wday(int day);
 
-        void Set_wmonth(int arg0);
+        void Set_wmonth(int month);
 
-        void Set_wyear(int arg0);
+        void Set_wyear(int year);
     }
 }

@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.VisuGenerated
 
         IVisuStructSimpleRectangle CreateIVisuStructSimpleRectangle(IVisuStructPoint pointTl, IVisuStructPoint pointBr, IGlobalContext gc);
 
-        IVisuStructPoint CreateIVisuStructPoint(short arg0, short arg1, IGlobalContext gc);
+        IVisuStructPoint CreateIVisuStructPoint(short x, short y, IGlobalContext gc);
 
         IVisuStructFont CreateIVisuStructFont(short arg0, long arg1, long lStyleColor, IGlobalContext globalContext);
         IVisu_InternCommandParameters CreateIVisu_InternCommandParameters(object clientData, IGlobalContext globalContext);

@@ -12,6 +12,6 @@ namespace PELTELOR.ElreVia.VisualElem
 
         string GetOnlineHelpUrl();
 
-        void SetOwningEditor(IEditor arg0);
+        void SetOwningEditor(IEditor editor);
     }
 }

@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         IVisualElem Duplicate();
 
-        void GetRect(ref Rectangle rect, bool arg1, bool arg2);
+        void GetRect(ref Rectangle rect, bool bNormalize, bool arg2);
 
         bool IsClickedToModify(int x, int y);
 
@@ -68,7 +68,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         ArrayList PropertiesChanged(object[] changedNodes, ArrayList values);
 
-        void ModifyPoint(int nModifyPoint, int arg1, int arg2, Point pElemPoint, ModifyPointAction formerRemove);
+        void ModifyPoint(int nModifyPoint, int xOffset, int yOffset, Point pElemPoint, ModifyPointAction formerRemove);
 
         void Init(IVisualElemInitData data);
 

@@ -14,6 +14,6 @@ namespace PELTELOR.ElreVia.VisualElem
 
         string GetJavaTypeForIECType(string stIECType, object onlineApplication);
 
-        void AddWarning(object arg0);
+        void AddWarning(object warning);
     }
 }

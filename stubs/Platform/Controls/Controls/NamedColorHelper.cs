@@ -18,12 +18,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
             return (Color)((object[])namedColor)[0];
         }
 
-        public static object[] CreateNamedColor(Color arg0, object key, object localizedKey)
+        public static object[] CreateNamedColor(Color color, object key, object localizedKey)
         {
             throw new NotImplementedException();
         }
 
-        public static string GetCanonicalName(object[] arg0)
+        public static string GetCanonicalName(object[] namedColor)
         {
             throw new NotImplementedException();
         }

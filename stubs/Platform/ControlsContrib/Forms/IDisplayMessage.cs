@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.ControlsContrib.Forms
     {
         void Error(string message);
 
-        void Information(string arg0);
+        void Information(string message);
     }
 }

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IBreakpointList : IEnumerable<IBreakpoint>
     {
-        IBreakpoint GetByCodePosition(int arg0);
+        IBreakpoint GetByCodePosition(int codeOffset);
 
         IBreakpoint FindBySourcePosition(object arg0);
         IBreakpoint GetByStepOutPosition(int nCodeOffset, ref IStepInPosition stepInPosition);

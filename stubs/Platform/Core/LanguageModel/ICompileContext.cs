@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ICompiledPOU GetTaskSuccessor(ICompiledPOU currentPOU, ISignature sign);
 
-        ICompiledPOU GetPOUByCodePosition(object area, uint arg1);
+        ICompiledPOU GetPOUByCodePosition(object area, uint offset);
 
         IScope CreateGlobalIScope();
 

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         void Add(string arg0, int arg1);
 
-        void RemoveAt(int arg0);
+        void RemoveAt(int index);
 
         int[] FindCustomItems(string arg0);
 

@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IParser CreateParser(IScanner s_scanner);
 
-        IScanner CreateScanner(string text, bool arg1, bool arg2, bool arg3, bool arg4);
+        IScanner CreateScanner(string text, bool bComments, bool bPragmas, bool arg3, bool arg4);
 
         void PutLanguageModel(ILanguageModelProvider modProvider, bool arg1);
 
@@ -53,7 +53,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IExprement FindExpressionAtSourcePosition(object position, object whatToFind, ref IPreCompileContext resPreCCtx);
         void RemoveLanguageModelOfObject(int handle, Guid guid, bool arg2);
-        IScanner CreateScanner(string text, bool arg1);
+        IScanner CreateScanner(string text, bool bComments);
         PELTELOR.ElreVia.Core.LanguageModel.ICompileContext GetReferenceContextIfAvailable(System.Guid applicationGuid);
 
         PELTELOR.ElreVia.Utilities.IDownloadInfo GetDownloadInfo(System.Guid applicationGuid, bool bOnlineChange, bool arg2);

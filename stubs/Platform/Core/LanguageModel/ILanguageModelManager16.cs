@@ -22,7 +22,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         bool IsUpToDate(object applicationGuid, ref bool isUpToDate);
 
-        bool GenerateCode(object applicationGuid, bool arg1, bool arg2);
+        bool GenerateCode(object applicationGuid, bool bOnlineChange, bool arg2);
 
         void ClearDownloadContext(object applicationGuid);
 

@@ -28,7 +28,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ISignature2[] GetAllMethods(ISignature6 signature, object applicationGuid);
 
-        IVariable2[] GetAllVariables(ISignature2 arg0, Guid guidApplication);
+        IVariable2[] GetAllVariables(ISignature2 signature, Guid guidApplication);
 
         ISignature2 GetBaseSignature(ISignature2 signCurrent, object applicationGuid);
 

@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         void GetDownloadIds(Guid applicationGuid, ref Guid code, ref Guid data);
 
-        IEnumerable<ISignature> GetAllMethods(ISignature2 arg0, object applicationGuid);
+        IEnumerable<ISignature> GetAllMethods(ISignature2 signature, object applicationGuid);
 
         PELTELOR.ElreVia.Core.Messages.IMessage[] CheckInterfaceLibraryCompatibility(IPreCompileContext context1, IPreCompileContext context2);
 

@@ -20,7 +20,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         void GetDownloadIds(Guid applicationGuid, out Guid gdLast1, out Guid gdLast2);
 
-        IParser CreateParser(object arg0);
+        IParser CreateParser(object scanner);
 
         Guid GetCompileContextGuidByName(string stName, string stVersion);
 

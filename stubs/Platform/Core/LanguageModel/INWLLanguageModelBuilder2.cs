@@ -49,7 +49,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IStatement CreateErrorStatement(string message, string brokenElementHint);
 
-        IExprementPosition CreateExprementPosition(long arg0);
+        IExprementPosition CreateExprementPosition(long position);
 
         IStatement CreateExpressionStatement(IExpression expr);
 

@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IPrecompileScope
     {
-        bool FindDeclaration(string arg0, out IVariable var, out ISignature sig, out IPrecompileScope scope);
+        bool FindDeclaration(string name, out IVariable var, out ISignature sig, out IPrecompileScope scope);
 
         ISignature FindSignatureGlobal(string name);
 

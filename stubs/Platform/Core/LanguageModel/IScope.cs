@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IScope
     {
-        IVariable[] FindVariable(string arg0);
+        IVariable[] FindVariable(string identifier);
 
         ISignature this[int signIdOfUdtType] { get; }
 

@@ -70,7 +70,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IVariable this[object stVarName] { get; }
 
-        ISignature GetSubSignature(string arg0);
+        ISignature GetSubSignature(string name);
         object LibraryId { get; }
     }
 }

@@ -4,8 +4,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ITypeInfo3 : ITypeInfo2
     {
-        long GetTypeRangeLow(PELTELOR.ElreVia.Core.LanguageModel.TypeClass arg0);
+        long GetTypeRangeLow(PELTELOR.ElreVia.Core.LanguageModel.TypeClass typeClass);
 
-        object GetTypeRangeHigh(PELTELOR.ElreVia.Core.LanguageModel.TypeClass arg0);
+        object GetTypeRangeHigh(PELTELOR.ElreVia.Core.LanguageModel.TypeClass typeClass);
     }
 }

@@ -11,6 +11,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         string Name { get; }
 
         string GetAttributeValue(string attributeName);
-        void AddAttribute(string arg0, string arg1);
+        void AddAttribute(string name, string value);
     }
 }

@@ -14,6 +14,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IVariableMapping2 this[int index] { get; }
 
-        void RemoveAt(int arg0);
+        void RemoveAt(int index);
     }
 }

@@ -128,7 +128,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             throw new NotImplementedException();
         }
 
-        public IExprementPosition CreateExprementPosition(long arg0)
+        public IExprementPosition CreateExprementPosition(long position)
         {
             throw new NotImplementedException();
         }

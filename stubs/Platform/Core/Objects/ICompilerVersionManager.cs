@@ -3,7 +3,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface ICompilerVersionManager
     {
-        bool CompilerVersionGreaterEq(int arg0, int arg1, int arg2, int arg3);
+        bool CompilerVersionGreaterEq(int major, int minor, int build, int revision);
 
         System.Version CompilerVersionToUse();
     }

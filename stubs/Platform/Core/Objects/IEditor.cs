@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         int ProjectHandle { get; }
 
-        void Save(bool arg0);
+        void Save(bool bCommit);
 
         IMetaObject GetObjectToRead();
 

@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IInputConfiguration2 : IInputConfiguration
     {
-        void SetInputActions(IInputEvent inputEvent, IEnumerable<IInputAction> arg1);
+        void SetInputActions(IInputEvent inputEvent, IEnumerable<IInputAction> inputActions);
     }
 }

@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.Core.Online
 
         public bool Configured { get; set; }
 
-        public string CheckForFatalError(string arg0)
+        public string CheckForFatalError(string messagePrefix)
         {
             throw new NotImplementedException();
         }

@@ -3,7 +3,7 @@ namespace PELTELOR.ElreVia.Core.Options
 {
     public interface ITokenBasedReplacer
     {
-        bool ContainsTokenInString(string arg0, string arg1);
+        bool ContainsTokenInString(string text, string token);
 
         string ReplaceTokenInString(string stOrg, string stToReplace, string stReplacement);
     }

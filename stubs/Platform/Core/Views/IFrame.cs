@@ -30,13 +30,13 @@ namespace PELTELOR.ElreVia.Core.Views
 
         event EventHandler<ViewEventArgs> ViewOpened;
 
-        void DisplayContextMenu(Guid empty, Guid[] arg1, object contextMenuCallback, object textArea, Point point);
+        void DisplayContextMenu(Guid category, Guid[] commandGuids, object contextMenuCallback, object textArea, Point point);
 
         IEditorView OpenEditorView(IMetaObjectStub mos, Guid fact, object arg2);
 
         IEditorView[] GetEditorViews();
 
-        System.Drawing.Icon GetIconForObject(IMetaObjectStub signature, bool arg1);
+        System.Drawing.Icon GetIconForObject(IMetaObjectStub signature, bool bSmall);
 
         IView[] GetViews();
 

@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderComponent
     {
-        void SetUnit(IBuilderStringRef arg0);
+        void SetUnit(IBuilderStringRef unit);
         void SetDescription(IBuilderStringRef description);
     }
 }

@@ -6,13 +6,13 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
     {
         IBuilderParameter AddParameter(int id, string typePath, IBuilderStringRef parameterStringRef, IBuilderValueType moduleValue);
 
-        void AddAdapter(IBuilderAdapter arg0);
+        void AddAdapter(IBuilderAdapter adapter);
 
         void SetInterfaceName(IBuilderStringRef intName);
 
-        void SetHostPath(int arg0);
+        void SetHostPath(int hostPath);
 
-        void SetConnectorId(int arg0);
+        void SetConnectorId(int connectorId);
 
         void SetConnectorRole(ConnectorRole parent);
 

@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 {
     public interface IBuilderParameter
     {
-        void AddCustomType(string arg0);
+        void AddCustomType(string customType);
 
         void SetAttributeChannel(ChannelType ixNone);
 

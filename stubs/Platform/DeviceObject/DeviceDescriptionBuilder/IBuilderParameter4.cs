@@ -8,6 +8,6 @@ namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
 
         void SetMapOffset(ulong ulMapOffset);
 
-        void SetLogicalParameter(bool arg0);
+        void SetLogicalParameter(bool bLogical);
     }
 }

@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
         int MajorVersion { get; }
 
         int MinorVersion { get; }
-        bool GE(int arg0, int arg1);
+        bool GE(int major, int minor);
     }
 }

@@ -259,7 +259,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             return null;
         }
 
-        public IBreakpoint FindBreakpointByCodePosition(ushort area, uint arg1, bool arg2, ref ICompiledPOU compiledPOU)
+        public IBreakpoint FindBreakpointByCodePosition(ushort area, uint offset, bool arg2, ref ICompiledPOU compiledPOU)
         {
             return null;
         }
@@ -275,7 +275,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel.Compiler
             return null;
         }
 
-        public ICompiledPOU GetPOUByCodePosition(object area, uint arg1)
+        public ICompiledPOU GetPOUByCodePosition(object area, uint offset)
         {
             return null;
         }
