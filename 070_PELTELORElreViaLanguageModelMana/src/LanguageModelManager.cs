@@ -76,15 +76,15 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return new Parser(scanner);
         }
 
-        /// <summary>The platform's plain scanner; arg1 and arg2 make it return comments and pragmas.</summary>
-        public IScanner CreateScanner(string stText, bool arg1, bool arg2, bool arg3, bool arg4)
+        /// <summary>The platform's plain scanner; bComments and bPragmas make it return comments and pragmas.</summary>
+        public IScanner CreateScanner(string stText, bool bComments, bool bPragmas, bool arg3, bool arg4)
         {
-            return new Scanner(stText, arg1, arg2);
+            return new Scanner(stText, bComments, bPragmas);
         }
 
-        public IScanner CreateScanner(string stText, bool arg1)
+        public IScanner CreateScanner(string stText, bool bComments)
         {
-            return new Scanner(stText, arg1, false);
+            return new Scanner(stText, bComments, false);
         }
 
         public ISignature[] AllPrecompiledSignatures(bool arg0, bool arg1)
@@ -428,7 +428,7 @@ namespace PELTELOR.ElreVia.LanguageModelManager
             return !bErrors;
         }
 
-        public bool GenerateCode(object applicationGuid, bool arg1, bool arg2)
+        public bool GenerateCode(object applicationGuid, bool bOnlineChange, bool arg2)
         {
             return false;
         }
