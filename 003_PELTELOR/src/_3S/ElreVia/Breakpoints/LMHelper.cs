@@ -51,20 +51,20 @@ namespace PELTELOR.ElreVia.Breakpoints
                     ICompileContext comcon = GetCompileContext(appGuid);
                     IScope global = comcon.CreateGlobalIScope();
 
-                    IExpression5 b0 = expression as IExpression5;
+                    IExpression5 term = expression as IExpression5;
                     ISignature sig = null;
 
                     // Walks from the full access term towards its root until a non-constant
-                    // variable whose type is a PROGRAM is found; b0 then holds the program
+                    // variable whose type is a PROGRAM is found; term then holds the program
                     // instance part, without any deeper members or indices.
                     while (true)
                     {
-                        IVariable var = b0.GetVariable(global);
+                        IVariable var = term.GetVariable(global);
                         // Constants are skipped because they hold no instance that a breakpoint
                         // could be bound to.
                         if (var != null && !var.HasFlag(VarFlag.AnyConst))
                         {
-                            sig = TryGetSignatureForType(comcon, b0.Type);
+                            sig = TryGetSignatureForType(comcon, term.Type);
                             if (sig != null && sig.POUType == Operator.Program)
                                 break;
                         }
@@ -73,20 +73,20 @@ namespace PELTELOR.ElreVia.Breakpoints
                         // or index, so indices only survive if the program itself is reached
                         // through them. A term of another kind ends the loop, just like a plain
                         // variable.
-                        if (b0 is ICompoAccessExpression)
+                        if (term is ICompoAccessExpression)
                         {
-                            b0 = (b0 as ICompoAccessExpression).Left as IExpression5;
-                            System.Diagnostics.Trace.Assert(b0 != null);
+                            term = (term as ICompoAccessExpression).Left as IExpression5;
+                            System.Diagnostics.Trace.Assert(term != null);
                         }
-                        else if (b0 is IDeRefAccessExpression)
+                        else if (term is IDeRefAccessExpression)
                         {
-                            b0 = (b0 as IDeRefAccessExpression).Base as IExpression5;
-                            System.Diagnostics.Trace.Assert(b0 != null);
+                            term = (term as IDeRefAccessExpression).Base as IExpression5;
+                            System.Diagnostics.Trace.Assert(term != null);
                         }
-                        else if (b0 is IIndexAccessExpression)
+                        else if (term is IIndexAccessExpression)
                         {
-                            b0 = (b0 as IIndexAccessExpression).Var as IExpression5;
-                            System.Diagnostics.Trace.Assert(b0 != null);
+                            term = (term as IIndexAccessExpression).Var as IExpression5;
+                            System.Diagnostics.Trace.Assert(term != null);
                         }
                         else
                         {
@@ -97,7 +97,7 @@ namespace PELTELOR.ElreVia.Breakpoints
                     // String.Empty, and any exception on the way is swallowed to give the same
                     // result.
                     if (sig != null && sig.POUType == Operator.Program)
-                        return string.Format("{0}.{1}", appName, b0.ToString());
+                        return string.Format("{0}.{1}", appName, term.ToString());
                 }
             }
             catch { }
