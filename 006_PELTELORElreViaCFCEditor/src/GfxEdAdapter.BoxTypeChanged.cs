@@ -649,16 +649,16 @@ namespace PELTELOR.ElreVia.CFCEditor
         {
             //First set pins to pretend to be connected
             CFCPinCell? pinCell = null;
-            OverlappingPinVisitor visitor1 = new OverlappingPinVisitor(this);
-            this.Host.GetReducedImplementationObject(false).Accept(visitor1);
-            ICFCPin[]? list = visitor1.OverlappingPins;
+            OverlappingPinVisitor overlapVisitor = new OverlappingPinVisitor(this);
+            this.Host.GetReducedImplementationObject(false).Accept(overlapVisitor);
+            ICFCPin[]? overlappingPins = overlapVisitor.OverlappingPins;
             // The overlap result may be null, and nothing is marked then. The reset list is used
             // without a null check.
-            if (list is not null)
+            if (overlappingPins is not null)
             {
-                if (list.Length > 0)
+                if (overlappingPins.Length > 0)
                 {
-                    foreach (ICFCPin pin in list)
+                    foreach (ICFCPin pin in overlappingPins)
                     {
                         pinCell = GetCellForItem(pin.Id) as CFCPinCell;
                         if(pinCell != null)
@@ -671,13 +671,13 @@ namespace PELTELOR.ElreVia.CFCEditor
             }
 
             //need to check the other way around too. Reset pins that don't overlap. 
-            ResetOverlappingPinVisitor visitor2 = new ResetOverlappingPinVisitor(this);
+            ResetOverlappingPinVisitor resetVisitor = new ResetOverlappingPinVisitor(this);
             // A fresh reduced implementation object is requested for each visitor.
-            this.Host.GetReducedImplementationObject(false).Accept(visitor2);
-            ICFCPin[] list2 = visitor2.ResetPins;
+            this.Host.GetReducedImplementationObject(false).Accept(resetVisitor);
+            ICFCPin[] resetPins = resetVisitor.ResetPins;
 
             pinCell = null;
-            foreach (ICFCPin pin in list2)
+            foreach (ICFCPin pin in resetPins)
             {
                 pinCell = GetCellForItem(pin.Id) as CFCPinCell;
                 if(pinCell != null)

@@ -346,9 +346,9 @@ namespace PELTELOR.ElreVia.CFCEditor
 				executionText.Modifiable = false;
 				executionText.Text = string.Empty;
 
-				ICFCText text1 = APEnvironment.CreateCFCText();
-				text1.Modifiable = false;
-				text1.Text = string.Empty;
+				ICFCText inputText = APEnvironment.CreateCFCText();
+				inputText.Modifiable = false;
+				inputText.Text = string.Empty;
 
 				ICFCText outputText = APEnvironment.CreateCFCText();
 				outputText.Modifiable = false;
@@ -376,7 +376,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 				// Text order is fixed: execution, input, output, type, instance; other handlers
 				// read texts by index.
 				cfcBox.Texts.Add(executionText);
-				cfcBox.Texts.Add(text1);
+				cfcBox.Texts.Add(inputText);
 				cfcBox.Texts.Add(outputText);
 				cfcBox.Texts.Add(typeText);
 				cfcBox.Texts.Add(instText);
