@@ -101,8 +101,8 @@ namespace PELTELOR.ElreVia.DataSourceObject
          string[] splits = strValue.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
          for (int index = 0; index < splits.Length; ++index)
          {
-            string str2 = splits[index];
-            if (str2.Equals(protocol, StringComparison.OrdinalIgnoreCase))
+            string strSupportedProtocol = splits[index];
+            if (strSupportedProtocol.Equals(protocol, StringComparison.OrdinalIgnoreCase))
                return true;
          }
          return false;
