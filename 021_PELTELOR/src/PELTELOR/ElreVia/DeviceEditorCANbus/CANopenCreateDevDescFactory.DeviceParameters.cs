@@ -990,23 +990,23 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     PDOHelper pdotransmitHelper;
 
                     List<DTMProcessChannel> processChannels = GetProcessChannels(xmlProcessChannels);
-                    List<PDO> list;
-                    List<PDO> list2;
-                    ReadPDOSettings(deviceListNode, processChannels, strPrefix, out list, out list2);
-                    if (list != null && list.Count > 0)
+                    List<PDO> lRxPDOs;
+                    List<PDO> lTxPDOs;
+                    ReadPDOSettings(deviceListNode, processChannels, strPrefix, out lRxPDOs, out lTxPDOs);
+                    if (lRxPDOs != null && lRxPDOs.Count > 0)
                     {
                         PDOreceiveMappingAvailable = true;
                         PDOreceiveAvailable = true;
                     }
-                    if (list2 != null && list2.Count > 0)
+                    if (lTxPDOs != null && lTxPDOs.Count > 0)
                     {
                         PDOtransmitAvailable = true;
                         PDOtransmitMappingAvailable = true;
                     }
-                    pdoreceiveHelper = new PDOHelper(true, deviceObject, list, null);
+                    pdoreceiveHelper = new PDOHelper(true, deviceObject, lRxPDOs, null);
                     pdoreceiveHelper.CreateIOMapping(connectorToRemote);
                     pdoreceiveHelper.SaveToConfig(connectorToRemote);
-                    pdotransmitHelper = new PDOHelper(false, deviceObject, list2, null);
+                    pdotransmitHelper = new PDOHelper(false, deviceObject, lTxPDOs, null);
                     pdotransmitHelper.CreateIOMapping(connectorToRemote);
                     pdotransmitHelper.SaveToConfig(connectorToRemote);
 

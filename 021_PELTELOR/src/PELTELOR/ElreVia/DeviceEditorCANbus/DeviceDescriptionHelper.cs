@@ -117,21 +117,21 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 			{
 				return uiFile1Revision.CompareTo(uiFile2Revision);
 			}
-			byte b1 = 0;
-			byte b2 = 0;
-			file1.GetFileVersion(out b1);
-			file2.GetFileVersion(out b2);
-			if (b1 != b2)
+			byte byFile1Version = 0;
+			byte byFile2Version = 0;
+			file1.GetFileVersion(out byFile1Version);
+			file2.GetFileVersion(out byFile2Version);
+			if (byFile1Version != byFile2Version)
 			{
-				return b1.CompareTo(b2);
+				return byFile1Version.CompareTo(byFile2Version);
 			}
 			else
 			{
-				byte b3 = 0;
-				byte b4 = 0;
-				file1.GetFileRevision(out b3);
-				file2.GetFileRevision(out b4);
-				return b3.CompareTo(b4);
+				byte byFile1Revision = 0;
+				byte byFile2Revision = 0;
+				file1.GetFileRevision(out byFile1Revision);
+				file2.GetFileRevision(out byFile2Revision);
+				return byFile1Revision.CompareTo(byFile2Revision);
 			}
 		}
 

@@ -630,12 +630,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
 
                                             // read the I/O channel, for modular remote devices from the module holding the channel
-                                            IParameter param2 = con.HostParameterSet.GetParameter(mapping + 1);
+                                            IParameter channelParam = con.HostParameterSet.GetParameter(mapping + 1);
                                             // A modular device keeps its I/O channel on the
                                             // module, not next to the mapping. The first module
                                             // that ModuleCheck assigns the mapping to supplies the
                                             // next unread channel of that module.
-                                            if (bIsModularDevice && param2 == null && lChannelParameterStartAddress != null)
+                                            if (bIsModularDevice && channelParam == null && lChannelParameterStartAddress != null)
                                             {
                                                 // check if modules has the tag we are looking for
                                                 for (int iModuleCnt = 0; iModuleCnt < this._helper.GetSubModuleCount; iModuleCnt++)
@@ -659,7 +659,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                                             IConnector moduleCon = CANHelper.GetCANModuleConnector(moduleObject);
                                                             if (moduleCon != null)
                                                             {
-                                                                param2 = moduleCon.HostParameterSet.GetParameter(lastLoadedParamAdr);
+                                                                channelParam = moduleCon.HostParameterSet.GetParameter(lastLoadedParamAdr);
                                                             }
                                                         }
                                                         // save the next channel start address
@@ -670,10 +670,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                                 }
                                             }
 
-                                            if (param2 != null)
+                                            if (channelParam != null)
                                             {
                                                 table.IoChannel = new IOChannelDescription();
-                                                table.IoChannel.LoadFromConfig(param2);
+                                                table.IoChannel.LoadFromConfig(channelParam);
                                             }
 
                                             pdo.pdomapping.Add(table);
@@ -2091,10 +2091,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                 // autoconfig will override
                                 if (param is IParameter4)
                                 {
-                                    IParameter4 param2 = param as IParameter4;
-                                    if (param2 != null)
+                                    IParameter4 param4 = param as IParameter4;
+                                    if (param4 != null)
                                     {
-                                        param2.SetDownload(false);
+                                        param4.SetDownload(false);
                                     }
                                 }
                             }
@@ -2126,13 +2126,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                 stValue = convert.GetInteger(pdo.pdodata.uiCobID, TypeClass.DWord);
                                 if (param is IParameter4)
                                 {
-                                    IParameter4 param2 = param as IParameter4;
-                                    if (param2 != null)
+                                    IParameter4 param4 = param as IParameter4;
+                                    if (param4 != null)
                                     {
                                         // The communication parameters are downloaded only for
                                         // PDOs that are enabled and handled by the manager.
                                         bool setDownload = pdo.Enabled && pdo.bProcessByCANopenManager;
-                                        param2.SetDownload(setDownload);
+                                        param4.SetDownload(setDownload);
                                     }
                                 }
                                 param.SubElements[CANConstants.CAN_PARAMETER_PDO_COBID].Value = stValue;
@@ -2163,10 +2163,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                 // autoconfig will override
                                 if (param is IParameter4)
                                 {
-                                    IParameter4 param2 = param as IParameter4;
-                                    if (param2 != null)
+                                    IParameter4 param4 = param as IParameter4;
+                                    if (param4 != null)
                                     {
-                                        param2.SetDownload(false);
+                                        param4.SetDownload(false);
                                     }
                                 }
                             }
@@ -2226,11 +2226,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                     {
                                         if (mappingparam is IParameter4)
                                         {
-                                            IParameter4 param2 = mappingparam as IParameter4;
-                                            if (param2 != null)
+                                            IParameter4 param4 = mappingparam as IParameter4;
+                                            if (param4 != null)
                                             {
                                                 bool setDownload = pdo.Enabled && pdo.bProcessByCANopenManager && ConfigVersion < new Version(3, 5, 1, 0);
-                                                param2.SetDownload(setDownload);
+                                                param4.SetDownload(setDownload);
                                             }
                                         }
 
@@ -3149,16 +3149,16 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
                             // we have to create a pdo to fit into list
                             List<PDOMapping> mappings = new List<PDOMapping>();
-                            foreach (ODObject obj2 in list)
+                            foreach (ODObject subEntry in list)
                             {
                                 uint bitLength = 0;
                                 int iIdx = 0;
 
                                 byte uiSubIndex = 0;
                                 byte iLength = 0;
-                                if (obj2.usSubIndex != 0)
+                                if (subEntry.usSubIndex != 0)
                                 {
-                                    string stValue = obj2.sValue;
+                                    string stValue = subEntry.sValue;
 
                                     if (string.IsNullOrWhiteSpace(stValue))
                                     {

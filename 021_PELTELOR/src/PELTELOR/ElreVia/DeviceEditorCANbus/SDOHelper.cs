@@ -2340,15 +2340,15 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     // expected total still counts implicit entries that were dropped.
                     if (uiActSDONumberOfSDO > uiImplicitCount)
                     {
-                        for (UInt32 i2 = uiImplicitCount; i2 < uiActSDONumberOfSDO; ++i2)
+                        for (UInt32 uiSDOIndex = uiImplicitCount; uiSDOIndex < uiActSDONumberOfSDO; ++uiSDOIndex)
                         {
-                            long lSDOParamId = CANConstants.CAN_SDO_START_ADDRESS + i2;
+                            long lSDOParamId = CANConstants.CAN_SDO_START_ADDRESS + uiSDOIndex;
                             if (hostcon.HostParameterSet.Contains(lSDOParamId))
                             {
                                 hostcon.HostParameterSet.RemoveParameter(lSDOParamId);
                             }
 
-                            lSDOParamId = CANConstants.CAN_SDO_VALUE_START_ADDRESS + i2;
+                            lSDOParamId = CANConstants.CAN_SDO_VALUE_START_ADDRESS + uiSDOIndex;
                             if (hostcon.HostParameterSet.Contains(lSDOParamId))
                             {
                                 hostcon.HostParameterSet.RemoveParameter(lSDOParamId);

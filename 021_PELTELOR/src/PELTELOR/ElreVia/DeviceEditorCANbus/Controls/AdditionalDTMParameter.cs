@@ -793,12 +793,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
 
 			if (_conn.HostParameterSet.Contains(CANConstants.CAN_DEVICE_EXPERTSETTINGS))
 			{
-				string str2 = _conn.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_EXPERTSETTINGS).Value;
-				if (!string.IsNullOrEmpty(str2))
+				string stExpert = _conn.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_EXPERTSETTINGS).Value;
+				if (!string.IsNullOrEmpty(stExpert))
 				{
 					bool expert;
 					// A value that is not a valid bool reads as false.
-					bool.TryParse(str2, out expert);
+					bool.TryParse(stExpert, out expert);
 					_ckbExpert.Checked = expert;
 				}
 			}

@@ -88,14 +88,14 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
             string sDatatype2 = (string)(inversenode.GetChild(0) as SRDOMappingNode).GetValue(2);
             string sRealDatatype1;
             string sRealDatatype2;
-            bool b1 = SRDOHelper.CheckSafetyDataType(sDatatype1, out sRealDatatype1);
-            bool b2 = SRDOHelper.CheckSafetyDataType(sDatatype2, out sRealDatatype2);
+            bool bSafetyDatatype1 = SRDOHelper.CheckSafetyDataType(sDatatype1, out sRealDatatype1);
+            bool bSafetyDatatype2 = SRDOHelper.CheckSafetyDataType(sDatatype2, out sRealDatatype2);
             // Blocking errors disable OK: a missing side, unequal bit lengths, both sides on the
             // same OD entry, or a non-safety data type.
             if (_mapping.PlainObject == null || _mapping.InverseObject == null ||
                 _mapping.PlainObject.uiLength != _mapping.InverseObject.uiLength ||
                 _mapping.PlainObject.ODMappingEntry == _mapping.InverseObject.ODMappingEntry ||
-                b1 == false || b2 == false)
+                bSafetyDatatype1 == false || bSafetyDatatype2 == false)
             {
                 _btOK.Enabled = false;
                 _pictureBox.Image = IconHelper.sErrorBmpSmall;
@@ -133,7 +133,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
                 _lblError.Text = Strings.SRDOMappingTooLarge;
             else if (sDatatype1.ToLowerInvariant() != sDatatype2.ToLowerInvariant())
                 _lblError.Text = Strings.SRDOMappingDatatypeMismatch;
-            else if (!b1 || !b2)
+            else if (!bSafetyDatatype1 || !bSafetyDatatype2)
                 _lblError.Text = Strings.NoSafetyDatatypes;
         }
 
