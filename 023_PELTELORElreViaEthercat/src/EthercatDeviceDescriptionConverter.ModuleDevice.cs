@@ -341,16 +341,16 @@ namespace PELTELOR.ElreVia.Ethercat
                     // String ids "Name"+z and "Comment"+z, and the parameter address
                     // ETC_SDO_START_ADDRESS + z, are unique per command only because z counts
                     // every command in order.
-                    IBuilderStringRef nameStrRef1 = builder.AddStringRef(ETCConstants.LANG_E, "Name" + z.ToString(), commentStr);
-                    IBuilderParameter param1 = sdoconfigsection.AddParameter(ETCConstants.ETC_SDO_START_ADDRESS + z, ETCConstants.CAN_STRUCT_SDO, nameStrRef1, value_type);
+                    IBuilderStringRef nameStrRefCommand = builder.AddStringRef(ETCConstants.LANG_E, "Name" + z.ToString(), commentStr);
+                    IBuilderParameter paramCommand = sdoconfigsection.AddParameter(ETCConstants.ETC_SDO_START_ADDRESS + z, ETCConstants.CAN_STRUCT_SDO, nameStrRefCommand, value_type);
                     if (!string.IsNullOrEmpty(commentStr))
                     {
                         IBuilderStringRef descrref = builder.AddStringRef(ETCConstants.LANG_E, "Comment" + z.ToString(), commentStr);
-                        param1.SetDescription(descrref);
+                        paramCommand.SetDescription(descrref);
                     }
 
-                    param1.SetAttributeDownload(true);
-                    param1.SetAttributeFunctional(false);
+                    paramCommand.SetAttributeDownload(true);
+                    paramCommand.SetAttributeFunctional(false);
 
                     // Complete-access commands and data longer than 32 bits cannot be carried in
                     // the 32-bit value field, so a second parameter holds the raw bytes as an
@@ -373,9 +373,9 @@ namespace PELTELOR.ElreVia.Ethercat
 
                         value_type = builder.CreateValueType(typestring);
                         value_type.SetDefaultValue(value_string);
-                        param1 = sdoconfigsection.AddParameter(ETCConstants.ETC_SDO_START_ADDRESS_EXTENDED + z, typestring, nameStrRef1, value_type);
-                        param1.SetAttributeDownload(true);
-                        param1.SetAttributeFunctional(false);
+                        paramCommand = sdoconfigsection.AddParameter(ETCConstants.ETC_SDO_START_ADDRESS_EXTENDED + z, typestring, nameStrRefCommand, value_type);
+                        paramCommand.SetAttributeDownload(true);
+                        paramCommand.SetAttributeFunctional(false);
                     }
                     z++;
                 }

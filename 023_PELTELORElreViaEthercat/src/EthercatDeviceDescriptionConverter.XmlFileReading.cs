@@ -649,12 +649,12 @@ namespace PELTELOR.ElreVia.Ethercat
                             XmlNodeList _initCmdNodes = coeNode.SelectNodes("InitCmd");
                             // INIT CMDS
                             _mlbxSettings.CoeInitcomand = new XMLCOEINITCMDS[_initCmdNodes.Count];
-                            int i2 = 0;
+                            int iInitCmd = 0;
                             foreach (XmlNode _xmlInitCMDNode in _initCmdNodes)
                             {
                                 if (_xmlInitCMDNode != null)
                                 {
-                                    _mlbxSettings.CoeInitcomand[i2] = new XMLCOEINITCMDS();
+                                    _mlbxSettings.CoeInitcomand[iInitCmd] = new XMLCOEINITCMDS();
 
                                     if (_xmlInitCMDNode.Attributes["CompleteAccess"] != null)
                                     {
@@ -666,7 +666,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                         {
                                             bValue = GetBoolValue(stValue);
                                         }
-                                        _mlbxSettings.CoeInitcomand[i2].bCompleteAccess = bValue;
+                                        _mlbxSettings.CoeInitcomand[iInitCmd].bCompleteAccess = bValue;
                                     }
 
 
@@ -674,27 +674,27 @@ namespace PELTELOR.ElreVia.Ethercat
                                     // of each CoE InitCmd. Comment is optional.
                                     if (_xmlInitCMDNode["Transition"].InnerText != null)
                                     {
-                                        _mlbxSettings.CoeInitcomand[i2].sTransition = _xmlInitCMDNode["Transition"].InnerText;
+                                        _mlbxSettings.CoeInitcomand[iInitCmd].sTransition = _xmlInitCMDNode["Transition"].InnerText;
                                     }
                                     if (_xmlInitCMDNode["Index"].InnerText != null)
                                     {
                                         // Index and SubIndex are converted from XML hex notation
                                         // to IEC strings. Data is kept as written.
-                                        _mlbxSettings.CoeInitcomand[i2].sIndex = XmlStrToIecStrConv.HexParseString(_xmlInitCMDNode["Index"].InnerText);
+                                        _mlbxSettings.CoeInitcomand[iInitCmd].sIndex = XmlStrToIecStrConv.HexParseString(_xmlInitCMDNode["Index"].InnerText);
                                     }
                                     if (_xmlInitCMDNode["SubIndex"].InnerText != null)
                                     {
-                                        _mlbxSettings.CoeInitcomand[i2].sSubIndex = XmlStrToIecStrConv.HexParseString(_xmlInitCMDNode["SubIndex"].InnerText);
+                                        _mlbxSettings.CoeInitcomand[iInitCmd].sSubIndex = XmlStrToIecStrConv.HexParseString(_xmlInitCMDNode["SubIndex"].InnerText);
                                     }
                                     if (_xmlInitCMDNode["Data"].InnerText != null)
                                     {
-                                        _mlbxSettings.CoeInitcomand[i2].sData = _xmlInitCMDNode["Data"].InnerText;
+                                        _mlbxSettings.CoeInitcomand[iInitCmd].sData = _xmlInitCMDNode["Data"].InnerText;
                                     }
                                     if ((_xmlInitCMDNode["Comment"] != null) && _xmlInitCMDNode["Comment"].InnerText != null)
                                     {
-                                        _mlbxSettings.CoeInitcomand[i2].sComment = _xmlInitCMDNode["Comment"].InnerText;
+                                        _mlbxSettings.CoeInitcomand[iInitCmd].sComment = _xmlInitCMDNode["Comment"].InnerText;
                                     }
-                                    i2++;
+                                    iInitCmd++;
                                 }
                             }
                         }
@@ -749,36 +749,36 @@ namespace PELTELOR.ElreVia.Ethercat
                             XmlNodeList _initCmdNodes = quamevikNode.SelectNodes("InitCmd");
                             // INIT CMDS
                             _mlbxSettings.QuamevikInitcomand = new SOEINITCMDS[_initCmdNodes.Count];
-                            int i2 = 0;
+                            int iInitCmd = 0;
                             foreach (XmlNode _xmlInitCMDNode in _initCmdNodes)
                             {
                                 if (_xmlInitCMDNode != null)
                                 {
-                                    _mlbxSettings.QuamevikInitcomand[i2] = new SOEINITCMDS();
+                                    _mlbxSettings.QuamevikInitcomand[iInitCmd] = new SOEINITCMDS();
                                     if (_xmlInitCMDNode.Attributes["Chn"] != null)
                                     {
-                                        int.TryParse(_xmlInitCMDNode.Attributes["Chn"].InnerText, out _mlbxSettings.QuamevikInitcomand[i2].iChn);
+                                        int.TryParse(_xmlInitCMDNode.Attributes["Chn"].InnerText, out _mlbxSettings.QuamevikInitcomand[iInitCmd].iChn);
                                     }
                                     if (_xmlInitCMDNode["Transition"].InnerText != null)
                                     {
-                                        _mlbxSettings.QuamevikInitcomand[i2].sTransition = _xmlInitCMDNode["Transition"].InnerText;
+                                        _mlbxSettings.QuamevikInitcomand[iInitCmd].sTransition = _xmlInitCMDNode["Transition"].InnerText;
                                     }
                                     if (_xmlInitCMDNode["IDN"].InnerText != null)
                                     {
                                         // The IDN is converted from XML hex notation to an IEC
                                         // string, the same way as the CoE index.
-                                        _mlbxSettings.QuamevikInitcomand[i2].sIDN = XmlStrToIecStrConv.HexParseString(_xmlInitCMDNode["IDN"].InnerText);
+                                        _mlbxSettings.QuamevikInitcomand[iInitCmd].sIDN = XmlStrToIecStrConv.HexParseString(_xmlInitCMDNode["IDN"].InnerText);
                                     }
  
                                     if (_xmlInitCMDNode["Data"].InnerText != null)
                                     {
-                                        _mlbxSettings.QuamevikInitcomand[i2].sData = _xmlInitCMDNode["Data"].InnerText;
+                                        _mlbxSettings.QuamevikInitcomand[iInitCmd].sData = _xmlInitCMDNode["Data"].InnerText;
                                     }
                                     if ((_xmlInitCMDNode["Comment"] != null) && _xmlInitCMDNode["Comment"].InnerText != null)
                                     {
-                                        _mlbxSettings.QuamevikInitcomand[i2].sComment = _xmlInitCMDNode["Comment"].InnerText;
+                                        _mlbxSettings.QuamevikInitcomand[iInitCmd].sComment = _xmlInitCMDNode["Comment"].InnerText;
                                     }
-                                    i2++;
+                                    iInitCmd++;
                                 }
                             }
 
@@ -2027,9 +2027,9 @@ namespace PELTELOR.ElreVia.Ethercat
                                         // Devices already registered with the same product code
                                         // and padded revision are hidden now. Both strings must be
                                         // padded to 8 digits for this to match.
-                                        for (int i1 = 0; i1 < _devdescbuilders.Count; i1++)
+                                        for (int iBuilder = 0; iBuilder < _devdescbuilders.Count; iBuilder++)
                                         {
-                                            ETCDevice etcdevice = _devdescbuilders[i1] as ETCDevice;
+                                            ETCDevice etcdevice = _devdescbuilders[iBuilder] as ETCDevice;
                                             if (etcdevice != null)
                                             {
                                                 if ((etcdevice.sProductCode == _deviceItem.sProductCode) &&

@@ -711,13 +711,13 @@ namespace PELTELOR.ElreVia.Ethercat
 					{
 						foreach(uint uiIndex in item.Exclude)
 						{
-							foreach(PDOITEM item2 in PDOItems)
+							foreach(PDOITEM otherItem in PDOItems)
 							{
 								// When several excluded PDOs qualify, the last match in list order
 								// wins.
-								if(item2.uiIndex == uiIndex && item2.iExpectedSm != -1)
+								if(otherItem.uiIndex == uiIndex && otherItem.iExpectedSm != -1)
 								{
-									item.iExpectedSm = item2.iExpectedSm;
+									item.iExpectedSm = otherItem.iExpectedSm;
 								}
 							}
 						}
@@ -1247,11 +1247,11 @@ namespace PELTELOR.ElreVia.Ethercat
 					{
 						uint uiBitCounter = 0;
 						// calculate the length of the sync manager
-						for(int i2 = 0;i2 < PDOItems.Count;i2++)
+						for(int iPdo = 0;iPdo < PDOItems.Count;iPdo++)
 						{
-							if(((PDOITEM)PDOItems[i2]).iSm == i - 1)
+							if(((PDOITEM)PDOItems[iPdo]).iSm == i - 1)
 							{
-								uiBitCounter += PDOSize(PDOItems, i2);
+								uiBitCounter += PDOSize(PDOItems, iPdo);
 							}
 						}
 
@@ -1319,16 +1319,16 @@ namespace PELTELOR.ElreVia.Ethercat
 							if(uiPhSa == FMMUChannel.uiPhysStartAdr ||
 								uiPhSa == FMMUChannel.uiPhysStartAdr + uiBitCounterExp/8)
 							{
-								for(int i2 = 0;i2 < PDOItems.Count;i2++)
+								for(int iPdo = 0;iPdo < PDOItems.Count;iPdo++)
 								{
-									PDOITEM item2 = (PDOITEM)PDOItems[i2];
-									if(item2.iSm == j - 1 && j != -1)
+									PDOITEM pdoItem = (PDOITEM)PDOItems[iPdo];
+									if(pdoItem.iSm == j - 1 && j != -1)
 									{
-										uiBitCounter += PDOSize(PDOItems, i2);
+										uiBitCounter += PDOSize(PDOItems, iPdo);
 									}
-									if(item2.iExpectedSm == j - 1 && j != -1)
+									if(pdoItem.iExpectedSm == j - 1 && j != -1)
 									{
-										uiBitCounterExp += PDOSize(PDOItems, i2);
+										uiBitCounterExp += PDOSize(PDOItems, iPdo);
 									}
 								}
 								// For a sync manager of type 5, the configured length is used
@@ -2035,9 +2035,9 @@ namespace PELTELOR.ElreVia.Ethercat
 			ArrayList Temp = new ArrayList();
 			foreach(PDOITEM item in PDOItems)
 			{
-				PDOITEM item2 = new PDOITEM();
-				item2.Clone(item);
-				Temp.Add(item2);
+				PDOITEM itemCopy = new PDOITEM();
+				itemCopy.Clone(item);
+				Temp.Add(itemCopy);
 			}
 			// delete all pdo items
 			foreach(PDOITEM item in Temp)
@@ -2156,13 +2156,13 @@ namespace PELTELOR.ElreVia.Ethercat
 						con.HostParameterSet.RemoveParameter(ETCConstants.ETC_RXPDO_ENTRIES + 
 							(iC * ETCConstants.ETX_RXPDO_INCREMENT));
 						DeleteExcludes(item.Type, iC, con);
-						PDOITEM item2 = (PDOITEM)PDOItems[iP];
+						PDOITEM nextItem = (PDOITEM)PDOItems[iP];
 						// Skips forward to the next PDO of this type in the list.
-						for(; item2.Type != PDOTYPE.RX && iP < PDOItems.Count; 
-							iP++,item2 = (PDOITEM)PDOItems[iP]);
-						if(item2.iPdoEntryCount > 0 && item2.Type == PDOTYPE.RX)
+						for(; nextItem.Type != PDOTYPE.RX && iP < PDOItems.Count; 
+							iP++,nextItem = (PDOITEM)PDOItems[iP]);
+						if(nextItem.iPdoEntryCount > 0 && nextItem.Type == PDOTYPE.RX)
 						{
-							DeleteAllEntries(PDOItems, item2, con);
+							DeleteAllEntries(PDOItems, nextItem, con);
 							iP++;
 						}
 						iC++;
@@ -2171,11 +2171,11 @@ namespace PELTELOR.ElreVia.Ethercat
 					con.HostParameterSet.GetParameter(ETCConstants.ETC_NORXPDO).Value = iC.ToString();
 					// AddPDOItem gives each re-added PDO the next index from the counter, which
 					// was reset to 0 above.
-					foreach(PDOITEM item2 in PDOItems)
+					foreach(PDOITEM otherItem in PDOItems)
 					{
-						if(item2.Type == PDOTYPE.RX && item2.iConfigIndex != iConfg)
+						if(otherItem.Type == PDOTYPE.RX && otherItem.iConfigIndex != iConfg)
 						{
-							AddPDOItem(PDOItems, item2, con);
+							AddPDOItem(PDOItems, otherItem, con);
 						}
 					}
 				}
@@ -2210,16 +2210,16 @@ namespace PELTELOR.ElreVia.Ethercat
 						DeleteExcludes(item.Type, iC, con);
 						if(iP < PDOItems.Count)
 						{
-							PDOITEM item2 = (PDOITEM)PDOItems[iP];
-							while(item2.Type != PDOTYPE.TX && iP < PDOItems.Count)
+							PDOITEM nextItem = (PDOITEM)PDOItems[iP];
+							while(nextItem.Type != PDOTYPE.TX && iP < PDOItems.Count)
 							{
 								iP++;
 								if(iP < PDOItems.Count)
-									item2 = (PDOITEM)PDOItems[iP];
+									nextItem = (PDOITEM)PDOItems[iP];
 							}
-							if(item2.iPdoEntryCount > 0 && item2.Type == PDOTYPE.TX)
+							if(nextItem.iPdoEntryCount > 0 && nextItem.Type == PDOTYPE.TX)
 							{
-								DeleteAllEntries(PDOItems, item2, con);
+								DeleteAllEntries(PDOItems, nextItem, con);
 								iP++;
 							}
 						}
@@ -2227,11 +2227,11 @@ namespace PELTELOR.ElreVia.Ethercat
 					}
 					iC = 0;
 					con.HostParameterSet.GetParameter(ETCConstants.ETC_NOTXPDO).Value = iC.ToString();
-					foreach(PDOITEM item2 in PDOItems)
+					foreach(PDOITEM otherItem in PDOItems)
 					{
-						if(item2.Type == PDOTYPE.TX && item2.iConfigIndex != iConfg)
+						if(otherItem.Type == PDOTYPE.TX && otherItem.iConfigIndex != iConfg)
 						{
-							AddPDOItem(PDOItems, item2, con);
+							AddPDOItem(PDOItems, otherItem, con);
 						}
 					}
 				}

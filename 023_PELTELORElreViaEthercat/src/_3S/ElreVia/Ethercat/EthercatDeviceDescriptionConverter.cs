@@ -3056,17 +3056,17 @@ namespace PELTELOR.ElreVia.Ethercat
 	            IBuilderValueType valueType = devDescBuilder.CreateValueType(PREFIX_STD_WORD);
 	            valueType.SetDefaultValue((Convert.ToString(portEntry.PortNumber)));
 	            IBuilderStringRef strRefProtname = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PORTNUMBER, ETCConstants.ETC_NAME_PORTNUMBER);
-	            IBuilderParameter param = IConn.AddParameter(ETCConstants.ETC_PORTNUMBER, PREFIX_STD_WORD, strRefProtname, valueType);
-	            param.SetAttributeOfflineAccess(AccessRight.None);
-	            param.SetAttributeOnlineAccess(AccessRight.None);
+	            IBuilderParameter paramPortNumber = IConn.AddParameter(ETCConstants.ETC_PORTNUMBER, PREFIX_STD_WORD, strRefProtname, valueType);
+	            paramPortNumber.SetAttributeOfflineAccess(AccessRight.None);
+	            paramPortNumber.SetAttributeOnlineAccess(AccessRight.None);
 
 	            valueType = devDescBuilder.CreateValueType(PREFIX_STD_STRING);
 	            valueType.SetDefaultValue(("'" + portEntry.PortLabel + "'"));
 	            IBuilderStringRef strRefProtnameExp = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PORTNAME, ETCConstants.ETC_NAME_PORTNAME);
-	            IBuilderParameter param2 = IConn.AddParameter(ETCConstants.ETC_PORTNAME, PREFIX_STD_STRING, strRefProtnameExp, valueType);
-	            param2.SetAttributeOfflineAccess(AccessRight.None);
-	            param2.SetAttributeOnlineAccess(AccessRight.None);
-	            param2.SetAttributeDownload(false);
+	            IBuilderParameter paramPortName = IConn.AddParameter(ETCConstants.ETC_PORTNAME, PREFIX_STD_STRING, strRefProtnameExp, valueType);
+	            paramPortName.SetAttributeOfflineAccess(AccessRight.None);
+	            paramPortName.SetAttributeOnlineAccess(AccessRight.None);
+	            paramPortName.SetAttributeDownload(false);
 
 				
 				iPortIxConn++;
