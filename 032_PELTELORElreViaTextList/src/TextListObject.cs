@@ -1683,18 +1683,18 @@ namespace PELTELOR.ElreVia.TextList
 				tRow.ID = stResult;
 				tRow.Default = stText;
 				ArrayList lsText = tRow.LanguageTexts;
-				for (int i2 = 0; i2 < _languages.Count; i2++)
+				for (int iLanguage = 0; iLanguage < _languages.Count; iLanguage++)
 				{
 					lsText.Add(string.Empty);
 				}
 
 				bool bInserted = false;
-				for (int i3 = 0; i3 < _textList.Count; i3++)
+				for (int iRow = 0; iRow < _textList.Count; iRow++)
 				{
-					TextListRow tr = (TextListRow)_textList[i3];
+					TextListRow tr = (TextListRow)_textList[iRow];
 					if (string.Compare(stText, tr.Default, StringComparison.OrdinalIgnoreCase) < 0)
 					{
-						_textList.Insert(i3, tRow);
+						_textList.Insert(iRow, tRow);
 						bInserted = true;
 						break;
 					}
