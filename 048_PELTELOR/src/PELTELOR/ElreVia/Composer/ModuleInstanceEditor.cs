@@ -296,16 +296,16 @@ namespace PELTELOR.ElreVia.Composer
 		/// </summary>
 		public int ComparePositions(long nPosition1, long nPosition2)
 		{
-			bool b1 = MIPosition.IsValid(nPosition1);
-			bool b2 = MIPosition.IsValid(nPosition2);
+			bool bValid1 = MIPosition.IsValid(nPosition1);
+			bool bValid2 = MIPosition.IsValid(nPosition2);
 			
-			if (! b1) {
-				if (! b2)
+			if (! bValid1) {
+				if (! bValid2)
 					return 0;
 				else
 					return -1;
 			}
-			else if (! b2) {
+			else if (! bValid2) {
 				return 1;
 			}
 			

@@ -21,14 +21,14 @@ namespace PELTELOR.ElreVia.Composer
             if (stC1.StartsWith("[") && stC2.StartsWith("["))
             {
                 List<int> iList = ParseArrayIndexExpression(stC1);
-                List<int> list2 = ParseArrayIndexExpression(stC2);
+                List<int> iList2 = ParseArrayIndexExpression(stC2);
                 // Index lists of different dimensionality at the same position cannot be ordered,
                 // so this throws.
-                if (iList.Count != list2.Count)
+                if (iList.Count != iList2.Count)
                 {
                     throw new ArgumentException("Number of indices differs");
                 }
-                return LexComparer<int>.Cmp(new Comparison<int>(Comparer<int>.Default.Compare), iList, list2);
+                return LexComparer<int>.Cmp(new Comparison<int>(Comparer<int>.Default.Compare), iList, iList2);
             }
             if (stC1.StartsWith("["))
             {

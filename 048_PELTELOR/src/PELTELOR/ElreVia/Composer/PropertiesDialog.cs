@@ -216,20 +216,20 @@ namespace PELTELOR.ElreVia.Composer
                             // view. Offered names that start with neither prefix are ignored.
                             if (stProp.StartsWith("IO"))
                             {
-                                IList<IGenDevIOObj> list2;
-                                if (!dicIO.TryGetValue(stProp, out list2))
+                                IList<IGenDevIOObj> listIO;
+                                if (!dicIO.TryGetValue(stProp, out listIO))
                                 {
-                                    list2 = new List<IGenDevIOObj>();
-                                    dicIO[stProp] = list2;
+                                    listIO = new List<IGenDevIOObj>();
+                                    dicIO[stProp] = listIO;
                                 }
                             }
                             else if (stProp.StartsWith("InstRef"))
                             {
-                                IList<IGenDevInstRefObj> list2;
-                                if (!dicInstRef.TryGetValue(stProp, out list2))
+                                IList<IGenDevInstRefObj> listInstRef;
+                                if (!dicInstRef.TryGetValue(stProp, out listInstRef))
                                 {
-                                    list2 = new List<IGenDevInstRefObj>();
-                                    dicInstRef[stProp] = list2;
+                                    listInstRef = new List<IGenDevInstRefObj>();
+                                    dicInstRef[stProp] = listInstRef;
                                 }
                             }
                         }

@@ -1035,27 +1035,27 @@ namespace PELTELOR.ElreVia.Composer
             string c = "Toplevel";
             IList<string> list = Fun.Tuple<string>(new string[] { "UPDATE" });
             bool b = false;
-            string stUrlOnlineHelp2 = "ApplicationComposer.chm::/ac_module_fb_sec_toplevel.htm";
-            SectionChecker check2 = new SectionChecker(StandardExtension.CheckToplevel);
-            IEntrySpec[] list2 = new IEntrySpec[6];
-            list2[0] = StandardExtension.DefOpt("GVL_Name", DTStringLit.Instance, null);
-            list2[1] = StandardExtension.DefOpt("Default_Application", DTQId.Instance, null);
-            list2[2] = StandardExtension.DefOpt("Default_POUPool", DTBoolFlag.Instance, null);
-            list2[3] = StandardExtension.DefOpt("Pragmas", DTPragmaList.Instance, null);
-            list2[4] = StandardExtension.SecOpt("Standard_Task", Fun.Tuple<string>(new string[] { "UPDATE" }), true, null, new SectionChecker(StandardExtension.CheckStandardTask), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
+            string stUrlOnlineHelp = "ApplicationComposer.chm::/ac_module_fb_sec_toplevel.htm";
+            SectionChecker check = new SectionChecker(StandardExtension.CheckToplevel);
+            IEntrySpec[] entries = new IEntrySpec[6];
+            entries[0] = StandardExtension.DefOpt("GVL_Name", DTStringLit.Instance, null);
+            entries[1] = StandardExtension.DefOpt("Default_Application", DTQId.Instance, null);
+            entries[2] = StandardExtension.DefOpt("Default_POUPool", DTBoolFlag.Instance, null);
+            entries[3] = StandardExtension.DefOpt("Pragmas", DTPragmaList.Instance, null);
+            entries[4] = StandardExtension.SecOpt("Standard_Task", Fun.Tuple<string>(new string[] { "UPDATE" }), true, null, new SectionChecker(StandardExtension.CheckStandardTask), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
                 StandardExtension.DefMand("Name", DTId.Instance, null),
                 StandardExtension.DefMandText("Desc", null),
                 StandardExtension.DefMand("Flags", DTStdTaskFlags.Instance, null)
             }));
             // Custom task priority is limited to 0 through 31.
-            list2[5] = StandardExtension.SecOpt("Custom_Task", Fun.Tuple<string>(new string[] { "Update" }), true, null, new SectionChecker(StandardExtension.CheckCustomTask), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
+            entries[5] = StandardExtension.SecOpt("Custom_Task", Fun.Tuple<string>(new string[] { "Update" }), true, null, new SectionChecker(StandardExtension.CheckCustomTask), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
                 StandardExtension.DefMand("Priority", new DTSubrange(0L, 31L), null),
                 StandardExtension.DefMand("Interval", DTTime.Instance, null),
                 StandardExtension.DefMand("Flags", DTCustomTaskFlags.Instance, null)
             }));
-            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp2, check2, Fun.Tuple<IEntrySpec>(list2));
+            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp, check, Fun.Tuple<IEntrySpec>(entries));
         }
 
         /// <summary>
@@ -1199,7 +1199,7 @@ namespace PELTELOR.ElreVia.Composer
             string c = "Slots";
             IList<string> list = Fun.Tuple<string>(new string[] { "UPDATE" });
             bool b = false;
-            string stUrlOnlineHelp2 = "ApplicationComposer.chm::/ac_module_fb_sec_slots.htm";
+            string stUrlOnlineHelp = "ApplicationComposer.chm::/ac_module_fb_sec_slots.htm";
             SectionChecker check = new SectionChecker(StandardExtension.CheckSlots);
             IEntrySpec[] entries = new IEntrySpec[2];
             entries[0] = StandardExtension.SecOpt("Slot", Fun.Tuple<string>(new string[] { "UPDATE", "HIDE" }), true, null, new SectionChecker(StandardExtension.CheckSlot), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
@@ -1235,7 +1235,7 @@ namespace PELTELOR.ElreVia.Composer
                     StandardExtension.DefMand("Instance_Name", DTId.Instance, null)
                 }))
             }));
-            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp2, check, Fun.Tuple<IEntrySpec>(entries));
+            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp, check, Fun.Tuple<IEntrySpec>(entries));
         }
 
         /// <summary>
@@ -1550,7 +1550,7 @@ namespace PELTELOR.ElreVia.Composer
             string c = "Parameters";
             IList<string> list = Fun.Tuple<string>(new string[] { "UPDATE" });
             bool b = false;
-            string stUrlOnlineHelp2 = "ApplicationComposer.chm::/ac_module_fb_sec_parameters.htm";
+            string stUrlOnlineHelp = "ApplicationComposer.chm::/ac_module_fb_sec_parameters.htm";
             SectionChecker check = new SectionChecker(StandardExtension.NoCheck);
             IEntrySpec[] entries = new IEntrySpec[1];
             entries[0] = StandardExtension.SecOpt("Param", Fun.Tuple<string>(new string[] { "UPDATE", "HIDE" }), true, null, new SectionChecker(StandardExtension.CheckParam), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
@@ -1562,7 +1562,7 @@ namespace PELTELOR.ElreVia.Composer
                 StandardExtension.DefOpt("Min", DTLiteral.Instance, null),
                 StandardExtension.DefOpt("Max", DTLiteral.Instance, null)
             }));
-            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp2, check, Fun.Tuple<IEntrySpec>(entries));
+            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp, check, Fun.Tuple<IEntrySpec>(entries));
         }
 
         /// <summary>
@@ -1882,17 +1882,17 @@ namespace PELTELOR.ElreVia.Composer
             string c = "VarArrays";
             IList<string> list = Fun.Tuple<string>(new string[] { "UPDATE" });
             bool b = false;
-            string stUrlOnlineHelp2 = "ApplicationComposer.chm::/ac_module_fb_sec_vararray.htm";
-            SectionChecker check2 = new SectionChecker(StandardExtension.CheckVarArrays);
-            IEntrySpec[] list2 = new IEntrySpec[1];
-            list2[0] = StandardExtension.SecOpt("VarArray", Fun.Tuple<string>(new string[0]), true, null, new SectionChecker(StandardExtension.CheckVarArray), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
+            string stUrlOnlineHelp = "ApplicationComposer.chm::/ac_module_fb_sec_vararray.htm";
+            SectionChecker check = new SectionChecker(StandardExtension.CheckVarArrays);
+            IEntrySpec[] entries = new IEntrySpec[1];
+            entries[0] = StandardExtension.SecOpt("VarArray", Fun.Tuple<string>(new string[0]), true, null, new SectionChecker(StandardExtension.CheckVarArray), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
             StandardExtension.DefMandVar("Variable", new EVarKind?(EVarKind.VK_INPUT), null),
             StandardExtension.DefMandVar("Var_Count", new EVarKind?(EVarKind.VK_INPUT), null),
             StandardExtension.DefOpt("Inst_Name", DTStringLit.Instance, null),
             StandardExtension.DefOpt("Pragmas", DTPragmaList.Instance, null)
             }));
-            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp2, check2, Fun.Tuple<IEntrySpec>(list2));
+            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp, check, Fun.Tuple<IEntrySpec>(entries));
         }
 
         private static bool CheckVarArrays(IAnalyzerArgs args, IMDecl mdcl, IMDecl mdclFull, ISec sec, ISec secFull)
@@ -1969,23 +1969,23 @@ namespace PELTELOR.ElreVia.Composer
             string c = "InstRefs";
             IList<string> list = Fun.Tuple<string>(new string[] { "UPDATE" });
             bool b = false;
-            string stUrlOnlineHelp2 = "ApplicationComposer.chm::/ac_module_fb_sec_instrefs.htm";
-            SectionChecker check2 = new SectionChecker(StandardExtension.CheckInstRefs);
-            IEntrySpec[] list2 = new IEntrySpec[2];
-            list2[0] = StandardExtension.SecOpt("InstRef", Fun.Tuple<string>(new string[] { "UPDATE", "HIDE" }), true, null, new SectionChecker(StandardExtension.CheckInstRef), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
+            string stUrlOnlineHelp = "ApplicationComposer.chm::/ac_module_fb_sec_instrefs.htm";
+            SectionChecker check = new SectionChecker(StandardExtension.CheckInstRefs);
+            IEntrySpec[] entries = new IEntrySpec[2];
+            entries[0] = StandardExtension.SecOpt("InstRef", Fun.Tuple<string>(new string[] { "UPDATE", "HIDE" }), true, null, new SectionChecker(StandardExtension.CheckInstRef), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
             StandardExtension.DefMandVar("Variable", new EVarKind?(EVarKind.VK_INPUT), null),
             StandardExtension.DefMandText("Desc", null),
             StandardExtension.DefOpt("Optional", DTBoolFlag.Instance, null)
             }));
-            list2[1] = StandardExtension.SecOpt("InstRef_Multi", Fun.Tuple<string>(new string[] { "UPDATE", "HIDE" }), true, null, new SectionChecker(StandardExtension.CheckInstRefMulti), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
+            entries[1] = StandardExtension.SecOpt("InstRef_Multi", Fun.Tuple<string>(new string[] { "UPDATE", "HIDE" }), true, null, new SectionChecker(StandardExtension.CheckInstRefMulti), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
             StandardExtension.DefMandVar("Variable", new EVarKind?(EVarKind.VK_INPUT), null),
             StandardExtension.DefMandVar("Var_Count", new EVarKind?(EVarKind.VK_INPUT), null),
             StandardExtension.DefMandText("Desc", null),
             StandardExtension.DefMand("Cardinality", DTCard.Instance, null)
             }));
-            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp2, check2, Fun.Tuple<IEntrySpec>(list2));
+            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp, check, Fun.Tuple<IEntrySpec>(entries));
         }
 
         private static bool CheckInstRefs(IAnalyzerArgs args, IMDecl mdcl, IMDecl mdclFull, ISec sec, ISec secFull)
@@ -2077,11 +2077,11 @@ namespace PELTELOR.ElreVia.Composer
             string c = "Constraints";
             IList<string> list = Fun.Tuple<string>(new string[] { "UPDATE" });
             bool b = false;
-            string stUrlOnlineHelp2 = "ApplicationComposer.chm::/ac_module_fb_sec_constraints.htm";
-            SectionChecker check2 = new SectionChecker(CheckConstraints);
-            IEntrySpec[] list2 = new IEntrySpec[1];
-            list2[0] = StandardExtension.DefOptDecl("Referenced_By", null);
-            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp2, check2, Fun.Tuple<IEntrySpec>(list2));
+            string stUrlOnlineHelp = "ApplicationComposer.chm::/ac_module_fb_sec_constraints.htm";
+            SectionChecker check = new SectionChecker(CheckConstraints);
+            IEntrySpec[] entries = new IEntrySpec[1];
+            entries[0] = StandardExtension.DefOptDecl("Referenced_By", null);
+            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp, check, Fun.Tuple<IEntrySpec>(entries));
         }
 
         /// <summary>
@@ -2225,10 +2225,10 @@ namespace PELTELOR.ElreVia.Composer
             string c = "Proxies";
             IList<string> list = Fun.Tuple<string>(new string[] { "UPDATE" });
             bool b = false;
-            string stUrlOnlineHelp2 = "ApplicationComposer.chm::/ac_module_fb_sec_proxies.htm";
-            SectionChecker check2 = new SectionChecker(NoCheck);
-            IEntrySpec[] list2 = new IEntrySpec[1];
-            list2[0] = StandardExtension.SecOpt("Proxy", Fun.Tuple<string>(new string[] { "UPDATE" }), true, null, new SectionChecker(StandardExtension.CheckProxy), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
+            string stUrlOnlineHelp = "ApplicationComposer.chm::/ac_module_fb_sec_proxies.htm";
+            SectionChecker check = new SectionChecker(NoCheck);
+            IEntrySpec[] entries = new IEntrySpec[1];
+            entries[0] = StandardExtension.SecOpt("Proxy", Fun.Tuple<string>(new string[] { "UPDATE" }), true, null, new SectionChecker(StandardExtension.CheckProxy), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
             StandardExtension.DefMandDecl("FB", null),
             StandardExtension.SecOpt("MirrorVar", Fun.Tuple<string>(new string[] { "UPDATE" }), true, null, new SectionChecker(StandardExtension.CheckMirrorVarDummy), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
@@ -2236,7 +2236,7 @@ namespace PELTELOR.ElreVia.Composer
                 StandardExtension.DefMandVar("Variable", new EVarKind?(EVarKind.VK_INPUT), null)
             }))
             }));
-            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp2, check2, Fun.Tuple<IEntrySpec>(list2));
+            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp, check, Fun.Tuple<IEntrySpec>(entries));
         }
 
         private static bool CheckMirrorVarDummy(IAnalyzerArgs args, IMDecl mdcl, IMDecl mdclFull, ISec secProxy, ISec secFullProxy)
@@ -2414,12 +2414,12 @@ namespace PELTELOR.ElreVia.Composer
         private static ISecSpec DevGenSpec()
         {
             string stUrlOnlineHelp = "ApplicationComposer.chm::/ac_module_fb_sec_DeviceGenerator.htm";
-            SectionChecker check2 = new SectionChecker(StandardExtension.NoCheck);
+            SectionChecker check = new SectionChecker(StandardExtension.NoCheck);
             string c = "DeviceGenerator";
             IList<string> list = Fun.Tuple<string>(new string[] { "UPDATE" });
             bool b = false;
-            IEntrySpec[] list2 = new IEntrySpec[4];
-            list2[0] = StandardExtension.SecOpt("Device", Fun.Tuple<string>(new string[] { "UPDATE" }), true, "ApplicationComposer.chm::/ac_module_fb_sec_DeviceGenerator_device.htm", new SectionChecker(StandardExtension.CheckDevice), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
+            IEntrySpec[] entries = new IEntrySpec[4];
+            entries[0] = StandardExtension.SecOpt("Device", Fun.Tuple<string>(new string[] { "UPDATE" }), true, "ApplicationComposer.chm::/ac_module_fb_sec_DeviceGenerator_device.htm", new SectionChecker(StandardExtension.CheckDevice), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
             StandardExtension.SecOpt("Identification", Fun.Tuple<string>(new string[] { "UPDATE" }), false, null, new SectionChecker(StandardExtension.CheckDeviceId), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
@@ -2439,7 +2439,7 @@ namespace PELTELOR.ElreVia.Composer
             })),
             StandardExtension.DefOpt("Parent", DTId.Instance, null)
             }));
-            list2[1] = StandardExtension.SecOpt("Parameters", Fun.Tuple<string>(new string[] { "UPDATE" }), true, "ApplicationComposer.chm::/ac_module_fb_sec_DeviceGenerator_parameter.htm", new SectionChecker(StandardExtension.CheckDeviceParameters), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
+            entries[1] = StandardExtension.SecOpt("Parameters", Fun.Tuple<string>(new string[] { "UPDATE" }), true, "ApplicationComposer.chm::/ac_module_fb_sec_DeviceGenerator_parameter.htm", new SectionChecker(StandardExtension.CheckDeviceParameters), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
             StandardExtension.SecOpt("SetParameter", Fun.Tuple<string>(new string[] { "UPDATE" }), true, null, new SectionChecker(StandardExtension.CheckDeviceSetParameter), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
@@ -2456,7 +2456,7 @@ namespace PELTELOR.ElreVia.Composer
                 StandardExtension.DefMand("ParameterType", DTStringLit.Instance, null)
             }))
             }));
-            list2[2] = StandardExtension.SecOpt("IOMapping", Fun.Tuple<string>(new string[] { "UPDATE" }), true, "ApplicationComposer.chm::/ac_module_fb_sec_DeviceGenerator_connect.htm", new SectionChecker(StandardExtension.CheckIOMapping), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
+            entries[2] = StandardExtension.SecOpt("IOMapping", Fun.Tuple<string>(new string[] { "UPDATE" }), true, "ApplicationComposer.chm::/ac_module_fb_sec_DeviceGenerator_connect.htm", new SectionChecker(StandardExtension.CheckIOMapping), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
             StandardExtension.SecOpt("Connect", Fun.Tuple<string>(new string[] { "UPDATE" }), false, "ApplicationComposer.chm::/ac_module_fb_sec_DeviceGenerator_connect.htm", new SectionChecker(StandardExtension.CheckIOConnect), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
@@ -2471,7 +2471,7 @@ namespace PELTELOR.ElreVia.Composer
             })),
             StandardExtension.DefOpt("Parent", DTId.Instance, null)
             }));
-            list2[3] = StandardExtension.SecOpt("InstRefMapping", Fun.Tuple<string>(new string[] { "UPDATE" }), true, null, new SectionChecker(StandardExtension.CheckInstRefMapping), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
+            entries[3] = StandardExtension.SecOpt("InstRefMapping", Fun.Tuple<string>(new string[] { "UPDATE" }), true, null, new SectionChecker(StandardExtension.CheckInstRefMapping), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
             StandardExtension.SecOpt("Demand", Fun.Tuple<string>(new string[] { "UPDATE" }), false, null, new SectionChecker(StandardExtension.CheckInstRefDemand), Fun.Tuple<IEntrySpec>(new IEntrySpec[]
             {
@@ -2480,7 +2480,7 @@ namespace PELTELOR.ElreVia.Composer
             })),
             StandardExtension.DefOpt("Parent", DTId.Instance, null)
             }));
-            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp, check2, Fun.Tuple<IEntrySpec>(list2));
+            return StandardExtension.SecOpt(c, list, b, stUrlOnlineHelp, check, Fun.Tuple<IEntrySpec>(entries));
         }
 
         private static bool CheckDeviceParameters(IAnalyzerArgs args, IMDecl mdcl, IMDecl mdclFull, ISec sec, ISec secFull)

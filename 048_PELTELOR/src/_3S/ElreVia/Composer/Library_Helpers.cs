@@ -120,33 +120,33 @@ namespace PELTELOR.ElreVia.Composer
 				return true;
 			}
 			IEnumerable<ILibManObject> libMans = GetLibMans(proToLookIn.Handle, gdApp);
-			foreach (ILibManObject item in libMans)
+			foreach (ILibManObject libMan in libMans)
 			{
-				foreach (ILibManItem allLibrary in item.GetAllLibraries(bRecursive: false))
+				foreach (ILibManItem libItem in libMan.GetAllLibraries(bRecursive: false))
 				{
-					if (GenH.StrEqCI(GetProjectIdFromLibManItem(allLibrary), proToLookFor.Id))
+					if (GenH.StrEqCI(GetProjectIdFromLibManItem(libItem), proToLookFor.Id))
 					{
-						itemPath.Push(allLibrary);
+						itemPath.Push(libItem);
 						return true;
 					}
 				}
 			}
 			// A second pass runs only after no direct reference matched, so a direct reference
 			// always wins over a path through nested libraries.
-			foreach (ILibManObject item2 in libMans)
+			foreach (ILibManObject libMan in libMans)
 			{
-				foreach (ILibManItem allLibrary2 in item2.GetAllLibraries(bRecursive: false))
+				foreach (ILibManItem libItem in libMan.GetAllLibraries(bRecursive: false))
 				{
-					IProject projectFromLibManItem = GetProjectFromLibManItem(allLibrary2);
+					IProject projectFromLibManItem = GetProjectFromLibManItem(libItem);
 					// Items already on the path are skipped, which stops the descent from looping
 					// on libraries that reference each other.
-					if (projectFromLibManItem != null && itemPath.Contains(allLibrary2) == false)
+					if (projectFromLibManItem != null && itemPath.Contains(libItem) == false)
 					{
-						itemPath.Push(allLibrary2);
+						itemPath.Push(libItem);
 						// Deeper levels pass Guid.Empty, so inside a referenced library only its
 						// root library managers are searched, not ones under an application.
-						bool flag = GetItemPathFromProjectRec(itemPath, projectFromLibManItem, Guid.Empty, proToLookFor);
-						if (flag)
+						bool bFound = GetItemPathFromProjectRec(itemPath, projectFromLibManItem, Guid.Empty, proToLookFor);
+						if (bFound)
 						{
 							return true;
 						}
@@ -297,9 +297,9 @@ namespace PELTELOR.ElreVia.Composer
 			IInputAssistantItem[] itemsL = catLibs.GetItems(cacheOnly: false, nProj, gdObj);
 			// Project and library visualizations are merged; names that no longer resolve to an
 			// object are dropped.
-			foreach (IInputAssistantItem item2 in Fun.Join(itemsP, itemsL))
+			foreach (IInputAssistantItem visuItem in Fun.Join(itemsP, itemsL))
 			{
-				if (FindVisuByQualifiedName(nProj, gdApp, item2.QualifiedName) is IMetaObjectStub mos)
+				if (FindVisuByQualifiedName(nProj, gdApp, visuItem.QualifiedName) is IMetaObjectStub mos)
 				{
 					yield return mos;
 				}
