@@ -3435,7 +3435,7 @@ namespace PELTELOR.ElreVia.RepTool
                                             else if (xxx.Name == "placeholderlib")
                                             { stPlaceholderLib = xxx.Value; }
                                         }
-                                        string str4 = stRequiredLibrary + ", " + stRequiredVersion + " (" + stRequiredVendor + ")";
+                                        string stRequiredLibraryText = stRequiredLibrary + ", " + stRequiredVersion + " (" + stRequiredVendor + ")";
                                         if (!stPlaceholderLib.Equals(string.Empty))
                                         {
                                             StringBuilder sb = new StringBuilder();
@@ -3446,13 +3446,13 @@ namespace PELTELOR.ElreVia.RepTool
                                             sb.Append(" (");
                                             sb.Append(stVendor);
                                             sb.Append(")\" requires as default resolution the library \"");
-                                            sb.Append(str4);
+                                            sb.Append(stRequiredLibraryText);
                                             sb.Append("\". The default resolution is ignored.");
                                             wrDependencyLog.WriteLine(sb.ToString());
                                         }
                                         else
                                         {
-                                            requirlibVersionNumbers[str4] = null;
+                                            requirlibVersionNumbers[stRequiredLibraryText] = null;
                                             if (bWriteDependecyLog)
                                             {
                                                 StringBuilder sb = new StringBuilder();
@@ -3463,7 +3463,7 @@ namespace PELTELOR.ElreVia.RepTool
                                                 sb.Append(" (");
                                                 sb.Append(stVendor);
                                                 sb.Append(")\" requires the library \"");
-                                                sb.Append(str4);
+                                                sb.Append(stRequiredLibraryText);
                                                 sb.Append("\"");
                                                 wrDependencyLog.WriteLine(sb.ToString());
                                             }
