@@ -456,23 +456,23 @@ namespace PELTELOR.ElreVia.NavigatorControl
 			IMetaObjectStub metaObjectStub = APEnvironment.ObjectMgr.GetMetaObjectStub(projectHandle, objectGuid);
 			Debug.Assert(metaObjectStub != null);
 			IBuildProperty buildPropertyBase = metaObjectStub.GetProperty(GUID_BUILDPROPERTY) as IBuildProperty;
-			bool flag;
+			bool bExcluded;
 			// IBuildProperty3 is checked first so that its local flag is used in place of the
 			// plain one; an object with no build property counts as not excluded.
 			if (buildPropertyBase is IBuildProperty3 buildProperty)
 			{
-				flag = buildProperty.ExcludeFromBuildLocal;
+				bExcluded = buildProperty.ExcludeFromBuildLocal;
 			}
 			else if (buildPropertyBase is IBuildProperty iBuildProperty)
 			{
-				flag = iBuildProperty.ExcludeFromBuild;
+				bExcluded = iBuildProperty.ExcludeFromBuild;
 			}
 			else
 			{
-				flag = false;
+				bExcluded = false;
 			}
-			bool flag3 = _explicitlyExcludedFromBuild.Contains(objectGuid);
-			if (flag)
+			bool bWasExcluded = _explicitlyExcludedFromBuild.Contains(objectGuid);
+			if (bExcluded)
 			{
 				_explicitlyExcludedFromBuild.Add(objectGuid);
 			}
@@ -480,7 +480,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
 			{
 				_explicitlyExcludedFromBuild.Remove(objectGuid);
 			}
-			return flag != flag3;
+			return bExcluded != bWasExcluded;
 		}
 
 		/// <summary>
@@ -831,8 +831,8 @@ namespace PELTELOR.ElreVia.NavigatorControl
 				}
 				if (pmNode.ParentNode == null)
 				{
-					int num = _topLevelNode.AddChild(pmNode.ObjectGuid);
-					base.UnderlyingModel.RaiseInserted(new TreeTableModelEventArgs(_topLevelNode, num, objectNode));
+					int nIndex = _topLevelNode.AddChild(pmNode.ObjectGuid);
+					base.UnderlyingModel.RaiseInserted(new TreeTableModelEventArgs(_topLevelNode, nIndex, objectNode));
 					if (sort)
 					{
 						Sort(_topLevelNode, bRecursive: false);
@@ -840,14 +840,14 @@ namespace PELTELOR.ElreVia.NavigatorControl
 				}
 				else
 				{
-					ObjectNode objectNode2 = GetObjectNode(pmNode.ParentNode.ObjectGuid);
-					if (objectNode2 != null)
+					ObjectNode parentObjectNode = GetObjectNode(pmNode.ParentNode.ObjectGuid);
+					if (parentObjectNode != null)
 					{
-						int num2 = objectNode2.AddChild(pmNode.ObjectGuid);
-						base.UnderlyingModel.RaiseInserted(new TreeTableModelEventArgs(objectNode2, num2, objectNode));
+						int nIndex = parentObjectNode.AddChild(pmNode.ObjectGuid);
+						base.UnderlyingModel.RaiseInserted(new TreeTableModelEventArgs(parentObjectNode, nIndex, objectNode));
 						if (sort)
 						{
-							Sort(objectNode2, bRecursive: false);
+							Sort(parentObjectNode, bRecursive: false);
 						}
 					}
 				}
