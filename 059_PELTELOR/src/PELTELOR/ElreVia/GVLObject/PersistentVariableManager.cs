@@ -348,10 +348,10 @@ namespace PELTELOR.ElreVia.GVLObject
                     {
                         IVariable varTmp = linearVars[i];
                         uint uCRCOld = 0;
-                        bool b8 = false;
-                        CRCCalculation.BuildCRC(varTmp, varTmp.Type, precom, out uCRCOld, ref b8, _HashTable);
+                        bool bPointerFound = false;
+                        CRCCalculation.BuildCRC(varTmp, varTmp.Type, precom, out uCRCOld, ref bPointerFound, _HashTable);
                         linearCrcs.Add(uCRCOld);
-                        if (b8 && bCheckTypeChanges)
+                        if (bPointerFound && bCheckTypeChanges)
                         {
                             if (varTmp.Type.Class == TypeClass.Pointer)
                             {
@@ -576,17 +576,17 @@ namespace PELTELOR.ElreVia.GVLObject
                     {
                         StringBuilder stb = new StringBuilder();
                         stb.AppendLine(I18N("VarPersTypeChangedListHeaderFatal"));
-                        int i2 = 0;
+                        int iLine = 0;
                         foreach(string st in lstChangedCrit)
                         {
                             stb.AppendLine(st);
-                            // The list stops after 31 lines (i2 goes 0 to 30) and "..." is added
+                            // The list stops after 31 lines (iLine goes 0 to 30) and "..." is added
                             // when more than 30 entries exist.
-                            if(i2==30)
+                            if(iLine==30)
                             {
                                 break;
                             }
-                            i2++;
+                            iLine++;
                         }
                         if (lstChangedCrit.Count > 30)
                         {
@@ -609,15 +609,15 @@ namespace PELTELOR.ElreVia.GVLObject
                     {
                         StringBuilder stb = new StringBuilder();
                         stb.AppendLine(I18N("VarPersTypeChangedListHeader"));
-                        int i2 = 0;
+                        int iLine = 0;
                         foreach (string st in lstChanged)
                         {
                             stb.AppendLine(st);
-                            if (i2 == 30)
+                            if (iLine == 30)
                             {
                                 break;
                             }
-                            i2++;
+                            iLine++;
                         }
                         if (lstChanged.Count > 30)
                         {
