@@ -2465,15 +2465,15 @@ namespace PELTELOR.ElreVia.InputAssistant
       {
         // Selection is drawn as a translucent blue over the image and a solid blue behind the
         // text, with white text drawn on top.
-        Brush b = new SolidBrush(Color.FromArgb(128, 0x33, 0x99, 0xff));
-        Brush b2 = new SolidBrush(Color.FromArgb(255, 0x33, 0x99, 0xff));
+        Brush imageBrush = new SolidBrush(Color.FromArgb(128, 0x33, 0x99, 0xff));
+        Brush textBrush = new SolidBrush(Color.FromArgb(255, 0x33, 0x99, 0xff));
 
         if (imageToDraw != null)
         {
-          e.Graphics.FillRectangle(b, imageBounds);
+          e.Graphics.FillRectangle(imageBrush, imageBounds);
         }
 
-        e.Graphics.FillRectangle(b2, textBounds);
+        e.Graphics.FillRectangle(textBrush, textBounds);
         bSelected = true;
       }
 
