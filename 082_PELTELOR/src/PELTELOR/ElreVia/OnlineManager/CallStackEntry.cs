@@ -55,11 +55,11 @@ namespace PELTELOR.ElreVia.OnlineManager
                         if (obj == null || this.GetType() != obj.GetType())
                                 return false;
 
-                        CallStackEntry loc2 = (CallStackEntry)obj;
+                        CallStackEntry other = (CallStackEntry)obj;
 
                         // DataLocation does not override GetHashCode, so GetHashCode below hashes
                         // the areas and offsets that IsEqual compares.
-                        return _dlPOU.IsEqual(loc2._dlPOU) && _dlInstance.IsEqual(loc2._dlInstance);
+                        return _dlPOU.IsEqual(other._dlPOU) && _dlInstance.IsEqual(other._dlInstance);
                 }
 
                 public override int GetHashCode()

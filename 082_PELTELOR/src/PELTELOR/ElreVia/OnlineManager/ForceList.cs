@@ -77,11 +77,11 @@ namespace PELTELOR.ElreVia.OnlineManager
                                         return null;
 
                                 AbsoluteAddressInfo aai = new AbsoluteAddressInfo(absAddress.Area, absAddress.Offset, absAddress.BitOffset, absAddress.Size);
-                                ForceItem item2 = null;
-                                _ldictForceItems.TryGetValue(aai, out item2);
-                                if (item2 != null)
+                                ForceItem item = null;
+                                _ldictForceItems.TryGetValue(aai, out item);
+                                if (item != null)
                                 {
-                                        return item2;
+                                        return item;
                                 }
                         }
                         else if (addressInfo is IPropertyAddressInfo)
