@@ -154,24 +154,24 @@ namespace PELTELOR.ElreVia.PackageManagement
                 }
                 else if (i > 0)
                 {
-                    DeviceDescriptionItem item2 = new DeviceDescriptionItem();
-                    var node2 = CreateTreeNode(item2, item2.Kind.ToString().Replace("Item", ""));
+                    DeviceDescriptionItem newItem = new DeviceDescriptionItem();
+                    var newNode = CreateTreeNode(newItem, newItem.Kind.ToString().Replace("Item", ""));
                     // The new item is placed in the tree beside the original item, under that
                     // item's parent node.
-                    AddObjectToTree(Manager.GetNodeByTag(item, _view.Tree.Nodes).Parent, node2, null);
+                    AddObjectToTree(Manager.GetNodeByTag(item, _view.Tree.Nodes).Parent, newNode, null);
 
-                    stPath = System.IO.Path.GetDirectoryName(Manager.PackageDesignerViewPresenter.CreateFilePath(item2, stOriginFilename, null, PackageDesignerFileOptions.Copy));
+                    stPath = System.IO.Path.GetDirectoryName(Manager.PackageDesignerViewPresenter.CreateFilePath(newItem, stOriginFilename, null, PackageDesignerFileOptions.Copy));
                     DirectoryOperation.FileCopy(stOriginFilename, System.IO.Path.Combine(stPath, System.IO.Path.GetFileName(stOriginFilename)));
 
                     string stFullPath = System.IO.Path.Combine(stPath, System.IO.Path.GetFileNameWithoutExtension(fileinfo.Name) + "-" + i.ToString() + ".devdesc.xml");
                     Manager.SaveStreamToFile(stream, stFullPath);
 
-                    string stNewPath = Common.HandleDeviceDescription(stFullPath, item2);
-                    item2.Path = new PackagePath(stNewPath, false);
+                    string stNewPath = Common.HandleDeviceDescription(stFullPath, newItem);
+                    newItem.Path = new PackagePath(stNewPath, false);
                     // The handler is attached only after Path has been set. The assignment above
                     // therefore does not raise the delete, prompt and library logic of
                     // Item_PathChanged.
-                    item2.PathChanged += Item_PathChanged;
+                    newItem.PathChanged += Item_PathChanged;
 
                     // The model is looked up separately because the tree parent and the component
                     // are resolved independently. If no component contains the original item, the
@@ -179,10 +179,10 @@ namespace PELTELOR.ElreVia.PackageManagement
                     Component component = FindComponent(item as IDeviceDescriptionItem);
                     if (component != null)
                     {
-                        component.AddObject(item2);
+                        component.AddObject(newItem);
                     }
 
-                    AddDeviceDescriptionsLibraries(item2);
+                    AddDeviceDescriptionsLibraries(newItem);
                 }
 
                 ms.Close();
