@@ -109,9 +109,9 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common {
 						ICFCImplementationObject cfcImplementationObject = ((IPOUObject)pouObject3).Implementation as ICFCImplementationObject;
 						if (cfcImplementationObject != null) {
 							if (cfcImplementationObject.Items != null) {
-								foreach (object obj2 in cfcImplementationObject.Items) {
-									if (obj2 is ICFCElement3) {
-										ICFCElement3 cfcElement = obj2 as ICFCElement3;
+								foreach (object obj in cfcImplementationObject.Items) {
+									if (obj is ICFCElement3) {
+										ICFCElement3 cfcElement = obj as ICFCElement3;
 										if (this.kindOfCalls.Contains(cfcElement.KindOfCall)) {
 											CFCVarCollection cfcVariableCollection = new CFCVarCollection(cfcElement, this.deviceMos, this.applicationGuid, kindOfCalls);
 											parentInstanceIsMethod = signatureVariableHelper.CheckParentTypeForInstance(cfcVariableCollection.InstanceName, this.InstanceType);
