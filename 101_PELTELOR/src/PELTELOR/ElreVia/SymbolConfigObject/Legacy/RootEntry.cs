@@ -71,16 +71,16 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
             // well; a namespace child that also recurses into its own children therefore visits
             // the grandchildren twice, and its Contains check keeps the duplicate child arrays
             // from being declared again.
-            foreach ( SymbolPathEntry ent1 in content )
+            foreach ( SymbolPathEntry child in content )
             {
-                ent1.AddDeclarations ( sbBranches, sbLeafs, stPrefix, addLatencyOptimizationAttributes);
+                child.AddDeclarations ( sbBranches, sbLeafs, stPrefix, addLatencyOptimizationAttributes);
                 // SortedContent of a child may be null for types whose override returns it, and
                 // the inner loop then has nothing to visit.
-                IList<SymbolPathEntry> content2 = ent1.SortedContent;
+                IList<SymbolPathEntry> childContent = child.SortedContent;
 
-                foreach ( SymbolPathEntry ent2 in content2 ?? new List<SymbolPathEntry>() )
+                foreach ( SymbolPathEntry grandChild in childContent ?? new List<SymbolPathEntry>() )
                 {
-                    ent2.AddDeclarations(sbBranches, sbLeafs, stPrefix, addLatencyOptimizationAttributes);
+                    grandChild.AddDeclarations(sbBranches, sbLeafs, stPrefix, addLatencyOptimizationAttributes);
                 }
             }
         }
@@ -127,14 +127,14 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
 
             // Visits children and grandchildren in the same two-level pattern as AddDeclarations,
             // so a grandchild can be registered more than once.
-            foreach (SymbolPathEntry var1 in content)
+            foreach (SymbolPathEntry child in content)
             {
-                var1.AddGvlEntries(stPrefix, symbolConfigGvlEntries);
-                IList<SymbolPathEntry> content2 = var1.SortedContent;
+                child.AddGvlEntries(stPrefix, symbolConfigGvlEntries);
+                IList<SymbolPathEntry> childContent = child.SortedContent;
 
-                foreach (SymbolPathEntry var2 in content2 ?? new List<SymbolPathEntry>())
+                foreach (SymbolPathEntry grandChild in childContent ?? new List<SymbolPathEntry>())
                 {
-                    var2.AddGvlEntries(stPrefix, symbolConfigGvlEntries);
+                    grandChild.AddGvlEntries(stPrefix, symbolConfigGvlEntries);
                 }
 
             }
