@@ -42,18 +42,18 @@ namespace PELTELOR.ElreVia.VisualEditor
             throw new ElementNotInstalledException(elem.TypeName);
           }
 
-          bool flag2 = ScaledElementPropertiesCache.IsClippedFrame(descriptionTree);
-          bool flag3 = ScaledElementPropertiesCache.DoDrawFrame(descriptionTree);
+          bool bClipped = ScaledElementPropertiesCache.IsClippedFrame(descriptionTree);
+          bool bDrawFrame = ScaledElementPropertiesCache.DoDrawFrame(descriptionTree);
           // Tab controls are always clipped, whatever their Clipping node says.
           if (elem.ElementName.Equals("TabControl"))
           {
-            flag2 = true;
+            bClipped = true;
           }
 
           // Group boxes are never clipped, whatever their Clipping node says.
           if (elem.ElementName.Equals("GroupBox"))
           {
-            flag2 = false;
+            bClipped = false;
           }
 
           PELTELOR.ElreVia.VisualElem.ScaleType scaleType = ScaledElementPropertiesCache.DetermineFrameType(descriptionTree);
@@ -82,18 +82,18 @@ namespace PELTELOR.ElreVia.VisualEditor
               if (this._styleContext != null && this._styleContext.Style != null && this._styleContext.Style.TryGetEntry("Font-Standard", out visualizationStyleEntry) && visualizationStyleEntry.Type == VisualizationStyleEntryType.Font)
               {
                 string name = "Arial";
-                short num = 12;
+                short fontSize = 12;
                 System.Drawing.FontStyle regular = System.Drawing.FontStyle.Regular;
                 // The colour is set to black only when the style font applies; otherwise the
                 // default font colour stays.
                 text_COLOR = System.Drawing.Color.Black;
                 IVisualizationStyleFont visualizationStyleFont = (IVisualizationStyleFont)visualizationStyleEntry.Value;
                 name = visualizationStyleFont.Name;
-                num = (short)visualizationStyleFont.Size;
+                fontSize = (short)visualizationStyleFont.Size;
                 regular = visualizationStyleFont.Style;
                 // Size is in pixels, so a style font of size 12 gives a 12-pixel font. Casting
                 // through short drops any fractional part.
-                font = new System.Drawing.Font(name, num, regular, GraphicsUnit.Pixel);
+                font = new System.Drawing.Font(name, fontSize, regular, GraphicsUnit.Pixel);
               }
               paintOffsetDirection = PELTELOR.ElreVia.VisualElem.PaintOffsetDirection.Down;
             }
@@ -106,11 +106,11 @@ namespace PELTELOR.ElreVia.VisualEditor
           {
             Size proposedSize = new Size(10, 20);
             System.Windows.Forms.TextRenderer.MeasureText(stText, font);
-            flag3 = false;
+            bDrawFrame = false;
             stText = string.Empty;
           }
 
-          result = new ScaledElementProperties(scaleType, flag2, flag3, iFrameLineWidth, dashStyle, color, stText, font, text_COLOR, stringFormat, iControlFrameBorder, iControlTextFrameBorder, paintOffsetDirection);
+          result = new ScaledElementProperties(scaleType, bClipped, bDrawFrame, iFrameLineWidth, dashStyle, color, stText, font, text_COLOR, stringFormat, iControlFrameBorder, iControlTextFrameBorder, paintOffsetDirection);
           // Add is used rather than the indexer; a key can only be missing at this point because
           // TryGetValue just failed.
           this._cache.Add(elem.Identification, result);
@@ -194,64 +194,64 @@ namespace PELTELOR.ElreVia.VisualEditor
     /// </summary>
     private StringFormat DetermineTextFormat(PELTELOR.ElreVia.VisualElem.ITypeNodeTree tntElem)
     {
-      PELTELOR.ElreVia.VisualElem.ITypeNode[] array = Utilities.FindTypeNodesByAttribute(tntElem, "OfflineTextProperties");
-      uint num = 0u;
-      if (array.Length > 0)
+      PELTELOR.ElreVia.VisualElem.ITypeNode[] textPropertiesNodes = Utilities.FindTypeNodesByAttribute(tntElem, "OfflineTextProperties");
+      uint alignmentFlags = 0u;
+      if (textPropertiesNodes.Length > 0)
       {
-        PELTELOR.ElreVia.VisualElem.ITypeNode[] array2 = Utilities.FindTypeNodesByAttribute(array[0], "TextHorizontalAlignment");
+        PELTELOR.ElreVia.VisualElem.ITypeNode[] horizontalNodes = Utilities.FindTypeNodesByAttribute(textPropertiesNodes[0], "TextHorizontalAlignment");
         object value;
-        if (array2.Length > 0 && array2[0] is PELTELOR.ElreVia.VisualElem.IBasicTypeNode)
+        if (horizontalNodes.Length > 0 && horizontalNodes[0] is PELTELOR.ElreVia.VisualElem.IBasicTypeNode)
         {
-          value = ((PELTELOR.ElreVia.VisualElem.IBasicTypeNode)array2[0]).Value;
+          value = ((PELTELOR.ElreVia.VisualElem.IBasicTypeNode)horizontalNodes[0]).Value;
           if (value != null)
           {
             if (value is uint)
             {
-              num |= (uint)value;
+              alignmentFlags |= (uint)value;
             }
             else if (value is string)
             {
-              string a;
-              if ((a = ((string)value).ToUpperInvariant()) != null)
+              string stHorizontal;
+              if ((stHorizontal = ((string)value).ToUpperInvariant()) != null)
               {
-                if (!(a == "HCENTER"))
+                if (!(stHorizontal == "HCENTER"))
                 {
-                  if (a == "RIGHT")
+                  if (stHorizontal == "RIGHT")
                   {
-                    num |= 2u;
+                    alignmentFlags |= 2u;
                   }
                 }
                 else
                 {
-                  num |= 1u;
+                  alignmentFlags |= 1u;
                 }
               }
             }
           }
         }
-        PELTELOR.ElreVia.VisualElem.ITypeNode[] array3 = Utilities.FindTypeNodesByAttribute(array[0], "TextVerticalAlignment");
-        if (array3.Length > 0 && array3[0] is PELTELOR.ElreVia.VisualElem.IBasicTypeNode)
+        PELTELOR.ElreVia.VisualElem.ITypeNode[] verticalNodes = Utilities.FindTypeNodesByAttribute(textPropertiesNodes[0], "TextVerticalAlignment");
+        if (verticalNodes.Length > 0 && verticalNodes[0] is PELTELOR.ElreVia.VisualElem.IBasicTypeNode)
         {
-          value = ((PELTELOR.ElreVia.VisualElem.IBasicTypeNode)array3[0]).Value;
+          value = ((PELTELOR.ElreVia.VisualElem.IBasicTypeNode)verticalNodes[0]).Value;
           if (value is uint)
           {
-            num |= (uint)value;
+            alignmentFlags |= (uint)value;
           }
           else if (value is string)
           {
-            string a2;
-            if ((a2 = ((string)value).ToUpperInvariant()) != null)
+            string stVertical;
+            if ((stVertical = ((string)value).ToUpperInvariant()) != null)
             {
-              if (!(a2 == "VCENTER"))
+              if (!(stVertical == "VCENTER"))
               {
-                if (a2 == "BOTTOM")
+                if (stVertical == "BOTTOM")
                 {
-                  num |= 8u;
+                  alignmentFlags |= 8u;
                 }
               }
               else
               {
-                num |= 4u;
+                alignmentFlags |= 4u;
               }
             }
           }
@@ -261,7 +261,7 @@ namespace PELTELOR.ElreVia.VisualEditor
       // Without the text properties service the flags are ignored and the generic default format
       // is used.
       if (this.TextPropertiesService != null)
-        return this.TextPropertiesService.DetermineStringFormat(num);
+        return this.TextPropertiesService.DetermineStringFormat(alignmentFlags);
       else
         return StringFormat.GenericDefault;
     }
@@ -311,17 +311,17 @@ namespace PELTELOR.ElreVia.VisualEditor
     /// </summary>
     private System.Drawing.Font DetermineFont(PELTELOR.ElreVia.VisualElem.ITypeNodeTree tntElem, out Color cFont)
     {
-      PELTELOR.ElreVia.VisualElem.ITypeNode[] array = Utilities.FindTypeNodesByAttribute(tntElem, "OfflineTextProperties");
-      string text = "Arial";
-      short num = 12;
+      PELTELOR.ElreVia.VisualElem.ITypeNode[] textPropertiesNodes = Utilities.FindTypeNodesByAttribute(tntElem, "OfflineTextProperties");
+      string fontName = "Arial";
+      short fontSize = 12;
       FontStyle fontStyle = System.Drawing.FontStyle.Regular;
       cFont = System.Drawing.Color.Black;
-      if (array.Length > 0)
+      if (textPropertiesNodes.Length > 0)
       {
-        PELTELOR.ElreVia.VisualElem.ITypeNode[] array2 = Utilities.FindTypeNodesByAttribute(array[0], "EditorType");
+        PELTELOR.ElreVia.VisualElem.ITypeNode[] editorTypeNodes = Utilities.FindTypeNodesByAttribute(textPropertiesNodes[0], "EditorType");
         // The EditorType node is used only when exactly one is found; none or several fall back to
         // the older per-node settings.
-        PELTELOR.ElreVia.VisualElem.ITypeNode typeNode = (array2.Length != 1) ? null : array2[0];
+        PELTELOR.ElreVia.VisualElem.ITypeNode typeNode = (editorTypeNodes.Length != 1) ? null : editorTypeNodes[0];
         PELTELOR.ElreVia.VisualElem.IFontDescription fontDescription;
         if (this.IsNewFontConfiguration(typeNode, out fontDescription))
         {
@@ -333,14 +333,14 @@ namespace PELTELOR.ElreVia.VisualEditor
           if (namedFontDescription != null && this._styleContext != null && this._styleContext.Style != null && this._styleContext.Style.TryGetEntry(namedFontDescription.Identifier, out visualizationStyleEntry) && visualizationStyleEntry.Type == VisualizationStyleEntryType.Font)
           {
             IVisualizationStyleFont visualizationStyleFont = (IVisualizationStyleFont)visualizationStyleEntry.Value;
-            text = visualizationStyleFont.Name;
-            num = (short)visualizationStyleFont.Size;
+            fontName = visualizationStyleFont.Name;
+            fontSize = (short)visualizationStyleFont.Size;
             fontStyle = visualizationStyleFont.Style;
           }
           else
           {
-            text = fontDescription.Name;
-            num = (short)fontDescription.Size;
+            fontName = fontDescription.Name;
+            fontSize = (short)fontDescription.Size;
             fontStyle = fontDescription.Style;
           }
           if (fontDescription.Color is PELTELOR.ElreVia.VisualElem.INamedStyleColor)
@@ -356,51 +356,51 @@ namespace PELTELOR.ElreVia.VisualEditor
         }
         else
         {
-          uint num2 = 0u;
-          PELTELOR.ElreVia.VisualElem.ITypeNode[] array3 = Utilities.FindTypeNodesByAttribute(array[0], "FontName");
+          uint fontFlags = 0u;
+          PELTELOR.ElreVia.VisualElem.ITypeNode[] fontNameNodes = Utilities.FindTypeNodesByAttribute(textPropertiesNodes[0], "FontName");
           object value;
-          string text2;
-          if (array3.Length > 0 && array3[0] is PELTELOR.ElreVia.VisualElem.IBasicTypeNode)
+          string nodeFontName;
+          if (fontNameNodes.Length > 0 && fontNameNodes[0] is PELTELOR.ElreVia.VisualElem.IBasicTypeNode)
           {
-            value = ((PELTELOR.ElreVia.VisualElem.IBasicTypeNode)array3[0]).Value;
-            text2 = (value as string);
-            if (text2 != null)
+            value = ((PELTELOR.ElreVia.VisualElem.IBasicTypeNode)fontNameNodes[0]).Value;
+            nodeFontName = (value as string);
+            if (nodeFontName != null)
             {
-              text = text2;
+              fontName = nodeFontName;
             }
           }
-          PELTELOR.ElreVia.VisualElem.ITypeNode[] array4 = Utilities.FindTypeNodesByAttribute(array[0], "FontHeight");
-          if (array4.Length > 0 && array4[0] is PELTELOR.ElreVia.VisualElem.IBasicTypeNode)
+          PELTELOR.ElreVia.VisualElem.ITypeNode[] fontHeightNodes = Utilities.FindTypeNodesByAttribute(textPropertiesNodes[0], "FontHeight");
+          if (fontHeightNodes.Length > 0 && fontHeightNodes[0] is PELTELOR.ElreVia.VisualElem.IBasicTypeNode)
           {
-            value = ((PELTELOR.ElreVia.VisualElem.IBasicTypeNode)array4[0]).Value;
+            value = ((PELTELOR.ElreVia.VisualElem.IBasicTypeNode)fontHeightNodes[0]).Value;
             // The height is taken only when it is stored as a short; other numeric types keep 12.
             if (value != null && value is short)
             {
-              num = (short)value;
+              fontSize = (short)value;
             }
           }
-          PELTELOR.ElreVia.VisualElem.ITypeNode[] array5 = Utilities.FindTypeNodesByAttribute(array[0], "FontFlags");
-          if (array5.Length > 0 && array5[0] is PELTELOR.ElreVia.VisualElem.IBasicTypeNode)
+          PELTELOR.ElreVia.VisualElem.ITypeNode[] fontFlagsNodes = Utilities.FindTypeNodesByAttribute(textPropertiesNodes[0], "FontFlags");
+          if (fontFlagsNodes.Length > 0 && fontFlagsNodes[0] is PELTELOR.ElreVia.VisualElem.IBasicTypeNode)
           {
-            value = ((PELTELOR.ElreVia.VisualElem.IBasicTypeNode)array5[0]).Value;
+            value = ((PELTELOR.ElreVia.VisualElem.IBasicTypeNode)fontFlagsNodes[0]).Value;
             if (value != null && value is uint)
             {
-              num2 = (uint)value;
+              fontFlags = (uint)value;
             }
           }
           // Without the service the style stays Regular, whatever the flags say.
           if (this.TextPropertiesService != null)
           {
-            fontStyle = this.TextPropertiesService.DetermineFontStyle(num2);
+            fontStyle = this.TextPropertiesService.DetermineFontStyle(fontFlags);
           }
-          PELTELOR.ElreVia.VisualElem.ITypeNode[] array6 = Utilities.FindTypeNodesByAttribute(array[0], "FontColor");
-          if (array6.Length > 0 && array6[0] is PELTELOR.ElreVia.VisualElem.IBasicTypeNode)
+          PELTELOR.ElreVia.VisualElem.ITypeNode[] fontColorNodes = Utilities.FindTypeNodesByAttribute(textPropertiesNodes[0], "FontColor");
+          if (fontColorNodes.Length > 0 && fontColorNodes[0] is PELTELOR.ElreVia.VisualElem.IBasicTypeNode)
           {
-            cFont = this.GetColorFromObject(((PELTELOR.ElreVia.VisualElem.IBasicTypeNode)array6[0]).Value, false);
+            cFont = this.GetColorFromObject(((PELTELOR.ElreVia.VisualElem.IBasicTypeNode)fontColorNodes[0]).Value, false);
           }
         }
       }
-      return new System.Drawing.Font(text, num, fontStyle, GraphicsUnit.Pixel);
+      return new System.Drawing.Font(fontName, fontSize, fontStyle, GraphicsUnit.Pixel);
     }
     /// <summary>
     /// True only when the node holds a non-empty ArrayList whose first item is a font description;
