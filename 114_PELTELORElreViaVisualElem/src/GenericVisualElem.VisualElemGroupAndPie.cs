@@ -50,48 +50,48 @@ namespace PELTELOR.ElreVia.VisualElem
 				{
 					return;
 				}
-				System.Drawing.Color empty = System.Drawing.Color.Empty;
-				System.Drawing.Color empty2 = System.Drawing.Color.Empty;
-				System.Drawing.Color color = System.Drawing.Color.White;
-				System.Drawing.Color color2 = System.Drawing.Color.White;
+				System.Drawing.Color selectionColor = System.Drawing.Color.Empty;
+				System.Drawing.Color firstSelectionColor = System.Drawing.Color.Empty;
+				System.Drawing.Color inverseColor = System.Drawing.Color.White;
+				System.Drawing.Color firstInverseColor = System.Drawing.Color.White;
 				if (_owner._EditorContext.CurrentlyActiveStyle != null)
 				{
 					VisualStyles.IVisualizationStyleEntry value = null;
 					_owner._EditorContext.CurrentlyActiveStyle.TryGetEntry("Visualization-Offline-Selection-Color", out value);
 					if (value != null && value.Type == VisualStyles.VisualizationStyleEntryType.Color)
 					{
-						empty = (System.Drawing.Color)value.Value;
+						selectionColor = (System.Drawing.Color)value.Value;
 					}
 					value = null;
 					_owner._EditorContext.CurrentlyActiveStyle.TryGetEntry("Visualization-Offline-First-Selection-Color", out value);
 					if (value != null && value.Type == VisualStyles.VisualizationStyleEntryType.Color)
 					{
-						empty2 = (System.Drawing.Color)value.Value;
+						firstSelectionColor = (System.Drawing.Color)value.Value;
 					}
 				}
-				if (empty != System.Drawing.Color.Empty)
+				if (selectionColor != System.Drawing.Color.Empty)
 				{
-					_brushSelection = new System.Drawing.SolidBrush(empty);
+					_brushSelection = new System.Drawing.SolidBrush(selectionColor);
 					// Same hue at alpha 128, used for semi-transparent fills.
-					_brushSelectionTransparent = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(128, empty.R, empty.G, empty.B));
+					_brushSelectionTransparent = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(128, selectionColor.R, selectionColor.G, selectionColor.B));
 					// The inverse colour flips every ARGB bit, and the OR then forces alpha back
 					// to 255 so the outline stays opaque. Example: opaque red 0xFFFF0000 becomes
 					// 0x0000FFFF, which is forced to 0xFF00FFFF (opaque cyan).
-					int num = ~empty.ToArgb();
-					num |= -16777216;
-					color = System.Drawing.Color.FromArgb(num);
+					int inverseArgb = ~selectionColor.ToArgb();
+					inverseArgb |= -16777216;
+					inverseColor = System.Drawing.Color.FromArgb(inverseArgb);
 				}
-				if (empty2 != System.Drawing.Color.Empty)
+				if (firstSelectionColor != System.Drawing.Color.Empty)
 				{
-					_brushFirstSelection = new System.Drawing.SolidBrush(empty2);
-					_brushFirstSelectionTransparent = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(128, empty2.R, empty2.G, empty2.B));
-					int num = ~empty2.ToArgb();
-					num |= -16777216;
-					color2 = System.Drawing.Color.FromArgb(num);
+					_brushFirstSelection = new System.Drawing.SolidBrush(firstSelectionColor);
+					_brushFirstSelectionTransparent = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(128, firstSelectionColor.R, firstSelectionColor.G, firstSelectionColor.B));
+					int inverseArgb = ~firstSelectionColor.ToArgb();
+					inverseArgb |= -16777216;
+					firstInverseColor = System.Drawing.Color.FromArgb(inverseArgb);
 				}
 				// Without a style colour, plain selection falls back to black and its inverse
 				// stays white.
-				if (empty == System.Drawing.Color.Empty)
+				if (selectionColor == System.Drawing.Color.Empty)
 				{
 					_brushSelection = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
 					_brushSelectionTransparent = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(128, System.Drawing.Color.Black.R, System.Drawing.Color.Black.G, System.Drawing.Color.Black.B));
@@ -99,14 +99,14 @@ namespace PELTELOR.ElreVia.VisualElem
 				_penSelection = new System.Drawing.Pen(_brushSelection, _nPenWidth);
 				// Without a style colour, first selection falls back to blue and its inverse stays
 				// white.
-				if (empty2 == System.Drawing.Color.Empty)
+				if (firstSelectionColor == System.Drawing.Color.Empty)
 				{
 					_brushFirstSelection = new System.Drawing.SolidBrush(System.Drawing.Color.Blue);
 					_brushFirstSelectionTransparent = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(128, System.Drawing.Color.Blue.R, System.Drawing.Color.Blue.G, System.Drawing.Color.Blue.B));
 				}
 				_penFirstSelection = new System.Drawing.Pen(_brushFirstSelection, _nPenWidth);
-				_penSelectionInverse = new System.Drawing.Pen(new System.Drawing.SolidBrush(color), _nPenWidth);
-				_penFirstSelectionInverse = new System.Drawing.Pen(new System.Drawing.SolidBrush(color2), _nPenWidth);
+				_penSelectionInverse = new System.Drawing.Pen(new System.Drawing.SolidBrush(inverseColor), _nPenWidth);
+				_penFirstSelectionInverse = new System.Drawing.Pen(new System.Drawing.SolidBrush(firstInverseColor), _nPenWidth);
 				_pen = new System.Drawing.Pen(_brushSelection, _nPenWidth);
 			}
 
@@ -122,47 +122,47 @@ namespace PELTELOR.ElreVia.VisualElem
 				int gridSize = OptionHelper.GridSize;
 				if (gridActive && gridSize > 1)
 				{
-					int num = x / gridSize * gridSize;
-					bool flag = x > 0;
-					if (flag)
+					int gridLine = x / gridSize * gridSize;
+					bool xPositive = x > 0;
+					if (xPositive)
 					{
-						if (x - num > num + gridSize - x)
+						if (x - gridLine > gridLine + gridSize - x)
 						{
-							x = num + gridSize;
+							x = gridLine + gridSize;
 						}
 						else
 						{
-							x = num;
+							x = gridLine;
 						}
 					}
-					else if (x - num < num - gridSize - x)
+					else if (x - gridLine < gridLine - gridSize - x)
 					{
-						x = num - gridSize;
+						x = gridLine - gridSize;
 					}
 					else
 					{
-						x = num;
+						x = gridLine;
 					}
-					num = y / gridSize * gridSize;
-					bool flag2 = y > 0;
-					if (flag2)
+					gridLine = y / gridSize * gridSize;
+					bool yPositive = y > 0;
+					if (yPositive)
 					{
-						if (y - num > num + gridSize - y)
+						if (y - gridLine > gridLine + gridSize - y)
 						{
-							y = num + gridSize;
+							y = gridLine + gridSize;
 						}
 						else
 						{
-							y = num;
+							y = gridLine;
 						}
 					}
-					else if (y - num < num - gridSize - y)
+					else if (y - gridLine < gridLine - gridSize - y)
 					{
-						y = num - gridSize;
+						y = gridLine - gridSize;
 					}
 					else
 					{
-						y = num;
+						y = gridLine;
 					}
 				}
 			}
@@ -174,27 +174,27 @@ namespace PELTELOR.ElreVia.VisualElem
 			/// </summary>
 			internal void DetermineHasStaticCenter(GenericVisualElem owner, bool bInitCenter)
 			{
-				string b = "m_StaticCenter";
-				bool flag = false;
+				string staticCenterPath = "m_StaticCenter";
+				bool found = false;
 				ITypeNode[] typeNodes = owner.OriginalDescriptionTree.TypeNodes;
 				if (typeNodes != null)
 				{
-					int num2 = typeNodes.Length;
-					int num3 = 0;
-					while (!flag && num3 < num2)
+					int nodeCount = typeNodes.Length;
+					int nodeIndex = 0;
+					while (!found && nodeIndex < nodeCount)
 					{
-						if (b.Equals(typeNodes[num3].CompletePath))
+						if (staticCenterPath.Equals(typeNodes[nodeIndex].CompletePath))
 						{
-							flag = true;
+							found = true;
 						}
 						else
 						{
-							num3++;
+							nodeIndex++;
 						}
 					}
 				}
-				_bHasStaticCenter = flag;
-				if (flag)
+				_bHasStaticCenter = found;
+				if (found)
 				{
 					_vemCenterX = owner.GetVisualElemMember("m_StaticCenter.iX", true, 0);
 					_vemCenterY = owner.GetVisualElemMember("m_StaticCenter.iY", true, 0);
@@ -251,14 +251,14 @@ namespace PELTELOR.ElreVia.VisualElem
 			/// </summary>
 			public static void NormalizeRect(ref System.Drawing.Rectangle rect)
 			{
-				bool flag = rect.Width < 0;
-				if (flag)
+				bool negativeWidth = rect.Width < 0;
+				if (negativeWidth)
 				{
 					rect.X += rect.Width;
 					rect.Width *= -1;
 				}
-				bool flag2 = rect.Height < 0;
-				if (flag2)
+				bool negativeHeight = rect.Height < 0;
+				if (negativeHeight)
 				{
 					rect.Y += rect.Height;
 					rect.Height *= -1;
@@ -273,13 +273,13 @@ namespace PELTELOR.ElreVia.VisualElem
 			public virtual System.Drawing.Rectangle GetRect(bool bOriginal, bool bNormalize, bool bAbsolutePosition)
 			{
 				System.Drawing.Rectangle rect = this.GetRect();
-				bool flag = bAbsolutePosition && _owner.NestedElementParent != null;
-				if (flag)
+				bool toAbsolute = bAbsolutePosition && _owner.NestedElementParent != null;
+				if (toAbsolute)
 				{
 					this.CalculateAbsolutePositionOfNestedElement(ref rect, (GenericVisualElem)_owner.NestedElementParent);
 				}
-				bool flag2 = bNormalize;
-				if (flag2)
+				bool normalize = bNormalize;
+				if (normalize)
 				{
 					VisualElem.NormalizeRect(ref rect);
 				}
@@ -293,9 +293,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			public IVisualElemMember[] GetCenterMembers()
 			{
-				bool flag = this._vemCenterX != null && this._vemCenterY != null;
+				bool hasCenter = this._vemCenterX != null && this._vemCenterY != null;
 				IVisualElemMember[] result;
-				if (flag)
+				if (hasCenter)
 				{
 					result = new IVisualElemMember[]
 					{
@@ -346,15 +346,15 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			protected IPropertyViewItem GetPropertyViewItem(IVisualElemMember vem)
 			{
-				bool flag = vem == null;
-				if (flag)
+				bool noMember = vem == null;
+				if (noMember)
 				{
 					throw new ArgumentNullException("vem");
 				}
 				IPropertyViewNode propertyViewNode = _owner.GetPropertyViewNode(vem.Id);
-				bool flag2 = propertyViewNode == null;
+				bool noNode = propertyViewNode == null;
 				IPropertyViewItem result;
-				if (flag2)
+				if (noNode)
 				{
 					result = null;
 				}
@@ -391,8 +391,8 @@ namespace PELTELOR.ElreVia.VisualElem
 			/// </summary>
 			public void CalculateRectCenter(ref System.Drawing.Point pCenter, System.Drawing.Rectangle rectNew)
 			{
-				bool flag = rectNew.IsEmpty;
-				if (!flag)
+				bool rectEmpty = rectNew.IsEmpty;
+				if (!rectEmpty)
 				{
 					pCenter.X = rectNew.X + rectNew.Width / 2;
 					pCenter.Y = rectNew.Y + rectNew.Height / 2;
@@ -406,16 +406,16 @@ namespace PELTELOR.ElreVia.VisualElem
 			/// </summary>
 			private int GetYPos(string stAlignment, int iYOffset, int iHeight, System.Drawing.Rectangle rect)
 			{
-				bool flag = string.Compare(stAlignment, "BOTTOM", true) == 0;
+				bool alignBottom = string.Compare(stAlignment, "BOTTOM", true) == 0;
 				int result;
-				if (flag)
+				if (alignBottom)
 				{
 					result = iYOffset + rect.Height - iHeight - 5;
 				}
 				else
 				{
-					bool flag2 = string.Compare(stAlignment, "VCENTER", true) == 0;
-					if (flag2)
+					bool alignVCenter = string.Compare(stAlignment, "VCENTER", true) == 0;
+					if (alignVCenter)
 					{
 						result = iYOffset + (rect.Height - iHeight) / 2;
 					}
@@ -433,11 +433,11 @@ namespace PELTELOR.ElreVia.VisualElem
 			/// </summary>
 			protected void CalculateAbsolutePositionOfNestedElement(ref System.Drawing.Rectangle rect, GenericVisualElem groupElem)
 			{
-				System.Drawing.Rectangle rect2=default(System.Drawing.Rectangle);
-				groupElem.GetRect(ref rect2, true, true);
-				rect.Offset(rect2.Location);
-				bool flag = groupElem.NestedElementParent != null;
-				if (flag)
+				System.Drawing.Rectangle groupRect=default(System.Drawing.Rectangle);
+				groupElem.GetRect(ref groupRect, true, true);
+				rect.Offset(groupRect.Location);
+				bool groupNested = groupElem.NestedElementParent != null;
+				if (groupNested)
 				{
 					this.CalculateAbsolutePositionOfNestedElement(ref rect, (GenericVisualElem)groupElem.NestedElementParent);
 				}
@@ -451,44 +451,44 @@ namespace PELTELOR.ElreVia.VisualElem
 			public int GetFontHeigth()
 			{
 				IVisualElemMember visualElemMember = _owner.GetVisualElemMember("m_pStaticTextProperties..Font");
-				int num = 14;
-				bool flag = visualElemMember != null;
-				if (flag)
+				int fontHeight = 14;
+				bool hasFontMember = visualElemMember != null;
+				if (hasFontMember)
 				{
 					try
 					{
 						ArrayList arrayList = visualElemMember.Value as ArrayList;
-						bool flag2 = arrayList != null;
-						if (flag2)
+						bool isList = arrayList != null;
+						if (isList)
 						{
-							bool flag3 = arrayList.Count > 0 && arrayList[0] is IFontDescription;
-							if (flag3)
+							bool startsWithFont = arrayList.Count > 0 && arrayList[0] is IFontDescription;
+							if (startsWithFont)
 							{
 								INamedFontDescription namedFontDescription = arrayList[0] as INamedFontDescription;
-								bool flag4 = namedFontDescription != null && _owner._EditorContext.CurrentlyActiveStyle != null;
-								if (flag4)
+								bool namedWithStyle = namedFontDescription != null && _owner._EditorContext.CurrentlyActiveStyle != null;
+								if (namedWithStyle)
 								{
 									VisualStyles.IVisualizationStyleEntry visualizationStyleEntry;
-									bool flag5 = _owner._EditorContext.CurrentlyActiveStyle.TryGetEntry(namedFontDescription.Identifier, out visualizationStyleEntry) && visualizationStyleEntry.Type == VisualStyles.VisualizationStyleEntryType.FontDescription;
-									if (flag5)
+									bool styleHasFont = _owner._EditorContext.CurrentlyActiveStyle.TryGetEntry(namedFontDescription.Identifier, out visualizationStyleEntry) && visualizationStyleEntry.Type == VisualStyles.VisualizationStyleEntryType.FontDescription;
+									if (styleHasFont)
 									{
-										num = ((VisualStyles.IVisualizationStyleFont)visualizationStyleEntry.Value).Size;
+										fontHeight = ((VisualStyles.IVisualizationStyleFont)visualizationStyleEntry.Value).Size;
 									}
 									else
 									{
-										num = ((IFontDescription)namedFontDescription).Size;
+										fontHeight = ((IFontDescription)namedFontDescription).Size;
 									}
 								}
 								else
 								{
-									num = ((IFontDescription)arrayList[0]).Size;
+									fontHeight = ((IFontDescription)arrayList[0]).Size;
 								}
 							}
 							else
 							{
 								// A non-font first entry means the size is expected as the second
 								// list item, in text form.
-								num = int.Parse(arrayList[1].ToString());
+								fontHeight = int.Parse(arrayList[1].ToString());
 							}
 						}
 					}
@@ -496,7 +496,7 @@ namespace PELTELOR.ElreVia.VisualElem
 					{
 					}
 				}
-				return num;
+				return fontHeight;
 			}
 
 			/// <summary>
@@ -506,55 +506,55 @@ namespace PELTELOR.ElreVia.VisualElem
 			/// </summary>
 			public bool GetEditRect(ref System.Drawing.Rectangle rect)
 			{
-				bool flag = !_owner.SupportsText();
+				bool noText = !_owner.SupportsText();
 				bool result;
-				if (flag)
+				if (noText)
 				{
 					result = false;
 				}
 				else
 				{
 					this._owner.GetRect(ref rect, true, true, true);
-					int num = this.GetFontHeigth();
-					int num2 = 0;
-					bool flag2 = this._owner.Text.Length == 0;
-					if (flag2)
+					int textHeight = this.GetFontHeigth();
+					int fixedWidth = 0;
+					bool textEmpty = this._owner.Text.Length == 0;
+					if (textEmpty)
 					{
 						// Empty text gets a centred caret area 20 px wide instead of the full
 						// width.
-						num2 = 20;
+						fixedWidth = 20;
 					}
 					IVisualElemMember visualElemMember = this._owner.GetVisualElemMember("m_pStaticTextProperties..VerticalAlignment");
 					string stAlignment = "VCENTER";
-					bool flag3 = visualElemMember != null;
-					if (flag3)
+					bool hasAlignmentMember = visualElemMember != null;
+					if (hasAlignmentMember)
 					{
 						stAlignment = visualElemMember.Value.ToString();
 					}
-					string[] array = this._owner.Text.Split(new char[]
+					string[] lines = this._owner.Text.Split(new char[]
 					{
 						'\n'
 					});
 					// Total text height is font height times line count. Example: 14 px and 3
 					// lines give 42.
-					num *= array.Length;
-					int yPos = this.GetYPos(stAlignment, rect.Top, num, rect);
+					textHeight *= lines.Length;
+					int yPos = this.GetYPos(stAlignment, rect.Top, textHeight, rect);
 					// Clamped so the area never starts above the 5 px top margin and is never
 					// taller than the rect minus both margins.
 					rect.Y = System.Math.Max(rect.Top + 5, yPos);
-					rect.Height = System.Math.Min(rect.Height - 10, num);
+					rect.Height = System.Math.Min(rect.Height - 10, textHeight);
 					// The fixed width is used only when it fits inside the 10 px of margins.
 					// Otherwise the area spans the inset width.
-					bool flag4 = num2 <= 0 || num2 > rect.Width - 10;
-					if (flag4)
+					bool useInsetWidth = fixedWidth <= 0 || fixedWidth > rect.Width - 10;
+					if (useInsetWidth)
 					{
 						rect.X += 5;
 						rect.Width -= 10;
 					}
 					else
 					{
-						rect.X += (rect.Width - num2) / 2;
-						rect.Width = num2;
+						rect.X += (rect.Width - fixedWidth) / 2;
+						rect.Width = fixedWidth;
 					}
 					result = true;
 				}
@@ -572,38 +572,38 @@ namespace PELTELOR.ElreVia.VisualElem
 				bool selected = Selected;
 				if (selected)
 				{
-					bool flag = csState == CursorState.Modify;
-					if (!flag)
+					bool modifying = csState == CursorState.Modify;
+					if (!modifying)
 					{
-						bool flag2 = this.IsClickedToModify(x, y);
-						if (flag2)
+						bool clickedToModify = this.IsClickedToModify(x, y);
+						if (clickedToModify)
 						{
 							csState = CursorState.Modify;
 							return this.GetModifyCursor();
 						}
-						bool flag3 = this.IsClickedToEdit(x, y, ref rect);
-						if (flag3)
+						bool clickedToEdit = this.IsClickedToEdit(x, y, ref rect);
+						if (clickedToEdit)
 						{
 							csState = CursorState.Edit;
 							return System.Windows.Forms.Cursors.IBeam;
 						}
-						bool flag4 = this.IsClicked(x, y);
-						if (flag4)
+						bool clicked = this.IsClicked(x, y);
+						if (clicked)
 						{
 							// A GroupBox can only be moved by a 17x17 grip placed 10 px right of
 							// and 8 px above its top-left corner. The rest of its area shows the
 							// arrow.
-							bool flag5 = this._owner._stName.Equals("GroupBox");
-							if (flag5)
+							bool groupBox = this._owner._stName.Equals("GroupBox");
+							if (groupBox)
 							{
 								System.Drawing.Point point = new System.Drawing.Point(x, y);
-								System.Drawing.Rectangle rect2 = this.GetRect(true, true, true);
-								rect2.Width = 17;
-								rect2.Height = 17;
-								rect2.X += 10;
-								rect2.Y += -8;
-								bool flag6 = rect2.Contains(point);
-								if (flag6)
+								System.Drawing.Rectangle gripRect = this.GetRect(true, true, true);
+								gripRect.Width = 17;
+								gripRect.Height = 17;
+								gripRect.X += 10;
+								gripRect.Y += -8;
+								bool onGrip = gripRect.Contains(point);
+								if (onGrip)
 								{
 									csState = CursorState.Hook;
 									return System.Windows.Forms.Cursors.SizeAll;
@@ -622,17 +622,17 @@ namespace PELTELOR.ElreVia.VisualElem
 				{
 					// An unselected element gives hover feedback only when the state is Outside or
 					// Over.
-					bool flag7 = csState == CursorState.Outside || csState == CursorState.Over;
-					if (flag7)
+					bool hoverState = csState == CursorState.Outside || csState == CursorState.Over;
+					if (hoverState)
 					{
-						bool flag8 = this.IsClickedToEdit(x, y, ref rect);
-						if (flag8)
+						bool clickedToEdit = this.IsClickedToEdit(x, y, ref rect);
+						if (clickedToEdit)
 						{
 							csState = CursorState.Edit;
 							return System.Windows.Forms.Cursors.IBeam;
 						}
-						bool flag9 = this.IsClicked(x, y);
-						if (flag9)
+						bool clicked = this.IsClicked(x, y);
+						if (clicked)
 						{
 							csState = CursorState.Over;
 							return System.Windows.Forms.Cursors.Hand;
@@ -688,20 +688,20 @@ namespace PELTELOR.ElreVia.VisualElem
 			{
 				System.Drawing.Rectangle rect = this.GetRect();
 				this.CalculateRectCenter(ref _pCenter, rect);
-				bool flag = this._vemCenterX != null && this._vemCenterY != null;
-				if (flag)
+				bool hasCenter = this._vemCenterX != null && this._vemCenterY != null;
+				if (hasCenter)
 				{
-					TypeSafeInteger typeSafeInteger = new TypeSafeInteger(_vemCenterX);
-					TypeSafeInteger typeSafeInteger2 = new TypeSafeInteger(_vemCenterY);
-					typeSafeInteger.Assign(_pCenter.X);
-					typeSafeInteger2.Assign(_pCenter.Y);
-					bool flag2 = PiCenterX != null;
-					if (flag2)
+					TypeSafeInteger tsiX = new TypeSafeInteger(_vemCenterX);
+					TypeSafeInteger tsiY = new TypeSafeInteger(_vemCenterY);
+					tsiX.Assign(_pCenter.X);
+					tsiY.Assign(_pCenter.Y);
+					bool hasItemX = PiCenterX != null;
+					if (hasItemX)
 					{
 						PiCenterX.DataObject = this._vemCenterX.Value;
 					}
-					bool flag3 = PiCenterY != null;
-					if (flag3)
+					bool hasItemY = PiCenterY != null;
+					if (hasItemY)
 					{
 						PiCenterY.DataObject = this._vemCenterY.Value;
 					}
@@ -710,20 +710,20 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			public void UpdateCenterNodes()
 			{
-				bool flag = this._vemCenterX != null && this._vemCenterY != null;
-				if (flag)
+				bool hasCenter = this._vemCenterX != null && this._vemCenterY != null;
+				if (hasCenter)
 				{
-					TypeSafeInteger typeSafeInteger = new TypeSafeInteger(_vemCenterX);
-					TypeSafeInteger typeSafeInteger2 = new TypeSafeInteger(_vemCenterY);
-					typeSafeInteger.Assign(_pCenter.X);
-					typeSafeInteger2.Assign(_pCenter.Y);
-					bool flag2 = PiCenterX != null;
-					if (flag2)
+					TypeSafeInteger tsiX = new TypeSafeInteger(_vemCenterX);
+					TypeSafeInteger tsiY = new TypeSafeInteger(_vemCenterY);
+					tsiX.Assign(_pCenter.X);
+					tsiY.Assign(_pCenter.Y);
+					bool hasItemX = PiCenterX != null;
+					if (hasItemX)
 					{
 						PiCenterX.DataObject = this._vemCenterX.Value;
 					}
-					bool flag3 = PiCenterY != null;
-					if (flag3)
+					bool hasItemY = PiCenterY != null;
+					if (hasItemY)
 					{
 						PiCenterY.DataObject = this._vemCenterY.Value;
 					}
@@ -736,13 +736,13 @@ namespace PELTELOR.ElreVia.VisualElem
 			/// </summary>
 			private void UpdateCenter()
 			{
-				bool flag = this._vemCenterX != null && this._vemCenterX.Value != null && this._vemCenterY != null && this._vemCenterY.Value != null;
-				if (flag)
+				bool hasCenterValues = this._vemCenterX != null && this._vemCenterX.Value != null && this._vemCenterY != null && this._vemCenterY.Value != null;
+				if (hasCenterValues)
 				{
-					TypeSafeInteger typeSafeInteger = new TypeSafeInteger(_vemCenterX);
-					this._pCenter.X = typeSafeInteger.AsInt;
-					TypeSafeInteger typeSafeInteger2 = new TypeSafeInteger(_vemCenterY);
-					this._pCenter.Y = typeSafeInteger2.AsInt;
+					TypeSafeInteger tsiX = new TypeSafeInteger(_vemCenterX);
+					this._pCenter.X = tsiX.AsInt;
+					TypeSafeInteger tsiY = new TypeSafeInteger(_vemCenterY);
+					this._pCenter.Y = tsiY.AsInt;
 				}
 			}
 
@@ -758,8 +758,8 @@ namespace PELTELOR.ElreVia.VisualElem
 				if (bHasStaticCenter)
 				{
 					this.UpdateCenter();
-					bool flag = _owner.NestedElementParent != null;
-					if (flag)
+					bool nested = _owner.NestedElementParent != null;
+					if (nested)
 					{
 						// The dummy rect starts at 0,0, so its final location is the sum of all
 						// parent group offsets. Only that offset is used.
@@ -777,19 +777,19 @@ namespace PELTELOR.ElreVia.VisualElem
 					g.DrawEllipse(this._penSelectionInverse, centerRect);
 					// Draws a cross inside the centre marker, shortened by 1 pixel at each end so
 					// it stays inside the circle's outline.
-					int num = this.GetSelWidth() / 2;
-					System.Drawing.Point empty = System.Drawing.Point.Empty;
-					System.Drawing.Point empty2 = System.Drawing.Point.Empty;
-					empty.X = this._pCenter.X - num + 1;
-					empty.Y = this._pCenter.Y;
-					empty2.X = this._pCenter.X + num - 1;
-					empty2.Y = this._pCenter.Y;
-					g.DrawLine(this._penSelectionInverse, empty, empty2);
-					empty.X = this._pCenter.X;
-					empty.Y = this._pCenter.Y - num + 1;
-					empty2.X = this._pCenter.X;
-					empty2.Y = this._pCenter.Y + num - 1;
-					g.DrawLine(this._penSelectionInverse, empty, empty2);
+					int halfWidth = this.GetSelWidth() / 2;
+					System.Drawing.Point lineStart = System.Drawing.Point.Empty;
+					System.Drawing.Point lineEnd = System.Drawing.Point.Empty;
+					lineStart.X = this._pCenter.X - halfWidth + 1;
+					lineStart.Y = this._pCenter.Y;
+					lineEnd.X = this._pCenter.X + halfWidth - 1;
+					lineEnd.Y = this._pCenter.Y;
+					g.DrawLine(this._penSelectionInverse, lineStart, lineEnd);
+					lineStart.X = this._pCenter.X;
+					lineStart.Y = this._pCenter.Y - halfWidth + 1;
+					lineEnd.X = this._pCenter.X;
+					lineEnd.Y = this._pCenter.Y + halfWidth - 1;
+					g.DrawLine(this._penSelectionInverse, lineStart, lineEnd);
 					this.UpdateCenter();
 				}
 			}
@@ -800,8 +800,8 @@ namespace PELTELOR.ElreVia.VisualElem
 			/// </summary>
 			protected System.Drawing.Rectangle GetCenterRect()
 			{
-				int num = this.GetSelWidth() / 2;
-				return new System.Drawing.Rectangle(this._pCenter.X - num - 1, this._pCenter.Y - num - 1, 2 * (num + 1), 2 * (num + 1));
+				int halfWidth = this.GetSelWidth() / 2;
+				return new System.Drawing.Rectangle(this._pCenter.X - halfWidth - 1, this._pCenter.Y - halfWidth - 1, 2 * (halfWidth + 1), 2 * (halfWidth + 1));
 			}
 
 			public virtual void DoAdditionalPainting(System.Drawing.Graphics graphics)
@@ -815,8 +815,8 @@ namespace PELTELOR.ElreVia.VisualElem
 			{
 				get
 				{
-					bool flag = GenericVisualElem.VisualElem.s_RotatedCrossCursor == null;
-					if (flag)
+					bool notLoaded = GenericVisualElem.VisualElem.s_RotatedCrossCursor == null;
+					if (notLoaded)
 					{
 						GenericVisualElem.VisualElem.s_RotatedCrossCursor = APEnvironment.Engine.ResourceManager.GetCursor(typeof(GenericVisualElem.VisualElem), "PELTELOR.ElreVia.VisualElem.Resources.MovePt.cur");
 					}
@@ -1110,8 +1110,8 @@ namespace PELTELOR.ElreVia.VisualElem
 			{
 				set
 				{
-					bool flag = _owner._nestedElements != null;
-					if (flag)
+					bool hasNested = _owner._nestedElements != null;
+					if (hasNested)
 					{
 						IVisualElem[] nestedElements = _owner._nestedElements;
 						for (int i = 0; i < nestedElements.Length; i++)
@@ -1125,8 +1125,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			internal override void Update(VisualUpdateFlags updateFlags)
 			{
-				bool flag = _owner._nestedElements != null;
-				if (flag)
+				bool hasNested = _owner._nestedElements != null;
+				if (hasNested)
 				{
 					IVisualElem[] nestedElements = _owner._nestedElements;
 					for (int i = 0; i < nestedElements.Length; i++)
@@ -1139,15 +1139,15 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			internal override bool IsToUpdate(VisualUpdateFlags updateFlags)
 			{
-				bool flag = _owner._nestedElements != null;
-				if (flag)
+				bool hasNested = _owner._nestedElements != null;
+				if (hasNested)
 				{
 					IVisualElem[] nestedElements = _owner._nestedElements;
 					for (int i = 0; i < nestedElements.Length; i++)
 					{
 						IVisualElem visualElem = nestedElements[i];
-						bool flag2 = visualElem.IsToUpdate(updateFlags);
-						if (flag2)
+						bool toUpdate = visualElem.IsToUpdate(updateFlags);
+						if (toUpdate)
 						{
 							return true;
 						}
@@ -1208,10 +1208,10 @@ namespace PELTELOR.ElreVia.VisualElem
 				this._vemHeight = this._owner.GetVisualElemMember("m_StaticPosition.iHeight", false, 150);
 				this._vemCenterX = this._owner.GetVisualElemMember("m_StaticCenter.iX", false, 75);
 				this._vemCenterY = this._owner.GetVisualElemMember("m_StaticCenter.iY", false, 75);
-				TypeSafeInteger typeSafeInteger = new TypeSafeInteger(this._vemBeginAngle);
-				TypeSafeInteger typeSafeInteger2 = new TypeSafeInteger(this._vemEndAngle);
-				bool flag = bInit;
-				if (flag)
+				TypeSafeInteger tsiBeginAngle = new TypeSafeInteger(this._vemBeginAngle);
+				TypeSafeInteger tsiEndAngle = new TypeSafeInteger(this._vemEndAngle);
+				bool init = bInit;
+				if (init)
 				{
 					this.Initialize(new System.Drawing.Point(75, 75));
 					this.UpdateCenterNodes();
@@ -1220,16 +1220,16 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			public override void ModifyPoint(int nModifyPoint, int xOffset, int yOffset, System.Drawing.Point pElemPoint, ModifyPointAction modifyPointAction)
 			{
-				System.Drawing.Point empty = System.Drawing.Point.Empty;
-				this.GetRectModifyPoint(this.GetRect(), ref empty, nModifyPoint);
-				empty.X += xOffset;
-				empty.Y += yOffset;
+				System.Drawing.Point pModified = System.Drawing.Point.Empty;
+				this.GetRectModifyPoint(this.GetRect(), ref pModified, nModifyPoint);
+				pModified.X += xOffset;
+				pModified.Y += yOffset;
 			}
 
 			private void Initialize(System.Drawing.Point pCenter)
 			{
-				TypeSafeInteger typeSafeInteger = new TypeSafeInteger(this._vemBeginAngle);
-				TypeSafeInteger typeSafeInteger2 = new TypeSafeInteger(this._vemEndAngle);
+				TypeSafeInteger tsiBeginAngle = new TypeSafeInteger(this._vemBeginAngle);
+				TypeSafeInteger tsiEndAngle = new TypeSafeInteger(this._vemEndAngle);
 				this._pCenter = pCenter;
 				// A new pie is a 150x150 square centred on pCenter. The 75 defaults for the centre
 				// members match that half size.
@@ -1238,8 +1238,8 @@ namespace PELTELOR.ElreVia.VisualElem
 				this.m_PointArray[0] = this._pCenter;
 				this.m_PointArray[1] = new System.Drawing.Point(this.m_rRect.Right, this.m_rRect.Bottom);
 				// Angles are narrowed to short before the points on the circle are computed.
-				this.m_PointArray[2] = this.GetPointOnCircle((short)typeSafeInteger.AsInt, this.m_PointArray[0]);
-				this.m_PointArray[3] = this.GetPointOnCircle((short)typeSafeInteger2.AsInt, this.m_PointArray[0]);
+				this.m_PointArray[2] = this.GetPointOnCircle((short)tsiBeginAngle.AsInt, this.m_PointArray[0]);
+				this.m_PointArray[3] = this.GetPointOnCircle((short)tsiEndAngle.AsInt, this.m_PointArray[0]);
 				this.m_PointArray[4] = this.GetRotationGripPosition(this.m_rRect, this._pCenter).Grip;
 				this.m_nPoints = 5;
 			}

@@ -135,10 +135,10 @@ namespace PELTELOR.ElreVia.VisualElem
                     IVisualElemMember vemWidth = this._owner.GetVisualElemMember("m_StaticPosition.iWidth", false, 0);
                     IVisualElemMember vemHeight = this._owner.GetVisualElemMember("m_StaticPosition.iHeight", false, 0);
 
-                    TypeSafeInteger i1 = new TypeSafeInteger(vemX);
-                    TypeSafeInteger i2 = new TypeSafeInteger(vemY);
-                    TypeSafeInteger i3 = new TypeSafeInteger(vemWidth);
-                    TypeSafeInteger i4 = new TypeSafeInteger(vemHeight);
+                    TypeSafeInteger tsiX = new TypeSafeInteger(vemX);
+                    TypeSafeInteger tsiY = new TypeSafeInteger(vemY);
+                    TypeSafeInteger tsiWidth = new TypeSafeInteger(vemWidth);
+                    TypeSafeInteger tsiHeight = new TypeSafeInteger(vemHeight);
 
                     int x0 = this._points[0].X;
                     int y0 = this._points[0].Y;
@@ -150,10 +150,10 @@ namespace PELTELOR.ElreVia.VisualElem
                         x1 = this._points[1].X;
                     }
 
-                    i1.Assign(x0);
-                    i2.Assign(y1);
-                    i3.Assign(x1 - x0);
-                    i4.Assign(y0 - y1);
+                    tsiX.Assign(x0);
+                    tsiY.Assign(y1);
+                    tsiWidth.Assign(x1 - x0);
+                    tsiHeight.Assign(y0 - y1);
                 }
             }
 

@@ -807,14 +807,14 @@ namespace PELTELOR.ElreVia.VisualElem
 		public static bool VisuDlg_CheckedAppendExp(ref string stOutputValue, ref string stVariableValue, ref bool bInit, bool bPassword)
 		{
 			bool bInitTemp = false;
-			short i1 = 0;
-			short i2 = 0;
-			short i3 = 0;
+			short iCaretPosition = 0;
+			short iSelectionStart = 0;
+			short iSelectionEnd = 0;
 			// Init is applied here, so the ProcessExp call below gets a false flag and does not
 			// reset the exponent state again.
 			DialogCheckInit(ref stOutputValue, ref stVariableValue, ref bInit);
 			// Umbau 18.11.2010, Parameter, kein FALSE.
-			VisuDlg_ProcessExp(ref stOutputValue, ref stVariableValue, ref i1, ref i2, ref i3, ref bInitTemp, bPassword);
+			VisuDlg_ProcessExp(ref stOutputValue, ref stVariableValue, ref iCaretPosition, ref iSelectionStart, ref iSelectionEnd, ref bInitTemp, bPassword);
 			return true;
 		}
 
@@ -858,11 +858,11 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			// result of checked operation... not needed
 			bool bInitTemp = false;
-			short i1 = 0;
-			short i2 = 0;
-			short i3 = 0;
+			short iCaretPosition = 0;
+			short iSelectionStart = 0;
+			short iSelectionEnd = 0;
 			// Umbau 18.11.2010, Parameter, kein FALSE.
-			VisuDlg_ProcessExpFloatFormatSwitch(ref stOutputValue, ref stVariableValue, ref i1, ref i2, ref i3, ref bInitTemp, bPassword);
+			VisuDlg_ProcessExpFloatFormatSwitch(ref stOutputValue, ref stVariableValue, ref iCaretPosition, ref iSelectionStart, ref iSelectionEnd, ref bInitTemp, bPassword);
 			return true;
 		}
 
@@ -1187,14 +1187,14 @@ namespace PELTELOR.ElreVia.VisualElem
 		public static bool VisuDlg_CheckedChangeSignExtended(ref string stOutputValue, ref string stVariableValue, ref bool bInit, bool bPassword, int iFormatValue)
 		{
 			bool bInitTemp = false;
-			short i1 = 0;
-			short i2 = 0;
-			short i3 = 0;
+			short iCaretPosition = 0;
+			short iSelectionStart = 0;
+			short iSelectionEnd = 0;
 			// Init is applied here; the call below gets a fresh false flag so it does not reset
 			// the exponent state again.
 			DialogCheckInit(ref stOutputValue, ref stVariableValue, ref bInit);
 			// Umbau 18.11.2010, Parameter auf Locals gelöst.
-			return VisuDlg_ProcessChangeSignExtended(ref stOutputValue, ref stVariableValue, ref i1, ref i2, ref i3, ref bInitTemp, bPassword, iFormatValue);
+			return VisuDlg_ProcessChangeSignExtended(ref stOutputValue, ref stVariableValue, ref iCaretPosition, ref iSelectionStart, ref iSelectionEnd, ref bInitTemp, bPassword, iFormatValue);
 		}
 
 		/// <summary>

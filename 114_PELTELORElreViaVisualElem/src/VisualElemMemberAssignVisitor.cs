@@ -664,10 +664,10 @@ namespace PELTELOR.ElreVia.VisualElem
     {
       if (_bCreateElemMembers)
       {
-        for (int i1 = 0; i1 < node.ChildCount; ++i1)
+        for (int i = 0; i < node.ChildCount; ++i)
         {
-          ITypeNode tnChild2 = node.GetChild(i1);
-          tnChild2.Accept(this);
+          ITypeNode tnChild = node.GetChild(i);
+          tnChild.Accept(this);
         }
       }
       else
