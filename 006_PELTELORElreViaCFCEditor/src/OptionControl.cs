@@ -39,7 +39,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 			// writes only 1 or 2.
 			switch (OptionsHelper.AutoConnect)
 			{
-				case 2:
+				case OptionsHelper.AUTOCONNECT_DISABLED:
 					_enableAutoConnectCheckBox.Checked = false;
 					break;
 
@@ -104,7 +104,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 		{
 			if (_bAutoConnectTouched)
 			{
-				OptionsHelper.AutoConnect = (_enableAutoConnectCheckBox.Checked) ? 1 : 2;
+				OptionsHelper.AutoConnect = (_enableAutoConnectCheckBox.Checked) ? OptionsHelper.AUTOCONNECT_ENABLED : OptionsHelper.AUTOCONNECT_DISABLED;
 			}
 			if (_bDisplayGridTouched)
 			{
