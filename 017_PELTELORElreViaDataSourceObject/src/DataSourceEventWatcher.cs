@@ -130,7 +130,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 						// one used when the model was created.
 						APEnvironment.LanguageModelMgr.RemoveLanguageModelOfObject(
 							e.MetaObject.ProjectHandle,
-							selection.GetLanguageModelGuid("{26ED2FFD-51E0-45BD-9E1D-E73194175B0C}"));
+							selection.GetLanguageModelGuid(DataSourceSelection.Names.GvlGuidKey));
 					}
 				}
 			}

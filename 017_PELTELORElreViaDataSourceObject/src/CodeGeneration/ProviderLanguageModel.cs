@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.DataSourceObject.CodeGeneration
 		{
             FunctionBlock providerFb = new FunctionBlock(
                 Common.GetFunctionBlockName(_provider.MetaObject.Name, "InitProvider", true),
-                LMGuid("{78DA3743-18E7-4359-AB12-9B9F67022146}"));
+                LMGuid(StandardPLCDataSourceProviderBase.Names.InitFbGuidKey));
             FillProviderFbDeclaration(providerFb);
             providerFb.InhibitOnlineChange = true;
             // Initialize is added before InitializeDataSource. Both reference the locals declared

@@ -194,7 +194,7 @@ namespace PELTELOR.ElreVia.DataSourceObject.CodeGeneration
 		{
 			// Online change is inhibited for the block and both methods, so a change here requires
 			// a full download.
-			return new FunctionBlock (Common.GetFunctionBlockName (_selection.MetaObject.Name, "InitSelection", true), LMGuid ("{0C68CD88-B665-4BE6-B607-22A3774EABEA}")) { InhibitOnlineChange = true };
+			return new FunctionBlock (Common.GetFunctionBlockName (_selection.MetaObject.Name, "InitSelection", true), LMGuid (DataSourceSelection.Names.InitFbGuidKey)) { InhibitOnlineChange = true };
 		}
 
 		private Method CreateInitializeMethodDeclaration ()

@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.DataSourceObject.Obsolete
 			CreateFunctionBlock(st_FbName, fbInterface, ";", MetaObject.ObjectGuid, SignatureFlag.ImplicitPOU);
 			// Uses the same key as the function block id in CreateFunctionBlock, so the methods
 			// attach to that block.
-			Guid gdMethoPou = LMGuid("{0C68CD88-B665-4BE6-B607-22A3774EABEA}");
+			Guid gdMethoPou = LMGuid(DataSourceSelection.Names.InitFbGuidKey);
 			CreateMethod(gdMethoPou, "Initialize", LanguageModelHelper.InitFbMyInitInterface, ";", MetaObject.ObjectGuid, SignatureFlag.ImplicitPOU);
 			CreateMethod(gdMethoPou, "InitializeDataSource", LanguageModelHelper.InitFbMyInitDataSourceInterface, ";", MetaObject.ObjectGuid, SignatureFlag.ImplicitPOU);
 		}
@@ -127,8 +127,8 @@ namespace PELTELOR.ElreVia.DataSourceObject.Obsolete
 			string st_FbName = Common.GetFunctionBlockName(MetaObject.Name, "InitSelection", true);
 			CreateFunctionBlock(st_FbName, helper.InitFbInterface(sbVars.ToString()), helper.InitFbBody, MetaObject.ObjectGuid, SignatureFlag.ImplicitPOU);
 
-			CreateMethod(LMGuid("{0C68CD88-B665-4BE6-B607-22A3774EABEA}"), "Initialize", LanguageModelHelper.InitFbMyInitInterface, sbVarsStructureInitJustPointersCode.ToString(), MetaObject.ObjectGuid, SignatureFlag.ImplicitPOU);
-			CreateMethod(LMGuid("{0C68CD88-B665-4BE6-B607-22A3774EABEA}"), "InitializeDataSource", LanguageModelHelper.InitFbMyInitDataSourceInterface, helper.InitFbMyInitDataSourceBody(updateByDefaultItems), MetaObject.ObjectGuid, SignatureFlag.ImplicitPOU);
+			CreateMethod(LMGuid(DataSourceSelection.Names.InitFbGuidKey), "Initialize", LanguageModelHelper.InitFbMyInitInterface, sbVarsStructureInitJustPointersCode.ToString(), MetaObject.ObjectGuid, SignatureFlag.ImplicitPOU);
+			CreateMethod(LMGuid(DataSourceSelection.Names.InitFbGuidKey), "InitializeDataSource", LanguageModelHelper.InitFbMyInitDataSourceInterface, helper.InitFbMyInitDataSourceBody(updateByDefaultItems), MetaObject.ObjectGuid, SignatureFlag.ImplicitPOU);
         }
 
 		/// <summary>
@@ -151,7 +151,7 @@ namespace PELTELOR.ElreVia.DataSourceObject.Obsolete
 		{
 			_xmlwriter.WriteStartElement("pou");
 			_xmlwriter.WriteAttributeString("inhibit-online-change", XmlConvert.ToString(true));
-			_xmlwriter.WriteAttributeString("id", XmlConvert.ToString(LMGuid("{0C68CD88-B665-4BE6-B607-22A3774EABEA}")));
+			_xmlwriter.WriteAttributeString("id", XmlConvert.ToString(LMGuid(DataSourceSelection.Names.InitFbGuidKey)));
 			_xmlwriter.WriteAttributeString("name", stName);
 			_xmlwriter.WriteElementString("interface", GetMessageGuidPragma(objectGuid) + Utilities.GetSignatureFlagAttribute(sf) + stInterface);
 			_xmlwriter.WriteElementString("body", GetMessageGuidPragma(objectGuid) + stBody);
