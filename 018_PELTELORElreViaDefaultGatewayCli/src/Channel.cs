@@ -219,17 +219,17 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient {
             }
 
             // remove size of cryptHeader
-            nEncryptedBlockSize = _nCommBufferSize - 24;
+            nEncryptedBlockSize = _nCommBufferSize - Utils.CRYPT_HEADER_SIZE;
 
             // Calculate the number blocks of encrypted data we can receive to
             // make sure we do not crash because of oversized TLS data
 
-            nNrOfEncryptedBlocks = (int)(nEncryptedBlockSize / 16384);
+            nNrOfEncryptedBlocks = (int)(nEncryptedBlockSize / Utils.CMPOPENSSL_MAX_RECORD_SIZE);
             if (0 == nNrOfEncryptedBlocks) {
                 // One partial TLS block: the payload is what is left after the header and the 344
                 // bytes of per-record TLS overhead. For example, 8000 raw bytes give 8000 - 24 -
                 // 344 = 7632.
-                _nCommBufferSize = nEncryptedBlockSize - 344;
+                _nCommBufferSize = nEncryptedBlockSize - Utils.CMPOPENSSL_MAX_HEADER_SIZE;
             } else
             {
                 // multiple encrypted blocks
@@ -724,10 +724,10 @@ namespace PELTELOR.ElreVia.DefaultGatewayClient {
                         // Tls Blocks sind nicht konstant (z.B. letzter Block kann kleiner sein.
                         while ((read < cryptHeader.ServiceLength))
                         {
-                            int nBlock = 16384;
+                            int nBlock = Utils.CMPOPENSSL_MAX_RECORD_SIZE;
                             // Never reads beyond the end of rgb, even if ServiceLength is larger
                             // than the buffer.
-                            if (read + 16384 > rgb.Length)
+                            if (read + Utils.CMPOPENSSL_MAX_RECORD_SIZE > rgb.Length)
                             {
                                 nBlock = rgb.Length - read;
                             }
