@@ -265,7 +265,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                     {
                         // Flag 2 marks a directory entry; only then is the backup folder listed.
                         // If the folder is missing, nothing is checked for overwriting.
-                        if (info.Flag == 2 && info.Name == BRHelper.BACKUP_FILE_PATH)
+                        if (info.Flag == BRHelper.FLAG_DIRECTORY && info.Name == BRHelper.BACKUP_FILE_PATH)
                         {
                             bHasSubFolder = true;
                             break;
@@ -281,7 +281,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                         {
                             // Flag 0 marks a plain file. Any prompt result other than Cancel
                             // overwrites, and the default is OK.
-                            if (info.Flag == 0 && info.Name == strFileName)
+                            if (info.Flag == BRHelper.FLAG_FILE && info.Name == strFileName)
                             {
                                 string s = string.Format(Strings.Prompt_FileExists, strFileName);
                                 if (PromptResult.Cancel == APEnvironment.MessageService.Prompt(s,

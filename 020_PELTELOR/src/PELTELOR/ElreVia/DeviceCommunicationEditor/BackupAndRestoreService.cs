@@ -308,7 +308,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					}
 
 					//initialize buffer to read zip file
-					byte[] data = new byte[16384];
+					byte[] data = new byte[BRHelper.BUFFER_SIZE_16K];
 
 					IList<string> applications = BRHelper.GetValidBootApplications(info);
 					if (applications != null && applications.Count > 0)
@@ -559,7 +559,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 			IList<IDirInfo> availableFiles = new LList<IDirInfo>();
 			foreach (IDirInfo fileinfo in dirinfos)
 			{
-				if (fileinfo.Flag == 0 && fileinfo.Name.EndsWith(BRHelper.BACKUP_FILE_EXTENSION))
+				if (fileinfo.Flag == BRHelper.FLAG_FILE && fileinfo.Name.EndsWith(BRHelper.BACKUP_FILE_EXTENSION))
 				{
 					availableFiles.Add(fileinfo);
 				}
@@ -671,54 +671,54 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 		private int ReadBackupDetailsRecursively(IBackupAndRestoreInformation info, bool bStart, int nHandle)
 		{
 			ITaggedServiceWriter serviceWriter;
-			serviceWriter = _online.CreateService(32L, 2);
-			IDataNodeWriter value = serviceWriter.AddDataTag(15, ContentAlignment.Align40);
+			serviceWriter = _online.CreateService(BRHelper.SG_BACKUP, BRHelper.SRV_BACKUP_INFO);
+			IDataNodeWriter value = serviceWriter.AddDataTag(BRHelper.TAGBACKUP_COMMAND, ContentAlignment.Align40);
 
 			if (bStart)
 			{
-				value.Write(1u);
+				value.Write(BRHelper.CMDBACKUP_START);
 			}
 			else
 			{
-				value.Write(2u);
-				value = serviceWriter.AddDataTag(23, ContentAlignment.Align40);
+				value.Write(BRHelper.CMDBACKUP_CONTINUE);
+				value = serviceWriter.AddDataTag(BRHelper.TAGBACKUP_HANDLE, ContentAlignment.Align40);
 				value.Write(nHandle);
 			}
 
 			IServiceReader serviceReader = _online.ExecuteService(serviceWriter);
-			if (serviceReader.Header.CommandGroup == 160L && serviceReader.Header.Command == 2)
+			if (serviceReader.Header.CommandGroup == BRHelper.SG_BACKUP_REPLY && serviceReader.Header.Command == BRHelper.SRV_BACKUP_INFO)
 			{
 				//response successful, handle is valid
 				foreach (IServiceTagReader tag in serviceReader)
 				{
-					if (tag.TagId == 142)
+					if (tag.TagId == BRHelper.TAGBACKUP_GLOBAL_BLOCK)
 					{
 						IServiceTagEnumerator IServiceTagEnumerator = tag.GetEnumerator();
 						while (IServiceTagEnumerator.MoveNext())
 						{
-							if (IServiceTagEnumerator.Current.TagId == 16)
+							if (IServiceTagEnumerator.Current.TagId == BRHelper.TAGBACKUP_STATUS)
 							{
 								IServiceTagEnumerator.Current.ReadUInt();
 							}
 						}
 					}
-					else if (tag.TagId == 145)
+					else if (tag.TagId == BRHelper.TAGBACKUP_DEVICE_INFO_BLOCK)
 					{
 						IServiceTagEnumerator IServiceTagEnumerator = tag.GetEnumerator();
 						while (IServiceTagEnumerator.MoveNext())
 						{
-							if (IServiceTagEnumerator.Current.TagId == 16)
+							if (IServiceTagEnumerator.Current.TagId == BRHelper.TAGBACKUP_STATUS)
 							{
 								IServiceTagEnumerator.Current.ReadUInt();
 							}
-							else if (IServiceTagEnumerator.Current.TagId == 20)
+							else if (IServiceTagEnumerator.Current.TagId == BRHelper.TAGBACKUP_TARGET_IDENT)
 							{
 								uint nType = IServiceTagEnumerator.Current.ReadUInt();
 								uint nID = IServiceTagEnumerator.Current.ReadUInt();
 								uint nVersion = IServiceTagEnumerator.Current.ReadUInt();
 								info.DeviceIdentification = BRHelper.CreateDeviceIdentification(nType, nID, nVersion);
 							}
-							else if (IServiceTagEnumerator.Current.TagId == 21)
+							else if (IServiceTagEnumerator.Current.TagId == BRHelper.TAGBACKUP_FILE_ENTRY)
 							{
 								BackupFileEntry bfe = new BackupFileEntry();
 
@@ -734,20 +734,20 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 							}
 						}
 					}
-					else if (tag.TagId == 146)
+					else if (tag.TagId == BRHelper.TAGBACKUP_APPLICATION_INFO_BLOCK)
 					{
 						IServiceTagEnumerator IServiceTagEnumerator = tag.GetEnumerator();
 						while (IServiceTagEnumerator.MoveNext())
 						{
-							if (IServiceTagEnumerator.Current.TagId == 16)
+							if (IServiceTagEnumerator.Current.TagId == BRHelper.TAGBACKUP_STATUS)
 							{
 								IServiceTagEnumerator.Current.ReadUInt();
 							}
-							else if (IServiceTagEnumerator.Current.TagId == 22)
+							else if (IServiceTagEnumerator.Current.TagId == BRHelper.TAGBACKUP_NAME)
 							{
 								IServiceTagEnumerator.Current.ReadString(System.Text.Encoding.ASCII);
 							}
-							else if (IServiceTagEnumerator.Current.TagId == 21)
+							else if (IServiceTagEnumerator.Current.TagId == BRHelper.TAGBACKUP_FILE_ENTRY)
 							{
 								BackupFileEntry bfe = new BackupFileEntry();
 
@@ -763,20 +763,20 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 							}
 						}
 					}
-					else if (tag.TagId == 147)
+					else if (tag.TagId == BRHelper.TAGBACKUP_CMP_INFO_BLOCK)
 					{
 						IServiceTagEnumerator IServiceTagEnumerator = tag.GetEnumerator();
 						while (IServiceTagEnumerator.MoveNext())
 						{
-							if (IServiceTagEnumerator.Current.TagId == 16)
+							if (IServiceTagEnumerator.Current.TagId == BRHelper.TAGBACKUP_STATUS)
 							{
 								IServiceTagEnumerator.Current.ReadUInt();
 							}
-							else if (IServiceTagEnumerator.Current.TagId == 22)
+							else if (IServiceTagEnumerator.Current.TagId == BRHelper.TAGBACKUP_NAME)
 							{
 								IServiceTagEnumerator.Current.ReadString(System.Text.Encoding.ASCII);
 							}
-							else if (IServiceTagEnumerator.Current.TagId == 21)
+							else if (IServiceTagEnumerator.Current.TagId == BRHelper.TAGBACKUP_FILE_ENTRY)
 							{
 								BackupFileEntry bfe = new BackupFileEntry();
 
@@ -792,11 +792,11 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 							}
 						}
 					}
-					else if (tag.TagId == 23)
+					else if (tag.TagId == BRHelper.TAGBACKUP_HANDLE)
 					{
 						nHandle = tag.ReadInt();
 					}
-					else if (tag.TagId == 65407)
+					else if (tag.TagId == BRHelper.TAG_GLOBAL_ERROR)
 					{
 						nHandle = 0;
 						break; //finish while
@@ -819,7 +819,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 				foreach (IDirInfo info2 in dirinfos)
 				{
 					//2 = Directory -->
-					if (info2.Flag == 2 && info2.Name != "." && info2.Name != "..")
+					if (info2.Flag == BRHelper.FLAG_DIRECTORY && info2.Name != "." && info2.Name != "..")
 					{
 						if (info2 is IDirInfo2 && ((int)((IDirInfo2)info2).AdditionalDirInfoFlags & 2) > 0)
 						{
@@ -829,7 +829,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 						ReadSimpleBackupDetailsRecursively(dfs, info, stPath + "/" + info2.Name);
 					}
 					// 0 = File -->
-					else if (info2.Flag == 0)
+					else if (info2.Flag == BRHelper.FLAG_FILE)
 					{
 						long size = 0;
 						if (info2 is IDirInfo3)
@@ -899,15 +899,15 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 			{
 				//prepare a CGM request to query the availability of backup and restore
 				ITaggedServiceWriter serviceWriter;
-				serviceWriter = _online.CreateService(32L, 1);
+				serviceWriter = _online.CreateService(BRHelper.SG_BACKUP, BRHelper.SRV_BACKUP_CAPABILITIES);
 
 				IServiceReader serviceReader = _online.ExecuteService(serviceWriter);
 
-				if (serviceReader.Header.CommandGroup == 160L && serviceReader.Header.Command == 1)
+				if (serviceReader.Header.CommandGroup == BRHelper.SG_BACKUP_REPLY && serviceReader.Header.Command == BRHelper.SRV_BACKUP_CAPABILITIES)
 				{
 					foreach (IServiceTagReader tag in serviceReader)
 					{
-						if (tag.TagId == 16)
+						if (tag.TagId == BRHelper.TAGBACKUP_STATUS)
 						{
 							uMode = tag.ReadUInt();
 							if (uMode == 1u)

@@ -58,7 +58,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                         var tsETime = new TimeSpan(0, 0, 0, 0xf);
 
                         _asyncResForEnumDevices =
-                            ((IGateway2) gateway).BeginResolveBlockDriverAddress(type, (byte) flags, 0x30,
+                            ((IGateway2) gateway).BeginResolveBlockDriverAddress(type, (byte) flags, CommunicationPage.TCP_ADDRESS_BIT_LENGTH,
                                                                                  CommunicationPage.
                                                                                      GetIPAddressAndPortBytes(ip, usPort),
                                                                                  DeviceCallback,

@@ -37,13 +37,13 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
         {
             switch (nColumnIndex)
             {
-                case 0:
+                case COLIDX_NAME:
                     IconLabelTreeTableViewCellData cellDir = new IconLabelTreeTableViewCellData(IMAGE_FOLDER, this._stDestination);
 
                     return cellDir;
 
-                case 1:
-                case 2:
+                case COLIDX_SIZE:
+                case COLIDX_CHANGEDATE:
                 default:
                     return string.Empty;
             }
@@ -56,7 +56,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             // Only column 0 (the name) can be set; any other column throws.
             string oldValue =  _stDestination;
 
-            if (nColumnIndex == 0)
+            if (nColumnIndex == COLIDX_NAME)
             {
                 try
                 {
@@ -114,7 +114,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
         public override object GetValue(int nColumnIndex)
         {
-            if (nColumnIndex == 0)
+            if (nColumnIndex == COLIDX_NAME)
             {
                 IconLabelTreeTableViewCellData cellDir = new IconLabelTreeTableViewCellData(IMAGE_IMPLICIT_DIRECTORY, this._stDestination);
                 return cellDir;
@@ -128,7 +128,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
         /// </summary>
         public override bool IsEditable(int nColumnIndex)
         {
-            if (nColumnIndex == 0)
+            if (nColumnIndex == COLIDX_NAME)
             {
                 return false;
             }
@@ -157,7 +157,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
         public override object GetValue(int nColumnIndex)
         {
-            if (nColumnIndex == 0)
+            if (nColumnIndex == COLIDX_NAME)
             {
                 IconLabelTreeTableViewCellData cellDir = new IconLabelTreeTableViewCellData(IMAGE_PLACEHOLDER, this._stDestination);
                 return cellDir;
@@ -168,7 +168,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
         public override bool IsEditable(int nColumnIndex)
         {
-            if (nColumnIndex == 0)
+            if (nColumnIndex == COLIDX_NAME)
             {
                 return false;
             }

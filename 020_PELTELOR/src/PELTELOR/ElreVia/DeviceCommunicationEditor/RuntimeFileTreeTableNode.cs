@@ -28,16 +28,16 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
         {
             switch (nColumnIndex)
             {
-                case 0:
+                case COLIDX_NAME:
                    // The label comes from _entryInfo.Name, not from destination, so _entryInfo
                    // must be set before the row is drawn.
                    IconLabelTreeTableViewCellData cellRootDir = new IconLabelTreeTableViewCellData(GetImage(), this._entryInfo.Name);
                     return cellRootDir;
                   
-                case 1:
+                case COLIDX_SIZE:
                     return _entryInfo.GetFileSize();
 
-                case 2:
+                case COLIDX_CHANGEDATE:
                     return _entryInfo.LastModification;
                 
                 default:
@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
         {
             string oldValue = _stDestination;
 
-            if (nColumnIndex == 0)
+            if (nColumnIndex == COLIDX_NAME)
             {
                 try
                 {
@@ -110,12 +110,12 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             switch (nColumnIndex)
             {
                 
-                case 0:
+                case COLIDX_NAME:
                     IconLabelTreeTableViewCellData cellRootDir = new IconLabelTreeTableViewCellData(null, Strings.UpDownloadRefreshListMessage);
                     return cellRootDir;
 
-                case 1:
-                case 2:
+                case COLIDX_SIZE:
+                case COLIDX_CHANGEDATE:
                 default:
                     return string.Empty;
             }

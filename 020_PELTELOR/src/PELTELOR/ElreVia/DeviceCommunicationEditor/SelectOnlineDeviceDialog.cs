@@ -659,7 +659,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
         // because the form is already being torn down.
         if (_bIsSimpleComMode && _gwToUse is IGateway3)
         {
-          (_gwToUse as IGateway3).FinishResolveOperation(200u, default(PELTELOR.ElreVia.Core.Online.GwClient.AdjustTimeoutUseCase));
+          (_gwToUse as IGateway3).FinishResolveOperation(DeviceCommunicationHelper.REMAINING_TIMEOUT_MSEC, default(PELTELOR.ElreVia.Core.Online.GwClient.AdjustTimeoutUseCase));
         }
       }
       catch { }

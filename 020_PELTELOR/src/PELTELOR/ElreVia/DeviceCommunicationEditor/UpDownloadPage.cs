@@ -1498,7 +1498,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 				// Only entries whose Flag is 0x02 are treated as directories and recursed into;
 				// every other flag is transferred as a file. The same 0x02 test marks directories
 				// in the download and delete paths.
-				if(info.Flag == 0x02)
+				if(info.Flag == RuntimeRFSModel.DIRFLAG_DIR)
 				{
 					if(!this.UploadDirectoriesRecursively(stLocalDirName, stRTDirName, cb, false))
 					{
@@ -2010,7 +2010,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 				{
 					// The match counts only when the entry is a directory (flag 2). An existing
 					// directory is reused after the prompt and is not created again.
-					if((System.IO.Path.GetFileName(info.Name).Replace("\\", "/") == stDirName)&&(info.Flag == 2))
+					if((System.IO.Path.GetFileName(info.Name).Replace("\\", "/") == stDirName)&&(info.Flag == RuntimeRFSModel.DIRFLAG_DIR))
 					{
 						if(bVerboseMode && PELTELOR.ElreVia.Core.PromptResult.Cancel == APEnvironment.MessageService.Prompt(
 						string.Format(Strings.Prompt_DirectoryExists, info.Name),
@@ -2281,12 +2281,12 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 								// Any subdirectory other than "." and "..", or any file (flag 0),
 								// counts as content, and the user is asked a second time before
 								// anything is removed.
-								if((info.Flag == 0x02) && (info.Name != ".") && (info.Name != ".."))
+								if((info.Flag == RuntimeRFSModel.DIRFLAG_DIR) && (info.Name != ".") && (info.Name != ".."))
 								{
 									isDirSelected = true;
 									break;
 								}
-								else if(info.Flag == 0x00)
+								else if(info.Flag == RuntimeRFSModel.DIRFLAG_FILE)
 								{
 									isDirSelected = true;
 									break;
@@ -2379,7 +2379,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					Application.DoEvents();
 
 					// 30 seconds loop timeout (1 tick is 100 nanoseconds)
-					if(System.DateTime.Now.Ticks - time > 300000000L)
+					if(System.DateTime.Now.Ticks - time > RuntimeRFSModel.MAX_INTERVAL)
 					{
 						break;
 					}
@@ -2443,13 +2443,13 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					}
 				
 					// flag = 0 is a file
-					if(info.Flag == 0x00)
+					if(info.Flag == RuntimeRFSModel.DIRFLAG_FILE)
 					{
 						
 						this.DeleteRuntimeFileSync(onlineDevice, stDirPath + "/" + info.Name, false);
 					}
 					// flag = 2 is a directory
-					else if((info.Flag == 0x02) && (info.Name != ".") && (info.Name != ".."))
+					else if((info.Flag == RuntimeRFSModel.DIRFLAG_DIR) && (info.Name != ".") && (info.Name != ".."))
 					{
 						
 						// proceed with recursion
@@ -2545,12 +2545,12 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 									break;
 								}
 
-								if(info.Flag == 0x00)
+								if(info.Flag == RuntimeRFSModel.DIRFLAG_FILE)
 								{
 									DeleteRuntimeFileSync(onlineDevice, stFileMarkForRemoval + "/" + info.Name, false);
 								}
 
-								else if((info.Flag == 0x02) && (info.Name != ".") && (info.Name != ".."))
+								else if((info.Flag == RuntimeRFSModel.DIRFLAG_DIR) && (info.Name != ".") && (info.Name != ".."))
 								{
 									this.DeleteRuntimeItemsRecursivelySync(cb, onlineDevice, stFileMarkForRemoval + "/" + info.Name);
 								}

@@ -88,17 +88,17 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
         {
             switch (nColumnIndex)
             {
-                case 0:
+                case COLUMNINDEX_SEVERITY:
                     // Only TRANSLATION_FAILED shows the info icon. Every other error type shows
                     // the empty icon.
                     if (_eType == LoggerError.TRANSLATION_FAILED)
                         return new IconLabelTreeTableViewCellData(AbstractLoggerNode.IMAGE_INFO, "");
                     return new IconLabelTreeTableViewCellData(AbstractLoggerNode.IMAGE_EMPTY, "");
-                case 1:
+                case COLUMNINDEX_TIMESTAMP:
                     return "";
-                case 2:
+                case COLUMNINDEX_DESCRIPTION:
                     return _stError;
-                case 3:
+                case COLUMNINDEX_CMPID:
                     return "";
                 default:
                     throw new IndexOutOfRangeException("nColumnIndex");

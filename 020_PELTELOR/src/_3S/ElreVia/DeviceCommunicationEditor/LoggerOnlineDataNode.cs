@@ -128,7 +128,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
         {
             switch (nColumnIndex)
             {
-                case 0:
+                case COLUMNINDEX_SEVERITY:
                     {
                         Image image = null;
                         switch (_loggerEntry.GetSeverity())
@@ -143,7 +143,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
                         return new IconLabelTreeTableViewCellData(image, string.Empty);
                     }
-                case 1:
+                case COLUMNINDEX_TIMESTAMP:
                     {
                         string stTimestamp = "";
                         // Tick formats show the raw counter with its unit, for example 1500 with
@@ -178,7 +178,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
                         return stTimestamp;
                     }
-                case 2:
+                case COLUMNINDEX_DESCRIPTION:
                     {
                         string stMessage = "";
                         // Translation may return null, so the cell falls back to an empty string.
@@ -187,7 +187,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
                         return stMessage;
                     }
-                case 3:
+                case COLUMNINDEX_CMPID:
                     // Shows the unresolved name until the component name reply arrives.
                     return _component.Name;
                 default:

@@ -119,7 +119,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig
 
 			// Column 0 holds the full snapshot, so one value serves both the interface and setting
 			// columns.
-			ConfigNodeData nd = node.CellValues[0] as ConfigNodeData;
+			ConfigNodeData nd = node.CellValues[Helper.COLUMN_INTERFACE] as ConfigNodeData;
 			Rectangle bounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Value);
 
 			if (nd != null)

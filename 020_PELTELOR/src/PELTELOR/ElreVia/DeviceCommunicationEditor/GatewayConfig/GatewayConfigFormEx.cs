@@ -695,7 +695,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor.GatewayConfig
                 try
                 {
                     // check the setting for characters that might not be accepted
-                    ConfigNodeData IpAddress = vm.GetValue(0) as ConfigNodeData;
+                    ConfigNodeData IpAddress = vm.GetValue(Helper.COLUMN_INTERFACE) as ConfigNodeData;
 
                     if (!string.IsNullOrEmpty(IpAddress.Setting))
                     {
