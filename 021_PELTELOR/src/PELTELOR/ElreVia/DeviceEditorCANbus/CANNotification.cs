@@ -1029,9 +1029,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
                                 // The same rounding to bus-cycle multiples is applied to parameter
                                 // 291.
-                                if (connector.HostParameterSet.Contains(291))
+                                if (connector.HostParameterSet.Contains(CANConstants.CAN_TIMEPRODUCERINTERVALL))
                                 {
-                                    value = connector.HostParameterSet.GetParameter(291).Value;
+                                    value = connector.HostParameterSet.GetParameter(CANConstants.CAN_TIMEPRODUCERINTERVALL).Value;
                                     if (!string.IsNullOrEmpty(value))
                                     {
                                         long ivalue;
@@ -1050,9 +1050,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                                     if (deviceTemp != null)
                                                     {
                                                         IConnector connectorTemp = deviceTemp.GetCANManagerConnector();
-                                                        if (connectorTemp != null && connectorTemp.HostParameterSet.Contains(291))
+                                                        if (connectorTemp != null && connectorTemp.HostParameterSet.Contains(CANConstants.CAN_TIMEPRODUCERINTERVALL))
                                                         {
-                                                            connectorTemp.HostParameterSet.GetParameter(291).Value = ivalue.ToString();
+                                                            connectorTemp.HostParameterSet.GetParameter(CANConstants.CAN_TIMEPRODUCERINTERVALL).Value = ivalue.ToString();
                                                         }
                                                     }
                                                 }

@@ -304,7 +304,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 				IBuilderStringRef paraNameRef = e.AddStringRef(LANG_EN, "DeviceAddress", "DeviceAddress");
 				IBuilderValueType paraTypeRef = e.CreateValueType(CANConstants.CAN_RANGETYPE_NODEID);
 				paraTypeRef.SetDefaultValue("1");
-				IBuilderParameter2 parameter = (IBuilderParameter2)c1SlotElements.AddParameter(1, CANConstants.CAN_RANGETYPE_NODEID,paraNameRef,
+				IBuilderParameter2 parameter = (IBuilderParameter2)c1SlotElements.AddParameter((int)CANConstants.CAN_DEVICE_NODEID, CANConstants.CAN_RANGETYPE_NODEID,paraNameRef,
 				                                                                               paraTypeRef);
 
 				parameter.SetAttributeOfflineAccess(AccessRight.ReadWrite); //Read/Write
@@ -330,7 +330,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 					paraNameRef = e.AddStringRef(LANG_EN, "SupportedFunctions", "Supported Functions");
 					paraTypeRef1 = e.CreateValueType(CANConstants.CAN_BITFIELD_SUPPORTED_FUNCTIONS);
 					paraTypeRef1.AddElementValue(CANConstants.CAN_SUPPORTED_MULTIPLESDOCHANNELS, "FALSE");
-					parameter = (IBuilderParameter2)c1SlotSupFunc.AddParameter(0, CANConstants.CAN_BITFIELD_SUPPORTED_FUNCTIONS,
+					parameter = (IBuilderParameter2)c1SlotSupFunc.AddParameter((int)CANConstants.CAN_DEVICE_SUPPORTEDFUNCTIONS, CANConstants.CAN_BITFIELD_SUPPORTED_FUNCTIONS,
 					                                                           paraNameRef, paraTypeRef1);
 					parameter.SetAttributeOfflineAccess(AccessRight.Read); //Read
 					parameter.SetAttributeOnlineAccess(AccessRight.Read); //Read
@@ -346,7 +346,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 					// The vendor id is written as an IEC hex literal, so 418 becomes "16#1A2".
 					// Product code and revision stay decimal.
 					paraTypeRef.SetDefaultValue("16#" + Convert.ToString(vendid, 16).ToUpperInvariant());
-					parameter = (IBuilderParameter2)c1SlotElements.AddParameter(285310992, "std:DWORD", paraNameRef, paraTypeRef);
+					parameter = (IBuilderParameter2)c1SlotElements.AddParameter((int)CANConstants.CAN_DEVICE_CHECKVENDORDID, "std:DWORD", paraNameRef, paraTypeRef);
 					parameter.SetAttributeOfflineAccess(AccessRight.ReadWrite); //Read/Write
 					parameter.SetAttributeOnlineAccess(AccessRight.Read); //Read
 					parameter.SetAttributeDownload(true);
@@ -359,7 +359,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 					paraNameRef = e.AddStringRef(LANG_EN, "Product_code", "Product Code");
 					paraTypeRef = e.CreateValueType("std:DWORD");
 					paraTypeRef.SetDefaultValue(prodCode);
-					parameter = (IBuilderParameter2)c1SlotElements.AddParameter(285311008, "std:DWORD", paraNameRef, paraTypeRef);
+					parameter = (IBuilderParameter2)c1SlotElements.AddParameter((int)CANConstants.CAN_DEVICE_CHECKPRODUCTNUMBER, "std:DWORD", paraNameRef, paraTypeRef);
 					parameter.SetAttributeOfflineAccess(AccessRight.ReadWrite); //Read/Write
 					parameter.SetAttributeOnlineAccess(AccessRight.Read); //Read
 					parameter.SetAttributeDownload(false);
@@ -370,7 +370,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 					paraNameRef = e.AddStringRef(LANG_EN, "Product_revision", "Product Revision");
 					paraTypeRef = e.CreateValueType("std:DWORD");
 					paraTypeRef.SetDefaultValue(prodRev);
-					parameter = (IBuilderParameter2)c1SlotElements.AddParameter(285311024, "std:DWORD", paraNameRef, paraTypeRef);
+					parameter = (IBuilderParameter2)c1SlotElements.AddParameter((int)CANConstants.CAN_DEVICE_CHECKREVISIONNUMBER, "std:DWORD", paraNameRef, paraTypeRef);
 					parameter.SetAttributeOfflineAccess(AccessRight.ReadWrite); //Read/Write
 					parameter.SetAttributeOnlineAccess(AccessRight.Read); //Read
 					parameter.SetAttributeDownload(false);
@@ -474,7 +474,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 							paraTypeRef = e.CreateValueType(dateType2);
 							paraTypeRef.SetDefaultValue(sdotimeout.ToString());
 							paraNameRef = e.AddStringRef(null, "SDO_Timeout", "ODObject Timeout");
-							IBuilderParameter2 parameter1 = (IBuilderParameter2)slot1SDOSection.AddParameter(0x11, dateType2, paraNameRef,paraTypeRef);
+							IBuilderParameter2 parameter1 = (IBuilderParameter2)slot1SDOSection.AddParameter((int)CANConstants.CAN_DEVICE_SDOTIMEOUT, dateType2, paraNameRef,paraTypeRef);
 							sdoTimeoutAdded = true;
 							
 							IBuilderStringRef paraUnit = e.AddStringRef(null, "unit_us", "us");
@@ -556,7 +556,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 											// Each accepted object gets the next id, so the third
 											// one is 0x20001002. number counts only the objects
 											// actually emitted.
-											int structIdx = 0x20001000 + number;
+											int structIdx = (int)CANConstants.CAN_SDO_START_ADDRESS + number;
 											
 											paraTypeRef = e.CreateValueType(structName);
 											
@@ -611,7 +611,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 						paraTypeRef = e.CreateValueType(dateType2);
 						paraTypeRef.SetDefaultValue(number.ToString());
 						paraNameRef = e.AddStringRef(null, "NumberOfSDOParameters", "Number of ODObject");
-						int structId = 0x20000000;
+						int structId = (int)CANConstants.CAN_NUMBER_OF_SDO_ADDRESS;
 						IBuilderParameter2 parameter1 = (IBuilderParameter2)slot1SDOSection.AddParameter(structId, dateType2, paraNameRef,paraTypeRef);
 						parameter1.SetAttributeOnlineAccess(AccessRight.Read);//Read
 				}

@@ -522,9 +522,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
 
                     // TIME PRODUCER
-                    if (con.HostParameterSet.Contains(290L) && con.HostParameterSet.Contains(291L))
+                    if (con.HostParameterSet.Contains(CANConstants.CAN_TIMEPRODUCERCOBID) && con.HostParameterSet.Contains(CANConstants.CAN_TIMEPRODUCERINTERVALL))
                     {
-                        IParameter4 tmpParam = con.HostParameterSet.GetParameter(290L) as IParameter4;
+                        IParameter4 tmpParam = con.HostParameterSet.GetParameter(CANConstants.CAN_TIMEPRODUCERCOBID) as IParameter4;
                         _ckbTIMEProducing.Checked = tmpParam.Download;
                         _numTIMECOBID.Enabled = _numTIMEProducerTime.Enabled = _ckbTIMEProducing.Checked;
                         if (!string.IsNullOrWhiteSpace(tmpParam.Value))
@@ -536,7 +536,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                             _numTIMECOBID.Value = Convert.ToInt32(nValue);
                         }
 
-                        tmpParam = con.HostParameterSet.GetParameter(291L) as IParameter4;
+                        tmpParam = con.HostParameterSet.GetParameter(CANConstants.CAN_TIMEPRODUCERINTERVALL) as IParameter4;
                         if (!String.IsNullOrWhiteSpace(tmpParam.Value))
                         {
                             converter.GetInteger(tmpParam.Value, out nValue2, out tc2);
@@ -1231,7 +1231,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 if (con != null)
                 {
 
-                    IParameter4 tmpParam = con.HostParameterSet.GetParameter(290L) as IParameter4;
+                    IParameter4 tmpParam = con.HostParameterSet.GetParameter(CANConstants.CAN_TIMEPRODUCERCOBID) as IParameter4;
                     if (tmpParam != null)
                     {
                         // Producing is expressed through the Download flag of both TIME
@@ -1241,7 +1241,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                             SetAccessRight(tmpParam, _numTIMECOBID);
                     }
 
-                    tmpParam = con.HostParameterSet.GetParameter(291L) as IParameter4;
+                    tmpParam = con.HostParameterSet.GetParameter(CANConstants.CAN_TIMEPRODUCERINTERVALL) as IParameter4;
                     if (tmpParam != null)
                     {
                         tmpParam.SetDownload(_ckbTIMEProducing.Checked);
@@ -1264,7 +1264,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    IParameter tmpParam = con.HostParameterSet.GetParameter(290L);
+                    IParameter tmpParam = con.HostParameterSet.GetParameter(CANConstants.CAN_TIMEPRODUCERCOBID);
                     // Displayed in hexadecimal, stored as a decimal string. Reload parses it
                     // through the IEC converter.
                     if (tmpParam != null)
@@ -1285,7 +1285,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, true);
                 if (con != null)
                 {
-                    IParameter tmpParam = con.HostParameterSet.GetParameter(291L);
+                    IParameter tmpParam = con.HostParameterSet.GetParameter(CANConstants.CAN_TIMEPRODUCERINTERVALL);
                     if (tmpParam != null)
                         tmpParam.Value = _numTIMEProducerTime.Value.ToString();
 

@@ -808,27 +808,27 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
         {
             // Each startup check mirrors the download flag of its parameter, and its handler
             // switches that flag. A missing parameter disables the checkbox.
-            if (con.HostParameterSet.Contains(0x11018010L))
+            if (con.HostParameterSet.Contains(CANConstants.CAN_DEVICE_CHECKVENDORDID))
             {
-                var param = con.HostParameterSet.GetParameter(0x11018010L);
+                var param = con.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_CHECKVENDORDID);
                 this._ckbVendor.Checked = param.Download;
                 param.ConnectToControl(this._ckbVendor);
             }
             else
                 this._ckbVendor.Enabled = false;
 
-            if (con.HostParameterSet.Contains(0x11018020L))
+            if (con.HostParameterSet.Contains(CANConstants.CAN_DEVICE_CHECKPRODUCTNUMBER))
             {
-                var param = con.HostParameterSet.GetParameter(0x11018020L);
+                var param = con.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_CHECKPRODUCTNUMBER);
                 this._ckbProductNumber.Checked = param.Download;
                 param.ConnectToControl(this._ckbProductNumber);
             }
             else
                 this._ckbProductNumber.Enabled = false;
 
-            if (con.HostParameterSet.Contains(0x11018030L))
+            if (con.HostParameterSet.Contains(CANConstants.CAN_DEVICE_CHECKREVISIONNUMBER))
             {
-                var param = con.HostParameterSet.GetParameter(0x11018030L);
+                var param = con.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_CHECKREVISIONNUMBER);
                 this._ckbRevisionNumber.Checked = param.Download;
                 param.ConnectToControl(this._ckbRevisionNumber);
             }
@@ -2547,7 +2547,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 var con = this.ConnectorEditorFrame.GetConnector(this.ConnectorId, true);
                 if (con != null)
                 {
-                    var param = con.HostParameterSet.GetParameter(0x11018010L) as IParameter4;
+                    var param = con.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_CHECKVENDORDID) as IParameter4;
                     if (param != null)
                     {
                         param.SetDownload(_ckbVendor.Checked);
@@ -2563,7 +2563,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 var con = this.ConnectorEditorFrame.GetConnector(this.ConnectorId, true);
                 if (con != null)
                 {
-                    var param = con.HostParameterSet.GetParameter(0x11018020L) as IParameter4;
+                    var param = con.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_CHECKPRODUCTNUMBER) as IParameter4;
                     if (param != null)
                     {
                         param.SetDownload(_ckbProductNumber.Checked);
@@ -2579,7 +2579,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 var con = this.ConnectorEditorFrame.GetConnector(this.ConnectorId, true);
                 if (con != null)
                 {
-                    var param = con.HostParameterSet.GetParameter(0x11018030L) as IParameter4;
+                    var param = con.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_CHECKREVISIONNUMBER) as IParameter4;
                     if (param != null)
                     {
                         param.SetDownload(_ckbRevisionNumber.Checked);

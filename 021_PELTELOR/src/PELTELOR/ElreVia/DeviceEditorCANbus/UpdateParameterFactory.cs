@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     id = oldparam.Id;
                     // For these master parameters, the old value is kept and only the access right
                     // is taken from the new description.
-                    if (id == 290L || id == 291L)
+                    if (id == CANConstants.CAN_TIMEPRODUCERCOBID || id == CANConstants.CAN_TIMEPRODUCERINTERVALL)
                     {
                         if (oldparam is IParameter8)
                         {
@@ -57,9 +57,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         return false;
 
                     id = oldparam.Id;
-                    if (id == 0x11018010L ||
-                        id == 0x11018020L ||
-                        id == 0x11018030L)
+                    if (id == CANConstants.CAN_DEVICE_CHECKVENDORDID ||
+                        id == CANConstants.CAN_DEVICE_CHECKPRODUCTNUMBER ||
+                        id == CANConstants.CAN_DEVICE_CHECKREVISIONNUMBER)
                     {
                         //DaUpdateDevice: Value = (long) newparam.Value only works for multidimences dataelements and changes the dimension of the element
                         oldparam.Value = newparam.Value;

@@ -491,7 +491,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
         IConnector connector = CANHelper.GetCANManagerConnector(device);
         // The same fixed index is used by SetTIMEProducerTime, so the two must be changed
         // together.
-        long iIndex = 291;
+        long iIndex = CANConstants.CAN_TIMEPRODUCERINTERVALL;
 
         IParameter parameter = connector.HostParameterSet.GetParameter(iIndex);
 
@@ -534,7 +534,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
         }
 
         IConnector connector = CANHelper.GetCANManagerConnector(deviceToModify);
-        long iIndex = 291;
+        long iIndex = CANConstants.CAN_TIMEPRODUCERINTERVALL;
         IParameter parameter = connector.HostParameterSet.GetParameter(iIndex);
         if (parameter != null) {
 

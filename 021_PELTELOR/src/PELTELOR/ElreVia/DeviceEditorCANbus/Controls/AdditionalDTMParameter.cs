@@ -728,25 +728,25 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
 			}
 			// The three startup identity checks mirror the download flag of their parameters. A
 			// missing parameter disables the box.
-			if (_conn.HostParameterSet.Contains(0x11018010L))
+			if (_conn.HostParameterSet.Contains(CANConstants.CAN_DEVICE_CHECKVENDORDID))
 			{
-				_ckbVendor.Checked = _conn.HostParameterSet.GetParameter(0x11018010L).Download;
+				_ckbVendor.Checked = _conn.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_CHECKVENDORDID).Download;
 			}
 			else
 			{
 				_ckbVendor.Enabled = false;
 			}
-			if (_conn.HostParameterSet.Contains(0x11018020L))
+			if (_conn.HostParameterSet.Contains(CANConstants.CAN_DEVICE_CHECKPRODUCTNUMBER))
 			{
-				_ckbProductNumber.Checked = _conn.HostParameterSet.GetParameter(0x11018020L).Download;
+				_ckbProductNumber.Checked = _conn.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_CHECKPRODUCTNUMBER).Download;
 			}
 			else
 			{
 				_ckbProductNumber.Enabled = false;
 			}
-			if (_conn.HostParameterSet.Contains(0x11018030L))
+			if (_conn.HostParameterSet.Contains(CANConstants.CAN_DEVICE_CHECKREVISIONNUMBER))
 			{
-				_ckbRevisionNumber.Checked = _conn.HostParameterSet.GetParameter(0x11018030L).Download;
+				_ckbRevisionNumber.Checked = _conn.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_CHECKREVISIONNUMBER).Download;
 			}
 			else
 			{
@@ -1742,7 +1742,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
 				IConnector conn = _connEditorFrame.GetConnector(_conn.ConnectorId, true);
 				if (conn != null)
 				{
-					IParameter4 param = conn.HostParameterSet.GetParameter(0x11018010L) as IParameter4;
+					IParameter4 param = conn.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_CHECKVENDORDID) as IParameter4;
 					if (param != null)
 					{
 						param.SetDownload(_ckbVendor.Checked);
@@ -1759,7 +1759,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
 				IConnector conn = _connEditorFrame.GetConnector(_conn.ConnectorId, true);
 				if (conn != null)
 				{
-					IParameter4 param = conn.HostParameterSet.GetParameter(0x11018020L)	as IParameter4;
+					IParameter4 param = conn.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_CHECKPRODUCTNUMBER)	as IParameter4;
 					if (param != null)
 					{
 						param.SetDownload(_ckbProductNumber.Checked);
@@ -1776,7 +1776,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
 				IConnector conn = _connEditorFrame.GetConnector(_conn.ConnectorId, true);
 				if (conn != null)
 				{
-					IParameter4 param = conn.HostParameterSet.GetParameter(0x11018030L)	as IParameter4;
+					IParameter4 param = conn.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_CHECKREVISIONNUMBER)	as IParameter4;
 					if (param != null)
 					{
 						param.SetDownload(_ckbRevisionNumber.Checked);

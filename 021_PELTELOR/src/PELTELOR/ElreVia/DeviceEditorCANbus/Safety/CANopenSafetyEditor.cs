@@ -119,7 +119,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
                 return this._SRDO_Page;
             }
             // Only this exact position selects the CRC page. No index is carried in the low bits.
-            if (lPosition == 0x300000000L)
+            if (lPosition == CANErrors.POSID_SAFETY_CRCPAGE)
                 return this._CRC_Page;
             else
                 return null;

@@ -84,8 +84,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
         private void CheckInput()
         {
             // Column 2 is SRDOMappingNodeModel.COLUMN_DATATYPE.
-            string sDatatype1 = (string)(plainnode.GetChild(0) as SRDOMappingNode).GetValue(2);
-            string sDatatype2 = (string)(inversenode.GetChild(0) as SRDOMappingNode).GetValue(2);
+            string sDatatype1 = (string)(plainnode.GetChild(0) as SRDOMappingNode).GetValue(SRDOMappingNodeModel.COLUMN_DATATYPE);
+            string sDatatype2 = (string)(inversenode.GetChild(0) as SRDOMappingNode).GetValue(SRDOMappingNodeModel.COLUMN_DATATYPE);
             string sRealDatatype1;
             string sRealDatatype2;
             bool bSafetyDatatype1 = SRDOHelper.CheckSafetyDataType(sDatatype1, out sRealDatatype1);

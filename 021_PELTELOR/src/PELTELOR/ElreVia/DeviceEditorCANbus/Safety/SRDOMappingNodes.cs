@@ -97,7 +97,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
         public object GetValue(int nColumnIndex)
         {
             // Only column 0 carries the side's caption.
-            if (nColumnIndex == 0)
+            if (nColumnIndex == SRDOMappingNodeModel.COLUMN_NAME)
                 if (_bPlainObject)
                     return Strings.PlainDataObject;
                 else
@@ -181,7 +181,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety
             if (_LabelNode.Mapping == null)
             {
                 // Unset side: column 0 shows the "not set" text and the other columns are empty.
-                if (nColumnIndex == 0)
+                if (nColumnIndex == SRDOMappingNodeModel.COLUMN_NAME)
                     return Strings.DataObjectNotSet;
                 else
                     return String.Empty;

@@ -303,13 +303,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Safety.Forms
             // object, inverse object and length, matching the COLUMN_* constants.
             switch (nColumnIndex)
             {
-                case 0:
+                case SRDONodeModel.COLUMN_NAME:
                     return viewItem.SubItems[0].Text;
-                case 1:
+                case SRDONodeModel.COLUMN_OBJECT:
                     return viewItem.SubItems[1].Text;
-                case 2:
+                case SRDONodeModel.COLUMN_INVERSEOBJECT:
                     return viewItem.SubItems[2].Text;
-                case 3:
+                case SRDONodeModel.COLUMN_BITLENGTH:
                     return viewItem.SubItems[3].Text;
                 default:
                     return string.Empty;
