@@ -187,7 +187,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
         public void SetValue(int nColumnIndex, object value)
         {
             bool bDirty = false;
-            if (2 == nColumnIndex)
+            if (COLUMN_VALUE == nColumnIndex)
             {
                 if (typeof(FixedChoiceCellTreeTableViewCellData).IsAssignableFrom(value.GetType()))
                 {
@@ -211,24 +211,24 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                 bDirty = true;
             }
 
-            if (7 == nColumnIndex)
+            if (COLUMN_COMMENT == nColumnIndex)
             {
                 _param.stComment = value.ToString();
                 bDirty = true;
             }
 
-            if (4 == nColumnIndex)
+            if (COLUMN_CHECKABORT == nColumnIndex)
             {
                 _param.bAbortWhenError = (bool)value;
                 bDirty = true;
             }
 
-            if (5 == nColumnIndex)
+            if (COLUMN_CHECKJUMP == nColumnIndex)
             {
                 _param.bJumpLineWhenError = (bool)value;
                 bDirty = true;
             }
-            if (6 == nColumnIndex)
+            if (COLUMN_JUMPLINE == nColumnIndex)
             {
                 // The value must be a boxed uint, or the cast throws.
                 _param.uiJumpLine = (uint)value;
@@ -270,24 +270,24 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 
         public bool IsEditable(int nColumnIndex)
         {
-            if (2 == nColumnIndex)
+            if (COLUMN_VALUE == nColumnIndex)
             {
                 return true;
             }
-            if (7 == nColumnIndex)
+            if (COLUMN_COMMENT == nColumnIndex)
             {
                 return true;
             }
-            if (4 == nColumnIndex)
+            if (COLUMN_CHECKABORT == nColumnIndex)
             {
                 return true;
             }
-            if (5 == nColumnIndex)
+            if (COLUMN_CHECKJUMP == nColumnIndex)
             {
                 return true;
             }
             // The next line can be edited only while jump-on-error is set.
-            if (6 == nColumnIndex && _param.bJumpLineWhenError)
+            if (COLUMN_JUMPLINE == nColumnIndex && _param.bJumpLineWhenError)
             {
                 return true;
             }

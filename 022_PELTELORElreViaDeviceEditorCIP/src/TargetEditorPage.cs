@@ -98,7 +98,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 				ControlGroupBase ctrl = null;
 				// The boot protocol control is created only when the assigned scanner is not one
 				// for which IsELREVIAScanner returns true.
-				if (conn.ModuleType == 101) {
+				if (conn.ModuleType == CIPTargetEditorBase.ENIP_REMOTE_ADAPTER) {
 					if (!EtherNetIPHelper.IsELREVIAScanner((IConnector)EtherNetIPHelper.GetAssignedScanner(conn.GetDeviceObject()))) {
 						ctrl = new EthernetIPTargetBootPCtrl();
 					}
@@ -126,9 +126,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 			if (_addressctrl == null) {
 
 				ControlGroupBase optctrl = null;
-				if (conn.ModuleType == 101) {
+				if (conn.ModuleType == CIPTargetEditorBase.ENIP_REMOTE_ADAPTER) {
 					optctrl = new EthernetIPTargetAddressCtrl();    // EIP
-				} else if (conn.ModuleType == 49) {
+				} else if (conn.ModuleType == CIPTargetEditorBase.DEVICENET_SLAVE) {
 					optctrl = new DeviceNetTargetAddressCtrl(); // DnV2
 				}
 				if (optctrl != null) {
@@ -171,7 +171,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 						_ckbMinorRev.Checked = keying["CheckMinorRevision"].Value.ToLowerInvariant().Equals("true");
 					// The compatibility choice is offered only for module type 101. Otherwise the
 					// group is disabled.
-					if (keying.SubElements.Contains("CompatibilityBit") && (conn.ModuleType == 101)) {
+					if (keying.SubElements.Contains("CompatibilityBit") && (conn.ModuleType == CIPTargetEditorBase.ENIP_REMOTE_ADAPTER)) {
 						_gBKeyingOptions.Enabled = true;
 						// Setting the radio buttons fires their CheckedChanged handlers. In
 						// compatibility mode this forces the vendor, product and revision checks

@@ -296,7 +296,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
             if( (_model.ShowRPI) && (nColumnIndex == COLUMN_RPI))
             {
                 uint uiMinRPI = 1;
-                uint uiMaxRPI = 4294967;
+                uint uiMaxRPI = EthernetIPConnection.MAXRPI;
                 uint uiRPI;
 
                 // Change-of-state allows 0, but valid OT or TO limits below replace this minimum.
