@@ -262,11 +262,11 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineServices
 					return true;
 				}
 
-				ushort serviceId = 25;
-				ITaggedServiceWriter mastservice = _onlineDevice.CreateService(serviceId, 1); 
-				IComplexNodeWriter complexnode = mastservice.AddComplexTag(129);
+				ushort serviceId = (ushort)ProfinetOnlineService.CommandGroup.ETC_SG;
+				ITaggedServiceWriter mastservice = _onlineDevice.CreateService(serviceId, (ushort)ProfinetOnlineService.EtcCommands.ETCCommand); 
+				IComplexNodeWriter complexnode = mastservice.AddComplexTag(ProfinetOnlineService.TAG_ETC_SERVICE);
 
-				IDataNodeWriter dnode = complexnode.AddDataTag(1, ContentAlignment.Align40);
+				IDataNodeWriter dnode = complexnode.AddDataTag(ProfinetOnlineService.TAG_ETC_SENDHEADER, ContentAlignment.Align40);
 				dnode.Write(etcservice.ModuleInstance);
 				dnode.Write(etcservice.SlaveAddress);
 				// The reference number is sent with the request. EtcCallback only passes reply
@@ -278,7 +278,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineServices
 
 				if (etcservice.WriterCallback != null)
 				{
-					dnode = complexnode.AddDataTag(3, ContentAlignment.Align40);
+					dnode = complexnode.AddDataTag(ProfinetOnlineService.TAG_ETC_SENDDATA, ContentAlignment.Align40);
 					etcservice.WriterCallback.Invoke(dnode, etcservice);
 					dnode.AlignWithFillByte(0);
 				}
@@ -372,14 +372,14 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineServices
 							BreakAsync = service.ReaderCallback(node, service);
 						}
 					}
-					if (!node.IsDataTag && node.TagId == 129)
+					if (!node.IsDataTag && node.TagId == ProfinetOnlineService.TAG_ETC_SERVICE)
 					{
 						foreach (IServiceTagReader subnode in node)
 						{
 							if (subnode.IsDataTag == false)
 								continue;
 
-							if (2 == subnode.TagId)
+							if (ProfinetOnlineService.TAG_ETC_RECEIVEHEADER == subnode.TagId)
 							{
 								byte[] refnumberbytes = subnode.ReadBytes();
 								try
@@ -396,7 +396,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineServices
 							}
 							// Tag 4 is accepted only after a tag-2 reference number equal to this
 							// request's has been seen in the same node.
-							if (4 == subnode.TagId)
+							if (ProfinetOnlineService.TAG_ETC_RECEIVEDATA == subnode.TagId)
 							{
 								if (service.ReaderCallback != null && service.ReferenceNumber == refnumber)
 								{

@@ -239,7 +239,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
 
             // Responses shorter than 32 bytes or with a transport error leave header and
             // recordData null and set error.
-            if (cmd.error == 0 && cmd.bytes.Length >= 32)
+            if (cmd.error == 0 && cmd.bytes.Length >= RecordDataReadResponseHeader.HEADER_LENGTH)
             {
                 ByteData data = new ByteData(cmd.bytes, TargetByteOrder.BigEndian);
                 header = RecordDataReadResponseHeader.Read(data);

@@ -620,7 +620,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
 
 				// Only a response of at least 26 bytes is parsed, read big-endian, as a write
 				// response. Shorter replies get no status message.
-				if (cmd.bytes.Length >= 26)
+				if (cmd.bytes.Length >= RecordDataWriteResponse.HEADER_LENGTH)
 				{
 					ByteData data = new ByteData(cmd.bytes, TargetByteOrder.BigEndian);
 					RecordDataWriteResponse response = RecordDataWriteResponse.Read(data);

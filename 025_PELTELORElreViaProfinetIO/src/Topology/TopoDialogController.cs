@@ -81,7 +81,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Topology
 
                 if (customSvc.Connect(master) == true)
                 {
-                    IServiceReader svcReader = customSvc.OpenScanService(80);
+                    IServiceReader svcReader = customSvc.OpenScanService(DeviceScanner.ServiceGroup);
                     List<IScanConnector> deviceInfos = customSvc.ParseScanResult(svcReader);
                     customSvc.Disconnect();
 
