@@ -1012,10 +1012,9 @@ namespace PELTELOR.ElreVia.DeviceScan
 							}
 							ITaggedServiceWriter service = _dev.CreateService((ushort)CommandGroup.DEVICESCAN,ucommand);
 							IComplexNodeWriter complexnode = service.AddComplexTag(TAG_DEVICESCAN_LIST);
-							// Tag 0x04 has the same value as TAG_DEVICESCAN_ROOTDEVICE and has the
-							// same layout as the scan request: module type, then the instance
-							// number.
-							IDataNodeWriter rootdevice = complexnode.AddDataTag(0x04, ContentAlignment.Align40);
+							// The root device tag has the same layout as in the scan request: module
+							// type, then the instance number.
+							IDataNodeWriter rootdevice = complexnode.AddDataTag(TAG_DEVICESCAN_ROOTDEVICE, ContentAlignment.Align40);
 							rootdevice.Write((ushort)iModuletype);
 							rootdevice.Write((uint)instance);
 							//write number of response parameters
