@@ -385,7 +385,7 @@ namespace PELTELOR.ElreVia.TextList
 						{
 							// Enumeration files keep the identifier in the default column. The
 							// swap moves it to index 1, so it is matched and stored as the row ID.
-							ExtensionMethods.SwapElements(stTextComponents, 1, 2);
+							ExtensionMethods.SwapElements(stTextComponents, COLUMNINDEX_ID, COLUMNINDEX_DEFAULT);
 						}
 
 						// We need to know the ID's that appear in the GlobalTextList so that
@@ -699,13 +699,13 @@ namespace PELTELOR.ElreVia.TextList
 							
 							UnmaskTextStrings(stTextComponents, gtl, sep, 0);
 							
-							string stOldText = stTextComponents[0];
-							string stNewText = stTextComponents[1];
+							string stOldText = stTextComponents[COLUMNINDEX_DEFAULT_OLD];
+							string stNewText = stTextComponents[COLUMNINDEX_DEFAULT_NEW];
 							
-							if (stTextComponents[2].Equals(REPLACEMENT_COMMAND_REPLACE))
+							if (stTextComponents[COLUMNINDEX_REPLACEMENT_COMMAND].Equals(REPLACEMENT_COMMAND_REPLACE))
 							{
 								int nIndex = 0;
-								if (gtl.ContainsText(stOldText, 1, out nIndex))
+								if (gtl.ContainsText(stOldText, TextListObject.COLUMNINDEX_DEFAULT, out nIndex))
 								{
 									// Search if you can find the new text
 									int nExistingIndex = 0;
@@ -713,7 +713,7 @@ namespace PELTELOR.ElreVia.TextList
 									// the text is not duplicated. Otherwise the old row is
 									// renamed. Either way, the screens are updated from the old
 									// text to the new text.
-									if (gtl.ContainsText(stNewText, 1, out nExistingIndex))
+									if (gtl.ContainsText(stNewText, TextListObject.COLUMNINDEX_DEFAULT, out nExistingIndex))
 									{
 										gtl.RemoveRow(nIndex);
 									}

@@ -45,7 +45,7 @@ namespace PELTELOR.ElreVia.TextList
             string st = "enum_member_";
 
             int i = 1;
-            for (int j = -1; ContainsText(st + i, 0, out j); i++)
+            for (int j = -1; ContainsText(st + i, COLUMNINDEX_ID, out j); i++)
                 ;
             return st + i;
         }

@@ -477,7 +477,7 @@ namespace PELTELOR.ElreVia.TextList
 			if(this is IGlobalTextListObject && !string.IsNullOrEmpty(stIdProposal))
 			{
 				int nPos=0;
-				if(!ContainsText(stIdProposal, 0, out nPos))
+				if(!ContainsText(stIdProposal, COLUMNINDEX_ID, out nPos))
 				{
 					return stIdProposal;
 				}
@@ -661,7 +661,7 @@ namespace PELTELOR.ElreVia.TextList
 		{
 			int pos = 0;
 			
-			if(ContainsText(stID, 0, out pos))
+			if(ContainsText(stID, COLUMNINDEX_ID, out pos))
 			{
 				ITextListRow row = (ITextListRow)_textList[pos];
 				for(int i=0; i<_languages.Count; i++)
@@ -678,7 +678,7 @@ namespace PELTELOR.ElreVia.TextList
 		{
 			int pos = 0;
 			
-			if(ContainsText(stDefault, 1, out pos))
+			if(ContainsText(stDefault, COLUMNINDEX_DEFAULT, out pos))
 			{
 				ITextListRow row = (ITextListRow)_textList[pos];
 				for(int i=0; i<_languages.Count; i++)
@@ -793,7 +793,7 @@ namespace PELTELOR.ElreVia.TextList
 				nTest = rand.Next(0, nMax*10);
 			}
 
-            while (ContainsText(nTest.ToString(CultureInfo.CurrentCulture), 0, out nPos))
+            while (ContainsText(nTest.ToString(CultureInfo.CurrentCulture), COLUMNINDEX_ID, out nPos))
 			{
 				nTest++; 
 			}
@@ -821,7 +821,7 @@ namespace PELTELOR.ElreVia.TextList
 			for(x=nStartIndex; x<_textList.Count; x++)
 			{
 				TextListRow textRow = (TextListRow)_textList[x];
-				if(nColumnIndex == 0)
+				if(nColumnIndex == COLUMNINDEX_ID)
 				{
 					if(textRow.ID.Equals(stText))
 					{
@@ -829,7 +829,7 @@ namespace PELTELOR.ElreVia.TextList
 						break;
 					}
 				}
-				else if(nColumnIndex == 1)
+				else if(nColumnIndex == COLUMNINDEX_DEFAULT)
 				{
 					if(bIgnoreSpaces)
 					{
@@ -1662,7 +1662,7 @@ namespace PELTELOR.ElreVia.TextList
 			string stResult = "";						// return value
 			int pos = -1;								// postion within _textList
 			TextListRow tRow = null;					// temporary row
-			if (ContainsText(stText, 1, out pos))		// text already in list -> use this text to find ID (column 0)
+			if (ContainsText(stText, COLUMNINDEX_DEFAULT, out pos))		// text already in list -> use this text to find ID (column 0)
 			{
 				// IEC-text id
 				tRow = (TextListRow)this.GetTextListRowAt(pos);
@@ -1673,7 +1673,7 @@ namespace PELTELOR.ElreVia.TextList
 				// determine ID
 				stResult = stTextID;	// defined ID has priority
 				int i = 0;
-				while (ContainsText(stResult, 0, out pos))
+				while (ContainsText(stResult, COLUMNINDEX_ID, out pos))
 				{
 					i = i + 1;
 					stResult = string.Format("{0}_{1}", stTextID, i);
