@@ -1108,7 +1108,7 @@ namespace PELTELOR.ElreVia.SecurityManager
             //     - encrypted AES IV
             //     - encrypted AES Key
 
-            byte[] byHeaderAndPubKeyBlock = new byte[12 + Constants.CERT_ENCRYPTION_MAGIC.Length];
+            byte[] byHeaderAndPubKeyBlock = new byte[Constants.V1_HEADER_LENGTH + Constants.CERT_ENCRYPTION_MAGIC.Length];
             Constants.CERT_ENCRYPTION_MAGIC.CopyTo(byHeaderAndPubKeyBlock, 0);
 
             byte[] byHeader = Encoding.UTF8.GetBytes(1.ToString() + ";" + x509CircleOfTrust.Count.ToString() + Environment.NewLine);
@@ -1120,13 +1120,13 @@ namespace PELTELOR.ElreVia.SecurityManager
             {
                 RSAPKCS1KeyExchangeFormatter riv = new RSAPKCS1KeyExchangeFormatter(x509.PublicKey.Key);
 
-                byte[] byIntro = new byte[302];
+                byte[] byIntro = new byte[Constants.V1_SUBJECT_LENGTH];
                 byte[] byIv = riv.CreateKeyExchange(provider.IV);
                 byte[] byKey = riv.CreateKeyExchange(provider.Key);
                 byHeader = Encoding.UTF8.GetBytes(byKey.Length.ToString() + ";" + x509.Thumbprint + ";" + Helper.ExtractCommonNameFromX509(x509));
-                Array.Copy(byHeader, byIntro, Math.Min(byHeader.Length, 302));
+                Array.Copy(byHeader, byIntro, Math.Min(byHeader.Length, Constants.V1_SUBJECT_LENGTH));
 
-                tempStream.Write(byIntro, 0, 302);
+                tempStream.Write(byIntro, 0, Constants.V1_SUBJECT_LENGTH);
                 tempStream.Write(byIv, 0, byIv.Length);
                 tempStream.Write(byKey, 0, byKey.Length);
             }
@@ -1136,7 +1136,7 @@ namespace PELTELOR.ElreVia.SecurityManager
         {
             byIv = null;
             byKey = null;
-            byte[] byCurrBytes = new byte[12 + Constants.CERT_ENCRYPTION_MAGIC.Length];
+            byte[] byCurrBytes = new byte[Constants.V1_HEADER_LENGTH + Constants.CERT_ENCRYPTION_MAGIC.Length];
 
             stream.Read(byCurrBytes, 0, byCurrBytes.Length);
 
@@ -1146,7 +1146,7 @@ namespace PELTELOR.ElreVia.SecurityManager
             RSAPKCS1KeyExchangeDeformatter iivKey = new RSAPKCS1KeyExchangeDeformatter(certWithPrivateKey.PrivateKey);
             for (int i = 0; i < nUserCount; i++)
             {
-                byCurrBytes = new byte[302];
+                byCurrBytes = new byte[Constants.V1_SUBJECT_LENGTH];
                 stream.Read(byCurrBytes, 0, byCurrBytes.Length);
                 string[] headerInfo = Encoding.UTF8.GetString(byCurrBytes).Replace("\0", "").Split(';');
                 
