@@ -171,9 +171,9 @@ namespace PELTELOR.ElreVia.Composer
             // NumberStyles.None rejects signs, spaces and group separators, so only plain digits
             // are accepted; the valid range is 1 to 128 inclusive.
             if (!uint.TryParse(st, NumberStyles.None, NumberFormatInfo.InvariantInfo, out uiMaxClients)
-                || uiMaxClients < 1 || uiMaxClients > 128)
+                || uiMaxClients < GenVisuSettings.MIN_MAXCLIENTS || uiMaxClients > GenVisuSettings.MAX_MAXCLIENTS)
             {
-                stErrorMsg = string.Format(Strings.GenEd_Visu_Err_NumNotInRange_2, 1u, 128u);
+                stErrorMsg = string.Format(Strings.GenEd_Visu_Err_NumNotInRange_2, GenVisuSettings.MIN_MAXCLIENTS, GenVisuSettings.MAX_MAXCLIENTS);
                 return false;
             }
             return true;
@@ -210,9 +210,9 @@ namespace PELTELOR.ElreVia.Composer
             // Only plain digits are accepted; a width or height must lie between 100 and 10000
             // inclusive, so "99" and "10001" are rejected.
             if (!uint.TryParse(st, NumberStyles.None, NumberFormatInfo.InvariantInfo, out uiDim)
-                || uiDim < 100 || uiDim > 10000)
+                || uiDim < GenVisuSettings.MIN_DIMENSION || uiDim > GenVisuSettings.MAX_DIMENSION)
             {
-                stErrorMsg = string.Format(Strings.GenEd_Visu_Err_NumNotInRange_2, 100u, 10000u);
+                stErrorMsg = string.Format(Strings.GenEd_Visu_Err_NumNotInRange_2, GenVisuSettings.MIN_DIMENSION, GenVisuSettings.MAX_DIMENSION);
                 return false;
             }
             return true;

@@ -194,7 +194,7 @@ namespace PELTELOR.ElreVia.Composer
 			int sum = 0;
 			for(int i = 0; i < ttv.Columns.Count; i++)
 			{
-				if(i != 1)
+				if(i != nColType)
 				{
 					ttv.AdjustColumnWidth(i, true);
 					sum += ttv.Columns[i].Width;
@@ -203,7 +203,7 @@ namespace PELTELOR.ElreVia.Composer
 
 			// Column 1 takes the remaining width minus 25 pixels, e.g. width 600 with other
 			// columns 150 and 120 gives 305.
-			ttv.Columns[1].Width = ttv.Width - sum - 25;
+			ttv.Columns[nColType].Width = ttv.Width - sum - 25;
 		}
 
 		/// <summary>
@@ -381,7 +381,7 @@ namespace PELTELOR.ElreVia.Composer
 					WildcardDeviceTypeNode outerNode = curTTV.GetModelNode(curTTVNode) as WildcardDeviceTypeNode;
 
 					// Any root node with an empty selected-device column counts as unfilled.
-					if(outerNode.GetValue(1).Equals(String.Empty))
+					if(outerNode.GetValue(nColType).Equals(String.Empty))
 						return true;
 				}
 

@@ -460,9 +460,9 @@ namespace PELTELOR.ElreVia.Composer
     {
       switch (nColumnIndex)
       {
-        case 0:
+        case WildcardDialog.nColDevice:
           return m_Parent.DeviceObjs[m_Index].Decl.DeviceID + " (" + m_Parent.DeviceObjs[m_Index].ModuleDeviceObj.Instance.InstanceName + ")";
-        case 1:
+        case WildcardDialog.nColType:
           if (m_Parent.DeviceObjs[m_Index].GetDevice(true) != null)
             return m_Parent.DeviceObjs[m_Index].GetDevice(true).DeviceInfo.Name + " (" + m_Parent.DeviceObjs[m_Index].GetDevice(true).DeviceIdentification.Version + ")";
           return string.Empty;
@@ -485,9 +485,9 @@ namespace PELTELOR.ElreVia.Composer
     {
       switch (nColumnIndex)
       {
-        case 0:
+        case WildcardDialog.nColDevice:
           return false;
-        case 1:
+        case WildcardDialog.nColType:
           return true;
         default:
           return false;
@@ -659,12 +659,12 @@ namespace PELTELOR.ElreVia.Composer
         // The cast assumes that every root row of the view is a type node, and the same holds for
         // FindGeneratedDeviceNode.
         WildcardDeviceTypeNode typeNode = (WildcardDeviceTypeNode)node.View.GetModelNode(node);
-        cb.TaskProgress((string)typeNode.GetValue(0));
+        cb.TaskProgress((string)typeNode.GetValue(WildcardDialog.nColDevice));
         // A null type or name means no filter. Names are compared without regard to case.
         if ((stDevType == null || GenH.StrEqCI(stDevType, typeNode.DevType)))
           foreach (WildcardDeviceNode devNode in typeNode.Children)
           {
-              cb.TaskProgress((string)devNode.GetValue(0));
+              cb.TaskProgress((string)devNode.GetValue(WildcardDialog.nColDevice));
               if ( (stDevName == null || GenH.StrEqCI(stDevName, devNode.DeviceObj.Decl.DeviceID)))
                 UpdateInfluencedRec(devNode.DeviceObj.ModuleDeviceObj, ttv, cb);
           }
@@ -848,9 +848,9 @@ namespace PELTELOR.ElreVia.Composer
     {
       switch (nColumnIndex)
       {
-        case 0:
+        case WildcardDialog.nColDevice:
           return "Type: " + DevType;
-        case 1:
+        case WildcardDialog.nColType:
           {
             Fun1<IGenDevDeviceObj, string> pj = (IGenDevDeviceObj devObj) =>
               {
@@ -894,9 +894,9 @@ namespace PELTELOR.ElreVia.Composer
     {
       switch (nColumnIndex)
       {
-        case 0:
+        case WildcardDialog.nColDevice:
           return false;
-        case 1:
+        case WildcardDialog.nColType:
           return true;
         default:
           return false;

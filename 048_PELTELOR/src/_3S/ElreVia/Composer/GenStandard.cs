@@ -703,7 +703,7 @@ namespace PELTELOR.ElreVia.Composer
                         "AC_Init",
                         "",
                         "AC_InitInternal(FALSE);",
-                        new string[] { ExtST.AttrLinkAlways(), ExtST.AttrCallAfterGlobalInitSlot(1234) }
+                        new string[] { ExtST.AttrLinkAlways(), ExtST.AttrCallAfterGlobalInitSlot(Common.GLOBAL_MODULE_INIT_SLOT) }
                         );
 
             //create AC_OnlineChange
@@ -720,7 +720,7 @@ namespace PELTELOR.ElreVia.Composer
                         "AC_OnlineChange",
                         "",
                         sbOnlineChange.ToString(),
-                        new string[] { ExtST.AttrLinkAlways(), ExtST.AttrCallAfterOnlineChangeSlot(1234) }
+                        new string[] { ExtST.AttrLinkAlways(), ExtST.AttrCallAfterOnlineChangeSlot(Common.GLOBAL_MODULE_INIT_SLOT) }
                         );
         }
 
@@ -2084,7 +2084,7 @@ namespace PELTELOR.ElreVia.Composer
                 // Local direct buffers are preset after global init with the current output
                 // values.
                 CreateFun(cleanupActions, args, gdApp, gdFolder,
-                    "AC_Io_InitDirectBufferVars" , "", sb.ToString(), new string[] { ExtST.AttrLinkAlways(), ExtST.AttrCallAfterGlobalInitSlot(1234) });
+                    "AC_Io_InitDirectBufferVars" , "", sb.ToString(), new string[] { ExtST.AttrLinkAlways(), ExtST.AttrCallAfterGlobalInitSlot(Common.GLOBAL_MODULE_INIT_SLOT) });
             }
         }
 
