@@ -2352,7 +2352,7 @@ namespace ImportExport.Commands
 					foreach (DataRow dataRow in dataTable.Rows)
 					{
 						// Column 1 is the object name, because column 0 is the hidden line number.
-						string objectName = dataRow[1].ToString();
+						string objectName = dataRow[DeviceNameColumnIndex].ToString();
 						string parentName = dataRow[ParentColumnName].ToString();
 						string connector = dataRow[ConnectorColumnName].ToString();
 						if (parentName == name && connector == connectorName)
@@ -2389,7 +2389,7 @@ namespace ImportExport.Commands
 			{
 				foreach (DataRow dataRow in dataTable.Rows)
 				{
-					string objectName = dataRow[1].ToString();
+					string objectName = dataRow[DeviceNameColumnIndex].ToString();
 					string parentName = dataRow[ParentColumnName].ToString();
 					if (parentName == name || objectName == name || string.IsNullOrEmpty(name))
 					{
