@@ -95,7 +95,7 @@ namespace PELTELOR.ElreVia.LibManEditor
 					NoopTreeTableViewEditor.Singleton, false);
 
 			if (bSingleColumn && UnderlyingModel.ColumnCount > 1)
-				UnderlyingModel.RemoveColumn(1);
+				UnderlyingModel.RemoveColumn(LibManDiffNode.COLIDX_RIGHTNAME);
 			else if (!bSingleColumn && UnderlyingModel.ColumnCount == 1)
 				UnderlyingModel.AddColumn(String.Empty, HorizontalAlignment.Left, LibManDiffNodeRenderer.Singleton,
 					NoopTreeTableViewEditor.Singleton, false);

@@ -746,7 +746,7 @@ namespace PELTELOR.ElreVia.LibManEditor
 							(signature2.OrgName.StartsWith("__set") || signature2.OrgName.StartsWith("__get")))
 						{
 							// this is the getter or setter...
-							string propName = signature2.OrgName.Substring(5/*strlen("__set")*/);
+							string propName = signature2.OrgName.Substring(PROPERTY_GETTER_SETTER_PREFIX_LENGTH);
 
 							IVariable assignedProperty = parentSignature[propName];
 							if(assignedProperty != null)
