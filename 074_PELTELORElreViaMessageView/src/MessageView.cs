@@ -284,21 +284,21 @@ namespace PELTELOR.ElreVia.MessageView
 						// we keep the default sequence.
 					}
 
-					_treeTableView.Columns2[1].Width = 32;
-					_treeTableView.Columns2[2].Width = Math.Max( 120, OptionsHelper.ProjectColumnWidth );
-					_treeTableView.Columns2[3].Width = Math.Max( 120, OptionsHelper.ObjectColumnWidth );
-					_treeTableView.Columns2[4].Width = Math.Max( 120, OptionsHelper.PositionColumnWidth );
+					_treeTableView.Columns2[MessageItem.COLUMNINDEX_DETAILS].Width = 32;
+					_treeTableView.Columns2[MessageItem.COLUMNINDEX_PROJECT].Width = Math.Max( 120, OptionsHelper.ProjectColumnWidth );
+					_treeTableView.Columns2[MessageItem.COLUMNINDEX_OBJECT].Width = Math.Max( 120, OptionsHelper.ObjectColumnWidth );
+					_treeTableView.Columns2[MessageItem.COLUMNINDEX_POSITION].Width = Math.Max( 120, OptionsHelper.PositionColumnWidth );
 				}
 
 				// first column (message) has to fill the remaining area of the view
-				_treeTableView.Columns2[0].Width = Math.Max( 240,
+				_treeTableView.Columns2[MessageItem.COLUMNINDEX_DESCRIPTION].Width = Math.Max( 240,
 					_treeTableView.Width
 					- SystemInformation.VerticalScrollBarWidth
 					- 2 * SystemInformation.Border3DSize.Width
-					- _treeTableView.Columns2[1].Width
-					- _treeTableView.Columns2[2].Width
-					- _treeTableView.Columns2[3].Width
-					- _treeTableView.Columns2[4].Width );
+					- _treeTableView.Columns2[MessageItem.COLUMNINDEX_DETAILS].Width
+					- _treeTableView.Columns2[MessageItem.COLUMNINDEX_PROJECT].Width
+					- _treeTableView.Columns2[MessageItem.COLUMNINDEX_OBJECT].Width
+					- _treeTableView.Columns2[MessageItem.COLUMNINDEX_POSITION].Width );
 			}
 		}
 
@@ -308,11 +308,11 @@ namespace PELTELOR.ElreVia.MessageView
 		/// </summary>
 		void OnColumnWidthChanged( object sender, EventArgs e )
 		{
-			OptionsHelper.ProjectColumnWidth = _treeTableView.Columns2[2].Width;
-			OptionsHelper.ObjectColumnWidth = _treeTableView.Columns2[3].Width;
-			OptionsHelper.PositionColumnWidth = _treeTableView.Columns2[4].Width;
+			OptionsHelper.ProjectColumnWidth = _treeTableView.Columns2[MessageItem.COLUMNINDEX_PROJECT].Width;
+			OptionsHelper.ObjectColumnWidth = _treeTableView.Columns2[MessageItem.COLUMNINDEX_OBJECT].Width;
+			OptionsHelper.PositionColumnWidth = _treeTableView.Columns2[MessageItem.COLUMNINDEX_POSITION].Width;
 			OptionsHelper.ViewColumnIndices = _treeTableView.GetViewColumnIndices();
-			_treeTableView.Columns2[1].Width = 32;
+			_treeTableView.Columns2[MessageItem.COLUMNINDEX_DETAILS].Width = 32;
 		}
 
 		public bool CanExecuteStandardCommand( Guid commandGuid )

@@ -313,9 +313,9 @@ namespace PELTELOR.ElreVia.MessageView
 
 					// Cells 0, 3 and 4 are taken as the description and the two position parts.
 					// These indices must follow MessageItem's column order.
-					string description = (string)((IconLabelTreeTableViewCellData)message.GetValue(0)).Label;
-					string position1 = (string)message.GetValue(3);
-					string position2 = (string)message.GetValue(4);
+					string description = (string)((IconLabelTreeTableViewCellData)message.GetValue(MessageItem.COLUMNINDEX_DESCRIPTION)).Label;
+					string position1 = (string)message.GetValue(MessageItem.COLUMNINDEX_OBJECT);
+					string position2 = (string)message.GetValue(MessageItem.COLUMNINDEX_POSITION);
 
 					// A 200-character description is shown as its first 128 characters followed by
 					// "...".
