@@ -232,7 +232,7 @@ namespace PELTELOR.ElreVia.NWLObject
             INetwork network = inwlItem as INetwork;
             if (network != null)
             {
-                Add(network.Title, network.Id, 0x100000000000L);
+                Add(network.Title, network.Id, NWLElementPosition.Network);
                 Add(network.Label, network.Id, 0x200000000000L);
                 Add(network.Comment, network.Id, 0x700000000000L);
                 return;

@@ -253,7 +253,7 @@ namespace PELTELOR.ElreVia.NWLObject
 
           // This element code marks an EN or ENO assignment of the box, so the text is prefixed to
           // say so.
-          if (nElement == 211106232532992L)     // box returns 'EN' or 'ENO'
+          if (nElement == NWLElementPosition.EnParam)     // box returns 'EN' or 'ENO'
           {
             itemDesc = string.Format("{0} {1}", Strings.NWLEnEnoAssignment, itemDesc);
           }
@@ -541,7 +541,7 @@ namespace PELTELOR.ElreVia.NWLObject
 
               return strResult;
             }
-            else if (itemFinder.Item is INetwork && nElement == 0x100000000000L)
+            else if (itemFinder.Item is INetwork && nElement == NWLElementPosition.Network)
             {
               // title element of network
               string strResult = GetContentString(((INetwork)itemFinder.Item).Title,
@@ -1180,7 +1180,7 @@ namespace PELTELOR.ElreVia.NWLObject
 
       IOperand operand = itemFinder.Item as IOperand;
 
-      if (operand != null && nElement == 0)
+      if (operand != null && nElement == NWLElementPosition.Full)
       {
         if (operand.OperandExpr != null)
         {
@@ -1219,7 +1219,7 @@ namespace PELTELOR.ElreVia.NWLObject
       INetwork network = itemFinder.Item as INetwork;
       if (network != null)
       {
-        if (nElement == 0x100000000000L)
+        if (nElement == NWLElementPosition.Network)
         {
           string stTitle = network.Title;
           stTitle = stTitle.Remove(nOffsetInElement, nLength);
