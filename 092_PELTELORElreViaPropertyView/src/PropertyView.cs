@@ -535,7 +535,7 @@ namespace PELTELOR.ElreVia.PropertyView
 					// IPropertyViewModelProvider3. If the function is absent, 0 stands and maps to
 					// All. Any integer outside 0 to 2 also maps to All, and non-integer text makes
 					// XmlConvert.ToInt32 throw.
-					int expansionType = 0;
+					int expansionType = EXPAND_ALL;
 
 					if (_modelProvider is IGenericInterfaceExtensionProvider &&
 						((IGenericInterfaceExtensionProvider)_modelProvider).IsFunctionAvailable("GetExpansionType"))
