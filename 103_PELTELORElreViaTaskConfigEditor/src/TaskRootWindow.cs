@@ -34,7 +34,7 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
         /// </summary>
         public bool GetSelection(out long lPosition)
         {
-            lPosition = -1;
+            lPosition = TaskConfigEditor.ID_INVALID;
             return false;
         }
 

@@ -445,13 +445,13 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
             // Widths are read before the columns are removed. The first three columns are keyed by
             // position, and task columns by their task tag, so a width stays with its task when
             // other tasks are hidden or shown.
-            int widthCol0 = _ttv.Columns.Count > 0 ? _ttv.Columns[0].Width : -1;
-            int widthCol1 = _ttv.Columns.Count > 1 ? _ttv.Columns[1].Width : -1;
-            int widthCol2 = _ttv.Columns.Count > 2 ? _ttv.Columns[2].Width : -1;
+            int widthCol0 = _ttv.Columns.Count > VariableUsageNode.COLIDX_VARNAME ? _ttv.Columns[VariableUsageNode.COLIDX_VARNAME].Width : -1;
+            int widthCol1 = _ttv.Columns.Count > VariableUsageNode.COLIDX_TYPE ? _ttv.Columns[VariableUsageNode.COLIDX_TYPE].Width : -1;
+            int widthCol2 = _ttv.Columns.Count > VariableUsageNode.COLIDX_USAGECOUNT ? _ttv.Columns[VariableUsageNode.COLIDX_USAGECOUNT].Width : -1;
             Dictionary<int, int> dictTaskCols = new Dictionary<int, int>();
-            if (_ttv.Columns.Count > 3)
+            if (_ttv.Columns.Count > VariableUsageNode.COLIDX_FIRSTTASK)
             {
-                for (int nColumn = 3; nColumn < this.UnderlyingModel.ColumnCount; nColumn++)
+                for (int nColumn = VariableUsageNode.COLIDX_FIRSTTASK; nColumn < this.UnderlyingModel.ColumnCount; nColumn++)
                 {
                     object tag = GetColumn(nColumn).Tag;
                     dictTaskCols.Add((int)tag, _ttv.Columns[nColumn].Width);
@@ -500,10 +500,10 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
             finally
             {
                 // restore sizes
-                _ttv.Columns[0].Width = widthCol0 > 0 ? widthCol0 : 250;
-                _ttv.Columns[1].Width = widthCol1 > 0 ? widthCol1 : 150;
-                _ttv.Columns[2].Width = widthCol2 > 0 ? widthCol2 : 80;
-                for (int nColumn = 3; nColumn < this.UnderlyingModel.ColumnCount; nColumn++)
+                _ttv.Columns[VariableUsageNode.COLIDX_VARNAME].Width = widthCol0 > 0 ? widthCol0 : 250;
+                _ttv.Columns[VariableUsageNode.COLIDX_TYPE].Width = widthCol1 > 0 ? widthCol1 : 150;
+                _ttv.Columns[VariableUsageNode.COLIDX_USAGECOUNT].Width = widthCol2 > 0 ? widthCol2 : 80;
+                for (int nColumn = VariableUsageNode.COLIDX_FIRSTTASK; nColumn < this.UnderlyingModel.ColumnCount; nColumn++)
                 {
                     int nTaskId = (int)GetColumn(nColumn).Tag;
                     _ttv.Columns[nColumn].Width = dictTaskCols.ContainsKey(nTaskId) ? dictTaskCols[nTaskId] : 80;
@@ -600,7 +600,7 @@ namespace PELTELOR.ElreVia.TaskConfigEditor
                     if (node != null)
                     {
                         // Column 0 holds "Signature.Variable", which is used as the search symbol.
-                        BrowseCrossReferences((string)node.GetValue(0));
+                        BrowseCrossReferences((string)node.GetValue(VariableUsageNode.COLIDX_VARNAME));
                     } // if node
                 } // if BrowseCrossRefs
             } // if mibPerformed.Tag is string
