@@ -133,11 +133,11 @@ namespace PELTELOR.ElreVia.VisualEditor
 
 					//Trick damit events nach oben weitergeleitet werden und nicht das Päckchen in der Application landet.
 					if( OptionHelper.BestFit )
-                        PostEvent(516, 1, 0, Rectangle.Empty, data);
+                        PostEvent((int)EventTags.SetClientSize, 1, 0, Rectangle.Empty, data);
 					else
-                        PostEvent(516, 0, 0, Rectangle.Empty, data);
+                        PostEvent((int)EventTags.SetClientSize, 0, 0, Rectangle.Empty, data);
 
-                    PostEvent(0x100000, 0, 0, Rectangle.Empty, InvalidationDataHelper.ForSetClientVersion().ResultingData);
+                    PostEvent((int)EventTags.Invalidate, 0, 0, Rectangle.Empty, InvalidationDataHelper.ForSetClientVersion().ResultingData);
 
 					strStartVisu = StartVisu;
                     _bFirstInvalidation = false;
@@ -196,7 +196,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 				byte[] btData = new byte[iByteCount];
 				System.Text.Encoding.Default.GetBytes(inputControl.Text, 0, inputControl.Text.Length, btData,0);
 				btData[iByteCount-1] = 0;
-				PostEvent(512, 1, 0, Rectangle.Empty, btData);
+				PostEvent((int)EventTags.EditboxReturn, 1, 0, Rectangle.Empty, btData);
 			}
 		}
 
@@ -432,9 +432,9 @@ namespace PELTELOR.ElreVia.VisualEditor
 			data[7] = dataByteArray[1];
 
 			if (OptionHelper.BestFit)
-				PostEvent(516, 1, 1, Rectangle.Empty, data, true);
+				PostEvent((int)EventTags.SetClientSize, 1, 1, Rectangle.Empty, data, true);
 			else
-				PostEvent(516, 0, 1, Rectangle.Empty, data, true);
+				PostEvent((int)EventTags.SetClientSize, 0, 1, Rectangle.Empty, data, true);
 
 			//Invalidate renderer rectangle
 			_optRect.Rectangle = m_VisualEd.TransformedRectangle;
@@ -458,9 +458,9 @@ namespace PELTELOR.ElreVia.VisualEditor
 
 			//Invalidate the complete screen so the colored targetframes get replaced
 			if (OptionHelper.BestFit)
-				PostEvent(516, 1, 0, Rectangle.Empty, data, true);
+				PostEvent((int)EventTags.SetClientSize, 1, 0, Rectangle.Empty, data, true);
 			else
-				PostEvent(516, 0, 0, Rectangle.Empty, data, true);
+				PostEvent((int)EventTags.SetClientSize, 0, 0, Rectangle.Empty, data, true);
 
 			m_Renderer.Resize(size);
 

@@ -251,7 +251,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			editor.Save(true);
 
 			IElementConverter converter = TraceElementConverter;
-			IObjectManagerUtilities3 objMgr = ComponentManager.Singleton.CreateInstance(new Guid("{41892AE0-6612-4007-9931-DD544013765F}")) as IObjectManagerUtilities3;
+			IObjectManagerUtilities3 objMgr = ComponentManager.Singleton.CreateInstance(Guids.OBJECT_MANAGER_UTILITIES) as IObjectManagerUtilities3;
 
 			// Get all objects implementing IVisualObject.
 			List<IMetaObjectStub> objects = objMgr.GetAllMetaObjectStubs(SystemInstances.Engine.Projects.PrimaryProject.Handle, typeof(IVisualObject));

@@ -149,7 +149,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         private void HandleRegisterClientResult( uint externId, bool bNotSupported )
 		{	//externId is errorcode
-			if ( externId < 0xB0000000u )
+			if ( externId < (uint)ExternalClientIds.ErrorRangeStart )
 			{	//no error
 				return;
 			}
@@ -204,7 +204,7 @@ namespace PELTELOR.ElreVia.VisualEditor
             : base( connection )
         {
             // The offline state has already thrown for error codes, so only real ids reach here.
-            Debug.Assert( uiExternId < 0xB0000000u );
+            Debug.Assert( uiExternId < (uint)ExternalClientIds.ErrorRangeStart );
 
             _uiExternId = uiExternId;
 

@@ -153,7 +153,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 		public InputCommandBuffer GetPaintData(EventDescription ed, ref GetPaintDataContinuation cont)
 		{
 			ITaggedServiceWriter paintRequest = m_onlDevice.CreateService(4/*visuService*/, 4);
-			IComplexNodeWriter paintParams = paintRequest.AddComplexTag(132);
+			IComplexNodeWriter paintParams = paintRequest.AddComplexTag((uint)GetPaintDataTags.GetPaintData);
 
 			// Building the request
 			if (cont != null)

@@ -27,7 +27,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 	{
 		private void SaveStaticElementMembers()
 		{
-			System.Guid elemListId = new Guid("{417E3EB5-BBB3-410a-82BD-3FB019091184}");
+			System.Guid elemListId = Guids.VisualElementPainter;
 			string typeName = "__StaticElementMember";
 			IFlatVisualElementList visList = (IFlatVisualElementList)ComponentManager.Singleton.CreateInstance(Guids.FlatVisualElemList);
 			visList.Initialize(this.CurrentVisualElemList);

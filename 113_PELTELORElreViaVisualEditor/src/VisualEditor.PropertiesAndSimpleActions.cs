@@ -887,9 +887,9 @@ namespace PELTELOR.ElreVia.VisualEditor
             GetSurroundingRect(ref rc);
             // A move to the left or top is dropped entirely, not clamped, once the surrounding
             // rectangle would pass -5000.
-            if (xOff < 0 && rc.X + xOff < -5000)
+            if (xOff < 0 && rc.X + xOff < -SCREEN_LIMIT)
                 xOff = 0;
-            if (yOff < 0 && rc.Y + yOff < -5000)
+            if (yOff < 0 && rc.Y + yOff < -SCREEN_LIMIT)
                 yOff = 0;
 
             // A move to the right or bottom is dropped when the surrounding rectangle would pass

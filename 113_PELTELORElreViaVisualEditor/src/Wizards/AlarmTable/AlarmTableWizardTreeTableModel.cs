@@ -83,7 +83,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Wizards.AlarmTable
 			{
 				// Text in unchecked rows is drawn grey. This relies on column 0 always holding a
 				// bool.
-				if (!(bool) node.CellValues[0])
+				if (!(bool) node.CellValues[AlarmTableWizardTreeTableNode.COLIDX_SELECTED])
 				{
 					return new SolidBrush(Color.DarkGray);
 				}

@@ -41,13 +41,13 @@ namespace PELTELOR.ElreVia.VisualEditor.Wizards.AlarmTable
 			object value = string.Empty;
 			switch (nColumnIndex)
 			{
-				case 0:
+				case COLIDX_SELECTED:
 					value = _bSelected;
 					break;
-				case 1:
+				case COLIDX_ACTION:
 					value = _stAction;
 					break;
-				case 2:
+				case COLIDX_VARIABLE:
 					value = _stVariable;
 					break;
 			}
@@ -59,17 +59,17 @@ namespace PELTELOR.ElreVia.VisualEditor.Wizards.AlarmTable
 			bool bRet = false;
 			switch (nColumnIndex)
 			{
-				case 0:
+				case COLIDX_SELECTED:
 					{
 						bRet = true;
 						break;
 					}
-				case 1:
+				case COLIDX_ACTION:
 					{
 						bRet = false;
 						break;
 					}
-				case 2:
+				case COLIDX_VARIABLE:
 					{
 						// The variable can be edited only while the row is checked.
 						bRet = _bSelected;
@@ -87,13 +87,13 @@ namespace PELTELOR.ElreVia.VisualEditor.Wizards.AlarmTable
 		{
 			switch (nColumnIndex)
 			{
-				case 0:
+				case COLIDX_SELECTED:
 					this._bSelected = (bool) value;
 					break;
-				case 1:
+				case COLIDX_ACTION:
 					this._stAction = (string) value;
 					break;
-				case 2:
+				case COLIDX_VARIABLE:
 					this._stVariable = (string) value;
 					break;
 			}

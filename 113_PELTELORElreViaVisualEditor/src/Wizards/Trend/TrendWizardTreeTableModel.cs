@@ -244,7 +244,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Wizards.Trend
 				}
 
 				// Assumes column 0 of every leaf holds a boxed bool; any other value throws.
-				if ( !((bool)node.CellValues[0]) )
+				if ( !((bool)node.CellValues[TrendWizardTreeTableNode.COLIDX_SELECTED]) )
 				{
 					return new SolidBrush( Color.DarkGray );
 				}
