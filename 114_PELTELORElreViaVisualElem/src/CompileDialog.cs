@@ -79,10 +79,10 @@ namespace PELTELOR.ElreVia.VisualElem
 			object value = null;
 
 			switch (nColumnIndex) {
-				case 0:
+				case COLIDX_SELECTED:
 					value = _bSelected;
 					break;
-				case 1:
+				case COLIDX_RESULT_NAME:
 					value = _stResultName;
 					break;
 				default:

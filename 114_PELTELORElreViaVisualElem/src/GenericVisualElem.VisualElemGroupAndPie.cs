@@ -598,10 +598,10 @@ namespace PELTELOR.ElreVia.VisualElem
 							{
 								System.Drawing.Point point = new System.Drawing.Point(x, y);
 								System.Drawing.Rectangle gripRect = this.GetRect(true, true, true);
-								gripRect.Width = 17;
-								gripRect.Height = 17;
-								gripRect.X += 10;
-								gripRect.Y += -8;
+								gripRect.Width = DRAGGING_SYMBOL_WIDTH_AND_HIGHT;
+								gripRect.Height = DRAGGING_SYMBOL_WIDTH_AND_HIGHT;
+								gripRect.X += DRAGGING_SYMBOL_OFFSET_X;
+								gripRect.Y += DRAGGING_SYMBOL_OFFSET_Y;
 								bool onGrip = gripRect.Contains(point);
 								if (onGrip)
 								{
@@ -1181,7 +1181,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			private IVisualElemMember m_bCircleOnly = null;
 
-			private System.Drawing.Point[] m_PointArray = new System.Drawing.Point[5];
+			private System.Drawing.Point[] m_PointArray = new System.Drawing.Point[PieEditPoint.NumPointsInPie];
 
 			private IVisualElemMember _vemX = null;
 
@@ -1235,13 +1235,13 @@ namespace PELTELOR.ElreVia.VisualElem
 				// members match that half size.
 				this.m_rRect = new System.Drawing.Rectangle(pCenter.X - 75, pCenter.Y - 75, 150, 150);
 				this.SetRect(pCenter.X - 75, pCenter.Y - 75, 150, 150);
-				this.m_PointArray[0] = this._pCenter;
-				this.m_PointArray[1] = new System.Drawing.Point(this.m_rRect.Right, this.m_rRect.Bottom);
+				this.m_PointArray[PieEditPoint.Center] = this._pCenter;
+				this.m_PointArray[PieEditPoint.Resize] = new System.Drawing.Point(this.m_rRect.Right, this.m_rRect.Bottom);
 				// Angles are narrowed to short before the points on the circle are computed.
-				this.m_PointArray[2] = this.GetPointOnCircle((short)tsiBeginAngle.AsInt, this.m_PointArray[0]);
-				this.m_PointArray[3] = this.GetPointOnCircle((short)tsiEndAngle.AsInt, this.m_PointArray[0]);
-				this.m_PointArray[4] = this.GetRotationGripPosition(this.m_rRect, this._pCenter).Grip;
-				this.m_nPoints = 5;
+				this.m_PointArray[PieEditPoint.BeginAngle] = this.GetPointOnCircle((short)tsiBeginAngle.AsInt, this.m_PointArray[PieEditPoint.Center]);
+				this.m_PointArray[PieEditPoint.EndAngle] = this.GetPointOnCircle((short)tsiEndAngle.AsInt, this.m_PointArray[PieEditPoint.Center]);
+				this.m_PointArray[PieEditPoint.Rotation] = this.GetRotationGripPosition(this.m_rRect, this._pCenter).Grip;
+				this.m_nPoints = PieEditPoint.NumPointsInPie;
 			}
 		}
 	}

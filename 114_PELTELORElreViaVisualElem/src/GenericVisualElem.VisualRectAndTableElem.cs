@@ -670,7 +670,7 @@ namespace PELTELOR.ElreVia.VisualElem {
 	            pen = Pens.DarkGray;
 	            // The symbol is drawn 8 pixels above the element's top edge. The icon is inset by
 	            // 1 pixel inside the frame.
-	            g.DrawRectangle(pen,elemRect.X + DRAGGING_SYMBOL_OFFSET_X,elemRect.Y -8,DRAGGING_SYMBOL_WIDTH_AND_HIGHT,DRAGGING_SYMBOL_WIDTH_AND_HIGHT);
+	            g.DrawRectangle(pen,elemRect.X + DRAGGING_SYMBOL_OFFSET_X,elemRect.Y + DRAGGING_SYMBOL_OFFSET_Y,DRAGGING_SYMBOL_WIDTH_AND_HIGHT,DRAGGING_SYMBOL_WIDTH_AND_HIGHT);
 	            Icon icon  = APEnvironment.Engine.ResourceManager.GetIcon(GetType(),"PELTELOR.ElreVia.VisualElem.Resources.ArrowsOut.ico");
 	            using (Bitmap bitmap = icon.ToBitmap())
 	            g.DrawImage(
@@ -686,7 +686,7 @@ namespace PELTELOR.ElreVia.VisualElem {
                 rect.Width = DRAGGING_SYMBOL_WIDTH_AND_HIGHT;
                 rect.Height = DRAGGING_SYMBOL_WIDTH_AND_HIGHT;
                 rect.X +=DRAGGING_SYMBOL_OFFSET_X;
-                rect.Y +=-8;
+                rect.Y +=DRAGGING_SYMBOL_OFFSET_Y;
                 return rect.Contains(p);
             }
             [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1720:IdentifiersShouldNotContainTypeNames", MessageId = "int")]

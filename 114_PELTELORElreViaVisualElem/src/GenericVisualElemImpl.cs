@@ -315,7 +315,7 @@ namespace PELTELOR.ElreVia.VisualElem
 			string stValue = TextId;
 
 			//Look also for the element member
-			IVisualElemMember member = GetVisualElemMember(823443203L);
+			IVisualElemMember member = GetVisualElemMember(VisualElemMember.IdIextId);
 			// The member is used only when TextId is null or empty; its Value is then expected to
 			// be non-null, or ToString throws.
 			if (string.IsNullOrEmpty(stValue) && member != null)

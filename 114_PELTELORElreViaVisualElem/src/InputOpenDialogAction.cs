@@ -1409,7 +1409,7 @@ namespace PELTELOR.ElreVia.VisualElem {
                     }
                 }
                 // Rename dialog name
-            } else if(63 == index) {
+            } else if(POSITION_TAG_DIALOG_TO_OPEN == index) {
                 _stDialog = Utilities.RenameReferencedVisualization(_stDialog, renameOperation, node, out bRenamed);
             } else {
                 // An index of Count addresses PositionX and Count+1 addresses PositionY. This is
@@ -1452,7 +1452,7 @@ namespace PELTELOR.ElreVia.VisualElem {
                     }
                 }
                 // Rename dialog name
-            } else if(63 == nIndex) {
+            } else if(POSITION_TAG_DIALOG_TO_OPEN == nIndex) {
                 // Handled via code literal - interface function STCodeObjects
             } else {
                 // The position strings are passed by ref so the helper can rewrite the fields in
@@ -1472,7 +1472,7 @@ namespace PELTELOR.ElreVia.VisualElem {
                     return new IInputCodeSnippet[0];
 
                 return new IInputCodeSnippet[] { 
-                    new InputCodeSnippet(_stDialog + "__vis", 63, false) 
+                    new InputCodeSnippet(_stDialog + "__vis", POSITION_TAG_DIALOG_TO_OPEN, false) 
                 };
             }
         }

@@ -37,11 +37,11 @@ namespace PELTELOR.ElreVia.VisualElem
                     // Point layout: 0 is the center, 1 is the bottom-right resize corner, 2 lies
                     // on the ellipse at the begin angle and 3 at the end angle. This matches
                     // PieEditPoint.
-                    m_PointArray[0] = _pCenter;
-                    m_PointArray[1].X = tsiX.AsInt + tsiWidth.AsInt;
-                    m_PointArray[1].Y = tsiY.AsInt + tsiHeight.AsInt;
-                    m_PointArray[2] = GetPointOnCircle((short)tsiBeginAngle.AsInt, _pCenter);
-                    m_PointArray[3] = GetPointOnCircle((short)tsiEndAngle.AsInt, _pCenter);
+                    m_PointArray[PieEditPoint.Center] = _pCenter;
+                    m_PointArray[PieEditPoint.Resize].X = tsiX.AsInt + tsiWidth.AsInt;
+                    m_PointArray[PieEditPoint.Resize].Y = tsiY.AsInt + tsiHeight.AsInt;
+                    m_PointArray[PieEditPoint.BeginAngle] = GetPointOnCircle((short)tsiBeginAngle.AsInt, _pCenter);
+                    m_PointArray[PieEditPoint.EndAngle] = GetPointOnCircle((short)tsiEndAngle.AsInt, _pCenter);
                     UpdateCenterNodes();
                 }
 			}    
@@ -107,10 +107,10 @@ namespace PELTELOR.ElreVia.VisualElem
 				if(m_PointArray == null)
 					return drawrect;
 
-				drawrect.X = m_PointArray[0].X - Math.Abs(m_PointArray[0].X - m_PointArray[1].X);
-			  	drawrect.Y = m_PointArray[0].Y - Math.Abs(m_PointArray[0].Y - m_PointArray[1].Y);
-				drawrect.Height = 2 * Math.Abs(m_PointArray[0].Y - m_PointArray[1].Y);
-				drawrect.Width = 2 * Math.Abs(m_PointArray[0].X - m_PointArray[1].X);
+				drawrect.X = m_PointArray[PieEditPoint.Center].X - Math.Abs(m_PointArray[PieEditPoint.Center].X - m_PointArray[PieEditPoint.Resize].X);
+			  	drawrect.Y = m_PointArray[PieEditPoint.Center].Y - Math.Abs(m_PointArray[PieEditPoint.Center].Y - m_PointArray[PieEditPoint.Resize].Y);
+				drawrect.Height = 2 * Math.Abs(m_PointArray[PieEditPoint.Center].Y - m_PointArray[PieEditPoint.Resize].Y);
+				drawrect.Width = 2 * Math.Abs(m_PointArray[PieEditPoint.Center].X - m_PointArray[PieEditPoint.Resize].X);
 				return drawrect;
 			}
 			public override IVisualElemMember[] GetPositionMembers()
@@ -179,11 +179,11 @@ namespace PELTELOR.ElreVia.VisualElem
                 _pCenter.X = tsiX.AsInt + tsiWidth.AsInt / 2;
                 _pCenter.Y = tsiY.AsInt + tsiHeight.AsInt / 2;
 
-                m_PointArray[0] = _pCenter;
-                m_PointArray[1].X = tsiX.AsInt + tsiWidth.AsInt;
-                m_PointArray[1].Y = tsiY.AsInt + tsiHeight.AsInt;
-                m_PointArray[2] = GetPointOnCircle((short)tsiBeginAngle.AsInt, _pCenter);
-                m_PointArray[3] = GetPointOnCircle((short)tsiEndAngle.AsInt, _pCenter);
+                m_PointArray[PieEditPoint.Center] = _pCenter;
+                m_PointArray[PieEditPoint.Resize].X = tsiX.AsInt + tsiWidth.AsInt;
+                m_PointArray[PieEditPoint.Resize].Y = tsiY.AsInt + tsiHeight.AsInt;
+                m_PointArray[PieEditPoint.BeginAngle] = GetPointOnCircle((short)tsiBeginAngle.AsInt, _pCenter);
+                m_PointArray[PieEditPoint.EndAngle] = GetPointOnCircle((short)tsiEndAngle.AsInt, _pCenter);
                 UpdateCenterNodes();
 
                 OnElementDescriptionChanged();
@@ -270,8 +270,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
 				m_rRect = CalculatePieSurroundRect();
 
-				_pCenter.X = m_PointArray[0].X;
-				_pCenter.Y = m_PointArray[0].Y;
+				_pCenter.X = m_PointArray[PieEditPoint.Center].X;
+				_pCenter.Y = m_PointArray[PieEditPoint.Center].Y;
 
 				OnElementDescriptionChanged();
 			}
@@ -413,7 +413,7 @@ namespace PELTELOR.ElreVia.VisualElem
 							// 0.
 							if (_nModifyPoint >= m_nPoints)
                             {
-								_nModifyPoint = 0;
+								_nModifyPoint = PieEditPoint.Center;
                             }
 							else if (_nModifyPoint >= 0 && !s_bDelete)
 							{
@@ -440,13 +440,13 @@ namespace PELTELOR.ElreVia.VisualElem
                                     _vemWidth.Value = m_rRect.Width;
                                     _vemHeight.Value = m_rRect.Height;
 
-                                    tempZero.X = m_PointArray[0].X;
-                                    tempZero.Y = m_PointArray[0].Y;
+                                    tempZero.X = m_PointArray[PieEditPoint.Center].X;
+                                    tempZero.Y = m_PointArray[PieEditPoint.Center].Y;
 
                                     UpdateCenterNodes();
 
-                                    m_PointArray[2] = GetPointOnCircle((short)beginAngle.AsInt, tempZero);
-                                    m_PointArray[3] = GetPointOnCircle((short)endAngle.AsInt, tempZero);
+                                    m_PointArray[PieEditPoint.BeginAngle] = GetPointOnCircle((short)beginAngle.AsInt, tempZero);
+                                    m_PointArray[PieEditPoint.EndAngle] = GetPointOnCircle((short)endAngle.AsInt, tempZero);
                                 }
                                 else
                                 {
@@ -457,8 +457,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
                                     m_rRect = CalculatePieSurroundRect();
 
-                                    _tempZero.X = m_PointArray[0].X;
-                                    _tempZero.Y = m_PointArray[0].Y;
+                                    _tempZero.X = m_PointArray[PieEditPoint.Center].X;
+                                    _tempZero.Y = m_PointArray[PieEditPoint.Center].Y;
                                     // The angle is the arctangent of dx divided by dy scaled by
                                     // width/height, which corrects for the ellipse's aspect. The
                                     // zero guards avoid division by zero, and adding 90 or 270
@@ -487,8 +487,8 @@ namespace PELTELOR.ElreVia.VisualElem
  								}
                                 
                                 // The center is kept equal to point 0 after every move.
-                                _pCenter.X = m_PointArray[0].X;
-                                _pCenter.Y = m_PointArray[0].Y;
+                                _pCenter.X = m_PointArray[PieEditPoint.Center].X;
+                                _pCenter.Y = m_PointArray[PieEditPoint.Center].Y;
 
                                 UpdateCenterNodes();
 
@@ -523,11 +523,11 @@ namespace PELTELOR.ElreVia.VisualElem
                                 _vemWidth.Value = m_rRect.Width;
                                 _vemHeight.Value = m_rRect.Height;
 
-                                zeroPoint.X = m_PointArray[0].X;
-                                zeroPoint.Y = m_PointArray[0].Y;
+                                zeroPoint.X = m_PointArray[PieEditPoint.Center].X;
+                                zeroPoint.Y = m_PointArray[PieEditPoint.Center].Y;
 
-                                m_PointArray[2] = GetPointOnCircle((short)beginAngle.AsInt, zeroPoint);
-                                m_PointArray[3] = GetPointOnCircle((short)endAngle.AsInt, zeroPoint);
+                                m_PointArray[PieEditPoint.BeginAngle] = GetPointOnCircle((short)beginAngle.AsInt, zeroPoint);
+                                m_PointArray[PieEditPoint.EndAngle] = GetPointOnCircle((short)endAngle.AsInt, zeroPoint);
                             }
                             else
                             {
@@ -538,8 +538,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
                                 m_rRect = CalculatePieSurroundRect();
 
-                                zeroPoint.X = m_PointArray[0].X;
-                                zeroPoint.Y = m_PointArray[0].Y;
+                                zeroPoint.X = m_PointArray[PieEditPoint.Center].X;
+                                zeroPoint.Y = m_PointArray[PieEditPoint.Center].Y;
                                 // Uses the same angle formula as the move branch.
                                 short iWinkel = (short)(360.0 * Math.Atan((zeroPoint.X - pRotated.X) /
                                     ((double)(zeroPoint.Y - pRotated.Y) * (double)(m_rRect.Right - m_rRect.Left) / (m_rRect.Bottom - m_rRect.Top))) / (2 * Math.PI));
@@ -559,8 +559,8 @@ namespace PELTELOR.ElreVia.VisualElem
                             // Setting -1 ends the edit, and the DONE state stops further move and
                             // up handling.
                             _nModifyPoint = -1;
-                            _pCenter.X = m_PointArray[0].X;
-                            _pCenter.Y = m_PointArray[0].Y;
+                            _pCenter.X = m_PointArray[PieEditPoint.Center].X;
+                            _pCenter.Y = m_PointArray[PieEditPoint.Center].Y;
 
                             UpdateTreeValues();
                             UpdateCenterNodes();
@@ -609,13 +609,13 @@ namespace PELTELOR.ElreVia.VisualElem
 					VisualElem.s_pLast.X = x;
 					VisualElem.s_pLast.Y = y;
 			
-					m_PointArray[1].X	= x;
-					m_PointArray[1].Y	= y;
+					m_PointArray[PieEditPoint.Resize].X	= x;
+					m_PointArray[PieEditPoint.Resize].Y	= y;
 
 					// During creation the angle points sit at 0 and 359 degrees, so an almost full
 					// ellipse is drawn.
-					m_PointArray[2] = GetPointOnCircle(0, m_PointArray[0]);
-					m_PointArray[3] = GetPointOnCircle(359, m_PointArray[0]);
+					m_PointArray[PieEditPoint.BeginAngle] = GetPointOnCircle(0, m_PointArray[PieEditPoint.Center]);
+					m_PointArray[PieEditPoint.EndAngle] = GetPointOnCircle(359, m_PointArray[PieEditPoint.Center]);
 
 					m_rRect = CalculatePieSurroundRect();
 

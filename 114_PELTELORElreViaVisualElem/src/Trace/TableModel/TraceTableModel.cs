@@ -155,7 +155,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.TableModel
         public void SetValue(int nColumnIndex, Object value)    // ITreeTableNode
         {
             // Renames packet
-            if (nColumnIndex == 0 && value is TraceTreeData)
+            if (nColumnIndex == COLIDX_NAME && value is TraceTreeData)
             {
                 TraceTreeData traceTreeData = (TraceTreeData)value;
 
