@@ -1434,8 +1434,8 @@ namespace PELTELOR.ElreVia.DravoTec
 			AppendInstruction(  uiNOP, null );
 
 
-			AppendInstruction( MakeLoad( RegSrc, R_WORK, RegCopy, (MSP)4 ), null );
-			AppendInstruction( MakeStore( RegCopy, RegDest, R_WORK, (MSP)4 ), null );
+			AppendInstruction( MakeLoad( RegSrc, R_WORK, RegCopy, MSP.b__ ), null );
+			AppendInstruction( MakeStore( RegCopy, RegDest, R_WORK, MSP.b__ ), null );
 			// -12 bytes goes back three instructions: the load, the store, and this jump-decrement
 			// itself.
 			AppendInstruction( MakeJumpDec( -12, R_WORK ), null );
@@ -1501,8 +1501,8 @@ namespace PELTELOR.ElreVia.DravoTec
 			AppendInstruction(  uiNOP, null );
 
 
-			AppendInstruction( MakeLoad( RegSrc, R_WORK, RegCopy, (MSP)4 ), null );
-			AppendInstruction( MakeStore( RegCopy, RegDest, R_WORK, (MSP)4 ), null );
+			AppendInstruction( MakeLoad( RegSrc, R_WORK, RegCopy, MSP.b__ ), null );
+			AppendInstruction( MakeStore( RegCopy, RegDest, R_WORK, MSP.b__ ), null );
 			AppendInstruction( MakeJumpDec( -12, R_WORK ), null );
 
 
@@ -3196,7 +3196,7 @@ namespace PELTELOR.ElreVia.DravoTec
 				m_nMaxCodegenStack = m_nCodegenStack;
 			}
 			
-			return MakeStore( Reg, R_ZERO, R_SP, (MSP)10 );
+			return MakeStore( Reg, R_ZERO, R_SP, MSP.d_dec );
 		}
 
 		private void CodePush( IRegister Reg )
@@ -3209,7 +3209,7 @@ namespace PELTELOR.ElreVia.DravoTec
 		{
 			CheckForDelaySlot( R_SP );
 
-            AppendInstruction(MakeLoad(R_ZERO, R_SP, Reg, (MSP)5), Reg);
+            AppendInstruction(MakeLoad(R_ZERO, R_SP, Reg, MSP.d_inc), Reg);
 			
 			m_nCodegenStack -= 4;
 			
