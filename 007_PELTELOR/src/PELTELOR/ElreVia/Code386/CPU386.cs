@@ -2311,7 +2311,7 @@ namespace PELTELOR.ElreVia.Code386 {
 					break;
 				case 2:
 					// lock xadd WORD [edx], ax
-					Code(0xf0, 0x66, 0x0f, 0xc1, 0x02);
+					Code(0xf0, WORDPREFIX, 0x0f, 0xc1, 0x02);
 					break;
 				case 4:
 					// lock xadd DWORD [edx], eax
@@ -2775,7 +2775,7 @@ namespace PELTELOR.ElreVia.Code386 {
 			CodeClearRegister(Register.EAX);
 
 			// lock bts word [esi], 0x0000
-			Code(0xf0, 0x66, 0x0f, 0xba, 0x2e, 0x00);
+			Code(0xf0, WORDPREFIX, 0x0f, 0xba, 0x2e, 0x00);
 			// adc eax
 			Code(0x83, 0xd0, (byte) 0x00);
 
@@ -2886,14 +2886,14 @@ namespace PELTELOR.ElreVia.Code386 {
 					break;
 				case TypeClass.WSTRING:
 					// .loop
-					Code(0x66, 0x8b, (byte) 0x07);	// mov nReg1, word [edi]
-					Code(0x66, 0x3b, (byte) 0x06);	// cmp nReg1, word [esi]
+					Code(WORDPREFIX, 0x8b, (byte) 0x07);	// mov nReg1, word [edi]
+					Code(WORDPREFIX, 0x3b, (byte) 0x06);	// cmp nReg1, word [esi]
 					Code(0x75, (byte) 0x09);	// jne .end
 					CodeIncrementReg(Register.EDI);	// inc edi
 					CodeIncrementReg(Register.EDI);	// inc edi
 					CodeIncrementReg(Register.ESI);	// inc esi
 					CodeIncrementReg(Register.ESI);	// inc esi
-					Code(0x66, 0x0b, (byte) 0xc0);	// or byReg, byReg
+					Code(WORDPREFIX, 0x0b, (byte) 0xc0);	// or byReg, byReg
 					Code(0x75, (byte) 0xef);	// jne .loop
 					break;
 				default:
