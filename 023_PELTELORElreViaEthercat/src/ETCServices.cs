@@ -208,7 +208,7 @@ namespace PELTELOR.ElreVia.Ethercat
 
       if (_onlineDevice != null && _onlineDevice.IsConnected)
       {
-        ushort serviceId = 23;
+        ushort serviceId = (ushort)ETCOnlineService.CommandGroup.ETC_SG;
         IProject project = APEnvironment.Engine.Projects.PrimaryProject;
         if (project != null)
         {
@@ -246,13 +246,13 @@ namespace PELTELOR.ElreVia.Ethercat
             }
           }
         }
-        ITaggedServiceWriter writer = _onlineDevice.CreateService(serviceId, 1);
+        ITaggedServiceWriter writer = _onlineDevice.CreateService(serviceId, (ushort)ETCOnlineService.EtcCommands.ETCCommand);
         IComplexNodeWriter complex;
-        complex = writer.AddComplexTag(0x81);
+        complex = writer.AddComplexTag(ETCOnlineService.TAG_ETC_SERVICE);
         IDataNodeWriter data;
         // Tag 1 of complex tag 0x81 holds the header: module instance, slave address, the 16-byte
         // reference number and the service type, padded to alignment.
-        data = complex.AddDataTag(1, ContentAlignment.Align40);
+        data = complex.AddDataTag(ETCOnlineService.TAG_ETC_SENDHEADER, ContentAlignment.Align40);
         data.Write(etcservice.ModuleInstance);
         data.Write(etcservice.SlaveAddress);
         data.Write(etcservice.ReferenceNumber.ToByteArray());
@@ -263,7 +263,7 @@ namespace PELTELOR.ElreVia.Ethercat
         {
           // Tag 3 carries the service-specific payload, such as the alias address and the
           // auto-increment flag, or the operation mode byte.
-          data = complex.AddDataTag(3, ContentAlignment.Align40);
+          data = complex.AddDataTag(ETCOnlineService.TAG_ETC_SENDDATA, ContentAlignment.Align40);
           etcservice.WriterCallback(data, etcservice);
           data.AlignWithFillByte(0);
         }
@@ -339,7 +339,7 @@ namespace PELTELOR.ElreVia.Ethercat
               return;
             }
           }
-          if (!root.IsDataTag && root.TagId == 0x81)
+          if (!root.IsDataTag && root.TagId == ETCOnlineService.TAG_ETC_SERVICE)
           {
             foreach(IServiceTagReader subnode in root)
             {
@@ -347,7 +347,7 @@ namespace PELTELOR.ElreVia.Ethercat
               {
                 switch ((uint)subnode.TagId)
                 {
-                  case 2:
+                  case ETCOnlineService.TAG_ETC_RECEIVEHEADER:
                     byte[] ref1 = subnode.ReadBytes();
                     try
                     {
@@ -359,7 +359,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     catch
                     {}
                     break;
-                  case 4:
+                  case ETCOnlineService.TAG_ETC_RECEIVEDATA:
                     // Tag 4 is only passed on when its reference number matches this command's
                     // own, so a reply to another request is ignored.
                     if (etcservice.ReaderCallback != null && etcservice.ReferenceNumber == RefNumber)
