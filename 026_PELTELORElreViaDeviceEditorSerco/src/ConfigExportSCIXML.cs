@@ -759,7 +759,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 if (slavedata.liRegplacedFgEidn.Count > 0)
                 {
                     EIDN replaceEidn = new EIDN();
-                    replaceEidn.uiIDN = 1500;
+                    replaceEidn.uiIDN = Sercos3Constants.IDN1500;
                     replaceEidn.uiSE = 11;
 
                     parameterType regplaceParam = new parameterType();
@@ -778,7 +778,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                     regplaceParam.data = content;
                     s.cp2.parameterCollection.Add(regplaceParam);
 
-                    replaceEidn.uiIDN = 1500;
+                    replaceEidn.uiIDN = Sercos3Constants.IDN1500;
                     replaceEidn.uiSE = 12;
                     regplaceParam = new parameterType();
                     regplaceParam.idn = replaceEidn.ToString();

@@ -188,7 +188,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 										// IDN 1500 always keeps structure instance 0; every other
 										// IDN of an instanced module gets _iModuleInstance + 1, so
 										// instance 0 is stored as SI 1.
-										if (_bInstanceNeeded && iData.EIDN.uiIDN != 1500)
+										if (_bInstanceNeeded && iData.EIDN.uiIDN != Sercos3Constants.IDN1500)
 										{
 											iData.EIDN.uiSI = (uint)(_iModuleInstance + 1);
 										}
@@ -397,7 +397,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 // stored structure instance is overwritten by the current module
                                 // instance. For a module device without instance, it is reset to
                                 // 0.
-                                if (_bInstanceNeeded && iItem.EIDN.uiIDN != 1500)
+                                if (_bInstanceNeeded && iItem.EIDN.uiIDN != Sercos3Constants.IDN1500)
                                 {
                                     iItem.EIDN.uiSI = (uint)(_iModuleInstance + 1);
                                 }
@@ -758,7 +758,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 {
                     try
                     {
-                        if (_bInstanceNeeded && iItem.EIDN.uiIDN != 1500)
+                        if (_bInstanceNeeded && iItem.EIDN.uiIDN != Sercos3Constants.IDN1500)
                         {
                             iItem.EIDN.uiSI = (uint)(_iModuleInstance + 1);
                         }
@@ -2370,7 +2370,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 }
                             }
                             // IDN 1500 must always have SI 0, and IDN 0 is never checked.
-                            if (eidn.uiIDN == 1500)
+                            if (eidn.uiIDN == Sercos3Constants.IDN1500)
                             {
                                 if (eidn.uiSI != 0)
                                 {
@@ -2419,7 +2419,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         cnv.GetInteger(stIDN, out o, out tClass);
                         ulIDN = Convert.ToUInt32(o);
                         eidn.Bin = ulIDN;
-                        if (eidn.uiIDN != 1500 && eidn.uiIDN != 0)
+                        if (eidn.uiIDN != Sercos3Constants.IDN1500 && eidn.uiIDN != 0)
                         {
                             eidn.uiSI = (uint)(_iModuleInstance + 1);
                         }
