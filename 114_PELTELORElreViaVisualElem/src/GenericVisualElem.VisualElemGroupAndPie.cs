@@ -123,8 +123,7 @@ namespace PELTELOR.ElreVia.VisualElem
 				if (gridActive && gridSize > 1)
 				{
 					int gridLine = x / gridSize * gridSize;
-					bool xPositive = x > 0;
-					if (xPositive)
+					if (x > 0)
 					{
 						if (x - gridLine > gridLine + gridSize - x)
 						{
@@ -144,8 +143,7 @@ namespace PELTELOR.ElreVia.VisualElem
 						x = gridLine;
 					}
 					gridLine = y / gridSize * gridSize;
-					bool yPositive = y > 0;
-					if (yPositive)
+					if (y > 0)
 					{
 						if (y - gridLine > gridLine + gridSize - y)
 						{
@@ -251,14 +249,12 @@ namespace PELTELOR.ElreVia.VisualElem
 			/// </summary>
 			public static void NormalizeRect(ref System.Drawing.Rectangle rect)
 			{
-				bool negativeWidth = rect.Width < 0;
-				if (negativeWidth)
+				if (rect.Width < 0)
 				{
 					rect.X += rect.Width;
 					rect.Width *= -1;
 				}
-				bool negativeHeight = rect.Height < 0;
-				if (negativeHeight)
+				if (rect.Height < 0)
 				{
 					rect.Y += rect.Height;
 					rect.Height *= -1;
@@ -273,13 +269,11 @@ namespace PELTELOR.ElreVia.VisualElem
 			public virtual System.Drawing.Rectangle GetRect(bool bOriginal, bool bNormalize, bool bAbsolutePosition)
 			{
 				System.Drawing.Rectangle rect = this.GetRect();
-				bool toAbsolute = bAbsolutePosition && _owner.NestedElementParent != null;
-				if (toAbsolute)
+				if (bAbsolutePosition && _owner.NestedElementParent != null)
 				{
 					this.CalculateAbsolutePositionOfNestedElement(ref rect, (GenericVisualElem)_owner.NestedElementParent);
 				}
-				bool normalize = bNormalize;
-				if (normalize)
+				if (bNormalize)
 				{
 					VisualElem.NormalizeRect(ref rect);
 				}
@@ -293,9 +287,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			public IVisualElemMember[] GetCenterMembers()
 			{
-				bool hasCenter = this._vemCenterX != null && this._vemCenterY != null;
 				IVisualElemMember[] result;
-				if (hasCenter)
+				if (this._vemCenterX != null && this._vemCenterY != null)
 				{
 					result = new IVisualElemMember[]
 					{
@@ -346,15 +339,13 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			protected IPropertyViewItem GetPropertyViewItem(IVisualElemMember vem)
 			{
-				bool noMember = vem == null;
-				if (noMember)
+				if (vem == null)
 				{
 					throw new ArgumentNullException("vem");
 				}
 				IPropertyViewNode propertyViewNode = _owner.GetPropertyViewNode(vem.Id);
-				bool noNode = propertyViewNode == null;
 				IPropertyViewItem result;
-				if (noNode)
+				if (propertyViewNode == null)
 				{
 					result = null;
 				}
@@ -391,8 +382,7 @@ namespace PELTELOR.ElreVia.VisualElem
 			/// </summary>
 			public void CalculateRectCenter(ref System.Drawing.Point pCenter, System.Drawing.Rectangle rectNew)
 			{
-				bool rectEmpty = rectNew.IsEmpty;
-				if (!rectEmpty)
+				if (!rectNew.IsEmpty)
 				{
 					pCenter.X = rectNew.X + rectNew.Width / 2;
 					pCenter.Y = rectNew.Y + rectNew.Height / 2;
@@ -406,16 +396,14 @@ namespace PELTELOR.ElreVia.VisualElem
 			/// </summary>
 			private int GetYPos(string stAlignment, int iYOffset, int iHeight, System.Drawing.Rectangle rect)
 			{
-				bool alignBottom = string.Compare(stAlignment, "BOTTOM", true) == 0;
 				int result;
-				if (alignBottom)
+				if (string.Compare(stAlignment, "BOTTOM", true) == 0)
 				{
 					result = iYOffset + rect.Height - iHeight - 5;
 				}
 				else
 				{
-					bool alignVCenter = string.Compare(stAlignment, "VCENTER", true) == 0;
-					if (alignVCenter)
+					if (string.Compare(stAlignment, "VCENTER", true) == 0)
 					{
 						result = iYOffset + (rect.Height - iHeight) / 2;
 					}
@@ -436,8 +424,7 @@ namespace PELTELOR.ElreVia.VisualElem
 				System.Drawing.Rectangle groupRect=default(System.Drawing.Rectangle);
 				groupElem.GetRect(ref groupRect, true, true);
 				rect.Offset(groupRect.Location);
-				bool groupNested = groupElem.NestedElementParent != null;
-				if (groupNested)
+				if (groupElem.NestedElementParent != null)
 				{
 					this.CalculateAbsolutePositionOfNestedElement(ref rect, (GenericVisualElem)groupElem.NestedElementParent);
 				}
@@ -452,25 +439,20 @@ namespace PELTELOR.ElreVia.VisualElem
 			{
 				IVisualElemMember visualElemMember = _owner.GetVisualElemMember("m_pStaticTextProperties..Font");
 				int fontHeight = 14;
-				bool hasFontMember = visualElemMember != null;
-				if (hasFontMember)
+				if (visualElemMember != null)
 				{
 					try
 					{
 						ArrayList arrayList = visualElemMember.Value as ArrayList;
-						bool isList = arrayList != null;
-						if (isList)
+						if (arrayList != null)
 						{
-							bool startsWithFont = arrayList.Count > 0 && arrayList[0] is IFontDescription;
-							if (startsWithFont)
+							if (arrayList.Count > 0 && arrayList[0] is IFontDescription)
 							{
 								INamedFontDescription namedFontDescription = arrayList[0] as INamedFontDescription;
-								bool namedWithStyle = namedFontDescription != null && _owner._EditorContext.CurrentlyActiveStyle != null;
-								if (namedWithStyle)
+								if (namedFontDescription != null && _owner._EditorContext.CurrentlyActiveStyle != null)
 								{
 									VisualStyles.IVisualizationStyleEntry visualizationStyleEntry;
-									bool styleHasFont = _owner._EditorContext.CurrentlyActiveStyle.TryGetEntry(namedFontDescription.Identifier, out visualizationStyleEntry) && visualizationStyleEntry.Type == VisualStyles.VisualizationStyleEntryType.FontDescription;
-									if (styleHasFont)
+									if (_owner._EditorContext.CurrentlyActiveStyle.TryGetEntry(namedFontDescription.Identifier, out visualizationStyleEntry) && visualizationStyleEntry.Type == VisualStyles.VisualizationStyleEntryType.FontDescription)
 									{
 										fontHeight = ((VisualStyles.IVisualizationStyleFont)visualizationStyleEntry.Value).Size;
 									}
@@ -506,9 +488,8 @@ namespace PELTELOR.ElreVia.VisualElem
 			/// </summary>
 			public bool GetEditRect(ref System.Drawing.Rectangle rect)
 			{
-				bool noText = !_owner.SupportsText();
 				bool result;
-				if (noText)
+				if (!_owner.SupportsText())
 				{
 					result = false;
 				}
@@ -517,8 +498,7 @@ namespace PELTELOR.ElreVia.VisualElem
 					this._owner.GetRect(ref rect, true, true, true);
 					int textHeight = this.GetFontHeigth();
 					int fixedWidth = 0;
-					bool textEmpty = this._owner.Text.Length == 0;
-					if (textEmpty)
+					if (this._owner.Text.Length == 0)
 					{
 						// Empty text gets a centred caret area 20 px wide instead of the full
 						// width.
@@ -526,8 +506,7 @@ namespace PELTELOR.ElreVia.VisualElem
 					}
 					IVisualElemMember visualElemMember = this._owner.GetVisualElemMember("m_pStaticTextProperties..VerticalAlignment");
 					string stAlignment = "VCENTER";
-					bool hasAlignmentMember = visualElemMember != null;
-					if (hasAlignmentMember)
+					if (visualElemMember != null)
 					{
 						stAlignment = visualElemMember.Value.ToString();
 					}
@@ -545,8 +524,7 @@ namespace PELTELOR.ElreVia.VisualElem
 					rect.Height = System.Math.Min(rect.Height - 10, textHeight);
 					// The fixed width is used only when it fits inside the 10 px of margins.
 					// Otherwise the area spans the inset width.
-					bool useInsetWidth = fixedWidth <= 0 || fixedWidth > rect.Width - 10;
-					if (useInsetWidth)
+					if (fixedWidth <= 0 || fixedWidth > rect.Width - 10)
 					{
 						rect.X += 5;
 						rect.Width -= 10;
@@ -569,32 +547,26 @@ namespace PELTELOR.ElreVia.VisualElem
 			public virtual System.Windows.Forms.Cursor GetCursor(int x, int y, ref CursorState csState)
 			{
 				System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
-				bool selected = Selected;
-				if (selected)
+				if (Selected)
 				{
-					bool modifying = csState == CursorState.Modify;
-					if (!modifying)
+					if (csState != CursorState.Modify)
 					{
-						bool clickedToModify = this.IsClickedToModify(x, y);
-						if (clickedToModify)
+						if (this.IsClickedToModify(x, y))
 						{
 							csState = CursorState.Modify;
 							return this.GetModifyCursor();
 						}
-						bool clickedToEdit = this.IsClickedToEdit(x, y, ref rect);
-						if (clickedToEdit)
+						if (this.IsClickedToEdit(x, y, ref rect))
 						{
 							csState = CursorState.Edit;
 							return System.Windows.Forms.Cursors.IBeam;
 						}
-						bool clicked = this.IsClicked(x, y);
-						if (clicked)
+						if (this.IsClicked(x, y))
 						{
 							// A GroupBox can only be moved by a 17x17 grip placed 10 px right of
 							// and 8 px above its top-left corner. The rest of its area shows the
 							// arrow.
-							bool groupBox = this._owner._stName.Equals("GroupBox");
-							if (groupBox)
+							if (this._owner._stName.Equals("GroupBox"))
 							{
 								System.Drawing.Point point = new System.Drawing.Point(x, y);
 								System.Drawing.Rectangle gripRect = this.GetRect(true, true, true);
@@ -602,8 +574,7 @@ namespace PELTELOR.ElreVia.VisualElem
 								gripRect.Height = DRAGGING_SYMBOL_WIDTH_AND_HIGHT;
 								gripRect.X += DRAGGING_SYMBOL_OFFSET_X;
 								gripRect.Y += DRAGGING_SYMBOL_OFFSET_Y;
-								bool onGrip = gripRect.Contains(point);
-								if (onGrip)
+								if (gripRect.Contains(point))
 								{
 									csState = CursorState.Hook;
 									return System.Windows.Forms.Cursors.SizeAll;
@@ -622,17 +593,14 @@ namespace PELTELOR.ElreVia.VisualElem
 				{
 					// An unselected element gives hover feedback only when the state is Outside or
 					// Over.
-					bool hoverState = csState == CursorState.Outside || csState == CursorState.Over;
-					if (hoverState)
+					if (csState == CursorState.Outside || csState == CursorState.Over)
 					{
-						bool clickedToEdit = this.IsClickedToEdit(x, y, ref rect);
-						if (clickedToEdit)
+						if (this.IsClickedToEdit(x, y, ref rect))
 						{
 							csState = CursorState.Edit;
 							return System.Windows.Forms.Cursors.IBeam;
 						}
-						bool clicked = this.IsClicked(x, y);
-						if (clicked)
+						if (this.IsClicked(x, y))
 						{
 							csState = CursorState.Over;
 							return System.Windows.Forms.Cursors.Hand;
@@ -688,20 +656,17 @@ namespace PELTELOR.ElreVia.VisualElem
 			{
 				System.Drawing.Rectangle rect = this.GetRect();
 				this.CalculateRectCenter(ref _pCenter, rect);
-				bool hasCenter = this._vemCenterX != null && this._vemCenterY != null;
-				if (hasCenter)
+				if (this._vemCenterX != null && this._vemCenterY != null)
 				{
 					TypeSafeInteger tsiX = new TypeSafeInteger(_vemCenterX);
 					TypeSafeInteger tsiY = new TypeSafeInteger(_vemCenterY);
 					tsiX.Assign(_pCenter.X);
 					tsiY.Assign(_pCenter.Y);
-					bool hasItemX = PiCenterX != null;
-					if (hasItemX)
+					if (PiCenterX != null)
 					{
 						PiCenterX.DataObject = this._vemCenterX.Value;
 					}
-					bool hasItemY = PiCenterY != null;
-					if (hasItemY)
+					if (PiCenterY != null)
 					{
 						PiCenterY.DataObject = this._vemCenterY.Value;
 					}
@@ -710,20 +675,17 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			public void UpdateCenterNodes()
 			{
-				bool hasCenter = this._vemCenterX != null && this._vemCenterY != null;
-				if (hasCenter)
+				if (this._vemCenterX != null && this._vemCenterY != null)
 				{
 					TypeSafeInteger tsiX = new TypeSafeInteger(_vemCenterX);
 					TypeSafeInteger tsiY = new TypeSafeInteger(_vemCenterY);
 					tsiX.Assign(_pCenter.X);
 					tsiY.Assign(_pCenter.Y);
-					bool hasItemX = PiCenterX != null;
-					if (hasItemX)
+					if (PiCenterX != null)
 					{
 						PiCenterX.DataObject = this._vemCenterX.Value;
 					}
-					bool hasItemY = PiCenterY != null;
-					if (hasItemY)
+					if (PiCenterY != null)
 					{
 						PiCenterY.DataObject = this._vemCenterY.Value;
 					}
@@ -736,8 +698,7 @@ namespace PELTELOR.ElreVia.VisualElem
 			/// </summary>
 			private void UpdateCenter()
 			{
-				bool hasCenterValues = this._vemCenterX != null && this._vemCenterX.Value != null && this._vemCenterY != null && this._vemCenterY.Value != null;
-				if (hasCenterValues)
+				if (this._vemCenterX != null && this._vemCenterX.Value != null && this._vemCenterY != null && this._vemCenterY.Value != null)
 				{
 					TypeSafeInteger tsiX = new TypeSafeInteger(_vemCenterX);
 					this._pCenter.X = tsiX.AsInt;
@@ -754,12 +715,10 @@ namespace PELTELOR.ElreVia.VisualElem
 			public virtual void PaintSelection(System.Drawing.Graphics g)
 			{
 				this.AssureSelectionPensAndBrushesSet();
-				bool bHasStaticCenter = this._bHasStaticCenter;
-				if (bHasStaticCenter)
+				if (this._bHasStaticCenter)
 				{
 					this.UpdateCenter();
-					bool nested = _owner.NestedElementParent != null;
-					if (nested)
+					if (_owner.NestedElementParent != null)
 					{
 						// The dummy rect starts at 0,0, so its final location is the sum of all
 						// parent group offsets. Only that offset is used.
@@ -815,8 +774,7 @@ namespace PELTELOR.ElreVia.VisualElem
 			{
 				get
 				{
-					bool notLoaded = GenericVisualElem.VisualElem.s_RotatedCrossCursor == null;
-					if (notLoaded)
+					if (GenericVisualElem.VisualElem.s_RotatedCrossCursor == null)
 					{
 						GenericVisualElem.VisualElem.s_RotatedCrossCursor = APEnvironment.Engine.ResourceManager.GetCursor(typeof(GenericVisualElem.VisualElem), "PELTELOR.ElreVia.VisualElem.Resources.MovePt.cur");
 					}
@@ -1110,8 +1068,7 @@ namespace PELTELOR.ElreVia.VisualElem
 			{
 				set
 				{
-					bool hasNested = _owner._nestedElements != null;
-					if (hasNested)
+					if (_owner._nestedElements != null)
 					{
 						IVisualElem[] nestedElements = _owner._nestedElements;
 						for (int i = 0; i < nestedElements.Length; i++)
@@ -1125,8 +1082,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			internal override void Update(VisualUpdateFlags updateFlags)
 			{
-				bool hasNested = _owner._nestedElements != null;
-				if (hasNested)
+				if (_owner._nestedElements != null)
 				{
 					IVisualElem[] nestedElements = _owner._nestedElements;
 					for (int i = 0; i < nestedElements.Length; i++)
@@ -1139,15 +1095,13 @@ namespace PELTELOR.ElreVia.VisualElem
 
 			internal override bool IsToUpdate(VisualUpdateFlags updateFlags)
 			{
-				bool hasNested = _owner._nestedElements != null;
-				if (hasNested)
+				if (_owner._nestedElements != null)
 				{
 					IVisualElem[] nestedElements = _owner._nestedElements;
 					for (int i = 0; i < nestedElements.Length; i++)
 					{
 						IVisualElem visualElem = nestedElements[i];
-						bool toUpdate = visualElem.IsToUpdate(updateFlags);
-						if (toUpdate)
+						if (visualElem.IsToUpdate(updateFlags))
 						{
 							return true;
 						}
@@ -1210,8 +1164,7 @@ namespace PELTELOR.ElreVia.VisualElem
 				this._vemCenterY = this._owner.GetVisualElemMember("m_StaticCenter.iY", false, 75);
 				TypeSafeInteger tsiBeginAngle = new TypeSafeInteger(this._vemBeginAngle);
 				TypeSafeInteger tsiEndAngle = new TypeSafeInteger(this._vemEndAngle);
-				bool init = bInit;
-				if (init)
+				if (bInit)
 				{
 					this.Initialize(new System.Drawing.Point(75, 75));
 					this.UpdateCenterNodes();
