@@ -1103,7 +1103,7 @@ namespace PELTELOR.ElreVia.Code386
 			m_codegen.CPU.CodeNops(nSizeBytes);
 			for (int i = n; i < m_alCompiledEntries.Count; ++i)
 			{
-				CompiledCodeEntry cce = m_alCompiledEntries[i] as CompiledCodeEntry;
+				CompiledCodeEntry cce = m_alCompiledEntries[i];
 				System.Diagnostics.Debug.Assert (cce.Type == CodeEntryType.Instruction);
 				cce.WriteCode(bw);
 			}
