@@ -148,7 +148,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.RecordDataEditor
                     if (service.ServiceException != null)
                     {
                         RecordDataReadResult ret = new RecordDataReadResult();
-                        ret.ServiceException = service.ServiceException as Exception;
+                        ret.ServiceException = service.ServiceException;
                         if (_service != null)
                             _service.CloseService();
                         callback(ret);
