@@ -579,7 +579,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 // it is removable, or it is fixed.
                 for( int i = 0; i < dev._modules.Count; i++)
                 {
-                    Sercos3Module mod = dev._modules[i] as Sercos3Module;
+                    Sercos3Module mod = dev._modules[i];
                     // A module whose type code appears among any subdevice's pluggable modules
                     // gets no connector here. The subdevice slot logic further down creates its
                     // slots instead.

@@ -1055,7 +1055,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                                     // message.
                                                     if (sercosdevice._modules.Count == 1)
                                                     {
-                                                        Sercos3Module _module = sercosdevice._modules[0] as Sercos3Module;
+                                                        Sercos3Module _module = sercosdevice._modules[0];
                                                         _module._ParamsPhase3.Add(vendorItem);
                                                     }
                                                 }
@@ -1069,7 +1069,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                                 {
                                                     if (sercosdevice._modules.Count == 1)
                                                     {
-                                                        Sercos3Module _module = sercosdevice._modules[0] as Sercos3Module;
+                                                        Sercos3Module _module = sercosdevice._modules[0];
                                                         _module._ParamsPhase4.Add(vendorItem);
                                                     }
                                                 }
@@ -1083,7 +1083,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                                 {
                                                     if (sercosdevice._modules.Count == 1)
                                                     {
-                                                        Sercos3Module _module = sercosdevice._modules[0] as Sercos3Module;
+                                                        Sercos3Module _module = sercosdevice._modules[0];
                                                         _module._ParamsPhase2.Add(vendorItem);
                                                     }
                                                 }
