@@ -198,7 +198,7 @@ namespace PELTELOR.ElreVia.Composer
             // null once the root is passed.
             while (nd != null)
             {
-                if (nd is TreeNode && typeof(IModuleInstanceObject).IsAssignableFrom(((TreeNode)nd as TreeNode).ObjectType))
+                if (nd is TreeNode && typeof(IModuleInstanceObject).IsAssignableFrom(((TreeNode)nd).ObjectType))
                 {
                     return (TreeNode)nd;
                 }
