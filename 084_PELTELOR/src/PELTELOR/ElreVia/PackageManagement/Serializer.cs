@@ -452,7 +452,7 @@ namespace PELTELOR.ElreVia.PackageManagement
         internal static bool IsBrowsable(PropertyInfo p)
         {
             bool bIsBrowsable = true;
-            System.Object[] contextAttributes = p.GetCustomAttributes(true) as System.Object[];
+            System.Object[] contextAttributes = p.GetCustomAttributes(true);
             if (contextAttributes != null)
             {
                 foreach (var attr in contextAttributes)
