@@ -204,7 +204,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
 
                     if (xpsPrintQueue != null && pageImageableArea != null)
                     {
-                        IDocumentPaginatorSource document_paginator_source = documentCopy as IDocumentPaginatorSource;
+                        IDocumentPaginatorSource document_paginator_source = documentCopy;
                         DocumentPaginator document_paginator = document_paginator_source.DocumentPaginator;
                         document_paginator.PageSize = new Size(printTicket.PageMediaSize.Width.Value, printTicket.PageMediaSize.Height.Value);
 

@@ -414,7 +414,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
 
                     if (xpsPrintQueue != null && pageImageableArea != null)
                     {
-                        IDocumentPaginatorSource document_paginator_source = documentCopy as IDocumentPaginatorSource;
+                        IDocumentPaginatorSource document_paginator_source = documentCopy;
                         DocumentPaginator document_paginator = document_paginator_source.DocumentPaginator;
                         // The page size is the paper size from the user's print ticket, in
                         // device-independent units.
