@@ -48,7 +48,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Instantiation
 		/// <summary>
 		/// Returns the form associated with this editor.
 		/// </summary>
-		public Form Form{get{return this as Form;}}
+		public Form Form{get{return this;}}
 
 		#region IEditor Members
 		
