@@ -421,7 +421,7 @@ namespace PELTELOR.ElreVia.VisualElem.Table
                 {
                     // A missing key gives null and leads to a new subelement. A stored value that
                     // is not a GenericVisualElem makes the direct cast throw InvalidCastException.
-                    subElem = (GenericVisualElem)htPrevMappings[stKey] as GenericVisualElem;
+                    subElem = (GenericVisualElem)htPrevMappings[stKey];
                     bCreatePackedNode = subElem == null;
                 }
 
@@ -923,7 +923,7 @@ namespace PELTELOR.ElreVia.VisualElem.Table
                             {
                                 stBuilder = new StringBuilder();
                                 stBuilder.Append("Columns.Column.[").Append(i).Append("].Template");
-                                genericVisualElem = owner.GetSubelement(stBuilder.ToString()) as GenericVisualElem;
+                                genericVisualElem = owner.GetSubelement(stBuilder.ToString());
                                 if (genericVisualElem != null)
                                 {
                                     member = genericVisualElem.GetVisualElemMember(matchingNodesInTemplate[0].CRCIdNumber, string.Empty, true, objSelectionValue);
