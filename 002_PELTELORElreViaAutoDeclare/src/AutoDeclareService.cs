@@ -556,8 +556,8 @@ namespace PELTELOR.ElreVia.AutoDeclare
                         // OrgName and Name drive the prefix and the scan.
                         if (boxSignature.POUType == Operator.MultipleInst || boxSignature.POUType == Operator.SubrangeType)
                         {
-                            IPreCompileContext pcc2;
-                            boxSignature = APEnvironment.LanguageModelMgr.FindSignature(boxSignature.ParentObjectGuid, out pcc2);
+                            IPreCompileContext pccParent;
+                            boxSignature = APEnvironment.LanguageModelMgr.FindSignature(boxSignature.ParentObjectGuid, out pccParent);
                         }
 
                         defaultBoxName = boxSignature.OrgName;
@@ -569,8 +569,8 @@ namespace PELTELOR.ElreVia.AutoDeclare
                         }
                         if (callerSignature.ParentObjectGuid != Guid.Empty)
                         {
-                            IPreCompileContext pcc2;
-                            ISignature parentSig = APEnvironment.LanguageModelMgr.FindSignature(callerSignature.ParentObjectGuid, out pcc2);
+                            IPreCompileContext pccParent;
+                            ISignature parentSig = APEnvironment.LanguageModelMgr.FindSignature(callerSignature.ParentObjectGuid, out pccParent);
                             if (parentSig != null)
                             {
                                 allVars.AddRange(parentSig.All);
