@@ -2151,11 +2151,11 @@ namespace PELTELOR.ElreVia.Breakpoints
             }
 
             // remove IEC watch variables during program change (requires a tempoarily catched compcontext)
-            ICompileContext13 cc2 = APEnvironment.LanguageModelMgr.GetCompileContext(e.GuidObject) as ICompileContext13;
+            ICompileContext13 cc = APEnvironment.LanguageModelMgr.GetCompileContext(e.GuidObject) as ICompileContext13;
 
-            if(cc2 != null)
+            if(cc != null)
             {
-                cc2.RemoveWatchVariables();
+                cc.RemoveWatchVariables();
             }
 
             // The next login or state change will try again to restore active watchpoints.
@@ -2305,11 +2305,11 @@ namespace PELTELOR.ElreVia.Breakpoints
 
                     {
                         // remove old IEC watch variables from static array (remove watchpoints)
-                        ICompileContext13 cc2 = APEnvironment.LanguageModelMgr.GetCompileContext(appGuid) as ICompileContext13;
+                        ICompileContext13 cc = APEnvironment.LanguageModelMgr.GetCompileContext(appGuid) as ICompileContext13;
 
-                        if (cc2 != null)
+                        if (cc != null)
                         {
-                            cc2.RemoveWatchVariables();
+                            cc.RemoveWatchVariables();
                         }
                     }
                 }
