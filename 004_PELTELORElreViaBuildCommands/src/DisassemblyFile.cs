@@ -58,9 +58,9 @@ namespace PELTELOR.ElreVia.BuildCommands
 				foreach (ISignature ssig in sig.SubSignatures)
 				{
 					//Add the POU if possible only to sorted list so we have all memory-information for the disassembly file
-					ICompiledPOU cpou2 = _comcon.GetCompiledPOUById(ssig.Id);
-					if (cpou2 != null && cpou2.CompiledCode != null && cpou2.CompiledCode.Location != null)
-						sl.Add (MakeKey (cpou2), cpou2);
+					ICompiledPOU cpouSub = _comcon.GetCompiledPOUById(ssig.Id);
+					if (cpouSub != null && cpouSub.CompiledCode != null && cpouSub.CompiledCode.Location != null)
+						sl.Add (MakeKey (cpouSub), cpouSub);
 				}
 			}
 			return sl;

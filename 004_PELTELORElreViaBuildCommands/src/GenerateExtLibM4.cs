@@ -350,18 +350,18 @@ namespace PELTELOR.ElreVia.BuildCommands
 			}
 
 			// now add the global constants at the beginning of the list
-			LList<ISignature> alSignNew2 = new LList<ISignature>(alSignNew.Count);
+			LList<ISignature> alSignsSorted = new LList<ISignature>(alSignNew.Count);
 
 			foreach (KeyValuePair<string, ISignature> kv in hsGlobalConstants)
 			{
-				alSignNew2.Add(kv.Value);
+				alSignsSorted.Add(kv.Value);
 			}
 			foreach (ISignature sign in alSignNew)
 			{
-				alSignNew2.Add(sign);
+				alSignsSorted.Add(sign);
 			}
 
-			return alSignNew2;
+			return alSignsSorted;
 		}
 		
 		public LList<ISignature> FilterSignatures(ISignature[] signatures)
