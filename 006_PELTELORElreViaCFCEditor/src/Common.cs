@@ -1716,12 +1716,12 @@ namespace PELTELOR.ElreVia.CFCEditor
 					}
 					string stPOUName = stTypeText.Substring(0, nDot);
 					string stAction = stTypeText.Substring(nDot + 1);
-					ISignature[] pouSignatures2 = APEnvironment.LanguageModelMgr.FindSignaturesByName(projectHandle, objectGuid, stPOUName);
-					if (pouSignatures2 == null || pouSignatures2.Length == 0)
+					ISignature[] actionOwnerSignatures = APEnvironment.LanguageModelMgr.FindSignaturesByName(projectHandle, objectGuid, stPOUName);
+					if (actionOwnerSignatures == null || actionOwnerSignatures.Length == 0)
 					{
 						return null;
 					}
-					ISignature[] subSignatures = pouSignatures2[0].SubSignatures;
+					ISignature[] subSignatures = actionOwnerSignatures[0].SubSignatures;
 					if (subSignatures != null)
 					{
 						foreach (ISignature subSignature in subSignatures)

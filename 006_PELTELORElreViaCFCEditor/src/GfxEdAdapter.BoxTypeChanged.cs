@@ -233,10 +233,10 @@ namespace PELTELOR.ElreVia.CFCEditor
                                         // depends on how the container name is cased.
                                         string stProgName = stBoxTypeUp.Replace(signCallContainer.Name + ".", "");
 
-                                        IEnumerable<ISignature2> signs2 = Common.FindSignaturesByName(this.Host.ProjectHandle, this.Host.ObjectGuid, stProgName, false);
-                                        System.Diagnostics.Debug.Assert(signs2 != null);
+                                        IEnumerable<ISignature2> signsProg = Common.FindSignaturesByName(this.Host.ProjectHandle, this.Host.ObjectGuid, stProgName, false);
+                                        System.Diagnostics.Debug.Assert(signsProg != null);
                                         //This will be true if the box that is being changed names the type of the callee
-                                        if (signs2.Any() && signs2.First().ObjectGuid == sign.ObjectGuid)
+                                        if (signsProg.Any() && signsProg.First().ObjectGuid == sign.ObjectGuid)
                                         {
                                             stBoxTypeDefinesSameName = true;
                                         }
@@ -622,10 +622,10 @@ namespace PELTELOR.ElreVia.CFCEditor
                 //cut the name of the base POU and search for the rest.
                 string stProgName = stBoxType.Replace(signBasePOU.Name + ".", "");
 
-                IEnumerable<ISignature2> signs2 = Common.FindSignaturesByName(this.Host.ProjectHandle, this.Host.ObjectGuid, stProgName, false);
-                System.Diagnostics.Debug.Assert(signs2 != null);
+                IEnumerable<ISignature2> signsProg = Common.FindSignaturesByName(this.Host.ProjectHandle, this.Host.ObjectGuid, stProgName, false);
+                System.Diagnostics.Debug.Assert(signsProg != null);
                 //This will be true if the box that is being changed names the type of the callee
-                if (signs2.Any())
+                if (signsProg.Any())
                 {
                     foreach (var signCurr in allSigns)
                     {

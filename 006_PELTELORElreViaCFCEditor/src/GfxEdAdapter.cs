@@ -416,9 +416,9 @@ namespace PELTELOR.ElreVia.CFCEditor
         {
             //Calc mouse position within grid coords:
             Point mousePosition= System.Windows.Forms.Control.MousePosition;
-            Point tmpPt2 = this.Control.PointToClient(mousePosition);
-            Point tmpPt3 = this.Control.PointToCanvas(tmpPt2);
-            Point gridPosition = this.PixelToGrid(tmpPt3);
+            Point clientPosition = this.Control.PointToClient(mousePosition);
+            Point canvasPosition = this.Control.PointToCanvas(clientPosition);
+            Point gridPosition = this.PixelToGrid(canvasPosition);
             return gridPosition;
         }
 

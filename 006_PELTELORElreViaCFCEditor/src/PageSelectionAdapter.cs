@@ -409,16 +409,16 @@ namespace PELTELOR.ElreVia.CFCEditor
             if (pageMargin <= 0)
                 pageMargin = OptionsHelper.DefaultMarginWidth;
 
-            ICFCPage page2 = APEnvironment.CreateCFCPage();
-            page2.Name.Text = string.Empty;
-            page2.Description.Text = string.Empty;
-            page2.Bounds = new Rectangle(Point.Empty, pageSize);
-            page2.MarginWidth = pageMargin;
+            ICFCPage newPage = APEnvironment.CreateCFCPage();
+            newPage.Name.Text = string.Empty;
+            newPage.Description.Text = string.Empty;
+            newPage.Bounds = new Rectangle(Point.Empty, pageSize);
+            newPage.MarginWidth = pageMargin;
 
             // The new page is created with an empty name and description.
-            this.Host.PerformAction(new AddAction(this.Host, page2,
+            this.Host.PerformAction(new AddAction(this.Host, newPage,
                 pageInsertIndex, true, true, this.Host.RoutingImplementationObject?.RoutingPaths), true, false, true);
-            return page2;
+            return newPage;
         }
 
         void OnDrawItem(object sender, DrawListViewItemEventArgs e)

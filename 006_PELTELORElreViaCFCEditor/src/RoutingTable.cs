@@ -554,9 +554,9 @@ namespace PELTELOR.ElreVia.CFCEditor
                     breakAfterTotal = null;
                 }
 
-                bool success2 = PerformBroadcast(broadcastEndPoints, (short)(2 * maxDistance), breakAfter, breakAfterTotal, endOfAdvancedMode);
+                bool broadcastSuccess = PerformBroadcast(broadcastEndPoints, (short)(2 * maxDistance), breakAfter, breakAfterTotal, endOfAdvancedMode);
 
-                if (!success2)
+                if (!broadcastSuccess)
                 {
                     // if the broadcast process does not reached all connection points, 
                     // then mark these connection points as unroutable

@@ -69,7 +69,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 					// + 1). GetSelection relies on this index.
 					ICFCItem pin = APEnvironment.CreateCFCInputPin();
 					ICFCItem pin2 = APEnvironment.CreateCFCInputPin();
-					ICFCItem pin3 = APEnvironment.CreateCFCOutputPin();
+					ICFCItem opin = APEnvironment.CreateCFCOutputPin();
 					ICFCText textO = APEnvironment.CreateCFCText();
 					textO.Modifiable = false;
 					textO.Text = string.Empty;
@@ -90,7 +90,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 					textB.Text = string.Empty;
 					element.Inputs.Add(pin);
 					element.Inputs.Add(pin2);
-					element.Outputs.Add(pin3);
+					element.Outputs.Add(opin);
 					element.Texts.Add(textO);
 					element.Texts.Add(textU);
 					element.Texts.Add(textA);
@@ -181,19 +181,19 @@ namespace PELTELOR.ElreVia.CFCEditor
 					break;
 
 				case ItemType.AddOutput:
-					GfxCell cell2 = Control.GetCellAt(Control.PointToCanvas(pointControl));
+					GfxCell targetCell = Control.GetCellAt(Control.PointToCanvas(pointControl));
 
-					while (cell2 != null && cell2.Parent != null)
-						cell2 = cell2.Parent;
+					while (targetCell != null && targetCell.Parent != null)
+						targetCell = targetCell.Parent;
 
-					ICFCElement complexElement2 = null;
+					ICFCElement targetElement = null;
 
-					if (cell2 != null && cell2 is CFCCell)
-						complexElement2 = Host.ImplementationObject.Find(((CFCCell)cell2).ItemId) as ICFCElement;
+					if (targetCell != null && targetCell is CFCCell)
+						targetElement = Host.ImplementationObject.Find(((CFCCell)targetCell).ItemId) as ICFCElement;
 
-					if (complexElement2 != null && complexElement2.Outputs.Count + 1 <= complexElement2.MaxOutputPinCount)
+					if (targetElement != null && targetElement.Outputs.Count + 1 <= targetElement.MaxOutputPinCount)
 					{
-						_nAddPinToComplexElementId = complexElement2.Id;
+						_nAddPinToComplexElementId = targetElement.Id;
 						Host.PerformActions(AddOutputPinToComplexElementExecutor, true);
 					}
 					break;
