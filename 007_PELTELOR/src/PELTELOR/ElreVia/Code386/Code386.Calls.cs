@@ -238,20 +238,20 @@ namespace PELTELOR.ElreVia.Code386
 						IVariable variable = signToCall.Outputs[0];
 
 						TypeClass typeclass1 = variable.CompiledType.Class;
-						TypeClass btargetTypeClass2 = variable.CompiledType.DeRefType.Class;
+						TypeClass derefTypeClass = variable.CompiledType.DeRefType.Class;
 
 						// An enum keeps its own class, and other outputs use their dereferenced
 						// class.
 						if (bVersionGreaterEqualV35340 && typeclass1 != TypeClass.Enum)
 						{
-							typeclass1 = btargetTypeClass2;
+							typeclass1 = derefTypeClass;
 						}
 
 						// Types that behave like scalars are read back as a 4-byte DInt.
 						if (IsLikeScalar(variable.CompiledType))
 						{
 							typeclass1 = TypeClass.DInt;//DEN9618
-							btargetTypeClass2 = TypeClass.DInt;//DEN9618
+							derefTypeClass = TypeClass.DInt;//DEN9618
 						}
 
 						if (!bPointerCall)
@@ -315,7 +315,7 @@ namespace PELTELOR.ElreVia.Code386
 								}
 								else
 								{
-									m_cpu.CodeLoadRelative(Register.EAX, Register.ESP, btargetTypeClass2, variable.DataLocation.Offset, Register.NONE, 0);
+									m_cpu.CodeLoadRelative(Register.EAX, Register.ESP, derefTypeClass, variable.DataLocation.Offset, Register.NONE, 0);
 								}
 							}
 						}

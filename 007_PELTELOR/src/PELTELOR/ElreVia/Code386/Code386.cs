@@ -560,8 +560,8 @@ namespace PELTELOR.ElreVia.Code386
                     m_SSE2Unit.CheckRegisterManager();
 
                 m_cpu.DefineBreakpoint(statement);
-                XMMRegister xmm2 = AdapterGenerate(statement);
-                FreeLeftOverRegister(xmm2);
+                XMMRegister leftOverRegister = AdapterGenerate(statement);
+                FreeLeftOverRegister(leftOverRegister);
                 DebugAssert(m_cpu.FPUEntries == 0, "FPU stack not clear");
 
                 if (bSSE2)

@@ -81,8 +81,8 @@ namespace PELTELOR.ElreVia.Code386
           if (bp != null)
           {
             ISourcePosition srp = cpou.GetSourcePositionOfBreakpoint(bp);
-            IPreCompileContext cin2 = null;
-            IExprement ex = APEnvironment.LanguageModelMgr.FindExpressionAtSourcePosition(srp, WhatToFind.findSmallestExpression, ref cin2);
+            IPreCompileContext pcc = null;
+            IExprement ex = APEnvironment.LanguageModelMgr.FindExpressionAtSourcePosition(srp, WhatToFind.findSmallestExpression, ref pcc);
             if (ex != null)
             {
               // come to readable source 

@@ -151,11 +151,11 @@ namespace PELTELOR.ElreVia.Code386
 
                         Operator operatorIIF = Operator.IIF;
                         string strIIF = Adapter.MakeUniqueLabel(operatorIIF.ToString() + "_END");
-                        string strIIF2 = Adapter.MakeUniqueLabel(operatorIIF.ToString() + "_NEXT");
+                        string strIIFNext = Adapter.MakeUniqueLabel(operatorIIF.ToString() + "_NEXT");
                         // Operand 0 is the condition in EAX. The jump goes to the NEXT label,
                         // which holds the second alternative (operand 2). Operand 1 falls straight
                         // through.
-                        m_cpu.CodeJump(Condition.ODD_PARITY, strIIF2, Register.EAX);
+                        m_cpu.CodeJump(Condition.ODD_PARITY, strIIFNext, Register.EAX);
 
                         TypeClass tcOperand = op.Operands[1].Type.Class;
                         bool bUseSSE2 = UseSSE(tcOperand);
@@ -167,7 +167,7 @@ namespace PELTELOR.ElreVia.Code386
                         
                         GenerateJump(strIIF);
                         
-                        m_cpu.DefineLabel(strIIF2);
+                        m_cpu.DefineLabel(strIIFNext);
                         if (bVersionGreaterEqualV34100)
                         {
                             m_cpu.FPUEntries = nFPUEntries;
