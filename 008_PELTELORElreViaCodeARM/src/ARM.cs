@@ -571,22 +571,22 @@ namespace PELTELOR.ElreVia.CodeARM
                     {
                         case Access.Reset:
                             // E3 C1 00 38      BIC R0, R1, #0x38
-                            uint instruction7 = MakeEmptyInstruction(SA_COP_AL);
-                            instruction7 = InsertBits(instruction7, (uint)0x3c, 20, 8);         // Operation
-                            instruction7 = InsertBits(instruction7, RegDest.Num, 16, 4);        // Source
-                            instruction7 = InsertBits(instruction7, RegDest.Num, 12, 4);        // Destination
-                            instruction7 = InsertBits(instruction7, Operand, 0, 12);            // Mask
-                            AppendInstruction(instruction7);
+                            uint instructionBic = MakeEmptyInstruction(SA_COP_AL);
+                            instructionBic = InsertBits(instructionBic, (uint)0x3c, 20, 8);         // Operation
+                            instructionBic = InsertBits(instructionBic, RegDest.Num, 16, 4);        // Source
+                            instructionBic = InsertBits(instructionBic, RegDest.Num, 12, 4);        // Destination
+                            instructionBic = InsertBits(instructionBic, Operand, 0, 12);            // Mask
+                            AppendInstruction(instructionBic);
                             DefineLabel(sLabel);
                             break;
                         case Access.ConditionalSet:
                             // E3 81 00 38      ORR R0, R1, #0x38
-                            uint instruction8 = MakeEmptyInstruction(SA_COP_AL);
-                            instruction8 = InsertBits(instruction8, (uint)0x38, 20, 8);         // Operation
-                            instruction8 = InsertBits(instruction8, RegDest.Num, 16, 4);        // Source
-                            instruction8 = InsertBits(instruction8, RegDest.Num, 12, 4);        // Destination
-                            instruction8 = InsertBits(instruction8, Operand, 0, 12);            // Mask
-                            AppendInstruction(instruction8);
+                            uint instructionOrr = MakeEmptyInstruction(SA_COP_AL);
+                            instructionOrr = InsertBits(instructionOrr, (uint)0x38, 20, 8);         // Operation
+                            instructionOrr = InsertBits(instructionOrr, RegDest.Num, 16, 4);        // Source
+                            instructionOrr = InsertBits(instructionOrr, RegDest.Num, 12, 4);        // Destination
+                            instructionOrr = InsertBits(instructionOrr, Operand, 0, 12);            // Mask
+                            AppendInstruction(instructionOrr);
                             DefineLabel(sLabel);
                             break;
                         // Set writes both ways: ORR when RegSrc is not zero, else jump to sLabel
@@ -594,21 +594,21 @@ namespace PELTELOR.ElreVia.CodeARM
                         case Access.Set:
                             // E3 81 00 38      ORR R0, R1, #0x38
                             // E3 C1 00 38      BIC R0, R1, #0x38
-                            uint instruction9 = MakeEmptyInstruction(SA_COP_AL);
-                            instruction9 = InsertBits(instruction9, (uint)0x38, 20, 8);     // Operation
-                            instruction9 = InsertBits(instruction9, RegDest.Num, 16, 4);    // Source
-                            instruction9 = InsertBits(instruction9, RegDest.Num, 12, 4);    // Destination
-                            instruction9 = InsertBits(instruction9, Operand, 0, 12);        // Mask
-                            AppendInstruction(instruction9);
+                            uint instructionSet = MakeEmptyInstruction(SA_COP_AL);
+                            instructionSet = InsertBits(instructionSet, (uint)0x38, 20, 8);     // Operation
+                            instructionSet = InsertBits(instructionSet, RegDest.Num, 16, 4);    // Source
+                            instructionSet = InsertBits(instructionSet, RegDest.Num, 12, 4);    // Destination
+                            instructionSet = InsertBits(instructionSet, Operand, 0, 12);        // Mask
+                            AppendInstruction(instructionSet);
                             string sLabel2 = Adapter.MakeUniqueLabel("__SRBackendLabel2__");
                             CodeJump(sLabel2);
                             DefineLabel(sLabel);
-                            instruction9 = MakeEmptyInstruction(SA_COP_AL);
-                            instruction9 = InsertBits(instruction9, (uint)0x3c, 20, 8);     // Operation
-                            instruction9 = InsertBits(instruction9, RegDest.Num, 16, 4);    // Source
-                            instruction9 = InsertBits(instruction9, RegDest.Num, 12, 4);    // Destination
-                            instruction9 = InsertBits(instruction9, Operand, 0, 12);        // Mask
-                            AppendInstruction(instruction9);
+                            instructionSet = MakeEmptyInstruction(SA_COP_AL);
+                            instructionSet = InsertBits(instructionSet, (uint)0x3c, 20, 8);     // Operation
+                            instructionSet = InsertBits(instructionSet, RegDest.Num, 16, 4);    // Source
+                            instructionSet = InsertBits(instructionSet, RegDest.Num, 12, 4);    // Destination
+                            instructionSet = InsertBits(instructionSet, Operand, 0, 12);        // Mask
+                            AppendInstruction(instructionSet);
                             DefineLabel(sLabel2);
                             break;
                     }
