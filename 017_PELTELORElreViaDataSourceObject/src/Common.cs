@@ -345,7 +345,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 					IMetaObject metaObject = APEnvironment.ObjectMgr.GetObjectToRead(mos.ProjectHandle, mos.ObjectGuid); // hopefully not used for writing...
 					if (metaObject != null)
 					{
-						IVisualObject visu2 = (IVisualObject)metaObject.Object;			
+						IVisualObject visuObject = (IVisualObject)metaObject.Object;			
 						string stName = metaObject.Name;
 						int actInd = 1;
 						// Names are made unique per frame level and ignoring case: three frames
@@ -362,7 +362,7 @@ namespace PELTELOR.ElreVia.DataSourceObject
 							continue;
 						visuPath.Add(stVisuKey);
 
-						foreach (IVisualElem elem in GetVisuElems(visu2))
+						foreach (IVisualElem elem in GetVisuElems(visuObject))
 						{
 							if (elem.IsFrame)
 							{

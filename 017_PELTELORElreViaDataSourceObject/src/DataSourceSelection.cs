@@ -167,14 +167,14 @@ namespace PELTELOR.ElreVia.DataSourceObject
                 }
 
                 // remove the item
-				IDataSourceItem itemParent2 = itemPresent.Parent;
-				if (itemParent2 != null)
+				IDataSourceItem itemPresentParent = itemPresent.Parent;
+				if (itemPresentParent != null)
 				{
 					RemoveItemFromTable(itemPresent, true);
-					itemParent2.RemoveItem(itemPresent);
-					if (itemParent2.ChildCount == 0)
+					itemPresentParent.RemoveItem(itemPresent);
+					if (itemPresentParent.ChildCount == 0)
 					{
-						RemoveItemFromParent(itemParent2.Parent, itemParent2);
+						RemoveItemFromParent(itemPresentParent.Parent, itemPresentParent);
 					}
 				}
 				else
@@ -407,15 +407,15 @@ namespace PELTELOR.ElreVia.DataSourceObject
 			{
 				bool bAllInfoSet = true;
 
-				IDataSourceItem dsiReference2;
-				if (database.TryGetByPath(item.Path, out dsiReference2))
+				IDataSourceItem dsiReferenceByPath;
+				if (database.TryGetByPath(item.Path, out dsiReferenceByPath))
 				{
 					var varItem = item as VariablePathItemBase;
-					var varItemRef = dsiReference2 as VariablePathItemBase;
+					var varItemRef = dsiReferenceByPath as VariablePathItemBase;
 					if ((varItem != null) && (varItemRef != null))
 					{
                         varItem.SetTypes(varItemRef.Type, varItemRef.BaseType);
-						RefreshItem(item, dsiReference2, lstToReplace);
+						RefreshItem(item, dsiReferenceByPath, lstToReplace);
 						// This flag only controls whether the item is marked invalid, so a path
 						// match with new types counts as valid.
 						bAllInfoSet = false;

@@ -352,18 +352,18 @@ namespace PELTELOR.ElreVia.DataSourceObject
                     }
 
                     // __arrReplacementInfo[{frame}].arrName := ADR(__stlReplacementInfoName{frame});
-                    PELTELOR.ElreVia.Core.LanguageModel.IExpression le2 = lmHelp.CreateLiteralArrayAccess("__arrReplacementInfo", ft.Index);
-                    result.AddStatement(lmHelp.CreateAssignToCompo(le2, "arrName", lmHelp.CreateAdrExpression(lmHelp.CreateVarExpr(nameRepInfoName))));
+                    PELTELOR.ElreVia.Core.LanguageModel.IExpression leReplacementInfo = lmHelp.CreateLiteralArrayAccess("__arrReplacementInfo", ft.Index);
+                    result.AddStatement(lmHelp.CreateAssignToCompo(leReplacementInfo, "arrName", lmHelp.CreateAdrExpression(lmHelp.CreateVarExpr(nameRepInfoName))));
                     // __arrReplacementInfo[{frame}].arrReplacement := ADR(__stlReplacementInfoReplacement{frame});
-                    result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(le2), "arrReplacement", lmHelp.CreateAdrExpression(lmHelp.CreateVarExpr(nameRepInfoRepl))));
+                    result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(leReplacementInfo), "arrReplacement", lmHelp.CreateAdrExpression(lmHelp.CreateVarExpr(nameRepInfoRepl))));
                     // __arrReplacementInfo[{frame}].nCount := {count};
-                    result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(le2), "nCount", lmHelp.LIT(ft.TableItems.Count)));
+                    result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(leReplacementInfo), "nCount", lmHelp.LIT(ft.TableItems.Count)));
 
                     // __arrFrameData[{frame}].pstPath := ADR(__stFrameDataName{frame});
-                    PELTELOR.ElreVia.Core.LanguageModel.IExpression le3 = lmHelp.CreateLiteralArrayAccess("__arrFrameData", ft.Index);
-                    result.AddStatement(lmHelp.CreateAssignToCompo(le3, "pstPath", lmHelp.CreateAdrExpression(lmHelp.CreateVarExpr(string.Format("__stFrameDataName{0}", ft.Index)))));
+                    PELTELOR.ElreVia.Core.LanguageModel.IExpression leFrameData = lmHelp.CreateLiteralArrayAccess("__arrFrameData", ft.Index);
+                    result.AddStatement(lmHelp.CreateAssignToCompo(leFrameData, "pstPath", lmHelp.CreateAdrExpression(lmHelp.CreateVarExpr(string.Format("__stFrameDataName{0}", ft.Index)))));
                     // __arrFrameData[{frame}].pReplacementInfo := ADR(__arrReplacementInfo[{frame}]);
-                    result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(le3), "pReplacementInfo", lmHelp.CreateAdrExpression(lmHelp.CreateLiteralArrayAccess("__arrReplacementInfo", ft.Index))));
+                    result.AddStatement(lmHelp.CreateAssignToCompo(lmHelp.DUP(leFrameData), "pReplacementInfo", lmHelp.CreateAdrExpression(lmHelp.CreateLiteralArrayAccess("__arrReplacementInfo", ft.Index))));
                 }
             }
             base.FillImplementation(result, lmHelp);
