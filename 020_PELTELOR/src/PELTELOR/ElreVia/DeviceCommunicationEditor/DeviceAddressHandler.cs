@@ -183,7 +183,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                     var bytBuffer = new byte[0x20];
                     var stbuffer = address.ToString();
                     var idx = -1;
-                    var idx2 = -1;
+                    var wordValue = -1;
                     byte a = 0;
                     // Splits the dotted address into hexadecimal groups and stores each as two
                     // bytes, high byte first. For example "1.2A" gives 00 01 00 2A.
@@ -199,9 +199,9 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                         }
                         // Convert.ToUInt16 with base 16 throws on non-hex text or on values above
                         // FFFF, and that exception is rethrown to the caller.
-                        idx2 = Convert.ToUInt16(stbuffer.Substring(0, idx), 16);
-                        bytBuffer[2*a] = (byte) (idx2 >> 8);
-                        bytBuffer[2*a + 1] = (byte) idx2;
+                        wordValue = Convert.ToUInt16(stbuffer.Substring(0, idx), 16);
+                        bytBuffer[2*a] = (byte) (wordValue >> 8);
+                        bytBuffer[2*a + 1] = (byte) wordValue;
                         if (idx >= stbuffer.Length)
                             break;
                         stbuffer = stbuffer.Substring(idx + 1);

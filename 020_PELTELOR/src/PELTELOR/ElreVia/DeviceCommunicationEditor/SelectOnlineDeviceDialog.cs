@@ -272,8 +272,8 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
         {
           this.Cursor = Cursors.Default;
           APEnvironment.MessageService.Error(Strings.NoConnection, "Error_NoConnection");
-          IDeviceAddress gwAddr2 = gw.Gateway.Driver.CreateDeviceAddress();
-          ITargetDescription tg = APEnvironment.OnlineMgr.CreateTargetDescription(devAddr, gwAddr2, Strings.NewDevice);
+          IDeviceAddress gwAddr = gw.Gateway.Driver.CreateDeviceAddress();
+          ITargetDescription tg = APEnvironment.OnlineMgr.CreateTargetDescription(devAddr, gwAddr, Strings.NewDevice);
           SelectedNetworkNode = _networkModel.AddDevice(gw, tg);
         }
         finally

@@ -272,8 +272,8 @@ using PELTELOR.ElreVia.UserManagement;
 											{
 												(_onlineDevice as IOnlineDevice19).ResetLoggedOnUser();
 												_onlineDevice.SharedConnect(this);
-												UploadAction action2 = new UploadAction(_groupListModel, _userListModel, _rightsMgmtPage, _userMgmt);
-												action2.Redo();
+												UploadAction reuploadAction = new UploadAction(_groupListModel, _userListModel, _rightsMgmtPage, _userMgmt);
+												reuploadAction.Redo();
 												_bConnectionEstablished = true;
 											}
 											else
