@@ -491,10 +491,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                     strConsumerHeartbeatTimeXmlValue = consumerHeartbeatTimeAttribute.Value;
                                     if (hostset != null)
                                     {
-                                        IParameterSection2 ssection2 = ParameterHelper.GetOrCreateSection(hostset, Canparamsection, "Heartbeating");
-                                        IParameterSection2 ssection3 = ParameterHelper.GetOrCreateSection(hostset, ssection2, "Heartbeating-Consuming");
+                                        IParameterSection2 heartbeatingSection = ParameterHelper.GetOrCreateSection(hostset, Canparamsection, "Heartbeating");
+                                        IParameterSection2 consumingSection = ParameterHelper.GetOrCreateSection(hostset, heartbeatingSection, "Heartbeating-Consuming");
 
-                                        if (ssection3 != null)
+                                        if (consumingSection != null)
                                         {
                                             // Consumer entries are spaced 0x10 apart, starting
                                             // from the first consumer parameter. For example, the
@@ -510,7 +510,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                                                 IStringRef datatypeStr = stringtable.CreateStringRef("", "", "");
                                                 IStringRef nameStr = stringtable.CreateStringRef("", "", "Heartbeating-Consuming" + iIndex.ToString());
                                                 param = hostset.AddParameter(index, nameStr, datatypeStr, AccessRight.Read, AccessRight.ReadWrite,
-                                                    ChannelType.Default, "localTypes:" + CANConstants.CAN_STRUCT_HEARTBEAT, ssection3 as IParameterSection);
+                                                    ChannelType.Default, "localTypes:" + CANConstants.CAN_STRUCT_HEARTBEAT, consumingSection as IParameterSection);
 
                                                 if (param != null)
                                                 {

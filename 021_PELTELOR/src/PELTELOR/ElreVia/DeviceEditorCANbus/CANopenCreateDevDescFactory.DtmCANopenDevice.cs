@@ -379,43 +379,43 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 
 				//Dummy Parameter For Diag
 
-				IBuilderStringRef paraNameRef2 = null;
+				IBuilderStringRef paraNameRefDiag = null;
 				// Five hidden DWORD parameters with ids 6 to 10, no access, all downloaded.
 				for (int i = 0; i < 5; i ++) {
 
 					string s2 = "DummyParameter" + Convert.ToString(i+1);
-					paraNameRef2 = e.AddStringRef(null, s2, s2);
+					paraNameRefDiag = e.AddStringRef(null, s2, s2);
 					paraTypeRef = e.CreateValueType("std:DWORD");
 					paraTypeRef.SetDefaultValue("0");
-					parameter = (IBuilderParameter2)ibuilderConn1.AddParameter(6 + i, "std:DWORD", paraNameRef2, paraTypeRef);
+					parameter = (IBuilderParameter2)ibuilderConn1.AddParameter(6 + i, "std:DWORD", paraNameRefDiag, paraTypeRef);
 					parameter.SetAttributeDownload(true);
 					parameter.SetAttributeOnlineAccess(AccessRight.None); //no access
 					parameter.SetAttributeOfflineAccess(AccessRight.None); //no access
 				}
 
-				paraNameRef2 = e.AddStringRef(null, "DiagString", "Diag String");
+				paraNameRefDiag = e.AddStringRef(null, "DiagString", "Diag String");
 				paraTypeRef = e.CreateValueType("std:STRING(255)");
 				paraTypeRef.SetDefaultValue("");
-				parameter = (IBuilderParameter2)ibuilderConn1.AddParameter(327936, "std:STRING(255)", paraNameRef2, paraTypeRef);
+				parameter = (IBuilderParameter2)ibuilderConn1.AddParameter(327936, "std:STRING(255)", paraNameRefDiag, paraTypeRef);
 				parameter.SetAttributeOfflineAccess(AccessRight.None); //no access
 				parameter.SetAttributeOnlineAccess(AccessRight.Read); //Read
 				parameter.SetAttributeDownload(true);
 				parameter.SetAttributeFunctional(false);
 				parameter.AddCustomType("");
 				parameter.SetAttributeDiag(DiagType.Info);
-				parameter.SetDescription(paraNameRef2);
+				parameter.SetDescription(paraNameRefDiag);
 
-				IBuilderStringRef paraNameRef3 = e.AddStringRef(null, "DiagAck", "Diag Acknowledge");
+				IBuilderStringRef paraNameRefDiagAck = e.AddStringRef(null, "DiagAck", "Diag Acknowledge");
 				paraTypeRef = e.CreateValueType("std:BOOL");
 				paraTypeRef.SetDefaultValue("FALSE");
-				parameter = (IBuilderParameter2)c1SlotElements.AddParameter(327937, "std:BOOL", paraNameRef3, paraTypeRef);
+				parameter = (IBuilderParameter2)c1SlotElements.AddParameter(327937, "std:BOOL", paraNameRefDiagAck, paraTypeRef);
 				parameter.SetAttributeOfflineAccess(AccessRight.None); //no access
 				parameter.SetAttributeOnlineAccess(AccessRight.None); //no access
 				parameter.SetAttributeDownload(true);
 				parameter.SetAttributeFunctional(false);
 				parameter.AddCustomType("");
 				parameter.SetAttributeDiag(DiagType.Ack);
-				parameter.SetDescription(paraNameRef3);
+				parameter.SetDescription(paraNameRefDiagAck);
 
 				//Parameters sections for SDOs, max number of the used ones is known, number of SDOs wih low index = number of Index
 				IBuilderParameterSection slot1SDOSection = ibuilderConn1.AddParameterSection(e.AddStringRef(null, "SDOs", "SDOs"));
@@ -425,7 +425,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 				int sendBeforeCFG = 0;
 				int sendAfterCFG = 0;
 				
-				string dateType2 = string.Empty;;
+				string sdoDataType = string.Empty;;
 				bool sdoTimeoutAdded = false;
 				
 				// The SDO lists are declared outside this loop, so they collect the entries of
@@ -470,11 +470,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 						// first positive value.
 						if (slot1SDOSection != null && sdotimeout > 0 && !sdoTimeoutAdded) {
 							
-							dateType2 = "std:UDINT";
-							paraTypeRef = e.CreateValueType(dateType2);
+							sdoDataType = "std:UDINT";
+							paraTypeRef = e.CreateValueType(sdoDataType);
 							paraTypeRef.SetDefaultValue(sdotimeout.ToString());
 							paraNameRef = e.AddStringRef(null, "SDO_Timeout", "ODObject Timeout");
-							IBuilderParameter2 parameter1 = (IBuilderParameter2)slot1SDOSection.AddParameter((int)CANConstants.CAN_DEVICE_SDOTIMEOUT, dateType2, paraNameRef,paraTypeRef);
+							IBuilderParameter2 parameter1 = (IBuilderParameter2)slot1SDOSection.AddParameter((int)CANConstants.CAN_DEVICE_SDOTIMEOUT, sdoDataType, paraNameRef,paraTypeRef);
 							sdoTimeoutAdded = true;
 							
 							IBuilderStringRef paraUnit = e.AddStringRef(null, "unit_us", "us");
@@ -498,22 +498,22 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 								
 								int idx = 0;
 								int sub = 0;
-								string name2 = idxsub;
+								string idxSubEntry = idxsub;
 								
 								// An entry is a bare hex index, optionally followed by "sub" and a
 								// hex subindex. "1017sub0" gives 0x1017 and 0. "6040" gives 0x6040
 								// with sub -1, meaning no subindex. AllowHexSpecifier accepts no
 								// "0x" prefix, and a failed parse leaves 0.
-								if (name2.Contains("sub")) {
+								if (idxSubEntry.Contains("sub")) {
 									char[] chs = {','};
-									string[] strs = name2.Replace("sub" , ",").Split(chs);
+									string[] strs = idxSubEntry.Replace("sub" , ",").Split(chs);
 									if (strs.Length == 2) {
 										int.TryParse(strs[0], System.Globalization.NumberStyles.AllowHexSpecifier, null, out idx);
 										int.TryParse(strs[1], System.Globalization.NumberStyles.AllowHexSpecifier, null, out sub);
 									}
 								}
 								else {
-									int.TryParse(name2, System.Globalization.NumberStyles.AllowHexSpecifier, null, out idx);
+									int.TryParse(idxSubEntry, System.Globalization.NumberStyles.AllowHexSpecifier, null, out idx);
 									sub = -1;
 								}
 								
@@ -551,7 +551,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 										if (siz > 0  && siz <= 32) {
 											
 											string structName = "localTypes:Struct_SDOParameters";
-											string structName2 = "std:REAL";
+											string realTypeName = "std:REAL";
 											
 											// Each accepted object gets the next id, so the third
 											// one is 0x20001002. number counts only the objects
@@ -579,10 +579,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 											if (valType == (int)DataType.float32 ) {
 												paraTypeRef.AddElementValue(CANConstants.CAN_PARAMETER_SDO_VALUE, "0");
 
-												IBuilderValueType paramRef2 = e.CreateValueType(structName2);
+												IBuilderValueType paraTypeRefReal = e.CreateValueType(realTypeName);
 												defValue = defValue.Replace(',' , '.');
-												paramRef2.SetDefaultValue(defValue);
-												slot1SDOSection.AddParameter(structIdx + 0x10000, structName2, paraNameRef,paramRef2);
+												paraTypeRefReal.SetDefaultValue(defValue);
+												slot1SDOSection.AddParameter(structIdx + 0x10000, realTypeName, paraNameRef,paraTypeRefReal);
 											}
 											else 
 												paraTypeRef.AddElementValue(CANConstants.CAN_PARAMETER_SDO_VALUE, defValue);
@@ -607,12 +607,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
 						
 						// The count parameter at 0x20000000 holds how many SDO parameters were
 						// emitted for all tool sections.
-						dateType2 = "std:UINT";
-						paraTypeRef = e.CreateValueType(dateType2);
+						sdoDataType = "std:UINT";
+						paraTypeRef = e.CreateValueType(sdoDataType);
 						paraTypeRef.SetDefaultValue(number.ToString());
 						paraNameRef = e.AddStringRef(null, "NumberOfSDOParameters", "Number of ODObject");
 						int structId = (int)CANConstants.CAN_NUMBER_OF_SDO_ADDRESS;
-						IBuilderParameter2 parameter1 = (IBuilderParameter2)slot1SDOSection.AddParameter(structId, dateType2, paraNameRef,paraTypeRef);
+						IBuilderParameter2 parameter1 = (IBuilderParameter2)slot1SDOSection.AddParameter(structId, sdoDataType, paraNameRef,paraTypeRef);
 						parameter1.SetAttributeOnlineAccess(AccessRight.Read);//Read
 				}
 

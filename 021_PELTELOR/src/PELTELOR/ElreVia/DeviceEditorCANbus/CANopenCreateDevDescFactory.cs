@@ -101,8 +101,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 						// key; the +1 skips the opening quote.
 						start = iinfo.FdtXml.IndexOf("\"", start) + 1;
 						int end = iinfo.FdtXml.IndexOf("\"", start);
-						string stPath2 = iinfo.FdtXml.Substring(start, (end-start));
-						ident = APEnvironment.DeviceRepository.ImportDevice( stPath2, APEnvironment.DeviceRepository.Sources[0] );
+						string stDevDescPath = iinfo.FdtXml.Substring(start, (end-start));
+						ident = APEnvironment.DeviceRepository.ImportDevice( stDevDescPath, APEnvironment.DeviceRepository.Sources[0] );
 					}
 					else
 					{

@@ -156,8 +156,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
         {
             object nValue = null;
             TypeClass tc = default(TypeClass);
-            object nValue2 = null;
-            TypeClass tc2 = default(TypeClass);
+            object nProducerInterval = null;
+            TypeClass tcProducerInterval = default(TypeClass);
             IConverterFromIEC converter = APEnvironment.LanguageModelMgr.GetConverterFromIEC();
             // Suppresses the control event handlers while values are loaded. Without it every
             // assignment below would write back into the parameters and mark sync as changed.
@@ -539,8 +539,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         tmpParam = con.HostParameterSet.GetParameter(CANConstants.CAN_TIMEPRODUCERINTERVALL) as IParameter4;
                         if (!String.IsNullOrWhiteSpace(tmpParam.Value))
                         {
-                            converter.GetInteger(tmpParam.Value, out nValue2, out tc2);
-                            _numTIMEProducerTime.Value = Convert.ToInt32(nValue2);
+                            converter.GetInteger(tmpParam.Value, out nProducerInterval, out tcProducerInterval);
+                            _numTIMEProducerTime.Value = Convert.ToInt32(nProducerInterval);
                         }
                     }
                     else

@@ -3612,10 +3612,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 {
                     foreach (IDeviceObject modu in lModulesToModify)
                     {
-                        IDeviceObject11 dev2 = modu as IDeviceObject11;
-                        if (dev2 != null)
+                        IDeviceObject11 devModule = modu as IDeviceObject11;
+                        if (devModule != null)
                         {
-                            dev2.CreateBitChannels = true;
+                            devModule.CreateBitChannels = true;
                         }
                     }
                 }

@@ -2257,7 +2257,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     UInt32 uiImplicitCount = 0;
 
                     IParameterSection2 subSection;
-                    IParameterSection2 subSection2;
+                    IParameterSection2 subSectionMapping;
                     int i = 0;
                     while(i < _lSdoList.Count)
                     {
@@ -2305,8 +2305,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                         }
                     }
 
-                    subSection2 = ParameterHelper.GetOrCreateSection(pset, section, "Mapping parameters");
-                    if (subSection2 != null)
+                    subSectionMapping = ParameterHelper.GetOrCreateSection(pset, section, "Mapping parameters");
+                    if (subSectionMapping != null)
                     {
                         iNormalCount += listMappingParams.Count;
 
@@ -2316,7 +2316,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
                             listNormalSDOs.Add(o);
 
-                            SaveSDOItem03050000(o, uiImplicitCount, pset, subSection2, false);
+                            SaveSDOItem03050000(o, uiImplicitCount, pset, subSectionMapping, false);
                             ++uiImplicitCount;
                         }
                     }

@@ -106,15 +106,15 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 case COLUMN_FORMULA:
                     return _pdo.stGenericCobID;
                 case COLUMN_WRONGCOBID:
-                    IConverterToIEC cnvItf2 = APEnvironment.LanguageModelMgr.GetConverterToIEC(true, true, DisplayMode.ItfSort);
-                    return cnvItf2.GetInteger(_pdo.pdodata.uiCobID, TypeClass.UDINT);
+                    IConverterToIEC cnvItfCobId = APEnvironment.LanguageModelMgr.GetConverterToIEC(true, true, DisplayMode.ItfSort);
+                    return cnvItfCobId.GetInteger(_pdo.pdodata.uiCobID, TypeClass.UDINT);
                 case COLUMN_SUGGESTION:
                     // A suggestion that fails the COB-ID check shows an empty cell, which the
                     // button renderer leaves unpainted, so no button appears.
                     if (CobIDHelper.CheckPDOCobID(_pdo.uiSuggestedCobID))
                     {
-                        IConverterToIEC cnvItf3 = APEnvironment.LanguageModelMgr.GetConverterToIEC(true, true, DisplayMode.ItfSort);
-                        return cnvItf3.GetInteger(_pdo.uiSuggestedCobID, TypeClass.UDINT);
+                        IConverterToIEC cnvItfSuggestion = APEnvironment.LanguageModelMgr.GetConverterToIEC(true, true, DisplayMode.ItfSort);
+                        return cnvItfSuggestion.GetInteger(_pdo.uiSuggestedCobID, TypeClass.UDINT);
                     }
                     return string.Empty;
                 default:
@@ -177,8 +177,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     // Applying the suggestion replaces the whole COB-ID, flag bits included. The
                     // formula becomes the suggested value in single quotes.
                     _pdo.pdodata.uiCobID = _pdo.uiSuggestedCobID;
-                    IConverterToIEC cnvItf3 = APEnvironment.LanguageModelMgr.GetConverterToIEC(true, true, DisplayMode.ItfSort);
-                    _pdo.stGenericCobID = "'" + cnvItf3.GetInteger(_pdo.uiSuggestedCobID, TypeClass.UDINT) + "'";
+                    IConverterToIEC cnvItfSuggestion = APEnvironment.LanguageModelMgr.GetConverterToIEC(true, true, DisplayMode.ItfSort);
+                    _pdo.stGenericCobID = "'" + cnvItfSuggestion.GetInteger(_pdo.uiSuggestedCobID, TypeClass.UDINT) + "'";
                     bChanged = true;
                     break;
             }

@@ -788,10 +788,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus {
         // connector of its CANopen manager, set above, so a slave with no manager lands in the
         // catch and returns false.
         strValue = connector.HostParameterSet.GetParameter(CANConstants.CAN_SYNCWINDOWLENGTH).Value;
-        object objValue2;
-        PELTELOR.ElreVia.Core.LanguageModel.TypeClass tc2;
-        this.convIEC.GetInteger(strValue, out objValue2, out tc2);
-        SyncParams.uiWindowLength = Convert.ToUInt32(objValue2);
+        object objWindowLength;
+        PELTELOR.ElreVia.Core.LanguageModel.TypeClass tcWindowLength;
+        this.convIEC.GetInteger(strValue, out objWindowLength, out tcWindowLength);
+        SyncParams.uiWindowLength = Convert.ToUInt32(objWindowLength);
 
         return true;
       } catch {

@@ -97,15 +97,15 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 addParam.stValue = "";
                 retList.Add(addParam);
 
-                DeviceScanAdditionalParameters addParam2 = new DeviceScanAdditionalParameters();
-                addParam2.nColumnIndex = -1;
-                addParam2.stColumnName = "Device Type";
-                addParam2.lParameterID = CANConstants.CAN_DEVICE_DEVICETYPE;
-                addParam2.wType = 4;
-                addParam2.factory = this;
-                addParam2.stValue = "";
-                addParam2.bHidden = true;
-                retList.Add(addParam2);
+                DeviceScanAdditionalParameters addParamDeviceType = new DeviceScanAdditionalParameters();
+                addParamDeviceType.nColumnIndex = -1;
+                addParamDeviceType.stColumnName = "Device Type";
+                addParamDeviceType.lParameterID = CANConstants.CAN_DEVICE_DEVICETYPE;
+                addParamDeviceType.wType = 4;
+                addParamDeviceType.factory = this;
+                addParamDeviceType.stValue = "";
+                addParamDeviceType.bHidden = true;
+                retList.Add(addParamDeviceType);
 
                 return retList;
             }
@@ -124,15 +124,15 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 param.bHidden = true;
                 retList.Add(param);
 
-                DeviceScanAdditionalParameters param2 = new DeviceScanAdditionalParameters();
-                param2.nColumnIndex = -1;
-                param2.stColumnName = "ModulePos";
-                param2.lParameterID = 101L;
-                param2.wType = 4;
-                param2.factory = this;
-                param2.stValue = "";
-                param2.bHidden = true;
-                retList.Add(param2);
+                DeviceScanAdditionalParameters paramModulePos = new DeviceScanAdditionalParameters();
+                paramModulePos.nColumnIndex = -1;
+                paramModulePos.stColumnName = "ModulePos";
+                paramModulePos.lParameterID = 101L;
+                paramModulePos.wType = 4;
+                paramModulePos.factory = this;
+                paramModulePos.stValue = "";
+                paramModulePos.bHidden = true;
+                retList.Add(paramModulePos);
 
                 return retList;
             }

@@ -1238,15 +1238,15 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
 			UpdateHeartbeatNodeguarding();
 
 			//save consumer parameters
-			IConnector conn2 = _connEditorFrame.GetConnector(_conn.ConnectorId, true);
-			if (conn2 != null)
+			IConnector connToModify = _connEditorFrame.GetConnector(_conn.ConnectorId, true);
+			if (connToModify != null)
 			{
 				IParameterSet2 set = null;
 				IStringTable table = null;
 				
 				try
 				{
-					set = (IParameterSet2)conn2.HostParameterSet;
+					set = (IParameterSet2)connToModify.HostParameterSet;
 					table = set.StringTable;
 				}
 				catch {}
@@ -1272,9 +1272,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Controls
 				{
 					HeartbeatProperties props = (HeartbeatProperties)_heartbeatConsumer[i];
 					IParameter param = null;
-					if (conn2.HostParameterSet.Contains(CANConstants.CAN_DEVICE_HEARTBEATCONSUMER1 + i * 16))
+					if (connToModify.HostParameterSet.Contains(CANConstants.CAN_DEVICE_HEARTBEATCONSUMER1 + i * 16))
 					{
-						param = conn2.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_HEARTBEATCONSUMER1 + i * 16);
+						param = connToModify.HostParameterSet.GetParameter(CANConstants.CAN_DEVICE_HEARTBEATCONSUMER1 + i * 16);
 					}
 					else if (sectionHeartCons != null)
 					{
