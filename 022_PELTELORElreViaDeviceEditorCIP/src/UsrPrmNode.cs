@@ -228,10 +228,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                         {
                             // Maps the selected string back to its key. The last matching entry
                             // wins, and 0 is used when no entry matches.
-                            String value2 = (String)cellData.Items[cellData.Selection];
+                            String selectedText = (String)cellData.Items[cellData.Selection];
                             foreach (DictionaryEntry entry in _cellItems)
                             {
-                                if ((String)entry.Value == value2)
+                                if ((String)entry.Value == selectedText)
                                     lValue = (ushort)entry.Key;
                             }
                         }
