@@ -653,8 +653,8 @@ namespace PELTELOR.ElreVia.Ethercat
                                         BitConverter.GetBytes(_usUserVersion).CopyTo(coeCommand.byData, (int)SafetyApplication.EL6900StatusIndex.SFU_STAT_USERVERSION);
                                         // The timestamp is seconds since 1970 computed from local
                                         // time, not UTC, and truncated to a whole number.
-                                        DateTime dtTime2 = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                                        BitConverter.GetBytes((uint)Math.Floor((DateTime.Now - dtTime2).TotalSeconds)).CopyTo(coeCommand.byData, (int)SafetyApplication.EL6900StatusIndex.SFU_STAT_TIMESTAMP);
+                                        DateTime dtEpoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+                                        BitConverter.GetBytes((uint)Math.Floor((DateTime.Now - dtEpoch).TotalSeconds)).CopyTo(coeCommand.byData, (int)SafetyApplication.EL6900StatusIndex.SFU_STAT_TIMESTAMP);
                                         // The CRC is refreshed last because the login, reduce
                                         // count, versions and timestamp above have changed the
                                         // record.

@@ -835,17 +835,17 @@ namespace PELTELOR.ElreVia.Ethercat
 								currentChannel.byEndBit = (Byte)((uiStartBitAddress + uiMapAreaBitSize - 1) % 8);
 
 								// must be updated, because home excluded region is not supported
-								UInt32 uiLength2 = (uiMapAreaBitSize + 7) / 8;
+								UInt32 uiChannelLength = (uiMapAreaBitSize + 7) / 8;
 
 								// When the end bit wraps below the start bit, the area touches one
 								// more byte than the size alone suggests. Example: start bit 5
 								// with size 6 gives end bit 2, so the length grows from 1 to 2.
 								if (currentChannel.byStartBit > currentChannel.byEndBit)
 								{
-									uiLength2++;
+									uiChannelLength++;
 								}
 
-								currentChannel.uiLength = uiLength2;
+								currentChannel.uiLength = uiChannelLength;
 
 								FMMU.EditFMMUInDevice(currentChannel, i, connector);
 							}

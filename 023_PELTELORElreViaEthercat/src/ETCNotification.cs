@@ -1985,12 +1985,12 @@ namespace PELTELOR.ElreVia.Ethercat
 													{
 														if (mapped.IsMapped)
 														{
-															IMetaObject object2 = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, mapped.GetMappedDevice);
-															if (object2.Object is IDeviceObject)
+															IMetaObject objectMapped = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, mapped.GetMappedDevice);
+															if (objectMapped.Object is IDeviceObject)
 															{
-																dictLogicalToDevice.Add(guidLogical, object2.ObjectGuid);
+																dictLogicalToDevice.Add(guidLogical, objectMapped.ObjectGuid);
 															}
-															if (object2.Object is ILogicalGVLObject)
+															if (objectMapped.Object is ILogicalGVLObject)
 															{
 																foreach (IConnector connector in (objectLogical.Object as IDeviceObject).Connectors)
 																{
@@ -2037,18 +2037,18 @@ namespace PELTELOR.ElreVia.Ethercat
 										{
 											if (mapped.IsMapped)
 											{
-												IMetaObject object2 = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, mapped.GetMappedDevice);
-												if (object2.Object is IDeviceObject)
+												IMetaObject objectMapped = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, mapped.GetMappedDevice);
+												if (objectMapped.Object is IDeviceObject)
 												{
-													foreach (IConnector connector in (object2.Object as IDeviceObject).Connectors)
+													foreach (IConnector connector in (objectMapped.Object as IDeviceObject).Connectors)
 													{
 														if (connector.ConnectorRole == ConnectorRole.Device)
 														{
-															dictLogicalToDevice.Add(guid, object2.ObjectGuid);
+															dictLogicalToDevice.Add(guid, objectMapped.ObjectGuid);
 														}
 													}
 												}
-												if (object2.Object is ILogicalGVLObject)
+												if (objectMapped.Object is ILogicalGVLObject)
 												{
 													foreach (IConnector connector in (object1.Object as IDeviceObject).Connectors)
 													{
@@ -3102,8 +3102,8 @@ namespace PELTELOR.ElreVia.Ethercat
 						IMetaObject device = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, mos.ObjectGuid);
 						if (device != null)
 						{
-							IDeviceObject5 device2 = device.Object as IDeviceObject5;
-							if (device2 != null && device2.DeviceIdentificationNoSimulation.Type == 65)
+							IDeviceObject5 deviceObject = device.Object as IDeviceObject5;
+							if (deviceObject != null && deviceObject.DeviceIdentificationNoSimulation.Type == 65)
 							{
 								foreach (Guid applGuid in mos.SubObjectGuids)
 								{
@@ -3240,8 +3240,8 @@ namespace PELTELOR.ElreVia.Ethercat
 								if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_IPPORTENABLED))
 								{
 									param = (IParameter)connector.HostParameterSet.GetParameter(ETCConstants.ETC_EOE_IPPORTENABLED);
-									bool bValue2;
-									if (!string.IsNullOrEmpty(param.Value) && bool.TryParse(param.Value, out bValue2) & bValue2)
+									bool bIpPortEnabled;
+									if (!string.IsNullOrEmpty(param.Value) && bool.TryParse(param.Value, out bIpPortEnabled) & bIpPortEnabled)
 									{
 										if (connector.HostParameterSet.Contains(ETCConstants.ETC_EOE_IPADDRESS))
 										{

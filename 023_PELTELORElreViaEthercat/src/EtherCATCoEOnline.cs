@@ -619,10 +619,10 @@ namespace PELTELOR.ElreVia.Ethercat
                                             // exactly that many bytes.
                                             if (bBuffer.Length != nTypeSize)
                                             {
-                                                byte[] abyTemp2 = new byte[nTypeSize];
+                                                byte[] abyResized = new byte[nTypeSize];
                                                 nTypeSize = Math.Min(bBuffer.Length, nTypeSize);
-                                                System.Buffer.BlockCopy(bBuffer, 0, abyTemp2, 0, nTypeSize);
-                                                bBuffer = abyTemp2;
+                                                System.Buffer.BlockCopy(bBuffer, 0, abyResized, 0, nTypeSize);
+                                                bBuffer = abyResized;
                                             }
                                         }
                                         object curVal = APEnvironment.LanguageModelMgr.ConvertRaw(bBuffer, t, Guid.Empty, ByteOrder.IntelOrder);
@@ -819,12 +819,12 @@ namespace PELTELOR.ElreVia.Ethercat
                         }
 
                         //request the remaining String (read request)
-                        ETCMailboxRequestResponse service2 = new ETCMailboxRequestResponse();
-                        service2.byMailboxType = service.byMailboxType;
-                        service2.xReadOnlyMailbox = true;
-                        service2.uiPacketSize = 0;
-                        service2.abyData = new byte[0];
-                        _services.SendETCService(ETCOnlineServiceType.ETC_SERVICE_MAILBOX_WRITE, service2, MailboxWriter, MailboxReader, MailboxServiceFinished);
+                        ETCMailboxRequestResponse readRequest = new ETCMailboxRequestResponse();
+                        readRequest.byMailboxType = service.byMailboxType;
+                        readRequest.xReadOnlyMailbox = true;
+                        readRequest.uiPacketSize = 0;
+                        readRequest.abyData = new byte[0];
+                        _services.SendETCService(ETCOnlineServiceType.ETC_SERVICE_MAILBOX_WRITE, readRequest, MailboxWriter, MailboxReader, MailboxServiceFinished);
                         return;
                     }                           //request is finished!
 

@@ -910,14 +910,14 @@ namespace PELTELOR.ElreVia.Ethercat
                                                 alSDOcmds.Add(newObjCmd);
                                             }
                                         }
-                                        int iPdoSM2 = 0;
+                                        int iSmPdoCount = 0;
                                         foreach (PDOITEM pItem in PDOlist)
                                         {
                                             if (pdType == pItem.Type)
                                             {
                                                 if (pItem.iSm > -1 && iCntSm == pItem.iSm)
                                                 {
-                                                    iPdoSM2++;
+                                                    iSmPdoCount++;
                                                     // Fixed PDOs keep their mapping. Only changeable
                                                     // PDOs are rewritten when PDO config is on.
                                                     if (!pItem.bFixed && bPDOconfig) //rewrite entries in PDO object
@@ -984,8 +984,8 @@ namespace PELTELOR.ElreVia.Ethercat
                                                         }
                                                         else
                                                         {
-                                                            stName = string.Format("download pdo 0x{0}:{1} index", iPdoObjIndex.ToString("x"), iPdoSM2);
-                                                            newObjCmd = AddSDOCmd(iPdoObjIndex, iPdoSM2, 16, stName, pItem.uiIndex.ToString(),
+                                                            stName = string.Format("download pdo 0x{0}:{1} index", iPdoObjIndex.ToString("x"), iSmPdoCount);
+                                                            newObjCmd = AddSDOCmd(iPdoObjIndex, iSmPdoCount, 16, stName, pItem.uiIndex.ToString(),
                                                                 "UINT", iSDOtimeout, string.Empty, false);
                                                             alSDOcmds.Add(newObjCmd);
                                                         }
@@ -1012,7 +1012,7 @@ namespace PELTELOR.ElreVia.Ethercat
                                             else
                                             {
                                                 stName = string.Format("download pdo 0x{0} count", iPdoObjIndex.ToString("x"));
-                                                newObjCmd = AddSDOCmd(iPdoObjIndex, 0, 8, stName, iPdoSM2.ToString(),
+                                                newObjCmd = AddSDOCmd(iPdoObjIndex, 0, 8, stName, iSmPdoCount.ToString(),
                                                     "USINT", iSDOtimeout, string.Empty, false);
                                                 alSDOcmds.Add(newObjCmd);
                                             }
@@ -1718,9 +1718,9 @@ namespace PELTELOR.ElreVia.Ethercat
                                 aData[6] = 0;
                             }
                             aData[7] = 0;//activate
-                            string stComment2 = string.Format("set sm {0} ({1})", iPdoSM, stComment);
+                            string stCommentSet = string.Format("set sm {0} ({1})", iPdoSM, stComment);
                             cmd = FillEcatCmd(trType, ECatCommands.CMD_NPWR, data.iPhysAddr, 0x800 + (iPdoSM * 8),
-                                               aData, stComment2, false, 1, iBusCmdTimeout);
+                                               aData, stCommentSet, false, 1, iBusCmdTimeout);
                             data.initcommands.Add(cmd);
                         }
                         iPdoSM++;
@@ -2219,8 +2219,8 @@ namespace PELTELOR.ElreVia.Ethercat
 				}
                 if (smInfo != null)
                 {
-                    int iInputOffset2 = _iInputOffset;
-                    int iOutputOffset2 = _iOutputOffset;
+                    int iForcedInputOffset = _iInputOffset;
+                    int iForcedOutputOffset = _iOutputOffset;
                     foreach (ETCStructSyncChannel itemSm in smInfo)
                     {
                         //forced cyclic read of input data
@@ -2229,8 +2229,8 @@ namespace PELTELOR.ElreVia.Ethercat
                             List<EtherCATConfigConfigCyclicFrameCmdState> trType = new List<EtherCATConfigConfigCyclicFrameCmdState>();
                             trType.Add(EtherCATConfigConfigCyclicFrameCmdState.OP);
                             trType.Add(EtherCATConfigConfigCyclicFrameCmdState.SAFEOP);
-                            int iOffset = iInputOffset2 / 8;
-                            iInputOffset2 += (int)itemSm.uiLength * 8;
+                            int iOffset = iForcedInputOffset / 8;
+                            iForcedInputOffset += (int)itemSm.uiLength * 8;
                             EtherCATConfigConfigCyclicFrameCmd cyclic = 
                                 FillCycleFrameCmd(trType, ECatCommands.CMD_NPRD, data.iPhysAddr, 
                                 (int)itemSm.uiPhysStartAdr, (int)itemSm.uiLength, "cyclic cmd", 1, iOffset, iOffset);
@@ -2242,8 +2242,8 @@ namespace PELTELOR.ElreVia.Ethercat
                             List<EtherCATConfigConfigCyclicFrameCmdState> trType = new List<EtherCATConfigConfigCyclicFrameCmdState>();
                             trType.Add(EtherCATConfigConfigCyclicFrameCmdState.OP);
                             trType.Add(EtherCATConfigConfigCyclicFrameCmdState.SAFEOP);
-                            int iOffset = iOutputOffset2 / 8;
-                            iOutputOffset2 += (int)itemSm.uiLength * 8;
+                            int iOffset = iForcedOutputOffset / 8;
+                            iForcedOutputOffset += (int)itemSm.uiLength * 8;
                             EtherCATConfigConfigCyclicFrameCmd cyclic =
                                 FillCycleFrameCmd(trType, ECatCommands.CMD_NPWR, data.iPhysAddr, 
                                 (int)itemSm.uiPhysStartAdr, (int)itemSm.uiLength, "cyclic cmd",1, iOffset, iOffset);

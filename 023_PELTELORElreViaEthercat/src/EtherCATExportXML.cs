@@ -377,22 +377,22 @@ namespace PELTELOR.ElreVia.Ethercat
             {
                 // The command array is rebuilt with one more slot and existing commands keep their
                 // order, so the new command always ends up last in its frame.
-                List<EtherCATConfigClass.EtherCATConfigConfigCyclicFrameCmd> frames2 = new List<EtherCATConfigClass.EtherCATConfigConfigCyclicFrameCmd>();
+                List<EtherCATConfigClass.EtherCATConfigConfigCyclicFrameCmd> frameCmds = new List<EtherCATConfigClass.EtherCATConfigConfigCyclicFrameCmd>();
 
 		        if (currentframe.Cmd != null)
                 {
                     foreach (EtherCATConfigClass.EtherCATConfigConfigCyclicFrameCmd fr in currentframe.Cmd)
 		            {
-			            frames2.Add(fr);
+			            frameCmds.Add(fr);
 		            }
                 }
 
-                frames2.Add(command);
+                frameCmds.Add(command);
 
-                currentframe.Cmd = new EtherCATConfigClass.EtherCATConfigConfigCyclicFrameCmd[frames2.Count];
+                currentframe.Cmd = new EtherCATConfigClass.EtherCATConfigConfigCyclicFrameCmd[frameCmds.Count];
                 int count = 0;
                 
-                foreach (EtherCATConfigClass.EtherCATConfigConfigCyclicFrameCmd fr in frames2)
+                foreach (EtherCATConfigClass.EtherCATConfigConfigCyclicFrameCmd fr in frameCmds)
                 {
                     currentframe.Cmd[count++] = fr;
                 }

@@ -157,13 +157,13 @@ namespace PELTELOR.ElreVia.Ethercat
 
                             if (Autoconfig)
                             {
-                                IMetaObject mo2 = ConnectorEditorFrame.GetAssociatedDeviceObject(false).MetaObject;
-                                if (mo2 != null)
+                                IMetaObject moDevice = ConnectorEditorFrame.GetAssociatedDeviceObject(false).MetaObject;
+                                if (moDevice != null)
                                 {
                                     // With autoconfig the slave address is derived from the
                                     // computed auto address plus 1001. For example, an auto
                                     // address of 4 gives 1005.
-                                    _el69xxupdown.Services.SlaveAddress = (ushort)(ETCHelper.CalculateAutoAddress(mo2.ObjectGuid, mo2.ProjectHandle) + 1001);
+                                    _el69xxupdown.Services.SlaveAddress = (ushort)(ETCHelper.CalculateAutoAddress(moDevice.ObjectGuid, moDevice.ProjectHandle) + 1001);
                                 }
                             }
                             else

@@ -15,39 +15,39 @@ namespace PELTELOR.ElreVia.Ethercat {
     /// component name and as the key and text of its description string.
     /// </summary>
     private void CreateIdnStructs(IBuilder3 builder) {
-      IBuilderStructType struct4 = builder.AddStructType(ETCConstants.SERCOS_STRUCT_IDN);
+      IBuilderStructType idnStruct = builder.AddStructType(ETCConstants.SERCOS_STRUCT_IDN);
 
       string valueTypeName = "std:UINT";
       IBuilderStringRef description = builder.AddStringRef(null, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_IDN, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_IDN);
       // Fields with no default value pass an explicitly typed null so the right AddComponent
       // overload is chosen. They also set the description a second time through SetDescription,
       // which the transition and channel fields below do not.
-      struct4.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_IDN, valueTypeName, null as IBuilderValueType, 
+      idnStruct.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_IDN, valueTypeName, null as IBuilderValueType, 
                                    description).SetDescription(description);
 
       valueTypeName = "std:UDINT";
       description = builder.AddStringRef(null, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_VALUE, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_VALUE);
-      struct4.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_VALUE, valueTypeName, null as IBuilderValueType,
+      idnStruct.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_VALUE, valueTypeName, null as IBuilderValueType,
                                    description).SetDescription(description);
 
       valueTypeName = "std:UINT";
       description = builder.AddStringRef(null, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_SIZE, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_SIZE);
-      struct4.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_SIZE, valueTypeName, null as IBuilderValueType,
+      idnStruct.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_SIZE, valueTypeName, null as IBuilderValueType,
                                    description).SetDescription(description);
 
       valueTypeName = "std:BOOL";
       description = builder.AddStringRef(null, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_ABORTIFERROR, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_ABORTIFERROR);
-      struct4.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_ABORTIFERROR, valueTypeName, null as IBuilderValueType,
+      idnStruct.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_ABORTIFERROR, valueTypeName, null as IBuilderValueType,
                                    description).SetDescription(description);
 
       valueTypeName = "std:BOOL";
       description = builder.AddStringRef(null, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_JUMPTOLINE, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_JUMPTOLINE);
-      struct4.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_JUMPTOLINE, valueTypeName, null as IBuilderValueType,
+      idnStruct.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_JUMPTOLINE, valueTypeName, null as IBuilderValueType,
                                    description).SetDescription(description);
 
       valueTypeName = "std:UINT";
       description = builder.AddStringRef(null, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_LINE, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_LINE);
-      struct4.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_LINE, valueTypeName, null as IBuilderValueType,
+      idnStruct.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_LINE, valueTypeName, null as IBuilderValueType,
                                    description).SetDescription(description);
 
       // This refers to the enumeration by name, and the enumeration is only registered further
@@ -58,7 +58,7 @@ namespace PELTELOR.ElreVia.Ethercat {
       // A default of "0" selects the first enumeration entry, PS.
       defaultValue.SetDefaultValue("0");
       description = builder.AddStringRef(null, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_TRANSITION, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_TRANSITION);
-      struct4.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_TRANSITION, valueTypeName, defaultValue,
+      idnStruct.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_TRANSITION, valueTypeName, defaultValue,
                                    description);
 
       // The channel field is the only one with a default value that is not an enumeration. It
@@ -67,7 +67,7 @@ namespace PELTELOR.ElreVia.Ethercat {
       defaultValue = builder.CreateValueType(PREFIX_STD_WORD);
       defaultValue.SetDefaultValue("0");
       description = builder.AddStringRef(null, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_CHN, ETCConstants.SERCOS_PARAMETER_QUAMEVIK_CHN);
-      struct4.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_CHN, valueTypeName, defaultValue,
+      idnStruct.AddComponent(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_CHN, valueTypeName, defaultValue,
                                    description);
 
       // Each enumeration entry gets a newly created value type carrying its own number, rather
@@ -160,27 +160,27 @@ namespace PELTELOR.ElreVia.Ethercat {
       // This enumeration has entries 0 to 4 (PS, SO, SP, OP, OS). Unlike the QuameVik enumeration, it
       // has no IP entry, so a value of 5 has no matching entry here.
       IBuilderValueType entryDefault = builder.CreateValueType("std:byte");
-      IBuilderEnumType builder4 = builder.AddEnumType("CoEInitCmdTransistion", "std:byte");
+      IBuilderEnumType transitionBuilder = builder.AddEnumType("CoEInitCmdTransistion", "std:byte");
 
       entryDefault.SetDefaultValue("0");
       IBuilderStringRef entryDescr = builder.AddStringRef(null, "CoEInitCmdTransistionPS", "PS");
-      builder4.AddEnum("CoETransitionPS", entryDefault, entryDescr);
+      transitionBuilder.AddEnum("CoETransitionPS", entryDefault, entryDescr);
       entryDefault = builder.CreateValueType("std:byte");
       entryDefault.SetDefaultValue("1");
       entryDescr = builder.AddStringRef(null, "CoEInitCmdTransistionSO", "SO");
-      builder4.AddEnum("CoETransitionSO", entryDefault, entryDescr);
+      transitionBuilder.AddEnum("CoETransitionSO", entryDefault, entryDescr);
       entryDefault = builder.CreateValueType("std:byte");
       entryDefault.SetDefaultValue("2");
       entryDescr = builder.AddStringRef(null, "CoEInitCmdTransistionSP", "SP");
-      builder4.AddEnum("CoETransitionSP", entryDefault, entryDescr);
+      transitionBuilder.AddEnum("CoETransitionSP", entryDefault, entryDescr);
       entryDefault = builder.CreateValueType("std:byte");
       entryDefault.SetDefaultValue("3");
       entryDescr = builder.AddStringRef(null, "CoEInitCmdTransistionOP", "OP");
-      builder4.AddEnum("CoETransitionOP", entryDefault, entryDescr);
+      transitionBuilder.AddEnum("CoETransitionOP", entryDefault, entryDescr);
       entryDefault = builder.CreateValueType("std:byte");
       entryDefault.SetDefaultValue("4");
       entryDescr = builder.AddStringRef(null, "CoEInitCmdTransistionOS", "OS");
-      builder4.AddEnum("CoETransitionOS", entryDefault, entryDescr);
+      transitionBuilder.AddEnum("CoETransitionOS", entryDefault, entryDescr);
 
       // This field is added after the enumeration is registered but still belongs to struct1. It
       // comes after the transition field in component order.

@@ -65,8 +65,8 @@ namespace PELTELOR.ElreVia.Ethercat
             IBuilderStringRef strRef_pdo_su = builder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PDO_SU, ETCConstants.ETC_PARAMETER_PDO_SU);
             // These two add the same string keys as the entry struct's dependency labels above.
             // Each component below gets its own reference.
-            IBuilderStringRef strRef_pdo_dependonslot2 = builder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_ENTRY_DEPENDONSLOT, ETCConstants.ETC_PARAMETER_ENTRY_DEPENDONSLOT);
-            IBuilderStringRef strRef_pdo_dependonslotgroup2 = builder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_ENTRY_DEPENDONSLOTGROUP, ETCConstants.ETC_PARAMETER_ENTRY_DEPENDONSLOTGROUP);
+            IBuilderStringRef strRef_pdo_rxtx_dependonslot = builder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_ENTRY_DEPENDONSLOT, ETCConstants.ETC_PARAMETER_ENTRY_DEPENDONSLOT);
+            IBuilderStringRef strRef_pdo_rxtx_dependonslotgroup = builder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_ENTRY_DEPENDONSLOTGROUP, ETCConstants.ETC_PARAMETER_ENTRY_DEPENDONSLOTGROUP);
             IBuilderStructType builderStruct_Pdo_Dynamic_TypeRxTx = builder.AddStructType(ETCConstants.ETC_PARAMETER_PDO_TYPE_RXTX);
             // Unlike the entry struct, none of these components gets SetDescription; only the
             // label reference is passed.
@@ -81,8 +81,8 @@ namespace PELTELOR.ElreVia.Ethercat
             builderStruct_Pdo_Dynamic_TypeRxTx.AddComponent(ETCConstants.ETC_PARAMETER_PDO_NAME, PREFIX_STD_STRING, null, strRef_pdo_pdoname);
             // The component names match the two dependency fields on the entry struct. Code that
             // reads either struct by name finds the same keys.
-            builderStruct_Pdo_Dynamic_TypeRxTx.AddComponent(ETCConstants.ETC_PARAMETER_PDO_DEPENDONSLOT, PREFIX_STD_BOOL, null, strRef_pdo_dependonslot2);
-            builderStruct_Pdo_Dynamic_TypeRxTx.AddComponent(ETCConstants.ETC_PARAMETER_PDO_DEPENDONSLOTGROUP, PREFIX_STD_BOOL, null, strRef_pdo_dependonslotgroup2);
+            builderStruct_Pdo_Dynamic_TypeRxTx.AddComponent(ETCConstants.ETC_PARAMETER_PDO_DEPENDONSLOT, PREFIX_STD_BOOL, null, strRef_pdo_rxtx_dependonslot);
+            builderStruct_Pdo_Dynamic_TypeRxTx.AddComponent(ETCConstants.ETC_PARAMETER_PDO_DEPENDONSLOTGROUP, PREFIX_STD_BOOL, null, strRef_pdo_rxtx_dependonslotgroup);
             builderStruct_Pdo_Dynamic_TypeRxTx.AddComponent(ETCConstants.ETC_PARAMETER_PDO_OVERWRITTENBYMODULE, PREFIX_STD_BOOL, null, strRef_pdo_overwrittenbymodule);
         }
         #endregion

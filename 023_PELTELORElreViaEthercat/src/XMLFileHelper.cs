@@ -311,12 +311,12 @@ namespace PELTELOR.ElreVia.Ethercat
                             // GetBuffer returns the whole internal buffer, including unused
                             // capacity. Limiting the length to Position passes only the bytes
                             // actually written.
-                            XmlReader xmlTextReader2 = XmlReader.Create(new MemoryStream(msw.GetBuffer(), 0, (int)msw.Position), settings);
-                            XmlSerializer xmlSerializer2 = new XmlSerializer(typeof(EtherCATInfo));
+                            XmlReader xmlModuleReader = XmlReader.Create(new MemoryStream(msw.GetBuffer(), 0, (int)msw.Position), settings);
+                            XmlSerializer xmlModuleSerializer = new XmlSerializer(typeof(EtherCATInfo));
                             // deserialisation with schema
-                            if (xmlSerializer.CanDeserialize(xmlTextReader2))
+                            if (xmlSerializer.CanDeserialize(xmlModuleReader))
                             {
-                                Object Descriptions = xmlSerializer2.Deserialize(xmlTextReader2);
+                                Object Descriptions = xmlModuleSerializer.Deserialize(xmlModuleReader);
                                 Type typ = Descriptions.GetType();
                                 if (Descriptions is EtherCATInfo)
                                 {
@@ -2061,10 +2061,10 @@ namespace PELTELOR.ElreVia.Ethercat
                         }
                         if (((IDataElement)parameter).SubElements.Contains(ETCConstants.CAN_PARAMETER_SDO_TRANSITION))
                         {
-                            IDataElement de2 = (IDataElement)((IDataElement)parameter).SubElements[ETCConstants.CAN_PARAMETER_SDO_TRANSITION];
-                            if (de2.IsEnumeration)
+                            IDataElement deTransition = (IDataElement)((IDataElement)parameter).SubElements[ETCConstants.CAN_PARAMETER_SDO_TRANSITION];
+                            if (deTransition.IsEnumeration)
                             {
-                                item.sTransition = de2.EnumerationValue.VisibleName;
+                                item.sTransition = deTransition.EnumerationValue.VisibleName;
                             }
                         }
                         if (((IDataElement)parameter).SubElements.Contains(ETCConstants.CAN_PARAMETER_SDO_COMPLETE))
@@ -2091,18 +2091,18 @@ namespace PELTELOR.ElreVia.Ethercat
                         lAddress = ETCConstants.ETC_SDO_START_ADDRESS_EXTENDED + i;
                         if (con.HostParameterSet.Contains(lAddress))
                         {
-                            IParameter parameter2 = con.HostParameterSet.GetParameter(lAddress);
-                            if(String.IsNullOrEmpty(((IDataElement)parameter2).Value) == false)
+                            IParameter parameterExtended = con.HostParameterSet.GetParameter(lAddress);
+                            if(String.IsNullOrEmpty(((IDataElement)parameterExtended).Value) == false)
                             {
-                                item.sValue = ((IDataElement)parameter2).Value.Replace("[", String.Empty).Replace("]", String.Empty);
+                                item.sValue = ((IDataElement)parameterExtended).Value.Replace("[", String.Empty).Replace("]", String.Empty);
                             }
-                            if (String.IsNullOrEmpty(((IDataElement)parameter2).DefaultValue) == false)
+                            if (String.IsNullOrEmpty(((IDataElement)parameterExtended).DefaultValue) == false)
                             {
-                                item.sDefaultValue = ((IDataElement)parameter2).DefaultValue.Replace("[", String.Empty).Replace("]", String.Empty);
+                                item.sDefaultValue = ((IDataElement)parameterExtended).DefaultValue.Replace("[", String.Empty).Replace("]", String.Empty);
                             }
-                            if (parameter2 != null && parameter2 is IDataElement2 && (parameter2 as IDataElement2).HasBaseType)
+                            if (parameterExtended != null && parameterExtended is IDataElement2 && (parameterExtended as IDataElement2).HasBaseType)
                             {
-                                item.sDataType = ((IDataElement)parameter2).BaseType;
+                                item.sDataType = ((IDataElement)parameterExtended).BaseType;
                             }
                         }
 
@@ -2313,10 +2313,10 @@ namespace PELTELOR.ElreVia.Ethercat
                         }
                         if (((IDataElement)parameter).SubElements.Contains(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_TRANSITION))
                         {
-                            IDataElement de2 = (IDataElement)((IDataElement)parameter).SubElements[ETCConstants.CAN_PARAMETER_SDO_TRANSITION];
-                            if (de2.IsEnumeration)
+                            IDataElement deTransition = (IDataElement)((IDataElement)parameter).SubElements[ETCConstants.CAN_PARAMETER_SDO_TRANSITION];
+                            if (deTransition.IsEnumeration)
                             {
-                                item.sTransition = de2.EnumerationValue.VisibleName;
+                                item.sTransition = deTransition.EnumerationValue.VisibleName;
                             }
                         }
                         if (((IDataElement)parameter).SubElements.Contains(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_CHN))
@@ -2442,14 +2442,14 @@ namespace PELTELOR.ElreVia.Ethercat
                 ((IDataElement)parameter).SubElements[ETCConstants.CAN_PARAMETER_SDO_LINE].Value = item.uiJumpLine.ToString();
                 if (((IDataElement)parameter).SubElements.Contains(ETCConstants.CAN_PARAMETER_SDO_TRANSITION))
                 {
-                    IDataElement de2 = (IDataElement)((IDataElement)parameter).SubElements[ETCConstants.CAN_PARAMETER_SDO_TRANSITION];
-                    if (de2.IsEnumeration)
+                    IDataElement deTransition = (IDataElement)((IDataElement)parameter).SubElements[ETCConstants.CAN_PARAMETER_SDO_TRANSITION];
+                    if (deTransition.IsEnumeration)
                     {
-                        foreach (IEnumerationValue enumerationValue in ((IEnumerationDataElement)de2).EnumerationValues)
+                        foreach (IEnumerationValue enumerationValue in ((IEnumerationDataElement)deTransition).EnumerationValues)
                         {
                             if (enumerationValue.VisibleName == item.sTransition)
                             {
-                                de2.EnumerationValue = enumerationValue;
+                                deTransition.EnumerationValue = enumerationValue;
                                 break;
                             }
                         }
@@ -2713,14 +2713,14 @@ namespace PELTELOR.ElreVia.Ethercat
                 ((IDataElement)parameter).SubElements[ETCConstants.SERCOS_PARAMETER_QUAMEVIK_CHN].Value = item.iSercosChannel.ToString();
                 if (((IDataElement)parameter).SubElements.Contains(ETCConstants.SERCOS_PARAMETER_QUAMEVIK_TRANSITION))
                 {
-                    IDataElement de2 = (IDataElement)((IDataElement)parameter).SubElements[ETCConstants.SERCOS_PARAMETER_QUAMEVIK_TRANSITION];
-                    if (de2.IsEnumeration)
+                    IDataElement deTransition = (IDataElement)((IDataElement)parameter).SubElements[ETCConstants.SERCOS_PARAMETER_QUAMEVIK_TRANSITION];
+                    if (deTransition.IsEnumeration)
                     {
-                        foreach (IEnumerationValue enumerationValue in ((IEnumerationDataElement)de2).EnumerationValues)
+                        foreach (IEnumerationValue enumerationValue in ((IEnumerationDataElement)deTransition).EnumerationValues)
                         {
                             if (enumerationValue.VisibleName == item.sTransition)
                             {
-                                de2.EnumerationValue = enumerationValue;
+                                deTransition.EnumerationValue = enumerationValue;
                                 break;
                             }
                         }

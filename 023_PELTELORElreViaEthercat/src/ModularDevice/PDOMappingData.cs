@@ -125,9 +125,9 @@ namespace PELTELOR.ElreVia.Ethercat.ModularDevice
                                                     (stringTable != null))
                                                 {
                                                     IStringRef sr = stringTable.CreateStringRef("", "", entry.sName);
-                                                    IStringRef sr2 = stringTable.CreateStringRef("", "", entry.sName);
+                                                    IStringRef srDescr = stringTable.CreateStringRef("", "", entry.sName);
                                                     iParameter.SetName(sr);
-                                                    iParameter.SetDescription(sr2);
+                                                    iParameter.SetDescription(srDescr);
                                                 }
                                                 else
                                                 {
@@ -258,9 +258,9 @@ namespace PELTELOR.ElreVia.Ethercat.ModularDevice
                                                         (stringTable != null))
                                                     {
                                                         IStringRef sr = stringTable.CreateStringRef("", "", entry.sName);
-                                                        IStringRef sr2 = stringTable.CreateStringRef("", "", entry.sName);
+                                                        IStringRef srDescr = stringTable.CreateStringRef("", "", entry.sName);
                                                         iParameter.SetName(sr);
-                                                        iParameter.SetDescription(sr2);
+                                                        iParameter.SetDescription(srDescr);
                                                     }
                                                     else
                                                     {

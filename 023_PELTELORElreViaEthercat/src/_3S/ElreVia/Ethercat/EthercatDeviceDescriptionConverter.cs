@@ -1447,8 +1447,8 @@ namespace PELTELOR.ElreVia.Ethercat
             		}else
             		{
             			string strName = ETCConstants.ETC_PARAMETER_PDO_ENTRY;
-            			string strName2 = strName + "RX" + iPdoidx.ToString();
-            			RXPDOStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, strName2,	strName);   			
+            			string strIdentifier = strName + "RX" + iPdoidx.ToString();
+            			RXPDOStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, strIdentifier,	strName);   			
             		}
             		
             		IBuilderParameterSection parameterSectionRXEntryPdo = parameterSectionRXEntry.AddParameterSection(RXPDOStringRef);
@@ -1521,8 +1521,8 @@ namespace PELTELOR.ElreVia.Ethercat
             }
 			
             // for each TxPDO
-            int iIdModBase2 = ETCConstants.ETC_TXPDO_ENTRIES;
-            int iIdConnBase2 = ETCConstants.ETC_TXPDO_INFOENTRIES;
+            int iIdModBaseTx = ETCConstants.ETC_TXPDO_ENTRIES;
+            int iIdConnBaseTx = ETCConstants.ETC_TXPDO_INFOENTRIES;
             
             IBuilderStringRef TXEntryStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETERSECTION_TX, ETCConstants.ETC_PARAMETERSECTION_TX);
             IBuilderParameterSection parameterSectionTX = IConn.AddParameterSection(TXEntryStringRef);
@@ -1563,7 +1563,7 @@ namespace PELTELOR.ElreVia.Ethercat
 					}
 					strValExcl.Append("]");
             		valueTypeExcl.SetDefaultValue(strValExcl.ToString());
-					IBuilderParameter param_Exclude 	  = parameterSectionTXEntry.AddParameter((iIdModBase2+1), strParameter_Exclude, strRefPdoExclude, valueTypeExcl);
+					IBuilderParameter param_Exclude 	  = parameterSectionTXEntry.AddParameter((iIdModBaseTx+1), strParameter_Exclude, strRefPdoExclude, valueTypeExcl);
 					param_Exclude.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 					param_Exclude.SetAttributeDownload(false);
             	}
@@ -1583,8 +1583,8 @@ namespace PELTELOR.ElreVia.Ethercat
             		}else
             		{
             			string strName = ETCConstants.ETC_PARAMETER_PDO_ENTRY;
-            			string strName2 = strName + "TX" + iPdocntr.ToString();
-            			TXPDOStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, strName2,	strName);   			
+            			string strIdentifier = strName + "TX" + iPdocntr.ToString();
+            			TXPDOStringRef = devDescBuilder.AddStringRef(ETCConstants.LANG_E, strIdentifier,	strName);   			
             		}
             		
 					IBuilderParameterSection parameterSectionTXEntryPdo = null;
@@ -1607,7 +1607,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	                    iValuePdo.AddElementValue(ETCConstants.ETC_PARAMETER_ENTRY_DEPENDONSLOT,            XmlConvert.ToString(ppdo.bDependOnSlot));
 	                    iValuePdo.AddElementValue(ETCConstants.ETC_PARAMETER_ENTRY_DEPENDONSLOTGROUP,       XmlConvert.ToString(ppdo.bDependOnSlotGroup));
 	            		        		
-	            		IBuilderParameter param_PdoentryValue = parameterSectionTXEntryPdo.AddParameter((iIdModBase2 + iPdocntr +1), ETCConstants.ETC_PARAMETER_PDO_ENTRY, TXPDOStringRef, iValuePdo);
+	            		IBuilderParameter param_PdoentryValue = parameterSectionTXEntryPdo.AddParameter((iIdModBaseTx + iPdocntr +1), ETCConstants.ETC_PARAMETER_PDO_ENTRY, TXPDOStringRef, iValuePdo);
 	            		param_PdoentryValue.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 	            		param_PdoentryValue.SetAttributeDownload(true);
 	            		
@@ -1618,7 +1618,7 @@ namespace PELTELOR.ElreVia.Ethercat
 						valuePdoInfo.AddElementValue(ETCConstants.ETC_PARAMETER_ENTRY_DEFAULT,		"'" + ppdo.sDefault + "'");
 						valuePdoInfo.AddElementValue(ETCConstants.ETC_PARAMETER_ENTRY_COMMENT,		"'" + ppdo.sComment + "'");
 			            
-			            IBuilderParameter paramPdoInfoValue = parameterSectionTXEntryPdo.AddParameter((iIdConnBase2 + iPdocntr + 1), ETCConstants.ETC_PARAMETER_PDO_INFO, TXPDOStringRef, valuePdoInfo);
+			            IBuilderParameter paramPdoInfoValue = parameterSectionTXEntryPdo.AddParameter((iIdConnBaseTx + iPdocntr + 1), ETCConstants.ETC_PARAMETER_PDO_INFO, TXPDOStringRef, valuePdoInfo);
 			            paramPdoInfoValue.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 			            paramPdoInfoValue.SetAttributeDownload(false);
 					}
@@ -1650,12 +1650,12 @@ namespace PELTELOR.ElreVia.Ethercat
 		            valueTypeTXPDO.AddElementValue(ETCConstants.ETC_PARAMETER_ENTRY_DEPENDONSLOTGROUP,      XmlConvert.ToString(emem.bDependOnSlotGroup));
 		            valueTypeTXPDO.AddElementValue(ETCConstants.ETC_PARAMETER_ENTRY_OVERWRITTENBYMODULE,    XmlConvert.ToString(emem.bOverwrittenByModule));
 					
-	            	IBuilderParameter param_TXPDO_TYPE = parameterSectionTXEntry.AddParameter(iIdModBase2, ETCConstants.ETC_PARAMETER_PDO_TYPE_RXTX, strRefPdoType, valueTypeTXPDO);
+	            	IBuilderParameter param_TXPDO_TYPE = parameterSectionTXEntry.AddParameter(iIdModBaseTx, ETCConstants.ETC_PARAMETER_PDO_TYPE_RXTX, strRefPdoType, valueTypeTXPDO);
 					param_TXPDO_TYPE.SetAttributeOfflineAccess(AccessRight.ReadWrite);
 					param_TXPDO_TYPE.SetAttributeDownload(true);
 	            	// TxPDOs use the same stride constant as RxPDOs, starting from the Tx bases.
-	            	iIdModBase2 = iIdModBase2 + ETCConstants.ETX_RXPDO_INCREMENT;
-	            	iIdConnBase2 = iIdConnBase2 + ETCConstants.ETX_RXPDO_INCREMENT;
+	            	iIdModBaseTx = iIdModBaseTx + ETCConstants.ETX_RXPDO_INCREMENT;
+	            	iIdConnBaseTx = iIdConnBaseTx + ETCConstants.ETX_RXPDO_INCREMENT;
 				}
             }            
             //
@@ -2210,7 +2210,7 @@ namespace PELTELOR.ElreVia.Ethercat
 	        			stValueFmmu.AddElementValue(ETCConstants.ETC_PARAMETER_MMU_PHYSSTARTADR,		Convert.ToString(iPhysAdr));
 	        			stValueFmmu.AddElementValue(ETCConstants.ETC_PARAMETER_MMU_LOGICALSTARTBIT,	Convert.ToString(0x00));
 	        			stValueFmmu.AddElementValue(ETCConstants.ETC_PARAMETER_MMU_FLAGS,				Convert.ToString(0x01));
-	        			IBuilderParameter paramFmmu2 = parameterSectionFmmu.AddParameter((int)iIdMod, "FMMU", FmmuStringRef, stValueFmmu);
+	        			IBuilderParameter paramFmmuEntry = parameterSectionFmmu.AddParameter((int)iIdMod, "FMMU", FmmuStringRef, stValueFmmu);
 	            	}
             	}
             }
@@ -2581,10 +2581,10 @@ namespace PELTELOR.ElreVia.Ethercat
 				IBuilderStringRef strMapNumberOfInputsInfos = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_OUTPUTINFO, ETCConstants.ETC_NAME_NUMBEROFOUTPUTINFO);
 	            IBuilderValueType valueMapNumbersInfos 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueMapNumbersInfos.SetDefaultValue(Convert.ToString(iOutCnt));
-	            IBuilderParameter paramSimpleOut2 		= parameterSectionBase.AddParameter(ETCConstants.ETC_MAPNUMBEROFOUTPUTINFOS, PREFIX_STD_DWORD, strMapNumberOfInputsInfos, valueMapNumbersInfos); 
-	            paramSimpleOut2.SetAttributeOfflineAccess(AccessRight.ReadWrite);
-	            paramSimpleOut2.SetAttributeDownload(true);
-	            paramSimpleOut2.SetDescription(strMapNumberOfInputsInfos);
+	            IBuilderParameter paramSimpleOutInfos 		= parameterSectionBase.AddParameter(ETCConstants.ETC_MAPNUMBEROFOUTPUTINFOS, PREFIX_STD_DWORD, strMapNumberOfInputsInfos, valueMapNumbersInfos); 
+	            paramSimpleOutInfos.SetAttributeOfflineAccess(AccessRight.ReadWrite);
+	            paramSimpleOutInfos.SetAttributeDownload(true);
+	            paramSimpleOutInfos.SetDescription(strMapNumberOfInputsInfos);
 	            
             	IBuilderStringRef strPhysicalAddrOfFirstInput = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PHYSADDROF1OUTPUT, ETCConstants.ETC_NAME_PHYADDOF1OUTPUT);
 	            IBuilderValueType valuePhysAdrOfFirstInput 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
@@ -2636,10 +2636,10 @@ namespace PELTELOR.ElreVia.Ethercat
 				IBuilderStringRef strMapNumberOfOutputsInfos = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_INPUTINFO, ETCConstants.ETC_NAME_NUMBEROFINPUTINFO);
 	            IBuilderValueType valueMapNumbersInfos 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
 	            valueMapNumbersInfos.SetDefaultValue(Convert.ToString(iInCnt));
-	            IBuilderParameter paramSimpleOut2 		= parameterSectionBase.AddParameter(ETCConstants.ETC_MAPNUMBEROFINPUTSINFOS, PREFIX_STD_DWORD, strMapNumberOfOutputsInfos, valueMapNumbersInfos); 
-	            paramSimpleOut2.SetAttributeOfflineAccess(AccessRight.ReadWrite);
-	            paramSimpleOut2.SetAttributeDownload(true);
-	            paramSimpleOut2.SetDescription(strMapNumberOfOutputsInfos);
+	            IBuilderParameter paramSimpleOutInfos 		= parameterSectionBase.AddParameter(ETCConstants.ETC_MAPNUMBEROFINPUTSINFOS, PREFIX_STD_DWORD, strMapNumberOfOutputsInfos, valueMapNumbersInfos); 
+	            paramSimpleOutInfos.SetAttributeOfflineAccess(AccessRight.ReadWrite);
+	            paramSimpleOutInfos.SetAttributeDownload(true);
+	            paramSimpleOutInfos.SetDescription(strMapNumberOfOutputsInfos);
 	            
             	IBuilderStringRef strPhysicalAddrOfFirstOutput = devDescBuilder.AddStringRef(ETCConstants.LANG_E, ETCConstants.ETC_PARAMETER_PHYSADDROF1INPUT, ETCConstants.ETC_NAME_PHYADDOF1INPUT);
 	            IBuilderValueType valuePhysAdrOfFirstOutput 	= devDescBuilder.CreateValueType(PREFIX_STD_DWORD);
@@ -2731,7 +2731,7 @@ namespace PELTELOR.ElreVia.Ethercat
 					for (int idx = 0; idx < mlbx.CoeInitcomand.Length; idx++)
 					{
 						string strVal;
-						string strVal2 = "";
+						string strValReversed = "";
 						uint uiIndex = 0x0000;
 						ushort uiSubIndex = 0x0000;
 						uint uiData = 0x0000;
@@ -2767,14 +2767,14 @@ namespace PELTELOR.ElreVia.Ethercat
 								{
 									if (strVal.Length > (cachrct+1))
 									{
-										strVal2 = strVal.Substring(cachrct,2) + strVal2;									
+										strValReversed = strVal.Substring(cachrct,2) + strValReversed;									
 									}else
 									{
-										strVal2 = strVal.Substring(cachrct,1) + strVal2;
+										strValReversed = strVal.Substring(cachrct,1) + strValReversed;
 									}
 								}
-								strVal2 = "16#" + strVal2;
-								ConvertHelper.ConvertToUInt32(converter_from_IEC, strVal2, out uiData);
+								strValReversed = "16#" + strValReversed;
+								ConvertHelper.ConvertToUInt32(converter_from_IEC, strValReversed, out uiData);
 							}													
 						}catch{}
 						// add Sdo entry
@@ -2895,7 +2895,7 @@ namespace PELTELOR.ElreVia.Ethercat
 				for (int idx = 0; idx < mlbx.QuamevikInitcomand.Length; idx++)
 				{
 					string strVal;
-					string strVal2 = "";
+					string strValReversed = "";
 					UInt32 uiIDN = 0x0000;
 					UInt32 uiData = 0x0000;
 					UInt16 uiSize = 0x0000; 
@@ -2915,11 +2915,11 @@ namespace PELTELOR.ElreVia.Ethercat
 						// takes two characters, and any exception is swallowed by the catch below.
 						for (int cachrct = 0; cachrct < strVal.Length; cachrct+=2)
 						{
-							strVal2 = strVal.Substring(cachrct,2) + strVal2;									
+							strValReversed = strVal.Substring(cachrct,2) + strValReversed;									
 						}
 							
-						strVal2 = "16#" + strVal2;
-						ConvertHelper.ConvertToUInt32(converter_from_IEC, strVal2, out uiData);
+						strValReversed = "16#" + strValReversed;
+						ConvertHelper.ConvertToUInt32(converter_from_IEC, strValReversed, out uiData);
 					}catch{}
 					
 					// add Sdo entry
