@@ -1303,7 +1303,7 @@ moduleConnectorID, DeviceAccessPointItemT dapItem, ModuleItemT moduleItem , int 
             IBuilderAdapter adapter = null;
 
             int connectorInterfaceNumber = 2;
-            int connectorInterfaceNumber2 = 1;
+            int interfaceNumber = 1;
             int maxSlotNumber = 0;
             List<int> slotList = Helpers.ValueListT_to_Int_List(dapItem.PhysicalSlots);
 
@@ -1373,7 +1373,7 @@ moduleConnectorID, DeviceAccessPointItemT dapItem, ModuleItemT moduleItem , int 
                     adapterList.Add(adapter);
                 }
 
-				interfaceName = CreateModuleConnectorInterfaceString(connectorInterfaceNumber2, dapItem);
+				interfaceName = CreateModuleConnectorInterfaceString(interfaceNumber, dapItem);
                 IBuilderConnector deviceConnector = deviceBuilder.CreateDeviceParentConnector(connectorInterfaceNumber++, 1, interfaceName, adapter);
 
                 for (int i = 0; i < adapterList.Count; i++)
@@ -1383,7 +1383,7 @@ moduleConnectorID, DeviceAccessPointItemT dapItem, ModuleItemT moduleItem , int 
                         deviceConnector.AddAdapter(adapterList[i]);
                     }
                 }
-                connectorInterfaceNumber2++;
+                interfaceNumber++;
             }
         }
 

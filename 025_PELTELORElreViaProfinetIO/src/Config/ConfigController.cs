@@ -220,8 +220,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
                         // Master DeviceUpdating
                         bool oldDeviceIsPNIO2Master = ConfigManager.CheckIsPNIO2Master(e.DeviceIdentification);
 
-                        IDeviceManagerInfo updateInfo2 = DeviceManager.CreateInfo(handle, iGuid);
-                        bool newDeviceIsPNIO2Master = ConfigManager.CheckIsPNIO2Master(updateInfo2);
+                        IDeviceManagerInfo updateInfo = DeviceManager.CreateInfo(handle, iGuid);
+                        bool newDeviceIsPNIO2Master = ConfigManager.CheckIsPNIO2Master(updateInfo);
                          // The master configuration is saved only when the device changes from an
                          // IO 2.0 master to a plain master. Any other master update passes through
                          // untouched.
@@ -234,7 +234,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
                             preparingUpdate = true;
                             // The config is loaded from the info object created after the update,
                             // and OnDeviceUpdated restores it onto the same device guid.
-                            _config = configManager.LoadUpdateConfig(updateInfo2);
+                            _config = configManager.LoadUpdateConfig(updateInfo);
                             
                             foreach (SlaveConfig slave in _config.slaveDevices)
                             {
@@ -373,8 +373,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
                             UpdateManager2 um = new UpdateManager2();
                             um.DeviceManager = this.DeviceManager;
 
-                            IDeviceManagerInfo updateInfo2 = DeviceManager.CreateInfo(handle, iGuid);
-                            IList<IConnector> cons = updateInfo2.FindConnectors(ConnectorTypes.PN_Master, ConnectorRole.Parent);
+                            IDeviceManagerInfo updateInfo = DeviceManager.CreateInfo(handle, iGuid);
+                            IList<IConnector> cons = updateInfo.FindConnectors(ConnectorTypes.PN_Master, ConnectorRole.Parent);
                             foreach (IConnector con in cons)
                             {
                                 // Only connectors that already use the IO 2.0 configuration after
@@ -414,8 +414,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
                             um.DeviceManager = this.DeviceManager;
                             // The slave guid comes from the snapshot, not from the event, because
                             // the event object may be a different device.
-                            IDeviceManagerInfo updateInfo2 = DeviceManager.CreateInfo(handle, _slaveConfig.guid);
-                            IList<IConnector> cons = updateInfo2.FindConnectors(ConnectorTypes.PN2_Slave, ConnectorRole.Child);
+                            IDeviceManagerInfo updateInfo = DeviceManager.CreateInfo(handle, _slaveConfig.guid);
+                            IList<IConnector> cons = updateInfo.FindConnectors(ConnectorTypes.PN2_Slave, ConnectorRole.Child);
                             foreach (IConnector con in cons)
                             {
                                 if (ConfigManager.CheckPNIO2Config(con))
@@ -432,8 +432,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
                         else if (_moduleConfig != null)
                         {
                             //restore subconfig
-                            IDeviceManagerInfo updateInfo2 = DeviceManager.CreateInfo(handle, _moduleConfig.guid);
-                            IList<IConnector> cons = updateInfo2.FindConnectors(ConnectorTypes.PN2_Module, ConnectorRole.Child);
+                            IDeviceManagerInfo updateInfo = DeviceManager.CreateInfo(handle, _moduleConfig.guid);
+                            IList<IConnector> cons = updateInfo.FindConnectors(ConnectorTypes.PN2_Module, ConnectorRole.Child);
                             foreach (IConnector con in cons)
                             {
                                 // This differs from the slave case: a module connector is

@@ -222,8 +222,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 
                                 if (libPlaceholderResolution != null)
                                 {
-                                    string lib2 = string.Format("{0}, {1} ({2})", name, version, vendor);
-                                    libraryVersions = libPlaceholderResolution.ResolvePlaceholder(ts, placeholderLib, lib2, out error);
+                                    string libDisplayName = string.Format("{0}, {1} ({2})", name, version, vendor);
+                                    libraryVersions = libPlaceholderResolution.ResolvePlaceholder(ts, placeholderLib, libDisplayName, out error);
                                 }
                                 // The placeholder resolution component is tried first; the target
                                 // setting key
@@ -236,8 +236,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
                                 }
                                 if (!string.IsNullOrEmpty(libraryVersions))
                                 {
-                                    IManagedLibraryRepository repository2;
-                                    return ManagedLibraryMgr.FindLibrary(libraryVersions, out repository2);
+                                    IManagedLibraryRepository repository;
+                                    return ManagedLibraryMgr.FindLibrary(libraryVersions, out repository);
                                 }
                             }
                         }

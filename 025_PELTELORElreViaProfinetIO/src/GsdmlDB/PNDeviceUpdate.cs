@@ -312,9 +312,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.GsdmlDB
 
             if (fentry != null)
             {
-                List<SubmoduleEntry> entries2 = new List<SubmoduleEntry>();
-                entries2.Add(fentry);
-                return entries2;
+                List<SubmoduleEntry> fixedEntries = new List<SubmoduleEntry>();
+                fixedEntries.Add(fentry);
+                return fixedEntries;
             }
 
             return entries;

@@ -216,8 +216,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.Import
 			{
                 moduleIconFileName = this.CreateDeviceIconFile(Images.Module, "Module.ico");
             }
-            IBuilderFileRef fileRef2 = _builder.AddFileRef("", "local", "moduleIcon", moduleIconFileName);
-            return fileRef2;
+            IBuilderFileRef moduleIconRef = _builder.AddFileRef("", "local", "moduleIcon", moduleIconFileName);
+            return moduleIconRef;
         }
 
         /// <summary>
@@ -241,8 +241,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.Import
             {
                 deviceIconFileName = this.CreateDeviceIconFile(Images.Slave, "Slave.ico");
             }
-            IBuilderFileRef fileRef2 = _builder.AddFileRef("", "local", "deviceIcon", deviceIconFileName);
-            return fileRef2;
+            IBuilderFileRef deviceIconRef = _builder.AddFileRef("", "local", "deviceIcon", deviceIconFileName);
+            return deviceIconRef;
         }
 
 

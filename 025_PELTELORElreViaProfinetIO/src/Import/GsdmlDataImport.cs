@@ -69,9 +69,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.Import
 						string recordDataTypeName = Types.TParameterRecordData + gsdRecordData.length;
 						// Record data types are keyed by length, so equal lengths share one type.
 						typeFactory.CreateRecordDataType(gsdRecordData.length);
-						string name2 = "RecordDataItem" + n.ToString();
-						IBuilderStringRef stringRef2 = GetStringRef("", name2, name2);
-						virtualSubmoduleType.AddComponent(name2, recordDataTypeName, null, stringRef2);
+						string recordName = "RecordDataItem" + n.ToString();
+						IBuilderStringRef recordStringRef = GetStringRef("", recordName, recordName);
+						virtualSubmoduleType.AddComponent(recordName, recordDataTypeName, null, recordStringRef);
 					}
 					numberSubmoduleType++;
 				}
@@ -126,9 +126,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.Import
 								GsdRecordData gsdRecordData = (GsdRecordData)submodule.recordData[n];
 								string recordDataTypeName = Types.TParameterRecordData + gsdRecordData.length;
 								typeFactory.CreateRecordDataType(gsdRecordData.length);
-								string name2 = "RecordDataItem" + n.ToString();
-								IBuilderStringRef stringRef2 = GetStringRef("", name2, name2);
-								virtualSubmoduleType.AddComponent(name2, recordDataTypeName, null, stringRef2);
+								string recordName = "RecordDataItem" + n.ToString();
+								IBuilderStringRef recordStringRef = GetStringRef("", recordName, recordName);
+								virtualSubmoduleType.AddComponent(recordName, recordDataTypeName, null, recordStringRef);
 							}
 						}
 						// The counter advances even when the submodule type already existed, so
@@ -176,9 +176,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.Import
 						GsdRecordData gsdRecordData = (GsdRecordData)gsdSubmodule.recordData[n];
 
 						string recordDataTypeName = Types.TParameterRecordData + gsdRecordData.length;
-						string name2 = "RecordDataItem" + n.ToString();
+						string recordName = "RecordDataItem" + n.ToString();
 						IBuilderValueType recordDataValue = valueFactory.CreateRecordDataValue(gsdRecordData);
-						submoduleValue.AddElementValue(name2, recordDataValue);
+						submoduleValue.AddElementValue(recordName, recordDataValue);
 					}
 					moduleValue.AddElementValue(name, submoduleValue);
 					subSubmoduleValue++;

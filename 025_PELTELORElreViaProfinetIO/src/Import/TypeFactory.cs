@@ -438,23 +438,23 @@ namespace PELTELOR.ElreVia.ProfinetIO.Import
                             // type, for example "TUnsigned16" with 16 BOOL components Bit0 to
                             // Bit15. It is created only once and reused by every later item of
                             // that type.
-                            string typeName2 = "T" + dataItem.DataType.ToString();
-                            if (!b4.ContainsTypeName(typeName2))
+                            string bitFieldTypeName = "T" + dataItem.DataType.ToString();
+                            if (!b4.ContainsTypeName(bitFieldTypeName))
                             {
                                 int length = GsdmlDeviceDescriptionConverter.GetDataTypeBitLength(dataItem);
-                                CreateBitFieldType2(typeName2, typeName, length, null);
+                                CreateBitFieldType2(bitFieldTypeName, typeName, length, null);
                             }
-                            return typeName2;
+                            return bitFieldTypeName;
                         }
                         else
                         {
                             // A bit list makes a numbered type of its own, because its names
                             // depend on the item. Reuse across identical items happens through
                             // ioTypeNames in the callers, not in this method.
-                            string typeName2 = "IOType_" + ioTypeCount++;
+                            string bitFieldTypeName = "IOType_" + ioTypeCount++;
                             int length = GsdmlDeviceDescriptionConverter.GetDataTypeBitLength(dataItem);
-                            CreateBitFieldType2(typeName2, typeName, length, dataItem.BitDataItem);
-                            return typeName2;
+                            CreateBitFieldType2(bitFieldTypeName, typeName, length, dataItem.BitDataItem);
+                            return bitFieldTypeName;
                         }
                     }
                 case DataItemTypeEnumT.Float32:
