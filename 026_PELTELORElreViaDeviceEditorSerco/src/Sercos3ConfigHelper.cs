@@ -714,8 +714,8 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         // never doubled.
                         if (iItem.stDataType.ToUpperInvariant().Contains("ARRAY"))
                         {
-                            string stValue2 = iItem.stValue.Replace("[", "").Replace("]", "");
-                            paramValue.Value = "[" + stValue2 + "]";
+                            string stUnbracketed = iItem.stValue.Replace("[", "").Replace("]", "");
+                            paramValue.Value = "[" + stUnbracketed + "]";
                         }
                     }
                     catch
@@ -729,8 +729,8 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         paramDataMask.Value = iItem.stDataMask;
                         if (iItem.stDataType.ToUpperInvariant().Contains("ARRAY"))
                         {
-                            string stValue2 = iItem.stDataMask.Replace("[", "").Replace("]", "");
-                            paramDataMask.Value = "[" + stValue2 + "]";
+                            string stUnbracketed = iItem.stDataMask.Replace("[", "").Replace("]", "");
+                            paramDataMask.Value = "[" + stUnbracketed + "]";
                         }
                     }
                     catch
@@ -2469,22 +2469,22 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             {
                                 // Reads the quoted text after the key; for example, Offset="8"
                                 // gives 8.
-                                int iIndex2 = stCustomItem.IndexOf('"', iIndex) + 1;
-                                int iIndex3 = stCustomItem.IndexOf('"', iIndex2);
-                                if (iIndex2 >= 0 && iIndex3 >= 0)
+                                int iValueStart = stCustomItem.IndexOf('"', iIndex) + 1;
+                                int iValueEnd = stCustomItem.IndexOf('"', iValueStart);
+                                if (iValueStart >= 0 && iValueEnd >= 0)
                                 {
-                                    string stResPart = stCustomItem.Substring(iIndex2, iIndex3 - iIndex2);
+                                    string stResPart = stCustomItem.Substring(iValueStart, iValueEnd - iValueStart);
                                     UInt32.TryParse(stResPart, out ulOffset);
                                 }
                             }
                             iIndex = stCustomItem.IndexOf("List=");
                             if (iIndex >= 0)
                             {
-                                int iIndex2 = stCustomItem.IndexOf('"', iIndex) + 1;
-                                int iIndex3 = stCustomItem.IndexOf('"', iIndex2);
-                                if (iIndex2 >= 0 && iIndex3 >= 0)
+                                int iValueStart = stCustomItem.IndexOf('"', iIndex) + 1;
+                                int iValueEnd = stCustomItem.IndexOf('"', iValueStart);
+                                if (iValueStart >= 0 && iValueEnd >= 0)
                                 {
-                                    stParamList = stCustomItem.Substring(iIndex2, iIndex3 - iIndex2);
+                                    stParamList = stCustomItem.Substring(iValueStart, iValueEnd - iValueStart);
                                     bHasParamList = true;
                                 }
                             }

@@ -1682,14 +1682,14 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         }
 
                         // Add the Parameters section
-                        IBuilderParameterSection fGSection2 = conn2Mod.AddParameterSection(paramSectionGeneral);
+                        IBuilderParameterSection sectionGeneral = conn2Mod.AddParameterSection(paramSectionGeneral);
                         // add Modultypecode to moduleparameter section
                         IBuilderStringRef modTypeCodeBsr = builder.AddStringRef(Sercos3Constants.LANG_EN, "ModulTypeCode", "Modul Type Code");
                         // The type code is stored as an LWORD in decimal. It is not downloaded for
                         // passive modules.
                         IBuilderValueType modTypeCodeVal = builder.CreateValueType(PREFIX_STD_LWORD);
                         modTypeCodeVal.SetDefaultValue(subDev.uiModulTypeCodeSoll.ToString());
-                        IBuilderParameter2 parModTypeCode = (IBuilderParameter2)fGSection2.AddParameter(Sercos3Constants.MODULTYPECODESOLL, PREFIX_STD_LWORD, modTypeCodeBsr, modTypeCodeVal);
+                        IBuilderParameter2 parModTypeCode = (IBuilderParameter2)sectionGeneral.AddParameter(Sercos3Constants.MODULTYPECODESOLL, PREFIX_STD_LWORD, modTypeCodeBsr, modTypeCodeVal);
                         parModTypeCode.SetAttributeOfflineAccess(AccessRight.ReadOnly);
                         parModTypeCode.SetAttributeDownload(!subDev.Passive);
                         parModTypeCode.SetAttributeFunctional(false);
@@ -1700,13 +1700,13 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                         IBuilderStringRef fileVendorCode = builder.AddStringRef(Sercos3Constants.LANG_EN, "MajorRevision", "MajorRevision");
                         IBuilderValueType fileVendorCodeVal = builder.CreateValueType(PREFIX_STD_WORD);
                         fileVendorCodeVal.SetDefaultValue(dev.uiMajorRevision.ToString());
-                        IBuilderParameter2 parRevision = (IBuilderParameter2)fGSection2.AddParameter(Sercos3Constants.SDDMAJORREVISION, PREFIX_STD_WORD, fileVendorCode, fileVendorCodeVal);
+                        IBuilderParameter2 parRevision = (IBuilderParameter2)sectionGeneral.AddParameter(Sercos3Constants.SDDMAJORREVISION, PREFIX_STD_WORD, fileVendorCode, fileVendorCodeVal);
                         parRevision.SetAttributeOfflineAccess(AccessRight.ReadOnly);
                         parRevision.SetAttributeDownload(false);
                         IBuilderStringRef ulFileModTypeCode = builder.AddStringRef(Sercos3Constants.LANG_EN, "MinorRevision", "MinorRevision");
                         IBuilderValueType ulFileModTypeCodeVal = builder.CreateValueType(PREFIX_STD_WORD);
                         ulFileModTypeCodeVal.SetDefaultValue(dev.uiMinorRevision.ToString());
-                        IBuilderParameter2 parFileModTypeCode = (IBuilderParameter2)fGSection2.AddParameter(Sercos3Constants.SDDMINORREVISION, PREFIX_STD_WORD, ulFileModTypeCode, ulFileModTypeCodeVal);
+                        IBuilderParameter2 parFileModTypeCode = (IBuilderParameter2)sectionGeneral.AddParameter(Sercos3Constants.SDDMINORREVISION, PREFIX_STD_WORD, ulFileModTypeCode, ulFileModTypeCodeVal);
                         parFileModTypeCode.SetAttributeOfflineAccess(AccessRight.ReadOnly);
                         parFileModTypeCode.SetAttributeDownload(false);
 

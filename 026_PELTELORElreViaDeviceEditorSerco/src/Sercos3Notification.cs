@@ -1321,23 +1321,23 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 param.Value = s.liSafetyConnection.Count.ToString();
                             }
 
-                            int iCounter3 = 0;
+                            int iSafetyConnection = 0;
                             foreach (SafetyConnectionSMP scmp in s.liSafetyConnection)
                             {
                                 param = null;
 
-                                if (ps.Contains((uint)(Sercos3Constants.FIRSTSAFETYCONNECTIONSSMP + iCounter3)))
+                                if (ps.Contains((uint)(Sercos3Constants.FIRSTSAFETYCONNECTIONSSMP + iSafetyConnection)))
                                 {
-                                    param = ps.GetParameter((uint)(Sercos3Constants.FIRSTSAFETYCONNECTIONSSMP + iCounter3));
+                                    param = ps.GetParameter((uint)(Sercos3Constants.FIRSTSAFETYCONNECTIONSSMP + iSafetyConnection));
                                 }
                                 else
                                 {
                                     IStringRef sr;
-                                    IStringRef srname = st.CreateStringRef("", "", "Safety Connection SMP " + (iCounter3 + 1));
+                                    IStringRef srname = st.CreateStringRef("", "", "Safety Connection SMP " + (iSafetyConnection + 1));
                                     sr = st.CreateStringRef("", "", "");
                                     try
                                     {
-                                        param = ps.AddParameter((uint)(Sercos3Constants.FIRSTSAFETYCONNECTIONSSMP + iCounter3), srname, sr, AccessRight.ReadWrite, AccessRight.ReadWrite, ChannelType.None, "localTypes:Struct_SAFETY_CONNECTION_SMP", sectConsumer);
+                                        param = ps.AddParameter((uint)(Sercos3Constants.FIRSTSAFETYCONNECTIONSSMP + iSafetyConnection), srname, sr, AccessRight.ReadWrite, AccessRight.ReadWrite, ChannelType.None, "localTypes:Struct_SAFETY_CONNECTION_SMP", sectConsumer);
                                     }
                                     catch
                                     {
@@ -1355,7 +1355,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                     SaveSmpSession(param, Sercos3DeviceDescriptionConverter.SERCOS_SMPSESSIONACYCLICOUT, scmp.AcyclicOut);
                                 }
                                 // The IDN 1830 items are generated only when bSmpIO is false. Each
-                                // safety connection gets subindex iCounter3, with elements 1 to 8
+                                // safety connection gets subindex iSafetyConnection, with elements 1 to 8
                                 // in a fixed order. Element 1 takes its value from CyclicIn, while
                                 // elements 3 and 4 take theirs from CyclicOut, matching the out
                                 // and in labels.
@@ -1363,23 +1363,23 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                 {
                                     string stValue;
                                     stValue = SercosPropritaryParameterSet.ConvertArrayToString(BitConverter.GetBytes(scmp.CyclicIn.uiContainerIDN), DisplayMode.Hex);
-                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iCounter3, 1, 4, "Cyclic SMP container (out)", stValue));
+                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iSafetyConnection, 1, 4, "Cyclic SMP container (out)", stValue));
                                     stValue = SercosPropritaryParameterSet.ConvertArrayToString(BitConverter.GetBytes(scmp.CyclicIn.uiSessionId), DisplayMode.Hex);
-                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iCounter3, 2, 2, "Cyclic SMP Session ID (out)", stValue));
+                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iSafetyConnection, 2, 2, "Cyclic SMP Session ID (out)", stValue));
                                     stValue = CreateIDNList(scmp.CyclicOut.uiContainerIDN);
-                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iCounter3, 3, 8, "List of cyclic SMP containers (in)", stValue));
+                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iSafetyConnection, 3, 8, "List of cyclic SMP containers (in)", stValue));
                                     stValue = CreateIDNList(scmp.CyclicOut.uiSessionId);
-                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iCounter3, 4, 6, "List of cyclic SMP Session IDs (in)", stValue));
+                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iSafetyConnection, 4, 6, "List of cyclic SMP Session IDs (in)", stValue));
                                     stValue = CreateIDNList(scmp.AcyclicOut.uiContainerIDN);
-                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iCounter3, 5, 8, "List of UCM SMP containers (in)", stValue));
+                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iSafetyConnection, 5, 8, "List of UCM SMP containers (in)", stValue));
                                     stValue = CreateIDNList(scmp.AcyclicOut.uiSessionId);
-                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iCounter3, 6, 6, "List of UCM SMP Session IDs (in)", stValue));
+                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iSafetyConnection, 6, 6, "List of UCM SMP Session IDs (in)", stValue));
                                     stValue = CreateIDNList(scmp.AcyclicIn.uiContainerIDN);
-                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iCounter3, 7, 8, "List of UCM SMP containers (out)", stValue));
+                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iSafetyConnection, 7, 8, "List of UCM SMP containers (out)", stValue));
                                     stValue = CreateIDNList(scmp.AcyclicIn.uiSessionId);
-                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iCounter3, 8, 6, "List of UCM SMP Session IDs (out)", stValue));
+                                    liSercosIDN.Add(AddIDNItem(Sercos3Constants.IDN1830, (uint)iSafetyConnection, 8, 6, "List of UCM SMP Session IDs (out)", stValue));
                                 }
-                                iCounter3++;
+                                iSafetyConnection++;
                             }
 
                             // save the part in Phase2 parameter set

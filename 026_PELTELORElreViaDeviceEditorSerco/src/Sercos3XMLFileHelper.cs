@@ -930,7 +930,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 						paramset.byDefData = bytesDef;
 					}
 				}
-				DataType type2 = item.DataType;
+				DataType dataType = item.DataType;
 				if (item.uiBitSize == 1)
 					item.stDatatype = "Bit";
 				else if (item.uiBitSize == 8)
@@ -944,10 +944,10 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 				if (bEIDN)
 					item.stDatatype = "EIDN";
                 if (bString)
-                    PrmDataUtil.SetValueAsString(paramset.byDefData, item.uiOffset / 8, type2, stInitValue);
+                    PrmDataUtil.SetValueAsString(paramset.byDefData, item.uiOffset / 8, dataType, stInitValue);
 				else if (bArray)
 				{
-                    PrmDataUtil.SetValueAsArray(paramset.byDefData, item.uiOffset / 8, type2, abyInitValue);
+                    PrmDataUtil.SetValueAsArray(paramset.byDefData, item.uiOffset / 8, dataType, abyInitValue);
 				}
 				else if (bEIDN)
 				{
@@ -955,15 +955,15 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 					// byte offset.
 					for (int i = 0; i < eidnList.Count; i++)
 					{
-						type2 = new DataType("DWORD", 4, false);
-                        PrmDataUtil.SetValue(paramset.byDefData, item.uiOffset / 8 + i * 4, type2, eidnList[i].eidn.Bin);
+						dataType = new DataType("DWORD", 4, false);
+                        PrmDataUtil.SetValue(paramset.byDefData, item.uiOffset / 8 + i * 4, dataType, eidnList[i].eidn.Bin);
 					}
 				}
 				else
 				{
                     // Offsets are rounded down to whole bytes here, so any bit position inside a
                     // byte is not used by this write.
-                    PrmDataUtil.SetValue(paramset.byDefData, item.uiOffset / 8, type2, lInitValue, bitDescription.IsBigEndian);
+                    PrmDataUtil.SetValue(paramset.byDefData, item.uiOffset / 8, dataType, lInitValue, bitDescription.IsBigEndian);
 				}
 				if (section == null)
 					paramset.Parameters.Add(item);

@@ -181,13 +181,13 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                
 
 
-                IBuilderDevice2 dev2 = builder.CreateDevice2(deviceIdentification, deviceInfo);
+                IBuilderDevice2 builderDevice = builder.CreateDevice2(deviceIdentification, deviceInfo);
 
 
-                IBuilderSlotAdapter slotadapter = (dev2 as IBuilderDeviceModuleElements).CreateSlotAdapter(1, false);
+                IBuilderSlotAdapter slotadapter = (builderDevice as IBuilderDeviceModuleElements).CreateSlotAdapter(1, false);
                 
                 //Connection
-                IBuilderConnector conn = (dev2 as IBuilderAddConnector).AddConnector(Sercos3Constants.LOGICAL_TYPE, "Common.LogicalIO", slotadapter);
+                IBuilderConnector conn = (builderDevice as IBuilderAddConnector).AddConnector(Sercos3Constants.LOGICAL_TYPE, "Common.LogicalIO", slotadapter);
                 conn.SetConnectorRole(ConnectorRole.Parent);
                 conn.SetConnectorId(0);
                 conn.SetHostPath(-1);
