@@ -38,12 +38,12 @@ namespace PELTELOR.ElreVia.DeviceRepository {
 			IDeviceDescription module;
 			if (_dictDevices.TryGetValue(deviceId, out module))
 				return module;
-			foreach (IDeviceDescription module2 in _alDevices) {
+			foreach (IDeviceDescription device in _alDevices) {
 				// Matching uses the comparer and not equality, so ids that the comparer treats as
 				// equal share one cached entry.
-				if (DeviceIdentificationComparer.CompareStatic(module2.DeviceIdentification, deviceId) == 0) {
-					_dictDevices.Add(deviceId, module2);
-					return module2;
+				if (DeviceIdentificationComparer.CompareStatic(device.DeviceIdentification, deviceId) == 0) {
+					_dictDevices.Add(deviceId, device);
+					return device;
 				}
 			}
 			return null;

@@ -252,9 +252,9 @@ namespace PELTELOR.ElreVia.DeviceRepository
 
 									// convert to ChunkedMemoryStream without disturbing the length & position of
 									// the ChunkedMemroyStrem on GetDeviceDescription
-									ChunkedMemoryStream devicestream2 = new ChunkedMemoryStream(devicestream.ToArray(), 0, (int)devicestream.Position);
+									ChunkedMemoryStream importStream = new ChunkedMemoryStream(devicestream.ToArray(), 0, (int)devicestream.Position);
 
-									if (devicestream2.Length == 0)
+									if (importStream.Length == 0)
 										continue;
 
 									// Set the converterfactoryGuid temporarily to the value for the plugin 
@@ -263,7 +263,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 									// repository's stream overload with bReImport false. Only the
 									// last successful import's identification is kept in devid and
 									// returned.
-									devid = APEnvironment.DeviceRepository.ImportDevice(devicestream2, src, stFileName, false, converterFactoryGuid, bSaveDeviceCache);
+									devid = APEnvironment.DeviceRepository.ImportDevice(importStream, src, stFileName, false, converterFactoryGuid, bSaveDeviceCache);
 
 									// Additional files are resolved against the directory of the
 									// file that named them. A key of Guid.Empty means the native
