@@ -761,13 +761,13 @@ namespace PELTELOR.ElreVia.DeviceScan
 							try
 							{
 								//!mantis #28557 not possible to determine in advance, if AddObject() will be successful.
-								int nSlotindex2 = scanDevice.iIndex;
+								int nPosition = scanDevice.iIndex;
 								// Copy-as-last passes -1 as the position, which appends the object
 								// after the existing children.
 								if (bCopyAsLast)
-								    nSlotindex2 = -1;
+								    nPosition = -1;
 								guidNewObj = APEnvironment.ObjectMgr.AddObject(nProjectHandle,
-                                    destParentGuid, Guid.NewGuid(), (IObject)devObj, stIdentifierUnique, nSlotindex2);
+                                    destParentGuid, Guid.NewGuid(), (IObject)devObj, stIdentifierUnique, nPosition);
 								objFactory.ObjectCreated(nProjectHandle, guidNewObj);
 								scanDevice.GuidDevice = guidNewObj;
 								// A successful add sets the result back to true, so an earlier

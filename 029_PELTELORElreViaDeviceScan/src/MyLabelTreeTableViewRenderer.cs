@@ -48,18 +48,18 @@ namespace PELTELOR.ElreVia.DeviceScan
 			// The first two columns (name and type) are coloured by how the device compares with
 			// the configuration. Later columns are coloured by the state of their additional
 			// parameters.
-			DeviceScanNode node2 = node.View.GetModelNode(node) as DeviceScanNode;
-			if (nColumnIndex < 2 && node2 != null)
+			DeviceScanNode scanNode = node.View.GetModelNode(node) as DeviceScanNode;
+			if (nColumnIndex < 2 && scanNode != null)
 			{
                 // for diff view (configured <-> scanning) scanned device tree nodes shown in red
-                if (node2.ItemData.bShowDifferencesActive)
+                if (scanNode.ItemData.bShowDifferencesActive)
                 {
                     // An error wins over equality. A device with bDeviceError is red even when it
                     // compares equal.
-                    if (node2.ItemData.bDeviceError || !node2.ItemData.bDeviceIsEqual)
+                    if (scanNode.ItemData.bDeviceError || !scanNode.ItemData.bDeviceIsEqual)
                         return new SolidBrush(Color.Red);
 
-                    else if (node2.ItemData.bDeviceIsEqual)
+                    else if (scanNode.ItemData.bDeviceIsEqual)
                         return new SolidBrush(Color.Green);
                 }
                 // Outside the difference view, name and type use a lightened form of the view's
@@ -71,14 +71,14 @@ namespace PELTELOR.ElreVia.DeviceScan
             // Only columns from index 2 on reach this point. A parameter is orange only if it has
             // an AdditionalInfo entry marked as differing from the configuration. A parameter
             // without an entry keeps the default colour.
-            if (node2 != null && node2.ItemData.AdditionalParams != null)
+            if (scanNode != null && scanNode.ItemData.AdditionalParams != null)
             {
-                foreach (DeviceScanAdditionalParameters addParam in node2.ItemData.AdditionalParams)
+                foreach (DeviceScanAdditionalParameters addParam in scanNode.ItemData.AdditionalParams)
                 {
                     // The first parameter bound to this column decides the colour.
                     if (addParam.nColumnIndex == nColumnIndex &&
-                        node2.ItemData.AdditionalInfo.ContainsKey(addParam) &&
-                        !node2.ItemData.AdditionalInfo[addParam].bValueEqualToConfig)
+                        scanNode.ItemData.AdditionalInfo.ContainsKey(addParam) &&
+                        !scanNode.ItemData.AdditionalInfo[addParam].bValueEqualToConfig)
                     {
                         // additional parameter that isn't equal to the parameter in the configuration
                         return new SolidBrush(Color.Orange);
@@ -103,20 +103,20 @@ namespace PELTELOR.ElreVia.DeviceScan
 		protected override FontStyle GetFontStyle
 		(PELTELOR.ElreVia.Controls.Controls.TreeTableViewNode node, int nColumnIndex)
 		{
-			DeviceScanNode node2 = node.View.GetModelNode(node) as DeviceScanNode;
+			DeviceScanNode scanNode = node.View.GetModelNode(node) as DeviceScanNode;
 
 			// In the name and type columns, italic marks a difference while the difference view is
 			// active. Bold marks a device with several descriptions. Both can apply together.
 			if (nColumnIndex < 2)
 			{
 				FontStyle style = base.GetFontStyle(node, nColumnIndex);
-				if (node2 != null)
+				if (scanNode != null)
 				{
-                    if (node2.ItemData.bShowDifferencesActive && !node2.ItemData.bDeviceIsEqual)
+                    if (scanNode.ItemData.bShowDifferencesActive && !scanNode.ItemData.bDeviceIsEqual)
                     {
                         style = style | FontStyle.Italic;
                     }
-                    if (node2.ItemData.DevDescCount > 1)
+                    if (scanNode.ItemData.DevDescCount > 1)
                     {
                         style = style | FontStyle.Bold;
                     }
@@ -126,13 +126,13 @@ namespace PELTELOR.ElreVia.DeviceScan
 
             // Here italic marks a parameter the user has edited; DeviceScanNode.SetValue sets
             // bEdited.
-            if (node2 != null && node2.ItemData.AdditionalParams != null)
+            if (scanNode != null && scanNode.ItemData.AdditionalParams != null)
             {
-                foreach (DeviceScanAdditionalParameters addParam in node2.ItemData.AdditionalParams)
+                foreach (DeviceScanAdditionalParameters addParam in scanNode.ItemData.AdditionalParams)
                 {
                     if (addParam.nColumnIndex == nColumnIndex &&
-                        node2.ItemData.AdditionalInfo.ContainsKey(addParam) &&
-                        node2.ItemData.AdditionalInfo[addParam].bEdited)
+                        scanNode.ItemData.AdditionalInfo.ContainsKey(addParam) &&
+                        scanNode.ItemData.AdditionalInfo[addParam].bEdited)
                     {
                         // edited additional parameter
                         return base.GetFontStyle(node, nColumnIndex) | FontStyle.Italic;
