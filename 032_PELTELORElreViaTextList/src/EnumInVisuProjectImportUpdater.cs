@@ -78,10 +78,10 @@ namespace PELTELOR.ElreVia.TextList
                             continue;
                         }
                         // The element's properties are the children of the node's first child.
-                        ITypeNode node2=node.GetChild(0);
-                        for(int i=0;i<node2.ChildCount;i++)
+                        ITypeNode propertiesNode=node.GetChild(0);
+                        for(int i=0;i<propertiesNode.ChildCount;i++)
                         {
-                            IBasicTypeNode sTypeNode=node2.GetChild(i) as IBasicTypeNode;
+                            IBasicTypeNode sTypeNode=propertiesNode.GetChild(i) as IBasicTypeNode;
                             // Only properties marked as accepting a text-list enum and holding a
                             // value are resolved as expressions.
                             if(sTypeNode==null || sTypeNode.Value==null|| !sTypeNode.Attributes.HasAttribute(Attributes.NodeIdentificationAttributes.AcceptsTextListEnum))
