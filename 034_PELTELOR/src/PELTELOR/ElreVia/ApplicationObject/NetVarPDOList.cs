@@ -204,10 +204,10 @@ namespace PELTELOR.ElreVia.ApplicationObject
                                     if (member.Type != null && member.Type.Class == TypeClass.TYPE_USER_DEFINED)
                                     {
                                         IUserdefType2 udType2 = (member.Type as IUserdefType2);
-                                        ISignature6 sigType2 = scp.FindSignatureGlobal(udType2.NameExpression) as ISignature6;
-                                        if (sigType2 != null)
+                                        ISignature6 memberSigType = scp.FindSignatureGlobal(udType2.NameExpression) as ISignature6;
+                                        if (memberSigType != null)
                                         {
-                                            recGuard = sigType2.PrecompileId;
+                                            recGuard = memberSigType.PrecompileId;
                                             // The set holds the ids of struct types on the current
                                             // path. The member's type is checked and added here,
                                             // and it is removed again after its subtree is done.
