@@ -114,8 +114,8 @@ namespace PELTELOR.ElreVia.Composer
                             // can rebuild the direct connection from the stored other-end
                             // declaration.
                             action.stDestDeclId = (linkedNode as ComposerNode).IoDecl.Id;
-                            ActionData action2 = AddComposerAction(linkedNode as ComposerNode, null);
-                            action2.stDestDeclId = (destNode as ComposerNode).IoDecl.Id;
+                            ActionData linkedAction = AddComposerAction(linkedNode as ComposerNode, null);
+                            linkedAction.stDestDeclId = (destNode as ComposerNode).IoDecl.Id;
                         }
                     }
                 }
@@ -150,8 +150,8 @@ namespace PELTELOR.ElreVia.Composer
                             if (linkedNode is ComposerNode)
                             {
                                 action.stDestDeclId = (linkedNode as ComposerNode).IoDecl.Id;
-                                ActionData action2 = AddComposerAction(linkedNode as ComposerNode, null);
-                                action2.stDestDeclId = (dragNode as ComposerNode).IoDecl.Id;
+                                ActionData linkedAction = AddComposerAction(linkedNode as ComposerNode, null);
+                                linkedAction.stDestDeclId = (dragNode as ComposerNode).IoDecl.Id;
                             }
                         }
                     }

@@ -79,10 +79,10 @@ namespace PELTELOR.ElreVia.Composer
 			IEnumerable<IDecl> ifcs = dclDerived.AllInterfaces;
 			// An interface counts as implementing itself, so it is added to its own list of
 			// interfaces. A function block is checked against its interface list only.
-			IEnumerable<IDecl> ifcs2 = dclDerived.DeclType == EDeclType.Interface ?
+			IEnumerable<IDecl> ifcsAndSelf = dclDerived.DeclType == EDeclType.Interface ?
 				_3Fun.Join<IDecl>(_3Fun.Tuple(dclDerived), ifcs) : ifcs;
 			return _3Fun.Exists
-				(ifcs2,
+				(ifcsAndSelf,
 				 delegate(IDecl dcl) {
 					 // A match needs the same project handle and the same name, ignoring case.
 					 return (dcl.Pos.ProjectHandle == dclItfBase.Pos.ProjectHandle &&

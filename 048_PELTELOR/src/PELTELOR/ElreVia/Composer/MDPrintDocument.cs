@@ -449,8 +449,8 @@ namespace PELTELOR.ElreVia.Composer
                             SizeF nd2size = MeasureObjektName(nd, font, (int)(width * 2 - STD_DIST * 2));
                             int moduleHeight = STD_DIST_STR * 2 + (int)nd2size.Height + STD_DIST * 2 + modules[nd].Count * (STD_ELEM + STD_DIST);
                             g.DrawRectangle(pen, 0, y, width * 2, moduleHeight);
-                            RectangleF area2 = new RectangleF(0, STD_DIST_STR + y, nd2size.Width, nd2size.Height);
-                            g.DrawString(ObjectName(nd), font, Brushes.Black, area2);
+                            RectangleF moduleNameArea = new RectangleF(0, STD_DIST_STR + y, nd2size.Width, nd2size.Height);
+                            g.DrawString(ObjectName(nd), font, Brushes.Black, moduleNameArea);
                             x = (int)nd2size.Height + STD_DIST;
 
                             IDictionary<ComposerNode, Point> cn = new Dictionary<ComposerNode, Point>();

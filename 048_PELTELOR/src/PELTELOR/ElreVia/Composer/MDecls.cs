@@ -106,12 +106,12 @@ namespace PELTELOR.ElreVia.Composer {
 			sw.Stop();
 			InfoMsg( msgs, "[Scan] Time for searching: {0}", GenH.FormatTimespan( sw.Elapsed ) );
 
-			Stopwatch sw2 = new Stopwatch();
-			sw2.Start();
+			Stopwatch swSort = new Stopwatch();
+			swSort.Start();
 			cb.NextTask( Strings.ReadDecls_Task_Sort_Desc, -1, Strings.ReadDecls_Task_Units );
 			if ( !TopoSort( mdclInfos, msgs ) ) { return; }
-			sw2.Stop();
-			InfoMsg( msgs, "[Scan] Time for sorting: {0}", GenH.FormatTimespan( sw2.Elapsed ) );
+			swSort.Stop();
+			InfoMsg( msgs, "[Scan] Time for sorting: {0}", GenH.FormatTimespan( swSort.Elapsed ) );
 
 			Stopwatch swa = new Stopwatch();
 			swa.Start();

@@ -218,11 +218,11 @@ namespace PELTELOR.ElreVia.Composer
                 if (!bPaintRightToLeft)
                 {
                     // Draw line from icon
-                    Rectangle bounds2 = node.GetBounds(nColumnIndex, CellBoundsPortion.Icon);
+                    Rectangle iconBounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Icon);
                     bounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Complete);
 
                     // Line runs from the left edge of the cell to the icon's vertical centre.
-                    g.DrawLine(pen, bounds.Left, bounds2.Top + bounds2.Height / 2, bounds2.Left, bounds2.Top + bounds2.Height / 2);
+                    g.DrawLine(pen, bounds.Left, iconBounds.Top + iconBounds.Height / 2, iconBounds.Left, iconBounds.Top + iconBounds.Height / 2);
                 }
                 else
                 {
@@ -238,11 +238,11 @@ namespace PELTELOR.ElreVia.Composer
                     if (!bIsSTElement)
                     {
                         // Draw triangles if there is enough space to draw it
-                        Rectangle bounds3 = node.GetBounds(nColumnIndex, CellBoundsPortion.Icon);
+                        Rectangle iconBounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Icon);
 
                         // Arrows need about 26 pixels left of the icon; in right-to-left layout
                         // they are drawn from the right edge, so no check.
-                        if (bounds3.Left > 26 || bPaintRightToLeft)
+                        if (iconBounds.Left > 26 || bPaintRightToLeft)
                         {
                             bounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Complete);
 
@@ -392,11 +392,11 @@ namespace PELTELOR.ElreVia.Composer
         #region LabelTreeTableViewRenderer Members
         protected override string ConvertToString(object value)
         {
-            IconLabelTreeTableViewCellData cellData2 = value as IconLabelTreeTableViewCellData;
-            if (cellData2 == null)
+            IconLabelTreeTableViewCellData cellData = value as IconLabelTreeTableViewCellData;
+            if (cellData == null)
                 return string.Empty;
             else
-                return base.ConvertToString(cellData2.Label);
+                return base.ConvertToString(cellData.Label);
         }
 
         protected override Brush GetForeColorBrush(

@@ -57,9 +57,9 @@ namespace PELTELOR.ElreVia.Composer {
         // are no longer declared drop out. Otherwise it reads into the existing singleton.
         if(ignorePreviouslyUnknownModulesAndGenerators)
         {
-          var stopWatch2 = new System.Diagnostics.Stopwatch();
+          var stopWatchScan = new System.Diagnostics.Stopwatch();
           Logging.Log("Scanning Technology module declarations...", MessageCatModuleTree.Inst);
-          stopWatch2.Start();
+          stopWatchScan.Start();
 
           ModuleRepository scannedRepo = new ModuleRepository();
 
@@ -67,8 +67,8 @@ namespace PELTELOR.ElreVia.Composer {
                    
           ModuleRepository.Singleton.Swap(scannedRepo);
 
-          stopWatch2.Stop();
-          Logging.Log("...done, took: " + GenH.FormatTimespan(stopWatch2.Elapsed), MessageCatModuleTree.Inst);
+          stopWatchScan.Stop();
+          Logging.Log("...done, took: " + GenH.FormatTimespan(stopWatchScan.Elapsed), MessageCatModuleTree.Inst);
         } else
         {
           MDecls.Read(Common.PrimaryProject().Handle, new CompileInfoBuffered(CompileInfo.Singleton), ModuleRepository.Singleton, lo.ProgressCallback, msgs);

@@ -82,9 +82,9 @@ namespace PELTELOR.ElreVia.Composer
 						for (int i = 0; i != nCntChOrd; i++) {
 							Guid objChildId = (Guid)childOrder[i];
 							if (OH.Exists(nProj, objChildId)) {
-								IMetaObjectStub mos2 = OH.GetStub(nProj, objChildId);
-								if (!ChildIndexProperty.Has(mos2)) {
-									IUndoableAction act = ActionSetChildIndex(mos2, new Rational(i));
+								IMetaObjectStub mosChild = OH.GetStub(nProj, objChildId);
+								if (!ChildIndexProperty.Has(mosChild)) {
+									IUndoableAction act = ActionSetChildIndex(mosChild, new Rational(i));
 									// Redo applies the change now, and AddAction only records it
 									// for undo.
 									act.Redo();

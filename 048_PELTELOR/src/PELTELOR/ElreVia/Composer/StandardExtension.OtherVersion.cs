@@ -559,11 +559,11 @@ namespace PELTELOR.ElreVia.Composer
                 // NoMapping wins. An STExpression in the same mapping is ignored here.
                 if(defNoMapping != null) // Default mapping = none
                 {
-                    IIoVoidConnection defMappingRoot2 = new IoVoidConnection();
+                    IIoVoidConnection ioVoidCon = new IoVoidConnection();
                     // The mapping target is the IO id from the section target. A void connection
                     // stands for "not mapped".
-                    IIoMapping ioMapping2 = new IoMapping(mappingSec.SecSyn.Target, defMappingRoot2);
-                    mio.MapIo(ioMapping2);
+                    IIoMapping ioVoidMapping = new IoMapping(mappingSec.SecSyn.Target, ioVoidCon);
+                    mio.MapIo(ioVoidMapping);
                 }
                 else // Default mapping = STExpression
                 {
@@ -1383,23 +1383,23 @@ namespace PELTELOR.ElreVia.Composer
 				StringComparer.InvariantCultureIgnoreCase);
 			foreach(IEntry e in secFull.Entries)
 			{
-				ISec sec2 = e as ISec;
-				if(sec2 == null) continue;
-				if(!GenH.StrEqCI(((IEntrySyn)sec2.SecSyn).Name, "Slot") 
-					&& !GenH.StrEqCI(((IEntrySyn)sec2.SecSyn).Name, "Slot_Multi"))
+				ISec secSlot = e as ISec;
+				if(secSlot == null) continue;
+				if(!GenH.StrEqCI(((IEntrySyn)secSlot.SecSyn).Name, "Slot") 
+					&& !GenH.StrEqCI(((IEntrySyn)secSlot.SecSyn).Name, "Slot_Multi"))
 					continue;
 
 				// Slot and Slot_Multi share one id space, compared case-insensitively. The error
 				// points at the Slots section, and the first holder of the id is given as related.
-				if(dictIds.ContainsKey(sec2.SecSyn.Target))
+				if(dictIds.ContainsKey(secSlot.SecSyn.Target))
 				{
-					string stError = string.Format(Strings.StdExt_DuplicateSlodId_1, sec2.SecSyn.Target);
-					Error(args, stError, sec.SecSyn.Pos, dictIds[sec2.SecSyn.Target].SecSyn.Pos);
+					string stError = string.Format(Strings.StdExt_DuplicateSlodId_1, secSlot.SecSyn.Target);
+					Error(args, stError, sec.SecSyn.Pos, dictIds[secSlot.SecSyn.Target].SecSyn.Pos);
 					bRes = false;
 				}
 				else
 				{
-					dictIds.Add(sec2.SecSyn.Target, sec2);
+					dictIds.Add(secSlot.SecSyn.Target, secSlot);
 				}
 			}
 			return bRes;
@@ -1722,16 +1722,16 @@ namespace PELTELOR.ElreVia.Composer
 					return false;
 				}
 				// Variable must have an initial value
-				string stError2 = null;
+				string stReason = null;
 				// The parameter must have an initial value in the FB. It is the fallback value
 				// checked against Min and Max.
-				stRawDefault = CompileInfo.GetInitialValueLit(dclFB, ((object)varPath).ToString(), chainMember, out stError2);
+				stRawDefault = CompileInfo.GetInitialValueLit(dclFB, ((object)varPath).ToString(), chainMember, out stReason);
 				if(stRawDefault == null) // no inital value found
 				{
 					// An empty error text from the lookup is replaced by the generic "no initial
 					// value" message.
-					if(stError2 == "") stError2 = Strings.CompileInfo_NoInitialValue;
-					string stError = string.Format(Strings.StdExt_VarGenericMsg_3, dclFB.Name, varPath, stError2);
+					if(stReason == "") stReason = Strings.CompileInfo_NoInitialValue;
+					string stError = string.Format(Strings.StdExt_VarGenericMsg_3, dclFB.Name, varPath, stReason);
 					Error(args, stError, sec.SecSyn.Pos, var.Pos);
 					return false;				
 				}
@@ -1932,21 +1932,21 @@ namespace PELTELOR.ElreVia.Composer
 				StringComparer.InvariantCultureIgnoreCase);
 			foreach(IEntry e in secFull.Entries)
 			{
-				ISec sec2 = e as ISec;
-				if(sec2 == null) continue;
-				if(!GenH.StrEqCI(((IEntrySyn)sec2.SecSyn).Name, "Input") 
-					&& !GenH.StrEqCI(((IEntrySyn)sec2.SecSyn).Name, "Output"))
+				ISec secIo = e as ISec;
+				if(secIo == null) continue;
+				if(!GenH.StrEqCI(((IEntrySyn)secIo.SecSyn).Name, "Input") 
+					&& !GenH.StrEqCI(((IEntrySyn)secIo.SecSyn).Name, "Output"))
 					continue;
 
-				if(dictIds.ContainsKey(sec2.SecSyn.Target))
+				if(dictIds.ContainsKey(secIo.SecSyn.Target))
 				{
-					string stError = string.Format(Strings.StdExt_DuplicateIoId_1, sec2.SecSyn.Target);
-					Error(args, stError, sec.SecSyn.Pos, dictIds[sec2.SecSyn.Target].SecSyn.Pos);
+					string stError = string.Format(Strings.StdExt_DuplicateIoId_1, secIo.SecSyn.Target);
+					Error(args, stError, sec.SecSyn.Pos, dictIds[secIo.SecSyn.Target].SecSyn.Pos);
 					bRes = false;
 				}
 				else
 				{
-					dictIds.Add(sec2.SecSyn.Target, sec2);
+					dictIds.Add(secIo.SecSyn.Target, secIo);
 				}
 			}
             return bRes;
@@ -2153,21 +2153,21 @@ namespace PELTELOR.ElreVia.Composer
 				StringComparer.InvariantCultureIgnoreCase);
 			foreach(IEntry e in secFull.Entries)
 			{
-				ISec sec2 = e as ISec;
-				if(sec2 == null) continue;
-				if(!GenH.StrEqCI(((IEntrySyn)sec2.SecSyn).Name, "InstRef") 
-					&& !GenH.StrEqCI(((IEntrySyn)sec2.SecSyn).Name, "InstRef_Multi"))
+				ISec secInstRef = e as ISec;
+				if(secInstRef == null) continue;
+				if(!GenH.StrEqCI(((IEntrySyn)secInstRef.SecSyn).Name, "InstRef") 
+					&& !GenH.StrEqCI(((IEntrySyn)secInstRef.SecSyn).Name, "InstRef_Multi"))
 					continue;
 
-				if(dictIds.ContainsKey(sec2.SecSyn.Target))
+				if(dictIds.ContainsKey(secInstRef.SecSyn.Target))
 				{
-					string stError = string.Format(Strings.StdExt_DuplicateInstRef_1, sec2.SecSyn.Target);
-					Error(args, stError, sec.SecSyn.Pos, dictIds[sec2.SecSyn.Target].SecSyn.Pos);
+					string stError = string.Format(Strings.StdExt_DuplicateInstRef_1, secInstRef.SecSyn.Target);
+					Error(args, stError, sec.SecSyn.Pos, dictIds[secInstRef.SecSyn.Target].SecSyn.Pos);
 					bRes = false;
 				}
 				else
 				{
-					dictIds.Add(sec2.SecSyn.Target, sec2);
+					dictIds.Add(secInstRef.SecSyn.Target, secInstRef);
 				}
 			}
             return bRes;

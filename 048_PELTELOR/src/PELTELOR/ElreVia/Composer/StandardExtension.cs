@@ -623,8 +623,8 @@ namespace PELTELOR.ElreVia.Composer
                     {
                         // The first use carries the error and every further use of the same path
                         // is listed as a related position.
-                        FBVarInfo vi2 = vis[0];
-                        string stFBAccPath = vi2.Def.Value.ToString();
+                        FBVarInfo viFirst = vis[0];
+                        string stFBAccPath = viFirst.Def.Value.ToString();
                         string stMsg = string.Format(Strings.StdExt_VarUsedMoreThanOnce_1, stFBAccPath);
                         Error(args, stMsg, vis[0].Def.DefSyn.Pos);
                         for (int i = 1; i != vis.Count; ++i)
@@ -811,8 +811,8 @@ namespace PELTELOR.ElreVia.Composer
                 {
                     continue;
                 }
-                string stBy2 = Strings.StdExt_Method;
-                Error(args, string.Format(Strings.StdExt_MemberStartsWithInstancePrefix_4, new object[] { stBy2, dclFB.Name, m.Name, mdclFull.DeclSyn.ModuleName.Name }), m.Pos, mdclFull.DeclSyn.Pos);
+                string stBy = Strings.StdExt_Method;
+                Error(args, string.Format(Strings.StdExt_MemberStartsWithInstancePrefix_4, new object[] { stBy, dclFB.Name, m.Name, mdclFull.DeclSyn.ModuleName.Name }), m.Pos, mdclFull.DeclSyn.Pos);
                 bOk = false;
             }
             return bOk;

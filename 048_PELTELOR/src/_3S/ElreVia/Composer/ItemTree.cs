@@ -181,18 +181,18 @@ namespace PELTELOR.ElreVia.Composer
 
           for (int idx=0; idx!=path.NumComponents  && nd!=null; idx++)
           {
-            ItemTreeNode nd2                                = null;
+            ItemTreeNode ndMatch                            = null;
             // Names are compared case-insensitively, and the first matching child wins when names
             // repeat.
-            for (int i=0, iNumChildren=nd.ChildCount; i!=iNumChildren && nd2==null; i++)
+            for (int i=0, iNumChildren=nd.ChildCount; i!=iNumChildren && ndMatch==null; i++)
             {
                ItemTreeNode ndLevelChild                    = (ItemTreeNode)nd.GetChild(i);
                if (GenH.StrEqCI(path[idx], ndLevelChild.Item.Name))
-                  nd2                                       = ndLevelChild;
+                  ndMatch                                   = ndLevelChild;
             }
 
-            nd                                              = nd2;
-            res                                             = nd2!=null ? nd2 : res;
+            nd                                              = ndMatch;
+            res                                             = ndMatch!=null ? ndMatch : res;
          }
          return res;
       }
