@@ -402,13 +402,13 @@ namespace PELTELOR.ElreVia.NavigatorControl
 			if (frame != null && frame is IFrame2)
 			{
 				IFrame2 frame2 = frame as IFrame2;
-				Image icon2 = frame2.GetComplexIconForObject(mos, false);
-				if (icon2 != null)
-					return icon2;
+				Image complexIcon = frame2.GetComplexIconForObject(mos, false);
+				if (complexIcon != null)
+					return complexIcon;
 
-				icon2 = frame2.GetComplexIconForObject(mos, true);
-				if (icon2 != null)
-					return icon2;
+				complexIcon = frame2.GetComplexIconForObject(mos, true);
+				if (complexIcon != null)
+					return complexIcon;
 			}
 
 			// Get the IconRef

@@ -160,10 +160,10 @@ namespace PELTELOR.ElreVia.NavigatorControl
 			// Extension hooks are collected once here and frozen into arrays; extensions
 			// registered later are not picked up by this model.
 			LList<NavigatorRenderingCallback> lList = new LList<NavigatorRenderingCallback>();
-			LList<NavigatorControlFilterCallback> lList2 = new LList<NavigatorControlFilterCallback>();
-			LList<NavigatorIconCallback> lList3 = new LList<NavigatorIconCallback>();
-			LList<NavigatorProjectRenderingCallback> lList4 = new LList<NavigatorProjectRenderingCallback>();
-			LList<NavigatorActionButtonCallback> lList5 = new LList<NavigatorActionButtonCallback>();
+			LList<NavigatorControlFilterCallback> filterCallbacks = new LList<NavigatorControlFilterCallback>();
+			LList<NavigatorIconCallback> iconCallbacks = new LList<NavigatorIconCallback>();
+			LList<NavigatorProjectRenderingCallback> projectRenderingCallbacks = new LList<NavigatorProjectRenderingCallback>();
+			LList<NavigatorActionButtonCallback> actionButtonCallbacks = new LList<NavigatorActionButtonCallback>();
 			INavigatorControlObjectNodeRenderer iNavigatorControlObjectNodeRenderer = null;
 			foreach (INavigatorControlExtension navigatorControlExtension in APEnvironment.NavigatorControlExtensions)
 			{
@@ -175,14 +175,14 @@ namespace PELTELOR.ElreVia.NavigatorControl
 				NavigatorControlFilterCallback additionalFilterCallback = navigatorControlExtension.GetAdditionalFilterCallback(_control);
 				if (additionalFilterCallback != null)
 				{
-					lList2.Add(additionalFilterCallback);
+					filterCallbacks.Add(additionalFilterCallback);
 				}
 				if (navigatorControlExtension is INavigatorControlExtension2 navigatorControlExtension2)
 				{
 					NavigatorIconCallback additionalIconCallback = navigatorControlExtension2.GetAdditionalIconCallback(_control);
 					if (additionalIconCallback != null)
 					{
-						lList3.Add(additionalIconCallback);
+						iconCallbacks.Add(additionalIconCallback);
 					}
 				}
 				if (navigatorControlExtension is INavigatorControlExtension3 navigatorControlExtension3)
@@ -190,7 +190,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
 					NavigatorProjectRenderingCallback projectRenderingCallback = navigatorControlExtension3.GetProjectRenderingCallback(_control);
 					if (projectRenderingCallback != null)
 					{
-						lList4.Add(projectRenderingCallback);
+						projectRenderingCallbacks.Add(projectRenderingCallback);
 					}
 				}
 				if (navigatorControlExtension is INavigatorControlExtension4 navigatorControlExtension4)
@@ -198,7 +198,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
 					NavigatorActionButtonCallback additionalActionButtonCallback = navigatorControlExtension4.GetAdditionalActionButtonCallback(_control);
 					if (additionalActionButtonCallback != null)
 					{
-						lList5.Add(additionalActionButtonCallback);
+						actionButtonCallbacks.Add(additionalActionButtonCallback);
 					}
 				}
 				// Only the first extension that implements INavigatorControlExtension5 supplies
@@ -209,10 +209,10 @@ namespace PELTELOR.ElreVia.NavigatorControl
 				}
 			}
 			_extendedRenderingCallbacks = lList.ToArray();
-			_extendedFilterCallbacks = lList2.ToArray();
-			_extendedIconCallbacks = lList3.ToArray();
-			_projectRenderingCallbacks = lList4.ToArray();
-			_actionButtonCallbacks = lList5.ToArray();
+			_extendedFilterCallbacks = filterCallbacks.ToArray();
+			_extendedIconCallbacks = iconCallbacks.ToArray();
+			_projectRenderingCallbacks = projectRenderingCallbacks.ToArray();
+			_actionButtonCallbacks = actionButtonCallbacks.ToArray();
 			// _renderingCallbackData is still null at this point, because SetRenderingCallback can
 			// only run after construction, so the renderer receives null here.
 			base.UnderlyingModel.AddColumn(string.Empty, HorizontalAlignment.Left, new ObjectNodeRenderer(iNavigatorControlObjectNodeRenderer, _renderingCallbackData, this), ObjectNodeEditor.Singleton, true);
@@ -788,9 +788,9 @@ namespace PELTELOR.ElreVia.NavigatorControl
 				// The timestamp is taken again after removing the moved objects, so only the paste
 				// decides whether the drop counts as effective.
 				lastChange = APEnvironment.ObjectMgr.GetLastChange(GetEffectiveProjectHandle());
-				IProjectModelNode pMNode2 = ((!(destinationNode is ObjectNode objectNode2)) ? GetPMNode(Guid.Empty) : GetPMNode(objectNode2.ObjectGuid));
+				IProjectModelNode destPMNode = ((!(destinationNode is ObjectNode objectNode2)) ? GetPMNode(Guid.Empty) : GetPMNode(objectNode2.ObjectGuid));
 				using ChunkedMemoryStream input = new ChunkedMemoryStream(dragData.ObjectData);
-				_projectModel.PasteFromStream(pMNode2, input, bCut: true, out bMainObjectDeleted);
+				_projectModel.PasteFromStream(destPMNode, input, bCut: true, out bMainObjectDeleted);
 			}
 			DateTime lastChange2 = APEnvironment.ObjectMgr.GetLastChange(GetEffectiveProjectHandle());
 			// The drop counts only when the project's last-change time moved and the paste did not
@@ -890,21 +890,21 @@ namespace PELTELOR.ElreVia.NavigatorControl
 				else if (value.Parent is TopLevelNode parent2)
 				{
 					Debug.Assert(parent2 != null);
-					int index2 = parent2.GetIndex(value);
-					if (index2 >= 0)
+					int index = parent2.GetIndex(value);
+					if (index >= 0)
 					{
-						parent2.RemoveChildAt(index2);
-						base.UnderlyingModel.RaiseRemoved(new TreeTableModelEventArgs(parent2, index2, value));
+						parent2.RemoveChildAt(index);
+						base.UnderlyingModel.RaiseRemoved(new TreeTableModelEventArgs(parent2, index, value));
 					}
 				}
 				else
 				{
 					// A node with neither kind of parent is looked for among the root nodes of the
 					// underlying model.
-					int index3 = base.UnderlyingModel.Sentinel.GetIndex(value);
-					if (index3 >= 0)
+					int index = base.UnderlyingModel.Sentinel.GetIndex(value);
+					if (index >= 0)
 					{
-						base.UnderlyingModel.RemoveRootNode(index3);
+						base.UnderlyingModel.RemoveRootNode(index);
 					}
 				}
 			}
@@ -1025,10 +1025,10 @@ namespace PELTELOR.ElreVia.NavigatorControl
 							// skipped.
 							treeTableNode = GetObjectNode(item.Key);
 						}
-						ITreeTableNode treeTableNode2 = treeTableNode;
-						if (treeTableNode2 != null)
+						ITreeTableNode nodeToSort = treeTableNode;
+						if (nodeToSort != null)
 						{
-							Sort(treeTableNode2, item.Value, new ObjectNodeComparer(this));
+							Sort(nodeToSort, item.Value, new ObjectNodeComparer(this));
 						}
 					}
 					catch
