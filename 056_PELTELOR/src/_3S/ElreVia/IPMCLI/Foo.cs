@@ -270,10 +270,10 @@ namespace PELTELOR.ElreVia.IPMCLI
                         s_mutex.WaitOne();
 
 					// Initialize the ComponentManager
-					int result2 = InitializeComponentManager(bNeedPlugInCacheInitialization);
-					if (result2 != 0)
+					int nInitResult = InitializeComponentManager(bNeedPlugInCacheInitialization);
+					if (nInitResult != 0)
 					{
-						return result2;
+						return nInitResult;
 					}
 
 					// Modifiers are validated only after the component manager is initialised. A
