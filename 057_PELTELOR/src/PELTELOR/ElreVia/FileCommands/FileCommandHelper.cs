@@ -200,7 +200,7 @@ namespace PELTELOR.ElreVia.FileCommands
                         APEnvironment.VisuProfileMgrOrNull.ActiveProfile = visualizationProfile;
 
                     // get the memory object
-                    IMetaObject wsMetaObj3 = APEnvironment.ObjectMgr.GetObjectToModify(project.Handle, GUID_WORKSPACEOBJECT);
+                    IMetaObject wsMetaObj = APEnvironment.ObjectMgr.GetObjectToModify(project.Handle, GUID_WORKSPACEOBJECT);
                     // create a stream
                     MemoryStream strm = new MemoryStream();
                     // save all options
@@ -209,11 +209,11 @@ namespace PELTELOR.ElreVia.FileCommands
                     // not lose the saved option data.
                     strm.Close();
                     // set the memory object
-                    IWorkspaceObject wsObj3 = wsMetaObj3.Object as IWorkspaceObject;
-                    Debug.Assert(wsObj3 != null);
-                    wsObj3.OptionData = strm.ToArray();
+                    IWorkspaceObject wsObj = wsMetaObj.Object as IWorkspaceObject;
+                    Debug.Assert(wsObj != null);
+                    wsObj.OptionData = strm.ToArray();
                     // save the memory object
-                    APEnvironment.ObjectMgr.SetObject(wsMetaObj3, true, null);
+                    APEnvironment.ObjectMgr.SetObject(wsMetaObj, true, null);
                     // The language model is cleared after new options are stored so that nothing
                     // compiled under the previous settings is reused.
                     ClearLanguageModel();
