@@ -319,8 +319,8 @@ namespace PELTELOR.ElreVia.GVLObject
                         IVariable var = linearVars[i];
                         int varSize = lstSizes[i];
                         uint uCRCOld = 0;
-                        int nSizeOld2 = 0;
-                        nSizeOld2 = lstSizes[i];
+                        int nSizeOld = 0;
+                        nSizeOld = lstSizes[i];
                         bool bIsLenOrAdrDependent = false;
                         // A failed CRC calculation stores 0 as the CRC.
                         if (!CRCCalculation.BuildCRC(var, var.Type, precom, out uCRCOld, ref bIsLenOrAdrDependent, _HashTable))
@@ -681,17 +681,17 @@ namespace PELTELOR.ElreVia.GVLObject
                     IMetaObjectStub mo = APEnvironment.ObjectMgr.GetMetaObjectStub(hProj, guid);
                     if (typeof(IPersistentGVLObject3).IsAssignableFrom(mo.ObjectType))
                     {
-                        IMetaObject mo3 = APEnvironment.ObjectMgr.GetObjectToRead(hProj, guid);
-                        IPersistentGVLObject3 obj = mo3.Object as IPersistentGVLObject3;
+                        IMetaObject metaObject = APEnvironment.ObjectMgr.GetObjectToRead(hProj, guid);
+                        IPersistentGVLObject3 obj = metaObject.Object as IPersistentGVLObject3;
                         bool bListChanged = false;
                         bool bBreak = false;
                         bool bCheck = false;
                         LList<MMessage> msg = new LList<MMessage>();
-                        Guid parentPou = mo3.ParentObjectGuid;
+                        Guid parentPou = metaObject.ParentObjectGuid;
                         IPreCompileContext4 ctxt = APEnvironment.LanguageModelMgr.GetPrecompileContext(parentPou) as IPreCompileContext4;
                         // The list is brought up to date first so CheckIfListIsChanged sees the
                         // current declaration; type checks are off here, so no prompt comes up.
-                        PersistentVariableManager.Singleton.UpdatePersistentVarlist(mo3.Object as VarPersistentObject, mo3, ctxt, out bListChanged, out bBreak, bCheck, msg);
+                        PersistentVariableManager.Singleton.UpdatePersistentVarlist(metaObject.Object as VarPersistentObject, metaObject, ctxt, out bListChanged, out bBreak, bCheck, msg);
                         if (obj.CheckIfListIsChanged())
                         {
                             lstGVLToClear.Add(guid);

@@ -537,11 +537,11 @@ namespace PELTELOR.ElreVia.GVLObject
             // parent object.
             var nsGuid = mo.ParentObjectGuid;       // Application Guid
             var poGuid = APEnvironment.ObjectMgr.GetMetaObjectStub(mo.ProjectHandle, nsGuid).ParentObjectGuid;      // Device Guid
-            var lmbuilder2 = (ILanguageModelBuilder5)lmbuilder;
-            var lm = lmbuilder2.CreateLanguageModel(nsGuid, poGuid, mo.ObjectGuid, string.Empty);
-            var gvl = lmbuilder2.CreateGlobVarlist(DUMMY_SIGNATURE_NAME, mo.ObjectGuid);
-            var stat = lmbuilder2.CreateSequenceStatement(null);
-            IStatement vardecl_statement = lmbuilder2.ParseInterfaceSnippet(sb.ToString(), false);
+            var lmbuilder5 = (ILanguageModelBuilder5)lmbuilder;
+            var lm = lmbuilder5.CreateLanguageModel(nsGuid, poGuid, mo.ObjectGuid, string.Empty);
+            var gvl = lmbuilder5.CreateGlobVarlist(DUMMY_SIGNATURE_NAME, mo.ObjectGuid);
+            var stat = lmbuilder5.CreateSequenceStatement(null);
+            IStatement vardecl_statement = lmbuilder5.ParseInterfaceSnippet(sb.ToString(), false);
             stat.AddStatement(vardecl_statement);
             gvl.Interface = stat;
             lm.AddGlobalVariableList(gvl);

@@ -2556,12 +2556,12 @@ namespace PELTELOR.ElreVia.GVLObject
 												// The subelement name is appended to the variable
 												// name without a separator.
 												string stPersVar = persVarOld.Name + idso.Name;
-												string stPersVar2 = idso.Type.Class.ToString();
+												string stTypeClass = idso.Type.Class.ToString();
 												string stType = (idso.Type).ToString();
 	
 												PersVariable persVar = new PersVariable();
 												persVar.Name = stPersVar;
-												persVar.TypeUserdef = stPersVar2;
+												persVar.TypeUserdef = stTypeClass;
 												persVar.Type = stType;
 												if (persVar.TypeUserdef == "Userdef" || persVar.Type.StartsWith("ARRAY"))
 												{
