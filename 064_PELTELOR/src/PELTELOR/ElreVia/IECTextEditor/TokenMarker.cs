@@ -1534,36 +1534,36 @@ namespace PELTELOR.ElreVia.IECTextEditor
 				}
 			}
 
-			Operator opToken2;
+			Operator opType;
 			// && binds tighter than ||, so a single letter needs at least two words, while a full
 			// type name such as "BOOL" matches even when it is the only word.
 			if( nOffsetLevel >= 2 && String.Compare( stOffset, "B", StringComparison.OrdinalIgnoreCase ) == 0 ||
 				String.Compare( stOffset, "BOOL", StringComparison.OrdinalIgnoreCase ) == 0 )
-				opToken2 = Operator.Bool;
+				opType = Operator.Bool;
 			else if( nOffsetLevel >= 2 && String.Compare( stOffset, "D", StringComparison.OrdinalIgnoreCase ) == 0 ||
 					String.Compare( stOffset, "DINT", StringComparison.OrdinalIgnoreCase ) == 0 )
-				opToken2 = Operator.DInt;
+				opType = Operator.DInt;
 			else if( nOffsetLevel >= 2 && String.Compare( stOffset, "I", StringComparison.OrdinalIgnoreCase ) == 0 ||
 					String.Compare( stOffset, "INT", StringComparison.OrdinalIgnoreCase ) == 0 )
-				opToken2 = Operator.Int;
+				opType = Operator.Int;
 			else if( nOffsetLevel >= 2 && String.Compare( stOffset, "L", StringComparison.OrdinalIgnoreCase ) == 0 ||
 					String.Compare( stOffset, "LINT", StringComparison.OrdinalIgnoreCase ) == 0 )
-				opToken2 = Operator.LInt;
+				opType = Operator.LInt;
 			else if( nOffsetLevel >= 2 && String.Compare( stOffset, "R", StringComparison.OrdinalIgnoreCase ) == 0 ||
 					String.Compare( stOffset, "REAL", StringComparison.OrdinalIgnoreCase ) == 0 )
-				opToken2 = Operator.Real;
+				opType = Operator.Real;
 			else if( nOffsetLevel >= 2 && String.Compare( stOffset, "S", StringComparison.OrdinalIgnoreCase ) == 0 ||
 					String.Compare( stOffset, "STRING", StringComparison.OrdinalIgnoreCase ) == 0 )
-				opToken2 = Operator.String;
+				opType = Operator.String;
 			else if( nOffsetLevel >= 2 && String.Compare( stOffset, "T", StringComparison.OrdinalIgnoreCase ) == 0 ||
 					String.Compare( stOffset, "TIME", StringComparison.OrdinalIgnoreCase ) == 0 )
-				opToken2 = Operator.Time;
+				opType = Operator.Time;
 			else if( nOffsetLevel >= 2 && String.Compare( stOffset, "U", StringComparison.OrdinalIgnoreCase ) == 0 ||
 					String.Compare( stOffset, "UINT", StringComparison.OrdinalIgnoreCase ) == 0 )
-				opToken2 = Operator.UInt;
+				opType = Operator.UInt;
 			else if( nOffsetLevel >= 2 && String.Compare( stOffset, "W", StringComparison.OrdinalIgnoreCase ) == 0 ||
 					String.Compare( stOffset, "WORD", StringComparison.OrdinalIgnoreCase ) == 0 )
-				opToken2 = Operator.Word;
+				opType = Operator.Word;
 			else
 			{
 				// Unknown type word: it is written as the last name and the type defaults to BOOL.
@@ -1574,13 +1574,13 @@ namespace PELTELOR.ElreVia.IECTextEditor
 				if( nOffsetLevel >= 2 )
 					sb.Append( ", " );
 				sb.Append( stOffset );
-				opToken2 = Operator.Bool;
+				opType = Operator.Bool;
 			}
 
 			if( at != null )
 				sb.AppendFormat( " AT {0}", at );
 			sb.Append( ": " );
-			switch( opToken2 )
+			switch( opType )
 			{
 				case Operator.Bool:
 					if( tokenVal != null && tokenVal.Type == TokenType.Number )
