@@ -232,10 +232,10 @@ namespace PELTELOR.ElreVia.InputAssistant
         SelectItem(stSelectedItem);
       }
 
-      IInputAssistantCategory category2 = this.SelectedCategory;
+      IInputAssistantCategory selectedCategory = this.SelectedCategory;
       // The images list view is filled by UpdateItems and not by the tree model, so an image-list
       // category restored on open needs this extra refresh.
-      if ((category2 != null) && (category2 is IInputAssistantImageListCategory))
+      if ((selectedCategory != null) && (selectedCategory is IInputAssistantImageListCategory))
       {
         this.UpdateItems();
       }
