@@ -123,9 +123,9 @@ namespace PELTELOR.ElreVia.IPM
 			if (plugInNode != null)
 			{
 				// version node
-				int nIndex2 = FindVersionNode(plugInNode, plugInName.Version);
-				if (nIndex2 >= 0)
-					plugInNode.RemoveVersionNode(nIndex2);
+				int nVersionIndex = FindVersionNode(plugInNode, plugInName.Version);
+				if (nVersionIndex >= 0)
+					plugInNode.RemoveVersionNode(nVersionIndex);
 
 				if (plugInNode.ChildCount == 0)
 					UnderlyingModel.RemoveRootNode(nIndex);
