@@ -67,13 +67,13 @@ namespace PELTELOR.ElreVia.LibManEditor
                     AddManagedLibraryDialog dialog = new AddManagedLibraryDialog();
                     dialog.Initialize(null, null, true, projectHandle, objectGuid);
 
-                    Guid stateID2 = new Guid("{72C8DEAB-487B-4822-91B0-EA054312B0F6}");
-                    DialogHelper.RestoreStateWithPosition(dialog, stateID2);
+                    Guid legacyStateID = new Guid("{72C8DEAB-487B-4822-91B0-EA054312B0F6}");
+                    DialogHelper.RestoreStateWithPosition(dialog, legacyStateID);
                     if (dialog.ShowDialog(APEnvironment.FrameForm) == DialogResult.OK)
                     {
                         batchArgs = dialog.SelectedLibraries;
                     }
-                    DialogHelper.StoreState(dialog, stateID2);
+                    DialogHelper.StoreState(dialog, legacyStateID);
                 }
                 else
                 {
@@ -212,10 +212,10 @@ namespace PELTELOR.ElreVia.LibManEditor
                 List<long> addedUnplacedLibNodesList = new List<long>();
 
                 // add libraries
-                long[] addedUnplacedLibNodes2 = libmanControlInFront.AddManagedLibraries(libraries.ToArray(), new string[libraries.Count], true);
-                if (addedUnplacedLibNodes2 != null)
+                long[] newUnplacedLibNodes = libmanControlInFront.AddManagedLibraries(libraries.ToArray(), new string[libraries.Count], true);
+                if (newUnplacedLibNodes != null)
                 {
-                    addedUnplacedLibNodesList.AddRange(addedUnplacedLibNodes2);
+                    addedUnplacedLibNodesList.AddRange(newUnplacedLibNodes);
                 }
                 
                 // adda placeholders
@@ -223,10 +223,10 @@ namespace PELTELOR.ElreVia.LibManEditor
                 {
                     // Placeholders are added one at a time, so one that fails doesn't block the
                     // others.
-                    addedUnplacedLibNodes2 = libmanControlInFront.AddPlaceholderLibraries(new string[] { resolution[0] }, new string[] { resolution[1] }, new string[1]);
-                    if (addedUnplacedLibNodes2 != null)
+                    newUnplacedLibNodes = libmanControlInFront.AddPlaceholderLibraries(new string[] { resolution[0] }, new string[] { resolution[1] }, new string[1]);
+                    if (newUnplacedLibNodes != null)
                     {
-                        addedUnplacedLibNodesList.AddRange(addedUnplacedLibNodes2);
+                        addedUnplacedLibNodesList.AddRange(newUnplacedLibNodes);
                     }
                 }
                 addedUnplacedLibNodes = addedUnplacedLibNodesList;

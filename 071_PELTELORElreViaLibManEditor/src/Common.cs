@@ -691,7 +691,7 @@ namespace PELTELOR.ElreVia.LibManEditor
             if (!ParseDisplayName(stDisplayName, out stTitle, out version, out stCompany))
                 return false;
 
-            string stDefaultNamespace2 = null;
+            string stResolutionNamespace = null;
             // try to match it against every placeholder resolution defined and in the project
             foreach (string stPlaceholder in APEnvironment.PlaceholderResolution.GetPlaceholderNames(targetSettings))
             {
@@ -700,7 +700,7 @@ namespace PELTELOR.ElreVia.LibManEditor
                     // Only FormatException thrown by the resolution is swallowed. Any other
                     // exception ends the whole search.
                     string stDisplayNameResolution = APEnvironment.PlaceholderResolution.ResolvePlaceholder(targetSettings,
-                        stPlaceholder, string.Empty, out stDefaultNamespace2);
+                        stPlaceholder, string.Empty, out stResolutionNamespace);
                     if (string.IsNullOrEmpty(stDisplayNameResolution))
                         continue;
 
@@ -716,7 +716,7 @@ namespace PELTELOR.ElreVia.LibManEditor
                     {
                         stPlaceholderName = stPlaceholder;
                         stResolution = stDisplayNameResolution;
-                        stDefaultNamespace = stDefaultNamespace2;
+                        stDefaultNamespace = stResolutionNamespace;
                         return true;
                     }
                 }

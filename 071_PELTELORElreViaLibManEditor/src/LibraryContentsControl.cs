@@ -741,12 +741,12 @@ namespace PELTELOR.ElreVia.LibManEditor
 					// visibility follows the property declared in the parent signature.
 					foreach(Guid guid in mos.SubObjectGuids)
 					{
-						ISignature signature2 = context.GetSignature(guid);
-						if(signature2 != null &&
-							(signature2.OrgName.StartsWith("__set") || signature2.OrgName.StartsWith("__get")))
+						ISignature accessorSignature = context.GetSignature(guid);
+						if(accessorSignature != null &&
+							(accessorSignature.OrgName.StartsWith("__set") || accessorSignature.OrgName.StartsWith("__get")))
 						{
 							// this is the getter or setter...
-							string propName = signature2.OrgName.Substring(PROPERTY_GETTER_SETTER_PREFIX_LENGTH);
+							string propName = accessorSignature.OrgName.Substring(PROPERTY_GETTER_SETTER_PREFIX_LENGTH);
 
 							IVariable assignedProperty = parentSignature[propName];
 							if(assignedProperty != null)
@@ -760,7 +760,7 @@ namespace PELTELOR.ElreVia.LibManEditor
 								if(!assignedProperty.HasAttribute(CompileAttributes.ATTRIBUTE_HIDE))
 									flags |= GUIHidingFlags.OverwriteHiding;
 
-								if(VisibilityUtil.IsHiddenSignature(signature2, flags))
+								if(VisibilityUtil.IsHiddenSignature(accessorSignature, flags))
 									return false;
 							}
 						}

@@ -71,10 +71,10 @@ namespace PELTELOR.ElreVia.LibManEditor
 					// else has it checked out, so it is skipped.
 					if (metaObj != null && APEnvironment.ObjectMgr.IsObjectToModify(metaObj))
 					{
-						IVisualObject visObj2 = (IVisualObject)metaObj.Object;
+						IVisualObject visualObject = (IVisualObject)metaObj.Object;
 						LStringBuilder declaration = new LStringBuilder();
 						LStringBuilder inOutVariables = new LStringBuilder();
-						ITextDocument textDoc = visObj2.Interface;
+						ITextDocument textDoc = visualObject.Interface;
 						// The whole interface text is replaced: inputs first, then in-out
 						// variables, each block closed by END_VAR. Other declarations in the old
 						// text are lost.
