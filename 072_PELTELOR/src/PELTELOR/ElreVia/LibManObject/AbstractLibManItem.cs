@@ -109,13 +109,13 @@ namespace PELTELOR.ElreVia.LibManObject
 
 				int cnt = _dicParams.Keys.Count;
 				string[] keys = new string[cnt];
-				ParameterInfo[] params2 = new ParameterInfo[cnt];
+				ParameterInfo[] paramInfos = new ParameterInfo[cnt];
 				_dicParams.Keys.CopyTo(keys, 0);
 				for(int i = 0; i < keys.Length; i++)
 				{
-					params2[i] = new ParameterInfo(keys[i], _dicParams[keys[i]]);
+					paramInfos[i] = new ParameterInfo(keys[i], _dicParams[keys[i]]);
 				}
-				return params2;
+				return paramInfos;
 			}
 			set
 			{
