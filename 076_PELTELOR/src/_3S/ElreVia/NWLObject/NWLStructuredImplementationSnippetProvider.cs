@@ -109,8 +109,8 @@ namespace PELTELOR.ElreVia.NWLObject
                                                 )
                                             {
                                                 SetPosition(ibtb, NWLElementPosition.OwnerField);
-                                                IStatement statement3 = Builder.CreateErrorStatement(Strings.NWLErrEnEnoInconsistency);
-                                                AddStatement(statement3);
+                                                IStatement errorStatement = Builder.CreateErrorStatement(Strings.NWLErrEnEnoInconsistency);
+                                                AddStatement(errorStatement);
                                             }
                                         }
                                     }
