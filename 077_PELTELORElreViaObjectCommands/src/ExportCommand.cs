@@ -590,22 +590,22 @@ namespace PELTELOR.ElreVia.ObjectCommands
 				return;
 			}
 			//
-			LList<ISVNode> svNodes2 = new LList<ISVNode>(svNodes);
+			LList<ISVNode> svNodesLeft = new LList<ISVNode>(svNodes);
 			LDictionary<Guid, ISVNode[]> fdtDict = new LDictionary<Guid, ISVNode[]>();
 			//
-			while (svNodes2.Count > 0)
+			while (svNodesLeft.Count > 0)
 			{
 				//
-				IStructuredView svCurrent = svNodes2[0].StructuredView;
+				IStructuredView svCurrent = svNodesLeft[0].StructuredView;
 				LList<ISVNode> toExport = new LList<ISVNode>();
-				for (int i = 0; i < svNodes2.Count; i++)
+				for (int i = 0; i < svNodesLeft.Count; i++)
 				{
-					if (svNodes2[i].StructuredView == svCurrent)
+					if (svNodesLeft[i].StructuredView == svCurrent)
 					{
-						toExport.Add(svNodes2[i]);
+						toExport.Add(svNodesLeft[i]);
 						// Removing at i shifts the list, so i is stepped back to avoid skipping
 						// the next node.
-						svNodes2.RemoveAt(i);
+						svNodesLeft.RemoveAt(i);
 						i--;
 					}
 				}

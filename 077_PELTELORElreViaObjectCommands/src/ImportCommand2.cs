@@ -338,7 +338,7 @@ namespace PELTELOR.ElreVia.ObjectCommands
 										XmlHelper.DumpInnerXml(xw, xml);
 
 									//load component instance from the memory stream
-									IPSObjectStream structuredView2 = null;
+									IPSObjectStream objectStream = null;
 									// The compact archive format is tried first; if it throws, the
 									// same bytes are read again with the plain XML archive reader,
 									// from a fresh stream object. An error from that second read
@@ -346,18 +346,18 @@ namespace PELTELOR.ElreVia.ObjectCommands
 									try
 									{
 										memStream.Position = 0;
-										structuredView2 = structure.CreateObjectStream();
-										structuredView2.Read(memStream, GUID_COMPACTXMLARCHIVEREADER);
+										objectStream = structure.CreateObjectStream();
+										objectStream.Read(memStream, GUID_COMPACTXMLARCHIVEREADER);
 									}
 									catch (Exception)
 									{
 										memStream.Position = 0;
-										structuredView2 = structure.CreateObjectStream();
-										structuredView2.Read(memStream, GUID_XMLARCHIVEREADER);
+										objectStream = structure.CreateObjectStream();
+										objectStream.Read(memStream, GUID_XMLARCHIVEREADER);
 									}
-									if (structuredView2 != null)
-										for (int i = 0; i < structuredView2.EntryCount; ++i)
-											entriesList.Add(structuredView2.GetEntry(i));
+									if (objectStream != null)
+										for (int i = 0; i < objectStream.EntryCount; ++i)
+											entriesList.Add(objectStream.GetEntry(i));
 								}
 							}
 						}
