@@ -96,13 +96,13 @@ namespace PELTELOR.ElreVia.ObjectManager
 		{
 			string stMsg = string.Empty;
 			string packageString = string.Empty;
-			var packages2 = missingTypes.Where(p => p.OwningPackageId != Guid.Empty);
+			var packageOwnedTypes = missingTypes.Where(p => p.OwningPackageId != Guid.Empty);
 			var packages = missingTypes.Where(p => p.OwningPackageId == Guid.Empty && !string.IsNullOrEmpty(p.PlugInName));
-			if (packages2.Any())
+			if (packageOwnedTypes.Any())
 			{
 				// Each entry ends in a newline and duplicates are removed, giving lines like "-
 				// Pkg, 1.0".
-				packageString = "- " + string.Join("- ", packages2.Select(p => p.OwningPackageName + ", " + p.OwningPackageVersion.ToString() + Environment.NewLine).Distinct());
+				packageString = "- " + string.Join("- ", packageOwnedTypes.Select(p => p.OwningPackageName + ", " + p.OwningPackageVersion.ToString() + Environment.NewLine).Distinct());
 			}
 			if (packages.Any())
 			{
