@@ -307,12 +307,12 @@ namespace PELTELOR.ElreVia.OnlineManager
 					data.Write(BuildCRCSum((ulong)_file.Length));
 					data.Write(unchecked((uint)_file.Length));
 
-                    IAsyncResult result2 = _onlineDevice.BeginExecuteService(service, new AsyncCallback(CBExecuteStartDownload), bdResult);
+                    IAsyncResult startResult = _onlineDevice.BeginExecuteService(service, new AsyncCallback(CBExecuteStartDownload), bdResult);
 					bdResult.Progress = DownloadProgress.initialize;
 
-                    if (result2.CompletedSynchronously)
+                    if (startResult.CompletedSynchronously)
                     {
-                        CBExecuteStartDownload(result2);
+                        CBExecuteStartDownload(startResult);
                     }
                 }
 				else
@@ -549,13 +549,13 @@ namespace PELTELOR.ElreVia.OnlineManager
 						data.Write(_dfi.SessionID);
 						data.Write(_stTargetFileName, Encoding.Default);
 						data.AlignWithFillByte(0);
-						IAsyncResult result2 = _onlineDevice.BeginExecuteService(service,new AsyncCallback(CBEnd), bdAsyncResult);
+						IAsyncResult closeResult = _onlineDevice.BeginExecuteService(service,new AsyncCallback(CBEnd), bdAsyncResult);
 						// Progress becomes end as soon as the close request is sent, before the
 						// device answers it.
 						bdAsyncResult.Progress = DownloadProgress.end;
-						if (result2.CompletedSynchronously)
+						if (closeResult.CompletedSynchronously)
 						{
-							CBEnd(result2);
+							CBEnd(closeResult);
 						}
 					}
 				}

@@ -167,12 +167,12 @@ namespace PELTELOR.ElreVia.OnlineManager
 			IComplexNodeWriter reg = res.AddComplexTag(129);
 
 			reg.AddDataTag(17, ContentAlignment.Align40).Write((uint)this.ApplicationSessionId);
-			IServiceReader res2 = _device.ExecuteService(res);
+			IServiceReader reader = _device.ExecuteService(res);
 
 			bool bSomethingForced = false;
 			// The release counts as successful only if the reply carries tag 0. Local force and
 			// prepared state is cleared only in that case.
-			foreach (IServiceTagReader str in res2)
+			foreach (IServiceTagReader str in reader)
 			{
 				switch (str.TagId)
 				{
@@ -307,9 +307,9 @@ namespace PELTELOR.ElreVia.OnlineManager
 
 			reg.AddDataTag(16, ContentAlignment.Align42).Write((short)option);
 			reg.AddDataTag(17, ContentAlignment.Align40).Write((uint)(ApplicationSessionId));
-			IServiceReader res2 = device.ExecuteService(res);
+			IServiceReader reader = device.ExecuteService(res);
 
-			foreach (IServiceTagReader str in res2)
+			foreach (IServiceTagReader str in reader)
 			{
 				switch (str.TagId)
 				{

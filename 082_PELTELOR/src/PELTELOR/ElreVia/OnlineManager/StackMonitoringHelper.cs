@@ -29,16 +29,16 @@ namespace PELTELOR.ElreVia.OnlineManager
                         break;
                     }
                     if (calledSignatureForStackVariable.POUType == Operator.invokeMethod) {
-                        IVarRef varRef2 = null;
+                        IVarRef instanceVarRef = null;
                         // For a method, the instance is resolved from the instance path when one
                         // exists, and from the called expression otherwise.
                         if (varRef.InstancePathExpression != null) {
-                            varRef2 = APEnvironment.LanguageModelMgr.GetVarReference(referenceContextIfAvailable.ApplicationGuid, varRef.InstancePathExpression.ToString(), true);
+                            instanceVarRef = APEnvironment.LanguageModelMgr.GetVarReference(referenceContextIfAvailable.ApplicationGuid, varRef.InstancePathExpression.ToString(), true);
                         } else {
-                            varRef2 = APEnvironment.LanguageModelMgr.GetVarReference(referenceContextIfAvailable.ApplicationGuid, expression.ToString(), true);
+                            instanceVarRef = APEnvironment.LanguageModelMgr.GetVarReference(referenceContextIfAvailable.ApplicationGuid, expression.ToString(), true);
                         }
-                        if ((varRef2 == null) || (entry.LocationInformation.VarRef == null)) continue;
-                        IAbsoluteAddressInfo addressInfo = varRef2.AddressInfo as IAbsoluteAddressInfo;
+                        if ((instanceVarRef == null) || (entry.LocationInformation.VarRef == null)) continue;
+                        IAbsoluteAddressInfo addressInfo = instanceVarRef.AddressInfo as IAbsoluteAddressInfo;
                         IAbsoluteAddressInfo info = entry.LocationInformation.VarRef.AddressInfo as IAbsoluteAddressInfo;
                         if (info == null) continue;
                         // If the instance has no absolute address, the first frame with a matching
