@@ -468,13 +468,13 @@ namespace PELTELOR.ElreVia.PackageManagement
 			if (stVarValue == null)
 				stVarValue = path.Substring(iPercent1, iPercent2 - iPercent1 + 1);
 
-			string stPath2 = path;
-			if ((iPercent2 + 1) < stPath2.Length)
-				path = stPath2.Substring(0, iPercent1) + stVarValue + stPath2.Substring(iPercent2 + 1);
+			string stOriginalPath = path;
+			if ((iPercent2 + 1) < stOriginalPath.Length)
+				path = stOriginalPath.Substring(0, iPercent1) + stVarValue + stOriginalPath.Substring(iPercent2 + 1);
 			else
-				path = stPath2.Substring(0, iPercent1) + stVarValue;
+				path = stOriginalPath.Substring(0, iPercent1) + stVarValue;
 
-            return !(stPath2 == path);            
+            return !(stOriginalPath == path);            
 		}
 
 		private static string GetPLCFolderFromIni()

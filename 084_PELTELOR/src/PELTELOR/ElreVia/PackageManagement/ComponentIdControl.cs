@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.PackageManagement
 			//
 			InitializeComponent();
 	        	
-			int[] selectedIds2 = null;
+			int[] selectedIdArray = null;
 						
 			foreach (int item in availableIds) {
 				_lbIds.Items.Add(item.ToString());
@@ -40,9 +40,9 @@ namespace PELTELOR.ElreVia.PackageManagement
 				// availableIds, are ignored. An exception stops preselection but leaves the
 				// control usable.
 				if (selectedIds != null && selectedIds is System.Collections.Generic.IEnumerable<int>) {
-					selectedIds2 = ((System.Collections.Generic.IEnumerable<int>)selectedIds).Cast<int>().ToArray<int>();
-					if (selectedIds2 != null  && selectedIds2.Length>0) {
-						foreach (int id in selectedIds2) {
+					selectedIdArray = ((System.Collections.Generic.IEnumerable<int>)selectedIds).Cast<int>().ToArray<int>();
+					if (selectedIdArray != null  && selectedIdArray.Length>0) {
+						foreach (int id in selectedIdArray) {
 							// IndexOf finds only the first match, so a duplicated available ID
 							// gets just one selected row.
 							int indexOf = _lbIds.Items.IndexOf(id.ToString());

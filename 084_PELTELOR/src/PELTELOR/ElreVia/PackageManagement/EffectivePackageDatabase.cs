@@ -457,11 +457,11 @@ namespace PELTELOR.ElreVia.PackageManagement
             ++nRefCount;
             stRefCount = ToSql(nRefCount);
 
-            string stSql2 = String.Format(
+            string stUpdateSql = String.Format(
                 "UPDATE REFERENCE_COUNTERS SET ref_count='{0}' WHERE item_kind='{1}' AND item_data_id='{2}';",
                 stRefCount, stItemKind, stItemDataId
             );
-            DatabaseExtensions.ExecuteNonQuery(this.Connection, stSql2);
+            DatabaseExtensions.ExecuteNonQuery(this.Connection, stUpdateSql);
         }
 
 
@@ -507,11 +507,11 @@ namespace PELTELOR.ElreVia.PackageManagement
             --nRefCount;
             stRefCount = ToSql(nRefCount);
 
-            string stSql2 = String.Format(
+            string stUpdateSql = String.Format(
                 "UPDATE REFERENCE_COUNTERS SET ref_count='{0}' WHERE item_kind='{1}' AND item_data_id='{2}';",
                 stRefCount, stItemKind, stItemDataId
             );
-            DatabaseExtensions.ExecuteNonQuery(this.Connection, stSql2);
+            DatabaseExtensions.ExecuteNonQuery(this.Connection, stUpdateSql);
         }
 
 

@@ -78,9 +78,9 @@ namespace PELTELOR.ElreVia.PackageManagement
                     {
                         if (node2.NodeType == XmlNodeType.Element)
                         {
-                            XmlElement childElement2 = (XmlElement)node2;
+                            XmlElement textElement = (XmlElement)node2;
 
-                            if (childElement2.Name == "Neutral")
+                            if (textElement.Name == "Neutral")
                             {
                                 // A second Neutral element for the same id is an error rather than
                                 // silently replacing the first.
@@ -92,21 +92,21 @@ namespace PELTELOR.ElreVia.PackageManagement
                                             id));
                                 }
 
-                                XmlHelper.CheckAllowedElementsNoAttributes(childElement2);
+                                XmlHelper.CheckAllowedElementsNoAttributes(textElement);
                                 // InnerText of an empty Neutral element is an empty string, not
                                 // null, so an empty neutral text still counts as present.
-                                neutralString = childElement2.InnerText;
+                                neutralString = textElement.InnerText;
 
                             }
-                            else if (childElement2.Name == "Localized")
+                            else if (textElement.Name == "Localized")
                             {
                                 // Localized may have no child elements and only the Culture
                                 // attribute.
-                                XmlHelper.CheckAllowedElements(childElement2);
-                                XmlHelper.CheckAllowedAttributes(childElement2, "Culture");
+                                XmlHelper.CheckAllowedElements(textElement);
+                                XmlHelper.CheckAllowedAttributes(textElement, "Culture");
 
-                                CultureInfo culture = XmlHelper.GetRequiredCultureInfoAttribute(childElement2, "Culture");
-                                string localizedString = childElement2.InnerText;
+                                CultureInfo culture = XmlHelper.GetRequiredCultureInfoAttribute(textElement, "Culture");
+                                string localizedString = textElement.InnerText;
 
                                 // Each culture may appear once per entry; a repeat is rejected
                                 // rather than overwritten.

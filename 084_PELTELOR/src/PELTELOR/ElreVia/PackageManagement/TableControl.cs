@@ -355,9 +355,9 @@ namespace PELTELOR.ElreVia.PackageManagement
                 return newEntry;
             }
            
-            TableEntry newEntry2 = new TableEntry (Resources.StringTableNewPlaceholder, Resources.StringTableNewValue);
-            newEntry2.IdChanged += OnTableEntryIdChanged;
-            return newEntry2;
+            TableEntry entry = new TableEntry (Resources.StringTableNewPlaceholder, Resources.StringTableNewValue);
+            entry.IdChanged += OnTableEntryIdChanged;
+            return entry;
         }
 
         /// <summary>
