@@ -239,14 +239,14 @@ namespace EvreZo.Common.Plugin.DriveCustomization
                     List<IValidityRule1> rules1 = ruleManager.Rules.Where(r => r.Id >= 32768).ToList();
 
                     // Take out the rules that (for now at least) we don't want to make available to the user (until they have a purpose)
-                    List<IValidityRule1> rules2 = rules1.Where(r => excludedFixedValidityRules.Contains(r.Id) == false).ToList();
+                    List<IValidityRule1> availableRules = rules1.Where(r => excludedFixedValidityRules.Contains(r.Id) == false).ToList();
 
                     // Call GetFixedRuleNamesForOlderDevices to collect the rule names for older devices before changing it to the namesin the most updated rule provider
                     GetFixedRuleNamesForOlderDevices();
                     // This section is added to get the correct names for a few rules that are for Older Devices. Although the actual rule Id's are unchanged, the rule names for some ids have changed between fw v1.8 and v1.9 (e.g. 32785)
                     if (fixedRuleNamesForOlderDevices.Count > 0)
                     {
-                        foreach (IValidityRule1 r in rules2)
+                        foreach (IValidityRule1 r in availableRules)
                         {
                             if (fixedRuleNamesForOlderDevices.ContainsKey(r.Id))
                             {
@@ -257,7 +257,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
                         }
                     }
 
-                    return rules2;
+                    return availableRules;
                 }
                 else
                 {
@@ -848,9 +848,9 @@ namespace EvreZo.Common.Plugin.DriveCustomization
         public override bool Equals(object obj)
         {
             // Two DriveCustomizationEditors are Equal if they are from the same device/library
-            DriveCustomizationEditor dvobj2 = obj as DriveCustomizationEditor;
-            if (dvobj2 != null)
-                return this.nProjectHandle == dvobj2.nProjectHandle && this.objectGuid == dvobj2.objectGuid;
+            DriveCustomizationEditor otherEditor = obj as DriveCustomizationEditor;
+            if (otherEditor != null)
+                return this.nProjectHandle == otherEditor.nProjectHandle && this.objectGuid == otherEditor.objectGuid;
             return false;
         }
 
@@ -1009,25 +1009,25 @@ namespace EvreZo.Common.Plugin.DriveCustomization
                 ISoftParameter5 sp = NewSoftParameter(true);
                 AddSoftParameter(sp);
 
-                ISoftMenuNew newMenu2 = softMenuManager.NewSoftMenu(1, 0);
+                ISoftMenuNew parameterMenu = softMenuManager.NewSoftMenu(1, 0);
                 // The menu entry points at the new parameter by its tag, so the parameter must
                 // exist before this menu is built.
-                newMenu2.ParameterTag = (int)sp.Tag;
-                newMenu2.IsParameter = true;
-                newMenu2.Name = sp.Name;
-                newMenu2.NodeType = SoftMenuType.HidApplicationOnlyMenu;
-                newMenu2.Index = 0;
-                newMenu2.ParentId = 1;
-                SoftMenuLinkedList.Add(newMenu2);
+                parameterMenu.ParameterTag = (int)sp.Tag;
+                parameterMenu.IsParameter = true;
+                parameterMenu.Name = sp.Name;
+                parameterMenu.NodeType = SoftMenuType.HidApplicationOnlyMenu;
+                parameterMenu.Index = 0;
+                parameterMenu.ParentId = 1;
+                SoftMenuLinkedList.Add(parameterMenu);
 
                 //Add RightClick Menu
-                ISoftMenuNew newMenu3 = softMenuManager.NewSoftMenu(10000, 0);
-                newMenu3.Name = "Right Click for Menu";
-                newMenu3.NodeType = SoftMenuType.RightClickFolder;
-                newMenu3.Index = 0;
-                newMenu3.IsExpanded = true;
-                newMenu3.ParentId = 10000;
-                SoftMenuLinkedList.Add(newMenu3);
+                ISoftMenuNew rightClickMenu = softMenuManager.NewSoftMenu(10000, 0);
+                rightClickMenu.Name = "Right Click for Menu";
+                rightClickMenu.NodeType = SoftMenuType.RightClickFolder;
+                rightClickMenu.Index = 0;
+                rightClickMenu.IsExpanded = true;
+                rightClickMenu.ParentId = 10000;
+                SoftMenuLinkedList.Add(rightClickMenu);
 
                 // Initialize runs only after all scaffolding entries are in the linked list.
                 softMenuManager.Initialize();
@@ -2089,12 +2089,12 @@ public List<long> AvailableTags(long existingtagToInsert = 0)
             unit.Units = "°F"; //"\u00B0F";//= °F  (Unicode U+00B0) = 176
             unit.WriteExpression = "(var2 - 32) / 9*5";
             unit.ReadExpression = "(var1* 9/5) + 32";
-            ISoftParameterUnit unit2 = sune.NewUnit();
-            unit2.Format = ValueFormat.REAL_PRECISION_0;
-            unit2.Units = "K";
+            ISoftParameterUnit kelvinUnit = sune.NewUnit();
+            kelvinUnit.Format = ValueFormat.REAL_PRECISION_0;
+            kelvinUnit.Units = "K";
             // The Kelvin unit adds 273.15 on read, so 0 reads as 273.15.
-            unit2.WriteExpression = "var2 - 273.15";
-            unit2.ReadExpression = "var1 + 273.15";
+            kelvinUnit.WriteExpression = "var2 - 273.15";
+            kelvinUnit.ReadExpression = "var1 + 273.15";
             UpdateDriveCustomization();
             return sune;
         }
@@ -2486,10 +2486,10 @@ public List<long> AvailableTags(long existingtagToInsert = 0)
                             // default values after the language model is cleared.
                             peerObject.Remove();
                         }
-                        ISVNode peerObject2 = ElreviaObjectHelper.GetPeerFolder(driveCustomization.MetaObject.ObjectGuid, DriveCustomizationFactory.DRIVECUSTOMIZATION_UNITCONVERTERS_FOLDERNAME, projectHandle);
-                        if (peerObject2 != null)
+                        ISVNode unitConvertersFolder = ElreviaObjectHelper.GetPeerFolder(driveCustomization.MetaObject.ObjectGuid, DriveCustomizationFactory.DRIVECUSTOMIZATION_UNITCONVERTERS_FOLDERNAME, projectHandle);
+                        if (unitConvertersFolder != null)
                         {
-                            peerObject2.Remove();
+                            unitConvertersFolder.Remove();
                         }
                     }
                 }

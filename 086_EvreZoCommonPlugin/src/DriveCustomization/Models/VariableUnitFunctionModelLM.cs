@@ -83,9 +83,9 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Models
 
                                         // Create Write Function
                                         comments[1] =selector.Name + " : This function converts from '" + unit.Units + "' BACK TO Base Units '"+ selector.BaseUnits + "'";
-                                        List<PouIOWrapper> inputs2 = new List<PouIOWrapper>();
-                                        inputs2.Add(new PouIOWrapper() { Name = unit.WriteVarName, Type = TypeClass.Real });
-                                        pouObject = ElreviaObjectHelper.CreateSTFunction(unit.WriteFunctionName, TypeClass.Real, inputs2, new List<PouIOWrapper>(), unit.WriteExpression,comments);
+                                        List<PouIOWrapper> writeInputs = new List<PouIOWrapper>();
+                                        writeInputs.Add(new PouIOWrapper() { Name = unit.WriteVarName, Type = TypeClass.Real });
+                                        pouObject = ElreviaObjectHelper.CreateSTFunction(unit.WriteFunctionName, TypeClass.Real, writeInputs, new List<PouIOWrapper>(), unit.WriteExpression,comments);
 
                                         unitconvertersFolderNode.AddObject(unit.WriteFunctionGuid, pouObject, unit.WriteFunctionName, -1);
                                     }

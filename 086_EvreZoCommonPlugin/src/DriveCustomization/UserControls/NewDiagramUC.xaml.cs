@@ -175,24 +175,24 @@ namespace EvreZo.Common.Plugin.DriveCustomization.UserControls
                             e.Data = dragData1;
                             break;
                         case ToolBoxItemType.Comment:
-                            var dragData2 = new CommentDiagramItemProxy()
+                            var commentDragData = new CommentDiagramItemProxy()
                             {
                                 Guid = Guid.NewGuid(),
                                 Name = selectedItem.Name
                             };
-                            e.Data = dragData2;
+                            e.Data = commentDragData;
                             break;
                         case ToolBoxItemType.Picture:
-                            var dragData3 = new PictureDiagramItemProxy()
+                            var pictureDragData = new PictureDiagramItemProxy()
                             {
                                 Guid = Guid.NewGuid(),
                                 Name = selectedItem.Name
                             };
-                            e.Data = dragData3;
+                            e.Data = pictureDragData;
                             break;
                         case ToolBoxItemType.BaseTerminalBlock:
 
-                            var dragData4 = new TerminalDiagramItemProxy()
+                            var baseTerminalDragData = new TerminalDiagramItemProxy()
                             {
                                 Guid = Guid.NewGuid(),
                                 Name = selectedItem.Name
@@ -200,27 +200,27 @@ namespace EvreZo.Common.Plugin.DriveCustomization.UserControls
                             // The terminal direction comes from the toolbox item rather than from
                             // the case label. Items that are not a ToolBoxItem keep the proxy
                             // default.
-                            var tb4 = selectedItem as ToolBoxItem;
-                            if (tb4 != null)
+                            var baseTerminalToolBoxItem = selectedItem as ToolBoxItem;
+                            if (baseTerminalToolBoxItem != null)
                             {
-                                dragData4.IsOutputTerminal = tb4.IsOutputTerminal;
+                                baseTerminalDragData.IsOutputTerminal = baseTerminalToolBoxItem.IsOutputTerminal;
                             }
-                            e.Data = dragData4;
+                            e.Data = baseTerminalDragData;
 
                             break;
                         case ToolBoxItemType.OptionTerminalBlock:
 
-                            var dragData5 = new TerminalDiagramItemProxy()
+                            var optionTerminalDragData = new TerminalDiagramItemProxy()
                             {
                                 Guid = Guid.NewGuid(),
                                 Name = selectedItem.Name
                             };
-                            var tb5 = selectedItem as ToolBoxItem;
-                            if (tb5 != null)
+                            var optionTerminalToolBoxItem = selectedItem as ToolBoxItem;
+                            if (optionTerminalToolBoxItem != null)
                             {
-                                dragData5.IsOutputTerminal = tb5.IsOutputTerminal;
+                                optionTerminalDragData.IsOutputTerminal = optionTerminalToolBoxItem.IsOutputTerminal;
                             }
-                            e.Data = dragData5;
+                            e.Data = optionTerminalDragData;
 
                             break;
                     }
