@@ -194,8 +194,8 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                     memory.Seek(0, SeekOrigin.Begin);
 
                     FlowDocument documentCopy = new FlowDocument();
-                    TextRange textRange2 = new TextRange(documentCopy.ContentStart, documentCopy.ContentEnd);
-                    textRange2.Load(memory, System.Windows.DataFormats.Xaml);
+                    TextRange copyRange = new TextRange(documentCopy.ContentStart, documentCopy.ContentEnd);
+                    copyRange.Load(memory, System.Windows.DataFormats.Xaml);
                     var xpsPrintQueue = PrintQueue.CreateXpsDocumentWriter(pd.PrintQueue);
                     var printCapabilities = pd.PrintQueue.GetPrintCapabilities();
                     var pageImageableArea = printCapabilities.PageImageableArea;

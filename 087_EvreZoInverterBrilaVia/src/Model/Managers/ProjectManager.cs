@@ -394,13 +394,13 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
 
             // Opening goes ahead only if nothing is open or the current project closed; a
             // cancelled save prompt keeps the current project.
-            bool success2 = CurrentElreViaProject == null;
+            bool canOpen = CurrentElreViaProject == null;
             if ( CurrentElreViaProject != null )
             {
-                success2 = CloseCurrentProject();
+                canOpen = CloseCurrentProject();
             }
 
-            if ( success2 )
+            if ( canOpen )
             {
                 try
                 {

@@ -401,11 +401,11 @@ namespace EvreZo.Inverter.BrilaVia.Model.Managers
                     textRange.Save(memory, DataFormats.Xaml);
 
                     FlowDocument documentCopy = new FlowDocument();
-                    TextRange textRange2 = new TextRange(documentCopy.ContentStart, documentCopy.ContentEnd);
+                    TextRange copyRange = new TextRange(documentCopy.ContentStart, documentCopy.ContentEnd);
                     // The stream position is still at the end after Save, so it is moved back to
                     // the start before the reader loads the written data.
                     memory.Position = 0;
-                    textRange2.Load(memory, DataFormats.Xaml);
+                    copyRange.Load(memory, DataFormats.Xaml);
                     var xpsPrintQueue = PrintQueue.CreateXpsDocumentWriter(pd.PrintQueue);
                     var printCapabilities = pd.PrintQueue.GetPrintCapabilities();
                     var pageImageableArea = printCapabilities.PageImageableArea;

@@ -205,9 +205,9 @@ namespace EvreZo.Inverter.BrilaVia.Model.Scope
                 if (printDialog.ShowDialog().Value)
                 {
                     PrintCapabilities capabilities = printDialog.PrintQueue.GetPrintCapabilities(printDialog.PrintTicket);
-                    var dv2 = new DrawingVisual();
+                    var pageVisual = new DrawingVisual();
 
-                    using (DrawingContext ctx2 = dv2.RenderOpen())
+                    using (DrawingContext ctx2 = pageVisual.RenderOpen())
                     {
                         double pageImageableWidth = capabilities.PageImageableArea.ExtentWidth;
                         double pageImageableHeight = capabilities.PageImageableArea.ExtentHeight;
@@ -218,7 +218,7 @@ namespace EvreZo.Inverter.BrilaVia.Model.Scope
                         ctx2.DrawImage(rtb, new Rect(20, 20, (rtb.Width * (pageImageableWidth / rtb.Width) - 40), rtb.Height * (pageImageableHeight / rtb.Height) - 40));
                     }
 
-                    printDialog.PrintVisual(dv2, "AC30 Scope Print");
+                    printDialog.PrintVisual(pageVisual, "AC30 Scope Print");
                 }
             }
             catch (MissingMethodException)
