@@ -401,8 +401,8 @@ namespace EvreZo.Inverter.BrilaVia
 
                                 if (fileSaveASs != null)
                                 {
-                                    string[] args2 = fileSaveASs.CreateBatchArguments();
-                                    fileSaveASs.ExecuteBatch(args2);
+                                    string[] batchArguments = fileSaveASs.CreateBatchArguments();
+                                    fileSaveASs.ExecuteBatch(batchArguments);
                                 }
                             }
                             catch
