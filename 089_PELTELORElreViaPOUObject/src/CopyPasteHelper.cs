@@ -89,12 +89,12 @@ namespace PELTELOR.ElreVia.POUObject
 						// handle situation where interface method is destinated into property
 						if (bTargetPropertyAvailable)
 						{
-							IMetaObjectStub destination2 = GetTargetObject(sview, e.ProjectHandle, destination.ParentObjectGuid);
-							if (destination2 != null)
+							IMetaObjectStub destinationParent = GetTargetObject(sview, e.ProjectHandle, destination.ParentObjectGuid);
+							if (destinationParent != null)
 							{
-								bTargetInterfaceAvailable = typeof(IInterfaceObject).IsAssignableFrom(destination2.ObjectType);
-								bTargetMethodAvailable = typeof(IPOUObject).IsAssignableFrom(destination2.ObjectType);
-								bTargetGVLAvailable = typeof(PELTELOR.ElreVia.GVLObject.IGVLObject).IsAssignableFrom(destination2.ObjectType);
+								bTargetInterfaceAvailable = typeof(IInterfaceObject).IsAssignableFrom(destinationParent.ObjectType);
+								bTargetMethodAvailable = typeof(IPOUObject).IsAssignableFrom(destinationParent.ObjectType);
+								bTargetGVLAvailable = typeof(PELTELOR.ElreVia.GVLObject.IGVLObject).IsAssignableFrom(destinationParent.ObjectType);
 							}
 						}
 
