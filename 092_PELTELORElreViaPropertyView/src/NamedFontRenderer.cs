@@ -35,8 +35,8 @@ namespace PELTELOR.ElreVia.PropertyView
             if (g == null)
                 throw new ArgumentNullException("g");
 
-            System.Windows.Forms.Control view3 = (System.Windows.Forms.Control)node.View;
-            if (view3 == null)
+            System.Windows.Forms.Control view = (System.Windows.Forms.Control)node.View;
+            if (view == null)
                 throw new ArgumentException("The node is not associated with a view.");
 
             // The cell value must implement IFontDescription; any other type makes this cast throw
@@ -74,7 +74,7 @@ namespace PELTELOR.ElreVia.PropertyView
                     stFontName += Strings.font_black;
             }
 
-            using (Brush b = new SolidBrush(view3.ForeColor))
+            using (Brush b = new SolidBrush(view.ForeColor))
             {
                 // The description holds a pixel size, while this Font is built in points.
                 using (Font f = new Font(fDev.Name,
