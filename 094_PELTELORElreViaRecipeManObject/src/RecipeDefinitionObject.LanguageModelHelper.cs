@@ -747,27 +747,27 @@ namespace PELTELOR.ElreVia.RecipeManObject
                     }
                 }
 
-                IRecipeVariableTreeTableNode node2;
+                IRecipeVariableTreeTableNode childNode;
 
                 // check if the first child is the node
-                node2 = parent.GetRecipeVariableChild(0);
+                childNode = parent.GetRecipeVariableChild(0);
                 // Dimensions are derived only when starting from the parent's first child; any
                 // other starting node rejects the array.
-                if (node2 != node)
+                if (childNode != node)
                 {
                     return false;
                 }
                 // Tracks the longest child path so the name-string array can hold any element's
                 // text.
-                iMaxStringSize = Math.Max(iMaxStringSize, node2.VariablePathToNode.Length);
+                iMaxStringSize = Math.Max(iMaxStringSize, childNode.VariablePathToNode.Length);
 
                 // loop over all childs
                 for (int i = 1; i < parent.ChildCount; i++)
                 {
-                    node2 = parent.GetRecipeVariableChild(i);
-                    iMaxStringSize = Math.Max(iMaxStringSize, node2.VariablePathToNode.Length);
+                    childNode = parent.GetRecipeVariableChild(i);
+                    iMaxStringSize = Math.Max(iMaxStringSize, childNode.VariablePathToNode.Length);
 
-                    if (AddChildToDimensions(node2, parent, dimensions) == false)
+                    if (AddChildToDimensions(childNode, parent, dimensions) == false)
                         return false;
                 }
 
@@ -1394,9 +1394,9 @@ namespace PELTELOR.ElreVia.RecipeManObject
                         if (CompilerVersions.GE_32_1_1)
                         {
                             string stAdrName = string.Format("desc.descData.pData^[{0}].stVarName", i);
-                            string stAdrName2 = string.Format("desc.descData.pData^[{0}].pstVarName", i);
+                            string stAdrNamePointer = string.Format("desc.descData.pData^[{0}].pstVarName", i);
                             this._sbTemp.AppendLine(String.Format("{0}\r\n{{IF defined(variable:{4})}}\r\n\t{1} := ADR('{2}');\r\n\t{5}(pstDest := ADR({3}), pstSrc := {1}, diDestSize := SIZEOF({3}));\r\n{{ELSE}}\r\n\t{3} := '{2}';\r\n{{END_IF}}",
-                                                                 varPosTool.PositionPragma, stAdrName2, var.VariableName,
+                                                                 varPosTool.PositionPragma, stAdrNamePointer, var.VariableName,
                                                                  stAdrName, _identifiers.RecipeManager_Version_AtLeast_3_2_0_1,
                                                                  _identifiers.RecipePStrnCpy));
                         }
@@ -1635,13 +1635,13 @@ namespace PELTELOR.ElreVia.RecipeManObject
                 bool bHandledVarAvailable = false;
                 Dictionary<string, IRecipeVariable> handledVarDictionary = null;
                 Dictionary<string, object> vars = null;
-                List<IRecipeVariable> vars2 = null;
+                List<IRecipeVariable> duplicateVars = null;
                 if (CompilerVersions.GE_35_5)
                 {
                     bHandledVarAvailable = true;
                     handledVarDictionary = new Dictionary<string, IRecipeVariable>();
                     vars = new Dictionary<string, object>();
-                    vars2 = new List<IRecipeVariable>();
+                    duplicateVars = new List<IRecipeVariable>();
                 }
                 // read values
                 IRecipeVariableList rvLst = this._obj.Variables;
@@ -1686,7 +1686,7 @@ namespace PELTELOR.ElreVia.RecipeManObject
                         }
                         else
                         {
-                            vars2.Add(var);
+                            duplicateVars.Add(var);
                             if (!vars.ContainsKey(var.VariableName))
                             {
                                 vars.Add(var.VariableName, null);
@@ -1709,15 +1709,15 @@ namespace PELTELOR.ElreVia.RecipeManObject
                         IRecipeVariable temp = null;
                         if (handledVarDictionary.TryGetValue(pair.Key, out temp))
                         {
-                            vars2.Add(temp);
+                            duplicateVars.Add(temp);
                         }
                     }
 
                     //bring variables in right order (not in ref order)
-                    vars2.Reverse();
+                    duplicateVars.Reverse();
 
                     //right order process
-                    foreach (IRecipeVariable currVar in vars2)
+                    foreach (IRecipeVariable currVar in duplicateVars)
                     {
                         // This cast assumes the parent is an IRecipeManObject3; any other parent
                         // throws a null reference below.
@@ -1807,8 +1807,8 @@ namespace PELTELOR.ElreVia.RecipeManObject
                         bLimitLowerBorder = (var.Boundaries.LowerBound != null && var.Boundaries.LowerBound.Length > 0);
                         bLimitUpperBorder = (var.Boundaries.UpperBound != null && var.Boundaries.UpperBound.Length > 0);
 
-                        SourcePositionTool varPosTool2 = SourcePositionTool.CreateForVariable(var, VariablePositionInfo.MinBoundary);
-                        SourcePositionTool varPosTool3 = SourcePositionTool.CreateForVariable(var, VariablePositionInfo.MaxBoundary);
+                        SourcePositionTool varMinPosTool = SourcePositionTool.CreateForVariable(var, VariablePositionInfo.MinBoundary);
+                        SourcePositionTool varMaxPosTool = SourcePositionTool.CreateForVariable(var, VariablePositionInfo.MaxBoundary);
 
                         if (bLimitLowerBorder && bLimitUpperBorder)
                         {
@@ -1821,7 +1821,7 @@ namespace PELTELOR.ElreVia.RecipeManObject
                                 {
                                     stLimitCodeCheck = string.Format(Strings.InvalidLimits_Error, var.VariableName);
                                 }
-                                this._sbTemp.AppendFormat("{0}", varPosTool2.PositionPragma);
+                                this._sbTemp.AppendFormat("{0}", varMinPosTool.PositionPragma);
                                 this._sbTemp.AppendFormat("{{warning '{0}' show_compile}}", stLimitCodeCheck);
                             }
 
@@ -1829,14 +1829,14 @@ namespace PELTELOR.ElreVia.RecipeManObject
                             // writes within 0..100.
                             rightSideCode = string.Format(
                                 @"LIMIT({0}{1}{2}, {3}, {4}{5}{2})",
-                                varPosTool2.PositionPragma, var.Boundaries.LowerBound, SourcePositionTool.EmptyPositionPragma,
-                                rightSideCode, varPosTool3.PositionPragma, var.Boundaries.UpperBound);
+                                varMinPosTool.PositionPragma, var.Boundaries.LowerBound, SourcePositionTool.EmptyPositionPragma,
+                                rightSideCode, varMaxPosTool.PositionPragma, var.Boundaries.UpperBound);
                         }
                         else if (bLimitLowerBorder)
                         {
                             rightSideCode = string.Format(
                                 @"MAX({0}{1}{2}, {3})",
-                                varPosTool2.PositionPragma,
+                                varMinPosTool.PositionPragma,
                                 var.Boundaries.LowerBound,
                                 SourcePositionTool.EmptyPositionPragma,
                                 rightSideCode);
@@ -1845,7 +1845,7 @@ namespace PELTELOR.ElreVia.RecipeManObject
                         {
                             rightSideCode = string.Format(
                                 @"MIN({0}{1}{2}, {3})",
-                                varPosTool3.PositionPragma,
+                                varMaxPosTool.PositionPragma,
                                 var.Boundaries.UpperBound,
                                 SourcePositionTool.EmptyPositionPragma,
                                 rightSideCode);
@@ -2309,13 +2309,13 @@ namespace PELTELOR.ElreVia.RecipeManObject
             private static string PointerFromType(string stType)
             {
                 //Version 3.3.0.10 backwards compatiblity
-                string stType2;
+                string stSizeSuffix;
                 bool bNewVersion = CompilerVersions.GE_33_0_10;
-                stType = AdaptStringTypes(stType, bNewVersion, out stType2);
+                stType = AdaptStringTypes(stType, bNewVersion, out stSizeSuffix);
 
                 // e.g. STRING(80) on a new compiler becomes pSTRING80; on old compilers the raw
                 // type is used.
-                return String.Format("p{0}{1}", stType, stType2);
+                return String.Format("p{0}{1}", stType, stSizeSuffix);
             }
 
             internal static string ValueInitFunction(string stRecipeDefName)
