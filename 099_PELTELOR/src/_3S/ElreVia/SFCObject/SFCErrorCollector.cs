@@ -423,9 +423,9 @@ namespace PELTELOR.ElreVia.SFCObject
 				}
 				else if (lastElement != null)
 				{
-					SFCVirtualJumpFinder finder2 = new SFCVirtualJumpFinder();
-					lastElement.Accept(finder2);
-					if (!finder2.IsJump)
+					SFCVirtualJumpFinder jumpFinder = new SFCVirtualJumpFinder();
+					lastElement.Accept(jumpFinder);
+					if (!jumpFinder.IsJump)
 						this._sbWarnings.Append(Common.GetWarningPragma("Warning.LastElementNoJump", lastElement.Id));
 				}
 			}
