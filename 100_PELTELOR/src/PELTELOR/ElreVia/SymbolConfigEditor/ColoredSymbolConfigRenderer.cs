@@ -114,12 +114,12 @@ namespace PELTELOR.ElreVia.SymbolConfigEditor
 					rtCell.Width -= img.Width;
 				}
 
-				Rectangle rectIcon2 = new Rectangle(
+				Rectangle rectSymbolIcon = new Rectangle(
 					rtCell.Left + 3,
 					rtCell.Top + (rtCell.Height - data.Icon.Height) / 2,
 					data.Icon.Width,
 					data.Icon.Height);
-				g.DrawIcon(data.Icon, rectIcon2);
+				g.DrawIcon(data.Icon, rectSymbolIcon);
 				rtCell.X += data.Icon.Width + 6;
 				rtCell.Width -= data.Icon.Width + 6;
 
