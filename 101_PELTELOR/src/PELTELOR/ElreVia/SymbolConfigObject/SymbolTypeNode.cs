@@ -866,12 +866,12 @@ namespace PELTELOR.ElreVia.SymbolConfigObject
 									// member is attached to the new entry.
 									if( !toplevelVars2Entry.TryGetValue( fbsig.OrgName, out entrySignature ) || !( entrySignature is SignaturePathEntry ) )
 									{
-										SignaturePathEntry entrySignature2 = new SignaturePathEntry(_libVersion, _bSupportOPCUA);
-										entrySignature2.Name = fbsig.OrgName;
-										entrySignature2.Content = new LDictionary< string,SymbolPathEntry >( StringComparer.OrdinalIgnoreCase );
-										toplevelVars2Entry[ entrySignature2.Name ] = entrySignature2;
+										SignaturePathEntry signaturePathEntry = new SignaturePathEntry(_libVersion, _bSupportOPCUA);
+										signaturePathEntry.Name = fbsig.OrgName;
+										signaturePathEntry.Content = new LDictionary< string,SymbolPathEntry >( StringComparer.OrdinalIgnoreCase );
+										toplevelVars2Entry[ signaturePathEntry.Name ] = signaturePathEntry;
 										
-										entrySignature = entrySignature2;
+										entrySignature = signaturePathEntry;
 									}
 									
 									VariablePathEntry entryVariable = new VariablePathEntry(_libVersion, _bSupportOPCUA);

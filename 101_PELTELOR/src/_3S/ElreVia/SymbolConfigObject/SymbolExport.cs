@@ -338,8 +338,8 @@ namespace PELTELOR.ElreVia.SymbolConfigObject {
                         if(typeNode.SupportOPCUA && typeNode.LibVersion >= s_version3550)
 						{
 							IEnumType2 enumType = (IEnumType2)(typeNode.Type);
-							ICompiledType basetype2 = enumType.BaseType;
-							_xmlwriterExport.WriteAttributeString("basetype", SymbolTypeNode.GetVariableName(basetype2, null, scope));
+							ICompiledType enumBaseType = enumType.BaseType;
+							_xmlwriterExport.WriteAttributeString("basetype", SymbolTypeNode.GetVariableName(enumBaseType, null, scope));
 							AddEnumElement(comcon, enumType, scope, datatypesSignsTable);
 						}
                         else if ((typeNode.DirectVariable != null) && (typeNode.DirectVariable.Size == DirectVariableSize.Bit)) {

@@ -47,7 +47,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
             // The cache is keyed on the flags before remapping, and the comment text also shows
             // the names before remapping; only the hex value carries the remapped bits.
             var cacheKey = flags;
-            string flagDescription2 = flags.ToString();
+            string originalFlagDescription = flags.ToString();
 
             if (flags.HasFlag(NamespaceNodeFlags.ExportedVariableFlag))
             {
@@ -68,7 +68,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
             }
 
             var asUInt64Bogus = (UInt64) flags;
-            noParsableExplanation = $"16#{asUInt64Bogus:X} (*{flagDescription2}*)";
+            noParsableExplanation = $"16#{asUInt64Bogus:X} (*{originalFlagDescription}*)";
             _iecCacheBogus[cacheKey] = noParsableExplanation;
 
             return noParsableExplanation;

@@ -304,7 +304,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
             }
 
             String errorMsg1;
-            String errorMsg2;
+            String workaroundMsg;
 
             // no variable scope could be found => something has been shadowed
             if (!string.IsNullOrEmpty(Signature.LibraryPath))
@@ -315,12 +315,12 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
             {
                 errorMsg1 = string.Format(Strings.AllPathesForX0X1AreShadowed, Signature.OrgName, variable.OrgName);
             }
-            errorMsg2 = string.Format(Strings.AllPathesforX0X1AreShadowedAnotherWorkaround, shadowedLibrarySignature, variable.OrgName);
+            workaroundMsg = string.Format(Strings.AllPathesforX0X1AreShadowedAnotherWorkaround, shadowedLibrarySignature, variable.OrgName);
 
             // The error is reported without a position, and the hint is attached to the signature
             // and variable so it points at the declaration.
             Model.AddMessage(errorMsg1, Severity.Error);
-            Model.AddMessage(errorMsg2, Signature, variable, Severity.Info);
+            Model.AddMessage(workaroundMsg, Signature, variable, Severity.Info);
             // Last Resort, Old function's behaviour
             return Signature.OrgName;
         }
@@ -487,7 +487,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
             }
 
             String errorMsg1;
-            String errorMsg2;
+            String workaroundMsg;
 
             // no method scope could be found => something has been shadowed
             if (!string.IsNullOrEmpty(Signature.LibraryPath))
@@ -500,10 +500,10 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
             {
                 errorMsg1 = string.Format(Strings.AllPathesForX0X1AreShadowed, Signature.OrgName, (methodOrAction.OrgName + "(…)"));
             }
-            errorMsg2 = string.Format(Strings.AllPathesforX0X1AreShadowedAnotherWorkaround, shadowedLibrarySignature, (methodOrAction.OrgName + "(…)"));
+            workaroundMsg = string.Format(Strings.AllPathesforX0X1AreShadowedAnotherWorkaround, shadowedLibrarySignature, (methodOrAction.OrgName + "(…)"));
 
             Model.AddMessage(errorMsg1, Severity.Error);
-            Model.AddMessage(errorMsg2, methodOrAction, Severity.Info);
+            Model.AddMessage(workaroundMsg, methodOrAction, Severity.Info);
 
             // Last Resort, Old function's behaviour
             return Signature.OrgName;

@@ -427,7 +427,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
                 case TypeClass.UDT:
                     int signIdOfUdtType = ((IUserdefType)_type).SignatureId;
                     ISignature2 sign = (ISignature2)scope[signIdOfUdtType];
-                    var signVars2 = new LList<IVariable3>();
+                    var signVars = new LList<IVariable3>();
                     _size = _type.Size(scope);
                     // A function-block interface is described as a reference node with no compiled
                     // type and fixed names. Its members are not walked, which is why the case ends
@@ -461,8 +461,8 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
                     }
 
                     int maxGlobalElementSizeUsed = 0;
-                    SymbolConfigObject.GetAllVariablesLegacy(signVars2, sign, scope);
-                    foreach (IVariable3 variable in signVars2)
+                    SymbolConfigObject.GetAllVariablesLegacy(signVars, sign, scope);
+                    foreach (IVariable3 variable in signVars)
                     {
                         SymbolAccess keyMode;
                         if (generator.IsDataTypeVariableWithSymbolicAccess(comcon, sign, variable, signsTable, out keyMode))
@@ -680,7 +680,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
                     {
                         int signIdOfUdtType = ((IUserdefType)_type).SignatureId;
                         ISignature2 sign = (ISignature2)_scope[signIdOfUdtType];
-                        var signVars2 = new LList<IVariable3>();
+                        var signVars = new LList<IVariable3>();
                         if (!sign.GetFlag(SignatureFlag.FB_Interface))
                         {
                             // Packed structures, members with a relative offset and bit members
@@ -691,8 +691,8 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
                             int elementSize = 0;
                             int varOffset = 0;
                             int varSizeGroup = 0;
-                            SymbolConfigObject.GetAllVariablesLegacy(signVars2, sign, _scope);
-                            foreach (IVariable3 variable in signVars2)
+                            SymbolConfigObject.GetAllVariablesLegacy(signVars, sign, _scope);
+                            foreach (IVariable3 variable in signVars)
                             {
                                 SymbolAccess keyMode;
                                 if (generator.IsDataTypeVariableWithSymbolicAccess(comcon, sign, variable, signsTable, out keyMode))
@@ -780,12 +780,12 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
             {
                 int signIdOfUdtType = ((IUserdefType)_type).SignatureId;
                 ISignature2 sign = (ISignature2)scope[signIdOfUdtType];
-                var signVars2 = new LList<IVariable3>();
-                SymbolConfigObject.GetAllVariablesLegacy(signVars2, sign, scope);
+                var signVars = new LList<IVariable3>();
+                SymbolConfigObject.GetAllVariablesLegacy(signVars, sign, scope);
 
                 int accessCount = 0;
                 int propertyCount = 0;
-                foreach (IVariable3 variable in signVars2)
+                foreach (IVariable3 variable in signVars)
                 {
                     SymbolAccess keyMode;
                     if (generator.IsDataTypeVariableWithSymbolicAccess(comcon, sign, variable, datatypeSignsTable, out keyMode) && !SymbolConfigObject.HasInvalidMonitoringProperty(variable))
@@ -828,12 +828,12 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
             {
                 int signIdOfEnumType = ((IEnumType2)_type).SignatureId;
                 ISignature2 sign = (ISignature2)scope[signIdOfEnumType];
-                var signVars2 = new LList<IVariable3>();
-                SymbolConfigObject.GetAllVariablesLegacy(signVars2, sign, scope);
-                if (signVars2.Count > 0)
+                var signVars = new LList<IVariable3>();
+                SymbolConfigObject.GetAllVariablesLegacy(signVars, sign, scope);
+                if (signVars.Count > 0)
                 {
                     addLatencyOptimizationAttributes(sb);
-                    sb.AppendFormat("\t{0}{1}Values : ARRAY[0..{2}] OF {3};\n", VariableName, NAME_SEPARATOR, signVars2.Count - 1, "IecVarAccessLibrary.SymbolicVarsBase.IecVarAccess_Interfaces.EnumValues");
+                    sb.AppendFormat("\t{0}{1}Values : ARRAY[0..{2}] OF {3};\n", VariableName, NAME_SEPARATOR, signVars.Count - 1, "IecVarAccessLibrary.SymbolicVarsBase.IecVarAccess_Interfaces.EnumValues");
                 }
 
             }
@@ -960,8 +960,8 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
                 case TypeClass.UDT:                    
                     int signIdOfUdtType = ((IUserdefType)_type).SignatureId;
                     ISignature2 sign = (ISignature2)scope[signIdOfUdtType];
-                    var signVars2 = new LList<IVariable3>();
-                    SymbolConfigObject.GetAllVariablesLegacy(signVars2, sign, scope);
+                    var signVars = new LList<IVariable3>();
+                    SymbolConfigObject.GetAllVariablesLegacy(signVars, sign, scope);
                     int componentCount = 0;
                     int componentCountAccess = 0;
                     int propertyInfoCount = 0;
@@ -970,7 +970,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
                     IVariable[] instanceVariables = null;
                     ISignature[] instanceSignatures = null;
 
-                    foreach (IVariable3 variable in signVars2)
+                    foreach (IVariable3 variable in signVars)
                     {
                         SymbolAccess keyMode;
                         // Hidden, shared and no-out members are excluded here as well.
@@ -1223,15 +1223,15 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
                         {
                             int signIdOfEnumType = ((IEnumType2)_type).SignatureId;
                             ISignature2 enumSign = (ISignature2)scope[signIdOfEnumType];
-                            var enumVars2 = new LList<IVariable3>();
-                            SymbolConfigObject.GetAllVariablesLegacy(enumVars2, enumSign, scope);
+                            var enumVars = new LList<IVariable3>();
+                            SymbolConfigObject.GetAllVariablesLegacy(enumVars, enumSign, scope);
                             string valuesName = qTypeName + NAME_SEPARATOR + "Values";
                             // Each enum value gets its name. The numeric value is emitted only
                             // when the value has an initial expression; entries without one keep
                             // whatever the runtime array holds.
-                            for (int valuesCount = 0; valuesCount < enumVars2.Count; valuesCount++)
+                            for (int valuesCount = 0; valuesCount < enumVars.Count; valuesCount++)
                             {
-                                IVariable variable = enumVars2[valuesCount];
+                                IVariable variable = enumVars[valuesCount];
                                 if (variable.Initial != null)
                                 {
                                     sb.AppendFormat("\t{0}[{1}].value := TO_LWORD({2});\n", valuesName, valuesCount, variable.Initial.ToString());
@@ -1240,7 +1240,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
 
                             }
                             // An enum with no values falls through to the simple-type code below.
-                            if (enumVars2.Count > 0)
+                            if (enumVars.Count > 0)
                             {
                                 _size = DetermineSize();
                                 _nativesize = _size;
@@ -1250,7 +1250,7 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
                                 sb.AppendFormat("\t{0}._dwSize := {1};\n", qTypeName, _size);
                                 sb.AppendFormat("\t{0}._dwSwapSize := {1};\n", qTypeName, _swapsize);
 
-                                sb.AppendFormat("\t{0}._numOfEnumValues := {1};\n", qTypeName, enumVars2.Count);
+                                sb.AppendFormat("\t{0}._numOfEnumValues := {1};\n", qTypeName, enumVars.Count);
                                 sb.AppendFormat("\t{0}._enumValues := ADR({0}{1}Values);\n", qTypeName, NAME_SEPARATOR);
 
                                 break;
@@ -1448,11 +1448,11 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.Legacy
             {
                 int signIdOfUdtType = ((IUserdefType)_type).SignatureId;
                 ISignature2 sign = (ISignature2)scope[signIdOfUdtType];
-                var signVars2 = new LList<IVariable3>();
-                SymbolConfigObject.GetAllVariablesLegacy(signVars2, sign, scope);
+                var signVars = new LList<IVariable3>();
+                SymbolConfigObject.GetAllVariablesLegacy(signVars, sign, scope);
 
                 int accessCount = 0;
-                foreach (IVariable3 variable in signVars2)
+                foreach (IVariable3 variable in signVars)
                 {
                     SymbolAccess keyMode;
                     if (generator.IsDataTypeVariableWithSymbolicAccess(comcon, sign, variable, datatypeSignsTable, out keyMode) && !SymbolConfigObject.HasInvalidMonitoringProperty(variable))
