@@ -432,11 +432,11 @@ namespace PELTELOR.ElreVia.TaskEditor
 				_model.RaiseChanged(new TreeTableModelEventArgs(configNode._parent, index, configNode));
 			}
 			
-			int index2 = 0;
+			int nChildIndex = 0;
 			foreach (ProfilingConfigNode childNode in configNode._alChildren)
 			{
-				RefreshNode(childNode, infoNode, index2);
-				index2++;
+				RefreshNode(childNode, infoNode, nChildIndex);
+				nChildIndex++;
 			}
 		}
 		
