@@ -150,9 +150,9 @@ namespace PELTELOR.ElreVia.Trace
                     }
 
                     // get any other online application that is already loaded to the same device area
-                    IOnlineApplication onlApp2
+                    IOnlineApplication otherOnlApp
                         = APEnvironment.OnlineMgr.GetApplication(parentOnlApp.ApplicationGuid);
-                    if (onlApp2 == null || !onlApp2.IsLoggedIn || (onlApp2.ApplicationState == ApplicationState.Unknown))
+                    if (otherOnlApp == null || !otherOnlApp.IsLoggedIn || (otherOnlApp.ApplicationState == ApplicationState.Unknown))
                     {
                         return false;
                     }

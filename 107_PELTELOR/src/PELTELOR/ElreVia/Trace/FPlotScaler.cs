@@ -62,7 +62,7 @@ namespace PELTELOR.ElreVia.Trace
 					tsig.SetOutOfRange( !Interval.Intersects( iXrange, tsig.Buffer.GetTimeRange( -1 ) ) );
 				}
 
-				Interval iR2 = Interval.Identity();
+				Interval iAppliedRange = Interval.Identity();
 				if( svs.mode == EAxisScaleMode.Auto && !iYRange.IsIdentity() )
 				{
 					// add some space between determined y range and bounding rect.
@@ -80,14 +80,14 @@ namespace PELTELOR.ElreVia.Trace
 						dYMin = m - ( double.MaxValue / 2 );
 						dYMax = m + ( double.MaxValue / 2 );
 					}
-					iR2 = new Interval( dYMin, dYMax );
+					iAppliedRange = new Interval( dYMin, dYMax );
 				}
 				else
-					iR2 = new Interval( svs.dTMin, Math.Max( svs.dTMin, svs.dTMax ) );
-				diag.AxisY.SetRange( iR2 );
+					iAppliedRange = new Interval( svs.dTMin, Math.Max( svs.dTMin, svs.dTMax ) );
+				diag.AxisY.SetRange( iAppliedRange );
 				// The applied range is stored in the settings in every mode, including Auto.
-				svs.dTMin = iR2.Min;
-				svs.dTMax = iR2.Max;
+				svs.dTMin = iAppliedRange.Min;
+				svs.dTMax = iAppliedRange.Max;
 
 				diag.AxisY.SetUseTickMarkFixedDistance( HasFixedSpacing( svs ) );
 			}

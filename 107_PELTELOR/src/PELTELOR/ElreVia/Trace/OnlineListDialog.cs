@@ -179,7 +179,7 @@ namespace PELTELOR.ElreVia.Trace
             TreeTableViewNode viewNode = _treeTableView.GetViewNode(node);
             if (viewNode.NextNode == null && viewNode.PrevNode == null && node.Parent != null)
             {
-                TreeTableViewNode viewNode2 = _treeTableView.GetViewNode(node.Parent);
+                TreeTableViewNode parentViewNode = _treeTableView.GetViewNode(node.Parent);
             }
             TraceRec rec = (node as RecordNode).Record;
             try

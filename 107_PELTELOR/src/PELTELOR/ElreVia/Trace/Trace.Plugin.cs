@@ -267,8 +267,8 @@ namespace PELTELOR.ElreVia.Trace
 					}
 				}
 
-				IList<IInputAssistantItem> items2 = GetSelectable(items);
-				Int32 nItems = items2.Count;
+				IList<IInputAssistantItem> selectableItems = GetSelectable(items);
+				Int32 nItems = selectableItems.Count;
 				icons = new Icon[nItems];
 				texts = new String[nItems];
 				descriptions = new String[nItems];
@@ -276,7 +276,7 @@ namespace PELTELOR.ElreVia.Trace
 				{
 					// Items are expected to implement IInputAssistantItem2; the cast result is
 					// used without a null check.
-					IInputAssistantItem2 iai = items2[n] as IInputAssistantItem2;
+					IInputAssistantItem2 iai = selectableItems[n] as IInputAssistantItem2;
 					icons[n] = iai.Icon;
 					texts[n] = iai.Name;
 					if (iai.Comment != null)
@@ -288,17 +288,17 @@ namespace PELTELOR.ElreVia.Trace
 
 			private static IList<IInputAssistantItem> GetSelectable(IEnumerable<IInputAssistantItem> items)
 			{
-				List<IInputAssistantItem> items2 = new List<IInputAssistantItem>();
+				List<IInputAssistantItem> selectableItems = new List<IInputAssistantItem>();
 				foreach (IInputAssistantItem item in items)
 				{
 					// Items that cannot be selected are still listed when they have children, so
 					// the user can navigate into them.
 					if (item.Selectable || item.GetItems().Length != 0)
 					{
-						items2.Add(item);
+						selectableItems.Add(item);
 					}
 				}
-				return items2;
+				return selectableItems;
 			}
 		}
 

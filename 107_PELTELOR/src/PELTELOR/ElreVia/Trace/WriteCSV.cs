@@ -262,8 +262,8 @@ namespace PELTELOR.ElreVia.Trace
 				}
 
 				// Parameter addresses always use the flags 0x00000002.
-				string st2 = String.Format("0x{0:X8}", 2);
-				WriteLine(sw, stAddrPrefix + ".AddrFlags", st2);
+				string stParamAddrFlags = String.Format("0x{0:X8}", 2);
+				WriteLine(sw, stAddrPrefix + ".AddrFlags", stParamAddrFlags);
 				WriteLine(sw, stAddrPrefix + ".ParameterID", pr.ParameterId);
 				WriteLine(sw, stAddrPrefix + ".ModuleType", inst.ModuleType);
 				WriteLine(sw, stAddrPrefix + ".Instance", inst.Instance);
