@@ -890,10 +890,10 @@ namespace PELTELOR.ElreVia.VisualEditor
 					bool doNotSaveProvider = false;
 					if (_visualEditor != null && visualEditorProvider.IsFunctionAvailable("DoNotSaveProvider"))
 					{
-						XmlDocument docInput2 = new XmlDocument();
-						docInput2.AppendChild(docInput2.CreateElement("Input"));
-						XmlDocument docOutput2 = visualEditorProvider.CallFunction("DoNotSaveProvider", docInput2);
-						doNotSaveProvider = System.Xml.XmlConvert.ToBoolean(docOutput2.DocumentElement.InnerText);
+						XmlDocument docInput = new XmlDocument();
+						docInput.AppendChild(docInput.CreateElement("Input"));
+						XmlDocument docOutput = visualEditorProvider.CallFunction("DoNotSaveProvider", docInput);
+						doNotSaveProvider = System.Xml.XmlConvert.ToBoolean(docOutput.DocumentElement.InnerText);
 					}
 					result.DocumentElement.InnerText = System.Xml.XmlConvert.ToString(doNotSaveProvider);
 					break;

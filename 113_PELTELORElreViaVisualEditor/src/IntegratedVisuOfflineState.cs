@@ -362,16 +362,16 @@ namespace PELTELOR.ElreVia.VisualEditor
                     {
                         for (int i = 0; i < dialogVisus.Length; i++)
                         {
-                            IVisualisationDialogIEC vis2 = CreateVisualizationDialogObject(instance, nPrimaryProjectHandle, dialogVisus[i].ProjectHandle, dialogVisus[i].VisualObject, visuOnlineManager, visuMessageManager);
+                            IVisualisationDialogIEC dialogVis = CreateVisualizationDialogObject(instance, nPrimaryProjectHandle, dialogVisus[i].ProjectHandle, dialogVisus[i].VisualObject, visuOnlineManager, visuMessageManager);
                             // A dialog that cannot be created is logged and skipped, so the
                             // remaining dialogs are still registered.
-                            if (vis2 == null)
+                            if (dialogVis == null)
                             {
                                 visuMessageManager.AddError(String.Format("Unable to create dialog"), 0);
                             }
                             else
                             {
-                                dialogManager.RegisterDialog(vis2, globalContext);
+                                dialogManager.RegisterDialog(dialogVis, globalContext);
                             }
                         }
                     }

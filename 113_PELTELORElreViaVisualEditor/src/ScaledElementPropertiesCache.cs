@@ -636,8 +636,8 @@ namespace PELTELOR.ElreVia.VisualEditor
           {
             while (enumerator.MoveNext())
             {
-              PELTELOR.ElreVia.VisualElem.ITypeNode typeNode2 = (PELTELOR.ElreVia.VisualElem.ITypeNode)enumerator.Current;
-              PELTELOR.ElreVia.VisualElem.IBasicTypeNode basicTypeNode = typeNode2 as PELTELOR.ElreVia.VisualElem.IBasicTypeNode;
+              PELTELOR.ElreVia.VisualElem.ITypeNode childTypeNode = (PELTELOR.ElreVia.VisualElem.ITypeNode)enumerator.Current;
+              PELTELOR.ElreVia.VisualElem.IBasicTypeNode basicTypeNode = childTypeNode as PELTELOR.ElreVia.VisualElem.IBasicTypeNode;
               if (basicTypeNode != null)
               {
                 if (((PELTELOR.ElreVia.VisualElem.ITypeNode)basicTypeNode).Name.Equals(attributeValue, System.StringComparison.OrdinalIgnoreCase))

@@ -497,14 +497,14 @@ namespace PELTELOR.ElreVia.VisualEditor
                                 // well and pushes the element apart.
                                 for (int j = nIndex; j >= i; j--)
                                 {
-                                    PositionAndElement entry2 = comparePositionElements[j];
-                                    if (entry2.Element is IVisualElem13)
+                                    PositionAndElement chainEntry = comparePositionElements[j];
+                                    if (chainEntry.Element is IVisualElem13)
                                     {
-                                        ((IVisualElem13) entry2.Element).GetRect(ref ele, false, false, true);
+                                        ((IVisualElem13) chainEntry.Element).GetRect(ref ele, false, false, true);
                                     }
                                     else
                                     {
-                                        entry2.Element.GetRect(ref ele, false, false);
+                                        chainEntry.Element.GetRect(ref ele, false, false);
                                     }
 
                                     if (vcType == VisualCommandType.RemoveVerticalSpacing)
@@ -535,14 +535,14 @@ namespace PELTELOR.ElreVia.VisualEditor
                                 // before it are summed.
                                 for (int j = nIndex; j <= i; j++)
                                 {
-                                    PositionAndElement entry2 = comparePositionElements[j];
-                                    if (entry2.Element is IVisualElem13)
+                                    PositionAndElement chainEntry = comparePositionElements[j];
+                                    if (chainEntry.Element is IVisualElem13)
                                     {
-                                        ((IVisualElem13) entry2.Element).GetRect(ref ele, false, false, true);
+                                        ((IVisualElem13) chainEntry.Element).GetRect(ref ele, false, false, true);
                                     }
                                     else
                                     {
-                                        entry2.Element.GetRect(ref ele, false, false);
+                                        chainEntry.Element.GetRect(ref ele, false, false);
                                     }
 
                                     if (vcType == VisualCommandType.RemoveVerticalSpacing)

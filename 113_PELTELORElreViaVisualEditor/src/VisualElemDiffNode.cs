@@ -521,8 +521,8 @@ namespace PELTELOR.ElreVia.VisualEditor
                         // => they already match
                         for (int j = i + 1; j < sortedNodes.Count; ++j)
                         {
-                            PropertyNode curNewProp2 = sortedNodes[j];
-                            if (curNewProp2.Item.Name == inOldPropertyList.Item.Name)
+                            PropertyNode laterNewProp = sortedNodes[j];
+                            if (laterNewProp.Item.Name == inOldPropertyList.Item.Name)
                             {
                                 bAddOldNode = false;
                                 break;

@@ -86,15 +86,15 @@ namespace PELTELOR.ElreVia.VisualEditor.Frameselection
 		{
 			get { return Fun.ToArr(Fun.Map<FrameSelVisuNodeBase, IVisualFrameReference>(node =>
 				{
-					var node2 = node as FrameSelVisuNodeMetaObjectStubWithParamterInfo;
-					var node3 = node as FrameSelVisuNodeMetaObjectStubWithInitialAssign;
-					if (node2 != null)
+					var paramInfoNode = node as FrameSelVisuNodeMetaObjectStubWithParamterInfo;
+					var initialAssignNode = node as FrameSelVisuNodeMetaObjectStubWithInitialAssign;
+					if (paramInfoNode != null)
 					{
-						return node2.FrameReference;
+						return paramInfoNode.FrameReference;
 					}
-					if(node3 != null)
+					if(initialAssignNode != null)
 					{
-						return Utilities.GetFrameReferenceObject(node.Path, node3);
+						return Utilities.GetFrameReferenceObject(node.Path, initialAssignNode);
 					}
 					return Utilities.GetFrameReferenceObject(node.Path);
 				}, SelectedVisualizationNodes

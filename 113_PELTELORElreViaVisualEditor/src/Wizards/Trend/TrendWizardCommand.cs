@@ -513,8 +513,8 @@ namespace PELTELOR.ElreVia.VisualEditor.Wizards.Trend
 					bool bInsertLegendDisplayer = false;
 					foreach (TrendControlElementGenerationInfo tcegi in tcegis)
 					{
-						TrendControlElement tce2 = tcegi.m_ControlElement;
-						switch (tce2)
+						TrendControlElement controlElement = tcegi.m_ControlElement;
+						switch (controlElement)
 						{
 							case TrendControlElement.TimeSelector:
 								bInsertTimeSelector = true;
