@@ -259,8 +259,8 @@ namespace PELTELOR.ElreVia.VisualElem
 				    int length = arrValueOrig.GetLength(0);
 				    for (int i = 0; i < length; i++){
 					    object objOrig = arrValueOrig.GetValue(i);
-					    object objClone2 = CloneBasicTypeNodeValue(objOrig);
-                        arrValueClone.SetValue(objClone2, i);
+					    object objElemClone = CloneBasicTypeNodeValue(objOrig);
+                        arrValueClone.SetValue(objElemClone, i);
 				    }
 				    return arrValueClone;
 			    }

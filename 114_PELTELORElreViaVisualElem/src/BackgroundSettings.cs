@@ -190,9 +190,9 @@ namespace PELTELOR.ElreVia.VisualElem
 						Color namedcolor = (Color) colorarray[0];
 						// The array is cloned so that the live named colour keeps its Color entry.
 						// Only the serialized copy gets the ARGB integer.
-						object[] colorarray2 = (object[])colorarray.Clone();
-						colorarray2[0] = namedcolor.ToArgb();
-						return colorarray2;
+						object[] colorarrayCopy = (object[])colorarray.Clone();
+						colorarrayCopy[0] = namedcolor.ToArgb();
+						return colorarrayCopy;
 					}
 				}
 				// Arrays that are empty or whose first entry is not a Color are written unchanged.

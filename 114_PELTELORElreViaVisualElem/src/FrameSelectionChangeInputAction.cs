@@ -432,8 +432,8 @@ namespace PELTELOR.ElreVia.VisualElem
             text = text.Insert(charPos, stReplacement);
             // The same entry decides where the edited text goes, so a replace always writes back
             // to the field it was read from.
-            ConfigurationEntry confEntry2 = type;
-            switch(confEntry2)
+            ConfigurationEntry targetEntry = type;
+            switch(targetEntry)
             {
                 case ConfigurationEntry.AssignDirectly:
                     _globalSelection.stAssignDirectly = text;

@@ -726,10 +726,10 @@ namespace PELTELOR.ElreVia.VisualElem
             // From here on the code requires _veVisualElem to be assigned by the switch above.
             _veVisualElem.DetermineHasStaticCenter(this, true);
             // For new added enternal members, ensure that missing values are initialized
-            IVisualElemMember member2 = GetVisualElemMember("m_StaticColors.AlarmColors.dwFillColor",	true,  (uint)System.Drawing.Color.White.ToArgb());
-            member2 = GetVisualElemMember("m_StaticColors.AlarmColors.dwFrameColor", true, (uint)System.Drawing.Color.Black.ToArgb());
+            IVisualElemMember ensuredMember = GetVisualElemMember("m_StaticColors.AlarmColors.dwFillColor",	true,  (uint)System.Drawing.Color.White.ToArgb());
+            ensuredMember = GetVisualElemMember("m_StaticColors.AlarmColors.dwFrameColor", true, (uint)System.Drawing.Color.Black.ToArgb());
             
-            member2 = GetVisualElemMember( "m_StaticElementLook.iLineWidth", true, (uint)1); 
+            ensuredMember = GetVisualElemMember( "m_StaticElementLook.iLineWidth", true, (uint)1); 
 
             string horizontalTextAlignment = "HCENTER";
             string verticalTextAlignment = "VCENTER";
@@ -746,8 +746,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
 
             }
-            member2 = GetVisualElemMember("m_pStaticTextProperties..HorizontalAlignment", true, horizontalTextAlignment);
-            member2 = GetVisualElemMember("m_pStaticTextProperties..VerticalAlignment", true, verticalTextAlignment);
+            ensuredMember = GetVisualElemMember("m_pStaticTextProperties..HorizontalAlignment", true, horizontalTextAlignment);
+            ensuredMember = GetVisualElemMember("m_pStaticTextProperties..VerticalAlignment", true, verticalTextAlignment);
             
             // Chooses the sub-variant of the type by writing its enum member. Any missing member
             // is created first.

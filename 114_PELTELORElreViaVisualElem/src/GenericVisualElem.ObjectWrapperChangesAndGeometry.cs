@@ -522,12 +522,12 @@ namespace PELTELOR.ElreVia.VisualElem
         private IPropertyViewNode GetParent3(IPropertyViewNode propertyViewNode)
         {
             // Returns the ancestor three levels up, or null if the chain ends sooner.
-            int time3 = 3;
+            int levelsLeft = 3;
             IPropertyViewNode pvn = propertyViewNode.ParentNode;
-            while(pvn != null && time3 > 1)
+            while(pvn != null && levelsLeft > 1)
             {
                 pvn = pvn.ParentNode;
-                time3--;
+                levelsLeft--;
             }
             return pvn;
         }

@@ -402,10 +402,10 @@ namespace PELTELOR.ElreVia.VisualElem
             }
             else
             {
-                ArrayList values2 = new ArrayList();
-                values2.Add(currentValue);
+                ArrayList currentValues = new ArrayList();
+                currentValues.Add(currentValue);
 
-                geTarget.PropertiesChanged(new IPropertyViewNode[] { pn }, values2);
+                geTarget.PropertiesChanged(new IPropertyViewNode[] { pn }, currentValues);
             }
             _sentinel = null;
         }

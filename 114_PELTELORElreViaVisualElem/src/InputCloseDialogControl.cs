@@ -76,8 +76,8 @@ namespace PELTELOR.ElreVia.VisualElem
             string sResultValues = PELTELOR.ElreVia.VisualElem.Strings.InputDialog_Result;
 			// The localized result list fills the combo box; its index is mapped back to
 			// RESULT_VALUES_ENGLISH by the Result property.
-			string[] arr2 = sResultValues.Split(new char[]{';'});
-            this._cbResult.Items.AddRange(arr2);
+			string[] arrResultValues = sResultValues.Split(new char[]{';'});
+            this._cbResult.Items.AddRange(arrResultValues);
             this._cbResult.SelectedIndex = 0;
 			// With no dialogs in the project the combo box stays empty and Dialog returns an empty
 			// string.

@@ -328,20 +328,20 @@ namespace PELTELOR.ElreVia.VisualElem {
 
             // A null dialog name yields an empty string here; GenerateSTCode normally filters that
             // case earlier.
-            string stDialog2 = CompilerVersionDependentDialog;
-            if(stDialog2 != null) {
+            string stDialogName = CompilerVersionDependentDialog;
+            if(stDialogName != null) {
                 ILibraryIdentifiers idents = LibraryIdentifiersFactory.CreateLibraryIdentifiers();
                 System.Diagnostics.Debug.Assert(idents != null);
 
                 sb.AppendLine(string.Format("{0} := {1}.GetDialogManager();", stDialogManager, idents.VisuManagerItf));
-                sb.AppendLine(string.Format("{0} := {1}.GetDialog('{2}');", stDialog, stDialogManager, stDialog2));
+                sb.AppendLine(string.Format("{0} := {1}.GetDialog('{2}');", stDialog, stDialogManager, stDialogName));
                 sb.AppendLine(string.Format("IF {0} <> 0 THEN", stDialog));
 
                 // This older path requires exactly three FB variables, whereas the recent path
                 // accepts three or more.
                 if(_htParameters != null && 0 < _htParameters.Count && data != null && data.DeclaredFbVariables.Length == 3) {
                     int nCount = 0;
-                    int nCount2 = 0;
+                    int nReferenceCount = 0;
 
                     string stClientInterface = data.DeclaredFbVariables[0].VariableNames[0];
                     string stInputInfoArray = data.DeclaredFbVariables[1].VariableNames[0];
@@ -379,7 +379,7 @@ namespace PELTELOR.ElreVia.VisualElem {
                         if(Operator.ADR == para.VariableType || Operator.REF == para.VariableType) {
                             sb.AppendLine(string.Format("\t\t{0}^.{1} := {2};", 
                                 stClientInterface, para.Name, stValue));
-                            nCount2++;
+                            nReferenceCount++;
                         }
                     }
 
@@ -487,8 +487,8 @@ namespace PELTELOR.ElreVia.VisualElem {
             System.Text.StringBuilder sb = new System.Text.StringBuilder(200);
 
             SortedList parameterList = new SortedList(_htParameters);
-            string stDialog2 = CompilerVersionDependentDialog;
-            if(stDialog2 != null) {
+            string stDialogName = CompilerVersionDependentDialog;
+            if(stDialogName != null) {
                 ILibraryIdentifiers idents = LibraryIdentifiersFactory.CreateLibraryIdentifiers();
                 System.Diagnostics.Debug.Assert(idents != null);
 
@@ -496,17 +496,17 @@ namespace PELTELOR.ElreVia.VisualElem {
                     // checks if the instantiation of the dialog we want open was assigned
                     // check this in the resulting code
                     sb.AppendLine(string.Format("{{IF NOT defined (variable:{0})}}\r\n{{warning '{1}' show_compile}}\r\n{{END_IF}}", 
-                        VisuInstanceNameBuilder.BuildInstanceName(data, stDialog2), 
-                        string.Format(Strings.DialogNotInstantiatedOnPlcPattern, stDialog2)));
+                        VisuInstanceNameBuilder.BuildInstanceName(data, stDialogName), 
+                        string.Format(Strings.DialogNotInstantiatedOnPlcPattern, stDialogName)));
                 }
 
                 sb.AppendLine(string.Format("{0} := {1}.GetDialogManager();", stDialogManager, idents.VisuManagerItf));
                 if(VisualizationProfileVersions.GE_V35_10) {
                     sb.AppendLine(string.Format("IF __QUERYINTERFACE({0}, {1}) THEN", stDialogManager, stDialogManager5));
-                    sb.AppendLine(string.Format("{0} := {1}.GetDialogToOpen('{2}');", stDialog, stDialogManager5, stDialog2));
+                    sb.AppendLine(string.Format("{0} := {1}.GetDialogToOpen('{2}');", stDialog, stDialogManager5, stDialogName));
                     sb.AppendLine("END_IF");
                 } else
-                    sb.AppendLine(string.Format("{0} := {1}.GetDialog('{2}');", stDialog, stDialogManager, stDialog2));
+                    sb.AppendLine(string.Format("{0} := {1}.GetDialog('{2}');", stDialog, stDialogManager, stDialogName));
                 sb.AppendLine(string.Format("IF {0} <> 0 THEN", stDialog));
 
                 Hashtable htResult = new Hashtable();
@@ -580,7 +580,7 @@ namespace PELTELOR.ElreVia.VisualElem {
                 // declared by GetVariablesToDeclareRecent with bFbVariables set.
                 if(_htParameters != null && 0 < _htParameters.Count && data != null && 3 <= data.DeclaredFbVariables.Length) {
                     int nCount = 0;
-                    int nCount2 = 0;
+                    int nReferenceCount = 0;
 
                     string stClientInterface = data.DeclaredFbVariables[0].VariableNames[0];
                     string stInputInfoArray = data.DeclaredFbVariables[1].VariableNames[0];
@@ -590,7 +590,7 @@ namespace PELTELOR.ElreVia.VisualElem {
                     sb.AppendLine(string.Format("\t{0} := {1}.GetClientInterface({2}, {3});", stClientInterface, stDialogManager, stDialog, stClientDataVar));
                     sb.AppendLine(string.Format("\tIF {0} <> 0 THEN", stClientInterface));
 
-                    string stIndex2;
+                    string stPosPragma;
 
                     // Perform the references first. This piece of code has to be upwards compatible
                     // and therefore hvae to be in the very same order as before.
@@ -609,21 +609,21 @@ namespace PELTELOR.ElreVia.VisualElem {
 
                         if(Operator.ADR == para.VariableType || Operator.REF == para.VariableType) {
 
-                            stIndex2 = string.Empty;
+                            stPosPragma = string.Empty;
 
                             // Bei IN_OUTs wird nur nach Parametern, nicht nach Logikadressen gesucht
-                            int iIndex2 = parameterList.IndexOfKey(o.ToString());
-                            if(0 <= iIndex2) {
+                            int iParamIndex = parameterList.IndexOfKey(o.ToString());
+                            if(0 <= iParamIndex) {
                                 // determine the start position of the desired pragma, indexed by the found position
-                                stIndex2 = string.Format("{{p {0}}}",data.BasePosition + iIndex2);
+                                stPosPragma = string.Format("{{p {0}}}",data.BasePosition + iParamIndex);
                             } /* else nIndex is -1 if the language model node is not found in the parameter list
                                  We can have DYNAMIC references, too, (addresses FOLDER.NAME)
                                  The parameter is not configured in this case.
                               */
 
                             sb.AppendLine(string.Format("\t\t{0}^.{1} := {2}{3};",
-                                stClientInterface, para.Name, stIndex2, stValue));
-                            nCount2++;
+                                stClientInterface, para.Name, stPosPragma, stValue));
+                            nReferenceCount++;
                         }
                     }
 
@@ -648,13 +648,13 @@ namespace PELTELOR.ElreVia.VisualElem {
                         // stay below the declared array length of nCount from
                         // GetVariablesToDeclare.
                         if(Operator.REF_TO == para.VariableType || Operator.REF == para.VariableType) {
-                            stIndex2 = string.Empty;
+                            stPosPragma = string.Empty;
 
                             // Bei IN_OUTs wird nur nach Parametern, nicht nach Logikadressen gesucht
-                            int iIndex2 = parameterList.IndexOfKey(o.ToString());
-                            if(0 <= iIndex2) {
+                            int iParamIndex = parameterList.IndexOfKey(o.ToString());
+                            if(0 <= iParamIndex) {
                                 // determine the start position of the desired pragma, indexed by the found position
-                                stIndex2 = string.Format("{{p {0}}}",data.BasePosition + iIndex2);
+                                stPosPragma = string.Format("{{p {0}}}",data.BasePosition + iParamIndex);
                             } /* else nIndex is -1 if the language model node is not found in the parameter list
                                  We can have DYNAMIC references, too, (addresses FOLDER.NAME)
                                  The parameter is not configured in this case.
@@ -664,8 +664,8 @@ namespace PELTELOR.ElreVia.VisualElem {
                                 stInputInfoArray, nCount, stClientInterface, para.Name));
                             sb.AppendLine(string.Format("\t\t{0}[{1}].nSizeDialogValue := SIZEOF({2}^.{3});",
                                 stInputInfoArray, nCount, stClientInterface, para.Name));
-                            sb.AppendLine(string.Format("\t\t{0}[{1}].pIECValue := ADR({2}{3});", stInputInfoArray, nCount, stIndex2, stValue));
-                            sb.AppendLine(string.Format("\t\t{0}[{1}].nSizeIECValue := SIZEOF({2}{3});", stInputInfoArray, nCount, stIndex2, stValue));
+                            sb.AppendLine(string.Format("\t\t{0}[{1}].pIECValue := ADR({2}{3});", stInputInfoArray, nCount, stPosPragma, stValue));
+                            sb.AppendLine(string.Format("\t\t{0}[{1}].nSizeIECValue := SIZEOF({2}{3});", stInputInfoArray, nCount, stPosPragma, stValue));
                             nCount++;
                         }
                     }

@@ -1806,8 +1806,8 @@ namespace PELTELOR.ElreVia.VisualElem
                         object oChildValue = null;
                         if (node is IStructuredTypeNodeHasValue)
                         {
-                            IStructuredTypeNodeHasValue node2 = node as IStructuredTypeNodeHasValue;
-                            oChildValue = node2.Value;
+                            IStructuredTypeNodeHasValue nodeWithValue = node as IStructuredTypeNodeHasValue;
+                            oChildValue = nodeWithValue.Value;
                             if (oChildValue is ArrayList)
                             {
                                 ArrayList alrChildValue = (ArrayList)oChildValue;
@@ -2521,11 +2521,11 @@ namespace PELTELOR.ElreVia.VisualElem
 				
 				IPropertyViewNode parentNode = (IPropertyViewNode)m_ParentStack.Peek();
 
-				IPropertyViewNode childNode2 = parentNode.GetChild(stName);
-				childNode2 = CreatePropertyNode(node, parentNode, childNode2, stName);
+				IPropertyViewNode childNode = parentNode.GetChild(stName);
+				childNode = CreatePropertyNode(node, parentNode, childNode, stName);
 				// A visible dynamic array pushes its row without updating the recursive info. Only
 				// the hidden case pushes it.
-				m_ParentStack.Push(childNode2);
+				m_ParentStack.Push(childNode);
 				foreach (ITypeNode child in node)
 				{
 					child.Accept(this);
@@ -2719,8 +2719,8 @@ namespace PELTELOR.ElreVia.VisualElem
 				
 				IPropertyViewNode parentNode = (IPropertyViewNode)m_ParentStack.Peek();
 
-				IPropertyViewNode childNode2 = parentNode.GetChild(stName);
-				IPropertyViewNode node2push = CreatePropertyNode(NodeToAdd, parentNode, childNode2, stName);
+				IPropertyViewNode childNode = parentNode.GetChild(stName);
+				IPropertyViewNode node2push = CreatePropertyNode(NodeToAdd, parentNode, childNode, stName);
 			}
 		}
 

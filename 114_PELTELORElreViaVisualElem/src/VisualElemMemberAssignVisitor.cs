@@ -227,9 +227,9 @@ namespace PELTELOR.ElreVia.VisualElem
         else if(alValue != null && node.ChildCount > 0)
         {
           // structure has no child defined -> must get childs from elemMember
-          StructuredTypeNode node3 = node as StructuredTypeNode ;
-          if (node3 != null)
-            node3.Value = alValue;
+          StructuredTypeNode structuredNode = node as StructuredTypeNode ;
+          if (structuredNode != null)
+            structuredNode.Value = alValue;
 
           // The following basic descendants, visited in order, take successive entries of alValue
           // until the list is used up.
@@ -301,9 +301,9 @@ namespace PELTELOR.ElreVia.VisualElem
           value = lv[0];
         }
 
-        BasicTypeNode node2 = node as BasicTypeNode;
-        if (node2 != null)
-          node2.SetValueWithoutMemberAssign(value);
+        BasicTypeNode basicNode = node as BasicTypeNode;
+        if (basicNode != null)
+          basicNode.SetValueWithoutMemberAssign(value);
         else
           node.Value = value;
       }
@@ -621,9 +621,9 @@ namespace PELTELOR.ElreVia.VisualElem
         // destination value afterwards.
         MergeStructural(node);
 
-        IStructuredTypeNodeHasValue node2 = node as IStructuredTypeNodeHasValue;
-        if (node2 != null && node2.Value != null)
-          tnNodeTo.Value = node2.Value;
+        IStructuredTypeNodeHasValue nodeWithValue = node as IStructuredTypeNodeHasValue;
+        if (nodeWithValue != null && nodeWithValue.Value != null)
+          tnNodeTo.Value = nodeWithValue.Value;
       }
     }
     /// <summary>

@@ -120,11 +120,11 @@ namespace PELTELOR.ElreVia.VisualElem.AlarmTable
             }
 
             // If datasource could not be found, determine max these values from alarm configuration.
-            IAlarmGroupObject[] alarmGroups2;
+            IAlarmGroupObject[] alarmGroupObjects;
 
             bool bOkay = false;
             string stErrorMsg = alarmMgrToolkit.DetermineAlarmGroups(alarmGroups, metaAlarmConfigurationContainingApplication,
-                out alarmGroups2, out bOkay);
+                out alarmGroupObjects, out bOkay);
             if (!string.IsNullOrEmpty(stErrorMsg))
             {
                 // The error is reported but the method does not stop. Any groups that were still
@@ -134,11 +134,11 @@ namespace PELTELOR.ElreVia.VisualElem.AlarmTable
 
             _iMaxCountMessages = 0;
             _iMaxCountLatchVariables = 0;
-            if (alarmGroups2 != null)
+            if (alarmGroupObjects != null)
             {
-                for (int i = 0; i < alarmGroups2.Length; i++)
+                for (int i = 0; i < alarmGroupObjects.Length; i++)
                 {
-                    IAlarm[] alarms = alarmGroups2[i].Alarms;
+                    IAlarm[] alarms = alarmGroupObjects[i].Alarms;
                     if (alarms != null && alarms.Length > 0)
                     {
                         // Only the first alarm of each group is inspected, and each limit is the

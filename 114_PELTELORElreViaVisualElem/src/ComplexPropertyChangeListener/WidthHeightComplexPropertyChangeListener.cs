@@ -25,15 +25,15 @@ namespace PELTELOR.ElreVia.VisualElem.ComplexPropertyChangeListener
             // height node exist; otherwise nothing is changed and false is returned.
             if (arrTypeNodes != null && 1 == arrTypeNodes.Length)
             {
-                ITypeNode[] arrTypeNodes2 = Utilities.FindTypeNodesByAttribute(arrTypeNodes[0], "StaticElementWidth");
-                if (arrTypeNodes2 != null && 1 == arrTypeNodes2.Length)
+                ITypeNode[] arrSizeTypeNodes = Utilities.FindTypeNodesByAttribute(arrTypeNodes[0], "StaticElementWidth");
+                if (arrSizeTypeNodes != null && 1 == arrSizeTypeNodes.Length)
                 {
-                    stWidthPath = arrTypeNodes2[0].CompletePath;
+                    stWidthPath = arrSizeTypeNodes[0].CompletePath;
                 }
-                arrTypeNodes2 = Utilities.FindTypeNodesByAttribute(arrTypeNodes[0], "StaticElementHeight");
-                if (arrTypeNodes2 != null && 1 == arrTypeNodes2.Length)
+                arrSizeTypeNodes = Utilities.FindTypeNodesByAttribute(arrTypeNodes[0], "StaticElementHeight");
+                if (arrSizeTypeNodes != null && 1 == arrSizeTypeNodes.Length)
                 {
-                    stHeightPath = arrTypeNodes2[0].CompletePath;
+                    stHeightPath = arrSizeTypeNodes[0].CompletePath;
                 }
             }
             // Checks if paths are not empty.

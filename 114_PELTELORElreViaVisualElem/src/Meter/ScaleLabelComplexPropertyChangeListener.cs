@@ -449,8 +449,8 @@ namespace PELTELOR.ElreVia.VisualElem.Meter
                 // A format without "%" only warns and is still accepted.
                 if (labelFormat.IndexOf("%") < 0)
                 {
-                    string stMsg2 = string.Format(Strings.InvalidScaleFormat_Message);
-                    APEnvironment.MessageService.Warning(stMsg2, string.Empty, null);
+                    string stWarning = string.Format(Strings.InvalidScaleFormat_Message);
+                    APEnvironment.MessageService.Warning(stWarning, string.Empty, null);
                 }
 
                 return true;

@@ -377,20 +377,20 @@ namespace PELTELOR.ElreVia.VisualElem.Table.TableModel
                             IPointerType ptrType = (IPointerType)baseType;
                             baseType = ptrType.Base;
 
-                            ITableDataProvider dataProvider2 = null;
-                            dataProvider2 =
+                            ITableDataProvider dataProvider = null;
+                            dataProvider =
                                 TableDataProviderFactory.Instance.getTableDataProvider(baseType,
                                 this.VisualizationContext, this.GetVariableName());
 
                             // The '^' dereferences the pointer element before the member name of
                             // the target type is appended.
                             sbTitle.Append("[INDEX]^");
-                            string strTitle2 = dataProvider2.GetColumnName(iColumnIndex, false);
-                            if (!strTitle2.StartsWith("."))
+                            string strTitle = dataProvider.GetColumnName(iColumnIndex, false);
+                            if (!strTitle.StartsWith("."))
                             {
                                 sbTitle.Append(".");
                             }
-                            sbTitle.Append(strTitle2);
+                            sbTitle.Append(strTitle);
                             break;
                         }
                     case 2:

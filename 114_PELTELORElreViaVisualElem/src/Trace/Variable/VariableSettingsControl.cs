@@ -1240,10 +1240,10 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                 int iLabelHorizontalMargin = ScaleHorizontally(14);
                 int iControlHorizontalMargin1 = ScaleHorizontally(6);
                 int iControlVerticalMargin1 = ScaleVertically(21);
-                int iControlVerticalMargin2 = ScaleVertically(21);
+                int iComboBoxHeight = ScaleVertically(21);
                 int iMinMaxWarningWidth = ScaleHorizontally(250);
                 int iEditControlHeight = ScaleVertically(21);
-                int iControlVerticalMargin3 = ScaleVertically(5);
+                int iSpaceBetweenRows = ScaleVertically(5);
                 int iIconControlHorizontalMargin = ScaleHorizontally(8);
                 int iEditControlMargin = ScaleVertically(21);
                 int iIconControlWidth = ScaleHorizontally(24);
@@ -1252,13 +1252,13 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                 // 14 + 140 + 8 = 162.
                 int iControlLeftPosition = iLabelHorizontalMargin + iLabelWidth + iIconControlHorizontalMargin;
                 // One row advance. At factor 1 this is max(21, 21) + 5 = 26 pixels.
-                int iControlVerticalStep = Math.Max(iEditControlHeight, iControlVerticalMargin2) + iControlVerticalMargin3;
+                int iControlVerticalStep = Math.Max(iEditControlHeight, iComboBoxHeight) + iSpaceBetweenRows;
 
                 int iVerticalMargin = ScaleVertically(10);
 
                 int iWidth = varSettingsControl.Bounds.Width;
                 // This value is computed but plays no part in the positions set below.
-                int iHeight2 = varSettingsControl.Bounds.Height - SystemInformation.CaptionHeight;
+                int iGroupBoxHeight = varSettingsControl.Bounds.Height - SystemInformation.CaptionHeight;
 
                 // Rows start one row-height below the group box top so the first row clears the
                 // group box caption.
@@ -1279,7 +1279,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                 rect.X = iLabelHorizontalMargin;
                 rect.Y = iControlVerticalPosition;
                 rect.Width = iLabelWidth;
-                rect.Height = iControlVerticalMargin2; //make control heigher
+                rect.Height = iComboBoxHeight; //make control heigher
                 varSettingsControl._cbSignal.Bounds = rect;
 
                 rect = varSettingsControl._panelTraceVariable.Bounds;
@@ -1305,7 +1305,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                 // Shifts the label down by the height difference so its text lines up with the
                 // bottom of the taller control. Example: 21 - 13 gives an 8-pixel offset, and it
                 // is never negative.
-                rect.Y = iControlVerticalPosition + Math.Max(0, iControlVerticalMargin2 - iHeight);
+                rect.Y = iControlVerticalPosition + Math.Max(0, iComboBoxHeight - iHeight);
                 rect.Width = iLabelWidth;
                 rect.Height = iHeight;
                 varSettingsControl._labelAttachedYAxis.Bounds = rect;
@@ -1314,7 +1314,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                 rect.X = iControlLeftPosition;
                 rect.Y = iControlVerticalPosition;
                 rect.Width = iMinMaxWarningWidth;
-                rect.Height = iControlVerticalMargin2; //make control heigher
+                rect.Height = iComboBoxHeight; //make control heigher
                 varSettingsControl._cmbAttachedYAxis.Bounds = rect;
 
                 iControlVerticalPosition = iControlVerticalPosition + iControlVerticalStep;
@@ -1352,7 +1352,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
 
                 rect = varSettingsControl._labelGraphColor.Bounds;
                 rect.X = iLabelHorizontalMargin;
-                rect.Y = iControlVerticalPosition + Math.Max(0, iControlVerticalMargin2 - iHeight);
+                rect.Y = iControlVerticalPosition + Math.Max(0, iComboBoxHeight - iHeight);
                 rect.Width = iLabelWidth;
                 rect.Height = iHeight;
                 varSettingsControl._labelGraphColor.Bounds = rect;
@@ -1363,14 +1363,14 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                 // Colour pickers are wider than the combo boxes by one icon margin plus icon
                 // width, making room for their extra button.
                 rect.Width = iMinMaxWarningWidth + iIconControlHorizontalMargin + iIconControlWidth;
-                rect.Height = iControlVerticalMargin2; //make control heigher
+                rect.Height = iComboBoxHeight; //make control heigher
                 varSettingsControl._GraphColorSelectionControl.Bounds = rect;
 
                 iControlVerticalPosition = iControlVerticalPosition + iControlVerticalStep;
 
                 rect = varSettingsControl._labelGraphType.Bounds;
                 rect.X = iLabelHorizontalMargin;
-                rect.Y = iControlVerticalPosition + Math.Max(0, iControlVerticalMargin2 - iHeight);
+                rect.Y = iControlVerticalPosition + Math.Max(0, iComboBoxHeight - iHeight);
                 rect.Width = iLabelWidth;
                 rect.Height = iHeight;
                 varSettingsControl._labelGraphType.Bounds = rect;
@@ -1379,14 +1379,14 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                 rect.X = iControlLeftPosition;
                 rect.Y = iControlVerticalPosition;
                 rect.Width = iMinMaxWarningWidth;
-                rect.Height = iControlVerticalMargin2; //make control heigher
+                rect.Height = iComboBoxHeight; //make control heigher
                 varSettingsControl._cmbLineType.Bounds = rect;
 
                 iControlVerticalPosition = iControlVerticalPosition + iControlVerticalStep;
 
                 rect = varSettingsControl._labelLineWidth.Bounds;
                 rect.X = iLabelHorizontalMargin;
-                rect.Y = iControlVerticalPosition + Math.Max(0, iControlVerticalMargin2 - iHeight);
+                rect.Y = iControlVerticalPosition + Math.Max(0, iComboBoxHeight - iHeight);
                 rect.Width = iLabelWidth;
                 rect.Height = iHeight;
                 varSettingsControl._labelLineWidth.Bounds = rect;
@@ -1395,14 +1395,14 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                 rect.X = iControlLeftPosition;
                 rect.Y = iControlVerticalPosition;
                 rect.Width = iMinMaxWarningWidth;
-                rect.Height = iControlVerticalMargin2; //make control heigher
+                rect.Height = iComboBoxHeight; //make control heigher
                 varSettingsControl._cmbLineWidth.Bounds = rect;
 
                 iControlVerticalPosition = iControlVerticalPosition + iControlVerticalStep;
 
                 rect = varSettingsControl._labelLineStyle.Bounds;
                 rect.X = iLabelHorizontalMargin;
-                rect.Y = iControlVerticalPosition + Math.Max(0, iControlVerticalMargin2 - iHeight);
+                rect.Y = iControlVerticalPosition + Math.Max(0, iComboBoxHeight - iHeight);
                 rect.Width = iLabelWidth;
                 rect.Height = iHeight;
                 varSettingsControl._labelLineStyle.Bounds = rect;
@@ -1411,14 +1411,14 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                 rect.X = iControlLeftPosition;
                 rect.Y = iControlVerticalPosition;
                 rect.Width = iMinMaxWarningWidth;
-                rect.Height = iControlVerticalMargin2; //make control heigher
+                rect.Height = iComboBoxHeight; //make control heigher
                 varSettingsControl._cmbLineStyle.Bounds = rect;
 
                 iControlVerticalPosition = iControlVerticalPosition + iControlVerticalStep;
 
                 rect = varSettingsControl._labelPointType.Bounds;
                 rect.X = iLabelHorizontalMargin;
-                rect.Y = iControlVerticalPosition + Math.Max(0, iControlVerticalMargin2 - iHeight);
+                rect.Y = iControlVerticalPosition + Math.Max(0, iComboBoxHeight - iHeight);
                 rect.Width = iLabelWidth;
                 rect.Height = iHeight;
                 varSettingsControl._labelPointType.Bounds = rect;
@@ -1427,7 +1427,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                 rect.X = iControlLeftPosition;
                 rect.Y = iControlVerticalPosition;
                 rect.Width = iMinMaxWarningWidth;
-                rect.Height = iControlVerticalMargin2; //make control heigher
+                rect.Height = iComboBoxHeight; //make control heigher
                 varSettingsControl._cmbPointType.Bounds = rect;
 
                 // The extra vertical margin visually separates the lower warning block from the
@@ -1461,7 +1461,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
 
                 rect = varSettingsControl._labelMinWarningColor.Bounds;
                 rect.X = iLabelHorizontalMargin;
-                rect.Y = iControlVerticalPosition + Math.Max(0, iControlVerticalMargin2 - iHeight);
+                rect.Y = iControlVerticalPosition + Math.Max(0, iComboBoxHeight - iHeight);
                 rect.Width = iLabelWidth;
                 rect.Height = iHeight;
                 varSettingsControl._labelMinWarningColor.Bounds = rect;
@@ -1470,7 +1470,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                 rect.X = iControlLeftPosition;
                 rect.Y = iControlVerticalPosition;
                 rect.Width = iMinMaxWarningWidth + iIconControlHorizontalMargin + iIconControlWidth;
-                rect.Height = iControlVerticalMargin2; //make control heigher
+                rect.Height = iComboBoxHeight; //make control heigher
                 varSettingsControl._MinWarningColorSelectionControl.Bounds = rect;
 
                 // Same extra gap separates the upper warning block from the lower one.
@@ -1503,7 +1503,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
 
                 rect = varSettingsControl._labelMaxWarningColor.Bounds;
                 rect.X = iLabelHorizontalMargin;
-                rect.Y = iControlVerticalPosition + Math.Max(0, iControlVerticalMargin2 - iHeight);
+                rect.Y = iControlVerticalPosition + Math.Max(0, iComboBoxHeight - iHeight);
                 rect.Width = iLabelWidth;
                 rect.Height = iHeight;
                 varSettingsControl._labelMaxWarningColor.Bounds = rect;
@@ -1512,7 +1512,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                 rect.X = iControlLeftPosition;
                 rect.Y = iControlVerticalPosition;
                 rect.Width = iMinMaxWarningWidth + iIconControlHorizontalMargin + iIconControlWidth;
-                rect.Height = iControlVerticalMargin2; //make control heigher
+                rect.Height = iComboBoxHeight; //make control heigher
                 varSettingsControl._MaxWarningColorSelectionControl.Bounds = rect;
 
                 iControlVerticalPosition = iControlVerticalPosition + iControlVerticalStep;
