@@ -434,7 +434,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 				if(usedIPAddresses.TryGetValue(currentIP, out usedBy))
 				{
 					string msg = string.Format("Duplicate IP Address ! (used by device '{0}')", usedBy);
-					errors.Add(new CompileError(config.guid, msg, Severity.Error, slaveConfig.guid, 0x100000001L));
+					errors.Add(new CompileError(config.guid, msg, Severity.Error, slaveConfig.guid, CompileErrorPos.IP));
 				}
 				else
 				{
@@ -446,7 +446,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 					if(currentIP < firstIP || currentIP > lastIP)
 					{
 						string msg = "IP Address is not within range of First- and Last-IP";
-						errors.Add(new CompileError(config.guid, msg, Severity.Error, slaveConfig.guid, 0x100000001L));
+						errors.Add(new CompileError(config.guid, msg, Severity.Error, slaveConfig.guid, CompileErrorPos.IP));
 					}
 				}
 
@@ -482,12 +482,12 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 				if(string.IsNullOrEmpty(slaveConfig.slaveCom.StationName) || !IdentificationModel.CheckStationName(slaveConfig.slaveCom.StationName))
 				{
 					string msg = "Invalid Stationname !";
-					errors.Add(new CompileError(config.guid, msg, Severity.Error, slaveConfig.guid, 0x100000002L));
+					errors.Add(new CompileError(config.guid, msg, Severity.Error, slaveConfig.guid, CompileErrorPos.StationName));
 				}
 				else if(stnNames.Contains(slaveConfig.slaveCom.StationName))
 				{
 					string msg = "Duplicate Stationname !";
-					errors.Add(new CompileError(config.guid, msg, Severity.Error, slaveConfig.guid, 0x100000002L));
+					errors.Add(new CompileError(config.guid, msg, Severity.Error, slaveConfig.guid, CompileErrorPos.StationName));
 				}
 				else
 				{

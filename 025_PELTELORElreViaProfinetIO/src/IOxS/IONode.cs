@@ -104,9 +104,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.IOxS
 			switch (nColumnIndex)
 			{
 				// Column 0 shows the icon plus channel name.
-				case 0:
+				case IOxSColumnIndex.Submodule:
 					return new IconLabelTreeTableViewCellData(GetImage(), channelInfo.name);
-				case 1:
+				case IOxSColumnIndex.Variable:
 					IIoMapping mapping = channelInfo.mapping;
 					// The variable is only shown for automatic addresses, and only the first
 					// mapping is used; an empty mapping list gives an empty cell.
@@ -114,9 +114,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.IOxS
 						return mapping.VariableMappings[0].Variable;
 					else
 						return string.Empty;
-				case 4:
+				case IOxSColumnIndex.Type:
 					return channelInfo.type;
-				case 2:
+				case IOxSColumnIndex.Address:
 					string strIec = channelInfo.mapping.IecAddress;
 					// The manual-address marker appears only when the address was not assigned
 					// automatically.
@@ -167,9 +167,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.IOxS
 		{
 			switch (nColumnIndex)
 			{
-				case 1:
-				case 2:
-				case 3:
+				case IOxSColumnIndex.Variable:
+				case IOxSColumnIndex.Address:
+				case IOxSColumnIndex.Mapping:
 					return true;
 				default:
 					return false;
@@ -180,9 +180,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.IOxS
 		{
 			switch (nColumnIndex)
 			{
-				case 1:
-				case 2:
-				case 3:
+				case IOxSColumnIndex.Variable:
+				case IOxSColumnIndex.Address:
+				case IOxSColumnIndex.Mapping:
 					// The passed value is ignored; editing goes through the mapping editor
 					// instead.
 					controller.OpenMappingEditor(this);

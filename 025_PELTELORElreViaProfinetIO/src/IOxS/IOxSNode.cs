@@ -133,7 +133,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.IOxS
 		/// </summary>
 		public override object GetValue(int nColumnIndex)
 		{
-			if (nColumnIndex == 0)
+			if (nColumnIndex == IOxSColumnIndex.Submodule)
 			{
 				// Column 0 shows the active state as a checked or unchecked box rather than a
 				// channel icon.
@@ -155,15 +155,15 @@ namespace PELTELOR.ElreVia.ProfinetIO.IOxS
 			{
 				switch (nColumnIndex)
 				{
-					case 1:
+					case IOxSColumnIndex.Variable:
 						IIoMapping mapping = channelInfo.mapping;
 						if(mapping.AutomaticIecAddress && mapping.VariableMappings.Count > 0)
 							return mapping.VariableMappings[0].Variable;
 						else
 							return string.Empty;
-					case 4:
+					case IOxSColumnIndex.Type:
 						return channelInfo.type;
-					case 2:
+					case IOxSColumnIndex.Address:
 						string strIec = channelInfo.mapping.IecAddress;
 						Image ackImg = channelInfo.mapping.AutomaticIecAddress ? null : s_manualAddressImage;
 						return new IconLabelTreeTableViewCellData(ackImg, strIec);
@@ -201,11 +201,11 @@ namespace PELTELOR.ElreVia.ProfinetIO.IOxS
 			{
 				// The checkbox column is always editable; the mapping columns are editable only
 				// when channel info exists.
-				case 0:
+				case IOxSColumnIndex.Submodule:
 					return true;
-				case 1:
-				case 2:
-				case 3:
+				case IOxSColumnIndex.Variable:
+				case IOxSColumnIndex.Address:
+				case IOxSColumnIndex.Mapping:
 					return channelInfo != null;
 				default:
 					return false;
@@ -219,13 +219,13 @@ namespace PELTELOR.ElreVia.ProfinetIO.IOxS
 			Boolean isChecked = (Boolean) value;
 			switch (nColumnIndex)
 			{
-				case 0:
+				case IOxSColumnIndex.Submodule:
 					// The controller applies the toggle; this method does not set Active itself.
 					this.controller.UpdateIOXS(this, isChecked);
 					break;
-				case 1:
-				case 2:
-				case 3:
+				case IOxSColumnIndex.Variable:
+				case IOxSColumnIndex.Address:
+				case IOxSColumnIndex.Mapping:
 					controller.OpenMappingEditor(this);
 					break;
 			}
