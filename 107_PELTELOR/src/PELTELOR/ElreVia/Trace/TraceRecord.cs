@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.Trace
             m_tv = (ITraceVariable3)tv;
             // The local buffer is created with a fixed capacity argument of 2000000, independent
             // of the record's BufferEntries.
-            m_tb = new TraceBuffer(2000000, bMicroSeconds);
+            m_tb = new TraceBuffer(Cnst.MAX_BUFFER_SIZE_PER_SIGNAL, bMicroSeconds);
             m_ds = new PlotDataSource(m_tb, tv);
         }
 
@@ -39,7 +39,7 @@ namespace PELTELOR.ElreVia.Trace
         public TraceSignal(ITraceVariable tv, Boolean bMicroSeconds, ICollection<TraceSample> samples)
         {
             m_tv = (ITraceVariable3)tv;
-            m_tb = new TraceBuffer(2000000, bMicroSeconds, samples);
+            m_tb = new TraceBuffer(Cnst.MAX_BUFFER_SIZE_PER_SIGNAL, bMicroSeconds, samples);
             m_ds = new PlotDataSource(m_tb, tv);
         }
 
@@ -54,7 +54,7 @@ namespace PELTELOR.ElreVia.Trace
             if (bUniqueBuffer)
             {
                 // A unique buffer starts empty. Samples of the source signal are not copied.
-                m_tb = new TraceBuffer(2000000, ts.MicroSeconds);
+                m_tb = new TraceBuffer(Cnst.MAX_BUFFER_SIZE_PER_SIGNAL, ts.MicroSeconds);
                 m_ds = new PlotDataSource(m_tb, ts.Variable);
             }
             else
