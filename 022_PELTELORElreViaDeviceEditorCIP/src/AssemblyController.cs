@@ -71,14 +71,14 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 				// The input assembly is the producing side, so its size becomes the T→O size. It
 				// is copied before InsertChannel so the device sees the updated size.
 				connection.uiTOSize = connection.inputAssembly.uiSize;
-				declChanId = 0x10010000 + e.Index;
+				declChanId = CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL + e.Index;
             }
             else
             {
                 if ( sender.Equals( _outputAssemblyControl ) )
                 {
 					connection.uiOTSize = connection.outputAssembly.uiSize;
-					declChanId = 0x10020000 + e.Index;
+					declChanId = CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL + e.Index;
                 }
             }
 
@@ -111,14 +111,14 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
             if ( sender.Equals( _inputAssemblyControl ) )
             {
 				connection.uiTOSize = connection.inputAssembly.uiSize;
-				declChanID = 0x10010000 + e.Index;
+				declChanID = CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL + e.Index;
             }
             else
             {
                 if ( sender.Equals( _outputAssemblyControl ) )
                 {
 					connection.uiOTSize = connection.outputAssembly.uiSize;
-					declChanID = 0x10020000 + e.Index;
+					declChanID = CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL + e.Index;
                 }
             }
 
@@ -152,15 +152,15 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 	       
             if ( sender.Equals( _inputAssemblyControl ) )
             {
-                parameterDeclChanId1 = 0x10010000 + e.Index1;
-                parameterDeclChanId2 = 0x10010000 + e.Index2;
+                parameterDeclChanId1 = CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL + e.Index1;
+                parameterDeclChanId2 = CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL + e.Index2;
             }
             else
             {
                 if ( sender.Equals( _outputAssemblyControl ) )
                 {
-                    parameterDeclChanId1 = 0x10020000 + e.Index1;
-                    parameterDeclChanId2 = 0x10020000 + e.Index2;
+                    parameterDeclChanId1 = CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL + e.Index1;
+                    parameterDeclChanId2 = CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL + e.Index2;
                 }
             }
 
@@ -191,17 +191,17 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 
             if ( sender.Equals( _inputAssemblyControl ) )
             {
-                declChanId = 0x10010000 + e.Index;
+                declChanId = CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL + e.Index;
                 // Subtracting the base gives back e.Index. For example, 0x10010002 - 0x10010000 =
                 // 2 selects the third parameter.
-                parameter = con.inputAssembly.AssemblyParameters[(int)(declChanId - 0x10010000L)];
+                parameter = con.inputAssembly.AssemblyParameters[(int)(declChanId - CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL)];
             }
             else
             {
                 if ( sender.Equals( _outputAssemblyControl ) )
                 {
-                    declChanId = 0x10020000 + e.Index;
-                    parameter = con.outputAssembly.AssemblyParameters[ (int) ( declChanId - 0x10020000L ) ];
+                    declChanId = CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL + e.Index;
+                    parameter = con.outputAssembly.AssemblyParameters[ (int) ( declChanId - CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL ) ];
                 }
             }
 

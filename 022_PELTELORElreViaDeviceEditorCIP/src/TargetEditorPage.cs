@@ -156,8 +156,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 
 				IParameter phost;
 				string sVal;
-				if (conn.HostParameterSet.Contains(517L)) {
-					IParameter keying = conn.HostParameterSet.GetParameter(517L);
+				if (conn.HostParameterSet.Contains(CIPConstants.ETHERNETIP_KEYING)) {
+					IParameter keying = conn.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_KEYING);
 					// Only "true" in any case checks the box. Any other value unchecks it.
 					if (keying.SubElements.Contains("CheckDeviceType"))
 						_ckbDeviceType.Checked = keying["CheckDeviceType"].Value.ToLowerInvariant().Equals("true");
@@ -188,8 +188,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 
 				// Parameter 512 feeds the vendor code box, 514 product, 513 device type, 515 major
 				// and 516 minor revision. Save and the defaults button use the same mapping.
-				if (conn.HostParameterSet.Contains(512L)) {
-					phost = conn.HostParameterSet.GetParameter(512L);
+				if (conn.HostParameterSet.Contains(CIPConstants.ETHERNETIP_VENDCODE)) {
+					phost = conn.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_VENDCODE);
 					_ckbVendorCode.Enabled = true;
 					if (_editor.device.IsGenericDevice) {
 						// ReadOnly is recomputed only while the check is on. Otherwise the box
@@ -215,8 +215,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 					_tbVendorCode.Text = "";
 					_tbVendorCode.Enabled = false;
 				}
-				if (conn.HostParameterSet.Contains(514L)) {
-					phost = conn.HostParameterSet.GetParameter(514L);
+				if (conn.HostParameterSet.Contains(CIPConstants.ETHERNETIP_PRODCODE)) {
+					phost = conn.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_PRODCODE);
 					_ckbProductCode.Enabled = true;
 					if (_editor.device.IsGenericDevice) {
 						if (_ckbProductCode.Checked) {
@@ -237,8 +237,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 					_tbProductCode.Text = "";
 					_tbProductCode.Enabled = false;
 				}
-				if (conn.HostParameterSet.Contains(513L)) {
-					phost = conn.HostParameterSet.GetParameter(513L);
+				if (conn.HostParameterSet.Contains(CIPConstants.ETHERNETIP_PRODTYPE)) {
+					phost = conn.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_PRODTYPE);
 					_ckbDeviceType.Enabled = true;
 					if (_editor.device.IsGenericDevice) {
 						if (_ckbDeviceType.Checked) {
@@ -259,8 +259,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 					_tbDeviceType.Text = "";
 					_tbDeviceType.Enabled = false;
 				}
-				if (conn.HostParameterSet.Contains(515L)) {
-					phost = conn.HostParameterSet.GetParameter(515L);
+				if (conn.HostParameterSet.Contains(CIPConstants.ETHERNETIP_MAJREV)) {
+					phost = conn.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_MAJREV);
 					_ckbMajorRev.Enabled = true;
 					if (_editor.device.IsGenericDevice) {
 						if (_ckbMajorRev.Checked) {
@@ -281,8 +281,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 					_tbMajorRevision.Text = "";
 					_tbMajorRevision.Enabled = false;
 				}
-				if (conn.HostParameterSet.Contains(516L)) {
-					phost = conn.HostParameterSet.GetParameter(516L);
+				if (conn.HostParameterSet.Contains(CIPConstants.ETHERNETIP_MINREV)) {
+					phost = conn.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_MINREV);
 					_ckbMinorRev.Enabled = true;
 					if (_editor.device.IsGenericDevice) {
 						if (_ckbMinorRev.Checked) {
@@ -325,8 +325,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 					_bootpctrl.SaveParameter(conn);
 				}
 				if (conn != null) {
-					if (conn.HostParameterSet.Contains(517L)) {
-						IParameter keying = conn.HostParameterSet.GetParameter(517L);
+					if (conn.HostParameterSet.Contains(CIPConstants.ETHERNETIP_KEYING)) {
+						IParameter keying = conn.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_KEYING);
 						if (keying.SubElements.Contains("CheckDeviceType"))
 							keying["CheckDeviceType"].Value = _ckbDeviceType.Checked ? "TRUE" : "FALSE";
 						if (keying.SubElements.Contains("CheckVendorCode"))
@@ -342,24 +342,24 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 							keying["CompatibilityBit"].Value = _rBCompatibilityCheck.Checked ? "TRUE" : "FALSE";
 						}
 					}
-					if (conn.HostParameterSet.Contains(512L)) {
+					if (conn.HostParameterSet.Contains(CIPConstants.ETHERNETIP_VENDCODE)) {
 						// The text is stored as is, so an empty box writes an empty string.
-						conn.HostParameterSet.GetParameter(512L).Value = _tbVendorCode.Text;
+						conn.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_VENDCODE).Value = _tbVendorCode.Text;
 					}
-					if (conn.HostParameterSet.Contains(512L)) {
-						conn.HostParameterSet.GetParameter(512L).Value = _tbVendorCode.Text;
+					if (conn.HostParameterSet.Contains(CIPConstants.ETHERNETIP_VENDCODE)) {
+						conn.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_VENDCODE).Value = _tbVendorCode.Text;
 					}
-					if (conn.HostParameterSet.Contains(514L)) {
-						conn.HostParameterSet.GetParameter(514L).Value = _tbProductCode.Text;
+					if (conn.HostParameterSet.Contains(CIPConstants.ETHERNETIP_PRODCODE)) {
+						conn.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_PRODCODE).Value = _tbProductCode.Text;
 					}
-					if (conn.HostParameterSet.Contains(513L)) {
-						conn.HostParameterSet.GetParameter(513L).Value = _tbDeviceType.Text;
+					if (conn.HostParameterSet.Contains(CIPConstants.ETHERNETIP_PRODTYPE)) {
+						conn.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_PRODTYPE).Value = _tbDeviceType.Text;
 					}
-					if (conn.HostParameterSet.Contains(515L)) {
-						conn.HostParameterSet.GetParameter(515L).Value = _tbMajorRevision.Text;
+					if (conn.HostParameterSet.Contains(CIPConstants.ETHERNETIP_MAJREV)) {
+						conn.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_MAJREV).Value = _tbMajorRevision.Text;
 					}
-					if (conn.HostParameterSet.Contains(516L)) {
-						conn.HostParameterSet.GetParameter(516L).Value = _tbMinorRevision.Text;
+					if (conn.HostParameterSet.Contains(CIPConstants.ETHERNETIP_MINREV)) {
+						conn.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_MINREV).Value = _tbMinorRevision.Text;
 					}
 				}
 			}
@@ -410,20 +410,20 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP {
 				return;
 			}
 
-			if (con.HostParameterSet.Contains(512L)) {
-				_tbVendorCode.Text = con.HostParameterSet.GetParameter(512L).DefaultValue;
+			if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIP_VENDCODE)) {
+				_tbVendorCode.Text = con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_VENDCODE).DefaultValue;
 			}
-			if (con.HostParameterSet.Contains(514L)) {
-				_tbProductCode.Text = con.HostParameterSet.GetParameter(514L).DefaultValue;
+			if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIP_PRODCODE)) {
+				_tbProductCode.Text = con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_PRODCODE).DefaultValue;
 			}
-			if (con.HostParameterSet.Contains(513L)) {
-				_tbDeviceType.Text = con.HostParameterSet.GetParameter(513L).DefaultValue;
+			if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIP_PRODTYPE)) {
+				_tbDeviceType.Text = con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_PRODTYPE).DefaultValue;
 			}
-			if (con.HostParameterSet.Contains(515L)) {
-				_tbMajorRevision.Text = con.HostParameterSet.GetParameter(515L).DefaultValue;
+			if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIP_MAJREV)) {
+				_tbMajorRevision.Text = con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_MAJREV).DefaultValue;
 			}
-			if (con.HostParameterSet.Contains(516L)) {
-				_tbMinorRevision.Text = con.HostParameterSet.GetParameter(516L).DefaultValue;
+			if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIP_MINREV)) {
+				_tbMinorRevision.Text = con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_MINREV).DefaultValue;
 			}
 			SetProjectChange();
 		}

@@ -96,7 +96,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
 
                 Guid[] SubObjectGuids = null;
                 // Connection manager
-                if (Scanner.DeviceIdentification.Type == 15)
+                if (Scanner.DeviceIdentification.Type == CIPConstants.CANBUS_TYPE)
                 {
                     SubObjectGuids = Scanner.MetaObject.SubObjectGuids;
                 }
@@ -118,7 +118,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                 }
 
                 // DeviceNet device
-                if (Scanner.DeviceIdentification.Type == 48)
+                if (Scanner.DeviceIdentification.Type == CIPConstants.DEVICENETSCANNER_TYPE)
                 {
                     SubObjectGuids = new Guid[1];
                     SubObjectGuids[0] = Scanner.MetaObject.ObjectGuid;
@@ -169,16 +169,16 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                         // Zero means no cycle time, which turns off the RPI check below.
                         long cycleTime = 0;
 
-                        if (dObject != null && dObject.DeviceIdentification.Type == 48)
+                        if (dObject != null && dObject.DeviceIdentification.Type == CIPConstants.DEVICENETSCANNER_TYPE)
                         {
                             cycleTime = CIPHelper.GetBusTaskCycleTime(dObject as IDeviceObject2);
 
                             foreach (IConnector c in dObject.Connectors)
                             {
                                 // Node address
-                                if (c.HostParameterSet.Contains(256L))
+                                if (c.HostParameterSet.Contains(CIPConstants.DEVICENET_NODEID))
                                 {
-                                    string stValue = c.HostParameterSet.GetParameter(256L).Value;
+                                    string stValue = c.HostParameterSet.GetParameter(CIPConstants.DEVICENET_NODEID).Value;
                                     if (!string.IsNullOrEmpty(stValue))
                                     {
                                         try
@@ -256,13 +256,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                                     }
 
                                     // DeviceNet module
-                                    if (dChildObject != null && dChildObject.DeviceIdentification.Type == 49 && dChildObject.Connectors.Count > 0)
+                                    if (dChildObject != null && dChildObject.DeviceIdentification.Type == CIPConstants.DEVICENETTARGET_TYPE && dChildObject.Connectors.Count > 0)
                                     {
                                         foreach (IConnector c in dChildObject.Connectors)
                                         {
-                                            if (c.HostParameterSet.Contains(256L))
+                                            if (c.HostParameterSet.Contains(CIPConstants.DEVICENET_NODEID))
                                             {
-                                                string stValue = c.HostParameterSet.GetParameter(256L).Value;
+                                                string stValue = c.HostParameterSet.GetParameter(CIPConstants.DEVICENET_NODEID).Value;
                                                 if (!string.IsNullOrEmpty(stValue))
                                                 {
                                                     try
@@ -396,7 +396,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                         {
                             IDeviceObject ScannerDevice = mo.Object as IDeviceObject;
                             // Only type 48 scanners are checked.
-                            if (ScannerDevice.DeviceIdentification.Type == 48)
+                            if (ScannerDevice.DeviceIdentification.Type == CIPConstants.DEVICENETSCANNER_TYPE)
                             {
                                 CheckAllSlaves(ScannerDevice);
                                 // Must follow each CheckAllSlaves call, because the next master
@@ -439,7 +439,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
                         if (mo != null)
                         {
                             IDeviceObject ScannerDevice = mo.Object as IDeviceObject;
-                            if (ScannerDevice.DeviceIdentification.Type == 48)
+                            if (ScannerDevice.DeviceIdentification.Type == CIPConstants.DEVICENETSCANNER_TYPE)
                             {
                                 _stCheckedModel = GetLanguageModel();
                                 CheckAllSlaves(ScannerDevice);

@@ -63,7 +63,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
       uint uiOutputCount = 0;
       // Parameter 0x10000000 holds the number of stored connections; if it is absent or unparsable
       // the count stays 0 and an empty list is returned.
-      long lBaseID = 0x10000000;
+      long lBaseID = CIPConstants.CIP_NUMBEROFCONNECTIONS;
       long lInputID,lOutputID;
 
       if (null != con)
@@ -258,7 +258,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
       {
         // Configuration uses three consecutive IDs: 0x2000 for sizes, 0x2001 for the path and
         // 0x2002 for the data bytes.
-        lParameterID = 0x00002000;
+        lParameterID = CIPConstants.DEVICENET_CONFIGDATAINFO;
         param = null;
 
         cfgassembly =EDSFile.GetConfigAssembly();
@@ -383,12 +383,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
 
         // check for previously present connections
         IStringRef itemname, itemhelp;
-        if (con.HostParameterSet.Contains(0x10000000))
+        if (con.HostParameterSet.Contains(CIPConstants.CIP_NUMBEROFCONNECTIONS))
         {
-          int.TryParse(con.HostParameterSet.GetParameter(0x10000000).Value, out currentnum);
+          int.TryParse(con.HostParameterSet.GetParameter(CIPConstants.CIP_NUMBEROFCONNECTIONS).Value, out currentnum);
           // The count is updated only if the count parameter already exists; it is never created
           // here.
-          con.HostParameterSet.GetParameter(0x10000000).Value = connectionconfiglist.Count.ToString();
+          con.HostParameterSet.GetParameter(CIPConstants.CIP_NUMBEROFCONNECTIONS).Value = connectionconfiglist.Count.ToString();
         }
 
         // remove superfluous connections
@@ -714,7 +714,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
           {
             uint uiLength = cfgassembly.LinkPath.Length;
             // create top level section/parameters in XML file
-            long lParameterID = 0x00002000;
+            long lParameterID = CIPConstants.DEVICENET_CONFIGDATAINFO;
             IParameter param = null;
             IParameterSection section = null;
             IStringRef itemname = null;
@@ -845,7 +845,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet
       IParameterSection2 section = null;
       if (null != paramset)
       {
-        long lParameterID = 0x00002000;
+        long lParameterID = CIPConstants.DEVICENET_CONFIGDATAINFO;
         if (paramset.Contains(lParameterID))
         {
           section = ((IParameter2)paramset.GetParameter(lParameterID)).Section as IParameterSection2;

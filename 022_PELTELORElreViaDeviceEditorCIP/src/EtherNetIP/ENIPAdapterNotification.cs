@@ -45,7 +45,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
             IMetaObjectStub mos = APEnvironment.ObjectMgr.GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid);
             if (typeof(IDeviceObject).IsAssignableFrom(mos.ObjectType))
             {
-                if (EtherNetIPHelper.IsDeviceTypeOf(mos, 120))
+                if (EtherNetIPHelper.IsDeviceTypeOf(mos, CIPConstants.ETHERNETIPADAPTER_TYPE))
                 {
                     IMetaObject mo = null;
 
@@ -78,7 +78,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                         }
                     }
                 }
-                else if (EtherNetIPHelper.IsDeviceTypeOf(mos, 102))
+                else if (EtherNetIPHelper.IsDeviceTypeOf(mos, CIPConstants.ETHERNETIPMODUL_TYPE))
                 {
                     IMetaObject mo = null;
 
@@ -126,7 +126,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
             IMetaObjectStub mos = APEnvironment.ObjectMgr.GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid);
             if (typeof(IDeviceObject).IsAssignableFrom(mos.ObjectType))
             {
-                if (EtherNetIPHelper.IsDeviceTypeOf(mos, 120))
+                if (EtherNetIPHelper.IsDeviceTypeOf(mos, CIPConstants.ETHERNETIPADAPTER_TYPE))
                 {
                     IMetaObject mo = null;
 

@@ -93,7 +93,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
             }
             // A connector whose HostParameterSet is null throws here. The device overload filters
             // those out first.
-            if (connector.HostParameterSet.Contains(1879052288L))
+            if (connector.HostParameterSet.Contains(CIPConstants.ETHERNETIP_CONFIG_VERSION))
             {
                 bResult = true;
             }
@@ -154,12 +154,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                 uiVersionNumber += (uint)(Version.Minor << 16);
                 uiVersionNumber += (uint)(Version.Major << 24);
 
-                IParameter parameter = connector.HostParameterSet.GetParameter(1879052288L);
+                IParameter parameter = connector.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_CONFIG_VERSION);
                 if (parameter == null)
                 {
                     // The parameter is created as a read-only UDINT if it is missing, so the first
                     // save adds it.
-                    parameter = connector.HostParameterSet.AddParameter(1879052288L, "ConfigVersion", AccessRight.Read, AccessRight.Read, ChannelType.None, "std:UDINT");
+                    parameter = connector.HostParameterSet.AddParameter(CIPConstants.ETHERNETIP_CONFIG_VERSION, "ConfigVersion", AccessRight.Read, AccessRight.Read, ChannelType.None, "std:UDINT");
                 }
                 if (parameter != null)
                 {
@@ -274,9 +274,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                 IConnector10 scannerConnector = EtherNetIPHelper.GetScannerConnector(scanner);
                 if (scannerConnector != null)
                 {
-                    if (scannerConnector.HostParameterSet.Contains(2007L))
+                    if (scannerConnector.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_REMOTEADAPTERINSTANCE))
                     {
-                        IParameter inputList = scannerConnector.HostParameterSet.GetParameter(2007L);
+                        IParameter inputList = scannerConnector.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_REMOTEADAPTERINSTANCE);
                         string lib = "";
                         string prog = "";
                         string sCreate = "";

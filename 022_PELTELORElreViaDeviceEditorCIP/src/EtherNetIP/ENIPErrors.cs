@@ -249,7 +249,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 
                         if (slave != null)
                         {
-                            if (slave.DeviceIdentification.Type == 101)
+                            if (slave.DeviceIdentification.Type == CIPConstants.ETHERNETIPTARGET_TYPE)
                             {
                                 foreach (IConnector10 connector in slave.Connectors)
                                 {
@@ -261,9 +261,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                                         // Parameter 268435456 holds the connection count. When it
                                         // is absent or unparsable the count stays 0 and no RPI
                                         // check runs.
-                                        if (connector.HostParameterSet.Contains(268435456L))
+                                        if (connector.HostParameterSet.Contains(CIPConstants.CIP_NUMBEROFCONNECTIONS))
                                         {
-                                            uint.TryParse(connector.HostParameterSet.GetParameter(268435456L).Value, out conCount);
+                                            uint.TryParse(connector.HostParameterSet.GetParameter(CIPConstants.CIP_NUMBEROFCONNECTIONS).Value, out conCount);
                                         }
                                         for (int i = 0; i < conCount; i++)
                                         {
@@ -323,7 +323,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                                 {
                                     // Only devices with identification type 100 are checked as
                                     // scanners.
-                                    if (deviceObject.DeviceIdentification.Type == 100)
+                                    if (deviceObject.DeviceIdentification.Type == CIPConstants.ETHERNETIPSCANNER_TYPE)
                                     {
                                         CheckAllSlaves(deviceObject);
                                         // ShowErrors runs once per scanner and posts only the
@@ -361,7 +361,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 
                                 if (deviceObject != null)
                                 {
-                                    if (deviceObject.DeviceIdentification.Type == 100)
+                                    if (deviceObject.DeviceIdentification.Type == CIPConstants.ETHERNETIPSCANNER_TYPE)
                                     {
                                         CheckAllSlaves(deviceObject);
                                     }

@@ -48,13 +48,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
             IMetaObjectStub mos = APEnvironment.ObjectMgr.GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid);
             if (typeof(IDeviceObject).IsAssignableFrom(mos.ObjectType))
             {
-                if (EtherNetIPHelper.IsDeviceTypeOf(mos, 101))
+                if (EtherNetIPHelper.IsDeviceTypeOf(mos, CIPConstants.ETHERNETIPTARGET_TYPE))
                 {
                     // The remote adapter is updated
                     // Create an instance for this adapter
                     CreateRemoteAdapterInstance(mos);
                 }
-                else if (EtherNetIPHelper.IsDeviceTypeOf(mos, 100))
+                else if (EtherNetIPHelper.IsDeviceTypeOf(mos, CIPConstants.ETHERNETIPSCANNER_TYPE))
                 {
                     // Stays false unless UpdateConfiguration reports a change; it is passed to
                     // SetObject in finally.
@@ -99,13 +99,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
             IMetaObjectStub mos = APEnvironment.ObjectMgr.GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid);
             if (typeof(IDeviceObject).IsAssignableFrom(mos.ObjectType))
             {
-                if (EtherNetIPHelper.IsDeviceTypeOf(mos, 101))
+                if (EtherNetIPHelper.IsDeviceTypeOf(mos, CIPConstants.ETHERNETIPTARGET_TYPE))
                 {
                     // For type 101, the adapter connector loses its parameters 512..518, except
                     // 517.
                     DeleteParameterToUpdate(mos);
                 }
-                else if (EtherNetIPHelper.IsDeviceTypeOf(mos, 100))
+                else if (EtherNetIPHelper.IsDeviceTypeOf(mos, CIPConstants.ETHERNETIPSCANNER_TYPE))
                 {
                     try
                     {
@@ -138,13 +138,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
             IMetaObjectStub mos = APEnvironment.ObjectMgr.GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid);
             if (typeof(IDeviceObject).IsAssignableFrom(mos.ObjectType))
             {
-                if (EtherNetIPHelper.IsDeviceTypeOf(mos, 101))
+                if (EtherNetIPHelper.IsDeviceTypeOf(mos, CIPConstants.ETHERNETIPTARGET_TYPE))
                 {
                     // The remote adapter is added
                     // Create an instance for this adapter
                     CreateRemoteAdapterInstance(mos);
                 }
-                else if (EtherNetIPHelper.IsDeviceTypeOf(mos, 100))
+                else if (EtherNetIPHelper.IsDeviceTypeOf(mos, CIPConstants.ETHERNETIPSCANNER_TYPE))
                 {
                     // The scanner is added, set the config version
                     bModified = false;
@@ -184,7 +184,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
             IMetaObjectStub mos = APEnvironment.ObjectMgr.GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid);
             if (typeof(IDeviceObject).IsAssignableFrom(mos.ObjectType))
             {
-                if (EtherNetIPHelper.IsDeviceTypeOf(mos, 101))
+                if (EtherNetIPHelper.IsDeviceTypeOf(mos, CIPConstants.ETHERNETIPTARGET_TYPE))
                 {
                     // The remote adapter is removed
                     // Delete the instance of this adapter
@@ -205,7 +205,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                 IMetaObjectStub mos = APEnvironment.ObjectMgr.GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid);
                 if (typeof(IDeviceObject).IsAssignableFrom(mos.ObjectType))
                 {
-                    if (EtherNetIPHelper.IsDeviceTypeOf(mos, 101))
+                    if (EtherNetIPHelper.IsDeviceTypeOf(mos, CIPConstants.ETHERNETIPTARGET_TYPE))
                     {
                         IMetaObject mo = APEnvironment.ObjectMgr.GetObjectToRead(mos.ProjectHandle, mos.ObjectGuid);
                         if (mo != null)
@@ -250,10 +250,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                         if ((controller.DriverInfo != null) && (controller.DriverInfo.RequiredLibs != null))
                         {
                             // Create an instance for this modul
-                            if (controller.HostParameterSet.Contains(2007L))
+                            if (controller.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_REMOTEADAPTERINSTANCE))
                             {
                                 // Get the description about the Target objects
-                                IParameter param = controller.HostParameterSet.GetParameter(2007L);
+                                IParameter param = controller.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_REMOTEADAPTERINSTANCE);
                                 string stNameSpace = "";
                                 string stInstanceType = "";
                                 string stTypeGuid = "";
@@ -326,9 +326,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                         IConnector10 adapter = EtherNetIPHelper.GetAdapterConnector(device);
                         if (adapter != null)
                         {
-                            for (int i = 512; i <= 518; i++)
+                            for (int i = CIPConstants.ETHERNETIP_VENDCODE; i <= CIPConstants.ETHERNETIP_VENDORNAME; i++)
                             {
-                                if (adapter.HostParameterSet.Contains(i) && (i != 517))
+                                if (adapter.HostParameterSet.Contains(i) && (i != CIPConstants.ETHERNETIP_KEYING))
                                 {
                                     adapter.HostParameterSet.RemoveParameter(i);
                                 }
@@ -351,9 +351,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                 try
                 {
                     IConnector10 scanner = EtherNetIPHelper.GetScannerConnector(device);
-                    if ((scanner != null) && scanner.HostParameterSet.Contains(0L))
+                    if ((scanner != null) && scanner.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_SUPPORTED_FUNCTIONS))
                     {
-                        scanner.HostParameterSet.RemoveParameter(0L);
+                        scanner.HostParameterSet.RemoveParameter(CIPConstants.ETHERNETIPSCANNER_SUPPORTED_FUNCTIONS);
                     }
                 }
                 catch

@@ -224,9 +224,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
             string        sipaddr = "";
 
             // Parameter 256 holds the address; an empty string is returned when it is missing.
-            if (adapter.HostParameterSet.Contains(256L))
+            if (adapter.HostParameterSet.Contains(CIPConstants.ETHERNETIP_IPADDRESS))
             {
-                param = adapter.HostParameterSet.GetParameter(256L);
+                param = adapter.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_IPADDRESS);
                 if (param != null) // kann durch umstecken dazwischenkommen, dh null sein
                 {
                     sipaddr =  param.Value;
@@ -338,9 +338,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
             if ((scanner != null)
                 && ((scanner as IConnector2).DriverInfo != null)
                 && ((scanner as IConnector2).DriverInfo.RequiredLibs != null)
-                && scanner.HostParameterSet.Contains(2007L))
+                && scanner.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_REMOTEADAPTERINSTANCE))
             {
-                IParameter par = scanner.HostParameterSet.GetParameter(2007L);
+                IParameter par = scanner.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_REMOTEADAPTERINSTANCE);
                 string reqlibName = "";
                 // The fourth sub-element names the library; with three or fewer, only the vendor's
                 // own scanner gets a default name, and all others match against an empty name.

@@ -120,8 +120,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 				uint ucount = 0;
 				// If the count parameter is missing or does not parse, the count stays 0 and an
 				// empty list is returned.
-				if (con.HostParameterSet.Contains(0x10000000))
-					uint.TryParse(con.HostParameterSet.GetParameter(0x10000000).Value, out ucount);
+				if (con.HostParameterSet.Contains(CIPConstants.CIP_NUMBEROFCONNECTIONS))
+					uint.TryParse(con.HostParameterSet.GetParameter(CIPConstants.CIP_NUMBEROFCONNECTIONS).Value, out ucount);
 				for (int t = 0; t < ucount; t++)
 				{
 					EthernetIPConnection connection = new EthernetIPConnection();
@@ -132,7 +132,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 					if (IsGenericDevice)
 						connection.GenericConnection();
 
-                    long lParam = 0x10000001 + t;
+                    long lParam = CIPConstants.ETHERNETIP_FIRSTCONNECTION + t;
 					if (con.HostParameterSet.Contains(lParam))
                         param = con.HostParameterSet.GetParameter(lParam);
 					else
@@ -185,7 +185,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                     }
 
 					//load ConnectionPath
-                    lParam = 0x10002001 + t;
+                    lParam = CIPConstants.ETHERNETIP_FIRSTCONNECTIONPATH + t;
 					if (con.HostParameterSet.Contains(lParam))
                         param = con.HostParameterSet.GetParameter(lParam);
 					else
@@ -223,19 +223,19 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 
 					//assembly data
 					connection.inputAssembly.Size = connection.uiTOSize;
-					lParam = 0x10070000 + t;
+					lParam = CIPConstants.ETHERNETIP_FIRSTINPUTCIPPARAMN + t;
 					if (con.HostParameterSet.Contains(lParam))
                         connection.inputAssembly.LoadParamNEntries(con, lParam, connection.usConnectionNumber);
 					
 					connection.outputAssembly.Size = connection.uiOTSize;
-                    lParam = 0x10080000 + t;
+                    lParam = CIPConstants.ETHERNETIP_FIRSTOUTPUTCIPPARAMN + t;
 					if (con.HostParameterSet.Contains(lParam))
                         connection.outputAssembly.LoadParamNEntries(con, lParam, connection.usConnectionNumber);
 
 					// Read Configuration Size
 					if ((connection.uiConfigSize1 + connection.uiConfigSize2) > 0 || connection.IsGenericConnection)
 					{
-                        lParam = 0x10001001 + t;
+                        lParam = CIPConstants.ETHERNETIP_FIRSTCONNECTIONCONFIGDATA + t;
                         if (con.HostParameterSet.Contains(lParam))
                         {
                             param = con.HostParameterSet.GetParameter(lParam);
@@ -330,11 +330,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 				int iNumberParams = 0;
                 // The old count is read before it is overwritten, because it is needed below to
                 // know which stale parameters to delete.
-                if (con.HostParameterSet.Contains(0x10000000))
+                if (con.HostParameterSet.Contains(CIPConstants.CIP_NUMBEROFCONNECTIONS))
 				{
-                    int.TryParse(con.HostParameterSet.GetParameter(0x10000000).Value, out iNumberParams);
+                    int.TryParse(con.HostParameterSet.GetParameter(CIPConstants.CIP_NUMBEROFCONNECTIONS).Value, out iNumberParams);
 
-                    IParameter param = con.HostParameterSet.GetParameter(0x10000000);
+                    IParameter param = con.HostParameterSet.GetParameter(CIPConstants.CIP_NUMBEROFCONNECTIONS);
 					int connectionCount = (int)connectionconfiglist.Count;
 					param.Value = connectionCount.ToString();
 				}
@@ -346,16 +346,16 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 					// parameters and the connection's section are removed.
 					for (int t = connectionconfiglist.Count; t < iNumberParams; t++)
 					{
-                        long lParam = 0x10000001 + t;
+                        long lParam = CIPConstants.ETHERNETIP_FIRSTCONNECTION + t;
 						IParameterSection sectionCon = null;
                         IParameter paramCon = con.HostParameterSet.GetParameter(lParam);
 						if (paramCon != null)
                             sectionCon = paramCon.Section;
 						//remove
                         con.HostParameterSet.RemoveParameter(lParam);
-                        lParam = 0x10002001 + t;
+                        lParam = CIPConstants.ETHERNETIP_FIRSTCONNECTIONPATH + t;
 						con.HostParameterSet.RemoveParameter(lParam);
-                        lParam = 0x10001001 + t;
+                        lParam = CIPConstants.ETHERNETIP_FIRSTCONNECTIONCONFIGDATA + t;
 						con.HostParameterSet.RemoveParameter(lParam);
                         if (sectionCon != null)
 						    sectionConnections.RemoveSubSection(sectionCon);
@@ -369,7 +369,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 					string configPath = connectionConfig.ConnectionPath.GetIECArray(out piPathSize);
 
 					//get or create section
-                    long lParam = 0x10000001 + c;
+                    long lParam = CIPConstants.ETHERNETIP_FIRSTCONNECTION + c;
 					IParameter paramSection = null;
 					if (con.HostParameterSet.Contains(lParam))
 					{
@@ -381,8 +381,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 						{
 							sectionConnection = paramSection.Section;
 							con.HostParameterSet.RemoveParameter(lParam);
-                            con.HostParameterSet.RemoveParameter(0x10002001 + c);
-                            con.HostParameterSet.RemoveParameter(0x10001001 + c);
+                            con.HostParameterSet.RemoveParameter(CIPConstants.ETHERNETIP_FIRSTCONNECTIONPATH + c);
+                            con.HostParameterSet.RemoveParameter(CIPConstants.ETHERNETIP_FIRSTCONNECTIONCONFIGDATA + c);
 							if (sectionConnection != null)
 								sectionConnections.RemoveSubSection(sectionConnection);
 							sectionConnection = null;
@@ -448,7 +448,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 
 					//connection path
 					IParameter param = null;
-					lParam = 0x10002001 + c;
+					lParam = CIPConstants.ETHERNETIP_FIRSTCONNECTIONPATH + c;
 					if (con.HostParameterSet.Contains(lParam))
 					{
                         param = con.HostParameterSet.GetParameter(lParam);
@@ -481,7 +481,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 					//configuration data (get), only our device needs this memory
 					if ((connectionConfig.uiConfigSize1 > 0 || connectionConfig.uiConfigSize2 > 0))
 					{
-						lParam = 0x10001001 + c;
+						lParam = CIPConstants.ETHERNETIP_FIRSTCONNECTIONCONFIGDATA + c;
 						
 						IParameter paramconfig = null;
                         // Example: Config1Size 4 and Config2Size 2 give "ARRAY[0..5] OF BYTE". A
@@ -525,7 +525,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 					{
 						// With no configuration bytes, any stored configuration parameter at this
 						// index is deleted.
-						lParam = 0x10001001 + c;
+						lParam = CIPConstants.ETHERNETIP_FIRSTCONNECTIONCONFIGDATA + c;
 						con.HostParameterSet.RemoveParameter(lParam);
 					}
 				}
@@ -539,8 +539,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 		/// <param name="connectionconfiglist">Connections as list.</param>
 		public void CreateConnectionMapping(IConnector con, ArrayList connectionconfiglist)
 		{
-			long lLastInputParameter = 0x10010000;
-			long lLastOutputParameter = 0x10020000;
+			long lLastInputParameter = CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL;
+			long lLastOutputParameter = CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL;
 
 			BaseMappingCreator mc = null;
 
@@ -578,7 +578,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 		{
 			// Single-channel edits only take effect with the parameter-based mapping creator. For
 			// the array or single-type creators, this call does nothing.
-			CIPParameterMappingCreator ppm = GetChannelMappingCreator(connector, 0x10010000, 0x10020000) as CIPParameterMappingCreator;
+			CIPParameterMappingCreator ppm = GetChannelMappingCreator(connector, CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL, CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL) as CIPParameterMappingCreator;
 			if (ppm != null)
 			{
 				ppm.InsertChannel(connector, connection, ParameterID);
@@ -592,7 +592,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 		/// <param name="ParameterID"></param>
 		public void RemoveChannel(IConnector connector, long ParameterID)
 		{
-            CIPParameterMappingCreator ppm = GetChannelMappingCreator(connector, 0x10010000, 0x10020000) as CIPParameterMappingCreator;
+            CIPParameterMappingCreator ppm = GetChannelMappingCreator(connector, CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL, CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL) as CIPParameterMappingCreator;
 			if (ppm != null)
 			{
 				ppm.RemoveChannel(connector, ParameterID);
@@ -607,7 +607,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 		/// <param name="ParameterID2">2nd paramter</param>
 		public void SwapChannels(IConnector connector, long ParameterID1, long ParameterID2)
 		{
-			CIPParameterMappingCreator ppm = GetChannelMappingCreator(connector, 0x10010000, 0x10020000) as CIPParameterMappingCreator;
+			CIPParameterMappingCreator ppm = GetChannelMappingCreator(connector, CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL, CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL) as CIPParameterMappingCreator;
 			if (ppm != null)
 			{
 				ppm.SwapChannels(connector, ParameterID1, ParameterID2);
@@ -622,7 +622,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
 		/// <param name="ParameterID"></param>
 		public void EditChannel(IConnector connector, PELTELOR.ElreVia.DeviceEditorCIP.CIPParameter cipParam, long ParameterID)
 		{
-			CIPParameterMappingCreator ppm = GetChannelMappingCreator(connector, 0x10010000, 0x10020000) as CIPParameterMappingCreator;
+			CIPParameterMappingCreator ppm = GetChannelMappingCreator(connector, CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL, CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL) as CIPParameterMappingCreator;
 			if (ppm != null)
 			{
 				ppm.EditChannel(connector, cipParam, ParameterID);

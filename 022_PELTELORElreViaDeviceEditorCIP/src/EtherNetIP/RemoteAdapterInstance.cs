@@ -136,9 +136,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                 }
 
                 //add FBs to remote adapter require lib if no FB exist
-                if (scanner.HostParameterSet.Contains(2007L) &&  (adapterReqlib != null))
+                if (scanner.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_REMOTEADAPTERINSTANCE) &&  (adapterReqlib != null))
                 {
-                    IParameter par = scanner.HostParameterSet.GetParameter(2007L);
+                    IParameter par = scanner.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_REMOTEADAPTERINSTANCE);
                     // Requires at least three sub-elements, for name, vendor and version at
                     // indices 0, 1 and 2.
                     if (par.SubElements.Count > 0 && par.SubElements.Count > 1 && par.SubElements.Count > 2)

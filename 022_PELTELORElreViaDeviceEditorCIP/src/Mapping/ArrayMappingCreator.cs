@@ -20,9 +20,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
             // Shadow channels sit at a fixed offset from the live range: input 0x10010005 maps to
             // 0x10030005 and output 0x10020005 maps to 0x10040005.
             long lOldInputChannel = 0x10030000L +
-                                (lLastInputChannel - 0x10010000L);
+                                (lLastInputChannel - CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL);
             long lOldOutputChannel = 0x10040000L +
-                                (lLastOutputChannel - 0x10020000L);
+                                (lLastOutputChannel - CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL);
 
             string stName = "";
             string stType = "";

@@ -49,10 +49,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
 
                     // 0x1000FFFF is a single scratch slot, so any leftover from an earlier call is
                     // removed before it is reused.
-                    if (con.HostParameterSet.Contains(0x1000FFFFL))
-                        con.HostParameterSet.RemoveParameter(0x1000FFFFL);
+                    if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIP_TMPCHANNEL))
+                        con.HostParameterSet.RemoveParameter(CIPConstants.ETHERNETIP_TMPCHANNEL);
 
-                    newChannel.SetParameterId(0x1000FFFFL);
+                    newChannel.SetParameterId(CIPConstants.ETHERNETIP_TMPCHANNEL);
 
                     con.HostParameterSet.RemoveParameter(ParameterID);
                     newChannel = null;
@@ -79,7 +79,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
 
                     // This is null when the old channel was discarded instead of parked; the copy
                     // below then does nothing.
-                    IParameter15 oldChannel = con.HostParameterSet.GetParameter(0x1000FFFFL) as IParameter15;
+                    IParameter15 oldChannel = con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIP_TMPCHANNEL) as IParameter15;
                     IStringRef idescr = null;
                     IStringTable stringTable = ((IParameterSet2)con.HostParameterSet).StringTable;
 
@@ -91,7 +91,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
                     }
                     
                     CopyChannelMapping(oldChannel, newChannel);
-                    con.HostParameterSet.RemoveParameter(0x1000FFFFL);
+                    con.HostParameterSet.RemoveParameter(CIPConstants.ETHERNETIP_TMPCHANNEL);
                 }
             }
             return bNewChannel;
@@ -190,11 +190,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
 						// Input channels use IDs 0x10010000 to 0x1001FFFF and output channels
 						// 0x10020000 to 0x1002FFFF; anything else, including the shadow ranges, is
 						// NoChannel.
-						if (ParameterID >= 0x10010000L && ParameterID < 0x10020000L)
+						if (ParameterID >= CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL && ParameterID < CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL)
             {
                 return ChannelType.ParameterArrayIn;
             }
-            else if (ParameterID >= 0x10020000L && ParameterID < 0x10030000L)
+            else if (ParameterID >= CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL && ParameterID < 0x10030000L)
             {
                 return ChannelType.ParameterArrayOut;
             }

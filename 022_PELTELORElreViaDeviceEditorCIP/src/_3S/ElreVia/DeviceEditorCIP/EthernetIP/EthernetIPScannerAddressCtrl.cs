@@ -68,7 +68,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
             bool subnet_given = false;
             bool gateway_given = false;
 
-            if (con.HostParameterSet.Contains(256L) == true)
+            if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_IPADDRESS) == true)
             {
                 byte[] parameterIpAddress = this._ipAddressCtrl.GetAddressBytes();
                 foreach (byte b in parameterIpAddress)
@@ -79,11 +79,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                         break;
                     }
                 }
-                con.HostParameterSet.GetParameter(256L).Value =
+                con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_IPADDRESS).Value =
                     CIPHelper.ConvertArrayToString(parameterIpAddress);
             }
 
-            if (con.HostParameterSet.Contains(257L) == true)
+            if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_SUBNETMASK) == true)
             {
                 byte[] parameterIpAddress = this._ipSubnetCtrl.GetAddressBytes();
                 foreach (byte b in parameterIpAddress)
@@ -94,11 +94,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                         break;
                     }
                 }
-                con.HostParameterSet.GetParameter(257L).Value =
+                con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_SUBNETMASK).Value =
                     CIPHelper.ConvertArrayToString(parameterIpAddress);
             }
 
-            if (con.HostParameterSet.Contains(258L) == true)
+            if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_GATEWAYADDRESS) == true)
             {
                 byte[] parameterIpAddress = this._ipGatewayCtrl.GetAddressBytes();
                 foreach (byte b in parameterIpAddress)
@@ -109,11 +109,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                         break;
                     }
                 }
-                con.HostParameterSet.GetParameter(258L).Value =
+                con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_GATEWAYADDRESS).Value =
                     CIPHelper.ConvertArrayToString(parameterIpAddress);
             }
 
-            if (con.HostParameterSet.Contains(273L) == true)
+            if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_TCPFLAGS) == true)
             {
                 // Parameter 273 is rebuilt from all 32 bits cleared, so any bit not set below is
                 // cleared in the stored value.
@@ -178,13 +178,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                 // giving 1 + 2 + 4 + 1024 = 1031. Bit 31 is never set here, so the text is never
                 // negative.
                 config.CopyTo(intArray,0);
-                con.HostParameterSet.GetParameter(273L).Value =
+                con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_TCPFLAGS).Value =
                     intArray[0].ToString();
             }
 
-            if (con.HostParameterSet.Contains(2008L) == true)
+            if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_OPTIONS) == true)
             {
-                IParameter parameter = con.HostParameterSet.GetParameter(2008L);
+                IParameter parameter = con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_OPTIONS);
                 if (parameter.SubElements.Count > 0)
                 {
                     // Only the first sub-element is written, as "True" or "False".
@@ -207,9 +207,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                 byte[] addressArray;
 
                 BitArray config;
-                if (con.HostParameterSet.Contains(0L) == true)
+                if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_SUPPORTED_FUNCTIONS) == true)
                 {
-                    sValue = con.HostParameterSet.GetParameter(0L).Value;
+                    sValue = con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_SUPPORTED_FUNCTIONS).Value;
                     // Braces in the stored text are turned into brackets before the text goes to
                     // CIPHelper.ConvertStringToArray.
                     sValue = sValue.Replace("{", "[");
@@ -240,9 +240,9 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                 // automatic is preselected.
                 if (config[2] == true)
                 {
-                    if (con.HostParameterSet.Contains(256L) == true)
+                    if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_IPADDRESS) == true)
                     {
-                        sValue = con.HostParameterSet.GetParameter(256L).Value;
+                        sValue = con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_IPADDRESS).Value;
                         // A null or empty value leaves the control unchanged. A value that does
                         // not yield four bytes resets it to 0.0.0.0.
                         if (sValue != null && sValue != String.Empty)
@@ -266,10 +266,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                     }
 
                     // The subnet mask also needs capability bit 3.
-                    if ( (con.HostParameterSet.Contains(257L) == true)
+                    if ( (con.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_SUBNETMASK) == true)
                         && config[3] == true)
                     {
-                        sValue = con.HostParameterSet.GetParameter(257L).Value;
+                        sValue = con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_SUBNETMASK).Value;
                         if (sValue != null && sValue != String.Empty)
                         {
                             addressArray = CIPHelper.ConvertStringToArray(sValue, 4);
@@ -291,10 +291,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                     }
 
                     // The gateway also needs capability bit 4.
-                    if ( (con.HostParameterSet.Contains(258L) == true)
+                    if ( (con.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_GATEWAYADDRESS) == true)
                         && config[4] == true)
                     {
-                        sValue = con.HostParameterSet.GetParameter(258L).Value;
+                        sValue = con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_GATEWAYADDRESS).Value;
                         if (sValue != null && sValue != String.Empty)
                         {
                             addressArray = CIPHelper.ConvertStringToArray(sValue, 4);
@@ -321,10 +321,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                     this._rbAutomaticIP.Checked = true;
                 }
 
-                if (con.HostParameterSet.Contains(273L) == true)
+                if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_TCPFLAGS) == true)
                 {
                     uint value = 0;
-                    if(uint.TryParse(con.HostParameterSet.GetParameter(273L).Value, out value) == false)
+                    if(uint.TryParse(con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_TCPFLAGS).Value, out value) == false)
                     {
                         // The fallback value is tested bit by bit below, exactly like a parsed
                         // one.
@@ -408,13 +408,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
                 }
                 // Bit 7 allows the reconnect option. Convert.ToBoolean returns false for null and
                 // throws for text other than "true" or "false" (in any case).
-                if (con.HostParameterSet.Contains(2008L) == true
+                if (con.HostParameterSet.Contains(CIPConstants.ETHERNETIPSCANNER_OPTIONS) == true
                     && config[7] == true)
                 {
-                    if(con.HostParameterSet.GetParameter(2008L).SubElements.Count > 0)
+                    if(con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_OPTIONS).SubElements.Count > 0)
                     {
                         this._cbAutoReestablishConnections.Enabled = true;
-                        sValue = con.HostParameterSet.GetParameter(2008L).SubElements[0].Value;
+                        sValue = con.HostParameterSet.GetParameter(CIPConstants.ETHERNETIPSCANNER_OPTIONS).SubElements[0].Value;
                         this._cbAutoReestablishConnections.Checked = Convert.ToBoolean(sValue);
                     }
                 }
