@@ -1353,7 +1353,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					}
 					else
 					{
-						if (result == 0xFF7F)
+						if (result == ErrorCode.ERR_GENERIC)
 						{
 							APEnvironment.MessageService.Error(Strings.RenamingDeviceNotSupported, "Error_RenamingDeviceNotSupported");
 						}

@@ -140,7 +140,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                                 {
                                     if (!(_gw is IGateway3))
                                         break;
-                                    ((IGateway3) _gw).FinishResolveOperation(200,
+                                    ((IGateway3) _gw).FinishResolveOperation(DeviceCommunicationHelper.REMAINING_TIMEOUT_MSEC,
                                                                              AdjustTimeoutUseCase.
                                                                                  AdjustTimeoutUseCaseFindAllTargets);
                                     break;

@@ -1244,7 +1244,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
         /// </summary>
         internal static bool IsValidIPAddress(string stInput, out IPAddress ip, out ushort usPort)
         {
-            usPort = 11740;
+            usPort = DeviceCommunicationEditor.TCP_PORT;
             ip = null;
 
             string stPort = string.Empty;

@@ -288,7 +288,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
             // A description whose type name is this fixed identifier marks a placeholder node;
             // ImageIndex checks the same string to pick the Modbus icon.
-            if (_deviceDescription.TypeName == "89A6DC71-DA43-43e6-BD3C-DAEC43D49856")
+            if (_deviceDescription.TypeName == CommunicationPage.STRING_GATEWAY_IDENTIFIER)
                 _bIsDummy = true;
 
             // The base setter is used because this class's own ResolverInfo setter always throws;
@@ -349,7 +349,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                 try
                 {
 
-                    if (_deviceDescription.TypeName == "89A6DC71-DA43-43e6-BD3C-DAEC43D49856")
+                    if (_deviceDescription.TypeName == CommunicationPage.STRING_GATEWAY_IDENTIFIER)
                     {
                         return (int)ImageIndexes.Modbus;
                     }

@@ -564,7 +564,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                 IPAddress address = null; ;
                 // Default port, used if the text after the colon is missing. An entry without a
                 // colon still fails the parse below, so no node is added.
-                ushort iPort = 11740;
+                ushort iPort = DeviceCommunicationEditor.TCP_PORT;
 
                 if (devDesc.BlockDriverAddress.Contains(":"))
                 {

@@ -1442,7 +1442,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                         }
                         // 65407: Change of name is not suppoerted in connection's target...
                         // 12: Rename is not supported by the selected target!
-                        else if (subCmd == 65407 || subCmd == 12)
+                        else if (subCmd == ErrorCode.ERR_GENERIC || subCmd == ErrorCode.ERR_NOTIMPLEMENTED)
                         {
                             throw new System.InvalidOperationException(APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), "RenamingDeviceNotSupported"));
                         }
