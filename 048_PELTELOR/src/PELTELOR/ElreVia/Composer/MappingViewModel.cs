@@ -128,7 +128,7 @@ namespace PELTELOR.ElreVia.Composer
                 // Sort direction is taken from whichever open navigator for this project shows the
                 // matching structure: the module tree in module mode, or this fixed view id in
                 // device mode. If several match, the last one wins.
-                Guid libGuid = new Guid("{D9B2B2CC-EA99-4c3b-AA42-1E5C49E65B84}");
+                Guid libGuid = ObjHelper.GUID_SVDEVICES;
                 foreach (IView view in SystemInstances.Engine.Frame.GetViews())
                 {
                     if (view is INavigatorControl3 && ((view as INavigatorControl3).ProjectHandle == _nProjectHandle))

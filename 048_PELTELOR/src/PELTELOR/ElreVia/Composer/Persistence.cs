@@ -281,8 +281,8 @@ namespace PELTELOR.ElreVia.Composer
                 string stItf = string.Format(
                                     "{0}\n{1}\n{2}\n" + "{{implicit on}}\nFUNCTION {3}\n", 
                                     ExtST.AttrLinkAlways(),
-                                    ExtST.AttrCallAfterGlobalInitSlot(1233),
-                                    ExtST.AttrCallAfterOnlineChangeSlot(1233), stName);
+                                    ExtST.AttrCallAfterGlobalInitSlot(Common.GLOBAL_PERSISTENCE_INIT_SLOT),
+                                    ExtST.AttrCallAfterOnlineChangeSlot(Common.GLOBAL_PERSISTENCE_INIT_SLOT), stName);
                 xw.WriteElementString("interface", stItf);
                 xw.WriteElementString("body", sbInit.ToString()); 
 

@@ -296,7 +296,7 @@ namespace PELTELOR.ElreVia.Composer
         void OnOptionChanged(object sender, OptionEventArgs e)
         {
             // Only a change to this one option key refreshes the editor properties.
-            if (e.OptionKey != null && e.OptionKey.Name == "{E364D5B6-081C-495e-B183-7B798ACF5144}")
+            if (e.OptionKey != null && e.OptionKey.Name == TextEditorOptions.SUB_KEY)
             {
                 UpdateProperties(m_syned);
             }
