@@ -1326,13 +1326,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             bool r = false;
             // This position opens the COB-ID conflict dialog and the next one below opens the
             // check dialog. Returning true tells the caller the position was handled.
-            if (nPosition == 4294967297L)
+            if (nPosition == CANErrors.POSID_COBID_CONFLICT)
             {
                 using (COBIDConflictsForm cidc = new COBIDConflictsForm(ConnectorEditorFrame.GetAssociatedDeviceObject(false)))
                     cidc.ShowDialog(this);
                 r = true;
             }
-            else if(nPosition == 4294967296L)
+            else if(nPosition == CANErrors.POSID_CHECK_AND_FIX)
             {
                 _btCheckAndFix_Click(this, null);
                 r = true;
