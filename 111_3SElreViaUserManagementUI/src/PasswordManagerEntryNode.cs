@@ -62,9 +62,9 @@ namespace PELTELOR.ElreVia.UserManagementUI
 				return UserName;
 			case 2:	// password
 				return Reveal ? Password : REVEALED_PASSWORD;
-			case 3:	// reveal
+			case PasswordManagerDialog.COLUMN_REVEAL:	// reveal
 				return string.Empty;
-			case 4:	// copy password
+			case PasswordManagerDialog.COLUMN_COPY:	// copy password
 				return string.Empty;
 			default:
 				throw new ArgumentOutOfRangeException("nColumnIndex");
