@@ -3568,7 +3568,7 @@ namespace PELTELOR.ElreVia.DravoTec
 			m_regCurrentTarget = RegTarget;
 			CheckConstantTable( uiSizeRequired );
 			
-			AppendEntry( ie);
+			AppendEntry( ie );
 		}
 
         private InstructionEntry AppendInstruction(uint uiInstruction, IRegister RegTarget)
