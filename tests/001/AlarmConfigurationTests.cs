@@ -159,6 +159,27 @@ namespace Tests.P001
             Assert.Contains(AlarmConfigurationSTCodeGenerator.AlarmConfigurationGvlName + ".g_Inst.gen_Inst_Error_AlarmClass", stModel);
         }
 
+        /// <summary>A change observation whose watched expression is not given yet.</summary>
+        class IncompleteChangeObservation : IObservationType, IConfigurable
+        {
+            public ObservationType Type { get { return ObservationType.Change; } }
+            public object Details { get { throw new IncompleteConfigurationException(0); } }
+        }
+
+        [Fact]
+        public void AnIncompleteChangeObservationGetsAnErrorBesideAnAlarmStorage()
+        {
+            Guid configuration = AddConfiguration();
+            var group = (AlarmGroupObject)ComponentManager.Singleton.CreateInstance(new Guid(GROUP));
+            group.AddAlarm(new Alarm { ID = "1", InternalID = 1 });
+            // The project stores only observations it knows: the change observation goes on the group read back.
+            var readGroup = Read<AlarmGroupObject>(Add(configuration, "Motor", group));
+            ((Alarm)readGroup.Alarms[0]).ObservationType = new IncompleteChangeObservation();
+            string stModel = readGroup.GetLanguageModel();
+            Assert.Contains("name=\"__Alm_Motor_ChangeEvaluator\"", stModel);
+            Assert.Contains(Utils.GetPrecompileErrorPragma(PELTELOR.ElreVia.AlarmConfigurationObjects.Strings.IncompleteAlarmConfiguration_Error), System.Net.WebUtility.HtmlDecode(stModel));
+        }
+
         [Fact]
         public void OnlyAnAlarmWithAnObservationGetsItsLatchVariablesWiredAtInitialisation()
         {

@@ -196,22 +196,22 @@ namespace PELTELOR.ElreVia.AlarmConfigurationObjects.CodeGeneration
 								sbMethodHasChangedImplementation.AppendLine(String.Format("{0}.{1} : ", sEnumName, _alarmEnumGenerator.GetEnumMemberName(alarms[i].ID)));
 								string sPositionPragma = GetErrorPositionPragma(alarms[i]);
 								string sTypeCheckPragma = string.Empty;
-                                // The type check is added only on newer compilers and only when
-                                // alarm storage is configured.
-                                if (CompilerVersions.GE_V35_11 && _alarmGroupObject.IsAlarmStorageConfigured())
-                                {
-                                    StringBuilder sb = new StringBuilder();
-                                    sb.AppendLine(string.Format(_stTypeCheckPragma, ((IConfigurable)observationType).Details));
-                                    sb.AppendLine(Utils.GetCompileWarningPragma(string.Format(Strings.InvalidChangeVarType_Error, ((IConfigurable)observationType).Details)));
-                                    sb.AppendLine("{END_IF}");
-                                    sTypeCheckPragma = sb.ToString();
-                                }
 								try
 								{
 									// Incremented inside the try so it happens before Details can
 									// throw. A failed alarm therefore still consumes its number,
 									// just as it does in the declaration.
 									iAlarm++;
+                                    // The type check is added only on newer compilers and only when
+                                    // alarm storage is configured.
+                                    if (CompilerVersions.GE_V35_11 && _alarmGroupObject.IsAlarmStorageConfigured())
+                                    {
+                                        StringBuilder sb = new StringBuilder();
+                                        sb.AppendLine(string.Format(_stTypeCheckPragma, ((IConfigurable)observationType).Details));
+                                        sb.AppendLine(Utils.GetCompileWarningPragma(string.Format(Strings.InvalidChangeVarType_Error, ((IConfigurable)observationType).Details)));
+                                        sb.AppendLine("{END_IF}");
+                                        sTypeCheckPragma = sb.ToString();
+                                    }
 									// On the first call HasChanged keeps its default result and
 									// only the flag is set. From then on the result compares the
 									// stored value with the current one. prevVal is updated after
