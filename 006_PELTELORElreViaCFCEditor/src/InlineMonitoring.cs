@@ -241,7 +241,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 
             // Unless a refill is forced, nothing happens when the host's online state equals the
             // one from the last refill. The first call compares against the field's initial value.
-            if (!(_onlineState.Equals(host.OnlineState)) && !bRefillAlways)
+            if (_onlineState.Equals(host.OnlineState) && !bRefillAlways)
             {
                 return;
             }

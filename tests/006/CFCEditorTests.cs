@@ -179,6 +179,23 @@ namespace Tests.P006
         }
 
         [Fact]
+        public void InlineMonitoringIsRebuiltWhenTheEditorWentOnlineSinceTheLastRefill()
+        {
+            long nId = _impl.AllItems.Select(i => i.Id).Max();
+            var input = new CFCInputElement { Id = ++nId, OwningPage = _page, Bounds = new System.Drawing.Rectangle(20, 2, 4, 1) };
+            input.Outputs.Add(new CFCOutputPin { Id = ++nId });
+            input.Texts.Add(new CFCText { Id = ++nId, Text = "TRUE" });
+            _impl.Items.Add(input);
+            _impl.Items.Add(new CFCConnection { Id = ++nId, SourcePin = (ICFCPin)input.Outputs[0], DestinationPin = (ICFCPin)_first.Inputs[0] });
+            using (var monitoring = new InlineMonitoring(_editor.Adapter, _editor))
+            {
+                _editor.SetOnlineState(new PELTELOR.ElreVia.OnlineUI.OnlineState { OnlineApplication = Guid.NewGuid(), InstancePath = "App.P" });
+                monitoring.Refill(_editor, false);
+                Assert.Equal(nId, monitoring.MonitoredConnections.Single().ConnectionId);
+            }
+        }
+
+        [Fact]
         public void TextsOfABoxChangeByPinAndByTypeOrInstanceAndChangeBack()
         {
             _editor.BeginCompoundAction();
