@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 		long[] _itemIds;
 		Point _offset;
         /// <summary>
-        /// Routing table captured after the last redo and restored on undo.
+        /// Routing table captured before the move of the last redo and restored on undo.
         /// </summary>
         ICFCConnectionPathTable _table;
 
@@ -58,15 +58,15 @@ namespace PELTELOR.ElreVia.CFCEditor
 		{
 			ICFCImplementationObject implObj = GetModifiableImplementationObject();
 			Debug.Assert(implObj != null);
+            // Snapshot taken before the move, so undo puts back the table as it was before moving.
+            _table = _host.RoutingImplementationObject.RoutingPaths.Clone() as ICFCConnectionPathTable;
+
 			foreach (long id in _itemIds)
 			{
 				ICFCItem item = implObj.Find(id);
 				Debug.Assert(item != null);
 				item.Bounds = new Rectangle(item.Bounds.X + _offset.X, item.Bounds.Y + _offset.Y, item.Bounds.Width, item.Bounds.Height);
 			}
-
-            // Snapshot taken after the move, so undo puts back the table as it was after moving.
-            _table = _host.RoutingImplementationObject.RoutingPaths.Clone() as ICFCConnectionPathTable;
 
             return _itemIds;
         }
