@@ -14,6 +14,8 @@ namespace CodeBase.DeviceBinding
 
         private static List<System.Reflection.Assembly> _assembliesToScan;
 
+        private static bool _allAssembliesScanned;
+
         /// <summary>
         /// Initializes static members of the <see cref="DeviceBindingScan"/> class.
         /// </summary>
@@ -45,9 +47,10 @@ namespace CodeBase.DeviceBinding
         [SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "It's better to be a method that a property.")]
         public static IEnumerable<Type> GetTypesFromAllAssemblies()
         {
-            // An empty cache means nothing has been scanned yet. Assemblies queued by the load
-            // event are dropped because the full domain scan covers them.
-            if (_deviceBindingTypes.Count == 0)
+            // Until the domain has been scanned once, all its assemblies are scanned, also when
+            // GetTypesFromAssembly has cached some. Assemblies queued by the load event are dropped
+            // because the full domain scan covers them.
+            if (!_allAssembliesScanned)
             {
                 // The lock is shared with OnAssemblyLoad, which can add to the queue from another
                 // thread during a load.
@@ -60,6 +63,8 @@ namespace CodeBase.DeviceBinding
                 {
                     ScanAssembly(assembly);
                 }
+
+                _allAssembliesScanned = true;
             }
             else
             {
