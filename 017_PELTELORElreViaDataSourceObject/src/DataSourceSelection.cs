@@ -813,9 +813,6 @@ namespace PELTELOR.ElreVia.DataSourceObject
 		public override void AfterDeserialize()
 		{
 			base.AfterDeserialize();
-            // The table is built from the tree as loaded, before an older tree is mapped, so its
-            // entries refer to the items loaded from storage.
-            CreatePathToItemTable();
             if (_sentinel != null && _sentinel is DeviceDataSourceItem)
             {
                 // Trees in the older device format are mapped and flagged so the next type update
@@ -823,6 +820,9 @@ namespace PELTELOR.ElreVia.DataSourceObject
                 _bUpdateAddressInfo = true;
                 _sentinel = MapToNewSymbolicItems(_sentinel);
             }
+            // The table is built after an older tree is mapped, so its entries refer to the items
+            // of the selection.
+            CreatePathToItemTable();
         }
 
         internal bool UpdateAddressInfo

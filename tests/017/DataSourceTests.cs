@@ -211,5 +211,28 @@ namespace Tests.P017
             Assert.Null(selection.FindItemByPath(prg.Path));
             Assert.Empty(selection.GetItems(false));
         }
+
+        [Fact]
+        public void ASelectionStoredInTheOlderDeviceFormatFindsAndRemovesTheItemsOfItsMappedTree()
+        {
+            var device = new DeviceDataSourceItem("Remote", "Remote", Guid.Empty);
+            device.AddItem(new ApplicationDataSourceItem("RemoteApp", "Remote.RemoteApp", _remoteApp));
+            var stored = new DataSourceSelection();
+            typeof(DataSourceSelection).GetField("_sentinel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(stored, device);
+            var stream = new MemoryStream();
+            var writer = new BinaryArchiveWriter();
+            writer.Initialize(stream, null);
+            writer.Save(stored);
+            stream.Position = 0;
+            var reader = new BinaryArchiveReader();
+            reader.Initialize(stream);
+            var selection = (DataSourceSelection)reader.Load();
+            selection.MetaObject = _om.GetObjectToRead(_project.Handle, _app);
+
+            IDataSourceItem app = selection.FindItemByPath("Remote.RemoteApp");
+            Assert.Same(selection.GetItems(true)[0].GetChild(0), app);
+            selection.RemoveItem(app);
+            Assert.Empty(selection.GetItems(true));
+        }
     }
 }
