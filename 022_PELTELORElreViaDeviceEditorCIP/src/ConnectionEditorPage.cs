@@ -790,14 +790,13 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
         }
 
         /// <summary>
-        /// An in-place edit marks the page changed but clears any pending mapping rebuild, so a
-        /// later Save writes connections without CreateConnectionMapping for EtherNet/IP.
+        /// An in-place edit marks the page changed and keeps a mapping rebuild still pending from an
+        /// add, edit or delete, so a later Save runs CreateConnectionMapping for EtherNet/IP.
         /// </summary>
         private void _parametersTree_AfterEditAccepted(object sender, TreeTableViewEditEventArgs e)
         {
             SetProjectChange(sender, e);
             _bEditAccepted = true;
-            _bCreateMapping = false;
         }
 
 

@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Host;
@@ -118,6 +120,43 @@ namespace Tests.P022
             Assert.Equal("Exclusive Owner", connection.stConnectionName);
             Assert.Equal(new uint[] { 4, 8 }, new[] { connection.uiOTSize, connection.uiTOSize });
             Assert.Equal(ConnectionType.POINT2POINT, connection.OTConnectionType);
+        }
+
+        [Fact]
+        public void AnRPIEditAfterADeletedConnectionStillRebuildsTheMappingOnSave()
+        {
+            // Below the ELREVIA scanner (0000 100B) a connection maps to one input array.
+            string stScanner = Path.Combine(_folder, "ELREVIA.devdesc.xml");
+            File.WriteAllText(stScanner, File.ReadAllText(Path.Combine(DataFolder, "Scanner.devdesc.xml")).Replace("0000 04D2 0000 0001", "0000 100B"));
+            Guid adapter = AddDevice(SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), GenericDeviceObject.FromDescription(stScanner), "ELREVIA", -1), "Adapter2", "Adapter.devdesc.xml");
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, adapter);
+            IConnector connector = ((IDeviceObject)meta.Object).Connectors.Cast<IConnector>().Single();
+            var device = new EthernetIPDevice(connector);
+            device.AddConnection("Exclusive Owner");
+            ArrayList two = device.ReadAllConnectionsFromConfig(connector);
+            two.AddRange(device.ReadAllConnectionsFromConfig(connector));
+            foreach (EthernetIPConnection each in two)
+                each.uiRPI = 10;
+            device.SaveAllConnectionsToConfig(connector, two);
+            device.CreateConnectionMapping(connector, two);
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
+            Assert.True(Connector(adapter).HostParameterSet.Contains(CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL + 1));
+
+            _frame.Show();
+            DeviceEditorView view = Open(adapter);
+            ConnectionEditorPage page = view.Pages.OfType<ConnectionEditorPage>().Single();
+            ((TabControl)page.Parent.Parent).SelectedTab = (TabPage)page.Parent;
+            var tree = (TreeTableView)page.Controls.Find("_ConnectionTree", true).Single();
+            tree.Nodes[1].Selected = true;
+            ((Button)page.Controls.Find("_btDelete", true).Single()).PerformClick();
+            tree.Nodes[0].BeginEdit(1);
+            tree.Nodes[0].EndEdit(1, false);
+            view.Save(true);
+
+            IConnector stored = Connector(adapter);
+            Assert.Single(new EthernetIPDevice(stored).ReadAllConnectionsFromConfig(stored));
+            Assert.True(stored.HostParameterSet.Contains(CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL));
+            Assert.False(stored.HostParameterSet.Contains(CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL + 1));
         }
     }
 }
