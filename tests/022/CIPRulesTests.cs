@@ -7,6 +7,7 @@ using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceEditorCIP;
 using PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP;
+using PELTELOR.ElreVia.DeviceEditorCIP.Mapping;
 using PELTELOR.ElreVia.DeviceObject;
 using Xunit;
 
@@ -149,6 +150,24 @@ namespace Tests.P022
             connection.byTransportClass_Trigger = 0x91;
             Assert.Equal(new object[] { ConnectionDirection.SERVER, TransmissionTriggerType.CHANGEOFSTATE, (byte)1 },
                 new object[] { connection.Direction, connection.ProductionTriggerType, connection.TransportClass });
+        }
+
+        [Fact]
+        public void TheArrayMappingOfTheFirstConnectionKeepsTheHiddenChannelsOfTheSecond()
+        {
+            IConnector connector = Read(_adapter).Connectors.Cast<IConnector>().Single();
+            var connections = new[] { new EthernetIPConnection { uiTOSize = 8, uiOTSize = 4 }, new EthernetIPConnection { uiTOSize = 2, uiOTSize = 2 } };
+            Action map = () =>
+            {
+                long lInput = CIPConstants.ETHERNETIP_FIRSTINPUTCHANNEL, lOutput = CIPConstants.ETHERNETIP_FIRSTOUTPUTCHANNEL;
+                foreach (EthernetIPConnection connection in connections)
+                    new ArrayMappingCreator().CreateMapping(connector, connection, ref lInput, ref lOutput);
+            };
+            map();
+            // The hidden copy of the second connection's input array sits at 0x10030001.
+            ((IParameter15)connector.HostParameterSet.GetParameter(0x10030001)).IoMapping.VariableMappings.AddMapping("Application.GVL.abIn", false);
+            map();
+            Assert.Equal(1, ((IParameter15)connector.HostParameterSet.GetParameter(0x10030001)).IoMapping.VariableMappings.Count);
         }
     }
 }

@@ -88,11 +88,12 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP.Mapping
 
 
             //lösche alle alten Mapping-Channels, welche nicht mehr benötigt werden
-            for (; connector.HostParameterSet.Contains(lOldInputChannel); lOldInputChannel++)
+            // Only when no live channel follows: the hidden copies of later connections are still needed.
+            for (; connector.HostParameterSet.Contains(lOldInputChannel) && !connector.HostParameterSet.Contains(lLastInputChannel); lOldInputChannel++)
             {
                 connector.HostParameterSet.RemoveParameter(lOldInputChannel);
             }
-            for (; connector.HostParameterSet.Contains(lOldOutputChannel); lOldOutputChannel++)
+            for (; connector.HostParameterSet.Contains(lOldOutputChannel) && !connector.HostParameterSet.Contains(lLastOutputChannel); lOldOutputChannel++)
             {
                 connector.HostParameterSet.RemoveParameter(lOldOutputChannel);
             }
