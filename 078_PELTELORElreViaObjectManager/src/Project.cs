@@ -3124,7 +3124,23 @@ namespace PELTELOR.ElreVia.ObjectManager
 			APEnvironment.ObjectMgr.GetAuxiliaryFileEntry(_nProjectHandle, auxilaryName, stream);
 			stream.Position = 0;
 			BinaryFormatter formatter = new BinaryFormatter();
+			formatter.Binder = new MissingTypesBinder<T>();
 			return (IList<T>)formatter.Deserialize(stream);
+		}
+
+		/// <summary>
+		/// Accepts only the types that a stored list of missing types holds: the list, its items
+		/// and their Guid and Version members. Every other type throws.
+		/// </summary>
+		private sealed class MissingTypesBinder<T> : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName);
+				if (type == typeof(List<T>) || type == typeof(T) || type == typeof(T[]) || type == typeof(Guid) || type == typeof(Version))
+					return type;
+				throw new SerializationException(typeName);
+			}
 		}
 
 		#endregion

@@ -84,6 +84,25 @@ namespace Tests.P078
             Assert.Equal(new byte[] { 1, 2, 3 }, notes.ToArray());
         }
         [Fact]
+        public void AMissingTypesEntryHoldingATypeOutsideItsFormatIsNotRead()
+        {
+            var missing = new System.Collections.ObjectModel.Collection<MissingTypeInformation2>
+            {
+                new MissingTypeInformation2(Guid.NewGuid(), "PlugIn", new Version(1, 0), Guid.NewGuid(), "Pkg", new Version(2, 1)),
+            };
+            var stream = new MemoryStream();
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, missing);
+            stream.Position = 0;
+            _om.PutAuxiliaryFileEntry(H, "MissingTypeInformation", stream);
+            string path = _project.Path;
+            Assert.True(_project.Save());
+            _project.Close();
+            _project = null;
+
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => _project = SystemInstances.Engine.Projects.OpenProject(path));
+        }
+
+        [Fact]
         public void TreeChangesUndoAndRedo()
         {
             IUndoManager undo = _om.GetUndoManager(H);
