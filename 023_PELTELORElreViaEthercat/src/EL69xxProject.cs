@@ -312,7 +312,6 @@ namespace PELTELOR.ElreVia.Ethercat
 						// failed with the decoded message.
 						if (coeReqRes.uiIndex == 0x10F3 && coeReqRes.bySubIndex > 0)
 						{
-							FinishDownload();
 							bool bokCreate = false;
 							if (_xmlHelper != null)
 							{
@@ -326,6 +325,7 @@ namespace PELTELOR.ElreVia.Ethercat
 							}
 							_bError = true;
 							_uiStep = 100;
+							FinishDownload();
 						}
 						if (coeReqRes.uiIndex == 0x10F3 && coeReqRes.bySubIndex == 0)
 						{

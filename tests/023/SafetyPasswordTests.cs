@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests.P023
 {
-    /// <summary>The password change of a user of the safety terminal.</summary>
+    /// <summary>The password change of a user of the safety terminal, and the end of a download to it.</summary>
     [Collection("Projects of the engine")]
     public class SafetyPasswordTests
     {
@@ -51,6 +51,23 @@ namespace Tests.P023
             Assert.Equal(3, record.bySubIndex);
             Assert.Equal("Operator", Encoding.ASCII.GetString(record.byData, 0, 8));
             Assert.Equal(MD5.Create().ComputeHash(Encoding.Default.GetBytes("Secret")), record.byData.Skip(16).Take(16));
+        }
+
+        [Fact]
+        public void ADiagnosticEntryReadDuringTheDownloadEndsItWithTheControlEnabledAgain()
+        {
+            SystemInstances.Engine.Initialize();
+            var host = Tests.P089.Fake.Of<PELTELOR.ElreVia.DeviceObject.IDeviceObject>("DeviceIdentification", new PELTELOR.ElreVia.DeviceObject.DeviceIdentificationData(4096, "Test", "1.0.0.0"));
+            var control = new Control();
+            var project = new EL69xxProject(control, Guid.NewGuid(), host, EL69xx.EL6910);
+            project.StartLogin();
+            Assert.False(control.Enabled);
+            // The device answers the read of its newest diagnostic entry, 0x10F3:06.
+            var response = new ETCCoERequestResponse { bySDOCommand = ETCCoERequestResponse.ETCCoESDOCommands.SDOREADRESPONSE, uiIndex = 0x10F3, bySubIndex = 6, byData = new byte[16] };
+            var service = new ETCOnlineService(project.Services) { Service = response };
+            typeof(EL69xxProject).GetMethod("CoEServiceFinished", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(project, new object[] { new HistoryAsyncHandler(service) });
+            Assert.False(((Timer)typeof(EL69xxProject).GetField("_DownloadTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(project)).Enabled);
+            Assert.True(control.Enabled);
         }
     }
 }
