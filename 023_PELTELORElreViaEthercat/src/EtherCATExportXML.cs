@@ -463,6 +463,9 @@ namespace PELTELOR.ElreVia.Ethercat
             if (master != null)
             {
                 #region Collect DataElements from Masters Hostparameters
+                // Reset once per master, so any connector with a qualifying configuration version
+                // turns the new MDP layout on.
+                _bNewMDPConfig = false;
                 foreach (IConnector connector in master.Connectors)
                 {
                     if (connector.HostParameterSet.Contains(ETCConstants.ETC_AUTOCONFIG))
@@ -546,9 +549,6 @@ namespace PELTELOR.ElreVia.Ethercat
                             _bExternalSyncMode = true;
                         }
                     }
-                    // This is reset for each connector, so only the last connector on the master
-                    // decides the final value.
-                    _bNewMDPConfig = false;
                     UInt32 uiMasterConfigVersion = 0;
                     if (connector.HostParameterSet.Contains(ETCConstants.ETC_MASTER_CONFIGVERSION))
                     {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
@@ -256,6 +257,21 @@ namespace Tests.P023
             ETCHelper.UpdateSlaveData(connector, 1000);
             Assert.Equal("2000", connector.HostParameterSet.GetParameter(ETCConstants.ETC_DC_SYNC0CYCLETIME).Value);
             Assert.Equal("1000", connector.HostParameterSet.GetParameter(ETCConstants.ETC_DC_SYNC1CYCLETIME).Value);
+        }
+
+        [Fact]
+        public void AConfigurationVersionOnAnyConnectorOfTheMasterTurnsOnTheNewModularLayout()
+        {
+            // Version 3.5.11.0 on the first of the master's two connectors.
+            Func<long, string, string, System.Xml.Linq.XElement> parameter = Tests.P030.Devices.Parameter;
+            var master = GenericDeviceObject.FromDescriptionText(
+                "<DeviceDescription><Device><DeviceIdentification><Type>64</Type><Id>M</Id><Version>1.0.0.0</Version></DeviceIdentification>" +
+                "<DeviceInfo><Name>M</Name></DeviceInfo><Connector connectorId=\"1\" moduleType=\"64\" role=\"Parent\" interface=\"Common.Ethercat\"><HostParameterSet>" +
+                parameter(ETCConstants.ETC_MASTER_CONFIGVERSION, "std:DWORD", "50662144") + "</HostParameterSet></Connector>" +
+                "<Connector connectorId=\"2\" moduleType=\"64\" role=\"Parent\" interface=\"Common.Ethercat\"><HostParameterSet /></Connector></Device></DeviceDescription>", _folder);
+            var export = new EtherCATExportXML();
+            typeof(EtherCATExportXML).GetMethod("GetMasterSettings", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(export, new object[] { master });
+            Assert.True((bool)typeof(EtherCATExportXML).GetField("_bNewMDPConfig", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(export));
         }
     }
 }
