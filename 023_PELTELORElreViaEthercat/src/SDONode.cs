@@ -268,7 +268,7 @@ namespace PELTELOR.ElreVia.Ethercat
             }
             if (bChanged)
             {
-                _model.RaiseChanged(new TreeTableModelEventArgs(this, nC, this));
+                _model.RaiseChanged(this);
             }
             else
                 throw new InvalidOperationException("This cell is read-only.");

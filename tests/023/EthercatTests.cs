@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Host;
@@ -272,6 +273,21 @@ namespace Tests.P023
             var export = new EtherCATExportXML();
             typeof(EtherCATExportXML).GetMethod("GetMasterSettings", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(export, new object[] { master });
             Assert.True((bool)typeof(EtherCATExportXML).GetField("_bNewMDPConfig", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(export));
+        }
+
+        [Fact]
+        public void AnEditedStartupParameterIsReportedChangedAtItsRow()
+        {
+            var model = new RemoteDeviceSDOConfigModel(new TreeTableView(), false);
+            model.AddSDONode(new SDOITEM { sName = "First" });
+            SDONode second = model.AddSDONode(new SDOITEM { sName = "Second" });
+            TreeTableModelEventArgs changed = null;
+            model.Changed += (sender, e) => changed = e;
+            // The comment is the last column.
+            second.SetValue(model.ColumnCount - 1, "Note");
+            Assert.Equal("Note", second.ItemData.sComment);
+            Assert.Same(second, changed.Child);
+            Assert.Equal(1, changed.ChildIndex);
         }
     }
 }
