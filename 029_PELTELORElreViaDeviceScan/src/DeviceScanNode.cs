@@ -43,9 +43,9 @@ namespace PELTELOR.ElreVia.DeviceScan
 					LDictionary<IDeviceDescription, string> Descs = new LDictionary<IDeviceDescription, string>();
 					foreach (IDeviceDescription devDesc in _node.MultiDevDesc.DeviceDescriptions)
 					{
-						string stVer = devDesc.DeviceInfo.Name + " (" + devDesc.DeviceIdentification.Version + ")";
 						if (devDesc != null && !Descs.ContainsKey(devDesc))
 						{
+							string stVer = devDesc.DeviceInfo.Name + " (" + devDesc.DeviceIdentification.Version + ")";
 							Descs.Add(devDesc, stVer);
 						}
 					}

@@ -174,6 +174,14 @@ namespace Tests.P029
             Assert.Same(first, other.devsdesc);
         }
 
+        [Fact]
+        public void TheDeviceTypeEditorOfAScannedDeviceSkipsAnEmptyDescription()
+        {
+            var device = new ScannedDevice { DeviceType = "IOModule" };
+            device.MultiDevDesc.AddDevdescRange(new List<IDeviceDescription> { new Description("A"), null, new Description("IOModule") });
+            Assert.NotNull(new DeviceScanNode(device, null, null).GetDevicesEditor());
+        }
+
         class Description : IDeviceDescription
         {
             readonly string _stName;
