@@ -1,12 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 using PELTELOR.ElreVia.ProfinetIO;
 using PELTELOR.ElreVia.ProfinetIO.GSDML;
+using PELTELOR.ElreVia.ProfinetIO.Import;
+using PELTELOR.ElreVia.ProfinetIO.RecordDataEditor;
 using Xunit;
 
 namespace Tests.P025
@@ -80,6 +84,27 @@ namespace Tests.P025
             XDocument devdesc = XDocument.Load(new MemoryStream(output.ToArray()));
             XElement identification = devdesc.Descendants().First(e => e.Name.LocalName == "DeviceIdentification");
             Assert.Equal("81", identification.Elements().First(e => e.Name.LocalName == "Type").Value);
+        }
+
+        [Fact]
+        public void AModuleTypeHasAComponentForEachSubmoduleThatSharesARecordLayout()
+        {
+            ISO15745Profile gsd = Load("en");
+            // The module's submodule placed in two subslots: two submodules with the same records.
+            gsd.GetModuleItem("M_DI8").VirtualSubmoduleList.Single().FixedInSubslots = "1 2";
+            var builder = (IBuilder2)ComponentManager.Singleton.CreateInstance(new Guid("{7BAC9D1C-3D8C-4ce4-B614-108CF39EEEF3}"));
+            builder.SetStringsNamespace("local");
+            builder.SetTypesNamespace("local");
+            builder.SetFilesNamespace("local");
+            var factory = new LegacyTypeFactory(gsd, builder, new StringRefFactory(builder, gsd));
+            List<GsdSubmodule> submodules = RecordDataFactory.GetModuleConfig(gsd.GetModuleItem("M_DI8"));
+            string typeName = factory.CreateModuleType2(submodules);
+            var output = new MemoryStream();
+            builder.BuildDeviceDescription(output);
+            XElement moduleType = XDocument.Load(new MemoryStream(output.ToArray())).Descendants()
+                .Single(e => e.Name.LocalName == "StructType" && (string)e.Attribute("name") == typeName);
+            Assert.Equal(new[] { "VirtualSubmodule0", "VirtualSubmodule1" }, moduleType.Elements()
+                .Select(e => (string)e.Attribute("identifier")).Where(id => id != null && id.StartsWith("VirtualSubmodule")).ToArray());
         }
     }
 }

@@ -118,9 +118,6 @@ namespace PELTELOR.ElreVia.ProfinetIO.Import
 						if (!builder.ContainsTypeName(subtypeName))
 						{
 							IBuilderStructType virtualSubmoduleType = typeFactory.CreateSubmoduleType(subtypeName);
-							string name = "VirtualSubmodule" + numberSubmoduleType;
-							IBuilderStringRef stringRef = GetStringRef("", name, name);
-							moduleType.AddComponent(name, subtypeName, null, stringRef);
 							for (int n = 0; n < submodule.recordData.Count; n++)
 							{
 								GsdRecordData gsdRecordData = (GsdRecordData)submodule.recordData[n];
@@ -131,6 +128,9 @@ namespace PELTELOR.ElreVia.ProfinetIO.Import
 								virtualSubmoduleType.AddComponent(recordName, recordDataTypeName, null, recordStringRef);
 							}
 						}
+						string name = "VirtualSubmodule" + numberSubmoduleType;
+						IBuilderStringRef stringRef = GetStringRef("", name, name);
+						moduleType.AddComponent(name, subtypeName, null, stringRef);
 						// The counter advances even when the submodule type already existed, so
 						// later names keep their position in the module.
 						numberSubmoduleType++;
