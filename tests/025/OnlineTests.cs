@@ -12,6 +12,7 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ProfinetIO.Config;
 using PELTELOR.ElreVia.ProfinetIO.Online;
 using PELTELOR.ElreVia.ProfinetIO.OnlineServices;
+using PELTELOR.ElreVia.ProfinetIO.OnlineStatus;
 using PELTELOR.ElreVia.ProfinetIO.RecordDataEditor;
 using PELTELOR.ElreVia.ProfinetIO.Scan;
 using Xunit;
@@ -263,6 +264,19 @@ namespace Tests.P025
             Assert.True(service.SendGetDiagService(diag, null));
             Assert.Empty(diag.Alarms);
             service.CloseService();
+        }
+
+        [Fact]
+        public void AnAlarmsSpecifierTellsTheSubmodulesDiagnosisStateApartFromTheARs()
+        {
+            // Sequence number 1 and bit 13, the submodule's diagnosis state; bit 15 would be the AR's.
+            _station.Alarms.Add(new SimulatedProfinetStation.Alarm { Time = new DateTime(2024, 1, 1), Slot = 1, Subslot = 1, AlarmType = 1, Specifier = 0x2001, UserStructIdentifier = 0x8000, Data = new byte[] { 1, 2 } });
+            ProfinetServices service = Service(_station.IPAddress);
+            var diag = new GetDiagCommand { Slot = 1, Subslot = 0 };
+            Assert.True(service.SendGetDiagService(diag, null));
+            service.CloseService();
+            var specifier = new AlarmSpecifier(diag.Alarms.Single().AlarmSpecifier);
+            Assert.Equal(new[] { true, false }, new[] { specifier.SubmoduleDiagnosisState, specifier.ARDiagnosisState });
         }
 
         [Fact]

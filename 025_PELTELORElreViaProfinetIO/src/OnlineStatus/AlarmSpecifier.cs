@@ -2,7 +2,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
 {
     /// <summary>
     /// Decodes the 16-bit alarm specifier word. The low 11 bits hold the sequence number, for
-    /// example 0x8805 gives sequence 5 with the channel and submodule flags set.
+    /// example 0x2805 gives sequence 5 with the channel and submodule flags set.
     /// </summary>
     class AlarmSpecifier
     {
@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
         {
             get
             {
-                return (_alarmSpecifier & 0x8000) == 0x8000;
+                return (_alarmSpecifier & 0x2000) == 0x2000;
             }
         }
 
@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.OnlineStatus
         {
             get
             {
-                return (_alarmSpecifier & 0x2000) == 0x2000;
+                return (_alarmSpecifier & 0x8000) == 0x8000;
             }
         }
     }
