@@ -2317,8 +2317,8 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 
 		/// <summary>
 		/// Returns true when stored IDNs carry a structure instance other than the current one.
-		/// SaveNewInstance then rewrites them. _iModuleInstance is incremented here so it can be
-		/// compared directly with the stored SI, which is stored as instance + 1.
+		/// SaveNewInstance then rewrites them. The stored SI is compared with _iModuleInstance + 1,
+		/// as it is stored as instance + 1.
 		/// </summary>
 		public bool CheckInstance()
         {
@@ -2327,7 +2327,6 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 			{
 				IMetaObject guid = ((IObject)_con.GetDeviceObject()).MetaObject;
 				CalculateInstance(guid.ObjectGuid, guid.ProjectHandle);
-				_iModuleInstance++;
 			}
 			else
 			{
@@ -2377,7 +2376,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                     _bInstanceChange = true;
                                 }
                             }
-                            else if (eidn.uiSI != _iModuleInstance && eidn.uiIDN != 0)
+                            else if (eidn.uiSI != _iModuleInstance + 1 && eidn.uiIDN != 0)
                             {
                                 _bInstanceChange = true;
                             }
@@ -2525,8 +2524,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 _bInstanceChange = false;
                 int iStartID = Sercos3Constants.FUNCTIONGROUPSTARTID;
                 IMetaObject readMetaObject = ((IObject)(con.GetDeviceObject())).MetaObject;
-                // The instance is recalculated without the increment done in CheckInstance, so the
-                // value written is the new instance + 1.
+                // The instance is recalculated, so the value written is the new instance + 1.
                 CalculateInstance(readMetaObject.ObjectGuid, readMetaObject.ProjectHandle);
                 int i = 0;
                 int pid;

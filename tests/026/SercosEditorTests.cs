@@ -140,6 +140,31 @@ namespace Tests.P026
         }
 
         [Fact]
+        public void AModulesStartupParameterGetsTheModulesInstanceWhenItsStoredOneIsUnchanged()
+        {
+            // The module of the slave's description, added on its own at the top of the project: with
+            // no device above it, it takes a structure instance, instance 0.
+            var doc = new System.Xml.XmlDocument();
+            doc.Load(Path.Combine(_folder, "Slave.devdesc.xml"));
+            System.Xml.XmlNode device = doc.SelectSingleNode("//*[local-name()='Device']");
+            foreach (System.Xml.XmlNode node in device.SelectNodes("*[local-name()='Connector']"))
+                device.RemoveChild(node);
+            foreach (System.Xml.XmlNode node in doc.SelectNodes("//*[local-name()='Modules']/*[local-name()='Module']/*[local-name()='Connector']"))
+                device.AppendChild(node);
+            doc.Save(Path.Combine(_folder, "Module.devdesc.xml"));
+            Guid module = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(_folder, "Module.devdesc.xml")), "Module", -1);
+            IConnector connector = ((IDeviceObject)SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, module).Object).Connectors.Cast<IConnector>().Single();
+
+            // Its function group's IDN 1500 carries no instance, so there is nothing to change.
+            var helper = new Sercos3ConfigHelper(connector);
+            Assert.False(helper.CheckInstance());
+            helper.SaveParametersPhase2(connector, new System.Collections.ArrayList { new IDNITEM { stName = "Parameter", stDataType = "DWORD", ulSize = 4, command = IDNCOMMAND.Write, EIDN = new EIDN { uiIDN = 100 } } });
+            // Instance 0 is stored as structure instance 1.
+            string stIDN = connector.HostParameterSet.GetParameter(Sercos3Constants.NUMBERPARAMSPHASE2 + 1).SubElements[Sercos3Constants.SERCOSPARAMETER_IDN].Value;
+            Assert.Equal(1u, new EIDN { Bin = System.Convert.ToUInt32(stIDN.Replace("16#", ""), 16) }.uiSI);
+        }
+
+        [Fact]
         public void TheVendorAdaptionAnswersOnlyForItsOwnApplication()
         {
             var adaption = (PELTELOR.ElreVia.Core.IOEMCustomizationProvider)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{B8D8B68A-5B96-40e9-9D6E-488E05EC89D7}"));
