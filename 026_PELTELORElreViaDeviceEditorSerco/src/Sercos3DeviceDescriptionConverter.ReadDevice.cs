@@ -869,14 +869,15 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                                             if (string.IsNullOrEmpty(moduleRefId))
                                             {
                                                 // This id has to match the one the Extra File
-                                                // section gives to the module device. Unlike the
-                                                // fixed branch below, spaces are not replaced here.
+                                                // section gives to the module device, so spaces
+                                                // are replaced as in the fixed branch below.
                                                 modDevId = dev.strVendorCode + "_" + dev.strProductCode + "_" + defModCode.ToString() + "_" + nmodId.ToString();
                                             }
                                             else
                                             {
                                                 modDevId = dev.strVendorCode + "_" + dev.strProductCode + "_" + defModCode.ToString() + "_" + moduleRefId;
                                             }
+                                            modDevId = modDevId.Replace(" ", "_");
                                             IBuilderModule fixedModDevice = device.CreateModuleDevice(modDevId);
                                             IBuilderModuleList fixedModList = device.CreateModuleList(fixedModDevice);
                                             varSlot.SetModuleList(fixedModList);

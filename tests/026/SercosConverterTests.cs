@@ -62,6 +62,25 @@ namespace Tests.P026
         }
 
         [Fact]
+        public void AUsedSlotNamesItsModuleDeviceWhenTheDeviceIdHasASpace()
+        {
+            // The I/O modul is pluggable and used in slot 1, and the device id holds a space.
+            string stFile = Path.Combine(Path.GetTempPath(), "026-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(stFile, File.ReadAllText(Path.Combine(DataFolder, "IOCoupler.xml")).Replace("<DeviceID>AB1</DeviceID>", "<DeviceID>AB 1</DeviceID>")
+                .Replace("</IOModul>", "</IOModul>\n          <PluggableModuleTypeCode PluggableModuleTypeCode=\"1\" AllowedInSlots=\"1\" UsedInSlots=\"1\" />"));
+            try
+            {
+                XmlDocument doc = Convert(stFile).Single();
+                // The slot's module is the module device of the description.
+                Assert.Equal(Select(doc, "//d:Modules/d:Module/d:ModuleId", n => n.InnerText), Select(doc, "//d:Slot//d:LocalModuleId", n => n.InnerText));
+            }
+            finally
+            {
+                File.Delete(stFile);
+            }
+        }
+
+        [Fact]
         public void AFileThatIsNoSDDMLDescriptionGivesNoDevice()
         {
             string stFile = Path.Combine(Path.GetTempPath(), "026-" + Guid.NewGuid().ToString("N") + ".xml");
