@@ -1093,12 +1093,11 @@ namespace PELTELOR.ElreVia.TextList
 
         public override object Redo()
         {
-            ITextListObject textlist = this.GetModifiableTextList();
-            // A new empty row is appended at the end and mirrored into the editor model at index
-            // Count - 1.
-            textlist.AddEmptyRow();
-            ITextListRow row = textlist.GetTextListRowAt(textlist.Count - 1);
-            Editor.Model.Insert(textlist.Count - 1, row.ID, row.Default, row.LanguageTexts);
+            ITextListObject2 textlist = (ITextListObject2)this.GetModifiableTextList();
+            // The row kept by Undo is inserted again at its position and mirrored into the editor
+            // model at the same index.
+            textlist.InsertRow(_row, _iPos);
+            Editor.Model.Insert(_iPos, _row.ID, _row.Default, _row.LanguageTexts);
             return null;
         }
 

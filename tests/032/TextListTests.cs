@@ -324,6 +324,20 @@ namespace Tests.P032
         }
 
         [Fact]
+        public void RedoOfAnAddedRowPutsTheRowBackAtItsPosition()
+        {
+            Guid guid = AddTextList("Texts", new[] { "de" }, new[] { "1", "One", "Eins" }, new[] { "2", "Two", "Zwei" }, new[] { "3", "Three", "Drei" });
+            var editor = new TextListEditor();
+            editor.SetObject(_project.Handle, guid);
+            var action = new AddTextListRowAction(editor, null, 1, 1);
+            action.Undo();
+            action.Redo();
+            Assert.Equal(new object[] { "2", "Two", "Zwei" }, editor.Model[1]);
+            editor.Save(true);
+            Assert.Equal(new[] { "2", "Two", "Zwei" }, Cells(Read(guid).GetTextListRowAt(1)));
+        }
+
+        [Fact]
         public void TheCommandsRunByTheirBatchWordsOnAProjectWithoutVisualizations()
         {
             Guid guid = AddTextList("GlobalTexts", new string[0], new[] { "1", "One" });
