@@ -32,8 +32,9 @@ namespace PELTELOR.ElreVia.Composer
 			SynPrintH.AddToChunk(chunk, mvd.Id, " ", SynPrintH.REGULAR, nLine);
 			SynPrintH.AddLineBreakToChunk(chunk, ref nLine);
 
-			// The top-level flag is read from the module declaration, not from the instance data.
-			if (mvd.ToplevelTab)
+			// The top-level flag is read from the instance data; where it is unset there, the module
+			// declaration decides.
+			if (vid.ToplevelTab ?? mvd.ToplevelTab)
 			{
 				SynPrintH.AddToChunk(chunk, Strings.Print_Visu_Top, "\t", SynPrintH.REGULAR, nLine);
 				SynPrintH.AddLineBreakToChunk(chunk, ref nLine);
