@@ -146,9 +146,8 @@ namespace PELTELOR.ElreVia.Composer
                   sb.Append(ExtST.Attr(pair.first, pair.second));
                sb.Append("\n");
             }
-
-            sb.Append(gvli.TextDocument.Text);
          }
+         sb.Append(gvli.TextDocument.Text);
          gvli.TextDocument.Text                             = sb.ToString();
          // An empty application guid is passed on as a flag to AddObjToFolder.
          return ObjHelper.AddObjToFolder(nProj, stName, gdFolder, gvl, gdApp==Guid.Empty, false);
