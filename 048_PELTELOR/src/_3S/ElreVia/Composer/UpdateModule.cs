@@ -147,15 +147,15 @@ namespace PELTELOR.ElreVia.Composer
                 foreach (IMetaObjectStub c in OH.ConnectedObjs(mosCur))
                 {
                     // For a slot that still exists, an instance is orphaned only when the new
-                    // declaration makes the slot owned, a reference only when it makes it
-                    // referenced.
+                    // declaration makes the slot referenced, a reference only when it makes it
+                    // owned.
                     if (OH.HasObjType<IModuleInstanceObject>(c) &&
-                        mosDecl.Ownership == ESlotOwnership.Owned)
+                        mosDecl.Ownership == ESlotOwnership.Referenced)
                     {
                         diff.orphanedInstances.Add(c);
                     }
                     else if (OH.HasObjType<IModuleReferenceObject>(c) &&
-                        mosDecl.Ownership == ESlotOwnership.Referenced)
+                        mosDecl.Ownership == ESlotOwnership.Owned)
                     {
                         diff.orphanedReferences.Add(c);
                     }
