@@ -83,6 +83,7 @@ namespace Tests.P078
             _om.GetAuxiliaryFileEntry(H, "Notes", notes);
             Assert.Equal(new byte[] { 1, 2, 3 }, notes.ToArray());
         }
+
         [Fact]
         public void AMissingTypesEntryHoldingATypeOutsideItsFormatIsNotRead()
         {
