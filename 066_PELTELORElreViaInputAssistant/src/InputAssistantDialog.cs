@@ -331,6 +331,10 @@ namespace PELTELOR.ElreVia.InputAssistant
       // save size
       OptionsHelper.DialogSize = this.Size;
 
+      // Column widths are saved while the model and view still exist. SetRootNodes(null) and the
+      // disposals that follow would lose them.
+      _itemModel.SaveColumnWidths();
+
       // Tab pages are removed from the collection before disposal. Index 0 is always taken,
       // because each RemoveAt shifts the rest down.
       // No page holds the focus then (Mono moves a removed page's focus into the tab control,
@@ -355,10 +359,6 @@ namespace PELTELOR.ElreVia.InputAssistant
         _textSearchView = null;
       }
 
-
-      // Column widths are saved while the model and view still exist. SetRootNodes(null) and the
-      // disposals that follow would lose them.
-      _itemModel.SaveColumnWidths();
 
       _itemModel.SetRootNodes(null);
 

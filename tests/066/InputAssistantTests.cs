@@ -173,6 +173,30 @@ namespace Tests.P066
         }
 
         [Fact]
+        public void TheDialogOpensWithTheColumnWidthsItWasClosedWith()
+        {
+            var target = Fake.Of<IInputAssistantTarget>("IsEnabled", true, "GetInputAssistantCategories", new[] { Create<IInputAssistantCategory>("{6922267C-ED90-4ab7-B273-8DA493EA6541}") });
+            int width = 0;
+            for (int i = 0; i < 2; i++)
+            {
+                var dialog = new InputAssistantDialog();
+                try
+                {
+                    dialog.Initialize(target, -1, Guid.Empty, null);
+                    dialog.Show();
+                    var columns = Field<PELTELOR.ElreVia.Controls.Controls.TreeTableView>(dialog, "_itemsView").Columns;
+                    width = columns[0].Width;
+                    columns[0].Width = 123;
+                }
+                finally
+                {
+                    dialog.Close();
+                }
+            }
+            Assert.Equal(123, width);
+        }
+
+        [Fact]
         public void TheDialogInsertsAProgramOfTheProjectWithItsArguments()
         {
             using (var project = new TestProject())
