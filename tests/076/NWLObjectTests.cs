@@ -369,6 +369,23 @@ namespace Tests.P076
             }
         }
 
+        [Fact]
+        public void RemovingAnInOutOrTheClosingInputOfAnILCallChangesOnlyItsOwnLine()
+        {
+            BoxTreeBox box;
+            Network il;
+            using (var project = new TestProject())
+            {
+                NWLImplementationObject nwl = CallsInFBDAndIL(project, out box, out il);
+                var inOut = Fake.Of<IRefactoringRemoveVariableOperation>("Name", "IN1", "Variable", Var("IN1", VarFlag.InOut));
+                Assert.True(Refactor(nwl, new Refs().Add(il.GetILLine(2).Operand.Id, 0, 2, inOut)));
+                Assert.Equal("LD a / ST x / CAL fb ( / _REFACTOR_ := a , / IN2 := b )", ILLines(il));
+                var input = Fake.Of<IRefactoringRemoveVariableOperation>("Name", "IN2", "Variable", Var("IN2", VarFlag.Input));
+                Assert.True(Refactor(nwl, new Refs().Add(il.GetILLine(2).Operand.Id, 0, 2, input)));
+                Assert.Equal("LD a / ST x / CAL fb ( / _REFACTOR_ := a , / )", ILLines(il));
+            }
+        }
+
         /// <summary>The cross references of a refactoring, each with its operation (the platform's collection).</summary>
         class Refs : ICrossRefCollection
         {

@@ -363,6 +363,7 @@ namespace PELTELOR.ElreVia.NWLObject
                             iILStatement.Operand.OperandExpr = string.Empty;
                             iILStatement.Operator = string.Empty;
                             iILStatement.PreFix = string.Empty;
+                            _bModified = true;
                         }
                         else
                         {
@@ -370,11 +371,12 @@ namespace PELTELOR.ElreVia.NWLObject
                         }
                     }
                 }
-                else if (tmpCrRemove.Variable.HasFlag(VarFlag.Output) || tmpCrRemove.Variable.HasFlag(VarFlag.InOut))
+                else if ((tmpCrRemove.Variable.HasFlag(VarFlag.Output) || tmpCrRemove.Variable.HasFlag(VarFlag.InOut))
+                    && iILStatement.Operator.Equals(tmpCrRemove.Name, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    // Outputs and in-outs are not removed from IL; the operator is replaced by the
-                    // placeholder so the call is flagged instead of silently losing the
-                    // assignment.
+                    // Outputs and in-outs are not removed from IL; the operator of the matching
+                    // line is replaced by the placeholder so the call is flagged instead of
+                    // silently losing the assignment.
                     iILStatement.Operator = ST_REFACTOR;
                     _bModified = true;
                 }
