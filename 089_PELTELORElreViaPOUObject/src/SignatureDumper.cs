@@ -205,10 +205,9 @@ namespace PELTELOR.ElreVia.POUObject
 			{
 				if (variable.Name == sign.Name && (sign.POUType == Operator.ACTION || sign.POUType == Operator.TRANSITION))// Do not write action and transition INIT variable within type definition section for IEC1.0 compatibility
 					continue;
-				Operator currentScope = Operator.TOKEN;
+				Operator currentScope = Operator.VAR;
 				// In-out takes precedence over output, which in turn takes precedence over input;
-				// a variable without any of these flags falls into the TOKEN section and opens no
-				// section keyword.
+				// a variable without any of these flags falls into the VAR section.
 				if (variable.GetFlag(VarFlag.InOut))
 					currentScope = Operator.VAR_IN_OUT;
 				else if (variable.GetFlag(VarFlag.Output))

@@ -42,7 +42,7 @@ namespace Tests.P089
                 Guid itf = om.AddObject(project.Handle, application, Guid.NewGuid(), interfaces.Create(new[] { "INTERFACE ITF\n" }), "ITF", -1);
                 var methods = (IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid("{0C5E8F3A-7B41-4E29-A6D8-52F1C9B3E760}"));
                 foreach (string stMethod in new[] { "Start", "Stop" })
-                    om.AddObject(project.Handle, itf, Guid.NewGuid(), methods.Create(new[] { "METHOD " + stMethod + "\nVAR_INPUT\n\tnSpeed : INT;\nEND_VAR\n" }), stMethod, -1);
+                    om.AddObject(project.Handle, itf, Guid.NewGuid(), methods.Create(new[] { "METHOD " + stMethod + "\nVAR_INPUT\n\tnSpeed : INT;\nEND_VAR\nVAR\n\tnStep : INT;\nEND_VAR\n" }), stMethod, -1);
                 Guid motor = project.AddPOU(application, "Motor", "FUNCTION_BLOCK Motor IMPLEMENTS ITF\n", "");
                 Guid lone = project.AddPOU(application, "Lone", "FUNCTION_BLOCK Lone\n", "");
                 SystemInstances.Engine.Frame = frame;
@@ -69,6 +69,7 @@ namespace Tests.P089
                 string stDeclaration = ((ITextVarDeclObject)((IPOUMethodObject)om.GetObjectToRead(project.Handle, added[0]).Object).Interface).TextDocument.Text;
                 Assert.Contains("METHOD Start", stDeclaration);
                 Assert.Contains("\tnSpeed\t: INT;", stDeclaration);
+                Assert.EndsWith("END_VAR\nVAR\n\tnStep\t: INT;\nEND_VAR\n", stDeclaration);
                 Assert.Empty(om.GetMetaObjectStub(project.Handle, lone).SubObjectGuids);
                 Assert.Contains("No methods found", output.ToString());
             }
