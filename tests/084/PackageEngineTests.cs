@@ -168,5 +168,29 @@ namespace Tests.P084
                 Manager.PackageDesignContext = null;
             }
         }
+
+        [Fact]
+        public void TheManifestKeepsATargetFolderWithSlashesAndAnAmpersand()
+        {
+            var engine = (PackageEngine)ComponentManager.Singleton.GetSystemInstance<IPackageEngine>();
+            Manager.PackageDesignContext = (PackageDesignContext)engine.CreatePackageDesignContext();
+            Manager.Package = (Package)Manager.PackageDesignContext.CreateNewPackage();
+            try
+            {
+                var component = (Component)new ComponentFactory().Create(Manager.Package);
+                ((FileItem)new FileItemFactory().Create(component)).TargetFolder = "/opt/R&D/Drives";
+                engine.CreatePackageManifest(Manager.Package);
+
+                var manifest = new System.Xml.XmlDocument();
+                manifest.Load(Path.Combine(Manager.Package.BaseDirectory, "package.manifest"));
+                Assert.Equal("/opt/R&D/Drives", manifest.SelectSingleNode("//File/TargetFolder").InnerText);
+            }
+            finally
+            {
+                Directory.Delete(Manager.Package.BaseDirectory, true);
+                Manager.Package = null;
+                Manager.PackageDesignContext = null;
+            }
+        }
     }
 }

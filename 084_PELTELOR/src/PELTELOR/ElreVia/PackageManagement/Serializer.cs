@@ -393,13 +393,13 @@ namespace PELTELOR.ElreVia.PackageManagement
 
         private static void WriteElement(XmlTextWriter writer, string stElementName, object obj)
         {
-            // Strings containing <, > or / are written raw and unescaped, so they must already be
-            // well-formed XML fragments. Only the non-raw path strips "Guid" from the tag name,
-            // e.g. ComponentGuid becomes <Component>.
+            // Strings containing <, > or / are written as escaped text under the tag name as it
+            // is. Only the other path strips "Guid" from the tag name, e.g. ComponentGuid becomes
+            // <Component>.
             if (obj != null && obj.GetType().Name == typeof(string).Name && ContainsEscapeCharacters(obj.ToString()))
             {
                 writer.WriteStartElement(stElementName);
-                writer.WriteRaw(obj.ToString());
+                writer.WriteString(obj.ToString());
                 writer.WriteEndElement();
             }
             else
