@@ -191,9 +191,9 @@ namespace PELTELOR.ElreVia.OnlineManager
 			if (bOnlineChange)
 				throw new OnlineManagerException("No online change supported");
 
-			// When the data and code identifiers from the download info match the ones last
-			// downloaded, the device already holds this program and nothing is sent.
-			if(dli.DataId == this._guidData && dli.CodeId == this._guidCode)
+			// Only an online change with the data and code identifiers last downloaded has nothing
+			// to send; a full download always runs so the application is replaced even when unchanged.
+			if(bOnlineChange && dli.DataId == this._guidData && dli.CodeId == this._guidCode)
 				return;
 
 			IDeviceObject deviceObj = GetDeviceObjectFromGuid(this.DeviceGuid);
@@ -248,8 +248,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 
 			DownloadCommand downloadCom = new DownloadCommand(this, bOnlineChange, false, transferMode);
 			// Execute takes the stored data and code identifiers by reference, so after a
-			// successful transfer they describe what is now on the device and later calls can skip
-			// an identical download.
+			// successful transfer they describe what is now on the device.
 			downloadCom.Execute(ref this._guidData, ref this._guidCode, dli, bw, nSize);
 			bw.Close();
 
