@@ -96,6 +96,7 @@ namespace EvreZo.Common.Plugin.DriveCustomization
                         if (typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType))
                         {
                             device = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetObjectToRead(handle, stub.ObjectGuid).Object as IDeviceObject;
+                            return true;
                         }
 
                     }
