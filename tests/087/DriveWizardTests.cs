@@ -1,12 +1,16 @@
 using System;
+using System.Collections.ObjectModel;
+using System.Linq;
 using System.Xml.Linq;
 using EvreZo.Common;
 using EvreZo.Common.Firmware;
 using EvreZo.Inverter.BrilaVia.Model.Managers;
 using EvreZo.Inverter.BrilaVia.Model.State_Machine;
+using EvreZo.Inverter.BrilaVia.ViewModel;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.POUObject;
+using SciChart.Charting.Visuals.Axes;
 using Tests.P089;
 using Xunit;
 
@@ -17,7 +21,7 @@ namespace Tests.P087
     /// manager's interface names WPF's printing (ReachFramework) and the drive view's factory
     /// implements 039's WPF view factory, so the wizard, its pages and the drive view are followed
     /// through the code. Tested here: the page state machine that leads from page to page, the
-    /// store's macros, the drive hardware check and the firmware file's drive type.
+    /// store's macros, the drive hardware check, the firmware file's drive type and the scope's axes.
     /// </summary>
     public class DriveWizardTests
     {
@@ -100,6 +104,18 @@ namespace Tests.P087
             Assert.Equal(InverterType.Yx, driveType("3.0"));
             Assert.Equal(InverterType.Sx, driveType("4"));
             Assert.Equal(InverterType.AC30V, driveType("9.1"));
+        }
+
+        [Fact]
+        public void TheScopesAxesFollowAMirroredListThatHasAnAxisReplacedOrIsCleared()
+        {
+            var source = new ObservableCollection<IAxis> { Fake.Of<IAxis>("Id", "A"), Fake.Of<IAxis>("Id", "B") };
+            var axes = new ThreadSafeAxisCollection();
+            axes.AddCollection(source);
+            source[0] = Fake.Of<IAxis>("Id", "C");
+            Assert.Equal(new[] { "B", "C" }, axes.Select(a => a.Id));
+            source.Clear();
+            Assert.Empty(axes);
         }
     }
 }

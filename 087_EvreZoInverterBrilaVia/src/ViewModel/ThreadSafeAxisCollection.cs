@@ -1,5 +1,6 @@
 using SciChart.Charting.Visuals.Axes;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
@@ -16,6 +17,8 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
 	{
 		private Dispatcher _dispatcher;
 		private ReaderWriterLock _lock;
+		// The axes each mirrored list held after its last change, for a clear that names none.
+		private Dictionary<object, IAxis[]> _mirrored = new Dictionary<object, IAxis[]>();
 
 		#region Ctors
 		public ThreadSafeAxisCollection()
@@ -29,17 +32,19 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
 
         public void AddCollection(ObservableCollection<IAxis> axisCollection)
         {
-            // Subscribing first and then copying the current axes means later adds and removes in
-            // the source list are followed too.
+            // Subscribing first and then copying the current axes means later adds, removes,
+            // replacements and clears in the source list are followed too.
             axisCollection.CollectionChanged += AxisCollection_CollectionChanged;
             foreach (var a in axisCollection)
             {
                 Add(a);
             }
+            _mirrored[axisCollection] = axisCollection.ToArray();
         }
         public void RemoveCollection(ObservableCollection<IAxis> axisCollection)
         {
             axisCollection.CollectionChanged -= AxisCollection_CollectionChanged;
+            _mirrored.Remove(axisCollection);
 
             foreach (var a in axisCollection)
             {
@@ -72,7 +77,7 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
                 }
             }
 
-            if (e.Action == NotifyCollectionChangedAction.Remove)
+            if (e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Replace)
             {
                 var axis = e.OldItems[0] as IAxis;
                 var ax = this.Where(s => s.Id == axis.Id).FirstOrDefault();
@@ -82,6 +87,28 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
                     Remove(ax);
                 }
             }
+
+            // The replaced axis is removed above; the one that takes its place is added here.
+            if (e.Action == NotifyCollectionChangedAction.Replace && !this.Any(s => s.Id == ((IAxis)e.NewItems[0]).Id))
+            {
+                Add((IAxis)e.NewItems[0]);
+            }
+
+            var source = (ObservableCollection<IAxis>)sender;
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                // A cleared list names no old items: the axes it held are taken from its last copy.
+                foreach (var axis in _mirrored[sender].Except(source))
+                {
+                    var ax = this.Where(s => s.Id == axis.Id).FirstOrDefault();
+
+                    if (ax != null)
+                    {
+                        Remove(ax);
+                    }
+                }
+            }
+            _mirrored[sender] = source.ToArray();
         }
 
 
