@@ -11,6 +11,8 @@ using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Host;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel.Compiler;
 using Seldelio.Common;
 using Xunit;
 
@@ -184,6 +186,17 @@ namespace Tests.P086
             to.Evaluate();
             Assert.Equal(3.33, to.OutputVariable);
             Assert.NotNull(to.ErrorMessage);
+        }
+
+        // The variable browser's tree: each element of an array variable is of its variable's POU.
+        [Fact]
+        public void TheElementsOfAnArrayVariableTakeItsPouType()
+        {
+            var array = new ArrayType(new CompiledType(TypeClass.Int), new IArrayDimension[] { new ArrayDimension(0, 2) });
+            var variable = new VariableWrapper(Tests.P089.Fake.Of<IVariable3>("OrgName", "Speeds", "Type", array,
+                "Initial", new LiteralExpression(new LiteralValue(0L), array)), Guid.Empty, "Program");
+            Assert.Equal(3, variable.Items.Count);
+            Assert.All(variable.Items, item => Assert.Equal("Program", item.POUType));
         }
 
         [Fact]

@@ -72,10 +72,10 @@ namespace EvreZo.Common.Plugin.DriveCustomization.Common
             Flags |= variable.GetFlag(VarFlag.Read) ? 0x00000001 : 0;
 
             this.applicationGuid = applicationGuid;
-            // Must run after Variable and applicationGuid are set, since it reads the type and
-            // resolves bounds through the application.
-            PopulateArrayElements();
             POUType = pouType;
+            // Must run after Variable, applicationGuid and POUType are set, since it reads the type,
+            // resolves bounds through the application and gives each element the POU type.
+            PopulateArrayElements();
             Initialize();
         }
 
