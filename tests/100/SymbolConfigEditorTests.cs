@@ -208,6 +208,14 @@ namespace Tests.P100
         }
 
         [Fact]
+        public void AnOutputDiffersFromAPlainVariableOfTheSameNameAndType()
+        {
+            var output = SymbolItem.CreateVariableSymbolItem(null, new SymbolConfigVariable("x", "INT", SymbolAccess.Read, SymbolAccess.ReadWrite, Operator.VarOutput));
+            bool bChildrenDiffer;
+            Assert.False(output.IsEqual(SymbolItem.CreateVariableSymbolItem(null, new SymbolConfigVariable("x", "INT", SymbolAccess.Read, SymbolAccess.ReadWrite, Operator.Var)), false, out bChildrenDiffer));
+        }
+
+        [Fact]
         public void AnOutdatedLibraryVersionIsUpdatedToTheCompilersAndUndone()
         {
             var mo = _om.GetObjectToModify(_project.Handle, _config);

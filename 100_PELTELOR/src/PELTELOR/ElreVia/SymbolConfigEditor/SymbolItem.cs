@@ -255,6 +255,7 @@ namespace PELTELOR.ElreVia.SymbolConfigEditor
         throw new ArgumentException("var");
       _maxAccess = var.MaximalAccess;
       _stType = var.Type;
+      _varType = var.VariableType;
       this.Access = var.Access;
     }
 
