@@ -201,5 +201,25 @@ namespace Tests.P101
             Assert.False(bRunStart);
             Assert.NotNull(usedSignatures);
         }
+
+        [Fact]
+        public void AnOlderCompilerGetsTheLegacyBitOfAnExecutableLeaf()
+        {
+            var versions = (CompilerVersionManager)ComponentManager.Singleton.GetSystemInstance<ICompilerVersionManager6>();
+            Version before = versions.Version;
+            using (new TestProject())
+            {
+                try
+                {
+                    versions.Version = new Version(3, 5, 9, 0);
+                    Assert.StartsWith("16#80000000002 ", PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen.NamespaceFlagFormatter.GetIecRepresentation(
+                        PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen.NamespaceNodeFlags.ExportedExecutableVariable));
+                }
+                finally
+                {
+                    versions.Version = before;
+                }
+            }
+        }
     }
 }

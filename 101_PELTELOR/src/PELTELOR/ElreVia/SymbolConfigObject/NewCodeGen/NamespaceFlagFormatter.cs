@@ -67,6 +67,12 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
                 flags |= NamespaceNodeFlags.ExportedPropertyVariableFlagBogus;
             }
 
+            if (flags.HasFlag(NamespaceNodeFlags.ExportedExecutableVariableFlag))
+            {
+                flags &= ~NamespaceNodeFlags.ExportedExecutableVariableFlag;
+                flags |= NamespaceNodeFlags.ExportedExecutableVariableFlagBogus;
+            }
+
             var asUInt64Bogus = (UInt64) flags;
             noParsableExplanation = $"16#{asUInt64Bogus:X} (*{originalFlagDescription}*)";
             _iecCacheBogus[cacheKey] = noParsableExplanation;
