@@ -164,9 +164,9 @@ namespace PELTELOR.ElreVia.SymbolConfigObject {
                     _xmlwriterExport.WriteAttributeString("vartype", "VAR_OUTPUT");
                 else if (vari.GetFlag(VarFlag.InOut))
                     _xmlwriterExport.WriteAttributeString("vartype", "VAR_IN_OUT");
-                else if (vari.GetFlag(VarFlag.Retain)) {
-                    // A member with no input, output, in-out or retain flag gets no vartype
-                    // attribute.
+                else if (vari.GetFlag(VarFlag.BLOCKVAR)) {
+                    // A member with no input, output, in-out or block variable flag (a structure
+                    // member) gets no vartype attribute.
                     _xmlwriterExport.WriteAttributeString("vartype", "VAR");
                 }
 
