@@ -115,9 +115,9 @@ namespace PELTELOR.ElreVia.SymbolConfigObject {
                     continue;
                 // Exclude Properties from the .xml file
                 try {
-                    // A property is detected by this call throwing; any exception skips the
-                    // member.
-                    SymbolConfigObject.IsPropertyVariable(vari);
+                    // A property is skipped, and so is a member for which this call throws.
+                    if (SymbolConfigObject.IsPropertyVariable(vari))
+                        continue;
                 } catch {
                     continue;
                 }
@@ -390,7 +390,8 @@ namespace PELTELOR.ElreVia.SymbolConfigObject {
                 var = varNode.Content as IVariable2;
                 // Exclude Properties from the .xml file
                 try {
-                    SymbolConfigObject.IsPropertyVariable(var);
+                    if (SymbolConfigObject.IsPropertyVariable(var))
+                        return false;
                 } catch {
                     return false;
                 }
