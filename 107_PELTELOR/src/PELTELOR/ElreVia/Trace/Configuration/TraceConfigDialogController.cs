@@ -32,11 +32,13 @@ namespace PELTELOR.ElreVia.Trace.Configuration
 
          _iProjectHandle = iProjectHandle;
          _gdApplication = gdApplication;
-         _traceRecordOriginal = traceRecordOriginal;
+         // The record handed in is edited in place; the original is its state at opening, so
+         // SaveChanges can tell what the edits changed.
+         _traceRecordOriginal = (TraceObject.ITraceRecord6)traceRecordOriginal.Clone();
          _traceEditor = traceEditor;
          _editAction = editAction;
 
-         _traceRecordWorkingCopy = _traceRecordOriginal;
+         _traceRecordWorkingCopy = traceRecordOriginal;
          _diagramUniqueIdGenerator = new DiagramUniqueIdGenerator();
       }
 
