@@ -495,8 +495,10 @@ namespace PELTELOR.ElreVia.TaskEditor
 
                 if (ece.Cancel)
                 {
-                    this.SelectUnit(stOldUnit);
+                    // _stUnit is restored before the selection so the change raised by the reset
+                    // finds both equal and does nothing.
                     this._stUnit = stOldUnit;
+                    this.SelectUnit(stOldUnit);
                 }
                 else
                 {

@@ -117,5 +117,19 @@ namespace Tests.P106
                 Assert.False(editor.Visible);
             }
         }
+
+        [Fact]
+        public void ACancelledChangeOfTheTimeUnitRestoresTheUnitWithoutAskingAgain()
+        {
+            using (var input = new IECTimeInput { SupportMicroseconds = true, Unit = "ms" })
+            {
+                int nCalls = 0;
+                input.TimeChangedEvent += (sender, e) => e.Cancel = ++nCalls < 5;
+                input.comboBox.SelectedIndex = 1;
+                Assert.Equal(1, nCalls);
+                Assert.Equal("ms", input.Unit);
+                Assert.Equal("ms", input.comboBox.Text);
+            }
+        }
     }
 }
