@@ -321,7 +321,7 @@ namespace PELTELOR.ElreVia.TrendRecordingObjects
 				
 				// The record condition is registered as one more data item. Its string address is
 				// passed, not its value.
-				if(!string.IsNullOrEmpty(_packet.Condition))
+				if(null != _packet && !string.IsNullOrEmpty(_packet.Condition))
 				{
 					compoAccess = lmbuilder.CreateCompoAccessExpression(null, lmbuilder.CreateVariableExpression(null, "g_Datasources"), lmbuilder.CreateVariableExpression(null, "UseData"));
 					arguments = new List<IExpression>();
@@ -358,14 +358,14 @@ namespace PELTELOR.ElreVia.TrendRecordingObjects
 			ITraceMgrPacket packet = null;
 			int iCountVariables = 0;
 			string stTaskName = null;
-			string stPacketName = null;
+			string stPacketName = string.Empty;
 			uint uiBufferSize = 0;
 			uint uiStoreEveryNMilliseconds = 0;
 			uint uiMaxRecordCount = 0;
 			byte byMaxNumberOfVariables = 0;
 			
 			// The values are read through the interface on the meta object's object. If that cast
-			// fails, every count, name and size keeps its zero or null default.
+			// fails, every count, name and size keeps its zero, empty or null default.
 			ITrendRecordingObject2 trendRecordingObject = _metaObject.Object as ITrendRecordingObject2;
 			if(null != trendRecordingObject)
 			{
@@ -738,7 +738,7 @@ namespace PELTELOR.ElreVia.TrendRecordingObjects
 				if(CodeGeneration.CompilerVersions.GE_V35_7)
 				{
 					short sCountDescription = 0;
-					ITraceMgrVariable[] variables = packet.Variables;
+					ITraceMgrVariable[] variables = null != packet ? packet.Variables : null;
 					if(null != variables)
 					{
 						foreach(ITraceMgrVariable iv in variables)
@@ -759,7 +759,7 @@ namespace PELTELOR.ElreVia.TrendRecordingObjects
 				{
 					short sCountLineWidthGon1 = 0;
 					short sCountLineStyleNotSolid = 0;
-					ITraceMgrVariable[] variables = packet.Variables;
+					ITraceMgrVariable[] variables = null != packet ? packet.Variables : null;
 					if (null != variables)
 					{
 						foreach (ITraceMgrVariable iv in variables)

@@ -123,5 +123,18 @@ namespace Tests.P110
                     Assert.Equal(1L, cmd.ExecuteScalar());
             }
         }
+
+        [Fact]
+        public void TheVisualizationCodeOfARecordingWithoutAPacketDeclaresAnEmptyPacketName()
+        {
+            var trend = (TrendRecordingObject)_om.GetObjectToModify(_project.Handle, AddTrendRecording()).Object;
+            trend.Packet = null;
+            var declared = new System.Collections.Generic.Dictionary<string, object>();
+            IGVLBuilder gvl = Fake.Of<IGVLBuilder>("AddVariableDeclaration", (Func<object[], object>)(a => { declared[(string)a[2]] = a[3]; return null; }));
+            using (Bag.Set(typeof(TrendRecordingObject).Assembly.GetType("PELTELOR.ElreVia.TrendRecordingObjects.APEnvironment"), "GVLBuilderProvider",
+                Fake.Of<PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IGVLBuilder>>("Create", gvl)))
+                trend.GetLanguageModel("", "", null, null, Fake.Of<PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder3>());
+            Assert.Equal("STRING(1)", declared["g_sPacketName"]);
+        }
     }
 }
