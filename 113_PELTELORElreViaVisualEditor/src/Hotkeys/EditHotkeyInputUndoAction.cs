@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
         /// Clone of the input taken just before the last redo overwrote it. Undo needs it, so undo
         /// before any redo fails the assert.
         /// </summary>
-        private IHotkeyInput2 _storedOldInput;
+        private IHotkeyInput _storedOldInput;
 
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
             if (input is IHotkeyInput2)
             {
                 IHotkeyInput2 input2 = (IHotkeyInput2)input;
-                input2.AccessRights = _storedOldInput.AccessRights;
+                input2.AccessRights = ((IHotkeyInput2)_storedOldInput).AccessRights;
                 Editor.RefreshNode(input2);
             }
             else
@@ -75,9 +75,8 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
             IHotkeyInput input = hotkeys.GetHotkey(HotkeyInputId);
             Debug.Assert(input != null);
 
-            // The clone is taken on every redo and cast to IHotkeyInput2, so the input must
-            // implement both ICloneable and IHotkeyInput2. If it does not, the cast throws.
-            _storedOldInput = (IHotkeyInput2)((ICloneable)input).Clone();
+            // The clone is taken on every redo, so the input must implement ICloneable.
+            _storedOldInput = (IHotkeyInput)((ICloneable)input).Clone();
 
             input.Hotkey.CanonicalKeyName = NewCanonicalKeyName;
             input.Hotkey.Modifiers = NewKewModifiers;
