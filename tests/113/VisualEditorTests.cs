@@ -70,6 +70,12 @@ namespace Tests.P113
             Assert.Equal(0u, OnlineKeyMapping.MapModifieres(Keys.None));
         }
 
+        [Fact]
+        public void PrintfWritesTheTextBetweenSpecifiersOnlyOnce()
+        {
+            Assert.Equal("12 of 3", new PELTELOR.ElreVia.VisualEditor.IntegratedVisu.PrintFImplementation("%s%s of %s").Printf("1", "2", "3"));
+        }
+
         /// <summary>A date as the generated code of a visualization hands it.</summary>
         class SysTimeDate : ISysTimeDate3
         {

@@ -135,11 +135,9 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
 				if (match.Index > iStartConstStrPartPos)
 				{
 					tokens.Add(new PrintFSimpleStringToken(_stFormatString.Substring(iStartConstStrPartPos, match.Index - iStartConstStrPartPos)));
-					// This only moves forward when literal text precedes the match. For adjacent
-					// specifiers such as "%d%d" the start stays behind, but that never emits text,
-					// because a literal is added only when match.Index is past it.
-					iStartConstStrPartPos = match.Index + match.Length;
 				}
+				// The next literal starts after this specifier, also when no literal preceded it.
+				iStartConstStrPartPos = match.Index + match.Length;
 
 				// analyze format specifier
 				tokens.Add(AnalyzeFormatSpecifier(match));
