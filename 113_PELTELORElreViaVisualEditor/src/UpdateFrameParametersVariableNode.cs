@@ -138,7 +138,8 @@ namespace PELTELOR.ElreVia.VisualEditor
             {
                 foreach (ITypeNode childNode in _node)
                 {
-                    AddChild(new UpdateFrameParametersVariableNode(Model, this, childNode, _bNewInterface));
+                    if (UpdateFrameUtils.IsNodeVisible(childNode))
+                        AddChild(new UpdateFrameParametersVariableNode(Model, this, childNode, _bNewInterface));
                 }
             }
         }

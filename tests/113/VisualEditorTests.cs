@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.Core.Host;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualEditor;
 using PELTELOR.ElreVia.VisualEditor.Wizards.Trace;
+using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
 using Xunit;
 
@@ -74,6 +75,18 @@ namespace Tests.P113
         public void PrintfWritesTheTextBetweenSpecifiersOnlyOnce()
         {
             Assert.Equal("12 of 3", new PELTELOR.ElreVia.VisualEditor.IntegratedVisu.PrintFImplementation("%s%s of %s").Printf("1", "2", "3"));
+        }
+
+        [Fact]
+        public void AHiddenMemberOfAStructuredParameterIsNotListedForTheFrameUpdate()
+        {
+            var parameter = new StructuredTypeNode(null, "st", false, null, null, null);
+            foreach (string stName in new[] { "shown", "hidden" })
+                parameter.AddChild(new BasicTypeNode(parameter, stName, null, true, null, null));
+            ((TypeNodeAttributes)parameter.GetChild(1).Attributes).AddAttribute("Visible", "FALSE");
+            // The model's constructors need a frame whose references changed; the node only keeps it.
+            var model = (UpdateFrameParametersModel)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(UpdateFrameParametersModel));
+            Assert.Equal(1, new UpdateFrameParametersVariableNode(model, null, parameter, true).ChildCount);
         }
 
         /// <summary>A date as the generated code of a visualization hands it.</summary>
