@@ -112,10 +112,11 @@ namespace PELTELOR.ElreVia.NavigatorControl
 				return;
 			}
 
+			// A destination is pasted into through its node in the structured view that holds it;
+			// the project structure itself pastes below the parents the objects were copied from.
+			ISVNode svDestNode = null;
 			if (destinationNode != null) {
-				// The lookup result is discarded; the paste always goes to wherever
-				// PasteFromStream puts it, since no destination is passed.
-				_projectStructure.FindNode (destinationNode.ObjectGuid, true);
+				svDestNode = new CombinedProjectModelNode (_projectStructure.FindNode (destinationNode.ObjectGuid, true)).SVNode;
 			}
 
 			bool objectsWereSkippedLocal = false;
@@ -123,7 +124,12 @@ namespace PELTELOR.ElreVia.NavigatorControl
 			// Newer structures take a folder-handling argument and ask the user each time; older
 			// ones fall back to the plain overload.
 			IProjectStructure8 psp = _projectStructure as IProjectStructure8;
-			if (psp == null)
+			if (svDestNode != null)
+				((IStructuredView7)svDestNode.StructuredView).PasteFromStream(svDestNode, stream, GUID_BINARYARCHIVEREADER, null, null, (sender, e) => {
+					objectsWereSkippedLocal = true;
+				},
+				PasteFolderHandling.AlwaysAsk);
+			else if (psp == null)
 				_projectStructure.PasteFromStream(stream, GUID_BINARYARCHIVEREADER, null, null, (sender, e) => {
 					// Any skip callback, whether raised by an exception or by the user, sets the
 					// flag; the count is not kept.

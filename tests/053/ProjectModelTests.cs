@@ -98,6 +98,28 @@ namespace Tests.P053
         }
 
         [Fact]
+        public void TheCombinedModelPastesIntoTheChosenFolder()
+        {
+            Guid pou = Add(Guid.Empty, "Pou");
+            Guid folder = Guid.NewGuid();
+            _om.GetStructuredView(H, NavigatorControlTests.SVPOUS).AddObject(folder, new TestFolder { StructuredViewGuid = NavigatorControlTests.SVPOUS }, "Folder");
+            IProjectModel model = Create("{946F754D-85B8-4999-8901-BCBEAA61E889}", H);
+            try
+            {
+                var stream = new MemoryStream();
+                model.CopyToStream(new[] { model.GetNode(pou) }, stream, false, true);
+                stream.Position = 0;
+                bool bSkipped;
+                model.PasteFromStream(model.GetNode(folder), stream, false, out bSkipped);
+                Assert.Single(model.GetNode(folder).GetChildNodes());
+            }
+            finally
+            {
+                model.Dispose();
+            }
+        }
+
+        [Fact]
         public void TheStatusFieldShowsHowFarTheOpenedProjectHasLoaded()
         {
             Add(Guid.Empty, "A");
