@@ -63,7 +63,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
 		public IProjectModelNode GetNode (Guid objectGuid)
 		{
 			// Returns null both after disposal and when the GUID is unknown.
-			IPSNode psNode = (_projectStructure != null) ? _projectStructure.FindNode (objectGuid, true) : null;
+			IPSNode psNode = (_projectStructure != null) ? _projectStructure.FindNode (objectGuid, false) : null;
 			return (psNode != null) ? new CombinedProjectModelNode (psNode) : null;
 		}
 

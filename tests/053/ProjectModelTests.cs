@@ -112,6 +112,8 @@ namespace Tests.P053
                 bool bSkipped;
                 model.PasteFromStream(model.GetNode(folder), stream, false, out bSkipped);
                 Assert.Single(model.GetNode(folder).GetChildNodes());
+                // The top row has no node: a drop there pastes without a destination.
+                Assert.Null(model.GetNode(Guid.Empty));
             }
             finally
             {
