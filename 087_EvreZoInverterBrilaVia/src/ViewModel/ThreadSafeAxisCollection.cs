@@ -98,7 +98,7 @@ namespace EvreZo.Inverter.BrilaVia.ViewModel
             if (e.Action == NotifyCollectionChangedAction.Reset)
             {
                 // A cleared list names no old items: the axes it held are taken from its last copy.
-                foreach (var axis in _mirrored[sender].Except(source))
+                foreach (var axis in _mirrored[sender])
                 {
                     var ax = this.Where(s => s.Id == axis.Id).FirstOrDefault();
 
