@@ -147,6 +147,32 @@ namespace Tests.Part020
             }
         }
 
+        [Fact]
+        public void AnotherViewClosesWithoutAskingForTheUserManagementsOfflineChanges()
+        {
+            Guid other = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(),
+                (IObject)((GenericObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, _plc).Object).Clone(), "Other", -1);
+            // User data stored in the device by an older version: opening the editor takes it over as an offline change.
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _plc);
+            ((IDeviceObject6)meta.Object).UserManagement = "<DeviceUserManagement><UserList Flags='4'><User Name='Administrator' Flags='1'/></UserList>"
+                + "<GroupList Flags='4'><Group Name='Administrator' Flags='32'><UserMember>Administrator</UserMember></Group></GroupList></DeviceUserManagement>";
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
+            var messages = Tests.P089.Fake.Of<IMessageServiceWithKeys>("Prompt", PromptResult.Cancel);
+            using (Tests.P089.Bag.Set(typeof(PELTELOR.ElreVia.DeviceCommunicationEditor.APEnvironment), "MessageServiceProvider",
+                Tests.P089.Fake.Of<PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IMessageServiceWithKeys>>("Value", messages)))
+            {
+                _frame.Show();
+                DeviceEditorView view = Open();
+                TabControl tabs = Find<TabControl>(view);
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(tab => tab.Tag is UserManagementPage);
+                Application.DoEvents();
+                var otherView = (DeviceEditorView)_frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(_project.Handle, other), Guid.Empty, null);
+                Application.DoEvents();
+                _frame.CloseView(otherView);
+                Assert.True(otherView.IsDisposed);
+            }
+        }
+
         /// <summary>Answers the next dialog of type T that opens: its fields set by <paramref name="fill"/>, then OK.</summary>
         static void Answer<T>(Action<T> fill) where T : Form
         {

@@ -743,10 +743,10 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
 		private void UserManagementPage_ViewClosing(object sender, ViewCancelEventArgs e)
 		{
-			// Asks only for offline edits, and not if another handler has already cancelled.
-			// Answering Yes clears the flag so a following project-closing prompt does not ask
-			// again.
-			if (_bChanged && !_bConnectionEstablished && !e.Cancel)
+			// Asks only for offline edits when this editor's view closes, and not if another
+			// handler has already cancelled. Answering Yes clears the flag so a following
+			// project-closing prompt does not ask again.
+			if (_bChanged && !_bConnectionEstablished && !e.Cancel && e.View == _comEditor.DeviceEditorFrame)
 			{
 				if (PromptResult.Yes != APEnvironment.MessageService.Prompt(Strings.WarningProjectClosing, PromptChoice.YesNo, PromptResult.Yes, "WarningProjectClosing")) 
 				{

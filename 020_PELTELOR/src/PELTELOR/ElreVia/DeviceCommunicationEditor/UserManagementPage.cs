@@ -1281,13 +1281,13 @@ using PELTELOR.ElreVia.UserManagement;
 		}
 
 		/// <summary>
-		/// Warns only about offline changes; in synchronized mode every change has already been
-		/// downloaded. Once the user confirms, the flag is reset so the project-closing handler
-		/// does not ask a second time.
+		/// Warns only about offline changes when this editor's view closes; in synchronized mode
+		/// every change has already been downloaded. Once the user confirms, the flag is reset so
+		/// the project-closing handler does not ask a second time.
 		/// </summary>
 		private void UserManagementPage_ViewClosing(object sender, ViewCancelEventArgs e)
 		{
-			if (_bChanged && !_bConnectionEstablished && !e.Cancel)
+			if (_bChanged && !_bConnectionEstablished && !e.Cancel && e.View == _comEditor.DeviceEditorFrame)
 			{
 				if (APEnvironment.MessageService.Prompt(Strings.WarningProjectClosing, PromptChoice.OK_Cancel, PromptResult.OK, "WarningProjectClosing") != PromptResult.OK)
 				{
