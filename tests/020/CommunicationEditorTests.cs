@@ -148,6 +148,43 @@ namespace Tests.Part020
         }
 
         [Fact]
+        public void ReplayingTheStoredLogEntriesLeavesTheNextFetchWithoutRepeats()
+        {
+            AddLocalGateway();
+            IMetaObject meta = SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _plc);
+            ((IDeviceObject)meta.Object).CommunicationSettings.Gateway = _gateway.GatewayGuid;
+            ((IDeviceObject)meta.Object).CommunicationSettings.Address = new DeviceAddress(SimulatedDevice.DEFAULT_ADDRESS);
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
+            IOnlineDevice device = SystemInstances.OnlineMgr.GetOnlineDevice(_plc);
+            device.Connect();
+            try
+            {
+                // The login and a shell command: at least two entries on the device.
+                IPLCShellServiceHandler shell = ((IOnlineDevice7)device).CreatePLCShellServiceHandler();
+                shell.EndExecuteShellCommand(shell.BeginExecuteShellCommand(null, null, "rtsinfo"));
+                OnlineLogger logger = new OnlineLogger(new DeviceAddress(SimulatedDevice.DEFAULT_ADDRESS));
+                logger.Reset(new LoggerInfo("", "", false));
+                int nStopped = 0;
+                logger.EntriesAdded += (sender, e) => { };
+                logger.ConnectionStopped += (sender, e) => nStopped++;
+                // The entries, then the names of their components.
+                logger.BeginGetNewLogEntries((IOnlineDevice3)device, null);
+                WaitFor(() => nStopped == 2);
+                int nEntries = logger.Entries.Count;
+                Assert.True(nEntries > 1);
+
+                logger.GetOldLogEntries();
+                logger.BeginGetNewLogEntries((IOnlineDevice3)device, null);
+                WaitFor(() => nStopped == 3);
+                Assert.Equal(nEntries, logger.Entries.Count);
+            }
+            finally
+            {
+                device.Disconnect();
+            }
+        }
+
+        [Fact]
         public void AnotherViewClosesWithoutAskingForTheUserManagementsOfflineChanges()
         {
             Guid other = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(),

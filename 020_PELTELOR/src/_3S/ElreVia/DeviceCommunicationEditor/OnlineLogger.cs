@@ -166,7 +166,8 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
                                 al_NewCompIds.Add(entry.CmpID);
                             }
-                            lastEntry = entry;
+                            if (lastEntry == null)
+                                lastEntry = entry;
                         }
                     }
                     // Temporarily oldest first for the EntriesAdded listeners. The finally block
