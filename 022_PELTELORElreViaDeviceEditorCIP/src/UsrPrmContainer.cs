@@ -49,9 +49,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
   
         public void SetToDefault()
         {
-            // Shares the default dictionary instead of copying it, so later value edits also
-            // change the arrays that DefDataImage returns.
-            _dataImage = _default;
+            // Copies the defaults into the value arrays, so later value edits leave the arrays
+            // that DefDataImage returns as they are.
+            foreach (int i in _dataImage.Keys)
+                _default[i].CopyTo(_dataImage[i], 0);
         }
 
         public bool Symbolic

@@ -98,6 +98,17 @@ namespace Tests.P022
         }
 
         [Fact]
+        public void AnEditAfterRestoringTheDefaultsLeavesTheDefaultImage()
+        {
+            var usrPrm = new UsrPrmContainer(new System.Collections.Generic.Dictionary<int, byte[]> { { 1, new byte[] { 5, 6 } } },
+                new System.Collections.Generic.Dictionary<int, byte[]> { { 1, new byte[] { 1, 2 } } }, false);
+            usrPrm.SetToDefault();
+            usrPrm.DataImage[1][0] = 9;
+            Assert.Equal(new byte[] { 9, 2 }, usrPrm.DataImage[1]);
+            Assert.Equal(new byte[] { 1, 2 }, usrPrm.DefDataImage[1]);
+        }
+
+        [Fact]
         public void AnAssemblyOfAssembliesTakesTheirMembersOnceAndASizeWithoutMembersStays()
         {
             CIPEDSFile eds = new CIPEDSFile(Connector(_adapter));
