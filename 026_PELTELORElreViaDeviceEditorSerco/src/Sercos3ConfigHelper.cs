@@ -1357,28 +1357,29 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             }
             // Bit channels are packed into one parameter. For example, 5 bits of width 1 become
             // one 5-bit channel, and 16 or 32 bits become one WORD or DWORD-sized channel. The
-            // packing changes the fields of data.
-            if (data.uiChannelNbr <= 8 && data.uiChannelWidth == 1)
+            // packing works on copies, so the fields of data stay as they are.
+            ushort uiChannelNbr = data.uiChannelNbr, uiChannelWidth = data.uiChannelWidth;
+            if (uiChannelNbr <= 8 && uiChannelWidth == 1)
             {
-                data.uiChannelWidth = data.uiChannelNbr;
-                data.uiChannelNbr = 1;
+                uiChannelWidth = uiChannelNbr;
+                uiChannelNbr = 1;
             }
-            if (data.uiChannelNbr == 16 && data.uiChannelWidth == 1)
+            if (uiChannelNbr == 16 && uiChannelWidth == 1)
             {
-                data.uiChannelNbr = 1;
-                data.uiChannelWidth = 16;
+                uiChannelNbr = 1;
+                uiChannelWidth = 16;
             }
-            if (data.uiChannelNbr == 32 && data.uiChannelWidth == 1)
+            if (uiChannelNbr == 32 && uiChannelWidth == 1)
             {
-                data.uiChannelNbr = 1;
-                data.uiChannelWidth = 32;
+                uiChannelNbr = 1;
+                uiChannelWidth = 32;
             }
-            int u32ChannelWidth = data.uiChannelWidth;
-            if (data.uiChannelWidth == 0)
+            int u32ChannelWidth = uiChannelWidth;
+            if (uiChannelWidth == 0)
             {
                 return;
             }
-            for (int i = 0; i < data.uiChannelNbr; i++)
+            for (int i = 0; i < uiChannelNbr; i++)
             {
                 iNumberChannels++;
                 param = null;

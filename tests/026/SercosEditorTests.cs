@@ -165,6 +165,21 @@ namespace Tests.P026
         }
 
         [Fact]
+        public void SixteenMonitoredInputBitsGetTheTwoMonitoringChannelsTheyAreCountedFor()
+        {
+            IConnector connector = ((IDeviceObject)SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _slave).Object).Connectors.Cast<IConnector>().Single(c => c.ModuleType == Sercos3Constants.SERCOSSLAVE_TYPE);
+            var group = new FunctionGroupItem { stName = "Inputs" };
+            group.PDIn.uiChannelNbr = 16;
+            group.PDIn.uiChannelWidth = 1;
+            group.IoMonitoring.bEnabled = true;
+            new Sercos3ConfigHelper(connector).CreateIOMapping(connector, new System.Collections.ArrayList { group }, ChannelType.Input);
+            // One WORD of inputs and a monitoring byte per 8 bits; the group keeps its 16 bits.
+            Assert.Equal("3", connector.HostParameterSet.GetParameter(Sercos3Constants.INPUTSTARTADDRESS).Value);
+            Assert.True(connector.HostParameterSet.Contains(Sercos3Constants.INPUTSTARTADDRESS + 3));
+            Assert.Equal(16, group.PDIn.uiChannelNbr);
+        }
+
+        [Fact]
         public void TheVendorAdaptionAnswersOnlyForItsOwnApplication()
         {
             var adaption = (PELTELOR.ElreVia.Core.IOEMCustomizationProvider)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{B8D8B68A-5B96-40e9-9D6E-488E05EC89D7}"));
