@@ -699,7 +699,7 @@ namespace PELTELOR.ElreVia.Ethercat
 
             // Devices keep scan order, and later steps depend on it: a module or a type 162/163
             // entry always belongs to the slave or other device read just before it.
-            foreach (EthercatDevice etcdevice in liEtcDevices)
+            foreach (EthercatDevice etcdevice in liEtcDevices.ToArray())
             {
 
                 List<IDeviceDescription> descriptionlist = new List<IDeviceDescription>();
@@ -814,8 +814,8 @@ namespace PELTELOR.ElreVia.Ethercat
                 {
                     // The last Parent-role connector of the preceding slave decides. If that slave
                     // has no Parent-role connector, or its last one has ModuleType 1067, the
-                    // module is dropped. A dropped module goes neither to the unknown list nor to
-                    // the tree matching below.
+                    // module is dropped: it is taken off the device list, so it goes neither to the
+                    // unknown list nor to the tree matching below.
                     if (parentdevice?.device?.DevDesc?.Connectors != null)
                     {
                         bool areAllConnectorsRoleReceptacle = true;
@@ -833,6 +833,7 @@ namespace PELTELOR.ElreVia.Ethercat
 
                         if (areAllConnectorsRoleReceptacle)
                         {
+                            liEtcDevices.Remove(etcdevice);
                             continue;
                         }
                     }
@@ -853,6 +854,7 @@ namespace PELTELOR.ElreVia.Ethercat
                     // shown as an unknown device.
                     if (!bMatch && etcdevice.device.ProductID == 0)
                     {
+                        liEtcDevices.Remove(etcdevice);
                         continue;
                     }
                 }

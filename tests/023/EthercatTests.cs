@@ -151,6 +151,19 @@ namespace Tests.P023
         }
 
         [Fact]
+        public void AnEmptyModuleSlotOfAScannedSlaveIsLeftOutOfTheScanTree()
+        {
+            // A slave that no description matches, then a module of product 0 that is dropped.
+            var scanner = Create<EthercatScanFactory>("{22322356-DEF0-4f19-9298-98C81345039B}");
+            var slave = new PELTELOR.ElreVia.DeviceScan.ScannedDevice { iDeviceType = ETCConstants.SLAVE_TYPE, DeviceType = "Coupler", uiVendorId = 2, uiProductID = 0x44C2C52 };
+            var module = new PELTELOR.ElreVia.DeviceScan.ScannedDevice { iDeviceType = ETCConstants.MODULE_TYPE, DeviceType = "Slot", uiVendorId = 2 };
+            PELTELOR.ElreVia.LogicObject.DevDescFilter.EthercatSlaves = new PELTELOR.ElreVia.Utilities.LList<IDeviceDescription>();
+            var tree = scanner.ScanDevicesToTree(new System.Collections.Generic.List<PELTELOR.ElreVia.DeviceScan.IScannedDevice> { slave, module });
+            Assert.Same(slave, tree.Single());
+            Assert.Empty(slave.SubDevices);
+        }
+
+        [Fact]
         public void TheIOLinkProfileListsTheTerminalsProcessDataAndStartupObjects()
         {
             var factory = Create<IModularDeviceProfileFactory>("{C8D66277-913C-4fb3-BF6F-C5B6516ED982}");
