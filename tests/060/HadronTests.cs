@@ -106,6 +106,16 @@ namespace Tests.P060
         }
 
         [Fact]
+        public void AUserObjectNamedLikeTheGeneratedIec61850TaskIsRenamedLikeAnyOther()
+        {
+            IObject pou = ((IObjectFactory2)ComponentManager.Singleton.CreateInstance(Tests.P089.POUObjectFactoryTests.POUFactory)).Create(
+                new[] { Guid.Empty.ToString(), Tests.P089.POUObjectFactoryTests.STFactory.ToString(), "", "PROGRAM IEC61850TaskHelper\n", "1" });
+            Guid helper = SystemInstances.ObjectMgr.AddObject(_devices.Project.Handle, Guid.Empty, Guid.NewGuid(), pou, "IEC61850TaskHelper", -1);
+            SystemInstances.ObjectMgr.RenameObject(_devices.Project.Handle, helper, "Iec61850Helper");
+            Assert.Equal("Iec61850Helper", SystemInstances.ObjectMgr.GetMetaObjectStub(_devices.Project.Handle, helper).Name);
+        }
+
+        [Fact]
         public void TheOemCustomizationGivesTheInternalPointsEditorTheControllersMatch()
         {
             // 067's editor factory finds the controller through this part's customization.

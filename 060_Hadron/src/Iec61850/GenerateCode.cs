@@ -157,9 +157,10 @@ namespace Hadron.Iec61850
 
         private static bool IsIec61850GeneratedTask(IMetaObjectStub mos)
         {
-            bool isTask = mos.Name.StartsWith("IEC61850Task", StringComparison.OrdinalIgnoreCase);
+            bool isTask = typeof(PELTELOR.ElreVia.TaskConfig.ITaskObject).IsAssignableFrom(mos.ObjectType)
+                          && mos.Name.StartsWith("IEC61850Task", StringComparison.OrdinalIgnoreCase);
             // Calls count only when their type is the task POU call type and the name matches;
-            // tasks are recognised by their name prefix alone.
+            // tasks only when they are task objects with the name prefix.
             bool isCall = _taskPouCallObjectObjectType.IsAssignableFrom(mos.ObjectType)
                           && mos.Name.Equals("IEC61850_ServerPRG", StringComparison.OrdinalIgnoreCase);
 
