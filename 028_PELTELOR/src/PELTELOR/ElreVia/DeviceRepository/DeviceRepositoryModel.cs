@@ -10,6 +10,7 @@ using PELTELOR.ElreVia.Utilities;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.CommonIcons;
 using System.Security;
 
@@ -734,6 +735,13 @@ namespace PELTELOR.ElreVia.DeviceRepository
 
 			if (deviceCategory != null)
 			{
+				// The category itself goes through the category filters too, as its ancestors do in
+				// the Guid overload; a rejected category hides the device under it.
+				if (mos != null && _categoryfactories.Any(factory => factory.Match(mos, TypeGuidAttribute.FromObject(deviceCategory).Guid, out _, _addDeviceContext)))
+				{
+					bSkip = true;
+					return null;
+				}
 				if (!_deviceTypeNodes.ContainsKey(deviceCategory))
 				{
 					// The parent category is resolved first, through the Guid overload, so
