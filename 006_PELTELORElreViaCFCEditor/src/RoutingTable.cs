@@ -337,8 +337,9 @@ namespace PELTELOR.ElreVia.CFCEditor
         /// <summary>
         /// Routes all pending connections grouped by shared start point. For each group it floods
         /// distances, walks every end back, merges branches into joints, and writes the routes to
-        /// the path table. It returns false once any flood times out. Locked, unchanged connections
-        /// are kept as they are, and their end points are only added as extra flood targets.
+        /// the path table, if an implementation object is given. It returns false once any flood
+        /// times out. Locked, unchanged connections are kept as they are, and their end points are
+        /// only added as extra flood targets.
         /// </summary>
         public bool RouteAllConnections(DateTime? breakAfter, TimeSpan? maxBroadcastTime, ICFCRoutingImplementationObject implObject, TimeSpan? breakAfterAdvancedMode, long? nPageId, LHashSet<long> invalidatedConnections)
         {
@@ -573,7 +574,8 @@ namespace PELTELOR.ElreVia.CFCEditor
                 // Rebuilds route flags from the saved table, since the wipe above removed them.
                 // For a locked route whose start moved, the interior points are flagged as
                 // connection points so new branches may join them.
-                InitFromPathTable(lockedConnections.Contains(startPointOriginal) ? startPointOriginal : (Point?)null, implObject.RoutingPaths, false);
+                if (implObject != null)
+                    InitFromPathTable(lockedConnections.Contains(startPointOriginal) ? startPointOriginal : (Point?)null, implObject.RoutingPaths, false);
 
 
                 // find duplicate end points
@@ -620,7 +622,8 @@ namespace PELTELOR.ElreVia.CFCEditor
                     }
                     // The route is looked up by original end point, so two connections sharing an
                     // original end point both resolve to the first one's id.
-                    FillRoutingPathTable(_connectionIds[_originalEndPoints.IndexOf(routedCons.Value)], route, implObject.RoutingPaths);
+                    if (implObject != null)
+                        FillRoutingPathTable(_connectionIds[_originalEndPoints.IndexOf(routedCons.Value)], route, implObject.RoutingPaths);
                     Func<IUnroutableConnection, bool> pred = p => p.StartPoint == startPoint && p.EndPoint == routedCons.Value;
                     if(_unroutableConnections.Any(pred))
                     {
@@ -634,7 +637,7 @@ namespace PELTELOR.ElreVia.CFCEditor
 
             // After any new routing, locked routes may hold joints whose branches were rerouted
             // away. Those joints are removed.
-            if (numberOfConnectionsToRoute > 0)
+            if (numberOfConnectionsToRoute > 0 && implObject != null)
             {
                 CheckJointsOnLockedConnections(implObject, nPageId);
             }
@@ -643,7 +646,7 @@ namespace PELTELOR.ElreVia.CFCEditor
             // matches what is stored.
             if (numberOfConnectionsToRoute == 0 || !success)
             {
-                if (_startPoints.Count > 0)
+                if (_startPoints.Count > 0 && implObject != null)
                 {
                     InitFromPathTable(null, implObject.RoutingPaths, false);
                 }
@@ -667,7 +670,8 @@ namespace PELTELOR.ElreVia.CFCEditor
 
             CheckCollisions();
 
-            SaveUnroutableConnections(implObject);
+            if (implObject != null)
+                SaveUnroutableConnections(implObject);
 
             return success;
         }

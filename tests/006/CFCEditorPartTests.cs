@@ -99,6 +99,15 @@ namespace Tests.P006
         }
 
         [Fact]
+        public void AConnectionIsRoutedOnTheGridWithoutARoutingImplementationObject()
+        {
+            var table = new RoutingTable();
+            table.AddConnection(new Point(2, 2), new Point(2, 2), new Point(8, 2), new Point(8, 2), 7);
+            Assert.True(table.RouteAllConnections(null, null, null, null, null, new PELTELOR.ElreVia.Utilities.LHashSet<long>()));
+            Assert.Equal(new[] { 7L }, table.GetConnectionIds(5, 2));
+        }
+
+        [Fact]
         public void TheHostCreatesTheParameterPresenterAndTheCompareView()
         {
             Assert.IsType<CFCParameterPresenter>(ComponentManager.Singleton.CreateInstance(new Guid("{7330521E-1259-4244-88C1-8A153730A689}")));
