@@ -1,4 +1,5 @@
 using System;
+using System.CodeDom.Compiler;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -214,6 +215,26 @@ namespace Tests.P009
             string text = ((ITextVarDeclObject)GvlHelper.GetGvl(_project.Handle, _gvl).Interface).TextDocument.Text;
             Assert.Contains("xFirst", text);
             Assert.Contains("iSecond", text);
+        }
+    }
+
+    /// <summary>The device bindings that the scan finds in an assembly.</summary>
+    public class DeviceBindingScanTests
+    {
+        [Fact]
+        public void AnAssemblyWithATypeWhoseBaseCannotLoadStillGivesItsBindings()
+        {
+            string stFolder = Path.Combine(Path.GetTempPath(), "009-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(stFolder, "Bound"));
+            var compiler = new Microsoft.CSharp.CSharpCodeProvider();
+            string stMissing = Path.Combine(stFolder, "Missing" + Guid.NewGuid().ToString("N") + ".dll");
+            compiler.CompileAssemblyFromSource(new CompilerParameters { OutputAssembly = stMissing }, "public class Missing {}");
+            var parameters = new CompilerParameters(new[] { stMissing, typeof(IDeviceBinding).Assembly.Location, typeof(IMetaObject).Assembly.Location, GetType().Assembly.Location })
+                { OutputAssembly = Path.Combine(stFolder, "Bound", "Bound.dll") };
+            compiler.CompileAssemblyFromSource(parameters, "public class Broken : Missing {} public class Binding : Tests.P009.TypeRangeTests.SetpointBinding {}");
+            Assembly assembly = Assembly.LoadFile(parameters.OutputAssembly);
+            Directory.Delete(stFolder, true);
+            Assert.Equal(new[] { "Binding" }, DeviceBindingScan.GetTypesFromAssembly(assembly).Select(t => t.Name));
         }
     }
 

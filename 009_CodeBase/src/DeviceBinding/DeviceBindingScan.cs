@@ -125,11 +125,21 @@ namespace CodeBase.DeviceBinding
                 Type devBindAttrType = typeof(DeviceBindAttribute);
                 Type devMatchAttrType = typeof(DeviceMatchAttribute);
                 List<Type> deviceTypes = new List<Type>();
-                // The list is registered before the scan, so if GetTypes throws, the assembly
-                // stays cached with an empty or partial list.
+                // The list is registered before the scan, so the assembly is scanned once. Types
+                // that cannot be loaded are skipped, and the others of the assembly are scanned.
                 _deviceBindingTypes.Add(assemblyName, deviceTypes);
 
-                foreach (Type type in assembly.GetTypes())
+                IEnumerable<Type> types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (System.Reflection.ReflectionTypeLoadException ex)
+                {
+                    types = ex.Types.Where(type => type != null);
+                }
+
+                foreach (Type type in types)
                 {
                     // A type qualifies only as a concrete class implementing IDeviceBinding that
                     // carries either a DeviceBind or a DeviceMatch attribute, inherited ones
