@@ -527,9 +527,13 @@ namespace PELTELOR.ElreVia.DataSourceObject
 
 				ICompileContext ccAppl = APEnvironment.LanguageModelMgr.GetCompileContext(entryApp.Guid);
 				// With neither a build nor stored types there is nothing to generate from, and the
-				// types item stays removed.
+				// types item is put back as it was.
 				if (ccAppl == null && _alTypes == null)
 				{
+					if (symbolTypesItem != null)
+					{
+						_sentinel.AddItem(symbolTypesItem);
+					}
 					return;
 				}
 

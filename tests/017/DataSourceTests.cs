@@ -213,6 +213,19 @@ namespace Tests.P017
         }
 
         [Fact]
+        public void UpdatingWithoutABuildOrStoredTypesKeepsTheDataTypesOfTheSelection()
+        {
+            var selection = new DataSourceSelection { MetaObject = _om.GetObjectToRead(_project.Handle, _app) };
+            var root = new NamespacePathItem("Remote", "Remote", Guid.Empty);
+            root.AddItem(new NamespacePathItem("RemoteApp", "Remote.RemoteApp", _remoteApp));
+            root.AddItem(new SymbolTypeRootDataSourceItem());
+            typeof(DataSourceSelection).GetField("_sentinel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(selection, root);
+
+            selection.UpdateItems(null);
+            Assert.Equal(new[] { "RemoteApp", "DataTypes" }, root.GetItems().Select(i => i.Name));
+        }
+
+        [Fact]
         public void ASelectionStoredInTheOlderDeviceFormatFindsAndRemovesTheItemsOfItsMappedTree()
         {
             var device = new DeviceDataSourceItem("Remote", "Remote", Guid.Empty);
