@@ -52,6 +52,16 @@ namespace Tests.P059
             Assert.Equal("unchanged", stValue);
         }
 
+        [Fact]
+        public void APersistentConfigurationStopsHandlingRemovedObjectsOnceItsMetaObjectIsDisposed()
+        {
+            var config = ApplicationObjectTests.Create<IObject>("{E30A4CD7-CDF1-4FA7-87CB-E1A19D9893CB}");
+            new PELTELOR.ElreVia.ObjectManager.MetaObject(-1, Guid.NewGuid(), config, "Config").Dispose();
+            var objectMgr = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr;
+            var removed = (Delegate)objectMgr.GetType().GetField("ObjectRemoved", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(objectMgr);
+            Assert.DoesNotContain(removed?.GetInvocationList() ?? new Delegate[0], d => d.Target == config);
+        }
+
         [Theory]
         [InlineData("16#0010", 4, 16, true)]
         [InlineData("24", 8, 24, true)]

@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.GVLObject
     /// </summary>
     [TypeGuidAttribute("{E30A4CD7-CDF1-4FA7-87CB-E1A19D9893CB}")]
     [StorageVersion("3.5.8.0")]
-    class VarPersistentConfigObject : GenericObject2, IPersistentGVLConfigObject
+    class VarPersistentConfigObject : GenericObject2, IPersistentGVLConfigObject, IDisposable
     {
         /// <summary>
         /// Parsed copy of a segment used only inside CheckSegments, so sorting by offset does not
@@ -63,6 +63,15 @@ namespace PELTELOR.ElreVia.GVLObject
         {
             // Remove segment configurations of applications that are removed from the project
             APEnvironment.ObjectMgr.ObjectRemoved += new ObjectRemovedEventHandler(ObjectMgr_ObjectRemoved);
+        }
+
+        /// <summary>
+        /// IDisposable.Dispose: the object manager disposes a discarded object, which then stops
+        /// handling removals.
+        /// </summary>
+        public void Dispose()
+        {
+            APEnvironment.ObjectMgr.ObjectRemoved -= new ObjectRemovedEventHandler(ObjectMgr_ObjectRemoved);
         }
 
 
@@ -328,8 +337,8 @@ namespace PELTELOR.ElreVia.GVLObject
         }
 
         /// <summary>
-        /// Subscribed for every instance. Removing an application, or a persistent GVL under it,
-        /// drops that application's entry.
+        /// Subscribed for every instance until it is disposed. Removing an application, or a
+        /// persistent GVL under it, drops that application's entry.
         /// </summary>
         private void ObjectMgr_ObjectRemoved(object sender, ObjectRemovedEventArgs e)
         {
