@@ -202,8 +202,8 @@ namespace PELTELOR.ElreVia.PackageManagement
                     {
                         // Required libraries are always resolved starting from the first
                         // connector, so placeholders are looked up along that connector's parent
-                        // chain.
-                        IManagedLibrary ml = ResolveRequiredLib(_device.Connectors[0] as IIoProvider, lib, _device);
+                        // chain; a device without connectors starts from itself.
+                        IManagedLibrary ml = ResolveRequiredLib((_device.Connectors.Count > 0 ? (object)_device.Connectors[0] : _device) as IIoProvider, lib, _device);
 
                         if (ml != null)
                         {
