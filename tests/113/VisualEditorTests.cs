@@ -78,6 +78,12 @@ namespace Tests.P113
         }
 
         [Fact]
+        public void PrintfWritesAnUnsignedValueAboveTheSignedRangeInHex()
+        {
+            Assert.Equal("ffffffff", new PELTELOR.ElreVia.VisualEditor.IntegratedVisu.PrintFImplementation("%x").Printf(4294967295u));
+        }
+
+        [Fact]
         public void AHiddenMemberOfAStructuredParameterIsNotListedForTheFrameUpdate()
         {
             var parameter = new StructuredTypeNode(null, "st", false, null, null, null);

@@ -408,11 +408,11 @@ namespace PELTELOR.ElreVia.VisualEditor.IntegratedVisu
 
 					try
 					{
-						// The value is converted to Int32 first, so values outside its range throw
-						// and the result falls back to "0".
-						Int32 i32Value = Convert.ToInt32(arg);
-
-						arg = i32Value;
+						// Unsigned 32-bit and 64-bit values keep their type; the others are
+						// converted to Int32 first, so values outside its range throw and the
+						// result falls back to "0".
+						if (!(arg is uint || arg is long || arg is ulong))
+							arg = Convert.ToInt32(arg);
 						stFormattedString = string.Format(CultureInfo.InvariantCulture.NumberFormat, fPrecision, arg);
 
 						// When aligning left or padding with spaces, the 0x prefix goes before the
