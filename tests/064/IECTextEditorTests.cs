@@ -200,6 +200,13 @@ namespace Tests.P064
         }
 
         [Fact]
+        public void ARegionPragmaIsPairedWithItsEndRegion()
+        {
+            BracketNode region = BracketNode.Get(AbstractTokenMarker.REGION_PRAGMA, "{region}");
+            Assert.Equal(new[] { "{ENDREGION}" }, region.ForwardNodes.Select(n => n.Text));
+        }
+
+        [Fact]
         public void TheToggleCommandSwitchesInlineMonitoringOnAndOff()
         {
             string[] arguments;

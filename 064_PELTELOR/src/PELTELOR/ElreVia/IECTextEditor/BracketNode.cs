@@ -125,7 +125,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
             CATCH = new BracketNode(AbstractTokenMarker.KEYWORD, "__CATCH", true, false);
             FINALLY = new BracketNode(AbstractTokenMarker.KEYWORD, "__FINALLY", true, false);
             ENDTRY = new BracketNode(AbstractTokenMarker.KEYWORD, "__ENDTRY", true, false);
-            REGION = new BracketNode(AbstractTokenMarker.REGION_PRAGMA, "}", false, false);
+            REGION = new BracketNode(AbstractTokenMarker.REGION_PRAGMA, "{REGION}", false, false);
             END_REGION = new BracketNode(AbstractTokenMarker.REGION_PRAGMA, "{ENDREGION}", false, false);
 
             Dictionary<BracketNode, List<BracketNode>> forwardNodes = new Dictionary<BracketNode, List<BracketNode>>();
