@@ -779,9 +779,8 @@ namespace PELTELOR.ElreVia.InputAssistant
       StreamWriter oStreamWriter = null;
       try
       {
-        // OpenWrite does not truncate. Writing the same Unicode HTML over a longer earlier page
-        // may leave old bytes after the new end.
-        oStreamWriter = new StreamWriter(AuthFile.OpenWrite(_stDocumentationTempFile), Encoding.Unicode);
+        // Create truncates, so no bytes of a longer earlier page stay after the new end.
+        oStreamWriter = new StreamWriter(AuthFile.Create(_stDocumentationTempFile), Encoding.Unicode);
         oStreamWriter.Write(stHtml);
       }
       finally

@@ -197,6 +197,21 @@ namespace Tests.P066
         }
 
         [Fact]
+        public void TheDocumentationFileHoldsOnlyTheLastPageWhenItIsShorter()
+        {
+            var dialog = new InputAssistantDialog();
+            try
+            {
+                typeof(InputAssistantDialog).GetMethod("UpdateDocumentation", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dialog, new object[] { "<HTML></HTML>" });
+                Assert.Equal("<HTML></HTML>", System.IO.File.ReadAllText(Field<string>(dialog, "_stDocumentationTempFile")));
+            }
+            finally
+            {
+                dialog.Close();
+            }
+        }
+
+        [Fact]
         public void TheDialogInsertsAProgramOfTheProjectWithItsArguments()
         {
             using (var project = new TestProject())
