@@ -1,14 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DataSourcesObject;
 using PELTELOR.ElreVia.ProjectCompare;
 using PELTELOR.ElreVia.TraceObject;
 using PELTELOR.ElreVia.TrendRecordingObjects;
 using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElem.RendererEditor.Application;
 using PELTELOR.ElreVia.VisualElem.Trace.Common;
 using Xunit;
 using ITraceMgrPacket = PELTELOR.ElreVia.VisualElem.ITraceMgrPacket;
@@ -16,6 +19,20 @@ using ITraceMgrVariable = PELTELOR.ElreVia.VisualElem.ITraceMgrVariable;
 
 namespace Tests.P114
 {
+    /// <summary>A data source that has browsed three applications and the trend recording managers of the first and the last.</summary>
+    public class BrowsedDataSource : Tests.P078.TestObject, IDataSourceObject
+    {
+        class Manager : PELTELOR.ElreVia.DataSourcesObject.Provider.IAdditionalBrowseInfo, PELTELOR.ElreVia.DataSourcesObject.Provider.ITrendRecordingManagerInfo
+        {
+            public string Application { get; set; }
+            public ITrendRecordingInfo[] GetTrendRecordings() { return new ITrendRecordingInfo[0]; }
+        }
+
+        public IEnumerable<string> Applications { get { return new[] { "Dev.App1", "Dev.App2", "Dev.App3" }; } }
+        public IEnumerable<PELTELOR.ElreVia.DataSourcesObject.Provider.IAdditionalBrowseInfo> LastAdditionalBrowseInfoResult { get { return new[] { new Manager { Application = "Dev.App1" }, new Manager { Application = "Dev.App3" } }; } }
+        public IProviderSettings ProviderSettings { get { return null; } }
+    }
+
     /// <summary>The trace objects of the visual elements: the packet of a trend recording or trace element and its variables.</summary>
     [Collection("Projects of the engine")]
     public class TraceTests : Tests.P104.TaskProject
@@ -45,6 +62,16 @@ namespace Tests.P114
         static IEnumerable<string> Texts(IDiffGenericNode node)
         {
             return new[] { node.GetString() }.Concat(node.ChildNodes.SelectMany(Texts));
+        }
+
+        class NodeDescription : PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription
+        {
+            public Color ForeColor { get { return Color.Black; } }
+            public Font Font { get { return null; } }
+            public Rectangle Bounds { get { return new Rectangle(0, 0, 200, 20); } }
+            public object Value { get; set; }
+            public Color BackColor { get { return Color.White; } }
+            public System.Windows.Forms.HorizontalAlignment Alignment { get { return System.Windows.Forms.HorizontalAlignment.Left; } }
         }
 
         [Fact]
@@ -85,6 +112,18 @@ namespace Tests.P114
             variableContext.SetVariables(packet.Variables);
             var variableTree = Create<IDiffGenericSnippetProvider>("{6460ACC1-7A18-43FB-A5EC-F6444B61C664}").GetTree(null, variableContext);
             Assert.Contains("PLC_PRG.rPressure", Texts(variableTree));
+        }
+
+        [Fact]
+        public void TheApplicationEditorOfATrendSelectsNoApplicationForAValueItsFilterLeavesOut()
+        {
+            _om.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new BrowsedDataSource(), "Source", -1);
+            PELTELOR.ElreVia.PropertyView.IPropertyViewEditor editor = new ApplicationEditorFactory(null, _project.Handle, "Source", null, new TrendRecordingApplicationFilter()).CreatePropertyViewEditor(Guid.Empty);
+            var node = new NodeDescription { Value = "Dev.App2" };
+            bool bEditComplete = false;
+            var comboBox = (System.Windows.Forms.ComboBox)editor.BeginEdit(node, 0, '\0', ref bEditComplete);
+            Assert.Equal(2, comboBox.Items.Count);
+            Assert.Equal("Dev.App2", editor.AcceptEdit(node, comboBox));
         }
 
         [Fact]

@@ -118,14 +118,6 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Application
 
             foreach (string stApplication in applicationList)
             {
-                // The index is counted among the items actually added. An application that matches
-                // the current value but is filtered out still records the index the next added
-                // item would get.
-                if (stApplication.Equals(value))
-                {
-                    iSelectedIndex = iIndex;
-                }
-
                 bool bRevelant = true;
                 // If a filter is set, only the relevant applications are offered
                 if (_applicationFilter != null)
@@ -134,6 +126,13 @@ namespace PELTELOR.ElreVia.VisualElem.RendererEditor.Application
                 }
                 if (bRevelant)
                 {
+                    // The index is counted among the items actually added. An application that
+                    // matches the current value but is filtered out is not selected.
+                    if (stApplication.Equals(value))
+                    {
+                        iSelectedIndex = iIndex;
+                    }
+
                     // An empty application name is shown without an icon.
                     IconComboBoxItem itemApplication = new IconComboBoxItem(stApplication, String.IsNullOrEmpty(stApplication) ? null : _icon, stApplication);
                     comboBox.Items.Add(itemApplication);
