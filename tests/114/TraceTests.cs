@@ -64,6 +64,20 @@ namespace Tests.P114
             return new[] { node.GetString() }.Concat(node.ChildNodes.SelectMany(Texts));
         }
 
+        static IEnumerable<IDiffGenericNode> Nodes(IDiffGenericNode node)
+        {
+            return new[] { node }.Concat(node.ChildNodes.SelectMany(Nodes));
+        }
+
+        /// <summary>The packet compare's parent, as the visualization's compare is: it gives the packet to modify.</summary>
+        class PacketParent : IDiffGenericContentProviderBase, ITraceMgrPacketDiffGenericContentProvider
+        {
+            public ITraceMgrPacket Packet;
+            public bool AcceptSingle(IDiffGenericNodePair selection) { return false; }
+            public bool CanAcceptSingle(IDiffGenericNodePair selection) { return false; }
+            public ITraceMgrPacket GetPacket(IObject modifiableObject) { return Packet; }
+        }
+
         class NodeDescription : PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription
         {
             public Color ForeColor { get { return Color.Black; } }
@@ -112,6 +126,21 @@ namespace Tests.P114
             variableContext.SetVariables(packet.Variables);
             var variableTree = Create<IDiffGenericSnippetProvider>("{6460ACC1-7A18-43FB-A5EC-F6444B61C664}").GetTree(null, variableContext);
             Assert.Contains("PLC_PRG.rPressure", Texts(variableTree));
+        }
+
+        [Fact]
+        public void AnAxisColourTakenOverInThePacketsCompareIsWrittenToTheTargetPacket()
+        {
+            ITraceMgrPacket source = NewPacket();
+            source.Appearance.TimeAxis.Color = Color.FromArgb(255, 1, 2, 3);
+            var target = new PacketParent { Packet = NewPacket() };
+            var packetContext = Create<ITraceMgrPacketDiffGenericSnippetContext>("{42E59DF8-936E-44D7-A9CA-675E7303D004}");
+            packetContext.Packet = source;
+            var provider = Create<IDiffGenericSnippetProvider>("{60B857A3-520F-442C-8FDF-572FCD1EC806}");
+            provider.Parent = target;
+            var colour = (PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes.EditableDiffNode)Nodes(provider.GetTree(null, packetContext)).Single(n => n.GetString() == source.Appearance.TimeAxis.Color.ToString());
+            colour.AssignValue(null, colour.Value);
+            Assert.Equal(source.Appearance.TimeAxis.Color, target.Packet.Appearance.TimeAxis.Color);
         }
 
         [Fact]

@@ -193,6 +193,9 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
             {
                 switch (_eConfigurationEntry)
                 {
+                    case ConfigurationEntry.Color:
+                        axisSettings.Color = (Color)value;
+                        break;
                     case ConfigurationEntry.GridColor:
                     case ConfigurationEntry.GridStyleColor:
                         if (value is Color)
