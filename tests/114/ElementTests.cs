@@ -131,7 +131,7 @@ namespace Tests.P114
             Assert.Equal(300, runtime.GetVisualElemMember("m_StaticPosition.iWidth").Value);
             Assert.Equal(true, runtime.GetVisualElemMember("ShowCursor").Value);
             Assert.Same(runtime, ((ITraceMgrPacketContainer)runtime.GetVisualElemMember("Trace").Value).Element);
-            Assert.Equal("App.Trace", ((INameGuidObject)runtime.GetVisualElemMember("Trace_up_to_3.5SP1").Value).Name);
+            Assert.Equal("App.Trace.Packet", ((INameGuidObject)runtime.GetVisualElemMember("Trace_up_to_3.5SP1").Value).Name);
 
             IUndoableAction toTrace = Convert("{2C6246A6-4069-4B24-9B40-14DDE46D989A}", visu);
             toTrace.Redo();
@@ -139,6 +139,7 @@ namespace Tests.P114
             Assert.Equal("VisuFbElemTrace", back.TypeName);
             Assert.Equal(20, back.GetVisualElemMember("m_StaticPosition.iY").Value);
             Assert.Equal(traceGuid, ((INameGuidObject)back.GetVisualElemMember("Trace").Value).Guid);
+            Assert.Equal("App.Trace.Packet", ((INameGuidObject)back.GetVisualElemMember("Trace").Value).Name);
             toTrace.Undo();
             Assert.Equal("VisuFbElemRuntimeTrace", ReadVisu(visu).VisualElemList[0].TypeName);
         }

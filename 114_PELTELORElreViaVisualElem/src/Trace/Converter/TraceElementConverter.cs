@@ -462,8 +462,8 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Converter
 
         /// <summary>
         /// Splits the reference name at its last dot. The head is the trace object path and the
-        /// tail is the packet name, so "A.B.P" gives the object "A.B" and the packet "P". Note that
-        /// this step also rewrites ngObject.Name in place.
+        /// tail is the packet name, so "A.B.P" gives the object "A.B" and the packet "P". The
+        /// reference itself keeps its whole name.
         /// </summary>
         private IMetaObject FindTraceObject(IVisualElem visualElem, int iProjectHandle, out string stPacketName)
         {
@@ -480,7 +480,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Converter
                 string[] names = ngObject.Name.Split('.');
                 // With a name that has no dot, the object path becomes empty and the whole name
                 // becomes the packet name.
-                ngObject.Name = String.Join(".", names, 0, names.Length - 1);
+                string stObjectName = String.Join(".", names, 0, names.Length - 1);
                 stPacketName = names[names.Length - 1];
 
                 try
@@ -502,7 +502,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Converter
                     lstScope.Add(typeof(IApplicationObject));
                     lstScope.Add(typeof(ITraceObject));
 
-                    IMetaObjectStub mosTrace = APEnvironment.ObjectMgrUtilities.FindObject(iProjectHandle, typeof(ITraceObject), ngObject.Name,
+                    IMetaObjectStub mosTrace = APEnvironment.ObjectMgrUtilities.FindObject(iProjectHandle, typeof(ITraceObject), stObjectName,
                         lstScope);
 
                     if (mosTrace != null)
