@@ -354,9 +354,9 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Converter
             IMetaObjectStub mosApplication = APEnvironment.ObjectMgrUtilities.FindOwningObject(
                 moVisu.ProjectHandle, moVisu.ObjectGuid, typeof(IApplicationObject));
 
-            // mosApplication is dereferenced here without a null check, so the visualization is
-            // assumed to lie under an application.
-            if (mosApplTrace != null && !mosApplTrace.ObjectGuid.Equals(mosApplication.ObjectGuid))
+            // A visualization outside any application (mosApplication null) differs from every
+            // application of a trace.
+            if (mosApplTrace != null && (mosApplication == null || !mosApplTrace.ObjectGuid.Equals(mosApplication.ObjectGuid)))
             {
                 // Application is only stored in new runtime trace if it differs from the application containing the visualization
                 INameGuidObject traceApplication = new NameGuidObject();
