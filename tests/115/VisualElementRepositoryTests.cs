@@ -279,6 +279,13 @@ namespace Tests.P115
         }
 
         [Fact]
+        public void AVersionWithTheSameMajorAndAHigherMinorPartIsGreater()
+        {
+            Assert.True(new VersionInfo("2.5").Greater(new VersionInfo("2.3")));
+            Assert.False(new VersionInfo("2.3").Greater(new VersionInfo("2.3")));
+        }
+
+        [Fact]
         public void TheTextsOfAProfileAreExportedPerLibraryAndPerLanguage()
         {
             WriteProfile(_source, "Tests", "VisuFbElemLamp");

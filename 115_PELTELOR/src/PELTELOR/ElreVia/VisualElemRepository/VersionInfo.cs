@@ -114,8 +114,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 		/// <returns>Returns true, if the current version is greater than the given version.</returns>
 		public bool Greater(PELTELOR.ElreVia.VisualElemRepository.Profiles.IVersionInfo vi)
 		{
-			// Only the major parts are compared: 2.5 is not greater than 2.3.
-			return _iMajorVersion > vi.MajorVersion;
+			// Lexicographic order: 2.5 and 3.0 are greater than 2.3, 2.3 is not.
+			return _iMajorVersion == vi.MajorVersion && _iMinorVersion > vi.MinorVersion || _iMajorVersion > vi.MajorVersion;
 		}
 		/// <summary>
 		/// Compares the version with the given version.
