@@ -201,6 +201,19 @@ namespace Tests.P114
         }
 
         [Fact]
+        public void AClosedTraceConfigurationEditorNoLongerListensForAddedObjects()
+        {
+            Func<object[]> listeners = () => ((Delegate)_om.GetType().GetField("ObjectAdded", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(_om)).GetInvocationList().Select(d => d.Target).ToArray();
+            object[] before = listeners();
+            var editor = Create<PELTELOR.ElreVia.Controls.ITraceConfigEditor2>("{3C7CC765-B8CE-4576-B785-BE34F3BAAF87}");
+            editor.Initialize(_project.Handle, _app, Guid.Empty, NewPacket(), ETraceMgrPacketConsumer.eVisuAndConfigDialog, null, false);
+            object[] added = listeners().Except(before).ToArray();
+            ((IDisposable)editor).Dispose();
+            Assert.NotEmpty(added);
+            Assert.Empty(added.Intersect(listeners()));
+        }
+
+        [Fact]
         public void TheEditorPositionOfAVariableCarriesItsIndexAndOtherPositionsNone()
         {
             var calculator = Create<PELTELOR.ElreVia.VisualElem.Trace.IEditorPositionCalculator>("{DF6123DF-B1B6-4A36-A150-C6E6EFF886A8}");

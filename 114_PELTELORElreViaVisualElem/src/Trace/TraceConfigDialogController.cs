@@ -456,6 +456,10 @@ namespace PELTELOR.ElreVia.VisualElem.Trace
 			{
 				_variableSettingsControlController.BeforeClose();
 			}
+			if (_recordSettingsControlController != null)
+			{
+				_recordSettingsControlController.BeforeClose();
+			}
 		}
 		#endregion
 

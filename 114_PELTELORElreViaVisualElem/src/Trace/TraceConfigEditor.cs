@@ -91,6 +91,9 @@ namespace PELTELOR.ElreVia.VisualElem.Trace {
 				if (components != null) {
 					components.Dispose();
 				}
+				if (m_traceConfigDialogViewListener != null) {
+					m_traceConfigDialogViewListener.BeforeClose();
+				}
 			}
 			base.Dispose(disposing);
 		}

@@ -21,12 +21,12 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Record
     /// </summary>
     internal sealed class RecordSettingsControlController : AbstractTraceConfigController, IRecordSettingsControlViewListener
     {
-        #region Constructors/Destructor
+        #region Constructors/BeforeClose
 
         /// <summary>
-        /// Destructor
+        /// Called before the hosting editor closes.
         /// </summary>
-        ~RecordSettingsControlController()
+        internal void BeforeClose()
         {
             // These remove the three handlers added in AttachToSystemInstances. A new delegate
             // over the same instance method compares equal to the subscribed one, so it detaches
@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Record
         }
 
         /// <summary>
-        /// Listens to the object manager from the start (the finalizer detaches it again).
+        /// Listens to the object manager from the start (BeforeClose detaches it again).
         /// </summary>
         public RecordSettingsControlController(IRecordSettingsControlModelListener recordSettingsControlModelListener,
             int iProjectHandle, Guid gdApplication, Guid gdVisualization, ETraceMgrPacketConsumer eConsumer,
@@ -940,7 +940,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Record
 
         private void AttachToSystemInstances()
         {
-            // These subscriptions are the ones the finalizer removes.
+            // These subscriptions are the ones BeforeClose removes.
             APEnvironment .ObjectMgr .ObjectAdded += new ObjectEventHandler(ObjectMgr_ObjectAdded);
             APEnvironment .ObjectMgr .ObjectRemoved += new ObjectRemovedEventHandler(ObjectMgr_ObjectRemoved);
             APEnvironment .ObjectMgr .ObjectModified += new ObjectModifiedEventHandler(ObjectMgr_ObjectModified);
