@@ -507,9 +507,8 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                         if (PromptResult.No == APEnvironment.MessageService.Prompt(Strings.TrendAddRemoveVariableDescription_Message, PromptChoice.YesNo, PromptResult.No))
                         {
                             bool bSuccess = false;
-                            // On No, the view text is reset to the stored description. The model's
-                            // text ID is still overwritten further down, because bApplyChanges is
-                            // true here.
+                            // On No, the view text is reset to the stored description, and the rest
+                            // goes on with that text unapplied, so the model's text ID is kept.
                             _stDescriptionOriginal = _globalTextListAdapter.GetDefaultText(traceMgrVariable4.DescriptionTextID, out bSuccess);
 
                             if (false == bSuccess)
@@ -518,6 +517,8 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                             }
 
                             _variableSettingsControlModelListener.ShowDescription(_stDescriptionOriginal);
+                            stDescription = _stDescriptionOriginal;
+                            bApplyChanges = false;
 
                         }
                         _bShowTrendVariableDescriptionWarning = false;
