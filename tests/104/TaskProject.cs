@@ -36,11 +36,17 @@ namespace Tests.P104
         /// <summary>Adds an object made by its factory, as the add-object command does.</summary>
         internal Guid Add(Guid parent, string stName, string stFactoryOrTypeGuid)
         {
+            return Add(_project.Handle, parent, stName, stFactoryOrTypeGuid);
+        }
+
+        /// <summary>Adds an object made by its factory to that project, as the add-object command does.</summary>
+        internal static Guid Add(int projectHandle, Guid parent, string stName, string stFactoryOrTypeGuid)
+        {
             object created = ComponentManager.Singleton.CreateInstance(new Guid(stFactoryOrTypeGuid));
             var factory = created as IObjectFactory;
-            Guid guid = _om.AddObject(_project.Handle, parent, Guid.NewGuid(), factory != null ? factory.Create() : (IObject)created, stName, -1);
+            Guid guid = SystemInstances.ObjectMgr.AddObject(projectHandle, parent, Guid.NewGuid(), factory != null ? factory.Create() : (IObject)created, stName, -1);
             if (factory != null)
-                factory.ObjectCreated(_project.Handle, guid);
+                factory.ObjectCreated(projectHandle, guid);
             return guid;
         }
 

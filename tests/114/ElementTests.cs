@@ -148,9 +148,9 @@ namespace Tests.P114
         public void ATraceElementOfAVisualizationOutsideAnApplicationIsConvertedWithTheApplicationOfItsTrace()
         {
             Install(new[] { "VisuFbElemTrace", "VisuFbElemRuntimeTrace" }, Trace, RuntimeTrace);
-            Guid plcLogic = Add(Guid.Empty, "Plc Logic", "{40b404f9-e5dc-42c6-907f-c89f4a517386}");
-            Guid app = Add(plcLogic, "App", "{ECADC42E-716E-4ff3-A93C-0CD143F9743F}");
-            Guid traceGuid = Add(app, "Trace", "{F7AA3620-8073-4c91-B6EC-86ED9EB60303}");
+            Guid plcLogic = Tests.P104.TaskProject.Add(_project.Handle, Guid.Empty, "Plc Logic", "{40b404f9-e5dc-42c6-907f-c89f4a517386}");
+            Guid app = Tests.P104.TaskProject.Add(_project.Handle, plcLogic, "App", "{ECADC42E-716E-4ff3-A93C-0CD143F9743F}");
+            Guid traceGuid = Tests.P104.TaskProject.Add(_project.Handle, app, "Trace", "{F7AA3620-8073-4c91-B6EC-86ED9EB60303}");
             var creator = (ITraceCreator)((IVisualElemCreatorFactory)ComponentManager.Singleton.CreateInstance(VISUAL_ELEM_CREATOR_FACTORY)).CreateInstance("VisuFbElemTrace");
             creator.Position = new Rectangle(10, 20, 300, 200);
             creator.Trace = new NameGuidObject { Name = "App.Trace.Packet", Guid = traceGuid };
@@ -159,17 +159,6 @@ namespace Tests.P114
             toRuntime.Redo();
             var runtime = (IVisualElem8)ReadVisu(visu).VisualElemList[0];
             Assert.Equal(app, ((INameGuidObject)runtime.GetVisualElemMember("m_sApplication").Value).Guid);
-        }
-
-        /// <summary>Adds an object made by its factory, as the add-object command does.</summary>
-        Guid Add(Guid parent, string stName, string stGuid)
-        {
-            object created = ComponentManager.Singleton.CreateInstance(new Guid(stGuid));
-            var factory = created as IObjectFactory;
-            Guid guid = SystemInstances.ObjectMgr.AddObject(_project.Handle, parent, Guid.NewGuid(), factory != null ? factory.Create() : (IObject)created, stName, -1);
-            if (factory != null)
-                factory.ObjectCreated(_project.Handle, guid);
-            return guid;
         }
 
         /// <summary>Runs the element converter of that type guid on the visualization, as 113's replace command does.</summary>

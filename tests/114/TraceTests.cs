@@ -61,7 +61,7 @@ namespace Tests.P114
 
         static IEnumerable<string> Texts(IDiffGenericNode node)
         {
-            return new[] { node.GetString() }.Concat(node.ChildNodes.SelectMany(Texts));
+            return Nodes(node).Select(n => n.GetString());
         }
 
         static IEnumerable<IDiffGenericNode> Nodes(IDiffGenericNode node)
@@ -76,16 +76,6 @@ namespace Tests.P114
             public bool AcceptSingle(IDiffGenericNodePair selection) { return false; }
             public bool CanAcceptSingle(IDiffGenericNodePair selection) { return false; }
             public ITraceMgrPacket GetPacket(IObject modifiableObject) { return Packet; }
-        }
-
-        class NodeDescription : PELTELOR.ElreVia.PropertyView.IPropertyViewNodeDescription
-        {
-            public Color ForeColor { get { return Color.Black; } }
-            public Font Font { get { return null; } }
-            public Rectangle Bounds { get { return new Rectangle(0, 0, 200, 20); } }
-            public object Value { get; set; }
-            public Color BackColor { get { return Color.White; } }
-            public System.Windows.Forms.HorizontalAlignment Alignment { get { return System.Windows.Forms.HorizontalAlignment.Left; } }
         }
 
         [Fact]
@@ -148,7 +138,7 @@ namespace Tests.P114
         {
             _om.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new BrowsedDataSource(), "Source", -1);
             PELTELOR.ElreVia.PropertyView.IPropertyViewEditor editor = new ApplicationEditorFactory(null, _project.Handle, "Source", null, new TrendRecordingApplicationFilter()).CreatePropertyViewEditor(Guid.Empty);
-            var node = new NodeDescription { Value = "Dev.App2" };
+            var node = new PELTELOR.ElreVia.VisualEditor.PropertyViewNodeDescription("Dev.App2", null, new Rectangle(0, 0, 200, 20), Color.Black, Color.White, System.Windows.Forms.HorizontalAlignment.Left);
             bool bEditComplete = false;
             var comboBox = (System.Windows.Forms.ComboBox)editor.BeginEdit(node, 0, '\0', ref bEditComplete);
             Assert.Equal(2, comboBox.Items.Count);
