@@ -25,9 +25,11 @@ namespace Tests.Part020
         readonly Frame _frame = new Frame();
         readonly Guid _plc;
         IGateway _gateway;
+        readonly System.Collections.Generic.List<Exception> _threadExceptions = new System.Collections.Generic.List<Exception>();
 
         public CommunicationEditorTests()
         {
+            Application.ThreadException += OnThreadException;
             SystemInstances.Engine.Initialize();
             Directory.CreateDirectory(_folder);
             _project = SystemInstances.Engine.Projects.CreateProject(_folder, "Test.project", new Guid[0]);
@@ -47,6 +49,8 @@ namespace Tests.Part020
             _frame.Dispose();
             _project.Close();
             Directory.Delete(_folder, true);
+            Application.ThreadException -= OnThreadException;
+            Assert.Empty(_threadExceptions);
         }
 
         DeviceEditorView Open()
@@ -227,30 +231,14 @@ namespace Tests.Part020
         }
 
         /// <summary>
-        /// Runs <paramref name="action"/> (which shows a dialog) with Mono's GDI+ errors of painting text
-        /// (InvalidParameter in the page's rich text box) handled: without a handler Mono opens its exception
-        /// dialog, which ends the modal loop of the dialog shown as if cancelled. Other exceptions of the
-        /// message loop fail the test.
+        /// Mono's GDI+ errors of painting text (InvalidParameter in the page's rich text box) are handled while a test
+        /// runs: without a handler Mono prints them and calls Application.Exit, which closes the frame and ends the modal
+        /// loop of the next dialog shown as if cancelled. Other exceptions of the message loop fail the test.
         /// </summary>
-        static T WithoutPaintErrors<T>(Func<T> action)
+        void OnThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
         {
-            var errors = new System.Collections.Generic.List<Exception>();
-            System.Threading.ThreadExceptionEventHandler handler = (sender, e) =>
-            {
-                if (!(e.Exception is ArgumentException && e.Exception.StackTrace != null && e.Exception.StackTrace.Contains("System.Drawing.GDIPlus.CheckStatus")))
-                    errors.Add(e.Exception);
-            };
-            Application.ThreadException += handler;
-            try
-            {
-                T result = action();
-                Assert.Empty(errors);
-                return result;
-            }
-            finally
-            {
-                Application.ThreadException -= handler;
-            }
+            if (!(e.Exception is ArgumentException && e.Exception.StackTrace != null && e.Exception.StackTrace.Contains("System.Drawing.GDIPlus.CheckStatus")))
+                _threadExceptions.Add(e.Exception);
         }
 
         CommunicationPage OpenCommunicationPage(out NetworkModel network)
@@ -272,7 +260,7 @@ namespace Tests.Part020
                 dialog.GatewayName = name;
                 dialog.DriverGuid = LocalGatewayDriver.DRIVER_GUID;
             });
-            WithoutPaintErrors(() => { page.AddGateway(); return 0; });
+            page.AddGateway();
             GatewayNetworkNode node = network.FindGatewayByName(name);
             Assert.NotNull(node);
             _gateway = node.Gateway;
@@ -290,7 +278,7 @@ namespace Tests.Part020
             GatewayNetworkNode gateway = network.FindGateway(_gateway.GatewayGuid);
             page.SelectedNetworkNode = gateway;
             Answer<AddDeviceForm>(dialog => dialog.SystemAddress = SimulatedDevice.DEFAULT_ADDRESS);
-            WithoutPaintErrors(() => { page.AddDevice(); return 0; });
+            page.AddDevice();
             DeviceNetworkNode device = network.FindDevice(_gateway.GatewayGuid, SimulatedDevice.DEFAULT_ADDRESS);
             Assert.NotNull(device);
             Assert.Same(gateway, device.Parent);
@@ -319,7 +307,7 @@ namespace Tests.Part020
             // The simulated device keeps its node name (it offers no renaming service): the new name goes to the page's node,
             // and the page returns it for the command to write to the device.
             Answer<ChangeDeviceNameForm>(dialog => dialog.NewName = "Renamed020");
-            Assert.Equal("Renamed020", WithoutPaintErrors(page.ChangeDeviceName));
+            Assert.Equal("Renamed020", page.ChangeDeviceName());
             Assert.Equal("Renamed020", device.NewName);
         }
 
