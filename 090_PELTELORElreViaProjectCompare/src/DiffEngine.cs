@@ -417,17 +417,15 @@ namespace PELTELOR.ElreVia.ProjectCompare
                     case DiffState.LeftOnly:
                         Debug.Assert(diffItem.LeftItems.Count > 0);
                         Debug.Assert(diffItem.RightItems.Count == 0);
-                        // One-sided blocks are expanded as Equal rows holding the same item on
-                        // both sides, not as LeftOnly or RightOnly.
                         foreach (object item in diffItem.LeftItems)
-                            destList.Add(new DiffItem(item, item, DiffState.Equal));
+                            destList.Add(new DiffItem(item, null, DiffState.LeftOnly));
                         leftPos += diffItem.LeftItems.Count;
                         break;
                     case DiffState.RightOnly:
                         Debug.Assert(diffItem.RightItems.Count > 0);
                         Debug.Assert(diffItem.LeftItems.Count == 0);
                         foreach (object item in diffItem.RightItems)
-                            destList.Add(new DiffItem(item, item, DiffState.Equal));
+                            destList.Add(new DiffItem(null, item, DiffState.RightOnly));
                         break;
                     case DiffState.Different:
                         Debug.Assert(diffItem.LeftItems.Count > 0 && diffItem.RightItems.Count > 0);

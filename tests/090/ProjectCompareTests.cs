@@ -225,6 +225,14 @@ namespace Tests.P090
         }
 
         [Fact]
+        public void AnExpandedCompactDiffGivesBackTheComparedRows()
+        {
+            var engine = new DiffEngine();
+            IList<IDiffItem> diff = engine.Compare(Letters("abc"), Letters("acd"), LineComparer.Singleton, false, false, false, false);
+            Assert.Equal(Rows(diff), Rows(engine.ExpandDiff(engine.CompactDiff(diff, -1, false))));
+        }
+
+        [Fact]
         public void AThreeWayMergeTakesOneSidedChangesAndFormatsConflicts()
         {
             var engine = new DiffEngine();
