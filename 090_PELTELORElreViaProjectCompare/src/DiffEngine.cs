@@ -429,10 +429,10 @@ namespace PELTELOR.ElreVia.ProjectCompare
                         break;
                     case DiffState.Different:
                         Debug.Assert(diffItem.LeftItems.Count > 0 && diffItem.RightItems.Count > 0);
-                        // bOpposeChanges here lists all left items and then all right items
-                        // one-sided. Otherwise left and right items are paired row by row, as
-                        // Different, with null padding on the shorter side.
-                        if (bOpposeChanges)
+                        // Without bOpposeChanges all left items and then all right items are
+                        // listed one-sided. With it left and right items are paired row by row, as
+                        // Different, with null padding on the shorter side, as Compare pairs them.
+                        if (!bOpposeChanges)
                         {
                             foreach (object item in diffItem.LeftItems)
                                 destList.Add(new DiffItem(item, null, DiffState.LeftOnly));

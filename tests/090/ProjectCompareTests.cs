@@ -230,6 +230,8 @@ namespace Tests.P090
             var engine = new DiffEngine();
             IList<IDiffItem> diff = engine.Compare(Letters("abc"), Letters("acd"), LineComparer.Singleton, false, false, false, false);
             Assert.Equal(Rows(diff), Rows(engine.ExpandDiff(engine.CompactDiff(diff, -1, false))));
+            diff = engine.Compare(Letters("ab"), Letters("axy"), LineComparer.Singleton, false, false, false, true);
+            Assert.Equal(Rows(diff), Rows(engine.ExpandDiff(engine.CompactDiff(diff, -1, false))));
         }
 
         [Fact]
