@@ -358,7 +358,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
         }
 
         /// <summary>
-        /// Different compact items are not handled here and throw like any other unknown state.
+        /// Swaps the roles of left and right in a compact diff, as for the rows of a list diff.
         /// </summary>
         public System.Collections.Generic.IList<ICompactDiffItem> ReverseDiff(System.Collections.Generic.IList<ICompactDiffItem> diffList)
         {
@@ -371,6 +371,9 @@ namespace PELTELOR.ElreVia.ProjectCompare
                     case DiffState.Equal:
                     case DiffState.Skipped:
                         destList[i] = diffItem;
+                        break;
+                    case DiffState.Different:
+                        destList[i] = new CompactDiffItem(diffItem.RightItems, diffItem.LeftItems, diffItem.DiffState);
                         break;
                     case DiffState.LeftOnly:
                         destList[i] = new CompactDiffItem(diffItem.RightItems, diffItem.LeftItems, DiffState.RightOnly);

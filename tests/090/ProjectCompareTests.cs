@@ -232,6 +232,7 @@ namespace Tests.P090
             Assert.Equal(Rows(diff), Rows(engine.ExpandDiff(engine.CompactDiff(diff, -1, false))));
             diff = engine.Compare(Letters("ab"), Letters("axy"), LineComparer.Singleton, false, false, false, true);
             Assert.Equal(Rows(diff), Rows(engine.ExpandDiff(engine.CompactDiff(diff, -1, false))));
+            Assert.Equal(Rows(engine.ReverseDiff(diff)), Rows(engine.ExpandDiff(engine.ReverseDiff(engine.CompactDiff(diff, -1, false)))));
         }
 
         [Fact]
