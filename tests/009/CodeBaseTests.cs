@@ -144,6 +144,7 @@ namespace Tests.P009
     }
 
     /// <summary>Rules the device binding pages rest on.</summary>
+    [Collection("Projects of the engine")]
     public class DeviceBindingRulesTests
     {
         class Unbound : IDeviceBinding
@@ -157,6 +158,17 @@ namespace Tests.P009
         {
             Assert.Throws<ArgumentException>(() => new DeviceAdapter(typeof(string)));
             Assert.Throws<ArgumentException>(() => new DeviceAdapter(typeof(Unbound)));
+        }
+
+        [Fact]
+        public void ADeviceOfAnotherTypeWithTheSameIdIsNotTheBoundDevice()
+        {
+            using (var devices = new Tests.P030.Devices())
+            {
+                IMetaObjectStub stub = SystemInstances.ObjectMgr.GetMetaObjectStub(devices.Project.Handle, devices.Add(Guid.Empty, "Drive", "1026 9009", null, "Test.LREAL", new Type[0]));
+                Assert.True(new DeviceBindAttribute(4096, "1026 9009").IsValidDevice(stub));
+                Assert.False(new DeviceBindAttribute(4097, "1026 9009").IsValidDevice(stub));
+            }
         }
 
         [Theory]

@@ -146,7 +146,7 @@ namespace CodeBase.DeviceBinding
         /// </summary>
         /// <param name="mos"> The ELREVIA meta object stub of the device.</param>
         /// <returns> True is verified otherwise false.</returns>
-        public bool IsValidDevice(IMetaObjectStub mos) => DeviceHelper.IsMatch(mos, DeviceId, ModuleId);
+        public bool IsValidDevice(IMetaObjectStub mos) => (!DeviceType.HasValue || DeviceHelper.IsMatch(mos, DeviceType.Value)) && DeviceHelper.IsMatch(mos, DeviceId, ModuleId);
 
         /// <summary>
         /// Verify if the device type and the device id/module are the equals that the bind device identification.
