@@ -51,7 +51,7 @@ namespace PELTELOR.ElreVia.CodeCortexM3
         AppendInstruction(0xF3BF8F5F, false);
         return;
       }
-      if (op == Operator.SQRT)
+      if (op == Operator.__GETLTICK)
       {
         uint inst = 0xE0000000;
         BitHelper.SetBits(ref inst, 8, 4, 15);
