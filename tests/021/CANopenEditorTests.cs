@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
@@ -187,6 +188,20 @@ namespace Tests.P021
             Assert.Equal("RW", filter.sAccessType);
             Assert.True(od.GetObject(0x6000, 1).bIsMappable);
             Assert.Null(od.GetObject(0x3000, 0));
+        }
+
+        [Fact]
+        public void AnEDSFileOfTheFirstInterfaceOnlyIsReadIntoTheObjectDictionary()
+        {
+            // A file, as a factory may hand one, that answers from the device's EDS as ICanEdsFile alone.
+            var helper = new EDSFileHelper(Read(_remote).MetaObject);
+            ICanEdsFile eds = helper.EDSFile;
+            ICanEdsFile plain = Tests.P089.Fake.Of<ICanEdsFile>(typeof(ICanEdsFile).GetMethods()
+                .SelectMany(m => new object[] { m.Name.Replace("get_", ""), (Func<object[], object>)(args => m.Invoke(eds, args)) }).ToArray());
+            typeof(EDSFileHelper).GetField("_EdsFile", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(helper, plain);
+            ODObject filter = helper.CreateObjectDirectory().GetObject(0x2000, 0);
+            Assert.Equal("Filter Constant", filter.sName);
+            Assert.Equal("RW", filter.sAccessType);
         }
 
         [Fact]

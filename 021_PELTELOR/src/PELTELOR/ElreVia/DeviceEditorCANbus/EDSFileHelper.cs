@@ -444,8 +444,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
 
             item.uiIndex = (uint)iIndex;
 
-            // Without ICanEdsFile2, edsfile is null, and the calls below that go through edsfile
-            // would throw.
+            // Only the object names need ICanEdsFile2; without it, edsfile is null and the names
+            // fall back to the parameter names.
             ICanEdsFile2 edsfile = EDSFile as ICanEdsFile2;
             if (edsfile != null)
             {
@@ -458,7 +458,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
             item.bIsMappable = EDSFile.GetPDOMapping(iIndex, iSubIndex);
             item.eAccessRights = (AccessType)EDSFile.GetAccessType(iIndex, iSubIndex);
             GetDataType(item, iIndex, iSubIndex, -1, false);
-            item.sDefault = edsfile.GetDefaultValue(iIndex, iSubIndex);
+            item.sDefault = EDSFile.GetDefaultValue(iIndex, iSubIndex);
             //0x, 0b support
             if (string.IsNullOrWhiteSpace(item.sDefault))
             {
@@ -473,7 +473,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                     item.sDefault = "8#" + item.sDefault.Substring( 1);
                 }
             }
-            item.sValue = edsfile.GetValue(iIndex, iSubIndex).ToUpperInvariant().Replace("0X", "16#");
+            item.sValue = EDSFile.GetValue(iIndex, iSubIndex).ToUpperInvariant().Replace("0X", "16#");
             if (item.sValue.StartsWith("0") && item.sValue.Length > 1 && Char.IsNumber(item.sValue[1]))
             {
                 // eds file value with leading zero is octal
@@ -494,8 +494,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 iSubIndex = 0;
                 item.sGroupName = null;
             }
-            item.sHighLimit = edsfile.GetHighLimit(iIndex, iSubIndex).ToString();
-            item.sLowLimit = edsfile.GetLowLimit(iIndex, iSubIndex).ToString();
+            item.sHighLimit = EDSFile.GetHighLimit(iIndex, iSubIndex).ToString();
+            item.sLowLimit = EDSFile.GetLowLimit(iIndex, iSubIndex).ToString();
             item.usSubIndex = (ushort)iSubIndex;
 
             return item;
