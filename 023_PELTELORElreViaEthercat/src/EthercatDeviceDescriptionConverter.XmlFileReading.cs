@@ -713,7 +713,7 @@ namespace PELTELOR.ElreVia.Ethercat
                         XmlNode aoeNode = xmlMailbox.SelectSingleNode("AoE");
                         if (aoeNode != null && aoeNode.HasChildNodes)
                         {
-                            _deviceItem.bHasFoE = true;
+                            _deviceItem.bHasAoE = true;
                         }
 
                         XmlNode voeNode = xmlMailbox.SelectSingleNode("VoE");

@@ -256,6 +256,22 @@ namespace Tests.P023
         }
 
         [Fact]
+        public void AnAoEMailboxIsDescribedAsAoEAndNotAsFoE()
+        {
+            var converter = Create<IDeviceDescriptionConverterFactory>("{" + TypeGuidAttribute.FromType(typeof(EthercatDeviceDescriptionConverterFactory)).Guid + "}").Create();
+            string stFile = Path.Combine(_folder, "AoE.xml"), stDescription = Path.Combine(_folder, "AoE.devdesc.xml");
+            File.WriteAllText(stFile, File.ReadAllText(Path.Combine(DataFolder, "IOTerminal.xml")).Replace("<Eeprom>",
+                "<Mailbox><AoE><InitCmd><Transition>PS</Transition><Data>00</Data></InitCmd></AoE></Mailbox><Eeprom>"));
+            using (Stream stream = File.OpenRead(stFile))
+                Assert.True(converter.Import(stream, stFile));
+            using (Stream output = File.Create(stDescription))
+                converter.GetDeviceDescription(0, output);
+            string stText = File.ReadAllText(stDescription);
+            Assert.Contains("<Element name=\"HasAoE\">True</Element>", stText);
+            Assert.Contains("<Element name=\"HasFoE\">False</Element>", stText);
+        }
+
+        [Fact]
         public void ADividingSync1FactorDividesTheSync0Cycle()
         {
             // Sync0 runs at twice the master cycle of 1000 and sync1 at half of sync0, as the
