@@ -69,6 +69,17 @@ namespace Tests.P025
         }
 
         [Fact]
+        public void AStationNameWithAnApostropheIsStoredAsAnIECStringAndReadBack()
+        {
+            var controller = GenericDeviceObject.FromDescriptionText(ControllerDescription.Replace("interface='Common.PNIO2' />", "interface='Common.PNIO2'><HostParameterSet>" +
+                Tests.P030.Devices.Parameter(ProfinetMasterConstants.PARAMETERSTATIONNAME, "std:STRING", "''") + "</HostParameterSet></Connector>"), _folder);
+            IConnector connector = controller.Connectors.Cast<IConnector>().First();
+            PELTELOR.ElreVia.ProfinetIO.Data.MasterData.UpdateMasterStationName(connector, "O'Neil $1");
+            Assert.Equal("'O$'Neil $$1'", connector.HostParameterSet.GetParameter(ProfinetMasterConstants.PARAMETERSTATIONNAME).Value);
+            Assert.Equal("O'Neil $1", PELTELOR.ElreVia.ProfinetIO.Data.MasterData.LoadMasterConfig(connector).StationName);
+        }
+
+        [Fact]
         public void AProjectWithTwoSlaveEditorsOpenIsSavedAndReadBack()
         {
             var frame = new Frame();

@@ -164,12 +164,12 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
         
         public static bool TryParseString(string stIEC, out string stValue)
         {
-            // this is a simple implementation. In principle single quotation marks could be escaped within a string.
+            // this is a simple implementation. Of the escapes within a string, only $' and $$ are read.
             if (stIEC != null && stIEC.StartsWith("'") && stIEC.EndsWith("'"))
             {
                 // Strips exactly one quote from each end. A lone "'" matches both checks, and
                 // Substring(1, -1) then throws.
-                stValue = stIEC.Substring(1, stIEC.Length - 2);
+                stValue = stIEC.Substring(1, stIEC.Length - 2).Replace("$'", "'").Replace("$$", "$");
                 return true;
             }
             else

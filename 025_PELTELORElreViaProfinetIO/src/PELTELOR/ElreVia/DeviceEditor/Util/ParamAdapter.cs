@@ -178,7 +178,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
             if (param != null)
             {
                 if (ConvertIEC.GetTypeClass(param.BaseType) == TypeClass.T_STRING)
-                    param.Value = "'" + txt + "'";
+                    param.Value = "'" + (txt ?? string.Empty).Replace("$", "$$").Replace("'", "$'") + "'";
                 else
                     param.Value = txt;
                 
@@ -323,8 +323,8 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
         {
             if (Exists)
             {
-                // Text without quotes at both ends gives a null StringValue. Escaped quotes inside
-                // the text are kept as they are.
+                // Text without quotes at both ends gives a null StringValue. Escaped quotes and
+                // dollar signs inside the text are read back as one character.
                 _valid = ConvertIEC.TryParseString(param.Value, out _stStringValue);
             }
         }
@@ -604,7 +604,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
             {
                 // Each Write re-parses the parameter's type declaration to find its type class.
                 if (ConvertIEC.GetTypeClass(param.BaseType) == TypeClass.T_STRING)
-                    param.Value = "'" + txt + "'";
+                    param.Value = "'" + (txt ?? string.Empty).Replace("$", "$$").Replace("'", "$'") + "'";
                 else
                     param.Value = txt;
             }
