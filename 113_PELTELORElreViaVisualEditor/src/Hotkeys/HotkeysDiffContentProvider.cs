@@ -176,12 +176,12 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
 
             ValidateSingleSelection(selection);
 
-            IDiffGenericNodePair hotkeyNodes = GetHotkeyNode(selection);
-            Debug.Assert(hotkeyNodes != null, "hotkeyNodes != null");
             // Only access-right nodes can be accepted as a block, and only when the hotkey exists
             // on both sides, because the rights are copied onto an existing left hotkey.
             if (selection.Left is HotkeyAccessRightNode || selection.Right is HotkeyAccessRightNode)
             {
+                IDiffGenericNodePair hotkeyNodes = GetHotkeyNode(selection);
+                Debug.Assert(hotkeyNodes != null, "hotkeyNodes != null");
                 return hotkeyNodes.Left != null && hotkeyNodes.Right != null;
             }
             return false;
