@@ -8,6 +8,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Host;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualEditor;
+using PELTELOR.ElreVia.VisualEditor.VisualElemList;
 using PELTELOR.ElreVia.VisualEditor.Wizards.Trace;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
@@ -58,6 +59,12 @@ namespace Tests.P113
         {
             using (var control = (Control)ComponentManager.Singleton.CreateInstance(new Guid(stTypeGuid)))
                 Assert.NotEmpty(control.Controls);
+        }
+
+        [Fact]
+        public void AnElementListLoadThatFailsTellsItsCaller()
+        {
+            Assert.Throws<NullReferenceException>(() => new VisualElemListModel().Load(null, null));
         }
 
         [Fact]

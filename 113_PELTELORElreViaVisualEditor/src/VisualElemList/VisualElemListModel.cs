@@ -291,12 +291,9 @@ namespace PELTELOR.ElreVia.VisualEditor.VisualElemList
 					_nodes = nodes;
 				}
 			}
-			catch (Exception)
-			{
-			}
 			finally
 			{
-				// Runs even when an exception is swallowed above, so the update counter returned
+				// Runs even when an exception goes on to the caller, so the update counter returned
 				// by BeginUpdate is always balanced.
 				EndUpdate();
 			}
