@@ -186,7 +186,7 @@ namespace PELTELOR.ElreVia.VisualElem
         /// Moves the selected item one row down, to index + 1; the last row cannot move. The list
         /// item and the model node move together, then selection and focus follow the item.
         /// </summary>
-        private void buttonUp_Click(object sender, EventArgs e)
+        private void buttonDown_Click(object sender, EventArgs e)
         {
             int nSelectionIndex = GetSelectionIndex();
             if (nSelectionIndex >= 0 && nSelectionIndex < _executeCommandList.Count - 1)
@@ -212,7 +212,7 @@ namespace PELTELOR.ElreVia.VisualElem
         /// <summary>
         /// Moves the selected item one row up, to index - 1; row 0 cannot move.
         /// </summary>
-        private void buttonDown_Click(object sender, EventArgs e)
+        private void buttonUp_Click(object sender, EventArgs e)
         {
             int nSelectionIndex = GetSelectionIndex();
             if (nSelectionIndex > 0)

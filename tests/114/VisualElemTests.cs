@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -106,6 +108,26 @@ namespace Tests.P114
             var item = new ExecuteCommandItem { Command = "ExecuteProgram", Parameter1 = "notepad.exe" };
             ExecuteCommandItem read = SaveAndReadBack(SaveAndReadBack(item));
             Assert.Equal("'notepad.exe'", read.Parameter1);
+        }
+
+        [Fact]
+        public void TheUpButtonMovesTheSelectedCommandUpAndTheDownButtonDown()
+        {
+            var factory = (IInputActionFactory)Create(typeof(ExecuteCommandInputActionFactory));
+            using (var control = (ExecuteCommandInputActionControl)factory.CreateControl())
+            {
+                var list = new ExecuteCommandList();
+                list.Add(new ExecuteCommandItem { Command = "A" });
+                list.Add(new ExecuteCommandItem { Command = "B" });
+                control.ExecuteCommandList = list;
+                Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
+                all = c => c.Controls.Cast<Control>().SelectMany(d => new[] { d }.Concat(all(d)));
+                all(control).OfType<TreeTableView>().Single().GetNodeAtRow(1).Selected = true;
+                all(control).OfType<Button>().Single(b => b.Name == "buttonUp").PerformClick();
+                Assert.Equal("BA", list[0].Command + list[1].Command);
+                all(control).OfType<Button>().Single(b => b.Name == "buttonDown").PerformClick();
+                Assert.Equal("AB", list[0].Command + list[1].Command);
+            }
         }
 
         [Fact]
