@@ -876,7 +876,7 @@ namespace PELTELOR.ElreVia.ObjectManager
 						if (null != signature)
 							File.WriteAllBytes(AuthFile.GetSignatureFileName(stProjectPath), signature);
 						IX509SignatureInformationProvider signatureInformation = APEnvironment.Engine.Projects.PrimaryProject as IX509SignatureInformationProvider;
-						if (null != signatureInformation)
+						if (null != signatureInformation && null != certificate)
 						{
 							signatureInformation.TimeStampUtc = timeStamp;
 							signatureInformation.SigningInformation = certificate.GetNameInfo(X509NameType.SimpleName, false);

@@ -2,8 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Security;
 using PELTELOR.ElreVia.ObjectManager;
+using Tests.P089;
 using Xunit;
 
 namespace Tests.P078
@@ -216,6 +219,24 @@ namespace Tests.P078
             Assert.True(_om.IsProjectDirty(H));
             _om.GetUndoManager(H).Undo();
             Assert.False(_om.IsProjectDirty(H));
+        }
+
+        /// <summary>
+        /// Signing enforced, a user with no signature certificate: the security manager reports the
+        /// signature it could not make and, not refused, returns none; the primary project (the
+        /// platform's, which takes its signature information) is saved unsigned.
+        /// </summary>
+        [Fact]
+        public void AnEnforcedSignatureTheSecurityManagerCouldNotMakeDoesNotFailTheSave()
+        {
+            Type environment = typeof(ObjectManager).Assembly.GetType("PELTELOR.ElreVia.ObjectManager.APEnvironment");
+            var provider = Fake.Of<IX509CertificateProvider>("IsUseCaseEnforced", (Func<object[], object>)(x => (X509UseCase)x[0] == X509UseCase.SignProject));
+            var primary = Fake.Of<IProject>("Handle", H, typeof(IX509SignatureInformationProvider));
+            var projects = Fake.Of<IProjects>("PrimaryProject", primary, "GetProjectByHandle", _project);
+            using (Bag.Set(environment, "SecurityMgrProvider", Fake.Of<ISharedSingleInstanceProvider<ISecurityManager3>>("Value", Fake.Of<ISecurityManager3>("X509CertificateProvider", provider))))
+            using (Bag.Set(environment, "EngineProvider", Fake.Of<ISharedSingleInstanceProvider<IEngine10>>("Value",
+                Fake.Of<IEngine10>("Projects", projects, "ResourceManager", SystemInstances.Engine.ResourceManager))))
+                Assert.True(_project.Save());
         }
 
         [Fact]
