@@ -386,6 +386,22 @@ namespace Tests.P076
             }
         }
 
+        [Fact]
+        public void AVariableAddedAtAnILCallWithAnOperandGetsANewLineWhoseOperandHasAnId()
+        {
+            BoxTreeBox box;
+            Network il;
+            using (var project = new TestProject())
+            {
+                NWLImplementationObject nwl = CallsInFBDAndIL(project, out box, out il);
+                var add = Fake.Of<IRefactoringAddVariableOperation>("Name", "IN3", "CallParameterMode", AddCallParameterMode.DefaultValue, "DefaultParameterValue", "c");
+
+                Assert.True(Refactor(nwl, new Refs().Add(il.GetILLine(2).Id, 0, 3, add)));
+                Assert.Equal("LD a / ST x / CAL fb ( / c / IN1 := a , / IN2 := b )", ILLines(il));
+                Assert.NotEqual(-1, il.GetILLine(3).Operand.Id);
+            }
+        }
+
         /// <summary>The cross references of a refactoring, each with its operation (the platform's collection).</summary>
         class Refs : ICrossRefCollection
         {

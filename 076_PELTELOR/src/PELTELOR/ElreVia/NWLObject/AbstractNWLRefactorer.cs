@@ -952,6 +952,7 @@ namespace PELTELOR.ElreVia.NWLObject
                             AssignId(tmpToAdd);
                             tmpToAdd.Operand = new Operand();
                             tmpToAdd.Operand.OperandExpr = strDefaultVal;
+                            AssignId(tmpToAdd.Operand);
                             if (!_networdIdToItemId.Any(p => p.NetworkId == iILStatement.Id))
                             {
 
