@@ -134,14 +134,18 @@ namespace PELTELOR.ElreVia.CFCEditor
                             if (inputWatchBox.Bounds.X > 0)
                             {
                                 bOverlap = true;
-                                // On the first overlap, the mapping of a pin text is dropped: this
-                                // box's first, otherwise the other box's. Then the scan stops.
-                                // Overlaps between two elements set the result but remove nothing
-                                // and keep scanning.
+                                // On the first overlap, the box of a pin text is dropped and its
+                                // watch released: this box's first, otherwise the other box's.
+                                // Then the scan stops. Overlaps between two elements set the
+                                // result but remove nothing and keep scanning.
                                 ICFCItem foundItem = _elementToWatchBox.FirstOrDefault(p => p.Value == watchBox).Key;
                                 if (foundItem != null && !(foundItem is ICFCElement))
                                 {
                                     _elementToWatchBox.Remove(foundItem);
+                                    _onlineVarRefToWatchBox.Remove(watchBox.OnlineVarRef);
+                                    watchBox.OnlineVarRef.Changed -= _handler;
+                                    watchBox.OnlineVarRef.Release();
+                                    watchBox.Release();
                                     break;
                                 }
 
@@ -149,6 +153,10 @@ namespace PELTELOR.ElreVia.CFCEditor
                                 if (foundItem != null && !(foundItem is ICFCElement))
                                 {
                                     _elementToWatchBox.Remove(foundItem);
+                                    _onlineVarRefToWatchBox.Remove(inputWatchBox.OnlineVarRef);
+                                    inputWatchBox.OnlineVarRef.Changed -= _handler;
+                                    inputWatchBox.OnlineVarRef.Release();
+                                    inputWatchBox.Release();
                                     break;
                                 }
                             }

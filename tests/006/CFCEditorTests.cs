@@ -195,6 +195,37 @@ namespace Tests.P006
             }
         }
 
+        /// <summary>
+        /// Two pin texts' watch boxes placed on each other: the first is dropped from the monitoring,
+        /// and each watch created is released by the time the monitoring is disposed.
+        /// </summary>
+        [Fact]
+        public void AnOverlappingPinTextWatchBoxThatIsDroppedHasItsWatchReleased()
+        {
+            int nReleased = 0;
+            Type environment = typeof(InlineMonitoring).Assembly.GetType("PELTELOR.ElreVia.CFCEditor.APEnvironment");
+            var varRef = Fake.Of<PELTELOR.ElreVia.Core.LanguageModel.IVarRef>("WatchExpression", Fake.Of<PELTELOR.ElreVia.Core.LanguageModel.IExpression>("Type",
+                Fake.Of<PELTELOR.ElreVia.Core.LanguageModel.ICompiledType>("Class", PELTELOR.ElreVia.Core.LanguageModel.TypeClass.Int)));
+            var online = Fake.Of<PELTELOR.ElreVia.Core.Online.IOnlineManager>("CreateWatch", (Func<object[], object>)(x => Fake.Of<PELTELOR.ElreVia.Core.Online.IOnlineVarRef>(
+                "State", PELTELOR.ElreVia.Core.Online.VarRefState.Unreachable, "Release", (Func<object[], object>)(y => { nReleased++; return null; }))));
+            using (Bag.Set(environment, "LanguageModelMgrProvider", Fake.Of<PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager27>>(
+                "Value", Fake.Of<PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager27>("GetVarReference", varRef))))
+            using (Bag.Set(environment, "OnlineMgrProvider", Fake.Of<PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.Online.IOnlineManager>>("Value", online)))
+            using (var monitoring = new InlineMonitoring(_editor.Adapter, _editor))
+            {
+                WatchBox first = monitoring.GetParameterWatchBox(_first.Texts[0], "a"), second = monitoring.GetParameterWatchBox(_first.Texts[1], "b");
+                monitoring.SetMonitoringArea(new System.Drawing.Rectangle(0, 0, 40, 50));
+                using (var bitmap = new System.Drawing.Bitmap(10, 10))
+                using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                    first.Paint(graphics, 10, System.Drawing.Color.White);   // measures the boxes' text size
+                first.Location = second.Location = new System.Drawing.Point(5, 5);
+                Assert.True(monitoring.CheckWatchboxOverlap(first));
+                Assert.Null(monitoring.GetWatchBox(_first.Texts[0]));
+                Assert.Same(second, monitoring.GetWatchBox(_first.Texts[1]));
+            }
+            Assert.Equal(2, nReleased);
+        }
+
         [Fact]
         public void TextsOfABoxChangeByPinAndByTypeOrInstanceAndChangeBack()
         {
