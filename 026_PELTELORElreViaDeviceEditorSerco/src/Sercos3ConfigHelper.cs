@@ -1092,7 +1092,8 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 
         /// <summary>
         /// Channel layout for device descriptions with a major revision above 0. Per function
-        /// group, it creates one parameter for the diagnostic channel and one for the process data.
+        /// group, it creates the parameters of the diagnostic channel and of the process data, as
+        /// CreateIoMappingFunctionData makes them (one for packed bits, else one per channel).
         /// With I/O monitoring, it adds one parameter per started byte of monitored channels. The
         /// count pass and the create pass must follow the same rules, or the stored count and the
         /// IDs disagree.
@@ -1130,11 +1131,11 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                     // with inputs or outputs disabled.
                     if (item.DiagIn.uiChannelWidth > 0)
                     {
-                        u32Channels++;
+                        u32Channels += CountIoMappingFunctionData(item.DiagIn);
                     }
                     if (item.PDIn.uiChannelWidth > 0 && (item.uiConfigFG & Sercos3Constants.CONSTANT_CONFIGFG_DISABLEINPUTS) == 0)
                     {
-                        u32Channels++;
+                        u32Channels += CountIoMappingFunctionData(item.PDIn);
                         if (item.IoMonitoring.bEnabled)
                         {
                             // Monitoring uses one parameter per 8 channels, rounded up; for
@@ -1153,11 +1154,11 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                 {
                     if (item.DiagOut.uiChannelWidth > 0)
                     {
-                        u32Channels++;
+                        u32Channels += CountIoMappingFunctionData(item.DiagOut);
                     }
                     if (item.PDOut.uiChannelWidth > 0 && (item.uiConfigFG & Sercos3Constants.CONSTANT_CONFIGFG_DISABLEOUTPUTS) == 0)
                     {
-                        u32Channels++;
+                        u32Channels += CountIoMappingFunctionData(item.PDOut);
                     }
                 }
             }
@@ -1299,6 +1300,32 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
 				}
             }
             return false;
+        }
+
+        /// <summary>
+        /// The number of parameters that CreateIoMappingFunctionData creates for one channel block:
+        /// one per matching structured channel, else one for bits packed into a byte, WORD or
+        /// DWORD, else one per channel.
+        /// </summary>
+        static int CountIoMappingFunctionData(FunctionGroupData data)
+        {
+            int iCount = 0;
+            foreach (MultipleChannel muchan in data.liMultipleChannels)
+            {
+                if (muchan.uiChannelNbr == data.uiChannelNbr && muchan.uiChannelWidth == data.uiChannelWidth && !string.IsNullOrEmpty(muchan.stStructureName))
+                {
+                    iCount++;
+                }
+            }
+            if (iCount > 0 || data.uiChannelWidth == 0)
+            {
+                return iCount;
+            }
+            if (data.uiChannelWidth == 1 && (data.uiChannelNbr <= 8 || data.uiChannelNbr == 16 || data.uiChannelNbr == 32))
+            {
+                return data.uiChannelNbr == 0 ? 0 : 1;
+            }
+            return data.uiChannelNbr;
         }
 
         /// <summary>

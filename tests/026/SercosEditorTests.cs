@@ -180,6 +180,24 @@ namespace Tests.P026
         }
 
         [Fact]
+        public void FourInputBytesAreCountedAsTheFourChannelsMadeAndFewerLaterDropTheSurplus()
+        {
+            IConnector connector = ((IDeviceObject)SystemInstances.ObjectMgr.GetObjectToModify(_project.Handle, _slave).Object).Connectors.Cast<IConnector>().Single(c => c.ModuleType == Sercos3Constants.SERCOSSLAVE_TYPE);
+            var group = new FunctionGroupItem { stName = "Inputs" };
+            group.PDIn.uiChannelNbr = 4;
+            group.PDIn.uiChannelWidth = 8;
+            var helper = new Sercos3ConfigHelper(connector);
+            helper.CreateIOMapping(connector, new System.Collections.ArrayList { group }, ChannelType.Input);
+            Assert.Equal("4", connector.HostParameterSet.GetParameter(Sercos3Constants.INPUTSTARTADDRESS).Value);
+            Assert.True(connector.HostParameterSet.Contains(Sercos3Constants.INPUTSTARTADDRESS + 4));
+            // Two bytes later: the third and fourth channel go.
+            group.PDIn.uiChannelNbr = 2;
+            helper.CreateIOMapping(connector, new System.Collections.ArrayList { group }, ChannelType.Input);
+            Assert.Equal("2", connector.HostParameterSet.GetParameter(Sercos3Constants.INPUTSTARTADDRESS).Value);
+            Assert.False(connector.HostParameterSet.Contains(Sercos3Constants.INPUTSTARTADDRESS + 3));
+        }
+
+        [Fact]
         public void TheVendorAdaptionAnswersOnlyForItsOwnApplication()
         {
             var adaption = (PELTELOR.ElreVia.Core.IOEMCustomizationProvider)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{B8D8B68A-5B96-40e9-9D6E-488E05EC89D7}"));
