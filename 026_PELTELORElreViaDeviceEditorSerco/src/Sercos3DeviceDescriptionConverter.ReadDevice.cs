@@ -1452,8 +1452,8 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             #region LogicalDevice
 
             // Logical devices are merged into at most two builder logical devices: one for
-            // application type 0 and one for type 1. Each sercos logical device adds a matching
-            // entry to one of them.
+            // application type 0 and one for type 1. Each sercos logical device of type 0 or 1
+            // adds a matching entry to one of them.
             if ( dev.LogicalDevices.Count > 0 )
             {
                 IBuilderLogicalDevice logicalRealtimeDevice = null;
@@ -1465,9 +1465,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                     {
                         IBuilderLogicalDevice logical = null;
                         // Only the first byte of ApplicationType is checked. If it is neither 0
-                        // nor 1, or empty, logical stays null and the AddMatchingLogicalDevice
-                        // call below throws.
-                        if ( logDev.CSosApplication.ApplicationType.Length > 0 && logDev.CSosApplication.ApplicationType[0] == 0)
+                        // nor 1, or empty, logical stays null and no matching logical device is
+                        // added for it.
+                        if ( logDev.CSosApplication.ApplicationType != null && logDev.CSosApplication.ApplicationType.Length > 0 && logDev.CSosApplication.ApplicationType[0] == 0)
                         {
                             if ( logicalRealtimeDevice == null)
                             {
@@ -1483,7 +1483,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             }
                             logical = logicalRealtimeDevice;
                         }
-                        if ( logDev.CSosApplication.ApplicationType.Length > 0 && logDev.CSosApplication.ApplicationType[0] == 1)
+                        if ( logDev.CSosApplication.ApplicationType != null && logDev.CSosApplication.ApplicationType.Length > 0 && logDev.CSosApplication.ApplicationType[0] == 1)
                         {
                             if ( logicalAcyclicDevice == null)
                             {
@@ -1495,7 +1495,10 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
                             }
                             logical = logicalAcyclicDevice;
                         }
-                        logical.AddMatchingLogicalDevice(Sercos3Constants.LOGICAL_TYPE, logDev.DeviceIdentification, logDev.DeviceVersion);
+                        if (logical != null)
+                        {
+                            logical.AddMatchingLogicalDevice(Sercos3Constants.LOGICAL_TYPE, logDev.DeviceIdentification, logDev.DeviceVersion);
+                        }
                         if (device is IBuilderDependentDevice)
                         {
                             // add dependent Device
