@@ -251,28 +251,28 @@ namespace PELTELOR.ElreVia.VisualElem
 				bool bProcessExp = stFunctionCall.Equals("VisuDlg_ProcessExp") || stFunctionCall.Equals("VisuDlg_ProcessExpFloatFormatSwitch");
 				bool bProcessWithInit = stFunctionCall.Equals("VisuDlg_ProcessCharWithInit") || stFunctionCall.Equals("VisuDlg_ProcessCharW_WithInit") || stFunctionCall.Equals("VisuDlg_ProcessChangeSignExtended");
 				bool bProcessChangeSign = stFunctionCall.Equals("VisuDlg_ProcessChangeSign");
-				// The ProcessChar and ProcessBack families take their values from fixed slots 0 to
-				// 6, not from iPos.
+				// Every call reads its values from iPos onwards, so it works when several calls
+				// share one variable array.
 				if (bProcessChar | bProcessBack)
 				{
-					o_o_outputVar = variables[0].OnlineVarRef;
-					o_o_varVar = variables[1].OnlineVarRef;
-					o_o_cp = variables[2].OnlineVarRef;
-					o_o_selStart = variables[3].OnlineVarRef;
-					o_o_selEnd = variables[4].OnlineVarRef;
+					o_o_outputVar = variables[iPos].OnlineVarRef;
+					o_o_varVar = variables[iPos + 1].OnlineVarRef;
+					o_o_cp = variables[iPos + 2].OnlineVarRef;
+					o_o_selStart = variables[iPos + 3].OnlineVarRef;
+					o_o_selEnd = variables[iPos + 4].OnlineVarRef;
 					if (bProcessChar)
 					{
 						// Only bit 0 of the mode word is used here; when set, the display is
 						// masked with one PASSWORD_CHAR per character.
-						short iModeVal = Convert.ToInt16(variables[5].OnlineVarRef.Value);
+						short iModeVal = Convert.ToInt16(variables[iPos + 5].OnlineVarRef.Value);
 						bFormatValue = ((iModeVal & 1) == 1);
-						stTmpToConsume = (string)variables[6].OnlineVarRef.Value;
+						stTmpToConsume = (string)variables[iPos + 6].OnlineVarRef.Value;
 					}
 					else
 					{
 						// ProcessBack has an init flag in slot 5 where ProcessChar has its mode
 						// word.
-						o_o_bInit = variables[5].OnlineVarRef;
+						o_o_bInit = variables[iPos + 5].OnlineVarRef;
 						bInit = (bool)o_o_bInit.Value;
 					}
 					// Convert.ToString is used so non-string online values are accepted as their
@@ -285,24 +285,24 @@ namespace PELTELOR.ElreVia.VisualElem
 				}
 				else if (bProcessExp | bProcessWithInit | bProcessChangeSign)
 				{
-					o_o_outputVar = variables[0].OnlineVarRef;
-					o_o_varVar = variables[1].OnlineVarRef;
-					o_o_cp = variables[2].OnlineVarRef;
-					o_o_selStart = variables[3].OnlineVarRef;
-					o_o_selEnd = variables[4].OnlineVarRef;
+					o_o_outputVar = variables[iPos].OnlineVarRef;
+					o_o_varVar = variables[iPos + 1].OnlineVarRef;
+					o_o_cp = variables[iPos + 2].OnlineVarRef;
+					o_o_selStart = variables[iPos + 3].OnlineVarRef;
+					o_o_selEnd = variables[iPos + 4].OnlineVarRef;
 					// ProcessChangeSign has no init flag; its slot 5 is the mode word and no
 					// format value is read, so it always runs in decimal mode.
 					if (bProcessChangeSign)
 					{
-						short iModeVal = Convert.ToInt16(variables[5].OnlineVarRef.Value);
+						short iModeVal = Convert.ToInt16(variables[iPos + 5].OnlineVarRef.Value);
 						bFormatValue = ((iModeVal & 1) == 1);
 					}
 					else
 					{
-						o_o_bInit = variables[5].OnlineVarRef;
+						o_o_bInit = variables[iPos + 5].OnlineVarRef;
 						bInit = (bool)o_o_bInit.Value;
 						// Umbau: Wert aus dem Parameter lesen, statt fix auf FALSE zu setzen.
-						short iModeVal = Convert.ToInt16(variables[6].OnlineVarRef.Value);
+						short iModeVal = Convert.ToInt16(variables[iPos + 6].OnlineVarRef.Value);
 						bFormatValue = ((iModeVal & 1) == 1);
 						// The eighth slot differs by function: a format value for
 						// ProcessChangeSignExtended, the text to insert for the WithInit variants.
@@ -310,13 +310,13 @@ namespace PELTELOR.ElreVia.VisualElem
 						{
 							if (stFunctionCall.Equals("VisuDlg_ProcessChangeSignExtended"))
 							{
-								o_o_Mode = variables[7].OnlineVarRef;
+								o_o_Mode = variables[iPos + 7].OnlineVarRef;
 								iIFormatValue = Convert.ToInt32(o_o_Mode.Value);
 							}
 							else
 							{
 								// ForInput==true => is the password
-								stTmpToConsume = (string)variables[7].OnlineVarRef.Value;
+								stTmpToConsume = (string)variables[iPos + 7].OnlineVarRef.Value;
 							}
 						}
 					}
@@ -328,13 +328,13 @@ namespace PELTELOR.ElreVia.VisualElem
 				}
 				else if (stFunctionCall.Equals("VisuDlgUtil_SetbInitFormatValue"))
 				{
-					o_o_bInitFormatValue = variables[0].OnlineVarRef;
+					o_o_bInitFormatValue = variables[iPos].OnlineVarRef;
 					// Compares the text form of the value, so only the exact lowercase "true" sets
 					// the flag.
-					bInitFormatValue = variables[0].OnlineVarRef.Value.ToString().Equals("true");
+					bInitFormatValue = variables[iPos].OnlineVarRef.Value.ToString().Equals("true");
 					// Here bFormatValue carries the new flag value, true only when the second
 					// argument reads "1".
-					bFormatValue = variables[1].OnlineVarRef.Value.ToString().Equals("1");//NUMFORMAT_HEX
+					bFormatValue = variables[iPos + 1].OnlineVarRef.Value.ToString().Equals("1");//NUMFORMAT_HEX
 				}
 				//------------------------------------------------------------------------------
 				#region Extended Functions

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -108,6 +109,35 @@ namespace Tests.P114
             var item = new ExecuteCommandItem { Command = "ExecuteProgram", Parameter1 = "notepad.exe" };
             ExecuteCommandItem read = SaveAndReadBack(SaveAndReadBack(item));
             Assert.Equal("'notepad.exe'", read.Parameter1);
+        }
+
+        /// <summary>A local variable of the visualization as an input action's argument: its value, and what the action writes to it.</summary>
+        static InputVariable Local(string stName, object value, Dictionary<string, object> written, object tag = null)
+        {
+            Func<object[], object> write = args => { written[stName] = args[0]; return null; };
+            var variable = Tests.P089.Fake.Of<PELTELOR.ElreVia.Core.LanguageModel.IVariable>("WriteValue", write, "WriteValueAsString", write);
+            var varRef = Tests.P089.Fake.Of<PELTELOR.ElreVia.Core.Online.IOnlineVarRef>("Value", value, "Variable", variable, typeof(PELTELOR.ElreVia.VisuGenerated.ILocalVisualizationVarRef));
+            return new InputVariable(stName, null, null, tag, PELTELOR.ElreVia.VisuGenerated.InputVariableFlags.None) { OnlineVarRef = varRef };
+        }
+
+        [Fact]
+        public void ABackspaceAfterAnAssignmentInAnSTSnippetEditsItsOwnVariables()
+        {
+            var written = new Dictionary<string, object>();
+            var call = Tests.P089.Fake.Of<PELTELOR.ElreVia.Core.LanguageModel.ICallExpression>(
+                "ToString", "VisuDlg_ProcessBack(stOutputValue, stVariableValue, iCaretPosition, iSelectionStart, iSelectionEnd, bInit)",
+                "Callee", Tests.P089.Fake.Of<PELTELOR.ElreVia.Core.LanguageModel.IExprement>("ToString", "VisuDlg_ProcessBack"));
+            var variables = new PELTELOR.ElreVia.VisuGenerated.IInputVariable[]
+            {
+                Local("x", 5, written), Local("y", 7, written),
+                Local("stOutputValue", "12", written, call), Local("stVariableValue", "12", written), Local("iCaretPosition", (short)3, written),
+                Local("iSelectionStart", (short)0, written), Local("iSelectionEnd", (short)0, written), Local("bInit", false, written)
+            };
+            var arguments = Tests.P089.Fake.Of<PELTELOR.ElreVia.VisuGenerated.IIntegratedVisuInputActionExecuteArguments>("GeneratedVisualizationInstance", Tests.P089.Fake.Of<PELTELOR.ElreVia.VisuGenerated.IGeneratedVisualizationInstance>());
+            new STSnippetInputAction("x := y; VisuDlg_ProcessBack(stOutputValue, stVariableValue, iCaretPosition, iSelectionStart, iSelectionEnd, bInit);").Execute(arguments, variables, null, null);
+            Assert.Equal(7, written["x"]);
+            Assert.Equal("1", written["stVariableValue"]);
+            Assert.Equal((short)2, written["iCaretPosition"]);
         }
 
         [Fact]
