@@ -86,9 +86,9 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Variable
                 if (true == theAxis.DrawDescription && false == string.IsNullOrEmpty(theAxis.Description))
                 {
                     stDescription = theAxis.Description;
-                    // Dictionary.Add throws ArgumentException if two axes share the same
-                    // description text.
-                    descriptions.Add(stDescription, null);
+                    // Two axes may share the same description text; each still gets its own
+                    // entry.
+                    descriptions[stDescription] = null;
                 }
 
                 yAxesDescriptions.Add(stDescription);
