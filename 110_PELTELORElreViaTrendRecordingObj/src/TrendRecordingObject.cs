@@ -886,7 +886,9 @@ namespace PELTELOR.ElreVia.TrendRecordingObjects
 								// A 16 MB limit then gives (16384 - 171) * 11 = 178343 records.
 								uint uiSizeOfeachEntryInBit = (uint)((1 + count) * 8);
 								uint uiCountEntriesPerKilobyte = 1024/uiSizeOfeachEntryInBit;
-								uiMaxRecordCount = (uint)((ulMaxFileSize - ulPaddingMaxBufferMgrCreate) * uiCountEntriesPerKilobyte);
+								// From 128 variables on, an entry takes more than a KB: the count is
+								// then the size in bytes divided by the size of an entry.
+								uiMaxRecordCount = (uint)(0 != uiCountEntriesPerKilobyte ? (ulMaxFileSize - ulPaddingMaxBufferMgrCreate) * uiCountEntriesPerKilobyte : (ulMaxFileSize - ulPaddingMaxBufferMgrCreate) * 1024 / uiSizeOfeachEntryInBit);
 							}
 						}
 						break;
@@ -917,8 +919,9 @@ namespace PELTELOR.ElreVia.TrendRecordingObjects
 							// From 3.5.10 on, the entries per KB are kept as a fraction. With 10
 							// variables and 1000 records that gives 171 + 1000/11.636, which is
 							// 256 KB after truncation. The integer path gives 171 + 1000/11 = 261
-							// KB.
-							if(CompilerVersions.GE_V35_10)
+							// KB. From 128 variables on an entry takes more than a KB, which the
+							// integer path would count as 0 entries per KB: the fraction is kept.
+							if(CompilerVersions.GE_V35_10 || 1024 < uiSizeOfeachEntryInBit)
 							{
 								double uiCountEntriesPerKilobyte = 1024.0/uiSizeOfeachEntryInBit;
 								ulMaxFileSize = (ulong)(171 + (countRecordsLimit.CountRecords / uiCountEntriesPerKilobyte));

@@ -136,5 +136,38 @@ namespace Tests.P110
                 trend.GetLanguageModel("", "", null, null, Fake.Of<PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder3>());
             Assert.Equal("STRING(1)", declared["g_sPacketName"]);
         }
+
+        [Fact]
+        public void ARecordCountLimitOf128VariablesIsCheckedOnAnOlderCompiler()
+        {
+            var trend = (TrendRecordingObject)_om.GetObjectToModify(_project.Handle, AddTrendRecording()).Object;
+            trend.MaxNumberOfVariables = 128;
+            trend.Limit = new CountRecordsLimit { CountRecords = 100 };
+            var messages = new System.Collections.Generic.List<string>();
+            var lmbuilder = Fake.Of<PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelBuilder3>("CreateCompilerMessage", (Func<object[], object>)(a => { messages.Add((string)a[2]); return null; }),
+                "CreateSequenceStatement", Fake.Of<PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement2>());
+            Type env = typeof(TrendRecordingObject).Assembly.GetType("PELTELOR.ElreVia.TrendRecordingObjects.APEnvironment");
+            var versions = (PELTELOR.ElreVia.Core.LanguageModel.CompilerVersionManager)ComponentManager.Singleton.GetSystemInstance<PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager6>();
+            Version before = versions.Version;
+            versions.Version = new Version(3, 5, 9, 0);
+            try
+            {
+                using (Bag.Set(env, "GVLBuilderProvider", Fake.Of<PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IGVLBuilder>>("Create", Fake.Of<IGVLBuilder>())))
+                using (Bag.Set(env, "FunctionBlockBuilderProvider", Fake.Of<PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IFunctionBlockBuilder>>("Create", Fake.Of<IFunctionBlockBuilder>())))
+                using (Bag.Set(env, "MethodBuilderProvider", Fake.Of<PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IMethodBuilder>>("Create", Fake.Of<IMethodBuilder>())))
+                    trend.GetStructuredLanguageModel(lmbuilder);
+            }
+            catch (NotImplementedException)
+            {
+                // The generation goes on to the packet's code, which the stand-in's packet
+                // assignment builder does not build.
+            }
+            finally
+            {
+                versions.Version = before;
+            }
+            // 100 entries of (1 + 128) * 8 bytes and the fixed 171 KB stay below 512 KB.
+            Assert.Contains("Record Count Limit Too Low Warning: 512", messages);
+        }
     }
 }
