@@ -605,7 +605,7 @@ namespace PELTELOR.ElreVia.TrendRecordingObjects
 							
 							if(variables[iVariableIndex].ActivateMaxWarning)
 							{
-								fbInit.AddStatement(null, traceMgrVariableAssignmentBuilder.CreateAssignment(iVariableIndex, "m_xActivateMinWarning", lmbuilder.CreateLiteralExpression(null, variables[iVariableIndex].ActivateMinWarning)));
+								fbInit.AddStatement(null, traceMgrVariableAssignmentBuilder.CreateAssignment(iVariableIndex, "m_xActivateMaxWarning", lmbuilder.CreateLiteralExpression(null, variables[iVariableIndex].ActivateMaxWarning)));
 								fbInit.AddStatement(null, traceMgrVariableAssignmentBuilder.CreateAssignment(iVariableIndex, "m_rMaxWarningArea", lmbuilder.CreateLiteralExpression(null, (double)variables[iVariableIndex].MaxWarningArea)));
 								if(null != variable2 && null != variable2.MaxStyleColor)
 								{
@@ -625,7 +625,7 @@ namespace PELTELOR.ElreVia.TrendRecordingObjects
 							}
 							if(variables[iVariableIndex].ActivateMinWarning)
 							{
-								fbInit.AddStatement(null, traceMgrVariableAssignmentBuilder.CreateAssignment(iVariableIndex, "m_xActivateMaxWarning", lmbuilder.CreateLiteralExpression(null, variables[iVariableIndex].ActivateMaxWarning)));
+								fbInit.AddStatement(null, traceMgrVariableAssignmentBuilder.CreateAssignment(iVariableIndex, "m_xActivateMinWarning", lmbuilder.CreateLiteralExpression(null, variables[iVariableIndex].ActivateMinWarning)));
 								fbInit.AddStatement(null, traceMgrVariableAssignmentBuilder.CreateAssignment(iVariableIndex, "m_rMinWarningArea", lmbuilder.CreateLiteralExpression(null, (double)variables[iVariableIndex].MinWarningArea)));
 								if(null != variable2 && null != variable2.MinStyleColor)
 								{
