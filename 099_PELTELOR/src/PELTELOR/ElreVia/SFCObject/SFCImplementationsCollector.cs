@@ -1232,37 +1232,37 @@ namespace PELTELOR.ElreVia.SFCObject
 						_sbInitFlagCode.AppendFormat("END_FOR\r\n");
 					}
 				}
+			}
 
-				if (!APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3, 2, 0, 0))
+			if (!APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3, 2, 0, 0))
+			{
+				if ( this.FlagUsed( Flags.SFCInit ) )
 				{
-					if ( this.FlagUsed( Flags.SFCInit ) )
+					if ( this.FlagUsed( Flags.SFCReset ) )
 					{
-						if ( this.FlagUsed( Flags.SFCReset ) )
-						{
-							_sbInitResetFlag.AppendFormat("IF SFCInit OR SFCReset THEN\r\n");
-							// The reset code runs on both SFCInit and SFCReset, but only SFCInit
-							// returns. After a reset, the chart continues executing in the same
-							// cycle.
-							_sbInitResetFlag.Append(_sbInitFlagCode);
-							_sbInitResetFlag.AppendFormat("\tIF SFCInit THEN\r\n");
-							_sbInitResetFlag.AppendFormat("\t\tRETURN;\r\n");
-							_sbInitResetFlag.AppendFormat("\tEND_IF\r\n");
-							_sbInitResetFlag.AppendFormat("END_IF\r\n");
-						}
-						else
-						{
-							_sbInitResetFlag.AppendFormat("IF SFCInit THEN\r\n");
-							_sbInitResetFlag.Append(_sbInitFlagCode);
-							_sbInitResetFlag.AppendFormat("\tRETURN;\r\n");
-							_sbInitResetFlag.AppendFormat("END_IF\r\n");
-						}
-					}
-					else if ( this.FlagUsed( Flags.SFCReset ) )
-					{
-						_sbInitResetFlag.AppendFormat("IF SFCReset THEN\r\n");
+						_sbInitResetFlag.AppendFormat("IF SFCInit OR SFCReset THEN\r\n");
+						// The reset code runs on both SFCInit and SFCReset, but only SFCInit
+						// returns. After a reset, the chart continues executing in the same
+						// cycle.
 						_sbInitResetFlag.Append(_sbInitFlagCode);
+						_sbInitResetFlag.AppendFormat("\tIF SFCInit THEN\r\n");
+						_sbInitResetFlag.AppendFormat("\t\tRETURN;\r\n");
+						_sbInitResetFlag.AppendFormat("\tEND_IF\r\n");
 						_sbInitResetFlag.AppendFormat("END_IF\r\n");
 					}
+					else
+					{
+						_sbInitResetFlag.AppendFormat("IF SFCInit THEN\r\n");
+						_sbInitResetFlag.Append(_sbInitFlagCode);
+						_sbInitResetFlag.AppendFormat("\tRETURN;\r\n");
+						_sbInitResetFlag.AppendFormat("END_IF\r\n");
+					}
+				}
+				else if ( this.FlagUsed( Flags.SFCReset ) )
+				{
+					_sbInitResetFlag.AppendFormat("IF SFCReset THEN\r\n");
+					_sbInitResetFlag.Append(_sbInitFlagCode);
+					_sbInitResetFlag.AppendFormat("END_IF\r\n");
 				}
 			}
 
