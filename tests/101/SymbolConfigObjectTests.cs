@@ -146,6 +146,51 @@ namespace Tests.P101
             }
         }
 
+        /// <summary>
+        /// Comments go to the runtime with the variables; a type's comment goes with them only with
+        /// the type node comments option, else the type of an exported block instance is described
+        /// without attributes.
+        /// </summary>
+        [Fact]
+        public void ATypesCommentGoesToTheRuntimeOnlyWithTheTypeNodeCommentsOption()
+        {
+            SystemInstances.Engine.Initialize();
+            IObjectManager om = SystemInstances.ObjectMgr;
+            Guid app = Guid.Empty;
+            using (var project = new TestProject())
+            {
+                try
+                {
+                    app = project.AddApplication();
+                    project.AddPOU(app, "FB_Count", "{attribute 'comment' := 'Counts the cycles'}\nFUNCTION_BLOCK FB_Count\nVAR_OUTPUT\n\tcount : INT;\nEND_VAR\n", "count := count + 1;");
+                    project.AddPOU(app, "PLC_PRG", "PROGRAM PLC_PRG\nVAR\n\tcounter : FB_Count;\nEND_VAR\n", "counter();");
+                    var factory = (IObjectFactory)ComponentManager.Singleton.CreateInstance(new Guid(FACTORY));
+                    var config = (SymbolConfigObject)factory.Create();
+                    config.SupportOPCUA = true;
+                    config.ContentFeatureFlags = (int)(SymbolConfigContentFeatureFlags.IncludeIecComments | SymbolConfigContentFeatureFlags.IncludeTypeNodeAttributes);
+                    config.SelectedSignatures.Add(new SymbolConfigSignature("PLC_PRG", Guid.Empty, null, new ISymbolConfigVariable[] {
+                        new SymbolConfigVariable("counter", "FB_Count", SymbolAccess.Read, SymbolAccess.ReadWrite, default(Operator)) }));
+                    Guid guid = om.AddObject(project.Handle, app, Guid.NewGuid(), config, "Symbols", -1);
+                    factory.ObjectCreated(project.Handle, guid);
+
+                    Assert.True(((ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(app));
+                    string code = CompileContext.Find(app).LateLanguageModels.Single();
+                    Assert.Contains("T_FB_Count : IecVarAccessLibrary.SymbolicVarsBase.TypeDesc_Struct2;", code);
+                    Assert.DoesNotContain("Counts the cycles", code);
+
+                    IMetaObject mo = om.GetObjectToModify(project.Handle, guid);
+                    ((SymbolConfigObject)mo.Object).ContentFeatureFlags |= (int)SymbolConfigContentFeatureFlags.IncludeTypeNodeComments;
+                    om.SetObject(mo, true, null);
+                    Assert.True(((ILanguageModelManager9)SystemInstances.LanguageModelMgr).Compile(app));
+                    Assert.Contains("'comment:=Counts the cycles'", CompileContext.Find(app).LateLanguageModels.Single());
+                }
+                finally
+                {
+                    CompileContext.Remove(app);
+                }
+            }
+        }
+
         [Fact]
         public void TheCompileInsertsTheVariableAccessLibraryIntoTheApplicationsLibraryManager()
         {

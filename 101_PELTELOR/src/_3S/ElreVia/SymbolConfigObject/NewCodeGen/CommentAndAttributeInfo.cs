@@ -104,9 +104,8 @@ namespace PELTELOR.ElreVia.SymbolConfigObject.NewCodeGen
       // In the type tree, attributes go to the runtime only when both runtime options are set.
       if (inTypeTree) includeAttributesInRuntime &= model.IncludeTypeNodeAttributesInRuntime;
       bool includeCommentsInRuntime = model.IncludeCommentsInRuntime;
-      // This restricts attributes again, not comments; includeCommentsInRuntime is left as the
-      // plain comment option.
-      if (inTypeTree) includeAttributesInRuntime &= model.IncludeTypeNodeAttributesInRuntime;
+      // The same holds for comments.
+      if (inTypeTree) includeCommentsInRuntime &= model.IncludeTypeNodeAttributesInRuntime;
 
       IList<Attribute> attributes = new List<Attribute>(names.Count);
       // Note that we will accept both (//) and (/*) comments.
