@@ -47,8 +47,9 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             System.Collections.ArrayList idns = new Sercos3ConfigHelper(connector).GetAvailableIDN();
             if (idns == null)
                 return;
-            foreach (IDNITEM item in idns)
+            foreach (System.Collections.ArrayList liIdn in idns)
             {
+                IDNITEM item = (IDNITEM)liIdn[0];
                 if (bOnlyMappable && !item.bIsMappable)
                     continue;
                 if ((iPhase == 2 && !item.bPhase2Writeable) || (iPhase == 3 && !item.bPhase3Writeable) || (iPhase == 4 && !item.bPhase4Writeable))
@@ -97,7 +98,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSercos3
             data.EIDN = idn.EIDN;
             data.stDataType = idn.stDataType;
             if (idn.ulSize > 0)
-                data.uiChannelWidth = (ushort)(idn.ulSize * 8);
+                data.uiChannelWidth = (ushort)idn.ulSize;
         }
 
         /// <summary>

@@ -198,6 +198,31 @@ namespace Tests.P026
         }
 
         [Fact]
+        public void TheIDNDialogListsADrivesAvailableParametersAndGivesTheChosenOnesIDNAndWidth()
+        {
+            // The coupler as a drive: its drive module's connector, made a device on its own, offers the drive's mappable IDNs.
+            var doc = new System.Xml.XmlDocument();
+            doc.Load(Path.Combine(SercosConverterTests.DataFolder, "IOCoupler.xml"));
+            doc.SelectSingleNode("//FSP/@ProfileName").Value = "FSP_DRIVE";
+            doc.Save(Path.Combine(_folder, "Drive.xml"));
+            doc = SercosConverterTests.Convert(Path.Combine(_folder, "Drive.xml")).Single();
+            System.Xml.XmlNode device = doc.SelectSingleNode("//*[local-name()='Device']");
+            foreach (System.Xml.XmlNode node in device.SelectNodes("*[local-name()='Connector']"))
+                device.RemoveChild(node);
+            device.AppendChild(doc.SelectSingleNode("//*[local-name()='Module'][*[local-name()='DeviceInfo']/*[local-name()='Name']='Drive']/*[local-name()='Connector']"));
+            doc.Save(Path.Combine(_folder, "Drive.devdesc.xml"));
+            Guid drive = SystemInstances.ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), GenericDeviceObject.FromDescription(Path.Combine(_folder, "Drive.devdesc.xml")), "Drive", -1);
+            var dlg = new DriveIDNSelect();
+            dlg.LoadObjectDirectory(((IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(_project.Handle, drive).Object).Connectors.Cast<IConnector>().Single(), true, 0);
+            // The user picks "Actual Position encoder 1", the DWORD input IDN 51.
+            dlg.SetFormData(new FunctionGroupItem { EIDN = new EIDN { uiIDN = 51 } }, false);
+            var chosen = new FunctionGroupItem();
+            dlg.GetFormData(chosen);
+            Assert.Equal(51u, chosen.EIDN.uiIDN);
+            Assert.Equal(32, chosen.PDIn.uiChannelWidth);
+        }
+
+        [Fact]
         public void TheVendorAdaptionAnswersOnlyForItsOwnApplication()
         {
             var adaption = (PELTELOR.ElreVia.Core.IOEMCustomizationProvider)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{B8D8B68A-5B96-40e9-9D6E-488E05EC89D7}"));
