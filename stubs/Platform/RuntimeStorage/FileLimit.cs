@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.RuntimeStorage
         StorageSize,
         FileSizeLimit,
         RecordCountLimit,
-        None,
-        Size
+        None = NoLimit,
+        Size = StorageSize
     }
 }
