@@ -291,6 +291,10 @@ namespace PELTELOR.ElreVia.VisualEditor.VisualElemList
 					_nodes = nodes;
 				}
 			}
+			catch (Exception)
+			{
+				throw;
+			}
 			finally
 			{
 				// Runs even when an exception goes on to the caller, so the update counter returned
