@@ -198,7 +198,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
         /// Formats a value by the parameter's base type. STRING and BOOL go through the IEC
         /// converter, and everything else uses ToString, so a null propertyValue throws.
         /// </summary>
-        internal static string Format(object propertyValue, IParameter param)
+        internal static string Format(object propertyValue, IDataElement param)
         {
             TypeClass tclass = ConvertIEC.GetTypeClass(param.BaseType);
 

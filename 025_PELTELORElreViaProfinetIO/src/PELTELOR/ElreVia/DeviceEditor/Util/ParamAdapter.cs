@@ -178,7 +178,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
             if (param != null)
             {
                 if (ConvertIEC.GetTypeClass(param.BaseType) == TypeClass.T_STRING)
-                    param.Value = "'" + (txt ?? string.Empty).Replace("$", "$$").Replace("'", "$'") + "'";
+                    param.Value = ConvertIEC.Format(txt ?? string.Empty, param);
                 else
                     param.Value = txt;
                 
@@ -604,7 +604,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util
             {
                 // Each Write re-parses the parameter's type declaration to find its type class.
                 if (ConvertIEC.GetTypeClass(param.BaseType) == TypeClass.T_STRING)
-                    param.Value = "'" + (txt ?? string.Empty).Replace("$", "$$").Replace("'", "$'") + "'";
+                    param.Value = ConvertIEC.Format(txt ?? string.Empty, param);
                 else
                     param.Value = txt;
             }
